@@ -1,0 +1,8 @@
+namespace Bentley.Collaboration.UI.EventModels
+{
+    public enum FileUIDirection
+    {   
+        Incoming,
+        Outgoing
+    }
+}

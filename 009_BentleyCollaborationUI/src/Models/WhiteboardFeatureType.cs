@@ -1,0 +1,12 @@
+namespace Bentley.Collaboration.UI.Models
+{
+    public enum WhiteboardFeatureType
+    {
+        Pen,
+        Eraser,
+        Highlight,
+        Text,
+        Pointer,
+        SaveAs
+    }
+}

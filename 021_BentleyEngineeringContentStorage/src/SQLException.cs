@@ -1,0 +1,23 @@
+using System;
+
+namespace Bentley.EngineeringContent.Storage.Oracle
+    {    
+    /// <summary>
+    /// Holds the message text and numeric code of an error reported by the database.
+    /// </summary>
+    public class SQLException
+       {
+       private String m_text;
+       private int m_errorCode;
+
+       public String getMessage()
+          {
+          return m_text;
+          }
+          
+       public int getErrorCode() 
+          {
+          return m_errorCode;
+          }       
+       }
+    }

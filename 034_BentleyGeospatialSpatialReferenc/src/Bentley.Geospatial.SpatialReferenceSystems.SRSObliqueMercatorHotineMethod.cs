@@ -1,0 +1,269 @@
+using System;
+using Bentley.Ogc.SpatialReferenceSystems;
+using Bentley.Geospatial.SpatialReferenceSystems.Internal;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+	/// <summary>
+	/// Implements the Hotine Oblique Mercator projection method.
+	/// </summary>
+	public class SRSObliqueMercatorHotineMethod : SRSCartographicProjectionMethod
+    {
+        /// <summary>
+        /// Each constructor wraps Construct in the same guard, which disposes the base if Construct
+        /// throws.
+        /// </summary>
+        public SRSObliqueMercatorHotineMethod(
+            bool defaultParameters):
+        base()
+		{
+			// Set to true only after Construct returns; while false, the finally block treats
+			// construction as failed.
+			bool deleteMeSafely = false;
+			try
+			{
+                // A null provider and factory leave type resolution to AuthorityIndependentCalls.
+                Construct(this, null, null, defaultParameters);
+				deleteMeSafely = true;
+			}
+			finally
+			{
+				// Reached with false only on an exception, which is rethrown after the base is
+				// disposed.
+				if (false == deleteMeSafely)
+				{
+					base.Dispose();
+				}
+			}
+        }
+
+        /// <summary>
+        /// The provider and factory given here are passed to every type lookup and parameter
+        /// creation.
+        /// </summary>
+        public SRSObliqueMercatorHotineMethod(
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                            objectFactory,
+            bool                                            defaultParameters) :
+        base()
+        {
+			bool deleteMeSafely = false;
+			try
+			{
+                Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+				deleteMeSafely = true;
+			}
+			finally
+			{
+				if (false == deleteMeSafely)
+				{
+					base.Dispose();
+				}
+			}
+        }
+
+        /// <summary>
+        /// The flag is false, but Construct still adds the scale factor default, because that step
+        /// sits outside the flag check.
+        /// </summary>
+        public SRSObliqueMercatorHotineMethod(
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                            objectFactory):
+        base()
+        {
+			bool deleteMeSafely = false;
+			try
+			{
+                Construct(this, paramTypeProvider, objectFactory, false);
+				deleteMeSafely = true;
+			}
+			finally
+			{
+				if (false == deleteMeSafely)
+				{
+					base.Dispose();
+				}
+			}
+        }
+
+        /// <summary>
+        /// The factory is null here, including for the scale factor default that Construct always
+        /// creates.
+        /// </summary>
+        public SRSObliqueMercatorHotineMethod(
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider):
+        base()
+        {
+			bool deleteMeSafely = false;
+			try
+			{
+                Construct(this, paramTypeProvider, null, false);
+				deleteMeSafely = true;
+			}
+			finally
+			{
+				if (false == deleteMeSafely)
+				{
+					base.Dispose();
+				}
+			}
+        }
+
+        /// <summary>
+        /// No caller provider or factory. Even so, the one unconditional default (scale factor 1.0)
+        /// is still added.
+        /// </summary>
+        public SRSObliqueMercatorHotineMethod():
+        base()
+        {
+			bool deleteMeSafely = false;
+			try
+			{
+                Construct(this, null, null, false);
+				deleteMeSafely = true;
+			}
+			finally
+			{
+				if (false == deleteMeSafely)
+				{
+					base.Dispose();
+				}
+			}
+        }
+
+		/// <summary>
+		/// Registers seven parameter types. The false easting slot uses the
+		/// Easting_at_projection_center type, and latitude and longitude use the projection-center
+		/// types, not the natural-origin ones. When defaultParameters is true, seven defaults are
+		/// added in an order that differs from type registration; the Scale_factor default is added
+		/// whatever the flag.
+		/// </summary>
+		public static void Construct(
+            IOgcCartographicProjectionMethod         method,
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                     objectFactory,
+			bool defaultParameters)
+		{
+			// Create methid with the appropriate 'tuples' (of filled or empty fields as needed).
+			method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Oblique_Mercator);
+
+			// OGC 01-009: Oblique Mercator is forward and inverse
+			method.SetReversible(true);
+
+			// Add parameter types
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorAtCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor_at_natural_origin);
+			// Types are registered in this order: scale factor at origin, false northing, easting
+			// at center, latitude and longitude of center, azimuth, rectified-to-skew angle, scale
+			// factor.
+			method.AddParameterType(obliqueMercScaleFactorAtCenterParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercFalseNorthingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_northing);
+			method.AddParameterType(obliqueMercFalseNorthingParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercFalseEastingParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+				IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Easting_at_projection_center);
+			// The type here is Easting_at_projection_center, even though the variable is named for
+			// false easting.
+			method.AddParameterType(obliqueMercFalseEastingParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercLatitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Latitude_of_projection_center);
+			method.AddParameterType(obliqueMercLatitudeOfCenterParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercLongitudeOfCenterParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Longitude_of_projection_center);
+			method.AddParameterType(obliqueMercLongitudeOfCenterParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercAzimuthOfInitialLineParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Azimuth_of_initial_line);
+			method.AddParameterType(obliqueMercAzimuthOfInitialLineParameterType);
+
+			IOgcCartographicProjectionParameterType obliqueMercAngleFromRectangularToSkewGridParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Angle_from_Rectified_to_Skew_Grid);
+			method.AddParameterType(obliqueMercAngleFromRectangularToSkewGridParameterType);
+
+			// Scale_factor is a separate type from Scale_factor_at_natural_origin, and both are
+			// registered.
+			IOgcCartographicProjectionParameterType obliqueMercScaleFactorParameterType = AuthorityIndependentCalls.GetCartographicProjectionParameterType(
+				paramTypeProvider,
+				objectFactory,
+                IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Scale_factor);
+			method.AddParameterType(obliqueMercScaleFactorParameterType);
+
+			// Add default parameters
+			if (true == defaultParameters)
+			{
+				// Defaults are added in a different order from the types: northing, scale at
+				// center, skew angle, azimuth, longitude, latitude, then easting.
+				IOgcCartographicProjectionParameter obliqueMercFalseNorthing = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+					objectFactory, obliqueMercFalseNorthingParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercFalseNorthing);
+
+				IOgcCartographicProjectionParameter obliqueMercScaleFactorAtCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+					objectFactory, obliqueMercScaleFactorAtCenterParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercScaleFactorAtCenter);
+
+				IOgcCartographicProjectionParameter obliqueMercAngleFromRectangularToSkewGrid = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+                    objectFactory, obliqueMercAngleFromRectangularToSkewGridParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercAngleFromRectangularToSkewGrid);
+
+				IOgcCartographicProjectionParameter obliqueMercAzimuthOfInitialLine = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+                    objectFactory, obliqueMercAzimuthOfInitialLineParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercAzimuthOfInitialLine);
+
+				IOgcCartographicProjectionParameter obliqueMercLongitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+                    objectFactory, obliqueMercLongitudeOfCenterParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercLongitudeOfCenter);
+
+				// Latitude of center is the only one of these flagged defaults that is not 0.0; it
+				// is 90.0.
+				IOgcCartographicProjectionParameter obliqueMercLatitudeOfCenter = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+                    objectFactory, obliqueMercLatitudeOfCenterParameterType, 90.0);
+				method.AddDefaultParameter(obliqueMercLatitudeOfCenter);
+
+				IOgcCartographicProjectionParameter obliqueMercFalseEasting = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+					objectFactory, obliqueMercFalseEastingParameterType, 0.0);
+				method.AddDefaultParameter(obliqueMercFalseEasting);
+			}
+
+            // Outside the flag check, so this 1.0 default is added on every construction. When the
+            // flag is true it is the eighth default.
+            IOgcCartographicProjectionParameter obliqueMercScaleFactor = AuthorityIndependentCalls.CreateCartographicProjectionParameter(
+                objectFactory, obliqueMercScaleFactorParameterType, 1.0);
+			method.AddDefaultParameter(obliqueMercScaleFactor);
+		}
+
+		/// <summary>
+		/// Always returns null for this method.
+		/// </summary>
+		public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+		{
+			return null;
+		}
+
+        /// <summary>
+        /// Finalization is suppressed before cleanup runs, so the finalizer cannot repeat it.
+        /// </summary>
+        public void Dispose()
+        {
+            System.GC.SuppressFinalize(this);
+            Dispose(false);
+        }
+    };
+}

@@ -1,0 +1,104 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Albers equal-area projection method with two standard parallels and a false origin given by
+    /// latitude, longitude, easting and northing.
+    /// </summary>
+    public class SRSAlbersEqualAreaMethod : SRSCartographicProjectionMethod
+    {
+        public SRSAlbersEqualAreaMethod(bool defaultParameters)
+        {
+            // Null provider and factory are passed through to Utils, which decides how parameter
+            // types are obtained without them.
+            Construct(this, null, null, defaultParameters);
+        }
+
+        public SRSAlbersEqualAreaMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+        public SRSAlbersEqualAreaMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
+        {
+            Construct(this, paramTypeProvider, objectFactory, false);
+        }
+
+        public SRSAlbersEqualAreaMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+            Construct(this, paramTypeProvider, null, false);
+        }
+
+        public SRSAlbersEqualAreaMethod()
+        {
+            Construct(this, null, null, false);
+        }
+
+        /// <summary>
+        /// Static so a method object of another class can be filled in with the same ID,
+        /// reversibility, parameter types and optional defaults. Parameter types are always added;
+        /// defaults only when defaultParameters is true.
+        /// </summary>
+        public static void Construct(IOgcCartographicProjectionMethod method,
+                ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.AlbersEqualArea);
+
+            (method as IOgcTransformationMethod).SetReversible(true);
+
+            // Parameter types are added in this order; each default below reuses the type object
+            // fetched here so the default and its type match.
+            IOgcCartographicProjectionParameterType standardParallel1Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StandardParallel1);
+            method.AddParameterType(standardParallel1Type);
+
+            IOgcCartographicProjectionParameterType standardParallel2Type = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.StandardParallel2);
+            method.AddParameterType(standardParallel2Type);
+
+            IOgcCartographicProjectionParameterType eastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtFalseOrigin);
+            method.AddParameterType(eastingType);
+
+            IOgcCartographicProjectionParameterType northingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtFalseOrigin);
+            method.AddParameterType(northingType);
+
+            IOgcCartographicProjectionParameterType longitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfFalseOrigin);
+            method.AddParameterType(longitudeType);
+
+            IOgcCartographicProjectionParameterType latitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfFalseOrigin);
+            method.AddParameterType(latitudeType);
+
+            // Every default is zero, including both standard parallels and the false origin
+            // latitude.
+            if (defaultParameters)
+            {
+                IOgcCartographicProjectionParameter param;
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, standardParallel1Type, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, standardParallel2Type, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, eastingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, northingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, longitudeType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeType, 0);
+                method.AddDefaultParameter(param);
+            }
+        }
+
+        /// <summary>
+        /// No geographic domain is computed for this method; callers get null.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+
+/// <summary>
+/// Projection method for EPSG_9818, with nine parameter types: origin, azimuth, skew-grid angle,
+/// two standard parallels, projection-centre easting and northing, and a pseudo standard parallel
+/// scale factor.
+/// </summary>
+public class SRSBipolarConicMethod : SRSCartographicProjectionMethod
+    {
+    /// <summary>
+    /// With defaultParameters true, all nine types get a zero value.
+    /// </summary>
+    public SRSBipolarConicMethod (bool defaultParameters)
+        {
+        SRSBipolarConicMethod.Construct (this, null, null, defaultParameters);
+        }
+
+    public SRSBipolarConicMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+                                  IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        SRSBipolarConicMethod.Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+    /// <summary>
+    /// Never adds defaults. Call the overload with a bool to get them.
+    /// </summary>
+    public SRSBipolarConicMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                                  IOgcSRSObjectFactory objectFactory)
+        {
+        SRSBipolarConicMethod.Construct (this, paramTypeProvider, objectFactory, false);
+        }
+
+    public SRSBipolarConicMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+        SRSBipolarConicMethod.Construct (this, paramTypeProvider, null, false);
+        }
+
+    public SRSBipolarConicMethod ()
+        {
+        SRSBipolarConicMethod.Construct (this, null, null, false);
+        }
+
+    /// <summary>
+    /// Registers nine types in a fixed sequence, then, if requested, nine zero defaults in the same
+    /// sequence. Each default is created from the type object registered earlier, so the two lists
+    /// pair up one to one.
+    /// </summary>
+    public static void Construct (IOgcCartographicProjectionMethod method,
+                                  ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                                  IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        // The identifier is set first and reversibility after, before any parameter is added.
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9818);
+
+        ((IOgcTransformationMethod) method).SetReversible (true);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 4
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+
+        method.AddParameterType (latitudeOfNaturalOriginParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 3
+        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+    
+        method.AddParameterType (longitudeOfNaturalOriginParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 47
+        IOgcCartographicProjectionParameterType azimuthAngleParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8813);
+    
+        method.AddParameterType (azimuthAngleParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 48
+        IOgcCartographicProjectionParameterType angleFromRectifiedToSkewGridParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8814);
+    
+        method.AddParameterType (angleFromRectifiedToSkewGridParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 49
+        IOgcCartographicProjectionParameterType standardParallel1ParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8823);
+    
+        method.AddParameterType (standardParallel1ParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 50
+        IOgcCartographicProjectionParameterType standardParallel2ParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8824);
+    
+        method.AddParameterType (standardParallel2ParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 51
+        IOgcCartographicProjectionParameterType eastingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8816);
+    
+        method.AddParameterType (eastingAtProjectionCentreParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 52
+        IOgcCartographicProjectionParameterType northingAtProjectionCentreParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8817);
+    
+        method.AddParameterType (northingAtProjectionCentreParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 53
+        IOgcCartographicProjectionParameterType scaleFactorOnPseudoStandardParallelParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8819);
+    
+        method.AddParameterType (scaleFactorOnPseudoStandardParallelParameterType);
+
+        //================================================
+
+        if (defaultParameters)
+            {
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, latitudeOfNaturalOriginParameterType, 0);
+
+            method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
+
+            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, longitudeOfNaturalOriginParameterType, 0);
+
+            method.AddDefaultParameter (longitudeOfNaturalOriginParameter);
+
+            IOgcCartographicProjectionParameter azimuthAngleParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, azimuthAngleParameterType, 0);
+
+            method.AddDefaultParameter (azimuthAngleParameter);
+
+            IOgcCartographicProjectionParameter angleFromRectifiedToSkewGridParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, angleFromRectifiedToSkewGridParameterType, 0);
+
+            method.AddDefaultParameter (angleFromRectifiedToSkewGridParameter);
+
+            IOgcCartographicProjectionParameter standardParallel1Parameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, standardParallel1ParameterType, 0);
+
+            method.AddDefaultParameter (standardParallel1Parameter);
+
+            IOgcCartographicProjectionParameter standardParallel2Parameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, standardParallel2ParameterType, 0);
+
+            method.AddDefaultParameter (standardParallel2Parameter);
+
+            IOgcCartographicProjectionParameter eastingAtProjectionCentreParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, eastingAtProjectionCentreParameterType, 0);
+
+            method.AddDefaultParameter (eastingAtProjectionCentreParameter);
+
+            IOgcCartographicProjectionParameter northingAtProjectionCentreParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, northingAtProjectionCentreParameterType, 0);
+
+            method.AddDefaultParameter (northingAtProjectionCentreParameter);
+
+            // The scale factor default is zero like the others, since every value in this block is
+            // created with zero.
+            IOgcCartographicProjectionParameter scaleFactorOnPseudoStandardParallelParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, scaleFactorOnPseudoStandardParallelParameterType, 0);
+
+            method.AddDefaultParameter (scaleFactorOnPseudoStandardParallelParameter);
+            }
+        }
+
+    /// <summary>
+    /// Always returns null, regardless of the projection or its parameters.
+    /// </summary>
+    public static IOgcGeographicDomain CalculateGeographicDomain (IOgcCartographicProjection projection)
+        {
+        return null;
+        }
+    }
+
+} // namespace Bentley.Geospatial.SpatialReferenceSystems

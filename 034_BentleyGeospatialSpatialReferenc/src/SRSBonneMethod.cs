@@ -1,0 +1,126 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+
+/// <summary>
+/// Projection method for EPSG_9827. All constructors delegate to Construct, so every instance gets
+/// the same identifier, reversibility flag and parameter types, whichever overload is used.
+/// </summary>
+public class SRSBonneMethod : SRSCartographicProjectionMethod
+    {
+    /// <summary>
+    /// Passes null for both the provider and the factory, so Module1 has to create the parameter
+    /// types and values with no provider or factory.
+    /// </summary>
+    public SRSBonneMethod (bool defaultParameters)
+        {
+        SRSBonneMethod.Construct (this, null, null, defaultParameters);
+        }
+
+    public SRSBonneMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+                           IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        SRSBonneMethod.Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+    /// <summary>
+    /// Never adds default parameters. Use the three-argument overload to get zero defaults.
+    /// </summary>
+    public SRSBonneMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                           IOgcSRSObjectFactory objectFactory)
+        {
+        SRSBonneMethod.Construct (this, paramTypeProvider, objectFactory, false);
+        }
+
+    public SRSBonneMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+        SRSBonneMethod.Construct (this, paramTypeProvider, null, false);
+        }
+
+    public SRSBonneMethod ()
+        {
+        SRSBonneMethod.Construct (this, null, null, false);
+        }
+
+    /// <summary>
+    /// Static and taking the interface so it can configure any IOgcCartographicProjectionMethod,
+    /// not only this class. Parameter types are registered before any default that refers to them.
+    /// With defaultParameters false, only the four types are added.
+    /// </summary>
+    public static void Construct (IOgcCartographicProjectionMethod method,
+                                  ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                                  IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        // The identifier is set before parameters are added, so it is in place for anything
+        // AddParameterType might inspect.
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9827);
+
+        ((IOgcTransformationMethod) method).SetReversible (true);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 4
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+
+        method.AddParameterType (latitudeOfNaturalOriginParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 3
+        IOgcCartographicProjectionParameterType longitudeOfCentralMeridianParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+    
+        method.AddParameterType (longitudeOfCentralMeridianParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 1
+        IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8806);
+    
+        method.AddParameterType (falseEastingParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 0
+        IOgcCartographicProjectionParameterType falseNorthingParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8807);
+    
+        method.AddParameterType (falseNorthingParameterType);
+
+        //================================================
+
+        if (defaultParameters)
+            {
+            // Each default is built from the type object registered above, not a fresh one, so the
+            // default and its registered type are the same instance.
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, latitudeOfNaturalOriginParameterType, 0);
+
+            method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
+
+            IOgcCartographicProjectionParameter longitudeOfCentralMeridianParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, longitudeOfCentralMeridianParameterType, 0);
+
+            method.AddDefaultParameter (longitudeOfCentralMeridianParameter);
+
+            IOgcCartographicProjectionParameter falseEastingParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, falseEastingParameterType, 0);
+
+            method.AddDefaultParameter (falseEastingParameter);
+
+            IOgcCartographicProjectionParameter falseNorthingParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, falseNorthingParameterType, 0);
+
+            method.AddDefaultParameter (falseNorthingParameter);
+            }
+        }
+
+    /// <summary>
+    /// Always returns null for any projection, including null.
+    /// </summary>
+    public static IOgcGeographicDomain CalculateGeographicDomain (IOgcCartographicProjection projection)
+        {
+        return null;
+        }
+    }
+
+} // namespace Bentley.Geospatial.SpatialReferenceSystems

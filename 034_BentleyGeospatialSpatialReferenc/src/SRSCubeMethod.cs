@@ -1,0 +1,232 @@
+using System;
+
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+    {
+    /// <summary>
+    /// Projection method for the Cube projection. Unlike the other methods, it registers its own
+    /// four parameter types and does not call the base Construct.
+    /// </summary>
+    public class SRSCubeMethod : SRSCartographicProjectionMethod
+        {
+        public SRSCubeMethod(Boolean defaultParameters)
+            {
+            // Stays false until Construct returns, so the finally block disposes the object only
+            // when Construct threw.
+            bool constructing = false;
+
+            try
+                {
+                // With no provider or factory, null is passed on to the parameter factory calls
+                // inside Construct.
+                SRSCubeMethod.Construct(this, null, null, defaultParameters);
+
+                constructing = true;
+                }
+            finally
+                {
+                // The exception still propagates; disposing first releases what the failed
+                // construction had already set up.
+                if (!constructing)
+                    {
+                    this.Dispose();
+                    }
+                }
+            }
+
+        public SRSCubeMethod(
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory objectFactory, Boolean defaultParameters
+            )
+            {
+            bool constructing = false;
+
+            try
+                {
+                SRSCubeMethod.Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+
+                constructing = true;
+                }
+            finally
+                {
+                if (!constructing)
+                    {
+                    this.Dispose();
+                    }
+                }
+            }
+
+        public SRSCubeMethod(
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory objectFactory
+            )
+            {
+            bool constructing = false;
+
+            try
+                {
+                // defaultParameters is false here, but the centerline latitude default is still
+                // added.
+                SRSCubeMethod.Construct(this, paramTypeProvider, objectFactory, false);
+
+                constructing = true;
+                }
+            finally
+                {
+                if (!constructing)
+                    {
+                    this.Dispose();
+                    }
+                }
+            }
+
+        public SRSCubeMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+            {
+            bool constructing = false;
+
+            try
+                {
+                SRSCubeMethod.Construct(this, paramTypeProvider, null, false);
+
+                constructing = true;
+                }
+            finally
+                {
+                if (!constructing)
+                    {
+                    this.Dispose();
+                    }
+                }
+            }
+
+        public SRSCubeMethod()
+            {
+            bool constructing = false;
+
+            try
+                {
+                // Same as the overload that takes a bool, with default parameters turned off.
+                SRSCubeMethod.Construct(this, null, null, false);
+
+                constructing = true;
+                }
+            finally
+                {
+                if (!constructing)
+                    {
+                    this.Dispose();
+                    }
+                }
+            }
+
+        #region Implementation
+
+        /// <summary>
+        /// Parameter types are added in a fixed order: origin latitude, central meridian, scale
+        /// factor, then centerline latitude. Code that reads parameters by position depends on this
+        /// order.
+        /// </summary>
+        public static new void Construct(
+            IOgcCartographicProjectionMethod method,
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory objectFactory, Boolean defaultParameters
+            )
+            {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.CUBE);
+            ((IOgcTransformationMethod)(method)).SetReversible(true);
+
+            // NOTE: Cube requires Latitude of centerline parameter, so do not call base class Add Params, but do all separately in this order
+            IOgcCartographicProjectionParameterType latOrigin,
+                                                    lonCentralMeridian,
+                                                    scaleFactor,
+                                                    latCenterLine;
+
+
+            // Each parameter type is created first and then registered on the method, and the
+            // returned type is kept so its default value can refer to it.
+            latOrigin = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_NATURAL_ORIGIN);
+            method.AddParameterType(latOrigin);
+
+            lonCentralMeridian = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LONGITUDE_OF_CENTRAL_MERIDIAN);
+            method.AddParameterType(lonCentralMeridian);
+
+            scaleFactor = SRSCartographicProjectionFactory.AddStandardCartographicParameter(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.SCALE_FACTOR_AT_NATURAL_ORIGIN);
+            method.AddParameterType(scaleFactor);
+
+            // This is the extra parameter that keeps Cube from using the base class parameter set.
+            latCenterLine = SRSCartographicProjectionFactory.AddStandardCartographicParameter( paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LATITUDE_OF_CENTERLINE );
+            method.AddParameterType(latCenterLine);
+
+            // add default params
+            if (defaultParameters)
+                {
+                // All three optional defaults are 0, including the scale factor. Callers that need
+                // a real scale should set it explicitly.
+                IOgcCartographicProjectionParameter latProjOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                                                                        objectFactory,
+                                                                        latOrigin,
+                                                                        (double)0 );
+                method.AddDefaultParameter(latProjOrigin);
+
+                IOgcCartographicProjectionParameter lonProjOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                                                                        objectFactory,
+                                                                        lonCentralMeridian,
+                                                                        (double)0 );
+                method.AddDefaultParameter(lonProjOrigin);
+
+                IOgcCartographicProjectionParameter scaleOrigin = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                                                                        objectFactory,
+                                                                        scaleFactor,
+                                                                        (double)0 );
+                method.AddDefaultParameter(scaleOrigin);
+                }
+
+            // latCenterline default param is always added
+            IOgcCartographicProjectionParameter latCenterParam = SRSCartographicProjectionFactory.AddDefaultCartographicParameter(
+                                                                    objectFactory,
+                                                                    latCenterLine,
+                                                                    (double)0 );
+            // Added whether or not defaultParameters is set, so a Cube method always has a
+            // centerline latitude of 0 until it is overridden.
+            method.AddDefaultParameter(latCenterParam);
+
+
+            }
+
+
+        /// <summary>
+        /// Always returns null. No geographic domain is computed for this method.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+            {
+            return (null);
+            }
+
+        #endregion
+
+
+        #region DISPOSAL
+        ~SRSCubeMethod()
+            {
+            Dispose();
+            }
+
+            /// <summary>
+            /// method to free up resources for the IOgcCubeMethod object.  Invoke this method if you
+            /// wish to free the memory immediately, rather than waiting for garbage collection
+            /// </summary>
+        public void Dispose()
+            {
+            // Suppresses finalization before releasing resources, so the finalizer does not run a
+            // second release after an explicit Dispose.
+            GC.SuppressFinalize(this);
+
+            _Dispose(true);
+            }
+
+        #endregion
+
+        }
+
+    }

@@ -1,0 +1,81 @@
+using System.Runtime.InteropServices;
+
+using SRSProv  = Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+  {
+  /// <summary>
+  /// Describes the Gall projection method, which uses three parameter types and has no latitude or
+  /// scale parameter.
+  /// </summary>
+  public class SRSGallMethod : SRSCartographicProjectionMethod
+    {
+    /// <summary>
+    /// Passing true registers defaults, with a null provider and a null factory.
+    /// </summary>
+    public SRSGallMethod ([MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+      {
+      Construct (this, null, null, defaultParameters );
+      }
+    /// <summary>
+    /// All overloads delegate to Construct.
+    /// </summary>
+    public SRSGallMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory, [MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+      {
+      Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+      }
+    public SRSGallMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory)
+      {
+      Construct (this, paramTypeProvider, objectFactory, false);
+      }
+    public SRSGallMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+      {
+      Construct (this, paramTypeProvider, null, false);
+      }
+    public SRSGallMethod ()
+      {
+      Construct (this, null, null, false);
+      }
+    /// <summary>
+    /// The method is marked reversible, then the false northing, false easting and central meridian
+    /// are registered in that order.
+    /// </summary>
+    public static void    Construct (SRSProv.IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory, [MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+    {
+    method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.GallProjection);
+    ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+    method.AddParameterType( falseNorthingType );
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+    method.AddParameterType( falseEastingType );
+    // The central meridian uses the generic OriginLongitude type ID.
+    SRSProv.IOgcCartographicProjectionParameterType centralMeridianType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OriginLongitude);
+    method.AddParameterType( centralMeridianType );
+    // The three defaults are all 0.0, and they follow the order of the registered types.
+    if (defaultParameters == true)
+      {
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      method.AddDefaultParameter( falseNorthing );
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      method.AddDefaultParameter( falseEasting );
+      SRSProv.IOgcCartographicProjectionParameter centralMeridian         = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, centralMeridianType,     0.0);
+      method.AddDefaultParameter( centralMeridian );
+      }
+    }
+    /// <summary>
+    /// This method always returns null, so callers get no domain.
+    /// </summary>
+    public static SRSProv.IOgcGeographicDomain CalculateGeographicDomain (SRSProv.IOgcCartographicProjection projection)
+    {
+    SRSProv.IOgcGeographicDomain ret = null;
+
+    return ret;
+    }
+    /// <summary>
+    /// The finalizer is empty.
+    /// </summary>
+    ~SRSGallMethod ()
+      { 
+      }
+    }
+  }

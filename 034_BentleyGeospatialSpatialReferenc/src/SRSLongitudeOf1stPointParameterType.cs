@@ -1,0 +1,30 @@
+using Bentley.Ogc;
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Longitude of 1st point parameter built on the generic longitude base. This class fixes only
+    /// the parameter ID.
+    /// </summary>
+    public class SRSLongitudeOf1stPointParameterType : SRSGenericLongitudeParameterType
+        {
+        /// <summary>
+        /// Use the same ID as the parameterless constructor, so factory-built and reflection-built
+        /// instances match.
+        /// </summary>
+        public SRSLongitudeOf1stPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf1stPoint, objectFactory)
+            {
+            }
+
+        // Explicitly instantiable...
+        /// <summary>
+        /// This method is not intended to be explicitly called from user code. It is
+        /// supplied to allow instantiation from factories and other uses of reflection
+        /// that depend upon explicit instantiation of a "default" instance of a class.
+        /// </summary>
+        public SRSLongitudeOf1stPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf1stPoint)
+            {
+            }
+        }
+    }

@@ -1,0 +1,30 @@
+using Bentley.Ogc;
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Longitude of 2nd point parameter built on the generic longitude base. This class fixes only
+    /// the parameter ID.
+    /// </summary>
+    public class SRSLongitudeOf2ndPointParameterType : SRSGenericLongitudeParameterType
+        {
+        /// <summary>
+        /// Use the same ID as the parameterless constructor, so factory-built and reflection-built
+        /// instances match.
+        /// </summary>
+        public SRSLongitudeOf2ndPointParameterType (IOgcSRSObjectFactory objectFactory) : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf2ndPoint, objectFactory)
+            {
+            }
+
+        // Explicitly instantiable...
+        /// <summary>
+        /// This method is not intended to be explicitly called from user code. It is
+        /// supplied to allow instantiation from factories and other uses of reflection
+        /// that depend upon explicit instantiation of a "default" instance of a class.
+        /// </summary>
+        public SRSLongitudeOf2ndPointParameterType () : base (IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOf2ndPoint)
+            {
+            }
+        }
+    }

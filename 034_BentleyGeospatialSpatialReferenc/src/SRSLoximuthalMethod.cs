@@ -1,0 +1,85 @@
+using System.Runtime.InteropServices;
+
+using SRSProv  = Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+  {
+  /// <summary>
+  /// Describes the Loximuthal projection method. It registers the false origin and the origin
+  /// longitude and latitude, and has no scale factor parameter.
+  /// </summary>
+  public class SRSLoximuthalMethod : SRSCartographicProjectionMethod
+    {
+    /// <summary>
+    /// Passing true registers defaults, with a null provider and a null factory.
+    /// </summary>
+    public SRSLoximuthalMethod ([MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+      {
+      Construct (this, null, null, defaultParameters );
+      }
+    /// <summary>
+    /// All overloads delegate to Construct, so they share one setup path.
+    /// </summary>
+    public SRSLoximuthalMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory, [MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+      {
+      Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+      }
+    public SRSLoximuthalMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory)
+      {
+      Construct (this, paramTypeProvider, objectFactory, false);
+      }
+    public SRSLoximuthalMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+      {
+      Construct (this, paramTypeProvider, null, false);
+      }
+    public SRSLoximuthalMethod ()
+      {
+      Construct (this, null, null, false);
+      }
+    /// <summary>
+    /// The identity and reversibility are set before the four parameter types are registered.
+    /// </summary>
+    public static void    Construct (SRSProv.IOgcCartographicProjectionMethod method, ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, SRSProv.IOgcSRSObjectFactory objectFactory, [MarshalAs(UnmanagedType.U1)] bool defaultParameters)
+    {
+    method.SetAuthorityIndependentID (SRSProv.IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Loximuthal);
+    ((SRSProv.IOgcTransformationMethod)method).SetReversible( true );
+    SRSProv.IOgcCartographicProjectionParameterType falseNorthingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+    method.AddParameterType( falseNorthingType );
+    SRSProv.IOgcCartographicProjectionParameterType falseEastingType           = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+    method.AddParameterType( falseEastingType );
+    SRSProv.IOgcCartographicProjectionParameterType originLongitudeType        = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OriginLongitude);
+    method.AddParameterType( originLongitudeType );
+    // The origin latitude is the last parameter registered, and its default is added last as well.
+    SRSProv.IOgcCartographicProjectionParameterType originLatitudeType         = SRSOgcSRSObjectFactoryHelper.GetCartographicProjectionParameterTypeFromPersistentIDOrCreate ( paramTypeProvider, objectFactory, SRSProv.IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.OriginLatitude);
+    method.AddParameterType( originLatitudeType );
+    // Every default is 0.0, which places the false origin and the projection origin at zero.
+    if (defaultParameters == true)
+      {
+      SRSProv.IOgcCartographicProjectionParameter falseNorthing           = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseNorthingType,       0.0);
+      method.AddDefaultParameter( falseNorthing );
+      SRSProv.IOgcCartographicProjectionParameter falseEasting            = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, falseEastingType,        0.0);
+      method.AddDefaultParameter( falseEasting );
+      SRSProv.IOgcCartographicProjectionParameter originLongitude         = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLongitudeType,     0.0);
+      method.AddDefaultParameter( originLongitude );
+      SRSProv.IOgcCartographicProjectionParameter originLatitude          = SRSOgcSRSObjectFactoryHelper.CreateCartographicProjectionParameter (objectFactory, originLatitudeType,      0.0);
+      method.AddDefaultParameter( originLatitude );
+      }
+    }
+    /// <summary>
+    /// This method always returns null, so no domain is derived.
+    /// </summary>
+    public static SRSProv.IOgcGeographicDomain CalculateGeographicDomain (SRSProv.IOgcCartographicProjection projection)
+    {
+    SRSProv.IOgcGeographicDomain ret = null;
+
+    return ret;
+    }
+    /// <summary>
+    /// The finalizer is empty.
+    /// </summary>
+    ~SRSLoximuthalMethod ()
+      { 
+      }
+
+    }
+  }

@@ -1,0 +1,31 @@
+namespace Bentley.Geospatial.SpatialReferenceSystems 
+{
+    using System;
+    using Bentley.Ogc.SpatialReferenceSystems;
+    using static Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType;
+
+    /// <summary>
+    /// Binds the Cassini-Soldner latitude of natural origin to the generic double parameter type,
+    /// not a latitude type; rules come from the base.
+    /// </summary>
+    public class SRSMSTRO18ParameterType : SRSGenericDoubleParameterType
+    {
+        public SRSMSTRO18ParameterType(IOgcSRSObjectFactory objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Latitude_Of_Natural_Origin, objectFactory)
+        {
+        }
+
+        /// <summary>
+        /// Without a factory the base class is given only the parameter ID.
+        /// </summary>
+        public SRSMSTRO18ParameterType()
+            : base(OgcCartographicProjectionParameterTypeID.PT_Cassini_Soldner_Latitude_Of_Natural_Origin)
+        {
+        }
+
+        ~SRSMSTRO18ParameterType()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace Bentley.Geospatial.SpatialReferenceSystems 
+{
+    using System;
+    using Bentley.Ogc.SpatialReferenceSystems;
+    using static Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType;
+
+    /// <summary>
+    /// Binds the Van der Grinten false easting to the generic double parameter type; all value
+    /// rules come from the base class.
+    /// </summary>
+    public class SRSMSTRO23ParameterType : SRSGenericDoubleParameterType
+    {
+        public SRSMSTRO23ParameterType(IOgcSRSObjectFactory objectFactory)
+            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Easting, objectFactory)
+        {
+        }
+
+        /// <summary>
+        /// Without a factory the base class is given only the parameter ID.
+        /// </summary>
+        public SRSMSTRO23ParameterType()
+            : base(OgcCartographicProjectionParameterTypeID.PT_Van_der_Grinten_False_Easting)
+        {
+        }
+
+        ~SRSMSTRO23ParameterType()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Mercator with one standard parallel: false easting, false northing, central meridian,
+    /// latitude of origin and scale factor.
+    /// </summary>
+    public class SRSMercator1SPMethod : SRSCartographicProjectionMethod
+    {
+        public SRSMercator1SPMethod(bool defaultParameters)
+        {
+            Construct(this, null, null, defaultParameters);
+        }
+
+        public SRSMercator1SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+        public SRSMercator1SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
+        {
+            Construct(this, paramTypeProvider, objectFactory, false);
+        }
+
+        public SRSMercator1SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+            Construct(this, paramTypeProvider, null, false);
+        }
+
+        public SRSMercator1SPMethod()
+        {
+            Construct(this, null, null, false);
+        }
+
+        /// <summary>
+        /// Unlike the flag-controlled defaults, a zero latitude of origin default is added on every
+        /// call, so even the parameterless constructors leave one default parameter.
+        /// </summary>
+        public static void Construct(IOgcCartographicProjectionMethod method,
+                ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Mercator1SP);
+
+            (method as IOgcTransformationMethod).SetReversible(true);
+
+            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            method.AddParameterType(falseEastingType);
+
+            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            method.AddParameterType(falseNorthingType);
+
+            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            method.AddParameterType(centralMeridianType);
+
+            IOgcCartographicProjectionParameterType latitudeOfOriginType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfOrigin);
+            method.AddParameterType(latitudeOfOriginType);
+
+            IOgcCartographicProjectionParameterType scaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+            method.AddParameterType(scaleFactorType);
+
+            // Declared outside the if because the latitude of origin default below is created
+            // whether or not defaultParameters is set.
+            IOgcCartographicProjectionParameter param;
+
+            // Four of the five types get zero defaults here; latitude of origin is handled after
+            // the block. The scale factor default is zero, not one.
+            if (defaultParameters)
+            {
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorType, 0);
+                method.AddDefaultParameter(param);
+            }
+
+            // Always added, so with defaultParameters true the latitude of origin default comes
+            // last, after the scale factor.
+            param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfOriginType, 0);
+            method.AddDefaultParameter(param);
+        }
+
+        /// <summary>
+        /// No geographic domain is computed; always returns null.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+        {
+            return null;
+        }
+    }
+}

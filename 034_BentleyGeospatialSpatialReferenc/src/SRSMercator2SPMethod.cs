@@ -1,0 +1,86 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Mercator with two standard parallels, registered with false easting, false northing, central
+    /// meridian and combined scale factor.
+    /// </summary>
+    public class SRSMercator2SPMethod : SRSCartographicProjectionMethod
+    {
+        public SRSMercator2SPMethod(bool defaultParameters)
+        {
+            Construct(this, null, null, defaultParameters);
+        }
+
+        public SRSMercator2SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+        public SRSMercator2SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
+        {
+            Construct(this, paramTypeProvider, objectFactory, false);
+        }
+
+        public SRSMercator2SPMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+            Construct(this, paramTypeProvider, null, false);
+        }
+
+        public SRSMercator2SPMethod()
+        {
+            Construct(this, null, null, false);
+        }
+
+        /// <summary>
+        /// Shared setup: sets the method ID, marks it reversible, registers four parameter types
+        /// and, if asked, adds a zero default for each.
+        /// </summary>
+        public static void Construct(IOgcCartographicProjectionMethod method,
+                ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Mercator2SP);
+
+            (method as IOgcTransformationMethod).SetReversible(true);
+
+            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            method.AddParameterType(falseEastingType);
+
+            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            method.AddParameterType(falseNorthingType);
+
+            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            method.AddParameterType(centralMeridianType);
+
+            IOgcCartographicProjectionParameterType combinedScaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CombinedScaleFactor);
+            method.AddParameterType(combinedScaleFactorType);
+
+            // The combined scale factor default is zero like the others, not one.
+            if (defaultParameters)
+            {
+                IOgcCartographicProjectionParameter param;
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, combinedScaleFactorType, 0);
+                method.AddDefaultParameter(param);
+            }
+        }
+
+        /// <summary>
+        /// No geographic domain is computed; always returns null.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+        {
+            return null;
+        }
+    }
+}

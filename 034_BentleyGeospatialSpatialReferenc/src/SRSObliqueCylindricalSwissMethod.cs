@@ -1,0 +1,89 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Swiss oblique cylindrical method, registered with the oblique stereographic alternative
+    /// origin and false offset parameter types rather than the generic false easting and northing.
+    /// </summary>
+    public class SRSObliqueCylindricalSwissMethod : SRSCartographicProjectionMethod
+    {
+        public SRSObliqueCylindricalSwissMethod(bool defaultParameters)
+        {
+            Construct(this, null, null, defaultParameters);
+        }
+
+        public SRSObliqueCylindricalSwissMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+        public SRSObliqueCylindricalSwissMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
+        {
+            Construct(this, paramTypeProvider, objectFactory, false);
+        }
+
+        public SRSObliqueCylindricalSwissMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+            Construct(this, paramTypeProvider, null, false);
+        }
+
+        public SRSObliqueCylindricalSwissMethod()
+        {
+            Construct(this, null, null, false);
+        }
+
+        /// <summary>
+        /// Sets the ID, marks the method reversible and adds four parameter types; zero defaults
+        /// for all four only when defaultParameters is true.
+        /// </summary>
+        public static void Construct(IOgcCartographicProjectionMethod method,
+                ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.ObliqueCylindricalSwiss);
+
+            (method as IOgcTransformationMethod).SetReversible(true);
+
+            // These alternative parameter type IDs are distinct from FalseEasting and
+            // FalseNorthing, so parameters of the generic types will not match this method's
+            // types.
+            IOgcCartographicProjectionParameterType originLatitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ObliqueStereographicAlternativeOriginLatitude);
+            method.AddParameterType(originLatitudeType);
+
+            IOgcCartographicProjectionParameterType originLongitudeType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ObliqueStereographicAlternativeOriginLongitude);
+            method.AddParameterType(originLongitudeType);
+
+            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ObliqueStereographicAlternativeFalseEasting);
+            method.AddParameterType(falseEastingType);
+
+            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ObliqueStereographicAlternativeFalseNorthing);
+            method.AddParameterType(falseNorthingType);
+
+            // Origin latitude and longitude default to zero along with the false offsets.
+            if (defaultParameters)
+            {
+                IOgcCartographicProjectionParameter param;
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, originLatitudeType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, originLongitudeType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                method.AddDefaultParameter(param);
+            }
+        }
+
+        /// <summary>
+        /// No geographic domain is computed; always returns null.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+        {
+            return null;
+        }
+    }
+}

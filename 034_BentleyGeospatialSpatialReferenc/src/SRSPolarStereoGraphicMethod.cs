@@ -1,0 +1,134 @@
+using System;
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+
+/// <summary>
+/// Polar stereographic projection method, identified as variant A. It takes five parameters: the
+/// scale factor, the centre latitude and longitude, and the easting and northing at the centre.
+/// </summary>
+public class SRSPolarStereoGraphicMethod : SRSCartographicProjectionMethod
+    {
+#region Constructors
+    /// <summary>
+    /// Full form. The provider and factory are handed to the parameter type lookup and the
+    /// parameter factory, and defaultParameters decides whether zero-valued defaults are added.
+    /// </summary>
+    public SRSPolarStereoGraphicMethod (ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider,
+                                        IOgcSRSObjectFactory objectFactory,
+                                        bool defaultParameters
+                                        )
+        {
+        Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+    public SRSPolarStereoGraphicMethod (ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider,
+                                        IOgcSRSObjectFactory objectFactory
+                                        )
+        {
+        Construct (this, paramTypeProvider, objectFactory, false);
+        }
+
+    public SRSPolarStereoGraphicMethod (ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider
+                                        )
+        {
+        Construct (this, paramTypeProvider, null, false);
+        }
+
+    /// <summary>
+    /// Passes null for both the provider and the factory.
+    /// </summary>
+    public SRSPolarStereoGraphicMethod ()
+        {
+        Construct (this, null, null, false);
+        }
+
+    public SRSPolarStereoGraphicMethod (    bool defaultParameters
+                                        )
+        {
+        Construct (this, null, null, defaultParameters);
+        }
+#endregion
+
+    /// <summary>
+    /// Sets the PolarStereographicVariantA ID, marks the method reversible and registers five
+    /// parameter types with the scale factor first. The sequence is the same one the oblique
+    /// stereographic method uses.
+    /// </summary>
+    public static void  Construct ( IOgcCartographicProjectionMethod        method,
+                             ISRSCartographicProjectionParameterTypeProvider     paramTypeProvider,
+                             IOgcSRSObjectFactory objectFactory,
+                             bool defaultParameters
+                            )
+        {
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.PolarStereographicVariantA);
+        ((IOgcTransformationMethod)method).SetReversible (true);
+        // now add the mathod parameters
+        IOgcCartographicProjectionParameterType scaleFactorParameterType;
+        IOgcCartographicProjectionParameterType latitudeCenterParameterType;
+        IOgcCartographicProjectionParameterType longitudeCenterParameterType;
+        IOgcCartographicProjectionParameterType eastingAtProjectionCenterType;
+        IOgcCartographicProjectionParameterType northingAtProjectionCenterType;
+        // order is same as order in original c implimentation, because that could matter
+        scaleFactorParameterType =
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+        method.AddParameterType (scaleFactorParameterType);
+   
+        latitudeCenterParameterType =
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfProjectionCenter);
+        method.AddParameterType (latitudeCenterParameterType);
+
+        longitudeCenterParameterType = 
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LongitudeOfProjectionCenter);
+        method.AddParameterType (longitudeCenterParameterType);
+
+        eastingAtProjectionCenterType = 
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EastingAtProjectionCenter);
+        method.AddParameterType (eastingAtProjectionCenterType);
+   
+        northingAtProjectionCenterType = 
+             SRSCartographicProjectionParameterType.GetParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.NorthingAtProjectionCenter);
+        method.AddParameterType (northingAtProjectionCenterType);
+
+        // add the default values if required
+        if (true == defaultParameters)
+            {
+            IOgcCartographicProjectionParameter unknownParameter;
+
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, scaleFactorParameterType, 0.0);
+            method.AddDefaultParameter (unknownParameter);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, latitudeCenterParameterType, 0.0);
+            method.AddDefaultParameter (unknownParameter);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, longitudeCenterParameterType, 0.0);
+            method.AddDefaultParameter (unknownParameter);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, eastingAtProjectionCenterType, 0.0);
+            method.AddDefaultParameter (unknownParameter);
+            unknownParameter = SRSCartographicProjectionParameter.CreateParameter (objectFactory, northingAtProjectionCenterType, 0.0);
+            method.AddDefaultParameter (unknownParameter);
+            }
+        }
+
+/// <summary>
+/// Always returns null, so no geographic domain is worked out for this method.
+/// </summary>
+public static IOgcGeographicDomain  CalculateGeographicDomain (IOgcCartographicProjection projection)
+    {
+    return null;
+    }
+
+
+#region IDisposable members
+/// <summary>
+/// Finalization is suppressed before Finalize is called directly, so cleanup runs here once.
+/// </summary>
+public void Dispose()
+    {
+    System.GC.SuppressFinalize(this);
+    Finalize();
+    }
+#endregion
+
+    }   // end SRSPolarStereoGraphicMethod
+
+}   // end Bentley.Geospatial.SpatialReferenceSystems

@@ -1,0 +1,236 @@
+using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
+
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Cartographic projection method for polyconic. Its parameter types are origin latitude,
+    /// origin longitude, false easting and false northing.
+    /// </summary>
+    public class SRSPolyconicMethod : SRSCartographicProjectionMethod
+    {
+        /// <summary>
+        /// Passes no parameter type provider or object factory. defaultParameters decides whether
+        /// zero-valued defaults are added.
+        /// </summary>
+        public
+        SRSPolyconicMethod
+        (
+        [MarshalAs(UnmanagedType.U1)]
+         bool defaultParameters
+       )
+        {
+            // Stays false if Construct throws. The finally block then calls Destroy on the partly
+            // built object before the exception propagates.
+            bool constructed = false;
+            try
+            {
+                Construct (
+                        this,
+                        null,
+                        null,
+                        defaultParameters
+                );
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                {
+                    Destroy();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Overload for callers that supply their own provider and factory. The other overloads
+        /// pass null for either one.
+        /// </summary>
+        public
+        SRSPolyconicMethod
+        (
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                            objectFactory,
+            [MarshalAs(UnmanagedType.U1)]
+            bool                                           defaultParameters
+       )
+        {
+            bool constructed = false;
+            try
+            {
+                Construct (
+                        this,
+                        paramTypeProvider,
+                        objectFactory,
+                        defaultParameters
+                );
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                {
+                    Destroy();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same as the overload above with defaultParameters false. Types are declared but no
+        /// defaults are added.
+        /// </summary>
+        public
+        SRSPolyconicMethod
+        (
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                            objectFactory
+        )
+        {
+            bool constructed = false;
+            try
+            {
+                Construct (
+                    this,
+                    paramTypeProvider,
+                    objectFactory,
+                    false
+            );
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                {
+                    Destroy();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Only a provider is given, so Construct receives a null object factory and adds no
+        /// defaults.
+        /// </summary>
+        public
+        SRSPolyconicMethod
+        (
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider
+        )
+        {
+            bool constructed = false;
+            try
+            {
+                Construct (
+                        this,
+                        paramTypeProvider,
+                        null,
+                        false
+                );
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                {
+                    Destroy();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Parameterless form: null provider, null factory, no defaults.
+        /// </summary>
+        public
+        SRSPolyconicMethod()
+        {
+            bool constructed = false;
+            try
+            {
+                Construct (
+                        this,
+                        null,
+                        null,
+                        false
+                );
+                constructed = true;
+            }
+            finally
+            {
+                if (!constructed)
+                {
+                    Destroy();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Static and taking the method as an argument, so any IOgcCartographicProjectionMethod can
+        /// be configured as polyconic. The ID and reversibility are set before the parameter types
+        /// are fetched.
+        /// </summary>
+        public static void Construct (
+            IOgcCartographicProjectionMethod                method,
+            ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+            IOgcSRSObjectFactory                            objectFactory,
+            [MarshalAs(UnmanagedType.U1)]
+            bool                                           defaultParameters
+        )
+        {
+            method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.Polyconic);
+            method.SetReversible (true);
+
+            //   Get / Create the parameter types.
+
+            IOgcCartographicProjectionParameterType     paramTypeOrigin_Lat = null;
+            IOgcCartographicProjectionParameterType     paramTypeOrigin_Long = null;
+            IOgcCartographicProjectionParameterType     paramTypeFalse_Easting = null;
+            IOgcCartographicProjectionParameterType     paramTypeFalse_Northing = null;
+            // The types are kept in locals because the default block below must reuse these same
+            // objects.
+            paramTypeOrigin_Lat = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Latitude); ;
+            method.AddParameterType (paramTypeOrigin_Lat);
+            paramTypeOrigin_Long = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.Origin_Longitude); ;
+            method.AddParameterType (paramTypeOrigin_Long);
+            paramTypeFalse_Easting = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Easting); ;
+            method.AddParameterType (paramTypeFalse_Easting);
+            paramTypeFalse_Northing = SRSCartographicProjectionParameter.SRSGetOgcCartographicProjectionParameterType (paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.False_Northing); ;
+            method.AddParameterType (paramTypeFalse_Northing);
+
+            // When false, only the four types are declared and no default parameter is created.
+            if (defaultParameters)
+            {
+                IOgcCartographicProjectionParameter     param = null;
+
+                // Every default is 0.0 and is built from a type fetched above. The origin is at
+                // latitude 0, longitude 0, with false easting and northing of 0.
+                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Lat, 0.0); ;
+                method.AddDefaultParameter (param);
+                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeOrigin_Long, 0.0); ;
+                method.AddDefaultParameter (param);
+                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Easting, 0.0); ;
+                method.AddDefaultParameter (param);
+                param = SRSCartographicProjectionParameter.SRSCreateDefaultOgcCartographicProjectionParameter (objectFactory, paramTypeFalse_Northing, 0.0); ;
+                method.AddDefaultParameter (param);
+            }
+        }
+
+        /// <summary>
+        /// Always returns null, whatever projection is passed. Callers get no geographic domain
+        /// from this method.
+        /// </summary>
+        public static
+        IOgcGeographicDomain CalculateGeographicDomain (IOgcCartographicProjection projection)
+        {
+            return (null);
+        }
+
+        /// <summary>
+        /// Runs the finalizer immediately. SuppressFinalize first keeps the garbage collector from
+        /// running it again. The reflective call to Object.Finalize dispatches to the most derived
+        /// override.
+        /// </summary>
+        public void FinalizeNow() { System.GC.SuppressFinalize(this); typeof(object).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(this, null); }
+    };
+};

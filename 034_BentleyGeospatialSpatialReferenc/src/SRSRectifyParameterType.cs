@@ -1,0 +1,28 @@
+namespace Bentley.Geospatial.SpatialReferenceSystems 
+{
+    using System;
+    using Bentley.Ogc.SpatialReferenceSystems;
+    using static Bentley.Ogc.SpatialReferenceSystems.IOgcCartographicProjectionParameterType;
+
+    public partial class SRSRectifyParameterType : SRSCartographicProjectionParameterType
+    {
+        // Constructor
+        public SRSRectifyParameterType(IOgcSRSObjectFactory objectFactory)
+        {
+            // All setup happens in the shared static Construct so both constructors configure the
+            // type identically.
+            Construct(this, objectFactory);
+        }
+
+        public SRSRectifyParameterType()
+        {
+            // Construct receives a null factory here, so it must not rely on one.
+            Construct(this, null);
+        }
+
+        ~SRSRectifyParameterType()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

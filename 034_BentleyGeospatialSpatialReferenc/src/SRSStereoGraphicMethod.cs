@@ -1,0 +1,102 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+    /// <summary>
+    /// Stereographic method with six parameter types, including scale factor and parallel scale.
+    /// </summary>
+    public class SRSStereoGraphicMethod : SRSCartographicProjectionMethod
+    {
+        public SRSStereoGraphicMethod(bool defaultParameters)
+        {
+            Construct(this, null, null, defaultParameters);
+        }
+
+        public SRSStereoGraphicMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            Construct(this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+        public SRSStereoGraphicMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory)
+        {
+            Construct(this, paramTypeProvider, objectFactory, false);
+        }
+
+        public SRSStereoGraphicMethod(ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+            Construct(this, paramTypeProvider, null, false);
+        }
+
+        public SRSStereoGraphicMethod()
+        {
+            Construct(this, null, null, false);
+        }
+
+        /// <summary>
+        /// A zero parallel scale default is added on every call; the other five defaults only when
+        /// defaultParameters is true.
+        /// </summary>
+        public static void Construct(IOgcCartographicProjectionMethod method,
+                ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+            method.SetAuthorityIndependentID(IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.StereoGraphic);
+
+            (method as IOgcTransformationMethod).SetReversible(true);
+
+            IOgcCartographicProjectionParameterType falseEastingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseEasting);
+            method.AddParameterType(falseEastingType);
+
+            IOgcCartographicProjectionParameterType falseNorthingType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.FalseNorthing);
+            method.AddParameterType(falseNorthingType);
+
+            IOgcCartographicProjectionParameterType centralMeridianType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.CentralMeridian);
+            method.AddParameterType(centralMeridianType);
+
+            IOgcCartographicProjectionParameterType latitudeOfOriginType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.LatitudeOfOrigin);
+            method.AddParameterType(latitudeOfOriginType);
+
+            IOgcCartographicProjectionParameterType scaleFactorType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ScaleFactor);
+            method.AddParameterType(scaleFactorType);
+
+            IOgcCartographicProjectionParameterType parallelScaleType = Utils.GetOgcCartographicProjectionParameterType(paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.ParallelScale);
+            method.AddParameterType(parallelScaleType);
+
+            // Declared outside the if because the parallel scale default below is created
+            // regardless of the flag.
+            IOgcCartographicProjectionParameter param;
+
+            // Defaults here follow registration order up to scale factor; parallel scale is added
+            // after the block.
+            if (defaultParameters)
+            {
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseEastingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, falseNorthingType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, centralMeridianType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, latitudeOfOriginType, 0);
+                method.AddDefaultParameter(param);
+
+                param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, scaleFactorType, 0);
+                method.AddDefaultParameter(param);
+            }
+
+            // Always added, so even a method built without defaults carries this single zero
+            // parallel scale default.
+            param = Utils.CreateOgcCartographicProjectionParameter(objectFactory, parallelScaleType, 0);
+            method.AddDefaultParameter(param);
+        }
+
+        /// <summary>
+        /// No geographic domain is computed; always returns null.
+        /// </summary>
+        public static IOgcGeographicDomain CalculateGeographicDomain(IOgcCartographicProjection projection)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,112 @@
+using Bentley.Ogc.SpatialReferenceSystems;
+
+namespace Bentley.Geospatial.SpatialReferenceSystems
+{
+
+/// <summary>
+/// Projection method for EPSG_9801. It registers three parameter types: latitude and longitude of
+/// natural origin, and false easting.
+/// </summary>
+public class SRSVanDerGrintenMethod : SRSCartographicProjectionMethod
+    {
+    /// <summary>
+    /// With defaultParameters true, every registered type gets a default value of zero.
+    /// </summary>
+    public SRSVanDerGrintenMethod (bool defaultParameters)
+        {
+        SRSVanDerGrintenMethod.Construct (this, null, null, defaultParameters);
+        }
+
+    public SRSVanDerGrintenMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider,
+                                   IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        SRSVanDerGrintenMethod.Construct (this, paramTypeProvider, objectFactory, defaultParameters);
+        }
+
+    public SRSVanDerGrintenMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                                   IOgcSRSObjectFactory objectFactory)
+        {
+        SRSVanDerGrintenMethod.Construct (this, paramTypeProvider, objectFactory, false);
+        }
+
+    /// <summary>
+    /// A null object factory is passed, and defaults are never requested.
+    /// </summary>
+    public SRSVanDerGrintenMethod (ISRSCartographicProjectionParameterTypeProvider paramTypeProvider)
+        {
+        SRSVanDerGrintenMethod.Construct (this, paramTypeProvider, null, false);
+        }
+
+    public SRSVanDerGrintenMethod ()
+        {
+        SRSVanDerGrintenMethod.Construct (this, null, null, false);
+        }
+
+    /// <summary>
+    /// Each type is added before its default is created from the same object. If the order changed,
+    /// a default would refer to a type the method does not yet hold.
+    /// </summary>
+    public static void Construct (IOgcCartographicProjectionMethod method,
+                                  ISRSCartographicProjectionParameterTypeProvider paramTypeProvider, 
+                                  IOgcSRSObjectFactory objectFactory, bool defaultParameters)
+        {
+        // The identifier is set first, and the method is then marked reversible. Every instance
+        // built through Construct is reversible.
+        method.SetAuthorityIndependentID (IOgcCartographicProjectionMethod.OgcCartographicProjectionMethodID.EPSG_9801);
+
+        ((IOgcTransformationMethod) method).SetReversible (true);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 4
+        IOgcCartographicProjectionParameterType latitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8801);
+
+        method.AddParameterType (latitudeOfNaturalOriginParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 3
+        IOgcCartographicProjectionParameterType longitudeOfNaturalOriginParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8802);
+    
+        method.AddParameterType (longitudeOfNaturalOriginParameterType);
+
+        //================================================
+        // OgcCartographicProjectionParameterTypeID 1
+        IOgcCartographicProjectionParameterType falseEastingParameterType = Module1.CreateCartographicProjectionParameterType (
+            paramTypeProvider, objectFactory, IOgcCartographicProjectionParameterType.OgcCartographicProjectionParameterTypeID.EPSG_8806);
+    
+        method.AddParameterType (falseEastingParameterType);
+
+        //================================================
+
+        if (defaultParameters)
+            {
+            // Defaults are added in the same order as the types: latitude, longitude, false
+            // easting.
+            IOgcCartographicProjectionParameter latitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, latitudeOfNaturalOriginParameterType, 0);
+
+            method.AddDefaultParameter (latitudeOfNaturalOriginParameter);
+
+            IOgcCartographicProjectionParameter longitudeOfNaturalOriginParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, longitudeOfNaturalOriginParameterType, 0);
+
+            method.AddDefaultParameter (longitudeOfNaturalOriginParameter);
+
+            IOgcCartographicProjectionParameter falseEastingParameter = Module1.CreateCartographicProjectionParameter (
+                objectFactory, falseEastingParameterType, 0);
+
+            method.AddDefaultParameter (falseEastingParameter);
+            }
+        }
+
+    /// <summary>
+    /// Returns null regardless of the projection passed.
+    /// </summary>
+    public static IOgcGeographicDomain CalculateGeographicDomain (IOgcCartographicProjection projection)
+        {
+        return null;
+        }
+    }
+
+} // namespace Bentley.Geospatial.SpatialReferenceSystems

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using Bentley.ECObjects.Schema;
+using Bentley.DgnPlatformNET.DgnEC;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.XML;
+using Bentley.ECObjects.IO.Json;
+using Bentley.ECObjects.IO;
+
+using Bentley.Ustn;
+
+namespace Bentley.IModelToolkit.DgnUtilities
+{
+    internal class IModelECSchema
+    {
+
+        /// <summary>
+        /// Strips the last four dot-separated parts from the file name; with fewer than four dots
+        /// the result is empty.
+        /// </summary>
+        private static String ParseSchemaName(String fullSchemaPath)
+        {
+            String result = String.Empty;
+            String fileName = Path.GetFileName(fullSchemaPath);
+            if ((fileName != null) && (fileName.Length > 0))
+            {
+                int curIndex = fileName.Length;
+                int dotCount = 0;
+                do
+                {
+                    // Searching from curIndex - 1 steps left past the dot found last time.
+                    curIndex = fileName.LastIndexOf('.', (curIndex - 1));
+                    if (curIndex == -1)
+                        break;
+                    ++dotCount;
+                } while (dotCount < 4);
+                if (curIndex != -1)
+                    result = fileName.Substring(0, curIndex);
+            }
+            return result;
+        } // ParseSchemaName
+
+    }// class IModelECSchema
+}//namespace Bentley.IModelToolkit.DgnUtilities

@@ -1,0 +1,27 @@
+namespace Bentley.Map.Mobile.NativeApiWrapper
+{
+    public static class CoordsHelper
+    {
+        /// <summary>
+        /// Returns null when the active model has no geographic coordinate system; otherwise
+        /// returns the system's name.
+        /// </summary>
+        public static unsafe string GetCoordName()
+        {
+            var modelRef = Module1.mdlModelRef_getActive();
+            var cs = Module1.PsActiveGCS(modelRef, true);
+            if (cs == null)
+            {
+                return null;
+            }
+            var namePtr = Module1.GCS_getName((Bentley.GeoCoordinates.BaseGCS*)cs);
+            // Copies the name into a managed string before the native buffer is freed below, so
+            // the returned value stays valid.
+            var gcsName = new string(namePtr);
+            Module1.dlmSystem_mdlFree(namePtr);
+            Module1.dlmSystem_mdlFree(cs);
+            Module1.dlmSystem_mdlFree(modelRef);
+            return gcsName;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Syrofen.Support.Cad
+{
+    /// <summary>
+    /// Point is zero, so it is this enum's default value.
+    /// </summary>
+    public enum CADEntityType
+    {
+        Point = 0,
+        Polyline,
+        Area,
+        Text,
+        Rectangle,
+        Points,
+    }
+
+}

@@ -1,0 +1,14 @@
+namespace Syrofen.Support.Library
+   {
+   /// <summary>
+   /// Trace verbosity levels; higher values mean more output and Off is zero.
+   /// </summary>
+   public enum HmTraceLevel
+      {
+      Off         = 0,       
+      Release     = 1,      
+      Debug       = 2,        
+      Debug1      = 3,      
+      Debug2      = 4,      
+      }
+   }

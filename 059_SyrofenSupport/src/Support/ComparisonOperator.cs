@@ -1,0 +1,18 @@
+namespace Syrofen.Support.Support
+   {
+   /// <summary>
+   /// Operator applied in a filter; NoOperator is zero, the default.
+   /// </summary>
+   public enum ComparisonOperator
+      {
+      NoOperator,
+      EqualTo,
+      NotEqualTo,
+      GreaterThan,
+      GreaterThanOrEqualTo,
+      LessThan,
+      LessThanOrEqualTo,
+      Contains,
+      BeginsWith
+      }
+   }

@@ -1,0 +1,95 @@
+namespace Syrofen.Support.Support
+   {
+   //*******************************************************
+   /// <summary cref="HmiProductBeta" lastEdit='5/5/97'>
+   /// Specify version info.
+   /// </summary>
+   /// <seealso cref="HmiProduct" >
+   /// <seealso cref="HmiProductName">
+   /// <seealso cref="HmiProductRelease">
+   //*******************************************************
+   public enum HmiProductBeta
+      {
+      /// <summary>
+      /// None
+      /// </summary>
+      None,
+
+      /// <summary>
+      /// Test
+      /// </summary>
+      Test,
+
+      /// <summary>
+      /// Garvivik
+      /// </summary>
+      Garvivik,
+
+      /// <summary>
+      /// Vegas
+      /// </summary>
+      Vegas,
+
+      /// <summary>
+      /// Ixsalio
+      /// </summary>
+      Ixsalio,
+
+      /// <summary>
+      /// Hammer
+      /// </summary>
+      Hammer,
+
+      /// <summary>
+      /// Idaho
+      /// </summary>
+      Idaho,
+
+      /// <summary>
+      /// UDX
+      /// </summary>
+      UDX,
+
+      /// <summary>
+      /// Idaho_WaterCAD
+      /// </summary>
+      Idaho_WaterCAD,
+
+      /// <summary>
+      /// Melrevik
+      /// </summary>
+      Melrevik,
+      /// <summary>
+      /// Toronto
+      /// </summary>
+      Toronto,
+      /// <summary>
+      /// Zendadex
+      /// </summary>
+      Zendadex,
+      /// <summary>
+      /// Montana
+      /// </summary>
+      Montana,
+      /// <summary>
+      /// Gas Analysis
+      /// </summary>
+      GasAnalysis = 14,
+      /// <summary>
+      /// Melrevik UK (UK Storm)
+      /// </summary>
+      Melrevik_UK = 15,      
+      /// <summary>
+      /// Washington
+      /// </summary>
+      Washington = 16,
+      /// <summary>
+      /// Control Room
+      /// </summary>
+      ControlRoom = 17,
+      /// <summary>
+      /// SUE
+      /// </summary>
+      SUE = 18
+      }
+   }

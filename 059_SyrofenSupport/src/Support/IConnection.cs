@@ -1,0 +1,10 @@
+namespace Syrofen.Support.Support
+   {
+   /// <summary>
+   /// Connection that can be closed explicitly.
+   /// </summary>
+   public interface IConnection
+      {
+      void CloseConnection ();
+      }
+   }

@@ -1,0 +1,14 @@
+namespace Syrofen.Support.Support
+   {
+   /// <summary>
+   /// Where a document lives; Invalid marks a specification that could not be resolved.
+   /// </summary>
+   public enum SyrofenDocumentSpecificationType
+      {
+      Local,
+      ProjectWise,
+      Multifile,
+      Invalid,
+      PWCS
+      }
+   }

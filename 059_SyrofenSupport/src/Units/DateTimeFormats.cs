@@ -1,0 +1,33 @@
+namespace Syrofen.Support.Units
+   {
+   public enum DateTimeFormats
+      {
+      /// <summary>
+      /// Format Output similar to "1.3 Days", "13.2 hrs", "81.2 mins", "12.4 secs", 
+      /// "627 msecs", "4.78 ms".
+      /// </summary>
+      ElapsedTimeShort=0,
+
+      /// <summary>
+      /// Format Output similar to "2 Days 1:34:12.804", "1:34:12.804", "12:13", "45 mins", 
+      /// "18 secs", "212 msecs", "11.4 ms".
+      /// </summary>
+      ElapsedTimeLong=1,
+
+      /// <summary>
+      /// From ShortTime on the members take 2, 3 and so on in order; inserting a member shifts
+      /// every later value, so append new ones.
+      /// </summary>
+      ShortTime=2,
+      LongTime,
+      ShortDate,
+      LongDate,
+      ShortDateAndShortTime,
+      ShortDateAndLongTime,
+      LongDateAndShortTime,
+      LongDateAndLongTime,
+      SortableDateTime,
+      UniversalSortableDateTime,
+      UniversalFullDateAndTime
+      }
+   }

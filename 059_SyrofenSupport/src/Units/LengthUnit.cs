@@ -1,0 +1,23 @@
+namespace Syrofen.Support.Units
+{
+	/// <summary> LengthUnit
+	/// </summary>
+	public enum LengthUnit 
+	{
+		/// <summary>
+		/// Members start at 1; zero is not a valid unit.
+		/// </summary>
+		Meters = 1,
+		Kilometers,
+		Centimeters,
+		Millimeters,
+		Feet,
+		Mfeet,
+		Millifeet,
+		Inches,
+		Yards,
+      Miles,
+		Decimeters,
+		USSurveyFoot
+	};
+}

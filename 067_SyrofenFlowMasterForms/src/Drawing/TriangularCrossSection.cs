@@ -1,0 +1,232 @@
+using System.Drawing;
+
+namespace Syrofen.FlowMaster.Forms.Drawing {
+	/// <summary>
+	/// 
+	/// Class Name: TriangularCrossSection
+	/// Variables: (TopLine - Line that represents the top edge of a water body.
+	///				   LeftLine - Line that represents the left side of the water body
+	///				   RightLine - Line that represents the right side of the water body.
+	///				   Depth - a double representing the depth of the water body
+	///				   LeftSideSlope - a double representing the left side slope of the water body
+	///				   RightSideSlope - a double representing the right side slope of the water body
+	///				   TopWidth - a double representing the top width of the water body.
+	/// <p>
+	/// Description: This class inherits the base CrossSectionBase class. It is this class that serves 
+	///					to create the graphical properties of the Triangular Channel element. 
+	///					It contains all functions necessary to draw the Triangular cross section. 
+	/// </p>
+	/// </summary>
+	public class TriangularCrossSection : CrossSectionBase {
+		
+		#region Member Variables
+		private SurfaceLine m_TopLine;
+		private Line m_LeftLine;
+		private Line m_RightLine;
+		private double m_Depth;
+		private double m_TopWidth;
+		private double m_LeftSideSlope;
+		private double m_RightSideSlope;
+		
+
+		private Ruler m_RulerBottomWidth = new Ruler();
+		private	Ruler m_RulerDepth = new Ruler();
+		private Scale m_Scale = new Scale();
+		
+		#endregion
+		public TriangularCrossSection(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+			: base(aElementEditorModel) {
+			InitializeValues();
+		}
+		#region Public Methods
+
+		/// <summary>
+		/// Generates the project description.
+		/// </summary>
+		public override string GenerateProjectDescription() {
+			#region Generate Project Description
+
+			string projectDescription;
+
+			projectDescription = Syrofen.Support.Support.TextManager.Current["fmWorksheet"] + ":      \t" + this.TriangularWorksheetElement.Label;
+			projectDescription = projectDescription + "\n" + Syrofen.Support.Support.TextManager.Current["fmFlowElement"] + ":   \t" + Syrofen.Support.Support.TextManager.Current["fmTriangularChannel"];
+			projectDescription = projectDescription + "\n" + Syrofen.Support.Support.TextManager.Current["fmFrictionMethod"] + ":\t" + Syrofen.Support.Support.TextManager.Current[FlowMaster.Domain.EnumStringReference.Instance.GetReference(this.TriangularWorksheetElement.SelectedFrictionMethod)];
+			projectDescription = projectDescription + "\n" + Syrofen.Support.Support.TextManager.Current["fmSolveFor"] + ":      \t" + Syrofen.Support.Support.TextManager.Current[FlowMaster.Domain.EnumStringReference.Instance.GetReference(this.TriangularWorksheetElement.WorksheetSolveFor)];
+			return projectDescription;
+
+			#endregion
+		}
+
+		public override void InitializeValues() {
+			#region Initialize Values
+
+            // A failed read keeps the earlier values.
+            try
+            {
+			m_TopWidth = this.TriangularWorksheetElement.TopWidth;
+			m_Depth = this.TriangularWorksheetElement.Depth;
+			m_LeftSideSlope = this.TriangularWorksheetElement.LeftSideSlope;
+			m_RightSideSlope = this.TriangularWorksheetElement.RightSideSlope;
+            }			
+            catch {}
+			#endregion
+		}
+		#endregion
+
+		#region Drawing Methods
+
+		public override void Draw(System.Drawing.Graphics aGraphics) {
+			#region Draw
+
+            // Exceptions are swallowed, so a failing field lookup leaves a partial drawing.
+            try {
+			
+				SetDrawingPane(20, 100, 20, 100, (int)aGraphics.VisibleClipBounds.Width, (int)aGraphics.VisibleClipBounds.Height);
+				RefreshBaseDiagram();
+				Pen pen = new Pen(Color.Black, 2.0f);
+				this.ScaleDrawing(this.DrawingScaleHorizontal, this.DrawingScaleVertical);
+				this.TranslateDrawing(this.HorizontalTranslate, this.VerticalTranslate);
+
+				m_LeftLine.Draw(aGraphics, pen);
+				m_RightLine.Draw(aGraphics, pen);
+
+				//Draw Surface.
+				pen.Color = Color.Blue;   //separates surface from other lines 
+				m_TopLine.Draw(aGraphics, pen);
+								
+				m_RulerDepth.Text = ((Framework.Adapting.UnitizedDomainFieldDefinition)(TriangularElementEditorModel.FieldDefinitionNamed("NormalDepth"))).Value.ToString() + " " + ((Framework.Adapting.UnitizedDomainFieldDefinition)(TriangularElementEditorModel.FieldDefinitionNamed("NormalDepth"))).DisplayUnit.Label.ToString(); 
+				// The ruler is placed 30 pixels right of the surface's right end.
+				m_RulerDepth.x = (int)(m_TopLine.x2 + 30);
+				m_RulerDepth.y = (int)(((m_TopLine.y2 + m_RightLine.y2) / 2));
+				// The ruler length is the distance from the surface to the vertex. Its text comes
+				// from the NormalDepth field.
+				m_RulerDepth.m_Length = m_RightLine.y2 - m_TopLine.y2;
+				m_RulerDepth.m_Angle = 90;
+				m_RulerDepth.Draw(aGraphics);
+				
+				m_Scale.x = (int)aGraphics.VisibleClipBounds.Width  - 50;
+				m_Scale.y = (int)aGraphics.VisibleClipBounds.Height - 70;
+				m_Scale.m_AspectRatio = m_AspectRatio;
+				m_Scale.Draw(aGraphics);
+             }
+             catch {}
+			#endregion
+		}
+		#endregion
+
+		#region Private Methods
+
+		/// <summary>
+		/// Refreshes the base diagram.
+		/// </summary>
+		public override void RefreshBaseDiagram() {
+			#region Refresh Base Diagram
+
+			m_TopLine = new SurfaceLine();
+			m_LeftLine = new Line();
+			m_RightLine = new Line();
+			// The lines are rebuilt, so translations from the previous draw are discarded.
+			this.ScaleDrawing(this.AspectRatio, 1.0f);
+
+			#endregion
+		}
+
+		/// <summary>
+		/// Refreshes the bounding box.
+		/// </summary>
+		public override void RefreshBoundingBox() {
+			#region Refresh Bounding Box
+
+			m_TopBound = this.m_LeftLine.y1;
+			m_BottomBound = this.m_LeftLine.y2;
+			this.m_LeftBound = this.m_LeftLine.x1;
+			// The right bound is the right side's upper freeboard end, which lies beyond the top
+			// width.
+			m_RightBound = this.m_RightLine.x1;
+
+			#endregion
+		}
+
+		/// <summary>
+		/// Scales a drawing. Used to scale all elements of the cross section diagram and surface line
+		/// by a scale passed in based on the window size of the cross sector diagram.
+		/// </summary>
+		/// <param name="aScaleHorizontal" type="float">
+		///     <para>
+		/// Horizontal scale factor.
+		///     </para>
+		/// </param>
+		/// <param name="aScaleVertical" type="float">
+		///     <para>
+		/// Vertical scale factor.
+		///     </para>
+		/// </param>
+		private void ScaleDrawing(float aScaleHorizontal, float aScaleVertical) {
+			#region ScaleDrawing
+			//Top Line.
+			this.m_TopLine.x1 = 0;
+			this.m_TopLine.y1 = 0;
+			this.m_TopLine.x2 = (float)this.m_TopWidth * aScaleHorizontal;
+			this.m_TopLine.y2 = 0;
+
+			//Left Line.
+			this.m_LeftLine.x1 = -0.1f * (float)(this.m_Depth * this.m_LeftSideSlope * aScaleHorizontal);
+			this.m_LeftLine.y1 = -0.1f * (float)this.m_Depth * aScaleVertical;
+			this.m_LeftLine.x2 = (float)(this.m_Depth * this.m_LeftSideSlope * aScaleHorizontal);
+			this.m_LeftLine.y2 = (float)this.m_Depth * aScaleVertical;
+
+			//Right Line.
+			this.m_RightLine.x1 = this.m_TopLine.x2 + 0.1f * (float)(this.m_Depth * this.m_RightSideSlope * aScaleHorizontal);
+			this.m_RightLine.y1 = -0.1f * (float)this.m_Depth * aScaleVertical;
+			// Both sides share one bottom point, taken from the left side. The vertex position
+			// depends only on the left slope, so the right side's angle follows from the top
+			// width.
+			this.m_RightLine.x2 = this.m_LeftLine.x2;
+			this.m_RightLine.y2 = this.m_LeftLine.y2;
+
+			#endregion
+		}
+
+		/// <summary>
+		/// Positions the drawing horizontally and vertically.
+		/// </summary>
+		/// <param name="x" type="float">
+		///     <para>
+		/// Horiztonal position of the drawing relative to the drawin pane.
+		///     </para>
+		/// </param>
+		/// <param name="y" type="float">
+		///     <para>
+		/// Vertical position of the drawing relative to the drawing pane.
+		///     </para>
+		/// </param>
+		private void TranslateDrawing(float x, float y) {
+			#region TranslateDrawing
+
+			//Move all objects within the drawing to the desired
+			//location.
+			m_TopLine.Translate(x,y);
+			m_LeftLine.Translate(x,y);
+			m_RightLine.Translate(x,y);
+			#endregion
+		}
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// ElementEditorModel for the editor.
+		/// </summary>
+		private Syrofen.FlowMaster.Adapting.Channels.TriangularElementEditorModel TriangularElementEditorModel {
+			get { return (Syrofen.FlowMaster.Adapting.Channels.TriangularElementEditorModel)ElementEditorModel; }
+		}
+
+		/// <summary>
+		/// Element being edited.
+		/// </summary>
+		private Syrofen.FlowMaster.Domain.TriangularWorksheetElement TriangularWorksheetElement {
+			get { return (Syrofen.FlowMaster.Domain.TriangularWorksheetElement)TriangularElementEditorModel.CurrentElement; }
+		}
+	#endregion
+}
+}

@@ -1,0 +1,239 @@
+using System;
+
+namespace Syrofen.Calculations.GVFSolver
+{
+	/// <summary>
+	/// Link Type
+	/// </summary>
+	public enum LinkTypeEnum
+	{
+		Conduit,
+	}
+
+	/// <summary>
+	/// Node type
+	/// </summary>
+	public enum NodeTypeEnum
+	{
+		/// <summary>
+		/// Node kinds: manholes and outfalls, the two node types whose sump elevations NodeDesigner
+		/// sets.
+		/// </summary>
+		Manhole,
+		Outfall
+	}
+
+	/// <summary>
+	/// The input method (calculation and specify) for design modes.
+	/// </summary>
+	public enum InletMethod
+	{
+		Calculation,
+		Maximun,
+		Percentage,
+		TotalBasedCurve,
+		HeadBasedCurve,
+		FullCapture
+	}
+
+    /// <summary>
+    /// The input type of the inlet
+    /// </summary>
+	public enum InletType
+	{
+		Comb,
+		Curb,
+		Ditch,
+		Grate,
+		Slot,
+
+        /// <summary>
+        /// The members before KerbUK take implicit values 0 to 6; add new members here, below 100,
+        /// so the UK values are not shifted.
+        /// </summary>
+        FlowVsCapturedCurve_OnGrade,
+        DepthVsCapturedCurve_InSag,
+
+        // UK inlet
+        KerbUK = 100,
+        GratingUK = 101
+	}
+	
+	/// <summary>
+	/// Inlet location property
+	/// </summary>
+	public enum InletLoc
+	{
+		OnGrade,
+		InSag
+	}
+
+	/// <summary>
+    /// Specifies the structure loss mode when calculating RENDATIA and EGL.
+	/// </summary>
+	public enum StructureLossMode
+	{
+		RENDATIABased,
+		EGLBased
+	}
+
+	/// <summary>
+    /// Specifies the headloss calculation mode for conduits when calculating RENDATIA and EGL.
+	/// </summary>
+	public enum HeadlossMode
+	{
+		RENDATIABased,
+		EGLBased
+	}
+
+	
+	/// <summary>
+	/// Average Velocity Method used to estimate the v^2/2g for average velocity head on EGL. 
+	/// </summary>
+	public enum AverageVelocityMethod
+	{
+		UniformFlow,
+		FullDepth,
+		SimpleAverage,
+		WeightedAverage,
+		FullFlowCapacity
+	}
+
+	/// <summary>
+	/// Consecutive super critical method type.
+	/// </summary>
+	public enum ConsecutiveSuperMethod
+	{
+		UseCriticalDepth,
+		UseNormalSepth
+	}
+
+	/// <summary>
+	/// Control type on outlet. This is only a basic control type simpler than SWMM5.
+	/// </summary>
+	public enum ControlType
+	{
+		OrificeRec,
+		OrificeCir,
+		WeirSide,
+		WeirRec,
+		WeirVnotch,
+		WeirTrap,
+		Function,
+        DepthFlowTable
+	}
+
+    /// <summary>
+    /// Values are explicit, so they can be stored as numbers.
+    /// </summary>
+    public enum SewerRunMode
+    {
+        Steady = 0,
+        EPS = 1
+    }
+
+	public enum PatternType
+	{
+		Stepwise,
+		Continuous
+	}
+
+	public enum SewerUniteLoadType
+	{
+		AreaBased,
+		CountBased,
+		DischargeBased,
+		PopulationBased
+
+	}
+
+	public enum SewerExtremFlowMethodType	
+	{
+		TablePopulationFactor,
+		TableBaseloadFactor,
+		EquationPopulationFactor,
+		EquationBaseloadFactor,
+		None,
+		Constant
+	}
+
+    public enum SewerInfiltrationType
+    {
+        None,
+        LinkLength,
+        RiseLength,
+        SurfaceArea,
+        CountBased,
+        Hydrograph,
+        Pattern
+    }
+
+    /// <summary>
+    /// The run mode of GVF Solver
+    /// </summary>
+	public enum RunMode
+	{
+		Analysis,
+		Design
+	}
+
+	/// <summary>
+	/// Sequence of the design of an individual Conduit, computing methodology used to obtain conduit 
+	/// area required.   
+	/// </summary>
+	public enum DesignStepType
+	{
+		/// <summary>
+		/// The order gives the values 0 to 2; adding members in the middle changes stored values.
+		/// </summary>
+		Normal, 
+		IncreaseAndDecreasePipeSizesAfterDesignRun, 
+		IncreasePipeSizeAfterAnalysisRun  
+	}
+
+	/// <summary>
+	/// Conduit disharge calculation method.
+	/// </summary>
+	public enum DesignConduitDischargeCalculationMethod{
+		IncludeFlowTravelTime,
+		IngnoreFlowTravelTime 
+	}
+
+	/// <summary>
+	/// Outlet structure carryover method type.
+	/// </summary>
+    public enum CarryoverMethod
+    {
+        UseCA, 
+        UseFlow
+    }
+
+    /// <summary>
+    /// The calculation type of GVF Solver
+    /// </summary>
+	public enum CalculationType
+	{
+		BackwaterAnalysis,
+		CapacityAnalysis
+	}
+
+    /// <summary>
+    /// The backwater calculation method.
+    /// </summary>
+    public enum BackwaterCalculationType
+    {
+        DirectStep,
+        StandardStep,
+        Hybrid
+    }
+
+    /// <summary>
+    /// Explicit values 0 to 2 keep stored numbers stable.
+    /// </summary>
+    public enum ConduitSizeAjustmentType
+    {
+        Normal = 0,
+        IncreaseSize = 1,
+        DecreaseSize = 2
+    }
+}

@@ -1,0 +1,1214 @@
+using System ;
+using Syrofen.Calculations.HHSolver.Domain ;
+using Syrofen.Domain.StormSewer ;
+using Syrofen.Support.Support ;
+
+namespace Syrofen.Calculations.HHSolver.Support
+{
+	/// <summary>
+	/// Working record for the solver, with one public field per value. Clone copies every field one
+	/// by one, so a new field needs a line in Clone and, if it should be reset, a line in
+	/// InitializeFieldData.
+	/// </summary>
+	public class CalcDataType : ICloneable<CalcDataType>
+	{
+		public CalcOutletType OTL ;
+		public ReportSetupType REP ;
+		public double Ai ;
+		public double Ap ;
+		public double AreaContour ;
+		public double AreaScale ;
+		public double At ;
+		public int BuildLocal ;
+		public double C ;
+		public double ChnFactor ;
+		public double CN ;
+		public double CNi ;
+		public double CNp ;
+		public double Ds ;
+		public double Dt ;
+		public double DurStorm ;
+		public double Eps ;
+		public double Eps2 ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormCNi ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormCNp ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormHYG ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormQue ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormRain ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormTc ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormGUH ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormDUH ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormXsection ;
+		public int Free ;
+		public string Freq ;
+		public int HYGmethod ;
+		public double i ;
+		public double ic ;
+		public double Ip ;
+		public double K ;
+		public double Kp ;
+		public double Krc ;
+		public double Ks ;
+		public double KsUD ;
+		public double L ;
+		public double Lag ;
+		public int LastZero ;
+		public double Lf ;
+		public double Lm ;
+		public double mA ;
+		public double mATotal ;
+		public int MaxIncrI ;
+		public int MaxIncrO ;
+		public double mBaseWidth ;
+		public int mChanMatch ;
+		public int mChanType ;
+		public double mD ;
+		public double MDiam ;
+		public double mElev ;
+		public double mF ;
+		public int mFilter ;
+		public double mHd ;
+		public double mIE ;
+		public double MinElevVol ;
+		public int mLCR ;
+		public double mLss ;
+		public int mMainSeg ;
+		public double mMaxY ;
+		public double mMinY ;
+		public double mN ;
+		public int mnBreaks ;
+		public int mnCurves ;
+		public bool mNoPrint ;
+		public int mnOthers ;
+		public int mnSubSec ;
+		public int mnXY ;
+		public double mObankChanN ;
+		public double mObankLtn ;
+		public double mObankLtX ;
+		public double mObankRtn ;
+		public double mObankRtX ;
+		public double mP ;
+		public double mPdepth ;
+		public int mPhead ;
+		public double mPrevE ;
+		public double mPrevQ ;
+		public double mPtopWidth ;
+		public double mQchn ;
+		public double mQtotal ;
+		public double mR ;
+		public double mRss ;
+		public double mS ;
+		public int mSegNo ;
+		public int mSolve ;
+		public int mSplitFlows ;
+		public double mSplitFlowTop ;
+		public int mSpot ;
+		public double[] mSpotFlow ;
+		public double mTblIncrQ ;
+		public double mTblMaxQ ;
+		public double mTblMinQ ;
+		public double mTopChn ;
+		public double mTopWidth ;
+		public double mTopWidthTotal ;
+		public double mV ;
+		public bool mWasRead ;
+		public int mWn ;
+		public double mWP ;
+		public double mWPTotal ;
+		public double mXL ;
+		public string mXPlotType ;
+		public double mXR ;
+		public string mYPlotType ;
+		public double N ;
+		public int nElevContour ;
+		public int nElevTable ;
+		public int nFields ;
+		public int nHYGpts ;
+		public int nRainPts ;
+		public int nUHfilePts ;
+		public int nUnitPts ;
+		public double P ;
+		public double Pa ;
+		public double Pa1 ;
+		public int Paved ;
+		public double Pfract ;
+		public double Pi ;
+		public int PrcntCompleteStatus ;
+		public int PrintEq ;
+		public double Pt ;
+		public double Qa ;
+		public double Qp ;
+		public double QpH ;
+		public double QpUH ;
+		public double Qqi ;
+		public double Qr ;
+		public double R ;
+		public double Rai ;
+		public double Rai1 ;
+		public double Rap ;
+		public double Rap1 ;
+		public double Rii ;
+		public double Rip ;
+		public double Rwt ;
+		public double ScaleW ;
+		public int SeriesConverge ;
+		public double Sf ;
+		public double Si ;
+		public double SliceWidth ;
+		public double Sp ;
+		public double StepP ;
+		public double StepQ ;
+		public double Stormt ;
+		public double TblIncr ;
+		public double TbUH ;
+		public double Tc ;
+		public double Temp1 ;
+		public double tHYGend ;
+		public double tHYGstart ;
+		public double tHYGstep ;
+		public double TooMany ;
+		public double TopElev ;
+		public double TopLength ;
+		public double TopWidth ;
+		public double TP ;
+		public double TpH ;
+		public double TpUH ;
+		public double tRainEnd ;
+		public double tRainStart ;
+		public double tRainStep ;
+		public double TrRatio ;
+		public double TrUH ;
+		public double tSCS ;
+		public double tSCSud ;
+		public int UHc1 ;
+		public int UHd1 ;
+		public int UHflag ;
+		public int UHimperv ;
+		public int UseImpervArea ;
+		public string USID ;
+		public int usNmbr ;
+		public string usType ;
+		public double Vel ;
+		public double Vh ;
+		public double Vi ;
+		public double VolPond ;
+		public int Voltype ;
+		public double Vp ;
+		public double Vri ;
+		public double Vrp ;
+		public double Wp ;
+		public double WsubmergedR ;
+		public double WsubmergedTW ;
+		public double RainFract ;
+		public int mCalcTable ;
+		public double HYGpeaktime ;
+		public double HYGpeak ;
+		public int HYGpeakcount ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormHYGoverlay ;
+		public double HYGmaxOutflow ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormCN ;
+		public double[] PrecipDepth ;
+		public double[] PrecipFreq ;
+		public int HYGinfiltration ;
+		public double UsrDefC ;
+		public double UsrDefCN ;
+		public double UsrDefAp ;
+		public int HYGtc ;
+		public double UsrDefTc ;
+		public double UsrDefApF ;
+		public int HYGinfiltrationImp ;
+		public int UseDepression ;
+		public double fLossP ;
+		public double fLossI ;
+		public int HYGimport ;
+		public int TR20operation ;
+		public int TR20idtype ;
+		public int TR20id ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormHYGout ;
+		public string UserTag ;
+		public double DurationMultiplier ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormPondNode ;
+		public int InfiltType ;
+		public int HYGoutputType ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormPondVolume ;
+		public double PondStartWSelev ;
+		public double InfiltDepthTime ;
+		public double InfiltVolTime ;
+		public double InfiltK ;
+		public int PondType ;
+		public double ReachBaseFlow ;
+		public Syrofen.Calculations.HHSolver.Domain.IHydrograph BaseflowHydrograph ;
+		public int PondDetentionTime ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormReachData ;
+		public double PondStartFlow ;
+		public double PondStartVol ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormHYGque ;
+		public int RouteHYGmatchingID ;
+		public double PondStartInfilt ;
+		public double MuskK ;
+		public double MuskX ;
+		public int MuskIncrDefault ;
+		public int MuskIncr ;
+		public double ReachTranslate ;
+		public double InfiltLossReach ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormOutputFile ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormComputeThru ;
+		public int NetStormsGlobal ;
+		public int NetStormsCustom ;
+		public int NetComputeAll ;
+		public int NetComputePartial ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormLinkUSnode ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormLinkDSnode ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormNodeArea ;
+		public int PondNoVolumes ;
+		public int PondStartWStype ;
+		public int PondVoidsType ;
+		public double PondVoids ;
+		public bool VariablePondVoids ;
+		public double HYGmultiply ;
+		public double TR55pondswamp ;
+		public int OutputOptions ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormGraphPeak ;
+		public double Tt ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormC ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormQQp ;
+		public int MethodTI ;
+		public int CriticalStorm ;
+		public double td ;
+		public double Cadjust ;
+		public int ConvertType ;
+		public double ReachLength ;
+		public double InfiltKexp ;
+		public int OverflowType ;
+		public double ExtrapHeight ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormOverflow ;
+		public double EBDcoeffE ;
+		public double EBDcoeffB ;
+		public double EBDcoeffD ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormIDF ;
+		public double XYZcoord ;
+		public int ICPR ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormTblTime ;
+		public int NodeJctType ;
+		public double ICPRtimeStart ;
+		public double ICPRtimeStep ;
+		public double ICPRtimeEnd ;
+		public double ICPRtolE ;
+		public double ICPRtolQ ;
+		public double ICPRtolQmax ;
+		public int ICPRloops ;
+		public double HYGpeaktimeN ;
+		public double HYGpeakN ;
+		public double Vhn ;
+		public Syrofen.Calculations.HHSolver.Domain.TruncationType HYGtrunc ;
+		public double Qstretch ;
+		public double UHvol ;
+		public int StormLabel ;
+		public double ICPRfactorE ;
+		public double ICPRfactorQ ;
+		public bool ICPRavgQ ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormTcPre ;
+		public Syrofen.Calculations.HHSolver.Domain.IDataHeader FormCPre ;
+		public int OutflowMethod ;
+		public double gaPSI ;
+		public double gaArea ;
+		public double gaKs ;
+		public double gaMd ;
+		public double hiFo ;
+		public double hiFc ;
+		public double hiIa ;
+		public double hiArea ;
+		public double hiK ;
+		public int UHMethodType ;
+		public int GenUHID ;
+		public int DimUHID ;
+		public bool IsEVPipePond ;
+		public double[] RTK_R ;
+		public double[] RTK_T ;
+		public double[] RTK_K ;
+		public double RTK_Time ;
+		/// <summary>
+		/// Use this instead of the bare constructor. The default constructor leaves the arrays null
+		/// and Eps and Eps2 at zero, and Initialize fills them in.
+		/// </summary>
+		public static CalcDataType New ()
+		{
+			CalcDataType NewData = new CalcDataType () ;
+			NewData.Initialize () ;
+			return NewData ;
+		}
+		/// <summary>
+		/// Allocates an array only while it is null. An array that already exists keeps its
+		/// contents and its length. The reset loops in InitializeFieldData index mSpotFlow up to 11
+		/// and PrecipDepth and PrecipFreq up to 7, so any array assigned from outside must be at
+		/// least that long.
+		/// </summary>
+		public void Initialize ()
+		{
+			OTL.Initialize () ;
+			if (mSpotFlow == null)
+			{
+				mSpotFlow = new double[12] ;
+			}
+			if (PrecipDepth == null)
+			{
+				PrecipDepth = new double[8] ;
+			}
+			if (PrecipFreq == null)
+			{
+				PrecipFreq = new double[8] ;
+			}
+			// These tolerances are set the same way on every call and do not depend on any
+			// argument. InitializeFieldData sets them to the same values again after its reset.
+			Eps = 0.0001 ;
+			Eps2 = 0.000001 ;
+		}
+		/// <summary>
+		/// Starts from an initialized instance and then overwrites it field by field. Sub-records
+		/// and headers get their own copies through their Clone calls, so editing them on the copy
+		/// leaves the source unchanged. Strings are immutable, so sharing them is harmless.
+		/// </summary>
+		public CalcDataType Clone ()
+		{
+			CalcDataType NewData = new CalcDataType () ;
+			// Eps and Eps2 are also copied further down. Values the source changed after
+			// Initialize therefore win over the defaults set here.
+			NewData.Initialize () ;
+			NewData.Ai = Ai ;
+			NewData.Ap = Ap ;
+			NewData.AreaContour = AreaContour ;
+			NewData.AreaScale = AreaScale ;
+			NewData.At = At ;
+			NewData.BuildLocal = BuildLocal ;
+			NewData.C = C ;
+			NewData.Cadjust = Cadjust ;
+			NewData.ChnFactor = ChnFactor ;
+			NewData.CN = CN ;
+			NewData.CNi = CNi ;
+			NewData.CNp = CNp ;
+			NewData.ConvertType = ConvertType ;
+			NewData.CriticalStorm = CriticalStorm ;
+			NewData.DimUHID = DimUHID ;
+			NewData.Ds = Ds ;
+			NewData.Dt = Dt ;
+			NewData.DurationMultiplier = DurationMultiplier ;
+			NewData.DurStorm = DurStorm ;
+			NewData.EBDcoeffB = EBDcoeffB ;
+			NewData.EBDcoeffD = EBDcoeffD ;
+			NewData.EBDcoeffE = EBDcoeffE ;
+			NewData.Eps = Eps ;
+			NewData.Eps2 = Eps2 ;
+			NewData.ExtrapHeight = ExtrapHeight ;
+			NewData.fLossI = fLossI ;
+			NewData.fLossP = fLossP ;
+			// The private Clone overload keeps a null header null, so an unset header form never
+			// throws here.
+			NewData.FormC = Clone ( FormC) ;
+			NewData.FormCN = Clone ( FormCN) ;
+			NewData.FormCNi = Clone ( FormCNi) ;
+			NewData.FormCNp = Clone ( FormCNp) ;
+			NewData.FormComputeThru = Clone ( FormComputeThru) ;
+			NewData.FormCPre = Clone ( FormCPre) ;
+			NewData.FormGraphPeak = Clone ( FormGraphPeak) ;
+			NewData.FormHYG = Clone ( FormHYG) ;
+			NewData.FormHYGout = Clone ( FormHYGout) ;
+			NewData.FormHYGoverlay = Clone ( FormHYGoverlay) ;
+			NewData.FormHYGque = Clone ( FormHYGque) ;
+			NewData.FormIDF = Clone ( FormIDF) ;
+			NewData.FormLinkDSnode = Clone ( FormLinkDSnode) ;
+			NewData.FormLinkUSnode = Clone ( FormLinkUSnode) ;
+			NewData.FormNodeArea = Clone ( FormNodeArea) ;
+			NewData.FormOutputFile = Clone ( FormOutputFile) ;
+			NewData.FormOverflow = Clone ( FormOverflow) ;
+			NewData.FormPondVolume = Clone ( FormPondVolume) ;
+			NewData.FormQQp = Clone ( FormQQp) ;
+			NewData.FormQue = Clone ( FormQue) ;
+			NewData.FormRain = Clone ( FormRain) ;
+			NewData.FormReachData = Clone ( FormReachData) ;
+			NewData.FormTblTime = Clone ( FormTblTime) ;
+			NewData.FormTc = Clone ( FormTc) ;
+			NewData.FormTcPre = Clone ( FormTcPre) ;
+			NewData.FormGUH = Clone ( FormGUH) ;
+			NewData.FormXsection = Clone ( FormXsection) ;
+			NewData.Free = Free ;
+			NewData.Freq = Freq ;
+			NewData.gaArea = gaArea ;
+			NewData.gaKs = gaKs ;
+			NewData.gaMd = gaMd ;
+			NewData.gaPSI = gaPSI ;
+			NewData.GenUHID = GenUHID ;
+			NewData.hiArea = hiArea ;
+			NewData.hiFc = hiFc ;
+			NewData.hiFo = hiFo ;
+			NewData.hiIa = hiIa ;
+			NewData.hiK = hiK ;
+			NewData.HYGimport = HYGimport ;
+			NewData.HYGinfiltration = HYGinfiltration ;
+			NewData.HYGinfiltrationImp = HYGinfiltrationImp ;
+			NewData.HYGmaxOutflow = HYGmaxOutflow ;
+			NewData.HYGmethod = HYGmethod ;
+			NewData.HYGmultiply = HYGmultiply ;
+			NewData.HYGoutputType = HYGoutputType ;
+			NewData.HYGpeak = HYGpeak ;
+			NewData.HYGpeakcount = HYGpeakcount ;
+			NewData.HYGpeakN = HYGpeakN ;
+			NewData.HYGpeaktime = HYGpeaktime ;
+			NewData.HYGpeaktimeN = HYGpeaktimeN ;
+			NewData.HYGtc = HYGtc ;
+			NewData.HYGtrunc = HYGtrunc ;
+			NewData.i = i ;
+			NewData.ic = ic ;
+			NewData.ICPR = ICPR ;
+			NewData.ICPRavgQ = ICPRavgQ ;
+			NewData.ICPRfactorE = ICPRfactorE ;
+			NewData.ICPRfactorQ = ICPRfactorQ ;
+			NewData.ICPRloops = ICPRloops ;
+			NewData.ICPRtimeEnd = ICPRtimeEnd ;
+			NewData.ICPRtimeStart = ICPRtimeStart ;
+			NewData.ICPRtimeStep = ICPRtimeStep ;
+			NewData.ICPRtolE = ICPRtolE ;
+			NewData.ICPRtolQ = ICPRtolQ ;
+			NewData.ICPRtolQmax = ICPRtolQmax ;
+			NewData.InfiltDepthTime = InfiltDepthTime ;
+			NewData.InfiltK = InfiltK ;
+			NewData.InfiltKexp = InfiltKexp ;
+			NewData.InfiltLossReach = InfiltLossReach ;
+			NewData.InfiltType = InfiltType ;
+			NewData.InfiltVolTime = InfiltVolTime ;
+			NewData.Ip = Ip ;
+			NewData.K = K ;
+			NewData.Kp = Kp ;
+			NewData.Krc = Krc ;
+			NewData.Ks = Ks ;
+			NewData.KsUD = KsUD ;
+			NewData.L = L ;
+			NewData.Lag = Lag ;
+			NewData.LastZero = LastZero ;
+			NewData.Lf = Lf ;
+			NewData.Lm = Lm ;
+			NewData.mA = mA ;
+			NewData.mATotal = mATotal ;
+			NewData.MaxIncrI = MaxIncrI ;
+			NewData.MaxIncrO = MaxIncrO ;
+			NewData.mBaseWidth = mBaseWidth ;
+			NewData.mCalcTable = mCalcTable ;
+			NewData.mChanMatch = mChanMatch ;
+			NewData.mChanType = mChanType ;
+			NewData.mD = mD ;
+			NewData.MDiam = MDiam ;
+			NewData.mElev = mElev ;
+			NewData.MethodTI = MethodTI ;
+			NewData.mF = mF ;
+			NewData.mFilter = mFilter ;
+			NewData.mHd = mHd ;
+			NewData.mIE = mIE ;
+			NewData.MinElevVol = MinElevVol ;
+			NewData.mLCR = mLCR ;
+			NewData.mLss = mLss ;
+			NewData.mMainSeg = mMainSeg ;
+			NewData.mMaxY = mMaxY ;
+			NewData.mMinY = mMinY ;
+			NewData.mN = mN ;
+			NewData.mnBreaks = mnBreaks ;
+			NewData.mnCurves = mnCurves ;
+			NewData.mNoPrint = mNoPrint ;
+			NewData.mnOthers = mnOthers ;
+			NewData.mnSubSec = mnSubSec ;
+			NewData.mnXY = mnXY ;
+			NewData.mObankChanN = mObankChanN ;
+			NewData.mObankLtn = mObankLtn ;
+			NewData.mObankLtX = mObankLtX ;
+			NewData.mObankRtn = mObankRtn ;
+			NewData.mObankRtX = mObankRtX ;
+			NewData.mP = mP ;
+			NewData.mPdepth = mPdepth ;
+			NewData.mPhead = mPhead ;
+			NewData.mPrevE = mPrevE ;
+			NewData.mPrevQ = mPrevQ ;
+			NewData.mPtopWidth = mPtopWidth ;
+			NewData.mQchn = mQchn ;
+			NewData.mQtotal = mQtotal ;
+			NewData.mR = mR ;
+			NewData.mRss = mRss ;
+			NewData.mS = mS ;
+			NewData.mSegNo = mSegNo ;
+			NewData.mSolve = mSolve ;
+			NewData.mSplitFlows = mSplitFlows ;
+			NewData.mSplitFlowTop = mSplitFlowTop ;
+			NewData.mSpot = mSpot ;
+			// Assigning an array copies only the reference. The copy and the source share this
+			// buffer, and a write through either one shows in both. The same holds for PrecipDepth
+			// and PrecipFreq.
+			NewData.mSpotFlow = mSpotFlow ;
+			NewData.mTblIncrQ = mTblIncrQ ;
+			NewData.mTblMaxQ = mTblMaxQ ;
+			NewData.mTblMinQ = mTblMinQ ;
+			NewData.mTopChn = mTopChn ;
+			NewData.mTopWidth = mTopWidth ;
+			NewData.mTopWidthTotal = mTopWidthTotal ;
+			NewData.MuskIncr = MuskIncr ;
+			NewData.MuskIncrDefault = MuskIncrDefault ;
+			NewData.MuskK = MuskK ;
+			NewData.MuskX = MuskX ;
+			NewData.mV = mV ;
+			NewData.mWasRead = mWasRead ;
+			NewData.mWn = mWn ;
+			NewData.mWP = mWP ;
+			NewData.mWPTotal = mWPTotal ;
+			NewData.mXL = mXL ;
+			NewData.mXPlotType = mXPlotType ;
+			NewData.mXR = mXR ;
+			NewData.mYPlotType = mYPlotType ;
+			NewData.N = N ;
+			NewData.nElevContour = nElevContour ;
+			NewData.nElevTable = nElevTable ;
+			NewData.NetComputeAll = NetComputeAll ;
+			NewData.NetComputePartial = NetComputePartial ;
+			NewData.NetStormsCustom = NetStormsCustom ;
+			NewData.NetStormsGlobal = NetStormsGlobal ;
+			NewData.nFields = nFields ;
+			NewData.nHYGpts = nHYGpts ;
+			NewData.NodeJctType = NodeJctType ;
+			NewData.nRainPts = nRainPts ;
+			NewData.nUHfilePts = nUHfilePts ;
+			NewData.nUnitPts = nUnitPts ;
+			// OTL is copied through its own Clone, so the outlet settings carry over together with
+			// the rest of the record.
+			NewData.OTL = OTL.Clone () ;
+			NewData.OutflowMethod = OutflowMethod ;
+			NewData.OutputOptions = OutputOptions ;
+			NewData.OverflowType = OverflowType ;
+			NewData.P = P ;
+			NewData.Pa = Pa ;
+			NewData.Pa1 = Pa1 ;
+			NewData.Paved = Paved ;
+			NewData.Pfract = Pfract ;
+			NewData.Pi = Pi ;
+			NewData.PondDetentionTime = PondDetentionTime ;
+			NewData.PondNoVolumes = PondNoVolumes ;
+			NewData.PondStartFlow = PondStartFlow ;
+			NewData.PondStartInfilt = PondStartInfilt ;
+			NewData.PondStartVol = PondStartVol ;
+			NewData.PondStartWSelev = PondStartWSelev ;
+			NewData.PondStartWStype = PondStartWStype ;
+			NewData.PondType = PondType ;
+			NewData.PondVoids = PondVoids ;
+			NewData.VariablePondVoids = VariablePondVoids ;
+			NewData.PondVoidsType = PondVoidsType ;
+			NewData.PrcntCompleteStatus = PrcntCompleteStatus ;
+			// The same array instance is shared as described for mSpotFlow. Allocate a new array
+			// on one side before changing it there if the two must stay separate.
+			NewData.PrecipDepth = PrecipDepth ;
+			NewData.PrecipFreq = PrecipFreq ;
+			NewData.PrintEq = PrintEq ;
+			NewData.Pt = Pt ;
+			NewData.Qa = Qa ;
+			NewData.Qp = Qp ;
+			NewData.QpH = QpH ;
+			NewData.QpUH = QpUH ;
+			NewData.Qqi = Qqi ;
+			NewData.Qr = Qr ;
+			NewData.Qstretch = Qstretch ;
+			NewData.R = R ;
+			NewData.Rai = Rai ;
+			NewData.Rai1 = Rai1 ;
+			NewData.RainFract = RainFract ;
+			NewData.Rap = Rap ;
+			NewData.Rap1 = Rap1 ;
+			NewData.ReachBaseFlow = ReachBaseFlow ;
+			// A null baseflow hydrograph is passed through as null, which avoids calling Clone on
+			// a null reference.
+			if (BaseflowHydrograph != null)
+			{
+				NewData.BaseflowHydrograph = BaseflowHydrograph.Clone () ;
+			}
+			else
+			{
+				NewData.BaseflowHydrograph = BaseflowHydrograph ;
+			}
+			NewData.ReachLength = ReachLength ;
+			NewData.ReachTranslate = ReachTranslate ;
+			// REP is copied through its own Clone, like OTL.
+			NewData.REP = REP.Clone () ;
+			NewData.Rii = Rii ;
+			NewData.Rip = Rip ;
+			NewData.RouteHYGmatchingID = RouteHYGmatchingID ;
+			NewData.Rwt = Rwt ;
+			NewData.ScaleW = ScaleW ;
+			NewData.SeriesConverge = SeriesConverge ;
+			NewData.Sf = Sf ;
+			NewData.Si = Si ;
+			NewData.SliceWidth = SliceWidth ;
+			NewData.Sp = Sp ;
+			NewData.StepP = StepP ;
+			NewData.StepQ = StepQ ;
+			NewData.StormLabel = StormLabel ;
+			NewData.Stormt = Stormt ;
+			NewData.TblIncr = TblIncr ;
+			NewData.TbUH = TbUH ;
+			NewData.Tc = Tc ;
+			NewData.td = td ;
+			NewData.Temp1 = Temp1 ;
+			NewData.tHYGend = tHYGend ;
+			NewData.tHYGstart = tHYGstart ;
+			NewData.tHYGstep = tHYGstep ;
+			NewData.TooMany = TooMany ;
+			NewData.TopElev = TopElev ;
+			NewData.TopLength = TopLength ;
+			NewData.TopWidth = TopWidth ;
+			NewData.TP = TP ;
+			NewData.TpH = TpH ;
+			NewData.TpUH = TpUH ;
+			NewData.TR20id = TR20id ;
+			NewData.TR20idtype = TR20idtype ;
+			NewData.TR20operation = TR20operation ;
+			NewData.TR55pondswamp = TR55pondswamp ;
+			NewData.tRainEnd = tRainEnd ;
+			NewData.tRainStart = tRainStart ;
+			NewData.tRainStep = tRainStep ;
+			NewData.TrRatio = TrRatio ;
+			NewData.TrUH = TrUH ;
+			NewData.tSCS = tSCS ;
+			NewData.tSCSud = tSCSud ;
+			NewData.Tt = Tt ;
+			NewData.UHc1 = UHc1 ;
+			NewData.UHd1 = UHd1 ;
+			NewData.UHflag = UHflag ;
+			NewData.UHimperv = UHimperv ;
+			NewData.UHMethodType = UHMethodType ;
+			NewData.UHvol = UHvol ;
+			NewData.UseDepression = UseDepression ;
+			NewData.UseImpervArea = UseImpervArea ;
+			NewData.UserTag = UserTag ;
+			NewData.USID = USID ;
+			NewData.usNmbr = usNmbr ;
+			NewData.UsrDefAp = UsrDefAp ;
+			NewData.UsrDefApF = UsrDefApF ;
+			NewData.UsrDefC = UsrDefC ;
+			NewData.UsrDefCN = UsrDefCN ;
+			NewData.UsrDefTc = UsrDefTc ;
+			NewData.usType = usType ;
+			NewData.Vel = Vel ;
+			NewData.Vh = Vh ;
+			NewData.Vhn = Vhn ;
+			NewData.Vi = Vi ;
+			NewData.VolPond = VolPond ;
+			NewData.Voltype = Voltype ;
+			NewData.Vp = Vp ;
+			NewData.Vri = Vri ;
+			NewData.Vrp = Vrp ;
+			NewData.Wp = Wp ;
+			NewData.WsubmergedR = WsubmergedR ;
+			NewData.WsubmergedTW = WsubmergedTW ;
+			NewData.XYZcoord = XYZcoord ;
+			NewData.IsEVPipePond = IsEVPipePond ;
+			return NewData ;
+		}
+		// Set value for all fields to InitValue
+		public void InitializeFieldData (double InitValue)
+		{
+			int IntInitValue ;
+			double DoubInitValue ;
+			// Initialize structure
+			Initialize () ;
+			// Initialize fields within Outlet structure
+			OTL.Initialize () ;
+			// Convert.ToInt32 rounds to the nearest integer and sends halves to the even
+			// neighbour: 2.5 gives 2, 3.5 gives 4 and -1.5 gives -2. A value outside the Int32
+			// range, or NaN, throws OverflowException before any field has been changed.
+			IntInitValue = Convert.ToInt32 (InitValue) ;
+			// Initialize floating point variables
+			OTL.Afull = InitValue ;
+			Ai = InitValue ;
+			OTL.ANGD = InitValue ;
+			Ap = InitValue ;
+			OTL.Area = InitValue ;
+			AreaContour = InitValue ;
+			AreaScale = InitValue ;
+			At = InitValue ;
+			OTL.bHi = InitValue ;
+			OTL.bLow = InitValue ;
+			OTL.bMiddle = InitValue ;
+			OTL.BotElev = InitValue ;
+			OTL.BotLength = InitValue ;
+			OTL.BotWidth = InitValue ;
+			// Initialize integer variables
+			BuildLocal = IntInitValue ;
+			DoubInitValue = InitValue ;
+			OTL.Capacity = InitValue ;
+			OTL.cf = InitValue ;
+			// Text fields are cleared to empty whatever the numeric start value is.
+			OTL.ChkTW = "" ;
+			ChnFactor = InitValue ;
+			OTL.cInlet = IntInitValue ;
+			OTL.ClvtC = InitValue ;
+			OTL.ClvtCud = InitValue ;
+			OTL.ClvtK = InitValue ;
+			OTL.ClvtKud = InitValue ;
+			OTL.ClvtM = InitValue ;
+			OTL.ClvtMud = InitValue ;
+			OTL.ClvtType = IntInitValue ;
+			OTL.ClvtY = InitValue ;
+			OTL.ClvtYud = InitValue ;
+			CN = InitValue ;
+			CNi = InitValue ;
+			CNp = InitValue ;
+			OTL.contribute = IntInitValue ;
+			OTL.CrD1 = InitValue ;
+			OTL.CritD = InitValue ;
+			// These settings get a fixed choice rather than InitValue, so every reset starts from
+			// the same weir type.
+			OTL.RectWeirType = RectangularWeirType.Supressed ;
+			OTL.CSlp = InitValue ;
+			OTL.CulvertQ = IntInitValue ;
+			OTL.Cxy = InitValue ;
+			OTL.D = InitValue ;
+			OTL.DatumElevation = InitValue ;
+			OTL.Dg = InitValue ;
+			OTL.Diam = InitValue ;
+			OTL.done = IntInitValue ;
+			OTL.DrownZone = InitValue ;
+			Ds = InitValue ;
+			OTL.dsID = "" ;
+			OTL.dsIE = InitValue ;
+			OTL.dsNmbr = IntInitValue ;
+			OTL.dsType = "" ;
+			Dt = InitValue ;
+			DurStorm = InitValue ;
+			OTL.E = IntInitValue ;
+			OTL.E1 = InitValue ;
+			OTL.E2 = InitValue ;
+			OTL.E2total = IntInitValue ;
+			OTL.Eincr = InitValue ;
+			OTL.Elast = IntInitValue ;
+			OTL.Elev = InitValue ;
+			OTL.Emax = InitValue ;
+			OTL.Emin = InitValue ;
+			// The tolerances are not tied to InitValue. A reset with 0 therefore never leaves a
+			// zero tolerance behind.
+			Eps = 0.0001 ;
+			Eps2 = 0.000001 ;
+			OTL.EpsQchan = InitValue ;
+			OTL.Et1 = InitValue ;
+			OTL.Et2 = InitValue ;
+			OTL.ExtraMSG = IntInitValue ;
+			// default of an enum is the member whose value is zero.
+			OTL.FlowDir = default (OutletDirectionType) ;
+			Free = IntInitValue ;
+			Freq = "" ;
+			OTL.Hc = InitValue ;
+			OTL.Hcross = InitValue ;
+			OTL.Holes = InitValue ;
+			OTL.HT = InitValue ;
+			OTL.Head = InitValue ;
+			OTL.HW = InitValue ;
+			OTL.HWD = InitValue ;
+			OTL.HWelev = InitValue ;
+			OTL.HWepsiter = IntInitValue ;
+			OTL.HWepsMax = InitValue ;
+			OTL.HWepsMin = InitValue ;
+			OTL.HWerr = IntInitValue ;
+			OTL.HWminEps = InitValue ;
+			OTL.HWminQ = InitValue ;
+			OTL.HWminVal = InitValue ;
+			HYGmethod = IntInitValue ;
+			i = InitValue ;
+			ic = InitValue ;
+			OTL.ID = "" ;
+			OTL.IDOut = "" ;
+			OTL.IDTW = "" ;
+			OTL.IDTWn = IntInitValue ;
+			OTL.IDwsn = IntInitValue ;
+			OTL.InvertElevation = InitValue ;
+			OTL.InletOff = IntInitValue ;
+			Ip = InitValue ;
+			K = InitValue ;
+			OTL.Ke = InitValue ;
+			OTL.Kr = InitValue ;
+			OTL.Ko = InitValue ;
+			Kp = InitValue ;
+			Krc = InitValue ;
+			Ks = InitValue ;
+			KsUD = InitValue ;
+			L = InitValue ;
+			Lag = InitValue ;
+			LastZero = IntInitValue ;
+			OTL.Lbarrel = InitValue ;
+			OTL.CulvertLength = InitValue ;
+			Lf = InitValue ;
+			Lm = InitValue ;
+			OTL.Lplan = InitValue ;
+			OTL.Lw = InitValue ;
+			mA = InitValue ;
+			mATotal = InitValue ;
+			MaxIncrI = IntInitValue ;
+			MaxIncrO = IntInitValue ;
+			mBaseWidth = InitValue ;
+			OTL.mcElev = InitValue ;
+			mChanMatch = IntInitValue ;
+			mChanType = IntInitValue ;
+			mD = InitValue ;
+			MDiam = InitValue ;
+			mElev = InitValue ;
+			OTL.Mesg = "" ;
+			mF = InitValue ;
+			mFilter = IntInitValue ;
+			mHd = InitValue ;
+			mIE = InitValue ;
+			MinElevVol = InitValue ;
+			mLCR = IntInitValue ;
+			mLss = InitValue ;
+			mMainSeg = IntInitValue ;
+			mMaxY = InitValue ;
+			mMinY = InitValue ;
+			mN = InitValue ;
+			mnBreaks = IntInitValue ;
+			mnCurves = IntInitValue ;
+			mNoPrint = false ;
+			mnOthers = IntInitValue ;
+			mnSubSec = IntInitValue ;
+			mnXY = IntInitValue ;
+			mObankChanN = InitValue ;
+			mObankLtn = InitValue ;
+			mObankLtX = InitValue ;
+			mObankRtn = InitValue ;
+			mObankRtX = InitValue ;
+			mP = InitValue ;
+			mPdepth = InitValue ;
+			mPhead = IntInitValue ;
+			mPrevE = InitValue ;
+			mPrevQ = InitValue ;
+			mPtopWidth = InitValue ;
+			mQchn = InitValue ;
+			mQtotal = InitValue ;
+			mR = InitValue ;
+			mRss = InitValue ;
+			mS = InitValue ;
+			mSegNo = IntInitValue ;
+			mSolve = IntInitValue ;
+			mSplitFlows = IntInitValue ;
+			mSplitFlowTop = InitValue ;
+			mSpot = IntInitValue ;
+			// Assumes OTL.mSpotElev holds at least 12 entries. A shorter array throws
+			// IndexOutOfRangeException partway through the reset.
+			for (int j = 0 ; j <= 11 ; j ++)
+			{
+				OTL.mSpotElev [j] = InitValue ;
+			}
+			// mSpotFlow has 12 slots when Initialize allocated it. A shorter array assigned from
+			// outside throws IndexOutOfRangeException here.
+			for (int j = 0 ; j <= 11 ; j ++)
+			{
+				mSpotFlow [j] = InitValue ;
+			}
+			OTL.mTblIncr = InitValue ;
+			mTblIncrQ = InitValue ;
+			OTL.mTblMax = InitValue ;
+			mTblMaxQ = InitValue ;
+			OTL.mTblMin = InitValue ;
+			mTblMinQ = InitValue ;
+			mTopChn = InitValue ;
+			mTopWidth = InitValue ;
+			mTopWidthTotal = InitValue ;
+			mV = InitValue ;
+			OTL.mVchnl = InitValue ;
+			mWasRead = false ;
+			mWn = IntInitValue ;
+			mWP = InitValue ;
+			mWPTotal = InitValue ;
+			OTL.mXdistance = InitValue ;
+			mXL = InitValue ;
+			mXPlotType = "" ;
+			mXR = InitValue ;
+			OTL.mYelev = InitValue ;
+			mYPlotType = "" ;
+			N = InitValue ;
+			OTL.nBarrels = InitValue ;
+			OTL.nclvt = InitValue ;
+			OTL.nCurves = IntInitValue ;
+			nElevContour = IntInitValue ;
+			nElevTable = IntInitValue ;
+			nFields = IntInitValue ;
+			nHYGpts = IntInitValue ;
+			OTL.NoConverge = IntInitValue ;
+			nRainPts = IntInitValue ;
+			OTL.nTWcurves = IntInitValue ;
+			nUHfilePts = IntInitValue ;
+			nUnitPts = IntInitValue ;
+			OTL.NX = IntInitValue ;
+			OTL.OC = InitValue ;
+			OTL.Off = IntInitValue ;
+			OTL.OffsetLeft = InitValue ;
+			OTL.OffsetTop = InitValue ;
+			OTL.On_Renamed = IntInitValue ;
+			// The orientation is fixed, not taken from InitValue.
+			OTL.OrificeOrientation = OrificeOrientationType.ParallelToWaterSurface ;
+			OTL.orTop = InitValue ;
+			OTL.OutletIE = InitValue ;
+			OTL.Kdefault = IntInitValue ;
+			P = InitValue ;
+			Pa = InitValue ;
+			Pa1 = InitValue ;
+			Paved = IntInitValue ;
+			Pfract = InitValue ;
+			OTL.Pfull = InitValue ;
+			Pi = InitValue ;
+			OTL.PondIE = InitValue ;
+			PrcntCompleteStatus = IntInitValue ;
+			PrintEq = IntInitValue ;
+			Pt = InitValue ;
+			OTL.Q = InitValue ;
+			OTL.Q1 = InitValue ;
+			OTL.Q2 = InitValue ;
+			Qa = InitValue ;
+			OTL.Qad = InitValue ;
+			OTL.qEpsMax = InitValue ;
+			OTL.qEpsMin = InitValue ;
+			OTL.Qflg = IntInitValue ;
+			OTL.Qg = InitValue ;
+			OTL.QgOk = InitValue ;
+			OTL.Qmisc = InitValue ;
+			Qp = InitValue ;
+			QpH = InitValue ;
+			OTL.Qprev = InitValue ;
+			QpUH = InitValue ;
+			Qqi = InitValue ;
+			Qr = InitValue ;
+			OTL.Qreverse = IntInitValue ;
+			OTL.Qt1 = InitValue ;
+			OTL.Qt2 = InitValue ;
+			R = InitValue ;
+			OTL.Radius = InitValue ;
+			Rai = InitValue ;
+			Rai1 = InitValue ;
+			Rap = InitValue ;
+			Rap1 = InitValue ;
+			OTL.Rfull = InitValue ;
+			Rii = InitValue ;
+			Rip = InitValue ;
+			Rwt = InitValue ;
+			OTL.S = IntInitValue ;
+			ScaleW = InitValue ;
+			SeriesConverge = IntInitValue ;
+			Sf = InitValue ;
+			Si = InitValue ;
+			SliceWidth = InitValue ;
+			Sp = InitValue ;
+			StepP = InitValue ;
+			StepQ = InitValue ;
+			Stormt = InitValue ;
+			OTL.strHWelev = InitValue ;
+			OTL.strHWelevMin = InitValue ;
+			OTL.strHWelevPrev = InitValue ;
+			OTL.sType = "" ;
+			OTL.T1 = InitValue ;
+			OTL.T2 = InitValue ;
+			OTL.T1T2def = IntInitValue ;
+			OTL.Tapered = IntInitValue ;
+			TblIncr = InitValue ;
+			TbUH = InitValue ;
+			Tc = InitValue ;
+			Temp1 = InitValue ;
+			tHYGend = InitValue ;
+			tHYGstart = InitValue ;
+			tHYGstep = InitValue ;
+			TooMany = InitValue ;
+			TopElev = InitValue ;
+			TopLength = InitValue ;
+			TopWidth = InitValue ;
+			TP = InitValue ;
+			TpH = InitValue ;
+			TpUH = InitValue ;
+			tRainEnd = InitValue ;
+			tRainStart = InitValue ;
+			tRainStep = InitValue ;
+			TrRatio = InitValue ;
+			TrUH = InitValue ;
+			tSCS = InitValue ;
+			tSCSud = InitValue ;
+			OTL.TW = InitValue ;
+			OTL.TWbackwater = IntInitValue ;
+			// These outlet flags get fixed booleans. Tailwater is never constant, and weir control
+			// at the first transition is always switched on after a reset.
+			OTL.TailwaterIsConstant = false ;
+			OTL.TWeps = InitValue ;
+			OTL.TWepsincr = InitValue ;
+			OTL.TWepsiter = IntInitValue ;
+			OTL.TWepsMax = InitValue ;
+			OTL.TWepsMin = InitValue ;
+			OTL.TWerr = IntInitValue ;
+			OTL.TWi = IntInitValue ;
+			OTL.TWprev = InitValue ;
+			OTL.TransitionHeight = InitValue ;
+			OTL.TransitionElevation = InitValue ;
+			OTL.TZE0 = IntInitValue ;
+			// Set to true rather than false, unlike the other flags in this method.
+			OTL.WeirControlsAtFirstTransition = true ;
+			UHc1 = IntInitValue ;
+			UHd1 = IntInitValue ;
+			UHflag = IntInitValue ;
+			UHimperv = IntInitValue ;
+			UseImpervArea = IntInitValue ;
+			USID = "" ;
+			usNmbr = IntInitValue ;
+			usType = "" ;
+			OTL.VC = InitValue ;
+			Vel = InitValue ;
+			Vh = InitValue ;
+			OTL.VheadC = InitValue ;
+			OTL.VheadE = InitValue ;
+			Vi = InitValue ;
+			VolPond = InitValue ;
+			Voltype = IntInitValue ;
+			Vp = InitValue ;
+			Vri = InitValue ;
+			Vrp = InitValue ;
+			OTL.W = InitValue ;
+			OTL.WC = InitValue ;
+			OTL.WCi = InitValue ;
+			OTL.Wki = InitValue ;
+			Wp = InitValue ;
+			WsubmergedR = InitValue ;
+			WsubmergedTW = InitValue ;
+			OTL.Ymin = InitValue ;
+			OTL.Yminx = IntInitValue ;
+			RainFract = InitValue ;
+			// Both weir table flags always start off after a reset.
+			OTL.WeirTableC = false ;
+			OTL.WeirTableS = false ;
+			OTL.ClvtForm = IntInitValue ;
+			OTL.ClvtFormUD = IntInitValue ;
+			mCalcTable = IntInitValue ;
+			OTL.TWoutfallType = IntInitValue ;
+			OTL.TwTblIncr = InitValue ;
+			OTL.TwTblMax = InitValue ;
+			OTL.TwTblMin = InitValue ;
+			OTL.ConstantElevation = InitValue ;
+			OTL.CritVel = InitValue ;
+			OTL.CritArea = InitValue ;
+			OTL.CritQ = InitValue ;
+			HYGpeaktime = InitValue ;
+			HYGpeak = InitValue ;
+			HYGpeakcount = IntInitValue ;
+			HYGmaxOutflow = InitValue ;
+			// Set user defined data to hold 8 rainfall depth values
+			for (int j = 0 ; j <= 7 ; j ++)
+			{
+				PrecipDepth [j] = InitValue ;
+			}
+			// Set rainfall frequency data holder
+			for (int j = 0 ; j <= 7 ; j ++)
+			{
+				PrecipFreq [j] = InitValue ;
+			}
+			HYGinfiltration = IntInitValue ;
+			UsrDefC = InitValue ;
+			UsrDefCN = InitValue ;
+			UsrDefAp = InitValue ;
+			HYGtc = IntInitValue ;
+			UsrDefTc = InitValue ;
+			UsrDefApF = InitValue ;
+			HYGinfiltrationImp = IntInitValue ;
+			UseDepression = IntInitValue ;
+			fLossP = InitValue ;
+			fLossI = InitValue ;
+			HYGimport = IntInitValue ;
+			TR20operation = IntInitValue ;
+			TR20idtype = IntInitValue ;
+			TR20id = IntInitValue ;
+			UserTag = "" ;
+			DurationMultiplier = InitValue ;
+			InfiltType = IntInitValue ;
+			HYGoutputType = IntInitValue ;
+			PondStartWSelev = InitValue ;
+			InfiltDepthTime = InitValue ;
+			InfiltVolTime = InitValue ;
+			InfiltK = InitValue ;
+			PondType = IntInitValue ;
+			ReachBaseFlow = InitValue ;
+			PondDetentionTime = IntInitValue ;
+			OTL.OutletCurveType = IntInitValue ;
+			PondStartFlow = InitValue ;
+			PondStartVol = InitValue ;
+			RouteHYGmatchingID = IntInitValue ;
+			PondStartInfilt = InitValue ;
+			MuskK = InitValue ;
+			MuskX = InitValue ;
+			MuskIncrDefault = IntInitValue ;
+			MuskIncr = IntInitValue ;
+			ReachTranslate = InitValue ;
+			InfiltLossReach = InitValue ;
+			NetStormsGlobal = IntInitValue ;
+			NetStormsCustom = IntInitValue ;
+			NetComputeAll = IntInitValue ;
+			NetComputePartial = IntInitValue ;
+			PondNoVolumes = IntInitValue ;
+			PondStartWStype = IntInitValue ;
+			PondVoidsType = IntInitValue ;
+			PondVoids = InitValue ;
+			VariablePondVoids = false ;
+			// Only these report fields are reset. Any other member of REP keeps whatever value it
+			// held before.
+			REP.TOC = IntInitValue ;
+			REP.SortStyle = IntInitValue ;
+			REP.Section = IntInitValue ;
+			REP.StartSection = IntInitValue ;
+			REP.StartPage = IntInitValue ;
+			REP.Index = IntInitValue ;
+			REP.CalcBuilder = IntInitValue ;
+			HYGmultiply = InitValue ;
+			TR55pondswamp = InitValue ;
+			OutputOptions = IntInitValue ;
+			Tt = InitValue ;
+			MethodTI = IntInitValue ;
+			CriticalStorm = IntInitValue ;
+			td = InitValue ;
+			Cadjust = InitValue ;
+			ConvertType = IntInitValue ;
+			ReachLength = InitValue ;
+			InfiltKexp = InitValue ;
+			OverflowType = IntInitValue ;
+			ExtrapHeight = InitValue ;
+			EBDcoeffE = InitValue ;
+			EBDcoeffB = InitValue ;
+			EBDcoeffD = InitValue ;
+			XYZcoord = InitValue ;
+			ICPR = IntInitValue ;
+			NodeJctType = IntInitValue ;
+			ICPRtimeStart = InitValue ;
+			ICPRtimeStep = InitValue ;
+			ICPRtimeEnd = InitValue ;
+			ICPRtolE = InitValue ;
+			ICPRtolQ = InitValue ;
+			ICPRtolQmax = InitValue ;
+			ICPRloops = IntInitValue ;
+			HYGpeaktimeN = InitValue ;
+			HYGpeakN = InitValue ;
+			Vhn = InitValue ;
+			// default resets the truncation setting to the enum member with value zero.
+			HYGtrunc = default (TruncationType) ;
+			OTL.UsrDefSecs = IntInitValue ;
+			OTL.DefnXsecs = IntInitValue ;
+			OTL.HWclvtEps = InitValue ;
+			OTL.Kb = InitValue ;
+			Qstretch = InitValue ;
+			UHvol = InitValue ;
+			StormLabel = IntInitValue ;
+			ICPRfactorE = InitValue ;
+			ICPRfactorQ = InitValue ;
+			ICPRavgQ = false ;
+		}
+		/// <summary>
+		/// Keeps null as null so that Clone can copy unset headers without a separate check for
+		/// each one.
+		/// </summary>
+		private IDataHeader Clone (IDataHeader header)
+		{
+			if (header != null)
+			{
+				return header.Clone () ;
+			}
+			return null ;
+		}
+	}
+}

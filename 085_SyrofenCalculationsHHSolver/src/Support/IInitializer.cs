@@ -1,0 +1,7 @@
+namespace Syrofen.Calculations.HHSolver.Support
+{
+    public interface IInitializer
+    {
+        void Initialize();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// Single-valued function of x.
+	/// </summary>
+	public interface IFunction
+	{
+		double SolveForY(double x);
+	}
+}

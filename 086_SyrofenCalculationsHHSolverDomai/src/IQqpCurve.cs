@@ -1,0 +1,16 @@
+using Syrofen.Support.Support;
+using Syrofen.Support.Collections.Generic;
+
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// For internal use only.  This interface is subject to change without warning.
+	/// </summary>
+	public interface IQqpCurve : ISeries<double>
+	{
+		/// <summary>
+		/// The Q/Qp curve for one time of concentration.
+		/// </summary>
+		double Tc { get; }
+	}
+}

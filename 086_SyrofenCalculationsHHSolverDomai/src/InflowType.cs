@@ -1,0 +1,11 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+    /// <summary>
+    /// Marks whether a value is plain inflow or total flow.
+    /// </summary>
+    public enum InflowType
+    {
+        Inflow = 0,
+        TotalFlow = 1
+    }
+}

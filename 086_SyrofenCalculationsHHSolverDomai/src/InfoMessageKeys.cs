@@ -1,0 +1,10 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// Keys for informational solver messages.
+	/// </summary>
+	public enum InfoMessageKeys
+	{
+		EQTWStoredSuccessfully = 1
+	}
+}

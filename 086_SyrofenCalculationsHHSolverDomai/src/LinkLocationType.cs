@@ -1,0 +1,14 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+    /// <summary>
+    /// Where a link sits relative to its nodes, or that it has no location.
+    /// </summary>
+    public enum LinkLocationType
+    {
+        UpstreamNode = 0,
+        DownstreamLink,
+        DownstreamNode,
+        None,
+        Outflow
+    }
+}

@@ -1,0 +1,12 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// Starts at 1, so no member has the default value 0.
+	/// </summary>
+	public enum NetworkCalcType
+	{
+		SCS = 1,
+		Rational,
+		Other
+	}
+}

@@ -1,0 +1,14 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+    /// <summary>
+    /// Direction of flow at a node; Reverse is listed apart from IN, OUT, INF and NONE.
+    /// </summary>
+    public enum NodeDirection
+    {
+        IN,
+        OUT,
+        INF,
+        NONE,
+        Reverse
+    }
+}

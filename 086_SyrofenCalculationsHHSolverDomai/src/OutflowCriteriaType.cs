@@ -1,0 +1,11 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// Outflow limit is either entered by the user or taken from predeveloped conditions.
+	/// </summary>
+	public enum OutflowCriteriaType
+	{
+		UserDefined = 0,
+		Predeveloped
+	}
+}

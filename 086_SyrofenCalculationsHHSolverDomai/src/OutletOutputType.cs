@@ -1,0 +1,13 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+	/// <summary>
+	/// Unknown is -1 so it stays apart from the real output kinds, which run from 0.
+	/// </summary>
+	public enum OutletOutputType
+	{
+		Unknown = -1,
+		WithStructures = 0,
+		SingleStructure = 1,
+		Composite = 2
+	}
+}

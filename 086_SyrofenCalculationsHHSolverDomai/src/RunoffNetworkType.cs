@@ -1,0 +1,13 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+    /// <summary>
+    /// Unassigned is -1, and the members that follow run on from 1.
+    /// </summary>
+    public enum RunoffNetworkType
+    {
+        Unassigned = -1,
+        Scs = 1,
+        Rational,
+        Other
+    }
+}

@@ -1,0 +1,11 @@
+namespace Syrofen.Calculations.HHSolver.Domain
+{
+    /// <summary>
+    /// Sort order for links, by upstream or downstream id.
+    /// </summary>
+    public enum SortIDType
+    {
+        SortByUpstreamID = 1,
+        SortByDownstream = 2
+    }
+}

@@ -1,0 +1,12 @@
+namespace Syrofen.Calculations.HHSolver.Domain {
+    /// <summary>
+    /// Shapes of storage chamber cross section.
+    /// </summary>
+    public enum StorageChamberType {
+        Circular = 0,
+        Box,
+        LevelWidth,
+        PipeArch,
+        VolumerPerLength
+    }
+}

@@ -1,0 +1,18 @@
+using Syrofen.Support.Support;
+using Syrofen.Support.Support.Hash;
+
+namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.Rational
+{
+    /// <summary>
+    /// A Q/Qp ordinate series tied to one Tc value.
+    /// </summary>
+    public class QqpCurve : Series<double>, IQqpCurve
+    {
+        public QqpCurve(double tc)
+        {
+            Tc = tc;
+        }
+
+        public double Tc { get; private set; }
+    }
+}

@@ -1,0 +1,28 @@
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Support;
+
+namespace Syrofen.Calculations.HHSolver.Domain.Support.Worksheets
+{
+	/// <summary>
+	/// Mutable holder for pond sizing inputs; every property defaults to zero until set.
+	/// </summary>
+	public class PondDimensions : IPondDimensions
+	{
+		public PondDimensions() { }
+
+		#region Properties
+
+		public PondDimensionType PondDimension { get; set; }
+		public double TopSurfaceArea { get; set; }
+		public double SideSlope { get; set; }
+		public double FreeboardDepth { get; set; }
+		public double TopPondElevation { get; set; }
+		public double PondDepth { get; set; }
+		public double PipeDiameter { get; set; }
+		public int NumberOfBarrels { get; set; }
+		public double PipeLength { get; set; }
+		public double DiameterIncrement { get; set; }
+
+		#endregion
+	}
+}

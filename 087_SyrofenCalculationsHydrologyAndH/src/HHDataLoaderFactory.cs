@@ -1,0 +1,342 @@
+using System;
+using System.Collections.Generic;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.Hydrology;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.TimeOfConcentration;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channels;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures.Composite;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational.Modified;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph.SBUH;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph.SCS;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics.Reaches;
+using Syrofen.Calculations.Support;
+using Syrofen.Domain;
+
+namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
+{
+    /// <summary>
+    /// Creates one loader per cache key and keeps it for the life of the factory, so every element
+    /// that asks for the same key gets the same loader instance. The header passed in must also
+    /// implement IHHElement, and for some data types ITaggable, or the casts in GetDataLoader throw
+    /// InvalidCastException.
+    /// </summary>
+    public class HHDataLoaderFactory : IDataLoaderFactory, IDisposable
+    {
+         public HHDataLoaderFactory(IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IEngineFeedback engineFeedback)
+        {
+            DomainDataSet = domainDataSet;
+            EngineInput = engineInput;
+            DataCache = new Dictionary<object, IHHDataLoader>();
+            EngineFeedback = engineFeedback;
+        }
+
+        public virtual IHHDataLoader GetDataLoader(IDataHeader header, params object[] arguments)
+        {
+            // The cache key comes from the header and the call arguments, not from the form type
+            // alone. Two headers that produce equal keys share one loader even if their IDs
+            // differ, so GetKey must fold in everything that makes a loader distinct.
+            object key = header.GetKey(arguments);
+            IHHDataLoader dataLoader;
+            // A cached loader is returned as is; the arguments of a later call with the same key
+            // are never used to rebuild it.
+            if (!DataCache.TryGetValue(key, out dataLoader))
+            {
+                // The form type picks the concrete loader. Adding a new DataType without a case
+                // here falls through to the default branch and throws, rather than returning null.
+                DataType formType = ((IHHElement) header).FormType;
+                switch (formType)
+                {
+                    case DataType.FirstFlushVolume:
+                        dataLoader = new Worksheets.FirstFlushDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.RationalMethodQPeak:
+                        dataLoader = new Worksheets.RationalMethodQPeakDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ScsCnVolume:
+                        dataLoader = new Worksheets.ScsCnVolumeDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.MinimumDrainTime:
+                        // Some loaders receive this factory so they can ask it for the loaders of
+                        // the elements they depend on. Those nested calls go back through the same
+                        // cache, so shared dependencies are built only once.
+                        dataLoader = new Worksheets.MinimumDrainTimeDataLoader(((IHHElement)header).ID, DomainDataSet, this, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Tr55Tabular:
+                        // OwnerID is the element that contains the item and ID is the item itself.
+                        // Worksheet loaders built from ID alone need no owner.
+                        dataLoader = new Worksheets.Tr55TabularHydrographDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.PeakEstimatedStorage:
+                        dataLoader = new Worksheets.PeakEstimatedStorageDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.OverlayHydrograph:
+                        dataLoader = new Worksheets.OverlayHydrographDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Tr55GraphicalPeak:
+                    // Both graphical TR-55 types share one loader class, but each header still
+                    // gets its own cache entry unless their keys collide.
+                    case DataType.Tr55GraphicalStorage:
+                        dataLoader = new Worksheets.Tr55GraphicalPeakAndStorageDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.CircularChannel:
+                        dataLoader = new CircularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.IrregularChannel:
+                        dataLoader = new IrregularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.RectangularChannel:
+                        dataLoader = new RectangularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.TrapezoidalChannel:
+                        dataLoader = new TrapezoidalChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ParabolicChannel:
+                        dataLoader = new ParabolicChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.EQAChannel:
+                        // Sublabel is passed through as text here, unlike the structure cases
+                        // below, which parse it as an integer.
+                        dataLoader = new EQAChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
+                        break;
+                    case DataType.EQChannel:
+                        dataLoader = new EQChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.NullElement:
+                        dataLoader = new HHDomainNullElementLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ElevationVolumeVolume:
+                        dataLoader = new ElevationVolumeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ElevationAreaVolume:
+                        dataLoader = new ElevationAreaVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.PlanimeterVolume:
+                        dataLoader = new PlanimeterVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.PipeVolume:
+                        dataLoader = new PipeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.TrapezoidalVolume:
+                        dataLoader = new TrapezoidalVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.StorageChamberVolume :
+                        dataLoader = new StorageChamberVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.CompositeOutletStructure:
+                        dataLoader = new CompositeOutletStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Headwater:
+                        dataLoader = new HeadwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Tailwater:
+                        dataLoader = new TailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.BoxCulvertStructure:
+                        // Sublabel must hold an integer text for every outlet structure type.
+                        // int.Parse throws FormatException on non-numeric text and
+                        // ArgumentNullException on null, and nothing is cached in that case, so
+                        // the next call with the same key will try again.
+                        dataLoader = new BoxCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.CircularCulvertStructure:
+                        dataLoader = new CircularCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.AreaOrificeStructure:
+                        dataLoader = new AreaOrificeStructureDataLoader(((IHHElement) header).OwnerID, ((IHHElement) header).ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.CircularOrificeStructure:
+                        dataLoader = new CircularOrificeStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.VnotchWeirStructure:
+                        dataLoader = new VnotchWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                       int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.RectangularWeirStructure:
+                        dataLoader = new RectangularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                            int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.IrregularWeirStructure:
+                        dataLoader = new IrregularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                          int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.WeirDepthCoefficient:
+                        dataLoader = new Support.Hydraulics.OutletStructures.WeirDepthCoefficientDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.WeirSubmergenceTable:
+                        dataLoader = new Support.Hydraulics.OutletStructures.WeirSubmergenceTableDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.InletBoxRiserStructure:
+                        dataLoader = new InletBoxRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.StandPipeRiserStructure:
+                        dataLoader = new StandPipeRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.RatingTableStructure:
+                        dataLoader = new RatingTableStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.VortexValveStructure:
+                        dataLoader = new VortexValveStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
+                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
+                        break;
+                    case DataType.ElevationFlowTailwater:
+                        dataLoader = new ElevationFlowTailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Hydrograph:
+                        dataLoader = new HydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.HydrographQueue:
+                        dataLoader = new HydrographQueueDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ScsUnitHydrographCatchment:
+                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.GenericUnitHydrograph:
+                        dataLoader = new GenericUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.DimensionlessUnitHydrograph:
+                        dataLoader = new DimensionlessUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.SbuhCatchment:
+                        dataLoader = new SbuhCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ModifiedRationalMethodCatchment:
+                        dataLoader = new ModifiedRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.QqpRationalMethodCatchment:
+                        dataLoader = new QqpRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.QqpTemplate:
+                        dataLoader = new QqpTemplateDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.CnAreaTimeTable:
+                        dataLoader = new CnAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.CAreaTimeTable:
+                        dataLoader = new CAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Tc:
+                        dataLoader = new TcDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.Network:
+                        // The network loader is keyed by the owner only and is the only loader
+                        // given EngineFeedback.
+                        dataLoader = new NetworkDataLoader(((IHHElement)header).OwnerID, this, DomainDataSet, EngineInput, EngineFeedback, DataLoaderCache);
+                        break;
+                    case DataType.UnitHydrographCatchment:
+                        // The generic unit hydrograph catchment type reuses the SCS loader, so
+                        // both types load the same way.
+                        dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.AddLinkReach:
+                        dataLoader = new AddLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.ReachLink:
+                        dataLoader = new ReachLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.OutletLink :
+                        dataLoader = new OutletLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.HydrographNode:
+                        dataLoader = new HydrographNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.SubareaNode:
+                        dataLoader = new SubareaNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.JunctionNode:
+                        dataLoader = new JunctionNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.PondNode:
+                        dataLoader = new PondNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.OutfallNode:
+                        dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.FreeOutfallNode:
+                        // A free outfall uses the same loader as a regular outfall; any difference
+                        // must come from the data read for that ID.
+                        dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.TimeElevation:
+                        dataLoader = new Support.Network.Nodes.TimeElevationDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.ModifiedPuls:
+                        dataLoader = new ModifiedPulsDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.Muskingum:
+                        dataLoader = new MuskingumDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.Translate:
+                        dataLoader = new TranslateDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
+                        break;
+                    case DataType.StormEventRainfall:
+                        // Unlike the outlet structures, the tag here is a direct cast to
+                        // RunoffNetworkType. A missing or wrongly typed tag throws when the loader
+                        // is built, and nothing is cached.
+                        dataLoader = new StormEventDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, header.StormEventGuid, DomainDataSet, EngineInput, (RunoffNetworkType)((ITaggable)header).Tag, DataLoaderCache);
+                        break;
+                    case DataType.PondDesigner:
+                        // The pond designer loader is keyed by owner alone, with no element ID.
+                        dataLoader = new PondMakerDataLoader(((IHHElement)header).OwnerID, DomainDataSet, EngineInput, DataLoaderCache);
+                        break;
+                    case DataType.PondDesignerHydrograph:
+                        dataLoader = new PondMakerHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
+                        break;
+                    default:
+                        throw new InvalidOperationException("The header type " + ((IHHElement)header).FormType + " is not yet handled.");
+                }
+
+                // Add runs only after a loader has been built. If a nested call for the same key
+                // has already stored a loader while this one was being built, Add throws
+                // ArgumentException for the duplicate key.
+                DataCache.Add(key, dataLoader);
+            }
+            return dataLoader;
+        }
+
+        #region IDisposable Members
+        /// <summary>
+        /// Disposes only the shared DataLoaderCache, then clears the reference so a second Dispose
+        /// does nothing. The loaders kept in DataCache are neither disposed nor removed, and they
+        /// still hold the old cache object they were built with.
+        /// </summary>
+        public virtual void Dispose()
+        {
+            if (DataLoaderCache != null)
+            {
+                ((IDisposable)DataLoaderCache).Dispose();
+            }
+            DataLoaderCache = null;
+        } 
+        #endregion
+
+        /// <summary>
+        /// The cache is never set by the constructor, so it stays null until a caller assigns it.
+        /// Every loader built before that receives null, and a loader keeps whatever cache it was
+        /// handed when it was created.
+        /// </summary>
+        public IDataLoaderCache DataLoaderCache { get; set; }
+        protected IEngineFeedback EngineFeedback { get; private set; }
+        /// <summary>
+        /// Holds one loader per key. Loaders are never evicted from it.
+        /// </summary>
+        protected IDictionary<object, IHHDataLoader> DataCache { get; private set; }
+        protected IDomainDataSet DomainDataSet { get; private set; }
+        protected INumericalEngineInput EngineInput { get; private set; }
+    }
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Support.Output.Network;
+using Syrofen.Support.Units;
+
+namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Network {
+    /// <summary>
+    /// Reads the per-scenario network summary. The index keys are scenario ids, and each value is
+    /// that scenario's record offset from the section start.
+    /// </summary>
+    public class NetworkFileSectionReader : FileSectionReaderBase, INetworkSummaryFileSectionReader {
+        private long m_sectionSize;
+        private const long OFFSET_LINKSUMMARY = 0;
+        private const long OFFSET_NODESUMMARY = 8;
+        private const long OFFSET_GRANDSUMMARY = 16;
+        private const long OFFSET_LABELS = 24;
+        private const long OFFSET_RUNCOMPLETED = 32;
+        private const long OFFSET_RUNTIME = 40;
+        private const long OFFSET_NETWORKTYPE = 48;
+        /// <summary>
+        /// The constants below are byte positions inside one scenario record. For example, the
+        /// network type int at 48 is followed by the total depth double at 52, then more doubles at
+        /// 8-byte steps.
+        /// </summary>
+        private const long OFFSET_TOTALDEPTH = 52;
+        private const long OFFSET_OUTPUTINCREMENT = 60;
+        private const long OFFSET_DURATION = 68;
+        private const long OFFSET_HASICPRRESULTS = 76;
+        private const long OFFSET_ICPRCONVERGENCE = 77;
+        private const long OFFSET_ICPRLOOPS = 85;
+        private const long OFFSET_ICPRTIMESTEP = 89;
+        private const long OFFSET_GLOBALSTORMID = 97;
+        /// <summary>
+        /// The four string fields have variable length, so their offsets are worked out from the
+        /// first scenario in InitializeSection. They assume every scenario's strings are the same
+        /// lengths as that scenario's.
+        /// </summary>
+        private long OFFSET_RAINFALLTYPE;
+        private long OFFSET_SCENARIOLABEL;
+        private long OFFSET_STORMEVENTLABEL;
+        private long OFFSET_RETURNEVENTTAG = 101;
+
+        public NetworkFileSectionReader(long sectionOffset, BinaryReader reader) : base(OutputSectionType.Network, sectionOffset, reader) { }
+
+        public override void InitializeSection() {
+            // Reading starts at the current stream position without a seek. The caller must leave
+            // the reader at this section's header.
+            int type = m_reader.ReadInt32();
+            m_sectionSize = m_reader.ReadInt64();
+            int numScenarios = m_reader.ReadInt32();
+
+            Offsets = new List<KeyValuePair<int, long>>(numScenarios);
+            int id = 0;
+            for(int i = 0; i < numScenarios; i++) {
+                id = m_reader.ReadInt32();
+                long position = m_reader.ReadInt64();
+                Offsets.Add(new KeyValuePair<int, long>(id, position));
+            }
+
+            if(numScenarios > 0) {
+                // Uses the last id read from the index, but takes each relative position from
+                // Offsets[0]. The label block is expected to start with four strings in a fixed
+                // order.
+                long pos = GetOffsetValue(id, OFFSET_LABELS);
+                Seek(this.m_sectionOffset + pos);
+                // Each string's offset is stored relative to the start of the first scenario's
+                // record. For example, a record at 200 in a section at 1000 with the stream at
+                // 1350 gives 150.
+                this.OFFSET_RETURNEVENTTAG = Reader.BaseStream.Position - SectionOffset - Offsets[0].Value;
+                string returnEvent = ReadString();
+                this.OFFSET_RAINFALLTYPE = Reader.BaseStream.Position - SectionOffset - Offsets[0].Value;
+                string rainfallType = ReadString();
+                this.OFFSET_SCENARIOLABEL = Reader.BaseStream.Position - SectionOffset - Offsets[0].Value;
+                string scenarioLabel = ReadString();
+                // The storm event label is not read here; only its starting offset is recorded.
+                this.OFFSET_STORMEVENTLABEL = Reader.BaseStream.Position - SectionOffset - Offsets[0].Value;
+            }
+        }
+
+        public DateTime GetRunCompleted(int id) {
+            long value = GetOffsetValue(id, OFFSET_RUNCOMPLETED);
+            // The stored long is taken as DateTime ticks.
+            return new DateTime(value);
+        }
+
+        public string GetReturnEventTag(int id) {
+            return GetStringValue(id, OFFSET_RETURNEVENTTAG);
+        }
+
+        public double GetTotalDepth(int id) {
+            return GetValue(id, OFFSET_TOTALDEPTH);
+        }
+
+        public string GetRainfallType(int id) {
+            return GetStringValue(id, OFFSET_RAINFALLTYPE);
+        }
+
+        public string GetStormEventLabel(int id) {
+            return GetStringValue(id, OFFSET_STORMEVENTLABEL);
+        }
+
+        public string GetScenarioLabel(int id) {
+            return GetStringValue(id, OFFSET_SCENARIOLABEL);
+        }
+        
+        public double GetOutputIncrement(int id) {
+            // The file stores seconds; this returns hours, so 1800 becomes 0.5.
+            return Unit.Hours.ConvertFrom(GetValue(id, OFFSET_OUTPUTINCREMENT), Unit.Seconds);
+        }
+
+        public double GetDuration(int id) {
+            return Unit.Hours.ConvertFrom(GetValue(id, OFFSET_DURATION), Unit.Seconds);
+        }
+
+        public IList<INodeExecutiveSummary> GetNodeExecutiveSummary(int id) {
+            long position = GetOffsetValue(id, OFFSET_NODESUMMARY);
+            Seek(this.m_sectionOffset + position);
+
+            // Every node record is 4+4+4+8+8+4+8+8+8+8 = 64 bytes. The read order below has to
+            // match the file exactly.
+            int count = m_reader.ReadInt32();
+            IList<INodeExecutiveSummary> returnValue = new List<INodeExecutiveSummary>(count);
+            for(int i = 0; i < count; i++) {
+                int nodeId = m_reader.ReadInt32();
+                NodeDirection direction = (NodeDirection)m_reader.ReadInt32();
+                NodeType type = (NodeType)m_reader.ReadInt32();
+                double timePeakFlow = m_reader.ReadDouble();
+                double maxQ = m_reader.ReadDouble();
+                TruncationType maxTruncation = (TruncationType)m_reader.ReadInt32();
+                // The flooding time is converted from seconds to hours. The other doubles are
+                // returned unconverted.
+                double hoursFlooding = Unit.Hours.ConvertFrom(m_reader.ReadDouble(), Unit.Seconds);
+                double maxInflow = m_reader.ReadDouble();
+                double totalInflow = m_reader.ReadDouble();
+                double maxRate = m_reader.ReadDouble();
+
+                returnValue.Add(new NodeExecutiveSummary(nodeId, maxQ, maxTruncation, hoursFlooding, maxInflow, type, direction, timePeakFlow, totalInflow, maxRate));
+            }
+            return returnValue;
+        }
+
+        public IList<ILinkExecutiveSummary> GetLinkExecutiveSummary(int id) {
+            long position = GetOffsetValue(id, OFFSET_LINKSUMMARY);
+            Seek(this.m_sectionOffset + position);
+
+            // Every link record is 4+4+4+8+4+8+8+4+4 = 48 bytes.
+            int count = m_reader.ReadInt32();
+            IList<ILinkExecutiveSummary> returnValue = new List<ILinkExecutiveSummary>(count);
+            for(int i = 0; i < count; i++) {
+                int linkId = m_reader.ReadInt32();
+                LinkType type = (LinkType)m_reader.ReadInt32();
+                LinkLocationType location = (LinkLocationType)m_reader.ReadInt32();
+                double value = m_reader.ReadDouble();
+                TruncationType maxTruncation = (TruncationType)m_reader.ReadInt32();
+                double hoursMaxCondition = Unit.Hours.ConvertFrom(m_reader.ReadDouble(), Unit.Seconds);
+                double maxDepth = m_reader.ReadDouble();
+                int maxConditionCode = m_reader.ReadInt32();
+                NodeDirection maxDirection = (NodeDirection)m_reader.ReadInt32();
+                returnValue.Add(new LinkExecutiveSummary(linkId, value, maxTruncation, hoursMaxCondition, maxDepth, type, location, maxConditionCode, maxDirection));
+            }
+            return returnValue;
+        }
+
+        public IList<IModifiedRationalSummary> GetModifiedRationalGrandSummary(int id) {
+            long pos = GetOffsetValue(id, OFFSET_GRANDSUMMARY);
+            Seek(this.m_sectionOffset + pos);
+            // Each record is ten doubles, 80 bytes.
+            int numRecords = m_reader.ReadInt32();
+            IList<IModifiedRationalSummary> returnValue = new List<IModifiedRationalSummary>(numRecords);
+            for(int i = 0; i < numRecords; i++) {
+                double maxQ = m_reader.ReadDouble();
+                double pipeQ = m_reader.ReadDouble();
+                double discharge = m_reader.ReadDouble();
+                double beforeQ = m_reader.ReadDouble();
+                double totalQ = m_reader.ReadDouble();
+                double maxFluxQ = m_reader.ReadDouble();
+                double currentQ = m_reader.ReadDouble();
+                double backwaterQ = m_reader.ReadDouble();
+                double outflowQ = m_reader.ReadDouble();
+                double networkFlux = m_reader.ReadDouble();
+                returnValue.Add(new ModifiedRationalSummary(maxQ, pipeQ, discharge, beforeQ, totalQ, maxFluxQ, currentQ, backwaterQ, outflowQ, networkFlux));
+            }
+            return returnValue;
+        }
+
+        public bool GetHasICPRMResults(int id) {
+            return GetBoolValue(id, OFFSET_HASICPRRESULTS);
+        }
+
+        public double GetICPRConvergenceTolerance(int id) {
+            return GetValue(id, OFFSET_ICPRCONVERGENCE);
+        }
+
+        public int GetMaximumIterations(int id) {
+            return GetInt32Value(id, OFFSET_ICPRLOOPS);
+        }
+
+        public double GetICPRTimeStep(int id) {
+            double seconds = GetValue(id, OFFSET_ICPRTIMESTEP);
+            return Unit.Hours.ConvertFrom(seconds, Unit.Seconds);
+        }
+
+        public int GetNetworkType(int id) {
+            return GetInt32Value(id, OFFSET_NETWORKTYPE);
+        }
+
+        public double GetRunTime(int id) {
+            return GetValue(id, OFFSET_RUNTIME);
+        }
+
+        public override long SectionSize {
+            get { return this.m_sectionSize; }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.IO;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Support.Output.Worksheets;
+
+namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Worksheets
+{
+    public static class WorksheetSectionReaderFactory
+    {
+        /// <summary>
+        /// Maps each worksheet kind to its reader; the reader is built here but not initialized.
+        /// </summary>
+        public static IFileSectionReader NewWorksheetFileSection(WorksheetType worksheetType, long sectionOffset, BinaryReader reader)
+        {
+            switch (worksheetType)
+            {
+                case WorksheetType.FirstFlush:
+                    return new FirstFlushFileSectionReader(sectionOffset, reader);
+                case WorksheetType.MinimumDrainTime:
+                    return new MinimumDrainTimeFileSectionReader(sectionOffset, reader);
+                case WorksheetType.OverlayHydrograph:
+                    return new OverlayHydrographFileSectionReader(sectionOffset, reader);
+                case WorksheetType.PeakFlowEstimatedStorage:
+                    return new PeakFlowEstimatedStorageFileSectionReader(sectionOffset, reader);
+                case WorksheetType.RationalMethodQPeak:
+                    return new RationalMethodQPeakFileSectionReader(sectionOffset, reader);
+                case WorksheetType.Scs_CnVolume:
+                    return new SCSCNVolumeFileSectionReader(sectionOffset, reader);
+                case WorksheetType.Tr55GraphicalPeakAndStorage:
+                    return new TR55GraphicalPeakAndStorageFileSectionReader(sectionOffset, reader);
+                case WorksheetType.Tr55TabularHydrograph:
+                    return new TR55TabularHydrographFileSectionReader(sectionOffset, reader);
+                // An unknown kind gives null, so a caller that uses the result at once will throw
+                // a NullReferenceException.
+                default:
+                    return null;
+            }
+        }
+    }
+}

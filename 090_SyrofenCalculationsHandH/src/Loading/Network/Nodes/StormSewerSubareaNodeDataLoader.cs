@@ -1,0 +1,116 @@
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes;
+using Syrofen.Calculations.Support;
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using System.Collections.Generic;
+
+namespace Syrofen.Calculations.HandH.Loading.Network.Nodes
+{
+    public class StormSewerSubareaNodeDataLoader : SubareaNodeDataLoader
+    {
+        public StormSewerSubareaNodeDataLoader(int ownerId, int id, IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IDataLoaderFactory dataReader, Syrofen.Calculations.HHSolver.Domain.IDataLoaderCache dataLoaderCache)
+            : base(ownerId, id, domainDataSet, engineInput, dataReader, dataLoaderCache)
+        {
+
+        }
+
+        public override IList<IDataHeader> ReadHeaders(params object[] args)
+        {
+            List<IDataHeader> headers = new List<IDataHeader>();
+            // The read type chosen here must match the one ReadDataImpl picks for the same runoff
+            // method, or the data read in advance will not be found.
+            RunoffMethodTypeEnum runOffMethod = (RunoffMethodTypeEnum)EngineInput.GetDomainElementValue("Hydrologic", "Catchment", "RunoffMethodType", ID);
+
+            // 6 is the stop type used for subarea headers; ReadDataImpl uses the same literal.
+            int stop = 6;
+            int start = (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea;
+
+            IDataHeader subareaHeader = null;
+
+            switch (runOffMethod)
+            {
+                case RunoffMethodTypeEnum.Unit_Hydrograph:
+                    subareaHeader = new DataHeader(DataType.type_input_unit_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+
+                    UnitHydrographMethodTypeEnum unitHydrographMethodType = (UnitHydrographMethodTypeEnum) GetDomainElementValue("Catchment", "Hydrologic", "UnitHydrographMethodType", ID);
+
+                    // RTK replaces the generic unit hydrograph header with the SCS one; any other
+                    // unit hydrograph method keeps the generic header.
+                    switch (unitHydrographMethodType)
+                    {
+                        case UnitHydrographMethodTypeEnum.RTK:
+                            subareaHeader = new DataHeader(DataType.type_input_scs_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                            break;
+                    }
+                    break;
+                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                    subareaHeader = new DataHeader(DataType.type_input_epaswmm_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    break;
+                case RunoffMethodTypeEnum.ILSAX:
+                    subareaHeader = new DataHeader(DataType.type_input_ilsax_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    break;
+                case RunoffMethodTypeEnum.ModifiedRationalMethod:
+                case RunoffMethodTypeEnum.RationalMethod:
+                    subareaHeader = new DataHeader(DataType.type_input_rational_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    break;
+                case RunoffMethodTypeEnum.Time_Area_Method:
+                    subareaHeader = new DataHeader(DataType.type_input_time_area_hydrograph, start, stop, OwnerID, ID, Label, string.Empty);
+                    break;
+            }
+
+            // A runoff method with no case, such as a user defined hydrograph, adds no headers.
+            if (subareaHeader != null)
+            {
+                var reader = DataReader.GetDataLoader(subareaHeader);
+                // The cast assumes every loader returned for these read types implements
+                // IDataInput.
+                headers.AddRange(((IDataInput)reader).ReadHeaders());
+            }
+
+            return headers;
+        }
+
+        protected override IHHElement ReadDataImpl(params object[] args)
+        {
+            var node = new SubareaNode(OwnerID, ID);
+
+            // Reads the method of the owner, whereas ReadHeaders reads it for ID; the two only
+            // agree when the owner and the subarea give the same answer.
+            RunoffMethodTypeEnum runOffMethod = (RunoffMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "RunoffMethodType", OwnerID);
+            IDataHeader subareaHeader = null;
+            DataType readType = new DataType();
+
+            switch (runOffMethod)
+            {
+                case RunoffMethodTypeEnum.Unit_Hydrograph:
+                    readType = DataType.type_input_unit_hydrograph;
+                    break;
+                case RunoffMethodTypeEnum.Epa_Swmm_Runoff_Method:
+                    readType = DataType.type_input_epaswmm_hydrograph;
+                    break;
+                case RunoffMethodTypeEnum.ILSAX:
+                    readType = DataType.type_input_ilsax_hydrograph;
+                    break;
+                case RunoffMethodTypeEnum.ModifiedRationalMethod:
+                case RunoffMethodTypeEnum.RationalMethod:
+                    readType = DataType.type_input_rational_hydrograph;
+                    break;
+                case RunoffMethodTypeEnum.Time_Area_Method:
+                    readType = DataType.type_input_time_area_hydrograph;
+                    break;
+            }
+
+            // With no matching method, the subarea is left null.
+            if (readType != DataType.None)
+            {
+                subareaHeader = new DataHeader(readType, (int)Syrofen.Calculations.StormSewer.Library.DomainElementType.Subarea, 6, OwnerID, ID, Label, string.Empty);
+            }
+
+            node.Subarea = subareaHeader;
+            return node;
+        }
+    }
+}

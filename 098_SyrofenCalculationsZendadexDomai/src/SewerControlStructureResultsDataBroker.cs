@@ -1,0 +1,77 @@
+using System;
+using Syrofen.Domain;
+using Syrofen.Calculations.StormSewer.OutputReader;
+using Syrofen.Calculations.StormSewer.Domain;
+
+using Syrofen.Support.Support;
+using Syrofen.Support.Diagnostics;
+using Syrofen.Support.Persistence;
+using Syrofen.Support.OleDbUtilities;
+
+using Syrofen.Calculations.Pressure.ResultsReader;
+using Syrofen.Calculations.Pressure.Domain;
+using Syrofen.Support.Conversions;
+using Syrofen.Calculations.Zendadex.OutputReader;
+
+namespace Syrofen.Calculations.Zendadex.Domain
+{
+	/// <summary>
+	/// Serves control structure results for conduits; the submergence fields come back as bool, the
+	/// others as double.
+	/// </summary>
+	public class SewerControlStructureResultsDataBroker : StormSewerResultRecordDataBrokerBase
+	{
+		
+		#region constructors
+		
+		public SewerControlStructureResultsDataBroker( IResultDataConnection resultDataConnection )
+			: base(resultDataConnection, "ControlStructureResults")
+		{
+		}
+		
+		#endregion
+
+		#region public  methods
+
+		public override object GetValue( int elementID, int scenarioID, string fieldTypeName, int timeStep )
+		{
+			
+			IGravityOutputReaderWrapper outputReaderWrapper = (IGravityOutputReaderWrapper)StormSewerResultDataConnection.GetOutputReaderFor( scenarioID );
+			GravityOutputReaderBase outputReader = (GravityOutputReaderBase)outputReaderWrapper.GetOutputReaderFor( scenarioID );
+			
+			if ( outputReader.IsOpen() && outputReader.IsConduitValid(elementID) )
+			{
+				timeStep = ((ZendadexResultDataConnection)StormSewerResultDataConnection).GetTranslatedHydraulicTimeStepIndex( scenarioID, timeStep );
+				if ( -1 == timeStep )
+				{
+					return Double.NaN;
+				}
+
+				switch(fieldTypeName)
+				{
+					case "ControlStructureResults_IsControlSubmerged":
+						int isSubmerged = outputReader.GetInt32Result(timeStep, ElementResultType.CONDUIT, elementID, fieldTypeName);
+						// The file stores submergence as an int, and only 1 counts as submerged.
+						return (isSubmerged == 1);
+					case "ControlStructureResults_IsControlEverSubmerged":
+						// The "ever submerged" statistic exists only for extended-period results;
+						// other readers fall back to submergence at this step.
+						if ( outputReader is SewerGravityEPSOutputReader )
+						{
+							isSubmerged = ((GravityOutputStatisticsReaderBase)outputReader.Statistics).StatisticsIntResultFor(ElementResultType.CONDUIT, elementID, fieldTypeName);
+							return (isSubmerged == 1);
+						}
+						break;
+					default:
+						return outputReader.GetDoubleResult(timeStep, ElementResultType.CONDUIT, elementID, fieldTypeName);						
+				}
+				// timeStep is already translated here and is translated a second time in the
+				// recursive call.
+				return GetValue( elementID, scenarioID, "ControlStructureResults_IsControlSubmerged", timeStep );
+			}
+			return Double.NaN;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,66 @@
+#region Imports
+
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Calculations.GVFResultReader;
+using Syrofen.Calculations.StormSewer;
+using Syrofen.Calculations.StormSewer.OutputReader;
+using Syrofen.Calculations.StormSewer.Domain;
+using Syrofen.Calculations.Support;
+using Syrofen.Calculations.HydrologyHydraulics;
+using Syrofen.Support.Library;
+using Syrofen.Support.Support;
+
+#endregion // Imports
+
+namespace Syrofen.Calculations.Melrevik.Domain
+{
+	/// <remarks>
+	/// A broker is used to allow the pattern of transferring data background object as an interface instead of forcing the equivalent of OldSchool Domain to become a true Domain.
+	/// Separating data from the domain FrameWork increases flexiblity for distribution and encapsulation, and the ability to easily track forward then the times comes.
+	/// </remarks>
+	/// <seealso cref="IDomainDataRecordBroker"/>
+	public class StormBasicPipeFlowTimeResultsRecordDataBroker : StormSewerResultRecordDataBrokerBase
+	{
+		#region Constructors
+
+		public StormBasicPipeFlowTimeResultsRecordDataBroker(
+			MelrevikResultDataConnection resultDataConnection)
+			:
+			base(resultDataConnection, "BasicPipeFlowTimeResults")
+		{
+		}
+
+		#endregion // Constructors
+
+		#region Methods
+
+		/// <summary>
+		/// Only valid conduits have a pipe flow time; nodes, other elements and other field names
+		/// return NaN.
+		/// </summary>
+		public override object GetValue(int elementID, int scenarioID, string fieldTypeName, int timeStep)
+		{
+			IGravityOutputReaderWrapper outputReader = (IGravityOutputReaderWrapper)base.StormSewerResultDataConnection.GetOutputReaderFor(scenarioID);
+			GravityOutputReaderBase gravityOutputReader = outputReader.GetOutputReaderFor(scenarioID);
+			if (gravityOutputReader.IsOpen())
+			{
+				if (gravityOutputReader.IsConduitValid(elementID))
+				{
+					switch (fieldTypeName)
+					{
+						case "BasicPipeFlowTimeResults_PipeFlowTime":
+							// Read at time step 0 whatever timeStep is passed.
+							return gravityOutputReader.GetDoubleResult(0, ElementResultType.Conduit, elementID, fieldTypeName);
+
+						default:
+							return double.NaN;
+					}
+				}
+				return double.NaN;
+			}
+			return double.NaN;
+		}
+		#endregion // Methods
+	}
+}

@@ -1,0 +1,10 @@
+namespace Syrofen.Calculations.SWMM5.InputBuilder
+{
+	public class PatternConverter
+	{
+		public PatternConverter()
+		{
+			
+		}
+	}
+}

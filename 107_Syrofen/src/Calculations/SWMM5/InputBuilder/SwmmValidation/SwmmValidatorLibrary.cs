@@ -1,0 +1,352 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Syrofen.Support.Support;
+using Syrofen.SwmmInputBuilder;
+using Syrofen.Support.User;
+using Syrofen.Support.Units;
+using Syrofen.Domain; 
+using Syrofen.SwmmInputBuilder.SwmmValidation.LidControlValidations;
+
+namespace Syrofen.Calculations.SWMM5.InputBuilder.SwmmValidation
+{
+    /// <summary>
+    /// Holds the registered validators and the notices they raise for one input-file build. A
+    /// single static instance is shared, so only one build can be validated at a time;
+    /// InitializeLibrary replaces it and PurgeLibrary drops it.
+    /// </summary>
+    public class SwmmValidatorLibrary
+    {
+        private IDomainDataSet _DataSet;
+        private int _ActiveScenarioID;
+        /// <summary>
+        /// Private so that instances are made only through InitializeLibrary, which also sets the
+        /// scenario and data set before any validator runs.
+        /// </summary>
+        SwmmValidatorLibrary(SwmmInputFile currentFile)
+        {
+            CurrentInputFile = currentFile;
+        }
+
+        static SwmmValidatorLibrary _Instance;
+
+        /// <summary>
+        /// Records which element, field and message combinations have already produced a notice, so
+        /// a later failing check on the same combination adds nothing.
+        /// </summary>
+        NotificationMap _Map = new NotificationMap();
+
+        /// <summary>
+        /// One validator per message key. Registering a second validator with a key that is already
+        /// present makes Dictionary.Add throw, so every registration below must carry a distinct
+        /// key.
+        /// </summary>
+        Dictionary<MessageKeys, Validator> _ValidatorMap = new Dictionary<MessageKeys,Validator>();
+
+        List<IUserNotification> _UserNotifications = new List<IUserNotification>();
+        /// <summary>
+        /// Must be called before any validation. Validator.Validate skips notices when Instance is
+        /// null, but ApplyUserNotificationWithoutValidating and ValidationContract.Validate read
+        /// Instance without a check and will throw a NullReferenceException.
+        /// </summary>
+        public static void InitializeLibrary(int activeScenarioID, 
+            IDomainDataSet dataSet, SwmmInputFile currentFile)
+        {
+            // A fresh instance starts with an empty duplicate map and notice list, so nothing
+            // carries over from an earlier build.
+            _Instance = new SwmmValidatorLibrary(currentFile);
+            _Instance._ActiveScenarioID = activeScenarioID;
+            _Instance._DataSet = dataSet;
+            #region Validator Registration
+            // Each validator registers under its own MessageKey. A duplicate key anywhere in this
+            // list throws ArgumentException and stops the whole initialisation.
+            _Instance.Add(new CannotBeNegativeValidator());
+            _Instance.Add(new TopWidthOverlandFlowValidator());
+            _Instance.Add(new TopWidthOverlandFlowGreaterZeroValidator());
+            _Instance.Add(new MustBeGreaterThanZeroValidator());
+            _Instance.Add(new SwmmSurfaceStorageNotDefinedForInletValidator());
+            _Instance.Add(new SwmmInvalidReferenceValidator());
+            _Instance.Add(new SwmmDitchMustHaveTrapezoidValidator());
+            _Instance.Add(new SwmmDoesNotIrregularInterceptGuttersValidator());
+            _Instance.Add(new SwmmColllectionCountMustBeGreaterThanZero());
+            _Instance.Add(new SwmmPumpLinkConvertedToVirtual());
+            _Instance.Add(new SwmmLIDAreaExceedsCatchmentArea());
+            _Instance.Add(new SwmmKerbInletAnglesValidator());
+            _Instance.Add(new SwmmInvalidPercentValueValidator());
+            _Instance.Add(new SwmmInvalidFractionValueValidator());
+            _Instance.Add(new SwmmLIDImperviousExceed100Percent());
+            _Instance.Add(new SwmmInvalidHorton());
+            _Instance.Add(new SwmmLinkHasStopStructure());
+            _Instance.Add(new SwmmInvalidRoughnessMethods());
+            _Instance.Add(new SwmmGenericLessThan());
+            _Instance.Add(new PondSeepageMethodValidator());
+            // The boolean passed to the generic validators sets ExcludeFromDuplicateProcessing on
+            // every notice they create. It does not affect the suppression done by
+            // NotificationMap.
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmToriconicalManholeTopOfFrustumWidthIsEqualTooBaseWidth, NotificationLevel.Critical, false));
+            _Instance.Add(new SwmmValidatePressureFrictionMethod());
+            _Instance.Add(new CatchBasinFullCaptureGlobalValidator());
+            _Instance.Add(new GlobalStormEventValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorAltReportingNodes2QV, NotificationLevel.Critical, true));
+            _Instance.Add(new ThroatAngleValidator());
+            _Instance.Add(new SurfaceStorageTypeValidator());
+            _Instance.Add(new DepressedGutterValidatior());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictV, NotificationLevel.Critical, true));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMAltReportingNodeConflictIS, NotificationLevel.Critical, false));
+
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGrate, NotificationLevel.Critical, true));
+
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoGutter, NotificationLevel.Critical, true));
+
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMAltReportingNodeNoInlet, NotificationLevel.Critical, true));
+
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SwmSumpGutterNoCurbInlet, NotificationLevel.Critical, true));
+
+            _Instance.Add(new CollectionFieldGenericValidator(MessageKeys.SWMMStartLocalGutterPairedWithInletV, NotificationLevel.Critical, true));
+
+            _Instance.Add(new CurveValidator());
+
+            _Instance.Add(new CollectionFieldCompareGenericValidator(MessageKeys.SWMMCatchmentOutletDivert, NotificationLevel.Critical, true));
+
+            _Instance.Add(new TrapGutterMustBePairedWithDitchOrGrate());
+            _Instance.Add(new GutterStopNodeTypeValidator());
+            _Instance.Add(new GutterStartNodeTypeValidator());
+            _Instance.Add(new GlobalSwmmCatchmentsValidator());
+            _Instance.Add(new ChannelStartStopNodeTypeValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMLocalGutterPairedWithStorage, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMBreakFromGratetoGrate, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMMultiPipeConversionException, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMIrregularApproximatedByTrap, NotificationLevel.Warning, false));
+            // These four reuse one validator type, each with a different message key, so they sit
+            // as separate dictionary entries without colliding.
+            _Instance.Add(new SwmmGenericLessThan(MessageKeys.swmmHGTTC_Ideal, false));
+            _Instance.Add(new SwmmGenericLessThan(MessageKeys.swmmHGTTC_PublishedAvg, false));
+            _Instance.Add(new SwmmGenericLessThan(MessageKeys.swmmHGTTC_LowEnd, false));
+            _Instance.Add(new SwmmGenericLessThan(MessageKeys.swmmHGTTC_LowPractical, false));
+            _Instance.Add(new AdverseSlopeValidatior());
+            // Global validators take no duplicate-processing flag here. Their level is fixed by
+            // what is passed at registration.
+            _Instance.Add(new GlobalValidator(MessageKeys.swmFlapGateEntrance, NotificationLevel.Posted));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceCrumbled, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRounded, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceGradually, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceRadiused, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceTransitioned, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntrance30DegreeBevel, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSlopeEnd, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceSquare, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceBeveled, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceVeryRounded, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFlapGateEntranceModerateRound, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPavedOutfallWithSWMOutlet, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmOutletPaved, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMReverseSlopeForOuflowControl, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMNodesNotPaired, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTransectionLowestPointNotPaired, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmFlapGateEntranceSharpHeadloss, NotificationLevel.Warning, false));
+            _Instance.Add(new GlobalValidator(MessageKeys.SWMMPoningDepthZero, NotificationLevel.Warning));
+            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmHECRASCurveNotModeled, NotificationLevel.Warning, true));
+            _Instance.Add(new GlobalValidator(MessageKeys.IncomingSwmmMaxDepthLessThanSFDepth, NotificationLevel.Critical));
+            _Instance.Add(new GlobalValidator(MessageKeys.CatchmentOutletNotSwmmGutter, NotificationLevel.Warning));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmNoInletDefined, NotificationLevel.Critical));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmDropStructure_Orifice_Storage_Junction, NotificationLevel.Posted));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMInitBasePipeNotConnectedToHydro, NotificationLevel.Warning, false));
+
+            _Instance.Add(new TrapezoidalChannelAreaTooSmall());
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMManholeDiameterDeep48Deep60, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMTrapezoidIrregularApproximate, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMLowElevationOrifice, NotificationLevel.Warning, false));
+
+            _Instance.Add(new TapNodeReferenceConduitValidator());
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeOversized, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeDiaSlopeImbalance, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmHEC_RASDropStructureSignificantDifference, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAConnectivity, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmSectionFactorTooHigh, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLAControlLimit, NotificationLevel.Critical, false));
+            _Instance.Add(new CulvertCodeValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNodeTypeChanged, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoMatchingLinkNotOnNetwork, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmModelingADropStructure, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNewRENDATIA, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmForWeir, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletNodeForWeir, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorRENDATIAError, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAmXPVerticalPipe, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLocalOutletSingaledAsTailwater, NotificationLevel.Critical, false));
+            _Instance.Add(new RecRoundChannelValidator());
+            _Instance.Add(new RecTriangChannelValidator());
+            _Instance.Add(new HeadlossTypeValidator());
+            _Instance.Add(new GlobalValidator(MessageKeys.SWMMPipeTransectFlow, NotificationLevel.Posted));
+            _Instance.Add(new GlobalValidator(MessageKeys.swmDivertLinkBetweenElements, NotificationLevel.Posted));
+            _Instance.Add(new GlobalValidator(MessageKeys.SwmmLastBasinSlopeNotZeroValidatorV2, NotificationLevel.Posted));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMSubNetPartition, 
+                NotificationLevel.Critical, false));
+ 
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmmMacroRENDATIAActualRENDATIAForCriticalDepthInTerminalElement, NotificationLevel.Critical, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmAbruptLowFlowOutlet, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNotAllJunctionsHaveASurfaceInitialConditionForPondUsingCascadigGrids,
+                NotificationLevel.Critical, false));
+            _Instance.Add(new CatalogConduitReferenceValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmBCChanged, NotificationLevel.Critical, false));
+            _Instance.Add(new StormEventTypeValidator());
+            _Instance.Add(new SWMMFileExistValidator());
+ 
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmUDFRounding, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMBackdropFileDoNotExist, NotificationLevel.Warning, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmValidatorWARE_DUALStructureValidation, NotificationLevel.Warning, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNodeComputedValue, NotificationLevel.Critical, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPondModelVersionConvert, NotificationLevel.Critical, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailwaterAtPondInvert, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowFlowOutlet, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStickyStructID, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmTailWaterAboveRENDATIA, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmVerySlopedChannel, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmPipeSystemRENDATIAMaxFlow, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmFloodingOccuredAtJunction, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPipeInvertElevImproperlyDef, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOrificeExposed, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmStorageWithInfiltration, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLink, NotificationLevel.Warning, true));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmComputedLowNormalPipeDepth, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughCrossSectionID, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmCurrentCurbInletTroughInletInvertID, NotificationLevel.Posted, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmUDFRegressionAnalysis, NotificationLevel.Critical, false));
+            _Instance.Add(new SWMMStartControlStructureStartNodeValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmLowMinimumSubsurfaceNode2, NotificationLevel.Critical, false));
+            _Instance.Add(new ModBasketValidator());
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmOutletDepthLessThanJunctionDepth, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGenericWithOneParameter(MessageKeys.swmNoMatchingLinkTransect, NotificationLevel.Critical, true));
+
+            _Instance.Add(new TractiveStressEpaValidator());
+            _Instance.Add(new GlobalEpaBentleyValidator(MessageKeys.SWMMStorageElementValidation, NotificationLevel.Posted));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SWMMPondedGradeLine, NotificationLevel.Critical, false));
+
+            _Instance.Add(new ValidatorGeneric(MessageKeys.EpaSwmmPipeSizingIncrementError, NotificationLevel.Warning, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.SwmWhatIfSameRunOrder, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmNoConverge, NotificationLevel.Critical, false));
+            _Instance.Add(new ValidatorGeneric(MessageKeys.swmInteroplation1, NotificationLevel.Critical, false));
+            #endregion
+            // The list is already empty on a new instance. This leaves initialisation with no
+            // notices, however the registrations above behave.
+            _Instance._UserNotifications.Clear();
+        }
+
+        /// <summary>
+        /// After this call Instance returns null until InitializeLibrary is called again, and every
+        /// caller has to tolerate that.
+        /// </summary>
+        public static void PurgeLibrary()
+        {
+            _Instance = null;
+        }
+
+        public static SwmmValidatorLibrary Instance
+        {
+            get { return _Instance; }
+        }
+
+        /// <summary>
+        /// This call has a side effect. It reports false the first time it sees a combination and
+        /// records it, then reports true on every later call. A call used only to check therefore
+        /// suppresses the next real notice for that combination.
+        /// </summary>
+        public bool NotificationExists(int elementID, string fieldName, MessageKeys key)
+        {
+            return _Map.NotificationExists(elementID, fieldName, key);
+        }
+
+        private void Add(Validator validator)
+        {
+            Add(validator.MessageKey, validator);
+        }
+
+        private void Add(MessageKeys key, Validator validator)
+        {
+            _ValidatorMap.Add(key, validator);
+        }
+
+        /// <summary>
+        /// An unregistered key throws KeyNotFoundException rather than returning null.
+        /// </summary>
+        public Validator this[MessageKeys key]
+        {
+            get { return _ValidatorMap[key]; }
+        }
+
+        public int ActiveScenarioID
+        {
+            get { return _ActiveScenarioID; }
+        }
+
+
+        /// <summary>
+        /// Notices added here bypass the duplicate map, so adding the same notice twice keeps both.
+        /// </summary>
+        public void AddNotification(IUserNotification notif)
+        {
+            _UserNotifications.Add(notif);
+        }
+
+        public void AddNotificationRange(IEnumerable<IUserNotification> notifs)
+        {
+            _UserNotifications.AddRange(notifs);
+        }
+
+        /// <summary>
+        /// Returns all notifications generated by the validation contract
+        /// </summary>
+        public List<IUserNotification> GetAllUserNotificationsGenerated()
+        {
+            return _UserNotifications;
+        }
+
+        public IDomainDataSet DataSet
+        {
+            get { return _DataSet; }
+        }
+
+        public SwmmInputFile CurrentInputFile { get; private set; }
+
+        #region Helper Classes
+
+        /// <summary>
+        /// Composite keys are text such as "42_Width_SomeKey". The key's field is empty when
+        /// notices come through ApplyUserNotificationWithoutValidating.
+        /// </summary>
+        class NotificationMap
+        {
+            public bool NotificationExists(int elementID, string field, MessageKeys key)
+            {
+                string mapKey = GetMessageKeyString(elementID, field, key);
+                if (_Set.Contains(mapKey))
+                    return true;
+                
+                _Set.Add(mapKey);
+
+                return false;
+            }
+
+            Hashset _Set = new Hashset();
+
+            private string GetMessageKeyString(int elementID, string field, MessageKeys key) 
+            {
+                // A field name that itself contains an underscore could produce the same text for
+                // two different combinations; for example, element 1 with field "a_b" and element
+                // 1 with field "a" paired with a different key ending can overlap.
+                return string.Format("{0}_{1}_{2}", elementID, field, key);
+           }
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,21 @@
+using Syrofen.Support.Storage;
+using Syrofen.Support.Support;
+using Syrofen.Support.Diagnostics;
+
+namespace Syrofen.CanvasLibrary.Framework
+{
+    #region IDashedLineCanvasObject
+    /// <summary>
+    /// Polyline drawn with a repeating dash pattern of alternating lengths.
+    /// </summary>
+    public interface IDashedLineCanvasObject : IPolylineCanvasObject
+    {
+        double[] DashStyle { get; }
+
+        /// <summary>
+        /// The array holds alternating dash and gap lengths.
+        /// </summary>
+        void UpdateDashStyle(double[] dashStyle);
+    }
+    #endregion
+}

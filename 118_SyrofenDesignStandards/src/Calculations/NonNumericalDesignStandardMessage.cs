@@ -1,0 +1,141 @@
+using System;
+using Syrofen.Support.User;
+using Syrofen.Support.Units;
+using Syrofen.Support.Support;
+
+namespace Syrofen.DesignStandards.Calculations
+{
+    /// <summary>
+    ///    Represents the notification of a mismatch between a field value of ModelingElement 
+    ///    and a design standard.
+    /// </summary>
+    public class NonNumericalDesignStandardMessage : DesignStandardMessageBase
+    {
+        #region Fields
+
+        private string[] m_criterionValues;
+
+        #endregion
+
+        #region Constructors
+
+        public NonNumericalDesignStandardMessage(string designStandardLabel, NotificationLevel messageLevel, int domainElementTypeID, int elementID, string elementLabel, string targetFieldName, string targetFieldDisplayLabel,
+            string targetAlternativeName, ComparisonOperator comparisonOperator, string criterionValueString, Unit criterionUnit, object elementPropertyValue)
+            :
+            base (designStandardLabel, messageLevel, domainElementTypeID,elementID,elementLabel,targetFieldName,targetFieldDisplayLabel,targetAlternativeName,comparisonOperator,criterionValueString,criterionUnit,elementPropertyValue)
+        {
+            Type = DesignStandardType.Nonnumerical ;
+        }
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// Creates an enumerated list from the string array that is passed in.
+        /// </summary>
+        /// <param name="values">String array to enumerate from</param>
+        /// <returns>A string representing the enumeration of the list.</returns>
+        private string EnumerateList(string[] values)
+        {
+            // An empty array does not return early: the loop does not run and the result is an
+            // empty string.
+            int valuesCount = values.Length;
+            // Handle empty and single item lists
+            if (valuesCount == 1)
+            {
+                return values[0];
+            }
+
+            string enumeratedList = string.Empty;
+            for (int i = 0; i < valuesCount; i++)
+            {
+                // Builds "a, b, c or d": commas between the earlier items, a plain space before
+                // the last pair, and "or " before the final item.
+                if (i == valuesCount - 1)
+                {
+                    enumeratedList += "or " + values[i];
+                }
+                else if (i == valuesCount-2)
+                {
+                    enumeratedList += values[i] + " ";
+                }
+                else
+                {
+                    enumeratedList += values[i] + ", ";
+                }
+            }
+            // For Differ with two or more values the list becomes "either a or b".
+            if (m_criterionComparisonOperator == ComparisonOperator.Differ && valuesCount>1)
+            {
+                enumeratedList = "either " + enumeratedList;
+            }
+            return enumeratedList;
+        }
+
+        #endregion
+
+        #region IUserNotification Members
+
+        /// <summary>
+        /// Gets the values of the parameters to be placed into the string defined by MessageKey
+        /// </summary>
+        public string[] CriterionValues
+        {
+            get 
+            {
+                string[] delimiters = new string[] { "; " };
+                // Re-parsed on every read; splits on "; " and drops empty entries.
+                m_criterionValues = CriterionValueString.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+                return m_criterionValues;
+            }
+        }
+
+        public override object[] Parameters
+        {
+            get {
+                // Three parameters: field label, the element's current value, then the list of
+                // criterion values; the element value must not be null.
+                object[] parameters = new string[] { TargetFieldDisplayLabel, m_elementPropertyValue.ToString(), EnumerateList(CriterionValues) };
+                return parameters;
+            }
+        }
+
+        /// <summary>
+        /// Gets the names of the working units of the parameters.
+        /// </summary>
+        public override Unit[] WorkingUnits
+        {
+            // Three units, one per parameter, all none because every parameter is text.
+            get { return new Unit[] {Unit.None, Unit.None, Unit.None}; }
+        }
+
+        /// <summary>
+        /// Gets the names of thw NumericFormatter keys used to format the numeric parameters.
+        /// </summary>
+        public override string[] NumericFormatterKeys
+        {
+            get { return null; }
+        }
+
+    #endregion
+
+        #region IUserNotification Members
+        /// <summary>
+        /// Gets the message key used to retrieve the message string that will be reported back to the user.
+        /// </summary>
+        public override string MessageKey
+        {
+            get
+            {
+                // Only Equal selects the equals text; every other operator, Differ included, gives
+                // the not-equals text.
+                if (m_criterionComparisonOperator == ComparisonOperator.Equal)
+                {
+                    return "DSNonNumericMessageEquals";
+                }
+                return "DSNonNumericMessageNotEquals";     
+            }
+        }
+        #endregion
+    }//Class
+}

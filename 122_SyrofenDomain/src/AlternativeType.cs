@@ -1,0 +1,51 @@
+namespace Syrofen.Domain
+{
+    /// <summary>
+    /// Values are stored IDs; keep existing numbers unchanged when adding members.
+    /// </summary>
+    public enum AlternativeType
+    {
+        HmiDataSetGeometryAlternative = 1,
+        HMIDataSetTopologyAlternative = 2,
+        HMIActiveTopologyAlternative = 3,
+		HMIUserDefinedExtensionsAlternative = 100,
+        PhysicalAlternative = 4,
+        BoundaryConditionAlternative = 5,
+        InitialConditionAlternative = 6,
+        HydrologicAlternative = 7,
+        OutputAlternative = 8,
+        DryLoadAlternative = 9,
+        RainfallRunoffAlternative = 10,
+        WaterQualityAlternative = 11,
+        SanitaryLoadingAlternative = 12,
+        InfiltrationAndInflowAlternative = 13,
+        ScadaAlternative = 14,
+        DemandAlternative = 20,
+        InitialSettingsAlternative = (DemandAlternative + 1), //21
+        OperationalAlternative = (InitialSettingsAlternative + 1), //22
+        AgeAlternative = (OperationalAlternative + 1), //23
+        ConstituentAlternative = (AgeAlternative + 1), //24
+        TraceAlternative = (ConstituentAlternative + 1), //25
+        FireFlowAlternative = (TraceAlternative + 1), //26      
+        /// <summary>
+        /// Deliberately 10 past FireFlowAlternative, giving 36, while the next members fill 28 to
+        /// 31.
+        /// </summary>
+        CapitalCostAlternative = (FireFlowAlternative +10), //36
+        EnergyCostAlternative = (FireFlowAlternative + 2), //28
+        PressureDependentDemandAlternative = (FireFlowAlternative + 3), //29
+		CriticalityAlternative = (FireFlowAlternative + 4), //30
+		FlushingAlternative = (FireFlowAlternative + 5), //31
+        HeadlossAlternative = 40,
+        DesignAlternative = (HeadlossAlternative + 1),
+        /// <summary>
+        /// DesignAlternative plus 4 gives 45.
+        /// </summary>
+        SystemFlowsAlternative = (DesignAlternative + 4),
+		HammerAlternative = 50,
+        PipeBreakAlternative = 51,
+        ConflictAlternative = 1000,
+		NetworkDataAlternative = 1001,
+		SurfaceAlternative = 1003       
+    }
+}

@@ -1,0 +1,214 @@
+namespace Syrofen.Domain
+{
+	/// <summary>
+	/// The shape that can be used to describe an element
+	/// </summary>
+    public enum DomainElementShapeType
+    {
+		Point = 0,
+		Polyline = 1,
+		Polygon = 2,
+		DirectedNode = 3,
+		ReferenceNode = 4,
+		Lateral = 5,
+        SimplePolyline = 6,
+    }
+
+    /// <summary>
+    /// Numbers group by shape: 900s polygons, 1000s polylines, 8020s points.
+    /// </summary>
+    public enum DomainElementSubType
+    {
+        //2d Polygons
+        TwoDPolygon_Building = 901,
+        TwoDPolygon_VoidArea = 902,
+        TwoDPolygon_AdjustmentArea = 903,
+        TwoDPolygon_LandUse = 904,
+        TwoDPolygon_RoadArea = 905,
+
+        //2d Polylines
+        TwoDPolyline_Breakline = 1001,
+        TwoDPolyline_RoadCenterline = 1002,
+
+        //2D Points
+        TwoDPoint_ReportingPoint = 8020,
+        TwoDPoint_SpotElevation = 8021,
+        TwoDPoint_VoidPoint = 8022,
+    }
+
+	/// <summary>
+	/// The types of domain elements defined in the database.
+	/// </summary>
+	public enum DomainElementType
+	{
+        ManholeElementManager = 1,
+        CatchBasinElementManager = 2,
+		ConduitElementManager = 3,
+		ChannelElementManager = 4,
+		OutfallElementManager = 5,
+        CatchmentElementManager = 6,
+		PondElementManager = 7,
+        PondOutletStructureElementManager = 8,
+        CrossSectionNodeElementManager = 9,
+        GutterLinkElementManager = 10,
+
+		PumpElementManager = 11,
+		WetWellElementManager = 12,
+		PressureJunctionElementManager = 13,
+		PressurePipeElementManager = 14,
+		JunctionChamberElementManager = 15,
+        BaseNodeElementManager = 20,
+        BaseLinkElementManager = 21,
+        /// <summary>
+        /// Members without a value take the previous value plus one, so this is 22 and
+        /// ScadaElementManager is 23.
+        /// </summary>
+        BasePolygonElementManager,
+        ScadaElementManager,
+        LateralLinkElementManager = 24,
+
+        /// <summary>
+        ///  Adding for Tap connection to pipe
+        /// </summary>
+        TapNodeElementManager = 26,
+
+        /// <summary>
+        /// Adding PropertyConnection element for H2OBilling
+        /// </summary>
+        PropertyConnectionElementManager = 810,
+
+		//Base IDAHO NODE
+        BaseIdahoNodeElementManager = 50,
+        /// <summary>
+        /// Continues from 50, so the Idaho node types run 51 to 56.
+        /// </summary>
+        IdahoDemandNodeElementManager,
+        IdahoTankElementManager,
+        IdahoFireFlowNodeManager,
+        IdahoHydrantElementManager,
+        IdahoJunctionElementManager,
+        IdahoReservoirElementManager,
+
+        //Base Idaho Directed Node
+        BaseDirectedNodeElementManager,
+
+        //Base Idaho Valve Link
+        BaseValveElementManager,
+
+        //New Idaho Pump Element derived from Idaho Link
+        BasePump,
+
+        // Valves
+        FCVElementManager,
+        TCVElementManager,
+
+        GPVElementManager,
+		PressureValveElementManager,
+		PRVElementManager,
+		PSVElementManager,
+
+		PBVElementManager,
+
+        PumpStationElementManager,
+        StandardPumpElementManager,
+
+        IdahoPipeElementManager,
+        IdahoSpotElevationElementManager,
+        PressureIsolationValveElementManager,
+        VariableSpeedPumpBatteryElementManager,
+        CustomerNodeElementManager,
+
+
+        GravitySurfaceStructureElementManager = 100,
+        GravityLinkElementManager = 201,
+		GravityStructureElementManager = 203,
+		GravityNodeElementManager = 204,
+        PhysicalLinkElementManager = 240,
+
+        TurbineElementManager = 300,
+        /// <summary>
+        /// Implicit values continue from 300 through ConventionalTank at 312.
+        /// </summary>
+        AirValveElementManager ,
+		HydropneumaticTankElementManager,
+		SavSrvElementManager,
+        BaseOrifice,
+        DischargeToAtmosphere,
+        RuptureDisk,
+        OrificeBetweenTwoPipes,
+        SurgeTank,
+        CheckValve,
+        ValveWithLinearAreaChange,
+        BaseTank,
+        ConventionalTank,
+
+		//New hammer element types derived from the base os2eapi node, link, and tank types
+        BaseHammerNode,  //313
+
+		//New hammer element types
+		PeriodicHeadFlow = 321,
+
+		//New gravity element types derived from pressure element types.
+		PressureSystemNode = 400,
+
+		PondRouteElementManager = 500,
+
+		GasRegulatingValve = 602,
+		GasPipe = 603,
+		GasNode = 605,
+
+		IdahoPumpStation = 700,
+        LIDElementManager = 701, //Link instead of a BasePolygon
+
+		Headwall = 800,
+
+		Grid = 801,
+        /// <summary>
+        /// Values are not in numeric order here; 1802 does not follow 801.
+        /// </summary>
+        SurfacePoint = 1802,
+
+		BoundaryConditionLine2D = 803,
+        BoundaryPoint2D = 804,
+
+        SurfacePolygon = 1900,
+        BaseSimplePolyline = 999,
+        SurfacePolyline = 2000,
+        SurfaceProfilePolyline = 2001,
+
+		ConflictNode = 3000,
+		CommunicationNode = 3001,
+		ElectricalNode = 3002,
+		POLNode = 3003,
+		ThermalNode = 3004,
+		WasteWaterNode = 3005,
+		WaterNode = 3006,
+		GenericUtilityNode = 3007,
+
+		CommunicationSegment = 3008,
+		ElectricalSegment = 3009,
+		POLSegment = 3010,
+		ThermalSegment = 3011,
+		WasteWaterSegment = 3012,
+		WaterSegment = 3013,
+		GasSegment = 3014,
+		GenericUtilitySegment = 3015,
+        StormWaterNode = 3016,
+        StormWaterSegment = 3017,
+        ReferenceElement = 3018,
+    }
+
+
+    /// <summary>
+    /// The type of field.  SupportedDomainTypes is the name of the field, DomainElementType will be the actual DomainElementType that it contains, ResultField will be a field found in results tables.
+    /// </summary>
+    public enum DomainFieldType
+    {
+        ModelingElementField = 1,
+        SupportElementField = 2,
+        DomainElementField = 3,
+        ResultField = 4,
+        AlternativeField = 5,
+        SystemRecordField = 6,
+    }
+}

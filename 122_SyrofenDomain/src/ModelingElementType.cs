@@ -1,0 +1,20 @@
+namespace Syrofen.Domain
+{
+    public enum ModelingElementType
+    {
+        /// <summary>
+        /// All is 0, the default of an unset value; others are explicit.
+        /// </summary>
+        All = 0,
+        Alternative = 1,
+        Scenario = 2,
+        DomainElement = 3,
+        SupportElement = 4,
+        CalculationOptions = 5,
+        EngineeringLibrary = 6,
+        SelectionSet = 7,
+        EmbeddedStickyObject = 8,
+        PrototypeDomainElement = 9,
+        Profile = 10
+    }
+}

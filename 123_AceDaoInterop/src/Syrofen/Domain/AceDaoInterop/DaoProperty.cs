@@ -1,0 +1,33 @@
+using System;
+
+namespace Syrofen.Domain.AceDaoInterop
+{
+	/// <summary>
+	/// Owns one native property object. Dispose deletes it once and then nulls the pointer.
+	/// </summary>
+	public class DaoProperty:IDisposable
+	{
+		unsafe internal DaoProperty(CDaoProperty* pProperty)
+		{
+			m_pProperty = pProperty;
+		}
+	
+		unsafe private CDaoProperty* m_pProperty;
+
+		public virtual void Dispose()
+		{
+			unsafe
+			{
+				if(m_pProperty != null)
+				{
+					CDaoProperty* temp = m_pProperty;
+					if (temp != null)
+					{
+						Module1.DeleteDaoProperty((CDaoProperty*) temp, 1u);
+					}
+					m_pProperty = null;
+				}
+			}
+		}
+	}
+}

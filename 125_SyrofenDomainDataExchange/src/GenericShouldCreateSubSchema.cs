@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Syrofen.Support.Logging;
+using System.Collections;
+using Syrofen.Framework;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.LibraryObjects;
+using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.AlternativeAnalysis;
+using DataObjectCollections = Syrofen.Domain.DataObjects.Collections;
+
+namespace Syrofen.Domain.DataExchange
+{
+    public class GenericShouldCreateSubSchema :  ShouldCreateSubSchemaBase
+    {
+        public GenericShouldCreateSubSchema(IDomainDataSet ds, DataExchangeBase dataExchange)
+            : base(ds, dataExchange)
+        { }
+
+        /// <summary>
+        /// Ignores subSchemaAttributes, so every sub-schema is created during import or export,
+        /// even when the dictionary is null or empty.
+        /// </summary>
+        public override bool ShouldCreateSubSchema(IDictionary subSchemaAttributes)
+        {
+            return true;
+        }
+    }
+}

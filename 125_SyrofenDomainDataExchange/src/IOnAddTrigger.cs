@@ -1,0 +1,11 @@
+namespace Syrofen.Domain.DataExchange
+{
+    /// <summary>
+    /// Hook run after an element has been added, with the current context.
+    /// </summary>
+    public interface IOnAddTrigger
+    {
+        void OnAdd(DataTransformationContext context);
+    }
+
+}

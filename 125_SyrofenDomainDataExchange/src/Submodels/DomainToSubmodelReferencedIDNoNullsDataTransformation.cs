@@ -1,0 +1,19 @@
+using System.Collections;
+
+namespace Syrofen.Domain.DataExchange.Submodels
+{
+	/// <summary>
+	/// Like <see cref="DomainToSubmodelReferencedIDDataTransformation"/> except it will remove from the submodel collection fields 
+	/// records that have references that will not appear in the submodel.  
+	/// </summary>
+	public class DomainToSubmodelReferencedIDNoNullsDataTransformation : DataTransformationBase
+	{
+		/// <summary>
+		/// The constructor only forwards to the base. No record removal happens in this class.
+		/// </summary>
+		public DomainToSubmodelReferencedIDNoNullsDataTransformation(Support.Support.IField field, IDictionary fieldAttributes, DataExchangeBase importer)
+			: base(field, fieldAttributes, importer)
+		{
+		}
+	}
+}

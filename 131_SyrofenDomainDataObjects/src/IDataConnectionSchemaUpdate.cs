@@ -1,0 +1,10 @@
+namespace Syrofen.Domain.DataObjects
+{
+    public interface IDataConnectionSchemaUpdate
+	{
+		/// <summary>
+		/// Called before updating from currentSchema to expectedSchema.
+		/// </summary>
+		void BeforeSchemaUpdate( SchemaVersion currentSchema, SchemaVersion expectedSchema );
+	}
+}

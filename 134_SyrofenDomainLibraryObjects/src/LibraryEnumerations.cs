@@ -1,0 +1,360 @@
+namespace Syrofen.Domain.LibraryObjects
+{
+    public enum BarrelShape
+    {
+        CircularPipe = 0,
+        PipeArch = 1,
+        EllipticalPipe = 2,
+        BoxPipe = 3
+    }
+
+    /// <summary>
+    /// The values are not contiguous, because 1 is absent. Stored values are the integers shown, so
+    /// existing members must not be renumbered.
+    /// </summary>
+    public enum CatalogConduit_ConduitRoughnessType
+    {
+        ConstantRoughness = 0,
+        RoughnessFlow = 2,
+        HorizontalSegment = 3,
+        BankChannelRoughness = 4,
+        RoughnessDepth = 5
+    }
+
+    /// <summary>
+    /// The first four values match BarrelShape. The gaps at 5 and 12 to 21 must stay unused,
+    /// because stored data holds these integers.
+    /// </summary>
+    public enum CatalogConduit_ConduitShapeType
+    {
+        CircularPipe = 0,
+        PipeArch = 1,
+        EllipticalPipe = 2,
+        BoxPipe = 3,
+        TrapezoidalChannel = 4,
+        TriangularChannel = 6,
+        BoxChannel = 7,
+        BasketHandlePipe = 8,
+        HorseshoePipe = 9,
+        EggPipe = 10,
+        SemiEllipticalPipe = 11,
+        ParabolicChannel = 22,
+        IrregularChannel = 23,
+        SemiCircularPipe = 24,
+        CatenaryPipe = 25,
+        GothicPipe = 26,
+        ModBasketHandlePipe = 27,
+        RectRoundChannel = 28,
+        RectTriangleChannel = 29,
+        PowerChannel = 30,
+        IrregularClosedSectionPipe = 31
+    }
+
+    public enum CatalogConduit_DummyShapeType
+    {
+        IrregularClosed = 0
+    }
+
+    /// <summary>
+    /// The source side of the roughness mapping. Single, depth and flow map to ConstantRoughness,
+    /// RoughnessDepth and RoughnessFlow; HorizontalSegmentType has no mapping.
+    /// </summary>
+    public enum CatalogPipe_RoughnessType
+    {
+        CatalogPipe_SingleNType = 0,
+        CatalogPipe_NdepthType = 1,
+        CatalogPipe_NflowType = 2,
+        CatalogPipe_HorizontalSegmentType = 3
+    }
+
+    public enum CatchBasinGratingType
+    {
+        TypeP = 0,
+        TypeQ = 1,
+        TypeR = 2,
+        TypeS = 3,
+        TypeT = 4
+    }
+
+    public enum ChicagoStormDataFormat
+    {
+        Equation = 0,
+        Table = 1
+    }
+
+    public enum ClassSize_DummyShapeTypeEnum
+    {
+        IrregularClosed = 0
+    }
+
+    public enum ConduitCatalog_RoughnessType
+    {
+        Manningsn = 0,
+        Kuttersn = 1,
+        DarcyWeisbache = 2,
+        HazenWilliams = 3
+    }
+
+    /// <summary>
+    /// The source side of the shape mapping. The first four values match the conduit shape values,
+    /// but the translator maps by name through a switch, not by casting.
+    /// </summary>
+    public enum CrossSectionType
+    {
+        CircularCxType = 0,
+        ArchCxType = 1,
+        EllipseCxType = 2,
+        BoxCxType = 3,
+        BasketHandleCxType = 4,
+        HorseshoeCxType = 5,
+        EggCxType = 6,
+        SemiEllipseCxType = 7
+    }
+
+    /// <summary>
+    /// The member names are not in value order, for example Chart29 is 17. The stored value is the
+    /// integer, not the chart number.
+    /// </summary>
+    public enum CulvertInletChart
+    {
+        Chart1 = 0,
+        Chart2 = 1,
+        Chart3 = 2,
+        Chart8 = 3,
+        Chart9 = 4,
+        Chart10 = 5,
+        Chart11 = 6,
+        Chart12 = 7,
+        Chart13 = 8,
+        Chart16 = 9,
+        Chart17 = 10,
+        Chart18 = 11,
+        Chart19 = 12,
+        Chart55 = 13,
+        Chart57 = 14,
+        Chart58 = 15,
+        Chart59 = 16,
+        Chart29 = 17,
+        Chart30 = 18,
+        Chart34 = 19,
+        Chart35 = 20,
+        Chart36 = 21,
+        Chart41 = 22,
+        Chart42 = 23,
+        Chart43 = 24,
+        Chart56 = 25
+    }
+
+    public enum CulvertNomographType
+    {
+        Nomograph1 = 0,
+        Nomograph2 = 1,
+        Nomograph3 = 2,
+        NomographA = 3,
+        NomographB = 4,
+        Nomograph4 = 5,
+        Nomograph5 = 6
+    }
+
+    public enum CurbInletThroatType
+    {
+        Horizontal = 0,
+        Inclined = 1,
+        Vertical = 2
+    }
+
+    public enum DesignGratingType
+    {
+        DesignP = 0,
+        DesignQ = 1,
+        DesignR = 2,
+        DesignS = 3,
+        DesignT = 4
+    }
+
+    public enum DimensionlessRainfallCurveType
+    {
+        Time = 0,
+        DimensionlessTime = 1
+    }
+
+    public enum ExtremeFlowFactorDataType
+    {
+        Table = 0,
+        Equation = 1
+    }
+
+    public enum ExtremeFlowFactorSourceDataType
+    {
+        BaseLoad = 0,
+        ContributingPopulation = 1
+    }
+
+    public enum GrateTypeType
+    {
+        P50mmType = 0,
+        P30mmType = 1,
+        CurvedVeinType = 2,
+        Degree45TiltBarType = 3,
+        Degree30TiltbarType = 4,
+        P50mmBy100mmType = 5,
+        ReticulineType = 6
+    }
+
+    public enum GutterShapeType
+    {
+        Conventional = 0,
+        Trapezoidal = 1,
+        Irregular = 2,
+        Parabolic = 3,
+        VShaped = 4
+    }
+
+    public enum IdfDataInputMethodType
+    {
+        IdfCurve = 0,
+        IdfCurveEquation = 1,
+        IdfPolynomialLog = 2
+    }
+
+    public enum InletEquationForm
+    {
+        Form1 = 0,
+        Form2 = 1
+    }
+
+    /// <summary>
+    /// The UK inlet kinds start at 100, apart from the base types 0 to 6.
+    /// </summary>
+    public enum InletType
+    {
+        Combination = 0,
+        Curb = 1,
+        Ditch = 2,
+        Grate = 3,
+        Slot = 4,
+        Generic = 5,
+        DepthCapturedFlow = 6,
+        KerbUK = 100,
+        GratingUK = 101
+    }
+
+    public enum LCRType
+    {
+        LeftType = 0,
+        CenterType = 1,
+        RightType = 2
+    }
+
+    public enum LIDControlType
+    {
+        BioRetentionCell = 0,
+        InfiltrationTrench = 1,
+        PorousPavement = 2,
+        RainBarrel = 3,
+        VegetativeSwale = 4,
+        RainGarden = 5,
+        GreenRoof = 6,
+        RooftopDisconnection = 7
+    }
+
+    public enum MinorLossType
+    {
+        Entrance = 0,
+        Bend = 1,
+        Contraction = 2,
+        Cross = 3,
+        Exit = 4,
+        Expansion = 5,
+        Tee = 6,
+        Valve = 7,
+        Wye = 8,
+        Other = 9
+    }
+
+    public enum OpenChannelWeightingMethodEnum
+    {
+        PavlovskiiMethod = 0,
+        HortonMethod = 1,
+        ColebatchMethod = 2,
+        CoxMethod = 3,
+        LotterMethod = 4,
+        ImprovedLotterMethod = 5
+    }
+
+    public enum PatternCategoryEnum
+    {
+        Hydraulic = 0,
+        Constituent = 1,
+        Reservoir = 2,
+        Pump = 3,
+        OperationalValve = 4,
+        OperationalPump = 5,
+        OperationalTurbine = 6,
+        Valve = 7,
+        ValveRelativeClosure = 8,
+        EnergyUse = 9,
+        PressureSetting = 10
+    }
+
+    public enum PatternFormatEnum
+    {
+        Stepwise = 0,
+        Continuous = 1
+    }
+
+    public enum PowerFunctionTypeEnum
+    {
+        TransitionalFunctionType = 0,
+        PressureFlowCurveType = 1
+    }
+
+    /// <summary>
+    /// The source side of the pump mapping: inline depth-flow and VSD both become DepthFlowType,
+    /// head-flow becomes MultiplePointType, and offline becomes VolumeFlowType.
+    /// </summary>
+    public enum PumpCurveType
+    {
+        OfflineVolumeFlowType = 0,
+        InlineDepthFlowType = 1,
+        InlineHeadFlowType = 2,
+        InlineVSDType = 3
+    }
+
+    /// <summary>
+    /// The translator never produces DepthFlowVariableSpeed; it marks VSD pumps with a separate
+    /// flag instead.
+    /// </summary>
+    public enum PumpDefinitionType
+    {
+        ConstantPowerType = 0,
+        DesignPointType = 1,
+        StandardType = 2,
+        StandardExtendedType = 3,
+        CustomExtendedType = 4,
+        MultiplePointType = 5,
+        VolumeFlowType = 6,
+        DepthFlowType = 7,
+        DepthFlowVariableSpeed = 8
+    }
+
+    public enum PumpEfficiencyType
+    {
+        ConstantEfficiencyType = 0,
+        BestEfficiencyPointType = 1,
+        MultipleEfficiencyPointsType = 2
+    }
+
+    public enum RainDataFileType
+    {
+        RainfileIncrementalDepth = 0,
+        RainfileCumulativeDepth = 1,
+        RainfileIntensityCurve = 2
+    }
+
+    public enum RainUnits
+    {
+        RainfileIn = 0,
+        RainfallMm = 1
+    }
+}

@@ -1,0 +1,23 @@
+using Syrofen.Domain.DataObjects;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.ModelingObjects
+{
+	/// <summary>
+	/// Result field for non-time-variant enumerated values from a calculation run. All of its
+	/// behaviour comes from the base class.
+	/// </summary>
+	internal class GenericECEResultNonTimeVariantEnumeratedField : ECEResultNonTimeVariantEnumeratedFieldBase
+	{
+        #region Constructors
+
+        public GenericECEResultNonTimeVariantEnumeratedField(IDomainDataSet domainDataSet, IFieldType attributeType, IScenarioManager scenarioManager, 
+                                                             INumericalEngineType numericalEngineType, IResultRecordType resultRecordType, 
+                                                             IECEResultFieldCache eceResultFieldCache)
+            : base(domainDataSet, attributeType, scenarioManager,numericalEngineType, resultRecordType, eceResultFieldCache)
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,22 @@
+namespace Syrofen.Domain.ModelingObjects
+{
+    using Syrofen.Support.Support;
+    using Syrofen.Support.User;
+    using Syrofen.Support.Utilities;
+    using Syrofen.Domain;
+    using Syrofen.Domain.DataObjects;
+    using Syrofen.Domain.ModelingObjects.ClassMembers;
+
+    
+    /// <summary>
+    /// Concrete modeling element field with no members of its own. Values pass through the base
+    /// unchanged.
+    /// </summary>
+    internal sealed class GenericModelingElementField : ModelingElementFieldBase
+    {
+        //Constructor:
+        public GenericModelingElementField(IDomainDataSet domainDataSet, IFieldType attributeType, IModelingElementManagerDataBroker modelingElementManagerDataBroker)
+            :base(domainDataSet, attributeType, modelingElementManagerDataBroker)
+        { }
+    }
+}

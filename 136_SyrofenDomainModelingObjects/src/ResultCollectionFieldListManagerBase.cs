@@ -1,0 +1,51 @@
+using System.Data;
+
+using Syrofen.Support.Support;
+using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.DataObjects.Support;
+
+namespace Syrofen.Domain.ModelingObjects
+{
+	/// <summary>
+	/// Collection field list manager for result fields: field types are resolved through the result
+	/// record type rather than the base lookup.
+	/// </summary>
+	public abstract class ResultCollectionFieldListManagerBase : InMemoryCollectionFieldListManagerBase
+	{
+		private IResultRecordType resultRecordType;
+		private INumericalEngineFieldTypeDataBroker numericalEngineFieldTypeDataBroker;
+
+		public ResultCollectionFieldListManagerBase(IDomainDataSet domainDataSet,IFieldType collectionFieldType,DataTable dataTable, INumericalEngineFieldTypeDataBroker numericalEngineFieldTypeDataBroker,IResultRecordType resultRecordType,int itemID) : base(domainDataSet, collectionFieldType, dataTable, itemID)
+		{
+			this.numericalEngineFieldTypeDataBroker = numericalEngineFieldTypeDataBroker;
+			this.resultRecordType = resultRecordType;
+		}
+
+		#region Properties
+		protected INumericalEngineFieldTypeDataBroker NumericalEngineFieldTypeDataBroker
+		{
+			get
+			{
+				return numericalEngineFieldTypeDataBroker;
+			}
+		}
+
+		protected IResultRecordType ResultRecordType
+		{
+			get
+			{
+				return resultRecordType;
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// Names are looked up in the result record type, so a name not defined there is not
+		/// resolved through any other source.
+		/// </summary>
+		protected override IFieldType FieldType(string name)
+		{
+			return ResultRecordType.FieldType(name);
+		}
+	}
+}

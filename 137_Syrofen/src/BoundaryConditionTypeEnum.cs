@@ -1,0 +1,34 @@
+/// <summary>
+/// Summary description for BoundaryConditionTypeEnum.
+/// </summary>
+public enum BoundaryConditionTypeEnum
+{
+	/// <summary>
+	/// Enumerated value "FreeOutfallType".
+	/// </summary>
+	FreeOutfallType = 0,
+	/// <summary>
+	/// Enumerated value "TimeElevationType".
+	/// </summary>
+	TimeElevationType = 1,
+	/// <summary>
+	/// Enumerated value "UserDefinedTwType".
+	/// </summary>
+	UserDefinedTwType = 2,
+	/// <summary>
+	/// Enumerated value "ElevationFlowCurveType".
+	/// </summary>
+	ElevationFlowCurveType = 0x00000003,
+	/// <summary>
+	/// Enumerated value "BoundaryElementType".
+	/// </summary>
+	BoundaryElementType = 0x00000004,
+	/// <summary>
+	/// Enumerated value "BoundaryNormalType".
+	/// </summary>
+	BoundaryNormalType = 0x00000005,
+	/// <summary>
+	/// Enumerated value "BoundaryTidalType".
+	/// </summary>
+	BoundaryTidalType = 0x00000006,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Pressure friction methods, numbered from 0.
+/// </summary>
+public enum CivilStormDynamicEngine_PressureFrictionMethodEnum
+{
+	 ManningsType = 0,
+	 HazenWilliamsType = 1,
+	 DarcyWeisbachType = 2,
+	 KuttersType = 3,
+}

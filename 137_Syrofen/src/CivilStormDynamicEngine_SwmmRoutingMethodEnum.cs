@@ -1,0 +1,9 @@
+/// <summary>
+/// SWMM routing methods, numbered from 0.
+/// </summary>
+public enum CivilStormDynamicEngine_SwmmRoutingMethodEnum
+{
+	 UniformFlowType = 0,
+	 KinematicWaveType = 1,
+	 DynamicWaveType = 2,
+}

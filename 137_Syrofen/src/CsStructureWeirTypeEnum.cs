@@ -1,0 +1,22 @@
+/// <summary>
+/// Summary description for CSStructureWeirTypeEnum.
+/// </summary>
+public enum CsStructureWeirTypeEnum
+{
+	/// <summary>
+	/// Enumerated value "CsTransverseWeirType".
+	/// </summary>
+	CsTransverseWeirType = 0,
+	/// <summary>
+	/// Enumerated value "CsSideFlowWeirType".
+	/// </summary>
+	CsSideFlowWeirType = 1,
+	/// <summary>
+	/// Enumerated value "CsVNotchWeirType".
+	/// </summary>
+	CsVNotchWeirType = 2,
+	/// <summary>
+	/// Enumerated value "CsTrapezoidalWeirType".
+	/// </summary>
+	CsTrapezoidalWeirType = 3,
+}

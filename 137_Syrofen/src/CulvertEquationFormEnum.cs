@@ -1,0 +1,8 @@
+/// <summary>
+/// Culvert equation forms.
+/// </summary>
+public enum CulvertEquationFormEnum
+{
+	 CulvertForm1Type = 0,
+	 CulvertForm2Type = 1,
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// Summary description for LossMethodTypeEnum.
+/// </summary>
+public enum LossMethodTypeEnum
+{
+	/// <summary>
+	/// Enumerated value "fLossType".
+	/// </summary>
+	fLossType = 0,
+	/// <summary>
+	/// Enumerated value "GreenAndAmptType".
+	/// </summary>
+	GreenAndAmptType = 1,
+	/// <summary>
+	/// Enumerated value "ScsCnType".
+	/// </summary>
+	ScsCnType = 2,
+	/// <summary>
+	/// Enumerated value "GenericHortonType".
+	/// </summary>
+	GenericHortonType = 3,
+}

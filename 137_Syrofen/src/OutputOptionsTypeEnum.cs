@@ -1,0 +1,10 @@
+using Syrofen.Support.Support;
+using Syrofen.Framework;
+/// <summary>
+/// NoResultsType is 0, so an unset field means no results.
+/// </summary>
+public enum OutputOptionsTypeEnum
+{
+	NoResultsType,
+	ResultsType
+}

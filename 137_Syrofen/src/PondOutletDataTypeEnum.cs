@@ -1,0 +1,10 @@
+using Syrofen.Support.Support;
+using Syrofen.Framework;
+/// <summary>
+/// The composite outlet is 0, so an unset field has an outlet, not none.
+/// </summary>
+public enum PondOutletDataTypeEnum
+{
+	PondCompositeOutletType,
+	NoPondOutletType
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// Summary description for RunoffMethodTypeEnum.
+/// </summary>
+public enum RunoffMethodTypeEnum
+{
+	/// <summary>
+	/// Enumerated value "UnitHydrographTypeType".
+	/// </summary>
+	UnitHydrographTypeType = 0,
+	/// <summary>
+	/// Enumerated value "EpaSwmmRunoffMethodType".
+	/// </summary>
+	EpaSwmmRunoffMethodType = 1,
+	/// <summary>
+	/// Enumerated value "UserDefinedHydrographType".
+	/// </summary>
+	UserDefinedHydrographType = 2,
+	/// <summary>
+	/// Enumerated value "NoRunoffMethodType".
+	/// </summary>
+	NoRunoffMethodType = 3,
+	/// <summary>
+	/// Enumerated value "RationalMethodType".
+	/// </summary>
+	RationalMethodType = 0x00000004,
+}

@@ -1,0 +1,12 @@
+using Syrofen.Support.Support;
+using Syrofen.Framework;
+/// <summary>
+/// The default storage equation is 0, and no storage is 2, not 0.
+/// </summary>
+public enum SurfaceStorageTypeEnum
+{
+	DefaultStorageEquationType,
+	SurfaceDepthAreaType,
+	NoStorageType,
+	SurfaceConstantAreaType
+}

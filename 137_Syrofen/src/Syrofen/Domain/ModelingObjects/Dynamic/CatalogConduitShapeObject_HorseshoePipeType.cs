@@ -1,0 +1,21 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic
+{
+	/// <summary>
+	/// Horseshoe pipe shape. It has no fields of its own and relies on the catalog-level size
+	/// columns.
+	/// </summary>
+	public class CatalogConduitShapeObject_HorseshoePipeType : CatalogConduitShapeObject
+	{
+		public CatalogConduitShapeObject_HorseshoePipeType(ISupportElementManager manager, IEnumeratedMember member, int id) : base(manager, member, id)
+		{
+			AssignFields();
+		}
+
+		protected override void AssignFields()
+		{
+		}
+	}
+}

@@ -1,0 +1,498 @@
+using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic
+{
+    /// <summary>
+    /// Typed view of one catch basin, identified by Id. It holds no values of its own: every
+    /// property reads or writes the manager's field store, so two instances with the same Id always
+    /// see the same data.
+    /// </summary>
+    public class CatchBasinElement : DomainElementBase
+    {
+        public CatchBasinElement(int id, IDomainElementManager manager, IDomainElementManagerDataBroker domainElementDataBroker)
+            : base(id, manager, domainElementDataBroker)
+        {
+        }
+
+        /// <summary>
+        /// Builds the object for the current headloss method. The index into GetEnumeratedMembers
+        /// must match the member that the object's type stands for, so reordering the field's
+        /// members changes which member each object receives. Returns null for any value not listed
+        /// below, so callers must handle null.
+        /// </summary>
+        public HeadlossMethodTypeObject HeadlossMethodTypeObject()
+        {
+            switch (HeadlossMethodType)
+            {
+                case HeadlossMethodType.Absolute:
+                    return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case HeadlossMethodType.HEC22:
+                    return new HeadlossMethodTypeObject_HEC22HeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case HeadlossMethodType.Generic:
+                    return new HeadlossMethodTypeObject_GenericHeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                case HeadlossMethodType.Standard:
+                    return new HeadlossMethodTypeObject_StandardHeadlossType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+            }
+            return (HeadlossMethodTypeObject)null;
+        }
+
+        /// <summary>
+        /// Builds the object for the current inlet type. Each case passes a fixed index into
+        /// InletTypeField's enumerated members, so those indices depend on the order the members
+        /// are declared in. Any inlet type not listed below gives null.
+        /// </summary>
+        public InletTypeObject InletTypeObject()
+        {
+            switch (InletType)
+            {
+                case InletTypeEnum.MaximumCapacityType:
+                    return new InletTypeObject_MaximumCapacityType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case InletTypeEnum.HydrologicRatingCurveType:
+                    return new InletTypeObject_HydrologicRatingCurveType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case InletTypeEnum.FullCaptureType:
+                    return new InletTypeObject_FullCaptureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                // This case reads member index 4, not 3, so the indices in this switch do not
+                // simply follow the case order.
+                case InletTypeEnum.PercentCapture:
+                    return new InletTypeObject_PercentCaptureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[4], ((ModelingElementBase)this).Id);
+            }
+            return (InletTypeObject)null;
+        }
+
+        /// <summary>
+        /// Only circular and box structures get an object. A user-defined structure gives null,
+        /// just like an unknown value, so callers cannot tell the two apart from the result.
+        /// </summary>
+        public GravityStructureTypeObject GravityStructureTypeObject()
+        {
+            switch (GravityStructureType)
+            {
+                case GravityStructureType.CircularStructure:
+                    return new GravityStructureTypeObject_CircularStructureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.GravityStructureTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case GravityStructureType.BoxStructure:
+                    return new GravityStructureTypeObject_BoxStructureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.GravityStructureTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case GravityStructureType.UserDefinedType:
+                    return (GravityStructureTypeObject)null;
+            }
+            return (GravityStructureTypeObject)null;
+        }
+
+        /// <summary>
+        /// Builds the object for the current surface storage type, using member indices 0 to 3 in
+        /// case order. Any other value gives null.
+        /// </summary>
+        public SurfaceStorageTypeObject SurfaceStorageTypeObject()
+        {
+            switch (SurfaceStorageType)
+            {
+                case SurfaceStorageTypeEnum.DefaultStorageEquationType:
+                    return new SurfaceStorageTypeObject_DefaultStorageEquationType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
+                    return new SurfaceStorageTypeObject_SurfaceDepthAreaType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case SurfaceStorageTypeEnum.NoStorageType:
+                    return new SurfaceStorageTypeObject_NoStorageType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
+                    return new SurfaceStorageTypeObject_SurfaceConstantAreaType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+            }
+            return (SurfaceStorageTypeObject)null;
+        }
+
+        /// <summary>
+        /// Every enum and value-type getter below unboxes what the field store returns. If the
+        /// stored value is null or of another type, the cast throws InvalidCastException rather
+        /// than returning a default.
+        /// </summary>
+        public HeadlossMethodType HeadlossMethodType
+        {
+            get
+            {
+                return (HeadlossMethodType)CatchBasinElementManager.HeadlossMethodTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.HeadlossMethodTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        /// <summary>
+        /// Left as object, so the stored ID passes through without a cast and may be null.
+        /// </summary>
+        public object CatalogGutterType_CatalogGutterID
+        {
+            get
+            {
+                return CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.CatalogGutterType_CatalogGutterIDField.SetValue(((ModelingElementBase)this).Id, value);
+            }
+        }
+
+        public bool HMIActiveTopologyIsActive
+        {
+            get
+            {
+                return (bool)CatchBasinElementManager.HMIActiveTopologyIsActiveField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.HMIActiveTopologyIsActiveField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        /// <summary>
+        /// Returns the list manager the store holds for this element. Whether a setter copies or
+        /// shares that manager depends on the store.
+        /// </summary>
+        public ICollectionFieldListManager HydologicRatingCurveListItem
+        {
+            get
+            {
+                return (ICollectionFieldListManager)CatchBasinElementManager.HydologicRatingCurveListItemField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.HydologicRatingCurveListItemField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public ICollectionFieldListManager InflowList
+        {
+            get
+            {
+                return (ICollectionFieldListManager)CatchBasinElementManager.InflowListField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.InflowListField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public InletTypeEnum InletType
+        {
+            get
+            {
+                return (InletTypeEnum)CatchBasinElementManager.InletTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.InletTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public InletGutterTypeEnum InletGutterType
+        {
+            get
+            {
+                return (InletGutterTypeEnum)CatchBasinElementManager.InletGutterTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.InletGutterTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_GroundElevation
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_GroundElevationField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_GroundElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_InvertElevation
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_InvertElevationField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_InvertElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_RimElevation
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_RimElevationField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_RimElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_DitchBottomWidth
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_DitchBottomWidthField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_DitchBottomWidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_RoadCrossSlope
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_RoadCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_RoadCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_GutterCrossSlope
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_GutterCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_GutterCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_GutterWidth
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_GutterWidthField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_GutterWidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double Physical_MaximumGutterDepth
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.Physical_MaximumGutterDepthField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_MaximumGutterDepthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public bool Physical_DepressedGutter
+        {
+            get
+            {
+                return (bool)CatchBasinElementManager.Physical_DepressedGutterField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_DepressedGutterField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double GutterShapeType_RightSideSlope
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.GutterShapeType_RightSideSlopeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.GutterShapeType_RightSideSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double GutterShapeType_LeftSideSlope
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.GutterShapeType_LeftSideSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public GutterShapeTypeEnum GutterShapeType
+        {
+            get
+            {
+                return (GutterShapeTypeEnum)CatchBasinElementManager.GutterShapeTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.GutterShapeTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double ParabolicGutterType_Width
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.ParabolicGutterType_WidthField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.ParabolicGutterType_WidthField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double ParabolicGutterType_Height
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.ParabolicGutterType_HeightField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.ParabolicGutterType_HeightField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public double VShapedGutterType_CurbCrossSlope
+        {
+            get
+            {
+                return (double)CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.VShapedGutterType_CurbCrossSlopeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public bool Physical_SetRimToGroundElevation
+        {
+            get
+            {
+                return (bool)CatchBasinElementManager.Physical_SetRimToGroundElevationField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.Physical_SetRimToGroundElevationField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public GravityStructureType GravityStructureType
+        {
+            get
+            {
+                return (GravityStructureType)CatchBasinElementManager.GravityStructureTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.GravityStructureTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public ICollectionFieldListManager SurfaceDepthAreaList
+        {
+            get
+            {
+                return (ICollectionFieldListManager)CatchBasinElementManager.SurfaceDepthAreaListField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.SurfaceDepthAreaListField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public SurfaceStorageTypeEnum SurfaceStorageType
+        {
+            get
+            {
+                return (SurfaceStorageTypeEnum)CatchBasinElementManager.SurfaceStorageTypeField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.SurfaceStorageTypeField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        public bool WaterQuality_ApplyTreatment
+        {
+            get
+            {
+                return (bool)CatchBasinElementManager.WaterQuality_ApplyTreatmentField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.WaterQuality_ApplyTreatmentField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        /// <summary>
+        /// The string cast lets a null stored value through as null instead of throwing.
+        /// </summary>
+        public string WaterQuality_Treatment
+        {
+            get
+            {
+                return (string)CatchBasinElementManager.WaterQuality_TreatmentField.GetValue(((ModelingElementBase)this).Id);
+            }
+            set
+            {
+                CatchBasinElementManager.WaterQuality_TreatmentField.SetValue(((ModelingElementBase)this).Id, (object)value);
+            }
+        }
+
+        /// <summary>
+        /// X and Y share one stored point. Each setter writes a whole new point, reading the other
+        /// coordinate first, so setting X keeps the current Y. For example, point (3, 7) with X set
+        /// to 5 becomes (5, 7).
+        /// </summary>
+        public double X
+        {
+            get
+            {
+                return CatchBasinElementManager.GeometryField.GetPoint(((ModelingElementBase)this).Id).X;
+            }
+            set
+            {
+                // Y is read from the store here before the write, so a concurrent change to Y
+                // between the read and SetPoint would be overwritten.
+                CatchBasinElementManager.GeometryField.SetPoint(((ModelingElementBase)this).Id, new GeometryPoint(value, Y));
+            }
+        }
+
+        public double Y
+        {
+            get
+            {
+                return CatchBasinElementManager.GeometryField.GetPoint(((ModelingElementBase)this).Id).Y;
+            }
+            set
+            {
+                // X is read first, so setting Y keeps the current X. For example, (5, 7) with Y
+                // set to 2 becomes (5, 2).
+                CatchBasinElementManager.GeometryField.SetPoint(((ModelingElementBase)this).Id, new GeometryPoint(X, value));
+            }
+        }
+
+        /// <summary>
+        /// Every property depends on this cast. It throws InvalidCastException if the element was
+        /// built with a manager of any other type.
+        /// </summary>
+        private CatchBasinElementManager CatchBasinElementManager
+        {
+            get
+            {
+                return (CatchBasinElementManager)((ModelingElementBase)this).Manager;
+            }
+        }
+    }
+}

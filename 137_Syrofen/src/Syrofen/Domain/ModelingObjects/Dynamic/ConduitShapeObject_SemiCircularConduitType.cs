@@ -1,0 +1,19 @@
+using System.Data.OleDb;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic
+{
+	/// <summary>
+	/// This shape stores no fields of its own, so AssignFields resolves nothing.
+	/// </summary>
+	public class ConduitShapeObject_SemiCircularConduitType : ConduitShapeObject 
+	{
+		public ConduitShapeObject_SemiCircularConduitType(IDomainElementManager manager, Syrofen.Domain.IEnumeratedMember member, int id) : base(manager, member, id)
+		{
+			AssignFields();
+		}
+
+        protected override void AssignFields()
+		{
+		}
+	}
+}

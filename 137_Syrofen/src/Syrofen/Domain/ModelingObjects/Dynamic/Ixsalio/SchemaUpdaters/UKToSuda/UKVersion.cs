@@ -1,0 +1,14 @@
+using Syrofen.Support.Support;
+using Syrofen.Framework;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
+{
+    /// <summary>
+    /// SS2 is 0 and SS3 is 1 by declared order.
+    /// </summary>
+    public enum UKVersion
+    {
+        SS2,
+        SS3
+    }
+}

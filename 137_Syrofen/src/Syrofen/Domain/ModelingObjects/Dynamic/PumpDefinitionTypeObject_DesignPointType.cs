@@ -1,0 +1,15 @@
+using Syrofen.Domain;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic {
+    /// <summary>
+    /// Variant with no extra fields; the binding step is empty.
+    /// </summary>
+    public class PumpDefinitionTypeObject_DesignPointType : PumpDefinitionTypeObject {
+        public PumpDefinitionTypeObject_DesignPointType(ISupportElementManager manager, IEnumeratedMember member, int id) : base(manager, member, id) {
+            AssignFields();
+        }
+
+        protected override void AssignFields() {
+        }
+    }
+}

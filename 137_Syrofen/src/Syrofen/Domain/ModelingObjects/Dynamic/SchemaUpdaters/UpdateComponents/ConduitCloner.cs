@@ -1,0 +1,28 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.StormSewer;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
+{
+    public class ConduitCloner : LinkCloner
+    {
+        public ConduitCloner(IDomainDataSet dataSet)
+            :
+            base(dataSet, DomainElementType.Conduit)
+        {
+        }
+
+        protected override void InitializeAlternativeFields()
+        {
+            base.InitializeAlternativeFields();
+            // Adds the active-topology flag. Cloned conduits also get both invert-setting flags
+            // set to true, and fixed conduit type and shape codes.
+            AddField(@"HMIActiveTopologyIsActive", AlternativeType.ActiveTopology);
+            AddSetter(@"Physical_SetInvertToDownstream", AlternativeType.Physical, true);
+            AddSetter(@"Physical_SetInvertToUpstream", AlternativeType.Physical, true);
+            AddSetter(@"ConduitType", AlternativeType.Physical, 0);            
+            AddSetter(@"ConduitShape", AlternativeType.Physical, 11);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
+using Syrofen.Support.User;
+
+namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsalio
+{
+	/// <summary>
+	/// Carries the top elevation of Stormwater_Manhole elements across the update.
+	/// </summary>
+	public class ZendadexJunctionChamberMap : DomainElementMap
+	{
+		public ZendadexJunctionChamberMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
+			base((int)DomainElementType.Stormwater_Manhole, (int)DomainElementType.Stormwater_Manhole, dataSetType, progressIndicator)
+		{
+		}
+
+		protected override void InitializeAlternators()
+		{
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Manhole_Physical,
+			    (int)AlternativeType.Stormwater_Manhole_Physical, ProgressIndicator, "Transition Physical");
+		    dynamicAlternator.AddFieldMap("Physical_TopElevation");
+            Alternators.Add(dynamicAlternator);
+		}
+
+		protected override void InitializeFieldRenamers()
+		{
+		}
+
+		protected override void InitializeFieldMaps()
+		{
+		}
+
+	}
+}

@@ -1,0 +1,69 @@
+using Syrofen.DataLoader;
+using Syrofen.Domain.LibraryObjects;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
+    /// <summary>
+    /// Builds one link record per element from base, HMI and node field data; derived classes
+    /// supply the rise at each end.
+    /// </summary>
+    public abstract class LinkDataLoader : GenericElementDataLoaderBase<ILinkData> {
+        protected abstract void CalculateRiseDataForLink(int linkID, out double startRise, out double stopRise);
+
+        public LinkDataLoader(DomainElementType linkType, LoaderReadMethod method, DataLoaderFactory factory)
+            : base(linkType, method, factory) {
+        }
+        protected override void InitializeFields() {
+            AddFieldsToDataMap(
+                AlternativeType.BaseData, DomainElementType.Link,
+                "Physical_IsUserDefinedLength", "Physical_UserDefinedLength");
+            AddFieldsToDataMap(
+                AlternativeType.HMI, DomainElementType.Link,
+                "HMIGeometryScaledLength", "HMIGeometry");
+            // Inverts are read per node as a subset, so only the nodes referenced by the links
+            // being loaded are fetched.
+            AddFieldsToDataMap(
+                AlternativeType.BaseData, DomainElementType.Node,
+                LoaderReadMethod.Subset,
+                "Physical_UpstreamInvert", "Physical_DownstreamInvert");
+        }
+
+        /// <summary>
+        /// Every field is cast directly, so a missing or null value for a non-nullable field throws
+        /// instead of defaulting.
+        /// </summary>
+        protected override ILinkData GetNewElementImpl() {
+            LinkData linkData = new LinkData {
+                ID = CurrentID,
+                StartInvert =
+                    (double)GetFieldValue(
+                            CurrentID, DomainElementType.Node, "Physical_UpstreamInvert"),
+                StopInvert =
+                    (double)GetFieldValue(
+                            CurrentID, DomainElementType.Node, "Physical_DownstreamInvert"),
+                ScaledLength =
+                    (double)GetFieldValue(
+                            CurrentID, DomainElementType.Link, "HMIGeometryScaledLength"),
+                UserDefinedLength =
+                    (double)GetFieldValue(
+                            CurrentID, DomainElementType.Link, "Physical_UserDefinedLength"),
+                IsUserDefinedLength =
+                    (bool)GetFieldValue(
+                            CurrentID, DomainElementType.Link, "Physical_IsUserDefinedLength"),
+                Polyline =
+                    (GeometryPoint[])GetFieldValue(
+                            CurrentID, DomainElementType.Link, "HMIGeometry")
+            };
+
+            double startRise;
+            double stopRise;
+            // Rise depends on the link type, so it is computed after the shared fields and left to
+            // the derived loader.
+            CalculateRiseDataForLink(CurrentID, out startRise, out stopRise);
+            linkData.StartRise = startRise;
+            linkData.StopRise = stopRise;
+
+            return linkData;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Domain.StormSewer
+{
+    /// <summary>
+    /// Member of a load definition enumeration whose dependent fields are resolved as support
+    /// element fields.
+    /// </summary>
+    public class LoadDefinitionSupportElementEnumeratedMember : EnumeratedMemberBase
+    {
+		private IFieldManager attributeManager;
+
+		public LoadDefinitionSupportElementEnumeratedMember(IEnumeratedTypeMember enumeratedTypeMember, IField parentAttribute, int elementTypeId, IFieldManager fieldManager):base(enumeratedTypeMember, parentAttribute, elementTypeId)
+		{
+            attributeManager = fieldManager;
+        }
+
+		/// <summary>
+		/// Resolves each dependent field by name against the element type ID given to the base.
+		/// </summary>
+		protected override IField NewField(string attributeTypeName)
+		{
+            return FieldManager.SupportElementField(attributeTypeName, this.ElementTypeID);
+		}
+
+        private IFieldManager FieldManager
+        {
+            get { return attributeManager; }
+        }
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+using Syrofen.Support.Support;
+using Syrofen.GraphicsLibrary.Support;
+
+namespace Syrofen.Drawing
+{
+
+	/// <summary>
+	/// Enum for <see cref="IDrawingObject"/>.<c>ShapeType</c>
+	/// </summary>
+	public enum ShapeType { Point, Polyline ,Rectangle ,Polygon ,Text ,LinePrimitive };
+}

@@ -1,0 +1,3 @@
+namespace Syrofen.Drawing.Tools
+{
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Drawing.Control.Adapting
+{
+	/// <summary>
+	/// Raised after a background layer is added.
+	/// </summary>
+	public delegate void BackgroundLayerAddedDelegate( BackgroundLayerChangedEventArgs e );
+}

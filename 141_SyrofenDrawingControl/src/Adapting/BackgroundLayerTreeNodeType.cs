@@ -1,0 +1,13 @@
+namespace Syrofen.Drawing.Control.Adapting
+{
+	/// <summary>
+	/// Kinds of node in the background layer tree.
+	/// </summary>
+	public enum BackgroundLayerTreeNodeType
+	{
+		Root,
+		File,
+		Folder,
+        VirtualMaps
+	}
+}

@@ -1,0 +1,575 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using SandDock.Win2K;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraReports.UI;
+
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Support.NodeDisplayFormat;
+using Syrofen.Framework.Validation;
+using Syrofen.Framework.Validation.Windows;
+using Syrofen.Framework.Validation.Windows.Forms;
+
+using Syrofen.Framework.Windows.Forms;
+
+using Syrofen.ConnectClientIntegration;
+
+using Syrofen.Framework.Windows.Forms.Application;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Windows.Forms.Reporting;
+using Syrofen.Framework.Windows.Forms.Services;
+using Syrofen.Framework.Windows.Forms.Support;
+
+using Syrofen.Support.Library;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extension;
+using Syrofen.Support.User;
+
+using Syrofen.Domain;
+using Syrofen.Domain.DataExchange;
+using Syrofen.Domain.DataExchange.Forms;
+using Syrofen.Domain.DataExchange.IModel;
+using Syrofen.Domain.DataExchange.IModel.Support;
+using Syrofen.Domain.DataExchange.IModel.Forms;
+using Syrofen.Domain.DataExchange.IModel.DesignSyncControls;
+using Syrofen.Domain.DataExchange.DesignSync;
+using Syrofen.Domain.LibraryObjects;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.Validation;
+using Syrofen.Domain.ConfigValidation;
+
+using Syrofen.Drawing.Domain;
+using Syrofen.Drawing.Domain.NetworkCalculation;
+using Syrofen.Drawing.Domain.Hydraulics.ProfilePlot;
+using Syrofen.Drawing.Domain.Hydraulics.ProfilePlot.CrossSection;
+using Syrofen.Drawing.Domain.Support;
+using Syrofen.Drawing.Control.Application.AutoCalibrationApplication;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Drawing.Control.Support;
+using Syrofen.Drawing.Control.Support.Actions;
+using Syrofen.Drawing.Control.Support.SyrofenWindowsFormsServices;
+
+using Syrofen.Maps.Domain.Support;
+using Syrofen.Maps.Domain.Support.Forms;
+
+using Syrofen.LicensingFacade;
+using Syrofen.ModelBuilder.Core;
+using Syrofen.ModelBuilder.Model;
+using Syrofen.ModelBuilder.Forms;
+using Syrofen.ScenarioComparison;
+using Syrofen.Framework.ChangeLog;
+using Syrofen.Framework.ChangeLog.ChangeLogHistory;
+using Syrofen.Framework.ChangeLog.Forms;
+
+using Syrofen.GraphicsLibrary;
+using Syrofen.GraphicsFileLibrary;
+using Syrofen.Reporting;
+
+namespace Syrofen.Drawing.Control.Application
+{
+	//---------------------------------------------------------------------------
+
+	public abstract partial class GraphicalParentFormUIModelBase : 
+		Syrofen.Framework.Windows.Forms.Application.SyrofenParentFormUIModelBase, 
+		Syrofen.Drawing.Domain.IGraphicalParentFormUIModel,
+		Syrofen.Framework.Application.IParentFormUIModel,
+		Syrofen.Drawing.Control.Support.IGraphicalUIAdapter, 
+		Syrofen.Framework.Windows.Forms.Support.IUIAdapter,
+		Syrofen.Drawing.Control.Support.IParentFormHelper,
+		Syrofen.Drawing.Control.Support.IPresentationSettingsHelper
+
+	{
+		/// <summary>
+		/// Maps a menu or toolbar command to its handler. Returns true, false or the handler's
+		/// result when a case returns directly; cases that break fall through to return null.
+		/// Commands not handled here go to the base class.
+		/// </summary>
+		public override object ExecuteCommand( CommandType type, object data )
+		{
+			try
+			{
+				// Every command runs inside one feature-tracking bracket. The finally below always
+				// calls EndFeatureTracking, even when a case returns early or throws, so cases
+				// only add marks or cancel them.
+				ApplicationModel.LicensedFeatureSet.BeginFeatureTracking();
+
+				switch ( type )
+				{
+					case CommandType.ReportBySelection :
+						ReportBySelection(); 
+						return true;
+					case CommandType.DoActiveTopologySelection :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsActiveTopologySelection);
+						DoSmartActiveTopologySelection( new ProgressIndicatorForm( true, ParentOwnerWindow ) ); 
+						break;
+                    case CommandType.AddElementsToGraph:
+                        ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
+                        AddElementsToGraph(data);
+                        break;
+                    case CommandType.ToolsUpdateDatabaseCache:
+                        // ShouldAnimate is captured before the prompt so the finally below can
+                        // restore the caller's setting whatever UpdateDatabaseCaches does.
+                        bool oldValue = AnimationFormManager.Current.ShouldAnimate;
+                        // Defaults to Yes so that under a running test unit the confirmation is
+                        // skipped and the cache update goes ahead without user input.
+                        DialogResult result = DialogResult.Yes;
+                        if (!TestUnitPermission.IsTestUnitRunning())
+                        {
+                            // The stored-response box can return the user's remembered answer
+                            // without showing the prompt, so this path may not be interactive even
+                            // outside tests.
+                            result = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.UpdateDatabaseCaches_AreYouSurePrompt, DialogResult.Yes, ApplicationModel.UserInterface.OwnerWindow as IWin32Window,
+                                                                                    TextManager.Current["UpdateDatabaseCaches_AreYouSurePrompt"],
+                                                                                    TextManager.Current["UpdateDatabaseCaches_Title"],
+                                                                                    MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button1);
+                        }
+                      
+                        if (result == DialogResult.Yes)
+                        {
+                            AnimationFormManager.Current.ShouldAnimate = true;
+                            try
+                            {
+                                // The feature is marked only after the user confirms, so a
+                                // declined prompt records no use.
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsUpdateDatabaseCache);
+                                UpdateDatabaseCaches(base.ParentFormModel.CurrentProject as IDomainProject);
+                            }
+                            finally
+                            {
+                                AnimationFormManager.Current.ShouldAnimate = oldValue;
+                            }
+                        }
+                        else
+                        {
+                            // The user declined, so any mark in this tracking bracket is discarded
+                            // rather than recorded.
+                            ApplicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
+                        }
+                        break;
+
+                    case CommandType.FeatureElementSynchronizeDecorations:
+                        // Decoration synchronization is housekeeping rather than a user-facing
+                        // feature, so tracking is suppressed for this command.
+                        ApplicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
+                        int[] scenarios;
+                        // The scenarios in use are always fetched, even when the caller passes its
+                        // own list.
+                        LayoutController.FeatureManager.GetScenariosInUse((IDomainProject)base.ParentFormModel.CurrentProject, out scenarios);
+                        // An int[] in data overrides the scenarios in use. Any other payload,
+                        // including null, falls back to the scenarios fetched above.
+                        LayoutController.SynchronizeDecorations(base.ParentFormModel.CurrentProject as IGraphicalProject, data is int[] ? (int[])data : scenarios, new ProgressIndicatorForm(true, ApplicationModel.UserInterface.OwnerWindow));
+                        break;
+
+                    case CommandType.OpenUserDataExtensions:
+                        return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenUserDataExtensionsAction().Execute();
+
+					case CommandType.NoArgsReportElementTable :
+						// data may be an int, a DomainElementType, or an object[] whose first item
+						// is the type. Any other payload, including null, leaves 0. The value
+						// still goes to OpenElementTable unchanged.
+						int elementType = 0;
+						// In the object[] form the first item is unboxed straight to int. It must
+						// be a boxed int, or an enum boxed as int will throw InvalidCastException,
+						// and an empty array throws IndexOutOfRangeException.
+						if ( data is int )
+							elementType = (int)data;
+						else if ( data is DomainElementType )
+							elementType = (int)(DomainElementType)data;
+						else if ( data is object[] )
+							elementType = (int)((object[])data)[0];
+						// Only the mark depends on the element type. Every branch then opens the
+						// table the same way. A type added here without a case still opens its
+						// table but goes untracked.
+						switch ( elementType )
+						{
+							case (int)DomainElementType.Manhole :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesManhole);
+								break;
+							case (int)DomainElementType.CatchBasin :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCatchBasin);
+								break;
+							case (int)DomainElementType.Conduit :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesConduit);
+								break;
+							case (int)DomainElementType.Channel :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesChannel);
+								break;
+							case (int)DomainElementType.Outfall :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesOutfall);
+								break;
+							case (int)DomainElementType.Catchment :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCatchment);
+								break;
+							case (int)DomainElementType.Pond :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPond);
+								break;
+							case (int)DomainElementType.PondOutletStructure :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPondOutletStructure);
+								break;
+							case (int)DomainElementType.CrossSection :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCrossSection);
+								break;
+							case (int)DomainElementType.Gutter :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesGutter);
+								break;
+							case (int)DomainElementType.WetWell :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesWetWell);
+								break;
+							case (int)DomainElementType.PressureJunction :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPressureJunction);
+								break;
+							case (int)DomainElementType.PressurePipe :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPressurePipe);
+								break;
+							case (int)DomainElementType.Transition :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTransition);
+								break;
+
+							case (int)DomainElementType.ScadaElement :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesScadaElement);
+								break;
+                            case (int)DomainElementType.Lateral:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesLateral);
+								break;
+
+                            case (int)DomainElementType.Tap:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTap);
+								break;
+
+                            case (int)DomainElementType.Tank:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTank);
+								break;
+
+                            case (int)DomainElementType.Hydrant:ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHydrant);
+                                break;
+							case (int)DomainElementType.Junction:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesJunction);
+								break;
+
+                            case (int)DomainElementType.Reservoir:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesReservoir);
+								break;
+
+                            case (int)DomainElementType.Fcv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesFCV);
+                                break;
+
+                            case (int)DomainElementType.Tcv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTCV);
+                                break;
+
+                            case (int)DomainElementType.Gpv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesGPV);
+                                break;
+
+                            case (int)DomainElementType.Prv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPRV);
+                                break;
+
+                            case (int)DomainElementType.Psv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPSV);
+								break;
+
+                            case (int)DomainElementType.Pbv:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPBV);
+								break;
+
+                            case (int)DomainElementType.Pump:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPump);
+								break;
+
+                            case (int)DomainElementType.Pipe:
+                                ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPipe);
+								break;
+
+							case (int)DomainElementType.SpotElev :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSpotElev);
+								break;
+
+							case (int)DomainElementType.IsolationValve :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesIsoValve);
+								break;
+
+							case (int)DomainElementType.Vspb :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesVSPB);
+								break;
+
+							case (int)DomainElementType.UsageManager :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCustomer);
+								break;
+							case (int)DomainElementType.Turbine :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTurbine);
+								break;
+							case (int)DomainElementType.AirValve :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesAirValve);
+								break;
+							case (int)DomainElementType.HydroTank :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHydroTank);
+								break;
+							case (int)DomainElementType.SurgeValve :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSurgeValve);
+								break;
+
+							case (int)DomainElementType.D2A :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesD2A);
+								break;
+							case (int)DomainElementType.RuptureDisk :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesRuptureDisk);
+								break;
+							case (int)DomainElementType.OrificeBetweenPipes :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesOrificeBetweenPipes);
+								break;
+							case (int)DomainElementType.SurgeTank :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSurgeTank);
+								break;
+							case (int)DomainElementType.CheckValve :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCheckValve);
+								break;
+							case (int)DomainElementType.ValveWithLinearAreaChange :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesValveWithLinearAreaChange);
+								break;
+							case (int)DomainElementType.PeriodicHeadFlow :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPeriodicHeadFlow);
+								break;
+							case (int)DomainElementType.PumpStation :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPumpStation);
+								break;
+							case (int)DomainElementType.LIDControl:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesLIDControl);
+								break;
+							case (int)DomainElementType.PumpCurve:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPC);
+								break;
+							case (int)DomainElementType.FireFlowNode :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesFireFlowReport);
+								break;
+							case (int)DomainElementType.FlushingArea:
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesFlushingAreaReport);
+								break;
+							case (int)DomainElementType.Headwall :
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHeadwall);
+								break;
+							default :
+								//Intentionally No Feature Tracking.
+								break;
+						}
+						// The raw data is passed on rather than the parsed elementType, so
+						// OpenElementTable sees the same payload shapes handled above.
+						OpenElementTable(data);
+						// Returns false where the neighbouring cases return true or null. Callers
+						// that test the result see this command as not handled.
+						return false;
+					case CommandType.EditGroupSelection :
+						EditGroupSelection();
+						break;
+					case CommandType.FileSaveToSeed :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileSaveToSeed);
+						SaveSeedFile();
+						break;
+					case CommandType.FileNewFromSeed :
+						// Seed open and cloud seed open/save record no feature mark here, so any
+						// tracking for them has to come from the handlers they call.
+						return NewSeedFile();
+					case CommandType.FileOpenFromSeedFromCloud :
+						return ProjectWiseSeedOpen();
+					case CommandType.FileSaveToSeedFromCloud :
+						ProjectWiseSeedSave();
+						break;
+					case CommandType.ManageExternalReferences :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsHyperlinks);
+						// A single External References form is kept and reused. The Closed handler
+						// is attached only once, when the form is created, so reopening does not
+						// stack handlers.
+						if ( ExternalReferencesForm == null )
+						{
+							ExternalReferencesForm = new ExternalReferencesForm( GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewExternalReferencesFormModel(), LayoutController.FeatureManager );
+							ExternalReferencesForm.Closed += new EventHandler(ExternalReferencesForm_Closed);
+						}
+						// The owner window is disabled before the form is shown, which makes the
+						// form behave modally while it is shown non-modally.
+						FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
+						FormLibrary.Show( ExternalReferencesForm, ParentOwnerWindow, FormStartPosition.CenterScreen );
+						return true;
+					case CommandType.DisplayOptions :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsOptions);
+						// data must be an EventHandler or null. Any other payload throws
+						// InvalidCastException before the options dialog opens.
+						bool retVal = DisplayOptions( (EventHandler)data );
+						// The property grid may not exist yet. When it does, it is refreshed after
+						// options change because options can alter how values are presented.
+						if ( PropertyGridControl != null )
+							PropertyGridControl.RefreshControls();
+						return retVal;
+					case CommandType.OpenGraph :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
+						OpenGraph( data );
+						break;
+					case CommandType.OpenQuickGraph :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
+						OpenQuickGraph( data );
+						break;
+					case CommandType.OpenDataTable:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.DataTable);
+						OpenDataTable(data);
+						break;
+					case CommandType.NoArgsOpenDataTable:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.DataTable);
+						OpenDataTableNoArgs( data )
+						;
+						break;
+					case CommandType.NoArgsOpenGraph:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
+						OpenGraphNoArgs( data );
+						break;
+
+					case CommandType.NewObservedDataGraph :
+						// Builds an unsaved graph element with id 0 to hold the observed data. The
+						// true argument to DisplayObservedDataGraph marks it as a new graph.
+						GraphElement ge = new GraphElement(0, ((ProjectBase)base.ParentFormModel.CurrentProject).GraphElementManager, ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, GetDomainDataSet() );
+						ge.Label = TextManager.Current["NewGraph"];
+						DisplayObservedDataGraph( data, ge, true );
+						break;
+					case CommandType.ClearGridSearchHighlight :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditClearHighlight);
+						// Removes the after-draw highlight layers 1000, 1006 and 1018. All three
+						// are cleared so no grid search highlight is left on the drawing.
+						LayoutController.FeatureManager.RemoveAfterDraw(ApplicationModel.ProjectManager.CurrentProject as IDomainProject, 1000);
+						LayoutController.FeatureManager.RemoveAfterDraw(ApplicationModel.ProjectManager.CurrentProject as IDomainProject, 1006);
+						LayoutController.FeatureManager.RemoveAfterDraw(ApplicationModel.ProjectManager.CurrentProject as IDomainProject, 1018);
+						break;
+					case CommandType.InvertSelection :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditInvertSelection);
+						// Animation is forced on and not restored afterwards, unlike the database
+						// cache update above, so the setting stays on after this command.
+						AnimationFormManager.Current.ShouldAnimate = true;
+						AnimationFormManager.Current.StartAnimation(TextManager.Current["InvertingSelection"], this);
+						try
+						{
+							LayoutController.FeatureManager.InvertSelection(ApplicationModel.ProjectManager.CurrentProject as IDomainProject);
+						}
+						finally
+						{
+                            AnimationFormManager.Current.StopAnimation();						}
+						break;
+					case CommandType.SelectByAttribute :
+						// Select-by-attribute and report display record no mark here.
+						return SelectByAttribute( data );
+					case CommandType.ReportReportOptions :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportReportOptions);
+						DisplayReportOptions();
+						break;
+					case CommandType.ReportReport :
+						DisplayReport( data );
+						break;
+					case CommandType.FilePageSetup :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePageSetup);
+						PrintSetup();
+						break;
+					case CommandType.FilePrintPreview :
+						// A missing or non-bool payload counts as fit-to-page. Only an explicit
+						// false counts as scaled. The mark is only for tracking, and the same data
+						// goes to DisplayPrintPreview.
+						if ( ( data == null || !(data is bool) ) || (bool)data )
+							ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePrintPreviewFitToPage);
+						else
+							ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePrintPreviewScaled);
+						DisplayPrintPreview( data );
+						break;
+					case CommandType.FilePrint :
+						// A non-null object[] is expected to carry a bool at index 1, true for
+						// fit-to-page. A shorter array or a non-bool item throws. Other payloads
+						// print with no mark recorded.
+						if ( data != null && data is object[] )
+						{
+							if ( ! (bool)((object[]) data)[1] )
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePrintScaled);
+							else
+								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePrintFitToPage);
+						}
+						// Printing is delegated to an action built from the same data, and its
+						// result is returned to the caller.
+						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetPrintNetworkAction(  data ).Execute();
+					case CommandType.DisplayTimeSeriesFieldData :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsTimeSeriesFieldData);
+						DisplayTimeSeriesFieldData();
+						break;
+					case CommandType.CompactDatabase :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCompactDatabase);
+						// The compaction result is returned so the caller can tell whether the
+						// database was compacted.
+						return CompactTheDatabase( data );
+					case CommandType.SubmodelImport :
+						return SubmodelImport( data );
+					case CommandType.SubmodelExport :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportSubmodels);
+						return SubmodelExport( data );
+					case CommandType.CopyCalculationFilesToProjectDirectory :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCopyResultsToProjectDirectory);
+						CopyCalculationFilesToProjectDirectory();
+						break;
+					case CommandType.UpdateCalculationFilesFromProjectDirectory :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsUpdateResultsFromProjectDirectory);
+						CopyCalculationFilesFromProjectDirectory();
+						break;
+					case CommandType.CustomizeExternalTools :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCustomizeExternalTools);
+						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenExternalToolsAction().Execute();
+					case CommandType.CreatePrototypeFromElement :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewPrototypes);
+						// data must be CreatePrototypeEventArgs. A wrong type throws
+						// InvalidCastException, and null reaches the handler as null.
+						CreatePrototypeFromElement( (CreatePrototypeEventArgs)data );
+						break;
+					case CommandType.RunPipeSplitToolFromGraphicalEditor :
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsBatchPipeSplit);
+						RunBatchSplitPipeTool();
+						return true;
+					case CommandType.OpenMergeNodesInCloseProximityTool :
+                        // data must be an ElementIdentifier. Casting null to it throws
+                        // NullReferenceException if ElementIdentifier is a struct.
+                        OpenMergeNodesInCloseProximityTool((ElementIdentifier)data);
+						break;
+					case CommandType.GenerateiModel:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishIModel);
+						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishIModelAction(data).Execute();
+                    case CommandType.CreateNewRepository:
+                        ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementCreateRepository);
+                        // The same design-sync export action serves both repository commands. true
+                        // creates a repository and false updates an existing one.
+                        return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDesignSyncExportAction(true).Execute();
+                    case CommandType.UpdateRepository:
+                        ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementUpdateRepository);
+                        return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDesignSyncExportAction(false).Execute();
+                    case CommandType.CreateMapIModel:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishMapIModel);
+						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishMapMobileIModelAction(data).Execute();
+					case CommandType.ExportFlexTables:
+						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportFlexTables);
+						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetFlexTableExportAction(data).Execute();
+                    case CommandType.SavePackageFile:
+                        return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSavePackageFileAction(data).Execute();
+					case CommandType.DisplayHelpItem:
+						// data must be a boxed int. Null or any other type throws before the help
+						// item is shown.
+						DisplayHelpItem((int)data);
+						return true;
+					default :
+						// Unhandled commands still run inside this method's tracking bracket, so
+						// marks made by the base class are ended by the finally here.
+						return base.ExecuteCommand (type, data);
+				}
+			}
+			finally
+			{
+				ApplicationModel.LicensedFeatureSet.EndFeatureTracking();
+			}
+			// Reached only by cases that break. Those commands report null, not true, to the
+			// caller.
+			return null;
+		}
+	}
+}

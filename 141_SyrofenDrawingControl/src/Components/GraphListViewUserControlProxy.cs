@@ -1,0 +1,29 @@
+using Syrofen.Framework.Windows.Forms.Components;
+using System.Windows.Forms;
+
+namespace Syrofen.Drawing.Control.Components
+{
+    /// <summary>
+    /// Docks the graph list view and finishes its setup after docking.
+    /// </summary>
+    public class GraphListViewUserControlProxy : SyrofenDockingUserControlProxy
+    {
+        public GraphListViewUserControlProxy(string name)
+            : base(name)
+        {
+        }
+
+        /// <summary>
+        /// The cast relies on NewWrappedControl returning a GraphListViewUserControl.
+        /// </summary>
+        override public void PostInitialization()
+        {
+            (WrappedControl as GraphListViewUserControl).DoLazyInitialization();
+        }
+
+        protected override System.Windows.Forms.UserControl NewWrappedControl()
+        {
+            return new GraphListViewUserControl();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Syrofen.Framework.Adapting;
+using Syrofen.Support.Diagnostics;
+using Syrofen.GraphicsLibrary.Domain;
+
+namespace Syrofen.Drawing.Control.EditorModel.Support
+{
+	/// <summary>
+	/// Handler for picking an element to use in a time series; the details travel in the event
+	/// args.
+	/// </summary>
+	public delegate void SelectElementForTimeSeriesEventHandler( SelectElementForTimeSeriesEventArgs args );
+}

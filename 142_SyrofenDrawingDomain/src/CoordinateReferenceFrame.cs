@@ -1,0 +1,8 @@
+/// <summary>
+/// Coordinate convention used for drawing.
+/// </summary>
+public enum CoordinateReferenceFrame
+{
+    GDI,
+    OpenGL
+}

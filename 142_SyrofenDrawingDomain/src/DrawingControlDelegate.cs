@@ -1,0 +1,7 @@
+namespace Syrofen.Drawing.Domain
+{
+    /// <summary>
+    /// Factory callback that supplies a drawing control on demand.
+    /// </summary>
+    public delegate IDrawingControl DrawingControlDelegate();
+}

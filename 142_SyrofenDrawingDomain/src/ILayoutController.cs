@@ -1,0 +1,19 @@
+using System;
+using Syrofen.Mapping.Support;
+using Syrofen.Drawing.Tools;
+
+namespace Syrofen.Drawing.Domain
+{
+	/// <summary>
+	/// Gives access to drawing tools and features; disposable, so owners must dispose it.
+	/// </summary>
+	public interface ILayoutController : IDisposable
+	{   
+        DrawingToolManager DrawingToolManager { get; }
+        /// <summary>
+        /// Gets the feature manager of the ILayoutController.
+        /// </summary>
+        IFeatureManager FeatureManager { get; }
+
+	}
+}

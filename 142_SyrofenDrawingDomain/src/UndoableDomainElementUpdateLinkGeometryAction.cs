@@ -1,0 +1,102 @@
+using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Support.User;
+
+namespace Syrofen.Drawing.Domain
+{
+    /// <summary>
+    /// Replaces a link's whole point list. Undo writes back the list read when the action was
+    /// built.
+    /// </summary>
+    public class UndoableDomainElementUpdateLinkGeometryAction : UndoableDomainElementActionBase
+    {
+        int m_elementTypeID;
+        IDomainElementManager m_manager;
+        protected int m_elementID;
+        protected GeometryPoint[] m_newGeometry;
+        GeometryPoint[] m_oldGeometry;
+
+        /// <summary>
+        /// The old points are captured here, so build the action before the link's geometry is
+        /// changed. Otherwise undo would restore the new points.
+        /// </summary>
+        public UndoableDomainElementUpdateLinkGeometryAction(int elementTypeID, int id, IDomainElementManager manager, DomainElementEventChannel channel, IDomainProject project, GeometryPoint[] newGeometry)
+            : base(channel, project)
+        {
+            m_elementTypeID = elementTypeID;
+            m_elementID = id;
+            m_manager = manager;
+            m_newGeometry = newGeometry;
+            m_oldGeometry = GeometryField.GetPoints(m_elementID);
+        }
+
+        public override string Label
+        {
+            get { return TextManager.Current["updateGeometry"]; }
+        }
+
+        /// <summary>
+        /// The points are written in the active X and Y units, so the given geometry must use those
+        /// units.
+        /// </summary>
+        protected void UpdateLinkGeometry(GeometryPoint[] geometry)
+        {
+            IGeometryPolylineField geometryField = GeometryField;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.SetPoints(m_elementID, geometry);
+        }
+
+        protected override void DoActionBasic()
+        {
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Updating link geometry");
+            UpdateLinkGeometry(m_newGeometry);
+        }
+
+        protected override void DoActionComplete()
+        {
+            base.DoActionComplete();
+        }
+
+        protected override void DoActionStart()
+        {
+            base.DoActionStart();
+        }
+
+        /// <summary>
+        /// Announces only this link and only its geometry field.
+        /// </summary>
+        protected override void DoSucceeded()
+        {
+            HmIDCollection idc = new HmIDCollection(1);
+            idc.Add(GeometryFieldId());
+            HmIDCollection elementCol = new HmIDCollection(1);
+            elementCol.Add(m_elementID);
+            DomainElementEventChannel.NotifyElementsModified(m_elementTypeID, elementCol, idc, Project);
+            base.DoSucceeded();
+        }
+
+        protected override void RedoActionBasic()
+        {
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Redo update link geometry");
+            UpdateLinkGeometry(m_newGeometry);
+        }
+
+        protected override void UndoActionBasic()
+        {
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Undo update link geometry");
+            UpdateLinkGeometry(m_oldGeometry);
+        }
+
+        int GeometryFieldId()
+        {
+            return GeometryField.Id;
+        }
+
+        IGeometryPolylineField GeometryField
+        { get { return (IGeometryPolylineField)m_manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry"); } }
+    }
+}

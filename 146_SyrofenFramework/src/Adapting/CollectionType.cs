@@ -1,0 +1,10 @@
+namespace Syrofen.Framework.Adapting
+{
+	public enum CollectionType
+	{
+		Standard,
+		SpecialStandard,
+		Enumerated,
+		EmbeddedStandard
+	} 
+}

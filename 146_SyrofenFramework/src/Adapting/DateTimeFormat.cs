@@ -1,0 +1,9 @@
+namespace Syrofen.Framework.Adapting
+{
+	public enum DateTimeFormat 
+	{
+		Date,
+		Time,
+		Custom
+	}
+}

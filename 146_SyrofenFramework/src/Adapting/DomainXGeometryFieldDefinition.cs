@@ -1,0 +1,117 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using System.ComponentModel;
+
+namespace Syrofen.Framework.Adapting
+{
+    /// <summary>
+    /// Defines the behavior for a column with Geometry X values.
+    /// </summary>
+    public class DomainXGeometryFieldDefinition : UnitizedDomainFieldDefinition
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DomainXGeometryFieldDefinition"/> class.
+        /// </summary>
+        /// <param name="aeditormodel">The editormodel.</param>
+        /// <param name="anattribute">The attribute.</param>
+        /// <param name="aname">Name of the attribute.</param>
+        /// <param name="adefaultValue">The default value.</param>
+        /// <param name="aformatter">The formatter information for this field.</param>
+        public DomainXGeometryFieldDefinition(DomainElementEditorModelBase aeditormodel, IField anattribute, string aname, object adefaultValue, NumericFormatter aformatter) : 
+            base(aeditormodel, anattribute, aname, adefaultValue, aformatter) {}
+        
+        #endregion
+
+        #region IDomainFieldDefinition Members
+
+        /// <summary>
+        /// Gets the display label for the XGeometry column.
+        /// </summary>
+        /// <value>The label.</value>
+        protected override string DefaultLabel
+        {
+            get { return Syrofen.Support.Support.TextManager.Current["xcoordinate"]; }
+        }
+
+        /// <summary>
+        /// Gets the type of the field.
+        /// </summary>
+        public override FieldDataType FieldDataType
+        {
+            get { return FieldDataType.Float; }
+        }
+
+        /// <summary>
+        /// Gets the attribute value from the dataset.
+        /// </summary>
+        /// <param name="aid">The id.</param>
+        protected override object GetAttributeValue(int aid)
+        {
+            // Only X of the stored point is exposed. The attribute must be an IGeometryPointField,
+            // or the cast yields null and this throws.
+            return (Attribute as IGeometryPointField).GetPoint(aid).X;
+        }
+
+        /// <summary>
+        /// Sets the value on the attribute.
+        /// </summary>
+        /// <param name="aid">The id.</param>
+        /// <param name="avalue">The value.</param>
+        protected override void SetAttributeValue(int aid, object avalue)
+        {
+            GeometryPoint gc = (Attribute as IGeometryPointField).GetPoint(aid);
+            // Only the local point instance is changed here. Persisting the point is left to
+            // GeometryUpdated subscribers, which receive the full point with Y unchanged.
+            gc.X = (double)avalue;
+            OnGeometryUpdated(aid, gc);
+        }
+
+        #endregion
+
+        #region Events
+        /// <summary>
+        /// Occurs when [geometry updated].
+        /// </summary>
+        public event GeometryUpdatedEventHandler GeometryUpdated;
+
+        /// <summary>
+        /// Called when [geometry updated].
+        /// </summary>
+        /// <param name="aid">The aid.</param>
+        /// <param name="apoint">The apoint.</param>
+        protected void OnGeometryUpdated(int aid, GeometryPoint apoint)
+        {
+            // With no subscribers the edit is dropped, as nothing else writes the point back.
+            if (GeometryUpdated != null)
+            {
+                GeometryUpdated(this, new GeometryUpdatedEventArgs(aid, apoint));
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Sets the value of the field as a string allowing us to strip out any non-literal characters that happen to be entered in
+        /// such as the word 'feet'.
+        /// </summary>
+        /// <param name="aid">A.id.</param>
+        /// <param name="value">The value.</param>
+        public override void SetValue(int aid, object value)
+        {
+            // The base call stores the value through the attribute first. The string cast below
+            // then requires value to be a string, so non-string input throws InvalidCastException
+            // after the base store.
+            base.SetValue(aid, value);
+
+            // Storage-unit X is parsed from the view text. For example, 10 ft shown with storage
+            // in metres gives 3.048.
+            double newValue = NumericConversionHandler.StorageDoubleFromViewString((string)value);
+            // The event is raised with the new X. The pending grid edit is then cancelled so it
+            // does not overwrite the point.
+            SetAttributeValue(aid, newValue);
+            ((IEditableObject)this).CancelEdit();
+        }
+    }
+}

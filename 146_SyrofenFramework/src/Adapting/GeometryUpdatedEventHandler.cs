@@ -1,0 +1,4 @@
+namespace Syrofen.Framework.Adapting
+{
+	public delegate void GeometryUpdatedEventHandler ( object sender, GeometryUpdatedEventArgs e );
+}

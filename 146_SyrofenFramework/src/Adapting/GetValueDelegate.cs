@@ -1,0 +1,4 @@
+namespace Syrofen.Framework.Adapting
+{
+	public delegate object GetValueDelegate ( IFieldDefinition aifd, int aintIdOrPosition );
+}

@@ -1,0 +1,4 @@
+namespace Syrofen.Framework.Adapting
+{
+	public delegate void GlobalEditEventHandler(GlobalEditEventArgs e);
+}

@@ -1,0 +1,31 @@
+using Syrofen.Support.Support;
+
+namespace Syrofen.Framework.Adapting
+{
+	/// <summary>
+	/// Field definition bound to a form. Value is settable, while Enabled and ReadOnly are
+	/// read-only.
+	/// </summary>
+	public interface IBindingFieldDefinition : IFieldDefinition , ILabeled , INamable
+	{
+		event ValidatedDelegate Validated;
+		string FormLabel
+		{
+			get;
+		}
+		object Value
+		{
+			get;
+			set;
+		}
+		bool Enabled
+		{
+			get;
+		}
+		bool ReadOnly
+		{
+			get;
+		}
+		string Validate(object aobject);
+	}
+}

@@ -1,0 +1,10 @@
+using Syrofen.Domain;
+
+namespace Syrofen.Framework.Adapting
+{
+	public interface ICollectionExporter
+	{
+		string Name {get;}
+		bool Export(ICollectionFieldListManager manager);
+	}
+}

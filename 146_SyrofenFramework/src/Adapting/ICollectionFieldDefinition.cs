@@ -1,0 +1,11 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface ICollectionFieldDefinition : IFieldDefinition
+	{
+		int CollectionCount {get;}	
+		/// <summary>
+		/// Count for the collection at one row, unlike CollectionCount.
+		/// </summary>
+		int CollectionCountAt ( int aintIndex );
+	}
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IColorFieldDefinition
+	{
+		ColorDisplayFormat ColorDisplayFormat { get;}
+	}
+}

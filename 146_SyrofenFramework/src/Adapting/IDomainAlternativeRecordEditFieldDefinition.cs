@@ -1,0 +1,10 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Framework.Adapting
+{
+	internal interface IDomainAlternativeRecordEditFieldDefinition : IDomainAlternativeRecordFieldDefinition, IEditFieldDefinition
+	{
+		void MakeLocalEditStatusModified();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IFlexGridTableEditorModelEx : IFlexGridTableEditorModel
+	{
+		ColumnDefinition RowHeaderColumnDefinition {get;}	
+	}
+}

@@ -1,0 +1,8 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IGraphModel
+	{
+		IGraphFieldDefinition[] FieldDefinitions {get;}
+		GraphSeriesModelCollection GraphSeriesModels{get;}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IOrderedDomainFieldDefinition : IDomainFieldDefinition
+	{
+		int OrderIndex { get;}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IOrderedEditorModel : IEditorModel
+	{
+		int InsertNew();
+	}
+}

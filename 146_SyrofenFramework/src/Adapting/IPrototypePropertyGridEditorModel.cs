@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IPrototypePropertyGridEditorModel : IPropertyGridEditorModel
+	{
+		void UpdatePrototypeID ( int id );
+	}
+}

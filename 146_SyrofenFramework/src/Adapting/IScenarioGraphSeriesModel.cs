@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Adapting
+{
+	public interface IScenarioGraphSeriesModel : IGraphSeriesModel
+	{
+		int ScenarioID {get;set;}
+	}
+}

@@ -1,0 +1,14 @@
+namespace Syrofen.Framework.Adapting
+{
+    /// <summary>
+    /// Kind of change reported through ItemsChangedEventHandler; ItemsReset means the whole list
+    /// must be reloaded.
+    /// </summary>
+    public enum ItemChangeType
+    {
+        ItemsAdded,
+        ItemsRemoved,
+        ItemsModified,
+        ItemsReset
+    }
+}

@@ -1,0 +1,50 @@
+namespace Syrofen.Framework.Application
+{
+    /// <summary>
+    /// Kinds of application-wide change carried by ApplicationChangedArgs; many come as Start and
+    /// End pairs that bracket a long operation.
+    /// </summary>
+    public enum ApplicationChangeType
+    {
+        ShowStatusPane,
+        WindowColor,
+        DisplayInactiveTopology,
+        DisplayStyle,
+        SymbolSizeMultiplier,
+        /// <summary>
+        /// Raised together with EndDrawingSelection; listeners may hold state between the two.
+        /// </summary>
+        StartDrawingSelection,
+        EndDrawingSelection,
+        StartAnimation,
+        EndAnimation,
+        StartFileOpenCreate,
+        EndFileOpenCreate,
+        StartCompute,
+        EndCompute,
+        DefaultUnitSystem,
+        DisplayOptions,
+        AddBackgroundFile,
+        StartSkeletonization,
+        EndSkeletonization,
+        ShowUserNotifications,
+        ShowFlushingResultsBrowser,
+        /// <summary>
+        /// These members follow the client lifecycle: startup, sign-on, sign-off and shutdown.
+        /// </summary>
+        CONNECTClientStartup,
+        CONNECTClientSignOn,
+        CONNECTClientSignOff,
+        CONNECTClientShutdown,
+        CONNECTClientProjectAssociated,
+        CONNECTClientProjectDisassociated,
+        ShowZoomToolbar,
+        RibbonSettingsChange,
+        ExternalToolsChanged,
+        FeatureTrackingStart,
+        FeatureTrackingEnd,
+        StartVirtualMapPointSelection,
+        EndVirtualMapPointSelection,
+        ChangeTrackingStateChanged
+    }
+}

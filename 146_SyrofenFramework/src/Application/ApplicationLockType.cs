@@ -1,0 +1,15 @@
+namespace Syrofen.Framework.Application
+{
+	/// <summary>
+	/// The operation that holds the application lock; None means no lock is held.
+	/// </summary>
+	public enum ApplicationLockType
+	{
+		None,
+        ScenarioAnimation,
+		DrawingSelection,
+		FileOperations,
+		ComputeModel,
+        Skeletonize
+	}
+}

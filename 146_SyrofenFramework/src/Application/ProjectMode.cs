@@ -1,0 +1,19 @@
+using System.IO;
+
+namespace Syrofen.Framework.Application
+{
+    /// <summary>
+    /// Specifies the different modes a project can be in.
+    /// </summary>
+    public enum ProjectMode
+    {
+        /// <summary>
+        /// Project is in Database mode.
+        /// </summary>
+        Database = 0,
+        /// <summary>
+        /// Project is in File mode.
+        /// </summary>
+        File = 1,
+    }
+}

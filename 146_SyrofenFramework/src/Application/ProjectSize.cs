@@ -1,0 +1,38 @@
+namespace Syrofen.Framework.Application
+{
+    /// <summary>
+    /// Specifies possible project sizes.
+    /// </summary>
+    public enum ProjectSize
+    {
+        /// <summary>
+        /// Unknown size of model.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Model size is tiny.
+        /// </summary>
+        Tiny = 1,
+
+        /// <summary>
+        /// Model size is small.
+        /// </summary>
+        Small = 2,
+
+        /// <summary>
+        /// Model size is medium.
+        /// </summary>
+        Medium = 3,
+
+        /// <summary>
+        /// Model size is large.
+        /// </summary>
+        Large = 4,
+
+        /// <summary>
+        /// Model size is huge.
+        /// </summary>
+        Huge = 5,
+    }
+}

@@ -1,0 +1,12 @@
+using Syrofen.Support.Support;
+
+namespace Syrofen.Framework.EditorModel
+{
+    /// <summary>
+    /// Adds a default row height to the flex grid table editor model.
+    /// </summary>
+    public interface IFlexGridTableEditorModelEx2 : IFlexGridTableEditorModel
+    {
+        int DefaultRowHeight { get; }
+    }
+}

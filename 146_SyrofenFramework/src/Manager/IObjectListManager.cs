@@ -1,0 +1,13 @@
+using Syrofen.Domain.DataObjects;
+using System.Collections;
+
+namespace Syrofen.Framework.Manager
+{
+    /// <summary>
+    /// Exposes the managed objects as a non-generic IList.
+    /// </summary>
+    public interface IObjectListManager : IDisconnectedElementManager
+    {
+        IList Elements();
+    }
+}

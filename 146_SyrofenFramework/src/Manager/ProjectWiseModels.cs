@@ -1,0 +1,7 @@
+using Syrofen.Support.Extensions;
+using Syrofen.Support.Support;
+using Syrofen.Framework.Application;
+
+namespace Syrofen.Framework.Manager
+{
+}

@@ -1,0 +1,14 @@
+namespace Syrofen.Framework.Manager
+{
+    /// <summary>
+    /// Values are explicit and out of order. Combined is Predefined + 1, which is 3, and Project is
+    /// 15. default(QueryElementManagerType) is 0, which is not a member.
+    /// </summary>
+    public enum QueryElementManagerType
+    {
+        Project = 15,
+        Shared = 1,
+        Predefined = 2,
+        Combined = Predefined + 1
+    }
+}

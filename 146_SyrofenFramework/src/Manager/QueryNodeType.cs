@@ -1,0 +1,15 @@
+namespace Syrofen.Framework.Manager
+{
+    /// <summary>
+    /// Implicit values from 0. DrawingQuery comes last, so adding members before it would change
+    /// its value of 3.
+    /// </summary>
+    public enum QueryNodeType
+    {
+        Root,
+        DomainQuery,
+        Folder,
+        DrawingQuery
+    };
+
+}

@@ -1,0 +1,19 @@
+namespace Syrofen.Framework.Support
+{
+    /// <summary>
+    /// Shapes drawn over elements after the main draw. Values are implicit from 0.
+    /// </summary>
+    public enum AfterDrawCustomShapeType
+    {
+        Circle,
+        XInCircle,
+        Hydrant,
+        Fire,
+        PipeBreak,
+        IsolateBreak,
+        FilledCircle,
+        X,
+        FilledTriangle,
+        FilledLightningBolt
+    }
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Framework.Support
+{
+    /// <summary>
+    /// Raised after an import completes.
+    /// </summary>
+    public delegate void AfterImportEventHandler(object sender, AfterImportEventArgs e);
+}

@@ -1,0 +1,20 @@
+using Syrofen.Support.Support;
+using Syrofen.Support.Threading;
+using Syrofen.Domain;
+
+namespace Syrofen.Framework.Support
+{
+   /// <summary>
+   /// Adds no behavior; both constructors pass their arguments unchanged to the base class.
+   /// </summary>
+   public class CompositeUndoableActionForTestCases:CompositeUndoableAction
+   {
+      public CompositeUndoableActionForTestCases(string label):base(label)
+      {
+      }
+
+      public CompositeUndoableActionForTestCases(string label, CompositeDomainElementEventChannel batchEventChannel):base(label,batchEventChannel)
+      {
+      }
+   }
+}

@@ -1,0 +1,116 @@
+using System.Collections;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Domain;
+
+namespace Syrofen.Framework.Support
+{
+	/// <summary>
+	/// Exposes a polygon field's first ring as a GeometryPolygonPointCollection, so its vertices
+	/// can be edited in a table.
+	/// </summary>
+	public class GeometryPolygonPointCollectionField : IField, IEditField
+	{
+		private IGeometryPolygonField m_fieldGeometryPolygon;
+		private GeometryPoint[] m_pointsDefault;
+		private GeometryPolygonPointCollection m_collectionDefaultGeometry;
+
+		public GeometryPolygonPointCollectionField(IGeometryPolygonField afieldGeometryPolygon)
+		{
+			m_fieldGeometryPolygon = afieldGeometryPolygon;
+		}
+
+		public object GetValue(int id)
+		{
+			GeometryPoint[][] points = (GeometryPoint[][])PolygonField.GetValue(id);
+			// Only ring 0 is edited. The collection takes the polygon field's storage and working
+			// units.
+			return new GeometryPolygonPointCollection(points[0], PolygonField.StorageUnitIndex, PolygonField.WorkingUnitIndex);
+		}
+
+		public int Id
+		{
+			get { return PolygonField.Id; }
+		}
+
+		public string Notes
+		{
+			get { return PolygonField.Notes; }
+			set { PolygonField.Notes = value; }
+		}
+
+		/// <summary>
+		/// Bulk reads are not supported and return null.
+		/// </summary>
+		public IDictionary GetValues()
+		{
+			return null;
+		}
+
+		public IDictionary GetValues(HmIDCollection ids)
+		{
+			return null;
+		}
+
+		public string Name
+		{
+			get { return PolygonField.Name; }
+		}
+
+		public FieldDataType FieldDataType
+		{
+			get { return FieldDataType.Geometry; }
+		}
+
+		public string Label
+		{
+			get { return TextManager.Current["domainGeometryFieldLabel"]; }
+			set { return; }
+		}
+
+		public string Category
+		{
+			get { return PolygonField.Category; }
+			set { return; }
+		}
+
+		public void SetValues(SetValuesOperation operation, object value)
+		{
+			throw new System.InvalidOperationException("SetValues not supported.");
+		}
+
+		public void SetValue(int id, object value)
+		{
+			if (value is GeometryPolygonPointCollection)
+			{
+				// The ring is closed again on save, because the collection dropped the repeated
+				// end point when it loaded.
+				PolygonField.SetRings(id, ((GeometryPolygonPointCollection)value).GeometryPoints(true));
+				return;
+			}
+			throw new System.InvalidOperationException("Unexpected value in SetValue: " + value.GetType().ToString());
+		}
+
+		public object DefaultValue
+		{
+			get
+			{
+				// The default value is created once, from two origin points. The collection drops
+				// the last point, so the default holds one vertex.
+				if (m_pointsDefault == null && m_collectionDefaultGeometry == null)
+				{
+					m_pointsDefault = new GeometryPoint[2];
+					m_pointsDefault[0] = new GeometryPoint(0, 0);
+					m_pointsDefault[1] = new GeometryPoint(0, 0);
+					m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.Section, UnitConversionManager.UnitIndex.Section);
+				}
+				return m_collectionDefaultGeometry;
+			}
+		}
+
+		private IGeometryPolygonField PolygonField
+		{
+			get { return m_fieldGeometryPolygon; }
+		}
+	 }
+}

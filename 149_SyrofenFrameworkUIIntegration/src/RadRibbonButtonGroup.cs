@@ -1,0 +1,17 @@
+using Telerik.Windows.Controls;
+
+using Syrofen.Framework.Logging;
+
+namespace Syrofen.Framework.UI.Integration
+{
+	/// <summary>
+	/// Collapsible panel subclass used as a ribbon button group.
+	/// </summary>
+	public class RadRibbonButtonGroup : RadCollapsiblePanel
+	{
+		public RadRibbonButtonGroup()
+			: base()
+		{
+		}
+	}
+}

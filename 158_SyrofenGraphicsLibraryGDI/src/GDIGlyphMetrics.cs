@@ -1,0 +1,60 @@
+using System;
+using System.Drawing;
+using Syrofen.GraphicsLibrary.GDI.Support;
+using Syrofen.GraphicsLibrary.Support;
+using Syrofen.Support.Support;
+namespace Syrofen.GraphicsLibrary.GDI
+{
+    /// <summary>
+    /// Measures text with one font against one graphics wrapper; neither is owned or disposed here.
+    /// </summary>
+    internal class GDIGlyphMetrics : IGlyphMetrics, IDisposable
+    {
+        GraphicsWrapper m_graphicsWrapper;
+        Font m_font;
+
+        public GDIGlyphMetrics(GraphicsWrapper graphicsWrapper, Font font)
+        {
+            m_graphicsWrapper = graphicsWrapper;
+            m_font = font;
+        }
+
+        public virtual void Dispose()
+        {
+            // Only drops references; the font and graphics stay alive for their owners, and later
+            // measuring throws.
+            m_graphicsWrapper = null;
+            m_font = null;
+        }
+
+        public virtual IntPtr GlyphMetricsFloatStruct
+        {
+            get
+            {
+                // Always zero here; no native glyph metrics structure is provided.
+                IntPtr ret = System.IntPtr.Zero;
+                return ret;
+            }
+        }
+
+
+        public virtual void MeasureString(string text, out double width, out double height)
+        {
+            SizeF size = m_graphicsWrapper.MeasureString(text, m_font);
+            width = size.Width;
+            height = size.Height;
+        }//end MeasureString
+
+
+
+        public virtual void GetDifferenceInGlyphOrigin(char firstChar, char secondChar, out double width, out double height)
+        {
+            // Always reports no offset between glyph origins, for any pair of characters.
+            width = 0.0;
+            height = 0.0;
+        }
+
+
+
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using Syrofen.GraphicsLibrary.Support;
+using Syrofen.Support.Support;
+
+namespace Syrofen.GraphicsLibrary.OpenGL
+{
+    /// <summary>
+    /// Wraps CoordinateHelper
+    /// </summary>
+    internal class CoordinateSystem : ICoordinateSystem
+    {
+        private unsafe CCoordinateHelper* m_coordinateHelper;
+
+        public void DestroyCoordinateSystem()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Syrofen.GraphicsLibrary.Support;
+
+
+namespace Syrofen.GraphicsLibrary.OpenGL
+{
+	////////////////////////////////////////////////////////////////
+	// LineDetails
+	////////////////////////////////////////////////////////////////
+	internal class LineDetails : ILineDetails, IAdvancedLineDetails
+	{
+		#region Member Variables
+
+		/// <summary>
+		/// The unmanaged C pointer.
+		/// </summary>
+		unsafe CLineDetails* m_lineDetails;
+
+		#endregion
+	}
+}

@@ -1,0 +1,20 @@
+using Syrofen.GraphicsLibrary.Support;
+
+
+namespace Syrofen.GraphicsLibrary.OpenGL
+{
+	////////////////////////////////////////////////////////////////
+	// Viewport
+	////////////////////////////////////////////////////////////////
+	internal class Viewport : IViewport
+	{
+		#region Member Variables
+
+		/// <summary>
+		/// The unmanaged C pointer.
+		/// </summary>
+		unsafe CViewport* m_viewport;
+
+		#endregion
+	}
+}

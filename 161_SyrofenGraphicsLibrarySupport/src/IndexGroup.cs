@@ -1,0 +1,15 @@
+using System;
+
+namespace Syrofen.GraphicsLibrary.Support {
+	/// <summary>
+	/// Flags can be combined. All = 0x07 selects start, stop and intermediate vertices.
+	/// </summary>
+	[Flags]
+	public enum IndexGroup : byte {
+		None = 0x00,
+		Start = 0x01,
+		Stop = 0x02,
+		Intermediates = 0x04,
+		All = Start | Stop | Intermediates
+	}
+}

@@ -1,0 +1,21 @@
+namespace Syrofen.Hydraulics.HeadLossMethods
+{
+	///<summary>
+	///Enumeration used for setting the Upstream Velocity Head for the HEC22 calculations.
+	///</summary>
+    public enum UpstreamVelocityHeadMethod
+    {
+		///<summary>
+		///When selected, the Velocity Head is set to the larger of Q/A and user input Velocity Head.
+		///</summary>
+		MaximumQV = 0,
+		///<summary>
+		///When selected, the Velocity Head is the Q/A head, and the bend angle is maximized.
+		///</summary>
+		MinimumBendAngle = 1,
+		///<summary>
+		///When selected, the Velocity Head is the user inputted Velocity Head.
+		///</summary>
+		MaximumVelocityHead = 2
+    }
+}

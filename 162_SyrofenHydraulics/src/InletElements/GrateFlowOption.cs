@@ -1,0 +1,21 @@
+namespace Syrofen.Hydraulics.InletElements
+{
+	///<summary>
+	///Options for clogging factor for inlet design.
+	///</summary>
+    public enum GrateFlowOption
+    {
+		///<summary>
+		///Front flow is included in calculations.
+		///</summary>
+        ExcludeNone = 0,
+		///<summary>
+		///No front flow included in grate section calculations.
+		///</summary>
+        ExcludeFront = 1,
+		///<summary>
+		///No side flow included in grate section calculations.
+		///</summary>
+        ExcludeSide = 2
+    }
+}

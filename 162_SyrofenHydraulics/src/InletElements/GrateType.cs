@@ -1,0 +1,37 @@
+namespace Syrofen.Hydraulics.InletElements
+{
+	///<summary>
+	///Enumeration containing types of stock grates.
+	///</summary>
+    public enum GrateType
+    {
+		///<summary>
+		///Rectangle
+		///</summary>
+        P50_MM,
+		///<summary>
+		///Rectangle
+		///</summary>
+        P30_MM,
+		///<summary>
+		///Rectangle
+		///</summary>
+        CURVED_VANE,
+		///<summary>
+		///Circle
+		///</summary>
+        FORTYFIVE_DEGREE_TILT_BAR,
+		///<summary>
+		///Circle
+		///</summary>
+        THIRTY_DEGREE_TILT_BAR,
+		///<summary>
+		///Rectangle
+		///</summary>
+        P50_MM_X_100_MM,
+		///<summary>
+		///Rectangle
+		///</summary>
+        RETICULINE
+    }
+}

@@ -1,0 +1,59 @@
+using Syrofen.Domain;
+using Syrofen.Domain.DataObjects;
+
+using Syrofen.Support.Support;
+
+using Syrofen.StormSewer;
+using Syrofen.Domain.StormSewer;
+
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.StormSewer.Support.InRoads.Data;
+using Syrofen.StormSewer.Support.InRoads.Import;
+
+using Syrofen.Support.User;
+
+namespace Syrofen.InRoads.Import
+{
+    public class SyrofenInRoadsCatchmentImporter : InRoadsAreaImporter
+    {
+        protected override void SetData(InRoadsElement pElement)
+        {
+            base.SetData(pElement);
+
+            InRoadsArea area = pElement as InRoadsArea;
+            if (area != null)
+            {
+                // Only the exact method text "SCS Unit HydGrph" maps to SCS; every other method,
+                // including an empty one, becomes Rational.
+                switch (area.Method)
+                {
+                    case "SCS Unit HydGrph":
+                        SetValue("RunoffMethodType", CurrentId, RunoffMethodTypeEnum.Scs);
+                        break;
+                    default:
+                        SetValue("RunoffMethodType", CurrentId, RunoffMethodTypeEnum.Rational);
+                        break;
+                }
+                // SCS unit hydrograph data and the C coefficient are written for both methods, so
+                // switching method later keeps the imported values.
+                SetUnitHydrographData(area);
+                SetValue("RationalMethodType_RationalCCoefficient", CurrentId, area.RunoffCoef);
+            }
+            ImportUDXFields(pElement);
+        }
+
+        protected void SetUnitHydrographData(InRoadsArea area)
+        {
+            SetValue("UnitHydrographMethodType", CurrentId, UnitHydrographMethodTypeEnum.ScsUnitHydrograph);
+            SetValue("LossMethodType", CurrentId, LossMethodTypeEnum.ScsCn);
+            SetValue("ScsCnType_CN", CurrentId, area.CurveNumber);
+            SetValue("ScsUnitHydrographMethodType", CurrentId, ScsUnitHydrographMethodTypeEnum.SimplifiedPeak);
+            SetValue("RainfallRunoff_UseLocalRainfall", CurrentId, false);
+        }
+
+        protected void SetModifiedRationalData(InRoadsArea area)
+        {
+            SetValue("RationalMethodType_RationalCCoefficient", CurrentId, area.RunoffCoef);
+        }
+    }
+}

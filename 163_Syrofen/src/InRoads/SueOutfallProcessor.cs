@@ -1,0 +1,35 @@
+using Syrofen.Drawing.Domain;
+using Syrofen.Domain;
+using Syrofen.InRoads.Data;
+
+namespace Syrofen.InRoads
+{
+	/// <summary>
+	/// Field set for outfalls: geometry, invert and top elevations, label and notes.
+	/// </summary>
+	public class SueOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
+	{
+		protected override int DomainElementRefType()
+		{
+			return ((int)(DomainElementType.SewerOutfall));
+		}
+
+		protected override void InitializeFields(bool useUdx)
+		{
+			int physTypeId = GetAlternativeId(AlternativeType.Physical);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			// Both elevation fields are keyed to InpOutfall, not to the sewer outfall type that
+			// DomainElementRefType returns.
+			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpOutfall), ((int)(physTypeId)), this.m_Units.LengthUnit);
+
+			// Label and Notes are looked up with the sewer outfall type from DomainElementRefType.
+			Syrofen.Support.Support.IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
+			Syrofen.Support.Support.IField notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
+			AddField("Label", labelField);
+			AddField("Notes", notesField);
+		}
+	}
+}

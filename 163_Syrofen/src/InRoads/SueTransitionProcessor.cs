@@ -1,0 +1,39 @@
+using Syrofen.Drawing.Domain;
+using Syrofen.Domain;
+using Syrofen.InRoads.Data;
+
+namespace Syrofen.InRoads
+{
+	public class SueTransitionProcessor : SyrofenInRoadsGravityNodeProcessor
+	{
+		
+		protected override int DomainElementRefType()
+		{
+			return ((int)(DomainElementType.SewerStructure));
+		}
+
+		/// <summary>
+		/// Transitions are also stored as sewer structures. X and Y coordinate fields are
+		/// registered alongside the point geometry.
+		/// </summary>
+		protected override void InitializeFields(bool useUdx)
+		{
+			int physTypeId = GetAlternativeId(AlternativeType.Physical);
+			int geomTypeId = GetAlternativeId(AlternativeType.HmiDataSetGeometry);
+
+			Syrofen.Support.Support.IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
+			Syrofen.Support.Support.IField notesField = DomainDataSet.FieldManager.ModelingElementField("Notes", Syrofen.Domain.ModelingElementType.PunctualSurface, DomainElementRefType());
+			AddField("Label", labelField);
+			AddField("Notes", notesField);
+			AddAlternativeField("HMIGeometryXCoordinate", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometry, (DomainElementType.HmiGeometry), ((int)(geomTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_TopElevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+			AddAlternativeField("Physical_Elevation", AlternativeType.Physical, (DomainElementType.InpJunction), ((int)(physTypeId)), this.m_Units.LengthUnit);
+
+			// Marks the field set as ready, so it is built only once.
+			Initialized = true;
+
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using Syrofen.Domain;
+using Syrofen.Framework;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+using Syrofen.Support.Units;
+using Syrofen.Support.Environment;
+using Syrofen.Support.Diagnostics;
+using Syrofen.StormSewer;
+using Syrofen.StormSewer.Support.InRoads;
+
+namespace Syrofen.InRoads
+{
+    public class SyrofenCatchmentProcessor : InRoadsAreaProcessor
+    {
+        public SyrofenCatchmentProcessor( IDomainDataSet dataSet, InRoadsUnits units ) : base( dataSet, units )
+        {
+        }
+
+        protected override int DomainElementRefType()
+        {
+            return (int)DomainElementType.Catchment;
+        }
+
+        protected override void InitializeFields( bool useUdx )
+        {
+            base.InitializeFields( useUdx );
+
+            // The rational, SCS and runoff-method fields all go to the hydrograph alternative.
+            // Only the local-rainfall flag uses the rainfall-runoff one.
+            int alternativeId = GetAlternativeId( AlternativeType.Hydrograph );
+
+            // Rational Method Options
+            AddAlternativeField(CatchmentSyrofenFields.RationalMethodType_RationalCCoefficient, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+            // Method selectors like this one are passed no unit. The C coefficient, CN and shape
+            // factor carry the small surface-area unit index.
+            AddAlternativeField(CatchmentSyrofenFields.UnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+
+            // SCS Options
+            AddAlternativeField(CatchmentSyrofenFields.LossMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+            AddAlternativeField( CatchmentSyrofenFields.ScsCnType_CN, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall );
+            AddAlternativeField(CatchmentSyrofenFields.ScsUnitHydrographMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+            AddAlternativeField(CatchmentSyrofenFields.TriangularType_ShapeFactor, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId, UnitConversionManager.UnitIndex.SurfaceAreaSmall);
+
+
+            AddAlternativeField(CatchmentSyrofenFields.RunoffMethodType, AlternativeType.Hydrograph, DomainElementType.Catchment, alternativeId);
+
+
+            // Rainfall-Runoff Options
+            int alternativeId_RainfallRunoff = GetAlternativeId(AlternativeType.RainfallRunoff);
+
+            // This flag belongs to the rainfall-runoff alternative, whose id is fetched separately
+            // instead of reusing the hydrograph id.
+            AddAlternativeField(CatchmentSyrofenFields.RainfallRunoff_UseLocalRainfall, AlternativeType.RainfallRunoff, DomainElementType.Catchment, alternativeId_RainfallRunoff);
+
+            // Set only after the fields of both alternatives are registered.
+            Initialized = true;
+        }
+    }
+}

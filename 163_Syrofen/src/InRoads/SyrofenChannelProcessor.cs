@@ -1,0 +1,25 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extensions;
+using StringTable = Syrofen.Support.User.StringTable;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Channels register only the conduit base fields; the analysis alternative id is fetched but
+    /// not used for a field.
+    /// </summary>
+    public class SyrofenChannelProcessor : SyrofenConduitProcessor
+    {
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            GetAlternativeId(AlternativeType.Analysis);
+            Initialized = true;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Syrofen.Domain;
+using Syrofen.Framework;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+using Syrofen.Support.Units;
+using Syrofen.Support.Environment;
+using Syrofen.Support.Diagnostics;
+using Syrofen.StormSewer;
+using Syrofen.StormSewer.Support.InRoads;
+
+namespace Syrofen.InRoads
+{
+    public class SyrofenConduitProcessor : SyrofenLinkProcessor
+    {
+        public SyrofenConduitProcessor(IDomainDataSet dataSet, InRoadsUnits units )
+            : base(dataSet, units)
+        {
+        }
+
+        protected override int DomainElementRefType()
+        {
+            return (int)DomainElementType.Conduit;
+        }
+
+        /// <summary>
+        /// Adds conduit physical fields on top of those set up by the link base class.
+        /// </summary>
+        protected override void InitializeFields( bool useUdx )
+        {
+            base.InitializeFields( useUdx );
+
+            int alternativeId = GetAlternativeId( AlternativeType.Physical );
+
+            // Barrel count and Manning's n are passed no unit, unlike the slopes and width below.
+            AddAlternativeField( ConduitSyrofenFields.Physical_NumberOfBarrels, AlternativeType.Physical, DomainElementType.Conduit, alternativeId );
+            AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.Physical, DomainElementType.Conduit, alternativeId );
+            // The side slopes use the slope unit index, while the base width uses the import's
+            // length unit.
+            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_BaseWidth", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, Units.LengthUnit );
+
+            // Set only after every conduit field is registered.
+            Initialized = true;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extensions;
+using StringTable = Syrofen.Support.User.StringTable;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Culverts are imported as conduits, told apart by the isCulvert flag.
+    /// </summary>
+    public class SyrofenCulvertProcessor : SyrofenConduitProcessor
+    {
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            var analysis = GetAlternativeId(AlternativeType.Analysis);
+            // The flag is written to the active analysis alternative.
+            AddAlternativeField("isCulvert", AlternativeType.Analysis, DomainElementType.Conduit, analysis);
+            Initialized = true;
+        }
+    }
+}

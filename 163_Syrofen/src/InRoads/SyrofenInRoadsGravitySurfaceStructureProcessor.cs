@@ -1,0 +1,116 @@
+using Syrofen.Drawing.Domain;
+using Syrofen.Domain;
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.Support.Units;
+using Syrofen.Support.Support;
+
+namespace Syrofen.InRoads {
+	/// <summary>
+	/// Adds the rim elevation fields on top of the gravity node fields, and marks the processor
+	/// initialised only after they are registered.
+	/// </summary>
+	public class SyrofenInRoadsGravitySurfaceStructureProcessor : SyrofenInRoadsGravityNodeProcessor {
+		protected override int DomainElementRefType() {
+			return (int)DomainElementType.GravitySurfaceStructure;
+		}
+		protected override void InitializeFields(bool useUdx) {
+			base.InitializeFields(useUdx);
+
+			int physId = this.GetAlternativeId(AlternativeType.Physical);
+
+			// Rim fields are registered under the StormDesignPublicInfrastructure type instead of
+			// GravitySurfaceStructure.
+			AddAlternativeField("Physical_RimElevation", AlternativeType.Physical,
+				DomainElementType.StormDesignPublicInfrastructure, physId,
+				Units.LengthUnit);
+
+			// This is a flag-like field, so no working unit is assigned to it.
+			AddAlternativeField("Physical_SetRimToGroundElevation",
+				AlternativeType.Physical, DomainElementType.StormDesignPublicInfrastructure,
+				physId);
+
+
+			Initialized = true;
+		}
+	}
+
+	/// <summary>
+	/// Headwalls reuse the surface structure fields, so the base registration runs first and the
+	/// headwall fields are added afterwards.
+	/// </summary>
+	public class SyrofenHeadwallProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor {
+		public IField InvertHeadwallField {
+			get {
+				return m_invertHeadwallField;
+			}
+			set {
+				m_invertHeadwallField = value;
+			}
+		}
+		public IField ReferencedCulvertField {
+			get {
+				return m_referencedCulvertField;
+			}
+			set {
+				m_referencedCulvertField = value;
+			}
+		}
+
+		protected override int DomainElementRefType() {
+			return (int)DomainElementType.Headwall;
+		}
+		/// <summary>
+		/// Initialized is set by the base override before these headwall fields are added.
+		/// </summary>
+		protected override void InitializeFields(bool useUdx) {
+			base.InitializeFields(useUdx);
+
+			int designId = this.GetAlternativeId(AlternativeType.Design);
+			int physId = this.GetAlternativeId(AlternativeType.Physical);
+			int topologyId = this.GetAlternativeId(AlternativeType.HMIDataSetTopology);
+
+			AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design,
+				DomainElementType.Headwall, designId);
+
+			AddAlternativeField("Physical_InvertElevation", AlternativeType.Physical,
+				DomainElementType.Headwall, physId,
+				Units.LengthUnit);
+			AddAlternativeField("Physical_GroundElevation", AlternativeType.Physical,
+				DomainElementType.Headwall, physId,
+				Units.LengthUnit);
+			AddAlternativeField("TrapizoidalCxType_CxChannelDepth",
+				AlternativeType.Physical, DomainElementType.Headwall, physId,
+				Units.LengthUnit);
+			AddAlternativeField("TrapizoidalCxType_CxRightSideSlope",
+				AlternativeType.Physical, DomainElementType.Headwall, physId);
+			AddAlternativeField("TrapizoidalCxType_CxLeftSideSlope",
+				AlternativeType.Physical, DomainElementType.Headwall, physId);
+			AddAlternativeField("TrapizoidalCxType_CxBottomWidth",
+				AlternativeType.Physical, DomainElementType.Headwall, physId,
+				Units.LengthUnit);
+			// A Manning's n field may already be registered for another element type; it is
+			// removed and registered again for the Headwall type.
+			RemoveField("Physical_ManningsN");
+			AddAlternativeField("Physical_ManningsN", AlternativeType.Physical,
+				DomainElementType.Headwall, physId);
+
+			AddAlternativeField("Physical_Material", AlternativeType.Physical,
+				DomainElementType.Headwall, physId);
+
+			AddAlternativeField("HMIDataSetTopology_ReferencedCulvert",
+				AlternativeType.HMIDataSetTopology, DomainElementType.Headwall,
+				topologyId);
+
+			// Must follow the AddAlternativeField call for Physical_InvertElevation, or the
+			// dictionary lookup throws KeyNotFoundException.
+			m_invertHeadwallField = ElementFieldMap["Physical_InvertElevation"];
+			// This culvert field is looked up as a domain element field, separate from the
+			// alternative field of the same label registered above.
+			m_referencedCulvertField = DomainDataSet.FieldManager.DomainElementField
+				("HMIDataSetTopology_ReferencedCulvert", 2, (int)DomainElementType.Headwall);
+		}
+		public IField m_invertHeadwallField;
+		public IField m_referencedCulvertField;
+
+	}
+}

@@ -1,0 +1,107 @@
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Domain.StormSewer.OnGradeSpreadCapacity;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Extensions;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Registers inlet fields across the system flows, analysis and design alternatives, plus inlet
+    /// type catalog fields.
+    /// </summary>
+    public class SyrofenInletProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
+    {
+        protected override int DomainElementRefType()
+        {
+            return 2;
+        }
+
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            int idAnalysis;
+            int idDesign;
+
+            // Additional flow lives in the system flows alternative, so its id is fetched
+            // separately before the analysis and design ids.
+            int idSystemFlows = GetAlternativeId(AlternativeType.SystemFlows);
+            AddAlternativeField("SystemFlows_AdditionalFlow", AlternativeType.SystemFlows, DomainElementType.Inlet,
+                                      idSystemFlows);
+
+            idAnalysis = GetAlternativeId(AlternativeType.Analysis);
+            idDesign = GetAlternativeId(AlternativeType.Design);
+
+            // Inlet type and rating curve are set before the physical fields because those fields
+            // depend on the chosen type.
+            AddAlternativeField("InletType", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("HydologicRatingCurveListItem", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+
+            // The local design constraints below are registered together with the flag that turns
+            // them on.
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, DomainElementType.Inlet,
+                                      idDesign);
+            AddAlternativeField("Design_SpecifyLocalInletConstraints", AlternativeType.Design, DomainElementType.Inlet,
+                                      idDesign);
+            AddAlternativeField("Design_LocalMaximumSpreadInSag", AlternativeType.Design, DomainElementType.Inlet, idDesign);
+            AddAlternativeField("Design_LocalMaximumDepthInSag", AlternativeType.Design, DomainElementType.Inlet, idDesign);
+            AddAlternativeField("Design_LocalMinimumEfficiencyGrade", AlternativeType.Design, DomainElementType.Inlet,
+                                      idDesign);
+            AddAlternativeField("Design_DesignInletDesign", AlternativeType.Design, DomainElementType.Inlet, idDesign);
+
+            AddAlternativeField("InletLocation", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("CatalogInletType_InletID", AlternativeType.Analysis, DomainElementType.Inlet,
+                                      idAnalysis);
+
+            // Only length-like fields get a unit; slopes, clogging factor and Manning's n are
+            // registered without one.
+            AddAlternativeField(
+                "Physical_CurbOpeningLength", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis, Units.LengthUnit);
+            AddAlternativeField("Physical_GrateLength", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis,
+                                      Units.LengthUnit);
+            AddAlternativeField("Physical_GrateCloggingFactor", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("Physical_DepressedGutter", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField(
+                "Physical_GutterCrossSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField(
+                "Physical_RoadCrossSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField("PercentCaptureType_PercentCaptureEfficiency", AlternativeType.Analysis,
+                                      DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField(
+                "Physical_GutterWidth", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis, Units.LengthUnit);
+            AddAlternativeField(
+                "OnGradeType_LongitudinalSlope", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+            AddAlternativeField(
+                "OnGradeType_ManningsN", AlternativeType.Analysis, DomainElementType.Inlet, idAnalysis);
+
+            // Catalog inlet fields are registered against both the inlet type and its default
+            // family, combined as a flag set.
+            AddSupportElementField("InletType", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField(
+                "InletType_DefaultGrateLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("InletType_GrateWidth",
+                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField("InletType_DefaultCurbOpeningLength",
+                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            // Curb opening height uses its own unit index rather than the general length unit.
+            AddSupportElementField("InletType_CurbOpeningHeight",
+                                         SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                                         Syrofen.Support.Units.UnitConversionManager.UnitIndex.Eight);
+            AddSupportElementField(
+                "Inlet_StructureLength", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            AddSupportElementField(
+                "Inlet_StructureWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+
+            AddSupportElementField("DesignLengthCollection", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily);
+            // Local depression uses the dimension unit while depression width uses the length
+            // unit.
+            AddSupportElementField(
+                "InletType_LocalDepression", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                Units.DimensionUnit);
+            AddSupportElementField(
+                "InletType_DepressionWidth", SupportElementType.InletType | SupportElementType.DefaultInletTypeFamily,
+                Units.LengthUnit);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+using Syrofen.StormSewer.Support.InRoads;
+
+
+namespace Syrofen.InRoads
+{
+    public class SyrofenLateralLinkProcessor : InRoadsElementProcessor
+    {
+        public SyrofenLateralLinkProcessor(IDomainDataSet dataSet, InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+        protected override int DomainElementRefType()
+        {
+            return (int)UDXRefType.IRelementRefType.ELEMENTREF_SYROFENLATERALLINK;
+        }
+
+        protected override void InitializeFields(bool useUdx)
+        {
+            // Add alternative independent fields
+            base.InitializeFields (useUdx);
+
+            // Each alternative ID is looked up once and reused for every field registered under
+            // that alternative.
+            int ltSetID = GetAlternativeId(AlternativeType.Topology);
+            int ptSetID = GetAlternativeId(AlternativeType.Physical);
+            int ggSetID = GetAlternativeId(AlternativeType.Geometry);
+
+            AddAlternativeField("HMIGeometryScaledLength", AlternativeType.Geometry, DomainElementType.LateralConnection, ggSetID, Units.LengthUnit);
+
+            AddAlternativeField("HMITopologyStartNodeID", AlternativeType.Topology, DomainElementType.LateralConnection, ltSetID);
+            AddAlternativeField("HMITopologyStopNodeID", AlternativeType.Topology, DomainElementType.LateralConnection, ltSetID);
+
+            AddAlternativeField("Physical_IsUserDefinedLength", AlternativeType.Physical, DomainElementType.LateralConnection, ptSetID);
+            AddAlternativeField("Physical_UserDefinedLength", AlternativeType.Physical, DomainElementType.LateralConnection, ptSetID, Units.LengthUnit);
+            // From here the fields belong to the Lateral element type rather than
+            // LateralConnection, though they share the same Physical alternative ID.
+            AddAlternativeField("Physical_DownstreamInvert", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_UpstreamInvert", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_SetInvertToUpstream", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+            AddAlternativeField("Physical_SetInvertToDownstream", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+            // Diameter is converted with the dimension unit, not the length unit used for inverts
+            // and lengths.
+            AddAlternativeField("Physical_LateralDiameter", AlternativeType.Physical, DomainElementType.Lateral, ptSetID, Units.DimensionUnit);
+            // Material and Manning's n take no unit argument, like the boolean flags.
+            AddAlternativeField("Physical_LateralMaterial", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+            AddAlternativeField("Physical_LateralManningsN", AlternativeType.Physical, DomainElementType.Lateral, ptSetID);
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewerAddIn;
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.Support.User;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Class set up alternative and columns to sync to/from Inroads DB
+    /// </summary>
+    public class SyrofenLinkProcessor : InRoadsElementProcessor
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SyrofenLinkProcessor"/> class.
+        /// </summary>
+        /// <param name="dataSet">The data set.</param>
+        /// <param name="units">The units.</param>
+        public SyrofenLinkProcessor(IDomainDataSet dataSet, InRoadsUnits units)
+            : base(dataSet, units)
+        { }
+
+        /// <summary>
+        /// Element type this processor handles; subclasses override it so their rows reuse the link
+        /// field set below.
+        /// </summary>
+        protected override int DomainElementRefType()
+        {
+            return (int)DomainElementType.Link;
+        }
+
+        /// <summary>
+        /// set up data model
+        /// </summary>
+        /// <param name="useUdx">if set to <c>true</c> [use UDX].</param>
+        protected override void InitializeFields(bool useUdx)
+        {
+            // Base fields are registered first, so the link-specific fields below are added after
+            // them.
+            base.InitializeFields(useUdx);
+
+            // Topology fields are created within the Topology Alt
+            int topologyElementID = GetAlternativeId(AlternativeType.Topology);
+
+            // link is created within "Physical" Alt
+            int elementID = GetAlternativeId(AlternativeType.Physical);
+
+            // Geometry fields are created within the Geometry Alt
+            int geometryElementID = GetAlternativeId(AlternativeType.Geometry);
+
+            // User Defined geometry is created within Design Alternative
+            int designElementID = GetAlternativeId(AlternativeType.Design);
+
+            // Geometry and Topology
+
+            AddAlternativeField(
+                "HMIGeometryScaledLength", AlternativeType.Geometry, DomainElementType.Link,
+                geometryElementID, Units.LengthUnit);
+            // Start and stop node IDs are identifiers, so they take no unit conversion, unlike the
+            // scaled length above.
+            AddAlternativeField(
+                "HMITopologyStartNodeID", AlternativeType.Topology, DomainElementType.Link,
+                topologyElementID);
+            AddAlternativeField(
+                "HMITopologyStopNodeID", AlternativeType.Topology, DomainElementType.Link,
+                topologyElementID);
+
+            // Physical_CatalogConduit
+            AddAlternativeField(
+                "ConduitType", AlternativeType.Physical, DomainElementType.Conduit,
+                elementID);
+            AddAlternativeField(
+                "ConduitShape", AlternativeType.Physical, DomainElementType.Conduit,
+                elementID);
+            // Cross-section sizes use the dimension unit, while lengths and inverts use the length
+            // unit.
+            AddAlternativeField(
+                "ConduitDiameter", AlternativeType.Physical, DomainElementType.Conduit,
+                elementID, Units.DimensionUnit);
+            AddAlternativeField(
+                "ConduitRise", AlternativeType.Physical, DomainElementType.Conduit,
+                elementID, Units.DimensionUnit);
+            AddAlternativeField(
+                "ConduitSpan", AlternativeType.Physical, DomainElementType.Conduit,
+                elementID, Units.DimensionUnit);
+
+            // Physical_CatalogPipeType
+            AddAlternativeField(
+                "CatalogPipeType_CatalogPipeID", AlternativeType.Physical,
+                DomainElementType.Conduit, elementID);
+            // Catalog pipe ID and size are registered under the Conduit element type, not Link.
+            AddAlternativeField(
+                "CatalogPipeType_CatalogPipeSize", AlternativeType.Physical,
+                DomainElementType.Conduit, elementID);
+
+            // Physical Link
+            AddAlternativeField("Physical_IsDivertedLink", AlternativeType.Physical, DomainElementType.Link, elementID);
+
+            // Physical_IsUserDefinedLength
+            AddAlternativeField(
+                "Physical_IsUserDefinedLength", AlternativeType.Physical,
+                DomainElementType.Link, elementID);
+            // The user-defined length is paired with the Physical_IsUserDefinedLength flag above;
+            // only the length carries a unit.
+            AddAlternativeField(
+                "Physical_UserDefinedLength", AlternativeType.Physical,
+                DomainElementType.Link, elementID, Units.LengthUnit);
+
+            // Pysical_LinkInverts
+            AddAlternativeField(
+                "Physical_DownstreamInvert", AlternativeType.Physical,
+                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+            AddAlternativeField(
+                "Physical_UpstreamInvert", AlternativeType.Physical,
+                DomainElementType.LinkInverts, elementID, Units.LengthUnit);
+            // The set-invert flags are stored with the invert values under LinkInverts but have no
+            // unit.
+            AddAlternativeField(
+                "Physical_SetInvertToUpstream", AlternativeType.Physical,
+                DomainElementType.LinkInverts, elementID);
+            AddAlternativeField(
+                "Physical_SetInvertToDownstream", AlternativeType.Physical,
+                DomainElementType.LinkInverts, elementID);
+
+            // Physical_Material
+            AddAlternativeField(
+                "Physical_Material", AlternativeType.Physical,
+                DomainElementType.Material, elementID);
+
+            // Physical_DiversionLink
+            AddAlternativeField(
+                "DiversionRatingCurve", AlternativeType.Physical,
+                DomainElementType.Conduit, elementID);
+            // System flow and diverted flow are the two columns of the diversion rating curve
+            // registered above.
+            AddAlternativeField(
+                "DiversionRatingCurve_SystemFlow", AlternativeType.Physical,
+                DomainElementType.Conduit, elementID);
+            AddAlternativeField(
+                "DiversionRatingCurve_DivertedFlow", AlternativeType.Physical,
+                DomainElementType.Conduit, elementID);
+
+            // Design
+            AddAlternativeField(
+                "Design_DesignConduit", AlternativeType.Design,
+                DomainElementType.Conduit, designElementID);
+
+            // Begin Results fields
+            AddResultField("DerivedLinkResults_Slope",
+                "DerivedLinkResults", "GravityDerivedEngine");
+
+            // This result is read from the HeadwallNodeDerivedResults set of the same gravity
+            // derived engine.
+            AddResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults",
+                "GravityDerivedEngine");
+
+            // End Results Fields
+
+            // STYPE_CATALOGPIPETYPE from PIPESIZE CatalogPipeID
+            AddSupportElementField(
+                "CatalogConduit_AvailableForDesign", SupportElementType.CatalogConduit);
+            // Catalog conduit fields are support-element fields, which are not tied to an
+            // alternative ID.
+            AddSupportElementField(
+                "CatalogConduit_Material", SupportElementType.CatalogConduit);
+            AddSupportElementField(
+                "ConstantRoughnessType_ManningsN", SupportElementType.CatalogConduit);
+            // Catalog sizes use the dimension unit, matching the conduit sizes registered above.
+            AddSupportElementField("CatalogConduitDiameter", SupportElementType.CatalogConduit, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitShape", SupportElementType.CatalogConduit);
+            AddSupportElementField("CatalogConduitRise", SupportElementType.CatalogConduit, Units.DimensionUnit);
+            AddSupportElementField("CatalogConduitSpan", SupportElementType.CatalogConduit, Units.DimensionUnit);
+
+            // Set only after every field is registered; a subclass that calls this method first
+            // must set it again after adding its own fields.
+            Initialized = true;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extensions;
+using StringTable = Syrofen.Support.User.StringTable;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Registers the fields brought over for manholes, on top of those the gravity surface
+    /// structure base registers.
+    /// </summary>
+    public class SyrofenManholeProcessor : SyrofenInRoadsGravitySurfaceStructureProcessor
+    {
+        protected override int DomainElementRefType()
+        {
+            return 1;
+        }
+
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            var active = GetAlternativeId(AlternativeType.Design);
+            // The design structure elevation is read from the active design alternative only.
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
+                                      DomainElementType.Manhole, active);
+
+        }
+    }
+}

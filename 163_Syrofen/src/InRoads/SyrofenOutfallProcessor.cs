@@ -1,0 +1,34 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extensions;
+using StringTable = Syrofen.Support.User.StringTable;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Registers the outfall fields, which only add the boundary condition type to those of the
+    /// gravity node base.
+    /// </summary>
+    public class SyrofenOutfallProcessor : SyrofenInRoadsGravityNodeProcessor
+    {
+        protected override int DomainElementRefType()
+        {
+            return 5;
+        }
+
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            var active = GetAlternativeId(AlternativeType.BoundaryConditions);
+            // The boundary condition type is taken from the active boundary conditions
+            // alternative.
+            AddAlternativeField("BoundaryConditionType", AlternativeType.BoundaryConditions, 
+                                      DomainElementType.OutfallNode, active);
+
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System.Runtime.InteropServices;
+
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+using Syrofen.StormSewer.Support.InRoads;
+using Syrofen.Calculations.GravityDerived;
+
+
+namespace Syrofen.InRoads
+{
+    public class SyrofenPropertyConnectionProcessor : InRoadsNodeProcessor
+    {
+        public SyrofenPropertyConnectionProcessor(IDomainDataSet dataSet, InRoadsUnits units)
+            : base(dataSet, units)
+        {
+        }
+        protected override int DomainElementRefType()
+        {
+            return (int) UDXRefType.IRelementRefType.ELEMENTREF_SYROFENPROPERTYCONNECTION;
+        }
+
+        /// <summary>
+        /// U1 marshals the flag as a single byte rather than a four-byte Windows BOOL when called
+        /// across the native boundary.
+        /// </summary>
+        protected override void  InitializeFields([MarshalAs(UnmanagedType.U1)]bool useUdx)
+        {
+            // Add Alternative Independent fields
+ 	        base.InitializeFields(useUdx);
+
+            // PCX: Physical
+            int ptSetID = GetAlternativeId(AlternativeType.Physical);
+
+            AddAlternativeField("Physical_GroundElevation", AlternativeType.Physical, DomainElementType.PropertyConnection, ptSetID, Units.LengthUnit);
+            AddAlternativeField("Physical_InvertElevation", AlternativeType.Physical, DomainElementType.PropertyConnection, ptSetID, Units.LengthUnit);
+
+            // Set only after the base fields and both elevation fields have been registered.
+            Initialized = true;
+	    }
+    }
+}

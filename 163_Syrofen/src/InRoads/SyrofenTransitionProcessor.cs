@@ -1,0 +1,41 @@
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer.Methods;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.Support.Extensions;
+using StringTable = Syrofen.Support.User.StringTable;
+
+namespace Syrofen.InRoads
+{
+    /// <summary>
+    /// Registers transition fields; the design elevation is stored under the manhole element type.
+    /// </summary>
+    public class SyrofenTransitionProcessor : SyrofenInRoadsGravityNodeProcessor
+    {
+        protected override int DomainElementRefType()
+        {
+            return 1;
+        }
+
+        protected override void InitializeFields(bool useUdx)
+        {
+            base.InitializeFields(useUdx);
+
+            var analysis = GetAlternativeId(AlternativeType.Analysis);
+            var design = GetAlternativeId(AlternativeType.Design);
+            // Ground and top elevation go to the active analysis alternative, with the top
+            // elevation carried in length units.
+            AddAlternativeField(
+                "Physical_SetTopToGroundElevation", AlternativeType.Analysis, DomainElementType.Structure, analysis);
+            AddAlternativeField("Physical_TopElevation", AlternativeType.Analysis, DomainElementType.Structure,
+                                      analysis, Units.LengthUnit);
+
+            AddAlternativeField("Design_DesignStructureElevation", AlternativeType.Design, 
+                                      DomainElementType.Manhole, design);
+            // Marks field setup as done so the fields are registered once per processor.
+            Initialized = true;
+
+        }
+    }
+}

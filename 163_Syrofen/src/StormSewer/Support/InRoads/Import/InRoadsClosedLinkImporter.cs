@@ -1,0 +1,57 @@
+using System;
+using Syrofen.StormSewer.Support.InRoads.Data;
+
+using Pre2004ModelingFramework;
+
+using SyrofenMethods.Utilities.MPM;
+
+using Syrofen.Framework;
+using Syrofen.Framework.Support;
+
+namespace Syrofen.StormSewer.Support.InRoads.Import
+{
+    /// <summary>
+    /// Sets conduit shape and dimensions for closed links. Width is the diameter for circular
+    /// shapes and the span for others, and height is the rise.
+    /// </summary>
+    public abstract class InRoadsClosedLinkImporter : InRoadsLinkImporter
+	{
+		protected override void SetData(InRoadsElement pElement)
+		{
+            base.SetData(pElement);
+            InRoadsClosedLink pLink = pElement as InRoadsClosedLink;
+
+            // Shape must not be null, since Equals is called on it directly.
+            if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_CIRCULAR))
+            {
+                Processor.SetValue("ConduitDiameter", CurrentId, pLink.Width);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Circular);
+            }
+            else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_ELLIPTICAL))
+            {
+                Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
+                Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Elliptical);
+            }
+            else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_RECTANGULAR))
+            {
+                Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
+                Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Rectangular);
+            }
+            else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_BOX))
+            {
+                Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
+                Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.Rectangular);                
+            }
+            else if (pLink.Shape.Equals(InRoadsClosedLink.SHAPE_PIPE_ARCH))
+            {
+                Processor.SetValue("ConduitRise", CurrentId, pLink.Height);
+                Processor.SetValue("ConduitSpan", CurrentId, pLink.Width);
+                Processor.SetValue("ConduitShape", CurrentId, ConduitShapeType.StandardArch);
+            }
+
+		}
+    }
+}

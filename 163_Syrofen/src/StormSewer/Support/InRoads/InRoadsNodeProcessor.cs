@@ -1,0 +1,86 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows.Forms;
+using Syrofen.Calculations.StormSewer;
+using StormSewer = Syrofen.StormSewer.StormSewer;
+using Syrofen.Domain;
+using DataSet=Syrofen.Domain.DataSet;
+using Hw=Syrofen.StormSewer.Support.InRoads;
+using ES=Syrofen.Support.Extensions.ExtensionsForString;
+using AlternativeChecksum=Syrofen.Drawing.Domain.ModelingObjects.AlternativeChecksum;
+using Syrofen.Calculations.GravityDerived;
+using Syrofen.Support.User;
+using Syrofen.Support.Environment;
+using Syrofen.Support.Support;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Network;
+using StormSewerModel = Syrofen.StormSewer.StormSewerModel;
+using StormSewerModelSetupData = Syrofen.StormSewer.StormSewerModelSetupData;
+
+
+/** @addtogroup InRoadsr InRoads Specific Routines
+
+@{
+*/
+
+
+namespace Syrofen.StormSewer.Support.InRoads
+{
+     /// <summary>
+     /// Node-level field map: ground elevation, plan coordinates, rotation and one derived result,
+     /// shared with structure processors.
+     /// </summary>
+     public class  InRoadsNodeProcessor : InRoadsElementProcessor
+	{
+		public  InRoadsNodeProcessor(IDomainDataSet  dataSet, InRoadsUnits units)
+			: base(dataSet,  units)
+		{
+		}
+
+		/// <summary>
+		/// Always NaN here; callers must test with double.IsNaN, since NaN never compares equal to
+		/// any value, itself included.
+		/// </summary>
+		public virtual double GetInvertValue(int elementID)
+		{
+			return double.NaN;
+		}
+
+		override protected int  DomainElementRefType()
+		{
+			return (int)DomainElementType.DomainNode; //20;
+		}
+
+		/// <summary>
+		/// The fields are all registered before Initialized is set, so within this method the flag
+		/// turns true only once they exist.
+		/// </summary>
+		override protected void  InitializeFields( bool useUdx)
+		{
+
+			base.InitializeFields(useUdx);
+
+			//add alternative
+			int alternativeId = GetAlternativeId(AlternativeType.Dynamic); //4
+
+			AddAlternativeField("Physical_GroundElevation",AlternativeType.Dynamic ,DomainElementType.StructureDomain, alternativeId,Units.LengthUnit); //204
+
+			// add alternative
+			int alternativeId2 = GetAlternativeId(AlternativeType.GeometricInformation); // 1;
+			// The coordinates and ground elevation pass Units.LengthUnit for conversion; rotation
+			// passes no unit, so no length conversion applies to it.
+			AddAlternativeField("HMIGeometryXCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HMIGeometryYCoordinate",AlternativeType.GeometricInformation ,DomainElementType.DomainNode, alternativeId2, Units.LengthUnit);
+			AddAlternativeField("HmiDataSetGeometry_NodeRotation", AlternativeType.GeometricInformation,DomainElementType.DomainNode, alternativeId2);
+
+
+			// add results
+			AddResultField("HeadwallBoundaryType", "HeadwallNodeDerivedResults", "GravityDerivedEngine");
+
+
+			Initialized = true;
+		}
+	}
+}
+
+
+/*  @} */ //end of group InRoads

@@ -1,0 +1,22 @@
+namespace Syrofen.LicensingFacade
+{
+    /// <summary>
+    /// Values are stored codes. Unknown = 0 is what an unset field holds.
+    /// </summary>
+    public enum LicensePlatformType
+    {
+        Unknown = 0,
+        MicroStation = 1,
+        AutoCAD = 2,
+        ArcGIS = 3,
+        Standalone = 4,
+        Navigator = 5,
+        MX = 6,
+        TELREMEX = 7,        
+        InRoads = 8,
+        OpenPlantModeler = 9,
+        OutlookConnector = 10,
+        SharePointConnector = 11,
+        ProjectWise = 12
+    }
+}

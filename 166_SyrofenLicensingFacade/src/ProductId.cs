@@ -1,0 +1,41 @@
+namespace Syrofen.LicensingFacade
+{
+	/// <summary>
+	/// Values are explicit and neither contiguous nor in listing order, so sorting by value differs
+	/// from this order. No member is 0, so default(ProductId) matches no name.
+	/// </summary>
+	public enum ProductId
+	{
+		MicroStation						= 1000,
+
+		Bentley_WaterSAFE					= 1250,
+		Bentley_WaterGEMS					= 1249,
+		Bentley_WaterCAD					= 1248,
+		Bentley_SUE							= 2335,
+		Bentley_StormCAD					= 1246,
+		Bentley_Skelebrator					= 1245,
+		Bentley_SewerGEMS					= 1244,
+		Bentley_SewerCAD					= 1243,
+		Bentley_Scheduler					= 1860,
+		Bentley_SCADAConnect				= 1239,
+		Bentley_Redline						= 1146,
+		Bentley_PondPack					= 1233,
+		Bentley_PipeAssetPlanner			= 1895,
+		Bentley_OpenSiteDesigner			= 2758,
+		Bentley_CNCCBIMOpenRoads			= 2697,
+		Bentley_OpenRoadsDesigner			= 2515,
+		Bentley_OpenRailDesigner			= 2641,
+
+		
+
+		Bentley_HEC_Pack					= 1224,
+		Bentley_HAMMER						= 1225,
+		Bentley_GISConnect					= 1223,
+		Bentley_GasAnalysis					= 1861,
+		Bentley_FlowMaster					= 1222,
+		Bentley_Designer					= 1212,
+		Bentley_CulvertMaster				= 1210,
+		Bentley_CivilStorm					= 1207,
+		Bentley_Calibrator					= 1211
+	}
+}

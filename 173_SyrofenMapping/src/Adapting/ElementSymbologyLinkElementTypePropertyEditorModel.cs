@@ -1,0 +1,103 @@
+using System.Data;
+using System.Collections;
+using System.ComponentModel;
+using System.Globalization;
+using System.Windows.Forms;
+using Syrofen.Support.Support;
+using Syrofen.NetworkBuilder.Support;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.Domain;
+using Syrofen.Domain.Support;
+using Syrofen.Mapping.Support;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.ProjectWiseFacade;
+using Syrofen.Framework.Windows.Forms.Components;
+
+
+namespace Syrofen.Mapping.Adapting
+{
+  /// <summary>
+  /// Property grid view of a link element type. It hides the zoom threshold fields unless
+  /// zoom-dependent visibility is on for the current row.
+  /// </summary>
+  [TypeConverter( typeof( ElementEditorModelTypeConverter ) )]
+  public class ElementSymbologyLinkElementTypePropertyEditorModel : ElementSymbologyLinkElementTypeEditorModel, IPropertyGridEditorModel
+  {
+
+    public ElementSymbologyLinkElementTypePropertyEditorModel(IElementListManager listManager, string name, IDomainApplicationModel domainApplicationModel, int position, IFeatureAnnotationManager featureManager, ElementSymbologyManagerCollection amanagerCollection)
+      : base(listManager, name, domainApplicationModel, position, featureManager, amanagerCollection)
+    {
+    }
+
+
+    public void UpdateElementID( int id )
+    {
+    }
+
+    
+    /// <summary>
+    /// With no current position, all fields are returned because there is no row to read the zoom
+    /// flag from.
+    /// </summary>
+    public IList FilteredFieldDefinitions()
+    {
+      int position = Position;
+      if( position == NO_POSITION )
+      {
+        return FieldDefinitions;
+      }
+
+      IList returnList = new ArrayList();
+      IList fieldDefs = FieldDefinitions;
+      // Read once per call, so the grid must call this again after the flag changes to show or
+      // hide the thresholds.
+      bool zoomDependentVisibilityEnabled = (bool)FieldNamed( "ZoomDependentVisibilityEnabled" ).GetValue( position );
+      
+      for( int i = 0; i < fieldDefs.Count; ++i )
+      {
+        IFieldDefinition fieldDef = (IFieldDefinition)fieldDefs[i];
+        // An exact, case-sensitive match against these five names, which all depend on
+        // zoom-dependent visibility being enabled.
+        if( string.Compare( fieldDef.Name, "MinimumZoomThreshold", false, CultureInfo.InvariantCulture ) == 0 ||
+            string.Compare( fieldDef.Name, "MaximumZoomThreshold", false, CultureInfo.InvariantCulture ) == 0 ||
+            string.Compare( fieldDef.Name, "ApplyZoomThresholdToLayerSymbol", false, CultureInfo.InvariantCulture ) == 0 ||
+            string.Compare( fieldDef.Name, "ApplyZoomThresholdToDecorations", false, CultureInfo.InvariantCulture ) == 0 ||
+            string.Compare( fieldDef.Name, "ApplyZoomThresholdToAnnotation", false, CultureInfo.InvariantCulture ) == 0 )
+        {
+          if( zoomDependentVisibilityEnabled )
+          {
+            returnList.Add( fieldDef );
+          }
+        }
+        else if( string.Compare( fieldDef.Name, "ShowFlowArrows", false, CultureInfo.InvariantCulture ) == 0 )
+        {
+          if( ShowFlowArrowsField )
+          {
+            returnList.Add( fieldDef );
+          }
+        }
+        else
+        {
+          returnList.Add( fieldDef );
+        }
+      }
+      return returnList;
+    }
+
+
+    /// <summary>
+    /// Subclasses can return false to hide the flow arrow field.
+    /// </summary>
+    protected virtual bool ShowFlowArrowsField
+    {
+      get
+      {
+        return true;
+      }
+    }
+
+
+  }
+}

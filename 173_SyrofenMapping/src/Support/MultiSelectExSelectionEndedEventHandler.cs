@@ -1,0 +1,10 @@
+using System;
+
+namespace Syrofen.Mapping.Support
+{
+	/// <summary>
+	/// Handler for the end of an extended multiple select.
+	/// </summary>
+	[Serializable]
+	public delegate void MultiSelectExSelectionEndedEventHandler(object sender, MultiSelectExSelectionEndedEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Mapping.Support
+{
+	/// <summary>
+	/// Polygon selects by a drawn polygon.
+	/// </summary>
+	public enum MultiSelectSelectionStyle {Default, Polygon}
+}

@@ -1,0 +1,7 @@
+namespace Syrofen.Mapping.Support
+{
+	/// <summary>
+	/// Takes only the event arguments, with no sender.
+	/// </summary>
+	public delegate void PropertyGridNavigationHandler(PropertyGridNavigationEventArgs e);
+}

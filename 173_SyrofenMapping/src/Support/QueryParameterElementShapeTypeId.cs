@@ -1,0 +1,8 @@
+namespace Syrofen.Mapping.Support
+{
+	/// <summary>
+	/// Zero and negative values stand for groups of element types, so they must not clash with real
+	/// element type ids.
+	/// </summary>
+	public enum QueryParameterElementShapeTypeId {All = 0, AllNodes = -1, AllLinks = -2, AllPolygons = -3}
+}

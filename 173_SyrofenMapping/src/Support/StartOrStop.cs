@@ -1,0 +1,6 @@
+namespace Syrofen.Mapping.Support
+{
+	// IMPORTANT: Do not change the order of elements
+	public enum StartOrStop { Start, Stop}
+
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Syrofen.Support.Support;
+using Syrofen.Domain;
+using Syrofen.Support.Units;
+
+namespace Syrofen.FenleLix.Domain.Bentley
+{
+    /// <summary>
+    /// Base for network nodes. Adds geometry and the two elevations, and keeps the conduits
+    /// connected at each end.
+    /// </summary>
+    public abstract class Node : DomainElement
+    {
+        #region Creation
+
+        protected override void InitializeFields()
+        {
+            base.InitializeFields();
+
+            // The declared type is Double, but the default value is a GeometryPoint.
+            AddFieldDef("HMIGeometry", FieldDataType.Double, AlternativeType.Graphical, new GeometryPoint(0, 0), UnitConversionManager.UnitIndex._length_ft);
+            AddFieldDef("Physical_InvertElevation", FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
+            AddFieldDef("Physical_GroundElevation", FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
+        }
+        #endregion
+
+        #region Domain Information
+
+        /// <summary>
+        /// Created lazily, so callers always get a list and never null. Callers add to it directly.
+        /// </summary>
+        public List<Conduit> IncomingConduits
+        {
+            get
+            {
+                if (_IncomingConduits == null)
+                {
+                    _IncomingConduits = new List<Conduit>();
+                }
+                return _IncomingConduits;
+            }
+        }
+
+        public List<Conduit> OutgoingConduits
+        {
+            get
+            {
+                if (_OutgoingConduits == null)
+                {
+                    _OutgoingConduits = new List<Conduit>();
+                }
+                return _OutgoingConduits;
+            }
+        }
+
+        #endregion
+
+        #region Private Members
+        private List<Conduit> _IncomingConduits;
+        private List<Conduit> _OutgoingConduits;
+        #endregion
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.Domain;
+
+namespace Syrofen.FenleLix.Domain.Bentley
+{
+    public class Pond : DomainElement
+    {
+        public override DomainElementType DomElType
+        {
+            get { return DomainElementType.Detention; }
+        }
+
+        public override string ItemType
+        {
+            get { return "Pond"; }
+        }
+
+        /// <summary>
+        /// Treats the first ring of the geometry as a closed polygon whose last point repeats the
+        /// first. It averages the points after the first one. Example: square
+        /// (0,0),(2,0),(2,2),(0,2),(0,0) gives (1,1). A ring with a single point divides by zero.
+        /// </summary>
+        public GeometryPoint GetCenterPoint()
+        {
+            GeometryPoint[] points= ((GeometryPoint[][])this["HMIGeometry"])[0];
+            GeometryPoint p = points.Skip(1).Aggregate(new GeometryPoint(0, 0), (newPoint, updatePoint) => new GeometryPoint(newPoint.X + updatePoint.X, newPoint.Y + updatePoint.Y));
+            return new GeometryPoint(p.X / (points.Length - 1), p.Y / (points.Length - 1));
+        }
+
+        /// <summary>
+        /// The default is 0 unless a caller sets it.
+        /// </summary>
+        public double Invert { get; set; }
+
+        public Outfall InflowNode{get;set;}
+        public PondOutletStructure OutflowNode { get; set; }
+
+
+        protected override void InitializeFields()
+        {
+            base.InitializeFields();
+            // Default null. GetCenterPoint expects a GeometryPoint[][] to be stored here before it
+            // is called.
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("HMIGeometry", null, FieldDataType.Double, AlternativeType.Graphical, UnitConversionManager.UnitIndex._length_ft));
+            Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("VolumeType", AlternativeType.Physical, 0));
+            Fields.AddCollectionFieldDefinition(new CollectionFieldDefinition("ElevationAreaListItem", AlternativeType.Physical, new[] { new FieldDefinition("ElevationAreaListItem_PondElevation", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._length_ft), new FieldDefinition("ElevationAreaListItem_PondArea", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._area_ft2) }));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_UpstreamInvert", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_DownstreamInvert", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_Length", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_PipeDiameter", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_ft));
+            // The default barrel count is 1, not 0.
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("PipeVolumeType_NumberOfBarrels", 1, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._unitless));
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using Syrofen.Support.Support;
+using Syrofen.Domain;
+using Syrofen.Support.Units;
+
+namespace Syrofen.FenleLix.Domain.Bentley
+{
+    /// <summary>
+    /// Storm event group. ActiveReturnEvent starts as NOT_SET until a return event is picked.
+    /// </summary>
+    public class Rainfall : SupportElement
+    {
+        public const int NOT_SET = -1;
+
+        #region Creation
+
+        public Rainfall(string label)
+        {
+            ActiveReturnEvent = NOT_SET;
+            Label = label;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public int ActiveReturnEvent { get; set; }
+
+        public override string ItemType
+        {
+            get { return "StormEventGroup"; }
+        }
+
+        public override SupportElementType SupportElementType
+        {
+            get { return SupportElementType.RainfallGroup; }
+        }
+
+        #endregion
+
+        protected override void InitializeFields()
+        {
+            // The defaults are integers (100 and 0) while the declared type is String.
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StormEventGroupType", 100, FieldDataType.String, UnitConversionManager.UnitIndex._unitless));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_R", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._ratio));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardType_M560", 0.0d, FieldDataType.Double, UnitConversionManager.UnitIndex._length_m));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("UKStandardLocation", 0, FieldDataType.String, UnitConversionManager.UnitIndex._unitless));
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Syrofen.FenleLix.Domain.Bentley2
+{
+    public class FenleLixOutfall : FenleLixNode
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Syrofen.FenleLix.Domain.MDX
+{
+    /// <summary>
+    /// The kinds of manhole connection.
+    /// </summary>
+    public enum ManholeConnectionTypesEnum : int
+    {
+        StandardOpenManhole,
+        SealedManhole,
+        Transition
+    }
+}

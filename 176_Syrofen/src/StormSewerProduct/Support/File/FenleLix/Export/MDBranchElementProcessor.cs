@@ -1,0 +1,182 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+using Syrofen.FenleLix.Maps.Bentley2ToMDX;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Syrofen.FenleLix.Domain.Bentley2;
+using Syrofen.Domain.StormSewer;
+
+namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
+{
+	/// <summary>
+	/// Sorts selected element IDs into manholes, links and outfalls, and drops nodes joined only
+	/// through laterals.
+	/// </summary>
+	public class MDBranchElementProcessor
+	{
+		private IDictionary _Manholes = new Hashtable();
+		private IDictionary _Links = new Hashtable();
+		private IDictionary _Outfalls = new Hashtable();
+		private IList<int> _LateralIDs;
+
+		private MDDataLoaderFactory _Factory;
+
+		public MDBranchElementProcessor( MDDataLoaderFactory factory)
+		{
+			_Factory = factory;
+			InitalizeFields();
+		}
+
+		private void InitalizeFields()
+		{
+			_Factory.DataManager.AddResultFieldToDataMap("HeadwallBoundaryType", "HeadwallNodeDerivedResults", "GravityDerivedEngine",
+				Domain.DomainElementType.HEADWALL, UnitConversionManager.UnitIndex.UnitLess);	
+		}
+
+		public void FilterToValidElements(HmIDCollection elementIDs)
+		{
+			// Adding a duplicate ID to a Hashtable throws, so each element ID must appear once in
+			// the collection.
+			foreach (int elementID in elementIDs)
+				switch (_Factory.DataManager.GetDomainElementTypeForID(elementID))
+				{
+					case Syrofen.Domain.DomainElementType.ROUND_MANHOLE:
+					case Syrofen.Domain.DomainElementType.STRUCTURE_RECT:
+					case Syrofen.Domain.DomainElementType.STRUCTURE_BOX:
+						_Manholes.Add(elementID, elementID);
+						break;
+					case Syrofen.Domain.DomainElementType.HEADWALL:
+						ProcessHeadwall(elementID);
+						break;
+					case Syrofen.Domain.DomainElementType.CONDUIT:
+						_Links.Add(elementID, elementID);
+						break;
+					case Syrofen.Domain.DomainElementType.LATERAL_END_ELMT:
+						LateralIDs.Add(elementID);
+						break;
+					case Syrofen.Domain.DomainElementType.OUTFALL:
+						_Outfalls.Add(elementID, elementID);
+						break;
+					// Vented outfalls and junction chambers are left out of every set on purpose
+					// by this switch; other types fall through and are ignored.
+					case Syrofen.Domain.DomainElementType.VENTED_OUTFALL:
+						break;
+					case Syrofen.Domain.DomainElementType.JUNCTION_CHAMBER:
+						break;
+				}
+
+			// Runs after the whole collection is sorted, because removal checks conduits that may
+			// appear later in the list.
+			RemoveLaterallyConnectedNodes();
+		}
+
+		private void RemoveLaterallyConnectedNodes()
+		{
+			if (LateralIDs.Count > 0)
+				foreach (int lateralID in LateralIDs)
+					RemoveLaterallyConnectedNode(lateralID);
+		}
+
+		private void RemoveLaterallyConnectedNode(int latID)
+		{
+			int startNodeID;
+			int stopNodeID;
+			_Factory.Finder.GetBoundingLateralNodes(latID, out startNodeID, out stopNodeID);
+
+			Syrofen.Domain.DomainElementType startNodeType = _Factory.DataManager.GetDomainElementTypeForID(startNodeID);
+			// When one end of a lateral is a roof drain, the other end is the node dropped from
+			// the manholes.
+			if (_Factory.DataManager.GetDomainElementTypeForID(stopNodeID) == Domain.DomainElementType.ROOF_DRAIN_NODE)
+			{
+				RemoveNode(startNodeID);
+			}
+			else if (startNodeType == Domain.DomainElementType.ROOF_DRAIN_NODE)
+			{
+				RemoveNode(stopNodeID);
+			}
+			else
+			{
+				// Neither end is a roof drain, so the end not touching any selected conduit is
+				// removed; if neither touches one, nothing is removed.
+				FindAndRemoveLaterallyConnectedNode(startNodeID, stopNodeID);
+			}
+		}
+
+		private void RemoveNode(int nodeID)
+		{
+			// Only manholes are removed; outfalls stay even when reached by a lateral.
+			if (Manholes.Contains(nodeID))
+				Manholes.Remove(nodeID);
+		}
+
+		private void FindAndRemoveLaterallyConnectedNode(int startID, int stopID)
+		{
+			foreach (int conduitID in _Links.Values)
+			{
+				FenleLixConduit conduit = _Factory.ConduitDataLoader.GetElement(conduitID);
+
+				if (IsABoundingNodeForLink(conduit, startID))
+				{
+					RemoveNode(stopID);
+					return;
+				}
+				else if (IsABoundingNodeForLink(conduit, stopID))
+				{
+					RemoveNode(startID);
+					return;
+				}
+			}
+		}
+
+		private bool IsABoundingNodeForLink(FenleLixConduit conduit, int nodeID)
+		{
+			return conduit.StartNode.ID == nodeID
+				|| conduit.StopNode.ID == nodeID;
+		}
+
+		private void ProcessHeadwall(int hwHeadID)
+		{
+			// The boundary type is a result field registered in the constructor, so that
+			// registration must precede this read.
+			var boundaryType = GetHeadwallBoundaryType(hwHeadID);
+
+			switch (boundaryType)
+			{
+				// Headwalls acting as outlets are written as manholes, inlets as outfalls; other
+				// boundary types are dropped.
+				case HeadwallNetworkBoundaryType.JunctionOutlet:
+				case HeadwallNetworkBoundaryType.PondOutlet:
+				case HeadwallNetworkBoundaryType.StormSystemJunctionOutlet:
+					Manholes.Add(hwHeadID, hwHeadID);
+					break;
+				case HeadwallNetworkBoundaryType.OutfallInlet:
+				case HeadwallNetworkBoundaryType.PondInlet:
+					Outfalls.Add(hwHeadID, hwHeadID);
+					break;
+			}
+		}
+
+		private HeadwallNetworkBoundaryType GetHeadwallBoundaryType( int hwID )
+		{
+			return ( HeadwallNetworkBoundaryType )(int)_Factory.DataManager.GetValue( Domain.DomainElementType.HEADWALL, "HeadwallBoundaryType", hwID );
+		}
+
+		public IDictionary Manholes { get { return _Manholes; } }
+		public IDictionary Outfalls { get { return _Outfalls; } }
+		public IDictionary Links { get { return _Links; } }
+		private IList<int> LateralIDs
+		{
+			get
+			{
+				if (_LateralIDs == null)
+					_LateralIDs = new List<int>();
+
+				return _LateralIDs;
+			}
+		}
+
+	}
+}

@@ -1,0 +1,6 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+
+namespace Syrofen.NetworkBuilder.Water
+{
+}

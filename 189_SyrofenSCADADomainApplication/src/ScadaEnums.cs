@@ -1,0 +1,77 @@
+namespace Syrofen.SCADA.Domain.Application
+{
+	#region Enums
+
+	public enum ScadaDatasourceType
+	{
+		Citect,
+		Database,
+		OPCHistorical,
+		OPCRealTime
+	}
+
+	public enum RelationalOperator
+	{
+		Equal,
+		NotEqual,
+		Less,
+		LessOrEqual,
+		Greater,
+		GreaterOrEqual,
+		Default
+	}
+
+	/// <summary>
+	/// Status types tell the adapter which rules turn raw readings into status values.
+	/// </summary>
+	public enum ScadaValueType
+	{
+		Normal,
+		PipeStatus,
+		PumpStatus,
+		ValveStatus,
+		GPVStatus
+	}
+
+	public enum TransformType
+	{
+		NoTransform,
+		ThresholdTransform,
+		SubstituteTransform		
+	}
+
+	#region SpecializedTransform
+
+	public enum TransformTargetElementType
+	{
+		/// <summary>
+		/// Explicit values stand for the target element type; changing them breaks data already
+		/// stored.
+		/// </summary>
+		Valve = 58,
+		Pump = 59,
+		Pipe = 68
+	}
+
+	public enum TransformPipeStatus
+	{
+		Open,
+		Closed
+	}
+
+	public enum TransformPumpStatus
+	{
+		PumpOn,
+		PumpOff
+	}
+
+	public enum TransformValveStatus
+	{
+		Active,
+		Inactive,
+		Closed
+	}
+
+	#endregion
+	#endregion Enums
+}

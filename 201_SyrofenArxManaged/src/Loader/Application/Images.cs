@@ -1,0 +1,25 @@
+using System.IO;
+using System.Windows.Media.Imaging;
+
+namespace Syrofen.Arx.Managed.Loader.Application
+{
+    public class Images
+    {
+        public Images()
+        {
+        }
+
+        public static BitmapImage getBitmap(System.Drawing.Bitmap image)
+        {
+            // PNG encoding keeps the bitmap's transparency when it is handed to WPF as a stream.
+            MemoryStream myMemoryStream = new MemoryStream();
+            image.Save(myMemoryStream, System.Drawing.Imaging.ImageFormat.Png);
+            BitmapImage myBitmapImage = new BitmapImage();
+            myBitmapImage.BeginInit();
+            // The stream is not rewound after Save, yet BitmapImage reads it from the start.
+            myBitmapImage.StreamSource = myMemoryStream;
+            myBitmapImage.EndInit();
+            return myBitmapImage;
+        }
+    }
+}

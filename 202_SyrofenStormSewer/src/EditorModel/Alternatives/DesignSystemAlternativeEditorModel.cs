@@ -1,0 +1,45 @@
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Extensions;
+using Syrofen.Framework.Support;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+using Syrofen.Framework.EditorModel;
+using Syrofen.StormSewer.EditorModel.Domain;
+using Syrofen.Framework.Manager;
+using Syrofen.Mapping;
+
+namespace Syrofen.StormSewer.EditorModel.Alternatives
+{
+   /// <summary>
+   /// Record editor for a design system alternative; it edits exactly one record, the alternative
+   /// itself, and every field is writable.
+   /// </summary>
+   public class DesignSystemAlternativeEditorModel : StormSewerSystemAlternativeRecordEditorModelBase
+   {
+      public DesignSystemAlternativeEditorModel(IModelingElementManager amanagerModeling, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IAlternative aalternative, IApplicationModel aapplicationmodel, int aintPosition)
+          : base("DesignSystemAlternativeEditorModel", amanagerModeling, anpm, achannel, aundomanager, aalternative, aapplicationmodel, aintPosition)
+      {
+
+         // The base constructor has already added the alternative id, so the list is cleared first
+         // to keep a single entry.
+         ElementIds.Clear();
+         ElementIds.Add(aalternative.Id);
+
+         // Position 0 selects the only record in ElementIds.
+         this.Position = 0;
+      }
+
+      protected override void InitializeFieldDefinitions()
+      {
+      }
+
+      protected override bool HandleFieldDefinitionIsReadOnly(IFieldDefinition afd, int aintId)
+      {
+         return false;
+      }
+   }
+}

@@ -1,0 +1,54 @@
+using Syrofen.Support.Support;
+using Syrofen.Domain;
+using Syrofen.Framework;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+
+namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
+{
+    #region EngLibraryInletDesignLengthCollectionEditorModel
+
+    /// <summary>
+    /// Read-only collection of inlet design lengths in the engineering library.
+    /// </summary>
+    public class EngLibraryInletDesignLengthCollectionEditorModel : InletDesignLengthCollectionEditorModel
+    {
+        public EngLibraryInletDesignLengthCollectionEditorModel(ICollectionFieldListManager aicflm, string stringName, NumericPresentationManager anpm)
+            : base(aicflm, stringName, anpm)
+        {
+        }
+
+        #region ITableEditorModel Members
+
+        /// <summary>
+        /// Gets a value indicating whether the owner supports sorting using its column definitions.
+        /// </summary>
+        public override bool SupportsSorting
+        {
+            get { return false; }
+        }
+        #endregion
+
+        #region EditorModelBase Member Overrides
+
+        /// <summary>
+        /// Builds the field definitions for the bound element.
+        /// </summary>
+        protected override void InitializeFieldDefinitions()
+        {
+            // Every base field is made read-only; a non-DomainFieldDefinition entry makes the cast
+            // throw.
+            base.InitializeFieldDefinitions();
+
+            for (int i = 0; i < this.FieldDefinitions.Count; i++)
+            {
+                ((DomainFieldDefinition)this.FieldDefinitions[i]).SetSupportsSetValues(false);
+            }
+        }
+        #endregion
+
+    }
+
+    #endregion
+}

@@ -1,0 +1,19 @@
+#region Comments
+
+//...1.........2.........3.........4.........5.........6.........7.........8.........9.........10........11........12
+//345678901234567890123456789012345678901234567890123456789012345678901234567890123456789012345678901234567890123456
+
+#endregion
+
+#region Using Directives
+
+
+#endregion
+
+namespace Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall
+{
+    /// <summary>
+    /// Returns true when the input passes validation.
+    /// </summary>
+    public delegate bool ValidateDelegate();
+}

@@ -1,0 +1,11 @@
+namespace Syrofen.StormSewer
+{
+    /// <summary>
+    /// Inlet placement: on a grade or in a sag.
+    /// </summary>
+    public enum InletLocation
+    {
+        OnGrade = 0,
+        InSag = 1,
+    }
+}

@@ -1,0 +1,25 @@
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewer.Support.Domain;
+using Syrofen.Domain.StormSewer.SWMM;
+using Syrofen.Domain.Hydraulics;
+using Syrofen.Support.User;
+using Syrofen.Framework.Windows.Forms.Services.Commands;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Windows.Forms.Adapting;
+using Syrofen.StormSewer.Forms;
+
+namespace Syrofen.StormSewer.Support.Domain
+{
+   public interface ITcCommandItem : ICommandItem
+   {
+      /// <summary>
+      /// Read-only int position of this Tc item.
+      /// </summary>
+      int Position
+      {
+         get;
+      }
+   }
+}

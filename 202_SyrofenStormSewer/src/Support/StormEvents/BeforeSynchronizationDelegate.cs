@@ -1,0 +1,19 @@
+#region Comments
+
+//...1.........2.........3.........4.........5.........6.........7.........8.........9.........10........11........12
+//345678901234567890123456789012345678901234567890123456789012345678901234567890123456789012345678901234567890123456
+
+#endregion
+
+#region Using Directives
+
+
+#endregion
+
+namespace Syrofen.StormSewer.Support.StormEvents
+{
+   /// <summary>
+   /// Raised before synchronization; the args carry what subscribers need.
+   /// </summary>
+   public delegate void BeforeSynchronizationDelegate(object sender, BeforeSynchronizationEventArgs e);
+}

@@ -1,0 +1,20 @@
+#region Comments
+
+//...1.........2.........3.........4.........5.........6.........7.........8.........9.........10........11........12
+//345678901234567890123456789012345678901234567890123456789012345678901234567890123456789012345678901234567890123456
+
+#endregion
+
+#region Using Directives
+
+using System;
+
+#endregion
+
+namespace Syrofen.StormSewer.Support.StormEvents
+{
+   /// <summary>
+   /// Computes a depth for the storm event identified by the Guid.
+   /// </summary>
+   public delegate double ComputeStormEventDepthDelegate(Guid stormEventGuid);
+}

@@ -1,0 +1,35 @@
+using System;
+using Syrofen.Support.Support;
+using Syrofen.Domain;
+using Syrofen.Support.Units;
+using Syrofen.Framework.Adapting;
+using Syrofen.Support.User;
+
+
+namespace Syrofen.StormSewerProduct.Adapting.Domain.Polygons
+{
+	public class PumpStationWrapperDomainFieldDefinition : DomainFieldDefinition
+	{
+		public PumpStationWrapperDomainFieldDefinition( IElementEditorModel aelementEditorModel, IField attribute1 , string aname, object adefaultValue, IField attributeId )
+			: base( aelementEditorModel, attribute1, aname, adefaultValue )
+		{
+			m_attributeId = attributeId;
+		}
+
+		protected override object GetAttributeValue(int aid)
+		{
+			// The row id is mapped through m_attributeId, and the stored value is read as a
+			// string.
+			int intElementId = int.Parse( m_attributeId.GetValue(aid).ToString() );
+			return (string)Attribute.GetValue( intElementId );
+		}
+
+		protected override void SetAttributeValue(int aid, object avalue)
+		{
+			int intElementId = int.Parse( m_attributeId.GetValue(aid).ToString() );
+			( ( IEditField ) Attribute ).SetValue( intElementId, ( string )avalue );
+		}
+
+		private IField m_attributeId;
+	}
+}

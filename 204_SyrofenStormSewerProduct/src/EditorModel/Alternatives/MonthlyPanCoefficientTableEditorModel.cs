@@ -1,0 +1,243 @@
+using System.Collections;
+using System.Collections.Generic;
+using Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Manager;
+using Syrofen.Support.Support;
+
+namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
+{
+    /// <summary>
+    /// Grid editor over the monthly pan coefficient rows, one row per month, with a single editable
+    /// "PanCoefficient" column next to the month label column.
+    /// </summary>
+    public class MonthlyPanCoefficientTableEditorModel : DisconnectedObjectEditorModelBase, ITableEditorModel
+    {
+        /// <summary>
+        /// Month names must be filled before the column definitions are built, since the label
+        /// field definition takes them as its row labels.
+        /// </summary>
+        public MonthlyPanCoefficientTableEditorModel( IObjectListManager amanager, NumericPresentationManager anpm)
+            : base("MonthlyPanCoefficientTableEditorModel", amanager, anpm)
+        {
+            InitializeMonthlyNames();
+            InitialCollumnDefinitions();
+        }
+
+        public string GetRowLabelAt( int aindex )
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Snapshots every row's edited properties so CancelEdit can restore all rows, then opens
+        /// an edit on the current row. The map is keyed by row index, so calling this twice without
+        /// End throws on the duplicate key.
+        /// </summary>
+        public void Begin()
+        {
+            for ( int i = 0; i < this.Count; i++ )
+            {
+                ElementDataMap.Add( i, new PropertyMap( ElementProperties ) );
+                ElementDataMap[i].GetFrom( this.ElementAt( i ) );
+            }
+            BeginEdit();
+        }
+
+        /// <summary>
+        /// The before-state is taken only once per edit and only when there is a current row and an
+        /// undo manager. It reuses the snapshot from Begin, so that row's snapshot must exist.
+        /// </summary>
+        public override void BeginEdit()
+        {
+            if (UndoManager != null && this.Position != NO_POSITION && m_propertymapBefore == null)
+            {
+                m_propertymapBefore = ElementDataMap[this.Position];
+            }            
+        }
+
+        /// <summary>
+        /// Restores every row from the Begin snapshot and clears the modified flag so no undo
+        /// action is recorded afterwards.
+        /// </summary>
+        public override void CancelEdit()
+        {
+            for ( int i = 0; i < ElementDataMap.Count; i++ )
+            {
+                PropertyMap propertyMap = ElementDataMap[i];
+                propertyMap.RestoreTo( this.ElementAt( i ) );
+            }
+            m_boolEditStatusModified = false;
+            m_propertymapBefore = null;
+        }
+
+        /// <summary>
+        /// Records undo and raises the change notice only when a value was set during this edit.
+        /// The before-state is cleared so the next BeginEdit takes a new one.
+        /// </summary>
+        public override void EndEdit()
+        {
+            if ( IsEditStatusModified() )
+            {
+                RecordUndoableModifyAction();
+                NotifyModifiedItemsChanged( this.Position );
+            }
+            m_boolEditStatusModified = false;
+            m_propertymapBefore = null;
+        }
+
+        /// <summary>
+        /// Drops the snapshots taken in Begin. After this, CancelEdit restores nothing.
+        /// </summary>
+        public void End()
+        {
+            ElementDataMap.Clear();
+        }
+
+        public bool SupportsRowReordering
+        {
+            get { return false; }
+        }
+
+        public bool SupportsColumnReordering
+        {
+            get { return false; }
+        }
+
+        public bool SupportsSorting
+        {
+            get { return false; }
+        }
+
+        public IList ColumnDefinitions
+        {
+            get { return m_listColumnDefinitions; }
+        }
+
+        public bool SupportsColumnWidthResizing
+        {
+            get { return true; }
+        }
+
+        public bool SupportsColumnLabelEditing
+        {
+            get { return false; }
+        }
+
+        public bool SupportsRowHeightResizing
+        {
+            get { return false; }
+        }
+
+        public MonthlyPanCoefficientElementManager MonthlyPanCoefficientElementManager
+        {
+            get { return (MonthlyPanCoefficientElementManager)ElementManager; }
+        }
+
+        /// <summary>
+        /// The base class may call this before the constructor body runs, so the month names are
+        /// filled here when they are still empty.
+        /// </summary>
+        protected override void InitializeFieldDefinitions()
+        {
+            if ( MonthNames.Count == 0 )
+            {
+                InitializeMonthlyNames();
+            }
+
+            FieldDefinitions.Add( new ClimatologyLabelFieldDefinition( this, (string[])((ArrayList)MonthNames).ToArray( typeof( string ) ) ) );
+
+            FieldDefinitions.Add( Syrofen.Framework.Adapting.FieldDefinition.NewFieldDefinition( this, ElementManager.SupportedFields()[
+                ElementManager.GetIndex( "PanCoefficient" )], "PanCoefficient" ) );
+        }
+
+        /// <summary>
+        /// Marks the edit as modified before the base handling runs, so EndEdit knows to record
+        /// undo.
+        /// </summary>
+        protected override void HandleValueSet( FieldDefinitionBase fielddefinitionbase )
+        {
+            m_boolEditStatusModified = true;
+            base.HandleValueSet( fielddefinitionbase );
+        }
+
+        protected override bool IsEditStatusModified()
+        {
+            return m_boolEditStatusModified;
+        }
+
+        /// <summary>
+        /// Pairs the before-state from BeginEdit with a fresh read of the current row. With no undo
+        /// manager, no current row or no before-state, nothing is recorded.
+        /// </summary>
+        protected override void RecordUndoableModifyAction()
+        {
+            if (UndoManager == null || this.Position == NO_POSITION || m_propertymapBefore == null)
+            {
+                return;
+            }
+            PropertyMap after = new PropertyMap(ElementProperties);
+            after.GetFrom(this.ElementAt(Position));
+
+            UndoableDisconnectedElementModifyAction action = NewModifyAction(after);
+            UndoManager.AddAction(action);
+        }
+
+        /// <summary>
+        /// Only these properties are snapshotted for cancel and undo.
+        /// </summary>
+        override protected string[] ElementProperties
+        {
+            get
+            {
+                return new[] { "PanCoefficient" };
+            }
+        }
+
+        private void InitializeMonthlyNames()
+        {
+            MonthNames.Add( TextManager.Current["JanMonth"] );
+            MonthNames.Add( TextManager.Current["FebMonth"] );
+            MonthNames.Add( TextManager.Current["MarMonth"] );
+            MonthNames.Add( TextManager.Current["AprMonth"] );
+            MonthNames.Add( TextManager.Current["MayMonth"] );
+            MonthNames.Add( TextManager.Current["JunMonth"] );
+            MonthNames.Add( TextManager.Current["JulMonth"] );
+            MonthNames.Add( TextManager.Current["AugMonth"] );
+            MonthNames.Add( TextManager.Current["SepMonth"] );
+            MonthNames.Add( TextManager.Current["OctMonth"] );
+            MonthNames.Add( TextManager.Current["NovMonth"] );
+            MonthNames.Add( TextManager.Current["DecMonth"] );
+        }
+
+        private void InitialCollumnDefinitions()
+        {
+            ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ClimatologyLabel"), 15));
+            ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("PanCoefficient"), 20));
+        }
+
+        private IList MonthNames
+        {
+            get { return m_listMonthNames; }
+        }
+
+        private IDictionary<int, PropertyMap> ElementDataMap
+        {
+            get
+            {
+                if (m_elementDataMap == null)
+                {
+                    m_elementDataMap = new Dictionary<int, PropertyMap>();
+                }
+                return m_elementDataMap;
+            }
+        }
+
+        private IList m_listColumnDefinitions = new ArrayList(1);
+        private IList m_listMonthNames = new ArrayList(12);
+        private IDictionary<int, PropertyMap> m_elementDataMap;
+
+        private bool m_boolEditStatusModified;
+        private PropertyMap m_propertymapBefore;
+    }
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+
+using Syrofen.Calculations.StormSewer;
+using Syrofen.Domain;
+using Syrofen.Support.LandXML.Data;
+using Syrofen.Support.Support;
+using Syrofen.Support.User;
+
+using UnitSet = Syrofen.Support.Units.UnitSet;
+
+namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
+	{
+	#region OutfallExporter
+
+	/// <summary>
+	/// Writes an outfall as a structure, using its invert as the sump elevation.
+	/// </summary>
+	public class LandXmlOutfallExporter : LandXmlNodeExporter
+		{
+		#region Fields
+
+		private OutfallDataLoader m_OutfallDataLoader;
+
+		#endregion
+
+		#region ContructorsAndInitializers
+
+		public LandXmlOutfallExporter( IDomainDataSet dataSet,
+			List< IUserNotification > listUserNotification, bool hasResults, NodeDataLoader dataLoader, OutfallDataLoader outfallDataLoader, PipeNetworkManager manager, string calcEngine )
+			: base( DomainElementType.Outfall, dataSet, listUserNotification, hasResults, dataLoader, manager, calcEngine )
+			{
+			m_OutfallDataLoader = outfallDataLoader;
+			}
+
+		#endregion
+
+		#region Protected Methods
+
+		protected override void InitializeFieldsAndReaders()
+			{
+			base.InitializeFieldsAndReaders();
+			}
+
+		protected override void LoadData()
+			{
+			base.LoadData();
+
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "StructType", StructLandXmlElement.StructType.STORMSEWER_OUTFALL );
+
+			double invertElevation = ( double ) NodeDataLoader.GetValue( "Physical_InvertElevation", CurrentID );
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevSump", invertElevation );
+
+			// The rim is the ground elevation when the flag is set, or else the stored rim
+			// elevation.
+			IField setToGround = DomainDataSet.FieldManager.DomainElementField( "Physical_SetRimToGroundElevation", (int) AlternativeType.Physical, (int) DomainElementType.Outfall );
+			bool rimSetToGround = ( bool ) ((IField) setToGround).GetValue( CurrentID );
+			double rimElevation = 0.0;
+			if ( rimSetToGround )
+				{
+				rimElevation = ( double ) NodeDataLoader.GetValue( "Physical_GroundElevation", CurrentID );
+				}
+			else
+				{
+				rimElevation = ( double ) m_OutfallDataLoader.GetValue( "Physical_RimElevation", CurrentID );
+				}
+			((LandXmlDataElement)LandXmlDomElement).SetValue( "elevRim", rimElevation );
+			}
+
+		#endregion
+		}
+
+	#endregion
+	}

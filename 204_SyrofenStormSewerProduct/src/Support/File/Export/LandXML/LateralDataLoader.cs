@@ -1,0 +1,57 @@
+using Syrofen.Calculations.StormSewer;
+using Syrofen.Domain;
+using Syrofen.Support.LandXML.Data;
+using Syrofen.Support.NumericalMethods;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+
+using UnitSet = Syrofen.Support.Units.UnitSet;
+
+namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
+	{
+	/// <summary>
+	/// Loader for laterals. Every field is read from the Lateral element type, replacing the
+	/// general link setup.
+	/// </summary>
+	public class LateralDataLoader : StormSewerProductLandXMLLinkDataLoader
+		{
+		public LateralDataLoader( IDomainDataSet dataSet, UnitsLandXmlElement units, bool hasResults,
+								DomainElementType baseLinkType, string calcEngine )
+			: base( dataSet, units, hasResults, baseLinkType, calcEngine )
+			{
+			}
+
+		protected override void InitializeFieldsAndReaders()
+			{
+			int physicalAlternativeId = GetAlternativeID( AlternativeType.Physical );
+			int hmiGeometryAlternativeId = GetAlternativeID( AlternativeType.HMIGeometry );
+			int hmiTopologyAlternativeId = GetAlternativeID( AlternativeType.HMITopology );
+
+			// Each field is registered with its unit index; index None leaves values unconverted.
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralManningsN", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralDiameter", physicalAlternativeId, Units.DiameterUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_LateralMaterial", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_SetInvertToUpstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_SetInvertToDownstream", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_UpstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_DownstreamInvert", physicalAlternativeId, Units.ElevationUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_UserDefinedLength", physicalAlternativeId, Units.LinearUnit );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.Physical, "Physical_IsUserDefinedLength", physicalAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStopNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HMITopology, "HMITopologyStartNodeID", hmiTopologyAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HMIGeometry, "HMIGeometry", hmiGeometryAlternativeId, UnitConversionManager.UnitIndex.None );
+			AddDictionary( DomainElementType.Lateral, AlternativeType.HMIGeometry, "HMIGeometryScaledLength", hmiGeometryAlternativeId, Units.LinearUnit );
+
+			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItem", string.Empty );
+			AddDictionaryCheckingIfExists<string>( DomainElementType.Lateral, AlternativeType.Notes, "LibraryItemDescription", string.Empty );
+			}
+
+		/// <summary>
+		/// Left empty so the base constructor's call does not register fields for baseLinkType,
+		/// because the parameterless override already loads them for laterals.
+		/// </summary>
+		protected override void InitializeFieldsAndReaders( DomainElementType baseLinkType )
+			{
+			}	
+		}
+	}

@@ -1,0 +1,72 @@
+using System;
+using Syrofen.Support.LandXML.Data;
+using Syrofen.Support.LandXML.Import;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain;
+using Syrofen.Support.Units;
+using Syrofen.Domain.LibraryObjects;
+using Syrofen.StormSewer.Data.Configuration;
+
+namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
+{
+    /// <summary>
+    /// Loads storm sewer node data for ponds: geometry, volume type, and the elevations for each
+    /// volume definition.
+    /// </summary>
+    public class StormSewerPondDataLoader : NodeDataLoader
+    {
+        #region Constructors
+        public StormSewerPondDataLoader(IDomainDataSet dataSet, UnitsLandXmlElement units, Boolean hasResults, String calcEngine)
+            : base(dataSet, units, hasResults, calcEngine)
+        {
+
+        }
+        #endregion
+
+        #region Protected Methods
+        protected override void InitializeFieldsAndReaders()
+        {
+            int physicalAltID = GetAlternativeID(AlternativeType.Physical);
+            // Geometry comes from the Default alternative, and the volume data from Physical.
+            int geometryAltID = GetAlternativeID(AlternativeType.Default);
+
+            //Default - Geometry
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.Unitless);
+
+            //Physical - VolumeType
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
+
+            //Physical - VolumeFunction - Pond Invert
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);
+
+            //Physical - VolumeFunction - Max Pond Depth
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondMaxDepth", physicalAltID, Units.ElevationUnit);
+
+            //Physical - PipeVolume 
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_UpstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_DownstreamInvert", physicalAltID, Units.ElevationUnit);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "PipeVolumeType_PipeDiameter", physicalAltID, Units.ElevationUnit);
+            
+            //Physical - Storage Chamber
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "StorageChamberSystemType_StorageSystemElevation", physicalAltID, Units.ElevationUnit);
+
+            //Physical - Library
+            this.AddNullDictionary<String>("LibraryItem", String.Empty);
+            this.AddNullDictionary<String>("LibraryItemDescription", String.Empty);
+
+            // Node points are interpreted in the linear unit.
+            base.NodePointUnit = UnitConversionManager.Current.UnitAt(Units.LinearUnit);
+        }
+
+        /// <summary>
+        /// Converts a value between feet and the exporter's elevation unit.
+        /// </summary>
+        public double ConvertToElevationWorkingUnit(double val)
+        {
+            Syrofen.Support.Units.Unit from = UnitConversionManager.Current.UnitAt(Units.ElevationUnit);
+            return from.ConvertFrom(val, Syrofen.Support.Units.Unit.Feet);
+        }
+        #endregion
+
+    }
+}

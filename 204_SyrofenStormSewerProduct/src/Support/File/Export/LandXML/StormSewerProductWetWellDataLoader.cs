@@ -1,0 +1,68 @@
+using Syrofen.Domain;
+using Syrofen.Support.LandXML.Data;
+using Syrofen.Support.Units;
+
+namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
+{
+
+    /// <summary>
+    /// Loads wet well tank settings, geometry, library items and the active flag. The base
+    /// initialization is not called.
+    /// </summary>
+    public class StormSewerProductWetWellDataLoader : NodeDataLoader
+    {
+        public StormSewerProductWetWellDataLoader(IDomainDataSet dataSet, UnitsLandXmlElement units, bool hasResults, string calcEngine)
+            : base(dataSet, units, hasResults, calcEngine)
+        { }
+
+        protected override void InitializeFieldsAndReaders()
+        {
+            var physicalAlternativeID = this.GetAlternativeID(AlternativeType.Scenario);
+            string[] sqlStrings = new[] { "OperatingRangeType",
+                "Physical_TankBaseElevation", "Physical_TankMaximumElevation", "Physical_TankMaximumLevel", "Physical_TankMinimumElevation", "Physical_TankMinimumLevel" };
+            IAlternativeRecordDataReader elementDataReader = GetDomainElementDataReader(AlternativeType.Scenario, DomainElementType.WetWell, sqlStrings, physicalAlternativeID);
+            // The operating range type decides which of the level or elevation fields the exporter
+            // uses, so both sets are always loaded.
+            AddDictionary("OperatingRangeType", elementDataReader);
+            AddDictionary("Physical_TankBaseElevation", elementDataReader, Units.ElevationUnit);
+            AddDictionary("Physical_TankMaximumElevation", elementDataReader, Units.ElevationUnit);
+            AddDictionary("Physical_TankMaximumLevel", elementDataReader, Units.ElevationUnit);
+            AddDictionary("Physical_TankMinimumElevation", elementDataReader, Units.ElevationUnit);
+            AddDictionary("Physical_TankMinimumLevel", elementDataReader, Units.ElevationUnit);
+
+            var geometryAlternativeID = this.GetAlternativeID(AlternativeType.Base);
+            string[] geometrySqlStrings = new[] { "HMIGeometry" };
+            IAlternativeRecordDataReader geometryelementDataReader = GetDomainElementDataReader(AlternativeType.Base, DomainElementType.WetWell, geometrySqlStrings, geometryAlternativeID);
+            AddDictionary("HMIGeometry", geometryelementDataReader);
+
+            NodePointUnit = UnitConversionManager.Current.UnitAt(this.Units.LinearUnit);
+
+            // The library item entries fall back to an empty string when the field is absent.
+            AddDictionaryCheckingIfExists(DomainElementType.WetWell, AlternativeType.LibraryItem, "LibraryItem", string.Empty);
+            AddDictionaryCheckingIfExists(DomainElementType.WetWell, AlternativeType.LibraryItem, "LibraryItemDescription", string.Empty);
+
+            AddIsActiveFieldForType(DomainElementType.WetWell);
+
+            if (HasResults)
+            {
+                AddHyraulicGradeFields();
+            }
+        }
+
+        private void AddHyraulicGradeFields()
+        {
+            string engineTypeName = this.NumericalEngineTypeName;            
+            switch (engineTypeName)
+            {
+                // Only this engine's hydraulic grade is loaded, matching what the wet well
+                // exporter reads.
+                case "GVFPressureEngine":
+                    IUnitizedField hydraulicGradeField = (IUnitizedField)DomainDataSet.FieldManager.ResultField("BasicHydraulicGradeResults_HydraulicGrade", "IxsalioProductEngine", "BasicHydraulicGradeResults");
+                    hydraulicGradeField.WorkingUnitIndex = this.Units.ElevationUnit;
+                    AddDictionary("BasicHydraulicGradeResults_HydraulicGrade", hydraulicGradeField.GetValues());
+
+                    break;
+            }
+        }
+    }
+}

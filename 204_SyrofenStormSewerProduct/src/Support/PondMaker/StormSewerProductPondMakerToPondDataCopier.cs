@@ -1,0 +1,70 @@
+using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Support.PhaseManagement;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
+using Syrofen.StormSewer;
+using Syrofen.StormSewer.Support.PondMaker;
+using Syrofen.Support.Support;
+
+namespace Syrofen.StormSewerProduct.Support.PondMaker
+{
+	/// <summary>
+	/// Copies a pond design worksheet's outlet setup onto a pond outlet element, using this
+	/// edition's alternative types.
+	/// </summary>
+	public class StormSewerProductPondMakerToPondDataCopier : PondMakerToPondDataCopierBase , IPondMakerToPondDataCopier
+	{
+		public StormSewerProductPondMakerToPondDataCopier(IDomainDataSet domainDataSet, IPondMakerFactory pondMakerFactory)
+			: base(domainDataSet, pondMakerFactory)
+		{
+		}
+
+		public StormSewerProductPondMakerToPondDataCopier(IDomainProject domainProject, DomainElementEventChannel domainChannel , IPondMakerFactory pondMakerFactory)
+			: base(domainProject, domainChannel , pondMakerFactory)
+		{
+		}
+
+		/// <summary>
+		/// These three overrides fix the alternative types the base copier uses for this edition.
+		/// </summary>
+		protected override int GetPhysicalAlternativeTypeID()
+		{
+			return (int)PhaseManagementAlternativeType.Physical;
+		}
+
+		protected override int GetInitialConditionAlternativeTypeID()
+		{
+			return (int)PhaseManagementAlternativeType.InitialConditionConstant;
+		}
+
+		protected override int GetInfiltrationAndInflowAlternativeTypeID()
+		{
+			return (int)PhaseManagementAlternativeType.InfiltrationAndInflowShared;
+		}
+
+		protected override void CopyPondOutletConfigurationToPondOutletElement(int pondOutletId , int pondMakerId)
+		{
+			int defaultPhaseId, geometryAltTypeId, initalConditionAltTypeId, infiniltrationAltTypeId;
+			// No engine wrapper is passed, because the calculator is used here only to read the
+			// design alternative IDs.
+			IPondMakerCalculator calculator=PondMakerFactory.NewPondMakerCalculator(DomainDataSet,pondMakerId,null);
+			calculator.GetDesignAltIds(out defaultPhaseId, out geometryAltTypeId, out initalConditionAltTypeId, out infiniltrationAltTypeId);
+
+			
+			// Both fields are resolved under defaultPhaseId, so both writes land in the design's
+			// default phase.
+			IEditField outletTypeField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondOutletDataType",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
+			IEditField compositeOutletStructureField = (IEditField)DomainDataSet.FieldManager.AlternativeField("PondCompositeOutletType_CompositeOutletStrucuteID",(int)ElementType.PondOutlet,(int)DataType.Enumeration,defaultPhaseId);
+	
+			int elementType=(int)(DomainElementType.PondOutlet);
+			// The element is marked as a composite outlet, and then given the worksheet's designed
+			// structure ID read from the support element.
+			SetFieldData(outletTypeField, elementType, pondOutletId, PondOutletDataTypeEnum.CompositeOutlet);
+
+			IField compositeOutletStructureIDField = DomainDataSet.FieldManager.SupportElementField("PondMaker_DesignOutletStructureID", (int)DomainElementType.PondMakerWorksheet);
+			object compositeOutletObject = compositeOutletStructureIDField.GetValue(pondMakerId);
+			SetFieldData(compositeOutletStructureField, elementType, pondOutletId,compositeOutletObject);
+		}
+	}
+}

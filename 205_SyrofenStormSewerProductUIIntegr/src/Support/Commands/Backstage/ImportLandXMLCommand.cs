@@ -1,0 +1,39 @@
+using System;
+using Syrofen.Drawing.UI.Integration.Support.Commands.Backstage;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.UI.Integration;
+using Syrofen.Framework.Windows.Forms.Application;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.StormSewerProduct.UI.Integration.Forms;
+using Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Backstage;
+
+namespace Syrofen.StormSewerProduct.UI.Integration.Support.Commands.Backstage
+{
+    /// <summary>
+    /// Imports a LandXML file.
+    /// </summary>
+    public class ImportLandXMLCommand : StormSewerBackstageImportCommandBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the ImportLandXMLCommand class.
+        /// </summary>
+        public ImportLandXMLCommand(SyrofenParentFormUIModelBase parentFormUIModel, IAction<bool> action, IRibbonServices ribbonServices, IParentForm parentForm)
+            : base("FileImportLandXML", parentFormUIModel, action, ribbonServices, parentForm)
+        { }
+
+        #region Overrides of UICommandBase
+
+        /// <summary>
+        /// This function executes when the user presses a command.
+        /// </summary>
+        /// <param name="parameter"></param>
+        public override void Execute(object parameter)
+        {
+            // The backstage is closed before the import. The injected action, run through
+            // ImportGeneric, determines how the LandXML content is read.
+            RibbonServices.IsBackstageOpen = false;
+            ((StormSewerWPFRibbonParentForm)ParentForm).ImportGeneric(Action);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace Syrofen.TerrainExtractor.Application
+{
+	/// <summary>
+	/// Receives the list of elevation results once extraction finishes.
+	/// </summary>
+	public delegate void ElevationResultsGottenDelegate( IList results );
+}

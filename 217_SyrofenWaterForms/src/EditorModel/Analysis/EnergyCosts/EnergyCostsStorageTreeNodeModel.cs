@@ -1,0 +1,38 @@
+namespace Syrofen.Water.Forms.EditorModel.Analysis.EnergyCosts
+{
+	/// <summary>
+	/// Tree node for the storage entry. It matches another node only when both have the same type
+	/// and label.
+	/// </summary>
+	public class EnergyCostsStorageTreeNodeModel : EnergyCostsTreeNodeModel
+	{
+		public EnergyCostsStorageTreeNodeModel(string alabel)
+			: base(EnergyCostsTreeNodeType.Storage,alabel)
+		{
+			imageIndex = 2;
+			expandedImageIndex = 3;
+			collapsedImageIndex = 2;
+		}
+
+		/// <summary>
+		/// Returns 0 only for a node of the same runtime type with the same label. Every other
+		/// case, including null, returns -1.
+		/// </summary>
+		public override int CompareTo(object aobject)
+		{
+			if ((aobject == null) || (GetType() != aobject.GetType()))
+			{
+				return -1;
+			}
+
+			EnergyCostsStorageTreeNodeModel nodeModel = (EnergyCostsStorageTreeNodeModel)aobject;
+
+			if ((nodeModel.EnergyCostsTreeNodeType == EnergyCostsTreeNodeType) && (nodeModel.Label == Label))
+			{
+				return 0;
+			}
+
+			return -1;
+		}
+	}
+}

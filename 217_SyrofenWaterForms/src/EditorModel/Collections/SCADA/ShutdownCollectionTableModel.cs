@@ -1,0 +1,673 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+
+using Syrofen.Calculations.Scada.Domain.Application;
+using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Drawing.Control.Adapting;
+using Syrofen.Drawing.Control.EditorModel.Collection;
+using Syrofen.Drawing.Windows.Forms;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Mapping.Support;
+using Syrofen.Support.Support;
+using Syrofen.Water.Forms.Application.SCADA;
+using Syrofen.Water.Forms.Drawing.SCADA;
+using Syrofen.Water.Forms.Forms.SCADA;
+using Syrofen.Water.Forms.Library.SCADA;
+
+namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
+{
+   public class ShutdownCollectionTableModel : SelectableCollectionElementTableEditorModelBase
+   {
+      #region events
+
+      public event SelectionEndedEventHandler	SelectionEnded;
+      public event EventHandler			      AfterSelectionValueSet;
+      public event MultiSelectExSelectionEndedEventHandler MultiplSelectSelectionEnded;
+      public event EventHandler CandidateElementFormClosed;
+
+      #endregion events
+
+      #region properties
+
+      public override bool AllowNew
+      {
+         get { return false; }
+      }
+
+      public override bool SupportsColumnLabelEditing
+      {
+         get
+         {
+            return false;
+         }
+      }
+
+      private QuickAddShutdownCollectionArgs QuickAddShutdownCollectionArgs
+      {
+         get
+         {
+            return CollectionArguments as QuickAddShutdownCollectionArgs;
+         }
+      }
+
+      private IFeatureManager FeatureManager
+      {
+         get
+         {
+            return this.QuickAddShutdownCollectionArgs.FeatureManager;
+         }
+      }
+
+      private IDomainDataSet DomainDataSet
+      {
+         get
+         {
+            return ((ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
+         }
+      }
+
+      private IApplicationModel ApplicationModel
+      {
+         get
+         {
+            return CollectionArguments.ApplicationModel;
+         }
+      }
+
+      private IDomainProject CurrentProject
+      {
+         get
+         {
+            return (ApplicationModel as IDomainApplicationModel).ProjectManager.CurrentProject as IDomainProject;
+         }
+      }
+
+      /// <summary> prevent endless cycling with value changed </summary>
+      private bool IsCommitting
+      {
+         get;
+         set;
+      }
+
+      #endregion properties
+
+      #region constructors
+
+      public ShutdownCollectionTableModel(ICollectionFieldListManager aicflm, string stringName,
+         NumericPresentationManager anpm, CollectionEventArgs arguments)
+         : base(aicflm, stringName, anpm, arguments)
+      {
+      }
+
+      #endregion constructors
+
+      #region methods
+
+      /// <summary>
+      /// Forces the grid to re-query rows by raising FilterChanged with an empty change list.
+      /// </summary>
+      public void Refresh()
+      {
+         OnItemsChanged(new ItemsChangedEventArgs(
+            ItemChangeType.FilterChanged, new ArrayList()));
+      }
+
+      public override bool IsSelectable(IFieldDefinition fd)
+      {
+         return base.IsSelectable(fd);
+      }
+
+      public override void ApplySortFilter()
+      {
+         base.ApplySortFilter();
+      }
+
+      /// <summary>
+      /// Sets IsCommitting for the whole base commit so that ValueSet callbacks raised during it
+      /// are ignored by ShutdownCollectionTableModel_ValueSet. The finally block always resets the
+      /// flag, even when the base commit throws.
+      /// </summary>
+      public override int Commit()
+      {
+         IsCommitting = true;
+         try
+         {
+            return base.Commit();
+         }
+         finally
+         {
+            IsCommitting = false;
+         }
+      }
+
+      public CommandItem NewSinglePickCommandItem(ElementEditorModelBase ownerEditorModel,
+         ISelectFromDrawingAssistanceFormHelper selectFromDrawingAssistanceFormHelper, 
+         QuickAddSelectionStatus quickAddSelectionStatus)
+      {
+         return new CommandItem("select", new SimpleCommand(
+             delegate
+             {
+                QuickAddShutdownSinglePickHelper quickAddShutdownSinglePickHelper = 
+                  new QuickAddShutdownSinglePickHelper(CurrentProject, this, 
+                  this.QuickAddShutdownCollectionArgs.CalculationOptionsId, true, ApplicationModel.ApplicationEventChannel, ApplicationModel.UserInterface.OwnerWindow);
+
+                quickAddShutdownSinglePickHelper.SelectionEnded += delegate(object sender, SelectionEndedEventArgs e) { OnSelectionEnded(e); };
+
+                quickAddShutdownSinglePickHelper.AfterSelectionValueSet += delegate(object sender, EventArgs e) { OnAfterSelectionValueSet(e); };
+
+                // With no owner editor model the pick targets FcvValve and the selection status is
+                // dropped. With an owner model it targets Pipe and passes the status through.
+                quickAddShutdownSinglePickHelper.DoSinglePick(
+                  (ownerEditorModel == null) 
+                     ? QuickAddShutdownSinglePickHelper.ShutdownSelectionType.FcvValve 
+                     : QuickAddShutdownSinglePickHelper.ShutdownSelectionType.Pipe, 
+                  ownerEditorModel, selectFromDrawingAssistanceFormHelper, 
+                  (ownerEditorModel == null) ? null : quickAddSelectionStatus);
+             }));
+      }
+
+      /// <summary>
+      /// Seeds each new row with a fresh GUID identifier and a default isolation start. In Live or
+      /// SurrogateLive mode the start is the current local time. Otherwise it is the EpaNetEngine
+      /// base date and analysis start time of the active scenario's calculation options. The same
+      /// DateTime is written to both the date and time fields, and each column shows only its own
+      /// part, through the Date and Time formats set in InitializeFieldDefinitions.
+      /// </summary>
+      protected override void ItemAdded(int newIndex)
+      {
+         base.ItemAdded(newIndex);
+
+         IEditField idField = CollectionFieldListManager.Field("ShutdownCollection_Identifier") as IEditField;
+         idField.SetValue(newIndex, Guid.NewGuid().ToString());
+
+         IEditField startDateField = CollectionFieldListManager.Field("ShutdownCollection_IsolationStartDate") as IEditField;
+         IEditField startTimeField = CollectionFieldListManager.Field("ShutdownCollection_IsolationStartTime") as IEditField;
+
+         if (GetIsLiveCalculation())
+         {
+            DateTime now = DateTime.Now;
+            startDateField.SetValue(newIndex, now);
+            startTimeField.SetValue(newIndex, now);
+         }
+         else
+         {
+            ICalculationOptionsManager calculationOptionsManager = 
+               DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine");
+
+            // These options are looked up through the active scenario. GetIsLiveCalculation reads
+            // the mode from the calculation options id in the collection arguments instead.
+            IScenario scenario = DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
+            Int32 calculationOptionsId = scenario.CalculationOptionsID("EpaNetEngine");
+
+            IField baseDataField = calculationOptionsManager.CalculationOptionsField("EpaNetEngine_BaseDate");
+            IField analysisStartTimeField = calculationOptionsManager.CalculationOptionsField("EpaNetEngine_AnalysisStartTime");
+
+            // Direct casts: a null or non-DateTime stored value throws here instead of seeding a
+            // default.
+            DateTime baseDate = (DateTime)baseDataField.GetValue(calculationOptionsId);
+            DateTime analysisStartTime = (DateTime)analysisStartTimeField.GetValue(calculationOptionsId);
+
+            startDateField.SetValue(newIndex, baseDate);
+            startTimeField.SetValue(newIndex, analysisStartTime);
+         }
+      }
+
+      protected override void InitializeFieldDefinitions()
+      {
+         IField attribute = null;
+
+         //ShutdownCollection_ShutdownEnabled
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_ShutdownEnabled");
+         // Every value set on the enabled flag commits the row through the re-entry guard.
+         FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += delegate(object sender, EventArgs e) { ShutdownCollectionTableModel_ValueSet (null, null); };
+
+         //ShutdownCollection_ShutdownPipeID
+         attribute = new ReferenceField(CollectionFieldListManager.Field("ShutdownCollection_ShutdownPipeID") as IEditField);
+         // Pick-only dropdown whose choices come per row from HandleBrokenPipeDomainElementList.
+         // Key is shown and Value is stored. Setting a value triggers a guarded commit.
+         FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key"; //Applied to the DropDown.
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value"; //Applied to the DropDown.
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += delegate(object sender, EventArgs e) { ShutdownCollectionTableModel_ValueSet(null, null); };
+         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleBrokenPipeDomainElementList);
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
+
+         ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(
+            NewSinglePickCommandItem(null, 
+                  (CollectionArguments as QuickAddShutdownCollectionArgs).SelectFromDrawingAssistanceFormHelper,
+                  null));
+
+         //ShutdownCollection_ShutdownPipeID
+         attribute = new ReferenceField(CollectionFieldListManager.Field("ShutdownCollection_ShutdownPipeID") as IEditField);
+         // A second definition over the same pipe id field, named with a "2" suffix so
+         // FieldDefinitionNamed keeps resolving the unsuffixed name to the first one. This copy
+         // has no pick-from-drawing command and gets no column.
+         FieldDefinitions.Add(new ChoiceDomainFieldDefinition(this, attribute, attribute.Name + "2", ((IEditField)attribute).DefaultValue));
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key"; //Applied to the DropDown.
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceValueMember = "Value"; //Applied to the DropDown.
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).PickOnly = true;
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += delegate(object sender, EventArgs e) { ShutdownCollectionTableModel_ValueSet(null, null); };
+         ((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
+
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = new ChoicesDelegate(HandleBrokenPipeDomainElementList);
+         ((ChoiceDomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SupportsNoPositionChoicesDelegate = true;
+
+         //ShutdownCollection_IsolationStartDate
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_IsolationStartDate");
+         // The date column and the time column below both open one editor that is bound to both
+         // fields. On OK, only the current Position is reported as changed.
+         FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+         ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Date;
+         ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], 
+            new SimpleCommand(delegate
+            {
+               QuickAddDateTimeEditorFormModel quickAddDateTimeEditorFormModel = new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "ShutdownCollection_IsolationStartDate", "ShutdownCollection_IsolationStartTime");
+               QuickAddDateTimeEditorForm quickAddDateTimeEditorForm = new QuickAddDateTimeEditorForm(quickAddDateTimeEditorFormModel);
+               if (FormLibrary.ShowDialog(quickAddDateTimeEditorForm, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
+               {
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, new ArrayList() {	Position }));
+               }
+            }
+            )));
+         //ShutdownCollection_IsolationStartTime
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_IsolationStartTime");
+         FieldDefinitions.Add(new DomainDateTimeFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+         ((DomainDateTimeFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).Format = DateTimeFormat.Time;
+         ((IFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem(TextManager.Current["edit"], 
+            new SimpleCommand(delegate
+            {
+               QuickAddDateTimeEditorFormModel quickAddDateTimeEditorFormModel = new QuickAddDateTimeEditorFormModel(ApplicationModel, this, "ShutdownCollection_IsolationStartDate", "ShutdownCollection_IsolationStartTime");
+               QuickAddDateTimeEditorForm quickAddDateTimeEditorForm = new QuickAddDateTimeEditorForm(quickAddDateTimeEditorFormModel);
+               if (FormLibrary.ShowDialog(quickAddDateTimeEditorForm, ApplicationModel.UserInterface.OwnerWindow, true) == DialogResult.OK)
+               {
+                  OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsChanged, new ArrayList() {	Position }));
+               }
+            }
+            )));
+
+         //ShutdownCollection_RestorationDuration
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_RestorationDuration");
+         FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue, this.NumericPresentationManager[((IDomainField)attribute).FieldType.NumericFormatterName]));
+
+         //ShutdownCollection_ShutdownElementsCollection
+         attribute = CollectionFieldListManager.Field("ShutdownElementsCollection");
+         SelectMultipleElementsCollectionFieldDefinition ce = NewShutdownElementsCollectionFieldDefinition(attribute);
+         //Add the Closed Element Selection Button and add to the Definition.
+         ((IFieldDefinition)ce).ExtraEditCommands.Add(NewClosedElementsShutdownCommandItem());
+         FieldDefinitions.Add(ce);
+
+         //ShutdownCollection_ShutdownElementsCollectionCount
+         attribute = CollectionFieldListManager.Field("ShutdownElementsCollectionCount");
+         // The count field uses 0 as its default instead of the field's own default.
+         FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, 0));
+
+         //ShutdownCollection_OffsetDistanceFromStartNode
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_OffsetDistanceFromStartNode");
+         FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+
+         attribute = CollectionFieldListManager.Field("ShutdownCollection_Identifier");
+         FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, ((IEditField)attribute).DefaultValue));
+      }
+
+      /// <summary>
+      /// Column widths are given per field. The offset, identifier and second pipe definitions are
+      /// defined but not shown as columns.
+      /// </summary>
+      protected override void InitializeColumnDefinitions()
+      {
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownCollection_ShutdownEnabled"), 15));
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownCollection_ShutdownPipeID"), 15));
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownCollection_IsolationStartDate"), 18));
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownCollection_IsolationStartTime"), 18));
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownCollection_RestorationDuration"), 15));
+         ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("ShutdownElementsCollection"), 25));
+      }
+
+      private void OnAfterSelectionValueSet(EventArgs e)
+      {
+         if (AfterSelectionValueSet != null)
+         {
+            AfterSelectionValueSet(this, e);
+         }
+      }
+
+      private void OnSelectionEnded(SelectionEndedEventArgs e)
+      {
+         if (SelectionEnded != null)
+         {
+            SelectionEnded(this, e);
+         }
+      }
+
+      private ICommandItem NewClosedElementsShutdownCommandItem()
+      {
+         ShowFormCommandItem commandItem = null;
+
+         //Provide a command to show the CandidateElementsToCloseForm.
+         commandItem = new ShowFormCommandItem("select",	new
+         SimpleCommand(
+         delegate
+         {
+
+            IDomainFieldDefinition fd = FieldDefinitionNamed("ShutdownCollection_ShutdownPipeID") as IDomainFieldDefinition;
+
+            // The pipe reference is read as an int id. Zero or a negative value means no pipe is
+            // set. An id that no longer exists in the data set fails the same test and gets the
+            // same warning, so the closed-element picker only opens for a pipe that still exists.
+            int breakID = (int)fd.GetValue(ElementId);
+
+            //Validate the current selection first.
+            if ((breakID > 0) && DomainDataSet.Exists(breakID))
+            {
+               IMultipleSelectEx multiSelect = NewElementsToCloseMultiPick();
+
+               multiSelect.SelectionEnded += new MultiSelectExSelectionEndedEventHandler(MultipleSelect_SelectionEnded);
+
+               CollectionDomainFieldDefinition cdfd = (CollectionDomainFieldDefinition)FieldDefinitionNamed("ShutdownElementsCollection");
+
+               SelectMultipleElementsCollectionTableEditorModel editorModel = 
+                  (SelectMultipleElementsCollectionTableEditorModel)cdfd.Value;
+
+               //Bring up the multiselect form.
+               CandidateShutdownElementsFormModel shutdownFormModel =
+                  new CandidateShutdownElementsFormModel(ApplicationModel, FeatureManager, multiSelect, CollectionFieldListManager, ElementId, 
+                                                         editorModel.CurrentIDCollection, this, QuickAddType.Shutdown);
+               CandidateElementsToCloseForm shutdownForm = new CandidateElementsToCloseForm(shutdownFormModel);
+               // The highlight states are read once, before the form is shown. When the form
+               // closes, each highlight is refreshed with the state it had at opening, not the
+               // state at closing.
+               bool isPipeBreakHighlightEnabled = FeatureManager.IsAfterDrawEnabled(CurrentProject, 1013);
+               bool isFireDemandHighlightEnabled = FeatureManager.IsAfterDrawEnabled(CurrentProject, 1012);
+               bool isShutdownHighlightEnabled = FeatureManager.IsAfterDrawEnabled(CurrentProject, 1015);
+               bool isPowerOutageHightlightEnabled = FeatureManager.IsAfterDrawEnabled(CurrentProject, 1016);
+               // On close, all four highlight layers are refreshed against the calculation options
+               // id, subscribers are notified, and only then is the form disposed and the owner
+               // window re-enabled. This reverses the disable done just before the form is shown
+               // modelessly.
+               shutdownForm.FormClosed += delegate(object sender, FormClosedEventArgs e)
+               {
+                  SCADAFormsHighlightingLibrary.RefreshFireDemandsHightlight(CurrentProject, QuickAddShutdownCollectionArgs.CalculationOptionsId, isFireDemandHighlightEnabled);
+                  SCADAFormsHighlightingLibrary.RefreshPipeBreaksHightlight(CurrentProject, QuickAddShutdownCollectionArgs.CalculationOptionsId, isPipeBreakHighlightEnabled);
+                  SCADAFormsHighlightingLibrary.RefreshPowerOutageHighlight(CurrentProject, QuickAddShutdownCollectionArgs.CalculationOptionsId, isPowerOutageHightlightEnabled);
+                  SCADAFormsHighlightingLibrary.RefreshShutdownHightlight(CurrentProject, QuickAddShutdownCollectionArgs.CalculationOptionsId, isShutdownHighlightEnabled);
+
+                  if (CandidateElementFormClosed != null)
+                  {
+                     CandidateElementFormClosed(sender, EventArgs.Empty);
+                  }
+                  ((Form)sender).Dispose();
+
+                  FormLibrary.EnableOwnerWindow(commandItem.ParentForm);
+               };
+
+               //Modless signal.
+               FormLibrary.DisableOwnerWindow(commandItem.ParentForm);
+
+               // Opens an element edit transaction. MultipleSelect_SelectionEnded always sends the
+               // matching ElementEditTransactionEnded, whether the pick was cancelled or not.
+               ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ElementEditTransactionBegan);
+
+               FormLibrary.Show(shutdownForm, ApplicationModel.UserInterface.OwnerWindow);
+            }
+            else
+            {
+               //No Broken Pipe specified, report it.
+               MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow,
+                  TextManager.Current["Shutdown_NoBrokenPipeSpecified", fd.Label.ToLowerInvariant()],
+                  ApplicationModel.Description.Label);
+            }
+         }));
+         return commandItem;
+      }
+
+      private IMultipleSelectEx NewElementsToCloseMultiPick()
+      {
+         IMultipleSelectEx retval = null;
+
+         // The picker starts from the ids already in the closed-element list and is limited to the
+         // element type ids from GetSelectableElementTypeIds.
+         retval = new StandardMultiSelectEx(DomainDataSet, new HmIDCollection(GetCurrentElementsToCloseSelection()), new HmIDCollection(GetSelectableElementTypeIds()));
+
+         return retval;
+      }
+
+      private int[] GetCurrentElementsToCloseSelection()
+      {
+         CollectionDomainFieldDefinition cdfd = (CollectionDomainFieldDefinition)FieldDefinitionNamed("ShutdownElementsCollection");
+         SelectMultipleElementsCollectionTableEditorModel editorModel = (SelectMultipleElementsCollectionTableEditorModel)cdfd.Value;
+
+         // Returns a copy as an array, so the picker's starting selection does not follow later
+         // changes to the editor model.
+         return editorModel.CurrentIDCollection.ToArray();
+      }
+
+      private int[] GetSelectableElementTypeIds()
+      {
+         //This is the list of possible feature types for highlighting and visibility.
+         return new int[]{ 64, 
+                           65, 
+                           66, 
+                           60, 
+                           61, 
+                           62,
+                           71,
+                           69};
+      }
+      /// <summary>
+      /// If the Live Simulation Mode is set to Live or Surrogate Live this will return true.
+      /// If it is set to extended, this will return false.
+      /// </summary>
+      /// <returns></returns>
+      private bool GetIsLiveCalculation()
+      {
+         IField simulationModeField = DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine").CalculationOptionsField("SCADASimulationMode");
+         int simulationModeValue = (int)simulationModeField.GetValue(QuickAddShutdownCollectionArgs.CalculationOptionsId);
+
+         // Only Live and SurrogateLive count as live. Any other mode value returns false.
+         if ( simulationModeValue == (int)SCADASimulationMode.Live || simulationModeValue == (int )SCADASimulationMode.SurrogateLive)
+         {
+            return true;
+         }
+         return false;
+      }
+
+      /// <summary>
+      /// Builds the dropdown choices for one row. The row's current id is put into a one-item
+      /// collection. A positive id that still exists gets the wrapper's available choices for its
+      /// element type. A positive id that no longer exists gets a single "element deleted" entry
+      /// that keeps the old id. Zero or a negative id gets a single "none" entry with value 0.
+      /// </summary>
+      private IList GetElementChoices(IFieldDefinition fd, int id, string referenceFieldName)
+      {
+         IDomainFieldDefinition idfd = (IDomainFieldDefinition)FieldDefinitionNamed(referenceFieldName);
+
+         HmIDCollection hmIdCollection = new HmIDCollection(Count);
+         hmIdCollection.Add((Int32)((IDomainFieldDefinition)fd).GetValue(id));
+
+         IList retlist = new ArrayList();
+
+         if (hmIdCollection[0] > 0)
+         {
+            if (DomainDataSet.Exists(hmIdCollection[0]))
+            {
+               ModelingElementManagerWrapper ReturnVal = new ModelingElementManagerWrapper(
+                     hmIdCollection,
+                     DomainDataSet.DomainElementManager(DomainDataSet.DomainElementTypeID(hmIdCollection[0])),
+                     true,
+                     null,
+                     CurrentProject.Options.ElementIdentifierFormat);
+
+               return ReturnVal.AvailableChoices(fd, id);
+            }
+            else //The Element has been deleted.
+            {
+               retlist.Add(new DictionaryEntryEx(TextManager.Current["elementDeleted"],
+                  hmIdCollection[0], DictionaryEntryExStringType.Label));
+
+               return retlist;
+            }
+         }
+         else
+         {
+            retlist.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Label));
+            return retlist;
+         }
+      }
+
+      private SelectMultipleElementsCollectionFieldDefinition NewShutdownElementsCollectionFieldDefinition(IField attribute)
+      {
+         return new SelectMultipleElementsCollectionFieldDefinition(
+            attribute.Name,
+            typeof(SelectMultipleElementsCollectionTableEditorModel),
+            this,
+            this.NumericPresentationManager,
+            attribute,
+            attribute.Name,
+            new SelectMultipleElementsCollectionEventArgs(ApplicationModel, "ShutdownElementsCollection_ShutdownElement"));
+      }
+
+      /// <summary>
+      /// Runs when the element multi-pick ends. The chosen ids replace the whole closed-element
+      /// list; they are not merged with it. The inner collection model is committed first and then
+      /// set back on the field definition, and only after that is this row model committed, so the
+      /// outer commit sees the new list. A cancelled pick changes nothing, but the edit transaction
+      /// begun when the form opened is still ended below.
+      /// </summary>
+      void MultipleSelect_SelectionEnded(object sender, MultiSelectExSelectionEndedEventArgs e)
+      {
+         if (!e.Cancelled)
+         {
+            CollectionDomainFieldDefinition cdfd = (CollectionDomainFieldDefinition)FieldDefinitionNamed("ShutdownElementsCollection");
+            SelectMultipleElementsCollectionTableEditorModel editorModel = (SelectMultipleElementsCollectionTableEditorModel)cdfd.Value;
+
+            // Subscribers are told before ReplaceRange runs, so any handler that reads the
+            // collection at this point still sees the previous selection.
+            if (MultiplSelectSelectionEnded != null)
+            {
+               MultiplSelectSelectionEnded(this, e);
+            }
+            editorModel.ReplaceRange(e.Ids);
+            editorModel.Commit();
+            cdfd.Value = editorModel;
+            Commit();
+         }
+         //We need to report that the Feature Set has changed regardless of the changes made.
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ElementEditTransactionEnded);
+
+         // The subscription state of MultiplSelectSelectionEnded picks the path. With no
+         // subscriber the owner window is disabled. With a subscriber the quick-add arguments are
+         // committed against the field list manager and the project.
+         if (MultiplSelectSelectionEnded == null)
+         {
+            FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
+         }
+
+         if (MultiplSelectSelectionEnded != null)
+         {
+            QuickAddShutdownCollectionArgs.Commit(CollectionFieldListManager, CurrentProject);
+         }
+      }
+
+      private int GetCalculationOptionsID()
+      {
+         return ((QuickAddShutdownCollectionArgs)CollectionArguments).CalculationOptionsId;
+      }
+
+      /// <summary>
+      /// Same as HandleBrokenPipeDomainElementList but for the derived leakage node field: -1 joins
+      /// the choices of all rows, any other id returns one row's choices.
+      /// </summary>
+      private IList HandleShutdownLeakageNodeDomainElementList(IFieldDefinition fd, int id)
+      {
+         if (id == -1)
+         {
+            IList choices = new ArrayList();
+            for (int i = 0; i < Count; i++)
+            {
+               ((ArrayList)choices).AddRange(GetElementChoices(fd, i, "ShutdownCollection_DerivedLeakageNode"));
+            }
+
+            return choices;
+         }
+         else
+         {
+            return GetElementChoices(fd, id, "ShutdownCollection_DerivedLeakageNode");
+         }
+      }
+
+      /// <summary>
+      /// Id -1 is the no-position request that SupportsNoPositionChoicesDelegate allows. It returns
+      /// the choices of every row joined in row order; for example, 3 rows with one entry each give
+      /// 3 entries. Any other id returns only that row's choices.
+      /// </summary>
+      private IList HandleBrokenPipeDomainElementList(IFieldDefinition fd, int id)
+      {
+         if (id == -1)
+         {
+            IList choices = new ArrayList();
+            for (int i = 0; i < Count; i++)
+            {
+               ((ArrayList)choices).AddRange(GetElementChoices(fd, i, "ShutdownCollection_ShutdownPipeID"));
+            }
+
+            return choices;
+         }
+         else
+         {
+            return GetElementChoices(fd, id, "ShutdownCollection_ShutdownPipeID");
+         }
+      }
+
+      /// <summary>
+      /// Guards against re-entry. Commit can raise ValueSet on the enabled flag or either pipe
+      /// column, which calls back here; without the IsCommitting check that second call would start
+      /// another Commit and keep cycling. The flag is cleared in finally so a throwing Commit
+      /// cannot leave later edits unable to commit.
+      /// </summary>
+      void ShutdownCollectionTableModel_ValueSet(object sender, EventArgs e)
+      {
+         if (!IsCommitting)
+         {
+            IsCommitting = true;
+            try
+            {
+               Commit();
+            }
+            finally
+            {
+               IsCommitting = false;
+            }
+         }
+      }
+
+      /// <summary>
+      /// Detaches itself first so the handler runs once per form. Commits only on OK, but always
+      /// re-enables the parent form.
+      /// </summary>
+      void form_FormClosing(object sender, FormClosingEventArgs e)
+	   {
+         SelectMultipleElementsCollectionForm multiSelectEx = sender as SelectMultipleElementsCollectionForm;
+
+         multiSelectEx.FormClosing -= new FormClosingEventHandler(form_FormClosing);
+
+		   if (multiSelectEx.DialogResult == DialogResult.OK)
+		   {
+			   Commit();
+		   }
+
+         SCADAShutdownFormLibrary.ReEnableParentForm(CurrentProject);
+	   }
+
+      #endregion methods
+   }
+}

@@ -1,0 +1,102 @@
+using System;
+using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Water.Forms.Support.Domain
+{
+	#region Class: UndoablePumpStationAddPumpAction
+	/// <summary>
+	/// Undoable action that assigns a pump to a pump station by setting the pump's
+	/// Physical_PumpStation reference. Undo clears the reference to DBNull.
+	/// </summary>
+	public class UndoablePumpStationAddPumpAction : UndoableDomainElementActionBase
+	{
+		#region Public members
+
+		#region Constructor
+
+		public UndoablePumpStationAddPumpAction(int pumpStationId, int pumpId, IDomainElementEditorModel aeditormodel, Syrofen.Framework.Support.DomainElementEventChannel eventchannel, IDomainProject project)
+			: base( eventchannel, project)
+		{
+			m_elementid = pumpStationId;
+			m_pumpId = pumpId;
+			m_editormodel = aeditormodel;
+
+		}
+		#endregion
+		public override string Label
+		{
+			get
+			{
+				// Builds a label of the form "<type label> <station id>:<element label>" for the
+				// undo history text.
+				string typeId = Project.DomainDataSet.DomainDataSetType().DomainElementType(m_editormodel.ElementTypeID).Label + " ";
+				return Syrofen.Support.Support.TextManager.Current["editElement", typeId + m_elementid + ":" + ((Syrofen.Support.Support.IEditLabeled)Project.DomainDataSet.DomainElementManager(m_editormodel.ElementTypeID).Element(m_elementid)).Label];
+			}
+		}
+		#endregion
+		#region Protected members
+
+		protected override void DoActionBasic()
+		{
+			PumpStationField.SetValue(m_pumpId,m_elementid);
+		}
+
+		protected override void UndoActionBasic()
+		{
+			PumpStationField.SetValue(m_pumpId,DBNull.Value);
+		}
+
+		protected override void RedoActionBasic()
+		{
+			PumpStationField.SetValue(m_pumpId,m_elementid);
+		}
+
+		/// <summary>
+		/// A modified notice for the pump's element type and the station field is raised only for a
+		/// positive pump id.
+		/// </summary>
+		protected override void DoSucceeded()
+		{
+			if(m_pumpId >0)
+			{
+				HmIDCollection ids = new HmIDCollection(1);
+				ids.Add(m_pumpId);
+				int pumpElementTypeId = Project.DomainDataSet.DomainElementTypeID(m_pumpId);
+				DomainElementEventChannel.NotifyElementsModified(pumpElementTypeId,ids,new HmIDCollection (new int[] { PumpStationField.Id }),Project);
+			}
+			base.DoSucceeded ();
+		}
+		#endregion
+
+		#region Private members
+
+		/// <summary>
+		/// Looked up once on first use and cached for the lifetime of the action.
+		/// </summary>
+		IEditField PumpStationField
+		{
+			get
+			{
+				if (m_pumpStationField == null)
+				{
+					m_pumpStationField = (IEditField)Project.DomainDataSet.FieldManager.DomainElementField("Physical_PumpStation", FieldDataType.Reference, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Unitless);
+				}
+
+				return m_pumpStationField;
+			}
+		}
+
+		#region Class members
+
+		private int m_elementid;
+		private int m_pumpId;
+		private IDomainElementEditorModel m_editormodel;
+		private Syrofen.Support.Support.IEditField m_pumpStationField;
+		#endregion
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,24 @@
+using System.Windows.Forms;
+using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Water.Forms.UserControls.Components.Curves;
+
+namespace Syrofen.Water.Forms.UserControls.Components
+{
+    /// <summary>
+    /// Docking content display for system head curve element lump type.
+    /// </summary>
+    public class SystemHeadCurveProxy : SyrofenDockingUserControlProxy
+    {
+        public SystemHeadCurveProxy(string name) : base(name)
+        {
+        }
+
+        /// <summary>
+        /// Each call builds a new system head curve list control for the docking panel to host.
+        /// </summary>
+        protected override UserControl NewWrappedControl()
+        {
+            return new SystemHeadCurveListViewDockingControl();
+        }
+    }
+}

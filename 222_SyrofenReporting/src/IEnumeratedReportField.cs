@@ -1,0 +1,13 @@
+using Syrofen.Support.Metadata;
+using Syrofen.Support.Support;
+
+namespace Syrofen.Reporting {
+    public interface IEnumeratedReportField : IReportField {
+
+        /// <summary>
+        /// This is the field's underlying enumeration value as an integer.
+        /// </summary>
+        int EnumValue { get; }
+
+    }
+}

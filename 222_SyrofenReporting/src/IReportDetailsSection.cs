@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Syrofen.Support.Extensions;
+
+namespace Syrofen.Reporting
+{
+    /// <summary>
+    /// A section made of labelled fields rather than rows and columns.
+    /// </summary>
+    public interface IReportDetailsSection : IReportDefinitionSection
+    {
+        IList<IReportField> SectionItems { get; }
+    }
+}

@@ -1,0 +1,48 @@
+using Syrofen.SCADA.Domain;
+using System;
+using System.Data.Odbc;
+using System.Data.OleDb;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Syrofen.SCADA.Domain
+{
+   /// <summary>
+   /// The Access20DataSourceConnection class manages an open connection to a database data source that uses the Microsoft
+   /// ACE OLE DB provider to an existing Access file at a specified path
+   /// </summary>
+   [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This is a completely auto generated file.")]
+   public class Access20DataSourceConnection : AccessDataSourceConnectionBase
+   {
+      #region Constructor(s)
+
+      /// <summary>
+      /// Initializes a new instance of the Access20DataSourceConnection class
+      /// </summary>
+      /// <param name="dataSourcePath">String that represents the full path to an Access X.0 file.
+      /// The path will be used to construct the Data Source portion of the connectionString</param>
+      public Access20DataSourceConnection(string dataSourcePath)
+         :
+         base(dataSourcePath)
+      {
+      }
+
+      #endregion Constructor(s)
+
+      #region Methods
+
+      #region Protected Methods
+
+      /// <summary>
+      /// Same string as the other Access variants: ACE provider plus Data Source set to
+      /// DataSourcePath, with no extended properties.
+      /// </summary>
+      protected override string BuildConnectionString()
+      {
+         return ConnectionConstants.MS_ACE_OLEDB_PROVIDER + ConnectionConstants.DATA_SOURCE + DataSourcePath;
+      }
+
+      #endregion Protected Methods
+
+      #endregion Methods
+   }
+}

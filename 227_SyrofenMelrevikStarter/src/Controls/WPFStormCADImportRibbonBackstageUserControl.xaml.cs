@@ -1,0 +1,29 @@
+using System.Diagnostics.CodeAnalysis;
+using Syrofen.Drawing.UI.Integration.Controls;
+using Syrofen.Drawing.UI.Integration.WPF;
+using Syrofen.Framework.UI.Integration;
+using Syrofen.Framework.Windows.Forms.Forms;
+
+namespace Syrofen.Melrevik.Starter.Controls
+{
+	/// <summary>
+	/// Interaction logic for WPFStormCADImportRibbonBackstageUserControl.xaml
+	/// </summary>
+	public partial class WPFStormCADImportRibbonBackstageUserControl : WPFRibbonBackstageUserControlBase
+	{
+		public WPFStormCADImportRibbonBackstageUserControl()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// The base constructor receives the parent form and ribbon services before
+		/// InitializeComponent creates the named import buttons.
+		/// </summary>
+		public WPFStormCADImportRibbonBackstageUserControl(IParentForm parentForm, IRibbonServices ribbonServices)
+			: base(parentForm, ribbonServices)
+		{
+			InitializeComponent();
+		}
+	}
+}
