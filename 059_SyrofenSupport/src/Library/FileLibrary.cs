@@ -6,8 +6,6 @@ using System.Security.Principal;
 using System.IO;
 using System.Text;
 using System.Security;
-using Syrofen.Support.Internationalization;
-using Syrofen.Support.Addin;
 using Syrofen.Support.Win32Api;
 
 namespace Syrofen.Support.Library
@@ -469,7 +467,7 @@ namespace Syrofen.Support.Library
 				return false;
 			}
             
-            if ( !drivebody.StartsWith(@":\") && !directoryOrFileName.StartsWith(@"\\") )
+            if ( !drivebody.StartsWith(@":\") && !directoryOrFileName.StartsWith(@"\\") && !(Path.DirectorySeparatorChar == '/' && directoryOrFileName.StartsWith("/")) )
             {
                 if (directoryOrFileName.StartsWith(@"..") )
                 {

@@ -10,5 +10,9 @@ namespace Syrofen.Support.Library
       Debug       = 2,        
       Debug1      = 3,      
       Debug2      = 4,      
+      Error       = Release,
+      Warning     = Debug,
+      Info        = Debug1,
+      Verbose     = Debug2,
       }
    }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Diagnostics;
 using System.Globalization;
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Win32Api;
 
 

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Reflection.Emit;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Support.Library
 {

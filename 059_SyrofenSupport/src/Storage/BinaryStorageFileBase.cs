@@ -159,7 +159,7 @@ namespace Syrofen.Support.Storage
     protected override IStorageElementHeader ReadElementHeader()
     {
       BinaryStorageElementHeaderBase binarystorageelementheader = new BinaryStorageElementHeaderBase();
-      binarystorageelementheader.Read(StorageStream, StorageFileBase.INTERNAL_ELEMENT_VERSION);
+      binarystorageelementheader.Read((IStorageReadStream)StorageStream, StorageFileBase.INTERNAL_ELEMENT_VERSION);
       return binarystorageelementheader;
     }
 
@@ -185,7 +185,7 @@ namespace Syrofen.Support.Storage
 
     protected override void ReadFileHeader()
     {
-      BinaryStorageFileHeader.Read(StorageStream, StorageFileBase.INTERNAL_ELEMENT_VERSION);
+      BinaryStorageFileHeader.Read((IStorageReadStream)StorageStream, StorageFileBase.INTERNAL_ELEMENT_VERSION);
     }
 
     protected override void SetReadToElementHeader(int aiId)
@@ -229,7 +229,7 @@ namespace Syrofen.Support.Storage
       ElementMap[aelement.Id] = FileStream.Position;
       BinaryStorageElementHeaderBase binarystorageelementheader = 
         new BinaryStorageElementHeaderBase(aelement.Id, aelement.Version, aelement.Name);
-      binarystorageelementheader.Write(StorageStream);
+      binarystorageelementheader.Write((IStorageWriteStream)StorageStream);
     }
 
     protected void WriteElementMap()
@@ -254,7 +254,7 @@ namespace Syrofen.Support.Storage
     {
       // BinaryWriter.Seek takes an int offset; the header is always at position zero.
       Writer.Seek(0, SeekOrigin.Begin);
-      BinaryStorageFileHeader.Write(StorageStream);
+      BinaryStorageFileHeader.Write((IStorageWriteStream)StorageStream);
     }
 
     protected BinaryWriter Writer

@@ -239,7 +239,7 @@ namespace Syrofen.Support.Storage
       {
         throw new StorageException(TextManager.Current["hssMissingElement", aatom.Name]);
       }
-      aatom.Read(StorageStream, aiVersion);
+      aatom.Read((IStorageReadStream)StorageStream, aiVersion);
     }
 
     protected override void SetReadToElementHeader(int aiId)
@@ -250,7 +250,7 @@ namespace Syrofen.Support.Storage
     protected void WriteStorageAtom(IStorageAtom aatom)
     {
       Writer.WriteStartElement(aatom.Name);
-      aatom.Write(StorageStream);
+      aatom.Write((IStorageWriteStream)StorageStream);
       Writer.WriteEndElement();
     }
 

@@ -273,6 +273,16 @@ namespace Syrofen.Support.Support
                     {                        
                         objectLookedUp = LookUpAllLoadedResourceManagers(astringName);                        
                     }
+
+                    // A missing image is a blank placeholder: a bitmap for the banners and other
+                    // pictures, whose names end so, an icon for everything else.
+                    if (objectLookedUp == null)
+                    {
+                        string lowerName = astringName.ToLowerInvariant();
+                        objectLookedUp = (lowerName.EndsWith("banner") || lowerName.EndsWith("image"))
+                            ? (object)new System.Drawing.Bitmap(16, 16)
+                            : BlankIcon;
+                    }
                 }
                 
                 return objectLookedUp;                
@@ -300,6 +310,42 @@ namespace Syrofen.Support.Support
         }
 
         private IDictionary m_customdictionaries = new Hashtable();
+
+        /// <summary>
+        /// A fully transparent 16x16 icon, built from its .ico bytes: the directory, one 32-bit
+        /// bitmap and an all-transparent mask.
+        /// </summary>
+        private static System.Drawing.Icon BlankIcon
+        {
+            get
+            {
+                if (s_blankIcon == null)
+                {
+                    byte[] ico = new byte[22 + 40 + 16 * 16 * 4 + 16 * 4];
+                    BitConverter.GetBytes((short)1).CopyTo(ico, 2);
+                    BitConverter.GetBytes((short)1).CopyTo(ico, 4);
+                    ico[6] = 16;
+                    ico[7] = 16;
+                    BitConverter.GetBytes((short)1).CopyTo(ico, 10);
+                    BitConverter.GetBytes((short)32).CopyTo(ico, 12);
+                    BitConverter.GetBytes(ico.Length - 22).CopyTo(ico, 14);
+                    BitConverter.GetBytes(22).CopyTo(ico, 18);
+                    BitConverter.GetBytes(40).CopyTo(ico, 22);
+                    BitConverter.GetBytes(16).CopyTo(ico, 26);
+                    BitConverter.GetBytes(32).CopyTo(ico, 30);
+                    BitConverter.GetBytes((short)1).CopyTo(ico, 34);
+                    BitConverter.GetBytes((short)32).CopyTo(ico, 36);
+                    for (int i = 22 + 40 + 16 * 16 * 4; i < ico.Length; i++)
+                    {
+                        ico[i] = 0xFF;
+                    }
+                    s_blankIcon = new System.Drawing.Icon(new System.IO.MemoryStream(ico));
+                }
+                return s_blankIcon;
+            }
+        }
+
+        private static System.Drawing.Icon s_blankIcon;
 
         private Hashtable m_resourcemanagers = new Hashtable();
     }

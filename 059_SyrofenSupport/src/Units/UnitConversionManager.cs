@@ -71,7 +71,9 @@ namespace Syrofen.Support.Units
 								DrainCoeffInchesPerHour, DrainCoeffMMPerHour,
 								MilligramsPerSquareFeet, MicrogramsPerSquareFeet, MilligramsPerSquareMeter, MicrogramsPerSquareMeter, MilligramsPerSquareCentimeter, MicrogramsPerSquareCentimeter,
 								NumbersPerLiter, ThousandNumbersPerLiter, MillionNumbersPerLiter, NumbersPerSquareMeter, ThousandNumbersPerSquareMeter, MillionNumbersPerSquareMeter, NumbersPerSquareFeet, ThousandNumbersPerSquareFeet, MillionNumbersPerSquareFeet, NumbersPerSquareCentimeter, ThousandNumbersPerSquareCentimeter, MillionNumbersPerSquareCentimeter, 
-								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter}
+								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
+								// Not a table entry: an unknown unit, which UnitIndexFor gives as None.
+								Unknown = None}
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
 		/// </summary>

@@ -1,0 +1,28 @@
+namespace Syrofen.Support.User
+{
+	/// <summary>
+	/// One task of a progress indicator: its label and the number of steps it takes.
+	/// </summary>
+	public class ProgressIndicatorTask
+	{
+		private string m_label;
+		private int m_steps;
+
+		public ProgressIndicatorTask(string alabel, int asteps)
+		{
+			m_label = alabel;
+			m_steps = asteps;
+		}
+
+		public string Label
+		{
+			get { return m_label; }
+		}
+
+		public int Steps
+		{
+			get { return m_steps; }
+			set { m_steps = value; }
+		}
+	}
+}

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using Syrofen.Support.Library;
+using Syrofen.Support.Storage;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Support.Tests
+{
+    public class StorageAndFileTests : IDisposable
+    {
+        private readonly string m_directory = Path.Combine(Path.GetTempPath(), "SyrofenSupportTests_" + Guid.NewGuid().ToString("N"));
+
+        public StorageAndFileTests()
+        {
+            Directory.CreateDirectory(m_directory);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_directory, true);
+        }
+
+        /// <summary>
+        /// A stored element as the program's own elements are written: attributes by name.
+        /// </summary>
+        private class SampleElement : InstanceStorageElementBase
+        {
+            public double Length;
+            public string Label;
+            public DrawingColor Color;
+            public GeometryPoint Point;
+
+            public SampleElement(int id) : base(id, "Sample" + id) { }
+
+            public override int Version { get { return 1; } }
+
+            public override void Read(IStorageReadStream astream, int aiVersion)
+            {
+                Length = astream.ReadDoubleAttribute("Length");
+                Label = astream.ReadStringAttribute("Label");
+                Color = astream.ReadDrawingColorAttribute("Color");
+                Point = astream.ReadGeometryPointAttribute("Point");
+            }
+
+            public override void Write(IStorageWriteStream astream)
+            {
+                astream.WriteAttribute("Length", Length);
+                astream.WriteAttribute("Label", Label);
+                astream.WriteAttribute("Color", Color);
+                astream.WriteAttribute("Point", Point);
+            }
+        }
+
+        private static SampleElement Filled(int id)
+        {
+            SampleElement element = new SampleElement(id);
+            element.Length = 12.5 * id;
+            element.Label = "pipe " + id;
+            element.Color = new DrawingColor(10, 20, (byte)(30 + id), 255);
+            element.Point = new GeometryPoint(1.25 * id, -2.5);
+            return element;
+        }
+
+        private static void Write(IStorageFile file, params SampleElement[] elements)
+        {
+            StorageManagerBase manager = new StorageManagerBase(file);
+            foreach (SampleElement element in elements)
+                manager.Register(element);
+            manager.Write(new StorageWriteContext(1, new Version(10, 2, 3, 3), "REG"));
+        }
+
+        private static void AssertSame(SampleElement expected, SampleElement actual)
+        {
+            Assert.Equal(expected.Length, actual.Length);
+            Assert.Equal(expected.Label, actual.Label);
+            Assert.Equal(expected.Color, actual.Color);
+            Assert.Equal(expected.Point, actual.Point);
+        }
+
+        [Fact]
+        public void BinaryStorageFileIsReadBackWholeAndByElement()
+        {
+            string path = Path.Combine(m_directory, "results.bin");
+            Write(new BinaryStorageFileBase("Results", path), Filled(1), Filled(2));
+
+            SampleElement first = new SampleElement(1);
+            SampleElement second = new SampleElement(2);
+            StorageManagerBase reader = new StorageManagerBase(new BinaryStorageFileBase("Results", path));
+            reader.Register(first);
+            reader.Register(second);
+            reader.Read();
+            AssertSame(Filled(1), first);
+            AssertSame(Filled(2), second);
+
+            // Random access: one element straight from the element map.
+            SampleElement single = new SampleElement(2);
+            StorageManagerBase randomReader = new StorageManagerBase(new BinaryStorageFileBase("Results", path));
+            randomReader.Read(single);
+            randomReader.Close();
+            AssertSame(Filled(2), single);
+        }
+
+        [Fact]
+        public void XmlStorageFileIsReadBackSkippingUnregisteredElements()
+        {
+            string path = Path.Combine(m_directory, "settings.xml");
+            Write(new XmlStorageFileBase("Settings", path), Filled(1), Filled(2));
+
+            SampleElement second = new SampleElement(2);
+            StorageManagerBase reader = new StorageManagerBase(new XmlStorageFileBase("Settings", path));
+            reader.Register(second);
+            reader.Read();
+
+            AssertSame(Filled(2), second);
+        }
+
+        [Fact]
+        public void BackupFileIsNamedFromTheTextTableAndCopiedOrMoved()
+        {
+            string path = Path.Combine(m_directory, "project.stsw");
+            File.WriteAllText(path, "content");
+
+            FileLibrary.CreateBackupFile(path, true);
+            Assert.Equal("content", File.ReadAllText(path + ".bak"));
+            Assert.True(File.Exists(path));
+
+            File.WriteAllText(path, "newer");
+            FileLibrary.CreateBackupFile(path, false);
+            Assert.Equal("newer", File.ReadAllText(path + ".bak"));
+            Assert.False(File.Exists(path));
+        }
+    }
+}
