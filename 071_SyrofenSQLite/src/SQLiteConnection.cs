@@ -96,6 +96,53 @@ namespace Syrofen.SQLite {
             state = ConnectionState.Closed;
         }
 
+        /// <summary>
+        /// Opens the file named by the connection string for reading and writing. A missing file
+        /// is not created (SQLiteEngine.CreateDatabase does that), and a file that is not a
+        /// database only fails on the first statement prepared on it.
+        /// </summary>
+        unsafe public override void Open()
+        {
+            sqlite3* db = null;
+            int sqliteErr = NativeMethods.sqlite3_open_v2(SQLiteLibrary.ToUtf8(connectionString), &db, NativeMethods.SQLITE_OPEN_READWRITE, IntPtr.Zero);
+            if (sqliteErr != (int)SQLiteErrors.SQLITE_OK)
+            {
+                // The library hands back a handle even on failure; it carries the message and must
+                // still be closed.
+                try
+                {
+                    SQLiteLibrary.Check(sqliteErr, db);
+                }
+                finally
+                {
+                    NativeMethods.sqlite3_close_v2(db);
+                }
+            }
+            pDb = db;
+            NativeToManagedConnectionMap[(IntPtr)db] = this;
+            state = ConnectionState.Open;
+        }
+
+        /// <summary>
+        /// The isolation level is not used; SQLite transactions are serializable.
+        /// </summary>
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            Execute("BEGIN TRANSACTION");
+            return new SQLiteTransaction(this);
+        }
+
+        /// <summary>
+        /// The handler is called on the thread that runs the statement that found the database
+        /// locked; null removes it.
+        /// </summary>
+        unsafe public void SetBusyHandler(BusyHandlerDelegate handler, object context)
+        {
+            busyHandler = handler;
+            busyHandlerContext = context;
+            SQLiteLibrary.Check(NativeMethods.sqlite3_busy_handler(pDb, handler == null ? null : NativeBusyCallback, (IntPtr)pDb), pDb);
+        }
+
         public override void ChangeDatabase(string databaseName)
         {
             throw new NotImplementedException();
@@ -233,6 +280,60 @@ namespace Syrofen.SQLite {
         internal bool InvokeProgressHandler()
         {
             return progressHandler(progressHandlerContext);
+        }
+
+        /// <summary>
+        /// Prepares the first statement of the text and tracks it, so Close can finalize it.
+        /// </summary>
+        unsafe internal SQLiteStatement getPreparedStatement(string sql)
+        {
+            sqlite3_stmt* pStmt = null;
+            int sqliteErr;
+            fixed (char* pSql = sql)
+            {
+                sqliteErr = NativeMethods.sqlite3_prepare16_v2(pDb, pSql, sql.Length * sizeof(char), &pStmt, null);
+            }
+            SQLiteLibrary.Check(sqliteErr, pDb);
+            SQLiteStatement statement = new SQLiteStatement(pStmt);
+            activeStatements.Add(statement);
+            return statement;
+        }
+
+        /// <summary>
+        /// Runs SQL that returns no rows and takes no parameters, such as the transaction
+        /// statements.
+        /// </summary>
+        unsafe internal void Execute(string sql)
+        {
+            sbyte* pErrMsg = null;
+            int sqliteErr = NativeMethods.sqlite3_exec(pDb, SQLiteLibrary.ToUtf8(sql), IntPtr.Zero, IntPtr.Zero, &pErrMsg);
+            try
+            {
+                SQLiteLibrary.Check(sqliteErr, pErrMsg);
+            }
+            finally
+            {
+                NativeMethods.sqlite3_free(pErrMsg);
+            }
+        }
+
+        /// <summary>
+        /// Held in a static field so the delegate lives as long as the library may call it.
+        /// </summary>
+        private static sqlite3_busy_callback NativeBusyCallback = new sqlite3_busy_callback(OnNativeBusy);
+
+        /// <summary>
+        /// The native argument is the handle the handler was set on; a closed connection is no
+        /// longer in the map and so gives up.
+        /// </summary>
+        private static int OnNativeBusy(IntPtr pArg, int busyCounter)
+        {
+            SQLiteConnection connection;
+            if (NativeToManagedConnectionMap.TryGetValue(pArg, out connection) && connection.InvokeBusyHandler(busyCounter))
+            {
+                return 1;
+            }
+            return 0;
         }
 
         unsafe private void InitFields()

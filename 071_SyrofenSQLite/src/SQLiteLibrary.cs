@@ -1,4 +1,6 @@
 using System;
+using System.Runtime.InteropServices;
+using System.Text;
 
 namespace Syrofen.SQLite {
     internal class SQLiteLibrary
@@ -76,6 +78,65 @@ namespace Syrofen.SQLite {
         static public DateTime UnixTimeToDateTime(long unixTime)
         {
             return SQLiteLibrary.UnixEpoch.AddSeconds(unixTime);
+        }
+
+        /// <summary>
+        /// Boxes a column of the current row by its stored type, read the same way as
+        /// SQLiteDataReader.GetFieldType: NULL gives DBNull, integers give int (long when the value
+        /// needs 64 bits), DateTime or bool by the declared type, and blobs declared GUID a Guid.
+        /// </summary>
+        unsafe static public object MarshalValue(sqlite3_stmt* pStmt, int ordinal)
+        {
+            string typeName = null;
+            sbyte* pDeclType = NativeMethods.sqlite3_column_decltype(pStmt, ordinal);
+            if (pDeclType != null)
+            {
+                typeName = new string(pDeclType).ToUpper();
+            }
+            switch ((SQLiteDataType)NativeMethods.sqlite3_column_type(pStmt, ordinal))
+            {
+                case SQLiteDataType.SQLITE_INTEGER:
+                    long value = NativeMethods.sqlite3_column_int64(pStmt, ordinal);
+                    if (typeName != null && (typeName.Contains("DATE") || typeName.Contains("TIME")))
+                    {
+                        return UnixTimeToDateTime(value);
+                    }
+                    if (typeName != null && (typeName.Equals("BIT") || typeName.Contains("BOOL")))
+                    {
+                        return value == 1;
+                    }
+                    if (value >= int.MinValue && value <= int.MaxValue)
+                    {
+                        return (int)value;
+                    }
+                    return value;
+                case SQLiteDataType.SQLITE_FLOAT:
+                    return NativeMethods.sqlite3_column_double(pStmt, ordinal);
+                case SQLiteDataType.SQLITE_TEXT:
+                    return new string((char*)NativeMethods.sqlite3_column_text16(pStmt, ordinal));
+                case SQLiteDataType.SQLITE_BLOB:
+                    byte* pBlob = (byte*)NativeMethods.sqlite3_column_blob(pStmt, ordinal);
+                    byte[] blob = new byte[NativeMethods.sqlite3_column_bytes(pStmt, ordinal)];
+                    if (blob.Length > 0)
+                    {
+                        Marshal.Copy((IntPtr)pBlob, blob, 0, blob.Length);
+                    }
+                    if (typeName != null && typeName.Contains("GUID") && blob.Length == 16)
+                    {
+                        return new Guid(blob);
+                    }
+                    return blob;
+                default:
+                    return DBNull.Value;
+            }
+        }
+
+        /// <summary>
+        /// Null-terminated UTF-8 text, as the native calls that take char* expect.
+        /// </summary>
+        static public byte[] ToUtf8(string text)
+        {
+            return Encoding.UTF8.GetBytes(text + "\0");
         }
     }
 }

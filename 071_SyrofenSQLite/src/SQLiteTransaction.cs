@@ -14,6 +14,7 @@ namespace Syrofen.SQLite
         SQLiteConnection connection;
         IsolationLevel isolationLevel;
         IList<SQLiteCommand> commands;
+        bool completed;
 
         internal SQLiteTransaction(SQLiteConnection connection)
         {
@@ -45,6 +46,36 @@ namespace Syrofen.SQLite
             {
                 return connection;
             }
+        }
+
+        /// <summary>
+        /// The registered commands' statements are finalized first, so none is left running.
+        /// </summary>
+        public override void Commit()
+        {
+            FinalizeStatements();
+            connection.Execute("COMMIT TRANSACTION");
+            completed = true;
+        }
+
+        public override void Rollback()
+        {
+            FinalizeStatements();
+            connection.Execute("ROLLBACK TRANSACTION");
+            completed = true;
+        }
+
+        /// <summary>
+        /// A transaction disposed before Commit or Rollback is rolled back, so nothing of it is
+        /// kept and the connection can begin another.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && !completed && connection.State == ConnectionState.Open)
+            {
+                Rollback();
+            }
+            base.Dispose(disposing);
         }
 
         internal void RegisterCommand(SQLiteCommand command)
