@@ -130,7 +130,7 @@ namespace Syrofen.Support.OOP.Data
 
             if (logger != null)
             {
-                logger.WriteMessage(OutputLevel.Trivial, TextManager.Current["hsod_All_ExecutingScalarQuery", sqlStatement]);
+                logger.WriteMessage(OutputLevel.All, TextManager.Current["hsod_All_ExecutingScalarQuery", sqlStatement]);
             }
 
             using (SQLiteCommand command = new SQLiteCommand(sqlStatement, connection))
@@ -159,7 +159,7 @@ namespace Syrofen.Support.OOP.Data
             {
                 if (logger != null)
                 {
-                    logger.WriteMessage(OutputLevel.Trivial, TextManager.Current["hsod_All_ExecutingNonQuery", sqlStatement]);
+                    logger.WriteMessage(OutputLevel.All, TextManager.Current["hsod_All_ExecutingNonQuery", sqlStatement]);
                 }
 
                 using (SQLiteCommand command = new SQLiteCommand(sqlStatement, connection))
@@ -186,7 +186,7 @@ namespace Syrofen.Support.OOP.Data
 
             if (logger != null)
             {
-                logger.WriteMessage(OutputLevel.Trivial, TextManager.Current["hsod_All_ExecutingDatabaseReader", sqlStatement]);
+                logger.WriteMessage(OutputLevel.All, TextManager.Current["hsod_All_ExecutingDatabaseReader", sqlStatement]);
             }
 
             using (SQLiteCommand command = new SQLiteCommand(sqlStatement, connection))

@@ -190,9 +190,8 @@ namespace Syrofen.Support.OOP.FileSystem
 
         public string GetFileName()
         {
-            // Splits on a literal backslash, while GetDirectory uses DirectorySeparatorChar. The
-            // two agree on Windows.
-            int lastIndex = Path.LastIndexOf('\\');
+            // Splits on the same separator as GetDirectory, so the two halves join up again.
+            int lastIndex = Path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             return Path.Substring(lastIndex + 1);
         }
 

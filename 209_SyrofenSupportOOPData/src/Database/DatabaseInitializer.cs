@@ -65,14 +65,14 @@ namespace Syrofen.Support.OOP.Data.Database
         {
             if (Logger != null)
             {
-                Logger.WriteMessage(OutputLevel.Normal, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabase"]);
+                Logger.WriteMessage(OutputLevel.Info, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabase"]);
             }
 
             if (SQLiteLibrary.CreateSqliteDatabase(DatabasePath))
             {
                 if (Logger != null)
                 {
-                    Logger.WriteMessage(OutputLevel.Normal, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabaseSuccessful", DatabasePath.Path]);
+                    Logger.WriteMessage(OutputLevel.Info, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabaseSuccessful", DatabasePath.Path]);
                 }
 
                 // Tables come before the version is written, so a file with a version already
@@ -83,7 +83,7 @@ namespace Syrofen.Support.OOP.Data.Database
             }
             else if (Logger != null)
             {
-                Logger.WriteMessage(OutputLevel.Error, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabaseFailed", DatabasePath.Path]);
+                Logger.WriteMessage(OutputLevel.Errors, TextManager.Current["hsod_LogMessage_CreatingEmptyDatabaseFailed", DatabasePath.Path]);
             }
 
             // Returns true even when creation failed; only the error log shows the failure.
@@ -117,7 +117,7 @@ namespace Syrofen.Support.OOP.Data.Database
                 {
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel.Error, TextManager.Current["hsod_LogMessage_CouldNotGetDatabaseVersion", DatabasePath.Path]);
+                        Logger.WriteMessage(OutputLevel.Errors, TextManager.Current["hsod_LogMessage_CouldNotGetDatabaseVersion", DatabasePath.Path]);
                     }
                     return false;
                 }
@@ -125,7 +125,7 @@ namespace Syrofen.Support.OOP.Data.Database
                 dbVersion = version.Value;
                 if (Logger != null)
                 {
-                    Logger.WriteMessage(OutputLevel.Verbose, TextManager.Current["hsod_LogMessage_DatabaseVersion", DatabasePath.Path, ToStringLibrary.IntegerToString(dbVersion, false, true)]);
+                    Logger.WriteMessage(OutputLevel.Debug, TextManager.Current["hsod_LogMessage_DatabaseVersion", DatabasePath.Path, ToStringLibrary.IntegerToString(dbVersion, false, true)]);
                 }
             }
 
@@ -135,7 +135,7 @@ namespace Syrofen.Support.OOP.Data.Database
             {
                 if (Logger != null)
                 {
-                    Logger.WriteMessage(OutputLevel.Verbose, TextManager.Current["hsod_LogMessage_UpdatingDatabaseSchema"]);
+                    Logger.WriteMessage(OutputLevel.Debug, TextManager.Current["hsod_LogMessage_UpdatingDatabaseSchema"]);
                 }
 
                 try
@@ -146,14 +146,14 @@ namespace Syrofen.Support.OOP.Data.Database
 
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel.Verbose, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpdateSuccessful", DatabasePath.Path]);
+                        Logger.WriteMessage(OutputLevel.Debug, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpdateSuccessful", DatabasePath.Path]);
                     }
                 }
                 catch (Exception ex)
                 {
                     if (Logger != null)
                     {
-                        Logger.WriteMessage(OutputLevel.Error, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpdateFailed", DatabasePath.Path]);
+                        Logger.WriteMessage(OutputLevel.Errors, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpdateFailed", DatabasePath.Path]);
                         Logger.WriteException(ex, true);
                     }
                     return false;
@@ -161,7 +161,7 @@ namespace Syrofen.Support.OOP.Data.Database
             }
             else if (Logger != null)
             {
-                Logger.WriteMessage(OutputLevel.Verbose, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpToDate", DatabasePath.Path]);
+                Logger.WriteMessage(OutputLevel.Debug, TextManager.Current["hsod_LogMessage_DatabaseSchemaUpToDate", DatabasePath.Path]);
             }
             return true;
         }

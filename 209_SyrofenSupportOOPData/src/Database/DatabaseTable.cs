@@ -116,7 +116,7 @@ namespace Syrofen.Support.OOP.Data.Database
         {
             if (Logger == null)
                 return;
-            if (!Logger.OutputLevelHigherThanOrEqualTo(OutputLevel.Diagnostic))
+            if (!Logger.OutputLevelHigherThanOrEqualTo(OutputLevel.All))
                 return;
 
             TableColumnsLocked = true;
@@ -130,7 +130,7 @@ namespace Syrofen.Support.OOP.Data.Database
 
             text = text.Substring(0, text.Length - 2);
             text += ".";
-            Logger.WriteMessage(OutputLevel.Diagnostic, TextManager.Current[textManagerPrefixKey, new string[] { TableName, text }]);
+            Logger.WriteMessage(OutputLevel.All, TextManager.Current[textManagerPrefixKey, new string[] { TableName, text }]);
         }
 
         private void AddColumn(string fieldName, string dataType, DatabaseFieldOptions fieldOptions, string foreignKeyTableName, FloatingPointFormatType formatType, int formatSetting, KeyType keyType)
