@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	public class DAOException: COMException
 	{

@@ -1,7 +1,8 @@
+using System;
 using System.Collections;
 using Syrofen.Support.Support;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
 	/// Static state shared by every caller. Only one bulk load can be in progress at a time, and
@@ -47,6 +48,29 @@ namespace Syrofen.Domain.AceDaoInterop
 				}
 			}
 		}
+		/// <summary>
+		/// Adds one record read by a bulk load: its ID (the first value) to the ID collection, or each
+		/// later value to the dictionary at its position less one, under the ID. Null values are left out.
+		/// </summary>
+		public static void AddRecord(object[] values)
+		{
+			int id = Convert.ToInt32(values[0]);
+			if (m_ids != null)
+			{
+				m_ids.Add(id);
+				return;
+			}
+			for (int i = 0; i < m_blnIsDblDictionary.Length && i + 1 < values.Length; i++)
+			{
+				if (values[i + 1] is DBNull)
+					continue;
+				if (m_blnIsDblDictionary[i])
+					m_dblDictionaries[i][id] = Convert.ToDouble(values[i + 1]);
+				else
+					m_objDictionaries[i][id] = values[i + 1];
+			}
+		}
+
 		/// <summary>
 		/// This only drops the references; the dictionaries and ids themselves are left untouched.
 		/// </summary>

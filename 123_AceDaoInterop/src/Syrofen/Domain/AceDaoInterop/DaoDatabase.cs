@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 using Syrofen.Support.Support;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	public partial class DaoDatabase:IDisposable
 	{

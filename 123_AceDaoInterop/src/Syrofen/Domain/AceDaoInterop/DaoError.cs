@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
     public class DaoError
     {
@@ -33,6 +33,16 @@ namespace Syrofen.Domain.AceDaoInterop
         public unsafe int Number
         {
             get { return Module1.GetDaoErrorNumber(pError); }
+        }
+
+        public unsafe string Description
+        {
+            get { return Module1.Error(pError)->Description; }
+        }
+
+        public unsafe string Source
+        {
+            get { return Module1.Error(pError)->Source; }
         }
 
         public void Finalizer()

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	public class DaoLibrary
 	{
@@ -24,6 +24,34 @@ namespace Syrofen.Domain.AceDaoInterop
 			string result = sb.ToString();
 
 			return result;
+		}
+
+		/// <summary>
+		/// The data-definition type of a field, as ALTER TABLE ... ADD COLUMN takes it.
+		/// </summary>
+		public static string GetDdlText(DaoField field)
+		{
+			switch (field.Type)
+			{
+				case DaoType.dbBoolean: return "BIT";
+				case DaoType.dbByte: return "BYTE";
+				case DaoType.dbInteger: return "SHORT";
+				case DaoType.dbLong: return field.IsAutoIncrement ? "COUNTER" : "LONG";
+				case DaoType.dbCurrency: return "CURRENCY";
+				case DaoType.dbSingle: return "SINGLE";
+				case DaoType.dbDouble: return "DOUBLE";
+				case DaoType.dbDate: return "DATETIME";
+				case DaoType.dbText: return "TEXT(" + field.Size.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
+				case DaoType.dbLongBinary: return "LONGBINARY";
+				case DaoType.dbMemo: return "MEMO";
+				case DaoType.dbGUID: return "GUID";
+				default: return "BINARY";
+			}
+		}
+
+		public static string GetDaoText(DaoField field)
+		{
+			return GetDdlText(field);
 		}
 
 		/// <summary>

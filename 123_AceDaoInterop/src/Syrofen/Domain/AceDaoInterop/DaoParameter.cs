@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
 	/// Owns one native parameter object. Dispose deletes it once and then nulls the pointer.
@@ -40,5 +40,15 @@ namespace Syrofen.Domain.AceDaoInterop
 
 		#endregion
 
+		public object Value
+		{
+			set
+			{
+				unsafe
+				{
+					Module1.SetDaoParameterValue(pParameter, value);
+				}
+			}
+		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
 	/// Owns one native property object. Dispose deletes it once and then nulls the pointer.
@@ -28,6 +28,21 @@ namespace Syrofen.Domain.AceDaoInterop
 					m_pProperty = null;
 				}
 			}
+		}
+
+		public string Name
+		{
+			get { unsafe { return Module1.Property(m_pProperty)->Name; } }
+		}
+
+		public DaoType Type
+		{
+			get { unsafe { return (DaoType)Module1.GetDaoPropertyType(m_pProperty); } }
+		}
+
+		public object Value
+		{
+			get { unsafe { return Module1.Property(m_pProperty)->Value; } }
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	public partial class DaoQueryDef:IDisposable
 	{

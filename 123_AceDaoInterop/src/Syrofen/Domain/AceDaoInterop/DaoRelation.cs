@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
 	/// Owns a native relation together with the field wrappers cached for it. Dispose releases the
@@ -78,6 +78,44 @@ namespace Syrofen.Domain.AceDaoInterop
 
 					
 					Module1.SetDaoRelationAttributes((CDaoRelation*) pRelation, value);
+				}
+			}
+		}
+
+		public string Name
+		{
+			get { unsafe { return Module1.Relation(pRelation)->Name; } }
+		}
+
+		/// <summary>
+		/// The table on the primary side of the relation.
+		/// </summary>
+		public string PrimaryTableName
+		{
+			get { unsafe { return Module1.Relation(pRelation)->Table; } }
+		}
+
+		public string ForeignTableName
+		{
+			get { unsafe { return Module1.Relation(pRelation)->ForeignTable; } }
+		}
+
+		/// <summary>
+		/// The field pairs of the relation, wrapped once and released with the relation.
+		/// </summary>
+		public DaoField[] Fields
+		{
+			get
+			{
+				unsafe
+				{
+					if (pFields == null)
+					{
+						pFields = new DaoField[Module1.Relation(pRelation)->FieldCount];
+						for (short i = 0; i < pFields.Length; i++)
+							pFields[i] = new DaoField(Module1.GetDaoRelationField(pRelation, i));
+					}
+					return pFields;
 				}
 			}
 		}

@@ -1,4 +1,4 @@
-namespace Syrofen.Domain.AceDaoInterop {
+namespace Syrofen.Domain.DaoInterop {
 /// <summary>
 /// The values must equal the engine's field type codes, because they are passed to and compared
 /// against it unchanged, so renumbering breaks every read and write.
@@ -24,6 +24,19 @@ public enum DaoType : int {
 	dbLong = 0x04,
 	dbInteger = 0x03,
 	dbByte = 0x02,
-	dbBoolean = 0x01
+	dbBoolean = 0x01,
+	// the names that the callers use for the same codes
+	Boolean = dbBoolean,
+	Integer = dbInteger,
+	Long = dbLong,
+	Double = dbDouble,
+	IEEEDouble = dbDouble,
+	Float = dbFloat,
+	Date = dbDate,
+	Binary = dbBinary,
+	Text = dbText,
+	LongBinary = dbLongBinary,
+	Memo = dbMemo,
+	GUID = dbGUID
 } // DaoType
-} // namespace Syrofen.Domain.AceDaoInterop
+} // namespace Syrofen.Domain.DaoInterop

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	class InteropLibrary
 	{

@@ -1,4 +1,4 @@
-namespace Syrofen.Domain.AceDaoInterop {
+namespace Syrofen.Domain.DaoInterop {
 	/// <summary>
 	/// Defines possible JET engine error codes.
 	/// </summary>
@@ -12,4 +12,4 @@ namespace Syrofen.Domain.AceDaoInterop {
 		UniqueValueViolated = 3022,
 		TooManyIndicesOnTable = 3626
 	}
-} // namespace Syrofen.Domain.AceDaoInterop
+} // namespace Syrofen.Domain.DaoInterop

@@ -5,7 +5,7 @@ using System.Collections;
 
 using Syrofen.Support.Support;
 
-namespace Syrofen.Domain.AceDaoInterop
+namespace Syrofen.Domain.DaoInterop
 {
 	/// <summary>
 	/// Owns one native field object. Dispose deletes it once and then nulls the pointer, so a
@@ -44,8 +44,55 @@ namespace Syrofen.Domain.AceDaoInterop
 	
 		unsafe private CDaoField* pField;
 
-		
+		public string Name
+		{
+			get { unsafe { return Module1.OnDaoField(pField, f => ((DAO._Field*)f)->Name); } }
+		}
 
+		public DaoType Type
+		{
+			get { unsafe { return (DaoType)Module1.GetDaoFieldType(pField); } }
+		}
+
+		public int Size
+		{
+			get { unsafe { return Module1.GetDaoFieldSize(pField); } }
+		}
+
+		/// <summary>
+		/// The value in the current record; writing it needs AddNew or Edit first, and Update after.
+		/// </summary>
+		public object Value
+		{
+			get { unsafe { return Module1.OnDaoField(pField, f => ((DAO._Field*)f)->Value); } }
+			set { unsafe { Module1.OnDaoField(pField, f => { ((DAO._Field*)f)->SetValue(value); return 0; }); } }
+		}
+
+		public int Int32Value
+		{
+			get { return Convert.ToInt32(Value); }
+		}
+
+		public object DefaultValue
+		{
+			get { unsafe { return Module1.OnDaoField(pField, f => ((DAO._Field*)f)->DefaultValue); } }
+		}
+
+		/// <summary>
+		/// For a field of a relation: the matching field of the foreign table.
+		/// </summary>
+		public string ForeignName
+		{
+			get { unsafe { return Module1.OnDaoField(pField, f => ((DAO._Field*)f)->ForeignName); } }
+		}
+
+		/// <summary>
+		/// The attribute that IsDaoFieldVariableLength tests, 0x10, is the engine's auto-increment flag.
+		/// </summary>
+		public bool IsAutoIncrement
+		{
+			get { unsafe { return Module1.IsDaoFieldVariableLength(pField); } }
+		}
 	}
 
 	/// <summary>
@@ -83,8 +130,22 @@ namespace Syrofen.Domain.AceDaoInterop
 	
 		unsafe private CDaoIndex* pIndex;
 
-		
+		public string Name
+		{
+			get { unsafe { return Module1.Index(pIndex)->Name; } }
+		}
 
+		public string[] GetFieldNames()
+		{
+			unsafe
+			{
+				DAO._Index* index = Module1.Index(pIndex);
+				string[] names = new string[index->FieldCount];
+				for (int i = 0; i < names.Length; i++)
+					names[i] = index->FieldName(i);
+				return names;
+			}
+		}
 	}
 
 	public partial class DaoRecordset:IDisposable
@@ -219,15 +280,12 @@ namespace Syrofen.Domain.AceDaoInterop
 		/// <summary>
 		/// Exposed to other languages as an indexed property named "Indexes".
 		/// </summary>
-		[IndexerName("Indexes")]
-		public DaoIndex this [short indexIndex]
+		[SpecialName]
+		public DaoIndex get_Indexes(short indexIndex)
 		{
-			get
-			{
 				DaoIndex index = IndexCacheByIndex(indexIndex);
 
 				return index;
-			}
 		}
 
 		#endregion

@@ -1,0 +1,271 @@
+// Stand-in for the DAO engine's file reader (outside code): hands reading of .mdb files on to
+// Debian's mdbtools and turns their text output into typed rows.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace DAO
+{
+	internal sealed class ColumnSchema
+	{
+		public string Name;
+		public short Type;
+		public int Size;
+	}
+
+	internal sealed class IndexSchema
+	{
+		public string Name;
+		public bool Primary;
+		public List<string> Fields = new List<string>();
+	}
+
+	internal sealed class RelationSchema
+	{
+		public string Name, Table, ForeignTable;
+		public List<string> Fields = new List<string>(), ForeignFields = new List<string>();
+	}
+
+	internal sealed class TableSchema
+	{
+		public string Name;
+		public List<ColumnSchema> Columns = new List<ColumnSchema>();
+		public List<IndexSchema> Indexes = new List<IndexSchema>();
+	}
+
+	internal static class MdbTools
+	{
+		private const char Null = '\u0001';
+
+		internal static string Run(string tool, string input, params string[] arguments)
+		{
+			StringBuilder line = new StringBuilder();
+			foreach (string argument in arguments)
+				line.Append(" \"").Append(argument.Replace("\\", "\\\\").Replace("\"", "\\\"")).Append('"');
+			ProcessStartInfo start = new ProcessStartInfo(tool, line.ToString())
+			{
+				UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
+				RedirectStandardInput = input != null, StandardOutputEncoding = Encoding.UTF8
+			};
+			start.EnvironmentVariables["LC_ALL"] = "C.UTF-8";
+			using (Process process = Process.Start(start))
+			{
+				if (input != null)
+				{
+					process.StandardInput.Write(input);
+					process.StandardInput.Close();
+				}
+				var error = process.StandardError.ReadToEndAsync();
+				string output = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				if (process.ExitCode != 0 || (tool == "mdb-sql" && error.Result.Trim().Length > 0))
+					throw Jet.Error(3001, tool + ": " + error.Result.Trim());
+				return output;
+			}
+		}
+
+		internal static List<string> TableNames(string file)
+		{
+			List<string> names = new List<string>();
+			foreach (string name in Run("mdb-tables", null, "-1", file).Split('\n'))
+				if (name.Trim().Length > 0) names.Add(name.TrimEnd('\r'));
+			return names;
+		}
+
+		internal static Dictionary<string, TableSchema> Schema(string file, List<RelationSchema> relations)
+		{
+			var tables = new Dictionary<string, TableSchema>(StringComparer.OrdinalIgnoreCase);
+			TableSchema table = null;
+			foreach (string raw in Run("mdb-schema", null, "--indexes", "--relations", file, "access").Split('\n'))
+			{
+				string line = raw.Trim();
+				Match m;
+				if ((m = Regex.Match(line, @"^CREATE TABLE \[(.+)\]$")).Success)
+				{
+					table = new TableSchema { Name = m.Groups[1].Value };
+					tables[table.Name] = table;
+				}
+				else if (table != null && (m = Regex.Match(line, @"^\[(.+?)\]\s+(.+?),?$")).Success)
+				{
+					table.Columns.Add(Column(m.Groups[1].Value, m.Groups[2].Value.Trim()));
+				}
+				else if (line.StartsWith(");"))
+				{
+					table = null;
+				}
+				else if ((m = Regex.Match(line, @"^ALTER TABLE \[(.+?)\] ADD CONSTRAINT \[(.+?)\] PRIMARY KEY \((.+)\)")).Success
+					|| (m = Regex.Match(line, @"^CREATE (?:UNIQUE )?INDEX \[(?<2>.+?)\] ON \[(?<1>.+?)\] \((?<3>.+)\)")).Success)
+				{
+					TableSchema owner;
+					if (!tables.TryGetValue(m.Groups[1].Value, out owner)) continue;
+					IndexSchema index = new IndexSchema { Name = m.Groups[2].Value, Primary = line.Contains("PRIMARY KEY") };
+					if (index.Name.StartsWith(owner.Name + "_")) index.Name = index.Name.Substring(owner.Name.Length + 1);
+					index.Fields.AddRange(Names(m.Groups[3].Value));
+					owner.Indexes.Add(index);
+				}
+				else if ((m = Regex.Match(line, @"^ALTER TABLE \[(.+?)\] ADD CONSTRAINT \[(.+?)\] FOREIGN KEY \((.+?)\) REFERENCES \[(.+?)\]\s*\((.+?)\)")).Success)
+				{
+					RelationSchema relation = new RelationSchema { ForeignTable = m.Groups[1].Value, Name = m.Groups[2].Value, Table = m.Groups[4].Value };
+					relation.ForeignFields.AddRange(Names(m.Groups[3].Value));
+					relation.Fields.AddRange(Names(m.Groups[5].Value));
+					relations.Add(relation);
+				}
+			}
+			return tables;
+		}
+
+		private static IEnumerable<string> Names(string list)
+		{
+			foreach (Match m in Regex.Matches(list, @"\[(.+?)\]"))
+				yield return m.Groups[1].Value;
+		}
+
+		/// <summary>
+		/// Field type codes of the engine for the type names that mdb-schema writes.
+		/// </summary>
+		private static ColumnSchema Column(string name, string type)
+		{
+			Match size = Regex.Match(type, @"\((\d+)\)");
+			string kind = Regex.Replace(type, @"\s*\(.*$", "");
+			short code;
+			switch (kind)
+			{
+				case "Boolean": code = 1; break;
+				case "Byte": code = 2; break;
+				case "Integer": code = 3; break;
+				case "Long Integer": code = 4; break;
+				case "Currency": code = 5; break;
+				case "Single": code = 6; break;
+				case "Double": code = 7; break;
+				case "DateTime": code = 8; break;
+				case "Text": code = 10; break;
+				case "OLE": code = 11; break;
+				case "Memo/Hyperlink": code = 12; break;
+				case "Replication ID": code = 15; break;
+				case "Numeric": code = 19; break;
+				default: code = 9; break;
+			}
+			int width = size.Success ? int.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture) : FixedSize(code);
+			return new ColumnSchema { Name = name, Type = code, Size = width };
+		}
+
+		private static int FixedSize(short code)
+		{
+			switch (code)
+			{
+				case 1: case 2: return 1;
+				case 3: return 2;
+				case 4: case 6: return 4;
+				case 15: return 16;
+				default: return 8;
+			}
+		}
+
+		/// <summary>
+		/// A whole table through mdb-export: tab-separated, escaped, nulls marked, dates in ISO form.
+		/// </summary>
+		internal static DataTable ReadTable(string file, TableSchema table)
+		{
+			string text = Run("mdb-export", null, "-d", "\t", "-Q", "-e", "-0", Null.ToString(),
+				"-D", "%Y-%m-%dT%H:%M:%S", "-T", "%Y-%m-%dT%H:%M:%S", "-b", "hex", file, table.Name);
+			List<string> lines = new List<string>(text.Split('\n'));
+			return Rows(table.Name, lines, '\t', true, delegate(string name) { return table.Columns.Find(c => c.Name == name); });
+		}
+
+		/// <summary>
+		/// A SELECT through mdb-sql, which runs single-table queries; the columns take the types of
+		/// the table named after FROM.
+		/// </summary>
+		internal static DataTable Query(string file, string sql, Dictionary<string, TableSchema> schema)
+		{
+			string text = Run("mdb-sql", sql.Trim().TrimEnd(';') + "\ngo\n", "-P", "-F", "-d", "\u001f", file);
+			List<string> lines = new List<string>(text.Split('\n'));
+			while (lines.Count > 0 && lines[0].Trim().Length == 0) lines.RemoveAt(0);
+			Match from = Regex.Match(sql, @"\bFROM\s+\[?([^\]\s;]+)\]?", RegexOptions.IgnoreCase);
+			TableSchema table = null;
+			if (from.Success) schema.TryGetValue(from.Groups[1].Value, out table);
+			return Rows(from.Success ? from.Groups[1].Value : "Query", lines, '\u001f', false,
+				delegate(string name) { return table == null ? null : table.Columns.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); });
+		}
+
+		private static DataTable Rows(string name, List<string> lines, char delimiter, bool escaped, Func<string, ColumnSchema> column)
+		{
+			DataTable data = new DataTable(name) { Locale = CultureInfo.InvariantCulture };
+			if (lines.Count == 0 || lines[0].Length == 0) return data;
+			List<ColumnSchema> columns = new List<ColumnSchema>();
+			foreach (string header in lines[0].TrimEnd('\r').Split(delimiter))
+			{
+				ColumnSchema c = column(header) ?? new ColumnSchema { Name = header, Type = 10, Size = 255 };
+				columns.Add(c);
+				data.Columns.Add(header, ClrType(c.Type)).ExtendedProperties["DaoType"] = c;
+			}
+			for (int i = 1; i < lines.Count; i++)
+			{
+				string line = lines[i].TrimEnd('\r');
+				if (line.Length == 0 && columns.Count > 1) continue;
+				string[] cells = line.Split(delimiter);
+				object[] values = new object[columns.Count];
+				for (int c = 0; c < columns.Count; c++)
+				{
+					string cell = c < cells.Length ? cells[c] : "";
+					values[c] = Value(escaped ? Unescape(cell) : cell, columns[c].Type, escaped);
+				}
+				data.Rows.Add(values);
+			}
+			data.AcceptChanges();
+			return data;
+		}
+
+		private static string Unescape(string cell)
+		{
+			return Regex.Replace(cell, @"\\([tnr\\])", m => m.Groups[1].Value == "t" ? "\t" : m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "r" ? "\r" : "\\");
+		}
+
+		internal static Type ClrType(short type)
+		{
+			switch (type)
+			{
+				case 1: return typeof(bool);
+				case 2: return typeof(byte);
+				case 3: return typeof(short);
+				case 4: return typeof(int);
+				case 5: return typeof(decimal);
+				case 6: return typeof(float);
+				case 7: case 19: return typeof(double);
+				case 8: return typeof(DateTime);
+				case 9: case 11: return typeof(byte[]);
+				case 15: return typeof(Guid);
+				default: return typeof(string);
+			}
+		}
+
+		private static object Value(string cell, short type, bool nullMarked)
+		{
+			if (nullMarked ? cell == Null.ToString() : cell.Length == 0)
+				return DBNull.Value;
+			CultureInfo inv = CultureInfo.InvariantCulture;
+			switch (type)
+			{
+				case 1: return cell != "0";
+				case 2: return byte.Parse(cell, inv);
+				case 3: return short.Parse(cell, inv);
+				case 4: return int.Parse(cell, inv);
+				case 5: return decimal.Parse(cell, NumberStyles.Any, inv);
+				case 6: return float.Parse(cell, NumberStyles.Any, inv);
+				case 7: case 19: return double.Parse(cell, NumberStyles.Any, inv);
+				case 8: return DateTime.Parse(cell, inv);
+				case 9: case 11:
+					byte[] bytes = new byte[cell.Length / 2];
+					for (int i = 0; i < bytes.Length; i++) bytes[i] = Convert.ToByte(cell.Substring(2 * i, 2), 16);
+					return bytes;
+				case 15: return new Guid(cell);
+				default: return cell;
+			}
+		}
+	}
+}
