@@ -88,7 +88,7 @@ namespace Syrofen.Support.NumericalMethods.RootFinding
 
         #region constructor
         public Polynomial() { }
-        public Polynomial(double[] aCoefficientList)
+        public Polynomial(params double[] aCoefficientList)
         {
             m_doubleCoefficientList = aCoefficientList;
         }
