@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Reflection;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.NumericalMethods.Exceptions;
 using Syrofen.Support.NumericalMethods.RootFinding;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
 {
@@ -23,6 +21,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
         private double m_DepthGoal;
         private double m_StationGoal;
         private System.Collections.ArrayList m_DepthSteps = new System.Collections.ArrayList();
+        private bool m_IsGivenUpstream;
 
         #endregion Private Fields
         //*************************************
@@ -405,6 +404,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
             // Start depth is checked before length and step count. A dry start returns a flat zero
             // line even when the other inputs are invalid.
             messages = "";
+            m_IsGivenUpstream = false;
             bool profileIsFinished = false;
             PreCalculateOnePipePointsGivenDownstream(ref aReach);
             if (aReach.Station1.Depth <= 0.0)
@@ -506,7 +506,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
                 {
                     normalDepth = 0.0;
                 }
-                if (aReach.Profile.BoundaryTypeGivenDownstream == GraduallyVariedFlowDepthBoundaryType.Normal)
+                if (aReach.Profile.BoundaryTypeGivenDownstream == GraduallyVariedFlowDepthBoundaryType.NormalDepth)
                 {
                     normalDepth = aReach.NormalDepth;
                 }
@@ -596,6 +596,117 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
         }
 
 
+        /// <summary>
+        /// Steps the depth from startDepth toward the profile's depth goal in numberOfSteps equal
+        /// increments (see SetupDepthsUsingStepsGivenDownstream); each step's length comes from the
+        /// reach's DeltaX. Returns true when the profile is finished: it reached
+        /// distanceBoundaryOrGoal (the end depth is then solved exactly at that distance), or it
+        /// reached a depth goal that it keeps to the end. Returns false when it reached a critical,
+        /// conjugate or full depth inside the reach, where the next profile type takes over.
+        /// </summary>
+        /// <param name="numberOfSteps">The number of steps to use in the profile increment section.</param>
+        /// <param name="aReach">The backwater subreach.</param>
+        /// <param name="startDepth">The depth at the first station.</param>
+        /// <param name="startDistance">The distance of the first station.</param>
+        /// <param name="depthBoundaryOrGoal">The depth at which this profile type ends.</param>
+        /// <param name="distanceBoundaryOrGoal">The distance at which the profile ends.</param>
+        public override bool CalculateProfileUsingStepsGivenDownstream(int numberOfSteps,
+                                                          IGraduallyVariedFlowSubreach aReach,
+                                                          double startDepth, double startDistance,
+                                                          double depthBoundaryOrGoal, double distanceBoundaryOrGoal)
+        {
+            return this.CalculateProfileUsingSteps(false, numberOfSteps, aReach, startDepth, startDistance,
+                                                   depthBoundaryOrGoal, distanceBoundaryOrGoal);
+        }
+
+        /// <summary>
+        /// Calculate the depth profile when the upstream depth is known (frontwater). Distances are
+        /// measured downstream from the upstream end, and the depth found at the downstream end is
+        /// passed back through downstreamDepth.
+        /// </summary>
+        /// <param name="aReach">The backwater subreach, with Station1.Depth the upstream depth.</param>
+        /// <param name="downstreamDepth">Receives the depth at the downstream end.</param>
+        /// <param name="numberOfSteps">The number of steps to use in the profile increment section.</param>
+        /// <param name="messages">An output string used during automated testing.</param>
+        public ArrayList CalculateOnePipePointsGivenUpstream(IGraduallyVariedFlowSubreach aReach, ref double downstreamDepth, double numberOfSteps, out string messages)
+        {
+            messages = "";
+            m_IsGivenUpstream = true;
+            if (aReach.Station1.Depth <= 0.0)
+            {
+                ProfilePoints.Add(new Point(0.0, 0.0));
+                ProfilePoints.Add(new Point(aReach.LengthGoal, 0.0));
+                downstreamDepth = 0.0;
+                return this.ProfilePoints;
+            }
+            if (aReach.LengthGoal <= 0.0)
+            {
+                throw new InvalidLengthException("Length must be greater than zero.");
+            }
+            if (numberOfSteps <= 0)
+            {
+                throw new InvalidNumberOfStepsException("Number Of Steps must be greater than zero.");
+            }
+
+            // The frontwater classification fixes one profile type and its depth goal for the
+            // whole reach; a goal reached early is held to the downstream end.
+            this.SetProfileGivenUpstream(ref aReach, ref messages);
+            if (double.IsNaN(aReach.Station1.Distance))
+            {
+                aReach.Station1.Distance = 0.0;
+            }
+            this.CalculateProfileUsingSteps(true, (int)numberOfSteps, aReach, aReach.Station1.Depth, aReach.Station1.Distance,
+                                            aReach.Profile.DepthGoal, aReach.Station1.Distance + aReach.LengthGoal);
+            this.TestProfileDescriptionIsPressureOrUniformFlow(aReach);
+            downstreamDepth = this.EndDepth(false);
+            return this.ProfilePoints;
+        }
+
+        /// <summary>
+        /// The mean of the two end depths over the rise; NaN without a positive Height or a profile.
+        /// </summary>
+        /// <param name="aReach">The backwater subreach.</param>
+        public double CalculateAverageEndDepthOverRise(IGraduallyVariedFlowSubreach aReach)
+        {
+            if (aReach.Height > 0.0)
+            {
+                return ((this.EndDepth(true) + this.EndDepth(false)) / 2.0) / aReach.Height;
+            }
+            return double.NaN;
+        }
+
+        /// <summary>
+        /// The fall of the hydraulic grade over the reach: upstream invert (slope times length)
+        /// plus upstream depth, less the downstream depth. The result is also stored on the reach.
+        /// </summary>
+        /// <param name="aReach">The backwater subreach.</param>
+        public double CalculateHeadloss(IGraduallyVariedFlowSubreach aReach)
+        {
+            double upstreamDepth = m_IsGivenUpstream ? this.EndDepth(true) : this.EndDepth(false);
+            double downstreamDepth = m_IsGivenUpstream ? this.EndDepth(false) : this.EndDepth(true);
+            GraduallyVariedFlowCalculator calculator = new GraduallyVariedFlowCalculator();
+            aReach.Headloss = calculator.CalculateHeadloss(
+                calculator.CalculateHydraulicGrade(aReach.ChannelSlope * aReach.LengthGoal, upstreamDepth),
+                calculator.CalculateHydraulicGrade(0.0, downstreamDepth));
+            return aReach.Headloss;
+        }
+
+        /// <summary>
+        /// Velocity at the downstream end of the profile. backwaterType 0 means the profile was
+        /// computed from the downstream end (backwater), any other value from the upstream end.
+        /// </summary>
+        public double CalculateDownstreamVelocity(IGraduallyVariedFlowSubreach aReach, int backwaterType)
+        {
+            return this.CalculateVelocityAtDepth(aReach, this.EndDepth(backwaterType == 0));
+        }
+
+        /// <summary>
+        /// Velocity at the upstream end of the profile; backwaterType as for CalculateDownstreamVelocity.
+        /// </summary>
+        public double CalculateUpstreamVelocity(IGraduallyVariedFlowSubreach aReach, int backwaterType)
+        {
+            return this.CalculateVelocityAtDepth(aReach, this.EndDepth(backwaterType != 0));
+        }
         #endregion Public Methods
         //*************************************
         #region Protected Methods
@@ -1572,6 +1683,166 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
                     aReach.NormalDepth = aReach.Station1.Depth + .000001;
                 }
             }
+        }
+
+        /// <summary>
+        /// Marks the finished profile as pressure flow when every station of a closed conduit is at
+        /// or above the crown, and as no varied profile (EMPTY) when every station sits at normal
+        /// depth, i.e. uniform flow.
+        /// </summary>
+        /// <param name="aReach">The backwater subreach.</param>
+        protected void TestProfileDescriptionIsPressureOrUniformFlow(IGraduallyVariedFlowSubreach aReach)
+        {
+            if (ProfilePoints.Count == 0)
+            {
+                return;
+            }
+            bool isPressure = !aReach.IsOpenChannel && aReach.Height > 0;
+            bool isUniform = !double.IsNaN(aReach.NormalDepth) && aReach.NormalDepth > 0;
+            foreach (Point point in ProfilePoints)
+            {
+                isPressure = isPressure && point.Y >= aReach.Height;
+                isUniform = isUniform && Math.Abs(point.Y - aReach.NormalDepth) <= 0.000001 * aReach.NormalDepth;
+            }
+            if (isPressure)
+            {
+                m_ProfileDescription = GraduallyVariedFlowProfileType.PRESSURE;
+            }
+            else if (isUniform)
+            {
+                m_ProfileDescription = GraduallyVariedFlowProfileType.EMPTY;
+            }
+        }
+
+        /// <summary>
+        /// Shared stepping of CalculateProfileUsingStepsGivenDownstream and the frontwater
+        /// calculation. Given downstream, each step adds DeltaX to the distance; given upstream it
+        /// subtracts it, and the distances recorded are lengths from the start station.
+        /// </summary>
+        private bool CalculateProfileUsingSteps(bool givenUpstream, int numberOfSteps, IGraduallyVariedFlowSubreach aReach,
+                                                double startDepth, double startDistance,
+                                                double depthBoundaryOrGoal, double distanceBoundaryOrGoal)
+        {
+            this.NumberOfProfileSteps = numberOfSteps;
+            this.StationStart = startDistance;
+            this.StationGoal = distanceBoundaryOrGoal;
+            this.LengthGoal = Math.Abs(distanceBoundaryOrGoal - startDistance);
+            this.DepthGoal = depthBoundaryOrGoal;
+
+            aReach.Station1.Depth = startDepth;
+            aReach.Station1.Distance = startDistance;
+            aReach.Station2.Copy(aReach.Station1);
+            this.AddProfilePoint(aReach, givenUpstream);
+
+            if (givenUpstream)
+            {
+                this.SetupDepthsUsingStepsGivenUpstream(aReach, numberOfSteps);
+            }
+            else
+            {
+                this.SetupDepthsUsingStepsGivenDownstream(aReach, numberOfSteps);
+            }
+
+            for (int i = 1; i < DepthSteps.Count; i++)
+            {
+                aReach.Station1.Copy(aReach.Station2);
+                aReach.Station2.Depth = (double)DepthSteps[i];
+                aReach.Station2.Distance = givenUpstream ? aReach.Station1.Distance - aReach.DeltaX
+                                                         : aReach.Station1.Distance + aReach.DeltaX;
+
+                if (this.ProfileLengthUsingStation(aReach.Station2) >= this.LengthGoal)
+                {
+                    // The step passed the end of the reach. The end depth is solved at the goal,
+                    // on the side of the start toward which the steps run.
+                    double endDistance = (aReach.Station2.Distance >= startDistance) ? startDistance + this.LengthGoal
+                                                                                     : startDistance - this.LengthGoal;
+                    double endDepth;
+                    if (!givenUpstream && aReach.Profile.IsFrontWater)
+                    {
+                        endDepth = this.CalculateEndDepthOfHydraulicallyShortFrontwaterProfileGivenDownstreamImpl(aReach, endDistance);
+                    }
+                    else if (givenUpstream)
+                    {
+                        endDepth = this.CalculateDepthAtEndStationByConvergenceGivenUpstream(aReach, endDistance);
+                    }
+                    else
+                    {
+                        endDepth = this.CalculateDepthAtEndStationByConvergenceGivenDownstream(aReach, endDistance);
+                    }
+                    aReach.Station2.Depth = endDepth;
+                    aReach.Station2.Distance = endDistance;
+                    this.AddProfilePoint(aReach, givenUpstream);
+                    return true;
+                }
+                this.AddProfilePoint(aReach, givenUpstream);
+            }
+
+            // The depth goal was reached inside the reach. A critical, conjugate or full depth
+            // hands over to the next profile type from this station on; any other goal (normal
+            // depth above all) is held to the end of the reach.
+            GraduallyVariedFlowDepthBoundaryType boundary = givenUpstream ? aReach.Profile.BoundaryTypeGivenUpstream
+                                                                          : aReach.Profile.BoundaryTypeGivenDownstream;
+            bool hasMoved = this.ProfileLengthUsingStation(aReach.Station2) > 0.0;
+            if (!givenUpstream && hasMoved
+                && (boundary == GraduallyVariedFlowDepthBoundaryType.CriticalDepth
+                    || boundary == GraduallyVariedFlowDepthBoundaryType.NormalDepthConjugate
+                    || boundary == GraduallyVariedFlowDepthBoundaryType.Full))
+            {
+                aReach.Station1.Copy(aReach.Station2);
+                return false;
+            }
+            aReach.Station2.Distance = (distanceBoundaryOrGoal >= startDistance) ? startDistance + this.LengthGoal
+                                                                                 : startDistance - this.LengthGoal;
+            this.AddProfilePoint(aReach, givenUpstream);
+            return true;
+        }
+
+        /// <summary>
+        /// Records Station2 as a profile point unless it repeats the last point.
+        /// </summary>
+        private void AddProfilePoint(IGraduallyVariedFlowSubreach aReach, bool givenUpstream)
+        {
+            double distance = givenUpstream ? this.StationStart + this.ProfileLengthUsingStation(aReach.Station2)
+                                            : aReach.Station2.Distance;
+            double depth = aReach.Station2.Depth;
+            if (ProfilePoints.Count > 0)
+            {
+                Point last = (Point)ProfilePoints[ProfilePoints.Count - 1];
+                if (last.X == distance && last.Y == depth)
+                {
+                    return;
+                }
+            }
+            ProfilePoints.Add(new Point(distance, depth));
+            this.AddStationToCollection(aReach.Station2, distance, depth);
+        }
+
+        /// <summary>
+        /// Depth of the profile point nearest the start (distance 0) or farthest from it; NaN
+        /// before a profile is calculated.
+        /// </summary>
+        private double EndDepth(bool atStart)
+        {
+            double depth = double.NaN;
+            double distance = double.NaN;
+            foreach (Point point in ProfilePoints)
+            {
+                if (double.IsNaN(distance) || (atStart ? point.X < distance : point.X > distance))
+                {
+                    distance = point.X;
+                    depth = point.Y;
+                }
+            }
+            return depth;
+        }
+
+        private double CalculateVelocityAtDepth(IGraduallyVariedFlowSubreach aReach, double depth)
+        {
+            double savedDepth = aReach.Station2.Depth;
+            aReach.Station2.Depth = depth;
+            double velocity = aReach.Station2.Velocity;
+            aReach.Station2.Depth = savedDepth;
+            return velocity;
         }
 
         #endregion Protected Methods

@@ -2,7 +2,6 @@ using System;
 
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 
 

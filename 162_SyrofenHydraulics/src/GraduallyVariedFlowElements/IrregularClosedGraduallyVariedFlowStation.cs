@@ -1,6 +1,5 @@
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 
 

@@ -1,7 +1,5 @@
 using Syrofen.Hydraulics.UniformFlowSections;
-using Opti=Syrofen.Support.Optimization;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 
 

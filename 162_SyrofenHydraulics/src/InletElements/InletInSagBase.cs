@@ -12,17 +12,17 @@ namespace Syrofen.Hydraulics.InletElements
 		{
 			switch (aGrateType)
 			{
-				case (int)GrateType.P_1_7_8BAR:
+				case (int)GrateType.P50_MM:
 					return 0.90;
-				case (int)GrateType.P_1_BAR:
+				case (int)GrateType.P30_MM:
 					return 0.6;
-				case (int)GrateType.P_1_8TH_BAR:
+				case (int)GrateType.RETICULINE:
 					return 0.35;
 				case (int)GrateType.CURVED_VANE:
-				case (int)GrateType.TILTED_BAR:
+				case (int)GrateType.FORTYFIVE_DEGREE_TILT_BAR:
+				case (int)GrateType.THIRTY_DEGREE_TILT_BAR:
 					return 0.34;
-				case (int)GrateType.TILTED_V_GATHER_RIGHT:
-				case (int)GrateType.TILTED_V_GATHER_LEFT:
+				case (int)GrateType.P50_MM_X_100_MM:
 					return 0.80;
 				default:
 					return 0.0;

@@ -133,13 +133,13 @@ namespace Syrofen.Hydraulics.UniformFlowSections
 
         #region implementation for SWMM like conventions
 
-        protected override SWMMConvergingTopClosedSection.MaxDischargeDepthFunction InitiateMaxDischargeDepthFunction()
+        protected override MaxDischargeDepthFunction InitiateMaxDischargeDepthFunction()
         {
             var maxDepthFunction = new CatenaryArchMaxDischargeDepthFunction(m_Roughness, m_KinematicViscosity, m_FrictionSlope, m_FrictionMethod, m_Rise);
             return maxDepthFunction;
         }
 
-        protected override SWMMConvergingTopClosedSection.NormalDepthFunction InitiateNormalDepthFunction(double roughness, double frictionSlope, double rise, double discharge, double kinematicViscosity, IFrictionMethod frictionMethod)
+        protected override NormalDepthFunction InitiateNormalDepthFunction(double roughness, double frictionSlope, double rise, double discharge, double kinematicViscosity, IFrictionMethod frictionMethod)
         {
             return new CatenaryArchDepthFunction(rise,frictionMethod,  discharge, frictionSlope, roughness, kinematicViscosity);
         }

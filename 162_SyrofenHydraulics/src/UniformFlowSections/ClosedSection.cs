@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Support.NumericalMethods.RootFinding;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Hydraulics.CrossSectionEditor;
 using Syrofen.Hydraulics.FrictionMethods;
 
 namespace Syrofen.Hydraulics.UniformFlowSections

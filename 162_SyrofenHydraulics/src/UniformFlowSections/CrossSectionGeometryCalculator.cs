@@ -133,7 +133,7 @@ namespace Syrofen.Hydraulics.UniformFlowSections
                     double leftSideSlope = parameters[0];
                     double rightSideSlope = parameters[1];
                     double bottomWidth = parameters[2];
-                    TrapezoidalSection trapSection = new TrapezoidalSection(leftSideSlope, rightSideSlope, bottomWidth);
+                    TrapezoidalSection trapSection = new TrapezoidalSection(bottomWidth, leftSideSlope, rightSideSlope);
                     return trapSection;
                 case (int)ConduitShapeTables.RectRoundBottom:
                     double bottomRadius = parameters[0];

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.NumericalMethods.Interpolation;
-using Syrofen.Hydraulics.Unsteady;
 using System.IO;
 
 namespace Syrofen.Hydraulics.UniformFlowSections

@@ -4,7 +4,7 @@ namespace Syrofen.Hydraulics.VolumeElements
     /// Base for prismatic chambers: cross-section area times length, scaled by a storage
     /// percentage.
     /// </summary>
-    public abstract class CrossSectionalAreaVolume : VolumeComponent, Syrofen.Hydraulics.IStorageChamber
+    public abstract class CrossSectionalAreaVolume : VolumeComponent, IStorageChamber
     {
         /// <summary>
         /// Defaults to 100 percent, meaning the full interior area counts as storage.
