@@ -17,6 +17,10 @@ namespace Syrofen.LicensingFacade
         OpenPlantModeler = 9,
         OutlookConnector = 10,
         SharePointConnector = 11,
-        ProjectWise = 12
+        ProjectWise = 12,
+        Browser = 13,
+        BentleyCloudServicesApplication = 14,
+        BentleyCloudServicesBentleyAccount = 15,
+        StandaloneWithBentleyAccountSupport = 16
     }
 }

@@ -2,9 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 
 using Syrofen.Support;
-using Syrofen.Support.AddIn;
-using Syrofen.Support.Application;
-using Syrofen.Support.Licensing;
 using Syrofen.Support.Support;
 
 namespace Syrofen.LicensingFacade

@@ -56,17 +56,20 @@ namespace Syrofen.LicensingFacade
         }
 
         /// <summary>
-        /// Write-only property that sets the activation license key to be used in checking out
-        /// HIP features.
+        /// Gets or sets the activation license key to be used in checking out HIP features.
         /// </summary>
         /// <params name="pUstrActivationKey">The activation licens key to set</params>
         /// <remarks>
-        /// Getting this property is not supported. Use IsActivated getter to determine whether
-        /// HIP license server name has been set.  
+        /// The getter reads the key back from the license client. Use IsActivated getter to
+        /// determine whether HIP license server name has been set.  
         /// Date created  : 1/11/2007 3:25:20 PM
         /// </remarks>
         public string ActivationKey
         {
+            get
+            {
+                return Module1.LicenseClient_GetActivationKey();
+            }
             set
             {
                 UnmanagedString pUstrActivationKey = null;
@@ -88,16 +91,20 @@ namespace Syrofen.LicensingFacade
         }
         
         /// <summary>
-        /// Write-only property that sets the name of the Select server.
+        /// Gets or sets the name of the Select server.
         /// </summary>
         /// <params name="pUstrServerName">The Select server name</params>
         /// <remarks>
-        /// Getting this property is not supported. Use IsActivated getter to determine whether
-        /// the Select server name has been set.  
+        /// The getter reads the name back from the license client. Use IsActivated getter to
+        /// determine whether the Select server name has been set.  
         /// Date created  : 1/11/2007 3:25:20 PM
         /// </remarks>
         public string SelectServerName
         {
+            get
+            {
+                return Module1.LicenseClient_GetServerName();
+            }
             set
             {
                 UnmanagedString pUstrServerName = null;
@@ -113,6 +120,17 @@ namespace Syrofen.LicensingFacade
                 }
                 Module1.LicenseClient_SetServerName(pUstrServerName.ToLPCTSTR());
                 pUstrServerName.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Gets the id of the site, as the license client knows it from the activation.
+        /// </summary>
+        public string ID
+        {
+            get
+            {
+                return Module1.LicenseClient_GetSiteID();
             }
         }
 
