@@ -14,27 +14,18 @@ using Bentley.DesignSync.Support;
 using Bentley.DgnECPlugin;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Connection;
-using Bentley.ECObjects.Diagnostics;
 using Bentley.ECObjects.Instance;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem;
-using Bentley.ECSystem.Configuration;
-using Bentley.ECSystem.Logging;
 using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Persistence;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Sync.Logging;
-using Bentley.ECSystem.Sync.Persistence;
-using Bentley.ECSystem.Sync.Repository;
 using Syrofen.DesignSynchronizer.Support;
-using Bentley.ECSystem.Sync.Session;
 using Bentley.ECExchange;
 using Bentley.ECExchange.Differencing;
-using Bentley.DgnPlatformNET.FileIO;
 using System.Collections;
 using System.Runtime.Serialization;
-using Bentley.Collections;
 
 namespace Syrofen.DesignSynchronizer.Application
 {

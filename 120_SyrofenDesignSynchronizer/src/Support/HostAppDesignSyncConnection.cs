@@ -4,19 +4,12 @@ using Bentley.DesignSync.Differencing;
 using Bentley.DesignSync.Interfaces;
 using Bentley.EC.Persistence;
 using Bentley.EC.Persistence.Connection;
-using Bentley.ECObjects.Diagnostics;
 using Bentley.ECObjects.Schema;
 using Bentley.ECSystem;
-using Bentley.ECSystem.Configuration;
-using Bentley.ECSystem.Logging;
 using Bentley.ECSystem.Operations;
 using Bentley.ECSystem.Persistence;
 using Bentley.ECSystem.Repository;
 using Bentley.ECSystem.Session;
-using Bentley.ECSystem.Sync.Logging;
-using Bentley.ECSystem.Sync.Persistence;
-using Bentley.ECSystem.Sync.Repository;
-using Bentley.ECSystem.Sync.Session;
 using Bentley.ECExchange;
 using System.IO;
 
@@ -72,6 +65,22 @@ namespace Syrofen.DesignSynchronizer.Support
     public override string GetWorkingDirectory()
     {
       return m_workingDirectory;
+    }
+
+    /// <summary>
+    /// Gives the library this host's hasher, which matches instances by their ElementID.
+    /// </summary>
+    public override Bentley.ECExchange.Differencing.InstanceHasher GetInstanceHasher()
+    {
+      return m_instanceHasher;
+    }
+
+    /// <summary>
+    /// Gives the library this host's comparer of matched instances.
+    /// </summary>
+    public override DesignSyncInstanceComparer GetInstanceComparer()
+    {
+      return m_instanceComparer;
     }
   }
 }
