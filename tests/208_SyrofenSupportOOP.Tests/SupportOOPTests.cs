@@ -80,7 +80,7 @@ namespace Syrofen.Support.OOP.Tests
             {
                 "; storm sewer settings",
                 "Count 12   ; trailing comment",
-                "Ratio 1.5",
+                "Ratio = 1.5",
                 "Enabled TRUE",
                 "Title \"Storm water\"",
                 "Widths \"1.8, 2.3\"",

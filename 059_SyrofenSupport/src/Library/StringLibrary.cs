@@ -203,7 +203,8 @@ namespace Syrofen.Support.Library
 
 		/// <summary>
 		/// The words of a command line, split at white space outside double quotes; the quotes
-		/// stay with their word.
+		/// stay with their word, and an "=" standing as a word of its own is dropped (settings
+		/// lines are written "Key = Value").
 		/// </summary>
 		public static string[] GetCommandLineArguments(string astring)
 		{
@@ -218,18 +219,18 @@ namespace Syrofen.Support.Library
 				}
 				if (char.IsWhiteSpace(c) && !quoted)
 				{
-					if (current.Length > 0)
+					if (current.Length > 0 && current.ToString() != "=")
 					{
 						arguments.Add(current.ToString());
-						current.Length = 0;
 					}
+					current.Length = 0;
 				}
 				else
 				{
 					current.Append(c);
 				}
 			}
-			if (current.Length > 0)
+			if (current.Length > 0 && current.ToString() != "=")
 			{
 				arguments.Add(current.ToString());
 			}
@@ -267,6 +268,14 @@ namespace Syrofen.Support.Library
 				return trimmed.Substring(0, trimmed.Length - 1).TrimEnd();
 			}
 			return astring;
+		}
+
+		/// <summary>
+		/// A menu or button text as a plain label: no mnemonic ampersands, no trailing ellipsis.
+		/// </summary>
+		public static string CleanTextResource(string astring)
+		{
+			return StripEllipsis(StripAmpersands(astring));
 		}
 
 		/// <summary>

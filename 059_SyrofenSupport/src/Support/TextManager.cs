@@ -60,14 +60,43 @@ namespace Syrofen.Support.Support
             AppDomain.CurrentDomain.AssemblyLoad += new AssemblyLoadEventHandler(HandleAssemblyLoad);
         }
 
+        /// <summary>
+        /// Keys of texts that are asked for by name in code.
+        /// </summary>
+        public enum TextKey
+        {
+            notApplicable
+        }
+
         public string this[string astringKey]
         {
             get { return GetString(astringKey); }
         }
 
+        public string this[TextKey atextkey]
+        {
+            get { return GetString(atextkey.ToString()); }
+        }
+
         public string this[string astringKey, params object[] aobjectParameters]
         {
             get { return MessageFromParms(GetStringWithoutParameterLookup(astringKey), aobjectParameters); }
+        }
+
+        /// <summary>
+        /// The texts of the given keys, in the same order.
+        /// </summary>
+        public object[] this[object[] aobjectKeys]
+        {
+            get
+            {
+                object[] texts = new object[aobjectKeys.Length];
+                for (int i = 0; i < aobjectKeys.Length; i++)
+                {
+                    texts[i] = GetString(Convert.ToString(aobjectKeys[i], CultureInfo.InvariantCulture));
+                }
+                return texts;
+            }
         }
 
         /// <summary>
