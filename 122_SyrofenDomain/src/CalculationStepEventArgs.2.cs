@@ -43,7 +43,29 @@ namespace Syrofen.Domain
 		VerifySelectionSetsThoroughly = 11,
 		RefreshCachedAlternativeLevels = 12,
 		WaterRefreshCachedUnitDemandBaseFlow = 13,
-		WaterRefreshCachedMinorlosses = 14
+		WaterRefreshCachedMinorlosses = 14,
+		UpdateCachedIsDeleted = 15,
+		CompileRelationalSchema = 16,
+
+		// The names the data connections and data sources ask for.
+		RecomputeDataSetGeometryBoundingBox = RefreshBoundingBox,
+		BoundingBoxCompact = RefreshBoundingBox,
+		Features = RefreshBoundingBox,
+		RefreshAlternativeGeometryScaledCache = RefreshCachedGeometryProperties,
+		AddReferenceNodeCache = RefreshReferenceNodeCachesOnly,
+		UpdateCachedManagerCounts = RefreshCachedManagerCounts,
+		CacheManagerCounts = RefreshCachedManagerCounts,
+		UpdateCachedCollectionCounts = RefreshCachedCollectionCounts,
+		UpdateSmartLabels = RefreshCachedSmartLabels,
+		CacheSmartLabels = RefreshCachedSmartLabels,
+		DeleteGISIDOrphans = PurgeDeletedGISIDs,
+		MarkDeletedAndPurge = PurgeDeletedGISIDs,
+		PurgeDataWithInvalidGISIDs = PurgeDataRowsFromGISIDsMarkedAsDeleted,
+		VerifySelectionSetThoroughly = VerifySelectionSetsThoroughly,
+		UpdateCachedAlternativeLevels = RefreshCachedAlternativeLevels,
+		ResynchronizePipeDemands = WaterRefreshCachedUnitDemandBaseFlow,
+		UpdateMinorLosses = WaterRefreshCachedMinorlosses,
+		UpdateBaseValveCachedMinorLossesValues = WaterRefreshCachedMinorlosses
 	}
 
 	/// <summary>

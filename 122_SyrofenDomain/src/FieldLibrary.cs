@@ -271,7 +271,7 @@ namespace Syrofen.Domain
         /// <returns>Enumerable field types.</returns>
         public static IEnumerable<IFieldType> GetSubEnumeratedFieldTypes(IFieldType enumeratedFieldType)
         {
-            if (enumeratedFieldType.FieldDataType() == FieldDataType.Enum)
+            if (enumeratedFieldType.FieldDataType() == FieldDataType.Enumerated)
             {
                 // Gather sub enumerated field types.
                 foreach (IEnumeratedTypeMember enumeratedTypeMember in enumeratedFieldType.GetEnumeratedTypeMembers())
@@ -281,7 +281,7 @@ namespace Syrofen.Domain
                         // A nested enum type is yielded before its own sub-types, so parents
                         // always precede their children in the output.
                         yield return subEnumFieldType;
-                        if (subEnumFieldType.FieldDataType() == FieldDataType.Enum)
+                        if (subEnumFieldType.FieldDataType() == FieldDataType.Enumerated)
                         {
                             foreach (IFieldType subSubEnumFieldType in GetSubEnumeratedFieldTypes(subEnumFieldType))
                             {
