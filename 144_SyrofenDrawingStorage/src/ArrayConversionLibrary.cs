@@ -1,3 +1,5 @@
+using System;
+
 namespace Syrofen.DrawingStorage
 {
     /// <summary>
@@ -9,5 +11,21 @@ namespace Syrofen.DrawingStorage
         /// Hide the public constuctor
         /// </summary>
         private ArrayConversionLibrary() {}
+
+        /// <summary>
+        /// Reads the bytes as UTF-16 text (two bytes a character, as a BinaryWriter with
+        /// Encoding.Unicode writes characters). A null array gives null.
+        /// </summary>
+        public static char[] ToCharArray(byte[] bytes)
+        {
+            if (null == bytes)
+            {
+                return null;
+            }
+
+            char[] chars = new char[bytes.Length / sizeof(char)];
+            Buffer.BlockCopy(bytes, 0, chars, 0, chars.Length * sizeof(char));
+            return chars;
+        }
     }
 }
