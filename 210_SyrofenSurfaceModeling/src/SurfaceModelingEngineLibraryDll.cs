@@ -285,7 +285,7 @@ namespace Syrofen.SurfaceModeling
     }
 
     // Interpolates a Z value from the existing Tin based on the x,y
-    public static bool GetZFromTin(int tinID, double x, double y, out double z)
+    public static bool GetZFromTin(int tinID, double x, double y, ref double z)
     {
       return SurfaceModelingEngineLibraryDll.GetZFromTin(tinID, x, y, out z);
     }
