@@ -14,5 +14,6 @@ namespace Syrofen.Support.Library
       Warning     = Debug,
       Info        = Debug1,
       Verbose     = Debug2,
+      Normal      = Debug1,
       }
    }

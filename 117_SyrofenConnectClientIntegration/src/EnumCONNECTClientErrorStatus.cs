@@ -1,0 +1,17 @@
+namespace Syrofen.ConnectClientIntegration
+{
+	/// <summary>
+	/// Result of a call to the sign-in client. Success has the further names its callers use.
+	/// </summary>
+	public enum EnumCONNECTClientErrorStatus
+	{
+		Success = 0,
+		OK = Success,
+		ecceSuccess = Success,
+		ClientError_NoError = Success,
+		ClientError_UserCancel = 1,
+		InitializationFailed = 2,
+		Exception = 3,
+		Unknown = 4
+	}
+}
