@@ -44,6 +44,30 @@ namespace Syrofen.ProjectWiseFacade
 
       #endregion Properties
 
+      #region Methods
+
+      /// <summary>
+      /// Reads a filter of description|extensions pairs into the two lists, replacing what they held.
+      /// </summary>
+      /// <param name="filter">Filter as a System.Windows.Forms.FileDialog takes it</param>
+      public void ExtractFileExtensionsAndDescriptions(String filter)
+      {
+         m_FileExtensionList.Clear();
+         m_FileExtensionDescriptionList.Clear();
+         if(filter == null)
+         {
+            return;
+         }
+
+         String[] parts = filter.Split('|');
+         for(int counter = 0; counter + 1 < parts.Length; counter += 2)
+         {
+            SplitMultiExtensionType(parts[counter + 1], parts[counter]);
+         }
+      }
+
+      #endregion Methods
+
       #region Private Methods
 
       /// <summary>

@@ -28,9 +28,9 @@ namespace Syrofen.ProjectWiseFacade
       /// A local file holds nothing to release, lock or check in, so these members do nothing and
       /// report success.
       /// </summary>
-      public override void Dispose(){}
+      public virtual void Dispose(){}
 
-      public override bool EnsureFileIsUpToDate()
+      public virtual bool EnsureFileIsUpToDate()
       {
          // A local file is taken as its own latest copy, so this always reports true.
          bool isUpToDate = true;
@@ -40,19 +40,19 @@ namespace Syrofen.ProjectWiseFacade
       /// <summary>
       /// The silentlyCheckin flag has no effect on a local file, and the result is always true.
       /// </summary>
-      public override bool FlushFileChanges(bool silentlyCheckin)
+      public virtual bool FlushFileChanges(bool silentlyCheckin)
       {
          bool bSuccess = true;
          return bSuccess;
       }
 
-      public override bool FlushFileChanges()
+      public virtual bool FlushFileChanges()
       {
          bool bSuccess = FlushFileChanges(false);
          return bSuccess;
       }
 
-      public override string LocalFileName
+      public virtual string LocalFileName
       {
          get
          {
@@ -61,7 +61,7 @@ namespace Syrofen.ProjectWiseFacade
          }
       }
 
-      public override string FilenameWithoutExtension
+      public virtual string FilenameWithoutExtension
       {
          get
          {
@@ -73,13 +73,13 @@ namespace Syrofen.ProjectWiseFacade
       /// <summary>
       /// Always reports success, without touching the file or its read-only attribute.
       /// </summary>
-      public override bool SilentlyUnlock()
+      public virtual bool SilentlyUnlock()
       {
          bool isSuccessful = true;
          return isSuccessful;
       }
 
-      public override bool MakeWritable()
+      public virtual bool MakeWritable()
       {
          bool isSuccessful = true;
          return isSuccessful;
@@ -89,7 +89,7 @@ namespace Syrofen.ProjectWiseFacade
       /// File.GetAttributes throws if the file does not exist, so read this only for an existing
       /// path.
       /// </summary>
-      public override bool IsWritable
+      public virtual bool IsWritable
       {
          get
          {
@@ -99,7 +99,7 @@ namespace Syrofen.ProjectWiseFacade
          }
       }
 
-      public override bool ShouldHandleAndShowErrors
+      public virtual bool ShouldHandleAndShowErrors
       {
          get
          {

@@ -33,7 +33,7 @@ namespace Syrofen.ProjectWiseFacade
 			m_HandleAndShowErrors = true;
 		}
 
-		public override void Dispose()
+		public virtual void Dispose()
 		{
 			// Disposing may show the check-in or unlock question for a checked-out document. Only
 			// after that is the document reference dropped, and any use of it afterwards fails.
@@ -43,7 +43,7 @@ namespace Syrofen.ProjectWiseFacade
 
 		#endregion
 
-		public override bool FlushFileChanges(bool silentlyCheckin)
+		public virtual bool FlushFileChanges(bool silentlyCheckin)
 		{
 
 			try
@@ -90,12 +90,12 @@ namespace Syrofen.ProjectWiseFacade
 
 		}
 
-		public override bool FlushFileChanges()
+		public virtual bool FlushFileChanges()
 		{
 			return FlushFileChanges (false);
 		}
 
-		public override bool SilentlyUnlock()
+		public virtual bool SilentlyUnlock()
 		{
 			try
 			{
@@ -116,7 +116,7 @@ namespace Syrofen.ProjectWiseFacade
 			}
 		}
 
-		public override string FilenameWithoutExtension
+		public virtual string FilenameWithoutExtension
 		{
 			get
 			{
@@ -125,7 +125,7 @@ namespace Syrofen.ProjectWiseFacade
 			}
 		} // FilenameWithoutExtension
 
-		public override bool IsWritable
+		public virtual bool IsWritable
 		{
 			get
 			{
@@ -136,7 +136,7 @@ namespace Syrofen.ProjectWiseFacade
 
 		} // IsWritable(..)
 
-		public override bool ShouldHandleAndShowErrors
+		public virtual bool ShouldHandleAndShowErrors
 		{
 			get
 			{

@@ -51,6 +51,10 @@ namespace Syrofen.ProjectWiseFacade
 			{
 				return m_pdatasourceDefault;
 			}
+			set
+			{
+				m_pdatasourceDefault = value;
+			}
 		}
 
 		/// <summary>
