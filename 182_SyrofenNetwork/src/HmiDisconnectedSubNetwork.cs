@@ -5,7 +5,7 @@ namespace Syrofen.Network
 	/// <summary>
 	/// Summary description for HmiDisconnectedSubNetwork.
 	/// </summary>
-	public class HmiDisconnectedSubNetwork
+	public partial class HmiDisconnectedSubNetwork
 	{
 		// Initialization 
 		public HmiDisconnectedSubNetwork()

@@ -6,7 +6,7 @@ namespace Syrofen.Network
 	/// <summary>
 	/// Summary description for HmiDisconnectedSubNetworkSearch.
 	/// </summary>
-	unsafe public class HmiDisconnectedSubNetworkSearch
+	unsafe public partial class HmiDisconnectedSubNetworkSearch
 	{
 		private IList m_subNetworkList;
 		private HmiNetwork m_network;

@@ -11,7 +11,7 @@ namespace Syrofen.Network
 	/// top class of hemgra network
 	/// class defines all the management methods for network
 	/// </summary>
-	public class HmiNetwork : INetwork, IConnectivity
+	public partial class HmiNetwork : INetwork, IConnectivity
 	{
 		/// <summary>
 		/// Also read by the search classes, which take its first pointer-sized field as the graph

@@ -52,7 +52,7 @@ namespace Syrofen.Network
 	/// <summary>
 	/// Gravity sub-network; it also records its outfall nodes.
 	/// </summary>
-	public class HmiZendadexGravitySubNetwork : HmiZendadexSubNetwork
+	public partial class HmiZendadexGravitySubNetwork : HmiZendadexSubNetwork
 	{
 		public HmiZendadexGravitySubNetwork()
 		{
@@ -77,7 +77,7 @@ namespace Syrofen.Network
 	/// Pressure sub-network. It carries the gravity nodes it connects to, flow totals and modeled
 	/// inflow, all starting at zero.
 	/// </summary>
-	public class HmiZendadexPressureSubNetwork : HmiZendadexSubNetwork
+	public partial class HmiZendadexPressureSubNetwork : HmiZendadexSubNetwork
 	{
 		public HmiZendadexPressureSubNetwork()
 		{
@@ -219,7 +219,7 @@ namespace Syrofen.Network
 	/// Nothing here assigns any field, so a new instance reports the default link type, 0 for both
 	/// node ids and a null diversion list.
 	/// </summary>
-	public class HmiZendadexSubNetworkGraphLinkData
+	public partial class HmiZendadexSubNetworkGraphLinkData
 	{
 		public HmiZendadexSubNetworkGraphLinkData()
 		{

@@ -13,6 +13,6 @@ namespace Syrofen.Support.Support
       LessThan,
       LessThanOrEqualTo,
       Contains,
-      BeginsWith
+      BeginsWith, Equal = EqualTo
       }
    }

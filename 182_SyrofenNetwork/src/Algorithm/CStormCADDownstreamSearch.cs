@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
 	/// <summary>
 	/// Represents an Stormwater Downstream search.
 	/// </summary>
-    public class CStormCADDownstreamSearch
+    public partial class CStormCADDownstreamSearch
 	{
 		#region Private Members
 
@@ -33,7 +33,7 @@ namespace Syrofen.Network.Algorithm
 		/// </summary>
 		public unsafe CStormCADDownstreamSearch(HmiNetwork network)
 		{
-			g = network.GetNetworkObject();
+			g = network.GetNetworkObject()->Graph();
 			// Results start out empty, so the properties return empty collections rather than null
 			// before any search.
 			downstreamNodes = new HmIDCollection();

@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
     /// <summary>
     /// Represents an Stormwater Upstream search.
     /// </summary>
-    public class CStormCADUpstreamSearch
+    public partial class CStormCADUpstreamSearch
     {
         #region Private Members
 
@@ -34,7 +34,7 @@ namespace Syrofen.Network.Algorithm
         public unsafe CStormCADUpstreamSearch(HmiNetwork network)
         {
             hmiNetwork = network;
-            g = network.GetNetworkObject();
+            g = network.GetNetworkObject()->Graph();
             // Both collections are created here so the properties never return null.
             upstreamNodes = new HmIDCollection();
             upstreamPipes = new HmIDCollection();

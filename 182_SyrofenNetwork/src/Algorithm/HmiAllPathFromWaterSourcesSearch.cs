@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
 	/// <summary>
 	/// Summary description for HmiAllPathFromWaterSourcesSearch.
 	/// </summary>
-	public class HmiAllPathFromWaterSourcesSearch
+	public partial class HmiAllPathFromWaterSourcesSearch
 	{
 		private HmiNetwork network;
 		private int downstreamNodeId;

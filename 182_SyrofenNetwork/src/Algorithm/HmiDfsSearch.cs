@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
 	/// <summary>
 	/// Summary description for HmiDfsSearch.
 	/// </summary>
-	unsafe public class HmiDfsSearch : HmiSearchBase
+	unsafe public partial class HmiDfsSearch : HmiSearchBase
 	{		        
 		
 		CDfsSearch *dfsSearch;

@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
 	/// <summary>
 	/// Summary description for HmiDfsSearchBase.
 	/// </summary>
-	public class HmiDfsSearchBase
+	public partial class HmiDfsSearchBase
 	{
 		unsafe protected GraphAlgorithms.dfs *	dfsSearch;
 		unsafe protected CHmiGraph * g;

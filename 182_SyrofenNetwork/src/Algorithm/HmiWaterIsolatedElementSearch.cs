@@ -6,7 +6,7 @@ namespace Syrofen.Network.Algorithm
     /// Finds nodes and pipes that are isolated in the network; Run must be called before either
     /// result property is read.
     /// </summary>
-    public class HmiWaterIsolatedElementSearch : HmiSearchBase
+    public partial class HmiWaterIsolatedElementSearch : HmiSearchBase
     {
         unsafe private CWaterIsolatedElementSearch* isolatedElementSearch;
 

@@ -5,7 +5,7 @@ namespace Syrofen.Network.Algorithm
 	/// <summary>
 	/// Summary description for HmiZendadexSubNetworkConnectedElementSearch.
 	/// </summary>
-	public class HmiZendadexSubNetworkConnectedElementSearch
+	public partial class HmiZendadexSubNetworkConnectedElementSearch
 	{
 		/// <summary>
 		/// Keeps the managed network so that it lives at least as long as this search, and borrows

@@ -1,0 +1,12 @@
+namespace Syrofen.Network.Segmentation
+{
+	public partial class HmiSegmentGraphLink
+	{
+		/// <summary>
+		/// Holds no native memory: its values were copied out of the segment finder.
+		/// </summary>
+		private void RunFinalizer()
+		{
+		}
+	}
+}
