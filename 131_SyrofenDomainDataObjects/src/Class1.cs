@@ -77,7 +77,7 @@ namespace Syrofen.Domain.DataObjects
         Syrofen.Support.Support.HmIDCollection ChildIDs(int elementID);
         int ChildCount(int elementID);
     }
-    public interface ITreeElementTypeDataBroker
+    public interface ITreeElementTypeDataBroker : ITypeDataBroker
     {
         int GetParentID(int elementTypeID);
         int GetBaseParentID(int elementTypeID);

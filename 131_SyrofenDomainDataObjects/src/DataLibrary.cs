@@ -141,13 +141,13 @@ namespace Syrofen.Domain.DataObjects
     {
       switch (op)
       {
-        case ComparisonOperator.Equals: return "=";
-        case ComparisonOperator.NotEqual: return "<>";
-        case ComparisonOperator.GT: return ">";
-        case ComparisonOperator.GE: return ">=";
-        case ComparisonOperator.LT: return "<";
-        case ComparisonOperator.LE: return "<=";
-        case ComparisonOperator.Like: return " LIKE ";
+        case ComparisonOperator.EqualTo: return "=";
+        case ComparisonOperator.NotEqualTo: return "<>";
+        case ComparisonOperator.GreaterThan: return ">";
+        case ComparisonOperator.GreaterThanOrEqualTo: return ">=";
+        case ComparisonOperator.LessThan: return "<";
+        case ComparisonOperator.LessThanOrEqualTo: return "<=";
+        case ComparisonOperator.Contains: return " LIKE ";
       }
       // Any enum value with no case here throws, including combined flag values.
       throw new IndexOutOfRangeException();
@@ -350,7 +350,7 @@ namespace Syrofen.Domain.DataObjects
             new DataSet().Tables.Add(dataTable);
           }
           DataSet ds = dataTable.DataSet;
-          DataTable[] enumeratedMemberTables = NewEnumeratedFieldMemberDataTables(fieldType.Table, fieldType.GetEnumeratedTypeMemberRows(), ds, elementTypeId, parentFieldName, fieldTypeNameHandler, collectionTableNameHandler, enumeratedTableNameHandler);
+          DataTable[] enumeratedMemberTables = NewEnumeratedFieldMemberDataTables((MetaDataCache.FieldTypeDataTable)fieldType.Table, fieldType.GetEnumeratedTypeMemberRows(), ds, elementTypeId, parentFieldName, fieldTypeNameHandler, collectionTableNameHandler, enumeratedTableNameHandler);
           foreach(DataTable memberTable in enumeratedMemberTables)
           {
             DataColumn parentTableColumn = dataTable.Columns[0];

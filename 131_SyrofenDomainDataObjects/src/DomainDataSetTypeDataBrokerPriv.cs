@@ -149,27 +149,27 @@ namespace Syrofen.Domain.DataObjects
     /// </summary>
     public static void AddGlobalFieldTypes(IModelingElementFieldTypeDataBroker broker)
     {
-      int taId = broker.Add("ElementID", FieldDataType.Int, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+      int taId = broker.Add("ElementID", FieldDataType.Integer, ModelingElementType.All, 0, false);
       broker.SetLabel(taId, "domainIDFieldLabel");
       broker.SetNotes(taId, "domainIDFieldNotes");
       broker.SetCategory(taId, "domainStandardFieldsCategory");
       broker.SetIsReadOnly(taId, true);
-      int taLabel = broker.Add("Label", FieldDataType.String, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+      int taLabel = broker.Add("Label", FieldDataType.Text, ModelingElementType.All, 0, false);
       broker.SetLabel(taLabel, "domainLabelFieldLabel");
       broker.SetNotes(taLabel, "domainLabelFieldNotes");
       broker.SetCategory(taLabel, "domainStandardFieldsCategory");
-      int taNotes = broker.Add("Notes", FieldDataType.MultilineString, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+      int taNotes = broker.Add("Notes", FieldDataType.LongText, ModelingElementType.All, 0, false);
       broker.SetLabel(taNotes, "domainNotesFieldLabel");
       broker.SetNotes(taNotes, "domainNotesFieldNotes");
       broker.SetCategory(taNotes, "domainStandardFieldsCategory");
 
       // GIS stuff
-      int fieldTypeGisIds = broker.Add("HMIModelingElementGISIDs", FieldDataType.Collection, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+      int fieldTypeGisIds = broker.Add("HMIModelingElementGISIDs", FieldDataType.Collection, ModelingElementType.All, 0, false);
       broker.SetLabel(fieldTypeGisIds, "domainGISIDsFieldLabel");
       broker.SetNotes(fieldTypeGisIds, "domainGISIDsFieldNotes");
       broker.SetCategory(fieldTypeGisIds, "domainStandardFieldsCategory");
       // The GISID child field is tied to the GIS list field through its collection ID.
-      int fieldTypeGisId = broker.AddFieldTypeForCollection("GISID", ModelingElementType.ALL_ELEMENT_TYPES, 0, FieldDataType.String, fieldTypeGisIds);
+      int fieldTypeGisId = broker.AddFieldTypeForCollection("GISID", ModelingElementType.All, 0, FieldDataType.Text, fieldTypeGisIds);
       broker.SetLabel(fieldTypeGisId, "domainGISIDFieldLabel");
       broker.SetNotes(fieldTypeGisId, "domainGISIDFieldNotes");
       broker.SetCategory(fieldTypeGisId, "domainStandardFieldsCategory");
@@ -178,13 +178,13 @@ namespace Syrofen.Domain.DataObjects
       // to be redone when tacking on the new fields being created
       int taNumGis;
       // The count field is looked up first so that a second run can reuse it.
-      if (broker.Exists("HMIModelingElementGISIDsCount", ModelingElementType.ALL_ELEMENT_TYPES, 0))
+      if (broker.Exists("HMIModelingElementGISIDsCount", ModelingElementType.All, 0))
       {
-        taNumGis = broker.GetId("HMIModelingElementGISIDsCount", 0, ModelingElementType.ALL_ELEMENT_TYPES);
+        taNumGis = broker.GetId("HMIModelingElementGISIDsCount", 0, ModelingElementType.All);
       }
       else
       {
-        taNumGis = broker.Add("HMIModelingElementGISIDsCount", FieldDataType.Int, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+        taNumGis = broker.Add("HMIModelingElementGISIDsCount", FieldDataType.Integer, ModelingElementType.All, 0, false);
       }
       broker.SetLabel(taNumGis, "domainGISIDsFieldLabel");
       broker.SetNotes(taNumGis, "domainGISIDsCountFieldNotes");
@@ -192,39 +192,39 @@ namespace Syrofen.Domain.DataObjects
       broker.SetIsReadOnly(taNumGis, true);
       broker.SetDefaultValue(taNumGis, (int)0);
 
-      int taGisIdsDelimited = broker.Add("GISIDs", FieldDataType.String, ModelingElementType.ALL_ELEMENT_TYPES, 0, false);
+      int taGisIdsDelimited = broker.Add("GISIDs", FieldDataType.Text, ModelingElementType.All, 0, false);
       broker.SetLabel(taGisIdsDelimited, "domainGISIDsDelimitedFieldLabel");
       broker.SetNotes(taGisIdsDelimited, "domainGISIDsDelimietedFieldNotes");
       broker.SetCategory(taGisIdsDelimited, "domainStandardFieldsCategory");
       broker.SetDefaultValue(taGisIdsDelimited, "");
 
-      int taSelSetIds = broker.Add("SelectionSetElementIDs", FieldDataType.Binary, ModelingElementType.SELECTION_SET, 0, false);
+      int taSelSetIds = broker.Add("SelectionSetElementIDs", FieldDataType.LongBinary, ModelingElementType.SelectionSet, 0, false);
       broker.SetLabel(taSelSetIds, "domainSelectionSetElementIDsFieldLabel");
       broker.SetNotes(taSelSetIds, "domainSelectionSetElementIDsFieldNotes");
 
       // sticky object
-      int taStickyDeId = broker.Add("HMIEmbeddedStickyDomainElementID", FieldDataType.DomainElement, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyDeId = broker.Add("HMIEmbeddedStickyDomainElementID", FieldDataType.Referenced, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyDeId, "domainStickyObjectDomainElementIDLabel");
       broker.SetNotes(taStickyDeId, "domainStickyObjectNotes");
-      int taStickyFileName = broker.Add("HMIEmbeddedStickyObjectFileName", FieldDataType.String, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyFileName = broker.Add("HMIEmbeddedStickyObjectFileName", FieldDataType.Text, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyFileName, "domainStickyObjectFileNameLabel");
       broker.SetNotes(taStickyFileName, "domainStickyObjectNotes");
-      int taStickyFullPath = broker.Add("HMIEmbeddedStickyObjectFullPath", FieldDataType.String, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyFullPath = broker.Add("HMIEmbeddedStickyObjectFullPath", FieldDataType.Text, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyFullPath, "domainStickyObjectFullPathLabel");
       broker.SetNotes(taStickyFullPath, "domainStickyObjectNotes");
-      int taStickyRelativePath = broker.Add("HMIEmbeddedStickyObjectRelativePath", FieldDataType.String, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyRelativePath = broker.Add("HMIEmbeddedStickyObjectRelativePath", FieldDataType.Text, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyRelativePath, "domainStickyObjectRelativePathLabel");
       broker.SetNotes(taStickyRelativePath, "domainStickyObjectNotes");
-      int taStickyConnectionString = broker.Add("HMIEmbeddedStickyObjectConnectionString", FieldDataType.String, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyConnectionString = broker.Add("HMIEmbeddedStickyObjectConnectionString", FieldDataType.Text, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyConnectionString, "domainStickyObjectConnectionStringLabel");
       broker.SetNotes(taStickyConnectionString, "domainStickyObjectConnectionStringNotes");
-      int taStickyFileSize = broker.Add("HMIEmbeddedStickyObjectFileSize", FieldDataType.Int, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyFileSize = broker.Add("HMIEmbeddedStickyObjectFileSize", FieldDataType.Integer, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyFileSize, "domainStickyObjectFileSizeLabel");
       broker.SetNotes(taStickyFileSize, "domainStickyObjectNotes");
-      int taStickyFileDate = broker.Add("HMIEmbeddedStickyObjectFileDateTime", FieldDataType.DateTime, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyFileDate = broker.Add("HMIEmbeddedStickyObjectFileDateTime", FieldDataType.DateTime, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyFileDate, "domainStickyObjectDateTimeLabel");
       broker.SetNotes(taStickyFileDate, "domainStickyObjectNotes");
-      int taStickyFileData = broker.Add("HMIEmbeddedStickyObjectFileData", FieldDataType.Binary, ModelingElementType.EMBEDDED_STICKY_ELEMENT, 0, false);
+      int taStickyFileData = broker.Add("HMIEmbeddedStickyObjectFileData", FieldDataType.LongBinary, ModelingElementType.EmbeddedStickyObject, 0, false);
       broker.SetLabel(taStickyFileData, "domainStickyObjectFileDataLabel");
       broker.SetNotes(taStickyFileData, "domainStickyObjectNotes");
     }

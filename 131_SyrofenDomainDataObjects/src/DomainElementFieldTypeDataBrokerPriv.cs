@@ -331,7 +331,7 @@ namespace Syrofen.Domain.DataObjects
                 broker.MetaDataCache.ModelingElementFieldType.NewModelingElementFieldTypeRow();
             modelingElementFieldType.FieldTypeID = fieldTypeID;
             modelingElementFieldType.Name = name;
-            modelingElementFieldType.ModelingElementType = ModelingElementType.DomainElementType.ToString();
+            modelingElementFieldType.ModelingElementType = ModelingElementType.DomainElement.ToString();
             modelingElementFieldType.ElementTypeID = domainElementTypeID;
 
             broker.MetaDataCache.ModelingElementFieldType.AddModelingElementFieldTypeRow(modelingElementFieldType);
@@ -345,10 +345,10 @@ namespace Syrofen.Domain.DataObjects
         /// </summary>
         public static void AddCollectionCountFieldType(IDomainElementFieldTypeDataBroker broker, int collectionFieldTypeParentID, string name, int enumeratedTypeMemberID, int alternativeTypeID, int nullValue)
         {
-            int countID = FieldTypeDataBrokerPriv.BasicAdd(broker, FieldDataType.HmInt32, enumeratedTypeMemberID, collectionFieldTypeParentID, false, nullValue);
+            int countID = FieldTypeDataBrokerPriv.BasicAdd(broker, FieldDataType.Integer, enumeratedTypeMemberID, collectionFieldTypeParentID, false, nullValue);
             MetaDataCache.FieldTypeRow fieldType = broker.MetaDataCache.FieldTypeRowFor(countID);
 
-            fieldType.DefaultValue = TypeLibrary.SerializeToString(FieldDataType.HmInt32, 0);
+            fieldType.DefaultValue = TypeLibrary.SerializeToString(FieldDataType.Integer, 0);
             fieldType.IsReadOnly = true;
 
             if (collectionFieldTypeParentID != 0)
@@ -371,7 +371,7 @@ namespace Syrofen.Domain.DataObjects
             // The invariant culture keeps the numeric id free of culture-specific formatting in
             // the filter expression.
             MetaDataCache.ModelingElementFieldTypeRow[] rows = (MetaDataCache.ModelingElementFieldTypeRow[])broker.MetaDataCache.ModelingElementFieldType.Select(
-                String.Format(CultureInfo.InvariantCulture, "ModelingElementType = '{0}' AND ElementTypeID = {1}", ModelingElementType.DomainElementType.ToString(), domainElementTypeID));
+                String.Format(CultureInfo.InvariantCulture, "ModelingElementType = '{0}' AND ElementTypeID = {1}", ModelingElementType.DomainElement.ToString(), domainElementTypeID));
 
             HmIDCollection ids = new HmIDCollection(rows.Length);
 
@@ -396,7 +396,7 @@ namespace Syrofen.Domain.DataObjects
             if (modelingElementFieldRows == null || modelingElementFieldRows.Length != 1)
             { return false; }
 
-            if (modelingElementFieldRows[0].ModelingElementType != ModelingElementType.DomainElementType.ToString())
+            if (modelingElementFieldRows[0].ModelingElementType != ModelingElementType.DomainElement.ToString())
             { return false; }
 
             // On success the out value is the type in the hierarchy that defines the field. For
@@ -426,7 +426,7 @@ namespace Syrofen.Domain.DataObjects
         {
             do
             {
-                bool fieldExists = metaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElementType.ToString(), domainElementTypeID, name) != null;
+                bool fieldExists = metaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElement.ToString(), domainElementTypeID, name) != null;
 
                 if (fieldExists || !includeHierarchy)
                 { return fieldExists; }
@@ -464,7 +464,7 @@ namespace Syrofen.Domain.DataObjects
         {
             do
             {
-                var domainFieldTypeRow = metaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElementType.ToString(), domainElementTypeID, name);
+                var domainFieldTypeRow = metaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElement.ToString(), domainElementTypeID, name);
                 if (domainFieldTypeRow != null) { return domainFieldTypeRow.FieldTypeID; }
 
                 domainElementTypeID = metaDataCache.DomainElementType.FindByDomainElementTypeID(domainElementTypeID).ParentID;

@@ -275,7 +275,7 @@ namespace Syrofen.Domain.DataObjects
             DomainElementTypeRowFor(oldId).DomainElementTypeID = newId;
             DataRow[] referencingRows = MetaDataCache.FieldType.Select(
                 string.Format(CultureInfo.InvariantCulture, @"ReferencedElementType = '{0}' AND ReferencedTypeId = {1}",
-                    ReferencedElementType.DomainElementType,
+                    ReferencedElementType.DomainElement,
                     oldId));
             foreach (DataRow row in referencingRows)
             {

@@ -178,7 +178,7 @@ namespace Syrofen.Domain.DataObjects
 		{
 			try
 			{
-				this.SetStandardExtendedProperty("HMISuccessfulClose", Support.Support.FieldDataType.HmiBOOLEAN, true);
+				this.SetStandardExtendedProperty("HMISuccessfulClose", Support.Support.FieldDataType.Boolean, true);
 			}
 			catch (Exception ex)
 			{
@@ -1158,17 +1158,17 @@ namespace Syrofen.Domain.DataObjects
 
 		protected void AddStandardExtendedProperties(object connection)
 		{
-			this.AddStandardExtendedProperty(connection, "HMICoreSchemaVersion", Support.Support.FieldDataType.HmiCSTRING, this.GetExpectedCoreSchemaVersion().ToString());
+			this.AddStandardExtendedProperty(connection, "HMICoreSchemaVersion", Support.Support.FieldDataType.Text, this.GetExpectedCoreSchemaVersion().ToString());
 			// The creation date is stored as a culture-dependent string of the local date.
-			this.AddStandardExtendedProperty(connection, "HMICoreSchemaCreationDate", Support.Support.FieldDataType.HmiCSTRING, DateTime.Today.ToString());
-			this.AddStandardExtendedProperty(connection, "HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.HmiINTEGER, 0);
-			this.AddStandardExtendedProperty(connection, "HMITotalNumberOfOpens", Support.Support.FieldDataType.HmiINTEGER, 0);
-			this.AddStandardExtendedProperty(connection, "HMISuccessfulClose", Support.Support.FieldDataType.HmiBOOLEAN, true);
+			this.AddStandardExtendedProperty(connection, "HMICoreSchemaCreationDate", Support.Support.FieldDataType.Text, DateTime.Today.ToString());
+			this.AddStandardExtendedProperty(connection, "HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.Integer, 0);
+			this.AddStandardExtendedProperty(connection, "HMITotalNumberOfOpens", Support.Support.FieldDataType.Integer, 0);
+			this.AddStandardExtendedProperty(connection, "HMISuccessfulClose", Support.Support.FieldDataType.Boolean, true);
 		}
 
 		protected void UpdateSchemaVersion()
 		{
-			this.SetStandardExtendedProperty("HMICoreSchemaVersion", Support.Support.FieldDataType.HmiCSTRING, this.GetExpectedCoreSchemaVersion().ToString());
+			this.SetStandardExtendedProperty("HMICoreSchemaVersion", Support.Support.FieldDataType.Text, this.GetExpectedCoreSchemaVersion().ToString());
 		}
 
 		protected void SetCoreSchemaVersion(SchemaVersion value)
@@ -1220,11 +1220,11 @@ namespace Syrofen.Domain.DataObjects
 		/// </summary>
 		protected void UpdateDataSourceCounters()
 		{
-			int numberOfOpensSinceLastCompact = (int)this.GetStandardExtendedProperty("HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.HmiINTEGER);
-			int totalNumberOfOpens = (int)this.GetStandardExtendedProperty("HMITotalNumberOfOpens", Support.Support.FieldDataType.HmiINTEGER);
+			int numberOfOpensSinceLastCompact = (int)this.GetStandardExtendedProperty("HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.Integer);
+			int totalNumberOfOpens = (int)this.GetStandardExtendedProperty("HMITotalNumberOfOpens", Support.Support.FieldDataType.Integer);
 
-			this.SetStandardExtendedProperty("HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.HmiINTEGER, ++numberOfOpensSinceLastCompact);
-			this.SetStandardExtendedProperty("HMITotalNumberOfOpens", Support.Support.FieldDataType.HmiINTEGER, ++totalNumberOfOpens);
+			this.SetStandardExtendedProperty("HMINumberOfOpensSinceLastCompact", Support.Support.FieldDataType.Integer, ++numberOfOpensSinceLastCompact);
+			this.SetStandardExtendedProperty("HMITotalNumberOfOpens", Support.Support.FieldDataType.Integer, ++totalNumberOfOpens);
 		}
 
 		private Dictionary<ModelingElementType, IModelingElementFieldTypeDataBroker> modelingElementFieldTypeDataBrokers;
@@ -1470,7 +1470,7 @@ namespace Syrofen.Domain.DataObjects
 							for (int index3 = 0; index3 < calculationOptionsTypeIDs.Count; index3++)
 							{
 								int calculationOptionsTypeID = calculationOptionsTypeIDs[index3];
-								this.ModelingElementManagerDataBroker(ModelingElementType.NumericalEngine, calculationOptionsTypeID).RefreshCachedCount(domainDataSetID, (int)ModelingElementType.NumericalEngine, calculationOptionsTypeID);
+								this.ModelingElementManagerDataBroker(ModelingElementType.CalculationOptions, calculationOptionsTypeID).RefreshCachedCount(domainDataSetID, (int)ModelingElementType.CalculationOptions, calculationOptionsTypeID);
 							}
 						}
 					}
@@ -1664,7 +1664,7 @@ namespace Syrofen.Domain.DataObjects
 			{
 				foreach (int calculationOptionsTypeID in this.NumericalEngineTypeDataBroker.NumericalEngineTypeIDs())
 				{
-					IModelingElementManagerDataBroker dataBroker = this.ModelingElementManagerDataBroker(ModelingElementType.NumericalEngine, calculationOptionsTypeID);
+					IModelingElementManagerDataBroker dataBroker = this.ModelingElementManagerDataBroker(ModelingElementType.CalculationOptions, calculationOptionsTypeID);
 					// The list of options is read once per data set and then shared by all of its
 					// scenarios.
 					foreach (int domainDataSetID in this.DomainDataSetDataBroker.DomainDataSetIDs(domainDataSetTypeID))

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Collections;
 using Syrofen.Support.Support;

@@ -117,10 +117,10 @@ namespace Syrofen.Domain.DataObjects
         public virtual void Delete(int id)
         {
             //Delete all references
-            IModelingElementFieldTypeDataBroker fieldTypeBroker = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.NumericalEngineType);
+            IModelingElementFieldTypeDataBroker fieldTypeBroker = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.CalculationOptions);
             // The ID list is fetched once before deleting, so removals inside the loop do not
             // change what is iterated.
-            HmIDCollection fieldTypeIds = fieldTypeBroker.FieldTypeIDs(ModelingElementType.NumericalEngineType, id);
+            HmIDCollection fieldTypeIds = fieldTypeBroker.FieldTypeIDs(ModelingElementType.CalculationOptions, id);
             for (int i = 0; i < fieldTypeIds.Count; i++)
             {
                 fieldTypeBroker.Delete(fieldTypeIds[i]);

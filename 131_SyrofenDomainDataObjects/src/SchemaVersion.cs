@@ -12,7 +12,6 @@ using System.Text;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
-using Syrofen.Domain.ModelingObjects;
 
 #endregion
 
@@ -382,7 +381,7 @@ namespace Syrofen.Domain.DataObjects
         true, true);
       // Only System modeling-element fields are merged. The source cache's fields are read
       // directly, not through the lazy property.
-      MergeModelingElementFields(sv.privMetaDataCache.ModelingElementFieldType, ModelingElementType.System, domainDataSetTypeID);
+      MergeModelingElementFields(sv.privMetaDataCache.ModelingElementFieldType, ModelingElementType.All, domainDataSetTypeID);
       // Result record types must exist locally before MergeResultFields, because it resolves each
       // record type by Name and takes [0].
       MergeBasic("ResultRecordType", "Name", null, sv.MetaDataCache.ResultRecordType);
@@ -1162,7 +1161,7 @@ namespace Syrofen.Domain.DataObjects
                     MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) sourceMEFRow.FieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", sourceMEFRow.FieldTypeID)),
                         oldFieldTypeIDsToNewIDsMap, domainDataSetTypeID);
                     break;
-                case FieldDataType.NumericalFormatter:
+                case FieldDataType.Integer:
                     // Inside the switch, continue moves on to the next source row. The field row
                     // and modeling row added above are kept without a formatter ID.
                     if (sourceMEFRow.FieldTypeRow.IsNumericFormatterIDNull())
@@ -1172,10 +1171,10 @@ namespace Syrofen.Domain.DataObjects
                     MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", sourceMEFRow.FieldTypeRow.NumericFormatterRow.Name));
                     newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
                     break;
-                case FieldDataType.EnumeratedType:
+                case FieldDataType.Enumerated:
                     MergeEnumeratedTypes(sourceMEFRow.FieldTypeRow.GetEnumeratedTypeMemberRows(), FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)sourceMEFRow.Table.DataSet, sourceMEFRow.FieldTypeID), newFieldRow, null, null);
                     break;
-                case FieldDataType.DomainElementType:
+                case FieldDataType.Referenced:
                     // Check for DomainElement references at all.
                     MergeReferencedType(newFieldRow, sourceMEFRow.FieldTypeRow, domainDataSetTypeID);
                     break;
@@ -1241,18 +1240,18 @@ namespace Syrofen.Domain.DataObjects
           MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeID)),
             oldFieldTypeIDsToNewIDsMap, domainDataSetTypeID);
           break;
-        case FieldDataType.NumericalFormatter:
+        case FieldDataType.Integer:
           if (!((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.IsNumericFormatterIDNull())
           {
               MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.NumericFormatterRow.Name));
               newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
           }
           break;
-        case FieldDataType.EnumeratedType:
+        case FieldDataType.Enumerated:
           MergeEnumeratedTypes(((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow.GetEnumeratedTypeMemberRows(), FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)routedFieldType.Table.DataSet, ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeID), newFieldRow,
             MergeSupportElementFieldTypeRow, new MergeFieldTypeRowState(specificRow, extraContextRow, domainDataSetTypeID, oldFieldTypeIDsToNewIDsMap));
           break;
-        case FieldDataType.DomainElementType:
+        case FieldDataType.Referenced:
             // Check for DomainElement references at all.
             MergeReferencedType(newFieldRow, ((MetaDataCache.SupportElementFieldTypeRow)routedFieldType).FieldTypeRow, domainDataSetTypeID);
         
@@ -1282,7 +1281,7 @@ namespace Syrofen.Domain.DataObjects
           // Override the default value
           newRoutedFieldTypeRow.FieldTypeRow.DefaultValue = oeftr.FieldTypeRow.DefaultValue;
           
-          if (newRoutedFieldTypeRow.FieldTypeRow.FieldDataType == (int)FieldDataType.EnumeratedType) 
+          if (newRoutedFieldTypeRow.FieldTypeRow.FieldDataType == (int)FieldDataType.Enumerated) 
           {
             // The indexer is used rather than Add because this field type already exists locally.
             // It maps the source ID onto the existing local row, so later enumeration parent
@@ -1361,21 +1360,21 @@ namespace Syrofen.Domain.DataObjects
           MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) fieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", fieldTypeRow.FieldTypeID)),
             oldFieldTypeIDsToNewIDsMap, domainDataSetTypeID);
           break;
-        case FieldDataType.NumericalFormatter:
+        case FieldDataType.Integer:
           if (!fieldTypeRow.IsNumericFormatterIDNull())
           {
               MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", ((MetaDataCache.DomainElementFieldTypeRow)routedFieldType).FieldTypeRow.NumericFormatterRow.Name));
               newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
           }
           break;
-        case FieldDataType.EnumeratedType:
+        case FieldDataType.Enumerated:
           MergeEnumeratedTypes(fieldTypeRow.GetEnumeratedTypeMemberRows(), 
               FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)routedFieldType.Table.DataSet, 
                                                                           ((MetaDataCache.DomainElementFieldTypeRow)routedFieldType).FieldTypeID), 
               newFieldRow,
             MergeDomainElementFieldTypeRow, new MergeFieldTypeRowState(specificRow, extraContextRow, domainDataSetTypeID, oldFieldTypeIDsToNewIDsMap));
           break;
-            case FieldDataType.DomainElementType:
+            case FieldDataType.Referenced:
             // Check for DomainElement references at all.
             MergeReferencedType(newFieldRow, fieldTypeRow, domainDataSetTypeID);
 
@@ -1421,7 +1420,7 @@ namespace Syrofen.Domain.DataObjects
           // Override the default value
           newRoutedFieldTypeRow.FieldTypeRow.DefaultValue = oeftr.FieldTypeRow.DefaultValue;
 
-          if (newRoutedFieldTypeRow.FieldTypeRow.FieldDataType == (int)FieldDataType.EnumeratedType)
+          if (newRoutedFieldTypeRow.FieldTypeRow.FieldDataType == (int)FieldDataType.Enumerated)
           {
             // The indexer is used rather than Add because the local row already exists. The map
             // then sends the source ID to that row for later parent-member lookups.
@@ -1490,7 +1489,7 @@ namespace Syrofen.Domain.DataObjects
               MergeCollectionFields(newFieldRow, (MetaDataCache.FieldTypeRow[]) rrftr.FieldTypeRow.Table.Select(String.Format(CultureInfo.InvariantCulture, "CollectionFieldTypeID = {0}", rrftr.ResultFieldTypeID)),
                         oldFieldTypeIDsToNewIDsMap, domainDataSetTypeID);
               break;
-            case FieldDataType.NumericalFormatter:
+            case FieldDataType.Integer:
                 // continue skips the rest of this source row. The field rows added above stay
                 // without a formatter ID.
                 if (rrftr.FieldTypeRow.IsNumericFormatterIDNull())
@@ -1498,7 +1497,7 @@ namespace Syrofen.Domain.DataObjects
                 MetaDataCache.NumericFormatterRow[] newNumericFormatterRow = (MetaDataCache.NumericFormatterRow[])this.MetaDataCache.NumericFormatter.Select(string.Format("Name = '{0}'", rrftr.FieldTypeRow.NumericFormatterRow.Name));
                 newFieldRow.NumericFormatterID = newNumericFormatterRow[0].NumericFormatterID;
               break;
-            case FieldDataType.EnumeratedType:
+            case FieldDataType.Enumerated:
               MergeEnumeratedTypes(rrftr.FieldTypeRow.GetEnumeratedTypeMemberRows(), 
                   FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)rrftr.Table.DataSet,rrftr.ResultFieldTypeID), 
                   newFieldRow, null, null);
@@ -1586,7 +1585,7 @@ namespace Syrofen.Domain.DataObjects
 
         MetaDataCache.FieldTypeRow countFieldType = ((MetaDataCache.FieldTypeDataTable)collectionFieldType.Table).FindByFieldTypeID(
           fieldTypeID);
-        if(countFieldType.FieldDataType != (int)FieldDataType.Int)
+        if(countFieldType.FieldDataType != (int)FieldDataType.Integer)
             throw new ArgumentException();
 
         return countFieldType;
@@ -1729,12 +1728,12 @@ namespace Syrofen.Domain.DataObjects
 
         switch ((FieldDataType)newFieldRow.FieldDataType)
         {
-          case FieldDataType.DomainElementType:
+          case FieldDataType.Referenced:
               // Check for DomainElement references at all.
               MergeReferencedType(newFieldRow, cfr, domainDataSetTypeID);
 
             break;
-          case FieldDataType.EnumeratedType:
+          case FieldDataType.Enumerated:
             MergeEnumeratedTypes(cfr.GetEnumeratedTypeMemberRows(), 
                 FieldTypeDataBrokerPriv.GetSharedEnumeratedMemberFieldTypeRows((MetaDataCache)cfr.Table.DataSet, cfr.FieldTypeID), 
                 newFieldRow,

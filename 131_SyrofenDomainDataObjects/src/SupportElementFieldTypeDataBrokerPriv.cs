@@ -56,7 +56,7 @@ namespace Syrofen.Domain.DataObjects
         {
             FieldDataType fieldDataType = broker.GetFieldDataType(id);
 
-            if (fieldDataType == FieldDataType.Group)
+            if (fieldDataType == FieldDataType.Collection)
             {
                 string name = broker.GetName(id);
                 string countAttributeName = name + "Count";

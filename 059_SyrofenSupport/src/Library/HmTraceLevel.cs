@@ -15,5 +15,8 @@ namespace Syrofen.Support.Library
       Info        = Debug1,
       Verbose     = Debug2,
       Normal      = Debug1,
+      Informational = Debug1,
+      kError      = Release,
+      Minor       = Debug2,
       }
    }

@@ -6,6 +6,9 @@ namespace Syrofen.Support.Support
    public enum DictionaryEntryExStringType
       {
       Key,
-      Value
+      Value,
+
+      // Other names the callers use for the key as the text.
+      KeyIsString = Key, Direct = Key, Translated = Key, Resource = Key, DoNotShowKey = Key, Localized = Key, Label = Key
       }
    }

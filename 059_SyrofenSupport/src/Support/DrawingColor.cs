@@ -69,21 +69,25 @@ namespace Syrofen.Support.Support
         public byte Red
         {
             get { return this.red; }
+            set { this.red = value; }
         }
 
         public byte Green
         {
             get { return this.green; }
+            set { this.green = value; }
         }
 
         public byte Blue
         {
             get { return this.blue; }
+            set { this.blue = value; }
         }
 
         public byte Alpha
         {
             get { return this.alpha; }
+            set { this.alpha = value; }
         }
 
         #endregion

@@ -17,7 +17,30 @@ namespace Syrofen.Support.Support
       LongBinary = 7,
       Referenced = 8,
       Collection = 9,
-      Enumerated = 10
+      Enumerated = 10,
+
+      // Types the editors tell apart from the stored ones above.
+      NullableInt = 11,
+      DBNull = 12,
+      Password = 13,
+      FlexUnits = 14,
+      Surrogate = 15,
+      BinaryImageFilename = 16,
+      View = 17,
+      Custom = 18,
+
+      // Other names the callers use for the types above.
+      Int = Integer, Int32 = Integer, INTEGER = Integer, IntType = Integer, TypeInteger = Integer, Byte = Integer,
+      Double = Real, Float = Real, TypeDouble = Real, Unitized = Real, UNITIZED = Real, TypeUnitizedDouble = Real,
+      String = Text, STRING = Text, StringType = Text, TypeString = Text, SmallString = Text, PlainText = Text, TextFixed = Text,
+      MultilineString = LongText, MEMO = LongText, memo = LongText, LargeString = LongText,
+      TypeDate = DateTime,
+      Bool = Boolean, TypeBoolean = Boolean,
+      Blob = LongBinary, LargeBlob = LongBinary,
+      ReferencedElementID = Referenced, ID = Referenced,
+      TypeList = Collection,
+      TimeType = DateTime, Binary = LongBinary, BooleanType = Boolean, kBoolean = Boolean, EnumerationType = Enumerated, Enumeration = Enumerated,
+      Enum = Enumerated, TypeEnum = Enumerated, TypeEnumString = Enumerated, HmEnumeration = Enumerated, Choice = Enumerated, CHOICE = Enumerated
       };
 
    }

@@ -7,7 +7,10 @@ namespace Syrofen.Support.Support
       {
       None,
       Optimistic,
-      Pessimistic
+      Pessimistic,
+      Read,
+      Write,
+      ReadWrite
       }
 
    public interface IListManager

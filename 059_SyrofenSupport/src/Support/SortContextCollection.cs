@@ -20,6 +20,11 @@ namespace Syrofen.Support.Support
 			m_list = new ArrayList(capacity);
 		}
 
+		public SortContextCollection(ISortContext[] sortContexts)
+		{
+			m_list = new ArrayList(sortContexts);
+		}
+
 		public int Count
 		{
 			get { return m_list.Count; }

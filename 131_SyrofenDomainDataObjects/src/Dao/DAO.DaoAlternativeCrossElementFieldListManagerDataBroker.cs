@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Text;
 
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Domain.DataObjects.FieldTypeExtensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using IField=Syrofen.Support.Support.IField;
@@ -127,7 +126,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       // If we're working temporarily
       // If there is no filtering or if the number of filter ids is below the threshold
       // then just go ahead and do the query with the filter ids.
-      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Temporary 
+      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Load 
           || ActiveFilterContexts == null 
           || ActiveFilterContexts.IdsToFilter == null
           || ActiveFilterContexts.IdsToFilter.Count < MAXIDSPERSQL )
@@ -322,7 +321,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
       // -------------------------------------------------------------------------
 
-      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Permanent )
+      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert )
       {
         // In the permanent bulk state the enum table is skipped and the value goes into the
         // collection table row.
@@ -627,7 +626,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       StringBuilder sb = new StringBuilder();
 
-      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Temporary )
+      if( DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Load )
       {
         sb.Append( ", " );
 

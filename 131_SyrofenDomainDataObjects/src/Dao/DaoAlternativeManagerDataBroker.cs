@@ -382,7 +382,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             BulkOperationType operationType = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState;
 
-            if (operationType == BulkOperationType.CachedDataAccess)
+            if (operationType == BulkOperationType.Load)
             {
                 if (cachedBaseIDs != null) return cachedBaseIDs;
             }
@@ -399,12 +399,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             // A call in Default mode runs the query and also drops any cache left from an earlier
             // cached pass.
-            if (operationType == BulkOperationType.Default)
+            if (operationType == BulkOperationType.None)
             {
                 // This is to ensure that when we exit a full scan mode we flush our cached data.
                 if (cachedBaseIDs != null) cachedBaseIDs = null;
             }
-            else if (operationType == BulkOperationType.CachedDataAccess)
+            else if (operationType == BulkOperationType.Load)
             {
                 // The returned collection itself is cached, so a caller changing it also changes
                 // what later cached calls return.
@@ -422,7 +422,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             BulkOperationType operationType = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState;
 
-            if (operationType == BulkOperationType.CachedDataAccess)
+            if (operationType == BulkOperationType.Load)
             {
                 if (childIDsDic != null && childIDsDic.Contains(elementID))
                 {
@@ -442,12 +442,12 @@ namespace Syrofen.Domain.DataObjects.Dao
                 rs.BulkLoadData(result);
             }
 
-            if (operationType == BulkOperationType.Default)
+            if (operationType == BulkOperationType.None)
             {
                 // This is to ensure that when we exit a full scan mode we flush our cached data.
                 if (childIDsDic != null) childIDsDic = null;
             }
-            else if (operationType == BulkOperationType.CachedDataAccess)
+            else if (operationType == BulkOperationType.Load)
             {
                 // The dictionary is created lazily, and Add or Dispose may reset it to null at any
                 // time.
@@ -696,7 +696,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             get
             {
-                return ModelingElementType.Alternative;
+                return Syrofen.Domain.ModelingElementType.Alternative;
             }
         }
 

@@ -246,7 +246,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     // The dictionary is presized with the cached element count of the data set so
                     // bulk loading does not keep growing it.
                     var results = TypeLibrary.NewTypedDictionaryFor( FieldDataType.Boolean, DataConnection.DomainElementManagerDataBroker( DomainElementTypeID ).CachedCount( DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( alternativeID ), DomainElementTypeID ) );
-                    recordset.BulkLoadData( results );
+                    recordset.BulkLoadData( new[] { results } );
 
                     return results;
                 }
@@ -575,34 +575,32 @@ namespace Syrofen.Domain.DataObjects.Dao
 
                             switch( statTypes[ i ] )
                             {
-                                case StatisticType.MIN:
+                                case StatisticType.Minimum:
                                     // Math.Min and Math.Max return NaN if either argument is NaN,
                                     // so one empty batch makes the merged result NaN.
                                     rval[ i ] = Math.Min( rval[ i ], convertedValue );
                                     break;
-                                case StatisticType.MAX:
+                                case StatisticType.Maximum:
                                     rval[ i ] = Math.Max( rval[ i ], convertedValue ); ;
                                     break;
-                                case StatisticType.AVERAGE: //compute after we've calculated the sum and number of eligible values
+                                case StatisticType.Mean: //compute after we've calculated the sum and number of eligible values
                                     rval[ i ] = double.NaN;
                                     averageIndex = i;
                                     break;
                                 // Sum and per-batch counts cannot be merged here and are reported
                                 // as NaN after more than one batch.
-                                case StatisticType.AVERAGE_NUM_ELIGIBLE_VALUES: //we need the calculated value before we can compute
-                                case StatisticType.SUM:
+                                //we need the calculated value before we can compute
+                                case StatisticType.Sum:
                                     rval[ i ] = double.NaN;
                                     break;
-                                case StatisticType.AVERAGE_TOTAL:
                                     rval[ i ] += convertedValue;
                                     averageTotalIndex = i;
                                     break;
-                                case StatisticType.AVERAGE_TOTAL_NUM_ELIGIBLE_VALUES:
                                     rval[ i ] += convertedValue;
                                     averageTotalElgibleValuesIndex = i;
                                     break;
                                 default:
-                                    Assert.ThrowArgumentOutOfRange( statTypes[ i ].ToString() );
+                                    throw new ArgumentOutOfRangeException( statTypes[ i ].ToString() );
                                     break;
                             }
                         }
@@ -691,7 +689,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
             {
                 dictionary = TypeLibrary.NewTypedDictionaryFor( type, DataConnection.DomainElementManagerDataBroker( domainElementTypeID).CachedCount( DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( alternativeID ), domainElementTypeID ) );
-                queryRecordset.BulkLoadData( dictionary );
+                queryRecordset.BulkLoadData( new[] { dictionary } );
             }
 
             return dictionary;
@@ -1632,7 +1630,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             // collections are expensive to copy, so during a bulk create they are not copied between different alternatives.
 
-            bool isBulkOperation = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Create;
+            bool isBulkOperation = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert;
 
             if( ( copyCollectionData == true ) && ( !isBulkOperation || !betweenDifferentAlternatives ) )
             {
@@ -1658,7 +1656,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             {
                 int fieldTypeID = fieldTypeIDs[ i ];
                 var fieldDataType = fieldTypeBroker.GetFieldDataType( fieldTypeID );
-                if( fieldDataType == FieldDataType.EnumeratedType )
+                if( fieldDataType == FieldDataType.Enumerated )
                 {
                     if( !enumeratedTypesWithChildrenCopied.Contains( fieldTypeBroker.GetEnumeratedTypeMemberParentID( fieldTypeID ) ) )
                     {                        
@@ -1707,7 +1705,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                         }
                     }
                 }
-                else if( fieldDataType == FieldDataType.Reference && fieldTypeBroker.GetReferenceCardinality( fieldTypeID ) == ReferenceCardinality.MultipleElement )
+                else if( fieldDataType == FieldDataType.Referenced && fieldTypeBroker.GetReferenceCardinality( fieldTypeID ) == ReferenceCardinality.OneToMany )
                 {
                     IModelingElementManagerDataBroker fieldBroker;
                     int referencedModelingElementTypeID = fieldTypeBroker.GetReferencedTypeId( fieldTypeID );
@@ -1770,14 +1768,14 @@ namespace Syrofen.Domain.DataObjects.Dao
             string elementName = DataConnection.DomainElementTypeDataBroker.GetName( DomainElementTypeID );
             string alternativeName = DataConnection.AlternativeTypeDataBroker.GetName( AlternativeTypeID );
 
-            bool isBulkOperation = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Create;
+            bool isBulkOperation = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert;
 
             var collectionQueryRecordsetProcessed = new Dictionary<string, bool>();
 
             for( int i = 0; i < fieldTypeIDs.Count; i++ )
             {
                 int fieldTypeID = fieldTypeIDs[ i ];
-                if( fieldTypeBroker.GetFieldDataType( fieldTypeID ) == FieldDataType.EnumeratedType )
+                if( fieldTypeBroker.GetFieldDataType( fieldTypeID ) == FieldDataType.Enumerated )
                 {
                     var enumMembersSorted = fieldTypeBroker.GetEnumeratedTypeMemberIDs( fieldTypeID );
 

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
         // Only Unit fields get unitized dictionaries; every other data type is loaded into a
         // Real-typed dictionary.
-        if (DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Unit)
+        if (DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Integer)
         {
           unitizedFieldTypeIDs.Add(fieldTypeID);
         }
@@ -211,7 +211,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
           for (int i = 0; i < unitizedFieldTypeIDs.Count; i++)
           {
-            fields[fieldsCounter] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Unit, count);
+            fields[fieldsCounter] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Integer, count);
             CachedFields.Add(unitizedFieldTypeIDs[i], fields[fieldsCounter]);
             fieldsCounter++;
           }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Domain.MetaDataCache;
+using static Syrofen.Domain.DataObjects.MetaDataCache;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -430,7 +430,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       HmIDCollection fieldTypeIDs = DataConnection.DomainElementFieldTypeDataBroker.FieldTypeIDs(id);
       foreach (int fieldTypeID in fieldTypeIDs)
       {
-        if(DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.CollectionOfUnits)
+        if(DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Collection)
         {
           string fieldName = DataConnection.DomainElementFieldTypeDataBroker.GetName(fieldTypeID);
           HmIDCollection supportedDomainElementTypeIDs = DataConnection.DomainElementFieldTypeDataBroker.SupportedDomainElementTypeIDs(fieldTypeID);

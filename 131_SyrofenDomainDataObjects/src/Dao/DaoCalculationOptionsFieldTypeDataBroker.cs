@@ -22,7 +22,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			// Foreign keys are dropped before anything else, while the metadata needed to find
 			// them still exists.
-			if (GetFieldDataType(id) == FieldDataType.EnumeratedTypeMember && GetReferencedElementType(id) != ReferencedElementType.None)
+			if (GetFieldDataType(id) == FieldDataType.Enumerated && GetReferencedElementType(id) != ReferencedElementType.None)
 			{
 				DropForeignKeys(id, GetReferencedTypeId(id), GetReferencedElementType(id));
 			}
@@ -52,7 +52,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			FieldDataType fieldDataType = GetFieldDataType(id);
 			// A collection field has a companion "<name>Count" field, so its label is kept equal
 			// to the collection's.
-			if (fieldDataType == FieldDataType.CollectionAttribute)
+			if (fieldDataType == FieldDataType.Collection)
 			{
 				string pluralFieldName = GetName(id);
 				string countFieldName = pluralFieldName + "Count";
@@ -98,7 +98,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				// skipped.
 				if (modelingElementFieldTypeRows != null && modelingElementFieldTypeRows.Length == 1)
 				{
-					if (modelingElementFieldTypeRows[0].ModelingElementType == Syrofen.Domain.ModelingElementType.CalculationOptions.ToString() || modelingElementFieldTypeRows[0].ModelingElementType == Syrofen.Domain.ModelingElementType.Info.ToString())
+					if (modelingElementFieldTypeRows[0].ModelingElementType == Syrofen.Domain.ModelingElementType.CalculationOptions.ToString() || modelingElementFieldTypeRows[0].ModelingElementType == Syrofen.Domain.ModelingElementType.All.ToString())
 					{
 						return collectionRow.CollectionFieldTypeID;
 					}
@@ -203,7 +203,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					// A member under a collection is keyed by ItemID; otherwise by
 					// CalculationOptionsID.
-					string fieldKeyName = GetFieldDataType(enumDb.GetFieldTypeID(enumeratedTypeMemberID)) == FieldDataType.CollectionAttribute
+					string fieldKeyName = GetFieldDataType(enumDb.GetFieldTypeID(enumeratedTypeMemberID)) == FieldDataType.Collection
 											  ? "ItemID"
 											  : "CalculationOptionsID";
 					CreateEnumeratedMemberTable(Database, tableName, parentTable, fieldKeyName);
@@ -211,7 +211,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 
 			object defaultValue;
-			if (type == FieldDataType.CollectionAttribute)
+			if (type == FieldDataType.Collection)
 			{
 				CreateCollectionAttributeTable(Database, DaoCalculationOptionsFieldTypeDataBroker.GetCollectionFieldTableName(elementType, name), elementType, "CalculationOptionsID");
 

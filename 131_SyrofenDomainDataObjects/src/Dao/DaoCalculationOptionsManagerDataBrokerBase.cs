@@ -121,7 +121,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			{
 				// Fields with no enumerated parent live in the engine-specific table; others live
 				// in the table named after their enumerated member.
-				int calcOpsEnumId = DataConnection.ModelingElementEnumeratedTypeMemberDataBroker(ModelingElementType.CalculationOptions).NullEnumeratedTypeMemberID;
+				int calcOpsEnumId = DataConnection.ModelingElementEnumeratedTypeMemberDataBroker(Syrofen.Domain.ModelingElementType.CalculationOptions).NullEnumeratedTypeMemberID;
 				if (DataConnection.NumericalEngineFieldTypeDataBroker.GetEnumeratedTypeMemberParentID(attributeTypeID) == calcOpsEnumId)
 				{
 					handle = CalculationOptionsSpecificTable;
@@ -130,7 +130,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					string enumTableName =
 						DataConnection.ModelingElementEnumeratedTypeMemberDataBroker(
-							ModelingElementType.CalculationOptions).GetName(
+							Syrofen.Domain.ModelingElementType.CalculationOptions).GetName(
 								DataConnection.NumericalEngineFieldTypeDataBroker.GetEnumeratedTypeMemberParentID(
 									attributeTypeID));
 					handle = OpenTable(enumTableName);
@@ -186,7 +186,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// Falls back to an info field with the same name; 0 still means not found.
 			if (attributeTypeID == 0)
 			{
-				attributeTypeID = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Info).GetId(attributeName, 0, ModelingElementType.Info);
+				attributeTypeID = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetId(attributeName, 0, Syrofen.Domain.ModelingElementType.All);
 			}
 			return attributeTypeID;
 		}
@@ -232,7 +232,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		protected override ModelingElementType ModelingElementTypeImpl
 		{
-			get { return ModelingElementType.CalculationOptions; }
+			get { return Syrofen.Domain.ModelingElementType.CalculationOptions; }
 		}
 
 		/// <summary>

@@ -63,7 +63,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         // Forward-only is used only during a bulk Create, when rows are read in sequence; all
         // other states need a dynaset for random positioning.
-        if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState != BulkOperationType.Create)
+        if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState != BulkOperationType.Insert)
           return Syrofen.Domain.DaoInterop.RecordsetType.Dynaset;
 
         return Syrofen.Domain.DaoInterop.RecordsetType.ForwardOnly;
@@ -427,11 +427,10 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         switch (statTypes[i])
         {
-          case StatisticType.Average:
+          case StatisticType.Mean:
           case StatisticType.Count:
           case StatisticType.StandardDeviation:
           case StatisticType.Sum:
-          case StatisticType.WeightedAverage:
             statValues[i] = 0;
             break;
           case StatisticType.Maximum:
@@ -461,7 +460,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             globalStats[i] += localStats[i];
             globalWeightTotal = globalStats[i];
             break;
-          case StatisticType.Average:
+          case StatisticType.Mean:
             globalStats[i] += localStats[i];
             globalAverageTotal = globalStats[i];
             break;
@@ -477,7 +476,6 @@ namespace Syrofen.Domain.DataObjects.Dao
             globalStats[i] = double.NaN; // Can't do this in Sql Server; obtained in post-processing step
             break;
 
-          case StatisticType.WeightedAverage:
             calcAverage = true;
             break;
           default:
@@ -489,7 +487,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         for (int i = 0; i < statTypes.Length; i++)
         {
-          if (statTypes[i] == StatisticType.WeightedAverage)
+          if (statTypes[i] == StatisticType.Mean)
           {
             // WeightedAverage is Sum(Average) divided by Sum(Count) across batches, e.g. batch
             // averages 4 and 6 with counts 2 and 3 give 10 / 5 = 2. It depends on CheckStatTypes
@@ -504,15 +502,15 @@ namespace Syrofen.Domain.DataObjects.Dao
     private StatisticType[] CheckStatTypes(StatisticType[] statTypes)
     {
       List<StatisticType> statTypesToUseList = new List<StatisticType>(statTypes);
-      if (statTypesToUseList.IndexOf(StatisticType.WeightedAverage) > -1)
+      if (statTypesToUseList.IndexOf(StatisticType.Mean) > -1)
       {
         if (statTypesToUseList.IndexOf(StatisticType.Count) == -1)
         {
           statTypesToUseList.Add(StatisticType.Count);
         }
-        if (statTypesToUseList.IndexOf(StatisticType.Average) == -1)
+        if (statTypesToUseList.IndexOf(StatisticType.Mean) == -1)
         {
-          statTypesToUseList.Add(StatisticType.Average);
+          statTypesToUseList.Add(StatisticType.Mean);
         }
       }
       return statTypesToUseList.ToArray();
@@ -729,7 +727,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
     private IHmIDToObjectDictionary BulkDeleteBasic(Syrofen.Support.Support.HmIDCollection indices)
     {
-      IHmIDToObjectDictionary elementIDToDeleteCountMap = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Int32, indices.Count);
+      IHmIDToObjectDictionary elementIDToDeleteCountMap = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Integer, indices.Count);
       StringBuilder deleteSql = new StringBuilder();
       string deleteQueryStart = string.Format(CultureInfo.InvariantCulture, "DELETE FROM [{0}] WHERE ItemID IN (", CollectionTable.Name);
       deleteSql.Append(deleteQueryStart);
@@ -786,7 +784,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       // Elements are grouped by how many of their items were deleted, so one parameterised UPDATE
       // serves every element with the same delete count.
-      IHmIDToObjectDictionary deleteCountToElementIdsMap = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Int32, elementIDToDeleteCountMap.Count);
+      IHmIDToObjectDictionary deleteCountToElementIdsMap = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Integer, elementIDToDeleteCountMap.Count);
       IHmIDToObjectDictionaryEnumerator enumerator1 = elementIDToDeleteCountMap.GetEnumerator();
       while (enumerator1.MoveNext())
       {
@@ -854,7 +852,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       // During a bulk Create, values are read straight from the forward-only cross-element
       // recordset at the requested row, so indices must be read in increasing order.
-      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Create)
+      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert)
       {
         Position = index;
 
@@ -916,7 +914,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     /// </summary>
     public double GetDoubleValue(int index, int fieldTypeId, string fieldTypeName)
     {
-      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Create)
+      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert)
       {
         Position = index;
 
@@ -966,7 +964,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
       // During a bulk Update, values always go to the collection table, even for sub-enumerated
       // fields.
-      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Update)
+      if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert)
       {
         CollectionTable.Seek(itemID);
         CollectionTable.Edit();

@@ -174,7 +174,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					// The first type ID's element count only sizes the dictionary initially.
 					IHmIDToDoubleDictionary lengths = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(
-						FieldDataType.Double,
+						FieldDataType.Real,
 						DomainElementManagerDataBroker(linkElementTypeIDs[0]).Count(domainDataSetID) );
 
 					while (!recordset.EOF)
@@ -709,13 +709,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case ModelingElementType.CalculationOptions:
 					return new DaoGenericCalculationOptionsManagerDataBroker( this, elementTypeID );
 				case ModelingElementType.SelectionSet:
-				case ModelingElementType.SelectionPattern:
 					return new DaoSelectionSetManagerDataBroker( this,
 						type == ModelingElementType.SelectionSet ?
-						SelectionSetType.SelectionSet : SelectionSetType.SelectionPattern );
+						SelectionSetType.Standard : SelectionSetType.Profile );
 				case ModelingElementType.EmbeddedStickyObject:
 					return new DaoEmbeddedStickyObjectManagerDataBroker( this );
-				case ModelingElementType.None:
+				case ModelingElementType.All:
 					return new DaoGenericModelingElementManagerDataBroker( this );
 				default:
 					throw new NotSupportedException( TextManager.Current[

@@ -86,14 +86,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case FieldDataType.Integer:
 				// ID, Integer and Long all share one integer storage type, so stored values cannot
 				// tell them apart.
-				case FieldDataType.ID:
-				case FieldDataType.Long:
 					return DaoType.Integer;
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					return DaoType.Text;
-				case FieldDataType.LongString:
+				case FieldDataType.LongText:
 					return DaoType.Memo;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					return DaoType.IEEEDouble;
 				case FieldDataType.DateTime:
 					return DaoType.Date;
@@ -116,17 +114,15 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case FieldDataType.DateTime:
 					return "DateTime";
 				case FieldDataType.Integer:
-				case FieldDataType.ID:
-				case FieldDataType.Long:
 					return "Long";
-				case FieldDataType.ByteArray:
+				case FieldDataType.LongBinary:
 					return "LongBinary";
-				case FieldDataType.String:
+				case FieldDataType.Text:
 				// String and LongString share one parameter type even though they map to different
 				// storage types.
-				case FieldDataType.LongString:
+				case FieldDataType.LongText:
 					return "Text";
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					return "IEEEDouble";
 				default:
 					throw new NotSupportedException();
@@ -148,7 +144,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					return String.Format(CultureInfo.InvariantCulture, "[{0}].[{1}] = [{0}].[{1}] / {2} ", tableName, fieldName, value);
 				case SetValuesOperation.Multiply:
 					return String.Format(CultureInfo.InvariantCulture, "[{0}].[{1}] = [{0}].[{1}] * {2} ", tableName, fieldName, value);
-				case SetValuesOperation.Replace:
+				case SetValuesOperation.Set:
 					return String.Format(CultureInfo.InvariantCulture, "[{0}].[{1}] = {2} ", tableName, fieldName, value);
 				case SetValuesOperation.Subtract:
 					return String.Format(CultureInfo.InvariantCulture, "[{0}].[{1}] = [{0}].[{1}] - {2} ", tableName, fieldName, value);
@@ -173,9 +169,9 @@ namespace Syrofen.Domain.DataObjects.Dao
 					return String.Format(CultureInfo.InvariantCulture, "MIN({0})", attributeName);
 				case StatisticType.Sum:
 					return String.Format(CultureInfo.InvariantCulture, "SUM({0})", attributeName);
-				case StatisticType.Average:
+				case StatisticType.Mean:
 					return String.Format(CultureInfo.InvariantCulture, "AVG({0})", attributeName);
-				case StatisticType.StdDev:
+				case StatisticType.StandardDeviation:
 					return String.Format(CultureInfo.InvariantCulture, "STDEV({0})", attributeName);
 				default:
 					throw new IndexOutOfRangeException();
@@ -197,10 +193,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 
                 // A null ID filter means "no reference": DoesNotEqual selects rows with a value,
                 // and any other operator selects rows without one.
-                if( value == null && filterContext.Field.FieldDataType == FieldDataType.ID )
+                if( value == null && filterContext.Field.FieldDataType == FieldDataType.Integer )
                 {
                     ComparisonOperator comparisonOperator = filterContext.ComparisonOperator;
-                    if( comparisonOperator == ComparisonOperator.DoesNotEqual )
+                    if( comparisonOperator == ComparisonOperator.NotEqualTo )
                     {
                         whereClauseBuilder.Append( String.Format( CultureInfo.InvariantCulture, "AND {0} IS NOT NULL ", filterContext.Field.Name ) );
                     }
@@ -223,7 +219,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 							filterValue = String.Format(CultureInfo.InvariantCulture, "*{0}*", value.ToString());
                             isString = true;
 							break;
-						case ComparisonOperator.StartsWith:
+						case ComparisonOperator.BeginsWith:
                             oper = "LIKE";
 							filterValue = String.Format(CultureInfo.InvariantCulture, "{0}*", value.ToString());
                             isString = true;
@@ -265,7 +261,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                         // The field must implement IUnitizedField, or the cast throws. The value
                         // is entered in working units, converted to storage units, then widened
                         // into a small range so stored rounding does not break equality.
-                        case FieldDataType.Double:
+                        case FieldDataType.Real:
                             {
                                 IUnitizedField unitizedField = (IUnitizedField)filterContext.Field;
                                 Unit storageUnit = Unit.FromIndex(unitizedField.StorageUnitIndex);
@@ -280,7 +276,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                                 switch (filterContext.ComparisonOperator)
                                 {
                                     // Equals becomes a range test, "x BETWEEN lo AND hi".
-                                    case ComparisonOperator.Equals:
+                                    case ComparisonOperator.EqualTo:
                                         oper = "BETWEEN";
                                         filterValue = String.Format(CultureInfo.InvariantCulture, 
                                             "{0} AND {1}", 
@@ -298,7 +294,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                                     case ComparisonOperator.GreaterThanOrEqualTo:
                                         filterValue = String.Format(CultureInfo.InvariantCulture, "{0}", greaterValue);
                                         break;
-                                    case ComparisonOperator.DoesNotEqual:
+                                    case ComparisonOperator.NotEqualTo:
                                         // The whole test is folded into fieldName, and oper and
                                         // filterValue are emptied, so the final append produces
                                         // "AND (x < lo OR x > hi)" followed by spaces.
@@ -311,8 +307,8 @@ namespace Syrofen.Domain.DataObjects.Dao
                                 }
                             }
                             break;
-                        case FieldDataType.String:
-                        case FieldDataType.LongString:
+                        case FieldDataType.Text:
+                        case FieldDataType.LongText:
                             if( filterValue != null )
                             {
                                 // Single quotes are doubled before the value is wrapped in quotes,
@@ -321,13 +317,13 @@ namespace Syrofen.Domain.DataObjects.Dao
                             }
                             filterValue = String.Format( CultureInfo.InvariantCulture, "'{0}'", filterValue );
                             break;
-                        case FieldDataType.ID:
+                        case FieldDataType.Integer:
                             // A non-integer ID value is compared with 0 instead.
                             if (!(filterContext.Value is int))
                             {
                                 filterValue = "0";
                             }
-                            else if (filterContext.ComparisonOperator == ComparisonOperator.DoesNotEqual)
+                            else if (filterContext.ComparisonOperator == ComparisonOperator.NotEqualTo)
                             {
                                 // A row with no reference also counts as "not equal" to a given
                                 // ID.

@@ -575,7 +575,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			sb.Append(" AND HMIModelingElement.IsDeleted = False ");
 
 			// For Undefined, elements of every kind are compared.
-			if (modelingElementType != ModelingElementType.Undefined)
+			if (modelingElementType != ModelingElementType.All)
 			{
 				sb.Append(" AND HMIModelingElement.ElementType = ");
 				sb.Append((int)modelingElementType);
@@ -1561,16 +1561,26 @@ namespace Syrofen.Domain.DataObjects.Dao
 			return !(bool)ModelingElementTable.GetFieldValue("IsDeleted");
 		}
 
+		/// <summary>
+		/// Like the SQLite broker: deleted elements count as available, and the data set is not
+		/// checked.
+		/// </summary>
+		public bool IsElementAvailable(int domainDataSetID, int elementID)
+		{
+			ModelingElementTable.Seek(elementID);
+			return !ModelingElementTable.NoMatch;
+		}
+
 		
 		public void ExitBulkOperationState()
 		{
 			// Exiting while no bulk operation is active is a caller error.
-			if (CurrentBulkOperationState == BulkOperationType.Undefined)
+			if (CurrentBulkOperationState == BulkOperationType.None)
 			{
 				throw new InvalidOperationException();
 			}
 
-			if (CurrentBulkOperationState == BulkOperationType.Import)
+			if (CurrentBulkOperationState == BulkOperationType.Insert)
 			{
 				// The foreign keys dropped on entry are created again one by one. A failure is
 				// logged and counted, and the remaining relations are still tried.
@@ -1613,21 +1623,21 @@ namespace Syrofen.Domain.DataObjects.Dao
 					}
 				}
 			}
-			currentBulkOperation = BulkOperationType.Undefined;
+			currentBulkOperation = BulkOperationType.None;
 		}
 
 		
 		public void EnterBulkOperationState(BulkOperationType type)
 		{
 			// Bulk states do not nest. A second enter must wait for an exit.
-			if (CurrentBulkOperationState != BulkOperationType.Undefined)
+			if (CurrentBulkOperationState != BulkOperationType.None)
 			{
 				// Bulk Operation is already in another state
 				throw new InvalidOperationException();
 			}
 
 			currentBulkOperation = type;
-			if (currentBulkOperation == BulkOperationType.Import)
+			if (currentBulkOperation == BulkOperationType.Insert)
 			{
 				// Import mode caches every user relation and then drops it so bulk inserts are not
 				// checked against foreign keys. Relations on system tables (names starting with
@@ -1677,7 +1687,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						catch(Exception e)
 						{
 							// Revert back to None state
-							currentBulkOperation = BulkOperationType.Undefined;
+							currentBulkOperation = BulkOperationType.None;
 
 							// Try recreating
 							for (int j = 0; j < i; j++)
@@ -1700,7 +1710,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		/// <summary>
 		/// Returns the current bulk operation state.
 		/// </summary>
-		/// <value><see cref="BulkOperationType.Undefined"/>, <see cref="BulkOperationType.Import"/>.</value>
+		/// <value><see cref="BulkOperationType.None"/>, <see cref="BulkOperationType.Insert"/>.</value>
 		public BulkOperationType CurrentBulkOperationState
 		{
 			get

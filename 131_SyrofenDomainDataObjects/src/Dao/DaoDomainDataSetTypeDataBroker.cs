@@ -361,7 +361,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       DataConnection.ActiveDataSetTypeID = newID;
       
       // Add a row for each global fieldType for the new dataset type
-      DomainDataSetTypeDataBrokerPriv.AddGlobalFieldTypes(DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.DomainDataSet));
+      DomainDataSetTypeDataBrokerPriv.AddGlobalFieldTypes(DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.All));
 
       return newID;
     }

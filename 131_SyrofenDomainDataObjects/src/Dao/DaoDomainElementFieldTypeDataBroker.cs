@@ -5,7 +5,6 @@ using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Text;
-using Syrofen.Domain.DaoInterop.Utilities;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -88,7 +87,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			// The reference foreign key is dropped before the column, so the drop does not fail on
 			// the relation.
-			if (GetFieldDataType(id) == FieldDataType.Reference &&
+			if (GetFieldDataType(id) == FieldDataType.Referenced &&
 				GetReferenceCardinality(id) == ReferenceCardinality.OneToOne &&
 				GetReferencedElementType(id) != ReferencedElementType.None)
 			{
@@ -220,7 +219,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				name = DomainElementFieldTypeDataBrokerPriv.GetName(MetaDataCache, id);
                 // Names are cached only in Edit mode, or when there is no connection. Every rename
                 // clears the cache.
-                if (DataConnection == null || DataConnection.ConnectionMode == DataConnectionMode.Edit)
+                if (DataConnection == null || DataConnection.ConnectionMode == ConnectionMode.SchemaEdit)
                 {
                     nameCache.Add(id, name);
                 }
@@ -395,7 +394,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			DataConnection.DisconnectBrokers();
 
-			if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Reference &&
+			if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Referenced &&
 				GetReferenceCardinality(domainElementFieldTypeID) == ReferenceCardinality.OneToOne)
 			{
 				string referenceFieldName = GetName(domainElementFieldTypeID);
@@ -420,7 +419,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						DropCollectionAttributeTable(Database, dataTableName);
 					}
 					break;
-				case FieldDataType.EnumeratedInteger:
+				case FieldDataType.Enumerated:
 					{
 						HmIDCollection enumIDs = GetEnumeratedTypeMemberIDs(domainElementFieldTypeID);
 						IEnumeratedTypeMemberDataBroker enumeratedTypeMemberDataBroker = DataConnection.DomainElementEnumeratedTypeMemberDataBroker;
@@ -449,7 +448,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			name = GetName(domainElementFieldTypeID);
 			if (TableExists(Database, tableName) && FieldExists(Database, tableName, name))
 			{
-				if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Reference)
+				if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Referenced)
 				{
 					// A reference column is isolated before it is dropped, since it may be indexed
 					// or related.
@@ -1081,7 +1080,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			if (enumeratedTypeMemberID != 0)
 			{
 				int fieldTypeId = DataConnection.DomainElementEnumeratedTypeMemberDataBroker.GetFieldTypeID(enumeratedTypeMemberID);
-				if (GetFieldDataType(fieldTypeId) != FieldDataType.EnumeratedInteger)
+				if (GetFieldDataType(fieldTypeId) != FieldDataType.Enumerated)
 					throw new NotSupportedException();
 			}
 			// A sub-attribute of a binary-serialized collection is always serialized as binary
@@ -1136,7 +1135,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					}
 				}
 			}
-			SetStorageUnit(id, UnitConversionManager.UnitIndex.Unitless);
+			SetStorageUnit(id, UnitConversionManager.UnitIndex.UnitlessUnit);
 			if (enumeratedTypeMemberID != 0)
 			{
 				AddEnumeratedMemberAttributeToExistingDomainElementTypes(enumeratedTypeMemberID, id, alternativeTypeID, collectionAttributeParentID);
@@ -1368,7 +1367,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				CreateAttributeColumn(tableName, domainElementTypeID, domainElementFieldTypeID, domainElementTypeName, alternativeTypeName, serializeAsBinary);
 			}
 
-			if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.EnumeratedInteger || GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Boolean)
+			if (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Enumerated || GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Boolean)
 			{
 				HmIDCollection sharedMemberFieldTypeIDs = DataConnection.DomainElementFieldTypeDataBroker.GetSharedEnumeratedMemberFieldTypeIDs(domainElementFieldTypeID);
 				for (int shmID = 0; shmID < sharedMemberFieldTypeIDs.Count; shmID++)
@@ -1900,7 +1899,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				else if (!FieldExists(Database, tableName, name))
 				{
-					AddNewColumn(Database, tableName, name, FieldDataType.GenericText, GetTextLength(domainElementFieldTypeID), GetDefaultValue(domainElementFieldTypeID));
+					AddNewColumn(Database, tableName, name, FieldDataType.Text, GetTextLength(domainElementFieldTypeID), GetDefaultValue(domainElementFieldTypeID));
 				}
 
 				HmIDCollection subAttributes = FieldTypeIDsForCollectionFieldType(domainElementFieldTypeID);
@@ -1931,7 +1930,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 
 			// add relationship if it's invalid
-			if (type == FieldDataType.Reference &&
+			if (type == FieldDataType.Referenced &&
 				GetReferenceCardinality(domainElementFieldTypeID) == ReferenceCardinality.OneToOne)
 			{
 				ReferencedElementType referencedElementType = GetReferencedElementType(domainElementFieldTypeID);

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using Syrofen.Domain.MapAnalysis;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DaoInterop;
 
@@ -74,7 +73,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
 
         protected override ModelingElementType ModelingElementTypeImpl
         {
-            get { return ModelingElementType.DomainElement; }
+            get { return Syrofen.Domain.ModelingElementType.DomainElement; }
         }
 
         protected virtual int DomainElementTypeID
@@ -138,7 +137,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
             {
                 // Fields owned by domain elements are read from this type's own table, and every
                 // other field from HMIModelingElement.
-                if (DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.InvalidElement).ModelingElementType(fieldTypeID) == ModelingElementType.DomainElement)
+                if (DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).ModelingElementType(fieldTypeID) == Syrofen.Domain.ModelingElementType.DomainElement)
                     query = NewQuery(SelectNonAlternativeValuesQueryText(DataConnection.DomainElementTypeDataBroker.GetName(DomainElementTypeID), FieldTypeName(fieldTypeID)));
                 else
                 {
@@ -956,7 +955,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
                 {
                     joinGIS = true;
                 }
-                if (field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.DomainElement)
+                if (field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == Syrofen.Domain.ModelingElementType.DomainElement)
                     joinModelingElement = true;
             }
             // The filter contexts are scanned only while at least one of the notes, label or GIS
@@ -974,7 +973,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
                     {
                         joinGIS = true;
                     }
-                    if (field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == ModelingElementType.DomainElement)
+                    if (field is IModelingElementField && ((IModelingElementField)field).SupportedModelingElementType == Syrofen.Domain.ModelingElementType.DomainElement)
                         joinModelingElement = true;
                 }
             }

@@ -308,7 +308,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						string sourceCollectionAttributeTable = DaoDomainElementFieldTypeDataBroker.GetCollectionAttributeTableName(elementRecordTableName, alternativeName, fieldName);
 						// Only an existing collection attribute table is copied. Its rows are
 						// appended to the parent's table and are not deleted here.
-						if (DataConnection.DomainElementFieldTypeDataBroker.IsCollectionAttributeTable(sourceCollectionAttributeTable))
+						if (DaoDataBrokerBase.TableExists(DaoDataConnection.Database, sourceCollectionAttributeTable))
 						{
 							string destinationCollectionAttributeTable = DaoDomainElementFieldTypeDataBroker.GetCollectionAttributeTableName(parentRecordTableName, alternativeName, fieldName);
 							using (DaoRecordset sourceAttributeTable = DaoDataConnection.Database.OpenTable(sourceCollectionAttributeTable))

@@ -39,7 +39,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             // operations by skipping this work if there is no any work to do
             bool deleteNotRequired =
                 (
-                (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Delete) &&
+                (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert) &&
                 (oldCollectionCount <= 0)
                 );
             if(!deleteNotRequired)

@@ -43,7 +43,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         #region Properties (8) 
 
         protected override ModelingElementType ModelingElementTypeImpl
-        { get { return ModelingElementType.EmbeddedStickyObject; } }
+        { get { return Syrofen.Domain.ModelingElementType.EmbeddedStickyObject; } }
 
         /// <summary>
         /// The recordset is opened once and kept open until Dispose, so Seek, Edit and Update reuse

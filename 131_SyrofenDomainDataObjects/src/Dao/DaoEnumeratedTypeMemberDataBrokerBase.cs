@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Domain.MetaDataCache;
+using static Syrofen.Domain.DataObjects.MetaDataCache;
 
 namespace Syrofen.Domain.DataObjects.Dao
 {
@@ -140,7 +140,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
     }
 
-    public DaoEnumeratedTypeMemberDataBrokerBase(MetaDataCache.MetaDataCache metaDataCache) : base(metaDataCache)
+    public DaoEnumeratedTypeMemberDataBrokerBase(MetaDataCache metaDataCache) : base(metaDataCache)
     {
     }
 

@@ -109,11 +109,11 @@ namespace Syrofen.Domain.DataObjects.Dao
                             string fieldName = field.Name;
                             if (field.Type == DaoType.Memo)
                             {
-                                fieldValuesCollections[fieldIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.String, capacity);
+                                fieldValuesCollections[fieldIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Text, capacity);
                             }
                             else
                             {
-                                fieldValuesCollections[fieldIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, capacity);
+                                fieldValuesCollections[fieldIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, capacity);
                             }
                             CachedFields.Add(fieldName, fieldValuesCollections[fieldIndex]);
                         }

@@ -1,7 +1,6 @@
 namespace Syrofen.Domain.DataObjects.Dao
 {
     using Syrofen.Domain.DaoInterop;
-    using Syrofen.Support.Documentation;
     using Syrofen.Support.Library;
     using Syrofen.Support.OOP;
     using Syrofen.Support.Support;
@@ -101,7 +100,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         /// </summary>
         protected virtual void DropForeignKeys(int attributeTypeID, int referencedTypeID, ReferencedElementType refElemType)
         {
-            if (refElemType == ReferencedElementType.Support_Element && !this.DataConnection.SupportElementTypeDataBroker.Exists(referencedTypeID))
+            if (refElemType == ReferencedElementType.SupportElement && !this.DataConnection.SupportElementTypeDataBroker.Exists(referencedTypeID))
             {
                 return;
             }
@@ -177,15 +176,15 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             switch (refElemType)
             {
-            case ReferencedElementType.Domain_Element:
+            case ReferencedElementType.DomainElement:
                 return "DomainElementID";
-            case ReferencedElementType.Support_Element:
+            case ReferencedElementType.SupportElement:
                 return "SupportElementID";
             case ReferencedElementType.Scenario:
                 return "ScenarioID";
             case ReferencedElementType.Alternative:
                 return "AlternativeID";
-            case ReferencedElementType.Selection_Set:
+            case ReferencedElementType.SelectionSet:
                 return "SelectionSetID";
             default:
                 throw new ArgumentException();
@@ -200,15 +199,15 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             switch (refElemType)
             {
-            case ReferencedElementType.Domain_Element:
+            case ReferencedElementType.DomainElement:
                 return "HMIDomainElement";
-            case ReferencedElementType.Support_Element:
+            case ReferencedElementType.SupportElement:
                 return DataConnection.SupportElementTypeDataBroker.GetName(refTypeId);
             case ReferencedElementType.Scenario:
                 return "HMIScenario";
             case ReferencedElementType.Alternative:
                 return DataConnection.AlternativeTypeDataBroker.GetName(refTypeId);
-            case ReferencedElementType.Selection_Set:
+            case ReferencedElementType.SelectionSet:
                 return "HMISelectionSet";
             default:
                 throw new ArgumentException();
@@ -321,7 +320,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             // Relations whose foreign side is the source column would stop the column from being
             // dropped. They are collected first and only rebuilt afterwards, so that db.Relations
             // is not changed while it is being looped over.
-            if (type == FieldDataType.Reference)
+            if (type == FieldDataType.Referenced)
             {
                 List<string[]> relations = new List<string[]>(0);
                 for (int i = 0; i < db.Relations.Length; i++)
@@ -378,7 +377,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 MetaDataCache.FieldTypeRow row = FieldTypeRowFor(id);
                 row.FieldDataType = (int) type;
 
-                if (currentType == FieldDataType.Reference)
+                if (currentType == FieldDataType.Referenced)
                 {
                     DropForeignKeys(id, GetReferencedTypeId(id), GetReferencedElementType(id));
                 }
@@ -435,10 +434,10 @@ namespace Syrofen.Domain.DataObjects.Dao
                 }
                 else
                 {
-                    unitIndex = UnitConversionManager.UnitIndex.unknown_generic;
+                    unitIndex = UnitConversionManager.UnitIndex.None;
                 }
 
-                if (DataConnection == null || DataConnection.ConnectionMode == DataConnectionMode.Memory)
+                if (DataConnection == null || DataConnection.ConnectionMode == ConnectionMode.Default)
                 {
                     storageUnitCache.Add(id, unitIndex);
                 }
@@ -511,7 +510,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             ReferencedElementType oldReferenceType = GetReferencedElementType(id);
             this.DataConnection.DisconnectBrokers();
 
-            if (GetFieldDataType(id) == FieldDataType.Reference && oldReferenceType != ReferencedElementType.None)
+            if (GetFieldDataType(id) == FieldDataType.Referenced && oldReferenceType != ReferencedElementType.None)
             {
                 DropForeignKeys(id, GetReferencedTypeId(id), oldReferenceType);
             }
@@ -520,9 +519,9 @@ namespace Syrofen.Domain.DataObjects.Dao
             row.ReferencedTypeId = referencedTypeId;
             row.ReferencedElementType = referencedElementType.ToString();
             row.ReferencedDataSetTypeId = domainDataSetTypeId;
-            if (GetFieldDataType(id) != FieldDataType.Reference)
+            if (GetFieldDataType(id) != FieldDataType.Referenced)
             {
-                ChangeFieldDataType(id, FieldDataType.Reference);
+                ChangeFieldDataType(id, FieldDataType.Referenced);
             }
 
             AddForeignKeys(id, referencedTypeId, referencedElementType);
@@ -668,7 +667,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         /// </summary>
         public void SetEnumeratedTypeMembers(int id, string[] names, int[] values)
         {
-            if ((GetFieldDataType(id) != FieldDataType.Enumerated) && (GetFieldDataType(id) != FieldDataType.YesNo))
+            if ((GetFieldDataType(id) != FieldDataType.Enumerated) && (GetFieldDataType(id) != FieldDataType.Boolean))
             {
                 throw new ApplicationException(TextManager.Current["ex_EnumeratedFieldTypeExpected"]);
             }
@@ -708,7 +707,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     row.FieldTypeID = id;
                     row.Name = names[i];
                     row.MemberValue = values[i];
-                    row.IsStandardType = DataLibrary.IsStandardElementType();
+                    row.IsStandardType = Syrofen.Domain.DataObjects.DataLibrary.IsStandardElementType();
                     MetaDataCache.EnumeratedTypeMember.AddEnumeratedTypeMemberRow(row);
                     continue;
                 }
@@ -1021,7 +1020,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             if (defaultValue != null)
             {
                 DaoFieldTypeDataBrokerBase.ChangeColumnDefaultValue(database, tableName, columnName, type, textLength, defaultValue);
-                if (type == FieldDataType.YesNo && defaultValue is bool)
+                if (type == FieldDataType.Boolean && defaultValue is bool)
                 {
                     DaoFieldTypeDataBrokerBase.SetDefaultValuesForExistingBool(database, tableName, columnName, (bool)defaultValue);
                 }
@@ -1127,7 +1126,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             string typeName;
             switch (type)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     typeName = "DOUBLE";
                     break;
                 case FieldDataType.Enumerated:
@@ -1136,13 +1135,13 @@ namespace Syrofen.Domain.DataObjects.Dao
                 case FieldDataType.Integer:
                     typeName = "LONG";
                     break;
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     typeName = "LONG";
                     break;
                 case FieldDataType.DateTime:
                     typeName = "DATETIME";
                     break;
-                case FieldDataType.YesNo:
+                case FieldDataType.Boolean:
                     typeName = "YESNO";
                     break;
                 case FieldDataType.Text:
@@ -1151,7 +1150,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 case FieldDataType.LongText:
                     typeName = "LONGTEXT";
                     break;
-                case FieldDataType.Serializable:
+                case FieldDataType.LongBinary:
                     typeName = "LONGBINARY";
                     break;
                 default:

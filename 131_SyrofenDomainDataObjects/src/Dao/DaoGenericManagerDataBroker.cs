@@ -1,10 +1,6 @@
 using System;
-using Syrofen.Domain.Extensions;
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.OOP.Data;
-using Syrofen.Support.OOP.Data.Relational;
-using Syrofen.Domain.DomainElements;
 using Syrofen.Domain.DaoInterop;
 
 namespace Syrofen.Domain.DataObjects.Dao

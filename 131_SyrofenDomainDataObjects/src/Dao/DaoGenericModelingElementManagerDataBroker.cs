@@ -34,7 +34,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			get
 			{
-				return ModelingElementType.None;
+				return Syrofen.Domain.ModelingElementType.All;
 			}
 		}
 

@@ -54,7 +54,7 @@ namespace Syrofen.Domain.DataObjects.Dao
          }
       protected override ModelingElementType ModelingElementTypeImpl
          {
-         get { return ModelingElementType.ModelingElement; }
+         get { return Syrofen.Domain.ModelingElementType.All; }
          }
       #endregion
       }

@@ -187,7 +187,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			query.SetParameterValue("[@IsDeleted]", false);
 			using (DaoRecordset table = query.OpenRecordset(RecordsetType.ForwardOnly))
 			{
-				values = TypeLibrary.NewTypedDictionaryFor(FieldDataType.String, this.Count(domainDataSetID));
+				values = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Text, this.Count(domainDataSetID));
 				table.BulkLoadData(new IDictionary[] { values });
 			}
 			return values;
@@ -430,14 +430,14 @@ namespace Syrofen.Domain.DataObjects.Dao
 		/// </summary>
 		protected virtual int FieldTypeId(string attributeName)
 		{
-			int id = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.DataObjects.ModelingElementType.Base).GetId(attributeName, 0, ModelingElementTypeImpl);
+			int id = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetId(attributeName, 0, ModelingElementTypeImpl);
 			if (id == 0) // try base "Universal" attribute name.
-				id = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.DataObjects.ModelingElementType.Base).GetId(attributeName, 0, Syrofen.Domain.DataObjects.ModelingElementType.Base);
+				id = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetId(attributeName, 0, Syrofen.Domain.ModelingElementType.All);
 			return id;
 		}
 		protected virtual string FieldTypeName(int attributeTypeID)
 		{
-			return DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.DataObjects.ModelingElementType.Base).GetName(attributeTypeID);
+			return DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetName(attributeTypeID);
 		}
 		protected virtual string AccessorNameForFieldType(string attributeTypeName)
 		{
@@ -461,7 +461,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case "Label": return ModelingElementTable;
 				case "Notes": return ModelingElementNotesTable;
 			}
-			if (DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.DataObjects.ModelingElementType.Base).Exists(attributeTypeID, Syrofen.Domain.DataObjects.ModelingElementType.Base, 0 /*dependencyID*/))
+			if (DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).Exists(attributeTypeID, Syrofen.Domain.ModelingElementType.All, 0 /*dependencyID*/))
 				return ModelingElementTable;
 			return null;
 		}

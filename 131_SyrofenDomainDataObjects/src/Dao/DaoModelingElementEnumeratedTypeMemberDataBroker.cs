@@ -18,7 +18,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		/// created.
 		/// </summary>
 		protected override ITypeDataBroker ElementTypeDataBroker { get { throw new System.NotSupportedException(); } }
-		protected override ModelingElementType ModelingElementType { get { return ModelingElementType.Base; } }
+		protected override ModelingElementType ModelingElementType { get { return ModelingElementType.All; } }
 		#endregion		
 	}
 }

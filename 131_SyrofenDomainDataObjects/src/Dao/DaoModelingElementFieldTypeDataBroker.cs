@@ -32,24 +32,22 @@ namespace Syrofen.Domain.DataObjects.Dao
          // so no base column is added for them and collection columns go to a null table.
          switch (modelingElementType)
             {
-            case ModelingElementType.SupportElement:
+            case Syrofen.Domain.ModelingElementType.SupportElement:
                baseTableName = "HMIModelingElement";
                baseTableKey = "ElementID";
                break;
-            case ModelingElementType.SelectionSet:
-            case ModelingElementType.SelectionSetGraphical:
+            case Syrofen.Domain.ModelingElementType.SelectionSet:
                baseTableName = "HMISelectionSet";
                baseTableKey = "SelectionSetID";
                break;
-            case ModelingElementType.Scenario:
+            case Syrofen.Domain.ModelingElementType.Scenario:
                baseTableName = "HMIScenario";
                baseTableKey = "ScenarioID";
                break;
-            case ModelingElementType.EmbeddedStickyObject:
+            case Syrofen.Domain.ModelingElementType.EmbeddedStickyObject:
                baseTableName = "HMIEmbeddedStickyObject";
                baseTableKey = "EmbeddedStickyObjectID";
                break;
-            case ModelingElementType.SupportElementGraphical:
                break;
             }
 
@@ -88,7 +86,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                AddCollectionCountFieldType(superCollectionParentID, name, enumeratedTypeMemberID, 0, modelingElementType);
 
                //Keep track count field in the base class.
-               AddNewColumn(this.Database, baseTableName, name + "Count", FieldDataType.Long, 255, 0);
+               AddNewColumn(this.Database, baseTableName, name + "Count", FieldDataType.Integer, 255, 0);
                }
             }
          else if (name != "GISID")
@@ -147,9 +145,9 @@ namespace Syrofen.Domain.DataObjects.Dao
          {
          // The count field is read only and starts at 0, since it is derived from the number of
          // collection rows.
-         int fieldTypeId = BasicAdd(FieldDataType.Long, enumeratedTypeMemberID, collectionFieldTypeParentID, false);
+         int fieldTypeId = BasicAdd(FieldDataType.Integer, enumeratedTypeMemberID, collectionFieldTypeParentID, false);
          MetaDataCache.FieldTypeRow fieldTypeRow = this.FieldTypeRowFor(fieldTypeId);
-         fieldTypeRow.DefaultValue = TypeLibrary.SerializeToString(FieldDataType.Long, 0);
+         fieldTypeRow.DefaultValue = TypeLibrary.SerializeToString(FieldDataType.Integer, 0);
          fieldTypeRow.IsReadOnly = true;
 
          // A nested collection files its count under its parent collection; a top level one files

@@ -46,17 +46,16 @@ namespace Syrofen.Domain.DataObjects.Dao
             default:
                switch (this.ModelingElementType(id))
                   {
-                  case ModelingElementType.SupportElement:
+                  case Syrofen.Domain.ModelingElementType.SupportElement:
                      tableName = "HMIModelingElement";
                      tableAttributeName = attributeName;
                      break;
-                  case ModelingElementType.DomainElement:
+                  case Syrofen.Domain.ModelingElementType.DomainElement:
                      // Domain element tables are named after the element type.
                      tableName = DataConnection.DomainElementTypeDataBroker.GetName(this.GetElementTypeID(id));
                      tableAttributeName = attributeName;
                      break;
-                  case ModelingElementType.SelectionSet:
-                  case ModelingElementType.SelectionSetGraphical:
+                  case Syrofen.Domain.ModelingElementType.SelectionSet:
                      tableName = "HMISelectionSet";
                      tableAttributeName = attributeName;
                      break;
@@ -227,10 +226,10 @@ namespace Syrofen.Domain.DataObjects.Dao
 
          //Selection Set Element IDs is stored differently from the pure Selection Set Element IDs collection for graphical selection sets
          //So the collection is not shown by default, so always show it.
-         if (type == ModelingElementType.SelectionSetGraphical ||
-            (type == ModelingElementType.SelectionSet && elementTypeID != 0))
+         if (type == Syrofen.Domain.ModelingElementType.SelectionSet ||
+            (type == Syrofen.Domain.ModelingElementType.SelectionSet && elementTypeID != 0))
             {
-            ids.Add(this.MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(ModelingElementType.SelectionSet.ToString(), 0, "SelectionSetElementIDs").FieldTypeID);
+            ids.Add(this.MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(Syrofen.Domain.ModelingElementType.SelectionSet.ToString(), 0, "SelectionSetElementIDs").FieldTypeID);
             }
          // Sorting gives callers a stable order, since the product filter and the added shared
          // field break the row order.
@@ -274,7 +273,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             //Only cache the result if we are disconnected.
             if ((this.DataConnection == null) ||
-               (this.DataConnection.ConnectionMode == ConnectionMode.Disconnected))
+               (this.DataConnection.ConnectionMode == ConnectionMode.Default))
                {
                this.nameCache[id] = attributeName;
                }
@@ -288,10 +287,10 @@ namespace Syrofen.Domain.DataObjects.Dao
             return fieldTypeRow.FieldTypeID;
 
          //Check for graphical selection sets
-         if (modelingElementType == ModelingElementType.SelectionSetGraphical &&
+         if (modelingElementType == Syrofen.Domain.ModelingElementType.SelectionSet &&
             name == "SelectionSetElementIDs")
                {
-               return GetId(name, elementTypeId, ModelingElementType.SelectionSet);
+               return GetId(name, elementTypeId, Syrofen.Domain.ModelingElementType.SelectionSet);
                }
 
          return GetCollectionFieldTypeID(name, elementTypeId);

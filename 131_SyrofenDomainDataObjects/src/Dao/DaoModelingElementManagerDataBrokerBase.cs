@@ -365,7 +365,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 				// Only the domain element query declares these two parameters (see
 				// AddSetValuesParametersClause), so they are set only for that type.
-				if (ModelingElementTypeImpl == ModelingElementType.DomainElement)
+				if (ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement)
 				{
 					getSetValuesQuery.SetParameterValue("[@IsPrototype]", false);
 					getSetValuesQuery.SetParameterValue("[@DomainElementTypeID]", ElementTypeID);
@@ -427,7 +427,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             // Domain element fields live in the table named after the domain element type; all
             // other fields live in HMIModelingElement.
-            string tableToUpdateName = ModelingElementTypeImpl == ModelingElementType.DomainElement
+            string tableToUpdateName = ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement
                                         ? DataConnection.DomainElementTypeDataBroker.GetName(ElementTypeID)
                                         : @"HMIModelingElement";
 
@@ -573,7 +573,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		private void AddSetValuesParametersClause(StringBuilder sb, FieldDataType type)
 		{
-			if(ModelingElementTypeImpl == ModelingElementType.DomainElement)
+			if(ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement)
 			{
 				sb.Append(string.Format(CultureInfo.InvariantCulture, "PARAMETERS [@DomainDataSetID] Long, [@ElementType] Long, [@IsPrototype] Bit, [@DomainElementTypeID] Long, [@FieldValue] {0};",
 					DaoDataLibrary.ParameterTypeFromFieldDataType(type)));
@@ -587,7 +587,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		private void AddUpdateClause(int fieldTypeID, FilterContextCollection filterContextCollection, StringBuilder sb)
 		{
-			if (ModelingElementTypeImpl == ModelingElementType.DomainElement)
+			if (ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement)
 			{
                 sb.Append(@"HMIModelingElement INNER JOIN (HMIDomainElement INNER JOIN (");
 
@@ -626,7 +626,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		    // Soft-deleted elements are never updated in bulk.
 		    sb.Append(@"HMIModelingElement.IsDeleted = False ");
 
-            if (ModelingElementTypeImpl == ModelingElementType.DomainElement)
+            if (ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement)
             {
                 sb.Append(@"AND IsPrototype=[@IsPrototype] AND DomainElementTypeID = [@DomainElementTypeID] ");
             }
@@ -1259,17 +1259,16 @@ namespace Syrofen.Domain.DataObjects.Dao
 				// type. Selection criteria and selection sets share one column.
 				switch (ModelingElementTypeImpl)
 				{
-					case ModelingElementType.SelectionCriteria:
-					case ModelingElementType.SelectionSet:
+					case Syrofen.Domain.ModelingElementType.SelectionSet:
 						return "SelectionSetID";
 
-					case ModelingElementType.CalculationSet:
+					case Syrofen.Domain.ModelingElementType.CalculationOptions:
 						return "CalculationOptionsID";
 
-					case ModelingElementType.Scenario:
+					case Syrofen.Domain.ModelingElementType.Scenario:
 						return "ScenarioID";
 
-					case ModelingElementType.EmbeddedStickyObject:
+					case Syrofen.Domain.ModelingElementType.EmbeddedStickyObject:
 						return ("EmbeddedStickyObjectID");
 
 					default:

@@ -357,7 +357,7 @@ namespace Syrofen.Domain.DataObjects.Dao
          {
             FieldDataType fieldDataType = GetFieldDataType( fieldTypeID );
             // Enumerated member collections and domain field maps cannot carry an expression.
-            if ( fieldDataType == FieldDataType.EnumeratedTypeMemberCollection || fieldDataType == FieldDataType.DomainFieldMap )
+            if ( fieldDataType == FieldDataType.Collection || fieldDataType == FieldDataType.Collection )
             {
                throw new NotSupportedException();
             }
@@ -392,7 +392,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             FieldDataType fieldDataType = GetFieldDataType( fieldTypeID );
             // Same restriction as SetExpression: these two data types cannot carry an expression
             // type.
-            if ( fieldDataType == FieldDataType.EnumeratedTypeMemberCollection || fieldDataType == FieldDataType.DomainFieldMap )
+            if ( fieldDataType == FieldDataType.Collection || fieldDataType == FieldDataType.Collection )
             {
                throw new NotSupportedException();
             }
@@ -445,7 +445,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       
       private MetaDataCache.ModelingElementFieldTypeRow ModelingElementFieldTypeRowFor( string name, int numericalEngineTypeId )
       {
-         return MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName( ModelingElementType.NumericalEngine.ToString(), numericalEngineTypeId, name );
+         return MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName( ModelingElementType.CalculationOptions.ToString(), numericalEngineTypeId, name );
       }
 
       private MetaDataCache.ResultRecordFieldTypeRow ResultRecordFieldTypeRowFor( int fieldTypeId )
@@ -497,17 +497,17 @@ namespace Syrofen.Domain.DataObjects.Dao
          }
 
          // Every new result field is stored in the numerical unit system.
-         SetStorageUnit( resultFieldTypeID, Support.Units.UnitConversionManager.UnitIndex.NumericalSystem );
+         SetStorageUnit( resultFieldTypeID, Support.Units.UnitConversionManager.UnitIndex.None );
 
          // An enumerated member collection gets a companion Int32 field named "<name>Count",
          // default 0; the name suffix is how InternalAddSupportedNumericalEngineType later finds
          // it, so the two must agree.
-         if ( type == FieldDataType.EnumeratedTypeMemberCollection )
+         if ( type == FieldDataType.Collection )
          {
-            int collectionCountFieldTypeID = BasicAdd( FieldDataType.Int32, enumeratedTypeMemberID, collectionAttributeParentID, false );
+            int collectionCountFieldTypeID = BasicAdd( FieldDataType.Integer, enumeratedTypeMemberID, collectionAttributeParentID, false );
 
             MetaDataCache.FieldTypeRow ftr = FieldTypeRowFor( collectionCountFieldTypeID );
-            ftr.DefaultValue = TypeLibrary.SerializeToString( FieldDataType.Int32, 0 );
+            ftr.DefaultValue = TypeLibrary.SerializeToString( FieldDataType.Integer, 0 );
 
             // Reassigns the parameter; the original name is not needed after this point.
             name = name + "Count";
@@ -544,7 +544,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
          // For a field map, every field supported by each of its enumerated members is also linked
          // to the engine, recursively, so member data is produced along with the map.
-         if ( fieldDataType == FieldDataType.EnumeratedTypeMemberFieldMap )
+         if ( fieldDataType == FieldDataType.Collection )
          {
             HmIDCollection enumeratedTypeMemberIds = DataConnection.DomainElementFieldTypeDataBroker.GetEnumeratedTypeMemberIDs( attributeTypeID );
 
@@ -561,7 +561,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             }
          }
 
-         if ( fieldDataType == FieldDataType.EnumeratedTypeMemberCollection )
+         if ( fieldDataType == FieldDataType.Collection )
          {
             // The Count field is located by name under the same result record type; if the parent
             // has no result record row the Count link is skipped.

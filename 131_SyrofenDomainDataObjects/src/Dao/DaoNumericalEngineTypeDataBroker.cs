@@ -14,7 +14,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			base.Delete(id);
 
 			// delete all the calculation options for the given element type
-			IModelingElementManagerDataBroker modelingElementManagerDataBroker = DataConnection.ModelingElementManagerDataBroker(ModelingElementType.CalculationSettings, id);
+			IModelingElementManagerDataBroker modelingElementManagerDataBroker = DataConnection.ModelingElementManagerDataBroker(ModelingElementType.CalculationOptions, id);
 			// Each domain data set gets its own transaction, so a failure rolls back only the
 			// current data set; data sets already processed stay deleted.
 			HmIDCollection domainDataSetIDs = DataConnection.DomainDataSetDataBroker.DomainDataSetIDs(DataConnection.ActiveDataSetTypeID);
@@ -84,7 +84,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					// ElementType is fixed to CalculationSettings, so count rows of other element
 					// types that happen to share the same numeric type ID are left alone.
 					using (DaoQueryDef qdf3 = DaoDataConnection.Database.CreateQueryDef("PARAMETERS [@OldID] Long, [@NewID] Long, [@DomainDataSetID] Long; " +
-						"UPDATE HMIElementTypeCount SET ElementTypeID = [@NewID] WHERE ElementType = " + ((int)ModelingElementType.CalculationSettings).ToString() + " AND ElementTypeID = [@OldID] AND DomainDataSetID = [@DomainDataSetID];"))
+						"UPDATE HMIElementTypeCount SET ElementTypeID = [@NewID] WHERE ElementType = " + ((int)ModelingElementType.CalculationOptions).ToString() + " AND ElementTypeID = [@OldID] AND DomainDataSetID = [@DomainDataSetID];"))
 					{
 						qdf1.SetParameterValue("[@OldID]", oldId);
 						qdf2.SetParameterValue("[@OldID]", oldId);
@@ -112,7 +112,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			// Update dependent fields
 			MetaDataCache.ModelingElementFieldTypeRow[] fieldRows = (MetaDataCache.ModelingElementFieldTypeRow[])
-				MetaDataCache.ModelingElementFieldType.Select(string.Format(CultureInfo.InvariantCulture, "ElementTypeID = {0} AND ModelingElementType = '{1}'", oldId, ModelingElementType.CalculationSettings.ToString()));
+				MetaDataCache.ModelingElementFieldType.Select(string.Format(CultureInfo.InvariantCulture, "ElementTypeID = {0} AND ModelingElementType = '{1}'", oldId, ModelingElementType.CalculationOptions.ToString()));
 			foreach (MetaDataCache.ModelingElementFieldTypeRow fieldRow in fieldRows)
 				fieldRow.ElementTypeID = newId;
 		}
@@ -212,7 +212,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				domainDataSetTypeID = parentID;
 
 			// Add a new calculation options record to every scenario for this numerical engine
-			IModelingElementManagerDataBroker calcOptionsManager = DataConnection.ModelingElementManagerDataBroker(ModelingElementType.CalculationSettings, id);
+			IModelingElementManagerDataBroker calcOptionsManager = DataConnection.ModelingElementManagerDataBroker(ModelingElementType.CalculationOptions, id);
 			HmIDCollection domainIDs = DataConnection.DomainDataSetDataBroker.DomainDataSetIDs(domainDataSetTypeID);
 
 			for (int d = 0; d < domainIDs.Count; d++)

@@ -83,7 +83,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			get
 			{
-				return ModelingElementType.SupportElement;
+				return Syrofen.Domain.ModelingElementType.SupportElement;
 			}
 		}
 

@@ -49,7 +49,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
         protected override ModelingElementType ModelingElementTypeImpl
         {
-            get { return ModelingElementType.Scenario; }
+            get { return Syrofen.Domain.ModelingElementType.Scenario; }
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data.SqlTypes;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop;
 
@@ -100,7 +99,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			object dbVal = base.GetValue(elementID, fieldTypeID);
 
-			String fieldTypeName = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.ModelingElementSelectionSet).GetName(fieldTypeID);
+			String fieldTypeName = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.SelectionSet).GetName(fieldTypeID);
 
 			if (fieldTypeName == "SelectionSetElementIDs")
 			{
@@ -123,7 +122,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		/// </summary>
 		public override void SetValue(int elementID, int fieldTypeID, object newVal)
 		{
-			string fieldTypeName = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.ModelingElementSelectionSet).GetName(fieldTypeID);
+			string fieldTypeName = DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.SelectionSet).GetName(fieldTypeID);
 			
 			if (fieldTypeName == "SelectionSetElementIDs")
 			{
@@ -215,13 +214,13 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// The stored modelling-element type is brought into line with the set's own
 			// SelectionSetType before its IDs are cleaned.
 			ModelingElementType elementType = DataConnection.DomainDataSetDataBroker.GetModelingElementType(elementID);
-			if (selectionSetType == SelectionSetType.MixOfElements && elementType == ModelingElementType.StructureSelectionSet)
+			if (selectionSetType == SelectionSetType.Standard && elementType == Syrofen.Domain.ModelingElementType.Profile)
 			{
-				DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, ModelingElementType.ModelingElementSelectionSet);
+				DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, Syrofen.Domain.ModelingElementType.SelectionSet);
 			}
-			else if (selectionSetType == SelectionSetType.Structures && elementType == ModelingElementType.ModelingElementSelectionSet)
+			else if (selectionSetType == SelectionSetType.Profile && elementType == Syrofen.Domain.ModelingElementType.SelectionSet)
 			{
-				DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, ModelingElementType.StructureSelectionSet);
+				DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, Syrofen.Domain.ModelingElementType.Profile);
 			}
 
 			HmIDCollection elementIDsRef = (HmIDCollection)GetValue(elementID, fieldTypeId);
@@ -330,8 +329,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 			MetaDataCache.ModelingElementFieldTypeRow[] modelRow = fieldTypeRow.GetModelingElementFieldTypeRows();
 			if (modelRow.Length == 1)
 			{
-				if (modelRow[0].ModelingElementType == ModelingElementType.StructureSelectionSet.ToString() ||
-					modelRow[0].ModelingElementType == ModelingElementType.ModelingElementSelectionSet.ToString())
+				if (modelRow[0].ModelingElementType == Syrofen.Domain.ModelingElementType.Profile.ToString() ||
+					modelRow[0].ModelingElementType == Syrofen.Domain.ModelingElementType.SelectionSet.ToString())
 				{
 					return SelectionSetTable;
 				}
@@ -367,7 +366,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			get
 			{
-				return SelectionSetType == SelectionSetType.MixOfElements ? ModelingElementType.ModelingElementSelectionSet : ModelingElementType.StructureSelectionSet; 
+				return SelectionSetType == SelectionSetType.Standard ? Syrofen.Domain.ModelingElementType.SelectionSet : Syrofen.Domain.ModelingElementType.Profile; 
 			}
 		}
 

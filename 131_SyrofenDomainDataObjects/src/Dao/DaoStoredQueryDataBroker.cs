@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Specialized;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 
 namespace Syrofen.Domain.DataObjects.Dao

@@ -4,7 +4,6 @@ using System.Text;
 
 using Syrofen.Support.Support;
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 
 namespace Syrofen.Domain.DataObjects.Dao
@@ -134,17 +133,17 @@ namespace Syrofen.Domain.DataObjects.Dao
 			StringBuilder fieldNameBuilder = new StringBuilder();
 			// Extra columns are added only during bulk ID operations without cached statistics;
 			// otherwise only ElementID and ItemID are selected.
-			if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.BulkIDOperationWithoutCachedSelectStatistics)
+			if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert)
 			{
 				fieldNameBuilder.Append(", ");
 				for (int i = 0; i < fieldTypes.Count; i++)
 				{
-					if (fieldTypes[i].FieldDataType() == FieldDataType.VarBinary)
+					if (fieldTypes[i].FieldDataType() == FieldDataType.LongBinary)
 					{
 						continue;	// Can't convert field to string
 					}
 
-					if (fieldTypes[i].FieldDataType() == FieldDataType.IDCount && fieldTypes[i].Name.EndsWith("Count"))
+					if (fieldTypes[i].FieldDataType() == FieldDataType.Integer && fieldTypes[i].Name.EndsWith("Count"))
 					{
 						continue;
 					}

@@ -1,9 +1,7 @@
 using Syrofen.Domain.DaoInterop;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.OOP.Data;
 using Syrofen.Domain;
-using Syrofen.Domain.SupportElements;
 
 namespace Syrofen.Domain.DataObjects.Dao
 {

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         // Foreign keys are dropped first, while the field's metadata still exists to say what it
         // references.
         FieldDataType fieldType = GetFieldDataType( id );
-        if( fieldType == FieldDataType.Element && GetReferencedElementType( id ) != ReferencedElementType.None )
+        if( fieldType == FieldDataType.Referenced && GetReferencedElementType( id ) != ReferencedElementType.None )
         {
             DropForeignKeys( id, GetReferencedTypeId( id ), GetReferencedElementType( id ) );
         }
@@ -25,7 +25,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
           // The child field rows of a collection are removed from the cache. Their tables and
           // columns are not dropped here.
-          if (fieldType == FieldDataType.CollectionOfElements)
+          if (fieldType == FieldDataType.Collection)
           {
               HmIDCollection ids = this.FieldTypeIDsForCollectionFieldType(id);
               foreach (int collectionFieldTypeID in ids)
@@ -40,7 +40,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
           // Enumerated members are deleted through their own broker, so each member's own cleanup
           // runs as well.
-          if (fieldType == FieldDataType.EnumeratedMember)
+          if (fieldType == FieldDataType.Enumerated)
           {
               HmIDCollection memberIds = GetEnumeratedTypeMemberIDs(id);
 
@@ -296,7 +296,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             if( !this.GetIsSerializedAsBinary( DataConnection.SupportElementEnumeratedTypeMemberDataBroker.GetFieldTypeID( enumeratedTypeMemberID ) ) && !EnumeratedMemberTableExists( Database, tableName ) )
             {
                string foreignKeyName;
-               if( this.GetFieldDataType( memberBroker.GetFieldTypeID( enumeratedTypeMemberID ) ) == FieldDataType.CollectionOfElements )
+               if( this.GetFieldDataType( memberBroker.GetFieldTypeID( enumeratedTypeMemberID ) ) == FieldDataType.Collection )
                {
                   foreignKeyName = "ItemID";
                }
@@ -330,7 +330,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
          string columnName = name;
          object initValue;
-         if( type == FieldDataType.CollectionOfElements )
+         if( type == FieldDataType.Collection )
          {
             // A collection stored as rows gets its own table keyed to the owner. A binary one gets
             // a Text(255) column for the serialized value instead, except under a binary
@@ -352,14 +352,14 @@ namespace Syrofen.Domain.DataObjects.Dao
             // A collection also gets a read-only Long "<name>Count" field that defaults to 0. From
             // here on, columnName and type describe that count field, not the collection.
             columnName = name + "Count";
-            type = FieldDataType.Long;
+            type = FieldDataType.Integer;
 
             initValue = (int)0;
 
             int newFieldID = BasicAdd( type, enumeratedTypeMemberID, collectionParentID, false );
             MetaDataCache.FieldTypeRow countFieldType = FieldTypeRowFor( newFieldID );
 
-            countFieldType.DefaultValue = TypeLibrary.SerializeToString( FieldDataType.Long, initValue );
+            countFieldType.DefaultValue = TypeLibrary.SerializeToString( FieldDataType.Integer, initValue );
             countFieldType.IsReadOnly = true;
 
          	if( collectionParentID == 0 )

@@ -4,7 +4,6 @@ using Syrofen.Domain.DaoInterop;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -262,7 +261,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             {
                 command.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
                 command.SetParameterValue("[@FieldValue]", value);
-                command.SetParameterValue("[@ElementType]", ModelingElementType.SupportElement);
+                command.SetParameterValue("[@ElementType]", Syrofen.Domain.ModelingElementType.SupportElement);
                 // Bulk updates always match records with IsPrototype false, whatever
                 // PrototypeValue is.
                 command.SetParameterValue("[@IsPrototype]", false);
@@ -293,7 +292,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 		protected override ModelingElementType ModelingElementTypeImpl
 		{
-			get { return ModelingElementType.SupportElement; }
+			get { return Syrofen.Domain.ModelingElementType.SupportElement; }
 		}
 
 		protected virtual string ReferenceFieldsPrimaryTableName
@@ -352,7 +351,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             ISupportElementFieldTypeDataBroker supportElementFieldTypeDataBroker = DataConnection.SupportElementFieldTypeDataBroker;
             // The name falls back to the modeling element field type list. The data type and table
             // name are still taken from the support element field broker.
-            string fieldTypeName = supportElementFieldTypeDataBroker.Exists(fieldTypeID, ElementTypeID) ? supportElementFieldTypeDataBroker.GetName(fieldTypeID) : DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.None).GetName(fieldTypeID);
+            string fieldTypeName = supportElementFieldTypeDataBroker.Exists(fieldTypeID, ElementTypeID) ? supportElementFieldTypeDataBroker.GetName(fieldTypeID) : DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetName(fieldTypeID);
             FieldDataType type = supportElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID);
             StringBuilder sb = new StringBuilder();
 
@@ -699,7 +698,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			// The owner lookup runs only on a read-write connection. In any other mode the first
 			// Add or Copy throws NotSupportedException.
-			if(DataConnection.ConnectionMode != DaoDataConnectionMode.ReadWrite)
+			if(DataConnection.ConnectionMode != ConnectionMode.Default)
 				{throw new System.NotSupportedException();}
 
 			string supportElementTypeName = DataConnection.SupportElementTypeDataBroker.GetName(SupportElementTypeID);
@@ -712,7 +711,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				int dataSetTypeID = dataSetTypeIDs[i];
 				SchemaVersion schemaVersion = DataConnection.DomainDataSetTypeDataBroker.GetDataSetTypeSchema(dataSetTypeID);
 
-				MetaDataCache.SupportElementTypeRow[] supportElementTypeRows = schemaVersion.MetaDataCache.SupportElementType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'", supportElementTypeName));
+				MetaDataCache.SupportElementTypeRow[] supportElementTypeRows = (MetaDataCache.SupportElementTypeRow[])schemaVersion.MetaDataCache.SupportElementType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'", supportElementTypeName));
 				if (supportElementTypeRows.Length > 0)
 				{
 					owningDomainDataSetTypeID = dataSetTypeID;
@@ -725,7 +724,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					int secondaryDataSetTypeID = supportWaterDataSetTypeIDs[j];
 					schemaVersion = DataConnection.DomainDataSetTypeDataBroker.GetDataSetTypeSchema(secondaryDataSetTypeID);
 
-					supportElementTypeRows = schemaVersion.MetaDataCache.SupportElementType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'", supportElementTypeName));
+					supportElementTypeRows = (MetaDataCache.SupportElementTypeRow[])schemaVersion.MetaDataCache.SupportElementType.Select(string.Format(CultureInfo.InvariantCulture, "Name = '{0}'", supportElementTypeName));
 					if (supportElementTypeRows.Length > 0)
 					{
 						owningDomainDataSetTypeID = secondaryDataSetTypeID;

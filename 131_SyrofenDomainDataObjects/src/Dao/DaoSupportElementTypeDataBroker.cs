@@ -54,7 +54,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// the old type name and the new one.
 			foreach (int fieldTypeID in fieldTypeIDs)
             {
-                if (Connection.SupportElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.CollectionOfReferences)
+                if (Connection.SupportElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Collection)
 				{
                     string fieldName = Connection.SupportElementFieldTypeDataBroker.GetName(fieldTypeID);
 					string oldTableName = DaoSupportElementFieldTypeDataBrokerBase.GetCollectionAttributeTableName(oldName, fieldName);

@@ -576,7 +576,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				table, fromRecordID, toRecordID, fieldTypeIDs, betweenDifferentAlternatives);
 
 			//not needed for bulk copy
-			bool bulkCopy = (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.CopyMergeVersions);
+			bool bulkCopy = (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert);
 			// During a CopyMergeVersions bulk copy between different alternatives, collection rows
 			// are not copied here.
 			if (!(bulkCopy && betweenDifferentAlternatives))
@@ -626,12 +626,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             ISystemRecordFieldTypeDataBroker fieldTypeDataBroker = DataConnection.SystemRecordFieldTypeDataBroker;
             string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName(AlternativeTypeID);
-            bool bulkCopy = (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.CopyMergeVersions);
+            bool bulkCopy = (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert);
 			for (int index = 0; index < fieldTypeIDs.Count; index++)
 			{
 				int fieldTypeID = fieldTypeIDs[index];
 
-                if (fieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Enumeration)
+                if (fieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Enumerated)
                 {
                     HmIDCollection enumMemberTypeIDs = fieldTypeDataBroker.GetEnumeratedTypeMemberIDs(fieldTypeID);
                     for (int indexEnumMember = 0; indexEnumMember < enumMemberTypeIDs.Count; indexEnumMember++)
@@ -646,7 +646,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
                 // Binary-serialized collections have no item table to copy. Collections inside an
                 // enum member are skipped when that member has already been seen.
-                if (fieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.CollectionOfReferences && !fieldTypeDataBroker.GetIsSerializedAsBinary(fieldTypeID) &&
+                if (fieldTypeDataBroker.GetFieldDataType(fieldTypeID) == FieldDataType.Collection && !fieldTypeDataBroker.GetIsSerializedAsBinary(fieldTypeID) &&
                     !processedEnumTypeIDs.Contains(fieldTypeDataBroker.GetEnumeratedTypeMemberParentID(fieldTypeID)))
 				{
 					HmIDCollection collectionFieldTypeIDs = fieldTypeDataBroker.FieldTypeIDsForCollectionFieldType(fieldTypeID);
@@ -752,7 +752,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				FieldDataType fieldType = record.GetFieldDataType(fieldTypeID);
                 // An enumeration field copies the rows of each of its members' tables. Each member
                 // is handled once, through its first non-collection field's table.
-                if (fieldType == FieldDataType.Enumeration && !processedEnumTypeIDs.Contains(record.GetEnumeratedTypeMemberParentID(fieldTypeID)))
+                if (fieldType == FieldDataType.Enumerated && !processedEnumTypeIDs.Contains(record.GetEnumeratedTypeMemberParentID(fieldTypeID)))
                 {
                     HmIDCollection enumMemberTypeIDs = record.GetEnumeratedTypeMemberIDs(fieldTypeID);
                     for (int indexEnumMember = 0; indexEnumMember < enumMemberTypeIDs.Count; indexEnumMember++)
@@ -771,7 +771,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                             // The scan looks for the first field that is not a collection, because
                             // collection fields live in separate item tables.
                             while (copyFieldTypeID < enumMemberTypeFieldTypeIDs.Count &&
-                                record.GetFieldDataType(enumMemberTypeFieldTypeIDs[copyFieldTypeID]) == FieldDataType.CollectionOfReferences)
+                                record.GetFieldDataType(enumMemberTypeFieldTypeIDs[copyFieldTypeID]) == FieldDataType.Collection)
                                 copyFieldTypeID++;
                             if (copyFieldTypeID < enumMemberTypeFieldTypeIDs.Count)
                             {
@@ -806,18 +806,18 @@ namespace Syrofen.Domain.DataObjects.Dao
                         }
                     }
 				}
-                else if (fieldType == FieldDataType.Reference &&
-					record.GetReferenceCardinality(fieldTypeID) == ReferenceCardinality.One)
+                else if (fieldType == FieldDataType.Referenced &&
+					record.GetReferenceCardinality(fieldTypeID) == ReferenceCardinality.OneToOne)
 				{
 					// get referenced element type.
 					IModelingElementManagerDataBroker elementManagerDataBroker;
 					int referencedTypeId = record.GetReferencedTypeId(fieldTypeID);
 					switch (record.GetReferencedElementType(fieldTypeID))
 					{
-						case ReferencedElementType.Domain:
+						case ReferencedElementType.DomainElement:
 							elementManagerDataBroker = DataConnection.DomainElementManagerDataBroker(referencedTypeId);
 							break;
-						case ReferencedElementType.Support:
+						case ReferencedElementType.SupportElement:
 							elementManagerDataBroker = DataConnection.SupportElementManagerDataBroker(referencedTypeId);
 							break;
 						default:

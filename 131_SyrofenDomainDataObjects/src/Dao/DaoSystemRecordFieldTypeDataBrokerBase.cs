@@ -101,7 +101,7 @@ DataConnection.SystemRecordEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemb
 
             // Lookup fields that reference an element type own foreign keys, which must be dropped
             // before the column can be removed.
-            if ( GetFieldDataType( id ) == Syrofen.Support.Support.FieldDataType.Lookup &&
+            if ( GetFieldDataType( id ) == Syrofen.Support.Support.FieldDataType.Enumerated &&
 						 GetReferencedElementType( id ) != ReferencedElementType.None )
                 DropForeignKeys( id, GetReferencedTypeId( id ), GetReferencedElementType( id ) );
 
@@ -193,7 +193,7 @@ DataConnection.SystemRecordEnumeratedTypeMemberDataBroker.NullEnumeratedTypeMemb
 
             // Checks the "_SystemRecord" and "_SystemData" tables together; index 0 is the record
             // table, index 1 the data table.
-            bool[] tableExists = TableExists( Database, sysAltRecName, sysAltDataName );
+            bool[] tableExists = TableExists( Database, new[] { sysAltRecName, sysAltDataName } );
 
 			// If either table is missing both are created, and the rows for existing alternatives
 			// are seeded at the end.

@@ -152,7 +152,7 @@ namespace Syrofen.Domain.DataObjects.Log
 				{
 					objectLabel = LabelRetriever.GetDeletedElementLabel(elementID);
 
-					if (DomainDataSet.ModelingElementType(elementID) != ModelingElementType.Prototype)
+					if (DomainDataSet.ModelingElementType(elementID) != ModelingElementType.PrototypeDomainElement)
 					{
 						objectLabel = TextManager.Current["deletedElementLabel",
 							elementID.ToString(), objectLabel];

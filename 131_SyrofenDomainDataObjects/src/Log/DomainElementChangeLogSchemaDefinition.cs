@@ -161,7 +161,7 @@ namespace Syrofen.Domain.DataObjects.Log
     private DatabaseTable NewEditsTable()
     {
       DatabaseTable t = new DatabaseTable("HMIChangeTracking");
-      t.AddPrimaryKeyColumn("ID", KeyType.SQLitePrimaryKey);
+      t.AddPrimaryKeyColumn("ID", KeyType.IntegerAutoIncrement);
       // Type strings carry a leading space that TypeFromSQLTypeString matches exactly, so dropping
       // the space here would make the column type null.
       t.AddColumn("TimeStamp", " DATETIME", DatabaseFieldOptions.NotNull);

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Syrofen.Domain.DaoInterop.Log;
 using Syrofen.SQLite;
 using Syrofen.Support.OOP.Data.Database;
 using Syrofen.Support.Support;

@@ -127,7 +127,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             IFieldType fieldType = DomainElementCollectionFieldType.CollectionFieldType(fieldTypeName);
             if (fieldType.IsEnumeratedMemberField)
             {
-                CheckForLazyInitializedRows(null, filterContextCollection, fieldType.Id);
+                CheckForLazyInitializedRows(null, filterContextCollection, new[] { fieldType.Id });
             }
             base.SetValues(fieldTypeName, operation, value, filterContextCollection);
         }
@@ -302,7 +302,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         /// The scenario ID is written into the command text, so each scenario needs its own cached
         /// command.
         /// </summary>
-        protected override string AddItemQueryText(SqliteCrossElementFieldListManagerDataBrokerBase.CommandTextContext context, out DbParameter[] parameters)
+        protected override string AddItemQueryText(CommandTextContext context, out DbParameter[] parameters)
         {
             parameters = new DbParameter[] { NewParameter("@ElementID", DbType.Int32) };
             return string.Format(CultureInfo.InvariantCulture,

@@ -55,7 +55,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         }
         protected override ModelingElementType ModelingElementTypeImpl
         {
-            get { return ModelingElementType.Alternative; }
+            get { return Syrofen.Domain.ModelingElementType.Alternative; }
         }
         protected virtual int AlternativeTypeID
         {
@@ -486,7 +486,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             BulkOperationType currentBulkOperation = DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState;
             // During a bulk read, the first result is reused for every later call, whatever
             // domainDataSetID is passed.
-            if ((currentBulkOperation == BulkOperationType.Read) && (cachedBaseIDs != null))
+            if ((currentBulkOperation == BulkOperationType.Load) && (cachedBaseIDs != null))
             {
                 return cachedBaseIDs;
             }
@@ -514,7 +514,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
 
             // Cache the collection if we need to 
-            else if (currentBulkOperation == BulkOperationType.Read)
+            else if (currentBulkOperation == BulkOperationType.Load)
             {
                 cachedBaseIDs = result;
             }
@@ -619,7 +619,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             HmIDCollection cachedValue;
             // A cached list is used only during a bulk read, and only when this parent has already
             // been queried.
-            if ((currentBulkOperation == BulkOperationType.Read) && (childIDsDic != null) && childIDsDic.TryGetValue(elementID, out cachedValue))
+            if ((currentBulkOperation == BulkOperationType.Load) && (childIDsDic != null) && childIDsDic.TryGetValue(elementID, out cachedValue))
             {
                 return cachedValue;
             }
@@ -647,7 +647,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
 
             // Cache the collection if we need to 
-            else if (currentBulkOperation == BulkOperationType.Read)
+            else if (currentBulkOperation == BulkOperationType.Load)
             {
                 if (childIDsDic == null)
                 {

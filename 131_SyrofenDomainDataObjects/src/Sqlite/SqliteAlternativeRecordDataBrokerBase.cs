@@ -702,7 +702,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
       // Doubles are rounded before DISTINCT, so that values differing only beyond
       // SqliteLibrary.DecimalDigitsToRoundTo digits count as one value.
-      if (fieldDataType == FieldDataType.Double)
+      if (fieldDataType == FieldDataType.Real)
         sql.Append(string.Format(CultureInfo.InvariantCulture, "round({0}, {1})", fieldName, SqliteLibrary.DecimalDigitsToRoundTo));  
       else      
         sql.Append(fieldName);
@@ -958,7 +958,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
       // The existence check runs only for reference fields or fields without a default value. For
       // other fields the INSERT is attempted directly and must affect exactly one row.
-      if (dataType == FieldDataType.ModelingElementGuid ||
+      if (dataType == FieldDataType.LongBinary ||
           DataConnection.DomainElementFieldTypeDataBroker.GetDefaultValue(fieldTypeID) == null)
       {
         SQLiteCommand c;
@@ -1185,7 +1185,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                       expectExistingRecordsInToRecordIDCollection);
 
       bool inBulkOperation =
-        DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.HotAdCopy;
+        DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert;
       // During a HotAdCopy bulk operation between different alternatives, collection rows are not
       // copied here. Copies within one alternative still copy them.
       if (copyCollectionData && !(inBulkOperation && betweenDifferentAlternatives))
@@ -1404,7 +1404,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
           }
         }
-        else if (fieldTypeDataType == FieldDataType.ModelingElementGuid &&
+        else if (fieldTypeDataType == FieldDataType.LongBinary &&
                  fieldDataBroker.GetReferenceCardinality(fieldTypeID) == ReferenceCardinality.OneToOne)
         {
           int referencedTypeID = fieldDataBroker.GetReferencedTypeId(fieldTypeID);
@@ -1531,7 +1531,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
     {
       IList originalCache;
       // Cached results are used only on read-only connections.
-      if (DataConnection.ConnectionMode == ConnectionMode.ReadOnly && m_domainElementTypeIDsInHierarchyCache != null)
+      if (DataConnection.ConnectionMode == ConnectionMode.Default && m_domainElementTypeIDsInHierarchyCache != null)
         if (m_domainElementTypeIDsInHierarchyCache.TryGetValue(domainElementTypeID, out originalCache))
           return originalCache;
 
@@ -1557,7 +1557,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         currentDomainElementTypeID = domainElementTypeManagerDataBroker.GetParentID(currentDomainElementTypeID);
       }
 
-      if (DataConnection.ConnectionMode == ConnectionMode.ReadOnly)
+      if (DataConnection.ConnectionMode == ConnectionMode.Default)
       {
         if (m_domainElementTypeIDsInHierarchyCache == null)
           m_domainElementTypeIDsInHierarchyCache = new Dictionary<int, IList>();

@@ -59,7 +59,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     // Double fields and all other fields go into separate lists because the bulk
                     // load builds a double dictionary for the first and an object dictionary for
                     // the second, and reads them back in that same order.
-                    if (FieldDataType.Double == DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID))
+                    if (FieldDataType.Real == DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID))
                     {
                         unitizedFieldTypeIDs.Add(fieldTypeID);
                     }
@@ -247,7 +247,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             string cT = SelectValuesQueryText(fieldTypeNames, cv, domainElementTypeIDs);
             using (SQLiteCommand cmd = NewCommand(cT))
             {
-                using (SQLiteDataReader reader = cmd.ExecuteReader())
+                using (SQLiteDataReader reader = (SQLiteDataReader)cmd.ExecuteReader())
                 {
                     int size = 0;
 
@@ -271,7 +271,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                         // Dictionaries are registered in CachedFields before any rows are read, so
                         // a field with no matching rows still caches an empty dictionary rather
                         // than falling back to the record broker.
-                        fields[fieldTypeNamesIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, size);
+                        fields[fieldTypeNamesIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, size);
                         CachedFields.Add(unitizedFieldTypeIDs[i], fields[fieldTypeNamesIndex]);
                         fieldTypeNamesIndex++;
                     }

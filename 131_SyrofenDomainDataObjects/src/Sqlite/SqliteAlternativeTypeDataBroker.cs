@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Syrofen.Domain.DataObjects.MetaDataCache;
+using static Syrofen.Domain.DataObjects.MetaDataCache;
 using Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate;
 using Syrofen.Support.Support;
 

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Data;
 using System.Data.Common;
-using System.Data.SQLite;
+using Syrofen.SQLite;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataObjects.Sqlite
@@ -26,7 +26,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             base.SetLabel(id, label);
             FieldDataType fieldDataType = GetFieldDataType(id);
 
-            if (fieldDataType == FieldDataType.Group)
+            if (fieldDataType == FieldDataType.Collection)
             {
                 string name = GetName(id);
                 string countAttributeName = name + "Count";

@@ -92,9 +92,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             string numericalEngineTypeName =
                 DataConnection.NumericalEngineTypeDataBroker.GetName(NumericalEngineTypeID);
             IModelingElementFieldTypeDataBroker fieldTypeDataBroker =
-                DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.NumericalEngine);
+                DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.CalculationOptions);
             HmIDCollection fieldTypeIDs =
-                fieldTypeDataBroker.FieldTypeIDs(ModelingElementType.NumericalEngine, NumericalEngineTypeID);
+                fieldTypeDataBroker.FieldTypeIDs(Syrofen.Domain.ModelingElementType.CalculationOptions, NumericalEngineTypeID);
 
             CopyRecordImpl(SqliteNumericalEngineTypeSchemaUpdater.GetNumericalEngineTableName(numericalEngineTypeName), "CalculationOptionsID",
                     ((string fieldName, string typeName) => 
@@ -106,7 +106,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     }
                 )
                 , id, newId, fieldTypeIDs, true, fieldTypeDataBroker,
-                DataConnection.ModelingElementEnumeratedTypeMemberDataBroker(ModelingElementType.NumericalEngine),
+                DataConnection.ModelingElementEnumeratedTypeMemberDataBroker(Syrofen.Domain.ModelingElementType.CalculationOptions),
                 delegate(int enumMemberId)
                 {
                     return
@@ -366,8 +366,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             if (fieldTypeId == 0)
             {
                 fieldTypeId =
-                    DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Global).GetId(attributeName, 0,
-                                                                                                        ModelingElementType.Global);
+                    DataConnection.ModelingElementFieldTypeDataBroker(Syrofen.Domain.ModelingElementType.All).GetId(attributeName, 0,
+                                                                                                        Syrofen.Domain.ModelingElementType.All);
             }
             return fieldTypeId;
         }
@@ -397,7 +397,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
         protected override ModelingElementType ModelingElementTypeImpl
         {
-            get { return ModelingElementType.NumericalEngine; }
+            get { return Syrofen.Domain.ModelingElementType.CalculationOptions; }
         }
 
         protected override string MainModelingElementTypeTableName

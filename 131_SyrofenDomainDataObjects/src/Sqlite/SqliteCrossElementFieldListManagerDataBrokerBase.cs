@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Globalization;
 using System.Text;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.SQLite;
@@ -370,7 +369,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					"SqliteCrossElementFieldListManagerDataBroker.SetValue" + CollectionTableName + fieldTypeName,
 					delegate(CommandTextContext context, out DbParameter[] parameters)
 					{
-						FieldDataType dataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Any).GetFieldDataType(fieldTypeId);
+						FieldDataType dataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).GetFieldDataType(fieldTypeId);
 						parameters = new DbParameter[] { NewParameter("@Value", SqliteLibrary.GetDbType(dataType)), NewParameter("@ItemID", DbType.Int32) };
 
 						return String.Format(
@@ -400,7 +399,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					"SqliteCrossElementFieldListManagerDataBroker.SetValue" + tableName + fieldTypeName,
 					delegate(CommandTextContext context, out DbParameter[] parameters)
 					{
-						FieldDataType dataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Any).GetFieldDataType(fieldTypeId);
+						FieldDataType dataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).GetFieldDataType(fieldTypeId);
 						parameters = new DbParameter[] { NewParameter("@Value", SqliteLibrary.GetDbType(dataType)), NewParameter("@ItemID", DbType.Int32) };
 
 						return String.Format(
@@ -526,7 +525,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		#endregion
 
 		#region Etc
-		protected virtual IModelingElementManagerDataBroker ModelingElementManagerDataBroker { get { return DataConnection.ModelingElementManagerDataBroker(ModelingElementType.Any, 0); } }
+		protected virtual IModelingElementManagerDataBroker ModelingElementManagerDataBroker { get { return DataConnection.ModelingElementManagerDataBroker(ModelingElementType.All, 0); } }
 
 		protected DbDataReader CrossElementRecordset
 		{
@@ -557,12 +556,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 		protected bool IsInBulkLoadMode
 		{
-			get { return DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.BulkLoad; }
+			get { return DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Load; }
 		}
 
 		protected bool IsInBulkInsertMode
 		{
-			get { return DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.BulkInsert; }
+			get { return DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert; }
 		}
 
 		protected abstract SQLiteCommand NewCrossElementCommand(out IDictionary<string, int> fieldNameToRecordsetIndexMap);

@@ -17,7 +17,6 @@ namespace Syrofen.Domain.DataObjects.Sqlite
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
     using Syrofen.Support.User;
-    using Syrofen.Support.Utility;
 
     /// <summary>
     /// An implementation of IDataConnection that communicates with a Sqlite data source.
@@ -166,7 +165,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     // The capacity hint is the element count of the first type in the data set.
                     // After the loop the collection also holds child types, but element [0] is
                     // still the caller's first type.
-                    IHmIDToDoubleDictionary lenghts = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, DomainElementManagerDataBroker(linkElementTypeIDs[0]).Count(domainDataSetID));
+                    IHmIDToDoubleDictionary lenghts = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, DomainElementManagerDataBroker(linkElementTypeIDs[0]).Count(domainDataSetID));
                     while (dataReader.Read())
                     {
                         int elementID = dataReader.GetInt32(0);
@@ -641,7 +640,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         {
             // The timer callback only marks a flush as pending. The commit itself happens in
             // ExecuteAutoFlush, on whichever thread calls it, and never on the timer thread.
-            if (ConnectionMode != DataConnectionMode.ReadWrite)
+            if (ConnectionMode != ConnectionMode.Default)
             {
                 return;
             }
@@ -727,7 +726,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             HmIDCollection deletedIDs;
             using (SQLiteCommand selectCommand = new SQLiteCommand(String.Format(CultureInfo.InvariantCulture, "SELECT ElementID FROM HMIModelingElement WHERE IsDeleted = {0} AND ElementType = {1};",
                 SqliteLibrary.TrueKeyword,
-                ((int)ModelingElementType.DomainDataSet).ToString(CultureInfo.InvariantCulture)), // ID of the DomainDataSet ModelingElementType.
+                ((int)ModelingElementType.All).ToString(CultureInfo.InvariantCulture)), // ID of the DomainDataSet ModelingElementType.
                 Connection))
             {
                 deletedIDs = SqliteLibrary.GetHmIDCollection(selectCommand);
@@ -975,7 +974,6 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                     case ModelingElementType.SelectionSet:
                                         // Everything's a collection
                                         continue;
-                                    case ModelingElementType.ModelingElementSelectionSet:
                                         // Everything's a collection
                                         continue;
                                     case ModelingElementType.CalculationOptions:
@@ -992,13 +990,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                         }
                                         keyFields[0] = "CalculationOptionsID";
                                         break;
-                                    case ModelingElementType.DomainDataSet:
+                                    case ModelingElementType.All:
                                         // All fields are collections
                                         collectionTable = SqliteSchemaUpdaterBase.GetModelingElementCollectionTableName(type, modelingFieldTypes[0].Name);
                                         parentTable = SqliteDomainElementTypeSchemaUpdater.GetDomainElementTableName(DomainElementTypeDataBroker.GetName(modelingFieldTypes[0].ElementTypeID));
                                         keyFields[0] = "DomainElementID";
                                         break;
-                                    case ModelingElementType.Generic:
                                         // Non-Built-in modeling elements are all stored in the same table
                                         collectionTable = SqliteSchemaUpdaterBase.GetModelingElementCollectionTableName(type, modelingFieldTypes[0].Name);
                                         parentTable = "HMIModelingElement";
@@ -1101,7 +1098,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         /// <returns> Core schema version. </returns>
         protected override SchemaVersion GetCoreSchemaVersionImpl()
         {
-            string valueStr = (string)GetStandardExtendedProperty("HMICoreSchemaVersion", FieldDataType.String);
+            string valueStr = (string)GetStandardExtendedProperty("HMICoreSchemaVersion", FieldDataType.Text);
             Version v = new Version(valueStr);
             return new SchemaVersion(v);
         }
@@ -1286,7 +1283,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             switch (dataType)
             {
-                case FieldDataType.String:
+                case FieldDataType.Text:
                     using (DbDataReader dataReader = cmd.ExecuteReader())
                     {
                         if (!dataReader.Read())
@@ -1297,7 +1294,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                         return dataReader.GetString(0);
                     }
 
-                case FieldDataType.Int:
+                case FieldDataType.Integer:
                     {
                         int? val = null;
                         // A missing row throws rather than returning a default value.
@@ -1531,11 +1528,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 case ModelingElementType.CalculationOptions:
                     return new SqliteCalculationOptionsManagerDataBroker(this, elementTypeID);
                 case ModelingElementType.SelectionSet:
-                case ModelingElementType.ModelingElementSelectionSet:
-                    return NewSelectionSetManagerDataBroker(type == ModelingElementType.ModelingElementSelectionSet ? SelectionSetType.ModelingElementCollection : SelectionSetType.DomainElementCollection);
+                    return NewSelectionSetManagerDataBroker(type == ModelingElementType.SelectionSet ? SelectionSetType.Standard : SelectionSetType.Standard);
                 case ModelingElementType.EmbeddedStickyObject:
                     return new SqliteEmbeddedStickyObjectManagerDataBroker(this);
-                case ModelingElementType.Generic:
+                case ModelingElementType.All:
                     return new SqliteGenericModelingElementManagerDataBroker(this);
                 default:
                     throw new NotSupportedException(TextManager.Current["ex_InvalidModelingElementManagerDataBroker"]);
@@ -1842,7 +1838,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 }
 
                 // If any collection tables do not have their specified reference table(s) indexed then add the indices
-                foreach (MetaDataCache.FieldTypeRow refRow in schema.MetaDataCache.FieldType.Select(String.Format(CultureInfo.InvariantCulture, "FieldDataType = {0}", ((int)FieldDataType.RefType).ToString(CultureInfo.InvariantCulture))))
+                foreach (MetaDataCache.FieldTypeRow refRow in schema.MetaDataCache.FieldType.Select(String.Format(CultureInfo.InvariantCulture, "FieldDataType = {0}", ((int)FieldDataType.Referenced).ToString(CultureInfo.InvariantCulture))))
                 {
                     foreach (MetaDataCache.DomainElementFieldTypeRow fieldRow in refRow.GetDomainElementFieldTypeRows())
                     {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Support.Utilities;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects.Sqlite;
 using Syrofen.SQLite;

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
-using Support = Syrofen.Support.Support;
-using Library = Syrofen.Support.Library;
-
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
+    using Support = Syrofen.Support.Support;
+    using Library = Syrofen.Support.Library;
+
     public class SqliteDelayedHmIDCollection : Support.HmIDCollection,
         IHmIDDelayedCollection, IDisposable
     {

@@ -116,7 +116,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			command.Parameters["@DomainDataSetID"].Value = domainDataSetID;
 
 			// numResults.Value throws if the count query returned no row.
-			return (IHmIDToObjectDictionary)SqliteLibrary.GetDictionary(command, FieldDataType.Int32, numResults.Value);
+			return (IHmIDToObjectDictionary)SqliteLibrary.GetDictionary(command, FieldDataType.Integer, numResults.Value);
 		}
 
 		public void SetDomainDataSetTypeID(int id, int domainDataSetTypeID)
@@ -1312,7 +1312,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 						// topology alternatives, so subtypes sharing that base query the same
 						// table.
 						int baseTypeID = DataConnection.DomainElementTypeDataBroker.GetBaseParentIDSupportingAlternativeTypeID(
-							domainElementTypeID, AlternativeType.Topology);
+							domainElementTypeID, (int)AlternativeType.HMIDataSetTopologyAlternative);
 
 						return string.Format(CultureInfo.InvariantCulture,
 							"SELECT HMIDomainElement.DomainElementID FROM HMIDomainElement, {0} WHERE HMIDomainElement.DomainElementID = {0}.DomainElementID AND IsDeleted = {1} AND IsPrototype = {1} AND {2} = @NodeElementID AND AlternativeID = @AlternativeID;",
@@ -1447,7 +1447,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 			// Default adds no element type filter, so every modeling element of the dataset is
 			// compared.
-			if (modelingElementType != ModelingElementType.Default)
+			if (modelingElementType != ModelingElementType.All)
 			{
 				sb.Append(" AND HMIModelingElement.ElementType = ");
 				sb.Append((int)modelingElementType);

@@ -373,7 +373,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             // schema.
             DataConnection.ActiveDataSetTypeID = id;
 
-            DomainDataSetTypeDataBrokerPriv.AddGlobalFieldTypes(DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Global));
+            DomainDataSetTypeDataBrokerPriv.AddGlobalFieldTypes(DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.All));
 
             DataConnection.CurrentSchemaVersion.MetaDataCache.AcceptChanges();
             // This flag makes ApplySchemaChanges run the updater even when the cache has no

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
       public int GetAlternativeTypeID(int fieldTypeID)
       {
-         return DomainElementFieldTypeDataBrokerPriv.GetAlternativeTypeID(this, fieldTypeID);
+         return DomainElementFieldTypeDataBrokerPriv.GetAlternativeTypeID(this, fieldTypeID, 0);
       }
 
       public bool Exists(int fieldTypeID, int alternativeTypeID)
@@ -60,7 +60,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
       public int AddNonAlternativeFieldType(string name, int domainElementTypeID, FieldDataType type)
       {
-         return DomainElementFieldTypeDataBrokerPriv.AddNonAlternativeFieldType(this, name, domainElementTypeID, type);
+         return DomainElementFieldTypeDataBrokerPriv.AddNonAlternativeFieldType(this, name, domainElementTypeID, type, 0);
       }
 
       public int Add(string name, int alternativeTypeID, FieldDataType type)
@@ -120,7 +120,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          Dictionary<int, HmIDCollection> innerCache = null;
          // Results are only read from the cache on a Normal connection. In any other mode the list
          // is always recomputed.
-         if ( (DataConnection.ConnectionMode == ConnectionMode.Normal) &&
+         if ( (DataConnection.ConnectionMode == ConnectionMode.Default) &&
               (m_fieldTypeIDsByAltTypeIDCache != null) &&
               m_fieldTypeIDsByAltTypeIDCache.TryGetValue(ignoreProductFiltMultiplier * alternativeTypeID, out innerCache) &&
               innerCache.TryGetValue(domainElementTypeID, out fieldTypeIDs) )
@@ -133,7 +133,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                                                              ignoreProductFiltering);
             // Only a Normal connection stores results. innerCache is still the value from the
             // failed lookup above, so a null here means the outer key was missing.
-            if ( DataConnection.ConnectionMode == ConnectionMode.Normal)
+            if ( DataConnection.ConnectionMode == ConnectionMode.Default)
             {
                // Create outer cache if it doesn't exist
                if ( m_fieldTypeIDsByAltTypeIDCache == null )
@@ -165,6 +165,21 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       public HmIDCollection NonAlternativeFieldTypeIDs(int domainElementTypeID)
       {
          return DomainElementFieldTypeDataBrokerPriv.NonAlternativeFieldTypeIDs(this, domainElementTypeID);
+      }
+
+      public bool IsNonAlternativeFieldType(int fieldTypeID)
+      {
+         MetaDataCache.FieldTypeRow row = MetaDataCache.FieldType.FindByFieldTypeID(fieldTypeID);
+         return row != null && row.GetModelingElementFieldTypeRows().Length != 0;
+      }
+
+      /// <summary>
+      /// SQLite tables change only through the schema updaters when the schema is saved, so a
+      /// column is not dropped on its own here.
+      /// </summary>
+      public void DropNonAlternativeFieldType(int fieldTypeID)
+      {
+         throw new NotSupportedException();
       }
 
       public void AddSupportedDomainElementType(int domainElementTypeID, int domainElementFieldTypeID)
@@ -247,7 +262,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             name = DomainElementFieldTypeDataBrokerPriv.GetName(MetaDataCache, id);
             // A name is cached only when the connection is absent or Normal, so names read during
             // other modes are fetched again later.
-            if ((DataConnection == null) || (DataConnection.ConnectionMode == ConnectionMode.Normal))
+            if ((DataConnection == null) || (DataConnection.ConnectionMode == ConnectionMode.Default))
             {
                m_nameCache.Add(id, name);
             }
@@ -286,8 +301,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       {
          string tableName;
          if (
-            DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.Hydraulics).
-               Exists(fieldTypeID, ModelingElementType.Hydraulics, domainElementTypeID))
+            DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementType.DomainElement).
+               Exists(fieldTypeID, ModelingElementType.DomainElement, domainElementTypeID))
          {
             tableName = SqliteDomainElementTypeSchemaUpdater.GetDomainElementTableName(
                DataConnection.DomainElementTypeDataBroker.GetName(domainElementTypeID));
@@ -539,8 +554,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
          // Enumerated attributes pull in every attribute that hangs off their members. Each call
          // can recurse further for nested enumerations.
-         if ((GetFieldDataType(domainElementFieldTypeID) == FieldDataType.EnumeratedType) ||
-             (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.SingleEnumeratedType))
+         if ((GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Enumerated) ||
+             (GetFieldDataType(domainElementFieldTypeID) == FieldDataType.Enumerated))
          {
             var fieldTypes = DataConnection.DomainElementFieldTypeDataBroker.GetSharedEnumeratedMemberFieldTypeIDs(domainElementFieldTypeID);
             for (var i = 0; i < fieldTypes.Count; i++)

@@ -499,7 +499,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			parameters = null;
 
 			// The field belongs to this type's own table, so the join is on TableName.
-			if ( ModelingElementTypeImpl == ModelingElementType.DomainElement
+			if ( ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement
 			     && DomainElementTypeID != 0
 			     && DataConnection.DomainElementFieldTypeDataBroker.SupportsFieldType( derivedContext.FieldID, DomainElementTypeID ) )
 			{
@@ -508,12 +508,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 				return String.Format( CultureInfo.InvariantCulture, "SELECT {1}.DomainElementID, {0} FROM HMIDomainElement, {1} WHERE HMIDomainElement.DomainElementID = {1}.DomainElementID AND IsDeleted = {2} AND DomainDataSetID = {3} AND IsPrototype = {4};", FieldTypeName( derivedContext.FieldID ), TableName, SqliteLibrary.FalseKeyword, derivedContext.DomainDataSetID, SqliteLibrary.GetStringForBoolean( PrototypeValue ) );
 			}
 
-			if ( ModelingElementTypeImpl == ModelingElementType.DomainElement
+			if ( ModelingElementTypeImpl == Syrofen.Domain.ModelingElementType.DomainElement
 			     && DomainElementTypeID != 0 )
 			{
 				// 0 means no type table owns the field, and the query falls through to the main
 				// table.
-				int tableElementTypeID = DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.DomainElement ).GetElementTypeID( derivedContext.FieldID );
+				int tableElementTypeID = DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.DomainElement ).GetElementTypeID( derivedContext.FieldID );
 
 				if ( tableElementTypeID != 0 )
 				{
@@ -625,7 +625,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 				// Fields defined directly on this type are skipped. Only fields inherited through
 				// the type chain are checked.
-				if ( !DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.DomainElement ).Exists( fieldId, ModelingElementType.DomainElement, DomainElementTypeID ) )
+				if ( !DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.DomainElement ).Exists( fieldId, Syrofen.Domain.ModelingElementType.DomainElement, DomainElementTypeID ) )
 				{
 					int alternativeTypeId = DataConnection.DomainElementFieldTypeDataBroker.GetAlternativeTypeID( fieldId );
 					string alternativeTypeName = DataConnection.AlternativeTypeDataBroker.GetName( alternativeTypeId );
@@ -742,7 +742,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		{
 			get
 			{
-				return ModelingElementType.DomainElement;
+				return Syrofen.Domain.ModelingElementType.DomainElement;
 			}
 		}
 

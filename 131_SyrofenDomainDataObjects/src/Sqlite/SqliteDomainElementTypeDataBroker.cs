@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Support.Application;
 using Syrofen.Support.OOP.Data;
 using Syrofen.Support.Support;
 
@@ -93,6 +92,14 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
 			  DataConnection.DomainElementFieldTypeDataBroker.DropSupportedDomainElementType(elementTypeID, fieldTypeID);
 			}
+		}
+
+		/// <summary>
+		/// Only moves up are carried out by the SQLite schema updater (GetFieldTypesRefactoredUp).
+		/// </summary>
+		protected override void RefactorFieldTypesDown(HmIDCollection commonFieldTypeIDs, int elementTypeID, int parentElementTypeID, int alternativeTypeID)
+		{
+			throw new System.NotSupportedException();
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Text;
 using System.Collections.Generic;
 using System.Globalization;
-using Syrofen.Support.Application;
 using Syrofen.SQLite;
 
 namespace Syrofen.Domain.DataObjects.Sqlite
@@ -31,7 +30,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 		protected abstract string GetCollectionTableName(int elementTypeID, int attributeTypeID);
 
-		protected abstract string GetEnumeratedMemberTableName(int elementTypeID, int enumeratedTypeMemberID);
+		protected virtual string GetEnumeratedMemberTableName(int elementTypeID, int enumeratedTypeMemberID) { throw new NotSupportedException(); }
 
 		protected abstract string CollectionAttributeForeignKeyFieldName
 		{
@@ -56,7 +55,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		protected virtual void DeleteAllCollectionRows(int elementID, string tableName, int oldCollectionCount, DeleteAllCollectionRowsSQLDelegate deleteAllCollectionRowsSQLDelegate)
 		{
 			// No rows exist in this collection.
-			if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.ModifiedBulkOperation &&
+			if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState == BulkOperationType.Insert &&
 				oldCollectionCount <= 0)
 			{
 				return;

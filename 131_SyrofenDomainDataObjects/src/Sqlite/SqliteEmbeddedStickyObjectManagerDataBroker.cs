@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Syrofen.Support.Application;
 using System.Globalization;
 using Syrofen.SQLite;
 
@@ -98,7 +97,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 		protected override ModelingElementType ModelingElementTypeImpl
 		{
-			get { return ModelingElementType.EmbeddedStickyObject; }
+			get { return Syrofen.Domain.ModelingElementType.EmbeddedStickyObject; }
 		}
 
 		protected override string MainModelingElementTypeTableName
@@ -115,7 +114,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			FieldIDCommandTextContext c = (FieldIDCommandTextContext)context;
 
 			IModelingElementFieldTypeDataBroker mefdb = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementTypeImpl);
-			if (mefdb.Exists(c.FieldID, ModelingElementTypeImpl, false))
+			if (mefdb.Exists(c.FieldID, ModelingElementTypeImpl, 0))
 			{
 				parameters = new DbParameter[] {
 					NewParameter("@ElementID", DbType.Int32) };
@@ -135,7 +134,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			FieldIDCommandTextContext c = (FieldIDCommandTextContext)context;
 
 			IModelingElementFieldTypeDataBroker mefdb = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementTypeImpl);
-			if (mefdb.Exists(c.FieldID, ModelingElementTypeImpl, false))
+			if (mefdb.Exists(c.FieldID, ModelingElementTypeImpl, 0))
 			{
 				parameters = new DbParameter[] {
 					NewParameter("@FieldValue", SqliteLibrary.GetDbType(mefdb.GetFieldDataType(c.FieldID))),

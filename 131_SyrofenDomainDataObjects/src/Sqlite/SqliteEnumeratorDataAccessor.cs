@@ -25,7 +25,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             for (int fieldIndex = 0; fieldIndex < m_fieldTypes.Length; ++fieldIndex)
             {
                 IFieldType fieldType = m_fieldTypes[fieldIndex];
-                if (fieldType.FieldDataType() == FieldDataType.Quantity)
+                if (fieldType.FieldDataType() == FieldDataType.Real)
                 {
                     m_storageUnits[fieldIndex] = fieldType.StorageUnit();
                 }

@@ -261,12 +261,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 }
                 else
                 {
-                    unitIndex = UnitConversionManager.UnitIndex.INVALID;
+                    unitIndex = UnitConversionManager.UnitIndex.None;
                 }
 
                 // Units are cached only when there is no connection or its mode is None; with a
                 // live connection each call reads the row again.
-                if (DataConnection == null || DataConnection.ConnectionMode == DataConnectionMode.None)
+                if (DataConnection == null || DataConnection.ConnectionMode == ConnectionMode.Default)
                 {
                     storageUnitCache.Add(id, unitIndex);
                 }
@@ -524,7 +524,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             // Only Enumerated and ExternalRef fields may have members; any other type is rejected
             // before anything is changed.
             if (GetFieldDataType(id) != FieldDataType.Enumerated
-                    && GetFieldDataType(id) != FieldDataType.ExternalRef)
+                    && GetFieldDataType(id) != FieldDataType.Referenced)
             {
                 throw new ApplicationException(TextManager.Current["ex_EnumeratedFieldTypeExpected"]);
             }
@@ -575,7 +575,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     memberRow.Name = names[index];
                     memberRow.MemberValue = values[index];
                     // The standard-type flag comes from the current context, not from the caller.
-                    memberRow.IsStandardType = DataLibrary.IsStandardElementType();
+                    memberRow.IsStandardType = Syrofen.Domain.DataObjects.DataLibrary.IsStandardElementType();
 
                     MetaDataCache.EnumeratedTypeMember.AddEnumeratedTypeMemberRow(memberRow);
                 }
@@ -726,7 +726,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             else
             {
                 // Only Serialized fields may change their binary flag; any other type throws.
-                if (GetFieldDataType(id) != FieldDataType.Serialized)
+                if (GetFieldDataType(id) != FieldDataType.LongBinary)
                 {
                     throw new NotSupportedException();
                 }

@@ -215,7 +215,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 				{
 					// Blob fields are never selected in bulk load, so they get no index in the
 					// map.
-					if (collectionFieldType.FieldDataType() != FieldDataType.Blob)
+					if (collectionFieldType.FieldDataType() != FieldDataType.LongBinary)
 					{
 						string fieldName = collectionFieldType.Name;
 						sb.Append(fieldName);

@@ -118,11 +118,11 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
 				foreach (IFieldType fieldType in CollectionFieldType.CollectionFieldTypes())
 				{
-					if (fieldType.FieldDataType() != FieldDataType.Blob)
+					if (fieldType.FieldDataType() != FieldDataType.LongBinary)
 					{
 						// Number fields whose names end in "Count" are skipped. Enumerated member
 						// fields are kept only when they are shared.
-						if (fieldType.FieldDataType() != FieldDataType.Number || !fieldType.Name.EndsWith("Count"))
+						if (fieldType.FieldDataType() != FieldDataType.Real || !fieldType.Name.EndsWith("Count"))
 						{
 							// Do not include element count fields since they would be overwritten in ElementCollection.LoadData()
 							if (!fieldType.IsEnumeratedMemberField || fieldType.IsSharedEnumeratedMemberField)

@@ -164,11 +164,11 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       {
          // When there is more than one sort key, doubles are rounded, so values that differ only
          // past the rounding precision compare equal and the next key decides the order.
-         if (sortCriteriaTotalCount > 1 && sc.Field.FieldDataType == FieldDataType.Double)
+         if (sortCriteriaTotalCount > 1 && sc.Field.FieldDataType == FieldDataType.Real)
          {
             sb.Append(string.Format(CultureInfo.InvariantCulture, "round({0}.`{1}`, {2}) ", relationName, columnName, SqliteLibrary.DecimalDigitsToRoundTo));
          }
-         else if (sc.Field.FieldDataType == FieldDataType.Enumeration)
+         else if (sc.Field.FieldDataType == FieldDataType.Enumerated)
          {
             // Enumerations sort by the mapped display text, not by the stored number. The keys are
             // written without quotes and the values in double quotes.
@@ -590,9 +590,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          // Other null criteria and DBNull criteria add nothing.
          if (value == null)
          {
-            if (fc.Field.FieldDataType == FieldDataType.ElementReference)
+            if (fc.Field.FieldDataType == FieldDataType.Referenced)
             {
-               if (fc.ComparisonOperator == ComparisonOperator.NotEqual)
+               if (fc.ComparisonOperator == ComparisonOperator.NotEqualTo)
                {
                   sb.Append(string.Format(CultureInfo.InvariantCulture, "{0} IS NOT NULL AND ", fc.Field.Name));
                }
@@ -617,13 +617,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                   break;
                // "Ends" builds the pattern value followed by "%", which matches text that begins
                // with the value.
-               case ComparisonOperator.Ends:
+               case ComparisonOperator.BeginsWith:
                   comparisonOperatorText = "LIKE";
                   fcValueText = string.Format(CultureInfo.InvariantCulture, "{0}%", value.ToString());
                   usingLikeKeyword = true;
                   break;
                default:
-                  comparisonOperatorText = DataLibrary.ComparisonOperatorText(fc.ComparisonOperator);
+                  comparisonOperatorText = Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(fc.ComparisonOperator);
                   fcValueText = value.ToString();
                   break;
             }
@@ -661,7 +661,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             switch (fc.Field.FieldDataType)
             {
-               case FieldDataType.Double:
+               case FieldDataType.Real:
                   {
                      IUnitizedField uField = (IUnitizedField)fc.Field;
                      Unit storageUnit = Unit.FromIndex(uField.StorageUnitIndex);
@@ -671,7 +671,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                      double wFCValue = storageUnit.ConvertFrom(System.Convert.ToDouble(fc.Value), workingUnit);
                      double low;
                      double high;
-                     DataLibrary.GetLimitsForFuzzyComparison(wFCValue, out low, out high);
+                     Syrofen.Domain.DataObjects.DataLibrary.GetLimitsForFuzzyComparison(wFCValue, out low, out high);
 
                      // Equality becomes BETWEEN low AND high. For >= and < the low limit is used,
                      // for > and <= the high limit, so values within the tolerance count as equal.
@@ -682,17 +682,17 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                            comparisonOperatorText = "BETWEEN";
                            fcValueText = string.Format(CultureInfo.InvariantCulture, "{0} AND {1}", low, high);
                            break;
-                        case ComparisonOperator.GreaterEqual:
-                        case ComparisonOperator.Less:
+                        case ComparisonOperator.GreaterThanOrEqualTo:
+                        case ComparisonOperator.LessThan:
                            fcValueText = string.Format(CultureInfo.InvariantCulture, "{0}", low);
                            break;
-                        case ComparisonOperator.Greater:
-                        case ComparisonOperator.LessEqual:
+                        case ComparisonOperator.GreaterThan:
+                        case ComparisonOperator.LessThanOrEqualTo:
                            fcValueText = string.Format(CultureInfo.InvariantCulture, "{0}", high);
                            break;
-                        case ComparisonOperator.NotEqual:
+                        case ComparisonOperator.NotEqualTo:
                            whereFieldName = string.Format(CultureInfo.InvariantCulture, "(`{2}` {0} {1} OR `{2}` {3} {4})",
-                              DataLibrary.ComparisonOperatorText(ComparisonOperator.Less), low, whereFieldName, DataLibrary.ComparisonOperatorText(ComparisonOperator.Greater), high);
+                              Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(ComparisonOperator.LessThan), low, whereFieldName, Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(ComparisonOperator.GreaterThan), high);
                            unquotedFieldName = false;  // To specify the parentheses surrounding the field + comparison operator clause
                            comparisonOperatorText = fcValueText = string.Empty;
                            break;
@@ -721,13 +721,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                      fcValueText = ((bool)fc.Value) ? SqliteLibrary.TrueKeyword : SqliteLibrary.FalseKeyword;
                   }
                   break;
-               case FieldDataType.ElementReference:
+               case FieldDataType.Referenced:
                   // A non-integer reference value is compared against 0.
                   if (!(fc.Value is int))
                   {
                      fcValueText = "0";
                   }
-                  else if (fc.ComparisonOperator == ComparisonOperator.NotEqual)
+                  else if (fc.ComparisonOperator == ComparisonOperator.NotEqualTo)
                   {
                      // NotEqual on a reference also matches rows where the reference is NULL,
                      // since a plain comparison with NULL is never true in SQL.

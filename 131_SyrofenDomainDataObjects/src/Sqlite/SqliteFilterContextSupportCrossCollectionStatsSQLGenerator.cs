@@ -13,7 +13,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
   public class SqliteFilterContextSupportCrossCollectionStatsSQLGenerator : SqliteFilterContextSupportCrossCollectionSQLGenerator
   {
     public SqliteFilterContextSupportCrossCollectionStatsSQLGenerator(string collectionTableName, ISupportElementFieldType collectionFieldType)
-      : base(collectionTableName, BulkOperationType.Regular, collectionFieldType) { }
+      : base(collectionTableName, BulkOperationType.None, collectionFieldType) { }
 
     StatisticType[] statTypes;
     string fieldName;

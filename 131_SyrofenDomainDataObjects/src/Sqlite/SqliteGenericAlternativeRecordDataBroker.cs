@@ -4,8 +4,6 @@ using System.Data.Common;
 using Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate;
 using Syrofen.SQLite;
 using Syrofen.Support.User;
-using Syrofen.Support.Platform;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Domain.DataObjects.Sqlite
 {

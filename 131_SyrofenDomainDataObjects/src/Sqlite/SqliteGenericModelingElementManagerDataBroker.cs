@@ -12,7 +12,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
     protected override ModelingElementType ModelingElementTypeImpl
     {
-      get { return ModelingElementType.Generic; }
+      get { return Syrofen.Domain.ModelingElementType.All; }
     }
 
     protected override string CollectionAttributeForeignKeyFieldName

@@ -5,10 +5,8 @@ using System.Data.Common;
 using Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate;
 using Syrofen.SQLite;
 using System.Data;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 using System.Globalization;
-using Syrofen.Support.Platform;
 
 namespace Syrofen.Domain.DataObjects.Sqlite
 {

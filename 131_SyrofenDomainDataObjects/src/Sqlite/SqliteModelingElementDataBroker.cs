@@ -27,7 +27,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
 		protected override ModelingElementType ModelingElementTypeImpl
 		{
-			get { return ModelingElementType.Trace; }
+			get { return Syrofen.Domain.ModelingElementType.Profile; }
 		}
 
 		/// <summary>

@@ -252,7 +252,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					lcCommand.Parameters.AddRange( lcParameters );
 				}
 				FieldDataType fieldType = DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementTypeImpl ).GetFieldDataType( fieldTypeID );
-				// Count() is only a capacity hint for the dictionary; with ModelingElementType.Any
+				// Count() is only a capacity hint for the dictionary; with ModelingElementType.All
 				// the query spans all types while the count covers just this one.
 				return SqliteLibrary.GetDictionary( lcCommand, fieldType, Count( domainDataSetID ) );
 			}
@@ -270,7 +270,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 					lcCommand.Parameters.AddRange( lcParameters );
 				}
 				// Only ElementID is read as Int32; every other named column is read as a string.
-				FieldDataType fieldType = fieldName == "ElementID" ? FieldDataType.Int32 : FieldDataType.String;
+				FieldDataType fieldType = fieldName == "ElementID" ? FieldDataType.Integer : FieldDataType.Text;
 				return SqliteLibrary.GetDictionary( lcCommand, fieldType, Count( domainDataSetID ) );
 			}
 		}
@@ -409,7 +409,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			parameters = null;
 			// With Any the ElementType filter is dropped and rows of every element type in the
 			// data set are returned.
-			if ( ModelingElementType.Any == ModelingElementTypeImpl )
+			if ( Syrofen.Domain.ModelingElementType.All == ModelingElementTypeImpl )
 			{
 				return string.Format( CultureInfo.InvariantCulture, "SELECT ElementID, {0} FROM HMIModelingElement WHERE IsDeleted = {1} AND DomainDataSetID = {2};",
 					new object[] { FieldTypeName( illegalContext.FieldID ), SqliteLibrary.FalseKeyword, illegalContext.DomainDataSetID } );
@@ -421,7 +421,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		protected virtual string GetValuesCommandTextDelegate( FieldNameDomainDataSetIDCommandTextContext fieldNameContext, out DbParameter[] parameters )
 		{
 			parameters = null;
-			if ( ModelingElementType.Any == ModelingElementTypeImpl )
+			if ( Syrofen.Domain.ModelingElementType.All == ModelingElementTypeImpl )
 			{
 				return string.Format( CultureInfo.InvariantCulture, "SELECT ElementID, {0} FROM HMIModelingElement WHERE IsDeleted = {1} AND DomainDataSetID = {2};",
 					new object[] { fieldNameContext.FieldName, SqliteLibrary.FalseKeyword, fieldNameContext.DomainDataSetID } );
@@ -437,7 +437,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			FieldIDCommandTextContext illegalContext = ( FieldIDCommandTextContext )context;
 			// Parameter types come from the field's declared data type, looked up across all
 			// element types.
-			IModelingElementFieldTypeDataBroker lcSdtfDataBroker = DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any );
+			IModelingElementFieldTypeDataBroker lcSdtfDataBroker = DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All );
 			string fieldTypeName = FieldTypeName( illegalContext.FieldID );
 			if ( "Label" == fieldTypeName )
 			{
@@ -477,7 +477,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             _labelFieldTypeId = null;
 		}
 
-		protected abstract void InitializeEnumRecord( int elementID, int fieldTypeID, int enumMemberId );
+		protected virtual void InitializeEnumRecord( int elementID, int fieldTypeID, int enumMemberId ) { throw new NotSupportedException(); }
 
 		protected abstract ModelingElementType ModelingElementTypeImpl { get; }
 
@@ -487,17 +487,17 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 		/// </summary>
 		protected virtual int FieldTypeId( string attributeName )
 		{
-			int retVal = DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetId( attributeName, 0, this.ModelingElementTypeImpl ); 
+			int retVal = DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetId( attributeName, 0, this.ModelingElementTypeImpl ); 
 			if ( retVal == 0 )
 			{
-				retVal = DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetId( attributeName, 0, ModelingElementType.Any );
+				retVal = DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetId( attributeName, 0, Syrofen.Domain.ModelingElementType.All );
 			}
 			return retVal;
 		}
 
 		protected virtual string FieldTypeName( int attributeTypeID )
 		{
-			return this.DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetName( attributeTypeID );
+			return this.DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetName( attributeTypeID );
 		}
 
 		/// <summary>
@@ -639,7 +639,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
                 if ( _labelFieldTypeId == null )
 				{
-                    _labelFieldTypeId = this.DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetId( "Label", 0, ModelingElementType.Any );
+                    _labelFieldTypeId = this.DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetId( "Label", 0, Syrofen.Domain.ModelingElementType.All );
 				}
                 return _labelFieldTypeId.Value;
 			}
@@ -654,7 +654,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 				{
 					// Looks up the field type id for the name "HMIModelingElementGISIDs" once and
 					// keeps it.
-					_gisIDsCollectionFieldTypeID = this.DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetId( "HMIModelingElementGISIDs", 0, ModelingElementType.Any );
+					_gisIDsCollectionFieldTypeID = this.DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetId( "HMIModelingElementGISIDs", 0, Syrofen.Domain.ModelingElementType.All );
 				}
 				return _gisIDsCollectionFieldTypeID.Value;
 			}
@@ -667,7 +667,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 			{
 				if ( _gisIDsFieldTypeID == null )
 				{
-					_gisIDsFieldTypeID = this.DataConnection.ModelingElementFieldTypeDataBroker( ModelingElementType.Any ).GetId( "GISIDs", 0, ModelingElementType.Any );
+					_gisIDsFieldTypeID = this.DataConnection.ModelingElementFieldTypeDataBroker( Syrofen.Domain.ModelingElementType.All ).GetId( "GISIDs", 0, Syrofen.Domain.ModelingElementType.All );
 				}
 				return _gisIDsFieldTypeID.Value;
 			}

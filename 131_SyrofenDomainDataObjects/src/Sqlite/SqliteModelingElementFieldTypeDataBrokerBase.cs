@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Globalization;
-using Syrofen.Framework;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using SupportObjects=Syrofen.Support.Support;
@@ -121,11 +120,11 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             // && binds tighter than ||, so a scenario always gets the SelectionSetElementIDs
             // field, while a selection set gets it only when elementTypeID is not 0.
-            if (type == Syrofen.Domain.DataObjects.ModelingElementType.Scenario || type == Syrofen.Domain.DataObjects.ModelingElementType.SelectionSet && elementTypeID != 0)
+            if (type == Syrofen.Domain.ModelingElementType.Scenario || type == Syrofen.Domain.ModelingElementType.SelectionSet && elementTypeID != 0)
             {
                 // Selection sets and scenarios have a selectionSetElementIDs field that all
                 // such elements have
-                fieldTypeIds.Add(MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(Syrofen.Domain.DataObjects.ModelingElementType.SelectionSet.ToString(), 0, "SelectionSetElementIDs").FieldTypeID);
+                fieldTypeIds.Add(MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(Syrofen.Domain.ModelingElementType.SelectionSet.ToString(), 0, "SelectionSetElementIDs").FieldTypeID);
             }
 
             // The list is sorted, so callers get ascending ids no matter what order the rows or
@@ -187,7 +186,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
                 // Names are cached only for a standalone connection or with no connection at all.
                 // Other modes look the name up each time, so names changed elsewhere are seen.
-                if (DataConnection == null || DataConnection.ConnectionMode == DataConnectionMode.Standalone)
+                if (DataConnection == null || DataConnection.ConnectionMode == ConnectionMode.Default)
                 {
                     nameCache.Add(id, retValue);
                 }
@@ -208,9 +207,9 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             // SelectionSetElementIDs lives under SelectionSet, not Scenario, so a scenario lookup
             // that misses retries with SelectionSet.
-            if (modelingElementType == Syrofen.Domain.DataObjects.ModelingElementType.Scenario && name == "SelectionSetElementIDs")
+            if (modelingElementType == Syrofen.Domain.ModelingElementType.Scenario && name == "SelectionSetElementIDs")
             {
-                return GetId(name, elementTypeId, Syrofen.Domain.DataObjects.ModelingElementType.SelectionSet);
+                return GetId(name, elementTypeId, Syrofen.Domain.ModelingElementType.SelectionSet);
             }
 
             // If the name matches no modeling element field, it is looked up as a collection field

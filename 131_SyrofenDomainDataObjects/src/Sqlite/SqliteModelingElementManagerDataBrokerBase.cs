@@ -461,7 +461,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          {
             int fieldTypeId = fieldTypeIDs[i];
             FieldDataType type = dataBroker.GetFieldDataType(fieldTypeId);
-            if (type == FieldDataType.EnumeratedType)
+            if (type == FieldDataType.Enumerated)
             {
                // Enum fields whose parent member was already handled in this pass are skipped.
                // With the ascending sort, only fields with higher IDs than that member's field can
@@ -485,7 +485,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                      // such a field gives the member a row in its own table.
                      for (; cnt < memberFieldTypeIds.Count; ++cnt)
                      {
-                        if (dataBroker.GetFieldDataType(memberFieldTypeIds[cnt]) != FieldDataType.CollectionType)
+                        if (dataBroker.GetFieldDataType(memberFieldTypeIds[cnt]) != FieldDataType.Collection)
                            break;
                      }
 
@@ -596,7 +596,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             int fieldTypeId = fieldTypeIDs[i];
 
             //track the enum type member field types for later use
-            if (dataBroker.GetFieldDataType(fieldTypeId) == FieldDataType.EnumeratedType)
+            if (dataBroker.GetFieldDataType(fieldTypeId) == FieldDataType.Enumerated)
             {
                HmIDCollection enumTypeMemberIDs = dataBroker.GetEnumeratedTypeMemberIDs(fieldTypeId);
                for (int j = 0; j < enumTypeMemberIDs.Count; ++j)
@@ -610,7 +610,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             // Binary-serialized collections are skipped. So are collections under an enum member
             // seen earlier in this loop, which the enumerated sub-field copy already handled.
-            if (dataBroker.GetFieldDataType(fieldTypeId) == FieldDataType.CollectionType &&
+            if (dataBroker.GetFieldDataType(fieldTypeId) == FieldDataType.Collection &&
                (!dataBroker.GetIsSerializedAsBinary(fieldTypeId)) && 
                (!idsFoundInsideEnumMemberTypeFields.ContainsKey(dataBroker.GetEnumeratedTypeMemberParentID(fieldTypeId))))
             {
@@ -724,16 +724,15 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             switch (ModelingElementTypeImpl)
             {
                // SelectionSet and Query share the same foreign key column.
-               case ModelingElementType.SelectionSet:
-               case ModelingElementType.Query:
+               case Syrofen.Domain.ModelingElementType.SelectionSet:
                   return "SelectionSetID";
-               case ModelingElementType.CalculationOptions:
+               case Syrofen.Domain.ModelingElementType.CalculationOptions:
                   return "CalculationOptionsID";
-               case ModelingElementType.Scenario:
+               case Syrofen.Domain.ModelingElementType.Scenario:
                   return "ScenarioID";
-               case ModelingElementType.EmbeddedStickyObject:
+               case Syrofen.Domain.ModelingElementType.EmbeddedStickyObject:
                   return "EmbeddedStickyObjectID";
-               case ModelingElementType.Alternative:
+               case Syrofen.Domain.ModelingElementType.Alternative:
                   return "AlternativeID";
                default:
                   return "ElementID";

@@ -452,7 +452,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 FieldDataType fieldDataType = GetFieldDataType( fieldTypeID );
                 // Collection fields cannot carry an expression, so setting one is refused even at
                 // top level.
-                if( ( fieldDataType == FieldDataType.NamedCollection ) || ( fieldDataType == FieldDataType.Collection ) )
+                if( ( fieldDataType == FieldDataType.Collection ) || ( fieldDataType == FieldDataType.Collection ) )
                     throw new NotSupportedException();
 
                 MetaDataCache.ResultRecordFieldTypeRow rrfRow = ResultRecordFieldTypeRowFor( fieldTypeID );
@@ -472,7 +472,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
                 // The type is reported as Unknown whenever no expression is stored, whatever
                 // ExpressionType holds.
-                return ( rrfRow.IsExpressionNull() ) ? ExpressionType.Unknown : (ExpressionType)rrfRow.ExpressionType;
+                return ( rrfRow.IsExpressionNull() ) ? ExpressionType.None : (ExpressionType)rrfRow.ExpressionType;
             }
             else
                 throw new NotSupportedException();
@@ -487,7 +487,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 FieldDataType fieldDataType = GetFieldDataType( fieldTypeID );
                 // Same rule as SetExpression: collections and collection members cannot take an
                 // expression type.
-                if( ( fieldDataType == FieldDataType.NamedCollection ) || ( fieldDataType == FieldDataType.Collection ) )
+                if( ( fieldDataType == FieldDataType.Collection ) || ( fieldDataType == FieldDataType.Collection ) )
                     throw new NotSupportedException();
 
                 MetaDataCache.ResultRecordFieldTypeRow rrfRow = ResultRecordFieldTypeRowFor( fieldTypeID );
@@ -538,7 +538,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         private MetaDataCache.ModelingElementFieldTypeRow ModelingElementFieldTypeRowFor( string name, int numericalEngineTypeId )
         {
             return MetaDataCache.ModelingElementFieldType.FindByModelingElementTypeElementTypeIDName(
-                            ModelingElementType.NumericalEngine.ToString(), numericalEngineTypeId, name );
+                            ModelingElementType.CalculationOptions.ToString(), numericalEngineTypeId, name );
         }
 
         private MetaDataCache.NumericalEngineTypeRow NumericalEngineTypeRowFor( int numericalEngineTypeID )
@@ -587,7 +587,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             // New fields start with no storage unit.
             SetStorageUnit( id, UnitConversionManager.UnitIndex.None );
 
-            if ( type == FieldDataType.NamedCollection )
+            if ( type == FieldDataType.Collection )
             {
                 int countAttributeTypeId = BasicAdd( FieldDataType.Integer,
                     enumeratedTypeMemberID, collectionAttributeParentID, false );
@@ -652,7 +652,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             //If this tells the NumericalEngine that it supports this named collection,
             //then we need to capture and AddSupportedNumericalEngineType
             //for the count field type as well
-            if ( attTypedataType == FieldDataType.NamedCollection )
+            if ( attTypedataType == FieldDataType.Collection )
             {
                 // The companion is found by name, so renaming the collection without its "Count"
                 // field leaves rrfRow2 null and the next line throws.

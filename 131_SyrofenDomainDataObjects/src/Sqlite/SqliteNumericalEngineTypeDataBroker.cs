@@ -36,7 +36,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
             MetaDataCache.ModelingElementFieldTypeRow[] meNumericalEngineFieldTypeRow =
                 (MetaDataCache.ModelingElementFieldTypeRow[])MetaDataCache.ModelingElementFieldType.Select( string.Format( CultureInfo.InvariantCulture,
-                    "ElementTypeID = {0} AND ModelingElementType = '{1}'", oldId, ModelingElementType.NumericalEngine.ToString() ) );
+                    "ElementTypeID = {0} AND ModelingElementType = '{1}'", oldId, ModelingElementType.CalculationOptions.ToString() ) );
 
             foreach ( MetaDataCache.ModelingElementFieldTypeRow meType in meNumericalEngineFieldTypeRow )
             {

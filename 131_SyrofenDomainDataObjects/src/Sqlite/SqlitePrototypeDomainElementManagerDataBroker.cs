@@ -6,13 +6,10 @@ using System.Data.Common;
 using Syrofen.Support.Support;
 
 using Syrofen.SQLite;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
-using DC = Syrofen.Domain.DataObjects.Sqlite.DataConnection;
 
 using Syrofen.Support.OOP.Data;
 
-using Syrofen.Support.Services;
 
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
@@ -139,12 +136,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         }
 
         protected override ModelingElementType ModelingElementTypeImpl {
-            get { return ModelingElementType.PrototypeDomainElement; }
+            get { return Syrofen.Domain.ModelingElementType.PrototypeDomainElement; }
         }
 
         protected override IModelingElementManagerDataBroker ParentManagerDataBroker {
             // The parent broker is the prototype broker for the parent domain element type.
-            get { return DC.PrototypeDomainElementManagerDataBroker( DomainElementTypeParentID ); }
+            get { return DataConnection.PrototypeDomainElementManagerDataBroker( DomainElementTypeParentID ); }
         }
 
         #endregion

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 
 
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Services;
 using Syrofen.Support.Support;
 
 using Syrofen.SQLite;
-using DC = Syrofen.Domain.DataObjects.Sqlite.DataConnection;
 
 using Syrofen.Support.OOP.Data;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Collections;
-using System.Data.SQLite;
+using Syrofen.SQLite;
 using System.Globalization;
 
 using Syrofen.Support.Support;

@@ -674,7 +674,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       //----------------------------------------------------------------------------------------------------------------
       protected override ModelingElementType ModelingElementTypeImpl
       {
-         get { return ModelingElementType.Scenario; }
+         get { return Syrofen.Domain.ModelingElementType.Scenario; }
       }
 
       //----------------------------------------------------------------------------------------------------------------

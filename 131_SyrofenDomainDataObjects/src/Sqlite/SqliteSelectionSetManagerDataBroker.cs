@@ -114,7 +114,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         // must be a field name known to the field type broker.
         using (SQLiteCommand cmd = NewCommand(String.Format(CultureInfo.InvariantCulture, "SELECT {0} FROM HMISelectionSet WHERE SelectionSetID = {1};", columnName, elementID)))
         {
-          selectionSetChildValue = cmd.ExecuteNullableScalar();
+          selectionSetChildValue = SqliteLibrary.ExecuteNullableScalar(cmd);
         }
       }
       else
@@ -227,13 +227,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
     {
       SelectionSetType selectionSetType = GetSelectionSetType(elementID);
       ModelingElementType modelingElementType = DataConnection.DomainDataSetDataBroker.GetModelingElementType(elementID);
-      if (selectionSetType == SelectionSetType.Node && modelingElementType == ModelingElementType.Pipe)
+      if (selectionSetType == SelectionSetType.Standard && modelingElementType == Syrofen.Domain.ModelingElementType.Profile)
       {
-        DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, ModelingElementType.Node);
+        DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, Syrofen.Domain.ModelingElementType.SelectionSet);
       }
-      else if (selectionSetType == SelectionSetType.Pipe && modelingElementType == ModelingElementType.Node)
+      else if (selectionSetType == SelectionSetType.Profile && modelingElementType == Syrofen.Domain.ModelingElementType.SelectionSet)
       {
-        DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, ModelingElementType.Pipe);
+        DataConnection.DomainDataSetDataBroker.SetModelingElementType(elementID, Syrofen.Domain.ModelingElementType.Profile);
       }
 
       HmIDCollection selectedIDs = (HmIDCollection)GetValue(elementID, fieldTypeId);
@@ -327,7 +327,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
     {
       get
       {
-        return SelectionSetType == SelectionSetType.Node ? ModelingElementType.Node : ModelingElementType.Pipe;
+        return SelectionSetType == SelectionSetType.Standard ? Syrofen.Domain.ModelingElementType.SelectionSet : Syrofen.Domain.ModelingElementType.Profile;
       }
     }
 

@@ -1,7 +1,4 @@
 using System;
-using WatCAD.Support.Security;
-using Syrofen.Support.Security;
-using Syrofen.Domain.DataObjects.MetaDataCacheSchema;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate;
@@ -298,7 +295,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             if (type == Syrofen.Support.Support.FieldDataType.Collection)
             {
                 name = name + "Count";
-                type = Syrofen.Support.Support.FieldDataType.Int32;
+                type = Syrofen.Support.Support.FieldDataType.Integer;
                 int value = 0;
                 // The count Field is created as non-binary even when the collection itself is
                 // binary.

@@ -194,7 +194,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       int? result = null;
 
       // A query that yields no integer is reported as an argument error, not as zero.
-      if (!command.ExecuteInt32(out result))
+      if (!command.ExecuteInt32(ref result))
       {
         throw new ArgumentException();
       }
@@ -228,7 +228,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
         int? result = null;
 
-        return command.ExecuteInt32(out result);
+        return command.ExecuteInt32(ref result);
       }
       else
       {
@@ -399,14 +399,14 @@ namespace Syrofen.Domain.DataObjects.Sqlite
     {
       // Rows missing from attribute tables are created first, otherwise the UPDATE below would
       // skip those elements.
-      CheckForLazyInitializedRows(domainDataSetID, null, filterContextCollection, fieldTypeID);
+      CheckForLazyInitializedRows(domainDataSetID, null, filterContextCollection, fieldTypeID, null);
 
       StringBuilder sb = new StringBuilder();
 
       string tableName = DataConnection.SupportElementFieldTypeDataBroker.GetTableName(fieldTypeID);
 
       string attributeName = DataConnection.SupportElementFieldTypeDataBroker.GetName(fieldTypeID);
-      int attributeType = DataConnection.SupportElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID);
+      FieldDataType attributeType = DataConnection.SupportElementFieldTypeDataBroker.GetFieldDataType(fieldTypeID);
 
       sb.Append(String.Format(CultureInfo.InvariantCulture, "UPDATE `{0}` SET {1} ", tableName,
         SqliteLibrary.GetUpdateSetClause(attributeName, operation, attributeType, value)));
@@ -757,7 +757,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
     protected override ModelingElementType ModelingElementTypeImpl
     {
-      get { return ModelingElementType.SupportElement; }
+      get { return Syrofen.Domain.ModelingElementType.SupportElement; }
     }
 
     protected override int ElementTypeID { get { return this.SupportElementTypeID; } }

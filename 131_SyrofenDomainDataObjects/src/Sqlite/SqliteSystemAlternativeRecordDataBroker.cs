@@ -599,7 +599,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       {
          int fieldTypeID = fieldTypeIDs[ i ];
          FieldDataType fieldDataType = fieldTypeDB.GetFieldDataType( fieldTypeID );
-         if (fieldDataType == FieldDataType.EnumeratedTypeMember &&
+         if (fieldDataType == FieldDataType.Enumerated &&
             !enumIDsHandled.ContainsKey( fieldTypeDB.GetEnumeratedTypeMemberParentID( fieldTypeID ) ))
          {
             // we're dealing with an enumerated type the first time here
@@ -619,7 +619,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                   for (j2 = 0; j2 < enumMemberFieldTypeIDs.Count; ++j2)
                   {
                      int possibleCollectionFieldID = enumMemberFieldTypeIDs[ j2 ];
-                     if (fieldTypeDB.GetFieldDataType( possibleCollectionFieldID ) != FieldDataType.FieldCollection)
+                     if (fieldTypeDB.GetFieldDataType( possibleCollectionFieldID ) != FieldDataType.Collection)
                      {
                         // we found a non-collection support field.
                         break;
@@ -659,7 +659,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
          }
          // make sub-alternatives local if necesary
-         else if (fieldDataType == FieldDataType.AlternativeReference &&
+         else if (fieldDataType == FieldDataType.Referenced &&
             fieldTypeDB.GetReferenceCardinality( fieldTypeID ) == ReferenceCardinality.OneToOne)
          {
             // we deal with a subalternative field. handle it.
@@ -738,7 +738,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
       for (int i = 0; i < fieldTypeIDs.Count; ++i)
       {
          int fieldTypeID = fieldTypeIDs[ i ];
-         if (fieldTypeDB.GetFieldDataType( fieldTypeID ) == FieldDataType.EnumeratedTypeMember)
+         if (fieldTypeDB.GetFieldDataType( fieldTypeID ) == FieldDataType.Enumerated)
          {
             // add key to enuh list.
             var tmpEnumFieldTypeIDs = fieldTypeDB.GetEnumeratedTypeMemberIDs( fieldTypeID );
@@ -753,7 +753,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
          // Binary-serialized collections are stored inline and were copied with the row.
          // Collections that belong to an enumerated member were recorded as handled above, so they
          // are skipped here and left to the member's own copy.
-         if (fieldTypeDB.GetFieldDataType( fieldTypeID ) == FieldDataType.FieldCollection &&
+         if (fieldTypeDB.GetFieldDataType( fieldTypeID ) == FieldDataType.Collection &&
             !fieldTypeDB.GetIsSerializedAsBinary( fieldTypeID ) &&
             !enumIDsHandled.ContainsKey( fieldTypeDB.GetEnumeratedTypeMemberParentID( fieldTypeID ) ))
          {

@@ -2,24 +2,16 @@ using System.Data.Odbc;
 using System.Xml.Serialization;
 using Syrofen.Support.OOP;
 using Syrofen.Support.OOP.Data;
-using Syrofen.Support.OOP.Xml;
-using Syrofen.Support.OOP.Serialization;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.Math;
 
-using Syrofen.Support.Environment;
 
-using Syrofen.Support.String;
 
 using Syrofen.Support.Library;
 
-using Syrofen.Support.Structures;
-
-using Syrofen.Support.Algorithms;
 
 
-using Syrofen.Domain.DataObjects.Structs;
+
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
     /// <summary>

@@ -3,17 +3,13 @@ using System.Data.Odbc;
 using Syrofen.Support.OOP;
 using Syrofen.Support.OOP.Data;
 
-using Syrofen.Support.String;
 
 using Syrofen.Support.Library;
 
-using Syrofen.Support.Structures;
 
-using Syrofen.Support.Algorithms;
 
 
 using Syrofen.Support.Support;
-using Syrofen.Domain.DataObjects.Structs;
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
     /// <summary>
@@ -153,7 +149,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 // Add field to store count.
                 //
                 name = name + "Count";
-                type = FieldDataType.Int32;
+                type = FieldDataType.Integer;
                 defaultValue = 0;
                 // The count field is never serialized as binary, even when the collection is.
                 var countID = BasicAdd(type, enumeratedTypeMemberID, collectionParentID, false);

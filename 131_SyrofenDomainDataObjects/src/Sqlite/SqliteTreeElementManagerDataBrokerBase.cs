@@ -4,23 +4,15 @@ using Syrofen.Support.OOP.Data;
 
 using Syrofen.Support.Support;
 
-using Syrofen.Support.Math;
 
-using Syrofen.Support.Environment;
 
-using Syrofen.Support.String;
 
 using Syrofen.Support.Library;
 
-using Syrofen.Support.Structures;
-
-using Syrofen.Support.Algorithms;
-
-using Syrofen.Support.LinearAlgebra;
 
 
-using Syrofen.Support.Diagnostics;
-using Syrofen.Domain.DataObjects.Structs;
+
+
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
     /// <summary>

@@ -2,15 +2,10 @@ using System.Data.Odbc;
 using System.Xml.Serialization;
 using Syrofen.Support.OOP;
 using Syrofen.Support.OOP.Data;
-using Syrofen.Support.OOP.Xml;
-using Syrofen.Support.OOP.Serialization;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.String;
 
-using Syrofen.Support.Structures;
 
-using Syrofen.Domain.DataObjects.Structs;
 namespace Syrofen.Domain.DataObjects.Sqlite
 {
     public abstract class SqliteTypeDataBrokerUpdatableBase : SqliteMetaDataBrokerBase, ITypeDataBrokerUpdatable

@@ -5,12 +5,9 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using Syrofen.Domain.MetaSchema;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingElements.SystemAlternatives;
 using Syrofen.Support.OOP;
 using Syrofen.SQLite;
-using Syrofen.Domain.ModelingElements;
 
 namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 {
@@ -187,10 +184,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
             // A collection stored as binary is a single column. Other collections get their own
             // tables instead of a column.
-            if ((schemaFieldType != FieldDataType._Collection) || (schemaFieldRow.IsSerializedAsBinary))
+            if ((schemaFieldType != FieldDataType.Collection) || (schemaFieldRow.IsSerializedAsBinary))
             {
                AddDdlForField(fieldDdl, schemaSysFieldRow.Name, schemaFieldRow);
-               if (schemaFieldType == FieldDataType._Element)
+               if (schemaFieldType == FieldDataType.Referenced)
                { AddDdlForReferencedField(relationshipScripts, schemaSysFieldRow.Name, schemaFieldRow, true); }
             }
             else
@@ -273,14 +270,14 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                case DataRowState.Added:
                   {
                      var schemaFieldType = (FieldDataType) schemaFieldRow.FieldDataType;
-                     if ((schemaFieldType != FieldDataType._Collection) || schemaFieldRow.IsSerializedAsBinary)
+                     if ((schemaFieldType != FieldDataType.Collection) || schemaFieldRow.IsSerializedAsBinary)
                      {
                         var alterTable = new StringBuilder();
                         alterTable.Append(alterTableStatementBegin);
                         alterTable.Append("ADD COLUMN ");
 
                         AddDdlForField(alterTable, schemaSysFieldRow.Name, schemaFieldRow);
-                        if (schemaFieldType == FieldDataType._Element)
+                        if (schemaFieldType == FieldDataType.Referenced)
                         {
                            // An element field drops the trailing ", " so that its reference clause
                            // follows the column definition in the same ADD COLUMN statement.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Text;
-using Syrofen.Domain.MetaSchema;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
@@ -29,7 +28,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                   // Collections not stored as binary get no column at all.
                   var fieldType = (FieldDataType) fieldRow.FieldDataType;
                   // don't support collections
-                  if ((fieldType != FieldDataType._Collection) || fieldRow.IsSerializedAsBinary)
+                  if ((fieldType != FieldDataType.Collection) || fieldRow.IsSerializedAsBinary)
                   {
                      var alterCommand = new StringBuilder();
                      alterCommands.Add(alterCommand);
@@ -40,7 +39,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                      // element. This keeps relationships aligned with alterCommands by index,
                      // which the ALTER loop below relies on.
                      relationships.Add(fieldConstraint);
-                     if (fieldType == FieldDataType._Element)
+                     if (fieldType == FieldDataType.Referenced)
                      { AddDdlForReferencedField(fieldConstraint, dataRow.Name, fieldRow, true); }
                   }
                   break;

@@ -7,8 +7,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
-using Syrofen.Domain.Enumerations;
-using Syrofen.Framework;
 using Syrofen.SQLite;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
@@ -348,7 +346,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
             MetaDataCache.ModelingElementFieldTypeRow[] fieldTypeRows = (MetaDataCache.ModelingElementFieldTypeRow[])
                 schemaVersion.MetaDataCache.ModelingElementFieldType.Select(string.Format(CultureInfo.InvariantCulture, "ModelingElementType = '{0}' AND ElementTypeID = {1}",
-                                                                                           ModelingElementType.DomainElementType, newRow.DomainElementTypeID));
+                                                                                           ModelingElementType.DomainElement, newRow.DomainElementTypeID));
             StringBuilder fkDdlSb = new StringBuilder();
             foreach (MetaDataCache.ModelingElementFieldTypeRow fieldTypeRow in fieldTypeRows)
             {
@@ -357,10 +355,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 FieldDataType type = (FieldDataType)fieldRow.FieldDataType;
                 // Collection fields get their own tables unless they are serialized as binary, in
                 // which case they are stored in a column here.
-                if (type != FieldDataType.CollectionId || fieldRow.IsSerializedAsBinary)
+                if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
                 {
                     AddDdlForField(colDdlSb, fieldTypeRow.Name, fieldRow);
-                    if (type == FieldDataType.ElementId)
+                    if (type == FieldDataType.Integer)
                     {
                         AddDdlForReferencedField(fkDdlSb, fieldTypeRow.Name, fieldRow, true);
                     }
@@ -393,7 +391,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
             // never read.
             MetaDataCache.ModelingElementFieldTypeRow[] fieldTypeRows = (MetaDataCache.ModelingElementFieldTypeRow[])
                                       metaDataCache.ModelingElementFieldType.Select(string.Format(CultureInfo.InvariantCulture,
-                                        "ModelingElementType = '{0}' AND ElementTypeID = {1}", ModelingElementType.DomainElementType, newRow.DomainElementTypeID),
+                                        "ModelingElementType = '{0}' AND ElementTypeID = {1}", ModelingElementType.DomainElement, newRow.DomainElementTypeID),
                                          string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
 
             
@@ -678,7 +676,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 //Add the new fields here
                 if (handled)
                 {
-                    if (type != FieldDataType.CollectionId || fieldRow.IsSerializedAsBinary)
+                    if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
                     {
                         StringBuilder ddlSb = new StringBuilder();
                         // True when the table exists; the column itself is not checked here. A
@@ -698,7 +696,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
                         StringBuilder indexDdlSb = new StringBuilder();
                         AddDdlForField(ddlSb, fieldTypeRow.Name, fieldRow);
-                        if (type == FieldDataType.ElementId)
+                        if (type == FieldDataType.Integer)
                         {
                             // The trailing ", " is removed so the reference clause follows the
                             // column definition.
@@ -946,10 +944,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
                 // now that we have our target table, I'm free and clear to do
                 // any logic I want to that table.
-                if (type != FieldDataType.CollectionId || fieldRow.IsSerializedAsBinary)
+                if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
                 {
                     AddDdlForField(tableSb, fieldTypeRow.Name, fieldRow);
-                    if (type == FieldDataType.ElementId)
+                    if (type == FieldDataType.Integer)
                     {
                         AddDdlForReferencedField(fkTableSb, fieldTypeRow.Name, fieldRow, true);
                         fkIndexSbList.Add(new StringBuilder(string.Format(CultureInfo.InvariantCulture, "CREATE INDEX IF NOT EXISTS `{0}_{1}_IDX` ON {0} ({1});", actualTableName, fieldTypeRow.Name)));

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using Syrofen.Domain.MetaSchema;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingElements.Geospatial;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Support.OOP;
 
 namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
@@ -25,7 +22,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
       {
          bool ignoreExceptions = false;
          List<StringBuilder> ddlScripts = new List<StringBuilder>(0);
-         string modelingElementTypeString = ModelingElementType.Base.ToString();
+         string modelingElementTypeString = ModelingElementType.All.ToString();
          foreach (MetaDataCache.ModelingElementFieldTypeRow row
             in schemaVersion.MetaDataCache.ModelingElementFieldType.Rows)
          {

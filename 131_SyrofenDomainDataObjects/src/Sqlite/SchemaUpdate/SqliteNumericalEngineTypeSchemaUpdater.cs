@@ -160,7 +160,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
 					// Collections serialized as binary are stored as a single column. Other
 					// collections get their own child tables keyed by CalculationOptionsID.
-					if (fieldDataType != FieldDataType.CollectionID || baseFieldTypeRow.IsSerializedAsBinary)
+					if (fieldDataType != FieldDataType.Integer || baseFieldTypeRow.IsSerializedAsBinary)
 					{
 						AddDdlForField(innerSb, fieldTypeRow.Name, baseFieldTypeRow);
 						if (fieldDataType == FieldDataType.Integer)

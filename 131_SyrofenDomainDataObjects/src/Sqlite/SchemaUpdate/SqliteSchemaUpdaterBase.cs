@@ -132,7 +132,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 									tempBuilder.Append("ADD COLUMN ");
 									m_schemaUpdater.AddDdlForField(tempBuilder, GetFieldTypeName(fieldTypeRow), fieldRow);
 
-									if (fieldDataType == FieldDataType.ModelingElementReference) {
+									if (fieldDataType == FieldDataType.Referenced) {
 										// AddDdlForField ends every column with ", ". The two
 										// characters are cut before the reference clause is added,
 										// and again after it, so the statement ends as "...
@@ -254,7 +254,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 														sb.Append("` ADD COLUMN ");
 
 														FieldDataType dataType = (FieldDataType)collectionFieldType.FieldDataType;
-														if (dataType == FieldDataType.ModelingElementReference) {
+														if (dataType == FieldDataType.Referenced) {
 															m_schemaUpdater.AddDdlForReferencedField(sb, collectionField.Name, collectionFieldType, true);
 														}
 														else if (dataType == FieldDataType.Collection) {
@@ -569,7 +569,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 			string referenceColumn;
 
 			switch ((ReferencedElementType)Enum.Parse(typeof(ReferencedElementType), fieldRow.ReferencedElementType)) {
-				case ReferencedElementType.Element:
+				case ReferencedElementType.DomainElement:
 					referencedTable = "HMIDomainElement";
 					referenceColumn = "DomainElementID";
 					break;
@@ -667,7 +667,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 				if (dataType != FieldDataType.Collection) {
 					AddDdlForField(processedSb, name, fieldType);
 
-					if (dataType == FieldDataType.ModelingElementReference) {
+					if (dataType == FieldDataType.Referenced) {
 						AddDdlForReferencedField(processedSbForeignKey, name, fieldType, true);
 					}
 				}
@@ -691,6 +691,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 			firstSb.Append(constraintSb.ToString());
 
 			return returnList;
+		}
+
+		protected void ExecuteDdlScripts(params StringBuilder[] scripts) {
+			ExecuteDdlScripts((IEnumerable<StringBuilder>)scripts);
 		}
 
 		protected void ExecuteDdlScripts(IEnumerable<StringBuilder> scripts) {
@@ -789,7 +793,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 				return collectionFieldName;
 
 			// Both selection set types share the HMISelectionSet prefix.
-			if (modelingElementType == ModelingElementType.SelectionSet || modelingElementType == ModelingElementType.GlobalSelectionSet)
+			if (modelingElementType == ModelingElementType.SelectionSet || modelingElementType == ModelingElementType.SelectionSet)
 				return string.Format(CultureInfo.InvariantCulture, "HMISelectionSet_{0}", collectionFieldName);
 			else
 				return string.Format(CultureInfo.InvariantCulture, "HMI{0}_{1}", modelingElementType.ToString(), collectionFieldName);

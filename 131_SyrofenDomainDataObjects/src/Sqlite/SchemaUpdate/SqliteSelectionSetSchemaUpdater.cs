@@ -4,9 +4,6 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Data;
 using System.Data.Common;
-using Syrofen.Domain.DataObjects.Sqlite.MetaData;
-using Syrofen.Domain.DataObjects.Sqlite.SQLite;
-using Syrofen.Domain.MetaData;
 using Syrofen.Support.Support;
 using Syrofen.SQLite;
 
@@ -28,7 +25,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
             foreach (MetaDataCache.ModelingElementFieldTypeRow modFieldTypeRow in schemaVersion.MetaDataCache.ModelingElementFieldType)
             {
                 if (modFieldTypeRow.ModelingElementType != ModelingElementType.SelectionSet.ToString() &&
-                    modFieldTypeRow.ModelingElementType != ModelingElementType.Pipe.ToString())
+                    modFieldTypeRow.ModelingElementType != ModelingElementType.Profile.ToString())
                 {
                     continue;
                 }

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Text;
-using Syrofen.Domain.DataObjects.Sqlite.MetaData;
-using Syrofen.Domain.DataObjects.Sqlite.SQLite;
-using Syrofen.Domain.MetaData;
 using Syrofen.Support.Support;
 using Syrofen.SQLite;
 using Enumerable = System.Linq.Enumerable;
@@ -234,7 +231,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 {
                     AddDdlForField(collectionTableDDL, row.Name, fieldTypeRow);
 
-                    if (fieldType == FieldDataType.ElementReference)
+                    if (fieldType == FieldDataType.Referenced)
                     {
                         // Element references also get a constraint clause, kept apart so every
                         // constraint follows all the column definitions.

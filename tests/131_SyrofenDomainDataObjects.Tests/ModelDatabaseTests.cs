@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.DataObjects.Sqlite;
+using Syrofen.SQLite;
+using Xunit;
+
+namespace Syrofen.Domain.DataObjects.Tests
+{
+    public class ModelDatabaseTests : IDisposable
+    {
+        private readonly string fileName = Path.Combine(Path.GetTempPath(), "model131-" + Guid.NewGuid().ToString("N") + ".sqlite");
+
+        public void Dispose()
+        {
+            if (File.Exists(fileName))
+                File.Delete(fileName);
+        }
+
+        [Fact]
+        public void NewDatabaseKeepsElementsAndScenarioAcrossReopen()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            connection.NewDataSource(fileName);
+
+            connection.BeginSchemaEdit();
+            int typeID = connection.DomainDataSetTypeDataBroker.Add("Storm", 0);
+            connection.ActiveDataSetTypeID = typeID;
+            int alternativeTypeID = connection.AlternativeTypeDataBroker.Add("Physical", typeID);
+            int pipeTypeID = connection.DomainElementTypeDataBroker.Add("Pipe", DomainElementShapeType.Polyline);
+            connection.EndSchemaEdit();
+
+            int dataSetID = connection.DomainDataSetDataBroker.Add(typeID, "Model");
+            int scenarioID = connection.ScenarioManagerDataBroker.Add("Base", dataSetID, 0);
+            int pipeID = connection.DomainElementManagerDataBroker(pipeTypeID).Add("P-1", dataSetID, pipeTypeID);
+            connection.Close();
+
+            SqliteGenericDataConnection reopened = new SqliteGenericDataConnection();
+            reopened.FileName = fileName;
+            reopened.Open();
+            reopened.ActiveDataSetTypeID = typeID;
+            Assert.Equal("Storm", reopened.DomainDataSetTypeDataBroker.GetName(typeID));
+            Assert.Equal(pipeTypeID, reopened.DomainElementTypeDataBroker.GetId("Pipe"));
+            Assert.Equal("Base", reopened.ModelingElementDataBroker.Label(scenarioID));
+            Assert.Equal("P-1", reopened.ModelingElementDataBroker.Label(pipeID));
+            reopened.Close();
+        }
+
+        [Fact]
+        public void OlderSchemaVersionIsUpgradedOnOpen()
+        {
+            SqliteGenericDataConnection connection = new SqliteGenericDataConnection();
+            connection.NewDataSource(fileName);
+            connection.Close();
+
+            // An older file: an earlier core version, without a table that version lacked.
+            using (SQLiteConnection file = new SQLiteConnection(fileName))
+            {
+                file.Open();
+                new SQLiteCommand("UPDATE HMISchemaVersionInfo SET Value = '1.0.30.0' WHERE Name = 'HMICoreSchemaVersion';", file).ExecuteNonQuery();
+                new SQLiteCommand("DROP TABLE HMIDeletedTables;", file).ExecuteNonQuery();
+            }
+
+            SqliteGenericDataConnection upgraded = new SqliteGenericDataConnection();
+            upgraded.FileName = fileName;
+            upgraded.Open();
+            Assert.True(SqliteLibrary.TableExists(upgraded.Connection, "HMIDeletedTables"));
+            Assert.Equal("1.0.44.0", upgraded.CoreSchemaVersion.ToString());
+            upgraded.Close();
+        }
+    }
+}
