@@ -6,7 +6,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 	/// Gather system-level information, such as the vendor and renderer of
 	/// the graphics system.
 	/// </summary>
-	internal sealed class GDIDeviceStatistics :  Syrofen.GraphicsLibrary.Support.IDeviceStatistics
+	internal sealed class GDIDeviceStatistics :  Syrofen.GraphicsLibrary.Support.IDeviceStatistics, IDisposable
 	{
 		public GDIDeviceStatistics()
 		{

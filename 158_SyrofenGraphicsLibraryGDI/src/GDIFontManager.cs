@@ -22,6 +22,15 @@ namespace Syrofen.GraphicsLibrary.GDI
 
 		#region IFontManager Members
 
+		/// <summary>
+		/// The font info measures with the device's surface; the font stays the caller's.
+		/// </summary>
+		public virtual bool CreateFontInfo(System.Drawing.Font font, out Syrofen.GraphicsLibrary.Support.IFontInfo fontInfo)
+		{
+			fontInfo = new GDIFontInfo(m_graphicsWrapper, font);
+			return true;
+		}
+
 		/// <param name="fontInfo"></param>
 		public virtual void DeleteFontInfo(Syrofen.GraphicsLibrary.Support.IFontInfo fontInfo)
 		{

@@ -47,6 +47,18 @@ namespace Syrofen.GraphicsLibrary.GDI
 
 
 
+        /// <summary>
+        /// The size of the widest capitals, "W" and "M", which bounds every character of a
+        /// Latin font.
+        /// </summary>
+        public virtual void GetMaxCharacterWidthAndHeight(out double width, out double height)
+        {
+            SizeF sizeW = m_graphicsWrapper.MeasureString("W", m_font);
+            SizeF sizeM = m_graphicsWrapper.MeasureString("M", m_font);
+            width = Math.Max(sizeW.Width, sizeM.Width);
+            height = Math.Max(sizeW.Height, sizeM.Height);
+        }
+
         public virtual void GetDifferenceInGlyphOrigin(char firstChar, char secondChar, out double width, out double height)
         {
             // Always reports no offset between glyph origins, for any pair of characters.

@@ -13,7 +13,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 	// GDILegendDrawingHelper
 	//===================================================================================
 
-	internal class GDILegendDrawingHelper : LegendDrawingHelperBase
+	internal partial class GDILegendDrawingHelper : LegendDrawingHelperBase
 	{
 		/// <summary>
 		/// Next drawing id to hand out. Starts at 1 so that 0 can mean "no id assigned yet" in

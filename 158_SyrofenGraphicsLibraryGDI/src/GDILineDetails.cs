@@ -113,6 +113,12 @@ namespace Syrofen.GraphicsLibrary.GDI
 
 		#region IAdvancedLineDetails Members
 
+		public virtual void GetLineStipplePattern(out int factor, out ushort pattern)
+		{
+			factor = m_factor;
+			pattern = m_pattern;
+		}
+
         public virtual void SetLineStipplePattern(int factor, ushort pattern)
 		{
 			// Factors below 1 are raised to 1 so dash lengths stay positive.

@@ -8,8 +8,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 
 		public GDIShadeModelManager()
 		{
-			// Flat is the default and is restored on dispose; the model can be set but not read
-			// back.
+			// Flat is the default and is restored on dispose.
 			m_shadeModel = Syrofen.GraphicsLibrary.Support.ShadeModel.Flat;
 		}
 
@@ -31,6 +30,10 @@ namespace Syrofen.GraphicsLibrary.GDI
 
 		public virtual Syrofen.GraphicsLibrary.Support.ShadeModel ShadeModel
 		{
+			get
+			{
+				return m_shadeModel;
+			}
 			set
 			{
 				m_shadeModel = value;

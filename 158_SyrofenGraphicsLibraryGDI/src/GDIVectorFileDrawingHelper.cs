@@ -12,7 +12,7 @@ namespace Syrofen.GraphicsLibrary.GDI
 	// GDIVectorFileDrawingHelper
 	//===================================================================================
 
-	internal class GDIVectorFileDrawingHelper : VectorFileDrawingHelperBase, IDisposable
+	internal partial class GDIVectorFileDrawingHelper : VectorFileDrawingHelperBase, IDisposable
 	{
 		private GDIPrimitiveDrawing m_primitiveDrawing;
 		private GDIColorStateManager m_colorStateManager;

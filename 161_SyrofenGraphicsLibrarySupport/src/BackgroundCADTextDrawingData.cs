@@ -3,7 +3,6 @@ namespace Syrofen.GraphicsLibrary.Support
     #region Using Directives
 
     using System;
-    using Syrofen.DomainModel.Services;
 
     #endregion
 

@@ -5,7 +5,6 @@ namespace Syrofen.GraphicsLibrary.Support
     using Syrofen.Support.Support;
 
     using System;
-    using Syrofen.DomainModel.Services;
     
 
     #endregion

@@ -105,6 +105,16 @@ namespace Syrofen.GraphicsLibrary.Support
 			double baseTextMultiplier, double textMultiplier, double textHeightMultiplier, Syrofen.Support.Support.DrawingColor colorKey, 
 			Syrofen.Support.Support.DrawingColor colorValue);
 		/// <summary>
+		/// colors, multipliers and values are read side by side. multiplierAsLineWidth makes each
+		/// multiplier act as a line width instead of a symbol scale. The legend's size is returned
+		/// through width and height. The return value is the new drawing id.
+		/// </summary>
+		uint GenerateColorCodingLegendDrawing(string title, string description, Syrofen.Support.Support.DrawingColor[] colors, double[] multipliers,
+			string inrangeRelationalSymbol, string aboverangeRelationalSymbol, string[] values, uint colorSymbolDrawingId,
+			double colorSymbolWidth, double colorSymbolHeight, double padding, IFontInfo fontInfo, double baseTextMultiplier,
+			double textMultiplier, double textHeightMultiplier, [MarshalAs(UnmanagedType.U1)] bool multiplierAsLineWidth,
+			Syrofen.Support.Support.DrawingColor colorKey, Syrofen.Support.Support.DrawingColor colorValue, out double width, out double height);
+		/// <summary>
 		/// Deletes the drawing with the specified id
 		/// </summary>
 		/// <param name="drawingId">The drawing id for the Drawing that is to be deleted</param>

@@ -10,7 +10,7 @@ namespace Syrofen.GraphicsLibrary.Support
     /// Frees with the C runtime's free, so every buffer passed to it must come from that runtime's
     /// malloc.
     /// </summary>
-    internal static unsafe class NativeMethods
+    internal static unsafe partial class NativeMethods
     {
         [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
         internal static extern void free(void* memory);

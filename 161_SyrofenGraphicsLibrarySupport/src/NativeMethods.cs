@@ -5,7 +5,7 @@ using System.Security;
 namespace Syrofen.GraphicsLibrary.Support
 {
 	[SuppressUnmanagedCodeSecurity]
-	internal static class NativeMethods
+	internal static partial class NativeMethods
 	{
 		/// <summary>
 		/// Buffers handed to this class must come from the C runtime allocator in msvcrt.dll,
@@ -13,5 +13,11 @@ namespace Syrofen.GraphicsLibrary.Support
 		/// </summary>
 		[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
 		internal static extern void free(IntPtr memory);
+
+		/// <summary>
+		/// The C runtime allocator whose buffers free releases.
+		/// </summary>
+		[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
+		internal static extern IntPtr malloc(UIntPtr size);
 	}
 }

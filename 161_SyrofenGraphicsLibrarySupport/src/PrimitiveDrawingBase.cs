@@ -149,6 +149,18 @@ namespace Syrofen.GraphicsLibrary.Support
       SelectionBufferInPixels = new Size(x, y);
     }
 
+    public virtual void GetSelectionOffset(out double x, out double y)
+    {
+      x = SelectionOffset.X;
+      y = SelectionOffset.Y;
+    }
+
+    public virtual void GetSelectionBufferInPixels(out Int32 x, out Int32 y)
+    {
+      x = SelectionBufferInPixels.Width;
+      y = SelectionBufferInPixels.Height;
+    }
+
     #endregion
 
     #region Virtual Members

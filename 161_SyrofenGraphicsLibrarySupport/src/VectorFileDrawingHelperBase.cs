@@ -1103,7 +1103,7 @@ namespace Syrofen.GraphicsLibrary.Support
 			string text = null;
 			IOutlineFontInfo outlineFontInfo = fontInfo as IOutlineFontInfo;
 
-			if (cadFileDataSet.EntityType == CADEntityType.TextData)
+			if (cadFileDataSet.EntityType == CADEntityType.Text)
 			{
 				// The cursor is rewound to the first record before the scan. Afterwards it is left
 				// on the last record, and the generate methods that call this read the data set
