@@ -49,303 +49,303 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* _getFiberPtrId();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void _amsg_exit(int errorCode);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     public static extern void __security_init_cookie();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("kernel32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void Sleep(uint milliseconds);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void ThrowModuleLoadException(string message, Exception innerException);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void ThrowModuleLoadException(string message);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void ReportModuleLoadFailure();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void RegisterModuleUninitializer(EventHandler handler);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void _cexit();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void terminate();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.locale.facet* RegisterFacet(StandardNative.locale.facet* facet);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.NativeError* ConstructNativeError(StandardNative.NativeError* error, StandardNative.NativeError* other);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void DestroyNativeError(StandardNative.NativeError* error);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe sbyte* GetNativeErrorMessage(StandardNative.NativeError* error);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* @new(ulong size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void delete(void* memory);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void DeleteArray(void* memory);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void EnterNativeLock(int kind);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void LeaveNativeLock(int kind);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.exception* ConstructException(StandardNative.exception* target, StandardNative.exception* source);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void DestroyException(StandardNative.exception* target);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void abort();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* _encode_pointer(void* pointer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* _decode_pointer(void* pointer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* _encoded_null();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* exceptionPointers);
 
     /// <summary>
     /// The OpenGL wrappers take raw GLenum values as uint, so callers pass the numeric constants
     /// from the OpenGL headers. The drawing helpers in this file pass those numbers directly.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEnable(uint capability);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glGetIntegerv(uint name, int* values);
 
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     public static extern unsafe void* SyrofenAllocator(ulong size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* malloc(ulong size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe sbyte* GetExceptionMessage(StandardNative.exception* target);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void free(void* memory);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* realloc(void* memory, ulong size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* calloc(ulong count, ulong size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glTranslated(double x, double y, double z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glLoadIdentity();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double atan(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double tan(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void gluOrtho2D(double left, double right, double bottom, double top);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glOrtho(double left, double right, double bottom, double top, double zNear, double zFar);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void gluPerspective(double fovY, double aspect, double zNear, double zFar);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glFrustum(double left, double right, double bottom, double top, double zNear, double zFar);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void gluLookAt(double eyeX, double eyeY, double eyeZ, double centerX, double centerY, double centerZ, double upX, double upY, double upZ);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glMatrixMode(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glDisable(uint capability);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern byte glIsEnabled(uint capability);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glLogicOp(uint opcode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glShadeModel(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glColor4ub(byte red, byte green, byte blue, byte alpha);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glColor3ub(byte red, byte green, byte blue);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glColor4f(float red, float green, float blue, float alpha);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glColor3f(float red, float green, float blue);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glClearColor(float red, float green, float blue, float alpha);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double fabs(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void _CxxThrowException(void* exceptionObject, _s__ThrowInfo* throwInfo);
 
     /// <summary>
     /// gluUnProject and gluProject return nonzero on success. A zero result leaves the output
     /// coordinates unset, so check it before using objX, objY, objZ or winX, winY, winZ.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int gluUnProject(double winX, double winY, double winZ, double* modelMatrix, double* projectionMatrix, int* viewport, double* objX, double* objY, double* objZ);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int gluProject(double objX, double objY, double objZ, double* modelMatrix, double* projectionMatrix, int* viewport, double* winX, double* winY, double* winZ);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glGetDoublev(uint name, double* values);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe byte* gluGetString(uint name);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe byte* glGetString(uint name);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPopMatrix();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glCallList(uint list);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPushMatrix();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern byte glIsList(uint list);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glDeleteLists(uint list, int range);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEndList();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glTexCoord2f(float u, float v);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glBindTexture(uint target, uint texture);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEnd();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glVertex2d(double x, double y);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glBegin(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern byte glIsTexture(uint texture);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glNewList(uint list, uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern uint glGenLists(int range);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.NativeError* ConstructNativeError(StandardNative.NativeError* error, sbyte* message);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.exception* ConstructException(StandardNative.exception* target);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.exception* ConstructException(StandardNative.exception* target, sbyte** message);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void _invalid_parameter_noinfo();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void __CxxUnregisterExceptionObject(void* exceptionObject, int rethrow);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern int __CxxQueryExceptionSize();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int __CxxDetectRethrow(void* exceptionObject);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int __CxxRegisterExceptionObject(void* exceptionPointers, void* storage);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int __CxxExceptionFilter(void* exceptionPointers, void* type, int adjectives, void* buffer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* memcpy(void* destination, void* source, ulong count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* memset(void* destination, int value, ulong count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEdgeFlag(byte flag);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glVertex3dv(double* vertex);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double sin(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double cos(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glVertex2dv(double* vertex);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPopAttrib();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glLineWidth(float width);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPushAttrib(uint mask);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glVertex3d(double x, double y, double z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern int glRenderMode(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glFeedbackBuffer(int size, uint type, float* buffer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("Syrofen.GraphicsLibrary.OpenGL.Native.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe StandardNative.NativeSwapOperator* CopySwapOperator(StandardNative.NativeSwapOperator* target, StandardNative.NativeSwapOperator* source);
 
     /// <summary>
@@ -353,286 +353,286 @@ internal partial class Module1
     /// listBase. It uses the font currently selected into the device context, so the caller selects
     /// the font first.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int wglUseFontOutlinesW(HDC__* deviceContext, uint first, uint count, uint listBase, float deviation, float extrusion, int format, _GLYPHMETRICSFLOAT* glyphMetrics);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* SelectObject(HDC__* deviceContext, void* graphicsObject);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe HDC__* wglGetCurrentDC();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glScissor(int x, int y, int width, int height);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glReadPixels(int x, int y, int width, int height, uint format, uint type, void* pixels);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPixelStorei(uint name, int value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glCopyPixels(int x, int y, int width, int height, uint type);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glReadBuffer(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int DeleteDC(HDC__* deviceContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int wglShareLists(HGLRC__* sourceContext, HGLRC__* targetContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int BitBlt(HDC__* destination, int x, int y, int width, int height, HDC__* source, int sourceX, int sourceY, uint rasterOperation);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int SwapBuffers(HDC__* deviceContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glFlush();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe byte* gluErrorString(uint errorCode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern uint glGetError();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glClear(uint mask);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int wglDeleteContext(HGLRC__* renderContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int DeleteObject(void* graphicsObject);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glViewport(int x, int y, int width, int height);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPolygonMode(uint face, uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glBlendFunc(uint sourceFactor, uint destinationFactor);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glCullFace(uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glLineStipple(int factor, ushort pattern);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glHint(uint target, uint mode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe HBITMAP__* CreateDIBSection(HDC__* deviceContext, tagBITMAPINFO* bitmapInfo, uint usage, void** bits, void* section, uint offset);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe HDC__* CreateCompatibleDC(HDC__* deviceContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int GetClientRect(HWND__* window, tagRECT* rectangle);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int wglMakeCurrent(HDC__* deviceContext, HGLRC__* renderContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe HGLRC__* wglCreateContext(HDC__* deviceContext);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int SetPixelFormat(HDC__* deviceContext, int pixelFormat, tagPIXELFORMATDESCRIPTOR* descriptor);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int ChoosePixelFormat(HDC__* deviceContext, tagPIXELFORMATDESCRIPTOR* descriptor);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe HDC__* GetDC(HWND__* window);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int memcmp(void* first, void* second, ulong count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glColor4ubv(byte* color);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glScaled(double x, double y, double z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glRotated(double angle, double x, double y, double z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glGetFloatv(uint name, float* values);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glPointSize(float size);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessVertex(GLUtesselator* tesselator, double* location, void* data);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessEndContour(GLUtesselator* tesselator);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessBeginContour(GLUtesselator* tesselator);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessEndPolygon(GLUtesselator* tesselator);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessBeginPolygon(GLUtesselator* tesselator, void* polygonData);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessNormal(GLUtesselator* tesselator, double x, double y, double z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluTessProperty(GLUtesselator* tesselator, uint which, double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluGetTessProperty(GLUtesselator* tesselator, uint which, double* value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void gluDeleteTess(GLUtesselator* tesselator);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe GLUtesselator* gluNewTess();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int memmove_s(void* destination, ulong destinationSize, void* source, ulong count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glTexCoord2dv(double* coordinates);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glColor3ubv(byte* color);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glArrayElement(int index);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glCallLists(int count, uint type, void* lists);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glListBase(uint listBase);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEvalMesh2(uint mode, int i1, int i2, int j1, int j2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glMapGrid2d(int uSteps, double u1, double u2, int vSteps, double v1, double v2);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glMap2d(uint target, double u1, double u2, int uStride, int uOrder, double v1, double v2, int vStride, int vOrder, double* points);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glColor4fv(float* color);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glDisableClientState(uint array);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glDrawArrays(uint mode, int first, int count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glColorPointer(int size, uint type, int stride, void* pointer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glVertexPointer(int size, uint type, int stride, void* pointer);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glEnableClientState(uint array);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glVertex3f(float x, float y, float z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glVertex2f(float x, float y);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int GetDeviceCaps(HDC__* deviceContext, int index);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glDeleteTextures(int count, uint* textures);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _read(int fileHandle, void* buffer, uint count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _wremove(char* path);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern int _close(int fileHandle);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _write(int fileHandle, void* buffer, uint count);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _wsopen_s(int* fileHandle, char* path, int openFlag, int shareFlag, int permissionMode);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _wstat64(char* path, _stat64* status);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glGetTexLevelParameteriv(uint target, int level, uint name, int* values);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int _wcsicmp(char* first, char* second);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe ulong wcslen(char* text);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glTexSubImage2D(uint target, int level, int xOffset, int yOffset, int width, int height, uint format, uint type, void* pixels);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glTexImage2D(uint target, int level, int internalFormat, int width, int height, int border, uint format, uint type, void* pixels);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("glu32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int gluBuild2DMipmaps(uint target, int components, int width, int height, uint format, uint type, void* data);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glTexEnvi(uint target, uint name, int value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glTexParameteri(uint target, uint name, int value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void glGenTextures(int count, uint* textures);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double sqrt(double value);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern double fmod(double numerator, double denominator);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glScalef(float x, float y, float z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glRotatef(float angle, float x, float y, float z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("opengl32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern void glTranslatef(float x, float y, float z);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int LineTo(HDC__* deviceContext, int x, int y);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int MoveToEx(HDC__* deviceContext, int x, int y, tagPOINT* previous);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("gdi32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int DeleteEnhMetaFile(HENHMETAFILE__* metafile);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern int CloseClipboard();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe void* SetClipboardData(uint format, void* data);
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern int EmptyClipboard();
 
-    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("user32.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
     public static extern unsafe int OpenClipboard(HWND__* owner);
 
     /// <summary>

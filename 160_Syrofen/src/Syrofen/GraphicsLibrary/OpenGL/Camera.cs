@@ -3,7 +3,7 @@ using Syrofen.GraphicsLibrary.Support;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
 {
-    internal class Camera : I3DCamera
+    internal partial class Camera : I3DCamera
     {
         #region Fields
         /// <summary>

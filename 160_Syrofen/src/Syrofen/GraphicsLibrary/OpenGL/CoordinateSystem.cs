@@ -7,7 +7,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
     /// <summary>
     /// Wraps CoordinateHelper
     /// </summary>
-    internal class CoordinateSystem : ICoordinateSystem
+    internal partial class CoordinateSystem : ICoordinateSystem
     {
         private unsafe CCoordinateHelper* m_coordinateHelper;
 

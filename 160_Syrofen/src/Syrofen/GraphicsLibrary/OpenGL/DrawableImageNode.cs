@@ -2,7 +2,6 @@ using System;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.DiagnosticsTracing;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
 {

@@ -8,7 +8,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 	////////////////////////////////////////////////////////////////
 	// FontInfo
 	////////////////////////////////////////////////////////////////
-	internal class FontInfo : IOutlineFontInfo
+	internal partial class FontInfo : IOutlineFontInfo
 	{
 		#region Member Variables
 

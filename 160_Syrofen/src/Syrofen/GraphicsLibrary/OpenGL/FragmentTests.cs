@@ -6,7 +6,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 	////////////////////////////////////////////////////////////////
 	// FragmentTests
 	////////////////////////////////////////////////////////////////
-	internal class FragmentTests : IFragmentTests
+	internal partial class FragmentTests : IFragmentTests
 	{
 		#region Member Variables
 
@@ -21,13 +21,13 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
 		public unsafe bool ScissorTest
 		{
-			get{ return Module1.IsDepthTestEnabled( m_fragmentTests ); }
+			get{ return Module1.IsScissorTestEnabled( m_fragmentTests ); }
 			set{ Module1.SetScissorTestEnabled( m_fragmentTests, value ); }
 		}
 
 		public unsafe bool DepthTest
 		{
-			get{ return Module1.IsScissorTestEnabled( m_fragmentTests ); }
+			get{ return Module1.IsDepthTestEnabled( m_fragmentTests ); }
 			set{ Module1.SetDepthTestEnabled( m_fragmentTests, value ); }
 		}
 

@@ -4,7 +4,6 @@ using System;
 
 using System.Reflection;
 using Syrofen.Support.Support;
-using Syrofen.Support.Instrumentation;
 using Syrofen.Support.User;
 
 using Syrofen.GraphicsLibrary.Support;
@@ -190,7 +189,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 		/// Gets a valid IGLDeviceStatistics interface through which the rendering
 		/// statistics can be acquired. 
 		/// </summary>
-		public override IGLDeviceStatistics GLDeviceStatistics
+		public virtual IGLDeviceStatistics GLDeviceStatistics
 		{
 			get
 			{

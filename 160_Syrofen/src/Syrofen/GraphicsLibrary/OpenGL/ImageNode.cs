@@ -3,7 +3,6 @@ using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Support.Support;
 using System.Drawing;
 using Syrofen.Support.Library;
-using Syrofen.Support.DiagnosticsTracing;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
 {

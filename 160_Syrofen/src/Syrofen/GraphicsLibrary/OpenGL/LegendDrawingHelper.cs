@@ -10,7 +10,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 	/// LegendDrawingHelper draws legends through the display list manager
 	/// and the primitive drawing of the device.
 	/// </summary>
-	internal class LegendDrawingHelper : LegendDrawingHelperBase
+	internal partial class LegendDrawingHelper : LegendDrawingHelperBase
 	{
 		#region Members
 

@@ -6,7 +6,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 	////////////////////////////////////////////////////////////////
 	// LineDetails
 	////////////////////////////////////////////////////////////////
-	internal class LineDetails : ILineDetails, IAdvancedLineDetails
+	internal partial class LineDetails : ILineDetails, IAdvancedLineDetails
 	{
 		#region Member Variables
 

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using Syrofen.Support.Support;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.GraphicsLibrary.OpenGL.Support;
 using System.Drawing;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
@@ -232,7 +231,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 			Module1.bek(m_primitiveDrawing, symbolId, (double*)coords.ToPointer(), (byte*)colors.ToPointer(), numPoints, false);
 		}
 
-		public override unsafe void DrawTexturedElements(uint texId, IntPtr coords, IntPtr colors, int numPoints, IntPtr isVisibles, IntPtr rotations, IntPtr scales, double scaleX, double scaleY, IntPtr isSelecteds)
+		public virtual unsafe void DrawTexturedElements(uint texId, IntPtr coords, IntPtr colors, int numPoints, IntPtr isVisibles, IntPtr rotations, IntPtr scales, double scaleX, double scaleY, IntPtr isSelecteds)
 		{
 			Module1.bel(m_primitiveDrawing, texId, (double*)coords.ToPointer(), (byte*)colors.ToPointer(), numPoints, false, (bool*)isVisibles.ToPointer(), (double*)rotations.ToPointer(), (double*)scales.ToPointer(), scaleX, scaleY, (bool*)isSelecteds.ToPointer());
 		}
@@ -242,7 +241,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 			Module1.bel(m_primitiveDrawing, texId, (double*)coords.ToPointer(), (byte*)colors.ToPointer(), numPoints, false, (bool*)isVisibles.ToPointer(), (double*)rotations.ToPointer(), (double*)scales.ToPointer(), scaleX, scaleY);
 		}
 
-		public override unsafe void DrawTexturedElements(uint texId, IntPtr coords, IntPtr colors, int numPoints, IntPtr IsVisibles, double scaleX, double scaleY, IntPtr isSelecteds)
+		public virtual unsafe void DrawTexturedElements(uint texId, IntPtr coords, IntPtr colors, int numPoints, IntPtr IsVisibles, double scaleX, double scaleY, IntPtr isSelecteds)
 		{
 			Module1.bel(m_primitiveDrawing, texId, (double*)coords.ToPointer(), (byte*)colors.ToPointer(), numPoints, false, (bool*)IsVisibles.ToPointer(), scaleX, scaleY, (bool*)isSelecteds.ToPointer());
 		}

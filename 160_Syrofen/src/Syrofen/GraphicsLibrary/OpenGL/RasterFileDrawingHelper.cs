@@ -10,9 +10,7 @@ using System.Text;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Support.Support;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image;
-using Syrofen.GraphicsFileLibrary.Support;
 using Syrofen.GraphicsLibrary.OpenGL;
-using Syrofen.Support.Instrumentation;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.DiagnosticsTracing;
 using Syrofen.GraphicsLibrary.Support;
 
 namespace Syrofen.GraphicsLibrary.OpenGL
