@@ -142,7 +142,8 @@ namespace Syrofen.Domain.DataObjects
 
 		/// <summary>
 		/// Returns false while the connection is open. Otherwise the file must be a data source,
-		/// and its stored core version is compared with the expected one.
+		/// and its stored core version is compared with the expected one; the file is opened for
+		/// that read and closed again.
 		/// </summary>
 		public virtual bool IsPreviousSchemaVersion()
 		{
@@ -152,7 +153,15 @@ namespace Syrofen.Domain.DataObjects
 			if (!this.IsDataSource())
 				throw new Exception();
 
-			return this.IsPreviousSchemaVersionImpl();
+			this.OpenConnection(false);
+			try
+			{
+				return this.IsPreviousSchemaVersionImpl();
+			}
+			finally
+			{
+				this.CloseConnectionBasic();
+			}
 		}
 
 		public bool IsDataSource()

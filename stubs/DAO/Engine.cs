@@ -16,6 +16,7 @@ namespace DAO
 		public readonly string File;
 		private Dictionary<string, TableSchema> schema;
 		private List<RelationSchema> relations;
+		private List<PropertySchema> properties;
 
 		public EngineDatabase(string file)
 		{
@@ -48,6 +49,16 @@ namespace DAO
 		public List<RelationSchema> Relations
 		{
 			get { var s = Schema; return relations; }
+		}
+
+		public List<PropertySchema> Properties
+		{
+			get
+			{
+				if (properties == null)
+					properties = MdbTools.DatabaseProperties(File);
+				return properties;
+			}
 		}
 
 		public List<TableSchema> Tables

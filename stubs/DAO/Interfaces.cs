@@ -133,18 +133,21 @@ namespace DAO
 		}
 
 		/// <summary>
-		/// mdbtools doesn't read the database's own properties, so the collection is empty.
+		/// The database's own properties, as they stand in the file (read through mdbtools).
 		/// </summary>
-		public int PropertyCount { get { return 0; } }
+		public int PropertyCount { get { return Engine.Properties.Count; } }
 
 		public Property* Property(string name)
 		{
-			throw Jet.Error(3270, "Property not found.");
+			PropertySchema property = Engine.Properties.Find(p => p.Name == name);
+			if (property == null) throw Jet.Error(3270, "Property not found.");
+			return (Property*)ComObjects.Create(property);
 		}
 
 		public Property* Property(int index)
 		{
-			throw Jet.ItemNotFound();
+			if (index < 0 || index >= Engine.Properties.Count) throw Jet.ItemNotFound();
+			return (Property*)ComObjects.Create(Engine.Properties[index]);
 		}
 
 		public Property* CreateProperty(string name, short type, object value)
@@ -326,9 +329,11 @@ namespace DAO
 	public unsafe struct Property
 	{
 		private ComCell cell;
-		public string Name { get { return (string)cell.Target; } }
-		public short Type { get { return 0; } }
-		public object Value { get { return null; } }
+		private PropertySchema Engine { get { return (PropertySchema)cell.Target; } }
+
+		public string Name { get { return Engine.Name; } }
+		public short Type { get { return Engine.Type; } }
+		public object Value { get { return Engine.Value; } }
 		public void SetValue(object value) { throw Jet.ReadOnly(); }
 	}
 

@@ -31,6 +31,13 @@ namespace DAO
 		public List<string> Fields = new List<string>(), ForeignFields = new List<string>();
 	}
 
+	internal sealed class PropertySchema
+	{
+		public string Name;
+		public short Type;
+		public object Value;
+	}
+
 	internal sealed class TableSchema
 	{
 		public string Name;
@@ -117,6 +124,80 @@ namespace DAO
 				}
 			}
 			return tables;
+		}
+
+		/// <summary>
+		/// The database's own properties: the LvProp blob of the MSysDb row of MSysObjects, exported
+		/// in hex and read the way mdbtools reads it ("MR2" or, in Jet 3, "KKD"; a chunk of names,
+		/// then chunks of values, each naming its type and the index of its name). The first chunk
+		/// of values is the database's.
+		/// </summary>
+		internal static List<PropertySchema> DatabaseProperties(string file)
+		{
+			List<PropertySchema> properties = new List<PropertySchema>();
+			string[] lines = Run("mdb-export", null, "-d", "\t", "-Q", "-e", "-0", Null.ToString(), "-b", "hex", file, "MSysObjects").Split('\n');
+			List<string> header = new List<string>(lines[0].TrimEnd('\r').Split('\t'));
+			int nameColumn = header.IndexOf("Name"), propColumn = header.IndexOf("LvProp");
+			byte[] blob = null;
+			for (int i = 1; i < lines.Length && blob == null && nameColumn >= 0 && propColumn >= 0; i++)
+			{
+				string[] cells = lines[i].TrimEnd('\r').Split('\t');
+				if (cells.Length > propColumn && cells[nameColumn] == "MSysDb" && cells[propColumn] != Null.ToString())
+					blob = (byte[])Value(cells[propColumn], 11, true);
+			}
+			if (blob == null || blob.Length < 4) return properties;
+			bool jet3 = Encoding.ASCII.GetString(blob, 0, 3) == "KKD";
+			Encoding text = jet3 ? Encoding.GetEncoding(1252) : Encoding.Unicode;
+			List<string> names = new List<string>();
+			for (int pos = 4; pos + 6 <= blob.Length; )
+			{
+				int length = BitConverter.ToInt32(blob, pos), type = BitConverter.ToInt16(blob, pos + 4);
+				if (length < 6) break;
+				if (type == 0x80)
+				{
+					for (int at = pos + 6; at < pos + length; )
+					{
+						int size = jet3 ? blob[at] : BitConverter.ToInt16(blob, at);
+						at += jet3 ? 1 : 2;
+						names.Add(text.GetString(blob, at, size));
+						at += size;
+					}
+				}
+				else if (type == 0x00 || type == 0x01)
+				{
+					for (int at = pos + 6 + 6 + BitConverter.ToInt16(blob, pos + 10); at + 8 <= pos + length; )
+					{
+						int size = BitConverter.ToInt16(blob, at), index = BitConverter.ToInt16(blob, at + 4), dataSize = BitConverter.ToInt16(blob, at + 6);
+						short dataType = blob[at + 3];
+						if (size < 8 || index >= names.Count) break;
+						byte[] data = new byte[dataSize];
+						Array.Copy(blob, at + 8, data, 0, dataSize);
+						properties.Add(new PropertySchema { Name = names[index], Type = dataType, Value = PropertyValue(data, dataType, text) });
+						at += size;
+					}
+					break;
+				}
+				pos += length;
+			}
+			return properties;
+		}
+
+		private static object PropertyValue(byte[] data, short type, Encoding text)
+		{
+			switch (type)
+			{
+				case 1: return data[0] != 0;
+				case 2: return data[0];
+				case 3: return BitConverter.ToInt16(data, 0);
+				case 4: return BitConverter.ToInt32(data, 0);
+				case 5: return BitConverter.ToInt64(data, 0) / 10000m;
+				case 6: return BitConverter.ToSingle(data, 0);
+				case 7: return BitConverter.ToDouble(data, 0);
+				case 8: return DateTime.FromOADate(BitConverter.ToDouble(data, 0));
+				case 10: case 12: return text.GetString(data);
+				case 15: return new Guid(data);
+				default: return data;
+			}
 		}
 
 		private static IEnumerable<string> Names(string list)

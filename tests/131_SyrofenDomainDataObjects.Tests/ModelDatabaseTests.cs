@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Syrofen.Domain.DataObjects.Tests
 {
+    [Collection("ModelDatabase")]
     public class ModelDatabaseTests : IDisposable
     {
         private readonly string fileName = Path.Combine(Path.GetTempPath(), "model131-" + Guid.NewGuid().ToString("N") + ".sqlite");
@@ -61,8 +62,11 @@ namespace Syrofen.Domain.DataObjects.Tests
                 new SQLiteCommand("DROP TABLE HMIDeletedTables;", file).ExecuteNonQuery();
             }
 
+            // As the data source opens a model: the closed file reports its older version, and
+            // Open brings it up to date.
             SqliteGenericDataConnection upgraded = new SqliteGenericDataConnection();
             upgraded.FileName = fileName;
+            Assert.True(upgraded.IsPreviousSchemaVersion());
             upgraded.Open();
             Assert.True(SqliteLibrary.TableExists(upgraded.Connection, "HMIDeletedTables"));
             Assert.Equal("1.0.44.0", upgraded.CoreSchemaVersion.ToString());
