@@ -46,6 +46,11 @@ namespace Syrofen.Domain
         PipeBreakAlternative = 51,
         ConflictAlternative = 1000,
 		NetworkDataAlternative = 1001,
-		SurfaceAlternative = 1003       
+		SurfaceAlternative = 1003,
+
+        // Other names the network builders use for the members above.
+        Topology = HMIDataSetTopologyAlternative,
+        ActiveTopology = HMIActiveTopologyAlternative,
+        Physical = PhysicalAlternative
     }
 }

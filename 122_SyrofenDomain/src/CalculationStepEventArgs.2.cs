@@ -90,6 +90,9 @@ namespace Syrofen.Domain
 	public enum ConnectionType
 	{
 		Jet4pt0 = 1,
-        Sqlite = 2
+        Sqlite = 2,
+
+        // A local data source, which no storage engine above stands for.
+        Local = 100
 	}
 }

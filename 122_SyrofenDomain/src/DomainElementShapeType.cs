@@ -12,6 +12,9 @@ namespace Syrofen.Domain
 		ReferenceNode = 4,
 		Lateral = 5,
         SimplePolyline = 6,
+
+        // Node and Vertex are other names the callers use; the rest are shapes no element type has.
+        Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21
     }
 
     /// <summary>
@@ -259,6 +262,38 @@ namespace Syrofen.Domain
         Compressor = 601,
         GasIsolationValve = 604,
         LID = LIDElementManager,
+
+        // Other names the network builders use for the members above.
+        Pipe = ConduitElementManager,
+        Gutter = GutterLinkElementManager,
+        Wetwell = WetWellElementManager,
+        Pressurejunction = PressureJunctionElementManager,
+        Pressurepipe = PressurePipeElementManager,
+        Tap = TapNodeElementManager,
+        Storage = PondElementManager,
+        StormSewerModel_Conveyance_RetentionPond = PondElementManager,
+        ActiveTopology = BaseNodeElementManager,
+        StormSewerModel_Conveyance_Node = BaseNodeElementManager,
+        StormSewerModel_Conveyance_NodeWithSurge = BaseDirectedNodeElementManager,
+        ConveyanceLink = BaseLinkElementManager,
+        StormSewerConveyance_Link = BaseLinkElementManager,
+        BaseIdahoNode = BaseIdahoNodeElementManager,
+        BaseIdahoTank = IdahoTankElementManager,
+        BaseIdahoReservoir = IdahoReservoirElementManager,
+        Hydrant = IdahoHydrantElementManager,
+        Junction = IdahoJunctionElementManager,
+        ProsPipeNetwork_Operations_IsolationValve = PressureIsolationValveElementManager,
+        PumpBattery = VariableSpeedPumpBatteryElementManager,
+        Hmi_Hammer_HydropneumaticTank = HydropneumaticTankElementManager,
+        Hmi_Hammer_SavsrvValve = SavSrvElementManager,
+        Hmi_Hammer_DischargeToAtmosphereVertex = DischargeToAtmosphere,
+        // Sewer element types with no member above; Regulator lies below Transition, as the
+        // search-start checks of the sewer network builders expect.
+        Regulator = 16,
+        Transition = 17,
+        ManholeTank = 27,
+        SosManhole = 28,
+        Culvert = 202,
     }
 
 
@@ -273,5 +308,8 @@ namespace Syrofen.Domain
         ResultField = 4,
         AlternativeField = 5,
         SystemRecordField = 6,
+
+        // Other names the callers use for the members above.
+        DataProperty = SupportElementField, ResultsProperty = ResultField
     }
 }

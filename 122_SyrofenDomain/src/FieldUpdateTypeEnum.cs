@@ -17,5 +17,8 @@ namespace Syrofen.Domain
         /// The associated GISIds were changed and the elements linked to the Ids where eliminated.
         /// </summary>
         Eliminated = 2,
+
+        // Other names the callers use for the values above.
+        FieldReplaced = Change, FieldModified = Change, Deleted = Eliminated,
     }
 }

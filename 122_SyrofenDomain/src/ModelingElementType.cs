@@ -15,6 +15,15 @@ namespace Syrofen.Domain
         SelectionSet = 7,
         EmbeddedStickyObject = 8,
         PrototypeDomainElement = 9,
-        Profile = 10
+        Profile = 10,
+
+        // Kinds that only special fields report.
+        Unknown = -1,
+        WorkspaceField = 11,
+
+        // Other names the callers use for the kinds above.
+        Any = All, ModelElement = All, BaseElement = All,
+        Element = DomainElement, Both = DomainElement, Pipe = DomainElement,
+        UndefinedType = Unknown
     }
 }

@@ -222,27 +222,27 @@ namespace Syrofen.Domain.DataObjects
             if (tableSupportedNumericalEngineType != null) tableSupportedNumericalEngineType.InitVars();
             tableDomainElementResultFieldType = (DomainElementResultFieldTypeDataTable)Tables["DomainElementResultFieldType"];
             if (tableDomainElementResultFieldType != null) tableDomainElementResultFieldType.InitVars();
-            relationFK_NumericFormatter_FieldType = Relations["FK_NumericFormatter_FieldType"];
-            relationFK_FieldType_EnumeratedTypeMember = Relations["FK_FieldType_EnumeratedTypeMember"];
-            relationFK_FieldType_ModelingElementFieldType = Relations["FK_FieldType_ModelingElementFieldType"];
-            relationFK_FieldType_DomainElementFieldType = Relations["FK_FieldType_DomainElementFieldType"];
-            relationFK_AlternativeType_DomainElementFieldType = Relations["FK_AlternativeType_DomainElementFieldType"];
-            relationFK_FieldType_SystemRecordFieldType = Relations["FK_FieldType_SystemRecordFieldType"];
-            relationFK_AlternativeType_SystemRecordFieldType = Relations["FK_AlternativeType_SystemRecordFieldType"];
-            relationFK_FieldType_SupportElementFieldType = Relations["FK_FieldType_SupportElementFieldType"];
-            relationFK_SupportElementType_SupportElementFieldType = Relations["FK_SupportElementType_SupportElementFieldType"];
-            relationFK_FieldType_CollectionFieldType = Relations["FK_FieldType_CollectionFieldType"];
-            relationFK_FieldType_DomainDataSetFieldType = Relations["FK_FieldType_DomainDataSetFieldType"];
-            relationFK_FieldType_ResultRecordFieldType = Relations["FK_FieldType_ResultRecordFieldType"];
-            relationFK_ResultRecordType_ResultRecordFieldType = Relations["FK_ResultRecordType_ResultRecordFieldType"];
-            relationFK_FieldType_SharedEnumeratedMemberFieldType = Relations["FK_FieldType_SharedEnumeratedMemberFieldType"];
-            relationFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = Relations["FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType"];
-            relationFK_DomainElementType_SupportedDomainElementType = Relations["FK_DomainElementType_SupportedDomainElementType"];
-            relationFK_DomainElementFieldType_SupportedDomainElementType = Relations["FK_DomainElementFieldType_SupportedDomainElementType"];
-            relationFK_NumericalEngineType_SupportedNumericalEngineType = Relations["FK_NumericalEngineType_SupportedNumericalEngineType"];
-            relationFK_ResultRecordFieldType_SupportedNumericalEngineType = Relations["FK_ResultRecordFieldType_SupportedNumericalEngineType"];
-            relationFK_DomainElementType_DomainElementResultFieldType = Relations["FK_DomainElementType_DomainElementResultFieldType"];
-            relationFK_ResultRecordFieldType_DomainElementResultFieldType = Relations["FK_ResultRecordFieldType_DomainElementResultFieldType"];
+            relationFK_NumericFormatter_FieldType = Relations["NumericFormatterFieldType"];
+            relationFK_FieldType_EnumeratedTypeMember = Relations["FieldTypeEnumeratedTypeMember"];
+            relationFK_FieldType_ModelingElementFieldType = Relations["FieldTypeModelingElementFieldType"];
+            relationFK_FieldType_DomainElementFieldType = Relations["FieldTypeDomainElementFieldType"];
+            relationFK_AlternativeType_DomainElementFieldType = Relations["AlternativeTypeDomainElementFieldType"];
+            relationFK_FieldType_SystemRecordFieldType = Relations["FieldTypeSystemRecordFieldType"];
+            relationFK_AlternativeType_SystemRecordFieldType = Relations["AlternativeTypeSystemRecordFieldType"];
+            relationFK_FieldType_SupportElementFieldType = Relations["FieldTypeSupportElementFieldType"];
+            relationFK_SupportElementType_SupportElementFieldType = Relations["SupportElementTypeSupportElementFieldType"];
+            relationFK_FieldType_CollectionFieldType = Relations["FieldTypeCollectionFieldType"];
+            relationFK_FieldType_DomainDataSetFieldType = Relations["FieldTypeDomainDataSetFieldType"];
+            relationFK_FieldType_ResultRecordFieldType = Relations["FieldTypeResultRecordFieldType"];
+            relationFK_ResultRecordType_ResultRecordFieldType = Relations["ResultRecordTypeResultRecordFieldType"];
+            relationFK_FieldType_SharedEnumeratedMemberFieldType = Relations["FieldTypeSharedEnumeratedMemberFieldType"];
+            relationFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = Relations["EnumeratedTypeMemberSharedEnumeratedMemberFieldType"];
+            relationFK_DomainElementType_SupportedDomainElementType = Relations["DomainElementTypeSupportedDomainElementType"];
+            relationFK_DomainElementFieldType_SupportedDomainElementType = Relations["DomainElementFieldTypeSupportedDomainElementType"];
+            relationFK_NumericalEngineType_SupportedNumericalEngineType = Relations["NumericalEngineTypeSupportedNumericalEngineType"];
+            relationFK_ResultRecordFieldType_SupportedNumericalEngineType = Relations["ResultRecordFieldTypeSupportedNumericalEngineType"];
+            relationFK_DomainElementType_DomainElementResultFieldType = Relations["DomainElementTypeDomainElementResultFieldType"];
+            relationFK_ResultRecordFieldType_DomainElementResultFieldType = Relations["ResultRecordFieldTypeDomainElementResultFieldType"];
         }
 
         private void InitClass()
@@ -293,152 +293,152 @@ namespace Syrofen.Domain.DataObjects
             Tables.Add(tableSupportedNumericalEngineType);
             tableDomainElementResultFieldType = new DomainElementResultFieldTypeDataTable();
             Tables.Add(tableDomainElementResultFieldType);
-            ForeignKeyConstraint fkFK_NumericFormatter_FieldType = new ForeignKeyConstraint("FK_NumericFormatter_FieldType", new DataColumn[] { tableNumericFormatter.NumericFormatterIDColumn }, new DataColumn[] { tableFieldType.NumericFormatterIDColumn });
+            ForeignKeyConstraint fkFK_NumericFormatter_FieldType = new ForeignKeyConstraint("NumericFormatterFieldType", new DataColumn[] { tableNumericFormatter.NumericFormatterIDColumn }, new DataColumn[] { tableFieldType.NumericFormatterIDColumn });
             tableFieldType.Constraints.Add(fkFK_NumericFormatter_FieldType);
             fkFK_NumericFormatter_FieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_NumericFormatter_FieldType.DeleteRule = Rule.Cascade;
             fkFK_NumericFormatter_FieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_EnumeratedTypeMember = new ForeignKeyConstraint("FK_FieldType_EnumeratedTypeMember", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableEnumeratedTypeMember.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_EnumeratedTypeMember = new ForeignKeyConstraint("FieldTypeEnumeratedTypeMember", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableEnumeratedTypeMember.FieldTypeIDColumn });
             tableEnumeratedTypeMember.Constraints.Add(fkFK_FieldType_EnumeratedTypeMember);
             fkFK_FieldType_EnumeratedTypeMember.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_EnumeratedTypeMember.DeleteRule = Rule.Cascade;
             fkFK_FieldType_EnumeratedTypeMember.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_ModelingElementFieldType = new ForeignKeyConstraint("FK_FieldType_ModelingElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableModelingElementFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_ModelingElementFieldType = new ForeignKeyConstraint("FieldTypeModelingElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableModelingElementFieldType.FieldTypeIDColumn });
             tableModelingElementFieldType.Constraints.Add(fkFK_FieldType_ModelingElementFieldType);
             fkFK_FieldType_ModelingElementFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_ModelingElementFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_ModelingElementFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_DomainElementFieldType = new ForeignKeyConstraint("FK_FieldType_DomainElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_DomainElementFieldType = new ForeignKeyConstraint("FieldTypeDomainElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn });
             tableDomainElementFieldType.Constraints.Add(fkFK_FieldType_DomainElementFieldType);
             fkFK_FieldType_DomainElementFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_DomainElementFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_DomainElementFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_AlternativeType_DomainElementFieldType = new ForeignKeyConstraint("FK_AlternativeType_DomainElementFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.AlternativeTypeIDColumn });
+            ForeignKeyConstraint fkFK_AlternativeType_DomainElementFieldType = new ForeignKeyConstraint("AlternativeTypeDomainElementFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.AlternativeTypeIDColumn });
             tableDomainElementFieldType.Constraints.Add(fkFK_AlternativeType_DomainElementFieldType);
             fkFK_AlternativeType_DomainElementFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_AlternativeType_DomainElementFieldType.DeleteRule = Rule.Cascade;
             fkFK_AlternativeType_DomainElementFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_SystemRecordFieldType = new ForeignKeyConstraint("FK_FieldType_SystemRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_SystemRecordFieldType = new ForeignKeyConstraint("FieldTypeSystemRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.FieldTypeIDColumn });
             tableSystemRecordFieldType.Constraints.Add(fkFK_FieldType_SystemRecordFieldType);
             fkFK_FieldType_SystemRecordFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_SystemRecordFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_SystemRecordFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_AlternativeType_SystemRecordFieldType = new ForeignKeyConstraint("FK_AlternativeType_SystemRecordFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.AlternativeTypeIDColumn });
+            ForeignKeyConstraint fkFK_AlternativeType_SystemRecordFieldType = new ForeignKeyConstraint("AlternativeTypeSystemRecordFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.AlternativeTypeIDColumn });
             tableSystemRecordFieldType.Constraints.Add(fkFK_AlternativeType_SystemRecordFieldType);
             fkFK_AlternativeType_SystemRecordFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_AlternativeType_SystemRecordFieldType.DeleteRule = Rule.Cascade;
             fkFK_AlternativeType_SystemRecordFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_SupportElementFieldType = new ForeignKeyConstraint("FK_FieldType_SupportElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_SupportElementFieldType = new ForeignKeyConstraint("FieldTypeSupportElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.FieldTypeIDColumn });
             tableSupportElementFieldType.Constraints.Add(fkFK_FieldType_SupportElementFieldType);
             fkFK_FieldType_SupportElementFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_SupportElementFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_SupportElementFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_SupportElementType_SupportElementFieldType = new ForeignKeyConstraint("FK_SupportElementType_SupportElementFieldType", new DataColumn[] { tableSupportElementType.SupportElementTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.SupportElementTypeIDColumn });
+            ForeignKeyConstraint fkFK_SupportElementType_SupportElementFieldType = new ForeignKeyConstraint("SupportElementTypeSupportElementFieldType", new DataColumn[] { tableSupportElementType.SupportElementTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.SupportElementTypeIDColumn });
             tableSupportElementFieldType.Constraints.Add(fkFK_SupportElementType_SupportElementFieldType);
             fkFK_SupportElementType_SupportElementFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_SupportElementType_SupportElementFieldType.DeleteRule = Rule.Cascade;
             fkFK_SupportElementType_SupportElementFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_CollectionFieldType = new ForeignKeyConstraint("FK_FieldType_CollectionFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableCollectionFieldType.CollectionFieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_CollectionFieldType = new ForeignKeyConstraint("FieldTypeCollectionFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableCollectionFieldType.CollectionFieldTypeIDColumn });
             tableCollectionFieldType.Constraints.Add(fkFK_FieldType_CollectionFieldType);
             fkFK_FieldType_CollectionFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_CollectionFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_CollectionFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_DomainDataSetFieldType = new ForeignKeyConstraint("FK_FieldType_DomainDataSetFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainDataSetFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_DomainDataSetFieldType = new ForeignKeyConstraint("FieldTypeDomainDataSetFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainDataSetFieldType.FieldTypeIDColumn });
             tableDomainDataSetFieldType.Constraints.Add(fkFK_FieldType_DomainDataSetFieldType);
             fkFK_FieldType_DomainDataSetFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_DomainDataSetFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_DomainDataSetFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_ResultRecordFieldType = new ForeignKeyConstraint("FK_FieldType_ResultRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_ResultRecordFieldType = new ForeignKeyConstraint("FieldTypeResultRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn });
             tableResultRecordFieldType.Constraints.Add(fkFK_FieldType_ResultRecordFieldType);
             fkFK_FieldType_ResultRecordFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_ResultRecordFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_ResultRecordFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_ResultRecordType_ResultRecordFieldType = new ForeignKeyConstraint("FK_ResultRecordType_ResultRecordFieldType", new DataColumn[] { tableResultRecordType.ResultRecordTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultRecordTypeIDColumn });
+            ForeignKeyConstraint fkFK_ResultRecordType_ResultRecordFieldType = new ForeignKeyConstraint("ResultRecordTypeResultRecordFieldType", new DataColumn[] { tableResultRecordType.ResultRecordTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultRecordTypeIDColumn });
             tableResultRecordFieldType.Constraints.Add(fkFK_ResultRecordType_ResultRecordFieldType);
             fkFK_ResultRecordType_ResultRecordFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_ResultRecordType_ResultRecordFieldType.DeleteRule = Rule.Cascade;
             fkFK_ResultRecordType_ResultRecordFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_FieldType_SharedEnumeratedMemberFieldType = new ForeignKeyConstraint("FK_FieldType_SharedEnumeratedMemberFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.FieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_FieldType_SharedEnumeratedMemberFieldType = new ForeignKeyConstraint("FieldTypeSharedEnumeratedMemberFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.FieldTypeIDColumn });
             tableSharedEnumeratedMemberFieldType.Constraints.Add(fkFK_FieldType_SharedEnumeratedMemberFieldType);
             fkFK_FieldType_SharedEnumeratedMemberFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_FieldType_SharedEnumeratedMemberFieldType.DeleteRule = Rule.Cascade;
             fkFK_FieldType_SharedEnumeratedMemberFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = new ForeignKeyConstraint("FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType", new DataColumn[] { tableEnumeratedTypeMember.EnumeratedTypeMemberIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.EnumeratedTypeMemberIDColumn });
+            ForeignKeyConstraint fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = new ForeignKeyConstraint("EnumeratedTypeMemberSharedEnumeratedMemberFieldType", new DataColumn[] { tableEnumeratedTypeMember.EnumeratedTypeMemberIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.EnumeratedTypeMemberIDColumn });
             tableSharedEnumeratedMemberFieldType.Constraints.Add(fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType);
             fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType.DeleteRule = Rule.Cascade;
             fkFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_DomainElementType_SupportedDomainElementType = new ForeignKeyConstraint("FK_DomainElementType_SupportedDomainElementType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementTypeIDColumn });
+            ForeignKeyConstraint fkFK_DomainElementType_SupportedDomainElementType = new ForeignKeyConstraint("DomainElementTypeSupportedDomainElementType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementTypeIDColumn });
             tableSupportedDomainElementType.Constraints.Add(fkFK_DomainElementType_SupportedDomainElementType);
             fkFK_DomainElementType_SupportedDomainElementType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_DomainElementType_SupportedDomainElementType.DeleteRule = Rule.Cascade;
             fkFK_DomainElementType_SupportedDomainElementType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_DomainElementFieldType_SupportedDomainElementType = new ForeignKeyConstraint("FK_DomainElementFieldType_SupportedDomainElementType", new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementFieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_DomainElementFieldType_SupportedDomainElementType = new ForeignKeyConstraint("DomainElementFieldTypeSupportedDomainElementType", new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementFieldTypeIDColumn });
             tableSupportedDomainElementType.Constraints.Add(fkFK_DomainElementFieldType_SupportedDomainElementType);
             fkFK_DomainElementFieldType_SupportedDomainElementType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_DomainElementFieldType_SupportedDomainElementType.DeleteRule = Rule.Cascade;
             fkFK_DomainElementFieldType_SupportedDomainElementType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_NumericalEngineType_SupportedNumericalEngineType = new ForeignKeyConstraint("FK_NumericalEngineType_SupportedNumericalEngineType", new DataColumn[] { tableNumericalEngineType.NumericalEngineTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineTypeIDColumn });
+            ForeignKeyConstraint fkFK_NumericalEngineType_SupportedNumericalEngineType = new ForeignKeyConstraint("NumericalEngineTypeSupportedNumericalEngineType", new DataColumn[] { tableNumericalEngineType.NumericalEngineTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineTypeIDColumn });
             tableSupportedNumericalEngineType.Constraints.Add(fkFK_NumericalEngineType_SupportedNumericalEngineType);
             fkFK_NumericalEngineType_SupportedNumericalEngineType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_NumericalEngineType_SupportedNumericalEngineType.DeleteRule = Rule.Cascade;
             fkFK_NumericalEngineType_SupportedNumericalEngineType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_ResultRecordFieldType_SupportedNumericalEngineType = new ForeignKeyConstraint("FK_ResultRecordFieldType_SupportedNumericalEngineType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineFieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_ResultRecordFieldType_SupportedNumericalEngineType = new ForeignKeyConstraint("ResultRecordFieldTypeSupportedNumericalEngineType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineFieldTypeIDColumn });
             tableSupportedNumericalEngineType.Constraints.Add(fkFK_ResultRecordFieldType_SupportedNumericalEngineType);
             fkFK_ResultRecordFieldType_SupportedNumericalEngineType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_ResultRecordFieldType_SupportedNumericalEngineType.DeleteRule = Rule.Cascade;
             fkFK_ResultRecordFieldType_SupportedNumericalEngineType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_DomainElementType_DomainElementResultFieldType = new ForeignKeyConstraint("FK_DomainElementType_DomainElementResultFieldType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.DomainElementTypeIDColumn });
+            ForeignKeyConstraint fkFK_DomainElementType_DomainElementResultFieldType = new ForeignKeyConstraint("DomainElementTypeDomainElementResultFieldType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.DomainElementTypeIDColumn });
             tableDomainElementResultFieldType.Constraints.Add(fkFK_DomainElementType_DomainElementResultFieldType);
             fkFK_DomainElementType_DomainElementResultFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_DomainElementType_DomainElementResultFieldType.DeleteRule = Rule.Cascade;
             fkFK_DomainElementType_DomainElementResultFieldType.UpdateRule = Rule.Cascade;
-            ForeignKeyConstraint fkFK_ResultRecordFieldType_DomainElementResultFieldType = new ForeignKeyConstraint("FK_ResultRecordFieldType_DomainElementResultFieldType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.ResultFieldTypeIDColumn });
+            ForeignKeyConstraint fkFK_ResultRecordFieldType_DomainElementResultFieldType = new ForeignKeyConstraint("ResultRecordFieldTypeDomainElementResultFieldType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.ResultFieldTypeIDColumn });
             tableDomainElementResultFieldType.Constraints.Add(fkFK_ResultRecordFieldType_DomainElementResultFieldType);
             fkFK_ResultRecordFieldType_DomainElementResultFieldType.AcceptRejectRule = AcceptRejectRule.None;
             fkFK_ResultRecordFieldType_DomainElementResultFieldType.DeleteRule = Rule.Cascade;
             fkFK_ResultRecordFieldType_DomainElementResultFieldType.UpdateRule = Rule.Cascade;
-            relationFK_NumericFormatter_FieldType = new DataRelation("FK_NumericFormatter_FieldType", new DataColumn[] { tableNumericFormatter.NumericFormatterIDColumn }, new DataColumn[] { tableFieldType.NumericFormatterIDColumn }, false);
+            relationFK_NumericFormatter_FieldType = new DataRelation("NumericFormatterFieldType", new DataColumn[] { tableNumericFormatter.NumericFormatterIDColumn }, new DataColumn[] { tableFieldType.NumericFormatterIDColumn }, false);
             Relations.Add(relationFK_NumericFormatter_FieldType);
-            relationFK_FieldType_EnumeratedTypeMember = new DataRelation("FK_FieldType_EnumeratedTypeMember", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableEnumeratedTypeMember.FieldTypeIDColumn }, false);
+            relationFK_FieldType_EnumeratedTypeMember = new DataRelation("FieldTypeEnumeratedTypeMember", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableEnumeratedTypeMember.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_EnumeratedTypeMember);
-            relationFK_FieldType_ModelingElementFieldType = new DataRelation("FK_FieldType_ModelingElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableModelingElementFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_ModelingElementFieldType = new DataRelation("FieldTypeModelingElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableModelingElementFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_ModelingElementFieldType);
-            relationFK_FieldType_DomainElementFieldType = new DataRelation("FK_FieldType_DomainElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_DomainElementFieldType = new DataRelation("FieldTypeDomainElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_DomainElementFieldType);
-            relationFK_AlternativeType_DomainElementFieldType = new DataRelation("FK_AlternativeType_DomainElementFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.AlternativeTypeIDColumn }, false);
+            relationFK_AlternativeType_DomainElementFieldType = new DataRelation("AlternativeTypeDomainElementFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableDomainElementFieldType.AlternativeTypeIDColumn }, false);
             Relations.Add(relationFK_AlternativeType_DomainElementFieldType);
-            relationFK_FieldType_SystemRecordFieldType = new DataRelation("FK_FieldType_SystemRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_SystemRecordFieldType = new DataRelation("FieldTypeSystemRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_SystemRecordFieldType);
-            relationFK_AlternativeType_SystemRecordFieldType = new DataRelation("FK_AlternativeType_SystemRecordFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.AlternativeTypeIDColumn }, false);
+            relationFK_AlternativeType_SystemRecordFieldType = new DataRelation("AlternativeTypeSystemRecordFieldType", new DataColumn[] { tableAlternativeType.AlternativeTypeIDColumn }, new DataColumn[] { tableSystemRecordFieldType.AlternativeTypeIDColumn }, false);
             Relations.Add(relationFK_AlternativeType_SystemRecordFieldType);
-            relationFK_FieldType_SupportElementFieldType = new DataRelation("FK_FieldType_SupportElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_SupportElementFieldType = new DataRelation("FieldTypeSupportElementFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_SupportElementFieldType);
-            relationFK_SupportElementType_SupportElementFieldType = new DataRelation("FK_SupportElementType_SupportElementFieldType", new DataColumn[] { tableSupportElementType.SupportElementTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.SupportElementTypeIDColumn }, false);
+            relationFK_SupportElementType_SupportElementFieldType = new DataRelation("SupportElementTypeSupportElementFieldType", new DataColumn[] { tableSupportElementType.SupportElementTypeIDColumn }, new DataColumn[] { tableSupportElementFieldType.SupportElementTypeIDColumn }, false);
             Relations.Add(relationFK_SupportElementType_SupportElementFieldType);
-            relationFK_FieldType_CollectionFieldType = new DataRelation("FK_FieldType_CollectionFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableCollectionFieldType.CollectionFieldTypeIDColumn }, false);
+            relationFK_FieldType_CollectionFieldType = new DataRelation("FieldTypeCollectionFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableCollectionFieldType.CollectionFieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_CollectionFieldType);
-            relationFK_FieldType_DomainDataSetFieldType = new DataRelation("FK_FieldType_DomainDataSetFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainDataSetFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_DomainDataSetFieldType = new DataRelation("FieldTypeDomainDataSetFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableDomainDataSetFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_DomainDataSetFieldType);
-            relationFK_FieldType_ResultRecordFieldType = new DataRelation("FK_FieldType_ResultRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, false);
+            relationFK_FieldType_ResultRecordFieldType = new DataRelation("FieldTypeResultRecordFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_ResultRecordFieldType);
-            relationFK_ResultRecordType_ResultRecordFieldType = new DataRelation("FK_ResultRecordType_ResultRecordFieldType", new DataColumn[] { tableResultRecordType.ResultRecordTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultRecordTypeIDColumn }, false);
+            relationFK_ResultRecordType_ResultRecordFieldType = new DataRelation("ResultRecordTypeResultRecordFieldType", new DataColumn[] { tableResultRecordType.ResultRecordTypeIDColumn }, new DataColumn[] { tableResultRecordFieldType.ResultRecordTypeIDColumn }, false);
             Relations.Add(relationFK_ResultRecordType_ResultRecordFieldType);
-            relationFK_FieldType_SharedEnumeratedMemberFieldType = new DataRelation("FK_FieldType_SharedEnumeratedMemberFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.FieldTypeIDColumn }, false);
+            relationFK_FieldType_SharedEnumeratedMemberFieldType = new DataRelation("FieldTypeSharedEnumeratedMemberFieldType", new DataColumn[] { tableFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.FieldTypeIDColumn }, false);
             Relations.Add(relationFK_FieldType_SharedEnumeratedMemberFieldType);
-            relationFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = new DataRelation("FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType", new DataColumn[] { tableEnumeratedTypeMember.EnumeratedTypeMemberIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.EnumeratedTypeMemberIDColumn }, false);
+            relationFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType = new DataRelation("EnumeratedTypeMemberSharedEnumeratedMemberFieldType", new DataColumn[] { tableEnumeratedTypeMember.EnumeratedTypeMemberIDColumn }, new DataColumn[] { tableSharedEnumeratedMemberFieldType.EnumeratedTypeMemberIDColumn }, false);
             Relations.Add(relationFK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType);
-            relationFK_DomainElementType_SupportedDomainElementType = new DataRelation("FK_DomainElementType_SupportedDomainElementType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementTypeIDColumn }, false);
+            relationFK_DomainElementType_SupportedDomainElementType = new DataRelation("DomainElementTypeSupportedDomainElementType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementTypeIDColumn }, false);
             Relations.Add(relationFK_DomainElementType_SupportedDomainElementType);
-            relationFK_DomainElementFieldType_SupportedDomainElementType = new DataRelation("FK_DomainElementFieldType_SupportedDomainElementType", new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementFieldTypeIDColumn }, false);
+            relationFK_DomainElementFieldType_SupportedDomainElementType = new DataRelation("DomainElementFieldTypeSupportedDomainElementType", new DataColumn[] { tableDomainElementFieldType.FieldTypeIDColumn }, new DataColumn[] { tableSupportedDomainElementType.DomainElementFieldTypeIDColumn }, false);
             Relations.Add(relationFK_DomainElementFieldType_SupportedDomainElementType);
-            relationFK_NumericalEngineType_SupportedNumericalEngineType = new DataRelation("FK_NumericalEngineType_SupportedNumericalEngineType", new DataColumn[] { tableNumericalEngineType.NumericalEngineTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineTypeIDColumn }, false);
+            relationFK_NumericalEngineType_SupportedNumericalEngineType = new DataRelation("NumericalEngineTypeSupportedNumericalEngineType", new DataColumn[] { tableNumericalEngineType.NumericalEngineTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineTypeIDColumn }, false);
             Relations.Add(relationFK_NumericalEngineType_SupportedNumericalEngineType);
-            relationFK_ResultRecordFieldType_SupportedNumericalEngineType = new DataRelation("FK_ResultRecordFieldType_SupportedNumericalEngineType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineFieldTypeIDColumn }, false);
+            relationFK_ResultRecordFieldType_SupportedNumericalEngineType = new DataRelation("ResultRecordFieldTypeSupportedNumericalEngineType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableSupportedNumericalEngineType.NumericalEngineFieldTypeIDColumn }, false);
             Relations.Add(relationFK_ResultRecordFieldType_SupportedNumericalEngineType);
-            relationFK_DomainElementType_DomainElementResultFieldType = new DataRelation("FK_DomainElementType_DomainElementResultFieldType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.DomainElementTypeIDColumn }, false);
+            relationFK_DomainElementType_DomainElementResultFieldType = new DataRelation("DomainElementTypeDomainElementResultFieldType", new DataColumn[] { tableDomainElementType.DomainElementTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.DomainElementTypeIDColumn }, false);
             Relations.Add(relationFK_DomainElementType_DomainElementResultFieldType);
-            relationFK_ResultRecordFieldType_DomainElementResultFieldType = new DataRelation("FK_ResultRecordFieldType_DomainElementResultFieldType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.ResultFieldTypeIDColumn }, false);
+            relationFK_ResultRecordFieldType_DomainElementResultFieldType = new DataRelation("ResultRecordFieldTypeDomainElementResultFieldType", new DataColumn[] { tableResultRecordFieldType.ResultFieldTypeIDColumn }, new DataColumn[] { tableDomainElementResultFieldType.ResultFieldTypeIDColumn }, false);
             Relations.Add(relationFK_ResultRecordFieldType_DomainElementResultFieldType);
         }
 
@@ -4153,71 +4153,71 @@ namespace Syrofen.Domain.DataObjects
 
             public NumericFormatterRow NumericFormatterRow
             {
-                get { return (NumericFormatterRow)GetParentRow(Table.ParentRelations["FK_NumericFormatter_FieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_NumericFormatter_FieldType"]); }
+                get { return (NumericFormatterRow)GetParentRow(Table.ParentRelations["NumericFormatterFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["NumericFormatterFieldType"]); }
             }
 
             public EnumeratedTypeMemberRow[] GetEnumeratedTypeMemberRows()
             {
-                if (Table.ChildRelations["FK_FieldType_EnumeratedTypeMember"] == null)
+                if (Table.ChildRelations["FieldTypeEnumeratedTypeMember"] == null)
                     return new EnumeratedTypeMemberRow[0];
-                return (EnumeratedTypeMemberRow[])GetChildRows(Table.ChildRelations["FK_FieldType_EnumeratedTypeMember"]);
+                return (EnumeratedTypeMemberRow[])GetChildRows(Table.ChildRelations["FieldTypeEnumeratedTypeMember"]);
             }
 
             public ModelingElementFieldTypeRow[] GetModelingElementFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_ModelingElementFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeModelingElementFieldType"] == null)
                     return new ModelingElementFieldTypeRow[0];
-                return (ModelingElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_ModelingElementFieldType"]);
+                return (ModelingElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeModelingElementFieldType"]);
             }
 
             public DomainElementFieldTypeRow[] GetDomainElementFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_DomainElementFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeDomainElementFieldType"] == null)
                     return new DomainElementFieldTypeRow[0];
-                return (DomainElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_DomainElementFieldType"]);
+                return (DomainElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeDomainElementFieldType"]);
             }
 
             public SystemRecordFieldTypeRow[] GetSystemRecordFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_SystemRecordFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeSystemRecordFieldType"] == null)
                     return new SystemRecordFieldTypeRow[0];
-                return (SystemRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_SystemRecordFieldType"]);
+                return (SystemRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeSystemRecordFieldType"]);
             }
 
             public SupportElementFieldTypeRow[] GetSupportElementFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_SupportElementFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeSupportElementFieldType"] == null)
                     return new SupportElementFieldTypeRow[0];
-                return (SupportElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_SupportElementFieldType"]);
+                return (SupportElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeSupportElementFieldType"]);
             }
 
             public CollectionFieldTypeRow[] GetCollectionFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_CollectionFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeCollectionFieldType"] == null)
                     return new CollectionFieldTypeRow[0];
-                return (CollectionFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_CollectionFieldType"]);
+                return (CollectionFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeCollectionFieldType"]);
             }
 
             public DomainDataSetFieldTypeRow[] GetDomainDataSetFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_DomainDataSetFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeDomainDataSetFieldType"] == null)
                     return new DomainDataSetFieldTypeRow[0];
-                return (DomainDataSetFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_DomainDataSetFieldType"]);
+                return (DomainDataSetFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeDomainDataSetFieldType"]);
             }
 
             public ResultRecordFieldTypeRow[] GetResultRecordFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_ResultRecordFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeResultRecordFieldType"] == null)
                     return new ResultRecordFieldTypeRow[0];
-                return (ResultRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_ResultRecordFieldType"]);
+                return (ResultRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeResultRecordFieldType"]);
             }
 
             public SharedEnumeratedMemberFieldTypeRow[] GetSharedEnumeratedMemberFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_FieldType_SharedEnumeratedMemberFieldType"] == null)
+                if (Table.ChildRelations["FieldTypeSharedEnumeratedMemberFieldType"] == null)
                     return new SharedEnumeratedMemberFieldTypeRow[0];
-                return (SharedEnumeratedMemberFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_FieldType_SharedEnumeratedMemberFieldType"]);
+                return (SharedEnumeratedMemberFieldTypeRow[])GetChildRows(Table.ChildRelations["FieldTypeSharedEnumeratedMemberFieldType"]);
             }
 
         }
@@ -4308,15 +4308,15 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_EnumeratedTypeMember"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_EnumeratedTypeMember"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeEnumeratedTypeMember"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeEnumeratedTypeMember"]); }
             }
 
             public SharedEnumeratedMemberFieldTypeRow[] GetSharedEnumeratedMemberFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType"] == null)
+                if (Table.ChildRelations["EnumeratedTypeMemberSharedEnumeratedMemberFieldType"] == null)
                     return new SharedEnumeratedMemberFieldTypeRow[0];
-                return (SharedEnumeratedMemberFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType"]);
+                return (SharedEnumeratedMemberFieldTypeRow[])GetChildRows(Table.ChildRelations["EnumeratedTypeMemberSharedEnumeratedMemberFieldType"]);
             }
 
         }
@@ -4401,16 +4401,16 @@ namespace Syrofen.Domain.DataObjects
 
             public DomainElementFieldTypeRow[] GetDomainElementFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_AlternativeType_DomainElementFieldType"] == null)
+                if (Table.ChildRelations["AlternativeTypeDomainElementFieldType"] == null)
                     return new DomainElementFieldTypeRow[0];
-                return (DomainElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_AlternativeType_DomainElementFieldType"]);
+                return (DomainElementFieldTypeRow[])GetChildRows(Table.ChildRelations["AlternativeTypeDomainElementFieldType"]);
             }
 
             public SystemRecordFieldTypeRow[] GetSystemRecordFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_AlternativeType_SystemRecordFieldType"] == null)
+                if (Table.ChildRelations["AlternativeTypeSystemRecordFieldType"] == null)
                     return new SystemRecordFieldTypeRow[0];
-                return (SystemRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_AlternativeType_SystemRecordFieldType"]);
+                return (SystemRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["AlternativeTypeSystemRecordFieldType"]);
             }
 
         }
@@ -4511,16 +4511,16 @@ namespace Syrofen.Domain.DataObjects
 
             public SupportedDomainElementTypeRow[] GetSupportedDomainElementTypeRows()
             {
-                if (Table.ChildRelations["FK_DomainElementType_SupportedDomainElementType"] == null)
+                if (Table.ChildRelations["DomainElementTypeSupportedDomainElementType"] == null)
                     return new SupportedDomainElementTypeRow[0];
-                return (SupportedDomainElementTypeRow[])GetChildRows(Table.ChildRelations["FK_DomainElementType_SupportedDomainElementType"]);
+                return (SupportedDomainElementTypeRow[])GetChildRows(Table.ChildRelations["DomainElementTypeSupportedDomainElementType"]);
             }
 
             public DomainElementResultFieldTypeRow[] GetDomainElementResultFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_DomainElementType_DomainElementResultFieldType"] == null)
+                if (Table.ChildRelations["DomainElementTypeDomainElementResultFieldType"] == null)
                     return new DomainElementResultFieldTypeRow[0];
-                return (DomainElementResultFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_DomainElementType_DomainElementResultFieldType"]);
+                return (DomainElementResultFieldTypeRow[])GetChildRows(Table.ChildRelations["DomainElementTypeDomainElementResultFieldType"]);
             }
 
         }
@@ -4599,9 +4599,9 @@ namespace Syrofen.Domain.DataObjects
 
             public SupportElementFieldTypeRow[] GetSupportElementFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_SupportElementType_SupportElementFieldType"] == null)
+                if (Table.ChildRelations["SupportElementTypeSupportElementFieldType"] == null)
                     return new SupportElementFieldTypeRow[0];
-                return (SupportElementFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_SupportElementType_SupportElementFieldType"]);
+                return (SupportElementFieldTypeRow[])GetChildRows(Table.ChildRelations["SupportElementTypeSupportElementFieldType"]);
             }
 
         }
@@ -4676,9 +4676,9 @@ namespace Syrofen.Domain.DataObjects
 
             public SupportedNumericalEngineTypeRow[] GetSupportedNumericalEngineTypeRows()
             {
-                if (Table.ChildRelations["FK_NumericalEngineType_SupportedNumericalEngineType"] == null)
+                if (Table.ChildRelations["NumericalEngineTypeSupportedNumericalEngineType"] == null)
                     return new SupportedNumericalEngineTypeRow[0];
-                return (SupportedNumericalEngineTypeRow[])GetChildRows(Table.ChildRelations["FK_NumericalEngineType_SupportedNumericalEngineType"]);
+                return (SupportedNumericalEngineTypeRow[])GetChildRows(Table.ChildRelations["NumericalEngineTypeSupportedNumericalEngineType"]);
             }
 
         }
@@ -4725,9 +4725,9 @@ namespace Syrofen.Domain.DataObjects
 
             public ResultRecordFieldTypeRow[] GetResultRecordFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_ResultRecordType_ResultRecordFieldType"] == null)
+                if (Table.ChildRelations["ResultRecordTypeResultRecordFieldType"] == null)
                     return new ResultRecordFieldTypeRow[0];
-                return (ResultRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_ResultRecordType_ResultRecordFieldType"]);
+                return (ResultRecordFieldTypeRow[])GetChildRows(Table.ChildRelations["ResultRecordTypeResultRecordFieldType"]);
             }
 
         }
@@ -4774,9 +4774,9 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow[] GetFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_NumericFormatter_FieldType"] == null)
+                if (Table.ChildRelations["NumericFormatterFieldType"] == null)
                     return new FieldTypeRow[0];
-                return (FieldTypeRow[])GetChildRows(Table.ChildRelations["FK_NumericFormatter_FieldType"]);
+                return (FieldTypeRow[])GetChildRows(Table.ChildRelations["NumericFormatterFieldType"]);
             }
 
         }
@@ -4945,8 +4945,8 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_ModelingElementFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_ModelingElementFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeModelingElementFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeModelingElementFieldType"]); }
             }
 
         }
@@ -4981,21 +4981,21 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_DomainElementFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_DomainElementFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeDomainElementFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeDomainElementFieldType"]); }
             }
 
             public AlternativeTypeRow AlternativeTypeRow
             {
-                get { return (AlternativeTypeRow)GetParentRow(Table.ParentRelations["FK_AlternativeType_DomainElementFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_AlternativeType_DomainElementFieldType"]); }
+                get { return (AlternativeTypeRow)GetParentRow(Table.ParentRelations["AlternativeTypeDomainElementFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["AlternativeTypeDomainElementFieldType"]); }
             }
 
             public SupportedDomainElementTypeRow[] GetSupportedDomainElementTypeRows()
             {
-                if (Table.ChildRelations["FK_DomainElementFieldType_SupportedDomainElementType"] == null)
+                if (Table.ChildRelations["DomainElementFieldTypeSupportedDomainElementType"] == null)
                     return new SupportedDomainElementTypeRow[0];
-                return (SupportedDomainElementTypeRow[])GetChildRows(Table.ChildRelations["FK_DomainElementFieldType_SupportedDomainElementType"]);
+                return (SupportedDomainElementTypeRow[])GetChildRows(Table.ChildRelations["DomainElementFieldTypeSupportedDomainElementType"]);
             }
 
         }
@@ -5030,14 +5030,14 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_SystemRecordFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_SystemRecordFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeSystemRecordFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeSystemRecordFieldType"]); }
             }
 
             public AlternativeTypeRow AlternativeTypeRow
             {
-                get { return (AlternativeTypeRow)GetParentRow(Table.ParentRelations["FK_AlternativeType_SystemRecordFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_AlternativeType_SystemRecordFieldType"]); }
+                get { return (AlternativeTypeRow)GetParentRow(Table.ParentRelations["AlternativeTypeSystemRecordFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["AlternativeTypeSystemRecordFieldType"]); }
             }
 
         }
@@ -5072,14 +5072,14 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_SupportElementFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_SupportElementFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeSupportElementFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeSupportElementFieldType"]); }
             }
 
             public SupportElementTypeRow SupportElementTypeRow
             {
-                get { return (SupportElementTypeRow)GetParentRow(Table.ParentRelations["FK_SupportElementType_SupportElementFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_SupportElementType_SupportElementFieldType"]); }
+                get { return (SupportElementTypeRow)GetParentRow(Table.ParentRelations["SupportElementTypeSupportElementFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["SupportElementTypeSupportElementFieldType"]); }
             }
 
         }
@@ -5108,8 +5108,8 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_CollectionFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_CollectionFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeCollectionFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeCollectionFieldType"]); }
             }
 
         }
@@ -5138,8 +5138,8 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_DomainDataSetFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_DomainDataSetFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeDomainDataSetFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeDomainDataSetFieldType"]); }
             }
 
         }
@@ -5212,28 +5212,28 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_ResultRecordFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_ResultRecordFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeResultRecordFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeResultRecordFieldType"]); }
             }
 
             public ResultRecordTypeRow ResultRecordTypeRow
             {
-                get { return (ResultRecordTypeRow)GetParentRow(Table.ParentRelations["FK_ResultRecordType_ResultRecordFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_ResultRecordType_ResultRecordFieldType"]); }
+                get { return (ResultRecordTypeRow)GetParentRow(Table.ParentRelations["ResultRecordTypeResultRecordFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["ResultRecordTypeResultRecordFieldType"]); }
             }
 
             public SupportedNumericalEngineTypeRow[] GetSupportedNumericalEngineTypeRows()
             {
-                if (Table.ChildRelations["FK_ResultRecordFieldType_SupportedNumericalEngineType"] == null)
+                if (Table.ChildRelations["ResultRecordFieldTypeSupportedNumericalEngineType"] == null)
                     return new SupportedNumericalEngineTypeRow[0];
-                return (SupportedNumericalEngineTypeRow[])GetChildRows(Table.ChildRelations["FK_ResultRecordFieldType_SupportedNumericalEngineType"]);
+                return (SupportedNumericalEngineTypeRow[])GetChildRows(Table.ChildRelations["ResultRecordFieldTypeSupportedNumericalEngineType"]);
             }
 
             public DomainElementResultFieldTypeRow[] GetDomainElementResultFieldTypeRows()
             {
-                if (Table.ChildRelations["FK_ResultRecordFieldType_DomainElementResultFieldType"] == null)
+                if (Table.ChildRelations["ResultRecordFieldTypeDomainElementResultFieldType"] == null)
                     return new DomainElementResultFieldTypeRow[0];
-                return (DomainElementResultFieldTypeRow[])GetChildRows(Table.ChildRelations["FK_ResultRecordFieldType_DomainElementResultFieldType"]);
+                return (DomainElementResultFieldTypeRow[])GetChildRows(Table.ChildRelations["ResultRecordFieldTypeDomainElementResultFieldType"]);
             }
 
         }
@@ -5262,14 +5262,14 @@ namespace Syrofen.Domain.DataObjects
 
             public FieldTypeRow FieldTypeRow
             {
-                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FK_FieldType_SharedEnumeratedMemberFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_FieldType_SharedEnumeratedMemberFieldType"]); }
+                get { return (FieldTypeRow)GetParentRow(Table.ParentRelations["FieldTypeSharedEnumeratedMemberFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["FieldTypeSharedEnumeratedMemberFieldType"]); }
             }
 
             public EnumeratedTypeMemberRow EnumeratedTypeMemberRow
             {
-                get { return (EnumeratedTypeMemberRow)GetParentRow(Table.ParentRelations["FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_EnumeratedTypeMember_SharedEnumeratedMemberFieldType"]); }
+                get { return (EnumeratedTypeMemberRow)GetParentRow(Table.ParentRelations["EnumeratedTypeMemberSharedEnumeratedMemberFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["EnumeratedTypeMemberSharedEnumeratedMemberFieldType"]); }
             }
 
         }
@@ -5298,14 +5298,14 @@ namespace Syrofen.Domain.DataObjects
 
             public DomainElementTypeRow DomainElementTypeRow
             {
-                get { return (DomainElementTypeRow)GetParentRow(Table.ParentRelations["FK_DomainElementType_SupportedDomainElementType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_DomainElementType_SupportedDomainElementType"]); }
+                get { return (DomainElementTypeRow)GetParentRow(Table.ParentRelations["DomainElementTypeSupportedDomainElementType"]); }
+                set { SetParentRow(value, Table.ParentRelations["DomainElementTypeSupportedDomainElementType"]); }
             }
 
             public DomainElementFieldTypeRow DomainElementFieldTypeRow
             {
-                get { return (DomainElementFieldTypeRow)GetParentRow(Table.ParentRelations["FK_DomainElementFieldType_SupportedDomainElementType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_DomainElementFieldType_SupportedDomainElementType"]); }
+                get { return (DomainElementFieldTypeRow)GetParentRow(Table.ParentRelations["DomainElementFieldTypeSupportedDomainElementType"]); }
+                set { SetParentRow(value, Table.ParentRelations["DomainElementFieldTypeSupportedDomainElementType"]); }
             }
 
         }
@@ -5334,14 +5334,14 @@ namespace Syrofen.Domain.DataObjects
 
             public NumericalEngineTypeRow NumericalEngineTypeRow
             {
-                get { return (NumericalEngineTypeRow)GetParentRow(Table.ParentRelations["FK_NumericalEngineType_SupportedNumericalEngineType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_NumericalEngineType_SupportedNumericalEngineType"]); }
+                get { return (NumericalEngineTypeRow)GetParentRow(Table.ParentRelations["NumericalEngineTypeSupportedNumericalEngineType"]); }
+                set { SetParentRow(value, Table.ParentRelations["NumericalEngineTypeSupportedNumericalEngineType"]); }
             }
 
             public ResultRecordFieldTypeRow ResultRecordFieldTypeRow
             {
-                get { return (ResultRecordFieldTypeRow)GetParentRow(Table.ParentRelations["FK_ResultRecordFieldType_SupportedNumericalEngineType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_ResultRecordFieldType_SupportedNumericalEngineType"]); }
+                get { return (ResultRecordFieldTypeRow)GetParentRow(Table.ParentRelations["ResultRecordFieldTypeSupportedNumericalEngineType"]); }
+                set { SetParentRow(value, Table.ParentRelations["ResultRecordFieldTypeSupportedNumericalEngineType"]); }
             }
 
         }
@@ -5370,14 +5370,14 @@ namespace Syrofen.Domain.DataObjects
 
             public DomainElementTypeRow DomainElementTypeRow
             {
-                get { return (DomainElementTypeRow)GetParentRow(Table.ParentRelations["FK_DomainElementType_DomainElementResultFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_DomainElementType_DomainElementResultFieldType"]); }
+                get { return (DomainElementTypeRow)GetParentRow(Table.ParentRelations["DomainElementTypeDomainElementResultFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["DomainElementTypeDomainElementResultFieldType"]); }
             }
 
             public ResultRecordFieldTypeRow ResultRecordFieldTypeRow
             {
-                get { return (ResultRecordFieldTypeRow)GetParentRow(Table.ParentRelations["FK_ResultRecordFieldType_DomainElementResultFieldType"]); }
-                set { SetParentRow(value, Table.ParentRelations["FK_ResultRecordFieldType_DomainElementResultFieldType"]); }
+                get { return (ResultRecordFieldTypeRow)GetParentRow(Table.ParentRelations["ResultRecordFieldTypeDomainElementResultFieldType"]); }
+                set { SetParentRow(value, Table.ParentRelations["ResultRecordFieldTypeDomainElementResultFieldType"]); }
             }
 
         }

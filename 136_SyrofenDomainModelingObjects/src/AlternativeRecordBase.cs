@@ -366,7 +366,7 @@ namespace Syrofen.Domain.ModelingObjects
 				{
                     // Geometry is dropped from the default field set; it has to be requested by
                     // name.
-                    if (dataBroker.GetFieldDataType(fieldTypeIDs[i]) == FieldDataType.HMIGeometry)
+                    if (dataBroker.GetFieldDataType(fieldTypeIDs[i]) == FieldDataType.LongBinary)
 					{
                         fieldTypeIDs.Remove(fieldTypeIDs[i]);
 					}

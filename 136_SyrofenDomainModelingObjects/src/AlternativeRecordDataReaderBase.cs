@@ -32,16 +32,16 @@ namespace Syrofen.Domain.ModelingObjects
 					switch (domainElementShapeType)
 					{
 						case DomainElementShapeType.Point:
-						case DomainElementShapeType.Label:
-						case DomainElementShapeType.Shape:
+						case DomainElementShapeType.DirectedNode:
+						case DomainElementShapeType.ReferenceNode:
 							// Point, label and shape elements each hold one point.
 							hmiDToObjectDictionary.Add(enumerator.Int32Key, GeometryLibraryEx.ReadPoint((byte[])enumerator.Value));
 							break;
-						case DomainElementShapeType.Line:
-						case DomainElementShapeType.Profile:
+						case DomainElementShapeType.Polyline:
+						case DomainElementShapeType.Lateral:
 							hmiDToObjectDictionary.Add(enumerator.Int32Key, GeometryLibraryEx.ReadPoints((byte[])enumerator.Value));
 							break;
-						case DomainElementShapeType.Area:
+						case DomainElementShapeType.Polygon:
 							// Area elements are read as rings.
 							hmiDToObjectDictionary.Add(enumerator.Int32Key, GeometryLibraryEx.ReadRings((byte[])enumerator.Value));
 							break;
@@ -139,7 +139,7 @@ namespace Syrofen.Domain.ModelingObjects
 			// Only an explicit dispose releases the broker; finalization does not touch it.
 			if (disposing)
 			{
-				AlternativeRecordDataReaderBroker.Dispose();
+				((IDisposable)AlternativeRecordDataReaderBroker).Dispose();
 			}
 		}
 

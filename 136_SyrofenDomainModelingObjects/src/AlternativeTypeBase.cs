@@ -370,7 +370,7 @@ namespace Syrofen.Domain.ModelingObjects
         /// the cache is never cleared this way.
         /// </summary>
         public AlternativeTypeBase(int id, IAlternativeTypeDataBroker dataBroker, IDomainDataSetType domainDataSetType)
-            : base(id, dataBroker, domainDataSetType, ModelingElementType.AlternativeType)
+            : base(id, dataBroker, domainDataSetType, ModelingElementType.Alternative)
         {
             var dataSource = domainDataSetType.DataSource as DataSourceBase;
 

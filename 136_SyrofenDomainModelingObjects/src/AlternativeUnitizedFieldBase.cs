@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Units;
 
 
 namespace Syrofen.Domain.ModelingObjects
@@ -26,7 +25,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
         }
 
-        public override Syrofen.Domain.ModelingObjects.IAlternativeRecord AlternativeRecord()
+        public override Syrofen.Domain.IAlternativeRecord AlternativeRecord()
         {
             // The manager is chosen by the alternative type, and the record by the domain element
             // type. The hard casts throw InvalidCastException if either object lacks the expected

@@ -21,7 +21,7 @@ namespace Syrofen.Domain.ModelingObjects
             // The engine name is resolved to an id on every call, and the field is then looked up
             // by name under that engine type.
             return DomainDataSet.FieldManager.ModelingElementField(name,
-                ModelingElementType.MET_NumericalEngine,
+                ModelingElementType.CalculationOptions,
                 DataConnection.NumericalEngineTypeDataBroker.GetId(NumericalEngineTypeName));
         }
 
@@ -30,7 +30,7 @@ namespace Syrofen.Domain.ModelingObjects
         string numericalEngineTypeName;
 
         public CalculationOptionsManagerBase(IDomainDataSet domainDataSet, IModelingElementManagerDataBroker calculationOptionsManagerDataBroker, string numericalEngineTypeName)
-            : base(domainDataSet, ModelingElementType.MET_NumericalEngine, calculationOptionsManagerDataBroker)
+            : base(domainDataSet, ModelingElementType.CalculationOptions, calculationOptionsManagerDataBroker)
         {
             this.numericalEngineTypeName = numericalEngineTypeName;
         }

@@ -119,50 +119,50 @@ namespace Syrofen.Domain.ModelingObjects
             object newValue;
             switch(operation)
             {
-                case SetValuesOperation.Assignment: { newValue = value; break; }
+                case SetValuesOperation.Set: { newValue = value; break; }
 
-                case SetValuesOperation.Addition:
+                case SetValuesOperation.Add:
                 {
                     switch(FieldDataType)
                     {
-                        case FieldDataType.Int32: { newValue = (int)GetValue(index) + (int)value; break; }                            
-                        case FieldDataType.Double: { newValue = (double)GetValue(index) + (double)value; break; }
-                        case FieldDataType.String:
-                        case FieldDataType.EnumerationString: { newValue = ((string)GetValue(index)) + ((string)value); break; }
+                        case FieldDataType.Integer: { newValue = (int)GetValue(index) + (int)value; break; }                            
+                        case FieldDataType.Real: { newValue = (double)GetValue(index) + (double)value; break; }
+                        case FieldDataType.Text:
+                        case FieldDataType.LongText: { newValue = ((string)GetValue(index)) + ((string)value); break; }
                         default: { throw new NotSupportedException(TextManager.Current["ex_SetValuesOperatorNotSupported"]); }
                     }                    
                     break;
                 }
-                case SetValuesOperation.Division:
+                case SetValuesOperation.Divide:
                 {
                     switch(FieldDataType)
                     {
                         // Int32 division truncates toward zero, for example 7 / 2 gives 3, and a
                         // zero divisor throws DivideByZeroException.
-                        case FieldDataType.Int32: { newValue = (int)GetValue(index) / (int)value; break; }
-                        case FieldDataType.Double: { newValue = (double)GetValue(index) / (double)value; break; }
+                        case FieldDataType.Integer: { newValue = (int)GetValue(index) / (int)value; break; }
+                        case FieldDataType.Real: { newValue = (double)GetValue(index) / (double)value; break; }
                         default: { throw new NotSupportedException(TextManager.Current["ex_SetValuesOperatorNotSupported"]); }
                     }
                     break;
                 }
 
-                case SetValuesOperation.Multiplication:
+                case SetValuesOperation.Multiply:
                 {
                     switch(FieldDataType)
                     {
-                        case FieldDataType.Int32: { newValue = (int)GetValue(index) * (int)value; break; }
-                        case FieldDataType.Double: { newValue = (double)GetValue(index) * (double)value; break; }
+                        case FieldDataType.Integer: { newValue = (int)GetValue(index) * (int)value; break; }
+                        case FieldDataType.Real: { newValue = (double)GetValue(index) * (double)value; break; }
                         default: { throw new NotSupportedException(TextManager.Current["ex_SetValuesOperatorNotSupported"]); }
                     }
                     break;
                 }
 
-                case SetValuesOperation.Subtraction:
+                case SetValuesOperation.Subtract:
                 {
                     switch(FieldDataType)
                     {
-                        case FieldDataType.Int32: { newValue = (int)GetValue(index) - (int)value; break; }
-                        case FieldDataType.Double: { newValue = (double)GetValue(index) - (double)value; break; }
+                        case FieldDataType.Integer: { newValue = (int)GetValue(index) - (int)value; break; }
+                        case FieldDataType.Real: { newValue = (double)GetValue(index) - (double)value; break; }
                         default: { throw new NotSupportedException(TextManager.Current["ex_SetValuesOperatorNotSupported"]); }
                     }
                    break;

@@ -102,7 +102,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
             // FieldDataType, Type and StorageUnit must agree; all three describe a plain int with
             // no unit, so no unit conversion is applied to item numbers.
-            return FieldDataType.Integer;
+            return Syrofen.Support.Support.FieldDataType.Integer;
             }
 
         /// <summary>

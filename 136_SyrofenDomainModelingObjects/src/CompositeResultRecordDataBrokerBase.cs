@@ -147,21 +147,21 @@ namespace Syrofen.Domain.ModelingObjects
             {
                return false;
             }
-            case FieldDataType.Double:
+            case FieldDataType.Real:
             {
                return double.NaN;
             }
-            case FieldDataType.Int:
+            case FieldDataType.Integer:
             {
                return 0;
             }
-            case FieldDataType.ElementID:
+            case FieldDataType.Referenced:
             {
                return -1;
             }
-            case FieldDataType.String:
+            case FieldDataType.Text:
             // BinarySerializable shares the empty string used for String.
-            case FieldDataType.BinarySerializable:
+            case FieldDataType.LongText:
             {
                return String.Empty;
             }
@@ -170,9 +170,9 @@ namespace Syrofen.Domain.ModelingObjects
                return DateTime.MinValue;
             }
             // These types get null rather than an empty value.
-            case FieldDataType.Byte:
-            case FieldDataType.ByteArray:
-            case FieldDataType.DoubleArray:
+            case FieldDataType.Enumerated:
+            case FieldDataType.LongBinary:
+            case FieldDataType.Collection:
             {
                return null;
             }

@@ -25,23 +25,23 @@ namespace Syrofen.Domain.ModelingObjects
 
             switch (prop)
             {
-                case ConnectionProperty.Filename:
+                case ConnectionProperty.FileName:
                     return "";
                 case ConnectionProperty.ConnectionType:
-                    return ConnectionType.Access;
-                case ConnectionProperty.Password:
+                    return ConnectionType.Jet4pt0;
+                case ConnectionProperty.DatabasePassword:
                     return "";
-                case ConnectionProperty.UserId:
+                case ConnectionProperty.JetWorkspaceUserName:
                     return "admin";
-                case ConnectionProperty.AccessVersion:
+                case ConnectionProperty.JetWorkspacePassword:
                     return "";
-                case ConnectionProperty.EnableBulkLoad:
+                case ConnectionProperty.EnableSchemaUpdate:
                     return true;
-                case ConnectionProperty.EnableMinimizeLocks:
+                case ConnectionProperty.ShouldUpdateCounters:
                     return true;
-                case ConnectionProperty.BusyTimeout:
+                case ConnectionProperty.EnableCoreSchemaUpdate:
                     return true;
-                case ConnectionProperty.Timeout:
+                case ConnectionProperty.CheckSuccessfulCloseFlag:
                     return true;
             }
             
@@ -60,7 +60,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             switch (connectionType)
             {
-                case ConnectionType.Access:
+                case ConnectionType.Jet4pt0:
                     return "mdb";
                 case ConnectionType.Sqlite:
                     return "sqlite";

@@ -17,6 +17,18 @@ namespace Syrofen.Domain.ModelingObjects
         }
 
         public override object GetValue(int index) { return CrossElementFieldListManagerDataBroker.GetValue(index, Id, FieldType.Name); }
+
+        /// <summary>
+        /// Keys are the row positions 0..Count-1 of the broker's current load; a real field gives
+        /// a dictionary of doubles.
+        /// </summary>
+        public override System.Collections.IDictionary GetValues()
+        {
+            int count = CrossElementFieldListManagerDataBroker.Count;
+            System.Collections.IDictionary values = Syrofen.Support.Library.TypeLibrary.NewTypedDictionaryFor(FieldDataType, count);
+            for (int i = 0; i < count; i++) { values[i] = GetValue(i); }
+            return values;
+        }
         public override void SetValue(int index, object value) 
         {
             LogSetValueContext(index);
@@ -28,7 +40,7 @@ namespace Syrofen.Domain.ModelingObjects
             if (filterContextCollection == null) { filterContextCollection = new FilterContextCollection(); }
 
             //For multiple bulk setting if value=0, we are clearing out values
-            if(FieldDataType == FieldDataType.KeyedEnumeration && value is int && ((int)value)==0)
+            if(FieldDataType == FieldDataType.Enumerated && value is int && ((int)value)==0)
             {
                 value = null;
             }

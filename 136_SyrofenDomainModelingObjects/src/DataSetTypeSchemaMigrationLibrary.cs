@@ -233,8 +233,8 @@ namespace Syrofen.Domain.ModelingObjects
                 // rule definitions are kept in line with the schema.
                 SynchronizeDomainDataSetFieldTypes(domainDataSetType, domainDataSetType.FieldTypes(), expectedSchema.MetaDataCache.DomainDataSetFieldType, expectedSchema.MetaDataCache, isSubSchema);
                 SynchronizeModelingElementFieldTypes(domainDataSetType, ModelingElementType.Scenario, expectedSchema.MetaDataCache.ModelingElementFieldType, expectedSchema.MetaDataCache, isSubSchema);
-                SynchronizeModelingElementFieldTypes(domainDataSetType, ModelingElementType.DomainDataSet, expectedSchema.MetaDataCache.ModelingElementFieldType, expectedSchema.MetaDataCache, isSubSchema);
-                SynchronizeModelingElementFieldTypes(domainDataSetType, ModelingElementType.ModelingRuleDefinition, expectedSchema.MetaDataCache.ModelingElementFieldType, expectedSchema.MetaDataCache, isSubSchema);                
+                SynchronizeModelingElementFieldTypes(domainDataSetType, ModelingElementType.SelectionSet, expectedSchema.MetaDataCache.ModelingElementFieldType, expectedSchema.MetaDataCache, isSubSchema);
+                SynchronizeModelingElementFieldTypes(domainDataSetType, ModelingElementType.EmbeddedStickyObject, expectedSchema.MetaDataCache.ModelingElementFieldType, expectedSchema.MetaDataCache, isSubSchema);                
             }
 
             public static void MigrateStoredQueries(IDomainDataSetType domainDataSetType, SchemaVersion currentSchema, SchemaVersion expectedSchema)
@@ -733,7 +733,7 @@ namespace Syrofen.Domain.ModelingObjects
                     if (sharedEnumRows.Length == 0)
                     {
                         FieldDataType fieldDataType = (FieldDataType)domainElementFieldTypeRow.FieldTypeRow.FieldDataType;
-                        if (fieldDataType == FieldDataType.CollectionField)
+                        if (fieldDataType == FieldDataType.Collection)
                         {
                             newFieldType = alternativeType.AddCollectionFieldType(domainElementFieldTypeRow.Name, domainElementFieldTypeRow.FieldTypeRow.IsSerializedAsBinary);
                         }
@@ -962,7 +962,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
                 for (int i = 0; i < fieldsToRemove.Count; i++)
                 {
-                    IFieldType oldFieldType = domainElementType.FieldType(fieldsToRemove[i]);
+                    IFieldType oldFieldType = ((IModelingElementType)domainElementType).FieldType(fieldsToRemove[i]);
 
                     if (oldFieldType.IsStandardType)
                     {
@@ -978,7 +978,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
                 foreach (KeyValuePair<string, string> pair in fieldsRenamed)
                 {
-                    IFieldType fieldType = domainElementType.FieldType(pair.Key);
+                    IFieldType fieldType = ((IModelingElementType)domainElementType).FieldType(pair.Key);
                     if (fieldType is IElementTypeUpdatable == false)
                     {
                         throw new IndexOutOfRangeException();
@@ -993,9 +993,9 @@ namespace Syrofen.Domain.ModelingObjects
                     // a sub-schema.
                     MetaDataCache.ModelingElementFieldTypeRow modelingElementFieldTypeRow = modelingElementFieldTypeTable.FindByModelingElementTypeElementTypeIDName(ModelingElementType.DomainElement.ToString(), domainElementType.Id, fieldsToUpdate[i]);
 
-                    IFieldType fieldType = domainElementType.FieldType(modelingElementFieldTypeRow.Name);
+                    IFieldType fieldType = ((IModelingElementType)domainElementType).FieldType(modelingElementFieldTypeRow.Name);
 
-                    UpdateFieldType(domainElementType.DomainDataSetType, fieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
+                    UpdateFieldType(((IModelingElementType)domainElementType).DomainDataSetType, fieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
                 }
             }
 
@@ -1013,7 +1013,7 @@ namespace Syrofen.Domain.ModelingObjects
                     if (sharedEnumRows.Length == 0)
                     {
                         FieldDataType fieldDataType = (FieldDataType)modelingElementFieldTypeRow.FieldTypeRow.FieldDataType;
-                        if (fieldDataType == FieldDataType.CollectionField)
+                        if (fieldDataType == FieldDataType.Collection)
                         {
                             // Collection and shared-enum fields cannot be added as non-alternative
                             // domain element fields; such a schema row ends the migration with
@@ -1030,7 +1030,7 @@ namespace Syrofen.Domain.ModelingObjects
 
                     FieldDataType dataType = newFieldType.FieldDataType();
 
-                    UpdateFieldType(domainElementType.DomainDataSetType, newFieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
+                    UpdateFieldType(((IModelingElementType)domainElementType).DomainDataSetType, newFieldType, modelingElementFieldTypeRow.FieldTypeRow, "ModelingElementFieldType", isSubSchema);
                 }
             }
 
@@ -1364,7 +1364,7 @@ namespace Syrofen.Domain.ModelingObjects
                     return;
                 }
 
-                IAlternativeType alternativeType = domainElementType.DomainDataSetType.AlternativeType(alternativeTypeId);
+                IAlternativeType alternativeType = ((IModelingElementType)domainElementType).DomainDataSetType.AlternativeType(alternativeTypeId);
 
                 progressIndicator.AddTask(TextManager.Current["domainAddNewDomainElementFieldTypes", string.IsNullOrEmpty(domainElementType.Label) ? TextManager.Current["domainTopologyFieldsCategory"] : TextManager.Current[domainElementType.Label], string.IsNullOrEmpty(alternativeType.Label) ? TextManager.Current["domainTopologyFieldsCategory"] : TextManager.Current[alternativeType.Label]]);
                 progressIndicator.IncrementTask();
@@ -1404,7 +1404,7 @@ namespace Syrofen.Domain.ModelingObjects
                     return;
                 }
 
-                IAlternativeType alternativeType = domainElementType.DomainDataSetType.AlternativeType(alternativeTypeId);
+                IAlternativeType alternativeType = ((IModelingElementType)domainElementType).DomainDataSetType.AlternativeType(alternativeTypeId);
 
                 // A standard alternative's label is a text key; a user-defined one is shown as
                 // stored.
@@ -1474,7 +1474,7 @@ namespace Syrofen.Domain.ModelingObjects
                                             {
                                                 if (oldFieldType.IsEnumeratedMemberField)
                                                 {
-                                                    IDomainElementType refactorDownType = domainElementType.DomainDataSetType.DomainElementType(row.DomainElementTypeID);
+                                                    IDomainElementType refactorDownType = ((IModelingElementType)domainElementType).DomainDataSetType.DomainElementType(row.DomainElementTypeID);
                                                     // An enumerated member field that the descendant
                                                     // already supports needs no move, and the loop stops
                                                     // without marking the field handled.
@@ -2023,7 +2023,7 @@ namespace Syrofen.Domain.ModelingObjects
                 // Process additional subtypes for enums and collections
                 switch ((FieldDataType)userDefinedField.FieldDataType)
                 {
-                    case FieldDataType.CollectionField:
+                    case FieldDataType.Collection:
                         MetaDataCache.CollectionFieldTypeRow[] collectionFieldTypeRows = userDefinedField.GetCollectionFieldTypeRows();
                         for (int i = 0; i < collectionFieldTypeRows.Length; i++)
                         {
@@ -2034,7 +2034,7 @@ namespace Syrofen.Domain.ModelingObjects
                         }
                         break;
 
-                    case FieldDataType.EnumeratedField:
+                    case FieldDataType.Enumerated:
                         MetaDataCache.EnumeratedTypeMemberRow[] enumMemberTypeRows = userDefinedField.GetEnumeratedTypeMemberRows();
                         for (int i = 0; i < enumMemberTypeRows.Length; i++)
                         {
@@ -2181,7 +2181,7 @@ namespace Syrofen.Domain.ModelingObjects
                     fieldType.FieldDataType(fieldDataType);
                 }
 
-                if (fieldDataType != FieldDataType.CollectionField)
+                if (fieldDataType != FieldDataType.Collection)
                 {
                     fieldType.DefaultValue(TypeLibrary.DeserializeFromString(fieldType.FieldDataType(), fieldTypeRow.DefaultValue));
                 }
@@ -2190,7 +2190,7 @@ namespace Syrofen.Domain.ModelingObjects
                     UpdateCollectionFieldType(domainDataSetType, fieldType, fieldTypeRow, fieldTypeRowTableName, isSubSchema);
                 }
 
-                if (fieldType.FieldDataType() == FieldDataType.ReferenceField)
+                if (fieldType.FieldDataType() == FieldDataType.Referenced)
                 {
                     IElementType elementType = null;
                     ReferencedElementType builtInType = (ReferencedElementType)Enum.Parse(typeof(ReferencedElementType), fieldTypeRow.ReferencedElementType);
@@ -2234,12 +2234,12 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                 }
 
-                if (fieldType.FieldDataType() == FieldDataType.EnumeratedField)
+                if (fieldType.FieldDataType() == FieldDataType.Enumerated)
                 {
                     UpdateEnumeratedFieldType(domainDataSetType, fieldType, fieldTypeRow, fieldTypeRowTableName, isSubSchema);
                 }
 
-                if (fieldType.FieldDataType() == FieldDataType.UnitizedField)
+                if (fieldType.FieldDataType() == FieldDataType.Real)
                 {
                     UpdateUnitizedFieldType(domainDataSetType, fieldType, fieldTypeRow);
                 }
@@ -2320,7 +2320,7 @@ namespace Syrofen.Domain.ModelingObjects
                     isMatch &= fieldTypeRow.EnumeratedTypeMemberParentID == 0;
                 }
 
-                if (isMatch && fieldTypeRowDataType == FieldDataType.CollectionField)
+                if (isMatch && fieldTypeRowDataType == FieldDataType.Collection)
                 {
                     FieldTypeCollection collFieldTypeCollection = fieldType.CollectionFieldTypes();
 
@@ -2347,7 +2347,7 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                 }
 
-                if (isMatch && fieldTypeRowDataType == FieldDataType.ReferenceField)
+                if (isMatch && fieldTypeRowDataType == FieldDataType.Referenced)
                 {
                     ReferencedElementType builtInType = ReferencedElementType.None;
                     int refId = 0;
@@ -2403,12 +2403,12 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                 }
 
-                if (isMatch && fieldTypeRowDataType == FieldDataType.EnumeratedField)
+                if (isMatch && fieldTypeRowDataType == FieldDataType.Enumerated)
                 {
                     isMatch &= CompareEnumeratedFieldType(fieldType, fieldTypeRow, isSubSchema);
                 }
 
-                if (isMatch && fieldTypeRowDataType == FieldDataType.UnitizedField)
+                if (isMatch && fieldTypeRowDataType == FieldDataType.Real)
                 {
                     // && binds tighter than ||: the field matches when both formatters are absent,
                     // or when the names are equal.

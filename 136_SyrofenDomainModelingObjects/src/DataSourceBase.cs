@@ -65,8 +65,8 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Checking the field avoids creating a connection only to ask whether it is open.
 			if (dataConnection == null) return false;
-			// A pooled connection always reports closed here, whatever its own state.
-			if (DataConnection.ConnectionMode == ConnectionMode.Pooled) return false;
+			// A connection in schema-edit mode always reports closed here, whatever its own state.
+			if (DataConnection.ConnectionMode == ConnectionMode.SchemaEdit) return false;
 
 			return DataConnection.IsOpen();
 		}
@@ -462,7 +462,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			get
 			{
-				return DataConnection.ProgressIndicator;
+				return ((IDataConnectionMessaging)DataConnection).ProgressIndicator;
 			}
 		}
 
@@ -474,7 +474,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		public void Initialize(IMessageQuestionHandler questionHandler, IProgressIndicator progressIndicator)
 		{
-			DataConnection.Initialize(questionHandler, progressIndicator);
+			((IDataConnectionMessaging)DataConnection).Initialize(questionHandler, progressIndicator);
 		}
 
 		#endregion
@@ -490,9 +490,9 @@ namespace Syrofen.Domain.ModelingObjects
 				if (dataConnection == null)
 				{
 					dataConnection = NewDataConnection();
-					dataConnection.ActiveDataSetTypeIDChanged += new EventHandler(HandleActiveDataSetTypeIDChanged);
-					dataConnection.BeforeSubDomainDataSetTypeMerge += new SubDomainDataSetTypeMergeEventHandler(HandleBeforeSubDomainDataSetTypeMerge);
-					dataConnection.ReloadingCurrentSchemaVersion += new EventHandler(HandleReloadingCurrentSchemaVersion);
+					((IDataConnectionEvents)dataConnection).ActiveDataSetTypeIDChanged += new EventHandler(HandleActiveDataSetTypeIDChanged);
+					((IDataConnectionEvents)dataConnection).BeforeSubDomainDataSetTypeMerge += new SubDomainDataSetTypeMergeEventHandler(HandleBeforeSubDomainDataSetTypeMerge);
+					((IDataConnectionEvents)dataConnection).ReloadingCurrentSchemaVersion += new EventHandler(HandleReloadingCurrentSchemaVersion);
 				}
 				return dataConnection;
 			}
@@ -517,7 +517,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		protected IMessageQuestionHandler MessageQuestionHandler
 		{
-			get { return DataConnection.MessageQuestionHandler; }
+			get { return ((IDataConnectionMessaging)DataConnection).MessageQuestionHandler; }
 		}
 
 		protected virtual void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
@@ -562,7 +562,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// The property is read through GetConnectionProperty, so when it is unset its default
 			// applies and is stored.
-			if ((bool)GetConnectionProperty(ConnectionProperty.VerifyActiveElementTypeSchema))
+			if ((bool)GetConnectionProperty(ConnectionProperty.EnableSchemaUpdate))
 			{
 				IDomainDataSetType domainDataSetType = DomainDataSetType(ActiveDataSetTypeID);
 				VerifySchemaVersion(domainDataSetType);
@@ -785,8 +785,8 @@ namespace Syrofen.Domain.ModelingObjects
 					{
 						switch (domainElementTypes[iii].DomainElementShapeType())
 						{
-							case DomainElementShapeType.PolyLine:
-							case DomainElementShapeType.Weir:
+							case DomainElementShapeType.Polyline:
+							case DomainElementShapeType.Lateral:
 								IGeometryPolylineField linearAlternativeField = (IGeometryPolylineField)domainDataSetList[ii]
 									.FieldManager.AlternativeField("HMIGeometry", 1, domainElementTypes[iii].Id, 0);
 
@@ -794,7 +794,7 @@ namespace Syrofen.Domain.ModelingObjects
 								{
 									// The field reads values for its active alternative, so this
 									// is switched before each refresh.
-									linearAlternativeField.ActiveAlternativeID = geometryAlternativeIDs[iiii];
+									((IAlternativeField)linearAlternativeField).ActiveAlternativeID = geometryAlternativeIDs[iiii];
 									linearAlternativeField.RefreshScaledLengths((IHmIDToObjectDictionary)linearAlternativeField.GetValues());
 								}
 								break;
@@ -804,7 +804,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 								for (int iiii = 0; iiii < geometryAlternativeIDs.Count; iiii++)
 								{
-									polygonAlternativeField.ActiveAlternativeID = geometryAlternativeIDs[iiii];
+									((IAlternativeField)polygonAlternativeField).ActiveAlternativeID = geometryAlternativeIDs[iiii];
 									polygonAlternativeField.RefreshScaledAreas((IHmIDToObjectDictionary)polygonAlternativeField.GetValues());
 								}
 								break;
@@ -890,7 +890,7 @@ namespace Syrofen.Domain.ModelingObjects
 						DomainElementTypeCollection domainElementTypeCollection = domainDataSetType.DomainElementTypes(false);
 						for (int i = 0; i < domainElementTypeCollection.Count; ++i)
 						{
-							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.PolyLine)
+							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Polyline)
 								lineShapeTypeIDs.Add(domainElementTypeCollection[i].Id);
 						}
 
@@ -1011,7 +1011,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 					// Order matters: the connection is told first, then the data is migrated, then
 					// the stored version is stamped in AfterUpdateDataSetTypeSchema.
-					DataConnection.BeforeSchemaUpdate(currentSchema, expectedSchema);
+					((IDataConnectionSchemaUpdate)DataConnection).BeforeSchemaUpdate(currentSchema, expectedSchema);
 
 					UpdateDataSetTypeSchemaImpl(domainDataSetType, currentSchema, expectedSchema);
 					AfterUpdateDataSetTypeSchema(expectedSchema);
@@ -1071,14 +1071,14 @@ namespace Syrofen.Domain.ModelingObjects
 			// Each new data set type gets a standard result record with a Time field stored in
 			// hours and a LandaVioion enumeration.
 			IResultRecordType resultRecordType = domainDataSetType.AddResultRecordType("HMIStandardResultRecord");
-			IFieldType fieldType = resultRecordType.AddFieldType("Time", FieldDataType.Double);
+			IFieldType fieldType = resultRecordType.AddFieldType("Time", FieldDataType.Real);
 			fieldType.Label = "domainTimeResultFieldLabel";
-			fieldType.StorageUnit(UnitConversionManager.UnitIndex.Time_GeneralHydraulicsTimeDurationHours);
+			fieldType.StorageUnit(UnitConversionManager.UnitIndex.Hours);
 
 			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumeration);
 			// The member names and values are listed in the same order, so each name lines up with
 			// its value.
-			fieldType.SetEnumeratedTypeMembers(new String[]{LandaVioion.Forward.ToString(), LandaVioion.OffLink.ToString(), LandaVioion.Reverse.ToString()}, new int[]{(int)LandaVioion.Forward, (int)LandaVioion.OffLink, (int)LandaVioion.Reverse});		
+			fieldType.SetEnumeratedTypeMembers(new String[]{LandaVioion.Positive.ToString(), LandaVioion.NoFlow.ToString(), LandaVioion.Negative.ToString()}, new int[]{(int)LandaVioion.Positive, (int)LandaVioion.NoFlow, (int)LandaVioion.Negative});		
 			fieldType.Label = "domainLandaVioionResultFieldLabel";
 		}
 

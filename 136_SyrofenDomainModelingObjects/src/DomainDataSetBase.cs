@@ -387,6 +387,11 @@ public abstract class DomainDataSetBase : IDomainDataSet, IDisposable, IDomainDa
         set => DomainDataSetDataBroker.SetChangeTrackingPromptOnOpen(Id, value);
     }
 
+    /// <summary>
+    /// Held in memory only; the broker stores no such setting.
+    /// </summary>
+    public bool SmartChangeTrackingEnabled { get; set; }
+
     #endregion
 
     public void Dispose() {
@@ -464,7 +469,7 @@ public abstract class DomainDataSetBase : IDomainDataSet, IDisposable, IDomainDa
 
     protected virtual ISelectionSetManager NewSelectionSetManager() {
         return new GenericSelectionSetManager(this,
-                                              DataConnection.SelectionSetManagerDataBroker(SelectionSetType.Selection));
+                                              DataConnection.SelectionSetManagerDataBroker(SelectionSetType.Standard));
     }
 
     protected virtual IEmbeddedStickyObjectManager NewEmbeddedStickyObjectManager() {
@@ -526,7 +531,7 @@ public abstract class DomainDataSetBase : IDomainDataSet, IDisposable, IDomainDa
             DomainElementShapeType shapeType = domainElementTypes[i].DomainElementShapeType();
             // Spline types are treated as polylines for link lookups.
             if (shapeType == DomainElementShapeType.Polyline
-             || shapeType == DomainElementShapeType.Spline) {
+             || shapeType == DomainElementShapeType.Lateral) {
                 // Only types with ParentID 0 are included; derived types are left out.
                 if (domainElementTypes[i].ParentID == 0) {
                     polylineIDs.Add(domainElementTypes[i].Id);

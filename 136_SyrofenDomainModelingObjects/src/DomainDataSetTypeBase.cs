@@ -9,10 +9,7 @@ using System.Collections.Specialized;
 using System.Data;
 using System.Globalization;
 
-using Bentley.ECObjects.ECInstance;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Numerical;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
@@ -776,10 +773,10 @@ using Syrofen.Support.Units;
         /// 
         public INumericalEngineType NumericalEngineType(string name)
         {
-            // In cache connection mode a new instance is built on every call, so the stored one is
+            // In schema-edit mode a new instance is built on every call, so the stored one is
             // always replaced. In other modes the first instance is reused. Instances are keyed by
             // name, not by ID.
-            if(DataConnection.ConnectionMode == ConnectionMode.Cache || NumericalEngineTypeCache[name] == null)
+            if(DataConnection.ConnectionMode == ConnectionMode.SchemaEdit || NumericalEngineTypeCache[name] == null)
             {
                 NumericalEngineTypeCache[name] = NewNumericalEngineType(NumericalEngineTypeDataBroker.GetId(name));
             }
@@ -1492,7 +1489,7 @@ using Syrofen.Support.Units;
             {
                 switch (elementType.DomainElementShapeType())
                 {
-                    case DomainElementShapeType.GeometricPoint:
+                    case DomainElementShapeType.Point:
                         if (topologyStartNodeIDField != null && topologyStopNodeIDField != null)
                         {
                             // The first point element type created becomes the referenced type for
@@ -1508,7 +1505,7 @@ using Syrofen.Support.Units;
                             }
                         }
                         break;
-                    case DomainElementShapeType.GeometricArc:
+                    case DomainElementShapeType.Polyline:
                         // geometryAlternativeType is non-null here because geometryField was found
                         // through it.
                         geometryLengthField = geometryAlternativeType.FieldType("HMIGeometryScaledLength");
@@ -1528,16 +1525,16 @@ using Syrofen.Support.Units;
                             topologyReferenceNodeLinkIDField.SetReferenceElementType(elementType);
                         }
                         break;
-                    case DomainElementShapeType.GeometricLoop: 
+                    case DomainElementShapeType.Polygon: 
                         geometryLengthField = geometryAlternativeType.FieldType("HMIGeometryScaledArea");
                         break;
-                    case DomainElementShapeType.Polygon:
+                    case DomainElementShapeType.DirectedNode:
                         if (topologyDownstreamLinkIDField != null)
                         {
                             elementType.AddFieldType(topologyDownstreamLinkIDField.Id);
                         }
                         break;
-                    case DomainElementShapeType.PolyLine:
+                    case DomainElementShapeType.ReferenceNode:
                         // Only three of the five reference-node fields are checked. All five are
                         // created together by AddGeometryAlternativeType.
                         if (referenceNodeIsFixedField != null && referenceNodeDistanceFromEndPointField != null && referenceNodeOffsetDistanceField != null)
@@ -1553,7 +1550,7 @@ using Syrofen.Support.Units;
                             elementType.AddFieldType(topologyReferenceNodeLinkIDField.Id);
                         }
                         break;
-                    case DomainElementShapeType.PolyPoint:
+                    case DomainElementShapeType.Lateral:
                         geometryLengthField = geometryAlternativeType.FieldType("HMIGeometryScaledLength");
                         if (topologyStartElementIDField != null && topologyStopElementIDField != null)
                         {
@@ -1634,8 +1631,8 @@ using Syrofen.Support.Units;
                 ((IAlternativeTypeUI)geometryAlternativeType).SetHideInUI(true);
             }
 
-            IDomainElementFieldType tempField = geometryAlternativeType.AddFieldType("HMIGeometry", FieldDataType.GeometricProperty);
-            tempField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            IDomainElementFieldType tempField = geometryAlternativeType.AddFieldType("HMIGeometry", FieldDataType.LongBinary);
+            tempField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             tempField.Category = "domainGeometryFieldsCategory";
             tempField.Label = "domainGeometryFieldLabel";
             tempField.Notes = "domainGeometryFieldNotes";
@@ -1645,13 +1642,13 @@ using Syrofen.Support.Units;
                 tempField.NumericFormatterName = "coordinate";
             }
 
-            tempField = geometryAlternativeType.AddFieldType("HMIGeometryOpenNumberModified", FieldDataType.LongInteger);
+            tempField = geometryAlternativeType.AddFieldType("HMIGeometryOpenNumberModified", FieldDataType.Integer);
             tempField.Category = "domainGeometryFieldsCategory";
             tempField.Label = "domainGeometryModifiedFieldLabel";
             tempField.SetIsReadOnly(true);
             
-            IDomainElementFieldType lengthField = geometryAlternativeType.AddFieldType("HMIGeometryScaledLength", FieldDataType.DoubleProperty); 
-            lengthField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex); 
+            IDomainElementFieldType lengthField = geometryAlternativeType.AddFieldType("HMIGeometryScaledLength", FieldDataType.Real); 
+            lengthField.StorageUnit(UnitConversionManager.UnitIndex.Meters); 
             lengthField.Label = "domainScaledLengthFieldLabel"; 
             lengthField.Category = "domainGeometryFieldsCategory";
             lengthField.Notes = "domainScaledLengthFieldNotes";
@@ -1665,16 +1662,16 @@ using Syrofen.Support.Units;
                 lengthField.NumericFormatterName = "length";
             }
 
-            IDomainElementFieldType areaField = geometryAlternativeType.AddFieldType("HMIGeometryScaledArea", FieldDataType.DoubleProperty); 
-            areaField.StorageUnit(UnitConversionManager.UnitIndex.SquareMeterIndex); 
+            IDomainElementFieldType areaField = geometryAlternativeType.AddFieldType("HMIGeometryScaledArea", FieldDataType.Real); 
+            areaField.StorageUnit(UnitConversionManager.UnitIndex.SquareMeters); 
             areaField.Label = "domainScaledAreaFieldLabel"; 
             areaField.Category = "domainGeometryFieldsCategory";
             areaField.Notes = "domainScaledAreaFieldNotes";
             areaField.DefaultValue(-1.0);
             areaField.SetIsReadOnly(true);
 
-            ISystemRecordFieldType boundingBoxField = geometryAlternativeType.AddSystemRecordFieldType("HMIGeometryBoundingBox", FieldDataType.GeometricProperty);
-            boundingBoxField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            ISystemRecordFieldType boundingBoxField = geometryAlternativeType.AddSystemRecordFieldType("HMIGeometryBoundingBox", FieldDataType.LongBinary);
+            boundingBoxField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             boundingBoxField.Category = "domainGeometryFieldsCategory";
             boundingBoxField.Label = "domainGeometryFieldLabel";
 
@@ -1684,7 +1681,7 @@ using Syrofen.Support.Units;
             }
 
 
-            IDomainElementFieldType referenceNodeField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNode", FieldDataType.GeometricProperty);   
+            IDomainElementFieldType referenceNodeField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNode", FieldDataType.LongBinary);   
 
             IDomainElementFieldType referenceNodeIsFixedField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNodeIsFixed", FieldDataType.Boolean); 
             referenceNodeIsFixedField.DefaultValue(true); 
@@ -1692,8 +1689,8 @@ using Syrofen.Support.Units;
             referenceNodeIsFixedField.Notes = "domainReferenceNodeIsFixedFieldNotes"; 
             referenceNodeIsFixedField.Category = "domainGeometryFieldsCategory";
 
-            IDomainElementFieldType referenceNodeDistanceFromEndPointField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNodeDistanceFromEndPoint", FieldDataType.DoubleProperty); 
-            referenceNodeDistanceFromEndPointField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            IDomainElementFieldType referenceNodeDistanceFromEndPointField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNodeDistanceFromEndPoint", FieldDataType.Real); 
+            referenceNodeDistanceFromEndPointField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             referenceNodeDistanceFromEndPointField.DefaultValue(0.0);
             referenceNodeDistanceFromEndPointField.Label = "domainReferenceNodeDistanceFromEndPointFieldLabel";
             referenceNodeDistanceFromEndPointField.Notes = "domainReferenceNodeDistanceFromEndPointFieldNotes"; 
@@ -1710,8 +1707,8 @@ using Syrofen.Support.Units;
             referenceNodeIsLeftField.Notes = "domainReferenceNodeIsLeftFieldNotes";
             referenceNodeIsLeftField.Category = "domainGeometryFieldsCategory";
             
-            IDomainElementFieldType referenceNodeOffsetDistanceField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNodeOffsetDistance", FieldDataType.DoubleProperty);
-            referenceNodeOffsetDistanceField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            IDomainElementFieldType referenceNodeOffsetDistanceField = geometryAlternativeType.AddFieldType("HMIGeometryReferenceNodeOffsetDistance", FieldDataType.Real);
+            referenceNodeOffsetDistanceField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             referenceNodeOffsetDistanceField.DefaultValue(0.0);
             referenceNodeOffsetDistanceField.Label = "domainReferenceNodeOffsetDistanceFieldLabel";
             referenceNodeOffsetDistanceField.Notes = "domainReferenceNodeOffsetDistanceFieldNotes";
@@ -1730,25 +1727,25 @@ using Syrofen.Support.Units;
 
             // These two are dataset-level fields, not fields of the alternative type, so they are
             // created through this object's AddFieldType.
-            IFieldType spatialReferenceField = AddFieldType("HMIDataSetGeometrySpatialReference", FieldDataType.Guid);
+            IFieldType spatialReferenceField = AddFieldType("HMIDataSetGeometrySpatialReference", FieldDataType.Text);
             spatialReferenceField.Label = "domainGeometrySpatialReferenceFieldLabel";
             spatialReferenceField.Category = "domainGeometryFieldsCategory";
 
-            IFieldType spatialReferenceConversionFactorField = AddFieldType("HMIDataSetGeometrySpatialReferenceConversionFactor", FieldDataType.DoubleProperty);
+            IFieldType spatialReferenceConversionFactorField = AddFieldType("HMIDataSetGeometrySpatialReferenceConversionFactor", FieldDataType.Real);
             spatialReferenceConversionFactorField.StorageUnit(UnitConversionManager.UnitIndex.None);
             spatialReferenceConversionFactorField.Label = "domainGeometrySpacialReferenceConversionFactorFieldLabel";
             spatialReferenceConversionFactorField.Category = "domainGeometryFieldsCategory";
             spatialReferenceConversionFactorField.DefaultValue(0.0);
 
-            IDomainElementFieldType lateralField = geometryAlternativeType.AddFieldType("HMIGeometryLateral", FieldDataType.GeometricProperty);
+            IDomainElementFieldType lateralField = geometryAlternativeType.AddFieldType("HMIGeometryLateral", FieldDataType.LongBinary);
 
             IDomainElementFieldType lateralStartElementEnforceConnectionAngleField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStartElementEnforceConnectionAngle", FieldDataType.Boolean); 
             lateralStartElementEnforceConnectionAngleField.DefaultValue(true); 
             lateralStartElementEnforceConnectionAngleField.Label = "domainLateralEnforceStartConnectionAngleFieldLabel"; 
             lateralStartElementEnforceConnectionAngleField.Category = "domainGeometryFieldsCategory";
         
-            IDomainElementFieldType lateralStartElementDistanceFromStartPointField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStartElementDistanceFromStartPoint", FieldDataType.DoubleProperty);
-            lateralStartElementDistanceFromStartPointField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            IDomainElementFieldType lateralStartElementDistanceFromStartPointField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStartElementDistanceFromStartPoint", FieldDataType.Real);
+            lateralStartElementDistanceFromStartPointField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             lateralStartElementDistanceFromStartPointField.DefaultValue(0.0);
             lateralStartElementDistanceFromStartPointField.Label = "domainLateralStartDistanceFieldLabel";
             lateralStartElementDistanceFromStartPointField.Category = "domainGeometryFieldsCategory";
@@ -1758,8 +1755,8 @@ using Syrofen.Support.Units;
                 lateralStartElementDistanceFromStartPointField.NumericFormatterName = "length";
             }
 
-            IDomainElementFieldType lateralStartElementConnectionAngleField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStartElementConnectionAngle", FieldDataType.DoubleProperty);
-            lateralStartElementConnectionAngleField.StorageUnit(UnitConversionManager.UnitIndex.DegreeIndex);
+            IDomainElementFieldType lateralStartElementConnectionAngleField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStartElementConnectionAngle", FieldDataType.Real);
+            lateralStartElementConnectionAngleField.StorageUnit(UnitConversionManager.UnitIndex.AngleDegrees);
             lateralStartElementConnectionAngleField.DefaultValue(0.0);
             lateralStartElementConnectionAngleField.Label = "domainLateralStartAngleFieldLabel";
             lateralStartElementConnectionAngleField.Category = "domainGeometryFieldsCategory";
@@ -1774,8 +1771,8 @@ using Syrofen.Support.Units;
             lateralStopElementEnforceConnectionAngleField.Label = "domainLateralEnforceStopConnectionAngleFieldLabel"; 
             lateralStopElementEnforceConnectionAngleField.Category = "domainGeometryFieldsCategory";
 
-            IDomainElementFieldType lateralStopElementDistanceFromStartPointField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStopElementDistanceFromStartPoint", FieldDataType.DoubleProperty);
-            lateralStopElementDistanceFromStartPointField.StorageUnit(UnitConversionManager.UnitIndex.MeterIndex);
+            IDomainElementFieldType lateralStopElementDistanceFromStartPointField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStopElementDistanceFromStartPoint", FieldDataType.Real);
+            lateralStopElementDistanceFromStartPointField.StorageUnit(UnitConversionManager.UnitIndex.Meters);
             lateralStopElementDistanceFromStartPointField.DefaultValue(0.0);
             lateralStopElementDistanceFromStartPointField.Label = "domainLateralStopDistanceFieldLabel";
             lateralStopElementDistanceFromStartPointField.Category = "domainGeometryFieldsCategory";
@@ -1785,8 +1782,8 @@ using Syrofen.Support.Units;
                 lateralStopElementDistanceFromStartPointField.NumericFormatterName = "length";
             }
 
-            IDomainElementFieldType lateralStopElementConnectionAngleField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStopElementConnectionAngle", FieldDataType.DoubleProperty);
-            lateralStopElementConnectionAngleField.StorageUnit(UnitConversionManager.UnitIndex.DegreeIndex);
+            IDomainElementFieldType lateralStopElementConnectionAngleField = geometryAlternativeType.AddFieldType("HMIGeometryLateralStopElementConnectionAngle", FieldDataType.Real);
+            lateralStopElementConnectionAngleField.StorageUnit(UnitConversionManager.UnitIndex.AngleDegrees);
             lateralStopElementConnectionAngleField.DefaultValue(0.0);
             lateralStopElementConnectionAngleField.Label = "domainLateralStopAngleFieldLabel";
             lateralStopElementConnectionAngleField.Category = "domainGeometryFieldsCategory";
@@ -1819,32 +1816,32 @@ using Syrofen.Support.Units;
                 ((IAlternativeTypeUI)topologyAlternativeType).SetHideInUI(true);
             }
 
-            IDomainElementFieldType tempField = topologyAlternativeType.AddFieldType("HMITopologyStartNodeID", FieldDataType.DomainElementPointer);
+            IDomainElementFieldType tempField = topologyAlternativeType.AddFieldType("HMITopologyStartNodeID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyStartNodeIDLabel";
             tempField.Notes = "domainTopologyStartNodeIDLabelNotes";
 
-            tempField = topologyAlternativeType.AddFieldType("HMITopologyStopNodeID", FieldDataType.DomainElementPointer);
+            tempField = topologyAlternativeType.AddFieldType("HMITopologyStopNodeID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyStopNodeIDLabel";
             tempField.Notes = "domainTopologyStopNodeIDLabelNotes";
 
-            tempField = topologyAlternativeType.AddFieldType("HMITopologyDownstreamLinkID", FieldDataType.DomainElementPointer);
+            tempField = topologyAlternativeType.AddFieldType("HMITopologyDownstreamLinkID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyDownstreamLinkIDLabel";
             tempField.Notes = "domainTopologyDownstreamLinkIDLabelNotes";
 
-            tempField = topologyAlternativeType.AddFieldType("HMITopologyReferenceNodeLinkID", FieldDataType.DomainElementPointer);
+            tempField = topologyAlternativeType.AddFieldType("HMITopologyReferenceNodeLinkID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyReferenceNodeLinkIDLabel";
             tempField.Notes = "domainTopologyReferenceNodeLinkIDLabelNotes";
 
-            tempField = topologyAlternativeType.AddFieldType("HMITopologyStartElementID", FieldDataType.DomainElementPointer);
+            tempField = topologyAlternativeType.AddFieldType("HMITopologyStartElementID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyStartElementIDLabel";
             tempField.Notes = "domainTopologyStartElementIDLabelNotes";
 
-            tempField = topologyAlternativeType.AddFieldType("HMITopologyStopElementID", FieldDataType.DomainElementPointer);
+            tempField = topologyAlternativeType.AddFieldType("HMITopologyStopElementID", FieldDataType.Referenced);
             tempField.Category = "domainTopologyFieldsCategory";
             tempField.Label = "domainTopologyStopElementIDLabel";
             tempField.Notes = "domainTopologyStopElementIDLabelNotes";
@@ -2609,7 +2606,7 @@ using Syrofen.Support.Units;
             FieldDataType dataType = oldFieldType.FieldDataType();
             switch (dataType)
             {
-                case FieldDataType.DoubleProperty:
+                case FieldDataType.Real:
                     newFieldType.StorageUnit(oldFieldType.StorageUnit());
                     newFieldType.NumericFormatterName = oldFieldType.NumericFormatterName;
                     double minimum;
@@ -2617,7 +2614,7 @@ using Syrofen.Support.Units;
                     oldFieldType.GetNumericalRange(out minimum, out maximum);
                     newFieldType.SetNumericalRange(minimum, maximum);
                     break;
-                case FieldDataType.DomainElementPointer:
+                case FieldDataType.Referenced:
                     newFieldType.SetReferenceElementType(oldFieldType.GetReferenceElementType());
                     break;
                 case FieldDataType.Enumerated:

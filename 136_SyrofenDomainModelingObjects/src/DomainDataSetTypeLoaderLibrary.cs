@@ -59,7 +59,7 @@ namespace Syrofen.Domain.ModelingObjects
 					// The id is the hash of the name, not the stored row id. Reference resolution
 					// in SetFieldTypeDataBasic hashes the referenced row's name for the same
 					// reason.
-					supportElementType.SetId(StringLibrary.GetHashCode(supportElementTypeRow.Name));
+					((IElementTypeUpdatable)supportElementType).SetId(StringLibrary.GetHashCode(supportElementTypeRow.Name));
 					supportElementType.Label = supportElementTypeRow.Label;
 					supportElementType.Notes = supportElementTypeRow.Notes;
                     
@@ -203,7 +203,7 @@ namespace Syrofen.Domain.ModelingObjects
 					IAlternativeType alternativeType = domainDataSetType.AddAlternativeType( alternativeTypeRow.Name );
 					// The id is the name hash, matching the scheme used for the other element
 					// types.
-					alternativeType.SetId( StringLibrary.GetHashCode( alternativeTypeRow.Name ) );
+					((IElementTypeUpdatable)alternativeType).SetId( StringLibrary.GetHashCode( alternativeTypeRow.Name ) );
 					alternativeType.Label = alternativeTypeRow.Label;
 					alternativeType.Notes = alternativeTypeRow.Notes;
 				}
@@ -338,7 +338,7 @@ namespace Syrofen.Domain.ModelingObjects
 					// case-sensitive); otherwise Enum.Parse throws.
 					newDomainElementType = domainDataSetType.AddDomainElementType(domainElementTypeRow.Name, (DomainElementShapeType) Enum.Parse(typeof(DomainElementShapeType), domainElementTypeRow.DomainElementShapeType), parentDomainId);
 
-					newDomainElementType.SetId(StringLibrary.GetHashCode(domainElementTypeRow.Name));
+					((IElementTypeUpdatable)newDomainElementType).SetId(StringLibrary.GetHashCode(domainElementTypeRow.Name));
 					newDomainElementType.Label = domainElementTypeRow.Label;
 					newDomainElementType.Notes = domainElementTypeRow.Notes;
 				}
@@ -749,11 +749,11 @@ namespace Syrofen.Domain.ModelingObjects
 			switch (newFieldType.FieldDataType())
 			{
 				case FieldDataType.Text:
-				case FieldDataType.Memo:
+				case FieldDataType.LongText:
 					newFieldType.TextLength(fieldTypeRow.TextLength);
 					break;
 
-				case FieldDataType.Reference:
+				case FieldDataType.Referenced:
 					// An empty referenced type leaves the kind as None, so no element type is set
 					// on the field.
 					if (! fieldTypeRow.ReferencedElementType.Equals( string.Empty ) )
@@ -765,14 +765,14 @@ namespace Syrofen.Domain.ModelingObjects
 
 					switch (referencedType)
 					{
-						case ReferencedElementType.DomainElementTypeRow:
+						case ReferencedElementType.DomainElement:
 							// The stored reference is a row id. It is turned into the name hash so
 							// it matches the id given by SetId on the loaded type.
 							referencedTypeId = StringLibrary.GetHashCode(((MetaDataCache) fieldTypeRow.Table.DataSet).DomainElementType.FindByDomainElementTypeID(referencedTypeId).Name);
 							referencedElementType = domainDataSetType.DomainElementType(referencedTypeId);
 							break;
 
-						case ReferencedElementType.SupportElementTypeRow:
+						case ReferencedElementType.SupportElement:
 							referencedTypeId = StringLibrary.GetHashCode(((MetaDataCache) fieldTypeRow.Table.DataSet).SupportElementType.FindBySupportElementTypeID(referencedTypeId).Name);
 							// The support types were all created before any field, so this lookup
 							// can succeed for any support type.

@@ -60,10 +60,10 @@ namespace Syrofen.Domain.ModelingObjects
       {
       switch( fieldType.FieldDataType() )
         {
-        case FieldDataType.Unitized:
+        case FieldDataType.Real:
           return new GenericCollectionUnitizedField( DomainDataSet, fieldType, 
             DataColumn( fieldType ), DataView, this );
-        case FieldDataType.Reference:
+        case FieldDataType.Referenced:
           return new GenericCollectionReferenceField( DomainDataSet, fieldType, 
             DataColumn( fieldType ), DataView, this );
         // Nested collections are bound to the sibling field named after the collection plus

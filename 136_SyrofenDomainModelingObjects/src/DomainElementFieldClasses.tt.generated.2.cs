@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Syrofen.Domain.DataObjects;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

@@ -4,15 +4,8 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 
-using Syrofen.Framework;
-using Syrofen.Framework.Resources;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Filtering;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.ModelingObjects.Resources;
-using Syrofen.Domain.Resources;
 using Syrofen.Domain.DataObjects;
 
 using Bentley.ECObjects.Instance;
@@ -165,7 +158,7 @@ namespace Syrofen.Domain.ModelingObjects
 
             // Names that are neither core fields nor field types of this element type fall back to
             // a generic field lookup with an unknown element type and ID 0.
-            return DomainDataSet.FieldManager.ModelingElementField(fieldName, ModelingElementType.Unknown, 0);
+            return DomainDataSet.FieldManager.ModelingElementField(fieldName, ModelingElementType.All, 0);
         }
 
 		/// <summary>Returns a value indicating whether the specified element is contained in this container.</summary>
@@ -398,7 +391,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// <summary>Read Only.</summary>
 		protected virtual ICrossElementFieldListManager NewCrossElementFieldListManager( IFieldType fieldType , ICrossElementFieldListManagerDataBroker broker )
 		{
-			return new GenericAlternativeCrossElementFieldListManager( DomainDataSet , fieldType , ( ( IDomainField )DomainDataSet.FieldManager.ModelingElementField( "ElementID" , ModelingElementType.Unknown , 0 ) ).FieldType , broker );
+			return new GenericAlternativeCrossElementFieldListManager( DomainDataSet , fieldType , ( ( IDomainField )DomainDataSet.FieldManager.ModelingElementField( "ElementID" , ModelingElementType.All , 0 ) ).FieldType , broker );
 		}
 		#endregion
 

@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.LicenseManagement;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Bentley.ECBusinessObjects;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -136,7 +135,7 @@ namespace Syrofen.Domain.ModelingObjects
 				Unit toUnit = UnitConversionManager.Current.UnitAt(StorageUnitIndex);
 				for(int i = 0; i < statTypes.Length; i++)
 				{
-					if(statTypes[i] != StatisticType.SampleVariance)
+					if(statTypes[i] != StatisticType.Count)
 					{
 						statValues[i] = fromUnit.ConvertFrom(statValues[i], toUnit);
 					}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using Syrofen.Domain.DataObjects.Manager;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -14,7 +13,6 @@ using Bentley.ECObjects.Schema;
 using Bentley.ECObjects.Standards;
 using System.Text;
 using System.Reflection;
-using Syrofen.Domain.Diagnostics;
 using System.Globalization;
 
 namespace Syrofen.Domain.ModelingObjects
@@ -190,12 +188,12 @@ namespace Syrofen.Domain.ModelingObjects
 			// appropriate native type to avoid complications in ECE conversion.
 			switch (field.FieldDataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					// Any value that is not a boxed double, null included, is stored as NaN.
 					double doubleValue = value is double ? (double)value : double.NaN;
 					ecInstance[propertyName].DoubleValue = doubleValue;
 					break;
-				case FieldDataType.Enum:
+				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
 					// An ECE enum is just an int
 					int intValue = value is int ? (int)value : (int)((IDomainField)field).FieldType.DefaultValue();
@@ -224,14 +222,14 @@ namespace Syrofen.Domain.ModelingObjects
 			// Format it based on the field type
 			switch (resultField.FieldDataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					double doubleValue;
 					// The text is parsed using the current culture, so the decimal separator
 					// follows the user's locale. A null or unparseable result becomes NaN.
 					return prop.IsNull || !double.TryParse(prop.StringValue, NumberStyles.Any, CultureInfo.CurrentCulture, out doubleValue) ? double.NaN : doubleValue;
-				case FieldDataType.Enum:
+				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
-				case FieldDataType.LongInt:
+				case FieldDataType.Referenced:
 					return prop.IntValue;
                 case FieldDataType.Boolean:
                     bool boolValue;
@@ -249,8 +247,8 @@ namespace Syrofen.Domain.ModelingObjects
                         return ((IDomainField)resultField).FieldType.DefaultValue();
                     }
 					return dateTimeValue;
-				case FieldDataType.StringFixedLength:
-				case FieldDataType.StringVarLength:
+				case FieldDataType.Text:
+				case FieldDataType.LongText:
 					return prop.StringValue;
 				default:
 					throw new ArgumentException();
@@ -274,18 +272,18 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			switch (fieldDataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					return ECObjects.DoubleType;
 				case FieldDataType.DateTime:
 					return ECObjects.DateTimeType;
                 case FieldDataType.Boolean:
                     return ECObjects.BooleanType;
-				case FieldDataType.Enum:
+				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
-				case FieldDataType.LongInt:
+				case FieldDataType.Referenced:
 					return ECObjects.IntegerType;
-				case FieldDataType.StringFixedLength:
-				case FieldDataType.StringVarLength:
+				case FieldDataType.Text:
+				case FieldDataType.LongText:
 					return ECObjects.StringType;
 				default:
 					throw new ArgumentException();
@@ -462,9 +460,9 @@ namespace Syrofen.Domain.ModelingObjects
 					// A unit after the semicolon is resolved by name through ParseUnitInfo, so an
 					// unknown unit name throws and is reported as a validation message; with no
 					// semicolon the reference carries NoUnitIndex.
-					UnitConversionManager.UnitIndex conversionUnitIndex = semicolonIndex > -1 ? UnitConversionManager.Current.UnitIndexFor(ParseUnitInfo(fullFieldDescriptor.Substring(semicolonIndex+1).Trim())) : UnitConversionManager.UnitIndex.NoUnitIndex;
+					UnitConversionManager.UnitIndex conversionUnitIndex = semicolonIndex > -1 ? UnitConversionManager.Current.UnitIndexFor(ParseUnitInfo(fullFieldDescriptor.Substring(semicolonIndex+1).Trim())) : UnitConversionManager.UnitIndex.None;
 
-                    FieldDataType fieldDataType = FieldDataType.StringVarLength;
+                    FieldDataType fieldDataType = FieldDataType.LongText;
 
                     // Try to obtain the field
 					List<IField> fieldsWithMatchingName;
@@ -526,7 +524,7 @@ namespace Syrofen.Domain.ModelingObjects
 						// A later reference without a unit is accepted alongside an earlier one
 						// with a unit, but two different explicit units for the same field are
 						// rejected. The first reference fixes the unit that is stored.
-						if (conversionUnitIndex != UnitConversionManager.UnitIndex.NoUnitIndex && existingUnitIndex != conversionUnitIndex)
+						if (conversionUnitIndex != UnitConversionManager.UnitIndex.None && existingUnitIndex != conversionUnitIndex)
 						{
 							throw new ApplicationException(TextManager.Current["hdm.error.ECEDifferentUnitsForSameField", fieldName]);
 						}
@@ -622,19 +620,19 @@ namespace Syrofen.Domain.ModelingObjects
 
 			switch(fieldDataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					// Whole-number results are accepted for double fields, since they widen
 					// without loss.
 					return nativeType == typeof(double) || nativeType == typeof(float) || nativeType == typeof(int) || nativeType == typeof(long) || nativeType == typeof(short);
                 case FieldDataType.Boolean:
                     // An integer result is accepted for a boolean field.
                     return nativeType == typeof(bool) || nativeType == typeof(int);
-				case FieldDataType.Enum:
+				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
-				case FieldDataType.LongInt:
+				case FieldDataType.Referenced:
 					return nativeType == typeof(int) || nativeType == typeof(long) ||nativeType == typeof(short);
-				case FieldDataType.StringFixedLength:
-				case FieldDataType.StringVarLength:
+				case FieldDataType.Text:
+				case FieldDataType.LongText:
 					return nativeType == typeof(string);
 				case FieldDataType.DateTime:
 					return nativeType == typeof(DateTime);
@@ -647,17 +645,17 @@ namespace Syrofen.Domain.ModelingObjects
         {
 			switch (dataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					// A double gets 1.0 rather than 0.0 so that dividing by the field during
 					// validation does not divide by zero.
 					propValue.DoubleValue = 1.0;
 					break;
-				case FieldDataType.Enum:
+				case FieldDataType.Enumerated:
 				case FieldDataType.Integer:
 					propValue.IntValue = 0;
 					break;
-				case FieldDataType.StringVarLength:
-				case FieldDataType.StringFixedLength:
+				case FieldDataType.LongText:
+				case FieldDataType.Text:
 					propValue.StringValue = string.Empty;
 					break;
 				case FieldDataType.DateTime:

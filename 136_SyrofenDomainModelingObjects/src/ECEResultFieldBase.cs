@@ -226,13 +226,13 @@ namespace Syrofen.Domain.ModelingObjects
       {
          switch( fieldDataType )
          {
-            case FieldDataType.DataTypeDouble:
+            case FieldDataType.Real:
                return double.NaN;
-            case FieldDataType.DataTypeInteger:
+            case FieldDataType.Integer:
                return 0;
-            case FieldDataType.DataTypeBoolean:
+            case FieldDataType.Boolean:
                return false;
-            case FieldDataType.DataTypeElementID:
+            case FieldDataType.Referenced:
                return -1;
             default:
                return null;
@@ -250,7 +250,7 @@ namespace Syrofen.Domain.ModelingObjects
          if( timeStepIndex == -1 )
          {
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element( scenarioID );
-            double[] tsValues = scenario.ResultManager( NumericalEngineType.Name ).TimeSteps( TimeUnit.Second );
+            double[] tsValues = scenario.ResultManager( NumericalEngineType.Name ).TimeSteps( TimeUnit.Seconds );
             timeSteps = new int[tsValues.Length];
             for( int i=0; i<timeSteps.Length; i++ )
             {

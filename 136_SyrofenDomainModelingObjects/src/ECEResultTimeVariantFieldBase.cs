@@ -30,7 +30,7 @@ namespace Syrofen.Domain.ModelingObjects
          string numericalEngineTypeName = scenario.GetActiveNumericalEngineTypeName( "HmiScenarioResultRecord" );
 
          double[] timeSteps = 
-            scenario.ResultManager( numericalEngineTypeName ).TimeSteps( TimeUnit.Second );
+            scenario.ResultManager( numericalEngineTypeName ).TimeSteps( TimeUnit.Seconds );
 
          // Creates one element per time step, typed by the field data type. Index i is evaluated
          // at time step i.

@@ -119,7 +119,7 @@ namespace Syrofen.Domain.ModelingObjects
          IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element( scenarioID );
          // Statistics over time for one element use the step times in seconds from this field's
          // engine, paired with the converted values.
-         return StatisticsLibrary.GetStatisticValuesOverTime( scenario.ResultManager( NumericalEngineType.Name ).TimeSteps( TimeUnit.Second ),
+         return StatisticsLibrary.GetStatisticValuesOverTime( scenario.ResultManager( NumericalEngineType.Name ).TimeSteps( TimeUnit.Seconds ),
             GetValuesOverTime( elementID, scenarioID ), statTypes );
       }
 

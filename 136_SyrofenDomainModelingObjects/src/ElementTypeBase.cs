@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects
             // Labels of standard types are text keys when the connection is file based, so they
             // are translated through TextManager.
             if( IsStandardType && TypeDataBroker.Connection != null && 
-               TypeDataBroker.Connection.ConnectionMode == ConnectionMode.File )
+               TypeDataBroker.Connection.ConnectionMode == ConnectionMode.Default )
             {
                return TextManager.Current[label];
             }

@@ -129,7 +129,7 @@ namespace Syrofen.Domain.ModelingObjects
                 // is the parent field name and the member name, both lower-cased and joined by an
                 // underscore, so field "Material" and member "Steel" give "material_steel". A
                 // label written through the setter is then not what this getter returns.
-                if (IsStandardType && TypeDataBroker.Connection != null && TypeDataBroker.Connection.ConnectionMode == ConnectionMode.Library)
+                if (IsStandardType && TypeDataBroker.Connection != null && TypeDataBroker.Connection.ConnectionMode == ConnectionMode.Default)
                 {
                     string key = string.Format(CultureInfo.InvariantCulture, "{0}_{1}", ParentFieldType.Name.ToLowerInvariant(),
                                                              Name.ToLowerInvariant());

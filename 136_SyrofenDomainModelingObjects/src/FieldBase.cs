@@ -155,7 +155,7 @@ namespace Syrofen.Domain.ModelingObjects
                 var getValuesForIDs = this.GetValues();
                 // Double fields use a double-keyed dictionary type, so both dictionaries must be
                 // cast to the double form; every other type uses the object form.
-                if (FieldDataType == FieldDataType.Double)
+                if (FieldDataType == FieldDataType.Real)
                 {
                     var fieldValues = (IHmIDToDoubleDictionary)retval;
                     var fieldValuesAll = (IHmIDToDoubleDictionary)getValuesForIDs;

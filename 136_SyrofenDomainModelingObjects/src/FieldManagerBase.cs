@@ -6,7 +6,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Domain.ModelingObjects.HmiDataObjects;
 using Bentley.ECObjects.Instance;
 
 namespace Syrofen.Domain.ModelingObjects
@@ -54,7 +53,7 @@ namespace Syrofen.Domain.ModelingObjects
 
              // Only EC-language expressions can be parsed here. SQL result fields read through a
              // result data broker and never come through this path.
-             if (resultFieldType.ExpressionType != ExpressionType.ECLanguage)
+             if (resultFieldType.ExpressionType != ExpressionType.Expression)
              {
                  throw new ArgumentException();
              }
@@ -123,7 +122,7 @@ namespace Syrofen.Domain.ModelingObjects
                     // A new collection on each pass, so AddRange never grows a collection that
                     // belongs to the field manager.
                     FieldCollection sourceFields = ModelingElementFields(ModelingElementType
-                        .Unknown, 0);
+                        .All, 0);
 
                     sourceFields.AddRange(ModelingElementFields(ModelingElementType.DomainElement,
                                                                 supportedDomainElementTypeID));
@@ -137,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects
                     foreach (IField field in sourceFields)
                     {
                         //Skip unsupported types...
-                        if (field.FieldDataType == FieldDataType.ObjectReferenceCollection
+                        if (field.FieldDataType == FieldDataType.Collection
                             || field.FieldDataType == FieldDataType.Boolean)
                         {
                             continue;
@@ -239,27 +238,27 @@ namespace Syrofen.Domain.ModelingObjects
         {
             if (fieldType.IsTimeVariant)
             {
-                if (fieldType.ExpressionType == ExpressionType.SQLLanguage)
+                if (fieldType.ExpressionType == ExpressionType.None)
                 {
                     switch (fieldType.FieldDataType())
                     {
-                        case FieldDataType.Float:
+                        case FieldDataType.Real:
                             return new GenericResultTimeVariantUnitizedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                         case FieldDataType.Enumerated:
                             return new GenericResultTimeVariantEnumeratedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
-                        case FieldDataType.ObjectReference:
+                        case FieldDataType.Referenced:
                             return new GenericResultTimeVariantReferencedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
-                        case FieldDataType.ObjectReferenceCollection:
+                        case FieldDataType.Collection:
                             return new GenericResultTimeVariantCollectionField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                         default:
                             return new GenericResultTimeVariantField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                     }
                 }
-                else if (fieldType.ExpressionType == ExpressionType.ECLanguage)
+                else if (fieldType.ExpressionType == ExpressionType.Expression)
                 {
                     switch (fieldType.FieldDataType())
                     {
-                        case FieldDataType.Float:
+                        case FieldDataType.Real:
                             return new GenericECEResultTimeVariantUnitizedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, this);
                         case FieldDataType.Enumerated:
                             return new GenericECEResultTimeVariantEnumeratedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, this);
@@ -274,27 +273,27 @@ namespace Syrofen.Domain.ModelingObjects
             }
             else
             {
-                if (fieldType.ExpressionType == ExpressionType.SQLLanguage)
+                if (fieldType.ExpressionType == ExpressionType.None)
                 {
                     switch (fieldType.FieldDataType())
                     {
-                        case FieldDataType.Float:
+                        case FieldDataType.Real:
                             return new GenericResultNonTimeVariantUnitizedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                         case FieldDataType.Enumerated:
                             return new GenericResultNonTimeVariantEnumeratedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
-                        case FieldDataType.ObjectReference:
+                        case FieldDataType.Referenced:
                             return new GenericResultNonTimeVariantReferencedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
-                        case FieldDataType.ObjectReferenceCollection:
+                        case FieldDataType.Collection:
                             return new GenericNonResultTimeVariantCollectionField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                         default:
                             return new GenericResultNonTimeVariantField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
                     }
                 }
-                else if (fieldType.ExpressionType == ExpressionType.ECLanguage)
+                else if (fieldType.ExpressionType == ExpressionType.Expression)
                 {
                     switch (fieldType.FieldDataType())
                     {
-                        case FieldDataType.Float:
+                        case FieldDataType.Real:
                             return new GenericECEResultNonTimeVariantUnitizedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, this);
                         case FieldDataType.Enumerated:
                             return new GenericECEResultNonTimeVariantEnumeratedField(domainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, this);
@@ -329,7 +328,7 @@ namespace Syrofen.Domain.ModelingObjects
                     break;
                 case ModelingElementType.DomainElement: returnValue = DataConnection.DomainElementManagerDataBroker(elementTypeID);
                     break;
-                case ModelingElementType.Prototype: returnValue = DataConnection.PrototypeDomainElementManagerDataBroker(elementTypeID);
+                case ModelingElementType.PrototypeDomainElement: returnValue = DataConnection.PrototypeDomainElementManagerDataBroker(elementTypeID);
                     break;
                 case ModelingElementType.Scenario: returnValue = DataConnection.ScenarioManagerDataBroker;
                     break;
@@ -351,7 +350,7 @@ namespace Syrofen.Domain.ModelingObjects
             // Enumerated and Integer share the enumerated support-element field class.
             switch ( attributeType.FieldDataType() )
             {
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                         return new GenericSupportElementUnitizedField(
                                 domainDataSet,
                                 attributeType,
@@ -363,13 +362,13 @@ namespace Syrofen.Domain.ModelingObjects
                                 attributeType,
                                 supportElementManagerDataBroker);
                         
-                case FieldDataType.ObjectReference:
+                case FieldDataType.Referenced:
                         return new GenericSupportElementReferenceField(
                                 domainDataSet,
                                 attributeType,
                                 supportElementManagerDataBroker);
                        
-                case FieldDataType.ObjectReferenceCollection:
+                case FieldDataType.Collection:
                         return new GenericSupportElementCollectionField(
                                 domainDataSet, 
                                 attributeType,
@@ -409,12 +408,12 @@ namespace Syrofen.Domain.ModelingObjects
                     switch (deType.DomainElementShapeType())
                     {
                         case DomainElementShapeType.Point:
-                        case DomainElementShapeType.SinglePoint:
+                        case DomainElementShapeType.DirectedNode:
                             return new GeometryPointField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
                         case DomainElementShapeType.Polygon:
                             return new GeometryPolygonField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
                         case DomainElementShapeType.Polyline:
-                        case DomainElementShapeType.Labeled:
+                        case DomainElementShapeType.Lateral:
                             return new GeometryPolylineField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
                         case DomainElementShapeType.ReferenceNode:
                             return new GeometryPointReferenceNodeField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
@@ -475,7 +474,7 @@ namespace Syrofen.Domain.ModelingObjects
                 // Float read-only fields get a read-only unitized class. In the default branch,
                 // read-only is tested before SignedLinearValue, so a read-only SignedLinearValue
                 // field gets the generic read-only class.
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                     {   
                         if (attributeType.IsReadOnly)
                             return new GenericDomainElementUnitizedReadOnlyField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
@@ -485,14 +484,14 @@ namespace Syrofen.Domain.ModelingObjects
                 case FieldDataType.Boolean:
                     return new GenericDomainElementBinaryField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
-                case FieldDataType.ObjectReference:
+                case FieldDataType.Referenced:
                     return new GenericDomainElementReferenceField (
                                 domainDataSet,
                                 attributeType,
                                 deType,
                                 alternativeRecordDataBroker);
 
-                case FieldDataType.ObjectReferenceCollection:
+                case FieldDataType.Collection:
                     return new GenericDomainElementCollectionField (
                                 domainDataSet, 
                                 attributeType,
@@ -513,7 +512,7 @@ namespace Syrofen.Domain.ModelingObjects
                     if (attributeType.IsReadOnly)
                         return new GenericDomainElementReadOnlyField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
-                    if (attributeType.FieldDataType() == FieldDataType.SignedLinearValue)
+                    if (attributeType.FieldDataType() == FieldDataType.Integer)
                         return new GenericDomainElementIntegerField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
                     return new GenericDomainElementField (
@@ -546,12 +545,12 @@ namespace Syrofen.Domain.ModelingObjects
                         switch (deType.DomainElementShapeType())
                         {
                             case DomainElementShapeType.Point:
-                            case DomainElementShapeType.SinglePoint:
+                            case DomainElementShapeType.DirectedNode:
                                 return new GenericGeometryPointAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
                             case DomainElementShapeType.Polygon:
                                 return new GenericGeometryPolygonAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
                             case DomainElementShapeType.Polyline:
-                            case DomainElementShapeType.Labeled:
+                            case DomainElementShapeType.Lateral:
                                 return new GenericGeometryPolylineAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
                             case DomainElementShapeType.ReferenceNode:
                                 return new GeometryPointReferenceNodeAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
@@ -566,7 +565,7 @@ namespace Syrofen.Domain.ModelingObjects
 
             switch (fieldType.FieldDataType())
             {
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                     {
                         if (fieldType.IsReadOnly)
                             return new GenericAlternativeUnitizedReadOnlyField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
@@ -576,14 +575,14 @@ namespace Syrofen.Domain.ModelingObjects
                 case FieldDataType.Boolean:
                     return new GenericDomainBinaryAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
 
-                case FieldDataType.ObjectReference:
+                case FieldDataType.Referenced:
                     return new GenericDomainElementReferenceAlternativeField(
                                 domainDataSet,
                                 fieldType,
                                 deType,
                                 alternativeRecordDataBroker);
 
-                case FieldDataType.ObjectReferenceCollection:
+                case FieldDataType.Collection:
                     return new GenericDomainElementCollectionAlternativeField (
                                 domainDataSet, 
                                 fieldType,
@@ -607,7 +606,7 @@ namespace Syrofen.Domain.ModelingObjects
                         if (fieldType.Name == "IsLocal")
                             return new GenericIsLocalAlternativeRecordField(DomainDataSet, deType, fieldType, alternativeRecordDataBroker);
 
-                        if (fieldType.FieldDataType() == FieldDataType.SignedLinearValue)
+                        if (fieldType.FieldDataType() == FieldDataType.Integer)
                             return new GenericDomainElementAlternativeIntegerField (DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
 
                         return new GenericDomainElementAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
@@ -627,9 +626,9 @@ namespace Syrofen.Domain.ModelingObjects
         {
             switch (fieldType.FieldDataType())
             {
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                     return new GenericSystemRecordUnitizedField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);
-                case FieldDataType.ObjectReferenceCollection:
+                case FieldDataType.Collection:
                     return new GenericSystemRecordCollectionField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);
                 case FieldDataType.Enumerated:
                     return new GenericSystemRecordEnumeratedField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);
@@ -654,7 +653,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             switch (fieldType.FieldDataType())
             {
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                     return new GenericDomainDataSetEditUnitizedField(domainDataSet, fieldType, dataSetDataBroker);
                 case FieldDataType.Enumerated:
                     return new GenericDomainDataSetEditEnumeratedField(domainDataSet, fieldType, dataSetDataBroker);
@@ -678,7 +677,7 @@ namespace Syrofen.Domain.ModelingObjects
 
             switch (fieldType.FieldDataType())
             {
-                case FieldDataType.Float: 
+                case FieldDataType.Real: 
                    return new GenericModelingElementUnitizedField(DomainDataSet, fieldType, modelingElementManagerDataBroker);
 
                 case FieldDataType.Enumerated:
@@ -686,10 +685,10 @@ namespace Syrofen.Domain.ModelingObjects
                    return new GenericModelingElementEnumeratedField(DomainDataSet, fieldType, modelingElementManagerDataBroker);
                 
 
-                case FieldDataType.ObjectReferenceCollection:
+                case FieldDataType.Collection:
                    return new GenericModelingElementCollectionField(domainDataSet, fieldType, modelingElementManagerDataBroker);
                 
-                case FieldDataType.ObjectReference:
+                case FieldDataType.Referenced:
                    return new GenericModelingElementReferenceField(domainDataSet, fieldType, modelingElementManagerDataBroker);
 
                    
@@ -726,24 +725,24 @@ namespace Syrofen.Domain.ModelingObjects
                 case "HMIModelingElementGISIDsCount":
                 case "GISIDs":
                 case "SelectionSetElementIDs":
-                     return NewModelingElementField(meType.ModelingElementFieldType(name),
+                     return NewModelingElementField((IModelingElementFieldType)meType.ModelingElementFieldType(name),
                                                                        ModelingElementManagerDataBroker(type, elementTypeID));
             }
 
             IModelingElementFieldType fieldType;
             if (type == ModelingElementType.DomainElement)
             {
-                fieldType = DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID).FieldType(name);
+                fieldType = (IModelingElementFieldType)((IModelingElementType)DomainDataSet.DomainDataSetType().DomainElementType(elementTypeID)).FieldType(name);
             }
-            else if (type == ModelingElementType.NumericalEngineResult)
+            else if (type == ModelingElementType.CalculationOptions)
             {
                 // This is for fields that are CalculationOptions
-                fieldType = DomainDataSet.DomainDataSetType().NumericalEngineType(DataConnection.NumericalEngineTypeDataBroker.GetName(
+                fieldType = (IModelingElementFieldType)DomainDataSet.DomainDataSetType().NumericalEngineType(DataConnection.NumericalEngineTypeDataBroker.GetName(
                     elementTypeID)).CalculationOptionsFieldType(name);
             }
             else
             {
-                fieldType = meType.ModelingElementFieldType(name);
+                fieldType = (IModelingElementFieldType)meType.ModelingElementFieldType(name);
             }
             return NewModelingElementField(fieldType,
                                            ModelingElementManagerDataBroker(type, elementTypeID));
@@ -1028,7 +1027,7 @@ namespace Syrofen.Domain.ModelingObjects
             // only.
             if (alternativeType.Name == "HmiDataSetGeometry")
             {
-                if (domainElementType.DomainElementShapeType() == DomainElementShapeType.SinglePoint || domainElementType.DomainElementShapeType() == DomainElementShapeType.Point || domainElementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
+                if (domainElementType.DomainElementShapeType() == DomainElementShapeType.DirectedNode || domainElementType.DomainElementShapeType() == DomainElementShapeType.Point || domainElementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
                 {
                     returnValue.Add(AlternativeField("HMIGeometryXCoordinate", "HmiDataSetGeometry", domainElementType.Name, alternativeID));
                     returnValue.Add(AlternativeField("HMIGeometryYCoordinate", "HmiDataSetGeometry", domainElementType.Name, alternativeID));
@@ -1160,7 +1159,7 @@ namespace Syrofen.Domain.ModelingObjects
             {
                 IResultFieldType fieldType = (IResultFieldType)fieldTypes[i];
 
-                if (resultRecordDataBroker != null || fieldType.ExpressionType != ExpressionType.SQLLanguage)
+                if (resultRecordDataBroker != null || fieldType.ExpressionType != ExpressionType.None)
                 {
                     returnValue.Add(NewResultField(fieldType, numericalEngineType, resultRecordType, resultRecordDataBroker
                         ));
@@ -1373,7 +1372,7 @@ namespace Syrofen.Domain.ModelingObjects
                 // schema fields. The name comes from the derived type.
                 if (alternativeType.Name == "HmiDataSetGeometry")
                 {
-                    if (domainElementType.DomainElementShapeType() == DomainElementShapeType.SinglePoint || domainElementType.DomainElementShapeType() == DomainElementShapeType.Point || domainElementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
+                    if (domainElementType.DomainElementShapeType() == DomainElementShapeType.DirectedNode || domainElementType.DomainElementShapeType() == DomainElementShapeType.Point || domainElementType.DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
                     {
                         string domainElementTypeName = DataConnection.DomainElementTypeDataBroker.GetName(domainElementTypeIDToUse);
                         returnValue.Add(DomainElementField("HMIGeometryXCoordinate", "HmiDataSetGeometry", domainElementTypeName));

@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects
         }
 
         /// <summary>
-        /// Maps the stored data type to a CLR type. Integer and short integer both map to int. A
+        /// Maps the stored data type to a CLR type. Integer, enumerated and referenced map to int. A
         /// long binary field stores a type name, and Type.GetType is called with throwOnError true
         /// and case-sensitive matching, so a name that cannot be resolved throws. With no stored
         /// name it returns null. Any data type not listed throws.
@@ -78,26 +78,27 @@ namespace Syrofen.Domain.ModelingObjects
             FieldDataType fieldDataType = FieldTypeDataBroker.GetFieldDataType(Id);
             switch (fieldDataType)
             {
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_Integer:
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_ShortInteger:
+                case Syrofen.Support.Support.FieldDataType.Integer:
+                case Syrofen.Support.Support.FieldDataType.Enumerated:
+                case Syrofen.Support.Support.FieldDataType.Referenced:
                     return typeof(int);
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_Real:
+                case Syrofen.Support.Support.FieldDataType.Real:
                     return typeof(double);
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_YesNo:
+                case Syrofen.Support.Support.FieldDataType.Boolean:
                     return typeof(bool);
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_DateTime:
+                case Syrofen.Support.Support.FieldDataType.DateTime:
                     return typeof(DateTime);
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_ShortString:
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_LongString:
+                case Syrofen.Support.Support.FieldDataType.Text:
+                case Syrofen.Support.Support.FieldDataType.LongText:
                     return typeof(string);
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_LongBinary:
+                case Syrofen.Support.Support.FieldDataType.LongBinary:
                     string typeName = FieldTypeDataBroker.GetType(Id);
                     if (!(String.IsNullOrEmpty(typeName)))
                     {
                         return System.Type.GetType(typeName, true, false);
                     }
                     return null;
-                case Syrofen.Support.Support.FieldDataType.DIFieldType_Collection:
+                case Syrofen.Support.Support.FieldDataType.Collection:
                     return typeof(ICollectionFieldListManager);
                 default:
                     throw new Exception(TextManager.Current["ex_UnsupportedFieldDataType"]);
@@ -109,7 +110,7 @@ namespace Syrofen.Domain.ModelingObjects
             // The check reads the stored data type, so set the data type to long binary before
             // setting the system type. A null type throws NullReferenceException when its
             // assembly-qualified name is read.
-            if (FieldDataType() != Syrofen.Support.Support.FieldDataType.DIFieldType_LongBinary)
+            if (FieldDataType() != Syrofen.Support.Support.FieldDataType.LongBinary)
             {
                 throw new NotSupportedException(TextManager.Current["ex_CantSetSystemTypeForNonLongBinaryAttribute"]);
             }
@@ -145,33 +146,33 @@ namespace Syrofen.Domain.ModelingObjects
         /// </summary>
         public virtual void SetReferenceElementType(IElementType elementType)
         {
-            ReferencedElementType referenceType = ReferencedElementType.RET_NoReference;
+            ReferencedElementType referenceType = ReferencedElementType.None;
             int elementTypeID = 0;
 
             if (elementType is ISupportElementType)
             {
-                referenceType = ReferencedElementType.RET_SupportElement;
+                referenceType = ReferencedElementType.SupportElement;
                 elementTypeID = ((ISupportElementType)elementType).Id;
             }
             else if (elementType is IDomainElementType)
             {
-                referenceType = ReferencedElementType.RET_DomainElement;
+                referenceType = ReferencedElementType.DomainElement;
                 elementTypeID = ((IDomainElementType)elementType).Id;
             }
             else if (elementType is IAlternativeType)
             {
-                referenceType = ReferencedElementType.RET_AlternativeType;
+                referenceType = ReferencedElementType.Alternative;
                 elementTypeID = ((IAlternativeType)elementType).Id;
             }
             else if (elementType is IStandardModelingElementType)
             {
                 switch (((IStandardModelingElementType)elementType).ModelingElementType)
                 {
-                    case ModelingElementType.MET_Collection:
-                        referenceType = ReferencedElementType.RET_ModelingElementType_Collection;
+                    case ModelingElementType.SelectionSet:
+                        referenceType = ReferencedElementType.SelectionSet;
                         break;
-                    case ModelingElementType.MET_Scenario:
-                        referenceType = ReferencedElementType.RET_ModelingElementType_Scenario;
+                    case ModelingElementType.Scenario:
+                        referenceType = ReferencedElementType.Scenario;
                         break;
                 }
             }
@@ -197,18 +198,18 @@ namespace Syrofen.Domain.ModelingObjects
             
             switch (elementType)
             {
-                case ReferencedElementType.RET_SupportElement:
+                case ReferencedElementType.SupportElement:
                     return DomainDataSetType.SupportElementType(FieldTypeDataBroker.GetReferencedTypeId(Id));
-                case ReferencedElementType.RET_DomainElement:
+                case ReferencedElementType.DomainElement:
                     int datasetTypeId = FieldTypeDataBroker.GetReferencedTypeId(Id);
                     return datasetTypeId == 0 ? null : DomainDataSetType.DomainElementType(datasetTypeId);
-                case ReferencedElementType.RET_AlternativeType:
+                case ReferencedElementType.Alternative:
                     return DomainDataSetType.AlternativeType(FieldTypeDataBroker.GetReferencedTypeId(Id));
-                case ReferencedElementType.RET_ModelingElementType_Collection:
-                    return DomainDataSetType.ModelingElementType(ModelingElementType.MET_Collection);
-                case ReferencedElementType.RET_ModelingElementType_Scenario:
-                    return DomainDataSetType.ModelingElementType(ModelingElementType.MET_Scenario);
-                case ReferencedElementType.RET_NoReference:
+                case ReferencedElementType.SelectionSet:
+                    return DomainDataSetType.ModelingElementType(ModelingElementType.SelectionSet);
+                case ReferencedElementType.Scenario:
+                    return DomainDataSetType.ModelingElementType(ModelingElementType.Scenario);
+                case ReferencedElementType.None:
                     return null;
                 default:
                     throw new IndexOutOfRangeException();
@@ -244,7 +245,7 @@ namespace Syrofen.Domain.ModelingObjects
         /// </summary>
         public virtual IFieldType AddCollectionFieldType(string name, FieldDataType type)
         {
-            if (type == Syrofen.Support.Support.FieldDataType.DIFieldType_Collection)
+            if (type == Syrofen.Support.Support.FieldDataType.Collection)
             {
                 throw new ApplicationException(TextManager.Current["ex_NestedCollectionsNotSupported"]);
             }
@@ -605,12 +606,12 @@ namespace Syrofen.Domain.ModelingObjects
                 // kind throws.
                 switch ((ModelingElementType)elementTypes[i].Key)
                 {
-                    case ModelingElementType.MET_DomainElement:
+                    case ModelingElementType.DomainElement:
                         {
                             associatedActionElementTypes.Add(DomainDataSetType.DomainElementType(elementTypes[i].Value));
                             break;
                         }
-                    case ModelingElementType.MET_SupportElement:
+                    case ModelingElementType.SupportElement:
                         {
                             associatedActionElementTypes.Add(DomainDataSetType.SupportElementType(elementTypes[i].Value));
                             break;
@@ -655,11 +656,11 @@ namespace Syrofen.Domain.ModelingObjects
                     // SetReferenceElementType. Any other element type throws.
                     if (elementType is IDomainElementType)
                     {
-                        modelingElementType = ModelingElementType.MET_DomainElement;
+                        modelingElementType = ModelingElementType.DomainElement;
                     }
                     else if (elementType is ISupportElementType)
                     {
-                        modelingElementType = ModelingElementType.MET_SupportElement;
+                        modelingElementType = ModelingElementType.SupportElement;
                     }
                     else
                     {

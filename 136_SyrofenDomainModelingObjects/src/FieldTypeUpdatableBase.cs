@@ -13,6 +13,14 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		public abstract void SetName(string newName);
 
+		/// <summary>
+		/// A field type keeps the id it was made with: its values are stored under it.
+		/// </summary>
+		public virtual void SetId(int newId)
+		{
+			throw new System.NotSupportedException();
+		}
+
 		#region constructor
 		public FieldTypeUpdatableBase(int id, IFieldTypeDataBroker dataBroker, IEnumeratedTypeMember parentEnumeratedTypeMember, IFieldType parentCollectionFieldType)
 			: base(id, dataBroker, parentEnumeratedTypeMember, parentCollectionFieldType)

@@ -4,6 +4,7 @@ using System.Globalization;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain.DataObjects;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 namespace Syrofen.Domain.ModelingObjects
 {
 	/// <summary>
@@ -207,7 +208,7 @@ namespace Syrofen.Domain.ModelingObjects
 								{
 									resultFieldsInSQLCount++;
 								}
-								tempUniqueFilterContextCollection.Add(field, ComparisonOperator.Never, DBNull.Value);
+								tempUniqueFilterContextCollection.Add(field, ComparisonOperator.NoOperator, DBNull.Value);
 								usedFields[field.Name] = true;
 							}
 							if (field.Name == "ElementID")

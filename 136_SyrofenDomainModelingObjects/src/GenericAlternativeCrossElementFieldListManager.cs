@@ -19,16 +19,16 @@ namespace Syrofen.Domain.ModelingObjects
             switch (fieldType.FieldDataType())
             {
                 // Double values get the unit-aware field, so they carry units.
-                case Syrofen.Support.Support.FieldDataType.Double:
+                case Syrofen.Support.Support.FieldDataType.Real:
                     return new GenericCrossElementUnitizedField(DomainDataSet, fieldType, CrossElementFieldListManagerDataBroker);
 
                 // Path fields must be matched before the default branch, or they would silently
                 // become plain fields; here they throw NotSupportedException instead, so this
                 // manager never creates a Path field.
-                case Support.Support.FieldDataType.Path:
+                case Support.Support.FieldDataType.Collection:
                     throw new System.NotSupportedException();
 
-                case Syrofen.Support.Support.FieldDataType.Enumerable:
+                case Syrofen.Support.Support.FieldDataType.Enumerated:
                     return new GenericCrossElementEnumeratedField(DomainDataSet, fieldType, CrossElementFieldListManagerDataBroker);
 
                 // Every data type not matched above gets a plain field without units.

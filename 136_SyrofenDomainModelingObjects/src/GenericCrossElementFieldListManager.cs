@@ -27,13 +27,13 @@ namespace Syrofen.Domain.ModelingObjects
 			// that expose units or members. Every other type gets the plain cross-element field.
 			switch (fieldType.FieldDataType())
 			{
-				case FieldDataType.ModelingUnit:
+				case FieldDataType.Real:
 					return new GenericCrossElementUnitizedField(DomainDataSet, fieldType, CrossElementFieldListManagerDataBroker);
 				// Element map fields throw NotSupportedException instead of falling back to the
 				// plain field, so callers must not request one from this manager.
-				case FieldDataType.ElementMap:
+				case FieldDataType.Collection:
 					throw new NotSupportedException();
-				case FieldDataType.EnumeratedType:
+				case FieldDataType.Enumerated:
 					return new GenericCrossElementEnumeratedField(DomainDataSet, fieldType, CrossElementFieldListManagerDataBroker);
 				default:
 					return new GenericCrossElementField(DomainDataSet, fieldType, CrossElementFieldListManagerDataBroker);

@@ -102,12 +102,12 @@ namespace Syrofen.Domain.ModelingObjects
                 // Only the Access connection takes a password and workspace credentials; both
                 // branches cast the properties directly, so each must be present and of the right
                 // type.
-                case ConnectionType.Dao:
+                case ConnectionType.Jet4pt0:
                     var daoDataSet = new DaoGenericDataConnection();
                     daoDataSet.FileName = (string)GetConnectionProperty(ConnectionProperty.FileName);
-                    daoDataSet.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DaoDatabasePassword);
-                    daoDataSet.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspaceUserName);
-                    daoDataSet.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspacePassword);
+                    daoDataSet.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword);
+                    daoDataSet.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName);
+                    daoDataSet.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword);
                     daoDataSet.ShouldUpdateCounters = (bool)GetConnectionProperty(ConnectionProperty.ShouldUpdateCounters);
                     daoDataSet.EnableSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.EnableSchemaUpdate);
                     daoDataSet.EnableCoreSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.EnableCoreSchemaUpdate);
@@ -188,8 +188,8 @@ namespace Syrofen.Domain.ModelingObjects
 
         protected override void HandleReloadingCurrentSchemaVersion(object sender, EventArgs e)
         {
-            // UI metadata is reloaded only for read-only connections.
-            if (DataConnection.ConnectionMode != ConnectionMode.Read)
+            // UI metadata is reloaded only for connections in the default (not schema-edit) mode.
+            if (DataConnection.ConnectionMode != ConnectionMode.Default)
             {
                 return;
             }
@@ -250,13 +250,12 @@ namespace Syrofen.Domain.ModelingObjects
 
         public static string DefaultExpectedSchemaVersionFileName(ConnectionType connectionType)
         {
-            // The calling assembly's code base is a file URI; the text after "///" is kept as a
-            // local path.
+            // The calling assembly's code base is a file URI; its local path is kept.
             var dataSourceAssemblyCodeBase = Assembly.GetCallingAssembly().CodeBase;
             
             if(dataSourceAssemblyCodeBase != null)
             {
-                dataSourceAssemblyCodeBase = dataSourceAssemblyCodeBase.Substring(dataSourceAssemblyCodeBase.IndexOf(@"///") + @"///".Length);
+                dataSourceAssemblyCodeBase = new Uri(dataSourceAssemblyCodeBase).LocalPath;
             }
             else
             {
@@ -265,7 +264,7 @@ namespace Syrofen.Domain.ModelingObjects
             
             // Access uses "Syrofen.Domain.SchemaVersion.bin"; any other type adds its name, e.g.
             // "Syrofen.Domain.SchemaVersion.Sqlite.bin".
-            string expectedSchemaVersionFileName = "Syrofen.Domain.SchemaVersion." + (connectionType == ConnectionType.Dao ? "" : connectionType.ToString() + ".") + "bin";
+            string expectedSchemaVersionFileName = "Syrofen.Domain.SchemaVersion." + (connectionType == ConnectionType.Jet4pt0 ? "" : connectionType.ToString() + ".") + "bin";
             return Path.Combine(Path.GetDirectoryName(dataSourceAssemblyCodeBase), expectedSchemaVersionFileName);
         }
     }

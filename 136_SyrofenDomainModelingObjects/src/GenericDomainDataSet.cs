@@ -1,4 +1,5 @@
 using Syrofen.Domain.DataObjects;
+using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.ModelingObjects
 {
@@ -68,6 +69,12 @@ namespace Syrofen.Domain.ModelingObjects
         #region Template Methods
 
         protected override IFieldType NewFieldType(int id) { throw new System.NotSupportedException(); }
+
+        public override IFieldType AddFieldType(string name, FieldDataType type) { throw new System.NotSupportedException(); }
+
+        public override IFieldType AddCollectionFieldType(string name, bool serializeAsBinary) { throw new System.NotSupportedException(); }
+
+        public override IFieldType GetFieldTypeNamed(string name) { throw new System.NotSupportedException(); }
 
         #endregion Template Methods
     }

@@ -20,8 +20,8 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Both narrow and wide string types are accepted, because the ciphertext is stored as
 			// a string.
-			if (attributeType.FieldDataType() != FieldDataType.String
-				&& attributeType.FieldDataType() != FieldDataType.WideString)
+			if (attributeType.FieldDataType() != FieldDataType.Text
+				&& attributeType.FieldDataType() != FieldDataType.LongText)
 			{
 				throw new Exception("ConnectionStringField: attributeType must be a string type.");
 			}

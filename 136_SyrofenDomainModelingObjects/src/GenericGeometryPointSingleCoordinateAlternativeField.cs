@@ -56,7 +56,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             // The field found under these names must be a GeometryPointFieldBase, or the cast
             // throws.
-            return (GeometryPointFieldBase)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", "HmiDataSetGeometry", DomainElementType.Name);
+            return (GeometryPointFieldBase)DomainDataSet.FieldManager.AlternativeField("HMIGeometry", "HmiDataSetGeometry", DomainElementType.Name, 0);
         }
         #endregion
     }

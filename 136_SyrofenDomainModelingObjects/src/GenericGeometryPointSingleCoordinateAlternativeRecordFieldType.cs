@@ -172,7 +172,7 @@ namespace Syrofen.Domain.ModelingObjects
 
     public ReferenceCardinality GetReferenceCardinality()
     {
-      return ReferenceCardinality.Single;
+      return ReferenceCardinality.OneToOne;
     }
 
     public void SetReferenceElementType(IElementType elementType)
@@ -225,7 +225,7 @@ namespace Syrofen.Domain.ModelingObjects
     UnitConversionManager.UnitIndex IFieldType.StorageUnit()
     {
       //Returning Unkown since default value should always be a double.
-      return UnitConversionManager.UnitIndex.UnknownUnits;
+      return UnitConversionManager.UnitIndex.None;
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ namespace Syrofen.Domain.ModelingObjects
 
     public FieldDataType FieldDataType()
     {
-      return FieldDataType.Double;
+      return Syrofen.Support.Support.FieldDataType.Real;
     }
 
     #region Name and Label

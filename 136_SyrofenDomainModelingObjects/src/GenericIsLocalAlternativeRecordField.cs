@@ -1,7 +1,6 @@
 using System.Collections;
 
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Filters;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 

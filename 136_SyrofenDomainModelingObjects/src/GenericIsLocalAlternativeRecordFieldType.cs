@@ -58,7 +58,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		public ReferenceCardinality GetReferenceCardinality()
 		{
-			return Syrofen.Domain.ReferenceCardinality.None;
+			return Syrofen.Domain.ReferenceCardinality.OneToMany;
 		}
 
 		public void SetReferenceElementType( IElementType elementType )
@@ -188,7 +188,7 @@ namespace Syrofen.Domain.ModelingObjects
 			throw new NotSupportedException();
 		}
 
-		public void FieldDataType( Support.FieldDataType type )
+		public void FieldDataType( Syrofen.Support.Support.FieldDataType type )
 		{
 			throw new NotSupportedException();
 		}
@@ -197,7 +197,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Always Boolean, matching the default value true above. Changing one without the
 			// other would give a default of the wrong type.
-			return Support.FieldDataType.Boolean;
+			return Syrofen.Support.Support.FieldDataType.Boolean;
 		}
 
 		public IElementType GetReferenceElementType()

@@ -4,8 +4,6 @@ namespace Syrofen.Domain.ModelingObjects
     using Syrofen.Support.User;
     using Syrofen.Domain;
     using Syrofen.Domain.DataObjects;
-    using Syrofen.Domain.Utilities;
-    using Syrofen.Domain.ModelingObjects.UtilityClasses;
 
     /// <summary>
     /// Lateral field with no unit conversion. Reading and writing are left to LateralFieldBase.

@@ -5,7 +5,6 @@ namespace Syrofen.Domain.ModelingObjects
 
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
-    using Syrofen.Domain.ModelingObjects.ClassMembers;
     using Syrofen.Domain.DataObjects;
 
     /// <summary>

@@ -2,10 +2,8 @@ namespace Syrofen.Domain.ModelingObjects
 {
     using Syrofen.Support.Support;
     using Syrofen.Support.User;
-    using Syrofen.Support.Utilities;
     using Syrofen.Domain;
     using Syrofen.Domain.DataObjects;
-    using Syrofen.Domain.ModelingObjects.ClassMembers;
 
     /// <summary>
     /// Editable field whose choice values come from the enumerated members of its field type.

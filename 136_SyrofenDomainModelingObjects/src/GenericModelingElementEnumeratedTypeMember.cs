@@ -39,7 +39,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// Names are validated before anything is written, so an invalid name throws
 		/// ArgumentException and adds nothing.
 		/// </summary>
-		public override IFieldType AddFieldType( string name, Support.FieldDataType type )
+		public override IFieldType AddFieldType( string name, Syrofen.Support.Support.FieldDataType type )
 		{
 			if( !ModelingElementFieldTypeDataBroker.IsValidName( name ) )
 			{
@@ -58,7 +58,7 @@ namespace Syrofen.Domain.ModelingObjects
 			bool serializeAsBinary )
 		{
 			return NewFieldType( ModelingElementFieldTypeDataBroker.AddEnumeratedMemberFieldType( name,
-				Support.FieldDataType.Set, ModelingElementType, ElementTypeID, Id, ( ParentFieldType.IsCollectionMemberField ) ?
+				Syrofen.Support.Support.FieldDataType.Collection, ModelingElementType, ElementTypeID, Id, ( ParentFieldType.IsCollectionMemberField ) ?
 				ParentFieldType.ParentCollectionFieldType.Id : 0, serializeAsBinary ) );
 		}
 
@@ -79,7 +79,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			ModelingElementType type = ModelingElementFieldTypeDataBroker.ModelingElementType( id );
 
-			if( type == ModelingElementType.Options )
+			if( type == ModelingElementType.CalculationOptions )
 			{
 				return new CalculationOptionsFieldType( id, ModelingElementFieldTypeDataBroker,
 					IModelingElementType, this, ParentFieldType.ParentCollectionFieldType );

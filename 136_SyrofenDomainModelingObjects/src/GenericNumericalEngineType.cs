@@ -24,7 +24,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             ModelingElementType type = ModelingElementFieldTypeDataBroker.ModelingElementType( fieldTypeId );
 
-			if( type == ModelingElementType.Options )
+			if( type == ModelingElementType.CalculationOptions )
 			{
 				return new CalculationOptionsFieldType( fieldTypeId, ModelingElementFieldTypeDataBroker,
 					this, parentEnumeratedTypeMember, parentCollectionFieldType );

@@ -27,13 +27,13 @@ namespace Syrofen.Domain.ModelingObjects
         {
             switch (fieldType.FieldDataType())
             {
-                case Syrofen.Support.Support.FieldDataType.Unitized:
+                case Syrofen.Support.Support.FieldDataType.Real:
                     return new GenericCollectionUnitizedField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);
 
                 case Syrofen.Support.Support.FieldDataType.Enumerated:
                     return new GenericCollectionEnumeratedField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);
 
-                case Syrofen.Support.Support.FieldDataType.Reference:
+                case Syrofen.Support.Support.FieldDataType.Referenced:
                     return new GenericCollectionReferenceField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);
 
                 // A nested collection needs the sibling count field, named by the field type name

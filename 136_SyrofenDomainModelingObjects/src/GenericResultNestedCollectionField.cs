@@ -3,7 +3,6 @@ using System.Data;
 using Syrofen.Domain.DataObjects;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Domain.ModelingObjects
 {

@@ -29,7 +29,7 @@ namespace Syrofen.Domain.ModelingObjects
     {
       // Same parent-collection rule as AddFieldType, but the name is not validated here and the
       // data type is always DomainElementCollection.
-      return NewFieldType(SystemRecordFieldTypeDataBroker.AddEnumeratedMemberFieldType(name, AlternativeTypeID, FieldDataType.DomainElementCollection, Id, ParentFieldType.IsCollectionMemberField ? ParentFieldType.ParentCollectionFieldType.Id : 0, serializeAsBinary));
+      return NewFieldType(SystemRecordFieldTypeDataBroker.AddEnumeratedMemberFieldType(name, AlternativeTypeID, FieldDataType.Collection, Id, ParentFieldType.IsCollectionMemberField ? ParentFieldType.ParentCollectionFieldType.Id : 0, serializeAsBinary));
     }
 
     public override IFieldType GetFieldTypeNamed(string name)

@@ -20,12 +20,12 @@ namespace Syrofen.Domain.ModelingObjects
       switch (shapeType)
       {
         // Feature points and skeletons share the point record.
-        case DomainElementShapeType.FeaturePoint:
+        case DomainElementShapeType.DirectedNode:
         case DomainElementShapeType.Point:
-        case DomainElementShapeType.Skeleton:
+        case DomainElementShapeType.ReferenceNode:
           return new GeometryPointAlternativeRecord(this, DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, domainElementTypeID), domainElementTypeID);
-        case DomainElementShapeType.FeatureLine:
-        case DomainElementShapeType.PolyLine:
+        case DomainElementShapeType.Lateral:
+        case DomainElementShapeType.Polyline:
           return new GeometryPolylineAlternativeRecord(this, DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, domainElementTypeID), domainElementTypeID);
         case DomainElementShapeType.Polygon:
           return new GeometryPolygonAlternativeRecord(this, DataConnection.AlternativeRecordDataBroker(AlternativeTypeID, domainElementTypeID), domainElementTypeID);

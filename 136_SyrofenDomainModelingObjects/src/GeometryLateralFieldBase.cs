@@ -99,7 +99,7 @@ namespace Syrofen.Domain.ModelingObjects
 				DomainElementShapeType shapeType;
 				int referencedElementID = StartElementID(elementID, out shapeType);
 
-				if (referencedElementID != 0 && shapeType == DomainElementShapeType.Link)
+				if (referencedElementID != 0 && shapeType == DomainElementShapeType.Polyline)
 				{
 					IEditField editField = (IEditField) DomainDataSet.FieldManager.DomainElementField("HMIGeometry", AlternativeType.Id, DomainElementType.Id);
 					GeometryPoint[] myPoints = (GeometryPoint[]) editField.GetValue(elementID);
@@ -138,7 +138,7 @@ namespace Syrofen.Domain.ModelingObjects
 				DomainElementShapeType shapeType;
 				int referencedElementID = StopElementID(elementID, out shapeType);
 
-				if (referencedElementID != 0 && shapeType == DomainElementShapeType.Link)
+				if (referencedElementID != 0 && shapeType == DomainElementShapeType.Polyline)
 				{
 					IEditField editField = (IEditField) DomainDataSet.FieldManager.DomainElementField("HMIGeometry", AlternativeType.Id, DomainElementType.Id);
 					GeometryPoint[] myPoints = (GeometryPoint[]) editField.GetValue(elementID);
@@ -183,17 +183,17 @@ namespace Syrofen.Domain.ModelingObjects
 		/// </summary>
 		public override IDictionary GetValues()
 		{
-			using (IAlternativeRecordDataReader reader = AlternativeRecord().GetDataReader("HMIGeometryLateralStartElementConnectionAngle",
+			using (IAlternativeRecordDataReader reader = AlternativeRecord().GetDataReader(new string[] { "HMIGeometryLateralStartElementConnectionAngle",
                                                                                            "HMIGeometryLateralStartElementDistanceFromStartPoint",
 																						   "HMIGeometryLateralStartElementEnforceConnectionAngle",
 																						   "HMIGeometryLateralStopElementConnectionAngle",
 																						   "HMIGeometryLateralStopElementDistanceFromStartPoint",
-																						   "HMIGeometryLateralStopElementEnforceConnectionAngle"))
+																						   "HMIGeometryLateralStopElementEnforceConnectionAngle" }))
 			{
-                IHmIDToDoubleDictionary connectAngleStart   = (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStartElementConnectionAngle", UnitConversionManager.UnitIndex.Angle_Direction);
+                IHmIDToDoubleDictionary connectAngleStart   = (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStartElementConnectionAngle", UnitConversionManager.UnitIndex.AngleDegrees);
 				IHmIDToDoubleDictionary distanceStart		= (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStartElementDistanceFromStartPoint", WorkingUnitIndex);
 				IHmIDToObjectDictionary enforceAngleAtStart = (IHmIDToObjectDictionary)reader.GetValues("HMIGeometryLateralStartElementEnforceConnectionAngle");
-				IHmIDToDoubleDictionary connectAngleStop	= (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStopElementConnectionAngle", UnitConversionManager.UnitIndex.Angle_Direction);
+				IHmIDToDoubleDictionary connectAngleStop	= (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStopElementConnectionAngle", UnitConversionManager.UnitIndex.AngleDegrees);
 				IHmIDToDoubleDictionary distanceStop	   = (IHmIDToDoubleDictionary)reader.GetValues("HMIGeometryLateralStopElementDistanceFromStartPoint", WorkingUnitIndex);
 				IHmIDToObjectDictionary enforceAngleAtStop = (IHmIDToObjectDictionary)reader.GetValues("HMIGeometryLateralStopElementEnforceConnectionAngle");
 
@@ -328,7 +328,7 @@ namespace Syrofen.Domain.ModelingObjects
 				shapeType = DomainDataSet.DomainDataSetType().DomainElementType(DomainDataSet.DomainElementTypeID(startID)).DomainElementShapeType();
 				return startID;
 			}
-			shapeType = DomainElementShapeType.None;
+			shapeType = DomainElementShapeType.NoShape;
 			return 0;
 		}
 
@@ -344,7 +344,7 @@ namespace Syrofen.Domain.ModelingObjects
 				shapeType = DomainDataSet.DomainDataSetType().DomainElementType(DomainDataSet.DomainElementTypeID(stopID)).DomainElementShapeType();
 				return stopID;
 			}
-			shapeType = DomainElementShapeType.None;
+			shapeType = DomainElementShapeType.NoShape;
 			return 0;
 		}
 

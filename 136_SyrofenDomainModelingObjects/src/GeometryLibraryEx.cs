@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using System.Data;
-using Syrofen.Support.Library.GeoProcessing;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects
@@ -16,11 +15,6 @@ namespace Syrofen.Domain.ModelingObjects
 	/// accepted by this class.
 	/// </summary>
 	internal enum wkbByteOrder : byte { wkbXDR = 0, wkbNDR = 1, wkbNXDR, wkbXXDR };
-	/// <summary>
-	/// The numeric values are written as the four-byte geometry type code after the order byte, so
-	/// they must not change.
-	/// </summary>
-	internal enum wkbGeometryType { wkbPoint = 1, wkbLineString, wkbPolygon };
 
 	#endregion //enums
 
@@ -603,7 +597,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 			for (int elementTypeIndex = 0; elementTypeIndex < domainElementTypeCollection.Count; elementTypeIndex++)
 			{
-				if (domainElementTypeCollection[elementTypeIndex].DomainElementShapeType() == DomainElementShapeType.GeometryReferenceNode)
+				if (domainElementTypeCollection[elementTypeIndex].DomainElementShapeType() == DomainElementShapeType.ReferenceNode)
 				{
 					IField geometryRefNodeField = domainDataSet.FieldManager.AlternativeField("HMIGeometry", 1, domainElementTypeCollection[elementTypeIndex].Id, 0);
 					HmIDCollection scenarioIDs = ((IModelingElementManager)domainDataSet.AlternativeManager(1)).ElementIDs();
@@ -649,8 +643,8 @@ namespace Syrofen.Domain.ModelingObjects
 				IDictionaryEnumerator valuesEnumerator = values.GetEnumerator();
 				switch (domainElementTypeCollection[elementTypeIndex].DomainElementShapeType())
 				{
-					case DomainElementShapeType.GeometryPoint:
-					case DomainElementShapeType.GeometryNetwork:
+					case DomainElementShapeType.Point:
+					case DomainElementShapeType.DirectedNode:
 						{
 							while (valuesEnumerator.MoveNext())
 							{
@@ -662,8 +656,8 @@ namespace Syrofen.Domain.ModelingObjects
 							}
 						}
 						break;
-					case DomainElementShapeType.GeometryPolyline:
-					case DomainElementShapeType.GeometryPipe:
+					case DomainElementShapeType.Polyline:
+					case DomainElementShapeType.Lateral:
 						// The refresh runs before enumeration so that scaled values are current
 						// when the database is saved.
 						if (refreshScaledValues)
@@ -680,7 +674,7 @@ namespace Syrofen.Domain.ModelingObjects
 							}
 						}
 						break;
-					case DomainElementShapeType.GeometryReferenceNode:
+					case DomainElementShapeType.ReferenceNode:
 						if (refreshScaledValues)
 							((IGeometryReferenceNodeField)currentGeometryField).RefreshReferenceNodes(values);
 						while (valuesEnumerator.MoveNext())
@@ -692,7 +686,7 @@ namespace Syrofen.Domain.ModelingObjects
 							maxPoint.Y = Math.Max(maxPoint.Y, point.Y);
 						}
 						break;
-					case DomainElementShapeType.GeometryPolygon:
+					case DomainElementShapeType.Polygon:
 						if (refreshScaledValues)
 							((IGeometryPolygonField)currentGeometryField).RefreshScaledAreas(values);
 						while (valuesEnumerator.MoveNext())

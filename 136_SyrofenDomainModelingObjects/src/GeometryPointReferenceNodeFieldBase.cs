@@ -181,7 +181,7 @@ namespace Syrofen.Domain.ModelingObjects
         int ReferencedLinkID(int elementID)
         {
             IField field = DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID",
-                                                      (int)ModelingElementType.LinkSolver,
+                                                      (int)Syrofen.Domain.AlternativeType.HMIDataSetTopologyAlternative,
                                                       DomainElementType.Id);
             
             Object linkIDObj = field.GetValue(elementID);

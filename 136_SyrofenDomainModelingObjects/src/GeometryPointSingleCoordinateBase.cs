@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Syrofen.Support.Canvas;
 using Syrofen.Support.Library;
-using Syrofen.Support.PackageConnector;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Units;
@@ -86,7 +84,7 @@ namespace Syrofen.Domain.ModelingObjects
       HmIDCollection idCollection = AlternativeRecordDataBroker.Connection.DomainElementManagerDataBroker(DomainElementType.Id).ElementIDs(DomainDataSet.Id, new SortContextCollection(), new FilterContextCollection());
       // The dictionary is pre-sized to the id count. The cast assumes the double factory returns
       // IHmIDToDoubleDictionary.
-      IHmIDToDoubleDictionary lookup = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, idCollection.Count);
+      IHmIDToDoubleDictionary lookup = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, idCollection.Count);
       for (int i = 0; i < idCollection.Count; ++i)
       {
         int elementID = idCollection[i];

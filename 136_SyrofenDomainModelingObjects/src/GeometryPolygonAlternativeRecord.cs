@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
-using Syrofen.Support.Serialization;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Canvas;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.ModelingObjects

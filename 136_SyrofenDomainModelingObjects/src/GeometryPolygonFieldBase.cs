@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Library;
-using Syrofen.Support.Minimization;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

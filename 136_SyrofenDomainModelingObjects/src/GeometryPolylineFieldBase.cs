@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.Storage;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Support.Library;

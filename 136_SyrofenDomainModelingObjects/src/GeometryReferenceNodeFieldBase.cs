@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.Storage;
 
 namespace Syrofen.Domain.ModelingObjects
 {
@@ -131,7 +130,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		public override IDictionary GetValues()
 		{
-			using (IAlternativeRecordDataReader recordDataReader = AlternativeRecord().GetDataReader("HMIGeometryReferenceNodeDistanceFromEndPoint", "HMIGeometryReferenceNodeOffsetDistance","HMIGeometryReferenceNodeIsLeft", "HMIGeometryReferenceNodeIsRefStartPoint"))
+			using (IAlternativeRecordDataReader recordDataReader = AlternativeRecord().GetDataReader(new string[] { "HMIGeometryReferenceNodeDistanceFromEndPoint", "HMIGeometryReferenceNodeOffsetDistance","HMIGeometryReferenceNodeIsLeft", "HMIGeometryReferenceNodeIsRefStartPoint" }))
 			{
 				// The distances are requested already in the working unit, so no conversion
 				// follows.

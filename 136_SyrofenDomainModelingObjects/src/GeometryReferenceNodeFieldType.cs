@@ -56,7 +56,7 @@ namespace Syrofen.Domain.ModelingObjects
 
         public ReferenceCardinality GetReferenceCardinality()
         {
-            return ReferenceCardinality.ToOneOrZero;
+            return ReferenceCardinality.OneToOne;
         }
 
         public void SetReferenceElementType(IElementType elementType)
@@ -87,7 +87,7 @@ namespace Syrofen.Domain.ModelingObjects
         /// </summary>
         UnitIndex IFieldType.StorageUnit()
         {
-            return UnitIndex.U_All;
+            return UnitIndex.None;
         }
 
         public void SetNumericalRange(double minValue, double maxValue)
@@ -220,7 +220,7 @@ namespace Syrofen.Domain.ModelingObjects
 
         public FieldDataType FieldDataType()
         {
-            return Syrofen.Support.Support.FieldDataType.Variant;
+            return Syrofen.Support.Support.FieldDataType.LongBinary;
         }
 
         public IElementType GetReferenceElementType()

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 
 using Syrofen.Domain.DataObjects;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

@@ -52,17 +52,17 @@ namespace Syrofen.Domain.ModelingObjects
       // Each data type gets a field class that reads its column through the same filtered view.
       switch (fieldType.FieldDataType())
       {
-        case FieldDataType.Unitized:
+        case FieldDataType.Real:
           return new GenericCollectionUnitizedField(DomainDataSet, fieldType,
             DataColumn(fieldType), DataView, this);
 
-        case FieldDataType.ReferenceID:
+        case FieldDataType.Referenced:
           return new GenericCollectionReferenceField(DomainDataSet, fieldType, 
             DataColumn(fieldType), DataView, this);
 
         // A nested collection needs a field named as the field plus "Count"; if there is none, the
         // lookup of that field comes back empty.
-        case FieldDataType.NestedCollection:
+        case FieldDataType.Collection:
           // Create a nested collection where the lookup column is actually the DefaultView
           // of the same data table.
           return new ModelingElementNestedCollectionField(DomainDataSet, fieldType,

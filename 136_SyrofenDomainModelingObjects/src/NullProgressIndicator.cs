@@ -81,6 +81,10 @@ namespace Syrofen.Domain.ModelingObjects
 		public void ClearTasks()
 		{
 		}
+
+		public void Refresh()
+		{
+		}
 		#endregion
 
 	}

@@ -31,7 +31,7 @@ namespace Syrofen.Domain.ModelingObjects
                 string libraryName = numericalEngineType.CalculationAssemblyName;
                 System.Reflection.Assembly solverAssembly =
                     AssemblyLibrary.GetSolverAssembly(libraryName , GetPreferredPath(
-                    domainDataSet.DomainDataSetManager.DataSource));
+                    (IDataSourceConnection)domainDataSet.DomainDataSetManager.DataSource));
                 string solverClassName = numericalEngineType.CalculationClassName;
                 // The engine class must have a public constructor taking (IDomainDataSet, string).
                 // Any failure here, such as a missing type or constructor or a bad cast, is

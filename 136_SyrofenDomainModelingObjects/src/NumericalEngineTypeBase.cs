@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects
     public abstract class NumericalEngineTypeBase : ModelingElementTypeBase, INumericalEngineType
     {
         public NumericalEngineTypeBase(int id, INumericalEngineTypeDataBroker dataBroker, IDomainDataSetType domainDataSetType)
-                : base(id, dataBroker, domainDataSetType, ModelingElementType.NumericalEngine)
+                : base(id, dataBroker, domainDataSetType, ModelingElementType.CalculationOptions)
         {
         }
 
@@ -39,7 +39,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             // Same check as FieldTypeExists, because the base ModelingElementType is always
             // NumericalEngine for this class.
-            return ModelingElementFieldTypeDataBroker.Exists(name, ModelingElementType.NumericalEngine, Id);
+            return ModelingElementFieldTypeDataBroker.Exists(name, ModelingElementType.CalculationOptions, Id);
         }
 
         ///<summary>
@@ -128,7 +128,7 @@ namespace Syrofen.Domain.ModelingObjects
             // The false argument is the serializeAsBinary flag, as used by
             // AddCalculationOptionsCollectionFieldType. The new field type is built and cached
             // straight away.
-            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, type, ModelingElementType.NumericalEngine, Id, false);
+            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, type, ModelingElementType.CalculationOptions, Id, false);
             return FieldType(fieldTypeId);
         }
 
@@ -142,7 +142,7 @@ namespace Syrofen.Domain.ModelingObjects
         public IFieldType AddCalculationOptionsFieldType(String name, FieldDataType type,
             int enumFieldTypeID, string[] sharedEnumMembers)
         {
-            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, type, ModelingElementType.NumericalEngine, Id
+            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, type, ModelingElementType.CalculationOptions, Id
                 , false , GetSharedEnumMemberIDs(enumFieldTypeID , sharedEnumMembers));
             return FieldType(fieldTypeId);
         }
@@ -156,7 +156,7 @@ namespace Syrofen.Domain.ModelingObjects
         /// </remarks>
         public IFieldType AddCalculationOptionsCollectionFieldType(String name, bool serializeAsBinary)
         {
-            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, FieldDataType.Collection, ModelingElementType.NumericalEngine, Id, serializeAsBinary );
+            int fieldTypeId = ModelingElementFieldTypeDataBroker.Add(name, FieldDataType.Collection, ModelingElementType.CalculationOptions, Id, serializeAsBinary );
             return FieldType(fieldTypeId);
         }
 
@@ -167,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects
         {
             ITypeDataBroker dataBroker = ModelingElementFieldTypeDataBroker;
 
-            dataBroker.Delete(ModelingElementFieldTypeDataBroker.GetId(name, Id, ModelingElementType.NumericalEngine));
+            dataBroker.Delete(ModelingElementFieldTypeDataBroker.GetId(name, Id, ModelingElementType.CalculationOptions));
         }
 
         public void AddResultFieldType( int resultFieldTypeID )
@@ -285,7 +285,7 @@ namespace Syrofen.Domain.ModelingObjects
 
             // Add
             IFieldType activeMethodology = AddCalculationOptionsFieldType("HmiActiveSubNumericalEngine",
-                FieldDataType.EnumeratedType);
+                FieldDataType.Enumerated);
             activeMethodology.SetEnumeratedTypeMembers(composedEngineNames,
                 composedEngineTypeIds);
             activeMethodology.DefaultValue(defaultActiveNumericalEngineType.Id);

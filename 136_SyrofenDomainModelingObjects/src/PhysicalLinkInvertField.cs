@@ -107,19 +107,19 @@ namespace Syrofen.Domain.ModelingObjects
 
             switch ((DomainElementType)nodeTypeID)
             {
-                case Syrofen.Domain.DomainElementType.Junction:
-                case Syrofen.Domain.DomainElementType.Reservoir:
+                case Syrofen.Domain.DomainElementType.Manhole:
+                case Syrofen.Domain.DomainElementType.Catchbasin:
                 // Junction, reservoir and collection reference look up the field by alternative
                 // type id; the other cases look it up by alternative type name and standard
                 // element type name.
-                case Syrofen.Domain.DomainElementType.CollectionReference:
+                case Syrofen.Domain.DomainElementType.Outfall:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Id, nodeTypeID) as IUnitizedField;
                     break;
                 case Syrofen.Domain.DomainElementType.Pump:
-                case Syrofen.Domain.DomainElementType.Valve:
+                case Syrofen.Domain.DomainElementType.JunctionChamber:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.Tank:
+                case Syrofen.Domain.DomainElementType.WetWell:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
                 case Syrofen.Domain.DomainElementType.Turbine:
@@ -128,8 +128,8 @@ namespace Syrofen.Domain.ModelingObjects
                 case Syrofen.Domain.DomainElementType.PressureJunction:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_PressureJunctionElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.Spill:
-                case Syrofen.Domain.DomainElementType.OpenChannel:
+                case Syrofen.Domain.DomainElementType.Pond:
+                case Syrofen.Domain.DomainElementType.CrossSectionNode:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
                 // An unlisted node type falls back to this link's own stored value rather than
@@ -276,12 +276,12 @@ namespace Syrofen.Domain.ModelingObjects
 
 			switch ((DomainElementType)nodeTypeID)
 			{
-				case Syrofen.Domain.DomainElementType.Junction:
-				case Syrofen.Domain.DomainElementType.Reservoir:
+				case Syrofen.Domain.DomainElementType.Manhole:
+				case Syrofen.Domain.DomainElementType.Catchbasin:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Id, nodeTypeID, ActiveAlternativeID) as IUnitizedField;
 					break;
 				case Syrofen.Domain.DomainElementType.Pump:
-				case Syrofen.Domain.DomainElementType.Valve:
+				case Syrofen.Domain.DomainElementType.JunctionChamber:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
 				case Syrofen.Domain.DomainElementType.PressureJunction:
@@ -290,11 +290,11 @@ namespace Syrofen.Domain.ModelingObjects
 				case Syrofen.Domain.DomainElementType.Turbine:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.Tank:
+				case Syrofen.Domain.DomainElementType.WetWell:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.Spill:
-				case Syrofen.Domain.DomainElementType.OpenChannel:
+				case Syrofen.Domain.DomainElementType.Pond:
+				case Syrofen.Domain.DomainElementType.CrossSectionNode:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
 				default:

@@ -2,7 +2,6 @@ using System.Data;
 
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.DataObjects.Support;
 
 namespace Syrofen.Domain.ModelingObjects
 {

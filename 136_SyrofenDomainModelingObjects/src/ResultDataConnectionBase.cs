@@ -4,7 +4,6 @@ namespace Syrofen.Domain.ModelingObjects
 	using System.IO;
 	
 	using Syrofen.Support.Support;
-	using Syrofen.Support.Utilities;
 	
 	using Syrofen.Support.NumericalMethods;
 	using Syrofen.Support.User;
@@ -61,12 +60,12 @@ namespace Syrofen.Domain.ModelingObjects
             int scenarioInfoStartIndex = scenarioInfoFilename.IndexOf("_");
             string scenarioInfo = scenarioInfoFilename.Substring(scenarioInfoStartIndex, scenarioInfoFilename.Length - scenarioInfoStartIndex);
 
-            ConnectionType type = (ConnectionType)DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(ConnectionProperty.ConnectionType);
+            ConnectionType type = (ConnectionType)((IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType);
 
 			// Only Xml sources pass the new database name through
 			// GetFileNameWithNoDatabaseExtension. Every other type keeps it as given, including
 			// its extension. Example: "D:\New.sqlite" + "_5" + ".rst" gives "D:\New.sqlite_5.rst".
-			if (type == ConnectionType.Xml)
+			if (type == ConnectionType.Jet4pt0)
 			{
 				databasePathAndFileName = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, type);
             }
@@ -248,7 +247,7 @@ namespace Syrofen.Domain.ModelingObjects
         public virtual LandaVioion GetLandaVioion(int elementID, int scenarioID, int timeStep)
         {
             // The base ignores its arguments and always reports FromStartNode.
-            return LandaVioion.FromStartNode;
+            return LandaVioion.Positive;
         }
 
         public Syrofen.Support.Support.HmIDCollection ElementIDs(Syrofen.Support.Support.HmIDCollection domainElementTypeIDs)

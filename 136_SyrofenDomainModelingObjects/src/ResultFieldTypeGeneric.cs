@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 
 using Syrofen.Domain.DataObjects;

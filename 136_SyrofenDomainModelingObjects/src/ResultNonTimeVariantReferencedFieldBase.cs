@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 using Syrofen.Domain.DataObjects;
 

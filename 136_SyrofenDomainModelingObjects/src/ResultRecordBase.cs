@@ -24,7 +24,7 @@ namespace Syrofen.Domain.ModelingObjects
 		public object GetValue(int elementID,string resultFieldTypeName,int timeStep,UnitConversionManager.UnitIndex unit)
 		{
 			object resultValue = ResultRecordDataBroker.GetValue(elementID,ScenarioID,resultFieldTypeName,timeStep);
-			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.DoubleType)
+			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.Real)
 			{
 				UnitConversionManager.UnitIndex storageUnit = StorageUnitForResultField(resultFieldTypeName);
 				if(storageUnit != unit)
@@ -51,7 +51,7 @@ namespace Syrofen.Domain.ModelingObjects
 		public IDictionary GetValues(HmIDCollection domainElementTypeIDs,string resultFieldTypeName,int timeStep,UnitConversionManager.UnitIndex unit)
 		{
 			IHmIDToDoubleDictionary dictionary = (IHmIDToDoubleDictionary) ResultRecordDataBroker.GetValues(domainElementTypeIDs,ScenarioID,resultFieldTypeName,timeStep);
-			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.DoubleType)
+			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.Real)
 			{
 				UnitConversionManager.UnitIndex storageUnit = StorageUnitForResultField(resultFieldTypeName);
 				if(storageUnit != unit)
@@ -75,7 +75,7 @@ namespace Syrofen.Domain.ModelingObjects
 		public Array GetValuesOverTime(int elementID,string resultFieldTypeName,UnitConversionManager.UnitIndex unit)
 		{
 			double[] values = (double[])ResultRecordDataBroker.GetValuesOverTime(elementID,ScenarioID,resultFieldTypeName);
-			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.DoubleType)
+			if(FieldDataTypeForResultField(resultFieldTypeName) == FieldDataType.Real)
 			{
 				UnitConversionManager.UnitIndex storageUnit = StorageUnitForResultField(resultFieldTypeName);
 				if(storageUnit != unit)

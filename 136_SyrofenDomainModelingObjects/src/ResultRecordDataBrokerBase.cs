@@ -196,7 +196,7 @@ namespace Syrofen.Domain.ModelingObjects
                 timeStepIndices = new int[] { timeStepIndex };
             }
 
-            concreteDomainElementTypeIDs = DomainElementTypeLibrary.GetConcreteDomainElementTypeIDs(
+            concreteDomainElementTypeIDs = Syrofen.Domain.DomainElementTypeLibrary.GetConcreteDomainElementTypeIDs(
                 this.ResultDataConnection.DomainDataSet.DomainDataSetType(), domainElementTypeIDs);
 
             // Reduction to an estimate subset happens after the full index list is built, so it

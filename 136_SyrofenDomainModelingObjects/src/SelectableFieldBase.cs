@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.ExtensionMethods;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 

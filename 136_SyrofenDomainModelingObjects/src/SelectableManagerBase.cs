@@ -11,6 +11,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
 using Syrofen.Domain.DataObjects;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 
 namespace Syrofen.Domain.ModelingObjects
 {
@@ -162,7 +163,7 @@ namespace Syrofen.Domain.ModelingObjects
 						dataColumn = dataTable.Columns.Add(field.Name, TypeLibrary.TypeFromFieldDataType(field.FieldDataType));
 						LoadDataRowFor(dataTable, dataColumn, field, ids, sortContextCollection.UseSmartLabels, dataConnection, elementTypeID, domainDataSetID);
 
-						if (field.FieldDataType == FieldDataType.Enum)
+						if (field.FieldDataType == FieldDataType.Enumerated)
 						{
 							dataTable.Columns.Add(field.Name + "_EnumMap", typeof(string), EnumDataColumnExpression((IEnumSortContext)sortContextCollection[index]));
 						}
@@ -322,7 +323,7 @@ namespace Syrofen.Domain.ModelingObjects
 								case ComparisonOperator.LessThan:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1})", filter.Field.Name, filterMin));
 									break;
-								case ComparisonOperator.LessThanEqualTo:
+								case ComparisonOperator.LessThanOrEqualTo:
 									// Less-than-or-equal is written as strictly below the upper
 									// band edge; greater-than-or-equal is written as strictly
 									// above the lower edge.
@@ -331,7 +332,7 @@ namespace Syrofen.Domain.ModelingObjects
 								case ComparisonOperator.GreaterThan:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} > {1})", filter.Field.Name, filterMax));
 									break;
-								case ComparisonOperator.GreaterThanEqualTo:
+								case ComparisonOperator.GreaterThanOrEqualTo:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} > {1})", filter.Field.Name, filterMin));
 									break;
 								default:
@@ -348,7 +349,7 @@ namespace Syrofen.Domain.ModelingObjects
 							bool useSmartLabel = filter.Field.Label == "Label" && col.UseSmartLabels;
 							sb.Append(useSmartLabel ? "SmartLabel" : filter.Field.Name);
 							sb.Append(DataLibrary.ComparisonOperatorText(filter.ComparisonOperator));
-							if (filter.Field.FieldDataType == FieldDataType.String || filter.Field.FieldDataType == FieldDataType.UserInputString)
+							if (filter.Field.FieldDataType == FieldDataType.Text || filter.Field.FieldDataType == FieldDataType.LongText)
 							{
 								if ((filterValue is string) && !string.IsNullOrEmpty((string)filterValue))
 								{
@@ -360,7 +361,7 @@ namespace Syrofen.Domain.ModelingObjects
 								// Smart-label equality compares against the smart-label form of
 								// the value; Contains and StartsWith use * wildcards on the raw
 								// text instead.
-								if (useSmartLabel && (filter.ComparisonOperator != ComparisonOperator.Contains && filter.ComparisonOperator != ComparisonOperator.StartsWith))
+								if (useSmartLabel && (filter.ComparisonOperator != ComparisonOperator.Contains && filter.ComparisonOperator != ComparisonOperator.BeginsWith))
 								{
 									filterValue = StringLibrary.GetSmartLabel(filterValue as string);
 								}
@@ -368,7 +369,7 @@ namespace Syrofen.Domain.ModelingObjects
 								{
 									filterValue = string.Format(CultureInfo.CurrentCulture, "*{0}*", filterValue);
 								}
-								else if (filter.ComparisonOperator == ComparisonOperator.StartsWith)
+								else if (filter.ComparisonOperator == ComparisonOperator.BeginsWith)
 								{
 									filterValue = string.Format(CultureInfo.CurrentCulture, "{0}*", filterValue);
 								}
@@ -418,7 +419,7 @@ namespace Syrofen.Domain.ModelingObjects
 					IField field = sort.Field;
 					// Enum fields sort by their mapped string column, which
 					// AddDataColumnsFromFields must have created.
-					if (field.FieldDataType == FieldDataType.Enum)
+					if (field.FieldDataType == FieldDataType.Enumerated)
 					{
 						sb.Append(field.Name + "_EnumMap");
 					}

@@ -15,6 +15,25 @@ namespace Syrofen.Domain.ModelingObjects
 			return Manager.DomainDataSet.FieldManager.ModelingElementField(name, ModelingElementType.SelectionSet, 0);
 		}
 
+		// The store keeps selection sets as a flat list: each one sits at the root, holds no
+		// children and is no folder.
+
+		public virtual int ParentID
+		{
+			get { return 0; }
+			set { throw new System.NotSupportedException(); }
+		}
+
+		public virtual ModelingElementCollection Children()
+		{
+			return new ModelingElementCollection();
+		}
+
+		public SelectionSetElementType SelectionSetElementType
+		{
+			get { return SelectionSetElementType.SelectionSet; }
+		}
+
 		#endregion // Public
 
 		#region Internal

@@ -23,6 +23,44 @@ namespace Syrofen.Domain.ModelingObjects
 
 		#endregion // IFieldManager
 
+		#region ITreeElementManager
+
+		// The store keeps selection sets as a flat list, without folders: all of them are at the
+		// root.
+
+		public virtual ModelingElementCollection BaseElements()
+		{
+			return Elements();
+		}
+
+		public virtual ModelingElementCollection ChildrenOfElement(int parentID)
+		{
+			return new ModelingElementCollection();
+		}
+
+		/// <summary>
+		/// The root (0) holds every selection set; any other id is no folder.
+		/// </summary>
+		public int ChildCount(int folderID)
+		{
+			return folderID == 0 ? Count : 0;
+		}
+
+		public HmIDCollection SelectionSetFolderIDs()
+		{
+			return new HmIDCollection();
+		}
+
+		/// <summary>
+		/// 0: there is no such folder.
+		/// </summary>
+		public int FindFolder(string folder, int parentID)
+		{
+			return 0;
+		}
+
+		#endregion // ITreeElementManager
+
 		#endregion // Public
 
 		#region Internal
@@ -44,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects
 		/// modeling element types.
 		/// </summary>
 		public SelectionSetManagerBase(IDomainDataSet domainDataSet, ISelectionSetManagerDataBroker selectionSetManagerDataBroker)
-			: base(domainDataSet, selectionSetManagerDataBroker.SelectionSetType == SelectionSetType.SelectionSet ? ModelingElementType.SelectionSet : ModelingElementType.FlexTableSelectionSet, selectionSetManagerDataBroker)
+			: base(domainDataSet, selectionSetManagerDataBroker.SelectionSetType == SelectionSetType.Standard ? ModelingElementType.SelectionSet : ModelingElementType.Profile, selectionSetManagerDataBroker)
 		{
 		}
 	}

@@ -21,7 +21,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 		public IFieldType AddModelingElementCollectionFieldType(string fieldName, bool serializeAsBinary)
 		{
-			return FieldType(ModelingElementFieldTypeDataBroker.Add(fieldName, FieldDataType.ModelingElementCollection, ModelingElementType, 0, serializeAsBinary));
+			return FieldType(ModelingElementFieldTypeDataBroker.Add(fieldName, FieldDataType.Collection, ModelingElementType, 0, serializeAsBinary));
 		}
 
 		public bool ModelingElementFieldTypeExists(string fieldName, int elementTypeID)
@@ -38,7 +38,7 @@ namespace Syrofen.Domain.ModelingObjects
 			// check for a generic field type.
 			if (id == 0)
 			{
-				id = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.Generic).GetId(fieldName, 0, ModelingElementType.Generic);
+				id = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).GetId(fieldName, 0, ModelingElementType.All);
 			}
 			return FieldType(id);
 		}
@@ -52,13 +52,13 @@ namespace Syrofen.Domain.ModelingObjects
 			FieldTypeCollection returnArray = new FieldTypeCollection();
 
 			// Retrieve all generic field types
-			HmIDCollection fieldTypeIDs = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.Generic).FieldTypeIDs(ModelingElementType.Generic, 0);
+			HmIDCollection fieldTypeIDs = ((IDataBroker)ModelingElementFieldTypeDataBroker).Connection.ModelingElementFieldTypeDataBroker(ModelingElementType.All).FieldTypeIDs(ModelingElementType.All, 0);
 			foreach (int fieldTypeID in fieldTypeIDs)
 			{
 				returnArray.Add(FieldType(fieldTypeID));
 			}
 
-			if (ModelingElementType != ModelingElementType.Generic)
+			if (ModelingElementType != ModelingElementType.All)
 			{
 				// Retrieve all ModelingElementObject specific field types
 				fieldTypeIDs = ModelingElementFieldTypeDataBroker.FieldTypeIDs(ModelingElementType, elementTypeID);

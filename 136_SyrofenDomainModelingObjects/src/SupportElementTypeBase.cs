@@ -63,7 +63,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Collection field types are always added with the StringCollection data type and no
 			// shared enumerated members.
-			return this.AddFieldType( name, FieldDataType.StringCollection, 0, new string[ 0 ], serializeAsBinary );
+			return this.AddFieldType( name, FieldDataType.Collection, 0, new string[ 0 ], serializeAsBinary );
 		}
 
 		// -----------------------------------------------------------------------------

@@ -36,16 +36,16 @@ namespace Syrofen.Domain.ModelingObjects
 
         protected override IField NewField(IFieldType fieldType) {
             switch (fieldType.FieldDataType()) {
-                case FieldDataType.Unitized:
+                case FieldDataType.Real:
                     return new GenericCollectionUnitizedField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);
-                case FieldDataType.NestedCollection:
+                case FieldDataType.Collection:
                     // The nested collection reads its item count from a sibling field named after
                     // the collection with "Count" appended. That field must exist in this manager,
                     // and it views the table's default view.
                     return new SystemRecordNestedCollectionField(DomainDataSet, fieldType, Field(fieldType.Name + "Count"),
                                                              DataColumn(fieldType).Table.DefaultView,
                                                              this, SystemRecordFieldTypeDataBroker, AlternativeType, DataView);
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     return new GenericCollectionReferenceField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);
                 case FieldDataType.Enumerated:
                     return new GenericCollectionEnumeratedField(DomainDataSet, fieldType, DataColumn(fieldType), DataView, this);

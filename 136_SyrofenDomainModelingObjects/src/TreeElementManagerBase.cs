@@ -3,7 +3,6 @@ using System;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.ModelingElements;
 
 using Syrofen.Domain.DataObjects;
 

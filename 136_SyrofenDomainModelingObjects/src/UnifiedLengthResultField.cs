@@ -117,7 +117,7 @@ namespace Syrofen.Domain.ModelingObjects
             // The rounding setting belongs to the data set, so it is read with the data set id
             // rather than an element id.
             double roundToNearest = this.RoundLengthToNearestField.GetDoubleValue(DomainDataSet.Id);
-            return GetValuesBasic(ResultDataConnection.ElementIDs(domainElementTypeIDs), scenarioID, roundToNearest, domainElementTypeIDs);
+            return GetValuesBasic(((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs), scenarioID, roundToNearest, domainElementTypeIDs);
         }
 
         public override IDictionary GetValues(HmIDCollection ids)
@@ -146,15 +146,15 @@ namespace Syrofen.Domain.ModelingObjects
         {
             get
             {
-                return UserDefinedLengthField.WorkingUnitIndex;
+                return ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex;
             }
             // All four source fields must share one unit, because values from each are mixed into
             // the same result dictionary and rounded with the same step.
             set
             {
                 // for this object all are set the same
-                UserDefinedLengthField.WorkingUnitIndex = value;
-                ScaledLengthField.WorkingUnitIndex = value;
+                ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex = value;
+                ((IUnitizedField)ScaledLengthField).WorkingUnitIndex = value;
                 RoundLengthToNearestField.WorkingUnitIndex = value;
                 Pipe3DLengthField.WorkingUnitIndex = value;
             }
@@ -271,8 +271,8 @@ namespace Syrofen.Domain.ModelingObjects
         protected double GetValueBasic(int elementID, int scenarioID, out bool isUserDefined)
         {
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
-            int defLengthAlternativeID = scenario.AlternativeID((int)AlternativeType.DefinedLength);
-            int geometryAlternativeID = scenario.AlternativeID((int)AlternativeType.Geometry);
+            int defLengthAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            int geometryAlternativeID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
             // The active alternatives are set on shared field objects before each read, so the
             // values follow the requested scenario rather than the one last used.
             IsUserDefinedLengthField.ActiveAlternativeID = UserDefinedLengthField.ActiveAlternativeID = defLengthAlternativeID;
@@ -282,17 +282,17 @@ namespace Syrofen.Domain.ModelingObjects
             double valueImpl;
             if ((bool)IsUserDefinedLengthField.GetValue(elementID))
             {
-                valueImpl = UserDefinedLengthField.GetDoubleValue(elementID);
+                valueImpl = ((IUnitizedField)UserDefinedLengthField).GetDoubleValue(elementID);
                 isUserDefined = true;
             }
             else if ((bool)Use3DPipeLengthField.GetValue(DomainDataSet.Id) &&
-                DomainDataSet.DomainElementTypeID(elementID) != (int)ModelingElementType.Pipe)
+                DomainDataSet.DomainElementTypeID(elementID) != (int)DomainElementType.IdahoPipeElementManager)
             {
                 valueImpl = Pipe3DLengthField.GetDoubleValue(elementID);
             }
             else
             {
-                valueImpl = ScaledLengthField.GetDoubleValue(elementID);
+                valueImpl = ((IUnitizedField)ScaledLengthField).GetDoubleValue(elementID);
             }
             return valueImpl;
         }
@@ -345,8 +345,8 @@ namespace Syrofen.Domain.ModelingObjects
         protected virtual IDictionary GetValuesBasic(HmIDCollection ids, int scenarioID, double roundToNearest, HmIDCollection domainElementTypeIDs)
         {
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
-            int defLengthAlternativeID = scenario.AlternativeID((int)AlternativeType.DefinedLength);
-            int geometryAlternativeID = scenario.AlternativeID((int)AlternativeType.Geometry);
+            int defLengthAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            int geometryAlternativeID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
             IsUserDefinedLengthField.ActiveAlternativeID = UserDefinedLengthField.ActiveAlternativeID = defLengthAlternativeID;
             ScaledLengthField.ActiveAlternativeID = geometryAlternativeID;
 
@@ -382,12 +382,12 @@ namespace Syrofen.Domain.ModelingObjects
                     IAlternativeRecordDataReader physicalDataReader = GetDomainElementDataReader(scenario, "Physical", fieldNames);
                     IHmIDToObjectDictionary lengthInfoCategories = (IHmIDToObjectDictionary)physicalDataReader.GetValues("Physical_IsUserDefinedLength");
                     IHmIDToDoubleDictionary isUserDefinedValues = (IHmIDToDoubleDictionary)physicalDataReader.GetValues("Physical_UserDefinedLength",
-                        UserDefinedLengthField.WorkingUnitIndex);
+                        ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex);
 
                     string[] fieldName = { "HMIGeometryScaledLength" };
                     IAlternativeRecordDataReader geometryDataReader = GetDomainElementDataReader(scenario, "HmiDataSetGeometry", fieldName);
                     IHmIDToDoubleDictionary geometricValues = (IHmIDToDoubleDictionary)geometryDataReader.GetValues("HMIGeometryScaledLength",
-                        ScaledLengthField.WorkingUnitIndex);
+                        ((IUnitizedField)ScaledLengthField).WorkingUnitIndex);
 
                     for (int i = 0; i < ids.Count; i++)
                     {
@@ -421,8 +421,8 @@ namespace Syrofen.Domain.ModelingObjects
                 else
                 {
                     #region Demands
-                    IDataConnectionSearch lengthsDataConnection = (IDataConnectionSearch)DomainDataSet.DomainDataSetManager.
-                        DataSource.GetDataConnection();
+                    IDataConnectionSearch lengthsDataConnection = (IDataConnectionSearch)((DataSourceBase)DomainDataSet.DomainDataSetManager.
+                        DataSource).GetDataConnection();
 
                     // The connection returns lengths for every element of the given types, already
                     // chosen and rounded, in storage units; they are converted to the working unit
@@ -435,7 +435,7 @@ namespace Syrofen.Domain.ModelingObjects
                     if (values.Count > ids.Count)
                     {
                         IHmIDToDoubleDictionary filteredValues = (IHmIDToDoubleDictionary)
-                            TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
+                            TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
 
                         for (int i = 0; i < ids.Count; i++)
                         {
@@ -450,7 +450,7 @@ namespace Syrofen.Domain.ModelingObjects
             else // possibly smaller dataset? in-memory
             {
 
-                values = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
+                values = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
 
                 for (int i = 0; i < ids.Count; i++)
                 {
@@ -458,7 +458,7 @@ namespace Syrofen.Domain.ModelingObjects
                     double value;
                     if ((bool)IsUserDefinedLengthField.GetValue(elementID))
                     {
-                        value = UserDefinedLengthField.GetDoubleValue(elementID);
+                        value = ((IUnitizedField)UserDefinedLengthField).GetDoubleValue(elementID);
                     }
                     else if (use3D)
                     {
@@ -467,7 +467,7 @@ namespace Syrofen.Domain.ModelingObjects
                     }
                     else
                     {   // geometric values
-                        value = GetRoundedLength(ScaledLengthField.GetDoubleValue(elementID), roundToNearest);
+                        value = GetRoundedLength(((IUnitizedField)ScaledLengthField).GetDoubleValue(elementID), roundToNearest);
                     }
                     values[elementID] = value;
                 }
@@ -487,7 +487,7 @@ namespace Syrofen.Domain.ModelingObjects
                 if (null == isUserDefinedLengthField)
                 {
                     isUserDefinedLengthField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength",
-                        (int)AlternativeType.DefinedLength, ElementTypeID, 0);
+                        (int)AlternativeType.PhysicalAlternative, ElementTypeID, 0);
                 }
 
                 return isUserDefinedLengthField;
@@ -501,7 +501,7 @@ namespace Syrofen.Domain.ModelingObjects
                 if (null == userDefinedField)
                 {
                     userDefinedField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength",
-                        (int)AlternativeType.DefinedLength, ElementTypeID, 0);
+                        (int)AlternativeType.PhysicalAlternative, ElementTypeID, 0);
                 }
 
                 return userDefinedField;
@@ -515,7 +515,7 @@ namespace Syrofen.Domain.ModelingObjects
                 if (null == scaledLengthField)
                 {
                     scaledLengthField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledLength",
-                        (int)AlternativeType.Geometry, ElementTypeID, 0);
+                        (int)AlternativeType.HmiDataSetGeometryAlternative, ElementTypeID, 0);
                 }
 
                 return scaledLengthField;
@@ -609,7 +609,7 @@ namespace Syrofen.Domain.ModelingObjects
         /// <param name="ids"></param>
         private HmIDCollection FilterIDs(HmIDCollection ids)
         {
-            if (m_intElementTypeID != (int)ModelingElementType.Demand)
+            if (m_intElementTypeID != (int)DomainElementType.IdahoDemandNodeElementManager)
             {
                 return ids;
             }

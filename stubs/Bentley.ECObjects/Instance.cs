@@ -1,5 +1,7 @@
 // Stand-in for the maker's EC instances: an instance of a class with an id and named property
-// values, held as text.
+// values, held as text or as native values; a calculated property's value is its expression,
+// evaluated over the instance's other properties when it is read.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +16,10 @@ namespace Bentley.ECObjects.Instance
         string StringValue { get; set; }
 
         /// <summary>The value as an integer; throws when it is none.</summary>
-        int IntValue { get; }
+        int IntValue { get; set; }
+
+        double DoubleValue { get; set; }
+        object NativeValue { get; set; }
 
         bool TryGetIntValue(out int value);
     }
@@ -29,6 +34,9 @@ namespace Bentley.ECObjects.Instance
         IECPropertyValue GetPropertyValue(string accessString);
 
         void SetAsString(string accessString, string value);
+
+        /// <summary>The value of that property; made (null) on first use.</summary>
+        IECPropertyValue this[string accessString] { get; }
     }
 
     public class StandaloneECInstance : IECInstance
@@ -58,6 +66,22 @@ namespace Bentley.ECObjects.Instance
                 propertyValue.StringValue = value;
         }
 
+        public IECPropertyValue this[string accessString]
+        {
+            get
+            {
+                ECPropertyValue propertyValue = m_values.Find(v => v.AccessString == accessString);
+                if (propertyValue == null)
+                {
+                    ECClass ecClass = ClassDefinition as ECClass;
+                    IECProperty property = ecClass == null ? null : ecClass.GetProperty(accessString);
+                    propertyValue = new ECPropertyValue(accessString, null) { Property = property, Instance = this };
+                    m_values.Add(propertyValue);
+                }
+                return propertyValue;
+            }
+        }
+
         public IEnumerator<IECPropertyValue> GetEnumerator()
         {
             foreach (ECPropertyValue value in m_values)
@@ -72,6 +96,8 @@ namespace Bentley.ECObjects.Instance
 
     internal class ECPropertyValue : IECPropertyValue
     {
+        private object m_value;
+
         public ECPropertyValue(string accessString, string value)
         {
             AccessString = accessString;
@@ -79,21 +105,87 @@ namespace Bentley.ECObjects.Instance
         }
 
         public string AccessString { get; private set; }
-        public string StringValue { get; set; }
+
+        /// <summary>The class's property, when the instance's class has one of this name.</summary>
+        internal IECProperty Property { get; set; }
+        internal IECInstance Instance { get; set; }
+
+        /// <summary>
+        /// A calculated property gives its expression's value over the instance, or null when the
+        /// expression cannot be evaluated; any other gives what was set.
+        /// </summary>
+        public object NativeValue
+        {
+            get
+            {
+                if (Property != null && Property.CalculatedSpecification != null)
+                    return Property.CalculatedSpecification.Evaluate(Instance);
+                return m_value;
+            }
+            set { m_value = value; }
+        }
+
+        /// <summary>Numbers are written in the current culture.</summary>
+        public string StringValue
+        {
+            get
+            {
+                object value = NativeValue;
+                if (value == null || value is string)
+                    return (string)value;
+                if (value is double)
+                    return ((double)value).ToString("R", CultureInfo.CurrentCulture);
+                return Convert.ToString(value, CultureInfo.CurrentCulture);
+            }
+            set { m_value = value; }
+        }
 
         public bool IsNull
         {
-            get { return StringValue == null; }
+            get { return NativeValue == null; }
         }
 
         public int IntValue
         {
-            get { return int.Parse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture); }
+            get
+            {
+                object value = NativeValue;
+                if (value == null || value is string)
+                    return int.Parse((string)value, NumberStyles.Integer, CultureInfo.InvariantCulture);
+                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
+            }
+            set { m_value = value; }
+        }
+
+        public double DoubleValue
+        {
+            get
+            {
+                object value = NativeValue;
+                if (value == null || value is string)
+                    return double.Parse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture);
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            }
+            set { m_value = value; }
         }
 
         public bool TryGetIntValue(out int value)
         {
-            return int.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+            object native = NativeValue;
+            if (native != null && !(native is string))
+            {
+                try
+                {
+                    value = Convert.ToInt32(native, CultureInfo.InvariantCulture);
+                    return true;
+                }
+                catch (Exception)
+                {
+                    value = 0;
+                    return false;
+                }
+            }
+            return int.TryParse((string)native, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
         }
     }
 }

@@ -18,5 +18,8 @@ namespace Syrofen.Support.Library
       Informational = Debug1,
       kError      = Release,
       Minor       = Debug2,
+
+      // Other names the callers use for the members above.
+      TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error
       }
    }

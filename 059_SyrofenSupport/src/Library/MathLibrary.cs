@@ -9,7 +9,7 @@ namespace Syrofen.Support.Library
 	/// the positive x axis; angles of lines are in [0, 360). A polygon is its list of vertices,
 	/// closed or not.
 	/// </summary>
-	public sealed class MathLibrary
+	public sealed partial class MathLibrary
 	{
 		private MathLibrary()
 		{
@@ -567,5 +567,41 @@ namespace Syrofen.Support.Library
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The whole numbers that divide every value, ascending: the divisors of the greatest common
+		/// divisor of the values rounded to whole numbers. Zeros are passed over; with no other value
+		/// there are none.
+		/// </summary>
+		public static double[] GetFactors(double[] adoubleValues)
+		{
+			long gcd = 0;
+			foreach (double value in adoubleValues)
+			{
+				long whole = (long)Math.Round(Math.Abs(value));
+				while (whole != 0)
+				{
+					long rest = gcd % whole;
+					gcd = whole;
+					whole = rest;
+				}
+			}
+
+			List<double> small = new List<double>();
+			List<double> large = new List<double>();
+			for (long i = 1; i * i <= gcd; i++)
+			{
+				if (gcd % i == 0)
+				{
+					small.Add(i);
+					if (i != gcd / i)
+					{
+						large.Insert(0, gcd / i);
+					}
+				}
+			}
+			small.AddRange(large);
+			return small.ToArray();
+		}
 	}
 }

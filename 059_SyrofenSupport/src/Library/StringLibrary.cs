@@ -168,18 +168,26 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
-		/// The items as one comma-separated text.
+		/// The items as one comma-separated text. An item holding a comma, a double quote or a line
+		/// break is put in double quotes, with its own double quotes doubled.
 		/// </summary>
 		public static string ToCsv(IEnumerable aitems)
 		{
 			StringBuilder builder = new StringBuilder();
+			bool first = true;
 			foreach (object item in aitems)
 			{
-				if (builder.Length > 0)
+				if (!first)
 				{
 					builder.Append(',');
 				}
-				builder.Append(Convert.ToString(item, CultureInfo.InvariantCulture));
+				first = false;
+				string text = Convert.ToString(item, CultureInfo.InvariantCulture);
+				if (text.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+				{
+					text = "\"" + text.Replace("\"", "\"\"") + "\"";
+				}
+				builder.Append(text);
 			}
 			return builder.ToString();
 		}

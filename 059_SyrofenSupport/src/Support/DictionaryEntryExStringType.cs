@@ -9,6 +9,9 @@ namespace Syrofen.Support.Support
       Value,
 
       // Other names the callers use for the key as the text.
-      KeyIsString = Key, Direct = Key, Translated = Key, Resource = Key, DoNotShowKey = Key, Localized = Key, Label = Key
+      KeyIsString = Key, Direct = Key, Translated = Key, Resource = Key, DoNotShowKey = Key, Localized = Key, Label = Key,
+
+      // Other names the callers use for the members above.
+      Text = Key, kString = Key, Default = Key, Upper = Key
       }
    }

@@ -40,7 +40,14 @@ namespace Syrofen.Support.Support
       ReferencedElementID = Referenced, ID = Referenced,
       TypeList = Collection,
       TimeType = DateTime, Binary = LongBinary, BooleanType = Boolean, kBoolean = Boolean, EnumerationType = Enumerated, Enumeration = Enumerated,
-      Enum = Enumerated, TypeEnum = Enumerated, TypeEnumString = Enumerated, HmEnumeration = Enumerated, Choice = Enumerated, CHOICE = Enumerated
+      Enum = Enumerated, TypeEnum = Enumerated, TypeEnumString = Enumerated, HmEnumeration = Enumerated, Choice = Enumerated, CHOICE = Enumerated,
+
+      // A type no stored field has.
+      URL = 19,
+
+      // Geometry, any other object, and more names for the types above.
+      Geometry = 20, OBJECT = 21,
+      DOUBLE = Real, DoubleType = Real, INT = Integer, DATE = DateTime, ENUM = Enumerated, LinkResultsSummaryCollection = Collection, Character = Text
       };
 
    }

@@ -90,6 +90,12 @@ namespace Syrofen.Support.Support
       /// <summary>
       /// SUE
       /// </summary>
-      SUE = 18
+      SUE = 18,
+
+      // The release names of the products above (HmiProductRelease has the same values).
+      FlowMaster = Vegas, StormCad = Melrevik, PondPack = Montana, SewerCad = Zendadex,
+
+      // Products that feature tracking counts apart and that no value above stands for.
+      H2oMap = 19, Hydrant = 20, BentleyWater = 21, H2oMapSewer = 22, BentleyCulvert = 23, HammerH2OPlatform = 24
       }
    }

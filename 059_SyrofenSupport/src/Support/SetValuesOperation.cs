@@ -9,6 +9,14 @@ namespace Syrofen.Support.Support
       Divide,
       Multiply,
       Set,
-      Subtract
+      Subtract,
+
+      // Other names the callers use for Set.
+      Replace = Set, SetEquals = Set,
+
+      // Names of the global edit operations for the members above, and the two that have no other
+      // member: add a percentage, and set values over a range.
+      Absolute = Set, Factor = Multiply, AdditiveValue = Add,
+      AdditivePercent = 100, Range = 101
       }
    }

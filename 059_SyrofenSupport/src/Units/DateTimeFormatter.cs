@@ -277,6 +277,13 @@ namespace Syrofen.Support.Units
             case DateTimeFormats.UniversalFullDateAndTime:
                m_DateTimeFormatString = "U";
                break;
+            case DateTimeFormats.M:
+               m_DateTimeFormatString = "M";
+               m_DateTimeFormatIncludesTime = false;
+               break;
+            case DateTimeFormats.R:
+               m_DateTimeFormatString = "R";
+               break;
             // An unknown value, including one set as an int through DateTimeFormatForBinding,
             // throws here.
             default:
@@ -333,6 +340,10 @@ namespace Syrofen.Support.Units
                   return CultureInfo.CurrentCulture.DateTimeFormat.UniversalSortableDateTimePattern;
                case DateTimeFormats.UniversalFullDateAndTime:
                   return CultureInfo.CurrentCulture.DateTimeFormat.FullDateTimePattern;
+               case DateTimeFormats.M:
+                  return CultureInfo.CurrentCulture.DateTimeFormat.MonthDayPattern;
+               case DateTimeFormats.R:
+                  return CultureInfo.CurrentCulture.DateTimeFormat.RFC1123Pattern;
                default:
                   return string.Empty;
             }

@@ -73,7 +73,12 @@ namespace Syrofen.Support.Units
 								NumbersPerLiter, ThousandNumbersPerLiter, MillionNumbersPerLiter, NumbersPerSquareMeter, ThousandNumbersPerSquareMeter, MillionNumbersPerSquareMeter, NumbersPerSquareFeet, ThousandNumbersPerSquareFeet, MillionNumbersPerSquareFeet, NumbersPerSquareCentimeter, ThousandNumbersPerSquareCentimeter, MillionNumbersPerSquareCentimeter, 
 								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
 								// Not a table entry: an unknown unit, which UnitIndexFor gives as None.
-								Unknown = None}
+								Unknown = None,
+
+								// Other names the callers use: time in seconds, elapsed time kept in hours and shown as ddd:hh:mm:ss, date-time kept in days.
+								Units_US_Customary_Flow_gpm = GPM, unitIndTime = Seconds, Units_ddd_hh_mm_ss = Hours, PresentationDateTime = Days,
+								Undefined = None, Section = None, Distance_Feet = Feet, UnitI_sec = Seconds
+}
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
 		/// </summary>

@@ -5,7 +5,11 @@ namespace Syrofen.Support.User
         OK, 
         Yes, 
         No, 
-        Cancel }
+        Cancel,
+        // No response given or stored.
+        Unknown,
+        // Another name the callers use for Yes.
+        Accepted = Yes }
 
     public interface IMessageHandler
     {

@@ -3115,6 +3115,9 @@ namespace Syrofen.Support.User
         AlertMessageSummaryLessThanOrEqualRaised,
         ScadaElementInvalidTargetAttribute,
         ScadaElementActiveAlarmNotAllowedForTargetAttribute,
+        ModelConverted,
+        ApplicationError,
+        CorruptModelVersion,
 
     }
 }

@@ -17,6 +17,7 @@ namespace Syrofen.Support.User
 		public string Label
 		{
 			get { return m_label; }
+			set { m_label = value; }
 		}
 
 		public int Steps

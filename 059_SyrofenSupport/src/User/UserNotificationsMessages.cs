@@ -10,6 +10,9 @@ namespace Syrofen.Support.User
 		Information = 1,
 		Warning = 2,
 		Error = 3,
+
+		// Other names the callers use for the members above.
+		Critical = Error, Important = Warning
 	}
 
 
@@ -38,6 +41,8 @@ namespace Syrofen.Support.User
 	/// </summary>
 	public enum PromptKey
 	{
+		// No prompt; a stored response under it is not kept.
+		Undefined = -1,
 		SaveNewerSchema = 0,
 		AttachIsolationValve = 1,
 		AutoUpdateIsoValveGeometry = 2,

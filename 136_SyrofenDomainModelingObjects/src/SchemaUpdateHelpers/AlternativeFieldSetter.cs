@@ -59,7 +59,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers
                     // Only records held locally in that alternative are written, so values
                     // inherited from a parent alternative stay inherited.
                     if ( _AltField.AlternativeRecord().IsLocal( domID ) )
-                        _AltField.SetValue( domID, _value );
+                        ((IEditField)_AltField).SetValue( domID, _value );
                 }
             }
         }

@@ -5,7 +5,6 @@ using System.Data;
 
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Packaging;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers

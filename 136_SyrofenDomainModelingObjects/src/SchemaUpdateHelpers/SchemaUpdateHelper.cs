@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.DataObjects;

@@ -6,8 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.Fields;
-using Syrofen.Support.Application;
 using Syrofen.Domain.DataObjects;
 
 #endregion

@@ -131,7 +131,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps
         protected StringMapElement GetNotChangedStringMapElement(string oldString)
         {
             // Unchanged entries carry an empty new source and are never result fields.
-            return new StringMapElement(oldString, oldString, "", FieldUpdateTypeEnum.FieldDoesNotChange, false);
+            return new StringMapElement(oldString, oldString, "", FieldUpdateTypeEnum.NoChange, false);
         }
     }
 
@@ -154,7 +154,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps
         protected void Add(string oldString, string newString, string newSource, bool isResultField)
         {
             StringMapElement element = new StringMapElement(oldString, newString, newSource, 
-                FieldUpdateTypeEnum.FieldHasChanged, isResultField);
+                FieldUpdateTypeEnum.Change, isResultField);
             // Adding the same old name twice throws.
             _Map.Add(oldString, element);
         }
@@ -212,7 +212,7 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps
 
         protected StringMapElement GetNotChangedStringMapElement(string oldString, bool isResultField)
         {
-            return new StringMapElement(oldString, oldString, "", FieldUpdateTypeEnum.FieldDoesNotChange, isResultField);
+            return new StringMapElement(oldString, oldString, "", FieldUpdateTypeEnum.NoChange, isResultField);
         }
     }
 

@@ -1,0 +1,13 @@
+namespace Syrofen.Domain
+{
+    /// <summary>
+    /// Ids of the domain data sets every data source holds; the standard data set is the first.
+    /// </summary>
+    public enum DomainDataSetType
+    {
+        Standard = 1,
+
+        // Another name the callers use for the standard data set.
+        GlobalStandard = Standard
+    }
+}
