@@ -247,7 +247,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         }
 
         /// <summary>
-        /// The DEFAULT value of a new column as SQL text; no default gives NULL.
+        /// The DEFAULT value of a new column as SQL text; no default gives NULL, and so does a
+        /// reference to ID 0 (no element), as the brokers store it.
         /// </summary>
         public static string GetDdlDefaultValue(FieldDataType fieldDataType, object defaultValue)
         {
@@ -262,6 +263,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                     return NullKeyword;
                 defaultValue = TypeLibrary.DeserializeFromString(fieldDataType, text);
             }
+            if (fieldDataType == FieldDataType.Referenced && defaultValue is int && (int)defaultValue == 0)
+                return NullKeyword;
             return ToSqlLiteral(defaultValue);
         }
 

@@ -355,10 +355,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 FieldDataType type = (FieldDataType)fieldRow.FieldDataType;
                 // Collection fields get their own tables unless they are serialized as binary, in
                 // which case they are stored in a column here.
-                if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
+                if (type != FieldDataType.Collection || fieldRow.IsSerializedAsBinary)
                 {
                     AddDdlForField(colDdlSb, fieldTypeRow.Name, fieldRow);
-                    if (type == FieldDataType.Integer)
+                    if (type == FieldDataType.Referenced)
                     {
                         AddDdlForReferencedField(fkDdlSb, fieldTypeRow.Name, fieldRow, true);
                     }
@@ -676,7 +676,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                 //Add the new fields here
                 if (handled)
                 {
-                    if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
+                    if (type != FieldDataType.Collection || fieldRow.IsSerializedAsBinary)
                     {
                         StringBuilder ddlSb = new StringBuilder();
                         // True when the table exists; the column itself is not checked here. A
@@ -696,7 +696,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
                         StringBuilder indexDdlSb = new StringBuilder();
                         AddDdlForField(ddlSb, fieldTypeRow.Name, fieldRow);
-                        if (type == FieldDataType.Integer)
+                        if (type == FieldDataType.Referenced)
                         {
                             // The trailing ", " is removed so the reference clause follows the
                             // column definition.
@@ -944,10 +944,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
                 // now that we have our target table, I'm free and clear to do
                 // any logic I want to that table.
-                if (type != FieldDataType.Integer || fieldRow.IsSerializedAsBinary)
+                if (type != FieldDataType.Collection || fieldRow.IsSerializedAsBinary)
                 {
                     AddDdlForField(tableSb, fieldTypeRow.Name, fieldRow);
-                    if (type == FieldDataType.Integer)
+                    if (type == FieldDataType.Referenced)
                     {
                         AddDdlForReferencedField(fkTableSb, fieldTypeRow.Name, fieldRow, true);
                         fkIndexSbList.Add(new StringBuilder(string.Format(CultureInfo.InvariantCulture, "CREATE INDEX IF NOT EXISTS `{0}_{1}_IDX` ON {0} ({1});", actualTableName, fieldTypeRow.Name)));
