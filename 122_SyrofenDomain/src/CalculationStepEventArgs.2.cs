@@ -81,7 +81,8 @@ namespace Syrofen.Domain
 		EnableSchemaUpdate = 6,
 		ShouldUpdateCounters = 7,
 		EnableCoreSchemaUpdate = 8,
-        CheckSuccessfulCloseFlag = 9
+        CheckSuccessfulCloseFlag = 9,
+        Name = FileName, DataSourcePath = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13
 	}
 
 	/// <summary>
@@ -91,6 +92,7 @@ namespace Syrofen.Domain
 	{
 		Jet4pt0 = 1,
         Sqlite = 2,
+        SQLCatalogFile = 3, SQLCompactLocalMDB = 4, Enterprise = 5,
 
         // A local data source, which no storage engine above stands for.
         Local = 100

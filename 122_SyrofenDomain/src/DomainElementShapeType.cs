@@ -264,7 +264,7 @@ namespace Syrofen.Domain
         LID = LIDElementManager,
 
         // Other names the network builders use for the members above.
-        Pipe = ConduitElementManager,
+        Pipe = IdahoPipeElementManager,
         Gutter = GutterLinkElementManager,
         Wetwell = WetWellElementManager,
         Pressurejunction = PressureJunctionElementManager,

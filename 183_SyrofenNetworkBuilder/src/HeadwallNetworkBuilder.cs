@@ -4,21 +4,8 @@ using Syrofen.Network;
 using Syrofen.Domain.ModelingObjects;
 
 
-namespace Syrofen.NetworkBuilder
-{
-  /// <summary>
-  /// Values are fixed integers, so reordering them changes stored or compared values.
-  /// </summary>
-  internal enum HeadwallNetworkConnectionType
-  {
-	  Inlet = 0,
-    PondInlet = 1,
-    PondOutlet = 2,
-	  Intermediate = 3,
-    Outlet = 4
-  };
-}
-
+// HeadwallNetworkConnectionType stands once, in NetworkBuilderLibrary.cs, with the values that
+// GetHeadwallNetworkConnectionType stores as the derived result the builders read back.
 
 namespace Syrofen.NetworkBuilder.Water
 {

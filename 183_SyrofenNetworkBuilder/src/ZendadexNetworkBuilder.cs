@@ -426,8 +426,8 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.isDiversionDic == null)) {
-                    IField field = this.GetAlternativeField("Physical_IsDivertedLink", AlternativeType.Physical, DomainElementType.Conduit);
-                    this.isDiversionDic = field.GetValues();
+                    IField @field = this.GetAlternativeField("Physical_IsDivertedLink", AlternativeType.Physical, DomainElementType.Conduit);
+                    this.isDiversionDic = @field.GetValues();
                 }
                 return this.isDiversionDic;
             }

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.Network;
-using Syrofen.NetworkBuilder.Water.Network.Gis;
 using Syrofen.Support.Support;
 
 namespace Syrofen.NetworkBuilder.Water

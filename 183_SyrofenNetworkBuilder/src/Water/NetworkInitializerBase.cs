@@ -17,6 +17,7 @@ namespace Syrofen.NetworkBuilder.Water
   public enum TransientBehavior
   {
     Head, // = 0
-    Flow // = 1
+    Flow, // = 1
+    Predefined // = 2
   }
 }

@@ -250,7 +250,7 @@ namespace Syrofen.NetworkBuilder.Water
             // value would make this cast throw.
             int isoSetting = (int)GetValveInitialSettingsField(elementTypeId).GetValue(valveId);
 
-            return isoSetting == (int)IdahoValveInitialSetting.Closed;
+            return isoSetting == (int)ValveSetting.ValveClosed;
         }
 
         public override IDictionary GetPipeHasCheckValveValues()
@@ -262,7 +262,7 @@ namespace Syrofen.NetworkBuilder.Water
         {
             int isoSetting = (int)GetValveInitialSettingsField(elementTypeId).GetValue(valveId);
 
-            return isoSetting == (int)IdahoValveInitialSetting.Active;
+            return isoSetting == (int)ValveSetting.ValveActive;
         }
 
         protected override IDomainElementManager GetPipeManager()
@@ -629,7 +629,7 @@ namespace Syrofen.NetworkBuilder.Water
                     // determine the edge that it is associated with
 
                     if (((bool)isoValveIsOperableDic[isolationValve] 
-                        || (IsolationValveSetting)isoValveSettingDic[isolationValve] != IsolationValveSetting.Open) 
+                        || (IsolationValveSetting)isoValveSettingDic[isolationValve] != IsolationValveSetting.IsolationValveOpen) 
                         && (m_excludedValveIds == null || !m_excludedValveIds.Contains(isolationValve)))
                     {
                         // A missing edge reference, or one that names no existing pipe, becomes
@@ -650,7 +650,7 @@ namespace Syrofen.NetworkBuilder.Water
                                 IPressureEdgeData pressureEdgeData = m_network.GetEdgeData(edgeId);
 
                                 // if the valve is initially closed, then set the pipe as not initially open
-                                if ((IsolationValveSetting)isoValveSettingDic[isolationValve] == IsolationValveSetting.Closed)
+                                if ((IsolationValveSetting)isoValveSettingDic[isolationValve] == IsolationValveSetting.IsolationValveClosed)
                                 {
                                     pressureEdgeData.IsInitialOpen = false;
                                 }
