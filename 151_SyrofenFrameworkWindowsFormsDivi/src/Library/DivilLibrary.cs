@@ -11,7 +11,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Divil.Support;
-using Syrofen.Support.Environment;
 
 
 namespace Syrofen.Framework.Windows.Forms.Divil.Library
