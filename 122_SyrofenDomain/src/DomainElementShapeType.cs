@@ -14,7 +14,10 @@ namespace Syrofen.Domain
         SimplePolyline = 6,
 
         // Node and Vertex are other names the callers use; the rest are shapes no element type has.
-        Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21
+        Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
+
+        // Other names the callers use for the members above.
+        Line = Polyline, None = NoShape
     }
 
     /// <summary>
@@ -294,6 +297,10 @@ namespace Syrofen.Domain
         ManholeTank = 27,
         SosManhole = 28,
         Culvert = 202,
+        Partition = 3100, FittingElement = 3101, HydraulicElement = 3102, // network-partition element types, which no data set here holds,
+
+        // Other names the callers use; the negative ones are node types no data set here has.
+        CrossSection = CrossSectionNodeElementManager, Pressure_Junction = PressureJunctionElementManager, Catch_Basin = CatchBasinElementManager, Tank = IdahoTankElementManager, Reservoir = IdahoReservoirElementManager, Valve = BaseValveElementManager, PressureTank = HydropneumaticTankElementManager, Swimming_Pool = -1, StorageVault = -2, InlineControl = -3, ElevationConnector = -4, WaterQualityTank = -5, BridgeCrossSection = -6
     }
 
 

@@ -23,7 +23,10 @@ namespace Syrofen.Domain
 
         // Other names the callers use for the kinds above.
         Any = All, ModelElement = All, BaseElement = All,
-        Element = DomainElement, Both = DomainElement, Pipe = DomainElement,
-        UndefinedType = Unknown
+        Element = DomainElement, Both = DomainElement, Pipe = DomainElement, NormalElement = DomainElement, FlowElement = DomainElement, Asset = DomainElement, Node = DomainElement, NotDefined = All,
+        UndefinedType = Unknown,
+
+        // Other names the callers use for the members above.
+        Generic = All, PressurePipe = DomainElement, XS = SupportElement
     }
 }

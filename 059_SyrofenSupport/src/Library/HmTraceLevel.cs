@@ -20,6 +20,6 @@ namespace Syrofen.Support.Library
       Minor       = Debug2,
 
       // Other names the callers use for the members above.
-      TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error
+      TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error, ERROR = Error, Tedious = Verbose, Event = Info
       }
    }

@@ -12,6 +12,9 @@ namespace Syrofen.Support.Support
       KeyIsString = Key, Direct = Key, Translated = Key, Resource = Key, DoNotShowKey = Key, Localized = Key, Label = Key,
 
       // Other names the callers use for the members above.
-      Text = Key, kString = Key, Default = Key, Upper = Key
+      Text = Key, kString = Key, Default = Key, Upper = Key, PlainText = Key, UseKey = Key, MustBeExact = Key,
+
+      // Other names the callers use for the members above.
+      SameAsValue = Key
       }
    }

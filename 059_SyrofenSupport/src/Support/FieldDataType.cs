@@ -31,7 +31,7 @@ namespace Syrofen.Support.Support
 
       // Other names the callers use for the types above.
       Int = Integer, Int32 = Integer, INTEGER = Integer, IntType = Integer, TypeInteger = Integer, Byte = Integer,
-      Double = Real, Float = Real, TypeDouble = Real, Unitized = Real, UNITIZED = Real, TypeUnitizedDouble = Real,
+      Double = Real, Float = Real, Unitized = Real, UNITIZED = Real, TypeUnitizedDouble = Real,
       String = Text, STRING = Text, StringType = Text, TypeString = Text, SmallString = Text, PlainText = Text, TextFixed = Text,
       MultilineString = LongText, MEMO = LongText, memo = LongText, LargeString = LongText,
       TypeDate = DateTime,
@@ -40,14 +40,21 @@ namespace Syrofen.Support.Support
       ReferencedElementID = Referenced, ID = Referenced,
       TypeList = Collection,
       TimeType = DateTime, Binary = LongBinary, BooleanType = Boolean, kBoolean = Boolean, EnumerationType = Enumerated, Enumeration = Enumerated,
-      Enum = Enumerated, TypeEnum = Enumerated, TypeEnumString = Enumerated, HmEnumeration = Enumerated, Choice = Enumerated, CHOICE = Enumerated,
+      Enum = Enumerated, TypeEnumString = Enumerated, HmEnumeration = Enumerated, Choice = Enumerated, CHOICE = Enumerated,
 
       // A type no stored field has.
       URL = 19,
 
       // Geometry, any other object, and more names for the types above.
       Geometry = 20, OBJECT = 21,
-      DOUBLE = Real, DoubleType = Real, INT = Integer, DATE = DateTime, ENUM = Enumerated, LinkResultsSummaryCollection = Collection, Character = Text
+      DOUBLE = Real, DoubleType = Real, INT = Integer, DATE = DateTime, ENUM = Enumerated, LinkResultsSummaryCollection = Collection, Character = Text,
+      BOOLEAN = Boolean, TEXT = Text, LongString = LongText, Decimal = Real,
+
+      // A GUID field and a second kind of enumeration, each a type of its own.
+      Guid = 22, EnumerationType2 = 23,
+
+      // A calculation options id, and the plain double and int-keyed choice that DomainMultipleElementsEditorModelBase tells apart from unitized doubles and enumerated fields; no stored field has these.
+      CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26
       };
 
    }

@@ -96,6 +96,9 @@ namespace Syrofen.Support.Support
       FlowMaster = Vegas, StormCad = Melrevik, PondPack = Montana, SewerCad = Zendadex,
 
       // Products that feature tracking counts apart and that no value above stands for.
-      H2oMap = 19, Hydrant = 20, BentleyWater = 21, H2oMapSewer = 22, BentleyCulvert = 23, HammerH2OPlatform = 24
+      H2oMap = 19, Hydrant = 20, BentleyWater = 21, H2oMapSewer = 22, BentleyCulvert = 23, HammerH2OPlatform = 24,
+
+      // A server product that some screens tell apart; no product built here is it.
+      WaterGEMS_Server = 25
       }
    }

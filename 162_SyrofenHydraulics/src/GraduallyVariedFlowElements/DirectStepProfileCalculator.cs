@@ -682,6 +682,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
         /// <param name="aReach">The backwater subreach.</param>
         public double CalculateHeadloss(IGraduallyVariedFlowSubreach aReach)
         {
+            if (aReach == null) return double.NaN; // no profile computed yet (the worksheet's Solve reads this before ProfilePoints)
             double upstreamDepth = m_IsGivenUpstream ? this.EndDepth(true) : this.EndDepth(false);
             double downstreamDepth = m_IsGivenUpstream ? this.EndDepth(false) : this.EndDepth(true);
             GraduallyVariedFlowCalculator calculator = new GraduallyVariedFlowCalculator();
@@ -1838,6 +1839,7 @@ namespace Syrofen.Hydraulics.GraduallyVariedFlowElements
 
         private double CalculateVelocityAtDepth(IGraduallyVariedFlowSubreach aReach, double depth)
         {
+            if (aReach == null) return double.NaN; // no profile computed yet
             double savedDepth = aReach.Station2.Depth;
             aReach.Station2.Depth = depth;
             double velocity = aReach.Station2.Velocity;
