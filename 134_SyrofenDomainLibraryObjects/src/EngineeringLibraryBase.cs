@@ -4,11 +4,9 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.StorageAndRetrievalManager;
 using Syrofen.Domain.DaoInterop;
 using HEL = Syrofen.Support.Library;
 
-using Syrofen.ProjectWiseFacadeDotNet;
 
 
 namespace Syrofen.Domain.LibraryObjects
@@ -461,7 +459,7 @@ namespace Syrofen.Domain.LibraryObjects
 					}
 					catch (Exception excep)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.StartEnd, excep.Message);
+						TraceLibrary.WriteLine(HmTraceLevel.Verbose, excep.Message);
 					}
 				}
 				return libraryDataBroker;
@@ -478,7 +476,8 @@ namespace Syrofen.Domain.LibraryObjects
             // This cast throws InvalidCastException unless the broker is a ProjectWise broker.
             // Check IsInProjectWise first. The raw field is used here, so the broker is not opened
             // before the check-out.
-            return ((ProjectWiseXmlEngineeringLibraryDataBrokerBase)libraryDataBroker).ProjectWiseDocument.CheckOut();
+            Syrofen.ProjectWiseFacade.Document document = ((ProjectWiseXmlEngineeringLibraryDataBrokerBase)libraryDataBroker).ProjectWiseDocument;
+            return document.CheckOut(document.FolderNamePath, document.Name);
         }
 
         /// <summary>Returns whether the file is locked on this machine.</summary>

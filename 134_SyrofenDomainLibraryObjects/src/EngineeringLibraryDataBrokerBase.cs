@@ -5,7 +5,6 @@ using System.Data;
 using System.Globalization;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hierarchy;
 using Syrofen.Support.User;
 
 namespace Syrofen.Domain.LibraryObjects

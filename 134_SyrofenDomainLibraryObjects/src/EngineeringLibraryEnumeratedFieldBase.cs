@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hierarchy;
 
 namespace Syrofen.Domain.LibraryObjects
 {

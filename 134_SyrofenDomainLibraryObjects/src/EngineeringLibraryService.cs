@@ -6,7 +6,6 @@ using System.IO;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
 using Syrofen.ProjectWiseFacade;
 
@@ -213,7 +212,7 @@ namespace Syrofen.Domain.LibraryObjects
             {
                 using (BinaryWriter bw = new BinaryWriter(memoryStream))
                 {
-                    FieldTypeCollection baseClassFieldTypes = SupportLibrary.InitializeSchema(
+                    SchemaVersion baseClassFieldTypes = SupportLibrary.InitializeSchema(
                         engineeringLibraryTypeName, fieldTypes, schemaVersion);
 
                     baseClassFieldTypes.Write(bw);
@@ -359,10 +358,10 @@ namespace Syrofen.Domain.LibraryObjects
 
             switch (ConnectionType)
             {
-                case ConnectionType.DBFMDB:
+                case ConnectionType.Jet4pt0:
                     appSettings = new JetAppSettings(ConfigFilename);
                     break;
-                case ConnectionType.DBSQLite:
+                case ConnectionType.Sqlite:
                     appSettings = new SqliteAppSettings(ConfigFilename);
                     break;
                 default:
@@ -512,7 +511,7 @@ namespace Syrofen.Domain.LibraryObjects
         /// </summary>
         public static string GetRegistryFileName(string registryFileNameWithNoExtension, string productName, ConnectionType connectionType)
         {
-            string productDirectoryName = string.IsNullOrEmpty(productName) ? string.Empty : "\\" + productName;
+            string productDirectoryName = string.IsNullOrEmpty(productName) ? string.Empty : System.IO.Path.DirectorySeparatorChar + productName;
 
             // Note, this method will create the directory, if it doesn't exist already.
             string baseDirectory = ApplicationLibrary.GetLocalApplicationDataPath("EngineeringLibraries" 
@@ -547,7 +546,7 @@ namespace Syrofen.Domain.LibraryObjects
 
         #region Private Constants
 
-        private static ConnectionType connectionType = (ConnectionType)Syrofen.Domain.ModelingObjects.ConnectionPropertyHelper.DefaultValue(Syrofen.Domain.ModelingObjects.ConnectionProperty.FileType);
+        private static ConnectionType connectionType = (ConnectionType)Syrofen.Domain.ModelingObjects.ConnectionPropertyHelper.DefaultValue(Syrofen.Domain.ConnectionProperty.ConnectionType);
 
         private static string m_configFilename;
         private static IEngineeringLibraryServiceDataBroker appSettings;

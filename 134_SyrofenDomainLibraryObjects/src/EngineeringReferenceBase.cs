@@ -1,13 +1,10 @@
 using System;
 
-using Syrofen.Framework;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Agents;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 
-using Syrofen.Domain.LibraryObjects.Properties;
 using Syrofen.Support.Library;
 
 

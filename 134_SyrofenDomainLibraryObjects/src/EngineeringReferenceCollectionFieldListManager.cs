@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Extensions;
 
 using Syrofen.Support.Support;
 
@@ -57,7 +56,7 @@ namespace Syrofen.Domain.LibraryObjects
                     return new GenericEngineeringLibraryCollectionUnitizedField(fieldType, DataColumn(fieldType),
                         DataView, this);
 
-                case FieldDataType.Nested:
+                case FieldDataType.Collection:
                     return new GenericEngineeringLibraryNestedCollectionField(fieldType,
                         Field(fieldType.Name + "Count"), DataColumn(fieldType).Table.DefaultView,
                         this, DataView, EngineeringLibraryDataBroker);

@@ -3,7 +3,6 @@ using System;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataObjects;

@@ -1,6 +1,5 @@
 using System;
 
-using Syrofen.Support.Selection;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;

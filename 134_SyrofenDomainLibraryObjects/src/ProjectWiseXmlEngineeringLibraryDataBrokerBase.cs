@@ -53,7 +53,7 @@ namespace Syrofen.Domain.LibraryObjects
                 {
                     if (ProjectWiseManager.IsProjectWiseAvailable)
                     {
-                        isProjectWiseSourceAvailableCached = ProjectWiseManager.Exists(ProjectWiseDocumentSpecification.DataSourceName, ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName, PWSearchType.eSearchAll, true);
+                        isProjectWiseSourceAvailableCached = ProjectWiseManager.Exists(ProjectWiseDocumentSpecification.DataSourceName, ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName, PWSearchType.ByDocumentName, true);
                     }
                     else
                     {
@@ -105,7 +105,7 @@ namespace Syrofen.Domain.LibraryObjects
             ProjectWiseDocument = ProjectWiseManager.NewDocument(ProjectWiseDocumentSpecification.DataSourceName);
             // The document must both exist and be copied locally before the base opens the local
             // file; otherwise the broker stays closed.
-            if (ProjectWiseManager.Exists(ProjectWiseDocumentSpecification.DataSourceName, ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName, PWSearchType.eSearchAll, true) && ProjectWiseDocument.InitializeAndRefreshFile(ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName))
+            if (ProjectWiseManager.Exists(ProjectWiseDocumentSpecification.DataSourceName, ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName, PWSearchType.ByDocumentName, true) && ProjectWiseDocument.InitializeAndRefreshFile(ProjectWiseDocumentSpecification.Folder, ProjectWiseDocumentSpecification.DocumentName))
             {
                 // Source must point at the local copy before base.Open reads it.
                 Source = ProjectWiseDocument.LocalPath;
@@ -138,9 +138,9 @@ namespace Syrofen.Domain.LibraryObjects
                 {
                     if (ProjectWiseDocument.IsCheckedOut)
                     {
-                        // Without prompts the result stays Cancel, so a checked-out document is
+                        // Without prompts the result stays LeaveOut, so a checked-out document is
                         // neither checked in nor unlocked.
-                        ProjectCloseResult closeResult = ProjectCloseResult.Cancel;
+                        ProjectCloseResult closeResult = ProjectCloseResult.LeaveOut;
 
                         if (allowPrompts)
                         {
@@ -223,7 +223,7 @@ namespace Syrofen.Domain.LibraryObjects
             switch (fieldType.FieldDataType())
             {
                 // Handle enumerated list types specially
-                case FieldDataType.CollectionItem:
+                case FieldDataType.Collection:
                     return new GenericEngineeringLibraryCollectionField(this, fieldType);
 
                 case FieldDataType.Enumerated:
@@ -289,7 +289,7 @@ namespace Syrofen.Domain.LibraryObjects
             }
             
             // If there is no message handler attached, then simply cancel the close
-            return ProjectCloseResult.Cancel;
+            return ProjectCloseResult.LeaveOut;
         
         }
         private ProjectWiseDocumentSpecification ProjectWiseDocumentSpecification

@@ -45,51 +45,51 @@ namespace Syrofen.Domain.LibraryObjects
                                                        out enumeratedTypeMemberRows);
          // Circular shapes have one dimension, so only position 0 gets a single diameter field.
          AddFieldType(mdc, "CircularCxType_Diameter", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[0],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[0],
                       "libCatalogPipeCircularCxTypeDiameter");
          // Every non-circular shape from position 1 to 7 gets a rise field and a span field, both
          // tied to the same member.
          AddFieldType(mdc, "ArchCxType_ArchRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[1],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[1],
                       "libCatalogPipeArchCxTypeArchRise");
          AddFieldType(mdc, "ArchCxType_ArchSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[1],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[1],
                       "libCatalogPipeArchCxTypeArchSpan");
          AddFieldType(mdc, "EllipseCxType_EllipseRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[2],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[2],
                       "libCatalogPipeEllipseCxTypeEllipseRise");
          AddFieldType(mdc, "EllipseCxType_EllipseSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[2],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[2],
                       "libCatalogPipeEllipseCxTypeEllipseSpan");
          AddFieldType(mdc, "BoxCxType_BoxRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[3],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[3],
                       "libCatalogPipeBoxCxTypeBoxRise");
          AddFieldType(mdc, "BoxCxType_BoxSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[3],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[3],
                       "libCatalogPipeBoxCxTypeBoxSpan");
          AddFieldType(mdc, "BasketHandleCxType_BasketRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[4],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[4],
                       "libCatalogPipeBasketHandleCxTypeBasketRise");
          AddFieldType(mdc, "BasketHandleCxType_BasketSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[4],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[4],
                       "libCatalogPipeBasketHandleCxTypeBasketSpan");
          AddFieldType(mdc, "HorseshoeCxType_HorseshoeRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[5],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[5],
                       "libCatalogPipeHorseshoeCxTypeHorseshoeRise");
          AddFieldType(mdc, "HorseshoeCxType_HorseshoeSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[5],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[5],
                       "libCatalogPipeHorseshoeCxTypeHorseshoeSpan");
          AddFieldType(mdc, "EggCxType_EggRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[6],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[6],
                       "libCatalogPipeEggCxTypeEggRise");
          AddFieldType(mdc, "EggCxType_EggSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[6],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[6],
                       "libCatalogPipeEggCxTypeEggSpan");
          AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseRise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[7],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[7],
                       "libCatalogPipeSemiEllipseCxTypeSemiEllipseRise");
          AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseSpan", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, enumeratedTypeMemberRows[7],
+                      UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[7],
                       "libCatalogPipeSemiEllipseCxTypeSemiEllipseSpan");
 
          // This call reuses enumeratedTypeMemberRows as its out target, which replaces the
@@ -102,12 +102,12 @@ namespace Syrofen.Domain.LibraryObjects
          // A single Manning's n value applies only when the roughness member at position 0 is
          // selected.
          AddFieldType(mdc, "CatalogPipe_SingleNType_CatalogPipe_ManningsN", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, null, enumeratedTypeMemberRows[0],
+                      UnitConversionManager.UnitIndex.None, null, enumeratedTypeMemberRows[0],
                       "libCatalogPipeSingleNTypeManningsN");
          // This depth list is a table tied to roughness position 1. Its column fields name cMndl
          // as their parent instead of naming a member.
          MetaDataCache.FieldTypeRow cMndl = AddFieldType(mdc, "CatalogPipe_ManningsNDepthList",
-                                                         FieldDataType.Table,
+                                                         FieldDataType.Collection,
                                                          UnitConversionManager.UnitIndex.None,
                                                          null,
                                                          enumeratedTypeMemberRows[1],
@@ -119,15 +119,15 @@ namespace Syrofen.Domain.LibraryObjects
          // Depth and n are paired columns, so each row of the table gives one n value at one
          // depth.
          AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_Depth", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cMndl, null,
+                      UnitConversionManager.UnitIndex.Feet, cMndl, null,
                       "libCatalogPipeManningsNDepthListPipeDepth");
          AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_ManningsN", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cMndl, null,
+                      UnitConversionManager.UnitIndex.None, cMndl, null,
                       "libCatalogPipeManningsNDepthListPipeManningsN");
          // The flow list mirrors the depth list but is tied to roughness position 2, with
          // discharge in flow units in place of depth.
          MetaDataCache.FieldTypeRow cMnfl = AddFieldType(mdc, "CatalogPipe_ManningsNFlowList",
-                                                         FieldDataType.Table,
+                                                         FieldDataType.Collection,
                                                          UnitConversionManager.UnitIndex.None,
                                                          null,
                                                          enumeratedTypeMemberRows[2],
@@ -135,14 +135,14 @@ namespace Syrofen.Domain.LibraryObjects
          AddFieldType(mdc, "CatalogPipe_ManningsNFlowListCount", FieldDataType.Integer,
                       enumeratedTypeMemberRows[2], "libCatalogPipeManningsNFlowList");
          AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_Discharge", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.Flow, cMnfl, null,
+                      UnitConversionManager.UnitIndex.CFS, cMnfl, null,
                       "libCatalogPipeManningsNFlowListPipeDischarge");
          AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_ManningsN", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cMnfl, null,
+                      UnitConversionManager.UnitIndex.None, cMnfl, null,
                       "libCatalogPipeManningsNFlowListPipeManningsN");
 
          //ClassSize_Collection
-         MetaDataCache.FieldTypeRow cscFrt = AddFieldType(mdc, "ClassSizeCollection", FieldDataType.Table,
+         MetaDataCache.FieldTypeRow cscFrt = AddFieldType(mdc, "ClassSizeCollection", FieldDataType.Collection,
                                                          UnitConversionManager.UnitIndex.None, "ClassSizeCollection");
          // Nothing ties the class size table to a shape or roughness member, so it exists for
          // every CatalogPipe entry. Each row is one size record.
@@ -153,55 +153,55 @@ namespace Syrofen.Domain.LibraryObjects
          AddFieldType(mdc, "ClassSizeCollection_AvailableForDesign", FieldDataType.Boolean, cscFrt,
                       "ClassSizeCollection_AvailableForDesign");
          AddFieldType(mdc, "ClassSizeCollection_InsideDiameter", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_InsideDiameter");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_InsideDiameter");
          AddFieldType(mdc, "ClassSizeCollection_WallWidth", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_WallWidth");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_WallWidth");
          AddFieldType(mdc, "ClassSizeCollection_MinimumBendRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_MinimumBendRadius");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_MinimumBendRadius");
          // Joint deflection is the only column stored in angle units.
          AddFieldType(mdc, "ClassSizeCollection_JointDeflection", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.Angle, cscFrt, null, "ClassSizeCollection_JointDeflection");
+                      UnitConversionManager.UnitIndex.AngleDegrees, cscFrt, null, "ClassSizeCollection_JointDeflection");
          AddFieldType(mdc, "ClassSizeCollection_UnitLength", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_UnitLength");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_UnitLength");
          AddFieldType(mdc, "ClassSizeCollection_Rise", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_Rise");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_Rise");
          AddFieldType(mdc, "ClassSizeCollection_Span", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_Span");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_Span");
          AddFieldType(mdc, "ClassSizeCollection_BottomWidth", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_BottomWidth");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomWidth");
          // Side slopes use the rate-of-change unit instead of a length unit.
          AddFieldType(mdc, "ClassSizeCollection_RightSideSlope", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.RateChange, cscFrt, null, "ClassSizeCollection_RightSideSlope");
+                      UnitConversionManager.UnitIndex.HorizontalPerVertical, cscFrt, null, "ClassSizeCollection_RightSideSlope");
          AddFieldType(mdc, "ClassSizeCollection_LeftSideSlope", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.RateChange, cscFrt, null, "ClassSizeCollection_LeftSideSlope");
+                      UnitConversionManager.UnitIndex.HorizontalPerVertical, cscFrt, null, "ClassSizeCollection_LeftSideSlope");
          AddFieldType(mdc, "ClassSizeCollection_FullArea", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.Area, cscFrt, null, "ClassSizeCollection_FullArea");
+                      UnitConversionManager.UnitIndex.SquareFeet, cscFrt, null, "ClassSizeCollection_FullArea");
          AddFieldType(mdc, "ClassSizeCollection_BottomRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_BottomRadius");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomRadius");
          AddFieldType(mdc, "ClassSizeCollection_CornerRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_CornerRadius");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_CornerRadius");
          AddFieldType(mdc, "ClassSizeCollection_TopRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_TopRadius");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_TopRadius");
          AddFieldType(mdc, "ClassSizeCollection_BottomDistance", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_BottomDistance");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomDistance");
          AddFieldType(mdc, "ClassSizeCollection_RectBottomRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_RectBottomRadius");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_RectBottomRadius");
          AddFieldType(mdc, "ClassSizeCollection_RectTriangleTriangleHeight", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null,
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null,
                       "ClassSizeCollection_RectTriangleTriangleHeight");
          // The power exponent, Kutter's n and Hazen-Williams C all share the roughness-n unit
          // index, so they go through the same unit conversion as Manning's n.
          AddFieldType(mdc, "ClassSizeCollection_PowerExponenet", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cscFrt, null, "ClassSizeCollection_PowerExponenet");
+                      UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_PowerExponenet");
          AddFieldType(mdc, "ClassSizeCollection_ManningsN", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cscFrt, null, "ClassSizeCollection_ManningsN");
+                      UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_ManningsN");
          AddFieldType(mdc, "ClassSizeCollection_KuttersN", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cscFrt, null, "ClassSizeCollection_KuttersN");
+                      UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_KuttersN");
          // The Darcy-Weisbach value is stored as a length, unlike the other roughness columns.
          AddFieldType(mdc, "ClassSizeCollection_DarcyWeisbachE", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, cscFrt, null, "ClassSizeCollection_DarcyWeisbachE");
+                      UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_DarcyWeisbachE");
          AddFieldType(mdc, "ClassSizeCollection_HazenWilliamsC", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.HydraulicRoughnessN, cscFrt, null, "ClassSizeCollection_HazenWilliamsC");
+                      UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_HazenWilliamsC");
 
          // Shape Type
          MetaDataCache.FieldTypeRow dstFrt = AddFieldType(mdc, "DummyShapeType", FieldDataType.Enumeration,
@@ -231,16 +231,16 @@ namespace Syrofen.Domain.LibraryObjects
          // declaration order from the enum.
          AddFieldType(mdc, "IrregClosedDepthWidthCurveCount", FieldDataType.Integer,
                       UnitConversionManager.UnitIndex.None, null, shapeTypes[0], "IrregClosedDepthWidthCurveCount");
-         MetaDataCache.FieldTypeRow icdwcFrt = AddFieldType(mdc, "IrregClosedDepthWidthCurve", FieldDataType.Table,
+         MetaDataCache.FieldTypeRow icdwcFrt = AddFieldType(mdc, "IrregClosedDepthWidthCurve", FieldDataType.Collection,
                                                            UnitConversionManager.UnitIndex.None, null, shapeTypes[0],
                                                            "IrregClosedDepthWidthCurve");
          // Elevation and width are paired columns of the curve table, giving one width at each
          // elevation.
          AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedElevation", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, icdwcFrt, null,
+                      UnitConversionManager.UnitIndex.Feet, icdwcFrt, null,
                       "IrregClosedDepthWidthCurve_IrregClosedElevation");
          AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedWidth", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, icdwcFrt, null,
+                      UnitConversionManager.UnitIndex.Feet, icdwcFrt, null,
                       "IrregClosedDepthWidthCurve_IrregClosedWidth");
 
          // The caller receives the version together with its filled cache.
@@ -284,13 +284,13 @@ namespace Syrofen.Domain.LibraryObjects
    
          // Only the shape at position 0 gets a diameter.
          AddFieldType(mdc, "CatalogConduitDiameter", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 0),
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 0),
                       "CatalogConduitDiameter");
 
          // One rise field is shared by every listed shape, so a value entered under one of these
          // shapes stays in the same field when the entry switches to another listed shape.
          // Positions 0, 5 and 12 through 21 are left out.
-         AddSharedEnumFieldType(mdc, "CatalogConduitRise", FieldDataType.Double, UnitConversionManager.UnitIndex.LengthSewers
+         AddSharedEnumFieldType(mdc, "CatalogConduitRise", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet
                                 , new[]
                                      {LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                                       LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 2),
@@ -316,7 +316,7 @@ namespace Syrofen.Domain.LibraryObjects
 
          // Span is shared by a smaller set than rise. Positions 4, 8 to 11 and 24 to 26 have a
          // rise but no span.
-         AddSharedEnumFieldType(mdc, "CatalogConduitSpan", FieldDataType.Double, UnitConversionManager.UnitIndex.LengthSewers
+         AddSharedEnumFieldType(mdc, "CatalogConduitSpan", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet
                                 , new[]
                                      {LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                                       LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 2),
@@ -333,27 +333,27 @@ namespace Syrofen.Domain.LibraryObjects
          // The pipe-arch geometry extras (area and three radii with a distance) apply only to
          // position 1.
          AddFieldType(mdc, "PipeArchType_FullArea", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.Area, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_FullArea");
+                      UnitConversionManager.UnitIndex.SquareFeet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_FullArea");
          AddFieldType(mdc, "PipeArchType_BottomRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_BottomRadius");
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_BottomRadius");
          AddFieldType(mdc, "PipeArchType_CornerRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_CornerRadius");
          AddFieldType(mdc, "PipeArchType_TopRadius", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_TopRadius");
          AddFieldType(mdc, "PipeArchType_BottomDistance", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_BottomDistance");
 
          //Trapezoidal Channel
          AddFieldType(mdc, "TrapezoidalChannelType_BottomWidth", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.LengthSewers, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4), "TrapezoidalChannelType_BottomWidth");
+                      UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4), "TrapezoidalChannelType_BottomWidth");
          AddFieldType(mdc, "TrapezoidalChannelType_RightSideSlope", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.RateChange, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
+                      UnitConversionManager.UnitIndex.HorizontalPerVertical, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
                       "TrapezoidalChannelType_RightSideSlope");
          AddFieldType(mdc, "TrapezoidalChannelType_LeftSideSlope", FieldDataType.Double,
-                      UnitConversionManager.UnitIndex.RateChange, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
+                      UnitConversionManager.UnitIndex.HorizontalPerVertical, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
                       "TrapezoidalChannelType_LeftSideSlope");
 
          // Box Type
@@ -371,7 +371,7 @@ namespace Syrofen.Domain.LibraryObjects
          // The irregular channel table and its count share the same position-12 gate as the
          // weighting method.
          MetaDataCache.FieldTypeRow irregularChannelCollectionFrt = AddFieldType(mdc, "IrregularChannelCollection",
-                                                                          FieldDataType.Table,
+                                                                          FieldDataType.Collection,
                                                                           UnitConversionManager.UnitIndex.None,null, enumeratedTypeMemberRows[12],
                                                                           "IrregularChannelCollection");
          AddFieldType(mdc, "IrregularChannelCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None
@@ -390,7 +390,7 @@ namespace Syrofen.Domain.LibraryObjects
 
          // The elevation-width curve table and its count both belong to shape position 20.
          MetaDataCache.FieldTypeRow ewcFrt = AddFieldType(mdc, "ElevationWidthCurve",
-                                                      FieldDataType.Table,
+                                                      FieldDataType.Collection,
                                                       UnitConversionManager.UnitIndex.None,
                                                       null, enumeratedTypeMemberRows[20],
                                                       "ElevationWidthCurve");
@@ -413,7 +413,7 @@ namespace Syrofen.Domain.LibraryObjects
          CatalogConduitRoughnessTypeBankChannelLibraryMetaData(ref mdc, roughnessTypes[4]);
 
          //  Depth now a Collection
-         MetaDataCache.FieldTypeRow rdcFrt = AddFieldType(mdc, "RoughnessDepthCurve", FieldDataType.Table,
+         MetaDataCache.FieldTypeRow rdcFrt = AddFieldType(mdc, "RoughnessDepthCurve", FieldDataType.Collection,
                                                       UnitConversionManager.UnitIndex.None, "RoughnessDepthCurve");
          // Each count field is registered next to its table, before the helper adds the table's
          // columns.
@@ -422,7 +422,7 @@ namespace Syrofen.Domain.LibraryObjects
          RoughnessDepthCurveCollectionLibraryMetaData(ref mdc, rdcFrt);
 
          //  Flow now a Collection
-         MetaDataCache.FieldTypeRow rfcFrt = AddFieldType(mdc, "RoughnessFlowCurve", FieldDataType.Table,
+         MetaDataCache.FieldTypeRow rfcFrt = AddFieldType(mdc, "RoughnessFlowCurve", FieldDataType.Collection,
                                                       UnitConversionManager.UnitIndex.None, "RoughnessFlowCurve");
          AddFieldType(mdc, "RoughnessFlowCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None,
                       "RoughnessFlowCurveCount");

@@ -3,13 +3,6 @@ using System;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utils;
-using Syrofen.Domain.ModelingObjectsDao;
-using Syrofen.Domain.Collections;
-using Syrofen.Domain.LibraryObjectsDao;
-using Syrofen.Support.LinearAlgebra;
-using Syrofen.Domain.SpatialAnalysis.Generalization;
-using Syrofen.Domain.SpatialAnalysis;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain;
 
@@ -38,7 +31,7 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftVolumeFlowCurveType = AddEnumeratedFieldType(mdcMetaData, "PumpCurveType", typeof(PumpCurveType), "libPumpCurveType", out etmVolumeFlowCureType);
 
             // Volume-Flow Curve table
-            MetaDataCache.FieldTypeRow ftVolumeFlowCurveListTable = AddFieldType(mdcMetaData, "VolumeFlowCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, null, etmVolumeFlowCureType[0], "libPumpCurveVolumeFlowCurve");
+            MetaDataCache.FieldTypeRow ftVolumeFlowCurveListTable = AddFieldType(mdcMetaData, "VolumeFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[0], "libPumpCurveVolumeFlowCurve");
             // The count field carries the same type member as its record set, so both appear under
             // the same curve type. The same count and record-set pairing repeats for every table
             // in this file.
@@ -46,29 +39,29 @@ namespace Syrofen.Domain.LibraryObjects
             // The record-set row is passed as the parent, which makes this a column of the
             // volume-flow table. Passing null instead would register it as a top-level field.
             AddFieldType(mdcMetaData, 
-                "VolumeFlowCurve_PumpVolume", FieldDataType.Double, UnitConversionManager.UnitIndex.VOLUME, ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolume");
-            AddFieldType(mdcMetaData, "VolumeFlowCurve_PumpVolumeFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.FLOW,ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolumeFlow");
+                "VolumeFlowCurve_PumpVolume", FieldDataType.Double, UnitConversionManager.UnitIndex.CubicFeet, ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolume");
+            AddFieldType(mdcMetaData, "VolumeFlowCurve_PumpVolumeFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS,ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolumeFlow");
            
             // Depth-Flow Curve table
-            MetaDataCache.FieldTypeRow ftDepthFlowCurveListTable = AddFieldType(mdcMetaData, "DepthFlowCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, null, etmVolumeFlowCureType[1], "libPumpCurveDepthFlowCurve");
+            MetaDataCache.FieldTypeRow ftDepthFlowCurveListTable = AddFieldType(mdcMetaData, "DepthFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[1], "libPumpCurveDepthFlowCurve");
             AddFieldType(mdcMetaData, "DepthFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[1], "libPumpCurveDepthFlowCurve");
             AddFieldType(mdcMetaData, 
-                "DepthFlowCurve_PumpDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.LINEAR_LENGTH, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepth");
-            AddFieldType(mdcMetaData, "DepthFlowCurve_PumpDepthFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.FLOW, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepthFlow");
+                "DepthFlowCurve_PumpDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepth");
+            AddFieldType(mdcMetaData, "DepthFlowCurve_PumpDepthFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepthFlow");
 
             // Head-Flow Curve table
-            MetaDataCache.FieldTypeRow ftHeadFlowCurveListTable = AddFieldType(mdcMetaData, "HeadFlowCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, null, etmVolumeFlowCureType[2], "libPumpCurveHeadFlowCurve");
+            MetaDataCache.FieldTypeRow ftHeadFlowCurveListTable = AddFieldType(mdcMetaData, "HeadFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[2], "libPumpCurveHeadFlowCurve");
             AddFieldType(mdcMetaData, "HeadFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[2], "libPumpCurveHeadFlowCurve");
             AddFieldType(mdcMetaData, 
-                "HeadFlowCurve_PumpHead", FieldDataType.Double, UnitConversionManager.UnitIndex.LINEAR_LENGTH, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHead");
-            AddFieldType(mdcMetaData, "HeadFlowCurve_PumpHeadFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.FLOW, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHeadFlow");
+                "HeadFlowCurve_PumpHead", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHead");
+            AddFieldType(mdcMetaData, "HeadFlowCurve_PumpHeadFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHeadFlow");
 
             // VSD Depth-Flow Curve table
-            MetaDataCache.FieldTypeRow ftVSDDepthFlowCurveListTable = AddFieldType(mdcMetaData, "VSDDepthFlowCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, null, etmVolumeFlowCureType[3], "libPumpCurveVSDDepthFlowCurve");
+            MetaDataCache.FieldTypeRow ftVSDDepthFlowCurveListTable = AddFieldType(mdcMetaData, "VSDDepthFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[3], "libPumpCurveVSDDepthFlowCurve");
             AddFieldType(mdcMetaData, "VSDDepthFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[3], "libPumpCurveVSDDepthFlowCurve");
             AddFieldType(mdcMetaData, 
-                "VSDDepthFlowCurve_VsdDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.LINEAR_LENGTH, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveHead");
-            AddFieldType(mdcMetaData, "VSDDepthFlowCurve_VsdFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.FLOW, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveFlow");
+                "VSDDepthFlowCurve_VsdDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveHead");
+            AddFieldType(mdcMetaData, "VSDDepthFlowCurve_VsdFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveFlow");
            
             return stvThisSchemaVersion;
         }
@@ -87,10 +80,10 @@ namespace Syrofen.Domain.LibraryObjects
 
             // This table and its count take no type member, so they are always part of the library
             // rather than depending on a choice.
-            MetaDataCache.FieldTypeRow ftDimensionlessUnitHydrographCurveList = AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, "libDimensionlessUnitHydrographCurve");
+            MetaDataCache.FieldTypeRow ftDimensionlessUnitHydrographCurveList = AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, "libDimensionlessUnitHydrographCurve");
             AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurveCount", FieldDataType.Integer, "libDimensionlessUnitHydrographCurveCount");
-            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_TOverTp", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_TOverTp");
-            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_QOverQp", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_QOverQp");
+            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_TOverTp", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_TOverTp");
+            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_QOverQp", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_QOverQp");
 
             return stvThisSchemaVersion;
         }
@@ -108,17 +101,17 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow StdRpTableSupportTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("GenericUnitHydrograph", "", "", true, "", string.Empty);
 
             MetaDataCache.FieldTypeRow ftGenericUnitHydrographCurveList = AddFieldType(mdcMetaData, 
-                "GenericUnitHydrographCurve", FieldDataType.RecordSet, UnitConversionManager.UnitIndex.NONE, "GenericUnitHydrographCurve");
+                "GenericUnitHydrographCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, "GenericUnitHydrographCurve");
             AddFieldType(mdcMetaData, "GenericUnitHydrographCurveCount", FieldDataType.Integer, "GenericUnitHydrographCurveCount");
             // Time is in TIME units and flow is in YIELD units, so the flow column converts as a
             // flow per unit area rather than as a plain flow.
             AddFieldType(mdcMetaData, 
-                "GenericUnitHydrographCurve_UnitHydrographTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographTime");
-            AddFieldType(mdcMetaData, "GenericUnitHydrographCurve_UnitHydrographFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.YIELD, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographFlow");
+                "GenericUnitHydrographCurve_UnitHydrographTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographTime");
+            AddFieldType(mdcMetaData, "GenericUnitHydrographCurve_UnitHydrographFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographFlow");
             // The convolution time step is a single top-level value, not a column, because no
             // record-set parent is given.
             AddFieldType(mdcMetaData, 
-                "GenericUnitHydrograph_ConvolutionTimeStep", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, "GenericUnitHydrograph_ConvolutionTimeStep");
+                "GenericUnitHydrograph_ConvolutionTimeStep", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "GenericUnitHydrograph_ConvolutionTimeStep");
             
             return stvThisSchemaVersion;
         }
@@ -140,9 +133,9 @@ namespace Syrofen.Domain.LibraryObjects
             // The record set is declared before its DimensionlessDepth column so the column can
             // name it as its parent.
             MetaDataCache.FieldTypeRow ftDimListDepths = AddFieldType(mdcMetaData, 
-                "DimensionlessDepthsList", FieldDataType.RecordSet, "libDepthsCollection");
+                "DimensionlessDepthsList", FieldDataType.Collection, "libDepthsCollection");
             AddFieldType(mdcMetaData, 
-                "DimensionlessDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLESS_LENGTH, ftDimListDepths, null, "libDepth");
+                "DimensionlessDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimListDepths, null, "libDepth");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmTimeDataTypes = null;
 
@@ -152,25 +145,25 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftDimRfcTimeTypeMembers = AddEnumeratedFieldType(mdcMetaData, "TimeDataType", typeof(DimensionlessRainfallCurveType), "libDimRfcTimeType", out etmTimeDataTypes);
 
             // labeled/unlabeled time members
-            AddFieldType(mdcMetaData, "StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Labeled], "libDimRfcStartTime");
-            AddFieldType(mdcMetaData, "StopTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Labeled], "libDimRfcEndTime");
-            AddFieldType(mdcMetaData, "IncrementTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Labeled], "libDimRfcIncrement");
-            MetaDataCache.FieldTypeRow ftField = AddFieldType(mdcMetaData, "StartDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLESS_LENGTH,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Unlabeled], "libDimRfcDimStartTime");
+            AddFieldType(mdcMetaData, "StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcStartTime");
+            AddFieldType(mdcMetaData, "StopTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcEndTime");
+            AddFieldType(mdcMetaData, "IncrementTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcIncrement");
+            MetaDataCache.FieldTypeRow ftField = AddFieldType(mdcMetaData, "StartDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimStartTime");
             // The unlabeled curve's start is stored as a dimensionless length, so it defaults to
             // 0.0, the beginning of the dimensionless axis.
             ftField.DefaultValue = "0.0";
 
-            ftField = AddFieldType(mdcMetaData, "StopDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLESS_LENGTH,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Unlabeled], "libDimRfcDimEndTime");
+            ftField = AddFieldType(mdcMetaData, "StopDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimEndTime");
             // The stop defaults to 100.0, so a new unlabeled curve spans 0.0 to 100.0 unless
             // edited. The dimensionless increment below gets no default and has to be supplied.
             ftField.DefaultValue = "100.0";
-            AddFieldType(mdcMetaData, "DimIncrement", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLESS_LENGTH,
-                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Unlabeled], "libDimRfcDimIncrement");
+            AddFieldType(mdcMetaData, "DimIncrement", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+                null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimIncrement");
 
             return stvThisSchemaVersion;
         }
@@ -187,41 +180,41 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow StdSeLibTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("StormEventLibrary", "", "", true, "", string.Empty);
 
             // storm event time extent and internal time increment
-            AddFieldType(mdcMetaData, "StormEvent_StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, "libStormEventStartTime");
-            AddFieldType(mdcMetaData, "StormEvent_EndTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, "libStormEventStopTime");
-            AddFieldType(mdcMetaData, "StormEvent_Increment", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, "libStormEventIncrement");
+            AddFieldType(mdcMetaData, "StormEvent_StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventStartTime");
+            AddFieldType(mdcMetaData, "StormEvent_EndTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventStopTime");
+            AddFieldType(mdcMetaData, "StormEvent_Increment", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventIncrement");
             // The return event is stored in FREQUENCY units.
-            AddFieldType(mdcMetaData, "StormEvent_ReturnEvent", FieldDataType.Double, UnitConversionManager.UnitIndex.FREQUENCY, "libStormEventReturnEvent");
+            AddFieldType(mdcMetaData, "StormEvent_ReturnEvent", FieldDataType.Double, UnitConversionManager.UnitIndex.Years, "libStormEventReturnEvent");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmIntensityTypes;
 
             // storm event intensity list
             MetaDataCache.FieldTypeRow ftSeRainfallIntensityTypeMembers = AddEnumeratedFieldType(mdcMetaData, "StormEventDataType", typeof(StormEventDataType), "libStormEventType", out etmIntensityTypes);
 
-            MetaDataCache.FieldTypeRow ftSeListRainfallIntensity = AddFieldType(mdcMetaData, "StormEventIntensities", FieldDataType.RecordSet, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventIntensityList");
-            AddFieldType(mdcMetaData, "StormEventIntensitiesCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventIntensityListCount");
+            MetaDataCache.FieldTypeRow ftSeListRainfallIntensity = AddFieldType(mdcMetaData, "StormEventIntensities", FieldDataType.Collection, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIntensityList");
+            AddFieldType(mdcMetaData, "StormEventIntensitiesCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIntensityListCount");
 
             // Intensities are stored in INTENSITY units, while the depth column below uses
             // RAIN_ACCUMULATION.
             AddFieldType(mdcMetaData, "StormEventIntensities_StormEventIntensity", FieldDataType.Double,
-                UnitConversionManager.UnitIndex.INTENSITY, ftSeListRainfallIntensity, null, "libStormEventIntensity");
+                UnitConversionManager.UnitIndex.InchesPerHour, ftSeListRainfallIntensity, null, "libStormEventIntensity");
 
             // This overload takes a member row where the others take an out array. The depth type
-            // field is attached to the IntensityData member of StormEventDataType, so it applies
+            // field is attached to the IntensityStormEvent member of StormEventDataType, so it applies
             // under the same choice as the intensity list.
-            MetaDataCache.FieldTypeRow ftSeRainfallDepthTypeMembers = AddEnumeratedFieldType(mdcMetaData, "StormEventDepthType", typeof(StormEventDepthType), "libStormEventDepthType", etmIntensityTypes[(int)StormEventDataType.IntensityData]);
+            MetaDataCache.FieldTypeRow ftSeRainfallDepthTypeMembers = AddEnumeratedFieldType(mdcMetaData, "StormEventDepthType", typeof(StormEventDepthType), "libStormEventDepthType", etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent]);
 
-            MetaDataCache.FieldTypeRow ftSeListRainfallDepth = AddFieldType(mdcMetaData, "StormEventDepths", FieldDataType.RecordSet, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventDepthList");
-            AddFieldType(mdcMetaData, "StormEventDepthsCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventDepthListCount");
+            MetaDataCache.FieldTypeRow ftSeListRainfallDepth = AddFieldType(mdcMetaData, "StormEventDepths", FieldDataType.Collection, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventDepthList");
+            AddFieldType(mdcMetaData, "StormEventDepthsCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventDepthListCount");
 
             AddFieldType(mdcMetaData, "StormEventDepths_StormEventDepth", FieldDataType.Double,
-                UnitConversionManager.UnitIndex.RAIN_ACCUMULATION, ftSeListRainfallDepth, null, "libStormEventDepth");
+                UnitConversionManager.UnitIndex.Inches, ftSeListRainfallDepth, null, "libStormEventDepth");
 
-            MetaDataCache.FieldTypeRow ftSeIDFType = AddFieldType(mdcMetaData, "IDFCurve", FieldDataType.RecordSet, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventIDFCurve");
-            AddFieldType(mdcMetaData, "IDFCurveCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityData], "libStormEventIDFCurveCount");
+            MetaDataCache.FieldTypeRow ftSeIDFType = AddFieldType(mdcMetaData, "IDFCurve", FieldDataType.Collection, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIDFCurve");
+            AddFieldType(mdcMetaData, "IDFCurveCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIDFCurveCount");
             // Each IDF curve row pairs a duration in TIME units with an intensity.
-            AddFieldType(mdcMetaData, "IDFCurve_IDFTime", FieldDataType.Double, UnitConversionManager.UnitIndex.TIME, ftSeIDFType, null, "libStormEventIDFCurveTime");
-            AddFieldType(mdcMetaData, "IDFCurve_IDFIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.INTENSITY, ftSeIDFType, null, "libStormEventIDFCurveIntensity");
+            AddFieldType(mdcMetaData, "IDFCurve_IDFTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, ftSeIDFType, null, "libStormEventIDFCurveTime");
+            AddFieldType(mdcMetaData, "IDFCurve_IDFIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.InchesPerHour, ftSeIDFType, null, "libStormEventIDFCurveIntensity");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmInputMethodTypes;
 
@@ -244,10 +237,10 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow EffLibTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("ExtremeFlowFactorLibrary", "", "", true, "", string.Empty);
 
             // These unit IDs are stored as integers with no unit conversion.
-            AddFieldType(mdcMetaData, "ExtremeFlowFactor_FlowUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.NONE, "libExtremeFlowFactorFlowUnitID");
-            AddFieldType(mdcMetaData, "ExtremeFlowFactor_PopUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.NONE, "libExtremeFlowFactorPopUnitID");
+            AddFieldType(mdcMetaData, "ExtremeFlowFactor_FlowUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorFlowUnitID");
+            AddFieldType(mdcMetaData, "ExtremeFlowFactor_PopUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorPopUnitID");
             // The cut-off value is a dimensionless ratio.
-            AddFieldType(mdcMetaData, "ExtremeFlowFactor_CutOffValue", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorCutOffValue");
+            AddFieldType(mdcMetaData, "ExtremeFlowFactor_CutOffValue", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorCutOffValue");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmEffDataTypes;
 
@@ -262,21 +255,21 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftEffDataEnumType = AddEnumeratedFieldType(mdcMetaData, "EffDataType", typeof(ExtremeFlowFactorDataType), "libExtremeFlowFactorDataType", out etmEffDataTypes);
 
             // extreme factor table curve list
-            MetaDataCache.FieldTypeRow ftEffTableCurveList = AddFieldType(mdcMetaData, "EffTableCurve", FieldDataType.RecordSet, etmEffDataTypes[(int)ExtremeFlowFactorDataType.TableCurve], "libExtremeFlowFactorTableCurve");
-            AddFieldType(mdcMetaData, "EffTableCurveCount", FieldDataType.Integer, etmEffDataTypes[(int)ExtremeFlowFactorDataType.TableCurve], "libExtremeFlowFactorTableCurveCount");
-            AddFieldType(mdcMetaData, "EffTableCurve_BaseLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.YIELD, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveBaseLoad");
+            MetaDataCache.FieldTypeRow ftEffTableCurveList = AddFieldType(mdcMetaData, "EffTableCurve", FieldDataType.Collection, etmEffDataTypes[(int)ExtremeFlowFactorDataType.Table], "libExtremeFlowFactorTableCurve");
+            AddFieldType(mdcMetaData, "EffTableCurveCount", FieldDataType.Integer, etmEffDataTypes[(int)ExtremeFlowFactorDataType.Table], "libExtremeFlowFactorTableCurveCount");
+            AddFieldType(mdcMetaData, "EffTableCurve_BaseLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveBaseLoad");
             AddFieldType(mdcMetaData, "EffTableCurve_ContributingPopulation", FieldDataType.Double,
-                UnitConversionManager.UnitIndex.POPULATION, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveContributingPopulation");
-            AddFieldType(mdcMetaData, "EffTableCurve_ExtremeFlowFactor", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, ftEffTableCurveList, null, "libExtremeFlowFactorEffTableCurveExtremeFlowFactor");
+                UnitConversionManager.UnitIndex.Capita, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveContributingPopulation");
+            AddFieldType(mdcMetaData, "EffTableCurve_ExtremeFlowFactor", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftEffTableCurveList, null, "libExtremeFlowFactorEffTableCurveExtremeFlowFactor");
 
             // equation coefficients
-            AddFieldType(mdcMetaData, "EffEquationType_EffC1", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffC1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffC2", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffC2");
-            AddFieldType(mdcMetaData, "EffEquationType_EffC3", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffC3");
-            AddFieldType(mdcMetaData, "EffEquationType_EffE1", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffE1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffE2", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffE2");
-            AddFieldType(mdcMetaData, "EffEquationType_EffM1", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffM1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffM2", FieldDataType.Double, UnitConversionManager.UnitIndex.DIMENSIONLES_RATIO, "libExtremeFlowFactorEquationTypeEffM2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC3", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC3");
+            AddFieldType(mdcMetaData, "EffEquationType_EffE1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffE2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffM1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffM2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM2");
 
             return stvThisSchemaVersion;
 
@@ -295,7 +288,7 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow EffLibTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("UnitSanitaryLoadLibrary", "", "", true, "", string.Empty);
 
             // The unit load is in YIELD units and applies to every load type.
-            AddFieldType(mdcMetaData, "UnitSanitaryLoad_UnitLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.YIELD, "libUnitSanitaryLoad_UnitLoad");
+            AddFieldType(mdcMetaData, "UnitSanitaryLoad_UnitLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, "libUnitSanitaryLoad_UnitLoad");
      
             MetaDataCache.EnumeratedTypeMemberRow[] etmDataTypes;
             // The four groups below are each tied to one UnitSanitaryLoadType member through its
@@ -304,23 +297,23 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftDataEnumType = AddEnumeratedFieldType(mdcMetaData, "UnitSanitaryLoadType", typeof(UnitSanitaryLoadType), "libUnitSanitaryLoadType", out etmDataTypes);
 
 
-            AddFieldType(mdcMetaData, "AreaBasedType_AreaUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaUnit");
-            AddFieldType(mdcMetaData, "AreaBasedType_AreaPopulationEquivalent", FieldDataType.Double,	UnitConversionManager.UnitIndex.POPULATION, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaPopulationEquivalent");
+            AddFieldType(mdcMetaData, "AreaBasedType_AreaUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaUnit");
+            AddFieldType(mdcMetaData, "AreaBasedType_AreaPopulationEquivalent", FieldDataType.Double,	UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaPopulationEquivalent");
             // The report fields are UnMappedString, unlike the numeric fields around them.
-            AddFieldType(mdcMetaData, "AreaBasedType_AreaReportPopEquivalent", FieldDataType.UnMappedString, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaReportPopEquivalent");
+            AddFieldType(mdcMetaData, "AreaBasedType_AreaReportPopEquivalent", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaReportPopEquivalent");
 
             // The count-based load unit is a Short, while the other load-unit fields are Integer.
-            AddFieldType(mdcMetaData, "CountBasedType_CountLoadUnit", FieldDataType.Short, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountLoadUnit");
-            AddFieldType(mdcMetaData, "CountBasedType_CountPopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.POPULATION, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountPopEquivalent");
-            AddFieldType(mdcMetaData, "CountBasedType_CountReportAdjustedEquivalent", FieldDataType.UnMappedString, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountReportAdjustedEquivalent");
+            AddFieldType(mdcMetaData, "CountBasedType_CountLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountLoadUnit");
+            AddFieldType(mdcMetaData, "CountBasedType_CountPopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountPopEquivalent");
+            AddFieldType(mdcMetaData, "CountBasedType_CountReportAdjustedEquivalent", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountReportAdjustedEquivalent");
 
-            AddFieldType(mdcMetaData, "DischargeBasedType_DischargeUnitLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeUnitLoadUnit");
-            AddFieldType(mdcMetaData, "DischargeBasedType_DischargePopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.POPULATION, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargePopEquivalent");
-            AddFieldType(mdcMetaData, "DischargeBasedType_DischargeReportAdjustedPopulation", FieldDataType.UnMappedString, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeReportAdjustedPopulation");
+            AddFieldType(mdcMetaData, "DischargeBasedType_DischargeUnitLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeUnitLoadUnit");
+            AddFieldType(mdcMetaData, "DischargeBasedType_DischargePopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargePopEquivalent");
+            AddFieldType(mdcMetaData, "DischargeBasedType_DischargeReportAdjustedPopulation", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeReportAdjustedPopulation");
 
             // The population-based type gets only a load unit field, with no population equivalent
             // or report string.
-            AddFieldType(mdcMetaData, "PopulationBasedType_PopSanitaryUnitLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.NONE, null, etmDataTypes[(int)UnitSanitaryLoadType.PopulationBased], "libPopulationBasedType_PopSanitaryUnitLoadUnit");
+            AddFieldType(mdcMetaData, "PopulationBasedType_PopSanitaryUnitLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.PopulationBased], "libPopulationBasedType_PopSanitaryUnitLoadUnit");
 
 
             return stvThisSchemaVersion;

@@ -29,7 +29,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_MotorEfficiency",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Percent,
+						 SyrofenUnitConversion.UnitIndex.PercentPercent,
 						 "libIdahoPumpDefinition_MotorEfficiency");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_IsVariableSpeedDrive",
@@ -42,7 +42,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Flow,
+						 SyrofenUnitConversion.UnitIndex.CFS,
 						 "libIdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow");
 			AddFieldType(metaDataCache,
 						 "SpeedEfficiencyCurveCount",
@@ -51,12 +51,12 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_PumpAndMotorInertia",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.MomentOfInertia,
+						 SyrofenUnitConversion.UnitIndex.PoundSquareFeet,
 						 "libIdahoPumpDefinition_PumpAndMotorInertia");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_FullSpeed",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.RotationalSpeed,
+						 SyrofenUnitConversion.UnitIndex.RPM,
 						 "libIdahoPumpDefinition_FullSpeed");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_ReverseSpinAllowed",
@@ -70,20 +70,20 @@ namespace Syrofen.Domain.LibraryObjects
 			// to exist before they are added.
 			MetaDataCache.FieldTypeRow aggFieldType = AddFieldType(metaDataCache,
 																 "SpeedEfficiencyCurve",
-																 FieldDataType.Aggregate,
-																 SyrofenUnitConversion.UnitIndex.Unitless,
+																 FieldDataType.Collection,
+																 SyrofenUnitConversion.UnitIndex.None,
 																 "libSpeedEfficiencyCurve");
 			// Speed is stored in the Exponent unit, not RotationalSpeed.
 			AddFieldType(metaDataCache,
 						 "SpeedEfficiencyCurve_Speed",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Exponent,
+						 SyrofenUnitConversion.UnitIndex.None,
 						 aggFieldType, null,
 						 "libSpeedEfficiencyCurve_Speed");
 			AddFieldType(metaDataCache,
 						"SpeedEfficiencyCurve_Efficiency",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType, null,
 						"libSpeedEfficiencyCurve_Efficiency");
 
@@ -107,7 +107,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"ConstantPowerType_PumpPower",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.PumpPower,
+						SyrofenUnitConversion.UnitIndex.Horsepower,
 						null,
 						etpeEnums[0],
 						"libConstantPowerType_PumpPower");
@@ -126,35 +126,35 @@ namespace Syrofen.Domain.LibraryObjects
 			AddSharedEnumFieldType(metaDataCache,
 								   "ShutoffHead",
 								   FieldDataType.Double,
-								   SyrofenUnitConversion.UnitIndex.Head,
+								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libShutoffHead");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "DesignDischarge",
 								   FieldDataType.Double,
-								   SyrofenUnitConversion.UnitIndex.Flow,
+								   SyrofenUnitConversion.UnitIndex.CFS,
 								   etpeNotNplshEnums,
 								   "libDesignDischarge");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "DesignHead",
 								   FieldDataType.Double,
-								   SyrofenUnitConversion.UnitIndex.Head,
+								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libDesignHead");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "MaxOperatingDischarge",
 								   FieldDataType.Double,
-								   SyrofenUnitConversion.UnitIndex.Flow,
+								   SyrofenUnitConversion.UnitIndex.CFS,
 								   etpeNotNplshEnums,
 								   "libMaxOperatingDischarge");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "MaxOperatingHead",
 								   FieldDataType.Double,
-								   SyrofenUnitConversion.UnitIndex.Head,
+								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libMaxOperatingHead");
 
@@ -163,7 +163,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"CustomExtendedType_MaxExtendedDischarge",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Flow,
+						SyrofenUnitConversion.UnitIndex.CFS,
 						null,
 						etpeEnums[4],
 						"libCustomExtendedType_MaxExtendedDischarge");
@@ -173,7 +173,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PumpCurveCount",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[5],
 						"libPumpCurveCount");
@@ -182,8 +182,8 @@ namespace Syrofen.Domain.LibraryObjects
 			// member 5.
 			MetaDataCache.FieldTypeRow pumpCurveAggFieldType = AddFieldType(metaDataCache,
 																			"PumpCurve",
-																			FieldDataType.Aggregate,
-																			SyrofenUnitConversion.UnitIndex.Unitless,
+																			FieldDataType.Collection,
+																			SyrofenUnitConversion.UnitIndex.None,
 																			null,
 																			etpeEnums[5],
 																			"libPumpCurve");
@@ -191,13 +191,13 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						  "PumpCurve_Head",
 						  FieldDataType.Double,
-						  SyrofenUnitConversion.UnitIndex.Head,
+						  SyrofenUnitConversion.UnitIndex.Feet,
 						  pumpCurveAggFieldType, null,
 						  "libPumpCurve_Head");
 			AddFieldType(metaDataCache,
 						 "PumpCurve_Discharge",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Flow,
+						 SyrofenUnitConversion.UnitIndex.CFS,
 						 pumpCurveAggFieldType, null,
 						 "libPumpCurve_Discharge");
 
@@ -206,53 +206,53 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						 "PumpFlowDepthCurveCount",
 						 FieldDataType.Integer,
-						 SyrofenUnitConversion.UnitIndex.Unitless,
+						 SyrofenUnitConversion.UnitIndex.None,
 						 "PumpFlowDepthCurveCount");
 
 			MetaDataCache.FieldTypeRow flowDepthCurveAggFieldType = AddFieldType(metaDataCache,
 																				 "PumpFlowDepthCurve",
-																				 FieldDataType.Aggregate,
-																				 SyrofenUnitConversion.UnitIndex.Unitless,
+																				 FieldDataType.Collection,
+																				 SyrofenUnitConversion.UnitIndex.None,
 																				 "PumpFlowDepthCurve");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowDepthCurve_Flow",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Flow,
+						 SyrofenUnitConversion.UnitIndex.CFS,
 						 flowDepthCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowDepthCurve_Depth",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Head,
+						 SyrofenUnitConversion.UnitIndex.Feet,
 						 flowDepthCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Depth");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowVolumeCurveCount",
 						 FieldDataType.Integer,
-						 SyrofenUnitConversion.UnitIndex.Unitless,
+						 SyrofenUnitConversion.UnitIndex.None,
 						 "PumpFlowVolumeCurveCount");
 
 			MetaDataCache.FieldTypeRow flowVolumeCurveAggFieldType = AddFieldType(metaDataCache,
 																				 "PumpFlowVolumeCurve",
-																				 FieldDataType.Aggregate,
-																				 SyrofenUnitConversion.UnitIndex.Unitless,
+																				 FieldDataType.Collection,
+																				 SyrofenUnitConversion.UnitIndex.None,
 																				 "PumpFlowVolumeCurve");
 
 			// The label passed here is the same one used by the flow-depth curve's flow column.
 			AddFieldType(metaDataCache,
 						 "PumpFlowVolumeCurve_Flow",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Flow,
+						 SyrofenUnitConversion.UnitIndex.CFS,
 						 flowVolumeCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowVolumeCurve_Volume",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Volume,
+						 SyrofenUnitConversion.UnitIndex.CubicFeet,
 						 flowVolumeCurveAggFieldType, null,
 						 "PumpFlowVolumeCurve_Volume");
 
@@ -268,7 +268,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"ConstantEfficiencyType_PumpEfficiency",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						null,
 						etpeEfficiencyEnums[0],
 						"libConstantEfficiencyType_PumpEfficiency");
@@ -276,7 +276,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache, 
 						"BestEfficiencyPointType_BEPFlow",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Flow,
+						SyrofenUnitConversion.UnitIndex.CFS,
 						null,
 						etpeEfficiencyEnums[1],
 						"libBestEfficiencyPointType_BEPFlow");
@@ -284,7 +284,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache, 
 						"BestEfficiencyPointType_BEPEfficiency",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						null,
 						etpeEfficiencyEnums[1],
 						"libBestEfficiencyPointType_BEPEfficiency");
@@ -293,8 +293,8 @@ namespace Syrofen.Domain.LibraryObjects
 			// scoped to efficiency member 2.
 			MetaDataCache.FieldTypeRow aggDischargeEfficiencyFieldType = AddFieldType(metaDataCache,
 																					  "DischargeEfficiencyCurve",
-																					  FieldDataType.Aggregate,
-																					  SyrofenUnitConversion.UnitIndex.Unitless,
+																					  FieldDataType.Collection,
+																					  SyrofenUnitConversion.UnitIndex.None,
 																					  null,
 																					  etpeEfficiencyEnums[2],
 																					  "libDischargeEfficiencyCurve");
@@ -302,7 +302,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"DischargeEfficiencyCurveCount",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEfficiencyEnums[2],
 						"libDischargeEfficiencyCurveCount");
@@ -310,7 +310,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"DischargeEfficiencyCurve_Discharge",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Flow,
+						SyrofenUnitConversion.UnitIndex.CFS,
 						aggDischargeEfficiencyFieldType,
 						null,
 						"libDischargeEfficiencyCurve_Discharge");
@@ -318,7 +318,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"DischargeEfficiencyCurve_Efficiency",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggDischargeEfficiencyFieldType,
 						null,
 						"libDischargeEfficiencyCurve_Efficiency");
@@ -327,8 +327,8 @@ namespace Syrofen.Domain.LibraryObjects
 			// definition or efficiency type.
 			MetaDataCache.FieldTypeRow npshCurveAggField = AddFieldType(metaDataCache,
 																		"NPSHCurve",
-																		FieldDataType.Aggregate,
-																		SyrofenUnitConversion.UnitIndex.Unitless,
+																		FieldDataType.Collection,
+																		SyrofenUnitConversion.UnitIndex.None,
 																		"libNPSHCurve");
 
 			// This count is added without a unit argument, unlike most other count fields.
@@ -340,14 +340,14 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						 "NPSHCurve_Flow",
 						 FieldDataType.Double,
-						 SyrofenUnitConversion.UnitIndex.Flow,
+						 SyrofenUnitConversion.UnitIndex.CFS,
 						 npshCurveAggField, null,
 						 "libNPSHCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						"NPSHCurve_NPSHr",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Head,
+						SyrofenUnitConversion.UnitIndex.Feet,
 						npshCurveAggField, null,
 						"libNPSHCurve_NPSHr");
 
@@ -373,7 +373,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(metaDataCache,
 						"MSXSetup_Content",
 						FieldDataType.LongText,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						"libMSXSetup_Content");
 			return newVersion;
 		}
@@ -402,7 +402,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PressureDependentDemandFunction_PressureThreshold",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Pressure,
+						SyrofenUnitConversion.UnitIndex.PoundsPerSquareInch,
 						"libPressureDependentDemandFunction_PressureThreshold");
 
 			MetaDataCache.EnumeratedTypeMemberRow[] etpeEnums;
@@ -417,7 +417,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PowerFunctionType_PowerFunctionExponent",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Exponent,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[0],
 						"libPowerFunctionType_PowerFunctionExponent");
@@ -426,8 +426,8 @@ namespace Syrofen.Domain.LibraryObjects
 			// member 1.
 			MetaDataCache.FieldTypeRow aggFieldType = AddFieldType(metaDataCache,
 													 "PressureFlowCurve",
-													 FieldDataType.Aggregate,
-													 SyrofenUnitConversion.UnitIndex.Unitless,
+													 FieldDataType.Collection,
+													 SyrofenUnitConversion.UnitIndex.None,
 													 null,
 													 etpeEnums[1],
 													 "libPressureFlowCurve");
@@ -435,7 +435,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PressureFlowCurveCount",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[1],
 						"libPressureFlowCurveCount");
@@ -445,7 +445,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PressureFlowCurve_PressurePercent",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
 						"libPressureFlowCurve_PressurePercent");
@@ -453,7 +453,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PressureFlowCurve_DemandPercent",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
 						"libPressureFlowCurve_DemandPercent");
@@ -479,7 +479,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"UnitDemandLoad_UnitLoad",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.UnitLoad,
+						SyrofenUnitConversion.UnitIndex.GPD,
 						"libUnitSanitaryLoad_UnitLoad");
 
 			MetaDataCache.EnumeratedTypeMemberRow[] etpeEnums;
@@ -499,7 +499,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PopulationEquivalent",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.PopEquivalent,
+						SyrofenUnitConversion.UnitIndex.Capita,
 						"libPopulationEquivalent");
 
 			// The area unit is stored as an Integer with no conversion unit, not as a measured
@@ -507,7 +507,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"AreaBasedType_AreaUnit",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[0],
 						"libUDAreaBasedType_AreaUnit");
@@ -516,7 +516,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"CountUnitType_CountLoadUnit",
 						FieldDataType.Text,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[1],
 						"libUDCountBasedType_CountLoadUnit");
@@ -524,7 +524,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"PopulationBasedType_PopulationUnit",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[2],
 						"libPopulationBasedType_PopulationUnit");
@@ -551,8 +551,8 @@ namespace Syrofen.Domain.LibraryObjects
 
 			MetaDataCache.FieldTypeRow aggFieldType = AddFieldType(metaDataCache,
 																 "GpvHeadlossFlowCurve",
-																 FieldDataType.Aggregate,
-																 SyrofenUnitConversion.UnitIndex.Unitless,
+																 FieldDataType.Collection,
+																 SyrofenUnitConversion.UnitIndex.None,
 																 "libGpvHeadlossFlowCurve");
 
 			// The explicit nulls mean this count has no parent aggregate and no enum member, so it
@@ -560,7 +560,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"GpvHeadlossFlowCurveCount",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						null,
 						"libGpvHeadlossFlowCurveCount");
@@ -568,7 +568,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"GpvHeadlossFlowCurve_GpvHeadloss",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Head,
+						SyrofenUnitConversion.UnitIndex.Feet,
 						aggFieldType,
 						null,
 						"libGpvHeadlossFlowCurve_GpvHeadloss");
@@ -576,7 +576,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"GpvHeadlossFlowCurve_GpvFlow",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Flow,
+						SyrofenUnitConversion.UnitIndex.CFS,
 						aggFieldType,
 						null,
 						"libGpvHeadlossFlowCurve_GpvFlow");
@@ -603,14 +603,14 @@ namespace Syrofen.Domain.LibraryObjects
 
 			MetaDataCache.FieldTypeRow aggFieldType = AddFieldType(metaDataCache,
 																 "ValveCharacteristicCurve",
-																 FieldDataType.Aggregate,
-																 SyrofenUnitConversion.UnitIndex.Unitless,
+																 FieldDataType.Collection,
+																 SyrofenUnitConversion.UnitIndex.None,
 																 "ValveCharacteristicCurve");
 
 			AddFieldType(metaDataCache,
 						"ValveCharacteristicCurveCount",
 						FieldDataType.Integer,
-						SyrofenUnitConversion.UnitIndex.Unitless,
+						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						null,
 						"ValveCharacteristicCurveCount");
@@ -620,7 +620,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"ValveCharacteristicCurve_RelativeClosure",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
 						"ValveCharacteristicCurve_RelativeClosure");
@@ -628,7 +628,7 @@ namespace Syrofen.Domain.LibraryObjects
 			AddFieldType(metaDataCache,
 						"ValveCharacteristicCurve_RelativeArea",
 						FieldDataType.Double,
-						SyrofenUnitConversion.UnitIndex.Percent,
+						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
 						"ValveCharacteristicCurve_RelativeArea");

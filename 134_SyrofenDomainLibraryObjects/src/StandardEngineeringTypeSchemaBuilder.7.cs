@@ -1,7 +1,5 @@
 using System;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.Hydraulics;
-using Syrofen.Domain.LibraryObjects.Inlets;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -29,41 +27,41 @@ namespace Syrofen.Domain.LibraryObjects
          // The five Tc fields are stored in minutes and pair by index with the five Qqp columns of
          // each collection row, so adding or removing one here needs the matching collection
          // field.
-         AddFieldType(metaDataCache, "QqpTemplate_Tc1", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsTimeSystemMinutes, "QqpTemplate_Tc1");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc2", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsTimeSystemMinutes, "QqpTemplate_Tc2");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc3", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsTimeSystemMinutes, "QqpTemplate_Tc3");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc4", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsTimeSystemMinutes, "QqpTemplate_Tc4");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc5", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsTimeSystemMinutes, "QqpTemplate_Tc5");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc1", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc1");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc2", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc2");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc3", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc3");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc4", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc4");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc5", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc5");
          // The returned row is the parent for the per-row fields below; a Collection field only
          // groups its children, so its unit is the unitless factor.
-         MetaDataCache.FieldTypeRow QqpTemplateCollection = AddFieldType(metaDataCache, "QqpTemplateCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, "QqpTemplateCollection");
+         MetaDataCache.FieldTypeRow QqpTemplateCollection = AddFieldType(metaDataCache, "QqpTemplateCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, "QqpTemplateCollection");
 
          #endregion
          #region QqpTemplateCollection Fields
 
          // These children pass the collection row as the parent field and null for the enumerated
          // member, which ties them to each collection entry rather than to an inlet type.
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Ttc", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection, null,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Ttc", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection, null,
                                    "QqpTemplateCollection_Ttc");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp1", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp1");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp2", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp2");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp3", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp3", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp3");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp4", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp4", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp4");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp5", FieldDataType.Double, UnitConversionManager.UnitIndex.DischargeRatingLpsPerSqrtWaterFt, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp5", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp5");
 
          // The count field is registered without the collection as parent, so it sits beside the
          // collection rather than inside each row.
-         AddFieldType(metaDataCache, "QqpTemplateCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, "QqpTemplateCollectionCount");
+         AddFieldType(metaDataCache, "QqpTemplateCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "QqpTemplateCollectionCount");
 
          #endregion
 
@@ -92,8 +90,8 @@ namespace Syrofen.Domain.LibraryObjects
 
          #region Inlet Tables
          #region Main Store Table Fields
-         AddFieldType(metaDataCache, "Inlet_StructureLength", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "Inlet_StructureLength");
-         AddFieldType(metaDataCache, "Inlet_StructureWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "Inlet_StructureWidth");
+         AddFieldType(metaDataCache, "Inlet_StructureLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureLength");
+         AddFieldType(metaDataCache, "Inlet_StructureWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureWidth");
          #endregion
          #region CurbOpening Table Fields
          // The curb opening, grate and design length fields are registered without a parent
@@ -122,7 +120,7 @@ namespace Syrofen.Domain.LibraryObjects
          // The grating type enumeration and the DesignGratingTypes collection are both scoped to
          // the same member, members[8], so they must move together if that index changes.
          AddEnumeratedFieldType(metaDataCache, "CatchBasinGratingType", typeof (CatchBasinGratingType), "CatchBasinGratingType", members[8]);
-         MetaDataCache.FieldTypeRow gratingKinds = AddFieldType(metaDataCache, "DesignGratingTypes", FieldDataType.Collection, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null,
+         MetaDataCache.FieldTypeRow gratingKinds = AddFieldType(metaDataCache, "DesignGratingTypes", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null,
                                                                 members[8], "DesignGratingTypes");
          MetaDataCache.EnumeratedTypeMemberRow[] parentGratingMemberRows;
          // Each collection entry holds one DesignGratingType value. The out member rows are not
@@ -131,7 +129,7 @@ namespace Syrofen.Domain.LibraryObjects
                                             out parentGratingMemberRows);
          // This count is also scoped to members[8], with no parent field, matching the collection
          // it counts.
-         AddFieldType(metaDataCache, "DesignGratingTypesCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null, members[8],
+         AddFieldType(metaDataCache, "DesignGratingTypesCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, members[8],
                       "DesignGratingTypesCount");
          #endregion
 
@@ -144,29 +142,29 @@ namespace Syrofen.Domain.LibraryObjects
       /// </summary>
       private void InletCurbOpeningLibraryMetaData(ref MetaDataCache metaDataCache)
       {
-         AddFieldType(metaDataCache, "InletType_CurbOpeningHeight", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "InletType_CurbOpeningHeight");
-         AddFieldType(metaDataCache, "InletType_DefaultCurbOpeningLength", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet,
+         AddFieldType(metaDataCache, "InletType_CurbOpeningHeight", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_CurbOpeningHeight");
+         AddFieldType(metaDataCache, "InletType_DefaultCurbOpeningLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
                       "InletType_DefaultCurbOpeningLength");
-         AddFieldType(metaDataCache, "InletType_LocalDepression", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "InletType_LocalDepression");
+         AddFieldType(metaDataCache, "InletType_LocalDepression", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_LocalDepression");
          // The throat angle is the only curb opening field stored as an angle; the others are
          // lengths in feet.
-         AddFieldType(metaDataCache, "InletType_ThroatAngle", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsAngle, "InletType_ThroatAngle");
-         AddFieldType(metaDataCache, "InletType_DepressionWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "InletType_DepressionWidth");
+         AddFieldType(metaDataCache, "InletType_ThroatAngle", FieldDataType.Double, UnitConversionManager.UnitIndex.AngleDegrees, "InletType_ThroatAngle");
+         AddFieldType(metaDataCache, "InletType_DepressionWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_DepressionWidth");
          AddEnumeratedFieldType(metaDataCache, "CurbInletThroatType", typeof (CurbInletThroatType), "CurbInletThroatType");
       }
 
       private void InletGrateLibraryMetaData(ref MetaDataCache metaDataCache)
       {
          AddEnumeratedFieldType(metaDataCache, "GrateType", typeof (GrateTypeType), "GrateType");
-         AddFieldType(metaDataCache, "InletType_DefaultGrateLength", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "InletType_DefaultGrateLength");
-         AddFieldType(metaDataCache, "InletType_GrateWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, "InletType_GrateWidth");
+         AddFieldType(metaDataCache, "InletType_DefaultGrateLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_DefaultGrateLength");
+         AddFieldType(metaDataCache, "InletType_GrateWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_GrateWidth");
       }
 
       private void InletSlotLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
       {
-         AddFieldType(metaDataCache, "SlotType_DefaultSlotLength", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, null, parentMemberRow,
+         AddFieldType(metaDataCache, "SlotType_DefaultSlotLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow,
                       "SlotType_DefaultSlotLength");
-         AddFieldType(metaDataCache, "SlotType_SlotWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, null, parentMemberRow, "SlotType_SlotWidth");
+         AddFieldType(metaDataCache, "SlotType_SlotWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "SlotType_SlotWidth");
       }
 
       private void InletGenericLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
@@ -174,12 +172,12 @@ namespace Syrofen.Domain.LibraryObjects
          // A capture curve is a collection of inflow and captured flow pairs, both in cfs, scoped
          // to the given inlet type member.
          MetaDataCache.FieldTypeRow flowCapCollection = AddFieldType(metaDataCache, "InletInflowCaptureCurve", FieldDataType.Collection,
-                                                                     UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null, parentMemberRow, "InletInflowCaptureCurve");
-         AddFieldType(metaDataCache, "InletInflowCaptureCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null, parentMemberRow,
+                                                                     UnitConversionManager.UnitIndex.None, null, parentMemberRow, "InletInflowCaptureCurve");
+         AddFieldType(metaDataCache, "InletInflowCaptureCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, parentMemberRow,
                       "InletInflowCaptureCurveCount");
-         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowToInlet", FieldDataType.Double, UnitConversionManager.UnitIndex.HydrologyFlowCfs, flowCapCollection,
+         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowToInlet", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
                       null, "InletInflowCaptureCurve_FlowToInlet");
-         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowCaptured", FieldDataType.Double, UnitConversionManager.UnitIndex.HydrologyFlowCfs, flowCapCollection,
+         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowCaptured", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
                       null, "InletInflowCaptureCurve_FlowCaptured");
       }
 
@@ -188,12 +186,12 @@ namespace Syrofen.Domain.LibraryObjects
          // Each curve row pairs a depth in feet with a captured flow in cfs. Both columns are
          // children of this collection, so a row holds one point of the curve.
          MetaDataCache.FieldTypeRow depthCaptureCollection = AddFieldType(metaDataCache, "DepthCapturedFlowCurve", FieldDataType.Collection,
-                                                                          UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null, parentMemberRow, "DepthCapturedFlowCurve");
-         AddFieldType(metaDataCache, "DepthCapturedFlowCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, null, parentMemberRow,
+                                                                          UnitConversionManager.UnitIndex.None, null, parentMemberRow, "DepthCapturedFlowCurve");
+         AddFieldType(metaDataCache, "DepthCapturedFlowCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, parentMemberRow,
                       "DepthCapturedFlowCurveCount");
-         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_Depth", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, depthCaptureCollection,
+         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_Depth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, depthCaptureCollection,
                       null, "DepthCapturedFlowCurve_Depth");
-         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_CapturedFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.HydrologyFlowCfs, depthCaptureCollection,
+         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_CapturedFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, depthCaptureCollection,
                       null, "DepthCapturedFlowCurve_CapturedFlow");
       }
 
@@ -201,10 +199,10 @@ namespace Syrofen.Domain.LibraryObjects
       {
          // Unlike the capture curves, this collection has no parent member, so every inlet type
          // can carry a list of design lengths in feet.
-         MetaDataCache.FieldTypeRow lengthCollection = AddFieldType(metaDataCache, "DesignLengthCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.BasicsUnitlessFactor,
+         MetaDataCache.FieldTypeRow lengthCollection = AddFieldType(metaDataCache, "DesignLengthCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.None,
                                                                     "DesignLengthCollection");
-         AddFieldType(metaDataCache, "DesignLengthCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.BasicsUnitlessFactor, "DesignLengthCollectionCount");
-         AddFieldType(metaDataCache, "DesignLengthCollection_DesignLength", FieldDataType.Double, UnitConversionManager.UnitIndex.BasicsLengthSystemFeet, lengthCollection, null,
+         AddFieldType(metaDataCache, "DesignLengthCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "DesignLengthCollectionCount");
+         AddFieldType(metaDataCache, "DesignLengthCollection_DesignLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, lengthCollection, null,
                       "DesignLengthCollection_DesignLength");
       }
    }

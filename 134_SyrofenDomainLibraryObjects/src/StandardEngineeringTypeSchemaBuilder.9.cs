@@ -33,10 +33,10 @@ namespace Syrofen.Domain.LibraryObjects
 			// These are the standard types that most if not all libraries should have.
 			// 
 			AddFieldType(metaDataCache, "CatalogGutter_Material",				FieldDataType.String,			UnitConversionManager.UnitIndex.Undefined, "CatalogGutter_Material");
-			AddFieldType(metaDataCache, "CatalogGutter_ManningsN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.Default, "CatalogGutter_ManningsN");
+			AddFieldType(metaDataCache, "CatalogGutter_ManningsN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_ManningsN");
 			AddFieldType(metaDataCache, "CatalogGutter_DarcyWeisbachE",			FieldDataType.Double,			UnitConversionManager.UnitIndex.Feet, "CatalogGutter_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "CatalogGutter_HazenWilliamsC",			FieldDataType.Double,			UnitConversionManager.UnitIndex.Default, "CatalogGutter_HazenWilliamsC");
-			AddFieldType(metaDataCache, "CatalogGutter_KuttersN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.Default, "CatalogGutter_KuttersN");
+			AddFieldType(metaDataCache, "CatalogGutter_HazenWilliamsC",			FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_HazenWilliamsC");
+			AddFieldType(metaDataCache, "CatalogGutter_KuttersN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_KuttersN");
 			
 			//
 			// GutterShape enumerated over catalog gutter.
@@ -63,7 +63,7 @@ namespace Syrofen.Domain.LibraryObjects
 					(metaDataCache
 						, "ConventionalGutterType_GutterCrossSlope"
 						, FieldDataType.Double
-						, UnitConversionManager.UnitIndex.Percent
+						, UnitConversionManager.UnitIndex.PercentPercent
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.VShaped)},
@@ -73,7 +73,7 @@ namespace Syrofen.Domain.LibraryObjects
 					(metaDataCache
 						, "ConventionalGutterType_RoadCrossSlope"
 						, FieldDataType.Double
-						, UnitConversionManager.UnitIndex.Percent
+						, UnitConversionManager.UnitIndex.PercentPercent
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.VShaped)},
@@ -100,7 +100,7 @@ namespace Syrofen.Domain.LibraryObjects
 					(metaDataCache
 						, "GutterShapeType_RightSideSlope"
 						, FieldDataType.Double
-						, UnitConversionManager.UnitIndex.FeetPerFeet
+						, UnitConversionManager.UnitIndex.FootPerFoot
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Trapezoidal)
 						, "GutterShapeType_RightSideSlope");
@@ -109,7 +109,7 @@ namespace Syrofen.Domain.LibraryObjects
 					(metaDataCache
 						, "GutterShapeType_LeftSideSlope"
 						, FieldDataType.Double
-						, UnitConversionManager.UnitIndex.FeetPerFeet
+						, UnitConversionManager.UnitIndex.FootPerFoot
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Trapezoidal)
 						, "GutterShapeType_LeftSideSlope");
@@ -122,7 +122,7 @@ namespace Syrofen.Domain.LibraryObjects
 					(metaDataCache
 						, "VShapedGutterType_CurbCrossSlope"
 						, FieldDataType.Double
-						, UnitConversionManager.UnitIndex.Percent
+						, UnitConversionManager.UnitIndex.PercentPercent
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.VShaped)
 						, "VShapedGutterType_CurbCrossSlope");
@@ -140,7 +140,7 @@ namespace Syrofen.Domain.LibraryObjects
 					, FieldDataType.Collection
 					, UnitConversionManager.UnitIndex.Undefined
 					, null
-					, gutterShapeEnumMemberRows[(int)GutterShapeType.IrregularCrossSection]
+					, gutterShapeEnumMemberRows[(int)GutterShapeType.Irregular]
 					, "IrregularGutterCrossSection");
 
 			AddFieldType
@@ -149,7 +149,7 @@ namespace Syrofen.Domain.LibraryObjects
 					, FieldDataType.Integer
 					, UnitConversionManager.UnitIndex.Undefined
 					, null
-					, gutterShapeEnumMemberRows[(int)GutterShapeType.IrregularCrossSection]
+					, gutterShapeEnumMemberRows[(int)GutterShapeType.Irregular]
 					, "IrregularGutterCrossSectionCount");
 
 			// The relative elevation and station fields get the irregular cross-section collection
@@ -205,46 +205,46 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.Swale)
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale)
 											 },
 					"LIDControl_SurfaceStorageDepth");
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_VegetativeCoverFraction",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.Swale)
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale)
 											 },
 					"LIDControl_VegetativeCoverFraction");
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_SurfaceManningsN",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Default,
+					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.Swale)
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale)
 											 },
 					"LIDControl_SurfaceManningsN");
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_SurfaceSlope",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Percent,
+					UnitConversionManager.UnitIndex.PercentPercent,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.Swale)
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale)
 											 },
 					"LIDControl_SurfaceSlope");
 				// The soil layer fields are tied only to BioretentionCell.
@@ -254,31 +254,31 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_SoilThickness");
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilPorosity",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_SoilPorosity");
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_FieldCapacity",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_FieldCapacity");
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_WiltingPoint",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_WiltingPoint");
 				AddFieldType(
 					metaDataCache,
@@ -286,15 +286,15 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.InchesPerHour,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_SoilConductivity");
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilConductivitySlope",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_SoilConductivitySlope");
 				AddFieldType(
 					metaDataCache,
@@ -302,16 +302,16 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
 					"LIDControl_SuctionHead");
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_UnderdrainCoefficient",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.InchPerHourPerFootCubed,
+					UnitConversionManager.UnitIndex.DrainCoeffInchesPerHour,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.RainBarrel)
 											 },
@@ -320,10 +320,10 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_UnderdrainExponent",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Default,
+					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.RainBarrel)
 											 },
@@ -334,8 +334,8 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioretentionCell),
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.RainBarrel)
 											 },
@@ -346,7 +346,7 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.RainBarrel)
 											 },
@@ -357,9 +357,9 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_StorageVoidRatio",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 											 },
 					"LIDControl_StorageVoidRatio");
@@ -369,7 +369,7 @@ namespace Syrofen.Domain.LibraryObjects
 					FieldDataType.Double,
 					UnitConversionManager.UnitIndex.InchesPerHour,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 											 },
 					"LIDControl_StorageConductivity");
@@ -377,9 +377,9 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_StorageCloggingFactor",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Default,
+					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
-						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrenches),
+						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 											 },
 					"LIDControl_StorageCloggingFactor");
@@ -395,7 +395,7 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_PavementVoidRatio",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 					"LIDControl_PavementVoidRatio");
@@ -403,7 +403,7 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_ImperviousSurfaceFraction",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 					"LIDControl_ImperviousSurfaceFraction");
@@ -419,7 +419,7 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_PavementCloggingFactor",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Default,
+					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
 					"LIDControl_PavementCloggingFactor");
@@ -435,15 +435,15 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_SwaleSideSlope",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.FeetPerFeet,
+					UnitConversionManager.UnitIndex.FootPerFoot,
 					null,
-					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.Swale),
+					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale),
 					"LIDControl_SwaleSideSlope");
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_DrainageMatMannings",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Default,
+					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.GreenRoof),
 					"LIDControl_DrainageMatMannings");
@@ -459,7 +459,7 @@ namespace Syrofen.Domain.LibraryObjects
 					metaDataCache,
 					"LIDControl_DrainageMatVoidFraction",
 					FieldDataType.Double,
-					UnitConversionManager.UnitIndex.Fraction,
+					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.GreenRoof),
 					"LIDControl_DrainageMatVoidFraction");
@@ -514,7 +514,7 @@ namespace Syrofen.Domain.LibraryObjects
 				// Hashtable.Add throws on a duplicate key, so two support element rows that refer
 				// to the same FieldTypeID would throw at this point.
 				collectionRows.Add(currentFieldTypeRow.FieldTypeID, fieldType);
-				if (fieldType.FieldDataType() == FieldDataType.AggregateEnumerated)
+				if (fieldType.FieldDataType() == FieldDataType.Enumerated)
 				{
 					IEnumeratedTypeMember[] members = fieldType.GetEnumeratedTypeMembers();
 					for (int j = 0; j < members.Length; j++)

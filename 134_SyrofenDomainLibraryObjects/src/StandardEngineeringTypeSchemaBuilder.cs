@@ -98,16 +98,16 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "MaterialLibraryManningsCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit,  "libMaterialManningsCoefficient");
-            AddFieldType(metaData, "MaterialLibraryRoughnessHeight",     FieldDataType.Float, UnitConversionManager.UnitIndex.FeetOrMeters, "libMaterialRoughnessHeight");
-            AddFieldType(metaData, "MaterialLibraryKuttersNCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libMaterialKuttersNCoefficient");
-            AddFieldType(metaData, "MaterialLibraryHazenWilliamsCCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit,  "libMaterialHazenWilliamsCCoefficient");
+            AddFieldType(metaData, "MaterialLibraryManningsCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None,  "libMaterialManningsCoefficient");
+            AddFieldType(metaData, "MaterialLibraryRoughnessHeight",     FieldDataType.Float, UnitConversionManager.UnitIndex.Feet, "libMaterialRoughnessHeight");
+            AddFieldType(metaData, "MaterialLibraryKuttersNCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMaterialKuttersNCoefficient");
+            AddFieldType(metaData, "MaterialLibraryHazenWilliamsCCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None,  "libMaterialHazenWilliamsCCoefficient");
             // Young's modulus is stored in pounds per square inch, like the liquid bulk modulus,
             // so both elastic properties convert through the same unit index.
             AddFieldType(metaData, "MaterialLibraryYoungsModulus",       FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "libMaterialYoungsModulus");
             // Poisson's ratio has its own unit index instead of NoUnit, even though the ratio
             // itself has no dimension.
-            AddFieldType(metaData, "MaterialLibraryPoissonsRatio",       FieldDataType.Float, UnitConversionManager.UnitIndex.PoissonsRatio, "libMaterialPoissonsRatio");
+            AddFieldType(metaData, "MaterialLibraryPoissonsRatio",       FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMaterialPoissonsRatio");
             return schemaVersion;
         }
 
@@ -122,15 +122,15 @@ namespace Syrofen.Domain.LibraryObjects
 
             // The gas properties use field names that match their labels exactly, unlike the
             // material library, whose labels use a lib prefix.
-            AddFieldType(metaData, "MediumStandardDensity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsMassPerCubicFoot, "MediumStandardDensity");
-            AddFieldType(metaData, "HeatingValue",  FieldDataType.Float, UnitConversionManager.UnitIndex.BtuPerSCF, "HeatingValue");
-            AddFieldType(metaData, "MediumDynamicViscosity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsForcePerSquareFtSeconds, "MediumDynamicViscosity");
+            AddFieldType(metaData, "MediumStandardDensity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerCubicFoot, "MediumStandardDensity");
+            AddFieldType(metaData, "HeatingValue",  FieldDataType.Float, UnitConversionManager.UnitIndex.None, "HeatingValue");
+            AddFieldType(metaData, "MediumDynamicViscosity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundSecondPerSquareFoot, "MediumDynamicViscosity");
             // The Sutherland constant is a temperature, so it is defined in Rankine, an absolute
             // scale.
-            AddFieldType(metaData, "SutherlandConstant",  FieldDataType.Float, UnitConversionManager.UnitIndex.Rankine, "SutherlandConstant");
+            AddFieldType(metaData, "SutherlandConstant",  FieldDataType.Float, UnitConversionManager.UnitIndex.None, "SutherlandConstant");
             // The deviation coefficient is defined with a pressure unit, pounds force per square
             // foot.
-            AddFieldType(metaData, "DeviationCoefficient",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsForcePerSquareFt, "DeviationCoefficient");
+            AddFieldType(metaData, "DeviationCoefficient",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareFoot, "DeviationCoefficient");
 
             return schemaVersion;
         }
@@ -147,7 +147,7 @@ namespace Syrofen.Domain.LibraryObjects
             // The storm collection row is created first because the four fields after it name it
             // as their parent. Each storm entry then carries its curve library guid, curve guid,
             // depth and duration as child fields, not as library-level fields.
-            MetaDataCache.FieldTypeRow ftr = AddFieldType(metaData, "HmiDesignStormLibraryStormCollection", FieldDataType.ObjectCollection, "libStormCollection");
+            MetaDataCache.FieldTypeRow ftr = AddFieldType(metaData, "HmiDesignStormLibraryStormCollection", FieldDataType.Collection, "libStormCollection");
             AddFieldType(metaData, "HmiDesignStormLibraryCurveLibraryGuid", FieldDataType.String, ftr, "libStormCurveLibraryGuid");
             AddFieldType(metaData, "HmiDesignStormLibraryCurveGuid", FieldDataType.String, ftr, "libStormCurveGuid");
             AddFieldType(metaData, "HmiDesignStormLibraryDepth", FieldDataType.Float, ftr, "libStormDepth");
@@ -165,7 +165,7 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "HmiMinorLossCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libMinorLossK");
+            AddFieldType(metaData, "HmiMinorLossCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMinorLossK");
             // The loss type is an enumerated field built from MinorLossType, so stored values are
             // limited to that enum's members, while the K coefficient is a plain unitless float.
             AddEnumeratedFieldType(metaData, "HmiMinorLossType", typeof(MinorLossType), "libMinorLossType");
@@ -185,12 +185,12 @@ namespace Syrofen.Domain.LibraryObjects
             // Kinematic viscosity is in square feet per second, the same unit index as constituent
             // diffusivity.
             AddFieldType(metaData, "KinematicViscosity", FieldDataType.Float, UnitConversionManager.UnitIndex.SquareFeetPerSecond, "KinematicViscosity");
-            AddFieldType(metaData, "SpecificGravity", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "SpecificGravity");
+            AddFieldType(metaData, "SpecificGravity", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "SpecificGravity");
 
             // Temperature is defined in degrees Fahrenheit, a relative scale, unlike the Rankine
             // index used for the gas Sutherland constant.
-            AddFieldType(metaData, "Temperature", FieldDataType.Float, UnitConversionManager.UnitIndex.DegreesFahrenheit, "Temperature");
-            AddFieldType(metaData, "VaporPressure", FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsForcePerSquareInch, "VaporPressure");
+            AddFieldType(metaData, "Temperature", FieldDataType.Float, UnitConversionManager.UnitIndex.Fahrenheit, "Temperature");
+            AddFieldType(metaData, "VaporPressure", FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "VaporPressure");
             AddFieldType(metaData, "BulkModulusOfElasticity", FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "BulkModulusOfElasticity");
 
             return schemaVersion;
@@ -215,10 +215,10 @@ namespace Syrofen.Domain.LibraryObjects
             AddFieldType(metaData, "IdahoConstituent_ConcentrationLimit", FieldDataType.Float, UnitConversionManager.UnitIndex.MilligramsPerLiter, "IdahoConstituent_ConcentrationLimit");
 
             AddFieldType(metaData, "IdahoConstituent_BulkReactionOrder", FieldDataType.Integer, UnitConversionManager.UnitIndex.Undefined, "IdahoConstituent_BulkReactionOrder");
-            AddFieldType(metaData, "IdahoConstituent_BulkReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MilligramPerHour, "IdahoConstituent_BulkReactionRate");
+            AddFieldType(metaData, "IdahoConstituent_BulkReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MilliGramsPerHour, "IdahoConstituent_BulkReactionRate");
 
             AddFieldType(metaData, "IdahoConstituent_IsRoughnessCorrelated", FieldDataType.Boolean, UnitConversionManager.UnitIndex.Undefined, "IdahoConstituent_IsRoughnessCorrelated");
-            AddFieldType(metaData, "IdahoConstituent_RoughnessCorrelationFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "IdahoConstituent_RoughnessCorrelationFactor");
+            AddFieldType(metaData, "IdahoConstituent_RoughnessCorrelationFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "IdahoConstituent_RoughnessCorrelationFactor");
 
             MetaDataCache.EnumeratedTypeMemberRow[] memberRows;
             // The member rows come back in the enum's declaration order, and the two rate fields
@@ -228,10 +228,10 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow reactionFieldType = AddEnumeratedFieldType(metaData, "WallReactionOrder", typeof(WallReactionOrder), "WallReactionOrder", out memberRows);
             // This rate field is tied to the zero-order member, so it belongs only to constituents
             // using zero-order wall reaction. Its unit is mass per square foot per day.
-            AddFieldType(metaData, "ZeroOrderType_ZeroOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MassPerSquareFootPerDay,  null, memberRows[0], "ZeroOrderType_ZeroOrderWallReactionRate");
+            AddFieldType(metaData, "ZeroOrderType_ZeroOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MilliGramsPerSquareFeetPerDay,  null, memberRows[0], "ZeroOrderType_ZeroOrderWallReactionRate");
             // This rate field is tied to the first-order member and is held as a velocity in feet
             // per second.
-            AddFieldType(metaData, "FirstOrderType_FirstOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.FeetPerSecond,  null, memberRows[1], "FirstOrderType_FirstOrderWallReactionRate");
+            AddFieldType(metaData, "FirstOrderType_FirstOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.VelocityFeetPerSecond,  null, memberRows[1], "FirstOrderType_FirstOrderWallReactionRate");
 
             return schemaVersion;
         }
@@ -257,13 +257,13 @@ namespace Syrofen.Domain.LibraryObjects
             AddEnumeratedFieldType(metaData, "HmiCulvertInletEquationForm", typeof(InletEquationForm), "libCulvertEquationForm");
             AddEnumeratedFieldType(metaData, "HmiCulvertInletShape", typeof(BarrelShape), "libCulvertShape");
 
-            AddFieldType(metaData, "HmiCulvertInletK", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletK");
-            AddFieldType(metaData, "HmiCulvertInletC", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletC");
-            AddFieldType(metaData, "HmiCulvertInletM", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletM");
-            AddFieldType(metaData, "HmiCulvertInletY", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletY");
-            AddFieldType(metaData, "HmiCulvertInletKe", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletKe");
-            AddFieldType(metaData, "HmiCulvertInletKr", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletKr");
-            AddFieldType(metaData, "HmiCulvertInletSlopeCorrectionFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCulvertInletSlopeCorrectionFactor");
+            AddFieldType(metaData, "HmiCulvertInletK", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletK");
+            AddFieldType(metaData, "HmiCulvertInletC", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletC");
+            AddFieldType(metaData, "HmiCulvertInletM", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletM");
+            AddFieldType(metaData, "HmiCulvertInletY", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletY");
+            AddFieldType(metaData, "HmiCulvertInletKe", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletKe");
+            AddFieldType(metaData, "HmiCulvertInletKr", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletKr");
+            AddFieldType(metaData, "HmiCulvertInletSlopeCorrectionFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletSlopeCorrectionFactor");
 
             // The SWMM culvert code is an integer with no unit argument. It is kept only to carry
             // the code through import, not for calculation.
@@ -287,13 +287,13 @@ namespace Syrofen.Domain.LibraryObjects
             AddEnumeratedFieldType(metaData, "InletEquationForm", typeof(InletEquationForm), "InletEquationForm");
             AddEnumeratedFieldType(metaData, "BarrelShape", typeof(BarrelShape), "BarrelShape");
 
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertK", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertK");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertC", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertC");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertM", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertM");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertY", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertY");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKe", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertKe");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKr", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertKr");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertSlopeCorrection", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "CulvertInletCoefficients_CulvertSlopeCorrection");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertK", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertK");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertC", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertC");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertM", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertM");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertY", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertY");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKe", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKe");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKr", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKr");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertSlopeCorrection", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertSlopeCorrection");
 
             // This uses the same field name as the culvert inlet dictionary schema, so the
             // imported code is read the same way from either library.
@@ -312,7 +312,7 @@ namespace Syrofen.Domain.LibraryObjects
                 true, "", string.Empty);
 
             // The curve number library defines one unitless float for the soil type value.
-            AddFieldType(metaData, "HmiCnLibrarySoilTypeValue", FieldDataType.Float, UnitConversionManager.UnitIndex.NoUnit, "libCnSoilTypeValue");
+            AddFieldType(metaData, "HmiCnLibrarySoilTypeValue", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCnSoilTypeValue");
 
             return schemaVersion;
         }

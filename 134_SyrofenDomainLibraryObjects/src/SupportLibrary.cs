@@ -199,7 +199,7 @@ namespace Syrofen.Domain.LibraryObjects
       MetaDataCache.FieldTypeRow NotesFieldTypeRow = metaDataCache.FieldType.NewFieldTypeRow();
       IdFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.Int;
       LabelFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.String;
-      NotesFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.LongString;
+      NotesFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.LongText;
 
       //Assign label fields.
       IdFieldTypeRow.Label = "domainIDFieldLabel";

@@ -84,7 +84,7 @@ namespace Syrofen.Domain.LibraryObjects
     /// </summary>
     public ModelingElementType ModelingElementType
     {
-      get { return ModelingElementType.LibraryElement; }
+      get { return ModelingElementType.EngineeringLibrary; }
     }
 
     /// <summary>

@@ -407,6 +407,39 @@ namespace Syrofen.Domain.LibraryObjects
             ModelingElementDataTable.Rows.Find(id).Delete();
         }
 
+        public override int Copy(int id)
+        {
+            // The copy sits under the same parent; its support, member and collection rows are
+            // copied through the relations, and a reference gets a Guid of its own.
+            DataRow dataRow = ModelingElementDataTable.Rows.Find(id);
+            DataRow newDataRow = NewModelingElementDataRow((LibraryElementType)dataRow["LibraryElementType"]);
+            newDataRow["ParentID"] = dataRow["ParentID"];
+            CopyChildRows(dataRow, newDataRow);
+
+            int newId = (int)newDataRow[0];
+            DataRow supportElementDataRow = SupportElementDataTable.Rows.Find(newId);
+            if (supportElementDataRow != null)
+            {
+                supportElementDataRow["Guid"] = Guid.NewGuid().ToString();
+            }
+
+            return newId;
+        }
+
+        public override void Restore(int id)
+        {
+            // A deleted row keeps its key only as its original version until the changes are
+            // accepted; rejecting them brings it back with the rows that cascaded from it.
+            foreach (DataRow dataRow in ModelingElementDataTable.Rows)
+            {
+                if (dataRow.RowState == DataRowState.Deleted && (int)dataRow[0, DataRowVersion.Original] == id)
+                {
+                    dataRow.RejectChanges();
+                    return;
+                }
+            }
+        }
+
         public override void Commit()
         {
             // The target folder is created on demand so a new library can be saved to a path that
@@ -1172,6 +1205,31 @@ namespace Syrofen.Domain.LibraryObjects
             return ModelingElementDataTable.Rows.Add(
                 new object[] { null, type, DBNull.Value }
             );
+        }
+
+        private void CopyChildRows(DataRow dataRow, DataRow newDataRow)
+        {
+            foreach (DataRelation dataRelation in dataRow.Table.ChildRelations)
+            {
+                foreach (DataRow childRow in dataRow.GetChildRows(dataRelation))
+                {
+                    DataTable childTable = dataRelation.ChildTable;
+                    DataRow newChildRow = childTable.NewRow();
+                    // Auto-increment keys are left to the table; the link column takes the new
+                    // parent's key.
+                    foreach (DataColumn dataColumn in childTable.Columns)
+                    {
+                        if (!dataColumn.AutoIncrement)
+                        {
+                            newChildRow[dataColumn] = childRow[dataColumn];
+                        }
+                    }
+
+                    newChildRow[dataRelation.ChildColumns[0]] = newDataRow[dataRelation.ParentColumns[0]];
+                    childTable.Rows.Add(newChildRow);
+                    CopyChildRows(childRow, newChildRow);
+                }
+            }
         }
 
         private DataRow NewSupportElementTypeDataRow(int id)

@@ -1,4 +1,3 @@
-using Syrofen.Domain.ModelingObjects.ModelingElementCollectionFields;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System.Data;
