@@ -68,7 +68,7 @@ namespace Syrofen.Domain.LibraryObjects.Install
 				switch (args.Length)
 				{
 					case 1:
-						if (args[1] == "/uninstall")
+						if (args[0] == "/uninstall")
 						{
 							install = false;
 						}
