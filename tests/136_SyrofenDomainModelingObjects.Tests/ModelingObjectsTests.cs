@@ -5,9 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Xunit;
 
-// The model files share the SQLite layer's process-wide state.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Syrofen.Domain.ModelingObjects.Tests
 {
     public class ModelingObjectsTests
