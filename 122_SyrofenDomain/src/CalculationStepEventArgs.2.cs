@@ -82,7 +82,8 @@ namespace Syrofen.Domain
 		ShouldUpdateCounters = 7,
 		EnableCoreSchemaUpdate = 8,
         CheckSuccessfulCloseFlag = 9,
-        Name = FileName, DataSourcePath = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13
+        IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
+        Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13
 	}
 
 	/// <summary>

@@ -5,7 +5,7 @@ namespace Syrofen.Domain {
 	/// <summary>
 	/// Element type in a type tree; child types inherit field types from parents.
 	/// </summary>
-	public interface IDomainElementType : ITreeElementType {
+	public interface IDomainElementType : ITreeElementType, IModelingElementType {
 		DomainElementShapeType DomainElementShapeType();
 
 		/// <summary>

@@ -20,6 +20,7 @@ namespace Syrofen.Domain
         // Kinds that only special fields report.
         Unknown = -1,
         WorkspaceField = 11,
+        Query = 12, Result = 13, // kinds that the converter (196) names: stored queries and result fields
 
         // Other names the callers use for the kinds above.
         Any = All, ModelElement = All, BaseElement = All,
@@ -27,6 +28,6 @@ namespace Syrofen.Domain
         UndefinedType = Unknown,
 
         // Other names the callers use for the members above.
-        Generic = All, PressurePipe = DomainElement, XS = SupportElement
+        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement
     }
 }

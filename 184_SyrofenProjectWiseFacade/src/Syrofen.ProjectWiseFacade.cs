@@ -141,7 +141,7 @@ namespace Syrofen.ProjectWiseFacade
         /// <summary>
         /// Indicates the file should not be checked in to ProjectWise and not be unlocked.  
         /// </summary>
-        LeaveOut = 2
+        LeaveOut = 2, LeaveCheckedOut = LeaveOut
     }
     #endregion
 

@@ -135,6 +135,8 @@ namespace DAO
 		internal static List<PropertySchema> DatabaseProperties(string file)
 		{
 			List<PropertySchema> properties = new List<PropertySchema>();
+			// a file whose catalog doesn't list MSysObjects itself has no row to keep them in
+			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysObjects") < 0) return properties;
 			string[] lines = Run("mdb-export", null, "-d", "\t", "-Q", "-e", "-0", Null.ToString(), "-b", "hex", file, "MSysObjects").Split('\n');
 			List<string> header = new List<string>(lines[0].TrimEnd('\r').Split('\t'));
 			int nameColumn = header.IndexOf("Name"), propColumn = header.IndexOf("LvProp");
@@ -264,14 +266,40 @@ namespace DAO
 		/// </summary>
 		internal static DataTable Query(string file, string sql, Dictionary<string, TableSchema> schema)
 		{
+			// mdb-sql takes no ORDER BY: the clause is taken off and the rows are sorted here.
+			Match order = Regex.Match(sql, @"\s+ORDER\s+BY\s+(.+?)[\s;]*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+			if (order.Success) sql = sql.Substring(0, order.Index);
 			string text = Run("mdb-sql", sql.Trim().TrimEnd(';') + "\ngo\n", "-P", "-F", "-d", "\u001f", file);
 			List<string> lines = new List<string>(text.Split('\n'));
 			while (lines.Count > 0 && lines[0].Trim().Length == 0) lines.RemoveAt(0);
+			// the output ends with a line break, which starts no row
+			if (lines.Count > 0 && lines[lines.Count - 1].Length == 0) lines.RemoveAt(lines.Count - 1);
 			Match from = Regex.Match(sql, @"\bFROM\s+\[?([^\]\s;]+)\]?", RegexOptions.IgnoreCase);
 			TableSchema table = null;
 			if (from.Success) schema.TryGetValue(from.Groups[1].Value, out table);
-			return Rows(from.Success ? from.Groups[1].Value : "Query", lines, '\u001f', false,
+			DataTable data = Rows(from.Success ? from.Groups[1].Value : "Query", lines, '\u001f', false,
 				delegate(string name) { return table == null ? null : table.Columns.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); });
+			if (order.Success) Sort(data, order.Groups[1].Value);
+			return data;
+		}
+
+		/// <summary>
+		/// Puts the rows in the order of an ORDER BY list; a column named with its table
+		/// ("[T].[C]", "T.C") is found by its own name.
+		/// </summary>
+		private static void Sort(DataTable data, string orderBy)
+		{
+			List<string> keys = new List<string>();
+			foreach (string item in orderBy.Split(','))
+			{
+				Match key = Regex.Match(item.Trim(), @"\[?([^\[\].\s]+)\]?(\s+(ASC|DESC))?$", RegexOptions.IgnoreCase);
+				keys.Add("[" + key.Groups[1].Value + "]" + (key.Groups[3].Success ? " " + key.Groups[3].Value.ToUpperInvariant() : ""));
+			}
+			List<object[]> rows = new List<object[]>();
+			foreach (DataRow row in data.Select(null, string.Join(",", keys))) rows.Add(row.ItemArray);
+			data.Rows.Clear();
+			foreach (object[] values in rows) data.Rows.Add(values);
+			data.AcceptChanges();
 		}
 
 		private static DataTable Rows(string name, List<string> lines, char delimiter, bool escaped, Func<string, ColumnSchema> column)

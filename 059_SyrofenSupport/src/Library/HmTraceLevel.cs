@@ -20,6 +20,6 @@ namespace Syrofen.Support.Library
       Minor       = Debug2,
 
       // Other names the callers use for the members above.
-      TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error, ERROR = Error, Tedious = Verbose, Event = Info
+      TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error, ERROR = Error, Tedious = Verbose, Event = Info, Medium = Debug1, High = Release, MainFormHandlers = Debug2, Verbose6 = Debug2, Trace1 = Debug1, Trace2 = Debug2, Exceptioninfo = Error, HmTrace_Error = Error
       }
    }

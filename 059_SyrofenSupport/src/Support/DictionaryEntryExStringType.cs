@@ -15,6 +15,6 @@ namespace Syrofen.Support.Support
       Text = Key, kString = Key, Default = Key, Upper = Key, PlainText = Key, UseKey = Key, MustBeExact = Key,
 
       // Other names the callers use for the members above.
-      SameAsValue = Key
+      SameAsValue = Key, AsLocalizedTextKeyName = Key
       }
    }

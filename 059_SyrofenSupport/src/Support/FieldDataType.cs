@@ -54,7 +54,7 @@ namespace Syrofen.Support.Support
       Guid = 22, EnumerationType2 = 23,
 
       // A calculation options id, and the plain double and int-keyed choice that DomainMultipleElementsEditorModelBase tells apart from unitized doubles and enumerated fields; no stored field has these.
-      CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26
+      CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26, Long = LongText, GenericPoint = Geometry, Reference = Referenced, CollectionDomain = Collection, Date = DateTime, List = Enumerated, IntReference = 27, DoubleReference = 28
       };
 
    }

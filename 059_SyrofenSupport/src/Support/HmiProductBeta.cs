@@ -97,8 +97,12 @@ namespace Syrofen.Support.Support
 
       // Products that feature tracking counts apart and that no value above stands for.
       H2oMap = 19, Hydrant = 20, BentleyWater = 21, H2oMapSewer = 22, BentleyCulvert = 23, HammerH2OPlatform = 24,
+      StormCAD = Melrevik, SewerCAD = Zendadex, WaterOpenFlows = 26, WaterCAD = 27, WaterCADWMods = 28, WaterCADSELines = 29, CulvertMaster = 30, SewerGEMS = 31, StormCADWMods = 32, StormCADSELines = 33, // release names the converter program (195) takes
 
       // A server product that some screens tell apart; no product built here is it.
-      WaterGEMS_Server = 25
+      WaterGEMS_Server = 25,
+
+      // Products whose flex tables show no time status; no product built here is them.
+      FastFRA = 34, FastTunnel = 35
       }
    }

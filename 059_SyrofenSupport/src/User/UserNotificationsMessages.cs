@@ -88,7 +88,7 @@ namespace Syrofen.Support.User
 		CONNECTProjectAssociationAdv = 39,
 		UseGISIDControlCenter = 40,
 		UseDeletedGISIDTable = 41,
-        SaveToPackage = 42
+        SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation
 	}
 	
 	
