@@ -9,7 +9,7 @@ using System.Text;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DataObjects.Dao;
-using Syrofen.Domain.DataObjects.MetaDataCache;
+using static Syrofen.Domain.DataObjects.MetaDataCache;
 using Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.SQLite;
@@ -72,7 +72,7 @@ namespace Syrofen.SQLiteConverter.Core
                 // values.
                 if (0 < rowInsertCount)
                 {
-                    FileConverter.AddUserNotification(NotificationLevel.Info,
+                    FileConverter.AddUserNotification(NotificationLevel.Information,
                        ReportingLevel.Developer, "hsc_warning_missingRowsAdded",
                             rowInsertCount, domainElementTableName);
                 }
@@ -107,7 +107,7 @@ namespace Syrofen.SQLiteConverter.Core
                 int rowInsertCount = cmd.ExecuteNonQuery();
                 if (0 < rowInsertCount)
                 {
-                    this.FileConverter.AddUserNotification(NotificationLevel.Info, 
+                    this.FileConverter.AddUserNotification(NotificationLevel.Information, 
                         ReportingLevel.Developer, "hsc_warning_missingRowsAdded",
                         rowInsertCount, tableName);
                 }
@@ -120,35 +120,35 @@ namespace Syrofen.SQLiteConverter.Core
 
         protected override string GetJetDataTableName(GenericPair<IDomainElementType, IAlternativeType> jetTypes, IFieldType fieldType)
         {
-            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet);
+            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet4pt0);
         }
 
         protected override string GetSQLiteDataTableName(GenericPair<IDomainElementType, IAlternativeType> sqliteTypes, IFieldType fieldType)
         {
             // The SQLite side looks up its own field type by name, because its table name may
             // differ from the Jet field type's table name.
-            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.SQLite);
+            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.Sqlite);
         }
 
 
         protected override string GetJetCollectionTableName(GenericPair<IDomainElementType, IAlternativeType> jetTypes, IFieldType fieldType)
         {
-            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet);
+            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet4pt0);
         }
 
         protected override string GetSQLiteCollectionTableName(GenericPair<IDomainElementType, IAlternativeType> sqliteTypes, IFieldType fieldType)
         {
-            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.SQLite);
+            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.Sqlite);
         }
         
         protected override string GetJetEnumMemberTableName(GenericPair<IDomainElementType, IAlternativeType> jetTypes, IFieldType fieldType)
         {
-            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet);
+            return this.GetTableName(fieldType, jetTypes.First, ConnectionType.Jet4pt0);
         }
 
         protected override string GetSQLiteEnumMemberTableName(GenericPair<IDomainElementType, IAlternativeType> sqliteTypes, IFieldType fieldType)
         {
-            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.SQLite);
+            return this.GetTableName(this.GetFieldType(sqliteTypes, fieldType.Name), sqliteTypes.First, ConnectionType.Sqlite);
         }
 
         protected override bool ShouldProcessFieldType(IFieldType fieldType)
@@ -343,9 +343,9 @@ namespace Syrofen.SQLiteConverter.Core
             {
                 switch (connectionType)
                 {
-                    case ConnectionType.Jet:
+                    case ConnectionType.Jet4pt0:
                         return domainElementType.Name;
-                    case ConnectionType.SQLite:
+                    case ConnectionType.Sqlite:
                         return SqliteDomainElementTypeSchemaUpdater.GetDomainElementTableName(domainElementType.Name);
                     default:
                         throw new ArgumentException();

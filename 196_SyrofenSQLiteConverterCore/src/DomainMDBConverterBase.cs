@@ -69,7 +69,7 @@ namespace Syrofen.SQLiteConverter.Core
             OpenDataSource(
                 (IDataSourceConnection)JetDataSource,
                 settings.SourceFileName,
-                ConnectionType.Jet,
+                ConnectionType.Jet4pt0,
                 settings.ProgressIndicator
             );
 
@@ -115,10 +115,10 @@ namespace Syrofen.SQLiteConverter.Core
 
             IDataSourceConnection jetDataSourceConn = (IDataSourceConnection)JetDataSource;
             // Skips closing when the source is not open, unless its underlying connection is still
-            // in ReadWrite mode; that connection is closed as well.
+            // in its Default (read-write) mode; that connection is closed as well.
             if (!jetDataSourceConn.IsOpen() &&
                 (((DataSourceBase)jetDataSourceConn).GetDataConnection() == null ||
-                ((DataSourceBase)jetDataSourceConn).GetDataConnection().ConnectionMode != ConnectionMode.ReadWrite))
+                ((DataSourceBase)jetDataSourceConn).GetDataConnection().ConnectionMode != ConnectionMode.Default))
                 return;
 
             jetDataSourceConn.Close();
@@ -206,7 +206,7 @@ namespace Syrofen.SQLiteConverter.Core
             get
             {
                 if (jetDataSource == null)
-                    jetDataSource = NewDataSource(ConnectionType.Jet);
+                    jetDataSource = NewDataSource(ConnectionType.Jet4pt0);
 
                 return jetDataSource;
             }
@@ -225,9 +225,9 @@ namespace Syrofen.SQLiteConverter.Core
         )
         {
             IStandardModelingElementType sqliteModelingElementType =
-                sqliteDomainDataSetType.ModelingElementType(ModelingElementType.Undefined);
+                sqliteDomainDataSetType.ModelingElementType(ModelingElementType.All);
             foreach (IFieldType fieldType in
-                jetDomainDataSetType.ModelingElementType(ModelingElementType.Undefined).FieldTypes())
+                jetDomainDataSetType.ModelingElementType(ModelingElementType.All).FieldTypes())
             {
                 if (!sqliteModelingElementType.FieldTypeExists(fieldType.Name))
                 {
@@ -1214,7 +1214,7 @@ namespace Syrofen.SQLiteConverter.Core
                         converterMembers[i].Label = members[i].Label;
                     }
                     break;
-                case FieldDataType.ElementReference:
+                case FieldDataType.Referenced:
                     // In a sub-schema the referenced type is matched by name in the target,
                     // because its id may differ. A type that is neither support nor domain element
                     // gets a null reference.

@@ -23,7 +23,7 @@ namespace Syrofen.SQLiteConverter.Core
       resourceDlls = new string[0];
 
       string jetFile = EngineeringLibraryService.GetRegistryFileName(EngineeringLibraryService.ConfigFileNameWithoutExtension,
-        string.Empty, ConnectionType.Jet);
+        string.Empty, ConnectionType.Jet4pt0);
       string sqliteFile = EngineeringLibraryService.GetRegistryFileName(EngineeringLibraryService.ConfigFileNameWithoutExtension,
         string.Empty, ConnectionType.Sqlite);
 

@@ -69,7 +69,7 @@ namespace Syrofen.SQLiteConverter.Core
 
       int ticks = Environment.TickCount - startTicks;
       // Elapsed time is reported in whole seconds; for 2500 ticks the value is 2.
-      AddUserNotification(NotificationLevel.Info, ReportingLevel.EndUser, "hsc_info_TimeElapsed", ticks / 1000);
+      AddUserNotification(NotificationLevel.Information, ReportingLevel.EndUser, "hsc_info_TimeElapsed", ticks / 1000);
       return ConversionUserNotifications;
     }
 
@@ -112,7 +112,7 @@ namespace Syrofen.SQLiteConverter.Core
       dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, connType);
       dataSource.SetConnectionProperty(ConnectionProperty.IsGeospatialEnabled, true);
       dataSource.SetConnectionProperty(ConnectionProperty.DBConversionEnabled, true);
-      dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, fileName);
+      dataSource.SetConnectionProperty(ConnectionProperty.FileName, fileName);
       ((IDataSourceMessaging) dataSource).Initialize(null, progressIndicator);
       dataSource.Open();
     }

@@ -21,8 +21,8 @@ namespace Syrofen.SQLiteConverter.Core
       }
 
       var domainDataSource = new GenericDataSource();
-      domainDataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, settings.SourceFileName);
-      domainDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet);
+      domainDataSource.SetConnectionProperty(ConnectionProperty.FileName, settings.SourceFileName);
+      domainDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
       // Geospatial and conversion support are turned off here; the check only tests whether the
       // file is a Jet domain data source.
       domainDataSource.SetConnectionProperty(ConnectionProperty.IsGeospatialEnabled, false);
