@@ -2,7 +2,6 @@ using System;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 

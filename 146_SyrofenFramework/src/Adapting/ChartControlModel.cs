@@ -6,7 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Framework.Adapting
 {

@@ -39,6 +39,9 @@ namespace Syrofen.Framework.Adapting
 		/// Specifies that the chart type is chosen automatically.
 		/// </summary>
 		Auto,
+
+		// Other names the callers use for the members above.
+		Default = Line
 	}
 	
 	/// <summary>
@@ -49,6 +52,6 @@ namespace Syrofen.Framework.Adapting
 	{
 		Argb,
 		KnownColor,
-		DrawingColor
+		DrawingColor, Value = Argb, Known = KnownColor
 	}
 }

@@ -16,7 +16,7 @@ namespace Syrofen.Framework.Adapting
 		private bool m_supportsNoPositionChoicesDelegate = false;
 		private object m_objectChoices;
 
-		public ChoiceDomainFieldDefinition(IElementEditorModel aeditormodel, Support.Support.IField anattribute, string aname, object adefaultValue) : base(aeditormodel, anattribute, aname, adefaultValue)
+		public ChoiceDomainFieldDefinition(IElementEditorModel aeditormodel, Syrofen.Support.Support.IField anattribute, string aname, object adefaultValue) : base(aeditormodel, anattribute, aname, adefaultValue)
 		{
 		}
 

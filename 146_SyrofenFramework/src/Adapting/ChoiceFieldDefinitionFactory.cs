@@ -4,10 +4,9 @@ using System.Collections.Generic;
 using System.Text;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.ChoiceMapping;
+using static Syrofen.Framework.Support.ChoiceMapping;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Framework.Adapting
 {

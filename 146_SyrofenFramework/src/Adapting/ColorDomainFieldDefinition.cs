@@ -9,7 +9,7 @@ namespace Syrofen.Framework.Adapting
 	/// </summary>
 	public class ColorDomainFieldDefinition : DomainFieldDefinition, IColorFieldDefinition
 	{
-		public ColorDomainFieldDefinition(IElementEditorModel aeditormodel, Support.Support.IField anattribute, string aname, object adefaultValue) : base(aeditormodel, anattribute, aname, adefaultValue)
+		public ColorDomainFieldDefinition(IElementEditorModel aeditormodel, Syrofen.Support.Support.IField anattribute, string aname, object adefaultValue) : base(aeditormodel, anattribute, aname, adefaultValue)
 		{
 		}
 
@@ -38,7 +38,7 @@ namespace Syrofen.Framework.Adapting
 
 		protected override void SetAttributeValue(int aid, object avalue)
 		{
-			(Attribute as Support.Support.IEditField).SetValue(aid, avalue);
+			(Attribute as Syrofen.Support.Support.IEditField).SetValue(aid, avalue);
 		}
 
 		#endregion

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Syrofen.Support.Support;
-using Syrofen.Framework.User;
 
 namespace Syrofen.Framework.Adapting
 {

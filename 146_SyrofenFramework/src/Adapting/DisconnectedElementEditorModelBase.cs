@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using Syrofen.Framework.Adapting.CompilerCompatibility;
+using Syrofen.Framework.Controls;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

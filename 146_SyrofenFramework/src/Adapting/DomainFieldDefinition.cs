@@ -313,7 +313,7 @@ namespace Syrofen.Framework.Adapting
 					// several times on the same filter.
 					if (!activeFilterContext.AdditionalFilterStringToFieldsMap.Contains(parentFieldType.Name))
 					{
-						IDomainDataSet _domainDataSet = ((IFieldTypeEx)parentFieldType).GetDomainDataSetType().DataSource.DomainDataSetManager.DomainDataSet(DomainDataSetType.GlobalStandard);
+						IDomainDataSet _domainDataSet = ((IFieldTypeEx)parentFieldType).GetDomainDataSetType().DataSource.DomainDataSetManager.DomainDataSet((int)DomainDataSetType.GlobalStandard);
 						IDomainElementField domEleField = Attribute as IDomainElementField;
 						IField parentField = _domainDataSet.FieldManager.DomainElementField(parentFieldType.Name, domEleField.AlternativeType.Name, domEleField.DomainElementType.Name);
 						activeFilterContext.AdditionalFilterStringToFieldsMap.Add(parentFieldType.Name, parentField);
@@ -342,15 +342,15 @@ namespace Syrofen.Framework.Adapting
 				// default value are refreshed from it.
 				if (this.FieldDelegate != null)
 				{
-					IField field = this.FieldDelegate(Name);
+					IField @field = this.FieldDelegate(Name);
 
-					if (!(field is IEditField))
+					if (!(@field is IEditField))
 					{
 						ReadOnly = true;
 					}
 					else
 					{
-						m_objectDefaultValue = (field as IEditField).DefaultValue;
+						m_objectDefaultValue = (@field as IEditField).DefaultValue;
 					}
 					return this.FieldDelegate(Name);
 				}
@@ -515,7 +515,14 @@ namespace Syrofen.Framework.Adapting
 
 		#region private methods
 
-		private void ClearEdits()
+		protected virtual void ApplyEdits()
+		{
+			// Only a buffered change is written to storage.
+			if (((IEditFieldDefinition)this).EditStatus == EditStatus.Modified)
+				SetAttributeValue(EditId, m_editvalue);
+		}
+
+		protected virtual void ClearEdits()
 		{
 			m_editvalue = null;
 			m_editvalueold = null;
@@ -531,7 +538,7 @@ namespace Syrofen.Framework.Adapting
 			return list;
 		}
 
-		private int EditId
+		protected int EditId
 		{
 			get
 			{
@@ -601,9 +608,8 @@ namespace Syrofen.Framework.Adapting
 
 		void IEditableObject.EndEdit()
 		{
-			// Only a buffered change is written to storage; the buffer is cleared either way.
-			if (((IEditFieldDefinition)this).EditStatus == EditStatus.Modified)
-				SetAttributeValue(EditId, m_editvalue);
+			// The buffer is cleared either way.
+			ApplyEdits();
 
 			ClearEdits();
 		}

@@ -32,6 +32,27 @@ namespace Syrofen.Framework.Adapting
 
     public
     virtual
+    System.Collections.IDictionary
+    GetValues()
+    {
+      // Gives no values unless a subclass reads them from its attribute.
+      return new System.Collections.Hashtable();
+    }
+
+    public
+    virtual
+    System.Collections.IDictionary
+    GetValues( HmIDCollection ids )
+    {
+      System.Collections.Hashtable values = new System.Collections.Hashtable( ids.Count );
+      foreach( int id in ids )
+        values[ id ] = GetValue( id );
+      return values;
+    }
+
+
+    public
+    virtual
     bool
     SupportsStatistics
     {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
@@ -22,7 +21,7 @@ namespace Syrofen.Framework.Adapting
     /// field of the element type of the row being shown.</para>
     /// </remarks>
     /// <seealso cref="DomainMultipleElementsEditorModelBase"/>
-    public abstract class DomainMultipleElementsEditorModelBase : DomainElementEditorModelBase, ISelectableTableEditorModel
+    public abstract class DomainMultipleElementsEditorModelBase : DomainElementEditorModelBase, ISelectableTableEditorModel, IEditorModel, IDisposable
     {
         #region Private Members
         private HmIDCollection m_selectedIds = null;

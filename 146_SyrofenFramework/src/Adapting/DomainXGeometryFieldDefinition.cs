@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using System.ComponentModel;

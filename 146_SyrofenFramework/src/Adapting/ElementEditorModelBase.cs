@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.UserInterface;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting

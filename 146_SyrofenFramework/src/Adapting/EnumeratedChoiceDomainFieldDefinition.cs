@@ -10,7 +10,7 @@ namespace Syrofen.Framework.Adapting
 		private Type m_typeEnum;
 		private string m_stringNamePrefix;
 
-		public EnumeratedChoiceDomainFieldDefinition(IElementEditorModel aeditormodel, Support.Support.IField anattribute, string aname, object adefaultValue, Type atypeEnum, string astringNamePrefix) : base(aeditormodel, anattribute, aname, adefaultValue)
+		public EnumeratedChoiceDomainFieldDefinition(IElementEditorModel aeditormodel, Syrofen.Support.Support.IField anattribute, string aname, object adefaultValue, Type atypeEnum, string astringNamePrefix) : base(aeditormodel, anattribute, aname, adefaultValue)
 		{
 			m_typeEnum = atypeEnum;
 			m_stringNamePrefix = astringNamePrefix;
@@ -32,7 +32,7 @@ namespace Syrofen.Framework.Adapting
 			// The text key is the prefix and member name in lower case joined by "_", e.g. prefix
 			// "Pump" and member "On" give "pump_on".
 			if(name != null)
-				return Support.Support.TextManager.Current[Prefix.ToLowerInvariant() + "_" + name.ToLowerInvariant()];
+				return Syrofen.Support.Support.TextManager.Current[Prefix.ToLowerInvariant() + "_" + name.ToLowerInvariant()];
 			
 			// Values with no enum member show as empty text.
 			return string.Empty;

@@ -6,7 +6,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Adapting.CompilerCompatibility;
 using Syrofen.Framework.Manager;
 
 namespace Syrofen.Framework.Adapting
@@ -193,8 +192,8 @@ namespace Syrofen.Framework.Adapting
 			{
 				return ChoiceFieldDefinitionFactory.New(
                     ((INamable) AttributeDefinition).Name, 
-                    EditorModel, 
-                    AttributeDefinition, 
+                    (IElementEditorModel)EditorModel, 
+                    AttributeModel, 
                     new ChoicesDelegate(HandleBooleanChoices), 
                     true,
 					"Value",
@@ -253,7 +252,7 @@ namespace Syrofen.Framework.Adapting
 		/// </summary>
 		public bool IsMemo() => IsText() && (((INamable)AttributeDefinition).Name.EndsWith("notes") || ((INamable)AttributeDefinition).Name.EndsWith("Notes"));
 
-		public bool IsSelectionSet() => AttributeDefinition.Type == typeof(SelectionSet);
+		public bool IsSelectionSet() => AttributeDefinition.Type == typeof(ISelectionSet);
 
 		public bool IsText() => AttributeDefinition.Type == typeof(string);
 

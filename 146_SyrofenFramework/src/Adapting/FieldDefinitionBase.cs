@@ -227,7 +227,6 @@ namespace Syrofen.Framework.Adapting
 					return string.Empty;
 				case FieldDataType.LargeBlob:
 					return null;
-				case FieldDataType.Blob   :
 				default:
 					return null;
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Application;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

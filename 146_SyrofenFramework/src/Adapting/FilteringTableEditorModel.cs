@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Domain;
 
 using Syrofen.Framework.EditorModel;
-using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

@@ -17,7 +17,7 @@ namespace Syrofen.Framework.Adapting
 	/// Single-row editor model behind a global edit: one operation and one new value applied to
 	/// every element in SelectedIDs; rows cannot be added or removed.
 	/// </summary>
-	public class GlobalEditEditorModel : ElementEditorModelBase, ICommitModel
+	public class GlobalEditEditorModel : ElementEditorModelBase, ICommitModel, IEditorModel
 	{
 	
 		#region Methods & Constructors

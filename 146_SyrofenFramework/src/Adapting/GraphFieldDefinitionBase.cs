@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 
 using Syrofen.Framework.Library;
-using Syrofen.Support.Graph;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ResultRetrieval;
 
 namespace Syrofen.Framework.Adapting
 {   

@@ -1,11 +1,6 @@
-using Syrofen.Framework.Properties;
 using Syrofen.Domain;
-using Syrofen.Domain.Resulting;
-using Syrofen.Framework.Adapting.NumericAdaptation;
-using Syrofen.Framework.Findings;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Units;
-using Syrofen.Support.EventBroadcasting;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting

@@ -1,4 +1,3 @@
-using Syrofen.Framework.Properties;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting

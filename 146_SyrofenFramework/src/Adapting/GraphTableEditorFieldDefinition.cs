@@ -49,7 +49,7 @@ namespace Syrofen.Framework.Adapting
 
         public Unit DisplayUnit
         {
-            get { return GraphFieldDefinition.DisplayUnit; }
+            get { return ((IUnitizedFieldDefinition)GraphFieldDefinition).DisplayUnit; }
         }
 
         public string DisplayUnitLabel
@@ -59,7 +59,7 @@ namespace Syrofen.Framework.Adapting
 
         public NumericFormatterEditorModel NumericFormatterEditorModel()
         {
-            return GraphFieldDefinition.NumericFormatterEditorModel();
+            return ((IUnitizedFieldDefinition)GraphFieldDefinition).NumericFormatterEditorModel();
         }
 
         public override string Name

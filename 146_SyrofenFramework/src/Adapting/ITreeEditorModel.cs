@@ -17,7 +17,8 @@ namespace Syrofen.Framework.Adapting
         CheckChanged,
         ImageChanged,
         All,
-        ExpandedChanged
+        ExpandedChanged,
+        ContentLabeling = Reset, Element = Reset, Labeling = LabelChanged, Label = LabelChanged, Checkbox = CheckChanged, CheckedChanged = CheckChanged, Image = ImageChanged, Expansion = ExpandedChanged, TextFontForeground = All
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

@@ -9,6 +9,9 @@ namespace Syrofen.Framework.Adapting
         ItemsAdded,
         ItemsRemoved,
         ItemsModified,
-        ItemsReset
+        ItemsReset,
+
+        // Other names the callers use for the members above.
+        Add = ItemsAdded, Delete = ItemsRemoved, Update = ItemsModified, UpdateItems = ItemsModified, AppendItems = ItemsAdded, RemveItems = ItemsRemoved, Reset = ItemsReset, Modified = ItemsModified, Created = ItemsAdded, Deleted = ItemsRemoved, Updated = ItemsModified, Changed = ItemsModified, Reload = ItemsReset, SelectedItemChanged, Added = ItemsAdded, Removed = ItemsRemoved, Structure = ItemsReset, ItemPropertiesUpdate = ItemsModified, ItemsTotalRefresh = ItemsReset, PositionChanged, ItemsRenamed, ItemChangedNoAffect, Order = ItemsRenamed, Default = ItemChangedNoAffect
     }
 }

@@ -7,7 +7,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting
 {
-  public abstract class ListManagerEditorModelBase : ElementEditorModelBase, IDomainElementEditorModelInternal, IDisconnectedElementEditorModelInternal
+  public abstract class ListManagerEditorModelBase : ElementEditorModelBase, IElementEditorModel, IDomainElementEditorModelInternal, IDisconnectedElementEditorModelInternal
   {
     private IListManager listManager;
 
@@ -281,7 +281,7 @@ namespace Syrofen.Framework.Adapting
       EndEdit();
       BeginEdit();
 
-      int id = ((IOrderedListManager) ListManager).Insert(Position);
+      int id = ((Syrofen.Support.Support.IOrderedListManager) ListManager).Insert(Position);
       ItemInserted(Position, Position);
 
       // Assume that the list of id's is contiguous, and after the insert leads to the start of the move / insert

@@ -10,6 +10,6 @@ namespace Syrofen.Framework.Adapting
         CheckChanged = 0x01,
         ImageChanged = 0x02,
         LabelChanged = 0x04,
-        FieldsChanged = 0x08
+        FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged
     }
 }

@@ -1,6 +1,5 @@
 using System;
 
-using Syrofen.Framework.Adapting.NumericAdaptation;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.Support.Units;

@@ -11,6 +11,8 @@ namespace Syrofen.Framework.Adapting
         ActiveSolver,
 
         [Description("Current Product")]
-        CurrentProduct
+        CurrentProduct,
+
+        Native = ActiveSolver
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting

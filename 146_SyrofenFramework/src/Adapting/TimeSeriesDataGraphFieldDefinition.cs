@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
-using Syrofen.Framework.Adapting.NumericAdaptation;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 

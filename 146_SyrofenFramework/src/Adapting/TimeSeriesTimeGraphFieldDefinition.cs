@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Adapting.NumericAdaptation;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;

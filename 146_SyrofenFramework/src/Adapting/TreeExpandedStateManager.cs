@@ -3,12 +3,9 @@
 
 using System;
 using Syrofen.Support.User;
-using Syrofen.Support.Security;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Supplemental;
-using Syrofen.Support.Adapting;
 using System.Globalization;
 
 #endregion

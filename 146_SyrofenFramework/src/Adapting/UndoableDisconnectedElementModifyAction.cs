@@ -3,7 +3,6 @@
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Supplemental;
 using Syrofen.Support.Library;
 
 #endregion

@@ -167,7 +167,7 @@ namespace Syrofen.Framework.Adapting
             else if ( m_elementLabel != null )
             {
                 // Replicates the "UndoableDomainElementModifyAction" subclass.
-                m_manager.ModelingElementField( "Label" ).SetValue( m_elementid, m_elementLabel );
+                ((IEditField)m_manager.ModelingElementField( "Label" )).SetValue( m_elementid, m_elementLabel );
             }
 
             // GIS links are written only for a non-empty collection. The manager's data set must

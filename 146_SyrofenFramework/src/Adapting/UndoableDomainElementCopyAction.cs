@@ -143,7 +143,7 @@ namespace Syrofen.Framework.Adapting
             else if ( m_elementLabel != null )
             {
                 // Replicates the "UndoableDomainElementModifyAction" subclass.
-                m_manager.ModelingElementField( "Label" ).SetValue( m_elementid, m_elementLabel );
+                ((IEditField)m_manager.ModelingElementField( "Label" )).SetValue( m_elementid, m_elementLabel );
             }
         }
 

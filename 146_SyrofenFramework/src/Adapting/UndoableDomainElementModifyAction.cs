@@ -1,11 +1,11 @@
 namespace Syrofen.Framework.Adapting
 {
     using EditorModel;
-    using Domain;
+    using Syrofen.Domain;
     using Framework.Support;
     using Framework.Application;
-    using Support.Support;
-    using Support.Library;
+    using Syrofen.Support.Support;
+    using Syrofen.Support.Library;
     using System;
     using System.Collections;
     using System.IO;

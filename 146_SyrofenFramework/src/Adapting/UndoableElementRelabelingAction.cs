@@ -2,12 +2,12 @@ using System;
 
 namespace Syrofen.Framework.Adapting
 {
-    using Domain;
+    using Syrofen.Domain;
     using EditorModel;
     using Framework.Support;
     using Framework.Application;
-    using Support.Support;
-    using Support.Library;
+    using Syrofen.Support.Support;
+    using Syrofen.Support.Library;
 
     /// <summary>Action that edits the label of a group of elements
     /// assumes all the elements are of a similar type.</summary>

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Library;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

@@ -6,7 +6,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Library;
-using ICommitChangesFormModel = Syrofen.Framework.Application.ICommitChangesFormModel;
 
 namespace Syrofen.Framework.Adapting
     {
@@ -72,7 +71,7 @@ namespace Syrofen.Framework.Adapting
         public virtual NumericFormatterEditorModel NumericFormatterEditorModel()
             {
             string numericFormatterName = NumericFormatter.Name;
-            string displayStringForSelectedValue = NumericConversionHandler.
+            double displayStringForSelectedValue = NumericConversionHandler.
                 ViewDoubleFromStorageDouble((double) base.GetValueAt(EditorModel.Position));
 
             return FrameworkHelperLibrary.

@@ -2,7 +2,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Library;
 using Syrofen.Support.Support;
-using ICommitChangesFormModel = Syrofen.Framework.Application.ICommitChangesFormModel;
+using Syrofen.Support.Units;
 
 namespace Syrofen.Framework.Adapting
     {

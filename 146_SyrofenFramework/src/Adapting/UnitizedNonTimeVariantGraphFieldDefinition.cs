@@ -79,6 +79,19 @@ namespace Syrofen.Framework.Adapting
         }
 
         /// <summary>
+        /// The series element's value: a result field gives it for the series' scenario, any
+        /// other field its current value.
+        /// </summary>
+        object GetValueForScenario(IGraphSeriesModel graphSeriesModel)
+        {
+            if (Field is IResultNonTimeVariantField)
+            {
+                return ((IResultNonTimeVariantField)Field).GetValue(graphSeriesModel.Id, GetScenarioID(graphSeriesModel));
+            }
+            return Field.GetValue(graphSeriesModel.Id);
+        }
+
+        /// <summary>
         /// Returns 0 when no field is named "Time"; only the first match counts.
         /// </summary>
         int GetTimeFieldLength(IGraphSeriesModel graphSeriesModel)

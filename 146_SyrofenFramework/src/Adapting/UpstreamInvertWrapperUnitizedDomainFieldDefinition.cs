@@ -6,6 +6,7 @@ namespace Syrofen.Framework.Adapting
     using Syrofen.Support.Support;
     using Syrofen.Domain;
     using Syrofen.Support.Units;
+    using Syrofen.Framework.Application;
 
     // this wrapper needs to bind to two fields -- itself and the control for the upstream invert
     // field. It also has to read the upstream node and return its invert

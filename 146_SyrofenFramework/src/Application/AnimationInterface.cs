@@ -17,7 +17,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		Play,
 		Pause,
-		Reverse,
+		Reverse, Playing = Play, Paused = Pause, PlayingBack = Reverse,
 	}
 
 	/// <summary>
@@ -30,6 +30,6 @@ namespace Syrofen.Framework.Application
         /// </summary>
         Normal,
         Loop,
-        Rocker,
+        Rocker, PlayAndStop = Normal, PlayContinuous = Loop,
 	}
 }

@@ -1,4 +1,3 @@
-using Syrofen.Framework.ExpressionCalcEngine;
 
 namespace Syrofen.Framework.Application
 {

@@ -7,6 +7,7 @@ namespace Syrofen.Framework.Application
     {
         Run,
         Show,
-        ShowDialog
+        ShowDialog,
+        Windowed = Run, Gui = Run, Normal = Run, ModelessDialog = Show, ModalDialog = ShowDialog, BatchConsole
     }
 }

@@ -174,9 +174,9 @@ namespace Syrofen.Framework.Application
 
             // For SQLite sources the database extension is removed from the path before it is
             // used.
-            if ((ConnectionType)dataSourceConnection.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.SqLiteDataSource)
+            if ((ConnectionType)dataSourceConnection.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.Sqlite)
             {
-                filename = Syrofen.Domain.ModelingObjects.ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(filename, ConnectionType.SqLiteDataSource);
+                filename = Syrofen.Domain.ModelingObjects.ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(filename, ConnectionType.Sqlite);
             }
             return filename;
         }

@@ -10,20 +10,20 @@ namespace Syrofen.Framework.Application
         /// <summary>
         /// Represents the portal to the Import Engineering Data from SWMM4 command.
         /// </summary>
-        [Syrofen.Support.Support.Description("Import SWMM 4 Files...")]
+        [Description("Import SWMM 4 Files...")]
         ImportSwmm4,
 
         /// <summary>
         /// Represents the portal to the Import Engineering Data from SWMM5 command.
         /// </summary>
-        [Syrofen.Support.Support.Description("Import SWMM 5 Files...")]
+        [Description("Import SWMM 5 Files...")]
         ImportSwmm5,
 
         /// <summary>
         /// Values from here on are numbered implicitly, one above the previous member, until the
         /// next explicit value.
         /// </summary>
-        [Syrofen.Support.Support.Description("Import StormCAD Files...")]
+        [Description("Import StormCAD Files...")]
         ImportStormCAD,
 
         CumulativeRainfallCurves,
@@ -110,7 +110,7 @@ namespace Syrofen.Framework.Application
 
         RTKTables,
 
-        [Syrofen.Support.Support.Description("Active Topology Selection...")]
+        [Description("Active Topology Selection...")]
         ActiveTopologySelection,
 
         DimensionlessUnitHydrograph,
@@ -560,7 +560,9 @@ namespace Syrofen.Framework.Application
 
         Create2DGridLayer,           // 288
 
-        AlertEmailsSetup             // 289
+        AlertEmailsSetup,            // 289
+
+        ShowAboutBox = AboutBox, SaveCurrentProjectWiseServerVersion = SaveAndUpdateProjectWiseServerCopy, ProjectOptions = ProjectProperties
 
     };
 

@@ -25,9 +25,7 @@ namespace Syrofen.Framework.Application
         public DomainApplicationModel(object[] args)
             : base(args)
         {
-            // The selection channel needs ProjectManager, so it is created here rather than in a
-            // field initializer, once the base constructor has run.
-            m_domainSelectionEventChannel = new DomainSelectionEventChannel(ProjectManager);
+            m_domainSelectionEventChannel = new DomainSelectionEventChannel();
 
             // The subscription below reads DomainElementEventChannel, whose getter calls the
             // virtual NewDomainElementEventChannel. That call runs from this constructor, before
@@ -1222,7 +1220,7 @@ namespace Syrofen.Framework.Application
             }
             else
             {
-                return new string[] { GetDatabaseFileExtension(ConnectionType.File) };
+                return new string[] { GetDatabaseFileExtension(ConnectionType.Sqlite) };
             }
         }
 

@@ -1,6 +1,9 @@
 namespace Syrofen.Framework.Application
 {
+    using System.Data.Common;
     using Syrofen.Domain;
+    using Syrofen.Domain.DataObjects.Sqlite;
+    using Syrofen.Domain.ModelingObjects;
 
     public class DomainDatabaseContext : IDomainDatabaseContext
     {
@@ -28,6 +31,39 @@ namespace Syrofen.Framework.Application
                 return null;
             }
             return ((IDomainProject)domainProject).DomainDataSet;
+        }
+
+        /// <summary>
+        /// The SQLite connection of the current project's data source; null when no project is
+        /// open.
+        /// </summary>
+        public DbConnection CurrentDbConnection()
+        {
+            ISqliteDataConnection connection = CurrentDataConnection();
+            return connection == null ? null : connection.Connection;
+        }
+
+        /// <summary>
+        /// Writes the pending changes of the current project's data source, starting a new
+        /// transaction.
+        /// </summary>
+        public void Flush()
+        {
+            ISqliteDataConnection connection = CurrentDataConnection();
+            if (connection != null)
+            {
+                connection.Flush(true);
+            }
+        }
+
+        private ISqliteDataConnection CurrentDataConnection()
+        {
+            IDomainDataSet domainDataSet = CurrentDomainDataSet();
+            if (domainDataSet == null)
+            {
+                return null;
+            }
+            return ((DataSourceBase)domainDataSet.DomainDataSetManager.DataSource).GetDataConnection() as ISqliteDataConnection;
         }
     }
 }

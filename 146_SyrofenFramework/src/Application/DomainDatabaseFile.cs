@@ -96,24 +96,24 @@ namespace Syrofen.Framework.Application
 		//Project properties overrides
 		protected override bool ShouldContinueOnCheckExistsFailed(ProjectProperties app)
 		{
-			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite)
+			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite)
 			{
 				// Under SQLite, a missing project is recoverable only if a file with the MDB
 				// extension sits next to the nominal path; it can then be converted.
-				return System.IO.File.Exists(app.NominalProjectPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.MDB));
+				return System.IO.File.Exists(app.NominalProjectPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0));
 			}
 			return false;
 		}
 
 		protected override string HandleMissingProjectFile(ProjectProperties app)
 		{
-			if (DomainApplicationModel.GetDataSourceConnectionType() != ConnectionType.SQLite) { return base.HandleMissingProjectFile(app); }
-			SQLiteConverter lssqlctc = new SQLiteConverter(HmiProduct, UserInterface);
+			if (DomainApplicationModel.GetDataSourceConnectionType() != ConnectionType.Sqlite) { return base.HandleMissingProjectFile(app); }
+			Framework.Support.SQLiteConverter lssqlctc = new Framework.Support.SQLiteConverter((HmiProductBeta)HmiProduct, UserInterface);
 
 			string sqlitedbpath = FileMover.TemporaryPath(FixExtension(app.NominalProjectPath));
 			// Converts the MDB copy into a temporary SQLite path. The out argument may replace the
 			// path actually written.
-			IList alistMessages = lssqlctc.ConvertDatabaseToSQLiteIfNeeded(app.NominalProjectPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.MDB), true, sqlitedbpath, out sqlitedbpath);
+			IList alistMessages = (IList)lssqlctc.ConvertDatabaseToSQLiteIfNeeded(app.NominalProjectPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0), true, sqlitedbpath, out sqlitedbpath);
 			if (alistMessages != null) { PostUserNotification(alistMessages); }
 			// Conversion that produces no file aborts the open.
 			if (!System.IO.File.Exists(sqlitedbpath)) { throw new ApplicationException(); }

@@ -5,8 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.SQLite;
-using Syrofen.SQLiteConverter.Core;
-using Syrofen.Support.Threading;
 
 namespace Syrofen.Framework.Application
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

@@ -46,7 +46,7 @@ namespace Syrofen.Framework.Application
 			get
 			{
 				// The validater accepts values from 1 through 999 and is rebuilt on every access.
-				return NumericRangeValidater.MinimumMaximum( 1.0d , 999.0d , 0.0d );
+				return NumericRangeValidater.MinimumMaximum( 1.0d , 999.0d );
 			}
 		}
 

@@ -1,7 +1,5 @@
 #region Using Directives
 
-using Syrofen.Support.Application;
-using Syrofen.Support.Authentication;
 using Syrofen.Domain;
 
 #endregion

@@ -1,8 +1,6 @@
 #region Namespaces
 
 using Syrofen.Support;
-using Syrofen.Support.Application;
-using Syrofen.Support.Authentication;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Units;

@@ -410,7 +410,7 @@ namespace Syrofen.Framework.Application
 							}
 						}
 					}
-                    else if (IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Pipe))
+                    else if (IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Polyline))
                     {
 						// only add objects that support network-partition-pipe tables
 						if (this.SupportsNodeConnectedPipeTable(type.Id))
@@ -435,7 +435,7 @@ namespace Syrofen.Framework.Application
 					// network-partition-pipe they are valid table types.
 					// Additional code at other case ".NodeConnectedPipe" will add Hydraulic Element type; whose
 					// subelements are Hydraulic Element and Partition 
-                    if (IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Pipe))
+                    if (IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Polyline))
 					{
 						// only add objects that support network-partition-pipe tables
 						if (this.SupportsNodeConnectedPipeTable(type.Id))
@@ -501,8 +501,8 @@ namespace Syrofen.Framework.Application
                 case DomainElementType.Hydrant:
                 case DomainElementType.Junction:
                 case DomainElementType.PressurePipe:
-				case DomainElementType.Reservoir:
-				case DomainElementType.Tank:
+				case DomainElementType.IdahoReservoir:
+				case DomainElementType.IdahoTank:
 					return false;
 				default:
 					return true;
@@ -516,7 +516,7 @@ namespace Syrofen.Framework.Application
 				case DomainElementType.Conduit:
 				case DomainElementType.Partition:
 				case DomainElementType.PressurePipe:
-				case DomainElementType.Valve:
+				case DomainElementType.BaseValve:
 				case DomainElementType.FittingElement:
                 case DomainElementType.HydraulicElement:
 					return true;

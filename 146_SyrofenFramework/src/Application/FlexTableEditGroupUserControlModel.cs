@@ -33,7 +33,7 @@ namespace Syrofen.Framework.Application
 		{
 			if (this.m_treeModelFlexTableManager == null)
 			{
-                this.m_treeModelFlexTableManager = new FlexTableEditGroupTreeEditorModel(this.DomainApplicationModel, this.ProjectEventChannel, this.FlexTableDefinitionEventChannel, this, this.TableEditorModelProvider);
+                this.m_treeModelFlexTableManager = new FlexTableEditGroupTreeEditorModel(this.DomainApplicationModel, this.ProjectEventChannel, this.FlexTableDefinitionEventChannel, this, this.TableEditorModelProvider, new DomainElementAvailabilityContext((IDomainProjectManager)this.DomainApplicationModel.ProjectManager));
 			}
 			return this.m_treeModelFlexTableManager;
 		}

@@ -160,7 +160,8 @@ namespace Syrofen.Framework.Application
                     FlexTableDefinitionEventChannel,
                     this,
                     tableEditorModelProvider,
-                    SupportsPipeNodeFlexTable);
+                    SupportsPipeNodeFlexTable,
+                    new DomainElementAvailabilityContext((IDomainProjectManager)this.DomainApplicationModel.ProjectManager));
             }
 
             // Until this has been called, both duplicate commands do nothing because the tree

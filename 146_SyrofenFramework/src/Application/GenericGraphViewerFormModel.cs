@@ -36,7 +36,7 @@ namespace Syrofen.Framework.Application {
 			// The graph model is taken from the collection editor once, here. Later changes to the
 			// editor's graph model are not picked up, and a null editor model throws at this
 			// point.
-			m_graphModel = acollectionEditorModel.GraphModel();
+			m_graphModel = (Syrofen.Framework.Adapting.GraphModelBase)acollectionEditorModel.GraphModel();
 
 		}
 

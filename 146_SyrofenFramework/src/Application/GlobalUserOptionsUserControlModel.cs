@@ -1,4 +1,3 @@
-using Syrofen.Support.Application;
 
 namespace Syrofen.Framework.Application
 {

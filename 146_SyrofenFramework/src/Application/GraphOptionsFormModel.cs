@@ -1,6 +1,5 @@
 using System.IO;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;

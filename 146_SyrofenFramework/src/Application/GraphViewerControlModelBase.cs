@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using Syrofen.Domain ;
-using Syrofen.Utilities;
 using Syrofen.Framework.Support ;
 using Syrofen.Support.User ; 
 using Syrofen.Framework.Adapting ; 
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Framework.Application
 {

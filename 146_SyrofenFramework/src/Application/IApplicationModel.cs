@@ -1,5 +1,3 @@
-using Syrofen.Domain.Settings;
-using Syrofen.Framework.Gui.User;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;

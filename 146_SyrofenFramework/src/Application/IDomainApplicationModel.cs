@@ -1,14 +1,9 @@
 using System.Collections;
 using Syrofen.Domain;
-using Syrofen.Domain.Settings;
-using Syrofen.Utilities;
-using Syrofen.Framework.Gui.User;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Adapting;
 using Syrofen.Support.User;
-using Syrofen.Framework.Application.Forms;
 
 namespace Syrofen.Framework.Application
 {
@@ -48,6 +43,11 @@ namespace Syrofen.Framework.Application
         ISearchResultsEventChannel SearchResultsEventChannel { get; }
 
         ScenarioEventChannel ScenarioEventChannel { get; }
+
+        /// <summary>
+        /// The domain element types the application works with.
+        /// </summary>
+        HmIDCollection DomainElementTypeIds { get; }
 
         /// <summary>
         /// Gets the numeric formatter map.

@@ -9,6 +9,13 @@ using Syrofen.Support.Library;
 namespace Syrofen.Framework.Application 
 {
     /// <summary>
+    /// Marks the options of a project that holds a domain data set.
+    /// </summary>
+    public interface IDomainProjectOptions : IProjectOptions
+    {
+    }
+
+    /// <summary>
     /// Common project options saved as attributes in the project file, with the storage element Id
     /// 2, the name "ProjectOptions" and version 1.
     /// </summary>

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Framework.Application
 {

@@ -5,9 +5,7 @@ namespace Syrofen.Framework.Application
     using Syrofen.ConnectClientIntegration;
     using Syrofen.Domain;
     using Syrofen.LicensingFacade;
-    using Syrofen.Support.Extensions;
     using Syrofen.Support.User;
-    using Syrofen.Support.UserSupportsFeature;
 
     /// <summary>
     /// Specifies the contract for a licensed feature set.

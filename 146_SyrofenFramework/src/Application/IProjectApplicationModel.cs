@@ -2,23 +2,14 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.ErrorHandling;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Restore;
-using Syrofen.Support.Reporting;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Evaluation;
 using System.Security.Cryptography;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Gis;
 using Microsoft.Win32;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.LicensingFacade.User;
-using Syrofen.Support.Extensions;
-using System.ServiceModel.Web;
-using Syrofen.Framework.DataSync;
 using Syrofen.ConnectClientIntegration;
 
 namespace Syrofen.Framework.Application

@@ -2,12 +2,10 @@ using System;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.User;
-using Syrofen.Support.Reporting;
 using System.Windows.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Framework.Application
 {

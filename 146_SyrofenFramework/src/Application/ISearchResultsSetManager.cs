@@ -2,7 +2,6 @@ namespace Syrofen.Framework.Application
 {
     using System.Collections;
     using Syrofen.Framework.Support;
-    using Syrofen.Support.Extensions;
     using Syrofen.Support.Support;
 
     /// <summary>

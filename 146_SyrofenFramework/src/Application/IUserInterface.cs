@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Application

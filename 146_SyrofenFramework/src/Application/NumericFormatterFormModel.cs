@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Project;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.Framework.Application

@@ -1,4 +1,3 @@
-using Syrofen.Framework.ManagedElements;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 

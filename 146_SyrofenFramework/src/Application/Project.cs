@@ -8,7 +8,6 @@ namespace Syrofen.Framework.Application
     using Syrofen.Support.Support;
     using Syrofen.Framework.Manager;
     using Syrofen.ProjectWiseFacade;
-    using Syrofen.Support.Restore;
     using Syrofen.Support.User;
     using Syrofen.Support.Units;
 

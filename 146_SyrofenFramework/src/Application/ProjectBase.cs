@@ -2,16 +2,12 @@ using System;
 using System.IO;
 using System.Collections;
 
-using Syrofen.DOMAIN;
 using Syrofen.Domain;
-using Syrofen.Domain.GeneralEnums;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Enums;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
-using Syrofen.Support.Collections;
 using Syrofen.Support.User;
 using Syrofen.Framework.Manager;
 
@@ -730,13 +726,13 @@ namespace Syrofen.Framework.Application
 
 		public virtual bool AddSharedProjectWiseReference(ProjectProperties app, ProjectWiseFileProxy file)
 		{
-			Document referenceDocument = ClientProject.Add(file, ReferenceType.NonProject);
+			Document referenceDocument = ClientProject.Add(file, ReferenceType.Shared);
 			return FinishReferenceFileAdd(app, referenceDocument);
 		}
 
 		public virtual bool AddSharedProjectWiseReferenceInteractive(ProjectProperties app)
 		{
-			Document referenceDocument = ClientProject.AddInteractive(null, ReferenceType.NonProject);
+			Document referenceDocument = ClientProject.AddInteractive(null, ReferenceType.Shared);
 			return FinishReferenceFileAdd(app, referenceDocument);
 		}
 
@@ -826,7 +822,7 @@ namespace Syrofen.Framework.Application
 
 
 		protected virtual ProjectCloseResult DefaultProjectCloseResult
-		{get{return ProjectCloseResult.KeepProjectCheckedOut;}}
+		{get{return ProjectCloseResult.LeaveOut;}}
 
 
 		protected virtual string DefaultTemporaryDirectory
@@ -1122,14 +1118,14 @@ namespace Syrofen.Framework.Application
 					this.CleanUpProjectWiseSet(true, action);
 					switch (action)
 					{
-						case ProjectCloseResult.CheckInProject:
+						case ProjectCloseResult.CheckIn:
 							this.ClientProject.CheckIn();
 							this.UpdateClientProjectLocation(app);
 							break;
-						case ProjectCloseResult.UnlockProject:
+						case ProjectCloseResult.Unlock:
 							this.ClientProject.Unlock();
 							break;
-						case ProjectCloseResult.KeepProjectCheckedOut:
+						case ProjectCloseResult.LeaveOut:
 							//no-op
 							break;
 					}
@@ -1181,7 +1177,7 @@ namespace Syrofen.Framework.Application
 				string catalogFile = this.FullPath + "." +DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.SQLCatalogFile);
 				if (File.Exists(catalogFile))
 				{
-					this.ClientProject.Add(catalogFile, ReferenceType.Project);
+					this.ClientProject.Add(catalogFile, ReferenceType.Owned);
 					wasDocumentAdded = true;
 				}
 			}
@@ -1196,7 +1192,7 @@ namespace Syrofen.Framework.Application
 					// && binds tighter than ||, so the local document is removed when there is no
 					// close action, or a catalog file was already in the set, or a catalog file
 					// was just added and the action is not UnlockProject.
-					if (!itemsToDropFromSetAction.HasValue || catalogFileFound || wasDocumentAdded && itemsToDropFromSetAction.Value != ProjectCloseResult.UnlockProject)
+					if (!itemsToDropFromSetAction.HasValue || catalogFileFound || wasDocumentAdded && itemsToDropFromSetAction.Value != ProjectCloseResult.Unlock)
 					{
 					    this.ClientProject.Remove(tempDocumentGDBToRemove, false);
 					}
@@ -1210,12 +1206,12 @@ namespace Syrofen.Framework.Application
 					{
 						switch(itemsToDropFromSetAction.Value)
 						{
-							case ProjectCloseResult.KeepProjectCheckedOut:
+							case ProjectCloseResult.LeaveOut:
 								break;
-							case ProjectCloseResult.CheckInProject:
+							case ProjectCloseResult.CheckIn:
 								tempDocumentGDBToRemove.CheckIn();
 								break;
-							case ProjectCloseResult.UnlockProject:
+							case ProjectCloseResult.Unlock:
 								tempDocumentGDBToRemove.Unlock();
 								break;
 							// Any close result not handled above throws, so a new

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Syrofen.Support.Extensions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;

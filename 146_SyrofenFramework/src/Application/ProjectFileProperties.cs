@@ -4,7 +4,6 @@ using Syrofen.Support.Storage;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.HmIO;
 
 #endregion
 

@@ -215,7 +215,7 @@ namespace Syrofen.Framework.Application
 		{
 			if (considerUseDescription && ProjectWiseManager.UseDescriptionEnabled)
 			{
-				return ProjectWiseManager.Exists(astringDatasource, astringFolder, astringDocument, PWSearchType.Description, false);
+				return ProjectWiseManager.Exists(astringDatasource, astringFolder, astringDocument, PWSearchType.ByFileDescription, false);
 			}
 			return ProjectWiseManager.Exists(astringDatasource, astringFolder, astringDocument);
 		}
@@ -1108,7 +1108,7 @@ namespace Syrofen.Framework.Application
                             // Element change logging is available only for file connections, and
                             // only while the data set tracks changes and the application supports
                             // it.
-                            if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.File)
+                            if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite)
                             {
                                 DomainElementChangeLogger.Enabled = ((IDomainProject)aprojectCurrent).DomainDataSet.ChangeTrackingEnabled && ApplicationModel.SupportsDomainElementChangeLogging;
                             }
@@ -1222,7 +1222,7 @@ namespace Syrofen.Framework.Application
 			{
 				if (aproject is MultiFileDomainProjectBase)
 				{
-					if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.File)
+					if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite)
 					{
 						DomainElementChangeLogger.Enabled = ((IDomainProject)aproject).DomainDataSet.ChangeTrackingEnabled && ApplicationModel.SupportsDomainElementChangeLogging;
 						// The log database is set up each time a file-based multi-file project

@@ -14,6 +14,6 @@ namespace Syrofen.Framework.Application
         /// <summary>
         /// Project is in File mode.
         /// </summary>
-        File = 1,
+        File = 1, Reported = 2,
     }
 }

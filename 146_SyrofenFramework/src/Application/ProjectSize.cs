@@ -34,5 +34,8 @@ namespace Syrofen.Framework.Application
         /// Model size is huge.
         /// </summary>
         Huge = 5,
+
+        // Another name a caller uses for the member above.
+        ExtraLarge = Huge, V500 = Small,
     }
 }

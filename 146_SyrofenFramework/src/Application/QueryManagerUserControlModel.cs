@@ -7,6 +7,7 @@ namespace Syrofen.Framework.Application
 
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects;
+    using DomainElementTypeLibrary = Syrofen.Domain.DomainElementTypeLibrary;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.EditorModel;
     using Syrofen.Framework.Manager;

@@ -52,8 +52,8 @@ namespace Syrofen.Framework.Application
           // are kept inside the field.
           _key = Syrofen.Support.Support.TextManager.Current[_title, new string[] { } ];
 
-          Syrofen.Framework.EditorModel.QuickGraphCommonField _commonField =
-            Syrofen.Framework.EditorModel.QuickGraphCommonField.NewCommonField(_elementTypeID,
+          QuickGraphCommonField _commonField =
+            QuickGraphCommonField.NewCommonField(_elementTypeID,
             new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
 
           _defaultFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
@@ -71,8 +71,8 @@ namespace Syrofen.Framework.Application
               _title = (string)((ArrayList)((ArrayList)_commonFieldDictionary[_elementTypeID])[0])[j_Temp];
               _type = (string)((ArrayList)((ArrayList)_commonFieldDictionary[_elementTypeID])[1])[j_Temp];
               _key = Syrofen.Support.Support.TextManager.Current[_title, new string[] { } ];
-              Syrofen.Framework.EditorModel.QuickGraphCommonField _commonField =
-                Syrofen.Framework.EditorModel.QuickGraphCommonField.NewCommonField(_elementTypeID,
+              QuickGraphCommonField _commonField =
+                QuickGraphCommonField.NewCommonField(_elementTypeID,
                 new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
               _commonFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
             }
@@ -86,8 +86,8 @@ namespace Syrofen.Framework.Application
               _title = "<All>";
               _type = "";
               _key = Syrofen.Support.Support.TextManager.Current["AllSCADAFields", new string[] { } ];
-              Syrofen.Framework.EditorModel.QuickGraphCommonField _commonField =
-                Syrofen.Framework.EditorModel.QuickGraphCommonField.NewCommonField(_elementTypeID,
+              QuickGraphCommonField _commonField =
+                QuickGraphCommonField.NewCommonField(_elementTypeID,
                 new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
 
               // Inserting at index 0 puts "<All>" first in both lists, so it becomes the selected
@@ -98,7 +98,7 @@ namespace Syrofen.Framework.Application
               // A separate field object is created for the default list, so the two lists do not
               // share one instance.
               _commonField =
-                Syrofen.Framework.EditorModel.QuickGraphCommonField.NewCommonField(_elementTypeID,
+                QuickGraphCommonField.NewCommonField(_elementTypeID,
                 new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
 
               _defaultFieldsList.Insert(0, new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
@@ -131,7 +131,7 @@ namespace Syrofen.Framework.Application
 
       // Only time and bar charts follow the selection; other chart types still get element and
       // project events.
-      if (chartType == ChartType.Time
+      if (chartType == ChartType.Line
         || chartType == ChartType.Bar )
       {
         DomainApplicationModel.DomainSelectionEventChannel.SelectionChanged += new DomainSelectionChangedHandler(DomainSelectionChangeHandlingMethod);
@@ -246,7 +246,7 @@ namespace Syrofen.Framework.Application
 
           // The default entry must hold a QuickGraphCommonField; anything else throws instead of
           // sending a bad default.
-          if (_defaultField.Value as QuickGraphCommonField == null)
+          if (!(_defaultField.Value is QuickGraphCommonField))
             throw new InvalidOperationException();
 
           args.DefaultField = (QuickGraphCommonField)_defaultField.Value;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Manager;
 

@@ -4,6 +4,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
+using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support.Actions;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Syrofen.Support.Application;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

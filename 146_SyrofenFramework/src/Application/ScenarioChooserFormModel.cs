@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Framework.Application.ErrorHandler;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;

@@ -44,13 +44,13 @@ namespace Syrofen.Framework.Application
 
         private void InitializeEvents()
         {
-            ApplicationModel.ScenarioEventChannel.AfterScenarioChanged += ScenarioEventChannel_AfterScenarioChanged;
+            DomainApplicationModel.ScenarioEventChannel.AfterScenarioChanged += ScenarioEventChannel_AfterScenarioChanged;
             ApplicationModel.ApplicationEventChannel.ApplicationChanged += ApplicationEventChannel_ApplicationChanged;
         }
 
         private void DisposeEvents()
         {
-            ApplicationModel.ScenarioEventChannel.AfterScenarioChanged -= ScenarioEventChannel_AfterScenarioChanged;
+            DomainApplicationModel.ScenarioEventChannel.AfterScenarioChanged -= ScenarioEventChannel_AfterScenarioChanged;
             ApplicationModel.ApplicationEventChannel.ApplicationChanged -= ApplicationEventChannel_ApplicationChanged;
         }
 
@@ -218,7 +218,7 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                return ApplicationModel.ProjectManager.CurrentProject;
+                return DomainApplicationModel.ProjectManager.CurrentProject;
             }
         }
 

@@ -4,10 +4,7 @@ using Syrofen.Framework.Manager;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Reflection;
 using Syrofen.Framework.Support;
-using Syrofen.DataObjects;
 
 namespace Syrofen.Framework.Application
 {

@@ -2,13 +2,10 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Framework.AdapterLayer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Element;
 
-using Syrofen.Support.Optimization;
 
 namespace Syrofen.Framework.Application
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Application.Properties;
 
 namespace Syrofen.Framework.Application
 {

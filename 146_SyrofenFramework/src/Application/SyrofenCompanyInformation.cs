@@ -1,4 +1,3 @@
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Application

@@ -2,7 +2,6 @@ using System;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.LanguageAddition;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Framework.Adapting;

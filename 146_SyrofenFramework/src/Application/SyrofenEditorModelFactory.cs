@@ -1,14 +1,8 @@
 using Syrofen.Domain;
-using Syrofen.Domain.DomainObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Hydraulics;
-using Syrofen.Framework.ManagedElements;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Hydraulics;
-using Syrofen.Support.LanguageAddition;
 using Syrofen.Support.Support;
-using Syrofen.Support.SYMBOLOGY;
 using Syrofen.Support.User;
 using System.Collections;
 using System.Collections.Generic;

@@ -290,7 +290,7 @@ namespace Syrofen.Framework.Application
             this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartFileOpenCreate);
         }
 
-        public void NotifyEndFileOpenCreate(bool[] aboolSuccess)
+        public void NotifyEndFileOpenCreate(params bool[] aboolSuccess)
         {
             // The success flags are passed on to listeners unchanged.
             this.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndFileOpenCreate, aboolSuccess);

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Application;
-using Syrofen.Framework.Application.Properties;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Framework.Application

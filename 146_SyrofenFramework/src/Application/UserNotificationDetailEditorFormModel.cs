@@ -1,13 +1,11 @@
 using System.Collections;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Application.Properties;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Framework.Application

@@ -3,9 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Text;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Application.Properties;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.EditorModel;

@@ -5,8 +5,6 @@ using System.Xml.Xsl;
 using System.Xml.XPath;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Application;
-using Syrofen.Framework.Application.Properties;
 
 namespace Syrofen.Framework.Application
 {

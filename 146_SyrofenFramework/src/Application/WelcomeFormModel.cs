@@ -1,5 +1,3 @@
-using Syrofen.Support.Application;
-using Syrofen.Framework.Application.Properties;
 using Syrofen.Framework.Manager;
 
 namespace Syrofen.Framework.Application

@@ -2,12 +2,10 @@ using System;
 
 using Syrofen.Domain;
 
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Application.Properties;
 using Syrofen.Framework.EditorModel;
 
 

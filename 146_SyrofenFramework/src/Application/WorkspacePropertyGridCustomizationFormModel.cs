@@ -3,13 +3,10 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Helpers;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Spatial;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Diagnostics;
 
 using Syrofen.Framework.EditorModel;
 
@@ -61,7 +58,7 @@ namespace Syrofen.Framework.Application
                 }
 
                 m_treeModelWorkspaceManagerCustomization = new WorkspaceCustomizationManagerTreeEditorModel(CustomizationManager);
-                m_treeModelWorkspaceManagerCustomization.DomainElementAvailabilityContext = new DomainElementAvailabilityContext(DomainApplicationModel.ProjectManager);
+                m_treeModelWorkspaceManagerCustomization.DomainElementAvailabilityContext = new DomainElementAvailabilityContext((IDomainProjectManager)DomainApplicationModel.ProjectManager);
             }
 
 		}
@@ -78,7 +75,7 @@ namespace Syrofen.Framework.Application
         public override void Ok()
         {
             Workspace.Commit();
-            DomainApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 
             base.Ok();
         }
@@ -93,7 +90,7 @@ namespace Syrofen.Framework.Application
             m_customizationManager = Workspace.PropertyGridCustomizations;
 
             Workspace.Commit();
-            DomainApplicationModel.ProjectManager.CurrentProject.MakeDirty();
+            ((ProjectBase)DomainApplicationModel.ProjectManager.CurrentProject).MakeDirty();
 
             base.Cancel();
         }
@@ -136,13 +133,13 @@ namespace Syrofen.Framework.Application
                 switch (manager.ActiveWorkspaceManagerType)
                 {
                     case WorkspaceManagerType.Project:
-                        workspace = manager.Element(id);
+                        workspace = (IWorkspaceElement)manager.Element(id);
                         break;
                     case WorkspaceManagerType.Shared:
-                        workspace = DomainApplicationModel.SharedWorkspaceManager.Element(id);
+                        workspace = (IWorkspaceElement)DomainApplicationModel.SharedWorkspaceManager.Element(id);
                         break;
                     case WorkspaceManagerType.FactoryDefined:
-                        workspace = DomainApplicationModel.PredefinedWorkspaceManager.Element(id);
+                        workspace = (IWorkspaceElement)DomainApplicationModel.PredefinedWorkspaceManager.Element(id);
                         break;
                 }
             }

@@ -1,6 +1,7 @@
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Adapting;
 
 
 namespace Syrofen.Framework.Controls

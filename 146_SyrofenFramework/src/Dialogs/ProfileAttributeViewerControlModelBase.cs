@@ -5,7 +5,6 @@ namespace Syrofen.Framework.Dialogs
 
 	using Syrofen.Support.Support;
 
-	using Syrofen.Framework.Graphing;
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Application;
 

@@ -1,19 +1,11 @@
 using System.Windows.Forms;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Repository;
 using Syrofen.Support.User;
-using Syrofen.Support.Convergence;
-using Syrofen.Framework.Hydraulics;
-using System.ServiceModel;
-using Syrofen.Support.DuckType;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Evaluation;
-using Syrofen.Support.Support.ExceptionHandling;
 
 namespace Syrofen.Framework.EditorModel
 {
@@ -43,7 +35,10 @@ namespace Syrofen.Framework.EditorModel
 	public enum AlternativesNodeType
 	{
 		AlternativeType,
-		Alternative
+		Alternative,
+
+		// Other names the callers use for the members above.
+		Type = AlternativeType, Element = Alternative
 	}
 	/// <summary>
 	/// The engine node is numbered 0 and the options node 1.
@@ -51,6 +46,9 @@ namespace Syrofen.Framework.EditorModel
 	public enum CalculationOptionsNodeType
 	{
 		NumericalEngine,
-		CalculationOptions
+		CalculationOptions,
+
+		// Another name a caller uses for the engine (root) node.
+		RootCalculationOptions = NumericalEngine
 	}
 }

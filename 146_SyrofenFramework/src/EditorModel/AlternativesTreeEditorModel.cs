@@ -8,7 +8,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Utility;
 
 namespace Syrofen.Framework.EditorModel
 {

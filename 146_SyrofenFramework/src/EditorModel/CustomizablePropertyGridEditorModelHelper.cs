@@ -188,7 +188,6 @@ namespace Syrofen.Framework.EditorModel
                            if (rule.DoubleValue != (double)((IUnitizedField)(rule.Field)).GetDoubleValue(id))
                               fieldDef = null;
                            break;
-                        case FieldDataType.String:
                         case FieldDataType.Text:
                            if (rule.StringValue != (string)(rule.Field.GetValue(id)))
                               fieldDef = null;

@@ -3,7 +3,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.History;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.Framework.EditorModel

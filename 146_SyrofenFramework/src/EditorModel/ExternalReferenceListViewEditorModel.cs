@@ -4,8 +4,6 @@ namespace Syrofen.Framework.EditorModel
 
     using Adapting;
     using Application;
-    using Diagnostics;
-    using Drawing;
     using Manager;
     using Support;
 

@@ -10,7 +10,6 @@ namespace Syrofen.Framework.EditorModel
     using Framework;
     using Framework.Adapting;
     using Framework.Application;
-    using Framework.Drawing;
     using Framework.Manager;
     using Framework.Support;
 

@@ -91,7 +91,7 @@ namespace Syrofen.Framework.EditorModel
 					// A node whose table type differs from the current element type gets image 5;
 					// when m_elementTypeId is -1 (no type given) every element node keeps the base
 					// image.
-					if (((FlexTableElementTreeNodeModel)anodeModel).FlexTableManagerElement.GetTableType() != m_elementTypeId &&
+					if (((FlexTableManagerElement)((FlexTableElementTreeNodeModel)anodeModel).FlexTableManagerElement).GetTableType() != m_elementTypeId &&
 						m_elementTypeId != -1) {
 						returnValue = 5;
 					}

@@ -10,18 +10,13 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElement;
-using Syrofen.Domain.LibraryData;
 
-using Syrofen.Support.Security;
 
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Resources;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.ViewBinding;
 
 namespace Syrofen.Framework.EditorModel
 {

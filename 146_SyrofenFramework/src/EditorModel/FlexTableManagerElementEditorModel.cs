@@ -6,7 +6,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.History;
 
 namespace Syrofen.Framework.EditorModel
 {

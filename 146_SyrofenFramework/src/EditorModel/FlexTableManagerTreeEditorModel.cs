@@ -27,7 +27,7 @@ namespace Syrofen.Framework.EditorModel
     /// DropElementBasic and the Duplicate methods. Renumbering them changes which group a root is
     /// taken to be.
     /// </summary>
-    internal enum FlexTableType
+    public enum FlexTableType
     {
       Shared = 1,
       Project = 2,

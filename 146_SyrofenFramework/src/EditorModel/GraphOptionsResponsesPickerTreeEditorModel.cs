@@ -346,6 +346,14 @@ namespace Syrofen.Framework.EditorModel
             return manager;
         }
 
+        public override ICommandItem CommandItemForAdd(ITreeNodeModel aparentNodeModelOrNull) { return null; }
+
+        protected override ITreeNodeModel AddElementBasic(ITreeNodeModel aparentNodeModel, int atype) { throw new NotSupportedException(); }
+        protected override void DropElementBasic(ITreeNodeModel asourceNodeModel, ITreeNodeModel atargetNodeModel) { throw new NotSupportedException(); }
+        protected override bool RemoveElementBasic(ITreeNodeModel anodeModel) { throw new NotSupportedException(); }
+        protected override bool SetLabelBasic(ITreeNodeModel anodeModel, string alabel) { throw new NotSupportedException(); }
+        protected override bool ValidateLabel(ITreeNodeModel anodeModel, string alabel, ref string aerror) { throw new NotSupportedException(); }
+
         protected override ITreeNodeModel[] GetParentNodeModelPath(ITreeNodeModel anodeModel)
         {
             List<ITreeNodeModel> list = new List<ITreeNodeModel>();

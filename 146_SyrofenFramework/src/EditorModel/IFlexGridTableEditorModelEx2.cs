@@ -1,5 +1,7 @@
 using Syrofen.Support.Support;
 
+using Syrofen.Framework.Adapting;
+
 namespace Syrofen.Framework.EditorModel
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using Syrofen.Framework.Adapting;
+
 namespace Syrofen.Framework.EditorModel
 {
     /// <summary>

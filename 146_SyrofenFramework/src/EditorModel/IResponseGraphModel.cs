@@ -3,6 +3,8 @@ using Syrofen.Support.Support;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
+using Syrofen.Framework.Adapting;
+
 namespace Syrofen.Framework.EditorModel
 {
     /// <summary>

@@ -2,6 +2,8 @@ using System.Diagnostics.CodeAnalysis;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 
+using Syrofen.Framework.Adapting;
+
 namespace Syrofen.Framework.EditorModel
 {
     /// <summary>

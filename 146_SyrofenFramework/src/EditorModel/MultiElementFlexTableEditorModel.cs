@@ -80,7 +80,7 @@ namespace Syrofen.Framework.EditorModel
 					DomainElementShapeType bounds = domainElementType.DomainElementShapeType();
 					switch (bounds)
 					{
-						case DomainElementShapeType.LineSegment:
+						case DomainElementShapeType.Polyline:
 						case DomainElementShapeType.Polygon:
 							return false;
 						default:

@@ -72,7 +72,7 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         protected bool GetXYReadonly(IFieldDefinition afielddefinition, Int32 aintPosition)
         {
-            if (PolylineGeometryCollectionArguments.DomainElementShape == DomainElementShapeType.Curve)
+            if (PolylineGeometryCollectionArguments.DomainElementShape == DomainElementShapeType.SimplePolyline)
             {
                 return false;
             }

@@ -17,7 +17,7 @@ namespace Syrofen.Framework.EditorModel
         private IDictionary m_elementTypeToImageIndexMap;
         private HmIDCollection m_domainElementTypeCollection;
 
-        public ProfileAttributeOptionsElementsPickerTreeEditorModel(Support.User.IMessageHandler aimessagehandler, GraphDefaultsManager commonGraphFields)
+        public ProfileAttributeOptionsElementsPickerTreeEditorModel(Syrofen.Support.User.IMessageHandler aimessagehandler, GraphDefaultsManager commonGraphFields)
             : base(aimessagehandler, commonGraphFields)
         {
             m_elementTypeToImageIndexMap = new Hashtable();

@@ -14,7 +14,7 @@ namespace Syrofen.Framework.EditorModel
     public class ProfileAttributeOptionsFieldsPickerTreeEditorModel : GraphOptionsFieldsPickerTreeEditorModel
     {
         private int m_defaultNodeElementTypeId;
-        public ProfileAttributeOptionsFieldsPickerTreeEditorModel(Support.User.IMessageHandler aimessagehandler, NumericPresentationManager npm, int defaultNodeElementTypeId, GraphDefaultsManager commonGraphFields, GraphDefaultsManager graphDefaultsManager)
+        public ProfileAttributeOptionsFieldsPickerTreeEditorModel(Syrofen.Support.User.IMessageHandler aimessagehandler, NumericPresentationManager npm, int defaultNodeElementTypeId, GraphDefaultsManager commonGraphFields, GraphDefaultsManager graphDefaultsManager)
             : base(aimessagehandler,npm,commonGraphFields,graphDefaultsManager)
         {
             m_defaultNodeElementTypeId = defaultNodeElementTypeId;

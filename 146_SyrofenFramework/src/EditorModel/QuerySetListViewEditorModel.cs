@@ -19,7 +19,7 @@ namespace Syrofen.Framework.EditorModel
     /// QueryElementManager.
     /// </summary>
     public class QuerySetListViewEditorModel : DisconnectedObjectEditorModelBase,
-                                               IListViewEditorModel,
+                                               IAddRemoveListViewEditorModel,
                                                ISelectableTableEditorModel
     {
       public event EventHandler BeforeSortAndFilter;
@@ -34,7 +34,7 @@ namespace Syrofen.Framework.EditorModel
       #region Constructors
 
       public QuerySetListViewEditorModel(QueryElementManager manager) 
-        : base("QuerySetListViewEditorModel", (object)manager, null)
+        : base("QuerySetListViewEditorModel", manager, null)
       {
         InitializeFieldDefinitions();
         InitializeColumnDefinitions();
@@ -477,7 +477,7 @@ namespace Syrofen.Framework.EditorModel
         // rows.
         QueryElementManager.Clear();
         for (int j = 0; j < elements.Count; j++)
-          QueryElementManager.Add(elements[j]);
+          QueryElementManager.Add(new object[] { elements[j] });
 
         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
       }

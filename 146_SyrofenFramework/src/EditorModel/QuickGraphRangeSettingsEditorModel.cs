@@ -7,6 +7,7 @@ namespace Syrofen.Framework.EditorModel
     using Syrofen.Domain;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Manager;
+    using Syrofen.Framework.Support;
     using Syrofen.Support.Units;
 
     /// <summary>
@@ -80,7 +81,7 @@ namespace Syrofen.Framework.EditorModel
                 }
                 else
                 {
-                    minMax = ((IFieldStatistics)Field).GetStatistics(StatisticType.Minimum, StatisticType.Maximum);
+                    minMax = ((IFieldStatistics)Field).GetStatistics(new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum });
                 }
             }
             else

@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Commands;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
@@ -155,7 +154,7 @@ namespace Syrofen.Framework.EditorModel
 		protected override void InitializeFieldDefinitions()
 		{
 			IField field = null;
-			IChoiceFieldDefinition choiceDefinition = null;
+			ChoiceFieldDefinition choiceDefinition = null;
 
 			IDictionary supportedAttributes = SupportedAttributeMap();
 			field = (IField) supportedAttributes["LeftAlignment"];

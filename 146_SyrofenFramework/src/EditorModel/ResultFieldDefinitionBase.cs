@@ -5,7 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Commands;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 

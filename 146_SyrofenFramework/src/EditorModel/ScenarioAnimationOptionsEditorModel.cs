@@ -9,7 +9,6 @@ namespace Syrofen.Framework.EditorModel
     using Syrofen.Framework.Manager;
     using Syrofen.Framework.Support;
     using Syrofen.Domain;
-    using Syrofen.Support.Collections;
     using Syrofen.Support.Support;
     using Syrofen.Support.Units;
     using System.Globalization;

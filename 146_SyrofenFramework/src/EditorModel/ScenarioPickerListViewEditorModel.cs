@@ -3,9 +3,7 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Cim;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Report;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 

@@ -587,11 +587,11 @@ namespace Syrofen.Framework.EditorModel
 					supportedFields = new Hashtable(fieldCollection.Count);
 					for (int i = 0; i < fieldCollection.Count; i++)
 					{
-						IField field = fieldCollection[i];
+						IField @field = fieldCollection[i];
 
-						if (field is IAttributeDefinition)
+						if (@field is IAttributeDefinition)
 						{
-							IAttributeDefinition attributeDef = (IAttributeDefinition)field;
+							IAttributeDefinition attributeDef = (IAttributeDefinition)@field;
 							string typeCat = null;
 
 							// Reading TypeCategory may throw; that is treated the same as having
@@ -617,7 +617,7 @@ namespace Syrofen.Framework.EditorModel
 								NumericFormatter nf = NumericPresentationManager[typeCat];
 								if (nf != null)
 								{
-									(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(nf.DisplayUnit);
+									(@field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(nf.DisplayUnit);
 								}
 							}
 						}

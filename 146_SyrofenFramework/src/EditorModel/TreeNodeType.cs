@@ -10,6 +10,9 @@ namespace Syrofen.Framework.EditorModel
         Element,
         FieldsFolder,
         Field,
-        Scenario
+        Scenario,
+
+        // Another name a caller uses for the element-type node that holds the elements.
+        Folder = Manager
     };
 }

@@ -1,6 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Library;

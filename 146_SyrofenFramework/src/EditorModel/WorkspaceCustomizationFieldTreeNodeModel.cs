@@ -31,9 +31,9 @@ namespace Syrofen.Framework.EditorModel
 		{
 			m_categoryManager = customization.CategoryManager;
 			
-			int parentId = parent.Identifier;
+			int parentId = (int)parent.Identifier;
 			m_category=(IWorkspaceCategory)m_categoryManager.Element(parentId);
-			int fieldId=Identifier;
+			int fieldId=(int)Identifier;
 			m_field = m_category.Fields[fieldId];
 		}
 		#endregion
@@ -171,7 +171,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			// Removal goes through the category manager keyed by the parent category's id, not
 			// through the cached category.
-			bool ok = CategoryManager.RemoveField(Parent.Identifier, Field);
+			bool ok = CategoryManager.RemoveField((int)Parent.Identifier, Field);
 			return ok;
 		}
 

@@ -61,7 +61,7 @@ namespace Syrofen.Framework.EditorModel
 		public override bool Remove() 
 		{
 			IWorkspaceField field=(IWorkspaceField)((WorkspaceCustomizationFieldTreeNodeModel)Parent).Field;
-			field.RemoveRule(Identifier);
+			field.RemoveRule((int)Identifier);
 			return true;
 		}
 
@@ -126,12 +126,12 @@ namespace Syrofen.Framework.EditorModel
 
 		public override void ShiftUp() 
 		{
-			Field.ShiftRuleUp(Identifier);
+			Field.ShiftRuleUp((int)Identifier);
 		}
 
 		public override void ShiftDown()
 		{
-			Field.ShiftRuleDown(Identifier);
+			Field.ShiftRuleDown((int)Identifier);
 		}
 
 		#region Properties

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

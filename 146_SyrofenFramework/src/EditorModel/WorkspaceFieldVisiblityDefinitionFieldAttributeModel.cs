@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Domain.ZoneCalculator;
 
 namespace Syrofen.Framework.EditorModel
 {

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
+using WorkspaceElementType = Syrofen.Framework.Manager.WorkspaceType;
 using Syrofen.Framework.Support;
 using Syrofen.Domain.ModelingObjects;
 

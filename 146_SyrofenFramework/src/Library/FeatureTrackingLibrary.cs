@@ -12,12 +12,12 @@ namespace Syrofen.Framework.Library
   {
 
     /// <summary>
-    /// Switches the field to SI base units before reading, so the value compared below is in hours
+    /// Switches the field to hours before reading, so the value compared below is in hours
     /// as GetDurationFeatureTrackingGUID(double, ...) expects.
     /// </summary>
     public static Guid GetDurationFeatureTrackingGUID(IUnitizedField durationField, int id, HmiProductBeta product)
     {
-      durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SI_BASE;
+      durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
       double duration = durationField.GetDoubleValue(id);
 

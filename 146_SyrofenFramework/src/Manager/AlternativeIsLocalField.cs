@@ -22,7 +22,7 @@ namespace Syrofen.Framework.Manager
         /// <param name="alternativetype">The alternativetype.</param>
         /// <param name="domainDataSet">The domain data set.</param>
 		public AlternativeIsLocalField(IAlternativeType alternativetype, IDomainDataSet domainDataSet)
-            : base(domainDataSet)
+            : base(domainDataSet, null)
 		{
             // Id, Name and Label all come from this alternative type.
             m_alternativetype=alternativetype;

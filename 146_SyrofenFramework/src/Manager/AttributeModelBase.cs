@@ -11,7 +11,7 @@ namespace Syrofen.Framework.Manager
     /// Editable field over a list of records: the definition supplies metadata and subclasses read
     /// and write values by index.
     /// </summary>
-    public abstract class AttributeModelBase : IEditField
+    public abstract class AttributeModelBase : IEditField, IAttributeDefinition
     {
         //data
         private IAttributeDefinition m_iattributedefinition;

@@ -24,6 +24,7 @@ namespace Syrofen.Framework.Manager
         public DisconnectedAttributeDefinition(string astringName, Type atype) : this(astringName, atype, null, null, null, null, null, null, null) { }
         public DisconnectedAttributeDefinition(string astringName, Type atype, string astringTypeCategory) : this(astringName, atype, astringTypeCategory, null, null, null, null, null, null) { }
         public DisconnectedAttributeDefinition(string astringName, Type atype, string astringTypeCategory, Unit aunitStorage, IChoiceValidater avalidater) : this(astringName, atype, astringTypeCategory, aunitStorage, avalidater, null, null, null, null) { }
+        public DisconnectedAttributeDefinition(string astringName, Type atype, string astringTypeCategory, Unit aunitStorage, IChoiceValidater avalidater, string astringLabelKey) : this(astringName, atype, astringTypeCategory, aunitStorage, avalidater, astringLabelKey, null, null, null) { }
         public DisconnectedAttributeDefinition(string astringName, Type atype, string astringTypeCategory, Unit aunitStorage, IChoiceValidater avalidater, string astringLabelKey, string astringCategory, string astringNotesKey, object aobjectDefaultValue) : base(astringLabelKey, astringCategory, astringNotesKey, aobjectDefaultValue)
         {
             m_stringName = astringName;

@@ -5,7 +5,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// Field exposing the raw ElementId of each notification.
     /// </summary>
-    public class ElementIDField : IField
+    public class ElementIDField : IField, IAttributeDefinition
     {
         private IUserNotificationManager m_managerUserNotifications;
 

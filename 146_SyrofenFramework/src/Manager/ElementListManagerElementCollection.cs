@@ -615,6 +615,8 @@ namespace Syrofen.Framework.Manager
             {
                 throw new NotSupportedException("This is a Read Only Collection and can not be modified");
             }
+
+            private ElementListManagerElementCollection m_collection;
         }
 
         #region ICollection Members

@@ -33,8 +33,8 @@ namespace Syrofen.Framework.Manager
             filterCollection.Add(elementIdFilter);
             // The null/null call runs before the filtered selection and its result is discarded.
             // Keep this order when editing.
-            UserNotificationManager.SelectElementIDs(null, null);
-            HmIDCollection selectedIDs = (HmIDCollection)UserNotificationManager.SelectElementIDs(new SortContextCollection(), filterCollection);
+            ((Syrofen.Domain.ISelectableManager)UserNotificationManager).SelectElementIDs(null, null);
+            HmIDCollection selectedIDs = (HmIDCollection)((Syrofen.Domain.ISelectableManager)UserNotificationManager).SelectElementIDs(new SortContextCollection(), filterCollection);
             return selectedIDs.Count;
         }
 

@@ -68,8 +68,8 @@ namespace Syrofen.Framework.Manager
             IFilterContext elementIdFilter = new FilterContext(elementIdField, ComparisonOperator.Equal, id);
             filterCollection.Add(elementIdFilter);
             // Same null/null selection before the filtered one as in the count field.
-            UserNotificationManager.SelectElementIDs(null, null);
-            HmIDCollection selectedIDs = (HmIDCollection)UserNotificationManager.SelectElementIDs(new SortContextCollection(), filterCollection);
+            ((ISelectableManager)UserNotificationManager).SelectElementIDs(null, null);
+            HmIDCollection selectedIDs = (HmIDCollection)((ISelectableManager)UserNotificationManager).SelectElementIDs(new SortContextCollection(), filterCollection);
             System.Collections.IList  l = new System.Collections.ArrayList(selectedIDs.Count);
             for (int i = 0; i < selectedIDs.Count; i++)
 			{

@@ -9,7 +9,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// Field resolving a notification to a readable type name for the element it refers to.
     /// </summary>
-    public class ElementTypeField : IField
+    public class ElementTypeField : IField, IAttributeDefinition
     {
         private IUserNotificationManager m_managerUserNotifications;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Diagnostics;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Property;
 
 namespace Syrofen.Framework.Manager
   {

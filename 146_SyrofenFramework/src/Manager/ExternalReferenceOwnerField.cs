@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Syrofen.Support.Property;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 
@@ -253,7 +252,7 @@ namespace Syrofen.Framework.Manager
     private void SetDefaultDomainElementID()
       {
       IDomainDataSetType dataSetType = DomainDataSet.DomainDataSetType();
-      IDomainElementTypeList types = dataSetType.DomainElementTypes();
+      DomainElementTypeCollection types = dataSetType.DomainElementTypes();
 
       // Takes the first element type; this throws if the data set type defines no element types.
       m_domainElementTypeId = types[0].Id;

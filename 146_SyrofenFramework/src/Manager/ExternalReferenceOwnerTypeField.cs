@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using Syrofen.Support.Property;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 

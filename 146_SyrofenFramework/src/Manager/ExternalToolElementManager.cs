@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.IO;
 
 using Syrofen.Support.Library;
-using Syrofen.Support.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Property;
 
 namespace Syrofen.Framework.Manager
   {

@@ -1,6 +1,5 @@
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
-using Syrofen.Support.Properties;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Manager

@@ -4,7 +4,6 @@ namespace Syrofen.Framework.Manager
     using System;
     using Syrofen.Framework.Support;
     using Syrofen.Domain;
-    using Syrofen.Domain.DataObjects;
     using System.Data;
     using System.Globalization;
 
@@ -193,7 +192,7 @@ namespace Syrofen.Framework.Manager
                 }
                 flexTable.SetSelectedFields(selectedFields);
             }
-            base.SharedFlexTableManager.Commit();
+            SharedFlexTableManager.Commit();
         }
 
         /// <summary>

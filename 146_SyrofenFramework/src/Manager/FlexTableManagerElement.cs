@@ -171,7 +171,7 @@ namespace Syrofen.Framework.Manager
                     // node-connected-pipe views; the element type's normal and result fields are
                     // appended after them.
                     if(IsPipeNodeFlexTable || IsNodeConnectedPipeFlexTable)
-                        allFields = ((IFieldManagerEx)domainDataSet.FieldManager).SupportedFlexTableFields(tableTypeID);
+                        allFields = ((IFieldManagerEx)domainDataSet.FieldManager).SupportedFlexTableFields(tableTypeID, false);
                 }
 
                 allFields.AddRange(((IListManager)domainElementManager).SupportedFields());

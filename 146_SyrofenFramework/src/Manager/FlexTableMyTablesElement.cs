@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Domain.ModelingObjects;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -9,7 +8,6 @@ using System.Threading;
 using Syrofen.Support.Library;
 using System.IO;
 using Syrofen.Domain;
-using Syrofen.Domain.DataObjects;
 using Syrofen.ProjectWiseFacade;
 
 namespace Syrofen.Framework.Manager

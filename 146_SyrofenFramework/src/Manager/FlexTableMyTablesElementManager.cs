@@ -4,7 +4,6 @@ using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Framework.Manager
 {

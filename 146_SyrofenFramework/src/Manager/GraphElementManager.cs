@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Syrofen.Application;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.ManagerBase;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -537,7 +534,7 @@ namespace Syrofen.Framework.Manager
 
         public virtual int Id
         {
-            get { return (int)PersistentElementID.GraphElementManagerElement; }
+            get { return (int)Syrofen.Framework.Application.SettingsFileId.GraphElementManager; }
         }
 
         public bool LazyRead
@@ -707,7 +704,7 @@ namespace Syrofen.Framework.Manager
             writeStream.WriteAttribute("GraphElementManagerCurrentId", this.GetNextID(/* commit */ true));
             writeStream.WriteAttribute("CountOfGraphElements", this.Count);
             writeStream.WriteAttribute("GraphElementManagerExpanded", Expanded);
-            IEnumerator enumerator = this.Elements().GetEnumerator();
+            IEnumerator enumerator = (IEnumerator)this.Elements().GetEnumerator();
             while (enumerator.MoveNext())
             {
                 IElementListManagerElement element = (IElementListManagerElement)enumerator.Current;

@@ -4,7 +4,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// Positional access to the list entries.
     /// </summary>
-    public interface IElementListManager : IListManager
+    public partial interface IElementListManager : IListManager
     {
         /// <summary>
         /// position is an index into the list, not an element ID.

@@ -14,7 +14,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// A very light weight collection of 'something'
     /// </summary>
-    public interface IElementListManager
+    public partial interface IElementListManager
         : Syrofen.Support.Support.IListManager
     {
         int Count { get; }

@@ -1,4 +1,3 @@
-using Syrofen.Domain.DataObjects;
 using System.Collections;
 
 namespace Syrofen.Framework.Manager

@@ -10,7 +10,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// Manager interface for user notifications.
     /// </summary>
-    public interface IUserNotificationManager : IObjectListManager, ICollectionFieldListManager, IOrderedListManager, IStorageElement, INamable
+    public interface IUserNotificationManager : IObjectListManager, ICollectionFieldListManager, IOrderedListManager, IStorageElement, INamable, IDisposable
     {
         /// <summary>
         /// Helper method to encapsulated a collection of commonly coupled

@@ -6,7 +6,7 @@ namespace Syrofen.Framework.Manager
     /// <summary>
     /// A named group of fields in a workspace. Field order within the category can be shifted.
     /// </summary>
-    public interface IWorkspaceCategory : ITreeElement
+    public interface IWorkspaceCategory : ITreeElement, Syrofen.Support.Support.INamable
     {
         FieldCollection Fields { get;}
 

@@ -12,6 +12,10 @@ namespace Syrofen.Framework.Manager
     /// </summary>
     public interface IWorkspaceField : ITreeElement, IField, ICloneable
     {
+        // Id and Label stand in both ITreeElement and IField.
+        new int Id { get; }
+        new string Label { get; set; }
+
         /// <summary>
         /// Result fields come from a solve rather than from input data.
         /// </summary>

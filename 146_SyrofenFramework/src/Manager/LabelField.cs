@@ -7,7 +7,7 @@ namespace Syrofen.Framework.Manager
     /// Field resolving a notification to the label of the element it refers to; the Name chosen at
     /// construction decides which ID of the notification is used.
     /// </summary>
-    public class LabelField : IField
+    public class LabelField : IField, IAttributeDefinition
     {
         private IUserNotificationManager m_managerUserNotifications;
 

@@ -8,7 +8,7 @@ namespace Syrofen.Framework.Manager
     /// Field exposing each user notification's message text, keyed by the notification's position
     /// in the manager's list.
     /// </summary>
-    public class MessageKeyField : IField
+    public class MessageKeyField : IField, IAttributeDefinition
     {
         private UserNotificationManager m_notificationManager;
 

@@ -28,7 +28,7 @@ namespace Syrofen.Framework.Manager
 
         public int Id
         {
-            get { return (int)PersistentElementID.MultipleViewManager; }
+            get { return (int)Syrofen.Framework.Application.SettingsFileId.MultipleViewManager; }
         }
 
         public bool LazyRead

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using Syrofen.Domain;
-using Syrofen.Support.ManagerBase;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Property;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 

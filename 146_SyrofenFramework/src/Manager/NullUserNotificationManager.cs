@@ -183,7 +183,7 @@ namespace Syrofen.Framework.Manager
         {
             // Id and Name must match what the storage layer expects for the notification manager,
             // so files stay interchangeable with the full manager.
-            get { return (int)Syrofen.Domain.StorageIdMapper.IdType.UserNotificationManager; }
+            get { return (int)Syrofen.Framework.Application.SettingsFileId.UserNotificationManager; }
         }
 
         public int Version

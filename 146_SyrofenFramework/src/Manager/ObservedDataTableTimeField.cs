@@ -70,7 +70,7 @@ namespace Syrofen.Framework.Manager
         /// Stored times are in hours; this must agree with the Hours unit in the Time attribute
         /// definition.
         /// </summary>
-        public UnitConversionManager.UnitIndex StorageUnitIndex => (UnitConversionManager.UnitIndex)Unit.Hours;
+        public UnitConversionManager.UnitIndex StorageUnitIndex => UnitConversionManager.UnitIndex.Hours;
 
         public double GetDoubleValue(int position)
         {

@@ -69,7 +69,7 @@ namespace Syrofen.Framework.Manager
         /// <summary>
         /// Y is stored without units, so conversion leaves it unchanged.
         /// </summary>
-        public UnitConversionManager.UnitIndex StorageUnitIndex => (UnitConversionManager.UnitIndex)Unit.UnitlessUnit;
+        public UnitConversionManager.UnitIndex StorageUnitIndex => UnitConversionManager.UnitIndex.UnitlessUnit;
 
         public double GetDoubleValue(int position)
         {

@@ -1,4 +1,3 @@
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 

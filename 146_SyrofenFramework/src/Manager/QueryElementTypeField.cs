@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Discovery;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.Framework.Manager

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;

@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Numerics;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;

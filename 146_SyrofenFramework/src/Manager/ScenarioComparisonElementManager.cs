@@ -231,7 +231,7 @@ namespace Syrofen.Framework.Manager
 
         public int Id
         {
-            get { return (int)StorageTypes.ScenarioComparisonElementManager; }
+            get { return (int)Syrofen.Framework.Application.SettingsFileId.ScenarioComparisonManager; }
         }
 
         public int Version

@@ -21,7 +21,7 @@ namespace Syrofen.Framework.Manager
         /// <param name="alternativetype">The alternativetype.</param>
         /// <param name="domainDataSet">The domain data set.</param>
         public ScenarioField(IAlternativeType alternativetype, IDomainDataSet domainDataSet)
-            : base(domainDataSet)
+            : base(domainDataSet, null)
         {
             // Every member of this field is keyed by this one alternative type. Id, Name and Label
             // all come from it.

@@ -185,7 +185,7 @@ namespace Syrofen.Framework.Manager
         {
             // SewerGEMS gets the subclass. SupportElementCurrent casts to it and throws for any
             // other product.
-            if (applicationModel.Description.HmiProduct == EnumHmiProduct.SewerGEMS)
+            if (applicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProductRelease.SewerGEMS)
                 return new SupportElementFlexTableManager(domainDataSet, flexTableManagerCache, isPredefined, isEditable, version);
             return new FlexTableManager(domainDataSet, flexTableManagerCache, isPredefined, isEditable, version);
         }

@@ -6,7 +6,7 @@ namespace Syrofen.Framework.Manager
     /// Field exposing each notification's source, translated through the text manager from the
     /// notification's SourceKey.
     /// </summary>
-    public class SourceKeyField : IField
+    public class SourceKeyField : IField, IAttributeDefinition
     {
         private UserNotificationManager m_notificationManager;
 

@@ -1,10 +1,8 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

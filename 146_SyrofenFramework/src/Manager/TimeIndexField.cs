@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Manager
     /// Field giving the simulation time, in seconds, of the time step each calculation notification
     /// refers to.
     /// </summary>
-    public class TimeIndexField : IField, IUnitizedField
+    public class TimeIndexField : IField, IUnitizedField, IAttributeDefinition
     {
         private UserNotificationManager m_managerUserNotification;
 

@@ -137,7 +137,7 @@ namespace Syrofen.Framework.Manager
                     {
                         // Fields are cloned so that later edits to the copy do not change the
                         // source.
-                        IWorkspaceField newField = (IWorkspaceField)category.Fields[intFieldCounter].Clone();                        
+                        IWorkspaceField newField = (IWorkspaceField)((System.ICloneable)category.Fields[intFieldCounter]).Clone();                        
                         destinationCustomization.CategoryManager.AddField(intNewCategoryID, newField);
                     }
                 }                

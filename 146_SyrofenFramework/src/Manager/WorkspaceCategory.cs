@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Domain.LibraryData;
-using Syrofen.Support.ManagerFramework;
-using Syrofen.Base;
 
 
 namespace Syrofen.Framework.Manager

@@ -4,8 +4,6 @@ using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using System.Globalization;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Base;
 
 
 namespace Syrofen.Framework.Manager

@@ -611,7 +611,7 @@ namespace Syrofen.Framework.Manager
                                         if (lstrRuleResultRuleTypeName == "null") lstrRuleResultRuleTypeName = null;
                                         String lstrRuleEngineName = stream.ReadStringAttribute("NumericalEngineTypeName", "null");
                                         if (lstrRuleEngineName == "null") lstrRuleEngineName = null;
-                                        Support.Support.FieldDataType lFieldDataType = (Support.Support.FieldDataType)stream.ReadIntAttribute("FieldDataType", 7);
+                                        Syrofen.Support.Support.FieldDataType lFieldDataType = (Syrofen.Support.Support.FieldDataType)stream.ReadIntAttribute("FieldDataType", 7);
                                         Boolean lboolValue = stream.ReadBooleanAttribute("BoolValue", false);
                                         String lstrValue = stream.ReadStringAttribute("StringValue", String.Empty);
                                         Double ldblValue = stream.ReadDoubleAttribute("DoubleValue", 0.0);

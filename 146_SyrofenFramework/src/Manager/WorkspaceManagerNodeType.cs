@@ -7,6 +7,6 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         Folder,
-        Workspace
+        Workspace, Model, TopLevelFolder
     };
 }

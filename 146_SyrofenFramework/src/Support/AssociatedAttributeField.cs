@@ -1,7 +1,6 @@
 #region
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Threading;
 using Syrofen.Domain;
 
 namespace Syrofen.Framework.Support

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Syrofen.Domain.ModelingObjectsV2;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Support

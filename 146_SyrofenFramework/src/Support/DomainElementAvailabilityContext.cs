@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Domain.ModelingObjectsV2;
 
 using Syrofen.Framework.Application;
 

@@ -3,8 +3,6 @@ using System;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjectsV2;
-using Syrofen.Support.Undo;
 
 namespace Syrofen.Framework.Support
 {

@@ -10,6 +10,7 @@ namespace Syrofen.Framework.Support
         ElementsRemoved = 3,
         ElementsReset = 4,
         ElementsRestored = 5,
-        Refresh = 6
+        Refresh = 6,
+        Modified = ElementsModified, Added = ElementsAdded, Deleted = ElementsRemoved, Reset = ElementsReset, Refreshed = Refresh
     }
 }

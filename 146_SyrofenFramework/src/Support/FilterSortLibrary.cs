@@ -11,6 +11,7 @@ using Syrofen.Support.Units;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DaoInterop;
 using Syrofen.Framework.Manager;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 
 namespace Syrofen.Framework.Support
 {

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Framework.Support
 {

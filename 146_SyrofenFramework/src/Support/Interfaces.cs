@@ -7,36 +7,14 @@ using System.Drawing.Design;
 using System.IO;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using Syrofen.Base;
-using Syrofen.Base.Serialization;
-using Syrofen.Calculations;
 using Syrofen.Domain;
-using Syrofen.Domain.DataObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Interface;
-using Syrofen.Framework.CommandQueues;
-using Syrofen.Framework.FlexTable;
-using Syrofen.Framework.ImportExport;
-using Syrofen.Framework.Settings;
 using Syrofen.LicensingFacade;
-using Syrofen.Framework.Support.Document;
-using Syrofen.Calculations.TimeStepping;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Digest;
-using Syrofen.Support.Environment;
-using Syrofen.Support.Exceptions;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Logging;
 using Syrofen.Support.Support;
-using Syrofen.Support.UI;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Calculations.HydraulicCriticalPath;
-using Syrofen.Domain.Enums;
-using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Rehabilitation;
 
 namespace Syrofen.Framework.Support
 {
@@ -945,7 +923,10 @@ namespace Syrofen.Framework.Support
         /// All is a plain value, not a flag combination; the values are sequential and cannot be
         /// ORed together.
         /// </summary>
-        All = 4
+        All = 4,
+
+        // Read when a file names no platform.
+        Unknown = -1
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -993,7 +974,7 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17
+        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1158,7 +1139,7 @@ namespace Syrofen.Framework.Support
         /// The next formatter added would take 131; reusing or renumbering a value changes what any
         /// stored number resolves to.
         /// </summary>
-        MapCoordinate = 130
+        MapCoordinate = 130, AbbreviatedAngleNoUnit = 131, AlphaNumeric26Char = 132, AreaLargeThreeDecimal = 133, AreaThreeDecimalDigits = 134, Area_Thousandths = 135, Bearing2 = 136, ConfigurationDefinedPrecision = 137, CoordinateLength = 138, Decimal = 139, DeltaDepthThreeDecimalDigits = 140, DeltaZThreeDecimalDigits = 141, DepthLargeThreeDecimal = 142, DepthNoLimitTwoDecimal = 143, DepthThreeDecimalDigits = 144, DistanceLarge = 145, Double = 146, Double4Decimal = 147, DoubleScientific = 148, Efficiency = 149, ElevationOrRoughnessCoefficient = 150, ElevationThreeDecimalDigits = 151, FiveDecimalGeneral = 152, FlowRateGeneral = 153, FlowRatioThreeDecimalDigits = 154, FourDecimalPlaces = 155, FrictionSlopeThreeDecimalDigits = 156, GeneralConstantSpecialReal = 157, GenericDecimal0 = 158, GenericDecimal2 = 159, GenericDecimal3 = 160, Hydraulic_Area = 161, IntegerPercent = 162, KinematicViscosityNoUnits = 163, Length2 = 164, LengthLargeThreeDecimal = 165, Length_Thousandths = 166, Level = 167, LinearSlope = 168, LocalDepression = 169, ModelLength = 170, ModelLengthSpecialReal = 171, ModelVelocity = 172, NormalFlowThreeDecimalDigits = 173, OneThroughTen = 174, PercentThreeDecimalGeneral = 175, Percentage = 176, Precision2DecimalPlaces = 177, Roughness = 178, Roughness1 = 179, RoughnessCoefficient = 180, RoughnessCoefficientThreeDecimalDigits = 181, RoughnessHeight = 182, RoughnessHeight1 = 183, RoughnessHeightThreeDecimalDigits = 184, SigFigs4 = 185, SpecificEnergy = 186, ThreeDecimalPlaces = 187, ThreeDecimalPlacesPositiveOnly = 188, ThreeDecimalPlacesRelativeRoughness = 189, ThreeDecimalPlacesSideSlope = 190, ThreeSigDigits = 191, ThreeSigDigitsPositiveOnly = 192, UnitlessPercent = 193, VelocityNoLimitThreeDecimal = 194, VelocityThreeDecimalDigits = 195, WaterDepthThreeDecimalDigits = 196, WeirCoefficientUSThreeDecimalDigits = 197, WeirDischargeCoefficient = 198, WidthLargeThreeDecimal = 199, ZeroThroughOne = 200, KuttersFriction = 201, ManningsFriction = 202, HazenWilliamsFriction = 203, DarcyWeisbachRoughness = 204, MaterialYoungsModulus = 205, PoissonRatio = 206, Unitless = 207
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -1,7 +1,5 @@
 using System;
-using System.Data.SQLite;
 using System.Reflection;
-using Syrofen.SQLiteConverter.Core;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Framework.Support

@@ -3,8 +3,6 @@ using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Numerical;
-using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Framework.Support
 {

@@ -6,6 +6,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
+using ExcludeFromCodeCoverageAttribute = System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverageAttribute;
 
 namespace Syrofen.Framework.Support
 {

@@ -6,8 +6,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects;
-using Bentley.Restoration.Gui.Controls;
 
 namespace Syrofen.Framework.Support
 {

@@ -6,8 +6,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using System.IO;
 using System.Drawing.Imaging;

@@ -8,9 +8,7 @@ using System.Text;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects.Sqlite;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.StartupExceptionHandlers;
 using Syrofen.Support.Library;
-using Syrofen.Support.Licensing;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.SQLiteConverter.Core;
@@ -55,7 +53,7 @@ namespace Syrofen.Framework.Support
         if ( endsWithLeadFileExtension )
         {
           sqliteFileName += "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Sqlite);
-          sourceFileName += "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Access);
+          sourceFileName += "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0);
         }
       }
       else

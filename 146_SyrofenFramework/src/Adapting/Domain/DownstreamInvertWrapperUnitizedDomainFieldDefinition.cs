@@ -3,6 +3,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Framework.Adapting.Domain
 {
@@ -42,11 +43,11 @@ namespace Syrofen.Framework.Adapting.Domain
 			// alternative, so both values stay in step.
 			if (Attribute is IAlternativeField)
 			{
-				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.AlternativeField("Physical_SetInvertToDownstream", DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID, ((IAlternativeField)Attribute).ActiveAlternativeID);
+				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.AlternativeField("Physical_SetInvertToDownstream", (int)DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID, ((IAlternativeField)Attribute).ActiveAlternativeID);
 			}
 			else
 			{
-				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.DomainElementField("Physical_SetInvertToDownstream", DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID);
+				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.DomainElementField("Physical_SetInvertToDownstream", (int)DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID);
 			}
 			setInvertToDownstreamField.SetValue(((IDomainElementEditorModel)this.EditorModel).ElementIdAt(position), false, true);
 			return true;

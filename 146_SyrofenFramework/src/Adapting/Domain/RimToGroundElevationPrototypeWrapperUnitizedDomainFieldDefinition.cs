@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.Appurtenances.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
