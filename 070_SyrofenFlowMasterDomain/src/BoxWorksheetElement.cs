@@ -1064,7 +1064,7 @@ namespace Syrofen.FlowMaster.Domain
                // Station1 is seeded with the known boundary depth. For a downstream start it takes
                // DownstreamDepth. Otherwise it takes UpstreamDepth, and the calculator also gets
                // m_DownstreamDepth by reference.
-               if(SelectedGVFBackwater == GVFBackwater.Downstream)
+               if(SelectedGVFBackwater == GVFBackwater.Backwater)
                {
                   m_SubReach.Station1.Depth = this.DownstreamDepth;
                   m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, this.NumberOfSteps, out message);

@@ -163,7 +163,7 @@ namespace Syrofen.FlowMaster.Domain
 					// by the name "NormalDepth". Renaming either side would break the lookup,
 					// because the field is resolved by this string at run time.
 					m_depth = (IEditField)SupportElementField("NormalDepth");
-					((IUnitizedField)m_depth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Lengths5;
+					((IUnitizedField)m_depth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				}
 				return m_depth;
 			}

@@ -699,7 +699,7 @@ namespace Syrofen.FlowMaster.Domain
                     case Syrofen.Hydraulics.UniformFlowSections.FlowType.Critical:
                         FlowType = Syrofen.Support.Support.TextManager.Current["fmFlowTypeCritical"];
                         break;
-                    case Syrofen.Hydraulics.UniformFlowSections.FlowType.Supercritical:
+                    case Syrofen.Hydraulics.UniformFlowSections.FlowType.SuperCritical:
                         FlowType = Syrofen.Support.Support.TextManager.Current["fmFlowTypeSuperCritical"];
                         break;
                 }
@@ -966,7 +966,7 @@ namespace Syrofen.FlowMaster.Domain
                     string message = "";                    
                     // The backwater choice decides which end is the known boundary. Station1
                     // receives either the downstream depth or the upstream depth.
-                    if (SelectedGVFBackwater == GVFBackwater.DownstreamDepth)
+                    if (SelectedGVFBackwater == GVFBackwater.Backwater)
                     {
                         m_SubReach.Station1.Depth = DownstreamDepth;
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, NumberOfSteps, out message);

@@ -981,7 +981,7 @@ namespace Syrofen.FlowMaster.Domain
 					// The known boundary depth goes into the subreach's first station. When it is
 					// the upstream depth, the calculator writes the downstream depth into
 					// m_DownstreamDepth.
-					if (SelectedGVFBackwater == GVFBackwater.Downstream)
+					if (SelectedGVFBackwater == GVFBackwater.Backwater)
 					{
 						m_SubReach.Station1.Depth = DownstreamDepth;
 						m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, NumberOfSteps, out calculationMessages);

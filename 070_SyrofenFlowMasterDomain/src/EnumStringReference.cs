@@ -447,11 +447,11 @@ namespace Syrofen.FlowMaster.Domain
       {
          switch(aEnum)
          {
-            case CurbThroatType.Horizontal:
+            case CurbThroatType.HORIZONTAL:
                return "curbthroattype_fmhorizontal";
-            case CurbThroatType.Inclined:
+            case CurbThroatType.INCLINED:
                return "curbthroattype_fminclined";
-            case CurbThroatType.Vertical:
+            case CurbThroatType.VERTICAL:
                return "curbthroattype_fmvertical";
          }
 
@@ -467,19 +467,19 @@ namespace Syrofen.FlowMaster.Domain
       {
          switch(aEnum)
          {
-            case GrateType.type200_P18:
+            case GrateType.P50_MM:
                return "gratetype_fmp-50 mm (p-1-7/8\")";
-            case GrateType.type200_P188:
+            case GrateType.P30_MM:
                return "gratetype_fmp-30 mm (p-1-1/8\")";
-            case GrateType.type200_CV:
+            case GrateType.CURVED_VANE:
                return "gratetype_fmcurved vane";
-            case GrateType.type200_45TB:
+            case GrateType.FORTYFIVE_DEGREE_TILT_BAR:
                return "gratetype_fm45° tilt bar";
-            case GrateType.type200_30TB:
+            case GrateType.THIRTY_DEGREE_TILT_BAR:
                return "gratetype_fm30° tilt bar";
-            case GrateType.type200_P1790:
+            case GrateType.P50_MM_X_100_MM:
                return "gratetype_fmp-50 mm x 10 mm (p-1-7/8\"-4\")";
-            case GrateType.type200_Reticuline:
+            case GrateType.RETICULINE:
                return "gratetype_fmreticuline";
          }
 
@@ -494,11 +494,11 @@ namespace Syrofen.FlowMaster.Domain
       {
          switch(aEnum)
          {
-            case CombinationCalculationOption.Both:
+            case CombinationCalculationOption.UseBoth:
                return "fmUseBoth";
-            case CombinationCalculationOption.GrateInletOnly:
+            case CombinationCalculationOption.UseGrateOnly:
                return "fmUseGrateInletOnly";
-            case CombinationCalculationOption.CurbInletOnly:
+            case CombinationCalculationOption.UseCurbOnly:
                return "fmUseCurbInletOnly";
          }
 

@@ -22,7 +22,7 @@ namespace Syrofen.FlowMaster.Domain
       {
          // The connection type is set here, before any data set or schema work uses the
          // connection.
-         SetConnectionProperty(ConnectionProperty.ConnectionType,ConnectionType.SQLite);
+         SetConnectionProperty(ConnectionProperty.ConnectionType,ConnectionType.Sqlite);
       }
 
       //---------------------------------------------------------------------------
@@ -63,6 +63,16 @@ namespace Syrofen.FlowMaster.Domain
       protected override IDomainDataSetManager NewDomainDataSetManager()
       {
          return new FlowMasterDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this);
+      }
+
+      /// <summary>
+      /// A new data set type (the "VegasDataSet" of a new project store) gets the folder and
+      /// worksheet types that FlowMasterDomainDataSet manages.
+      /// </summary>
+      protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+      {
+         base.AddStandardTypesImpl(domainDataSetType);
+         FlowMasterSchema.AddSupportElementTypes(domainDataSetType);
       }
 
       //-----------------------------------------------------------------------

@@ -83,8 +83,8 @@ namespace Syrofen.FlowMaster.Domain
                 if (m_RectangularWorksheetElementManager == null)
                 {
                     // The cast relies on the switch in NewSupportElementManager mapping
-                    // RectangularWorksheet to this exact class.
-                    m_RectangularWorksheetElementManager = (RectangularWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.RectangularWorksheet);
+                    // RectangularChannel to this exact class.
+                    m_RectangularWorksheetElementManager = (RectangularWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.RectangularChannel);
                 }
                 return m_RectangularWorksheetElementManager;
             }
@@ -96,7 +96,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_TrapezoidalWorksheetElementManager == null)
                 {
-                    m_TrapezoidalWorksheetElementManager = (TrapezoidalWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.TrapezoidalWorksheet);
+                    m_TrapezoidalWorksheetElementManager = (TrapezoidalWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.TrapezoidalChannel);
                 }
                 return m_TrapezoidalWorksheetElementManager;
             }
@@ -108,7 +108,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_ParabolicWorksheetElementManager == null)
                 {
-                    m_ParabolicWorksheetElementManager = (ParabolicWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.ParabolicWorksheet);
+                    m_ParabolicWorksheetElementManager = (ParabolicWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.Parabolic);
                 }
                 return m_ParabolicWorksheetElementManager;
             }
@@ -120,7 +120,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_TriangularWorksheetElementManager == null)
                 {
-                    m_TriangularWorksheetElementManager = (TriangularWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.TriangularWorksheet);
+                    m_TriangularWorksheetElementManager = (TriangularWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.TriangularChannel);
                 }
                 return m_TriangularWorksheetElementManager;
             }
@@ -132,7 +132,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CircularWorksheetElementManager == null)
                 {
-                    m_CircularWorksheetElementManager = (CircularWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CircularWorksheet);
+                    m_CircularWorksheetElementManager = (CircularWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CircularChannel);
                 }
                 return m_CircularWorksheetElementManager;
             }
@@ -144,7 +144,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_GutterWorksheetElementManager == null)
                 {
-                    m_GutterWorksheetElementManager = (GutterWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GutterWorksheet);
+                    m_GutterWorksheetElementManager = (GutterWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.GutterChannel);
                 }
                 return m_GutterWorksheetElementManager;
             }
@@ -156,7 +156,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_PressurePipeWorksheetElementManager == null)
                 {
-                    m_PressurePipeWorksheetElementManager = (PressurePipeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.PressurePipeWorksheet);
+                    m_PressurePipeWorksheetElementManager = (PressurePipeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.PressurePipe);
                 }
                 return m_PressurePipeWorksheetElementManager;
             }
@@ -168,7 +168,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_IrregularWorksheetElementManager == null)
                 {
-                    m_IrregularWorksheetElementManager = (IrregularWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.IrregularWorksheet);
+                    m_IrregularWorksheetElementManager = (IrregularWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.IrregularChannel);
                 }
                 return m_IrregularWorksheetElementManager;
             }
@@ -180,7 +180,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CircularOrificeWorksheetElementManager == null)
                 {
-                    m_CircularOrificeWorksheetElementManager = (CircularOrificeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CircularOrificeWorksheet);
+                    m_CircularOrificeWorksheetElementManager = (CircularOrificeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CircularOrifice);
                 }
                 return m_CircularOrificeWorksheetElementManager;
             }
@@ -192,7 +192,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_GenericOrificeWorksheetElementManager == null)
                 {
-                    m_GenericOrificeWorksheetElementManager = (GenericOrificeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GenericOrificeWorksheet);
+                    m_GenericOrificeWorksheetElementManager = (GenericOrificeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.GenericOrifice);
                 }
                 return m_GenericOrificeWorksheetElementManager;
             }
@@ -204,7 +204,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_RectangularOrificeWorksheetElementManager == null)
                 {
-                    m_RectangularOrificeWorksheetElementManager = (RectangularOrificeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.RectangularOrificeWorksheet);
+                    m_RectangularOrificeWorksheetElementManager = (RectangularOrificeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.RectangularOrifice);
                 }
                 return m_RectangularOrificeWorksheetElementManager;
             }
@@ -216,7 +216,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_RectangularWeirWorksheetElementManager == null)
                 {
-                    m_RectangularWeirWorksheetElementManager = (RectangularWeirWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.RectangularWeirWorksheet);
+                    m_RectangularWeirWorksheetElementManager = (RectangularWeirWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.RectangularWeir);
                 }
                 return m_RectangularWeirWorksheetElementManager;
             }
@@ -228,7 +228,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_VNotchWeirWorksheetElementManager == null)
                 {
-                    m_VNotchWeirWorksheetElementManager = (VNotchWeirWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.VNotchWeirWorksheet);
+                    m_VNotchWeirWorksheetElementManager = (VNotchWeirWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.VNotchWeir);
                 }
                 return m_VNotchWeirWorksheetElementManager;
             }
@@ -240,7 +240,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CipollettiWeirWorksheetElementManager == null)
                 {
-                    m_CipollettiWeirWorksheetElementManager = (CipollettiWeirWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CipollettiWeirWorksheet);
+                    m_CipollettiWeirWorksheetElementManager = (CipollettiWeirWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CipollettiWeir);
                 }
                 return m_CipollettiWeirWorksheetElementManager;
             }
@@ -252,7 +252,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_GenericWeirWorksheetElementManager == null)
                 {
-                    m_GenericWeirWorksheetElementManager = (GenericWeirWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GenericWeirWorksheet);
+                    m_GenericWeirWorksheetElementManager = (GenericWeirWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.GenericWeir);
                 }
                 return m_GenericWeirWorksheetElementManager;
             }
@@ -264,7 +264,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_BroadCrestedWeirWorksheetElementManager == null)
                 {
-                    m_BroadCrestedWeirWorksheetElementManager = (BroadCrestedWeirWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.BroadCrestedWeirWorksheet);
+                    m_BroadCrestedWeirWorksheetElementManager = (BroadCrestedWeirWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.BroadCrested);
                 }
                 return m_BroadCrestedWeirWorksheetElementManager;
             }
@@ -276,7 +276,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CombinationInletInSagWorksheetElementManager == null)
                 {
-                    m_CombinationInletInSagWorksheetElementManager = (CombinationInletInSagWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CombinationInSagInletWorksheet);
+                    m_CombinationInletInSagWorksheetElementManager = (CombinationInletInSagWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CombinationInletInSag);
                 }
                 return m_CombinationInletInSagWorksheetElementManager;
             }
@@ -288,7 +288,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CombinationInletOnGradeWorksheetElementManager == null)
                 {
-                    m_CombinationInletOnGradeWorksheetElementManager = (CombinationInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CombinationOnGradeInletWorksheet);
+                    m_CombinationInletOnGradeWorksheetElementManager = (CombinationInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CombinationInletOnGrade);
                 }
                 return m_CombinationInletOnGradeWorksheetElementManager;
             }
@@ -299,7 +299,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CurbInletInSagWorksheetElementManager == null)
                 {
-                    m_CurbInletInSagWorksheetElementManager = (CurbInletInSagWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CurbInSagInletWorksheet);
+                    m_CurbInletInSagWorksheetElementManager = (CurbInletInSagWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CurbInletInSag);
                 }
                 return m_CurbInletInSagWorksheetElementManager;
             }
@@ -311,7 +311,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_CurbInletOnGradeWorksheetElementManager == null)
                 {
-                    m_CurbInletOnGradeWorksheetElementManager = (CurbInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.CurbOnGradeInletWorksheet);
+                    m_CurbInletOnGradeWorksheetElementManager = (CurbInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.CurbInletOnGrade);
                 }
                 return m_CurbInletOnGradeWorksheetElementManager;
             }
@@ -329,7 +329,7 @@ namespace Syrofen.FlowMaster.Domain
                 {
                     // The enum member name differs from the manager class name; see the
                     // GutterInSagInletWorksheet case in the factory.
-                    m_DitchInletInSagWorksheetElementManager = (DitchInletInSagWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GutterInSagInletWorksheet);
+                    m_DitchInletInSagWorksheetElementManager = (DitchInletInSagWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.DitchInletInSag);
                 }
                 return m_DitchInletInSagWorksheetElementManager;
             }
@@ -345,7 +345,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_DitchInletOnGradeWorksheetElementManager == null)
                 {
-                    m_DitchInletOnGradeWorksheetElementManager = (DitchInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GutterOnGradeInletWorksheet);
+                    m_DitchInletOnGradeWorksheetElementManager = (DitchInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.DitchInletOnGrade);
                 }
                 return m_DitchInletOnGradeWorksheetElementManager;
             }
@@ -356,7 +356,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_GrateInletInSagWorksheetElementManager == null)
                 {
-                    m_GrateInletInSagWorksheetElementManager = (GrateInletInSagWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GrateInSagInletWorksheet);
+                    m_GrateInletInSagWorksheetElementManager = (GrateInletInSagWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.GrateInletInSag);
                 }
                 return m_GrateInletInSagWorksheetElementManager;
             }
@@ -368,7 +368,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_GrateInletOnGradeWorksheetElementManager == null)
                 {
-                    m_GrateInletOnGradeWorksheetElementManager = (GrateInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.GrateOnGradeInletWorksheet);
+                    m_GrateInletOnGradeWorksheetElementManager = (GrateInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.GrateInletOnGrade);
                 }
                 return m_GrateInletOnGradeWorksheetElementManager;
             }
@@ -379,7 +379,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_SlotInletInSagWorksheetElementManager == null)
                 {
-                    m_SlotInletInSagWorksheetElementManager = (SlotInletInSagWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.SlotInSagInletWorksheet);
+                    m_SlotInletInSagWorksheetElementManager = (SlotInletInSagWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.SlotInletInSag);
                 }
                 return m_SlotInletInSagWorksheetElementManager;
             }
@@ -391,7 +391,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_SlotInletOnGradeWorksheetElementManager == null)
                 {
-                    m_SlotInletOnGradeWorksheetElementManager = (SlotInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.SlotOnGradeInletWorksheet);
+                    m_SlotInletOnGradeWorksheetElementManager = (SlotInletOnGradeWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.SlotInletOnGrade);
                 }
                 return m_SlotInletOnGradeWorksheetElementManager;
             }
@@ -403,7 +403,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_BoxWorksheetElementManager == null)
                 {
-                    m_BoxWorksheetElementManager = (BoxWorksheetElementManager) this.NewSupportElementManager((int) SupportElementType.BoxWorksheet);
+                    m_BoxWorksheetElementManager = (BoxWorksheetElementManager) this.NewSupportElementManager((int) FlowMasterSupportElementTypes.Box);
                 }
                 return m_BoxWorksheetElementManager;
             }
@@ -415,7 +415,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_EllipseWorksheetElementManager == null)
                 {
-                    m_EllipseWorksheetElementManager = (EllipseWorksheetElementManager)this.NewSupportElementManager((int)SupportElementType.EllipseWorksheet);
+                    m_EllipseWorksheetElementManager = (EllipseWorksheetElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.Ellipse);
                 }
                 return m_EllipseWorksheetElementManager;
             }
@@ -431,7 +431,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 if (m_FolderElementManager == null)
                 {
-                    m_FolderElementManager = (FolderElementManager)this.NewSupportElementManager((int)SupportElementType.Folder);
+                    m_FolderElementManager = (FolderElementManager)this.NewSupportElementManager((int)FlowMasterSupportElementTypes.Folder);
                 }
                 return m_FolderElementManager;
             }
@@ -450,95 +450,93 @@ namespace Syrofen.FlowMaster.Domain
         {
             // The int is cast to the enum without validation; an undefined value simply reaches
             // the default branch.
-            switch ((SupportElementType)aintSupportElementTypeID)
+            switch ((FlowMasterSupportElementTypes)aintSupportElementTypeID)
             {
-                case SupportElementType.RectangularWorksheet:
+                case FlowMasterSupportElementTypes.RectangularChannel:
                     return new RectangularWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.TrapezoidalWorksheet:
+                case FlowMasterSupportElementTypes.TrapezoidalChannel:
                     return new TrapezoidalWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.ParabolicWorksheet:
+                case FlowMasterSupportElementTypes.Parabolic:
                     return new ParabolicWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.TriangularWorksheet:
+                case FlowMasterSupportElementTypes.TriangularChannel:
                     return new TriangularWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CircularWorksheet:
+                case FlowMasterSupportElementTypes.CircularChannel:
                     return new CircularWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.IrregularWorksheet:
+                case FlowMasterSupportElementTypes.IrregularChannel:
                     return new IrregularWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.PressurePipeWorksheet:
+                case FlowMasterSupportElementTypes.PressurePipe:
                     return new PressurePipeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GutterWorksheet:
+                case FlowMasterSupportElementTypes.GutterChannel:
                     return new GutterWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CircularOrificeWorksheet:
+                case FlowMasterSupportElementTypes.CircularOrifice:
                     return new CircularOrificeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GenericOrificeWorksheet:
+                case FlowMasterSupportElementTypes.GenericOrifice:
                     return new GenericOrificeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.RectangularOrificeWorksheet:
+                case FlowMasterSupportElementTypes.RectangularOrifice:
                     return new RectangularOrificeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.RectangularWeirWorksheet:
+                case FlowMasterSupportElementTypes.RectangularWeir:
                     return new RectangularWeirWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.VNotchWeirWorksheet:
+                case FlowMasterSupportElementTypes.VNotchWeir:
                     return new VNotchWeirWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CipollettiWeirWorksheet:
+                case FlowMasterSupportElementTypes.CipollettiWeir:
                     return new CipollettiWeirWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GenericWeirWorksheet:
+                case FlowMasterSupportElementTypes.GenericWeir:
                     return new GenericWeirWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.BroadCrestedWeirWorksheet:
+                case FlowMasterSupportElementTypes.BroadCrested:
                     return new BroadCrestedWeirWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.BoxWorksheet:
+                case FlowMasterSupportElementTypes.Box:
                     return new BoxWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.EllipseWorksheet:
+                case FlowMasterSupportElementTypes.Ellipse:
                     return new EllipseWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CombinationInSagInletWorksheet:
+                case FlowMasterSupportElementTypes.CombinationInletInSag:
                     return new CombinationInletInSagWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CombinationOnGradeInletWorksheet:
+                case FlowMasterSupportElementTypes.CombinationInletOnGrade:
                     return new CombinationInletOnGradeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CurbInSagInletWorksheet:
+                case FlowMasterSupportElementTypes.CurbInletInSag:
                     return new CurbInletInSagWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.CurbOnGradeInletWorksheet:
+                case FlowMasterSupportElementTypes.CurbInletOnGrade:
                     return new CurbInletOnGradeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                // The gutter-named enum values are served by the Ditch manager classes; the
-                // property getters depend on this pairing.
-                case SupportElementType.GutterInSagInletWorksheet:
+                case FlowMasterSupportElementTypes.DitchInletInSag:
                     return new DitchInletInSagWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GutterOnGradeInletWorksheet:
+                case FlowMasterSupportElementTypes.DitchInletOnGrade:
                     return new DitchInletOnGradeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GrateInSagInletWorksheet:
+                case FlowMasterSupportElementTypes.GrateInletInSag:
                     return new GrateInletInSagWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.GrateOnGradeInletWorksheet:
+                case FlowMasterSupportElementTypes.GrateInletOnGrade:
                     return new GrateInletOnGradeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.SlotInSagInletWorksheet:
+                case FlowMasterSupportElementTypes.SlotInletInSag:
                     return new SlotInletInSagWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.SlotOnGradeInletWorksheet:
+                case FlowMasterSupportElementTypes.SlotInletOnGrade:
                     return new SlotInletOnGradeWorksheetElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
-                case SupportElementType.Folder:
+                case FlowMasterSupportElementTypes.Folder:
                     return new FolderElementManager(this, DataConnection.SupportElementManagerDataBroker(aintSupportElementTypeID));
 
                 // Types this class does not know, including shared domain types, are delegated so

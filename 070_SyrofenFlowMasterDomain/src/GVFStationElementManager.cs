@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.Units;
 using Syrofen.Hydraulics.GraduallyVariedFlowElements;
 using Syrofen.Framework;
 using Syrofen.Framework.Manager;

@@ -6,7 +6,6 @@ namespace Syrofen.FlowMaster.Domain
    using Syrofen.Support.User;
    using Syrofen.Framework;
    using Syrofen.Support.Support;
-   using Syrofen.Units;
    using Syrofen.Domain.DataObjects;
    using Syrofen.Hydraulics.OrificeElements;
    using Syrofen.FlowMaster.Domain.RatingElements;

@@ -77,7 +77,7 @@ namespace Syrofen.FlowMaster.Domain
 
         private IEditField NewRoughnessHeightField()
         {
-            return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoughnessHeight1), Unit.Feet, null, "roughness_darcyweisbach", "RoughnessHeight"), this, "RoughnessHeight");
+            return new ObjectListAttributeModel(new DisconnectedAttributeDefinition("RoughnessHeight", typeof(Double), NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RoughnessHeight1), Unit.Feet, null, "roughness_darcyweisbach", "RoughnessHeight", null, null), this, "RoughnessHeight");
         }
 
         #endregion

@@ -1745,7 +1745,7 @@ namespace Syrofen.FlowMaster.Domain
 						KinematicViscosity);
 					
 					string message = "";
-					if (SelectedGVFBackwater == GVFBackwater.Downstream)
+					if (SelectedGVFBackwater == GVFBackwater.Backwater)
 					{
 						// Station1 takes the known boundary depth for whichever direction is
 						// selected.

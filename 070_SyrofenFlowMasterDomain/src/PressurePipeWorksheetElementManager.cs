@@ -4,7 +4,6 @@ using System.Data.Common;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Utilities;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Domain

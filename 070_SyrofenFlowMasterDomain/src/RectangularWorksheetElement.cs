@@ -742,7 +742,7 @@ namespace Syrofen.FlowMaster.Domain
                                                                                                         RoughnessCoefficient, FrictionFactor, FrictionMethod, KinematicViscosity);
 
                     string calculationMessages = "";
-                    if(SelectedGVFBackwater == GVFBackwater.Downstream)
+                    if(SelectedGVFBackwater == GVFBackwater.Backwater)
                     {
                         ((GraduallyVariedFlowSubreachBase)m_SubReach).Station1.Depth = DownstreamDepth;
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach, NumberOfSteps, out calculationMessages);

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Base;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.DataObjects.SupportElement;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 

@@ -6,6 +6,8 @@ namespace Syrofen.FlowMaster.Domain
 	/// </summary>
 	public enum SelectedFrictionMethod
 	{
+		/// <summary>No method chosen yet (a stored -1).</summary>
+		None = -1,
 		/// <summary/>
 		Mannings = 0, 
 		/// <summary/>

@@ -681,7 +681,7 @@ namespace Syrofen.FlowMaster.Domain
             {
                 switch (m_TrapezoidalSection.CalculateFlowTypeGivenFroudeNumber(FroudeNumber, Depth, CriticalDepth))
                 {
-                    case Syrofen.Hydraulics.UniformFlowSections.FlowType.Subcritical:
+                    case Syrofen.Hydraulics.UniformFlowSections.FlowType.SubCritical:
                         FlowType = TextManager.Current["fmFlowTypeSubCritical"];
                         break;
                     case Syrofen.Hydraulics.UniformFlowSections.FlowType.Critical:
@@ -955,7 +955,7 @@ namespace Syrofen.FlowMaster.Domain
                                
 					// The known boundary depth becomes Station1's depth, and the step calculation
 					// starts from that end.
-					if(SelectedGVFBackwater == GVFBackwater.FromDownstream)
+					if(SelectedGVFBackwater == GVFBackwater.Backwater)
 					{
                         m_SubReach.Station1.Depth = DownstreamDepth;
                         m_ProfilePoints = m_DirectStepProfileCalculator.CalculateOnePipePointsGivenDownstream(m_SubReach,

@@ -1,4 +1,3 @@
-#if (SUPPORT || COOLCADSUPPORT)
 #region Using Directives
 
 using System.Collections;
@@ -6,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Calculations;
 
 #endregion
 
@@ -725,4 +723,3 @@ namespace Syrofen.FlowMaster.Domain
 		#endregion
 	}
 }
-#endif

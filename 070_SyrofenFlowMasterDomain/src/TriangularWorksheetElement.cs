@@ -131,7 +131,7 @@ namespace Syrofen.FlowMaster.Domain
 					{
 						if (Depth <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 						}
 
 						// Only one side slope needs to be positive. A vertical wall on one side
@@ -142,16 +142,16 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						if (Discharge <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 						}
 
 						if (Discharge <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 						}
 						if (ChannelSlope <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmSlopeMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmSlopeMustBeGreaterThanZero"]);
 						}
 
                         // Velocity and HydraulicRadius are derived from Depth, Discharge and side
@@ -214,7 +214,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						if (Depth <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 						}
 
 						if (LeftSideSlope <= 0 && RightSideSlope <= 0)
@@ -223,7 +223,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						if (Discharge <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 						}
 
 						// The returned friction slope is the channel slope, because under uniform
@@ -272,7 +272,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						if (Discharge <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 						}
 
 						Depth = m_Depth = m_TriangularSection.CalculateDepth(RoughnessCoefficient, ChannelSlope, LeftSideSlope, RightSideSlope, Discharge, KinematicViscosity, FrictionMethod);
@@ -318,11 +318,11 @@ namespace Syrofen.FlowMaster.Domain
 							}
 							if (Depth <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 							}
 							if (Discharge <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 							}
 						
 							// The right slope is passed as the known side. In LeftSideSlope mode,
@@ -344,11 +344,11 @@ namespace Syrofen.FlowMaster.Domain
 							}
 							if (Depth <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 							}
 							if (Discharge <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 							}
 
 							LeftSideSlope = m_LeftSideSlope = m_TriangularSection.CalculateEqualSideSlopes(Discharge, Depth, ChannelSlope, RoughnessCoefficient, KinematicViscosity, FrictionMethod);
@@ -391,11 +391,11 @@ namespace Syrofen.FlowMaster.Domain
 							}
 							if (Depth <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 							}
 							if (Discharge <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 							}
 
 							// In RightSideSlope mode the left getter takes its default branch,
@@ -416,11 +416,11 @@ namespace Syrofen.FlowMaster.Domain
 							}
 							if (Depth <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 							}
 							if (Discharge <= 0)
 							{
-								throw new Exception(Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
+								throw new Exception(Support.Support.TextManager.Current["fmDischargeMustBeGreaterThanZero"]);
 							}
 
 							RightSideSlope = m_RightSideSlope = m_TriangularSection.CalculateEqualSideSlopes(Discharge, Depth, ChannelSlope, RoughnessCoefficient, KinematicViscosity, FrictionMethod);
@@ -465,7 +465,7 @@ namespace Syrofen.FlowMaster.Domain
 						}
 						if (Depth <= 0)
 						{
-							throw new Exception(Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
+							throw new Exception(Support.Support.TextManager.Current["fmNormalDepthMustBeGreaterThanZero"]);
 						}
 						if (LeftSideSlope <= 0 && RightSideSlope <= 0)
 						{
@@ -724,15 +724,15 @@ namespace Syrofen.FlowMaster.Domain
 				{
 					case Syrofen.Hydraulics.UniformFlowSections.FlowType.SubCritical:
 					{
-						FlowType = Support.TextManager.Current["fmFlowTypeSubCritical"];	
+						FlowType = Support.Support.TextManager.Current["fmFlowTypeSubCritical"];	
 					}break;
 					case Syrofen.Hydraulics.UniformFlowSections.FlowType.Critical:
 					{
-						FlowType = Support.TextManager.Current["fmFlowTypeCritical"];;
+						FlowType = Support.Support.TextManager.Current["fmFlowTypeCritical"];;
 					}break;
 					case Syrofen.Hydraulics.UniformFlowSections.FlowType.SuperCritical:
 					{
-						FlowType = Support.TextManager.Current["fmFlowTypeSuperCritical"];
+						FlowType = Support.Support.TextManager.Current["fmFlowTypeSuperCritical"];
 					}break;
 				}
 

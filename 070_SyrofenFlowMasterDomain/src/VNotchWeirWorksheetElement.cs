@@ -8,7 +8,6 @@ using Syrofen.FlowMaster.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Hydraulics.WeirElements;
-using Syrofen.Hydraulics.ResultObjects;
 using Syrofen.FlowMaster.Domain.RatingElements;
 
 namespace Syrofen.FlowMaster.Domain

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Hydraulics.Friction;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
 
@@ -393,11 +392,11 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (double.IsNaN(m_ThroatInclineAngle))
                 {
-                    if (CurbThroatType == CurbThroatType.Vertical)
+                    if (CurbThroatType == CurbThroatType.VERTICAL)
                     {
                         m_ThroatInclineAngle = 90;
                     }
-                    else if (CurbThroatType == CurbThroatType.SlantedBackOfHeightCurbOpening)
+                    else if (CurbThroatType == CurbThroatType.HORIZONTAL)
                     {
                         m_ThroatInclineAngle = 0;
                     }

@@ -294,14 +294,14 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                         // the option matches no case, the cache stays NaN and NaN is returned.
                         switch (CombinationCalculationOption)
                         {
-                            case CombinationCalculationOption.Total:
+                            case CombinationCalculationOption.UseBoth:
                                 // Assigning through the property also persists the result.
                                 Efficiency = m_CombinationInletOnGradeCalculator.CalculateEfficiency(InterceptedFlow, Discharge);
                                 break;
-                            case CombinationCalculationOption.Grate:
+                            case CombinationCalculationOption.UseGrateOnly:
                                 Efficiency = m_GrateInletOnGradeCalculator.CalculateEfficiency(FrontalFlowFactor, SideFlowFactor, GrateFlowRatio, GrateFlowOption);
                                 break;
-                            case CombinationCalculationOption.Curb:
+                            case CombinationCalculationOption.UseCurbOnly:
                                 Efficiency = m_CurbInletOnGradeCalculator.CalculateEfficiency(LengthFactor);
                                 break;
                         }
@@ -501,7 +501,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                     // NaN.
                     switch (CombinationCalculationOption)
                     {
-                        case CombinationCalculationOption.Total:
+                        case CombinationCalculationOption.UseBoth:
                             // The setter only writes the store. The cache is filled by the inner
                             // assignment.
                             InterceptedFlow = m_InterceptedFlow = m_CombinationInletOnGradeCalculator.CalculateInterceptedFlow(Discharge, Slope,
@@ -511,10 +511,10 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                                                                 SplashOverVelocity, TotalInterceptionLength,
                                                                 GrateFlowOption);
                             break;
-                        case CombinationCalculationOption.Grate:
+                        case CombinationCalculationOption.UseGrateOnly:
                             InterceptedFlow = m_InterceptedFlow = m_GrateInletOnGradeCalculator.CalculateInterceptedFlow(Efficiency, Discharge);
                             break;
-                        case CombinationCalculationOption.Curb:
+                        case CombinationCalculationOption.UseCurbOnly:
                             InterceptedFlow = m_InterceptedFlow = m_CurbInletOnGradeCalculator.CalculateInterceptedFlow(Efficiency, Discharge);
                             break;
                     }

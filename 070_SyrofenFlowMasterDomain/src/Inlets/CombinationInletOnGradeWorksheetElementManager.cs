@@ -4,9 +4,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.DataObjects.SupportElements;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Networks;
 using Syrofen.Support.User;
 
 namespace Syrofen.FlowMaster.Domain.Inlets {

@@ -7,7 +7,6 @@ using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.FlowMaster.Domain.RatingElements;
-using Syrofen.FlowMaster.Domain.Worksheets;
 
 namespace Syrofen.FlowMaster.Domain.Inlets
 {
@@ -287,9 +286,9 @@ namespace Syrofen.FlowMaster.Domain.Inlets
                 {
                     // The fixed angles go through the setter so the stored field matches the
                     // throat type.
-                    if (CurbThroatType == CurbThroatType.Vertical)
+                    if (CurbThroatType == CurbThroatType.VERTICAL)
                         m_ThroatInclineAngle = ThroatInclineAngle = 90;
-                    else if (CurbThroatType == CurbThroatType.HorizontalTransverseGrate)
+                    else if (CurbThroatType == CurbThroatType.HORIZONTAL)
                         m_ThroatInclineAngle = ThroatInclineAngle = 0;
                     else
                         m_ThroatInclineAngle = (double)((CurbInletInSagWorksheetElementManager) Manager).ThroatInclineAngleField.GetValue(Id);

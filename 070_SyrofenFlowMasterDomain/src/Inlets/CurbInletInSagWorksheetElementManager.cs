@@ -83,7 +83,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_discharge == null)
                 {
-                    m_discharge = SupportElementField("Discharge");
+                    m_discharge = (IEditField)SupportElementField("Discharge");
                 }
                 return m_discharge;
             }
@@ -94,7 +94,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_spread == null)
                 {
-                    m_spread = SupportElementField("Spread");
+                    m_spread = (IEditField)SupportElementField("Spread");
                 }
                 return m_spread;
             }
@@ -105,7 +105,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_gutterwidth == null)
                 {
-                    m_gutterwidth = SupportElementField("GutterWidth");
+                    m_gutterwidth = (IEditField)SupportElementField("GutterWidth");
                 }
                 return m_gutterwidth;
             }
@@ -116,7 +116,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_guttercrossslope == null)
                 {
-                    m_guttercrossslope = SupportElementField("GutterCrossSlope");
+                    m_guttercrossslope = (IEditField)SupportElementField("GutterCrossSlope");
                 }
                 return m_guttercrossslope;
             }
@@ -127,7 +127,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_roadcrossslope == null)
                 {
-                    m_roadcrossslope = SupportElementField("RoadCrossSlope");
+                    m_roadcrossslope = (IEditField)SupportElementField("RoadCrossSlope");
                 }
                 return m_roadcrossslope;
             }
@@ -138,7 +138,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_curbopeninglength == null)
                 {
-                    m_curbopeninglength = SupportElementField("CurbOpeningLength");
+                    m_curbopeninglength = (IEditField)SupportElementField("CurbOpeningLength");
                 }
                 return m_curbopeninglength;
             }
@@ -149,7 +149,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_openingheight == null)
                 {
-                    m_openingheight = SupportElementField("OpeningHeight");
+                    m_openingheight = (IEditField)SupportElementField("OpeningHeight");
                 }
                 return m_openingheight;
             }
@@ -160,7 +160,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_curbthroattype == null)
                 {
-                    m_curbthroattype = SupportElementField("CurbThroatType");
+                    m_curbthroattype = (IEditField)SupportElementField("CurbThroatType");
                 }
                 return m_curbthroattype;
             }
@@ -171,7 +171,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_localdepression == null)
                 {
-                    m_localdepression = SupportElementField("LocalDepression");
+                    m_localdepression = (IEditField)SupportElementField("LocalDepression");
                 }
                 return m_localdepression;
             }
@@ -182,7 +182,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_localdepressionwidth == null)
                 {
-                    m_localdepressionwidth = SupportElementField("LocalDepressionWidth");
+                    m_localdepressionwidth = (IEditField)SupportElementField("LocalDepressionWidth");
                 }
                 return m_localdepressionwidth;
             }
@@ -193,7 +193,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_throatinclineangle == null)
                 {
-                    m_throatinclineangle = SupportElementField("ThroatInclineAngle");
+                    m_throatinclineangle = (IEditField)SupportElementField("ThroatInclineAngle");
                 }
                 return m_throatinclineangle;
             }
@@ -204,7 +204,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_depth == null)
                 {
-                    m_depth = SupportElementField("Depth");
+                    m_depth = (IEditField)SupportElementField("Depth");
                 }
                 return m_depth;
             }
@@ -215,7 +215,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_gutterdepression == null)
                 {
-                    m_gutterdepression = SupportElementField("GutterDepression");
+                    m_gutterdepression = (IEditField)SupportElementField("GutterDepression");
                 }
                 return m_gutterdepression;
             }
@@ -226,7 +226,7 @@ namespace Syrofen.FlowMaster.Domain.Inlets
             {
                 if (m_totaldepression == null)
                 {
-                    m_totaldepression = SupportElementField("TotalDepression");
+                    m_totaldepression = (IEditField)SupportElementField("TotalDepression");
                 }
                 return m_totaldepression;
             }

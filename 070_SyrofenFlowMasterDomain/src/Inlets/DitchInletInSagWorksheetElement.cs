@@ -4,12 +4,10 @@ using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Domain;
-using Syrofen.Domain.MapObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Hydraulics;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.FlowMaster.Domain.Sections;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.Domain.DataObjects;
 

@@ -596,13 +596,13 @@ namespace Syrofen.FlowMaster.Domain.Inlets
 				// from the field. If no case matches, it returns whatever text was stored before.
 				switch( m_TrapezoidalSectionCalculator.CalculateFlowTypeGivenFroudeNumber( FroudeNumber, Depth, CriticalDepth ) )
 				{
-					case Syrofen.Hydraulics.UniformFlowSections.FlowType.Subcritical:
+					case Syrofen.Hydraulics.UniformFlowSections.FlowType.SubCritical:
 						FlowType = TextManager.Current["fmFlowTypeSubCritical"];
 						break;
 					case Syrofen.Hydraulics.UniformFlowSections.FlowType.Critical:
 						FlowType = TextManager.Current["fmFlowTypeCritical"];
 						break;
-					case Syrofen.Hydraulics.UniformFlowSections.FlowType.Supercritical:
+					case Syrofen.Hydraulics.UniformFlowSections.FlowType.SuperCritical:
 						FlowType = TextManager.Current["fmFlowTypeSuperCritical"];
 						break;
 				}

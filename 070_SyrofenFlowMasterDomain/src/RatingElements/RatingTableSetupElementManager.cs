@@ -1,8 +1,6 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.ModelManager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;

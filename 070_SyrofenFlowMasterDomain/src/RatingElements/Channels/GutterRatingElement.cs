@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.FlowMaster.Domain.Support;
 using Syrofen.Support.Units;
 
 using Syrofen.Framework.Manager;

@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Support.Support;
-using Syrofen.FlowMaster.Domain.Support;
 using Syrofen.Support.Units;
 
 using Syrofen.Framework.Manager;

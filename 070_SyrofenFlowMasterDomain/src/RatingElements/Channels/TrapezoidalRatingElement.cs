@@ -1,8 +1,6 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;

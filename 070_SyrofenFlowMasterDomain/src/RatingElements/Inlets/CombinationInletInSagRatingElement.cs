@@ -1,11 +1,9 @@
 using System;
 
 using Syrofen.FlowMaster.Domain.Inlets;
-using Syrofen.Framework.Localization;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.SqlServerConverter;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets

@@ -1,9 +1,7 @@
 using System;
 
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.SqlServerConverter;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Localization;
 using Syrofen.FlowMaster.Domain.Inlets;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
@@ -131,20 +129,20 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets
             {
                switch ( CombinationCalculationOption )
                {
-                  case CombinationCalculationOption.CurbAndGrate:
+                  case CombinationCalculationOption.UseBoth:
                      // For curb-and-grate, efficiency is intercepted flow over discharge.
                      // InterceptedFlow must therefore not read Efficiency for this option, which
                      // it does not.
                      m_Efficiency = m_CombinationInletOnGradeCalculator.CalculateEfficiency( InterceptedFlow, Discharge );
                      break;
-                  case CombinationCalculationOption.Grate:
+                  case CombinationCalculationOption.UseGrateOnly:
                      // The grate-only and curb-only branches use their factors directly.
                      // InterceptedFlow for those options reads Efficiency back, so efficiency has
                      // to come from the factors, never from the intercepted flow.
                      m_Efficiency = m_GrateInletOnGradeCalculator.CalculateEfficiency(FrontalFlowFactor, SideFlowFactor,
                               GrateFlowRatio, GrateFlowOption);
                      break;
-                  case CombinationCalculationOption.Curb:
+                  case CombinationCalculationOption.UseCurbOnly:
                      m_Efficiency = m_CurbInletOnGradeCalculator.CalculateEfficiency(LengthFactor);
                      break;
                }
@@ -228,15 +226,15 @@ namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets
             double Qi = 0;
             switch ( CombinationCalculationOption )
             {
-               case CombinationCalculationOption.CurbAndGrate:
+               case CombinationCalculationOption.UseBoth:
                   Qi = m_CombinationInletOnGradeCalculator.CalculateInterceptedFlow(Discharge, Slope, GutterWidth, GutterCrossSlope, RoadCrossSlope,
                   RoughnessCoefficient, LocalDepressionWidth, CurbOpeningLength, GrateLength, GrateWidth, ActiveGrateLength,
                   SplashOverVelocity, TotalInterceptionLength, GrateFlowOption);
                   break;
-               case CombinationCalculationOption.Grate:
+               case CombinationCalculationOption.UseGrateOnly:
                   Qi = m_GrateInletOnGradeCalculator.CalculateInterceptedFlow(Efficiency, Discharge);
                   break;
-               case CombinationCalculationOption.Curb:
+               case CombinationCalculationOption.UseCurbOnly:
                   Qi = m_CurbInletOnGradeCalculator.CalculateInterceptedFlow(Efficiency, Discharge);
                   break;
             }

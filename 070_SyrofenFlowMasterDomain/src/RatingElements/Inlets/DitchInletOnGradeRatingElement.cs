@@ -3,7 +3,6 @@ using Syrofen.FlowMaster.Domain;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Math;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets

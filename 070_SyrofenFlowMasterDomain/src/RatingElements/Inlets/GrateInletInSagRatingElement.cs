@@ -2,7 +2,6 @@ using System;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Math;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Calculations;
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets
 {

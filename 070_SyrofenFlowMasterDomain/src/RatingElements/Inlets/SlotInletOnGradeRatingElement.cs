@@ -6,10 +6,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Hydraulics.InletElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Hydraulics.PrismaticSectionManning;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Calculations;
-using CMessages = Syrofen.FlowMaster.Domain.Properties.CalculationMessages;
 
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Inlets

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Hydraulics.FrictionMethods;
-using Syrofen.Hydraulics.Units;
 using Syrofen.Hydraulics.UniformFlowSections;
 
 namespace Syrofen.FlowMaster.Domain.RatingElements.Pipes

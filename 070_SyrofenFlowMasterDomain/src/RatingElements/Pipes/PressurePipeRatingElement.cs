@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Hydraulics.Units;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Domain;

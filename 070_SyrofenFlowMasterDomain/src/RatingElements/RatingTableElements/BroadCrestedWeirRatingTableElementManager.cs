@@ -1,15 +1,10 @@
 using System;
-using Syrofen.Framework.ModelManager;
-using Syrofen.Framework.Core;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.User;
-using Syrofen.FlowMaster.Domain.Hydraulics;
-using Syrofen.FlowMaster.Domain.Report;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Utilities;
 using Syrofen.Domain;
 using Syrofen.FlowMaster.Domain.RatingElements.Weirs;
 
