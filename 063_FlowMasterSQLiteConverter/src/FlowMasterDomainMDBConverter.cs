@@ -26,17 +26,17 @@ namespace FlowMaster.SQLiteConverter
         {
             FlowMasterDataSource flowMasterDataSource = new FlowMasterDataSource();
 
-            if (connectionType == ConnectionType.ConnectionTypeMdb)
+            if (connectionType == ConnectionType.Jet4pt0)
             {
                 // Path.GetFullPath resolves against the process's current directory, so the schema
                 // version file must be there, not just beside this assembly.
                 flowMasterDataSource.ExpectedSchemaVersionFileName = Path.GetFullPath("Syrofen.Domain.SchemaVersion.bin");
-                flowMasterDataSource.SetConnectionProperty(ConnectionProperty.ConnectionPropertyType, ConnectionType.ConnectionTypeMdb);
+                flowMasterDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
             }
             else
             {
                 flowMasterDataSource.ExpectedSchemaVersionFileName = Path.GetFullPath("Syrofen.Domain.SchemaVersion.Sqlite.bin");
-                flowMasterDataSource.SetConnectionProperty(ConnectionProperty.ConnectionPropertyType, ConnectionType.ConnectionTypeSQLite);
+                flowMasterDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
             }
 
             return flowMasterDataSource;
