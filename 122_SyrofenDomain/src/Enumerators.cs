@@ -68,6 +68,7 @@ namespace Syrofen.Domain
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,
         TimeSeriesElementManager = 102,
+        TimeSeries = TimeSeriesElementManager, // the graph and time-series callers' name
         InletElementManager = 103,
         GenericHeadlossElementManager = 104,
         StormEventGroup = 105,

@@ -28,6 +28,7 @@ namespace Syrofen.Domain
         UndefinedType = Unknown,
 
         // Other names the callers use for the members above.
-        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement
+        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement,
+        NumericalEngine = CalculationOptions // the calculation options tree's name for the options kind
     }
 }

@@ -7,7 +7,7 @@ namespace Syrofen.LicensingFacade
 	/// The license of one product release. The license client grants or refuses it when it
 	/// starts; until then, and after a refusal, it reports no features and no size.
 	/// </summary>
-	public class License : ILicense, IDisposable
+	public partial class License : ILicense, IDisposable
 	{
 		private ProductRelease m_product;
 		private LicenseWrapper m_licenseWrapper;

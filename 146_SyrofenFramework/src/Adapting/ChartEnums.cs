@@ -52,6 +52,6 @@ namespace Syrofen.Framework.Adapting
 	{
 		Argb,
 		KnownColor,
-		DrawingColor, Value = Argb, Known = KnownColor
+		DrawingColor, Value = Argb, Known = KnownColor, ARGB = Argb, None
 	}
 }

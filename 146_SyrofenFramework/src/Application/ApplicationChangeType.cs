@@ -45,6 +45,6 @@ namespace Syrofen.Framework.Application
         FeatureTrackingEnd,
         StartVirtualMapPointSelection,
         EndVirtualMapPointSelection,
-        ChangeTrackingStateChanged, FormOpened, FormClosed, ConnectClientProjectAdded, ConnectClientProjectRemoved, ConnectClientSubProjectAdded, ConnectClientSubProjectRemoved, ConnectClientScenarioAdded, ConnectClientScenarioRemoved, AnimationPlayStarted, AnimationPlayStopped
+        ChangeTrackingStateChanged, FormOpened, FormClosed, ConnectClientProjectAdded, ConnectClientProjectRemoved, ConnectClientSubProjectAdded, ConnectClientSubProjectRemoved, ConnectClientScenarioAdded, ConnectClientScenarioRemoved, AnimationPlayStarted, AnimationPlayStopped, AnimationControlPlaying = AnimationPlayStarted, AnimationControlStopped = AnimationPlayStopped
     }
 }

@@ -3,6 +3,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
+using ModelingElementTypeEnum = Syrofen.Domain.ModelingElementType;
 
 namespace Syrofen.Framework.Application
 {

@@ -290,7 +290,7 @@ namespace Syrofen.Framework.Application
 
             // DrawingStyle
             adef = new DisconnectedAttributeDefinition("DrawingStyle", typeof(int), string.Empty, Unit.None,
-                ChoiceValidaterFactory.Current.None(), "DrawingStyleLabel", string.Empty, string.Empty, GraphicalDomainGlobalUserOptions.DrawingStyle.Acad);
+                ChoiceValidaterFactory.Current.None(), "DrawingStyleLabel", string.Empty, string.Empty, (int)DrawingStyleEnum.ACAD);
             modelField = new ObjectAttributeModel(adef, Element, "DrawingStyle");
             // Built as a ChoiceFieldDefinition so the value can only come from the list returned
             // by HandleDrawingStylList.
@@ -348,10 +348,10 @@ namespace Syrofen.Framework.Application
             // MustBeExact means only the exact text matches an entry.
             IList list = new ArrayList(2);
             list.Add( new DictionaryEntryEx( TextManager.Current["drawingStyle_GIS"], 
-                GraphicalDomainGlobalUserOptions.DrawingStyle.Gis, 
+                (int)DrawingStyleEnum.GIS, 
                 DictionaryEntryExStringType.MustBeExact) );
             list.Add( new DictionaryEntryEx( TextManager.Current["drawingStyle_ACAD"], 
-                GraphicalDomainGlobalUserOptions.DrawingStyle.Acad, 
+                (int)DrawingStyleEnum.ACAD, 
                 DictionaryEntryExStringType.MustBeExact) );
 
             return list;

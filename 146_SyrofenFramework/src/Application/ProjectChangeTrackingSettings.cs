@@ -19,6 +19,9 @@ namespace Syrofen.Framework.Application
         Track = 0,
         DoNotTrack = 1,
         AlwaysPrompt = 2,
-        PromptOnceOlderModels = 3
+        PromptOnceOlderModels = 3,
+
+        // Other names the change tracking prompt uses for the members above.
+        EnableChangeTracking = Track, DisableChangeTracking = DoNotTrack, PromptUser = AlwaysPrompt, PromptUserOnce = PromptOnceOlderModels
     }
 }

@@ -18,7 +18,10 @@ namespace Syrofen.Framework.EditorModel
 		CurrentAlternative,
 		LocalAlternative,
 		InheritedAlternative,
-		AlternativeType
+		AlternativeType,
+
+		// Other names the alternatives tree uses for the members above.
+		ActiveInheritedAlternative = CurrentAlternative, ImportedAlternative = InheritedAlternative
 	}
 	/// <summary>
 	/// Implicit values: Active is 0, NonActive 1 and Folder 2.

@@ -43,7 +43,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public string Category
 		{
-			get { return field.Category; }
+			get { return this.field.Category; }
 		}
 
 		public string Label
@@ -72,7 +72,7 @@ namespace Syrofen.Framework.EditorModel
 			get
 			{
 				// The wrapped field's GetValue ignores the id, so any id gives the same label.
-				return field.GetValue(1);
+				return this.field.GetValue(1);
 			}
 			set
 			{}

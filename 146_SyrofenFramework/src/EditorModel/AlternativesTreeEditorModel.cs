@@ -8,6 +8,7 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using AlternativesImageIndex = Syrofen.Framework.EditorModel.AlternativeImageIndexType;
 
 namespace Syrofen.Framework.EditorModel
 {
@@ -592,7 +593,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				AlternativeManager = Scenario.Manager.DomainDataSet.AlternativeManager(alternativetypeid);
 
-				return AlternativeManager.Element(achildId).ParentID;
+				return ((ITreeElement)AlternativeManager.Element(achildId)).ParentID;
 			}
 
 			return 0;

@@ -10,6 +10,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using System.Collections;
+using ChangeTrackingOptions = Syrofen.Framework.Application.OpenProjectChangeTracking;
 
 namespace Syrofen.Framework.EditorModel
 {

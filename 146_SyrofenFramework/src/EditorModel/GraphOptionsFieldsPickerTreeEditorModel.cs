@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
@@ -9,6 +10,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using SupportElementTypeEnum = Syrofen.Domain.SupportElementType;
 
 namespace Syrofen.Framework.EditorModel
 {
@@ -38,7 +40,7 @@ namespace Syrofen.Framework.EditorModel
 			foreach (DictionaryEntry d in GraphElement.CheckedFields)
 			{
 				int elementType = (int)d.Key;
-				IField[] fields = ((FieldCollection)d.Value).ToArray();
+				IField[] fields = ((FieldCollection)d.Value).Cast<IField>().ToArray();
 
 				ArrayList elementLabels = new ArrayList();
 				ArrayList elementAlternativeTypes = new ArrayList();

@@ -13,7 +13,7 @@ namespace Syrofen.Framework.EditorModel
     /// <summary>
     /// Manage a list view to select available fields for a query editor.
     /// </summary>
-    public class QueryFieldListViewEditorModel : ElementEditorModelBase, IListViewEditorModel, IDisconnectedElementEditorModelInternal
+    public class QueryFieldListViewEditorModel : ElementEditorModelBase, IListViewEditorModel, IDisconnectedElementEditorModelInternal, IElementEditorModel
     {
         #region Constructors
 
@@ -240,7 +240,7 @@ namespace Syrofen.Framework.EditorModel
             }
 
 
-            ((ArrayList)list).Sort(new FieldLabelComparer());
+            ((ArrayList)list).Sort(new GraphFieldComparer());
             return list;
         }
 

@@ -28,7 +28,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			// Elements may only be dropped here when they come from a predefined manager; folders
 			// from any manager pass this check.
-			if (sourceNode.Type == QueryNodeType.Element &&
+			if (sourceNode.Type == (int)QueryNodeType.DomainQuery &&
 					((QueryTreeNodeModelBase)sourceNode).QueryElementManager.QueryElementManagerType != QueryElementManagerType.Predefined)
 				return false;
 

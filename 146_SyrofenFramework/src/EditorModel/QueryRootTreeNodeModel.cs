@@ -24,7 +24,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public override bool AllowDrop(ITreeNodeModel sourceNode)
 		{
-			if (sourceNode.Type == QueryNodeType.Element &&
+			if (sourceNode.Type == (int)QueryNodeType.DomainQuery &&
 					((QueryTreeNodeModelBase)sourceNode).QueryElementManager.QueryElementManagerType != QueryElementManagerType.Predefined)
 				return false;
 

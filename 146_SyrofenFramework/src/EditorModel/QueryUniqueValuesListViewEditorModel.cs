@@ -15,7 +15,7 @@ namespace Syrofen.Framework.EditorModel
 	/// <summary>
 	/// An editor model that queries for the unique values based on the field and the element
 	/// </summary>
-	public class QueryUniqueValuesListViewEditorModel : ElementEditorModelBase, IListViewEditorModel
+	public class QueryUniqueValuesListViewEditorModel : ElementEditorModelBase, IListViewEditorModel, IElementEditorModel
 	{
 		private IField m_field;
 		private FieldCollection m_collectionFields;

@@ -1,6 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.User;
+using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.EditorModel
 {

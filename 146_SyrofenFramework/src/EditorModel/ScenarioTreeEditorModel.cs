@@ -8,6 +8,7 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using EditorModelElementType = Syrofen.Framework.EditorModel.TreeNodeType;
 namespace Syrofen.Framework.EditorModel
 {
     public class ScenarioTreeEditorModel: TreeEditorModelBase
@@ -461,7 +462,7 @@ namespace Syrofen.Framework.EditorModel
             UndoableScenarioElementAddAction addAction = new UndoableScenarioElementAddAction(2,
                                                                                               TreeManager,
                                                                                               ModelingElementEventChannel,
-                                                                                              m_appmodel.ProjectManager.CurrentProject,
+                                                                                              (IDomainProject)m_appmodel.ProjectManager.CurrentProject,
                                                                                               ScenarioEventChannel,
                                                                                               TextManager.Current["hfe.ScenarioTreeEditorModelAddElementBasicNextScenarioNameWithId", TreeManager.Count.ToString(CultureInfo.InvariantCulture)],
                                                                                               aparentId);
@@ -491,7 +492,7 @@ namespace Syrofen.Framework.EditorModel
                 UndoableScenarioElementRemoveAction aremoveAction = new UndoableScenarioElementRemoveAction(2,
                                                                                                  TreeManager,
                                                                                                  ModelingElementEventChannel,
-                                                                                                 m_appmodel.ProjectManager.CurrentProject,
+                                                                                                 (IDomainProject)m_appmodel.ProjectManager.CurrentProject,
                                                                                                  ScenarioEventChannel,
                                                                                                  (int)anodeModel.Identifier);
 
@@ -537,7 +538,7 @@ namespace Syrofen.Framework.EditorModel
                                                                                                        (int)anodeModel.Identifier,
                                                                                                        alabel,
                                                                                                        ModelingElementEventChannel,
-                                                                                                       m_appmodel.ProjectManager.CurrentProject,
+                                                                                                       (IDomainProject)m_appmodel.ProjectManager.CurrentProject,
                                                                                                        ScenarioEventChannel);
             DoingAction = true;
             try
@@ -782,7 +783,7 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         private void SetScenarioAsCurrent()
         {
-            UndoableScenarioMakeCurrentAction amakeCurrentAction = new UndoableScenarioMakeCurrentAction(m_appmodel.ProjectManager.CurrentProject,
+            UndoableScenarioMakeCurrentAction amakeCurrentAction = new UndoableScenarioMakeCurrentAction((IDomainProject)m_appmodel.ProjectManager.CurrentProject,
                                                                                                          ScenarioEventChannel,
                                                                                                          ScenarioManager,
                                                                                                          (int)SelectedNodeModel.Identifier,

@@ -14,7 +14,7 @@ namespace Syrofen.Framework.EditorModel
 	/// Table model over the project's user notifications; rows come from the element manager, which
 	/// is cast to several notification manager interfaces, so it must implement all of them.
 	/// </summary>
-	public class UserNotificationEditorModel : SelectableDisconnectedElementEditorModelBase, ITableEditorModel
+	public class UserNotificationEditorModel : SelectableDisconnectedElementEditorModelBase, ITableEditorModel, IListViewEditorModel
 	{
 		private IList m_listColumnDefinitions;
         private IDomainDataSet m_datasetDomain;

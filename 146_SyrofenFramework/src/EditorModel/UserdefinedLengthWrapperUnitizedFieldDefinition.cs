@@ -3,6 +3,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Framework.EditorModel
 {
@@ -64,7 +65,7 @@ namespace Syrofen.Framework.EditorModel
             {
                 // When the base allows editing, the field is still read-only unless the element
                 // has user-defined length turned on.
-                return !(bool)HasUserDefinedLengthFieldDefinition.GetValueAt(aposition);
+                return !(bool)((IPositioningFieldDefinition)HasUserDefinedLengthFieldDefinition).GetValueAt(aposition);
             }
 
             return retVal;
@@ -95,7 +96,7 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         protected override object GetAttributeValue(int aid)
         {
-            if (!(bool)HasUserDefinedLengthFieldDefinition.GetValue(aid))
+            if (!(bool)((IDomainFieldDefinition)HasUserDefinedLengthFieldDefinition).GetValue(aid))
             {
                 // Label is switched on each read, so the shown label follows whichever source
                 // supplied the value.
@@ -119,7 +120,7 @@ namespace Syrofen.Framework.EditorModel
         /// </summary>
         protected override void SetAttributeValue(int aid, object avalue)
         {
-            if ((bool)HasUserDefinedLengthFieldDefinition.GetValue(aid) == true)
+            if ((bool)((IDomainFieldDefinition)HasUserDefinedLengthFieldDefinition).GetValue(aid) == true)
             {
                 Label = Attribute.Label;
                 ((IEditField)Attribute).SetValue(aid, avalue);

@@ -857,11 +857,11 @@ namespace Syrofen.Framework.Manager
 		{
 			get
             {
-				return field;
+				return this.field;
 			}
 			set
             {
-				field = value;
+				this.field = value;
 			}
 		}
 

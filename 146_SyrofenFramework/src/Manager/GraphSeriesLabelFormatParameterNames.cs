@@ -11,5 +11,6 @@ namespace Syrofen.Framework.Manager
         public static string ScenarioLabel = "$(" + TextManager.Current["graphSeriesLabelFormatParameterNames.scenario"] + ")";
         public static string FieldLabel = "$(" + TextManager.Current["graphSeriesLabelFormatParameterNames.field"] + ")";
         public static string ElementLabel = "$(" + TextManager.Current["graphSeriesLabelFormatParameterNames.element"] + ")";
+        public static string ResponseLabel = "$(" + TextManager.Current["graphSeriesLabelFormatParameterNames.response"] + ")";
     }
 }

@@ -119,19 +119,19 @@ namespace Syrofen.Framework.Support
             switch (bubbleFieldType)
             {
                 case BubbleFieldType.Diameter:
-                    m_chosenFields[currentFieldIndex] = m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)DomainFieldType.Real, (int)DomainElementType.Pipe);
+                    m_chosenFields[currentFieldIndex] = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.Physical, (int)DomainElementType.Pipe);
                     currentFieldIndex++;
                     switchCalled = true;
                     break;
                 case BubbleFieldType.Concentration:
                 case BubbleFieldType.Age:
-                    m_chosenFields[currentFieldIndex] = m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoWaterQualityResults");
+                    m_chosenFields[currentFieldIndex] = (IUnitizedField)m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoWaterQualityResults");
                     currentFieldIndex++;
                     switchCalled = true;
                     break;
                 case BubbleFieldType.Flow:
                 case BubbleFieldType.Velocity:
-                    m_chosenFields[currentFieldIndex] = m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoPipeResults");
+                    m_chosenFields[currentFieldIndex] = (IUnitizedField)m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoPipeResults");
                     currentFieldIndex++;
                     switchCalled = true;
                     break;
@@ -167,15 +167,15 @@ namespace Syrofen.Framework.Support
             switch(bubbleFieldType)
             {
                 case BubbleFieldType.Diameter:
-                    chosenFields = m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)DomainFieldType.Real, (int)DomainElementType.Pipe);
+                    chosenFields = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.Physical, (int)DomainElementType.Pipe);
                     break;
                 case BubbleFieldType.Concentration:
                 case BubbleFieldType.Age:
-                    chosenFields = m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoWaterQualityResults");
+                    chosenFields = (IUnitizedField)m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoWaterQualityResults");
                     break;
                 case BubbleFieldType.Flow:
                 case BubbleFieldType.Velocity:
-                    chosenFields = m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoPipeResults");
+                    chosenFields = (IUnitizedField)m_dataSet.FieldManager.ResultField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], "EpaNetEngine", "IdahoPipeResults");
                     break;
                 default:
                     break;
@@ -221,7 +221,7 @@ namespace Syrofen.Framework.Support
                     break;
             }
 
-            NumericFormatter choice = m_project.NumericPresentationManager[field.FieldType.NumericFormatterName];
+            NumericFormatter choice = m_project.NumericPresentationManager[((IDomainField)field).FieldType.NumericFormatterName];
             return UnitConversionManager.Current.UnitIndexFor(choice.DisplayUnit);             
         }
 
@@ -244,7 +244,7 @@ namespace Syrofen.Framework.Support
             }
             else if (id == 3)
             {
-                return m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[id], (int)DomainFieldType.Real, (int)DomainElementType.Pipe).GetValues();
+                return m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[id], (int)AlternativeType.Physical, (int)DomainElementType.Pipe).GetValues();
             }
             else if (id > 3)
             {

@@ -974,7 +974,7 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23
+        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);

@@ -331,7 +331,7 @@ namespace Syrofen.Framework.Support
 						}
 
 						IField conduitCatalogShapeField = conduitCatalogElementManager.SupportElementField("CatalogConduitShape");
-						ISupportElementType irregClosedSupportElementType = conduitCatalogElementManager.DomainDataSet.DomainDataSetType().SupportElementType((int)(ModelingElementType.IrregularClosedSection));
+						ISupportElementType irregClosedSupportElementType = conduitCatalogElementManager.DomainDataSet.DomainDataSetType().SupportElementType(conduitCatalogElementManager.SupportElementTypeID);
 
 						// The catalog's open irregular channel curve overwrites the extents taken
 						// earlier from the conduit.
@@ -793,7 +793,7 @@ namespace Syrofen.Framework.Support
 		/// </summary>
 		private void GetAllDictionaries(int conduitShape)
 		{
-			m_pipeManager = m_domainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+			m_pipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.Conduit);
             IField pipeActiveField = m_pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField conduitShapeField = m_pipeManager.DomainElementField("ConduitShape", "Physical");
 
@@ -804,7 +804,7 @@ namespace Syrofen.Framework.Support
 			if (conduitShape > -1)
 				fcc.Add(conduitShapeField, ComparisonOperator.NumberEqual, conduitShape);
 			
-			using(HmIDCollection idc = (HmIDCollection)((ISelectableManager)m_pipeManager).SelectElementIDs(new SortContextCollection(), fcc)) {
+			using(IHmIDDelayedCollection delayedIds = ((ISelectableManager)m_pipeManager).SelectElementIDs(new SortContextCollection(), fcc)) { HmIDCollection idc = (HmIDCollection)delayedIds;
             
 				m_pipeActiveDic = (IHmIDToObjectDictionary)pipeActiveField.GetValues(idc);
 
@@ -817,7 +817,7 @@ namespace Syrofen.Framework.Support
 				IField barrelsField = m_pipeManager.DomainElementField("Physical_NumberOfBarrels", "Physical");
 				m_barrelsDic = (IHmIDToObjectDictionary)barrelsField.GetValues(idc);
             
-				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)ModelingElementType.Conduit, m_domainDataSet);
+				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.Conduit, m_domainDataSet);
 				lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				m_lengthDic = (IHmIDToDoubleDictionary)((IField)lengthField).GetValues(idc);
 

@@ -220,11 +220,11 @@ namespace Syrofen.Framework.Support {
 		}
 
 		public Array GetUniqueValues() {
-			return AssociatedField.GetUniqueValues();
+			return ((IDomainField)AssociatedField).GetUniqueValues();
 		}
 
 		public IFieldType FieldType {
-			get { return AssociatedField.FieldType; }
+			get { return ((IDomainField)AssociatedField).FieldType; }
 		}
 
 		#endregion

@@ -2,6 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Framework.Adapting.Domain
 {
@@ -49,7 +50,7 @@ namespace Syrofen.Framework.Adapting.Domain
 		protected override object GetAttributeValue ( int aid )
 		{
 			// Flag set: value shown is the prototype's ground elevation, not its stored rim.
-			if( (bool)SetRimToGroundFieldDefinition.GetValue(aid) ) 
+			if( (bool)((IDomainFieldDefinition)SetRimToGroundFieldDefinition).GetValue(aid) ) 
 			{
 				return GroundElevationField.GetValue(aid);
 			}
@@ -63,13 +64,13 @@ namespace Syrofen.Framework.Adapting.Domain
 		/// </summary>
 		protected override void SetAttributeValue ( int aid, object avalue )
 		{
-			if ( (bool)SetRimToGroundFieldDefinition.GetValue(aid) == false ) 
+			if ( (bool)((IDomainFieldDefinition)SetRimToGroundFieldDefinition).GetValue(aid) == false ) 
 			{
-				Attribute .SetValue(aid, avalue);
+				((IEditField)Attribute) .SetValue(aid, avalue);
 			}
 			else
 			{
-				Attribute .SetValue(aid, GroundElevationField.GetValue(aid));
+				((IEditField)Attribute) .SetValue(aid, GroundElevationField.GetValue(aid));
 			}
 		}
 		#endregion	

@@ -2,6 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.Framework.Adapting.Domain
 {
@@ -51,7 +52,7 @@ namespace Syrofen.Framework.Adapting.Domain
 		{
 			// With the flag set, the stored rim value is ignored and ground elevation is shown
 			// instead.
-			if( (bool)SetRimToGroundFieldDefinition.GetValue(aid) ) 
+			if( (bool)((IDomainFieldDefinition)SetRimToGroundFieldDefinition).GetValue(aid) ) 
 			{
 				return GroundElevationField.GetValue(aid);
 			}
@@ -63,16 +64,16 @@ namespace Syrofen.Framework.Adapting.Domain
 		protected override void SetAttributeValue ( int aid, object avalue )
 		{
 			// Flag cleared: store the edited value as given.
-			if ( (bool)SetRimToGroundFieldDefinition.GetValue(aid) == false ) 
+			if ( (bool)((IDomainFieldDefinition)SetRimToGroundFieldDefinition).GetValue(aid) == false ) 
 			{
-				Attribute .SetValue(aid, avalue);
+				((IEditField)Attribute) .SetValue(aid, avalue);
 			}
 			else
 			{
 				// Flag set: the edited value is discarded and ground elevation is copied into the
 				// rim attribute, so the stored rim follows the ground when the flag is later
 				// cleared.
-				Attribute .SetValue(aid, GroundElevationField.GetValue(aid));
+				((IEditField)Attribute) .SetValue(aid, GroundElevationField.GetValue(aid));
 			}
 		}
 		#endregion	
