@@ -96,6 +96,8 @@ namespace Syrofen.Domain
         SQLCatalogFile = 3, SQLCompactLocalMDB = 4, Enterprise = 5,
 
         // A local data source, which no storage engine above stands for.
-        Local = 100
+        Local = 100,
+        // Other names the mapping part (173) uses.
+        SQLite = Sqlite
 	}
 }

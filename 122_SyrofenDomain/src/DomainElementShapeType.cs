@@ -17,7 +17,12 @@ namespace Syrofen.Domain
         Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
 
         // Other names the callers use for the members above.
-        Line = Polyline, None = NoShape
+        Line = Polyline, None = NoShape,
+        // Other names the mapping part (173) uses.
+        LinearRun = Polyline, Point3D = 30, TextPoint = 31, PointofInterest = 32, CompressedStationInvert = 33,
+        // Other names the mapping part's Support folder (173) uses: Pull and Anyshape are counted with the point shapes as nodes, Push, Link
+        // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
+        Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41
     }
 
     /// <summary>
@@ -76,7 +81,7 @@ namespace Syrofen.Domain
         /// <summary>
         ///  Adding for Tap connection to pipe
         /// </summary>
-        TapNodeElementManager = 26,
+        TapNodeElementManager = 26, DropTap = TapNodeElementManager,
 
         /// <summary>
         /// Adding PropertyConnection element for H2OBilling
@@ -301,7 +306,11 @@ namespace Syrofen.Domain
 
         // Other names the callers use; the negative ones are node types no data set here has.
         CrossSection = CrossSectionNodeElementManager, Pressure_Junction = PressureJunctionElementManager, Catch_Basin = CatchBasinElementManager, Tank = IdahoTankElementManager, Reservoir = IdahoReservoirElementManager, Valve = BaseValveElementManager, PressureTank = HydropneumaticTankElementManager, Swimming_Pool = -1, StorageVault = -2, InlineControl = -3, ElevationConnector = -4, WaterQualityTank = -5, BridgeCrossSection = -6,
-        HeadwallNode = Headwall, FlowControlValve = FCVElementManager, LateralPipe = LateralLinkElementManager, Customer = CustomerNodeElementManager, PressureBreakerValve = PBVElementManager, PondOutlet = PondOutletStructureElementManager, PressureReducingValve = PRVElementManager, PressureSustainingValve = PSVElementManager, VariableSpeedPump = VariableSpeedPumpBatteryElementManager, ThrottleControlValve = TCVElementManager, IsolationValve = PressureIsolationValveElementManager, SpotElevation = IdahoSpotElevationElementManager, HydroTank = HydropneumaticTankElementManager, SurgeValve = SavSrvElementManager, DischargeToAtomsphere = DischargeToAtmosphere, OrificeBetweenPipes = OrificeBetweenTwoPipes, LinearAreaValve = ValveWithLinearAreaChange, FlowControlValveSynced = -7, CustomerSynced = -8, PressureJunctionSynced = -9, PressurePipeSynced = -10, PumpSynced = -11, PondOutletLink = -12, ModelConduit = -13, ModelJunction = -14, ModelValve = -15
+        HeadwallNode = Headwall, FlowControlValve = FCVElementManager, LateralPipe = LateralLinkElementManager, Customer = CustomerNodeElementManager, PressureBreakerValve = PBVElementManager, PondOutlet = PondOutletStructureElementManager, PressureReducingValve = PRVElementManager, PressureSustainingValve = PSVElementManager, VariableSpeedPump = VariableSpeedPumpBatteryElementManager, ThrottleControlValve = TCVElementManager, IsolationValve = PressureIsolationValveElementManager, SpotElevation = IdahoSpotElevationElementManager, HydroTank = HydropneumaticTankElementManager, SurgeValve = SavSrvElementManager, DischargeToAtomsphere = DischargeToAtmosphere, OrificeBetweenPipes = OrificeBetweenTwoPipes, LinearAreaValve = ValveWithLinearAreaChange, FlowControlValveSynced = -7, CustomerSynced = -8, PressureJunctionSynced = -9, PressurePipeSynced = -10, PumpSynced = -11, PondOutletLink = -12, ModelConduit = -13, ModelJunction = -14, ModelValve = -15,
+        // Other names the mapping part (173) uses.
+        ISOVALVE = PressureIsolationValveElementManager, SPOT = IdahoSpotElevationElementManager, ReservoirNode = IdahoReservoirElementManager, Orifice = BaseOrifice, LateralPipeline = LateralLinkElementManager, PowerGeneratingPump = TurbineElementManager, NodalElement = BaseNodeElementManager, BackflowPreventer = -16, Composed1DDomainElement = -17, CompositionGroupElement = -18, Conveyance = -19, CustomLinkElement = -20, DiaphragmValve = -21, Meter = -22, PCV = -23, Pipeline = -24, Quick = -25, Subsecond = -26, ThrustBlock = -27, Unknown = -28, WaterLink = -29,
+        // Other names the mapping part (173) uses.
+        Spot = IdahoSpotElevationElementManager
     }
 
 
@@ -318,6 +327,8 @@ namespace Syrofen.Domain
         SystemRecordField = 6,
 
         // Other names the callers use for the members above.
-        DataProperty = SupportElementField, ResultsProperty = ResultField
+        DataProperty = SupportElementField, ResultsProperty = ResultField,
+        // Another name the mapping part's Support folder (173) uses: an element's input field.
+        ElementInputField = DomainElementField
     }
 }

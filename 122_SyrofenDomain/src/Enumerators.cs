@@ -158,7 +158,9 @@ namespace Syrofen.Domain
         Sum = 4,
         Count = 5,
         StandardDeviation = 6,
-        AreaUnderCurve = 7
+        AreaUnderCurve = 7,
+        // Other names the mapping part (173) uses.
+        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum
     }
 
     /// <summary>

@@ -20,5 +20,7 @@ namespace Syrofen.Domain
 
         // Other names the callers use for the values above.
         FieldReplaced = Change, FieldModified = Change, Deleted = Eliminated,
+        // Other names the mapping part's Support folder (173) uses; a change of data type is a kind of its own.
+        Value = Change, FieldRenamed = Change, NameChanged = Change, DataTypeChange = 3,
     }
 }

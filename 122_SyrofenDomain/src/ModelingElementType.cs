@@ -28,7 +28,13 @@ namespace Syrofen.Domain
         UndefinedType = Unknown,
 
         // Other names the callers use for the members above.
-        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement,
-        NumericalEngine = CalculationOptions // the calculation options tree's name for the options kind
+        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement, Label = DomainElement,
+        NumericalEngine = CalculationOptions, // the calculation options tree's name for the options kind
+        // Other names the mapping part (173) uses.
+        ElementSet = Profile, Tabular = DomainElement, Nodal = (int)DomainElementType.NodalElement, Tank = (int)DomainElementType.Tank, Pathway = (int)DomainElementType.ThrustBlock, Conduit = (int)DomainElementType.Conduit, Pump = (int)DomainElementType.Pump, PumpStation = (int)DomainElementType.PumpStation, ControlValve = (int)DomainElementType.Valve, BackflowPreventer = (int)DomainElementType.BackflowPreventer, FlowControlValve = (int)DomainElementType.FCV, GeneralPurposeValve = (int)DomainElementType.GPV, PressureBreakerValve = (int)DomainElementType.PBV, PressureReducingValve = (int)DomainElementType.PRV, PressureSustainingValve = (int)DomainElementType.PSV, PumpControlValve = (int)DomainElementType.PCV, ThrottleControlValve = (int)DomainElementType.TCV, PowerGeneratingPump = (int)DomainElementType.PowerGeneratingPump, CheckValve = (int)DomainElementType.CheckValve, DiaphragmValve = (int)DomainElementType.DiaphragmValve, VariableSpeedPump = (int)DomainElementType.VariableSpeedPump,
+        // Other names the mapping part (173) uses.
+        None = All,
+        // Another name the mapping part's Support folder (173) uses.
+        Invalid = Unknown
     }
 }

@@ -15,6 +15,8 @@ namespace Syrofen.Support.Support
       Text = Key, kString = Key, Default = Key, Upper = Key, PlainText = Key, UseKey = Key, MustBeExact = Key,
 
       // Other names the callers use for the members above.
-      SameAsValue = Key, AsLocalizedTextKeyName = Key
+      SameAsValue = Key, AsLocalizedTextKeyName = Key, DisplayType = Key,
+      // Other names the mapping part (173) uses.
+      Literal = Key, AlreadyFormatted = Key
       }
    }

@@ -154,6 +154,19 @@ namespace Syrofen.Support.Support
 			return m_count;
 		}
 
+		/// <summary>
+		/// Adds count copies of item.
+		/// </summary>
+		public int AddRange(double item, int count)
+		{
+			if (m_count + count >= m_array.Length)
+				EnsureCapacity(m_count + count);
+			for (int i = 0; i < count; ++i)
+				m_array[m_count + i] = item;
+			m_count += count;
+			return m_count;
+		}
+
 		public double[] ToArray()
 		{
 			double[] array = new double[m_count];

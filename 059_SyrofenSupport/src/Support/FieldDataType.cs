@@ -54,7 +54,20 @@ namespace Syrofen.Support.Support
       Guid = 22, EnumerationType2 = 23,
 
       // A calculation options id, and the plain double and int-keyed choice that DomainMultipleElementsEditorModelBase tells apart from unitized doubles and enumerated fields; no stored field has these.
-      CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26, Long = LongText, GenericPoint = Geometry, Reference = Referenced, CollectionDomain = Collection, Date = DateTime, List = Enumerated, IntReference = 27, DoubleReference = 28
+      CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26, Long = LongText, GenericPoint = Geometry, Reference = Referenced, CollectionDomain = Collection, Date = DateTime, List = Enumerated, IntReference = 27, DoubleReference = 28,
+
+      // A collection of element id references, a type of its own; and more names for the types above.
+      ObjectIDReferenceCollection = 29, ObjectIDReference = Referenced, ObjectReference = OBJECT, Domain = Referenced, Standard = Real, Numeric = Real, Time = DateTime,
+      // Other names the mapping part (173) uses.
+      Single = Real, DataField = 60, EnumerationString = Enumerated, NonLocalizedString = Text, ReferenceEnumeration = Referenced, Object = Referenced, GraphicMapElementIDCollection = Collection, Feature = Geometry,
+      // Names the report sections (155) use: aliases, and the types that share a switch with Real or with another alias.
+      Memo = LongText, StringMultiLine = LongText, Logical = Boolean, Selection = Enumerated, Table = Collection, Hyperlink = Collection, ChoiceByObject = OBJECT, ComboBoxByObject = Enumerated, UnitizedDouble = 30, MultiValueUnitizedDouble = 31, Matrix = 32, DoublePair = 33, Clusterboxed = 34,
+      // Other names the mapping part (173) uses.
+      LimitedText = Text,
+      // Other names the mapping part's Support folder (173) uses; the numbered ones are types of their own that its switches tell apart.
+      NumericField = Real, NullableInteger = NullableInt, DateTimeISO8601UTC = DateTime, StaticList = Collection,
+      DomainDataSet = 70, Percentage = 71, SelectedItem = 72, Elevation = 73, Frequency = 74, StringCollection = 75, TrueFalse = 76, GenericInteger = 77,
+      RichString = 78, PowerUnitizedEnumerated = 79, MutableChoice = 80, TimeOfDay = 81, PowerUnitizedDouble = 82
       };
 
    }

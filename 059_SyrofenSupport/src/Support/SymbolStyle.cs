@@ -7,6 +7,10 @@ namespace Syrofen.Support.Support
       {
       None, 
       CAD, 
-      GIS
+      GIS,
+      // Other names the mapping part (173) uses.
+      Cad = CAD, Gis = GIS, Vector = GIS, Raster = CAD, MetricMapping = CAD, ImperialMapping = GIS,
+      // Display styles the mapping part's Support folder (173) gives an element type's symbology.
+      UseOriginal = 3, UseCurrent = 4, ColorWithText = 5, Fixed = 6
       }
    }

@@ -34,6 +34,8 @@ namespace Syrofen.Support.Units
       None = ElapsedTimeShort, t = ShortTime, T = LongTime, d = ShortDate, D = LongDate, g = ShortDateAndShortTime, G = ShortDateAndLongTime, f = LongDateAndShortTime, F = LongDateAndLongTime, s = SortableDateTime, u = UniversalSortableDateTime, M = 13, R = 14,
 
       // Other names the callers use for the members above.
-      ElapsedHours = ElapsedTimeShort, ElapsedDays = ElapsedTimeLong
+      ElapsedHours = ElapsedTimeShort, ElapsedDays = ElapsedTimeLong,
+      Date = ShortDate, Time = ElapsedTimeLong, TimeStandard = ShortTime, YearMonthDate = SortableDateTime, YearMonthDateTime = UniversalSortableDateTime,
+      CalendarMonthDayYear = LongDate, CalendarMonthDayYearTime = LongDateAndShortTime, CalendarMonthDayYearTimeMilli = LongDateAndLongTime
       }
    }

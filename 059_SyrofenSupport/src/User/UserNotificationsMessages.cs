@@ -88,7 +88,9 @@ namespace Syrofen.Support.User
 		CONNECTProjectAssociationAdv = 39,
 		UseGISIDControlCenter = 40,
 		UseDeletedGISIDTable = 41,
-        SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation
+        SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation,
+        // Other names the mapping part (173) uses.
+        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite
 	}
 	
 	

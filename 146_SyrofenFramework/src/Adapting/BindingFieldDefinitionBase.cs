@@ -59,6 +59,16 @@ namespace Syrofen.Framework.Adapting
 			get { return !ReadOnly; }
 		}
 
+		public void BeginEdit()
+		{
+			EditorModel.BeginEdit();
+		}
+
+		public void EndEdit()
+		{
+			EditorModel.EndEdit();
+		}
+
 		public bool IncludeFormLabelTerminator
 		{
 			get { return m_includeFormLabelTerminator; }

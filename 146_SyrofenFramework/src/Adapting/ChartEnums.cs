@@ -41,7 +41,7 @@ namespace Syrofen.Framework.Adapting
 		Auto,
 
 		// Other names the callers use for the members above.
-		Default = Line
+		Default = Line, Time_Series = Line, XY = Scatter
 	}
 	
 	/// <summary>
@@ -52,6 +52,8 @@ namespace Syrofen.Framework.Adapting
 	{
 		Argb,
 		KnownColor,
-		DrawingColor, Value = Argb, Known = KnownColor, ARGB = Argb, None
+		DrawingColor, Value = Argb, Known = KnownColor, ARGB = Argb, None,
+		// Other names the mapping part (173) uses.
+		Color = Argb, ColorAndName = KnownColor
 	}
 }

@@ -7,6 +7,8 @@ namespace Syrofen.Framework.Adapting
 		/// </summary>
 		IdLabel = 0,
 		IdOnly = 1,
-		LabelOnly = 2
+		LabelOnly = 2,
+		// Other names the mapping part (173) uses.
+		ID_Label = IdLabel, ID_Only = IdOnly, Label_Only = LabelOnly
 	}
 }

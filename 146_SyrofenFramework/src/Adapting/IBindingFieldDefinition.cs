@@ -25,7 +25,11 @@ namespace Syrofen.Framework.Adapting
 		bool ReadOnly
 		{
 			get;
+			set;
 		}
+		// Begin and end an edit of the value through the field's editor model.
+		void BeginEdit();
+		void EndEdit();
 		string Validate(object aobject);
 	}
 }

@@ -10,6 +10,8 @@ namespace Syrofen.Framework.Adapting
         CheckChanged = 0x01,
         ImageChanged = 0x02,
         LabelChanged = 0x04,
-        FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged
+        FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged,
+        // Other names the mapping part (173) uses.
+        RowImage = ImageChanged, Text = LabelChanged
     }
 }

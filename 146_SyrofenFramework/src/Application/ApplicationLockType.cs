@@ -10,6 +10,8 @@ namespace Syrofen.Framework.Application
 		DrawingSelection,
 		FileOperations,
 		ComputeModel,
-        Skeletonize
+        Skeletonize,
+        // Other names the mapping part (173) uses.
+        ModelingInternalLock = ComputeModel
 	}
 }

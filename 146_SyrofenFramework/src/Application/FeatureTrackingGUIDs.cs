@@ -1671,5 +1671,10 @@ namespace Syrofen.Framework.Application
         /// Counterpart of the assigned status entry; the field name is kept as written.
         /// </summary>
         public static Guid DMA_SetPIpeDMAStatusBoundaryCandidate = new Guid("CBB911A5-2415-40A4-813C-3EBEE5DAB88B");
+        // The element symbology commands of the mapping part (173).
+        public static Guid ElementSymbologyZoomToLayer = new Guid("969d1cf7-1b71-4adb-9e06-4ffb1d97426d");
+        public static Guid ElementSymbologySelectAll = new Guid("36e21a94-4bd4-477a-8b31-3f8fee6a2c64");
+        public static Guid ElementSymbologySelectByAttribute = new Guid("71517bce-08de-4410-85cc-1f06f6dc5a97");
+        public static Guid ElementSymbologyOpenFlexTable = new Guid("c3561321-b697-42d4-8f12-744e65d08351");
     }
 }

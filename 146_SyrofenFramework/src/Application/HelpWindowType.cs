@@ -6,6 +6,8 @@ namespace Syrofen.Framework.Application
     public enum HelpWindowType
     {
         TriPane,
-        TopicOnly
+        TopicOnly, Browser,
+        // Other names the mapping part (173) uses.
+        Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane
     }
 }

@@ -25,6 +25,9 @@ namespace Syrofen.Framework.Application
 		{
 			get {return m_iproject;}
 		}
+
+		// Whatever the sender of the event passes on with the project; null when it has nothing.
+		public object ExtraProperty { get; set; }
 	}
 
 	/// <summary>

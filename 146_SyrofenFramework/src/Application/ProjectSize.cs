@@ -36,6 +36,6 @@ namespace Syrofen.Framework.Application
         Huge = 5,
 
         // Another name a caller uses for the member above.
-        ExtraLarge = Huge, V500 = Small,
+        ExtraLarge = Huge, V500 = Small, UserDataExtensions = 6,
     }
 }

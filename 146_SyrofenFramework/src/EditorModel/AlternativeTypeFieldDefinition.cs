@@ -59,7 +59,11 @@ namespace Syrofen.Framework.EditorModel
 		public bool ReadOnly
 		{
 			get { return true;}
+			set {}
 		}
+
+		public void BeginEdit() {}
+		public void EndEdit() {}
 
 		public string Validate(object aobject)
 		{

@@ -22,7 +22,7 @@ namespace Syrofen.Framework.Manager
       return Count-1;
     }
 
-    public virtual object Add(object[] aarrayArgs)
+    public virtual object Add(params object[] aarrayArgs)
     {
       object obj=NewElement(aarrayArgs);
       ListManager.Add(obj);

@@ -7,6 +7,10 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         Folder,
-        Workspace, Model, TopLevelFolder
+        Workspace, Model, TopLevelFolder,
+        // Other names the mapping part (173) uses.
+        Element = Workspace,
+        // Other names the mapping part (173) uses.
+        WorkspaceNode = Workspace, WorkspaceFolderNode = Folder
     };
 }

@@ -7,6 +7,10 @@ namespace Syrofen.Framework.Manager
     {
         Shared = 1,
         Project = 2,
-        FactoryDefined = 3
+        FactoryDefined = 3,
+        // Other names the mapping part (173) uses.
+        Predefined = FactoryDefined, PendingInventory = 4,
+        // Other names the mapping part's Support folder (173) uses.
+        ProjectWorkspace = Project, SharedWorkspace = Shared, PredefinedWorkspace = FactoryDefined
     }
 }

@@ -6,6 +6,10 @@ namespace Syrofen.Framework.Manager
     public enum WorkspaceType
     {
         Workspace,
-        Folder
+        Folder,
+        // Other names the mapping part (173) uses.
+        View = Workspace,
+        // Other names the mapping part's Support folder (173) uses: a workspace, and the folder that holds no tooltips of its own.
+        BaseWorkspace = Workspace, Global = Folder
     };
 }

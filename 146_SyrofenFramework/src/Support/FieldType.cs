@@ -36,6 +36,13 @@ namespace Syrofen.Framework.Support
         /// <summary>
         /// From an analysis system element.
         /// </summary>
-        Support
+        Support,
+
+        /// <summary>
+        /// The free-form text pseudo-field of an annotation.
+        /// </summary>
+        FreeFormText,
+        // Other names the mapping part (173) uses.
+        Generic = Unassigned, Hydraulic = Modeling
     }
 }

@@ -634,6 +634,8 @@ namespace Syrofen.Framework.Support
     {
         event ReportProgressUpdatedDelegate ReportProgressUpdated;
 
+        string Label { get; set; }
+
         int ScenarioId
         {
             get;
@@ -926,7 +928,11 @@ namespace Syrofen.Framework.Support
         All = 4,
 
         // Read when a file names no platform.
-        Unknown = -1
+        Unknown = -1,
+        // Other names the mapping part (173) uses.
+        StandAloneMap = StandAlone, Standalone = StandAlone, ESRI = ArcGIS, MicroStation = Microstation, MicroStation3D = Microstation, MicroStation3DMap = Microstation, Web = 5, AutoCADObserver = 6,
+        // Other names the mapping part (173) uses.
+        MicrostationNonInteractive = 7, ArcMap = ArcGIS
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -942,7 +948,7 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Standard = 0,
         Table = 1,
-        Graph = 2
+        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5
     }
 
     public delegate void RowCommandDelegate(int ai);
@@ -974,7 +980,9 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25
+        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
+        // Other names the mapping part (173) uses.
+        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1139,7 +1147,15 @@ namespace Syrofen.Framework.Support
         /// The next formatter added would take 131; reusing or renumbering a value changes what any
         /// stored number resolves to.
         /// </summary>
-        MapCoordinate = 130, AbbreviatedAngleNoUnit = 131, AlphaNumeric26Char = 132, AreaLargeThreeDecimal = 133, AreaThreeDecimalDigits = 134, Area_Thousandths = 135, Bearing2 = 136, ConfigurationDefinedPrecision = 137, CoordinateLength = 138, Decimal = 139, DeltaDepthThreeDecimalDigits = 140, DeltaZThreeDecimalDigits = 141, DepthLargeThreeDecimal = 142, DepthNoLimitTwoDecimal = 143, DepthThreeDecimalDigits = 144, DistanceLarge = 145, Double = 146, Double4Decimal = 147, DoubleScientific = 148, Efficiency = 149, ElevationOrRoughnessCoefficient = 150, ElevationThreeDecimalDigits = 151, FiveDecimalGeneral = 152, FlowRateGeneral = 153, FlowRatioThreeDecimalDigits = 154, FourDecimalPlaces = 155, FrictionSlopeThreeDecimalDigits = 156, GeneralConstantSpecialReal = 157, GenericDecimal0 = 158, GenericDecimal2 = 159, GenericDecimal3 = 160, Hydraulic_Area = 161, IntegerPercent = 162, KinematicViscosityNoUnits = 163, Length2 = 164, LengthLargeThreeDecimal = 165, Length_Thousandths = 166, Level = 167, LinearSlope = 168, LocalDepression = 169, ModelLength = 170, ModelLengthSpecialReal = 171, ModelVelocity = 172, NormalFlowThreeDecimalDigits = 173, OneThroughTen = 174, PercentThreeDecimalGeneral = 175, Percentage = 176, Precision2DecimalPlaces = 177, Roughness = 178, Roughness1 = 179, RoughnessCoefficient = 180, RoughnessCoefficientThreeDecimalDigits = 181, RoughnessHeight = 182, RoughnessHeight1 = 183, RoughnessHeightThreeDecimalDigits = 184, SigFigs4 = 185, SpecificEnergy = 186, ThreeDecimalPlaces = 187, ThreeDecimalPlacesPositiveOnly = 188, ThreeDecimalPlacesRelativeRoughness = 189, ThreeDecimalPlacesSideSlope = 190, ThreeSigDigits = 191, ThreeSigDigitsPositiveOnly = 192, UnitlessPercent = 193, VelocityNoLimitThreeDecimal = 194, VelocityThreeDecimalDigits = 195, WaterDepthThreeDecimalDigits = 196, WeirCoefficientUSThreeDecimalDigits = 197, WeirDischargeCoefficient = 198, WidthLargeThreeDecimal = 199, ZeroThroughOne = 200, KuttersFriction = 201, ManningsFriction = 202, HazenWilliamsFriction = 203, DarcyWeisbachRoughness = 204, MaterialYoungsModulus = 205, PoissonRatio = 206, Unitless = 207
+        MapCoordinate = 130, AbbreviatedAngleNoUnit = 131, AlphaNumeric26Char = 132, AreaLargeThreeDecimal = 133, AreaThreeDecimalDigits = 134, Area_Thousandths = 135, Bearing2 = 136, ConfigurationDefinedPrecision = 137, CoordinateLength = 138, Decimal = 139, DeltaDepthThreeDecimalDigits = 140, DeltaZThreeDecimalDigits = 141, DepthLargeThreeDecimal = 142, DepthNoLimitTwoDecimal = 143, DepthThreeDecimalDigits = 144, DistanceLarge = 145, Double = 146, Double4Decimal = 147, DoubleScientific = 148, Efficiency = 149, ElevationOrRoughnessCoefficient = 150, ElevationThreeDecimalDigits = 151, FiveDecimalGeneral = 152, FlowRateGeneral = 153, FlowRatioThreeDecimalDigits = 154, FourDecimalPlaces = 155, FrictionSlopeThreeDecimalDigits = 156, GeneralConstantSpecialReal = 157, GenericDecimal0 = 158, GenericDecimal2 = 159, GenericDecimal3 = 160, Hydraulic_Area = 161, IntegerPercent = 162, KinematicViscosityNoUnits = 163, Length2 = 164, LengthLargeThreeDecimal = 165, Length_Thousandths = 166, Level = 167, LinearSlope = 168, LocalDepression = 169, ModelLength = 170, ModelLengthSpecialReal = 171, ModelVelocity = 172, NormalFlowThreeDecimalDigits = 173, OneThroughTen = 174, PercentThreeDecimalGeneral = 175, Percentage = 176, Precision2DecimalPlaces = 177, Roughness = 178, Roughness1 = 179, RoughnessCoefficient = 180, RoughnessCoefficientThreeDecimalDigits = 181, RoughnessHeight = 182, RoughnessHeight1 = 183, RoughnessHeightThreeDecimalDigits = 184, SigFigs4 = 185, SpecificEnergy = 186, ThreeDecimalPlaces = 187, ThreeDecimalPlacesPositiveOnly = 188, ThreeDecimalPlacesRelativeRoughness = 189, ThreeDecimalPlacesSideSlope = 190, ThreeSigDigits = 191, ThreeSigDigitsPositiveOnly = 192, UnitlessPercent = 193, VelocityNoLimitThreeDecimal = 194, VelocityThreeDecimalDigits = 195, WaterDepthThreeDecimalDigits = 196, WeirCoefficientUSThreeDecimalDigits = 197, WeirDischargeCoefficient = 198, WidthLargeThreeDecimal = 199, ZeroThroughOne = 200, KuttersFriction = 201, ManningsFriction = 202, HazenWilliamsFriction = 203, DarcyWeisbachRoughness = 204, MaterialYoungsModulus = 205, PoissonRatio = 206, Unitless = 207, General = 208,
+        InputTimePeriod = 209, GeneralNumbers = 210, BasicInt = 211, Time = 212,
+        // Other names the mapping part (173) uses.
+        GenericNumber = Number, DateTimeStamp = 213,
+        // The elapsed time of a result time step (155's FlexTable reports).
+        ElapsedTime = Time,
+        // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
+        // the post-calculation processor's pipe upstream depth.
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
@@ -1164,7 +1180,9 @@ namespace Syrofen.Framework.Support
         /// Synchronized, not Independent.
         /// </summary>
         Synchronized = 0,
-        Independent = 1
+        Independent = 1,
+        // Other names the mapping part (173) uses.
+        Single = Synchronized, Multi = Independent, NoFileViews = Synchronized, AlwaysUseDefault = Synchronized
     }
 }
 

@@ -18,6 +18,8 @@ namespace Syrofen.Framework.Support
             get { return string.Empty; }
         }
 
+        public string Label { get; set; } = string.Empty;
+
         public int ScenarioId
         {
             get { return -1; }

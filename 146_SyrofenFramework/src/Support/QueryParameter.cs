@@ -5,7 +5,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Framework.Support
 {
-    public class QueryParameter : IQueryParameter
+    public class QueryParameter : IQueryParameter, IStorageAtom
     {
         #region Instance Variables
 

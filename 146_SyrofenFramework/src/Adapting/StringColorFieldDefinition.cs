@@ -1,0 +1,14 @@
+using Syrofen.Support.Support;
+
+namespace Syrofen.Framework.Adapting
+{
+    /// <summary>
+    /// Field definition of a colour value that tables show and edit with a colour picker.
+    /// </summary>
+    public class StringColorFieldDefinition : FieldDefinition, IStringColorFieldDefinition
+    {
+        public StringColorFieldDefinition(IElementEditorModel aeditormodel, IField afield, string aname)
+            : base(aeditormodel, afield, aname)
+        { }
+    }
+}

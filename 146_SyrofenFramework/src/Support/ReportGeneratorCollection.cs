@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Syrofen.Framework.Support
+{
+    /// <summary>
+    /// The report generators that make up one report, in the order they are printed. Label names
+    /// the whole report when it combines more than one generator.
+    /// </summary>
+    public class ReportGeneratorCollection : Collection<IReportGenerator>
+    {
+        private string m_stringLabel = string.Empty;
+
+        public ReportGeneratorCollection()
+        {
+        }
+
+        public ReportGeneratorCollection(int capacity)
+            : base(new List<IReportGenerator>(capacity))
+        {
+        }
+
+        public string Label
+        {
+            get { return m_stringLabel; }
+            set { m_stringLabel = value; }
+        }
+    }
+}
