@@ -41,7 +41,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 		protected override void InitializeFieldDefinitions()
 		{
 			// Curve number
-			IEditField editfield = EngineeringLibrary.EngineeringLibraryField("HmiCnLibrarySoilTypeValue");
+			IEditField editfield = (IEditField)EngineeringLibrary.EngineeringLibraryField("HmiCnLibrarySoilTypeValue");
 			FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, editfield, editfield.Name, editfield.DefaultValue, NumericPresentationManager["coefficient"]));
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler((sender, e) => ((IEngineeringLibrary)Manager).Commit());
 

@@ -3,7 +3,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Interfaces;
 
 namespace Syrofen.Framework.Windows.Forms.Adapting
 {

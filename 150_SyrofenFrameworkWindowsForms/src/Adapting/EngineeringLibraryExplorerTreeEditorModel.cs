@@ -9,7 +9,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.ModelingElementInterfaces;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
@@ -934,7 +933,6 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 case FieldDataType.Long: return string.Empty;
                 case FieldDataType.String: return string.Empty;
                 case FieldDataType.GenericPoint: return new GenericPoint(10, 10);
-                case FieldDataType.Integer: return 1;
                 case FieldDataType.Collection: return InMemoryCollectionFieldListManagerBase.NullCollectionFieldListManager;
                 case FieldDataType.Reference: return 1;
                 default: throw new Exception("Unsupport attribute data type, " + attribute.FieldDataType);

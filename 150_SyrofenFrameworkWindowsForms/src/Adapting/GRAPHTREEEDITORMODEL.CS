@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Conversion;
 using Syrofen.Framework.Windows.Forms.Components;
 
 
@@ -30,6 +29,12 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 		private TableEditorSortContext[] tableEditorSortContext; // user set sort 
         private int m_position;
         private IProjectEventChannel m_ProjectEventChannel = null;
+
+        /// <summary>
+        /// The project whose graphs the tree shows; edits mark it dirty. The owner sets it when
+        /// it builds the tree, and the project events keep it current.
+        /// </summary>
+        public ProjectBase CurrentProject { get; set; }
 
         #endregion
 
@@ -105,10 +110,10 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                     SelectedNodeModel = nodeModel;
                 }
 
-                if (!TestUnitPermission.IsTestUnitRunning() && m_ProjectEventChannel != null)
+                if (!TestUnitPermission.IsTestUnitRunning() && CurrentProject != null)
                 {
-                    m_ProjectEventChannel.CurrentProject.MakeDirty();
-                    m_boolIsDirty = m_ProjectEventChannel.CurrentProject.IsDirty;
+                    CurrentProject.MakeDirty();
+                    m_boolIsDirty = CurrentProject.IsDirty;
                 }
 			}
 			catch(Exception exception)
@@ -334,10 +339,10 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 SelectedNodeModel = nodeModel;
             }
 
-            if (!TestUnitPermission.IsTestUnitRunning() && m_ProjectEventChannel != null)
+            if (!TestUnitPermission.IsTestUnitRunning() && CurrentProject != null)
             {
-                m_ProjectEventChannel.CurrentProject.MakeDirty();
-                m_boolIsDirty = m_ProjectEventChannel.CurrentProject.IsDirty;
+                CurrentProject.MakeDirty();
+                m_boolIsDirty = CurrentProject.IsDirty;
             }
 
 
@@ -377,10 +382,10 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
 				DeleteGraphViews((GraphTreeNodeModelBase)anodeModel, GraphElementManager);
 
-                if (!TestUnitPermission.IsTestUnitRunning() && m_ProjectEventChannel != null)
+                if (!TestUnitPermission.IsTestUnitRunning() && CurrentProject != null)
                 {
-                    m_ProjectEventChannel.CurrentProject.MakeDirty();
-                    m_boolIsDirty = m_ProjectEventChannel.CurrentProject.IsDirty;
+                    CurrentProject.MakeDirty();
+                    m_boolIsDirty = CurrentProject.IsDirty;
                 }
 				return true;
 			}
@@ -396,10 +401,10 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 		{
 			((GraphTreeNodeModelBase) anodeModel).Label = alabel;
             
-			if (!TestUnitPermission.IsTestUnitRunning() && m_ProjectEventChannel != null)
+			if (!TestUnitPermission.IsTestUnitRunning() && CurrentProject != null)
             {
-                m_ProjectEventChannel.CurrentProject.MakeDirty();
-                m_boolIsDirty = m_ProjectEventChannel.CurrentProject.IsDirty;
+                CurrentProject.MakeDirty();
+                m_boolIsDirty = CurrentProject.IsDirty;
             }
 
             return true;
@@ -560,7 +565,8 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                     return;
                 }
 
-                GraphElementManager = e.Project.GraphElementManager;
+                CurrentProject = e.Project as ProjectBase;
+                GraphElementManager = ((ProjectBase)e.Project).GraphElementManager;
                 ReinitializeManager();
 
                 GraphElementManager.ReadDefaultSettings(e.Project.ProjectManager.ApplicationModel.Description);
@@ -582,7 +588,8 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
             if (e.Project != null)
             {
-                GraphElementManager = e.Project.GraphElementManager;
+                CurrentProject = e.Project as ProjectBase;
+                GraphElementManager = ((ProjectBase)e.Project).GraphElementManager;
                 ReinitializeManager();
 
                 GraphElementManager.ReadDefaultSettings(e.Project.ProjectManager.ApplicationModel.Description);
@@ -604,6 +611,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                         return;
                     }
 
+                    CurrentProject = null;
                     GraphElementManager = new GraphElementManager(0, null, null);
 
                     GraphTreeNodeModelBase.IsOpen = false;

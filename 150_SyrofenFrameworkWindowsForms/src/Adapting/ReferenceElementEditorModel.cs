@@ -1,3 +1,4 @@
+using Syrofen.Framework.Dialogs;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graph.Model;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 
 namespace Syrofen.Framework.Windows.Forms.Adapting

@@ -7,14 +7,12 @@ namespace Syrofen.Framework.Windows.Forms.Application
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.EditorModel;
-	using Syrofen.Framework.ModelingObjects;
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.Adapting;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.User;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Utilities;
 
 	/// <summary>
 	/// Holds the settings for the flex table manager panel and creates its tree, form and

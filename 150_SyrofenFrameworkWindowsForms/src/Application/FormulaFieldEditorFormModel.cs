@@ -6,7 +6,6 @@ using Syrofen.Domain.ModelingObjects;
 using static Syrofen.Domain.ModelingObjects.ECEObjectsLibrary;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Domain;
 using Syrofen.Framework.Windows.Forms.Library;

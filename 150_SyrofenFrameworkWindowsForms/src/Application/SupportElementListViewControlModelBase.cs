@@ -80,7 +80,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		{
 		}
 
-		public virtual bool Validate(int position, object ownerWindow, bool isComputing, params object[] args)
+		public virtual bool Validate(int position, object ownerWindow, bool isComputing = false, params object[] args)
 		{
 			return true;
 		}

@@ -8,7 +8,6 @@ using System.Resources;
 using System.Globalization;
 using System.Reflection;
 
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -21,8 +20,6 @@ using Syrofen.Support.Support;
 using ParentFormModel = Syrofen.Framework.Application.SyrofenParentFormModel;
 using Syrofen.Support;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Properties;
-using Syrofen.Support.CustomException;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.ProjectWiseFacade;

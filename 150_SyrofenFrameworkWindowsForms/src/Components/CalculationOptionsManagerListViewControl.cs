@@ -10,10 +10,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 	using Syrofen.Support.Support;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.Support;
-	using Syrofen.Framework.Authentication;
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.EditorModel;
-	using Syrofen.Framework.Windows.Forms.DisplayModel;
 
 
 

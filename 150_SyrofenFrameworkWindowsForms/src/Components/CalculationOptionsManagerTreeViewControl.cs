@@ -359,7 +359,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
                     break;
                 case "Help":
-                    Framework.Windows.Forms.Support.HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 9007);
+                    HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 9007);
                     break;
                 default: break;
             }

@@ -62,7 +62,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 IChoiceFieldDefinition choiceFieldDefinition = elementEditorModelPropertyDescriptor.FieldDefinition as IChoiceFieldDefinition;
                 // Falls back to AsChoiceFieldDefinition when the field definition does not
                 // implement IChoiceFieldDefinition itself.
-                if(choiceFieldDefinition == null) choiceFieldDefinition = elementEditorModelPropertyDescriptor.FieldDefinition.AsChoiceFieldDefinition();
+                if(choiceFieldDefinition == null) choiceFieldDefinition = ((IFieldDefinitionEx)elementEditorModelPropertyDescriptor.FieldDefinition).AsChoiceFieldDefinition();
                 return ElementEditorModelHelper.GetStringForValue(value, choiceFieldDefinition);
             }
 
@@ -89,10 +89,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             if (context.PropertyDescriptor is ElementEditorModelPropertyDescriptor) 
             {
                 IChoiceFieldDefinition fieldDefinition = (context.PropertyDescriptor as ElementEditorModelPropertyDescriptor).FieldDefinition as IChoiceFieldDefinition;
-                if (fieldDefinition == null) fieldDefinition = (context.PropertyDescriptor as ElementEditorModelPropertyDescriptor).FieldDefinition.AsChoiceFieldDefinition();
+                if (fieldDefinition == null) fieldDefinition = ((IFieldDefinitionEx)(context.PropertyDescriptor as ElementEditorModelPropertyDescriptor).FieldDefinition).AsChoiceFieldDefinition();
                 // The current value is read from the binding view of the same field definition,
                 // not from the context instance.
-                value = (context.PropertyDescriptor as ElementEditorModelPropertyDescriptor).FieldDefinition.AsBindingFieldDefinition().Value;
+                value = ((IBindingFieldDefinition)(context.PropertyDescriptor as ElementEditorModelPropertyDescriptor).FieldDefinition).Value;
                 
                 IList choices = fieldDefinition.Choices;
                 IList choicesStringForDisplayList = new ArrayList(choices.Count);

@@ -6,11 +6,11 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Documents;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Components
 {
+	using Support = Syrofen.Support.Support;
     /// <summary>
     /// A toolbar for editing a data collection.
     /// It updates its buttons when the position in the collection changes.</summary>

@@ -1,4 +1,5 @@
 namespace Syrofen.Framework.Windows.Forms.Components {
+	using Support = Syrofen.Support.Support;
 	using System;
 	using System.Collections.Generic;
 
@@ -6,7 +7,6 @@ namespace Syrofen.Framework.Windows.Forms.Components {
 	using System.Drawing;
 	using System.Windows.Forms;
 	using Syrofen.Framework.Adapting;
-	using Syrofen.Framework.Windows.Design;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
 

@@ -13,6 +13,7 @@ using Syrofen.Support.Library;
 
 namespace Syrofen.Framework.Windows.Forms.Components
 {
+	using Application = System.Windows.Forms.Application;
 	#region ElementEditorModelPropertyDescriptor
 
 	/// <summary>

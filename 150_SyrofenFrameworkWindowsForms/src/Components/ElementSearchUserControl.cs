@@ -10,11 +10,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
-using Syrofen.Framework.Committing;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Diagnostics;
-using Syrofen.Framework.Committing.UnconventionalRules;
-using Syrofen.Framework.Security;
 using Syrofen.Framework.Windows.Forms.Forms;
 
 

@@ -4,8 +4,6 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
     using System;
     using Syrofen.Framework.Application;
-    using Syrofen.Framework.Manager.FieldMetadata;
-    using Syrofen.Support.Extensions;
 
     #endregion
 
@@ -506,7 +504,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // Duplicate labels need no extra handling because the first hit returns.
             for (int i = 0; i < m_tableEditorModel.ColumnDefinitionsUnfiltered.Count; i++)
             {
-                if (((Adapting.ColumnDefinition)m_tableEditorModel.ColumnDefinitionsUnfiltered[i]).Label == fieldName)
+                if (((Syrofen.Framework.Adapting.ColumnDefinition)m_tableEditorModel.ColumnDefinitionsUnfiltered[i]).Label == fieldName)
                 {
                     return true;
                 }

@@ -139,10 +139,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
       e.ContextMenu.MenuItems.Clear();
     }
 
-    Syrofen.Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel FlexTableEditGroupUserControlModel
+    Syrofen.Framework.Application.FlexTableEditGroupUserControlModel FlexTableEditGroupUserControlModel
     {
       // The cast throws if UserControlModel is set to any other model type.
-      get { return (Syrofen.Framework.Windows.Forms.Application.FlexTableEditGroupUserControlModel)UserControlModel; }
+      get { return (Syrofen.Framework.Application.FlexTableEditGroupUserControlModel)UserControlModel; }
     }
 
 

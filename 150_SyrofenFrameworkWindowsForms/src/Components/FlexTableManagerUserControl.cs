@@ -14,16 +14,15 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Interface;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.UnitSensitive;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Framework.Windows.Forms.Components
 {
+	using FlexTableManagerUserControlModel = Syrofen.Framework.Windows.Forms.Application.FlexTableManagerUserControlModel;
 	/// <summary>
 	/// Summary description for FlexTableManagerUserControl.
 	/// </summary>
@@ -240,7 +239,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FlexTableManagerUserControl));
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
-            this.treeViewControl = new Syrofen.Framework.Windows.Forms.Support.TreeViewControlEx();
+            this.treeViewControl = new Syrofen.Framework.Windows.Forms.Components.TreeViewControlEx();
             this.toolStripFlexTables = new Syrofen.Framework.Windows.Forms.Components.ToolStripEx();
             this.toolStripSplitButtonNew = new System.Windows.Forms.ToolStripSplitButton();
             this.toolStripButtonDelete = new System.Windows.Forms.ToolStripButton();
@@ -272,7 +271,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             this.helpProviderSyrofenForm.SetShowHelp(this.treeViewControl, ((bool)(resources.GetObject("treeViewControl.ShowHelp"))));
             this.treeViewControl.TreeModel = null;
             this.treeViewControl.TreeViewImageList = null;
-            this.treeViewControl.TreeNodeMenuRequested += new Syrofen.Framework.Windows.Forms.Support.TreeNodeMenuRequestedHandler(this.treeViewControl_TreeNodeMenuRequested);
+            this.treeViewControl.TreeNodeMenuRequested += new Syrofen.Framework.Windows.Forms.Components.TreeNodeMenuRequestedHandler(this.treeViewControl_TreeNodeMenuRequested);
             this.treeViewControl.TreeNodeRemoved += new Syrofen.Framework.Adapting.TreeNodeRemovedEventHandler(this.treeViewControl_TreeNodeRemoved);
             this.treeViewControl.TreeNodeChanged += new Syrofen.Framework.Adapting.TreeNodeChangedEventHandler(this.treeViewControl_TreeNodeChanged);
             this.treeViewControl.ConfirmDeleteRequested += new System.ComponentModel.CancelEventHandler(this.treeViewControl_ConfirmDeleteRequested);
@@ -1225,7 +1224,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				{
 					for( int i = 0 ; i < tableEditorModel.ColumnDefinitions.Count ; i++ )
 					{
-						tableEditorModel.ColumnDefinitions[ i ].FieldDefinition.ReadOnly = true;
+						( ( Syrofen.Framework.Adapting.FieldDefinitionBase ) ( ( Syrofen.Framework.Adapting.ColumnDefinition ) tableEditorModel.ColumnDefinitions[ i ] ).FieldDefinition ).ReadOnly = true;
 					}
 				}
 

@@ -22,28 +22,28 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		protected Syrofen.Framework.Application.GlobalUserOptionsUserControlModel m_GlobalOptionsUserControlModel;
 		private Syrofen.Framework.Application.GraphicalDomainGlobalUserOptionsEditorModel m_GlobalOptionsEditorModel;
 
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcBackupLevels;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlReadOnlyFore;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlReadOnlyBack;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcAutoRefresh;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcSelectPolygonsByEdge;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcDisplayInactiveTopology;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlInactiveTopologyLine;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcStickyToolPalette;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcDrawingObjectSelectionHandleSize;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlDrawingObjectSelection;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlWindowFore;
-		protected Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl colorPickerControlWindowBack;
-        protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcShowStatusPane;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcRecentFilesVisible;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcRecentFilesMax;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcBackupLevels;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlReadOnlyFore;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlReadOnlyBack;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcAutoRefresh;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcSelectPolygonsByEdge;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcDisplayInactiveTopology;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlInactiveTopologyLine;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcStickyToolPalette;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcDrawingObjectSelectionHandleSize;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlDrawingObjectSelection;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlWindowFore;
+		protected Syrofen.Framework.Windows.Forms.Components.ColorPickerControl colorPickerControlWindowBack;
+        protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcShowStatusPane;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcRecentFilesVisible;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcRecentFilesMax;
 		protected System.Windows.Forms.GroupBox groupBoxWindowColor;
 		protected System.Windows.Forms.GroupBox groupBoxLayout;
 		protected System.Windows.Forms.GroupBox groupBoxGeneral;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fieldDefinitionControlWelcomeDialog;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcOpensBetweenCompactPrompt;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcOpensBetweenCompactPromptEnabled;
-		protected Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl fdcZoomExtentsOnOpen;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlWelcomeDialog;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcOpensBetweenCompactPrompt;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcOpensBetweenCompactPromptEnabled;
+		protected Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fdcZoomExtentsOnOpen;
 		private System.Windows.Forms.Button buttonViewStoredResponses;
 		protected FieldDefinitionControl fieldDefinitionControlDefaultStyle;
 		protected FieldDefinitionControl fdcDrawingObjectSelectionSizeMultiplier;
@@ -147,13 +147,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				// other product it is hidden and stays unbound.
 				switch((HmiProductBeta)UserControlModel.ApplicationDescription.HmiProduct)
 				{
-					case HmiProductBeta.LandaVio:
-                    case HmiProductBeta.UCMDirect:
                     case HmiProductBeta.SewerCad:
-					case HmiProductBeta.WaterCad:
                     case HmiProductBeta.StormCad:
-					case HmiProductBeta.DwfcDistribution:
-					case HmiProductBeta.DwfcCollection:
 
 						fdcSelectPolygonsByEdge.Visible = true;
 						fdcSelectPolygonsByEdge.FieldDefinition = m_GlobalOptionsEditorModel.BindingFieldDefinitionNamed("SelectPolygonsByEdge");
@@ -184,10 +179,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			// outside this check would dereference null.
 			if(!m_GlobalOptionsUserControlModel.IsAutoCADObserving)
 			{
-				fdcRecentFilesVisible.FieldDefinition.ValueSet += RecentFilesVisible_ValueSet;
+				((FieldDefinitionBase)fdcRecentFilesVisible.FieldDefinition).ValueSet += RecentFilesVisible_ValueSet;
 			}
 
-			fdcOpensBetweenCompactPromptEnabled.FieldDefinition.ValueSet += OpensBetweenCompactPromptEnabled_ValueSet;
+			((FieldDefinitionBase)fdcOpensBetweenCompactPromptEnabled.FieldDefinition).ValueSet += OpensBetweenCompactPromptEnabled_ValueSet;
 		}
 		
 		protected override void DisposeEvents()
@@ -197,13 +192,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			// The model is null if the control is disposed without ever being loaded.
 			if(m_GlobalOptionsUserControlModel != null && !m_GlobalOptionsUserControlModel.IsAutoCADObserving)
 			{
-				fdcRecentFilesVisible.FieldDefinition.ValueSet -= RecentFilesVisible_ValueSet;
+				((FieldDefinitionBase)fdcRecentFilesVisible.FieldDefinition).ValueSet -= RecentFilesVisible_ValueSet;
 			}
 
 			// Null when the control was never loaded, so there is nothing to unsubscribe.
 			if(fdcOpensBetweenCompactPromptEnabled.FieldDefinition != null)
 			{
-				fdcOpensBetweenCompactPromptEnabled.FieldDefinition.ValueSet -= OpensBetweenCompactPromptEnabled_ValueSet;
+				((FieldDefinitionBase)fdcOpensBetweenCompactPromptEnabled.FieldDefinition).ValueSet -= OpensBetweenCompactPromptEnabled_ValueSet;
 			}
 		}
 		
@@ -254,32 +249,32 @@ namespace Syrofen.Framework.Windows.Forms.Components
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GlobalUserOptionsUserControl));
-            this.fdcBackupLevels = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcAutoRefresh = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcSelectPolygonsByEdge = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.colorPickerControlReadOnlyFore = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.colorPickerControlReadOnlyBack = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.fdcDisplayInactiveTopology = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.colorPickerControlInactiveTopologyLine = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.fdcStickyToolPalette = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcDrawingObjectSelectionHandleSize = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.colorPickerControlDrawingObjectSelection = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.colorPickerControlWindowFore = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.colorPickerControlWindowBack = new Syrofen.Framework.Windows.Forms.Forms.ColorPickerControl();
-            this.fdcShowStatusPane = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcRecentFilesVisible = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcRecentFilesMax = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
+            this.fdcBackupLevels = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcAutoRefresh = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcSelectPolygonsByEdge = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.colorPickerControlReadOnlyFore = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.colorPickerControlReadOnlyBack = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.fdcDisplayInactiveTopology = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.colorPickerControlInactiveTopologyLine = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.fdcStickyToolPalette = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcDrawingObjectSelectionHandleSize = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.colorPickerControlDrawingObjectSelection = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.colorPickerControlWindowFore = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.colorPickerControlWindowBack = new Syrofen.Framework.Windows.Forms.Components.ColorPickerControl();
+            this.fdcShowStatusPane = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcRecentFilesVisible = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcRecentFilesMax = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
             this.groupBoxWindowColor = new System.Windows.Forms.GroupBox();
             this.groupBoxLayout = new System.Windows.Forms.GroupBox();
-            this.fdcDrawingObjectSelectionSizeMultiplier = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fieldDefinitionControlDefaultStyle = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
+            this.fdcDrawingObjectSelectionSizeMultiplier = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fieldDefinitionControlDefaultStyle = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
             this.groupBoxGeneral = new System.Windows.Forms.GroupBox();
-            this.fieldDefinitionControlAllowPartialRedraw = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcOpensBetweenCompactPrompt = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
+            this.fieldDefinitionControlAllowPartialRedraw = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcOpensBetweenCompactPrompt = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
             this.buttonViewStoredResponses = new System.Windows.Forms.Button();
-            this.fdcOpensBetweenCompactPromptEnabled = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fieldDefinitionControlWelcomeDialog = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
-            this.fdcZoomExtentsOnOpen = new Syrofen.Framework.Windows.Forms.Forms.FieldDefinitionControl();
+            this.fdcOpensBetweenCompactPromptEnabled = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fieldDefinitionControlWelcomeDialog = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+            this.fdcZoomExtentsOnOpen = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
             this.groupBoxWindowColor.SuspendLayout();
             this.groupBoxLayout.SuspendLayout();
             this.groupBoxGeneral.SuspendLayout();

@@ -11,7 +11,6 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Adapting;
 
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Types;
 
 using DomainLibraryObjects = Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Support;
@@ -158,15 +157,15 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // to the root.
             GraphTreeNodeModelBase selectedNodeModel = (GraphTreeNodeModelBase)this.treeViewControlEx.TreeModel.SelectedNodeModel;
             int identifier;
-            if (selectedNodeModel.Type == TreeNodeModelType.Element)
+            if (selectedNodeModel.Type == (int)GraphTreeNodeType.Graph)
             {
                 identifier = this.GraphListViewUserControlModel.GraphTreeEditorModel.AddGraph(selectedNodeModel.Parent, 
-                    ChartType.XY);
+                    (int)GraphTreeNodeType.Graph);
             }
             else
             {
                 identifier = this.GraphListViewUserControlModel.GraphTreeEditorModel.AddGraph(selectedNodeModel, 
-                    ChartType.XY);
+                    (int)GraphTreeNodeType.Graph);
             }    
         
             return identifier;
@@ -198,7 +197,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             // A graph cannot hold children, so a selected graph redirects the insert to its parent
             // folder.
-            if (selectedNodeModel.Type == TreeNodeModelType.Element)
+            if (selectedNodeModel.Type == (int)GraphTreeNodeType.Graph)
                 return this.GraphListViewUserControlModel.GraphTreeEditorModel.AddGraph(element, selectedNodeModel.Parent);
             else
                 return this.GraphListViewUserControlModel.GraphTreeEditorModel.AddGraph(element, selectedNodeModel);
@@ -282,33 +281,33 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // the indices.
             System.Windows.Forms.ImageList toolbarImageList = new System.Windows.Forms.ImageList(components);
             this.toolStripGraphs.ImageList = toolbarImageList;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
             this.toolStripSplitButtonNew.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
             this.toolStripButtonDelete.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
             this.toolStripButtonRename.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["graph"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["graph"]);
             this.toolStripButtonOpen.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
             this.toolStripButtonHelp.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["selectindrawing"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["selectindrawing"]);
             this.toolStripButtonSelectInDrawing.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["selectionadd"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["selectionadd"]);
             this.toolStripButtonAddTo.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["expandall"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["expandall"]);
             this.toolStripButtonExpandAll.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["collapseall"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["collapseall"]);
             this.toolStripButtonCollapseAll.ImageIndex = toolbarImageList.Images.Count - 1;
-            toolbarImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["Sort"]);
+            toolbarImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["Sort"]);
             this.toolStripButtonSort.ImageIndex = toolbarImageList.Images.Count - 1;
 
             // The tree's image order is folder, graph, manager, and the tree model selects images
             // by these positions. This list has no container owner.
             System.Windows.Forms.ImageList treeViewImageList = new System.Windows.Forms.ImageList();
-            treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["folderclosed"]);
-            treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["graph"]);
-            treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["graphmanager16"]);
+            treeViewImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["folderclosed"]);
+            treeViewImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["graph"]);
+            treeViewImageList.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["graphmanager16"]);
             this.treeViewControlEx.TreeViewImageList = treeViewImageList;
 
             // Buttons are enabled only while a project is open. The constructor starts with
@@ -729,7 +728,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // selection would fail on the null node.
             GraphTreeNodeModelBase gtnm = (GraphTreeNodeModelBase)this.treeViewControlEx.TreeModel.SelectedNodeModel;
             
-            if (gtnm.Type == TreeNodeModelType.Element)
+            if (gtnm.Type == (int)GraphTreeNodeType.Graph)
             {
                 // Opening passes the graph's position in the manager rather than its ID, unlike
                 // the selection-edited path for tree edits.
@@ -746,7 +745,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // Only graph elements get the Open, Add-to-graph and Select-in-drawing entries. Each
             // entry carries the node in its Tag so the handler acts on the right-clicked node, not
             // the current selection.
-            if (e.Node != null && e.Node.Type == TreeNodeModelType.Element)
+            if (e.Node != null && e.Node.Type == (int)GraphTreeNodeType.Graph)
             {
                 e.ContextMenu.MenuItems.Add(new MenuItem("-"));
                 e.ContextMenu.MenuItems.Add(new TaggedMenuItem(Syrofen.Support.Support.TextManager.Current["toolBarButtonView"],
@@ -850,7 +849,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     this.SelectGraphElementsInDrawing();
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.TopicOnly, 35081);
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 35081);
                     break;
                 default:
                     break;    
@@ -880,7 +879,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             if (selectedNode == null)
                 return;
 
-            if (selectedNode.Type == TreeNodeModelType.Element)
+            if (selectedNode.Type == (int)GraphTreeNodeType.Graph)
             {
                 // Groups the graph's selected element IDs by element type, since one selection set
                 // item is built per type. For example, IDs {10:type 1, 11:type 1, 20:type 2}
@@ -950,10 +949,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             if (gtnm == null)
                 return;
 
-            if (gtnm.Type == TreeNodeModelType.Element)
-                this.GraphListViewUserControlModel.GraphTreeEditorModel.AddElement(gtnm.Parent, TreeNodeModelType.Folder);
+            if (gtnm.Type == (int)GraphTreeNodeType.Graph)
+                this.GraphListViewUserControlModel.GraphTreeEditorModel.AddElement(gtnm.Parent, (int)GraphTreeNodeType.Folder);
             else
-                this.GraphListViewUserControlModel.GraphTreeEditorModel.AddElement(gtnm, TreeNodeModelType.Folder);
+                this.GraphListViewUserControlModel.GraphTreeEditorModel.AddElement(gtnm, (int)GraphTreeNodeType.Folder);
 
             // Starts label editing on whatever node is selected after the insert, which lets the
             // user name the new folder at once.

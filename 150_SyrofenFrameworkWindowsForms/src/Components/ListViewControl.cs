@@ -17,6 +17,7 @@ using SortOrder = Syrofen.Support.Support.SortOrder;
 
 namespace Syrofen.Framework.Windows.Forms.Components
 {
+	using Application = System.Windows.Forms.Application;
     public class ListViewControl : UserControl
     {
         #region Public Events

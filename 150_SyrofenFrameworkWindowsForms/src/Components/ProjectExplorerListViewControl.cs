@@ -8,7 +8,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Components

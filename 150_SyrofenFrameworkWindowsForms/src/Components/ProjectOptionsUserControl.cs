@@ -49,16 +49,16 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		#region Windows Controls
 		private System.Windows.Forms.GroupBox groupBoxGeospacial;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlSpatialReferenceSystem;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlSpatialReferenceSystem;
 		private System.Windows.Forms.GroupBox groupBox3dPipeLength;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlHmRoundToNearest;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlHmUse3DLength;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlHmRoundToNearest;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlHmUse3DLength;
 		private System.Windows.Forms.GroupBox groupBoxElementIdentifier;
 		private System.Windows.Forms.GroupBox groupBoxResultFiles;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlIsCustomResultFileLocation;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocation;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocationRoot;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocationFormat;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlIsCustomResultFileLocation;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocation;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocationRoot;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlCustomResultFileLocationFormat;
 		private System.Windows.Forms.Button buttonFormatFlyout;
 		private System.Windows.Forms.ContextMenu contextMenuFormatFlyout;
 		private System.Windows.Forms.MenuItem menuItemProjectDirectory;
@@ -72,7 +72,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private System.Windows.Forms.GroupBox groupBoxConduitShapeLabels;
 		private System.Windows.Forms.Label labelConduitShapeLabelFormatType;
 		private System.Windows.Forms.ComboBox comboBoxConduitShapeType;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlConduitShapeLabelFormat;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlConduitShapeLabelFormat;
 		private System.Windows.Forms.MenuItem menuItemLeftSideSlope;
 		private System.Windows.Forms.MenuItem menuItemRightSideSlope;
 		private System.Windows.Forms.MenuItem menuItemBaseWidth;
@@ -91,7 +91,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		private System.Windows.Forms.TextBox textBoxConduitShapeLabelFormat;
 		private System.Windows.Forms.MenuItem menuItemStationUnit;
 		private System.Windows.Forms.MenuItem menuItemWidthUnit;
-		private Syrofen.Framework.Windows.Forms.FieldDefinitionControl fieldDefinitionControlElementIDFormat;
+		private Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlElementIDFormat;
 		#endregion
 
 
@@ -125,20 +125,20 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProjectOptionsUserControl));
 			this.groupBoxGeospacial = new System.Windows.Forms.GroupBox();
-			this.fieldDefinitionControlSpatialReferenceSystem = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
+			this.fieldDefinitionControlSpatialReferenceSystem = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
 			this.groupBox3dPipeLength = new System.Windows.Forms.GroupBox();
-			this.fieldDefinitionControlHmRoundToNearest = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
-			this.fieldDefinitionControlHmUse3DLength = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
+			this.fieldDefinitionControlHmRoundToNearest = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+			this.fieldDefinitionControlHmUse3DLength = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
 			this.groupBoxElementIdentifier = new System.Windows.Forms.GroupBox();
-			this.fieldDefinitionControlElementIDFormat = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
+			this.fieldDefinitionControlElementIDFormat = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
 			this.buttonFlyoutSectionSizeLabelFormat = new System.Windows.Forms.Button();
 			this.groupBoxResultFiles = new System.Windows.Forms.GroupBox();
 			this.buttonFolderBrowser = new System.Windows.Forms.Button();
 			this.buttonFormatFlyout = new System.Windows.Forms.Button();
-			this.fieldDefinitionControlCustomResultFileLocationFormat = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
-			this.fieldDefinitionControlCustomResultFileLocationRoot = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
-			this.fieldDefinitionControlCustomResultFileLocation = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
-			this.fieldDefinitionControlIsCustomResultFileLocation = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
+			this.fieldDefinitionControlCustomResultFileLocationFormat = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+			this.fieldDefinitionControlCustomResultFileLocationRoot = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+			this.fieldDefinitionControlCustomResultFileLocation = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
+			this.fieldDefinitionControlIsCustomResultFileLocation = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
 			this.contextMenuFormatFlyout = new System.Windows.Forms.ContextMenu();
 			this.menuItemRootPath = new System.Windows.Forms.MenuItem();
 			this.menuItemProjectDirectory = new System.Windows.Forms.MenuItem();
@@ -166,7 +166,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			this.textBoxConduitShapeLabelFormat = new System.Windows.Forms.TextBox();
 			this.comboBoxConduitShapeType = new System.Windows.Forms.ComboBox();
 			this.labelConduitShapeLabelFormatType = new System.Windows.Forms.Label();
-			this.fieldDefinitionControlConduitShapeLabelFormat = new Syrofen.Framework.Windows.Forms.FieldDefinitionControl();
+			this.fieldDefinitionControlConduitShapeLabelFormat = new Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl();
 			this.menuItemWidthUnit = new System.Windows.Forms.MenuItem();
 			this.groupBoxGeospacial.SuspendLayout();
 			this.groupBox3dPipeLength.SuspendLayout();
@@ -819,9 +819,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			fieldDefinitionControlCustomResultFileLocationRoot.FieldDefinition = ProjectOptionsUserControlModel.ProjectOptionsEditorModel.BindingFieldDefinitionNamed( "CustomResultFileLocationRoot" );
 			fieldDefinitionControlCustomResultFileLocationFormat.FieldDefinition = ProjectOptionsUserControlModel.ProjectOptionsEditorModel.BindingFieldDefinitionNamed( "CustomResultFileLocationFormat" );
 
-			fieldDefinitionControlIsCustomResultFileLocation.FieldDefinition.ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
-			fieldDefinitionControlCustomResultFileLocationRoot.FieldDefinition.ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
-			fieldDefinitionControlCustomResultFileLocationFormat.FieldDefinition.ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
+			((FieldDefinitionBase)fieldDefinitionControlIsCustomResultFileLocation.FieldDefinition).ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
+			((FieldDefinitionBase)fieldDefinitionControlCustomResultFileLocationRoot.FieldDefinition).ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
+			((FieldDefinitionBase)fieldDefinitionControlCustomResultFileLocationFormat.FieldDefinition).ValueSet += new EventHandler( ProjectOptionsUserControl_ValueSet );
 
 			// The cast needs the field's value to be a non-null bool, or it throws while bindings
 			// are being set up.
@@ -1004,9 +1004,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				ProjectOptionsUserControlModel.ProjectOptionsEditorModel.FormatChanged -= new FormatChangeHandler( this.ProjectOptionsEditorModel_FormatChanged );
 				// These removals mirror the ValueSet subscriptions made in InitializeBindings. If
 				// one is dropped, the control stays reachable from the field definition.
-				fieldDefinitionControlIsCustomResultFileLocation.FieldDefinition.ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
-				fieldDefinitionControlCustomResultFileLocationRoot.FieldDefinition.ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
-				fieldDefinitionControlCustomResultFileLocationFormat.FieldDefinition.ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
+				((FieldDefinitionBase)fieldDefinitionControlIsCustomResultFileLocation.FieldDefinition).ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
+				((FieldDefinitionBase)fieldDefinitionControlCustomResultFileLocationRoot.FieldDefinition).ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
+				((FieldDefinitionBase)fieldDefinitionControlCustomResultFileLocationFormat.FieldDefinition).ValueSet -= new EventHandler( ProjectOptionsUserControl_ValueSet );
 				base.DisposeEvents();
 				this.FormDisposed = true;
 			}

@@ -15,6 +15,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Components
 {
+	using Support = Syrofen.Support;
 	public class PropertyGridControl : UserControl
 	{
 		private PropertyGridEx propertyGrid;
@@ -112,14 +113,14 @@ namespace Syrofen.Framework.Windows.Forms.Components
         private void InitializeVisually()
         {
             ImageList customizationImageList = new ImageList();
-            customizationImageList.Images.Add(Support.Support.GraphicResourceManager.Current["edit"]);
+            customizationImageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["edit"]);
             toolStripCustomizer.ImageList = customizationImageList;
             toolStripButtonCustomize.ImageIndex = 0;
             toolStripButtonCustomize.Enabled = false;
 
             m_searchImageList = new ImageList();
-            m_searchImageList.Images.Add(Support.Support.GraphicResourceManager.Current["search"]);
-            m_searchImageList.Images.Add(Support.Support.GraphicResourceManager.Current["clear"]);
+            m_searchImageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["search"]);
+            m_searchImageList.Images.Add((Icon)Support.Support.GraphicResourceManager.Current["clear"]);
             m_searchToolStrip.ImageList = m_searchImageList;
             m_searchSplitButton.ImageIndex = 0;
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.ApplicationModels;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 #endregion

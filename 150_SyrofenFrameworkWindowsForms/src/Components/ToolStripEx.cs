@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Syrofen.Support.WinAPI;
 using System.Security.Permissions;
 
 namespace Syrofen.Framework.Windows.Forms.Components

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Windows.Forms;
-using Syrofen.Framework.Classes;
-using Syrofen.Framework.Exceptions;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

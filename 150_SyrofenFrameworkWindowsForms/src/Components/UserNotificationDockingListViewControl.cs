@@ -12,7 +12,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Forms.UserNotifications;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Library;
@@ -655,7 +654,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
                     // SaveNotifications runs as the dialog callback. Its false return reports a
                     // failed export back to the wrapper.
-                    saveFileDialog.ShowPrompt(this.UserNotificationControlModel.OwnerWindow, new SaveDelegate(SaveNotifications), null);
+                    saveFileDialog.ShowPrompt((System.Windows.Forms.IWin32Window)this.UserNotificationControlModel.OwnerWindow, new SaveDelegate(SaveNotifications), null);
 
                     break;
 

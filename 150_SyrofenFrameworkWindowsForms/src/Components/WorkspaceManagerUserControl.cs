@@ -415,7 +415,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			}
 
 			// Only branch nodes get the Duplicate submenu, with one entry for each target store.
-			if (e.Node.Type == (uint)TreeNodeType.BranchNode)
+			if (e.Node.Type == (uint)Syrofen.Framework.Manager.WorkspaceManagerNodeType.Workspace)
 			{
 				MenuItem menuDuplicate = new MenuItem(TextManager.Current["DuplicateMenuItem"]);
 
@@ -501,14 +501,14 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			ITreeNodeModel selectedNode = this.treeViewControlWorkspaceManager.TreeModel.SelectedNodeModel;
 
 			// Folders can only be added to a folder node.
-			if (selectedNode.Type == (uint)TreeNodeType.BranchNode)
+			if (selectedNode.Type == (uint)Syrofen.Framework.Manager.WorkspaceManagerNodeType.Workspace)
 			{
 				// For a branch node the parent becomes the target, so the new folder is a sibling
 				// of the selection.
 				selectedNode = ((WorkspaceManagerTreeNodeModelBase)selectedNode).Parent;
 			}
 
-			this.treeViewControlWorkspaceManager.TreeModel.AddElement(selectedNode, (uint)WorkspaceManagerTreeNodeType.Folder);
+			this.treeViewControlWorkspaceManager.TreeModel.AddElement(selectedNode, (int)Syrofen.Framework.Manager.WorkspaceManagerNodeType.Folder);
 		}
 
 		private void menuItemNewPropertyGridCustomization_Click(object sender, System.EventArgs e)
@@ -516,13 +516,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			ITreeNodeModel selectedNode = this.treeViewControlWorkspaceManager.TreeModel.SelectedNodeModel;
 
 			// PropertyGridCustomizations can only be added to a folder node.
-			if (selectedNode.Type == (uint)TreeNodeType.BranchNode)
+			if (selectedNode.Type == (uint)Syrofen.Framework.Manager.WorkspaceManagerNodeType.Workspace)
 			{
 				// As with folders, a branch selection is replaced by its parent before adding.
 				selectedNode = ((WorkspaceManagerTreeNodeModelBase)selectedNode).Parent;
 			}
 
-			this.treeViewControlWorkspaceManager.TreeModel.AddElement(selectedNode, (uint)WorkspaceManagerTreeNodeType.PropertyGridCustomization);
+			this.treeViewControlWorkspaceManager.TreeModel.AddElement(selectedNode, (int)Syrofen.Framework.Manager.WorkspaceManagerNodeType.Workspace);
 		}
 
 

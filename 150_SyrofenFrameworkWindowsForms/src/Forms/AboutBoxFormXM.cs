@@ -1,3 +1,4 @@
+using BUDDIAccessor = Syrofen.Support.Support.BUDDIAccessor;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -200,7 +200,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
             // An element counts as chosen only when both the type is not None and the owner id is
             // non-zero; either one missing blocks closing.
-            if (currentObject.OwnerType == H.AppliesToType.None || currentObject.Owner == 0)
+            if (currentObject.OwnerType == 0 /* no owner type chosen */ || currentObject.Owner == 0)
             {
                 MessageBoxLibrary.ShowWarning(
                     this,

@@ -196,7 +196,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             GraphTreeNodeModelBase graphTreeNodeModelBase = e.Selection as GraphTreeNodeModelBase;
             // OK is enabled only when the selected node is a graph; folders, other node types or
             // no selection disable it.
-            if (graphTreeNodeModelBase != null && graphTreeNodeModelBase.Type == GraphTreeNodeModelType.Graph)
+            if (graphTreeNodeModelBase != null && graphTreeNodeModelBase.Type == (int)Syrofen.Framework.Manager.GraphTreeNodeType.Graph)
             {
                 buttonOK.Enabled = true;
             }
@@ -210,7 +210,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
         {
             GraphTreeNodeModelBase graphTreeNodeModelBase = e.TreeNodeModel as GraphTreeNodeModelBase;
             // Editing a graph node acts as pressing OK; edits on other node types are ignored.
-            if (graphTreeNodeModelBase != null && graphTreeNodeModelBase.Type == GraphTreeNodeModelType.Graph)
+            if (graphTreeNodeModelBase != null && graphTreeNodeModelBase.Type == (int)Syrofen.Framework.Manager.GraphTreeNodeType.Graph)
             {
                 // PerformClick does nothing while the button is disabled, so this depends on the
                 // selection handler having enabled OK.

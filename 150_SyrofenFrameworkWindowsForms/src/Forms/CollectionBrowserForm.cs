@@ -29,7 +29,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             }
             Text = astringTitle;
 
-            System.Data.DataSet dataset = CollectionLibrary.ToDataSet(aicollection);
+            System.Data.DataSet dataset = ToDataSet(aicollection);
             if (argsColumn != null)
             {
                 // The style is mapped by table name, so it must match the bound table to take
@@ -37,6 +37,59 @@ namespace Syrofen.Framework.Windows.Forms.Forms
                 m_datagrid.TableStyles.Add(DataGridLibrary.NewTableStyle(dataset.Tables[0].TableName, argsColumn, argintWidth));
             }
             m_datagrid.SetDataBinding(dataset, dataset.Tables[0].TableName);
+        }
+
+        /// <summary>
+        /// One table named after the item type; a column per public readable property (a single
+        /// "Value" column for simple items) and a row per item.
+        /// </summary>
+        private static System.Data.DataSet ToDataSet(ICollection aicollection)
+        {
+            System.Data.DataSet dataset = new System.Data.DataSet();
+            Type itemType = null;
+            foreach (object item in aicollection)
+            {
+                if (item != null) { itemType = item.GetType(); break; }
+            }
+            System.Data.DataTable table = new System.Data.DataTable(itemType == null ? "Items" : itemType.Name);
+            dataset.Tables.Add(table);
+            bool simple = itemType == null || itemType.IsPrimitive || itemType == typeof(string) || itemType.IsEnum;
+            System.Reflection.PropertyInfo[] properties = simple ? new System.Reflection.PropertyInfo[0] :
+                itemType.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            if (simple)
+            {
+                table.Columns.Add("Value", typeof(string));
+            }
+            else
+            {
+                foreach (System.Reflection.PropertyInfo property in properties)
+                {
+                    if (property.CanRead && property.GetIndexParameters().Length == 0)
+                    {
+                        table.Columns.Add(property.Name, typeof(string));
+                    }
+                }
+            }
+            foreach (object item in aicollection)
+            {
+                System.Data.DataRow row = table.NewRow();
+                if (simple)
+                {
+                    row[0] = item == null ? string.Empty : item.ToString();
+                }
+                else
+                {
+                    foreach (System.Data.DataColumn column in table.Columns)
+                    {
+                        object value = null;
+                        try { value = item == null ? null : itemType.GetProperty(column.ColumnName).GetValue(item, null); }
+                        catch (Exception) { }
+                        row[column] = value == null ? string.Empty : value.ToString();
+                    }
+                }
+                table.Rows.Add(row);
+            }
+            return dataset;
         }
 
         protected override void Dispose( bool disposing )

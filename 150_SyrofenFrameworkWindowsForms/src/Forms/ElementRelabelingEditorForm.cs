@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Utilities;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
@@ -652,7 +651,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             // access returns the same instance.
             if (m_controlModelElementRelabel == null)
             {
-               m_controlModelElementRelabel = new ElementRelabelingEditorModel(new ElementRelabelingElementManager(FormMode.New));
+               m_controlModelElementRelabel = new ElementRelabelingEditorModel(new ElementRelabelingElementManager(1));
             }
             return m_controlModelElementRelabel;
          }

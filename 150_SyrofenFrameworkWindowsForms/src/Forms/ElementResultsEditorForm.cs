@@ -8,7 +8,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Exceptions;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Forms

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Support.Exceptions;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Forms

@@ -1,3 +1,4 @@
+using BUDDIAccessor = Syrofen.Support.Support.BUDDIAccessor;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -9,6 +10,8 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Components;
 
 namespace Syrofen.Framework.Windows.Forms.Forms;
+
+using Support = Syrofen.Support.Support;
 /// <summary>
 /// Modal licensing notice whose OK button stays disabled until the acknowledgement box is ticked; a
 /// ticked "do not prompt again" box stores the result under the prompt key.

@@ -6,6 +6,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 
 namespace Syrofen.Framework.Windows.Forms.Forms;
+
+using Support = Syrofen.Support.Support;
 /// <summary>
 /// Options dialog bound to the editor model's "EnableEntitlements" and
 /// "ShowEntitlementOptionsOnStartup" fields.
@@ -17,6 +19,16 @@ public class EntitlementLicenseOptionsForm : SyrofenForm
         : base(formModel)
     {
         InitializeComponent();
+    }
+
+    private static string ReadEntitlements(object applicationDescription)
+    {
+        if (applicationDescription == null)
+        {
+            return null;
+        }
+        System.Reflection.PropertyInfo property = applicationDescription.GetType().GetProperty("Entitlements");
+        return property == null ? null : property.GetValue(applicationDescription, null) as string;
     }
     #endregion  
 
@@ -53,8 +65,11 @@ public class EntitlementLicenseOptionsForm : SyrofenForm
         buttonExit.Text = Support.TextManager.Current[buttonExit.Name];
         // The entitlements label is hidden when the description has none, leaving blank space
         // where it sits.
-        labelEntitlements.Visible = !string.IsNullOrEmpty(FormModel.ApplicationDescription.Entitlements);
-        labelEntitlements.Text = FormModel.ApplicationDescription.Entitlements;
+        // The description type declares no Entitlements member, so it is read by name when a
+        // description offers one.
+        string entitlements = ReadEntitlements(FormModel.ApplicationDescription);
+        labelEntitlements.Visible = !string.IsNullOrEmpty(entitlements);
+        labelEntitlements.Text = entitlements;
 
     }
     #endregion
@@ -185,7 +200,6 @@ public class EntitlementLicenseOptionsForm : SyrofenForm
         this.fieldDefinitionControlEnableEntitlements.Name = "fieldDefinitionControlEnableEntitlements";
         this.fieldDefinitionControlEnableEntitlements.ReadOnlyDelegate = null;
         this.fieldDefinitionControlEnableEntitlements.Size = new System.Drawing.Size(307, 24);
-        this.fieldDefinitionControlEnableEntitlements.SupportsEnabledExtraEditWhenReadOnly = false;
         this.fieldDefinitionControlEnableEntitlements.SupportsTooltips = false;
         this.fieldDefinitionControlEnableEntitlements.TabIndex = 5;
         this.fieldDefinitionControlEnableEntitlements.TooltipAutoPopDelay = 0;
@@ -207,7 +221,6 @@ public class EntitlementLicenseOptionsForm : SyrofenForm
         this.fieldDefinitionControlShowAtStartup.Name = "fieldDefinitionControlShowAtStartup";
         this.fieldDefinitionControlShowAtStartup.ReadOnlyDelegate = null;
         this.fieldDefinitionControlShowAtStartup.Size = new System.Drawing.Size(161, 24);
-        this.fieldDefinitionControlShowAtStartup.SupportsEnabledExtraEditWhenReadOnly = false;
         this.fieldDefinitionControlShowAtStartup.SupportsTooltips = false;
         this.fieldDefinitionControlShowAtStartup.TabIndex = 6;
         this.fieldDefinitionControlShowAtStartup.TooltipAutoPopDelay = 0;

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Collections;
-using Syrofen.Framework.Application.ElementManagement;
-using Syrofen.Framework.Windows.Forms.Collections;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
@@ -91,7 +88,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
         protected override void InitializeBindings()
         {
-            fieldDefinitionControlEngineeringLibraries.FieldDefinition = ExportToLibraryOperationEditorFormModel.ExportToLibraryOperationEditorModel.FieldDefinitionNamed("EngineeringLibraryGuidField");
+            fieldDefinitionControlEngineeringLibraries.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)ExportToLibraryOperationEditorFormModel.ExportToLibraryOperationEditorModel.FieldDefinitionNamed("EngineeringLibraryGuidField");
 
             //Set up the row to make combobox as wide as possible
             fieldDefinitionControlEngineeringLibraries.FieldLabel.AutoSize = true;
@@ -140,7 +137,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
         private void UpdateComboboxWidth()
         {
-            ComboBoxLibrary.UpdateDropDownWidth((ComboBox)fieldDefinitionControlEngineeringLibraries.ActiveInputControl, fieldDefinitionControlEngineeringLibraries.FieldDefinition);
+            ComboBoxLibrary.UpdateDropDownWidth((ComboBox)fieldDefinitionControlEngineeringLibraries.ActiveInputControl, (Syrofen.Framework.Adapting.IChoiceFieldDefinition)fieldDefinitionControlEngineeringLibraries.FieldDefinition);
         }
 
 	    private ExportToLibraryOperationEditorFormModel ExportToLibraryOperationEditorFormModel
@@ -194,7 +191,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
                 // EngineeringLibraryTypeName. Any failure, such as a missing file, a non-library
                 // file or an empty type list, is caught, and the file then counts as not
                 // exportable.
-                libGuid = Domain.LibraryObjects.EngineeringLibraryService.GetEngineeringLibraryGuid(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
+                libGuid = Syrofen.Domain.LibraryObjects.EngineeringLibraryService.GetEngineeringLibraryGuid(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
                 isExportableLib = true;
             }
             catch
@@ -206,9 +203,9 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             {
                 // A library that is already registered is only accepted, so picking a known file
                 // never registers it twice.
-                if (!Domain.LibraryObjects.EngineeringLibraryService.Exists(libGuid, ExportToLibraryOperationEditorFormModel.Product))
+                if (!Syrofen.Domain.LibraryObjects.EngineeringLibraryService.Exists(libGuid, ExportToLibraryOperationEditorFormModel.Product))
                 {
-                    Domain.LibraryObjects.EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
+                    Syrofen.Domain.LibraryObjects.EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
                     // The dropdown width is recalculated so the new entry's text fits, and then
                     // the control is refreshed to list it.
                     UpdateComboboxWidth();
@@ -221,7 +218,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             {
                 // A file that could not be read as a library is created and registered as a new
                 // library at the chosen path.
-                Domain.LibraryObjects.EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
+                Syrofen.Domain.LibraryObjects.EngineeringLibraryService.CreateAndRegisterEngineeringLibrary(filePath, ExportToLibraryOperationEditorFormModel.EngineeringLibraryTypeName[0], ExportToLibraryOperationEditorFormModel.Product);
                 UpdateComboboxWidth();
                 fieldDefinitionControlEngineeringLibraries.RefreshControls();
                 retValue = false;

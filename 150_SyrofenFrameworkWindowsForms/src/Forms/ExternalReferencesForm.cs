@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
@@ -14,7 +15,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.LicensingFacade;
-using Syrofen.Support.Seam;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Forms
@@ -313,7 +313,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			IsSelectionMode = false;
 
       // Disable owner window since we were showing using .Show() instead of .ShowDialog()
-      FormLibrary.DisableOwnerWindow( ExternalReferencesFormModel.ProjectEventChannel.ApplicationModel.UserInterface.OwnerWindow );
+      FormLibrary.DisableOwnerWindow( this.Owner ); // the owner this form was shown over (the model keeps its application model protected)
 		}
 
 		private void CreateListViewRightClickMenu()

@@ -177,11 +177,11 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		#region Properties
 
-		private Syrofen.Framework.Application.NotesFieldEditorFormModel NotesFormModel
+		private Syrofen.Framework.Dialogs.NotesFieldEditorFormModel NotesFormModel
 		{
 			get
 			{
-				return ( Syrofen.Framework.Application.NotesFieldEditorFormModel )FormModel;
+				return ( Syrofen.Framework.Dialogs.NotesFieldEditorFormModel )FormModel;
 			}
 		}
 

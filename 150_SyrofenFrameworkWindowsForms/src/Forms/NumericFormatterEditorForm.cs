@@ -8,7 +8,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Transactions.Idioms;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -16,6 +15,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 
 namespace Syrofen.Framework.Windows.Forms.Forms
 {
+	using Application = System.Windows.Forms.Application;
 	/// <summary>
 	/// Edits one numeric formatter through a NumericFormatterEditorModel. The Places field exists
 	/// only for a StationFormatter, and the display unit is hidden for unitless values.

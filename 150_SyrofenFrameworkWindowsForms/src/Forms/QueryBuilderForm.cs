@@ -614,7 +614,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			String stringValue = QueryBuilderFormModel.QueryUniqueValuesListViewEditorModel.NameAt(this.listViewControlUniqueValues.ListViewModel.Position);
 
 			FieldDataType enumFieldDataType = QueryBuilderFormModel.QueryUniqueValuesListViewEditorModel.Field.FieldDataType;
-			if (enumFieldDataType == FieldDataType.WideCharacter || enumFieldDataType == FieldDataType.WideVariableCharacter)
+			if (enumFieldDataType == FieldDataType.Text || enumFieldDataType == FieldDataType.LongText) // character fields take quoted values
 			{
 				if (stringValue != null)
 				{

@@ -178,7 +178,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
         protected override void InitializeBindings()
         {	
 			// The casts below assume this field's active input control is a ComboBox.
-			fieldDefinitionControlDomainElementType.FieldDefinition = QueryEditorFormModel.QueryDomainElementTypeSelectorEditorModel.FieldDefinitionNamed(
+			fieldDefinitionControlDomainElementType.FieldDefinition = (Syrofen.Framework.Adapting.IBindingFieldDefinition)QueryEditorFormModel.QueryDomainElementTypeSelectorEditorModel.FieldDefinitionNamed(
 				 "DomainElementTypeId");
 
             // Scales against a base font width of 5, so a base width of 6 gives 1.2 and a

@@ -53,11 +53,11 @@ namespace Syrofen.Framework.Windows.Forms.Forms
         protected override void InitializeVisually()
         {
             FormBorderStyle = FormBorderStyle.FixedToolWindow;
-            Icon = (Icon)Support.Support.GraphicResourceManager.Current["recordbutton"];
+            Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["recordbutton"];
 
             // Resource icons are scaled to 16x16 to fit beside the button text.
-            Bitmap selectIcon = new Bitmap(((Icon)Support.Support.GraphicResourceManager.Current["snippingtool"]).ToBitmap(), new Size(16, 16));
-            Bitmap recordIcon = new Bitmap(((Icon)Support.Support.GraphicResourceManager.Current["recordbutton"]).ToBitmap(), new Size(16, 16));
+            Bitmap selectIcon = new Bitmap(((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["snippingtool"]).ToBitmap(), new Size(16, 16));
+            Bitmap recordIcon = new Bitmap(((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["recordbutton"]).ToBitmap(), new Size(16, 16));
 
             btnSnipper.Image = selectIcon;
             btnBeginRecording.Image = recordIcon;
@@ -65,11 +65,11 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
         protected override void InitializeText()
         {
-            Text = Support.Support.TextManager.Current["screenCaptureFormTitle"];
+            Text = Syrofen.Support.Support.TextManager.Current["screenCaptureFormTitle"];
 
-            btnSnipper.Text = Support.Support.TextManager.Current["screenCaptureFormSelectorButton"];
-            btnBeginRecording.Text = Support.Support.TextManager.Current["screenCaptureFormBeginRecordingButton"];
-            cbxFullScreen.Text = Support.Support.TextManager.Current["fullScreen"];
+            btnSnipper.Text = Syrofen.Support.Support.TextManager.Current["screenCaptureFormSelectorButton"];
+            btnBeginRecording.Text = Syrofen.Support.Support.TextManager.Current["screenCaptureFormBeginRecordingButton"];
+            cbxFullScreen.Text = Syrofen.Support.Support.TextManager.Current["fullScreen"];
         }
 
         protected override void InitializeEvents() 
@@ -208,7 +208,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
         public void ShowRecordingForm() 
         {
-            IWin32Window ownerWindow = ((ScreenCaptureFormModel)FormModel).OwnerWindow;
+            object ownerWindow = ((ScreenCaptureFormModel)FormModel).OwnerWindow;
             IProject project = ((ScreenCaptureFormModel)FormModel).CurrentProject;
 
             RecordingForm recordingForm = new RecordingForm(m_formModel);

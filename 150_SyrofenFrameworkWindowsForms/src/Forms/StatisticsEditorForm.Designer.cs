@@ -7,7 +7,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
         /// </summary>
         private System.ComponentModel.Container components = null;
 
-        public StatisticsEditorForm(Application.SyrofenFormModel formModel) : base(formModel)
+        public StatisticsEditorForm(Syrofen.Framework.Application.SyrofenFormModel formModel) : base(formModel)
         {
             InitializeComponent();
         }
@@ -163,13 +163,13 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		}
 
-		Components.FieldDefinitionControl fieldDefinitionControlAreaUnderCurve;
-		Components.FieldDefinitionControl fieldDefinitionControlCount;
-		Components.FieldDefinitionControl fieldDefinitionControlMaximum;
-		Components.FieldDefinitionControl fieldDefinitionControlMean;
-		Components.FieldDefinitionControl fieldDefinitionControlMinimum;
-		Components.FieldDefinitionControl fieldDefinitionControlStandardDeviation;
-		Components.FieldDefinitionControl fieldDefinitionControlSum;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlAreaUnderCurve;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlCount;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlMaximum;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlMean;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlMinimum;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlStandardDeviation;
+		Syrofen.Framework.Windows.Forms.Components.FieldDefinitionControl fieldDefinitionControlSum;
 		private System.Windows.Forms.Button buttonClose;
 		private System.Windows.Forms.Button buttonHelp;
     }

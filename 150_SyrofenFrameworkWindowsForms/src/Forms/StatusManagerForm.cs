@@ -8,8 +8,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Win32Api;
-using Syrofen.Support.Workspace;
-using Syrofen.Framework.Support.Library;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.ProjectWiseFacade;
@@ -19,6 +17,7 @@ using System.IO;
 
 namespace Syrofen.Framework.Windows.Forms.Forms
 {
+	using Application = System.Windows.Forms.Application;
 	/// <summary>
 	/// Result dialog for one StatusManager: a statistics tab, a report tab and a messages tab, each
 	/// with save, copy and help buttons. Tabs with nothing to show are removed on load.

@@ -6,6 +6,7 @@ using System.Windows.Forms;
  
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Application;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 using Syrofen.Support.Support;
 
 
@@ -301,7 +302,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 					currPage = ActivePage;					
 
 					// Load the control if it hasn't already been loaded.
-					if ( m_wizardPanel.Controls.IndexOf(currPage.WizardPageControl) == -1 )
+					if ( m_wizardPanel.Controls.IndexOf((Control)currPage.WizardPageControl) == -1 )
 					{
 						AddWizardPageControl( currPage );
 					}
@@ -565,7 +566,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			float sngScaleX = objFormBasedOnScale.Width / 5.0F;
 			float sngScaleY = objFormBasedOnScale.Height / 13.0F;
 
-			Control control = apage.WizardPageControl;
+			Control control = (Control)apage.WizardPageControl;
 
 			// The control stays hidden until ActivePageIndex makes it visible.
 			control.Visible = false;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Diagnostics;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Support;

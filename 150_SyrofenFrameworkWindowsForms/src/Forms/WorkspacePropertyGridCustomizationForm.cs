@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Syrofen.Framework.Resources;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Resources;
 using Syrofen.Support.Support;
@@ -238,8 +237,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				ImageList toolbarButtons= new ImageList();
 			
 				// Image order fixes the indices used below: expand is 0, collapse is 1.
-				toolbarButtons.Images.Add(GraphicResourceManager.Current["expandall"]);
-				toolbarButtons.Images.Add(GraphicResourceManager.Current["collapseall"]);
+				toolbarButtons.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
+				toolbarButtons.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
 
 				toolBarCustomization.ImageList = toolbarButtons;
 
@@ -253,10 +252,10 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 				// These four fixed images take indices 0 to 3, so domain element type icons start
 				// at index 4.
-				tvcImages.Images.Add(GraphicResourceManager.Current["prototype"]);
-				tvcImages.Images.Add(GraphicResourceManager.Current["new"]);
-				tvcImages.Images.Add(GraphicResourceManager.Current["flextableresultfield"] );
-				tvcImages.Images.Add(GraphicResourceManager.Current["unavailable"] );
+				tvcImages.Images.Add((Icon)GraphicResourceManager.Current["prototype"]);
+				tvcImages.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+				tvcImages.Images.Add((Icon)GraphicResourceManager.Current["flextableresultfield"] );
+				tvcImages.Images.Add((Icon)GraphicResourceManager.Current["unavailable"] );
 
 				// Cleared first so reopening visuals does not leave stale or duplicate ids in the
 				// map.
@@ -270,7 +269,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 					// Each id gets its own image even when two ids share one graphic, so the map
 					// stays one-to-one with the list.
-					tvcImages.Images.Add( GraphicResourceManager.Current[ StandardGraphicResourceNames.DomainElementTypeIDToGraphicResourceName( id ) ] );
+					tvcImages.Images.Add( (Icon)GraphicResourceManager.Current[ StandardGraphicResourceNames.DomainElementTypeIDToGraphicResourceName( id ) ] );
 
 					// The index is read right after the add, so it is the image just appended;
 					// with two domain ids they map to 4 and 5.
@@ -282,7 +281,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				// refers to.
 				treeViewControlCustomization.TreeViewImageList = tvcImages;
 				
-				this.Icon = GraphicResourceManager.Current["customizations"];
+				this.Icon = (Icon)GraphicResourceManager.Current["customizations"];
 			}
 		#endregion
 

@@ -14,6 +14,7 @@ using Syrofen.Framework.Windows.Forms.Forms;
 
 namespace Syrofen.Framework.Windows.Forms.Library
 {
+	using Support = Syrofen.Support;
     /// <summary>
     /// Control/User Interface help functions.
     /// </summary>
@@ -218,7 +219,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// Walks up the parent chain to the nearest SyrofenForm; returns null if the control is not
         /// on one.
         /// </summary>
-        public static SyrofenFormModel NewSyrofenFormModel(string astringName, Control acontrol, Type atypeFormModel, object[] aarrayArgs)
+        public static SyrofenFormModel NewSyrofenFormModel(string astringName, Control acontrol, Type atypeFormModel, params object[] aarrayArgs)
         {
             for (; acontrol != null  && ! (acontrol is SyrofenForm); acontrol = acontrol.Parent)
             {

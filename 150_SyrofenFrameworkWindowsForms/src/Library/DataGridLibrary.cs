@@ -8,6 +8,7 @@ using Syrofen.Support.Library;
 
 namespace Syrofen.Framework.Windows.Forms.Library
 {
+	using Support = Syrofen.Support;
 	public sealed class DataGridLibrary
 	{
         // Windows constant for table row header width.

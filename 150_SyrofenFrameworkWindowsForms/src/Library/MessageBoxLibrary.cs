@@ -23,9 +23,9 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// <param name="amessage"></param>
         /// <param name="aproduct"></param>
         /// <returns></returns>
-        public static DialogResult ShowInfo(IWin32Window aowner, string amessage, string aproduct)
+        public static DialogResult ShowInfo(object aowner, string amessage, string aproduct)
         {
-            return MessageBox.Show(aowner, amessage, aproduct, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return MessageBox.Show(aowner as IWin32Window, amessage, aproduct, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// <param name="amessage">The message to be displayed.</param>
         /// <param name="aproduct">The text that will be displayed in the message box.</param>
         /// <returns></returns>
-        public static DialogResult ShowWarning(IWin32Window aowner, string amessage, string aproduct)
+        public static DialogResult ShowWarning(object aowner, string amessage, string aproduct)
         {
             // A blank message shows no box at all and reports OK, so callers can pass an empty or
             // whitespace-only message without a separate check.
@@ -72,7 +72,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
             // The product name is formatted into a localized caption rather than used directly,
             // unlike ShowInfo, which uses it as the title as is.
             string caption = TextManager.Current["hfwfl.warning.ProductProblem", aproduct];
-            return MessageBox.Show(aowner, amessage, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return MessageBox.Show(aowner as IWin32Window, amessage, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// <param name="aquestion">Question to the user (ex. Do you want to save?)</param>
         /// <param name="acaption">Title bar of the message dialog</param>
         /// <returns>DialogResult.Yes --&gt; Yes | DialogResult.No --&gt; No</returns> 
-        public static DialogResult ShowQuestion(IWin32Window aowner, string aquestion, string acaption)
+        public static DialogResult ShowQuestion(object aowner, string aquestion, string acaption)
         {
             // Delegates with Button1, which makes Yes the default so pressing Enter answers Yes.
             return MessageBoxLibrary.ShowQuestion(aowner, aquestion, acaption, MessageBoxDefaultButton.Button1);
@@ -187,9 +187,9 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// <param name="acaption">Title bar of the message dialog</param>
         /// <param name="adefaultButton">Which button is the default button</param>
         /// <returns></returns>
-        public static DialogResult ShowQuestion(IWin32Window aowner, string aquestion, string acaption, MessageBoxDefaultButton adefaultButton)
+        public static DialogResult ShowQuestion(object aowner, string aquestion, string acaption, MessageBoxDefaultButton adefaultButton)
         {
-            return MessageBox.Show(aowner, aquestion, acaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, adefaultButton);
+            return MessageBox.Show(aowner as IWin32Window, aquestion, acaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, adefaultButton);
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
         /// The exception is traced, stack trace included, before the box is shown, because the
         /// dialog blocks until dismissed; the user sees only e.Message.
         /// </summary>
-        public static DialogResult ShowException(IWin32Window owner, Exception e, string product, object caller)
+        public static DialogResult ShowException(object owner, Exception e, string product, object caller)
         {
             // Write exception to trace.
             TraceLibrary.WriteLine(HmTraceLevel.Error, caller, "ShowException", e);

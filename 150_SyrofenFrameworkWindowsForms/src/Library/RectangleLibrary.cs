@@ -21,22 +21,22 @@ namespace Syrofen.Framework.Windows.Forms.Library
             return geometryRect1.IntersectsWith(geometryRect2);
         }
 
-        public static Support.Support.GeometryRectangle ToGeometryRectangle(System.Drawing.RectangleF rectangle)
+        public static GeometryRectangle ToGeometryRectangle(System.Drawing.RectangleF rectangle)
         {
-            return new Syrofen.Support.Support.GeometryRectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
+            return new GeometryRectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
         }
 
-        public static Support.Support.GeometryRectangle ToGeometryRectangle(System.Drawing.Rectangle rectangle)
+        public static GeometryRectangle ToGeometryRectangle(System.Drawing.Rectangle rectangle)
         {
-            return new Syrofen.Support.Support.GeometryRectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
+            return new GeometryRectangle(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height);
         }
 
-        public static RectangleF ToRectangleF(Support.Support.GeometryRectangle rectangle)
+        public static RectangleF ToRectangleF(GeometryRectangle rectangle)
         {
             return new RectangleF((float)rectangle.X, (float)rectangle.Y, (float)rectangle.Width, (float)rectangle.Height);
         }
 
-        public static Rectangle ToRectangle(Support.Support.GeometryRectangle rectangle)
+        public static Rectangle ToRectangle(GeometryRectangle rectangle)
         {
             // Each field is truncated on its own, so X 1.6 and Width 1.6 give X 1 and Width 1,
             // which can shift the right edge by up to a unit.

@@ -8,7 +8,7 @@ namespace Syrofen.Framework.Windows.Forms.Library
     /// <summary>
     ///  Class containing a collection of useful methods to aid in the implementation of a tablemodel.
     /// </summary>
-    public sealed class TableModelLibrary
+    public sealed partial class TableModelLibrary
     {
         #region Construction and Destruction
 

@@ -36,7 +36,9 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			TOC = 2, //	Display the Table of Contents tab
 			Index = 3, //	Display the Index tab
 			Search = 4, //	Display the Search tab
-			Close = 5 //	Close all open Help windows. 
+			Close = 5, //	Close all open Help windows.
+			// Other names the mapping part (173) uses.
+			Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane, ContextDockingWindow = TriPane, Frameset = TriPane
 		}
 
 		#endregion //Enumerated Types

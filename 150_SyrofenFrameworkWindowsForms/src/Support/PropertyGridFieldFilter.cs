@@ -6,11 +6,9 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.User;
-using Syrofen.Support.User.Reports;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
-using Syrofen.Support.DataTypes;
 using System.Text.RegularExpressions;
 
 namespace Syrofen.Framework.Windows.Forms.Support

@@ -1,3 +1,4 @@
+using Syrofen.Framework.Dialogs;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support.Actions;
