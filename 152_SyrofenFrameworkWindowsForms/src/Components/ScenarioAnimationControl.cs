@@ -95,7 +95,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             this.trackBarDelay = new System.Windows.Forms.TrackBar();
             this.trackBarTimeSteps = new System.Windows.Forms.TrackBar();
             this.panelButtons = new System.Windows.Forms.Panel();
-            this.toolStripButtons = new Syrofen.Framework.Windows.Forms.Support.ToolStripEx();
+            this.toolStripButtons = new Syrofen.Framework.Windows.Forms.Components.ToolStripEx();
             this.toolStripButtonBeginning = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonReverse = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonBack = new System.Windows.Forms.ToolStripButton();
@@ -111,9 +111,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
             this.toolStripButtonOptions = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonHelp = new System.Windows.Forms.ToolStripButton();
             this.labelIncrement = new System.Windows.Forms.Label();
-            this.comboBoxIncrements = new Syrofen.Framework.Windows.Forms.Support.ComboBoxEx();
+            this.comboBoxIncrements = new Syrofen.Framework.Windows.Forms.Components.ComboBoxEx();
             this.labelTime = new System.Windows.Forms.Label();
-            this.flexGridListViewControlTimes = new Syrofen.Framework.Windows.Forms.Grid.VirtualListViewControl();
+            this.flexGridListViewControlTimes = new Syrofen.Framework.Windows.Forms.Components.VirtualListViewControl();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.timerForAnimation)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.trackBarDelay)).BeginInit();
@@ -577,7 +577,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
         {
             // Only a lock of all solution engines disables the panel. Unlocking reapplies the
             // model's enabled state.
-            if (e.ApplicationLockType == ApplicationLockType.AllSolutionEngines)
+            if (e.ApplicationLockType == ApplicationLockType.ComputeModel)
             {
                 SetEnabled(false);
             }
@@ -646,7 +646,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         }
                         // Animation is enabled only when there are at least two time steps. A
                         // single step gives nothing to step through.
-                        hasResults = resultManager.TimeSteps(HSU.TimeUnit.DefaultInstance).Length > 1;
+                        hasResults = resultManager.TimeSteps(HSU.TimeUnit.Seconds).Length > 1;
                     }
                     
                     EditorModel.Enabled = hasResults;
@@ -1100,7 +1100,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         private void buttonHelp_Click(object sender, System.EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.Regular, 35062);
+            HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.TriPane, 35062);
         }
         #endregion
 

@@ -3499,7 +3499,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         /// </summary>
         private void ApplySort(SortOrder sortOrder, int colIndex)
         {
-            ((ISelectableTableEditorModel)TableModel).SortContext = new TableEditorSortContext[] { new TableEditorSortContext(TableModel.ColumnDefinitions[colIndex], sortOrder) };
+            ((ISelectableTableEditorModel)TableModel).SortContext = new TableEditorSortContext[] { new TableEditorSortContext((ColumnDefinition)TableModel.ColumnDefinitions[colIndex], sortOrder) };
             Cursor.Current = Cursors.WaitCursor;
 
             ((ISelectableTableEditorModel)TableModel).ApplySortFilter();
@@ -3921,7 +3921,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             switch (cd.FieldDataType)
             {
                 case FieldDataType.Integer:
-                case FieldDataType.Number:
+                case FieldDataType.Real:
                 case FieldDataType.Text:
                 case FieldDataType.Boolean:
                 case FieldDataType.Date:    
@@ -3938,7 +3938,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
             // Reset values: 0.0 for numbers, 0 for integers, false for booleans, and an empty
             // string otherwise.
-            if (cd.FieldDataType == FieldDataType.Number)
+            if (cd.FieldDataType == FieldDataType.Real)
             {
                 obj = (double)0;
             }
@@ -4217,11 +4217,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                     ((DataGridViewCheckBoxColumn)col).FalseValue = "False";
                     break;
                 case FieldDataType.Integer:
-                case FieldDataType.Number:
-                case FieldDataType.Date:
+                case FieldDataType.Real:
                 case FieldDataType.DateTime:
                 case FieldDataType.Text:
-                case FieldDataType.Picker:
                 case FieldDataType.Choice:
                 case FieldDataType.Collection:
                     // Colour fields get a colour picker whatever their data type; a single extra
