@@ -6,7 +6,6 @@ using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Application; 
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Association; 
 
 namespace Syrofen.Framework.Windows.Forms.Reporting.Application
 {

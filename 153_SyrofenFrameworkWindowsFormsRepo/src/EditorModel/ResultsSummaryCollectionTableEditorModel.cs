@@ -100,7 +100,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
             {
                 for (int i = 0; i < FieldDefinitions.Count; i++)
                 {
-                    base.ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitions[i], 15));
+                    base.ColumnDefinitions.Add(new ColumnDefinition((IFieldDefinition)FieldDefinitions[i], 15));
                 }
             }
         }

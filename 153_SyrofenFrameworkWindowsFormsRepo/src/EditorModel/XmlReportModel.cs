@@ -8,7 +8,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
-using Syrofen.Support.Utility;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Support;
@@ -135,7 +134,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 		public override void OpenReport( params object[] args)
 		{ 					
 			WebBrowserReportViewerFormModel reportformmodel = new WebBrowserReportViewerFormModel( ApplicationModel, m_outputFileName, m_styleSheetName );
-			Forms.WebBrowserReportViewer viewer             = new Forms.WebBrowserReportViewer( reportformmodel );
+			Syrofen.Framework.Windows.Forms.Forms.WebBrowserReportViewer viewer = new Syrofen.Framework.Windows.Forms.Forms.WebBrowserReportViewer( reportformmodel );
 			viewer.Owner                                    = (System.Windows.Forms.Form)args[0];
 
 			viewer.Show();
@@ -583,7 +582,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 			int nativeActiveScenario = ((IDomainProject) Project).DomainDataSet.ScenarioManager.ActiveScenarioID;
 			IField hmiField = ((IDomainProject) Project).DomainDataSet.FieldManager.ModelingElementField(
 				"Label",
-				ModelingElementType.Scenario, DomainTask.WaterModeling );
+				ModelingElementType.Scenario, 0 );
 
 			return hmiField.GetValue( nativeActiveScenario ).ToString();
 		}

@@ -12,6 +12,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 
 namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 {
+	using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 	public class FileExportFlextableBase
 	{
 		private SyrofenFormModel m_FormModel;
@@ -245,7 +246,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 			{
 				// Only valid when the form model is a FlexTableFormModel; otherwise the cast
 				// throws.
-				return (IDomainProject)(( FlexTableFormModel) FormModel).FlexTableApplicationModel.ProjectManager.CurrentProject;
+				return (IDomainProject)((IProjectApplicationModel)(( FlexTableFormModel) FormModel).FlexTableApplicationModel).ProjectManager.CurrentProject;
 			}
 		}
 
@@ -268,7 +269,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 				FieldCollection fields = Project.DomainDataSet.FieldManager.DomainElementFields(alt.Id, elementType );
 				if (Project.DomainDataSet.FieldManager is IFieldManagerEx)
 				{
-					fields.AddRange(((IFieldManagerEx)Project.DomainDataSet.FieldManager).SupportedFlexTableFields(elementType));
+					fields.AddRange(((IFieldManagerEx)Project.DomainDataSet.FieldManager).SupportedFlexTableFields(elementType, false));
 					fields.AddRange(((IFieldManager)Project.DomainDataSet.FieldManager).ModelingElementFields(ModelingElementType.Label, elementType));
 				}
 

@@ -10,7 +10,6 @@ using Syrofen.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Metadata;
 using Syrofen.Framework.Manager;
 
 
