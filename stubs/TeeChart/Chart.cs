@@ -193,6 +193,14 @@ namespace Steema.TeeChart
 		public Legend Legend { get { return m_chart.Legend; } }
 		public Title Header { get { return m_chart.Header; } }
 		public Title SubHeader { get { return m_chart.SubHeader; } }
+
+		/// <summary>The chart's header text.</summary>
+		public override string Text
+		{
+			get { return Header.Text; }
+			set { Header.Text = value; Invalidate(); }
+		}
+
 		public Title Footer { get { return m_chart.Footer; } }
 		public Title SubFooter { get { return m_chart.SubFooter; } }
 		public TeePanel Panel { get { return m_chart.Panel; } }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Steema.TeeChart;
 using Steema.TeeChart.Styles;
+using Steema.TeeChart.Drawing;
 using System.Drawing;
 using System.ComponentModel;
 using Syrofen.Framework.Adapting;
@@ -13,10 +14,7 @@ using System.Drawing.Drawing2D;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
-using Syrofen.Support.Transactions;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.Steema.Enums;
-using Syrofen.Framework.Adapting.Design;
 
 #endregion  //Using Directives
 namespace Syrofen.Framework.Windows.Forms.Steema.Components
@@ -1200,7 +1198,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	                maxDecimalDigits = 0;
 	            }
 	            //hard wire based on unit dimension.
-	            bool isPercentageBasedResult = (numericFormatter.Dimension.Name == UnitConversionManager.Current.DimensionAt(UnitConversionManager.DimensionIndex.Percentage).Name);
+	            bool isPercentageBasedResult = (numericFormatter.Dimension.Name == UnitConversionManager.Current.DimensionAt(UnitConversionManager.DimensionIndex.Percent).Name);
 	            if (((GraphFieldDefinitionBase) unitizedGraphFieldDefinition).AxisType == AxisType.Bottom)
 	            {
 	                this.InitializeBottomAxisInterval(minValue, unitizedGraphFieldDefinition);

@@ -1009,7 +1009,6 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
                 case AxisType.TopHorizontalAxis:
                 case AxisType.HorizontalCenterAxis:
-                case AxisType.HorizontalTopAxis:
                     axis = null;
                     break;
                 case AxisType.RightAxis:

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObject2012;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;

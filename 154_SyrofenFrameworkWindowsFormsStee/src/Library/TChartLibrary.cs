@@ -1,7 +1,6 @@
 using Syrofen.Support.Units;
 using Steema.TeeChart;
 using Steema.TeeChart.Styles;
-using Syrofen.Support.Extensions;
 using System;
 
 namespace Syrofen.Framework.Windows.Forms.Steema.Library

@@ -432,6 +432,12 @@ namespace Steema.TeeChart.Styles
 			return Add(x.ToOADate(), y);
 		}
 
+		public int Add(DateTime x, double y, string text, Color color)
+		{
+			XValues.DateTime = true;
+			return Add(x.ToOADate(), y, text, color);
+		}
+
 		/// <summary>Adds a point at the next x position (0, 1, 2, ...).</summary>
 		public int Add(double y)
 		{
@@ -478,6 +484,16 @@ namespace Steema.TeeChart.Styles
 			Invalidate();
 		}
 
+		/// <summary>Deletes count points from index on; with removeGap the later points move back by count x positions.</summary>
+		public void Delete(int index, int count, bool removeGap)
+		{
+			for (int i = 0; i < count && index < Count; i++)
+				Delete(index);
+			if (removeGap)
+				for (int i = index; i < Count; i++)
+					XValues.Items[i] -= count;
+		}
+
 		public void BeginUpdate()
 		{
 			m_updating++;
@@ -505,6 +521,12 @@ namespace Steema.TeeChart.Styles
 			Marks.Visible = source.Marks.Visible;
 			Marks.Style = source.Marks.Style;
 			XValues.DateTime = source.XValues.DateTime;
+		}
+
+		/// <summary>Gives destination the settings of source.</summary>
+		public void Assign(Series source, Series destination)
+		{
+			destination.Assign(source);
 		}
 
 		/// <summary>Takes the points of another series.</summary>

@@ -480,13 +480,15 @@ namespace Steema.TeeChart.Styles
 			AreaLines.Visible = false;
 			AreaBrush = new ChartBrush(c, Color.Empty);
 			Gradient = new Gradient(c);
+			TopGradient = new Gradient(c);
 			Pointer.Visible = false;
 		}
 
 		public ChartPen AreaLines { get; private set; }
 		public ChartBrush AreaBrush { get; private set; }
 		public Gradient Gradient { get; private set; }
-		public bool TopGradient { get; set; }
+		/// <summary>The fill's gradient above the line (kept, not drawn).</summary>
+		public Gradient TopGradient { get; private set; }
 		public MultiAreas MultiArea { get; set; }
 		public bool UseOrigin { get; set; }
 		public double Origin { get; set; }

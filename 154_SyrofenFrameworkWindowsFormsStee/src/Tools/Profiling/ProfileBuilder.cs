@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Properties;
 using Syrofen.Framework.Windows.Forms.Steema.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -745,7 +744,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 
                     int index;
                     // Need to reverse index if the data was user entered from right to left
-                    if (ProfileSettingsElement.ProfileDirection == ProfileDirection.LeftToRight)
+                    if (ProfileSettingsElement.ProfileDirection == (int)ProfileDirectionType.LeftToRightDirection)
                     {
                         index = (int)enumerator.Key;
                     }
@@ -786,7 +785,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             int previousElementID = 0;
             Dictionary<int, ProfileUserDefinedStationData> elementIdToStationDataMap = GetElementIDToUserDefinedStationDataMap(StationUnit);
             ProfileComponentAdapter[] adapters = new ProfileComponentAdapter[DomainElements.Count];
-            if (ProfileSettingsElement.ProfileDirection == ProfileDirection.LeftToRight)
+            if (ProfileSettingsElement.ProfileDirection == (int)ProfileDirectionType.LeftToRightDirection)
             {
                 for (int i = 0; i < DomainElements.Count; i++)
                 {

@@ -471,7 +471,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 		/// <returns>The retrieved Field</returns>
 		protected IField GetResultField(string aname, string aresultRecordTypeName)
 		{
-			return DomainElement.Manager.ResultField(aname, aresultRecordTypeName);
+			return ((IDomainElementManager)DomainElement.Manager).ResultField(aname, aresultRecordTypeName);
 		}
 
 		protected bool IsActive(int elementId)

@@ -7,10 +7,8 @@ using System.Text;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
-using Syrofen.Domain.Modeling;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Units;
 
 using Steema.TeeChart;
