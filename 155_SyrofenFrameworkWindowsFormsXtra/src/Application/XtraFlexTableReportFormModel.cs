@@ -5,6 +5,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
+using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.Support;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Application;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;

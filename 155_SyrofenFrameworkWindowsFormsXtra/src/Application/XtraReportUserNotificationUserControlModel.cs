@@ -34,7 +34,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
 			reportGenerators.Add(reportGenerator);
 
 			XtraGenericReportModel genericReportModel = new XtraGenericReportModel(DomainApplicationModel.ProjectManager.CurrentProject, reportGenerators);
-			genericReportModel.MeasureStringDelegate = MeasureStringDelegate;
+			genericReportModel.MeasureStringDelegate = MeasureStringDelegate as MeasureStringDelegate;
 
 			// The finally disposes the report model whether RunReport throws, returns false or the
 			// report opens.

@@ -7,7 +7,6 @@ using System.Drawing.Printing;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.UI;
 
 using DevExpress.Utils;
 using DevExpress.XtraReports.UI;
@@ -23,10 +22,8 @@ using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements2D;
 using System.ComponentModel;
 
 namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel

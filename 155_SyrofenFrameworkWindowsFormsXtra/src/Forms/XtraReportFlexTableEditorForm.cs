@@ -10,13 +10,11 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Library;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.ModelingApplication;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -30,9 +28,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
-using Syrofen.Framework.Windows.Forms.Server.OpenWriteRead;
-using Syrofen.Framework.Windows.Forms.Server.ProgressAndMessageTracking;
-using Syrofen.Framework.Windows.Forms.Server.User;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Application;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
@@ -43,6 +38,7 @@ using Syrofen.Support.User;
 using Environment = System.Environment;
 using IContainer = System.ComponentModel.IContainer;
 using ImageList = System.Windows.Forms.ImageList;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 #endregion Using Directives
 

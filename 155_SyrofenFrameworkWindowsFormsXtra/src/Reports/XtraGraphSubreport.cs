@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using System.Diagnostics.CodeAnalysis;
-using Syrofen.Framework.Windows.Forms.ViewWrappers;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Steema.TeeChart;
-using Syrofen.Framework.Steema;
 
 namespace Syrofen.Framework.Windows.Forms.XtraReports.Reports
 {

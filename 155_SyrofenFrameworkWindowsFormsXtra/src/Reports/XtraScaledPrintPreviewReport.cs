@@ -142,7 +142,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Reports
 			XRTableCell cell = row.Cells[0];
 			XRPictureBox box = new XRPictureBox();
 			
-			Image resource = (Bitmap)Support.Support.GraphicResourceManager.Current["bingsmallgraypng"];
+			Image resource = (Bitmap)GraphicResourceManager.Current["bingsmallgraypng"];
 			box.Image = resource;
 			box.Sizing = ImageSizeMode.ZoomImage;
 			// The picture box is sized to the image plus the cell padding. For example, an 80x20

@@ -4,7 +4,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 
 	using Syrofen.Framework.Support;
 
-	using Steema.TeeChart;
+	using global::Steema.TeeChart;
 
 	/// <summary>
 	/// The requested size is in inches, not pixels.

@@ -6,7 +6,6 @@ using DevExpress.XtraReports.UI;
 
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Framework.Windows.Forms.XtraReports.Projects;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
@@ -59,6 +61,127 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             }
         }
 
+        /// <summary>
+        /// args[0] is the element id, args[1] the master report and args[2] the measuring delegate.
+        /// The rows are read once into BoundDataSet; the columns are then split into page-wide
+        /// tables (one when the table does not wrap), each a bound table section of the inner
+        /// generator stacked in this section's detail band, under the section's caption.
+        /// </summary>
+        public override bool GenerateSection(params object[] args)
+        {
+            ElementId = (int)args[0];
+
+            // Set the Element ID only on those sections where the Element ID is used, not at generator level
+            if (UseGeneratorElementId)
+            {
+                ElementId = ReportGenerator.ElementId;
+            }
+
+            MasterReport = (XtraReport)args[1];
+
+            if (args.Length > 2)
+            {
+                MeasureStringDelegate = (MeasureStringDelegate)args[2];
+            }
+
+            // A collection field holds the table of the element reported.
+            if (TableEditorModel == null && CollectionFieldDefinition != null)
+            {
+                TableEditorModel = (ITableEditorModel)(CollectionFieldDefinition is IDomainFieldDefinition
+                    ? ((IDomainFieldDefinition)CollectionFieldDefinition).GetValue(ElementId)
+                    : ((IBindingFieldDefinition)CollectionFieldDefinition).Value);
+            }
+
+            if (TableEditorModel == null || TableEditorModel.ColumnDefinitions.Count == 0)
+            {
+                return false;
+            }
+
+            LoadDataTable(TableEditorModel);
+
+            if (IsCancelled)
+            {
+                return false;
+            }
+
+            Font font = new Font("Tahoma", 8.25f, FontStyle.Regular, GraphicsUnit.Point);
+            if (UseCustomFont && IsValidCustomFont())
+            {
+                font = new Font(FontFamilyName, FontSize, FontStyle.Regular, GraphicsUnit.Point);
+            }
+
+            MaxTableWidth = XtraReportLibrary.GetPageWidth(MasterReport) - (Indented ? Indent : 0) - 5;
+
+            // Column widths, with the row header (index 0) first when it is included.
+            int columnCount = TableEditorModel.ColumnDefinitions.Count + (IncludeRowHeader ? 1 : 0);
+            int[] widths = new int[columnCount];
+            for (int i = 0; i < columnCount; i++)
+            {
+                if (IncludeRowHeader && i == 0)
+                {
+                    widths[i] = (int)GetControlWidth(MeasureStringDelegate, 0, ((IFlexGridTableEditorModel)TableEditorModel).RowHeaderColumnWidthInCharacters, font);
+                    continue;
+                }
+                ColumnDefinition cd = (ColumnDefinition)TableEditorModel.ColumnDefinitions[IncludeRowHeader ? i - 1 : i];
+                widths[i] = (int)GetControlWidth(MeasureStringDelegate, UseColumnWidthInCharacters ? 0 : cd.Width, cd.WidthInCharacters, font);
+            }
+
+            // A wrapped table goes on in another table below once the columns fill the page width;
+            // each of those tables repeats the row header.
+            List<List<int>> segments = new List<List<int>>();
+            List<int> segment = new List<int>();
+            int runningWidth = 0;
+            for (int i = 0; i < columnCount; i++)
+            {
+                if (WrapTable && segment.Count > (IncludeRowHeader ? 1 : 0) && runningWidth + widths[i] > MaxTableWidth)
+                {
+                    segments.Add(segment);
+                    segment = new List<int>();
+                    runningWidth = 0;
+                    if (IncludeRowHeader)
+                    {
+                        segment.Add(0);
+                        runningWidth = widths[0];
+                    }
+                }
+                segment.Add(i);
+                runningWidth += widths[i];
+            }
+            segments.Add(segment);
+
+            InnerGenerator = new XtraTableReportGenerator(Name, BoundDataSet);
+            InnerGenerator.ReportProgressUpdated += ReportSection_ReportProgressUpdated;
+
+            for (int i = 0; i < segments.Count; i++)
+            {
+                int[] columnIndices = segments[i].ToArray();
+                int[] columnWidths = new int[columnIndices.Length];
+                for (int j = 0; j < columnIndices.Length; j++)
+                {
+                    columnWidths[j] = widths[columnIndices[j]];
+                }
+
+                XtraReportTableBoundSection tableSection = new XtraReportTableBoundSection(Name + "_" + i.ToString(CultureInfo.InvariantCulture), Label, InnerGenerator, TableEditorModel, MasterReport, columnIndices, MeasureStringDelegate);
+                tableSection.UseBorders = UseBorders;
+                tableSection.WrapTable = WrapTable;
+                tableSection.UseCustomFont = UseCustomFont;
+                tableSection.FontFamilyName = FontFamilyName;
+                tableSection.FontSize = FontSize;
+                tableSection.KeepTogether = KeepTogether;
+                tableSection.IncludeRowHeader = IncludeRowHeader;
+                tableSection.ActiveScenario = ActiveScenario;
+                tableSection.ActiveTimeStepIndex = ActiveTimeStepIndex;
+                tableSection.ComputedColumnWidths = columnWidths;
+                tableSection.GroupHeaderSettings.Visible = GroupHeaderSettings.Visible;
+
+                InnerGenerator.ReportSections.Add(tableSection);
+            }
+
+            GenerateCaption();
+
+            return InnerGenerator.GenerateSections(MasterReport, Subreport, 0, MaxTableWidth);
+        }
+
         public override bool RegenerateSection(params object[] args)
         {
             ElementId = (int)args[0];
@@ -103,6 +226,66 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
         void ReportSection_ReportProgressUpdated(ReportProgressEventArgs e)
         {
             OnReportProgressUpdated(e);
+        }
+
+        /// <summary>
+        /// Puts the section's label in the group header band, which repeats on every page; the band
+        /// shows only when DisplayGroupHeader is set. The group header settings choose another font
+        /// and alignment when their custom font is on.
+        /// </summary>
+        void GenerateCaption()
+        {
+            GroupHeaderBand captionBand = (GroupHeaderBand)Subreport.Bands[BandKind.GroupHeader];
+            captionBand.Visible = DisplayGroupHeader;
+            if (!DisplayGroupHeader)
+            {
+                return;
+            }
+
+            XRTable captionTable = XRTable.CreateTable(new Rectangle(0, 0, MaxTableWidth, 25), 1, 1);
+            captionTable.AnchorVertical = VerticalAnchorStyles.None;
+            captionTable.StylePriority.UseBorders = false;
+            captionTable.StylePriority.UseFont = false;
+
+            XRTableCell captionCell = captionTable.Rows.FirstRow.Cells[0];
+            captionCell.Text = Label;
+            captionCell.Font = CategoryFont;
+            captionCell.TextAlignment = CategoryAlignment;
+            captionCell.WordWrap = true;
+            captionCell.Multiline = true;
+            captionCell.StylePriority.UseFont = false;
+
+            if (GroupHeaderSettings.UseCustomFont)
+            {
+                if (GroupHeaderSettings.IsValidCustomFont())
+                {
+                    captionCell.Font = new Font(GroupHeaderSettings.FontFamilyName, GroupHeaderSettings.FontSize);
+                }
+
+                switch (GroupHeaderSettings.TextAlignment)
+                {
+                    case ColumnDefinitionHorizontalAlignment.Left:
+                        captionCell.TextAlignment = TextAlignment.MiddleLeft;
+                        break;
+                    case ColumnDefinitionHorizontalAlignment.Right:
+                        captionCell.TextAlignment = TextAlignment.MiddleRight;
+                        break;
+                    case ColumnDefinitionHorizontalAlignment.Center:
+                        captionCell.TextAlignment = TextAlignment.MiddleCenter;
+                        break;
+                }
+            }
+
+            if (UseBookmark)
+            {
+                captionCell.Bookmark = (UseCustomBookmark ? CustomBookmarkLabel : Label) ?? string.Empty;
+            }
+
+            captionBand.Controls.Clear();
+            captionBand.Controls.Add(captionTable);
+            captionBand.Height = captionTable.Height;
+            captionBand.KeepTogether = true;
+            captionBand.RepeatEveryPage = true;
         }
 
         #endregion

@@ -10,9 +10,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Framework.Windows.Forms.XtraReports.Properties;
 using Syrofen.Support.Support;
-using SupportResource = Syrofen.Support.Properties.Resources;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 

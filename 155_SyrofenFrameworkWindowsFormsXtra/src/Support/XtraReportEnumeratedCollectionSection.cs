@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
-using SupportResource = Syrofen.Support.Properties.Resources;
 
 namespace Syrofen.Framework.Windows.Forms.XtraReports.Support 
 {

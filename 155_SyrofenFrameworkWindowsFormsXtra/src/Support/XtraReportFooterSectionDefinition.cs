@@ -3,7 +3,6 @@ using System.Drawing;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
-using Syrofen.Domain.ReportElements.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;

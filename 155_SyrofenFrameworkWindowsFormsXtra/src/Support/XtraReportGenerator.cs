@@ -29,6 +29,12 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             base(name, label, scenarioId, elementId)
         {
         }
+
+        public XtraReportGenerator(string name, string label)
+            :
+            this(name, label, 0, 0)
+        {
+        }
         /// <summary>
         /// Shortcut that keeps Memo fields inside their category sections rather than moving them
         /// to the end.

@@ -6,8 +6,8 @@ using DevExpress.XtraReports.UI;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Framework.Windows.Forms.XtraReports.Projects;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
 
 namespace Syrofen.Framework.Windows.Forms.XtraReports.Support

@@ -4,7 +4,6 @@ using DevExpress.XtraReports.UI;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Framework.Windows.Forms.XtraReports.Sections;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.XtraReports.Support

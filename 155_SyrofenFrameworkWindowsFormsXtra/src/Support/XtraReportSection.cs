@@ -6,22 +6,17 @@ using System.Data;
 using System.Text;
 using System.Drawing.Printing;
 
-using Syrofen.Data.Adapting;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.Entities;
-using Syrofen.Support.Permissions;
 
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
 using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
-using Syrofen.Framework.DataProviders;
 using Syrofen.Framework.Windows.Forms.Support;
 
 #endregion
@@ -110,14 +105,14 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 
          InitializeEvents();
 
-         // The border, both category lines and the group header and report footer bands all follow
+         // The border, both category lines and the group header and footer bands all follow
          // UseGroupHeader, so they show or hide together.
          Subreport.xrBorder.Visible = UseGroupHeader;
          Subreport.xrLineCategoryBottom.Visible = UseGroupHeader;
          Subreport.xrLineCategoryTop.Visible = UseGroupHeader;
          BindBookmark();
          Subreport.Bands[BandKind.GroupHeader].Visible = UseGroupHeader;
-         Subreport.Bands[BandKind.ReportFooter].Visible = UseGroupHeader;
+         Subreport.Bands[BandKind.GroupFooter].Visible = UseGroupHeader;
 
          OnReportProgressUpdated(Label, Int32.MinValue);
          Subreport.xrLabelCategory.Text = Label;

@@ -10,7 +10,6 @@ using DevExpress.XtraPrinting;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.XtraReports.ReportGeneration;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
 using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
 using Syrofen.Framework.Adapting;

@@ -10,7 +10,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
 using Syrofen.Support.Support;
@@ -406,7 +405,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                         ColumnDefinition cd = (ColumnDefinition)columnDefinitions[j];
                         DataColumn dataColumn = dataTable.Columns[cd.FieldDefinition.Name];
                         XtraReportLibrary.ResumeCodeTimer(LogType.GetValue);
-                        dataRow[dataColumn] = GetDisplayValueAt(cd, index);
+                        dataRow[dataColumn] = GetDisplayValueAt(cd, index, null);
 
                         XtraReportLibrary.Log(LogType.GetValue, this.Name + ".XtraReportTableSectionBase.GetDisplayValueAt");
                         XtraReportLibrary.PauseCodeTimer(LogType.GetValue);

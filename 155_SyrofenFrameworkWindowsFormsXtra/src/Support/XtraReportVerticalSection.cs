@@ -10,7 +10,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
@@ -86,8 +85,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             BindBookmark();
 
 
-            Subreport.Bands[BandKind.PageHeader].Visible = UseGroupHeader;
-            Subreport.Bands[BandKind.PageFooter].Visible = UseGroupHeader;
+            Subreport.Bands[BandKind.GroupHeader].Visible = UseGroupHeader;
+            Subreport.Bands[BandKind.GroupFooter].Visible = UseGroupHeader;
 
             if (UseGroupHeader == false)
             {
@@ -95,8 +94,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                 Subreport.xrLineCategoryBottom.Visible = false;
                 Subreport.xrLineCategoryTop.Visible = false;
                 Subreport.xrLabelCategory.Text = Label;
-                Subreport.Bands[BandKind.PageHeader].Visible = false;
-                Subreport.Bands[BandKind.PageFooter].Visible = false;
+                Subreport.Bands[BandKind.GroupHeader].Visible = false;
+                Subreport.Bands[BandKind.GroupFooter].Visible = false;
             }
 
             if (UseGroupHeader == true)
@@ -136,8 +135,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                 Subreport.xrBorder.Visible = false;
                 Subreport.xrLineCategoryBottom.Visible = false;
                 Subreport.xrLineCategoryTop.Visible = false;
-                Subreport.Bands[BandKind.PageHeader].Visible = false;
-                Subreport.Bands[BandKind.PageFooter].Visible = false;
+                Subreport.Bands[BandKind.GroupHeader].Visible = false;
+                Subreport.Bands[BandKind.GroupFooter].Visible = false;
             }
             return (true);
 

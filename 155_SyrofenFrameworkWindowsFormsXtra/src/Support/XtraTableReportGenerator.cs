@@ -96,7 +96,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 
                     // Pumps the message queue so the UI stays responsive and can raise a cancel
                     // between sections.
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                 }
             }
             catch
