@@ -197,7 +197,7 @@ namespace Syrofen.SQLiteConverter
             if (Directory.Exists(mdbFileNameWithPath))
             {
                directory = mdbFileNameWithPath;
-               fileFilter = "*." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.JetToSQLite);
+               fileFilter = "*." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0);
             }
             else if (File.Exists(mdbFileNameWithPath))
                result = new string[] { mdbFileNameWithPath };
@@ -240,7 +240,7 @@ namespace Syrofen.SQLiteConverter
       {
          string jetNameNoPath = Path.GetFileNameWithoutExtension(jetFileName);
          string path = Path.GetDirectoryName(jetFileName);
-         string returnValue = jetNameNoPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.SQLite);
+         string returnValue = jetNameNoPath + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Sqlite);
          returnValue = Path.Combine(path, returnValue);
          if (!File.Exists(returnValue))
             return returnValue;
@@ -257,7 +257,7 @@ namespace Syrofen.SQLiteConverter
          int index = 1;
          do
          {
-            returnValue = jetNameNoPath + index.ToString() + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.SQLite);
+            returnValue = jetNameNoPath + index.ToString() + "." + DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Sqlite);
             returnValue = Path.Combine(path, returnValue);
             ++index;
          }

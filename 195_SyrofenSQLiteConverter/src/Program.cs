@@ -53,7 +53,7 @@ namespace Syrofen.SQLiteConverter
             else
             {
                OpenFileDialog dlg = new OpenFileDialog();
-               string extension = DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.JetToSQLite);
+               string extension = DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0);
                dlg.DefaultExt = extension;
                dlg.Filter = TextManager.Current["hsc_info_MDBFilterText", extension] + "|*." + extension;
                dlg.Multiselect = true;
