@@ -388,9 +388,15 @@ namespace Syrofen.SQLite {
             statement = null;
         }
 
+        /// <summary>
+        /// Only an explicit Dispose finalizes the statement: from the finalizer thread the native
+        /// statement may be in use or being closed on the connection's own thread, and the
+        /// connection finalizes the statements it still holds when it closes.
+        /// </summary>
         private void DisposeImpl([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            FinalizeStatement();
+            if (disposing)
+                FinalizeStatement();
         }
 
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

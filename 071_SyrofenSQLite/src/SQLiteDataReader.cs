@@ -336,9 +336,13 @@ namespace Syrofen.SQLite {
             }
         }
 
+        /// <summary>
+        /// As for the command: the finalizer thread leaves the statement to the connection.
+        /// </summary>
         private void DisposeImpl([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            Close();
+            if (disposing)
+                Close();
         }
     }
 }
