@@ -83,6 +83,7 @@ namespace Syrofen.Domain
 		EnableCoreSchemaUpdate = 8,
         CheckSuccessfulCloseFlag = 9,
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
+        IsBinaryFormat = 17, // set by the user-data-extension editor (214)
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13
 	}
 

@@ -51,5 +51,12 @@ namespace Syrofen.Domain
       /// Sets whether the field type is hidden in prototypes.
       /// </summary>
       void SetHideInPrototypes(bool val);
+
+      /// <summary>
+      /// True for an inferred or calculated field whose value is a member of a shared enumeration, which
+      /// GetSharedEnumeratedMembers gives.
+      /// </summary>
+      bool IsSharedEnumeratedMemberField { get; }
+      IEnumeratedTypeMember[] GetSharedEnumeratedMembers();
    }
 }

@@ -35,6 +35,8 @@ namespace Syrofen.Domain
         // Other names the mapping part (173) uses.
         None = All,
         // Another name the mapping part's Support folder (173) uses.
-        Invalid = Unknown
+        Invalid = Unknown,
+        // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
+        LosseChannel = SupportElement, Root = All
     }
 }

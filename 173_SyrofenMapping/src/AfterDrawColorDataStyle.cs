@@ -6,6 +6,8 @@ namespace Syrofen.Mapping
     public enum AfterDrawColorDataStyle
     {
         ColorPerElement,
-        ColorPerVertex
+        ColorPerVertex,
+        // Other names the mapping part (173) uses.
+        Gradient = ColorPerVertex, Uniform = ColorPerElement
     };
 }

@@ -8,6 +8,8 @@ namespace Syrofen.Mapping
         AllElements = 0,
         AllElementsWithoutSpots = -1,
         AllElementsWithoutIsolationValves = -2,
-        AllElementsWithoutSpotsOrIsolationValves = -3
+        AllElementsWithoutSpotsOrIsolationValves = -3,
+        // Other names the mapping part (173) uses.
+        NoSelection = -4
     }
 }

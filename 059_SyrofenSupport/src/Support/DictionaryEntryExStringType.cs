@@ -17,6 +17,8 @@ namespace Syrofen.Support.Support
       // Other names the callers use for the members above.
       SameAsValue = Key, AsLocalizedTextKeyName = Key, DisplayType = Key,
       // Other names the mapping part (173) uses.
-      Literal = Key, AlreadyFormatted = Key
+      Literal = Key, AlreadyFormatted = Key,
+      // Another name the user-data-extension editor (214) uses.
+      Unspecified = Key
       }
    }

@@ -67,7 +67,9 @@ namespace Syrofen.Support.Support
       // Other names the mapping part's Support folder (173) uses; the numbered ones are types of their own that its switches tell apart.
       NumericField = Real, NullableInteger = NullableInt, DateTimeISO8601UTC = DateTime, StaticList = Collection,
       DomainDataSet = 70, Percentage = 71, SelectedItem = 72, Elevation = 73, Frequency = 74, StringCollection = 75, TrueFalse = 76, GenericInteger = 77,
-      RichString = 78, PowerUnitizedEnumerated = 79, MutableChoice = 80, TimeOfDay = 81, PowerUnitizedDouble = 82
+      RichString = 78, PowerUnitizedEnumerated = 79, MutableChoice = 80, TimeOfDay = 81, PowerUnitizedDouble = 82,
+      // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
+      Name = 83
       };
 
    }

@@ -50,7 +50,7 @@ namespace Syrofen.Support.Support
 
 		public virtual bool ContainsKey(object key)
 		{
-			return key is int && ContainsKey((int)key);
+			return (key is int || key is Enum) && ContainsKey((int)key);
 		}
 
 		public virtual bool ContainsValue(object value)

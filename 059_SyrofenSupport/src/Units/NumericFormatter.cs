@@ -86,6 +86,16 @@ namespace Syrofen.Support.Units
 			set { m_label = value; }
 		}
 
+		public string LabelKey
+		{
+			get { return m_name; }
+		}
+
+		public string ShortLabel
+		{
+			get { return Label; }
+		}
+
 		public bool IsStandardFormatter
 		{
 			get { return m_isStandardFormatter; }

@@ -16,6 +16,8 @@ namespace Syrofen.Framework.Adapting
         // Other names the mapping part (173) uses.
         Localize = ItemsReset, FullRefresh = ItemsReset, Refresh = ItemsReset, ManagerChanged = ItemsReset, StructureChanged = ItemsReset, Replace = ItemsReset, Cleared = ItemsReset, Remove = ItemsRemoved, RemoveItems = ItemsRemoved, ItemAdded = ItemsAdded, Insert = ItemsAdded, ItemChanged = ItemsModified, AttributeChanged = ItemsModified, SourceItemChanged = ItemsModified,
         // Other names the mapping part (173) uses.
-        ElementsUpdated = ItemsModified, ElementsRefreshed = ItemsReset
+        ElementsUpdated = ItemsModified, ElementsRefreshed = ItemsReset,
+        // Other names the hydraulic calculator's forms (067) use.
+        Set = ItemsModified, Edit = ItemsModified, ItemsRefreshed = ItemsReset, DataValueChanged = ItemsModified, SortModeChanged = ItemsRenamed
     }
 }

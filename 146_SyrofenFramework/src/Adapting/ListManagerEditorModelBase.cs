@@ -7,7 +7,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Adapting
 {
-  public abstract class ListManagerEditorModelBase : ElementEditorModelBase, IElementEditorModel, IDomainElementEditorModelInternal, IDisconnectedElementEditorModelInternal
+  public abstract class ListManagerEditorModelBase : ElementEditorModelBase, IElementEditorModel, IDomainElementEditorModel, IDomainElementEditorModelInternal, IDisconnectedElementEditorModelInternal
   {
     private IListManager listManager;
 

@@ -17,7 +17,7 @@ namespace Syrofen.Framework.Application
 	/// <summary> The <c>ProjectManagerBase</c> is a base implementation of the framework <c>IProjectManager</c>.  Source for
 	/// this class is provided so that the consumer may extend the <c>ProjectManagerBase</c> when desired
 	/// to provide application specific project manager behaviors.</summary>
-	public class ProjectManagerBase : IProjectWiseAwareProjectManager 
+	public class ProjectManagerBase : IProjectWiseAwareProjectManager, IDomainProjectManager 
 	{
 		// PUBLIC CONSTRUCTORS --------------------------------------------------------------------
 

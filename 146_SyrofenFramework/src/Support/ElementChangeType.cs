@@ -17,6 +17,8 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part (173) uses.
         Attributes = ElementsModified, Removed = ElementsRemoved, Topology = ElementsReset, HighlightColor = 8, FillPatternColor = 9,
         // Other names the mapping part's Support folder (173) uses.
-        Create = ElementsAdded, Modify = ElementsModified
+        Create = ElementsAdded, Modify = ElementsModified,
+        // Other names the hydraulic calculator's forms (067) use.
+        ElementModify = ElementsModified, UpdateElementsEventHandled = ElementsModified
     }
 }

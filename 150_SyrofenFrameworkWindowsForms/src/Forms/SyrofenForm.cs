@@ -173,7 +173,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			return NewFormModel(astringName, atypeFormModel, new object[] { aarg });
 		}
 
-		public void ShowException(Exception aexception)
+		public virtual void ShowException(Exception aexception)
 		{
 			MessageBoxLibrary.ShowException(this, aexception, ApplicationLabel, this);
 		}
@@ -325,6 +325,14 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		protected void InitializeHelp(Control acontrolHelp, string astringHelpFile)
 		{
 			InitializeHelpEx(acontrolHelp, astringHelpFile, helpProviderSyrofenForm.GetHelpKeyword(this));
+		}
+
+		/// <summary>
+		/// F1 on the form shows its topic of the given help file.
+		/// </summary>
+		protected void InitializeHelp(string astringHelpFile)
+		{
+			InitializeHelp(this, astringHelpFile);
 		}
 
 		protected void InitializeHelpEx(Control acontrolHelp, string astringHelpId)

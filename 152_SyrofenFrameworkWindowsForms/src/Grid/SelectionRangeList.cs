@@ -23,5 +23,21 @@ namespace Syrofen.Framework.Windows.Forms.Grid
 				return count;
 			}
 		}
+
+		/// <summary>
+		/// Cells covered by all ranges together, counting a cell once for each range it is in.
+		/// </summary>
+		public int CellCount
+		{
+			get
+			{
+				int count = 0;
+				foreach (SelectionRange range in this)
+				{
+					count += range.CellCount;
+				}
+				return count;
+			}
+		}
 	}
 }

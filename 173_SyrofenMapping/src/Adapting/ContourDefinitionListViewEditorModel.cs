@@ -2,15 +2,13 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Domain.FeatureCatalog;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Environment;
 using Syrofen.Framework.Manager;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using DomainElementTypeEnum = Syrofen.Domain.DomainElementType;
 
 
 namespace Syrofen.Mapping.Adapting

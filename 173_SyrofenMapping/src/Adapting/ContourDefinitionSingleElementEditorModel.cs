@@ -10,10 +10,8 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Application.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
-using sm = Syrofen.SurfaceModeling.Interop;
 
 namespace Syrofen.Mapping.Adapting
 {
@@ -804,7 +802,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			return new DisconnectedAttributeDefinition("LineWeight",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericNumber),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(),
 				"ContourDefinitionLineWeight",
@@ -818,7 +816,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			return new DisconnectedAttributeDefinition("LabelHeightMultiplier",
 				typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GenericNumber),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(),
 				"ContourDefinitionLabelHeightMultiplier",

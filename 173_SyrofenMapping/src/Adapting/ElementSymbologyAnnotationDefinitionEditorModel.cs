@@ -437,7 +437,6 @@ namespace Syrofen.Mapping.Adapting
                     case FieldDataType.Int:
                     case FieldDataType.Long:
                     case FieldDataType.Float:
-                    case FieldDataType.Double:
                     // fall to next
                     case FieldDataType.String:
                     case FieldDataType.GraphicMapElementIDCollection:

@@ -89,7 +89,7 @@ namespace Syrofen.Mapping.Adapting
             get
             {
                 return new ElementSymbologyColorCodingDefinitionPropertyEditorModel(
-                    ListManager,
+                    (Syrofen.Framework.Manager.IElementListManager)ListManager,
                     Name,
                     DomainApplicationModel,
                     Position,
@@ -213,7 +213,6 @@ namespace Syrofen.Mapping.Adapting
                 case FieldDataType.Enumerated:
                     InitializeEnumeratedColorMap(element);
                     break;
-                case FieldDataType.Character:
                 case FieldDataType.String:
                         InitializeTextColorMap(element);
                     break;
@@ -420,7 +419,7 @@ namespace Syrofen.Mapping.Adapting
             IDomainElementManager domainElementmanager = DomainElementManager(domainElementTypeId);
             GenericPair<int, int>[] viewSymbologyDefinitionPairs;             
 
-            FeatureAnnotationManager.GetScenarioSymbologyDefinitionPairsInUse(CurrentProject, 
+            FeatureAnnotationManager.GetScenarioSymbologyDefinitionPairsInUse((IMappingProject)CurrentProject, 
                                                                               out viewSymbologyDefinitionPairs);
 
             // The color coding is refreshed once for every scenario and view symbology pair in

@@ -8,7 +8,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using System.Collections;
-using Syrofen.Support.Collections;
 
 namespace Syrofen.Mapping.Adapting
 {

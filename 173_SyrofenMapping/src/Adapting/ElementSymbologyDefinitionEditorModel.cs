@@ -6,7 +6,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Support.Collections;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 

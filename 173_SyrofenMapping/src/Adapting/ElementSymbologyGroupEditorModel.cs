@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.NetworkBuilder.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

@@ -4,11 +4,9 @@ using System.Collections;
 using System.Globalization;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.NetworkBuilder.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -257,7 +255,7 @@ namespace Syrofen.Mapping.Adapting
         // index, the same key is added twice.
         elementTypeIDToDisplayStyleHashtable.Add( CurrentElementSymbology.ElementTypeID, FieldNamed( "DisplayStyle" ).GetValue( (int)e.ItemIndices[i] ) );
 
-        ElementSymbologyElementType item = ListManager.ElementAt( (int)e.ItemIndices[i] ) as ElementSymbologyElementType;
+        ElementSymbologyElementType item = ((IElementListManager)ListManager).ElementAt( (int)e.ItemIndices[i] ) as ElementSymbologyElementType;
         // Rows that are not element type symbologies add a display style but no multipliers.
         if( item != null )
         {

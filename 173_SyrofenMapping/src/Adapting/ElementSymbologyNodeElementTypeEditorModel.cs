@@ -4,11 +4,9 @@ using System.Collections;
 using System.Globalization;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.NetworkBuilder.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -133,7 +131,7 @@ namespace Syrofen.Mapping.Adapting
 
       for( int i = 0; i < count; ++i )
       {
-        ElementSymbologyElementType item = ListManager.ElementAt( (int)e.ItemIndices[i] ) as ElementSymbologyElementType;
+        ElementSymbologyElementType item = ((IElementListManager)ListManager).ElementAt( (int)e.ItemIndices[i] ) as ElementSymbologyElementType;
         // Rows that are not element type symbologies are skipped entirely. A duplicate type ID
         // makes Hashtable.Add throw.
         if( item != null )

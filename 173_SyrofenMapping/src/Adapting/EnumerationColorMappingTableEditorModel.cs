@@ -62,7 +62,7 @@ namespace Syrofen.Mapping.Adapting
 				{
 					IEnumeratedMember member = members[index];
 					string name;
-					if (m_EnumeratedField.FieldType.IsStandardType)
+					if (((IDomainField)m_EnumeratedField).FieldType.IsStandardType)
 					{
 						System.Text.StringBuilder fieldName = new System.Text.StringBuilder();
 						fieldName.Append(m_EnumeratedField.Name);

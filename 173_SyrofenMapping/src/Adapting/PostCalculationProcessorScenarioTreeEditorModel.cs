@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
@@ -226,7 +227,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			int scenarioID = (int)anodeModel.Identifier;
 
-			ScenarioTreeNodeModel parent = new ScenarioTreeNodeModel(0, this.DomainDataSet.ScenarioManager.Element(scenarioID).ParentID);
+			ScenarioTreeNodeModel parent = new ScenarioTreeNodeModel(0, ((IScenario)this.DomainDataSet.ScenarioManager.Element(scenarioID)).ParentID);
 
 			return this.GetNodeModelPathBasic(parent);
 		}
@@ -298,7 +299,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			if( this.DomainDataSet.ScenarioManager.Exists( id ) )
 			{
-				return this.DomainDataSet.ScenarioManager.Element( id );
+				return (IScenario)this.DomainDataSet.ScenarioManager.Element( id );
 			}
 			else
 			{
@@ -325,8 +326,8 @@ namespace Syrofen.Mapping.Adapting
 				}
 				else
 				{
-					arrayListModels.Insert( 0, this.NewTreeNodeModel( this.DomainDataSet.ScenarioManager.Element( parentid ), 0 ) );
-					parentid = this.DomainDataSet.ScenarioManager.Element( parentid ).ParentID;
+					arrayListModels.Insert( 0, this.NewTreeNodeModel( (IScenario)this.DomainDataSet.ScenarioManager.Element( parentid ), 0 ) );
+					parentid = ((IScenario)this.DomainDataSet.ScenarioManager.Element( parentid )).ParentID;
 				}
 			}
 

@@ -7,6 +7,7 @@ using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Dialogs;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;

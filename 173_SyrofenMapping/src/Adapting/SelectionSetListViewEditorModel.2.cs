@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ElementWrappers.Storm;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;

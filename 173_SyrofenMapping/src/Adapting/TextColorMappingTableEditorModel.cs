@@ -1,5 +1,4 @@
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Labeling;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;

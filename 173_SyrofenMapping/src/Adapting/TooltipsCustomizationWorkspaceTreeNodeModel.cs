@@ -2,8 +2,6 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Threading;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
@@ -115,7 +113,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         private bool IsActiveTooltipCustomization()
         {
-            return TooltipsWorkspaceManager.WorkspaceManagerType == TooltipsWorkspaceManager.ActiveProjectWorkspaceManagerType && Identifier == TooltipsWorkspaceManager.ActiveProjectWorkspaceID;
+            return TooltipsWorkspaceManager.WorkspaceManagerType == TooltipsWorkspaceManager.ActiveProjectWorkspaceManagerType && (int)Identifier == TooltipsWorkspaceManager.ActiveProjectWorkspaceID;
         }
 
         /// <summary>
@@ -151,6 +149,6 @@ namespace Syrofen.Mapping.Adapting
         /// Null when the element is not an IWorkspaceTooltipsElement; Label and Expanded then
         /// throw.
         /// </summary>
-        private IWorkspaceTooltipsElement TooltipsWorkspace { get { return TooltipsWorkspaceManager.Element(this.Identifier) as IWorkspaceTooltipsElement; } }
+        private IWorkspaceTooltipsElement TooltipsWorkspace { get { return TooltipsWorkspaceManager.Element((int)this.Identifier) as IWorkspaceTooltipsElement; } }
     }
 }

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using SystemIconResources = System.Drawing.Icon;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Threading;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
@@ -154,7 +152,7 @@ namespace Syrofen.Mapping.Adapting
 
                 // A mismatch between Count and the element list would make index-based lookup
                 // misleading, so construction fails instead.
-                if (ElementManager.Count != ElementManager.Elements().Count)
+                if (ElementManager.Count != ((TooltipsDefinitionManager)ElementManager).Elements().Count)
                 {
                     throw new IndexOutOfRangeException();
                 }

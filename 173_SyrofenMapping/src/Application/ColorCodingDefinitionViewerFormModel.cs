@@ -3,7 +3,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 
 namespace Syrofen.Mapping.Application
 {

@@ -5,7 +5,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

@@ -33,7 +33,6 @@ namespace Syrofen.Mapping.Application
 					// NewEnumerationColorMappingTableEditorModel does not change what is returned
 					// here.
 					return new EnumerationColorMappingTableEditorModel(aManager, name, npm, initialField);
-				case FieldDataType.NonLocalizedString:
 				// Localized and non-localized strings share the text editor.
 				case FieldDataType.String:
 					return NewTextColorMappingTableEditorModel(aManager, name, npm, initialField);

@@ -192,9 +192,9 @@ namespace Syrofen.Mapping.Application
                     // maps to 2.
                     m_FieldIdToFieldIndexMap = new System.Collections.Hashtable();
                     int fieldIndex = 0;
-                    foreach (IField field in ContourDefinitionSingleElementEditorModel.ContourFields)
+                    foreach (IField @field in ContourDefinitionSingleElementEditorModel.ContourFields)
                     {
-                        m_FieldIdToFieldIndexMap[field.Id] = fieldIndex++;
+                        m_FieldIdToFieldIndexMap[@field.Id] = fieldIndex++;
                     }
                 }
 

@@ -720,7 +720,7 @@ namespace Syrofen.Mapping.Application
 				IDomainElementField originalDomainField = (IDomainElementField)domainField;
 				IScenario scenario = (IScenario)domainDataSet.ScenarioManager.Element(scenarioId);
 				int alternativeId = scenario.AlternativeID(originalDomainField.AlternativeType.Id);
-				domainField = domainDataSet.FieldManager.AlternativeField(originalDomainField.Name, originalDomainField.AlternativeType.Id, originalDomainField.DomainElementType.Id, alternativeId);
+				domainField = (IDomainField)domainDataSet.FieldManager.AlternativeField(originalDomainField.Name, originalDomainField.AlternativeType.Id, originalDomainField.DomainElementType.Id, alternativeId);
 			}
 
 			IAlternativeField domainFieldAsAlternativeField = domainField as IAlternativeField;

@@ -6,11 +6,9 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.User;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
-using Syrofen.Mapping.Plugins;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
@@ -349,7 +347,7 @@ namespace Syrofen.Mapping.Application
 				// Find the Label field.
 				IField labelField =
 					CurrentDomainDataSet.FieldManager.ModelingElementField(
-						"Label", ModelingElementType.Node, FieldUseType.Canonical);
+						"Label", ModelingElementType.Node, 0);
 
 				ArrayList labels = new ArrayList();
 
@@ -633,7 +631,7 @@ namespace Syrofen.Mapping.Application
 					IField geometryField = fieldDict[elementTypeId] as IField;
 					if (geometryField == null)
 					{
-						geometryField = CurrentDomainDataSet.FieldManager.DomainElementField("HMIGeometry", FieldType.Geometry, elementTypeId);
+						geometryField = CurrentDomainDataSet.FieldManager.DomainElementField("HMIGeometry", elementTypeId);
 						fieldDict[elementTypeId] = geometryField;
 					}
 

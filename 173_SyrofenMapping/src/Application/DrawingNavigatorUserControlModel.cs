@@ -10,7 +10,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
 using Syrofen.Mapping.Adapting;
-using Syrofen.Mapping.Plugins;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

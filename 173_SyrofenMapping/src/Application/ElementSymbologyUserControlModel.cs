@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -15,6 +14,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Forms;
 using Syrofen.Mapping.Library;
@@ -1074,7 +1074,7 @@ namespace Syrofen.Mapping.Application
 						if (member.EnumerationValue == (int)colorMapping.CompareValue)
 						{
 							//Get Actual Value of Label
-							if (enumField.FieldType.IsStandardType)
+							if (((IDomainField)enumField).FieldType.IsStandardType)
 							{
 								item[i] = TextManager.Current[enumField.Name.ToLowerInvariant() + "_" + member.Name.ToLowerInvariant()];
 							}
@@ -2145,7 +2145,6 @@ namespace Syrofen.Mapping.Application
             switch (fieldDataType)
             {
                 case FieldDataType.Double:
-                case FieldDataType.Single:
                     inrangeOperator = TextManager.Current["lessThanOrEqualToOperator"];
                     aboveRangeOperator = TextManager.Current["greaterThanOperator"];
                     break;
@@ -2161,7 +2160,6 @@ namespace Syrofen.Mapping.Application
             switch (fieldDataType)
             {
                 case FieldDataType.Double:
-                case FieldDataType.Single:
                     return true;
             }
             return false;
@@ -2190,7 +2188,6 @@ namespace Syrofen.Mapping.Application
             switch (fieldDataType)
             {
                 case FieldDataType.Boolean:
-                case FieldDataType.Byte:
                 case FieldDataType.Integer:
                 case FieldDataType.Referenced:
 				case FieldDataType.Enumeration:
@@ -2581,7 +2578,7 @@ namespace Syrofen.Mapping.Application
 
 		private void UpdateColorCodingViewerFormMap()
 		{
-			UpdateColorCodingViewerFormMap(ProjectEventChannel.CurrentProject);
+			UpdateColorCodingViewerFormMap(((IProjectManager)ProjectEventChannel).CurrentProject);
 		}
 
 		private bool IsColorCodingLegendViewerOpen(ElementSymbologyColorCodingDefinition colorCodingDefinition)

@@ -151,7 +151,7 @@ namespace Syrofen.Mapping.Application
 
         public System.Windows.Forms.IWin32Window OwnerWindow
         {
-            get { return ApplicationModel.UserInterface.OwnerWindow; }
+            get { return (System.Windows.Forms.IWin32Window)ApplicationModel.UserInterface.OwnerWindow; }
         }
 
         public PostCalculationProcessorSelectedElementsListViewEditorModel PostCalculationProcessorSelectedElementsListViewEditorModel

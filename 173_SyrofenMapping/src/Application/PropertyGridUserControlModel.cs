@@ -9,7 +9,6 @@ using Syrofen.Mapping.Support;
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using ApplicationFeatureID = Syrofen.Framework.Support.ApplicationFeatureID;
 
 namespace Syrofen.Mapping.Application
 {
@@ -666,7 +665,7 @@ namespace Syrofen.Mapping.Application
 		/// <returns></returns>
 		IField IsActiveFieldFor(int elementTypeID)
 		{
-			return DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", ModelingElementType.Element, elementTypeID);
+			return DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", elementTypeID);
 		}
 
 		/// <summary>

@@ -7,19 +7,14 @@ namespace Syrofen.Mapping.Application
 
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;	
-	using Syrofen.Domain.SpatialDataExtension;
 	
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.DatabaseToMemory;
-	using Syrofen.Framework.LicenseInfrastructure;
 	using Syrofen.Framework.Manager;
-	using Syrofen.Framework.Reporting;
 	using Syrofen.Framework.Support;
 	
 	using Syrofen.Mapping.Adapting;
 	using Syrofen.Mapping.Support;
-	using Syrofen.Mapping.Symbology;
 	
 	/// <summary>
 	/// ModelingObject SelectionSetUserControlModel.

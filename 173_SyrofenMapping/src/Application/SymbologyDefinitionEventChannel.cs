@@ -8,7 +8,6 @@ namespace Syrofen.Mapping.Application
 	
 	using Syrofen.Mapping;
 	using Syrofen.Mapping.Support;
-	using Syrofen.Mapping.Symbology;
 	
 	/// <summary>
 	/// SymbologyDefinitionEventChannel.

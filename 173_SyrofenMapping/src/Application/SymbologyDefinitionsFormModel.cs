@@ -8,7 +8,6 @@ namespace Syrofen.Mapping.Application
 	using Syrofen.Framework.Support;
 
 	using Syrofen.Mapping.Adapting;
-	using Syrofen.Mapping.Symbology;
 	using Syrofen.Mapping.Support;
 
 	using Syrofen.ProjectWiseFacade;
@@ -85,7 +84,7 @@ namespace Syrofen.Mapping.Application
 			// A new definition starts empty; each helper below adds one entry per existing project
 			// annotation, color coding, group and element type so the definition covers every
 			// current layer.
-			SymbologyDefinition symbologyDefinition = (SymbologyDefinition)SymbologyDefinitionsManager.Add();
+			SymbologyDefinition symbologyDefinition = (SymbologyDefinition)SymbologyDefinitionsManager.Add(new object[0]);
 			
 			// Annotation, color coding and group entries start hidden and inactive, while element
 			// type entries start visible and active.
@@ -121,7 +120,7 @@ namespace Syrofen.Mapping.Application
 		
 		public SymbologyDefinition AddDuplicateOfSymbologyDefinition(SymbologyDefinition symbologyDefinition)
 		{
-			SymbologyDefinition symbologyDefinitionCopy  = (SymbologyDefinition)this.SymbologyDefinitionsManager.Add();
+			SymbologyDefinition symbologyDefinitionCopy  = (SymbologyDefinition)this.SymbologyDefinitionsManager.Add(new object[0]);
 			// The copy is added first and then takes its data from the source, so it carries its
 			// own identity with the source's settings.
 			symbologyDefinitionCopy.CopyDataFrom(symbologyDefinition);
@@ -299,7 +298,7 @@ namespace Syrofen.Mapping.Application
 		{
 			// Metric drawing style selects the metric mapping style; any other drawing style falls
 			// back to imperial.
-			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == DrawingStyleEnum.Metric)
+			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.Metric)
 			{
 				return SymbolStyle.MetricMapping;
 			}

@@ -38,7 +38,7 @@ namespace Syrofen.Mapping.Forms
             InitializeComponent();
             InitializeHelpEx(buttonHelp, AnnotationPropertiesFormModel.HelpId);
 
-            annotationPropertiesUserControl.SetListViewEditorModel(AnnotationPropertiesFormModel.ElementSymbologyAnnotationDefinitionEditorModel.ListViewEditorModel);
+            annotationPropertiesUserControl.SetListViewEditorModel((ElementSymbologyAnnotationDefinitionListViewEditorModel)AnnotationPropertiesFormModel.ElementSymbologyAnnotationDefinitionEditorModel.ListViewEditorModel);
             annotationPropertiesUserControl.LoadUserControl(AnnotationPropertiesFormModel.AnnotationPropertiesUserControlModel);
         }
 
@@ -187,7 +187,7 @@ namespace Syrofen.Mapping.Forms
 
                 // The chosen field name goes into "Label" before AddAnnotation runs, so the new
                 // annotation uses it.
-                annotationModel.FieldDefinitionNamed("Label").Value = annotationModel.SelectedDomainElementFieldName;
+                annotationModel.BindingFieldDefinitionNamed("Label").Value = annotationModel.SelectedDomainElementFieldName;
                 // The old annotation is removed before adding, so repeated Apply clicks replace it
                 // instead of stacking duplicates.
                 annotationModel.RemoveAnnotation();

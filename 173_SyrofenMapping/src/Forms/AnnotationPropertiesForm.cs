@@ -16,7 +16,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Application;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;

@@ -502,17 +502,17 @@ namespace Syrofen.Mapping.Forms
     {
       base.InitializeHelpEx(this.buttonHelp, "9030");
 
-      fdcContour.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("ContourFieldIndex");
-      fdcSelectionSet.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("ContourSelectionSet");
-      fdcMinimum.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("Minimum");
-      fdcMaximum.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("Maximum");
-      fdcIncrement.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("Increment");
-      fdcIndexIncrement.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("IndexIncrement");
-      fdcSmoothContours.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("SmoothContours");
-      fdcLineWeight.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("LineWeight");
-      fdcLabelHeightMultiplier.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("LabelHeightMultiplier");
-      cpcColor.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("Color");
-      cpcIndexColor.FieldDefinition = ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("IndexColor");
+      fdcContour.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("ContourFieldIndex");
+      fdcSelectionSet.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("ContourSelectionSet");
+      fdcMinimum.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("Minimum");
+      fdcMaximum.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("Maximum");
+      fdcIncrement.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("Increment");
+      fdcIndexIncrement.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("IndexIncrement");
+      fdcSmoothContours.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("SmoothContours");
+      fdcLineWeight.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("LineWeight");
+      fdcLabelHeightMultiplier.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("LabelHeightMultiplier");
+      cpcColor.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("Color");
+      cpcIndexColor.FieldDefinition = ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("IndexColor");
 
       fgcColorMap.TableModel = ContourDefinitionColorRangeTableEditorModel;
 
@@ -571,11 +571,11 @@ namespace Syrofen.Mapping.Forms
     protected override void InitializeVisually()
     {
       ImageList il = new ImageList();
-      il.Images.Add(GraphicResourceManager.Current["new"]);
-      il.Images.Add(GraphicResourceManager.Current["delete"]);
-      il.Images.Add(GraphicResourceManager.Current["colorcodinginitialize"]);
-      il.Images.Add(GraphicResourceManager.Current["colorcodingramp"]);
-      il.Images.Add(GraphicResourceManager.Current["reset"]);
+      il.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+      il.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
+      il.Images.Add((Icon)GraphicResourceManager.Current["colorcodinginitialize"]);
+      il.Images.Add((Icon)GraphicResourceManager.Current["colorcodingramp"]);
+      il.Images.Add((Icon)GraphicResourceManager.Current["reset"]);
       toolBarColorRange.ImageList = il;
 
       // Each image index refers to the order in which the images were added to the image list
@@ -836,7 +836,7 @@ namespace Syrofen.Mapping.Forms
       // The attribute picked in the quick selection is given as a field id. It is translated
       // through the model's map into the index that the ContourFieldIndex field stores, and the
       // controls are then refreshed to show it.
-      ContourDefinitionSingleElementEditorModel.FieldDefinitionNamed("ContourFieldIndex").Value = ContourDefinitionEditorFormModel.FieldIdToFieldIndexMap[e.Field.Id];
+      ContourDefinitionSingleElementEditorModel.BindingFieldDefinitionNamed("ContourFieldIndex").Value = ContourDefinitionEditorFormModel.FieldIdToFieldIndexMap[e.Field.Id];
       RefreshBoundControls(this, EventArgs.Empty);
     }
   }

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Template;
 using Syrofen.Mapping.Application;
 
 namespace Syrofen.Mapping.Forms

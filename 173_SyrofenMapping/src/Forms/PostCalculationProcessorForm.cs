@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ApplicationDefaults;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
@@ -101,15 +100,15 @@ namespace Syrofen.Mapping.Forms
       //FormMarker:PostCalculationProcessorForm InitializeBindingsMarker
       protected override void InitializeBindings()
       {
-         fdcScenarios.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("ScenarioID");
-         fdcStartTime.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("StartTime");
-         fdcStopTime.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("StopTime");
-         fdcStatisticType.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("StatisticType");
-         fdcInputField.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("InputFieldIndex");
-         fdcOutputField.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("OutputFieldIndex");
-         fdcOperation.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("Operation");
+         fdcScenarios.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("ScenarioID");
+         fdcStartTime.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("StartTime");
+         fdcStopTime.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("StopTime");
+         fdcStatisticType.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("StatisticType");
+         fdcInputField.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("InputFieldIndex");
+         fdcOutputField.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("OutputFieldIndex");
+         fdcOperation.FieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("Operation");
 
-         IBindingFieldDefinition elementIDsFieldDefinition = PostCalculationProcessorSingleElementEditorModel.FieldDefinitionNamed("ElementIDs");
+         IBindingFieldDefinition elementIDsFieldDefinition = PostCalculationProcessorSingleElementEditorModel.BindingFieldDefinitionNamed("ElementIDs");
          // The field definition object comes from the editor model and can outlive this form, so
          // the Select command is added only the first time; reopening the dialog would otherwise
          // stack duplicate Select commands.

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.User_Interface;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Collections;
 using Syrofen.Mapping.Support;
 
 namespace Syrofen.Mapping.Forms

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Atlas;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
@@ -107,28 +106,28 @@ namespace Syrofen.Mapping.Forms
 
             // NaN, which statistics may return when there are no values, is stored as 0 so the
             // editor never shows NaN.
-            FieldDefinitionNamed("Min").Value = double.IsNaN(minValue) ? 0 : minValue;
-            FieldDefinitionNamed("Max").Value = double.IsNaN(maxValue) ? 0 : maxValue;
+            BindingFieldDefinitionNamed("Min").Value = double.IsNaN(minValue) ? 0 : minValue;
+            BindingFieldDefinitionNamed("Max").Value = double.IsNaN(maxValue) ? 0 : maxValue;
         }
 
         public virtual void SetMinFieldValue(double minValue)
         {
-            FieldDefinitionNamed("Min").Value = minValue;
+            BindingFieldDefinitionNamed("Min").Value = minValue;
         }
 
         public virtual void SetMinColor(DrawingColor minColor)
         {
-            FieldDefinitionNamed("SparklineMinColor").Value = minColor;
+            BindingFieldDefinitionNamed("SparklineMinColor").Value = minColor;
         }
 
         public virtual void SetMaxColor(DrawingColor maxColor)
         {
-            FieldDefinitionNamed("SparklineMaxColor").Value = maxColor;
+            BindingFieldDefinitionNamed("SparklineMaxColor").Value = maxColor;
         }
 
         public virtual void SetMaxFieldValue(double maxValue)
         {
-            FieldDefinitionNamed("Max").Value = maxValue;
+            BindingFieldDefinitionNamed("Max").Value = maxValue;
         }
 
         /// <summary>

@@ -179,14 +179,14 @@ namespace Syrofen.Mapping.Forms
 
         protected override void InitializeBindings()
         {
-            this.fdcMax.FieldDefinition = aEditorModel.FieldDefinitionNamed("Max");
-            this.fdcMin.FieldDefinition = aEditorModel.FieldDefinitionNamed("Min");
+            this.fdcMax.FieldDefinition = aEditorModel.BindingFieldDefinitionNamed("Max");
+            this.fdcMin.FieldDefinition = aEditorModel.BindingFieldDefinitionNamed("Min");
             if (!this.UsingQuickGraph)
             {
                 InitializeHelpEx(buttonHelp, "76021");
             }
-            this.colorPickerControlSparklineMin.FieldDefinition = aEditorModel.FieldDefinitionNamed("SparklineMinColor");
-            this.colorPickerControlSparklineMax.FieldDefinition = aEditorModel.FieldDefinitionNamed("SparklineMaxColor");
+            this.colorPickerControlSparklineMin.FieldDefinition = aEditorModel.BindingFieldDefinitionNamed("SparklineMinColor");
+            this.colorPickerControlSparklineMax.FieldDefinition = aEditorModel.BindingFieldDefinitionNamed("SparklineMaxColor");
         }
 
         void SparklinePropertiesEditorModel_FormatChanged(object aobject, Syrofen.Framework.Support.FormatChangeEventArgs afea)

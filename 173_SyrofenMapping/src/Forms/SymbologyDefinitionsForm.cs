@@ -16,7 +16,6 @@ namespace Syrofen.Mapping.Forms
     using Syrofen.Framework.Windows.Forms.Components;
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.Framework.Windows.Forms.Library;
-    using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
     using Syrofen.Support.Support;
 
     #endregion
@@ -284,7 +283,7 @@ namespace Syrofen.Mapping.Forms
                 }
                 break;
             case "Help":
-                HtmlHelp.ShowHelp(this, HelpWindowType.Topic, "60031");
+                HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "60031");
                 break;
             }
         }

@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Syrofen.Domain;
-using Syrofen.Domain.Features.BusinessReporting;
-using Syrofen.Domain.Features.Core;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using DrawingColor = Syrofen.Support.Support.DrawingColor;
@@ -422,7 +421,7 @@ namespace Syrofen.Mapping.Support
 
 				// Standard types use the member label directly; other types look up text by the
 				// key "<fieldname>_<membername>" in lower case.
-				if( enumeratedField.FieldType.IsStandardType )
+				if( ((IDomainField)enumeratedField).FieldType.IsStandardType )
 				{
 					m_getMemberValue = delegate( IEnumeratedMember member)
 					{

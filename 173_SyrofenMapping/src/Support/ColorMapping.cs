@@ -148,7 +148,7 @@ namespace Syrofen.Mapping.Support
         /// </summary>
         private string GetEnumerationMemberLabel(IEnumeratedField field, IEnumeratedMember enumeratedMember)
         {
-            if (field.FieldType.IsStandardType)
+            if (((IDomainField)field).FieldType.IsStandardType)
             {
                 StringBuilder sb = new StringBuilder();
 

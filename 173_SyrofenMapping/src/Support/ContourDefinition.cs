@@ -52,7 +52,9 @@ namespace Syrofen.Mapping.Support
     public enum ContourColorType
     {
       ColorByRange = 0,
-      ColorByIndex
+      ColorByIndex,
+      // Other names the mapping part (173) uses.
+      ColorByValue = ColorByRange
     }
 
     #endregion

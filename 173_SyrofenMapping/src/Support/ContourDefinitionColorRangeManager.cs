@@ -5,10 +5,8 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
 
-using Syrofen.Support.Structures;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

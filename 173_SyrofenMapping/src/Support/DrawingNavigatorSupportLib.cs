@@ -249,7 +249,7 @@ namespace Syrofen.Mapping.Support
                 {
                     m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField(
                         "Label",
-                        (ModelingElementType)ModelingElementTypeLibrary.StandardModelingElementType.Label, 0);
+                        ModelingElementType.Label, 0);
                 }
 
                 return m_fieldLabel;
@@ -407,8 +407,8 @@ namespace Syrofen.Mapping.Support
             {
                 // The IDs are read again from the selection-set field on every access, so edits
                 // made elsewhere show up.
-                IField field = ((ISelectionSetManager)Element.Manager).SelectionSetField("SelectionSetElementIDs");
-                return field.GetValue(Element.Id) as HmIDCollection;
+                IField @field = ((ISelectionSetManager)Element.Manager).SelectionSetField("SelectionSetElementIDs");
+                return @field.GetValue(Element.Id) as HmIDCollection;
             }
         }
 

@@ -8,7 +8,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Support.Contracts;
 using Syrofen.Support.Storage;
 using Syrofen.Support.User;
 
@@ -21,7 +20,7 @@ namespace Syrofen.Mapping.Support
     /// A saved drawing query that may first collect parameter values from the user, then runs
     /// against the drawing through the feature manager and yields matching element ids.
     /// </summary>
-    public class DrawingQueryElement : IQueryElement
+    public class DrawingQueryElement : IQueryElementNodeModel, IStorageElement
     {
         public DrawingQueryElement()
             : this(null)

@@ -1,8 +1,6 @@
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Forms;
-using Syrofen.Support.Contracts;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 

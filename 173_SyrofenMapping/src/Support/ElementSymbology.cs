@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Syrofen.Mapping.Tools;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
@@ -8,11 +7,7 @@ using Syrofen.Support.Storage;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Mapping.Support.Tools;
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.ElementTypes.Network;
-using Syrofen.Mapping.ElementTypes.Network.Pipe;
-using Syrofen.Presentation;
 using Syrofen.Support.User;
 namespace Syrofen.Mapping.Support
 {
@@ -191,7 +186,7 @@ namespace Syrofen.Mapping.Support
             int elementTypeID = astream.ReadIntAttribute("ElementTypeID");
             // The stored type ID is passed through the domain library's mapping before use, so
             // projects that hold older type IDs still load.
-            ElementTypeID = DomainElementTypeLibrary.UpdateElementTypeID(elementTypeID);
+            ElementTypeID = Syrofen.Domain.DomainElementTypeLibrary.UpdateElementTypeID(elementTypeID);
 
             Notes = xstream.ReadStringAttribute("Notes", string.Empty);
 

@@ -1,20 +1,13 @@
 using System;
-using Syrofen.Mapping.Tools;
 using System.Collections;
 using Syrofen.Support.Storage;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 using System.Text;
-using Syrofen.Mapping.ElementTypes.Network;
-using Syrofen.Mapping.ElementTypes.Network.Pipe;
-using Syrofen.Support.Application;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Mapping.Support.Tools;
-using Syrofen.Presentation;
-using Syrofen.Support.Presentation;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.Mapping.Support

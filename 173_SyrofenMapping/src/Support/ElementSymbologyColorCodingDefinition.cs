@@ -12,7 +12,6 @@ using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Domain.TransientAnalysis;
 using Syrofen.Mapping.Adapting;
 
 namespace Syrofen.Mapping.Support

@@ -7,7 +7,6 @@ using System.Xml;
 
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Utilities;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
@@ -15,7 +14,6 @@ using Syrofen.Domain;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Utilities;
 using Syrofen.Support.Storage;
 
 namespace Syrofen.Mapping.Support
@@ -120,7 +118,7 @@ public class ElementSymbologyCopyPasteManager : ElementSymbologyInsertManager
 
            // Every node under the copied branch, the branch root included, must be an
            // ElementSymbologyTreeNodeModel, or this cast throws and the copy aborts.
-           ElementSymbologyChild newSymbology = ((ElementSymbologyTreeNodeModel)nextNode).ElementSymbology;
+           ElementSymbologyChild newSymbology = (ElementSymbologyChild)((ElementSymbologyTreeNodeModel)nextNode).ElementSymbology;
            // we're going to backdate the symDefs here to a local copy of the symDefManager,
            // bear in mind we'll sync that up with the current project later
            int childnumber = newSymbology.ID;

@@ -3,10 +3,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Manager.Element;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Symbology.Display;
-using Syrofen.Framework.Symbology;
 
 namespace Syrofen.Mapping.Support
 {

@@ -3,7 +3,6 @@ using System.Text;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Messaging;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

@@ -7,10 +7,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Mapping.Persistence;
-using Syrofen.Mapping.Themes;
 using Syrofen.Support.Library;
-using Syrofen.Support.Resources;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 
@@ -968,7 +965,7 @@ namespace Syrofen.Mapping.Support
                 // Only links to groups that still exist are recorded. A group whose parent ID is
                 // missing from the group manager therefore becomes a root of an orphan subtree
                 // below.
-                if (group.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group && ElementSymbologyGroupManager.ElementIDs.Contains(group.ParentElementID))
+                if (group.ParentElementType == (int)ElementSymbologyTreeNodeType.Group && ElementSymbologyGroupManager.ElementIDs.Contains(group.ParentElementID))
                 {
                     if (!parentToChildGroups.ContainsKey(group.ParentElementID))
                         parentToChildGroups.Add(group.ParentElementID, new List<int>());
@@ -981,7 +978,7 @@ namespace Syrofen.Mapping.Support
             List<int> orphanedGroupIds = new List<int>();
             foreach (ElementSymbologyGroup group in ElementSymbologyGroupManager.Elements())
             {
-                if (group.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group && !parentToChildGroups.ContainsKey(group.ParentElementID))
+                if (group.ParentElementType == (int)ElementSymbologyTreeNodeType.Group && !parentToChildGroups.ContainsKey(group.ParentElementID))
                 {
                     // This walks the orphan's whole subtree so nested groups are removed too. For
                     // example, if group 5's parent is gone and group 5 has child 6, which has
@@ -1021,14 +1018,14 @@ namespace Syrofen.Mapping.Support
             for (int i = ElementSymbologyAnnotationDefinitionManager.Count - 1; i >= 0; i--)
             {
                 ElementSymbologyAnnotationDefinition annotation = (ElementSymbologyAnnotationDefinition)ElementSymbologyAnnotationDefinitionManager.ElementAt(i);
-                if (annotation.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group && !ElementSymbologyGroupManager.ElementIDs.Contains(annotation.ParentElementID))
+                if (annotation.ParentElementType == (int)ElementSymbologyTreeNodeType.Group && !ElementSymbologyGroupManager.ElementIDs.Contains(annotation.ParentElementID))
                     ElementSymbologyAnnotationDefinitionManager.Delete(i);
             }
 
             for (int i = ElementSymbologyColorCodingDefinitionManager.Count - 1; i >= 0; i--)
             {
                 ElementSymbologyColorCodingDefinition coding = (ElementSymbologyColorCodingDefinition)ElementSymbologyColorCodingDefinitionManager.ElementAt(i);
-                if (coding.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group && !ElementSymbologyGroupManager.ElementIDs.Contains(coding.ParentElementID))
+                if (coding.ParentElementType == (int)ElementSymbologyTreeNodeType.Group && !ElementSymbologyGroupManager.ElementIDs.Contains(coding.ParentElementID))
                     ElementSymbologyColorCodingDefinitionManager.Delete(i);
             }
         }
@@ -1164,7 +1161,7 @@ namespace Syrofen.Mapping.Support
             //setup a quick way to get the children of each group
             foreach (ElementSymbologyGroup group in ElementSymbologyGroupManager.Elements())
             {
-                if (group.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group)
+                if (group.ParentElementType == (int)ElementSymbologyTreeNodeType.Group)
                 {
                     //link to children
                     parentToChildren[group.ParentElementID].Add(group);
@@ -1172,7 +1169,7 @@ namespace Syrofen.Mapping.Support
             }
             foreach (ElementSymbologyAnnotationDefinition annotation in ElementSymbologyAnnotationDefinitionManager.Elements())
             {
-                if (annotation.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group)
+                if (annotation.ParentElementType == (int)ElementSymbologyTreeNodeType.Group)
                 {
                     //link to children
                     parentToChildren[annotation.ParentElementID].Add(annotation);
@@ -1180,7 +1177,7 @@ namespace Syrofen.Mapping.Support
             }
             foreach (ElementSymbologyColorCodingDefinition coding in ElementSymbologyColorCodingDefinitionManager.Elements())
             {
-                if (coding.ParentElementType == (int)ElementSymbologyParentChildLinkType.Group)
+                if (coding.ParentElementType == (int)ElementSymbologyTreeNodeType.Group)
                 {
                     //link to children
                     parentToChildren[coding.ParentElementID].Add(coding);

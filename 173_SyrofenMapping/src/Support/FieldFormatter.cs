@@ -184,7 +184,7 @@ public class EnumeratedFieldFormatter : FieldFormatter
 
         m_labelmap = new Hashtable(members.Length);
 			 
-		if (enumfield.FieldType.IsStandardType)
+		if (((IDomainField)enumfield).FieldType.IsStandardType)
 		{
             for(int i = 0; i < members.Length; ++i)
             {

@@ -67,10 +67,10 @@ public class FreeFormFieldFormatter : IFieldFormatter
 
                 for(int i = 0; i < m_FieldsUsedInTemplate.Length; ++i)
                 {
-                    IField field = m_FieldsUsedInTemplate[i];
+                    IField @field = m_FieldsUsedInTemplate[i];
                     // Every occurrence of a field appears under the same index. Literal braces in
                     // the template would break string.Format.
-                    m_freeFormFormatText = m_freeFormFormatText.Replace(EnclosedFreeFormTextForField(field.Name), "{" + i.ToString() + "}");
+                    m_freeFormFormatText = m_freeFormFormatText.Replace(EnclosedFreeFormTextForField(@field.Name), "{" + i.ToString() + "}");
                 }
             }
 			return m_freeFormFormatText;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using Syrofen.Support.Support;
-using Syrofen.Support.Security;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Security;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Framework.Support;

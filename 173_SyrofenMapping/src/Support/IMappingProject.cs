@@ -1,6 +1,5 @@
 using System.Drawing;
 using Syrofen.Support.Support;
-using Syrofen.Support.Security;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping.Adapting;
 

@@ -1,25 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.Optimization;
-using Syrofen.Support.TimeSeries;
-using Syrofen.Support.Expression;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Authorization;
-using Syrofen.Framework.Activation;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Optimization;
 using Syrofen.Domain;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Calculation;
-using Syrofen.Domain.Calculation.Foundational;
-using Syrofen.Domain.Calculation.Foundational.Adaptation;
 using Syrofen.Mapping.Support;
 
 namespace Syrofen.Mapping.Support

@@ -2,7 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Manager;
 
 namespace Syrofen.Mapping.Support

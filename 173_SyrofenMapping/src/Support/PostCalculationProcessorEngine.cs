@@ -374,7 +374,7 @@ namespace Syrofen.Mapping.Support
             field1Map = new HmIDToObjectHashtable();
             field2Map = new HmIDToObjectHashtable();
 
-			IResultFieldType field1Type = (IResultFieldType)field1.FieldType;
+			IResultFieldType field1Type = (IResultFieldType)((IDomainField)field1).FieldType;
 			IDomainElementFieldType field2Type = (IDomainElementFieldType)field2.FieldType;
 
             HmIDCollection typeIds1 = field1Type.SupportedDomainElementTypeIDs();

@@ -1,4 +1,3 @@
-using Syrofen.Support.Diagnostics;
 using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Support.User;

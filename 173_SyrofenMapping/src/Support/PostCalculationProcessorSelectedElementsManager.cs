@@ -9,7 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Framework.CollectionFields;
 
 
 namespace Syrofen.Mapping.Support

@@ -831,10 +831,10 @@ namespace Syrofen.Mapping.Support
 			// Removing the only waypoint empties the whole selection.
 			if ( Waypoints.Count == 1 )
 			{
-				HmIDCollection retValue = CurrentSelection();
+				HmIDCollection removedIds = CurrentSelection();
 				ResetInternalSelection( new HmIDCollection() );
 
-				return retValue;
+				return removedIds;
 			}
 
 			int indexOfSecondWaypointId = CurrentSelection().IndexOf( Waypoints[1] );

@@ -15,6 +15,7 @@ using Syrofen.Domain;
 using Syrofen.Mapping.Forms;
 using Syrofen.Mapping.Library;
 using Syrofen.Framework.Windows.Forms.Application;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain.ModelingObjects;
 
@@ -334,6 +335,29 @@ namespace Syrofen.Mapping.Support
             {
                 return m_graphModel;
             }
+        }
+
+        /// <summary>
+        /// Points the column's sparkline at the active scenario: its scenario id, the time axis, the
+        /// column's result field and one series model, which each row points at its element before
+        /// reading. The axes and series come from the graph model that SetGraphModel gives.
+        /// </summary>
+        protected virtual void InitializeSparklineFeature(IDomainProject domainProject, int elementTypeID, ColumnDefinition colDef)
+        {
+            IScenario scenario = (IScenario)domainProject.DomainDataSet.ScenarioManager.Element(domainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
+            colDef.SparklineSettings.SparklineScenarioID = scenario.Id;
+
+            if (GraphModel == null || !(colDef.FieldDefinition is ResultFieldDefinitionBase))
+            {
+                return;
+            }
+
+            IField field = ((ResultFieldDefinitionBase)colDef.FieldDefinition).GetResultField();
+            IGraphFieldDefinition fdX = GraphModel.NewXAxisTimeGraphFieldDefinition(scenario);
+            IGraphFieldDefinition fdY = GraphModel.NewYAxisGraphFieldDefinition(field);
+            colDef.SparklineSettings.GraphFieldDefinitionX = fdX;
+            colDef.SparklineSettings.GraphFieldDefinitionY = fdY;
+            colDef.SparklineSettings.GraphSeriesModel = GraphModel.NewGraphSeriesModel(scenario, field, null, fdX, fdY);
         }
 
 

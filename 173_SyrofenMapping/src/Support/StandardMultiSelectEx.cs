@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.ElementWorks;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

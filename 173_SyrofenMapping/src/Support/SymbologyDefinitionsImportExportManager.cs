@@ -14,7 +14,6 @@ namespace Syrofen.Mapping.Support
 
     using Syrofen.Framework.Application;
 
-    using Syrofen.Mapping.DomainObjects;
     using Syrofen.Mapping.Application;
 
     /// <summary>
@@ -87,7 +86,7 @@ namespace Syrofen.Mapping.Support
 
             // Undo history is cleared because the inserted definitions and their new IDs are not
             // recorded as undoable steps.
-            MappingProject.MakeDirty();
+            ((ProjectBase)MappingProject).MakeDirty();
             MappingProject.UndoManager.Reset();
 
             // Groups, annotations and color codings are inserted together in one call; element
@@ -184,7 +183,7 @@ namespace Syrofen.Mapping.Support
                 string uniqueLabel = UniqueSymbologyDefinitionLabel(incomingSymbDef);
 
                 // Create the symbologyDefinition
-                SymbologyDefinition newSymbologyDefinition = (SymbologyDefinition)SymbologyDefinitionsManager.Add();
+                SymbologyDefinition newSymbologyDefinition = (SymbologyDefinition)SymbologyDefinitionsManager.Add(new object[0]);
 
                 // Create a default SymbologyDefinition data to add to each of the "containing" symbology managers,
                 // then give the symbologyDefinition the unique label.

@@ -19,6 +19,11 @@ namespace Syrofen.Mapping.Support
   {
     #region Fields
 
+    /// <summary>
+    /// The selection set of a symbology definition that shows every element of its type.
+    /// </summary>
+    public const int InvalidSelectionSetID = -1;
+
     private IMappingApplicationModel m_mappingApplicationModel;
     private IMappingProject m_mappingProject;
 
@@ -100,7 +105,7 @@ namespace Syrofen.Mapping.Support
         xmlStream.NextContentNode();
         // Add() goes through NewElement with no arguments, which assigns a new ID. Read then
         // overwrites it with the stored ID.
-        var symbologyDefinition = (SymbologyDefinition)Add();
+        var symbologyDefinition = (SymbologyDefinition)Add(new object[0]);
         symbologyDefinition.Read(stream, version);
         // Tracks the highest ID that was loaded, so that later new definitions get IDs above it.
         lastId = Math.Max(lastId, symbologyDefinition.ID);

@@ -185,7 +185,7 @@ namespace Syrofen.Mapping.Support {
                                 // The alternative field replaces the override field both in the
                                 // list and as the field a later units placeholder reads its unit
                                 // from.
-                                curField = m_domainDataSet.FieldManager.AlternativeField(merf.Name, merf.AlternativeType.Id, merf.DomainElementType.Id);
+                                curField = m_domainDataSet.FieldManager.AlternativeField(merf.Name, merf.AlternativeType.Id, merf.DomainElementType.Id, 0);
                             }
 
                             // A field named twice is added twice; later replacement passes are

@@ -45,7 +45,7 @@ namespace Syrofen.Mapping.Support
 				return string.Empty;
 			}
 
-			TooltipDefinitionFieldFormatter formatter = (TooltipDefinitionFieldFormatter)TooltipDefinitionFieldFormatter.New(null, null, domainProject.NumericPresentationManager, tooltipDef, manager);			
+			TooltipDefinitionFieldFormatter formatter = (TooltipDefinitionFieldFormatter)FieldFormatter.New(null, null, domainProject.NumericPresentationManager, tooltipDef, manager);			
 			IField[] fieldsBeingUsed = formatter.GetFieldsBeingUsed();
 			HmIDCollection elements = new HmIDCollection(new int[] { domainElementId });
 			int[] scenarioIds = new int[] { scenarioId };
@@ -73,7 +73,7 @@ namespace Syrofen.Mapping.Support
 			}
 
 			string previewText;
-			TooltipDefinitionFieldFormatter formatter = (TooltipDefinitionFieldFormatter)TooltipDefinitionFieldFormatter.New(null, null, npm, tooltipsDefinition, manager);
+			TooltipDefinitionFieldFormatter formatter = (TooltipDefinitionFieldFormatter)FieldFormatter.New(null, null, npm, tooltipsDefinition, manager);
 			IField[] fieldsBeingUsed = formatter.GetFieldsBeingUsed();
 			string emptyStringHolder = TextManager.Current["hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacter"];
 			string templateText = tooltipsDefinition.TemplateText;

@@ -4855,7 +4855,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             Cell,
             Row,
             ListView,
-            None
+            None,
+            // The name the hydraulic calculator's forms (067) use for cell selection.
+            MultipleRange = Cell
         }
     }
 }

@@ -275,13 +275,13 @@ namespace Syrofen.Mapping.Forms.Components
         {
             ElementSymbologyColorCodingDefinitionEditorModel m_colorCodingUserControlModel = ColorCodingUserControlModel.ElementSymbologyColorCodingDefinitionEditorModel;
 
-            fdcFieldName.FieldDefinition = m_colorCodingUserControlModel.FieldDefinitionNamed("FieldName");
+            fdcFieldName.FieldDefinition = m_colorCodingUserControlModel.BindingFieldDefinitionNamed("FieldName");
             ((ComboBox)fdcFieldName.ActiveInputControl).DropDownWidth = (int)(fdcFieldName.ActiveInputControl.Width * 1.75);
 
-            fdcMin.FieldDefinition = m_colorCodingUserControlModel.FieldDefinitionNamed("Min");
-            fdcMax.FieldDefinition = m_colorCodingUserControlModel.FieldDefinitionNamed("Max");
-            fdcSelectionSet.FieldDefinition = m_colorCodingUserControlModel.FieldDefinitionNamed("SelectionSet");
-            fdcSteps.FieldDefinition = m_colorCodingUserControlModel.FieldDefinitionNamed("Steps");
+            fdcMin.FieldDefinition = m_colorCodingUserControlModel.BindingFieldDefinitionNamed("Min");
+            fdcMax.FieldDefinition = m_colorCodingUserControlModel.BindingFieldDefinitionNamed("Max");
+            fdcSelectionSet.FieldDefinition = m_colorCodingUserControlModel.BindingFieldDefinitionNamed("SelectionSet");
+            fdcSteps.FieldDefinition = m_colorCodingUserControlModel.BindingFieldDefinitionNamed("Steps");
 
             colorMappingUserControl.SelectedDomainElementField = (IDomainField)ColorCodingUserControlModel.ElementSymbologyColorCodingDefinitionEditorModel.SelectedDomainElementField;
             colorMappingUserControl.LoadUserControl(ColorCodingUserControlModel.ColorMappingUserControlModel);

@@ -8,8 +8,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Adapting.Bindings;
-using Syrofen.Framework.Windows.Forms.Adapting.Bindings.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Mapping;
@@ -446,7 +444,6 @@ namespace Syrofen.Mapping.Forms.Components
                     boolGroupBox = true;
                     break;
                 case FieldDataType.Text:
-                case FieldDataType.LimitedText:
                     m_CurrentColorMappingEditorModel = (ColorMappingEditorModel)fgcTextColorMap.TableModel;
                     m_CurrentFlexGridControl = fgcTextColorMap;
                     boolText = true;
@@ -748,9 +745,9 @@ namespace Syrofen.Mapping.Forms.Components
                 return;
 
             ElementSymbologyColorCodingDefinitionEditorModel modelElementSymbologyColorCodingDefinition = ColorMappingUserControlModel.ElementSymbologyColorCodingDefinitionEditorModel;
-            cpcAboveRangeColor.FieldDefinition = modelElementSymbologyColorCodingDefinition.FieldDefinitionNamed("AboveRangeColor");
-            fdcColorCodingOptions.FieldDefinition = modelElementSymbologyColorCodingDefinition.FieldDefinitionNamed("ColorCodingOptions");
-            fdcAboveRangeSize.FieldDefinition = modelElementSymbologyColorCodingDefinition.FieldDefinitionNamed("AboveRangeSize");
+            cpcAboveRangeColor.FieldDefinition = modelElementSymbologyColorCodingDefinition.BindingFieldDefinitionNamed("AboveRangeColor");
+            fdcColorCodingOptions.FieldDefinition = modelElementSymbologyColorCodingDefinition.BindingFieldDefinitionNamed("ColorCodingOptions");
+            fdcAboveRangeSize.FieldDefinition = modelElementSymbologyColorCodingDefinition.BindingFieldDefinitionNamed("AboveRangeSize");
 
 
             ColorMappingManager oManager = modelElementSymbologyColorCodingDefinition.ColorMappingManager;

@@ -5,14 +5,12 @@ using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Network;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.Environment;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Imaging;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 
@@ -772,16 +770,16 @@ namespace Syrofen.Mapping.Forms.Components
         protected override void InitializeVisually()
         {
             ImageList imageList = new ImageList();
-            imageList.Images.Add(GraphicResourceManager.Current["new"]);
-            imageList.Images.Add(GraphicResourceManager.Current["delete"]);
-            imageList.Images.Add(GraphicResourceManager.Current["rename"]);
-            imageList.Images.Add(GraphicResourceManager.Current["edit"]);
-            imageList.Images.Add(GraphicResourceManager.Current["export"]);
-            imageList.Images.Add(GraphicResourceManager.Current["contourtipwindow"]);
-            imageList.Images.Add(GraphicResourceManager.Current["refresh"]);
-            imageList.Images.Add(GraphicResourceManager.Current["shiftup"]);
-            imageList.Images.Add(GraphicResourceManager.Current["shiftdown"]);
-            imageList.Images.Add(GraphicResourceManager.Current["help"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["new"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["delete"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["rename"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["edit"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["export"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["contourtipwindow"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["refresh"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["shiftup"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["shiftdown"]);
+            imageList.Images.Add((System.Drawing.Icon)GraphicResourceManager.Current["help"]);
 
             this.toolStripMain.ImageList = imageList;
 

@@ -12,7 +12,6 @@ using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.Mapping.Forms.Support;
 using System.Globalization;
 using Syrofen.Framework.Windows.Forms.Components;
 
@@ -148,7 +147,7 @@ namespace Syrofen.Mapping.Forms.Components
         {
             // A model is bound before the events are hooked, because InitializeEvents subscribes
             // to its AfterSortAndFilter event.
-            flexGridControl.ListViewModel = DrawingNavigatorUserControlModel.GetDrawingNavigatorTableEditorModel(null);
+            flexGridControl.ListViewModel = (IListViewEditorModel)DrawingNavigatorUserControlModel.GetDrawingNavigatorTableEditorModel(null);
             flexGridControl.BindToListViewModel();
             // The help topic id matches the one shown by the Help button.
             InitializeHelpEx(this, "35052");
@@ -551,7 +550,7 @@ namespace Syrofen.Mapping.Forms.Components
             }
             else
             {
-                StatusLabel = Syrofen.Support.Support.TextManager.Current["networkNavigatorElementsCount", listViewTableModel.HmIDCollection.Count.ToString(CultureInfo.InvariantCulture)];
+                StatusLabel = Syrofen.Support.Support.TextManager.Current["networkNavigatorElementsCount", ((SelectableHmIDCollectionReadOnlyTableEditorModelBase)listViewTableModel).HmIDCollection.Count.ToString(CultureInfo.InvariantCulture)];
             }
         }
 
@@ -746,7 +745,7 @@ namespace Syrofen.Mapping.Forms.Components
         /// </summary>
         private void AppendAvailableQueryMenuItems(ContextMenu contextMenu, MenuItem subMenu, QueryElementManager queryElementManager, int parentId)
         {
-            List<IQueryElementNodeModel> queryItems = queryElementManager.NodesWithParentId(parentId);
+            System.Collections.IList queryItems = queryElementManager.NodesWithParentId(parentId);
             foreach (IQueryElementNodeModel queryElement in queryItems)
             {
                 switch (queryElement.QueryNodeType)
@@ -871,7 +870,7 @@ namespace Syrofen.Mapping.Forms.Components
                 }
 
                 flexGridControl.ListViewModel = null;
-                flexGridControl.ListViewModel = DrawingNavigatorUserControlModel.GetDrawingNavigatorTableEditorModel(((DrawingNavigatorQuerySet)elementIdSet).Element as DrawingQueryElement);
+                flexGridControl.ListViewModel = (IListViewEditorModel)DrawingNavigatorUserControlModel.GetDrawingNavigatorTableEditorModel(((DrawingNavigatorQuerySet)elementIdSet).Element as DrawingQueryElement);
                 ((ISelectableTableEditorModel)flexGridControl.ListViewModel).AfterSortAndFilter += DrawingNavigatorUserControl_AfterSortAndFilter;
                 flexGridControl.BindToListViewModel();
             }

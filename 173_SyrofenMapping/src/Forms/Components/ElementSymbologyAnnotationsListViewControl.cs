@@ -1,14 +1,8 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Application.ComponentModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
-using Syrofen.Mapping.ModelingObjectPresentation;
-using Syrofen.Support.Resources;
-using Syrofen.Framework.Logging;
-using Syrofen.Mapping.Forms.EditorModels;
-using Syrofen.Mapping.Forms.Resources;
 
 namespace Syrofen.Mapping.Forms.Components
 {

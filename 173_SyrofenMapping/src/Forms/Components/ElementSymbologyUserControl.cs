@@ -7,7 +7,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Manager;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
@@ -946,7 +945,7 @@ namespace Syrofen.Mapping.Forms.Components
 
          TreeViewNodeTraverser nontest = new TreeViewNodeTraverser();
          // Every node's availability is updated, including collapsed ones.
-         nontest.Traverse(treeViewControl, new TreeNodeAvailabilityStatusVisitor(e), TreeNodeProcessOption.AllNodes);
+         nontest.Traverse(treeViewControl, new TreeNodeAvailabilityStatusVisitor(e));
       }
 
       private void RefreshToolStrip(System.Windows.Forms.ToolStrip toolStrip, bool enabled)

@@ -14,24 +14,17 @@ namespace Syrofen.Mapping.Forms.Components
 	using Syrofen.Support.User;
 
 	using Syrofen.Domain;
-	using Syrofen.Domain.LicenseStatistics;
 	using Syrofen.Domain.ModelingObjects;
 
-	using Syrofen.Methods;
-	using Syrofen.Methods.Stormwater;
 
 	using Syrofen.Framework.Windows.Forms;
 	using Syrofen.Framework.Windows.Forms.Components;
 	using Syrofen.Framework.Windows.Forms.Library;
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Application.ComputeCondition;
-	using Syrofen.Framework.ModelingObjects;
 	using Syrofen.Framework.Adapting;
 
 	using Syrofen.Mapping.Application;
 	using Syrofen.Mapping.Support;
-	using Syrofen.Mapping.Utilities;
-	using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 
 	/// <summary>
 	/// Summary description for PropertyGridUserControl.
@@ -114,8 +107,8 @@ namespace Syrofen.Mapping.Forms.Components
 			this.toolStripButtonFind = new System.Windows.Forms.ToolStripButton();
 			this.toolStripButtonHelp = new System.Windows.Forms.ToolStripButton();
 			this.checkBoxAddToSelection = new System.Windows.Forms.CheckBox();
-			this.comboBoxFind = new Syrofen.Framework.Windows.Forms.Components.ComboBoxEx();
-			this.comboBoxZoom = new Syrofen.Framework.Windows.Forms.Components.ComboBoxEx();
+			this.comboBoxFind = new Syrofen.Mapping.Forms.Components.ComboBoxEx();
+			this.comboBoxZoom = new Syrofen.Mapping.Forms.Components.ComboBoxEx();
 			this.toolStripNavigation = new Syrofen.Framework.Windows.Forms.Components.ToolStripEx();
 			this.toolStripButtonUpstream = new System.Windows.Forms.ToolStripDropDownButton();
 			this.toolStripButtonDownstream = new System.Windows.Forms.ToolStripDropDownButton();
@@ -583,7 +576,7 @@ namespace Syrofen.Mapping.Forms.Components
 					ZoomToSelectedElement(false);
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, HelpWindowType.Secondary, 35059); 
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Secondary, 35059); 
 					break;
 			}
 		}

@@ -3,19 +3,17 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.Pressure;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Mapping.Application;
-using Syrofen.Support.Resources;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Adapting;
+using WorkspaceTreeNodeTypes = Syrofen.Framework.Manager.WorkspaceManagerNodeType;
 
 namespace Syrofen.Mapping.Forms.Components
 {
@@ -309,13 +307,13 @@ namespace Syrofen.Mapping.Forms.Components
 			ImageList ddibuttons = new ImageList();
             // The order of adds defines the image indexes assigned below (0 new through 6 help).
             // Inserting an image here shifts every later index.
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["duplicate"]);
-		    ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["prototypecurrent"]);
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["edit"]);
-            ddibuttons.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["new"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["delete"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["rename"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["duplicate"]);
+		    ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["prototypecurrent"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["edit"]);
+            ddibuttons.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
             toolStripWorkspace.ImageList = ddibuttons;
 
             // Set the toolstripbutton images
@@ -330,9 +328,9 @@ namespace Syrofen.Mapping.Forms.Components
 			ImageList treeViewImageList = new ImageList();
             // The tree image list position is each image's index: 0 layout, 1 closed folder, 2
             // active layout. Reordering changes which icon nodes show.
-            treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["tooltipcustomization"]);
-            treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["folderclosed"]);
-		    treeViewImageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["tooltipcustomizationactive"]);
+            treeViewImageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["tooltipcustomization"]);
+            treeViewImageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["folderclosed"]);
+		    treeViewImageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["tooltipcustomizationactive"]);
             treeViewControlTooltips.TreeViewImageList = treeViewImageList;
 
             // Project events arrive only after this point, so the initial enabled state is taken

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Mapping.Forms.Components;
-using Syrofen.Mapping.Forms.Components.TabbedMultipleViews;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
@@ -308,7 +306,7 @@ namespace Syrofen.Mapping.Forms.Components {
     }
 
     private void toolStripHelpButton_Click(object sender, System.EventArgs e) {
-      this.HtmlHelp.ShowHelp(this, HelpWindowType.ContextDockingWindow, "80000");
+      this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.ContextDockingWindow, "80000");
     }
 
     /// <summary>
