@@ -11,7 +11,8 @@ namespace Syrofen.Framework.Windows.Forms.Tests
     /// <summary>
     /// Every form and control of the part that the designer can build (a public constructor
     /// without arguments) is built and disposed: InitializeComponent reads its layout from the
-    /// class's embedded resources, and a missing resource throws there.
+    /// class's embedded resources, and a missing resource throws there. A form's own buttons must
+    /// come out placed by those resources: inside the form and none over another.
     /// </summary>
     public class ConstructionTests
     {
@@ -35,6 +36,18 @@ namespace Syrofen.Framework.Windows.Forms.Tests
                 {
                     failures.Add(type.FullName + ": " + ex.InnerException.GetType().Name + " " + ex.InnerException.Message);
                     continue;
+                }
+                Form form = control as Form;
+                if (form != null)
+                {
+                    Button[] buttons = form.Controls.OfType<Button>().ToArray();
+                    foreach (Button button in buttons)
+                    {
+                        if (!form.ClientRectangle.Contains(button.Bounds) || buttons.Any(other => other != button && other.Bounds.IntersectsWith(button.Bounds)))
+                        {
+                            failures.Add(type.FullName + ": " + button.Name + " is not placed (" + button.Bounds + ")");
+                        }
+                    }
                 }
                 try
                 {
