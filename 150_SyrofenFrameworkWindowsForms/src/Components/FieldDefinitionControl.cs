@@ -588,7 +588,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 						if (mgr != null)
 						{
-							mgr.ResumeBinding();
+							mgr.ResumeBinding(); foreach (Binding binding in this.ActiveInputControl.DataBindings) { binding.ReadValue(); }
 						}
 					}
 					RefreshNonBoundState();

@@ -1,4 +1,3 @@
-using Syrofen.BaseApplications;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.UserDataExtensions.Domain;
@@ -46,7 +45,7 @@ namespace Syrofen.UserDataExtensions.Application
         /// </summary>
         public void AddCategory(string astringCategory)
         {
-            ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).AddCategory(astringCategory);
+            ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).AddCategory(astringCategory);
             UDXElement.Category = astringCategory;
         }
 

@@ -1,4 +1,3 @@
-using Syrofen.BaseApplications;
 using Syrofen.Framework.Application;
 using Syrofen.UserDataExtensions.Domain;
 using Syrofen.UserDataExtensions.EditorModel;
@@ -85,7 +84,7 @@ namespace Syrofen.UserDataExtensions.Application
                 {
                     Syrofen.Framework.Manager.NumericPresentationManager npm = null;
     
-                    IProject project = ApplicationModel.ProjectManager.CurrentProject;
+                    IProject project = ProjectApplicationModel.ProjectManager.CurrentProject;
                     npm = project.NumericPresentationManager;
 
                     // The table edits the field's own manager directly, which is why Cancel must

@@ -153,7 +153,7 @@ namespace Syrofen.UserDataExtensions.Application
             // go validate the formula
             validatedExpression = ECEObjectsLibrary.ValidateExpression(fieldInEditing, expression,
                (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet,
-               UDXElement.DomainElementTypeId, fieldsToValidate, out validateStatus);
+               UDXElement.ElementTypeId, fieldsToValidate, out validateStatus);
          }
 
 
@@ -295,7 +295,7 @@ namespace Syrofen.UserDataExtensions.Application
             // The label text is formatted with the field label and the localized name of its
             // element type.
             return TextManager.Current[Name, new string[] { UDXElement.Label, 
-               TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(UDXElement.DomainElementTypeId)]}];
+               TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(UDXElement.ElementTypeId)]}];
          }
       }
       
@@ -323,7 +323,7 @@ namespace Syrofen.UserDataExtensions.Application
          IDomainDataSet dataSet = (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject).DomainDataSet;
          // Fields listed are those of the element type the UDX manager extends, including result
          // fields.
-         IDomainElementManager elementManager = dataSet.DomainElementManager(UDXElementManager.DomainElementTypeId);
+         IDomainElementManager elementManager = dataSet.DomainElementManager(UDXElementManager.ElementTypeId);
 
          return new UDXFieldListViewEditorModel(elementManager.SupportedFields(),
             elementManager.SupportedResultFields(),

@@ -1,5 +1,4 @@
 using System;
-using Syrofen.BaseApplications;
 using Syrofen.Framework.Application;
 using Syrofen.UserDataExtensions.Domain;
 using Syrofen.UserDataExtensions.EditorModel;
@@ -17,7 +16,7 @@ namespace Syrofen.UserDataExtensions.Application
 
         public ImportEditorFormModel(IApplicationModel aapplicationModel): base("ImportEditorFormModel", aapplicationModel)
         {
-            m_managerUDXImport = ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXImportManager;
+            m_managerUDXImport = ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXImportManager;
         }
 
         /// <summary>
@@ -58,7 +57,7 @@ namespace Syrofen.UserDataExtensions.Application
             {
                 if (m_editorModelImport == null)
                 {
-                    m_editorModelImport = new ImportListViewEditorModel(UDXImportManager, ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
+                    m_editorModelImport = new ImportListViewEditorModel(UDXImportManager, ProjectApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
                 }
 
                 return m_editorModelImport;
@@ -68,7 +67,7 @@ namespace Syrofen.UserDataExtensions.Application
         #region private methods and properties
         private void RemoveElement(UDXImportElement aelement)
         {
-            UDXElementManager[] managers = ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXElementManagers;
+            UDXElementManager[] managers = ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXElementManagers;
 
             if (!aelement.IsShared)
             {
@@ -87,13 +86,13 @@ namespace Syrofen.UserDataExtensions.Application
             }
             else
             {
-                ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).SharedUDXManager.Delete(aelement.Index);
+                ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).SharedUDXManager.Delete(aelement.Index);
             }
         }
 
         private void SetNotImported()
         {
-            UDXElementManager[] managers = ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXElementManagers;
+            UDXElementManager[] managers = ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXElementManagers;
             System.Collections.IList listNotImportedFields = new System.Collections.ArrayList();
 
             foreach (UDXElementManager manager in managers)

@@ -1,6 +1,5 @@
 using System;
 
-using Syrofen.BaseApplications;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
@@ -55,7 +54,7 @@ namespace Syrofen.UserDataExtensions.Application
             }
             else if(TreeNodeModel.GetUDXElement().SharedDomainElementTypeIds.Count == 1)
             {
-                UDXTreeEditorModel model = ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel;
+                UDXTreeEditorModel model = ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel;
                 int typeid = TreeNodeModel.GetUDXElement().SharedDomainElementTypeIds[0];
                 DomainElementTypeTreeNodeModel deTreeNodeModel = null;
 
@@ -89,10 +88,10 @@ namespace Syrofen.UserDataExtensions.Application
                 UDXElement.IsShared = false;
                 HmIDCollection ids = new HmIDCollection(1);
                 ids.Add(TreeNodeModel.UDXElementManager.ElementTypeId);
-                ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel.Reset(ids);
+                ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel.Reset(ids);
             }
 
-            ((UDXProject)ApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel.Reset(TreeNodeModel.GetUDXElement().SharedDomainElementTypeIds);
+            ((UDXProject)ProjectApplicationModel.ProjectManager.CurrentProject).UDXTreeEditorModel.Reset(TreeNodeModel.GetUDXElement().SharedDomainElementTypeIds);
                
 
             base.Ok();
@@ -105,7 +104,7 @@ namespace Syrofen.UserDataExtensions.Application
             {
                 if (m_editorModelDomainElementType == null)
                 { 
-                    m_editorModelDomainElementType = new DomainElementTypeListViewEditorModel(NewDomainElementTypeManager(), ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ((DomainElementTypeTreeNodeModel)TreeNodeModel.Parent).DomainElementTypeId);
+                    m_editorModelDomainElementType = new DomainElementTypeListViewEditorModel(NewDomainElementTypeManager(), ProjectApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ((DomainElementTypeTreeNodeModel)TreeNodeModel.Parent).DomainElementTypeId);
                 }
 
                 return m_editorModelDomainElementType;

@@ -4,7 +4,6 @@ using System.Reflection;
 
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.UserDataExtensions.Application
 {
@@ -16,7 +15,7 @@ namespace Syrofen.UserDataExtensions.Application
 
 
 		public UDXApplicationDescription(Version aversion, string buildnumber, string copyrightyears)
-			: base(HmiProductBeta.UserDataExtensions, "UDXApplicationName", aversion, buildnumber, copyrightyears)
+			: base(HmiProductBeta.UDX, "UDXApplicationName", aversion, buildnumber, copyrightyears)
 		{}
 
         public void SetHelpFilename(string astringHelpFilename)

@@ -636,7 +636,7 @@ namespace Syrofen.UserDataExtensions.Application
             resultFieldType.OrderIndex = aelement.FieldOrder;
             resultFieldType.Notes = aelement.Notes;
             resultFieldType.Expression = aelement.Expression;
-            resultFieldType.ExpressionType = ExpressionType.Hydraulic;
+            resultFieldType.ExpressionType = ExpressionType.Expression;
 
             if (aelement.IsNew)
             {
@@ -766,13 +766,13 @@ namespace Syrofen.UserDataExtensions.Application
                     // still adds one if that lookup returns null.
                     if ((aelement.IsNew) && (aalternativeType.FieldTypeExists(aelement.Name) == false))
                     {
-                        fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.Logical);
+                        fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.Boolean);
                     }
                     else
                     {
                         fieldType = aalternativeType.FieldType(aelement.Name);
                     }
-                    fieldType = CheckField(fieldType, aelement.Name, FieldDataType.Logical, aalternativeType);
+                    fieldType = CheckField(fieldType, aelement.Name, FieldDataType.Boolean, aalternativeType);
                     // Non-numeric fields get the general formatter, so display does not depend on
                     // a unit formatter.
                     fieldType.NumericFormatterName = StandardNumericFormatters.General.ToString();
@@ -804,13 +804,13 @@ namespace Syrofen.UserDataExtensions.Application
                 case UDXFieldDataType.Enumerated:
                     if ((aelement.IsNew) && (aalternativeType.FieldTypeExists(aelement.Name) == false))
                     {
-                        fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.EnumeratedValue);
+                        fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.Enumerated);
                     }
                     else
                     {
                         fieldType = aalternativeType.FieldType(aelement.Name);
                     }
-                    fieldType = CheckField(fieldType, aelement.Name, FieldDataType.EnumeratedValue, aalternativeType);
+                    fieldType = CheckField(fieldType, aelement.Name, FieldDataType.Enumerated, aalternativeType);
                     
                     // set the menu items
                     ArrayList ar = new ArrayList(aelement.EnumeratedElementManager.Count);
@@ -858,7 +858,7 @@ namespace Syrofen.UserDataExtensions.Application
                     {
                         if (aelement.DataType == (int)UDXFieldDataType.LongText)
                         {
-                            fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.LongComment);
+                            fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.LongText);
                         }
                         else
                         {
@@ -875,7 +875,7 @@ namespace Syrofen.UserDataExtensions.Application
                     }
                     else
                     {
-                        fieldType = CheckField(fieldType, aelement.Name, FieldDataType.LongComment, aalternativeType);
+                        fieldType = CheckField(fieldType, aelement.Name, FieldDataType.LongText, aalternativeType);
 
                     }
                     fieldType.NumericFormatterName = StandardNumericFormatters.General.ToString();

@@ -225,10 +225,10 @@ namespace Syrofen.UserDataExtensions.Application
 			                                      new ChoicesDelegate( ( (UDXProject)CurrentProject ).HandleCategoryList ) );
 		}
 
-		public Syrofen.Framework.Windows.Forms.Application.FormulaFieldEditorFormModel NewFormulaFieldEditorFormModel( UDXElement aelement,
+		public FormulaFieldEditorFormModel NewFormulaFieldEditorFormModel( UDXElement aelement,
 																  UDXElementManager udxManager )
 		{
-      return new UDXFormulaFieldEditorFormModel( ApplicationModel, aelement, udxManager );
+      return new FormulaFieldEditorFormModel( ApplicationModel, aelement, udxManager );
 		}
 
 		#region Properties
@@ -370,20 +370,20 @@ namespace Syrofen.UserDataExtensions.Application
 
 		#region IStorageElement interface implementation
 
-		public override void Write( Support.Storage.IStorageWriteStream astream )
+		public override void Write( Syrofen.Support.Storage.IStorageWriteStream astream )
 		{
 			// Read must take the three widths in the same order and with the same types as Write.
 			// Changing the order or count means Version has to change as well.
-			Syrofen.Support.Storage.IStorageBinaryWriteStream stream = (Support.Storage.IStorageBinaryWriteStream)astream;
+			Syrofen.Support.Storage.IStorageBinaryWriteStream stream = (Syrofen.Support.Storage.IStorageBinaryWriteStream)astream;
 
 			stream.Write( this.UDXTreeWidth );
 			stream.Write( this.UDXPropertiesWidth );
 			stream.Write( this.SplitterWidth );
 		}
 
-		public override void Read( Support.Storage.IStorageReadStream astream, int aiVersion )
+		public override void Read( Syrofen.Support.Storage.IStorageReadStream astream, int aiVersion )
 		{
-			Syrofen.Support.Storage.IStorageBinaryReadStream stream = (Support.Storage.IStorageBinaryReadStream)astream;
+			Syrofen.Support.Storage.IStorageBinaryReadStream stream = (Syrofen.Support.Storage.IStorageBinaryReadStream)astream;
 
 			this.UDXTreeWidth = stream.ReadInt();
 			this.UDXPropertiesWidth = stream.ReadInt();

@@ -11,16 +11,11 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Properties;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Plugins;
-using Syrofen.Framework.Security;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Tools;
-using Syrofen.Framework.Xml;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
@@ -64,17 +59,14 @@ namespace Syrofen.UserDataExtensions.Application
 		/// <param name="aprojectmanager">Project Manager for project</param>
 		/// <param name="adataset">DomainDataSet</param>
 		public UDXProject(ProjectManagerBase aprojectmanager, IDomainDataSet adataset, NumericPresentationManager anpm)
-			: base(ProjectMode.Viewing, aprojectmanager)
+			: base(ProjectMode.Database, aprojectmanager)
 		{
 			m_dictionaryCategories = new Hashtable(100);
 			m_boolValidSchema = true;
 			m_managerFormatters = anpm;
 			m_dataset = adataset;
 			m_boolInitialize = true;
-			ProjectFileProperties apfp = new ProjectFileProperties();
-			apfp.ReadOnly = false;
-			apfp.UnitSystemOfNewProject = Support.Units.UnitSystem.UsCustomary;
-			apfp.PrototypeTempFileMover = NewPrototypeTempFileMover();
+			ProjectFileProperties apfp = new ProjectFileProperties(ProjectMode.Database, Syrofen.Support.Units.UnitSystem.UsCustomary, NewPrototypeTempFileMover());
 			apfp.UserNotificationManager = this.UserNotificationManager;
 
 			ProjectFiles[0] = NewLeadProjectFile(apfp);
@@ -503,9 +495,9 @@ namespace Syrofen.UserDataExtensions.Application
 			string nominalFilePath = app.NominalProjectPath;
 			// The open-count, already-open, existence and read-only checks run only in stand-alone
 			// mode. In the in-app mode they are skipped.
-			if (this.m_typeMode == UDXModeType.AsStandAlone)
+			if (this.m_typeMode == UDXModeType.StandAlone)
 			{
-				ProjectManager.CheckExceededMaxOpenProjects();
+				ProjectManagerBase.CheckExceededMaxOpenProjects();
 				CheckAlreadyOpen(nominalFilePath);
 				CheckExists(app);
 				CheckReadOnlyOpen(nominalFilePath, app);
@@ -513,7 +505,7 @@ namespace Syrofen.UserDataExtensions.Application
 
 			// Tell the lead project file to go forth and open.
 			LeadProjectFile.Open(app);
-			ProjectManager.NotifyProjectOpened(this, app.ExtraProperty);
+			ProjectManagerBase.NotifyProjectOpened(this);
 		}
 
 		/// <summary>
@@ -586,7 +578,7 @@ namespace Syrofen.UserDataExtensions.Application
 
 			for (int i = 0; i < categoryValuesSorted.Count; i++)
 			{
-				categories.Add(new DictionaryEntryEx(categoryValuesSorted[i], categoryValuesSorted[i], DictionaryEntryExStringType.UserText));
+				categories.Add(new DictionaryEntryEx(categoryValuesSorted[i], categoryValuesSorted[i], DictionaryEntryExStringType.Text));
 			}
 
 			//add the user defined categories
@@ -598,7 +590,7 @@ namespace Syrofen.UserDataExtensions.Application
 				// displayed text.
 				if (((Hashtable)dictionaryCategories).ContainsValue(userCategoryValues[i]) == false)
 				{
-					categories.Add(new DictionaryEntryEx(userCategoryValues[i], userCategoryValues[i], DictionaryEntryExStringType.UserText));
+					categories.Add(new DictionaryEntryEx(userCategoryValues[i], userCategoryValues[i], DictionaryEntryExStringType.Text));
 				}
 			}
 
@@ -673,7 +665,7 @@ namespace Syrofen.UserDataExtensions.Application
 						{
 							// Display text is the invariant-culture ID, a colon, two spaces, then
 							// the label, as in "5:  Label". The value is the numeric ID.
-							list.Add(new DictionaryEntryEx(altType.Id.ToString(CultureInfo.InvariantCulture) + ":  " + altType.Label, altType.Id, DictionaryEntryExStringType.UserText));
+							list.Add(new DictionaryEntryEx(altType.Id.ToString(CultureInfo.InvariantCulture) + ":  " + altType.Label, altType.Id, DictionaryEntryExStringType.Text));
 						}
 					}
 
@@ -684,7 +676,7 @@ namespace Syrofen.UserDataExtensions.Application
 						// The appended entry uses the translated Name, whereas listed types use
 						// their Label.
 						list.Add(new DictionaryEntryEx(simpleAlternativeType.Id.ToString(CultureInfo.InvariantCulture) + ":  " +
-							TextManager.Current[simpleAlternativeType.Name], simpleAlternativeType.Id, DictionaryEntryExStringType.UserText));
+							TextManager.Current[simpleAlternativeType.Name], simpleAlternativeType.Id, DictionaryEntryExStringType.Text));
 					}
 				}
 			}
@@ -1027,7 +1019,7 @@ namespace Syrofen.UserDataExtensions.Application
 			if (DomainElementTypeIds == null)
 			{
 				// This is the case for all fields or shared fields, not trim, not scenario
-				DomainElementTypeCollection domainelementtypes = DomainElementTypeLibrary.
+				DomainElementTypeCollection domainelementtypes = Syrofen.Domain.DomainElementTypeLibrary.
 					GetOrderedDomainElementTypes(DomainDataSet);
 				nodemodels = new ArrayList(domainelementtypes.Count);
 
@@ -1114,7 +1106,7 @@ namespace Syrofen.UserDataExtensions.Application
 		{
 			for (int j = 0; j < afieldTypes.Count; j++)
 			{
-				DomainUnitBase dUnit = afieldTypes[j];
+				IFieldType dUnit = afieldTypes[j];
 
 				string value = TextManager.Current[dUnit.Category];
 				// When the looked-up text starts with "#", the raw category key is kept as the

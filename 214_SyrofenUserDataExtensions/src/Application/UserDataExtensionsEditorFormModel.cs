@@ -3,9 +3,7 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Asset;
 using Syrofen.Framework.Manager;
-using Env = Syrofen.Framework.Asset.ModelingEnvironment;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 

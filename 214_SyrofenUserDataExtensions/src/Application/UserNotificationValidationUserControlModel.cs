@@ -44,7 +44,7 @@ namespace Syrofen.UserDataExtensions.Application
     {
       // Both the notification manager and the number formatting come from the same current
       // project.
-      return new UserNotificationValidationListViewEditorModel(DomainApplicationModel.ProjectManager.CurrentProject.UserNotificationManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, null, DomainApplicationModel.ProjectManager, DomainApplicationModel.ProjectManager.CurrentProject.DomainDataSet);
+      return new UserNotificationValidationListViewEditorModel(DomainApplicationModel.ProjectManager.CurrentProject.UserNotificationManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, null, DomainApplicationModel.ProjectManager, ((IDomainProject)DomainApplicationModel.ProjectManager.CurrentProject).DomainDataSet);
     }
   }
 }

@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.UserDataExtensions.Support;
-using Syrofen.Support.QualityAssurance;
 
 namespace Syrofen.UserDataExtensions.Domain
 {

@@ -71,6 +71,31 @@ namespace Syrofen.UserDataExtensions.Domain
 		/// </summary>
 		public static string IdFieldName = "IdFieldName";
 		public static string Id = "Id";
+
+		/// <summary>
+		/// Field names, labels and notes of the math function list of the formula editor
+		/// (MathFunctionElementManager).
+		/// </summary>
+		public static string MathFunctionFunctionLabelFieldName = "MathFunctionFunctionLabelFieldName";
+		public static string MathFunctionMethodNameFieldName = "MathFunctionMethodNameFieldName";
+		public static string MathFunctionDescriptionFieldName = "MathFunctionDescriptionFieldName";
+		public static string MathFunctionParameterCountFieldName = "MathFunctionParameterCountFieldName";
+		public static string MathFunctionFunctionLabelNotes = "FunctionLabelNotes";
+		public static string MathFunctionMethodNameNotes = "MethodNameNotes";
+		public static string MathFunctionDescriptionNotes = "DescriptionNotes";
+		public static string MathFunctionParameterCountNotes = "ParameterCountNotes";
+		public static string MathFunctionFunctionLabel = "FunctionLabel";
+		public static string MathFunctionMethodName = "MethodName";
+		public static string MathFunctionDescription = "Description";
+		public static string MathFunctionParameterCount = "ParameterCount";
+
+		/// <summary>
+		/// Field names and properties of the unit list of the formula editor (UnitElementManager).
+		/// </summary>
+		public static string UnitLabelFieldName = "UnitLabel";
+		public static string UnitNameFieldName = "UnitName";
+		public static string UnitLabel = "UnitLabel";
+		public static string UnitName = "UnitName";
 	}
 
 	/// <summary>

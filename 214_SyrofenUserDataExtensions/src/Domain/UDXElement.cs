@@ -4,18 +4,14 @@ using System.Globalization;
 using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Information;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Domain;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Schema;
-using Syrofen.Support.Application;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using ProjectWiseFacade.PWManager;
 
 namespace Syrofen.UserDataExtensions.Domain
 {

@@ -525,7 +525,7 @@ namespace Syrofen.UserDataExtensions.Domain
         {
             if (fieldType is IResultFieldType)
             {
-                bool isStandardType = ((IResultFieldType)fieldType).ExpressionType == ExpressionType.Standard;
+                bool isStandardType = ((IResultFieldType)fieldType).ExpressionType == ExpressionType.None;
                 bool isMsxType = ((IElementType)fieldType).Name.Contains("_MSX_");
 
                 return isStandardType | isMsxType;
@@ -666,7 +666,7 @@ namespace Syrofen.UserDataExtensions.Domain
                 TextManager.Current["UnassignedTypeCategory"],
                 Unit.None, ChoiceValidaterFactory.Current.None(),
                 FieldNames.DimensionFieldName, TextManager.Current["UnitsCategory"], "DimensionAttributeNotes",
-                DimensionType.None);
+                DimensionType.Dimensionless);
         }
 
         private IAttributeDefinition NewStorageUnitIndexAttribute()
@@ -935,7 +935,7 @@ namespace Syrofen.UserDataExtensions.Domain
             if (!TestUnitPermission.IsTestUnitRunning()) //To Prevent Engine Tests from failing.
             {
                 bool baseClassDuplicateFieldNameResult = false;
-                baseClassDuplicateFieldNameResult = DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Link).ModelingElementFieldTypeExists(element.Name, 0);
+                baseClassDuplicateFieldNameResult = DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.DomainElement).ModelingElementFieldTypeExists(element.Name, 0);
 
                 bool thisClassDuplicateFieldNameResult = false;
 

@@ -15,7 +15,7 @@ using FieldNames = Syrofen.UserDataExtensions.Domain.FieldNames;
 using IField = Syrofen.Support.Support.IField;
 using ICommandItem = Syrofen.Framework.Support.ICommandItem;
 using NumericFormatter = Syrofen.Support.Units.NumericFormatter;
-using StringKeyDictionaryEntryExComparer = Syrofen.Support.Support.StringKeyDictionaryEntryExComparer;
+using StringKeyDictionaryEntryExComparer = Syrofen.UserDataExtensions.Application.StringKeyDictionaryEntryExComparer;
 using TestUnitPermission = Syrofen.Support.Support.TestUnitPermission;
 using Unit = Syrofen.Support.Units.Unit;
 using UnitConversionManager = Syrofen.Support.Units.UnitConversionManager;
@@ -139,7 +139,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			ifield = UDXElementManager.Field(FieldNames.AlternativeFieldName);
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(
 											ifield.Name,
-											this,
+											(DisconnectedElementEditorModelBase)this,
 											ifield,
 											AlternativeTypeChoicesDelegate,
 											true));
@@ -164,7 +164,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			ifield = UDXElementManager.Field(FieldNames.DataTypeFieldName);
 			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(
 											ifield.Name,
-											this,
+											(DisconnectedElementEditorModelBase)this,
 											ifield,
 											HandleDataTypeList,
 											true));
@@ -224,7 +224,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			ifield = UDXElementManager.Field(FieldNames.DimensionFieldName);
 			IFieldDefinition ifdDimension = ChoiceFieldDefinitionFactory.New(
 											ifield.Name,
-											this,
+											(DisconnectedElementEditorModelBase)this,
 											ifield,
 											HandleDimensionList,
 											true);
@@ -242,7 +242,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			FieldDefinitions.Add(
 				ChoiceFieldDefinitionFactory.New(
 						ifield.Name,
-						this,
+						(DisconnectedElementEditorModelBase)this,
 						ifield,
 						HandleUnitList,
 						true)
@@ -261,7 +261,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			FieldDefinitions.Add(
 				ChoiceFieldDefinitionFactory.New(
 						ifield.Name,
-						this,
+						(DisconnectedElementEditorModelBase)this,
 						ifield,
 						HandleFormatterList,
 						true));
@@ -419,7 +419,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 							object  aoValue)
 		{
 			// Want the list to be sorted by value (display label), not key (value)
-			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DisplayOrdinal);
+			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Value);
 		}
 
 		// Returns whether the attribute that is the data source is new.

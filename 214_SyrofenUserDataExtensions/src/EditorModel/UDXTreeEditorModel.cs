@@ -5,6 +5,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.UserDataExtensions.Domain;
 
 namespace Syrofen.UserDataExtensions.EditorModel
 {
@@ -292,7 +293,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
         {
             // Deletion requires user confirmation. A shared field is not deleted from the manager,
             // yet the tree is still marked dirty and true is returned.
-            if (AllowRemove(anodeModel) && QuestionHandler.ShowQuestion(TextManager.Current["DeleteField", ((UDXTreeNodeModelBase)anodeModel).Label], "", true) == MessageHandlerResult.Ok)
+            if (AllowRemove(anodeModel) && QuestionHandler.ShowQuestion(TextManager.Current["DeleteField", ((UDXTreeNodeModelBase)anodeModel).Label], "", true) == MessageHandlerResult.Yes)
             {
                 UDXFieldTreeNodeModel fieldNodeModel = (UDXFieldTreeNodeModel)anodeModel;
                 DomainElementTypeTreeNodeModel dinTreeNodeModel = (DomainElementTypeTreeNodeModel)fieldNodeModel.Parent;

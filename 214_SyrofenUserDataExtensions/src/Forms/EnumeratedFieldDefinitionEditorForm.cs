@@ -110,7 +110,7 @@ namespace Syrofen.UserDataExtensions.Forms
             this.flexGridControlEnumeration.ListViewMode = false;
             resources.ApplyResources(this.flexGridControlEnumeration, "flexGridControlEnumeration");
             this.flexGridControlEnumeration.Name = "flexGridControlEnumeration";
-            this.flexGridControlEnumeration.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Network;
+            this.flexGridControlEnumeration.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlEnumeration.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlEnumeration, ((bool)(resources.GetObject("flexGridControlEnumeration.ShowHelp"))));
             this.flexGridControlEnumeration.SupportsColumnTooltips = false;

@@ -349,7 +349,7 @@ namespace Syrofen.UserDataExtensions.Forms
 
         private void listViewControlFields_SelectionEdited( object aobject, SelectionEditedEventArgs e )
         {
-            ControlLibrary.AddString( textBoxExpression, FormulaFieldEditorFormModel.FieldListViewEditorModel.GetFieldText(  e.Position ) );
+            ControlLibrary.AddString( textBoxExpression, FormulaFieldEditorFormModel.FieldListViewEditorModel.GetVariableText(  e.Position ) );
         }
 
         private void listViewControlFunctions_SelectionEdited( object aobject, SelectionEditedEventArgs e )

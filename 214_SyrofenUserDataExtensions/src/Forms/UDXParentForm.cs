@@ -499,7 +499,7 @@ namespace Syrofen.UserDataExtensions.Forms
 					return;
 				}
 			}
-			if( UDXParentFormModel.UDXModeType == UDXModeType.Standalone )
+			if( UDXParentFormModel.UDXModeType == UDXModeType.StandAlone )
 			{
 				// In Standalone mode the primary panel fills the form and is brought to the front
 				// over the other docked controls.
@@ -1110,6 +1110,8 @@ namespace Syrofen.UserDataExtensions.Forms
 		/// <param name="aea">The supplied event argument.</param>
 		protected override void RefreshBoundControls( object aoSender, EventArgs aea )
 		{
+			// The base form's Load refreshes before any project is open, when there is no tree yet.
+			if( this.treeViewControlUDX.TreeModel != null )
 			( ( UDXTreeEditorModel )this.treeViewControlUDX.TreeModel ).Reset();
 		}
 

@@ -2,8 +2,6 @@ using System;
 using System.Reflection;
 using Syrofen.UserDataExtensions.Domain;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Windows.Forms.Editor;
-using Syrofen.UserDataExtensions.Dialogs;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
