@@ -1,28 +1,170 @@
 // Stand-in for the DAO database engine (outside code): the engine objects behind the interfaces.
-// A database is read through mdbtools when it is opened; recordsets hold their rows and move over
-// them; every change (edits, action queries, schema changes, new or compacted files) is refused
-// with the engine's read-only error, since no served package writes .mdb files.
+// A database file is read through mdbtools when it is first opened and held, while it is open, in
+// a working store (Store, over libsqlite3) that runs the queries and takes the changes: edits,
+// action queries, data-definition statements, relations and properties. When the last user closes
+// a changed file, JetWriter writes it back as a Jet 4 file.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace DAO
 {
+	/// <summary>
+	/// One database file as the engine holds it while it is open in this process: its tables in the
+	/// working store, their schema, its relations and its properties.
+	/// </summary>
+	internal sealed class EngineFile
+	{
+		private static readonly Dictionary<string, EngineFile> open = new Dictionary<string, EngineFile>(StringComparer.OrdinalIgnoreCase);
+
+		public readonly string File;
+		public readonly Store Store = new Store();
+		public readonly Dictionary<string, TableSchema> Schema = new Dictionary<string, TableSchema>(StringComparer.OrdinalIgnoreCase);
+		public readonly List<TableSchema> Tables = new List<TableSchema>();
+		public List<RelationSchema> Relations = new List<RelationSchema>();
+		public List<PropertySchema> Properties = new List<PropertySchema>();
+		public readonly Dictionary<string, string> Queries = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		public bool Changed;
+		private int users;
+
+		private EngineFile(string file)
+		{
+			File = file;
+		}
+
+		public static EngineFile Use(string file, bool create)
+		{
+			EngineFile engineFile;
+			if (!open.TryGetValue(file, out engineFile))
+			{
+				engineFile = new EngineFile(file);
+				try
+				{
+					if (create)
+						engineFile.Changed = true;
+					else
+						engineFile.Load();
+				}
+				catch
+				{
+					engineFile.Store.Dispose();
+					throw;
+				}
+				open[file] = engineFile;
+			}
+			engineFile.users++;
+			return engineFile;
+		}
+
+		public void Release()
+		{
+			if (--users > 0) return;
+			open.Remove(File);
+			try
+			{
+				if (Changed) JetWriter.Write(this);
+			}
+			finally
+			{
+				Store.Dispose();
+			}
+		}
+
+		private void Load()
+		{
+			Dictionary<string, TableSchema> schema = MdbTools.Schema(File, Relations);
+			MdbTools.MarkCounters(File, schema);
+			Store.Execute("BEGIN");
+			foreach (string name in MdbTools.TableNames(File))
+			{
+				TableSchema table;
+				if (!schema.TryGetValue(name, out table)) continue;
+				AddTable(table);
+				DataTable rows = MdbTools.ReadTable(File, table);
+				foreach (DataRow row in rows.Rows)
+					Insert(table, row.ItemArray);
+			}
+			Store.Execute("COMMIT");
+			Properties = MdbTools.DatabaseProperties(File);
+			foreach (string name in MdbTools.QueryNames(File))
+				Queries[name] = MdbTools.Run("mdb-queries", null, File, name).Trim();
+		}
+
+		/// <summary>
+		/// The one column of a table without fields in the working store, which has no such tables;
+		/// it goes when the first field comes.
+		/// </summary>
+		public const string NoField = "__nofield";
+
+		public void AddTable(TableSchema table)
+		{
+			StringBuilder sql = new StringBuilder("CREATE TABLE [" + table.Name + "] (");
+			if (table.Columns.Count == 0) sql.Append('[').Append(NoField).Append(']');
+			for (int i = 0; i < table.Columns.Count; i++)
+				sql.Append(i == 0 ? "" : ", ").Append('[').Append(table.Columns[i].Name).Append("] ").Append(Types.Declared(table.Columns[i].Type)).Append(table.Columns[i].Type == 1 ? " DEFAULT 0" : "");
+			Store.Execute(sql.Append(")").ToString());
+			Schema[table.Name] = table;
+			Tables.Add(table);
+			foreach (ColumnSchema column in table.Columns)
+				if (column.Counter) AddCounter(table, column);
+		}
+
+		/// <summary>
+		/// An auto-numbered column takes the next number when a row comes without one.
+		/// </summary>
+		public void AddCounter(TableSchema table, ColumnSchema column)
+		{
+			Store.Execute(string.Format("CREATE TRIGGER [{0}_{1}_counter] AFTER INSERT ON [{0}] WHEN NEW.[{1}] IS NULL BEGIN " +
+				"UPDATE [{0}] SET [{1}] = (SELECT IFNULL(MAX([{1}]), 0) + 1 FROM [{0}]) WHERE rowid = NEW.rowid; END", table.Name, column.Name));
+		}
+
+		public void Insert(TableSchema table, object[] values)
+		{
+			StringBuilder names = new StringBuilder(), marks = new StringBuilder();
+			object[] args = new object[table.Columns.Count];
+			for (int i = 0; i < table.Columns.Count; i++)
+			{
+				names.Append(i == 0 ? "[" : ", [").Append(table.Columns[i].Name).Append(']');
+				marks.Append(i == 0 ? "?" : ", ?");
+				args[i] = Types.ToStore(i < values.Length ? values[i] : null, table.Columns[i].Type);
+			}
+			Store.Execute("INSERT INTO [" + table.Name + "] (" + names + ") VALUES (" + marks + ")", args);
+		}
+
+		public TableSchema Table(string name)
+		{
+			TableSchema table;
+			if (!Schema.TryGetValue(name.Trim().Trim('[', ']', '`'), out table))
+				throw Jet.Error(3078, "The Microsoft Jet database engine cannot find the input table or query '" + name + "'.");
+			return table;
+		}
+
+		public void DropTable(TableSchema table)
+		{
+			Store.Execute("DROP TABLE [" + table.Name + "]");
+			Schema.Remove(table.Name);
+			Tables.Remove(table);
+			Relations.RemoveAll(r => string.Equals(r.Table, table.Name, StringComparison.OrdinalIgnoreCase) || string.Equals(r.ForeignTable, table.Name, StringComparison.OrdinalIgnoreCase));
+		}
+	}
+
 	internal sealed class EngineDatabase
 	{
 		public readonly string File;
-		private Dictionary<string, TableSchema> schema;
-		private List<RelationSchema> relations;
-		private List<PropertySchema> properties;
+		public readonly bool ReadOnly;
+		private EngineFile engineFile;
+		private bool closed;
 
-		public EngineDatabase(string file)
+		public EngineDatabase(string file, bool readOnly)
 		{
 			if (!System.IO.File.Exists(file))
 				throw Jet.Error(3024, "Could not find file '" + file + "'.");
 			File = Path.GetFullPath(file);
+			ReadOnly = readOnly;
 			try
 			{
 				MdbTools.Run("mdb-ver", null, File);
@@ -33,89 +175,136 @@ namespace DAO
 			}
 		}
 
-		public Dictionary<string, TableSchema> Schema
+		/// <summary>
+		/// A new, empty database; the file is written at once.
+		/// </summary>
+		public static void Create(string file)
+		{
+			if (System.IO.File.Exists(file))
+				throw Jet.Error(3204, "Database already exists.");
+			EngineFile.Use(Path.GetFullPath(file), true).Release();
+		}
+
+		public EngineFile Content
 		{
 			get
 			{
-				if (schema == null)
-				{
-					relations = new List<RelationSchema>();
-					schema = MdbTools.Schema(File, relations);
-				}
-				return schema;
+				if (closed) throw Jet.Error(3420, "Object invalid or no longer set.");
+				if (engineFile == null) engineFile = EngineFile.Use(File, false);
+				return engineFile;
 			}
 		}
 
-		public List<RelationSchema> Relations
+		public bool IsOpen { get { return engineFile != null; } }
+
+		public void Close()
 		{
-			get { var s = Schema; return relations; }
+			if (engineFile != null) engineFile.Release();
+			engineFile = null;
+			closed = true;
 		}
 
-		public List<PropertySchema> Properties
+		/// <summary>
+		/// Marks the file changed; a database opened read-only refuses changes.
+		/// </summary>
+		public EngineFile Change()
 		{
-			get
-			{
-				if (properties == null)
-					properties = MdbTools.DatabaseProperties(File);
-				return properties;
-			}
+			if (ReadOnly) throw Jet.ReadOnly();
+			Content.Changed = true;
+			return Content;
 		}
 
-		public List<TableSchema> Tables
-		{
-			get
-			{
-				List<TableSchema> tables = new List<TableSchema>();
-				foreach (string name in MdbTools.TableNames(File))
-				{
-					TableSchema table;
-					if (Schema.TryGetValue(name, out table)) tables.Add(table);
-				}
-				return tables;
-			}
-		}
-
-		public TableSchema Table(string name)
-		{
-			TableSchema table;
-			if (!Schema.TryGetValue(name, out table))
-				throw Jet.Error(3078, "The Microsoft Jet database engine cannot find the input table or query '" + name + "'.");
-			return table;
-		}
+		public Dictionary<string, TableSchema> Schema { get { return Content.Schema; } }
+		public List<RelationSchema> Relations { get { return Content.Relations; } }
+		public List<PropertySchema> Properties { get { return Content.Properties; } }
+		public List<TableSchema> Tables { get { return Content.Tables; } }
+		public TableSchema Table(string name) { return Content.Table(name); }
 
 		public EngineRecordset Open(string source)
 		{
 			if (Regex.IsMatch(source, @"^\s*(SELECT|PARAMETERS|TRANSFORM)\b", RegexOptions.IgnoreCase))
-				return new EngineRecordset(MdbTools.Query(File, source, Schema), null);
-			TableSchema table = Table(source);
-			return new EngineRecordset(MdbTools.ReadTable(File, table), table);
+			{
+				string sql = JetSql.ToStore(source);
+				Match single = Regex.Match(sql, @"^\s*SELECT\s+(?!DISTINCT\b)(.+?)\s+FROM\s+\[?([\w]+)\]?(\s+(WHERE|ORDER)\b.*)?\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+				TableSchema table = null;
+				if (single.Success && !Regex.IsMatch(sql, @"\b(JOIN|GROUP\s+BY|UNION|COUNT|MAX|MIN|SUM)\b", RegexOptions.IgnoreCase))
+					Schema.TryGetValue(single.Groups[2].Value, out table);
+				List<long> rowIds = new List<long>();
+				if (table != null)
+					sql = Regex.Replace(sql, @"^\s*SELECT\s+", "SELECT [" + table.Name + "].rowid AS __rowid, ", RegexOptions.IgnoreCase);
+				DataTable data = Content.Store.Query(sql, rowIds);
+				data.TableName = table != null ? table.Name : "Query";
+				return new EngineRecordset(this, data, table, rowIds);
+			}
+			TableSchema t = Table(source);
+			List<long> ids = new List<long>();
+			StringBuilder columns = new StringBuilder("SELECT rowid AS __rowid");
+			foreach (ColumnSchema column in t.Columns) columns.Append(", [").Append(column.Name).Append(']');
+			DataTable rows = Content.Store.Query(columns + " FROM [" + t.Name + "] ORDER BY rowid", ids);
+			// the columns take the table's own types, whatever the store holds
+			rows = Retype(rows, t);
+			rows.TableName = t.Name;
+			return new EngineRecordset(this, rows, t, ids);
+		}
+
+		private static DataTable Retype(DataTable rows, TableSchema table)
+		{
+			DataTable typed = new DataTable(table.Name) { Locale = CultureInfo.InvariantCulture };
+			foreach (ColumnSchema column in table.Columns)
+				typed.Columns.Add(column.Name, MdbTools.ClrType(column.Type)).ExtendedProperties["DaoType"] = column;
+			foreach (DataRow row in rows.Rows)
+			{
+				object[] values = new object[table.Columns.Count];
+				for (int i = 0; i < values.Length; i++) values[i] = Types.ToClr(row[i], table.Columns[i].Type);
+				typed.Rows.Add(values);
+			}
+			typed.AcceptChanges();
+			return typed;
 		}
 
 		/// <summary>
-		/// The SQL of a query stored in the database, read by mdb-queries.
+		/// An action query or a data-definition statement.
+		/// </summary>
+		public void Execute(string sql)
+		{
+			EngineFile file = Change();
+			if (!JetDdl.Execute(file, sql))
+				file.Store.Execute(JetSql.ToStore(sql));
+		}
+
+		/// <summary>
+		/// The SQL of a query stored in the database.
 		/// </summary>
 		public string StoredQuery(string name)
 		{
-			string sql = MdbTools.Run("mdb-queries", null, File, name).Trim();
-			if (sql.Length == 0) throw Jet.ItemNotFound();
+			string sql;
+			if (!Content.Queries.TryGetValue(name, out sql) || sql.Length == 0) throw Jet.ItemNotFound();
 			return sql;
 		}
 	}
 
 	internal sealed class EngineRecordset
 	{
+		public readonly EngineDatabase Database;
 		public readonly DataTable Data;
 		public readonly TableSchema Table;
+		public readonly List<long> RowIds;
 		public int Position;
 		public bool NoMatch;
 		public string Index;
+		// the record being added or edited (AddNew, Edit), until Update or CancelUpdate
+		public object[] Buffer;
+		public bool Adding;
 
-		public EngineRecordset(DataTable data, TableSchema table)
+		public EngineRecordset(EngineDatabase database, DataTable data, TableSchema table, List<long> rowIds)
 		{
+			Database = database;
 			Data = data;
 			Table = table;
+			RowIds = rowIds;
 		}
 
+		public bool Updatable { get { return Table != null && !Database.ReadOnly; } }
 		public bool EOF { get { return Position >= Data.Rows.Count; } }
 		public bool BOF { get { return Position < 0 || Data.Rows.Count == 0; } }
 
@@ -141,6 +330,112 @@ namespace DAO
 			int ordinal = Data.Columns.IndexOf(name);
 			if (ordinal < 0) throw Jet.ItemNotFound();
 			return ordinal;
+		}
+
+		private TableSchema Writable()
+		{
+			if (!Updatable) throw Jet.Error(3027, "Cannot update. Database or object is read-only.");
+			Database.Change();
+			return Table;
+		}
+
+		/// <summary>
+		/// A new record: the columns' default values, and the next number in an auto-numbered one,
+		/// which can be read before the record is saved.
+		/// </summary>
+		public void AddNew()
+		{
+			TableSchema table = Writable();
+			Buffer = new object[Data.Columns.Count];
+			for (int i = 0; i < Buffer.Length; i++)
+			{
+				ColumnSchema column = TableColumn(i);
+				Buffer[i] = column != null && column.Default != null ? Types.ToClr(column.Default, column.Type) : DBNull.Value;
+				if (column != null && column.Counter)
+				{
+					object highest = Database.Content.Store.Query("SELECT MAX([" + column.Name + "]) FROM [" + table.Name + "]", null).Rows[0][0];
+					Buffer[i] = (highest is DBNull ? 0 : Convert.ToInt32(highest)) + 1;
+				}
+			}
+			Adding = true;
+		}
+
+		public void Edit()
+		{
+			Writable();
+			Buffer = Current.ItemArray;
+			Adding = false;
+		}
+
+		private ColumnSchema TableColumn(int ordinal)
+		{
+			string name = Data.Columns[ordinal].ColumnName;
+			return Table.Columns.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		public void SetValue(int ordinal, object value)
+		{
+			if (Buffer == null) throw Jet.Error(3020, "Update or CancelUpdate without AddNew or Edit.");
+			ColumnSchema column = TableColumn(ordinal);
+			Buffer[ordinal] = column == null ? value ?? DBNull.Value : Types.ToClr(value is Enum ? Convert.ToInt64(value) : value, column.Type);
+		}
+
+		public object Value(int ordinal)
+		{
+			return Buffer != null ? Buffer[ordinal] : Current[ordinal];
+		}
+
+		/// <summary>
+		/// Saves the record being added or edited. An added record goes at the end of the rows; the
+		/// current record stays the one it was.
+		/// </summary>
+		public void Update()
+		{
+			if (Buffer == null) throw Jet.Error(3020, "Update or CancelUpdate without AddNew or Edit.");
+			TableSchema table = Writable();
+			EngineFile file = Database.Content;
+			StringBuilder sql = new StringBuilder();
+			List<object> args = new List<object>();
+			for (int i = 0; i < Buffer.Length; i++)
+			{
+				ColumnSchema column = TableColumn(i);
+				if (column == null) continue;
+				if (Adding) sql.Append(sql.Length == 0 ? "[" : ", [").Append(column.Name).Append(']');
+				else sql.Append(sql.Length == 0 ? "[" : ", [").Append(column.Name).Append("] = ?");
+				args.Add(Types.ToStore(Buffer[i], column.Type));
+			}
+			if (Adding)
+			{
+				string marks = string.Join(", ", new List<object>(args).ConvertAll(a => "?").ToArray());
+				file.Store.Execute("INSERT INTO [" + table.Name + "] (" + sql + ") VALUES (" + marks + ")", args.ToArray());
+				RowIds.Add(file.Store.LastRowId);
+				Data.Rows.Add(Buffer);
+			}
+			else
+			{
+				args.Add(RowIds[Position]);
+				file.Store.Execute("UPDATE [" + table.Name + "] SET " + sql + " WHERE rowid = ?", args.ToArray());
+				Current.ItemArray = Buffer;
+			}
+			Data.AcceptChanges();
+			Buffer = null;
+		}
+
+		public void CancelUpdate()
+		{
+			Buffer = null;
+		}
+
+		public void Delete()
+		{
+			TableSchema table = Writable();
+			DataRow row = Current;
+			Database.Content.Store.Execute("DELETE FROM [" + table.Name + "] WHERE rowid = ?", RowIds[Position]);
+			RowIds.RemoveAt(Position);
+			Data.Rows.Remove(row);
+			Data.AcceptChanges();
+			// the next MoveNext goes to the record after the deleted one
+			Position--;
 		}
 
 		/// <summary>
@@ -192,7 +487,9 @@ namespace DAO
 					continue;
 				}
 				object key = keys[i] is Enum ? Convert.ToInt32(keys[i]) : keys[i];
-				int c = Comparer<object>.Default.Compare(value, Convert.ChangeType(key, value.GetType(), CultureInfo.InvariantCulture));
+				int c = value is string
+					? string.Compare((string)value, Convert.ToString(key, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase)
+					: Comparer<object>.Default.Compare(value, Convert.ChangeType(key, value.GetType(), CultureInfo.InvariantCulture));
 				if (c != 0) return c;
 			}
 			return 0;
@@ -225,6 +522,8 @@ namespace DAO
 		public readonly string Name, ForeignName;
 		public readonly short Type;
 		public readonly int Size;
+		public readonly bool Counter;
+		public readonly object Default;
 
 		public EngineField(EngineRecordset recordset, int ordinal)
 		{
@@ -235,6 +534,8 @@ namespace DAO
 			Name = column.ColumnName;
 			Type = schema.Type;
 			Size = schema.Size;
+			Counter = schema.Counter;
+			Default = schema.Default;
 		}
 
 		public EngineField(ColumnSchema column)
@@ -242,6 +543,8 @@ namespace DAO
 			Name = column.Name;
 			Type = column.Type;
 			Size = column.Size;
+			Counter = column.Counter;
+			Default = column.Default;
 		}
 
 		public EngineField(string name, string foreignName)
@@ -255,8 +558,14 @@ namespace DAO
 			get
 			{
 				if (Recordset == null) throw Jet.Error(3219, "Invalid operation.");
-				return Recordset.Current[Ordinal];
+				return Recordset.Value(Ordinal);
 			}
+		}
+
+		public void SetValue(object value)
+		{
+			if (Recordset == null) throw Jet.Error(3219, "Invalid operation.");
+			Recordset.SetValue(Ordinal, value);
 		}
 	}
 
@@ -315,8 +624,10 @@ namespace DAO
 			if (value == null || value is DBNull) return "NULL";
 			if (value is bool) return (bool)value ? "1" : "0";
 			if (value is Enum) return Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture);
-			if (value is string || value is Guid) return "'" + value.ToString().Replace("'", "''") + "'";
-			if (value is DateTime) return "'" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+			if (value is string) return "'" + value.ToString().Replace("'", "''") + "'";
+			if (value is Guid) return "'" + ((Guid)value).ToString("B") + "'";
+			if (value is DateTime) return ((DateTime)value).ToOADate().ToString("R", CultureInfo.InvariantCulture);
+			if (value is byte[]) return "X'" + BitConverter.ToString((byte[])value).Replace("-", "") + "'";
 			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 	}

@@ -29,18 +29,38 @@ namespace DAO
 		}
 
 		/// <summary>
-		/// Nothing is held back for writing, since nothing is written.
+		/// A changed file is written when its last user closes it; nothing else is held back.
 		/// </summary>
 		public void Idle() { }
 
+		/// <summary>
+		/// Writes a closed database anew into another file, with no free space left in it.
+		/// </summary>
 		public void CompactDatabase(string source, string destination)
 		{
-			throw Jet.ReadOnly();
+			if (System.IO.File.Exists(destination))
+				throw Jet.Error(3204, "Database already exists.");
+			EngineDatabase database = new EngineDatabase(source, true);
+			int[] use;
+			if (Open.Files.TryGetValue(database.File, out use) && use[0] > 0)
+				throw Jet.Error(3356, "You attempted to open a database that is already opened exclusively by another user.");
+			try
+			{
+				JetWriter.Write(database.Content, System.IO.Path.GetFullPath(destination));
+			}
+			finally
+			{
+				database.Close();
+			}
 		}
 
+		/// <summary>
+		/// Writes a new, empty database file; the caller opens it to use it.
+		/// </summary>
 		public Database* CreateDatabase(string name, string locale)
 		{
-			throw Jet.ReadOnly();
+			EngineDatabase.Create(name);
+			return null;
 		}
 	}
 
@@ -56,18 +76,28 @@ namespace DAO
 		{
 			if (!string.IsNullOrEmpty(connect) && !connect.TrimStart().StartsWith(";"))
 				throw Jet.Error(3170, "Could not find installable ISAM.");
-			EngineDatabase database = new EngineDatabase(name);
+			EngineDatabase database = new EngineDatabase(name, readOnly);
 			int[] use;
 			if (Open.Files.TryGetValue(database.File, out use) && use[0] > 0 && (use[1] == 1 || exclusive))
 				throw Jet.Error(3045, "Could not use '" + name + "'; file already in use.");
 			Open.Files[database.File] = new[] { (use == null ? 0 : use[0]) + 1, exclusive ? 1 : 0 };
+			((List<EngineDatabase>)cell.Target).Add(database);
 			return (Database*)ComObjects.Create(database);
 		}
 
-		public void BeginTrans() { }
-		public void CommitTrans() { }
-		public void Rollback() { }
+		/// <summary>
+		/// A transaction spans the workspace's open databases: a savepoint in each working store.
+		/// </summary>
+		public void BeginTrans() { Each("SAVEPOINT workspace"); }
+		public void CommitTrans() { Each("RELEASE workspace"); }
+		public void Rollback() { Each("ROLLBACK TO workspace"); Each("RELEASE workspace"); }
 		public void Close() { }
+
+		private void Each(string sql)
+		{
+			foreach (EngineDatabase database in (List<EngineDatabase>)cell.Target)
+				if (database.IsOpen) database.Content.Store.Execute(sql);
+		}
 	}
 
 	public unsafe struct Database
@@ -80,6 +110,7 @@ namespace DAO
 			int[] use;
 			if (Open.Files.TryGetValue(Engine.File, out use) && --use[0] <= 0)
 				Open.Files.Remove(Engine.File);
+			Engine.Close();
 		}
 
 		public string Name { get { return Engine.File; } }
@@ -91,7 +122,11 @@ namespace DAO
 
 		public _QueryDef* CreateQueryDef(string name, string sql)
 		{
-			if (!string.IsNullOrEmpty(name)) throw Jet.ReadOnly();
+			if (!string.IsNullOrEmpty(name))
+			{
+				if (Engine.Content.Queries.ContainsKey(name)) throw Jet.Error(3012, "Object '" + name + "' already exists.");
+				Engine.Change().Queries[name] = sql;
+			}
 			return (_QueryDef*)ComObjects.Create(new EngineQueryDef(Engine, name, sql));
 		}
 
@@ -102,16 +137,65 @@ namespace DAO
 
 		public void Execute(string sql, int options)
 		{
-			throw Jet.ReadOnly();
+			Engine.Execute(sql);
 		}
 
 		// changes of the schema
-		public void CreateRelation(string name, string table, string foreignTable, int attributes, string field, string foreignField) { throw Jet.ReadOnly(); }
-		public void DeleteRelation(string name) { throw Jet.ReadOnly(); }
-		public void DeleteQueryDef(string name) { throw Jet.ReadOnly(); }
-		public void RenameTable(string name, string newName) { throw Jet.ReadOnly(); }
-		public void RenameField(string table, string name, string newName) { throw Jet.ReadOnly(); }
-		public void SetDefaultValue(string table, string field, object value) { throw Jet.ReadOnly(); }
+		public void CreateRelation(string name, string table, string foreignTable, int attributes, string field, string foreignField)
+		{
+			EngineFile file = Engine.Change();
+			if (file.Relations.Exists(r => string.Equals(r.Name, name, StringComparison.OrdinalIgnoreCase)))
+				throw Jet.Error(3012, "Relationship '" + name + "' already exists.");
+			RelationSchema relation = new RelationSchema { Name = name, Table = file.Table(table).Name, ForeignTable = file.Table(foreignTable).Name, Attributes = attributes };
+			relation.Fields.Add(field);
+			relation.ForeignFields.Add(foreignField);
+			file.Relations.Add(relation);
+		}
+
+		public void DeleteRelation(string name)
+		{
+			if (Engine.Change().Relations.RemoveAll(r => string.Equals(r.Name, name, StringComparison.OrdinalIgnoreCase)) == 0) throw Jet.ItemNotFound();
+		}
+
+		public void DeleteQueryDef(string name)
+		{
+			if (!Engine.Change().Queries.Remove(name)) throw Jet.ItemNotFound();
+		}
+
+		public void RenameTable(string name, string newName)
+		{
+			EngineFile file = Engine.Change();
+			TableSchema table = file.Table(name);
+			file.Store.Execute("ALTER TABLE [" + table.Name + "] RENAME TO [" + newName + "]");
+			foreach (RelationSchema relation in file.Relations)
+			{
+				if (string.Equals(relation.Table, table.Name, StringComparison.OrdinalIgnoreCase)) relation.Table = newName;
+				if (string.Equals(relation.ForeignTable, table.Name, StringComparison.OrdinalIgnoreCase)) relation.ForeignTable = newName;
+			}
+			file.Schema.Remove(table.Name);
+			table.Name = newName;
+			file.Schema[newName] = table;
+		}
+
+		public void RenameField(string table, string name, string newName)
+		{
+			EngineFile file = Engine.Change();
+			TableSchema schema = file.Table(table);
+			ColumnSchema column = schema.Columns.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
+			if (column == null) throw Jet.ItemNotFound();
+			file.Store.Execute("ALTER TABLE [" + schema.Name + "] RENAME COLUMN [" + column.Name + "] TO [" + newName + "]");
+			foreach (IndexSchema index in schema.Indexes)
+				for (int i = 0; i < index.Fields.Count; i++)
+					if (string.Equals(index.Fields[i], column.Name, StringComparison.OrdinalIgnoreCase)) index.Fields[i] = newName;
+			column.Name = newName;
+		}
+
+		public void SetDefaultValue(string table, string field, object value)
+		{
+			ColumnSchema column = Engine.Change().Table(table).Columns.Find(c => string.Equals(c.Name, field, StringComparison.OrdinalIgnoreCase));
+			if (column == null) throw Jet.ItemNotFound();
+			column.Default = value;
+		}
 
 		public int TableDefCount { get { return Engine.Tables.Count; } }
 
@@ -141,18 +225,25 @@ namespace DAO
 		{
 			PropertySchema property = Engine.Properties.Find(p => p.Name == name);
 			if (property == null) throw Jet.Error(3270, "Property not found.");
+			property.Owner = Engine;
 			return (Property*)ComObjects.Create(property);
 		}
 
 		public Property* Property(int index)
 		{
 			if (index < 0 || index >= Engine.Properties.Count) throw Jet.ItemNotFound();
+			Engine.Properties[index].Owner = Engine;
 			return (Property*)ComObjects.Create(Engine.Properties[index]);
 		}
 
 		public Property* CreateProperty(string name, short type, object value)
 		{
-			throw Jet.ReadOnly();
+			EngineFile file = Engine.Change();
+			if (file.Properties.Exists(p => p.Name == name))
+				throw Jet.Error(3367, "Cannot append. An object with that name already exists in the collection.");
+			PropertySchema property = new PropertySchema { Name = name, Type = type, Value = PropertySchema.Typed(value, type), Owner = Engine };
+			file.Properties.Add(property);
+			return (Property*)ComObjects.Create(property);
 		}
 	}
 
@@ -170,7 +261,7 @@ namespace DAO
 		public short BOF { get { return (short)(Engine.BOF ? -1 : 0); } }
 		public short EOF { get { return (short)(Engine.EOF ? -1 : 0); } }
 		public int RecordCount { get { return Engine.Data.Rows.Count; } }
-		public short Updatable { get { return 0; } }
+		public short Updatable { get { return (short)(Engine.Updatable ? -1 : 0); } }
 		public short LockEdits { get; set; }
 
 		public int AbsolutePosition
@@ -183,11 +274,11 @@ namespace DAO
 			}
 		}
 
-		public void AddNew() { throw Jet.ReadOnly(); }
-		public void Edit() { throw Jet.ReadOnly(); }
-		public void Delete() { throw Jet.ReadOnly(); }
-		public void Update() { throw Jet.ReadOnly(); }
-		public void CancelUpdate(int type) { }
+		public void AddNew() { Engine.AddNew(); }
+		public void Edit() { Engine.Edit(); }
+		public void Delete() { Engine.Delete(); }
+		public void Update() { Engine.Update(); }
+		public void CancelUpdate(int type) { Engine.CancelUpdate(); }
 
 		public short FieldCount { get { return (short)Engine.Data.Columns.Count; } }
 
@@ -235,12 +326,13 @@ namespace DAO
 		public int Size { get { return Engine.Size; } }
 
 		/// <summary>
-		/// dbFixedField (1) or dbVariableField (2); mdbtools doesn't tell auto-numbering (16).
+		/// dbFixedField (1) or dbVariableField (2), with dbAutoIncrField (16) on an auto-numbered
+		/// field.
 		/// </summary>
-		public int Attributes { get { return Engine.Type == 10 || Engine.Type == 11 || Engine.Type == 12 ? 2 : 1; } }
+		public int Attributes { get { return (Engine.Type == 10 || Engine.Type == 11 || Engine.Type == 12 ? 2 : 1) | (Engine.Counter ? 16 : 0); } }
 		public object Value { get { return Engine.Value; } }
-		public void SetValue(object value) { throw Jet.ReadOnly(); }
-		public object DefaultValue { get { return ""; } }
+		public void SetValue(object value) { Engine.SetValue(value); }
+		public object DefaultValue { get { return Engine.Default ?? ""; } }
 	}
 
 	public unsafe struct _QueryDef
@@ -271,7 +363,7 @@ namespace DAO
 			return (Recordset*)ComObjects.Create(Engine.Database.Open(sql));
 		}
 
-		public void Execute(int options) { throw Jet.ReadOnly(); }
+		public void Execute(int options) { Engine.Database.Execute(Engine.BoundSql()); }
 		public void Close() { }
 	}
 
@@ -320,8 +412,8 @@ namespace DAO
 		public string Name { get { return Engine.Name; } }
 		public string Table { get { return Engine.Table; } }
 		public string ForeignTable { get { return Engine.ForeignTable; } }
-		public int Attributes { get { return 0; } }
-		public void SetAttributes(int value) { throw Jet.ReadOnly(); }
+		public int Attributes { get { return Engine.Attributes; } }
+		public void SetAttributes(int value) { Engine.Attributes = value; }
 		public short FieldCount { get { return (short)Engine.Fields.Count; } }
 		public _Field* Field(int index) { return (_Field*)ComObjects.Create(new EngineField(Engine.Fields[index], Engine.ForeignFields[index])); }
 	}
@@ -334,7 +426,12 @@ namespace DAO
 		public string Name { get { return Engine.Name; } }
 		public short Type { get { return Engine.Type; } }
 		public object Value { get { return Engine.Value; } }
-		public void SetValue(object value) { throw Jet.ReadOnly(); }
+
+		public void SetValue(object value)
+		{
+			if (Engine.Owner != null) Engine.Owner.Change();
+			Engine.Value = PropertySchema.Typed(value, Engine.Type);
+		}
 	}
 
 	public unsafe struct Error
@@ -379,11 +476,13 @@ namespace ADODB
 		public void Open(string connectionString)
 		{
 			Match source = Regex.Match(connectionString, @"Data Source=([^;]+)", RegexOptions.IgnoreCase);
-			((EngineDatabase[])cell.Target)[0] = new EngineDatabase(source.Groups[1].Value.Trim());
+			((EngineDatabase[])cell.Target)[0] = new EngineDatabase(source.Groups[1].Value.Trim(), false);
 		}
 
 		public void Close()
 		{
+			EngineDatabase database = ((EngineDatabase[])cell.Target)[0];
+			if (database != null) database.Close();
 			((EngineDatabase[])cell.Target)[0] = null;
 		}
 
@@ -449,11 +548,8 @@ namespace ADOX
 			get
 			{
 				object[] target = (object[])cell.Target;
-				DataTable rows = MdbTools.ReadTable(((EngineDatabase)target[0]).File, (TableSchema)target[1]);
-				int highest = 0;
-				foreach (DataRow row in rows.Rows)
-					if (!(row[(string)target[2]] is DBNull)) highest = Math.Max(highest, Convert.ToInt32(row[(string)target[2]]));
-				return highest + 1;
+				object highest = ((EngineDatabase)target[0]).Content.Store.Query("SELECT MAX([" + (string)target[2] + "]) FROM [" + ((TableSchema)target[1]).Name + "]", null).Rows[0][0];
+				return (highest is DBNull ? 0 : Convert.ToInt32(highest)) + 1;
 			}
 		}
 

@@ -16,6 +16,8 @@ namespace DAO
 		public string Name;
 		public short Type;
 		public int Size;
+		public bool Counter, Required;
+		public object Default;
 	}
 
 	internal sealed class IndexSchema
@@ -28,6 +30,7 @@ namespace DAO
 	internal sealed class RelationSchema
 	{
 		public string Name, Table, ForeignTable;
+		public int Attributes;
 		public List<string> Fields = new List<string>(), ForeignFields = new List<string>();
 	}
 
@@ -36,6 +39,14 @@ namespace DAO
 		public string Name;
 		public short Type;
 		public object Value;
+		// the database that handed it out, which a change of its value marks changed
+		public EngineDatabase Owner;
+
+		internal static object Typed(object value, short type)
+		{
+			object typed = Types.ToClr(value is Enum ? Convert.ToInt64(value) : value, type);
+			return typed is DBNull ? null : typed;
+		}
 	}
 
 	internal sealed class TableSchema
@@ -70,7 +81,7 @@ namespace DAO
 				var error = process.StandardError.ReadToEndAsync();
 				string output = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
-				if (process.ExitCode != 0 || (tool == "mdb-sql" && error.Result.Trim().Length > 0))
+				if (process.ExitCode != 0)
 					throw Jet.Error(3001, tool + ": " + error.Result.Trim());
 				return output;
 			}
@@ -84,11 +95,27 @@ namespace DAO
 			return names;
 		}
 
+		/// <summary>
+		/// The names of the queries stored in the file.
+		/// </summary>
+		internal static List<string> QueryNames(string file)
+		{
+			List<string> names = new List<string>();
+			foreach (string name in Run("mdb-queries", null, "-1", file).Split('\n'))
+				if (name.Trim().Length > 0) names.Add(name.TrimEnd('\r'));
+			return names;
+		}
+
+		/// <summary>
+		/// The tables with their fields (mdb-schema's Access form), their indexes (its Oracle form,
+		/// the one that lists them: a primary key under Access' name for it, another index under
+		/// its own name) and the relations (the rows of MSysRelationships).
+		/// </summary>
 		internal static Dictionary<string, TableSchema> Schema(string file, List<RelationSchema> relations)
 		{
 			var tables = new Dictionary<string, TableSchema>(StringComparer.OrdinalIgnoreCase);
 			TableSchema table = null;
-			foreach (string raw in Run("mdb-schema", null, "--indexes", "--relations", file, "access").Split('\n'))
+			foreach (string raw in Run("mdb-schema", null, "--no-indexes", "--no-relations", file, "access").Split('\n'))
 			{
 				string line = raw.Trim();
 				Match m;
@@ -105,25 +132,89 @@ namespace DAO
 				{
 					table = null;
 				}
-				else if ((m = Regex.Match(line, @"^ALTER TABLE \[(.+?)\] ADD CONSTRAINT \[(.+?)\] PRIMARY KEY \((.+)\)")).Success
-					|| (m = Regex.Match(line, @"^CREATE (?:UNIQUE )?INDEX \[(?<2>.+?)\] ON \[(?<1>.+?)\] \((?<3>.+)\)")).Success)
+			}
+			foreach (string raw in Run("mdb-schema", null, "--indexes", "--no-relations", file, "oracle").Split('\n'))
+			{
+				string line = raw.Trim();
+				Match m;
+				TableSchema owner;
+				if ((m = Regex.Match(line, "^ALTER TABLE \"(.+?)\" ADD CONSTRAINT \"(.+?)\" PRIMARY KEY \\((.+)\\)")).Success)
 				{
-					TableSchema owner;
 					if (!tables.TryGetValue(m.Groups[1].Value, out owner)) continue;
-					IndexSchema index = new IndexSchema { Name = m.Groups[2].Value, Primary = line.Contains("PRIMARY KEY") };
-					if (index.Name.StartsWith(owner.Name + "_")) index.Name = index.Name.Substring(owner.Name.Length + 1);
+					IndexSchema index = new IndexSchema { Name = "PrimaryKey", Primary = true };
 					index.Fields.AddRange(Names(m.Groups[3].Value));
 					owner.Indexes.Add(index);
 				}
-				else if ((m = Regex.Match(line, @"^ALTER TABLE \[(.+?)\] ADD CONSTRAINT \[(.+?)\] FOREIGN KEY \((.+?)\) REFERENCES \[(.+?)\]\s*\((.+?)\)")).Success)
+				else if ((m = Regex.Match(line, "^CREATE (?:UNIQUE )?INDEX \"(.+?)\" ON \"(.+?)\" \\((.+)\\)")).Success)
 				{
-					RelationSchema relation = new RelationSchema { ForeignTable = m.Groups[1].Value, Name = m.Groups[2].Value, Table = m.Groups[4].Value };
-					relation.ForeignFields.AddRange(Names(m.Groups[3].Value));
-					relation.Fields.AddRange(Names(m.Groups[5].Value));
-					relations.Add(relation);
+					if (!tables.TryGetValue(m.Groups[2].Value, out owner)) continue;
+					string name = m.Groups[1].Value;
+					if (name.StartsWith(owner.Name + "_")) name = name.Substring(owner.Name.Length + 1);
+					if (name.EndsWith("_idx")) name = name.Substring(0, name.Length - 4);
+					IndexSchema index = new IndexSchema { Name = name };
+					index.Fields.AddRange(Names(m.Groups[3].Value));
+					owner.Indexes.Add(index);
+				}
+			}
+			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysRelationships") >= 0)
+			{
+				TableSchema system = new TableSchema { Name = "MSysRelationships" };
+				foreach (string name in new[] { "ccolumn", "grbit", "icolumn", "szColumn", "szObject", "szReferencedColumn", "szReferencedObject", "szRelationship" })
+					system.Columns.Add(new ColumnSchema { Name = name, Type = (short)(name.StartsWith("sz") ? 10 : 4) });
+				DataTable rows = ReadTable(file, system);
+				foreach (DataRow row in rows.Select(null, "szRelationship, icolumn"))
+				{
+					string name = (string)row["szRelationship"];
+					RelationSchema relation = relations.Find(r => r.Name == name);
+					if (relation == null)
+					{
+						relation = new RelationSchema { Name = name, Table = (string)row["szReferencedObject"], ForeignTable = (string)row["szObject"], Attributes = row["grbit"] is DBNull ? 0 : (int)row["grbit"] };
+						relations.Add(relation);
+					}
+					relation.Fields.Add((string)row["szReferencedColumn"]);
+					relation.ForeignFields.Add((string)row["szColumn"]);
 				}
 			}
 			return tables;
+		}
+
+		/// <summary>
+		/// Marks the auto-numbered fields, which mdb-schema doesn't tell: the flag 0x04 of each field
+		/// in the table's definition, read from the file (the definition's pages in a row, each
+		/// next one after its 8-byte head), found through the catalog's Id of the table.
+		/// </summary>
+		internal static void MarkCounters(string file, Dictionary<string, TableSchema> tables)
+		{
+			// a file whose catalog doesn't list MSysObjects itself can't be looked up
+			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysObjects") < 0) return;
+			byte[] bytes = File.ReadAllBytes(file);
+			string[] lines = Run("mdb-export", null, "-d", "\t", "-Q", file, "MSysObjects").Split('\n');
+			List<string> header = new List<string>(lines[0].TrimEnd('\r').Split('\t'));
+			int idColumn = header.IndexOf("Id"), nameColumn = header.IndexOf("Name");
+			for (int i = 1; i < lines.Length && idColumn >= 0 && nameColumn >= 0; i++)
+			{
+				string[] cells = lines[i].TrimEnd('\r').Split('\t');
+				TableSchema table;
+				int id;
+				if (cells.Length <= Math.Max(idColumn, nameColumn) || !tables.TryGetValue(cells[nameColumn], out table)
+					|| !int.TryParse(cells[idColumn], NumberStyles.Integer, CultureInfo.InvariantCulture, out id)) continue;
+				List<byte> tdef = new List<byte>();
+				for (int page = id & 0xFFFFFF, first = 1; page > 0 && (page + 1) * 4096 <= bytes.Length && tdef.Count < 1 << 20; first = 0)
+				{
+					int at = page * 4096;
+					for (int b = first == 1 ? 0 : 8; b < 4096; b++) tdef.Add(bytes[at + b]);
+					page = BitConverter.ToInt32(bytes, at + 4);
+				}
+				if (tdef.Count < 63) continue;
+				int count = BitConverter.ToInt16(tdef.ToArray(), 45), realIndexes = BitConverter.ToInt32(tdef.ToArray(), 51);
+				int start = 63 + 12 * realIndexes;
+				for (int c = 0; c < count && start + 25 * c + 25 <= tdef.Count; c++)
+				{
+					int number = BitConverter.ToInt16(new[] { tdef[start + 25 * c + 5], tdef[start + 25 * c + 6] }, 0);
+					if ((tdef[start + 25 * c + 15] & 0x04) != 0 && number < table.Columns.Count)
+						table.Columns[number].Counter = true;
+				}
+			}
 		}
 
 		/// <summary>
@@ -204,7 +295,7 @@ namespace DAO
 
 		private static IEnumerable<string> Names(string list)
 		{
-			foreach (Match m in Regex.Matches(list, @"\[(.+?)\]"))
+			foreach (Match m in Regex.Matches(list, "\"(.+?)\""))
 				yield return m.Groups[1].Value;
 		}
 
@@ -214,7 +305,8 @@ namespace DAO
 		private static ColumnSchema Column(string name, string type)
 		{
 			Match size = Regex.Match(type, @"\((\d+)\)");
-			string kind = Regex.Replace(type, @"\s*\(.*$", "");
+			bool required = type.EndsWith(" NOT NULL");
+			string kind = Regex.Replace(type.Replace(" NOT NULL", ""), @"\s*\(.*$", "");
 			short code;
 			switch (kind)
 			{
@@ -234,7 +326,7 @@ namespace DAO
 				default: code = 9; break;
 			}
 			int width = size.Success ? int.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture) : FixedSize(code);
-			return new ColumnSchema { Name = name, Type = code, Size = width };
+			return new ColumnSchema { Name = name, Type = code, Size = width, Required = required && code != 1 };
 		}
 
 		private static int FixedSize(short code)
@@ -257,49 +349,9 @@ namespace DAO
 			string text = Run("mdb-export", null, "-d", "\t", "-Q", "-e", "-0", Null.ToString(),
 				"-D", "%Y-%m-%dT%H:%M:%S", "-T", "%Y-%m-%dT%H:%M:%S", "-b", "hex", file, table.Name);
 			List<string> lines = new List<string>(text.Split('\n'));
-			return Rows(table.Name, lines, '\t', true, delegate(string name) { return table.Columns.Find(c => c.Name == name); });
-		}
-
-		/// <summary>
-		/// A SELECT through mdb-sql, which runs single-table queries; the columns take the types of
-		/// the table named after FROM.
-		/// </summary>
-		internal static DataTable Query(string file, string sql, Dictionary<string, TableSchema> schema)
-		{
-			// mdb-sql takes no ORDER BY: the clause is taken off and the rows are sorted here.
-			Match order = Regex.Match(sql, @"\s+ORDER\s+BY\s+(.+?)[\s;]*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-			if (order.Success) sql = sql.Substring(0, order.Index);
-			string text = Run("mdb-sql", sql.Trim().TrimEnd(';') + "\ngo\n", "-P", "-F", "-d", "\u001f", file);
-			List<string> lines = new List<string>(text.Split('\n'));
-			while (lines.Count > 0 && lines[0].Trim().Length == 0) lines.RemoveAt(0);
 			// the output ends with a line break, which starts no row
-			if (lines.Count > 0 && lines[lines.Count - 1].Length == 0) lines.RemoveAt(lines.Count - 1);
-			Match from = Regex.Match(sql, @"\bFROM\s+\[?([^\]\s;]+)\]?", RegexOptions.IgnoreCase);
-			TableSchema table = null;
-			if (from.Success) schema.TryGetValue(from.Groups[1].Value, out table);
-			DataTable data = Rows(from.Success ? from.Groups[1].Value : "Query", lines, '\u001f', false,
-				delegate(string name) { return table == null ? null : table.Columns.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); });
-			if (order.Success) Sort(data, order.Groups[1].Value);
-			return data;
-		}
-
-		/// <summary>
-		/// Puts the rows in the order of an ORDER BY list; a column named with its table
-		/// ("[T].[C]", "T.C") is found by its own name.
-		/// </summary>
-		private static void Sort(DataTable data, string orderBy)
-		{
-			List<string> keys = new List<string>();
-			foreach (string item in orderBy.Split(','))
-			{
-				Match key = Regex.Match(item.Trim(), @"\[?([^\[\].\s]+)\]?(\s+(ASC|DESC))?$", RegexOptions.IgnoreCase);
-				keys.Add("[" + key.Groups[1].Value + "]" + (key.Groups[3].Success ? " " + key.Groups[3].Value.ToUpperInvariant() : ""));
-			}
-			List<object[]> rows = new List<object[]>();
-			foreach (DataRow row in data.Select(null, string.Join(",", keys))) rows.Add(row.ItemArray);
-			data.Rows.Clear();
-			foreach (object[] values in rows) data.Rows.Add(values);
-			data.AcceptChanges();
+			if (lines.Count > 1 && lines[lines.Count - 1].Length == 0) lines.RemoveAt(lines.Count - 1);
+			return Rows(table.Name, lines, '\t', true, delegate(string name) { return table.Columns.Find(c => c.Name == name); });
 		}
 
 		private static DataTable Rows(string name, List<string> lines, char delimiter, bool escaped, Func<string, ColumnSchema> column)

@@ -17,6 +17,14 @@ namespace Syrofen.SQLiteConverter.Core.Tests
         // The program where it was built to (the test runner may run a shadow copy of it).
         private static readonly string program = new Uri(typeof(ConversionDriver).Assembly.CodeBase).LocalPath;
 
+        /// <summary>
+        /// The program's folder, which its callers start it in (the prototype stores are there).
+        /// </summary>
+        public static string Folder
+        {
+            get { return System.IO.Path.GetDirectoryName(program); }
+        }
+
         public static int Run(string workingDirectory, IDictionary<string, string> environment, params string[] args)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + program + "\" " + string.Join(" ", args))

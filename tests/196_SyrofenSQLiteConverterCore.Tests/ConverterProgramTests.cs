@@ -2,13 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Syrofen.Domain;
 using Syrofen.Domain.DaoInterop.Tests;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.Support.User;
 using Xunit;
 
 namespace Syrofen.SQLiteConverter.Core.Tests
 {
     /// <summary>
-    /// The converter program (195) on a legacy model, with /s:true as its callers start it, and the
+    /// The converter program (195) on legacy models, with /s:true as its callers start it, and the
     /// messages it shows when it is given no source or a product whose converter isn't there.
     /// </summary>
     [Collection("LocalApplicationData")]
@@ -39,6 +43,61 @@ namespace Syrofen.SQLiteConverter.Core.Tests
                 new JetTestFile.Table("HMIDomainDataSetType").Column("DomainDataSetTypeID", JetTestFile.Long)
                     .Column("Name", JetTestFile.Text).Column("ParentDomainDataSetTypeID", JetTestFile.Long).Row(1, "Storm", 0));
             return file;
+        }
+
+        /// <summary>
+        /// A FlowMaster project of an older release: a Jet file made by the product's own data
+        /// source on the Jet connection (131), with one worksheet.
+        /// </summary>
+        private string WriteJetProject(string name)
+        {
+            string file = Path.Combine(folder, name);
+            FlowMasterDataSource source = new FlowMasterDataSource();
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            source.SetConnectionProperty(ConnectionProperty.FileName, file);
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType("VegasDataSet");
+            source.EndSchemaEdit();
+            CircularWorksheetElementManager manager = source.FlowMasterDomainDataSet.CircularWorksheetElementManager;
+            CircularWorksheetElement pipe = (CircularWorksheetElement)manager.Element(manager.Add());
+            pipe.Label = "Storm drain 1";
+            pipe.Diameter = 2.0;
+            pipe.WorksheetSolveFor = WorksheetSolveFor.Discharge;
+            source.Close();
+            return file;
+        }
+
+        [Fact]
+        public void SilentRunConvertsAFlowMasterProjectThatOpensOnSqlite()
+        {
+            string source = WriteJetProject("Worksheets.mdb");
+            string target = Path.Combine(folder, "Worksheets.sqlite");
+            string log = Path.Combine(folder, "convert.log");
+
+            // In the program's folder, as the framework starts it: the FlowMaster converter
+            // copies its prototype store from there.
+            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:FlowMaster", "/s:true", "/t:" + target, "/l:" + log, source));
+
+            string line = Assert.Single(File.ReadAllLines(log));
+            Assert.Contains("," + NotificationLevel.Information + ",hsc_info_TimeElapsed,", line);
+            Assert.True(File.Exists(source));
+            // The product's data source opens the result on the SQLite connection (131).
+            FlowMasterDataSource converted = new FlowMasterDataSource();
+            converted.SetConnectionProperty(ConnectionProperty.FileName, target);
+            converted.Open();
+            try
+            {
+                CircularWorksheetElement pipe = (CircularWorksheetElement)Assert.Single(converted.FlowMasterDomainDataSet.CircularWorksheetElementManager.Elements());
+                Assert.Equal("Storm drain 1", pipe.Label);
+                Assert.Equal(2.0, pipe.Diameter);
+                Assert.Equal(WorksheetSolveFor.Discharge, pipe.WorksheetSolveFor);
+            }
+            finally
+            {
+                converted.Close();
+            }
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				case FieldDataType.Integer:
 				// ID, Integer and Long all share one integer storage type, so stored values cannot
 				// tell them apart.
-					return DaoType.Integer;
+					return DaoType.Long;
 				case FieldDataType.Text:
 					return DaoType.Text;
 				case FieldDataType.LongText:

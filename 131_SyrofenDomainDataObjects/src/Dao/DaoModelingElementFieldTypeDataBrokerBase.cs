@@ -46,6 +46,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             default:
                switch (this.ModelingElementType(id))
                   {
+                  case Syrofen.Domain.ModelingElementType.All:
                   case Syrofen.Domain.ModelingElementType.SupportElement:
                      tableName = "HMIModelingElement";
                      tableAttributeName = attributeName;

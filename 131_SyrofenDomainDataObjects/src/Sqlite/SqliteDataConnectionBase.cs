@@ -990,12 +990,13 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                                         }
                                         keyFields[0] = "CalculationOptionsID";
                                         break;
-                                    case ModelingElementType.All:
+                                    case ModelingElementType.DomainElement:
                                         // All fields are collections
                                         collectionTable = SqliteSchemaUpdaterBase.GetModelingElementCollectionTableName(type, modelingFieldTypes[0].Name);
                                         parentTable = SqliteDomainElementTypeSchemaUpdater.GetDomainElementTableName(DomainElementTypeDataBroker.GetName(modelingFieldTypes[0].ElementTypeID));
                                         keyFields[0] = "DomainElementID";
                                         break;
+                                    case ModelingElementType.All:
                                         // Non-Built-in modeling elements are all stored in the same table
                                         collectionTable = SqliteSchemaUpdaterBase.GetModelingElementCollectionTableName(type, modelingFieldTypes[0].Name);
                                         parentTable = "HMIModelingElement";

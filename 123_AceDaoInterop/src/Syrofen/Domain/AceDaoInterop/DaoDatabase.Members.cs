@@ -78,11 +78,13 @@ namespace Syrofen.Domain.DaoInterop
 		}
 
 		/// <summary>
-		/// Creates a new database file with the sort order of the culture.
+		/// Creates a new database file with the sort order of the culture and opens it, as the
+		/// engine's CreateDatabase hands back the new database open.
 		/// </summary>
 		public void CreateDatabase(string fileName, CultureInfo culture)
 		{
 			Module1.CreateDaoDatabase(fileName, ";LANGID=0x" + culture.LCID.ToString("X4", CultureInfo.InvariantCulture) + ";CP=1252;COUNTRY=0");
+			Open(fileName, false, false, string.Empty, "admin", string.Empty);
 		}
 
 		public unsafe bool IsOpen
