@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Support;
 using Syrofen.Support.User;
-using Syrofen.Drawing.Elements;
 
 namespace Syrofen.Drawing
 {

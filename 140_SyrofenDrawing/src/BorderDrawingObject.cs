@@ -7,10 +7,8 @@ using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Mapping.Drawing;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
-using Syrofen.Support.Language;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.GraphicsLibrary.Support;
@@ -105,7 +103,7 @@ namespace Syrofen.Drawing
                     }
                     else
                     {
-                        DrawingObjects[i].MoveBy(newCenterPoint.X - oldCenterPoint.X, newCenterPoint.Y - oldCenterPoint.Y);
+                        ((IDrawingObject)DrawingObjects[i]).MoveBy(newCenterPoint.X - oldCenterPoint.X, newCenterPoint.Y - oldCenterPoint.Y);
                     }
                 }
 

@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
+using Syrofen.GraphicsLibrary.Support;
 
 namespace Syrofen.Drawing
 {

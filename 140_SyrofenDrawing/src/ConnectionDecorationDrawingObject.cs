@@ -1,8 +1,6 @@
 using Syrofen.Framework;
-using Syrofen.Framework.Globalization;
 using Syrofen.GraphicsLibrary;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

@@ -1,9 +1,7 @@
 using System;
 using Syrofen.Framework;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Library.ApplicationAdapter;
 using Syrofen.Support.Library;
-using Syrofen.Support.Properties;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 

@@ -1,7 +1,6 @@
 using System.Drawing.Imaging;
 using Syrofen.Framework;
 using Syrofen.GraphicsLibrary;
-using Syrofen.GraphicsLibrary.Presentation;
 using Syrofen.Mapping;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;

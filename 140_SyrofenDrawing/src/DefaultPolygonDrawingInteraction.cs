@@ -2,7 +2,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Syrofen.Drawing.InternalResources.Properties;
 using Syrofen.Drawing.Resources;
 using Syrofen.Mapping;
 using Syrofen.Support.Library;

@@ -1,6 +1,4 @@
-using Syrofen.Library.ApplicationAdapter;
 using Syrofen.Support.Library;
-using Syrofen.Support.Properties;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Framework;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Library.ApplicationAdapter;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;

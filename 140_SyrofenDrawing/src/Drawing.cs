@@ -4,93 +4,11 @@ namespace Syrofen.Drawing
 	using System.Collections;
 	using System.Collections.Generic;
 	using Syrofen.Support.User;
-	using Syrofen.Framework.Properties;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Library;
 	using Syrofen.GraphicsLibrary.Support;
 	using Syrofen.Mapping;
 
-
-	#region Delegate Declarations
-
-	/// <summary>
-	/// This delegate is used with the DrawingChanged event.
-	/// </summary>
-	public delegate void DrawingChangedEventHandler(object sender, DrawingChangedEventArgs e);
-
-	/// <summary>
-	/// This delegate is used with the GeometryChanged event.
-	/// </summary>
-	public delegate void GeometryChangedEventHandler(object sender, GeometryChangedEventArgs e);
-
-	/// <summary>
-	/// This delegate is used with the DrawingInteractionCancelled event.
-	/// </summary>
-	public delegate void DrawingInteractionCancelledEventHandler(object sender, DrawingInteractionCancelledEventArgs e);
-	
-	/// <summary>
-	/// Retrieves a metafile representation of the control and its contents.
-	/// </summary>
-	/// <param name="sizeInInches">The maximum width and height of the returned drawings.  If not empty,
-	/// the orientation (landscape/portrait) of the returned drawing will be determined by whether the
-	/// width is greater than the height.</param>
-	/// <param name="scaleToFit">Whether to scale the returned drawing components to fit within the size specified.</param>
-	/// <param name="keepMetafilesOpen">Whether to dispose the metafiles/bitmaps used to generate the returned drawings.</param>
-	/// <param name="processInProgress">An IProcessInProgressEx object for showing progress information and performing cancellation operations.</param>
-	public delegate NetworkImage[] GetMetafilesCallback(System.Drawing.SizeF sizeInInches, bool scaleToFit, bool keepMetafilesOpen, IProcessInProgressEx processInProgress);
-	
-	/// <summary>
-	/// Retrieves a metafile representation of the portion of the control and its contents that fall within the rectangle provided.
-	/// </summary>
-	/// <param name="desiredBounds">The GeometricVector bounds of the drawing to retrieve.</param>
-	/// <param name="keepMetafilesOpen">Whether to dispose the metafiles/bitmaps used to generate the returned drawings.</param>
-	/// <param name="processInProgress">An IProcessInProgressEx object for showing progress information and performing cancellation operations.</param>
-	/// <param name="scaleBoundsToFit">Whether to scale the returned drawing components to fit within the size specified.</param>
-	/// <param name="maxImageSizeInInches">The maximum size for the image of the drawing.  If NULL, no limit is imposed.  If not empty,
-	/// the orientation (landscape/portrait) of the returned drawing will be determined by whether the
-	/// width is greater than the height.</param>
-	/// <param name="actualDesiredDimensions">The actual bounds of the drawing image retrieved.</param>
-	/// <returns>Metafile image of the portion of the drawing within the bounds provided.</returns>
-	public delegate NetworkImage GetMetafileFromBoundsCallback(GeometryRectangle desiredBounds, bool keepMetafilesOpen,
-		IProcessInProgressEx processInProgress, bool scaleBoundsToFit, System.Drawing.SizeF? maxImageSizeInInches, out GeometryRectangle actualDesiredDimensions);
-
-	/// <summary>
-	/// Callback for getting a Bitmap from the Drawing.
-	/// </summary>
-	public delegate System.Drawing.Bitmap GetBitmapCallback(System.Drawing.Size sizeInPixels);
-	
-	/// <summary>
-	/// This delegate is used with the GetNewColorCodingLegendDrawingData property.  It is used to create new instances
-	/// of ColorCodingLegendDrawingData that are specific to the drawing implementation.  The concept behind this is the
-	/// ColorCodingLegendDrawingData will be wrapped (with a virtual proxy) by drawing-engine specific classes.  This allows
-	/// ColorCodingLegendDrawingData to not be drawing engine specific (the same class is used across all drawing-engines)
-	/// and allows for an abstraction when creating the drawing-engine specific wrappers (all that is passed to the delegate
-	/// currently is a reference to the LayerDefinition for which we want to create the legend).  Of course the ColorCodingLegend
-	/// will need additional ColorCodingLegendDrawingData objects that are drawing-engine specific and additional methods for
-	/// using them and such - but this left to the discretion of the drawing-engine specific implemenation.
-	/// </summary>
-	public delegate ColorCodingLegendDrawingData GetColorCodingLegendDrawingDataDelegate(
-		ILayerDefinition layerDefinition,
-		 DrawingSymbol symbol,
-		 string title,
-		 string description,
-		 DrawingColor[] colors,
-		 double[] multipliers,
-		 string[] values,
-		 string inRangeOperator,
-		 string aboverangeOperator,
-		 bool includeAboveRangeValue,
-		 IFontInfo fontInfo);
-
-	/// <summary>
-	/// This delegate is used with the UpdateDrawingOptionsCallback property.  It is called whenever the UpdateDrawingOptions method
-	/// of the drawing class is called.  This event is used so that outside the library changes can be made to the drawing directly
-	/// using the notification delegates - as updates to contour and after draw data.
-	/// </summary>
-	public delegate void UpdateDrawingOptionsCallback();
-	
-
-	#endregion
 
 
 	/// <summary>

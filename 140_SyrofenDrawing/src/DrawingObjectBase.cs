@@ -15,7 +15,7 @@ namespace Syrofen.Drawing
     /// type, scale multipliers) are read through m_layerDefinition, so it must be set before those
     /// members are used.
     /// </summary>
-    public abstract class DrawingObjectBase : IDrawingObject, ICloneable
+    public abstract class DrawingObjectBase : IDrawingObject, ICloneable, IStorageAtom
     {
         public abstract bool ContainsPoint(double x, double y, IDrawingControl drawingControl);
 

@@ -4,14 +4,12 @@ using System.Collections.Generic;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Utilities;
 using Syrofen.DrawingStorage;
 using Syrofen.GraphicsLibrary.Support;
 
 using Syrofen.Framework;
 using Syrofen.Framework.Windows.Forms.Library;
 
-using Syrofen.Support.DataEditors;
 
 namespace Syrofen.Drawing
 {

@@ -3,7 +3,6 @@ namespace Syrofen.Drawing
     using Syrofen.Support.Library;
     using Syrofen.Support.Storage;
     using Syrofen.Support.Support;
-    using Model;
 
     /// <summary>
     /// Arrow drawn on a pipe. It shows only when the parent is active and the flow direction is

@@ -4,7 +4,6 @@ using System;
 
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 
 #endregion Imports
 

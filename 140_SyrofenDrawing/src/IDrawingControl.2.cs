@@ -7,7 +7,6 @@ using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Tools;
-using Syrofen.Drawing.Library;
 
 namespace Syrofen.Drawing
 {

@@ -8,7 +8,7 @@ namespace Syrofen.Drawing
     /// <summary>
     /// Represents the common information of DrawingObjectData.
     /// </summary>
-    internal interface IDrawingObjectTableModule
+    internal interface IDrawingObjectTableModule : Syrofen.Support.Storage.IStorageAtom
     {
         #region Properties / Methods
         int IDCount { get; }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Imaging;
 using System.Collections;
 
-using Syrofen.Domain.ModelingElements.Network;
 using Syrofen.Mapping;
 using Syrofen.Support.Support;
 

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Syrofen.Drawing.InternalResources.Properties;
 using Syrofen.Drawing.Resources;
 using Syrofen.Framework;
 using Syrofen.Support.Library;

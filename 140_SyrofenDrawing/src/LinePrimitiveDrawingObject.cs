@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Support.Graphics;
-using Syrofen.Support.Canvas;
 using Syrofen.Drawing;
 using Syrofen.Support.Storage;
-using Syrofen.Drawing.Storage;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

@@ -2,7 +2,6 @@ using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Drawing
 {

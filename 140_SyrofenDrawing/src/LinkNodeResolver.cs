@@ -1,7 +1,6 @@
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.Drawing
 {

@@ -3,14 +3,12 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Win32Api;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Drawing.CustomizedUI.Forms;
 using Syrofen.Mapping.Support;
 
 using Syrofen.Drawing.Resources;

@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Support.Collections;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;

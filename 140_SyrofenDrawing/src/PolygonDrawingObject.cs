@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Library;
-using Syrofen.Drawing.Library.PropertyLibrary;
 using Syrofen.Framework.Windows.Forms.Library;
 
 namespace Syrofen.Drawing
@@ -530,7 +529,7 @@ namespace Syrofen.Drawing
                     }
                     else
                     {
-                        this.DrawingObjects[i].MoveBy(newCenter.X - oldCenter.X, newCenter.Y - oldCenter.Y);
+                        ((IDrawingObject)this.DrawingObjects[i]).MoveBy(newCenter.X - oldCenter.X, newCenter.Y - oldCenter.Y);
                     }
                 }
 

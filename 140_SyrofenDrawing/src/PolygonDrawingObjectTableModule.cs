@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Domain.DrawingStorage;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.GraphicsLibrary.Support;
 

@@ -93,7 +93,7 @@ namespace Syrofen.Drawing
 					{
 						// Any other sub-object is shifted by the centre delta. For example, a
 						// centre moving from (10,10) to (14,7) shifts it by (4,-3).
-						DrawingObjects[i].MoveBy(centerPoint.X - oldCenterPoint.X, centerPoint.Y - oldCenterPoint.Y);
+						((IDrawingObject)DrawingObjects[i]).MoveBy(centerPoint.X - oldCenterPoint.X, centerPoint.Y - oldCenterPoint.Y);
 					}
 				}
 

@@ -6,8 +6,6 @@ using System.Diagnostics;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Framework;
-using Syrofen.Framework.Themeing;
-using Syrofen.Framework.Themeing.Dao;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;

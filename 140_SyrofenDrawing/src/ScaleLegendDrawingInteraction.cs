@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using Syrofen.Drawing.InternalResources.Properties;
 using Syrofen.Drawing.Resources;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

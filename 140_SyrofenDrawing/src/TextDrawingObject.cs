@@ -3,7 +3,6 @@ using System;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Drawing.Native;
 using Syrofen.GraphicsLibrary.Support;
 
 namespace Syrofen.Drawing

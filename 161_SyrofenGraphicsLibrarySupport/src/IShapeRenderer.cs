@@ -22,10 +22,10 @@ namespace Syrofen.GraphicsLibrary.Support
 		void DrawSolidPolygon( double[] xValues, double[] yValues, bool drawBorder );
 		void DrawSolidPolygon( double[] xValues, double[] yValues );
 		/// <summary>
-		/// Angles are in radians. The sweep is measured from startAngleInRadians, so a sweep of 2π
-		/// draws the full circle.
+		/// Angles are in radians. The sweep (fillRatio) is measured from angleOffset, so a sweep of
+		/// 2π draws the full circle; offsetX and offsetY are the centre.
 		/// </summary>
-		void DrawOutlinePartialCircle( double centerX, double centerY, double radius, double startAngleInRadians, double sweepAngleInRadians, int numSlices );
+		void DrawOutlinePartialCircle( double offsetX, double offsetY, double radius, double angleOffset, double fillRatio, int numVertices );
 		void DrawSolidPartialCircle( double centerX, double centerY, double radius, double startAngleInRadians, double sweepAngleInRadians, int numSlices );
 		/// <summary>
 		/// innerRadius should be below outerRadius for the ring to have width.

@@ -10,6 +10,8 @@ namespace Syrofen.GraphicsLibrary.Support {
 		Start = 0x01,
 		Stop = 0x02,
 		Intermediates = 0x04,
-		All = Start | Stop | Intermediates
+		All = Start | Stop | Intermediates,
+		// Other names the drawing part (140) uses.
+		NoGroup = None, Neither = None, Graphic = None, FirstItemInGroup = Start, StartIndexGroup = Start, StopIndexGroup = Stop, End = Stop, Middle = Intermediates, BodySelection = Intermediates, Points = All, Top = All, Minor = None
 	}
 }

@@ -5,7 +5,7 @@ namespace Syrofen.GraphicsLibrary.Support
     /// <summary>
     /// Only static members; the private constructor prevents instances.
     /// </summary>
-    public class InternationalTextLibrary
+    public partial class InternationalTextLibrary
     {
         private InternationalTextLibrary()
         {

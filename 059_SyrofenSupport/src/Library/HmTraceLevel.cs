@@ -22,6 +22,8 @@ namespace Syrofen.Support.Library
       // Other names the callers use for the members above.
       TraceInfo = Info, Information = Info, INFO = Info, Warn = Warning, TraceWarning = Warning, Exception = Error, Severe = Error, Critical = Error, ERROR = Error, Tedious = Verbose, Event = Info, Medium = Debug1, High = Release, MainFormHandlers = Debug2, Verbose6 = Debug2, Trace1 = Debug1, Trace2 = Debug2, Exceptioninfo = Error, HmTrace_Error = Error, HmAssertion = Error,
       // Other names the mapping part (173) uses.
-      MethodTrace = Verbose
+      MethodTrace = Verbose,
+      // Other names the drawing part (140) uses.
+      TraceInformation = Info
       }
    }

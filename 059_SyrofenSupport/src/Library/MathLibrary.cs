@@ -461,20 +461,8 @@ namespace Syrofen.Support.Library
 		/// </summary>
 		public static bool DoPolygonsIntersect(IList<GeometryPoint> apoints1, IList<GeometryPoint> apoints2)
 		{
-			for (int i = 0; i < apoints1.Count; i++)
-			{
-				GeometryPoint a1 = apoints1[i];
-				GeometryPoint a2 = apoints1[(i + 1) % apoints1.Count];
-				for (int j = 0; j < apoints2.Count; j++)
-				{
-					double x, y;
-					if (SegmentIntersection(a1, a2, apoints2[j], apoints2[(j + 1) % apoints2.Count], out x, out y))
-					{
-						return true;
-					}
-				}
-			}
-			return (apoints2.Count > 0 && IsPointInPolygon(apoints2[0], apoints1))
+			return DoPolygonEdgesIntersect(apoints1, apoints2)
+				|| (apoints2.Count > 0 && IsPointInPolygon(apoints2[0], apoints1))
 				|| (apoints1.Count > 0 && IsPointInPolygon(apoints1[0], apoints2));
 		}
 

@@ -1,8 +1,6 @@
 using Syrofen.Framework.Support.Export.DXFWriter;
 using Syrofen.Drawing.Export.DXFWriter;
-using Syrofen.GraphicsLibrary.OpenGLDynamicRendering52;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Mapping.MappingLibrary;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 

@@ -1,10 +1,7 @@
 using Syrofen.Framework.Support.Export.DXFWriter;
 using Syrofen.Drawing.Export.DXFWriter;
-using Syrofen.GraphicsLibrary.OpenGLDynamicRendering52;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Mapping.MappingLibrary;
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.MappingObjects;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Support

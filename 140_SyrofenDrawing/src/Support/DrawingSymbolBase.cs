@@ -1,7 +1,5 @@
-using Syrofen.Mapping.MappingLibrary;
 using Syrofen.Drawing.Export.DXFWriter;
 using Syrofen.Framework.Support.Export.DXFWriter;
-using Syrofen.GraphicsLibrary.OpenGLDynamicRendering52;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
@@ -44,6 +42,11 @@ namespace Syrofen.Drawing.Support
         public abstract DrawingSymbol DrawingSymbol { get; }
 
         protected abstract string DXFBlockName { get; }
+
+        /// <summary>
+        /// The name of the block that CreateDXFBlock makes, for the inserts that use it.
+        /// </summary>
+        internal string BlockName => DXFBlockName;
 
         protected abstract string[] ImageKeys { get; }
 

@@ -165,6 +165,16 @@ namespace Syrofen.Drawing.Support
 		}
 		
 		/// <summary>
+		/// The name of the DXF block that InitializeDXFBlockDrawingSymbols writes for the symbol,
+		/// or null where the symbol has none.
+		/// </summary>
+		public string GetDXFBlockNameFor(DrawingSymbol drawingSymbol)
+		{
+			DrawingSymbolBase symbol = m_DrawingSymbolMap[drawingSymbol] as DrawingSymbolBase;
+			return symbol == null ? null : symbol.BlockName;
+		}
+
+		/// <summary>
 		/// Returns 0 when no symbol in the map has this value.
 		/// </summary>
 		public uint GetTextureIDForDrawingSymbol(DrawingSymbol drawingSymbol)

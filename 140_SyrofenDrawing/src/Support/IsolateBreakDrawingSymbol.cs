@@ -1,7 +1,5 @@
 using Syrofen.Drawing.Export.DXFWriter;
-using Syrofen.GraphicsLibrary.OpenGLDynamicRendering52;
 using Syrofen.GraphicsLibrary.Support;
-using Syrofen.Mapping.MappingLibrary;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support.Export.DXFWriter;

@@ -15,9 +15,9 @@ namespace Syrofen.Drawing.Support
       {    // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.Pump;}
+         get { return DrawingSymbol.Pump;}
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -12,9 +12,9 @@ namespace Syrofen.Drawing.Support
       {   // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.RuptureDisk;}
+         get { return DrawingSymbol.RuptureDisk;}
       }
 
       protected override string DXFBlockName

@@ -11,9 +11,9 @@ namespace Syrofen.Drawing.Support
       {    // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.SAV_SRV;}
+         get { return DrawingSymbol.SAV_SRV;}
       }
 
       protected override string DXFBlockName

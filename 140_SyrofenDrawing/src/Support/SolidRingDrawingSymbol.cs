@@ -14,9 +14,9 @@ namespace Syrofen.Drawing.Support
       {   // constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.SolidRing; }
+         get { return DrawingSymbol.SolidRing; }
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -15,9 +15,9 @@ namespace Syrofen.Drawing.Support
       {   // constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.TapNode; }
+         get { return DrawingSymbol.TapNode; }
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

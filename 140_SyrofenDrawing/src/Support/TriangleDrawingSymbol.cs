@@ -11,9 +11,9 @@ namespace Syrofen.Drawing.Support
       {    // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.Triangle; }
+         get { return DrawingSymbol.Triangle; }
       }
 	
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -15,9 +15,9 @@ namespace Syrofen.Drawing.Support
       {   // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.TwoConcentricCircles; }
+         get { return DrawingSymbol.TwoConcentricCircles; }
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -13,9 +13,9 @@ namespace Syrofen.Drawing.Support
       {    // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.Valve; }
+         get { return DrawingSymbol.Valve; }
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -12,9 +12,9 @@ namespace Syrofen.Drawing.Support
       {   // empty constructor required.
       }
 
-      public override Drawing.DrawingSymbol DrawingSymbol
+      public override DrawingSymbol DrawingSymbol
       {
-         get { return Drawing.DrawingSymbol.ValveWithLinearAreaChange; }
+         get { return DrawingSymbol.ValveWithLinearAreaChange; }
       }
 
       protected override void RecordSymbol(IDrawingRecorder recorder)

@@ -31,7 +31,7 @@ namespace Syrofen.Drawing.Support
             {
                 // Identifies this symbol as the watermark entry when symbols are matched by their
                 // DrawingSymbol value.
-                return Drawing.DrawingSymbol.Watermark;
+                return DrawingSymbol.Watermark;
             }
         }
 

@@ -31,7 +31,7 @@ namespace Syrofen.Drawing.Support
             {
                 // Identifies this symbol as the wet well entry when symbols are matched by their
                 // DrawingSymbol value.
-                return Drawing.DrawingSymbol.WetWell;
+                return DrawingSymbol.WetWell;
             }
         }
 

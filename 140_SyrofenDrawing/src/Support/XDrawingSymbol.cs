@@ -31,7 +31,7 @@ namespace Syrofen.Drawing.Support
             {
                 // Identifies this symbol as the X entry when symbols are matched by their
                 // DrawingSymbol value.
-                return Drawing.DrawingSymbol.X;
+                return DrawingSymbol.X;
             }
         }
 

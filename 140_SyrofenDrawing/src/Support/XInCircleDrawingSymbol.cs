@@ -32,7 +32,7 @@ namespace Syrofen.Drawing.Support
             {
                 // Identifies this symbol as the X-in-circle entry when symbols are matched by
                 // their DrawingSymbol value.
-                return Drawing.DrawingSymbol.XInCircle;
+                return DrawingSymbol.XInCircle;
             }
         }
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Drawing.Properties;
 
 namespace Syrofen.Drawing.Tools
 {

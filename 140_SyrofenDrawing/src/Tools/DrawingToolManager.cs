@@ -3,7 +3,6 @@ using System;
 
 namespace Syrofen.Drawing.Tools
 {
-	public delegate void ToolChangedEventHandler(object sender, ToolChangedEventArgs e);
 
 	/// <summary>
 	/// Switches between editing tools and keeps a stack of tools to restore, so that a navigation

@@ -7,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.DrawingStorage;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Drawing.Properties;
 using System.Drawing;
 
 namespace Syrofen.Drawing.Tools

@@ -7,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.DrawingStorage;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Drawing.Properties;
 using Syrofen.Drawing.Resources;
 
 namespace Syrofen.Drawing.Tools

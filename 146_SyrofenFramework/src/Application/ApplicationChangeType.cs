@@ -49,6 +49,8 @@ namespace Syrofen.Framework.Application
         // Other names the mapping part (173) uses.
         BeginSelection = StartDrawingSelection, EndSelection = EndDrawingSelection, SingleSelectionStarted = StartDrawingSelection, SingleSelectionEnded = EndDrawingSelection, OtherWindowOpened = FormOpened, OtherWindowClosed = FormClosed, FormatChanged = DisplayOptions, HydraulicElementMappingDisplayStyle = DisplayStyle, ProjectDataChanged = 100,
         // Changes the mapping part's Support folder (173) announces: the symbology of a definition changed, its children were committed.
-        ElementSymbologyChanged = 110, ElementSymbologyChildrenCommitted = 111
+        ElementSymbologyChanged = 110, ElementSymbologyChildrenCommitted = 111,
+        // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
+        ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection
     }
 }

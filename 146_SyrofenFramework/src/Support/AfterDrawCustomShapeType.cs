@@ -14,6 +14,8 @@ namespace Syrofen.Framework.Support
         FilledCircle,
         X,
         FilledTriangle,
-        FilledLightningBolt
+        FilledLightningBolt,
+        // No custom shape (the drawing part, 140).
+        NONE = -1
     }
 }
