@@ -632,8 +632,9 @@ namespace Syrofen.Domain.ModelingObjects
                     return new GenericSystemRecordCollectionField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);
                 case FieldDataType.Enumerated:
                     return new GenericSystemRecordEnumeratedField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);
+                case FieldDataType.LongBinary:
                 case FieldDataType.Boolean:
-                    // The bounding box is typed as Boolean but has its own field class. It is
+                    // The bounding box (its points stored as bytes) has its own field class. It is
                     // matched by name.
                     if (fieldType.Name == "HMIGeometryBoundingBox")
                         return new GenericGeometryBoundingBoxField(DomainDataSet, fieldType, alternativeType, systemAlternativeRecordDataBroker);

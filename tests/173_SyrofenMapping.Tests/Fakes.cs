@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 
@@ -9,9 +10,10 @@ namespace Syrofen.Mapping.Tests
     /// <summary>
     /// Plays an interface that the drawing host hands in (the feature manager, the project): each
     /// call is recorded, a member given a handler returns what the handler returns, and any other
-    /// member returns its type's default.
+    /// member returns its type's default. It can be cast to any other interface as well (a
+    /// project that is also a mapping project).
     /// </summary>
-    internal sealed class Fake<T> : RealProxy where T : class
+    internal sealed class Fake<T> : RealProxy, IRemotingTypeInfo where T : class
     {
         public readonly List<KeyValuePair<string, object[]>> Calls = new List<KeyValuePair<string, object[]>>();
         private readonly Dictionary<string, Func<object[], object>> m_handlers = new Dictionary<string, Func<object[], object>>();
@@ -47,6 +49,13 @@ namespace Syrofen.Mapping.Tests
                     found = call.Value;
             }
             return found;
+        }
+
+        public string TypeName { get; set; }
+
+        public bool CanCastTo(Type fromType, object o)
+        {
+            return fromType.IsInterface || fromType.IsAssignableFrom(typeof(T));
         }
 
         public override IMessage Invoke(IMessage msg)

@@ -5,12 +5,14 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 
 namespace Syrofen.Mapping.Tests
 {
     /// <summary>
-    /// A model database with one network type: "Junction" nodes and "Pipe" links, and a
-    /// "Physical" alternative that gives pipes an integer "Zone" field.
+    /// A model database with one network type: "Junction" nodes and "Pipe" links with the
+    /// standard geometry, topology and active-topology alternatives, and a "Physical"
+    /// alternative that gives pipes an integer "Zone" field and junctions a real "Elevation".
     /// </summary>
     internal sealed class MappingModel : IDisposable
     {
@@ -18,6 +20,7 @@ namespace Syrofen.Mapping.Tests
         public readonly GenericDataSource Source = new GenericDataSource();
         public readonly IDomainDataSet DataSet;
         public readonly int ScenarioID;
+        public const string ElevationFormatter = "elevation";
 
         public MappingModel()
         {
@@ -28,6 +31,9 @@ namespace Syrofen.Mapping.Tests
 
             Source.BeginSchemaEdit();
             IDomainDataSetType type = Source.AddDomainDataSetType("Network");
+            type.AddStandardAlternativeType("HmiDataSetGeometry");
+            type.AddStandardAlternativeType("HMIDataSetTopology");
+            type.AddStandardAlternativeType("HMIActiveTopology");
             DomainDataSetTypeLoaderLibrary.LoadDomainDataSetType(type, Schema());
             Source.EndSchemaEdit();
             Source.ActiveDataSetTypeID = type.Id;
@@ -37,6 +43,20 @@ namespace Syrofen.Mapping.Tests
             DataSet.ScenarioManager.ActiveScenarioID = ScenarioID;
             int alternativeID = DataSet.AlternativeManager("Physical").Add();
             ((IScenario)DataSet.ScenarioManager.Element(ScenarioID)).AlternativeID("Physical", alternativeID);
+            foreach (string standard in new[] { "HmiDataSetGeometry", "HMIDataSetTopology", "HMIActiveTopology" })
+                ((IScenario)DataSet.ScenarioManager.Element(ScenarioID)).AlternativeID(standard, DataSet.AlternativeManager(standard).Add());
+        }
+
+        /// <summary>
+        /// A junction at (x, y) with the given elevation, active or not in the scenario's topology.
+        /// </summary>
+        public int AddJunction(double x, double y, double elevation, bool isActive)
+        {
+            int id = Junctions.Add();
+            ((IEditField)Junctions.DomainElementField("HMIGeometry", "HmiDataSetGeometry")).SetValue(id, new GeometryPoint(x, y));
+            ((IEditField)Junctions.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology")).SetValue(id, isActive);
+            ((IEditField)Junctions.DomainElementField("Elevation", "Physical")).SetValue(id, elevation);
+            return id;
         }
 
         public IDomainElementManager Pipes { get { return DataSet.DomainElementManager("Pipe"); } }
@@ -69,6 +89,16 @@ namespace Syrofen.Mapping.Tests
             cache.FieldType.AddFieldTypeRow(zone);
             MetaDataCache.DomainElementFieldTypeRow zoneField = cache.DomainElementFieldType.AddDomainElementFieldTypeRow(zone, physical, "Zone");
             cache.SupportedDomainElementType.AddSupportedDomainElementTypeRow(pipe, zoneField);
+
+            MetaDataCache.NumericFormatterRow elevationFormat = cache.NumericFormatter.AddNumericFormatterRow(ElevationFormatter, "Elevation", "", false);
+            MetaDataCache.FieldTypeRow elevation = cache.FieldType.NewFieldTypeRow();
+            elevation.FieldDataType = (int)FieldDataType.Real;
+            elevation.DefaultValue = "0";
+            elevation.StorageUnit = (int)UnitConversionManager.UnitIndex.Feet;
+            elevation.NumericFormatterID = elevationFormat.NumericFormatterID;
+            cache.FieldType.AddFieldTypeRow(elevation);
+            MetaDataCache.DomainElementFieldTypeRow elevationField = cache.DomainElementFieldType.AddDomainElementFieldTypeRow(elevation, physical, "Elevation");
+            cache.SupportedDomainElementType.AddSupportedDomainElementTypeRow(junction, elevationField);
             return schema;
         }
 

@@ -28,6 +28,8 @@ namespace Syrofen.Framework.Support
             get { return m_label; }
         }
 
+        public FieldNameProperties Self { get { return this; } }
+
         public FieldDataType FieldDataType
         {
             get { return m_fieldDataType; }
