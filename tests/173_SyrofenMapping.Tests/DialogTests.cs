@@ -37,6 +37,13 @@ namespace Syrofen.Mapping.Tests
                 ColorCodingPropertiesFormModel colorCodingModel = new ColorCodingPropertiesFormModel(application.Model, colorCodingEditor, pipeType);
                 using (ColorCodingPropertiesForm colorCoding = new ColorCodingPropertiesForm(colorCodingModel, application.Model, ElementSymbologyEditType.Create, "ColorCoding"))
                     AssertLaidOutAndLabelled(colorCoding);
+
+                // Its legend viewer, as the symbology panel opens it.
+                DrawingColor[] colors = { new DrawingColor(255, 0, 0, 255), new DrawingColor(0, 0, 255, 255) };
+                ColorCodingDefinitionViewerFormModel viewerModel = new ColorCodingDefinitionViewerFormModel(application.Model,
+                    (ElementSymbologyColorCodingDefinition)colorCodings.ElementAt(position), "Pipe", "Diameter", colors, new[] { 1.0, 1.0 }, new[] { "100", "200" }, "<=", 2, false);
+                using (ColorCodingDefinitionViewerForm viewer = new ColorCodingDefinitionViewerForm(viewerModel))
+                    AssertLaidOutAndLabelled(viewer);
             }
         }
 

@@ -10,5 +10,14 @@ namespace Syrofen.Framework.Adapting
         public StringColorFieldDefinition(IElementEditorModel aeditormodel, IField afield, string aname)
             : base(aeditormodel, afield, aname)
         { }
+
+        /// <summary>
+        /// The colour as the text that tables read ("alpha,red,green,blue").
+        /// </summary>
+        public override object GetValueAt(int aposition)
+        {
+            object value = base.GetValueAt(aposition);
+            return value is DrawingColor ? ((DrawingColor)value).ToARGBString() : value;
+        }
     }
 }
