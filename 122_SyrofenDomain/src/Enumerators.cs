@@ -160,7 +160,7 @@ namespace Syrofen.Domain
         StandardDeviation = 6,
         AreaUnderCurve = 7,
         // Other names the mapping part (173) uses.
-        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum
+        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum, Average = Mean
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Tests
     /// <summary>
     /// A made table for the reports: pipes with a label and numeric columns, held in memory.
     /// </summary>
-    internal sealed class PipeTable : ITableEditorModel
+    internal sealed class PipeTable : ITableEditorModel, ISelectableTableEditorModel
     {
         private sealed class PipeField : FieldDefinitionBase
         {
@@ -63,6 +63,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Tests
         public void ApplySortFilter(DomainQueryElement queryElement) { }
         public bool AllowSaveSortAsDefault { get { return false; } }
         public bool ApplyDefaultSort() { return false; }
+        public bool IsSelectable(IFieldDefinition fieldDefinition) { return false; }
+        public void OnAfterGlobalEdit(IDomainFieldDefinition dfd) { }
         public bool SupportsSorting { get { return false; } }
         public bool SupportsColumnReordering { get { return false; } }
         public bool SupportsRowReordering { get { return false; } }

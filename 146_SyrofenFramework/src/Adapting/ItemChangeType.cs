@@ -18,6 +18,6 @@ namespace Syrofen.Framework.Adapting
         // Other names the mapping part (173) uses.
         ElementsUpdated = ItemsModified, ElementsRefreshed = ItemsReset,
         // Other names the hydraulic calculator's forms (067) use.
-        Set = ItemsModified, Edit = ItemsModified, ItemsRefreshed = ItemsReset, DataValueChanged = ItemsModified, SortModeChanged = ItemsRenamed
+        Set = ItemsModified, Edit = ItemsModified, ItemsRefreshed = ItemsReset, DataValueChanged = ItemsModified, SortModeChanged = ItemsRenamed, Filter = ItemsReset, Deletion = ItemsRemoved, Count = ItemsAdded, Sort = ItemsRenamed
     }
 }

@@ -12,6 +12,6 @@ namespace Syrofen.Framework.Application
 		ComputeModel,
         Skeletonize,
         // Other names the mapping part (173) uses.
-        ModelingInternalLock = ComputeModel
+        ModelingInternalLock = ComputeModel, Saving = FileOperations
 	}
 }

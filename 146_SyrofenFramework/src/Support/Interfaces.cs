@@ -948,7 +948,7 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Standard = 0,
         Table = 1,
-        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5
+        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5, ReportFormat = TabularSubreport
     }
 
     public delegate void RowCommandDelegate(int ai);
@@ -982,7 +982,7 @@ namespace Syrofen.Framework.Support
         TimeIncrementChanged = 16,
         CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
         // Other names the mapping part (173) uses.
-        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset
+        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1155,7 +1155,7 @@ namespace Syrofen.Framework.Support
         ElapsedTime = Time,
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
-        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

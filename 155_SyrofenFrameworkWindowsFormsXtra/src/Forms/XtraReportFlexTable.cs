@@ -245,25 +245,12 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
 
                 if (sparklineSettings != null && sparklineSettings.isEnabled)
                 {
-                    double[] minMaxReturns = new double[2];
                     var modelData = (IDomainElementEditorModel)FlexGridControl.TableModel;
                     var columnDef = (ColumnDefinition)TableModel.ColumnDefinitions[e.ColumnIndex];
-                    string cellText = columnDef.GetValueAt(e.RowIndex).ToString();
-                    // The "Value:" prefix is added only when the cell text is non-empty.
-                    string value = (cellText != "" && cellText != null ? "Value: " + cellText + ", " : "");
 
-                    minMaxReturns = SparklineRenderer.HandleSparklineCellToolTip(e.ColumnIndex, e.RowIndex, columnDef, modelData, flexTableFormModel);
-
-                    // NaN in either bound means no data. Both ends of the range then show the
-                    // no-data text.
-                    if (double.IsNaN(minMaxReturns[0]) || double.IsNaN(minMaxReturns[1]))
-                    {
-                        e.ToolTipText = value + String.Format(TextManager.Current["hfwfx.Range"], TextManager.Current["NoDataAvailable_ShortText"], TextManager.Current["NoDataAvailable_ShortText"]);
-                    }
-                    else
-                    {
-                        e.ToolTipText = value + String.Format(TextManager.Current["hfwfx.Range"], minMaxReturns[0], minMaxReturns[1]);
-                    }
+                    // The renderer gives the whole text: the cell's value, then the range of its
+                    // sparkline, or the no-data text where it has none.
+                    e.ToolTipText = SparklineRenderer.HandleSparklineCellToolTip(e.ColumnIndex, e.RowIndex, columnDef, modelData, flexTableFormModel);
                 }
             }
         }

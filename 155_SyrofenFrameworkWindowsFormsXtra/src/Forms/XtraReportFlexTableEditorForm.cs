@@ -916,7 +916,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                 flexGridControl.FlexGridRowMenuRequested += HandleRowMenuRequested;
                 flexGridControl.FlexGridColumnMenuRequested += HandleColumnMenuRequested;
 
-                ((FlexTableFormModel)FormModel).FlexTableApplicationModel.ScenarioEventChannel.ScenarioChanged +=
+                ((IDomainApplicationModel)((FlexTableFormModel)FormModel).FlexTableApplicationModel).ScenarioEventChannel.ScenarioChanged +=
                     ScenarioEventChannel_ScenarioChanged;
 
                 flexGridControl.FlexGridRowHeaderDoubleClick += HandleZoomToElement;
@@ -944,7 +944,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                 flexGridControl.FlexGridRowMenuRequested -= HandleRowMenuRequested;
                 flexGridControl.FlexGridColumnMenuRequested -= HandleColumnMenuRequested;
 
-                ((FlexTableFormModel)FormModel).FlexTableApplicationModel.ScenarioEventChannel.ScenarioChanged -=
+                ((IDomainApplicationModel)((FlexTableFormModel)FormModel).FlexTableApplicationModel).ScenarioEventChannel.ScenarioChanged -=
                     ScenarioEventChannel_ScenarioChanged;
 
             }
@@ -2408,7 +2408,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                     // filtering events do not register the proper type.  needed
                     // to pass into the UI for visible label update.
                     flexGridControl_ItemsChanged(this,
-                        new Adapting.ItemsChangedEventArgs(ItemChangeType.Filter,
+                        new Syrofen.Framework.Adapting.ItemsChangedEventArgs(ItemChangeType.Filter,
                                                            new ArrayList()));
                 }
             }

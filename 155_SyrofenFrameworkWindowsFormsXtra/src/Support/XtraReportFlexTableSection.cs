@@ -8,7 +8,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using SupportResource = Syrofen.Framework.Windows.Forms.XtraReports.Properties.Resources;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -4847,7 +4847,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders
+            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders
         }
 
         public enum SelectionMode
@@ -4857,7 +4857,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             ListView,
             None,
             // The name the hydraulic calculator's forms (067) use for cell selection.
-            MultipleRange = Cell
+            MultipleRange = Cell, Cells = Cell
         }
     }
 }
