@@ -6,11 +6,9 @@ using System.IO;
 using System.Reflection;
 
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.Dialogs;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Forms;
 using Syrofen.FlowMaster.Application;
@@ -55,7 +53,7 @@ namespace Syrofen.FlowMaster
 
             labelBuildDate.Text = m_date.ToShortDateString();
             labelCopyright.Text = CopyrightSplashDialog;
-            labelUpdateNumber.Text = Support.TextManager.Current[@"UpdateNumber"];
+            labelUpdateNumber.Text = TextManager.Current[@"UpdateNumber"];
         }
 
         private string DisplayVersion
@@ -73,7 +71,7 @@ namespace Syrofen.FlowMaster
         {
             get
             {
-                return string.Format("{0}\n{1}", Support.TextManager.Current[@"BentleyCopyrightSplashLine1"], Support.TextManager.Current[@"BentleyCopyrightSplashLine2", m_date.Year.ToString()]);
+                return string.Format("{0}\n{1}", TextManager.Current[@"BentleyCopyrightSplashLine1"], TextManager.Current[@"BentleyCopyrightSplashLine2", m_date.Year.ToString()]);
             }
         }
 
@@ -83,7 +81,7 @@ namespace Syrofen.FlowMaster
             {
                 // Chooses the label by the bitness of the running process, not of the operating
                 // system.
-                return Support.TextManager.Current[ProcessLibrary.IsRunningAs64Bit ? @"64BitLabel" : @"32BitLabel"];
+                return TextManager.Current[ProcessLibrary.IsRunningAs64Bit ? @"64BitLabel" : @"32BitLabel"];
             }
         }
 

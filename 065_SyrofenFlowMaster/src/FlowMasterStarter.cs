@@ -2,12 +2,10 @@ using System;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Support;
-using Syrofen.Support.Optimization;
 using Syrofen.Support.Library;
 
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.FlowMaster.Presenters;
 using Syrofen.FlowMaster.Forms;
 using Syrofen.FlowMaster.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -26,10 +24,10 @@ namespace Syrofen.FlowMaster
             // construction blocks this thread.
             m_splashForm = new FlowMasterSplashForm();
             m_splashForm.Show();
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
 
             SandDockManager.ActivateProduct(@"YOUR_SANDDOCK_LICENSE_KEY");
-            Application.EnableVisualStyles();
+            System.Windows.Forms.Application.EnableVisualStyles();
 
             // Create the Model for the application and its primary form
             IApplicationModel amodelApplication = new FlowMasterApplicationModel(args);

@@ -16,12 +16,9 @@ using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Application.Pipes;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.RatingElements;
-using Syrofen.FlowMaster.Domain.UnitsMeasure;
 using Syrofen.FlowMaster.Forms.Components;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.FlowMaster.Images;
-using Syrofen.FlowMaster.Reporting.Engineering;
-using Syrofen.FlowMaster.Reporting.Engineering.Pipes;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.Forms;
@@ -306,18 +303,18 @@ namespace Syrofen.FlowMaster.Forms
 
             if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
             {
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.Depth );
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.CriticalSlope );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.CriticalSlope );
             }
             else if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.ChannelSlope )
             {
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.ChannelSlope );
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.Depth );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.ChannelSlope );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
             }
             else if( ( (BoxWorksheetElement)BoxElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.Height )
             {
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.Height );
-                requiredNonResultFieldIDs.Add( (int)ChannelElementFieldID.Depth );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Height );
+                requiredNonResultFieldIDs.Add( (int)WorksheetSolveFor.Depth );
             }
             else
             {

@@ -227,7 +227,7 @@ namespace Syrofen.FlowMaster.Forms {
 			ArrayList arrCurveSolveFor = new ArrayList();
 			arrCurveSolveFor.Add((int) ((WorksheetElement) 
 				(BroadCrestedWeirWorksheetElement)BroadCrestedWeirElementEditorModel.CurrentElement).WorksheetSolveFor);
-			arrCurveSolveFor.Add((int) BroadCrestedWeirWorksheetElement.eBroadCrestedWeirWorksheetSelectableField.TailwaterElevation);
+			arrCurveSolveFor.Add((int) WorksheetSolveFor.TailwaterElevation);
 
 			// The input values use the same positional order as the rating table list above.
 			ArrayList arrSolveForInputValues = new ArrayList();

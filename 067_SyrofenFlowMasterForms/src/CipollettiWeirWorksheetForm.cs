@@ -169,7 +169,7 @@ namespace Syrofen.FlowMaster.Forms
 				// by discharge; their order is passed unchanged to the curve editor model.
 				ArrayList independentVariableAttributeIDs = new ArrayList();
 				independentVariableAttributeIDs.Add((int)CipollettiWeirElementEditorModel.CurrentElement.WorksheetSolveFor);
-				independentVariableAttributeIDs.Add((int)FlowMasterAttributes.Discharge);
+				independentVariableAttributeIDs.Add((int)WorksheetSolveFor.Discharge);
 
 				ArrayList outputVariableAttributeIDs = new ArrayList();
 

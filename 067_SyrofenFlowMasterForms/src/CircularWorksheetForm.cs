@@ -7,16 +7,13 @@ using Syrofen.Framework;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Support.Numerical;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.Pipes;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Forms.Drawing;
-using Syrofen.FlowMaster.Forms.Charting;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
-using Syrofen.FlowMaster.Domain.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.Framework.Manager;
 using Syrofen.FlowMaster.Forms.Components;
@@ -25,21 +22,9 @@ using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.Framework.Adapting;
 using Syrofen.FlowMaster.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.FlowMaster.Domain.Reporting;
 using Syrofen.FlowMaster.Application.Pipes;
-using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Support.Enums;
-using Syrofen.FlowMaster.Forms.Reporting;
-using Syrofen.FlowMaster.Domain.FrictionElements;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.FlowMaster.Images;
-using Syrofen.Support.Charting;
-using Syrofen.Support.Reporting;
-using Syrofen.Support;
-using Syrofen.FlowMaster.Domain.Hydraulics.Pipes;
-using Syrofen.FlowMaster.Domain.Hydraulics.WaterSurfaceProfile;
-using Syrofen.FlowMaster.Forms.ChannelXSection;
 
 namespace Syrofen.FlowMaster.Forms
 {
@@ -662,7 +647,7 @@ namespace Syrofen.FlowMaster.Forms
 			this.Icon						= (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["worksheetcircular"];
 			tabControlExtWorksheet.ImageList = ToolbarMenuImages.Images;
 
-			tabPageExtMessages.ImageIndex = (int)ToolbarMenuImageFactory.ImageIndex.Messages;
+			tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
 		}
 
 		private void tabControlExtWorksheet_SelectedIndexChanged(object sender, EventArgs e)
@@ -705,9 +690,9 @@ namespace Syrofen.FlowMaster.Forms
 				// carries any calculation message text, and back to the normal image only when
 				// that text is exactly empty.
 				if ((((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == ""))
-					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImageFactory.ImageIndex.Messages;
+					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
 				else
-					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImageFactory.ImageIndex.ErrorMessage;
+					tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
 				
 				bSuccess = true;
 			}

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using SandDock;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
@@ -21,7 +20,6 @@ using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
-using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
 
 namespace Syrofen.FlowMaster.Forms
 {

@@ -6,6 +6,8 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
+using Syrofen.Hydraulics.InletElements;
+using GrateCycleOption = Syrofen.Hydraulics.InletElements.GrateFlowOption;
 
 namespace Syrofen.FlowMaster.Forms
 {

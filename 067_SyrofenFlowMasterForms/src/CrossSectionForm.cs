@@ -17,15 +17,10 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Hydraulics;
 
 using Syrofen.FlowMaster.Adapting;
-using Syrofen.FlowMaster.Adapting.Commands;
-using Syrofen.FlowMaster.Adapting.Drawing;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Forms.Drawing;
-using Syrofen.FlowMaster.Forms.Grid;
-using Syrofen.FlowMaster.Grid;
-using Syrofen.FlowMaster.Reporting;
 
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
@@ -105,6 +100,24 @@ namespace Syrofen.FlowMaster.Forms {
 				m_CrossSection.Draw(panelDrawingPane.CreateGraphics());
 			}
 		}
+
+		/// <summary>
+		/// The same report as the print preview, sent to the printer.
+		/// </summary>
+		public void Print()
+		{
+			m_printing = true;
+			try
+			{
+				PrintPreview();
+			}
+			finally
+			{
+				m_printing = false;
+			}
+		}
+
+		private bool m_printing;
 
 		public void PrintPreview() {
 			Cursor.Current = Cursors.WaitCursor;
@@ -284,7 +297,7 @@ namespace Syrofen.FlowMaster.Forms {
 					model.MeasureStringDelegate = g.MeasureString;
 					// The report is opened only when generation succeeds.
 					if (model.RunReport())
-						model.OpenReport();
+						if (m_printing) model.PrintReport(); else model.OpenReport();
 				}
 			}
 		}

@@ -19,8 +19,11 @@ using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.Reporting;
+using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.Inlets;
 using Syrofen.FlowMaster.Domain.RatingElements;
+
+using Syrofen.FlowMaster.Images;
 
 namespace Syrofen.FlowMaster.Forms
 {
@@ -176,7 +179,7 @@ namespace Syrofen.FlowMaster.Forms
                 // depth.
                 ArrayList calFixedFieldIDs = new ArrayList();
                 calFixedFieldIDs.Add( ( int )( ( CurbInletInSagWorksheetElement )CurbInletInSagElementEditorModel.CurrentElement ).WorksheetSolveFor );
-                calFixedFieldIDs.Add( ( int )RatingCurveVariedConstantFieldIDs.Depth );
+                calFixedFieldIDs.Add( ( int )WorksheetSolveFor.Depth );
 
                 ArrayList alSelectableFieldIDs = new ArrayList();
                 // These are the same eleven selectable inputs as the rating table, in the same
@@ -332,9 +335,9 @@ namespace Syrofen.FlowMaster.Forms
             // An empty string shows the blank icon and any other text shows the attention icon.
             // Without this, the icon would keep the state from an earlier solve.
             if ( ( ( FlowMasterFormModel )FormModel ).ElementEditorModel.CurrentElement.CalculationMessages == "" )
-                tabPageExtMessages.ImageIndex = ( int )FlowMasterIcon.Blank;
+                tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTabEmpty;
             else
-                tabPageExtMessages.ImageIndex = ( int )FlowMasterIcon.Attention;
+                tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTab;
 
             return bResult;
         }
@@ -351,7 +354,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
             Icon = ( Icon )GraphicResourceManager.Current[ "worksheetinlet" ];
             tabControlExtWorksheet.ImageList = Images.ToolbarMenuImages.Images;
-            tabPageExtMessages.ImageIndex = ( int )FlowMasterIcon.Blank;
+            tabPageExtMessages.ImageIndex = ( int )ToolbarMenuImages.MessagesTabEmpty;
 		}
 
         /// <summary>

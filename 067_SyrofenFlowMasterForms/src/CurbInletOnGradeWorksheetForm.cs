@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Application;
 using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Application.Inlets;
 using Syrofen.FlowMaster.Domain;
@@ -192,7 +191,7 @@ namespace Syrofen.FlowMaster.Forms
         // A curve is offered for two columns: whatever the worksheet currently solves for, and the
         // bypass column. Both are stored as int.
         lRatingCurveTypesArrayList.Add((int)((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor);
-        lRatingCurveTypesArrayList.Add((int)WorksheetColumn.Bypass);
+        lRatingCurveTypesArrayList.Add((int)WorksheetSolveFor.BypassFlow);
 
         System.Collections.ArrayList lArrayList = new System.Collections.ArrayList();
         lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Discharge);

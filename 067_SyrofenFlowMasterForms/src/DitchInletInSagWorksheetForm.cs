@@ -9,13 +9,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Serialization;
-using Syrofen.Framework.Support.Serialization;
-using Syrofen.Framework.Support.UndoRedo;
-using Syrofen.Framework.Windows;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -285,7 +280,7 @@ namespace Syrofen.FlowMaster.Forms
             // A new manager and a new curve editor model are built on every call so no curve
             // points from an earlier run carry over. Both the solve-for field and the friction
             // method are read from the current element after it has been solved.
-            newElementEditorModel.RatingCurveEditorModel = (RatingCurveEditorModelBase)new DitchInletInSagRatingCurveElementEditorModel(
+            newElementEditorModel.RatingCurveEditorModel = (RatingCurveElementEditorModelBase)new DitchInletInSagRatingCurveElementEditorModel(
                 newElementEditorModel,
                 worksheetIDCollection, 
                 newElementEditorModel.GetRatingElementSelectableFieldIDs(),

@@ -15,7 +15,6 @@ using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting.Pipes;
-using Syrofen.FlowMaster.Adapting.Hydraulics;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Application.Pipes;
@@ -208,7 +207,7 @@ namespace Syrofen.FlowMaster.Forms
 			// The clipboard text follows the same method rule as the visible fields. Kinematic
 			// viscosity, friction factor and Reynolds number are copied only for Darcy or Manning.
 			if (selMethod == SelectedFrictionMethod.Darcy ||
-				selMethod == SelectedFrictionMethod.Manning )
+				selMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain )
 			{
 				uFlowData += KinematicViscosity + NewLine;
 
@@ -307,18 +306,18 @@ namespace Syrofen.FlowMaster.Forms
 			// passes its own value as a single identifier.
 			if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.TimeToEmptyType)
 			{
-				varCollection2.Add((int)ElementType.Depth);
-				varCollection2.Add((int)ElementType.TimeToEmpty);
+				varCollection2.Add((int)WorksheetSolveFor.Depth);
+				varCollection2.Add((int)WorksheetSolveFor.TimeToEmptyType);
 			}
 			else if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.MinimumDepth)
 			{
-				varCollection2.Add((int)CmdType.ChannelWidth);
-				varCollection2.Add((int)ElementType.Depth);
+				varCollection2.Add((int)WorksheetSolveFor.BottomWidth);
+				varCollection2.Add((int)WorksheetSolveFor.Depth);
 			}
 			else if (((EllipseWorksheetElement)this.EllipseElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.MinimumDiameter)
 			{
-				varCollection2.Add((int)ElementType.Diameter);
-				varCollection2.Add((int)ElementType.Depth);
+				varCollection2.Add((int)WorksheetSolveFor.Diameter);
+				varCollection2.Add((int)WorksheetSolveFor.Depth);
 			}
 			else
 			{
@@ -534,7 +533,7 @@ namespace Syrofen.FlowMaster.Forms
 			// and Reynolds number fields are shown. With any other method, RoughnessCoefficient is
 			// bound and those three fields are hidden.
 			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Darcy 
-               || ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Manning)
+               || ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)EllipseElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 				fdcKinematicViscosity.Visible = true;
@@ -761,7 +760,7 @@ namespace Syrofen.FlowMaster.Forms
 		private void HandleFrictionMethodSet(object sender, EventArgs e)
 		{
 			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Darcy || 
-				((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Manning)
+				((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)EllipseElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 				fdcKinematicViscosity.Visible = true;

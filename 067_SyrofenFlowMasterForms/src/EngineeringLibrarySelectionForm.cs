@@ -16,7 +16,6 @@ using Syrofen.FlowMaster.Forms.Components;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Application;
 using Syrofen.FlowMaster.Application;
 
 namespace Syrofen.FlowMaster.Forms

@@ -47,7 +47,7 @@ namespace Syrofen.FlowMaster.Forms
 		private ITreeNodeModel             m_ProjectExplorerTreeNodeModel;
 		private HtmlHelp                   m_HelpDocument;
 		protected int                      m_ElementID = -1;
-		protected SyrofenFormModel         m_formModel = null;
+		protected FlowMasterFormModel      m_formModel = null;
 
 		#endregion
 
@@ -58,7 +58,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			InitializeComponent();
 			
-			m_formModel = amodel;
+			m_formModel = (FlowMasterFormModel)amodel;
 			m_HelpDocument = new HtmlHelp(m_formModel.HelpFile);
 			
 			m_ProjectExplorerTreeNodeModel = nodeModel;
@@ -144,7 +144,7 @@ namespace Syrofen.FlowMaster.Forms
 
 				if(path.Length>0)
 				{
-					SyrofenProject project = ((SyrofenParentFormModel)((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel).CurrentProject;
+					IProject project = ((SyrofenParentFormModel)((FlowMasterParentForm)ParentForm).FlowMasterParentFormModel).CurrentProject;
 
                     if (project == ((ProjectExplorerTreeProjectNodeModel)path[0]).Project)
                     {

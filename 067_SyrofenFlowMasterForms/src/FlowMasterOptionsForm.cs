@@ -6,12 +6,10 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Grid.Converters;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.UI;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Adapting;
 

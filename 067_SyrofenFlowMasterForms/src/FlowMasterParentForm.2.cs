@@ -72,12 +72,14 @@ namespace Syrofen.FlowMaster.Forms
 				}
 				else if(fileName.EndsWith("mdb"))
 				{
-					success = OpenMDBFile(dlgOpen.FileName);
+					// The import is in FlowMasterParentForm.5.Import.cs, left out of the build until part 141 is in it.
+					// success = OpenMDBFile(dlgOpen.FileName);
 					
 				}
 				else if(fileName.EndsWith("sqlite"))
 				{
-					success = OpenSQLiteFile(dlgOpen.FileName);
+					// The import is in FlowMasterParentForm.5.Import.cs, left out of the build until part 141 is in it.
+					// success = OpenSQLiteFile(dlgOpen.FileName);
 				}
 				
 				// The project is marked titled only after a successful open, so Save later writes
@@ -521,7 +523,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// Displays an exception using a dialog box.
 		/// </summary>
 		/// <param name="ae">Exception to display.</param>
-		protected override void ShowException(Exception ae)
+		public override void ShowException(Exception ae)
 		{
 			// While a test unit runs, the exception is traced instead of shown so that no modal
 			// dialog blocks the run.

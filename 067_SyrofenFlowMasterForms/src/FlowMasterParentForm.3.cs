@@ -2,18 +2,9 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Syrofen.Domain;
-using Syrofen.Framework.Windows.Forms.AppFramework;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Support.User;
-using Syrofen.Framework.WindowsApplication;
-using Syrofen.Framework.Windows.Grids;
-using Syrofen.Framework.Windows.Forms.XML.Xslt;
-using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.XML;
-using Syrofen.Support.SupportEventArgs;
-using Syrofen.Framework.Windows.Constants;
 using System.Xml.XPath;
 
 namespace Syrofen.FlowMaster.Forms

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 
-using Syrofen.Drawing;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
@@ -12,39 +11,27 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Controls.Docking;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Windows.Forms.Controls.Docking;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Projects;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.FlowMaster;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Domain;
-using Syrofen.FlowMaster.Import.FMW7;
 using Syrofen.FlowMaster.Forms.Components;
-using Syrofen.FlowMaster.LimitedSolution;
 using Syrofen.LicensingFacade;
-using Syrofen.Numerics;
-using Syrofen.Support;
-using Syrofen.Support.Conversion;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Windows.Forms;
-using Syrofen.UILib;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Theme;
-using Syrofen.Framework.Windows.Forms.VistaApi;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Framework.Windows.Forms.XtraReports.XtraReports;
+using Syrofen.FlowMaster.Import.FMW7;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 namespace Syrofen.FlowMaster.Forms
 {
@@ -167,7 +154,7 @@ namespace Syrofen.FlowMaster.Forms
 
 		    for(int i=0;i<projectManager.Count;i++)
 			{
-				projectManager.CurrentProject = projectManager.Projects[i];
+				projectManager.CurrentProject = (IProject)projectManager.Projects[i];
 				SaveCurrentFile();
 		    }
             
@@ -818,7 +805,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			// The welcome dialog is modal and owned by this form, so the call blocks until it
 			// closes.
-			WelcomeForm welcome  = new WelcomeForm(FlowMasterParentFormModel,this);
+			WelcomeForm welcome  = new WelcomeForm(FlowMasterParentFormModel.NewWelcomeFormModel(),this);
 
 			welcome.ShowDialog(this);
 		}

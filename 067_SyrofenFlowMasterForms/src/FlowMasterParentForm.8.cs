@@ -137,6 +137,30 @@ namespace Syrofen.FlowMaster.Forms
 				dockControlProjectExplorer.Visible = true;
 		}
 
+		/// <summary>
+		/// A new project asked for from outside the main window (the welcome dialog): the model
+		/// raises ProjectCreated, which creates it as File New does.
+		/// </summary>
+		public override void FileNew()
+		{
+			FlowMasterParentFormModel.OnProjectCreated(this);
+		}
+
+		/// <summary>
+		/// A project file opened from outside the main window (the welcome dialog), as a recent
+		/// file is opened.
+		/// </summary>
+		public override void FileOpen(string astringOpenFileName)
+		{
+			DoLazyInitializationOfControls(InitializationOrder.ProjectOpen);
+			if (OpenFile(astringOpenFileName))
+			{
+				ParentFormModel.CurrentProject.IsUntitled = false;
+				EnableProjectControls(true);
+				HideEngineeringLibraryExplorer();
+			}
+		}
+
 		private void HandleProjectDirtyChanged(object aobject, ProjectEventArgs apea)
 		{
 		}

@@ -3,26 +3,18 @@ using System.IO;
 
 using System.Windows.Forms;
 
-using Syrofen.Support.Supplemental;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Editors;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Legacy;
-using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.Trees;
-using Syrofen.Framework.Support.Threading;
 
 namespace Syrofen.FlowMaster.Forms
 {

@@ -264,20 +264,8 @@ namespace Syrofen.FlowMaster.Forms
 
         #endregion
 
-        /// <summary>
-        /// The form model passed to the constructor is expected to be a FlowMasterParentFormModel;
-        /// any other type makes this cast throw.
-        /// </summary>
-        public FlowMasterParentFormModel FlowMasterParentFormModel
-        {
-            get { return (FlowMasterParentFormModel)FormModel; }
-        }
-
-        public override Cursor Cursor
-        {
-            set { base.Cursor = value; }
-            get { return base.Cursor; }
-        }
+        // FlowMasterParentFormModel and Cursor are built from FlowMasterParentForm.2.cs (written
+        // there too).
 
         #region Create, Dispose & Form Load
 
@@ -406,36 +394,9 @@ namespace Syrofen.FlowMaster.Forms
 
         #region Private methods
 
-        /// <summary>
-        /// Created on first access, so the form never reads a null initialization state.
-        /// </summary>
-        private InitializationState InitState
-        {
-            get
-            {
-                if (m_InitState == null)
-                {
-                    m_InitState = new InitializationState();
-                }
-                return m_InitState;
-            }
-        }
-
-        /// <summary>
-        /// Created on first access from the engineering library explorer model; before that the
-        /// control does not exist, so code that only sets visibility goes through this property.
-        /// </summary>
-        private FlowMasterEngineeringLibraryExplorerPropertiesControl FlowMasterEngineeringLibraryExplorerPropertiesControl
-        {
-            get
-            {
-                if (m_FlowMasterEngineeringLibraryExplorerPropertiesControl == null)
-                {
-                    m_FlowMasterEngineeringLibraryExplorerPropertiesControl = new FlowMasterEngineeringLibraryExplorerPropertiesControl(FlowMasterParentFormModel.FlowMasterEngineeringLibraryExplorerModel);
-                }
-                return m_FlowMasterEngineeringLibraryExplorerPropertiesControl;
-            }
-        }
+        // InitState and FlowMasterEngineeringLibraryExplorerPropertiesControl are built from
+        // FlowMasterParentForm.8.cs (written there too; the control has only a parameterless
+        // constructor).
         #endregion
 
         #region Form Event Handlers

@@ -158,7 +158,7 @@ namespace Syrofen.FlowMaster.Forms
                     // shows nothing.
                     if (engine.RunReport())
                     {
-                        engine.OpenReport();
+                        if (m_printing) engine.PrintReport(); else engine.OpenReport();
                     }
                 }
             }
@@ -180,6 +180,24 @@ namespace Syrofen.FlowMaster.Forms
         #endregion
 
         #region Public Methods
+        /// <summary>
+        /// The same report as the print preview, sent to the printer.
+        /// </summary>
+        public void Print()
+        {
+            m_printing = true;
+            try
+            {
+                PrintPreview();
+            }
+            finally
+            {
+                m_printing = false;
+            }
+        }
+
+        private bool m_printing;
+
         public void PrintPreview()
         {
             // get the print options we will use for this print job

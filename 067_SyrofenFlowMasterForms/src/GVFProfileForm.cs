@@ -14,13 +14,10 @@ namespace Syrofen.FlowMaster.Forms
    using Syrofen.Framework.Support;
    using Syrofen.Framework.Windows.Forms;
    using Syrofen.Framework.Windows.Forms.Support;
-   using Syrofen.Framework.Windows.Forms.Reporting;
-   using Syrofen.Framework.Windows.Forms.ElementEditors;
    using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 
    using Syrofen.FlowMaster.Adapting;
    using Syrofen.FlowMaster.Forms.Drawing;
-   using Syrofen.FlowMaster.Forms.ElementEditors.Wrappers;
 
    #endregion
 
@@ -97,6 +94,24 @@ namespace Syrofen.FlowMaster.Forms
          // exception leaves it set.
          Cursor.Current = Cursors.Default;
       }
+
+      /// <summary>
+      /// The same report as the print preview, sent to the printer.
+      /// </summary>
+      public void Print()
+      {
+         m_printing = true;
+         try
+         {
+            PrintPreview();
+         }
+         finally
+         {
+            m_printing = false;
+         }
+      }
+
+      private bool m_printing;
 
       public void PrintPreview()
       {
@@ -270,7 +285,7 @@ namespace Syrofen.FlowMaster.Forms
 
                // The report opens only if RunReport reports success.
                if (genericModel.RunReport())
-                  genericModel.OpenReport();
+                  if (m_printing) genericModel.PrintReport(); else genericModel.OpenReport();
             }
          }
       }

@@ -19,7 +19,6 @@ using Syrofen.FlowMaster.Application.Orifices;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.RatingElements;
 
-using Syrofen.FlowMaster.Domain.Orifices;
 
 namespace Syrofen.FlowMaster.Forms
 {

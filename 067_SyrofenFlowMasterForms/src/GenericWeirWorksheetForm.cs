@@ -6,18 +6,17 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.OpenChannelFlowExtension;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.FlowMaster;
 using Syrofen.FlowMaster.Adapting.Weirs;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Application.Weirs;
+using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.Framework.Manager;
@@ -180,7 +179,7 @@ namespace Syrofen.FlowMaster.Forms
                 // two entries: the worksheet's current solve-for, then headwater elevation. With
                 // an integer code, the curve can plot a result against headwater elevation.
                 alstSolveForOptions.Add( (int) GenericWeirElementEditorModel.CurrentElement.WorksheetSolveFor );
-                alstSolveForOptions.Add( (int) RatingTableIndependentOptions.HeadwaterElevation );
+                alstSolveForOptions.Add( (int) WorksheetSolveFor.HeadwaterElevation );
                 
                 //
                 // Create the list of all independent options involved in the Generic Weir element.
@@ -295,7 +294,7 @@ namespace Syrofen.FlowMaster.Forms
         {
             #region StartWaitCursor
             //Application.DoEvents will enable UI updated in time, and this operation is really necessary (open worksheet take too long)
-            Application.DoEvents();
+            System.Windows.Forms.Application.DoEvents();
             // The wait cursor covers the binding of the input and result fields. DoEvents just
             // above lets the form repaint before that work starts.
             Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;

@@ -5,44 +5,27 @@ using System.Collections;
 using System.Windows.Forms;
 
 using MWSISyrofen = Syrofen.Framework;
-using Syrofen.Drawing.Persistence;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Drawing.Shapes;
-using Syrofen.Framework.Window.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Windows.Forms.Database;
-using Syrofen.Framework.Windows.Forms.AppFramework;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Reporting.Divil;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.User.PageSetup;
 using Syrofen.Domain;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.FlowMaster.Application;
-using Syrofen.FlowMaster.Application.DefaultUnits;
-using Syrofen.FlowMaster.Application.GradualFlow;
-using Syrofen.FlowMaster.Application.RatingCurve;
 using Syrofen.FlowMaster.Application.Inlets;
-using Syrofen.FlowMaster.Application.RatingTables;
 using Syrofen.FlowMaster.Domain;
-using Syrofen.FlowMaster.Domain.Wsp;
-using Syrofen.FlowMaster.Domain.GradualFlow;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.FlowMaster.Domain.Inlets;
-using Syrofen.FlowMaster.DomainInterface;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
-using Syrofen.FlowMaster.Forms.Commands;
-using Syrofen.FlowMaster.Forms.WatermarkControls;
 using Syrofen.FlowMaster.Images;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Forms.Drawing;
@@ -367,7 +350,7 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// The Messages tab icon shows whether the last calculation left any messages. Only an
 			// exactly empty string counts as no messages.
-			if( FormModel.ElementEditorModel.CurrentElement.CalculationMessages == String.Empty )
+			if( ((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == String.Empty )
 				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.ToolbarMenuImagesEnum.eMessagesNoImgIndex;
 			else
 				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.ToolbarMenuImagesEnum.eMessagesImgIndex;

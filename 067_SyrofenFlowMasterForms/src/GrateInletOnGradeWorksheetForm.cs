@@ -14,7 +14,6 @@ namespace Syrofen.FlowMaster.Forms
 	using Syrofen.FlowMaster.Forms.Components;
 	using Syrofen.FlowMaster.Application;
 	using Syrofen.FlowMaster.Adapting;
-	using Syrofen.FlowMaster.Domain.TrappingElements;
 	using Syrofen.FlowMaster.Images;
 	using Syrofen.Framework.Windows.Forms;
 	using Syrofen.Framework.Windows.Forms.Components;

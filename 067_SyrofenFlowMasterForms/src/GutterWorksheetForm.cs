@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 
 using Syrofen.Framework.Application;
 
@@ -20,6 +19,7 @@ using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 
 
+using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Application.Channels;
 
 using Syrofen.FlowMaster.Domain;

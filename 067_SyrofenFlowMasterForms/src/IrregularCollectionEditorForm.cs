@@ -527,7 +527,7 @@ namespace Syrofen.FlowMaster.Forms
 			IrregularSegmentsCollectionEditorModel aemIsSegmentsColl
 				= (IrregularSegmentsCollectionEditorModel)collectionFieldDefinitionControlSegments.FlexGridControl.TableModel;
 
-			StationFormatter formatter = (StationFormatter)aemIsColl.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)];
+			StationFormatter formatter = (StationFormatter)aemIsColl.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)];
 
 			// Builds the label format for the bottom axis from the station formatter's decimal
 			// places. For example, with 2 places the format becomes "0+##". This replaces the
@@ -663,7 +663,7 @@ namespace Syrofen.FlowMaster.Forms
 			IrregularSectionsCollectionEditorModel aemIsColl
 				= (IrregularSectionsCollectionEditorModel)collectionFieldDefinitionControlSections.FlexGridControl.TableModel;
 
-			StationFormatter formatter = (StationFormatter)aemIsColl.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)];
+			StationFormatter formatter = (StationFormatter)aemIsColl.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)];
 
             UnitizedDomainFieldDefinition dfStationColl = (UnitizedDomainFieldDefinition)((IrregularSectionsCollectionEditorModel)collectionFieldDefinitionControlSections.FlexGridControl.TableModel).FieldDefinitionNamed("Station");
             UnitizedDomainFieldDefinition dfElevationColl = (UnitizedDomainFieldDefinition)((IrregularSectionsCollectionEditorModel)collectionFieldDefinitionControlSections.FlexGridControl.TableModel).FieldDefinitionNamed("Elevation");

@@ -14,7 +14,6 @@ using Syrofen.FlowMaster.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Manager;
-using Syrofen.Support.Channels;
 using Syrofen.Support.Units;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.Support.Support;
@@ -115,13 +114,13 @@ namespace Syrofen.FlowMaster.Forms
 
 			//segment label
 			if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Rigid || aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Flexible)
-				flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2].Label = TextManager.Current["fmRoughnessHeight"];
+				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmRoughnessHeight"];
 			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Kutter)
-				flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2].Label = TextManager.Current["fmKuttersNCoefficient"];
+				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmKuttersNCoefficient"];
 			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Chezy)
-				flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2].Label = TextManager.Current["fmCCoefficient"];
+				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmCCoefficient"];
 			else
-				flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2].Label = TextManager.Current["fmRoughnessCoefficient"];
+				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmRoughnessCoefficient"];
 
 			this.Text = TextManager.Current["fmIrregularSectionEditor"] + " : " + m_worksheetElementEditorModel.CurrentElement.Label;
 
@@ -164,7 +163,7 @@ namespace Syrofen.FlowMaster.Forms
 						//row:j, col:2, 2 -> RoughnessItem
 						statusBarAdvPanelIrregularEditor.Text = TextManager.Current["fmRoughnessMustBeGreaterThanZero"];
 						statusBarAdvPanelIrregularEditor.Alignment = ToolStripItemAlignment.Left;
-						statusBarAdvPanelIrregularEditor.Image = GraphicResourceManager.Current["error"].ToBitmap();
+						statusBarAdvPanelIrregularEditor.Image = ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 
 						// Without this, the OK button's DialogResult would close the dialog even
 						// though the check failed.
@@ -183,7 +182,7 @@ namespace Syrofen.FlowMaster.Forms
 					{
 						statusBarAdvPanelIrregularEditor.Text = TextManager.Current["fmRoughnessHeightMustBeGreaterThanZero"];
 						statusBarAdvPanelIrregularEditor.Alignment = ToolStripItemAlignment.Left;
-						statusBarAdvPanelIrregularEditor.Image = GraphicResourceManager.Current["error"].ToBitmap();
+						statusBarAdvPanelIrregularEditor.Image = ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 
 						DialogResult = DialogResult.None;
 
@@ -669,7 +668,7 @@ namespace Syrofen.FlowMaster.Forms
 			catch(Exception ex)
 			{
 				statusBarAdvPanelIrregularEditor.Text = ex.Message;
-				statusBarAdvPanelIrregularEditor.Image =  GraphicResourceManager.Current["error"].ToBitmap();
+				statusBarAdvPanelIrregularEditor.Image =  ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 			}
 		}
 
@@ -734,7 +733,7 @@ namespace Syrofen.FlowMaster.Forms
 			barItemAddSegment.ImageIndex = 29;
 			barItemDeleteSegment.ImageIndex = 30;
 
-			Icon = GraphicResourceManager.Current["edit"];
+			Icon = (Icon)GraphicResourceManager.Current["edit"];
 		}
 
 		private void HandleElementsChanged(object sender, DomainElementsChangedEventArgs e)
@@ -752,7 +751,7 @@ namespace Syrofen.FlowMaster.Forms
 			// Any edit clears the previous error in the status bar, so a stale message does not
 			// outlive the change that caused it.
 			statusBarAdvPanelIrregularEditor.Text = "";
-			statusBarAdvPanelIrregularEditor.Image =  GraphicResourceManager.Current["blankicon"].ToBitmap();
+			statusBarAdvPanelIrregularEditor.Image =  ((Icon)GraphicResourceManager.Current["blankicon"]).ToBitmap();
 
 			DrawGraph();
 
@@ -762,7 +761,7 @@ namespace Syrofen.FlowMaster.Forms
 		private void flexGridControlSegmentDefinitions_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 		{
 			statusBarAdvPanelIrregularEditor.Text = "";
-			statusBarAdvPanelIrregularEditor.Image =  GraphicResourceManager.Current["blankicon"].ToBitmap();
+			statusBarAdvPanelIrregularEditor.Image =  ((Icon)GraphicResourceManager.Current["blankicon"]).ToBitmap();
 
 			switch(e.ItemChangeType)
 			{
@@ -775,7 +774,7 @@ namespace Syrofen.FlowMaster.Forms
 						if(((IrregularSegmentDefinitionElement)(arrSegmentDefinitionsForEdit[j])).StartingStation >= ((IrregularSegmentDefinitionElement)(arrSegmentDefinitionsForEdit[j])).EndingStation)
 						{
 							statusBarAdvPanelIrregularEditor.Text = TextManager.Current["fmEndStationMustBeGreaterThanStartStation"];
-							statusBarAdvPanelIrregularEditor.Image =  GraphicResourceManager.Current["error"].ToBitmap();
+							statusBarAdvPanelIrregularEditor.Image =  ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 							break;
 						}
 					}
@@ -803,7 +802,7 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// The bottom-axis format is built from the stationing formatter's decimal places. For
 			// example, 2 places gives "0+##".
-			StationFormatter format = ((StationFormatter)m_SectionDefinitionTableModel.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Stationing)]);
+			StationFormatter format = ((StationFormatter)m_SectionDefinitionTableModel.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)]);
 			string strFormat = "0+";
 			for (int i = 0; i < format.Places; i++)
 				strFormat += "#";
@@ -935,7 +934,7 @@ namespace Syrofen.FlowMaster.Forms
 			catch(Exception ex)
 			{
 				statusBarAdvPanelIrregularEditor.Text = ex.Message;
-				statusBarAdvPanelIrregularEditor.Image = GraphicResourceManager.Current["error"].ToBitmap();
+				statusBarAdvPanelIrregularEditor.Image = ((Icon)GraphicResourceManager.Current["error"]).ToBitmap();
 
 				// Setting DialogResult to None here cancels the OK button's DialogResult, so the
 				// form stays open with the error shown.
@@ -1113,7 +1112,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			if (e.Button == MouseButtons.Right)
 			{
-				Point ContextPoint = new Point(e.X, e.Y);
+				System.Drawing.Point ContextPoint = new System.Drawing.Point(e.X, e.Y);
 
 				//Find out which control is clicked
 				if(flexGridControlSegmentDefinitions.Grid.Focused)

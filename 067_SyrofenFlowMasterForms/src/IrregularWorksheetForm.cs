@@ -16,17 +16,13 @@ using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Forms.Components;
-using Syrofen.FlowMaster.Forms.Drawing.ChartForms;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.FlowMaster.Images;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.UI;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.ExtensionMethods;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.EventHandlers;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Hydraulics;
@@ -319,17 +315,17 @@ namespace Syrofen.FlowMaster.Forms
                     || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.Velocity )
                     || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.VelocityHead )
                 {
-                    columnInformationList.Add( (int)ColumnLabel.VelocityColumn );
+                    columnInformationList.Add( (int)WorksheetSolveFor.Velocity );
                 }
                 else
                 {
                     columnInformationList.Add( (int)( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor );
                 }
 
-                columnInformationList.Add( (int)ColumnLabel.FlowAreaColumn );
-                columnInformationList.Add( (int)ColumnLabel.CriticalDepthColumn );
-                columnInformationList.Add( (int)ColumnLabel.CriticalSlopeColumn );
-                columnInformationList.Add( (int)ColumnLabel.ActualDepthColumn );
+                columnInformationList.Add( (int)WorksheetSolveFor.FlowArea );
+                columnInformationList.Add( (int)WorksheetSolveFor.CriticalDepth );
+                columnInformationList.Add( (int)WorksheetSolveFor.CriticalSlope );
+                columnInformationList.Add( (int)WorksheetSolveFor.NormalDepth );
 
                 // Despite its name this list holds the same element values in the same order as
                 // the rating table's column list.

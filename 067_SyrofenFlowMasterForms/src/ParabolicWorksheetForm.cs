@@ -625,7 +625,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			// Leaving for any tab except Messages re-solves, so the values shown on the Uniform
 			// Flow and GVF tabs are always current. The solve result is not used here.
-			if ( tabControlExtWorksheet.SelectedIndex != ((int)(EditorTab.Messages)) ) this.HandleSolveWorksheet();
+			if ( tabControlExtWorksheet.SelectedIndex != tabControlExtWorksheet.TabPages.IndexOf(tabPageExtMessages) ) this.HandleSolveWorksheet();
 		}
 
 		#endregion

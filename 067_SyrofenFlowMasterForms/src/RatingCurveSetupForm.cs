@@ -9,7 +9,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Hydraulics;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
@@ -137,7 +136,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			// Pending messages are processed before the wait cursor is set, so the form paints
 			// before the binding work starts.
-			Application.DoEvents();
+			System.Windows.Forms.Application.DoEvents();
 			Cursor.Current = Cursors.WaitCursor;
 
 			fdcPlot.FieldDefinition = CurveSetupEditorModel.FieldDefinitionNamed("FieldPlotID");

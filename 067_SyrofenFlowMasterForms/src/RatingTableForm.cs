@@ -10,27 +10,16 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Activities;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.MonitoredBroadcasting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Grid.Domain;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Activities;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
-using Syrofen.Framework.Windows.Forms.Grid.Domain.ListViewEditorModels;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Application;
-using Syrofen.FlowMaster.UserInterface.Commands;
-using Syrofen.FlowMaster.UserInterface.Activities;
-using Syrofen.FlowMaster.UserInterface.Editors;
-using Syrofen.FlowMaster.UserInterface.Editors.Units;
 using Syrofen.FlowMaster.Adapting;
-using Syrofen.FlowMaster.Adapting.Domain;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Images;
 
@@ -99,6 +88,24 @@ namespace Syrofen.FlowMaster.Forms
 		#endregion
 
         #region IFlowMasterForm Members
+        /// <summary>
+        /// The same report as the print preview, sent to the printer.
+        /// </summary>
+        public void Print()
+        {
+            m_printing = true;
+            try
+            {
+                PrintPreview();
+            }
+            finally
+            {
+                m_printing = false;
+            }
+        }
+
+        private bool m_printing;
+
         public void PrintPreview()
         {
             GenericReportSetupForm grsForm = new GenericReportSetupForm(
@@ -134,7 +141,7 @@ namespace Syrofen.FlowMaster.Forms
 
                         // The report is opened only when RunReport succeeds.
                         if (reportModel.RunReport())
-                            reportModel.OpenReport();
+                            if (m_printing) reportModel.PrintReport(); else reportModel.OpenReport();
                     }
                 }
             }

@@ -4,14 +4,11 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Constants;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.FlowMaster.Domain;
 
-using Syrofen.Framework.Presentation;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.FlowMaster;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.Reporting;
 using Syrofen.FlowMaster.Adapting.Orifices;
@@ -20,14 +17,11 @@ using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Application.Orifices;
-using Syrofen.FlowMaster.Computations.RatingElements;
 using Syrofen.FlowMaster.Domain.RatingElements;
 using Syrofen.FlowMaster.Forms.Components;
 using Syrofen.FlowMaster.Forms.Drawing;
-using Syrofen.FlowMaster.Forms.Reporting;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Support.Environment;
 
 namespace Syrofen.FlowMaster.Forms
 {

@@ -22,6 +22,8 @@ using Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements;
 using Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements;
 using Syrofen.FlowMaster.Adapting.Reporting;
 
+using Syrofen.FlowMaster.Images;
+
 namespace Syrofen.FlowMaster.Forms
 {
 	public partial class SlotInletInSagWorksheetForm : WorksheetForm
@@ -148,7 +150,7 @@ namespace Syrofen.FlowMaster.Forms
 				// The order matters: first the solve-for value as an int, then the element type as
 				// an int. Both are stored as boxed ints in an ArrayList, not as enums.
 				calculationFields.Add((int)((SlotInletInSagWorksheetElement)SlotInletInSagElementEditorModel.CurrentElement).WorksheetSolveFor);
-				calculationFields.Add((int)ElementType.InletSlotInletInSag);
+				calculationFields.Add((int)WorksheetSolveFor.Depth);
 				ArrayList intermediateFields = new ArrayList();
 
 				// This is the same field list as the rating table but without Depth.
@@ -307,9 +309,9 @@ namespace Syrofen.FlowMaster.Forms
 			// messages icon. The icon is refreshed after every solve, whether or not the base
 			// solve succeeded.
 			if (((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == "")
-				tabPageExtMessages.ImageIndex = (int)IconsToolbarMenu.ClearMessages;
+				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
 			else
-				tabPageExtMessages.ImageIndex = (int)IconsToolbarMenu.Messages;
+				tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
 			return returnValue;
 		}
 		#endregion
@@ -344,7 +346,7 @@ namespace Syrofen.FlowMaster.Forms
 			Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["worksheetinlet"];
 			tabControlExtWorksheet.ImageList = Images.ToolbarMenuImages.Images;
 			// The messages icon starts as clear until the first solve reports messages.
-			tabPageExtMessages.ImageIndex = (int)IconsToolbarMenu.ClearMessages;
+			tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
 		}
 		//--------------------------------------------------------------------------
 		private void tabControlExtWorksheet_SelectedIndexChanged(object sender, EventArgs e)

@@ -1,3 +1,5 @@
+using Syrofen.FlowMaster.Images;
+
 namespace Syrofen.FlowMaster.Forms
 {
    #region Using Directives
@@ -17,7 +19,6 @@ namespace Syrofen.FlowMaster.Forms
    using Syrofen.Framework.Application;
    using Syrofen.Framework.Windows.Forms;
    using Syrofen.Framework.Windows.Forms.Components;
-   using Syrofen.Framework.Windows.Forms.Divil.Editor;
    using Syrofen.Framework.Windows.Forms.XtraReports;
    using Syrofen.Framework.Windows.Forms.Grid;
    using Syrofen.FlowMaster.Adapting;
@@ -441,9 +442,9 @@ namespace Syrofen.FlowMaster.Forms
          bool bHandleSolveWorksheet = base.HandleSolveWorksheet();
 
          if (((FlowMasterFormModel)FormModel).ElementEditorModel.CurrentElement.CalculationMessages == string.Empty)
-            tabPageExtMessages.ImageIndex = (int)ToolbarMenuIcons.Information;
+            tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
          else
-            tabPageExtMessages.ImageIndex = (int)ToolbarMenuIcons.InformationHot;
+            tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTab;
 
          return bHandleSolveWorksheet;
       }
@@ -482,13 +483,13 @@ namespace Syrofen.FlowMaster.Forms
       {
          // The icon is looked up by resource key. A missing key or a resource that is not an Icon
          // would throw or leave the form without an icon.
-         this.Icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["worksheetinlet"];
+         this.Icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["worksheetinlet"];
 
          //Tab Controls:
          tabControlExtWorksheet.ImageList = Syrofen.FlowMaster.Images.ToolbarMenuImages.Images;
          // The Messages tab starts with the plain icon. HandleSolveWorksheet switches it after
          // each solve.
-         tabPageExtMessages.ImageIndex = (int)ToolbarMenuIcons.Information;
+         tabPageExtMessages.ImageIndex = (int)ToolbarMenuImages.MessagesTabEmpty;
       }
 
       private void tabPageExtCalculations_Click(object sender, System.EventArgs e)

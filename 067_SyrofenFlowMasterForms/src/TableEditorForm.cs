@@ -11,7 +11,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -21,6 +20,7 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using FlexTableFormModel = Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel;
 
 
 namespace Syrofen.FlowMaster.Forms
@@ -389,7 +389,7 @@ namespace Syrofen.FlowMaster.Forms
                     {
                         // In cell selection mode only the selected cells are copied; any other
                         // mode passes true to the copy call.
-                        flexGridControl.CopyToClipboard(flexGridControl.GridSelectionMode == Syrofen.Framework.Windows.Forms.Grid.Data.DataGridSelectionMode.Cell ? false : true);
+                        flexGridControl.CopyToClipboard(flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell ? false : true);
                     }
                     break;
                 case "Report":

@@ -5,13 +5,10 @@ using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.DataInput;
-using Syrofen.Framework.Windows.Forms.DomainControls;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.XtraReports;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.Support.User;
 
 namespace Syrofen.FlowMaster.Forms

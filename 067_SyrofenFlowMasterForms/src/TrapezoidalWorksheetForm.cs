@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Licensing;
 using Syrofen.Support.Support;
 
 using Syrofen.FlowMaster.Adapting.Channels;

@@ -6,14 +6,12 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.General;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.FlowMaster.Application;
 using Syrofen.FlowMaster.Application.Channels;
-using Syrofen.FlowMaster.Application.Reporting;
 using Syrofen.FlowMaster.Adapting.Channels;
 using Syrofen.FlowMaster.Adapting.RatingElements;
 using Syrofen.FlowMaster.Adapting.Reporting;

@@ -8,8 +8,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Divil;
-using Syrofen.Framework.Windows.Forms.Grid.Divil;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports;
@@ -253,7 +251,7 @@ namespace Syrofen.FlowMaster.Forms {
 		protected bool IsRegistrationValid() {
 			// Licence checks are skipped while unit tests run.
 			if( TestUnitPermission.IsTestUnitRunning() ) return true;
-			if( !TestUnitPermission.IsTestUnitRunning() && ((FlowMasterApplicationModel)ElementEditorModel.ApplicationModel).LicensedFeatureSet.IsAnalysisEnabled( this ) ) {
+			if( !TestUnitPermission.IsTestUnitRunning() && ((FlowMasterApplicationModel)ElementEditorModel.ApplicationModel).LicensedFeatureSet.IsAnalysisEnabled( this, 0, null, 0 ) ) {
 				return true;
 			} else {
 				statusBarAdvPanelWorksheet.Image = ((System.Drawing.Icon)GraphicResourceManager.Current["error"]).ToBitmap();
@@ -422,7 +420,7 @@ namespace Syrofen.FlowMaster.Forms {
 			this.ResumeLayout(false);
 			this.PerformLayout();
 		}
-		protected string NewLine{get{return NEWLINE;}}
+		protected static string NewLine{get{return NEWLINE;}}
 		#region properties for Other Companies
 		/// <summary>
 		/// Selects which feature check HandleSolveWorksheet applies when IsOtherCompany is true.

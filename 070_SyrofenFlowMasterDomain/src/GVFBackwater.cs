@@ -13,5 +13,8 @@ namespace Syrofen.FlowMaster.Domain
         /// Calculations occur in the downstream direction.
         /// </summary>
         Frontwater,
+
+        // Other names the profile drawings (067) use: a backwater profile starts downstream.
+        Downstream = Backwater, Upstream = Frontwater
     }
 }

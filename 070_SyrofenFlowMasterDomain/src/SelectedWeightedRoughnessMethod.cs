@@ -16,6 +16,10 @@ namespace Syrofen.FlowMaster.Domain
 		/// <summary/>
 		Lotters,
 		/// <summary/>
-		ImprovedLotters
+		ImprovedLotters,
+
+		// Other names the worksheet forms (067) use for the members above.
+		PavlovskiiMethodImplicit = Pavlovskii, HortonsMethodExplicit = Hortons, ColebatchMethod = Colebatch,
+		CoxMethod = Cox, LottersMethod = Lotters, ImprovedLottersMethod = ImprovedLotters
 	}
 }

@@ -84,7 +84,8 @@ namespace Syrofen.Domain
         CheckSuccessfulCloseFlag = 9,
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
-        Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13
+        Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
+        ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate // the hydraulic calculator (067)
 	}
 
 	/// <summary>
@@ -99,6 +100,8 @@ namespace Syrofen.Domain
         // A local data source, which no storage engine above stands for.
         Local = 100,
         // Other names the mapping part (173) uses.
-        SQLite = Sqlite
+        SQLite = Sqlite,
+        // Other names the hydraulic calculator (067) uses.
+        SqlCe = SQLCompactLocalMDB, GenericJetEngine = Jet4pt0
 	}
 }

@@ -1,22 +1,10 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Syrofen.Domain.NetworkSolvers;
-using Syrofen.Domain.SchematicLayout;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.LibraryObjects.LoPro;
-using Syrofen.Domain.MathematicalModeling;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Results;
-using Syrofen.Domain.Summary;
-using Syrofen.Framework.Windows.Forms.Graphing;
-using Syrofen.Framework.Support.Application;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.FlowMaster.Forms.Components.Views;
 using Syrofen.FlowMaster.Domain;
-using Syrofen.FlowMaster.Domain.LibraryObjects;
-using Syrofen.FlowMaster.Domain.LibraryObjects.Loss;
-using Syrofen.FlowMaster.Domain.ModelingObjects;
 
 namespace Syrofen.FlowMaster.Forms.Components
 {

@@ -21,7 +21,6 @@ using Syrofen.FlowMaster.Application.Inlets;
 using Syrofen.FlowMaster.Application.Orifices;
 using Syrofen.FlowMaster.Application.Pipes;
 using Syrofen.FlowMaster.Application.Weirs;
-using Syrofen.FlowMaster.Forms.Components.WorksheetEditor;
 using Syrofen.FlowMaster.Images;
 using Syrofen.FlowMaster.Support;
 using Syrofen.FlowMaster.Domain;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 using Syrofen.FlowMaster.Adapting.Weirs;
 using Syrofen.FlowMaster.Domain;
@@ -57,9 +58,9 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       public override string GenerateProjectDescription( )
       {
-         string projectDescription = Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CipollettiWeirWorksheetElement.Label;
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Support.Support.TextManager.Current[ "fmCipollettiWeir" ];
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmSolveFor" ] + ":\t" + Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CipollettiWeirWorksheetElement.WorksheetSolveFor ) ];
+         string projectDescription = Syrofen.Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CipollettiWeirWorksheetElement.Label;
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Syrofen.Support.Support.TextManager.Current[ "fmCipollettiWeir" ];
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmSolveFor" ] + ":\t" + Syrofen.Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CipollettiWeirWorksheetElement.WorksheetSolveFor ) ];
 
          return projectDescription;
       }

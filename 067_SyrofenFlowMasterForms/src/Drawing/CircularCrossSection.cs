@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 using Syrofen.FlowMaster.Adapting.Pipes;
 using Syrofen.FlowMaster.Domain;
@@ -53,10 +54,10 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       public override string GenerateProjectDescription( )
       {
-         string projectDescription = Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CircularWorksheetElement.Label;
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Support.Support.TextManager.Current[ "fmCircularPipe" ];
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmFrictionMethod" ] + ":\t" + Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CircularWorksheetElement.SelectedFrictionMethod ) ];
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmSolveFor" ] + ":      \t" + Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CircularWorksheetElement.WorksheetSolveFor ) ];
+         string projectDescription = Syrofen.Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CircularWorksheetElement.Label;
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Syrofen.Support.Support.TextManager.Current[ "fmCircularPipe" ];
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmFrictionMethod" ] + ":\t" + Syrofen.Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CircularWorksheetElement.SelectedFrictionMethod ) ];
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmSolveFor" ] + ":      \t" + Syrofen.Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CircularWorksheetElement.WorksheetSolveFor ) ];
 
          return projectDescription;
       }

@@ -1,6 +1,7 @@
 using System;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 using Syrofen.FlowMaster.Adapting.Pipes;
 using Syrofen.FlowMaster.Domain;

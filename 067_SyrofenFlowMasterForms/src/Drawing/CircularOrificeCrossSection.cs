@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 using Syrofen.FlowMaster.Adapting.Orifices;
 using Syrofen.FlowMaster.Domain;

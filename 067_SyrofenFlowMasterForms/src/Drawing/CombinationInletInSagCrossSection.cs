@@ -3,6 +3,7 @@ using System.Drawing;
 
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.Inlets;
@@ -60,9 +61,9 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
       public override string GenerateProjectDescription( )
       {
-         string projectDescription = Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CombinationInletInSagWorksheetElement.Label;
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Support.Support.TextManager.Current[ "fmCombinationInletInSag" ];
-         projectDescription += "\n" + Support.Support.TextManager.Current[ "fmSolveFor" ] + ":      \t" + Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CombinationInletInSagWorksheetElement.WorksheetSolveFor ) ];
+         string projectDescription = Syrofen.Support.Support.TextManager.Current[ "fmWorksheet" ] + ":\t" + CombinationInletInSagWorksheetElement.Label;
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmFlowElement" ] + ":\t" + Syrofen.Support.Support.TextManager.Current[ "fmCombinationInletInSag" ];
+         projectDescription += "\n" + Syrofen.Support.Support.TextManager.Current[ "fmSolveFor" ] + ":      \t" + Syrofen.Support.Support.TextManager.Current[ EnumStringReference.Instance.GetReference( CombinationInletInSagWorksheetElement.WorksheetSolveFor ) ];
 
          return projectDescription;
       }

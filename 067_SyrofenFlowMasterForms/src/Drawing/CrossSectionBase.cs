@@ -5,13 +5,11 @@ using Steema.TeeChart;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Hydraulics.Domain;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.Inlets;
-using Syrofen.FlowMaster.Domain.Locations;
 using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.Inlets;
-using Syrofen.FlowMaster.Adapting.Locations;
 
 namespace Syrofen.FlowMaster.Forms.Drawing
 {

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Domain.Inlets;

@@ -9,6 +9,7 @@ using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Domain.Inlets;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 #endregion
 
 namespace Syrofen.FlowMaster.Forms.Drawing

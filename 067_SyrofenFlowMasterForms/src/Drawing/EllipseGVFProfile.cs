@@ -8,6 +8,7 @@ using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting.Pipes;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 #endregion
 

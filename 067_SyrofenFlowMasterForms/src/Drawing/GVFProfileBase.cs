@@ -5,11 +5,10 @@ using System.Drawing;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Licensing;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting;
-using Syrofen.FlowMaster.Adapting.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 
 namespace Syrofen.FlowMaster.Forms.Drawing
 {
@@ -52,7 +51,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         protected TextLabel m_LabelNormalDepthConjugate = new TextLabel();
 
         private string m_Name;
-        private DomainElementEditorModelBase m_ElementEditorModel = null;
+        private FlowMasterElementEditorModel m_ElementEditorModel = null;
         
         protected int m_TopMargin = 20;
         protected int m_BottomMargin = 150;
@@ -73,7 +72,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
         public GVFProfileBase( DomainElementEditorModelBase aElementEditorModel )
         {
-            m_ElementEditorModel = aElementEditorModel;
+            m_ElementEditorModel = (FlowMasterElementEditorModel)aElementEditorModel;
             m_Name = TextManager.Current[ "fmGVFProfileFor" ] + ( ( FlowMasterElementEditorModel )( aElementEditorModel ) ).CurrentElement.Label;
         }
 

@@ -4,6 +4,7 @@ using Syrofen.FlowMaster.Adapting;
 using Syrofen.FlowMaster.Adapting.Weirs;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Forms.Drawing

@@ -5,6 +5,7 @@ using Syrofen.FlowMaster.Adapting.Inlets;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Domain.Inlets;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 
 namespace Syrofen.FlowMaster.Forms.Drawing

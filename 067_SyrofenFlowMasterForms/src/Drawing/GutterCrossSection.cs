@@ -6,14 +6,12 @@ using System.Resources;
 using Syrofen.Support.Support;
 using Syrofen.Framework;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Charting;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Licensing;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Adapting;
-using Syrofen.FlowMaster.Adapting.Hydraulics;
 using Syrofen.FlowMaster.Adapting.Channels;
 
 namespace Syrofen.FlowMaster.Forms.Drawing

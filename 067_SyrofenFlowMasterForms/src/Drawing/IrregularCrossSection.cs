@@ -10,6 +10,7 @@ using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Support.Units;
 using Steema.TeeChart.Styles;
 using Steema.TeeChart;
@@ -67,10 +68,10 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         {
             // Tabs line up the values in columns; the label widths differ, so the tab counts
             // differ.
-            string desc = Support.TextManager.Current["fmWorksheet"] + ":\t\t\t\t" + IrregularWorksheetElement.Label;
-            desc += "\n" + Support.TextManager.Current["fmFlowElement"] + ":   \t" + Support.TextManager.Current["fmIrregularSection"];
-            desc += "\n" + Support.TextManager.Current["fmFrictionMethod"] + ":\t" + Support.TextManager.Current[EnumStringReference.Instance.GetReference(IrregularWorksheetElement.SelectedFrictionMethod)];
-            desc += "\n" + Support.TextManager.Current["fmSolveFor"] + ":      \t" + Support.TextManager.Current[EnumStringReference.Instance.GetReference(IrregularWorksheetElement.WorksheetSolveFor)];
+            string desc = Syrofen.Support.Support.TextManager.Current["fmWorksheet"] + ":\t\t\t\t" + IrregularWorksheetElement.Label;
+            desc += "\n" + Syrofen.Support.Support.TextManager.Current["fmFlowElement"] + ":   \t" + Syrofen.Support.Support.TextManager.Current["fmIrregularSection"];
+            desc += "\n" + Syrofen.Support.Support.TextManager.Current["fmFrictionMethod"] + ":\t" + Syrofen.Support.Support.TextManager.Current[EnumStringReference.Instance.GetReference(IrregularWorksheetElement.SelectedFrictionMethod)];
+            desc += "\n" + Syrofen.Support.Support.TextManager.Current["fmSolveFor"] + ":      \t" + Syrofen.Support.Support.TextManager.Current[EnumStringReference.Instance.GetReference(IrregularWorksheetElement.WorksheetSolveFor)];
             return desc;
            
         }
@@ -117,7 +118,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 IrregularChannelEditorSectionDefinitionModel editorDefinitionElement = IrregularElementEditorModel.IrregularEditorSectionDefinitionModel ;
                 IrregularChannelEditorSegmentDefinitionModel editorSegmentDefinition = IrregularElementEditorModel.IrregularEditorSegmentDefinitionModel;
 
-                StationFormatter stationFormatter = (StationFormatter)editorDefinitionElement.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)];
+                StationFormatter stationFormatter = (StationFormatter)editorDefinitionElement.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)];
 
                 // The station axis format becomes "0+" followed by one "#" per formatter place;
                 // with 2 places this is "0+##".
@@ -419,7 +420,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 
             SortStations(astations, aelevations);
             double elevation = Convert.ToDouble(((UnitizedDomainFieldDefinition)IrregularElementEditorModel.FieldDefinitionNamed("Elevation")).GetValueAt(IrregularElementEditorModel.Position));
-            StationFormatter stationFormatter = (StationFormatter)IrregularElementEditorModel.IrregularEditorSectionDefinitionModel.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Station)];
+            StationFormatter stationFormatter = (StationFormatter)IrregularElementEditorModel.IrregularEditorSectionDefinitionModel.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StationFormatter)];
             Unit drawingUnit = Unit.Feet;
             int nPoints = astations.Count;
 

@@ -3,6 +3,7 @@ using System.Drawing;
 
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Channels;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Support.Support;

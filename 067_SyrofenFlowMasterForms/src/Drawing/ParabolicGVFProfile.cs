@@ -1,14 +1,13 @@
 using System;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Channels;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Hydraulics.GraduallyVariedFlowElements;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.ExtensionMethods;
-using Syrofen.Support.ExtensionMethods.Strings;
 
 namespace Syrofen.FlowMaster.Forms.Drawing
 {

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Pipes;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.ExtensionMethods.Strings;
 
 namespace Syrofen.FlowMaster.Forms.Drawing
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Channels;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.Support.Support;

@@ -2,12 +2,11 @@ using System;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.FlowMaster.Adapting.Channels;
 using Syrofen.FlowMaster.Domain;
 using Syrofen.FlowMaster.Forms.Drawing;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Layout;
-using Syrofen.Framework.Plot;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 

@@ -3,9 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Layout;
-using Syrofen.Framework.Plot;
 using Syrofen.FlowMaster.Adapting.Weirs;
 using Syrofen.FlowMaster.Domain;
 

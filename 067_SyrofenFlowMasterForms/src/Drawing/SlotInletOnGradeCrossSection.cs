@@ -36,7 +36,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		private Ruler m_RulerGutterWidth = new Ruler();
 		private Scale m_Scale = new Scale();
 
-		public SlotInletOnGradeCrossSection(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+		public SlotInletOnGradeCrossSection(Framework.Application.DomainElementEditorModelBase aElementEditorModel)
 			: base(aElementEditorModel) {
 			InitializeValues();
 		}

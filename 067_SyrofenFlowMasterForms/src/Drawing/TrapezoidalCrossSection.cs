@@ -31,7 +31,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		private Ruler m_RulerDepth = new Ruler();
 		private Scale m_Scale = new Scale();
 
-		public TrapezoidalCrossSection(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+		public TrapezoidalCrossSection(Framework.Application.DomainElementEditorModelBase aElementEditorModel)
 			: base(aElementEditorModel) {
 			InitializeValues();
 		}

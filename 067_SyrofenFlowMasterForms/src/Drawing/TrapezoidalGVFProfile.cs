@@ -7,7 +7,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 	//					Trapezoidal Gradually Varied Flow Profiles. 
 	public class TrapezoidalGVFProfile : GVFProfileBase {
 		
-		public TrapezoidalGVFProfile(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+		public TrapezoidalGVFProfile(Framework.Application.DomainElementEditorModelBase aElementEditorModel)
 			: base(aElementEditorModel) {
 			InitializeValues();
 		}

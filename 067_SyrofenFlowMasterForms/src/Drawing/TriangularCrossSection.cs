@@ -34,7 +34,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 		private Scale m_Scale = new Scale();
 		
 		#endregion
-		public TriangularCrossSection(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+		public TriangularCrossSection(Framework.Application.DomainElementEditorModelBase aElementEditorModel)
 			: base(aElementEditorModel) {
 			InitializeValues();
 		}

@@ -12,7 +12,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing {
 	/// </summary>
 	public class TriangularGVFProfile : GVFProfileBase {
 		
-		public TriangularGVFProfile(Framework.Adapting.DomainElementEditorModelBase aElementEditorModel)
+		public TriangularGVFProfile(Framework.Application.DomainElementEditorModelBase aElementEditorModel)
 			: base(aElementEditorModel) {
 			InitializeValues();
 		}

@@ -22,7 +22,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
 	{		
 		#region VNotchWeirCrossSection
 		
-		public VNotchWeirCrossSection( Syrofen.Framework.Adapting.DomainElementEditorModelBase aElementEditorModel ) : base( aElementEditorModel )
+		public VNotchWeirCrossSection( Syrofen.Framework.Application.DomainElementEditorModelBase aElementEditorModel ) : base( aElementEditorModel )
 		{
             InitializeValues();
 		}	

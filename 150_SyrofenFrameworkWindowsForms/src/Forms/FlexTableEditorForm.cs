@@ -90,6 +90,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             set { m_picker.SupportsQuickAttributeSelection = value; }
         }
 
+        public void ShowTableType(bool show) { m_picker.ShowTableType(show); }
+
         protected override void InitializeVisually()
         {
             base.InitializeVisually();

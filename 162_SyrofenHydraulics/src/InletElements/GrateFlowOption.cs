@@ -16,6 +16,9 @@ namespace Syrofen.Hydraulics.InletElements
 		///<summary>
 		///No side flow included in grate section calculations.
 		///</summary>
-        ExcludeSide = 2
+        ExcludeSide = 2,
+
+        // Other names the combination inlet options form (067) uses.
+        ExcludeFrontSide = ExcludeFront, ExcludeRightSide = ExcludeSide
     }
 }

@@ -1,0 +1,27 @@
+using System.Collections;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.FlowMaster.Domain.RatingElements;
+using Syrofen.FlowMaster.Domain.RatingElements.Channels;
+
+namespace Syrofen.FlowMaster.Adapting.RatingElements.RatingCurveElements
+{
+	/// <summary>
+	/// Rating curve of a Gutter worksheet.
+	/// </summary>
+	public class GutterRatingCurveElementEditorModel : RatingCurveElementEditorModelBase
+	{
+		public GutterRatingCurveElementEditorModel(FlowMasterElementEditorModel worksheetElementEditorModel, ArrayList plotFieldIDs, ArrayList selectableFieldIDs, string name, int elementTypeID,
+			RatingCurveElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undoManager,
+			WorksheetSolveFor solveFor, SelectedFrictionMethod frictionMethod)
+			: base(worksheetElementEditorModel, plotFieldIDs, selectableFieldIDs, name, elementTypeID, manager, npm, channel, undoManager, solveFor, frictionMethod)
+		{
+		}
+
+		protected override RatingElementBase NewRatingElement()
+		{
+			return new GutterRatingElement();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Collections;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.FlowMaster.Domain.RatingElements.RatingTableElements;
+
+namespace Syrofen.FlowMaster.Adapting.RatingElements.RatingTableElements
+{
+	/// <summary>
+	/// Rating table of a CipollettiWeir worksheet.
+	/// </summary>
+	public class CipollettiWeirRatingTableElementEditorModel : RatingTableElementEditorModelBase
+	{
+		public CipollettiWeirRatingTableElementEditorModel(ArrayList selectableFieldIDs, string name, int elementTypeID, WorksheetSolveFor solveFor, FlowMasterElementEditorModel worksheetElementEditorModel)
+			: base(selectableFieldIDs, name, elementTypeID, solveFor, worksheetElementEditorModel, new CipollettiWeirRatingTableElementManager())
+		{
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+using Syrofen.Domain;
+using Syrofen.FlowMaster.Adapting;
+using Syrofen.FlowMaster.Application;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.FlowMaster.Domain.RatingElements;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+
+namespace Syrofen.FlowMaster.Adapting.Weirs
+{
+	/// <summary>
+	/// Editor model of the weir worksheets of type CipollettiWeir.
+	/// </summary>
+	public class CipollettiWeirElementEditorModel : FlowMasterElementEditorModel
+	{
+		private RatingCurveElementManager m_ratingCurveElementManager;
+
+		public CipollettiWeirElementEditorModel(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm,
+			DomainElementEventChannel channel, UndoManager undoManager, FlowMasterProject project, IApplicationModel applicationModel)
+			: base(name, elementTypeID, manager, npm, channel, undoManager, project, applicationModel)
+		{
+		}
+
+		public CipollettiWeirElementEditorModel(string name, int elementTypeID, IModelingElementManager manager, NumericPresentationManager npm,
+			DomainElementEventChannel channel, UndoManager undoManager, FlowMasterProject project, IApplicationModel applicationModel, bool isReportTable)
+			: base(name, elementTypeID, manager, npm, channel, undoManager, project, applicationModel, isReportTable)
+		{
+		}
+
+		public new CipollettiWeirWorksheetElement CurrentElement
+		{
+			get { return (CipollettiWeirWorksheetElement)base.CurrentElement; }
+		}
+
+		/// <summary>
+		/// The curves of the rating curve opened from this worksheet.
+		/// </summary>
+		public RatingCurveElementManager CipollettiRatingCurveElementManager
+		{
+			get { return m_ratingCurveElementManager; }
+			set { m_ratingCurveElementManager = value; }
+		}
+
+		public override string[] RatingElementFieldNames
+		{
+			get { return new string[] { "Discharge", "HeadwaterElevation", "CrestElevation", "TailwaterElevation", "WeirCoefficient", "CrestLength" }; }
+		}
+
+		protected override WorksheetSolveFor[] SolveForChoices
+		{
+			get { return new WorksheetSolveFor[] { WorksheetSolveFor.Discharge, WorksheetSolveFor.HeadwaterElevation, WorksheetSolveFor.CrestElevation, WorksheetSolveFor.CrestLength, WorksheetSolveFor.WeirCoefficient }; }
+		}
+
+		protected override SelectedFrictionMethod[] FrictionMethodChoices
+		{
+			get { return new SelectedFrictionMethod[] { SelectedFrictionMethod.Mannings }; }
+		}
+	}
+}

@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+using Syrofen.Domain;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
+using Syrofen.Support.Support;
+using Syrofen.FlowMaster.Adapting.ProjectExplorer;
+using Syrofen.FlowMaster.Application;
+using Syrofen.FlowMaster.Domain;
+using Syrofen.FlowMaster.Forms;
+using Xunit;
+
+namespace Syrofen.FlowMaster.Forms.Tests
+{
+    /// <summary>
+    /// The program's main window as its start (065) joins it: the application model, the parent
+    /// form model and FlowMasterParentForm, shown; projects are created, saved, closed and opened
+    /// through the window.
+    /// </summary>
+    public class ParentWindowTests : IDisposable
+    {
+        private readonly string fileName = Path.Combine(Path.GetTempPath(), "fm067-" + Guid.NewGuid().ToString("N") + ".fm8");
+        private FlowMasterParentForm form;
+        private FlowMasterParentForm reopened;
+
+        public ParentWindowTests()
+        {
+            TestUnitPermission.Assert();
+            // As the program's configuration (065's App.config) sets it.
+            DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
+        }
+
+        public void Dispose()
+        {
+            foreach (FlowMasterParentForm f in new[] { form, reopened })
+            {
+                if (f != null && !f.IsDisposed)
+                {
+                    while (f.FlowMasterParentFormModel.CurrentProject != null && f.FileClose()) { }
+                    f.Dispose();
+                }
+            }
+            TestUnitPermission.RevertAssert();
+            if (File.Exists(fileName))
+                File.Delete(fileName);
+        }
+
+        /// <summary>The window as FlowMasterStarter.Main builds and starts it.</summary>
+        private static FlowMasterParentForm Start(string startUpFile)
+        {
+            IApplicationModel application = new FlowMasterApplicationModel(new object[0]);
+            FlowMasterParentForm parent = new FlowMasterParentForm(new FlowMasterParentFormModel(application));
+            if (startUpFile != null)
+                parent.StartUpFile = startUpFile;
+            parent.StartApplication(ApplicationMode.ModelessDialog);
+            Pump();
+            return parent;
+        }
+
+        private static void Pump()
+        {
+            for (int i = 0; i < 20; i++)
+                System.Windows.Forms.Application.DoEvents();
+        }
+
+        private static ITreeNodeModel[] Projects(FlowMasterParentForm parent)
+        {
+            return parent.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.GetRootTreeNodeModels();
+        }
+
+        [Fact]
+        public void StartShowsTheMainWindowWithNoProject()
+        {
+            form = Start(null);
+
+            Assert.True(form.Visible);
+            Assert.Null(form.FlowMasterParentFormModel.CurrentProject);
+            Assert.Empty(Projects(form));
+        }
+
+        [Fact]
+        public void FileNewCreatesAProjectShownInTheProjectExplorer()
+        {
+            form = Start(null);
+
+            form.HandleFileNew(null, null);
+
+            FlowMasterProject project = form.FlowMasterParentFormModel.FlowMasterProject;
+            Assert.NotNull(project);
+            Assert.True(project.IsOpen);
+            Assert.True(project.IsUntitled);
+            ITreeNodeModel root = Assert.Single(Projects(form));
+            Assert.Same(project, ((ProjectExplorerTreeProjectNodeModel)root).Project);
+            Assert.Empty(form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.GetChildTreeNodeModels(root));
+
+            // A second new project is numbered apart from the first.
+            form.HandleFileNew(null, null);
+            Assert.Equal(2, Projects(form).Length);
+            Assert.NotEqual(project.FullPath, form.FlowMasterParentFormModel.FlowMasterProject.FullPath);
+        }
+
+        [Fact]
+        public void ProjectExplorerMovesWorksheetsIntoFoldersAndRemovesFoldersWithTheirContents()
+        {
+            form = Start(null);
+            form.HandleFileNew(null, null);
+            ProjectExplorerTreeEditorModel tree = form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel;
+            ITreeNodeModel root = Projects(form)[0];
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+            Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
+            ITreeNodeModel folder = Array.Find(tree.GetChildTreeNodeModels(root), n => n.Type == (int)ProjectExplorerTreeNodeType.Folder);
+            Assert.True(tree.AddElement(folder, (int)ProjectExplorerTreeNodeType.Folder));
+            ITreeNodeModel inner = Assert.Single(tree.GetChildTreeNodeModels(folder));
+
+            // A worksheet goes into a folder; a folder does not go into its own folder.
+            Assert.True(tree.AllowDrop(worksheet, folder));
+            Assert.False(tree.AllowDrop(folder, inner));
+            Assert.False(tree.AllowDrop(worksheet, worksheet));
+            Assert.True(tree.DropElement(worksheet, folder));
+            Assert.Equal(new[] { (int)ProjectExplorerTreeNodeType.Folder, (int)ProjectExplorerTreeNodeType.TrapezoidalWorksheet },
+                Array.ConvertAll(tree.GetChildTreeNodeModels(folder), n => n.Type));
+            Assert.Single(tree.GetChildTreeNodeModels(root));
+
+            // Removing the folder removes what it holds, the worksheet with it.
+            Assert.True(tree.RemoveElement(folder));
+            Assert.Empty(tree.GetChildTreeNodeModels(root));
+            Assert.Equal(0, form.FlowMasterParentFormModel.FlowMasterProject.TrapezoidalWorksheetElementManager.Count);
+        }
+
+        [Fact]
+        public void SavedProjectClosesAndReopensWithItsFoldersWorksheetsAndProperties()
+        {
+            form = Start(null);
+            form.HandleFileNew(null, null);
+            ProjectExplorerTreeEditorModel tree = form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel;
+            ITreeNodeModel root = Projects(form)[0];
+            Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
+            ITreeNodeModel folder = tree.GetChildTreeNodeModels(root)[0];
+            tree.SelectedNodeModel = folder;
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.CircularPipe);
+            Assert.True(tree.SetLabel(worksheet, "Culvert"));
+
+            // Save As (as the window's SaveAsFile does), then an edit saved by File Save.
+            FlowMasterProject project = form.FlowMasterParentFormModel.FlowMasterProject;
+            ProjectProperties properties = ProjectProperties.Default;
+            properties.NominalProjectPath = fileName;
+            project.SaveAs(properties);
+            project.IsUntitled = false;
+            project.Options.Engineer = "J. Smith";
+            project.MakeDirty();
+            Assert.True(form.FileSave());
+            Assert.True(form.FileClose());
+            Assert.Null(form.FlowMasterParentFormModel.CurrentProject);
+            Assert.Empty(Projects(form));
+
+            // The program started with the file as its argument.
+            reopened = Start(fileName);
+
+            FlowMasterProject opened = reopened.FlowMasterParentFormModel.FlowMasterProject;
+            Assert.NotNull(opened);
+            Assert.Equal(Path.GetFullPath(fileName), Path.GetFullPath(opened.FullPath));
+            Assert.Equal("J. Smith", opened.Options.Engineer);
+            ProjectExplorerTreeEditorModel openedTree = reopened.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel;
+            ITreeNodeModel openedFolder = Assert.Single(openedTree.GetChildTreeNodeModels(Projects(reopened)[0]));
+            Assert.Equal((int)ProjectExplorerTreeNodeType.Folder, openedFolder.Type);
+            ITreeNodeModel openedWorksheet = Assert.Single(openedTree.GetChildTreeNodeModels(openedFolder));
+            Assert.Equal((int)ProjectExplorerTreeNodeType.CircularWorksheet, openedWorksheet.Type);
+            Assert.Equal("Culvert", openedTree.GetLabel(openedWorksheet));
+        }
+    }
+}
