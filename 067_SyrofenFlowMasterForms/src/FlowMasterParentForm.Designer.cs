@@ -2174,6 +2174,9 @@ namespace Syrofen.FlowMaster.Forms
             // FlowMasterParentForm
             // 
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+            // Mono measures its default font wider than 5 pixels and would widen the window by a
+            // quarter, past the screen; the window keeps its designed size.
+            this.AutoScale = false;
             this.ClientSize = new System.Drawing.Size(1171, 649);
             this.Controls.Add(this.dockContainer2);
             this.Controls.Add(this.toolStripWorksheets);

@@ -132,6 +132,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
             worksheet.OpenRatingTableSetupForm();
             Pump();
             table = parent.MdiChildren.OfType<RatingTableForm>().Single();
+            // The "Calculating Rating Table" progress window closed with its setup dialog.
+            Assert.DoesNotContain(System.Windows.Forms.Application.OpenForms.Cast<Form>(), f => f is Syrofen.Framework.Windows.Forms.Forms.EyeCandyProgressForm);
             Screenshot("rating-table");
 
             ObjectListTableEditorModelBase rowsShown = (ObjectListTableEditorModelBase)table.Controls.OfType<Control>().SelectMany(Descendants).OfType<FlexGridControl>().First().TableModel;

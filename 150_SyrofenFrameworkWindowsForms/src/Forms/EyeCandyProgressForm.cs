@@ -13,7 +13,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 	/// Shows the progress of a process: its description and a bar over ProgressValue (0 to 100),
 	/// with a Cancel button when the process allows it. The form opens when the process starts,
 	/// follows its updates and, with CloseOnFinish, closes when it finishes. A failed process
-	/// closes it too. Every form is kept by FormManager, whose CloseAll ends them.
+	/// closes it too, and so does its Owner closing or hiding. Every form is kept by FormManager,
+	/// whose CloseAll ends them.
 	/// </summary>
 	public class EyeCandyProgressForm : Form
 	{
@@ -211,6 +212,29 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private void HandleProcessUpdated(object sender, EventArgs e)
 		{
 			RunOnFormThread(ShowProgress);
+		}
+
+		/// <summary>
+		/// A form given an Owner goes when the owner closes or is hidden (a modal dialog that
+		/// ends), as an owned window does; callers that set Owner leave the closing to it.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			if (Owner != null)
+			{
+				Owner.VisibleChanged += new EventHandler(HandleOwnerVisibleChanged);
+			}
+			base.OnLoad(e);
+		}
+
+		private void HandleOwnerVisibleChanged(object sender, EventArgs e)
+		{
+			Form owner = (Form)sender;
+			if (!owner.Visible)
+			{
+				owner.VisibleChanged -= new EventHandler(HandleOwnerVisibleChanged);
+				RunOnFormThread(Close);
+			}
 		}
 
 		private void HandleProcessFinished(object sender, EventArgs e)
