@@ -37,11 +37,12 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 
 		public void ExportToFile(ITableEditorModel tableModel, string fileName, IProgressIndicator progressIndicator, string delimiter)
 		{
+			List<ColumnDefinition> columns = Columns(tableModel);
 			using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8))
 			{
-				writer.WriteLine(string.Join(delimiter, Columns(tableModel).Select(c => Quoted(c.Label, delimiter))));
+				writer.WriteLine(string.Join(delimiter, columns.Select(c => Quoted(c.Label, delimiter))));
 				ForEachRow(tableModel, progressIndicator, fileName, row =>
-					writer.WriteLine(string.Join(delimiter, Columns(tableModel).Select(c => Quoted(TableModelLibrary.GetCellDisplayValue(tableModel, c, row), delimiter)))));
+					writer.WriteLine(string.Join(delimiter, columns.Select(c => Quoted(TableModelLibrary.GetCellDisplayValue(tableModel, c, row), delimiter)))));
 			}
 		}
 
@@ -63,7 +64,8 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 				return false;
 			}
 
-			List<DbfField> fields = NewDbfFields(tableModel);
+			List<ColumnDefinition> columns = Columns(tableModel);
+			List<DbfField> fields = NewDbfFields(columns);
 			GeometryFactory factory = new GeometryFactory();
 			List<IFeature> features = new List<IFeature>();
 			ForEachRow(tableModel, progressIndicator, fileName, row =>
@@ -71,7 +73,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 				AttributesTable attributes = new AttributesTable();
 				for (int i = 0; i < fields.Count; i++)
 				{
-					attributes.Add(fields[i].Name, TableModelLibrary.GetCellDisplayValue(tableModel, Columns(tableModel)[i], row));
+					attributes.Add(fields[i].Name, TableModelLibrary.GetCellDisplayValue(tableModel, columns[i], row));
 				}
 				features.Add(new Feature(NewGeometry(factory, geometryField, elementModel.ElementIdAt(row)), attributes));
 			});
@@ -89,14 +91,15 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 		/// </summary>
 		public bool ExportTableModelDBF(ITableEditorModel tableModel, string fileName, IProgressIndicator progressIndicator)
 		{
-			List<DbfField> fields = NewDbfFields(tableModel);
+			List<ColumnDefinition> columns = Columns(tableModel);
+			List<DbfField> fields = NewDbfFields(columns);
 			using (DbfWriter writer = new DbfWriter(Path.ChangeExtension(fileName, ".dbf"), fields))
 			{
 				ForEachRow(tableModel, progressIndicator, fileName, row =>
 				{
 					for (int i = 0; i < fields.Count; i++)
 					{
-						fields[i].Value = TableModelLibrary.GetCellDisplayValue(tableModel, Columns(tableModel)[i], row);
+						fields[i].Value = TableModelLibrary.GetCellDisplayValue(tableModel, columns[i], row);
 					}
 					writer.Write();
 				});
@@ -147,11 +150,11 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Support
 		/// <summary>
 		/// Values are kept as shown, as text; dBASE names are at most 10 characters, made unique.
 		/// </summary>
-		private static List<DbfField> NewDbfFields(ITableEditorModel tableModel)
+		private static List<DbfField> NewDbfFields(List<ColumnDefinition> columns)
 		{
 			List<DbfField> fields = new List<DbfField>();
 			HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-			foreach (ColumnDefinition column in Columns(tableModel))
+			foreach (ColumnDefinition column in columns)
 			{
 				string name = new string(column.Label.Where(char.IsLetterOrDigit).Take(10).ToArray());
 				if (name.Length == 0)
