@@ -105,7 +105,7 @@ namespace DAO
 			StringBuilder sql = new StringBuilder("CREATE TABLE [" + table.Name + "] (");
 			if (table.Columns.Count == 0) sql.Append('[').Append(NoField).Append(']');
 			for (int i = 0; i < table.Columns.Count; i++)
-				sql.Append(i == 0 ? "" : ", ").Append('[').Append(table.Columns[i].Name).Append("] ").Append(Types.Declared(table.Columns[i].Type)).Append(table.Columns[i].Type == 1 ? " DEFAULT 0" : "");
+				sql.Append(i == 0 ? "" : ", ").Append(Types.Declaration(table.Columns[i]));
 			Store.Execute(sql.Append(")").ToString());
 			Schema[table.Name] = table;
 			Tables.Add(table);
@@ -120,6 +120,15 @@ namespace DAO
 		{
 			Store.Execute(string.Format("CREATE TRIGGER [{0}_{1}_counter] AFTER INSERT ON [{0}] WHEN NEW.[{1}] IS NULL BEGIN " +
 				"UPDATE [{0}] SET [{1}] = (SELECT IFNULL(MAX([{1}]), 0) + 1 FROM [{0}]) WHERE rowid = NEW.rowid; END", table.Name, column.Name));
+		}
+
+		/// <summary>
+		/// The number that an auto-numbered column gives the next row.
+		/// </summary>
+		public int NextCounter(TableSchema table, string column)
+		{
+			object highest = Store.Query("SELECT MAX([" + column + "]) FROM [" + table.Name + "]", null).Rows[0][0];
+			return (highest is DBNull ? 0 : Convert.ToInt32(highest)) + 1;
 		}
 
 		public void Insert(TableSchema table, object[] values)
@@ -352,10 +361,7 @@ namespace DAO
 				ColumnSchema column = TableColumn(i);
 				Buffer[i] = column != null && column.Default != null ? Types.ToClr(column.Default, column.Type) : DBNull.Value;
 				if (column != null && column.Counter)
-				{
-					object highest = Database.Content.Store.Query("SELECT MAX([" + column.Name + "]) FROM [" + table.Name + "]", null).Rows[0][0];
-					Buffer[i] = (highest is DBNull ? 0 : Convert.ToInt32(highest)) + 1;
-				}
+					Buffer[i] = Database.Content.NextCounter(table, column.Name);
 			}
 			Adding = true;
 		}
@@ -406,7 +412,7 @@ namespace DAO
 			}
 			if (Adding)
 			{
-				string marks = string.Join(", ", new List<object>(args).ConvertAll(a => "?").ToArray());
+				string marks = string.Join(", ", args.ConvertAll(a => "?").ToArray());
 				file.Store.Execute("INSERT INTO [" + table.Name + "] (" + sql + ") VALUES (" + marks + ")", args.ToArray());
 				RowIds.Add(file.Store.LastRowId);
 				Data.Rows.Add(Buffer);

@@ -548,8 +548,7 @@ namespace ADOX
 			get
 			{
 				object[] target = (object[])cell.Target;
-				object highest = ((EngineDatabase)target[0]).Content.Store.Query("SELECT MAX([" + (string)target[2] + "]) FROM [" + ((TableSchema)target[1]).Name + "]", null).Rows[0][0];
-				return (highest is DBNull ? 0 : Convert.ToInt32(highest)) + 1;
+				return ((EngineDatabase)target[0]).Content.NextCounter((TableSchema)target[1], (string)target[2]);
 			}
 		}
 

@@ -92,7 +92,7 @@ namespace DAO
 					ColumnSchema column = Column(item, table, file);
 					if (table.Columns.Exists(c => string.Equals(c.Name, column.Name, StringComparison.OrdinalIgnoreCase)))
 						throw Jet.Error(3380, "Field '" + column.Name + "' already exists in table '" + table.Name + "'.");
-					file.Store.Execute("ALTER TABLE [" + table.Name + "] ADD COLUMN [" + column.Name + "] " + Types.Declared(column.Type) + (column.Type == 1 ? " DEFAULT 0" : ""));
+					file.Store.Execute("ALTER TABLE [" + table.Name + "] ADD COLUMN " + Types.Declaration(column));
 					if (column.Default != null)
 						file.Store.Execute("UPDATE [" + table.Name + "] SET [" + column.Name + "] = ?", Types.ToStore(column.Default, column.Type));
 					table.Columns.Add(column);

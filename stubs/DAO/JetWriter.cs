@@ -150,18 +150,6 @@ namespace DAO
 			return type == 9 || type == 10 || type == 11 || type == 12;
 		}
 
-		private static int FixedSize(short type)
-		{
-			switch (Stored(type))
-			{
-				case 1: case 2: return 1;
-				case 3: return 2;
-				case 4: case 6: return 4;
-				case 15: return 16;
-				default: return 8;
-			}
-		}
-
 		/// <summary>
 		/// The table definition: the header, one entry per real index, the fields, their names,
 		/// the real indexes' fields, the logical indexes and their names.
@@ -169,7 +157,6 @@ namespace DAO
 		private static byte[] Tdef(Table table)
 		{
 			TableSchema schema = table.Schema;
-			List<byte> b = new List<byte>(new byte[63]);
 			int varCount = 0;
 			foreach (ColumnSchema c in schema.Columns) if (IsVariable(Stored(c.Type))) varCount++;
 			byte[] head = new byte[63];
@@ -181,8 +168,7 @@ namespace DAO
 			Put16(head, 45, schema.Columns.Count);
 			Put32(head, 47, schema.Indexes.Count);
 			Put32(head, 51, schema.Indexes.Count);
-			b.Clear();
-			b.AddRange(head);
+			List<byte> b = new List<byte>(head);
 			foreach (IndexSchema index in schema.Indexes)
 			{
 				byte[] entry = new byte[12];
@@ -208,8 +194,8 @@ namespace DAO
 				{
 					entry[15] = (byte)(1 | (column.Required ? 0 : 2) | (column.Counter ? 4 : 0));
 					Put16(entry, 21, fixedOffset);
-					Put16(entry, 23, FixedSize(type));
-					fixedOffset += FixedSize(type);
+					Put16(entry, 23, MdbTools.FixedSize(type));
+					fixedOffset += MdbTools.FixedSize(type);
 				}
 				if (column.Counter)
 					foreach (object[] row in table.Rows)
@@ -346,7 +332,7 @@ namespace DAO
 		private static byte[] FixedBytes(short type, object value)
 		{
 			CultureInfo inv = CultureInfo.InvariantCulture;
-			if (value == null) return new byte[FixedSize(type)];
+			if (value == null) return new byte[MdbTools.FixedSize(type)];
 			switch (type)
 			{
 				case 2: return new[] { Convert.ToByte(value, inv) };

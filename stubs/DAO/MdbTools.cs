@@ -96,6 +96,14 @@ namespace DAO
 		}
 
 		/// <summary>
+		/// Whether the file's catalog lists the system table (mdb-tables lists them with -S).
+		/// </summary>
+		private static bool HasSystemTable(string file, string name)
+		{
+			return Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), name) >= 0;
+		}
+
+		/// <summary>
 		/// The names of the queries stored in the file.
 		/// </summary>
 		internal static List<string> QueryNames(string file)
@@ -156,7 +164,7 @@ namespace DAO
 					owner.Indexes.Add(index);
 				}
 			}
-			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysRelationships") >= 0)
+			if (HasSystemTable(file, "MSysRelationships"))
 			{
 				TableSchema system = new TableSchema { Name = "MSysRelationships" };
 				foreach (string name in new[] { "ccolumn", "grbit", "icolumn", "szColumn", "szObject", "szReferencedColumn", "szReferencedObject", "szRelationship" })
@@ -186,7 +194,7 @@ namespace DAO
 		internal static void MarkCounters(string file, Dictionary<string, TableSchema> tables)
 		{
 			// a file whose catalog doesn't list MSysObjects itself can't be looked up
-			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysObjects") < 0) return;
+			if (!HasSystemTable(file, "MSysObjects")) return;
 			byte[] bytes = File.ReadAllBytes(file);
 			string[] lines = Run("mdb-export", null, "-d", "\t", "-Q", file, "MSysObjects").Split('\n');
 			List<string> header = new List<string>(lines[0].TrimEnd('\r').Split('\t'));
@@ -206,11 +214,12 @@ namespace DAO
 					page = BitConverter.ToInt32(bytes, at + 4);
 				}
 				if (tdef.Count < 63) continue;
-				int count = BitConverter.ToInt16(tdef.ToArray(), 45), realIndexes = BitConverter.ToInt32(tdef.ToArray(), 51);
+				byte[] definition = tdef.ToArray();
+				int count = BitConverter.ToInt16(definition, 45), realIndexes = BitConverter.ToInt32(definition, 51);
 				int start = 63 + 12 * realIndexes;
 				for (int c = 0; c < count && start + 25 * c + 25 <= tdef.Count; c++)
 				{
-					int number = BitConverter.ToInt16(new[] { tdef[start + 25 * c + 5], tdef[start + 25 * c + 6] }, 0);
+					int number = BitConverter.ToInt16(definition, start + 25 * c + 5);
 					if ((tdef[start + 25 * c + 15] & 0x04) != 0 && number < table.Columns.Count)
 						table.Columns[number].Counter = true;
 				}
@@ -227,7 +236,7 @@ namespace DAO
 		{
 			List<PropertySchema> properties = new List<PropertySchema>();
 			// a file whose catalog doesn't list MSysObjects itself has no row to keep them in
-			if (Array.IndexOf(Run("mdb-tables", null, "-S", "-1", file).Split('\n'), "MSysObjects") < 0) return properties;
+			if (!HasSystemTable(file, "MSysObjects")) return properties;
 			string[] lines = Run("mdb-export", null, "-d", "\t", "-Q", "-e", "-0", Null.ToString(), "-b", "hex", file, "MSysObjects").Split('\n');
 			List<string> header = new List<string>(lines[0].TrimEnd('\r').Split('\t'));
 			int nameColumn = header.IndexOf("Name"), propColumn = header.IndexOf("LvProp");
@@ -329,7 +338,7 @@ namespace DAO
 			return new ColumnSchema { Name = name, Type = code, Size = width, Required = required && code != 1 };
 		}
 
-		private static int FixedSize(short code)
+		internal static int FixedSize(short code)
 		{
 			switch (code)
 			{

@@ -31,12 +31,15 @@ namespace DAO
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern double sqlite3_column_double(IntPtr stmt, int i);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern IntPtr sqlite3_column_blob(IntPtr stmt, int i);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_column_bytes(IntPtr stmt, int i);
+		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern IntPtr sqlite3_column_text16(IntPtr stmt, int i);
+		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_column_bytes16(IntPtr stmt, int i);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_bind_int64(IntPtr stmt, int i, long value);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_bind_double(IntPtr stmt, int i, double value);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_bind_text16(IntPtr stmt, int i, [MarshalAs(UnmanagedType.LPWStr)] string value, int bytes, IntPtr destructor);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_bind_blob(IntPtr stmt, int i, byte[] value, int bytes, IntPtr destructor);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_bind_null(IntPtr stmt, int i);
 		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern long sqlite3_last_insert_rowid(IntPtr db);
+		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_changes(IntPtr db);
 
 		public Store()
 		{
@@ -80,16 +83,13 @@ namespace DAO
 				int rc = sqlite3_step(stmt);
 				if (rc != Done && rc != Row)
 					throw Jet.Error(3001, Marshal.PtrToStringAnsi(sqlite3_errmsg(db)) + " in '" + sql + "'.");
-				return Changes();
+				return sqlite3_changes(db);
 			}
 			finally
 			{
 				sqlite3_finalize(stmt);
 			}
 		}
-
-		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_changes(IntPtr db);
-		private int Changes() { return sqlite3_changes(db); }
 
 		/// <summary>
 		/// The rows of a query, each column typed with the engine's field type: the one that the
@@ -121,7 +121,7 @@ namespace DAO
 						{
 							case 1: values[c] = sqlite3_column_int64(stmt, c); break;
 							case 2: values[c] = sqlite3_column_double(stmt, c); break;
-							case 3: values[c] = Marshal.PtrToStringUni(sqlite3_column_blob16(stmt, c), sqlite3_column_bytes16(stmt, c) / 2); break;
+							case 3: values[c] = Marshal.PtrToStringUni(sqlite3_column_text16(stmt, c), sqlite3_column_bytes16(stmt, c) / 2); break;
 							case 4:
 								byte[] bytes = new byte[sqlite3_column_bytes(stmt, c)];
 								if (bytes.Length > 0) Marshal.Copy(sqlite3_column_blob(stmt, c), bytes, 0, bytes.Length);
@@ -160,10 +160,6 @@ namespace DAO
 				sqlite3_finalize(stmt);
 			}
 		}
-
-		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern IntPtr sqlite3_column_text16(IntPtr stmt, int i);
-		[DllImport(Library, CallingConvention = CallingConvention.Cdecl)] private static extern int sqlite3_column_bytes16(IntPtr stmt, int i);
-		private static IntPtr sqlite3_column_blob16(IntPtr stmt, int i) { return sqlite3_column_text16(stmt, i); }
 	}
 
 	/// <summary>
@@ -191,6 +187,14 @@ namespace DAO
 				case 19: return "NUMERIC";
 				default: return "TEXT";
 			}
+		}
+
+		/// <summary>
+		/// A column of the working store as it is declared: a Yes/No field is No unless set.
+		/// </summary>
+		internal static string Declaration(ColumnSchema column)
+		{
+			return "[" + column.Name + "] " + Declared(column.Type) + (column.Type == 1 ? " DEFAULT 0" : "");
 		}
 
 		/// <summary>
