@@ -1,5 +1,6 @@
 using System;
 
+using Syrofen.Mapping;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing

@@ -8,6 +8,7 @@ using Syrofen.Framework.Support.Export.DXFWriter;
 using Syrofen.Framework.Support.Export.DXFWriter.Shapes;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.GraphicsLibrary.Support;
+using Syrofen.Mapping;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -163,12 +164,7 @@ namespace Syrofen.Drawing
 
 				link.Points = linkPoints;
 				if (colors != null)
-				{
-					DrawingColor[] linkColors = new DrawingColor[length];
-					for (int j = 0; j < length; j++)
-						linkColors[j] = colors[i];
-					link.Colors = linkColors;
-				}
+					link.Colors = FilledColors(colors[i], length);
 				if (isActives != null)
 					link.IsActive = isActives[i];
 
@@ -204,12 +200,7 @@ namespace Syrofen.Drawing
 
 				polygon.Points = polygonPoints;
 				if (colors != null)
-				{
-					DrawingColor[] polygonColors = new DrawingColor[length];
-					for (int j = 0; j < length; j++)
-						polygonColors[j] = colors[i];
-					polygon.Colors = polygonColors;
-				}
+					polygon.Colors = FilledColors(colors[i], length);
 				if (isActives != null)
 					polygon.IsActive = isActives[i];
 			}
@@ -485,9 +476,10 @@ namespace Syrofen.Drawing
 		public void RefreshAnnotation(int annotationDefinitionID, int count, int[] ids, int[] lengths, byte[] strbuffer)
 		{
 			string[] texts = DecodeAnnotationText(count, lengths, strbuffer);
+			ArrayList annotationObjects = GetAnnotationObjects(annotationDefinitionID);
 			for (int i = 0; i < count; i++)
 			{
-				foreach (ITextDrawingObject text in GetAnnotationObjects(annotationDefinitionID))
+				foreach (ITextDrawingObject text in annotationObjects)
 				{
 					if (text.ID == ids[i])
 						text.Text = texts[i];

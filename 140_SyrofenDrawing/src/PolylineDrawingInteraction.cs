@@ -24,7 +24,6 @@ namespace Syrofen.Drawing
       {
          m_geometry = new ArrayList();
          Points.Add(drawingControl.DeviceToWorld(new GeometryPoint(startPoint.X, startPoint.Y)));
-         m_drawingControl = drawingControl;
       }
 
       #region Properties

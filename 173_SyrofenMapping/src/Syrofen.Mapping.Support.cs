@@ -253,8 +253,13 @@ namespace Syrofen.Mapping
     	/// (8).
     	/// </summary>
     	StartMask		    = Start,
-    	CenterMask		    = Center
-    	
+    	CenterMask		    = Center,
+
+    	// Other names the drawing part (140) uses: no structure, a structure at both ends, the
+    	// stop with its flap gate, the end structures by their long names, and the orifice in the
+    	// middle.
+    	Undefined = 0, No = 0, Both = Start | Stop, StopFlapGate = Stop | FlapGate,
+    	StartControlStructure = Start, StopControlStructure = Stop, Orifice = Center
     }
 
 }
