@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Support.Library;
+using Syrofen.Support.NumericalMethods.StatisticalMethods;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.ModelingObjects
@@ -152,10 +153,11 @@ namespace Syrofen.Domain.ModelingObjects
 						result[i] = values.Count == 0 ? double.NaN : MathLibrary.Max(values);
 						break;
 					case StatisticType.Mean:
-						result[i] = values.Count == 0 ? double.NaN : Sum(values) / values.Count;
+						result[i] = values.Count == 0 ? double.NaN : MathLibrary.Mean(values);
 						break;
 					case StatisticType.StandardDeviation:
-						result[i] = StandardDeviation(values);
+						// Sample standard deviation (n - 1).
+						result[i] = values.Count < 2 ? double.NaN : Statistics.StandardDeviation(values.ToArray());
 						break;
 					case StatisticType.AreaUnderCurve:
 						result[i] = times == null || values.Count < 2 ? double.NaN : MathLibrary.ComputeAreaUnderCurve(times, values);
@@ -173,20 +175,6 @@ namespace Syrofen.Domain.ModelingObjects
 			foreach (double value in values)
 				sum += value;
 			return sum;
-		}
-
-		/// <summary>
-		/// Sample standard deviation (n - 1); NaN for fewer than two values.
-		/// </summary>
-		private static double StandardDeviation(List<double> values)
-		{
-			if (values.Count < 2)
-				return double.NaN;
-			double mean = Sum(values) / values.Count;
-			double squares = 0;
-			foreach (double value in values)
-				squares += (value - mean) * (value - mean);
-			return Math.Sqrt(squares / (values.Count - 1));
 		}
 
 		#endregion
