@@ -26,7 +26,6 @@ namespace Syrofen.FlowMaster.Forms
 		private System.ComponentModel.Container components = null;
 
 		private FlowMasterElementEditorModel m_worksheetElementEditorModel;
-		private ArrayList m_FieldValues;
 		private string m_title = string.Empty;
 
 		public RatingCurveForm(SyrofenFormModel formModel, FlowMasterElementEditorModel worksheetElementEditorModel, ArrayList attributeValues, ITreeNodeModel nodeModel)
@@ -34,7 +33,6 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			InitializeComponent();
 			m_worksheetElementEditorModel = worksheetElementEditorModel;
-			m_FieldValues = attributeValues;
 			m_ElementID = worksheetElementEditorModel.ElementId;
 			Text = TextManager.Current["fmRatingCurve"] + " : " + ((IEditLabeled)worksheetElementEditorModel.CurrentElement).Label;
 		}

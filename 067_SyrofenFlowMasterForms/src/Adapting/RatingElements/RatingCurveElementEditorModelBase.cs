@@ -21,12 +21,10 @@ namespace Syrofen.FlowMaster.Adapting.RatingElements
 	public abstract class RatingCurveElementEditorModelBase : IProcessInProgress
 	{
 		private FlowMasterElementEditorModel m_worksheetElementEditorModel;
-		private ArrayList m_selectableFieldIDs;
 		private string m_name;
 		private RatingCurveElementManager m_ratingCurveElementManager;
 		private NumericPresentationManager m_numericPresentationManager;
 		private WorksheetSolveFor m_solveFor;
-		private SelectedFrictionMethod m_frictionMethod;
 		private ArrayList m_vsVaryingIDs = new ArrayList();
 		private ArrayList m_vsVaryingNames = new ArrayList();
 		private ArrayList m_plotIDs = new ArrayList();
@@ -53,12 +51,10 @@ namespace Syrofen.FlowMaster.Adapting.RatingElements
 			UndoManager undoManager, WorksheetSolveFor solveFor, SelectedFrictionMethod frictionMethod)
 		{
 			m_worksheetElementEditorModel = worksheetElementEditorModel;
-			m_selectableFieldIDs = selectableFieldIDs;
 			m_name = name;
 			m_ratingCurveElementManager = manager;
 			m_numericPresentationManager = npm;
 			m_solveFor = solveFor;
-			m_frictionMethod = frictionMethod;
 
 			string[] names = worksheetElementEditorModel.RatingElementFieldNames;
 			ArrayList vsVaryingLabels = new ArrayList();

@@ -19,7 +19,6 @@ namespace Syrofen.FlowMaster.Adapting.RatingElements
 	public abstract class RatingTableElementEditorModelBase : ObjectListTableEditorModelBase, IProcessInProgress
 	{
 		private ArrayList m_selectableFieldIDs;
-		private int m_elementTypeID;
 		private WorksheetSolveFor m_solveFor;
 		private FlowMasterElementEditorModel m_worksheetElementEditorModel;
 		private RatingTableSetupElementManager m_ratingTableSetupElementManager = new RatingTableSetupElementManager();
@@ -37,7 +36,6 @@ namespace Syrofen.FlowMaster.Adapting.RatingElements
 			: base(name, ratingTableElementManager, worksheetElementEditorModel.NumericPresentationManager)
 		{
 			m_selectableFieldIDs = selectableFieldIDs;
-			m_elementTypeID = elementTypeID;
 			m_solveFor = solveFor;
 			m_worksheetElementEditorModel = worksheetElementEditorModel;
 			m_ratingTableSetupElementEditorModel = new RatingTableSetupElementEditorModel(this);
