@@ -54,18 +54,18 @@ namespace Syrofen.Framework.Windows.Forms.Forms
             System.Data.DataTable table = new System.Data.DataTable(itemType == null ? "Items" : itemType.Name);
             dataset.Tables.Add(table);
             bool simple = itemType == null || itemType.IsPrimitive || itemType == typeof(string) || itemType.IsEnum;
-            System.Reflection.PropertyInfo[] properties = simple ? new System.Reflection.PropertyInfo[0] :
-                itemType.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+            System.Collections.Generic.List<System.Reflection.PropertyInfo> properties = new System.Collections.Generic.List<System.Reflection.PropertyInfo>();
             if (simple)
             {
                 table.Columns.Add("Value", typeof(string));
             }
             else
             {
-                foreach (System.Reflection.PropertyInfo property in properties)
+                foreach (System.Reflection.PropertyInfo property in itemType.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
                 {
                     if (property.CanRead && property.GetIndexParameters().Length == 0)
                     {
+                        properties.Add(property);
                         table.Columns.Add(property.Name, typeof(string));
                     }
                 }
@@ -79,12 +79,12 @@ namespace Syrofen.Framework.Windows.Forms.Forms
                 }
                 else
                 {
-                    foreach (System.Data.DataColumn column in table.Columns)
+                    for (int i = 0; i < properties.Count; i++)
                     {
                         object value = null;
-                        try { value = item == null ? null : itemType.GetProperty(column.ColumnName).GetValue(item, null); }
+                        try { value = item == null ? null : properties[i].GetValue(item, null); }
                         catch (Exception) { }
-                        row[column] = value == null ? string.Empty : value.ToString();
+                        row[i] = value == null ? string.Empty : value.ToString();
                     }
                 }
                 table.Rows.Add(row);

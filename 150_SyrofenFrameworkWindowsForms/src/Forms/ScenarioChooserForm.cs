@@ -8,6 +8,9 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Framework.Windows.Forms.Forms
 {
+	using Adapting = Syrofen.Framework.Adapting;
+	using Application = Syrofen.Framework.Application;
+	using Support = Syrofen.Support;
 	public class ScenarioChooserForm : SyrofenForm
 	{
 		private IContainer components;
@@ -33,7 +36,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private ToolStripSeparator toolStripSeparatorCustomOptions;
 		private ToolStripComboBox toolStripComboBoxCustomOptions;
 
-		public ScenarioChooserForm(Syrofen.Framework.Application.SyrofenFormModel formModel)
+		public ScenarioChooserForm(Application.SyrofenFormModel formModel)
 			: base(formModel)
 		{
 			InitializeComponent();
@@ -80,34 +83,34 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		protected override void InitializeText()
 		{
 			Text = FormModel.Label;
-			buttonOK.Text = Syrofen.Support.Support.TextManager.Current[buttonOK.Name];
-			buttonCancel.Text = Syrofen.Support.Support.TextManager.Current[buttonCancel.Name];
-			buttonHelp.Text = Syrofen.Support.Support.TextManager.Current[buttonHelp.Name];
-			labelAnalyze.Text = Syrofen.Support.Support.TextManager.Current[labelAnalyze.Name];
+			buttonOK.Text = Support.Support.TextManager.Current[buttonOK.Name];
+			buttonCancel.Text = Support.Support.TextManager.Current[buttonCancel.Name];
+			buttonHelp.Text = Support.Support.TextManager.Current[buttonHelp.Name];
+			labelAnalyze.Text = Support.Support.TextManager.Current[labelAnalyze.Name];
 
 			// The check-all menu item and the split button share one text key, so the drop-down
 			// entry and the tooltip read the same. The uncheck pair below does the same.
-			checkAllValidScenariosToolStripMenuItem.Text = Syrofen.Support.Support.TextManager.Current[toolStripSplitButtonCheckAll.Name];
-			toolStripSplitButtonCheckAll.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripSplitButtonCheckAll.Name];
-			toolStripSplitButtonUncheckAll.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripSplitButtonUncheckAll.Name];
-			uncheckAllScenariosToolStripMenuItem.Text = Syrofen.Support.Support.TextManager.Current[toolStripSplitButtonUncheckAll.Name];
-			toolStripButtonExpandAll.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButtonExpandAll.Name];
-			toolStripButtonCollapseAll.ToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButtonCollapseAll.Name];
+			checkAllValidScenariosToolStripMenuItem.Text = Support.Support.TextManager.Current[toolStripSplitButtonCheckAll.Name];
+			toolStripSplitButtonCheckAll.ToolTipText = Support.Support.TextManager.Current[toolStripSplitButtonCheckAll.Name];
+			toolStripSplitButtonUncheckAll.ToolTipText = Support.Support.TextManager.Current[toolStripSplitButtonUncheckAll.Name];
+			uncheckAllScenariosToolStripMenuItem.Text = Support.Support.TextManager.Current[toolStripSplitButtonUncheckAll.Name];
+			toolStripButtonExpandAll.ToolTipText = Support.Support.TextManager.Current[toolStripButtonExpandAll.Name];
+			toolStripButtonCollapseAll.ToolTipText = Support.Support.TextManager.Current[toolStripButtonCollapseAll.Name];
 		}
 
 		protected override void InitializeVisually()
 		{
 			var imageListTree = new ImageList();
-			imageListTree.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["folderclosed"]);
-			imageListTree.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["folderclosedinactive"]);
-			imageListTree.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["folderclosedx"]);
+			imageListTree.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["folderclosed"]);
+			imageListTree.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["folderclosedinactive"]);
+			imageListTree.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["folderclosedx"]);
 			treeViewControlScenarios.TreeViewImageList = imageListTree;
 
 			var imageListToolStrip = new ImageList();
-			imageListToolStrip.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["checkall"]);
-			imageListToolStrip.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["uncheckall"]);
-			imageListToolStrip.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["expandall"]);
-			imageListToolStrip.Images.Add((System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["collapseall"]);
+			imageListToolStrip.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["checkall"]);
+			imageListToolStrip.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["uncheckall"]);
+			imageListToolStrip.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["expandall"]);
+			imageListToolStrip.Images.Add((System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["collapseall"]);
 			toolStripScenarioChooser.ImageList = imageListToolStrip;
 
 			// These indexes must match the order in which images are added to imageListToolStrip
@@ -160,7 +163,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// Gets the attached form model that was used to launch this form.
 		/// </summary>
 		/// <value>The attached form's form model.</value>
-		Syrofen.Framework.Application.ScenarioChooserFormModel ScenarioChooserFormModel => FormModel as Syrofen.Framework.Application.ScenarioChooserFormModel;
+		Application.ScenarioChooserFormModel ScenarioChooserFormModel => FormModel as Application.ScenarioChooserFormModel;
 
 		/// <summary>
 		/// Gets or sets a value indicating you are in the middle of a batch scenario update.
@@ -204,7 +207,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		#region Event Handlers - Tree
 
-		private void treeViewControlScenarios_TreeNodeChanged(object aobject, Syrofen.Framework.Adapting.TreeNodeChangedEventArgs e)
+		private void treeViewControlScenarios_TreeNodeChanged(object aobject, Adapting.TreeNodeChangedEventArgs e)
 		{
 			// Batch operations set IsBatchCheck so that per-node events raised while many nodes
 			// change are ignored here; the finally block of each batch handler re-evaluates the OK
@@ -217,8 +220,8 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// Only check-type changes affect whether OK can be enabled; other change kinds are
 			// ignored. Unchecks are not listed here, so clearing a node directly does not disable
 			// OK until the next batch action or check.
-			if (e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.CheckChanged ||
-				e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.CheckedChanged)
+			if (e.TreeNodeChangedType == Adapting.TreeNodeChangedType.CheckChanged ||
+				e.TreeNodeChangedType == Adapting.TreeNodeChangedType.CheckedChanged)
 			{
 				// trigger OK button state
 				SetOKButtonState();
@@ -396,11 +399,11 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// items' text keys and click handlers so both entry points behave identically. The "-"
 			// entry renders as a separator.
 			e.ContextMenu.MenuItems.Clear();
-			e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current[checkChildrenToolStripMenuItem.Name], checkChildrenToolStripMenuItem_Click));
-			e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current[checkHierarchyToolStripMenuItem.Name], checkHierarchyToolStripMenuItem_Click));
+			e.ContextMenu.MenuItems.Add(new MenuItem(Support.Support.TextManager.Current[checkChildrenToolStripMenuItem.Name], checkChildrenToolStripMenuItem_Click));
+			e.ContextMenu.MenuItems.Add(new MenuItem(Support.Support.TextManager.Current[checkHierarchyToolStripMenuItem.Name], checkHierarchyToolStripMenuItem_Click));
 			e.ContextMenu.MenuItems.Add("-");
-			e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current[uncheckChildrenToolStripMenuItem.Name], uncheckChildrenToolStripMenuItem_Click));
-			e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current[uncheckHierarchyToolStripMenuItem.Name], uncheckHierarchyToolStripMenuItem_Click));
+			e.ContextMenu.MenuItems.Add(new MenuItem(Support.Support.TextManager.Current[uncheckChildrenToolStripMenuItem.Name], uncheckChildrenToolStripMenuItem_Click));
+			e.ContextMenu.MenuItems.Add(new MenuItem(Support.Support.TextManager.Current[uncheckHierarchyToolStripMenuItem.Name], uncheckHierarchyToolStripMenuItem_Click));
 		}
 		#endregion Event Handlers - Context Menu
 
@@ -489,7 +492,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			treeViewControlScenarios.ReflectChildOrder = false;
 			treeViewControlScenarios.TreeModel = null;
 			treeViewControlScenarios.TreeViewImageList = null;
-			treeViewControlScenarios.TreeNodeChanged += new Syrofen.Framework.Adapting.TreeNodeChangedEventHandler(treeViewControlScenarios_TreeNodeChanged);
+			treeViewControlScenarios.TreeNodeChanged += new Adapting.TreeNodeChangedEventHandler(treeViewControlScenarios_TreeNodeChanged);
 			treeViewControlScenarios.TreeNodeMenuRequested += new TreeNodeMenuRequestedHandler(treeViewControlScenarios_TreeNodeMenuRequested);
 			// 
 			// labelAnalyze

@@ -100,21 +100,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		public virtual MessageHandlerResult ShowQuestion(string question, string caption, bool allowCancel)
 		{
-			DialogResult result = allowCancel
-				? MessageBoxLibrary.ShowQuestionWithCancel(this, question, caption)
-				: MessageBoxLibrary.ShowQuestion(this, question, caption);
-
-			switch (result)
-			{
-				case DialogResult.Yes:
-					return MessageHandlerResult.Yes;
-				case DialogResult.No:
-					return MessageHandlerResult.No;
-				case DialogResult.OK:
-					return MessageHandlerResult.OK;
-				default:
-					return MessageHandlerResult.Cancel;
-			}
+			return new WinFormMessageHandler(this).ShowQuestion(question, caption, allowCancel);
 		}
 
 		#endregion
