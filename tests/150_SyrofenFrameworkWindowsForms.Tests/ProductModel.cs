@@ -145,7 +145,7 @@ namespace Syrofen.Framework.Windows.Forms.Tests
     {
         public const string PrototypeName = "Prototype.sqlite";
         public const string DataSetTypeName = "Storm";
-        public static readonly int PipeTypeID = StringLibrary.GetHashCode("Pipe");
+        public static readonly int ManholeTypeID = StringLibrary.GetHashCode("Manhole");
 
         private readonly GenericDataSource m_dataSource = new GenericDataSource();
         private IDomainDataSet m_dataSet;
@@ -189,7 +189,7 @@ namespace Syrofen.Framework.Windows.Forms.Tests
         }
 
         /// <summary>
-        /// Writes the prototype model: one data set type with a pipe element type, holding one
+        /// Writes the prototype model: one data set type with a manhole element type, holding one
         /// empty data set with a base scenario.
         /// </summary>
         public static void WritePrototype(string fileName)
@@ -202,12 +202,12 @@ namespace Syrofen.Framework.Windows.Forms.Tests
             source.BeginSchemaEdit();
             IDomainDataSetType dataSetType = source.AddDomainDataSetType(DataSetTypeName);
             SchemaVersion schema = new SchemaVersion(1, 0, 0, 0);
-            MetaDataCache.DomainElementTypeRow pipe = schema.MetaDataCache.DomainElementType.NewDomainElementTypeRow();
-            pipe.DomainElementTypeID = PipeTypeID;
-            pipe.Name = "Pipe";
-            pipe.Label = "Pipe";
-            pipe.DomainElementShapeType = "Polyline";
-            schema.MetaDataCache.DomainElementType.AddDomainElementTypeRow(pipe);
+            MetaDataCache.DomainElementTypeRow manhole = schema.MetaDataCache.DomainElementType.NewDomainElementTypeRow();
+            manhole.DomainElementTypeID = ManholeTypeID;
+            manhole.Name = "Manhole";
+            manhole.Label = "Manhole";
+            manhole.DomainElementShapeType = "Point";
+            schema.MetaDataCache.DomainElementType.AddDomainElementTypeRow(manhole);
             DomainDataSetTypeLoaderLibrary.LoadDomainDataSetType(dataSetType, schema);
             dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
             dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);

@@ -6,6 +6,7 @@ using System.Linq;
 using Steema.TeeChart.Styles;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Windows.Forms.Tests;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
