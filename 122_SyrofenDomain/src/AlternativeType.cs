@@ -51,6 +51,13 @@ namespace Syrofen.Domain
         // Other names the network builders use for the members above.
         Topology = HMIDataSetTopologyAlternative,
         ActiveTopology = HMIActiveTopologyAlternative,
-        Physical = PhysicalAlternative
+        Physical = PhysicalAlternative,
+        // Other names the storm-sewer data loaders (139) use, by the fields they read: physical,
+        // geometry, topology, design, hydrologic and sanitary loading.
+        BaseData = PhysicalAlternative, GeometricAlternative = PhysicalAlternative, LibraryDataSource = PhysicalAlternative, Inlet = PhysicalAlternative, TapAlternative = PhysicalAlternative,
+        HMI = HmiDataSetGeometryAlternative, Measured = HmiDataSetGeometryAlternative, Scenario = HmiDataSetGeometryAlternative, LocationAlternative = HmiDataSetGeometryAlternative,
+        Network = HMIDataSetTopologyAlternative, Topological = HMIDataSetTopologyAlternative, TopologyAlternative = HMIDataSetTopologyAlternative, HmiActiveTopologyAlternative = HMIActiveTopologyAlternative,
+        Design = DesignAlternative, DesignCriteria = DesignAlternative, Hydrologic = HydrologicAlternative,
+        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative
     }
 }

@@ -85,7 +85,8 @@ namespace Syrofen.Domain
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
-        ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate // the hydraulic calculator (067)
+        ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate, // the hydraulic calculator (067)
+        DatabaseName = FileName // the storm-sewer output files (139)
 	}
 
 	/// <summary>
@@ -102,6 +103,8 @@ namespace Syrofen.Domain
         // Other names the mapping part (173) uses.
         SQLite = Sqlite,
         // Other names the hydraulic calculator (067) uses.
-        SqlCe = SQLCompactLocalMDB, GenericJetEngine = Jet4pt0
+        SqlCe = SQLCompactLocalMDB, GenericJetEngine = Jet4pt0,
+        // Another name the storm-sewer output files (139) use.
+        SqlServerDirect = Enterprise
 	}
 }

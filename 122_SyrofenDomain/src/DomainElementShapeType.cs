@@ -22,7 +22,9 @@ namespace Syrofen.Domain
         LinearRun = Polyline, Point3D = 30, TextPoint = 31, PointofInterest = 32, CompressedStationInvert = 33,
         // Other names the mapping part's Support folder (173) uses: Pull and Anyshape are counted with the point shapes as nodes, Push, Link
         // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
-        Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41
+        Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41,
+        // Another name the storm-sewer profiles (139) use: a junction is a point.
+        Junction = Point
     }
 
     /// <summary>
@@ -310,7 +312,16 @@ namespace Syrofen.Domain
         // Other names the mapping part (173) uses.
         ISOVALVE = PressureIsolationValveElementManager, SPOT = IdahoSpotElevationElementManager, ReservoirNode = IdahoReservoirElementManager, Orifice = BaseOrifice, LateralPipeline = LateralLinkElementManager, PowerGeneratingPump = TurbineElementManager, NodalElement = BaseNodeElementManager, BackflowPreventer = -16, Composed1DDomainElement = -17, CompositionGroupElement = -18, Conveyance = -19, CustomLinkElement = -20, DiaphragmValve = -21, Meter = -22, PCV = -23, Pipeline = -24, Quick = -25, Subsecond = -26, ThrustBlock = -27, Unknown = -28, WaterLink = -29,
         // Other names the mapping part (173) uses.
-        Spot = IdahoSpotElevationElementManager
+        Spot = IdahoSpotElevationElementManager,
+        // Other names the storm-sewer domain (139) uses: an inlet is a catch basin, and the sanitary
+        // load nodes are the manholes, catch basins and property connections; the negative ones
+        // are element types no data set here has.
+        CONDUIT = Conduit, CHANNEL = Channel, CatchBasin = CatchBasinElementManager, Inlet = CatchBasinElementManager, SanitaryCatchbasin = CatchBasinElementManager,
+        SanitaryManhole = Manhole, UserDefinedSanityPropertyConnection = PropertyConnection, PROPERTYCONNECTION = PropertyConnection, TAP = TapNodeElementManager,
+        Cx = CrossSectionNodeElementManager, HW = Headwall, Outlet = Outfall, PhysicalLink = PhysicalLinkElementManager,
+        Node = BaseNodeElementManager, NODE = BaseNodeElementManager, Link = BaseLinkElementManager, LINK = BaseLinkElementManager, POLYGON = BasePolygonElementManager,
+        Chute = -1391, LowFlowDiversion = -1392, DropManhole = -1393, DomainElementTypeTable = -1394, HTable = -1395, OpenWater = -1396, SanitarySewerAppurtenance = -1397,
+        SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403
     }
 
 

@@ -144,6 +144,10 @@ namespace Syrofen.Domain
         DigitalTerrainModelGroup                    = 352,
         LandCover                                   = 353,
         ControlCurve                                = 354,
+
+        // Other names the storm-sewer data loaders (139) use.
+        CatalogClass = CatalogConduitElementManager, GutterCatalog = CatalogGutter,
+        SanitaryPatternLoadsSetup = PatternSetupElementManager, SanitaryUnitLoad = UnitSanitaryLoadElementManager,
     }
 
     /// <summary>

@@ -40,6 +40,6 @@ namespace Syrofen.Domain {
 		/// <summary>
 		/// Reads only the named field types.
 		/// </summary>
-		IAlternativeRecordDataReader GetDataReader(string[] fieldTypeNames);
+		IAlternativeRecordDataReader GetDataReader(params string[] fieldTypeNames);
 	}
 }

@@ -6,6 +6,8 @@ namespace Syrofen.Domain
         /// OneToMany is 0, so an unset value reads as one-to-many.
         /// </summary>
         OneToMany,
-        OneToOne
+        OneToOne,
+        // Another name the storm-sewer sanitary hydrographs (139) use.
+        ZeroToOne = OneToOne
     }
 }

@@ -142,7 +142,9 @@ namespace Syrofen.Domain.LibraryObjects
         Chart41 = 22,
         Chart42 = 23,
         Chart43 = 24,
-        Chart56 = 25
+        Chart56 = 25,
+        // Other charts the SWMM culvert code table (139) names.
+        Chart4 = 26, Chart5 = 27, Chart6 = 28, Chart7 = 29, Chart14 = 30, Chart15 = 31, Chart20 = 32, Chart21 = 33, Chart22 = 34, Chart25 = 35
     }
 
     public enum CulvertNomographType
@@ -153,7 +155,9 @@ namespace Syrofen.Domain.LibraryObjects
         NomographA = 3,
         NomographB = 4,
         Nomograph4 = 5,
-        Nomograph5 = 6
+        Nomograph5 = 6,
+        // The first scale of a chart in the SWMM culvert code table (139).
+        Nomograph0 = 7
     }
 
     public enum CurbInletThroatType

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Collections;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -3,9 +3,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Collections;
 using Syrofen.Support.Library;
-using Syrofen.Support.OperationCancelation;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 
@@ -52,9 +50,9 @@ namespace Syrofen.Domain.StormSewer
             // when the active scenario changes.
             IScenario scenario = DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID) as IScenario;
 
-            // All elements of the Sewer type are covered, looked up through the result data
+            // All conduits (the sewers) are covered, looked up through the result data
             // connection.
-            return GetValuesImpl(new HmIDCollection(StormSewerDomainElementType.Sewer), scenario.Id);
+            return GetValuesImpl(new HmIDCollection(new int[] { (int)DomainElementType.Conduit }), scenario.Id);
         }
 
         public override IDictionary GetValues(HmIDCollection ids)
@@ -128,7 +126,7 @@ namespace Syrofen.Domain.StormSewer
 
         protected override IDictionary GetValuesImpl(HmIDCollection domainElementTypeIDs, int scenarioID)
         {
-            HmIDCollection idCollection = ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection idCollection = ((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs);
 
             // The time step is passed as 0 because the value does not vary with time.
             return GetValuesForElementIDsImpl(idCollection, scenarioID, 0);

@@ -13,9 +13,9 @@ namespace Syrofen.Domain.StormSewer
 		/// These fields hide the base class's private caches, so the overrides below keep their own
 		/// copies.
 		/// </summary>
-		private Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
-		private Support.Support.IField m_fieldAlternativeField = null;
-		private Support.Support.IField m_fieldAdditionalConstraintField = null;
+		private Syrofen.Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
+		private Syrofen.Support.Support.IField m_fieldAlternativeField = null;
+		private Syrofen.Support.Support.IField m_fieldAdditionalConstraintField = null;
 		/// <summary>
 		/// Starts at zero until the setter runs; the getters below read it the first time they
 		/// build a field.

@@ -7,7 +7,7 @@ namespace Syrofen.Domain.StormSewer
 	/// </summary>
 	public class DesignConstraintAlternativeField : DesignConstraintField, IAlternativeField
 	{
-		private Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
+		private Syrofen.Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
 		/// <summary>
 		/// Defaults to zero until a caller sets the active alternative.
 		/// </summary>
@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer
 		/// <summary>
 		///  Gets the field indicating true when the local conduit constraints should be used instead of the designAlternative constraints.
 		/// </summary>
-		protected override Support.Support.IField SpecifyLocalConstraintsField
+		protected override Syrofen.Support.Support.IField SpecifyLocalConstraintsField
 		{
 			get
 			{

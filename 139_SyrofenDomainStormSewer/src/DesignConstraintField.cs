@@ -122,7 +122,7 @@ namespace Syrofen.Domain.StormSewer
 		/// <summary>
 		///  Gets the alternative constraints field
 		/// </summary>
-		protected Support.Support.IField AlternativeField
+		protected Syrofen.Support.Support.IField AlternativeField
 		{
 			get
 			{

@@ -7,7 +7,7 @@ namespace Syrofen.Domain.StormSewer
 	/// </summary>
 	public class DesignNonUnitizedConstraintAlternativeField : DesignNonUnitizedConstraintField, IAlternativeField
 	{
-		private Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
+		private Syrofen.Support.Support.IField m_fieldSpecifyLocalPipeConstraints = null;
 		/// <summary>
 		/// Zero until the active alternative is set through the property.
 		/// </summary>
@@ -41,7 +41,7 @@ namespace Syrofen.Domain.StormSewer
 		/// <summary>
 		///  Gets the field indicating true when the local conduit constraints should be used instead of the designAlternative constraints.
 		/// </summary>
-		protected override Support.Support.IField SpecifyLocalPipeConstraintsField
+		protected override Syrofen.Support.Support.IField SpecifyLocalPipeConstraintsField
 		{
 			get
 			{

@@ -8,7 +8,7 @@ namespace Syrofen.Domain.StormSewer
 	/// <summary>
 	/// Class for alternative dependent field
 	/// </summary>
-	public class DomainElementTypeLabelField : IField, ModelingSupport.IModelingElementField
+	public class DomainElementTypeLabelField : IField, IModelingElementField
 	{
 		#region Construction
 

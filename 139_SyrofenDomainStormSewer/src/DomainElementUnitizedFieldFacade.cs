@@ -31,7 +31,7 @@ namespace Syrofen.Domain.StormSewer
 		{
 			get
 			{
-				return Support.Support.TextManager.Current[_labelKey];
+				return Syrofen.Support.Support.TextManager.Current[_labelKey];
 			}
 			// Assignments are ignored, so the translated key always wins.
 			set

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.StormSewer
         /// The distance is read in working units and converted to storage units only when the two
         /// differ.
         /// </summary>
-        private void UpdateConnectionElevation(Support.Support.GeometryReferenceNode refNode, int elementID)
+        private void UpdateConnectionElevation(Syrofen.Support.Support.GeometryReferenceNode refNode, int elementID)
         {
             object distance = refNode.DistanceFromRefPoint;
           

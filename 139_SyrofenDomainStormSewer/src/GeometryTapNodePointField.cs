@@ -34,7 +34,7 @@ namespace Syrofen.Domain.StormSewer
         /// The storage-unit conversion is skipped when the working and storage units are already
         /// the same.
         /// </summary>
-        private void UpdateConnectionElevation(Support.Support.GeometryReferenceNode refNode, int elementID)
+        private void UpdateConnectionElevation(Syrofen.Support.Support.GeometryReferenceNode refNode, int elementID)
         {
             object distance = refNode.DistanceFromRefPoint;
 

@@ -1,8 +1,6 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Framework;
-using Syrofen.Domain.Physical_Conduit;
 using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.Domain.StormSewer

@@ -1,15 +1,9 @@
 using System;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.Physical_Conduit;
-using Syrofen.Support.NumericalMethods.RootFindingNonlinear;
-using Syrofen.Support.Services;
 using Syrofen.Support.Units;
-using Syrofen.Support.UI;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Physical_Nodes;
 
 namespace Syrofen.Domain.StormSewer
 {

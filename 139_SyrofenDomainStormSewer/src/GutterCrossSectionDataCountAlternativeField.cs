@@ -10,7 +10,7 @@ namespace Syrofen.Domain.StormSewer
         #region Constructors
 
         public GutterCrossSectionDataCountAlternativeField(IDomainDataSet           domainDataSet, 
-                                                           Support.Support.IFieldType        fieldType, 
+                                                           IFieldType        fieldType, 
                                                            IDomainElementType     domainElementType, 
                                                            DataObjects.IAlternativeRecordDataBroker  alternativeRecordDataBroker, 
                                                            int                    elementID,

@@ -2,8 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Framework;
-using Syrofen.Domain.Physical_Conduit;
 
 namespace Syrofen.Domain.StormSewer
 {

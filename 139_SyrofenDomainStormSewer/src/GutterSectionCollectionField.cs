@@ -1,18 +1,10 @@
 using System.Data;
-using Syrofen.Domain.Framework;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.Hydrology;
 using Syrofen.Support.Units;
-using Syrofen.Framework;
-using Syrofen.Support.UI;
-using Syrofen.Domain.HydraulicSimulationEngine;
-using Syrofen.Domain.Physical_Conduit;
-using Syrofen.Domain.Physical_Nodes;
 
 namespace Syrofen.Domain.StormSewer
 {

@@ -1,6 +1,5 @@
 using System.Data;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.DataObjects.Alternatives;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 

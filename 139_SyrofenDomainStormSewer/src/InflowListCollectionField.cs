@@ -1,6 +1,5 @@
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.DataObjects;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.StormSewer

@@ -30,7 +30,7 @@ namespace Syrofen.Domain.StormSewer
             return null;
         }
 
-        public Syrofen.Support.Support.IFieldType FieldType(int fieldTypeId)
+        public IFieldType FieldType(int fieldTypeId)
         {
             return null;
         }

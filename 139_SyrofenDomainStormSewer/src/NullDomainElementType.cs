@@ -90,9 +90,9 @@ namespace Syrofen.Domain.StormSewer
         /// <summary>
         /// Returns the enum's default value.
         /// </summary>
-        public Syrofen.Support.Support.DomainElementShapeType DomainElementShapeType()
+        public Syrofen.Domain.DomainElementShapeType DomainElementShapeType()
         {
-            return default(Syrofen.Support.Support.DomainElementShapeType);
+            return default(Syrofen.Domain.DomainElementShapeType);
         }
 
         public void AddResultFieldType(int resultFieldTypeID)

@@ -30,7 +30,7 @@ namespace Syrofen.Domain.StormSewer
             // Check for StationingData field.
             if (!((IModelingElementManager)pssm).DomainDataSet
                 .DomainDataSetType()
-                .ModelingElementType(Syrofen.Domain.ModelingObjects.ModelingElementType.SelectionSet)
+                .ModelingElementType(Syrofen.Domain.ModelingElementType.SelectionSet)
                 .ModelingElementFieldTypeExists("StationingData", 0))
             {
                 return null;

@@ -4,7 +4,6 @@ using System.Collections;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 
 namespace Syrofen.Domain.StormSewer
@@ -34,7 +33,7 @@ namespace Syrofen.Domain.StormSewer
         public override IAlternativeRecord AlternativeRecord()
         {
             // The record is looked up for whichever alternative is active when this is called.
-            return DomainDataSet.AlternativeManager(AlternativeType.Id).Element(this.ActiveAlternativeID).AlternativeRecord(DomainElementType.Id);
+            return ((IAlternative)DomainDataSet.AlternativeManager(AlternativeType.Id).Element(this.ActiveAlternativeID)).AlternativeRecord(DomainElementType.Id);
         }
         #endregion
 

@@ -24,9 +24,10 @@ namespace Syrofen.Domain.StormSewer
 		{}
 
 		/// <summary>
-		/// Returns the flex table fields supported for a domain element type.
+		/// Returns the flex table fields supported for a domain element type; a two-scenario pipe
+		/// table gets the same fields.
 		/// </summary>
-		public Syrofen.Support.Support.FieldCollection SupportedFlexTableFields( int domainElementTyepID )
+		public Syrofen.Support.Support.FieldCollection SupportedFlexTableFields( int domainElementTyepID, bool isPipeTwoScenarioFlexTable = false )
 		{
 			// A new collection, and new field objects through FlexTableField, are made on every
 			// call.

@@ -1,6 +1,4 @@
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Parsing;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library.TapNode;

@@ -58,6 +58,7 @@ namespace Syrofen.Support.Support
 
       // A collection of element id references, a type of its own; and more names for the types above.
       ObjectIDReferenceCollection = 29, ObjectIDReference = Referenced, ObjectReference = OBJECT, Domain = Referenced, Standard = Real, Numeric = Real, Time = DateTime,
+      AliasSingle = Real, CollectionField = Collection, // the storm-sewer field manager's (139) names
       // Other names the mapping part (173) uses.
       Single = Real, DataField = 60, EnumerationString = Enumerated, NonLocalizedString = Text, ReferenceEnumeration = Referenced, Object = Referenced, GraphicMapElementIDCollection = Collection, Feature = Geometry,
       // Names the report sections (155) use: aliases, and the types that share a switch with Real or with another alias.

@@ -8,7 +8,7 @@ namespace Syrofen.Support.Support
     /// Strongly typed collection of integer IDs.
 	/// </summary>
 	[DebuggerStepThrough(), DebuggerTypeProxy(typeof(HmIDCollectionProxy)), Serializable(), DebuggerDisplay("Count = {Count}")]
-    public class HmIDCollection : ICollection, IList, ICloneable
+    public class HmIDCollection : ICollection, IList, ICloneable, IDisposable
 	{
         /// <summary>
         /// Debugger view showing only the first Count elements, not the unused capacity of the
@@ -99,6 +99,14 @@ namespace Syrofen.Support.Support
         {
             m_array = new int[a.Length];
             AddRange( a );
+        }
+
+        /// <summary>
+        /// A plain collection holds nothing to release; callers dispose the ids a selection gives
+        /// (a delayed collection, which releases its own) through this type.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         protected enum Tag

@@ -41,6 +41,11 @@ namespace Syrofen.Support.Support
 			set { m_useSmartLabels = value; }
 		}
 
+		public int Add(IField field, SortOrder sortOrder)
+		{
+			return Add(new SortContext(field, sortOrder));
+		}
+
 		public int Add(ISortContext sortContext)
 		{
 			return m_list.Add(sortContext);

@@ -82,12 +82,19 @@ namespace Syrofen.Support.Units
 								Coefficient = None, unitNONE = None, Unitless = None, NotAUnit = None, Count = None,
 								// Other names the mapping part's Support folder (173) uses: its default storage units (SI, as the data sets store), the
 								// unitless fraction and symbol multiplier, and the inch.
-								UnitUnknown = None, Pressure = Pascals, Length = Meters, Fraction = UnitlessUnit, UnitIndexSymbolMultiplier = UnitlessUnit, UnitIndexInch = Inches
+								UnitUnknown = None, Pressure = Pascals, Length = Meters, Fraction = UnitlessUnit, UnitIndexSymbolMultiplier = UnitlessUnit, UnitIndexInch = Inches,
+								// The storm-sewer helpers' (139) default unit: the field keeps its working unit.
+								US = None,
+								// Other names the storm-sewer domain (139) uses; Area and Slope are storage units, as Length is, and the
+								// intensity unit Primary leaves the inches per hour that the IDF equation gives.
+								NotSet = None, Primary = None, Area = SquareMeters, Slope = MeterPerMeter, TimeSeconds = Seconds, hourIndex = Hours,
+								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
+								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
 		/// </summary>
-		public enum UnitSystemIndex { None, Si, UsCustomary, Both }
+		public enum UnitSystemIndex { None, Si, UsCustomary, Both, SI = Si, MetricUnitSystemIndex = Si, UsUnitSystemIndex = UsCustomary }
 
 		// static
 		

@@ -31,7 +31,7 @@ namespace Syrofen.Support.User
         /// A null parameter array fails here because its length sets the array sizes.
         /// </summary>
         public CalculationUserNotification(int aintElementType, NotificationLevel anotificationlevel, string astringMessageKey,
-            string astringSourceKey, int aintElementId, string astringHelpId, int aintScenarioId, object[] aobjectParameters)
+            string astringSourceKey, int aintElementId, string astringHelpId, int aintScenarioId, params object[] aobjectParameters)
             : this(aintElementType, anotificationlevel, astringMessageKey, astringSourceKey, aintElementId,
             astringHelpId, aintScenarioId, aobjectParameters, new Unit[aobjectParameters.Length], new string[aobjectParameters.Length], -1)
         {

@@ -482,6 +482,13 @@ namespace Syrofen.Support.User
         // 805000 is the first error/warning found during GUI validation so leave this in case
         // problems are found during import, export or RunoffQ.                                                                
 
+        // The storm-sewer data loaders' (139) checks. A loader validates under the key of a
+        // validator its factory registers, so each DataValMin key is that validator's key.
+        ValMustBeGreaterThanZero = SwmmValueMustBeGreaterThanZero, ValCannotBeNegative = SwmmValueCannotBeNegative, InvalidReference = SwmmInvalidReference,
+        ReferenceDoesNotExist = 139001, DataValMinHydrograph = 139002, GutterHasNoSections = 139003,
+        DataValMinPattern = ReferenceDoesNotExist, DataValMinBaseFlowNoPattern = ValCannotBeNegative, DataValMinBaseFlowWithPattern = ValMustBeGreaterThanZero,
+        DataValMinUnitLoad = InvalidReference, Swmm_CropFactorsMustBeBetweenZeroAndOne = DataValMinHydrograph, OutOfBounds_ZeroToHundred = GutterHasNoSections,
+
         // SWMM import problems
         SwmmMissingNodeReference = 805000,
         SwmmStorageUnitHasSeepageAndRDII,

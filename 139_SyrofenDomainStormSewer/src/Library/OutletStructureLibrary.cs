@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Domain.StormSewer.Library

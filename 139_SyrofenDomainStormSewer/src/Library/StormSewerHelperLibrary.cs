@@ -6,7 +6,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Domain.StormSewer.Library
 {

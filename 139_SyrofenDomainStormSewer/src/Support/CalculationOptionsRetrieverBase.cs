@@ -1,17 +1,6 @@
 using Syrofen.Support.User;
 using Syrofen.Domain;
-using Syrofen.Methodology;
-using Syrofen.Methodology.Core;
-using Syrofen.Domain.StormSewer.OpenChannelFlow;
-using Syrofen.Methodology.Hydrology;
-using Syrofen.Domain.Hydrology;
 using Syrofen.Support.Support;
-using Syrofen.Methodology.OpenChannelFlow;
-using Syrofen.Support.Environment;
-using Syrofen.Support.ExtensionMethods;
-using Syrofen.Support.Extensions;
-using Syrofen.Domain.StormSewer.Library.ChannelLining;
-using Syrofen.Domain.StormSewer.Library.LinkHydraulicEvaluations;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.StormSewer.Support

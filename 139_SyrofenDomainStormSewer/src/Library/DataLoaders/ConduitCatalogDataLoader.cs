@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using DataSupport;
 
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders

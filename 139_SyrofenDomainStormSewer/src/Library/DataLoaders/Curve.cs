@@ -2,23 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DataSupport;
 using Syrofen.Support.Units;
-using IPointCollection = Syrofen.Domain.ModelingObjects.IPointCollection;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Utility;
-using Syrofen.Domain.LibraryObjects.Hydraulic.HeadLosses;
-using Syrofen.Domain.LibraryObjects.Hydrologic;
-using Syrofen.Domain.LibraryObjects.Hydrologic.UnitHydrographMethods;
-using Syrofen.Domain.StormWater.Library;
-using Syrofen.Domain.ModelingObjects.MappingTable;
-using Syrofen.Domain.LibraryObjects.Hydraulic;
-using Syrofen.Domain.LibraryObjects.Hydrologic.IDFTables;
-using Syrofen.Domain.LibraryObjects.Hydraulic.Outlets;
-using Syrofen.Domain.StormWater;
-using Syrofen.Domain.StormWater.Library.Catchments;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 {

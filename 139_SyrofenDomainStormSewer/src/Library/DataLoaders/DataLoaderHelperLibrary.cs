@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Syrofen.Domain;
-using DataSupport;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using ListManager = Syrofen.Support.Support.ListManager;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 {

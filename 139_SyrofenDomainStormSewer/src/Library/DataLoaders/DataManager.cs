@@ -243,7 +243,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
             var field = _DataSet.FieldManager.ResultField(fieldLabel, engine, resultRecord);
             switch (workingUnit) {
                 case UnitConversionManager.UnitIndex.None:
-                case UnitConversionManager.UnitIndex.Unitless:
+                case UnitConversionManager.UnitIndex.UnitlessUnit:
                     break;
                 default:
                     ((IUnitizedField)field).WorkingUnitIndex = workingUnit;
@@ -261,7 +261,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
             var field = _DataSet.FieldManager.AlternativeField(fieldName, (int)altType, (int)domType, GetAlternativeID(altType));
             switch (workingUnit) {
                 case UnitConversionManager.UnitIndex.None:
-                case UnitConversionManager.UnitIndex.Unitless:
+                case UnitConversionManager.UnitIndex.UnitlessUnit:
                     break;
                 default:
                     ((IUnitizedField)field).WorkingUnitIndex = workingUnit;

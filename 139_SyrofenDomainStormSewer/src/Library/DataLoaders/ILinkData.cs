@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Domain.StormSewer.Library.Storm;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 {

@@ -1,4 +1,3 @@
-using Syrofen.Domain.StormSewer.Library.Storm;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 {

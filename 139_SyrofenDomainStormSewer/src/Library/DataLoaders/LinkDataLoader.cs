@@ -1,4 +1,3 @@
-using Syrofen.DataLoader;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 

@@ -1,5 +1,4 @@
 using System;
-using Syrofen.DataLoader;
 
 namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.Support;
 using Syrofen.Support.NumericalMethods.Interpolation;
-using DomainDateTime = Syrofen.Domain.DateTime;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.NumericalMethods.RootFinding;
 

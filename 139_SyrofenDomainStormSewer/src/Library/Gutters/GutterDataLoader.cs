@@ -1,15 +1,9 @@
-using Syrofen.Collections;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.ElementRunLinks;
-using Syrofen.Domain.ModelingObjects.ElementRuns;
-using Syrofen.Domain.ModelingObjects.Scenarios;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Domain.StormSewer.Library.Gutters;
 using Syrofen.Support.Support;
-using DomainDateTime = Syrofen.Domain.DateTime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -212,7 +206,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
             }
             else
             {
-                Factory.ValidationManager.ApplyMessage(Support.User.MessageKeys.GutterHasNoSections, gutterid, (int)DomainElementType.Gutter, "GutterSectionCollectionCount");
+                Factory.ValidationManager.ApplyMessage(Syrofen.Support.User.MessageKeys.GutterHasNoSections, gutterid, (int)DomainElementType.Gutter, "GutterSectionCollectionCount");
                 return new List<IGutterSectionData>(0); //no collections;
             }
         }

@@ -1,16 +1,9 @@
 using System;
-using Syrofen.Collections;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.ElementRunLinks;
-using Syrofen.Domain.ModelingObjects.ElementRuns;
-using Syrofen.Domain.ModelingObjects.Scenarios;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
-using Syrofen.Domain.StormSewer.Library.Inlets;
 using Syrofen.Support.Support;
-using DomainDateTime = Syrofen.Domain.DateTime;
 namespace Syrofen.Domain.StormSewer.Library.Gutters
 {
 	/// <summary>
@@ -24,7 +17,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		private void InitializeFields()
 		{
 			_Factory.DataManager.AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-						  Support.Units.UnitConversionManager.UnitIndex.NotSet,
+						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
 						  "GutterSectionCollection");
 		}
 

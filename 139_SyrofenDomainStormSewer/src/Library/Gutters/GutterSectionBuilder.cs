@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.GutterData;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.Support;
+using static Syrofen.Domain.StormSewer.Library.Gutters.GutterData;
 namespace Syrofen.Domain.StormSewer.Library.Gutters {
 
    /// <summary>

@@ -1,10 +1,10 @@
 using System;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.StormSewer.GutterData;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using static Syrofen.Domain.StormSewer.Library.Gutters.GutterData;
 
 namespace Syrofen.Domain.StormSewer.Library.Gutters {
    /// <summary>

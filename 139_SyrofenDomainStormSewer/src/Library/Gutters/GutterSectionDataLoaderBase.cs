@@ -1,7 +1,7 @@
-using Syrofen.Domain.StormSewer.GutterData;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using static Syrofen.Domain.StormSewer.Library.Gutters.GutterData;
 
 namespace Syrofen.Domain.StormSewer.Library.Gutters {
    /// <summary>

@@ -28,13 +28,13 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         {
             // Counts are read for all elements at once. The load and curve collections are read
             // one element at a time.
-            AddFieldsToDataMap(DomainNetworkStormAndSanitaryAlternativeManager.Alternatives.Analysis, DomType, LoaderReadMethod.All,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.All,
                                "SanitaryLoadsCount", "SanitaryInflowHydrographCurveCount");
 
-            AddFieldsToDataMap(DomainNetworkStormAndSanitaryAlternativeManager.Alternatives.Analysis, DomType, LoaderReadMethod.Single,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.Single,
                                "SanitaryLoads");
 
-            AddFieldsToDataMap(DomainNetworkStormAndSanitaryAlternativeManager.Alternatives.Analysis, DomType, LoaderReadMethod.Single,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.Single,
                                "SanitaryInflowHydrographCurve");
         }
 
@@ -142,7 +142,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
             }
             else
             {
-                ICurve newHydrograph = new Curve(BaseUnitManager.TimeIndex, BaseUnitManager.FlowIndex);
+                ICurve newHydrograph = new Curve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.CubicMetersPerSecond);
                 newHydrograph.AddPoint(time, flow);
                 _HydrographMap.Add(hydIndex, newHydrograph);
             }

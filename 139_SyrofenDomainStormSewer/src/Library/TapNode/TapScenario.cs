@@ -238,7 +238,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
             }
         }
 
-        Support.Support.FieldCollection IModelingElement.SupportedFields()
+        Syrofen.Support.Support.FieldCollection IModelingElement.SupportedFields()
         {
             throw new NotSupportedException();
         }
@@ -247,7 +247,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 
         #region IEditLabeled Members
 
-        string Support.Support.IEditLabeled.Label
+        string Syrofen.Support.Support.IEditLabeled.Label
         {
             get
             {
@@ -263,7 +263,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 
         #region ILabeled Members
 
-        string Support.Support.ILabeled.Label
+        string Syrofen.Support.Support.ILabeled.Label
         {
             get { throw new NotSupportedException(); }
         }

@@ -2,9 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.StormSewer.Hydraulics;
-using Syrofen.Domain.LibraryObjects.Hydraulics;
-using Syrofen.Domain.HydraulicsHd;
 
 
 namespace Syrofen.Domain.StormSewer.Support.Components.Hydraulics

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Calculations.StormSewer.Library
 {

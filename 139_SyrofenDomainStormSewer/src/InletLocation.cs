@@ -1,4 +1,4 @@
-namespace Syrofen.StormSewer
+namespace Syrofen.Domain.StormSewer
 {
     /// <summary>
     /// Inlet placement: on a grade or in a sag.
@@ -7,5 +7,7 @@ namespace Syrofen.StormSewer
     {
         OnGrade = 0,
         InSag = 1,
+        // Another name the storm-sewer longitudinal slope (139) uses: an inlet on grade.
+        OffGrade = OnGrade,
     }
 }

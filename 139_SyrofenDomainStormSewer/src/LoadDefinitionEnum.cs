@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Values run 0 to 2 in declared order, so new load kinds belong at the end.
@@ -7,5 +6,7 @@ public enum LoadDefinitionEnum
 {
 	SanitaryHydrographType,
 	SanitaryUnitLoadType,
-	SanitaryPatternLoadType
+	SanitaryPatternLoadType,
+	HydrographDefinition = SanitaryHydrographType,
+	BaseFlowHydrographCurve = SanitaryHydrographType
 }

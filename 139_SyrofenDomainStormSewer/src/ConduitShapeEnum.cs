@@ -95,4 +95,8 @@ public enum ConduitShapeEnum
 	/// Enumerated value "IrregularClosedSectionType".
 	/// </summary>
 	IrregularClosedSectionType = 22,
+
+	// Other names the storm-sewer domain (139) uses: an undefined shape and the irregular channel
+	// are shapes of their own.
+	CircularPipe = CircularConduitType, IrregularClosedSection = IrregularClosedSectionType, Undefined = -1, IrregularChannel = 23,
 }

@@ -2,7 +2,7 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 
-namespace Syrofen.Domain.ModelingObjects.Dynamic
+namespace Syrofen.Domain.StormSewer
 {
 	/// <summary>
 	/// Summary description for IInflowListCollectionField.
@@ -18,6 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// Deletion is keyed by item ID while lookups use an index, so the two must not be mixed.
 		/// </summary>
 		void DeleteHydrographFor(int elementID, int itemID);
+		void CopyFrom(IInflowListCollectionField field, int sourceID, int targetID);
 	}
 
 	/// <summary>
@@ -25,5 +26,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 	/// </summary>
 	public interface IInflowListCollectionFieldListManager : ICollectionFieldListManager, IOrderedListManager, IListManager {
 		int NextItemID();
+	}
+
+	/// <summary>
+	/// The time and flow points of one inflow hydrograph.
+	/// </summary>
+	public interface IInflowHydrographListCollectionField : IDomainField, ICloneable, ISelectableField, Syrofen.Domain.IDomainElementField, Syrofen.Domain.IEditDomainElementField, Syrofen.Support.Support.IEditField, Syrofen.Domain.IDataField, Syrofen.Domain.ICollectionField, Syrofen.Support.Support.IField {
+	}
+
+	public interface IInflowHydrographListCollectionFieldListManager : ICollectionFieldListManager, IOrderedListManager, IListManager {
 	}
 }

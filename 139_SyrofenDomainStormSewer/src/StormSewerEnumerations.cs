@@ -1,0 +1,87 @@
+/// <summary>
+/// Enumerated field values of the storm-sewer data set, beside the other generated enumerations
+/// (LoadDefinitionEnum): each value is the stored number of the member of the same name.
+/// </summary>
+
+/// <summary>
+/// The shape of a gutter section (the GutterShape column of a gutter section collection), in the
+/// order of 134's GutterShapeType.
+/// </summary>
+public enum GutterShapeTypeEnum
+{
+	ConventionalGutter,
+	TrapezoidalGutter,
+	IrregularGutter,
+	ParabolicGutter,
+	VShapedGutter
+}
+
+/// <summary>
+/// Where a tap connects to its pipe (TapConnectsAt): at the invert, the centre or the crown.
+/// </summary>
+public enum TapConnectionTypeEnum
+{
+	Invert,
+	Center,
+	Crown
+}
+
+/// <summary>
+/// The shape of a conduit catalog class (CatalogConduitShape).
+/// </summary>
+public enum CatalogConduitShapeEnum
+{
+	CircularPipe,
+	PipeArch,
+	IrregularClosedSectionPipe,
+	TrapezoidalChannel,
+	RectTriangleChannel,
+	RectRoundChannel,
+	PowerChannel,
+	IrregularChannel
+}
+
+/// <summary>
+/// The barrel shape of a culvert inlet coefficient set.
+/// </summary>
+public enum CulvertInletCoefficientBarrelShapeEnum
+{
+	Box,
+	Circle,
+	Ellipse,
+	PipeArch
+}
+
+/// <summary>
+/// Whether a conduit's section is user defined or taken from the conduit catalog (ConduitType,
+/// and a cross section's CrossSectionType).
+/// </summary>
+public enum ConduitTypeEnum
+{
+	UserDefined,
+	CatalogConduit
+}
+
+/// <summary>
+/// Where a gutter takes its sections from (GutterLinkGutterType, a catch basin's InletGutterType).
+/// </summary>
+public enum GutterLinkGutterType
+{
+	UserDefined,
+	CatalogGutter,
+	DerivedFromStartInlet,
+	DerivedFromStopInlet
+}
+
+/// <summary>
+/// The kind of a structure in a pond outlet's structure collection (OutletStructureType).
+/// </summary>
+public enum OutletStructureType
+{
+	Orifice,
+	Riser,
+	Weir,
+	RatingTable,
+	Culvert,
+	VortextValve
+}
