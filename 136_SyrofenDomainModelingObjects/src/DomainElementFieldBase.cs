@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects
   /// Field bound to one domain element type and one alternative type; reads and writes go through
   /// the alternative record broker against the alternative chosen by the active scenario.
   /// </summary>
-  public abstract class DomainElementFieldBase: SelectableFieldBase, IDomainElementField
+  public abstract class DomainElementFieldBase: SelectableFieldBase, IDomainElementField, IEditDomainElementField
     {
     private IAlternativeRecordDataBroker alternativeRecordDataBroker;
     private IDomainElementType  domainElementType;

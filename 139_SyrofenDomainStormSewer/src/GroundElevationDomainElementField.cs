@@ -77,7 +77,7 @@ namespace Syrofen.Domain.StormSewer
 			{
 				((StormSewerFieldManager)this.DomainDataSet.FieldManager).UseStandardField = true;
 				return this.DomainDataSet.FieldManager.DomainElementField(
-					"Physical_GroundElevation", this.AlternativeType.Id, DomainElementType.Id);
+					"Physical_RimElevation", this.AlternativeType.Id, DomainElementType.Id);
 			}
 			finally
 			{
