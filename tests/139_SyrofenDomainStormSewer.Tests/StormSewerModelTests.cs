@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.StormSewer.Library.DataLoaders;
+using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Xunit;
@@ -121,6 +123,26 @@ namespace Syrofen.Domain.StormSewer.Tests
             Set(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet, 0.02);
             Set(dataSet, DomainElementType.CatchBasin, "Physical", "InletLocation", inlet, (int)InletLocation.InSag);
             Assert.True(double.IsNaN((double)Get(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet)));
+        }
+
+        [Fact]
+        public void CatalogConduitWithoutItsCatalogPipeFailsValidationWithTheReferenceMessage()
+        {
+            IDomainDataSet dataSet = NewModel();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
+            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitType", conduit, (int)ConduitTypeEnum.CatalogConduit);
+
+            DataLoaderFactory factory = new DataLoaderFactory(dataSet, dataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.Single);
+            ValidationManager validation = factory.ValidationManager;
+            validation.AddFieldValidator(new InvalidReferenceValidator(validation));
+            object catalogPipe = factory.DataManager.GetDomainElementValue(DomainElementType.Conduit, conduit, "CatalogPipeType_CatalogPipeID", AlternativeType.Physical);
+
+            Assert.False(validation.Validate(MessageKeys.InvalidReference, conduit, (int)DomainElementType.Conduit, "CatalogPipeType_CatalogPipeID", catalogPipe));
+            Assert.False(validation.IsCurrentlyValid);
+            IUserNotification notification = Assert.Single(validation.Notifications);
+            Assert.Equal(conduit, notification.ElementId);
+            Assert.Equal(NotificationLevel.Error, notification.Level);
+            Assert.Equal("Catalog Pipe does not refer to an element of the model.", TextManager.Current[notification.MessageKey, notification.Parameters]);
         }
 }
 }
