@@ -484,8 +484,8 @@ namespace Syrofen.Support.User
 
         // The storm-sewer data loaders' (139) checks. A loader validates under the key of a
         // validator its factory registers, so each DataValMin key is that validator's key.
-        ValMustBeGreaterThanZero = SwmmValueMustBeGreaterThanZero, ValCannotBeNegative = SwmmValueCannotBeNegative, InvalidReference = SwmmInvalidReference,
         ReferenceDoesNotExist = 139001, DataValMinHydrograph = 139002, GutterHasNoSections = 139003,
+        ValMustBeGreaterThanZero = 139004, ValCannotBeNegative = 139005, InvalidReference = 139006,
         DataValMinPattern = ReferenceDoesNotExist, DataValMinBaseFlowNoPattern = ValCannotBeNegative, DataValMinBaseFlowWithPattern = ValMustBeGreaterThanZero,
         DataValMinUnitLoad = InvalidReference, Swmm_CropFactorsMustBeBetweenZeroAndOne = DataValMinHydrograph, OutOfBounds_ZeroToHundred = GutterHasNoSections,
 
