@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.Support
               filterContext[filterContext.Add(isActiveTopologyField, ComparisonOperator.Equals, true )].AlternativeID   = activeTopologyID;
             }
 
-            result = ((ISelectableManager) domainElementManager).SelectElementIDs(new SortContextCollection(), filterContext);
+            result = (HmIDCollection)((ISelectableManager) domainElementManager).SelectElementIDs(new SortContextCollection(), filterContext);
 
             // The cache is keyed by element type ID only. It stays valid until the topology
             // changes or the caches are disposed.
@@ -254,11 +254,30 @@ namespace Syrofen.Calculations.Support
     
     public virtual IFieldCollectionDataReader GetDomainElementDataReader(string queryName, string domainElementTypeName, string[] alternativeTypeNames, string[] fieldNames)
     {
+      FieldTypeCollection fieldTypeCollection = new FieldTypeCollection(fieldNames.Length);
+      IDictionary columnValues = GetQueryColumnValues(alternativeTypeNames, fieldNames, fieldTypeCollection);
+
+      return m_dataSet.DomainElementManager(domainElementTypeName).GetDataReader(queryName, fieldTypeCollection, columnValues);
+    }
+
+    public virtual IDisposableEnumerable<IEnumeratorDataAccessor> GetDomainElementDataReaderEnumerable(string queryName, string domainElementTypeName, string[] alternativeTypeNames, string[] fieldNames)
+    {
+      FieldTypeCollection fieldTypeCollection = new FieldTypeCollection(fieldNames.Length);
+      IDictionary columnValues = GetQueryColumnValues(alternativeTypeNames, fieldNames, fieldTypeCollection);
+
+      return ((ISelectableManagerEx)m_dataSet.DomainElementManager(domainElementTypeName)).GetDataReader(queryName, fieldTypeCollection, columnValues);
+    }
+
+    /// <summary>
+    /// Adds the field type of each field name to <paramref name="fieldTypeCollection"/> and
+    /// returns the alternative ID columns that the named query takes.
+    /// </summary>
+    private IDictionary GetQueryColumnValues(string[] alternativeTypeNames, string[] fieldNames, FieldTypeCollection fieldTypeCollection)
+    {
       // The two arrays are parallel: entry i of fieldNames is read from the alternative type at
       // entry i of alternativeTypeNames.
       System.Diagnostics.Debug.Assert(alternativeTypeNames.Length == fieldNames.Length);
 
-      FieldTypeCollection fieldTypeCollection = new FieldTypeCollection(fieldNames.Length);
       IDictionary columnValues = new System.Collections.Hashtable();
       IDomainDataSetType domainDataSetType = m_dataSet.DomainDataSetType();
       for (int i = 0; i < alternativeTypeNames.Length; ++i)
@@ -280,7 +299,7 @@ namespace Syrofen.Calculations.Support
       // loop.
       columnValues.Add("[@HMIActiveTopology_AlternativeID]", m_activeScenario.AlternativeID(HmKnownAlternativeType.HmTopologyAlternativeType));
 
-      return m_dataSet.DomainElementManager(domainElementTypeName).GetDataReader(queryName, fieldTypeCollection, columnValues);
+      return columnValues;
     }
 
     /// <summary>
@@ -533,7 +552,7 @@ namespace Syrofen.Calculations.Support
     /// <returns><see cref="Object"/> The value for the Domain Data Set of this field.</returns>
     public virtual object GetDomainDataSetValue(System.String fieldName)
     {
-      IDomainDataSetField field = m_dataSet.FieldManager.DomainDataSetField(fieldName);
+      IField field = m_dataSet.FieldManager.DomainDataSetField(fieldName);
       return field.GetValue(m_dataSet.Id);
     }
 
@@ -618,6 +637,95 @@ namespace Syrofen.Calculations.Support
       // Convert.ToInt32 rounds to the nearest integer, with halves going to the even value: 2.5 s
       // gives 2 and 3.5 s gives 4. Values outside the int range throw OverflowException.
       return Convert.ToInt32(timeValueInSeconds);
+    }
+
+    public virtual int GetEngineTimeValueInSeconds(object timeValueInSeconds)
+    {
+      return GetEngineTimeValueInSeconds(Convert.ToDouble(timeValueInSeconds));
+    }
+
+    /// <summary>
+    /// Reads the calculation option in seconds and rounds it as above.
+    /// </summary>
+    public virtual int GetEngineTimeValueInSeconds(string engineTypeName, string calculationOptionFieldName)
+    {
+      return GetEngineTimeValueInSeconds(GetCalculationOptionsValue(engineTypeName, calculationOptionFieldName, UnitConversionManager.UnitIndex.Second));
+    }
+
+    /// <summary>
+    /// Gets the domain element type ID of a domain element. The data set's whole ID to type map
+    /// is read once and kept until the caches are disposed.
+    /// </summary>
+    public virtual int GetDomainElementTypeID(int domainElementID)
+    {
+      if (m_domainElementTypeIDsCache == null)
+        m_domainElementTypeIDsCache = m_dataSet.DomainElementTypeIDs();
+
+      if (m_domainElementTypeIDsCache.Contains(domainElementID))
+        return (int)m_domainElementTypeIDsCache[domainElementID];
+
+      return m_dataSet.DomainElementTypeID(domainElementID);
+    }
+
+    /// <summary>
+    /// Gets the element type of a domain or support element, from the modeling element cache
+    /// when its ID list was loaded.
+    /// </summary>
+    public virtual int GetElementType(int elementId)
+    {
+      if (m_modelElementIDsCache != null && m_modelElementIDsCache.Contains(elementId))
+        return (int)m_modelElementIDsCache[elementId];
+
+      return GetDomainElementTypeID(elementId);
+    }
+
+    /// <summary>
+    /// Whether one element is active in the active scenario's topology.
+    /// </summary>
+    public virtual bool SlowIsActiveElement(int elementID, string domainElementTypeName)
+    {
+      return (bool)GetDomainElementValue("HMIActiveTopology", domainElementTypeName, "HMIActiveTopologyIsActive", elementID);
+    }
+
+    /// <summary>
+    /// Gets the lateral links that start or stop at the customer meter.
+    /// </summary>
+    public virtual HmIDCollection GetLateralLinkIdsConnectedToCustomerMeter(int customerMeterId)
+    {
+      return SelectLateralLinkIDs((startNodeID, stopNodeID) => startNodeID == customerMeterId || stopNodeID == customerMeterId);
+    }
+
+    /// <summary>
+    /// Whether any lateral link has a customer meter as its stop node.
+    /// </summary>
+    public virtual bool CheckForLateralLinksConnectedToCustomerMeterAsStopNode(bool isValidating)
+    {
+      return SelectLateralLinkIDs((startNodeID, stopNodeID) => stopNodeID != 0 && GetDomainElementTypeID(stopNodeID) == (int)DomainElementType.CustomerNode).Count > 0;
+    }
+
+    /// <summary>
+    /// Gets the active lateral links whose start and stop nodes match; none when the data set
+    /// has no lateral links.
+    /// </summary>
+    private HmIDCollection SelectLateralLinkIDs(Func<int, int, bool> startAndStopNodeMatch)
+    {
+      HmIDCollection lateralIDs = new HmIDCollection();
+      if (!DomainElementTypeExists(StandardDomainElementTypeName.LateralLink))
+        return lateralIDs;
+
+      string[] fieldNames = new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" };
+      using (IFieldCollectionDataReader reader = GetDomainElementDataReader("HMIBaseLink_TopologyQuery", StandardDomainElementTypeName.LateralLink,
+        new string[] { "HMIDataSetTopology", "HMIDataSetTopology" }, fieldNames))
+      {
+        IHmIDToObjectDictionary startNodeIDs = (IHmIDToObjectDictionary)reader.GetValues(fieldNames[0]);
+        IHmIDToObjectDictionaryEnumerator it = ((IHmIDToObjectDictionary)reader.GetValues(fieldNames[1])).GetEnumerator();
+        while (it.MoveNext())
+        {
+          if (startAndStopNodeMatch(Convert.ToInt32(startNodeIDs[it.Int32Key]), Convert.ToInt32(it.Value)))
+            lateralIDs.Add(it.Int32Key);
+        }
+      }
+      return lateralIDs;
     }
 
     /// <summary>
@@ -945,6 +1053,7 @@ namespace Syrofen.Calculations.Support
 
       m_domainElementIDsCache         = null;
       m_modelElementIDsCache          = null;
+      m_domainElementTypeIDsCache     = null;
       // The field and selection set caches are not reset here. SetActiveScenario rebuilds them as
       // needed.
       m_resultFieldCache              = null;

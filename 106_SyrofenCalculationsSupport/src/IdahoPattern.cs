@@ -213,6 +213,23 @@ namespace Syrofen.Calculations.Support
 			return  IdahoPatternValidationFailureType.NoError;
 		}
 
+		/// <summary>
+		/// Sunday is 0, as in <see cref="DailyMultipliers"/>; the time counts seconds from midnight
+		/// of the analysis base date.
+		/// </summary>
+		int GetDayOfWeekIndex(int timeFromBaseDateInSeconds)
+		{
+			return (int)m_analysisBaseDate.Date.AddSeconds(timeFromBaseDateInSeconds).DayOfWeek;
+		}
+
+		/// <summary>
+		/// January is 0, as in <see cref="MonthlyMultipliers"/>.
+		/// </summary>
+		int GetMonthOfYearIndex(int timeFromBaseDateInSeconds)
+		{
+			return m_analysisBaseDate.Date.AddSeconds(timeFromBaseDateInSeconds).Month - 1;
+		}
+
 		double InterpolatedMultiplierFor(int timeInSeconds,
 											int time1,
 											int time2,

@@ -105,6 +105,62 @@ namespace Syrofen.Calculations.Support
 			}
 		}
 
+		/// <summary>
+		/// Builds the pattern from its support element (start time, format, starting multiplier,
+		/// curve, day and month multipliers) and caches it; a loaded pattern is not read again.
+		/// </summary>
+		protected virtual void LoadPattern(int patternId)
+		{
+			if (Patterns.ContainsKey(patternId))
+				return;
+
+			DateTime patternStartTime = (DateTime)GetSupportElementValue(SupportElementTypeName, "IdahoPattern_PatternStartTime", patternId);
+			int patternStartTimeInSeconds = patternStartTime.Hour * SECONDS_PER_HOUR + patternStartTime.Minute * SECONDS_PER_MINUTE + patternStartTime.Second;
+			bool isStepWise = Convert.ToInt32(GetSupportElementValue(SupportElementTypeName, "PatternFormat", patternId)) == (int)PatternFormat.Stepwise;
+
+			IdahoPattern idahoPattern = new IdahoPattern(isStepWise, GetAnalysisStartTimeInSeconds(), patternStartTimeInSeconds, BaseDate);
+			Patterns[patternId] = idahoPattern;
+
+			for (int i = 0; i < DAY_MULTIPLIER_FIELDS.Length; ++i)
+				idahoPattern.DailyMultipliers[i] = (double)GetSupportElementValue(SupportElementTypeName, "IdahoPattern_" + DAY_MULTIPLIER_FIELDS[i] + "Multiplier", patternId);
+
+			for (int i = 0; i < MONTH_MULTIPLIER_FIELDS.Length; ++i)
+				idahoPattern.MonthlyMultipliers[i] = (double)GetSupportElementValue(SupportElementTypeName, "IdahoPattern_" + MONTH_MULTIPLIER_FIELDS[i] + "Multiplier", patternId);
+
+			idahoPattern.AddPoint(0, (double)GetSupportElementValue(SupportElementTypeName, "IdahoPattern_PatternStartingMultiplier", patternId));
+
+			ICollectionFieldListManager curve = (ICollectionFieldListManager)GetSupportElementValue(SupportElementTypeName, "PatternCurve", patternId);
+			IUnitizedField timeFromStartField = (IUnitizedField)curve.Field("PatternCurve_TimeFromStart");
+			timeFromStartField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Second;
+			Syrofen.Support.Support.IField multiplierField = curve.Field("PatternCurve_Multiplier");
+
+			for (int row = 0; row < curve.Count; ++row)
+				idahoPattern.AddPoint(Convert.ToInt32((double)timeFromStartField.GetValue(row)), (double)multiplierField.GetValue(row));
+		}
+
+		/// <summary>
+		/// Reads the analysis start time and base date from the engine's calculation options.
+		/// </summary>
+		void LoadAnalysisStartTimeAndBaseDate()
+		{
+			m_startTime = (DateTime)GetCalculationOptionsValue(StartTimeFieldName);
+			m_baseDate = (DateTime)GetCalculationOptionsValue(BaseDateFieldName);
+		}
+
+		/// <summary>
+		/// A time from the start of an element with its own base date, on the calculator's clock:
+		/// shifted by the whole days between the two base dates. Elements with no base date of
+		/// their own keep the time as given.
+		/// </summary>
+		int GetTimeFromStartTimeInSecondsFor(int timeInSeconds, int associatedId)
+		{
+			DateTime baseDate;
+			if (!BaseDatesForAssociatedIds.TryGetValue(associatedId, out baseDate))
+				return timeInSeconds;
+
+			return timeInSeconds + (int)(baseDate.Date - BaseDate.Date).TotalSeconds;
+		}
+
 		protected abstract string StartTimeFieldName { get;}
 
 		protected abstract string BaseDateFieldName { get;}
@@ -199,5 +255,7 @@ namespace Syrofen.Calculations.Support
 		IDictionary<int, DateTime> m_baseDatesForAssociatedIds;
 		static int SECONDS_PER_HOUR = 3600;
 		static int SECONDS_PER_MINUTE = 60;
+		static readonly string[] DAY_MULTIPLIER_FIELDS = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
+		static readonly string[] MONTH_MULTIPLIER_FIELDS = { "January", "Feburary", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
 	}
 }

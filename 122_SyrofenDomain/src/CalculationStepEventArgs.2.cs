@@ -7,7 +7,9 @@ namespace Syrofen.Domain
 	{
 		None = 0,
 		Insert = 1,
-		Load = 2
+		Load = 2,
+		// Other names the engine input base (106) uses: it reads in the load state.
+		NotInBulkOperationMode = None, AfterBulkOperationMode = Load
 	}
 
 	/// <summary>

@@ -82,7 +82,9 @@ namespace Syrofen.Support.Units
 								Coefficient = None, unitNONE = None, Unitless = None, NotAUnit = None, Count = None,
 								// Other names the mapping part's Support folder (173) uses: its default storage units (SI, as the data sets store), the
 								// unitless fraction and symbol multiplier, and the inch.
-								UnitUnknown = None, Pressure = Pascals, Length = Meters, Fraction = UnitlessUnit, UnitIndexSymbolMultiplier = UnitlessUnit, UnitIndexInch = Inches
+								UnitUnknown = None, Pressure = Pascals, Length = Meters, Fraction = UnitlessUnit, UnitIndexSymbolMultiplier = UnitlessUnit, UnitIndexInch = Inches,
+								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
+								Second = Seconds, Default = None
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.

@@ -3118,6 +3118,8 @@ namespace Syrofen.Support.User
         ModelConverted,
         ApplicationError,
         CorruptModelVersion,
+        // Another name the engine input base (106) uses.
+        InvalidScenarioCalcOptions = ScenarioWithInvalidCalculationOption,
 
     }
 }
