@@ -1,7 +1,5 @@
 using System;
-using Syrofen.Calculations.StormSewer.OutputReader.FlexibleUnits;
 using Syrofen.Support.User;
-using Syrofen.Calculations.StormSewer.OutputReader.Resources;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using System.IO;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Syrofen.Domain.Outlets.DynamicAnalysis;
 
 namespace Syrofen.Calculations.StormSewer.OutputReader
 {
