@@ -15,7 +15,16 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 		DiversionLink,
 		GutterLink,
 		Catchment,
-		LateralLink
+		LateralLink,
+		// Kinds the GVF result reader (083) tells apart when it picks a result column.
+		CatchBasin,
+		HydrographCollection,
+		// A kind the sewer reader (099) names; nothing in this file holds its results.
+		PumpStation,
+		// Other names the sewer readers (099) use for the kinds above.
+		Node = GravityNode, GRAVITY_NODE = GravityNode, gravityStructureDownstream = GravityNode,
+		Link = Conduit, CONDUIT = Conduit, OUTFALL = Boundary, boundaryStructureUpstream = Boundary,
+		LATERAL = LateralLink, Diversion = DiversionLink
 	}
 
 
