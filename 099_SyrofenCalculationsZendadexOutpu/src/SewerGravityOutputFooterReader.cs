@@ -2,7 +2,6 @@ using System.IO;
 using System.Diagnostics.CodeAnalysis;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.User_Interface;
 
 using Syrofen.Calculations.StormSewer.OutputReader;
 

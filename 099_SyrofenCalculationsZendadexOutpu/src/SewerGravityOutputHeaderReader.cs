@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.User_Interface;
 
 using Syrofen.Calculations.StormSewer.OutputReader;
 
