@@ -3119,7 +3119,7 @@ namespace Syrofen.Support.User
         ApplicationError,
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
-        InvalidScenarioCalcOptions = ScenarioWithInvalidCalculationOption,
+        InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
 
     }
 }
