@@ -21,8 +21,7 @@ namespace Syrofen.Calculations.Pressure.FlushingResultsReader
 
 		public int GetMagicNumber()
 		{
-			// Offset 0 is relative to the section start as exposed by the base class Stream.
-			Stream.Seek(0, SeekOrigin.Begin);
+			Stream.Seek(SectionOffset, SeekOrigin.Begin);
 			return Reader.ReadInt32();
 		}
 

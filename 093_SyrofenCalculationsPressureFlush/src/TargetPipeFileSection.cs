@@ -14,6 +14,13 @@ namespace Syrofen.Calculations.Pressure.FlushingResultsReader
 		/// </summary>
 		private IDictionary m_targetPipeIDs;
 
+		/// <summary>
+		/// The sizes of the record's fields as BinaryReader reads them.
+		/// </summary>
+		protected const int Int32Size = sizeof(int);
+		protected const int SingleSize = sizeof(float);
+		protected const int BooleanSize = sizeof(bool);
+
 		public TargetPipeFileSection(int recordCount, long sectionOffset, BinaryReader binaryReader) : base(recordCount, sectionOffset, binaryReader)
 		{
 		}
