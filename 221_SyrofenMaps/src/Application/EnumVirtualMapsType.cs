@@ -5,6 +5,11 @@ namespace Syrofen.Maps.Application
         /// <summary>
         /// The only map source defined.
         /// </summary>
-        BingMaps
+        eBingMaps,
+
+        /// <summary>
+        /// The map type that 142 gives the online-map layers it reads back from a stored drawing.
+        /// </summary>
+        aerialMaps
     }
 }
