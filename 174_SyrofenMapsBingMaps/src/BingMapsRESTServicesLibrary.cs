@@ -16,9 +16,17 @@ namespace Syrofen.Maps.BingMaps
             /// with the real values.
             /// </summary>
             public static readonly string IMAGERY_METADATA_URI =
-                @"http://dev.virtualearth.net/REST/V1/Imagery/Metadata/"
+                @"REST/V1/Imagery/Metadata/"
                 + MetadataURLPlaceholders.PARAMETER_IMAGERYSET
                 + "?incl=ImageryProviders&key=" + MetadataURLPlaceholders.PARAMETER_KEY;
+
+            /// <summary>
+            /// The map service's address, before IMAGERY_METADATA_URI; the environment variable
+            /// SERVICE_ADDRESS_SETTING replaces it (the tests and the README point it at a local
+            /// server).
+            /// </summary>
+            public static readonly string SERVICE_ADDRESS = @"http://dev.virtualearth.net/";
+            public static readonly string SERVICE_ADDRESS_SETTING = @"SYROFEN_MAPS_SERVICE";
 
             // These are the placeholders we use inside of the metadata web request
             public static class MetadataURLPlaceholders
@@ -56,7 +64,13 @@ namespace Syrofen.Maps.BingMaps
         {
             string imagerySetString = GetImagerySetStringFromEnumeration(imagerySet);
 
-            return BingMapsRESTServicesConstants.IMAGERY_METADATA_URI
+            string serviceAddress = Environment.GetEnvironmentVariable(BingMapsRESTServicesConstants.SERVICE_ADDRESS_SETTING);
+            if (string.IsNullOrEmpty(serviceAddress))
+            {
+                serviceAddress = BingMapsRESTServicesConstants.SERVICE_ADDRESS;
+            }
+
+            return serviceAddress.TrimEnd('/') + "/" + BingMapsRESTServicesConstants.IMAGERY_METADATA_URI
                 .Replace(BingMapsRESTServicesConstants.MetadataURLPlaceholders.PARAMETER_KEY, key)
                 .Replace(BingMapsRESTServicesConstants.MetadataURLPlaceholders.PARAMETER_IMAGERYSET, imagerySetString);
         }
