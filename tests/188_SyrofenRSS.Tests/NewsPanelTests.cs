@@ -14,7 +14,8 @@ namespace Syrofen.RSS.Tests
 	/// <summary>
 	/// The local stand-in server serves a feed of three items, two in "News" (old code C2) and one
 	/// in "Product Releases" (C1), in the regions R1 and R3; the subscription in a settings folder
-	/// points at it, and the licence client is asked for the proxy as the program does.
+	/// points at it, and the licence client is asked for the proxy as the program does. A fourth
+	/// item is only for versions above 8.0, and the CAD host's stand-in reports no version.
 	/// </summary>
 	public class NewsPanelTests : IDisposable
 	{
@@ -30,6 +31,7 @@ namespace Syrofen.RSS.Tests
 				+ Item("Pipes 1", "C2,R1", "Mon, 06 Jan 2025 10:00:00 GMT")
 				+ Item("Storms 2", "C2,R3", "Tue, 07 Jan 2025 10:00:00 GMT")
 				+ Item("Release 3", "C1,R1", "Wed, 08 Jan 2025 10:00:00 GMT")
+				+ Item("Later 4", "VG8.0", "Thu, 09 Jan 2025 10:00:00 GMT")
 				+ "</channel></rss>");
 			m_server = new LocalServer(FreePort(), feed);
 			m_server.Start();
