@@ -7,6 +7,7 @@ namespace Syrofen.CanvasLibrary.Framework
     {
         Middle = 0,
         LeftOrBottom = 1,
-        RightOrTop = 2
+        RightOrTop = 2,
+        AboveLine = 3
     }
 }

@@ -1,6 +1,5 @@
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utility;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

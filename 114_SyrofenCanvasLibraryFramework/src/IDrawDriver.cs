@@ -1,6 +1,5 @@
 using System.Drawing;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using System.Drawing.Drawing2D;
 
 namespace Syrofen.CanvasLibrary.Framework

@@ -1,6 +1,5 @@
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Units;
 
 namespace Syrofen.CanvasLibrary.Framework

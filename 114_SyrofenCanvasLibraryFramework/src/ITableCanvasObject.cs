@@ -1,7 +1,6 @@
 using System.Drawing;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

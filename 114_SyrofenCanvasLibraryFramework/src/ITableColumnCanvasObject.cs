@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

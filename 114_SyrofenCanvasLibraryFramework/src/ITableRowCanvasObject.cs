@@ -1,6 +1,5 @@
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

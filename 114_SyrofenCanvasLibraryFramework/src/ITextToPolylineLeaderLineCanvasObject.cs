@@ -1,7 +1,6 @@
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 
 namespace Syrofen.CanvasLibrary.Framework

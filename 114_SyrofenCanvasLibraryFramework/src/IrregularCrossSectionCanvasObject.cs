@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using Syrofen.Framework.Support.Export.DXFWriter;
-using Syrofen.Framework.Support.Export.DXFWriter.Entities;
 using Syrofen.Framework.Support.Export.DXFWriter.Shapes;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Syrofen.Framework.Support.Export.DXFWriter;
-using Syrofen.Framework.Support.Export.DXFWriter.Entities;
 using Syrofen.Framework.Support.Export.DXFWriter.Shapes;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using System.Globalization;
-using Syrofen.Support.User_Interface;
 
 namespace Syrofen.CanvasLibrary.Framework
 {

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.CanvasLibrary.Framework;
-using Syrofen.CanvasLibrary.DrawingTools;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Syrofen.CanvasLibrary.Framework;
-using Syrofen.CanvasLibrary.DrawingTools;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Units;

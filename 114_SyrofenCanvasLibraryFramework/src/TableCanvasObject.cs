@@ -132,6 +132,25 @@ namespace Syrofen.CanvasLibrary.Framework
             return listDXFElements.ToArray();
         }
 
+        /// <summary>
+        /// Hit by a point inside its bounding box; the table has no handles.
+        /// </summary>
+        public override bool ContainsPoint(GeometryPoint point, ICanvasDriver canvasDriver, out ICanvasObjectHandle canvasObjectHandle)
+        {
+            canvasObjectHandle = null;
+            GeometryRectangle boundingBox = GetBoundingBox(canvasDriver);
+            return point.X >= boundingBox.Left && point.X <= boundingBox.Right && point.Y >= boundingBox.Bottom && point.Y <= boundingBox.Top;
+        }
+
+        public override void MoveBy(GeometryPoint offset)
+        {
+            // The table is placed by UpdateGeometryPoint, under the profile it annotates.
+        }
+
+        public override void MoveBy(GeometryPoint offset, int handleIndex)
+        {
+        }
+
         public void UpdateGeometryPoint(GeometryPoint point)
         {
             m_point = point;
@@ -238,6 +257,11 @@ namespace Syrofen.CanvasLibrary.Framework
             double top = Point.y + Height + lineWidth;
 
             return GeometryRectangle.FromLTRB(left, top, right, bottom);
+        }
+
+        protected override ICanvasObjectHandle[] GetHandles()
+        {
+            return null;
         }
 
         #endregion
@@ -745,7 +769,7 @@ namespace Syrofen.CanvasLibrary.Framework
 
         private double? m_height = null;
         
-        private GeometryPoint m_point = null;
+        private GeometryPoint m_point;
 
         private IList<ITableRowCanvasObject> m_listRowCanvasObject = null;
 

@@ -492,6 +492,14 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
+		/// The point scaled about the center.
+		/// </summary>
+		public static GeometryPoint ScalePoint(GeometryPoint apoint, double adoubleScaleX, double adoubleScaleY, GeometryPoint apointCenter)
+		{
+			return ScalePolygon(new GeometryPoint[] { apoint }, adoubleScaleX, adoubleScaleY, apointCenter)[0];
+		}
+
+		/// <summary>
 		/// A regular polygon with the given number of sides about the center, with a vertex at
 		/// the second point.
 		/// </summary>

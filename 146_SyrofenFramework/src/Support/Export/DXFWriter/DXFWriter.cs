@@ -146,5 +146,10 @@ namespace Syrofen.Framework.Support.Export.DXFWriter
             aStream.WriteLine("EOF");
         }
         #endregion Protected Functions
+
+        /// <summary>The TEXT entity's horizontal (group 72) and vertical (group 73) justification codes.</summary>
+        public enum HorizontalJustification { Left = 0, Center = 1, Right = 2 }
+
+        public enum VerticalJustification { Baseline = 0, Bottom = 1, Middle = 2, Top = 3 }
     }
 }
