@@ -5,7 +5,7 @@ using Syrofen.GraphicsLibrary.GDI.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Win32Api.Gdi32Dll;
+using static Syrofen.Support.Win32Api.Gdi32Dll;
 
 namespace Syrofen.CanvasLibrary.Drivers.GDI
 {

@@ -108,7 +108,7 @@ namespace Syrofen.CanvasLibrary.Drivers.GDI
             {
                 case VerticalJustification.Bottom:
                     return StringAlignment.Far;
-                case VerticalJustification.Center:
+                case VerticalJustification.Middle:
                     return StringAlignment.Center;
                 case VerticalJustification.Top:
                     return StringAlignment.Near;

@@ -56,6 +56,17 @@ namespace Syrofen.Support.Win32Api
 			public int MaxFit;
 		}
 
+		/// <summary>
+		/// The font measures of the TEXTMETRIC structure that the canvas driver reads, in device
+		/// pixels: Height is the ascent and descent, InternalLeading the part of it above the em.
+		/// </summary>
+		public struct TextMetric
+		{
+			public int Height;
+			public int Ascent;
+			public int InternalLeading;
+		}
+
 		[DllImport("gdi32.dll")]
 		public static extern int SaveDC(IntPtr hdc);
 
