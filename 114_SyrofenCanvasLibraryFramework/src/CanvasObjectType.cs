@@ -20,5 +20,14 @@ namespace Syrofen.CanvasLibrary.Framework
         CircleCanvasObject = 11,
         AnnotationTableCanvasObject = 12,
         DashedLineCanvasObject = 13,
+
+        // The short names that the profile window and its managers (115, 202) use.
+        Polyline = PolylineCanvasObject,
+        Text = TextCanvasObject,
+        Grid = GridCanvasObject,
+        Rectangle = RectangleCanvasObject,
+        TextToPolylineLeaderLine = TextToPolylineLeaderLineCanvasObject,
+        Circle = CircleCanvasObject,
+        Table = AnnotationTableCanvasObject,
     }
 }

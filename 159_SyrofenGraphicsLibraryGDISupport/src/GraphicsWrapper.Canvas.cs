@@ -39,7 +39,7 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
             m_graphics.PageUnit = GraphicsUnit.Inch;
             m_graphics.PageScale = 1.0f / (12.0f * verticalDrawingScale);
 
-            float devicePixelsPerPageUnit = m_graphics.PageScale * m_graphics.DpiX;
+            float devicePixelsPerPageUnit = DrawingPageScale * GetDevicePixelsPerPageUnit(m_graphics.DpiX);
             float width = right - left;
             float height = top - bottom;
             m_graphics.ResetTransform();
@@ -63,6 +63,15 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
             m_verticalDrawingScale = verticalDrawingScale;
             m_graphics.ScaleTransform(1.0f, horizontalDrawingScale / verticalDrawingScale, MatrixOrder.Prepend);
             GetBaseScales(out baseScaleX, out baseScaleY);
+        }
+
+        /// <summary>
+        /// The page scale that drawing honours: libgdiplus (GDI+ under Mono) applies the page unit
+        /// but leaves the page scale out, so there it is 1 whatever PageScale says.
+        /// </summary>
+        private float DrawingPageScale
+        {
+            get { return s_isLibGdiPlus ? 1.0f : m_graphics.PageScale; }
         }
 
         private void GetBaseScales(out float baseScaleX, out float baseScaleY)

@@ -134,7 +134,7 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
             Matrix matrix = space == CoordinateSpace.World ? m_graphics.Transform : new Matrix();
             if (space != CoordinateSpace.Device)
             {
-                float scale = m_graphics.PageScale;
+                float scale = DrawingPageScale;
                 float scaleX = scale * GetDevicePixelsPerPageUnit(m_graphics.DpiX);
                 float scaleY = scale * GetDevicePixelsPerPageUnit(m_graphics.DpiY);
                 matrix.Scale(scaleX, scaleY, MatrixOrder.Append);
@@ -365,7 +365,7 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
         {
             if (!s_isLibGdiPlus)
                 return null;
-            float factor = m_graphics.PageScale * GetDevicePixelsPerPageUnit(m_graphics.DpiX);
+            float factor = DrawingPageScale * GetDevicePixelsPerPageUnit(m_graphics.DpiX);
             if (factor == 1.0f)
                 return null;
             Pen devicePen = (Pen)pen.Clone();
@@ -393,7 +393,7 @@ namespace Syrofen.GraphicsLibrary.GDI.Support
         /// </summary>
         private float GetPageUnitsPerInch()
         {
-            return m_graphics.DpiX / GetDevicePixelsPerPageUnit(m_graphics.DpiX) / m_graphics.PageScale;
+            return m_graphics.DpiX / GetDevicePixelsPerPageUnit(m_graphics.DpiX) / DrawingPageScale;
         }
 
         /// <summary>
