@@ -5,7 +5,6 @@ namespace Syrofen.Shapefile
 	using System.Diagnostics;
 	using System.Globalization;
 	using System.IO;
-	using Syrofen.Framework;
 	using Syrofen.Support;
 	using Syrofen.Support.Support;
 

@@ -54,5 +54,15 @@ namespace Syrofen.Support.Support
         }
 
         #endregion
+
+        public static bool operator ==( GeometryPoint3D point1, GeometryPoint3D point2 )
+        {
+            return point1.X == point2.X && point1.Y == point2.Y && point1.Z == point2.Z;
+        }
+
+        public static bool operator !=( GeometryPoint3D point1, GeometryPoint3D point2 )
+        {
+            return !(point1 == point2);
+        }
     }
 }

@@ -1,0 +1,19 @@
+namespace Syrofen.Shapefile
+{
+	/// <summary>
+	/// A shape type without its Z or M variant (see ShapefileHeader.ShapeTypeBasic). PolyLine and
+	/// None are the other spellings the callers use for Polyline and Unknown.
+	/// </summary>
+	public enum ShapeTypeBasic
+	{
+		Unknown,
+		None = Unknown,
+		NullShape,
+		Point,
+		Polyline,
+		PolyLine = Polyline,
+		Polygon,
+		MultiPoint,
+		MultiPatch
+	}
+}
