@@ -60,5 +60,74 @@ namespace Syrofen.Shapefile.Tests
 			Assert.Equal(10.0, reader.BoundingBox.Left);
 			reader.Close();
 		}
+
+		[Fact]
+		public void WritesASnapshotOfLinesUnderItsDataSourceNamesAndReadsItBack()
+		{
+			string fileName = Path.Combine(m_Folder, "conduits.shp");
+			DBFFieldInfo label = new DBFFieldInfo("ConduitLabel", DBFFieldType.Text);
+			label.FieldLength = 30;
+			SnapshotDataSourceWriter writer = new SnapshotDataSourceWriter();
+			Assert.True(writer.CreateDataFile(fileName, new DBFFieldInfo[] { new DBFFieldInfo("ID", DBFFieldType.Integer), label }, true, ShapeType.Polyline));
+			Assert.True(writer.AddRecordBegin());
+			writer.WriteFieldData(7, "ID");
+			writer.WriteFieldData("CO-7", "ConduitLabel");
+			writer.WritePolylineGeometry(new GeometryPoint[] { new GeometryPoint(0, 0), new GeometryPoint(3, 4), new GeometryPoint(6, 0) });
+			Assert.True(writer.AddRecordEnd());
+			writer.Close();
+
+			SnapshotDataSourceReader reader = new SnapshotDataSourceReader();
+			Assert.True(reader.OpenDataFile(fileName));
+			Assert.Equal(ShapeTypeBasic.Polyline, reader.ShapeTypeBasic);
+			// The file holds the ten-letter name; the table shows the data source's name.
+			Assert.Equal(new[] { "ID", "CONDUITLAB" }, reader.GetFieldNames());
+			DataTable table = reader.GetDataTable("conduits");
+			Assert.Equal("CO-7", table.Rows[0]["ConduitLabel"]);
+			GeometryPoint[][] line = (GeometryPoint[][])reader.GetGeometryMap("ID")[7];
+			Assert.Equal(new GeometryPoint(3, 4), line[0][1]);
+			Assert.True(reader.MoveReset());
+			Assert.Equal("CO-7", reader.GetFieldValue("ConduitLabel"));
+			reader.Close();
+		}
+
+		[Fact]
+		public void SynchronisesADBaseTableWithADataTable()
+		{
+			string fileName = Path.Combine(m_Folder, "table.dbf");
+			DBFExternalDataSource dbf = new DBFExternalDataSource(true, false);
+			Assert.True(dbf.CreateDataFile(fileName, Fields(), false));
+			DataTable rows = new DataTable();
+			rows.Columns.Add("ID", typeof(int));
+			rows.Columns.Add("LABEL", typeof(string));
+			rows.Columns.Add("ELEV", typeof(double));
+			rows.Rows.Add(1, "A", 1.5);
+			rows.Rows.Add(2, "B", 2.5);
+			Assert.True(dbf.WriteDataTable("ID", null, rows));
+			dbf.Close();
+			// An existing file is kept when the safety is on.
+			Assert.False(new DBFExternalDataSource(true, false).CreateDataFile(fileName, Fields(), false));
+
+			// Row 1 changes, row 2 goes and row 3 comes.
+			rows.Rows[0]["LABEL"] = "A2";
+			rows.Rows.RemoveAt(1);
+			rows.Rows.Add(3, "C", 3.5);
+			Assert.True(dbf.OpenDataFile(fileName));
+			Assert.True(dbf.AddField(new DBFFieldInfo("OK", DBFFieldType.Boolean)));
+			Assert.True(dbf.WriteDataTable("ID", new[] { "LABEL", "ELEV" }, rows));
+			dbf.Close();
+
+			Assert.True(dbf.OpenDataFile(fileName));
+			// The deleted record stays in the file until it is packed.
+			Assert.Equal(3, dbf.RecordCount);
+			DataTable read = dbf.GetDataTable("table");
+			Assert.Equal(new object[] { 1, "A2", 1.5, false }, read.Rows[0].ItemArray);
+			Assert.Equal(new object[] { 3, "C", 3.5, false }, read.Rows[1].ItemArray);
+			Assert.Equal(2, read.Rows.Count);
+			Assert.True(dbf.Pack());
+			dbf.Close();
+			Assert.True(dbf.OpenDataFile(fileName));
+			Assert.Equal(2, dbf.RecordCount);
+			dbf.Close();
+		}
 	}
 }
