@@ -181,10 +181,10 @@ namespace Syrofen.Support.LandXML.Data
 					return UnitConversionManager.UnitIndex.Liters;
 					
 				case "USGallon":
-					return UnitConversionManager.UnitIndex.USGallons;
+					return UnitConversionManager.UnitIndex.Gallons;
 					
 				case "IMP_gallon":
-					return UnitConversionManager.UnitIndex.Gallons;
+					return UnitConversionManager.UnitIndex.ImpGallons;
 					
 				case "cubicInch":
 					return UnitConversionManager.UnitIndex.CubicInches;
@@ -199,22 +199,22 @@ namespace Syrofen.Support.LandXML.Data
 					return UnitConversionManager.UnitIndex.AcreFeet;
 					
 				case "celsius":
-					return UnitConversionManager.UnitIndex.DegreesCelcius;
+					return UnitConversionManager.UnitIndex.Celsius;
 					
 				case "fahrenheit":
-					return UnitConversionManager.UnitIndex.DegreesFahrenheit;
+					return UnitConversionManager.UnitIndex.Fahrenheit;
 					
 				case "metersPerSecond":
 					return UnitConversionManager.UnitIndex.MetersPerSecond;
 					
 				case "kilometersPerHour":
-					return UnitConversionManager.UnitIndex.KilometersPerHour;
+					return UnitConversionManager.UnitIndex.VelocityKilometersPerHour;
 					
 				case "feetPerSecond":
-					return UnitConversionManager.UnitIndex.FeetPerSecond;
+					return UnitConversionManager.UnitIndex.VelocityFeetPerSecond;
 					
 				case "milesPerHour":
-					return UnitConversionManager.UnitIndex.MilesPerHour;
+					return UnitConversionManager.UnitIndex.VelocityMilePerHour;
 					
 				case "cubicMeterSecond":
 					return UnitConversionManager.UnitIndex.CubicMetersPerSecond;
@@ -226,16 +226,16 @@ namespace Syrofen.Support.LandXML.Data
 					return UnitConversionManager.UnitIndex.LitersPerMinute;
 					
 				case "gallonPerDay":
-					return UnitConversionManager.UnitIndex.USGallonsPerDay;
+					return UnitConversionManager.UnitIndex.GallonsPerDay;
 					
 				case "cubicFeetDay":
 					return UnitConversionManager.UnitIndex.CubicFeetPerDay;
 					
 				case "US_gallonPerMinute":
-					return UnitConversionManager.UnitIndex.USGallonsPerMinute;
+					return UnitConversionManager.UnitIndex.GallonsPerMinute;
 					
 				case "IMP_gallonPerMinute":
-					return UnitConversionManager.UnitIndex.GallonsPerMinute;
+					return UnitConversionManager.UnitIndex.ImperialGallonsPerMinute;
 					
 				case "acreFeetDay":
 					return UnitConversionManager.UnitIndex.AcreFeetPerDay;
@@ -244,10 +244,10 @@ namespace Syrofen.Support.LandXML.Data
 					return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 					
 				case "radians":
-					return UnitConversionManager.UnitIndex.Radians;
+					return UnitConversionManager.UnitIndex.AngleRadians;
 					
 				case "decimal degrees":
-					return UnitConversionManager.UnitIndex.Degrees;
+					return UnitConversionManager.UnitIndex.AngleDegrees;
 
 				default:
 					// Any label not listed, including null, throws here; callers reading file text
@@ -319,10 +319,10 @@ namespace Syrofen.Support.LandXML.Data
 				case UnitConversionManager.UnitIndex.Liters:
 					return "liter";
 
-				case UnitConversionManager.UnitIndex.USGallons:
+				case UnitConversionManager.UnitIndex.Gallons:
 					return "USGallon";
 
-				case UnitConversionManager.UnitIndex.Gallons:
+				case UnitConversionManager.UnitIndex.ImpGallons:
 					return "IMP_gallon";
 
 				case UnitConversionManager.UnitIndex.CubicInches:
@@ -337,22 +337,22 @@ namespace Syrofen.Support.LandXML.Data
 				case UnitConversionManager.UnitIndex.AcreFeet:
 					return "acreFeet";
 
-				case UnitConversionManager.UnitIndex.DegreesCelcius:
+				case UnitConversionManager.UnitIndex.Celsius:
 					return "celsius";
 
-				case UnitConversionManager.UnitIndex.DegreesFahrenheit:
+				case UnitConversionManager.UnitIndex.Fahrenheit:
 					return "fahrenheit";
 
 				case UnitConversionManager.UnitIndex.MetersPerSecond:
 					return "metersPerSecond";
 
-				case UnitConversionManager.UnitIndex.KilometersPerHour:
+				case UnitConversionManager.UnitIndex.VelocityKilometersPerHour:
 					return "kilometersPerHour";
 
-				case UnitConversionManager.UnitIndex.FeetPerSecond:
+				case UnitConversionManager.UnitIndex.VelocityFeetPerSecond:
 					return "feetPerSecond";
 
-				case UnitConversionManager.UnitIndex.MilesPerHour:
+				case UnitConversionManager.UnitIndex.VelocityMilePerHour:
 					return "milesPerHour";
 
 				case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
@@ -364,16 +364,16 @@ namespace Syrofen.Support.LandXML.Data
 				case UnitConversionManager.UnitIndex.LitersPerMinute:
 					return "literPerMinute";
 
-				case UnitConversionManager.UnitIndex.USGallonsPerDay:
+				case UnitConversionManager.UnitIndex.GallonsPerDay:
 					return "gallonPerDay";
 					
 				case UnitConversionManager.UnitIndex.CubicFeetPerDay:
 					return "cubicFeetDay";
 
-				case UnitConversionManager.UnitIndex.USGallonsPerMinute:
+				case UnitConversionManager.UnitIndex.GallonsPerMinute:
 					return "US_gallonPerMinute";
 					
-				case UnitConversionManager.UnitIndex.GallonsPerMinute:
+				case UnitConversionManager.UnitIndex.ImperialGallonsPerMinute:
 					return "IMP_gallonPerMinute";
 
 				case UnitConversionManager.UnitIndex.AcreFeetPerDay:
@@ -382,10 +382,10 @@ namespace Syrofen.Support.LandXML.Data
 				case UnitConversionManager.UnitIndex.CubicFeetPerSecond:
 					return "cubicFeetSecond";
 
-				case UnitConversionManager.UnitIndex.Radians:
+				case UnitConversionManager.UnitIndex.AngleRadians:
 					return "radians";
 
-				case UnitConversionManager.UnitIndex.Degrees:
+				case UnitConversionManager.UnitIndex.AngleDegrees:
 					return "decimal degrees";
 
 				default:

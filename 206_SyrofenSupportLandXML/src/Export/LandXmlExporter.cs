@@ -3,11 +3,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Text;
 
-using Syrofen.Support.LandXML.Common;
 using Syrofen.Support.LandXML.Data;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Support.LandXML.Export
 {
@@ -105,7 +104,7 @@ namespace Syrofen.Support.LandXML.Export
 
 			// Only the wrapper element name follows the chosen unit system. The unit attribute
 			// values are copied from the dataset's Units element without conversion.
-			if (m_UnitSystemIndex == UnitSystemIndex.SI)
+			if (m_UnitSystemIndex == UnitSystemIndex.Si)
 			{
 				writer.WriteStartElement("Metric");
 			}

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Xml;
 
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Support.LandXML.Common;
 using Syrofen.Support.User;
 
 namespace Syrofen.Support.LandXML.Import

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Xml;
 
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Support.LandXML.Common;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 
@@ -182,10 +181,10 @@ namespace Syrofen.Support.LandXML.Import
 				StandardUserNotification note =new StandardUserNotification(
 					-1,
 					NotificationLevel.Error,
-					Syrofen.Support.User.MessageKeys.NetworkNotFound.ToString(),
+					Syrofen.Support.User.MessageKeys.LANDXMLNoPipeNetwork.ToString(),
 					"LandXmlImportValidation",
 					-1, 
-					((int)Syrofen.Support.User.MessageKeys.NetworkNotFound).ToString());
+					((int)Syrofen.Support.User.MessageKeys.LANDXMLNoPipeNetwork).ToString());
 
 			Notifications.Add(note);
 			}

@@ -79,9 +79,9 @@ namespace Syrofen.Support.LandXML.Import
         /// <param name="reader">The reader.</param>
         protected void ReadCircPipe(XmlReader reader)
         {
-            // The shape is stored as the integer value of PipeGeometryShape, not as the enum
-            // itself.
-            CurrentElement.SetValue("pipeShape", (int)PipeGeometryShape.Round);
+            // The shape is stored as the integer value of PipeLandXmlElement.PipeShape, not as the
+            // enum itself.
+            CurrentElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Circle);
             SetAttributeValue(reader, "diameter");
             SetAttributeValue(reader, "mannings");
             SetAttributeValue(reader, "material");
@@ -94,7 +94,7 @@ namespace Syrofen.Support.LandXML.Import
         /// <param name="reader">The reader.</param>
         protected void ReadEggPipe(XmlReader reader)
         {
-            CurrentElement.SetValue("pipeShape", (int)PipeGeometryShape.Egg);
+            CurrentElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Egg);
             SetAttributeValue(reader, "height");
             SetAttributeValue(reader, "span");
             SetAttributeValue(reader, "mannings");
@@ -108,7 +108,7 @@ namespace Syrofen.Support.LandXML.Import
         /// <param name="reader">The reader.</param>
         protected void ReadEllipsePipe(XmlReader reader)
         {
-            CurrentElement.SetValue("pipeShape", (int)PipeGeometryShape.Elliptical);
+            CurrentElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Ellipse);
             SetAttributeValue(reader, "height");
             SetAttributeValue(reader, "span");
             SetAttributeValue(reader, "mannings");
@@ -122,7 +122,7 @@ namespace Syrofen.Support.LandXML.Import
         /// <param name="reader">The reader.</param>
         protected void ReadRectanglePipe(XmlReader reader)
         {
-            CurrentElement.SetValue("pipeShape", (int)PipeGeometryShape.Rectangular);
+            CurrentElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Box);
             SetAttributeValue(reader, "height");
             SetAttributeValue(reader, "width");
             SetAttributeValue(reader, "mannings");
@@ -135,7 +135,7 @@ namespace Syrofen.Support.LandXML.Import
         /// </summary>
         protected void ReadTrapezoidalPipe(XmlReader reader)
         {
-            CurrentElement.SetValue("pipeShape", (int)PipeGeometryShape.Trapezoidal);
+            CurrentElement.SetValue("pipeShape", (int)PipeLandXmlElement.PipeShape.Trapezoid);
             SetAttributeValue(reader, "height");
             // Channels are stored as a trapezoidal shape described by a top width and a bottom
             // width.

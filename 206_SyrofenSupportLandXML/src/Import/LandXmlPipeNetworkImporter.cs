@@ -1,7 +1,6 @@
 using System.Xml;
 
 using Syrofen.Support.LandXML.Data;
-using Syrofen.Support.LandXML.Common;
 
 
 

@@ -125,14 +125,14 @@ namespace Syrofen.Support.LandXML.Import
 
         private void ReadCircStruct(XmlReader reader)
         {
-            CurrentElement.SetValue("StructType", (int)StructureType.CircStruct);
+            CurrentElement.SetValue("StructType", (int)StructLandXmlElement.StructType.Circular);
             SetAttributeValue(reader, "diameter");
             SetAttributeValue(reader, "lossCoeff");
         }
 
         private void ReadRectStruct(XmlReader reader)
         {
-            CurrentElement.SetValue("StructType", (int)StructureType.RectStruct);
+            CurrentElement.SetValue("StructType", (int)StructLandXmlElement.StructType.Rectangular);
             SetAttributeValue(reader, "length");
             SetAttributeValue(reader, "width");
             SetAttributeValue(reader, "lossCoeff");
@@ -145,18 +145,18 @@ namespace Syrofen.Support.LandXML.Import
             // Outlet and Connection overwrite the type unconditionally.
             if ((int)CurrentElement.GetValue("StructType") < 0)
             {
-                CurrentElement.SetValue("StructType", (int)StructureType.InletStruct);
+                CurrentElement.SetValue("StructType", (int)StructLandXmlElement.StructType.Inlet);
             }
         }
 
         private void ReadOutlet(XmlReader reader)
         {
-            CurrentElement.SetValue("StructType", (int)StructureType.OutletStruct);
+            CurrentElement.SetValue("StructType", (int)StructLandXmlElement.StructType.Outlet);
         }
 
         private void ReadConnection(XmlReader reader)
         {
-            CurrentElement.SetValue("StructType", (int)StructureType.ConnectionStruct);
+            CurrentElement.SetValue("StructType", (int)StructLandXmlElement.StructType.Connection);
         }
 	    #endregion		
 	}
