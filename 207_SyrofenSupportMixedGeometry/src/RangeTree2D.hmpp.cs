@@ -125,7 +125,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public class BulkCrossingPolyline2DSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class BulkCrossingPolyline2DSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private unsafe CPolylineRangeTreeCrossingPolylineSearcher* m_pSearcher;
 
@@ -192,7 +192,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public struct GeometryArc3D
+	public partial struct GeometryArc3D
 	{
 		private GeometryPoint3D center;
 
@@ -244,7 +244,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public class ClosestPoint2DToPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class ClosestPoint2DToPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private unsafe PointRangeTreeClosestPointSearcher* m_pSearcher;
 
@@ -285,7 +285,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public class ClosestPolyline2DToPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class ClosestPolyline2DToPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private unsafe CPolylineRangeTreeClosestToPointSearcher* m_pSearcher;
 
@@ -326,7 +326,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public class ClosePolylines2DToPolylineSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class ClosePolylines2DToPolylineSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private unsafe PolylineRangeTreeClosePolylinesSearcher* m_pSearcher;
 
@@ -367,7 +367,7 @@ namespace Syrofen.Support.Mixed.Geometry
 		}
 	}
 
-	public class PolygonContainsPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class PolygonContainsPointSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private unsafe CPolylineRangeTreePolygonContainsPointSearcher* m_pSearcher;
 

@@ -12,7 +12,7 @@ namespace Syrofen.Support.Mixed.Geometry
 	/// <summary>
 	/// Only reports whether any crossing was found, not which polylines cross.
 	/// </summary>
-	public class SimpleCrossingPolyline2DSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
+	public partial class SimpleCrossingPolyline2DSearcher : Syrofen.Support.Mixed.Geometry.RangeTree2DSearcherBase, IDisposable
 	{
 		private IDictionary<int, bool> m_idsToIgnore;
 
