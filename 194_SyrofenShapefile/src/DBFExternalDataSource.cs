@@ -14,7 +14,7 @@ namespace Syrofen.Shapefile
     /// Wraps one CodeBase Data4 table per instance; all instances share one static Code4 engine,
     /// counted by s_InstanceCount and released when the last open file is closed.
     /// </summary>
-    public class DBFExternalDataSource
+    public class DBFExternalDataSource : IDisposable
     {
         #region -- Constructors --
 
