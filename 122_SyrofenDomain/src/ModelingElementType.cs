@@ -38,7 +38,9 @@ namespace Syrofen.Domain
         Invalid = Unknown,
         // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
         LosseChannel = SupportElement, Root = All,
+        // Other names the engine input base (106) uses.
+        Domain = DomainElement, Support = SupportElement,
         // Another name the storm-sewer field manager (139) uses.
-        Support = SupportElement, Undefined = All
+        Undefined = All
     }
 }

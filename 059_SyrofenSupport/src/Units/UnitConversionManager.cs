@@ -89,7 +89,9 @@ namespace Syrofen.Support.Units
 								// intensity unit Primary leaves the inches per hour that the IDF equation gives.
 								NotSet = None, Primary = None, Area = SquareMeters, Slope = MeterPerMeter, TimeSeconds = Seconds, hourIndex = Hours,
 								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
-								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay
+								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
+								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
+								Second = Seconds, Default = None
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
