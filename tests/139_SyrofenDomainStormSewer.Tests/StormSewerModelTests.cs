@@ -5,7 +5,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units;
 using Xunit;
 
 namespace Syrofen.Domain.StormSewer.Tests
