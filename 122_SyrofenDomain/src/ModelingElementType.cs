@@ -39,6 +39,8 @@ namespace Syrofen.Domain
         // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
         LosseChannel = SupportElement, Root = All,
         // Other names the engine input base (106) uses.
-        Domain = DomainElement, Support = SupportElement
+        Domain = DomainElement, Support = SupportElement,
+        // Another name the storm-sewer field manager (139) uses.
+        Undefined = All
     }
 }
