@@ -6,38 +6,16 @@ namespace Syrofen.Calculations.Dynamic
 {
 	public class DWNetworkParser : IHFLDNetworkParser, IHFLDNetwork
 	{
-		unsafe CFLDNetworkParser* networkParser;
+		CFLDNetworkParser networkParser;
 		
 		IList pumpList;
 
 		/// <summary>
-		/// Allocates raw unmanaged memory and constructs the native parser in place inside it.
+		/// Creates the parser that holds the network and its parsed branches.
 		/// </summary>
-		public unsafe DWNetworkParser()
+		public DWNetworkParser()
 		{
-			CFLDNetworkParser* memory = (CFLDNetworkParser*)Marshal.AllocHGlobal( sizeof( CFLDNetworkParser ) );
-			CFLDNetworkParser* parser = null;
-			bool constructed = false;
-			try
-			{
-				// AllocHGlobal throws rather than returning null when out of memory. If memory
-				// were null, parser would stay null.
-				if ( memory != null )
-				{
-					parser = CFLDNetworkParser.Construct( memory );
-				}
-				// Set only after Construct returns. If Construct throws, the block is freed in
-				// finally and nothing is assigned to networkParser.
-				constructed = true;
-			}
-			finally
-			{
-				if ( !constructed )
-				{
-					Marshal.FreeHGlobal( (IntPtr)memory );
-				}
-			}
-			networkParser = parser;
+			networkParser = new CFLDNetworkParser();
 			pumpList = null;
 		}
 
@@ -47,7 +25,7 @@ namespace Syrofen.Calculations.Dynamic
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool ParseNetwork( [MarshalAs( UnmanagedType.U1 )] bool findLongestBranch )
 		{
-			return networkParser->ParseNetwork( findLongestBranch );
+			return networkParser.ParseNetwork( findLongestBranch );
 		}
 
 		/// <summary>
@@ -61,21 +39,21 @@ namespace Syrofen.Calculations.Dynamic
 
 		public virtual unsafe int NumberOfBranches
 		{
-			get{ return networkParser->get_NumberOfBranches(); }
+			get{ return networkParser.get_NumberOfBranches(); }
 		}
 
 		public virtual unsafe int NumberOfLoops
 		{
-			get{ return networkParser->get_NumberOfLoops(); }
+			get{ return networkParser.get_NumberOfLoops(); }
 		}
 
 		/// <summary>
-		/// Each call builds a new wrapper around the pointer the native parser returns. Two calls
-		/// with the same index give distinct objects over the same native branch.
+		/// Each call builds a new wrapper around the branch the parser returns. Two calls
+		/// with the same index give distinct objects over the same parsed branch.
 		/// </summary>
 		public virtual unsafe IHBranch GetBranch( int index ) 
 		{
-			CBranch* branch = networkParser->GetBranch( index );
+			CBranch branch = networkParser.GetBranch( index );
 			DWBranch branchClass = new DWBranch();
 			branchClass.SetBranch( branch );
 			return branchClass;
@@ -86,7 +64,7 @@ namespace Syrofen.Calculations.Dynamic
 		/// </summary>
 		public virtual unsafe IHBranch GetLoop( int index ) 
 		{ 
-			CBranch* branch = networkParser->GetLoop( index );
+			CBranch branch = networkParser.GetLoop( index );
 			DWBranch branchClass = new DWBranch();
 			branchClass.SetBranch( branch );
 			return branchClass;
@@ -95,51 +73,51 @@ namespace Syrofen.Calculations.Dynamic
 		public virtual unsafe bool ContainsLoop 
 		{ 
 			[return: MarshalAs( UnmanagedType.U1 )]
-			get{ return networkParser->ContainsLoop(); }
+			get{ return networkParser.ContainsLoop(); }
 		}
 
 		public virtual unsafe double GetFirstSectionPosition
 			( int pipeID ) 
 		{ 
-			return networkParser->GetFirstSectionPosition( pipeID );
+			return networkParser.GetFirstSectionPosition( pipeID );
 		}
 		public virtual unsafe double GetSecondSectionPosition
 			( int pipeID ) 
 		{ 
-			return networkParser->GetSecondSectionPosition( pipeID );
+			return networkParser.GetSecondSectionPosition( pipeID );
 		}
 		public virtual unsafe int GetBranchNumberOfPipe( int pipeID ) 
 		{ 
-			return networkParser->GetBranchNumberOfPipe( pipeID );
+			return networkParser.GetBranchNumberOfPipe( pipeID );
 		}
 		public virtual unsafe void SetFirstSectionPosition
 			( int pipeID, double firstSectionPosition ) 
 		{ 
-			networkParser->SetFirstSectionPosition( pipeID, firstSectionPosition );
+			networkParser.SetFirstSectionPosition( pipeID, firstSectionPosition );
 		}
 		public virtual unsafe void SetSecondSectionPosition
 			( int pipeID, double secondSectionPosition ) 
 		{ 
-			networkParser->SetSecondSectionPosition
+			networkParser.SetSecondSectionPosition
 				( pipeID, secondSectionPosition );
 		}
 		public virtual unsafe int GetBranchNumberOfNode( int nodeID ) 
 		{ 
-			return networkParser->GetBranchNumberOfNode( nodeID );
+			return networkParser.GetBranchNumberOfNode( nodeID );
 		}
 		public virtual unsafe int GetNodeIndexInBranch( int nodeID ) 
 		{ 
-			return networkParser->GetNodeIndexInBranch( nodeID );
+			return networkParser.GetNodeIndexInBranch( nodeID );
 		}
 
 		public virtual unsafe int NumberOfPumpLinks 
 		{ 
-			get { return networkParser->get_NumberOfPumpLinks(); }
+			get { return networkParser.get_NumberOfPumpLinks(); }
 		}
 		
 		public virtual unsafe IHPumpLink GetPumpLink( int index ) 
 		{ 
-			CPumpLink* pumpLink = networkParser->GetPumpLink( index );
+			CPumpLink pumpLink = networkParser.GetPumpLink( index );
 			DWPumpLink pumpLinkClass = new DWPumpLink();
 			pumpLinkClass.SetPumpLink( pumpLink );
 			return pumpLinkClass;
@@ -148,31 +126,31 @@ namespace Syrofen.Calculations.Dynamic
 		public virtual unsafe double GetNodeDownStreamSectionPosition( 
 			int nodeID ) 
 		{ 
-			return networkParser->GetNodeDownStreamSectionPosition( nodeID );
+			return networkParser.GetNodeDownStreamSectionPosition( nodeID );
 		}
 		
 		public virtual unsafe void SetNodeDownStreamSectionPosition( 
 			int nodeID, double downStreamSectionPosition ) 
 		{ 
-			networkParser->SetNodeDownStreamSectionPosition
+			networkParser.SetNodeDownStreamSectionPosition
 				( nodeID, downStreamSectionPosition );
 		}
 
 		public virtual unsafe int GetNodeUpStreamSectionNumber( 
 			int nodeID ) 
 		{ 
-			return networkParser->GetNodeUpStreamSectionNumber( nodeID );
+			return networkParser.GetNodeUpStreamSectionNumber( nodeID );
 		}
 
 		public virtual unsafe int GetLinkUpStreamSectionNumber( int linkID ) 
 		{
-			return networkParser->GetLinkUpStreamSectionNumber( linkID );
+			return networkParser.GetLinkUpStreamSectionNumber( linkID );
 		}
 
 
 		public virtual unsafe int NumberOfGutters 
 		{ 
-			get { return networkParser->get_NumberOfGutters(); }
+			get { return networkParser.get_NumberOfGutters(); }
 		} 
 		
 		/// <summary>
@@ -181,88 +159,88 @@ namespace Syrofen.Calculations.Dynamic
 		public virtual unsafe void AddGutterLinkIDDirection( 
 			int gutterID, [MarshalAs( UnmanagedType.U1 )] bool gutterDirectionSameAsUI ) 
 		{ 
-			networkParser->AddGutterLinkIDDirection( gutterID, gutterDirectionSameAsUI );
+			networkParser.AddGutterLinkIDDirection( gutterID, gutterDirectionSameAsUI );
 		}
 
 		public virtual unsafe int GetGutterLinkID( int index ) 
 		{
-			return networkParser->GetGutterLinkID( index );
+			return networkParser.GetGutterLinkID( index );
 		}
 
 
 
 		public virtual unsafe int NumberOfIsolatedNodes 
 		{ 
-			get{ return networkParser->get_NumberOfIsolatedNodes(); }
+			get{ return networkParser.get_NumberOfIsolatedNodes(); }
 		}
 
 		public virtual unsafe int NumberOfIsolatedEdges 
 		{ 
-			get { return networkParser->get_NumberOfIsolatedEdges(); }
+			get { return networkParser.get_NumberOfIsolatedEdges(); }
 		}
 
 		public virtual unsafe int GetIsolatedNodeId( int index ) 
 		{ 
-			return networkParser->GetIsolatedNodeId( index );
+			return networkParser.GetIsolatedNodeId( index );
 		}
 		
 		public virtual unsafe int GetIsolatedEdgeId( int index ) 
 		{ 
-			return networkParser->GetIsolatedEdgeId( index );
+			return networkParser.GetIsolatedEdgeId( index );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetParserDirectionSameAsUI( int linkId ) 
 		{ 
-			return networkParser->GetParserDirectionSameAsUI( linkId );
+			return networkParser.GetParserDirectionSameAsUI( linkId );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetGutterDirectionSameAsUI( int index )
 		{
-			return networkParser->GetGutterDirectionSameAsUI( index );
+			return networkParser.GetGutterDirectionSameAsUI( index );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetNodeIsManholeOrStorageType( 
 			int nodeId ) 
 		{ 
-			return networkParser->GetNodeIsManholeOrStorageType( nodeId );
+			return networkParser.GetNodeIsManholeOrStorageType( nodeId );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetNodeIsOutfallType( int nodeId ) 
 		{ 
-			return networkParser->GetNodeIsOutfallType( nodeId );
+			return networkParser.GetNodeIsOutfallType( nodeId );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetNodeIsConvertedToOutfall( int nodeId ) 
 		{ 
-			return networkParser->GetNodeIsConvertedToOutfall( nodeId );
+			return networkParser.GetNodeIsConvertedToOutfall( nodeId );
 		}
 
 		[return: MarshalAs( UnmanagedType.U1 )]
 		public virtual unsafe bool GetNodeIsPump( int nodeId ) 
 		{ 
-			return networkParser->GetNodeIsPump( nodeId );
+			return networkParser.GetNodeIsPump( nodeId );
 		}
 
 		/// <summary>
-		/// nodeType is passed as a short, unchanged, to the native parser.
+		/// nodeType is passed as a short, unchanged, to the parser.
 		/// </summary>
 		public virtual unsafe void AddNode
 			( int nodeID, double xPosition,	double yPosition, 
 			  short nodeType ) 
 		{ 
-			networkParser->AddNode
+			networkParser.AddNode
 				( nodeID, xPosition, yPosition, nodeType );
 		}
 
 		public virtual unsafe void SetNodeIsPondType
 			( int nodeID, [MarshalAs( UnmanagedType.U1 )] bool isPond ) 
 		{ 
-			networkParser->SetNodeIsPondType( nodeID, isPond );
+			networkParser.SetNodeIsPondType( nodeID, isPond );
 		}
 
 		public virtual unsafe void AddEdge
@@ -276,7 +254,7 @@ namespace Syrofen.Calculations.Dynamic
 					double length
 			) 
 		{ 
-			networkParser->AddEdge
+			networkParser.AddEdge
 				(	edgeID, 
 					sourceNodeID, 
 					elevationInSource,
@@ -290,7 +268,7 @@ namespace Syrofen.Calculations.Dynamic
 
 
 		/// <summary>
-		/// Overload without length; the native overload decides how length is handled.
+		/// Overload without length; the parser measures the edge from its node positions.
 		/// </summary>
 		public virtual unsafe void AddEdge
 			(		int edgeID, 
@@ -302,7 +280,7 @@ namespace Syrofen.Calculations.Dynamic
 					short edgeType
 			) 
 		{ 
-			networkParser->AddEdge
+			networkParser.AddEdge
 				(
 					edgeID, 
 					sourceNodeID, 
@@ -322,7 +300,7 @@ namespace Syrofen.Calculations.Dynamic
 			  int			downStreamNodeID
 			)	
 		{ 
-			networkParser->AddPumpLink
+			networkParser.AddPumpLink
 			(
 			  pumpID, 
 			  upStreamNodeID, 
@@ -332,21 +310,21 @@ namespace Syrofen.Calculations.Dynamic
 
 		public virtual unsafe void SetNodeStorageType( int nodeId ) 
 		{ 
-			networkParser->SetNodeStorageType( nodeId );
+			networkParser.SetNodeStorageType( nodeId );
 		}
 
 		public virtual unsafe int NumberOfNodes 
 		{ 
-			get { return networkParser->get_NumberOfNodes(); }
+			get { return networkParser.get_NumberOfNodes(); }
 		}
 
 		public virtual unsafe int NumberOfLinks 
 		{ 
-			get { return networkParser->get_NumberOfLinks(); }
+			get { return networkParser.get_NumberOfLinks(); }
 		}
 
 		/// <summary>
-		/// Created lazily on first access and held only on the managed side; the native parser
+		/// Created lazily on first access and held only by this wrapper; the parser
 		/// never sees it. Its contents are separate from NumberOfPumpLinks and GetPumpLink.
 		/// </summary>
 		public virtual IList PumpList 
@@ -364,12 +342,12 @@ namespace Syrofen.Calculations.Dynamic
 
 		public virtual unsafe int NumberOfRemovedOutfalls 
 		{ 
-			get{ return networkParser->get_NumberOfRemovedOutfalls(); }
+			get{ return networkParser.get_NumberOfRemovedOutfalls(); }
 		}
 
 		public virtual unsafe int GetRemovedOutfallID( int index ) 
 		{ 
-			return networkParser->GetRemovedOutfallID( index );
+			return networkParser.GetRemovedOutfallID( index );
 		}
 
 		/// <summary>

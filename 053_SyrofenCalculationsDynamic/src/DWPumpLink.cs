@@ -4,11 +4,11 @@ using System;
 namespace Syrofen.Calculations.Dynamic
 {
 	/// <summary>
-	/// Thin view over a native pump link; every property reads through the stored pointer.
+	/// Thin view over a parsed pump link; every property reads through the stored reference.
 	/// </summary>
 	public class DWPumpLink : IHPumpLink
 	{
-		unsafe CPumpLink* pumpLink;
+		CPumpLink pumpLink;
 
 		public DWPumpLink()
 		{
@@ -16,44 +16,44 @@ namespace Syrofen.Calculations.Dynamic
 
 		public virtual unsafe int UpStreamNodeID 
 		{ 
-			get { return pumpLink->get_UpStreamNodeID(); }
+			get { return pumpLink.get_UpStreamNodeID(); }
 		}
 
 		public virtual unsafe int DownStreamNodeID 
 		{ 
-			get { return pumpLink->get_DownStreamNodeID(); }
+			get { return pumpLink.get_DownStreamNodeID(); }
 		}
 
 		public virtual unsafe int UpStreamBranchNumber 
 		{ 
-			get { return pumpLink->get_UpStreamBranchNumber(); }
+			get { return pumpLink.get_UpStreamBranchNumber(); }
 		}
 
 		public virtual unsafe int DownStreamBranchNumber 
 		{ 
-			get { return pumpLink->get_DownStreamBranchNumber(); }
+			get { return pumpLink.get_DownStreamBranchNumber(); }
 		}
 
 		public virtual unsafe int UpStreamNodeUpSectionNumber 
 		{ 
-			get { return pumpLink->get_UpStreamNodeUpSectionNumber(); }
+			get { return pumpLink.get_UpStreamNodeUpSectionNumber(); }
 		}
 
 		public virtual unsafe int DownStreamNodeUpSectionNumber 
 		{ 
-			get { return pumpLink->get_DownStreamNodeUpSectionNumber(); }
+			get { return pumpLink.get_DownStreamNodeUpSectionNumber(); }
 		}
 
 		public virtual unsafe int PumpLinkID 
 		{ 
-			get { return pumpLink->get_PumpLinkID(); }
+			get { return pumpLink.get_PumpLinkID(); }
 		}
 
 		/// <summary>
-		/// Stores the pointer without copying, so values are read from the native object on each
-		/// access.
+		/// Stores the reference without copying, so values are read from the parser's pump link on
+		/// each access.
 		/// </summary>
-		internal unsafe void SetPumpLink( CPumpLink* pumpLink )
+		internal void SetPumpLink( CPumpLink pumpLink )
 		{
 			this.pumpLink = pumpLink;
 		}
