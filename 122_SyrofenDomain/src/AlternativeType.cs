@@ -47,6 +47,8 @@ namespace Syrofen.Domain
         ConflictAlternative = 1000,
 		NetworkDataAlternative = 1001,
 		SurfaceAlternative = 1003,
+        // Other names the dynamic-wave network parser builder (145) uses.
+        HMITopology = HMIDataSetTopologyAlternative, HMIActiveTopology = HMIActiveTopologyAlternative, HMIPhysical = PhysicalAlternative,
 
         // Other names the network builders use for the members above.
         Topology = HMIDataSetTopologyAlternative,

@@ -103,8 +103,8 @@ namespace Syrofen.DWNetworkParserBuilder
                 {
                     // Link activity is read through the element manager, not the scenario
                     // alternative the node activity uses.
-                    IField field = DomainDataSet.DomainElementManager((int)DomainElementType.Element_HMIActiveTopologyBaseLink).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-                    m_linkIdIsActiveDic = field.GetValues();
+                    IField @field = DomainDataSet.DomainElementManager((int)DomainElementType.Element_HMIActiveTopologyBaseLink).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+                    m_linkIdIsActiveDic = @field.GetValues();
                 }
                 return m_linkIdIsActiveDic;
             }

@@ -236,8 +236,8 @@ namespace Syrofen.DWNetworkParserBuilder
             {
                 if (m_directedNodeDownstreamLinkDic == null)
                 {
-                    IField field = GetAlternativeField("HMITopologyDownstreamLinkID", AlternativeType.HMITopology, DomainElementType.Element_HMITopologyDirectedNodeBase);
-                    m_directedNodeDownstreamLinkDic = field.GetValues();
+                    IField @field = GetAlternativeField("HMITopologyDownstreamLinkID", AlternativeType.HMITopology, DomainElementType.Element_HMITopologyDirectedNodeBase);
+                    m_directedNodeDownstreamLinkDic = @field.GetValues();
                 }
                 return m_directedNodeDownstreamLinkDic;
             }
@@ -249,8 +249,8 @@ namespace Syrofen.DWNetworkParserBuilder
             {
                 if (m_nodeGeometryPointDic == null)
                 {
-                    IField field = GetAlternativeField("HMIGeometry", "HmiDataSetGeometry", "BaseNode");
-                    m_nodeGeometryPointDic = field.GetValues();
+                    IField @field = GetAlternativeField("HMIGeometry", "HmiDataSetGeometry", "BaseNode");
+                    m_nodeGeometryPointDic = @field.GetValues();
                 }
                 return m_nodeGeometryPointDic;
             }
