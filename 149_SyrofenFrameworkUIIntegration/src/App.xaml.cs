@@ -6,7 +6,7 @@ namespace Syrofen.Framework.UI.Integration
     /// <remarks>
     /// Interaction logic for App.xaml
     /// </remarks>
-    public partial class App : Application
+    public partial class App : System.Windows.Application
     {
         /// <summary>
         /// Loads the resources declared in App.xaml. WPF allows only one Application per AppDomain,
@@ -23,7 +23,7 @@ namespace Syrofen.Framework.UI.Integration
         public static void EnsureApplicationResources()
         {
             // If our Application-derived object isn't instantiated yet, we know our styles are not loaded...
-            if (Application.Current == null)
+            if (System.Windows.Application.Current == null)
             {
                 // ...So simply creating one is enough. It will automatically load our Resource Dictionary.
                 App app = new App();

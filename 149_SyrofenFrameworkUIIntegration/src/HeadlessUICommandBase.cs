@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Framework.UI.Integration
 {

@@ -42,6 +42,11 @@ namespace Syrofen.Framework.UI.Integration
 
         // Shortcuts.
 
+        /// <summary>
+        /// The lowest level at which key tips are shown: any support beyond hot keys.
+        /// </summary>
+        KeyTips = RibbonNavigation,
+
         All = HotKeys |
               RibbonNavigation |
               TabsAndControls |

@@ -1,6 +1,5 @@
 using Telerik.Windows.Controls;
 
-using Syrofen.Framework.Logging;
 
 namespace Syrofen.Framework.UI.Integration
 {

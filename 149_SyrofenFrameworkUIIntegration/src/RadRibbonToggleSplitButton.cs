@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using Telerik.Windows.Controls;
 
 using Syrofen.Support.Support;
+using Syrofen.Support.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Logging;
 
 namespace Syrofen.Framework.UI.Integration
 {

@@ -1,6 +1,5 @@
 using Telerik.Windows.Controls;
 
-using Syrofen.Framework.Window;
 
 namespace Syrofen.Framework.UI.Integration
 {

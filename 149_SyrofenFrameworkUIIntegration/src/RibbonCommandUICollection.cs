@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Framework.UI.Integration
 {

@@ -9,7 +9,7 @@ namespace Syrofen.Framework.UI.Integration
   /// <summary>
   /// This is a template class for managers that need to store ribbon info.
   /// </summary>
-  public abstract class RibbonCustomizationManagerBase: ElementListManagerBase, IObjectListManager, IDisconnectedElementManager
+  public abstract class RibbonCustomizationManagerBase: ElementListManagerBase, IObjectListManager, IDisconnectedElementManager, IStorageElement
   {
     #region "Fields"
 

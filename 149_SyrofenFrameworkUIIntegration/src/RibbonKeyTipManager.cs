@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
+using KeyTipService = Telerik.Windows.Controls.KeyTipService;
 using System.Windows;
 using Syrofen.Support.Library;
 using Telerik.Windows.Controls.RibbonView;
 using System.Globalization;
-using Telerik.Windows.Controls.Primitives;
 
 namespace Syrofen.Framework.UI.Integration
 {

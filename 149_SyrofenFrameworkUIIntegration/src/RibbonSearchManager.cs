@@ -10,7 +10,6 @@ using System.Windows.Threading;
 
 using Telerik.Windows.Controls;
 
-using Syrofen.Support.DataStructures;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 #endregion
@@ -398,7 +397,7 @@ namespace Syrofen.Framework.UI.Integration
     {
       IList<MatchingSearchResult> matchingSearchResults = this.GetMatchingSearchResults( searchComboText );
       // A command can produce one result per location, so this capacity is only a guess.
-      IList<RibbonSearchResultItem> searchResults = new List<RibbonSearchResultItem>( matchingSearchResults.Count * 3 );  // avoids many resizes for search combo (n.b. - may not be true for alternate search terms, etc)
+      List<RibbonSearchResultItem> searchResults = new List<RibbonSearchResultItem>( matchingSearchResults.Count * 3 );  // avoids many resizes for search combo (n.b. - may not be true for alternate search terms, etc)
 
       // build a flat list of open elements
       foreach( MatchingSearchResult matchingSearchResult in matchingSearchResults )

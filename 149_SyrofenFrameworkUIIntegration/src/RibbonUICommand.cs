@@ -4,8 +4,8 @@ using System.Windows;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Syrofen.Support.Support;
+using Syrofen.Support.Library;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Navigation;
 using Telerik.Windows.Controls.RibbonView;
 using Syrofen.Support.User;
 using System.Windows.Threading;
@@ -17,7 +17,7 @@ namespace Syrofen.Framework.UI.Integration
    /// keys, tracks the ribbon controls linked to it by category, runs the command through a
    /// Dispatcher, and builds the location paths that the command search shows.
    /// </summary>
-   public class RibbonUICommand : IRibbonUICommand
+   public class RibbonUICommand : IRibbonUICommand, IRibbonSearchLinkedUICommand, IInvokableUICommand
    {
       public RibbonUICommand(ICommand command, string name, string labelKey, string toolTipTitleKey, string toolTipDescriptionKey, string graphicResourceKey) : this(command, name, labelKey, toolTipTitleKey, toolTipDescriptionKey, graphicResourceKey, string.Empty)
       { }

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using Telerik.Windows.Controls;
 
 using Syrofen.Support.Support;
+using Syrofen.Support.Library;
 
 namespace Syrofen.Framework.UI.Integration
 {

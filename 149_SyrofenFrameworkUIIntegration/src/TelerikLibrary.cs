@@ -12,7 +12,7 @@ namespace Syrofen.Framework.UI.Integration
 {
 	//////////////////////////////////////////////////////////////////////
 
-	internal sealed class TelerikLibrary
+	internal static class TelerikLibrary
 	{
 		//////////////////////////////////////////////////////////////////////
 
@@ -33,7 +33,7 @@ namespace Syrofen.Framework.UI.Integration
 			}
 		}
 
-		internal static RibbonLocation GetControlLocation(Control control)
+		internal static RibbonLocation GetControlLocation(this Control control)
 		{
 			if (control == null) { throw new ArgumentNullException("control"); }
 
@@ -112,7 +112,7 @@ namespace Syrofen.Framework.UI.Integration
 			return backstage != null;
 		}
 
-		internal static RadRibbonTab GetOwnerTab(FrameworkElement frameworkElement)
+		internal static RadRibbonTab GetOwnerTab(this FrameworkElement frameworkElement)
 		{
 			if (frameworkElement == null)
 			{
@@ -131,7 +131,7 @@ namespace Syrofen.Framework.UI.Integration
 			}
 		}
 
-		internal static RadRibbonGroup GetOwnerGroup(FrameworkElement frameworkElement)
+		internal static RadRibbonGroup GetOwnerGroup(this FrameworkElement frameworkElement)
 		{
 			if (frameworkElement == null)
 			{
@@ -148,7 +148,7 @@ namespace Syrofen.Framework.UI.Integration
 			}
 		}
 
-		internal static IRibbonButton GetOwnerButton(RadMenuItem menuItem)
+		internal static IRibbonButton GetOwnerButton(this RadMenuItem menuItem)
 		{
 			if (menuItem == null)
 			{

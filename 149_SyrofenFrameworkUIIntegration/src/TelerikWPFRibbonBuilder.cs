@@ -15,7 +15,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Win32Api;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Navigation;
+using KeyTipService = Telerik.Windows.Controls.KeyTipService;
 using Telerik.Windows.Controls.RibbonView;
 
 namespace Syrofen.Framework.UI.Integration

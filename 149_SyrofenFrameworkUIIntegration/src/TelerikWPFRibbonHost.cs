@@ -831,7 +831,7 @@ namespace Syrofen.Framework.UI.Integration
 
         private System.Windows.Forms.Integration.ElementHost m_elementHost;
         private System.Windows.Forms.Panel m_windowsFormsPanel;
-        private Telerik.Windows.Controls.RadRibbonView m_ribbon;
+        private Syrofen.Framework.UI.Integration.Ribbon.Controls.RadRibbonViewEx m_ribbon;
         private IntPtr m_radRibbonWindowHandle = IntPtr.Zero;
         private ConcurrentQueue<KeyboardHookKeyEvent> m_keyboardHookKeyEventQueue;
         private System.ComponentModel.IContainer components;
@@ -857,13 +857,13 @@ namespace Syrofen.Framework.UI.Integration
         /// Created lazily, so the same instance is returned from the first access onward, including
         /// during construction.
         /// </summary>
-        internal RadRibbonView Ribbon
+        internal Syrofen.Framework.UI.Integration.Ribbon.Controls.RadRibbonViewEx Ribbon
         {
             get
             {
                 if (m_ribbon == null)
                 {
-                    m_ribbon = new RadRibbonView();
+                    m_ribbon = new Syrofen.Framework.UI.Integration.Ribbon.Controls.RadRibbonViewEx();
                 }
 
                 return m_ribbon;

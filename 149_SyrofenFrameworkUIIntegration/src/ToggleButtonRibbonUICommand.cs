@@ -3,7 +3,6 @@ using Syrofen.Support.Support;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Telerik.Windows.Controls.Input;
 using Telerik.Windows.Controls.RibbonView;
 
 namespace Syrofen.Framework.UI.Integration

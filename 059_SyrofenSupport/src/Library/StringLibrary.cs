@@ -168,6 +168,14 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
+		/// The words of the text in order, split at white space.
+		/// </summary>
+		public static IList<string> GetWords(string astring)
+		{
+			return new List<string>(astring.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		/// <summary>
 		/// The items as one comma-separated text. An item holding a comma, a double quote or a line
 		/// break is put in double quotes, with its own double quotes doubled.
 		/// </summary>

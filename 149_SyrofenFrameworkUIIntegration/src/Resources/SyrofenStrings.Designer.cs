@@ -122,7 +122,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to There are more matches than what you can see here.
+        ///   Looks up a localized string similar to There are {0} more matches than what you can see here.
         /// </summary>
         internal static string hfui_MoreMatches {
             get {
@@ -140,7 +140,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No matches were found for &quot;{0}&quot;.
+        ///   Looks up a localized string similar to No matches were found.
         /// </summary>
         internal static string hfui_NoSearchMatches {
             get {
@@ -167,7 +167,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;tab/group&gt; &gt; &lt;group&gt; &gt; &lt;n-th item in group&gt;.
+        ///   Looks up a localized string similar to {0} {1} {2} {3} {4}.
         /// </summary>
         internal static string hfui_PathFormat {
             get {
@@ -185,7 +185,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;n-th item in menu&gt;.
+        ///   Looks up a localized string similar to {0} {1}.
         /// </summary>
         internal static string hfui_PathFormatMenu {
             get {
@@ -194,7 +194,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;n-th item on the Quick Access Toolbar&gt;.
+        ///   Looks up a localized string similar to {0} {1} {2}.
         /// </summary>
         internal static string hfui_PathFormatQAT {
             get {
@@ -203,7 +203,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to &lt;tab&gt; &gt; &lt;n-th item&gt;.
+        ///   Looks up a localized string similar to {0} {1} {2}.
         /// </summary>
         internal static string hfui_PathFormatTopTabStrip {
             get {
@@ -239,7 +239,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Hot Key: .
+        ///   Looks up a localized string similar to {0}+{1}.
         /// </summary>
         internal static string hfui_RibbonHotKey {
             get {
@@ -356,7 +356,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to - .
+        ///   Looks up a localized string similar to {0} - {1}.
         /// </summary>
         internal static string hfui_toolTipTitleAppend {
             get {
@@ -374,7 +374,7 @@ namespace Syrofen.Framework.UI.Integration.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unknown path.
+        ///   Looks up a localized string similar to Unknown path {0} {1}.
         /// </summary>
         internal static string hfui_UnknownPath {
             get {
