@@ -21,14 +21,14 @@ namespace Telerik.Windows.Controls
 	{
 		public static Windows8Palette Palette { get; } = new Windows8Palette();
 
-		public Color AccentColor { get; set; } = Color.FromRgb(0x25, 0xA0, 0xDA);
-		public Color BasicColor { get; set; } = Color.FromRgb(0xD6, 0xD4, 0xD4);
+		public Color AccentColor { get; set; } = Colors.SteelBlue;
+		public Color BasicColor { get; set; } = Colors.LightGray;
 		public Color MainColor { get; set; } = Colors.White;
 		public Color MarkerColor { get; set; } = Colors.Black;
-		public Color StrongColor { get; set; } = Color.FromRgb(0x76, 0x76, 0x76);
+		public Color StrongColor { get; set; } = Colors.DimGray;
 		public Color ValidationColor { get; set; } = Colors.Red;
-		public Color BackstageHighlightColor { get; set; } = Color.FromRgb(0x45, 0xB0, 0xE1);
-		public Color BackstageSelectedColor { get; set; } = Color.FromRgb(0x10, 0x7C, 0xB0);
+		public Color BackstageHighlightColor { get; set; } = Colors.LightSteelBlue;
+		public Color BackstageSelectedColor { get; set; } = Colors.SteelBlue;
 		public double FontSize { get; set; } = 12;
 	}
 
