@@ -191,21 +191,18 @@ namespace Telerik.Windows.Controls
 
 	public enum BackstagePosition
 	{
-		Office2010,
-		Office2013
+		Office2010
 	}
 
 	public enum QuickAccessToolBarPosition
 	{
 		BelowRibbon,
-		AboveRibbon,
-		NotHosted
+		AboveRibbon
 	}
 
 	public enum CollapseThreshold
 	{
 		Never,
-		WhenGroupIsMedium,
 		WhenGroupIsSmall
 	}
 
