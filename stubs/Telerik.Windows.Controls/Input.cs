@@ -6,7 +6,7 @@ using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls
 {
-	/// <summary>An editable combo box; EmptyText is the hint shown while the text is empty.</summary>
+	/// <summary>An editable combo box; EmptyText is the hint for an empty text (kept, not drawn).</summary>
 	public class RadComboBox : ComboBox
 	{
 		public bool CanAutocompleteSelectItems { get; set; }
@@ -14,11 +14,7 @@ namespace Telerik.Windows.Controls
 		public bool UpdateTextOnLostFocus { get; set; }
 		public GridLength DropDownWidth { get; set; }
 
-		public string EmptyText
-		{
-			get { return ToolTip as string; }
-			set { ToolTip = value; }
-		}
+		public string EmptyText { get; set; }
 	}
 
 	public class RadComboBoxItem : ComboBoxItem

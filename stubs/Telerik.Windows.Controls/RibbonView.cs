@@ -1,7 +1,8 @@
 // Stand-in for Telerik UI for WPF (outside library, no registry serves it): the ribbon view, its
 // tabs, groups, backstage and quick access toolbar, on WPF ItemsControl, HeaderedItemsControl and
 // TabControl. Only the members part 149 calls; WPF does not run under Mono, so this is compiled
-// here and run on Windows only.
+// here and run on Windows only. The ribbon's own look (tab strip, title bar layout) is not drawn:
+// the controls keep WPF's default templates.
 using System;
 using System.Windows;
 using System.Windows.Controls;
