@@ -44,6 +44,9 @@ namespace Syrofen.Domain
         SystemFlowsAlternative = (DesignAlternative + 4),
 		HammerAlternative = 50,
         PipeBreakAlternative = 51,
+        // Other names the water model (138) uses: the transient (hammer) alternative held the valve
+        // fields that its upgrade moves to the physical alternative.
+        Demand = DemandAlternative, Flushing = FlushingAlternative, BaseValve = HammerAlternative,
         ConflictAlternative = 1000,
 		NetworkDataAlternative = 1001,
 		SurfaceAlternative = 1003,

@@ -6,6 +6,9 @@ namespace Syrofen.Domain
 	public enum BulkOperationType
 	{
 		None = 0,
+		// A state in which the water model's minor loss lists (138) leave their cached coefficient
+		// for a later bulk recompute.
+		FastForward = 3,
 		Insert = 1,
 		Load = 2
 	}
@@ -82,6 +85,7 @@ namespace Syrofen.Domain
 		ShouldUpdateCounters = 7,
 		EnableCoreSchemaUpdate = 8,
         CheckSuccessfulCloseFlag = 9,
+        DaoWorkspaceUserName = JetWorkspaceUserName, DaoWorkspacePassword = JetWorkspacePassword, // the water data source (138)
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
@@ -96,6 +100,7 @@ namespace Syrofen.Domain
 		Jet4pt0 = 1,
         Sqlite = 2,
         SQLCatalogFile = 3, SQLCompactLocalMDB = 4, Enterprise = 5,
+        MicrosoftAccess = Jet4pt0, // the water data source (138)
 
         // A local data source, which no storage engine above stands for.
         Local = 100,

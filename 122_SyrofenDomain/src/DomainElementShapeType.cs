@@ -15,6 +15,8 @@ namespace Syrofen.Domain
 
         // Node and Vertex are other names the callers use; the rest are shapes no element type has.
         Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
+        // Another name the water model (138) uses: its valves are directed nodes.
+        Valve = DirectedNode,
 
         // Other names the callers use for the members above.
         Line = Polyline, None = NoShape,
@@ -270,6 +272,15 @@ namespace Syrofen.Domain
         Compressor = 601,
         GasIsolationValve = 604,
         LID = LIDElementManager,
+        // Other names the water model (138) uses for the members above (its flushing, risk and
+        // pressure-dependent-demand code names support element type ids through this enum too);
+        // CheckValvePipe is a link type no data set here has.
+        Demand = IdahoDemandNodeElementManager, DemandNode = CustomerNodeElementManager, FireFlow = IdahoFireFlowNodeManager, VSPB = VariableSpeedPumpBatteryElementManager,
+        VLVPumpStation = IdahoPumpStation, WaterPump = StandardPumpElementManager, PumpElement = TurbineElementManager, PressureReliefValve = PBVElementManager,
+        GeneralPurposeValve = GPVElementManager, CheckValvePipe = -30,
+        Water_Pump_PumpDefinitionCurve = (int)SupportElementType.IdahoPumpDefinitionElementManager, FlushingEventCollectionPrototype = (int)SupportElementType.FlushingEventElementManager,
+        FlushingStudyCollectionPrototype = (int)SupportElementType.FlushingStudy, FlushingAreaCollectionPrototype = (int)SupportElementType.FlushingArea, RiskSummaryCollection = (int)SupportElementType.MainScore,
+        PddPowerFunctionTypePressureFlowCurveCollectionPrototype = (int)SupportElementType.PressureDependentDemandFunctionElementManager,
 
         // Other names the network builders use for the members above.
         Pipe = IdahoPipeElementManager,

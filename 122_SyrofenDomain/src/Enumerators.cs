@@ -64,6 +64,17 @@ namespace Syrofen.Domain
         FlushingEventElementManager                         = 67,
         AirFlowCurveManager                                 = 68,
         CheckValveDynamicCharacteristicsCurveManager        = 69,
+        // Other names the water model (138) uses for the members above: its field manager calls the
+        // three control types pump definition, tank and tank height data, and its isolation valve
+        // distance names the isolation valve's domain element type through this enum.
+        Pattern = IdahoPatternElementManager, PumpDefinition = IdahoPumpDefinitionElementManager, Constituent = IdahoConstituentElementManager,
+        Zone = ZoneElementManager, Control = IdahoControlElementManager, ControlAction = IdahoControlActionElementManager,
+        ControlConditions = IdahoControlConditionElementManager, LogicalControlSet = IdahoLogicalControlSetElementManager,
+        PressureDependentDemand = PressureDependentDemandFunctionElementManager, PumpEnergyPricing = EnergyPricingElementManager,
+        UnitDemandLoad = UnitDemandLoadElementManager, GpvHeadlossCurve = GpvHeadlossCurveElementManager, AirFlowCurve = AirFlowCurveManager,
+        MinorLossCoefficient = MinorLossCoefficientElementManager, UnitCarbonEmission = UnitCarbonEmissions,
+        PumpDefinitionData = IdahoControlElementManager, TankData = IdahoControlActionElementManager, TankHeightData = IdahoControlConditionElementManager,
+        IsolationValveData = (int)DomainElementType.PressureIsolationValveElementManager,
 
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,

@@ -83,12 +83,12 @@ namespace Syrofen.Domain
       /// <param name="domainElementTypeID">Domain element type unique identifier.</param>
       /// <param name="alternativeID">Alternative unique identifier.</param>
       /// <returns>An AlternativeField object.</returns>
-      IField AlternativeField(string name, int alternativeTypeID, int domainElementTypeID, int alternativeID);
+      IField AlternativeField(string name, int alternativeTypeID, int domainElementTypeID, int alternativeID = 0);
       /// <summary>
       /// Name-based form of AlternativeField. The alternative itself is still given by its integer
       /// ID.
       /// </summary>
-      IField AlternativeField(string name, string alternativeTypeName, string domainElementTypeName, int alternativeID);
+      IField AlternativeField(string name, string alternativeTypeName, string domainElementTypeName, int alternativeID = 0);
       /// <summary>
       /// Get a system record field.
       /// </summary>

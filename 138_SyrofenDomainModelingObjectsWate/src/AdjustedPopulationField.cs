@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.CalibrationManager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.ResultFileManager;
 
 namespace Syrofen.Domain.ModelingObjects.Water
 {

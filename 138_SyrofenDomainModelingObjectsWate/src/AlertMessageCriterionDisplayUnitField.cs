@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Water
@@ -61,7 +62,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                 // The label is looked up through the attribute's numeric formatter, so it follows
                 // the user's display-unit choice.
-                UnitsConversion.IDisplayUnit unit = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)domainField).FieldType.NumericFormatterName);
+                Unit unit = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)domainField).FieldType.NumericFormatterName);
                 return unit.Label;
             }
 

@@ -1,12 +1,10 @@
 using System;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.CalibrationManager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.ResultFileManager;
 
 namespace Syrofen.Domain.ModelingObjects.Water
 {

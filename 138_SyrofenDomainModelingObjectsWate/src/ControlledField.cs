@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Support.Data;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Library;

@@ -3,15 +3,10 @@ using System.Data;
 using System.Collections.Generic;
 using System.Collections;
 
-using Syrofen.CustomDatabaseAccess;
-using Syrofen.CustomDatabaseAccess.KeyedRecords;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DataObjects.Water;
-using Syrofen.Domain.DataObjects.XmlKeyedImplementations;
-using Syrofen.Domain.ProjectData;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.IEDataConnection;
 
 namespace Syrofen.Domain.ModelingObjects.Water
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Domain.ModelingObjects.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.Grid;
-using Syrofen.Domain.ModelingObjects.Water.GeoObjects;
-using Syrofen.Domain.ModelingObjects.Water.GeoObjects.TimeSeries;
 using Syrofen.Domain.ModelingObjects.Water.Support;
 using Syrofen.Domain.ModelingObjects.Water.Support.Controls;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

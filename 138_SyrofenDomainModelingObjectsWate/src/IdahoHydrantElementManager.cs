@@ -140,7 +140,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (fieldType.Name == "UnitDemandLoadCollection")
       {
         return new UnitDemandCrossElementFieldListManager(DomainDataSet, fieldType,
-          ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Null, 0)).FieldType, broker);
+          ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker);
       }
       return base.NewCrossElementFieldListManager(fieldType, broker);
     }

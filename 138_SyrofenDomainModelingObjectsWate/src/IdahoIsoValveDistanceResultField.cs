@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Domain.Library;
-using Syrofen.Domain.ModelingObjects.Water.Settings;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;

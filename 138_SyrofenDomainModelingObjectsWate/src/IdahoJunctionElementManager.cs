@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Alerts;
-using Syrofen.Support.Scenarios;
-using Syrofen.Support.Serialization;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain.DataObjects;
@@ -187,7 +184,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             if (fieldType.Name == "UnitDemandLoadCollection")
             {
-                return new UnitDemandCrossElementFieldListManager(DomainDataSet, fieldType, DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Base, SpecialtyModelingElementProperty.None).FieldType, broker);
+                return new UnitDemandCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker);
             }
             return base.NewCrossElementFieldListManager(fieldType, broker);
         }

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Scenarios;
-using Syrofen.Domain.NumericalEngines;
-using Syrofen.Support.Alerts;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Units;
 
@@ -57,12 +54,12 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             get
             {
-                return UserDefinedLengthField.WorkingUnitIndex;
+                return ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex;
             }
             set
             {
-                UserDefinedLengthField.WorkingUnitIndex = value;
-                ScaledLengthField.WorkingUnitIndex = value;
+                ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex = value;
+                ((IUnitizedField)ScaledLengthField).WorkingUnitIndex = value;
                 RoundLengthToNearestField.WorkingUnitIndex = value;
                 Pipe3DLengthField.WorkingUnitIndex = value;
             }
@@ -95,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             // The rounding step is a dataset-wide value, read once per call with the dataset ID as
             // the element ID.
             double roundToNearest = RoundLengthToNearestField.GetDoubleValue(DomainDataSet.Id);
-            HmIDCollection ids = ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection ids = ((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs);
             return GetValuesBasic(ids, scenarioID, roundToNearest);
         }
 
@@ -128,7 +125,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
         protected override double[] GetStatisticsImpl(int scenarioID, StatisticType[] statTypes, HmIDCollection domainElementTypeIDs, FilterContextCollection filterContexts)
         {
-            return StatisticsLibrary.GetStatisticValues(new IDictionary[]{GetValues(FieldType.SupportedDomainElementTypeIDs(), scenarioID)}, statTypes);
+            return StatisticsLibrary.GetStatisticValues(new IDictionary[]{GetValues(((IResultFieldType)FieldType).SupportedDomainElementTypeIDs(), scenarioID)}, statTypes);
         }
 
         protected override object GetValueImpl(int elementID, int scenarioID)
@@ -170,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             double length;
             if ((bool)IsUserDefinedLengthField.GetValue(elementID))
             {
-                length = UserDefinedLengthField.GetDoubleValue(elementID);
+                length = ((IUnitizedField)UserDefinedLengthField).GetDoubleValue(elementID);
                 isUserDefined = true;
             }
             else if ((bool)Use3DPipeLengthField.GetValue(DomainDataSet.Id))
@@ -179,7 +176,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             }
             else
             {
-                length = ScaledLengthField.GetDoubleValue(elementID);
+                length = ((IUnitizedField)ScaledLengthField).GetDoubleValue(elementID);
             }
 
             return length;
@@ -241,7 +238,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                 IAlternativeRecordDataReader userDefinedLengthReader = GetDomainElementDataReader(scenario, "Physical", "IdahoPipe", userDefinedLengthFieldNames);
                 IHmIDToObjectDictionary isUserDefinedResults = (IHmIDToObjectDictionary)userDefinedLengthReader.GetValues("Physical_IsUserDefinedLength");
-                IHmIDToDoubleDictionary userDefinedResults = (IHmIDToDoubleDictionary)userDefinedLengthReader.GetValues("Physical_UserDefinedLength", UserDefinedLengthField.WorkingUnitIndex);
+                IHmIDToDoubleDictionary userDefinedResults = (IHmIDToDoubleDictionary)userDefinedLengthReader.GetValues("Physical_UserDefinedLength", ((IUnitizedField)UserDefinedLengthField).WorkingUnitIndex);
 
                 string[] scaledLengthFieldNames = new string[]
                 {
@@ -249,7 +246,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				};
 
                 IAlternativeRecordDataReader scaledLengthReader = GetDomainElementDataReader(scenario, "HmiDataSetGeometry", "IdahoPipe", scaledLengthFieldNames);
-                IHmIDToDoubleDictionary scaledLengthResults = (IHmIDToDoubleDictionary)scaledLengthReader.GetValues("HMIGeometryScaledLength", ScaledLengthField.WorkingUnitIndex);
+                IHmIDToDoubleDictionary scaledLengthResults = (IHmIDToDoubleDictionary)scaledLengthReader.GetValues("HMIGeometryScaledLength", ((IUnitizedField)ScaledLengthField).WorkingUnitIndex);
 
                 for (int i = 0; i < ids.Count; ++i)
                 {
@@ -296,7 +293,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
                     if ((bool)IsUserDefinedLengthField.GetValue(elementID))
                     {
-                        length = UserDefinedLengthField.GetDoubleValue(elementID);
+                        length = ((IUnitizedField)UserDefinedLengthField).GetDoubleValue(elementID);
                     }
                     else if (isUsing3DLength)
                     {
@@ -304,7 +301,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     }
                     else
                     {
-                        length = GetRoundedLength(ScaledLengthField.GetDoubleValue(elementID), roundToNearest);
+                        length = GetRoundedLength(((IUnitizedField)ScaledLengthField).GetDoubleValue(elementID), roundToNearest);
                     }
 
                     result[elementID] = length;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Syrofen.Domain.NumericalEngines;
-using Syrofen.Support.Alerts;
-using Syrofen.Support.Scenarios;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -50,19 +47,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             get
             {
-                return NodeElevationField.WorkingUnitIndex;
+                return ((IUnitizedField)NodeElevationField).WorkingUnitIndex;
             }
             set
             {
                 // All length-bearing inputs share one unit, otherwise the 2D length and elevation
                 // difference would be combined in different units.
-                NodeElevationField.WorkingUnitIndex = DirectedNodeElevationField.WorkingUnitIndex = PipeGeometryField.WorkingUnitIndex = value;
+                ((IUnitizedField)NodeElevationField).WorkingUnitIndex = ((IUnitizedField)DirectedNodeElevationField).WorkingUnitIndex = ((IUnitizedField)PipeGeometryField).WorkingUnitIndex = value;
             }
         }
 
         public override IDictionary GetValues(HmIDCollection domainElementTypeIDs, int scenarioID)
         {
-            HmIDCollection ids = ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection ids = ((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs);
             return GetValuesBasic(ids, scenarioID);
         }
 
@@ -99,7 +96,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         
         protected override double[] GetStatisticsImpl(int scenarioID, StatisticType[] statTypes, HmIDCollection domainElementTypeIDs, FilterContextCollection filterContexts)
         {
-            return StatisticsLibrary.GetStatisticValues(new IDictionary[] { GetValues(FieldType.SupportedDomainElementTypeIDs(), scenarioID) }, statTypes);
+            return StatisticsLibrary.GetStatisticValues(new IDictionary[] { GetValues(((IResultFieldType)FieldType).SupportedDomainElementTypeIDs(), scenarioID) }, statTypes);
         }
 
         protected override object GetValueImpl(int elementID, int scenarioID)

@@ -1,6 +1,5 @@
 using System.Collections;
 
-using Syrofen.Domain.ModelingObjects.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.DataObjects;

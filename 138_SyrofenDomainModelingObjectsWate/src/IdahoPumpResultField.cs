@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         public override IDictionary GetValues(HmIDCollection domainElementTypeIDs, int scenarioID)
         {
             // Time step 0 is passed because these values do not vary over time.
-            return GetValuesForElementIDsImpl(ResultDataConnection.ElementIDs(domainElementTypeIDs), scenarioID, 0);
+            return GetValuesForElementIDsImpl(((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs), scenarioID, 0);
         }
 
         public override IDictionary GetValues(HmIDCollection ids)
@@ -279,7 +279,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             // Elements without a pump definition still get an entry, set to NaN, so the result has
             // one entry per input ID, duplicates collapsing to one key.
-            IHmIDToDoubleDictionary dict = Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
+            IHmIDToDoubleDictionary dict = Syrofen.Support.Library.DictionaryLibrary.NewHmIDToDoubleDictionary(ids.Count);
 
             for (int i = 0; i < ids.Count; i++)
             {

@@ -1,7 +1,6 @@
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Domain.Library;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Water

@@ -353,7 +353,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 // The extra argument is the field type of the project-level ElementID field
                 // (element type Project, index 0).
-                return new UnitDemandCrossElementFieldListManager(DomainDataSet, fieldType, DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementTypes.Project, 0).FieldType, broker);
+                return new UnitDemandCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker);
             }
             return base.NewCrossElementFieldListManager(fieldType, broker);
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Water

@@ -5,7 +5,6 @@ using System.Data.OleDb;
 
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.NumericalMethods;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects;

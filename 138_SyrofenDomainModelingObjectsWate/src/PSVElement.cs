@@ -6,7 +6,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Support.NumericalMethods;
 using Syrofen.Support.User;
 
 #endregion //imports.

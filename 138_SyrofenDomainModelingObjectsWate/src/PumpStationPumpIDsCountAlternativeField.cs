@@ -4,7 +4,6 @@ namespace Syrofen.Domain.ModelingObjects.Water
     using System.Collections;
     using Syrofen.Support.Library;
     using Syrofen.Domain.DataObjects;
-    using DomainStringLibraryFieldNames = Syrofen.Support.Library.StringLibraryFieldNames;
     using Syrofen.Support.NumericalMethods;
     using Syrofen.Support.Support;
 
@@ -70,10 +69,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private int GetPumpCount(int pumpStationID)
         {
             IField pumpStationIDField = GetPumpStationIDField();
-            IDomainElementManager dem = DomainDataSet.DomainElementManager(DomainElementTypeConstants.Pump);
+            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPump);
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(pumpStationIDField, ComparisonOperatorConstants.Equals, pumpStationID);
+            filterContexts.Add(pumpStationIDField, ComparisonOperator.Equals, pumpStationID);
 
             using (HmIDCollection ids = (HmIDCollection)dem.SelectElementIDs(new SortContextCollection(), filterContexts))
                 return ids.Count;

@@ -16,18 +16,22 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
          get
          {
-            // The cast assumes FieldDataBroker is the IAlternativeRecordDataBroker given to the
-            // constructor; any other broker type throws InvalidCastException here and in the
-            // setter.
-            return ((IAlternativeRecordDataBroker)FieldDataBroker).ActiveAlternativeID;
+            return activeAlternativeID;
          }
 
-         // The field stores no alternative of its own, so setting this switches the active
-         // alternative on the broker, and later reads return values for that alternative.
+         // Later reads and writes go to this alternative (AlternativeID below hands it to the
+         // record broker).
          set
          {
-            ((IAlternativeRecordDataBroker)FieldDataBroker).ActiveAlternativeID = value;
+            activeAlternativeID = value;
          }
+      }
+
+      private int activeAlternativeID;
+
+      protected override int AlternativeID()
+      {
+         return ActiveAlternativeID;
       }
 
       #endregion

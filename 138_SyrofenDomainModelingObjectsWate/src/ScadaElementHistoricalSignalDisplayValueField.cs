@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Domain.DomainDataSetFieldAliases.Scada;
-using Syrofen.Domain.Results.Water;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -26,9 +24,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
             // These three fields are alternative fields, so each read must be preceded by
             // SetAlternativeID for the requested scenario or it reads whichever alternative was
             // active last.
-            TargetElementIDField = new DomainReferenceField(domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.Scada_TargetElement, ElementTypeXRefNames.Scada, typeof(DomainModelingElementFactory.ScadaElement).Name, 0) as IEditField);
-            TargetAttributeField = domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.TargetAttribute, ElementTypeXRefNames.Scada, typeof(DomainModelingElementFactory.ScadaElement).Name, 0);
-            HistoricalSCADASignalField = new DomainReferenceField(domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.Scada_SignalHistorical, ElementTypeXRefNames.Scada, typeof(DomainModelingElementFactory.ScadaElement).Name, 0) as IEditField);
+            TargetElementIDField = new DomainReferenceField(domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.Scada_TargetElement, ElementTypeXRefNames.Scada, typeof(ScadaElement).Name, 0) as IEditField);
+            TargetAttributeField = domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.TargetAttribute, ElementTypeXRefNames.Scada, typeof(ScadaElement).Name, 0);
+            HistoricalSCADASignalField = new DomainReferenceField(domainDataSet.FieldManager.AlternativeField(ScadaAlternativeId.Scada_SignalHistorical, ElementTypeXRefNames.Scada, typeof(ScadaElement).Name, 0) as IEditField);
         }
 
         #endregion Constructor(s)
@@ -126,7 +124,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         protected override IDictionary GetValuesImpl(HmIDCollection domainElementTypeIDs, int scenarioID, int timeStep)
         {
             INumericalEngine sbsNumericalEngine = DomainDataSet.NumericalEngine(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-            HmIDCollection elementIDs = sbsNumericalEngine.ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection elementIDs = ((ResultDataConnectionBase)sbsNumericalEngine.ResultDataConnection).ElementIDs(domainElementTypeIDs);
             return GetValuesForElementIDsImpl(elementIDs, scenarioID, timeStep);
         }
 

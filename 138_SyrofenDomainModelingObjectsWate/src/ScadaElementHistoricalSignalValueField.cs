@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Syrofen.Domain.DomainDataSetFieldAliases.Scada;
-using Syrofen.Domain.DomainDataSetFieldAliases.Water;
-using Syrofen.Domain.Results.Water;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -28,14 +25,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
             TargetElementIDField = new DomainReferenceField(
                 domainDataSet.FieldManager.AlternativeField(
                     ScadaAlternativeId.Scada_TargetElement, ElementTypeXRefNames.Scada
-                    , typeof(DomainModelingElementFactory.ScadaElement).Name, 0) as IEditField);
+                    , typeof(ScadaElement).Name, 0) as IEditField);
             TargetAttributeField = domainDataSet.FieldManager.AlternativeField(
                 ScadaAlternativeId.TargetAttribute, ElementTypeXRefNames.Scada
-                , typeof(DomainModelingElementFactory.ScadaElement).Name, 0);
+                , typeof(ScadaElement).Name, 0);
             HistoricalSCADASignalField = new DomainReferenceField(
                 domainDataSet.FieldManager.AlternativeField(
                     ScadaAlternativeId.Scada_SignalHistorical, ElementTypeXRefNames.Scada
-                    , typeof(DomainModelingElementFactory.ScadaElement).Name, 0) as IEditField);
+                    , typeof(ScadaElement).Name, 0) as IEditField);
             StopWatch = new Stopwatch();
         }
 
@@ -86,7 +83,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         protected override IDictionary GetValuesImpl(HmIDCollection domainElementTypeIDs, int scenarioID, int timeStep)
         {
             INumericalEngine sbsNumericalEngine = DomainDataSet.NumericalEngine(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-            HmIDCollection elementIDs = sbsNumericalEngine.ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection elementIDs = ((ResultDataConnectionBase)sbsNumericalEngine.ResultDataConnection).ElementIDs(domainElementTypeIDs);
             return GetValuesForElementIDsImpl(elementIDs, scenarioID, timeStep);
         }
 

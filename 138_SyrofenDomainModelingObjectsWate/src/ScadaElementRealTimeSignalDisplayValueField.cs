@@ -132,7 +132,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         protected override IDictionary GetValuesImpl(HmIDCollection domainElementTypeIDs, int scenarioID)
         {
             var engine = DomainDataSet.NumericalEngine(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-            HmIDCollection elementIDs = engine.ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection elementIDs = ((ResultDataConnectionBase)engine.ResultDataConnection).ElementIDs(domainElementTypeIDs);
             return GetValuesForElementIDsImpl(elementIDs, scenarioID, -1);
         }
 

@@ -74,7 +74,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         protected override IDictionary GetValuesImpl(HmIDCollection domainElementTypeIDs, int scenarioID)
         {
             var engine = DomainDataSet.NumericalEngine(DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-            HmIDCollection elementIDs = engine.ResultDataConnection.ElementIDs(domainElementTypeIDs);
+            HmIDCollection elementIDs = ((ResultDataConnectionBase)engine.ResultDataConnection).ElementIDs(domainElementTypeIDs);
             // Time step 0 is passed here but is not used by the batch path.
             return GetValuesForElementIDsImpl(elementIDs, scenarioID, 0);
         }

@@ -201,7 +201,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				
 			// Ids are comma separated, and tokens that are not positive integers are skipped, so
 			// "3,x,0,7" maps 3 and 7. A repeated id throws from Add.
-			string[] elementTypeIds = child.Attributes["ElementTypeIDs"].Value.GetTokens(new char[] {','});
+			string[] elementTypeIds = StringLibrary.GetTokens(child.Attributes["ElementTypeIDs"].Value, new char[] {','});
 
 			for (int elementTypeIndex = 0; elementTypeIndex < elementTypeIds.Length; elementTypeIndex++) {
 
@@ -228,7 +228,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			IEditField initialConditionField = (IEditField)GetFieldFromXmlElement(child);
 				
 			// Same id rules as result fields; one field instance is shared by every listed type.
-			string[] elementTypeIds = child.Attributes["ElementTypeIDs"].Value.GetTokens(new char[] {','});
+			string[] elementTypeIds = StringLibrary.GetTokens(child.Attributes["ElementTypeIDs"].Value, new char[] {','});
 
 			for (int elementTypeIndex = 0; elementTypeIndex < elementTypeIds.Length; elementTypeIndex++) {
 
@@ -274,7 +274,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 					enumValue2 = Convert.ToInt32(child.Attributes["EnumerationValue_2"].Value);
 				}
 
-				string[] elementTypeIds = child.Attributes["ElementTypeIDs"].Value.GetTokens(new char[] {','});
+				string[] elementTypeIds = StringLibrary.GetTokens(child.Attributes["ElementTypeIDs"].Value, new char[] {','});
 
 				for (int elementTypeIndex = 0; elementTypeIndex < elementTypeIds.Length; elementTypeIndex++) {
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Alternatives;
 
 namespace Syrofen.Domain.ModelingObjects.Water
 {
@@ -123,7 +122,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				{
 					// Names missing from the alternative type are skipped, so the returned list
 					// can be shorter than the maps.
-					IAlternativeField field = (IAlternativeField)m_domainDataSet.FieldManager.AlternativeField(name, altType, elementType, (int)ImportExportDomainElementTypeEnum.Undefined);
+					IAlternativeField field = (IAlternativeField)m_domainDataSet.FieldManager.AlternativeField(name, altType, elementType, 0);
 					fields.Add(field);
 				}
 			}

@@ -1,4 +1,3 @@
-using Syrofen.Domain.ModelingObjects.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 

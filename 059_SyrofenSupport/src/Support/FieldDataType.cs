@@ -52,6 +52,9 @@ namespace Syrofen.Support.Support
 
       // A GUID field and a second kind of enumeration, each a type of its own.
       Guid = 22, EnumerationType2 = 23,
+      // Other names the water model's field manager (138) uses: the second kind of enumeration, and a
+      // list of element references.
+      EnumeratedCustom = EnumerationType2, Element = ObjectIDReferenceCollection,
 
       // A calculation options id, and the plain double and int-keyed choice that DomainMultipleElementsEditorModelBase tells apart from unitized doubles and enumerated fields; no stored field has these.
       CalculationOptions = 24, TypeDouble = 25, TypeEnum = 26, Long = LongText, GenericPoint = Geometry, Reference = Referenced, CollectionDomain = Collection, Date = DateTime, List = Enumerated, IntReference = 27, DoubleReference = 28,

@@ -8,7 +8,7 @@ namespace Syrofen.Support.Support
     /// Strongly typed collection of integer IDs.
 	/// </summary>
 	[DebuggerStepThrough(), DebuggerTypeProxy(typeof(HmIDCollectionProxy)), Serializable(), DebuggerDisplay("Count = {Count}")]
-    public class HmIDCollection : ICollection, IList, ICloneable
+    public class HmIDCollection : ICollection, IList, ICloneable, IDisposable
 	{
         /// <summary>
         /// Debugger view showing only the first Count elements, not the unused capacity of the
@@ -197,6 +197,14 @@ namespace Syrofen.Support.Support
             m_array = new int[DEFAULT_CAPACITY];
             
             m_count = 0;
+		}
+
+		/// <summary>
+		/// Callers may hold an ID list in a using block, as they do a delayed one; the list itself holds
+		/// nothing to release. Delayed collections release their readers in their own Dispose.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 
 		public virtual object Clone()

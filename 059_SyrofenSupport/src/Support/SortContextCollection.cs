@@ -46,6 +46,11 @@ namespace Syrofen.Support.Support
 			return m_list.Add(sortContext);
 		}
 
+		public int Add(IField field, SortOrder sortOrder)
+		{
+			return Add(new SortContext(field, sortOrder));
+		}
+
 		public IEnumerator GetEnumerator()
 		{
 			return m_list.GetEnumerator();

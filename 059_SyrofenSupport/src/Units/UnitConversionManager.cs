@@ -74,6 +74,11 @@ namespace Syrofen.Support.Units
 								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
 								// Not a table entry: an unknown unit, which UnitIndexFor gives as None.
 								Unknown = None,
+								// Other names the water model (138) uses. Its pump definition calculators work in US customary units (the constant-power
+								// curve is b = P * 550 / specific weight in lbf/ft3): head in feet, flow in cubic feet per second, power in horsepower.
+								NONE = None, Percent = PercentPercent, Diameter = Meters, Area = SquareMeters, CriticalityScore = UnitlessUnit, UnitLess = UnitlessUnit, FlowLPS = LitersPerSecond,
+								M = Feet, Other1 = Feet, Head_FT = Feet, HeadFeet = Feet, m3PerSec = CubicFeetPerSecond, Flow2 = CubicFeetPerSecond, Flow_GPM = CubicFeetPerSecond,
+								FlowLitersPerSecond = CubicFeetPerSecond, kW = Horsepower,
 
 								// Other names the callers use: time in seconds, elapsed time kept in hours and shown as ddd:hh:mm:ss, date-time kept in days.
 								Units_US_Customary_Flow_gpm = GPM, unitIndTime = Seconds, Units_ddd_hh_mm_ss = Hours, PresentationDateTime = Days,

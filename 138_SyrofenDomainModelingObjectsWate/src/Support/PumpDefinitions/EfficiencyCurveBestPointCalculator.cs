@@ -1,5 +1,4 @@
 using System;
-using Syrofen.Base;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;

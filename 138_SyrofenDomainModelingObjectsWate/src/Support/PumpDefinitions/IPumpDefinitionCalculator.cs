@@ -83,6 +83,13 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
     }
     /// <summary>
+    /// The design point calculator for a curve given by three points (shutoff, design and maximum
+    /// operating).
+    /// </summary>
+    public interface IPumpDefinitionDesignPointThreeCalculator : IPumpDefinitionDesignPointCalculator
+    {
+    }
+    /// <summary>
     /// Extends the three-point design calculator with an extended maximum operating flow.
     /// </summary>
     public interface IPumpDefinitionDesignPointExtendedCalculator : IPumpDefinitionDesignPointThreeCalculator

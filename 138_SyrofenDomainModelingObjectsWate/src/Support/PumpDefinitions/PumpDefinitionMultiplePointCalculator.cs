@@ -96,12 +96,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             // Double.MaxValue marks the coefficients as not computed. The initial guesses are
             // reset to the same marker.
-            A = Double.MaxValue;
-            B = Double.MaxValue;
-            C = Double.MaxValue;
-            m_doubleia = A;
-            m_doubleib = B;
-            m_doubleic = C;
+            a = Double.MaxValue;
+            b = Double.MaxValue;
+            c = Double.MaxValue;
+            m_doubleia = a;
+            m_doubleib = b;
+            m_doubleic = c;
             m_doubleHead = null;
             m_doubleFlow = null;
             base.Reset();
@@ -215,7 +215,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                         SetHasCoefficients( true );
                         // The curve is generated from head 0 up to the shutoff coefficient A, in
                         // NumberOfPoints equal steps.
-                        return ComputeGenericPumpCurve( 0.0, A, A / NumberOfPoints, NumberOfPoints, invert );
+                        return ComputeGenericPumpCurve( 0.0, a, a / NumberOfPoints, NumberOfPoints, invert );
                     }
                     
                 }
@@ -728,9 +728,9 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                 success = curveFit.Iterations < 500;
                 if ( success )
                 {
-                    A = curveFit.Coefficients[0];
-                    B = curveFit.Coefficients[1];
-                    C = curveFit.Coefficients[2];
+                    a = curveFit.Coefficients[0];
+                    b = curveFit.Coefficients[1];
+                    c = curveFit.Coefficients[2];
                 }
                 else
                 {

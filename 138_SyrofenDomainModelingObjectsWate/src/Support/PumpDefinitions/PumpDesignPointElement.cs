@@ -23,12 +23,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         public void SetHeadToNull()
         {
-            m_fieldHead.SetValue( ElementId, null );
+            ((IEditField)m_fieldHead).SetValue( ElementId, null );
         }
 
         public void SetDischargeToNull()
         {
-            m_fieldDischarge.SetValue( ElementId, null );
+            ((IEditField)m_fieldDischarge).SetValue( ElementId, null );
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             {
                 m_fieldHead.WorkingUnitIndex = UnitConversionManager.UnitIndex.Other1;
                 if ( ElementId > 0 )
-                    m_fieldHead.SetValue( ElementId, value );
+                    ((IEditField)m_fieldHead).SetValue( ElementId, value );
             }
         }
 
@@ -61,7 +61,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             {
                 m_fieldDischarge.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow2;
                 if ( ElementId > 0 )
-                m_fieldDischarge.SetValue( ElementId, value );
+                ((IEditField)m_fieldDischarge).SetValue( ElementId, value );
             }
         }
 
