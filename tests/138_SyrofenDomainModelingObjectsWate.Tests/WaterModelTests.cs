@@ -1,0 +1,64 @@
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+using Xunit;
+
+namespace Syrofen.Domain.ModelingObjects.Water.Tests
+{
+    public class WaterModelTests
+    {
+        [Fact]
+        public void WaterNetworkIsKeptAcrossCloseAndReopen()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.NewDataSet();
+                int reservoir = dataSet.IdahoReservoirElementManager.Add();
+                int junction1 = dataSet.IdahoJunctionElementManager.Add();
+                int junction2 = dataSet.IdahoJunctionElementManager.Add();
+                int tank = dataSet.IdahoTankElementManager.Add();
+                int pump = dataSet.StandardPumpElementManager.Add();
+                int pipe1 = dataSet.IdahoPipeElementManager.Add();
+                int pipe2 = dataSet.IdahoPipeElementManager.Add();
+                int definition = dataSet.IdahoPumpDefinitionElementManager.Add();
+
+                IEditField elevation = (IEditField)dataSet.IdahoJunctionElementManager.DomainElementField("Physical_NodeElevation", "Physical");
+                ((IUnitizedField)elevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                elevation.SetValue(junction2, 42.5);
+                ((IEditField)dataSet.StandardPumpElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical")).SetValue(pump, definition);
+                Connect(dataSet, pipe1, reservoir, junction1);
+                Connect(dataSet, pipe2, junction2, tank);
+                int scenarioID = dataSet.ScenarioManager.ActiveScenarioID;
+                model.Source.Close();
+
+                IdahoDataSource reopened = WaterModel.NewSource(model.FileName);
+                reopened.Open();
+                try
+                {
+                    IdahoDomainDataSet again = reopened.IdahoDomainDataSet;
+                    again.ScenarioManager.ActiveScenarioID = scenarioID;
+                    Assert.Equal(new[] { reservoir }, again.IdahoReservoirElementManager.ElementIDs().ToArray());
+                    Assert.Equal(new[] { junction1, junction2 }, again.IdahoJunctionElementManager.ElementIDs().ToArray());
+                    Assert.Equal(new[] { pipe1, pipe2 }, again.IdahoPipeElementManager.ElementIDs().ToArray());
+                    Assert.Equal(new[] { tank }, again.IdahoTankElementManager.ElementIDs().ToArray());
+                    Assert.Equal((int)DomainElementType.StandardPumpElementManager, again.DomainElementTypeID(pump));
+                    Assert.Equal(42.5, ((IUnitizedField)again.IdahoJunctionElementManager.DomainElementField("Physical_NodeElevation", "Physical")).GetDoubleValue(junction2), 6);
+                    Assert.Equal(definition, again.StandardPumpElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical").GetValue(pump));
+                    IDomainElementManager pipes = again.GetDomainManager((int)DomainElementType.Pipe);
+                    Assert.Equal(junction2, pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(pipe2));
+                    Assert.Equal(tank, pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(pipe2));
+                }
+                finally
+                {
+                    reopened.Close();
+                }
+                model.Source = WaterModel.NewSource(model.FileName);
+            }
+        }
+
+        private static void Connect(IdahoDomainDataSet dataSet, int pipe, int start, int stop)
+        {
+            ((IEditField)dataSet.IdahoPipeElementManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(pipe, start);
+            ((IEditField)dataSet.IdahoPipeElementManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology")).SetValue(pipe, stop);
+        }
+    }
+}
