@@ -47,7 +47,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		}
 		protected override bool ComputeImpl(int id, double minFlow, double maxFlow)
 		{
-			// Efficiency is read in percent and flow in gallons per minute, matching the working
+			// Efficiency is read in percent and flow in cubic feet per second, matching the working
 			// units set on the lazily created fields.
 			m_doubleE_Qbep = E_QbepField.GetDoubleValue(id);
 			m_doubleQBep = QbepField.GetDoubleValue(id);

@@ -8,7 +8,7 @@ using Syrofen.Support.Units;
 namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 {
     /// <summary>
-    /// Holds graph flows in gallons per minute twice: by 1-based key through SetValue and as a
+    /// Holds graph flows in cubic feet per second twice: by 1-based key through SetValue and as a
     /// 0-based array through SetValues.
     /// </summary>
     public class EfficiencyFlowGraphField : IUnitizedField, IField, IEditField

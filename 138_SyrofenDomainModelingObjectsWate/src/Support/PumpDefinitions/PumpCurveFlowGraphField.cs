@@ -7,7 +7,7 @@ using Syrofen.Support.Units;
 namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 {
 	/// <summary>
-	/// Flow values of a pump curve per time step, fixed to gallons per minute.
+	/// Flow values of a pump curve per time step, fixed to cubic feet per second, the calculators' unit.
 	/// </summary>
 	public class PumpCurveFlowGraphField : PumpCurveGraphFieldBase
 	{

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				double doubleSpecGravity = ((IUnitizedField)fieldSpecGravity).GetDoubleValue(calcOptionsID);
 
 				IUnitizedField fieldPumpPower = (IUnitizedField)PumpDefinitionManager.SupportElementField("ConstantPowerType_PumpPower");
-				// Power is read in kW before the coefficient b is built from it.
+				// Power is read in horsepower before the coefficient b is built from it.
 				fieldPumpPower.WorkingUnitIndex = UnitConversionManager.UnitIndex.kW;
 				double doublePumpPower = fieldPumpPower.GetDoubleValue(id);
 

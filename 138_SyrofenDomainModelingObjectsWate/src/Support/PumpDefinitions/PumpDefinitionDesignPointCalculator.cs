@@ -155,7 +155,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			PumpEfficiencyTypeEnum type = (PumpEfficiencyTypeEnum)fieldType.GetValue(id);
 
 			IField fieldHasUserDefinedBestEfficiencyMaxFlow = PumpDefinitionManager.SupportElementField("IdahoPumpDefinition_HasUserDefinedBestEfficiencyMaxFlow");
-			// A user-defined best-efficiency maximum flow, read in m3/s, takes precedence over the
+			// A user-defined best-efficiency maximum flow, read in cubic feet per second, takes precedence over the
 			// curve's last flow.
 			if((bool)fieldHasUserDefinedBestEfficiencyMaxFlow.GetValue(id))
 			{

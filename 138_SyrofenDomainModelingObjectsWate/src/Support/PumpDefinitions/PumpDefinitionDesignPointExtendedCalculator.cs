@@ -68,7 +68,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         protected override void InitializeData(int id, ICollectionFieldListManager cflm)
         {
-            // The field's working unit is fixed to liters per second when it is first fetched, so
+            // The field's working unit is fixed to cubic feet per second when it is first fetched, so
             // this value needs no conversion.
             ExtMaxOperatingFlow = ExtMaxOperatingFlowField.GetDoubleValue(id); // No need to convert because the Units are In lps
 

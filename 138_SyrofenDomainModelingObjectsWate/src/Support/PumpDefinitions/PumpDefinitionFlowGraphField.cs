@@ -8,7 +8,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 {
     /// <summary>
     /// Holds the generated flow series twice: as an array set in bulk and as an id-to-value
-    /// dictionary filled one point at a time. The unit is always liters per second.
+    /// dictionary filled one point at a time. The unit is always cubic feet per second.
     /// </summary>
     public class PumpDefinitionFlowGraphField : IUnitizedField
     {
