@@ -1344,10 +1344,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
       WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical);
       alternator5.AddFieldMap("PatternBasedType_Pattern", "Physical_VariableSpeedPatternID");
 
-      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.Pump).ElementIDs();
+      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPump).ElementIDs();
 
-      alternator5.GetData((int)DomainElementType.Pump, ids);
-      alternator5.SetData(ids, (int)DomainElementType.Pump, ids);
+      alternator5.GetData((int)DomainElementType.StandardPump, ids);
+      alternator5.SetData(ids, (int)DomainElementType.StandardPump, ids);
     }
 
     private void UpdateCalcOptionsBuild27Refactoring(IDomainDataSetType domainDataSetType)

@@ -129,7 +129,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                 case DomainElementType.CheckValvePipe:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("PipeStatus", 21, (int)domType, num);
                     break;
-                case DomainElementType.Pump:
+                case DomainElementType.StandardPump:
                 case DomainElementType.VariableSpeedPump:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("PumpStatus", 21, (int)domType, num);
                     break;
@@ -175,7 +175,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                     if( pipeStatus != PipeStatusEnum.ClosedType )
                         return false;
                     return true;
-                case DomainElementType.Pump:
+                case DomainElementType.StandardPump:
                 case DomainElementType.VariableSpeedPump:
                     PumpStatusEnum pumpStatus = (PumpStatusEnum)val;
                     if( pumpStatus != PumpStatusEnum.PumpOffType )
