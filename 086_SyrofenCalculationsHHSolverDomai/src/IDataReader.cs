@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Engine;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

@@ -1,4 +1,3 @@
-using Syrofen.Domain.ModelingObjects.RainfallCurve;
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.Units;

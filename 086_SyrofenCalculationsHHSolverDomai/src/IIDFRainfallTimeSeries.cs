@@ -1,5 +1,4 @@
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Support.Authorization;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

@@ -5,8 +5,6 @@ using Syrofen.Support.User;
 using Syrofen.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Support.Calculations;
-using Syrofen.Support.CalculationEngine;
 using Syrofen.Calculations.HHSolver.Domain;
 
 namespace Syrofen.Calculations.HHSolver.Domain

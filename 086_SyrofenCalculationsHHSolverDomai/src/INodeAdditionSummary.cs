@@ -2,7 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using System.Xml.Serialization;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Calculations.HHSolver.Domain

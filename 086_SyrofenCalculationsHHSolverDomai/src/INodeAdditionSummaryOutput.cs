@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using System.Xml.Serialization;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.StormSewer;
 

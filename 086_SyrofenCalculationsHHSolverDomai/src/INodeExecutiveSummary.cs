@@ -1,4 +1,3 @@
-using Syrofen.Support.Extensions;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.StormSewer;
 

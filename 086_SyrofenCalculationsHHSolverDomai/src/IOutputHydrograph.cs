@@ -1,9 +1,7 @@
 using Syrofen.Domain;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Domain.Tables;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Syrofen.Domain.ResultPublisher;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Support.Units;
 

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Collections.Generic;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

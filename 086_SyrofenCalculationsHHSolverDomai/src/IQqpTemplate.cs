@@ -1,6 +1,5 @@
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Collections.Generic;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

@@ -4,7 +4,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Authorization;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.RainfallCurve;
 
 namespace Syrofen.Calculations.HHSolver.Domain
 {

@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
     public enum InterpolationOptionType
     {
         NoExtrapolation = 0,
-        Extrapolate = 1
+        Extrapolate = 1,
+        // Another name the XY series uses: interpolate only, holding the end values outside the range.
+        InterpolateOnly = NoExtrapolation
     }
 }

@@ -26,7 +26,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         LID_SURF_LEVEL,
         LID_PAVE_LEVEL,
         LID_SOIL_MOIST,
-        LID_STOR_LEVEL
+        LID_STOR_LEVEL,
 
+        // Other names the output hydrograph uses; INVALID marks a series of no kind.
+        Inflow = InflowHydrograph, Outflow = OutflowHydrograph, INVALID = -1
     }
 }

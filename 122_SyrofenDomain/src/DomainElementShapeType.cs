@@ -321,7 +321,10 @@ namespace Syrofen.Domain
         Cx = CrossSectionNodeElementManager, HW = Headwall, Outlet = Outfall, PhysicalLink = PhysicalLinkElementManager,
         Node = BaseNodeElementManager, NODE = BaseNodeElementManager, Link = BaseLinkElementManager, LINK = BaseLinkElementManager, POLYGON = BasePolygonElementManager,
         Chute = -1391, LowFlowDiversion = -1392, DropManhole = -1393, DomainElementTypeTable = -1394, HTable = -1395, OpenWater = -1396, SanitarySewerAppurtenance = -1397,
-        SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403
+        SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403,
+        // Other names the H&H results (086) use: a pond route is a routing element; the negative ones are
+        // node types no data set here has.
+        Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408
     }
 
 

@@ -164,7 +164,9 @@ namespace Syrofen.Domain
         StandardDeviation = 6,
         AreaUnderCurve = 7,
         // Other names the mapping part (173) uses.
-        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum, Average = Mean
+        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum, Average = Mean,
+        // Other names the H&H time-variant results (086) use for the bounds they keep.
+        Lower = Minimum, Upper = Maximum
     }
 
     /// <summary>

@@ -41,6 +41,8 @@ namespace Syrofen.Domain
         // Other names the engine input base (106) uses.
         Domain = DomainElement, Support = SupportElement,
         // Another name the storm-sewer field manager (139) uses.
-        Undefined = All
+        Undefined = All,
+        // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
+        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16
     }
 }

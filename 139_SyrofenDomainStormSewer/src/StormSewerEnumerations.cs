@@ -72,16 +72,3 @@ public enum GutterLinkGutterType
 	DerivedFromStartInlet,
 	DerivedFromStopInlet
 }
-
-/// <summary>
-/// The kind of a structure in a pond outlet's structure collection (OutletStructureType).
-/// </summary>
-public enum OutletStructureType
-{
-	Orifice,
-	Riser,
-	Weir,
-	RatingTable,
-	Culvert,
-	VortextValve
-}

@@ -91,7 +91,12 @@ namespace Syrofen.Support.Units
 								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
 								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
 								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
-								Second = Seconds, Default = None
+								Second = Seconds, Default = None,
+								// Other names the H&H model (086) uses: its flows, elevations and depths are storage units, as Length is; its
+								// solver series are in hours and cubic feet per second, its rainfall in inches and inches per hour.
+								Flow = CubicMetersPerSecond, Elevation = Meters, Depth = Meters, Ratio = UnitlessUnit, Dimensionless = UnitlessUnit,
+								MinutesIndex = Minutes, HourTime = Hours, CFSFlow = CubicFeetPerSecond, RainfallInches = Inches, AMeasurementLength_in = Inches,
+								ARate_InPerHr = InchesPerHour, RainfallIntensityRMHSEVUK = InchesPerHour
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.

@@ -3127,6 +3127,8 @@ namespace Syrofen.Support.User
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
         InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
+        // The infiltration methods' checks of the H&H model (086).
+        ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
 
     }
 }

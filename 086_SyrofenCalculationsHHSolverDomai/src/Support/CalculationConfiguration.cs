@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support
 
 		public IDictionary<Pair, IDataHeader> MiscMap { get; private set; }
 
-		public ICalculationTypeConfiguration CalculationTypeConfiguration { get; private set; }
+		public Syrofen.Calculations.HHSolver.Domain.ICalculationTypeConfiguration CalculationTypeConfiguration { get; private set; }
 
 		#endregion
 	}

@@ -1,6 +1,6 @@
 namespace Syrofen.Calculations.HHSolver.Domain.Support
 {
-  public interface ICalculationTypeConfiguration
+  public interface ICalculationTypeConfiguration : Syrofen.Calculations.HHSolver.Domain.ICalculationTypeConfiguration
   {
     int nVolume { get; set; }
     int nOutlet { get; set; }

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Worksheets
 		/// and its collection share one id.
 		/// </summary>
 		public ScsCnVolumeWorksheet(int id)
-			: base(Syrofen.Methods.DataType.FRMRNFVOLCN, WorksheetType.SCSCNVolume, id)
+			: base(DataType.FRMRNFVOLCN, WorksheetType.SCSCNVolume, id)
 		{
 			// Both collections are created here and have private setters, so they are never null
 			// and callers fill them in place rather than replace them.
@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Worksheets
 		/// replaced, only filled.
 		/// </summary>
 		public Tr55GraphicalPeakAndStorage(int id)
-			: base(Syrofen.Methods.DataType.FRMTR55PEAK, WorksheetType.TR55GraphicalPeakAndStorage, id)
+			: base(DataType.FRMTR55PEAK, WorksheetType.TR55GraphicalPeakAndStorage, id)
 		{
 			Tr55RainfallDepths = new Tr55StormCollection();
 			UserDefinedOutflows = new Tr55UserDefinedOutflowCollection();
@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Worksheets
 		/// life of the worksheet.
 		/// </summary>
 		public Tr55TabularHydrographWorksheet(int id)
-			: base(Syrofen.Methods.DataType.FRMHYDTR55, WorksheetType.TR55TabularHydrograph, id)
+			: base(DataType.FRMHYDTR55, WorksheetType.TR55TabularHydrograph, id)
 		{
 			TR55SubareaCollection = new Tr55SubareaCollection();
 			TR55Storms = new Tr55StormCollection();

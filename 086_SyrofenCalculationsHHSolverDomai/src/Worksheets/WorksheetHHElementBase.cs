@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Methods;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Worksheets
 {

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using Syrofen.Calculations.Stormwater.PublicObjects.Domains.StormSewerScenarios;
-using Syrofen.Calculations.Stormwater.PublicObjects.Domains.StormSeweres;
 
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Calculations.Stormwater.PublicObjects.ObjectStores.Providers;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Common.Hydrology
@@ -94,7 +91,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.Hydrology
 				// Unlike the Tc collection, an empty table still runs the loop below, which does
 				// nothing.
 				notifications.Add(new CalculationUserNotification(elementTypeID, NotificationLevel.Error,
-					CalculationNotificationStrings.TableNoItem,
+					HHSolverValidationMessages.TableNoItem,
 					StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioID,
 					new object[] { 1, fieldLabel }, new Unit[] { Unit.None, Unit.None }, new string[2]));
 			}
@@ -110,7 +107,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.Hydrology
 				if (CCoefficient < 0 || CCoefficient > 1)
 				{
 					notifications.Add(new CalculationUserNotification(elementTypeID, NotificationLevel.Error,
-						CalculationNotificationStrings.CatchmentCAreaCCoefficientInvalid.ToString(), StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioID,
+						HHSolverValidationMessages.CatchmentCAreaCCoefficientInvalid.ToString(), StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioID,
 						new object[] { CCoefficient, 0.0, 1.0 }, new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit, Unit.UnitlessUnit },
 						new string[] { "coefficient", "coefficient", "coefficient" }));
 				}
@@ -118,7 +115,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.Hydrology
 				if (area <= 0)
 				{
 					notifications.Add(new CalculationUserNotification(elementTypeID, NotificationLevel.Error,
-						CalculationNotificationStrings.CatchmentCAreaAreaInvalid.ToString(), StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioID,
+						HHSolverValidationMessages.CatchmentCAreaAreaInvalid.ToString(), StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioID,
 						new object[] { area, 0.0 }, new Unit[] { Unit.Acres, Unit.Acres },
 						new string[] { "area_medium", "area_medium" }));
 				}

@@ -3,15 +3,12 @@ using System.IO;
 using Syrofen.Calculations.HHSolver.Domain.Common;
 using Syrofen.Calculations.HHSolver.Domain.Support;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.File;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
-using Syrofen.Support.Support.Hierarchy;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 {

@@ -1,14 +1,11 @@
 using Syrofen.Calculations.HHSolver.Domain.Support;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.File;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Support.Hierarchy;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration

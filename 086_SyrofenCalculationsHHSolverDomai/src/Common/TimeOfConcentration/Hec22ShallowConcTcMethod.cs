@@ -3,14 +3,11 @@ using System.IO;
 using Syrofen.Calculations.HHSolver.Domain.Support;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.File;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Support.Hierarchy;
 using Syrofen.Support.Units;
 
 

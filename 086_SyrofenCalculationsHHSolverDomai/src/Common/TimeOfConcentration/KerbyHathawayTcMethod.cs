@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using Syrofen.Calculations.Support;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.File;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -10,7 +8,6 @@ using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HHSolver.Domain.Support;
-using Syrofen.Support.Support.Hierarchy;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 {

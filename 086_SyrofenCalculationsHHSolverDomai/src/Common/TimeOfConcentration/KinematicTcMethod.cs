@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Syrofen.Calculations.HHSolver.Domain.Meteorology;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.Editors;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
@@ -166,14 +166,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 		{
 			if (FlowArea <= 0)
 			{
-				AddUserNotification(ElementTypeId, NotificationLevel.Error, CalculationNotificationStrings.TcTR55FlowAreaInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
+				AddUserNotification(ElementTypeId, NotificationLevel.Error, HHSolverValidationMessages.TcTR55FlowAreaInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
 					ID, ScenarioId, new object[] { FlowArea, 0.0 }, new Unit[] { Unit.SquareFeet, Unit.SquareFeet }, new string[] { "area", "area" });
 			}
 
 			// The wetted perimeter is reported through the hydraulic-length notification using a
 			// perimeter-specific message.
 			if (WettedPerimeter <= 0)
-				AddHydraulicLengthUserNotification(WettedPerimeter, CalculationNotificationStrings.TcTR55WettedPerimeter);
+				AddHydraulicLengthUserNotification(WettedPerimeter, HHSolverValidationMessages.TcTR55WettedPerimeter);
 
 			if (Slope <= 0)
 				AddSlopeUserNotification(Slope);

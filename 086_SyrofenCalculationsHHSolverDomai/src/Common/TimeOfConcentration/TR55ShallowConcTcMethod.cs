@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.Editors;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;

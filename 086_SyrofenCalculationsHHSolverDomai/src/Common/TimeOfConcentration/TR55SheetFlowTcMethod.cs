@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.Editors;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 			if (RainfallDepth <= 0)
 			{
-				AddUserNotification(ElementTypeId, NotificationLevel.Error, CalculationNotificationStrings.TcRainfallDepthInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
+				AddUserNotification(ElementTypeId, NotificationLevel.Error, HHSolverValidationMessages.TcRainfallDepthInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
 				   ID, ScenarioId, new object[] { RainfallDepth, 0.0 }, new Unit[] { Unit.Inches, Unit.Inches }, new string[] { "depth", "depth" });
 			}
 

@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
         /// are kept; any other level is dropped silently.
         /// </summary>
         protected void AddUserNotification(int elementTypeID, NotificationLevel notificationLevel, string messageKey, string sourceKey, 
-                                           int elementId, int scenarioID, object[] parameters, Unit[] workingUnits, string[] formatters, int timeIndex)
+                                           int elementId, int scenarioID, object[] parameters, Unit[] workingUnits, string[] formatters, int timeIndex = -1)
         {
             object[] values = new object[parameters.Length + 1];
             Array.Copy(parameters, values, parameters.Length);

@@ -4,8 +4,6 @@ using System.Linq;
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Calculations.Stormwater.PublicObjects.ObjectStores.Providers;
-using Syrofen.Support.Conversion;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
@@ -106,7 +104,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 			{
 				// An empty list reports a single error and skips per-item validation.
 				notifications.Add(new CalculationUserNotification(3, NotificationLevel.Error,
-					CalculationNotificationStrings.TableNoItems.ToString(),
+					HHSolverValidationMessages.TableNoItems.ToString(),
 					StormwaterConstants.SourceFileForValidation, id, string.Empty, scenarioId,
 					new object[] { 1, TextManager.Current[SharedLabels.TcDataList].ToLowerInvariant() }, new Unit[] { Unit.None, Unit.None }, new string[2]));
 			}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 
@@ -93,7 +94,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 		{
 			if (Tc <= 0)
 			{
-				AddUserNotification(ElementTypeId, NotificationLevel.Error, CalculationNotificationStrings.TcUserDefinedInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
+				AddUserNotification(ElementTypeId, NotificationLevel.Error, HHSolverValidationMessages.TcUserDefinedInvalid.ToString(), StormwaterConstants.SourceFileForValidation,
 					ID, ScenarioId, new object[] { Tc, 0.0 }, new Unit[] { Unit.Hours, Unit.Hours }, new string[] { "time_extended", "time_extended" });
 			}
 		}

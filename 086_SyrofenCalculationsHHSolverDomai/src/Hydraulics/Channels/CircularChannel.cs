@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels
 		{
 		}
 
-		public override Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels.CrossSections.IChannelCrossSection GetChannelCrossSection()
+		public override IChannelCrossSection GetChannelCrossSection()
 		{
 			// A new cross section is built from this channel on each call.
 			IChannelCrossSection channelCrossSection = new CircularChannelCrossSection();

@@ -1,4 +1,3 @@
-using Syrofen.Calculations.HHSolver.Domain.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using H = Syrofen.Domain.StormSewer;

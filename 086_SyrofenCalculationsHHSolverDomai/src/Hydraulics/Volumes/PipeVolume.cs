@@ -1,4 +1,3 @@
-using Syrofen.Calculations.HHSolver.Domain.EPANet;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.User;
 

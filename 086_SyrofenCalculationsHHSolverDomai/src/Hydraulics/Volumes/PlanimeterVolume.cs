@@ -1,4 +1,3 @@
-using Syrofen.Calculations.HHSolver.Domain.EPANet;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Volumes;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;

@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                 notifications.Add(
                     new CalculationUserNotification(6
                         , NotificationLevel.Error
-                        , MessageKeys.CatchmentHortonFcInvalid.ToString()
+                        , HHSolverValidationMessages.CatchmentHortonFcInvalid
                         , "HydrologyValidationSource"
                         , elementID
                         , string.Empty                                                          //String.Empty is used because the element name will be appended due to element engine needs
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                 notifications.Add(
                     new CalculationUserNotification(6
                         , NotificationLevel.Error
-                        , MessageKeys.CatchmentHortonFoInvalid.ToString()
+                        , HHSolverValidationMessages.CatchmentHortonFoInvalid
                         , "HydrologyValidationSource"
                         , elementID
                         , string.Empty                                                          //String.Empty is used because the element name will be appended due to element engine needs
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                 notifications.Add(
                     new CalculationUserNotification(6
                         , NotificationLevel.Error
-                        , MessageKeys.CatchmentHortonKInvalid.ToString()
+                        , HHSolverValidationMessages.CatchmentHortonKInvalid
                         , "HydrologyValidationSource"
                         , elementID
                         , string.Empty                                                          //String.Empty is used because the element name will be appended due to element engine needs
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                 notifications.Add(
                     new CalculationUserNotification(6
                         , NotificationLevel.Error
-                        , MessageKeys.CatchmentHortonInitialAbstraction.ToString()
+                        , HHSolverValidationMessages.CatchmentHortonInitialAbstraction
                         , "HydrologyValidationSource"
                         , elementID
                         , string.Empty                                                          //String.Empty is used because the element name will be appended due to element engine needs

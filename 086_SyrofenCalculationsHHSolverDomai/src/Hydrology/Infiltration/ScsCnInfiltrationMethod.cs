@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                         notifications.Add(
                             new CalculationUserNotification(6
                                                                    , NotificationLevel.Error
-                                                                   , MessageKeys.ScsCNVolumeCNInvalid.ToString()
+                                                                   , HHSolverValidationMessages.ScsCNVolumeCNInvalid
                                                                    , "HydrologyValidationSource"
                                                                    , elementID
                                                                    , String.Empty                        //String.Empty is used because the element name will be appended due to element engine needs
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
                         notifications.Add(
                             new CalculationUserNotification(6
                                                                     , NotificationLevel.Error
-                                                                    , MessageKeys.CatchmentDirectlyConnectedCNValueInvalid.ToString()
+                                                                    , HHSolverValidationMessages.CatchmentDirectlyConnectedCNValueInvalid
                                                                     , "HydrologyValidationSource"
                                                                     , elementID
                                                                     , string.Empty                        //String.Empty is used because the element name will be appended due to element engine needs

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Calculations.Support.DataServices;
 using Syrofen.Domain;
 
 

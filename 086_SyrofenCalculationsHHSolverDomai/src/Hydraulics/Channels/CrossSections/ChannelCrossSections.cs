@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels.CrossSections
     /// <summary>
     /// Interface for channel cross sections.
     /// </summary>
-    public interface IChannelCrossSection
+    public interface IChannelCrossSection : Syrofen.Calculations.HHSolver.Domain.IChannelCrossSection
     {
         /// <summary>
         /// Generates the cross section.

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Volumes

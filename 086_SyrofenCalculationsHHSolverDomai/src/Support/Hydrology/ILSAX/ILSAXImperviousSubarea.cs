@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 using Syrofen.Support.User;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Units;

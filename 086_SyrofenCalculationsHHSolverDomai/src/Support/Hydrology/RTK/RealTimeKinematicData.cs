@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain.Library;
-using Syrofen.Calculations.HHSolver.Domain.Library.Validation;
 using Syrofen.Support.Library;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.RTK

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.Rational
 {

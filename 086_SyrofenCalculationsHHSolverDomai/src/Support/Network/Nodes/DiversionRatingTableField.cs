@@ -4,7 +4,7 @@ using System.Data;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 {

@@ -1,6 +1,6 @@
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 {

@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes

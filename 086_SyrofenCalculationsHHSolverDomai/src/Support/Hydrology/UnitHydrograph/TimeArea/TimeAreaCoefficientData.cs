@@ -1,6 +1,5 @@
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Hash;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.UnitHydrograph.TimeArea
