@@ -525,10 +525,10 @@ namespace Syrofen.Domain.DataExchange
             if (m_project != null)
             {
                 // add user notifications.
-                m_project.UserNotificationManager.AutoRefresh = false;
-                m_project.UserNotificationManager.IgnoreDuplicates = true;
+                ((UserNotificationManager)m_project.UserNotificationManager).AutoRefresh = false;
+                ((UserNotificationManager)m_project.UserNotificationManager).IgnoreDuplicates = true;
                 m_project.UserNotificationManager.AddRange(m_userNotifications);
-                m_project.UserNotificationManager.AutoRefresh = true;
+                ((UserNotificationManager)m_project.UserNotificationManager).AutoRefresh = true;
                 m_project.UserNotificationManager.Refresh();
             }
 		}
@@ -878,7 +878,7 @@ namespace Syrofen.Domain.DataExchange
 				if( InvokeShouldCreateSubSchema( subschemaName, subschemaAttributes ) == true )
 				{
 					// A schema bulk update is left before the new sub-schema type is added.
-					if( m_domainDataSet.CurrentBulkOperationState == BulkOperationType.SchemaBulkUpdate )
+					if( ((IDomainDataSetBulkOperations)m_domainDataSet).CurrentBulkOperationState == BulkOperationType.SchemaBulkUpdate )
 						((IDomainDataSetBulkOperations)m_domainDataSet).ExitBulkOperationState() ;
 
 					string [] parameters = new string[ 1 ] ;
@@ -909,7 +909,7 @@ namespace Syrofen.Domain.DataExchange
 							// BeginSchemaEdit is matched by EndSchemaEdit in the inner finally, so
 							// the schema edit is closed even when loading the sub-schema type
 							// throws.
-							dataSource.BeginSchemaEdit() ;
+							((IDataSourceConnection)dataSource).BeginSchemaEdit() ;
 							// The permission assert is paired with RevertAssert in the inner
 							// finally, so it stays in force only while the sub-schema type is
 							// added and loaded.
@@ -922,7 +922,7 @@ namespace Syrofen.Domain.DataExchange
 							finally
 							{
 								StandardElementTypePermission.RevertAssert();
-								dataSource.EndSchemaEdit();
+								((IDataSourceConnection)dataSource).EndSchemaEdit();
 							}
 						}
 						finally
@@ -1138,17 +1138,17 @@ namespace Syrofen.Domain.DataExchange
 				string alternativeType = (string)fieldTypeAttributes["type"] ;
 				int alternativeTypeID = domainDataSetType.AlternativeType( alternativeType ).Id ;
 				int domainElementTypeID = domainDataSetType.DomainElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.AlternativeField( fieldName, alternativeTypeID, domainElementTypeID, 0 ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.AlternativeField( fieldName, alternativeTypeID, domainElementTypeID, 0 ) ;
 			}
 			if( fieldType.Equals( "supportelementfields" ) )
 			{
 				int supportElementTypeID = domainDataSetType.SupportElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.SupportElementField( fieldName, supportElementTypeID ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.SupportElementField( fieldName, supportElementTypeID ) ;
 			}
 			if( fieldType.Equals( "domainelementfields" ) )
 			{
 				int domainElementTypeID = domainDataSetType.DomainElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.DomainElementField( fieldName, domainElementTypeID ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.DomainElementField( fieldName, domainElementTypeID ) ;
 			}
 
 			AddSupportedCollectionFields( (ICollectionField)collectionField, fieldAttributes ) ;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Text;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using HE = Syrofen.Support.Support.Hmi2dReturnCode;
 
 namespace Syrofen.Domain.DataExchange
 {
@@ -26,6 +25,23 @@ namespace Syrofen.Domain.DataExchange
 		private int m_currentCrossMgrAlternativeID;
 		private IHmIDToObjectDictionary m_IdToFieldsDic;
 		private string fieldTypeNameCached;
+
+		/// <summary>
+		/// Reads from the given data set (a source that opens a file sets it in Open).
+		/// </summary>
+		public DomainToDomainDataSourceBase(IDomainDataSet domainDataSet)
+			: this()
+		{
+			m_domainDataSet = domainDataSet;
+		}
+
+		public DomainToDomainDataSourceBase()
+		{
+			m_alternativeIDsCache = new Hashtable();
+			m_baseAlternativeIDsCache = new Hashtable();
+			m_sourceElementIDsMatched = new HmIDToObjectHashtable();
+			m_connectionType = ConnectionType.Sqlite;
+		}
 
 		public ConnectionType DomainConnectionType
 		{
@@ -82,7 +98,7 @@ namespace Syrofen.Domain.DataExchange
 		public override HmIDCollection GetAlternativeChildrenIDs(int baseID)
 		{
 			int altTypeID = m_domainDataSet.AlternativeTypeID(baseID);
-			IAlternativeElementManager altMgr = m_domainDataSet.AlternativeManager(altTypeID);
+			IAlternativeManager altMgr = m_domainDataSet.AlternativeManager(altTypeID);
 			ModelingElementCollection elements = altMgr.ChildrenOfElement(baseID);
 			return ModelingElementToHmIDCollection(elements);
 		}
@@ -104,13 +120,43 @@ namespace Syrofen.Domain.DataExchange
 			HmIDCollection cache = (HmIDCollection)m_baseAlternativeIDsCache[alternativeType];
 
 			if (cache == null) {
-				IAlternativeElementManager altMgr = m_domainDataSet.AlternativeManager(alternativeType);
+				IAlternativeManager altMgr = m_domainDataSet.AlternativeManager(alternativeType);
 				ModelingElementCollection elements = altMgr.BaseElements();
 				cache = ModelingElementToHmIDCollection(elements);
 				m_baseAlternativeIDsCache[alternativeType] = cache;
 			}
 
 			return cache;
+		}
+
+		/// <summary>
+		/// Every alternative of the type, cached by type name like the base alternatives.
+		/// </summary>
+		public override HmIDCollection AlternativeIDs(string alternativeType)
+		{
+			HmIDCollection cache = (HmIDCollection)m_alternativeIDsCache[alternativeType];
+
+			if (cache == null) {
+				cache = m_domainDataSet.AlternativeManager(alternativeType).ElementIDs();
+				m_alternativeIDsCache[alternativeType] = cache;
+			}
+
+			return cache;
+		}
+
+		/// <summary>
+		/// True when the alternative holds its own record for the element rather than inheriting
+		/// it from its parent.
+		/// </summary>
+		public override bool IsAlternativeValueLocal(int sourceElementID, int sourceAlternativeID, IDictionary fieldAttributes)
+		{
+			IDomainElementField field = (IDomainElementField)SourceAlternativeField(sourceElementID, sourceAlternativeID, fieldAttributes);
+			return field.AlternativeRecord().IsLocal(sourceElementID);
+		}
+
+		public override object GetAlternativeFieldValueFor(int sourceElementID, int sourceAlternativeID, IDictionary fieldAttributes)
+		{
+			return SourceAlternativeField(sourceElementID, sourceAlternativeID, fieldAttributes).GetValue(sourceElementID);
 		}
 
 		public override HmIDCollection DomainElementIDs(DomainElementType domainElementType)
@@ -307,6 +353,54 @@ namespace Syrofen.Domain.DataExchange
 		}
 
 		/// <summary>
+		/// Each exchange starts with empty caches and no matched elements.
+		/// </summary>
+		public virtual void OnBeforeExecute()
+		{
+			m_alternativeIDsCache.Clear();
+			m_baseAlternativeIDsCache.Clear();
+			m_sourceElementIDsMatched = new HmIDToObjectHashtable();
+		}
+
+		/// <summary>
+		/// Custom action: after the links are in, moves each end of every imported link onto the
+		/// point of the imported node at that end.
+		/// </summary>
+		public void VerifyGeometricalConnectivity()
+		{
+			IDomainDataSet target = m_importer.DomainDataSet;
+			IDomainDataSetType targetType = target.DomainDataSetType();
+			int geometryAlternativeID = ((IScenario)target.ScenarioManager.Element(target.ScenarioManager.ActiveScenarioID)).AlternativeID("HmiDataSetGeometry");
+			int topologyAlternativeID = ((IScenario)target.ScenarioManager.Element(target.ScenarioManager.ActiveScenarioID)).AlternativeID("HMIDataSetTopology");
+
+			foreach (IDomainElementType linkType in targetType.DomainElementTypes()) {
+				if (linkType.DomainElementShapeType() != DomainElementShapeType.Polyline || !linkType.SupportsAlternativeType(targetType.AlternativeType("HMIDataSetTopology").Id, true)) {
+					continue;
+				}
+				IField startField = target.FieldManager.AlternativeField("HMITopologyStartNodeID", "HMIDataSetTopology", linkType.Name, topologyAlternativeID);
+				IField stopField = target.FieldManager.AlternativeField("HMITopologyStopNodeID", "HMIDataSetTopology", linkType.Name, topologyAlternativeID);
+				HmIDCollection linkIDs = target.DomainElementManager(linkType.Id).ElementIDs();
+				for (int i = 0; i < linkIDs.Count; i++) {
+					HmIDCollection linkID = new HmIDCollection(1);
+					linkID.Add(linkIDs[i]);
+					VerifyLinkEnd(startField.GetValue(linkIDs[i]), linkID, geometryAlternativeID, true);
+					VerifyLinkEnd(stopField.GetValue(linkIDs[i]), linkID, geometryAlternativeID, false);
+				}
+			}
+		}
+
+		private void VerifyLinkEnd(object nodeID, HmIDCollection linkID, int geometryAlternativeID, bool isStartPoint)
+		{
+			if (nodeID == null || nodeID == DBNull.Value || (int)nodeID == 0) {
+				return;
+			}
+			IDomainDataSet target = m_importer.DomainDataSet;
+			string nodeTypeName = target.DomainDataSetType().DomainElementType(target.DomainElementTypeID((int)nodeID)).Name;
+			IGeometryPointField nodeGeometry = (IGeometryPointField)target.FieldManager.AlternativeField("HMIGeometry", "HmiDataSetGeometry", nodeTypeName, geometryAlternativeID);
+			VerifyGeometricalConnectivityBasic(nodeGeometry.GetPoint((int)nodeID), linkID, geometryAlternativeID, isStartPoint);
+		}
+
+		/// <summary>
 		/// Builds an import map driver for the non-standard alternative types only. For each type
 		/// it emits an alternative manager entry and one domain manager entry per supported domain
 		/// element type. It returns an empty string when there are none.
@@ -371,6 +465,16 @@ namespace Syrofen.Domain.DataExchange
 		}
 
 		protected abstract IDataSource NewDataSource();
+
+		/// <summary>
+		/// The source data set's alternative field of the given name for the element's type, set
+		/// to the given alternative.
+		/// </summary>
+		private IField SourceAlternativeField(int sourceElementID, int sourceAlternativeID, IDictionary fieldAttributes)
+		{
+			return m_domainDataSet.FieldManager.AlternativeField((string)fieldAttributes["name"], m_domainDataSet.AlternativeTypeID(sourceAlternativeID),
+				m_domainDataSet.DomainElementTypeID(sourceElementID), sourceAlternativeID);
+		}
 
 		protected IDomainDataSet DomainDataSet
 		{

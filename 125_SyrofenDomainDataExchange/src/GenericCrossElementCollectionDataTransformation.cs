@@ -5,8 +5,7 @@ namespace Syrofen.Domain.DataExchange
     using Syrofen.Support.Support;
 
     /// <summary>
-    /// Sealed, parameterless use of the cross-element collection transformation, with no behaviour
-    /// of its own.
+    /// The cross-element collection transformation as it stands, for maps that need nothing more.
     /// </summary>
     public sealed class GenericCrossElementCollectionDataTransformation : CrossElementCollectionDataTransformationBase
     {

@@ -1,12 +1,14 @@
 namespace Syrofen.Domain.DataExchange
 {
+    using System;
     using System.Collections;
 
     using Syrofen.Support.Support;
 
 
     /// <summary>
-    /// Adds no override, so values are transformed entirely by DataTransformationBase.
+    /// Gives the negation of the source value read as a boolean (Convert.ToBoolean; null gives
+    /// true).
     /// </summary>
     public class GenericNotBooleanDataTransformation : DataTransformationBase
     {
@@ -22,6 +24,10 @@ namespace Syrofen.Domain.DataExchange
         }
         #endregion
 
+        protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+        {
+            return !Convert.ToBoolean(sourceValue);
+        }
     }
 
 }

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Syrofen.Support.Logging;
 using System.Collections;
 using Syrofen.Framework;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.AlternativeAnalysis;
-using DataObjectCollections = Syrofen.Domain.DataObjects.Collections;
 
 namespace Syrofen.Domain.DataExchange
 {

@@ -12,6 +12,11 @@ namespace Syrofen.Domain.DataExchange
 	public interface IExporterDataTarget
     {
         Stream GetExportMapDriverStream();
+
+		/// <summary>
+		/// True to export field by field over all elements, false to export element by element.
+		/// </summary>
+		bool ExportFieldsThenElementIds { get; }
 		
 		/// <summary>
 		/// suggestedID is only a hint. The returned ID is the one to use for later Set calls.

@@ -1,3 +1,4 @@
+using System.IO;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
@@ -72,6 +73,14 @@ namespace Syrofen.Domain.DataExchange{
 
 		public abstract void Open(string fileName);
 		protected abstract string MapDriverResourceName{get;}
+
+		/// <summary>
+		/// The map driver is an embedded resource in the concrete source's assembly, found by
+		/// MapDriverResourceName.
+		/// </summary>
+		public virtual Stream GetImportMapDriverStream(){
+			return GetType().Assembly.GetManifestResourceStream(MapDriverResourceName);
+		}
 
 		#endregion
 

@@ -25,20 +25,38 @@ namespace Syrofen.Domain.DataExchange.Gems
 	}
 
     /// <summary>
-    /// Unlike GemsDomainElementTypeDataTransformation, this derives straight from
-    /// DataTransformationBase and adds no enumerated mapping of its own.
+    /// Unlike GemsDomainElementTypeDataTransformation, this takes no enumerated mapping from the
+    /// map: a GEMS element type code becomes the ID of the target's element type that GemsLibrary
+    /// gives that code, or null when none does.
     /// </summary>
     public class GemsDomainElementTypeNoEnumDataTransformation : DataTransformationBase {
     
         #region Construction
 
-        /// <summary>
-        /// All behaviour comes from DataTransformationBase.
-        /// </summary>
         public GemsDomainElementTypeNoEnumDataTransformation(
             Support.IField field, IDictionary fieldAttributes, DataExchangeBase importer)
 			: base(field, fieldAttributes, importer) {
 		}
         #endregion
+
+        protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+        {
+            if (sourceValue == null || sourceValue == System.DBNull.Value)
+                return null;
+            int gemsType = System.Convert.ToInt32(sourceValue);
+            foreach (IDomainElementType domainElementType in m_importer.DomainDataSet.DomainDataSetType().DomainElementTypes())
+            {
+                try
+                {
+                    if (GemsLibrary.GetGemsDomainElementTypeFor((DomainElementType)domainElementType.Id) == gemsType)
+                        return domainElementType.Id;
+                }
+                catch (System.IndexOutOfRangeException)
+                {
+                    // A type with no GEMS counterpart.
+                }
+            }
+            return null;
+        }
 	}
 }

@@ -54,7 +54,49 @@ namespace Syrofen.Domain.DataExchange.Gems
         #endregion // Fields
 
 
+        #region Construction
+
+        /// <summary>
+        /// The caches start empty; the database is opened by Open.
+        /// </summary>
+        protected GemsImporterDataSourceBase()
+        {
+            m_recordsetDic = new Hashtable();
+            m_alternativeIDsCache = new Hashtable();
+            m_baseAlternativeIDsCache = new Hashtable();
+            m_parentAlternativeDic = new Dictionary<int, object>();
+            m_IdToFieldsDic = new Dictionary<int, object>();
+            m_crossCollectionRecordsetPair = new Support.Pair();
+        }
+
+        #endregion
+
+
         #region Methods
+
+        /// <summary>
+        /// The calculation options of a GEMS scenario, which has one set for its one engine; 0
+        /// when the scenario names none.
+        /// </summary>
+        public override int GetCalculationOptionsID(int sourceScenarioID, string engineTypeName)
+        {
+            DaoInterop.DaoQueryDef queryDef = m_database.CreateQueryDef(@"PARAMETERS [@ScenarioID] Long; SELECT CalculationOptionsID FROM HMIScenario WHERE ScenarioID = [@ScenarioID];");
+            try
+            {
+                queryDef.SetParameterValue("[@ScenarioID]", sourceScenarioID);
+                using (DaoInterop.DaoRecordset recordset = queryDef.OpenRecordset(DaoInterop.RecordsetType.Snapshot))
+                {
+                    if (recordset.EOF)
+                        return 0;
+                    object optionsID = recordset.GetFieldValue(0);
+                    return optionsID == null || optionsID == DBNull.Value ? 0 : Convert.ToInt32(optionsID);
+                }
+            }
+            finally
+            {
+                queryDef.Close();
+            }
+        }
 
         /// <summary>
         /// Closes this instance.
@@ -832,6 +874,23 @@ namespace Syrofen.Domain.DataExchange.Gems
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether the element's collection has rows: with a sourcecollectioncountfield attribute,
+        /// that column of the element's row holds the count; without one the collection table is
+        /// searched.
+        /// </summary>
+        protected bool GetCollectionHasElements(IDictionary fieldAttributes, DaoInterop.DaoRecordset dataTable, int recordID)
+        {
+            string countField = (string)fieldAttributes["sourcecollectioncountfield"];
+            if (countField == null)
+                return true;
+            dataTable.Seek(recordID);
+            if (dataTable.NoMatch)
+                return false;
+            object count = dataTable.GetFieldValue(countField);
+            return count != null && count != DBNull.Value && Convert.ToInt32(count) > 0;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Syrofen.Domain.DataExchange.Gems
     /// Static lookup tables that translate this model's type names, field names and enums into the
     /// numeric codes of the older file format, and back for domain element and attribute types.
     /// </summary>
-    public sealed class GemsLibrary
+    public sealed partial class GemsLibrary
     {
         #region Methods
 
@@ -463,70 +463,60 @@ namespace Syrofen.Domain.DataExchange.Gems
         }
         #endregion
 
-        #region Type Library-Related Functions
+
+        #region Type and Unit Functions
 
         /// <summary>
-        /// Reverse direction: translates a domain element type from the older format into this
-        /// model's type. Grouping and abstract categories, such as geometry, topology, scenario,
-        /// support and All, have no counterpart and throw. Reservoirs map to Boundary.
+        /// The GEMS element type code of a domain element type; types with no GEMS counterpart
+        /// throw, like the other lookups.
         /// </summary>
-        public static DomainElementType GetDomainElementTypeFor(hmiDomainElementType type)
+        public static int GetGemsDomainElementTypeFor(DomainElementType domainElementType)
         {
-            switch (type)
+            hmiDomainElementType gemsType;
+            switch (domainElementType)
             {
-                case hmiDomainElementType.hmiDomainElementType_Physical: return DomainElementType.Physical;
-                case hmiDomainElementType.hmiDomainElementType_NodeElement: return DomainElementType.Node;
-                case hmiDomainElementType.hmiDomainElementType_PipeElement: return DomainElementType.Pipe;
-                case hmiDomainElementType.hmiDomainElementType_TankElement: return DomainElementType.Tank;
-                case hmiDomainElementType.hmiDomainElementType_ReservoirElement: return DomainElementType.Boundary;
-                case hmiDomainElementType.hmiDomainElementType_ValveElement: return DomainElementType.Valve;
-                case hmiDomainElementType.hmiDomainElementType_PumpElement: return DomainElementType.Pump;
-                case hmiDomainElementType.hmiDomainElementType_Junction: return DomainElementType.Junction;
-                case hmiDomainElementType.hmiDomainElementType_Pipe: return DomainElementType.LinkPipe;
-                case hmiDomainElementType.hmiDomainElementType_Pump: return DomainElementType.LinkPump;
-                case hmiDomainElementType.hmiDomainElementType_Valve: return DomainElementType.LinkValve;
-
-                case hmiDomainElementType.hmiDomainElementType_DynamicGeometry:
-                case hmiDomainElementType.hmiDomainElementType_ProjectTopology:
-                case hmiDomainElementType.hmiDomainElementType_ZoneTopology:
-                case hmiDomainElementType.hmiDomainElementType_MinorLoss:
-                case hmiDomainElementType.hmiDomainElementType_Engineering:
-                case hmiDomainElementType.hmiDomainElementType_Visual:
-                case hmiDomainElementType.hmiDomainElementType_Scenario:
-                case hmiDomainElementType.hmiDomainElementType_FieldDataSet:
-                case hmiDomainElementType.hmiDomainElementType_DesignAndCalibrationSet:
-                case hmiDomainElementType.hmiDomainElementType_Support:
-                case hmiDomainElementType.hmiDomainElementType_All:
-                    throw new IndexOutOfRangeException();
-
-                case hmiDomainElementType.hmiDomainElementType_Pattern: return DomainElementType.Pattern;
-                case hmiDomainElementType.hmiDomainElementType_Zone: return DomainElementType.Zone;
-                case hmiDomainElementType.hmiDomainElementType_Scada: return DomainElementType.Scada;
-                case hmiDomainElementType.hmiDomainElementType_Constituent: return DomainElementType.Constituent;
-                case hmiDomainElementType.hmiDomainElementType_Label: return DomainElementType.Label;
+                case DomainElementType.IdahoJunction: gemsType = hmiDomainElementType.wtrJunction; break;
+                case DomainElementType.StandardPump: gemsType = hmiDomainElementType.wtrPump; break;
+                case DomainElementType.IdahoTank: gemsType = hmiDomainElementType.wtrTank; break;
+                case DomainElementType.IdahoReservoir: gemsType = hmiDomainElementType.wtrReservoir; break;
+                case DomainElementType.PRV: gemsType = hmiDomainElementType.wtrPressureReducingValve; break;
+                case DomainElementType.PSV: gemsType = hmiDomainElementType.wtrPressureSustainingValve; break;
+                case DomainElementType.PBV: gemsType = hmiDomainElementType.wtrPressureBreakerValve; break;
+                case DomainElementType.FCV: gemsType = hmiDomainElementType.wtrFlowControlValve; break;
+                case DomainElementType.TCV: gemsType = hmiDomainElementType.wtrThrottleControlValve; break;
+                case DomainElementType.GPV: gemsType = hmiDomainElementType.wtrGeneralPurposeValve; break;
+                case DomainElementType.IdahoPipe: gemsType = hmiDomainElementType.wtrPipe; break;
+                case DomainElementType.Manhole: gemsType = hmiDomainElementType.swrManhole; break;
+                case DomainElementType.JunctionChamber: gemsType = hmiDomainElementType.swrJunctionChamber; break;
+                case DomainElementType.WetWell: gemsType = hmiDomainElementType.swrWetWell; break;
+                case DomainElementType.Pump: gemsType = hmiDomainElementType.swrPump; break;
+                case DomainElementType.PressureJunction: gemsType = hmiDomainElementType.swrPressureJunction; break;
+                case DomainElementType.Outfall: gemsType = hmiDomainElementType.swrOutlet; break;
+                case DomainElementType.PressurePipe: gemsType = hmiDomainElementType.swrForceMain; break;
+                case DomainElementType.Conduit: gemsType = hmiDomainElementType.swrGravityPipe; break;
                 default: throw new IndexOutOfRangeException();
             }
+            return (int)gemsType;
         }
 
         /// <summary>
-        /// Only the eight scalar attribute types are supported. The older format's time type
-        /// becomes DateTime, and anything else throws.
+        /// The unit a field's GEMS values are stored in, and the unit they are shown in: the map's
+        /// sourceunit and displayunit attributes (unit index names), else the field's storage
+        /// unit.
         /// </summary>
-        public static FieldDataType GetFieldDataTypeFor(hmiAttributeType type)
+        public static void GetGemsUnits(System.Collections.IDictionary fieldAttributes, GemsImporterDataSourceBase dataSource, IUnitizedField field,
+            ref Syrofen.Support.Units.Unit fromUnit, ref Syrofen.Support.Units.Unit displayUnit)
         {
-            switch (type)
-            {
-                case hmiAttributeType.hmiBool: return FieldDataType.Bool;
-                case hmiAttributeType.hmiByte: return FieldDataType.Byte;
-                case hmiAttributeType.hmiInt16: return FieldDataType.Int16;
-                case hmiAttributeType.hmiInt32: return FieldDataType.Int32;
-                case hmiAttributeType.hmiSingle: return FieldDataType.Single;
-                case hmiAttributeType.hmiDouble: return FieldDataType.Double;
-                case hmiAttributeType.hmiTime: return FieldDataType.DateTime;
-                case hmiAttributeType.hmiText: return FieldDataType.String;
+            string sourceUnit = (string)fieldAttributes["sourceunit"];
+            string shownUnit = (string)fieldAttributes["displayunit"];
+            fromUnit = sourceUnit == null ? Syrofen.Support.Units.Unit.FromIndex(field.StorageUnitIndex) : UnitNamed(sourceUnit);
+            displayUnit = shownUnit == null ? fromUnit : UnitNamed(shownUnit);
+        }
 
-                default: throw new IndexOutOfRangeException();
-            }
+        private static Syrofen.Support.Units.Unit UnitNamed(string unitIndexName)
+        {
+            return Syrofen.Support.Units.Unit.FromIndex((Syrofen.Support.Units.UnitConversionManager.UnitIndex)Enum.Parse(
+                typeof(Syrofen.Support.Units.UnitConversionManager.UnitIndex), unitIndexName, true));
         }
         #endregion
     }

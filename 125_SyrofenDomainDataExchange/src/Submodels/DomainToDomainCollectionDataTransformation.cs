@@ -1,6 +1,5 @@
 using System.Collections;
 using Syrofen.Support.Support;
-using HE = Syrofen.Support.Support.Hmi2dReturnCode;
 
 namespace Syrofen.Domain.DataExchange.Submodels
 {

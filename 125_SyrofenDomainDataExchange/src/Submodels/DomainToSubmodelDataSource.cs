@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using HE = Syrofen.Support.Support.Hmi2dReturnCode;
 
 namespace Syrofen.Domain.DataExchange.Submodels
 {
@@ -29,6 +28,89 @@ namespace Syrofen.Domain.DataExchange.Submodels
 		/// </summary>
 		public DomainToSubmodelDataSource()
 		{
+		}
+
+		/// <summary>
+		/// Throws when a link chosen for the submodel lacks a start or stop node among the chosen
+		/// elements, before anything is written. With no dictionary (the whole data set) there is
+		/// nothing to check.
+		/// </summary>
+		public void CheckForValidTopology()
+		{
+			IDomainDataSetType dataSetType = DomainDataSet.DomainDataSetType();
+			if (m_elementTypeToIDsDic == null || !dataSetType.AlternativeTypeExists("HMIDataSetTopology"))
+				return;
+
+			int topologyAlternativeID = GetAlternativeID(ActiveScenarioID, "HMIDataSetTopology");
+			int topologyTypeID = dataSetType.AlternativeType("HMIDataSetTopology").Id;
+			foreach (DictionaryEntry entry in m_elementTypeToIDsDic) {
+				IDomainElementType linkType = dataSetType.DomainElementType((int)entry.Key);
+				if (linkType.DomainElementShapeType() != DomainElementShapeType.Polyline || !linkType.SupportsAlternativeType(topologyTypeID, true))
+					continue;
+
+				IField startField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", "HMIDataSetTopology", linkType.Name, topologyAlternativeID);
+				IField stopField = DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", "HMIDataSetTopology", linkType.Name, topologyAlternativeID);
+				HmIDCollection linkIDs = (HmIDCollection)entry.Value;
+				for (int i = 0; i < linkIDs.Count; i++) {
+					if (!IsExported(startField.GetValue(linkIDs[i])) || !IsExported(stopField.GetValue(linkIDs[i])))
+						throw new ApplicationException(TextManager.Current["hdd.error.SubmodelLinkEndNotSelected", ((IDomainDataSetSearch)DomainDataSet).GetLabel(linkIDs[i])]);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Picks the logical controls, conditions and actions that go into the submodel: a
+		/// condition or action goes when the element it names goes (or it names none), a control
+		/// when its condition, action and else action go. A data set without logical controls
+		/// leaves the lists unset, and every support element is then taken.
+		/// </summary>
+		public void VerifyLogicalControlIDsToExport()
+		{
+			IDomainDataSetType dataSetType = DomainDataSet.DomainDataSetType();
+			if (m_elementTypeToIDsDic == null || !dataSetType.SupportElementTypeExists("IdahoControl") ||
+				!dataSetType.SupportElementTypeExists("IdahoControlCondition") || !dataSetType.SupportElementTypeExists("IdahoControlAction"))
+				return;
+
+			ISupportElementManager conditions = DomainDataSet.SupportElementManager("IdahoControlCondition");
+			ISupportElementManager actions = DomainDataSet.SupportElementManager("IdahoControlAction");
+			ISupportElementManager controls = DomainDataSet.SupportElementManager("IdahoControl");
+			m_conditionIdsToExport = IDsNamingExportedElements(conditions.ElementIDs(), conditions.SupportElementField("ElementType_Element"));
+			m_actionIdsToExport = IDsNamingExportedElements(actions.ElementIDs(), actions.SupportElementField("SimpleActionType_Element"));
+
+			IField conditionField = controls.SupportElementField("IdahoControl_ControlCondition");
+			IField actionField = controls.SupportElementField("IdahoControl_ControlAction");
+			IField elseActionField = controls.SupportElementField("LogicalType_ElseAction");
+			HmIDCollection controlIDs = controls.ElementIDs();
+			m_controlIdsToExport = new HmIDCollection(controlIDs.Count);
+			for (int i = 0; i < controlIDs.Count; i++) {
+				if (IsAmong(conditionField.GetValue(controlIDs[i]), m_conditionIdsToExport) && IsAmong(actionField.GetValue(controlIDs[i]), m_actionIdsToExport) &&
+					IsAmong(elseActionField.GetValue(controlIDs[i]), m_actionIdsToExport))
+					m_controlIdsToExport.Add(controlIDs[i]);
+			}
+		}
+
+		private HmIDCollection IDsNamingExportedElements(HmIDCollection ids, IField elementField)
+		{
+			HmIDCollection kept = new HmIDCollection(ids.Count);
+			for (int i = 0; i < ids.Count; i++) {
+				object elementID = elementField.GetValue(ids[i]);
+				if (elementID == null || elementID == DBNull.Value || (int)elementID == 0 || IsExported(elementID))
+					kept.Add(ids[i]);
+			}
+			return kept;
+		}
+
+		private static bool IsAmong(object id, HmIDCollection ids)
+		{
+			return id == null || id == DBNull.Value || (int)id == 0 || ids.Contains((int)id);
+		}
+
+		private bool IsExported(object elementID)
+		{
+			if (elementID == null || elementID == DBNull.Value || (int)elementID == 0 || !DomainDataSet.Exists((int)elementID))
+				return false;
+			HmIDCollection ids = (HmIDCollection)m_elementTypeToIDsDic[DomainDataSet.DomainElementTypeID((int)elementID)];
+			return ids != null && ids.Contains((int)elementID);
 		}
 
 		/// <summary>

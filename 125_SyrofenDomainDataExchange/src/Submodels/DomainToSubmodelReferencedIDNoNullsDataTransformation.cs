@@ -8,12 +8,14 @@ namespace Syrofen.Domain.DataExchange.Submodels
 	/// </summary>
 	public class DomainToSubmodelReferencedIDNoNullsDataTransformation : DataTransformationBase
 	{
-		/// <summary>
-		/// The constructor only forwards to the base. No record removal happens in this class.
-		/// </summary>
 		public DomainToSubmodelReferencedIDNoNullsDataTransformation(Support.Support.IField field, IDictionary fieldAttributes, DataExchangeBase importer)
 			: base(field, fieldAttributes, importer)
 		{
+		}
+
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			return DomainToSubmodelReferencedIDDataTransformation.TransformReferences(m_importer, m_field, sourceValue, false);
 		}
 	}
 }

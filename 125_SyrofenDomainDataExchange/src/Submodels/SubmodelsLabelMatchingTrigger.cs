@@ -20,7 +20,69 @@ namespace Syrofen.Domain.DataExchange.Submodels
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// Matching needs the labels of a submodel being imported; with any other source (a
+        /// submodel being written) the trigger adds like the generic one.
+        /// </summary>
+        public SubmodelsLabelMatchingTrigger( IDomainDataSet ds, DataExchangeBase dataExchange )
+            : base( ds, dataExchange )
+        {
+            m_dataSource = dataExchange.ImporterDataSource as SubmodelToDomainDataSource;
+        }
+
+        #endregion
+
         #region Methods
+
+        /// <summary>
+        /// A source element that is not mapped yet is matched to the first target element of its
+        /// type with the same label: it is then mapped to that element, marked as matched in the
+        /// data source, and not added. Elements with no namesake are added.
+        /// </summary>
+        public override bool ShouldAdd( string managerType, IDictionary managerAttributes, int sourceElementID, ref int targetElementID )
+        {
+            if ( !base.ShouldAdd( managerType, managerAttributes, sourceElementID, ref targetElementID ) )
+                return false;
+            if ( m_dataSource == null )
+                return true;
+
+            ModelingElementType type;
+            int elementTypeID;
+            string typeName = (string)managerAttributes["type"];
+            IDomainDataSetType dataSetType = m_domainDataSet.DomainDataSetType();
+            switch ( managerType )
+            {
+                case "domainelementmanager":
+                    type = ModelingElementType.DomainElement;
+                    elementTypeID = dataSetType.DomainElementType( typeName ).Id;
+                    break;
+                case "supportelementmanager":
+                    type = ModelingElementType.SupportElement;
+                    elementTypeID = dataSetType.SupportElementType( typeName ).Id;
+                    break;
+                case "alternativeelementmanager":
+                    type = ModelingElementType.Alternative;
+                    elementTypeID = dataSetType.AlternativeType( typeName ).Id;
+                    break;
+                case "scenariomanager":
+                    type = ModelingElementType.Scenario;
+                    elementTypeID = 0;
+                    break;
+                default:
+                    return true;
+            }
+
+            HmIDCollection namesakes = (HmIDCollection)GetExistingLabelsDic( type, elementTypeID )[m_dataSource.GetLabel( sourceElementID )];
+            if ( namesakes == null )
+                return true;
+
+            targetElementID = namesakes[0];
+            m_dataExchange.SetAssignedIDForSourceID( sourceElementID, targetElementID );
+            m_dataSource.AddSourceElementIDMatched( sourceElementID );
+            return false;
+        }
 
         /// <summary>
         /// Used to return a collection of labels for all elements in the specified type in
