@@ -12,7 +12,8 @@ namespace Syrofen.Domain.DataExchange
 	/// </summary>
 	/// <remarks>
 	/// Manager tags: domainelementmanager, supportelementmanager and alternativeelementmanager
-	/// (type = the element, support element or alternative type name), calculationoptionsmanager
+	/// (type = the element, support element or alternative type name), scenariomanager (type =
+	/// Scenario), calculationoptionsmanager
 	/// (type = the numerical engine type name), selectionsetmanager, profilemanager and
 	/// embeddedstickyobjectmanager. An elementidsmethod attribute names a public method of the data
 	/// source, taking no arguments, that gives the source element IDs instead.
@@ -67,6 +68,10 @@ namespace Syrofen.Domain.DataExchange
 				case "alternativeelementmanager" :
 					manager = m_domainDataSet.AlternativeManager( typeName ) ;
 					elementIDs = m_importerDataSource.AlternativeIDs( typeName ) ;
+					break ;
+				case "scenariomanager" :
+					manager = m_domainDataSet.ScenarioManager ;
+					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.IdahoScenario, 0 ) ;
 					break ;
 				case "calculationoptionsmanager" :
 					manager = m_domainDataSet.ScenarioManager.CalculationOptionsManager( typeName ) ;
@@ -212,6 +217,10 @@ namespace Syrofen.Domain.DataExchange
 				case "alternativeelementmanager" :
 					type = ModelingElementType.Alternative ;
 					elementTypeID = dataSetType.AlternativeType( ownerType ).Id ;
+					break ;
+				case "scenariomanager" :
+					type = ModelingElementType.Scenario ;
+					elementTypeID = 0 ;
 					break ;
 				case "calculationoptionsmanager" :
 					type = ModelingElementType.CalculationOptions ;
