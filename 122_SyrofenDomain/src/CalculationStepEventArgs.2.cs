@@ -9,9 +9,7 @@ namespace Syrofen.Domain
 		Insert = 1,
 		Load = 2,
 		// Other names the engine input base (106) uses: it reads in the load state.
-		NotInBulkOperationMode = None, AfterBulkOperationMode = Load,
-		// The data exchange's (125) name for an import, and a schema update that nothing here enters.
-		Import = Insert, SchemaBulkUpdate = 3
+		NotInBulkOperationMode = None, AfterBulkOperationMode = Load
 	}
 
 	/// <summary>

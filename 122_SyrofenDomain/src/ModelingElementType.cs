@@ -39,9 +39,6 @@ namespace Syrofen.Domain
         // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
         LosseChannel = SupportElement, Root = All,
         // Other names the engine input base (106) uses.
-        Domain = DomainElement, Support = SupportElement,
-        // Names the domain-to-domain data exchange (125) uses; the data sets and system records are kinds of their own there.
-        IdahoScenario = Scenario, WaterObjectLibraryDataSet = EngineeringLibrary, IdahoSelectionSets = SelectionSet, IdahoEmbeddedStickyObjects = EmbeddedStickyObject,
-        IdahoProfileElement = Profile, IdahoDomainDataSets = 14, IdahoSystemRecord = 15
+        Domain = DomainElement, Support = SupportElement
     }
 }

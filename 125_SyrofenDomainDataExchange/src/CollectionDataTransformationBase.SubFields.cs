@@ -11,19 +11,7 @@ namespace Syrofen.Domain.DataExchange {
 		private void ImportSubEnumeratedFields( int index, IField enumTargetField, IDictionary enumFieldAttributes, object dataValue,
 			object[] data, int columnIndex, IDictionary[] header, DataTransformationContext context, ICollectionFieldListManager colFldMgr ){
 
-			IDictionary enumMembers=(IDictionary)enumFieldAttributes["enummembers"];
-			if (enumMembers==null){
-				return;
-			}
-			IDictionary memberAttributes=dataValue==null ? null : (IDictionary)enumMembers[dataValue];
-			if (memberAttributes==null){
-				memberAttributes=(IDictionary)enumMembers["*"];
-			}
-			if (memberAttributes==null){
-				return;
-			}
-
-			IList fields=(IList)memberAttributes["fields"];
+			IList fields=DataExchangeBase.GetEnumMemberFields(enumFieldAttributes, dataValue);
 			for (int n=0; fields!=null && n<fields.Count; n++){
 				Pair pair=(Pair)fields[n];
 				IField subField=(pair.First as IField) ?? colFldMgr.Field((string)pair.First);

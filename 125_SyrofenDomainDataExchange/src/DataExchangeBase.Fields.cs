@@ -33,6 +33,21 @@ namespace Syrofen.Domain.DataExchange
 			return assignedID == null ? 0 : (int)assignedID ;
 		}
 
+		/// <summary>
+		/// The fields listed under the enumeration member that a value selects, or under the "*"
+		/// member when none matches; null when there are none.
+		/// </summary>
+		internal static IList GetEnumMemberFields( IDictionary fieldAttributes, object value )
+		{
+			IDictionary enumMembers = (IDictionary)fieldAttributes[ "enummembers" ] ;
+			if( enumMembers == null )
+				return null ;
+			IDictionary memberAttributes = value == null ? null : (IDictionary)enumMembers[ value ] ;
+			if( memberAttributes == null )
+				memberAttributes = (IDictionary)enumMembers[ "*" ] ;
+			return memberAttributes == null ? null : (IList)memberAttributes[ "fields" ] ;
+		}
+
 		protected static bool IsFieldEnumerated( IField field, IDictionary fieldAttributes )
 		{
 			return fieldAttributes.Contains( "enummembers" ) ;
@@ -71,7 +86,7 @@ namespace Syrofen.Domain.DataExchange
 					break ;
 				case "scenariomanager" :
 					manager = m_domainDataSet.ScenarioManager ;
-					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.IdahoScenario, 0 ) ;
+					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.Scenario, 0 ) ;
 					break ;
 				case "calculationoptionsmanager" :
 					manager = m_domainDataSet.ScenarioManager.CalculationOptionsManager( typeName ) ;
@@ -79,15 +94,15 @@ namespace Syrofen.Domain.DataExchange
 					break ;
 				case "selectionsetmanager" :
 					manager = m_domainDataSet.SelectionSetManager ;
-					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.IdahoSelectionSets, 0 ) ;
+					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.SelectionSet, 0 ) ;
 					break ;
 				case "profilemanager" :
 					manager = m_domainDataSet.ProfileManager ;
-					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.IdahoProfileElement, 0 ) ;
+					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.Profile, 0 ) ;
 					break ;
 				case "embeddedstickyobjectmanager" :
 					manager = m_domainDataSet.EmbeddedStickyObjectManager ;
-					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.IdahoEmbeddedStickyObjects, 0 ) ;
+					elementIDs = m_importerDataSource.ModelingElementIDs( ModelingElementType.EmbeddedStickyObject, 0 ) ;
 					break ;
 				default :
 					throw new XmlException( "Missing expected TAG." ) ;
@@ -201,7 +216,7 @@ namespace Syrofen.Domain.DataExchange
 		/// <summary>
 		/// The modeling element type and element type ID that a manager tag's elements have.
 		/// </summary>
-		private static void GetModelingElementTypeOf( IDomainDataSet domainDataSet, string managerType, string ownerType, out ModelingElementType type, out int elementTypeID )
+		internal static void GetModelingElementTypeOf( IDomainDataSet domainDataSet, string managerType, string ownerType, out ModelingElementType type, out int elementTypeID )
 		{
 			IDomainDataSetType dataSetType = domainDataSet.DomainDataSetType() ;
 			switch( managerType )

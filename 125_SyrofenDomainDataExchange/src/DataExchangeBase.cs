@@ -512,7 +512,7 @@ namespace Syrofen.Domain.DataExchange
 				// rounded down. For example, 2500 ms gives "2". The subtraction stays correct
 				// across a TickCount wraparound because int subtraction wraps too.
 				ticksAfterString[ 0 ] = ( ( ticksAfter - ticksBefore ) / 1000 ).ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Info, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, (object[])ticksAfterString ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Information, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, (object[])ticksAfterString ) ) ;
 			}
 		}
 
@@ -877,10 +877,6 @@ namespace Syrofen.Domain.DataExchange
 			{
 				if( InvokeShouldCreateSubSchema( subschemaName, subschemaAttributes ) == true )
 				{
-					// A schema bulk update is left before the new sub-schema type is added.
-					if( ((IDomainDataSetBulkOperations)m_domainDataSet).CurrentBulkOperationState == BulkOperationType.SchemaBulkUpdate )
-						((IDomainDataSetBulkOperations)m_domainDataSet).ExitBulkOperationState() ;
-
 					string [] parameters = new string[ 1 ] ;
 					parameters[ 0 ] = subschemaName ;
 					if( m_progressIndicator == null )
@@ -982,7 +978,7 @@ namespace Syrofen.Domain.DataExchange
 			{
 				string[] parameters = new string[ 1 ] ;
 				parameters[ 0 ] = MaxNotificationCount.ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaxWarningNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaximumUserNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
 			}
 		}
 

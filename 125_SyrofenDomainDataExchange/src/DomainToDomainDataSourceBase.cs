@@ -179,11 +179,11 @@ namespace Syrofen.Domain.DataExchange
 		{
 			switch(type)
 			{
-				case ModelingElementType.IdahoScenario:
+				case ModelingElementType.Scenario:
 					return m_domainDataSet.ScenarioManager.ElementIDs();
 				case ModelingElementType.DomainElement:
 					break;
-				case ModelingElementType.WaterObjectLibraryDataSet:
+				case ModelingElementType.EngineeringLibrary:
 					break;
 				case ModelingElementType.CalculationOptions:
 				{
@@ -203,15 +203,11 @@ namespace Syrofen.Domain.DataExchange
 						return new HmIDCollection();
 					}
 				}
-				case ModelingElementType.IdahoDomainDataSets:
-					break;
-				case ModelingElementType.IdahoSelectionSets:
+				case ModelingElementType.SelectionSet:
 					return m_domainDataSet.SelectionSetManager.ElementIDs();
-				case ModelingElementType.IdahoEmbeddedStickyObjects:
+				case ModelingElementType.EmbeddedStickyObject:
 					return m_domainDataSet.EmbeddedStickyObjectManager.ElementIDs();
-				case ModelingElementType.IdahoSystemRecord:
-					break;
-				case ModelingElementType.IdahoProfileElement:
+				case ModelingElementType.Profile:
 					return m_domainDataSet.ProfileManager.ElementIDs();
 			}
 			// Should never get here - support for this managed type is not done or we have a programming error

@@ -169,16 +169,7 @@ namespace Syrofen.Domain.DataExchange {
 		/// (or under the "*" member when none matches).
 		/// </summary>
 		private void ImportSubEnumeratedFields( int sourceElementID, int assignedElementID, object sourceValue, IDictionary fieldAttributes, int sourceAlternativeID ) {
-			IDictionary enumMembers = (IDictionary)fieldAttributes["enummembers"];
-			if( enumMembers == null )
-				return;
-			IDictionary memberAttributes = sourceValue == null ? null : (IDictionary)enumMembers[sourceValue];
-			if( memberAttributes == null )
-				memberAttributes = (IDictionary)enumMembers["*"];
-			if( memberAttributes == null )
-				return;
-
-			IList fields = (IList)memberAttributes["fields"];
+			IList fields = GetEnumMemberFields( fieldAttributes, sourceValue );
 			for( int n = 0; fields != null && n < fields.Count; n++ ){
 				Pair pair = (Pair)fields[n];
 				IEditField field = (IEditField)pair.First;

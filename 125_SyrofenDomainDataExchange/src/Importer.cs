@@ -222,7 +222,7 @@ namespace Syrofen.Domain.DataExchange {
 			ProgressIndicator.BeginTask(1);
 			// The cast throws if the data set does not support bulk operations.
 			IDomainDataSetBulkOperations domainDataSet=(IDomainDataSetBulkOperations)this.DomainDataSet;
-			domainDataSet.EnterBulkOperationState(BulkOperationType.Import);
+			domainDataSet.EnterBulkOperationState(BulkOperationType.Insert);
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();
 		}

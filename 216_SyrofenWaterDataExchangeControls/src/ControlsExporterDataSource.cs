@@ -134,6 +134,14 @@ namespace Syrofen.Water.DataExchange.Controls
          }
       }
 
+      /// <summary>
+      /// The exporter reads its map from the target; the source names the same one.
+      /// </summary>
+      protected override string MapDriverResourceName
+      {
+         get { return "Syrofen.Water.DataExchange.Controls.Resources.ControlsExporter.MapDriver.xml"; }
+      }
+
       protected override IDataSource NewDataSource()
       {
          // This data source cannot create another data source.

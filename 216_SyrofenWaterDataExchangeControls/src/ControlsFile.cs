@@ -12,7 +12,7 @@ using Syrofen.Domain.ModelingObjects;
 #region Shared using block
 
 using StringBuilder = System.Text.StringBuilder;
-using SyrofenStrings = Syrofen.Water.Domain.Strings.StringsResource;
+using SyrofenStrings = Syrofen.Water.DataExchange.Controls.SyrofenStrings;
 
 #endregion
 

@@ -9,7 +9,7 @@ using Syrofen.Support.Support;
 
 #region Shared using block
 
-using SyrofenStrings = Syrofen.Water.Domain.Strings.StringsResource;
+using SyrofenStrings = Syrofen.Water.DataExchange.Controls.SyrofenStrings;
 
 #endregion
 

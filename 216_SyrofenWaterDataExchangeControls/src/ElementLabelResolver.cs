@@ -13,6 +13,25 @@ namespace Syrofen.Water.DataExchange.Controls
    /// </summary>
    internal class ElementLabelResolver
    {
+      #region Results of GetElementTypeAndID
+
+      /// <summary>
+      /// One element of an acceptable type has the label.
+      /// </summary>
+      public const int UniqueMatch = 1;
+
+      /// <summary>
+      /// No element has the label.
+      /// </summary>
+      public const int NoMatch = 0;
+
+      /// <summary>
+      /// Elements have the label, but none of an acceptable type.
+      /// </summary>
+      public const int NoElementWithLabelFound = -1;
+
+      #endregion
+
       #region Class Variables
 
       private readonly IDictionary<int, HmIDCollection> m_baseTypeIDToSubTypeIDs = 

@@ -14,6 +14,24 @@ namespace Syrofen.Water.DataExchange.Controls
   /// </summary>
   public class Validator
   {
+    /// <summary>
+    /// The ConditionType values of a condition: simple, or standard (a composite of conditions).
+    /// </summary>
+    public enum ConditionStyles
+    {
+      simple = 0,
+      standard = 1
+    }
+
+    /// <summary>
+    /// The ControlActionType values of an action: simple, or standard (a composite of actions).
+    /// </summary>
+    public enum ActionStyles
+    {
+      simple = 0,
+      standard = 1
+    }
+
     public Validator( IDomainDataSet domainDataSet )
     {
       m_domainDataSet = domainDataSet;

@@ -48,7 +48,7 @@ namespace Syrofen.Support.Support
       // Geometry, any other object, and more names for the types above.
       Geometry = 20, OBJECT = 21,
       DOUBLE = Real, DoubleType = Real, INT = Integer, DATE = DateTime, ENUM = Enumerated, LinkResultsSummaryCollection = Collection, Character = Text,
-      BOOLEAN = Boolean, TEXT = Text, LongString = LongText, Decimal = Real, HeEnum = Enumerated, HeDouble = Real,
+      BOOLEAN = Boolean, TEXT = Text, LongString = LongText, Decimal = Real,
 
       // A GUID field and a second kind of enumeration, each a type of its own.
       Guid = 22, EnumerationType2 = 23,

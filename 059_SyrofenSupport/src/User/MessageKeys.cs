@@ -35,7 +35,6 @@ namespace Syrofen.Support.User
         InvalidEnumerationDefaultValue,
         InvalidName,
         MaximumUserNotificationCountReached,
-        MaxWarningNotificationCountReached = MaximumUserNotificationCountReached, // the name the data exchange (125) uses
 
         // Flow87F common warnings
         CheckMinorLossesForSplitPipes = 5000,

@@ -12,7 +12,7 @@ namespace Syrofen.Support.User
 		Error = 3,
 
 		// Other names the callers use for the members above.
-		Critical = Error, Important = Warning, Info = Information,
+		Critical = Error, Important = Warning,
 
 		// A level of its own that validation reports.
 		Caution = 4

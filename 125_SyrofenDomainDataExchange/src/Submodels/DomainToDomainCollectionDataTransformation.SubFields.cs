@@ -12,19 +12,7 @@ namespace Syrofen.Domain.DataExchange.Submodels
 		private void ImportSubEnumeratedFields(DataTransformationContext context, ICollectionFieldListManager sourceMgr, int sourceIndex,
 			ICollectionFieldListManager listMgr, int targetIndex, object sourceValue, IDictionary fieldAttributes)
 		{
-			IDictionary enumMembers = (IDictionary)fieldAttributes["enummembers"];
-			if (enumMembers == null) {
-				return;
-			}
-			IDictionary memberAttributes = sourceValue == null ? null : (IDictionary)enumMembers[sourceValue];
-			if (memberAttributes == null) {
-				memberAttributes = (IDictionary)enumMembers["*"];
-			}
-			if (memberAttributes == null) {
-				return;
-			}
-
-			IList fields = (IList)memberAttributes["fields"];
+			IList fields = DataExchangeBase.GetEnumMemberFields(fieldAttributes, sourceValue);
 			for (int i = 0; fields != null && i < fields.Count; i++) {
 				Pair column = (Pair)fields[i];
 				string name = (column.First as string) ?? ((IField)column.First).Name;

@@ -79,7 +79,7 @@ namespace Syrofen.Domain.DataExchange.Submodels
 			field.SetValue(targetIndex, targetValue);
 
 			// If this is an enumerated field we should additional stuff
-			if (field.FieldDataType == FieldDataType.HeEnum) {
+			if (field.FieldDataType == FieldDataType.Enumerated) {
 				ImportSubEnumeratedFields(context, sourceMgr, sourceIndex, listMgr, targetIndex, sourceValue, fieldAttributes);
 			}
 		}

@@ -50,29 +50,7 @@ namespace Syrofen.Domain.DataExchange.Submodels
 
             ModelingElementType type;
             int elementTypeID;
-            string typeName = (string)managerAttributes["type"];
-            IDomainDataSetType dataSetType = m_domainDataSet.DomainDataSetType();
-            switch ( managerType )
-            {
-                case "domainelementmanager":
-                    type = ModelingElementType.DomainElement;
-                    elementTypeID = dataSetType.DomainElementType( typeName ).Id;
-                    break;
-                case "supportelementmanager":
-                    type = ModelingElementType.SupportElement;
-                    elementTypeID = dataSetType.SupportElementType( typeName ).Id;
-                    break;
-                case "alternativeelementmanager":
-                    type = ModelingElementType.Alternative;
-                    elementTypeID = dataSetType.AlternativeType( typeName ).Id;
-                    break;
-                case "scenariomanager":
-                    type = ModelingElementType.Scenario;
-                    elementTypeID = 0;
-                    break;
-                default:
-                    return true;
-            }
+            DataExchangeBase.GetModelingElementTypeOf( m_domainDataSet, managerType, (string)managerAttributes["type"], out type, out elementTypeID );
 
             HmIDCollection namesakes = (HmIDCollection)GetExistingLabelsDic( type, elementTypeID )[m_dataSource.GetLabel( sourceElementID )];
             if ( namesakes == null )
