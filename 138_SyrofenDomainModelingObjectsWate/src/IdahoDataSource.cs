@@ -61,6 +61,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
           m_intIdahoDomainDataSetId = CurrentDataSet.Id;
 
           VerifyInitializedDataSet(CurrentDataSet);
+          // The base scenario just made for a new model is left inactive by the verification;
+          // it is made active here, as an existing model's first scenario is.
+          if (CurrentDataSet.ScenarioManager.ActiveScenarioID == 0)
+            CurrentDataSet.ScenarioManager.ActiveScenarioID = CurrentDataSet.ScenarioManager.ElementIDs()[0];
         }
 
         return CurrentDataSet;
@@ -727,7 +731,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       base.OnSchemaVersionVerified(domainDataSetType);
 
-      IDomainDataSet domainDataSet = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
+      // A new model's data set type is verified as it is added, before its data set is made.
+      DomainDataSetCollection domainDataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
+      if (domainDataSets.Count == 0)
+        return;
+      IDomainDataSet domainDataSet = domainDataSets[0];
 
       if (this.m_boolShouldUpdateFlushing)
       {
@@ -1280,6 +1288,15 @@ namespace Syrofen.Domain.ModelingObjects.Water
     protected override IDomainDataSetManager NewDomainDataSetManager()
     {
       return new IdahoDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this, PresentationUnitsManager);
+    }
+
+    /// <summary>
+    /// A new data set type gets the water types (IdahoSchema.txt).
+    /// </summary>
+    protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+    {
+      base.AddStandardTypesImpl(domainDataSetType);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IdahoDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Water.IdahoSchema.txt");
     }
 
     #endregion Protected Methods

@@ -67,7 +67,7 @@ namespace Syrofen.Domain.StormSewer
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
 			base.AddStandardTypesImpl(domainDataSetType);
-			StormSewerSchema.AddTypes(domainDataSetType);
+			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt");
 		}
 
 		private sealed class DataSetManager : StormSewerDomainDataSetManager

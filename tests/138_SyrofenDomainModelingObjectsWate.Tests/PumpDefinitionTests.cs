@@ -17,7 +17,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         {
             using (WaterModel model = new WaterModel())
             {
-                IdahoDomainDataSet dataSet = model.NewDataSet();
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
                 ISupportElementManager definitions = dataSet.IdahoPumpDefinitionElementManager;
                 int id = definitions.Add();
                 ((IEditField)definitions.SupportElementField("PumpDefinitionType")).SetValue(id, (int)PumpDefinitionTypeEnum.DesignPointType);
@@ -39,7 +39,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         {
             using (WaterModel model = new WaterModel())
             {
-                IdahoDomainDataSet dataSet = model.NewDataSet();
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
                 ISupportElementManager definitions = dataSet.IdahoPumpDefinitionElementManager;
                 int id = NewMultiplePointDefinition(dataSet, new[] { 0.0, 2.0, 3.0 }, new[] { 150.0, 100.0, 40.0 });
 
@@ -59,7 +59,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         {
             using (WaterModel model = new WaterModel())
             {
-                IdahoDomainDataSet dataSet = model.NewDataSet();
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
                 int id = NewMultiplePointDefinition(dataSet, new double[0], new double[0]);
 
                 IPumpDefinitionCalculator calculator = new PumpDefinitionMultiplePointCalculator(dataSet.IdahoPumpDefinitionElementManager);

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         {
             using (WaterModel model = new WaterModel())
             {
-                IdahoDomainDataSet dataSet = model.NewDataSet();
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
                 int reservoir = dataSet.IdahoReservoirElementManager.Add();
                 int junction1 = dataSet.IdahoJunctionElementManager.Add();
                 int junction2 = dataSet.IdahoJunctionElementManager.Add();
@@ -34,6 +34,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
                 reopened.Open();
                 try
                 {
+                    // A new model is at the current schema: opening it runs no version upgrade.
+                    Assert.Equal("99.99.99.99", reopened.SchemaVersionBeforeUpdate.ToVersion().ToString());
                     IdahoDomainDataSet again = reopened.IdahoDomainDataSet;
                     again.ScenarioManager.ActiveScenarioID = scenarioID;
                     Assert.Equal(new[] { reservoir }, again.IdahoReservoirElementManager.ElementIDs().ToArray());
@@ -52,6 +54,31 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
                     reopened.Close();
                 }
                 model.Source = WaterModel.NewSource(model.FileName);
+            }
+        }
+
+        [Fact]
+        public void CachedMinorLossFollowsTheCoefficientsThePipeLists()
+        {
+            using (WaterModel model = new WaterModel())
+            {
+                IdahoDomainDataSet dataSet = model.Source.IdahoDomainDataSet;
+                int coefficient = dataSet.MinorLossCoefficientElementManager.Add();
+                IEditField coefficientField = (IEditField)dataSet.MinorLossCoefficientElementManager.SupportElementField("HmiMinorLossCoefficient");
+                coefficientField.SetValue(coefficient, 0.5);
+                int pipe = dataSet.IdahoPipeElementManager.Add();
+                IEditField minorLosses = (IEditField)dataSet.IdahoPipeElementManager.DomainElementField("MinorLossCoefficientCollection", "Physical");
+                ICollectionFieldListManager list = (ICollectionFieldListManager)minorLosses.GetValue(pipe);
+                int row = list.Add();
+                ((IEditField)list.Field("MinorLossCoefficientCollection_Quantity")).SetValue(row, 3);
+                ((IEditField)list.Field("MinorLossCoefficientCollection_MinorLossCoefficientID")).SetValue(row, coefficient);
+                minorLosses.SetValue(pipe, list);
+                IField cached = dataSet.IdahoPipeElementManager.DomainElementField("Physical_CalculatedMinorLossCoefficient", "Physical");
+                Assert.Equal(1.5, (double)cached.GetValue(pipe), 6);
+
+                coefficientField.SetValue(coefficient, 0.25);
+                model.Source.UpdateAllCachedMinorlosses();
+                Assert.Equal(0.75, (double)cached.GetValue(pipe), 6);
             }
         }
 

@@ -1,0 +1,191 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+
+namespace Syrofen.Domain.ModelingObjects
+{
+	/// <summary>
+	/// The types of a new data set type, as a product's schema table (a text file embedded in the
+	/// product's assembly) lists them, one a line:
+	///   standard Name                  a standard alternative type (geometry and topology of the elements)
+	///   element Name Id Shape [Parent] a domain element type, under its parent element type if one is named
+	///   support Name Id                a support element type
+	///   engine Name                    the main numerical engine type
+	///   alternative Name Id            an alternative type
+	/// The lines indented under an alternative type are its fields:
+	///   Name DataType [default=v] [unit=UnitIndex] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	///   system Name DataType [options]   (a field of the alternative itself)
+	/// the lines indented under a support element type its fields, and those under the engine its
+	/// calculation options ("Name DataType [options]"). Lines indented deeper under a Collection field
+	/// are the fields of each of its rows. A field without a default takes 0, false or "" (a reference
+	/// or date none).
+	/// </summary>
+	public static class DomainDataSetTypeSchema
+	{
+		/// <summary>
+		/// Adds the types of the schema table embedded under resourceName in assembly to a new
+		/// data set type. Must be called while the data source is in schema edit.
+		/// </summary>
+		public static void AddTypes(IDomainDataSetType domainDataSetType, Assembly assembly, string resourceName)
+		{
+			object owner = null;
+			IFieldType collection = null;
+			int collectionIndent = 0;
+			using (Stream stream = assembly.GetManifestResourceStream(resourceName))
+			using (StreamReader reader = new StreamReader(stream))
+			{
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
+					{
+						continue;
+					}
+
+					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					int indent = line.Length - line.TrimStart().Length;
+					if (indent > 0 && collection != null && indent > collectionIndent)
+					{
+						AddField(domainDataSetType, collection, parts);
+						continue;
+					}
+					if (indent > 0)
+					{
+						IFieldType fieldType = AddField(domainDataSetType, owner, parts);
+						collection = fieldType.FieldDataType() == FieldDataType.Collection ? fieldType : null;
+						collectionIndent = indent;
+						continue;
+					}
+
+					collection = null;
+					switch (parts[0])
+					{
+						case "standard":
+							domainDataSetType.AddStandardAlternativeType(parts[1]);
+							break;
+						case "element":
+							IDomainElementType elementType = domainDataSetType.AddDomainElementType(parts[1],
+								(DomainElementShapeType)Enum.Parse(typeof(DomainElementShapeType), parts[3]),
+								parts.Length > 4 ? domainDataSetType.DomainElementType(parts[4]).Id : 0);
+							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							break;
+						case "support":
+							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
+							((IElementTypeUpdatable)supportElementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							owner = domainDataSetType.SupportElementType(parts[1]);
+							break;
+						case "engine":
+							owner = domainDataSetType.AddNumericalEngineType(parts[1]);
+							domainDataSetType.SetMainNumericalEngineTypeName(parts[1]);
+							break;
+						case "alternative":
+							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
+							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							owner = domainDataSetType.AlternativeType(parts[1]);
+							break;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Of an alternative type, "Name DataType [options] : ElementType ..." adds a field of the
+		/// element types and "system Name DataType [options]" a field of the alternative type
+		/// itself; of a support element type, an engine or a collection field, "Name DataType
+		/// [options]" adds its field.
+		/// </summary>
+		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, string[] parts)
+		{
+			bool isSystem = parts[0] == "system";
+			int first = isSystem ? 1 : 0;
+			FieldDataType dataType = (FieldDataType)Enum.Parse(typeof(FieldDataType), parts[first + 1]);
+
+			IFieldType fieldType;
+			if (owner is IAlternativeType)
+			{
+				fieldType = isSystem
+					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
+					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is ISupportElementType)
+			{
+				fieldType = ((ISupportElementType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is INumericalEngineType)
+			{
+				fieldType = ((INumericalEngineType)owner).AddCalculationOptionsFieldType(parts[first], dataType);
+			}
+			else
+			{
+				fieldType = ((IFieldType)owner).AddCollectionFieldType(parts[first], dataType);
+			}
+
+			string defaultValue = null;
+			int i = first + 2;
+			for (; i < parts.Length && parts[i] != ":"; i++)
+			{
+				string option = parts[i];
+				if (option.StartsWith("default="))
+				{
+					defaultValue = option.Substring("default=".Length);
+				}
+				else if (option.StartsWith("unit="))
+				{
+					fieldType.StorageUnit((UnitConversionManager.UnitIndex)Enum.Parse(typeof(UnitConversionManager.UnitIndex), option.Substring("unit=".Length)));
+				}
+				else if (option.StartsWith("ref="))
+				{
+					string name = option.Substring("ref=".Length);
+					fieldType.SetReferenceElementType(domainDataSetType.DomainElementTypeExists(name)
+						? (IElementType)domainDataSetType.DomainElementType(name)
+						: domainDataSetType.SupportElementType(name));
+				}
+				else if (option.StartsWith("members="))
+				{
+					string[] members = option.Substring("members=".Length).Split(',');
+					string[] names = new string[members.Length];
+					int[] values = new int[members.Length];
+					for (int m = 0; m < members.Length; m++)
+					{
+						names[m] = members[m].Split(':')[0];
+						values[m] = int.Parse(members[m].Split(':')[1], CultureInfo.InvariantCulture);
+					}
+					fieldType.SetEnumeratedTypeMembers(names, values);
+				}
+			}
+			if (dataType != FieldDataType.Collection)
+			{
+				fieldType.DefaultValue(DefaultValue(dataType, defaultValue));
+			}
+
+			for (i++; i < parts.Length; i++)
+			{
+				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
+			}
+			return fieldType;
+		}
+
+		private static object DefaultValue(FieldDataType dataType, string value)
+		{
+			switch (dataType)
+			{
+				case FieldDataType.Real:
+					return value == null ? 0.0 : double.Parse(value, CultureInfo.InvariantCulture);
+				case FieldDataType.Integer:
+				case FieldDataType.Enumerated:
+					return value == null ? 0 : int.Parse(value, CultureInfo.InvariantCulture);
+				case FieldDataType.Boolean:
+					return value == null ? false : bool.Parse(value);
+				case FieldDataType.Referenced:
+				case FieldDataType.DateTime:
+					return null;
+				default:
+					return value == null ? string.Empty : value;
+			}
+		}
+	}
+}
