@@ -3,33 +3,15 @@ using System.Collections.Generic;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Plugin.ApplicationHost;
-using Syrofen.Support.Users;
-using Syrofen.Support.Plugin.PluginSupport;
 using Syrofen.Support.User;
-using Syrofen.Support.User.SerializableRecords;
 using Syrofen.Domain;
 using Syrofen.Framework;
-using Syrofen.Framework.Support.User;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.About;
-using Syrofen.Framework.FileApplication;
-using Syrofen.Framework.Plugin.ApplicationHost;
-using Syrofen.Framework.Plugin.PluginSupport;
-using Syrofen.Framework.Plugin.PluginMigration;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Template;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.ReportDefinition;
-using Syrofen.Framework.Datatypes;
-using Syrofen.Framework.Plugin.PluginMigration.Project;
 using Syrofen.Support.Units;
-using Syrofen.Support.GeneralPurposeDataControls;
 using Syrofen.Support.Library;
-using Syrofen.Support.SmartFile;
-using Syrofen.Domain.Control;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Support.ExtendedArgumentParser;
 
 namespace Syrofen.Reporting
 {

@@ -1,4 +1,3 @@
-using Syrofen.Support.Metadata;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Reporting {

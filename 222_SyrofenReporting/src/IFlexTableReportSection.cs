@@ -2,14 +2,10 @@ using System.Linq;
 
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Optimization;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.UnitDefinition;
-using Syrofen.Support.Extensions;
 using Syrofen.Domain;
-using Syrofen.Domain.UnitConversion;
 
 namespace Syrofen.Reporting {
     /// <summary>

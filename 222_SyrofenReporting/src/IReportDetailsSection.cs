@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Reporting
 {

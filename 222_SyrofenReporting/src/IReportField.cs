@@ -1,4 +1,3 @@
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Reporting
 {

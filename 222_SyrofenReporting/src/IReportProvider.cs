@@ -1,4 +1,3 @@
-using Syrofen.Support.Extensions;
 using Syrofen.Domain;
 
 namespace Syrofen.Reporting

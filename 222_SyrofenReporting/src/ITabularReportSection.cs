@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Reporting
 {

@@ -3,28 +3,13 @@ using System.Collections.Generic;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Plugin.ApplicationHost;
-using Syrofen.Support.Users;
 using Syrofen.Domain;
 using Syrofen.Framework;
-using Syrofen.Framework.Support.User;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.About;
-using Syrofen.Framework.FileApplication;
-using Syrofen.Framework.Plugin.ApplicationHost;
-using Syrofen.Framework.Plugin.PluginSupport;
-using Syrofen.Framework.Plugin.PluginMigration;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Plugin.PluginSupport;
 using Syrofen.Support.User;
-using Syrofen.Support.User.SerializableRecords;
-using Syrofen.Framework.Support.ReportDefinition;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Application.Template;
-using Syrofen.Framework.Datatypes;
-using Syrofen.Framework.Plugin.PluginMigration.Project;
 using Syrofen.Support.Units;
-using Syrofen.Support.GeneralPurposeDataControls;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Adapting;
 
@@ -84,7 +69,7 @@ namespace Syrofen.Reporting
             HmIDCollection ids;
 
             // Don't count inactive elements
-            if (domainElementManager.DomainElementType().SupportsAlternativeType((int)AlternativeTypeIds.Topology, true))
+            if (domainElementManager.DomainElementType().SupportsAlternativeType((int)AlternativeType.Topology, true))
             {
                 // The active flag is read from the topology alternative of the report scenario,
                 // not of the active scenario.
@@ -155,7 +140,7 @@ namespace Syrofen.Reporting
                         case FieldDataType.INTEGER:case FieldDataType.CUSTOM_REFERENCE_FIELD:case FieldDataType.CUSTOM_ENUMERATED:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (int)otherValue);
                             break;
-                        case FieldDataType.STRING:case FieldDataType.TEXT:
+                        case FieldDataType.STRING:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (string)otherValue);
                             break;
                         case FieldDataType.DOUBLE:

@@ -13,6 +13,10 @@ namespace Syrofen.Reporting {
 	public enum DateTimeType {
 		DateAndTime,
 		DateOnly,
-		TimeOnly
+		TimeOnly,
+
+		// Other names the callers use.
+		Date = DateOnly,
+		Time = TimeOnly
 	}
 }

@@ -8,11 +8,9 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Results;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.Reporting
@@ -563,7 +561,7 @@ namespace Syrofen.Reporting
         protected System.Collections.Generic.IList<IReportDefinitionSection> NewElementDetailsSections(int scenarioID,
             int selectionSetID, int timeStepIndex)
         {
-            System.Collections.Generic.IList<IReportDefinitionSection> sections = new List<IReportDefinitionSection>();
+            List<IReportDefinitionSection> sections = new List<IReportDefinitionSection>();
 
             HmIDCollection elementIDs = (HmIDCollection)DomainProject.SelectionSetManager.SelectionSetField("SelectionSetElementIDs").GetValue(selectionSetID);
             for (int index = 0; index < elementIDs.Count; index++) {
@@ -576,7 +574,7 @@ namespace Syrofen.Reporting
         protected System.Collections.Generic.IList<IReportDefinitionSection> NewElementDetailsSections(int scenarioID,
             int domainElementTypeID, int selectionSetID, int timeStepIndex)
         {
-            System.Collections.Generic.IList<IReportDefinitionSection> sections = new List<IReportDefinitionSection>();
+            List<IReportDefinitionSection> sections = new List<IReportDefinitionSection>();
 
             HmIDCollection elementIDs = (HmIDCollection)DomainProject.SelectionSetManager.SelectionSetField("SelectionSetElementIDs").GetValue(selectionSetID);
             for (int index = 0; index < elementIDs.Count; index++) {

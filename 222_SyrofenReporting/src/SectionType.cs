@@ -43,6 +43,18 @@ namespace Syrofen.Reporting
         TRVTimeHistoryTable,
 
         TRVExtendedNodeDataGraph,
-        TRVExtendedNodeDataTable
+        TRVExtendedNodeDataTable,
+
+        // Kinds that no section of this model is.
+        ElementSummary,
+        TabularTimeSeriesElementSummary,
+        ScenarioRunSummary,
+
+        // Other names the callers use.
+        Title = SectionTitle,
+        Map = MapView,
+        GraphRule = Graph,
+        TRVConstituents = TRVProfile,
+        ScenarioCalibrationSummary = FlexTable
 	}
 }

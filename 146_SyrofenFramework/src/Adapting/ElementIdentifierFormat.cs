@@ -9,6 +9,8 @@ namespace Syrofen.Framework.Adapting
 		IdOnly = 1,
 		LabelOnly = 2,
 		// Other names the mapping part (173) uses.
-		ID_Label = IdLabel, ID_Only = IdOnly, Label_Only = LabelOnly
+		ID_Label = IdLabel, ID_Only = IdOnly, Label_Only = LabelOnly,
+		// Other names the reports (222) use.
+		IDAndLabel = IdLabel, ID = IdOnly, Label = LabelOnly
 	}
 }

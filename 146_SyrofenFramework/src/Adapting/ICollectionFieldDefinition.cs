@@ -7,5 +7,6 @@ namespace Syrofen.Framework.Adapting
 		/// Count for the collection at one row, unlike CollectionCount.
 		/// </summary>
 		int CollectionCountAt ( int aintIndex );
+		object GetValue(int aid);
 	}
 }

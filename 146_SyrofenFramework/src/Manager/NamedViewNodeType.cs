@@ -7,6 +7,8 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         View,
-        Folder
+        Folder,
+        // Another name the report section factory (222) uses.
+        namedView = View
     };
 }

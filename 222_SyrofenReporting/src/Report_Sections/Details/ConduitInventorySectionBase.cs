@@ -1,11 +1,7 @@
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
-using Syrofen.Framework.Modeling;
 using Syrofen.Framework.Application;
-using Syrofen.Reporting.FlexTable_Layouts;
-using Syrofen.Reporting.FlexTables;
 
 namespace Syrofen.Reporting.Report_Sections.Details {
 	#region	C L A S S	 D E F I N I T I O N ---------------------------

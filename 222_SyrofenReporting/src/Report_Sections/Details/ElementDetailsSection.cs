@@ -2,13 +2,10 @@ using System.Collections.Generic;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Reporting.FlexTable_Layouts;
-using Syrofen.Reporting.FlexTables;
 using Syrofen.Domain;
 
 namespace Syrofen.Reporting.Report_Sections.Details {

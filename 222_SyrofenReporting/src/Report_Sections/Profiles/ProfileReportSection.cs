@@ -1,8 +1,6 @@
 using System;
 using Syrofen.Framework.Application;
-using Syrofen.Support.User_Interface;
 using Syrofen.Support.Support;
-using Syrofen.Support.Supporting_Classes;
 
 namespace Syrofen.Reporting.Report_Sections.Profiles
 {
