@@ -25,5 +25,16 @@ namespace Syrofen.Framework.Support
             get { return m_stringLabel; }
             set { m_stringLabel = value; }
         }
+
+        /// <summary>
+        /// Disposes every generator; they stay in the collection until it is cleared.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (IReportGenerator generator in this)
+            {
+                generator.Dispose();
+            }
+        }
     }
 }

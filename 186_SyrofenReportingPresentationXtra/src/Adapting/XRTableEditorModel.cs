@@ -72,7 +72,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Adapting
 
                 ColumnDefinitions.Add(
                     new ColumnDefinition(
-                    FieldDefinitions[i],
+                    (IFieldDefinition)FieldDefinitions[i],
                     TabularReportSection.ColumnWidths[i],
                     alignment));
             }

@@ -80,7 +80,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
 						// invariantly, so they do not depend on the culture.
 						subReport.Name = string.Format("{0}_{1}", ReportSections[ii].Name as string, ElementId.ToString(CultureInfo.InvariantCulture));
 
-						subReport.ReportSource = ReportSections[ii].Section;
+						subReport.ReportSource = (XtraReport)ReportSections[ii].Section;
 						subReport.Location = new System.Drawing.Point(0, iTopMost);
 						iTopMost += subReport.Height;
 

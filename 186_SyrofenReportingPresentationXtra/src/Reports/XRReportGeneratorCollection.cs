@@ -134,6 +134,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
             case SectionType.ElementSummary:
             case SectionType.ScenarioCalibrationSummary:
             case SectionType.TabularTimeSeriesElementSummary:
+            case SectionType.ConduitInventory: case SectionType.PressurePipeInventory: case SectionType.Collection:
 
             case SectionType.Map:
             case SectionType.GraphRule:

@@ -70,6 +70,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
             case SectionType.ElementSummary:
             case SectionType.ScenarioCalibrationSummary:
             case SectionType.TabularTimeSeriesElementSummary:
+            case SectionType.ConduitInventory: case SectionType.PressurePipeInventory: case SectionType.Collection:
                {
                   ITabularReportSection definition = sectionDefinition as ITabularReportSection;
                   // The data table is taken from the definition and wrapped so the table editor
