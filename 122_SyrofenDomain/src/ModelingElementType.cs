@@ -39,6 +39,8 @@ namespace Syrofen.Domain
         // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
         LosseChannel = SupportElement, Root = All,
         // Another name the report definitions (222) use.
-        SelectionSetScenario = SelectionSet
+        SelectionSetScenario = SelectionSet,
+        // Other names the custom report editor (223) uses.
+        DomainCalc = DomainElement, Link = DomainElement, Junction = DomainElement
     }
 }

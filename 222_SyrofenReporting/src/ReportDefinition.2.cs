@@ -7,7 +7,10 @@ namespace Syrofen.Reporting {
 		Project,
 		Shared,
 		Predefined,
-		Default
+		Default,
+
+		// Another name the custom report editor (223) uses.
+		CUSTOM = Project
 	}
 
 	public enum DateTimeType {

@@ -7,6 +7,9 @@ namespace Syrofen.Reporting
     {
         Left,
         Center,
-        Right
+        Right,
+
+        // Another name the custom report editor (223) uses.
+        Near = Left
     }
 }

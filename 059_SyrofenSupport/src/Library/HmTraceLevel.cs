@@ -24,6 +24,8 @@ namespace Syrofen.Support.Library
       // Other names the mapping part (173) uses.
       MethodTrace = Verbose,
       // Other names the drawing part (140) uses.
-      TraceInformation = Info
+      TraceInformation = Info,
+      // Another name the custom report editor (223) uses.
+      Minimum = Debug2
       }
    }

@@ -12,6 +12,8 @@ namespace Syrofen.Framework.Application
 		ComputeModel,
         Skeletonize,
         // Other names the mapping part (173) uses.
-        ModelingInternalLock = ComputeModel, Saving = FileOperations
+        ModelingInternalLock = ComputeModel, Saving = FileOperations,
+        // Another name the custom report editor (223) uses: a single element is picked in the drawing.
+        SelectSingle = DrawingSelection
 	}
 }

@@ -7,6 +7,8 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         Graph,
-        Folder
+        Folder,
+        // A column of a graph's data, which the custom report editor's graph paths (223) skip.
+        Column
     };
 }

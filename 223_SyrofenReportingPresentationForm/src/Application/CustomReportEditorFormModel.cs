@@ -437,6 +437,11 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			return new GraphPickerFormModel(DomainApplicationModel);
 		}
 
+		public string GetNamedViewPath(NamedViewElement namedView)
+		{
+			return CustomReportLibrary.GetPathForNamedView(DomainProject.ProjectNamedViewManager, namedView);
+		}
+
 		public string GetGraphPath(GraphElement graph)
 		{
 			return CustomReportLibrary.GetPathForGraph(((ProjectBase)DomainProject).GraphElementManager, graph);

@@ -1,3 +1,4 @@
+using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Reporting.Presentation.Forms.EditorModel;

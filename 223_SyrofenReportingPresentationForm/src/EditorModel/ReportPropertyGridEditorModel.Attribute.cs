@@ -11,6 +11,9 @@ using Syrofen.Reporting.Presentation.Forms.Adapting;
 
 namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 {
+    // "Forms" is this part's root namespace here, not its Forms.Forms namespace.
+    using Forms = Syrofen.Reporting.Presentation.Forms;
+
     public partial class ReportPropertyGridEditorModel
     {
 

@@ -4,10 +4,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
+using Syrofen.Reporting.Presentation.Forms.Manager;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
-using Syrofen.Domain.ModelingElement.Compute;
 
 namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 {
@@ -95,7 +95,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                 {
                     ElementIdentifierFormat labelFormat = DomainProject.Options.ElementIdentifierFormat;
                     int domainElementType = DomainDataSet.DomainElementTypeID(elementID);
-                    IField labelField = DomainDataSet.FieldManager.ModelingElementField(Constants.FieldName_Label,
+                    IField labelField = DomainDataSet.FieldManager.ModelingElementField(ReportFieldNames.Label,
                         ModelingElementType.DomainCalc, domainElementType);
 
                     if (labelFormat == ElementIdentifierFormat.ElementLabel)
@@ -188,6 +188,41 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
             }
 
             return list;
+        }
+
+        /// <summary>
+        /// The project's saved graphs by label; a name may also be typed.
+        /// </summary>
+        IList HandleNameList(IFieldDefinition aifd, int aintIdOrPosition)
+        {
+            ArrayList nameList = new ArrayList();
+            foreach (GraphElement graph in ((ProjectBase)DomainProject).GraphElementManager.Elements())
+            {
+                if (graph.GraphTreeNodeType == GraphTreeNodeType.Graph)
+                {
+                    nameList.Add(new DictionaryEntryEx(graph.Label, graph.Label));
+                }
+            }
+            nameList.Sort(new StringKeyDictionaryEntryExComparer());
+
+            return nameList;
+        }
+
+        /// <summary>
+        /// The project's symbology definitions by label, after the none entry (an empty name: the
+        /// view is drawn as the drawing shows it).
+        /// </summary>
+        IList HandleSymbologyDefinitionList(IFieldDefinition aifd, int aintIdOrPosition)
+        {
+            ArrayList symbologyList = new ArrayList();
+            foreach (SymbologyDefinition symbologyDefinition in ((IMappingProject)DomainProject).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.Elements())
+            {
+                symbologyList.Add(new DictionaryEntryEx(symbologyDefinition.Label, symbologyDefinition.Label));
+            }
+            symbologyList.Sort(new StringKeyDictionaryEntryExComparer());
+            symbologyList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty));
+
+            return symbologyList;
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;

@@ -8,14 +8,10 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Reporting.Presentation.Forms.Manager;
-using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Reporting.Presentation.Forms.Adapting;
 
-using DomainConstants = Syrofen.Domain.Constants;
-using DomainStateCalcElement = Syrofen.Domain.ModelingElement;
-using Syrofen.Reporting.Presentation.Forms.Templates;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 
@@ -54,7 +50,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
             // Works on a copy so hiding fields never removes them from FieldDefinitions itself.
             IList filteredList = new ArrayList(FieldDefinitions);
 
-            IBindingFieldDefinition graphTypeField = BindingFieldDefinitionNamed(Constants.FieldName_GraphType);
+            IBindingFieldDefinition graphTypeField = BindingFieldDefinitionNamed(ReportFieldNames.GraphType);
             if (graphTypeField != null)
             {
                 // All dependent fields are removed first and then only the ones for the current
@@ -62,63 +58,63 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                 // field in the same order.
                 if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.ElementList)
                 {
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_Name));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_ElementID));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_FieldNames));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_DisplayFieldNames));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.Name));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.ElementID));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.FieldNames));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.DisplayFieldNames));
 
                     if ((int)graphTypeField.Value == (int)ModelGraphInfo.GraphType.SAVED)
                     {
                         // Index 1 places the field directly after the first definition; inserting
                         // a name with no definition adds a null entry.
-                        filteredList.Insert(1, FieldDefinitionNamed(Constants.FieldName_Name));
+                        filteredList.Insert(1, FieldDefinitionNamed(ReportFieldNames.Name));
                     }
                     else if ((int)graphTypeField.Value == (int)ModelGraphInfo.GraphType.ON_THE_FLY)
                     {
-                        filteredList.Insert(1, FieldDefinitionNamed(Constants.FieldName_ElementID));
+                        filteredList.Insert(1, FieldDefinitionNamed(ReportFieldNames.ElementID));
                         // FieldNames is removed but never put back, so it stays hidden for every
                         // graph type.
-                        filteredList.Insert(2, FieldDefinitionNamed(Constants.FieldName_DisplayFieldNames));        
+                        filteredList.Insert(2, FieldDefinitionNamed(ReportFieldNames.DisplayFieldNames));        
                     }
                 }
                 else if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.GraphList)
                 {
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_GraphName));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_ElementID));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_FieldNames));
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_DisplayFieldNames));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.GraphName));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.ElementID));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.FieldNames));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.DisplayFieldNames));
 
                     if ((int)graphTypeField.Value == (int)ModelGraphInfo.GraphType.SAVED)
                     {
-                        filteredList.Insert(1, FieldDefinitionNamed(Constants.FieldName_GraphName));
+                        filteredList.Insert(1, FieldDefinitionNamed(ReportFieldNames.GraphName));
                     }
                     else if ((int)graphTypeField.Value == (int)ModelGraphInfo.GraphType.ON_THE_FLY)
                     {
-                        filteredList.Insert(1, FieldDefinitionNamed(Constants.FieldName_ElementID));
-                        filteredList.Insert(2, FieldDefinitionNamed(Constants.FieldName_DisplayFieldNames));
+                        filteredList.Insert(1, FieldDefinitionNamed(ReportFieldNames.ElementID));
+                        filteredList.Insert(2, FieldDefinitionNamed(ReportFieldNames.DisplayFieldNames));
                     }
                 }
                 
             }
 
-            IBindingFieldDefinition overrideScenarioField = this.BindingFieldDefinitionNamed(Constants.FieldName_OverrideSelectionSetID);
+            IBindingFieldDefinition overrideScenarioField = this.BindingFieldDefinitionNamed(ReportFieldNames.OverrideSelectionSetID);
             if (overrideScenarioField != null)
             {
                 // The selection set picker is shown only while the override flag is true.
                 if (!(bool)overrideScenarioField.Value)
                 {
-                    filteredList.Remove(FieldDefinitionNamed(Constants.FieldName_SelectionSetID));
+                    filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.SelectionSetID));
                 }
             }
 
-            IFieldDefinition path = this.FieldDefinitionNamed(Constants.FieldName_Path);
+            IFieldDefinition path = this.FieldDefinitionNamed(ReportFieldNames.GraphPath);
             if (path != null)
             {
                 // Path and table type are built as definitions but always kept out of the grid.
                 filteredList.Remove(path);
             }
 
-            IFieldDefinition tableType = this.FieldDefinitionNamed(Constants.FieldName_TableType);
+            IFieldDefinition tableType = this.FieldDefinitionNamed(ReportFieldNames.FlexTableType);
             if (tableType != null)
             {
                 filteredList.Remove(tableType);
@@ -161,70 +157,70 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
                 switch (field.Name)
                 {
-                    case Constants.FieldName_Alignment:
+                    case ReportFieldNames.Alignment:
                         fieldDefinition = NewAlignmentFieldDefinition(field);
                         break;
-                    case Constants.FieldName_GraphType:
+                    case ReportFieldNames.GraphType:
                         fieldDefinition = NewGraphTypeFieldDefinition(field);
                         break;
-                    case Constants.FieldName_ElementID:
+                    case ReportFieldNames.ElementID:
                         fieldDefinition = NewElementIDFieldDefinition(field);
                         break;
-                    case Constants.FieldName_Name:
-                    case Constants.FieldName_GraphName:
+                    case ReportFieldNames.Name:
+                    case ReportFieldNames.GraphName:
                         fieldDefinition = NewGraphNameFieldDefinition(field);
                         break;
-                    case Constants.FieldName_ScenarioID:
+                    case ReportFieldNames.ScenarioID:
                         fieldDefinition = NewScenarioIDFieldDefinition(field);
                         break;
-                    case Constants.FieldName_SelectionSetID:
+                    case ReportFieldNames.SelectionSetID:
                         fieldDefinition = NewSelectionSetFieldDefinition(field);
                         break;
-                    case Constants.FieldName_Symbology_Definition:
+                    case ReportFieldNames.Symbology_Definition:
                         fieldDefinition = NewSymbologyDefinitionFieldDefinition(field);
                         break;
-                    case Constants.FieldName_Times:
+                    case ReportFieldNames.Times:
                         fieldDefinition = NewTimesFieldDefinition(field);
                         break;
-                    case Constants.FieldName_WidthOfPageFactor:
+                    case ReportFieldNames.WidthOfPageFactor:
                         fieldDefinition = NewWidthOfPageFactorFieldDefinition(field);
                         break;
-                    case Constants.FieldName_SectionName:
+                    case ReportFieldNames.SectionName:
                         fieldDefinition = FieldDefinition.NewFieldDefinition(this, field, field.Name);
                         ((FieldDefinitionBase)fieldDefinition).ReadOnly = true;
                         break;
-                    case Constants.FieldName_OverrideSelectionSetID:
+                    case ReportFieldNames.OverrideSelectionSetID:
                         fieldDefinition = FieldDefinition.NewFieldDefinition(this, field, field.Name);
                         break;
-                    case Constants.FieldName_DisplayFieldNames:
+                    case ReportFieldNames.DisplayFieldNames:
                         fieldDefinition = new FieldDefinition(this, field, field.Name);
                         ((FieldDefinitionBase)fieldDefinition).ReadOnly = true;
                         break;
-                    case Constants.FieldName_Path:
+                    case ReportFieldNames.GraphPath:
                         fieldDefinition = NewPathFieldDefinition(field);
                         break;
-                    case Constants.FieldName_Label:
+                    case ReportFieldNames.Label:
                         fieldDefinition = NewFlexTableLabelFieldDefinition(field);
                         break;
-                    case Constants.FieldName_TRVTimeHistoryPath:
+                    case ReportFieldNames.TRVTimeHistoryPath:
                         fieldDefinition = NewTimeHistoryPathFieldDefinition(field);
                         break;
-                    case Constants.FieldName_TimeHistoryGraphType:
+                    case ReportFieldNames.TRVTimeHistoryGraphType:
                         fieldDefinition = NewTimeHistoryGraphTypeFieldDefinition(field);
                         break;
-                    case Constants.FieldName_ExtendedNodeDataNodeID:
+                    case ReportFieldNames.TRVExtendedNodeDataNodeID:
                         fieldDefinition = NewExtendedNodeDataIndexFieldDefinition(field);
                         break;
-                    case Constants.FieldName_ExtendedNodeDataGraphType:
+                    case ReportFieldNames.TRVExtendedNodeDataGraphType:
                         fieldDefinition = NewExtendedNodeDataGraphTypeFieldDefinition(field);
                         break;
-                    case Constants.FieldName_TRVProfileID:
+                    case ReportFieldNames.TRVProfileID:
                         fieldDefinition = NewTRVProfileFieldDefinition(field);
                         break;
-                    case Constants.FieldName_TRVProfileGraphType:
+                    case ReportFieldNames.TRVProfileGraphType:
                         fieldDefinition = NewTRVProfileGraphTypeFieldDefinition(field);
                         break;
-                    case Constants.FieldName_AdditionalScenariosLabel:
+                    case ReportFieldNames.TRVAdditionalScenarios:
                         if ((ChoiceListFactory == null) || (DomainApplicationModel.Description.HmiProduct != HmiProduct.WaterCAD))
                         {
                             fieldDefinition = null;                            

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Manager;
 using Syrofen.Reporting.Presentation.Forms.ReportDefinitionPresenter;
 using Syrofen.Reporting.Presentation.Forms.Manager;
 using Syrofen.Framework.Support;

@@ -16,6 +16,11 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
   /// </summary>
   public abstract class ReportTreeNodeModelBase : TreeNodeModelBaseEx
   {
+    /// <summary>
+    /// The node type of the report itself; a section's node type is its section type.
+    /// </summary>
+    public const int ROOT_TYPE = (int)SectionType.Report;
+
     #region Construction
 
     /// <summary>

@@ -69,7 +69,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
       // A single-scenario node with no matching child asks its parent to remove it, and still
       // returns true.
-      if (Type == (int)ReportImage.SingleScenario)
+      if (Type == SCENARIO_SECTION_TYPE)
       {
         (Parent as ReportTreeNodeModelBase).Remove(this);
 

@@ -4,14 +4,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Manager;
 using Syrofen.Reporting.Presentation.Forms.ReportDefinitionPresenter;
 using Syrofen.Reporting.Presentation.Forms.Manager;
-using Syrofen.Reporting.Presentation.Forms.Properties;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using System.Windows.Forms;
-using Syrofen.Drawing.Control;
 
 namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 {
@@ -21,6 +18,8 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 	/// </summary>
 	public class SectionTreeNodeModel : ReportTreeNodeModelBase
 	{
+		public const int SCENARIO_SECTION_TYPE = (int)SectionType.Scenario;
+
 		public SectionTreeNodeModel(int atype, object aidentifier, TreeNodeModelBaseEx aparent, NumericPresentationManager npm, IDomainProject domainProject)
 			: base(atype, aidentifier, aparent, npm, domainProject)
 		{

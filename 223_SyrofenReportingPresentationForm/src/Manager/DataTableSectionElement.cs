@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Xml;
-using Syrofen.Framework.Windows.Forms.UI;
-using Syrofen.Reporting.Framework;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;

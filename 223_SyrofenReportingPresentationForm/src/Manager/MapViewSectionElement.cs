@@ -10,7 +10,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Reporting;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.Reporting.Presentation.Forms.Manager
 {

@@ -1,16 +1,10 @@
 using System.Xml;
 
 using Syrofen.Support.Storage;
-using Syrofen.Reporting.Tables;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Forms;
 using Syrofen.Reporting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
-using Syrofen.Support.Logging;
-using Syrofen.Framework.ModelElements.ModelElementForms;
-using Syrofen.Methods;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Reporting.Presentation.Forms.Manager
 {

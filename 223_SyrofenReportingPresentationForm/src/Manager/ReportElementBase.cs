@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syrofen.Reporting.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
@@ -10,7 +9,6 @@ using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Storage;
-using Syrofen.Reporting.Presentation.Forms.Library.NodeProcessor;
 using Syrofen.Reporting.Presentation.Forms.Manager;
 
 namespace Syrofen.Reporting.Presentation.Forms.Manager

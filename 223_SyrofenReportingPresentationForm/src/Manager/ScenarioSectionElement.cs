@@ -9,7 +9,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Modeling;
 
 namespace Syrofen.Reporting.Presentation.Forms.Manager
 {
@@ -375,7 +374,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         {
             if (ScenarioID > 0 && DomainDataSet.ScenarioManager.Exists(ScenarioID))
             {
-                string scenarioLabel = (string)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario).GetValue(ScenarioID);
+                string scenarioLabel = (string)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0).GetValue(ScenarioID);
 
                 return GetSectionNameWithParameters(DefaultSectionName, scenarioLabel);
             }

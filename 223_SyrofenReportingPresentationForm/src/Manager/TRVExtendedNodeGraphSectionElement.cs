@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements2D;
 using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;

@@ -1,6 +1,5 @@
 using System.Text;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements2D;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

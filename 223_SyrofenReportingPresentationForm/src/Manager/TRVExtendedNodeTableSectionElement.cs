@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 
-using Syrofen.BSharp.BottomLevelComponents;
-using Syrofen.Domain.ModelingElement.Curve;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Reporting;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
@@ -115,7 +112,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
             // The section name field is offered only when a project is present and the product is
             // not FlowMaster.
-            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != EHmiProduct.FlowMaster))
+            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.FlowMaster))
             {
                 fields.Add(NewSectionNameField());
             }

@@ -1,7 +1,5 @@
 using System.Xml;
 using Syrofen.Domain;
-using Syrofen.Domain.ReportingElements;
-using Syrofen.Domain.ModelingElements2D;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Reporting;

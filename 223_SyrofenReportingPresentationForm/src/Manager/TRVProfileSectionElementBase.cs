@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements2D;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 

@@ -1,9 +1,6 @@
 using System.Xml;
 
-using Syrofen.BSharp.BottomLevelComponents;
-using Syrofen.Domain.ModelingElement.Curve;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Support;
 using Syrofen.Reporting;
 using Syrofen.Support.Storage;
@@ -107,7 +104,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         protected override FieldCollection InitializeAttributes()
         {
             FieldCollection fields = new FieldCollection();
-            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != EHmiProduct.FlowMaster))
+            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.FlowMaster))
             {
                 fields.Add(NewSectionNameField());
             }

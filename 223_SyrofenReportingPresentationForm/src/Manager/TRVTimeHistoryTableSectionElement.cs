@@ -70,7 +70,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             }
 
             // The path is built only after both IDs are read, so it pairs the values just loaded.
-            TRVTimeHistoryPath = new Support.Support.Pair( TRVTimeHistoryPipeID, TRVTimeHistoryNodeID );
+            TRVTimeHistoryPath = new Syrofen.Support.Support.Pair( TRVTimeHistoryPipeID, TRVTimeHistoryNodeID );
 
             if (element.HasAttribute("trvadditionalscenarios"))
             {
@@ -99,7 +99,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             TRVTimeHistoryNodeID = readStream.ReadIntAttribute("trvtimehistorynodeid", 0);
             TimeHistoryGraphType = readStream.ReadIntAttribute("trvtimehistorygraphtype", 0);
             // This must follow the two ID reads so the pair holds the loaded IDs.
-            TRVTimeHistoryPath = new Support.Support.Pair(TRVTimeHistoryPipeID, TRVTimeHistoryNodeID);
+            TRVTimeHistoryPath = new Syrofen.Support.Support.Pair(TRVTimeHistoryPipeID, TRVTimeHistoryNodeID);
             // A missing attribute gives an empty string, which is passed on to GetScenarioList.
             var scenarioList = readStream.ReadStringAttribute("trvadditionalscenarios", string.Empty);
             AdditionalScenarios.AddRange(GetScenarioList(scenarioList));
@@ -116,7 +116,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
             // The section name field is offered only when a project is present and its product is
             // not HAMMER.
-            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != ST.ProductModel.HAMMER))
+            if ((DomainProject != null) && (DomainProject.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.Hammer))
             {
                 attributes.Add(NewSectionNameField());
             }

@@ -1,0 +1,16 @@
+namespace Syrofen.Support.Support
+{
+    /// <summary>
+    /// The product numbers that application descriptions give as their HmiProduct, by the names
+    /// the screens compare them with: HmiProductBeta's values, and numbers of their own for the
+    /// products no HmiProductBeta value stands for.
+    /// </summary>
+    public static class HmiProduct
+    {
+        public const int WaterCAD = (int)HmiProductBeta.WaterCAD;
+        public const int Hammer = (int)HmiProductBeta.Hammer;
+        public const int FlowMaster = (int)HmiProductBeta.FlowMaster;
+        public const int SyrofenMethods = 36;
+        public const int WastewaterCAD = 37;
+    }
+}
