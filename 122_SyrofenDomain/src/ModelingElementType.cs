@@ -37,10 +37,6 @@ namespace Syrofen.Domain
         // Another name the mapping part's Support folder (173) uses.
         Invalid = Unknown,
         // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
-        LosseChannel = SupportElement, Root = All,
-        // Another name the report definitions (222) use.
-        SelectionSetScenario = SelectionSet,
-        // Other names the custom report editor (223) uses.
-        DomainCalc = DomainElement, Link = DomainElement, Junction = DomainElement
+        LosseChannel = SupportElement, Root = All
     }
 }

@@ -155,15 +155,15 @@ namespace Syrofen.Reporting
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetViewStringForUnitizedField(DomainProject, (field as IUnitizedField), rowID);
                                     }
-                                    else if (field.FieldDataType == FieldDataType.CUSTOM_ENUMERATED && field is IEnumeratedField)
+                                    else if (field.FieldDataType == FieldDataType.Enumerated && field is IEnumeratedField)
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetViewStringForEnumeratedField(DomainProject, (field as IEnumeratedField), rowID);
                                     }
-                                    else if (field.FieldDataType == FieldDataType.CUSTOM_REFERENCE_FIELD && field is IReferenceField)
+                                    else if (field.FieldDataType == FieldDataType.Referenced && field is IReferenceField)
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetViewStringForReferenceField(DomainProject, (field as IReferenceField), rowID);
                                     }
-                                    else if (field.FieldDataType == FieldDataType.COLLECTION)
+                                    else if (field.FieldDataType == FieldDataType.Collection)
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetCollectionCountStringForField(DomainProject, field, rowID);
                                     }
@@ -214,7 +214,7 @@ namespace Syrofen.Reporting
                     }
                     else 
                     {
-                        if (field.FieldDataType == FieldDataType.COLLECTION)
+                        if (field.FieldDataType == FieldDataType.Collection)
                         {
                             // Collection fields go through GetCollectionValues so every ID gets a
                             // list manager, even when the stored value is null.
@@ -233,15 +233,15 @@ namespace Syrofen.Reporting
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetViewStringsForUnitizedField(DomainProject, (IUnitizedField)field, SelectionSetIDs, fieldResults[currentColumnIndex]);
 
                     }
-                    else if (tableColumn.Field.FieldDataType == FieldDataType.CUSTOM_ENUMERATED && field is IEnumeratedField)
+                    else if (tableColumn.Field.FieldDataType == FieldDataType.Enumerated && field is IEnumeratedField)
                     {
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetViewStringsForEnumeratedField(DomainProject, (IEnumeratedField)field, SelectionSetIDs, fieldResults[currentColumnIndex]);
                     }
-                    else if (tableColumn.Field.FieldDataType == FieldDataType.CUSTOM_REFERENCE_FIELD && field is IReferenceField)
+                    else if (tableColumn.Field.FieldDataType == FieldDataType.Referenced && field is IReferenceField)
                     {
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetViewStringsForReferenceField(DomainProject, (IReferenceField)field, SelectionSetIDs, fieldResults[currentColumnIndex]);
                     }
-                    else if (tableColumn.Field.FieldDataType == FieldDataType.COLLECTION)
+                    else if (tableColumn.Field.FieldDataType == FieldDataType.Collection)
                     {
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetCollectionCountStringsForField(DomainProject, field, SelectionSetIDs, fieldResults[currentColumnIndex]);
                     }
@@ -416,7 +416,7 @@ namespace Syrofen.Reporting
                 if (m_sectionTitle == string.Empty)
                 {
                     NumericFormatter timeFormatter = DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElapsedTime)];
-                    NumericConversionHandler timeConversionHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Time), timeFormatter);
+                    NumericConversionHandler timeConversionHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Seconds), timeFormatter);
                     string timeString = timeConversionHandler.ViewStringFromStorageDouble(Convert.ToDouble(TimeInSeconds)) + " " + timeFormatter.DisplayUnitLabel;
 
                     m_sectionTitle = TextManager.Current["hr_FlexTableLabel", this.FlexTableManagerElement.Label, timeString];

@@ -137,7 +137,7 @@ namespace Syrofen.Reporting
                         case FieldDataType.BOOLEAN:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (bool)otherValue);
                             break;
-                        case FieldDataType.INTEGER:case FieldDataType.CUSTOM_REFERENCE_FIELD:case FieldDataType.CUSTOM_ENUMERATED:
+                        case FieldDataType.INTEGER:case FieldDataType.Referenced:case FieldDataType.Enumerated:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (int)otherValue);
                             break;
                         case FieldDataType.STRING:

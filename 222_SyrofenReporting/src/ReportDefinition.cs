@@ -261,7 +261,7 @@ namespace Syrofen.Reporting
 				}
 			}
 			else if (scenarioSelectionSetID > 0 && currentDataSet.Exists(scenarioSelectionSetID) &&
-				currentDataSet.ModelingElementType(scenarioSelectionSetID) != ModelingElementType.SelectionSetScenario)
+				currentDataSet.ModelingElementType(scenarioSelectionSetID) != ModelingElementType.SelectionSet)
 			{
 				string strError = TextManager.Current["hr_InvalidSelectionSetIDForScenario", scenarioSelectionSetID.ToString(), scenarioLabel];
 				LogError(strError);
@@ -1179,7 +1179,7 @@ namespace Syrofen.Reporting
 				return new List<IReportDefinitionSection>();
 			}
 			else if (selectionSetID > 0 && currentDataSet.Exists(selectionSetID) &&
-				currentDataSet.ModelingElementType(selectionSetID) != ModelingElementType.SelectionSetScenario)
+				currentDataSet.ModelingElementType(selectionSetID) != ModelingElementType.SelectionSet)
 			{
 				if (path != string.Empty)
 				{

@@ -50,13 +50,6 @@ namespace Syrofen.Reporting
         TabularTimeSeriesElementSummary,
         ScenarioRunSummary,
 
-        // Other names the callers use.
-        Title = SectionTitle,
-        Map = MapView,
-        GraphRule = Graph,
-        TRVConstituents = TRVProfile,
-        ScenarioCalibrationSummary = FlexTable,
-
         // Kinds the custom report editor (223) offers or tells apart that no section of this
         // model is.
         Timestep,
@@ -64,6 +57,13 @@ namespace Syrofen.Reporting
         RunEvent,
         ProfileList,
         ContourList,
+
+        // Other names the callers use.
+        Title = SectionTitle,
+        Map = MapView,
+        GraphRule = Graph,
+        TRVConstituents = TRVProfile,
+        ScenarioCalibrationSummary = FlexTable,
 
         // Other names the custom report editor (223) uses.
         CustomReport = Report,

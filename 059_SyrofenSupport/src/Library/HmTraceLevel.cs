@@ -24,8 +24,6 @@ namespace Syrofen.Support.Library
       // Other names the mapping part (173) uses.
       MethodTrace = Verbose,
       // Other names the drawing part (140) uses.
-      TraceInformation = Info,
-      // Another name the custom report editor (223) uses.
-      Minimum = Debug2
+      TraceInformation = Info
       }
    }

@@ -77,7 +77,7 @@ namespace Syrofen.Support.Units
 
 								// Other names the callers use: time in seconds, elapsed time kept in hours and shown as ddd:hh:mm:ss, date-time kept in days.
 								Units_US_Customary_Flow_gpm = GPM, unitIndTime = Seconds, Units_ddd_hh_mm_ss = Hours, PresentationDateTime = Days,
-								Undefined = None, Section = None, Distance_Feet = Feet, UnitI_sec = Seconds, Time = Seconds,
+								Undefined = None, Section = None, Distance_Feet = Feet, UnitI_sec = Seconds,
 								// Other names the mapping part (173) uses.
 								Coefficient = None, unitNONE = None, Unitless = None, NotAUnit = None, Count = None,
 								// Other names the mapping part's Support folder (173) uses: its default storage units (SI, as the data sets store), the

@@ -1155,9 +1155,7 @@ namespace Syrofen.Framework.Support
         ElapsedTime = Time,
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
-        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
-        // Other names the custom report editor (223) uses.
-        ExtendedDuration = Time_Extended, PercentUsage = Percent, RatioAsPercent = Percent, SurfaceArea = Area, Hours_4Digits_Precision1 = Time, TimeFromStart = Time
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -40,9 +40,7 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			// Other names the mapping part (173) uses.
 			Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane, ContextDockingWindow = TriPane, Frameset = TriPane,
 			// Other names the hydraulic calculator's forms (067) use.
-			InTopicNavigationExpanded = TriPane, Main = TriPane, Normal = TriPane, StandAloneHtmlHelp = TopicOnly, Default = TriPane, HelpFile = TriPane,
-			// Another name the custom report editor (223) uses.
-			Primary = TriPane
+			InTopicNavigationExpanded = TriPane, Main = TriPane, Normal = TriPane, StandAloneHtmlHelp = TopicOnly, Default = TriPane, HelpFile = TriPane
 		}
 
 		#endregion //Enumerated Types

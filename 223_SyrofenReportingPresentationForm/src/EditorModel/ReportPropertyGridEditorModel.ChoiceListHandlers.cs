@@ -91,12 +91,12 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
             int elementID = (int)((IPositioningFieldDefinition)aifd).GetValueAt(aintIdOrPosition);
             if ((elementID > 0) && (DomainDataSet.Exists(elementID)))
             {
-                if (DomainDataSet.ModelingElementType(elementID) == ModelingElementType.DomainCalc)
+                if (DomainDataSet.ModelingElementType(elementID) == ModelingElementType.DomainElement)
                 {
                     ElementIdentifierFormat labelFormat = DomainProject.Options.ElementIdentifierFormat;
                     int domainElementType = DomainDataSet.DomainElementTypeID(elementID);
                     IField labelField = DomainDataSet.FieldManager.ModelingElementField(ReportFieldNames.Label,
-                        ModelingElementType.DomainCalc, domainElementType);
+                        ModelingElementType.DomainElement, domainElementType);
 
                     if (labelFormat == ElementIdentifierFormat.ElementLabel)
                     {

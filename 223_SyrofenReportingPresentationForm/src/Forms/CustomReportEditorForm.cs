@@ -1321,7 +1321,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void toolStripButtonHelp_Click( object sender, EventArgs e )
     {
-      HtmlHelp.ShowHelp( this, HelpWindowType.Primary, "81210" );
+      HtmlHelp.ShowHelp( this, HelpWindowType.TriPane, "81210" );
     }
 
 

@@ -272,10 +272,10 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                         //report section's element, referenced by its ID, cannot be found in the data source.
                         label = GetSectionNameWithParameters(this.DefaultSectionName, TextManager.Current["CustomReportElementDeleted"]);
                     }
-                    else if (this.DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.Link)
+                    else if (this.DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.DomainElement)
                     {
                         int domainElementTypeID = this.DomainDataSet.DomainElementTypeID(ElementID);
-                        string elementName = (string)this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, domainElementTypeID).GetValue(ElementID);
+                        string elementName = (string)this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, domainElementTypeID).GetValue(ElementID);
                         label = GetSectionNameWithParameters(this.DefaultSectionName, elementName);
                     }
                     else

@@ -211,7 +211,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             localFieldCollection.Add(this.NewField("OverrideSelectionSetID", "OverrideSelectionSetIDNotes", typeof(bool), false));
             localFieldCollection.Add(this.NewField("SelectionSetID", "SelectionSetIDNotes", typeof(int), 0));
             // Times is stored in seconds and shown through the extended-duration formatter.
-            localFieldCollection.Add(this.NewField("Times", "TimesNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedDuration), Unit.Seconds, 0));
+            localFieldCollection.Add(this.NewField("Times", "TimesNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended), Unit.Seconds, 0));
             return localFieldCollection;
         }
 
@@ -238,13 +238,13 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         private string GetTimeInDisplayFormat()
         {
-            NumericConversionHandler durationConverter = new NumericConversionHandler(Unit.Seconds, DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedDuration)]);
+            NumericConversionHandler durationConverter = new NumericConversionHandler(Unit.Seconds, DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)]);
             return durationConverter.ViewStringFromStorageDouble(this.Times);
         }
 
         private string GetDisplayUnitLabel()
         {
-            return DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ExtendedDuration)].DisplayUnit.Label;
+            return DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Extended)].DisplayUnit.Label;
         }
         #endregion
     }

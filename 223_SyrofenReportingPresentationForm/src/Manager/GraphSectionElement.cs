@@ -250,7 +250,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
          // Shown as a percentage of page width. For example, a stored value of 0.5 means half the
          // page.
-         fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactor" + strNotes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PercentUsage), Unit.UnitlessPercent, 1.0));
+         fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactor" + strNotes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent), Unit.UnitlessPercent, 1.0));
          fields.Add(NewField("AspectRatio", "AspectRatio" + strNotes, typeof(string), "3:2"));
          fields.Add(NewField("Alignment", "Alignment" + strNotes, typeof(int), (int)ReportingAlignment.Left));
 
@@ -293,10 +293,10 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                {
                   strName = GetSectionNameWithParameters(DefaultSectionName, TextManager.Current["CustomReportElementDeleted"]);
                }
-               else if (DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.Junction)
+               else if (DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.DomainElement)
                {
                   int iDomainTypeID = DomainDataSet.DomainElementTypeID(ElementID);
-                  string strLabel = (string)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Junction, iDomainTypeID).GetValue(ElementID);
+                  string strLabel = (string)DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, iDomainTypeID).GetValue(ElementID);
 
                   strName = GetSectionNameWithParameters(DefaultSectionName, strLabel);
                }

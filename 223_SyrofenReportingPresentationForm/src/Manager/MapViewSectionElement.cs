@@ -167,7 +167,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
          fields.Add(nameField);
          fields.Add(NewField("Path", "MapViewPath" + strNotes, typeof(string), string.Empty));
          fields.Add(NewField("Symbology_Definition", "Symbology_Definition" + strNotes, typeof(string), string.Empty));
-         fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactor" + strNotes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PercentUsage), Unit.UnitlessPercent, 1.0));
+         fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactor" + strNotes, NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent), Unit.UnitlessPercent, 1.0));
          fields.Add(NewField("Alignment", "Alignment" + strNotes, typeof(int), (int)ReportingAlignment.Center));
          fields.Add(NewField("Border", "Border" + strNotes, typeof(bool), false));
          // Shown through the project's time formatter. The value is entered and stored in seconds.

@@ -105,7 +105,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                             default:
                                 // Unknown element names are traced and skipped, so a file
                                 // containing newer section types still loads its known sections.
-                                TraceLibrary.WriteLine(HmTraceLevel.Minimum, this, "ReadDocument", stream.Name + " not recognized.  Ignored.");
+                                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ReadDocument", stream.Name + " not recognized.  Ignored.");
                                 break;
                         }
                         if (sectionElement != null)

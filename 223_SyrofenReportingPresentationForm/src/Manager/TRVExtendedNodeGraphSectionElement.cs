@@ -214,7 +214,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             attrs.Add(NewField("ExtendedNodeDataNodeID", "ExtendedNodeDataNodeIDNotes", typeof(int), 0));
             attrs.Add(NewField("ExtendedNodeDataGraphType", "TRVExtendedNodeDataGraphTypeNotes", typeof(int), 0));
             // Shown to the user as a percentage; a stored 1.0 appears as 100%.
-            attrs.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RatioAsPercent), Unit.UnitlessPercent, 1.0));
+            attrs.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent), Unit.UnitlessPercent, 1.0));
             attrs.Add(NewField("AspectRatio", "AspectRatioNotes", typeof(string), "3:2"));
             attrs.Add(NewField("Alignment", "AlignmentNotes", typeof(int), 0));
 

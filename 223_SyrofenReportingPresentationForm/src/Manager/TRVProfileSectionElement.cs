@@ -164,11 +164,11 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
             attrs.Add(NewField("TRVProfileID", "TRVProfileIDNotes", typeof(int), 0));
             attrs.Add(NewField("TRVProfileGraphType", "TRVProfileGraphTypeNotes", typeof(int), 0));
-            attrs.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.RatioAsPercent), Unit.UnitlessPercent, 1.0));
+            attrs.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent), Unit.UnitlessPercent, 1.0));
             attrs.Add(NewField("AspectRatio", "AspectRatioNotes", typeof(string), "3:2"));
             attrs.Add(NewField("Alignment", "AlignmentNotes", typeof(int), 0));
 	        // Stored in seconds and shown as time from start in the property grid.
-	        attrs.Add( NewField("Times", "TRVProfileTimesNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeFromStart), Unit.Seconds, 0.0) );
+	        attrs.Add( NewField("Times", "TRVProfileTimesNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time), Unit.Seconds, 0.0) );
 
             return attrs;
         }

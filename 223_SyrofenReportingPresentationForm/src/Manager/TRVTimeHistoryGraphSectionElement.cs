@@ -215,7 +215,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 			fields.Add(NewField("TRVTimeHistoryPath", "TRVTimeHistoryPathNotes", typeof(Pair), new Pair(0, 0)));
 			fields.Add(NewField("TimeHistoryGraphType", "TRVTimeHistoryGraphTypeNotes", typeof(int), 0));
 
-			fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SurfaceArea), Unit.UnitlessPercent, 1.0));
+			fields.Add(NewField("WidthOfPageFactor", "WidthOfPageFactorNotes", NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent), Unit.UnitlessPercent, 1.0));
 			fields.Add(NewField("AspectRatio", "AspectRatioNotes", typeof(string), "3:2"));
 			fields.Add(NewField("Alignment", "AlignmentNotes", typeof(int), 0));
 			return fields;

@@ -10,7 +10,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         /// </summary>
         protected override string GetTimeFormatter()
         {
-            return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Hours_4Digits_Precision1);
+            return NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time);
         }
     }
 }

@@ -1,0 +1,77 @@
+using System.Linq;
+using System.Windows.Forms;
+using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Mapping.Tests;
+using Syrofen.Reporting.Presentation.Forms.Application;
+using Syrofen.Reporting.Presentation.Forms.EditorModel;
+using Syrofen.Reporting.Presentation.Forms.Forms;
+using Syrofen.Reporting.Presentation.Forms.Manager;
+using Syrofen.Reporting.Tests;
+using Syrofen.Support.Support;
+using Xunit;
+
+namespace Syrofen.Reporting.Presentation.Forms.Tests
+{
+    /// <summary>
+    /// The custom report editor opened on a project's report definition, as the program's custom
+    /// report action opens it, under X (Xvfb).
+    /// </summary>
+    public class CustomReportEditorTests
+    {
+        [Fact]
+        public void FlexTableSectionAddedInTheEditorTakesTheTablePickedFromTheProjectsTables()
+        {
+            using (ConduitProject conduits = new ConduitProject(folder => new MappingApplicationModel(folder)))
+            {
+                IQueryReportApplicationState state = new Fake<IQueryReportApplicationState>().Object;
+                ReportDefinitionElement definition = new ReportDefinitionElement(conduits.Project);
+                CustomReportEditorFormModel formModel = new CustomReportEditorFormModel(conduits.Model, state,
+                    new ModelSectionFactory(conduits.Project, state), new DrawingSectionFactory(conduits.Model), new HmIDCollection(), definition, null);
+                using (CustomReportEditorForm editor = new CustomReportEditorForm(formModel))
+                using (Timer timer = new Timer())
+                {
+                    editor.Show();
+                    System.Windows.Forms.Application.DoEvents();
+
+                    // A scenario section under the report, and a FlexTable section in it.
+                    ReportTreeEditorModel tree = formModel.ReportTreeModel;
+                    tree.SelectedNodeModel = tree.GetRootTreeNodeModels()[0];
+                    tree.AddSection(SectionType.Scenario);
+                    tree.AddSection(SectionType.FlexTable);
+                    System.Windows.Forms.Application.DoEvents();
+
+                    // The Label field's "select" command opens the FlexTable picker; the table is
+                    // picked there.
+                    PropertyGridControl grid = (PropertyGridControl)editor.Controls.Find("propertyGridControlCustomReport", true).Single();
+                    IFieldDefinition label = ((IPropertyGridEditorModel)grid.ElementEditorModel).FieldDefinitionNamed("Label");
+                    timer.Interval = 200;
+                    timer.Tick += delegate
+                    {
+                        FlexTablePickerForm picker = System.Windows.Forms.Application.OpenForms.OfType<FlexTablePickerForm>().FirstOrDefault(form => form.Visible);
+                        if (picker == null)
+                            return;
+                        timer.Stop();
+                        TreeView tables = picker.Controls.OfType<TreeViewControl>().Single().TreeView;
+                        tables.Nodes[0].Expand();
+                        tables.SelectedNode = tables.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == ConduitProject.TableLabel);
+                        ((Button)picker.AcceptButton).PerformClick();
+                        // A pick the picker refuses keeps it open; it is closed so that the test ends.
+                        if (picker.Visible)
+                            picker.Close();
+                    };
+                    timer.Start();
+                    ((ICommand)label.ExtraEditCommands[0]).Execute();
+
+                    ScenarioSectionElement scenario = (ScenarioSectionElement)definition.Sections.Single();
+                    FlexTableSectionElement flexTable = (FlexTableSectionElement)scenario.Sections.Single();
+                    Assert.Equal(ConduitProject.TableLabel, flexTable.Label);
+                    Assert.Equal(string.Empty, flexTable.Path);
+                    Assert.Equal((int)FlexTableType.Project, flexTable.TableType);
+                    editor.Close();
+                }
+            }
+        }
+    }
+}
