@@ -53,6 +53,8 @@ namespace Syrofen.Framework.Application
         // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
         ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection,
         // Other names for a ribbon setting change: the ribbon (149) announces a drop-down button's new default command, the drawing control (141) listens.
-        RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange
+        RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange,
+        // Other names the custom report editor (223) uses: an element pick in the drawing starts and ends.
+        StartSelectionPick = StartDrawingSelection, StopSelectionPick = EndDrawingSelection
     }
 }

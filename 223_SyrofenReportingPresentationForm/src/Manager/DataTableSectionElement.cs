@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Xml;
-using Syrofen.Framework.Windows.Forms.UI;
-using Syrofen.Reporting.Framework;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
@@ -274,10 +272,10 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                         //report section's element, referenced by its ID, cannot be found in the data source.
                         label = GetSectionNameWithParameters(this.DefaultSectionName, TextManager.Current["CustomReportElementDeleted"]);
                     }
-                    else if (this.DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.Link)
+                    else if (this.DomainDataSet.ModelingElementType(ElementID) == ModelingElementType.DomainElement)
                     {
                         int domainElementTypeID = this.DomainDataSet.DomainElementTypeID(ElementID);
-                        string elementName = (string)this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Link, domainElementTypeID).GetValue(ElementID);
+                        string elementName = (string)this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, domainElementTypeID).GetValue(ElementID);
                         label = GetSectionNameWithParameters(this.DefaultSectionName, elementName);
                     }
                     else
