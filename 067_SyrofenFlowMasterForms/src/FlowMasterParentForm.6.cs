@@ -808,6 +808,7 @@ namespace Syrofen.FlowMaster.Forms
 			WelcomeForm welcome  = new WelcomeForm(FlowMasterParentFormModel.NewWelcomeFormModel(),this);
 
 			welcome.ShowDialog(this);
+			welcome.Dispose();
 		}
 		#endregion
 

@@ -183,9 +183,11 @@ namespace Syrofen.Framework.Manager
 
         private static FlexTableManager NewFlexTableManager(IApplicationModel applicationModel, IDomainDataSet domainDataSet, FlexTableManagerCache flexTableManagerCache, bool isPredefined, bool isEditable, Version version)
         {
-            // SewerGEMS gets the subclass. SupportElementCurrent casts to it and throws for any
-            // other product.
-            if (applicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProductRelease.SewerGEMS)
+            // SewerGEMS and the hydraulic calculator, whose tables list its worksheets (support
+            // elements) through SupportElementCurrentAttribute, get the subclass that
+            // SupportElementCurrent casts to.
+            if (applicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProductRelease.SewerGEMS
+                || applicationModel.Description.HmiProduct == (int)Syrofen.Support.Support.HmiProductRelease.FlowMaster)
                 return new SupportElementFlexTableManager(domainDataSet, flexTableManagerCache, isPredefined, isEditable, version);
             return new FlexTableManager(domainDataSet, flexTableManagerCache, isPredefined, isEditable, version);
         }
@@ -320,7 +322,7 @@ namespace Syrofen.Framework.Manager
             }
 
             // This cast throws when the cached manager is a plain FlexTableManager, for example
-            // when it was loaded for a product other than SewerGEMS.
+            // when it was loaded for a product other than SewerGEMS or the hydraulic calculator.
             SupportElementFlexTableManager flexTableManager = (SupportElementFlexTableManager)sharedFlexTableManagerDic[tableFileName];
             flexTableManager.SetDomainDataSet(domainDataSet);
             return flexTableManager;

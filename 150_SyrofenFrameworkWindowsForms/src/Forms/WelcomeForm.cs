@@ -292,8 +292,12 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		{
 			// Dispose is posted to the message loop rather than called here, so the form is
 			// disposed only after the Closed handler and the rest of the close sequence have
-			// returned.
-			BeginInvoke( new DisposeDelegate(Dispose) );
+			// returned. A form shown with ShowDialog is left to its caller: under Mono the posted
+			// Dispose runs while the button that closed it still works (FileNew pumps messages),
+			// and a form disposed inside its own modal loop never ends that loop, which keeps
+			// the main window disabled.
+			if (!Modal)
+				BeginInvoke( new DisposeDelegate(Dispose) );
 		}
 
 		private void buttonClose_Click(object sender, EventArgs e)
