@@ -384,16 +384,16 @@ namespace Syrofen.FlowMaster.Forms
 							aTreeNode = ProjectExplorerTreeNodeType.RectangularChannelSection;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalChannelSection;
-							break;
-						case 2:
 							aTreeNode = ProjectExplorerTreeNodeType.TriangularChannelSection;
 							break;
+						case 2:
+							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalChannelSection;
+							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.ParabolicChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GutterSection;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.GutterSection;
+							aTreeNode = ProjectExplorerTreeNodeType.ParabolicChannelSection;
 							break;
 						case 5:
 							aTreeNode = ProjectExplorerTreeNodeType.IrregularChannelSection;
@@ -406,16 +406,16 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.CircularPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeSection;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.BoxPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.CircularPipeSection;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.EllipticalPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.BoxPipeSection;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.EllipticalPipeSection;
 							break;
 						case 4:
 							aTreeNode = ProjectExplorerTreeNodeType.IrregularChannelSection;
@@ -431,16 +431,16 @@ namespace Syrofen.FlowMaster.Forms
 							aTreeNode = ProjectExplorerTreeNodeType.RectangularWeirSection;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirSection;
-							break;
-						case 2:
 							aTreeNode = ProjectExplorerTreeNodeType.VNotchWeirSection;
 							break;
+						case 2:
+							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirSection;
+							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirSection;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirSection;
 							break;
 					}
 					break;
@@ -450,13 +450,13 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeSection;
 							break;
 						case 1:
 							aTreeNode = ProjectExplorerTreeNodeType.CircularOrificeSection;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeSection;
 							break;
 					}
 					break;

@@ -98,9 +98,10 @@ namespace Syrofen.FlowMaster.Domain
 		SagSlottedDrainInlet = SlotInletInSagWorksheet, OnGradeSlottedDrainInlet = SlotInletOnGradeWorksheet,
 		SagCombination = CombinationInletInSagWorksheet, OnGradeCombination = CombinationInletOnGradeWorksheet,
 
-		// The storm sewer worksheet types that the parent window compares a request with; no
-		// worksheet of this program has them.
-		StormSewerWorksheets = -2,
-		StormSewerClosedConduits = -3
+		// The names the parent window's new-worksheet request uses: a closed conduit of irregular
+		// section (Pipes > Irregular Pipe) is added as an irregular section worksheet, as the
+		// worksheet type list's pipes add it; no worksheet element is of the irregular pipe type.
+		StormSewerWorksheets = IrregularWorksheet,
+		StormSewerClosedConduits = IrregularPipeWorksheet
 	}
 }

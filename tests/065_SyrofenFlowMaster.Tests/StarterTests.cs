@@ -9,7 +9,8 @@ namespace Syrofen.FlowMaster.Tests
     /// <summary>
     /// The program as it starts: Syrofen.FlowMaster.exe (FlowMasterStarter.Main) runs in a domain
     /// of its own, as the launched program; it shows the splash and the main window and runs until
-    /// the main window closes, then gives the application's exit code.
+    /// the main window closes, then gives the application's exit code. File > New > Worksheet...
+    /// opens CreateWorksheetForm, whose choice becomes the new worksheet's window.
     /// </summary>
     public class StarterTests
     {
@@ -30,6 +31,8 @@ namespace Syrofen.FlowMaster.Tests
 
                 Assert.Equal("fmProduct", program.GetData("shownTitleKey"));
                 Assert.Equal(true, program.GetData("shownWithoutProject"));
+                Assert.Equal("CreateWorksheetForm", program.GetData("dialog"));
+                Assert.Equal("TriangularWorksheetForm", program.GetData("worksheetWindow"));
                 Assert.Equal(0, exitCode);
             }
             finally
@@ -40,21 +43,47 @@ namespace Syrofen.FlowMaster.Tests
 
         /// <summary>
         /// In the program's domain: once the main window is up (and nothing else holds it), note
-        /// what it shows and close it, as the user closing the program.
+        /// what it shows, choose File > New > Worksheet... and, in the dialog it opens, the second
+        /// open channel (Triangular Channel) and OK; then close the program, as the user does.
         /// </summary>
         private static void CloseMainWindowWhenShown()
         {
             Syrofen.Support.Support.TestUnitPermission.Assert();
+            AppDomain domain = AppDomain.CurrentDomain;
             System.Windows.Forms.Application.Idle += (sender, e) =>
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms)
                 {
-                    FlowMasterParentForm main = form as FlowMasterParentForm;
-                    if (main != null && main.Visible && AppDomain.CurrentDomain.GetData("shownTitleKey") == null)
+                    CreateWorksheetForm dialog = form as CreateWorksheetForm;
+                    if (dialog != null && dialog.Visible && domain.GetData("dialog") == null)
                     {
-                        AppDomain.CurrentDomain.SetData("shownTitleKey", main.Text == Syrofen.Support.Support.TextManager.Current["fmProduct"] ? "fmProduct" : main.Text);
-                        AppDomain.CurrentDomain.SetData("shownWithoutProject", main.FlowMasterParentFormModel.CurrentProject == null);
-                        main.BeginInvoke(new MethodInvoker(main.Close));
+                        domain.SetData("dialog", dialog.GetType().Name);
+                        ((ListView)dialog.Controls.Find("listViewWorksheets", true)[0]).Items[1].Selected = true;
+                        dialog.BeginInvoke(new MethodInvoker(((Button)dialog.AcceptButton).PerformClick));
+                        return;
+                    }
+                    // Asked whether to save the new project on closing, the user answers No.
+                    if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+                    {
+                        foreach (Control button in form.Controls)
+                            if (button is Button && button.Text == "No")
+                                form.BeginInvoke(new MethodInvoker(((Button)button).PerformClick));
+                        return;
+                    }
+                    FlowMasterParentForm main = form as FlowMasterParentForm;
+                    if (main != null && main.Visible && domain.GetData("shownTitleKey") == null)
+                    {
+                        domain.SetData("shownTitleKey", main.Text == Syrofen.Support.Support.TextManager.Current["fmProduct"] ? "fmProduct" : main.Text);
+                        domain.SetData("shownWithoutProject", main.FlowMasterParentFormModel.CurrentProject == null);
+                        ToolStripMenuItem fileNew = (ToolStripMenuItem)((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems[0];
+                        ToolStripItem newWorksheet = fileNew.DropDownItems["newWorksheetToolStripMenuItem"];
+                        main.BeginInvoke(new MethodInvoker(() =>
+                        {
+                            newWorksheet.PerformClick();
+                            domain.SetData("worksheetWindow", main.ActiveMdiChild == null ? null : main.ActiveMdiChild.GetType().Name);
+                            main.Close();
+                        }));
+                        return;
                     }
                 }
             };
