@@ -41,6 +41,8 @@ namespace Syrofen.Domain
         // Other names the engine input base (106) uses.
         Domain = DomainElement, Support = SupportElement,
         // Another name the storm-sewer field manager (139) uses.
-        Undefined = All
+        Undefined = All,
+        // Other names the drawing domain (142) uses.
+        Link = DomainElement, UnDefined = All, Alternatives = Alternative
     }
 }

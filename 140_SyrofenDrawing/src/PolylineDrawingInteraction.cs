@@ -32,6 +32,18 @@ namespace Syrofen.Drawing
          get { return "Polyline Interaction"; }
       }
 
+      /// <summary>
+      /// Raised when the interaction ends for good, after its last completion (the layout tool's
+      /// chained links end here).
+      /// </summary>
+      public event EventHandler InteractionDone;
+
+      protected void OnInteractionDone()
+      {
+         if (InteractionDone != null)
+            InteractionDone(this, EventArgs.Empty);
+      }
+
       public override Cursor Cursor
       {
          get { return new CursorFactory().Cross; }

@@ -189,8 +189,9 @@ namespace Syrofen.Drawing.Domain
 
         }
 
-        public void Read(Syrofen.Support.Storage.IStorageReadStream astream, int aiVersion)
+        public void Read(Syrofen.Support.Storage.IStorageReadStream astorageStream, int aiVersion)
         {
+            IStorageBinaryReadStream astream = (IStorageBinaryReadStream)astorageStream;
             // Files older than version 8 have no type tag before each layer, so every stored layer
             // is read as a file definition.
             if (aiVersion < 8)
@@ -222,8 +223,9 @@ namespace Syrofen.Drawing.Domain
         /// Writes the layer count, then for each layer an int type tag followed by its payload.
         /// This is the layout Read expects from version 8 on.
         /// </summary>
-        public void Write(Syrofen.Support.Storage.IStorageWriteStream astream)
+        public void Write(Syrofen.Support.Storage.IStorageWriteStream astorageStream)
         {
+            IStorageBinaryWriteStream astream = (IStorageBinaryWriteStream)astorageStream;
             astream.Write(Count);
 
             for (int i = 0; i < Count; i++)
@@ -367,7 +369,7 @@ namespace Syrofen.Drawing.Domain
 
         #region Private Members
 
-        private void ReadAllElementsAsFileDefinitionData(IStorageReadStream astream, int aiVersion)
+        private void ReadAllElementsAsFileDefinitionData(IStorageBinaryReadStream astream, int aiVersion)
         {
             int count = astream.ReadInt();
             // One id map covers the whole read, so duplicates are caught across all layers in the
@@ -387,7 +389,7 @@ namespace Syrofen.Drawing.Domain
         /// Reads one file layer in the field order Write uses, skipping any field the given file
         /// version did not yet store, and adds it to the list.
         /// </summary>
-        private void ReadBackgroundLayerFileDefinitionData(IStorageReadStream astream, int aiVersion, EnumBackgoundLayerDefinitionDataType layerDefinitionDataType, int i, IDictionary idMap)
+        private void ReadBackgroundLayerFileDefinitionData(IStorageBinaryReadStream astream, int aiVersion, EnumBackgoundLayerDefinitionDataType layerDefinitionDataType, int i, IDictionary idMap)
         {
             int id = astream.ReadInt();
 
@@ -583,7 +585,7 @@ namespace Syrofen.Drawing.Domain
         /// Reads one online map layer in its stored order: id, label, visible, symbol size, line
         /// width, transparent, layer type, x, y, longitude, latitude.
         /// </summary>
-        private void ReadBackgroundLayerFileBingMapDefinitionData(IStorageReadStream astream, int aiVersion, EnumBackgoundLayerDefinitionDataType layerDefinitionDataType, int i, IDictionary idMap)
+        private void ReadBackgroundLayerFileBingMapDefinitionData(IStorageBinaryReadStream astream, int aiVersion, EnumBackgoundLayerDefinitionDataType layerDefinitionDataType, int i, IDictionary idMap)
         {
             int id = astream.ReadInt();
 
@@ -647,7 +649,7 @@ namespace Syrofen.Drawing.Domain
         /// The field order here is the version 9 layout. Any change needs a new Version number and
         /// a matching branch in ReadBackgroundLayerFileDefinitionData.
         /// </summary>
-        private void WriteBackgroundLayerFileDefinitionData(IStorageWriteStream astream, BackgroundLayerFileDefinitionData definition)
+        private void WriteBackgroundLayerFileDefinitionData(IStorageBinaryWriteStream astream, BackgroundLayerFileDefinitionData definition)
         {
             astream.Write(definition.Id);     //id
             astream.Write(definition.Label);    //label

@@ -42,7 +42,7 @@ namespace Syrofen.Drawing.Domain {
 		private bool m_filePathValid = true;
 		private ImageFilter m_imageFilter;
 		private uint m_imageId;
-		private IBitmap m_image;
+		private Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap m_image;
 		private ImageSize[] m_imageResolutions;
 		private int m_currentResolution;
 		private bool m_useImageCompression;
@@ -399,7 +399,7 @@ namespace Syrofen.Drawing.Domain {
 			set { m_imageId = value; }
 		}
 
-		public IBitmap Image {
+		public Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap Image {
 			get { return m_image; }
 			set { m_image = value; }
 		}

@@ -8,9 +8,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Structures;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Tags;
 using Syrofen.Support.Units;
 
 

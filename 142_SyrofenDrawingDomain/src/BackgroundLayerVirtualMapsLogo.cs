@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Dialogs;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image;
 using Syrofen.Mapping;
 using Syrofen.Maps;
@@ -22,7 +21,7 @@ namespace Syrofen.Drawing.Domain
 		/// <summary>
 		/// Loaded on first access to Bitmap; stays null until then.
 		/// </summary>
-		IBitmap				m_virtualMapLogo;
+		Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap	m_virtualMapLogo;
 		/// <summary>
 		/// Not set by any code in this class, so it reads null unless filled elsewhere.
 		/// </summary>
@@ -73,7 +72,7 @@ namespace Syrofen.Drawing.Domain
 		/// <summary>
 		/// Exposes the Bitmap of the logo.
 		/// </summary>
-		public IBitmap Bitmap
+		public Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap Bitmap
 		{
 			// The first access loads the logo, so reading Bitmap can cost a resource load.
 			get
@@ -115,5 +114,19 @@ namespace Syrofen.Drawing.Domain
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Reads the logo from this part's resources (Resources/&lt;resource name&gt;).
+		/// </summary>
+		private void LoadVirtualMapLogo()
+		{
+			using (System.IO.Stream stream = typeof(BackgroundLayerVirtualMapsLogo).Assembly.GetManifestResourceStream("Syrofen.Drawing.Domain.Resources." + m_resourceName))
+			{
+				byte[] bytes = new byte[stream.Length];
+				stream.Read(bytes, 0, bytes.Length);
+				m_virtualMapLogo = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.LoadBitmapFromMemory(bytes);
+			}
+			m_isLoaded = true;
+		}
 	}
 }

@@ -120,8 +120,8 @@ namespace Syrofen.Drawing.Domain
             }
 
             IHmIDToObjectDictionary existingElements = domainDataSet.DomainElementTypeIDs();
-            IHmIDToObjectDictionary customerIds = associatedElementField.GetValues();
-            IHmIDToObjectDictionary isActiveField = topologyIsActiveField.GetValues();
+            IHmIDToObjectDictionary customerIds = (IHmIDToObjectDictionary)associatedElementField.GetValues();
+            IHmIDToObjectDictionary isActiveField = (IHmIDToObjectDictionary)topologyIsActiveField.GetValues();
             HmIDCollection idsWithoutAssociation = new HmIDCollection();
             foreach (DictionaryEntry entry in customerIds)
             {
@@ -290,7 +290,7 @@ namespace Syrofen.Drawing.Domain
             // outlive the query.
             using (IHmIDDelayedCollection result = customerNodeElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))
             {
-                customerIds = new HmIDCollection(result);
+                customerIds = new HmIDCollection((HmIDCollection)result);
             }
 
             return customerIds;

@@ -23,7 +23,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 
 
 
@@ -115,6 +114,58 @@ namespace Syrofen.Drawing.Domain
       GeometryPoint worldPoint = geometryField.GetPoint(nodeIdentifier.ID);
 
       return AttachToLinkCore(nodeIdentifier, worldPoint, linkIdentifier, 0, messageHandler, project);
+    }
+
+    /// <summary>
+    /// A new node of elementTypeID splits the link at point (a free node where the split is not
+    /// allowed).
+    /// </summary>
+    public int CreateNodeSplit(int elementTypeID, GeometryPoint point, ElementIdentifier linkIdentifier, ElementIdentifier startIdentifier, ElementIdentifier stopIdentifier, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
+    {
+      point = ConvertWorldToPhysicalCoordinate(point);
+
+      return SplitLinkCore(new ElementIdentifier(elementTypeID, 0), point, linkIdentifier, startIdentifier, stopIdentifier, messageHandler, project, project.UndoManager, true);
+    }
+
+    /// <summary>
+    /// A new node of nodeTypeID at point, tied to the target link without splitting it.
+    /// </summary>
+    public int CreateNodeAttach(int nodeTypeID, GeometryPoint point, ElementIdentifier targetLinkIdentifier, int connectingLinkTypeID, IMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
+    {
+      point = ConvertWorldToPhysicalCoordinate(point);
+
+      return AttachToLinkCore(new ElementIdentifier(nodeTypeID, 0), point, targetLinkIdentifier, connectingLinkTypeID, messageHandler, project);
+    }
+
+    /// <summary>
+    /// Ties an existing node to the link at its own place.
+    /// </summary>
+    public virtual int AttachToLink(ElementIdentifier isolationValveIdentifier, ElementIdentifier linkIdentifier, IStoredResponseMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
+    {
+      return AttachNodeToLink(isolationValveIdentifier, linkIdentifier, messageHandler, project);
+    }
+
+    // Isolation valves and taps belong to the water network: its domain managers (217) give
+    // these members; the other networks have none.
+
+    public virtual int CreateIsolationValveAttach(GeometryPoint point, ElementIdentifier linkIdentifier, IStoredResponseMessageQuestionHandler messageHandler, ILabeledElementDomainProject project)
+    {
+      throw new NotSupportedException();
+    }
+
+    public virtual int CreateIsolationValveAttach(GeometryPoint point, ElementIdentifier linkIdentifier, IStoredResponseMessageQuestionHandler messageHandler, ILabeledElementDomainProject project, out bool didAttach)
+    {
+      throw new NotSupportedException();
+    }
+
+    public virtual int CreateTapAttach(GeometryPoint point, ElementIdentifier linkIdentifier, IStoredResponseMessageQuestionHandler messageHandler, ILabeledElementDomainProject project, out bool didAttach)
+    {
+      throw new NotSupportedException();
+    }
+
+    public virtual int CreateLink(int linkElementTypeID, GeometryPoint[] points, ElementIdentifier startIdentifier, ElementIdentifier stopIdentifier, HmIDCollection addedIsolationValveIds, ILabeledElementDomainProject project)
+    {
+      throw new NotSupportedException();
     }
 
     /// <summary>
@@ -1945,8 +1996,8 @@ namespace Syrofen.Drawing.Domain
       {
         // -1 is the base scenario
         string key = MessageKeys.SplitPipeMinorLossRulesDuplicated.ToString();
-        seriesUserNotification = new StandardUserNotification(elementTypeID, NotificationLevel.Warning, key, "ProjectFileSource", newLinks[0], null, scenarioId, alternativeName);
-        secondaryUserNotification = new StandardUserNotification(elementTypeID, NotificationLevel.Warning, key, "ProjectFileSource", newLinks[1], null, scenarioId, alternativeName);
+        seriesUserNotification = new StandardUserNotification(elementTypeID, NotificationLevel.Warning, key, "ProjectFileSource", newLinks[0], null, scenarioId, new object[] { alternativeName });
+        secondaryUserNotification = new StandardUserNotification(elementTypeID, NotificationLevel.Warning, key, "ProjectFileSource", newLinks[1], null, scenarioId, new object[] { alternativeName });
       }
       else
       {
@@ -1960,6 +2011,36 @@ namespace Syrofen.Drawing.Domain
       notifications.Add(secondaryUserNotification);
 
       return notifications;
+    }
+
+    /// <summary>
+    /// A split pipe's halves keep its minor losses: each Physical alternative in which the pipe had
+    /// one gets a warning for both halves in the project's user notifications.
+    /// </summary>
+    private void DisplayUserNotificationsForPipesWithMinorLoss(ILabeledElementDomainProject project, ElementIdentifier linkIdentifier, int[] newLinks)
+    {
+      // Only pressure pipes have the minor loss fields read here.
+      if (linkIdentifier.ElementTypeID != (int)DomainElementType.Pipe)
+      {
+        return;
+      }
+
+      ArrayList notifications = new ArrayList();
+      IAlternativeManager physicalAlternatives = project.DomainDataSet.AlternativeManager("Physical");
+      HmIDCollection alternativeIds = physicalAlternatives.ElementIDs();
+      for (int i = 0; i < alternativeIds.Count; i++)
+      {
+        if (IsMinorLossSpecifiedForPipeInAlternative(project, alternativeIds[i], linkIdentifier))
+        {
+          string alternativeName = ((ILabeled)physicalAlternatives.Element(alternativeIds[i])).Label;
+          notifications.AddRange(GetUserNotificationListForSplitPipes(-1, alternativeName, linkIdentifier.ElementTypeID, newLinks));
+        }
+      }
+
+      if (notifications.Count > 0)
+      {
+        ((IProject)project).UserNotificationManager.AddRange(notifications);
+      }
     }
 
     private bool IsMinorLossSpecifiedForPipeInAlternative(ILabeledElementDomainProject project, int alternativeId, ElementIdentifier linkIdentifier)

@@ -5,7 +5,6 @@ using Syrofen.Support.Support;
 using Syrofen.Network;
 using Syrofen.Framework.Application;
 using Syrofen.Drawing.Tools;
-using Syrofen.Support.NumericalMethods;
 using System.Drawing;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -260,7 +259,7 @@ namespace Syrofen.Drawing.Domain
                 oldStopElementType = new ElementIdentifier(0, 0);
             }
 
-            System.Collections.IList geometry = e.Geometry;
+            System.Collections.IList geometry = (System.Collections.IList)e.Geometry;
             // The last point of the interaction geometry is where the user dropped the link end.
             // FindNode may move this point onto the node it finds.
             GeometryPoint nodeWorldPosition = (GeometryPoint)geometry[geometry.Count - 1];
@@ -341,7 +340,7 @@ namespace Syrofen.Drawing.Domain
                 startElementType = new ElementIdentifier(0, 0);
             }
 
-            System.Collections.IList geometry = e.Geometry;
+            System.Collections.IList geometry = (System.Collections.IList)e.Geometry;
             GeometryPoint nodeWorldPosition = (GeometryPoint)geometry[geometry.Count - 1];
             ElementIdentifier nodeElementType = e.DrawingControl.FindNode(ref nodeWorldPosition, true);
 

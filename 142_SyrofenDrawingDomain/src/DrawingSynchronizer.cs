@@ -7,7 +7,7 @@ namespace Syrofen.Drawing.Domain
 	{
 
         public DrawingSynchronizer(
-            Support.User.IProgressIndicator aprogressindicator,
+            Syrofen.Support.User.IProgressIndicator aprogressindicator,
             IFeatureManager afeaturemanager,
             ElementSymbologyManagerCollection acollection,
             Syrofen.Framework.Manager.NumericPresentationManager anumericPresentationManager,
@@ -30,11 +30,11 @@ namespace Syrofen.Drawing.Domain
         /// Creates a feature for each ID with no existence check. Every dictionary must hold an
         /// entry of the expected boxed type for each ID, or the cast throws.
         /// </summary>
-        protected override void CreateLinkDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Support.Support.IHmIDToObjectDictionary aidIsActive, Support.Support.IHmIDToObjectDictionary aidStartNodeId, Support.Support.IHmIDToObjectDictionary aidStopNodeId)
+        protected override void CreateLinkDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive, Syrofen.Support.Support.IHmIDToObjectDictionary aidStartNodeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidStopNodeId)
         {
             for (int i = 0; i < ahidc.Count; i++)
             {
-                FeatureManager.CreateLinkFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]], (int)aidStartNodeId[ahidc[i]], (int)aidStopNodeId[ahidc[i]]);
+                FeatureManager.CreateLinkFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]], (int)aidStartNodeId[ahidc[i]], (int)aidStopNodeId[ahidc[i]]);
                 ProgressIndicator.IncrementStep();
             }
         }
@@ -42,11 +42,11 @@ namespace Syrofen.Drawing.Domain
         /// <summary>
         /// Creates a feature for each ID with no existence check, advancing progress once per ID.
         /// </summary>
-        protected override void CreateNodeDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Support.Support.IHmIDToObjectDictionary aidIsActive)
+        protected override void CreateNodeDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive)
         {
             for (int i = 0; i < ahidc.Count; i++)
             {
-                FeatureManager.CreateNodeFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
+                FeatureManager.CreateNodeFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
                 ProgressIndicator.IncrementStep();
             }
         }
@@ -54,23 +54,23 @@ namespace Syrofen.Drawing.Domain
         /// <summary>
         /// Creates a feature for each ID with no existence check, advancing progress once per ID.
         /// </summary>
-        protected override void CreatePolygonDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoints, Support.Support.IHmIDToObjectDictionary aidIsActive)
+        protected override void CreatePolygonDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoints, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive)
         {
             for (int i = 0; i < ahidc.Count; i++)
             {
-                FeatureManager.CreatePolygonFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
+                FeatureManager.CreatePolygonFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
                 ProgressIndicator.IncrementStep();
             }
         }
 
-        protected override Support.Support.HmIDCollection SynchronizeLinkDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Support.Support.IHmIDToObjectDictionary aidIsActive, Support.Support.IHmIDToObjectDictionary aidStartNodeId, Support.Support.IHmIDToObjectDictionary aidStopNodeId)
+        protected override Syrofen.Support.Support.HmIDCollection SynchronizeLinkDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive, Syrofen.Support.Support.IHmIDToObjectDictionary aidStartNodeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidStopNodeId)
         {
             // Snapshot of feature IDs already drawn for this element type. RemoveElements later
             // strips live IDs out of this same set, so it must not be reused after that call.
-            Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
+            Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
             // Every element the manager holds, unfiltered. ahidc may be a subset; this full list
             // drives the is-active refresh and protects elements outside ahidc from removal.
-            Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
 
             // Is-active is refreshed for every drawn element the manager still knows, not only
             // those in ahidc, so aidIsActive must hold an entry for each of them or the unboxing
@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Domain
                 }
             }
 
-            Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
+            Syrofen.Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
             // An ID already drawn gets its geometry and end node IDs updated in place; any other
             // ID gets a new feature and is reported back to the caller as added.
             for (int i = 0; i < ahidc.Count; i++)
@@ -92,13 +92,13 @@ namespace Syrofen.Drawing.Domain
                // created here is never treated as already existing within the same pass.
                if (idDrawingElementIDs.Contains(ahidc[i]))
                 {
-                    FeatureManager.UpdateLinkFeatureGeometry(project, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]]);
+                    FeatureManager.UpdateLinkFeatureGeometry(project, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]]);
                     FeatureManager.UpdateLinkFeatureStartID(project, aiElementTypeId, ahidc[i], (int)aidStartNodeId[ahidc[i]]);
                     FeatureManager.UpdateLinkFeatureStopID(project, aiElementTypeId, ahidc[i], (int)aidStopNodeId[ahidc[i]]);
                 }
                 else
                 {
-                    FeatureManager.CreateLinkFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]], (int)aidStartNodeId[ahidc[i]], (int)aidStopNodeId[ahidc[i]]);
+                    FeatureManager.CreateLinkFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[])aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]], (int)aidStartNodeId[ahidc[i]], (int)aidStopNodeId[ahidc[i]]);
                     addedElementIDs.Add(ahidc[i]);
                 }
                 // One progress step per ID in ahidc, whether it was updated or created.
@@ -115,12 +115,12 @@ namespace Syrofen.Drawing.Domain
             return addedElementIDs;
         }
 
-        protected override Support.Support.HmIDCollection SynchronizeNodeDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Support.Support.IHmIDToObjectDictionary aidIsActive)
+        protected override Syrofen.Support.Support.HmIDCollection SynchronizeNodeDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoint, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive)
         {
             // Same snapshot-then-remove scheme as the link pass; the set is consumed by
             // RemoveElements at the end.
-            Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
-            Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
             
             // Covers every manager element already drawn, so aidIsActive needs a value for each,
             // not just for those in ahidc.
@@ -132,18 +132,18 @@ namespace Syrofen.Drawing.Domain
                 }
             }
 
-            Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
+            Syrofen.Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
             // Existing nodes get only a geometry update here, since is-active was already set in
             // the loop above.
             for (int i = 0; i < ahidc.Count; i++)
             {
                 if (idDrawingElementIDs.Contains(ahidc[i]))
                 {
-                    FeatureManager.UpdateNodeFeatureGeometry(project, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]]);
+                    FeatureManager.UpdateNodeFeatureGeometry(project, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]]);
                 }
                 else
                 {
-                    FeatureManager.CreateNodeFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
+                    FeatureManager.CreateNodeFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint)aidGeometryPoint[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
                     addedElementIDs.Add(ahidc[i]);
                 }
                 ProgressIndicator.IncrementStep();
@@ -158,10 +158,10 @@ namespace Syrofen.Drawing.Domain
         /// Same create, update and remove order as the node and link passes, with geometry as an
         /// array of point arrays per polygon.
         /// </summary>
-        protected override Support.Support.HmIDCollection SynchronizePolygonDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.HmIDCollection ahidc, Support.Support.IHmIDToObjectDictionary aidGeometryPoints, Support.Support.IHmIDToObjectDictionary aidIsActive)
+        protected override Syrofen.Support.Support.HmIDCollection SynchronizePolygonDrawingObjects(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.HmIDCollection ahidc, Syrofen.Support.Support.IHmIDToObjectDictionary aidGeometryPoints, Syrofen.Support.Support.IHmIDToObjectDictionary aidIsActive)
         {
-            Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
-            Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
+            Syrofen.Support.Support.ISet idDrawingElementIDs = ExistingElementIDs(project, aiElementTypeId);
+            Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs = ((Syrofen.Domain.IModelingElementManager)project.DomainDataSet.DomainElementManager(aiElementTypeId)).ElementIDs();
             
             // Covers every manager element already drawn, so aidIsActive needs a value for each,
             // not just for those in ahidc.
@@ -173,16 +173,16 @@ namespace Syrofen.Drawing.Domain
                 }
             }
 
-            Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
+            Syrofen.Support.Support.HmIDCollection addedElementIDs = new Syrofen.Support.Support.HmIDCollection();
             for (int i = 0; i < ahidc.Count; i++)
             {
                 if (idDrawingElementIDs.Contains(ahidc[i]))
                 {
-                    FeatureManager.UpdatePolygonFeatureGeometry(project, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]]);
+                    FeatureManager.UpdatePolygonFeatureGeometry(project, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]]);
                 }
                 else
                 {
-                    FeatureManager.CreatePolygonFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
+                    FeatureManager.CreatePolygonFeature(project, scenarioId, aiElementTypeId, ahidc[i], (Syrofen.Support.Support.GeometryPoint[][])aidGeometryPoints[ahidc[i]], (bool)aidIsActive[ahidc[i]]);
                     addedElementIDs.Add(ahidc[i]);
                 }
                 ProgressIndicator.IncrementStep();
@@ -193,30 +193,30 @@ namespace Syrofen.Drawing.Domain
             return addedElementIDs;
         }
 
-        protected override void UpdateConnectionDecorations(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidIds)
+        protected override void UpdateConnectionDecorations(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidIds)
         {
             // A null or empty map means there is nothing to decorate, so the method returns
             // without touching the feature manager.
             if (null == aidIds || aidIds.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidIds.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidIds.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
                 // Each value must be an ElementIdentifier; its type ID and ID name the element the
                 // keyed feature connects to.
-                Support.Support.ElementIdentifier value = ((Support.Support.ElementIdentifier)enumerator.Value);
+                Syrofen.Support.Support.ElementIdentifier value = ((Syrofen.Support.Support.ElementIdentifier)enumerator.Value);
                 FeatureManager.UpdateFeatureConnection(project, scenarioId, aiElementTypeId, key, value.ElementTypeID, value.ID);
             }
         }
 
-        protected override void UpdateControlStructureDecorations(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToControlStructureTypeMap)
+        protected override void UpdateControlStructureDecorations(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToControlStructureTypeMap)
         {
             // A null or empty map means there is nothing to decorate, so the method returns
             // without touching the feature manager.
             if (null == aidToControlStructureTypeMap || aidToControlStructureTypeMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToControlStructureTypeMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToControlStructureTypeMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -225,13 +225,13 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateDirectedNodeDownstreamLinkIds(Framework.Application.IDomainProject project, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToDownstreamLinkIdMap)
+        protected override void UpdateDirectedNodeDownstreamLinkIds(Framework.Application.IDomainProject project, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToDownstreamLinkIdMap)
         {
             // A null or empty map means there is nothing to update, so the method returns without
             // touching the feature manager.
             if (null == aidToDownstreamLinkIdMap || aidToDownstreamLinkIdMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToDownstreamLinkIdMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToDownstreamLinkIdMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -242,12 +242,12 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateHasCheckValves(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToHasCheckValveMap)
+        protected override void UpdateHasCheckValves(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToHasCheckValveMap)
         {
             // Values must be boxed bools; any other type fails on the cast.
             if (null == aidToHasCheckValveMap || aidToHasCheckValveMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToHasCheckValveMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToHasCheckValveMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -256,12 +256,12 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateIsConstituentSources(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToIsConstituentSourceMap)
+        protected override void UpdateIsConstituentSources(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToIsConstituentSourceMap)
         {
             // Values must be boxed bools; any other type fails on the cast.
             if (null == aidToIsConstituentSourceMap || aidToIsConstituentSourceMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsConstituentSourceMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsConstituentSourceMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -270,12 +270,12 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateIsControlledElements(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToIsControlledElementMap)
+        protected override void UpdateIsControlledElements(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToIsControlledElementMap)
         {
             // Values must be boxed bools; any other type fails on the cast.
             if (null == aidToIsControlledElementMap || aidToIsControlledElementMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsControlledElementMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsControlledElementMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -284,12 +284,12 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateIsCloseds(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToIsClosedMap)
+        protected override void UpdateIsCloseds(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToIsClosedMap)
         {
             // Values must be boxed bools; any other type fails on the cast.
             if (null == aidToIsClosedMap || aidToIsClosedMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsClosedMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsClosedMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -298,12 +298,12 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        protected override void UpdateIsDiversionLinks(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Support.Support.IHmIDToObjectDictionary aidToIsDiversionLinkMap)
+        protected override void UpdateIsDiversionLinks(Framework.Application.IDomainProject project, int scenarioId, int aiElementTypeId, Syrofen.Support.Support.IHmIDToObjectDictionary aidToIsDiversionLinkMap)
         {
             // Values must be boxed bools; any other type fails on the cast.
             if (null == aidToIsDiversionLinkMap || aidToIsDiversionLinkMap.Count == 0) return;
 
-            Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsDiversionLinkMap.GetEnumerator();
+            Syrofen.Support.Support.IHmIDToObjectDictionaryEnumerator enumerator = aidToIsDiversionLinkMap.GetEnumerator();
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Int32Key;
@@ -325,7 +325,7 @@ namespace Syrofen.Drawing.Domain
         /// Requires FeatureManager to derive from FeatureManagerBase; any other implementation
         /// fails on this cast.
         /// </summary>
-        private Support.Support.ISet ExistingElementIDs(Syrofen.Framework.Application.IDomainProject project, int aiElementTypeId)
+        private Syrofen.Support.Support.ISet ExistingElementIDs(Syrofen.Framework.Application.IDomainProject project, int aiElementTypeId)
         {
             return ((FeatureManagerBase)FeatureManager).ElementIDs(project, aiElementTypeId);
         }
@@ -334,7 +334,7 @@ namespace Syrofen.Drawing.Domain
         /// Changes the passed set itself: whatever is left after removing the live IDs is exactly
         /// the set of orphaned features.
         /// </summary>
-        protected void RemoveElements(Syrofen.Framework.Application.IDomainProject project, Support.Support.ISet aisetDrawing, Support.Support.HmIDCollection nonFilteredManagerIDs, int aiElementTypeId)
+        protected void RemoveElements(Syrofen.Framework.Application.IDomainProject project, Syrofen.Support.Support.ISet aisetDrawing, Syrofen.Support.Support.HmIDCollection nonFilteredManagerIDs, int aiElementTypeId)
         {
             // After this call the set holds only drawn IDs the manager no longer has.
             aisetDrawing.RemoveAll(nonFilteredManagerIDs);
@@ -344,7 +344,7 @@ namespace Syrofen.Drawing.Domain
             {
                 // Sized to the orphan count because the set is copied into an ID collection for
                 // the removal call.
-                Support.Support.HmIDCollection idc = new Syrofen.Support.Support.HmIDCollection(aisetDrawing.Count);
+                Syrofen.Support.Support.HmIDCollection idc = new Syrofen.Support.Support.HmIDCollection(aisetDrawing.Count);
 
                 foreach (int i in aisetDrawing)
                 {

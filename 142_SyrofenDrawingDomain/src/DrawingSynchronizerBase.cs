@@ -451,7 +451,7 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc == null)
 					ahidc = new HmIDCollection();
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
 				
 				//The elements to sync are selected either by being in the Modified Index or from the entire manager
 				IHmIDToObjectDictionary idGeomPoint, idIsActive, idStartNodeId, idStopNodeId;
@@ -465,7 +465,7 @@ namespace Syrofen.Drawing.Domain
 					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					// This read is not limited to ahidc and returns the active flag for every
 					// element of the type in the scenario's steady state alternative.
 					idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
@@ -527,7 +527,7 @@ namespace Syrofen.Drawing.Domain
 					ahidc = new HmIDCollection();
 
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
 				
 				IHmIDToObjectDictionary idGeomPoint;
 				
@@ -542,7 +542,7 @@ namespace Syrofen.Drawing.Domain
 					idGeomPoint = new HmIDToObjectHashtable();
 				}
 
-				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
 				IHmIDToObjectDictionary idIsActive = null;
 				
 				// Protect against performance issues with demand pipes/link and demand junction tables.
@@ -593,13 +593,13 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && (!includesOnlyModifiedElements || ahidc.Count > 0))
 				{
 					IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-					int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+					int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
 
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
 					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					IHmIDToObjectDictionary idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					IHmIDToObjectDictionary idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
 
 					switch (atransactiontype)
@@ -656,7 +656,7 @@ namespace Syrofen.Drawing.Domain
 				// picks up locale-specific digit grouping.
 				filterContextCollection.AdditionalFilterSQL = string.Format(CultureInfo.InvariantCulture, "{0} > {1} OR {0} IS NULL", geometryOpenNumberModifiedField.Name, m_drawingTotalNumberOfOpens);
 				filterContextCollection.AdditionalFilterStringToFieldsMap.Add(geometryOpenNumberModifiedField.Name, geometryOpenNumberModifiedField);
-				return manager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+				return (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
 			}
 		}
 

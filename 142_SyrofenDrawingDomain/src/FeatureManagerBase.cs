@@ -795,7 +795,7 @@ namespace Syrofen.Drawing.Domain
             var dataSource = new ShapefileDataSourceWriter();
             
             // Create a shapefile creator.
-            if (dataSource.CreateDataFile(filename, dbfFields, true, ShapeType.Polyline))
+            if (dataSource.CreateDataFile(filename, dbfFields, true, Syrofen.Shapefile.ShapeType.Polyline))
             {
                 try
                 {
@@ -1192,6 +1192,21 @@ namespace Syrofen.Drawing.Domain
             annotationDefinitionIDs = null;
             // Both outputs are null, not empty arrays, when no annotation data exists.
             isVisibles = null;
+        }
+
+        public virtual void UpdateSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, DomainElementsChangedEventArgs e, IDomainElementManager manager)
+        {
+            elementSymbologyManagercollection.UpdateSymbology(e, manager, this);
+        }
+
+        public virtual void UpdateTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, IDomainApplicationModel domainApplicationModel)
+        {
+            elementSymbologyManagercollection.UpdateTimeVariantSymbology(this, domainApplicationModel);
+        }
+
+        public virtual void UpdateNonTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagerCollection, IDomainApplicationModel domainApplicationModel)
+        {
+            elementSymbologyManagerCollection.UpdateNonTimeVariantResultsSymbology(this, domainApplicationModel);
         }
 
         #endregion

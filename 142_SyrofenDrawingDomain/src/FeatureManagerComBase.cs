@@ -936,6 +936,14 @@ namespace Syrofen.Drawing.Domain
 			}
 		}
 
+		/// <summary>
+		/// The pick's end is handed on to this assistor's listeners (its form closes itself).
+		/// </summary>
+		private void SinglePick_SelectionEnded(object sender, Syrofen.Mapping.Support.SelectionEndedEventArgs e)
+		{
+			OnSelectionEnded(e);
+		}
+
 		#endregion
 
 		#region Properties

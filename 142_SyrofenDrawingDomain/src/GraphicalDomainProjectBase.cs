@@ -11,8 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Mapping.Adapting;
 using Syrofen.Mapping.Support;
-using Syrofen.ModelBuilder;
-using Syrofen.ModelBuilder.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -164,6 +162,26 @@ namespace Syrofen.Drawing.Domain
                 // the setting is project specific, inactive if needed.
                 return ((GraphicalDomainSettingsFile)LeadProjectFile).ViewAssociationsManager;
 
+            }
+        }
+
+        public ContourDefinitionManager ContourDefinitionManager
+        {
+            get
+            {
+                // As with the view associations: the settings file's manager, else one of the
+                // project's own, made on first use.
+                if (!(LeadProjectFile is GraphicalDomainSettingsFile))
+                {
+                    if (_contourDefinitionManager == null)
+                    {
+                        _contourDefinitionManager = new ContourDefinitionManager(GetCurrentDomainDataSet);
+                    }
+
+                    return _contourDefinitionManager;
+                }
+
+                return ((GraphicalDomainSettingsFile)LeadProjectFile).ContourDefinitionManager;
             }
         }
 
@@ -924,30 +942,31 @@ namespace Syrofen.Drawing.Domain
             }
         }
 
-        private void UpdatePersistedModelBuilderFieldInformation(IDomainProject project)
+        /// <summary>
+        /// After a schema update, what the project keeps by field (symbology, contours, time
+        /// series and the model builder's connections) follows the renamed fields.
+        /// </summary>
+        private void UpdatePersistedFieldInformation()
         {
             IDataSourceSchemaUpdateResults schemaResults = null;
-            IDomainDataSet domainDataSet = project.DomainDataSet;
-            if (domainDataSet != null && domainDataSet.DomainDataSetManager != null)
+            if (DomainDataSet != null && DomainDataSet.DomainDataSetManager != null)
             {
-                schemaResults = domainDataSet.DomainDataSetManager.DataSource as IDataSourceSchemaUpdateResults;
+                schemaResults = DomainDataSet.DomainDataSetManager.DataSource as IDataSourceSchemaUpdateResults;
             }
 
-            // Returns early unless the schema update changed fields. This avoids opening and
-            // rewriting the external connection file when nothing changed.
             if (schemaResults == null || schemaResults.HasFieldChanges == false)
             {
                 return;
             }
 
-
-            // The connection settings are loaded from the project's file, updated for renamed
-            // fields, and written back.
-            HmExternalDBConnectionManager externalDBConnectionManager = HmExternalDBConnectionManager.OpenFromFile(project, false, null, new SnapshotDiffPreviewOptionsElement());
-
-            externalDBConnectionManager.UpdatePersistedFieldInformation(schemaResults);
-            externalDBConnectionManager.SaveToFile();
+            ElementSymbologyManagerCollection.UpdatedPersistedFieldInformation(schemaResults);
+            ContourDefinitionManager.UpdatedPersistedFieldInformation(DomainDataSet, schemaResults);
+            UpdateTimeSeriesFieldData(schemaResults);
+            UpdatePersistedModelBuilderFieldInformation(this);
         }
+
+        // Written in GraphicalDomainProjectBase.ModelBuilder.cs, which waits for part 177.
+        partial void UpdatePersistedModelBuilderFieldInformation(IDomainProject project);
 
         private void UpdateTimeSeriesFieldData(IDataSourceSchemaUpdateResults schemaUpdateResults)
         {

@@ -18,7 +18,7 @@ namespace Syrofen.Drawing.Domain
         /// Gets/sets the ImageID
         /// </summary>
         uint ImageID { get; set; }
-        IBitmap Image { get; set; }
+        Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap Image { get; set; }
         bool BackgroundLoaded { get; }
         BackgroundLayerImageManager BackgroundLayerImageManager { get;set;}
         /// <summary>

@@ -7,7 +7,7 @@ namespace Syrofen.Drawing.Domain
     /// </summary>
     public interface IBackgroundLayerVirtualMapsLogo
     {
-        IBitmap Bitmap { get;}
+        Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap Bitmap { get;}
 
         ImagePointMap[] ImagePointMap { get;}
 

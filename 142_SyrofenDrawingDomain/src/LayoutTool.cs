@@ -488,7 +488,7 @@ namespace Syrofen.Drawing.Domain {
       protected virtual void Handle_InteractionCompleted(object sender, DrawingInteractionEventArgs e) {
          e.DrawingControl.SuspendDrawing();
 
-         m_tempLinkPoints = e.Geometry;
+         m_tempLinkPoints = (IList)e.Geometry;
 
          // The last vertex is the end click; it is resolved to an end element and may snap onto an
          // existing one.

@@ -176,7 +176,7 @@ namespace Syrofen.Drawing.Domain {
 
          // Always uses the traced geometry overload, even when the interaction was a default
          // polygon.
-         polygonID = CreatePolygonElement(e.Geometry);
+         polygonID = CreatePolygonElement((IList)e.Geometry);
 
          // The tool stays active when the palette is sticky or Shift is held, so several polygons
          // can be placed in a row.

@@ -7,16 +7,14 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
-using Syrofen.ModelBuilder;
+using INetworkBuilder = Syrofen.NetworkBuilder.NetworkBuilderBase;
 using Syrofen.Support.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Support;
 using GraphicsSupport=Syrofen.Support.Support;
 using Syrofen.Mapping;
-using HC = Syrofen.Support.Collections;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
 
 namespace Syrofen.Drawing.Domain
 {
@@ -543,7 +541,7 @@ namespace Syrofen.Drawing.Domain
 
           INetwork network = networkBuilder.CreateNetwork();
 
-          return GetFindConnectedIds(project, network, originElementId);
+          return GetFindConnectedIds(project, (HmiNetwork)network, originElementId);
       }
 
       /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Drawing.Domain.MapExtensions;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;

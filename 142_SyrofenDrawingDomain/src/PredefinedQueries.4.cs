@@ -9,7 +9,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Mixed;
 using Syrofen.Support.Units;
-using Syrofen.Support.Enumerations;
 using Syrofen.Support.User;
 
 #pragma warning disable 1591
@@ -102,8 +101,8 @@ namespace Syrofen.Drawing.Domain
 			try
 			{				
 				IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int operationalAlternativeId = scenario.AlternativeID(AlternativeType.Operational);
-				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", AlternativeType.Operational);
+				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.Operational);
+				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.Operational);
 				object idahoControlSetId = idahoControlSetField.GetValue(operationalAlternativeId);
 				// The control set ID is normalised to DBNull when it is not an int or is zero. The
 				// helper queries therefore always receive either a real ID or DBNull.
@@ -177,8 +176,8 @@ namespace Syrofen.Drawing.Domain
 			{
 				int activeScenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
 				IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(activeScenarioId);
-				int operationalAlternativeId = scenario.AlternativeID(AlternativeType.Operational);
-				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", AlternativeType.Operational);
+				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.Operational);
+				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.Operational);
 				object idahoControlSetId = idahoControlSetField.GetValue(operationalAlternativeId);
 				// The control set ID gets the same DBNull normalisation as in
 				// GetControlledElementsByDomainElementType, so both helper paths see the same kind
@@ -226,7 +225,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				IScenarioManager scenarioManager = project.DomainDataSet.ScenarioManager;
 				IScenario scenario = (IScenario)scenarioManager.Element(scenarioManager.ActiveScenarioID);
-				int firefLowAlternativeID = scenario.AlternativeID(AlternativeType.FireFlow);
+				int firefLowAlternativeID = scenario.AlternativeID((int)AlternativeType.FireFlow);
 
 				IAlternativeManager alternativeManager = project.DomainDataSet.AlternativeManager("FireFlow");
 				IField ffSelSetField = alternativeManager.SystemRecordField("SystemFireFlowNodesSelectionSet");

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Drawing.Domain.Properties;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
@@ -11,7 +10,6 @@ using Syrofen.Network.Algorithm;
 using Syrofen.NetworkBuilder;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.UI;
 
 namespace Syrofen.Drawing.Domain
 {

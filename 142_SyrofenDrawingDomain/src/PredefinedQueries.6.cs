@@ -57,7 +57,7 @@ namespace Syrofen.Drawing.Domain
 			IHmIDDelayedCollection useCollection = null;
 			try
 			{
-				IDomainElementManager drainageDomainElementManager = project.DomainDataSet.DomainElementManager(DomainElementType.Hydrologic);
+				IDomainElementManager drainageDomainElementManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Hydrologic);
 				int activeScenarioID = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
                 // The field is cast without a null check, so a missing field raises an exception
                 // that ends up in errorMessage instead of propagating.
@@ -127,11 +127,11 @@ namespace Syrofen.Drawing.Domain
 				// if the links is a drainage - lateral object
 				// check to see if it is active
 				// if it is and it is not yet in the connectedIDs, add it
-				if (dataSet.DomainElementTypeID(linkID) == DomainElementType.DrainageLink)
+				if (dataSet.DomainElementTypeID(linkID) == (int)DomainElementType.DrainageLink)
 				{
 					// The same field is fetched again for every drainage link and is read as a
 					// bool, so the value must be non-null.
-					IField isActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", SupportElementType.Assisting, DomainElementType.DrainageLink);
+					IField isActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)SupportElementType.Assisting, (int)DomainElementType.DrainageLink);
 					if ((bool)isActiveField.GetValue(linkID) == true)
 					{
 						// The check keeps connectedIds free of duplicates when a lateral is
@@ -151,7 +151,7 @@ namespace Syrofen.Drawing.Domain
 		/// <returns>outflow element ids</returns>
 		public static HmIDCollection FindAllOutflowElements(IDomainProject project)
 		{
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager(DomainElementType.Hydrologic);
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Hydrologic);
 			HmIDCollection catchmentsIds = manager.ElementIDs();
 			HmIDCollection outflowIds = new HmIDCollection(catchmentsIds.Count);
 			IField outflowNodeField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
@@ -175,7 +175,7 @@ namespace Syrofen.Drawing.Domain
 		/// <returns>catchment ids</returns>
 		public static HmIDCollection GetAllCatchmentsWithoutOutflowElements(IDomainProject project)
 		{
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager(DomainElementType.Hydrologic);
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Hydrologic);
 			HmIDCollection catchmentsIds = manager.ElementIDs();
 			HmIDCollection outflowIds = new HmIDCollection(catchmentsIds.Count);
 			IField outflowNodeField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
@@ -204,7 +204,7 @@ namespace Syrofen.Drawing.Domain
 			// Candidates and their elevation fields are gathered once and then reused for every
 			// catchment.
 			GetOutflowNodeCandidates(project, out outfallCoordinates, out invertElevationFields);
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager(DomainElementType.Hydrologic);
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Hydrologic);
 			IField coordinateField = manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			HmIDToObjectHashtable catchmentCoordinates = (HmIDToObjectHashtable)coordinateField.GetValues(catchmentIds);
 			Dictionary<int, int> bestOutflowCandidates = new Dictionary<int, int>(catchmentIds.Count);
@@ -230,12 +230,12 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		private static void GetOutflowNodeCandidates(IDomainProject project, out HmIDToObjectHashtable coordinates, out Dictionary<int, IField> invertElevationFields)
 		{
-			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(DomainElementType.Junction);
-			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager(DomainElementType.Pipe);
-			IDomainElementManager outfallManager = project.DomainDataSet.DomainElementManager(DomainElementType.Outfall);
-			IDomainElementManager weirManager = project.DomainDataSet.DomainElementManager(DomainElementType.Weir);
-			IDomainElementManager orificeManager = project.DomainDataSet.DomainElementManager(DomainElementType.Orifice);
-			IDomainElementManager wetWellManager = project.DomainDataSet.DomainElementManager(DomainElementType.WetWell);
+			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Pipe);
+			IDomainElementManager outfallManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+			IDomainElementManager weirManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Weir);
+			IDomainElementManager orificeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Orifice);
+			IDomainElementManager wetWellManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWell);
 			// This sum only presizes the collections; candidates are added type by type in the
 			// order below.
 			int batchSize = (junctionManager.Count + pipeManager.Count + outfallManager.Count + weirManager.Count + orificeManager.Count + wetWellManager.Count);
@@ -249,7 +249,7 @@ namespace Syrofen.Drawing.Domain
 			// Wet wells have no invert, so their tank base elevation stands in for it when
 			// comparing candidates.
 			AddOutflowNodeCandidates(ref candidates, ref invertElevationFields, wetWellManager, true);
-			IDomainElementManager callOutManager = project.DomainDataSet.DomainElementManager(DomainElementType.Callout);
+			IDomainElementManager callOutManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Callout);
 			IField calloutCoordinateField = callOutManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			// Candidate point coordinates are read through the callout geometry field for the ids
 			// of every candidate type.
@@ -358,7 +358,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		private static int GetBestOutflowPondCandidateId(IDomainProject project, GeometryPoint[] catchmentVertices)
 		{
-			IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager(DomainElementType.Pond);
+			IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
 			IField pondCoordinatesField = pondManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			HmIDToObjectHashtable pondCoordinates = (HmIDToObjectHashtable)pondCoordinatesField.GetValues();
 			// No ponds gives -1, which the caller stores as the catchment's candidate.
@@ -453,7 +453,7 @@ namespace Syrofen.Drawing.Domain
 			IFieldCollectionDataReader dataReader = null;
 			try
 			{
-				IDomainElementManager queryManager = project.DomainDataSet.DomainElementManager(DomainElementType.IdahoControl);
+				IDomainElementManager queryManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				
 				// -- query elements
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
@@ -518,13 +518,13 @@ namespace Syrofen.Drawing.Domain
 			if (controlSetId == System.DBNull.Value)
 			{
 				// -- get the condition ids for all controls
-				conditionIds = domainDataSet.SupportElementManager(SupportElementType.IdahoControl).ElementIDs();
+				conditionIds = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).ElementIDs();
 			}
 			
 			else
 			{
 				// -- get the condition ids for the logical controls within the given control set
-				IField controlSetField = domainDataSet.SupportElementManager(SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
+				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
 				ICollectionFieldListManager controlSetManager = (ICollectionFieldListManager)controlSetField.GetValue((int)controlSetId);
 				IField logicalConditionIdField = controlSetManager.Field("LogicalControlCollection_IdahoLogicalControlID");
 				conditionIds = new HmIDCollection(controlSetManager.Count);
@@ -536,7 +536,7 @@ namespace Syrofen.Drawing.Domain
 			
 			// -- get controlling element ids
 			// -- get condition fields
-			ISupportElementManager supportManager = domainDataSet.SupportElementManager(SupportElementType.IdahoControlCondition);
+			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlCondition);
 			IField conditionTypeField = supportManager.SupportElementField("ConditionType");
 			IField simpleConditionTypeField = supportManager.SupportElementField("SimpleConditionType");
 			IField controllingElementField = supportManager.SupportElementField("ElementType_Element");
@@ -545,7 +545,7 @@ namespace Syrofen.Drawing.Domain
 			IHmIDToObjectDictionary controllingElementValues = (IHmIDToObjectDictionary)controllingElementField.GetValues();
 			// -- get control fields
 			IField conditionCollFld = supportManager.SupportElementField("ControlConditionCollection");
-			IField chlidControlFld = domainDataSet.SupportElementManager(SupportElementType.IdahoControl).SupportElementField("IdahoControl_ControlCondition");
+			IField chlidControlFld = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).SupportElementField("IdahoControl_ControlCondition");
 			IHmIDToObjectDictionary controlChildHash = new HmIDToObjectHashtable();
 			IHmIDToObjectDictionary controllingIdsDic = new HmIDToObjectHashtable();
 			HmIDCollection controllingIds = new HmIDCollection();
@@ -579,7 +579,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
 				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.UnDefined).ModelingElementFieldType("ElementID"));
-				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager(DomainElementType.IdahoControl);
+				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				dataReader = controlElementManager.GetDataReader("HMIIdahoControl_ConditionElementIDsQueryDef", queryFieldTypes, queryParameters);
 				
 				// -- get results
@@ -664,13 +664,13 @@ namespace Syrofen.Drawing.Domain
 			if (controlSetId == System.DBNull.Value)
 			{
 				// -- get the condition ids for all controls
-				logicalControlIdCollection = domainDataSet.SupportElementManager(SupportElementType.IdahoControl).ElementIDs();
+				logicalControlIdCollection = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).ElementIDs();
 			}
 			
 			else
 			{
 				// -- get the condition ids for the logical controls within the given control set
-				IField controlSetField = domainDataSet.SupportElementManager(SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
+				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
 				ICollectionFieldListManager controlSetManager = (ICollectionFieldListManager)controlSetField.GetValue((int)controlSetId);
 				IField logicalConditionIdField = controlSetManager.Field("LogicalControlCollection_IdahoLogicalControlID");
 				logicalControlIdCollection = new HmIDCollection(controlSetManager.Count);
@@ -682,14 +682,14 @@ namespace Syrofen.Drawing.Domain
 			
 			// -- get controlled element ids
 			// -- get action fields
-			ISupportElementManager supportManager = domainDataSet.SupportElementManager(SupportElementType.IdahoControlAction);
+			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlAction);
 			IField actionTypeField = supportManager.SupportElementField("ControlActionType");
 			IField controlledElementField = supportManager.SupportElementField("SimpleActionType_Element");
 			IHmIDToObjectDictionary actionTypeValues = (IHmIDToObjectDictionary)actionTypeField.GetValues();
 			IHmIDToObjectDictionary controlledElementValues = (IHmIDToObjectDictionary)controlledElementField.GetValues();
 			// -- get control fields
 			IField actionCollFld = supportManager.SupportElementField("ActionCollection");
-			supportManager = domainDataSet.SupportElementManager(SupportElementType.IdahoControl);
+			supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl);
 			IField childControlFld = supportManager.SupportElementField("IdahoControl_ControlAction");
 			IField controlTypeField = supportManager.SupportElementField("ControlType");
 			IField elseActionField = supportManager.SupportElementField("LogicalType_ElseAction");
@@ -767,7 +767,7 @@ namespace Syrofen.Drawing.Domain
 				}
 				
 				// -- query
-				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager(DomainElementType.IdahoControl);
+				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
 				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.UnDefined).ModelingElementFieldType("ElementID"));
 				

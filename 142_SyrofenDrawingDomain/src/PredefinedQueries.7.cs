@@ -769,7 +769,7 @@ namespace Syrofen.Drawing.Domain
                 IResultNonTimeVariantField resultField = (IResultNonTimeVariantField)manager.ResultField("GasElementResults_ElementNominalFlow", resultEngineName, "GasElementResults");
                 // Both branches read flow in the same working unit index, so the flow-based
                 // searches receive values in one consistent unit whichever data set is loaded.
-                resultField.WorkingUnitIndex = PipeFlowUnitIndex;
+                ((IUnitizedField)resultField).WorkingUnitIndex = PipeFlowUnitIndex;
                 HmIDCollection ids = new HmIDCollection();
                 ids.Add(manager.DomainElementType().Id);
                 values = resultField.GetValues(ids, activeScenarioId);
@@ -779,7 +779,7 @@ namespace Syrofen.Drawing.Domain
             {
                 manager = domainDataSet.DomainElementManager("IdahoPipe");
                 IResultTimeVariantField resultField = (IResultTimeVariantField)manager.ResultField("IdahoPipeResults_PipeDischarge", "EpaNetEngine", "IdahoPipeResults");
-                resultField.WorkingUnitIndex = PipeFlowUnitIndex;
+                ((IUnitizedField)resultField).WorkingUnitIndex = PipeFlowUnitIndex;
                 HmIDCollection ids = new HmIDCollection();
                 ids.Add(manager.DomainElementType().Id);
                 values = resultField.GetValues(ids, activeScenarioId, timeStep);

@@ -456,7 +456,7 @@ namespace Syrofen.Drawing.Domain
                 if (onlyID == null) {
                     continue;
                 }
-                elementIDs.AddRange(onlyID);
+                elementIDs.AddRange((HmIDCollection)onlyID);
                 }
             }
             catch (Exception exception)

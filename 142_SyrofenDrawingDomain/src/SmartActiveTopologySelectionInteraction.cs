@@ -4,7 +4,6 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.ModelingElementManager;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;

@@ -2193,6 +2193,24 @@ namespace Syrofen.Drawing.Domain
             RestoreDirectedNodeDownstream(project, layerDefinition.GetDrawingObject(id), elementTypeID, id);
         }
 
+        /// <summary>
+        /// A restored directed node takes its downstream link from the model again.
+        /// </summary>
+        private void RestoreDirectedNodeDownstream(IDomainProject project, IDrawingObject drawingObject, int elementTypeID, int id)
+        {
+            if (!(drawingObject is IDirectedNodeDrawingObject))
+            {
+                return;
+            }
+
+            IField downstreamLinkField = project.DomainDataSet.DomainElementManager(elementTypeID).DomainElementField("HMITopologyDownstreamLinkID", "HMIDataSetTopology");
+            object downstreamLinkId = downstreamLinkField.GetValue(id);
+            if (downstreamLinkId is int)
+            {
+                SetDirectedNodeDownstreamLinkId(project, elementTypeID, id, (int)downstreamLinkId);
+            }
+        }
+
 		private INodeDrawingObject FindNode(int id, Drawing drawing)
 		{
 			// Layers are searched in drawing order and the first object with the id and the

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 
-using Syrofen.Support.Extensions;
 using Syrofen.Drawing.Support;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Support;

@@ -2,15 +2,12 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Environment;
-using Syrofen.Support.DataAccess;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Drawing.Domain

@@ -49,14 +49,14 @@ namespace Syrofen.Drawing.Domain
 				return;
 			}
 
-			IAlternativeField elevationField = (IAlternativeField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_NodeElevation", "Physical", DomainElementManager.DomainElementType().Name);
+			IAlternativeField elevationField = (IAlternativeField)DomainElementManager.DomainDataSet.FieldManager.DomainElementField("Physical_NodeElevation", "Physical", DomainElementManager.DomainElementType().Name);
 			IHmIDToDoubleDictionaryEnumerator mapEnumerator = m_alternativeIdToNodeElevationMap.GetEnumerator();
 			while (mapEnumerator.MoveNext())
 			{
 				// Each entry switches the active alternative first, so the value lands in that
 				// scenario only.
 				elevationField.ActiveAlternativeID = mapEnumerator.Int32Key;
-				elevationField.SetValue(m_elementid, mapEnumerator.Value);
+				((IEditField)elevationField).SetValue(m_elementid, mapEnumerator.Value);
 			}
 		}
 

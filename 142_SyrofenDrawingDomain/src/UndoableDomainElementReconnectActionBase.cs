@@ -2,7 +2,6 @@ using System.Drawing;
 
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
@@ -217,7 +216,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoSucceeded()
       {
-         DomainElementEventChannel.NotifyElementsModified( m_linkManager.DomainElementType().Id, new HmIDCollection( new int[] { m_linkId } ), new HmIDCollection( LinkGeometryField.Id, LinkStartOrStopField.Id ), Project );
+         DomainElementEventChannel.NotifyElementsModified( m_linkManager.DomainElementType().Id, new HmIDCollection( new int[] { m_linkId } ), new HmIDCollection( new int[] { LinkGeometryField.Id, LinkStartOrStopField.Id } ), Project );
 
          // The node's field is reported only if UpdateDownstream actually wrote it.
          if(m_directedNodeUpdated)

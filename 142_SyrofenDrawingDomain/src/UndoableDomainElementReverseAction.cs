@@ -56,7 +56,7 @@ namespace Syrofen.Drawing.Domain
             fieldIdHashset.Add(LinkGeometryField.Id);
             fieldIdHashset.Add(LinkStartField.Id);
             fieldIdHashset.Add(LinkStopField.Id);
-            ElementType linkType = LinkElementManager.DomainElementType();
+            IDomainElementType linkType = LinkElementManager.DomainElementType();
             DomainElementEventChannel.NotifyElementsModified(linkType.Id, elementIdHashset, fieldIdHashset, Project);
         }
 

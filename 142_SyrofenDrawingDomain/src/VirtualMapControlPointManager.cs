@@ -6,7 +6,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.UserInterface;
 
 namespace Syrofen.Drawing.Domain
 {

@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Support;
-using Syrofen.Framework.Support.Memento;
 
 namespace Syrofen.Drawing.Domain
 {

@@ -10,6 +10,8 @@ namespace Syrofen.Mapping
         // Other names the mapping part (173) uses.
         Gradient = ColorPerVertex, Uniform = ColorPerElement,
         // Other names the drawing part (140) uses.
-        SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex
+        SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex,
+        // Other names the drawing domain (142) uses.
+        SingleColorChange = ColorPerElement, PointUseAllPointsForColorData = ColorPerVertex
     };
 }

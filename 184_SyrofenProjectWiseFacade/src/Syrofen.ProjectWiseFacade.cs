@@ -64,7 +64,9 @@ namespace Syrofen.ProjectWiseFacade
     public enum ReferenceType
     {
         Owned = 0,
-        Shared = 1
+        Shared = 1,
+        // Another name the drawing domain (142) uses: a file the project refers to.
+        ReferencedFile = Shared
     }
 
     /// <summary>

@@ -3127,6 +3127,7 @@ namespace Syrofen.Support.User
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
         InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
-
+        // Other names the drawing domain (142) uses: a split pipe's minor losses in the base alternative, and in a copied scenario.
+        SplitPipeMinorLossRulesDuplicated = CheckMinorLossesForSplitPipesInAlternative, SplitPipeMinorLossScenarioCopied = CheckMinorLossesForSplitPipes
     }
 }

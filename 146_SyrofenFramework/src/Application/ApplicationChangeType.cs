@@ -51,6 +51,8 @@ namespace Syrofen.Framework.Application
         // Changes the mapping part's Support folder (173) announces: the symbology of a definition changed, its children were committed.
         ElementSymbologyChanged = 110, ElementSymbologyChildrenCommitted = 111,
         // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
-        ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection
+        ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection,
+        // Other names the drawing domain (142) uses, and the change of the selection in a hosting program.
+        AddingBackgroundFile = AddBackgroundFile, ObjectSelectionStarted = StartDrawingSelection, ObjectSelectionCompleted = EndDrawingSelection, SelectionChanged = 120
     }
 }

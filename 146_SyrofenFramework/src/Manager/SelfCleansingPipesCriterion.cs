@@ -8,6 +8,8 @@ namespace Syrofen.Framework.Manager
     {
         ShearStress,
         Velocity,
-        ShearAndVelocity
+        ShearAndVelocity,
+        // Other names the drawing domain (142) uses.
+        MaxShearStress = ShearStress, MaximumVelocity = Velocity, MaxShearStressAndMaximumVelocity = ShearAndVelocity
     }
 }

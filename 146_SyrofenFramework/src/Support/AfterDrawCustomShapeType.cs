@@ -16,6 +16,8 @@ namespace Syrofen.Framework.Support
         FilledTriangle,
         FilledLightningBolt,
         // No custom shape (the drawing part, 140).
-        NONE = -1
+        NONE = -1,
+        // Other names the drawing domain (142) uses.
+        Simple = Circle
     }
 }

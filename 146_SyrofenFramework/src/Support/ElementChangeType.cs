@@ -19,6 +19,8 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part's Support folder (173) uses.
         Create = ElementsAdded, Modify = ElementsModified,
         // Other names the hydraulic calculator's forms (067) use.
-        ElementModify = ElementsModified, UpdateElementsEventHandled = ElementsModified
+        ElementModify = ElementsModified, UpdateElementsEventHandled = ElementsModified,
+        // Other names the drawing domain (142) uses.
+        Synchronize = Refresh
     }
 }

@@ -932,7 +932,9 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part (173) uses.
         StandAloneMap = StandAlone, Standalone = StandAlone, ESRI = ArcGIS, MicroStation = Microstation, MicroStation3D = Microstation, MicroStation3DMap = Microstation, Web = 5, AutoCADObserver = 6,
         // Other names the mapping part (173) uses.
-        MicrostationNonInteractive = 7, ArcMap = ArcGIS
+        MicrostationNonInteractive = 7, ArcMap = ArcGIS,
+        // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
+        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -1155,7 +1157,9 @@ namespace Syrofen.Framework.Support
         ElapsedTime = Time,
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
-        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
+        // Other names the drawing domain (142) uses.
+        Unitless7Sig = Unitless, GeographicDecimalDegrees = MapCoordinate
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -13,7 +13,7 @@ namespace Syrofen.Mapping.Support
     /// ContourDefinitionManager - This class is the manager for all ContourDefinition
     /// objects.
     /// </summary>
-    public class ContourDefinitionManager : SelectableObjectListManagerBase, IStorageAtom
+    public class ContourDefinitionManager : SelectableObjectListManagerBase, IStorageAtom, IStorageElement
     {
         private FieldCollection m_fields;
         private GetIDomainDataSetDelegate m_domainDataSetDelegate;

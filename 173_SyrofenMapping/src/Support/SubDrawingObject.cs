@@ -7,6 +7,8 @@ namespace Syrofen.Mapping.Support
 	{ 
 		FlowArrows = 0, 
 		AllDecorations = 1, 
-		Annotation = 2
+		Annotation = 2,
+		// Other names the drawing domain (142) uses; custom symbols are a kind of their own.
+		Decorations = AllDecorations, LayerAnnotations = Annotation, CustomSymbols = 3
 	}
 }

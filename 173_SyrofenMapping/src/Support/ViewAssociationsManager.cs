@@ -14,7 +14,7 @@ namespace Syrofen.Mapping.Support
   /// Holds one element per map view, each pairing a scenario ID with a symbology definition ID, and
   /// keeps the two IDs either synchronized across all views or independent per view.
   /// </summary>
-  public class ViewAssociationsManager : ElementListManagerBase, IDisconnectedElementManager, IViewAssociationsManager
+  public class ViewAssociationsManager : ElementListManagerBase, IDisconnectedElementManager, IViewAssociationsManager, IStorageElement
   {
     /// <summary>
     /// Caps both the element list and what Read and Write will load or save; extra stored entries
