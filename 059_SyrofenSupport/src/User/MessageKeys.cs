@@ -3127,7 +3127,8 @@ namespace Syrofen.Support.User
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
         InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
-        // Other names the drawing domain (142) uses: a split pipe's minor losses in the base alternative, and in a copied scenario.
-        SplitPipeMinorLossRulesDuplicated = CheckMinorLossesForSplitPipesInAlternative, SplitPipeMinorLossScenarioCopied = CheckMinorLossesForSplitPipes
+        // The drawing domain's (142) warnings that a split pipe's minor losses were copied to both
+        // halves: in an alternative, and in a scenario.
+        SplitPipeMinorLossRulesDuplicated = 5002, SplitPipeMinorLossScenarioCopied = 5003
     }
 }

@@ -1158,8 +1158,9 @@ namespace Syrofen.Framework.Support
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
         HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
-        // Other names the drawing domain (142) uses.
-        Unitless7Sig = Unitless, GeographicDecimalDegrees = MapCoordinate
+        // Formatters the drawing domain (142) names: the map control points' unitless image
+        // coordinates and their latitudes and longitudes.
+        Unitless7Sig = 304, GeographicDecimalDegrees = 305
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
