@@ -58,8 +58,6 @@ namespace Syrofen.Domain
         HMI = HmiDataSetGeometryAlternative, Measured = HmiDataSetGeometryAlternative, Scenario = HmiDataSetGeometryAlternative, LocationAlternative = HmiDataSetGeometryAlternative,
         Network = HMIDataSetTopologyAlternative, Topological = HMIDataSetTopologyAlternative, TopologyAlternative = HMIDataSetTopologyAlternative, HmiActiveTopologyAlternative = HMIActiveTopologyAlternative,
         Design = DesignAlternative, DesignCriteria = DesignAlternative, Hydrologic = HydrologicAlternative,
-        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative,
-        // Other names the drawing domain (142) uses: the active topology is the steady-state one.
-        SteadyState = HMIActiveTopologyAlternative, Operational = OperationalAlternative, FireFlow = FireFlowAlternative
+        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative
     }
 }

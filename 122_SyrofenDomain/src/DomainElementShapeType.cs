@@ -24,9 +24,7 @@ namespace Syrofen.Domain
         // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
         Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41,
         // Another name the storm-sewer profiles (139) use: a junction is a point.
-        Junction = Point,
-        // Other names the drawing domain (142) uses: an area is a polygon, an end point a point; the directed and reference nodes are drawn as nodes.
-        AREA = Polygon, PolygonElement = Polygon, Endpoint = Point, Text = DirectedNode, Special = ReferenceNode, SimulationNode = ReferenceNode, MiscItem = ReferenceNode
+        Junction = Point
     }
 
     /// <summary>
@@ -324,8 +322,7 @@ namespace Syrofen.Domain
         Node = BaseNodeElementManager, NODE = BaseNodeElementManager, Link = BaseLinkElementManager, LINK = BaseLinkElementManager, POLYGON = BasePolygonElementManager,
         Chute = -1391, LowFlowDiversion = -1392, DropManhole = -1393, DomainElementTypeTable = -1394, HTable = -1395, OpenWater = -1396, SanitarySewerAppurtenance = -1397,
         SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403,
-        // Other names the drawing domain (142) uses: a well closure ties a lateral to its main as a tap does, gravity and pressure sewer pipes are conduits and pressure pipes; the negative ones are element types no data set here has.
-        WellClosure = TapNodeElementManager, GravitySewerPipe = ConduitElementManager, PressureSewerPipe = PressurePipeElementManager, Lateral = LateralLinkElementManager,
+        // Element types the drawing domain (142) names that no data set here has.
         Diversion = -1404, Profile = -1405, CoveredWaterCourse = -1406, Feature = -1407, FeatureMap = -1408, FeatureMapLayer = -1409, WaterPumpControlStationData = -1410, MeterZone = -1411, FireFlowResultField = -1412, ProtectionAgentLocation = -1413,
         Subcatchment = -1414, GravityCatchment = -1415, LinearAssetStructural = -1416, LinearAssetNode = -1417, Pipehead = -1418, PressureSewerNode = -1419, Typical = -1420, System = -1421, PipeJunction = -1422, DrainageLink = -1423,
         Hydrologic = -1424, Weir = -1425, Callout = -1426, IdahoControl = -1427, CirclePolygon = -1428, Plot = -1429, Interlink = -1430, Parabolic = -1431, Subpath = -1432
@@ -347,8 +344,6 @@ namespace Syrofen.Domain
         // Other names the callers use for the members above.
         DataProperty = SupportElementField, ResultsProperty = ResultField,
         // Another name the mapping part's Support folder (173) uses: an element's input field.
-        ElementInputField = DomainElementField,
-        // Other names the drawing domain (142) uses: the GIS ID fields are modeling element fields; the geometry and integer (downstream link) fields are asked for by their standard alternative types.
-        ManyElementTypeManyAlternative = ModelingElementField, GeometryFieldType = (int)AlternativeType.HmiDataSetGeometryAlternative, IntegerFieldType = (int)AlternativeType.HMIDataSetTopologyAlternative
+        ElementInputField = DomainElementField
     }
 }

@@ -148,10 +148,6 @@ namespace Syrofen.Domain
         // Other names the storm-sewer data loaders (139) use.
         CatalogClass = CatalogConduitElementManager, GutterCatalog = CatalogGutter,
         SanitaryPatternLoadsSetup = PatternSetupElementManager, SanitaryUnitLoad = UnitSanitaryLoadElementManager,
-        // Other names the drawing domain (142) uses.
-        IdahoControl = IdahoControlElementManager, IdahoControlAction = IdahoControlActionElementManager, IdahoControlCondition = IdahoControlConditionElementManager, IdahoLogicalControlCollection = IdahoLogicalControlSetElementManager,
-        // The active-topology alternative type, by the name the drawing domain (142) asks a link's is-active flag with.
-        Assisting = (int)AlternativeType.HMIActiveTopologyAlternative
     }
 
     /// <summary>

@@ -22,7 +22,5 @@ namespace Syrofen.Domain
         FieldReplaced = Change, FieldModified = Change, Deleted = Eliminated,
         // Other names the mapping part's Support folder (173) uses; a change of data type is a kind of its own.
         Value = Change, FieldRenamed = Change, NameChanged = Change, DataTypeChange = 3,
-        // Other names the drawing domain (142) uses.
-        FieldRename = Change
     }
 }

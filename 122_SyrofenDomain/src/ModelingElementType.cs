@@ -41,8 +41,6 @@ namespace Syrofen.Domain
         // Other names the engine input base (106) uses.
         Domain = DomainElement, Support = SupportElement,
         // Another name the storm-sewer field manager (139) uses.
-        Undefined = All,
-        // Other names the drawing domain (142) uses.
-        Link = DomainElement, UnDefined = All, Alternatives = Alternative
+        Undefined = All
     }
 }

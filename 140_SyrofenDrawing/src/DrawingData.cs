@@ -100,8 +100,8 @@ namespace Syrofen.Drawing
 		PipeBreak,
 		IsolateBreak,
 		FilledLightningBolt,
-		// Other names the drawing domain (142) uses; the image and custom symbols are symbols of their own.
-		BluePoint = Point, TriangleDown = Triangle, Ellipse = Circle, Rectangle = Square, Line = LineSymbol, Pipe = Polyline, WaterDistributionWaterMainPipe = Polyline, Image = FilledLightningBolt + 1, CustomSymbol = FilledLightningBolt + 2
+		// The image and custom symbols whose visibility the drawing domain (142) sets.
+		Image = FilledLightningBolt + 1, CustomSymbol = FilledLightningBolt + 2
 	}
 
 	#endregion

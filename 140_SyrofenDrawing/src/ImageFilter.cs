@@ -5,7 +5,5 @@ namespace Syrofen.Drawing
 	/// <summary>
 	/// Texture sampling modes, listed from lowest to highest quality.
 	/// </summary>
-	public enum ImageFilter { Point, Bilinear, Trilinear,
-		// Another name the drawing domain (142) uses: no filtering.
-		None = Point };
+	public enum ImageFilter { Point, Bilinear, Trilinear };
 }

@@ -72,8 +72,8 @@ namespace Syrofen.Drawing.Domain {
 		/// </summary>
 		public BackgroundLayerFileDefinitionData(int id, string label, bool visible, int parentID,
 			int index, bool active, Maps.Application.EnumVirtualMapsType virtualMapType, double xVal, double yVal, double latVal, double longVal)
-			: this(id, label, string.Empty, string.Empty, visible, 0, null, 0, 0, 0, 0, DrawingSymbol.BluePoint, false, false,
-			parentID, index, active, null, ImageFilter.None, BackgroundLayerType.BingMap, null, null, 0, true, EnumBackgoundLayerDefinitionDataType.VirtualMaps, 0, 0, 0, 0) {
+			: this(id, label, string.Empty, string.Empty, visible, 0, null, 0, 0, 0, 0, DrawingSymbol.Point, false, false,
+			parentID, index, active, null, ImageFilter.Point, BackgroundLayerType.BingMap, null, null, 0, true, EnumBackgoundLayerDefinitionDataType.VirtualMaps, 0, 0, 0, 0) {
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Syrofen.Drawing.Domain {
 		}
 
 		public BackgroundLayerFileDefinitionData(int id, string label, string filename, string relativePath, bool visible, int linecolor, Unit lengthunit, int fillcolor)
-			: this(id, label, filename, relativePath, visible, linecolor, lengthunit, fillcolor, DrawingSymbol.BluePoint) {
+			: this(id, label, filename, relativePath, visible, linecolor, lengthunit, fillcolor, DrawingSymbol.Point) {
 		}
 
 		public BackgroundLayerFileDefinitionData(int id, string label, string filename, string relativePath, bool visible, int linecolor, Unit lengthunit, int fillcolor, DrawingSymbol symbol)
@@ -143,7 +143,7 @@ namespace Syrofen.Drawing.Domain {
 		/// <param name="filename">Path of background lyaer file.</param>
 		/// <param name="relativePath">RelativePath of the background layer file.</param>
 		public BackgroundLayerFileDefinitionData(int id, string label, string filename, string relativePath, bool visible, int linecolor, Unit lengthunit, double transparency, double symbolSize, double lineWidth, int fillcolor, DrawingSymbol symbol, bool defaultColor, bool fillFigure, int parentID, int index, bool active, string notes)
-			: this(id, label, filename, relativePath, visible, linecolor, lengthunit, transparency, symbolSize, lineWidth, fillcolor, symbol, defaultColor, fillFigure, parentID, index, active, notes, ImageFilter.None,
+			: this(id, label, filename, relativePath, visible, linecolor, lengthunit, transparency, symbolSize, lineWidth, fillcolor, symbol, defaultColor, fillFigure, parentID, index, active, notes, ImageFilter.Point,
 			BackgroundLayerType.DXF, null, null, 0, true) {
 		}
 

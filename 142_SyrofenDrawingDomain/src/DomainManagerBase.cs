@@ -99,7 +99,7 @@ namespace Syrofen.Drawing.Domain
           {
             // The ID 0 means a new node is created. No handler is passed, so no further question
             // is asked.
-            return AttachToLinkCore(new ElementIdentifier((int)DomainElementType.WellClosure,0), point, targetLinkID, connectingLinkTypeID, null, project);
+            return AttachToLinkCore(new ElementIdentifier((int)DomainElementType.TapNodeElementManager,0), point, targetLinkID, connectingLinkTypeID, null, project);
           }
         }
       }
@@ -1582,8 +1582,8 @@ namespace Syrofen.Drawing.Domain
         try
         {
           // Inverts and lengths are all read in feet so the interpolation mixes no units.
-          upstreamLinkInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feet;
-          downstreamLinkInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feet;
+          upstreamLinkInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+          downstreamLinkInvertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
           // The upstream invert is taken from the first half and the downstream invert from the
           // second half, which are the two ends that meet the rest of the network.
@@ -1596,7 +1596,7 @@ namespace Syrofen.Drawing.Domain
 
           if (upstreamLinkLengthField != null)
           {
-            upstreamLinkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feet;
+            upstreamLinkLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double upstreamLinkLength = upstreamLinkLengthField.GetDoubleValue(newLink1ID);
             double downstreamLinkLength = upstreamLinkLengthField.GetDoubleValue(newLink2ID);
 
@@ -1638,7 +1638,7 @@ namespace Syrofen.Drawing.Domain
       IUnitizedField invertField = GetInvertElevationFieldForElementType(newNodeTypeId);
       if (invertField != null)
       {
-        invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feet;
+        invertField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
         ((IEditField)invertField).SetValue(nodeId, newNodeInvertInFeet);
       }
     }
@@ -1957,7 +1957,7 @@ namespace Syrofen.Drawing.Domain
     /// </summary>
     private static bool GISIDFieldDescriptorFilter(FieldDescriptor descriptor)
     {
-      if (descriptor.DomainFieldType != DomainFieldType.ManyElementTypeManyAlternative)
+      if (descriptor.DomainFieldType != DomainFieldType.ModelingElementField)
       {
         return true;
       }
@@ -2166,7 +2166,7 @@ namespace Syrofen.Drawing.Domain
 
       // The points are read in feet. The lengths and the ratios worked out from them below are
       // therefore in feet as well.
-      polylineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.feet;
+      polylineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
       GeometryPoint[] points = polylineField.GetPoints(linkIdentifier.ID);
 

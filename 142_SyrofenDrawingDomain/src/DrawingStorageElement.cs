@@ -95,13 +95,13 @@ namespace Syrofen.Drawing.Domain
 				if(aiVersion < 6)
 				{
 					//Drawing had a few hardcoded layer definitions. Now, we have to insert them ourselves.
-					ILayerDefinition layerDefinition1 = new LayerDefinition(Drawing, ShapeType.NODE, -1, DrawingSymbol.Circle);
+					ILayerDefinition layerDefinition1 = new LayerDefinition(Drawing, ShapeType.Point, -1, DrawingSymbol.Circle);
 					Drawing.AddLayerDefinition(layerDefinition1);
 
-					layerDefinition1 = new LayerDefinition(Drawing, ShapeType.TAP, -2, DrawingSymbol.Square);
+					layerDefinition1 = new LayerDefinition(Drawing, ShapeType.Point, -2, DrawingSymbol.Square);
 					Drawing.AddLayerDefinition(layerDefinition1);
 
-					layerDefinition1 = new LayerDefinition(Drawing, ShapeType.ANNOTATION, -3, DrawingSymbol.Circle);
+					layerDefinition1 = new LayerDefinition(Drawing, ShapeType.Text, -3, DrawingSymbol.Circle);
 					Drawing.AddLayerDefinition(layerDefinition1);
 				}
 			}
@@ -167,24 +167,24 @@ namespace Syrofen.Drawing.Domain
 				//Core post processing: adds any of the core layers that are missing.
 				if(Drawing.GetLayerDefinition(-1) == null)
 				{
-					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.NODE, -1, DrawingSymbol.Circle));
+					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.Point, -1, DrawingSymbol.Circle));
 				}
 				if(Drawing.GetLayerDefinition(-2) == null)
 				{
-					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.TAP, -2, DrawingSymbol.Square));
+					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.Point, -2, DrawingSymbol.Square));
 				}
 				if (Drawing.GetLayerDefinition(-3) == null)
 				{
-					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.ANNOTATION, -3, DrawingSymbol.Circle));
+					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.Text, -3, DrawingSymbol.Circle));
 				}
 				if (Drawing.GetLayerDefinition(-4) == null)
 				{
-					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.LOSS, -4, DrawingSymbol.TriangleDown));
+					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.Point, -4, DrawingSymbol.Triangle));
 				}
 				// Layer -5 is never written by Write, so on reload it is always rebuilt here.
 				if(Drawing.GetLayerDefinition(-5) == null)
 				{
-					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.LOSS, -5, DrawingSymbol.TriangleDown));
+					Drawing.AddLayerDefinition(new LayerDefinition(Drawing, ShapeType.Point, -5, DrawingSymbol.Triangle));
 				}
 			}
 			

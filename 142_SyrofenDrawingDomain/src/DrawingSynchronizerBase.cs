@@ -173,8 +173,8 @@ namespace Syrofen.Drawing.Domain
 									SynchronizePolygonDrawingObjectsFromManager(manager, atransactiontype, project, scenarioId);
 									break;
 								case DomainElementShapeType.Node:
-								case DomainElementShapeType.Text:
-								case DomainElementShapeType.Special:
+								case DomainElementShapeType.DirectedNode:
+								case DomainElementShapeType.ReferenceNode:
 									SynchronizeNodeDrawingObjectsFromManager(manager, atransactiontype, project, scenarioId);
 									break;
 							}
@@ -451,7 +451,7 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc == null)
 					ahidc = new HmIDCollection();
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 				
 				//The elements to sync are selected either by being in the Modified Index or from the entire manager
 				IHmIDToObjectDictionary idGeomPoint, idIsActive, idStartNodeId, idStopNodeId;
@@ -465,7 +465,7 @@ namespace Syrofen.Drawing.Domain
 					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					// This read is not limited to ahidc and returns the active flag for every
 					// element of the type in the scenario's steady state alternative.
 					idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
@@ -527,7 +527,7 @@ namespace Syrofen.Drawing.Domain
 					ahidc = new HmIDCollection();
 
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 				
 				IHmIDToObjectDictionary idGeomPoint;
 				
@@ -542,7 +542,7 @@ namespace Syrofen.Drawing.Domain
 					idGeomPoint = new HmIDToObjectHashtable();
 				}
 
-				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 				IHmIDToObjectDictionary idIsActive = null;
 				
 				// Protect against performance issues with demand pipes/link and demand junction tables.
@@ -593,13 +593,13 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && (!includesOnlyModifiedElements || ahidc.Count > 0))
 				{
 					IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-					int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.SteadyState);
+					int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
 					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					IHmIDToObjectDictionary idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					IHmIDToObjectDictionary idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
 
 					switch (atransactiontype)

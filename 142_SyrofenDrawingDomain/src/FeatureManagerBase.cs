@@ -2486,7 +2486,7 @@ namespace Syrofen.Drawing.Domain
             {
                 filterContextCollection.Clear();
                 //  Currently, model only supports EpaNetEngine calc messages 
-                filterContextCollection.Add(project.DomainDataSet.DomainElementManager(curElementTypeId).ResultField("IdahoDomainElementResults_HasCalculationMessages", "EpaNetEngine", "IdahoDomainElementResults"), ComparisonOperator.IsEqualTo, true);
+                filterContextCollection.Add(project.DomainDataSet.DomainElementManager(curElementTypeId).ResultField("IdahoDomainElementResults_HasCalculationMessages", "EpaNetEngine", "IdahoDomainElementResults"), ComparisonOperator.EqualTo, true);
 
                 IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager(curElementTypeId).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 
@@ -2863,7 +2863,7 @@ namespace Syrofen.Drawing.Domain
                         {
                             filterContextCollection.Clear();
                             // Only links flagged active in active topology enter the range tree.
-                            filterContextCollection.Add(project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, curTypeId), ComparisonOperator.IsEqualTo, true);
+                            filterContextCollection.Add(project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, curTypeId), ComparisonOperator.EqualTo, true);
 
                             using (IHmIDDelayedCollection delayedIDs = project.DomainDataSet.DomainElementManager(curTypeId).SelectElementIDs(new SortContextCollection(), filterContextCollection))
                             {

@@ -378,13 +378,13 @@ namespace Syrofen.Drawing.Domain
             {
                 // A new array is built on every call, so callers may change it freely.
                 ArrayList alsymbol = new ArrayList();
-                alsymbol.Add(DrawingSymbol.Ellipse);
+                alsymbol.Add(DrawingSymbol.Circle);
                 alsymbol.Add(DrawingSymbol.Image);
-                alsymbol.Add(DrawingSymbol.Line);
+                alsymbol.Add(DrawingSymbol.LineSymbol);
                 alsymbol.Add(DrawingSymbol.Polygon);
-                alsymbol.Add(DrawingSymbol.Rectangle);
+                alsymbol.Add(DrawingSymbol.Square);
                 alsymbol.Add(DrawingSymbol.Text);
-                alsymbol.Add(DrawingSymbol.Pipe);
+                alsymbol.Add(DrawingSymbol.Polyline);
 
                 return (DrawingSymbol[])alsymbol.ToArray(typeof(DrawingSymbol));
             }
@@ -997,7 +997,7 @@ namespace Syrofen.Drawing.Domain
                     IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(domainElementType, resultFieldName);
                     // Only renames are applied. Both the result record and the field name are
                     // rewritten together, so they stay consistent.
-                    if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.FieldRename)
+                    if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.FieldRenamed)
                     {
                         ((IEditField)hydraulicsResultRecordIdField).SetValue(timeSeriesIds[counter], updatedFieldInfo.NewSource);
                         ((IEditField)hydraulicsResultFieldNameField).SetValue(timeSeriesIds[counter], updatedFieldInfo.NewFieldName);

@@ -65,7 +65,7 @@ namespace Syrofen.Drawing.Domain
          m_mappingApplicationModel = mappingApplicationModel;
 
          m_mappingProject = mappingProject;
-         m_tooltipsManager = new TooltipsCustomizationManager( WorkspaceManagerType.Mapping, m_mappingApplicationModel as IDomainApplicationModel, true );
+         m_tooltipsManager = new TooltipsCustomizationManager( WorkspaceManagerType.Project, m_mappingApplicationModel as IDomainApplicationModel, true );
 
          // The view associations manager is only created and registered when the model supplies an
          // event channel. Without a channel, ViewAssociationsManager returns null even while the

@@ -763,13 +763,13 @@ namespace Syrofen.Drawing.Domain
                     {
                         // For brand new layers, we want the default mode to be Symbol.
                         // Fetch the global drawing style and annotation visibility from user preference.
-                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.Symbol);
-                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.Symbol, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
+                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.GIS);
+                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.GIS, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
                     else if (userDrawingStylePreference == DrawingStyleEnum.Symbol)
                     {
-                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.Feature);
-                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.Feature, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
+                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.CAD);
+                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.CAD, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
 
                     // Set each of the element symbology to show or hide auto-generated annotations.

@@ -28,12 +28,12 @@ namespace Syrofen.Drawing.Domain
                 // negative, only the subclass rule decides.
                 if (startElementTypeID >0 && stopElementTypeID > 0)
                 {
-                    if (GetManager(startElementTypeID, project).DomainElementType().DomainElementShapeType() == DomainElementShapeType.AREA)
+                    if (GetManager(startElementTypeID, project).DomainElementType().DomainElementShapeType() == DomainElementShapeType.Polygon)
                     {
                         return false;
                     }
 
-                    if (GetManager(stopElementTypeID, project).DomainElementType().DomainElementShapeType() == DomainElementShapeType.AREA)
+                    if (GetManager(stopElementTypeID, project).DomainElementType().DomainElementShapeType() == DomainElementShapeType.Polygon)
                     {
                         return false;
                     }

@@ -109,7 +109,7 @@ namespace Syrofen.Drawing.Domain
 
           // These are the only types whose inactive elements are passed to the customer lookup. An
           // inactive type must be added here to count.
-          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.GravitySewerPipe, DomainElementType.PressureSewerPipe};
+          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.ConduitElementManager, DomainElementType.PressurePipeElementManager};
 
           try
           {
@@ -273,7 +273,7 @@ namespace Syrofen.Drawing.Domain
 
           // The modelling element type passed here is always Link, whatever shape type was
           // selected.
-          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.Link, domainElementTypeIds, sameParentType);
+          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.DomainElement, domainElementTypeIds, sameParentType);
       }
 
 
@@ -892,7 +892,7 @@ namespace Syrofen.Drawing.Domain
           if (drawingQueryType == DrawingQueryType.JunctionRoutingTraceUpstream)
           {
               if (project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.GravityCatchment
-                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Lateral)
+                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.LateralLinkElementManager)
               {
                   IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.LinearAssetStructural);
                   IField subcatchmentConnectionNodeField = manager.DomainElementField(

@@ -101,8 +101,8 @@ namespace Syrofen.Drawing.Domain
 			try
 			{				
 				IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.Operational);
-				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.Operational);
+				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
+				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.OperationalAlternative);
 				object idahoControlSetId = idahoControlSetField.GetValue(operationalAlternativeId);
 				// The control set ID is normalised to DBNull when it is not an int or is zero. The
 				// helper queries therefore always receive either a real ID or DBNull.
@@ -176,8 +176,8 @@ namespace Syrofen.Drawing.Domain
 			{
 				int activeScenarioId = project.DomainDataSet.ScenarioManager.ActiveScenarioID;
 				IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(activeScenarioId);
-				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.Operational);
-				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.Operational);
+				int operationalAlternativeId = scenario.AlternativeID((int)AlternativeType.OperationalAlternative);
+				IField idahoControlSetField = project.DomainDataSet.FieldManager.SystemRecordField("Operational_IdahoControlSetID", (int)AlternativeType.OperationalAlternative);
 				object idahoControlSetId = idahoControlSetField.GetValue(operationalAlternativeId);
 				// The control set ID gets the same DBNull normalisation as in
 				// GetControlledElementsByDomainElementType, so both helper paths see the same kind
@@ -225,7 +225,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				IScenarioManager scenarioManager = project.DomainDataSet.ScenarioManager;
 				IScenario scenario = (IScenario)scenarioManager.Element(scenarioManager.ActiveScenarioID);
-				int firefLowAlternativeID = scenario.AlternativeID((int)AlternativeType.FireFlow);
+				int firefLowAlternativeID = scenario.AlternativeID((int)AlternativeType.FireFlowAlternative);
 
 				IAlternativeManager alternativeManager = project.DomainDataSet.AlternativeManager("FireFlow");
 				IField ffSelSetField = alternativeManager.SystemRecordField("SystemFireFlowNodesSelectionSet");
@@ -321,9 +321,9 @@ namespace Syrofen.Drawing.Domain
 		{
 			HmIDCollection elementElementTypeIDs = new HmIDCollection();
 			// all point based elements
-			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.Endpoint, project));
+			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.Point, project));
 			// all misc. elements
-			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.MiscItem, project));
+			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.ReferenceNode, project));
 			// all elements that use nodes
 			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.Link, project));
 
@@ -643,9 +643,9 @@ namespace Syrofen.Drawing.Domain
 
 				// Height and both depths are read in the same length unit, so the comparisons
 				// below are like for like.
-				conduitRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthMediumInch;
-				depthInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthMediumInch;
-				depthOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthMediumInch;
+				conduitRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				depthInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				depthOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 				HmIDCollection conduitElementIds = conduitElementManager.ElementIDs();
 
 				double conduitHeight = 0;
@@ -742,15 +742,15 @@ namespace Syrofen.Drawing.Domain
 				IUnitizedField depthOutField = (IUnitizedField) conduitElementManager.ResultField("BoundingDepthResults_DepthOut", "BoundingDepthResults");
 				// Every height and depth involved is set to the same small-length unit before any
 				// comparison is made.
-				conduitDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
-				conduitRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
-				depthInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
-				depthOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
+				conduitDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				conduitRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				depthInField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				depthOutField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 				IField catalogShapeField = catalogConduitManager.SupportElementField("CatalogConduitShape");
 				IUnitizedField catalogDiameterField = (IUnitizedField)catalogConduitManager.SupportElementField("CatalogConduitDiameter");
 				IUnitizedField catalogRiseField = (IUnitizedField)catalogConduitManager.SupportElementField("CatalogConduitRise");
-				catalogDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
-				catalogRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthSmallInch;
+				catalogDiameterField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+				catalogRiseField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 				HmIDCollection conduitElementIds = conduitElementManager.ElementIDs();
 
 				double conduitHeight = 0;

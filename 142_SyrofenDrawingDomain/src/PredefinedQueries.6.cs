@@ -131,7 +131,7 @@ namespace Syrofen.Drawing.Domain
 				{
 					// The same field is fetched again for every drainage link and is read as a
 					// bool, so the value must be non-null.
-					IField isActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)SupportElementType.Assisting, (int)DomainElementType.DrainageLink);
+					IField isActiveField = dataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.DrainageLink);
 					if ((bool)isActiveField.GetValue(linkID) == true)
 					{
 						// The check keeps connectedIds free of duplicates when a lateral is
@@ -457,7 +457,7 @@ namespace Syrofen.Drawing.Domain
 				
 				// -- query elements
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.UnDefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
 				System.Collections.IDictionary queryParameters = new System.Collections.Hashtable();
 				// Parameters are numbered from 1; after the loop, iter is one past the last type
 				// that was filled.
@@ -518,13 +518,13 @@ namespace Syrofen.Drawing.Domain
 			if (controlSetId == System.DBNull.Value)
 			{
 				// -- get the condition ids for all controls
-				conditionIds = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).ElementIDs();
+				conditionIds = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).ElementIDs();
 			}
 			
 			else
 			{
 				// -- get the condition ids for the logical controls within the given control set
-				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
+				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager).SupportElementField("LogicalControlCollection");
 				ICollectionFieldListManager controlSetManager = (ICollectionFieldListManager)controlSetField.GetValue((int)controlSetId);
 				IField logicalConditionIdField = controlSetManager.Field("LogicalControlCollection_IdahoLogicalControlID");
 				conditionIds = new HmIDCollection(controlSetManager.Count);
@@ -536,7 +536,7 @@ namespace Syrofen.Drawing.Domain
 			
 			// -- get controlling element ids
 			// -- get condition fields
-			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlCondition);
+			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
 			IField conditionTypeField = supportManager.SupportElementField("ConditionType");
 			IField simpleConditionTypeField = supportManager.SupportElementField("SimpleConditionType");
 			IField controllingElementField = supportManager.SupportElementField("ElementType_Element");
@@ -545,7 +545,7 @@ namespace Syrofen.Drawing.Domain
 			IHmIDToObjectDictionary controllingElementValues = (IHmIDToObjectDictionary)controllingElementField.GetValues();
 			// -- get control fields
 			IField conditionCollFld = supportManager.SupportElementField("ControlConditionCollection");
-			IField chlidControlFld = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).SupportElementField("IdahoControl_ControlCondition");
+			IField chlidControlFld = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).SupportElementField("IdahoControl_ControlCondition");
 			IHmIDToObjectDictionary controlChildHash = new HmIDToObjectHashtable();
 			IHmIDToObjectDictionary controllingIdsDic = new HmIDToObjectHashtable();
 			HmIDCollection controllingIds = new HmIDCollection();
@@ -578,7 +578,7 @@ namespace Syrofen.Drawing.Domain
 			try
 			{
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.UnDefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
 				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				dataReader = controlElementManager.GetDataReader("HMIIdahoControl_ConditionElementIDsQueryDef", queryFieldTypes, queryParameters);
 				
@@ -664,13 +664,13 @@ namespace Syrofen.Drawing.Domain
 			if (controlSetId == System.DBNull.Value)
 			{
 				// -- get the condition ids for all controls
-				logicalControlIdCollection = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl).ElementIDs();
+				logicalControlIdCollection = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).ElementIDs();
 			}
 			
 			else
 			{
 				// -- get the condition ids for the logical controls within the given control set
-				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlCollection).SupportElementField("LogicalControlCollection");
+				IField controlSetField = domainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager).SupportElementField("LogicalControlCollection");
 				ICollectionFieldListManager controlSetManager = (ICollectionFieldListManager)controlSetField.GetValue((int)controlSetId);
 				IField logicalConditionIdField = controlSetManager.Field("LogicalControlCollection_IdahoLogicalControlID");
 				logicalControlIdCollection = new HmIDCollection(controlSetManager.Count);
@@ -682,14 +682,14 @@ namespace Syrofen.Drawing.Domain
 			
 			// -- get controlled element ids
 			// -- get action fields
-			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlAction);
+			ISupportElementManager supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
 			IField actionTypeField = supportManager.SupportElementField("ControlActionType");
 			IField controlledElementField = supportManager.SupportElementField("SimpleActionType_Element");
 			IHmIDToObjectDictionary actionTypeValues = (IHmIDToObjectDictionary)actionTypeField.GetValues();
 			IHmIDToObjectDictionary controlledElementValues = (IHmIDToObjectDictionary)controlledElementField.GetValues();
 			// -- get control fields
 			IField actionCollFld = supportManager.SupportElementField("ActionCollection");
-			supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControl);
+			supportManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
 			IField childControlFld = supportManager.SupportElementField("IdahoControl_ControlAction");
 			IField controlTypeField = supportManager.SupportElementField("ControlType");
 			IField elseActionField = supportManager.SupportElementField("LogicalType_ElseAction");
@@ -769,7 +769,7 @@ namespace Syrofen.Drawing.Domain
 				// -- query
 				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.UnDefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
 				
 				thenDataReader = controlElementManager.GetDataReader("HMIIdahoControl_ThenActionElementIDsQueryDef", queryFieldTypes, queryParameters);
 				IHmIDToObjectDictionary thenFoundElements = (IHmIDToObjectDictionary)thenDataReader.GetValues("ElementID");

@@ -73,7 +73,7 @@ namespace Syrofen.Drawing.Domain
             for(int i = 0; i < nodeTypeIds.Count; i++)
             {
                 int nodeTypeId = nodeTypeIds[i];
-                IField field = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyDownstreamLinkID", (int)DomainFieldType.IntegerFieldType, nodeTypeId);
+                IField field = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyDownstreamLinkID", (int)AlternativeType.HMIDataSetTopologyAlternative, nodeTypeId);
 
                 IHmIDToObjectDictionary fieldValues = (IHmIDToObjectDictionary)field.GetValues();
                 IHmIDToObjectDictionaryEnumerator fieldValuesEnumerator = fieldValues.GetEnumerator();
@@ -151,7 +151,7 @@ namespace Syrofen.Drawing.Domain
             for(int i = 0; i < nodeTypeIds.Count; i++)
             {
                 IGeometryPointField geometryPointField
-                    = (IGeometryPointField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int)DomainFieldType.GeometryFieldType, nodeTypeIds[i]);
+                    = (IGeometryPointField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, nodeTypeIds[i]);
 
                 IHmIDToObjectDictionary fieldValues = (IHmIDToObjectDictionary)geometryPointField.GetValues();
                 IHmIDToObjectDictionaryEnumerator fieldValuesEnumerator = fieldValues.GetEnumerator();
@@ -174,7 +174,7 @@ namespace Syrofen.Drawing.Domain
             for(int i = 0; i < linkTypeIds.Count; i++)
             {
                 IGeometryPolylineField geometryPolylineField
-                    = (IGeometryPolylineField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int)DomainFieldType.GeometryFieldType, linkTypeIds[i]);
+                    = (IGeometryPolylineField)project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, linkTypeIds[i]);
 
                 IHmIDToObjectDictionary fieldValues = (IHmIDToObjectDictionary)geometryPolylineField.GetValues();
                 IHmIDToObjectDictionaryEnumerator fieldValuesEnumerator = fieldValues.GetEnumerator();
@@ -361,7 +361,7 @@ namespace Syrofen.Drawing.Domain
                 {
                     case DomainElementShapeType.Node:
                     case DomainElementShapeType.DirectedNode:
-                    case DomainElementShapeType.SimulationNode:
+                    case DomainElementShapeType.ReferenceNode:
                         sameShape = true;
                         break;
                 }
@@ -429,7 +429,7 @@ namespace Syrofen.Drawing.Domain
                     (elementTypeId == (int)DomainElementType.CirclePolygon))
                 {
                     IField field
-                        = project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Alternatives, elementTypeId);
+                        = project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Alternative, elementTypeId);
 
                     IHmIDToObjectDictionary fieldValues = (IHmIDToObjectDictionary)field.GetValues();
                     IHmIDToObjectDictionaryEnumerator fieldValuesEnumerator = fieldValues.GetEnumerator();
@@ -442,7 +442,7 @@ namespace Syrofen.Drawing.Domain
                 else
                 {
                     IAlternativeField field
-                        = (IAlternativeField)project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)ModelingElementType.Alternatives, elementTypeId, activeTopologyAlternativeId);
+                        = (IAlternativeField)project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)ModelingElementType.Alternative, elementTypeId, activeTopologyAlternativeId);
 
                     IHmIDToObjectDictionary fieldValues = (IHmIDToObjectDictionary)field.GetValues();
                     IHmIDToObjectDictionaryEnumerator fieldValuesEnumerator = fieldValues.GetEnumerator();

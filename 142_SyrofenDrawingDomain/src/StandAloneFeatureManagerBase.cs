@@ -867,7 +867,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				// Contour legends use the in-range operator for the above-range limit too, and
 				// always include the above-range value.
-				layerDefinition.UpdateColorCodingLegend(DrawingSymbol.WaterDistributionWaterMainPipe, contourDefinitionId, title, description, colors, multipliers
+				layerDefinition.UpdateColorCodingLegend(DrawingSymbol.Polyline, contourDefinitionId, title, description, colors, multipliers
 					, values, inrangeOperator, inrangeOperator, true);
 				((IGraphicalProject)project).Drawing.NotifyDrawingChanged(false);
 				return;
@@ -879,7 +879,7 @@ namespace Syrofen.Drawing.Domain
 			ILayerDefinition contourlayerDefinition = ((IGraphicalProject)project).Drawing.GetLayerDefinition(ContourLayerDefinitionId);
 
             IApplicationModel applicationModel = project.ProjectManager.ApplicationModel;
-			InsertColorCodingLegendInteraction interaction = new InsertColorCodingLegendInteraction(DrawingControlDelegate(), new Point(0, 0), applicationModel, contourlayerDefinition, contourDefinitionId, DrawingSymbol.WaterDistributionWaterMainPipe,
+			InsertColorCodingLegendInteraction interaction = new InsertColorCodingLegendInteraction(DrawingControlDelegate(), new Point(0, 0), applicationModel, contourlayerDefinition, contourDefinitionId, DrawingSymbol.Polyline,
 				title, description, colors, multipliers, values,
 				inrangeOperator, inrangeOperator, true, true);
 		}
@@ -2039,7 +2039,7 @@ namespace Syrofen.Drawing.Domain
 			layerDefinition.CanDelete = canDelete;
 			layerDefinition.CanChangeSymbol = isNode;
 
-            layerDefinition.SymbolStyle = SymbolStyle.Symbolized;
+            layerDefinition.SymbolStyle = SymbolStyle.GIS;
 			layerDefinition.CanChangeSymbolStyle = isNode || isLink || isPolygon;
 			
 			// The symbol size is the symbol's world size, with X giving the width and Y the

@@ -55,7 +55,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, string.Format( "Setting {0}", m_refField.Label  ) );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, string.Format( "Setting {0}", m_refField.Label  ) );
 
          // Old values are captured on the first do only. Redo does not refresh them, so undo
          // always restores the state from before the first do.
@@ -104,13 +104,13 @@ namespace Syrofen.Drawing.Domain
 
       protected override void RedoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, string.Format( "Redo set {0}", m_refField.Label ) );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, string.Format( "Redo set {0}", m_refField.Label ) );
          SetReferencedField( m_newReferencedNodeId );
       }
 
       protected override void UndoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, string.Format( "Undo set {0}", m_refField.Label ) );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, string.Format( "Undo set {0}", m_refField.Label ) );
          m_refField.ActiveAlternativeID = m_alternativeId;
          IEditField field = ( IEditField ) m_refField;
 

@@ -178,7 +178,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Reversing Directed Node" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Reversing Directed Node" );
 
          // Passing the upstream id as the new downstream is what reverses the node.
          ReverseDirectedNode( m_upstreamId, m_downstreamId );
@@ -216,13 +216,13 @@ namespace Syrofen.Drawing.Domain
 
       protected override void RedoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Redo reverse directed node" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Redo reverse directed node" );
          ReverseDirectedNode( m_upstreamId, m_downstreamId );
       }
 
       protected override void UndoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Undo reverse directed node" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Undo reverse directed node" );
          // The argument order is the opposite of do and redo, which restores the original
          // downstream.
          ReverseDirectedNode( m_downstreamId, m_upstreamId );
@@ -357,7 +357,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Setting Downstream Link" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Setting Downstream Link" );
 
          SetDownstreamLink( m_downstreamId );
       }
@@ -377,13 +377,13 @@ namespace Syrofen.Drawing.Domain
 
       protected override void RedoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Redo set downstream directed node" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Redo set downstream directed node" );
          SetDownstreamLink( m_downstreamId );
       }
 
       protected override void UndoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Undo set downstream directed node" );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Undo set downstream directed node" );
          SetDownstreamLink( m_previousDownstreamId );
       }
 

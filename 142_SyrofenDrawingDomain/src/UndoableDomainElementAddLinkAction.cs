@@ -46,7 +46,7 @@ namespace Syrofen.Drawing.Domain
 			DomainElementShapeType startShapeType = startNodeType.DomainElementShapeType();
 			// Only polygon start elements get a downstream link, and only when none is set yet, so
 			// an existing reference is never overwritten.
-			if (startShapeType == DomainElementShapeType.PolygonElement)
+			if (startShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStartNode = StartNodeDownstreamLinkID.GetValue(m_startId);
 				if (valueStartNode == null)
@@ -70,7 +70,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementType stopNodeType = DomainElementManager.DomainDataSet.DomainDataSetType().DomainElementType(stopNodeElementTypeId);
 			DomainElementShapeType stopShapeType = stopNodeType.DomainElementShapeType();
 
-			if (stopShapeType == DomainElementShapeType.PolygonElement)
+			if (stopShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStopNode = StopNodeDownstreamLinkID.GetValue(m_stopId);
 				// The stop polygon is marked only when it already has attached links and no
@@ -94,7 +94,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			base.DoActionBasic();
 			IGeometryPolylineField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			// The topology IDs are written after the base call, because the base call is where
 			// m_elementid is assigned.
 			field.SetPoints(m_elementid, m_geometry);

@@ -40,7 +40,7 @@ namespace Syrofen.Drawing.Domain
 			base.DoActionBasic();
 			// The unit index is set before SetPoint so the point is read in linear working units.
 			IGeometryPointField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			field.SetPoint(m_elementid, m_geometry);
 
 			// With no elevation map, only the geometry is written.

@@ -25,7 +25,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			base.DoActionBasic();
 			IGeometryPolygonField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			// Rings are read in linear working units, as set on the line above.
 			field.SetRings(m_elementid, m_geometry);
 		}

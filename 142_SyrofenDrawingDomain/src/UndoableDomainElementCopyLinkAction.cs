@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementType startNodeType = DomainElementManager.DomainDataSet.DomainDataSetType().DomainElementType(startNodeElementTypeId);
 
 			DomainElementShapeType startShapeType = startNodeType.DomainElementShapeType();
-			if (startShapeType == DomainElementShapeType.PolygonElement)
+			if (startShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStartNode = StartNodeDownstreamLinkID.GetValue(m_startId);
 				if (valueStartNode == null)
@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementType stopNodeType = DomainElementManager.DomainDataSet.DomainDataSetType().DomainElementType(stopNodeElementTypeId);
 			DomainElementShapeType stopShapeType = stopNodeType.DomainElementShapeType();
 
-			if (stopShapeType == DomainElementShapeType.PolygonElement)
+			if (stopShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStopNode = StopNodeDownstreamLinkID.GetValue(m_stopId);
 				// Unlike the add action, this needs more than one attached link. A count of
@@ -105,7 +105,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			base.DoActionBasic();
 			IGeometryPolylineField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			field.SetPoints(m_elementid, m_geometry);
 			TopologyStartNodeID.SetValue(m_elementid, m_startId);
 			TopologyStopNodeID.SetValue(m_elementid, m_stopId);

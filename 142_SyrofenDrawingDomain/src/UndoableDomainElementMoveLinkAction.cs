@@ -54,7 +54,7 @@ namespace Syrofen.Drawing.Domain
         private void MoveElementsByIndices(GeometryPoint offset)
         {
             IGeometryPolylineField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 0; i < m_elementIds.Count; i++)
             {
                 int linkId = m_elementIds[i];
@@ -75,7 +75,7 @@ namespace Syrofen.Drawing.Domain
         private void MoveElementsByActionIndices(GeometryPoint offset)
         {
             IGeometryPolylineField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 0; i < m_elementIds.Count; i++)
             {
                 int linkId = m_elementIds[i];

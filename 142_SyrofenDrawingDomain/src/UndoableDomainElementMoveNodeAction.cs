@@ -19,7 +19,7 @@ namespace Syrofen.Drawing.Domain
         protected override void MoveElements(GeometryPoint offset)
         {
             IGeometryPointField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 0; i < m_elementIds.Count; i++)
             {
                 int nodeId = m_elementIds[i];

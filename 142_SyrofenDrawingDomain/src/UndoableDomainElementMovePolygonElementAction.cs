@@ -54,7 +54,7 @@ namespace Syrofen.Drawing.Domain
         void MoveElementsByIndices(GeometryPoint offset)
         {
             IGeometryPolygonField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 0; i < m_elementIds.Count; i++)
             {
                 int polygonId = m_elementIds[i];
@@ -92,7 +92,7 @@ namespace Syrofen.Drawing.Domain
         void MoveElementsByActionIndices(GeometryPoint offset)
         {
             IGeometryPolygonField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             for (int i = 0; i < m_elementIds.Count; i++)
             {
                 int polygonId = m_elementIds[i];

@@ -158,7 +158,7 @@ namespace Syrofen.Drawing.Domain
 
          IGeometryPolylineField lineField = LinkGeometryField;
          // Points are read and written in the same unit, so copied coordinates need no conversion.
-         lineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.MillimetersPerSquareSecond;
+         lineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
          GeometryPoint[] lineFieldPoints = lineField.GetPoints( m_linkId );
 
          // When disconnecting, the link geometry is left unchanged.
@@ -170,7 +170,7 @@ namespace Syrofen.Drawing.Domain
             if ( !point.HasValue || nodeManager.DomainElementType().DomainElementShapeType() != DomainElementShapeType.Polygon )
             {
                IGeometryPointField pointField = GetNodeGeometryField( nodeManager );
-               pointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.MillimetersPerSquareSecond;
+               pointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                nodePoint = pointField.GetPoint( nodeId );
             }
             else
@@ -195,7 +195,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Reconnecting (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );       
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Reconnecting (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );       
 
          ReconnectToNode( m_newNodeManager, m_newNodeId, this.NewPoint );
 
@@ -235,14 +235,14 @@ namespace Syrofen.Drawing.Domain
 
       protected override void RedoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Redoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Redoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
          ReconnectToNode( m_newNodeManager, m_newNodeId, this.NewPoint );
          UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId as object );
       }
 
       protected override void UndoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Diag3, "Undoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
+         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Undoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
          ReconnectToNode( m_oldNodeManager, m_oldNodeId, this.OldPoint );
          // Undo restores the new node's downstream value and leaves the old node's downstream
          // field as it is.

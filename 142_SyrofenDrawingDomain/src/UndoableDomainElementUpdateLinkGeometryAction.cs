@@ -46,7 +46,7 @@ namespace Syrofen.Drawing.Domain
         protected void UpdateLinkGeometry(GeometryPoint[] geometry)
         {
             IGeometryPolylineField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             geometryField.SetPoints(m_elementID, geometry);
         }
 

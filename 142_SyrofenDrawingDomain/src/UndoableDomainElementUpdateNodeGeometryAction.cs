@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Domain
         protected void UpdateNodeGeometry(GeometryPoint geometry)
         {
             IGeometryPointField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             geometryField.SetPoint(m_elementID, geometry);
         }
 

@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Domain
         protected void UpdatePolygonGeometry(GeometryPoint[][] geometry)
         {
             IGeometryPolygonField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             geometryField.SetRings(m_elementID, geometry);
         }
 

@@ -53,7 +53,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Misc, "Reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, "Reconnecting Catchments' Outflow nodes");
             HmIDCollection ids = this.Project.DomainDataSet.AlternativeManager("Hydrologic").ElementIDs();
             foreach ( int id in ids )
             {
@@ -104,7 +104,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Misc, "Redo reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, "Redo reconnecting Catchments' Outflow nodes");
             foreach ( KeyValuePair<int, HmIDCollection> modifiedCatchmentsKVP in m_hydrologicAltToModifiedCatchmentsMap )
             {
                 int id = modifiedCatchmentsKVP.Key;
@@ -124,7 +124,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Misc, "Undo reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, "Undo reconnecting Catchments' Outflow nodes");
             foreach ( KeyValuePair<int, HmIDCollection> modifiedCatchmentsKVP in m_hydrologicAltToModifiedCatchmentsMap )
             {
                 int id = modifiedCatchmentsKVP.Key;

@@ -24,8 +24,6 @@ namespace Syrofen.Support.Library
       // Other names the mapping part (173) uses.
       MethodTrace = Verbose,
       // Other names the drawing part (140) uses.
-      TraceInformation = Info,
-      // Other names the drawing domain (142) uses.
-      Diag3 = Verbose, Misc = Info
+      TraceInformation = Info
       }
    }

@@ -21,8 +21,6 @@ namespace Syrofen.Support.Support
       LikeOrienceSqlWhereClause = Contains,
 
       // Text that ends with the value (BeginsWith is the other end).
-      RightLike = 100,
-      // Other names the drawing domain (142) uses.
-      IsEqualTo = EqualTo
+      RightLike = 100
       }
    }

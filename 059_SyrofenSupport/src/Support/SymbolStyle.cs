@@ -13,8 +13,6 @@ namespace Syrofen.Support.Support
       // Display styles the mapping part's Support folder (173) gives an element type's symbology.
       UseOriginal = 3, UseCurrent = 4, ColorWithText = 5, Fixed = 6,
       // Other names the drawing part (140) uses, and its symbols that keep the default drawing scale.
-      Pixel = GIS, GISStyleSymbol = GIS, ESRI = GIS, WorldSize = CAD, ActualSize = CAD, Annotative = 7,
-      // Other names the drawing domain (142) uses: symbols drawn at a fixed size on screen, features at their world size.
-      Symbol = GIS, Symbolized = GIS, Feature = CAD
+      Pixel = GIS, GISStyleSymbol = GIS, ESRI = GIS, WorldSize = CAD, ActualSize = CAD, Annotative = 7
       }
    }

@@ -91,9 +91,7 @@ namespace Syrofen.Support.Units
 								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
 								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
 								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
-								Second = Seconds, Default = None,
-								// Other names the drawing domain (142) uses: the drawing's coordinates and lengths are in feet, conduit sizes in inches.
-								feet = Feet, LinearUnitIndex = Feet, X_Active_Y_Active = Feet, MillimetersPerSquareSecond = Feet, LengthSmallInch = Inches, LengthMediumInch = Inches
+								Second = Seconds, Default = None
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.

@@ -11,8 +11,6 @@ namespace Syrofen.Framework.Manager
         // Other names the mapping part (173) uses.
         Predefined = FactoryDefined, PendingInventory = 4,
         // Other names the mapping part's Support folder (173) uses.
-        ProjectWorkspace = Project, SharedWorkspace = Shared, PredefinedWorkspace = FactoryDefined,
-        // Other names the drawing domain (142) uses.
-        Mapping = Project
+        ProjectWorkspace = Project, SharedWorkspace = Shared, PredefinedWorkspace = FactoryDefined
     }
 }
