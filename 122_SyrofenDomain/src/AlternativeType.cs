@@ -44,9 +44,14 @@ namespace Syrofen.Domain
         SystemFlowsAlternative = (DesignAlternative + 4),
 		HammerAlternative = 50,
         PipeBreakAlternative = 51,
+        // Other names the water model (138) uses: the transient (hammer) alternative held the valve
+        // fields that its upgrade moves to the physical alternative.
+        Demand = DemandAlternative, Flushing = FlushingAlternative, BaseValve = HammerAlternative,
         ConflictAlternative = 1000,
 		NetworkDataAlternative = 1001,
 		SurfaceAlternative = 1003,
+        // Other names the dynamic-wave network parser builder (145) uses.
+        HMITopology = HMIDataSetTopologyAlternative, HMIActiveTopology = HMIActiveTopologyAlternative, HMIPhysical = PhysicalAlternative,
 
         // Other names the network builders use for the members above.
         Topology = HMIDataSetTopologyAlternative,

@@ -15,6 +15,8 @@ namespace Syrofen.Domain
 
         // Node and Vertex are other names the callers use; the rest are shapes no element type has.
         Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
+        // Another name the water model (138) uses: its valves are directed nodes.
+        Valve = DirectedNode,
 
         // Other names the callers use for the members above.
         Line = Polyline, None = NoShape,
@@ -209,6 +211,9 @@ namespace Syrofen.Domain
         StormWaterNode = 3016,
         StormWaterSegment = 3017,
         ReferenceElement = 3018,
+        // Other names the dynamic-wave network parser builder (145) uses for the sewer model's
+        // active-topology element types, which the sewer network builder (183) reads by the names above.
+        Element_HMIActiveTopologyBaseNode = BaseNodeElementManager, Element_HMIActiveTopologyBaseLink = BaseLinkElementManager, Element_HMITopologyDirectedNodeBase = BaseDirectedNodeElementManager, Element_HMIActiveTopologyPipeLink = ConduitElementManager, Element_HMIActiveTopologyChannel = ChannelElementManager, Element_HMIActiveTopologyManhole = ManholeElementManager, Element_HMIActiveTopologyHoleNode = SosManhole, Element_HMIActiveTopologySingleConnection = Regulator, Element_HMIActiveTopologyStorageNode = WetWellElementManager, Element_HMIActiveTopologyOutfall = OutfallElementManager, Element_HMIActiveTopologyWaterSupplyJunction = PressureJunctionElementManager, Element_HMIActiveTopologyPressurePipeStructure = PumpElementManager, Element_HMIActiveTopologyPressurePipeCollection = VariableSpeedPumpBatteryElementManager,
 
         // The names GetStandardDomainElementTypeName switches on.
         Manhole = ManholeElementManager,
@@ -272,6 +277,15 @@ namespace Syrofen.Domain
         Compressor = 601,
         GasIsolationValve = 604,
         LID = LIDElementManager,
+        // Other names the water model (138) uses for the members above (its flushing, risk and
+        // pressure-dependent-demand code names support element type ids through this enum too);
+        // CheckValvePipe is a link type no data set here has.
+        Demand = IdahoDemandNodeElementManager, DemandNode = CustomerNodeElementManager, FireFlow = IdahoFireFlowNodeManager, VSPB = VariableSpeedPumpBatteryElementManager,
+        VLVPumpStation = IdahoPumpStation, WaterPump = StandardPumpElementManager, PumpElement = TurbineElementManager, PressureReliefValve = PBVElementManager,
+        GeneralPurposeValve = GPVElementManager, CheckValvePipe = -30,
+        Water_Pump_PumpDefinitionCurve = (int)SupportElementType.IdahoPumpDefinitionElementManager, FlushingEventCollectionPrototype = (int)SupportElementType.FlushingEventElementManager,
+        FlushingStudyCollectionPrototype = (int)SupportElementType.FlushingStudy, FlushingAreaCollectionPrototype = (int)SupportElementType.FlushingArea, RiskSummaryCollection = (int)SupportElementType.MainScore,
+        PddPowerFunctionTypePressureFlowCurveCollectionPrototype = (int)SupportElementType.PressureDependentDemandFunctionElementManager,
 
         // Other names the network builders use for the members above.
         Pipe = IdahoPipeElementManager,
@@ -322,10 +336,13 @@ namespace Syrofen.Domain
         Node = BaseNodeElementManager, NODE = BaseNodeElementManager, Link = BaseLinkElementManager, LINK = BaseLinkElementManager, POLYGON = BasePolygonElementManager,
         Chute = -1391, LowFlowDiversion = -1392, DropManhole = -1393, DomainElementTypeTable = -1394, HTable = -1395, OpenWater = -1396, SanitarySewerAppurtenance = -1397,
         SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403,
-        // Element types the drawing domain (142) names that no data set here has.
-        Diversion = -1404, Profile = -1405, CoveredWaterCourse = -1406, Feature = -1407, FeatureMap = -1408, FeatureMapLayer = -1409, WaterPumpControlStationData = -1410, MeterZone = -1411, FireFlowResultField = -1412, ProtectionAgentLocation = -1413,
-        Subcatchment = -1414, GravityCatchment = -1415, LinearAssetStructural = -1416, LinearAssetNode = -1417, Pipehead = -1418, PressureSewerNode = -1419, Typical = -1420, System = -1421, PipeJunction = -1422, DrainageLink = -1423,
-        Hydrologic = -1424, Weir = -1425, Callout = -1426, IdahoControl = -1427, CirclePolygon = -1428, Plot = -1429, Interlink = -1430, Parabolic = -1431, Subpath = -1432
+        // Other names the H&H results (086) use: a pond route is a routing element; the negative ones are
+        // node types no data set here has.
+        Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
+        // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
+        Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
+        Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,
+        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436
     }
 
 

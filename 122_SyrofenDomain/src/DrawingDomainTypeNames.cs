@@ -10,9 +10,9 @@ namespace Syrofen.Domain
 		CustomerNode = (int)DomainElementType.CustomerNodeElementManager,
 		JunctionNode = (int)DomainElementType.IdahoJunctionElementManager,
 		PressurePipe = (int)DomainElementType.IdahoPipeElementManager,
-		CollectionJunctionNode = -1433,
-		MinorLoss = -1434,
-		GutterElement = -1435
+		CollectionJunctionNode = -1437,
+		MinorLoss = -1438,
+		GutterElement = -1439
 	}
 
 	/// <summary>
@@ -64,13 +64,13 @@ namespace Syrofen.Domain
 
 	public enum DomainElementTypeConstants
 	{
-		SteadyStateDemandJunction = -1436,
-		ModifiedDemandJunction = -1437
+		SteadyStateDemandJunction = -1440,
+		ModifiedDemandJunction = -1441
 	}
 
 	public enum ExtendedElementType
 	{
-		IdahoPipeStats = -1438
+		IdahoPipeStats = -1442
 	}
 
 	/// <summary>

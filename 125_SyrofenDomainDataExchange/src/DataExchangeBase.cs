@@ -512,7 +512,7 @@ namespace Syrofen.Domain.DataExchange
 				// rounded down. For example, 2500 ms gives "2". The subtraction stays correct
 				// across a TickCount wraparound because int subtraction wraps too.
 				ticksAfterString[ 0 ] = ( ( ticksAfter - ticksBefore ) / 1000 ).ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Info, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, (object[])ticksAfterString ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Information, "hdd.info.OperationCompleted", "importer.info.EmptySourceKey", 0, string.Empty, (int)PropertyBagCollectionID.None, (object[])ticksAfterString ) ) ;
 			}
 		}
 
@@ -525,10 +525,10 @@ namespace Syrofen.Domain.DataExchange
             if (m_project != null)
             {
                 // add user notifications.
-                m_project.UserNotificationManager.AutoRefresh = false;
-                m_project.UserNotificationManager.IgnoreDuplicates = true;
+                ((UserNotificationManager)m_project.UserNotificationManager).AutoRefresh = false;
+                ((UserNotificationManager)m_project.UserNotificationManager).IgnoreDuplicates = true;
                 m_project.UserNotificationManager.AddRange(m_userNotifications);
-                m_project.UserNotificationManager.AutoRefresh = true;
+                ((UserNotificationManager)m_project.UserNotificationManager).AutoRefresh = true;
                 m_project.UserNotificationManager.Refresh();
             }
 		}
@@ -877,10 +877,6 @@ namespace Syrofen.Domain.DataExchange
 			{
 				if( InvokeShouldCreateSubSchema( subschemaName, subschemaAttributes ) == true )
 				{
-					// A schema bulk update is left before the new sub-schema type is added.
-					if( m_domainDataSet.CurrentBulkOperationState == BulkOperationType.SchemaBulkUpdate )
-						((IDomainDataSetBulkOperations)m_domainDataSet).ExitBulkOperationState() ;
-
 					string [] parameters = new string[ 1 ] ;
 					parameters[ 0 ] = subschemaName ;
 					if( m_progressIndicator == null )
@@ -909,7 +905,7 @@ namespace Syrofen.Domain.DataExchange
 							// BeginSchemaEdit is matched by EndSchemaEdit in the inner finally, so
 							// the schema edit is closed even when loading the sub-schema type
 							// throws.
-							dataSource.BeginSchemaEdit() ;
+							((IDataSourceConnection)dataSource).BeginSchemaEdit() ;
 							// The permission assert is paired with RevertAssert in the inner
 							// finally, so it stays in force only while the sub-schema type is
 							// added and loaded.
@@ -922,7 +918,7 @@ namespace Syrofen.Domain.DataExchange
 							finally
 							{
 								StandardElementTypePermission.RevertAssert();
-								dataSource.EndSchemaEdit();
+								((IDataSourceConnection)dataSource).EndSchemaEdit();
 							}
 						}
 						finally
@@ -982,7 +978,7 @@ namespace Syrofen.Domain.DataExchange
 			{
 				string[] parameters = new string[ 1 ] ;
 				parameters[ 0 ] = MaxNotificationCount.ToString() ;
-				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaxWarningNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
+				m_userNotifications.Add( new StandardUserNotification( (int)ElementType.NotElementDependent, NotificationLevel.Error, MessageKeys.MaximumUserNotificationCountReached.ToString(), string.Empty, (int)ElementType.NotElementDependent, string.Empty, (int)PropertyBagCollectionID.None, (object[])parameters ) ) ;
 			}
 		}
 
@@ -1138,17 +1134,17 @@ namespace Syrofen.Domain.DataExchange
 				string alternativeType = (string)fieldTypeAttributes["type"] ;
 				int alternativeTypeID = domainDataSetType.AlternativeType( alternativeType ).Id ;
 				int domainElementTypeID = domainDataSetType.DomainElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.AlternativeField( fieldName, alternativeTypeID, domainElementTypeID, 0 ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.AlternativeField( fieldName, alternativeTypeID, domainElementTypeID, 0 ) ;
 			}
 			if( fieldType.Equals( "supportelementfields" ) )
 			{
 				int supportElementTypeID = domainDataSetType.SupportElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.SupportElementField( fieldName, supportElementTypeID ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.SupportElementField( fieldName, supportElementTypeID ) ;
 			}
 			if( fieldType.Equals( "domainelementfields" ) )
 			{
 				int domainElementTypeID = domainDataSetType.DomainElementType( ownerType ).Id ;
-				collectionField = domainDataSet.FieldManager.DomainElementField( fieldName, domainElementTypeID ) ;
+				collectionField = (IDomainField)domainDataSet.FieldManager.DomainElementField( fieldName, domainElementTypeID ) ;
 			}
 
 			AddSupportedCollectionFields( (ICollectionField)collectionField, fieldAttributes ) ;

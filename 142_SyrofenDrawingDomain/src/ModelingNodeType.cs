@@ -6,6 +6,6 @@ namespace Syrofen.Drawing.Domain
 	/// </summary>
 	public enum ModelingNodeType
 	{
-		CoveredArea = -1439
+		CoveredArea = -1443
 	}
 }

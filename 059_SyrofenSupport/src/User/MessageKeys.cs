@@ -3127,8 +3127,14 @@ namespace Syrofen.Support.User
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
         InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
+<<<<<<< HEAD
         // The drawing domain's (142) warnings that a split pipe's minor losses were copied to both
         // halves: in an alternative, and in a scenario.
         SplitPipeMinorLossRulesDuplicated = 5002, SplitPipeMinorLossScenarioCopied = 5003
+=======
+        // The infiltration methods' checks of the H&H model (086).
+        ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
+
+>>>>>>> main
     }
 }
