@@ -3127,14 +3127,10 @@ namespace Syrofen.Support.User
         CorruptModelVersion,
         // Another name the engine input base (106) uses.
         InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
-<<<<<<< HEAD
+        // The infiltration methods' checks of the H&H model (086).
+        ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
         // The drawing domain's (142) warnings that a split pipe's minor losses were copied to both
         // halves: in an alternative, and in a scenario.
         SplitPipeMinorLossRulesDuplicated = 5002, SplitPipeMinorLossScenarioCopied = 5003
-=======
-        // The infiltration methods' checks of the H&H model (086).
-        ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
-
->>>>>>> main
     }
 }
