@@ -40,6 +40,8 @@ namespace Syrofen.Domain
         LosseChannel = SupportElement, Root = All,
         // Other names the engine input base (106) uses.
         Domain = DomainElement, Support = SupportElement,
+        // Other names the change log (147) uses: any modeling element (its label, by id alone), and a prototype.
+        Structure = All, Prototype = PrototypeDomainElement,
         // Another name the storm-sewer field manager (139) uses.
         Undefined = All
     }

@@ -72,6 +72,8 @@ namespace Syrofen.Support.Support
       NumericField = Real, NullableInteger = NullableInt, DateTimeISO8601UTC = DateTime, StaticList = Collection,
       DomainDataSet = 70, Percentage = 71, SelectedItem = 72, Elevation = 73, Frequency = 74, StringCollection = 75, TrueFalse = 76, GenericInteger = 77,
       RichString = 78, PowerUnitizedEnumerated = 79, MutableChoice = 80, TimeOfDay = 81, PowerUnitizedDouble = 82,
+      // An enumerated list shown through its labels, a type of its own that the change log's sort (147) tells apart; no change-log column has it.
+      EnumMappedList = 85,
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
       Name = 83, Complex = Collection, SizedEnumeratedValue = 84
       };

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using Syrofen.Domain;
-using Syrofen.Domain.LocalHydraulics;
-using Syrofen.Domain.ModelingElements.NetworkModelingElements;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.ChangeLog.Manager;
@@ -22,7 +20,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
    /// Grid model over the change-log table; edits are never allowed, so rows can only be viewed,
    /// selected, sorted and filtered.
    /// </summary>
-   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel
+   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel, ITableEditorModel
     {
         public ChangeLogDataTableEditorModel(IDataTableManager amanager, IProject project, NumericPresentationManager anpm)
             : base("ChangeLogDataTableEditorModel", (IDisconnectedElementManager)amanager, anpm)
@@ -62,7 +60,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             // the filter uses.
             if (DomainSelectedIds != null)
             {
-                SelectedIds = ((ChangeLogDataTableManager)ElementManager).SelectDomainElementIDPositions(DomainSelectedIds);
+                SelectedIds = (HmIDCollection)((ChangeLogDataTableManager)ElementManager).SelectDomainElementIDPositions(DomainSelectedIds);
                 ((ChangeLogDataTableManager)ElementManager).DataTable.ExtendedProperties["SelectedIDs"] = SelectedIds;
             }
             else

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.ChangeLog.Manager;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.ChangeLog.Manager.Filters;
 using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Support.Support;

@@ -58,7 +58,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
       public void Refresh()
       {
-         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList()));
       }
 
       public bool GetCheckedAt(int aposition)

@@ -33,13 +33,13 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       // listeners treat it as a general refresh instead of a single-row change.
       lfld = new ObjectAttributeModel(lad, Element, "StartTime");
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, lfld, lfld.Name));
-      FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(ChangeLogTimeStampFilterEditorModel_ValueSet);
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ChangeLogTimeStampFilterEditorModel_ValueSet);
 
       // Stop time
       lad = new DisconnectedAttributeDefinition("StopTime", typeof(DateTime));
       lfld = new ObjectAttributeModel(lad, Element, "StopTime");
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, lfld, lfld.Name));
-      FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(ChangeLogTimeStampFilterEditorModel_ValueSet);
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ChangeLogTimeStampFilterEditorModel_ValueSet);
 
       // Date filter type
       lad = new DisconnectedAttributeDefinition("DateFilterType", typeof(DateFilterType));
@@ -60,13 +60,13 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       FieldDefinitions.Add(choiceFieldDef);
       // Changes to the unit or to the count report the current position as modified, so dependent
       // views recompute the relative range for this row.
-      FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(ChangeLogTimeStamp_ValueSet);
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ChangeLogTimeStamp_ValueSet);
 
       // Last date value
       lad = new DisconnectedAttributeDefinition("LastDateValue", typeof(Int32));
       lfld = new ObjectAttributeModel(lad, Element, "LastDateValue");
       FieldDefinitions.Add(FieldDefinition.NewFieldDefinition(this, lfld, lfld.Name));
-      FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(ChangeLogTimeStamp_ValueSet);     
+      ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ChangeLogTimeStamp_ValueSet);     
 
       // Custom End Time
       lad = new DisconnectedAttributeDefinition("UseCustomStopTime", typeof(bool));

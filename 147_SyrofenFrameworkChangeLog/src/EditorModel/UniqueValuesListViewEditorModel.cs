@@ -246,7 +246,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
     #region Protected Methods
 
-    protected override bool ReadOnlySupported
+    protected bool ReadOnlySupported
     {
       get { return false; }
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ChangeLog;
 using Syrofen.Framework.ChangeLog.Manager;
 using Syrofen.Support.Support;
 

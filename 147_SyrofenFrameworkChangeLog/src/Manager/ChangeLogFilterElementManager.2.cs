@@ -9,7 +9,6 @@ using Syrofen.Domain.DataObjects.Log;
 using Syrofen.Framework.ChangeLog.EditorModel;
 using Syrofen.Framework.ChangeLog.Support;
 using Syrofen.Framework.Library;
-using Syrofen.Framework.Support.Enumeration;
 
 using System;
 

@@ -5,7 +5,6 @@ using System.Data;
 using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ChangeLog;
 using Syrofen.Framework.ChangeLog.Support;
 
 namespace Syrofen.Framework.ChangeLog.Manager
