@@ -88,7 +88,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
          if (DesignMode == false)
          {
             Text = FormModel.Label;
-            buttonApplyFilter.Text = Support.TextManager.Current[buttonApplyFilter.Name];
+            buttonApplyFilter.Text = Syrofen.Support.Support.TextManager.Current[buttonApplyFilter.Name];
             labelFilterState.Text = ChangeLogFilterFormModel.GetXOfY();
          }
       }
@@ -97,7 +97,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
          if (DesignMode == false)
          {
-            Icon = (System.Drawing.Icon) Support.GraphicResourceManager.Current[@"filter"];
+            Icon = (System.Drawing.Icon) Syrofen.Support.Support.GraphicResourceManager.Current[@"filter"];
          }
       }
 
@@ -178,8 +178,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
             {
                if (ChangeLogFilterFormModel.MessageQuestionHandler != null)
                {
-                  MessageHandlerResult messageResult = ChangeLogFilterFormModel.MessageQuestionHandler.ShowQuestion(Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
-                                                                                                                                                       Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"],
+                  MessageHandlerResult messageResult = ChangeLogFilterFormModel.MessageQuestionHandler.ShowQuestion(Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
+                                                                                                                                                       Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"],
                                                                                                                                                        true);
 
                   if (messageResult != MessageHandlerResult.Yes) return messageResult;
@@ -187,8 +187,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
                else if (ChangeLogFilterFormModel.MessageQuestionHandler == null && TestUnitPermission.IsTestUnitRunning() == false)
                {
                   var diagResult = MessageBoxLibrary.ShowQuestion(this,
-                                                                            Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
-                                                                            Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"]);
+                                                                            Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
+                                                                            Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"]);
                   if (diagResult == DialogResult.Cancel)
                   {
                      return MessageHandlerResult.Cancel;
@@ -439,7 +439,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       private void listViewControlFilters_MenuRequested(object aobject, ListViewControlMenuEventArgs e)
       {
          e.ContextMenu.MenuItems.Clear();
-         e.ContextMenu.MenuItems.Add(new MenuItem(Support.TextManager.Current["clearChangeLogFilter"], HandleClearFilter));
+         e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current["clearChangeLogFilter"], HandleClearFilter));
       }
 
       // Context Menu

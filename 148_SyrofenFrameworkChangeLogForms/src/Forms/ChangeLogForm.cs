@@ -95,16 +95,16 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
          if (DesignMode == false)
          {
-            this.Icon = GraphicResourceManager.Current["trackchanges"];
+            this.Icon = (Icon)GraphicResourceManager.Current["trackchanges"];
 
             ImageList imageList = new ImageList();
-            imageList.Images.Add( GraphicResourceManager.Current["copy"]);
-            imageList.Images.Add( GraphicResourceManager.Current["help"]);
-            imageList.Images.Add( GraphicResourceManager.Current["refresh"]);
-            imageList.Images.Add( GraphicResourceManager.Current["filter"]);
-            imageList.Images.Add( GraphicResourceManager.Current["selectindrawing"]);
-            imageList.Images.Add( GraphicResourceManager.Current["zoomin"]);
-            imageList.Images.Add( GraphicResourceManager.Current["find"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["copy"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["help"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["refresh"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["filter"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["selectindrawing"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["zoomin"]);
+            imageList.Images.Add( (Icon)GraphicResourceManager.Current["find"]);
 
             toolStripChangeLog.ImageList = imageList;
 
@@ -650,7 +650,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
 
          ( (ISelectableTableEditorModel)flexGridControlChangeLog.TableModel ).SortContext =
-             new TableEditorSortContext[] { new TableEditorSortContext( ( (ColumnDefinition)( (IEditorModel)TableModel ).ColumnDefinitions[colIndex] ), sortOrder ) };
+             new TableEditorSortContext[] { new TableEditorSortContext( ( (ColumnDefinition)( (ITableEditorModel)TableModel ).ColumnDefinitions[colIndex] ), sortOrder ) };
          
          Cursor.Current = Cursors.WaitCursor;
 
@@ -911,7 +911,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
 
       private void flexGridControlChangeLog_FlexGridRowHeaderDoubleClick( object aobject, FlexGridRowEventArgs e )
       {
-         ZoomToElement( e.RowIndex );
+         ZoomToElement( e.Row );
       }
 
       /// <summary>
@@ -937,7 +937,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
             args.ContextMenuStrip.Items.AddRange( new[]
             {
                new ToolStripMenuItem(
-                  TextManager.Current[ "sortMenuItemCaption"], GraphicResourceManager.Current["Sort"].ToBitmap(),
+                  TextManager.Current[ "sortMenuItemCaption"], ((Icon)GraphicResourceManager.Current["Sort"]).ToBitmap(),
                   new ToolStripMenuItem( TextManager.Current["sortAscendingMenuItemCaption"], null, (sender, e) => HandleSortAscending(sender, e, args.Column) ),
                   new ToolStripMenuItem( TextManager.Current["sortDescendingMenuItemCaption"], null, (sender, e) => HandleSortDescending(sender, e, args.Column) ),
                   new ToolStripSeparator(),

@@ -339,7 +339,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
                 TableEditorFilterContext filterContext = new TableEditorFilterContext(
                     listViewControlUniqueValues.ListViewModel.ColumnDefinitions[0] as ColumnDefinition,
                     ComparisonOperator.LIKE, textBoxSearch.Text, string.Empty);
-                listViewControlUniqueValues.ListViewModel.FilterContext = new[] {filterContext};
+                ((ISelectableTableEditorModel) listViewControlUniqueValues.ListViewModel).FilterContext = new[] {filterContext};
 
                 ((UniqueValuesListViewEditorModel) listViewControlUniqueValues.ListViewModel).SearchText =
                     textBoxSearch.Text;
@@ -349,7 +349,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
             {
                 string currentSearchText =
                     ((UniqueValuesListViewEditorModel) listViewControlUniqueValues.ListViewModel).SearchText;
-                TableEditorFilterContext[] currentFilterContext = listViewControlUniqueValues.ListViewModel.FilterContext;
+                TableEditorFilterContext[] currentFilterContext = ((ISelectableTableEditorModel) listViewControlUniqueValues.ListViewModel).FilterContext;
 
                 // With empty text, re-sorting is needed only if a search or filter was active
                 // before, so clearing an already empty box does no work.
@@ -357,12 +357,12 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
                                   || (currentFilterContext != null && currentFilterContext.Length > 0);
 
                 ((UniqueValuesListViewEditorModel) listViewControlUniqueValues.ListViewModel).SearchText = null;
-                listViewControlUniqueValues.ListViewModel.FilterContext = null;
+                ((ISelectableTableEditorModel) listViewControlUniqueValues.ListViewModel).FilterContext = null;
             }
 
             if (applySortFilter)
             {
-                listViewControlUniqueValues.ListViewModel.ApplySortFilter();
+                ((ISelectableTableEditorModel) listViewControlUniqueValues.ListViewModel).ApplySortFilter();
             }
         }
         /// <summary>

@@ -8,6 +8,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 	{
 		ApplicationWaitCursor,
 		FormWaitCursor,
-		HourglassWaitCursor
+		HourglassWaitCursor,
+		// Other names the change log's forms (148) use.
+		Default = ApplicationWaitCursor, Delayed = FormWaitCursor, Hourglass = HourglassWaitCursor
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Light;
 using Syrofen.Framework.ChangeLog.Forms.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;

@@ -2,14 +2,12 @@ using System;
 using System.Windows.Forms;
 using Syrofen.Domain.DataObjects.Log;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Light;
 using Syrofen.Framework.ChangeLog.Forms.Forms;
 using Syrofen.Framework.ChangeLog.Forms.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Support.District;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

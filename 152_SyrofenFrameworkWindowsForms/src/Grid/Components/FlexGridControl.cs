@@ -4847,7 +4847,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders
+            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders,
+            // Other names the change log window (148) uses.
+            Default = SmartIncludeHeaders, IncludeHeaderText = IncludeHeaders
         }
 
         public enum SelectionMode
