@@ -82,6 +82,8 @@ namespace Syrofen.Domain.StormSewer
 			IFieldType fieldType = isSystem
 				? (IFieldType)alternativeType.AddSystemRecordFieldType(parts[first], dataType)
 				: alternativeType.AddFieldType(parts[first], dataType);
+			// A field's label (the text key that edits are logged and shown under) is its name.
+			fieldType.Label = parts[first];
 
 			string defaultValue = null;
 			int i = first + 2;

@@ -20,7 +20,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
    /// Grid model over the change-log table; edits are never allowed, so rows can only be viewed,
    /// selected, sorted and filtered.
    /// </summary>
-   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel, ITableEditorModel
+   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel, ITableEditorModel, IDomainElementEditorModel
     {
         public ChangeLogDataTableEditorModel(IDataTableManager amanager, IProject project, NumericPresentationManager anpm)
             : base("ChangeLogDataTableEditorModel", (IDisconnectedElementManager)amanager, anpm)

@@ -115,7 +115,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
       // DBNull and empty strings get their own localized labels, so null and blank values stay
       // distinguishable in the list.
-      if(o == DBNull.Value)
+      if(o == null || o == DBNull.Value)
       {
           return NULLSTRING;
       }

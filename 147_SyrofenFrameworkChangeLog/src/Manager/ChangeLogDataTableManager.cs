@@ -10,7 +10,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Framework.ChangeLog.Manager
 {
-    public class ChangeLogDataTableManager : IChangeLogDataTableManager
+    public class ChangeLogDataTableManager : IChangeLogDataTableManager, ISelectableManager
     {
         #region DOCUMENTATION
         /// <summary>

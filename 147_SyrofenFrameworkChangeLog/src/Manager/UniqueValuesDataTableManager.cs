@@ -13,7 +13,7 @@ namespace Syrofen.Framework.ChangeLog.Manager
   /// Presents a filter's value table as rows for the list view, and adds the IsChecked and ID
   /// columns if they are missing.
   /// </summary>
-  public class UniqueValuesDataTableManager : IDataTableManager
+  public class UniqueValuesDataTableManager : IDataTableManager, ISelectableManager
   {
     public UniqueValuesDataTableManager(DataTable dataTable)
     {

@@ -50,10 +50,16 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support
             get { return (ChangeTrackingPromptFormModel)FormModel; }
         }
 
+        /// <summary>
+        /// The controls' edits are taken before the commit, and the controls then show what was
+        /// committed (the commit may turn the prompt off), so that closing writes nothing else back.
+        /// </summary>
         private void buttonOk_Click(object sender, EventArgs e)
         {
+            ValidateChildren();
             DialogResult = DialogResult.OK;
             PromptFormModel.Ok();
+            RefreshBoundControls(this, EventArgs.Empty);
             Close();
         }
 
