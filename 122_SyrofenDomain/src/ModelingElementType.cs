@@ -40,9 +40,6 @@ namespace Syrofen.Domain
         LosseChannel = SupportElement, Root = All,
         // Other names the engine input base (106) uses.
         Domain = DomainElement, Support = SupportElement,
-        // Other names the change log (147, 148) uses: any modeling element (its label, by id alone), a prototype, and the
-        // change-log grid's query kind (no query filtering there).
-        Structure = All, Prototype = PrototypeDomainElement, OpenChannelFlow = All,
         // Another name the storm-sewer field manager (139) uses.
         Undefined = All
     }

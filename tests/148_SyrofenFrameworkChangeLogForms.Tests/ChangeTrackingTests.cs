@@ -109,6 +109,10 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
             // The filter window, as its tool button opens it: the element filter, then the field filter.
             Find<ToolStrip>(log, "toolStripChangeLog").Items["toolStripButtonFilter"].PerformClick();
             ChangeLogFilterForm filters = Pump(() => Application.OpenForms.OfType<ChangeLogFilterForm>().FirstOrDefault(f => f.Visible));
+            // The element-ID list labels each ID with its element's label.
+            Find<ListViewControlEx>(filters, "listViewControlFilters").Position = (int)FilterType.ElementID;
+            ListViewControlEx ids = Find<ListViewControlEx>(Find<Control>(filters, "changeLogElementIDFilterUserControl"), "listViewControlUniqueValues");
+            Assert.Contains(Pump(() => ids.ListViewModel == null || ids.ListViewModel.Count < 2 ? null : ids.ListViewModel.GetRowLabelAt(0) + "|" + ids.ListViewModel.GetRowLabelAt(1)), new[] { mh1 + ": MH-1|" + mh2 + ": MH-2", mh2 + ": MH-2|" + mh1 + ": MH-1" });
             CheckFilterValue(filters, FilterType.Element, "changeLogElementFilterUserControl", "MH-1");
             Screenshot("change-log-filter");
             Find<Button>(filters, "buttonApplyFilter").PerformClick();

@@ -18,7 +18,6 @@ namespace Syrofen.Support.Support
       // Other names the callers use for the members above.
       None = NoOperator, NotEqual = NotEqualTo, GreaterThanOrEqual = GreaterThanOrEqualTo, LessThanOrEqual = LessThanOrEqualTo, Like = Contains, NumberEqual = EqualTo,
       Equals = EqualTo, NotEquals = NotEqualTo, Less = LessThan, Greater = GreaterThan, LessEquals = LessThanOrEqualTo, GreaterEquals = GreaterThanOrEqualTo,
-      LessThanEquals = LessThanOrEqualTo, GreaterThanEquals = GreaterThanOrEqualTo, LIKE = Contains, // the change log's (147, 148) names
       LikeOrienceSqlWhereClause = Contains,
 
       // Text that ends with the value (BeginsWith is the other end).

@@ -17,8 +17,6 @@ namespace Syrofen.Framework.Adapting
         Localize = ItemsReset, FullRefresh = ItemsReset, Refresh = ItemsReset, ManagerChanged = ItemsReset, StructureChanged = ItemsReset, Replace = ItemsReset, Cleared = ItemsReset, Remove = ItemsRemoved, RemoveItems = ItemsRemoved, ItemAdded = ItemsAdded, Insert = ItemsAdded, ItemChanged = ItemsModified, AttributeChanged = ItemsModified, SourceItemChanged = ItemsModified,
         // Other names the mapping part (173) uses.
         ElementsUpdated = ItemsModified, ElementsRefreshed = ItemsReset,
-        // Other names the change log (147) uses: its lists are reloaded after a requery.
-        Reordered = ItemsReset, Refreshed = ItemsReset,
         // Other names the hydraulic calculator's forms (067) use.
         Set = ItemsModified, Edit = ItemsModified, ItemsRefreshed = ItemsReset, DataValueChanged = ItemsModified, SortModeChanged = ItemsRenamed, Filter = ItemsReset, Deletion = ItemsRemoved, Count = ItemsAdded, Sort = ItemsRenamed
     }

@@ -11,8 +11,6 @@ namespace Syrofen.Framework.Adapting
         ImageChanged = 0x02,
         LabelChanged = 0x04,
         FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged,
-        // Other names the change log (147) uses.
-        Check = CheckChanged, Checkboxes = CheckChanged,
         // Other names the mapping part (173) uses.
         RowImage = ImageChanged, Text = LabelChanged
     }

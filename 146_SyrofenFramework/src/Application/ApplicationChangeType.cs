@@ -52,8 +52,6 @@ namespace Syrofen.Framework.Application
         ElementSymbologyChanged = 110, ElementSymbologyChildrenCommitted = 111,
         // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
         ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection,
-        // The change-tracking actions' (148) name for a change of the tracking state.
-        ProjectTrackChangesChanged = ChangeTrackingStateChanged,
         // Other names for a ribbon setting change: the ribbon (149) announces a drop-down button's new default command, the drawing control (141) listens.
         RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange
     }

@@ -390,7 +390,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
            {
                // A recovered label is shown as a deleted element with ID and label, unless it
                // belongs to a prototype.
-               if (DomainDataSet.ModelingElementType(id) != ModelingElementType.Prototype)
+               if (DomainDataSet.ModelingElementType(id) != ModelingElementType.PrototypeDomainElement)
                {
                    return TextManager.Current["_deletedElement_", new string[] { id.ToString(), label }];
                }

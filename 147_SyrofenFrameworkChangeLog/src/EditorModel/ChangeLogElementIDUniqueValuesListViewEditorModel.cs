@@ -19,7 +19,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       : base(amanager, changeLogUniquesValueElement)
     {
       DomainDataSet = domainDataSet;
-      LabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Structure, 0);
+      LabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
     }
 
     #endregion

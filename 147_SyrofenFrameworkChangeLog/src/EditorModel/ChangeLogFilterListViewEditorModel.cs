@@ -102,7 +102,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             checkedFD.SetValueAt(i, isChecked);
             changedPositions.Add(i);
          }
-         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, changedPositions, ListViewItemAttributeChangeType.Check));
+         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, changedPositions, ListViewItemAttributeChangeType.CheckChanged));
       }
 
       public string GetRowLabelAt(int aindex)

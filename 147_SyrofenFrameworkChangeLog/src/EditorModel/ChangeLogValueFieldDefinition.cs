@@ -204,7 +204,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
           if (((IDomainDataSetGISIDLinks)DomainDataSet).IsElementAvailable(lid))
           {
             IField lfldLabel = DomainDataSet.FieldManager.ModelingElementField(
-              "Label", ModelingElementType.Structure, 0);
+              "Label", ModelingElementType.All, 0);
 
             if (ProjectOptions != null)
             {

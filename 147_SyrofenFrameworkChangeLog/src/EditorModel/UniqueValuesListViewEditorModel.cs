@@ -50,7 +50,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       // With DomainElements marked for delete. We can't use the ElementMamanger.ReQuery since it does not commit the changes.
       ((UniqueValuesDataTableManager)ElementManager).ReQuery();
 
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public override void ApplySortFilter()
@@ -98,7 +98,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
       OnItemsChanged(
           new ListViewItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { aposition }),
-              ListViewItemAttributeChangeType.Checkboxes));
+              ListViewItemAttributeChangeType.CheckChanged));
 
       return true;
     }
@@ -165,7 +165,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
         ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
         OnItemsChanged(
             new ListViewItemsChangedEventArgs(ItemChangeType.Modified, ids,
-                ListViewItemAttributeChangeType.Checkboxes));       
+                ListViewItemAttributeChangeType.CheckChanged));       
     }
 
     #endregion

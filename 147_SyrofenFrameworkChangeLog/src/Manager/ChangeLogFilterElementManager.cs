@@ -117,7 +117,7 @@ namespace Syrofen.Framework.ChangeLog.Manager
 
     public void NotifyItemsChanged()
     {
-      OnItemsChanged(ItemChangeType.Refreshed);
+      OnItemsChanged(ItemChangeType.ItemsReset);
     }
 
     public IChangeLogFilterElement FilterAt(int position)

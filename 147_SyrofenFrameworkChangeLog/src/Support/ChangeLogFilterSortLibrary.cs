@@ -174,10 +174,10 @@ namespace Syrofen.Framework.ChangeLog.Support
                                 case ComparisonOperator.GreaterThan:
                                     sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0} > {1})", key1, u1));
                                     break;
-                                case ComparisonOperator.LessThanEquals:
+                                case ComparisonOperator.LessThanOrEqualTo:
                                     sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0} <= {1})", key1, u1));
                                     break;
-                                case ComparisonOperator.GreaterThanEquals:
+                                case ComparisonOperator.GreaterThanOrEqualTo:
                                     sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0} >= {1})", key1, l1));
                                     break;
                             }

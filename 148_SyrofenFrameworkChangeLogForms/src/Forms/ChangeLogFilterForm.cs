@@ -156,7 +156,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
          bool canApplyFilter;
 
-         using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.Hourglass, this))
+         using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, this))
          {
             // The form model and the panels must be committed first, so that the "Filter" field
             // holds the current text when it is read below.
@@ -213,7 +213,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
 
          if (canApplyFilter)
          {
-            using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.Hourglass, this))
+            using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, this))
             {
                OnApplyFilterRequested(whereClause);
             }

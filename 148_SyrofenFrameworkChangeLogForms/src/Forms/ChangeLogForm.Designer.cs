@@ -285,7 +285,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
           this.flexGridControlChangeLog.ListViewMode = false;
           this.flexGridControlChangeLog.Location = new System.Drawing.Point(3, 28);
           this.flexGridControlChangeLog.Name = "flexGridControlChangeLog";
-          this.flexGridControlChangeLog.QueryModelingElementType = Syrofen.Domain.ModelingElementType.OpenChannelFlow;
+          this.flexGridControlChangeLog.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
           this.flexGridControlChangeLog.RefreshAfterGlobalEdit = false;
           this.flexGridControlChangeLog.Size = new System.Drawing.Size(621, 357);
           this.flexGridControlChangeLog.SupportsColumnTooltips = false;

@@ -316,7 +316,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
 
             filterForm.ApplyFilterRequested += new ApplyFilterDelegate( ( string filter ) =>
             {
-               using ( new CursorWaitCursor( WaitCursorStyle.Delayed, this ) )
+               using ( new CursorWaitCursor( WaitCursorStyle.FormWaitCursor, this ) )
                {
                   SetWhereClause( filter );
                   ApplyWhereClause();
@@ -696,12 +696,12 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       /// </summary>
       private void copyToolStripMenuItem_Click( object sender, EventArgs e )
       {         
-         CopyToClipboard( FlexGridControl.FlexGridControlCopyBehaviors.Default);
+         CopyToClipboard( FlexGridControl.FlexGridControlCopyBehaviors.SmartIncludeHeaders);
       }
 
       private void copyWithHeadersToolStripMenuItem_Click( object sender, EventArgs e )
       {
-         CopyToClipboard( FlexGridControl.FlexGridControlCopyBehaviors.IncludeHeaderText);
+         CopyToClipboard( FlexGridControl.FlexGridControlCopyBehaviors.IncludeHeaders);
       }
 
       private void buttonApplyWhereClause_Click( object sender, EventArgs e )

@@ -338,7 +338,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
             {
                 TableEditorFilterContext filterContext = new TableEditorFilterContext(
                     listViewControlUniqueValues.ListViewModel.ColumnDefinitions[0] as ColumnDefinition,
-                    ComparisonOperator.LIKE, textBoxSearch.Text, string.Empty);
+                    ComparisonOperator.Like, textBoxSearch.Text, string.Empty);
                 ((ISelectableTableEditorModel) listViewControlUniqueValues.ListViewModel).FilterContext = new[] {filterContext};
 
                 ((UniqueValuesListViewEditorModel) listViewControlUniqueValues.ListViewModel).SearchText =
@@ -374,7 +374,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
 
             try
             {
-                using (new CursorWaitCursor(WaitCursorStyle.Default, null))
+                using (new CursorWaitCursor(WaitCursorStyle.ApplicationWaitCursor, null))
                 {
                     listViewControlUniqueValues.BindToListViewModel();
                 }
@@ -430,7 +430,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
 
         private void textBoxSearch_TextChanged(object sender, EventArgs e)
         {
-            using (new CursorWaitCursor(WaitCursorStyle.Default, null))
+            using (new CursorWaitCursor(WaitCursorStyle.ApplicationWaitCursor, null))
             {
                 ApplyFilter();
             }

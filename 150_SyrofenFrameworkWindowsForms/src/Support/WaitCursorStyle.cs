@@ -8,8 +8,6 @@ namespace Syrofen.Framework.Windows.Forms.Support
 	{
 		ApplicationWaitCursor,
 		FormWaitCursor,
-		HourglassWaitCursor,
-		// Other names the change log's forms (148) use.
-		Default = ApplicationWaitCursor, Delayed = FormWaitCursor, Hourglass = HourglassWaitCursor
+		HourglassWaitCursor
 	}
 }

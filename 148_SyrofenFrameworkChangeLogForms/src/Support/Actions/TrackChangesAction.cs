@@ -114,7 +114,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
                         //DE22216 - Call IgnoreFeatureTrackingMark to resolve the issue
                         applicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
                         applicationModel.ApplicationEventChannel.NotifyApplicationChanged
-                            (this, ApplicationChangeType.ProjectTrackChangesChanged,true);
+                            (this, ApplicationChangeType.ChangeTrackingStateChanged,true);
                         return false;
                     }
 
@@ -131,7 +131,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
                         if (!action.Execute())
                         {
                             applicationModel.ApplicationEventChannel.NotifyApplicationChanged
-                                (this, ApplicationChangeType.ProjectTrackChangesChanged, true);
+                                (this, ApplicationChangeType.ChangeTrackingStateChanged, true);
                             return false;
                         }
                     }
@@ -141,7 +141,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
                     //Track change should NOT be enable for unit testing
                     applicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
                     applicationModel.ApplicationEventChannel.NotifyApplicationChanged
-                                (this, ApplicationChangeType.ProjectTrackChangesChanged, true);
+                                (this, ApplicationChangeType.ChangeTrackingStateChanged, true);
                     return false;
                 }
 
@@ -197,7 +197,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Support.Actions
             // Listeners get the resulting tracking state, which is true after a switch-on and
             // false after a switch-off.
             applicationModel.ApplicationEventChannel.NotifyApplicationChanged
-                (this, ApplicationChangeType.ProjectTrackChangesChanged, project.DomainDataSet.ChangeTrackingEnabled);
+                (this, ApplicationChangeType.ChangeTrackingStateChanged, project.DomainDataSet.ChangeTrackingEnabled);
 
             return true;
         }

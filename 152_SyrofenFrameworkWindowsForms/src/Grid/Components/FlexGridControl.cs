@@ -4847,9 +4847,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders,
-            // Other names the change log window (148) uses.
-            Default = SmartIncludeHeaders, IncludeHeaderText = IncludeHeaders
+            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders
         }
 
         public enum SelectionMode
