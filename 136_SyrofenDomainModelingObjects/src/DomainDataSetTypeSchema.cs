@@ -123,6 +123,8 @@ namespace Syrofen.Domain.ModelingObjects
 			{
 				fieldType = ((IFieldType)owner).AddCollectionFieldType(parts[first], dataType);
 			}
+			// A field's label (the text key that edits are logged and shown under) is its name.
+			fieldType.Label = parts[first];
 
 			string defaultValue = null;
 			int i = first + 2;
