@@ -60,6 +60,9 @@ namespace Syrofen.Domain
         HMI = HmiDataSetGeometryAlternative, Measured = HmiDataSetGeometryAlternative, Scenario = HmiDataSetGeometryAlternative, LocationAlternative = HmiDataSetGeometryAlternative,
         Network = HMIDataSetTopologyAlternative, Topological = HMIDataSetTopologyAlternative, TopologyAlternative = HMIDataSetTopologyAlternative, HmiActiveTopologyAlternative = HMIActiveTopologyAlternative,
         Design = DesignAlternative, DesignCriteria = DesignAlternative, Hydrologic = HydrologicAlternative,
-        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative
+        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative,
+        // Other names the pond model (133) and the storm-derived engine (102) use: the geometry of an element, a pond's
+        // physical data, and its hydrologic data.
+        Geometry = HmiDataSetGeometryAlternative, BasicInlet = PhysicalAlternative, Hydrograph = HydrologicAlternative
     }
 }

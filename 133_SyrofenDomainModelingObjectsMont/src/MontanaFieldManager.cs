@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utils;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.ModelingObjects.Montana

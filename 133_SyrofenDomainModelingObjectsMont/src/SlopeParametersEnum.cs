@@ -8,6 +8,9 @@ namespace Syrofen.Domain.ModelingObjects.Montana
     {
         StartInvertStopInvert = 0,
         StartInvertSlope = 1,
-        StopInvertSlope = 2
+        StopInvertSlope = 2,
+
+        // Both inverts entered: the slope is computed from them (SlopeField).
+        Compute = StartInvertStopInvert
     }
 }

@@ -5,7 +5,6 @@ namespace Syrofen.Domain.ModelingObjects.Montana
     using System.Collections;
     using Syrofen.Domain;
     using Syrofen.Domain.StormSewer;
-    using Syrofen.Support.Extensions;
     using Syrofen.Support.Support;
 
     #endregion

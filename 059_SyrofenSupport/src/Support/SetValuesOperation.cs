@@ -12,7 +12,7 @@ namespace Syrofen.Support.Support
       Subtract,
 
       // Other names the callers use for Set.
-      Replace = Set, SetEquals = Set, SetToValue = Set,
+      Replace = Set, SetEquals = Set, SetToValue = Set, SetSpecifiedFieldEqualToValue = Set,
 
       // Names of the global edit operations for the members above, and the two that have no other
       // member: add a percentage, and set values over a range.

@@ -91,7 +91,10 @@ namespace Syrofen.Support.Units
 								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
 								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
 								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
-								Second = Seconds, Default = None
+								Second = Seconds, Default = None,
+								// Other names the pond model (133) uses: the foot, and the infiltration-per-depth units (US and metric).
+								Foot = Feet, Inf_USInflDepth = InchesPerHourPerFeetToKexp, Inf_MetricInflDepth = CentimeterPerHourPerMeterToKexp,
+								InfiltrationUnitPerUsLengthUnit = InchesPerHourPerFeetToKexp, InfiltrationUnitPerMetricLengthUnit = CentimeterPerHourPerMeterToKexp
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
