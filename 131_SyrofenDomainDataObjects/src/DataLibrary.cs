@@ -107,8 +107,7 @@ namespace Syrofen.Domain.DataObjects
     /// </summary>
     public static DataTable NewCollectionFieldDataTable(MetaDataCache.FieldTypeRow fieldType, int elementTypeId, string parentFieldName, FieldTypeNameHandler fieldTypeNameHandler, FieldTypeDataTableNameHandler collectionTableNameHandler, EnumeratedMemberDataTableNameHandler enumeratedTableNameHandler)
     {
-      // The caller must attach the returned table to a DataSet before AddDataTableColumns reaches
-      // a nested Collection field. The nested branch reads dataTable.DataSet.
+      // A nested Collection field puts this table in a DataSet beside its own table.
       DataTable dataTable = new DataTable(collectionTableNameHandler(fieldType, elementTypeId));
       dataTable.Locale = CultureInfo.InvariantCulture;
       dataTable.ExtendedProperties["HmiIsCollectionTable"] = true;
@@ -318,6 +317,8 @@ namespace Syrofen.Domain.DataObjects
         {
           DataTable collectionDataTable = NewCollectionFieldDataTable(fieldType, elementTypeId, parentFieldName, fieldTypeNameHandler, collectionTableNameHandler, enumeratedTableNameHandler);
           collectionDataTable.ExtendedProperties["HmiFieldTypeTable"] = fieldType.FieldTypeID;
+          if (dataTable.DataSet == null)
+            new DataSet().Tables.Add(dataTable);
           // The child is added right after its parent, before the parent's later columns are
           // processed. This keeps the depth-first order GetParentTableFor depends on.
           dataTable.DataSet.Tables.Add(collectionDataTable);

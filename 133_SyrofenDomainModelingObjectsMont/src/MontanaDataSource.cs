@@ -12,8 +12,11 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 {
 	public class MontanaDataSource : GenericDataSource
 	{
+        public const string DataSetTypeName = "MontanaDataSet";
+
         #region Fields (3) 
 
+        private IDomainDataSet m_currentDataSet;
         private PondAlternator m_tcSchemaUpdater;
         private IDictionary<int, HmIDCollection> m_alternativeIdToSbuhIdMap;
         private IDictionary<int, IDictionary<int,int>> m_tcInputTypeMap;
@@ -52,6 +55,32 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 return m_tcInputTypeMap;
             }
         }
+
+        public override string ExpectedDomainDataSetTypeName
+        {
+            get { return DataSetTypeName; }
+        }
+
+        /// <summary>
+        /// The pond model of the store: its first pond data set, made (with a base scenario, base
+        /// alternatives and calculation options) when the store has none. Null while the source is
+        /// closed.
+        /// </summary>
+        public MontanaDomainDataSet MontanaDomainDataSet
+        {
+            get
+            {
+                if (!IsOpen())
+                {
+                    return null;
+                }
+                if (m_currentDataSet == null)
+                {
+                    m_currentDataSet = GetInitializedDataSetByName(DataSetTypeName);
+                }
+                return (MontanaDomainDataSet)m_currentDataSet;
+            }
+        }
         #endregion Properties 
 
 
@@ -59,6 +88,24 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 		{			
 			return new MontanaDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this);
 		}
+
+        protected override void Dispose(bool disposing)
+        {
+            m_currentDataSet = null;
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// A new data set type gets the pond types that MontanaSchema.txt (embedded beside this
+        /// class) lists.
+        /// </summary>
+        protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+        {
+            base.AddStandardTypesImpl(domainDataSetType);
+            Syrofen.Domain.StormSewer.StormSewerSchema.AddTypes(domainDataSetType,
+                typeof(MontanaDataSource).Assembly.GetManifestResourceStream("Syrofen.Domain.ModelingObjects.Montana.MontanaSchema.txt"),
+                DataConnection.SupportElementFieldTypeDataBroker);
+        }
 
         /// <summary>
         /// Runs the project-specific upgrade steps around the base schema update. Steps placed

@@ -6,7 +6,7 @@ using Syrofen.Support.Units;
 
 namespace Syrofen.Domain.ModelingObjects
 {
-    public abstract class CollectionFieldListManagerBase : ICollectionFieldListManager
+    public abstract class CollectionFieldListManagerBase : ICollectionFieldListManager, ISelectableManager
     {
         /// <summary>
         /// Sentinel ID standing for no filter.

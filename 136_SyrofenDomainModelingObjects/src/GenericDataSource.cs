@@ -83,6 +83,22 @@ namespace Syrofen.Domain.ModelingObjects
             return null;
         }
 
+        /// <summary>
+        /// The first data set of the named type (made when the store has none) with a base
+        /// scenario, base alternatives and calculation options, and an active scenario.
+        /// </summary>
+        protected IDomainDataSet GetInitializedDataSetByName(string astringName)
+        {
+            IDomainDataSet domainDataSet = GetDataSetByName(astringName);
+            VerifyInitializedDataSet(domainDataSet, domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
+            // A base scenario just made is not active yet.
+            if (domainDataSet.ScenarioManager.ActiveScenarioID == 0)
+            {
+                domainDataSet.ScenarioManager.ActiveScenarioID = domainDataSet.ScenarioManager.ElementIDs()[0];
+            }
+            return domainDataSet;
+        }
+
         #endregion
 
 

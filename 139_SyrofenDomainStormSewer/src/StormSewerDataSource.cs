@@ -41,13 +41,7 @@ namespace Syrofen.Domain.StormSewer
 				}
 				if (m_currentDataSet == null)
 				{
-					m_currentDataSet = GetDataSetByName(DataSetTypeName);
-					VerifyInitializedDataSet(m_currentDataSet, m_currentDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-					// A base scenario just made is not active yet.
-					if (m_currentDataSet.ScenarioManager.ActiveScenarioID == 0)
-					{
-						m_currentDataSet.ScenarioManager.ActiveScenarioID = m_currentDataSet.ScenarioManager.ElementIDs()[0];
-					}
+					m_currentDataSet = GetInitializedDataSetByName(DataSetTypeName);
 				}
 				return (StormSewerDomainDataSet)m_currentDataSet;
 			}

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 
+using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -10,9 +11,10 @@ namespace Syrofen.Domain.StormSewer
 	/// <summary>
 	/// The types of a storm-sewer data set, as the table StormSewerSchema.txt (embedded beside this
 	/// class) lists them: the standard geometry and topology types, the element, support, engine
-	/// and alternative types with their ids, and the fields of each alternative type.
+	/// and alternative types with their ids, and the fields of each alternative, support and
+	/// engine type. The pond data set (133) is read from a table of the same form.
 	/// </summary>
-	internal static class StormSewerSchema
+	public static class StormSewerSchema
 	{
 		private const string ResourceName = "Syrofen.Domain.StormSewer.StormSewerSchema.txt";
 
@@ -22,8 +24,22 @@ namespace Syrofen.Domain.StormSewer
 		/// </summary>
 		public static void AddTypes(IDomainDataSetType domainDataSetType)
 		{
+			AddTypes(domainDataSetType, typeof(StormSewerSchema).Assembly.GetManifestResourceStream(ResourceName), null);
+		}
+
+		/// <summary>
+		/// Adds the types that a table of this form lists to a new data set type; a collection
+		/// inside a support type's collection is added through the support field type broker.
+		/// </summary>
+		public static void AddTypes(IDomainDataSetType domainDataSetType, Stream schema, ISupportElementFieldTypeDataBroker supportElementFieldTypes)
+		{
 			IAlternativeType alternativeType = null;
-			using (Stream stream = typeof(StormSewerSchema).Assembly.GetManifestResourceStream(ResourceName))
+			ISupportElementType supportElementType = null;
+			INumericalEngineType engineType = null;
+			bool hasMainEngine = false;
+			// The collection field that each indent level adds its fields to (level 1 adds to the type).
+			IFieldType[] collections = new IFieldType[4];
+			using (Stream stream = schema)
 			using (StreamReader reader = new StreamReader(stream))
 			{
 				string line;
@@ -37,9 +53,15 @@ namespace Syrofen.Domain.StormSewer
 					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					if (char.IsWhiteSpace(line[0]))
 					{
-						AddField(domainDataSetType, alternativeType, parts);
+						int level = (line.Length - line.TrimStart().Length) / 4;
+						collections[level] = AddField(domainDataSetType, alternativeType, supportElementType, engineType,
+							level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
 						continue;
 					}
+
+					alternativeType = null;
+					supportElementType = null;
+					engineType = null;
 
 					switch (parts[0])
 					{
@@ -52,12 +74,24 @@ namespace Syrofen.Domain.StormSewer
 							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							break;
 						case "support":
-							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
+							supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
 							((IElementTypeUpdatable)supportElementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							supportElementType = domainDataSetType.SupportElementType(parts[1]);
 							break;
 						case "engine":
-							domainDataSetType.AddNumericalEngineType(parts[1]);
-							domainDataSetType.SetMainNumericalEngineTypeName(parts[1]);
+							engineType = domainDataSetType.AddNumericalEngineType(parts[1]);
+							for (int i = 2; i < parts.Length; i++)
+							{
+								if (parts[i].StartsWith("assembly="))
+									engineType.CalculationAssemblyName = parts[i].Substring("assembly=".Length);
+								else if (parts[i].StartsWith("class="))
+									engineType.CalculationClassName = parts[i].Substring("class=".Length);
+							}
+							if (!hasMainEngine)
+							{
+								domainDataSetType.SetMainNumericalEngineTypeName(parts[1]);
+								hasMainEngine = true;
+							}
 							break;
 						case "alternative":
 							alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
@@ -71,17 +105,41 @@ namespace Syrofen.Domain.StormSewer
 
 		/// <summary>
 		/// "Name DataType [options] : ElementType ..." adds a field of the element types;
-		/// "system Name DataType [options]" a field of the alternative type itself.
+		/// "system Name DataType [options]" a field of the alternative type itself. Under a support
+		/// or engine type, "Name DataType [options]" adds a field of that type (an engine's are its
+		/// calculation options), and under a Collection field, a field of the collection.
 		/// </summary>
-		private static void AddField(IDomainDataSetType domainDataSetType, IAlternativeType alternativeType, string[] parts)
+		private static IFieldType AddField(IDomainDataSetType domainDataSetType, IAlternativeType alternativeType,
+			ISupportElementType supportElementType, INumericalEngineType engineType, IFieldType collection,
+			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
 		{
 			bool isSystem = parts[0] == "system";
 			int first = isSystem ? 1 : 0;
 			FieldDataType dataType = (FieldDataType)Enum.Parse(typeof(FieldDataType), parts[first + 1]);
+			bool isCollection = dataType == FieldDataType.Collection;
 
-			IFieldType fieldType = isSystem
-				? (IFieldType)alternativeType.AddSystemRecordFieldType(parts[first], dataType)
-				: alternativeType.AddFieldType(parts[first], dataType);
+			IFieldType fieldType;
+			if (collection != null)
+				// A field type adds no collection to its own collection; the broker stores one.
+				fieldType = isCollection
+					? collection.CollectionFieldType(supportElementFieldTypes.AddFieldTypeForCollection(parts[first], supportElementType.Id, dataType, collection.Id))
+					: collection.AddCollectionFieldType(parts[first], dataType);
+			else if (engineType != null)
+				fieldType = isCollection
+					? engineType.AddCalculationOptionsCollectionFieldType(parts[first], false)
+					: engineType.AddCalculationOptionsFieldType(parts[first], dataType);
+			else if (supportElementType != null)
+				fieldType = isCollection
+					? supportElementType.AddCollectionFieldType(parts[first], false)
+					: supportElementType.AddFieldType(parts[first], dataType);
+			else if (isSystem)
+				fieldType = isCollection
+					? alternativeType.AddSystemRecordCollectionFieldType(parts[first], false)
+					: alternativeType.AddSystemRecordFieldType(parts[first], dataType);
+			else
+				fieldType = isCollection
+					? alternativeType.AddCollectionFieldType(parts[first], false)
+					: alternativeType.AddFieldType(parts[first], dataType);
 
 			string defaultValue = null;
 			int i = first + 2;
@@ -116,12 +174,16 @@ namespace Syrofen.Domain.StormSewer
 					fieldType.SetEnumeratedTypeMembers(names, values);
 				}
 			}
-			fieldType.DefaultValue(DefaultValue(dataType, defaultValue));
+			if (!isCollection)
+			{
+				fieldType.DefaultValue(DefaultValue(dataType, defaultValue));
+			}
 
 			for (i++; i < parts.Length; i++)
 			{
 				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
 			}
+			return fieldType;
 		}
 
 		private static object DefaultValue(FieldDataType dataType, string value)

@@ -603,7 +603,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 		/// before children. The first parent field name is used as the id column for member tables
 		/// and nested collections.
 		/// </summary>
-		protected IEnumerable<KeyValuePair<string, StringBuilder>> GetBasicDdlForNewCollectionField(MetaDataCache.FieldTypeRow collectionFieldRow, string baseName, string tableName, string parentTableName, IEnumerable<string> parentFieldNames) {
+		protected IEnumerable<KeyValuePair<string, StringBuilder>> GetBasicDdlForNewCollectionField(MetaDataCache.FieldTypeRow collectionFieldRow, string baseName, string tableName, string parentTableName, IEnumerable<string> parentFieldNames, string parentKeyName = null) {
 
 			StringBuilder firstSb = new StringBuilder();
 			firstSb.Append(string.Format(CultureInfo.InvariantCulture, "CREATE TABLE `{0}` (ItemID INTEGER PRIMARY KEY AUTOINCREMENT, ", tableName));
@@ -672,7 +672,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 					}
 				}
 				else {
-					returnList.AddRange(GetBasicDdlForNewCollectionField(fieldType, baseName, GetNestedCollectionTableName(baseName, name), processedTableName, new string[] { idFieldName }));
+					// A nested row belongs to a row of this collection: its id column holds that row's ItemID.
+					returnList.AddRange(GetBasicDdlForNewCollectionField(fieldType, baseName, GetNestedCollectionTableName(baseName, name), tableName, new string[] { idFieldName }, "ItemID"));
 				}
 			}
 
@@ -686,8 +687,8 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 			}
 
 			// This closes the collection table's statement. The key uses all parent ID columns,
-			// e.g. "A,B", and cascades deletes and updates from the parent.
-			constraintSb.Append(string.Format(CultureInfo.InvariantCulture, "CONSTRAINT `{1}_FK1` FOREIGN KEY ({2}) REFERENCES {0} ({2}) ON DELETE CASCADE ON UPDATE CASCADE);", parentTableName, tableName, keyConstraintSB));
+			// e.g. "A,B" (or the parent's key column given), and cascades deletes and updates from the parent.
+			constraintSb.Append(string.Format(CultureInfo.InvariantCulture, "CONSTRAINT `{1}_FK1` FOREIGN KEY ({2}) REFERENCES {0} ({3}) ON DELETE CASCADE ON UPDATE CASCADE);", parentTableName, tableName, keyConstraintSB, parentKeyName ?? keyConstraintSB.ToString()));
 			firstSb.Append(constraintSb.ToString());
 
 			return returnList;

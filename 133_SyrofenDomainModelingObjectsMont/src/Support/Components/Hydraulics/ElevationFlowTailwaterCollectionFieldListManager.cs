@@ -246,6 +246,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                     IUnitizedField hwField = innerTablecflm.Field("PondElevationFlowCurve_PondElevation") as IUnitizedField;
                     IUnitizedField flowField = innerTablecflm.Field("PondElevationFlowCurve_Flow") as IUnitizedField;
 
+                    // The grid is in feet and CFS, as Commit stores it.
+                    hwField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                     flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CFS;
                     SortContextCollection sortOrder = new SortContextCollection();
                     sortOrder.Add(hwField, SortOrder.Ascending);
