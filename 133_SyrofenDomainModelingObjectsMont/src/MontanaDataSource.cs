@@ -16,7 +16,6 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
         #region Fields (3) 
 
-        private IDomainDataSet m_currentDataSet;
         private PondAlternator m_tcSchemaUpdater;
         private IDictionary<int, HmIDCollection> m_alternativeIdToSbuhIdMap;
         private IDictionary<int, IDictionary<int,int>> m_tcInputTypeMap;
@@ -68,18 +67,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         /// </summary>
         public MontanaDomainDataSet MontanaDomainDataSet
         {
-            get
-            {
-                if (!IsOpen())
-                {
-                    return null;
-                }
-                if (m_currentDataSet == null)
-                {
-                    m_currentDataSet = GetInitializedDataSetByName(DataSetTypeName);
-                }
-                return (MontanaDomainDataSet)m_currentDataSet;
-            }
+            get { return (MontanaDomainDataSet)InitializedDataSet; }
         }
         #endregion Properties 
 
@@ -88,12 +76,6 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 		{			
 			return new MontanaDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this);
 		}
-
-        protected override void Dispose(bool disposing)
-        {
-            m_currentDataSet = null;
-            base.Dispose(disposing);
-        }
 
         /// <summary>
         /// A new data set type gets the pond types that MontanaSchema.txt (embedded beside this

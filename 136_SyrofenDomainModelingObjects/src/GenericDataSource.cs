@@ -11,6 +11,7 @@ namespace Syrofen.Domain.ModelingObjects
     public class GenericDataSource : DataSourceBase
     {
         private string expectedSchemaVersionFileName;
+        private IDomainDataSet initializedDataSet;
 
         #region Constructors
 
@@ -84,25 +85,42 @@ namespace Syrofen.Domain.ModelingObjects
         }
 
         /// <summary>
-        /// The first data set of the named type (made when the store has none) with a base
-        /// scenario, base alternatives and calculation options, and an active scenario.
+        /// The model of the store: the first data set of the expected type (made when the store has
+        /// none) with a base scenario, base alternatives and calculation options, and an active
+        /// scenario. Null while the source is closed.
         /// </summary>
-        protected IDomainDataSet GetInitializedDataSetByName(string astringName)
+        protected IDomainDataSet InitializedDataSet
         {
-            IDomainDataSet domainDataSet = GetDataSetByName(astringName);
-            VerifyInitializedDataSet(domainDataSet, domainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-            // A base scenario just made is not active yet.
-            if (domainDataSet.ScenarioManager.ActiveScenarioID == 0)
+            get
             {
-                domainDataSet.ScenarioManager.ActiveScenarioID = domainDataSet.ScenarioManager.ElementIDs()[0];
+                if (!IsOpen())
+                {
+                    return null;
+                }
+                if (initializedDataSet == null)
+                {
+                    initializedDataSet = GetDataSetByName(ExpectedDomainDataSetTypeName);
+                    VerifyInitializedDataSet(initializedDataSet, initializedDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
+                    // A base scenario just made is not active yet.
+                    if (initializedDataSet.ScenarioManager.ActiveScenarioID == 0)
+                    {
+                        initializedDataSet.ScenarioManager.ActiveScenarioID = initializedDataSet.ScenarioManager.ElementIDs()[0];
+                    }
+                }
+                return initializedDataSet;
             }
-            return domainDataSet;
         }
 
         #endregion
 
 
         #region Overrides
+
+        protected override void Dispose(bool disposing)
+        {
+            initializedDataSet = null;
+            base.Dispose(disposing);
+        }
 
         protected override IDomainDataSetType NewDomainDataSetType(int id)
         {

@@ -14,8 +14,6 @@ namespace Syrofen.Domain.StormSewer
 	{
 		public const string DataSetTypeName = "StormSewerDataSet";
 
-		private IDomainDataSet m_currentDataSet;
-
 		public StormSewerDataSource()
 		{
 			SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
@@ -33,24 +31,7 @@ namespace Syrofen.Domain.StormSewer
 		/// </summary>
 		public StormSewerDomainDataSet StormSewerDomainDataSet
 		{
-			get
-			{
-				if (!IsOpen())
-				{
-					return null;
-				}
-				if (m_currentDataSet == null)
-				{
-					m_currentDataSet = GetInitializedDataSetByName(DataSetTypeName);
-				}
-				return (StormSewerDomainDataSet)m_currentDataSet;
-			}
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			m_currentDataSet = null;
-			base.Dispose(disposing);
+			get { return (StormSewerDomainDataSet)InitializedDataSet; }
 		}
 
 		protected override IDomainDataSetManager NewDomainDataSetManager()

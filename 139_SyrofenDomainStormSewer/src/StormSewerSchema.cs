@@ -125,20 +125,14 @@ namespace Syrofen.Domain.StormSewer
 					? collection.CollectionFieldType(supportElementFieldTypes.AddFieldTypeForCollection(parts[first], supportElementType.Id, dataType, collection.Id))
 					: collection.AddCollectionFieldType(parts[first], dataType);
 			else if (engineType != null)
-				fieldType = isCollection
-					? engineType.AddCalculationOptionsCollectionFieldType(parts[first], false)
-					: engineType.AddCalculationOptionsFieldType(parts[first], dataType);
+				fieldType = engineType.AddCalculationOptionsFieldType(parts[first], dataType);
 			else if (supportElementType != null)
 				fieldType = isCollection
 					? supportElementType.AddCollectionFieldType(parts[first], false)
 					: supportElementType.AddFieldType(parts[first], dataType);
-			else if (isSystem)
-				fieldType = isCollection
-					? alternativeType.AddSystemRecordCollectionFieldType(parts[first], false)
-					: alternativeType.AddSystemRecordFieldType(parts[first], dataType);
 			else
-				fieldType = isCollection
-					? alternativeType.AddCollectionFieldType(parts[first], false)
+				fieldType = isSystem
+					? (IFieldType)alternativeType.AddSystemRecordFieldType(parts[first], dataType)
 					: alternativeType.AddFieldType(parts[first], dataType);
 
 			string defaultValue = null;
