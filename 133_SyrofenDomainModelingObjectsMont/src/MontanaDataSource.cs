@@ -84,9 +84,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
         {
             base.AddStandardTypesImpl(domainDataSetType);
-            Syrofen.Domain.StormSewer.StormSewerSchema.AddTypes(domainDataSetType,
-                typeof(MontanaDataSource).Assembly.GetManifestResourceStream("Syrofen.Domain.ModelingObjects.Montana.MontanaSchema.txt"),
-                DataConnection.SupportElementFieldTypeDataBroker);
+            DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(MontanaDataSource).Assembly,
+                "Syrofen.Domain.ModelingObjects.Montana.MontanaSchema.txt", DataConnection.SupportElementFieldTypeDataBroker);
         }
 
         /// <summary>
@@ -542,7 +541,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField weirTypeField = outletStructures.Field("WeirType");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)OutletStructureType.Weir);
+            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
             outletStructures.Reload(new SortContextCollection(), filterContexts);
 
             IField elementIDField = outletStructures.Field("ElementID");

@@ -18,8 +18,6 @@ namespace Syrofen.Domain.ModelingObjects.Water
   {
     #region Private Fields
 
-    private int m_intIdahoDomainDataSetId = -1;
-    private IdahoDomainDataSet m_datasetIdaho;
     private SchemaVersion m_initialSchemaVersion = new SchemaVersion(99, 99, 99, 99);
     private bool m_boolShouldUpdateFlushing = false;
     #endregion Private Fields
@@ -47,24 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     public IdahoDomainDataSet IdahoDomainDataSet
     {
-      get
-      {
-        // The data set is loaded on first access, and its ID is cached so the lookup runs only
-        // once. If no data set of the expected type exists, this throws InvalidOperationException.
-        if (IdahoDomainDataSetId == -1)
-        {
-          CurrentDataSet = (IdahoDomainDataSet)GetDataSetByName(ExpectedDomainDataSetTypeName);
-
-          if (CurrentDataSet == null)
-            throw new System.InvalidOperationException("DomainDataSet not found:  " + ExpectedDomainDataSetTypeName);
-
-          m_intIdahoDomainDataSetId = CurrentDataSet.Id;
-
-          VerifyInitializedDataSet(CurrentDataSet);
-        }
-
-        return CurrentDataSet;
-      }
+      get { return (IdahoDomainDataSet)InitializedDataSet; }
     }
 
     public SchemaVersion SchemaVersionBeforeUpdate
@@ -727,7 +708,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       base.OnSchemaVersionVerified(domainDataSetType);
 
-      IDomainDataSet domainDataSet = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id)[0];
+      // A new model's data set type is verified as it is added, before its data set is made.
+      DomainDataSetCollection domainDataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
+      if (domainDataSets.Count == 0)
+        return;
+      IDomainDataSet domainDataSet = domainDataSets[0];
 
       if (this.m_boolShouldUpdateFlushing)
       {
@@ -1282,6 +1267,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
       return new IdahoDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this, PresentationUnitsManager);
     }
 
+    /// <summary>
+    /// A new data set type gets the water types (IdahoSchema.txt).
+    /// </summary>
+    protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+    {
+      base.AddStandardTypesImpl(domainDataSetType);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IdahoDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Water.IdahoSchema.txt",
+        DataConnection.SupportElementFieldTypeDataBroker);
+    }
+
     #endregion Protected Methods
 
     #region Private Methods
@@ -1344,10 +1339,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
       WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical);
       alternator5.AddFieldMap("PatternBasedType_Pattern", "Physical_VariableSpeedPatternID");
 
-      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.Pump).ElementIDs();
+      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPump).ElementIDs();
 
-      alternator5.GetData((int)DomainElementType.Pump, ids);
-      alternator5.SetData(ids, (int)DomainElementType.Pump, ids);
+      alternator5.GetData((int)DomainElementType.StandardPump, ids);
+      alternator5.SetData(ids, (int)DomainElementType.StandardPump, ids);
     }
 
     private void UpdateCalcOptionsBuild27Refactoring(IDomainDataSetType domainDataSetType)
@@ -1566,19 +1561,5 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
       }
     }
-
-    #region Private Properties
-
-    private int IdahoDomainDataSetId
-    {
-      get { return m_intIdahoDomainDataSetId; }
-      set { m_intIdahoDomainDataSetId = value; }
-    }
-
-
-    private IdahoDomainDataSet CurrentDataSet
-    { get { return m_datasetIdaho; } set { m_datasetIdaho = value; } }
-
-    #endregion
   }
 }

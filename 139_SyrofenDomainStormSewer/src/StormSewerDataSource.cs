@@ -8,7 +8,7 @@ namespace Syrofen.Domain.StormSewer
 	/// Data source of a storm-sewer model, on SQLite through the generic data connection: its data
 	/// sets are storm-sewer data sets, managed by a storm-sewer data set manager, whose fields come
 	/// from the storm-sewer field manager. A new data set type gets the storm-sewer types
-	/// (StormSewerSchema).
+	/// (StormSewerSchema.txt, read by 136's DomainDataSetTypeSchema).
 	/// </summary>
 	public class StormSewerDataSource : GenericDataSource
 	{
@@ -42,7 +42,8 @@ namespace Syrofen.Domain.StormSewer
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
 			base.AddStandardTypesImpl(domainDataSetType);
-			StormSewerSchema.AddTypes(domainDataSetType);
+			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt",
+				DataConnection.SupportElementFieldTypeDataBroker);
 		}
 
 		private sealed class DataSetManager : StormSewerDomainDataSetManager
