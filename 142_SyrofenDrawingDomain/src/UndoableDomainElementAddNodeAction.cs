@@ -40,7 +40,7 @@ namespace Syrofen.Drawing.Domain
 			base.DoActionBasic();
 			// The unit index is set before SetPoint so the point is read in linear working units.
 			IGeometryPointField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			field.SetPoint(m_elementid, m_geometry);
 
 			// With no elevation map, only the geometry is written.
@@ -49,14 +49,14 @@ namespace Syrofen.Drawing.Domain
 				return;
 			}
 
-			IAlternativeField elevationField = (IAlternativeField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_NodeElevation", "Physical", DomainElementManager.DomainElementType().Name);
+			IAlternativeField elevationField = (IAlternativeField)DomainElementManager.DomainDataSet.FieldManager.DomainElementField("Physical_NodeElevation", "Physical", DomainElementManager.DomainElementType().Name);
 			IHmIDToDoubleDictionaryEnumerator mapEnumerator = m_alternativeIdToNodeElevationMap.GetEnumerator();
 			while (mapEnumerator.MoveNext())
 			{
 				// Each entry switches the active alternative first, so the value lands in that
 				// scenario only.
 				elevationField.ActiveAlternativeID = mapEnumerator.Int32Key;
-				elevationField.SetValue(m_elementid, mapEnumerator.Value);
+				((IEditField)elevationField).SetValue(m_elementid, mapEnumerator.Value);
 			}
 		}
 

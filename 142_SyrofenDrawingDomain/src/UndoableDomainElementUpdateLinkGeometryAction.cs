@@ -46,13 +46,13 @@ namespace Syrofen.Drawing.Domain
         protected void UpdateLinkGeometry(GeometryPoint[] geometry)
         {
             IGeometryPolylineField geometryField = GeometryField;
-            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.X_Active_Y_Active;
+            geometryField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             geometryField.SetPoints(m_elementID, geometry);
         }
 
         protected override void DoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Updating link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, "Updating link geometry");
             UpdateLinkGeometry(m_newGeometry);
         }
 
@@ -81,13 +81,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void RedoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Redo update link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, "Redo update link geometry");
             UpdateLinkGeometry(m_newGeometry);
         }
 
         protected override void UndoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Undo update link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, "Undo update link geometry");
             UpdateLinkGeometry(m_oldGeometry);
         }
 

@@ -7,12 +7,19 @@ namespace Syrofen.Reporting {
 		Project,
 		Shared,
 		Predefined,
-		Default
+		Default,
+
+		// Another name the custom report editor (223) uses.
+		CUSTOM = Project
 	}
 
 	public enum DateTimeType {
 		DateAndTime,
 		DateOnly,
-		TimeOnly
+		TimeOnly,
+
+		// Other names the callers use.
+		Date = DateOnly,
+		Time = TimeOnly
 	}
 }
