@@ -18,8 +18,6 @@ namespace Syrofen.Domain.ModelingObjects.Water
   {
     #region Private Fields
 
-    private int m_intIdahoDomainDataSetId = -1;
-    private IdahoDomainDataSet m_datasetIdaho;
     private SchemaVersion m_initialSchemaVersion = new SchemaVersion(99, 99, 99, 99);
     private bool m_boolShouldUpdateFlushing = false;
     #endregion Private Fields
@@ -47,28 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     public IdahoDomainDataSet IdahoDomainDataSet
     {
-      get
-      {
-        // The data set is loaded on first access, and its ID is cached so the lookup runs only
-        // once. If no data set of the expected type exists, this throws InvalidOperationException.
-        if (IdahoDomainDataSetId == -1)
-        {
-          CurrentDataSet = (IdahoDomainDataSet)GetDataSetByName(ExpectedDomainDataSetTypeName);
-
-          if (CurrentDataSet == null)
-            throw new System.InvalidOperationException("DomainDataSet not found:  " + ExpectedDomainDataSetTypeName);
-
-          m_intIdahoDomainDataSetId = CurrentDataSet.Id;
-
-          VerifyInitializedDataSet(CurrentDataSet);
-          // The base scenario just made for a new model is left inactive by the verification;
-          // it is made active here, as an existing model's first scenario is.
-          if (CurrentDataSet.ScenarioManager.ActiveScenarioID == 0)
-            CurrentDataSet.ScenarioManager.ActiveScenarioID = CurrentDataSet.ScenarioManager.ElementIDs()[0];
-        }
-
-        return CurrentDataSet;
-      }
+      get { return (IdahoDomainDataSet)InitializedDataSet; }
     }
 
     public SchemaVersion SchemaVersionBeforeUpdate
@@ -1296,7 +1273,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
     protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
     {
       base.AddStandardTypesImpl(domainDataSetType);
-      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IdahoDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Water.IdahoSchema.txt");
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(IdahoDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Water.IdahoSchema.txt",
+        DataConnection.SupportElementFieldTypeDataBroker);
     }
 
     #endregion Protected Methods
@@ -1583,19 +1561,5 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
       }
     }
-
-    #region Private Properties
-
-    private int IdahoDomainDataSetId
-    {
-      get { return m_intIdahoDomainDataSetId; }
-      set { m_intIdahoDomainDataSetId = value; }
-    }
-
-
-    private IdahoDomainDataSet CurrentDataSet
-    { get { return m_datasetIdaho; } set { m_datasetIdaho = value; } }
-
-    #endregion
   }
 }

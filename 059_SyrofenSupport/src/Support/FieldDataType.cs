@@ -75,7 +75,9 @@ namespace Syrofen.Support.Support
       // An enumerated list shown through its labels, a type of its own that the change log's sort (147) tells apart; no change-log column has it.
       EnumMappedList = 85,
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
-      Name = 83, Complex = Collection, SizedEnumeratedValue = 84
+      Name = 83, Complex = Collection, SizedEnumeratedValue = 84,
+      // The pond model's (133) name for the calculation options type of its rating table columns.
+      CalculationOption = CalculationOptions
       };
 
    }
