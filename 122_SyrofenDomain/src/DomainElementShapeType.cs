@@ -171,6 +171,9 @@ namespace Syrofen.Domain
 		GasRegulatingValve = 602,
 		GasPipe = 603,
 		GasNode = 605,
+		// Kinds the controls file (216) names that no water data set here has: conditions on controls,
+		// actions on actions, non-circular and variable-area tanks, float valves and element groups.
+		ControlCondition = -1437, ControlAction = -1438, NonCircularTank = -1439, VariableAreaTank = -1440, FloatValve = -1441, HydroSystemElementGroup = -1442,
 
 		IdahoPumpStation = 700,
         LIDElementManager = 701, //Link instead of a BasePolygon

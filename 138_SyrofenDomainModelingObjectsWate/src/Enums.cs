@@ -205,6 +205,13 @@ public enum ControlConditionElementTypeEnum : int
     /// </summary>
     ControlConditionHydroTankType = 302,
     ControlConditionSurgeTankType = 308,
+    /// <summary>
+    /// Conditions on controls and on non-circular and variable-area tanks, which no water data set
+    /// here has; the values are those of Syrofen.Domain's DomainElementType for those kinds.
+    /// </summary>
+    ControlConditionControlType = -1437,
+    ControlConditionNonCircularTankType = -1439,
+    ControlConditionVariableAreaTankType = -1440,
 }
 
 public enum ControlConditionFCVAttributeEnum : int
@@ -334,6 +341,10 @@ public enum ElementTypeEnum : int
     ControlActionGPVType = 62,
     ControlActionFCVType = 60,
     ControlActionPressureValveType = 63,
+    /// <summary>
+    /// An action on another action, which no water data set here has (DomainElementType.ControlAction).
+    /// </summary>
+    ControlActionControlType = -1438,
 }
 
 /// <summary>

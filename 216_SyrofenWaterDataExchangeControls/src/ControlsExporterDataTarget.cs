@@ -113,7 +113,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                     try
                     {
-                        if (nControlType == (int)ControlTypeEnum.control || nControlType == (int)ControlTypeEnum.rule)
+                        if (nControlType == (int)ControlTypeEnum.SimpleType || nControlType == (int)ControlTypeEnum.LogicalType)
                         {
                             this.ExportLogicalControl(controlID, conditionID, conditionComposite, actionID, actionComposite, (ControlTypeEnum)nControlType);
                         }
@@ -364,7 +364,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             LogicalcontrolsItem item = (LogicalcontrolsItem)this.m_controlsFile.AddNewItem("LOGICALCONTROLS");
             StringCollection parameters = new StringCollection();
-            parameters.Add(controlType == ControlTypeEnum.control ? "SIMPLE" : "LOGICAL");
+            parameters.Add(controlType == ControlTypeEnum.SimpleType ? "SIMPLE" : "LOGICAL");
 
             // Export control label as comment, if control label is defined
             parameters.Add(this.GetReferenceLabel("LC", logicalControlID));
@@ -386,7 +386,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             // ELSE and PRIORITY are written only for rule-type controls. Simple controls never get
             // them.
-            if (controlType == ControlTypeEnum.rule)
+            if (controlType == ControlTypeEnum.LogicalType)
             {
                 object hasElse = this.ControlManager.SupportElementField("LogicalType_HasElse").GetValue(logicalControlID);
                 if (hasElse != null && ((bool)hasElse))
@@ -488,15 +488,15 @@ namespace Syrofen.Water.DataExchange.Controls
                     {
                         // Operator "none" marks the first member: it opens the block with "{" on
                         // its own line. Later members are joined with AND/OR.
-                        case (int)LogicalConditionLogicalOperatorEnum.none:
+                        case (int)LogicalOperatorEnum.OperatorIfType:
                             ruleWords.Add(ControlsExporterDataTarget.LINEFEED);
                             ruleWords.Add("{");
                             ruleWords.Add(ControlsExporterDataTarget.LINEFEED);
                             break;
-                        case (int)LogicalConditionLogicalOperatorEnum.and:
+                        case (int)LogicalOperatorEnum.OperatorAndType:
                             ruleWords.Add("AND");
                             break;
-                        case (int)LogicalConditionLogicalOperatorEnum.or:
+                        case (int)LogicalOperatorEnum.OperatorOrType:
                             ruleWords.Add("OR");
                             break;
                         default:
@@ -549,7 +549,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                 switch (conditionType)
                 {
-                    case (int)LogicalConditionSimpleConditionTypeEnum.biContainerType:
+                    case (int)SimpleConditionTypeEnum.ElementType:
 
                         object controlConditionElementID = elementField.GetValue(conditionID);
                         // A missing element writes placeholder words. Element type 0 then matches
@@ -577,7 +577,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                         switch (domainElementType)
                         {
-                            case (int)DomainElementType.tank:
+                            case (int)DomainElementType.IdahoTankElementManager:
 
                                 ruleWords.Add("TANK");
                                 ruleWords.Add(elementLabel);
@@ -586,37 +586,37 @@ namespace Syrofen.Water.DataExchange.Controls
                                 int nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionTankAttributeEnum.tankDemand:
+                                    case (int)TankAttributeEnum.TankDemandType:
                                         ruleWords.Add("DEMAND");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Demand"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankOverflow:
+                                    case (int)TankAttributeEnum.TankHydraulicGradeType:
                                         ruleWords.Add("HEAD");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_HydraulicGrade"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankPressure:
+                                    case (int)TankAttributeEnum.TankPressureType:
                                         ruleWords.Add("PRESSURE");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Pressure"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankLevel:
+                                    case (int)TankAttributeEnum.TankLevelType:
                                         ruleWords.Add("LEVEL");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_TankLevel"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankZeroDrainToFill:
+                                    case (int)TankAttributeEnum.TankTimeToDrainType:
                                         ruleWords.Add("DRAINTIME");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_TankTimeToDrain"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankTimeToFill:
+                                    case (int)TankAttributeEnum.TankTimeToFillType:
                                         ruleWords.Add("FILLTIME");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_TankTimeToFill"));
                                         break;
-                                    case (int)LogicalConditionTankAttributeEnum.tankPercentFull:
+                                    case (int)TankAttributeEnum.TankPercentFullType:
                                         ruleWords.Add("PERCENTFULL");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_TankPercentFull"));
@@ -627,8 +627,8 @@ namespace Syrofen.Water.DataExchange.Controls
                                 }
                                 break;
 
-                            case (int)DomainElementType.pump:
-                            case (int)DomainElementType.pump2:
+                            case (int)DomainElementType.StandardPumpElementManager:
+                            case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
                                 ruleWords.Add("PUMP");
                                 ruleWords.Add(elementLabel);
 
@@ -636,23 +636,23 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionPumpAttributeEnum.flow:
+                                    case (int)ControlConditionPumpAttributeEnum.PumpDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
-                                    case (int)LogicalConditionPumpAttributeEnum.setting:
+                                    case (int)ControlConditionPumpAttributeEnum.ConditionPumpSettingType:
                                         ruleWords.Add("SETTING");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_RelativeSpeedFactor"));
                                         break;
-                                    case (int)LogicalConditionPumpAttributeEnum.status:
+                                    case (int)ControlConditionPumpAttributeEnum.ConditionPumpStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int pumpStatusIndex = (int)this.ConditionManager.SupportElementField("ControlConditionPumpStatus").GetValue(conditionID);
 
                                         // we could output either "OPEN" or "CLOSED" here.  Epanet export "supports" this by killing links to closed pumps, so this would be proper.
-                                        if (pumpStatusIndex == (int)LogicalConditionPumpStatusEnum.open)
+                                        if (pumpStatusIndex == (int)ControlConditionPumpStatusEnum.OnType)
                                         {
                                             ruleWords.Add("OPEN");
                                         }
@@ -667,7 +667,7 @@ namespace Syrofen.Water.DataExchange.Controls
                                 }
                                 break;
 
-                            case (int)DomainElementType.pipe:
+                            case (int)DomainElementType.IdahoPipeElementManager:
                                 ruleWords.Add("PIPE");
                                 ruleWords.Add(elementLabel);
 
@@ -675,17 +675,17 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionPipeAttributeEnum.flow:
+                                    case (int)ConditionPipeAttributeEnum.PipeDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
-                                    case (int)LogicalConditionPipeAttributeEnum.status:
+                                    case (int)ConditionPipeAttributeEnum.ConditionPipeStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int pipeStatusIndex = (int)this.ConditionManager.SupportElementField("ControlConditionPipeStatus").GetValue(conditionID);
 
-                                        if (pipeStatusIndex == (int)LogicalConditionPipeStatusEnum.open)
+                                        if (pipeStatusIndex == (int)ControlConditionPipeStatusEnum.OpenType)
                                         {
                                             ruleWords.Add("OPEN");
                                         }
@@ -700,10 +700,10 @@ namespace Syrofen.Water.DataExchange.Controls
                                 }
                                 break;
 
-                            case (int)DomainElementType.pressureReducingValve:
-                            case (int)DomainElementType.pressureSustainingValve:
-                            case (int)DomainElementType.pressureBreakerValve:
-                            case (int)DomainElementType.floatValve:
+                            case (int)DomainElementType.PRVElementManager:
+                            case (int)DomainElementType.PSVElementManager:
+                            case (int)DomainElementType.PBVElementManager:
+                            case (int)DomainElementType.FloatValve:
 
                                 ruleWords.Add("VALVE");
                                 ruleWords.Add(elementLabel);
@@ -711,13 +711,13 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionPressureValveAttributeEnum.flow:
+                                    case (int)ControlConditionPressureValveAttributeEnum.PressureValveDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
 
-                                    case (int)LogicalConditionPressureValveAttributeEnum.setting:
+                                    case (int)ControlConditionPressureValveAttributeEnum.PressureValveSettingType:
                                         ruleWords.Add("SETTING");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         // The pressure valve setting is read from the hydraulic
@@ -725,13 +725,13 @@ namespace Syrofen.Water.DataExchange.Controls
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_HydraulicGrade"));
                                         break;
 
-                                    case (int)LogicalConditionPressureValveAttributeEnum.status:
+                                    case (int)ControlConditionPressureValveAttributeEnum.PressureValveStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int valveStatusIndex = (int)this.ConditionManager.SupportElementField("ControlConditionValveStatus").GetValue(conditionID);
 
                                         // at this point it is easier to rely on proper value being set elsewhere.
-                                        if (valveStatusIndex == (int)LogicalConditionValveStatusEnum.closed)
+                                        if (valveStatusIndex == (int)ControlConditionValveStatusEnum.ClosedType)
                                         {
                                             ruleWords.Add("CLOSED");
                                         }
@@ -747,7 +747,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                                 }
                                 break;
-                            case (int)DomainElementType.flowControlValve:
+                            case (int)DomainElementType.FCVElementManager:
                                 ruleWords.Add("VALVE");
                                 ruleWords.Add(elementLabel);
 
@@ -755,23 +755,23 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionFCVAttributeEnum.flow:
+                                    case (int)ControlConditionFCVAttributeEnum.FCVDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
 
-                                    case (int)LogicalConditionFCVAttributeEnum.setting:
+                                    case (int)ControlConditionFCVAttributeEnum.FCVSettingType:
                                         ruleWords.Add("SETTING");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_HeadlossCoefficient"));
                                         break;
 
-                                    case (int)LogicalConditionFCVAttributeEnum.status:
+                                    case (int)ControlConditionFCVAttributeEnum.FCVStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int valveStatusIndex2 = (int)this.ConditionManager.SupportElementField("ControlConditionValveStatus").GetValue(conditionID);
-                                        if (valveStatusIndex2 == (int)LogicalConditionValveStatusEnum.closed)
+                                        if (valveStatusIndex2 == (int)ControlConditionValveStatusEnum.ClosedType)
                                         {
                                             ruleWords.Add("CLOSED");
                                         }
@@ -786,7 +786,7 @@ namespace Syrofen.Water.DataExchange.Controls
                                         break;
                                 }
                                 break;
-                            case (int)DomainElementType.generalPurposeValve:
+                            case (int)DomainElementType.GPVElementManager:
                                 ruleWords.Add("VALVE");
                                 ruleWords.Add(elementLabel);
 
@@ -794,19 +794,19 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionGPVAttributeEnum.flow:
+                                    case (int)ControlConditionGPVAttributeEnum.GPVDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
 
-                                    case (int)LogicalConditionGPVAttributeEnum.status:
+                                    case (int)ControlConditionGPVAttributeEnum.GPVStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int valveStatusIndex3 = (int)this.ConditionManager.SupportElementField("ControlConditionGPVStatus").GetValue(conditionID);
                                         // For a general purpose valve, a status other than closed
                                         // is written as ACTIVE rather than INACTIVE.
-                                        if (valveStatusIndex3 == (int)LogicalConditionGPVStatusEnum.closed)
+                                        if (valveStatusIndex3 == (int)ControlConditionGPVStatusEnum.ClosedType)
                                         {
                                             ruleWords.Add("CLOSED");
                                         }
@@ -821,7 +821,7 @@ namespace Syrofen.Water.DataExchange.Controls
                                         break;
                                 }
                                 break;
-                            case (int)DomainElementType.throttleControlValve:
+                            case (int)DomainElementType.TCVElementManager:
                                 ruleWords.Add("VALVE");
                                 ruleWords.Add(elementLabel);
 
@@ -829,23 +829,23 @@ namespace Syrofen.Water.DataExchange.Controls
                                 nAttributeIndex = (int)AttributeField.GetValue(conditionID);
                                 switch (nAttributeIndex)
                                 {
-                                    case (int)LogicalConditionTCVAttributeEnum.flow:
+                                    case (int)ControlConditionTCVAttributeEnum.TCVDischargeType:
                                         ruleWords.Add("FLOW");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_Discharge"));
                                         break;
 
-                                    case (int)LogicalConditionTCVAttributeEnum.setting:
+                                    case (int)ControlConditionTCVAttributeEnum.TCVSettingType:
                                         ruleWords.Add("SETTING");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("ElementType_HeadlossCoefficient"));
                                         break;
 
-                                    case (int)LogicalConditionTCVAttributeEnum.status:
+                                    case (int)ControlConditionTCVAttributeEnum.TCVStatusType:
                                         ruleWords.Add("STATUS");
                                         this.AddComparisonOperator(ruleWords, compareOp, conditionID);
                                         int valveStatusIndex3 = (int)this.ConditionManager.SupportElementField("ControlConditionValveStatus").GetValue(conditionID);
-                                        if (valveStatusIndex3 == (int)LogicalConditionValveStatusEnum.closed)
+                                        if (valveStatusIndex3 == (int)ControlConditionValveStatusEnum.ClosedType)
                                         {
                                             ruleWords.Add("CLOSED");
                                         }
@@ -861,10 +861,10 @@ namespace Syrofen.Water.DataExchange.Controls
                                 }
                                 break;
 
-                            case (int)DomainElementType.junction:
-                            case (int)DomainElementType.reservoir:
-                            case (int)DomainElementType.hydropneumaticTank:
-                            case (int)DomainElementType.surgeTank:
+                            case (int)DomainElementType.IdahoJunctionElementManager:
+                            case (int)DomainElementType.IdahoReservoirElementManager:
+                            case (int)DomainElementType.HydropneumaticTankElementManager:
+                            case (int)DomainElementType.SurgeTank:
                                 {
                                     ruleWords.Add(ControlsLibrary.GetDomainElementTypeName(domainElementType));
                                     ruleWords.Add(elementLabel);
@@ -876,10 +876,10 @@ namespace Syrofen.Water.DataExchange.Controls
                                     // values.
                                     switch (domainElementType)
                                     {
-                                        case (int)DomainElementType.hydropneumaticTank:
+                                        case (int)DomainElementType.HydropneumaticTankElementManager:
                                             nodeAttributeField = this.ConditionManager.SupportElementField("HydroTankAttribute");
                                             break;
-                                        case (int)DomainElementType.surgeTank:
+                                        case (int)DomainElementType.SurgeTank:
                                             nodeAttributeField = this.ConditionManager.SupportElementField("SurgeTankAttribute");
                                             break;
                                         default:
@@ -890,17 +890,17 @@ namespace Syrofen.Water.DataExchange.Controls
                                     int nAttribute = (int)nodeAttributeField.GetValue(conditionID);
                                     switch (nAttribute)
                                     {
-                                        case (int)LogicalConditionHydroTankAttributeEnum.hydroTankDemand:
+                                        case (int)NodeAttributeEnum.NodeDemandType:
                                             ruleWords.Add("DEMAND");
                                             AddComparisonOperator(ruleWords, compareOp, conditionID);
                                             AddUnitizedFieldValue(ruleWords, conditionID, ConditionManager.SupportElementField("ElementType_Demand"));
                                             break;
-                                        case (int)LogicalConditionHydroTankAttributeEnum.hydroTankHead:
+                                        case (int)HydroTankAttributeEnum.HydroTankHydraulicGradeType:
                                             ruleWords.Add("HEAD");
                                             AddComparisonOperator(ruleWords, compareOp, conditionID);
                                             AddUnitizedFieldValue(ruleWords, conditionID, ConditionManager.SupportElementField("ElementType_HydraulicGrade"));
                                             break;
-                                        case (int)LogicalConditionHydroTankAttributeEnum.hydroTankPressure:
+                                        case (int)HydroTankAttributeEnum.HydroTankPressureType:
                                             ruleWords.Add("PRESSURE");
                                             AddComparisonOperator(ruleWords, compareOp, conditionID);
                                             AddUnitizedFieldValue(ruleWords, conditionID, ConditionManager.SupportElementField("ElementType_Pressure"));
@@ -914,7 +914,7 @@ namespace Syrofen.Water.DataExchange.Controls
                                 }
                         }
                         break;
-                    case (int)LogicalConditionSimpleConditionTypeEnum.systemDemandType:
+                    case (int)SimpleConditionTypeEnum.SystemDemandType:
                         ruleWords.Add("SYSTEM");
                         // An empty word stands in for the element label, so system conditions keep
                         // the same word count as element conditions.
@@ -924,7 +924,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         this.AddUnitizedFieldValue(ruleWords, conditionID, this.ConditionManager.SupportElementField("SystemDemandType_SystemDemand"));
 
                         break;
-                    case (int)LogicalConditionSimpleConditionTypeEnum.clockTimeType:
+                    case (int)SimpleConditionTypeEnum.ClockTimeType:
                         ruleWords.Add("SYSTEM");
                         ruleWords.Add(string.Empty);
                         ruleWords.Add("CLOCKTIME");
@@ -932,7 +932,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         IField clockTime = this.ConditionManager.SupportElementField("ClockTimeType_ClockTime");
                         ruleWords.Add(ControlsLibrary.FormatClockTime((DateTime)clockTime.GetValue(conditionID)));
                         break;
-                    case (int)LogicalConditionSimpleConditionTypeEnum.timeFromStartType:
+                    case (int)SimpleConditionTypeEnum.TimeFromStartType:
                         ruleWords.Add("SYSTEM");
                         ruleWords.Add(string.Empty);
                         ruleWords.Add("TIME");
@@ -966,7 +966,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             // The warning is skipped when the label is unique within the element's condition type.
             ControlConditionElementTypeEnum condElementtype = ControlsLibrary.GetConditionElementType(domainElementType);
-            if (LabelHelper.HasUniqueLabel(condElementtype, elementID))
+            if (LabelHelper.HasUniqueLabel((DomainElementType)condElementtype, elementID))
                 return;
 
             string displayLabel;
@@ -990,7 +990,7 @@ namespace Syrofen.Water.DataExchange.Controls
                 return;
             }
 
-            if ((int)this.ActionManager.SupportElementField("ControlActionType").GetValue(actionID) == (int)ControlActionActionTypeEnum.ControlActions)
+            if ((int)this.ActionManager.SupportElementField("ControlActionType").GetValue(actionID) == (int)ControlActionTypeEnum.SimpleActionType)
             {
                 this.ExportSimpleAction(actionID, ruleWords);
             }
@@ -1026,7 +1026,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     else
                     {
-                        TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "ExportLogicalAction", "NULL ActionID found during Epanet export.");
+                        TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "ExportLogicalAction", "NULL ActionID found during Epanet export.");
                     }
                 }
 
@@ -1071,14 +1071,14 @@ namespace Syrofen.Water.DataExchange.Controls
             int domainElementType = (int)elementTypeField.GetValue(actionID);
             switch (domainElementType)
             {
-                case (int)DomainElementType.pipe:
+                case (int)DomainElementType.IdahoPipeElementManager:
                     ruleWords.Add("PIPE");
                     ruleWords.Add(elementLabel);
                     ruleWords.Add("STATUS");
                     ruleWords.Add("IS");
 
                     int linkStatusIndex = (int)this.ActionManager.SupportElementField("ActionPipeStatus").GetValue(actionID);
-                    if (linkStatusIndex == (int)ControlActionPipeStatusEnum.open)
+                    if (linkStatusIndex == (int)ActionPipeStatusEnum.OpenType)
                     {
                         ruleWords.Add("OPEN");
                     }
@@ -1088,8 +1088,8 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case (int)DomainElementType.pump:
-                case (int)DomainElementType.pump2:
+                case (int)DomainElementType.StandardPumpElementManager:
+                case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
                     ruleWords.Add("PUMP");
                     ruleWords.Add(elementLabel);
 
@@ -1099,14 +1099,14 @@ namespace Syrofen.Water.DataExchange.Controls
                     int nPumpAttributeIndex = (int)this.ActionManager.SupportElementField("PumpAttribute").GetValue(actionID);
 
                     // pumps do not have a separate open closed.  The setting must be the pump status.
-                    if (nPumpAttributeIndex == (int)ControlActionPumpAttributeEnum.pumpStatus)
+                    if (nPumpAttributeIndex == (int)PumpAttributeEnum.ActionPumpStatusType)
                     {
                         ruleWords.Add("STATUS");
                         ruleWords.Add("IS");
                         int actionPumpStatus = (int)this.ActionManager.SupportElementField("ActionPumpStatus").GetValue(actionID);
 
                         // Epanet currently supports either "OPEN" or "CLOSED" here.  Epanet export "supports" this by killing links to closed pumps, so this would be proper.
-                        if (actionPumpStatus == (int)ControlActionPumpStatusEnum.open)
+                        if (actionPumpStatus == (int)ActionPumpStatusEnum.OnType)
                         {
                             ruleWords.Add("OPEN");
                         }
@@ -1115,19 +1115,19 @@ namespace Syrofen.Water.DataExchange.Controls
                             ruleWords.Add("CLOSED");
                         }
                     }
-                    else if (nPumpAttributeIndex == (int)ControlActionPumpAttributeEnum.pumpSettingType)
+                    else if (nPumpAttributeIndex == (int)PumpAttributeEnum.ActionPumpSettingType)
                     {
                         ruleWords.Add("SETTING");
                         ruleWords.Add("IS");
                         this.AddUnitizedFieldValue(ruleWords, actionID, this.ActionManager.SupportElementField("ActionPumpSettingType_RelativeSpeedFactor"));
                     }
-                    else if (nPumpAttributeIndex == (int)ControlActionPumpAttributeEnum.pumpPressureSettingType)
+                    else if (nPumpAttributeIndex == (int)PumpAttributeEnum.ActionPumpPressureSetting)
                     {
                         ruleWords.Add("PRESSURE");
                         ruleWords.Add("IS");
                         this.AddUnitizedFieldValue(ruleWords, actionID, this.ActionManager.SupportElementField("ActionPumpPressureSettingType_TargetPressure"));
                     }
-                    else if (nPumpAttributeIndex == (int)ControlActionPumpAttributeEnum.pumpHeadSettingType)
+                    else if (nPumpAttributeIndex == (int)PumpAttributeEnum.ActionPumpHeadSetting)
                     {
                         ruleWords.Add("HYDRAULICGRADE");
                         ruleWords.Add("IS");
@@ -1135,18 +1135,18 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case (int)DomainElementType.throttleControlValve:
+                case (int)DomainElementType.TCVElementManager:
                     ruleWords.Add("VALVE");
                     ruleWords.Add(elementLabel);
 
                     int valveAttribute = (int)this.ActionManager.SupportElementField("TCVAttribute").GetValue(actionID);
-                    if (valveAttribute == (int)ControlActionTCVAttributeEnum.status)
+                    if (valveAttribute == (int)TCVAttributeEnum.ActionTCVStatusType)
                     {
                         ruleWords.Add("STATUS");
                         ruleWords.Add("IS");
                         int valveStatusIndex = (int)this.ActionManager.SupportElementField("TCVStatus").GetValue(actionID);
 
-                        if (valveStatusIndex == (int)ControlActionTCVStatusEnum.closed)
+                        if (valveStatusIndex == (int)TCVStatusEnum.ClosedType)
                         {
                             ruleWords.Add("CLOSED");
                         }
@@ -1163,7 +1163,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case (int)DomainElementType.generalPurposeValve:
+                case (int)DomainElementType.GPVElementManager:
                     ruleWords.Add("VALVE");
                     ruleWords.Add(elementLabel);
                     ruleWords.Add("STATUS");
@@ -1171,7 +1171,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                     // GPV is either open or closed; not latent.  So close it instead of leaving latent.
                     int gpvStatusIndex = (int)this.ActionManager.SupportElementField("GPVStatus").GetValue(actionID);
-                    if (gpvStatusIndex == (int)ControlActionGPVStatusEnum.closed)
+                    if (gpvStatusIndex == (int)GPVStatusEnum.ClosedType)
                     {
                         ruleWords.Add("CLOSED");
                     }
@@ -1182,16 +1182,16 @@ namespace Syrofen.Water.DataExchange.Controls
 
                     break;
 
-                case (int)DomainElementType.flowControlValve:
+                case (int)DomainElementType.FCVElementManager:
                     ruleWords.Add("VALVE");
                     ruleWords.Add(elementLabel);
 
-                    if ((int)this.ActionManager.SupportElementField("FCVAttribute").GetValue(actionID) == (int)ControlActionFCVAttributeEnum.status)
+                    if ((int)this.ActionManager.SupportElementField("FCVAttribute").GetValue(actionID) == (int)FCVAttributeEnum.ActionFCVStatusType)
                     {
                         ruleWords.Add("STATUS");
                         ruleWords.Add("IS");
                         int valveStatusIndex = (int)this.ActionManager.SupportElementField("FCVStatus").GetValue(actionID);
-                        if (valveStatusIndex == (int)ControlActionFCVStatusEnum.closed)
+                        if (valveStatusIndex == (int)FCVStatusEnum.ClosedType)
                         {
                             ruleWords.Add("CLOSED");
                         }
@@ -1211,24 +1211,24 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case (int)DomainElementType.pressureReducingValve:
+                case (int)DomainElementType.PressureValveElementManager:
                     ruleWords.Add("VALVE");
                     ruleWords.Add(elementLabel);
 
                     int prvAttribute = (int)this.ActionManager.SupportElementField("PRVAttribute").GetValue(actionID);
                     switch (prvAttribute)
                     {
-                        case (int)ControlActionPressureValveAttributeEnum.valveSettingType:
+                        case (int)PRVAttributeEnum.ActionPressureValveSettingType:
                             ruleWords.Add("SETTING");
                             ruleWords.Add("IS");
                             this.AddUnitizedFieldValue(ruleWords, actionID, this.ActionManager.SupportElementField("ActionPressureValveSettingType_HydraulicGrade"));
                             break;
 
-                        case (int)ControlActionPressureValveAttributeEnum.valveStatus:
+                        case (int)PRVAttributeEnum.ActionPressureValveStatusType:
                             ruleWords.Add("STATUS");
                             ruleWords.Add("IS");
                             int valveStatusIndex = (int)this.ActionManager.SupportElementField("ActionPressureValveStatus").GetValue(actionID);
-                            if (valveStatusIndex == (int)ControlActionPressureValveStatusEnum.closed)
+                            if (valveStatusIndex == (int)ActionPressureValveStatusEnum.ClosedType)
                             {
                                 ruleWords.Add("CLOSED");
                             }
@@ -1239,7 +1239,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                             break;
 
-                        case (int)ControlActionPressureValveAttributeEnum.pressureSettingType:
+                        case (int)PRVAttributeEnum.ActionPressureValveSettingPressure:
                             // Written as one word, unlike the separate "SETTING"/"IS" words
                             // elsewhere. The reference text is the same either way, since words
                             // are joined with spaces.

@@ -520,7 +520,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             WasDataImported = true;
 
-            ISupportElementManager controlSetManager = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.LogicalControlSet);
+            ISupportElementManager controlSetManager = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             IEditField identifierCollectionField = (IEditField)controlSetManager.SupportElementField("LogicalControlCollection");
 
             // Create dictionary of ControlSet Label to existing control set ID.
@@ -898,7 +898,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             int id = NewLabledListItem(ControlManager, LogicalControlPrefix);
 
-            ControlTypeField.SetValue(id, isSimpleControl ? (int)ControlFieldMap.ControlType.Simple : (int)ControlFieldMap.ControlType.Logical);
+            ControlTypeField.SetValue(id, isSimpleControl ? (int)ControlTypeEnum.SimpleType : (int)ControlTypeEnum.LogicalType);
             ControlConditionField.SetValue(id, conditionID);
 
             if (actionID != 0)
@@ -986,7 +986,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             int retval = NewLabledListItem(ConditionManager, CompositeConditionPrefix);
 
-            ConditionTypeField.SetValue(retval, (int)CompositeConditionFieldMap.CompositeConditionType.Composite);
+            ConditionTypeField.SetValue(retval, (int)ConditionTypeEnum.CompositeConditionType);
             CompositeConditionCollField.SetValue(retval, conditionCollectionFLM);
 
             // The closing brace line may carry "} CCn # description". The reference is optional,
@@ -1106,7 +1106,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             int ddID = NewLabledListItem(ConditionManager, ControlConditionPrefix);
 
-            ConditionTypeField.SetValue(ddID, (int)SimpleConditionFieldMap.ConditionType.Simple);
+            ConditionTypeField.SetValue(ddID, (int)ConditionTypeEnum.SimpleConditionType);
 
             CompareOperator compareOperator = GetCompareOperator(operatorString, lineNumber);
 
@@ -1137,8 +1137,8 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             int ddID = NewLabledListItem(ConditionManager, ControlConditionPrefix);
 
-            ConditionTypeField.SetValue(ddID, (int)SimpleConditionFieldMap.ConditionType.Simple);
-            SimpleConditionTypeField.SetValue(ddID, (int)SimpleConditionFieldMap.SimpleConditionType.Element);
+            ConditionTypeField.SetValue(ddID, (int)ConditionTypeEnum.SimpleConditionType);
+            SimpleConditionTypeField.SetValue(ddID, (int)SimpleConditionTypeEnum.ElementType);
 
             int lookupElementTypeId;
 
@@ -1175,10 +1175,10 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (resolvedDomainElementType)
             {
-                case DomainElementType.HydroTank:
+                case DomainElementType.HydropneumaticTankElementManager:
                 case DomainElementType.SurgeTank:
-                case DomainElementType.Node:
-                case DomainElementType.Reservoir:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.IdahoReservoirElementManager:
                 case DomainElementType.HydroSystemElementGroup:
                     IEditField controlNodeAtributeField;//HydroSystemElementGroup lumped here rather than seperate AttributeField
 
@@ -1186,7 +1186,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     // node-like type, including element groups, uses the node attribute field.
                     switch (lookupElementTypeId)
                     {
-                        case (int)DomainElementType.HydroTank:
+                        case (int)DomainElementType.HydropneumaticTankElementManager:
                             controlNodeAtributeField = HydroTankAttributeField;
                             break;
                         case (int)DomainElementType.SurgeTank:
@@ -1201,20 +1201,20 @@ namespace Syrofen.Water.DataExchange.Controls
                     {
                         case ElementSetting.Demand:
                             // Demand not applicable to HydroTank.
-                            if (resolvedDomainElementType == DomainElementType.HydroTank)
+                            if (resolvedDomainElementType == DomainElementType.HydropneumaticTankElementManager)
                                 AddUnsupportedAttributeInConditionWarning(lineNumber, settingString);
                             else
                             {
-                                controlNodeAtributeField.SetValue(ddID, (int)NodeFieldMap.NodeAttribute.Demand); // Constant ID is 0
+                                controlNodeAtributeField.SetValue(ddID, (int)NodeAttributeEnum.NodeDemandType); // Constant ID is 0
                                 SetUnitizedFieldValue(DemandElementField, ddID, valueString, lineNumber);
                             }
                             break;
                         case ElementSetting.Head:
-                            controlNodeAtributeField.SetValue(ddID, (int)NodeFieldMap.NodeAttribute.HydraulicGrade); // Constant ID is 1
+                            controlNodeAtributeField.SetValue(ddID, (int)NodeAttributeEnum.NodeHydraulicGradeType); // Constant ID is 1
                             SetUnitizedFieldValue(HydraulicGradeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Pressure:
-                            controlNodeAtributeField.SetValue(ddID, (int)NodeFieldMap.NodeAttribute.Pressure); // Constant ID is 2
+                            controlNodeAtributeField.SetValue(ddID, (int)NodeAttributeEnum.NodePressureType); // Constant ID is 2
                             SetUnitizedFieldValue(PressureElementField, ddID, valueString, lineNumber);
                             break;
 
@@ -1224,36 +1224,36 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case DomainElementType.Tank:
+                case DomainElementType.IdahoTankElementManager:
                     // TANKS - condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Demand:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.Demand); // Constant ID is 0
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankDemandType); // Constant ID is 0
                             SetUnitizedFieldValue(DemandElementField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Head:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.HydraulicGrade); // Constant ID is 1
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankHydraulicGradeType); // Constant ID is 1
                             SetUnitizedFieldValue(HydraulicGradeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Pressure:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.Pressure); // Constant ID is 2
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankPressureType); // Constant ID is 2
                             SetUnitizedFieldValue(PressureElementField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Level:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.TankLevel); // Constant ID is 3
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankLevelType); // Constant ID is 3
                             SetUnitizedFieldValue(TankLevelElementField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.DrainTime:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.TankTimeToDrain); // Constant ID is 4
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankTimeToDrainType); // Constant ID is 4
                             SetUnitizedFieldValue(TankTimeToDrainElementField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.FillTime:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.TankTimeToFill); // Constant ID is 5
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankTimeToFillType); // Constant ID is 5
                             SetUnitizedFieldValue(TankTimeToFillElementField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.PercentFull:
-                            TankAttributeField.SetValue(ddID, (int)TankFieldMap.TankAttribute.TankPercFull); // Constant ID is 6
+                            TankAttributeField.SetValue(ddID, (int)TankAttributeEnum.TankPercentFullType); // Constant ID is 6
                             SetUnitizedFieldValue(TankPercentFullElementField, ddID, valueString, lineNumber);
                             break;
 
@@ -1263,16 +1263,16 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                     // PIPES - condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionPipeAttributeField.SetValue(ddID, (int)PipeValveFieldMap.PipeAttribute.Flow);
+                            ConditionPipeAttributeField.SetValue(ddID, (int)ConditionPipeAttributeEnum.PipeDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionPipeAttributeField.SetValue(ddID, (int)PipeValveFieldMap.PipeAttribute.Status);
+                            ConditionPipeAttributeField.SetValue(ddID, (int)ConditionPipeAttributeEnum.ConditionPipeStatusType);
                             ConditionPipeStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         default:
@@ -1280,20 +1280,20 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.FCV:
+                case DomainElementType.FCVElementManager:
                     // FCV - condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionFCVAttributeField.SetValue(ddID, (int)FlowControlValveFieldMap.FlowControlValveAttribute.Flow);
+                            ConditionFCVAttributeField.SetValue(ddID, (int)ControlConditionFCVAttributeEnum.FCVDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Setting:
-                            ConditionFCVAttributeField.SetValue(ddID, (int)FlowControlValveFieldMap.FlowControlValveAttribute.Setting);
+                            ConditionFCVAttributeField.SetValue(ddID, (int)ControlConditionFCVAttributeEnum.FCVSettingType);
                             SetUnitizedFieldValue(HeadlossCoefficientField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionFCVAttributeField.SetValue(ddID, (int)FlowControlValveFieldMap.FlowControlValveAttribute.Status);
+                            ConditionFCVAttributeField.SetValue(ddID, (int)ControlConditionFCVAttributeEnum.FCVStatusType);
                             ConditionValveStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         default:
@@ -1301,16 +1301,16 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.GlobalValve:
+                case DomainElementType.GPVElementManager:
                     // GPV - condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionGPVAttributeField.SetValue(ddID, (int)GlobalValveFieldMap.GlobalValveAttribute.Flow);
+                            ConditionGPVAttributeField.SetValue(ddID, (int)ControlConditionGPVAttributeEnum.GPVDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionGPVAttributeField.SetValue(ddID, (int)GlobalValveFieldMap.GlobalValveAttribute.Status);
+                            ConditionGPVAttributeField.SetValue(ddID, (int)ControlConditionGPVAttributeEnum.GPVStatusType);
                             ConditionGPVStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         default:
@@ -1318,20 +1318,20 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.TCV:
+                case DomainElementType.TCVElementManager:
                     // TCV	- condition 
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionTCVAttributeField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ThrottleControlValveAttribute.Flow);
+                            ConditionTCVAttributeField.SetValue(ddID, (int)ControlConditionTCVAttributeEnum.TCVDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionTCVAttributeField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ThrottleControlValveAttribute.Status);
+                            ConditionTCVAttributeField.SetValue(ddID, (int)ControlConditionTCVAttributeEnum.TCVStatusType);
                             ConditionValveStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         case ElementSetting.Setting:
-                            ConditionTCVAttributeField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ThrottleControlValveAttribute.Setting);
+                            ConditionTCVAttributeField.SetValue(ddID, (int)ControlConditionTCVAttributeEnum.TCVSettingType);
                             SetUnitizedFieldValue(HeadlossCoefficientField, ddID, valueString, lineNumber);
                             break;
                         default:
@@ -1339,21 +1339,21 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.HeadlossPump:
-                case DomainElementType.PowerPump:
+                case DomainElementType.StandardPumpElementManager:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     // PUMPS - condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.PumpAttribute.Flow);
+                            ConditionPumpAttributeField.SetValue(ddID, (int)ControlConditionPumpAttributeEnum.PumpDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Setting:
-                            ConditionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.PumpAttribute.Setting);
+                            ConditionPumpAttributeField.SetValue(ddID, (int)ControlConditionPumpAttributeEnum.ConditionPumpSettingType);
                             SetUnitizedFieldValue(RelativeSpeedFactorField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.PumpAttribute.Status);
+                            ConditionPumpAttributeField.SetValue(ddID, (int)ControlConditionPumpAttributeEnum.ConditionPumpStatusType);
                             ConditionPumpStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         default:
@@ -1364,22 +1364,22 @@ namespace Syrofen.Water.DataExchange.Controls
                 //			- BPrelief
                 //			- PRV
                 //			- PSV
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
                     // PRVs	- condition
                     switch (elementSetting)
                     {
                         case ElementSetting.Flow:
-                            ConditionPressureValveAttributeField.SetValue(ddID, (int)PressureValveFieldMap.PressureValveAttribute.Flow);
+                            ConditionPressureValveAttributeField.SetValue(ddID, (int)ControlConditionPressureValveAttributeEnum.PressureValveDischargeType);
                             SetUnitizedFieldValue(ConditionDischargeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Setting:
-                            ConditionPressureValveAttributeField.SetValue(ddID, (int)PressureValveFieldMap.PressureValveAttribute.Setting);
+                            ConditionPressureValveAttributeField.SetValue(ddID, (int)ControlConditionPressureValveAttributeEnum.PressureValveSettingType);
                             SetUnitizedFieldValue(HydraulicGradeField, ddID, valueString, lineNumber);
                             break;
                         case ElementSetting.Status:
-                            ConditionPressureValveAttributeField.SetValue(ddID, (int)PressureValveFieldMap.PressureValveAttribute.Status);
+                            ConditionPressureValveAttributeField.SetValue(ddID, (int)ControlConditionPressureValveAttributeEnum.PressureValveStatusType);
                             ConditionValveStatusField.SetValue(ddID, GetStatusValue(resolvedDomainElementType, valueString.ToUpper()));
                             break;
                         default:
@@ -1519,7 +1519,7 @@ namespace Syrofen.Water.DataExchange.Controls
         {
             int ddID = NewLabledListItem(ActionManager, ControlActionPrefix);
 
-            ActionTypeField.SetValue(ddID, (int)SimpleActionFieldMap.ActionType.Simple);
+            ActionTypeField.SetValue(ddID, (int)ControlActionTypeEnum.SimpleActionType);
 
             IEditField actionElementField = (IEditField)ActionManager.SupportElementField("SimpleActionType_Element");
             IEditField elementTypeField = (IEditField)ActionManager.SupportElementField("ElementType");
@@ -1542,18 +1542,18 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (lookupElementTypeId)
             {
-                case (int)DomainElementType.Pipe:
+                case (int)DomainElementType.IdahoPipeElementManager:
                     // PIPES - action
                     if (actionKeyWord == "STATUS")
                     {
                         IEditField actionPipeAttributeField = (IEditField)ActionManager.SupportElementField("PipeAttribute");
-                        actionPipeAttributeField.SetValue(ddID, (int)PipeValveFieldMap.ActionPipeAttribute.Status);
+                        actionPipeAttributeField.SetValue(ddID, (int)PipeAttributeEnum.ActionPipeStatusType);
 
                         IEditField actionPipeStatusField = (IEditField)ActionManager.SupportElementField("ActionPipeStatus");
                         if (settingString == "OPEN")
-                            actionPipeStatusField.SetValue(ddID, (int)PipeValveFieldMap.ActionPipeStatus.Opened);
+                            actionPipeStatusField.SetValue(ddID, (int)ActionPipeStatusEnum.OpenType);
                         else if (settingString == "CLOSED")
-                            actionPipeStatusField.SetValue(ddID, (int)PipeValveFieldMap.ActionPipeStatus.Closed);
+                            actionPipeStatusField.SetValue(ddID, (int)ActionPipeStatusEnum.OffType);
                         else
                         {
                             string[] substitutionStrings_Warning = new string[1];
@@ -1567,21 +1567,21 @@ namespace Syrofen.Water.DataExchange.Controls
                         AddUnsupportedAttributeInActionWarning(lineNumber, actionKeyWord);
                     }
                     break;
-                case (int)DomainElementType.HeadlossPump:
-                case (int)DomainElementType.PowerPump:
+                case (int)DomainElementType.StandardPumpElementManager:
+                case (int)DomainElementType.VariableSpeedPumpBatteryElementManager:
                     // PUMPS - action
                     {
                         IEditField actionPumpAttributeField = (IEditField)ActionManager.SupportElementField("PumpAttribute");
 
                         if (actionKeyWord == "STATUS")
                         {
-                            actionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.ActionPumpAttribute.Status);
+                            actionPumpAttributeField.SetValue(ddID, (int)PumpAttributeEnum.ActionPumpStatusType);
 
                             IEditField actionPumpStatusField = (IEditField)ActionManager.SupportElementField("ActionPumpStatus");
                             if (settingString == "OPEN")
-                                actionPumpStatusField.SetValue(ddID, (int)PumpFieldMap.ActionPumpStatus.Opened);
+                                actionPumpStatusField.SetValue(ddID, (int)ActionPumpStatusEnum.OnType);
                             else if (settingString == "CLOSED")
-                                actionPumpStatusField.SetValue(ddID, (int)PumpFieldMap.ActionPumpStatus.Closed);
+                                actionPumpStatusField.SetValue(ddID, (int)ActionPumpStatusEnum.OffType);
                             else
                             {
                                 string[] substitutionStrings_Warning = new string[1];
@@ -1592,20 +1592,20 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                         else if (actionKeyWord == "SETTING")
                         {
-                            actionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.ActionPumpAttribute.Setting);
+                            actionPumpAttributeField.SetValue(ddID, (int)PumpAttributeEnum.ActionPumpSettingType);
 
                             IEditField actionField = (IEditField)ActionManager.SupportElementField("ActionPumpSettingType_RelativeSpeedFactor");
                             SetUnitizedFieldValue(actionField, ddID, settingString, lineNumber);
                         }
                         else if (actionKeyWord == "PRESSURE")
                         {
-                            actionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.ActionPumpAttribute.Pressure);
+                            actionPumpAttributeField.SetValue(ddID, (int)PumpAttributeEnum.ActionPumpPressureSetting);
                             IEditField actionField = (IEditField)ActionManager.SupportElementField("ActionPumpPressureSettingType_TargetPressure");
                             SetUnitizedFieldValue(actionField, ddID, settingString, lineNumber);
                         }
                         else if (actionKeyWord == "HYDRAULICGRADE")
                         {
-                            actionPumpAttributeField.SetValue(ddID, (int)PumpFieldMap.ActionPumpAttribute.HydraulicGrade);
+                            actionPumpAttributeField.SetValue(ddID, (int)PumpAttributeEnum.ActionPumpHeadSetting);
                             IEditField actionField = (IEditField)ActionManager.SupportElementField("ActionPumpHeadSettingType_TargetHead");
                             SetUnitizedFieldValue(actionField, ddID, settingString, lineNumber);
                         }
@@ -1622,26 +1622,27 @@ namespace Syrofen.Water.DataExchange.Controls
                 //  Use: (PRV or PSV)	OPEN | CLOSED | ACTIVE | [*] SETTING number
                 //
                 //
-                case (int)DomainElementType.PressureReducingValve:
-                case (int)DomainElementType.PressureSustainingValve:
-                case (int)DomainElementType.PressureBreakerValve:
+                case (int)DomainElementType.PRVElementManager:
+                case (int)DomainElementType.PSVElementManager:
+                case (int)DomainElementType.PBVElementManager:
                     // PRVs - action
                     {
                         IEditField actionPRVAttributeField = (IEditField)ActionManager.SupportElementField("PRVAttribute");
 
                         if (actionKeyWord == "STATUS")
                         {
-                            actionPRVAttributeField.SetValue(ddID, (int)PressureValveFieldMap.ActionPressureValveAttribute.Status);
+                            actionPRVAttributeField.SetValue(ddID, (int)PRVAttributeEnum.ActionPressureValveStatusType);
 
                             IEditField actionPressureValveStatusField = (IEditField)ActionManager.SupportElementField("ActionPressureValveStatus");
-                            // For pressure valves, OPEN is stored as Active and CLOSED as
-                            // Inactive. The pipe and pump cases instead store Opened and Closed.
+                            // For pressure valves, OPEN is stored as Inactive (open, not
+                            // regulating) and CLOSED as Closed. The pipe and pump cases instead
+                            // store Open and Off.
                             if (settingString == "OPEN")
                                 // This should ENABLE the PRV
-                                actionPressureValveStatusField.SetValue(ddID, (int)PressureValveFieldMap.ActionPressureValveStatus.Active);
+                                actionPressureValveStatusField.SetValue(ddID, (int)ActionPressureValveStatusEnum.InactiveType);
                             else if (settingString == "CLOSED")
                                 // This should DISABLE the PRV
-                                actionPressureValveStatusField.SetValue(ddID, (int)PressureValveFieldMap.ActionPressureValveStatus.Inactive);
+                                actionPressureValveStatusField.SetValue(ddID, (int)ActionPressureValveStatusEnum.ClosedType);
                             else
                             {
                                 string[] substitutionStrings_Warning = new string[1];
@@ -1652,14 +1653,14 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                         else if (actionKeyWord == "SETTING")
                         {
-                            actionPRVAttributeField.SetValue(ddID, (int)PressureValveFieldMap.ActionPressureValveAttribute.Setting);
+                            actionPRVAttributeField.SetValue(ddID, (int)PRVAttributeEnum.ActionPressureValveSettingType);
 
                             IEditField actionField = (IEditField)ActionManager.SupportElementField("ActionPressureValveSettingType_HydraulicGrade");
                             SetUnitizedFieldValue(actionField, ddID, settingString, lineNumber);
                         }
                         else if (actionKeyWord == "PRESSURE")
                         {
-                            actionPRVAttributeField.SetValue(ddID, (int)PressureValveFieldMap.ActionPressureValveAttribute.Pressure);
+                            actionPRVAttributeField.SetValue(ddID, (int)PRVAttributeEnum.ActionPressureValveSettingPressure);
                             IEditField actionField = (IEditField)ActionManager.SupportElementField("ActionPressureValveSettingType_Pressure");
                             SetUnitizedFieldValue(actionField, ddID, settingString, lineNumber);
                         }
@@ -1669,7 +1670,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                     }
                     break;
-                case (int)DomainElementType.FCV:
+                case (int)DomainElementType.FCVElementManager:
                     // FCV - action
                     {
                         IEditField actionFCVAttributeField = (IEditField)ActionManager.SupportElementField("FCVAttribute");
@@ -1677,13 +1678,13 @@ namespace Syrofen.Water.DataExchange.Controls
                         //	OPEN | CLOSED | ACTIVE |	[*] SETTING number
                         if (actionKeyWord == "STATUS")
                         {
-                            actionFCVAttributeField.SetValue(ddID, (int)FlowControlValveFieldMap.ActionFCVAttribute.Status);
+                            actionFCVAttributeField.SetValue(ddID, (int)FCVAttributeEnum.ActionFCVStatusType);
 
                             IEditField actionFCVStatusField = (IEditField)ActionManager.SupportElementField("FCVStatus");
                             if (settingString == "OPEN")
-                                actionFCVStatusField.SetValue(ddID, (int)FlowControlValveFieldMap.ActionFCVStatus.Active);
+                                actionFCVStatusField.SetValue(ddID, (int)FCVStatusEnum.InactiveType);
                             else if (settingString == "CLOSED")
-                                actionFCVStatusField.SetValue(ddID, (int)FlowControlValveFieldMap.ActionFCVStatus.Inactive);
+                                actionFCVStatusField.SetValue(ddID, (int)FCVStatusEnum.ClosedType);
                             else
                             {
                                 string[] substitutionStrings_Warning = new string[1];
@@ -1694,7 +1695,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                         else if (actionKeyWord == "SETTING")
                         {
-                            actionFCVAttributeField.SetValue(ddID, (int)FlowControlValveFieldMap.ActionFCVAttribute.Setting);
+                            actionFCVAttributeField.SetValue(ddID, (int)FCVAttributeEnum.ActionFCVSettingType);
                             IEditField fcvSettingField = (IEditField)ActionManager.SupportElementField("ActionFCVSettingType_Discharge");
                             SetUnitizedFieldValue(fcvSettingField, ddID, settingString, lineNumber);
                         }
@@ -1704,19 +1705,19 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                     }
                     break;
-                case (int)DomainElementType.GlobalValve:
+                case (int)DomainElementType.GPVElementManager:
                     // GPV - action
                     {
                         IEditField actionGPVAttributeField = (IEditField)ActionManager.SupportElementField("GPVAttribute");
 
                         if (actionKeyWord == "STATUS")
                         {
-                            actionGPVAttributeField.SetValue(ddID, (int)GlobalValveFieldMap.ActionGPVAttribute.Status);
+                            actionGPVAttributeField.SetValue(ddID, (int)GPVAttributeEnum.ActionGPVStatusType);
                             IEditField valveStatusField = (IEditField)ActionManager.SupportElementField("GPVStatus");
                             if (settingString == "OPEN")
-                                valveStatusField.SetValue(ddID, (int)GlobalValveFieldMap.ActionGPVStatus.Active);
+                                valveStatusField.SetValue(ddID, (int)GPVStatusEnum.ActiveType);
                             else if (settingString == "CLOSED")
-                                valveStatusField.SetValue(ddID, (int)GlobalValveFieldMap.ActionGPVStatus.Inactive);
+                                valveStatusField.SetValue(ddID, (int)GPVStatusEnum.ClosedType);
                             else
                             {
                                 string[] substitutionStrings_Warning = new string[1];
@@ -1731,18 +1732,18 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                     }
                     break;
-                case (int)DomainElementType.TCV:
+                case (int)DomainElementType.TCVElementManager:
                     // TCV - action
                     {
                         IEditField actionTCVAttributeField = (IEditField)ActionManager.SupportElementField("TCVAttribute");
                         if (actionKeyWord == "STATUS")
                         {
-                            actionTCVAttributeField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ActionTCVAttribute.Status);
+                            actionTCVAttributeField.SetValue(ddID, (int)TCVAttributeEnum.ActionTCVStatusType);
                             IEditField valveStatusField = (IEditField)ActionManager.SupportElementField("TCVStatus");
                             if (settingString == "OPEN")
-                                valveStatusField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ActionTCVStatus.Active);
+                                valveStatusField.SetValue(ddID, (int)TCVStatusEnum.InactiveType);
                             else if (settingString == "CLOSED")
-                                valveStatusField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ActionTCVStatus.Inactive);
+                                valveStatusField.SetValue(ddID, (int)TCVStatusEnum.ClosedType);
                             else
                             {
                                 string[] substitutionStrings_Warning = new string[1];
@@ -1753,7 +1754,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                         else if (actionKeyWord == "SETTING")
                         {
-                            actionTCVAttributeField.SetValue(ddID, (int)ThrottleControlValveFieldMap.ActionTCVAttribute.Setting);
+                            actionTCVAttributeField.SetValue(ddID, (int)TCVAttributeEnum.ActionTCVSettingType);
                             IEditField tcvSettingField = (IEditField)ActionManager.SupportElementField("ActionTCVSettingType_HeadlossCoefficient");
                             SetUnitizedFieldValue(tcvSettingField, ddID, settingString, lineNumber);
                         }
@@ -1876,7 +1877,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             int id = NewLabledListItem(ActionManager, CompositeActionPrefix);
 
-            ActionTypeField.SetValue(id, (int)CompositeActionFieldMap.ActionType.Composite);
+            ActionTypeField.SetValue(id, (int)ControlActionTypeEnum.CompositeActionType);
             CompositeActionCollField.SetValue(id, ActionCollectionFLM);
 
             return id;
@@ -1912,9 +1913,9 @@ namespace Syrofen.Water.DataExchange.Controls
 
             // Every manager and field used by the loaders is fetched here. BeforeImport must run
             // before AddLogicalControls or AddControlsets.
-            ControlManager = domainDataSet.SupportElementManager((int)SupportElementType.ConditionalControl);
-            ConditionManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlCondition);
-            ActionManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlAction);
+            ControlManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
+            ConditionManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
+            ActionManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
 
             ControlTypeField = (IEditField)ControlManager.SupportElementField("ControlType");
             ControlConditionField = (IEditField)ControlManager.SupportElementField("IdahoControl_ControlCondition");
@@ -2426,27 +2427,27 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (domainElementType)
             {
-                case DomainElementType.FCV:
-                case DomainElementType.TCV:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.TCVElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
                     // CLOSED	INACTIVE
                     if (statusString == "CLOSED")
                         retval = 0;
                     else if (statusString == "INACTIVE")
                         retval = 1;
                     break;
-                case DomainElementType.GlobalValve:
+                case DomainElementType.GPVElementManager:
                     // CLOSED	ACTIVE
                     if (statusString == "CLOSED")
                         retval = 0;
                     else if (statusString == "ACTIVE")
                         retval = 1;
                     break;
-                case DomainElementType.Pipe:
-                case DomainElementType.HeadlossPump:
-                case DomainElementType.PowerPump:
+                case DomainElementType.IdahoPipeElementManager:
+                case DomainElementType.StandardPumpElementManager:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     // OPEN	CLOSED
                     if (statusString == "OPEN")
                         retval = 0;

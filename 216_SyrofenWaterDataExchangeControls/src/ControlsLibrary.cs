@@ -53,11 +53,11 @@ namespace Syrofen.Water.DataExchange.Controls
          SortContextCollection sortFields = new SortContextCollection();
          FilterContextCollection filterFields = new FilterContextCollection(3);
          ISupportElementManager supportManagers = domainDataSet.SupportElementManager(
-            (int) SupportElementType.ControlAction);
+            (int) SupportElementType.IdahoControlActionElementManager);
          IField actionType = supportManagers.SupportElementField("ControlActionType");
          // Only composite actions can hold children, so only their rows can form edges in the
          // cycle search.
-         filterFields.Add(new FilterContext(actionType, ComparisonOperator.EqualTo, (int) ControlActionType.Composite));
+         filterFields.Add(new FilterContext(actionType, ComparisonOperator.EqualTo, (int) ControlActionTypeEnum.CompositeActionType));
 
          using (IHmIDDelayedCollection compositeActions = supportManagers.SelectElementIDs(sortFields, filterFields))
          {
@@ -163,17 +163,17 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (comparisonOperator)
          {
-            case (int) LogicalOperator.EqualTo:
+            case (int) CompareOperatorEnum.EqualsType:
                return "=";
-            case (int) LogicalOperator.GreaterThan:
+            case (int) CompareOperatorEnum.GreaterThanType:
                return ">";
-            case (int) LogicalOperator.GreaterThanOrEqualTo:
+            case (int) CompareOperatorEnum.GreaterThanEqualType:
                return ">=";
-            case (int) LogicalOperator.LessThan:
+            case (int) CompareOperatorEnum.LessThanType:
                return "<";
-            case (int) LogicalOperator.LessThanOrEqualTo:
+            case (int) CompareOperatorEnum.LessThanEqualType:
                return "<=";
-            case (int) LogicalOperator.NotEqualTo:
+            case (int) CompareOperatorEnum.NotEqualType:
                return "<>";
             default:
                // Any value outside the six known operators is rejected rather than written as an
@@ -194,8 +194,8 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          // All control support element types go to the same logical controls section; the sub type
          // is ignored.
-         if (type == SupportElementType.ControlAction ||
-            type == SupportElementType.ControlCondition || type == SupportElementType.ControlSets)
+         if (type == SupportElementType.IdahoControlActionElementManager ||
+            type == SupportElementType.IdahoControlConditionElementManager || type == SupportElementType.IdahoLogicalControlSetElementManager)
          {
             return StandardSectionName.LogicalControls;
          }
@@ -320,29 +320,29 @@ namespace Syrofen.Water.DataExchange.Controls
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.Node;
+               return DomainElementType.BaseIdahoNodeElementManager;
 
             case "JUNCTION":
-               return DomainElementType.Junction;
+               return DomainElementType.IdahoJunctionElementManager;
 
             case "HYDRANT":
-               return DomainElementType.Hydrant;
+               return DomainElementType.IdahoHydrantElementManager;
 
             case "TANK":
-               return DomainElementType.Tank;
+               return DomainElementType.IdahoTankElementManager;
 
             case "LINK":
             case "PIPE":
-               return DomainElementType.Pipe;
+               return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
-               return DomainElementType.Pump;
+               return DomainElementType.BasePump;
 
             case "VALVE":
-               return DomainElementType.Valve;
+               return DomainElementType.BaseValveElementManager;
 
             case "RESERVOIR":
-               return DomainElementType.Reservoir;
+               return DomainElementType.IdahoReservoirElementManager;
 
             default:
                throw new ArgumentException();
@@ -350,36 +350,36 @@ namespace Syrofen.Water.DataExchange.Controls
       }
 
       /// <summary>
-      /// Same mapping as for actions, except PUMP resolves to PumpBase here, not Pump.
+      /// Same mapping as for actions: PUMP resolves to the base pump type of the water model.
       /// </summary>
       internal static DomainElementType GetConditionDomainElementType(string upperTypeName)
       {
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.Node;
+               return DomainElementType.BaseIdahoNodeElementManager;
 
             case "JUNCTION":
-               return DomainElementType.Junction;
+               return DomainElementType.IdahoJunctionElementManager;
 
             case "HYDRANT":
-               return DomainElementType.Hydrant;
+               return DomainElementType.IdahoHydrantElementManager;
 
             case "TANK":
-               return DomainElementType.Tank;
+               return DomainElementType.IdahoTankElementManager;
 
             case "LINK":
             case "PIPE":
-               return DomainElementType.Pipe;
+               return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
-               return DomainElementType.PumpBase;
+               return DomainElementType.BasePump;
 
             case "VALVE":
-               return DomainElementType.Valve;
+               return DomainElementType.BaseValveElementManager;
 
             case "RESERVOIR":
-               return DomainElementType.Reservoir;
+               return DomainElementType.IdahoReservoirElementManager;
 
             default:
                throw new ArgumentException();
@@ -394,35 +394,35 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch ((DomainElementType) elementType)
          {
-            case DomainElementType.Junction:
+            case DomainElementType.IdahoJunctionElementManager:
                return "JUNCTION";
 
-            case DomainElementType.Hydrant:
+            case DomainElementType.IdahoHydrantElementManager:
                return "HYDRANT";
 
-            case DomainElementType.Pipe:
+            case DomainElementType.IdahoPipeElementManager:
                return "PIPE";
 
-            case DomainElementType.Pump:
-            case DomainElementType.PumpStation:
+            case DomainElementType.PumpElementManager:
+            case DomainElementType.PumpStationElementManager:
                return "PUMP";
 
-            case DomainElementType.PrvValve:
-            case DomainElementType.PsvValve:
-            case DomainElementType.PbvValve:
-            case DomainElementType.FcvValve:
-            case DomainElementType.TcvValve:
+            case DomainElementType.PRVElementManager:
+            case DomainElementType.PSVElementManager:
+            case DomainElementType.PBVElementManager:
+            case DomainElementType.FCVElementManager:
+            case DomainElementType.TCVElementManager:
                return "VALVE";
 
-            case DomainElementType.CircularTank:
+            case DomainElementType.IdahoTankElementManager:
             case DomainElementType.NonCircularTank:
             case DomainElementType.VariableAreaTank:
                return "TANK";
 
-            case DomainElementType.Reservoir:
+            case DomainElementType.IdahoReservoirElementManager:
                return "RESERVOIR";
 
-            case DomainElementType.Node:
+            case DomainElementType.BaseIdahoNodeElementManager:
                return "NODE";
 
             default:
@@ -436,32 +436,32 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (elementTypeID)
          {
-            case (int)DomainElementType.Hydrant:
-            case (int)DomainElementType.Junction:
-            case (int)DomainElementType.Reservoir:
+            case (int)DomainElementType.IdahoHydrantElementManager:
+            case (int)DomainElementType.IdahoJunctionElementManager:
+            case (int)DomainElementType.IdahoReservoirElementManager:
                // Hydrant, junction and reservoir conditions all report the Node condition type.
-               return ControlConditionElementTypeEnum.Node; // WHY node here...I don't know...but not going to mess with it
-            case (int)DomainElementType.PumpBase:
-            case (int)DomainElementType.PumpStation:
-               return ControlConditionElementTypeEnum.Pump;
-            case (int)DomainElementType.PrvValve:
-            case (int)DomainElementType.PsvValve:
-            case (int)DomainElementType.PbvValve:
-               return ControlConditionElementTypeEnum.Valve;
+               return ControlConditionElementTypeEnum.ControlConditionNodeType; // WHY node here...I don't know...but not going to mess with it
+            case (int)DomainElementType.StandardPumpElementManager:
+            case (int)DomainElementType.PumpStationElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionPumpType;
+            case (int)DomainElementType.PRVElementManager:
+            case (int)DomainElementType.PSVElementManager:
+            case (int)DomainElementType.PBVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionPressureValveType;
             case (int)DomainElementType.ControlCondition:
-               return ControlConditionElementTypeEnum.Control;
-            case (int)DomainElementType.FcvValve:
-               return ControlConditionElementTypeEnum.FCV;
+               return ControlConditionElementTypeEnum.ControlConditionControlType;
+            case (int)DomainElementType.FCVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionFCVType;
             case (int)DomainElementType.NonCircularTank:
-               return ControlConditionElementTypeEnum.NonCircularTank;
-            case (int)DomainElementType.Pipe:
-               return ControlConditionElementTypeEnum.Pipe;
-            case (int)DomainElementType.CircularTank:
-               return ControlConditionElementTypeEnum.Tank;
+               return ControlConditionElementTypeEnum.ControlConditionNonCircularTankType;
+            case (int)DomainElementType.IdahoPipeElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionPipeType;
+            case (int)DomainElementType.IdahoTankElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionTankType;
             case (int)DomainElementType.VariableAreaTank:
-               return ControlConditionElementTypeEnum.VariableAreaTank;
-            case (int)DomainElementType.TcvValve:
-               return ControlConditionElementTypeEnum.TCV;
+               return ControlConditionElementTypeEnum.ControlConditionVariableAreaTankType;
+            case (int)DomainElementType.TCVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionTCVType;
 
             default:
                throw new InvalidOperationException("Unhandled case requesting domainElementType for control condition.");
@@ -477,21 +477,21 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (elementTypeID)
          {
-            case (int)DomainElementType.PumpBase:
-            case (int)DomainElementType.PumpStation:
-               return ElementTypeEnum.Pump;
-            case (int)DomainElementType.PrvValve:
-            case (int)DomainElementType.PsvValve:
-            case (int)DomainElementType.PbvValve:
-               return ElementTypeEnum.Valve;
+            case (int)DomainElementType.StandardPumpElementManager:
+            case (int)DomainElementType.PumpStationElementManager:
+               return ElementTypeEnum.ControlActionPumpType;
+            case (int)DomainElementType.PRVElementManager:
+            case (int)DomainElementType.PSVElementManager:
+            case (int)DomainElementType.PBVElementManager:
+               return ElementTypeEnum.ControlActionPressureValveType;
             case (int)DomainElementType.ControlAction:
-               return ElementTypeEnum.Control;
-            case (int)DomainElementType.FcvValve:
-               return ElementTypeEnum.FCV;
-            case (int)DomainElementType.TcvValve:
-               return ElementTypeEnum.TCV;
-            case (int)DomainElementType.Pipe:
-               return ElementTypeEnum.Pipe;
+               return ElementTypeEnum.ControlActionControlType;
+            case (int)DomainElementType.FCVElementManager:
+               return ElementTypeEnum.ControlActionFCVType;
+            case (int)DomainElementType.TCVElementManager:
+               return ElementTypeEnum.ControlActionTCVType;
+            case (int)DomainElementType.IdahoPipeElementManager:
+               return ElementTypeEnum.ControlActionPipeType;
 
             default:
                throw new InvalidOperationException("Unhandled case requesting domainElementType for control action.");

@@ -130,7 +130,7 @@ namespace Syrofen.Water.DataExchange.Controls
             HmIDCollection derivedTypeIDs = GetDerivedTypeIDs((int) requestedDomainElementTypeId);
 
             HmIDCollection elementIDsWithDuplicateLabels =
-               domainDataSetSearch.GetElementIDsWithDuplicateLabels(ModelingElementType.ElementAndLabel, derivedTypeIDs.ToArray(), true);
+               domainDataSetSearch.GetElementIDsWithDuplicateLabels(ModelingElementType.DomainElement, derivedTypeIDs.ToArray(), true);
 
             elementIdsWithDuplicateLabelsCache =
                DictionaryLibrary.NewHmIDToObjectDictionary(elementIDsWithDuplicateLabels.Count);

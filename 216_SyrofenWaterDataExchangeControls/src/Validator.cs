@@ -115,7 +115,7 @@ namespace Syrofen.Water.DataExchange.Controls
         }
 
         // Only logical controls carry an else action worth checking.
-        if ( (ControlTypeEnum)controlTypeField.GetValue( controlID ) == ControlTypeEnum.Logical )
+        if ( (ControlTypeEnum)controlTypeField.GetValue( controlID ) == ControlTypeEnum.LogicalType )
         {
           bool hasElse = (bool)hasElseField.GetValue( controlID );
           if ( hasElse )
@@ -143,8 +143,8 @@ namespace Syrofen.Water.DataExchange.Controls
       
       // Selects simple conditions whose simple type is the zero value; other simple types are not
       // judged, and only their bad entries are cached.
-      filter.Add( conditionTypeField, ComparisonOperator.Equals, 0 );
-      filter.Add( simpleConditionTypeField, ComparisonOperator.Equals, 0 );
+      filter.Add( conditionTypeField, ComparisonOperator.EqualTo, 0 );
+      filter.Add( simpleConditionTypeField, ComparisonOperator.EqualTo, 0 );
       HmIDCollection simpleConditions = (HmIDCollection)ConditionsManager.SelectElementIDs( new SortContextCollection(), filter );
       
       for ( int i = 0; i < simpleConditions.Count; i++ )
@@ -163,7 +163,7 @@ namespace Syrofen.Water.DataExchange.Controls
       filter.Clear();
       // Composite conditions are judged after simple ones so their members can be looked up in the
       // cache.
-      filter.Add( conditionTypeField, ComparisonOperator.Equals, (int)ConditionType.Composite );
+      filter.Add( conditionTypeField, ComparisonOperator.EqualTo, (int)ConditionTypeEnum.CompositeConditionType );
       HmIDCollection compositeConditions = (HmIDCollection)ConditionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < compositeConditions.Count; i++ )
       {
@@ -181,7 +181,7 @@ namespace Syrofen.Water.DataExchange.Controls
       ReferenceField simpleActionElementField = new ReferenceField(ActionsManager.SupportElementField( "SimpleActionType_Element" ) as IEditField);
       FilterContextCollection filter = new FilterContextCollection();
       
-      filter.Add( actionTypeField, ComparisonOperator.Equals, 0 );
+      filter.Add( actionTypeField, ComparisonOperator.EqualTo, 0 );
       HmIDCollection simpleActions = (HmIDCollection)ActionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < simpleActions.Count; i++ )
       {
@@ -197,7 +197,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
       IField actionCollectionField = ActionsManager.SupportElementField( "ActionCollection" );
       filter.Clear();
-      filter.Add( actionTypeField, ComparisonOperator.Equals, (int)ControlActionTypeEnum.Compound );
+      filter.Add( actionTypeField, ComparisonOperator.EqualTo, (int)ControlActionTypeEnum.CompositeActionType );
       HmIDCollection compositeActions = (HmIDCollection)ActionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < compositeActions.Count; i++ )
       {
@@ -226,7 +226,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
       // The condition manager is fetched again from the data set here instead of through the
       // cached property.
-      ISupportElementManager conditionsManager = DomainDataSet.SupportElementManager( (int)ElementType.Condition );
+      ISupportElementManager conditionsManager = DomainDataSet.SupportElementManager( (int)SupportElementType.IdahoControlConditionElementManager );
       ReferenceField conditionField = new ReferenceField(compositeConditions.Field( "ControlConditionCollection_ControlCondition" ) as IEditField);
 
       for ( int i = 0; i < compositeConditions.Count; i++ )
@@ -259,7 +259,7 @@ namespace Syrofen.Water.DataExchange.Controls
       if ( compositeActions.Count == 0 )
         return false;
 
-      ISupportElementManager actionsManager = DomainDataSet.SupportElementManager( (int)ElementType.Action );
+      ISupportElementManager actionsManager = DomainDataSet.SupportElementManager( (int)SupportElementType.IdahoControlActionElementManager );
       ReferenceField actionField = new ReferenceField(compositeActions.Field( "ActionCollection_ControlAction" ) as IEditField);
 
       for ( int i = 0; i < compositeActions.Count; i++ )
@@ -324,7 +324,7 @@ namespace Syrofen.Water.DataExchange.Controls
       {
         // Fetched on first use and kept for the life of the validator.
         if ( m_controlManager == null )
-          m_controlManager = DomainDataSet.SupportElementManager( (int)ElementType.Control );
+          m_controlManager = DomainDataSet.SupportElementManager( (int)SupportElementType.IdahoControlElementManager );
 
         return m_controlManager;
       }
@@ -336,7 +336,7 @@ namespace Syrofen.Water.DataExchange.Controls
       get
       {
         if ( m_actionManager == null )
-          m_actionManager = DomainDataSet.SupportElementManager( (int)ElementType.Action );
+          m_actionManager = DomainDataSet.SupportElementManager( (int)SupportElementType.IdahoControlActionElementManager );
 
         return m_actionManager;
       }
@@ -348,7 +348,7 @@ namespace Syrofen.Water.DataExchange.Controls
       get
       {
         if ( m_conditionManager == null )
-          m_conditionManager = DomainDataSet.SupportElementManager( (int)ElementType.Condition );
+          m_conditionManager = DomainDataSet.SupportElementManager( (int)SupportElementType.IdahoControlConditionElementManager );
 
         return m_conditionManager;
       }

@@ -1,84 +1,90 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Domain.ModelingObjects.Water;
+using Syrofen.Domain.ModelingObjects.Water.Tests;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Mapping.Tests;
 using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using Xunit;
 
 namespace Syrofen.Water.DataExchange.Controls.Tests
 {
     /// <summary>
-    /// The controls text file read into a water model and written back, the way the water
+    /// The controls text file read into a new water model and written back, the way the water
     /// program's import and export actions drive 216: a ControlsImporter over a
     /// ControlsImporterDataSource, and an Exporter from a ControlsExporterDataSource into a
-    /// ControlsExporterDataTarget.
+    /// ControlsExporterDataTarget, both for the open project, which collects the warnings.
     /// </summary>
     public class ControlsTests : IDisposable
     {
         private readonly string m_directory = Path.Combine(Path.GetTempPath(), "216-controls-" + Guid.NewGuid().ToString("N"));
-        private readonly IdahoDataSource m_source = new IdahoDataSource();
+        private readonly WaterModel m_model = new WaterModel();
         private readonly IDomainDataSet m_dataSet;
+        private readonly Fake<IProject> m_project = new Fake<IProject>();
+        private readonly UserNotificationManager m_notifications;
 
         public ControlsTests()
         {
             Directory.CreateDirectory(m_directory);
-            m_source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
-            m_source.SetConnectionProperty(ConnectionProperty.FileName, Path.Combine(m_directory, "model.sqlite"));
-            m_source.Create();
-            m_source.Open();
-            m_dataSet = m_source.IdahoDomainDataSet;
-            AddElement(DomainElementType.IdahoPipe, "P-1");
-            AddElement(DomainElementType.StandardPump, "PMP-1");
+            m_dataSet = m_model.Source.IdahoDomainDataSet;
+            AddElement(DomainElementType.IdahoPipeElementManager, "P-1");
+            AddElement(DomainElementType.StandardPumpElementManager, "PMP-1");
+            m_notifications = new UserNotificationManager(null, m_project.Object);
+            m_project.Returns("get_UserNotificationManager", m_notifications)
+                .Returns("get_NumericPresentationManager", new NumericPresentationManager());
         }
 
         public void Dispose()
         {
-            m_source.Close();
+            m_model.Dispose();
             Directory.Delete(m_directory, true);
         }
 
         [Fact]
         public void TwoRulesAreImportedAndExportedBack()
         {
-            Import("[LOGICALCONTROLS]",
+            string[] rules =
+            {
+                "[LOGICALCONTROLS]",
                 "LOGICAL LC1",
                 "IF PIPE P-1 STATUS = OPEN",
                 "THEN PUMP PMP-1 STATUS IS CLOSED",
                 "LOGICAL LC2",
                 "IF PIPE P-1 STATUS = CLOSED",
-                "THEN PUMP PMP-1 STATUS IS OPEN");
-            Assert.Equal(2, m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).ElementIDs().Count);
+                "THEN PUMP PMP-1 STATUS IS OPEN",
+                "ELSE PUMP PMP-1 STATUS IS CLOSED",
+                "PRIORITY 3",
+            };
+            Import(rules);
+            Assert.Equal(2, Controls().Count);
 
-            string exported = Path.Combine(m_directory, "exported.txt");
-            ControlsExporterDataTarget target = new ControlsExporterDataTarget();
-            target.Open(exported);
-            ControlsExporterDataSource source = new ControlsExporterDataSource(m_dataSet);
-            try
-            {
-                new Exporter(source, target, m_dataSet, (IProject)null).Execute();
-            }
-            finally
-            {
-                target.Close();
-                source.Close();
-            }
-
-            string text = File.ReadAllText(exported);
-            Assert.Contains("[LOGICALCONTROLS]", text);
-            Assert.Contains("THEN PUMP \"PMP-1\" STATUS IS CLOSED", text);
-            Assert.Contains("THEN PUMP \"PMP-1\" STATUS IS OPEN", text);
+            // The file written back holds the same rules; only the reference labels (LC, C and A
+            // with the model's ids) differ.
+            Assert.Equal(rules.Select(WithoutReferences), ExportedLines().Select(WithoutReferences));
         }
 
         [Fact]
-        public void ARuleNamingAMissingElementIsRefusedWithItsMessage()
+        public void ARuleNamingAMissingElementIsReportedAndLeftOutOfTheExport()
         {
-            ApplicationException refused = Assert.Throws<ApplicationException>(() => Import("[LOGICALCONTROLS]",
+            Import("[LOGICALCONTROLS]",
                 "LOGICAL LC1",
                 "IF PIPE P-9 STATUS = OPEN",
-                "THEN PUMP PMP-1 STATUS IS CLOSED"));
-            Assert.Contains(TextManager.Current["hwdec_ElementLabelNotFound"], refused.Message);
+                "THEN PUMP PMP-1 STATUS IS CLOSED");
+
+            IUserNotification missing = m_notifications.Elements().Cast<IUserNotification>().Single(n => n.MessageKey == "hwdec_ElementLabelNotFound");
+            Assert.Contains("P-9", m_notifications.GetMessageFor(missing));
+            Assert.Equal(Controls().ToArray(), new Validator(m_dataSet).GetBadControls().ToArray());
+            Assert.Empty(ExportedLines());
+        }
+
+        private HmIDCollection Controls()
+        {
+            return m_dataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager).ElementIDs();
         }
 
         private void Import(params string[] lines)
@@ -86,7 +92,7 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
             string file = Path.Combine(m_directory, "controls.txt");
             File.WriteAllLines(file, lines);
             ControlsImporterDataSource source = new ControlsImporterDataSource();
-            ControlsImporter importer = new ControlsImporter(source, m_dataSet, null);
+            ControlsImporter importer = new ControlsImporter(source, m_dataSet, m_project.Object);
             source.Open(file);
             try
             {
@@ -96,6 +102,29 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
             {
                 source.Close();
             }
+        }
+
+        private string[] ExportedLines()
+        {
+            string file = Path.Combine(m_directory, "exported.txt");
+            ControlsExporterDataTarget target = new ControlsExporterDataTarget();
+            ControlsExporterDataSource source = new ControlsExporterDataSource(m_dataSet);
+            target.Open(file);
+            try
+            {
+                new Exporter(source, target, m_dataSet, m_project.Object).Execute();
+            }
+            finally
+            {
+                target.Close();
+                source.Close();
+            }
+            return File.Exists(file) ? File.ReadAllLines(file).Where(line => line.Trim().Length > 0).ToArray() : new string[0];
+        }
+
+        private static string WithoutReferences(string line)
+        {
+            return Regex.Replace(line, @"\s+[ACL]{1,2}\d+\b", string.Empty).Trim();
         }
 
         private void AddElement(DomainElementType type, string label)

@@ -74,6 +74,16 @@ namespace Syrofen.Support.Units
 		}
 
 		/// <summary>
+		/// The unit of the given dimension whose name is the given text, compared without case; null
+		/// when the dimension has no such unit.
+		/// </summary>
+		public static Unit FromDimensionName(Dimension adimension, string astringName)
+		{
+			Unit unit = FromSerializedString(astringName);
+			return unit != null && unit.Dimension == adimension ? unit : null;
+		}
+
+		/// <summary>
 		/// Every unit of the table, in UnitIndex order.
 		/// </summary>
 		internal static IList AllUnits
