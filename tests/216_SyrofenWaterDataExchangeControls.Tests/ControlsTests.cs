@@ -34,7 +34,8 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
             m_dataSet = m_model.Source.IdahoDomainDataSet;
             AddElement(DomainElementType.IdahoPipeElementManager, "P-1");
             AddElement(DomainElementType.StandardPumpElementManager, "PMP-1");
-            m_notifications = new UserNotificationManager(null, m_project.Object);
+            // No project manager hears of the notifications here: the list only collects them.
+            m_notifications = new UserNotificationManager(null, m_project.Object) { EventsEnabled = false };
             m_project.Returns("get_UserNotificationManager", m_notifications)
                 .Returns("get_NumericPresentationManager", new NumericPresentationManager());
         }
@@ -77,7 +78,8 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
                 "THEN PUMP PMP-1 STATUS IS CLOSED");
 
             IUserNotification missing = m_notifications.Elements().Cast<IUserNotification>().Single(n => n.MessageKey == "hwdec_ElementLabelNotFound");
-            Assert.Contains("P-9", m_notifications.GetMessageFor(missing));
+            Assert.Equal("No element with the specified label was identified in the model.", m_notifications.GetMessageFor(missing));
+            Assert.Equal(new object[] { "3", "P-9" }, missing.Parameters);
             Assert.Equal(Controls().ToArray(), new Validator(m_dataSet).GetBadControls().ToArray());
             Assert.Empty(ExportedLines());
         }
