@@ -12,6 +12,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 {
 	public class MontanaDataSource : GenericDataSource
 	{
+        public const string DataSetTypeName = "MontanaDataSet";
+
         #region Fields (3) 
 
         private PondAlternator m_tcSchemaUpdater;
@@ -52,6 +54,21 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 return m_tcInputTypeMap;
             }
         }
+
+        public override string ExpectedDomainDataSetTypeName
+        {
+            get { return DataSetTypeName; }
+        }
+
+        /// <summary>
+        /// The pond model of the store: its first pond data set, made (with a base scenario, base
+        /// alternatives and calculation options) when the store has none. Null while the source is
+        /// closed.
+        /// </summary>
+        public MontanaDomainDataSet MontanaDomainDataSet
+        {
+            get { return (MontanaDomainDataSet)InitializedDataSet; }
+        }
         #endregion Properties 
 
 
@@ -59,6 +76,17 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 		{			
 			return new MontanaDomainDataSetManager(DataConnection.DomainDataSetDataBroker, this);
 		}
+
+        /// <summary>
+        /// A new data set type gets the pond types that MontanaSchema.txt (embedded beside this
+        /// class) lists.
+        /// </summary>
+        protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+        {
+            base.AddStandardTypesImpl(domainDataSetType);
+            DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(MontanaDataSource).Assembly,
+                "Syrofen.Domain.ModelingObjects.Montana.MontanaSchema.txt", DataConnection.SupportElementFieldTypeDataBroker);
+        }
 
         /// <summary>
         /// Runs the project-specific upgrade steps around the base schema update. Steps placed
@@ -513,7 +541,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField weirTypeField = outletStructures.Field("WeirType");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)OutletStructureType.Weir);
+            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
             outletStructures.Reload(new SortContextCollection(), filterContexts);
 
             IField elementIDField = outletStructures.Field("ElementID");

@@ -8,13 +8,11 @@ namespace Syrofen.Domain.StormSewer
 	/// Data source of a storm-sewer model, on SQLite through the generic data connection: its data
 	/// sets are storm-sewer data sets, managed by a storm-sewer data set manager, whose fields come
 	/// from the storm-sewer field manager. A new data set type gets the storm-sewer types
-	/// (StormSewerSchema).
+	/// (StormSewerSchema.txt, read by 136's DomainDataSetTypeSchema).
 	/// </summary>
 	public class StormSewerDataSource : GenericDataSource
 	{
 		public const string DataSetTypeName = "StormSewerDataSet";
-
-		private IDomainDataSet m_currentDataSet;
 
 		public StormSewerDataSource()
 		{
@@ -33,30 +31,7 @@ namespace Syrofen.Domain.StormSewer
 		/// </summary>
 		public StormSewerDomainDataSet StormSewerDomainDataSet
 		{
-			get
-			{
-				if (!IsOpen())
-				{
-					return null;
-				}
-				if (m_currentDataSet == null)
-				{
-					m_currentDataSet = GetDataSetByName(DataSetTypeName);
-					VerifyInitializedDataSet(m_currentDataSet, m_currentDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-					// A base scenario just made is not active yet.
-					if (m_currentDataSet.ScenarioManager.ActiveScenarioID == 0)
-					{
-						m_currentDataSet.ScenarioManager.ActiveScenarioID = m_currentDataSet.ScenarioManager.ElementIDs()[0];
-					}
-				}
-				return (StormSewerDomainDataSet)m_currentDataSet;
-			}
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			m_currentDataSet = null;
-			base.Dispose(disposing);
+			get { return (StormSewerDomainDataSet)InitializedDataSet; }
 		}
 
 		protected override IDomainDataSetManager NewDomainDataSetManager()
@@ -67,7 +42,8 @@ namespace Syrofen.Domain.StormSewer
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
 			base.AddStandardTypesImpl(domainDataSetType);
-			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt");
+			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt",
+				DataConnection.SupportElementFieldTypeDataBroker);
 		}
 
 		private sealed class DataSetManager : StormSewerDomainDataSetManager
