@@ -75,6 +75,8 @@ namespace Syrofen.Domain
         MinorLossCoefficient = MinorLossCoefficientElementManager, UnitCarbonEmission = UnitCarbonEmissions,
         PumpDefinitionData = IdahoControlElementManager, TankData = IdahoControlActionElementManager, TankHeightData = IdahoControlConditionElementManager,
         IsolationValveData = (int)DomainElementType.PressureIsolationValveElementManager,
+        // Kinds the EPANET import (215) names that no water data set here has: curves and reaction options kept as support elements.
+        CurveManager = -1443, ReactionOptionsManager = -1444,
 
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,

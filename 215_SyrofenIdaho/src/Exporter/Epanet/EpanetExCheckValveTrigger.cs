@@ -7,10 +7,6 @@ using Syrofen.Domain.DataExchange;
 
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet
@@ -48,13 +44,13 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			//Get the fields that hold the direction values.
 			m_atWyeFld  = m_domainDataSet.FieldManager.DomainElementField(
 				"Physical_CheckValveAtWye", 
-				(int) Support.Enumerations.FieldMethod.Alternatives, 
-				(int)ExportedBaseWaterElementClass.ExportedBaseFittingCheckValve);
+				(int) AlternativeType.PhysicalAlternative, 
+				(int)DomainElementType.CheckValve);
 
 			m_landaVioionFld   = m_domainDataSet.FieldManager.DomainElementField(
 				"CheckValveLandaVioion", 
-				(int) Support.Enumerations.FieldMethod.Alternatives, 
-				(int)ExportedBaseWaterElementClass.ExportedBaseFittingCheckValve);      
+				(int) AlternativeType.PhysicalAlternative, 
+				(int)DomainElementType.CheckValve);      
 
 			//Map in check valves the start and stoppoints.
 			((Hashtable)m_linkStartNodeAttributes)["sourcesection"] = "Pipes";

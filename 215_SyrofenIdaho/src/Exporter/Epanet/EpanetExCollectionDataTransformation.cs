@@ -61,7 +61,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 		    }
 
             string idField = (string)m_fieldAttributes["sourcecollectionidfield"];
-			EpanetExporterDataTarget dataTarget = (m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget;
+			EpanetExporterDataTarget dataTarget = (m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget;
 			string elementID = m_dataSource.GetElementLabel(context.OldElementID);
 
 			// An empty collection writes no rows.

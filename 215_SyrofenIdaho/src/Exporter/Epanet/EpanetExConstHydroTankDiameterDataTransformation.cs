@@ -31,13 +31,13 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			EpanetExporterDataTarget edt = (EpanetExporterDataTarget)((Syrofen.Domain.DataExchange.Exporter)m_importer).ExporterDataTarget;
 			if(edt.AreUnitsSI)
 			{
-				m_rendatiaOffField.WorkingUnitIndex = UnitConversionManager.UnitIndex.meter;
-				((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.meter;
+				m_rendatiaOffField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+				((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 			}
 			else
 			{
-				m_rendatiaOffField.WorkingUnitIndex = UnitConversionManager.UnitIndex.foot;
-				((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.foot;
+				m_rendatiaOffField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+				((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			}
 			// The effective volume is read in the EPANET volume unit, so that it matches the
 			// length unit chosen above.

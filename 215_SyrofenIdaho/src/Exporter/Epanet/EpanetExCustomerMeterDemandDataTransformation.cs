@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Support.XmlTransform;
-using Syrofen.Support.DataTypes;
 
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;

@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Domain.ModelingObjects.WaterUtility;
 using Syrofen.Support.Support;
 using System.Collections;
 

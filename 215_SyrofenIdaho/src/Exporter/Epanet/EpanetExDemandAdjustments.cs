@@ -15,6 +15,15 @@ namespace Syrofen.Idaho.Exporter.Epanet
         private int[] m_adjOperations;
         private double[] m_adjValues;
 
+        /// <summary>
+        /// The adjustments of the exporter's active scenario. The water data sets here keep no
+        /// demand adjustments with their calculation options, so there are none to apply and
+        /// DemandAdjustmentsAvailable is false.
+        /// </summary>
+        public EpanetExDemandAdjustments(EpanetExporter exporter)
+            {
+            }
+
         public double AdjustDemandBaseFlow(int elementID, double baseFlow, int patternId)
             {
             IDictionary<int, int>[] adjSelectionSets = m_adjSelectionSets;

@@ -10,10 +10,6 @@ using Syrofen.Domain.DataExchange;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 
 #endregion
 
@@ -65,50 +61,50 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			// The casts assume the importer is an Exporter whose source and target are the EPANET
 			// types; any other pairing throws InvalidCastException here during construction.
 			m_dataSource = (EpanetExporterDataSource)m_importer.ImporterDataSource;
-			m_dataTarget = (EpanetExporterDataTarget)((Exporter)m_importer).ExporterDataTarget;
+			m_dataTarget = (EpanetExporterDataTarget)((Domain.DataExchange.Exporter)m_importer).ExporterDataTarget;
 			
 			// The geometry field's working unit is read below as the source unit for coordinate
 			// conversion, so it must be fetched before the unit lookup.
 			m_geometryFld = m_domainDataSet.FieldManager.DomainElementField(
 				"HMIGeometry", 
-				(int) ExportedBaseWaterElementInterface.ExportedPointBase, 
-				(int)ExportedBaseWaterElementClass.ExportedJunctionNode);
+				(int) AlternativeType.HmiDataSetGeometryAlternative, 
+				(int)DomainElementType.IdahoJunctionElementManager);
 
 			m_elevationFld = m_domainDataSet.FieldManager.DomainElementField(
 				"Physical_NodeElevation", 
-				(int)Support.Enumerations.FieldMethod.Alternatives, 
-				(int)ExportedBaseWaterElementClass.ExportedJunctionNode);
+				(int)AlternativeType.PhysicalAlternative, 
+				(int)DomainElementType.IdahoJunctionElementManager);
 			
 			IUnitizedField unitField = (IUnitizedField)m_geometryFld;
 			m_fromUnit = UnitConversionManager.Current.UnitAt(unitField.WorkingUnitIndex);
 			// The target unit keeps the dimension of the source geometry unit, so node coordinates
 			// convert length to length in the target system.
-			m_toUnit = ((EpanetExporterDataTarget)((Exporter)m_importer).ExporterDataTarget).GetTargetUnit(m_fromUnit.Dimension);
+			m_toUnit = ((EpanetExporterDataTarget)((Domain.DataExchange.Exporter)m_importer).ExporterDataTarget).GetTargetUnit(m_fromUnit.Dimension);
 
 			// The pipe fields are fetched only when the data set defines AddedForINPConversion;
 			// otherwise m_inpConversionField and the topology and geometry fields stay null and
 			// callers must check for that.
 			if( m_domainDataSet.DomainDataSetType().DomainElementType((int)
-					ExportedBaseWaterElementClass.ExportedPipe).FieldTypeExists("AddedForINPConversion"))
+					DomainElementType.IdahoPipeElementManager).FieldTypeExists("AddedForINPConversion"))
 			{
 				m_inpConversionField = m_domainDataSet.FieldManager.DomainElementField(
 					"AddedForINPConversion", 
-					(int)ExportedBaseWaterElementClass.ExportedPipe);
+					(int)DomainElementType.IdahoPipeElementManager);
 
 				m_startNodeIDFld = m_domainDataSet.FieldManager.DomainElementField(
 					"HMITopologyStartNodeID", 
-					(int)ExportedBaseWaterElementInterface.ExportedLinkBase, 
-					(int)ExportedBaseWaterElementClass.ExportedPipe);
+					(int)AlternativeType.HMIDataSetTopologyAlternative, 
+					(int)DomainElementType.IdahoPipeElementManager);
 
 				m_stopNodeIDFld = m_domainDataSet.FieldManager.DomainElementField(
 					"HMITopologyStopNodeID", 
-					(int)ExportedBaseWaterElementInterface.ExportedLinkBase, 
-					(int)ExportedBaseWaterElementClass.ExportedPipe);
+					(int)AlternativeType.HMIDataSetTopologyAlternative, 
+					(int)DomainElementType.IdahoPipeElementManager);
 
 				m_pipeGeometryFld = m_domainDataSet.FieldManager.DomainElementField(
 					"HMIGeometry", 
-					(int)ExportedBaseWaterElementInterface.ExportedLinkBase, 
-					(int)ExportedBaseWaterElementClass.ExportedPipe);
+					(int)AlternativeType.HmiDataSetGeometryAlternative, 
+					(int)DomainElementType.IdahoPipeElementManager);
 
                 ((IUnitizedField)m_pipeGeometryFld).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(m_toUnit);
 			
@@ -205,14 +201,86 @@ namespace Syrofen.Idaho.Exporter.Epanet
 
 		#endregion
 
+		#region OnAddTriggerBase
+
+		/// <summary>
+		/// A pump or valve (a node of the model) becomes a link of the file. When an EPANET import
+		/// joined it to its nodes with two added pipes, the link runs from the upstream added pipe's
+		/// start node to the downstream added pipe's stop node, as in the file it came from. Else
+		/// two junctions of its own at its place and elevation, label-A upstream and label-B
+		/// downstream, carry it, and the pipes at it end at those (see
+		/// EpanetExStartStopDirectedNodeDataTransformation). A valve also gets its valve type.
+		/// </summary>
+		public override void OnAdd(DataTransformationContext context)
+		{
+			int nodeID = context.OldElementID;
+			string startLabel = null;
+			string stopLabel = null;
+			if (m_inpConversionField != null)
+			{
+				int upstreamPipeID = FindAddedPipe(m_stopNodeIDFld, nodeID);
+				int downstreamPipeID = FindAddedPipe(m_startNodeIDFld, nodeID);
+				if (upstreamPipeID != 0 && downstreamPipeID != 0)
+				{
+					startLabel = m_dataSource.GetElementLabel((int)m_startNodeIDFld.GetValue(upstreamPipeID));
+					stopLabel = m_dataSource.GetElementLabel((int)m_stopNodeIDFld.GetValue(downstreamPipeID));
+				}
+			}
+
+			if (startLabel == null || stopLabel == null)
+			{
+				int nodeTypeID = m_domainDataSet.DomainElementTypeID(nodeID);
+				IUnitizedField nodeElevationFld = (IUnitizedField)EpanetExLibrary.OnActiveAlternative(m_importer,
+					m_domainDataSet.FieldManager.DomainElementField("Physical_NodeElevation", (int)AlternativeType.PhysicalAlternative, nodeTypeID));
+				nodeElevationFld.WorkingUnitIndex = ((IUnitizedField)m_elevationFld).WorkingUnitIndex;
+				object elevation = m_elevationTrans.TransformValue(context, nodeElevationFld.GetDoubleValue(nodeID));
+
+				IGeometryPointField nodeGeometryFld = (IGeometryPointField)EpanetExLibrary.OnActiveAlternative(m_importer,
+					m_domainDataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, nodeTypeID));
+				nodeGeometryFld.WorkingUnitIndex = ((IUnitizedField)m_geometryFld).WorkingUnitIndex;
+				GeometryPoint point = nodeGeometryFld.GetPoint(nodeID);
+				double[] coordinates = new double[] { m_toUnit.ConvertFrom(point.X, m_fromUnit), m_toUnit.ConvertFrom(point.Y, m_fromUnit) };
+
+				string label = m_dataSource.GetElementLabel(nodeID);
+				startLabel = GetVirtualStartNodeLabel(label);
+				stopLabel = GetVirtualEndNodeLabel(label);
+				AddStandardNode(startLabel, elevation, coordinates);
+				AddStandardNode(stopLabel, elevation, coordinates);
+			}
+
+			m_dataTarget.SetModelingElementFieldValue(nodeID, startLabel, m_linkStartNodeAttributes);
+			m_dataTarget.SetModelingElementFieldValue(nodeID, stopLabel, m_linkEndNodeAttributes);
+			if (m_valveType != null && m_valveTypeAttributes != null)
+			{
+				m_dataTarget.SetModelingElementFieldValue(nodeID, m_valveType, m_valveTypeAttributes);
+			}
+		}
+
+		#endregion
+
 		#region Private Methods
+
+		/// <summary>
+		/// The pipe added by an EPANET import whose given end is at the node, or 0.
+		/// </summary>
+		private int FindAddedPipe(IField endFld, int nodeID)
+		{
+			FilterContextCollection filters = new FilterContextCollection();
+			filters.Add(EpanetExLibrary.OnActiveAlternative(m_importer, endFld), ComparisonOperator.EqualTo, nodeID);
+			filters.Add(m_inpConversionField, ComparisonOperator.EqualTo, true);
+			using (IHmIDDelayedCollection ids = m_domainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager)
+				.SelectElementIDs(new SortContextCollection(), filters))
+			{
+				return ids.Count > 0 ? (int)ids[0] : 0;
+			}
+		}
 
 		/// <summary>
 		/// Calculate the label of the artificial start node added to the directed link.
 		/// </summary>
 		/// <param name="nodeLabel"></param>
 		/// <returns></returns>
-		protected static string GetVirtualStartNodeLabel(string nodeLabel)
+		internal static string GetVirtualStartNodeLabel(string nodeLabel)
 		{
 			// For a node labelled J1 the start helper node is J1-A.
 			return nodeLabel + "-A";
@@ -223,7 +291,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 		/// </summary>
 		/// <param name="nodeLabel"></param>
 		/// <returns></returns>
-		protected static string GetVirtualEndNodeLabel(string nodeLabel)
+		internal static string GetVirtualEndNodeLabel(string nodeLabel)
 		{
 			// For a node labelled J1 the end helper node is J1-B.
 			return nodeLabel + "-B";

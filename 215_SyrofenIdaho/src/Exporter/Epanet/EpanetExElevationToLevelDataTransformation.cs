@@ -119,6 +119,25 @@ namespace Syrofen.Idaho.Exporter.Epanet
 						m_boolIsInitialLevel=true;
 				}
 
+		/// <summary>
+		/// A tank's minimum, initial or maximum elevation as the level above its base that the
+		/// file takes: the tank's own level when its operating range is given in levels, else the
+		/// elevation less the base elevation.
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			int tankID = context.OldElementID;
+			object rangeType = EpanetExLibrary.OnActiveAlternative(m_importer, m_operationRangeTypeField).GetValue(tankID);
+			if (rangeType != null && rangeType != DBNull.Value && Convert.ToInt32(rangeType) == 1)
+			{
+				IField levelField = m_boolIsMinimum ? m_minLevelFld : m_boolIsInitialLevel ? m_initialLevelFld : m_maxLevelFld;
+				return ((IUnitizedField)EpanetExLibrary.OnActiveAlternative(m_importer, levelField)).GetDoubleValue(tankID);
+			}
+			if (sourceValue == null || sourceValue == DBNull.Value)
+				return null;
+			return Convert.ToDouble(sourceValue) - ((IUnitizedField)EpanetExLibrary.OnActiveAlternative(m_importer, m_groundElevationFld)).GetDoubleValue(tankID);
+		}
+
 
 	}
 }

@@ -8,10 +8,6 @@ using Syrofen.Domain.DataExchange;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet
@@ -46,32 +42,32 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			m_totalVolumeField = 
 				(IUnitizedField) dataExchange.DomainDataSet.FieldManager.DomainElementField(
 					"Physical_HydropneumaticTankVolume", 
-					(int)Support.Enumerations.FieldMethod.Alternatives, 
+					(int)AlternativeType.PhysicalAlternative, 
 					alternativeField.DomainElementType.Id);
 
 			m_baseElevationField =
 				(IUnitizedField)dataExchange.DomainDataSet.FieldManager.DomainElementField(
 					"Physical_HydroTankBaseElevation",
-					(int)Support.Enumerations.FieldMethod.Alternatives,
+					(int)AlternativeType.PhysicalAlternative,
 					alternativeField.DomainElementType.Id);
 
 			m_initialElevationField =
 				(IUnitizedField)dataExchange.DomainDataSet.FieldManager.DomainElementField(
 					"InitialSettings_HydropneumaticTankInitialElevation",
-					(int)Support.Support.ElementSourceID.InitialSettings,
+					(int)AlternativeType.InitialSettingsAlternative,
 					alternativeField.DomainElementType.Id);
 
 
 			m_initialLiquidVolumeField =
 				(IUnitizedField)dataExchange.DomainDataSet.FieldManager.DomainElementField(
 					"InitialSettings_HydropneumaticTankInitialLiquidVolume",
-					(int)Support.Support.ElementSourceID.InitialSettings,
+					(int)AlternativeType.InitialSettingsAlternative,
 					alternativeField.DomainElementType.Id);
 
 			// Elevations are read in the target length unit and volumes in the target volume unit,
 			// so values reach the output already converted.
 			Unit targetLengthUnit = 
-				((EpanetExporterDataTarget)((Exporter)m_importer).ExporterDataTarget).GetTargetUnit(Dimension.Length);
+				((EpanetExporterDataTarget)((Domain.DataExchange.Exporter)m_importer).ExporterDataTarget).GetTargetUnit(Dimension.Length);
 
 			m_baseElevationField.WorkingUnitIndex =
 				UnitConversionManager.Current.UnitIndexFor(targetLengthUnit);
@@ -79,7 +75,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			m_initialElevationField.WorkingUnitIndex =
 				UnitConversionManager.Current.UnitIndexFor(targetLengthUnit);
 
-			Unit targetVolumeUnit =	((EpanetExporterDataTarget)((Exporter)m_importer).ExporterDataTarget).GetTargetUnit(Dimension.Volume); 
+			Unit targetVolumeUnit =	((EpanetExporterDataTarget)((Domain.DataExchange.Exporter)m_importer).ExporterDataTarget).GetTargetUnit(Dimension.Volume); 
 			m_totalVolumeField.WorkingUnitIndex = 
 				UnitConversionManager.Current.UnitIndexFor(targetVolumeUnit);
 

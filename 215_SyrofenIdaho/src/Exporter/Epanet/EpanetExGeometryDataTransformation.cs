@@ -8,10 +8,6 @@ using Syrofen.Domain.DataExchange;
 
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet
@@ -30,6 +26,19 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			IDictionary fieldAttributes, DataExchangeBase dataExchange) 
 			: base(field,fieldAttributes, dataExchange)
 		{
+		}
+
+		/// <summary>
+		/// A node's point as the X and Y of its COORDINATES line, in the file's length unit.
+		/// </summary>
+		protected sealed override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			if(!(sourceValue is GeometryPoint))
+			{
+				return null;
+			}
+			GeometryPoint point = (GeometryPoint)sourceValue;
+			return new double[] { m_toUnit.ConvertFrom(point.X, m_fromUnit), m_toUnit.ConvertFrom(point.Y, m_fromUnit) };
 		}
 		#endregion
 	}//End class

@@ -26,7 +26,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
             // The data source and target are cast with as, so either field is null when the
             // exporter is not the EPANET one.
             m_dataSource = m_importer.ImporterDataSource as EpanetExporterDataSource;
-            m_dataTarget = (m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget;
+            m_dataTarget = (m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget;
 
             // Both fields are looked up only for the isolation valve subtype.
             m_isolationValveInitialSettingFld = m_importer.DomainDataSet.FieldManager.DomainElementField("IsolationValveInitialSetting", Comparison.ModelingElementType.PipeElement, Comparison.SubtypeClassification.IsolationValveSubtype);

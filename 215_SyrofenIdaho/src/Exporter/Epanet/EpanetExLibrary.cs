@@ -10,10 +10,6 @@ using Syrofen.Domain.DataExchange;
 
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 
 #endregion
 
@@ -24,6 +20,21 @@ namespace Syrofen.Idaho.Exporter.Epanet
 	/// </summary>
 	public sealed class EpanetExLibrary
 	{
+		/// <summary>
+		/// An alternative field, set to work on the active scenario's alternative of its type;
+		/// other fields are returned as they are.
+		/// </summary>
+		public static IField OnActiveAlternative(DataExchangeBase exchange, IField field)
+		{
+			IAlternativeField alternativeField = field as IAlternativeField;
+			if (alternativeField != null)
+			{
+				alternativeField.ActiveAlternativeID = exchange.ImporterDataSource.GetAlternativeID(
+					exchange.DomainDataSet.ScenarioManager.ActiveScenarioID, alternativeField.AlternativeType.Name);
+			}
+			return field;
+		}
+
 		public static string FormatTimeInSeconds(double seconds)
 		{
 			string[] lstrHourMin = new string[2];

@@ -7,10 +7,6 @@ using Syrofen.Domain.DataExchange;
 
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet
@@ -31,5 +27,16 @@ namespace Syrofen.Idaho.Exporter.Epanet
 
 		}
 		#endregion
+
+		/// <summary>
+		/// The pattern time step that the patterns were written on (hours:minutes), or nothing
+		/// (no TIMES line) when no pattern set one.
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			if (EpanetExPatternCurveDataTransformation.PatternTimeStepInHours <= 0.0)
+				return null;
+			return EpanetExLibrary.FormatTimeInSeconds(EpanetExPatternCurveDataTransformation.PatternTimeStepInHours * 3600.0);
+		}
 	}
 }

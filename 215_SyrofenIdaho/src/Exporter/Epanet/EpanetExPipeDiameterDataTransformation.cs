@@ -9,10 +9,6 @@ using Syrofen.Domain.DataExchange;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet
@@ -33,7 +29,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 		{
 			// Diameters go out in millimetres for SI output and in inches otherwise, whatever
 			// length unit the base class chose.
-			if(((EpanetExporterDataTarget)((Exporter)dataExchange).ExporterDataTarget).AreUnitsSI)
+			if(((EpanetExporterDataTarget)((Domain.DataExchange.Exporter)dataExchange).ExporterDataTarget).AreUnitsSI)
 			{
 				m_toUnit = Unit.Millimeters;
 			}

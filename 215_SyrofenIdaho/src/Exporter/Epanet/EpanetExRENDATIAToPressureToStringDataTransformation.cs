@@ -20,15 +20,15 @@ namespace Syrofen.Idaho.Exporter.Epanet
         {
             // Head is read in length units and pressure is expressed as water column in the same
             // system, meters of water for SI and feet of water otherwise.
-            if (((m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget).AreUnitsSI)
+            if (((m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget).AreUnitsSI)
             {
                 m_fromRendatiaUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters);
-                m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.MetersOfWater);
+                m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.MetersOfH2O);
             }
             else
             {
                 m_fromRendatiaUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Feet);
-                m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.FeetOfWater);
+                m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.FeetOfH2O);
             }
 
             IUnitizedField rendatiaSource = field as IUnitizedField;
@@ -38,12 +38,12 @@ namespace Syrofen.Idaho.Exporter.Epanet
 
             // This replaces the target unit chosen by the base constructor with the target's
             // pressure unit.
-            m_toUnit = ((m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget).GetTargetUnit(Dimension.Pressure);
+            m_toUnit = ((m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget).GetTargetUnit(Dimension.Pressure);
 
             IUnitizedField liquidSpecificGravityFld = (IUnitizedField)m_importer.DomainDataSet.ScenarioManager.CalculationOptionsManager("EpaNetEngine").CalculationOptionsField("EpaNetEngine_LiquidSpecificGravity");
 
             // Specific gravity is read without units so it stays a plain ratio.
-            liquidSpecificGravityFld.WorkingUnitIndex = UnitConversionManager.UnitIndex.GravityConstantNone;
+            liquidSpecificGravityFld.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IScenario activeScenario = (IScenario)(m_importer.DomainDataSet.ScenarioManager as IModelingElementManager).Element(m_importer.DomainDataSet.ScenarioManager.ActiveScenarioID);
 
             // The value comes from the active scenario's EPANET calculation options, so it is

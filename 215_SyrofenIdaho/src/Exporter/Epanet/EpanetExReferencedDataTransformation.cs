@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Domain.ModelingObjects.WaterUtility;
 using Syrofen.Support.Support;
 using System.Collections;
 
@@ -16,6 +15,16 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			// The cast throws if the exchange's importer data source is not an
 			// EpanetExporterDataSource.
 			m_dataSource = (EpanetExporterDataSource)dataExchange.ImporterDataSource;
+		}
+
+		/// <summary>
+		/// The label the file knows the referenced element by; none when nothing is referenced.
+		/// </summary>
+		protected override object TransformValueImpl( DataTransformationContext context, object sourceValue )
+		{
+			if( sourceValue == null || sourceValue == System.DBNull.Value || (int)sourceValue == 0 )
+				return null;
+			return m_dataSource.GetElementLabel( (int)sourceValue );
 		}
 	}
 }

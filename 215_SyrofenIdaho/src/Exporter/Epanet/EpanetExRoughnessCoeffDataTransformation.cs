@@ -6,10 +6,6 @@ using Syrofen.Domain.DataExchange;
 
 using Syrofen.Framework;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Diagnostics.Logging;
-using Syrofen.Framework.Logging;
 #endregion
 
 namespace Syrofen.Idaho.Exporter.Epanet

@@ -18,9 +18,9 @@ namespace Syrofen.Idaho.Exporter.Epanet
 		public EpanetExTankDiameterFromNonCircularDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase dataExchange)
 			:base(field, fieldAttributes, dataExchange)
 		{	
-			((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.inch;
+			((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 			// The area source is always taken to be in square feet.
-			m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.square_foot);
+			m_fromUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.SquareFeet);
 			EpanetExporterDataTarget target = (EpanetExporterDataTarget)((Syrofen.Domain.DataExchange.Exporter)m_importer).ExporterDataTarget;
 			// The output unit follows the target file: meters for SI and feet otherwise.
 			m_toUnit = target.GetTargetUnit(Support.Units.Dimension.Length);

@@ -17,6 +17,15 @@ namespace Syrofen.Idaho.Exporter.Epanet
         private int[] m_adjOperations;
         private double[] m_adjValues;
 
+        /// <summary>
+        /// The adjustments of the exporter's active scenario. The water data sets here keep no
+        /// demand adjustments with their calculation options, so there are none to apply and
+        /// DemandAdjustmentsAvailable is false.
+        /// </summary>
+        public EpanetExUnitDemandAdjustments(EpanetExporter exporter)
+            {
+            }
+
         public double CalculateDemandBaseFlow(int elementID, double numUnitDemands, int unitDemandId)
             {
             // For example, a unit load of 0.5 with 40 units starts at a base flow of 20 before any

@@ -31,7 +31,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			{
 				string unitFieldName;
 
-				if(((m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget).AreUnitsSI)
+				if(((m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget).AreUnitsSI)
 				{
 					unitFieldName = (string)fieldAttributes["sourcesiunit"];
 				}
@@ -49,8 +49,20 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			{
 				// Without explicit unit attributes, the target chooses the unit for the field's
 				// dimension.
-				m_toUnit = ((m_importer as Exporter).ExporterDataTarget as EpanetExporterDataTarget).GetTargetUnit(m_fromUnit.Dimension);
+				m_toUnit = ((m_importer as Domain.DataExchange.Exporter).ExporterDataTarget as EpanetExporterDataTarget).GetTargetUnit(m_fromUnit.Dimension);
 			}
+		}
+
+		/// <summary>
+		/// The value, read in the field's working unit, in the unit the file is written in.
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			if(sourceValue == null || sourceValue == DBNull.Value)
+			{
+				return null;
+			}
+			return m_toUnit.ConvertFrom(Convert.ToDouble(sourceValue, System.Globalization.CultureInfo.InvariantCulture), m_fromUnit);
 		}
 
 	}

@@ -19,5 +19,14 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			DataExchangeBase dataExchange) : base(field, fieldAttributes, dataExchange)
 		{
 		}
+
+		/// <summary>
+		/// The converted value as the text of a keyword line.
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			object value = base.TransformValueImpl(context, sourceValue);
+			return value == null ? null : ((double)value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }

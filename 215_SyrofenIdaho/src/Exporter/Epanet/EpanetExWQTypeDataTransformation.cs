@@ -1,7 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Domain.ModelingObjects.WaterUtility;
-using Syrofen.Support.Collections;
 using Syrofen.Support.Support;
 using System;
 using System.Collections;

@@ -34,8 +34,8 @@ namespace Syrofen.Idaho.Exporter.Epanet
 			// This field type is present only for data converted from an INP file. The flag is set
 			// here and not read in this class.
 			m_isMDBImportedFromINP = 
-				DomainDataSet.DomainDataSetType().DomainElementType((int)ModelingElementType.Pipe).FieldTypeExists("AddedForINPConversion");
-			m_labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.AbstractElement, 0);
+				DomainDataSet.DomainDataSetType().DomainElementType((int)DomainElementType.IdahoPipeElementManager).FieldTypeExists("AddedForINPConversion");
+			m_labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
 		}
 
 		#region DomainToDomainDataSourceBase members
@@ -114,7 +114,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 						if (!m_maxLabelLengthPreV20012Shown)
 						{
 								//at version 2001.2 changed max label size from 15 to 31, so warn the user of behavior
-								((ImporterDataSourceBase)this).m_importer.AddWarningUserNotification(elementID,
+								m_importer.AddWarningUserNotification(elementID,
 									"hwde.warning.LabelLongerThanMaxLengthInEPANETPreV20012",
 									new string[] { lbl }, "hwde.info.SourceKey");
 								m_maxLabelLengthPreV20012Shown = true;
@@ -124,7 +124,7 @@ namespace Syrofen.Idaho.Exporter.Epanet
 					{
 						if (!m_maxLabelLengthV20012Shown)
 						{
-							((ImporterDataSourceBase)this).m_importer.AddWarningUserNotification(elementID,
+							m_importer.AddWarningUserNotification(elementID,
 								"hwde.warning.LabelLongerThanMaxLengthInEPANETV20012",
 								new string[] { lbl }, "hwde.info.SourceKey");
 							m_maxLabelLengthV20012Shown = true;

@@ -82,6 +82,15 @@ namespace Syrofen.Idaho.Exporter.Epanet
             SetFieldValueBasic(sourceAlternativeID, fieldAttributes, value);
             }
 
+        /// <summary>
+        /// Starts an empty EPANET file that Close writes to fileName.
+        /// </summary>
+        public sealed override void Open(string fileName)
+            {
+            m_fileName = fileName;
+            m_epanetFile = new EpanetFile();
+            }
+
         public sealed override void Close()
             {
             // The file is written before the working units of managers 54, 55 and 56 are reset, so

@@ -13,6 +13,14 @@ namespace Syrofen.Idaho.Importer.Epanet
     public class ControlsIDGenerator: EpanetIDGenerator
     {
         /// <summary>
+        /// The IDs it gives are those of the controls of the given support element type name.
+        /// </summary>
+        public ControlsIDGenerator(string controlsType)
+        {
+            m_controlsType = controlsType;
+        }
+
+        /// <summary>
         /// The list must hold at least one value, because the field is looked up from the first
         /// element's type. If two controls produce the same ID, the later one replaces the earlier
         /// one in the table.

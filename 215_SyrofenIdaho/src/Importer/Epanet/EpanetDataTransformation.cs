@@ -5,7 +5,6 @@ namespace Syrofen.Idaho.Importer.Epanet {
 
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.Water;
 	using Syrofen.Support.Support;
 	using Syrofen.Domain.DataExchange;
 	using Syrofen.Support.Units;
@@ -304,7 +303,7 @@ namespace Syrofen.Idaho.Importer.Epanet {
 			if (epanetDataSource.UnitsAreSI())
 				return (int) ValveSettingType.Pressure;
 			else
-				return (int) ValveSettingType.ImperialPressures;
+				return (int) ValveSettingType.Pressure;
 		}
 	}
 

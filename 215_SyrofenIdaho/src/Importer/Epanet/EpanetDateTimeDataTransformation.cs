@@ -322,13 +322,14 @@ public class EpanetGeometryPointDataTransformation : DataTransformationBase, IUn
 	{
 		// Any length unit other than feet counts as SI.
 		m_isSIunits = ( ( EpanetImporterDataSource )m_importer.ImporterDataSource ).GetStorageUnit( Support.Units.Dimension.Length )
-			== Support.Units.Unit.Feet ? false : true;
+			== Support.Units.Unit.Feet ? false : true;		// The point is given in feet, whichever units the file uses.
+		((Syrofen.Domain.IUnitizedField) m_field).WorkingUnitIndex = Support.Units.UnitConversionManager.UnitIndex.Feet;
 	}
 
 	#region GetDisplayUnit
 	/// <summary> Returns meters for SI source units, otherwise feet.
 		/// </summary>
-	public override Support.Units.Unit GetDisplayUnit()
+	public virtual Support.Units.Unit GetDisplayUnit()
 	{
 		return m_isSIunits ? Support.Units.Unit.Meters : Support.Units.Unit.Feet;
 	}
@@ -383,13 +384,14 @@ public class EpanetGeometryPolylineDataTransformation : DataTransformationBase, 
 		: base(field, fieldAttributes, importer)
 	{
 		m_isSIunits = ( ( EpanetImporterDataSource )m_importer.ImporterDataSource )
-			.GetStorageUnit( Support.Units.Dimension.Length ) == Support.Units.Unit.Feet ? false : true;
+			.GetStorageUnit( Support.Units.Dimension.Length ) == Support.Units.Unit.Feet ? false : true;		// The points are given in feet, whichever units the file uses.
+		((Syrofen.Domain.IUnitizedField) m_field).WorkingUnitIndex = Support.Units.UnitConversionManager.UnitIndex.Feet;
 	}
 
 	#region GetDisplayUnit
 	/// <summary> Returns meters for SI source units, otherwise feet.
 	/// </summary>
-	public override Support.Units.Unit GetDisplayUnit()
+	public virtual Support.Units.Unit GetDisplayUnit()
 	{
 		return m_isSIunits ? Support.Units.Unit.Meters : Support.Units.Unit.Feet;
 	}
@@ -498,7 +500,7 @@ public class EpanetGPVHeadlossCurveDataTransformation : DataTransformationBase
 		else if( headlossCurve.Count > 0 )
 		{
 			ISupportElementManager gpvHeadlossCurveManager = (ISupportElementManager)
-				m_importer.DomainDataSet.SupportElementManager( (int) SupportElementType.GpvHeadlossCurveManager );
+				m_importer.DomainDataSet.SupportElementManager( (int) SupportElementType.GpvHeadlossCurveElementManager );
 			IEditField gpvHeadlossFlowCurve = (IEditField) gpvHeadlossCurveManager.SupportElementField( "GpvHeadlossFlowCurve" );
 			IEditField label = (IEditField) gpvHeadlossCurveManager.ModelingElementField( "Label" );
 

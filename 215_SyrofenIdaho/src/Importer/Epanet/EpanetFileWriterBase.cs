@@ -15,6 +15,43 @@ namespace Syrofen.Idaho.Importer.Epanet
 			m_className = className;
 		}
 
+		/// <summary>
+		/// Writes the item as one line: its fields in order, separated by spaces, each number in
+		/// the invariant culture and each array item by item; a field without a value (and any
+		/// after it) is left out.
+		/// </summary>
+		public virtual void WriteItem( object item, StreamWriter sw )
+		{
+			sw.WriteLine( string.Join( " ", Values( item ) ) );
+		}
+
+		/// <summary>
+		/// The written values of the item's fields, up to the first field that has none.
+		/// </summary>
+		protected string[] Values( object item )
+		{
+			System.Collections.ArrayList values = new System.Collections.ArrayList();
+			foreach( FieldInfo field in Fields )
+			{
+				object value = field.GetValue( item );
+				if( value == null )
+					break;
+				Array array = value as Array;
+				if( array == null )
+					values.Add( Format( value ) );
+				else
+					foreach( object element in array )
+						if( element != null )
+							values.Add( Format( element ) );
+			}
+			return (string[])values.ToArray( typeof( string ) );
+		}
+
+		private static string Format( object value )
+		{
+			return value is double ? ((double)value).ToString( System.Globalization.CultureInfo.InvariantCulture ) : value.ToString();
+		}
+
 		public string SectionName
 		{
 			get
@@ -56,6 +93,25 @@ namespace Syrofen.Idaho.Importer.Epanet
 	{
 		public PatternsEpanetFileWriter( string className ) : base( className )
 		{}
+
+		/// <summary>
+		/// A pattern's multipliers, six to a line, each line starting with the pattern's ID.
+		/// </summary>
+		public sealed override void WriteItem( object item, StreamWriter sw )
+		{
+			PatternsItem pattern = (PatternsItem) item;
+			double[] multipliers = pattern.Multipliers ?? new double[0];
+			for( int first = 0; first < multipliers.Length; first += 6 )
+			{
+				sw.Write( pattern.PatternID );
+				for( int index = first; index < multipliers.Length && index < first + 6; index++ )
+				{
+					sw.Write( " " );
+					sw.Write( multipliers[ index ].ToString( System.Globalization.CultureInfo.InvariantCulture ) );
+				}
+				sw.WriteLine();
+			}
+		}
 	}
 
 	//==================================================
@@ -63,6 +119,19 @@ namespace Syrofen.Idaho.Importer.Epanet
 	{
 		public VerticesEpanetFileWriter( string className ) : base( className )
 		{}
+
+		/// <summary>
+		/// A link's interior points, one X Y pair to a line after the link's ID.
+		/// </summary>
+		public sealed override void WriteItem( object item, StreamWriter sw )
+		{
+			VerticesItem vertices = (VerticesItem) item;
+			double[] coordinates = vertices.Coordinates ?? new double[0];
+			for( int index = 0; index + 1 < coordinates.Length; index += 2 )
+			{
+				sw.WriteLine( string.Format( System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", vertices.LinkID, coordinates[ index ], coordinates[ index + 1 ] ) );
+			}
+		}
 	}
 
 	//==================================================

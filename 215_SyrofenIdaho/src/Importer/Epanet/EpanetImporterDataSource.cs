@@ -123,6 +123,18 @@ namespace Syrofen.Idaho.Importer.Epanet
 			return ids;
 		}
 
+		/// <summary>
+		/// The file's one scenario is its active one, so a model that has none (a new one) takes
+		/// it as its active scenario.
+		/// </summary>
+		public sealed override int ActiveScenarioID
+		{
+			get
+			{
+				return BaseScenarioIDs()[0];
+			}
+		}
+
 		public sealed override HmIDCollection ModelingElementIDs(ModelingElementType type, int subTypeID)
 		{
 			HmIDCollection ids = new HmIDCollection();
@@ -329,6 +341,102 @@ namespace Syrofen.Idaho.Importer.Epanet
 			return item;
 		}
 
+		/// <summary>
+		/// The IDs of the items of the section that holds the domain element type; a valve type
+		/// takes only the VALVES items of its own valve type.
+		/// </summary>
+		public sealed override HmIDCollection DomainElementIDs(DomainElementType domainElementType)
+		{
+			string sectionName = EpanetLibrary.GetSectionNameForDomainElementType(domainElementType);
+			IDictionary items = GetSectionByIDDic(sectionName);
+			HmIDCollection ids = GetSectionIDs(sectionName, new EpanetIDGenerator());
+			if(!sectionName.Equals("VALVES"))
+			{
+				return ids;
+			}
+
+			string valveType = EpanetLibrary.GetValveTypeForDomainElementType(domainElementType);
+			HmIDCollection valveIDs = new HmIDCollection();
+			for(int index = 0; index < ids.Count; index++)
+			{
+				if(valveType.Equals(((ValvesItem)items[ids[index]]).ValveType, StringComparison.OrdinalIgnoreCase))
+				{
+					valveIDs.Add(ids[index]);
+				}
+			}
+			return valveIDs;
+		}
+
+		/// <summary>
+		/// The ID of the node with the given label, or 0 when no node section holds it.
+		/// </summary>
+		public int GetNodeID(string nodeLabel)
+		{
+			GetSectionByIDDic("JUNCTIONS");
+			GetSectionByIDDic("RESERVOIRS");
+			GetSectionByIDDic("TANKS");
+			object id = nodeLabel == null ? null : m_nodeStrToInt32IDMap[nodeLabel];
+			return id == null ? 0 : (int)id;
+		}
+
+		/// <summary>
+		/// The ID of the link with the given label, or 0 when no link section holds it.
+		/// </summary>
+		public int GetLinkID(string linkLabel)
+		{
+			GetSectionByIDDic("PIPES");
+			GetSectionByIDDic("VALVES");
+			GetSectionByIDDic("PUMPS");
+			object id = linkLabel == null ? null : m_linkStrToInt32IDMap[linkLabel];
+			return id == null ? 0 : (int)id;
+		}
+
+		/// <summary>
+		/// The first item of a keyword section (OPTIONS, TIMES, ENERGY, REACTIONS, ...) whose words
+		/// start with the keyword's words, compared without case: "pattern timestep" finds the
+		/// line "PATTERN TIMESTEP 1:00". A word "[id]" stands for the label of the element
+		/// sourceElementID. Null when no line matches.
+		/// </summary>
+		public object ReadKeyword(string keyword, int sourceElementID, IList sections, IDictionary fieldAttributes)
+		{
+			string[] keywordTokens = keyword.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+			for(int index = 0; index < sections.Count; index++)
+			{
+				IList words = new ArrayList();
+				foreach(FieldInfo field in sections[index].GetType().GetFields())
+				{
+					object value = field.GetValue(sections[index]);
+					if(value is string)
+						words.Add(value);
+					else if(value is string[])
+						foreach(string word in (string[])value)
+							words.Add(word);
+					if(words.Count >= keywordTokens.Length)
+						break;
+				}
+
+				bool matches = words.Count >= keywordTokens.Length;
+				for(int token = 0; matches && token < keywordTokens.Length; token++)
+				{
+					string word = (string)words[token];
+					if(keywordTokens[token].Equals("[id]"))
+					{
+						object id = word == null ? null : (m_linkStrToInt32IDMap[word] ?? m_nodeStrToInt32IDMap[word]);
+						matches = id != null && (int)id == sourceElementID;
+					}
+					else
+					{
+						matches = keywordTokens[token].Equals(word, StringComparison.OrdinalIgnoreCase);
+					}
+				}
+				if(matches)
+				{
+					return sections[index];
+				}
+			}
+			return null;
+		}
+
 		public Unit GetStorageUnit(Dimension dimension)
 		{
 			if(dimension.Equals(Dimension.Flow))
@@ -464,7 +572,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 			
 			// The schema edit runs only when the Pipe field is missing, so repeat imports do not
 			// add the field twice.
-			if(!hdt.DomainElementType(ModelingElementType.Pipe).FieldTypeExists("AddedForINPConversion"))
+			if(!hdt.DomainElementType((int)DomainElementType.IdahoPipeElementManager).FieldTypeExists("AddedForINPConversion"))
 			{
 				IDataSourceConnection dsc = (IDataSourceConnection)m_importer.DomainDataSet.DomainDataSetManager.DataSource;
 				dsc.BeginSchemaEdit();
@@ -473,7 +581,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 					// The data set type is fetched again inside the schema edit, because the edit
 					// works on the type obtained after BeginSchemaEdit.
 					hdt = m_importer.DomainDataSet.DomainDataSetType();
-					IFieldType ft = hdt.DomainElementType(ModelingElementType.Pipe).AddFieldType("AddedForINPConversion", FieldDataType.Boolean);
+					IFieldType ft = hdt.DomainElementType((int)DomainElementType.IdahoPipeElementManager).AddFieldType("AddedForINPConversion", FieldDataType.Boolean);
 					ft.DefaultValue(false);
 					ft.Label = TextManager.Current["hwdg.info.epanetAddedForINPConversionLabel"];
 					ft.Category = TextManager.Current["domainStandardFieldsCategory"];					

@@ -18,5 +18,17 @@ namespace  Syrofen.Idaho.Importer.Epanet
 		/// </summary>
 		public EpanetIntegerDataTransformation(IField field, IDictionary fieldAttributes, DataExchangeBase importer) : base(field, fieldAttributes, importer )
 		{}
+
+		/// <summary>
+		/// A number of the file as a whole number (a decimal one is cut, as EPANET does).
+		/// </summary>
+		protected override object TransformValueImpl(DataTransformationContext context, object sourceValue)
+		{
+			if( sourceValue == null )
+				return null;
+			string text = sourceValue as string;
+			double value = text != null ? Syrofen.Support.Library.StringLibrary.ParseDoubleAny( text, 0 ) : System.Convert.ToDouble( sourceValue, System.Globalization.CultureInfo.InvariantCulture );
+			return (int)value;
+		}
 	}
 }

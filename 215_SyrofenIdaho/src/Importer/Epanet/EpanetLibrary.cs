@@ -17,7 +17,7 @@ public sealed class EpanetLibrary
 	{
 		switch( type )
 		{
-			case SupportElementType.PatternManager:
+			case SupportElementType.IdahoPatternElementManager:
 
 				return "PATTERNS";
 
@@ -29,9 +29,9 @@ public sealed class EpanetLibrary
 
 				return "REACTIONS";
 
-			case SupportElementType.SimpleControlManager:
-			case SupportElementType.RuleManager:
-			case SupportElementType.ControlManager:
+			case SupportElementType.IdahoControlConditionElementManager:
+			case SupportElementType.IdahoControlActionElementManager:
+			case SupportElementType.IdahoControlElementManager:
 
 				// All three control types share one mapping: subType "SimpleControls" gives
 				// CONTROLS and anything else gives RULES; a null subType throws.
@@ -46,33 +46,33 @@ public sealed class EpanetLibrary
 	{
 		switch( type )
 		{
-			case DomainElementType.TankManager :
+			case DomainElementType.IdahoTankElementManager :
 
 				return "TANKS";
 
-			case DomainElementType.JunctionManager :
+			case DomainElementType.IdahoJunctionElementManager :
 
 				return "JUNCTIONS";
 
-			case DomainElementType.ReservoirManager :
+			case DomainElementType.IdahoReservoirElementManager :
 
 				return "RESERVOIRS";
 
 			// All valve types read from the same VALVES section.
-			case DomainElementType.FcvValveManager :
-			case DomainElementType.GpvValveManager :
-			case DomainElementType.PbvValveManager :
-			case DomainElementType.PrvValveManager :
-			case DomainElementType.PsvValveManager :
-			case DomainElementType.TcvValveManager :
+			case DomainElementType.FCVElementManager :
+			case DomainElementType.GPVElementManager :
+			case DomainElementType.PBVElementManager :
+			case DomainElementType.PRVElementManager :
+			case DomainElementType.PSVElementManager :
+			case DomainElementType.TCVElementManager :
 
 				return "VALVES";
 
-			case DomainElementType.PumpManager :
+			case DomainElementType.StandardPumpElementManager :
 
 				return "PUMPS";
 
-			case DomainElementType.PipeManager :
+			case DomainElementType.IdahoPipeElementManager :
 
 				return "PIPES";
 		}
@@ -94,27 +94,27 @@ public sealed class EpanetLibrary
 	{
 		switch( type )
 		{
-			case DomainElementType.FcvValveManager :
+			case DomainElementType.FCVElementManager :
 
 				return "FCV";
 
-			case DomainElementType.TcvValveManager :
+			case DomainElementType.TCVElementManager :
 
 				return "TCV";
 
-			case DomainElementType.GpvValveManager :
+			case DomainElementType.GPVElementManager :
 
 				return "GPV";
 
-			case DomainElementType.PrvValveManager :
+			case DomainElementType.PRVElementManager :
 
 				return "PRV";
 
-			case DomainElementType.PsvValveManager :
+			case DomainElementType.PSVElementManager :
 
 				return "PSV";
 
-			case DomainElementType.PbvValveManager :
+			case DomainElementType.PBVElementManager :
 
 				return "PBV";
 		}

@@ -45,14 +45,14 @@ public class EpanetLinkStatusDataTransformation : EpanetEnumeratedDataTransforma
 			// and written to the initial settings.
 			if( !m_enumMembersDic.Contains( val2 )	// Not a status keyword, so treat it as a pump relative speed setting
 				&& m_importer.DomainDataSet.DomainElementTypeID( context.ElementID )
-				== (int) Syrofen.Domain.DomainElementType.PumpManager )
+				== (int) Syrofen.Domain.DomainElementType.StandardPumpElementManager )
 			{
 				DomainElementDataTransformationContext domainElementTransormationContext = 
 					(DomainElementDataTransformationContext) context;
 
 				IEditField theField = (IEditField) m_importer.DomainDataSet.FieldManager.AlternativeField(
-					"InitialSettings_RelativeSpeedFactor", (int) AlternativeType.InitialSettings,
-					(int) DomainElementType.PumpManager,
+					"InitialSettings_RelativeSpeedFactor", (int) AlternativeType.InitialSettingsAlternative,
+					(int) DomainElementType.StandardPumpElementManager,
 					m_importer.GetAssignedIDForSourceID( domainElementTransormationContext.AlternativeID ) );
 
 				double theValue;

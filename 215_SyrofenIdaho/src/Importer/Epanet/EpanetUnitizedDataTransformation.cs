@@ -57,9 +57,30 @@ namespace Syrofen.Idaho.Importer.Epanet
 		}
 
 		/// <summary>
+		/// A number of the file (a time may be written as hours:minutes) in the field's storage
+		/// unit; a field without units keeps the number as read.
+		/// </summary>
+		protected override object TransformValueImpl( DataTransformationContext context, object sourceValue )
+		{
+			if( sourceValue == null || sourceValue == DBNull.Value )
+				return null;
+			double value;
+			string text = sourceValue as string;
+			if( text == null )
+				value = Convert.ToDouble( sourceValue, System.Globalization.CultureInfo.InvariantCulture );
+			else if( m_isTimeBased )
+				value = EpanetLibrary.GetTimeInHours( text );
+			else
+				value = Syrofen.Support.Library.StringLibrary.ParseDoubleAny( text, 0 );
+			if( m_toUnit == null || m_fromUnit == null )
+				return value;
+			return m_toUnit.ConvertFrom( value, m_fromUnit );
+		}
+
+		/// <summary>
 		/// Values are displayed in the source file's unit.
 		/// </summary>
-		public override Unit GetDisplayUnit()
+		public virtual Unit GetDisplayUnit()
 		{
 			return m_fromUnit;
 		}

@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange.Gems;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Water.WaterUtility;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Idaho.Importer.Gems

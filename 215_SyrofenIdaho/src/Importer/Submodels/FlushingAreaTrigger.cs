@@ -17,7 +17,7 @@ namespace Syrofen.Idaho.Importer.Submodels
 		public FlushingAreaTrigger(IDomainDataSet ds, DataExchangeBase importer, IDictionary managerAttributes)
 			: base(ds, importer, managerAttributes)
 		{
-			m_flushingAreaMgr = ds.SupportElementManager(SupportElementType.FlushingArea);
+			m_flushingAreaMgr = ds.SupportElementManager((int)SupportElementType.FlushingArea);
 			m_orderIndexFld = (IEditField)m_flushingAreaMgr.SupportElementField("FlushingArea_OrderIndex");
 		}
 	}

@@ -40,9 +40,9 @@ namespace Syrofen.Idaho.Importer.Submodels
 		/// </summary>
 		public override sealed void Close()
 		{
-			IControlManager pumpControlMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager(SupportElementType.PumpControl);
-			IControlManager valveControlMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager(SupportElementType.ValveControl);
-			IControlManager ruleMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager(SupportElementType.Rule);
+			IControlManager pumpControlMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlElementManager);
+			IControlManager valveControlMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
+			IControlManager ruleMgr = (IControlManager)m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
 
 			// reset the control manager working units -- this callis here so that the current unit is kept in tact for the user
 			pumpControlMgr.ResetWorkingUnits(); 
