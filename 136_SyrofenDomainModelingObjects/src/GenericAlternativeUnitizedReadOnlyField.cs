@@ -10,7 +10,7 @@ namespace Syrofen.Domain.ModelingObjects
     /// Read-only field whose values come from the record of an explicitly chosen alternative rather
     /// than the active one, converted from storage units into the working unit on every read.
     /// </summary>
-    public class GenericAlternativeUnitizedReadOnlyField : DomainElementReadOnlyFieldBase, IUnitizedField
+    public class GenericAlternativeUnitizedReadOnlyField : DomainElementReadOnlyFieldBase, IUnitizedField, IAlternativeField
     {
         private UnitConversionManager.UnitIndex workingUnitIndex;
         private int alternativeID;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Idaho.Exporter.Epanet;
 using Syrofen.Idaho.Importer.Epanet;
+using Syrofen.Idaho.Importer.Submodels;
 using Syrofen.Mapping.Tests;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -140,6 +142,74 @@ namespace Syrofen.Idaho.DataExchange.Tests
             Assert.Contains("EPANET Section not recognized: Foo", traced);
             Assert.Equal(new[] { "J1", "J2", "J3" }, Labels(DomainElementType.IdahoJunctionElementManager));
             Assert.DoesNotContain(m_notifications.Elements().Cast<IUserNotification>(), n => n.Level >= NotificationLevel.Warning);
+        }
+
+        [Fact]
+        public void ChosenElementsGoToASubmodelAndBackIntoAModelMatchedByLabel()
+        {
+            IDomainElementManager junctions = m_dataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
+            IDomainElementManager pipes = m_dataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
+            int j1 = Add(junctions, "J1"), j2 = Add(junctions, "J2"), j3 = Add(junctions, "J3");
+            int p1 = Add(pipes, "P1"), p2 = Add(pipes, "P2");
+            Connect(pipes, p1, j1, j2);
+            Connect(pipes, p2, j2, j3);
+            IUnitizedField diameter = (IUnitizedField)pipes.DomainElementField("Physical_PipeDiameter", "Physical");
+            diameter.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+            ((IEditField)diameter).SetValue(p2, 10.0);
+            IDictionary chosen = new Hashtable();
+            chosen[(int)DomainElementType.IdahoJunctionElementManager] = new HmIDCollection(new[] { j2, j3 });
+            chosen[(int)DomainElementType.IdahoPipeElementManager] = new HmIDCollection(new[] { p2 });
+
+            using (WaterModel submodel = new WaterModel())
+            using (WaterModel target = new WaterModel())
+            {
+                // The chosen elements into a new water model file, as the program's submodel export does.
+                WaterDomainToSubmodelDataSource export = new WaterDomainToSubmodelDataSource(m_dataSet, chosen);
+                export.CheckForValidTopology();
+                Domain.DataExchange.Importer exporter = new Domain.DataExchange.Importer(export, submodel.Source.IdahoDomainDataSet, (IProject)null, false);
+                exporter.CleanUpDataSet();
+                exporter.Execute();
+                export.Close();
+                submodel.Source.Close();
+                submodel.Source = WaterModel.NewSource(submodel.FileName);
+
+                // That file into another model, whose own J2 takes the submodel's J2.
+                IDomainDataSet targetSet = target.Source.IdahoDomainDataSet;
+                IDomainElementManager targetJunctions = targetSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
+                int existing = Add(targetJunctions, "J2");
+                WaterSubmodelToDomainDataSource import = new WaterSubmodelToDomainDataSource(targetSet);
+                import.Open(submodel.FileName);
+                try
+                {
+                    new Domain.DataExchange.Importer(import, targetSet, m_project.Object).Execute();
+                }
+                finally
+                {
+                    import.Close();
+                }
+
+                IDomainElementManager targetPipes = targetSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
+                int pipe = targetPipes.ElementIDs().ToArray().Single();
+                Assert.Equal("P2", ((ILabeled)targetPipes.Element(pipe)).Label);
+                Assert.Equal(new[] { "J2", "J3" }, targetJunctions.ElementIDs().ToArray().Select(id => ((ILabeled)targetJunctions.Element(id)).Label).OrderBy(l => l));
+                Assert.Equal(existing, targetPipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(pipe));
+                IUnitizedField copied = (IUnitizedField)targetPipes.DomainElementField("Physical_PipeDiameter", "Physical");
+                copied.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+                Assert.Equal(10, copied.GetDoubleValue(pipe), 6);
+            }
+        }
+
+        private static int Add(IDomainElementManager manager, string label)
+        {
+            int id = manager.Add();
+            ((IEditLabeled)manager.Element(id)).Label = label;
+            return id;
+        }
+
+        private static void Connect(IDomainElementManager pipes, int pipe, int start, int stop)
+        {
+            ((IEditField)pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology")).SetValue(pipe, start);
+            ((IEditField)pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology")).SetValue(pipe, stop);
         }
 
         private void Import(string[] lines)
