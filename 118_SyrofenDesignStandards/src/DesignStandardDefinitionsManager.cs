@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulics;
 using Syrofen.DesignStandards.Calculations;
 using Syrofen.DesignStandards.Calculations.Definitions;
 using Syrofen.Support.Storage;

@@ -60,7 +60,7 @@ namespace Syrofen.DesignStandards.Calculations
             }
 
             // For Differ with two or more values the list becomes "either a or b".
-            if (m_criterionComparisonOperator == ComparisonOperator.Differ && valuesCount > 1)
+            if (m_criterionComparisonOperator == ComparisonOperator.NotEqualTo && valuesCount > 1)
             {
                 enumeratedList = "either " + enumeratedList;
             }
@@ -126,7 +126,7 @@ namespace Syrofen.DesignStandards.Calculations
             {
                 // Differ selects the "not equals" text; every other operator, including Equal,
                 // selects the equals text.
-                if (CriterionComparisonOperator == ComparisonOperator.Differ)
+                if (CriterionComparisonOperator == ComparisonOperator.NotEqualTo)
                 {
                     return "DSEnumeratedMessageNotEquals";
                 }

@@ -65,7 +65,7 @@ namespace Syrofen.DesignStandards.Calculations
                 }
             }
             // For Differ with two or more values the list becomes "either a or b".
-            if (m_criterionComparisonOperator == ComparisonOperator.Differ && valuesCount>1)
+            if (m_criterionComparisonOperator == ComparisonOperator.NotEqualTo && valuesCount>1)
             {
                 enumeratedList = "either " + enumeratedList;
             }
@@ -129,7 +129,7 @@ namespace Syrofen.DesignStandards.Calculations
             {
                 // Only Equal selects the equals text; every other operator, Differ included, gives
                 // the not-equals text.
-                if (m_criterionComparisonOperator == ComparisonOperator.Equal)
+                if (m_criterionComparisonOperator == ComparisonOperator.EqualTo)
                 {
                     return "DSNonNumericMessageEquals";
                 }

@@ -50,10 +50,10 @@ namespace Syrofen.DesignStandards.Calculations
             // is inverted.
             for (int i = 0; i < CriterionValueArray.Length;i++ )
             {
-                FilterContext fc = new FilterContext(field, ComparisonOperator.Differ, CriterionValueArray[i]);
+                FilterContext fc = new FilterContext(field, ComparisonOperator.NotEqualTo, CriterionValueArray[i]);
                 filterContext.Add(fc);
             }
-            if (CriterionComparisonOperator == (int)ComparisonOperator.Differ)
+            if (CriterionComparisonOperator == (int)ComparisonOperator.NotEqualTo)
             {
                 filterContext.SelectNOTElementIDs = true;
             }

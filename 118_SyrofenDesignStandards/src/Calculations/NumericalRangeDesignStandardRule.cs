@@ -57,8 +57,8 @@ namespace Syrofen.DesignStandards.Calculations
 
             FilterContextCollection filterContext = new FilterContextCollection();
             // Both bounds are inclusive: the two filters together select values in [min, max].
-            filterContext.Add(field, ComparisonOperator.GreaterOrEqual, MinimumValue);
-            filterContext.Add(field, ComparisonOperator.LessOrEqual, MaximumValue);
+            filterContext.Add(field, ComparisonOperator.GreaterThanOrEqualTo, MinimumValue);
+            filterContext.Add(field, ComparisonOperator.LessThanOrEqualTo, MaximumValue);
             // Inverted, the result is the elements outside the range, e.g. with 2 and 10, values
             // below 2 or above 10.
             filterContext.SelectNOTElementIDs = true;

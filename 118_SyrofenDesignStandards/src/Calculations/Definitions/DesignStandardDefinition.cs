@@ -127,19 +127,19 @@ namespace Syrofen.DesignStandards.Calculations.Definitions
       // A range rule may not also carry a single-value operator, so a stray comparison operator
       // here marks the operator as invalid.
       if (Type == DesignStandardType.Range && (m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThan
-          || m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThanOrEquals
+          || m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThanOrEqualTo
           || m_criterionComparisonOperator == (int)ComparisonOperator.LessThan
-          || m_criterionComparisonOperator == (int)ComparisonOperator.LessThanOrEquals
-          || m_criterionComparisonOperator == (int)ComparisonOperator.NotEquals
-          || m_criterionComparisonOperator == (int)ComparisonOperator.Equals))
+          || m_criterionComparisonOperator == (int)ComparisonOperator.LessThanOrEqualTo
+          || m_criterionComparisonOperator == (int)ComparisonOperator.NotEqualTo
+          || m_criterionComparisonOperator == (int)ComparisonOperator.EqualTo))
       {
         returnVal = false;
         invalidFields.Add(DesignStandardsFieldName.ComparisonOperator);
       }
       else if ((Type == DesignStandardType.Nonnumerical 
         || Type == DesignStandardType.Enumerated)
-        && !(m_criterionComparisonOperator == (int)ComparisonOperator.Equals 
-        || m_criterionComparisonOperator == (int)ComparisonOperator.NotEquals))
+        && !(m_criterionComparisonOperator == (int)ComparisonOperator.EqualTo 
+        || m_criterionComparisonOperator == (int)ComparisonOperator.NotEqualTo))
       {
         returnVal = false;
         invalidFields.Add(DesignStandardsFieldName.ComparisonOperator);
@@ -220,11 +220,11 @@ namespace Syrofen.DesignStandards.Calculations.Definitions
         {
           return DesignStandardType.Undefined;
         }
-        if (CriterionField.FieldDataType == FieldDataType.Enum)
+        if (CriterionField.FieldDataType == FieldDataType.Enumerated)
         {
           return DesignStandardType.Enumerated;
         }
-        if ((CriterionField.FieldDataType == FieldDataType.TextList || CriterionField.FieldDataType == FieldDataType.Text))
+        if ((CriterionField.FieldDataType == FieldDataType.LongText || CriterionField.FieldDataType == FieldDataType.Text))
         {
           return DesignStandardType.Nonnumerical;
         }
