@@ -43,6 +43,27 @@ namespace Syrofen.DesignStandards.Forms
             m_domainDataSet = manager.DomainDataSet;
         }
 
+        /// <summary>
+        /// Runs on the project's model and reports into the project's own messages (those its lead
+        /// file keeps, which the message views show).
+        /// </summary>
+        public DesignStandardProjectRunner(IDesignStandardManager manager, Syrofen.Framework.Application.IDomainProject project)
+            : this(manager)
+        {
+            m_project = project;
+            m_domainDataSet = project.DomainDataSet;
+            IDesignStandardSettingsFile settingsFile = ((Syrofen.Framework.Application.ProjectBase)project).LeadProjectFile as IDesignStandardSettingsFile;
+            if (settingsFile != null)
+            {
+                m_messagesManager = settingsFile.DesignStandardMessagesManager;
+            }
+            m_messagesManager.DomainDataSet = project.DomainDataSet;
+            if (m_messagesManager is DesignStandardQueryBasedMessagesManager)
+            {
+                ((DesignStandardQueryBasedMessagesManager)m_messagesManager).NumericPresentationManager = project.NumericPresentationManager;
+            }
+        }
+
         #endregion
 
         #region Runner routines
@@ -219,7 +240,7 @@ namespace Syrofen.DesignStandards.Forms
 
                 switch (definition.Type)
                 {
-                    case DesignStandardType.Ranking:
+                    case DesignStandardType.Range:
 
                         // Unparsable bounds become 0 because TryParse sets the out value to zero
                         // on failure.
@@ -239,11 +260,7 @@ namespace Syrofen.DesignStandards.Forms
 
                         break;
 
-                    // NumericalRange definitions produce no rule and are skipped silently.
-                    case DesignStandardType.NumericalRange: 
-                        break;
-
-                    case DesignStandardType.Expression:
+                    case DesignStandardType.Nonnumerical:
                         
                         NonNumericalDesignStandardQueryRule nonNumericalRule = new NonNumericalDesignStandardQueryRule(isDefinitionEnabled, 
                             standardLabel, messageLevel,
@@ -255,7 +272,7 @@ namespace Syrofen.DesignStandards.Forms
                         rules.Add(nonNumericalRule);
                         break;
 
-                    case DesignStandardType.Numeric: 
+                    case DesignStandardType.Numerical: 
 
                         NumericalDesignStandardQueryRule numericalRule = new NumericalDesignStandardQueryRule(isDefinitionEnabled,
                             standardLabel, messageLevel,

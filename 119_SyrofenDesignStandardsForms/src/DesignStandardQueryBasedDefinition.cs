@@ -143,28 +143,28 @@ namespace Syrofen.DesignStandards.Forms
 
             // Ranking standards compare against a minimum and maximum, so the single-value
             // operators are refused for them.
-            if ((this.Type ==  DesignStandardType.Ranking)
+            if ((this.Type ==  DesignStandardType.Range)
                     &&
-                    (m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.Equal
+                    (m_criterionComparisonOperator == (int)ComparisonOperator.EqualTo
                      ||
-                     m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.NotEqual
+                     m_criterionComparisonOperator == (int)ComparisonOperator.NotEqualTo
                      ||
-                     m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.LessThan
+                     m_criterionComparisonOperator == (int)ComparisonOperator.LessThan
                      ||
-                     m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.LessThanOrEqual
+                     m_criterionComparisonOperator == (int)ComparisonOperator.LessThanOrEqualTo
                      ||
-                     m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.GreaterThan
+                     m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThan
                      ||
-                     m_criterionComparisonOperator == DesignStandardComparisonOperatorIndex.GreaterThanOrEqual))
+                     m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThanOrEqualTo))
             {
                 computable = false;
                 invalidFieldNames.Add(DesignStandardsFieldName.ComparisonOperator);
             }
-            else if ((this.Type == DesignStandardType.Expression || this.Type == DesignStandardType.Enumerated) 
+            else if ((this.Type == DesignStandardType.Nonnumerical || this.Type == DesignStandardType.Enumerated) 
                       && 
-                      (m_criterionComparisonOperator != DesignStandardComparisonOperatorIndex.Equal
+                      (m_criterionComparisonOperator != (int)ComparisonOperator.EqualTo
                        &&
-                       m_criterionComparisonOperator != DesignStandardComparisonOperatorIndex.NotEqual))
+                       m_criterionComparisonOperator != (int)ComparisonOperator.NotEqualTo))
             {
                 computable = false;
                 invalidFieldNames.Add(DesignStandardsFieldName.ComparisonOperator);
@@ -179,9 +179,9 @@ namespace Syrofen.DesignStandards.Forms
             // By && before || precedence this reads as (neither Ranking nor Enumerated and value
             // empty) or (Numeric and value not a double). For example "12.5" passes for Numeric,
             // while "abc" fails.
-            if (this.Type != DesignStandardType.Ranking && this.Type != DesignStandardType.Enumerated &&
+            if (this.Type != DesignStandardType.Range && this.Type != DesignStandardType.Enumerated &&
                 (m_criterionValue == null || m_criterionValue.Equals(string.Empty)) || 
-                (this.Type == DesignStandardType.Numeric && !double.TryParse(CriterionValue, out parsedValue)))
+                (this.Type == DesignStandardType.Numerical && !double.TryParse(CriterionValue, out parsedValue)))
             { 
                 computable = false;
                 invalidFieldNames.Add(DesignStandardsFieldName.CriterionValue);
@@ -191,7 +191,7 @@ namespace Syrofen.DesignStandards.Forms
             // 3 are all rejected, and both bound fields are then flagged.
             if 
                 (
-                  (this.Type == DesignStandardType.Ranking)
+                  (this.Type == DesignStandardType.Range)
                     &&
                   ((
                      m_minimumValue == 0.0 && m_maximumValue == 0.0)

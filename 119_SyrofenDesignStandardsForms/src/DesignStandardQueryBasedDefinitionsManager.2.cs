@@ -301,7 +301,7 @@ namespace Syrofen.DesignStandards.Forms
 			{
 				// Read from the current display settings on each call, so a change of display
 				// units after the rule was made still takes effect.
-				return PresentationUnitsManager.GetDisplayUnitFor((domainField as IDomainField).FieldType.NumericFormatterName);
+				return this.PresentationUnitsManager.GetDisplayUnitFor((domainField as IDomainField).FieldType.NumericFormatterName);
 			}
 			return Unit.UnitlessUnit;
 
@@ -362,7 +362,7 @@ namespace Syrofen.DesignStandards.Forms
 			KeyValuePair<string, string> objRange = (KeyValuePair<string, string>)base.GetValue(elementID);
 
 			IUnitizedField unitizedField = DesignStandardsManager.GetDomainField(elementID);
-			if (unitizedField == null || unitizedField.FieldDataType != FieldDataType.Number)
+			if (unitizedField == null || unitizedField.FieldDataType != FieldDataType.Real)
 			{
 				return objRange;
 			}
@@ -373,7 +373,7 @@ namespace Syrofen.DesignStandards.Forms
 				return objRange;
 			}
 
-			Unit displayUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
+			Unit displayUnit = this.PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
 			Unit storageUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
 			// Storage to display for showing; SetValue applies the reverse, so a value read and
@@ -403,7 +403,7 @@ namespace Syrofen.DesignStandards.Forms
 			IUnitizedField unitizedField = DesignStandardsManager.GetDomainField(elementID);
 			double storageDouble = -1;
 			// Non-numeric or unknown fields are stored unconverted.
-			if (unitizedField == null || unitizedField.FieldDataType != FieldDataType.Number)
+			if (unitizedField == null || unitizedField.FieldDataType != FieldDataType.Real)
 			{
 				base.SetValue(elementID, objRangeIn);
 				return;
@@ -414,7 +414,7 @@ namespace Syrofen.DesignStandards.Forms
 				return;
 			}
 
-			Unit displayUnit = PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
+			Unit displayUnit = this.PresentationUnitsManager.GetDisplayUnitFor((unitizedField as IDomainField).FieldType.NumericFormatterName);
 			Unit storageUnit = GetStorageUnit(elementID, UnitConversionManager.Current.UnitAt(unitizedField.StorageUnitIndex));
 
 			if (displayUnit.Dimension == storageUnit.Dimension && displayUnit != storageUnit)
@@ -459,6 +459,14 @@ namespace Syrofen.DesignStandards.Forms
 		/// Backing field for FieldNameField. can be used by particular override implementation of the given object
 		/// </summary>
 		private IField FieldNameField { get; set; }
+
+		/// <summary>
+		/// Presentation unit manager
+		/// </summary>
+		private IPresentationUnitsManager PresentationUnitsManager
+		{
+			get { return ((DomainDataSetBase)DesignStandardsManager.DomainDataSet).PresentationUnitManager; }
+		}
 
 		/// <summary>
 		/// Backing field for DesignStandardsManager.

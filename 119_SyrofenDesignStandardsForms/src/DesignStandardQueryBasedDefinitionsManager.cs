@@ -10,8 +10,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.DesignStandards.Calculations.Definitions;
 using Syrofen.DesignStandards.Calculations;
-using Syrofen.DesignStandards.Calculations.Results;
-using Syrofen.DesignStandards.Calculations.Resources;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.DesignStandards.Forms
@@ -368,7 +366,7 @@ namespace Syrofen.DesignStandards.Forms
             if (aarrayArgs == null || aarrayArgs.Length == 0)
             {
                 return new DesignStandardQueryBasedDefinition(
-                    true, "", NotificationLevel.Informational, 0, null, string.Empty, string.Empty, -1, "", 0, 0, 0, Unit.None, Guid.NewGuid());
+                    true, "", NotificationLevel.Information, 0, null, string.Empty, string.Empty, -1, "", 0, 0, 0, Unit.None, Guid.NewGuid());
             }
 
             // Element 13 must be a Guid string or a value whose ToString gives one; otherwise the

@@ -9,6 +9,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
+using Syrofen.Support.User;
 using Syrofen.DesignStandards.Calculations;
 
 namespace Syrofen.DesignStandards.Forms
@@ -16,7 +17,7 @@ namespace Syrofen.DesignStandards.Forms
 	/// <summary>
 	/// Collections of design standards messages
 	/// </summary>
-	public class DesignStandardQueryBasedMessagesManager : SelectableObjectListManagerBase, IUserNotificationManager , IDesignStandardQueryMessageManager, IDesignStandardMessageManager
+	public partial class DesignStandardQueryBasedMessagesManager : SelectableObjectListManagerBase, IUserNotificationManager , IDesignStandardQueryMessageManager, IDesignStandardMessageManager
 	{
 		/// <summary>
 		/// Initializes a new instance of the <see cref="DesignStandardQueryBasedMessagesManager"/> class.
@@ -273,13 +274,13 @@ namespace Syrofen.DesignStandards.Forms
 						(int)aarrayArgs[3], aarrayArgs[4].ToString(), (string)aarrayArgs[5],
 						(string)aarrayArgs[6], (string)aarrayArgs[7], (ComparisonOperator)aarrayArgs[8],
 						aarrayArgs[9].ToString(), (Unit)aarrayArgs[10], aarrayArgs[11]);
-				case DesignStandardType.NumericalRange:
+				case DesignStandardType.Range:
 					return new NumericalRangeDesignStandardMessage(
 						aarrayArgs[0].ToString(), (NotificationLevel)aarrayArgs[1], (int)aarrayArgs[2],
 						(int)aarrayArgs[3], aarrayArgs[4].ToString(), (string)aarrayArgs[5],
 						(string)aarrayArgs[6], (string)aarrayArgs[7], (ComparisonOperator)aarrayArgs[8],
 						aarrayArgs[9].ToString(), (Unit)aarrayArgs[10], aarrayArgs[11]);
-				case DesignStandardType.NonNumerical:
+				case DesignStandardType.Nonnumerical:
 					return new NonNumericalDesignStandardMessage(
 						aarrayArgs[0].ToString(), (NotificationLevel)aarrayArgs[1], (int)aarrayArgs[2],
 						(int)aarrayArgs[3], aarrayArgs[4].ToString(), (string)aarrayArgs[5],

@@ -86,7 +86,7 @@ namespace Syrofen.DesignStandards.Forms
             for (int i = 0; i < passedIDs.Count; i++)
             {
                 // Every violating element is labelled from the catalog "Label" field.
-                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Catalog, 0).GetValue(passedIDs[i]).ToString();
+                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(passedIDs[i]).ToString();
                 messages.Add(new EnumeratedDesignStandardMessage(this.StandardLabel,
                                                                  this.MessageLevel,
                                                                  domainElementTypeID,

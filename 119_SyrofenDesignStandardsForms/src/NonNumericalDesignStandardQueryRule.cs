@@ -86,7 +86,7 @@ namespace Syrofen.DesignStandards.Forms
 
             for (int i = 0; i < passedIDs.Count; i++)
             {
-                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Catalog, 0).GetValue(passedIDs[i]).ToString();
+                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(passedIDs[i]).ToString();
 
                 messages.Add(new NonNumericalDesignStandardMessage(this.StandardLabel,
                                                                  this.MessageLevel,

@@ -128,7 +128,7 @@ namespace Syrofen.DesignStandards.Forms
             {
                 // The label is read through the generic modeling element Label field, whatever the
                 // domain element type.
-                string label = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0).GetValue(aint64MessageIdsFound[i]).ToString();
+                string label = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(aint64MessageIdsFound[i]).ToString();
 
                 // Range bounds are joined into one text, for example minimum 10 and maximum 50
                 // give "10, 50".

@@ -43,6 +43,8 @@ namespace Syrofen.Domain
         // Another name the storm-sewer field manager (139) uses.
         Undefined = All,
         // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
-        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16
+        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16,
+        // The design standard definitions (119), a kind of their own that no data set holds.
+        DesignStandard = 17
     }
 }

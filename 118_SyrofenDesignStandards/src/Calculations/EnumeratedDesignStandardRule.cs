@@ -68,7 +68,7 @@ namespace Syrofen.DesignStandards.Calculations
 
             for (int i = 0; i < filteredElementID.Count; i++)
             {
-                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Undefined, 0).GetValue(filteredElementID[i]).ToString();
+                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(filteredElementID[i]).ToString();
                 // Messages are added in step with i, so messages[i] is always the message just
                 // added.
                 messages.Add(new EnumeratedDesignStandardMessage(StandardLabel, MessageLevel, domainElementTypeID, filteredElementID[i], label, targetFieldName, field.Label, targetAlternativeName, (ComparisonOperator)CriterionComparisonOperator, CriterionValue, field.GetValue(filteredElementID[i])));

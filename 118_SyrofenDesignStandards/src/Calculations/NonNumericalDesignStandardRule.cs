@@ -63,7 +63,7 @@ namespace Syrofen.DesignStandards.Calculations
 
             for (int i = 0; i < filteredElementID.Count; i++)
             {
-                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Undefined,0).GetValue(filteredElementID[i]).ToString();
+                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(filteredElementID[i]).ToString();
                 // The message is given the whole criterion string and splits it again on "; " for
                 // display.
                 messages.Add(new NonNumericalDesignStandardMessage(StandardLabel, MessageLevel, domainElementTypeID, filteredElementID[i], label, targetFieldName, field.Label, targetAlternativeName, (ComparisonOperator)CriterionComparisonOperator, CriterionValue, CriterionUnit, field.GetValue(filteredElementID[i])));

@@ -55,7 +55,7 @@ namespace Syrofen.DesignStandards.Calculations
 
             for (int i = 0; i < filteredElementID.Count;i++)
             {
-                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Undefined, 0).GetValue(filteredElementID[i]).ToString();
+                string label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(filteredElementID[i]).ToString();
                 // The message gets the raw criterion string and parses it with double.Parse, so
                 // text that TryParse turned into 0 here will throw there.
                 messages.Add(new NumericalDesignStandardMessage(StandardLabel, MessageLevel, domainElementTypeID, filteredElementID[i], label, targetFieldName, field.Label, targetAlternativeName, (ComparisonOperator)CriterionComparisonOperator, CriterionValue, CriterionUnit, field.GetValue(filteredElementID[i])));

@@ -69,7 +69,7 @@ namespace Syrofen.DesignStandards.Calculations
 
             for (int i = 0; i < filteredElementID.Count; i++)
             {
-                string label = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Undefined, 0).GetValue(filteredElementID[i]).ToString();
+                string label = domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(filteredElementID[i]).ToString();
                 // Bounds are joined as "min, max" with the current culture, e.g. "2, 10". The
                 // message splits this text again on ", ", so a culture whose decimal separator is
                 // a comma would break the split. Each element's value must be a double for the

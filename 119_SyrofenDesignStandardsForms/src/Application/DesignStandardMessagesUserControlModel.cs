@@ -12,7 +12,6 @@ namespace Syrofen.DesignStandards.Forms.Application
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.Framework.Support;
-    using Syrofen.Framework.Support.Project;
     using Syrofen.Framework.Windows.Forms.XtraReports;
     using Syrofen.Framework.Windows.Forms.XtraReports.Support;
     using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
@@ -83,7 +82,7 @@ namespace Syrofen.DesignStandards.Forms.Application
                 {
                     // Only pipes count as a selected domain element type; every other element type
                     // gives false.
-                    return project.DomainDataSet.ModelingElementType(ElementId) == ModelingElementType.Pipe;
+                    return project.DomainDataSet.ModelingElementType(ElementId) == ModelingElementType.DomainElement;
                 }
             }
             // Also false when no domain project is open or its data set is missing.
@@ -113,10 +112,9 @@ namespace Syrofen.DesignStandards.Forms.Application
         /// </summary>
         public void ShowReport()
         {
-            // The report is named after the editor model, with a fixed title, the default page
-            // size and portrait layout.
+            // The report is named after the editor model, with a fixed title (the default page).
             IReportGenerator reportGenerator = new XtraReportGenerator(DesignStandardsMessagesEditorModel.Name, 
-                "Design Standard Validation Messages", PageSizeId.DefaultPageSizeId, OrientationId.Portrait);
+                "Design Standard Validation Messages");
 
             // One vertical table section shows the message grid, so the report lists the same rows
             // and columns as the screen.
@@ -202,11 +200,11 @@ namespace Syrofen.DesignStandards.Forms.Application
                     // header.
                     if (i < (DesignStandardsMessagesEditorModel.ColumnDefinitions.Count - 1))
                     {
-                        strLine += DesignStandardsMessagesEditorModel.ColumnDefinitions[i].Label + ",";
+                        strLine += ((ColumnDefinition)DesignStandardsMessagesEditorModel.ColumnDefinitions[i]).Label + ",";
                     }
                     else
                     {
-                        strLine += DesignStandardsMessagesEditorModel.ColumnDefinitions[i].Label;
+                        strLine += ((ColumnDefinition)DesignStandardsMessagesEditorModel.ColumnDefinitions[i]).Label;
                     }
                 }
                 sw.WriteLine(strLine);
@@ -278,7 +276,7 @@ namespace Syrofen.DesignStandards.Forms.Application
             {
                 for (int i = 0; i < DesignStandardsMessagesEditorModel.ColumnDefinitions.Count; i++)
                 {
-                    ColumnDefinition defn = DesignStandardsMessagesEditorModel.ColumnDefinitions[i];
+                    ColumnDefinition defn = (ColumnDefinition)DesignStandardsMessagesEditorModel.ColumnDefinitions[i];
 
                     // Every column but the last is followed by the delimiter; the last column is
                     // written raw and never quoted.
@@ -289,7 +287,7 @@ namespace Syrofen.DesignStandards.Forms.Application
                         strValue = defn.GetValueAt(aintPosition).ToString();
                         
                         // Field is of the type String
-                        if (defn.FieldDataType.Equals(FieldDataType.String))
+                        if (defn.FieldDataType.Equals(FieldDataType.Text))
                         {
                             // String fields are wrapped in double quotes so a delimiter inside the
                             // text stays in one field; embedded quotes are not doubled.

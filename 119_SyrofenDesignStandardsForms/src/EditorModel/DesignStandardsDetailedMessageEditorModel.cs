@@ -2,12 +2,9 @@ using System.ComponentModel;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Controls.Grid;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Methods.Calculations;
 using Syrofen.Support.Support;
-using Syrofen.Support.Tools;
 using Syrofen.Support.User;
 using Microsoft.Win32;
 
@@ -50,7 +47,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
     {
       // Both the manager's element list and the cached row ids are emptied so rows do not point at
       // removed messages.
-      ElementManager.Elements().Clear();
+      ((IObjectListManager)ElementManager).Elements().Clear();
 
       if (ElementIds != null)
       {
@@ -112,20 +109,20 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
       // Cleared first so a repeated initialization does not add duplicate columns.
       FieldDefinitions.Clear();
 
-      IField attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.StandardLabel, typeof(string)), ElementManager, DesignStandardMessagesFieldName.StandardLabel);
+      IField attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.StandardLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.StandardLabel);
       // Every message field is read-only; messages come from running the check, not from the user.
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.DomainElementTypeIDString, typeof(string)), ElementManager, DesignStandardMessagesFieldName.DomainElementTypeIDString);
+      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.DomainElementTypeIDString, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.DomainElementTypeIDString);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementID, typeof(int)), ElementManager, DesignStandardMessagesFieldName.ElementID);
+      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementID, typeof(int)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementID);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
-      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementLabel, typeof(string)), ElementManager, DesignStandardMessagesFieldName.ElementLabel);
+      attribute = (IField)new ObjectListAttributeModel(new DisconnectedAttributeDefinition(DesignStandardMessagesFieldName.ElementLabel, typeof(string)), (IObjectListManager)ElementManager, DesignStandardMessagesFieldName.ElementLabel);
       FieldDefinitions.Add(new FieldDefinition(this, attribute, attribute.Name));
       ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 

@@ -147,7 +147,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 
         public void Copy(int position)
         {
-            var dstandard = ((IDesignStandardDefinition)ElementManager.Elements()[position]).ToArray();
+            var dstandard = ((IDesignStandardDefinition)((IObjectListManager)ElementManager).Elements()[position]).ToArray();
             // Slot 1 of the definition array holds the label. The copy is renamed to "Copy of"
             // plus the old label.
             var oldName = dstandard[1].ToString();
@@ -170,7 +170,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
         public void Clear()
         {
             // ElementIds may be null before initialization, so it is cleared only when present.
-            ElementManager.Elements().Clear();
+            ((IObjectListManager)ElementManager).Elements().Clear();
             if (ElementIds != null)
                 ElementIds.Clear();
         }
@@ -184,7 +184,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
         public void Refresh()
         {
             InitializeElementIds();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replaced, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #endregion
@@ -309,7 +309,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 {
                     if (field is IDomainElementField)
                     {
-                        if (vdatatype == FieldDataType.Integer || vdatatype == FieldDataType.Double || vdatatype == FieldDataType.Boolean || vdatatype == FieldDataType.Enumeration || vdatatype == FieldDataType.DateTime)
+                        if (vdatatype == FieldDataType.Integer || vdatatype == FieldDataType.Real || vdatatype == FieldDataType.Boolean || vdatatype == FieldDataType.Enumerated || vdatatype == FieldDataType.DateTime)
                             strings.Add(GetFieldEntry(field));
                     }
                 }
@@ -475,7 +475,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 
         private IList GetElementTypes(IFieldDefinition fd, int id)
         {
-            IList<int> elementTypeIDs = this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet.DomainElementTypeIDs();
+            var elementTypeIDs = this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet.DomainElementTypeIDs();
             HmIDCollection orderedDomainElementTypeIDs = DomainElementTypeLibrary.GetOrderedDomainElementTypeIDs(this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet);
             IList<DictionaryEntryEx> strings = new List<DictionaryEntryEx>();
 
@@ -523,9 +523,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             else if (elementTypeID == -1) //Node
             {
-                IField groundElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
-                IField invertElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
-                IField rimElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
+                IField groundElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, NodeDomainElementTypeIdWrapper);
+                IField invertElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, NodeDomainElementTypeIdWrapper);
+                IField rimElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", (int)AlternativeType.PhysicalAlternative, NodeDomainElementTypeIdWrapper);
                 list.Add(GetFieldEntry(groundElevationField));
                 list.Add(GetFieldEntry(invertElevationField));
                 list.Add(GetFieldEntry(rimElevationField));
@@ -533,7 +533,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             else if (elementTypeID == -2) //Link
             {
                 IField derivedLengthField = this.Project.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults");
-                IField pipeDiameterField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter", FieldDataType.Double, LinkDomainElementTypeIdWrapper);
+                IField pipeDiameterField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter", (int)AlternativeType.PhysicalAlternative, LinkDomainElementTypeIdWrapper);
                 IField pipeSlopeField = this.Project.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_Slope", "GravityDerivedEngine", "DerivedLinkResults");
                 list.Add(GetFieldEntry(derivedLengthField));
                 list.Add(GetFieldEntry(pipeDiameterField, TextManager.Current["LinkHeightFieldLabel"]));
@@ -649,7 +649,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 newQuery.Version = 1;
                 newQuery.SQLStatement = qs;
                 newQuery.QueryNodeType = QueryNodeType.QueryElement;
-                newQuery.QueryElementManagerType = QueryElementManagerType.ApplicationPredefinedQueryElementManager;
+                newQuery.QueryElementManagerType = QueryElementManagerType.Predefined;
                 newQuery.ParentId = -1;
                 newQuery.DomainElementTypeId = (int)elementFc.GetValueAt(index);
 
@@ -702,7 +702,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             elementFc.Value = currentElement.DomainElementTypeId;
 
             queryBuilderModel = new QueryBuilderFormModel(currentElement, this.DesignStandardQueryBasedDefinitionsManager.DomainDataSet);
-            Form pform = new QueryBuilderForm(queryBuilderModel);
+            System.Windows.Forms.Form pform = new QueryBuilderForm(queryBuilderModel);
             FormLibrary.ShowDialog(pform, ApplicationModel.UserInterface.OwnerWindow, true);
 
             if (pform.DialogResult == DialogResult.OK)
@@ -804,7 +804,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 cvfd.Value = pform.SelectedDefinitionValue.Value;
                 // Enumerated fields store the display text in CriterionValue and the integer in
                 // CriterionEnumValue. Both must be set together.
-                if (field.FieldDataType == FieldDataType.Enumeration) //Enumerated fields - query value is text, set it to the value
+                if (field.FieldDataType == FieldDataType.Enumerated) //Enumerated fields - query value is text, set it to the value
                 {
                     enumField.Value = pform.SelectedDefinitionValue.EnumValue;  //Integer value of enum
                 }

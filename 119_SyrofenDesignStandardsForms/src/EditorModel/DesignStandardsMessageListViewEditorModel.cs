@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Attributes;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
@@ -45,6 +44,8 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 			InitializeEvents();
 
 			InitializeFieldDefinitions();
+			if (Project != null)
+				UpdateManager(Project);
 		}
 		#endregion
 
@@ -151,6 +152,28 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 		/// <summary>
 		/// Clears the project, the ElementIds and the numeric presentation manager
 		/// </summary>
+		/// <summary>
+		/// Shows the messages of the project (those its lead file keeps) and follows their checks.
+		/// </summary>
+		private void UpdateManager(IDomainProject project)
+		{
+			Project = project;
+			IDesignStandardSettingsFile settingsFile = ((ProjectBase)project).LeadProjectFile as IDesignStandardSettingsFile;
+			if (settingsFile != null && settingsFile.DesignStandardMessagesManager != ElementManager)
+			{
+				DesignStandardQueryBasedMessagesManager.DesignStandardsCheckedHandler -= DesignStandardsMessageListViewEditorModel_DesignStandardsCheckedHandler;
+				ElementManager = (IDisconnectedElementManager)settingsFile.DesignStandardMessagesManager;
+				DesignStandardQueryBasedMessagesManager.DesignStandardsCheckedHandler += DesignStandardsMessageListViewEditorModel_DesignStandardsCheckedHandler;
+				InitializeFieldDefinitions();
+				ColumnDefinitions.Clear();
+				InitializeColumnDefinitions();
+			}
+			DesignStandardQueryBasedMessagesManager.DomainDataSet = project.DomainDataSet;
+			DesignStandardQueryBasedMessagesManager.NumericPresentationManager = project.NumericPresentationManager;
+			SetNumericPresentationManager(project.NumericPresentationManager);
+			InitializeElementIds();
+		}
+
 		private void UnloadManager()
 		{
 			Project = null;	
@@ -222,7 +245,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 			if (apea.Project.IsOpen)
 			{
 				UpdateManager((IDomainProject)apea.Project);
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Initialized, null));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
 			}
 		}
 		public void HandleProjectOpened(ProjectEventArgs apea)
@@ -232,7 +255,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 			if (apea.Project != apea.Project.ProjectManager.CurrentProject)
 					return;
 			UpdateManager((IDomainProject)apea.Project);
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Initialized, null));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
 		}
 		private void DesignStandardsMessageListViewEditorModel_DesignStandardsCheckedHandler(object sender, EventArgs e)
 		{
@@ -309,7 +332,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
 			InitializeElementIds();
 			// Sends an Initialized change with an empty list so the view rebuilds every row after
 			// the ids are reset.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Initialized,new System.Collections.ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset,new System.Collections.ArrayList()));
 		}
 
 		private void ResetElementIds()

@@ -7,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Diagnostics;
 using System.Linq;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
@@ -24,7 +23,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
     /// enumerated choices, library material labels, or unit-converted numbers, then sorts them.
     /// </summary>
     public class DesignStandardsValueSelectorEditorModel :
-        SelectableDisconnectedObjectEditorModelBase
+        SelectableDisconnectedObjectEditorModelBase, IListViewEditorModel
     {
         #region Constructors
 
@@ -53,7 +52,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             // Materials are recognised by the field label "Material"; other object-reference
             // fields add no values.
-            if (DomainField.FieldDataType == FieldDataType.ObjectReference && DomainField.Label.Equals("Material"))
+            if (DomainField.FieldDataType == FieldDataType.OBJECT && DomainField.Label.Equals("Material"))
             {
                 EngineeringLibraryCollection materialLibraries = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary", (HmiProductBeta)ApplicationModel.Description.HmiProduct);
                 for (int k = 0; k < materialLibraries.Count; k++)
@@ -74,10 +73,10 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 }
 
             }
-            if (DomainField.FieldDataType == FieldDataType.Double)
+            if (DomainField.FieldDataType == FieldDataType.Real)
             {
                 var hashValues = DomainField.GetValues();
-                string unitPresentation = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)DomainField).FieldType.NumericFormatterName).ShortLabel;
+                string unitPresentation = this.PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)DomainField).FieldType.NumericFormatterName).ShortLabel;
                 foreach (var key in hashValues)
                 {
                     // Every stored value is parsed back from its string form with the current
@@ -100,7 +99,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 return;
             // Numeric lists are kept as they are, because their values are formatted view strings
             // that would not match raw unique values.
-            if (DomainField.FieldDataType == FieldDataType.Double)
+            if (DomainField.FieldDataType == FieldDataType.Real)
                 return;
                 // The current list is snapshotted before Clear, so only entries that already
                 // existed and also occur among the field's unique values survive, and they keep
@@ -136,7 +135,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             string unitConvertedValueString = dbl.ToString();
             if (domainField != null)
             {
-                var unitPresentation = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)domainField).FieldType.NumericFormatterName);               
+                var unitPresentation = this.PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)domainField).FieldType.NumericFormatterName);               
                 var unitStorage = GetStorageUnit(domainElementTypeID, UnitConversionManager.Current.UnitAt(((IUnitizedField)domainField).StorageUnitIndex), domainField);
                 NumericFormatter nfmt = NumericPresentationManager[((domainField as IDomainField).FieldType.NumericFormatterName)];
                 NumericConversionHandler nch = new NumericConversionHandler(nfmt.DisplayUnit, nfmt);
@@ -214,6 +213,10 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             get { return false; }
         }
         private IField DomainField { get; set; }
+        private IPresentationUnitsManager PresentationUnitsManager
+        {
+            get { return ((Syrofen.Domain.ModelingObjects.DomainDataSetBase)ValuesManager.DomainDataSet).PresentationUnitManager; }
+        }
         public bool GetCheckedAt(int aposition)
         {
             return false;

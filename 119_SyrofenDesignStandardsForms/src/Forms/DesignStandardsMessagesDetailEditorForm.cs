@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.UI;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;

@@ -6,33 +6,21 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulic;
-using Syrofen.Domain.LibraryObjects.Hydraulic;
-using Syrofen.Domain.LibraryObjects.Hydraulic.ApprovalsCheck;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Engines;
-using Syrofen.Domain.ModelingObjects.Validation;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
 using Syrofen.Framework.Manager;
 using Syrofen.DesignStandards.Calculations;
-using Syrofen.DesignStandards.Calculations.Interfaces;
 using Syrofen.DesignStandards.Forms.Application;
 using Syrofen.DesignStandards.Forms.Forms;
-using Syrofen.DesignStandards.Forms.Manager;
-using Syrofen.DesignStandards.Library;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Domain.GridModel.Editing;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using HelpWindowType = Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.TaskGroup;
-using Syrofen.Support.Environment;
 using Syrofen.ProjectWiseFacade;
 
 namespace Syrofen.DesignStandards.Forms.Forms
@@ -421,7 +409,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
                 // be set when a collection is opened.
                 DesignStandardsMessagesDetailEditorForm detailEditor = new DesignStandardsMessagesDetailEditorForm(
                     new UserNotificationDetailEditorFormModel(
-                        new StandardUserNotificationUserControlModel(DesignStandardsMessagesControlModel.MyProjectApplicationModel, messageManager)
+                        new StandardUserNotificationUserControlModel(DesignStandardsMessagesControlModel.MyProjectApplicationModel, messageManager, null)
                         , messageManager
                         , HandleDesignStandardProcessing)
                     {
@@ -512,7 +500,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
                         Title = TextManager.Current["designStandardMessagesExportTitle"],
                         ValidateNames = true,
                     };
-                    saveWrapper.ShowPrompt(DesignStandardsMessagesControlModel.OwnerWindow, SaveDesignStandardMessages, null);
+                    saveWrapper.ShowPrompt((IWin32Window)DesignStandardsMessagesControlModel.OwnerWindow, SaveDesignStandardMessages, null);
 					break;
 				}
 				case "Details":

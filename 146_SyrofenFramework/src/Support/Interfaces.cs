@@ -1160,7 +1160,9 @@ namespace Syrofen.Framework.Support
         HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
         // Formatters the drawing domain (142) names: the map control points' unitless image
         // coordinates and their latitudes and longitudes.
-        Unitless7Sig = 304, GeographicDecimalDegrees = 305
+        Unitless7Sig = 304, GeographicDecimalDegrees = 305,
+        // The formatter the design-standard definitions (119) name for their columns.
+        SimpleVariableFormatter1P1 = 306
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
