@@ -17,7 +17,7 @@ namespace Syrofen.DesignStandards.Forms
 
     #region DesignStandardQueryBasedDefinitionsManager Class
 
-    public class DesignStandardQueryBasedDefinitionsManager : SelectableObjectListManagerBase, IDesignStandardManager
+    public class DesignStandardQueryBasedDefinitionsManager : SelectableObjectListManagerBase, IDesignStandardManager, IStorageElement
     {
         #region member variables
 

@@ -112,10 +112,10 @@ namespace Syrofen.DesignStandards.Forms
 
             // Apply the range filters to the criterion field
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            // The two filters describe values below the minimum or above the maximum;
-            // SelectNOTElementIDs then inverts which elements are selected.
-            filterContextCollection.Add(criterionIField, ComparisonOperator.LessThan, this.MinimumValue);
-            filterContextCollection.Add(criterionIField, ComparisonOperator.GreaterThan, this.MaximumValue);
+            // The filters (all of which must hold) select the values within the range, both bounds
+            // included; SelectNOTElementIDs then gives the elements outside it.
+            filterContextCollection.Add(criterionIField, ComparisonOperator.GreaterThanOrEqualTo, this.MinimumValue);
+            filterContextCollection.Add(criterionIField, ComparisonOperator.LessThanOrEqualTo, this.MaximumValue);
             filterContextCollection.SelectNOTElementIDs = true;
 
             HmIDCollection aint64IdsFound = (HmIDCollection)domainElementTypeDomainElementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);

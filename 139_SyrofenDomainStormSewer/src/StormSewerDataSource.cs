@@ -17,9 +17,21 @@ namespace Syrofen.Domain.StormSewer
 		private IDomainDataSet m_currentDataSet;
 
 		public StormSewerDataSource()
+			: this(new NullPresentationUnitsManager())
+		{
+		}
+
+		/// <summary>
+		/// As the water model's source (138): the data sets show their values in the units that the
+		/// given manager (the program's, over its formatters) presents; without one, as stored.
+		/// </summary>
+		public StormSewerDataSource(IPresentationUnitsManager presentationUnitsManager)
 		{
 			SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+			PresentationUnitsManager = presentationUnitsManager;
 		}
+
+		public IPresentationUnitsManager PresentationUnitsManager { get; private set; }
 
 		public override string ExpectedDomainDataSetTypeName
 		{
@@ -79,15 +91,16 @@ namespace Syrofen.Domain.StormSewer
 
 			protected override IDomainDataSet NewDomainDataSet(int id)
 			{
-				return new DataSet(id, DomainDataSetDataBroker, this);
+				return new DataSet(id, DomainDataSetDataBroker, this, ((StormSewerDataSource)DataSource).PresentationUnitsManager);
 			}
 		}
 
 		private sealed class DataSet : StormSewerDomainDataSet
 		{
-			public DataSet(int id, IDomainDataSetDataBroker dataBroker, IDomainDataSetManager domainDataSetManager)
+			public DataSet(int id, IDomainDataSetDataBroker dataBroker, IDomainDataSetManager domainDataSetManager, IPresentationUnitsManager presentationUnitsManager)
 				: base(id, dataBroker, domainDataSetManager)
 			{
+				PresentationUnitManager = presentationUnitsManager;
 			}
 
 			protected override IFieldManager NewFieldManager()

@@ -1,0 +1,171 @@
+using System;
+using System.Collections;
+using Syrofen.DesignStandards.Forms;
+using Syrofen.Domain;
+using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.ModelingObjects;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Framework.Application;
+using Syrofen.Framework.Manager;
+using Syrofen.Framework.Support;
+using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.ProjectWiseFacade;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
+
+namespace Syrofen.DesignStandards.Forms.Tests
+{
+    /// <summary>
+    /// The storm-sewer product's part (202, not yet built): an application model whose projects
+    /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside a
+    /// settings file that keeps the project's design standard definitions and messages, as 202's
+    /// StormSewerSettingsFile does.
+    /// </summary>
+    internal sealed class StormSewerApplicationModel : LicensedApplicationModel
+    {
+        private readonly StormSewerApplicationDescription m_description;
+
+        public StormSewerApplicationModel(string directory, SyrofenForm window)
+            : base(new object[0])
+        {
+            m_description = new StormSewerApplicationDescription(directory);
+            SetUserInterface(window);
+            // The session's application model, which the product's own model (204) sets.
+            PreInitializedSyrofenFormModel.SessionApplicationModel = this;
+        }
+
+        public override IApplicationDescription Description { get { return m_description; } }
+        public override bool SupportsDomainElementChangeLogging { get { return false; } }
+        public override bool SupportsVariousDrawingStyles { get { return false; } }
+        public override bool SupportsMultipleViewIndependence { get { return false; } }
+        public override IProject InstantiateProject() { return new StormSewerProject(ProjectManagerBase); }
+        public override IProjectCloseQuestionHandler CreateProjectWiseClosePrompt() { return null; }
+        public override IEditorModelFactory EditorModelFactory { get { return null; } }
+        public override IReportFormModelFactory ReportFormModelFactory { get { return null; } }
+        protected override Hashtable NewNumericFormatterMap() { return new Hashtable(); }
+        protected override ReportSectionFactoryBase NewReportSectionFactory() { return null; }
+        protected override void GlobalUserOptions_AllowEditChanged(object sender, EventArgs e) { }
+        protected override void ProjectManager_ProjectAllowEditChanged(object aobject, ProjectEventArgs apea) { }
+
+        protected override GlobalUserOptionsSettingsFile NewGlobalUserOptionsSettingsFile(string astringDirectory)
+        {
+            return base.NewGlobalUserOptionsSettingsFile(m_description.AppFilesDirectory);
+        }
+    }
+
+    internal sealed class StormSewerApplicationDescription : ApplicationDescriptionBase
+    {
+        private readonly string m_directory;
+
+        public StormSewerApplicationDescription(string directory)
+            : base(HmiProductBeta.Test, "StormSewer", new Version(1, 0, 0, 0), "1.0", "2024")
+        {
+            m_directory = directory;
+        }
+
+        public override string AppFilesDirectory { get { return m_directory; } }
+        public override string LeadFileExtension { get { return "stsw"; } }
+    }
+
+    internal sealed class StormSewerProject : MultiFileDomainProjectBase
+    {
+        public StormSewerProject(ProjectManagerBase manager)
+            : base(ProjectMode.File, UnitSystem.Si, manager)
+        {
+        }
+
+        public override IDomainDataSet DomainDataSet { get { return DatabaseProjectFile.DomainDataSet; } }
+        protected override string SettingsFileExtension { get { return ".stsw"; } }
+        /// <summary>
+        /// The product's formatter of conduit sizes (in metres, as stored).
+        /// </summary>
+        protected override IList DefaultFormatters
+        {
+            get { return new ArrayList { new NumericFormatter(1, "diameter", Unit.Meters, "f", 2) }; }
+        }
+
+        protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
+        {
+            apfp.Extension = SettingsFileExtension;
+            apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
+            return new StormSewerSettingsFile(apfp, DefaultFormatters, GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, UserNotificationManager);
+        }
+
+        protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
+        {
+            apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            return new StormSewerDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory, () => NumericPresentationManager);
+        }
+    }
+
+    /// <summary>
+    /// The project's settings, with its design standard definitions and their messages stored in it.
+    /// </summary>
+    internal sealed class StormSewerSettingsFile : DomainSettingsFile, IDesignStandardSettingsFile
+    {
+        private readonly DesignStandardQueryBasedDefinitionsManager m_definitions = new DesignStandardQueryBasedDefinitionsManager(DesignStandardDefinitionManagerType.Project);
+        private readonly DesignStandardQueryBasedMessagesManager m_messages = new DesignStandardQueryBasedMessagesManager();
+
+        public StormSewerSettingsFile(ProjectFileProperties apfp, IList formatters, GraphElementManager graphs, FlexTableManagerStorageElement flexTables,
+            ReportOptionsBase reportOptions, GetDomainDataSetDelegate getDomainDataSet, IUserNotificationManager notifications)
+            : base(apfp, formatters, graphs, flexTables, reportOptions, getDomainDataSet, notifications)
+        {
+            StorageManager.Register(m_definitions);
+            StorageManager.Register(m_messages);
+        }
+
+        public IDesignStandardManager ProjectDesignStandardDefinitionsManager { get { return m_definitions; } }
+        public IDesignStandardMessageManager DesignStandardMessagesManager { get { return m_messages; } }
+    }
+
+    /// <summary>
+    /// The model database of a project, copied from a prototype storm-sewer model on create; its
+    /// values are presented in the units of the project's formatters (as 204's database file does).
+    /// </summary>
+    internal sealed class StormSewerDatabaseFile : DomainDatabaseFileWithResults
+    {
+        public const string PrototypeName = "Prototype.sqlite";
+
+        private readonly Func<NumericPresentationManager> m_formatters;
+        private StormSewerDataSource m_dataSource = new StormSewerDataSource();
+
+        public StormSewerDatabaseFile(ProjectFileProperties apfp, string directory, Func<NumericPresentationManager> formatters)
+            : base(apfp, directory)
+        {
+            m_formatters = formatters;
+        }
+
+        public override IDomainDataSet DomainDataSet { get { return IsOpen ? m_dataSource.StormSewerDomainDataSet : null; } }
+        protected override DataSourceBase DataSource { get { return m_dataSource; } }
+        protected override string PrototypeDatabaseFileName { get { return PrototypeName; } }
+        protected override void AboutToOpenDataSource()
+        {
+            m_dataSource = new StormSewerDataSource(new PresentationUnitsManager(m_formatters()));
+        }
+        protected override void ClosedDataSource() { }
+
+        /// <summary>
+        /// An empty storm-sewer model with its base scenario, as 139 makes one; its conduit diameter
+        /// is shown through the product's "diameter" formatter.
+        /// </summary>
+        public static void WritePrototype(string fileName)
+        {
+            StormSewerDataSource source = new StormSewerDataSource();
+            source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            IDomainDataSetType dataSetType = source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
+            dataSetType.AddFieldType("HmiHasCONNECTProject", FieldDataType.Boolean);
+            dataSetType.AddFieldType("HmiCONNECTProjectGUID", FieldDataType.Text);
+            dataSetType.AddFieldType("HmiCONNECTProjectName", FieldDataType.Text);
+            source.EndSchemaEdit();
+            _ = source.StormSewerDomainDataSet;
+            source.BeginSchemaEdit();
+            dataSetType.AddNumericFormatter("diameter");
+            dataSetType.AlternativeType("Physical").FieldType("ConduitDiameter").NumericFormatterName = "diameter";
+            source.EndSchemaEdit();
+            source.Close();
+        }
+    }
+}
