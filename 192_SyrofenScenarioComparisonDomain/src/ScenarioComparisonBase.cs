@@ -227,8 +227,8 @@ namespace Syrofen.ScenarioComparison.Domain
             // The project's Label and Notes fields are added to the compared fields, so edits to
             // them count as calculation option differences. This relies on FieldTypes() returning
             // a collection that can be modified.
-            fieldTypes.Add(domainDataSetType.ModelingElementType(ModelingElementType.Project).FieldType("Label"));
-            fieldTypes.Add(domainDataSetType.ModelingElementType(ModelingElementType.Project).FieldType("Notes"));
+            fieldTypes.Add(domainDataSetType.ModelingElementType(ModelingElementType.All).FieldType("Label"));
+            fieldTypes.Add(domainDataSetType.ModelingElementType(ModelingElementType.All).FieldType("Notes"));
 
 
             var fieldTypesDifferent = new FieldTypeCollection();

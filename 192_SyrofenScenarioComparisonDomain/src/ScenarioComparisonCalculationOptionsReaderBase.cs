@@ -80,7 +80,7 @@ namespace Syrofen.ScenarioComparison.Domain
             {
                 // The project type is passed along because Label and Notes are stored as project
                 // fields alongside the engine's own fields.
-                IFieldType fieldType = FieldTypeDescriptorLibrary.GetModelingElementFieldType(keyValuePair.Value, numericalEngineType, modelingDomainDataSetType.ModelingElementType(ModelingElementType.Project));
+                IFieldType fieldType = FieldTypeDescriptorLibrary.GetModelingElementFieldType(keyValuePair.Value, numericalEngineType, modelingDomainDataSetType.ModelingElementType(ModelingElementType.All));
 
 				if (fieldType != null)
 				{
@@ -103,7 +103,7 @@ namespace Syrofen.ScenarioComparison.Domain
 
             foreach (KeyValuePair<int, IList<FieldTypeDescriptor>> keyValuePair in fieldTypeDescriptors)
             {
-                IFieldType fieldType = FieldTypeDescriptorLibrary.GetModelingElementFieldType(keyValuePair.Value, numericalEngineType, modelingDomainDataSetType.ModelingElementType(ModelingElementType.Project));
+                IFieldType fieldType = FieldTypeDescriptorLibrary.GetModelingElementFieldType(keyValuePair.Value, numericalEngineType, modelingDomainDataSetType.ModelingElementType(ModelingElementType.All));
 
 				if (fieldType != null)
 				{

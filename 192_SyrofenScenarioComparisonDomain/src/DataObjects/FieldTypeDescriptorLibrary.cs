@@ -3,7 +3,6 @@ using System.IO;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DataObjects.Sqlite;
-using Syrofen.Scenario.Domain;
 using Syrofen.SQLite;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

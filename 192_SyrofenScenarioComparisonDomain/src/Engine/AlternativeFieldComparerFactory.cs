@@ -19,7 +19,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
             // types other than Dao and Sqlite throw ArgumentException.
             switch (connType)
             {
-                case ConnectionType.Dao:
+                case ConnectionType.Jet4pt0:
                     return new DaoAlternativeFieldComparer();
                 case ConnectionType.Sqlite:
                     return new SqliteAlternativeFieldComparer();

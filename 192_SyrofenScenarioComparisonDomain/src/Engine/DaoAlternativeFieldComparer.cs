@@ -56,7 +56,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
         {
             // Structured collections have their own overload; this one rejects them with
             // ArgumentException.
-            if (fieldType.FieldDataType() == FieldDataType.StructuredCollection)
+            if (fieldType.FieldDataType() == FieldDataType.Collection)
                 throw new ArgumentException();
 
             ElementIdentifierCollection diffElements = new ElementIdentifierCollection();
@@ -127,7 +127,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
         {
             // The field must belong to this collection; its ParentCollectionFieldType Id must
             // equal the collection's Id.
-            if (collectionFieldType.FieldDataType() != FieldDataType.StructuredCollection ||
+            if (collectionFieldType.FieldDataType() != FieldDataType.Collection ||
                 fieldType.ParentCollectionFieldType.Id != collectionFieldType.Id)
                 throw new ArgumentException();
 

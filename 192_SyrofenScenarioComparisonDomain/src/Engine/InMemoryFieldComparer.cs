@@ -23,14 +23,14 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
 			// Integer fields ending in "Count" are skipped; collection size differences are
 			// reported through the index lists instead.
-			if ((dataType == FieldDataType.FieldDataTypeInteger )
+			if ((dataType == FieldDataType.Integer )
 				&& (fldType.Name.EndsWith("Count")))
 			{
 				// ignore the Count field
 				return;
 			}
 
-            if (dataType == FieldDataType.FieldDataTypeCollection)
+            if (dataType == FieldDataType.Collection)
             {
                 CompareCollectionField(elementID1, elementID2, fldType, fieldDelegate, delegateState, comparerMap, fieldsDifferentMap);
                 return;
@@ -55,7 +55,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
 			// deal with Enumeration names in a special manner
 			if ( areEqual
-					&& (dataType == FieldDataType.FieldDataTypeEnumeration)
+					&& (dataType == FieldDataType.Enumerated)
 					&& (obj1 is Int32) )
 			{
 				Int32 intVal = (Int32)obj1;   // since we checked if the objects are equal - if one is an int, then the other is, too
@@ -79,7 +79,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
         private static void CompareCollectionField(int elementID1, int elementID2, IFieldType fldType, GetFieldDelegate fieldDelegate, Object delegateState, IDictionary<FieldDataType, IComparer> comparerMap, CollectionFieldDifferences fieldsDifferentMap)
         {
             FieldDataType dataType = fldType.FieldDataType();
-            if (dataType != FieldDataType.FieldDataTypeCollection)
+            if (dataType != FieldDataType.Collection)
             {
                 throw new ArgumentException();
             }
@@ -146,7 +146,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
         private static void CompareSubCollectionField(int index, int? indexAtParentField, IFieldType subCollectionFieldType, ICollectionFieldListManager collMgr1, ICollectionFieldListManager collMgr2, IDictionary<FieldDataType, IComparer> comparerMap, CollectionFieldDifferences fieldsDifferentMap)
         {
             FieldDataType dataType = subCollectionFieldType.FieldDataType();
-            if ((dataType == FieldDataType.FieldDataTypeInteger )
+            if ((dataType == FieldDataType.Integer )
 				&& (subCollectionFieldType.Name.EndsWith("Count")))
 			{
 				// ignore the Count field
@@ -161,7 +161,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
             Object val2 = fld2.GetValue(index);
 
 
-            if (dataType == FieldDataType.FieldDataTypeCollection)
+            if (dataType == FieldDataType.Collection)
             {
                 ICollectionFieldListManager submgr1 = (ICollectionFieldListManager)val1;
                 ICollectionFieldListManager submgr2 = (ICollectionFieldListManager)val2;
@@ -195,7 +195,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
 			// deal with Enumeration names in a special manner
 			if ( valsEqual
-					&& (dataType == FieldDataType.FieldDataTypeEnumeration)
+					&& (dataType == FieldDataType.Enumerated)
 					&& (val1 is Int32) )
 			{
 				Int32 intVal = (Int32)val1;   // since we checked if the objects are equal - if one is an int, then the other is, too

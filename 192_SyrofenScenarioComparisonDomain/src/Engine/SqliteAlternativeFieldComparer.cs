@@ -67,6 +67,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 				{
 					using ( SQLiteCommand command = new SQLiteCommand( NewFieldDiffQueryText( supportedTypeID, fieldType, alternativeID1, alternativeID2 ), this.Connection ) )
 					{
+						this.AddParameters( command );
 						using ( DbDataReader reader = command.ExecuteReader() )
 						{
 							while ( reader.Read() )
@@ -256,7 +257,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 			// Gets the alternative and its parents; with more than one ID the value is taken from
 			// the deepest level that has rows for the element, which lets an inherited alternative
 			// take its data from its parent.
-			HmIDCollection alternativeIDs = ( (SqliteAlternativeManagerDataBroker)this.DataConnection.AlternativeManagerDataBroker( AlternativeTypeSupport.Optimized ) ).GetAlternativeParentIDs( alternativeID );
+			HmIDCollection alternativeIDs = ( (SqliteAlternativeManagerDataBroker)this.DataConnection.AlternativeManagerDataBroker( (int)AlternativeType.HmiDataSetGeometryAlternative ) ).GetAlternativeParentIDs( alternativeID );
 			if ( alternativeIDs.Count == 1 )
 			{
 				sbAlternativeID.Append( " = " );
