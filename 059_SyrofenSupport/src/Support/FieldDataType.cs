@@ -77,7 +77,9 @@ namespace Syrofen.Support.Support
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
       Name = 83, Complex = Collection, SizedEnumeratedValue = 84,
       // The pond model's (133) name for the calculation options type of its rating table columns.
-      CalculationOption = CalculationOptions
+      CalculationOption = CalculationOptions,
+      // Fields whose values are arrays of integers or of doubles (the scenario comparison's (191) collection tables, 202's outlet curves).
+      IntArray = 86, DoubleArray = 87
       };
 
    }

@@ -90,7 +90,9 @@ namespace Syrofen.Support.User
 		UseDeletedGISIDTable = 41,
         SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation,
         // Other names the mapping part (173) uses.
-        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite
+        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite,
+        // The scenario comparison's (191) confirmation before it deletes a comparison or its results.
+        ScenarioDeleteResultsConfirm = 43
 	}
 	
 	

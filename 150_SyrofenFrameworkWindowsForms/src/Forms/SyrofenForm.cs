@@ -214,6 +214,17 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		{
 		}
 
+		/// <summary>
+		/// Binds and wires the form as Load does, for forms whose controls are made again, or
+		/// bound only, after Load; their callers run InitializeVisually and InitializeText themselves.
+		/// </summary>
+		protected virtual void InitializeForm()
+		{
+			InitializeBindings();
+			InitializeEvents();
+			RefreshBoundControls(this, EventArgs.Empty);
+		}
+
 		protected virtual void DisposeEvents()
 		{
 		}

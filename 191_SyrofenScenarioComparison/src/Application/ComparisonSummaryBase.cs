@@ -64,7 +64,7 @@ namespace Syrofen.ScenarioComparison.Application
 				return Syrofen.Support.Support.TextManager.Current["None", new string[]{ }];
 			}
 
-			Syrofen.Support.Support.IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.ModelingElement, 0);
+			Syrofen.Support.Support.IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.All, 0);
 
 			return Syrofen.Support.Support.TextManager.Current["hfe.AlternativeRecordTableRowLabelAtElementIDValue", new string[]{ elementId.ToString(), (string)field.GetValue(elementId)}];
 		} 

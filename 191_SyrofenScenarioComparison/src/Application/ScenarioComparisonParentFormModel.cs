@@ -181,7 +181,7 @@ namespace Syrofen.ScenarioComparison.Application
 
 			try
 			{
-				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportBegan);
+				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginReportGeneration);
 
 				Syrofen.Framework.Support.ReportGeneratorCollection generatorCollection = new ReportGeneratorCollection();
 				generatorCollection.Add(generator);
@@ -211,7 +211,7 @@ namespace Syrofen.ScenarioComparison.Application
 			}
 			finally
 			{
-				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ReportFinished);
+				DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndReportGeneration);
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace Syrofen.ScenarioComparison.Application
 
 				if(m_scenarioComparisonManager.IsOpen() == false)
 				{
-					Syrofen.Domain.IModelbaseDataManager modelBasedDataManager = this.Project.ScenarioComparisonManager;
+					Syrofen.Framework.Manager.IObjectListManager modelBasedDataManager = this.Project.ScenarioComparisonManager;
 					Syrofen.Framework.Manager.ScenarioComparisonElementManager scenarioComparisonElementManager = (Syrofen.Framework.Manager.ScenarioComparisonElementManager)modelBasedDataManager;		
 
 					m_scenarioComparisonManager.Open(this.Project.DomainDataSet, scenarioComparisonElementManager.TransactionalPath);
@@ -443,7 +443,7 @@ namespace Syrofen.ScenarioComparison.Application
 
 				if (!found)
 				{
-					Syrofen.Framework.Manager.ScenarioComparisonElement element = (Syrofen.Framework.Manager.ScenarioComparisonElement) this.Project.ScenarioComparisonManager.Add(comparison.ComparisonID, comparison.ScenarioID1, comparison.ScenarioID2);
+					Syrofen.Framework.Manager.ScenarioComparisonElement element = (Syrofen.Framework.Manager.ScenarioComparisonElement) this.Project.ScenarioComparisonManager.Add(new object[] { comparison.ComparisonID, comparison.ScenarioID1, comparison.ScenarioID2 });
                     element.Label = comparison.Label;
 				}
 			}

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.ScenarioComparison.Application;
@@ -12,7 +11,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Framework.Windows.Forms.Grid;
-using HC = Syrofen.ScenarioComparison.StringTableIds.ScenarioComparisonTextProvider.Key;
 using DrawingColor = Syrofen.Support.Support.DrawingColor;
 using System.Drawing;
 using Syrofen.Support.Support;
@@ -63,7 +61,7 @@ namespace Syrofen.ScenarioComparison.Components
 
 			// With the view set to Both, the report gets both sections; with either single view,
 			// it gets only the matching section.
-			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.Both ||
+			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.AlternativesOnly)
 			{
 				ITableReportSection collectionSection =
@@ -84,7 +82,7 @@ namespace Syrofen.ScenarioComparison.Components
 				report.ReportSections.Add(collectionSection);
 			}
 
-			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.Both ||
+			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.CalculationOptionsOnly)
 			{
 				ITableReportSection collectionSection =
@@ -122,7 +120,7 @@ namespace Syrofen.ScenarioComparison.Components
 			tabControl.SuspendLayout();
 			tabControl.TabPages.Clear();
 
-			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.Both ||
+			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.AlternativesOnly)
 			{
 				// Grids are rebound only when the comparison ID has changed, so switching the view
@@ -145,7 +143,7 @@ namespace Syrofen.ScenarioComparison.Components
 				tabPageAlternatives.Hide();
 			}
 
-			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.Both ||
+			if (localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.BothAlternativesAndCalculationOptions ||
 				localmodelUserControl.ScenarioComparisonView == ScenarioComparisonView.CalculationOptionsOnly)
 			{
 				if (m_lastComparisonID != localmodelUserControl.ScenarioComparison.ComparisonID)

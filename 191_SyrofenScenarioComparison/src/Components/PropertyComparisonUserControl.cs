@@ -8,7 +8,6 @@ using System.ComponentModel;
 using Syrofen.ScenarioComparison.EditorModel;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
-using HC = Syrofen.ScenarioComparison.StringTableIds.ScenarioComparisonTextProvider.Key;
 using DrawingColor = Syrofen.Support.Support.DrawingColor;
 using System.Drawing;
 using Syrofen.Framework.Windows.Forms.Grid;

@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.ScenarioComparison.EditorModel;
-using Syrofen.ScenarioComparison.UIMethods;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.ScenarioComparison.Forms;
@@ -359,7 +358,7 @@ namespace Syrofen.ScenarioComparison.Components
 		{
 			HtmlHelp.ShowHelp(
 				this,
-				Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Context,
+				Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly,
 				TreeViewUserControlModel.HelpID);
 		}
 

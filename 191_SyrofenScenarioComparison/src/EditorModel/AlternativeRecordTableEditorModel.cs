@@ -22,7 +22,7 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 	/// Read-only comparison table for one alternative type: a label column, then each field shown
 	/// twice, once per scenario, in adjacent columns.
 	/// </summary>
-	public class AlternativeRecordTableEditorModel : SelectableDomainElementTableEditorModelBase {
+	public class AlternativeRecordTableEditorModel : SelectableDomainElementTableEditorModelBase, ITableEditorModel {
 		#region Fields...
 
 		[NonSerialized]
@@ -356,7 +356,6 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 					break;
 
 				case FieldDataType.Bool:
-				case FieldDataType.Float:
 				case FieldDataType.Int:
 				case FieldDataType.Long:
 				case FieldDataType.String:

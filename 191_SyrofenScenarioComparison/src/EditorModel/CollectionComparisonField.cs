@@ -100,7 +100,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 				case FieldDataType.IntArray:
 				case FieldDataType.DoubleArray:
 				case FieldDataType.Referenced:
-				case FieldDataType.CollectionList:
+				case FieldDataType.Collection:
 					return null;
 
 				case FieldDataType.Double:

@@ -20,7 +20,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 	/// and each differing sub-field gets two adjacent columns, the first for scenario 1 and the
 	/// second for scenario 2.
 	/// </summary>
-	public class CollectionComparisonTableEditorModel : ElementEditorModelBase, ITableEditorModel, ICommitModel
+	public class CollectionComparisonTableEditorModel : ElementEditorModelBase, ITableEditorModel, ICommitModel, IElementEditorModel
 	{
         private int elementID;
 							
@@ -308,12 +308,12 @@ namespace Syrofen.ScenarioComparison.EditorModel
                         def2 = new ReferencedDomainFieldDefinition(this, field2, fieldLabel);
                         break;
 
-                    case FieldDataType.EnumeratedType:
+                    case FieldDataType.Enumerated:
                         def1 = new EnumeratedComparisonFieldDefinition(this, field1, fieldType.DefaultValue());
                         def2 = new EnumeratedComparisonFieldDefinition(this, field2, fieldType.DefaultValue());
                         break;
 
-                    case FieldDataType.CollectionList:
+                    case FieldDataType.Collection:
                         def1 = new CollectionDomainFieldDefinition(fieldType.Name, null, this, NumericPresentationManager, field1);
                         def2 = new CollectionDomainFieldDefinition(fieldType.Name, null, this, NumericPresentationManager, field2);
 

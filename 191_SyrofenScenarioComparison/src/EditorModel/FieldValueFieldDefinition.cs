@@ -135,7 +135,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             return DefaultNullValue().ToString();
          int iElementIDRef = ((int)avalue);
          // Referenced values are element ids and show as id and label via the row label text.
-         object labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Blank, 0).GetValue(iElementIDRef);
+         object labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0).GetValue(iElementIDRef);
          return TextManager.Current["hfe.AlternativeRecordTableRowLabelAtElementIDValue", iElementIDRef.ToString(),  labelField.ToString()];
       }
       private string GetStringForCollection(object avalue, IField collectionField)

@@ -40,10 +40,10 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
 			switch(field.FieldDataType)
 			{
-				case FieldDataType.CollectionList: 
+				case FieldDataType.Collection: 
 					valStr = GetStringForCollection(field, val); 
 					break;
-				case FieldDataType.EnumeratedType: 
+				case FieldDataType.Enumerated: 
 					valStr = GetStringForEnum(field, val); 
 					break;
 				case FieldDataType.Double: 

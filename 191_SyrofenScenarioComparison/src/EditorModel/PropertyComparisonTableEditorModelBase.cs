@@ -72,7 +72,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
         {
             foreach (IFieldType fieldType in FieldTypes)
             {
-                if (fieldType.FieldDataType() == FieldDataType.CollectionList)
+                if (fieldType.FieldDataType() == FieldDataType.Collection)
                 {
                     return true;
                 }
@@ -87,7 +87,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             IFieldType fieldType = FieldTypes[Position];
 
             // Rows that are not list fields have no nested dialog, so the call is ignored.
-            if (fieldType.FieldDataType() != FieldDataType.CollectionList)
+            if (fieldType.FieldDataType() != FieldDataType.Collection)
             {
                 return;
             }

@@ -17,7 +17,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
    /// Report table listing, for each row, the element label, element type, field label, unit and
    /// the value in each compared scenario for one alternative type.
    /// </summary>
-   public class ReportAlternativeRecordTableEditorModel: SelectableDomainElementTableEditorModelBase
+   public class ReportAlternativeRecordTableEditorModel: SelectableDomainElementTableEditorModelBase, ITableEditorModel
    {
       #region Private Variables
       /// <summary>
@@ -215,7 +215,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
       { 
          get 
          {  if(labelFld == null)
-            labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Blank, 0);
+            labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
             return labelFld;
          } 
       }

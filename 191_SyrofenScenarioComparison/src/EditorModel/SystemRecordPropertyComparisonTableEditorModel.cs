@@ -2,11 +2,9 @@
 
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObject.ComparisonProvider;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.ResultsReporting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.ScenarioComparison.Domain;

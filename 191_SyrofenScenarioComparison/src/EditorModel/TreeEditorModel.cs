@@ -230,7 +230,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
         public void RefreshTreeNodeImage(ITreeNodeModel[] treeNodeModelPath)
         {
-            OnTreeNodeChanged(treeNodeModelPath, TreeNodeChangedType.RefreshImage);
+            OnTreeNodeChanged(treeNodeModelPath, TreeNodeChangedType.ImageChanged);
         }
 
         /// <summary>
@@ -608,7 +608,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
                 // The refresh covers the whole path to the node, so parent images and child
                 // presence are redrawn after new results.
-                OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Update);
+                OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Reset);
             }
 
         }
@@ -855,8 +855,8 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 case ScenarioChangeType.Added:
                 case ScenarioChangeType.Deleted:
-                case ScenarioChangeType.CurrentScenarioChanged:
-                case ScenarioChangeType.ActiveTopologyChanged:
+                case ScenarioChangeType.SetCurrent:
+                case ScenarioChangeType.AlternativesChanged:
                     ITreeNodeModel[] path = GetNodeModelPath(SelectedNodeModel);
                     // path[0] is always the comparison root, whose image shows valid or invalid
                     // scenarios.
