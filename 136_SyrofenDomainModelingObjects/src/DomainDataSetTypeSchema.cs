@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  named; the first engine of the table is the main one
 	///   alternative Name Id            an alternative type
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
-	///   Name DataType [default=v] [unit=UnitIndex] [members=Name:value,...] [ref=ElementType] : ElementType ...
+	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
@@ -79,6 +79,7 @@ namespace Syrofen.Domain.ModelingObjects
 							break;
 						case "engine":
 							INumericalEngineType engineType = domainDataSetType.AddNumericalEngineType(parts[1]);
+							engineType.Label = parts[1];
 							for (int i = 2; i < parts.Length; i++)
 							{
 								if (parts[i].StartsWith("assembly="))
@@ -101,6 +102,8 @@ namespace Syrofen.Domain.ModelingObjects
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
 							owner = domainDataSetType.AlternativeType(parts[1]);
+							// Like a field's, an alternative type's and an engine's label (shown in the scenario comparison's tree) is its name.
+							((IAlternativeType)owner).Label = parts[1];
 							break;
 					}
 				}
@@ -158,6 +161,17 @@ namespace Syrofen.Domain.ModelingObjects
 				else if (option.StartsWith("unit="))
 				{
 					fieldType.StorageUnit((UnitConversionManager.UnitIndex)Enum.Parse(typeof(UnitConversionManager.UnitIndex), option.Substring("unit=".Length)));
+				}
+				else if (option.StartsWith("format="))
+				{
+					// The numeric formatter (by name) that a number is shown with, added to the
+					// data set type when it is not there yet.
+					string name = option.Substring("format=".Length);
+					if (!domainDataSetType.NumericFormatters().Contains(name))
+					{
+						domainDataSetType.AddNumericFormatter(name);
+					}
+					fieldType.NumericFormatterName = name;
 				}
 				else if (option.StartsWith("ref="))
 				{
