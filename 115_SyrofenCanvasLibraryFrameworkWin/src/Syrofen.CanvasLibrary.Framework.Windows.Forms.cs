@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Drawing;
 
 namespace Syrofen.CanvasLibrary.Framework.Windows.Forms
 {
@@ -85,6 +86,10 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms
 	#endregion
 
 	#region IProfileCanvasManager interface
+
+	public interface ICanvasPrimitiveManager
+	{
+	}
 
 	public interface ICanvasBorderPrimitiveManager
 	{

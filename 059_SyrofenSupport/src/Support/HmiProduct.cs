@@ -12,5 +12,6 @@ namespace Syrofen.Support.Support
         public const int FlowMaster = (int)HmiProductBeta.FlowMaster;
         public const int SyrofenMethods = 36;
         public const int WastewaterCAD = 37;
+        public const int Fire = 38;
     }
 }

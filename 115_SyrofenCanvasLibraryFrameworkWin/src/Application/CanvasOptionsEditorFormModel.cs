@@ -155,7 +155,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
             {
                 if (m_tableModelLayers == null)
                 {
-                    m_tableModelLayers = new CanvasLayerElementManagerTableEditorModel(this.CanvasOptions.LayerOptions.LayerManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
+                    m_tableModelLayers = new CanvasLayerElementManagerTableEditorModel((Syrofen.Framework.Manager.IObjectListManager)this.CanvasOptions.LayerOptions.LayerManager, DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
                 }
                 return m_tableModelLayers;
             }

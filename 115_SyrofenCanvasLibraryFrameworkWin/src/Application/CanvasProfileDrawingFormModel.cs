@@ -1,6 +1,6 @@
 using System;
+using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
-using Syrofen.CanvasLibrary.Framework.Windows.Forms.CanvasModel;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain;
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.IO;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObject;
 
 namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
 {
@@ -213,7 +212,9 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
 
         public Syrofen.Framework.Application.SyrofenDockingUserControlModel NewProfileAnnotationControlModel()
         {
-            return ((Syrofen.Drawing.Control.Application.GraphicalApplicationModel)DomainApplicationModel).EditorFormModelFactory.NewEngineeringProfileAnnotationControlModel(
+            // The factory is the host's: the graphical application model (part 141, not in the
+            // build) holds it, so it is reached late-bound.
+            return ((SyrofenEditorFormModelFactory)((dynamic)DomainApplicationModel).EditorFormModelFactory).NewEngineeringProfileAnnotationControlModel(
                 new object[] { this.CanvasFeatureManager, this.Canvas.ID, this.AnnotationSettings, this.DefaultAnnotationDefinitions, this });
         }
 
@@ -598,7 +599,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
             OnRefreshCanvasDrawing();
         }
 
-        private void FeatureManager_RedrawCanvas(CanvasModel.ICanvas canvas)
+        private void FeatureManager_RedrawCanvas(ICanvas canvas)
         {
             OnRefreshCanvasDrawing();
         }

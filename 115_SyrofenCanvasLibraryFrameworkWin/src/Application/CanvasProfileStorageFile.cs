@@ -16,7 +16,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
 	/// Contains all modified canvasses.  Not all canvasses are written to this project profile store.  A canvas only gets written at the first save
 	/// after the that canvas has been modified in some way.
 	/// </summary>
-	public class CanvasProfileStorageFile : StorageProjectFileBase, ICanvasProfileStorageFile
+	public class CanvasProfileStorageFile : StorageProjectFileBase, ICanvasManager
 	{
 		#region Fields
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Mapping.Library;

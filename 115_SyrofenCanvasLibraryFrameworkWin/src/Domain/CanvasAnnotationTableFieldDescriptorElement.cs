@@ -4,7 +4,6 @@ using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Support.User;
-using Syrofen.Framework.Logging;
 
 namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
 {
@@ -66,7 +65,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
         /// strings null and the enums at their zero values.
         /// </summary>
         private const string DEFAULT_FIELDNAME = "";
-        private const AnnotationTableFieldType DEFAULT_DOMAINFIELDTYPE = AnnotationTableFieldType.Text;
+        private const AnnotationTableFieldType DEFAULT_DOMAINFIELDTYPE = AnnotationTableFieldType.DomainElementField;
         private const string DEFAULT_DESCRIPTOR1 = "";
         private const string DEFAULT_DESCRIPTOR2 = "";
         private const HorizontalJustification DEFAULT_HORIZONTALJUSTIFICATION = HorizontalJustification.Left;

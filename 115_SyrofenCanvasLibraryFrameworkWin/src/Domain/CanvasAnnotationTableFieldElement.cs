@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
 using Syrofen.Support.Support;
 using Syrofen.Support.Storage;
 using Syrofen.Support.User;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

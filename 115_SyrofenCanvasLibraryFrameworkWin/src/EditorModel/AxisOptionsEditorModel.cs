@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -109,7 +108,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
 			// The horizontal limits use the station format and the vertical limits use the
 			// elevation format.
 			attX = new DisconnectedAttributeDefinition( "Horiz_Minimum", typeof(double), 
-                                                        StandardNumericFormatters.Station.ToString().ToLowerInvariant(), Unit.Feet, 
+                                                        StandardNumericFormatters.StationFormatter.ToString().ToLowerInvariant(), Unit.Feet, 
                                                         ChoiceValidaterFactory.Current.None(), "MinimumScaleLabel", string.Empty, string.Empty, 
                                                         default(double) );
 			attM = new ObjectAttributeModel(attX, HorizontalAxisOptions, "Minimum");
@@ -118,7 +117,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
 			((FieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandleHorizScaleReadOnly;
 
 			attX = new DisconnectedAttributeDefinition( "Horiz_Maximum", typeof(double), 
-                                                        StandardNumericFormatters.Station.ToString().ToLowerInvariant(), Unit.Feet, 
+                                                        StandardNumericFormatters.StationFormatter.ToString().ToLowerInvariant(), Unit.Feet, 
                                                         ChoiceValidaterFactory.Current.None(), "MaximumScaleLabel", string.Empty, string.Empty, 
                                                         default(double) );
 			attM = new ObjectAttributeModel(attX, HorizontalAxisOptions, "Maximum");
@@ -127,7 +126,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
 			((FieldDefinition)this.FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = HandleHorizScaleReadOnly;
 
 			attX = new DisconnectedAttributeDefinition( "Horiz_MetricIncrement", typeof(double), 
-                                                        StandardNumericFormatters.Station.ToString().ToLowerInvariant(), Unit.Meters, 
+                                                        StandardNumericFormatters.StationFormatter.ToString().ToLowerInvariant(), Unit.Meters, 
                                                         ChoiceValidaterFactory.Current.None(), "IncrementScaleLabel", string.Empty, string.Empty, 
                                                         default(double) );
 			attM = new ObjectAttributeModel(attX, HorizontalAxisOptions, "MetricIncrement");
@@ -135,7 +134,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
 			this.FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attM, attM.Name ) );
 
 			attX = new DisconnectedAttributeDefinition( "Horiz_USIncrement", typeof(double), 
-                                                        StandardNumericFormatters.Station.ToString().ToLowerInvariant(), Unit.Feet, 
+                                                        StandardNumericFormatters.StationFormatter.ToString().ToLowerInvariant(), Unit.Feet, 
                                                         ChoiceValidaterFactory.Current.None(), "IncrementScaleLabel", string.Empty, string.Empty, 
                                                         default(double) );
 			attM = new ObjectAttributeModel(attX, HorizontalAxisOptions, "USIncrement");
@@ -230,8 +229,8 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         private IList GetHorizontalAxisDirectionType( IFieldDefinition fd, int id )
         {
             IList choices = new ArrayList();
-            choices.Add( new DictionaryEntryEx( TextManager.Current[ "HorizDirection_LeftToRight" ], 0, DictionaryEntryExStringType.IsDefinite ) );
-            choices.Add( new DictionaryEntryEx( TextManager.Current[ "HorizDirection_RightToLeft" ], 1, DictionaryEntryExStringType.IsDefinite ) );
+            choices.Add( new DictionaryEntryEx( TextManager.Current[ "HorizDirection_LeftToRight" ], 0, DictionaryEntryExStringType.Key ) );
+            choices.Add( new DictionaryEntryEx( TextManager.Current[ "HorizDirection_RightToLeft" ], 1, DictionaryEntryExStringType.Key ) );
             return choices;
         }
         /// <summary>
@@ -240,9 +239,9 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         private IList GetVerticalLabelAlignment( IFieldDefinition fd, int id )
         {
             IList choices = new ArrayList();
-            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Right" ], 0, DictionaryEntryExStringType.IsDefinite ) );
-            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Left" ], 1, DictionaryEntryExStringType.IsDefinite ) );
-            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Both" ], 2, DictionaryEntryExStringType.IsDefinite ) );
+            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Right" ], 0, DictionaryEntryExStringType.Key ) );
+            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Left" ], 1, DictionaryEntryExStringType.Key ) );
+            choices.Add( new DictionaryEntryEx( TextManager.Current[ "VerticalLabeling_Both" ], 2, DictionaryEntryExStringType.Key ) );
             return choices;
         }
 

@@ -101,7 +101,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         // Adjust position
         Position = Position - 1;
         // Position is updated before the event so listeners see the moved row still selected.
-        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Move, new ArrayList() ) );
+        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsModified, new ArrayList() ) );
       }
     }
 
@@ -125,7 +125,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
 
         // Adjust position
         Position = Position + 1;
-        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Move, new ArrayList() ) );
+        OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsModified, new ArrayList() ) );
       }
     }
     /// <summary>
@@ -145,7 +145,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
        typeof( String ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
        "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty,
        DEFAULT_LABEL );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       attName = "TableFieldDescriptors";
@@ -153,7 +153,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         typeof( ICanvasAnnotationTableFieldDescriptor ), string.Empty, Unit.None,
         ChoiceValidaterFactory.Current.None(),
         "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty, AnnotationTableFields[0] );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( new ChoiceFieldDefinition( this, attMod, attMod.Name ) );
       ( (ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoiceDisplayMember = "Key";
       ( (ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ChoiceValueMember = "Value";
@@ -167,7 +167,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
        typeof( bool ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
        "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty,
        DEFAULT_IS_VISIBLE );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       attName = "IsVertical";
@@ -175,7 +175,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
        typeof( bool ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
        "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty,
        DEFAULT_IS_VERTICAL );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       attName = "RowHeightFactor";
@@ -183,7 +183,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         typeof( double ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
         "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty,
         DEFAULT_ROW_HEIGHT_FACTOR );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       attName = "AnnotationTableFieldDescriptorType";
@@ -191,7 +191,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
         typeof( string ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
         "CanvasAnnotationTableOptionsEditorModel_" + attName, string.Empty, string.Empty,
         DEFAULT_ANNOTATIONTABLE_DESCRIPTOR_TYPE );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, attName );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, attName );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
     }
 
@@ -579,20 +579,20 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
       attDef = new DisconnectedAttributeDefinition( "Label",
        typeof( string ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
        "LabelLabel", string.Empty, string.Empty, string.Empty );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, "Label" );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, "Label" );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
       ( (FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1] ).ReadOnly = true;
 
       attDef = new DisconnectedAttributeDefinition( "IsVisible",
         typeof( bool ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
         "IsVisibleLabel", string.Empty, string.Empty, true );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, "IsVisible" );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, "IsVisible" );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       attDef = new DisconnectedAttributeDefinition( "IsActive",
         typeof( bool ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
         "IsActiveLabel", string.Empty, string.Empty, true );
-      attMod = new ObjectListAttributeModel( attDef, ElementManager, "IsActive" );
+      attMod = new ObjectListAttributeModel( attDef, (IObjectListManager)ElementManager, "IsActive" );
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, attMod, attMod.Name ) );
 
       // Colour is stored as a string and converted by CanvasLayerColorAttributeModel; the default
@@ -600,7 +600,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
       attDef = new DisconnectedAttributeDefinition( "Color",
         typeof( String ), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
         "LayerColorLabel", string.Empty, string.Empty, new DrawingColor( 0, 0, 255, 0 ) );
-      attMod = new CanvasLayerColorAttributeModel( attDef, ElementManager, "Color" );
+      attMod = new CanvasLayerColorAttributeModel( attDef, (IObjectListManager)ElementManager, "Color" );
       FieldDefinitions.Add( new StringColorFieldDefinition( this, attMod, attMod.Name ) );
     }
 

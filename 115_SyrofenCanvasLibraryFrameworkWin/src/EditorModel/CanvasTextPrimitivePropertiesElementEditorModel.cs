@@ -50,7 +50,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
       FieldDefinitions.Add( FieldDefinition.NewFieldDefinition( this, field, field.Name ) );
       // At this point IsTextEditable may still read false if called from the base constructor; the
       // constructor reapplies the flag.
-      FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = !IsTextEditable;
+      ((FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = !IsTextEditable;
       // Kept so the constructor can reach the Text field after it is built.
       TextFieldDefinition = (FieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1];
 

@@ -54,7 +54,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.EditorModel
     {
       InitializeElementIds();
       
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ReloadElements, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public override bool AllowNew

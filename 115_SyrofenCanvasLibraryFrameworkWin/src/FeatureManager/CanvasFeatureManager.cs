@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.DrawingStorage;

@@ -5,7 +5,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Plugins;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.Application;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Implementations;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;

@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Drawing;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -7,13 +8,12 @@ using System.IO;
 using System.Windows.Forms;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.Application;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms.UserControls;
-using Syrofen.Drawing.Control.Windows.Forms.Domain.Behavior;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Mapping.Forms.Components;
 using Syrofen.ProjectWiseFacade;
@@ -195,7 +195,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
         protected override void InitializeText()
         {
             UpdateStatusBar(StatusbarUpdateType.Other, String.Empty);
-            UpdateStatusBar(StatusbarUpdateType.MousePositionDim1, String.Empty);
+            UpdateStatusBar(StatusbarUpdateType.MousePositionDim, String.Empty);
             UpdateStatusBar(StatusbarUpdateType.ZoomLevel, String.Empty);
 
             Text = TextManager.Current[
@@ -245,18 +245,18 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
             InitializeStatusStripTooltipHandler();
 
             ImageList toolsToolStripImages = new ImageList();
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["printpreview"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["options"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["undo"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["redo"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomextents"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomin"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomout"]);
-            toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomwindow"]);
-			toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomprevious"]);
-			toolsToolStripImages.Images.Add(GraphicResourceManager.Current["pan"]);
-			toolsToolStripImages.Images.Add(GraphicResourceManager.Current["help"]);
-			toolsToolStripImages.Images.Add(GraphicResourceManager.Current["zoomnext"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["printpreview"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["options"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["undo"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["redo"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomextents"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomin"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomout"]);
+            toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomwindow"]);
+			toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomprevious"]);
+			toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["pan"]);
+			toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["help"]);
+			toolsToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["zoomnext"]);
 
             toolStripCanvasProfile.ImageList = toolsToolStripImages;
 
@@ -282,10 +282,10 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
             toolStripButtonHelp.ImageIndex = 10;
 
             ImageList drawingToolStripImages = new ImageList();
-            drawingToolStripImages.Images.Add(GraphicResourceManager.Current["select"]); 
-            drawingToolStripImages.Images.Add(GraphicResourceManager.Current["border"]);
-            drawingToolStripImages.Images.Add(GraphicResourceManager.Current["line"]);
-            drawingToolStripImages.Images.Add(GraphicResourceManager.Current["annotation"]);
+            drawingToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["select"]); 
+            drawingToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["border"]);
+            drawingToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["line"]);
+            drawingToolStripImages.Images.Add((Icon)GraphicResourceManager.Current["annotation"]);
 
             toolStripDrawing.ImageList = drawingToolStripImages;
 
@@ -295,7 +295,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
             toolStripButtonDrawingBorder.ImageIndex = 1;
             toolStripButtonDrawingLine.ImageIndex = 2;
             toolStripButtonDrawingText.ImageIndex = 3;
-            Icon = GraphicResourceManager.Current["profilepressure"];
+            Icon = (Icon)GraphicResourceManager.Current["profilepressure"];
 
             dropDownMenuItemToolsExportNative.Visible = CanvasProfileDrawingFormModel.HasSupportForExportToNative();
 
@@ -413,7 +413,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
                 case StatusbarUpdateType.Other:
                     this.toolStripStatusLabelGeneral.Text = value;
                     break;
-                case StatusbarUpdateType.MousePositionDim1:
+                case StatusbarUpdateType.MousePositionDim:
                     this.toolStripStatusLabelXY.Text = value;
                     break;
                 case StatusbarUpdateType.ZoomLevel:
@@ -499,7 +499,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
             // toolbar is showing, since it is never loaded otherwise.
             if (this.scenarioAnimationToolbarControl.Visible)
             {
-                scenarioAnimationToolbarControl.SetPlayState(PlayState.STOP);
+                scenarioAnimationToolbarControl.SetPlayState(PlayState.Pause);
             }
             
             SaveFormSettings();
@@ -560,7 +560,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
 
         private void menuButtonItemHelpContents_Activate(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, HelpWindowType.Normal, FormModel.HelpId);
+            HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.TriPane, FormModel.HelpId);
         }
 
         /// <summary>
@@ -829,7 +829,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
                         XYFormatter.StringFromDoubleUnit(e.Y, Unit.Feet),
                         XYFormatter.DisplayUnit.Label];
 
-            UpdateStatusBar(StatusbarUpdateType.MousePositionDim1, positionMessage);
+            UpdateStatusBar(StatusbarUpdateType.MousePositionDim, positionMessage);
         }
 
         private void gdiCanvasDrawingControl_CameraExtentsChanged(object sender, CameraExtentsChangedEventArgs e)

@@ -7,7 +7,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.Notification;
 using Syrofen.Support.Support;
 
 namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms

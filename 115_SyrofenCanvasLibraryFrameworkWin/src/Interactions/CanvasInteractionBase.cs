@@ -6,9 +6,6 @@ using Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools;
 
 namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Interactions
 {
-    //This is THE ONLY interaction event for a canvas.
-    public delegate void CanvasInteractionEventHandler<GeometryType>(ICanvasInteraction<GeometryType> canvasInteraction, ICanvasDrawingControl canvasDrawingControl, GeometryType geometry);
-    
     /// <summary>
     /// A mouse driven canvase interaction with explicit start and stop points, and a geometry.
     /// </summary>

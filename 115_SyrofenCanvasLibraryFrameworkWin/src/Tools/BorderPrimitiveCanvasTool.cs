@@ -141,7 +141,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools
 			// usual below.
 			if ( CanvasBorderPrimitiveManager != null )
 			{
-				UndoableAction action = new CreateBorderPrimitiveUndoableAction( canvasDrawingControl, CanvasBorderPrimitiveManager, geometry );
+				UndoableActionBase action = new CreateBorderPrimitiveUndoableAction( canvasDrawingControl, CanvasBorderPrimitiveManager, geometry );
 				action.DoAction( UndoManager );
 			}
 

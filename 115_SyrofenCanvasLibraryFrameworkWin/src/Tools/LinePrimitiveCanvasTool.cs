@@ -138,7 +138,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools
 				// The point list comes from the interaction itself, together with IsClosed, rather
 				// than from the geometry argument.
 				LinePrimitiveCanvasInteraction linePrimitiveCanvasInteraction = ( LinePrimitiveCanvasInteraction )sender;
-				UndoableAction action = new CreateLinePrimitiveUndoableAction( canvasDrawingControl, 
+				UndoableActionBase action = new CreateLinePrimitiveUndoableAction( canvasDrawingControl, 
 											CanvasLinePrimitiveManager, 
 											linePrimitiveCanvasInteraction.Points,
 											linePrimitiveCanvasInteraction.IsClosed );

@@ -174,7 +174,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools
 			// With nothing selected, no action is added to undo history.
 			if ( ( canvasObjects != null ) && ( canvasObjects.Length > 0 ) )
 			{
-				UndoableAction undoableAction = new RemoveCanvasObjectsFromLayerUndoableAction( canvasDrawingControl, canvasObjects, false );
+				UndoableActionBase undoableAction = new RemoveCanvasObjectsFromLayerUndoableAction( canvasDrawingControl, canvasObjects, false );
 				undoableAction.DoAction( UndoManager );
 			}
 		}
@@ -242,7 +242,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools
 			// moved by the drag.
 			if ( canvasObjectSelectionCanvasInteraction.Handle != null )
 			{
-				UndoableAction undoableAction = new MoveCanvasObjectHandleUndoableAction( canvasDrawingControl, canvasObjectSelectionCanvasInteraction.Handle, geometry, true );
+				UndoableActionBase undoableAction = new MoveCanvasObjectHandleUndoableAction( canvasDrawingControl, canvasObjectSelectionCanvasInteraction.Handle, geometry, true );
 				undoableAction.DoAction( UndoManager );
 			}
 			else
@@ -251,7 +251,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tools
 
 				if ( ( canvasObjects != null ) && ( canvasObjects.Length > 0 ) )
 				{
-					UndoableAction undoableAction = new MoveCanvasObjectsUndoableAction( canvasDrawingControl, canvasObjects, geometry );
+					UndoableActionBase undoableAction = new MoveCanvasObjectsUndoableAction( canvasDrawingControl, canvasObjects, geometry );
 					undoableAction.DoAction( UndoManager );
 				}
 			}

@@ -1,4 +1,5 @@
 using System;
+using Syrofen.Drawing;
 using Syrofen.Framework.Windows.Forms.Components;
 using System.Collections.Generic;
 using System.Drawing;
@@ -6,8 +7,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Syrofen.Support.User;
-using Syrofen.Framework.Application.Request;
-using Application = Syrofen.Framework.Application.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Win32Api;

@@ -14,6 +14,8 @@ namespace Syrofen.Framework.Application
         // Other names the mapping part (173) uses.
         ModelingInternalLock = ComputeModel, Saving = FileOperations,
         // Another name the custom report editor (223) uses: a single element is picked in the drawing.
-        SelectSingle = DrawingSelection
+        SelectSingle = DrawingSelection,
+        // The profile-drawing window (115): the main window is locked while modeless windows stay usable.
+        DeactivateMainWindow = 6
 	}
 }

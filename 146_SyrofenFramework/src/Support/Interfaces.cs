@@ -934,7 +934,9 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part (173) uses.
         MicrostationNonInteractive = 7, ArcMap = ArcGIS,
         // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
-        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
+        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation,
+        // The platform of the profile-drawing window's canvas (115).
+        TabletPC = 8
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -1160,7 +1162,11 @@ namespace Syrofen.Framework.Support
         HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
         // Formatters the drawing domain (142) names: the map control points' unitless image
         // coordinates and their latitudes and longitudes.
-        Unitless7Sig = 304, GeographicDecimalDegrees = 305
+        Unitless7Sig = 304, GeographicDecimalDegrees = 305,
+        // Formatters the profile-drawing window (115) names: ground profile distances and
+        // elevations, the status bar's cursor position, rotations, areas, line widths and the text
+        // height multiplier.
+        DistanceVertical = 306, ElevationVertical = 307, StatusBarTravel = 308, Trunc = 309, FixedDecimal = 310, Length0 = 311, Length3 = 312, Multiplier = 313
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -20,6 +20,11 @@ namespace Syrofen.Framework.Support
         {
         }
 
+        public ReportGeneratorCollection(IEnumerable<IReportGenerator> generators)
+            : base(new List<IReportGenerator>(generators))
+        {
+        }
+
         public string Label
         {
             get { return m_stringLabel; }

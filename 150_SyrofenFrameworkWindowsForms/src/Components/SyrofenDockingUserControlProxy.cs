@@ -34,6 +34,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		public UserControl WrappedControl
 		{
 			get { return m_wrappedControl; }
+			set { m_wrappedControl = value; }
 		}
 
 		/// <summary>

@@ -238,13 +238,21 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			Enabled = aenabled;
 		}
 
+		/// <summary>
+		/// The kind of the lock that holds the application while LockDownForm(false) runs; None once
+		/// unlocked.
+		/// </summary>
+		protected ApplicationLockType ApplicationLockType { get; private set; }
+
 		protected virtual void HandleApplicationLock(object sender, ApplicationLockEventArgs e)
 		{
+			ApplicationLockType = e.ApplicationLockType;
 			LockDownForm(false);
 		}
 
 		protected virtual void HandleApplicationUnlock(object sender, ApplicationLockEventArgs e)
 		{
+			ApplicationLockType = ApplicationLockType.None;
 			LockDownForm(true);
 		}
 

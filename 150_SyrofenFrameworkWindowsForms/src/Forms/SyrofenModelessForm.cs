@@ -14,6 +14,14 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 	{
 		protected Panel panelTopLevelClientArea;
 
+		/// <summary>
+		/// The panel that holds the form's controls.
+		/// </summary>
+		protected Control TopLevelContainerControl
+		{
+			get { return panelTopLevelClientArea; }
+		}
+
 		public SyrofenModelessForm()
 		{
 			InitializeComponent();

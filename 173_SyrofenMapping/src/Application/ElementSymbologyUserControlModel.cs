@@ -64,6 +64,15 @@ namespace Syrofen.Mapping.Application
 		
 		#region Constructors
 
+		/// <summary>
+		/// A panel without a parent form: its context menu offers only zoom to layer.
+		/// </summary>
+		public ElementSymbologyUserControlModel(string astringName, IDomainApplicationModel amodel, HmIDCollection domainElementTypeIDs,
+			IFeatureAnnotationManager featureManager, IGraphicalGlobalUserOptions graphicalOptions)
+			: this(astringName, amodel, domainElementTypeIDs, featureManager, graphicalOptions, null)
+		{
+		}
+
 		public ElementSymbologyUserControlModel(string astringName, IDomainApplicationModel amodel, 
 													HmIDCollection domainElementTypeIDs, 
 													IFeatureAnnotationManager featureManager, 
