@@ -29,11 +29,11 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
 			Add(CanvasLayerType.AnnotationTable, TextManager.Current["AnnotationTableLayerLabel"], true, true, new DrawingColor(169, 169, 169, 255));
 			Add(CanvasLayerType.AnnotationTableText, TextManager.Current["AnnotationTableTextLayerLabel"], true, true, new DrawingColor(0, 0, 0, 255));
 			// Energy is the only layer hidden by default.
-			Add(CanvasLayerType.Energy, TextManager.Current["EnergyGradeLayerLabel"], false, true, new DrawingColor(255, 0, 0, 255));
+			Add(CanvasLayerType.EnergyGrade, TextManager.Current["EnergyGradeLayerLabel"], false, true, new DrawingColor(255, 0, 0, 255));
 			Add(CanvasLayerType.Grid, TextManager.Current["GridLayerLabel"], true, true, new DrawingColor(169, 169, 169, 255));
 			Add(CanvasLayerType.GridText, TextManager.Current["GridTextLayerLabel"], true, true, new DrawingColor(0, 0, 0, 255));
-			Add(CanvasLayerType.Ground, TextManager.Current["GroundElevationLayerLabel"], true, true, new DrawingColor(0, 255, 0, 255));
-			Add(CanvasLayerType.Hydraulic, TextManager.Current["HydraulicGradeLayerLabel"], true, true, new DrawingColor(0, 0, 255, 255));
+			Add(CanvasLayerType.GroundElevation, TextManager.Current["GroundElevationLayerLabel"], true, true, new DrawingColor(0, 255, 0, 255));
+			Add(CanvasLayerType.HydraulicGrade, TextManager.Current["HydraulicGradeLayerLabel"], true, true, new DrawingColor(0, 0, 255, 255));
 			Add(CanvasLayerType.Invert, TextManager.Current["InvertLayerLabel"], true, true, new DrawingColor(0, 0, 0, 255));
 			Add(CanvasLayerType.Crown, TextManager.Current["CrownLayerLabel"], true, true, new DrawingColor(0, 0, 0, 255));
 			Add(CanvasLayerType.Structure, TextManager.Current["StructureLayerLabel"], true, true, new DrawingColor(0, 0, 0, 255));

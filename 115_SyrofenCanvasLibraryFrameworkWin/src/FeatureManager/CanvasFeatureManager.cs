@@ -242,7 +242,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.FeatureManager
             ICanvasLayer canvasLayer = Canvas.GetLayer( canvasLayerID );
             if ( canvasLayer != null )
             {
-                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.Text ) )
+                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.TextCanvasObject ) )
                 {
                     textCanvasObject.UpdateOffset( initialOffset );
                 }
@@ -261,7 +261,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.FeatureManager
             ICanvasLayer canvasLayer = Canvas.GetLayer( canvasLayerID );
             if ( canvasLayer != null )
             {
-                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.Text ) )
+                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.TextCanvasObject ) )
                 {
                     textCanvasObject.UpdateScale( new GeometryPoint( scaleFactor, scaleFactor ) );
                 }

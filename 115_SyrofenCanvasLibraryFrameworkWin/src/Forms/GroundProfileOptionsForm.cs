@@ -53,12 +53,12 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
             // Any other enum value leaves the panel as the designer set it.
             switch( ( ElevationDataType )fieldDefinitionControlElevationDataType.FieldDefinition.Value )
             {
-                case ElevationDataType.Constant:
+                case ElevationDataType.Automatic:
                     {
                         splitContainer1.Panel2.Enabled = false;
                         break;
                     }
-                case ElevationDataType.Profile:
+                case ElevationDataType.GroundElevationDepthCurve:
                     {
                         splitContainer1.Panel2.Enabled = true;
                         break;
@@ -210,12 +210,12 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Forms
         {
             switch ( ( ElevationDataType )e.Value )
             {
-                case ElevationDataType.Constant:
+                case ElevationDataType.Automatic:
                 {
                     splitContainer1.Panel2.Enabled = false;
                     break;
                 }
-                case ElevationDataType.Profile:
+                case ElevationDataType.GroundElevationDepthCurve:
                 {
                     splitContainer1.Panel2.Enabled = true;
                     break;
