@@ -8,18 +8,28 @@ namespace Syrofen.Domain.StormSewer
 	/// Data source of a storm-sewer model, on SQLite through the generic data connection: its data
 	/// sets are storm-sewer data sets, managed by a storm-sewer data set manager, whose fields come
 	/// from the storm-sewer field manager. A new data set type gets the storm-sewer types
-	/// (StormSewerSchema).
+	/// (StormSewerSchema.txt, read by 136's DomainDataSetTypeSchema).
 	/// </summary>
 	public class StormSewerDataSource : GenericDataSource
 	{
 		public const string DataSetTypeName = "StormSewerDataSet";
 
-		private IDomainDataSet m_currentDataSet;
-
 		public StormSewerDataSource()
+			: this(new NullPresentationUnitsManager())
+		{
+		}
+
+		/// <summary>
+		/// As the water model's source (138): the data sets show their values in the units that the
+		/// given manager (the program's, over its formatters) presents; without one, as stored.
+		/// </summary>
+		public StormSewerDataSource(IPresentationUnitsManager presentationUnitsManager)
 		{
 			SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+			PresentationUnitsManager = presentationUnitsManager;
 		}
+
+		public IPresentationUnitsManager PresentationUnitsManager { get; private set; }
 
 		public override string ExpectedDomainDataSetTypeName
 		{
@@ -33,30 +43,7 @@ namespace Syrofen.Domain.StormSewer
 		/// </summary>
 		public StormSewerDomainDataSet StormSewerDomainDataSet
 		{
-			get
-			{
-				if (!IsOpen())
-				{
-					return null;
-				}
-				if (m_currentDataSet == null)
-				{
-					m_currentDataSet = GetDataSetByName(DataSetTypeName);
-					VerifyInitializedDataSet(m_currentDataSet, m_currentDataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
-					// A base scenario just made is not active yet.
-					if (m_currentDataSet.ScenarioManager.ActiveScenarioID == 0)
-					{
-						m_currentDataSet.ScenarioManager.ActiveScenarioID = m_currentDataSet.ScenarioManager.ElementIDs()[0];
-					}
-				}
-				return (StormSewerDomainDataSet)m_currentDataSet;
-			}
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			m_currentDataSet = null;
-			base.Dispose(disposing);
+			get { return (StormSewerDomainDataSet)InitializedDataSet; }
 		}
 
 		protected override IDomainDataSetManager NewDomainDataSetManager()
@@ -67,7 +54,8 @@ namespace Syrofen.Domain.StormSewer
 		protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
 		{
 			base.AddStandardTypesImpl(domainDataSetType);
-			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt");
+			DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(StormSewerDataSource).Assembly, "Syrofen.Domain.StormSewer.StormSewerSchema.txt",
+				DataConnection.SupportElementFieldTypeDataBroker);
 		}
 
 		private sealed class DataSetManager : StormSewerDomainDataSetManager
@@ -79,15 +67,16 @@ namespace Syrofen.Domain.StormSewer
 
 			protected override IDomainDataSet NewDomainDataSet(int id)
 			{
-				return new DataSet(id, DomainDataSetDataBroker, this);
+				return new DataSet(id, DomainDataSetDataBroker, this, ((StormSewerDataSource)DataSource).PresentationUnitsManager);
 			}
 		}
 
 		private sealed class DataSet : StormSewerDomainDataSet
 		{
-			public DataSet(int id, IDomainDataSetDataBroker dataBroker, IDomainDataSetManager domainDataSetManager)
+			public DataSet(int id, IDomainDataSetDataBroker dataBroker, IDomainDataSetManager domainDataSetManager, IPresentationUnitsManager presentationUnitsManager)
 				: base(id, dataBroker, domainDataSetManager)
 			{
+				PresentationUnitManager = presentationUnitsManager;
 			}
 
 			protected override IFieldManager NewFieldManager()

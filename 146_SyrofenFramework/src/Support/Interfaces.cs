@@ -1163,10 +1163,12 @@ namespace Syrofen.Framework.Support
         // Formatters the drawing domain (142) names: the map control points' unitless image
         // coordinates and their latitudes and longitudes.
         Unitless7Sig = 304, GeographicDecimalDegrees = 305,
+        // The formatter the design-standard definitions (119) name for their columns.
+        SimpleVariableFormatter1P1 = 306,
         // Formatters the profile-drawing window (115) names: ground profile distances and
         // elevations, the status bar's cursor position, rotations, areas, line widths and the text
         // height multiplier.
-        DistanceVertical = 306, ElevationVertical = 307, StatusBarTravel = 308, Trunc = 309, FixedDecimal = 310, Length0 = 311, Length3 = 312, Multiplier = 313
+        DistanceVertical = 307, ElevationVertical = 308, StatusBarTravel = 309, Trunc = 310, FixedDecimal = 311, Length0 = 312, Length3 = 313, Multiplier = 314
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using Syrofen.Domain;
-using Syrofen.Domain.LocalHydraulics;
-using Syrofen.Domain.ModelingElements.NetworkModelingElements;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.ChangeLog.Manager;
@@ -22,7 +20,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
    /// Grid model over the change-log table; edits are never allowed, so rows can only be viewed,
    /// selected, sorted and filtered.
    /// </summary>
-   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel
+   public class ChangeLogDataTableEditorModel : SelectableDisconnectedElementEditorModelBase, IChangeLogTableEditorModel, ITableEditorModel, IDomainElementEditorModel
     {
         public ChangeLogDataTableEditorModel(IDataTableManager amanager, IProject project, NumericPresentationManager anpm)
             : base("ChangeLogDataTableEditorModel", (IDisconnectedElementManager)amanager, anpm)
@@ -62,7 +60,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             // the filter uses.
             if (DomainSelectedIds != null)
             {
-                SelectedIds = ((ChangeLogDataTableManager)ElementManager).SelectDomainElementIDPositions(DomainSelectedIds);
+                SelectedIds = (HmIDCollection)((ChangeLogDataTableManager)ElementManager).SelectDomainElementIDPositions(DomainSelectedIds);
                 ((ChangeLogDataTableManager)ElementManager).DataTable.ExtendedProperties["SelectedIDs"] = SelectedIds;
             }
             else
@@ -392,7 +390,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
            {
                // A recovered label is shown as a deleted element with ID and label, unless it
                // belongs to a prototype.
-               if (DomainDataSet.ModelingElementType(id) != ModelingElementType.Prototype)
+               if (DomainDataSet.ModelingElementType(id) != ModelingElementType.PrototypeDomainElement)
                {
                    return TextManager.Current["_deletedElement_", new string[] { id.ToString(), label }];
                }
