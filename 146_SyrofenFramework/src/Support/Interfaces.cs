@@ -934,7 +934,9 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part (173) uses.
         MicrostationNonInteractive = 7, ArcMap = ArcGIS,
         // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
-        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
+        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation,
+        // The platform of the profile-drawing window's canvas (115).
+        TabletPC = 8
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -1162,7 +1164,11 @@ namespace Syrofen.Framework.Support
         // coordinates and their latitudes and longitudes.
         Unitless7Sig = 304, GeographicDecimalDegrees = 305,
         // The formatter the design-standard definitions (119) name for their columns.
-        SimpleVariableFormatter1P1 = 306
+        SimpleVariableFormatter1P1 = 306,
+        // Formatters the profile-drawing window (115) names: ground profile distances and
+        // elevations, the status bar's cursor position, rotations, areas, line widths and the text
+        // height multiplier.
+        DistanceVertical = 307, ElevationVertical = 308, StatusBarTravel = 309, Trunc = 310, FixedDecimal = 311, Length0 = 312, Length3 = 313, Multiplier = 314
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
