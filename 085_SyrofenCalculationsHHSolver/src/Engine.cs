@@ -12,7 +12,6 @@ using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Output.Common;
 using Syrofen.Calculations.HHSolver.Rainfall;
 using System.Collections.Specialized;
-using Syrofen.Calculations.HHSolver.SWMM;
 using Syrofen.Support.Library;
 
 namespace Syrofen.Calculations.HHSolver
@@ -738,6 +737,9 @@ namespace Syrofen.Calculations.HHSolver
 		/// <summary>
 		/// ported
 		/// </summary>
+		/// <summary>Values of DataOK: a calculation that found a problem sets ProblemOk.</summary>
+		public enum OkStatus { ProblemOk = -1 }
+
 		private int _DataOK;
 		/// <summary>
 		/// ported

@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.HHSolver
     /// </summary>
     bool CalculateElement(IDataHeader header, int FormNumber, int nHeaders, out SpecialCalcType SpecialCalc, CalcDataType InputData)
     {
-      Engine.Current.SetLoadedForm(UnitSystem.US, header);
+      Engine.Current.SetLoadedForm(1, header);
       // The status display refreshes only on every fifth form; see ShouldRefreshStatus.
       Engine.Current.UpdateStatus(ShouldRefreshStatus(FormNumber), FormNumber + 1, nHeaders);
 

@@ -9,5 +9,7 @@ namespace Syrofen.Calculations.HHSolver
     public interface IPondOutput : IInfiltrationOutput
     {
         bool IsICPMPond { get; }
+
+        void StoreHydrographProperties(double totalPeakFlow, double totalTimeToPeak, double totalVolume);
     }
 }

@@ -7,5 +7,7 @@ namespace Syrofen.Calculations.HHSolver
     {
         ParallelToWaterSurface,
         PerpendicularToWaterSurface,
+        // Another name the solver uses.
+        Horizontal = ParallelToWaterSurface
     }
 }

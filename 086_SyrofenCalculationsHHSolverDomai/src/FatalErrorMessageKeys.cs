@@ -97,6 +97,29 @@ namespace Syrofen.Calculations.HHSolver.Domain
         /// <summary>
         /// Add new codes here at the end so that existing codes keep their numbers.
         /// </summary>
-        ICPRInterpolationInternalError,                
+        ICPRInterpolationInternalError,
+        // Other names the H&H solver (085) uses.
+        XYWeirOutOfRange = 80, OutletOutOfRange = 81, StrWRNegative = 82, WeirSplit = 83,
+        CrossoverCulvertTransition = 84, ReverseFlowInInletOnly = 85, OutletStructureIsOutOfRange = 86,
+        StandpipeNotSupported = 87, CompOutlet_CritControl_FatalError_0004_DidNotConverge = 88,
+        CompOutlet_SolveStandardStepVariables_FatalError_0005 = 89,
+        CompOutlet_SolveHGLtopIntersection_FatalError_0006 = 90, CalculationTWStorage = 91,
+        BadTWForCommandCombination = 92, Hydraulics_PondBarrelVerticalIncrement = 93,
+        Hydraulics_PondBarrelMinimumDepth = 94, StorageChamberParameterNotDefined = 95,
+        NonEmptyWidthSuccession = 96, CONTOURS_SPECIFIED_IN_DIFFERENT_ORDER = 97,
+        GeneratedUHHasNoVolume = 98, DataError_StageSpecifiedOutsideOfRange = 99,
+        DataError_PondStorageTablesElevationDoesntMatchPond = 100,
+        DataError_PondElevationExceedsHighestStorageTableValue = 101,
+        DataError_PondElevationAssumedToByMinStorageTableValue = 102,
+        DataError_CombinedOutletTableTooLargeComputing = 103, DataErrorPondLinkComputing = 104,
+        DataWarningMinAreaLessThanPondWater = 105, DataErrorInvalidICPRLinkType = 106,
+        ReachOverflowDischarge = 107, LevelPool = 108, WSnotInterpolatable = 109, ParcOutletMissing = 110,
+        PondRoutingFailed = 111, MinSurfaceAreaOnly = 112, DETENTION_BASIN_2SO_FOUND = 113,
+        NoPondVolTable = 114, PONDEST_USES_MAX_INFLOW = 115, PeakEstimateTooBig = 116, SubareaError = 117,
+        InitialAbstractionError = 118, TCBoundaryErrorMin = 119, TCBoundaryErrorMax = 120,
+        TTBoundaryErrorMin = 121, TTBoundaryErrorMax = 122, NetworkLinkUpstomStreamConnectivityError = 123,
+        NetworkFoundLoopErrorRemoveBridgeOrReservoirOut = 124, CalcTable_HWM_High = 125,
+        CalcTableLookup_LowRow = 126, CalcTableLookup_HighRow = 127, MultiCross_NoData = 128,
+        MultiCross_OutBoundsLow = 129, MultiCross_OutBoundsHigh = 130, HygTableNotFound = 131
     }
 }

@@ -679,6 +679,18 @@ namespace Syrofen.Calculations.HHSolver.Domain
         /// LID_StorageDepth has the highest value in the enum. A new member must use a number not
         /// already taken, and a number above 1537 avoids all existing ones.
         /// </summary>
-        LID_StorageDepth = 1537
+        LID_StorageDepth = 1537,
+        // Other names the H&H solver (085) uses.
+        OTHTW_SERIES_GROUP = 1538, OTHTW_OUTPUT_FLOW = 1539, Elevation = 1540, Discharge = 1541, Text = 1542,
+        Integer8 = 1543, Feet2 = 1544, CfeetClock = 1545, NetworkLib_FrmGrp = 1546,
+        GenSt_DISPLAY_MINUTES = 1547, NetworkLib_FrmVAR = 1548, GenSt_DEPTH = 1549, FLDTMHR = 1550,
+        FLDOUTFL = 1551, FLDMEASARL = 1552, FLDCARRYOVERFLOW = 1553, FLDTMSEC = 1554, typRF = 1555,
+        typTI = 1556, Blank = 1557, Length = 1558, TimeElapsed = 1559, Diameter = 1560, Inflow = 1561,
+        Evaporation = 1562, SurfaceInfiltration = 1563, PavementPercolation = 1564, SoilPercolation = 1565,
+        BottomInfiltration = 1566, SurfaceRunoff = 1567, DrainOutflow = 1568, SurfaceDepth = 1569,
+        PavementLevel = 1570, SoilPavementMoisture = 1571, StorageDepth = 1572, Velocity = 1573,
+        Volume = 1574, Area = 1575, VoidSpaceFactor = 1576, ElevOfWaterSurface = 1577,
+        AreaOfSectionTotal = 1578, TopWidthTotal = 1579, ChannelVelocityTotal = 1580,
+        WettedPerimeterTotal = 1581, AreaOfSection = 1582, ChannelVelocity = 1583, WettedPerimeter = 1584
     }
 }

@@ -69,5 +69,11 @@ namespace Syrofen.Calculations.HHSolver.Domain
 			get;
 			set;
 		}
+
+		// The solver (085) changes the kind of a header it reports under, and numbers the network
+		// headers' hydrographs.
+		void SetFormType(DataType fType);
+
+		bool IsNetwork();
 	}
 }

@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
     public enum InflowType
     {
         Inflow = 0,
-        TotalFlow = 1
+        TotalFlow = 1,
+        // Other names the H&H solver (085) uses.
+        ClusterOutflow = 2
     }
 }

@@ -9,6 +9,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         DownstreamLink,
         DownstreamNode,
         None,
-        Outflow
+        Outflow,
+        // Other names the H&H solver (085) uses.
+        NA = None, Downstream = DownstreamNode, Upstream = UpstreamNode
     }
 }

@@ -10,6 +10,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         PONDrt,
         NegativeFlow,
         DIVERT,
-        NONE
+        NONE,
+        // Other names the H&H solver (085) uses.
+        Orifices = 6, Conduit = 7, Weir = 8, Culvert = 9, Channel = 10, Reach = REACH, LateralInflow = 11,
+        ConduitIcpr = 12, None = NONE, Orifice = 13
     }
 }

@@ -7,6 +7,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	{
 		SCS = 1,
 		Rational,
-		Other
+		Other,
+		// Other names the H&H solver (085) uses.
+		HYGonly = 4
 	}
 }

@@ -9,6 +9,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         OUT,
         INF,
         NONE,
-        Reverse
+        Reverse,
+        // Other names the H&H solver (085) uses.
+        NA = NONE, Downstream = OUT, Upstream = IN, OriginalCalcIn = 5, US = IN, DS = OUT, Both = 6,
+        Default = NONE
     }
 }

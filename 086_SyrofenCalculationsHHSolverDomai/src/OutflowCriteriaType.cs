@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	public enum OutflowCriteriaType
 	{
 		UserDefined = 0,
-		Predeveloped
+		Predeveloped,
+		// Other names the H&H solver (085) uses.
+		MaximumFlow = 2
 	}
 }

@@ -8,6 +8,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		Unknown = -1,
 		WithStructures = 0,
 		SingleStructure = 1,
-		Composite = 2
+		Composite = 2,
+		// Other names the H&H solver (085) uses.
+		CompositeOutlet = Composite, Loss = 3, Normal = 4
 	}
 }

@@ -26,6 +26,26 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		OutletStructures,
 		Worksheets,
 		NullSection,
-		Footer
+		Footer,
+		// Other names the H&H solver (085) uses.
+		Rainfall = StormEvents, Catchment = Catchments, CatchmentRespondedOutput = Catchments,
+		HydrologySimpleSummary = Catchments, UnitHydrograph = Catchments, Runoff = Catchments,
+		Precalculated = Catchments, pond = Ponds, RouteHydrograph = Reaches, ModPulsReachRouting = Reaches,
+		LevelPoolPond = Ponds, PondRoute_DetentionTime = Ponds, MinimumDrainTime = Worksheets,
+		Infiltration = Ponds, Null = NullSection, ModifiedPuls = Reaches, Routing = Ponds,
+		NodeAdditionSummary = Nodes, Tr55GraphicalPeakAndStorage = Worksheets, Tr55TabularHydrograph = Worksheets,
+		ReportNetworkSummary = Network, ReportBuilderSection = ReportBuilder, NETWORK_SUMMARY = Network,
+		MESSAGE = CalculationMessages, SERIES = Hydrographs, VALIDATION = NullSection,
+		REPORT_BUILDER = ReportBuilder, TIMEVARIANT_HEADER = TimeVariantHeader, TIME_VARIANT = TimeVariantResults,
+		FileHeader = Header, NetworkNames = CalculationMessages, Summary = TimeVariantHeader,
+		TimeVariantElements = TimeVariantResults, Segmentation = StormEvents, Scenarios = Hydrographs,
+		ResultIndex = Network, ModelingElements = Nodes, TimeVariant = TimeVariantResults,
+		GraphicalData = ReportBuilder, ProjectInformation = Catchments, WorksheetIndex = Channels,
+		WorksheetReportIndex = OutletStructures, TabularReport = Worksheets, WorksheetReport = Footer,
+		FileHeaderIndex = NullSection, Hydrology = Catchments, OtherPondingOutput = Ponds,
+		NetworkSummaries = Network, NodeAdditionSummaries = Nodes, StormEvent = StormEvents, Pond = Ponds,
+		StageStorage = Volumes, Output_Channels = Channels, Output_OutletStructures = OutletStructures,
+		ModifiedPulsMethod = Reaches, NetworkSummary = Network, UpstreamFlows = Nodes,
+		FileOutputRainfallCurves = StormEvents, FileOutputWorksheets = Worksheets, Support = Worksheets
 	}
 }

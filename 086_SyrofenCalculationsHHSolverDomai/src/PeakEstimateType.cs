@@ -10,6 +10,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		Curvilinear = 3,
 		MaximumEstimate = 4,
 		TotalOutflow = 5,
-		InflowHydrograph = 6
+		InflowHydrograph = 6,
+		// Other names the H&H solver (085) uses.
+		Maximum = MaximumEstimate, NotDefined = 7, MinimumLinear = MinimumEstimate, Linear = LinearEstimate,
+		BasinElevDischarge = 8
 	}
 }

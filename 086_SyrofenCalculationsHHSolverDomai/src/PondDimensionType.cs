@@ -9,6 +9,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		PondDepth = 1,
 		PondArea = 2,
 		PipeLength = 3,
-		PipeDiamter = 4
+		PipeDiamter = 4,
+		// Other names the H&H solver (085) uses.
+		NotUsed = None, RequiredDepth = PondDepth, RequiredArea = PondArea, RequiredPipeLength = PipeLength,
+		RequiredPipeDiameter = PipeDiamter
 	}
 }

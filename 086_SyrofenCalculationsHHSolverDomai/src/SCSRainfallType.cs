@@ -10,6 +10,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		TypeII,
 		TypeIII,
 		DMTypeII,
-		DMTypeIII
+		DMTypeIII,
+		// Other names the H&H solver (085) uses.
+		Type1 = TypeI, Type1A = TypeIA, Type2 = TypeII, Type3 = TypeIII, CenterUsersDM2 = DMTypeII,
+		CenterUsersDM3 = DMTypeIII
 	}
 }

@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
     public enum SortIDType
     {
         SortByUpstreamID = 1,
-        SortByDownstream = 2
+        SortByDownstream = 2,
+        // Other names the H&H solver (085) uses.
+        SortByUpstreamNode = SortByUpstreamID, SortByDownstreamNode = SortByDownstream
     }
 }

@@ -7,6 +7,8 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         Box,
         LevelWidth,
         PipeArch,
-        VolumerPerLength
+        VolumerPerLength,
+        // Other names the H&H solver (085) uses.
+        Arch = PipeArch, VolumePerUnitLength = VolumerPerLength
     }
 }

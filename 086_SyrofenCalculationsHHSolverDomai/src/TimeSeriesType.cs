@@ -29,6 +29,12 @@ namespace Syrofen.Calculations.HHSolver.Domain
         LID_STOR_LEVEL,
 
         // Other names the output hydrograph uses; INVALID marks a series of no kind.
-        Inflow = InflowHydrograph, Outflow = OutflowHydrograph, INVALID = -1
+        Inflow = InflowHydrograph, Outflow = OutflowHydrograph, INVALID = -1,
+        // Other names the H&H solver (085) uses.
+        INFLOW = InflowHydrograph, TOTAL = Total, ST2NEG = St2Neg, OUTFLOW = OutflowHydrograph,
+        ST2POS = St2Pos, DEFAULT = Other, LID_CISTERN = 21, LID_GREEN_ROOF = 22, LID_PERMEABLE_PAVEMENT = 23,
+        LID_RAIN_BARREL = 24, LID_DRY_SWALE = 25, LID_WET_SWALE = 26, LID_BIO_RETENTION = 27,
+        LID_INFILTRATION_BASIN = 28, LID_INFILTRATION_TRENCH = 29, LID_RETENTION_POND = 30,
+        LID_DETENTION_POND = 31, LID_RAIN_GARDEN = 32, ELEVATION = TimeElevation, VOLUME = TimeVolume
     }
 }

@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	public enum Tr55OutflowCriteriaType
 	{
 		GraphicalPeakDischarge = 0,
-		UserDefinedOutflows
+		UserDefinedOutflows,
+		// Other names the H&H solver (085) uses.
+		Hydrograph = GraphicalPeakDischarge, UserDefined = UserDefinedOutflows
 	}
 }

@@ -73,6 +73,25 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         CatchmentToCatchmentWithInflow = 72,
         InfiltrationDisabledNoPondRouting = 73,
         StorageChamberOneChamber = 74,
-        StorageChamberTwoChambers = 75
+        StorageChamberTwoChambers = 75,
+        // Other names the H&H solver (085) uses.
+        OutletStructures_RiserOrificeEquationControlling = 76, OutletStructures_ConvergenceNotReached = 77,
+        CulvertReverseFlowLoss = 78, OutletStructureRelaxedConvergence = 79, IgnoreInTwCurve = 80,
+        AssumeForwardFlowInTwCurve = 81, ReverseFlow = 82, None = 83, TransElevation12 = 84,
+        TransElevation14 = 85, TC_LT_TABLE_LOWER_BOUND = 86, PeakRateDifference = 87, MuskingumML1 = 88,
+        TranslationML2 = 89, TranslationML3 = 90, PeakUS = 91, PeakDS = 92, ReachPeakUS = 93,
+        ReachPeakDS = 94, ParcOutletMissing = 95, ICPRVolumeBalance = 96, DETENTION_BASIN_INSUFF_VOLUME = 97,
+        CALCDATA_PUMPSTATION_POND_DPTHNEGATIVE = 98, INP_TRANSLINK7_REC4_SMALL_VOLUME = 99,
+        INP_MULTI_ORIFICE_POND_SURFACE_INSUFF_VOLUME = 100, INP_MULTI_ORIFICE_POND_OUTFLOW_VOLUME = 101,
+        VariableTimeStepDueToICPR = 102, FatalICPRerrorCULVERT = 103, NoPondData = 104, RouteOverflow1 = 105,
+        RouteOverflow = 106, RouteMinimumOutflow1 = 107, RouteMinimumOutflow = 108, RoutePeakBeforeEnd = 109,
+        RouteHydGreaterThanBaseFlow = 110, RouteHydGreaterThanBaseFlow1 = 111, RouteVolGreater = 112,
+        OutletHydrograph_TruncatedAtLeft = 113, OutletHydrograph_PeakFlowOccursBeforeStartTime = 114,
+        OutletHydrograph_TruncatedAtRight = 115, UnitHydrograph_TruncatedAtLeft = 116,
+        UnitHydrograph_TruncatedAtRight = 117, BaseFlowHydrograph_TruncatedAtLeft = 118,
+        BaseFlowHydrograph_PeakFlowOccursBeforeStartTime = 119, BaseFlowHydrograph_TruncatedAtRight = 120,
+        RoundedTCTooLow = 121, RoundedTCTooHigh = 122, RoundedTTTooHigh = 123,
+        NetworkIcprForDiversionNodeWarningNotProperDownstreamLinks = 124, CalcTable_HWM_Low = 125,
+        CalcTableLookup_LowRow = 126, HydBadData = 127, HydExceedsTableLimits = 128
     }
 }

@@ -8,6 +8,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	public enum WorkingFileMode
 	{
 		Create = FileMode.Create,
-		OpenOrCreate = FileMode.OpenOrCreate
+		OpenOrCreate = FileMode.OpenOrCreate,
+		// Other names the H&H solver (085) uses.
+		ReadWrite = OpenOrCreate, Write = Create
 	}
 }

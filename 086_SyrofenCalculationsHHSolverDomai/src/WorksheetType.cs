@@ -13,6 +13,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         RationalMethodQPeak,
         SCSCNVolume,
         TR55GraphicalPeakAndStorage,
-        TR55TabularHydrograph
+        TR55TabularHydrograph,
+        // Other names the H&H solver (085) uses.
+        PeakFlowEstimatedStorage = PondEstimatedStorage, TabularHydrograph = TR55TabularHydrograph, ScsCnVolume = SCSCNVolume,
+        GraphicalPeakAndStorage = TR55GraphicalPeakAndStorage, FirstFlushVolume = FirstFlush, EstimatedStorage = OverlayHydrographs
     }
 }

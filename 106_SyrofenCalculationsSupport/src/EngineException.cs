@@ -38,6 +38,11 @@ namespace Syrofen.Calculations.Support
 		}
 
 		/// <summary>
+		/// A fatal error whose notifications the engine has already recorded in its messages.
+		/// </summary>
+		public EngineFatalErrorException() : this(new IUserNotification[0]) { }
+
+		/// <summary>
 		/// Returns the user notifications.
 		/// </summary>
 		public IUserNotification[] UserNotifications

@@ -338,7 +338,9 @@ namespace Syrofen.Domain
         SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403,
         // Other names the H&H results (086) use: a pond route is a routing element; the negative ones are
         // node types no data set here has.
-        Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408
+        Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
+        // Other names the H&H solver (085) uses.
+        POND = PondElementManager, OUTFALL = OutfallElementManager, LID_TECHNIQUE = LIDElementManager
     }
 
 

@@ -43,6 +43,10 @@ namespace Syrofen.Domain
         // Another name the storm-sewer field manager (139) uses.
         Undefined = All,
         // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
-        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16
+        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16,
+        // Other names the H&H solver (085) uses: its links and catchments are domain elements, its controls and worksheets support elements,
+        LINK = DomainElement, CONTROL = SupportElement, Pond = SupportElement, Catchment = DomainElement, RunoffCatchment = DomainElement,
+        // and the kinds of its network-wide results and report.
+        Network = Scenario, Report = ReportFilter
     }
 }

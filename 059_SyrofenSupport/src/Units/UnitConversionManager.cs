@@ -101,7 +101,9 @@ namespace Syrofen.Support.Units
 								// solver series are in hours and cubic feet per second, its rainfall in inches and inches per hour.
 								Flow = CubicMetersPerSecond, Elevation = Meters, Depth = Meters, Ratio = UnitlessUnit, Dimensionless = UnitlessUnit,
 								MinutesIndex = Minutes, HourTime = Hours, CFSFlow = CubicFeetPerSecond, RainfallInches = Inches, AMeasurementLength_in = Inches,
-								ARate_InPerHr = InchesPerHour, RainfallIntensityRMHSEVUK = InchesPerHour
+								ARate_InPerHr = InchesPerHour, RainfallIntensityRMHSEVUK = InchesPerHour,
+								// Other names the H&H solver (085) uses: the external runoff engine's rainfall is by the hour, in meters.
+								TimeFixedStepHours = Hours, Incremental = Meters, THR = Hours, IN_HR = InchesPerHour
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.

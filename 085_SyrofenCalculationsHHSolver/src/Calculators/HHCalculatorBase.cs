@@ -1,4 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Calculators

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
-using Syrofen.Calculations.HHSolver.Support.Support;
 
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Volumes;

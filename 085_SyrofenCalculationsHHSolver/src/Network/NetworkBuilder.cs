@@ -5,14 +5,11 @@ using System.Linq;
 
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.NetworkSupport.Extensions;
 using Syrofen.Calculations.HHSolver.Output;
 using Syrofen.Calculations.HHSolver.Output.Common;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Calculations.HHSolver.Support.Extensions;
 using Syrofen.Calculations.HHSolver.Support.Network;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.HHSolver.Support.Data;
 using Syrofen.Support.NumericalMethods;
 
 namespace Syrofen.Calculations.HHSolver.Network

@@ -225,7 +225,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 			// Progress is the enum value over the section count; for example value 3 with 18
 			// sections gives about 16.7 percent, so this assumes the enum values follow the write
 			// order.
-			double percentComplete = MathLibrary.ComputePercentage( count, Sections.Count );
+			int percentComplete = MathLibrary.ComputePercentage( count, Sections.Count );
 			return new CalculationStepProgressEventArgs( percentComplete, message, false );
 		}
 		

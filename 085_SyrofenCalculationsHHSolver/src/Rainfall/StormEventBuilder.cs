@@ -4,8 +4,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Library.Rainfall;
 using Syrofen.Calculations.HHSolver.Output.Common;
 using Syrofen.Calculations.HHSolver.Output.Rainfall;
-using Syrofen.Domain.Workspace;
-using Syrofen.Domain.Workspace.Input;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;

@@ -176,6 +176,7 @@ namespace Syrofen.Calculations.HHSolver.Support
 		public double tRainEnd ;
 		public double tRainStart ;
 		public double tRainStep ;
+		public double dtRain ;
 		public double TrRatio ;
 		public double TrUH ;
 		public double tSCS ;
@@ -666,6 +667,7 @@ namespace Syrofen.Calculations.HHSolver.Support
 			NewData.tRainEnd = tRainEnd ;
 			NewData.tRainStart = tRainStart ;
 			NewData.tRainStep = tRainStep ;
+			NewData.dtRain = dtRain ;
 			NewData.TrRatio = TrRatio ;
 			NewData.TrUH = TrUH ;
 			NewData.tSCS = tSCS ;

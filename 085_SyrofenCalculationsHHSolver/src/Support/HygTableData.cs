@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Syrofen.Support.UserInterface;
 using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
@@ -397,7 +396,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             HYGdata.tHYGstep = t2Step;
 
             // Trim double dummy trailing zeros in Qoutfall (for cluster outfall)
-            HydrographLibrary.TrimOffEndZeros(ref HYGdata.nHYGpts, ref Qoutfall, 0.001, ref HYGdata.tHYGstart, ref HYGdata.tHYGstep, ref HYGdata.tHYGend);
+            HydrographLibrary.TrimOffEndZeros(ref HYGdata.nHYGpts, ref Qoutfall, 0.001, ref HYGdata.tHYGstart, ref HYGdata.tHYGstep, ref HYGdata.tHYGend, HYGdata.ReachBaseFlow);
             // end time may have changed - compute it again:
             HYGdata.tHYGend = HYGdata.tHYGstart + (HYGdata.nHYGpts - 1) * HYGdata.tHYGstep;
 

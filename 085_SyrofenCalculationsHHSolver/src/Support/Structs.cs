@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.HHSolver.Support.Worksheets;
 using System.IO;
-using Syrofen.Calculations.HHSolver.Domain.Library.Contexts;
 
 namespace Syrofen.Calculations.HHSolver.Support
 {

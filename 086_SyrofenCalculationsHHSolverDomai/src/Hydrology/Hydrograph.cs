@@ -22,9 +22,15 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology
             Series = new TimeSeries(ownerId, id);
         }
 
+        // A hydrograph of no storm, as the solver's (085) runoff engines and the storm-sewer loaders (090) make it.
+        public Hydrograph(int ownerId, int id, double startTime, double increment, double endTime)
+            : this(ownerId, id, startTime, increment, endTime, null)
+        {
+        }
+
         public double StartTime { get; private set; }
         public double Increment { get; private set; }
-        public double EndTime { get; private set; }
+        public double EndTime { get; set; }
         public ITimeSeries Series { get; private set; }
         public object Tag { get; set; }
 

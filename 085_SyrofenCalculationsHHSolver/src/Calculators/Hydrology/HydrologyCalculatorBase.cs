@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology
         /// </summary>
         public override void Calculate(IDataHeader header, CalcDataType InputData)
         {
-            Engine.Current.SetLoadedForm(DataType.Hydrograph, header);
+            Engine.Current.SetLoadedForm(1, header);
 
             InputData.tHYGstep = Engine.Current.ppk.HYGprintIncr;
             Catchment = PrepForCalcHYG(header, InputData);
@@ -25,6 +25,28 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology
         }
 
         protected ICatchment Catchment { get; private set; }
+
+        /// <summary>
+        /// Files a catchment's computed hydrograph (Q, 1-based, starting at tHYGstart every
+        /// tHYGstep seconds) under the header's hydrograph number in a network run, or appends it
+        /// to the hydrograph table otherwise, as the unit hydrograph calculators do.
+        /// </summary>
+        protected void StoreCatchmentHydrograph(IDataHeader header, CalcDataType h, double[] Q)
+        {
+            bool formOut = (Engine.Current.Network.ComputeNet.FormHYGout != null);
+            h.FormHYGout = new DataHeader(DataType.CATCHMENT_INFO_1, header.OwnerID, header.ID, header.Label, header.Sublabel);
+            h.tHYGend = h.tHYGstart + ((h.nHYGpts - 1) * h.tHYGstep);
+
+            if (Engine.Current.ComputeNetwork)
+            {
+                Engine.Current.HygTableData.AddHYGpointer(header.HYGnum, formOut, false, false, h);
+                Engine.Current.HygTableData.AddArraytoTable(header.HYGnum, h, Q);
+            }
+            else
+            {
+                Engine.Current.HygTableData.AddtoHYGtable(formOut, false, false, h, Q);
+            }
+        }
 
         protected abstract ICatchment PrepForCalcHYG(IDataHeader header, CalcDataType InputData);
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Support.Common;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Output.Common;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
@@ -209,14 +210,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
                             currentTime += IN1DAT.tHYGstep;
                         }
 
-                        headerOutput.TimeVariantHeader.NumberOfTimeSteps = IN1DAT.nHYGpts;
-                        headerOutput.TimeVariantHeader.TimeStepsInSeconds = timeSeriesInSeconds;
+                        ((TimeVariantHeader)headerOutput.TimeVariantHeader).NumberOfTimeSteps = IN1DAT.nHYGpts;
+                        ((TimeVariantHeader)headerOutput.TimeVariantHeader).TimeStepsInSeconds = timeSeriesInSeconds;
 
 
                         // These values are in seconds.
-                        headerOutput.TimeVariantHeader.StartTime = (long)IN1DAT.tHYGstart;
-                        headerOutput.TimeVariantHeader.Increment = (long)IN1DAT.tHYGstep;
-                        headerOutput.TimeVariantHeader.EndTime = (long)IN1DAT.tHYGend;
+                        ((TimeVariantHeader)headerOutput.TimeVariantHeader).StartTime = (long)IN1DAT.tHYGstart;
+                        ((TimeVariantHeader)headerOutput.TimeVariantHeader).Increment = (long)IN1DAT.tHYGstep;
+                        ((TimeVariantHeader)headerOutput.TimeVariantHeader).EndTime = (long)IN1DAT.tHYGend;
                     }
                 }
 

@@ -1,6 +1,7 @@
 #region Dependencies
 
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Support.Support;
 

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network
                 GlobalStormGroupID = stormEvent.ID;
             }
 
-            IComputeNetwork computeNetwork = Engine.Current.Network.ComputeNet.Network;
+            IDataHeader computeNetwork = Engine.Current.Network.ComputeNet.Network;
             ScenarioLabel = computeNetwork.Label;
             OutputIncrement = Engine.Current.ppk.HYGprintIncr;
             Duration = Engine.Current.EngineConfiguration.CalculationSettings.SimulationDuration;

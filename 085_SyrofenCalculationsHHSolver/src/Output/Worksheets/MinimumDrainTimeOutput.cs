@@ -1,4 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 
 namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Worksheets

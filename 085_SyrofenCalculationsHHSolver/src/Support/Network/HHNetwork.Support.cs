@@ -2,10 +2,8 @@ using System;
 using System.Diagnostics;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
-using Syrofen.Calculations.HHSolver.Support.Support;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Volumes;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Data.DataInputs;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Support.Network

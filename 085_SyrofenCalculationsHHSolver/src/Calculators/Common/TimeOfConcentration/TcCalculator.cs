@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Common;
-using Syrofen.Calculations.HHSolver.Output.StormSewer;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Common.TimeOfConcentration
 {

@@ -4,6 +4,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
 
     using Domain;
     using Support;
+    using Syrofen.Calculations.HHSolver.Support;
 
     #endregion
 

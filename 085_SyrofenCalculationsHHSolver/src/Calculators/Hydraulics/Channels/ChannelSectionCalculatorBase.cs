@@ -1,8 +1,5 @@
  using System;
- using Syrofen.Hydraulics.Types;
  using Syrofen.Hydraulics.UniformFlowSections;
- using Syrofen.Hydraulics.UniformFlowSections.GeometricSections;
- using Syrofen.Support.Optimization;
  using Syrofen.Support.Support;
  using Syrofen.Support.Library;
  using Syrofen.Domain.StormSewer;

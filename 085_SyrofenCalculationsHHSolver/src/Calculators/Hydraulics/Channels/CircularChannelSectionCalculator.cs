@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
 
         protected override void LoadChannelDataImpl(CalcDataType Qp)
         {
-            Qp.mChanType = ChannelShape.CIRCULAR;
+            Qp.mChanType = Constants.Glo_CHNcircular;
             Qp.MDiam = CircularChannel.Diameter;
 
             XsectionInputCalcs(Qp);
@@ -65,14 +65,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             {
                 switch (Qp.mSolve)
                 {
-                    case CalcSolveMethod.SOLVEQ:
+                    case Constants.Glo_SolveQ:
                         if (Qp.mD > .001)
                         {
                             ComputeImpl(Qp);
                         }
                         break;
 
-                    case CalcSolveMethod.SOLVED:
+                    case Constants.Glo_SolveD:
                         if (Qp.mQchn > .001)
                         {
                             SolveDepth(Qp);

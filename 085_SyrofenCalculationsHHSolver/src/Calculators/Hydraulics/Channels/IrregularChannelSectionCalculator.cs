@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
 
         protected override void LoadChannelDataImpl(CalcDataType Qp)
         {
-            Qp.mChanType = (int)ChannelType.IRREGULAR_SECTION;
+            Qp.mChanType = Constants.Glo_CHNirregular;
             Qp.mObankChanN = Channel.ManningsN;
             Qp.mObankLtn = IrregularChannel.LeftManningsN;
             Qp.mObankRtn = IrregularChannel.RightManningsN;
@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
         protected override void CheckForHorizontalEdges(ref int nEdges, ref double[] Edge, int mChanType, int mSolve, double InvertElev,
                                                         int nGrndPts, double TblMinQ, double TblMin)
         {
-            if (mSolve == (int)solveType.FD)
+            if (mSolve == Constants.Glo_SolveQ)
             {
                 double ElevPlusSmallAmt;
                 double DeltaXY;
@@ -154,12 +154,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             bool verbatimInitializeCalc = false;
             if (!Qp.mNoPrint)
                 Engine.Current.CalcTableData.PrintPlotHead(Qp);
-            if (Qp.mChanType == (int)ChannelType.IRREGULAR_SECTION)
+            if (Qp.mChanType == Constants.Glo_CHNirregular)
             {
-                if ((Qp.mFilter < 0 && Qp.mSolve == (int)solveType.RC) || (Qp.mSolve == (int)solveType.RC && Qp.mFilter != (int)ProblemCase.PRODUCTION))
+                if ((Qp.mFilter < 0 && Qp.mSolve == Constants.Glo_SolveD) || (Qp.mSolve == Constants.Glo_SolveD && Qp.mFilter != (int)ProblemCase.PRODUCTION))
                     CheckForSwitchBacks(Qp, SwitchBackPrev, SwitchBack);
             }
-            if (Qp.mnBreaks >= 1 && Qp.mSolve == (int)solveType.RC)
+            if (Qp.mnBreaks >= 1 && Qp.mSolve == Constants.Glo_SolveD)
             {
                 if (!Qp.mNoPrint)
                     PrintSwitchBacks(Qp, SwitchBackPrev, SwitchBack);
@@ -173,8 +173,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
         {
             switch (Qp.mSolve)
             {
-                case (int)solveType.FD: ChangetQComposite(Qp); break;
-                case (int)solveType.RC:
+                case Constants.Glo_SolveQ: ChangetQComposite(Qp); break;
+                case Constants.Glo_SolveD:
                     // Flows of 0.001 or less are not solved. The result is set to zero flow at the
                     // invert.
                     if (Qp.mQchn > .001)
@@ -245,14 +245,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
                 Qp.OTL.Mesg = "Flow = " + qTemp + " did not converge on a solution";
                 return;
             }
-            Qp.mSolve = (int)solveType.FD;
+            Qp.mSolve = Constants.Glo_SolveQ;
             try
             {
                 ChangetQComposite(Qp);
             }
             finally
             {
-                Qp.mSolve = (int)solveType.RC;
+                Qp.mSolve = Constants.Glo_SolveD;
             }
         }
 
@@ -269,7 +269,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
             mTempSolve = Qp.mSolve;
             y = YINCR;
             //* perform calcs from pool to pool max * 10 per unit
-            Qp.mSolve = (int)solveType.FD;
+            Qp.mSolve = Constants.Glo_SolveQ;
             // Elevations are sampled every 0.1 from mMinY, with n = floor(range/0.1). A flow that
             // does not increase between steps is recorded as a switchback, at its elevation and
             // the previous one. mSolve is switched to FD for the scan and restored afterwards.
@@ -785,7 +785,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
                 Qp.mATotal = Qp.mATotal + Qp.mA;
                 Qp.mQtotal = Qp.mQtotal + Qp.mQchn;
 
-                if (Qp.mSolve == (int)solveType.FD && Qp.mFilter == ((int)ProblemCase.STANDARD_STEP_METHOD))
+                if (Qp.mSolve == Constants.Glo_SolveQ && Qp.mFilter == ((int)ProblemCase.STANDARD_STEP_METHOD))
                 {
                     switch (Qp.mWn)
                     {

@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Calculations.HHSolver.Support.Hydraulics;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Channels;
 using Syrofen.Hydraulics.UniformFlowSections;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Culverts;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.Support;
 

@@ -2,9 +2,6 @@
 
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements.DataObjects.HydrologyModeling;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Misc;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;

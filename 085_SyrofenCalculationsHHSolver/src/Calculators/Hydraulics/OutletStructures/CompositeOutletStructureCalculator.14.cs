@@ -1,12 +1,8 @@
 using System;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Weirs;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Orifices;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Pumps;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures

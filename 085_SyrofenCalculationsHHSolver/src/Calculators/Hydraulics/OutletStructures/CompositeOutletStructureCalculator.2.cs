@@ -3,10 +3,7 @@ using System.Linq;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.DataFromBase;
-using Syrofen.Domain.ComponentManagement;
 using Syrofen.Domain;
-using Syrofen.Calculations.HHSolver.Domain.IHHSolver;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Hydraulics.FrictionMethods;
 

@@ -1,16 +1,12 @@
 using System;
 
-using Syrofen.Calculations.HHSolver.Properties;
-using Syrofen.Calculations.HHSolver.Service;
 using Syrofen.Calculations.HHSolver.Support;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Support.Extensions;
 
-using Syrofen.Calculations.HHSolver.Results;
 
 using Syrofen.Hydraulics.UniformFlowSections;
 using FrictionMethods = Syrofen.Hydraulics.FrictionMethods;

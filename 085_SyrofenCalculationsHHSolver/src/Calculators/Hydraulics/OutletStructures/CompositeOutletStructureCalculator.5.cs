@@ -1,7 +1,6 @@
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 {
     using System;
-    using Syrofen.Calculations.HHSolver.FileManager;
     using Syrofen.Calculations.HHSolver.Domain;
     using Syrofen.Calculations.HHSolver.Library;
     using Syrofen.Calculations.HHSolver.Support;

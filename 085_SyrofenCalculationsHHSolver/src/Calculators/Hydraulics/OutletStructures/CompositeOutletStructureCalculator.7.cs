@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.HHSolver.Costing.Data;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;
@@ -70,16 +69,16 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 			double ydiam = 0;
 			switch (HGLxSec.Chan[1].mChanType)
 			{
-				case (int)CHANtype.cir:
+				case Constants.Glo_CHNcircular:
 					ydiam = HGLxSec.Chan[1].Diam;
 					break;
-				case (int)CHANtype.eqlR:
+				case Constants.Glo_CHNrectangular:
 					ydiam = HGLxSec.Chan[1].HT;
 					break;
-				case (int)CHANtype.arch:
+				case Constants.Glo_CHNarch:
 					ydiam = HGLxSec.Chan[1].HT;
 					break;
-				case (int)CHANtype.ellip:
+				case Constants.Glo_CHNellipse:
 					ydiam = HGLxSec.Chan[1].HT;
 					break;
 			}
@@ -478,7 +477,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 				}
 				switch (HGLxSec.Chan[i].mChanType)
 				{
-					case (int)CHANtype.arch:
+					case Constants.Glo_CHNarch:
 						// Arch and ellipse shapes read their dimensions from Chan[1] whatever i
 						// is, so they assume a single subchannel.
 						usedepth = HGLxSec.Chan[1].HT;
@@ -487,20 +486,20 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         this.CHANgetGeometryArch(HGLxSec.Chan[i].Depth, usedepth, usebase, useArea, HGLxSec.Chan[1].BotDist, HGLxSec.Chan[1].BotRad, HGLxSec.Chan[1].CornRad, HGLxSec.Chan[1].TopRad,
                             ref HGLxSec.Chan[i].ASub, ref HGLxSec.Chan[i].TopWidth, ref HGLxSec.Chan[i].Wp, ref HGLxSec.Chan[i].HD);
 						break;
-					case (int)CHANtype.ellip:
+					case Constants.Glo_CHNellipse:
 						usedepth = HGLxSec.Chan[1].HT;
 						usebase = HGLxSec.Chan[1].BaseWidth;
                         this.CHANgetGeometryEllipse(HGLxSec.Chan[i].Depth, usedepth, usebase, ref HGLxSec.Chan[i].ASub, ref HGLxSec.Chan[i].TopWidth,
                             ref HGLxSec.Chan[i].Wp, ref HGLxSec.Chan[i].HD);
 						break;
-					case (int)CHANtype.cir:
+					case Constants.Glo_CHNcircular:
                         this.CHANgetGeometryCIR(HGLxSec.Chan[i].Depth, HGLxSec.Chan[i].Diam, ref HGLxSec.Chan[i].ASub, ref HGLxSec.Chan[i].TopWidth, ref HGLxSec.Chan[i].Wp,
                             ref HGLxSec.Chan[i].HD, ref HGLxSec.Chan[i].AreaFull, ref HGLxSec.Chan[i].Radius);
 						break;
-					case (int)CHANtype.eqlR:
+					case Constants.Glo_CHNrectangular:
 					// Box sections use the trapezoid routine; with Lss and Rss set to 0 it acts as
 					// a rectangle.
-					case (int)CHANtype.trapz:
+					case Constants.Glo_CHNtrapezoidal:
                         this.CHANgetGeometryTRAPZ(HGLxSec.Chan[i].Depth, HGLxSec.Chan[i].Rss, HGLxSec.Chan[i].Lss, HGLxSec.Chan[i].BaseWidth, ref HGLxSec.Chan[i].ASub,
                             ref HGLxSec.Chan[i].TopWidth, ref HGLxSec.Chan[i].Wp, ref HGLxSec.Chan[i].HD);
 						break;
@@ -831,7 +830,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 			tw0 = RENDATIA.Xsec2.Chan[1].TopChn;
 			chaninv = RENDATIA.Xsec2.Chan[1].ie;
 			Section_Type = RENDATIA.Xsec2.Chan[1].mChanType;
-			if (Section_Type == (int)CHANtype.cir)
+			if (Section_Type == Constants.Glo_CHNcircular)
 			{
 				//Circular Section
 				CriticalElev = RENDATIA.Xsec2.Chan[1].ie + 0.9382 * RENDATIA.Xsec2.Chan[1].Diam;

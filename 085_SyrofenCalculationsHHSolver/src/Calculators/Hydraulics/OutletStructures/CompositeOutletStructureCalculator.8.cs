@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             if (Qp.TW < Qp.InvertElevation && Qp.Elev < Qp.InvertElevation)
             {
                 Qp.Q = 0.0;
-                Qp.Qflg = QOflagType.qWarning;
+                Qp.Qflg = -1;
                 Qp.Mesg = "HW && TW below invert";
                 return;
             }

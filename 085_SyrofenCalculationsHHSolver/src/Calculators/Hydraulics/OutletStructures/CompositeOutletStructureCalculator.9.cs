@@ -1,19 +1,13 @@
 using System;
 using System.Collections.Specialized;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Hydraulics;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.StructureCalculators;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulics;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.Modeling;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.UserInterface;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 {

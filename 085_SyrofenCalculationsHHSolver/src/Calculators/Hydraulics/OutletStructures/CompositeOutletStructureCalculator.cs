@@ -6,9 +6,7 @@ using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Calculations.HHSolver.Data.Profile;
 using Hdc = Syrofen.Calculations.Support;
-using Syrofen.Calculations.HHSolver.Data;
 using Syrofen.Hydraulics;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.DomainModel;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics;
-using Syrofen.Calculations.HHSolver.Calculators.Utilities;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Volumes;

@@ -1,5 +1,4 @@
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Volumes;

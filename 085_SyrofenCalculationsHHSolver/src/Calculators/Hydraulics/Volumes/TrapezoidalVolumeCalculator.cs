@@ -1,10 +1,8 @@
 #region Using Directives
 
 using System;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.DomainModel;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support.Hydraulics.Volumes;
 

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Hydrology;
-using Syrofen.Calculations.HHSolver.Response;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Support.Units;
@@ -29,7 +28,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
 
         protected override void CalculateImpl(IDataHeader header, ICatchment catchment, CalcDataType InputData)
         {
-            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator);
+            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator, 0, 0, string.Empty, string.Empty);
             IEpaSwmmExternalDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader, new object[0]) as IEpaSwmmExternalDataLoader;
 
             //custom externals

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Hydrology;
-using Syrofen.Calculations.HHSolver.TimeSeries;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
@@ -12,7 +11,6 @@ using SyrofenSupport = Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Support.Units;
-using SyrofenUnitsFileReaderWriter = Syrofen.Calculations.HHSolver.UnitsTable.SyrofenUnitsFileReaderWriter;
 using Syrofen.Calculations.HHSolver.Output;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
@@ -31,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
         #region Methods: Interface Implementation
         public override void Calculate(params object[] args)
         {
-            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator);
+            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator, 0, 0, string.Empty, string.Empty);
             // Nothing is imported unless the data reader supports this external calculator type.
             if (Engine.Current.DataReader.SupportsExternalCalculatorType(dataHeader.FormType))
             {

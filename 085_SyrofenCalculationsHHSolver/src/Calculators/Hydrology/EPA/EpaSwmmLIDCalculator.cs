@@ -1,7 +1,5 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Library.EPA;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.EPA;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.Support;
 
@@ -21,7 +19,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
 
         public override void Calculate(IDataHeader header, CalcDataType InputData)
         {
-            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmLID);
+            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmLID, 0, 0, string.Empty, string.Empty);
             IEpaSwmmExternalDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader, new object[0]) as IEpaSwmmExternalDataLoader;
     
             int runoffHYGnum = header.HYGnum;

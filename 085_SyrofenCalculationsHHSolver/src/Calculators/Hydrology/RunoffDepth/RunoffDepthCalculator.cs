@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                 // addition, so rounding error does not grow over long storms.
                 double tsec = startTimeInSeconds + Qi * incrementInSeconds;
                 tde = xUnit.ConvertFrom(tsec, Unit.Seconds);
-                results.RainfallDepth[Qi] = this.RainfallCurve.InterpolateValueAt(tde);
+                results.RainfallDepth[Qi] = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.InterpolateOnly);
             }
 
             // Only SCS CN methods need MaxS ready before the loop; for any other method the cast
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             {
                 double tsec = startTimeInSeconds + Qi * incrementInSeconds;
                 tde = xUnit.ConvertFrom(tsec, Unit.Seconds);
-                double accumulativeRainfallDepth = this.RainfallCurve.InterpolateValueAt(tde);
+                double accumulativeRainfallDepth = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.InterpolateOnly);
 
                 ComputeRunoffDepth(results, Qi, rainfallCurveIncrement, accumulativeRainfallDepth);
 

@@ -450,7 +450,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                 newTable.GraphOutput = GraphOutputType.Curve;
                 newTable.ID = NodeLink.ID;
                 newTable.OwnerID = NodeLink.OwnerID;
-                Engine.Current.CalcTableData.AddToCalcTable(newTable, 0, tableXY);
+                Engine.Current.CalcTableData.AddToCalcTable(newTable, 0, tableXY, true, false, false);
             }
 		}
 
@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 				Engine.Current.AddLoadedForm(NodeLink);
 				Engine.Current.HygTableData.AddtoHYGtable(PrintVolume, OutHYG_WS, ClusterTable, dataType, Qresults);
 				Engine.Current.RemoveLoadedForm();
-				IOutput output = Engine.Current.GetOutput(OutputSectionType.pond, NodeLink);
+				IHHOutputElement output = Engine.Current.GetOutput(OutputSectionType.pond, NodeLink);
 				var pondOutput = output as IPondOutput;
 				pondOutput.StoreHydrographProperties(dataType.HYGpeak, dataType.HYGpeaktime, dataType.Vh);
 			}
@@ -1462,9 +1462,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 //Done if nonretentiveoutlet detected
             switch (Qp.InfiltType)
             {
-                case (int)InfiltrationMethodType.NoInfiltration:
+                case (int)InfiltrationMethodEnum.None:
                     return;
-                case (int)InfiltrationMethodType.VolumePerMinute:
+                case (int)InfiltrationMethodEnum.Constant:
                     Infiltrate = Qp.InfiltVolTime;
                     CheckForZeroStorage(0, ref Infiltrate, Storage);
                     
@@ -1472,7 +1472,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                         infiltrationOutput.StoreInfiltrationSettings(Qp.InfiltType, Qp.InfiltVolTime, double.NaN, double.NaN, double.NaN);
                     break;
 
-                case (int)InfiltrationMethodType.AverageInfiltrationRate:
+                case (int)InfiltrationMethodEnum.Average:
                 // The rate is proportional to the wetted area at this stage.
                 Infiltrate = Qp.InfiltDepthTime / 43200 * Area;
                 CheckForZeroStorage(PrintInf, ref Infiltrate, Storage);
@@ -1497,7 +1497,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     infiltrationOutput.StoreInfiltrationSettings(Qp.InfiltType, double.NaN, Qp.InfiltDepthTime, double.NaN, double.NaN);
                 }
                 break;
-                case (int)InfiltrationMethodType.HeadDepth:
+                case (int)InfiltrationMethodEnum.HeadDepth:
 
                 // nTimeSteps becomes the first row at or above Elev. If there is none, it stays 0
                 // and the loop below adds nothing.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support;
-using Syrofen.Calculations.HHSolver.Contracts;
 using Syrofen.Calculations.HHSolver.Calculators.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.Support;

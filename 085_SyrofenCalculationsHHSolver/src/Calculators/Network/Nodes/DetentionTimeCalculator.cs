@@ -3,7 +3,6 @@ using System;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.Objects;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
 

@@ -2,11 +2,7 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
-using Syrofen.Calculations.HHSolver.Objects;
-using Syrofen.Calculations.HHSolver.Storage.Config;
-using Syrofen.Calculations.HHSolver.DataReaders;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.Domain.Output;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes

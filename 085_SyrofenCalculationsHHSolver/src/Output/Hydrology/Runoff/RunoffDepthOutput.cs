@@ -1,8 +1,7 @@
 using System;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Support.Input.Hydrology.Runoff;
-using Syrofen.Support.DataTransfer;
+using Syrofen.Domain;
 
 namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
 {

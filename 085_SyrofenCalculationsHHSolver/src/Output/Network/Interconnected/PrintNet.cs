@@ -1,14 +1,11 @@
 using System;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
-using Syrofen.Calculations.HHSolver.Calculators.Library.Report;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
 using Syrofen.Domain.StormSewer.Support;
-using Syrofen.Support.Solver.NumericalMethods;
 using Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Output.Network.Nodes;
-using Syrofen.Domain.SingleStructure.Support;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected

@@ -4,8 +4,8 @@ using Syrofen.Support.Units;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes;
+using Syrofen.Calculations.HHSolver.Domain.Support.Network;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Domain.SingleStructure.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Network.Nodes
 {

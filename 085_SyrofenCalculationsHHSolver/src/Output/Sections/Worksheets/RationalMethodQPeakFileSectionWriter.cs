@@ -2,7 +2,6 @@ using System.IO;
 
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.CalcCore.Engines.Worksheets;
 
 namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
 {

@@ -1,12 +1,10 @@
 using System.IO;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.CalcCore.Engines.Worksheets;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
 using Syrofen.Calculations.HHSolver.Output.Sections.Common;
 using Syrofen.Calculations.HHSolver.Support.Worksheets;
 using System.Collections.Generic;
-using Syrofen.Calculations.HHSolver.Output.Domain.Worksheets;
 
 namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
 {

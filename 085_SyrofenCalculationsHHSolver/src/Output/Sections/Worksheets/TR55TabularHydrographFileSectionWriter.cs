@@ -3,7 +3,6 @@ using System.IO;
 
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.Output.Worksheets.UH;
 using Syrofen.Calculations.HHSolver.Support;
 
 

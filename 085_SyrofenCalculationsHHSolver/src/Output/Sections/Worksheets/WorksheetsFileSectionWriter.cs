@@ -45,14 +45,14 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         public override void Write(BinaryWriter writer)
         {
             writer.Write(this.Version);
-            WorksheetOutput[WorksheetType.RationalEquationQPeak].Write(writer);
-            WorksheetOutput[WorksheetType.SCSMethodComputedCN].Write(writer);
-            WorksheetOutput[WorksheetType.SCSMethodCumulativeRunoffVolume].Write(writer);
-            WorksheetOutput[WorksheetType.SCSMethodDifferenceRunoffVolume].Write(writer);
+            WorksheetOutput[WorksheetType.FirstFlush].Write(writer);
+            WorksheetOutput[WorksheetType.MinimumDrainTime].Write(writer);
+            WorksheetOutput[WorksheetType.OverlayHydrographs].Write(writer);
+            WorksheetOutput[WorksheetType.PondEstimatedStorage].Write(writer);
+            WorksheetOutput[WorksheetType.RationalMethodQPeak].Write(writer);
+            WorksheetOutput[WorksheetType.SCSCNVolume].Write(writer);
             WorksheetOutput[WorksheetType.TR55GraphicalPeakAndStorage].Write(writer);
-            WorksheetOutput[WorksheetType.TR55StormFlowHydrograph].Write(writer);
-            WorksheetOutput[WorksheetType.PeakFlowEstimatedStorage].Write(writer);
-            WorksheetOutput[WorksheetType.StormEventReport].Write(writer);
+            WorksheetOutput[WorksheetType.TR55TabularHydrograph].Write(writer);
         }
         #endregion
 
@@ -69,14 +69,14 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         
         private void InitializeSections()
         {
-            WorksheetOutput.Add(WorksheetType.RationalEquationQPeak, WorksheetSectionWriterFactory.NewSection(WorksheetType.RationalEquationQPeak));
-            WorksheetOutput.Add(WorksheetType.SCSMethodComputedCN, WorksheetSectionWriterFactory.NewSection(WorksheetType.SCSMethodComputedCN));
-            WorksheetOutput.Add(WorksheetType.SCSMethodCumulativeRunoffVolume, WorksheetSectionWriterFactory.NewSection(WorksheetType.SCSMethodCumulativeRunoffVolume));
-            WorksheetOutput.Add(WorksheetType.SCSMethodDifferenceRunoffVolume, WorksheetSectionWriterFactory.NewSection(WorksheetType.SCSMethodDifferenceRunoffVolume));
+            WorksheetOutput.Add(WorksheetType.FirstFlush, WorksheetSectionWriterFactory.NewSection(WorksheetType.FirstFlush));
+            WorksheetOutput.Add(WorksheetType.MinimumDrainTime, WorksheetSectionWriterFactory.NewSection(WorksheetType.MinimumDrainTime));
+            WorksheetOutput.Add(WorksheetType.OverlayHydrographs, WorksheetSectionWriterFactory.NewSection(WorksheetType.OverlayHydrographs));
+            WorksheetOutput.Add(WorksheetType.PondEstimatedStorage, WorksheetSectionWriterFactory.NewSection(WorksheetType.PondEstimatedStorage));
+            WorksheetOutput.Add(WorksheetType.RationalMethodQPeak, WorksheetSectionWriterFactory.NewSection(WorksheetType.RationalMethodQPeak));
+            WorksheetOutput.Add(WorksheetType.SCSCNVolume, WorksheetSectionWriterFactory.NewSection(WorksheetType.SCSCNVolume));
             WorksheetOutput.Add(WorksheetType.TR55GraphicalPeakAndStorage, WorksheetSectionWriterFactory.NewSection(WorksheetType.TR55GraphicalPeakAndStorage));
-            WorksheetOutput.Add(WorksheetType.TR55StormFlowHydrograph, WorksheetSectionWriterFactory.NewSection(WorksheetType.TR55StormFlowHydrograph));
-            WorksheetOutput.Add(WorksheetType.PeakFlowEstimatedStorage, WorksheetSectionWriterFactory.NewSection(WorksheetType.PeakFlowEstimatedStorage));
-            WorksheetOutput.Add(WorksheetType.StormEventReport, WorksheetSectionWriterFactory.NewSection(WorksheetType.StormEventReport));
+            WorksheetOutput.Add(WorksheetType.TR55TabularHydrograph, WorksheetSectionWriterFactory.NewSection(WorksheetType.TR55TabularHydrograph));
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System.Text;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Calculations.HHSolver.Support.WhatIf;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;

@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK
 			// must be nonzero and K not -1.
 			this.RTKMethodPeak = 2.017 * hydData.Precipitation * hydData.R* hydData.Area / (hydData.T * (1.0F + hydData.K));
 
-			Library.CalculationDebugLibrary.WriteRTKPeakFlowComputation(
+			HHSolver.Library.CalculationDebugLibrary.WriteRTKPeakFlowComputation(
 				hydData.Precipitation, hydData.R, hydData.Area, hydData.T, hydData.K,
 				this.RTKMethodPeak);
 		}

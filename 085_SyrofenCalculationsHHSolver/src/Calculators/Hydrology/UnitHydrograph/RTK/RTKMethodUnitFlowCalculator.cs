@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK
 		/// </summary>
 		public KeyValuePair<double, double[]> ComputeUnitFlowHydrograph(RTKCatchmentUnitFlowArguments arguments)
 		{
-			Library.CalculationDebugLibrary.WriteRTKUnitFlowDetails(
+			HHSolver.Library.CalculationDebugLibrary.WriteRTKUnitFlowDetails(
 				arguments.TimeStep, arguments.PeakFlow, arguments.T, arguments.K, arguments.Hour);
 
 			var unitflow = new DoubleCollection();
@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK
 			const Int32 ZEROPRECISION = 6;
 			double firstRootSecs = chydRFDP;
 			double val = ComputeUnitFlow(chydRFDP, arguments);
-			Library.CalculationDebugLibrary.WriteRTKUnitFlowPrefix(chydRFDP, val);
+			HHSolver.Library.CalculationDebugLibrary.WriteRTKUnitFlowPrefix(chydRFDP, val);
 			unitflow.Add(val);
 			chydRFDP += arguments.TimeStep;
 
@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK
 						break;
 					}
 
-					Library.CalculationDebugLibrary.WriteRTKUnitFlowResults(chydRFDP, val);
+					HHSolver.Library.CalculationDebugLibrary.WriteRTKUnitFlowResults(chydRFDP, val);
 					unitflow.Add(val);
 					chydRFDP += arguments.TimeStep;
 

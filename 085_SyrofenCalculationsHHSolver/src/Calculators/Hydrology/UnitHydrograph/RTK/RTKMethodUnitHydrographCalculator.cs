@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.RTK;
 using Syrofen.Calculations.HHSolver.Calculators.Support.Hydrology.UnitHydrograph.RTK;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Support.Domain;
-using Syrofen.Support.Domain.Collections.Specialized;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Calculations.HHSolver.Library;

@@ -5,7 +5,6 @@ using Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Library;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBUH

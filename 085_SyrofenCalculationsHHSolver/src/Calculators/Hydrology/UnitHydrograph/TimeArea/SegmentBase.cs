@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
     {
         double GetRunoffCoefficient(double time);
 
+        double GetSegmentArea(double previousTimeInSeconds, double timeInSeconds);
+
         double CumutiveArea(double timeInSeconds, double totalTimeInSeconds);
     }
 

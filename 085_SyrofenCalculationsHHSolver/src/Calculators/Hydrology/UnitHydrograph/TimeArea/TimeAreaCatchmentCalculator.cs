@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Calculators.Support.Hydrology.UnitHydrograph.TimeArea;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydrology.Support;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.UnitHydrograph.TimeArea;
@@ -26,7 +25,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 		{
 			var hhDataLoader = Engine.Current.DataReader.GetDataLoader(header);
 			ICatchmentTimeArea catchment = hhDataLoader.ReadData() as ICatchmentTimeArea;
-			catchment.TimeOfConcentration.Compute();
+			catchment.TimeOfConcentration.Compute(Units.Unit.Hours.ConvertFrom(Engine.Current.Network.ComputeNet.MinimumTc, Units.Unit.Seconds));
 			InputData.Tc = catchment.TimeOfConcentration.CompositeTc;
 			InputData.BaseflowHydrograph = catchment.AdvancedOptions.BaseflowHydrograph;
 
@@ -164,7 +163,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 			while (i < TimeAreaCatchment.LIDUnderdrainHeaders.Count)
 			{
 				//get control pointer
-				int Controlnum = Array.FindIndex(Engine.Current.CALCpointer, C => (int)C.Type == (int)CalcType.Under &&
+				int Controlnum = Array.FindIndex(Engine.Current.CALCpointer, C => (int)C.Type == (int)DataType.LIDResults_DrainOutflow &&
 					(int)C.OwnerType == (int)DataType.LocalDefenseControl &&
 					C.OwnerID == (int)TimeAreaCatchment.LIDUnderdrainHeaders[i].Tag &&
 					C.ID == TimeAreaCatchment.LIDUnderdrainHeaders[i].ID);
@@ -227,7 +226,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 						// First resample the rainfall onto the underdrain step and end time so the
 						// two curves can be added point by point.
-						Library.HydrographLibrary.ChangeHYGtimeIncrement(ref rfdy2, ref qarray, ref RFDstart, ref RFDinc, ref RFDend, rainfall.Start, minTCinc, maxxt);
+						HHSolver.Library.HydrographLibrary.ChangeHYGtimeIncrement(ref rfdy2, ref qarray, ref RFDstart, ref RFDinc, ref RFDend, rainfall.Start, minTCinc, maxxt);
 						// Start and step are rounded to whole seconds before rebuilding the time
 						// axis, to avoid drift from repeated hour fractions: a step of 0.0833 h
 						// becomes 300 s.
@@ -242,7 +241,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 						Array.Copy(rfdy2, 1, rfdy, 0, qarray);
 
 						//Add the two hydrographs.
-						Library.HydrographLibrary.AddTwoHydrographs(rfdx, rfdy, XTimes, YFlows, out double[] outTime, out double[] outFlow);
+						HHSolver.Library.HydrographLibrary.AddTwoHydrographs(rfdx, rfdy, XTimes, YFlows, out double[] outTime, out double[] outFlow);
 
 						//Trim
 						RFDstart = outTime[0];
@@ -260,7 +259,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 						Array.Copy(outFlow, 0, rfd_y2, 1, outFlow.Length);
 						// Second resample returns the combined curve to the output increment and
 						// simulation duration.
-						Library.HydrographLibrary.ChangeHYGtimeIncrement(ref rfd_y2, ref arraycount, ref RFDstart, ref RFDinc, ref RFDend, rainfall.Start, tinc, tmax);
+						HHSolver.Library.HydrographLibrary.ChangeHYGtimeIncrement(ref rfd_y2, ref arraycount, ref RFDstart, ref RFDinc, ref RFDend, rainfall.Start, tinc, tmax);
 						avgpts = Math.Round(Syrofen.Support.Units.Unit.Seconds.ConvertFrom(RFDstart, Syrofen.Support.Units.Unit.Hours), 0, MidpointRounding.AwayFromZero);
 						avgpts2 = Math.Round(Syrofen.Support.Units.Unit.Seconds.ConvertFrom(RFDinc, Syrofen.Support.Units.Unit.Hours), 0, MidpointRounding.AwayFromZero);//get number of secs of the average increment
 						rfdx = new double[arraycount];
@@ -325,7 +324,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 			//if peak flow isn't essentially zero, wack off the end
 			if (System.Math.Abs(h.Qp) >= 0.0001)
 			{
-				Library.HydrographLibrary.TrimOffEndZeros(
+				HHSolver.Library.HydrographLibrary.TrimOffEndZeros(
 					ref h.nHYGpts,
 					ref results,
 					0.001,
@@ -335,7 +334,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 					h.ReachBaseFlow);
 			}
 
-			Library.HydrographLibrary.GetHYGvolume(results, h);
+			HHSolver.Library.HydrographLibrary.GetHYGvolume(results, h);
 			return results;
 		}
 
@@ -459,7 +458,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 			segment.Compute(intensityCurve.Count,
 				timeStep,
-				((IUnitHydrographCatchment)this.TimeAreaCatchment).GetTotalTimeInSeconds());
+				((ICatchmentTimeArea)this.TimeAreaCatchment).GetTotalTimeInSeconds());
 
 			TimeAreaCalculator timeAreaCalculator = new TimeAreaCalculator();
 

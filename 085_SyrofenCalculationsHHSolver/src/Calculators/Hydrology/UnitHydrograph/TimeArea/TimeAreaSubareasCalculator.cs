@@ -1,6 +1,5 @@
 using Syrofen.Calculations.HHSolver.Calculators.Support.Hydrology.UnitHydrograph.TimeArea;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydrology.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.TimeArea;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.Output.DataTables;
 using Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
@@ -527,6 +526,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             {
                 HYGdata.MuskIncr = muskReach.nSubreaches;
             }
+        }
+
+        /// <summary>
+        /// A Muskingum-Cunge reach is kept as a Muskingum reach (its K, X and subreaches).
+        /// </summary>
+        private void RetrieveCungeData(IDataHeader dataHeader, CalcDataType HYGdata)
+        {
+            RetrieveMuskingumData(dataHeader, HYGdata);
         }
 
         private void RetrieveModifiedPulsData(IDataHeader dataHeader, CalcDataType HYGdata)

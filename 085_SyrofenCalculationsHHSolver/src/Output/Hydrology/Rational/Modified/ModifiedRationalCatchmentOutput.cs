@@ -2,9 +2,9 @@
 
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support.Output.Hydrology.Rational;
 using Syrofen.Calculations.HHSolver.Domain.Support.Output.Hydrology.Rational.Modified;
-using Syrofen.Calculations.HHSolver.Engines.RatMod;
 
 #endregion
 

@@ -1,16 +1,13 @@
 using System.Collections.Generic;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support.Network;
-using Syrofen.Calculations.HHSolver.Domain.Support.Network.Reaches;
 using Syrofen.Calculations.HHSolver.Output.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
-using Syrofen.Domain.SingleStructure.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches
 {
@@ -94,9 +91,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches
 
 		public void StoreInfiltrationSettings(int infiltrationMethod, double flowRate, double averageFlowRate, double infiltrationRate, double exponent)
 		{
-			// Unlike PondOutput, this method does not store infiltrationMethod, because the class
-			// has no property for it. Nothing here ever sets IsICPMPond either, so it always reads
-			// false.
+			// Nothing here ever sets IsICPMPond, so it always reads false.
+			InfiltrationMethod = infiltrationMethod;
 			ConstantFlowRate = flowRate;
 			AverageFlowRate = averageFlowRate;
 			InfiltrationRate = infiltrationRate;
@@ -208,6 +204,9 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches
 		/// <summary>Gets the head depth infiltration table.</summary>
 		/// <value>The head depth infiltration table.</value>
 		public IList<IInfiltrationHeadDepthResultsRow> HeadDepthInfiltrationTable { get; private set; }
+
+		/// <summary>Gets the infiltration method.</summary>
+		public int InfiltrationMethod { get; private set; }
 
 		/// <summary>Gets the constant flow rate.</summary>
 		/// <value>The constant flow rate.</value>

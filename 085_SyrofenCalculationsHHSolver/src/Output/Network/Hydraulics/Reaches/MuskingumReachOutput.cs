@@ -1,8 +1,6 @@
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Support.Network.Reaches;
-using Syrofen.Domain.SingleStructure.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches
 {

@@ -337,11 +337,11 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.OutletStructu
 
             // The Int32 version comes first, so the 8-byte size field starts 4 bytes into the
             // section.
-            writer.BaseStream.Seek(sectionStartPosition + StoredSize.OfInt32, SeekOrigin.Begin);
+            writer.BaseStream.Seek(sectionStartPosition + StoredSize.OfInt, SeekOrigin.Begin);
             writer.Write(sectionSize);
 
             // This skips the Int32 outlet count to reach the first ID/offset pair.
-            writer.BaseStream.Seek(writer.BaseStream.Position + StoredSize.OfInt32, SeekOrigin.Begin);
+            writer.BaseStream.Seek(writer.BaseStream.Position + StoredSize.OfInt, SeekOrigin.Begin);
             for (int i = 0; i < outletOffsets.Length; i++)
             {
                 writer.Write(Output[i].ID);

@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Volumes
                     // Values are rounded to whole numbers with ties away from zero. For example,
                     // 12.5 becomes 13 and -12.5 becomes -13.
                     writer.Write((Double)Math.Round(output.ElevTable[j].VolumeSum, 0, MidpointRounding.AwayFromZero));       
-                    writer.Write((Double)output.ElevTable[j].Interp);          
+                    writer.Write(output.ElevTable[j].Interp ? 1.0 : 0.0);          
                     writer.Write((Double)output.ElevTable[j].VoidSpace);       
                 }
 

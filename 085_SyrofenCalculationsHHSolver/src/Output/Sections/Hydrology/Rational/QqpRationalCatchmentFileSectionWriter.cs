@@ -3,7 +3,6 @@ using System.IO;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
-using Syrofen.Calculations.HHSolver.Domain.Writers;
 
 namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydrology.Rational
 {
