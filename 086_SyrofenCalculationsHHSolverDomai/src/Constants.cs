@@ -406,7 +406,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         BMP_PavementPerc = 603, BMPSoilPerc = 604, BMP_BottomInfiltration = 605, BMPSurfaceRunoff = 606,
         LIDResults_DrainOutflow = 607, SurfaceLayerDepth = 608, PavementLayerWLEV = 609,
         SoilPavementMoisture = 610, StorageLayerDepth = 611, VRmanImpDetention = 612,
-        VRmanNatDetention = 613, VRmanPitDetention = 614, Q = 615, Empty = 616
+        VRmanNatDetention = 613, VRmanPitDetention = 614, Q = 615, Empty = 616,
+        // Other names the H&H results reader (089) uses.
+        STRUCT_ORIFICE = 617, None = FRMNONE, Catchment_Method_Modified_Rational = RATKIN,
+        Catchment_Method_Rational = fCatchmentArea
     }
 
     public enum AddReportType

@@ -10,6 +10,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		SingleStructure = 1,
 		Composite = 2,
 		// Other names the H&H solver (085) uses.
-		CompositeOutlet = Composite, Loss = 3, Normal = 4
+		CompositeOutlet = Composite, Loss = 3, Normal = 4,
+		// Other names the H&H results reader (089) uses.
+		eRating = SingleStructure, eUndefined = Unknown
 	}
 }

@@ -46,6 +46,21 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		NetworkSummaries = Network, NodeAdditionSummaries = Nodes, StormEvent = StormEvents, Pond = Ponds,
 		StageStorage = Volumes, Output_Channels = Channels, Output_OutletStructures = OutletStructures,
 		ModifiedPulsMethod = Reaches, NetworkSummary = Network, UpstreamFlows = Nodes,
-		FileOutputRainfallCurves = StormEvents, FileOutputWorksheets = Worksheets, Support = Worksheets
+		FileOutputRainfallCurves = StormEvents, FileOutputWorksheets = Worksheets, Support = Worksheets,
+		// Other names the H&H results reader (089) uses.
+		ElementSummaryOutput = TimeVariantResults, Volume = StormEvents, RRFF = Hydrographs, RRQP = Network,
+		RRVS = Nodes, RRVR = Reaches, RRVRApplied = Ponds, ErrorLog = ReportBuilder, WarningLog = Catchments,
+		VolumeResults = Volumes, PipeVolumeResults = Channels, RRComputationTables = OutletStructures,
+		ConduitComputationResults = Worksheets, NotDefined = None, Messages = CalculationMessages,
+		ScsCnCollection = Worksheets, eChannels = Channels,
+		HydraulicsOutletStructureFileSection = OutletStructures, eOutletStructures = OutletStructures,
+		HydraulicsVolumeFile = Volumes, HydrologyRationalMethodCatchmentResultsFileSection = Catchments,
+		Reach = Reaches, NodesNetwork = Nodes, CalculationMessagesSection = CalculationMessages,
+		CatchmentsSection = Catchments, ChannelsSection = Channels, FooterSection = Footer, HeaderSection = Header,
+		NetworkSection = Network, NodesSection = Nodes, OutletStructuresSection = OutletStructures,
+		TimeVariantHeaderSection = TimeVariantHeader, TimeVariantSection = TimeVariantResults,
+		HydrographsSection = Hydrographs, VolumesSection = Volumes, WorksheetsSection = Worksheets,
+		ReachesSection = Reaches, PondsSection = Ponds, StormEventSection = StormEvents,
+		DetailsSection = Worksheets, Worksheet = Worksheets
 	}
 }

@@ -32,6 +32,15 @@ namespace Syrofen.Calculations.HHSolver.Domain
         LID_DRY_SWALE = 24, LID_WET_SWALE = 25, LID_BIO_RETENTION = 26, LID_INFILTRATION_BASIN = 27,
         LID_INFILTRATION_TRENCH = 28, LID_RETENTION_POND = 29, LID_DETENTION_POND = 30, LID_RAIN_GARDEN = 31,
         HYDROGRAPH = Flow, POND_OUTFLOW = Outflow, POND_INF = Infiltration, POND_ELEV = Elevation,
-        POND_VOL = Volume, POND_ST2POS = St2Pos, POND_ST2NEG = St2Neg, POND_TOTAL = Total
+        POND_VOL = Volume, POND_ST2POS = St2Pos, POND_ST2NEG = St2Neg, POND_TOTAL = Total,
+        // Other names the H&H results reader (089) uses.
+        InvertElevation = Infiltration, FlowRate = Outflow, WaterSurfaceElevation = Elevation,
+        ST2Pos = St2Pos, ST2Neg = St2Neg, Hydrograph = Flow, TotalInflow = Total,
+        LIDTotalInflow = LID_TOTAL_INFLOW, EvaporationRate = LID_TOTAL_EVAP,
+        InfiltrationRate = LID_SURF_INFIL, PavementPerceloationRate = LID_PAVE_PERC,
+        SoilPerceloationRate = LID_SOIL_PERC, StorageExfiltrationRate = LID_STOR_EXFIL,
+        SurfaceRunoffRate = LID_SURF_RUNOFF, DrainOutflowRate = LID_DRAIN_OUTFLOW,
+        SurfaceWaterElevation = LID_SURF_LEVEL, PavementWaterElevation = LID_PAVE_LEVEL,
+        SoilMoisturePercentage = LID_SOIL_MOIST, StorageWaterElevation = LID_STOR_LEVEL
     }        
 }

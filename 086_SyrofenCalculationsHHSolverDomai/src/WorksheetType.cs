@@ -16,6 +16,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         TR55TabularHydrograph,
         // Other names the H&H solver (085) uses.
         PeakFlowEstimatedStorage = PondEstimatedStorage, TabularHydrograph = TR55TabularHydrograph, ScsCnVolume = SCSCNVolume,
-        GraphicalPeakAndStorage = TR55GraphicalPeakAndStorage, FirstFlushVolume = FirstFlush, EstimatedStorage = OverlayHydrographs
+        GraphicalPeakAndStorage = TR55GraphicalPeakAndStorage, FirstFlushVolume = FirstFlush, EstimatedStorage = OverlayHydrographs,
+        // Other names the H&H results reader (089) uses.
+        OverlayHydrograph = OverlayHydrographs, Scs_CnVolume = SCSCNVolume,
+        Tr55GraphicalPeakAndStorage = TR55GraphicalPeakAndStorage,
+        Tr55TabularHydrograph = TR55TabularHydrograph
     }
 }

@@ -95,9 +95,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
                 // the previous one ended, so this order must match the file.
                 long sectionOffset = 0;
                 sectionOffset += CreateAndInitializeSection(OutputSectionType.Header, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.NetworkSummary, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.CalculationMessagesSection, sectionOffset);
                 //Do not swap TimeVariant and ElementSummaryOutput create as the ElementSummaryOutput file section reader requires the TimeVariant header be created first.
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.TimeVariant, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.TimeVariantHeaderSection, sectionOffset);
                 // This reader is built from the TimeVariant section's header and not from the
                 // domain data set.
                 sectionOffset += CreateAndInitializeTimeVariantSection(OutputSectionType.ElementSummaryOutput, sectionOffset);
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
         protected long CreateAndInitializeTimeVariantSection(OutputSectionType outputSectionType, long sectionOffset)
         {
             Reader.BaseStream.Seek(sectionOffset, SeekOrigin.Begin);
-            FileSections.Add(outputSectionType, Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.SectionReaderFactory.NewFileSection(outputSectionType, sectionOffset, Reader, new object[] { ((ITimeVariantHeaderFileSectionReader)FileSections[OutputSectionType.TimeVariant]).Header } ));
+            FileSections.Add(outputSectionType, Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.SectionReaderFactory.NewFileSection(outputSectionType, sectionOffset, Reader, new object[] { ((ITimeVariantHeaderFileSectionReader)FileSections[OutputSectionType.TimeVariantHeaderSection]).Header } ));
             FileSections[outputSectionType].InitializeSection();
             Reader.BaseStream.Seek(sectionOffset + FileSections[outputSectionType].SectionSize, SeekOrigin.Begin);
             return FileSections[outputSectionType].SectionSize;

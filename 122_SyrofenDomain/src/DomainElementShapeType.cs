@@ -340,7 +340,11 @@ namespace Syrofen.Domain
         // node types no data set here has.
         Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
         // Other names the H&H solver (085) uses.
-        POND = PondElementManager, OUTFALL = OutfallElementManager, LID_TECHNIQUE = LIDElementManager
+        POND = PondElementManager, OUTFALL = OutfallElementManager, LID_TECHNIQUE = LIDElementManager,
+        // Other names the H&H results reader (089) uses.
+        WasteHierarchyNode = UnitHydrograph, WasteHierarchy = RunoffHydrograph, WasteHierarchyPond = Inlet,
+        WasteHierarchyDetentionFacility = StructureInlet, WasteHierarchyPumpStation = Weir,
+        PondPumpStation = CurbInlet
     }
 
 

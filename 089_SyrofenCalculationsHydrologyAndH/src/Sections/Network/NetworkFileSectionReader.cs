@@ -47,15 +47,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public override void InitializeSection() {
             // Reading starts at the current stream position without a seek. The caller must leave
             // the reader at this section's header.
-            int type = m_reader.ReadInt32();
-            m_sectionSize = m_reader.ReadInt64();
-            int numScenarios = m_reader.ReadInt32();
+            int type = Reader.ReadInt32();
+            m_sectionSize = Reader.ReadInt64();
+            int numScenarios = Reader.ReadInt32();
 
             Offsets = new List<KeyValuePair<int, long>>(numScenarios);
             int id = 0;
             for(int i = 0; i < numScenarios; i++) {
-                id = m_reader.ReadInt32();
-                long position = m_reader.ReadInt64();
+                id = Reader.ReadInt32();
+                long position = Reader.ReadInt64();
                 Offsets.Add(new KeyValuePair<int, long>(id, position));
             }
 
@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
                 // Offsets[0]. The label block is expected to start with four strings in a fixed
                 // order.
                 long pos = GetOffsetValue(id, OFFSET_LABELS);
-                Seek(this.m_sectionOffset + pos);
+                Seek(SectionOffset + pos);
                 // Each string's offset is stored relative to the start of the first scenario's
                 // record. For example, a record at 200 in a section at 1000 with the stream at
                 // 1350 gives 150.
@@ -116,25 +116,25 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 
         public IList<INodeExecutiveSummary> GetNodeExecutiveSummary(int id) {
             long position = GetOffsetValue(id, OFFSET_NODESUMMARY);
-            Seek(this.m_sectionOffset + position);
+            Seek(SectionOffset + position);
 
             // Every node record is 4+4+4+8+8+4+8+8+8+8 = 64 bytes. The read order below has to
             // match the file exactly.
-            int count = m_reader.ReadInt32();
+            int count = Reader.ReadInt32();
             IList<INodeExecutiveSummary> returnValue = new List<INodeExecutiveSummary>(count);
             for(int i = 0; i < count; i++) {
-                int nodeId = m_reader.ReadInt32();
-                NodeDirection direction = (NodeDirection)m_reader.ReadInt32();
-                NodeType type = (NodeType)m_reader.ReadInt32();
-                double timePeakFlow = m_reader.ReadDouble();
-                double maxQ = m_reader.ReadDouble();
-                TruncationType maxTruncation = (TruncationType)m_reader.ReadInt32();
+                int nodeId = Reader.ReadInt32();
+                NodeDirection direction = (NodeDirection)Reader.ReadInt32();
+                NodeType type = (NodeType)Reader.ReadInt32();
+                double timePeakFlow = Reader.ReadDouble();
+                double maxQ = Reader.ReadDouble();
+                TruncationType maxTruncation = (TruncationType)Reader.ReadInt32();
                 // The flooding time is converted from seconds to hours. The other doubles are
                 // returned unconverted.
-                double hoursFlooding = Unit.Hours.ConvertFrom(m_reader.ReadDouble(), Unit.Seconds);
-                double maxInflow = m_reader.ReadDouble();
-                double totalInflow = m_reader.ReadDouble();
-                double maxRate = m_reader.ReadDouble();
+                double hoursFlooding = Unit.Hours.ConvertFrom(Reader.ReadDouble(), Unit.Seconds);
+                double maxInflow = Reader.ReadDouble();
+                double totalInflow = Reader.ReadDouble();
+                double maxRate = Reader.ReadDouble();
 
                 returnValue.Add(new NodeExecutiveSummary(nodeId, maxQ, maxTruncation, hoursFlooding, maxInflow, type, direction, timePeakFlow, totalInflow, maxRate));
             }
@@ -143,21 +143,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 
         public IList<ILinkExecutiveSummary> GetLinkExecutiveSummary(int id) {
             long position = GetOffsetValue(id, OFFSET_LINKSUMMARY);
-            Seek(this.m_sectionOffset + position);
+            Seek(SectionOffset + position);
 
             // Every link record is 4+4+4+8+4+8+8+4+4 = 48 bytes.
-            int count = m_reader.ReadInt32();
+            int count = Reader.ReadInt32();
             IList<ILinkExecutiveSummary> returnValue = new List<ILinkExecutiveSummary>(count);
             for(int i = 0; i < count; i++) {
-                int linkId = m_reader.ReadInt32();
-                LinkType type = (LinkType)m_reader.ReadInt32();
-                LinkLocationType location = (LinkLocationType)m_reader.ReadInt32();
-                double value = m_reader.ReadDouble();
-                TruncationType maxTruncation = (TruncationType)m_reader.ReadInt32();
-                double hoursMaxCondition = Unit.Hours.ConvertFrom(m_reader.ReadDouble(), Unit.Seconds);
-                double maxDepth = m_reader.ReadDouble();
-                int maxConditionCode = m_reader.ReadInt32();
-                NodeDirection maxDirection = (NodeDirection)m_reader.ReadInt32();
+                int linkId = Reader.ReadInt32();
+                LinkType type = (LinkType)Reader.ReadInt32();
+                LinkLocationType location = (LinkLocationType)Reader.ReadInt32();
+                double value = Reader.ReadDouble();
+                TruncationType maxTruncation = (TruncationType)Reader.ReadInt32();
+                double hoursMaxCondition = Unit.Hours.ConvertFrom(Reader.ReadDouble(), Unit.Seconds);
+                double maxDepth = Reader.ReadDouble();
+                int maxConditionCode = Reader.ReadInt32();
+                NodeDirection maxDirection = (NodeDirection)Reader.ReadInt32();
                 returnValue.Add(new LinkExecutiveSummary(linkId, value, maxTruncation, hoursMaxCondition, maxDepth, type, location, maxConditionCode, maxDirection));
             }
             return returnValue;
@@ -165,21 +165,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 
         public IList<IModifiedRationalSummary> GetModifiedRationalGrandSummary(int id) {
             long pos = GetOffsetValue(id, OFFSET_GRANDSUMMARY);
-            Seek(this.m_sectionOffset + pos);
+            Seek(SectionOffset + pos);
             // Each record is ten doubles, 80 bytes.
-            int numRecords = m_reader.ReadInt32();
+            int numRecords = Reader.ReadInt32();
             IList<IModifiedRationalSummary> returnValue = new List<IModifiedRationalSummary>(numRecords);
             for(int i = 0; i < numRecords; i++) {
-                double maxQ = m_reader.ReadDouble();
-                double pipeQ = m_reader.ReadDouble();
-                double discharge = m_reader.ReadDouble();
-                double beforeQ = m_reader.ReadDouble();
-                double totalQ = m_reader.ReadDouble();
-                double maxFluxQ = m_reader.ReadDouble();
-                double currentQ = m_reader.ReadDouble();
-                double backwaterQ = m_reader.ReadDouble();
-                double outflowQ = m_reader.ReadDouble();
-                double networkFlux = m_reader.ReadDouble();
+                double maxQ = Reader.ReadDouble();
+                double pipeQ = Reader.ReadDouble();
+                double discharge = Reader.ReadDouble();
+                double beforeQ = Reader.ReadDouble();
+                double totalQ = Reader.ReadDouble();
+                double maxFluxQ = Reader.ReadDouble();
+                double currentQ = Reader.ReadDouble();
+                double backwaterQ = Reader.ReadDouble();
+                double outflowQ = Reader.ReadDouble();
+                double networkFlux = Reader.ReadDouble();
                 returnValue.Add(new ModifiedRationalSummary(maxQ, pipeQ, discharge, beforeQ, totalQ, maxFluxQ, currentQ, backwaterQ, outflowQ, networkFlux));
             }
             return returnValue;

@@ -46,18 +46,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
         public override void InitializeSection() {
             // The header is at the section offset itself. It holds the section type, the entry
             // count, the section size, then count index entries of 16 bytes each.
-            m_reader.BaseStream.Seek(this.m_sectionOffset, SeekOrigin.Begin);
-            int sectionType = this.m_reader.ReadInt32();
-            int count = m_reader.ReadInt32();
-            m_sectionSize = this.m_reader.ReadInt64();
+            Reader.BaseStream.Seek(SectionOffset, SeekOrigin.Begin);
+            int sectionType = Reader.ReadInt32();
+            int count = Reader.ReadInt32();
+            m_sectionSize = Reader.ReadInt64();
             Offsets = new List<KeyValuePair<int, long>>();
 
             for (int i = 0; i < count; i++) {
-                int id = this.m_reader.ReadInt32();
+                int id = Reader.ReadInt32();
                 // The second int of each index entry is read only to advance the stream and is not
                 // kept.
-                int i2 = this.m_reader.ReadInt32();
-                long offset = this.m_reader.ReadInt64();
+                int i2 = Reader.ReadInt32();
+                long offset = Reader.ReadInt64();
                 Offsets.Add(new KeyValuePair<int, long>(id, offset));
             }
         }

@@ -6,6 +6,7 @@ using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels.CrossSections;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels.CrossSections;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Support.Hydraulics.Channels;
+using IChannelCrossSection = Syrofen.Calculations.HHSolver.Domain.IChannelCrossSection;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydraulics.Channels
 {
@@ -60,7 +61,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             double lowElev = double.NaN;
             // Irregular-only data is reported only for channels whose type is irregular; for other
             // channels the irregular reader is never consulted.
-            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == (int)ChannelSectionType.eIrregular);
+            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == Constants.Glo_CHNirregular);
             if (channel != null)
             {
                 lowElev = IrregularChannelSectionReader.ReadLowestElevationFor(id);
@@ -71,7 +72,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         public IGroundElevationTable ReadGroundElevationTableFor(int id)
         {
             IGroundElevationTable table = null;
-            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == (int)ChannelSectionType.eIrregular);
+            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == Constants.Glo_CHNirregular);
             if (channel != null)
             {
                 table = IrregularChannelSectionReader.ReadGroundElevationTableFor(id);
@@ -82,7 +83,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         public IList<IChannelSubsection> ReadSubsectionsFor(int id)
         {
             IList<IChannelSubsection> subsections = null;
-            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == (int)ChannelSectionType.eIrregular);
+            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == Constants.Glo_CHNirregular);
             if (channel != null)
             {
                 subsections = IrregularChannelSectionReader.ReadSubsectionsFor(id);
@@ -93,7 +94,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         public IList<IChannelOtherSubsection> ReadOthernFor(int id)
         {
             IList<IChannelOtherSubsection> otherNs = null;
-            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == (int)ChannelSectionType.eIrregular);
+            IChannelSectionDefinition channel = Channels.Find(d => d.OwnerID == id && d.mChanType == Constants.Glo_CHNirregular);
             if (channel != null)
             {
                 otherNs = IrregularChannelSectionReader.ReadOthernFor(id);

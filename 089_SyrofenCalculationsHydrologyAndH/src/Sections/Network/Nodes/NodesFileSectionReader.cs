@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             // A position of zero or less means the node has no addition summary, and an empty list
             // is returned.
             if(pos > 0) {
-                Seek(this.m_sectionOffset + pos);
+                Seek(SectionOffset + pos);
                 int numRecords = this.ReadInt32();
                 for(int i = 0; i < numRecords; i++) {
                     int linkId = ReadInt32();
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             long pos = GetOffsetValue(id, OFFSET_FLOWSUMMARY);
             // A position of zero or less returns an empty list.
             if(pos > 0) {
-                Seek(this.m_sectionOffset + pos);
+                Seek(SectionOffset + pos);
                 int numRecords = this.ReadInt32();
                 for(int i = 0; i < numRecords; i++) {
                     InflowType inflowType = (InflowType)ReadInt32();

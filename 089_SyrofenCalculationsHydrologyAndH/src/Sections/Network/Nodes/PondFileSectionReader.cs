@@ -521,6 +521,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
 		/// Each stored row is eight doubles, 64 bytes. All eight must be read to keep the stream
 		/// aligned, even though one of them, the upper depth, is not passed to the row.
 		/// </summary>
+		public int GetnElevations(int id)
+		{
+			long offset = GetOffsetValue(id, OFFSET_EVQ);
+			return offset > 0 ? ReadInt32(SectionOffset + offset) : 0;
+		}
+
 		public IList<IEVQTableRow> GetEVQTable(int id)
 		{
 			long offset = GetOffsetValue(id, OFFSET_EVQ);

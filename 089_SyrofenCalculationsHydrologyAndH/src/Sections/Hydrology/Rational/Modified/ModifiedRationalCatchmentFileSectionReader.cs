@@ -190,9 +190,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             return GetValue(id, OFFSET_TDFLOW);
         }
 
+        public ITimeOfConcentrationCollection GetTcCollection(int id)
+        {
+            return ReadTimeOfConcentrationCollection(id, OFFSET_TIMEOFCONCENTRATION);
+        }
+
         public ITimeOfConcentrationCollection GetPreTimeOfConcentrationCollection(int id)
         {
-            long offset = GetOffsetValue(id, OFFSET_TIMEOFCONCENTRATION);
+            return ReadTimeOfConcentrationCollection(id, OFFSET_PRETIMEOFCONCENTRATION);
+        }
+
+        private ITimeOfConcentrationCollection ReadTimeOfConcentrationCollection(int id, long offsetField)
+        {
+            long offset = GetOffsetValue(id, offsetField);
             offset += SectionOffset;
             Seek(offset);
             ITimeOfConcentrationCollection value = new TimeOfConcentrationCollection();

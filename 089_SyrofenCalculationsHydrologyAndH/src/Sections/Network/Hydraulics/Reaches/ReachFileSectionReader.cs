@@ -1,4 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain.StormSewer;
 using System.Collections.Generic;
 using System.IO;
 
@@ -298,11 +299,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowStartTime(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int) TranslationReachSection.Muskingum)
+            if (section == (int) ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowStartTime(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowStartTime(id);
             }
@@ -312,11 +313,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowIncrementTime(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowIncrementTime(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowIncrementTime(id);
             }
@@ -326,11 +327,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowEndTime(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int) TranslationReachSection.Muskingum)
+            if (section == (int) ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowEndTime(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowEndTime(id);
             }
@@ -340,11 +341,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowTp(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowTp(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowTp(id);
             }
@@ -354,11 +355,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowQp(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowQp(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowQp(id);
             }
@@ -368,11 +369,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowStartTime(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowStartTime(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowStartTime(id);
             }
@@ -382,11 +383,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowIncrement(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowIncrement(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowIncrement(id);
             }
@@ -396,11 +397,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowEndTime(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowEndTime(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowEndTime(id);
             }
@@ -410,11 +411,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowTp(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowTp(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowTp(id);
             }
@@ -424,11 +425,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowQp(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowQp(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowQp(id);
             }
@@ -438,11 +439,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInflowVh(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInflowVh(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInflowVh(id);
             }
@@ -452,11 +453,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetUnroutedVh(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetUnroutedVh(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetUnroutedVh(id);
             }
@@ -466,11 +467,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetBaseFlowVh(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetBaseFlowVh(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetBaseFlowVh(id);
             }
@@ -480,11 +481,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetInfiltrationVh(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetInfiltrationVh(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetInfiltrationVh(id);
             }
@@ -494,11 +495,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         public double GetOutflowVh(int section, int id)
         {
             double result = double.NaN;
-            if (section == (int)TranslationReachSection.Muskingum)
+            if (section == (int)ReachTypeEnum.Muskingum)
             {
                 result = MuskingumSection.GetOutflowVh(id);
             }
-            else if (section == (int) TranslationReachSection.Translation)
+            else if (section == (int) ReachTypeEnum.Translation)
             {
                 result = TranslationSection.GetOutflowVh(id);
             }
