@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.HHSolver
             {
               // The IconicModeling form is left loaded after routing; any other form type is
               // removed.
-              if (Engine.Current.CurrentHeader.FormType != DataType.IconicModeling)
+              if (Engine.Current.CurrentHeader.FormType != DataType.FRMCOMPUTE)
                 Engine.Current.RemoveLoadedForm();
             }
           }
@@ -315,9 +315,9 @@ namespace Syrofen.Calculations.HHSolver
                 t1 = header.FormType;
                 switch (t1)
                 {
-                  case DataType.IconRationalHydrograph:
-                  case DataType.IconSCSUnitHydrograph:
-                  case DataType.IconRationalHydrographConnection:
+                  case DataType.FRMRATNETMOD:
+                  case DataType.FRMHYDSCS0:
+                  case DataType.FRMRATNETMODSS:
                     SpecialCalc = SpecialCalcType.RationalMethods;
 
                     break;
@@ -496,7 +496,7 @@ namespace Syrofen.Calculations.HHSolver
       {
         case CalculationType.Init:
           {
-            if (fType == DataType.IconicModeling)
+            if (fType == DataType.FRMCOMPUTE)
             {
               result = true;
             }
@@ -524,12 +524,12 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconPondZone1:
-              case DataType.IconPondZone2:
-              case DataType.IconPondZone3:
-              case DataType.IconPondZone4:
-              case DataType.IconWeirZone3:
-              case DataType.IconStageStorage:
+              case DataType.FRMVOLAREA:
+              case DataType.FRMVOLCNT:
+              case DataType.FRMVOLTBL:
+              case DataType.FRMVOLPIPE:
+              case DataType.FRMVOLTRAPZ:
+              case DataType.FRMVOLCHAMBER:
                 {
                   result = true;
                   break;
@@ -541,9 +541,9 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconCulvert:
-              case DataType.IconOutletStructure:
-              case DataType.IconCompositeOutlet:
+              case DataType.FRMCULVERT:
+              case DataType.FRMBATCHOTS:
+              case DataType.FRMOUTLETS:
                 {
                   result = true;
                   break;
@@ -587,16 +587,16 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconSCSUnitHydrograph:
-              case DataType.IconRationalHydrograph:
-              case DataType.IconUnitHydrograph:
-              case DataType.IconNormalizedGraph:
-              case DataType.IconRationalHydrographConnection:
-              case DataType.IconOverlandFlow:
-              case DataType.IconOverlandFlowTotal:
-              case DataType.IconLagCombine:
-              case DataType.IconAreaReduction:
-              case DataType.IconImportInflow:
+              case DataType.FRMHYDSCS0:
+              case DataType.FRMRATNETMOD:
+              case DataType.FRMHYDSBH0:
+              case DataType.FRMHYDRTK:
+              case DataType.FRMRATNETMODSS:
+              case DataType.FRMHYDTIMEAREA:
+              case DataType.FRMHYDILSAX:
+              case DataType.FRMRATNETQQP:
+              case DataType.FRMHYDEPA:
+              case DataType.FRMHYDQUE:
                 {
                   result = true;
                   break;

@@ -7,7 +7,7 @@ namespace Syrofen.Calculations.HHSolver.Domain {
     /// Shows the same concatenation that ToString builds.
     /// </summary>
     [System.Diagnostics.DebuggerDisplay("{FormType}{ModelingElementType}{ElementTypeID}{Label}{Sublabel}{OwnerID}{ID}")]
-    public class DataHeader : HHElementBase, IDataHeader {
+    public class DataHeader : HHElementBase, IDataHeader, IDataLoader {
         private object m_tag;
         private string m_toString;
         private string m_sortableString;

@@ -11,8 +11,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         NegativeFlow,
         DIVERT,
         NONE,
-        // Other names the H&H solver (085) uses.
-        Orifices = 6, Conduit = 7, Weir = 8, Culvert = 9, Channel = 10, Reach = REACH, LateralInflow = 11,
-        ConduitIcpr = 12, None = NONE, Orifice = 13
+        // Other names the H&H solver (085) uses: a link that only adds its upstream hydrograph in is
+        // an add link (None, Channel), a routed reach a reach (Orifice, Reach), an interconnected
+        // outlet a pond route.
+        None = ADD, Channel = ADD, Orifice = REACH, Reach = REACH, ConduitIcpr = PONDrt, Orifices = 6, Conduit = 7,
+        Weir = 8, Culvert = 9, LateralInflow = 10
     }
 }

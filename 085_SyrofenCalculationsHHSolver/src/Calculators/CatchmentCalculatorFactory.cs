@@ -42,36 +42,36 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 			// one, records of that form type fail at run time.
 			switch (header.FormType)
 			{
-				case DataType.NEW_INLET_HYD:
+				case DataType.FRMHYDQUE:
 					calculator = new HydrographCalculator();
 					break;
-				case DataType.NEW_SCS_UHYD_DATA:
+				case DataType.FRMHYDSCS0:
 					calculator = new ScsUnitHydrographCalculator();
 					break;
-				case DataType.NEW_SBUH_DATA:
+				case DataType.FRMHYDSBH0:
 					calculator = new SantaBarbaraUrbanHydrographCalculator();
 					break;
 				// Both modified rational calculators come through the ModCal alias, which names
 				// the Rational.Modified namespace.
-				case DataType.NEW_MODRAT_DATA:
+				case DataType.FRMRATNETMOD:
 					calculator = new ModCal.ModifiedRationalCalculator();
 					break;
-				case DataType.NEW_STORMSEWER_MODRAT_DATA:
+				case DataType.FRMRATNETMODSS:
 					calculator = new ModCal.StormSewerModifiedRationalCalculator();
 					break;
-				case DataType.NEW_QQPEAK_DATA:
+				case DataType.FRMRATNETQQP:
 					calculator = new QqpRationalCalculator();
 					break;
-				case DataType.NEW_RTK_UHYD_DATA:
+				case DataType.FRMHYDRTK:
 					calculator = new RTKUnitHydrographCalculator();
 					break;
-				case DataType.NEW_ILSAX_DATA:
+				case DataType.FRMHYDILSAX:
 					calculator = new ILSAXCalculator();
 					break;
-				case DataType.NEW_TIMEAREA_DATA:
+				case DataType.FRMHYDTIMEAREA:
 					calculator = new TimeAreaCatchmentCalculator();
 					break;
-				case DataType.EXTERNAL_CATCHMENT:
+				case DataType.FRMHYDEPA:
 					calculator = new EpaSwmmCatchmentCalculator();
 					break;
 				default:

@@ -32,10 +32,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 
 			switch (header.FormType)
 			{
-				case DataType.FORM_POND_ROUTE:
+				case DataType.FRMNODEPOND:
 					calculator = new PondRouteCalculator();
 					break;
-				case DataType.FORM_CHANNEL_ROUTE:
+				case DataType.FRMLINKREACH:
 					calculator = new ReachRouteCalculator();
 					break;
 				default:

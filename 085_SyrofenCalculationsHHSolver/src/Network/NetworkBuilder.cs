@@ -71,13 +71,13 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("StoringNetworkSummary"), true, 1, 2);
             Engine.Current.PrintHead = header.Clone();
-            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.NETWORK);
+            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.NETMASTERNODE);
             ((DataHeader)Engine.Current.PrintHead).SetId(0);
             // The header is padded with blanks of fixed width: 16 characters for the label and 6
             // for the sublabel.
             Engine.Current.PrintHead.Label = string.Empty.PadRight(16);
             Engine.Current.PrintHead.Sublabel = string.Empty.PadRight(6);
-            ReportBuilderOutput output = Engine.Current.GetOutput(OutputSectionType.NETWORK_SUMMARY, header) as ReportBuilderOutput;
+            ReportBuilderOutput output = Engine.Current.GetOutput(OutputSectionType.ReportBuilder, header) as ReportBuilderOutput;
             output.ReportBuilder.AddReportSection(SectionNumberType.NETWORK_SUMMARY, 10, Engine.Current.PrintHead, string.Empty, NodeDirection.NA);
             PrintNetworkSummary(Engine.Current.Network.nLinkNodes,
                 Engine.Current.Network.nNodes,
@@ -556,7 +556,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
         private void PrintCurrentGlobalDesignStorm(ref double frequency, INetworkSummaryOutput networkSummary)
         {
-            IDataHeader NetworkInfo = new DataHeader(DataType.STORM, 0, 0, string.Empty, string.Empty);
+            IDataHeader NetworkInfo = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
             IHHDataLoader reader = Engine.Current.DataReader.GetDataLoader(NetworkInfo, new object[] { false, System.Guid.Empty });
 
             IStormEvent stormData = reader.ReadData() as IStormEvent;
@@ -781,12 +781,12 @@ namespace Syrofen.Calculations.HHSolver.Network
                             // INFLOW and LATERAL nodes reuse the HYG number their data already
                             // has. All other nodes get a new slot after the existing ones, filled
                             // from the node header.
-                            case DataType.INFLOW:
-                            case DataType.LATERAL:
+                            case DataType.FRMNODEHYD:
+                            case DataType.FRMNODESUBAREA:
                                 {
                                     // Only INFLOW clears the -1. A network that contains only
                                     // LATERAL nodes still counts as hydrograph-only.
-                                    if (FormType != DataType.LATERAL)
+                                    if (FormType != DataType.FRMNODESUBAREA)
                                         HYGfileOnly = 0;
 
                                     nodeReader = Engine.Current.DataReader.GetDataLoader(NodeLink);
@@ -846,11 +846,11 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             switch (fType)
             {
-                case DataType.NETWORK_CHANNEL:
+                case DataType.FRMNODEJCT:
                     NodePointer[NodeNum].NodeType = NodeType.NetworkChannel;
                     break;
 
-                case DataType.NETWORK_OUTFALL:
+                case DataType.FRMNODEOUT:
                     IHHDataLoader outfallReader = Engine.Current.DataReader.GetDataLoader(NodeLink);
                     INetworkNodeOutfall outfallNode = outfallReader.ReadData() as INetworkNodeOutfall;
                     switch (outfallNode.ICPR)
@@ -869,15 +869,15 @@ namespace Syrofen.Calculations.HHSolver.Network
                     }
                     break;
 
-                case DataType.INFLOW:
+                case DataType.FRMNODEHYD:
                     NodePointer[NodeNum].NodeType = NodeType.NetworkInflow;
                     break;
 
-                case DataType.LATERAL:
+                case DataType.FRMNODESUBAREA:
                     NodePointer[NodeNum].NodeType = NodeType.NetworkLateral;
                     break;
 
-                case DataType.JUNCTION1:
+                case DataType.FRMNODEPOND:
                     NodePointer[NodeNum].NodeType = NodeType.NetworkDiversion;
                     break;
             }
@@ -993,7 +993,7 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             switch (fType)
             {
-                case DataType.ORIFICE:
+                case DataType.FRMLINKREACH:
                     LinkPointer[LinkNum].LinkType = LinkType.Orifice;
                     break;
 

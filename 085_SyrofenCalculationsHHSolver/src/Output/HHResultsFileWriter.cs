@@ -127,11 +127,11 @@ namespace Syrofen.Calculations.HHSolver.Output
                     OutputSectionType.Scenarios, 
                     OutputSectionType.ResultIndex, 
                     OutputSectionType.ModelingElements, 
-                    OutputSectionType.TimeVariantHeader,
-                    OutputSectionType.TimeVariant,
+                    OutputSectionType.Reaches,
+                    OutputSectionType.Ponds,
                     OutputSectionType.GraphicalData,
                     OutputSectionType.ProjectInformation,
-					OutputSectionType.Worksheets,
+					OutputSectionType.Volumes,
                     OutputSectionType.WorksheetIndex,
 					OutputSectionType.WorksheetReportIndex,
                     OutputSectionType.TabularReport,
@@ -239,11 +239,11 @@ namespace Syrofen.Calculations.HHSolver.Output
             Sections.Add(OutputSectionType.Scenarios, SectionWriterFactory.NewSection(OutputSectionType.Scenarios));
             Sections.Add(OutputSectionType.ResultIndex, SectionWriterFactory.NewSection(OutputSectionType.ResultIndex));
             Sections.Add(OutputSectionType.ModelingElements, SectionWriterFactory.NewSection(OutputSectionType.ModelingElements));
-            Sections.Add(OutputSectionType.TimeVariantHeader, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantHeader));
-            Sections.Add(OutputSectionType.TimeVariant, SectionWriterFactory.NewSection(OutputSectionType.TimeVariant));
+            Sections.Add(OutputSectionType.Reaches, SectionWriterFactory.NewSection(OutputSectionType.Reaches));
+            Sections.Add(OutputSectionType.Ponds, SectionWriterFactory.NewSection(OutputSectionType.Ponds));
             Sections.Add(OutputSectionType.GraphicalData, SectionWriterFactory.NewSection(OutputSectionType.GraphicalData));
             Sections.Add(OutputSectionType.ProjectInformation, SectionWriterFactory.NewSection(OutputSectionType.ProjectInformation));
-		    Sections.Add(OutputSectionType.Worksheets, SectionWriterFactory.NewSection(OutputSectionType.Worksheets));
+		    Sections.Add(OutputSectionType.Volumes, SectionWriterFactory.NewSection(OutputSectionType.Volumes));
 		    Sections.Add(OutputSectionType.WorksheetIndex, SectionWriterFactory.NewSection(OutputSectionType.WorksheetIndex));
 		    Sections.Add(OutputSectionType.WorksheetReportIndex, SectionWriterFactory.NewSection(OutputSectionType.WorksheetReportIndex));
             Sections.Add(OutputSectionType.TabularReport, SectionWriterFactory.NewSection(OutputSectionType.TabularReport));

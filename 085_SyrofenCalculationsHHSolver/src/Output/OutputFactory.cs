@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new ModifiedPulsReachOutput(DataType.MODIFIEDPULS, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.OwnerID);
 							break;
 
-						case DataType.PONDFORM:
+						case DataType.FRMNODEPOND:
 							lOutput = new PondOutput(header.GetKey(), header.OwnerID);
 							break;
 
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new QqpRationalCatchmentOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
-						case DataType.BASE_NODE:
+						case DataType.FRMCOMPUTE:
 							lOutput = new NetworkSummaryOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
@@ -95,8 +95,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new MinimumDrainTimeOutput(header.GetKey(), header.ID);
 							break;
 
-						case DataType.POND:
-						case DataType.POND_NODE:
+						case DataType.FRMNODEPONDADD:
+						case DataType.FRMNODEJCTADD:
 							lOutput = new NodeAdditionSummaryOutput(header.FormType, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.ID);
 							break;
 

@@ -227,12 +227,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				if (RouteType == DataType.ROUTERCH)
 				{
 					Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTRCHHYG);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGREACH);
 				}
 				else if (RouteType == DataType.ROUTEPOND)
 				{
 					Engine.Current.PrintHead = HYGdata.FormPondNode.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTPONDHYG);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGPOND);
 					Engine.Current.PrintHead.Suffix = SuffixType.PlusNetSumOut;
 				}
 
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				{
 					Engine.Current.PrintHead = Qp.FormReachData.Clone();
 				}
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTRCH);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGREACHSUM);
 				// Section-based channels take their report id from the owner id.
 				if (Qp.OTL.FormChan.FormType == DataType.FRMSEC)
 				{
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			else if (Qp.FormPondNode != null)
 			{
 				Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTPOND);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMLINKOTLSUM);
 				((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
 				Engine.Current.PrintHead.Suffix = SuffixType.Null;
 				OutPrint = Engine.Current.GetOutput(OutputSectionType.Routing, Qp.FormPondNode) as ILevelPoolRoutingOutput;
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// reused with the DETENTIONTIME form type.
 			if (OverFlowed == 0 && detentionTimeCalculator != null && Qp.PondDetentionTime > 0 && Qp.PondType != 2)
 			{
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.DETENTIONTIME);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMBMPMDT);
 				Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 
@@ -434,7 +434,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			bool intflag = true;
 			bool graphflag = false;
 			CalcTableType HYG_Table = CalcTableType.New();
-			HYG_Table.OwnerType = DataType.TABHYG;
+			HYG_Table.OwnerType = DataType.FRMVOLTIME;
 			HYG_Table.OwnerLabel = ReadData.fID;
 			HYG_Table.OwnerTag = ReadData.fTag;
 			HYG_Table.Type = HYG_Table.OwnerType;
@@ -489,7 +489,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			if (HYGdata.PondType != 2)
 			{
 				Engine.Current.PrintHead = NodeLink.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.TABHYG);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMVOLTIME);
 				Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			}
 
@@ -505,7 +505,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			bool intflag = true;
 			bool graphflag = false;
 			CalcTableType HYG_Table = CalcTableType.New();
-			HYG_Table.OwnerType = DataType.TABELV;
+			HYG_Table.OwnerType = DataType.FRMTBLTIME;
 			HYG_Table.OwnerLabel = ReadData.fID;
 			HYG_Table.OwnerTag = ReadData.fTag;
 			HYG_Table.Type = HYG_Table.OwnerType;
@@ -545,7 +545,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			}
 
 			Engine.Current.PrintHead = NodeLink.Clone();
-			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.TABELV);
+			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMTBLTIME);
 			// Channel forms get the net sum suffix on the elevation section only when there is no
 			// infiltration. The suffix is cleared after the section is added.
 			if (NodeLink.FormType == DataType.FRMCHN)
@@ -616,21 +616,21 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				if (INFdata.FormReachData.FormType.ToString().ToUpperInvariant().Contains("FRMCHN"))
 				{
 					Engine.Current.PrintHead = INFdata.FormReachData.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINF);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMRCHINFILT);
 					// The label is rebuilt so that "INF" sits after padding to 252 characters.
 					Engine.Current.PrintHead.Label = Engine.Current.PrintHead.Label.Replace("INF", "").PadRight(252) + "INF";
 				}
 				else
 				{
 					Engine.Current.PrintHead = INFdata.FormPondNode.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINFPOND);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGINFILT);
 					Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 				}
 			}
 			else
 			{
 				Engine.Current.PrintHead = INFdata.FormPondNode.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINFPOND);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGINFILT);
 				Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 			}
 

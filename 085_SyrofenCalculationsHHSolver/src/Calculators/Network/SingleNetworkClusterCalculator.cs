@@ -118,14 +118,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 
             if (NodePointer[NdType].NodeType == NodeType.Basin)
             {
-                calculationType = DataType.HydrographFlowResults;
+                calculationType = DataType.FRMNODEPONDADD;
                 // A basin outfall is reported as flow results with a grid-expression suffix. Any
                 // other node is reported as a plain addition.
                 suffix = SuffixType.GridExpression;
             }
             else
             {
-                calculationType = DataType.HydrographAdditionResults;
+                calculationType = DataType.FRMNODEJCTADD;
             }
 
             Engine.Current.PrintHead = tempNodeLink.Clone();

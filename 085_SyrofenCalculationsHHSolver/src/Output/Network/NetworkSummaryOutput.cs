@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network
             // otherwise GlobalStormGroupID keeps its earlier value.
             if (Engine.Current.ComputeNetwork && (Engine.Current.Network.HYGFileOnly == 0) )
             {
-                IDataHeader dataHeader = new DataHeader(DataType.NetworkStorms, 0, 0, string.Empty, string.Empty);
+                IDataHeader dataHeader = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
                 IHHDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader, false, Guid.Empty);
                 // A failed cast here leaves stormEvent null and the next line throws.
                 IStormEvent stormEvent = loader.ReadData() as IStormEvent;

@@ -150,7 +150,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
       StringCollection stringCollection2 = new StringCollection();
       string eqStr = string.Empty;
       string eqStr2 = string.Empty;
-      Engine.Current.PrintHead.SetFormType(DataType.StructureData);
+      Engine.Current.PrintHead.SetFormType(DataType.FRMOTRATEONE);
       Engine.Current.AddReportSection(Engine.Current.PrintHead);
       double num2 = double.NaN;
       // Capacity is reported only for culvert types; other structures pass NaN.
@@ -405,7 +405,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
       CalcOutletType[] OutletX, int Backwater, IStructureOutput output)
     {
       Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-      Engine.Current.PrintHead.SetFormType(DataType.CompositeSumData);
+      Engine.Current.PrintHead.SetFormType(DataType.FRMOTRATEALL);
       Engine.Current.AddReportSection(Engine.Current.PrintHead);
       if (Composite != 1)
         return;

@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         Engine.Current.DataOK != -1)
                     {
                         double[,] error = null;
-                        outputElement = PrintOutletOutput(ref OutletX, ref InputData, ref Cod, ref TWrating, ref TWdata, ref TWspotElev, ref error);
+                        outputElement = PrintOutletOutput(ref OutletX, ref InputData, ref Cod, ref CTWelev, ref TWdata, ref TWspotElev, ref error);
                     }
                 }
             } // no outlets, don't even try to do `pprint data'
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             ReadHeadwater(cos.Headwater, ref HWdata);
             HWdata.OTL.FormOutlet = header.Clone();
             HWdata.OTL.FormEQTW = header.Clone();
-            HWdata.OTL.fType = DataType.HeadWater;
+            HWdata.OTL.fType = DataType.FRMOTHWELV;
             HWdata.OTL.sType = HWdata.OTL.fType.ToString().TrimX().ToUpperInvariant();
             HWdata.OTL.ID = "HW";
             HWdata.OTL.IDOut = "HW";
@@ -242,7 +242,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             ReadTailwater(cos.Tailwater, ref TWdata);
 
             TWdata.OTL.FormOutlet = header.Clone();
-            TWdata.OTL.fType = DataType.TailWater;
+            TWdata.OTL.fType = DataType.FRMOTTWNRM;
             TWdata.OTL.sType = TWdata.OTL.fType.ToString().TrimX().ToUpperInvariant();
             TWdata.OTL.ID = "TW";
             TWdata.OTL.IDOut = "TW";
@@ -390,14 +390,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             oData.OTL.fType = outletHeader.FormType;
             switch (outletHeader.FormType)
             {
-                case DataType.CulvertFull:
+                case DataType.FRMOTINLBX:
                     oData.OTL.Kdefault = 0;
                     OtlData_FullFlowKb(ref oData, outletHeader.FormType);
                     oData.OTL.VheadE = 0.0;
                     oData.OTL.Kb = 0.0;
                     oData.OTL.CulvertLength = 0.0;
                     break;
-                case DataType.StandPipe:
+                case DataType.FRMOTSTAND:
                     OtlData_Stand(ref oData);
                     oData.OTL.Kdefault = 0;
                     OtlData_FullFlowKb(ref oData, outletHeader.FormType);
@@ -405,12 +405,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     oData.OTL.Kb = 0.0;
                     oData.OTL.CulvertLength = 0.0;
                     break;
-                case DataType.WeirCrestShape:
+                case DataType.FRMOTORFAR:
                     OtlData_InitKvalues(oData);
 
                     OtlData_CalcDefaultK(oData);
                     break;
-                case DataType.OrificeCrestShape:
+                case DataType.FRMOTORFVC:
                     OtlData_OrfVC(oData);
                     OtlData_InitKvalues(oData);
 
@@ -434,18 +434,18 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     // gives Area 0.7854 and h 0.5, so 0.6 × 0.7854 × sqrt(32.174) ≈ 2.67.
                     oData.OTL.Capacity = oData.OTL.OC * oData.OTL.Area * Math.Sqrt(2 * 32.174 * (oData.OTL.Diam / 2));
                     break;
-                case DataType.CircularCulvert:
-                case DataType.BoxCulvert:
+                case DataType.FRMOTCLVCR:
+                case DataType.FRMOTCLVBX:
                     OtlData_Culvert(ref oData);
                     break;
-                case DataType.HorizEllipseCulvert:
+                case DataType.FRMCULVERTELLIPSE:
                     OtlData_Culvert(ref oData);
                     break;
-                case DataType.VerticalEllipseCulvert:
+                case DataType.FRMCULVERTARCH:
                     OtlData_Culvert(ref oData);
                     break;
-                case DataType.BoxCulvertHorizToVert:
-                case DataType.BoxCulvertVertToHoriz:
+                case DataType.FRMCULVERTCIR:
+                case DataType.FRMCULVERTBOX:
                     OtlData_Culvert(ref oData);
                     break;
             }
@@ -472,16 +472,16 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             double CulvertLength = 0;
             double Radius = 0;
 
-            if (OtlType == DataType.CulvertFull)
+            if (OtlType == DataType.FRMOTINLBX)
             {
-                // Full-flow culverts reuse the area and Lw already stored. Lw serves as the wetted
+                // Inlet box risers reuse the area and Lw already stored. Lw serves as the wetted
                 // perimeter.
                 oData.OTL.Afull = oData.OTL.Area;
                 oData.OTL.Pfull = oData.OTL.Lw;
             }
             else
             {
-                if (OtlType == DataType.StandPipe)
+                if (OtlType == DataType.FRMOTSTAND)
                 {
                     double DiamCalc = oData.OTL.Diam;
 
@@ -613,8 +613,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
         // Culvert Library
         private void OtlData_CalcDefaultK(CalcDataType oData)
         {
-            // The defaults apply only when InitKvalues has marked Kdefault as 1. CulvertFull and
-            // StandPipe set it to 0 and skip this.
+            // The defaults apply only when InitKvalues has marked Kdefault as 1. Inlet box and
+            // standpipe risers set it to 0 and skip this.
             if (oData.OTL.Kdefault == 1)
             {
                 double Vhd;

@@ -33,9 +33,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
 
 			// Plain volume forms get a second report section as a volume table; pond forms already
 			// carry their own table.
-			if ( dataHeader.FormType != DataType.PondVolume && dataHeader.FormType != DataType.PondVolumeTable )
+			if ( dataHeader.FormType != DataType.FRMVOLTBL && dataHeader.FormType != DataType.FRMVOLCHAMBER )
 			{
-				Engine.Current.PrintHead.SetFormType( DataType.VolumeTable );
+				Engine.Current.PrintHead.SetFormType( DataType.FRMVOLEQU );
 				Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			}
 
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
 					AdjustVolumeForVoids(calcData, result);
 
 					Engine.Current.PrintHead = dataHeader.Clone();
-					Engine.Current.PrintHead.SetFormType(DataType.AdjustedPondVolume);
+					Engine.Current.PrintHead.SetFormType(DataType.FRMVOLVOIDS);
 					Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 					// At 100 percent voids the pond holds its full volume, so only a smaller void

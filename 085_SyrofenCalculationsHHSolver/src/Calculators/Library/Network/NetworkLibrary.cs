@@ -600,7 +600,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].InflowHYG = InflowNum;
                 }
                 Engine.Current.PrintHead = NodeLink.Clone();
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.hydrograph);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYDTBL);
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
             }
         }
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
             IDataHeader headerData = null;
             HYGdata.CopyTo(ref headerData);
             Engine.Current.PrintHead = headerData;
-            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.divert);
+            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGDIVERT);
             Engine.Current.PrintHead.Suffix = SuffixType.DiversionNode;
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
         }
@@ -720,7 +720,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 
 				// The hydrograph is stored under the node's ID with the current storm tag and the
 				// Combined suffix.
-				dataType.FormHYGout = new DataHeader(DataType.hydrograph, 3, 7, NodeLink.OwnerID, NodeLink.ID, NodeLink.Label, Engine.Current.ppk.StormTag);
+				dataType.FormHYGout = new DataHeader(DataType.FRMHYDTBL, 3, 7, NodeLink.OwnerID, NodeLink.ID, NodeLink.Label, Engine.Current.ppk.StormTag);
 				dataType.FormHYGout.Suffix = SuffixType.Combined;
 
 				// Trailing flows below 0.001 are trimmed, which also moves the end time. The
@@ -1481,12 +1481,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     if (Qp.FormPondNode != null)
                     {
                         Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrtemp);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATEPND);
                     }
                     else if (Qp.FormReachData != null)
                     {
                         Engine.Current.PrintHead = Qp.FormReachData.Clone();
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrchntemp);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
                     }
                     Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
@@ -1537,12 +1537,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                         if (Qp.FormPondNode != null)
                         {
                             Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-                            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrtemp);
+                            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATEPND);
 						}
 						else if (Qp.FormReachData != null)
 						{
 						    Engine.Current.PrintHead = Qp.FormReachData.Clone();
-							((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrchntemp);
+							((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
 						}
 						Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
 						Engine.Current.AddReportSection(Engine.Current.PrintHead);

@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
             if (ppk.ComputeNet == -1 && nPondLinks > 1)
             {
                 Engine.Current.PrintHead = HYGdata.FormPondNode.Clone();
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_PONDSUMMARY1);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMROUTEPND);
                 Engine.Current.PrintHead.Suffix = SuffixType.S_SUMMARY;
             }
 
@@ -207,16 +207,16 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
 
             // Print Detention Routing Calculation Table Table Headers
             if (HYGdata.FormReachData != null && HYGdata.FormReachData.FormType == DataType.INP_TRANSLINK7_REC4)
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_MODPULSREACHDETENTIONROUTE);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMROUTECHN);
             else
             {
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_PONDSUMMARY1);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMROUTEPND);
                 Engine.Current.PrintHead.Suffix = SuffixType.S_SUMMARY;
             }
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
             string sStatus = string.Empty;
-            if (Engine.Current.PrintHead.FormType == DataType.INP_TRANSLINK7_REC4 || Engine.Current.PrintHead.FormType == DataType.CALCDATA_MODPULSREACHDETENTIONROUTE)
+            if (Engine.Current.PrintHead.FormType == DataType.INP_TRANSLINK7_REC4 || Engine.Current.PrintHead.FormType == DataType.FRMROUTECHN)
                 sStatus = Engine.Current.FastGetResourceStringForKey("ModifiedPulsCalculationStatusInitial");
             else
                 sStatus = Engine.Current.FastGetResourceStringForKey("LevelPoolCalculationStatusInitial");
@@ -427,7 +427,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
                             if (St20NegInit < 0)
                             {
                                 DataType formType = Engine.Current.CurrentHeader.FormType;
-                                if (formType == DataType.PUMP_STATION)
+                                if (formType == DataType.FRMNODEPOND)
                                     Engine.Current.AddWarningMessage(WarningMessageKeys.CALCDATA_PUMPSTATION_POND_DPTHNEGATIVE, ppk.StormID.Trim(), ppk.StormTag.Trim(), HYGdata.FormPondNode.Clone());
                                 else
                                     Engine.Current.AddWarningMessage(WarningMessageKeys.INP_TRANSLINK7_REC4_SMALL_VOLUME, ppk.StormID.Trim(), ppk.StormTag.Trim(), HYGdata.FormReachData.Clone());
@@ -441,7 +441,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
                         // Compute Minimum and Maximum Volumes
                         IDataHeader tHead = null;
 
-                        if (Engine.Current.CurrentHeader.FormType == DataType.PUMP_STATION || Engine.Current.CurrentHeader.FormType == DataType.CALCDATA_BIORETENTIONROUTE)
+                        if (Engine.Current.CurrentHeader.FormType == DataType.FRMNODEPOND || Engine.Current.CurrentHeader.FormType == DataType.CALCDATA_BIORETENTIONROUTE)
                             tHead = HYGdata.FormPondVolume.Clone();
                         else
                             tHead = HYGdata.FormReachData.Clone();
@@ -543,10 +543,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
                 if (MuskInc < HYGdata.MuskIncr)
                 {
                     if (HYGdata.FormReachData != null && HYGdata.FormReachData.FormType == DataType.INP_TRANSLINK7_REC4)
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_MODPULSREACHDETENTIONROUTE);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMROUTECHN);
                     else
                     {
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_PONDSUMMARY1);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMROUTEPND);
                         Engine.Current.PrintHead.Suffix = SuffixType.S_SUMMARY;
                     }
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
@@ -610,7 +610,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
                 //              MessageOut "ROUTMPIN.INC"      Routing Data for Modified Puls Pond
                 LPind = Engine.Current.GetOutput(OutputSectionType.ModPulsReachRouting,HYGdata.FormReachData) as ILevelPoolRoutingOutput;
                 Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();                         //	Print A Report Header
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_MODPULSREACHROUTE);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.REACHEVQ);
                 ((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
             }
             else if (HYGdata.FormPondNode != null)
@@ -619,7 +619,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
                 //*               MessageOut "ROUTLPLN.INC"     Routing Data Titile from List of Nodes
                 Engine.Current.PrintHead = HYGdata.FormPondNode.Clone();
                 Engine.Current.PrintHead.Sublabel = string.Empty;                          // Sublabel to Empty
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.CALCDATA_PONDROUTE);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.PONDEVQ);
             }
             Engine.Current.AddReportSection(Engine.Current.PrintHead);                 //   Add Header to Output File
 

@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes {
 
             // Engine.Current.AddLoadedForm is called from LoadData. For this form type, the loaded
             // form is removed again here once routing is finished.
-            if (Engine.Current.CurrentHeader.FormType == DataType.FISHMTH) {
+            if (Engine.Current.CurrentHeader.FormType == DataType.FRMNODEPOND) {
                 Engine.Current.RemoveLoadedForm();
             }
 

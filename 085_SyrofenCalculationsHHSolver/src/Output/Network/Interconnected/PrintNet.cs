@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 			output.AddOutfall(0, Engine.Current.FastGetResourceStringForKey(@"TotalDiversionFlow"));
 
 			// print general information
-			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FORMOUTLETSUMMARY);
+			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMPONDDIVERT);
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 			// Printing Elevation

@@ -74,7 +74,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			get
 			{
 				if (this.m_fieldLabel == null)
-                    this.m_fieldLabel = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.FlexUnit, 0);
+                    this.m_fieldLabel = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
 				return this.m_fieldLabel;
 			}
 		}

@@ -33,12 +33,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Nodes
                 // store the marker position, and write the length as 0 until computed
                 dataPositions[i] = writer.BaseStream.Position - start;
                 long pos = writer.BaseStream.Position;
-                // This slot is the one that takes evqTable in the fix-up below; the four fix-up
-                // writes cover this long and the next three, so the diversion-table offset lands
-                // in the slot marked as the Diversion table, not in the last reserved long.
-                writer.Write((long)0);//Section Length
 
-                // Write sub indices
+                // Write sub indices (the fix-up below fills them in)
                 writer.Write((long)0);//evqTable
                 writer.Write((long)0);//averageInf
                 writer.Write((long)0);//hdInfTable
