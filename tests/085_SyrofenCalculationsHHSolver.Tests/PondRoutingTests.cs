@@ -70,13 +70,46 @@ namespace Syrofen.Calculations.HHSolver.Tests
             }
         }
 
+        /// <summary>
+        /// A pond that no link leaves: the engine routes it as a retention pond and says so.
+        /// </summary>
+        [Fact]
+        public void PondWithNoOutletIsAReportedRetentionPond()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                AddNetwork(model);
+                IDataHeader inflowNode = AddInflow(model, 20.0);
+                int pondID;
+                IDataHeader pond = AddPond(model, out pondID);
+                Link(model, id => new AddLink(id, id), DataType.FRMLINKCOMBINE, "To pond", inflowNode, pond);
+
+                model.Run(true, 1);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var ponds = (IPondFileSectionReader)reader.GetSectionOfType(OutputSectionType.Ponds);
+                double peakOut = ponds.GetPeakOutflow(pondID);
+                double peakStage = ponds.GetPeakElevation(pondID);
+                var warnings = ((ICalculationMessagesFileSectionReader)reader.GetSectionOfType(OutputSectionType.CalculationMessages)).ReadWarningMessages();
+                reader.Close();
+
+                // The 216,000 cubic feet of inflow fill the 170,000 cubic feet pond to its top with
+                // nothing let out, and the engine warns that the basin's volume is insufficient.
+                Assert.Equal(0.0, peakOut);
+                Assert.Equal(110.0, peakStage, 3);
+                Assert.Contains(warnings, w => w.MessageKey == WarningMessageKeys.DETENTION_BASIN_INSUFF_VOLUME.ToString() && w.Level == Syrofen.Support.User.NotificationLevel.Warning);
+            }
+        }
+
         /// <summary>The network of the run (the scenario) and a storm event without rainfall.</summary>
-        internal static void AddNetwork(SolverModel model)
+        internal static void AddNetwork(SolverModel model, StormEvent storm = null)
         {
             int id = model.Domain.ScenarioID;
-            var network = new HHNetworkConfiguration(id) { tHYGstep = 360, ICPRtimeStep = 360, ICPRtimeEnd = 12 * 3600, StoreHydrographs = true, StoreNetworkSummary = true, MinimumTc = 300 };
+            var network = new HHNetworkConfiguration(id) { tHYGstep = 360, ICPRtimeStep = 360, ICPRtimeEnd = 30 * 3600, StoreHydrographs = true, StoreNetworkSummary = true, MinimumTc = 300 };
             model.Add(new DataHeader(DataType.FRMCOMPUTE, id, id, "Network", string.Empty), network, CalculationType.Network);
-            model.Provide(DataType.OUTERR, 0, 0, new StormEvent(DataType.FRMRNFSTORM, 0, 0));
+            model.Provide(DataType.OUTERR, 0, 0, storm ?? new StormEvent(DataType.FRMRNFSTORM, 0, 0));
         }
 
         /// <summary>A triangular inflow hydrograph (every 10 min over 6 h) with its hydrograph node.</summary>

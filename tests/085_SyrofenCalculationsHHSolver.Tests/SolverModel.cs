@@ -66,9 +66,9 @@ namespace Syrofen.Calculations.HHSolver.Tests
             ppk.HYGprintIncr = 180;
             ppk.StormTag = string.Empty;
             configuration.CalculationSettings.Network.RunoffType = (RunoffNetworkType)runoffType;
-            // The loader's options: output every 0.05 h over a 12 h simulation (in seconds).
+            // The loader's options: output every 0.05 h over a 30 h simulation (in seconds).
             configuration.CalculationSettings.OutputIncrement = ppk.HYGprintIncr;
-            configuration.CalculationSettings.SimulationDuration = 12 * 3600;
+            configuration.CalculationSettings.SimulationDuration = 30 * 3600;
 
             foreach (IDataHeader header in m_order)
             {
@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.HHSolver.Tests
         #endregion
 
         /// <summary>The loader of one element: it reads the element and tells its stage.</summary>
-        private sealed class ElementLoader : HHElementLoaderBase, IDataInitializer, INetworkLinkElementLoader
+        private sealed class ElementLoader : HHElementLoaderBase, IDataInitializer, INetworkLinkElementLoader, IDataInput
         {
             private readonly IHHElement m_element;
             private readonly CalculationType m_stage;

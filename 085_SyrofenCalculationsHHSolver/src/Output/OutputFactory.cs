@@ -73,8 +73,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new TranslationReachOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
-						case DataType.HEC1:
-						case DataType.SYNTCN:
+						case DataType.FRMHYDSCS0:
+						case DataType.FRMHYDSBH0:
 							lOutput = new UnitHydrographCatchmentOutput(header.FormType, header.GetKey(), header.OwnerID, header.ID);
 							break;
 

@@ -14,7 +14,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
     /// Holds the catchment section's element table and three sub-readers, one each for unit
     /// hydrograph, modified rational and rational results. It routes each query to one of them.
     /// </summary>
-    public class CatchmentsFileSectionReader : FileSectionReaderBase, ICatchmentsFileSectionReader
+    // The section answers for every catchment kind it holds (the results brokers ask it as the
+    // unit hydrograph, rational or modified rational catchment reader).
+    public class CatchmentsFileSectionReader : FileSectionReaderBase, ICatchmentsFileSectionReader, IUnitHydrographCatchmentFileSectionReader, IModifiedRationalCatchmentFileSectionReader, IRationalMethodCatchmentFileSectionReader, IScsCnCollectionFileSectionReader
     {
 
         #region Properties

@@ -170,12 +170,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
 
             switch (unitHydrographMethodType)
             {
-                case UnitHydrographMethodTypeEnum.ScsUnitHydrograph:
+                case UnitHydrographMethodTypeEnum.Generic:
 
                     InputData.UHMethodType = 1;
                     break;
 
-                case UnitHydrographMethodTypeEnum.ClarkUnitHydrograph:
+                case UnitHydrographMethodTypeEnum.Scs:
 
                     InputData.UHMethodType = 0;
                     break;
@@ -184,10 +184,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
                     break;
             }
 
-            // For every method except the SCS unit hydrograph, the composite Tc is computed here,
-            // with the network minimum Tc converted from seconds to hours as the lower bound.
+            // For every method except the generic (dimensional) unit hydrograph, the composite Tc
+            // is computed here, with the network minimum Tc converted from seconds to hours as the
+            // lower bound.
             if (catchment.UnitHydrographMethod !=
-                UnitHydrographMethodTypeEnum.ScsUnitHydrograph)
+                UnitHydrographMethodTypeEnum.Generic)
             {
 
                 // Tc must be computed before UnitHydrograph Method.

@@ -67,7 +67,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 		protected override void StoreComputationalNotes(IDataHeader header)
 		{
 			Engine.Current.PrintHead = header.Clone();
-			Engine.Current.PrintHead.SetFormType(DataType.SCSUnitHydrograph);
+			Engine.Current.PrintHead.SetFormType(DataType.FRMHYDSCSEQU);
 			Engine.Current.PrintHead.Label = string.Empty;
 			Engine.Current.PrintHead.Sublabel = string.Empty;
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 
 			if (Engine.Current.ComputeNetwork)
 			{
-				h.FormHYG = new DataHeader(DataType.SCSHydrograph, Engine.Current.CurrentHeader.OwnerID,
+				h.FormHYG = new DataHeader(DataType.FRMHYDSCSHYG, Engine.Current.CurrentHeader.OwnerID,
 																   Engine.Current.CurrentHeader.ID,
 																   Engine.Current.CurrentHeader.Label,
 																   Engine.Current.CurrentHeader.Sublabel);
@@ -166,12 +166,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 			CheckInterpError(h.Qp, h.QpH - h.ReachBaseFlow);
 
 			Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-			Engine.Current.PrintHead.SetFormType(DataType.HydrologyProcedure);
+			Engine.Current.PrintHead.SetFormType(DataType.FRMHYDSCSCALC);
 			Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 			Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-			Engine.Current.PrintHead.SetFormType(DataType.HydrologyProcedure3);
+			Engine.Current.PrintHead.SetFormType(DataType.FRMHYDSCSSUM);
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			return Q;
 		}
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 			RunoffDepthOutput.Trim(h.nHYGpts);
 			HydrographLibrary.GetHYGvolume(Q, h);
 			Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-			Engine.Current.PrintHead.SetFormType(DataType.HydrologyProcedure4);
+			Engine.Current.PrintHead.SetFormType(DataType.FRMHYDSCSHYG);
 			Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 		}
@@ -553,7 +553,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 			}
 
 			Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-			Engine.Current.PrintHead.SetFormType(DataType.HydrologyProcedureAdjustHydro);
+			Engine.Current.PrintHead.SetFormType(DataType.FRMHYDSCSCORD);
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 		}
 

@@ -1,0 +1,91 @@
+using System;
+using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration;
+using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
+using Syrofen.Calculations.HHSolver.Domain.Network.Links;
+using Syrofen.Calculations.HHSolver.Domain.Network.Nodes;
+using Syrofen.Calculations.HHSolver.Domain.Rainfall;
+using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
+using Syrofen.Domain.StormSewer;
+using Syrofen.Support.Units;
+using Xunit;
+
+namespace Syrofen.Calculations.HHSolver.Tests
+{
+    public class CatchmentTests
+    {
+        /// <summary>
+        /// A 100 acre catchment (CN 80, Tc 0.5 h) with an SCS unit hydrograph under a made 24-hour
+        /// storm of 4 inches (a triangular intensity peaking at 12 h): the runoff volume is the
+        /// SCS curve number depth over the area, and the peak comes just after the burst.
+        /// </summary>
+        [Fact]
+        public void ScsUnitHydrographCatchmentUnderA24HourStorm()
+        {
+            using (var domain = new DomainModel())
+            {
+                var model = new SolverModel(domain);
+                PondRoutingTests.AddNetwork(model, Storm(domain, 4.0));
+
+                int id = domain.NewElement();
+                var catchment = new ScsUnitHydrographCatchment(id, id)
+                {
+                    Label = "Catchment",
+                    UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
+                    TcInputType = TCInputTypeEnum.UsersSpecified,
+                    PerviousArea = 100.0,
+                    InfiltrationMethod = new ScsCnInfiltrationMethod { CNp = 80 },
+                };
+                var tc = new TimeOfConcentrationCollection();
+                ((UserDefinedTcMethod)tc.AddTcMethod(TcMethodTypeEnum.UserDefined)).Tc = 0.5;
+                catchment.TimeOfConcentration = tc;
+                IDataHeader header = model.Add(new DataHeader(DataType.FRMHYDSCS0, id, id, "Catchment", string.Empty), catchment, CalculationType.Hydrograph);
+                IDataHeader node = model.Add(new DataHeader(DataType.FRMNODEHYD, id, id, "Catchment", string.Empty), new HydrographNode(id), CalculationType.Unassigned);
+                IDataHeader outfall = PondRoutingTests.Node(model, n => new OutfallNode(n, n, NodeType.JCT), DataType.FRMNODEOUT, "Outfall");
+                PondRoutingTests.Link(model, n => new AddLink(n, n), DataType.FRMLINKCOMBINE, "To outfall", node, outfall);
+
+                model.Run(true, 1);
+
+                var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
+                Assert.True(reader.Open());
+                var catchments = (IUnitHydrographCatchmentFileSectionReader)reader.GetSectionOfType(OutputSectionType.Catchments);
+                double depth = catchments.GetVp(id), volume = catchments.GetVrp(id);
+                double peak = catchments.GetComputedPeakRunoff(id), peakTime = catchments.GetComputedPeakTime(id);
+                double unitPeak = catchments.GetUnitPeak(id), step = catchments.GetComputationalTimeIncrement(id);
+                reader.Close();
+
+                // Runoff depth Q = (P - 0.2S)^2 / (P + 0.8S) with S = 1000/CN - 10, over 100 acres.
+                double S = 1000.0 / 80 - 10;
+                double expectedDepth = Math.Pow(4.0 - 0.2 * S, 2) / (4.0 + 0.8 * S);
+                Assert.Equal(expectedDepth, depth, 4);
+                Assert.Equal(expectedDepth / 12 * 100 * 43560, volume, 0);
+                // The unit hydrograph peaks at 484 A / Tp (A in square miles, Tp = D/2 + 0.6 Tc).
+                Assert.InRange(unitPeak / (484 * (100.0 / 640) / (step / 2 + 0.6 * 0.5)), 0.99, 1.01);
+                Assert.InRange(peak, 15.0, 25.0);
+                Assert.InRange(peakTime, 12.0, 14.0);
+            }
+        }
+
+        /// <summary>
+        /// A made 24-hour storm of the given depth: cumulative inches every half hour, with the
+        /// intensity rising linearly to 12 h and falling back to zero at 24 h.
+        /// </summary>
+        internal static StormEvent Storm(DomainModel domain, double depth)
+        {
+            int id = domain.NewElement();
+            var curve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.RainfallInches, id, "24-hour storm",
+                Guid.Empty, StormEventGroupTypeEnum.RainfallDepth, StormEventDepthTypeEnum.CumulativeDepth, 10, 0, 0.5, 24);
+            for (int i = 0; i <= 48; i++)
+            {
+                double t = i / 2.0;
+                curve.Add(t, depth * (t <= 12 ? t * t / 288 : 1 - (24 - t) * (24 - t) / 288));
+            }
+            return new StormEvent(DataType.FRMRNFSTORM, id, id)
+            {
+                Label = "24-hour storm", Freq = "10", UserTag = "10yr", Frequency = 10, TotalDepth = depth, Depth = depth,
+                Rainfall = curve, RainfallHeader = new DataHeader(DataType.FRMRNFTBL, id, id, "24-hour storm", string.Empty),
+            };
+        }
+    }
+}
