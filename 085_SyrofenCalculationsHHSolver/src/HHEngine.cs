@@ -175,7 +175,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             finally
             {
-              // The IconicModeling form is left loaded after routing; any other form type is
+              // The network form (FRMCOMPUTE) is left loaded after routing; any other form type is
               // removed.
               if (Engine.Current.CurrentHeader.FormType != DataType.FRMCOMPUTE)
                 Engine.Current.RemoveLoadedForm();
@@ -394,10 +394,10 @@ namespace Syrofen.Calculations.HHSolver
 
                       break;
 
-                    case DataType.IconChartTR55:             // TR55 computational charts
+                    case DataType.FRMHYDTR55:             // TR55 tabular hydrograph
                     case DataType.IconTR55UserUnitHydrograph:// TR55 user unit hydrograph
-                    case DataType.IconTR55BUserUnitControl:  // TR55 user unit hydrograph
-                    case DataType.IconTR55BGraph:            // graphical time distributions
+                    case DataType.FRMTR55POND:  // TR55 graphical pond storage
+                    case DataType.FRMTR55PEAK:            // TR55 graphical peak
                       SpecialCalc = SpecialCalcType.TR55;
 
                       break;
@@ -636,10 +636,10 @@ namespace Syrofen.Calculations.HHSolver
               case DataType.IconTable:
               case DataType.IconReadHydrograph:
 
-              case DataType.IconChartTR55:
+              case DataType.FRMHYDTR55:
               case DataType.IconDevelopmentType:
-              case DataType.IconTR55BUserUnitControl:
-              case DataType.IconTR55BGraph:
+              case DataType.FRMTR55POND:
+              case DataType.FRMTR55PEAK:
 
               case DataType.IconRationalMethod:
               case DataType.IconModifiedRationalMethod:

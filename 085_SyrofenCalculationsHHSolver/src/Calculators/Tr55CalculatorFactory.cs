@@ -29,13 +29,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 
 			switch (header.FormType)
 			{
-				case DataType.TR55_HYD_TB_OUT:
+				case DataType.FRMHYDTR55:
 					calculator = new Tr55TabularHydrographCalculator();
 					break;
-				case DataType.GRAPHICAL_PEAK_OUT:
+				case DataType.FRMTR55PEAK:
 				// Peak and storage outputs share one calculator, so it must handle both form
 				// types.
-				case DataType.GRAPHICAL_STORAGE_OUT:
+				case DataType.FRMTR55POND:
 					calculator = new Tr55GraphicalPeakAndStorageCalculator();
 					break;
 			}

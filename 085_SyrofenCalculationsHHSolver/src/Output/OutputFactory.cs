@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new NodeAdditionSummaryOutput(header.FormType, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.ID);
 							break;
 
-						case DataType.TR55:
+						case DataType.FRMHYDTR55:
 							lOutput = new Tr55TabularHydrographOutput(header.GetKey(), header.ID);
 							break;
 
@@ -108,8 +108,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new PeakFlowEstimatedStorageOutput(header.GetKey(), header.ID);
 							break;
 
-						case DataType.TRGRAPHS:
-						case DataType.PEAKDRN:
+						case DataType.FRMTR55PEAK:
+						case DataType.FRMTR55POND:
 							lOutput = new Tr55GraphicalPeakAndStorageOutput(header.GetKey(), header.ID);
 							break;
 					}
