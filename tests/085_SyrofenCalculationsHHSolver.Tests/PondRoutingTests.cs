@@ -53,7 +53,9 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 double peakOut = ponds.GetPeakOutflow(pondID);
                 double peakStage = ponds.GetPeakElevation(pondID);
                 double volumeIn = ponds.GetHYGVolumeIn(pondID), volumeOut = ponds.GetHydrographVolumeOut(pondID);
-                var rating = ((IOutletStructureFileSectionReader)reader.GetSectionOfType(OutputSectionType.OutletStructures)).ReadCompositeRatingTable(outletID)[0].RatingCurve;
+                var outlets = (IOutletStructureFileSectionReader)reader.GetSectionOfType(OutputSectionType.OutletStructures);
+                var rating = outlets.ReadCompositeRatingTable(outletID)[0].RatingCurve;
+                var culvertRating = outlets.ReadStructureRatingTable(outletID, 1)[0].RatingCurve;
                 reader.Close();
 
                 // The pond fills above the riser crest and the outflow is attenuated below the
@@ -64,6 +66,8 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 while (rating[k + 1].PondWaterSurfaceElevation < peakStage) k++;
                 double rated = rating[k].Flow + (peakStage - rating[k].PondWaterSurfaceElevation) / 0.5 * (rating[k + 1].Flow - rating[k].Flow);
                 Assert.Equal(rated, peakOut, 1);
+                // The riser spills into the culvert, so the culvert carries the whole outflow.
+                Assert.Equal(rating[rating.Count - 1].Flow, culvertRating[culvertRating.Count - 1].Flow, 3);
                 // All but the 44,000 cubic feet below the crest leaves the pond.
                 Assert.Equal(216000.0, volumeIn, 0);
                 Assert.InRange(volumeOut, volumeIn - 44000 - 500, volumeIn - 44000 + 500);

@@ -64,6 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 double maximumOutput = Reader.ReadDouble();
                 int nRows = Reader.ReadInt32();
                 IOutletStructureRatingTable table = new OutletStructureRatingTable(outletOutputType, maximumOutput);
+                table.ContributingStructures.Add(new StringCollection());
                 for (int j = 0; j < nRows; j++)
                 {
                     double headWater = Reader.ReadDouble();
@@ -75,8 +76,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                     double submergedAccuracy = Reader.ReadDouble();
                     double warnings = Reader.ReadDouble();
                     // The ninth double of each row is passed to the row constructor here as the
-                    // tailwater index.
+                    // tailwater index; the contributing structure's id follows it, as in
+                    // ReadRatingTableFor.
                     double tailwaterIndex = Reader.ReadDouble();
+                    table.ContributingStructures[0].Add(Reader.ReadString());
                     table.RatingCurve.Add(new OutletStructureRatingTableRow(headWater, tailWater, totalFlowDischarged, freeFlowDischarged, submergedFlowDischarged, freeAccuracy, submergedAccuracy, warnings, tailwaterIndex));
                 }
                 boundable.Add(table);
