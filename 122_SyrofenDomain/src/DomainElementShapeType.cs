@@ -171,6 +171,9 @@ namespace Syrofen.Domain
 		GasRegulatingValve = 602,
 		GasPipe = 603,
 		GasNode = 605,
+		// Kinds the controls file (216) names that no water data set here has: conditions on controls,
+		// actions on actions, non-circular and variable-area tanks, float valves and element groups.
+		ControlCondition = -1437, ControlAction = -1438, NonCircularTank = -1439, VariableAreaTank = -1440, FloatValve = -1441, HydroSystemElementGroup = -1442,
 
 		IdahoPumpStation = 700,
         LIDElementManager = 701, //Link instead of a BasePolygon
@@ -344,7 +347,11 @@ namespace Syrofen.Domain
         // Other names the H&H results reader (089) uses.
         WasteHierarchyNode = UnitHydrograph, WasteHierarchy = RunoffHydrograph, WasteHierarchyPond = Inlet,
         WasteHierarchyDetentionFacility = StructureInlet, WasteHierarchyPumpStation = Weir,
-        PondPumpStation = CurbInlet
+        PondPumpStation = CurbInlet,
+        // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
+        Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
+        Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,
+        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436
     }
 
 

@@ -47,6 +47,8 @@ namespace Syrofen.Domain
         // Other names the H&H solver (085) uses: its links and catchments are domain elements, its controls and worksheets support elements,
         LINK = DomainElement, CONTROL = SupportElement, Pond = SupportElement, Catchment = DomainElement, RunoffCatchment = DomainElement,
         // and the kinds of its network-wide results and report.
-        Network = Scenario, Report = ReportFilter
+        Network = Scenario, Report = ReportFilter,
+        // The design standard definitions (119), a kind of their own that no data set holds.
+        DesignStandard = 17
     }
 }

@@ -100,6 +100,8 @@ namespace Syrofen.Drawing
 		PipeBreak,
 		IsolateBreak,
 		FilledLightningBolt,
+		// The image and custom symbols whose visibility the drawing domain (142) sets.
+		Image = FilledLightningBolt + 1, CustomSymbol = FilledLightningBolt + 2
 	}
 
 	#endregion

@@ -7,16 +7,14 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
-using Syrofen.ModelBuilder;
+using INetworkBuilder = Syrofen.NetworkBuilder.NetworkBuilderBase;
 using Syrofen.Support.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Support;
 using GraphicsSupport=Syrofen.Support.Support;
 using Syrofen.Mapping;
-using HC = Syrofen.Support.Collections;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
 
 namespace Syrofen.Drawing.Domain
 {
@@ -111,7 +109,7 @@ namespace Syrofen.Drawing.Domain
 
           // These are the only types whose inactive elements are passed to the customer lookup. An
           // inactive type must be added here to count.
-          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.GravitySewerPipe, DomainElementType.PressureSewerPipe};
+          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.ConduitElementManager, DomainElementType.PressurePipeElementManager};
 
           try
           {
@@ -275,7 +273,7 @@ namespace Syrofen.Drawing.Domain
 
           // The modelling element type passed here is always Link, whatever shape type was
           // selected.
-          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.Link, domainElementTypeIds, sameParentType);
+          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.DomainElement, domainElementTypeIds, sameParentType);
       }
 
 
@@ -543,7 +541,7 @@ namespace Syrofen.Drawing.Domain
 
           INetwork network = networkBuilder.CreateNetwork();
 
-          return GetFindConnectedIds(project, network, originElementId);
+          return GetFindConnectedIds(project, (HmiNetwork)network, originElementId);
       }
 
       /// <summary>
@@ -894,7 +892,7 @@ namespace Syrofen.Drawing.Domain
           if (drawingQueryType == DrawingQueryType.JunctionRoutingTraceUpstream)
           {
               if (project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.GravityCatchment
-                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Lateral)
+                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.LateralLinkElementManager)
               {
                   IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.LinearAssetStructural);
                   IField subcatchmentConnectionNodeField = manager.DomainElementField(

@@ -12,7 +12,7 @@ using Syrofen.Domain.ModelingObjects;
 #region Shared using block
 
 using StringBuilder = System.Text.StringBuilder;
-using SyrofenStrings = Syrofen.Water.Domain.Strings.StringsResource;
+using SyrofenStrings = Syrofen.Water.DataExchange.Controls.SyrofenStrings;
 
 #endregion
 
@@ -160,7 +160,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                 if (t == null)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, "Controls Section not recognized: " + section);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Controls Section not recognized: " + section);
                     return null;
                 }
                 else

@@ -97,6 +97,9 @@ namespace Syrofen.Support.Units
 								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
 								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
 								Second = Seconds, Default = None,
+								// Other names the pond model (133) uses: the foot, and the infiltration-per-depth units (US and metric).
+								Foot = Feet, Inf_USInflDepth = InchesPerHourPerFeetToKexp, Inf_MetricInflDepth = CentimeterPerHourPerMeterToKexp,
+								InfiltrationUnitPerUsLengthUnit = InchesPerHourPerFeetToKexp, InfiltrationUnitPerMetricLengthUnit = CentimeterPerHourPerMeterToKexp,
 								// Other names the H&H model (086) uses: its flows, elevations and depths are storage units, as Length is; its
 								// solver series are in hours and cubic feet per second, its rainfall in inches and inches per hour.
 								Flow = CubicMetersPerSecond, Elevation = Meters, Depth = Meters, Ratio = UnitlessUnit, Dimensionless = UnitlessUnit,

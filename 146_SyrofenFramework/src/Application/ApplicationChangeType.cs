@@ -53,6 +53,10 @@ namespace Syrofen.Framework.Application
         // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
         ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection,
         // Other names for a ribbon setting change: the ribbon (149) announces a drop-down button's new default command, the drawing control (141) listens.
-        RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange
+        RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange,
+        // Other names the custom report editor (223) uses: an element pick in the drawing starts and ends.
+        StartSelectionPick = StartDrawingSelection, StopSelectionPick = EndDrawingSelection,
+        // Other names the drawing domain (142) uses, and the change of the selection in a hosting program.
+        AddingBackgroundFile = AddBackgroundFile, ObjectSelectionStarted = StartDrawingSelection, ObjectSelectionCompleted = EndDrawingSelection, SelectionChanged = 120
     }
 }

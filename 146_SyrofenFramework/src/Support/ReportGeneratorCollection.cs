@@ -20,10 +20,26 @@ namespace Syrofen.Framework.Support
         {
         }
 
+        public ReportGeneratorCollection(IEnumerable<IReportGenerator> generators)
+            : base(new List<IReportGenerator>(generators))
+        {
+        }
+
         public string Label
         {
             get { return m_stringLabel; }
             set { m_stringLabel = value; }
+        }
+
+        /// <summary>
+        /// Disposes every generator; they stay in the collection until it is cleared.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (IReportGenerator generator in this)
+            {
+                generator.Dispose();
+            }
         }
     }
 }
