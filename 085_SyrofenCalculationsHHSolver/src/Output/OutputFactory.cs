@@ -1,21 +1,13 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Output.Channels;
 using Syrofen.Calculations.HHSolver.Output.Common;
-using Syrofen.Calculations.HHSolver.Output.Detention;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.Network;
 using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.MSE4;
 using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.Modified;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.Quick_QPeak;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.Urban_WQCV_Complex;
-using Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.Urban_WQCV_Simple;
 using Syrofen.Calculations.HHSolver.Output.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Output.Network;
 using Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches;
 using Syrofen.Calculations.HHSolver.Output.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Output.Rainfall;
-using Syrofen.Calculations.HHSolver.Output.TimeVariant;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
 using Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage;
 using Syrofen.Calculations.HHSolver.Rainfall;
@@ -73,7 +65,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new ModifiedPulsReachOutput(DataType.MODIFIEDPULS, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.OwnerID);
 							break;
 
-						case DataType.PONDFORM:
+						case DataType.FRMNODEPOND:
 							lOutput = new PondOutput(header.GetKey(), header.OwnerID);
 							break;
 
@@ -81,8 +73,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new TranslationReachOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
-						case DataType.HEC1:
-						case DataType.SYNTCN:
+						case DataType.FRMHYDSCS0:
+						case DataType.FRMHYDSBH0:
 							lOutput = new UnitHydrographCatchmentOutput(header.FormType, header.GetKey(), header.OwnerID, header.ID);
 							break;
 
@@ -95,7 +87,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new QqpRationalCatchmentOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
-						case DataType.BASE_NODE:
+						case DataType.FRMCOMPUTE:
 							lOutput = new NetworkSummaryOutput(header.GetKey(), header.OwnerID, header.ID);
 							break;
 
@@ -103,12 +95,12 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new MinimumDrainTimeOutput(header.GetKey(), header.ID);
 							break;
 
-						case DataType.POND:
-						case DataType.POND_NODE:
+						case DataType.FRMNODEPONDADD:
+						case DataType.FRMNODEJCTADD:
 							lOutput = new NodeAdditionSummaryOutput(header.FormType, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.OwnerID, header.ID);
 							break;
 
-						case DataType.TR55:
+						case DataType.FRMHYDTR55:
 							lOutput = new Tr55TabularHydrographOutput(header.GetKey(), header.ID);
 							break;
 
@@ -116,8 +108,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 							lOutput = new PeakFlowEstimatedStorageOutput(header.GetKey(), header.ID);
 							break;
 
-						case DataType.TRGRAPHS:
-						case DataType.PEAKDRN:
+						case DataType.FRMTR55PEAK:
+						case DataType.FRMTR55POND:
 							lOutput = new Tr55GraphicalPeakAndStorageOutput(header.GetKey(), header.ID);
 							break;
 					}
