@@ -175,9 +175,9 @@ namespace Syrofen.Calculations.HHSolver
             }
             finally
             {
-              // The IconicModeling form is left loaded after routing; any other form type is
+              // The network form (FRMCOMPUTE) is left loaded after routing; any other form type is
               // removed.
-              if (Engine.Current.CurrentHeader.FormType != DataType.IconicModeling)
+              if (Engine.Current.CurrentHeader.FormType != DataType.FRMCOMPUTE)
                 Engine.Current.RemoveLoadedForm();
             }
           }
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.HHSolver
     /// </summary>
     bool CalculateElement(IDataHeader header, int FormNumber, int nHeaders, out SpecialCalcType SpecialCalc, CalcDataType InputData)
     {
-      Engine.Current.SetLoadedForm(UnitSystem.US, header);
+      Engine.Current.SetLoadedForm(1, header);
       // The status display refreshes only on every fifth form; see ShouldRefreshStatus.
       Engine.Current.UpdateStatus(ShouldRefreshStatus(FormNumber), FormNumber + 1, nHeaders);
 
@@ -315,9 +315,9 @@ namespace Syrofen.Calculations.HHSolver
                 t1 = header.FormType;
                 switch (t1)
                 {
-                  case DataType.IconRationalHydrograph:
-                  case DataType.IconSCSUnitHydrograph:
-                  case DataType.IconRationalHydrographConnection:
+                  case DataType.FRMRATNETMOD:
+                  case DataType.FRMHYDSCS0:
+                  case DataType.FRMRATNETMODSS:
                     SpecialCalc = SpecialCalcType.RationalMethods;
 
                     break;
@@ -394,10 +394,10 @@ namespace Syrofen.Calculations.HHSolver
 
                       break;
 
-                    case DataType.IconChartTR55:             // TR55 computational charts
+                    case DataType.FRMHYDTR55:             // TR55 tabular hydrograph
                     case DataType.IconTR55UserUnitHydrograph:// TR55 user unit hydrograph
-                    case DataType.IconTR55BUserUnitControl:  // TR55 user unit hydrograph
-                    case DataType.IconTR55BGraph:            // graphical time distributions
+                    case DataType.FRMTR55POND:  // TR55 graphical pond storage
+                    case DataType.FRMTR55PEAK:            // TR55 graphical peak
                       SpecialCalc = SpecialCalcType.TR55;
 
                       break;
@@ -496,7 +496,7 @@ namespace Syrofen.Calculations.HHSolver
       {
         case CalculationType.Init:
           {
-            if (fType == DataType.IconicModeling)
+            if (fType == DataType.FRMCOMPUTE)
             {
               result = true;
             }
@@ -524,12 +524,12 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconPondZone1:
-              case DataType.IconPondZone2:
-              case DataType.IconPondZone3:
-              case DataType.IconPondZone4:
-              case DataType.IconWeirZone3:
-              case DataType.IconStageStorage:
+              case DataType.FRMVOLAREA:
+              case DataType.FRMVOLCNT:
+              case DataType.FRMVOLTBL:
+              case DataType.FRMVOLPIPE:
+              case DataType.FRMVOLTRAPZ:
+              case DataType.FRMVOLCHAMBER:
                 {
                   result = true;
                   break;
@@ -541,9 +541,9 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconCulvert:
-              case DataType.IconOutletStructure:
-              case DataType.IconCompositeOutlet:
+              case DataType.FRMCULVERT:
+              case DataType.FRMBATCHOTS:
+              case DataType.FRMOUTLETS:
                 {
                   result = true;
                   break;
@@ -587,16 +587,16 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconSCSUnitHydrograph:
-              case DataType.IconRationalHydrograph:
-              case DataType.IconUnitHydrograph:
-              case DataType.IconNormalizedGraph:
-              case DataType.IconRationalHydrographConnection:
-              case DataType.IconOverlandFlow:
-              case DataType.IconOverlandFlowTotal:
-              case DataType.IconLagCombine:
-              case DataType.IconAreaReduction:
-              case DataType.IconImportInflow:
+              case DataType.FRMHYDSCS0:
+              case DataType.FRMRATNETMOD:
+              case DataType.FRMHYDSBH0:
+              case DataType.FRMHYDRTK:
+              case DataType.FRMRATNETMODSS:
+              case DataType.FRMHYDTIMEAREA:
+              case DataType.FRMHYDILSAX:
+              case DataType.FRMRATNETQQP:
+              case DataType.FRMHYDEPA:
+              case DataType.FRMHYDQUE:
                 {
                   result = true;
                   break;
@@ -636,10 +636,10 @@ namespace Syrofen.Calculations.HHSolver
               case DataType.IconTable:
               case DataType.IconReadHydrograph:
 
-              case DataType.IconChartTR55:
+              case DataType.FRMHYDTR55:
               case DataType.IconDevelopmentType:
-              case DataType.IconTR55BUserUnitControl:
-              case DataType.IconTR55BGraph:
+              case DataType.FRMTR55POND:
+              case DataType.FRMTR55PEAK:
 
               case DataType.IconRationalMethod:
               case DataType.IconModifiedRationalMethod:

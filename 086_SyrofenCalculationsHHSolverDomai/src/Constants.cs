@@ -21,7 +21,15 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Outlet,
         Route,
         Other,
-        NetworkElements
+        NetworkElements,
+        // Other names the H&H solver (085) uses.
+        Net = C, Culvert = CN, OpenChannel = Tc, Split = Other, Weir = Channel, Storage = Volume,
+        All = Network, Catch = Hydrograph, Pump = 13, VIEW_CHANNEL_TABLE = Channel, CalcChannels = Channel,
+        LIDControls = LID, Reach = Channel, Worksheet = Pump, Normal = Network, Init = Network,
+        PondLink = Outlet, ChannelLink = Channel, ReservoirRouting = Volume, TimeOfConcentration = Tc,
+        CurveNumber = CN, CoefficientC = C, BMP = LID, Routing = Route, Precipitation = Other,
+        NoCalculation = Unassigned, Calculation_UnitHydrograph = NetworkElements, RatModAllCatchments = 14,
+        RatModCatchment = 15, RENDATIAComputation = 16
     };
 
     public enum DetentionTimeEnum
@@ -301,7 +309,90 @@ namespace Syrofen.Calculations.HHSolver.Domain
         // Forms whose report sections the report builder skips (diversion ratings, pond and pump
         // curves, design storm summaries) or merges (runoff hydrographs).
         FRMDIVERTRATING, FRMPONDEVQCURVE, FRMPUMPSTATION, FRMPULSEHYET, FRMSCS_TYPE2STEP,
-        FRM_DESIGNSTORMSUMMARY_IDF, FRM_SEPARATOR, FRMRUNOFFHYG, FRMSURRGHYGRUROFF
+        FRM_DESIGNSTORMSUMMARY_IDF, FRM_SEPARATOR, FRMRUNOFFHYG, FRMSURRGHYGRUROFF,
+        // Other names the H&H solver (085) uses.
+        SECTIONB_CHANNEL = 261, SECTIONE_CHANNEL = 262, SECTIONF_CHANNEL = 263,
+        SECTIONA_CHANNEL = 264, SECTIONG_CHANNEL = 265, Null_PreRationalStormRunoff = 266,
+        Null_PostRationalStormRunoff = 267, Null_PreTabulatedStormRunoff = 268,
+        Null_PostTabulatedStormRunoff = 269, CCT = 270, Volume = 271, SurfaceArea = 272, DROP = 273,
+        BIF = 274, QWWET = 275, FormIrregularChannel = 276, FormStandardInlet = 277, Culvert = 278,
+        UNUSED = 279, FORMREACH = 280, FORMCHANNEL = 281, CulvertCurves = 296,
+        EpaSwmmExternalCalculator = 301, ExternalHydrograph = 302, RainfallCurve = 303,
+        HydrographResult = 304, EpaSwmmLID = 305, EPASWMM_EXT_LID = 306, Hydrograph = 307,
+        HYS = 308, HAP = 309, RRG = 310, RV3 = 311, RV4 = 312, DistributionHydrograph = 313,
+        HYGSBUHmassRun = 314, UHcomputationReport = 315, HYGSBUHsummary = 316, HYGSBUH = 317,
+        LocalDefenseControl = 324, UnAssigned = 325, CATCHMENT_INFO_1 = 326, evpipepond = 327,
+        seriesvolume = 328, multiplevolume = 329, eqtw = 332, unknown = 333, pond = 334,
+        singlevolume = 337, RtRouteMuskingum = 338, RtRouteMODPUL = 339, RtRouteTrans = 340,
+        RtRouteCunge = 341, NetworkReachRoute = 342, NodeHello = 343, ICPRpondWater = 344,
+        PondElevationTable = 345, ElevationVsTime = 346, NodeSummary = 347, ICPRoutingNode = 348,
+        PondDetentionHrsMin = 349, INP_TRANSLINK7_REC4 = 351, CALCDATA_BIORETENTIONROUTE = 354,
+        Form13 = 357, Form10 = 358, NA = 359, Form2 = 360, POND = 362, IND = 363, TC = 364,
+        ROUTERCH = 365, FRMPOND = 366, ROUTEPOND = 368, FRMRCH = 370, FRMSEC = 371, FRMTRAP = 372,
+        FRMCHN = 378, TypeNull = 381, InvalidData = 382, ONE_DIMENSIONAL_XY_TABLE = 387,
+        HYD_OVERLAY_OUT = 388, ESTIMATED_STORAGE_OUT = 389, ESTIMATED_STORAGE_TB_OUT = 390,
+        DATA32 = 391, RATING_DATA = 392, L2C_DATA = 393, UHYD_DATA = 394, HYD_DATA = 395,
+        STORCHARACT_DATA = 396, PRECIP_DATA = 397, BASEFLOW_DATA = 398, FIRSTFLUSH_DATA = 399,
+        SCSCNVOLUME_SUBMENU = 400, QQPEAK_SUBMENU = 404, WORKSHEET_SUBMENU = 405,
+        POND_AUTO_SIZE_SUBMENU = 406, HydrographData = 407, EstimatedStoragesWorksheet = 408,
+        ReservoirModification = 409, AHGHyg = 410, DTpipe = 411, DTweir = 412, DTinline = 413,
+        DTconnplus = 414, DTpump = 415, DTpumpstation = 416, DTStreamChannel = 417,
+        DTreservoir = 418, DTnetwork = 419, DTSWMMlid = 420, DTSWMMlidUnitType = 421,
+        DTSWMMLink = 422, DTSWMMNode = 423, IconGenericTimeSeries = 425, IconChannelTable = 426,
+        IconLID = 430, IconTable = 431, IconSyntheticTimeSeries = 432, IconReadHydrograph = 433,
+        IconRoute = 434, IconReservoirRoute = 435, IconPrismaticChannel = 436,
+        IconDistributionRainfall = 437, IconDistributionIDFs = 438,
+        IconTR55UserUnitHydrograph = 440, IconRationalMethod = 443,
+        IconModifiedRationalMethod = 444, IconRationalAndModifiedMethod = 445,
+        IconIDFToRainfallDepth = 446, IconReadRainfallFile = 447, IconReadIDFFile = 448,
+        IconPipeInput = 449, IconPipeComputed = 450, IconChannelComputed = 451,
+        IconGeneralLink = 452, IconGeneralLinkModified = 453, IconSheetAndShallowType = 463,
+        IconCurveNumber = 464, IconRunoffCoefficient = 465, IconRainGage = 473,
+        IconRainGageGroup = 474, IconCoverageData = 475, IconRainfallZone = 476,
+        IconRandomRainEvent = 477, IconDistributionIDFGumbel = 478,
+        IconDistributionIDFLMoments = 479, IconDistributionIDFWRCBulletin17B = 480,
+        IconDevelopmentType = 481, IconRainfallTable = 482, IconRainfallCurve = 483,
+        IconRainfallDepth = 484, IconRainfallSeries = 485, IconSeasonalRainfall = 486,
+        IconIDFTable = 487, IconIDFCurve = 488, IconIDFEquation = 489, IconDepthAreaCurve = 490,
+        IconStormEvent = 491, IconStormDataFile = 492, IconDesignStorm = 493,
+        IconCompoundACurves = 494, IconCompoundBCurves = 495, _37_COEFF_TABLE_XYY = 496,
+        _38_COEFF_TABLE_2 = 497, _39_COEFF_TABLE_3 = 498, _63_OUTLET_REFERENCES = 499,
+        _72_AREA = 500, _154_XYTABLE = 501, _36_COEFF_TABLE_XY = 502, _49_TAILWATER_TABLE = 503,
+        _54_TABLE = 504, _32_COEFF_TABLE = 505, _84_STORAGE_DATA_2_COLUMNS = 506, _5_TABLE_XY = 507,
+        _71_NETWORK_HYDROGRAPH = 508, _51_STORAGE = 509, _50_HEADER_MULTI_SECT = 510,
+        _52_UNSTEADY_PAVED = 511, _158_MULTI_SECT_TABLE = 512, _83_STORAGE_DATA_3_COLUMNS = 513,
+        HydrographOutput = 514, ICPR_LINK = 515, NETWORK_DIVERSION = 516, RAIN2 = 518, RAIN = 519,
+        RAIN1 = 520, MESSAGE_OUTPUT = 528, SERIES = 529, REPORT_BUILDER_OUTPUT = 530, Section = 531,
+        Null = 532, GENERIC_UH_QUEUE = 533, SCS_UH_QUEUE = 534,
+        NRCS_UNIT_HYD_SYNTHETIC_UH_QUEUE = 535, SNYDER_UH_QUEUE = 536,
+        NRCS_UNIT_HYD_CURVILINEAR_UH_QUEUE = 537, UNDEFINED = 538,
+        OCALC_INFLOW_VOLUME_ELEVATION_TIME = 539, OCALC_VOLUME_TIME = 540,
+        OCALC_INFLOW_ELEVATION_TIME = 541, OCALC_ELEVATION_TIME = 542,
+        LID_NET_CISTERN_VS_TIME = 543, LID_NET_GREEN_ROOF_VS_TIME = 544,
+        LID_NET_PERMEABLE_PAVEMENT_VS_TIME = 545, LID_NET_RAIN_BARREL_VS_TIME = 546,
+        LID_NET_DRY_SWALE_VS_TIME = 547, LID_NET_WET_SWALE_VS_TIME = 548,
+        LID_NET_BIO_RETENTION_VS_TIME = 549, LID_NET_INFILTRATION_BASIN_VS_TIME = 550,
+        LID_NET_INFILTRATION_TRENCH_VS_TIME = 551, LID_NET_RETENTION_POND_VS_TIME = 552,
+        LID_NET_DETENTION_POND_VS_TIME = 553, LID_NET_RAIN_GARDEN_VS_TIME = 554,
+        OCALC_ELEVATION_VOLUME = 555, OCALC_VOLUME_ELEVATION = 556, OCALC_PERCT_CN_TIME = 557,
+        OCALC_CFS_SQMIN_TIME = 558, OCALC_ACFT_ACRE_TIME = 559, OCALC_INCH_HR_TIME = 560,
+        OCALC_PERCENT_TIME = 561, OCALC_INFILTRATION_RATE_TIME = 562,
+        OCALC_PERCENT_IMPERVIOUS_TIME = 563, OCALC_INCHES_TIME = 564, OCALC_CFS_TIME = 565,
+        fCatchmentArea = 566, fNoData = 567, FORMMUSKINGUMREACHOUTPUT = 568, NetworkSummary = 570,
+        FORMPONDOUTPUT = 572, EST_STORAGE = 574, MODIFIEDPULS = 577, PONDFORM = 578, TRANFORM = 579,
+        RATKIN = 582, AVGRAT = 583, QQPFORM = 584, BASE_NODE = 585, DRNTIME = 586, POND_NODE = 587,
+        EQTWtable = 588, OverlayHydrographStorageEstimate = 589, PeakFlowEstimatedStorage = 590,
+        BasicFirstFlushOutput = 591, BasicDrainTimeOutput = 592, BasicRationalQPeakOutput = 593,
+        BasicScsCnOutput = 594, BasicGraphicalPeakAndStorage = 595, BasicTabularHydrograph = 596,
+        OUTERR = 597, Blank = 598, LIDResults = 599, BMP_Inflow = 600, BMP_Evaporation = 601,
+        BMP_SurfaceInfiltration = 602, BMP_PavementPerc = 603, BMPSoilPerc = 604,
+        BMP_BottomInfiltration = 605, BMPSurfaceRunoff = 606, LIDResults_DrainOutflow = 607,
+        SurfaceLayerDepth = 608, PavementLayerWLEV = 609, SoilPavementMoisture = 610,
+        StorageLayerDepth = 611, VRmanImpDetention = 612, VRmanNatDetention = 613,
+        VRmanPitDetention = 614, Q = 615, Empty = 616,
+        // Other names the H&H results reader (089) uses.
+        STRUCT_ORIFICE = 617, None = FRMNONE, Catchment_Method_Modified_Rational = RATKIN,
+        Catchment_Method_Rational = fCatchmentArea
     }
 
     public enum AddReportType
@@ -504,6 +595,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         public const int AcadSize = 2 * 12;
         public const int PageLength = 12;
         public const int MaximumHWPoints = 3000;
+        // The most rows the solver (085) lets a combined outlet rating table have.
+        public const int MAXRESULTS = MaximumHWPoints;
         /// <summary>
         /// An empty string, in the style of Visual Basic's vbNullString. In C# it is "", not null.
         /// </summary>

@@ -342,6 +342,12 @@ namespace Syrofen.Domain
         // Other names the H&H results (086) use: a pond route is a routing element; the negative ones are
         // node types no data set here has.
         Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
+        // Other names the H&H solver (085) uses.
+        POND = PondElementManager, OUTFALL = OutfallElementManager, LID_TECHNIQUE = LIDElementManager,
+        // Other names the H&H results reader (089) uses.
+        WasteHierarchyNode = UnitHydrograph, WasteHierarchy = RunoffHydrograph, WasteHierarchyPond = Inlet,
+        WasteHierarchyDetentionFacility = StructureInlet, WasteHierarchyPumpStation = Weir,
+        PondPumpStation = CurbInlet,
         // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
         Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
         Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,

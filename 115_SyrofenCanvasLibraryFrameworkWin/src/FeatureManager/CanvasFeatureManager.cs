@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.DrawingStorage;
@@ -243,7 +242,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.FeatureManager
             ICanvasLayer canvasLayer = Canvas.GetLayer( canvasLayerID );
             if ( canvasLayer != null )
             {
-                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.Text ) )
+                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.TextCanvasObject ) )
                 {
                     textCanvasObject.UpdateOffset( initialOffset );
                 }
@@ -262,7 +261,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.FeatureManager
             ICanvasLayer canvasLayer = Canvas.GetLayer( canvasLayerID );
             if ( canvasLayer != null )
             {
-                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.Text ) )
+                foreach ( ITextCanvasObject textCanvasObject in canvasLayer.GetAllCanvasObjectsOfType<ITextCanvasObject>( CanvasObjectType.TextCanvasObject ) )
                 {
                     textCanvasObject.UpdateScale( new GeometryPoint( scaleFactor, scaleFactor ) );
                 }

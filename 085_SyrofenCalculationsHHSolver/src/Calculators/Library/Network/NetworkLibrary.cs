@@ -450,7 +450,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                 newTable.GraphOutput = GraphOutputType.Curve;
                 newTable.ID = NodeLink.ID;
                 newTable.OwnerID = NodeLink.OwnerID;
-                Engine.Current.CalcTableData.AddToCalcTable(newTable, 0, tableXY);
+                Engine.Current.CalcTableData.AddToCalcTable(newTable, 0, tableXY, true, false, false);
             }
 		}
 
@@ -600,7 +600,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     Engine.Current.HYGpointer[Engine.Current.HYGpointer[0].nArrayElements].InflowHYG = InflowNum;
                 }
                 Engine.Current.PrintHead = NodeLink.Clone();
-                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.hydrograph);
+                ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYDTBL);
                 Engine.Current.AddReportSection(Engine.Current.PrintHead);
             }
         }
@@ -692,7 +692,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
             IDataHeader headerData = null;
             HYGdata.CopyTo(ref headerData);
             Engine.Current.PrintHead = headerData;
-            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.divert);
+            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGDIVERT);
             Engine.Current.PrintHead.Suffix = SuffixType.DiversionNode;
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
         }
@@ -720,7 +720,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 
 				// The hydrograph is stored under the node's ID with the current storm tag and the
 				// Combined suffix.
-				dataType.FormHYGout = new DataHeader(DataType.hydrograph, 3, 7, NodeLink.OwnerID, NodeLink.ID, NodeLink.Label, Engine.Current.ppk.StormTag);
+				dataType.FormHYGout = new DataHeader(DataType.FRMHYDTBL, 3, 7, NodeLink.OwnerID, NodeLink.ID, NodeLink.Label, Engine.Current.ppk.StormTag);
 				dataType.FormHYGout.Suffix = SuffixType.Combined;
 
 				// Trailing flows below 0.001 are trimmed, which also moves the end time. The
@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 				Engine.Current.AddLoadedForm(NodeLink);
 				Engine.Current.HygTableData.AddtoHYGtable(PrintVolume, OutHYG_WS, ClusterTable, dataType, Qresults);
 				Engine.Current.RemoveLoadedForm();
-				IOutput output = Engine.Current.GetOutput(OutputSectionType.pond, NodeLink);
+				IHHOutputElement output = Engine.Current.GetOutput(OutputSectionType.pond, NodeLink);
 				var pondOutput = output as IPondOutput;
 				pondOutput.StoreHydrographProperties(dataType.HYGpeak, dataType.HYGpeaktime, dataType.Vh);
 			}
@@ -1462,9 +1462,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 //Done if nonretentiveoutlet detected
             switch (Qp.InfiltType)
             {
-                case (int)InfiltrationMethodType.NoInfiltration:
+                case (int)InfiltrationMethodEnum.None:
                     return;
-                case (int)InfiltrationMethodType.VolumePerMinute:
+                case (int)InfiltrationMethodEnum.Constant:
                     Infiltrate = Qp.InfiltVolTime;
                     CheckForZeroStorage(0, ref Infiltrate, Storage);
                     
@@ -1472,7 +1472,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                         infiltrationOutput.StoreInfiltrationSettings(Qp.InfiltType, Qp.InfiltVolTime, double.NaN, double.NaN, double.NaN);
                     break;
 
-                case (int)InfiltrationMethodType.AverageInfiltrationRate:
+                case (int)InfiltrationMethodEnum.Average:
                 // The rate is proportional to the wetted area at this stage.
                 Infiltrate = Qp.InfiltDepthTime / 43200 * Area;
                 CheckForZeroStorage(PrintInf, ref Infiltrate, Storage);
@@ -1481,12 +1481,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     if (Qp.FormPondNode != null)
                     {
                         Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrtemp);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATEPND);
                     }
                     else if (Qp.FormReachData != null)
                     {
                         Engine.Current.PrintHead = Qp.FormReachData.Clone();
-                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrchntemp);
+                        ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
                     }
                     Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
@@ -1497,7 +1497,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                     infiltrationOutput.StoreInfiltrationSettings(Qp.InfiltType, double.NaN, Qp.InfiltDepthTime, double.NaN, double.NaN);
                 }
                 break;
-                case (int)InfiltrationMethodType.HeadDepth:
+                case (int)InfiltrationMethodEnum.HeadDepth:
 
                 // nTimeSteps becomes the first row at or above Elev. If there is none, it stays 0
                 // and the loop below adds nothing.
@@ -1537,12 +1537,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                         if (Qp.FormPondNode != null)
                         {
                             Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-                            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrtemp);
+                            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATEPND);
 						}
 						else if (Qp.FormReachData != null)
 						{
 						    Engine.Current.PrintHead = Qp.FormReachData.Clone();
-							((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.infiltrchntemp);
+							((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
 						}
 						Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
 						Engine.Current.AddReportSection(Engine.Current.PrintHead);
