@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Syrofen.Support.Library;
-using Syrofen.Support.OOP;
 using Syrofen.Support.Support;
 
 namespace Syrofen.SCADA.Domain

@@ -1,6 +1,5 @@
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.OOP;
 
 namespace Syrofen.SCADA.Domain
 {

@@ -53,7 +53,7 @@ namespace Syrofen.SCADA.Domain
             LogWarning(warningMessage);
         }
 
-        protected void HandleError(string errorMessage, IMessageHandler messageHandler)
+        protected void HandleError(string errorMessage, IMessageHandler messageHandler = null)
         {
             if (messageHandler != null)
                 messageHandler.ShowWarning(errorMessage);
@@ -64,7 +64,7 @@ namespace Syrofen.SCADA.Domain
         /// <summary>
         /// The handler sees only e.Message, while the log also receives the exception itself.
         /// </summary>
-        protected void HandleError(Exception e, IMessageHandler messageHandler)
+        protected void HandleError(Exception e, IMessageHandler messageHandler = null)
         {
             if (messageHandler != null)
                 messageHandler.ShowWarning(e.Message);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Support.IO;
 
 namespace Syrofen.SCADA.Domain
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Support.IO;
 
 namespace Syrofen.SCADA.Domain
 {

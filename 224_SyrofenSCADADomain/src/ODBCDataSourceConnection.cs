@@ -159,8 +159,8 @@ namespace Syrofen.SCADA.Domain
             // through LogLabel, can change DataSourcePath.
             DataSourcePath = localDataSourcePath;
 
-            // Only Access files and DSN files count as file based. Other file types return false.
-            return dataSourceFileType == DataSourceFileType.AccessFile || dataSourceFileType == DataSourceFileType.DSNFile;
+            // Only database files and DSN files count as file based; a folder does not.
+            return dataSourceFileType == DataSourceFileType.File || dataSourceFileType == DataSourceFileType.DSNFile;
          }
          catch(ArgumentException exception)
          {

@@ -100,7 +100,7 @@ namespace Syrofen.SCADA.Domain
         {
             // Null and DBNull become NoData. Anything else is tagged GoodInteger, even when it is
             // a double.
-            SignalValueQuality signalValueQuality = signalValue == null || signalValue is DBNull ? SignalValueQuality.NoData : SignalValueQuality.GoodInteger;
+            SignalValueQuality signalValueQuality = signalValue == null || signalValue is DBNull ? SignalValueQuality.none : SignalValueQuality.good;
 
             return NewSignalValue(signalValue, signalDateTime, signalValueQuality);
         }

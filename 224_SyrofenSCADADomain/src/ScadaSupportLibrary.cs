@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 
 using Syrofen.Support.Library;
-using Syrofen.Support.OOP;
 using Syrofen.Support.Support;
 
 namespace Syrofen.SCADA.Domain
@@ -285,7 +284,7 @@ namespace Syrofen.SCADA.Domain
                 object databaseObj = null;
                 if (builder.TryGetValue(keyword, out databaseObj))
                 {
-                    string database = Convert.ToString(databaseObj).RemoveQuotes();
+                    string database = StringLibrary.RemoveQuotes(Convert.ToString(databaseObj));
                     // Files are checked before folders, so a path that exists as a file is
                     // reported as File.
                     if (IsValidFileName(database))

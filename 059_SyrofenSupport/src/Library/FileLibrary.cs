@@ -169,6 +169,29 @@ namespace Syrofen.Support.Library
             }
         }
 		/// <summary>
+		/// Whether another program holds the file open, so that it cannot be opened for sole use; false
+		/// when the file does not exist.
+		/// </summary>
+		public static bool IsFileOpen(string astringPath)
+		{
+			try
+			{
+				using (new FileStream(astringPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				{
+					return false;
+				}
+			}
+			catch (FileNotFoundException)
+			{
+				return false;
+			}
+			catch (IOException)
+			{
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// Determines if the passed in file is read only.
 		/// </summary>
 		/// <param name="astringPath">Full path and filename of the file to test. Full path of directory and directory name.</param>

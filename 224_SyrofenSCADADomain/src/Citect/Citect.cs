@@ -9,7 +9,6 @@ namespace Syrofen.SCADA.Domain.Citect
   using System.Runtime.InteropServices;
   using System.Text;
 
-  using Syrofen.Support.Extensions;
   using Syrofen.Support.Support;
   using Syrofen.Support.Win32Api;
 

@@ -19,6 +19,14 @@ namespace Syrofen.SCADA.Domain.Citect
 
         public const int CT_FINDFIRST_DEPRECATED_dwFLAGS = 0;
 
+        /// <summary>
+        /// The dwFlags of ctFindFirst: no sort flag is passed.
+        /// </summary>
+        public enum CtFindMode
+        {
+            None = CT_FINDFIRST_DEPRECATED_dwFLAGS
+        }
+
         // OPEN FLAGS (ctOpen)
 
         public const int CT_OPEN_CRYPT      = 1;	// Security flag: Do not recompile cicode if
@@ -118,7 +126,7 @@ namespace Syrofen.SCADA.Domain.Citect
         // Find the first object given a table name (i.e: VIEW)
         // and a filter (i.e: ) and a sort property & flag
         [DllImport("CTAPI.dll", SetLastError = true, CharSet = CharSet.Ansi)]
-        public static extern int ctFindFirst(int hCTAPI, byte[] szTableName, byte[] szFilter, ref int pObjHnd, int dwFlags);
+        public static extern int ctFindFirst(int hCTAPI, byte[] szTableName, byte[] szFilter, ref int pObjHnd, CtFindMode dwFlags);
 
         // Returns a SINGLE property from the current object
         // USE WITH CAUTION SEE DOCUMENTATION

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Text;
-using Syrofen.Support.OOP;
 
 namespace Syrofen.SCADA.Domain.Citect
 {
@@ -276,7 +275,7 @@ namespace Syrofen.SCADA.Domain.Citect
       CloseImpl();
     }
 
-    protected void HandleCitectError(string occurredWhenMessage, IMessageHandler messageHandler)
+    protected void HandleCitectError(string occurredWhenMessage, IMessageHandler messageHandler = null)
     {
       string lastErrorMessage = CitectSupportLibrary.GetLastErrorMessage();
 
