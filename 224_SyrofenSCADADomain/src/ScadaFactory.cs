@@ -98,8 +98,7 @@ namespace Syrofen.SCADA.Domain
         /// <returns>a <see cref="ISignalValue"/> such that GoodDouble is preferred if known to be doubles.</param></returns>
         public static ISignalValue NewSignalValue(object signalValue, DateTime signalDateTime)
         {
-            // Null and DBNull become NoData. Anything else is tagged GoodInteger, even when it is
-            // a double.
+            // Null and DBNull have no quality (none); anything else is good.
             SignalValueQuality signalValueQuality = signalValue == null || signalValue is DBNull ? SignalValueQuality.none : SignalValueQuality.good;
 
             return NewSignalValue(signalValue, signalDateTime, signalValueQuality);
