@@ -77,28 +77,28 @@ namespace Syrofen.Calculations.GVFSolver
         {
             double dsElevation = m_Invert;
 
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.FreeOutfall)
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.FreeOutfallType)
             {
                 dsElevation = m_OutfallElevation;
             }
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.NormalDepth)
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.BoundaryNormalType)
             {
                 // Sets a depth of 0.0001 ft, just above the invert, rather than exactly zero.
                 dsElevation = m_Invert + GVFEngine.Epsilon4;   //0.0001[ft]
             }
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.ConstantRENDATIA)
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.Crown)
             {
                 dsElevation = m_CrownElevation;
             }
 
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.Specified_HW_Q_Curve)
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.ElevationFlowCurveType)
             {
                 // Looks up the tailwater elevation on the rating curve at the current discharge.
                 dsElevation = GVFTools.getCurveValue(m_RatingCurve, m_Discharge, 0);
             }
 
             // A SpecifiedRENDATIA boundary with a NaN RENDATIA falls back to the invert.
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.SpecifiedRENDATIA && !double.IsNaN(m_HydraulicGradeLine))
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.UserDefinedTwType && !double.IsNaN(m_HydraulicGradeLine))
             {
                 dsElevation = m_HydraulicGradeLine;
             }

@@ -1,6 +1,4 @@
 using System.Collections;
-using Syrofen.Calculations.SWMMSolver;
-using Syrofen.Calculations.GVFSolver.UnorderedLateralsSorter;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Calculations.GVFSolver
@@ -315,7 +313,7 @@ namespace Syrofen.Calculations.GVFSolver
                     // computation governs and replaces the node elevation.
                     aPipe.InletControl = 1;
                     if (aPipe.IsCulvert &&
-                        aCalOpt.CalculatonType == CalculationType.FULL_NAVMOD)
+                        aCalOpt.CalculatonType == CalculationType.BackwaterAnalysis)
                     {
                         double culvertControlRendatiaValue = SetCulvert(aPipe);
                         if (aNode.RENDATIAIn < culvertControlRendatiaValue)
@@ -458,7 +456,7 @@ namespace Syrofen.Calculations.GVFSolver
                     GutterShapeTypeEnum shapeType = onGradeInlet.DownstreamGutter.GutterShapeType;
                     switch (shapeType)
                     {
-                        case GutterShapeTypeEnum.Trapezoidal:
+                        case GutterShapeTypeEnum.TrapezoidalGutter:
                             {
                                 double ditchBase = onGradeInlet.DownstreamGutter.DitchBottomWidth;
                                 double sideSlopeLeft = onGradeInlet.DownstreamGutter.LeftSideSlope;
@@ -477,7 +475,7 @@ namespace Syrofen.Calculations.GVFSolver
                                     onGradeInlet.DownstreamGutter.ConduitSection.ComputeTopWidthGivenDepth();
                                 break;
                             }
-                        case GutterShapeTypeEnum.Conventional:
+                        case GutterShapeTypeEnum.ConventionalGutter:
                             {
                                 double roadCrossSlope = onGradeInlet.DownstreamGutter.RoadCrossSlope;
                                 double gutterCrossSlope = onGradeInlet.DownstreamGutter.GutterCrossSlope;
@@ -501,7 +499,7 @@ namespace Syrofen.Calculations.GVFSolver
                                     );
                                 break;
                             }
-                        case GutterShapeTypeEnum.Parabolic:
+                        case GutterShapeTypeEnum.ParabolicGutter:
                             {
                                 double parbHeight = onGradeInlet.DownstreamGutter.ParabolicHeight;
                                 double parbWidth = onGradeInlet.DownstreamGutter.ParabolicWidth;
@@ -518,7 +516,7 @@ namespace Syrofen.Calculations.GVFSolver
                                     );
                                 break;
                             }
-                        case GutterShapeTypeEnum.VShapedConventional:
+                        case GutterShapeTypeEnum.VShapedGutter:
                             {
                                 double curbSlope = onGradeInlet.DownstreamGutter.CurbCrossSlope;
                                 double roadSlope = onGradeInlet.DownstreamGutter.RoadCrossSlope;
@@ -579,12 +577,12 @@ namespace Syrofen.Calculations.GVFSolver
 			// directly and the rating curve is not consulted.
 			if (aCalOpt.SewerRunMode == SewerRunMode.EPS)
 				return aNode.InitialRENDATIA;
-            if (aCalOpt.SewerRunMode == SewerRunMode.RTST_STEADY && aNode.HasPondOutlet)
+            if (aCalOpt.SewerRunMode == SewerRunMode.Steady && aNode.HasPondOutlet)
                 return aNode.InitialRENDATIA;
 
             double value = aNode.InitialRENDATIA;
             // The field is reassigned on each call, so it holds only the latest pond's curve.
-            aEQTCurve = aNetwork.PondRouteCalculator.CalculateRatingCurve(aNode.HmiID);
+            aEQTCurve = (ArrayList)aNetwork.PondRouteCalculator.CalculateRatingCurve(aNode.HmiID);
 
 
  			if (aEQTCurve != null)

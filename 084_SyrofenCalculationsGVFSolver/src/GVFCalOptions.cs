@@ -178,14 +178,14 @@ namespace Syrofen.Calculations.GVFSolver
             
             
             //==Grate Flow Option
-            m_GrateFlowOption = Syrofen.Hydraulics.InletElements.GrateFlowOption.Zero;
+            m_GrateFlowOption = Syrofen.Hydraulics.InletElements.GrateFlowOption.ExcludeNone;
             //==Calculation Type
             m_CalculatonType = CalculationType.BackwaterAnalysis;
             m_BackwaterCalculationType = BackwaterCalculationType.DirectStep;
             
-            m_GenericLossMethod = Syrofen.Hydraulics.HeadLossMethods.UpstreamVelocityHeadMethod.Losses_are_in_feet_of_total_losses;
+            m_GenericLossMethod = Syrofen.Hydraulics.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumQV;
             
-            m_CombInletGradeOption = Syrofen.Hydraulics.InletElements.CombinationCalculationOption.ConservativeOverestimate;
+            m_CombInletGradeOption = Syrofen.Hydraulics.InletElements.CombinationCalculationOption.UseBoth;
             
             // Code 40 is the only value that switches the analysis to capacity. Because 40 is
             // outside 1-4, it also keeps UniformFlow and zero traversals.
@@ -720,7 +720,7 @@ namespace Syrofen.Calculations.GVFSolver
         }
         
         /// <summary>
-        /// The default is GrateFlowOption.Zero.
+        /// The default is GrateFlowOption.ExcludeNone.
         /// </summary>
         public Syrofen.Hydraulics.InletElements.GrateFlowOption GrateFlowOption
         {

@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.GVFSolver
 
 		//-------
 
-		private Syrofen.Domain.StormSewer.GutterShapeTypeEnum		m_GutterShapeType			;
+		private GutterShapeTypeEnum		m_GutterShapeType			;
 		private Syrofen.Hydraulics.UniformFlowSections.UniformFlowSectionBase		m_ConduitSection			;
 
 		// Trapezoid data  --
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.GVFSolver
 		}
 
 		//-------
-		public Syrofen.Domain.StormSewer.GutterShapeTypeEnum GutterShapeType
+		public GutterShapeTypeEnum GutterShapeType
 		{
 			get {return m_GutterShapeType;}
 			set {m_GutterShapeType = value;}
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.GVFSolver
 			// including trapezoid, irregular and user defined, uses MaxConstructedGutterDepth.
 			get
 			{
-				if (GutterShapeType == Syrofen.Domain.StormSewer.GutterShapeTypeEnum.Parabolic)
+				if (GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
 					return (ParabolicHeight);
 				else
 					return (MaxConstructedGutterDepth);
@@ -427,6 +427,19 @@ namespace Syrofen.Calculations.GVFSolver
 		#endregion
 
 		#region ----------- Public Functions Declaration --------------
+
+		/// <summary>
+		/// InletType codes, those of the InletType enumeration.
+		/// </summary>
+		public const int COMBO = (int)Syrofen.Calculations.GVFSolver.InletType.Comb;
+		public const int CURB = (int)Syrofen.Calculations.GVFSolver.InletType.Curb;
+		public const int DITCH = (int)Syrofen.Calculations.GVFSolver.InletType.Ditch;
+		public const int GRATE = (int)Syrofen.Calculations.GVFSolver.InletType.Grate;
+		public const int SLOT = (int)Syrofen.Calculations.GVFSolver.InletType.Slot;
+		public const int INFLOW_CAPTURED_CURVE = (int)Syrofen.Calculations.GVFSolver.InletType.FlowVsCapturedCurve_OnGrade;
+		public const int DEPTH_CAPTURED_CURVE = (int)Syrofen.Calculations.GVFSolver.InletType.DepthVsCapturedCurve_InSag;
+		public const int KERB_UK = (int)Syrofen.Calculations.GVFSolver.InletType.KerbUK;
+		public const int GRATING_UK = (int)Syrofen.Calculations.GVFSolver.InletType.GratingUK;
 
 		#region -- Constructor  --
 		public GVFInlet()

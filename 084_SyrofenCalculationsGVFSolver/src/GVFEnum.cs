@@ -74,7 +74,8 @@ namespace Syrofen.Calculations.GVFSolver
 	public enum StructureLossMode
 	{
 		RENDATIABased,
-		EGLBased
+		EGLBased,
+		MIN_ALL_LOSSES
 	}
 
 	/// <summary>
@@ -105,7 +106,8 @@ namespace Syrofen.Calculations.GVFSolver
 	public enum ConsecutiveSuperMethod
 	{
 		UseCriticalDepth,
-		UseNormalSepth
+		UseNormalSepth,
+		ConstrianedInletSpecified
 	}
 
 	/// <summary>
@@ -235,5 +237,97 @@ namespace Syrofen.Calculations.GVFSolver
         Normal = 0,
         IncreaseSize = 1,
         DecreaseSize = 2
+    }
+
+    /// <summary>
+    /// The structure headloss method of a manhole (GVFManhole.HeadLossType): the codes the data
+    /// loaders give for absolute, HEC-22 (2nd edition), generic, standard, AASHTO, curve, HEC-22
+    /// energy (3rd edition) and HEC-22 minor-loss headloss.
+    /// </summary>
+    public enum StructureHeadlossMethod
+    {
+        FixedHeadLoss = 0,
+        HEC22_SecondEdition = 1,
+        HDS2 = 2,
+        StandardCoefficient = 3,
+        HCM_AASHTO = 4,
+        LossCurve = 5,
+        HEC22_ThirdEdition = 7,
+        HEC22_MinorLoss = 8
+    }
+
+    /// <summary>
+    /// Slots of GVFCalOptions.HEC22CalOpt, in the order the options reader fills them: the
+    /// elevation tolerance, the surface-flow flag, the benching factors and then the benching
+    /// coefficients, submerged before unsubmerged.
+    /// </summary>
+    public enum HEC22CalOptuionsType
+    {
+        HEC22_FullFlowHeadCorrection,
+        HEC22_CaputeSurfaceflow,
+        HEC22_FlatSubmergedFactor,
+        HEC22_FlatUnsubmergedFactor,
+        HEC22_DepressedSubmergedFactor,
+        HEC22_DepressedUnsubmergedFactor,
+        HEC22_HalfBenchedSubmergedFactor,
+        HEC22_HalfBenchedUnsubmergedFactor,
+        HEC22_FullBenchedSubmergedFactor,
+        HEC22_FullBenchedUnsubmergedFactor,
+        HEC22_ImprovedSubmergedFactor,
+        HEC22_ImprovedUnsubmergedFactor,
+        HEC22_FlatSubmergedCoefficient,
+        HEC22_FlatUnsubmergedCoefficient,
+        HEC22_DepressedSubmergedCoefficient,
+        HEC22_DepressedUnsubmergedCoefficient,
+        HEC22_HalfBenchedSubmergedCoefficient,
+        HEC22_HalfBenchedUnsubmergedCoefficient,
+        HEC22_FullBenchedSubmergedCoefficient,
+        HEC22_FullBenchedUnsubmergedCoefficient,
+        HEC22_ImprovedSubmergedCoefficient,
+        HEC22_ImprovedUnsubmergedCoefficient
+    }
+
+    /// <summary>
+    /// Slots of GVFCalOptions.AASHTOCalOpt: expansion, contraction, full-flow shaping and
+    /// non-piped flow factors.
+    /// </summary>
+    public enum AASHTOCalOptuionsType
+    {
+        AASHTO_MinBendHeadloss,
+        AASHTO_ContractCoefficient,
+        AASHTO_ContractFullFlowCoefficient,
+        AASHTO_NoneFlowReductionFactor
+    }
+
+    /// <summary>
+    /// The first and second pipe entering a structure (indexes into its join list).
+    /// </summary>
+    public enum PipeOrder
+    {
+        First,
+        Second
+    }
+
+    /// <summary>
+    /// Slot of GVFInlet.Local holding the local additional and known flows.
+    /// </summary>
+    public enum LocalType
+    {
+        LateralLoss = 2
+    }
+
+    /// <summary>
+    /// The units the UK inlet formulas and the areal reduction factor convert between.
+    /// </summary>
+    public enum BaseUnits
+    {
+        AngleInDegrees = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.AngleDegrees,
+        AngleInRadians = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.AngleRadians,
+        LengthInFeet = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.Feet,
+        LengthInMeters = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters,
+        CommonFlowMeasurement = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.CFS,
+        FlowMeasurement = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond,
+        AreaMeasurementInAcres = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.Acres,
+        AreaMeasurement = (int)Syrofen.Support.Units.UnitConversionManager.UnitIndex.SquareKilometers
     }
 }

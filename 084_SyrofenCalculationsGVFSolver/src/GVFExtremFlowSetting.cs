@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.GVFSolver
       /// Defaults to the AreaLai unit index until a caller sets another.
       /// </summary>
       Syrofen.Support.Units.UnitConversionManager.UnitIndex m_UnitLoadAreaUnitType = 
-         Syrofen.Support.Units.UnitConversionManager.UnitIndex.AreaLai;
+         Syrofen.Support.Units.UnitConversionManager.UnitIndex.Acres;
 		
       SewerUniteLoadType m_SewerUniteLoadType;
       SewerExtremFlowMethodType m_SewerExtremFlowMethodType;

@@ -1,8 +1,6 @@
 using System;
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 using System.Collections;
-using DWNetworkParser;
 using Syrofen.Support.Units;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Hydraulics;
@@ -183,7 +181,7 @@ namespace Syrofen.Calculations.GVFSolver
                                     {                                        
                                         
                                         Unit unitbefore = UnitConversionManager.Current.UnitAt(abc.UnitLoadAreaUnitType);
-										Unit unitafter = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.ft2);
+										Unit unitafter = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.SquareFeet);
                                         // Service area is always stored in ft2, whatever area unit
                                         // the load uses.
                                         aSnode.ServiceArea += unitafter.ConvertFrom(aSnode.UnitCount[k], unitbefore);
@@ -987,7 +985,7 @@ namespace Syrofen.Calculations.GVFSolver
                     infilRate = GVFTools.getCurveValue(aPipe.InfiltrationCurve,
                         hydrologicTime, 0);
                 }
-                if (aCalOpt.SewerRunMode == SewerRunMode.Static)
+                if (aCalOpt.SewerRunMode == SewerRunMode.Steady)
                 {
                     Syrofen.Support.NumericalMethods.Point pt;
                     pt = (Syrofen.Support.NumericalMethods.Point) 
@@ -1008,7 +1006,7 @@ namespace Syrofen.Calculations.GVFSolver
             {
                 int curPattID = aPipe.InfiltrationPatternID;
                 // Static mode ignores the pattern and uses the base rate.
-                if (aCalOpt.SewerRunMode == SewerRunMode.Static)
+                if (aCalOpt.SewerRunMode == SewerRunMode.Steady)
                 {
                     curPattID = 0;
                 }
@@ -1055,7 +1053,7 @@ namespace Syrofen.Calculations.GVFSolver
                     int slope = 0;
                     // Multiplier patterns are read with lookup mode 2 and other patterns with mode
                     // 0.
-                    if (abc.PatternType == PatternType.Multiplier)
+                    if (abc.PatternType == PatternType.Stepwise)
                     {
                         slope = 2;
                     }
@@ -1189,7 +1187,7 @@ namespace Syrofen.Calculations.GVFSolver
                     abc.Infiltration = aSnode.SystemTotalInfiltration * abc.DiversionRat;
 
                     // Only divert baseflow for unit loading
-                    if ((abc.UnitBaseFlow != null) && (aCalOpt.SewerRunMode == SewerRunMode.Static))
+                    if ((abc.UnitBaseFlow != null) && (aCalOpt.SewerRunMode == SewerRunMode.Steady))
                     {
                         // The node's unit values are reduced inside the loop, so a second
                         // diversion at the same node takes its share of what the first one left.
@@ -1272,7 +1270,7 @@ namespace Syrofen.Calculations.GVFSolver
                     aSnode.SystemPumpedFlow += abc.PumpFlow;
                     aSnode.SystemTotalInfiltration += abc.Infiltration;
                     aSnode.SystemPopulation += abc.Population;
-                    if ((abc.UnitBaseFlow != null) && (aCalOpt.SewerRunMode == SewerRunMode.Static))
+                    if ((abc.UnitBaseFlow != null) && (aCalOpt.SewerRunMode == SewerRunMode.Steady))
                     {
                         for (int j = 0; j < abc.UnitBaseFlow.Length; j++)
                         {
@@ -1402,7 +1400,7 @@ namespace Syrofen.Calculations.GVFSolver
 
         public void AddDiversionFlowToFall()
         {
-            if (aCalOpt.SewerRunMode == SewerRunMode.Static)
+            if (aCalOpt.SewerRunMode == SewerRunMode.Steady)
             {
                 // A diversion counts at the outfall when its downstream node id equals the
                 // outfall's id.

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Support.NumericalMethods.RootFinding;
-using Syrofen.Calculations.GVFSolver.Results.Inlet;
 using Syrofen.Hydraulics;
 using Syrofen.Hydraulics.FrictionMethods;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Calculations.GVFSolver.Utilities;
 using Syrofen.Support.Library;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Units;
@@ -41,7 +39,7 @@ namespace Syrofen.Calculations.GVFSolver
             aGutter.FlowDischarge = inflow;
             
             //Compute for Gutter Spread and Gutter Depth
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
             {
                 if (isComputingCapacityFlows)
                 {
@@ -147,7 +145,7 @@ namespace Syrofen.Calculations.GVFSolver
             GutterShapeTypeEnum gutterShapeType = aGutter.GutterShapeType;
             switch (gutterShapeType)
             {
-                case GutterShapeTypeEnum.Trapezoid:
+                case GutterShapeTypeEnum.TrapezoidalGutter:
                     TrapezoidalSection tempGutterSectionCalculator = new TrapezoidalSection();
                     double ditchBottomWidth=aGutter.DitchBottomWidth;
                     double leftSlope = aGutter.LeftSideSlope;
@@ -163,8 +161,8 @@ namespace Syrofen.Calculations.GVFSolver
                     tempGutterSectionCalculator.FlowDepth = aGutter.GutterDepth;
                     aGutter.GutterSpread = tempGutterSectionCalculator.ComputeTopWidthGivenDepth();
                     break;
-                case GutterShapeTypeEnum.VShapeConventional:
-                case GutterShapeTypeEnum.Conventional:
+                case GutterShapeTypeEnum.VShapedGutter:
+                case GutterShapeTypeEnum.ConventionalGutter:
                     // It is possible to get infinite loop while trying to compute normal depth.
                     // So, we need to check these conditions before calculating.
                     if ((aGutter.GutterManning <= 0)
@@ -272,7 +270,7 @@ namespace Syrofen.Calculations.GVFSolver
                         aGutterSection.FlowDepth = depth;
                     }
                 } 
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                 {
                     TrapezoidalSection aTrapezoidalSectionCalc = new TrapezoidalSection();
                     double ditchBottomWidth = aInlet.InterceptGutter.DitchBottomWidth;
@@ -287,7 +285,7 @@ namespace Syrofen.Calculations.GVFSolver
                         rightSlope,
                         inflow,
                         0,
-                        FrictionMethods.Mannings.Instance);
+                        Mannings.Instance);
 
                     // A zero or negative depth, or a non-positive side slope, gives a top width of
                     // 0 rather than NaN.
@@ -337,7 +335,7 @@ namespace Syrofen.Calculations.GVFSolver
 
                 try
                 {
-                    if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                    if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                     {
                         ConventionalGutterSection cgs = new ConventionalGutterSection();
                         double roadCrossSlope = aInlet.InterceptGutter.RoadCrossSlope;
@@ -348,7 +346,7 @@ namespace Syrofen.Calculations.GVFSolver
                         double spread = cgs.CalculateSpreadUsingDepth(inletSagDepth, locDepth, locDepr, gutterCrossSlope, roadCrossSlope, gutterWidth);
                         aInlet.InterceptGutter.GutterSpread = spread;
                     }
-                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
                     {
                         ParabolicGutterSection pgs = new ParabolicGutterSection();
                         double gutterHeight = aInlet.InterceptGutter.ParabolicHeight;
@@ -356,7 +354,7 @@ namespace Syrofen.Calculations.GVFSolver
                         double spread = pgs.CalculateSpreadUsingDepth(inletSagDepth, gutterHeight, gutterWidth, locDepth, locDepr);
                         aInlet.InterceptGutter.GutterSpread = spread;
                     }
-                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                     {
                         VShapedConventionalGutterSection vcgs = new VShapedConventionalGutterSection();
                         double roadCrossSlope = aInlet.InterceptGutter.RoadCrossSlope;
@@ -366,7 +364,7 @@ namespace Syrofen.Calculations.GVFSolver
                         double spread = vcgs.CalculateSpreadUsingDepth(inletSagDepth, gutterWidth, curbCrossSlope, roadCrossSlope, gutterCrossSlope, locDepth, locDepr);
                         aInlet.InterceptGutter.GutterSpread = spread;
                     }
-                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                     {
                         TrapezoidalChannelInSag aTrapInSag = new TrapezoidalChannelInSag();
                         double ditchBottomWidth = aInlet.InterceptGutter.DitchBottomWidth;
@@ -397,7 +395,7 @@ namespace Syrofen.Calculations.GVFSolver
         /// </remarks>
         public static FreeSurfaceSection InitializeGutterSectionCalculator(GVFGutter gvfGutter)
         {
-            if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+            if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
             {
                 ParabolicGutterSection parabolicGutterSectionCalculator = new ParabolicGutterSection();
                 parabolicGutterSectionCalculator.ChannelSlope = gvfGutter.GutterLongSlope;
@@ -407,7 +405,7 @@ namespace Syrofen.Calculations.GVFSolver
                 parabolicGutterSectionCalculator.ChannelSlope = gvfGutter.GutterLongSlope;
                 return parabolicGutterSectionCalculator;
             }
-            else if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            else if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 VShapedConventionalGutterSection vShapedConventionalGutterSectionCalculator = new VShapedConventionalGutterSection();
                 vShapedConventionalGutterSectionCalculator.ChannelSlope = gvfGutter.GutterLongSlope;
@@ -418,7 +416,7 @@ namespace Syrofen.Calculations.GVFSolver
                 vShapedConventionalGutterSectionCalculator.GutterCrossSlope = gvfGutter.GutterCrossSlope;
                 return vShapedConventionalGutterSectionCalculator;
             }
-            if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+            if (gvfGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
             {
                 TrapezoidalSection trapezoidalSectionCalculator = new TrapezoidalSection();
                 trapezoidalSectionCalculator.ChannelSlope = gvfGutter.GutterLongSlope;
@@ -471,7 +469,7 @@ namespace Syrofen.Calculations.GVFSolver
             // else the gutter is not depressed
             //***************************
             OnGradeGutterCalculation(ref aInlet, ref aGutterSectionCal);
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 ConventionalGutterSection cv = new ConventionalGutterSection();
                 aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
@@ -481,7 +479,7 @@ namespace Syrofen.Calculations.GVFSolver
                 // depends on the spread just computed, and all later ratios use that value.
                 gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, aInlet.InterceptGutter.GutterSpread);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
             {
                 if (gutterDepressed && gutterWidth > 0)
                 {
@@ -501,12 +499,12 @@ namespace Syrofen.Calculations.GVFSolver
             double lateralFlowRatio_EV0_2 = 0;
             // Trapezoid gutters are not handled on this path; both ratios stay 0 for them.
             // ComputeInletEfficiency sends trapezoid grates to the ditch routine instead.
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 sideFlowRatioEV0_2 = aGrateIOG.CalculateSideFlowRatio(m_CalOpt.NeglectGutterCrossSlopeForSideFlow, flowVelFrontCalc, roadSlopeValue, gutterCrossSlope, activeGratelength, type1Width, gutterWidth);
                 lateralFlowRatio_EV0_2 = aGrateIOG.CalculateGrateFlowRatio(type1Width, gutterWidth, dep, gutterCrossSlope, roadSlopeValue, aInlet.InterceptGutter.GutterSpread, aInlet.InterceptGutter.GutterDepth);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
             {
                 sideFlowRatioEV0_2 = aGrateIOG.CalculateParabolicSideFlowRatio(flowVelFrontCalc, aInlet.InterceptGutter.ParabolicHeight, aInlet.InterceptGutter.ParabolicWidth, activeGratelength, type1Width);
                 lateralFlowRatio_EV0_2 = aGrateIOG.CalculateParabolicGutterFlowRatioAtGrate(type1Width, aInlet.InterceptGutter.GutterSpread);
@@ -557,12 +555,12 @@ namespace Syrofen.Calculations.GVFSolver
                 //***********************
                 if (gutterDepressed && gutterWidthValue > 0)
                 {
-                    if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                    if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                     {
                         ConventionalGutterSection cv = new ConventionalGutterSection();
                         aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterSlopeValue, roadSlopeValue, gutterWidthValue);
                     }
-                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                    else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                     {
                         VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                         // Sag paths pass a spread of 0 to the equivalent slope, because no spread
@@ -575,17 +573,17 @@ namespace Syrofen.Calculations.GVFSolver
                 }
                 #endregion
                 double spreadAcrossGrateType1_DIS = 0;
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     spreadAcrossGrateType1_DIS = aGrateIIS.CalculateHeightAcrossGrate(type1Width, roadSlopeValue, gutterSlopeValue, gutterWidthValue, locDepth, locDepr);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
                 {
                     spreadAcrossGrateType1_DIS = aGrateIIS.CalculateParabolicHeightAcrossGrate(type1Width, gutterParabolicWidth, gutterParaboliucHeight, locDepth, locDepr);
                 }
                 double wetPerimeterType1 = aGrateIIS.CalculateActiveGratePerimeter(clogFactor, inletLength, type1Width);
                 double depthType1 = 0;
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                 {
                     TrapezoidalChannelInSag aTrapIIS = new TrapezoidalChannelInSag();
                     // Trapezoid gutters use the ditch sag formula but take the same area,
@@ -631,7 +629,7 @@ namespace Syrofen.Calculations.GVFSolver
             double locDepth = aInlet.LocalDepression;
 
             OnGradeGutterCalculation(ref aInlet, ref aGutterSectionCal);
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 ConventionalGutterSection cv = new ConventionalGutterSection();
                 VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
@@ -641,7 +639,7 @@ namespace Syrofen.Calculations.GVFSolver
                 gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, aInlet.InterceptGutter.GutterSpread);
                 aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
             {
                 if (gutterDepressed && gutterWidth > 0)
                 {
@@ -653,13 +651,13 @@ namespace Syrofen.Calculations.GVFSolver
             double grateInletLength = aInlet.OpeningLength;
             double spread = aInlet.InterceptGutter.GutterSpread;
             double effCrossSlope = 0;
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 // The equivalent cross slope folds the gutter depression and the local depression
                 // into one slope for the interception length formula.
                 effCrossSlope = aCurbIOG.CalculateEquivalentCrossSlope(gutterWidth, roadSlopeValue, gutterCrossSlope, aInlet.InterceptGutter.GutterDepressionCalculated, locDepth, locDepr, spread);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
             {
                 effCrossSlope = aCurbIOG.CalculateParabolicEquivalentCrossSlope(aInlet.InterceptGutter.ParabolicHeight, aInlet.InterceptGutter.ParabolicWidth, locDepth, locDepr, spread);
 
@@ -693,12 +691,12 @@ namespace Syrofen.Calculations.GVFSolver
             //***********************
             if (gutterDepressed && gutterWidth > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                     gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -755,7 +753,7 @@ namespace Syrofen.Calculations.GVFSolver
             // If gutter is EV0-2 then the gutter is depressed
             // else the gutter is not depressed
             //***********************
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                 gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, aInlet.InterceptGutter.GutterSpread);
@@ -763,7 +761,7 @@ namespace Syrofen.Calculations.GVFSolver
                 ConventionalGutterSection cv = new ConventionalGutterSection();
                 aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
             {
                 if (gutterDepressed && gutterWidth > 0)
                 {
@@ -778,11 +776,11 @@ namespace Syrofen.Calculations.GVFSolver
             double grateHeight = aInlet.OpeningHeight;
             double spread = aInlet.InterceptGutter.GutterSpread;
             double effCrossSlope = 0;
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 effCrossSlope = aSlotIOG.CalculateEquivalentCrossSlope(gutterWidth, roadSlopeValue, gutterCrossSlope, aInlet.InterceptGutter.GutterDepressionCalculated, locDepth, locDepr, spread);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
             {
                 effCrossSlope = aSlotIOG.CalculateParabolicEquivalentCrossSlope(aInlet.InterceptGutter.ParabolicHeight, aInlet.InterceptGutter.ParabolicWidth, locDepth, locDepr, spread);
             }
@@ -816,12 +814,12 @@ namespace Syrofen.Calculations.GVFSolver
             //***********************
             if (gutterDepressed && gutterWidth > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                     gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -893,7 +891,7 @@ namespace Syrofen.Calculations.GVFSolver
             // slope for the side-flow formula.
             double roadCrossSlope = aTrapIOG.CalculateRoadCrossSlope(leftSlope, rightSlope, ditchBottomWidth, grateWidth);
             if (aInlet.InterceptGutter.IsGutterDepressed && gutterWidth > 0
-                && aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                && aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
             {
                 ConventionalGutterSection cv = new ConventionalGutterSection();
                 aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterSlopeValue, roadCrossSlope, gutterWidth);
@@ -945,6 +943,24 @@ namespace Syrofen.Calculations.GVFSolver
             return eff;
         }
 
+        /// <summary>
+        /// The capture curve maps the inflow to the inlet (X) to the flow it intercepts (Y).
+        /// </summary>
+        private double getInFlowCapturedCurveEfficiency(ref GVFInlet aInlet, double inflow)
+        {
+            FreeSurfaceSection gutterCalculator = InitializeGutterSectionCalculator(aInlet.InterceptGutter);
+            gutterCalculator.FlowDischarge = inflow;
+            if (aInlet.InletLoc == InletLoc.OnGrade)
+            {
+                OnGradeGutterCalculation(ref aInlet, ref gutterCalculator);
+            }
+
+            double flow = GVFTools.getCurveValue(aInlet.CaptureCurve, inflow, 0);
+            double efficiency = Math.Min(1, flow / inflow);
+            aInlet.InterceptedFlow = inflow * efficiency;
+            return efficiency;
+        }
+
         private double getDepthCapturedCurveEfficiency(ref GVFInlet aInlet, double inflow)
         {
             FreeSurfaceSection gutterCalculator = InitializeGutterSectionCalculator(aInlet.InterceptGutter);
@@ -959,7 +975,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             if (gutterDepressed && gutterWidth > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
@@ -993,7 +1009,7 @@ namespace Syrofen.Calculations.GVFSolver
             double[] depths = new double[aInlet.CaptureCurve.Count];
 
             int i = 0;
-            foreach (Support.NumericalMethods.Point point in aInlet.CaptureCurve)
+            foreach (Syrofen.Support.NumericalMethods.Point point in aInlet.CaptureCurve)
             {
                 depths[i] = point.X;
                 flows[i++] = point.Y;
@@ -1001,7 +1017,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             // Interpolates in the inverse direction, depth from flow, so the flows must be ordered
             // along the curve for linear interpolation to be meaningful.
-            Support.NumericalMethods.Interpolation.Interpolator.Linear(flows, depths, inflow, ref depth, ref dummy);
+            Syrofen.Support.NumericalMethods.Interpolation.Interpolator.Linear(flows, depths, inflow, ref depth, ref dummy);
             InSagGutterCalculation(ref aInlet, depth);
 
             // In a sag the whole inflow is taken as intercepted.
@@ -1040,7 +1056,7 @@ namespace Syrofen.Calculations.GVFSolver
             // else the gutter is not depressed
             //***********************
             OnGradeGutterCalculation(ref aInlet, ref aGutterSectionCal);
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                 gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, aInlet.InterceptGutter.GutterSpread);
@@ -1048,7 +1064,7 @@ namespace Syrofen.Calculations.GVFSolver
                 ConventionalGutterSection cv = new ConventionalGutterSection();
                 aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
             {
                 if (gutterDepressed && gutterWidth > 0)
                 {
@@ -1066,12 +1082,12 @@ namespace Syrofen.Calculations.GVFSolver
             double flowVelFrontCalc = inflow / aGutterSectionCal.FlowArea;
             double frontalFlowRatioEV0_2 = aGrateIOG.CalculateFrontalFlowRatio(flowVelFrontCalc, activeGrateSplashOverVel);
             double sideFlowRatioEV0_2 = 0;
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 sideFlowRatioEV0_2 = aGrateIOG.CalculateSideFlowRatio(m_CalOpt.NeglectGutterCrossSlopeForSideFlow, flowVelFrontCalc, roadSlopeValue, gutterCrossSlope, activeGratelength, type1Width,
                 gutterWidth);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic) 
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter) 
             {
                 sideFlowRatioEV0_2 = aGrateIOG.CalculateParabolicSideFlowRatio(flowVelFrontCalc, aInlet.InterceptGutter.ParabolicHeight, aInlet.InterceptGutter.ParabolicWidth, activeGratelength, type1Width);
             }
@@ -1084,7 +1100,7 @@ namespace Syrofen.Calculations.GVFSolver
             double lateralFlowRatio_EV1 = 0d;
 
             double effCrossSlope = double.NaN;
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 effCrossSlope = aCurbIOG.CalculateEquivalentCrossSlope(gutterWidth, roadSlopeValue, gutterCrossSlope, aInlet.InterceptGutter.GutterDepressionCalculated, locDepth, dep, spread);
             }
@@ -1104,17 +1120,17 @@ namespace Syrofen.Calculations.GVFSolver
             // opening and the active grate. Brec3 passes 0 curb length for conventional and
             // parabolic shapes. The last option passes 0 active grate length for those shapes.
             // V-shaped gutters get full inputs in all three.
-            if (m_CalOpt.CombInletGradeOption == CombinationCalculationOption.BrecItoC)
+            if (m_CalOpt.CombInletGradeOption == CombinationCalculationOption.UseBoth)
             {
                 switch (aInlet.InterceptGutter.GutterShapeType)
                 {
-                    case GutterShapeTypeEnum.Conventional:
+                    case GutterShapeTypeEnum.ConventionalGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, gutterCrossSlope, roadSlopeValue, manning, dep, grateInletLength, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.VShapeConventional:
+                    case GutterShapeTypeEnum.VShapedGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateVShapedInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, curbSlope, gutterCrossSlope, roadSlopeValue, manning, dep, grateInletLength, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.Parabolic:
+                    case GutterShapeTypeEnum.ParabolicGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateParabolicInterceptedFlow(inflow, gutterSlopeValue, gutterParaboliucHeight, gutterParabolicWidth, manning, dep, grateInletLength, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, 
                             m_CalOpt.GrateFlowOption);
                         break;
@@ -1124,17 +1140,17 @@ namespace Syrofen.Calculations.GVFSolver
                         throw new NotImplementedException("unexpected gutter shape type");
                 }
             }
-            else if (m_CalOpt.CombInletGradeOption == CombinationCalculationOption.Brec3)
+            else if (m_CalOpt.CombInletGradeOption == CombinationCalculationOption.UseGrateOnly)
             {
                 switch (aInlet.InterceptGutter.GutterShapeType)
                 {
-                    case GutterShapeTypeEnum.Conventional:
+                    case GutterShapeTypeEnum.ConventionalGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, gutterCrossSlope, roadSlopeValue, manning, dep, 0, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.VShapeConventional:
+                    case GutterShapeTypeEnum.VShapedGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateVShapedInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, curbSlope, gutterCrossSlope, roadSlopeValue, manning, dep, grateInletLength, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.Parabolic:
+                    case GutterShapeTypeEnum.ParabolicGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateParabolicInterceptedFlow(inflow, gutterSlopeValue, gutterParaboliucHeight, gutterParabolicWidth, manning, dep, 0, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, 
                             m_CalOpt.GrateFlowOption);
                         break;
@@ -1146,13 +1162,13 @@ namespace Syrofen.Calculations.GVFSolver
             {
                 switch (aInlet.InterceptGutter.GutterShapeType)
                 {
-                    case GutterShapeTypeEnum.Conventional:
+                    case GutterShapeTypeEnum.ConventionalGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, gutterCrossSlope, roadSlopeValue, manning, dep, grateInletLength, inletLength, type1Width, 0, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.VShapeConventional:
+                    case GutterShapeTypeEnum.VShapedGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateVShapedInterceptedFlow(inflow, gutterSlopeValue, gutterWidth, curbSlope, gutterCrossSlope, roadSlopeValue, manning, dep, grateInletLength, inletLength, type1Width, activeGratelength, activeGrateSplashOverVel, interceptingLength, m_CalOpt.GrateFlowOption);
                         break;
-                    case GutterShapeTypeEnum.Parabolic:
+                    case GutterShapeTypeEnum.ParabolicGutter:
                         lateralFlowRatio_EV1 = aCombIOG.CalculateParabolicInterceptedFlow(inflow, gutterSlopeValue, gutterParaboliucHeight, gutterParabolicWidth, manning, dep, grateInletLength, inletLength, type1Width, 0, activeGrateSplashOverVel, interceptingLength, 
                             m_CalOpt.GrateFlowOption);
                         break;
@@ -1203,12 +1219,12 @@ namespace Syrofen.Calculations.GVFSolver
             //***********************
             if (gutterDepressed && gutterWidthValue > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidthValue);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                     gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidthValue, 0);
@@ -1220,11 +1236,11 @@ namespace Syrofen.Calculations.GVFSolver
             #endregion
 
             double spreadAcrossGrateType1_DIS = 0;
-            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+            if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
             {
                 spreadAcrossGrateType1_DIS = aGrateIIS.CalculateHeightAcrossGrate(type1Width, roadSlopeValue, gutterCrossSlope, gutterWidthValue, locDepth, locDepr);
             }
-            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+            else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
             {
                 spreadAcrossGrateType1_DIS = aGrateIIS.CalculateParabolicHeightAcrossGrate(type1Width, gutterParabolicWidth, gutterParaboliucHeight, locDepth, locDepr);
             }
@@ -1281,12 +1297,12 @@ namespace Syrofen.Calculations.GVFSolver
 
              if (gutterDepressed && gutterWidth > 0)
              {
-                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                  {
                      ConventionalGutterSection cv = new ConventionalGutterSection();
                      aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                  }
-                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                  {
                      VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                      gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1319,12 +1335,12 @@ namespace Syrofen.Calculations.GVFSolver
 
              // Both angles are converted from degrees to radians through the unit manager, because
              // the kerb formulas take radians.
-             double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
-             double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
+             double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
+             double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
              // The opening length and gutter depth are converted from feet to meters, because the
              // UK kerb formulas are evaluated in metric units.
-             double lengthY4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
-             double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+             double lengthY4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
+             double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
              double lengthX4 = KerbInletOnGradient.CalculateLongitudinalKerbOpeningLength(lengthY4, angleAlphaInRadians, angleBetaInRadians);
              // The flow is converted from the common flow unit to the base flow unit before the UK
              // formula. If this conversion is skipped, the efficiency is computed on the wrong
@@ -1365,12 +1381,12 @@ namespace Syrofen.Calculations.GVFSolver
 
              if (gutterDepressed && gutterWidth > 0)
              {
-                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                  {
                      ConventionalGutterSection cv = new ConventionalGutterSection();
                      aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                  }
-                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                  {
                      VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                      gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1381,12 +1397,12 @@ namespace Syrofen.Calculations.GVFSolver
              }
              #endregion
 
-             double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
-             double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
+             double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
+             double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
              double grateInletLength = aInlet.OpeningLength;
              double flowX0 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.FlowMeasurement).ConvertFrom(inflow, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.CommonFlowMeasurement));
-             double lengthX4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters)); //need this to be m
-             double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+             double lengthX4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet)); //need this to be m
+             double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
 
              // The sag kerb depth is solved directly in meters from flow, opening length and both
              // angles.
@@ -1394,7 +1410,7 @@ namespace Syrofen.Calculations.GVFSolver
 
              // Converts the metric depth back to feet before InSagGutterCalculation, which works
              // in the model's length unit.
-             double flowDepthInMeters = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(flowDepthY2Meters, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
+             double flowDepthInMeters = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(flowDepthY2Meters, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
              InSagGutterCalculation(ref aInlet, flowDepthInMeters);
              
              return 1;
@@ -1426,12 +1442,12 @@ namespace Syrofen.Calculations.GVFSolver
             //***********************
             if (gutterDepressed && gutterWidth > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                     gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1448,10 +1464,10 @@ namespace Syrofen.Calculations.GVFSolver
             // Spread along KERB (m)
             double spread = aInlet.InterceptGutter.GutterSpread;
 
-            double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
-            double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians));
-            double lengthY4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
-            double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+            double angleAlphaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleAlphaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
+            double angleBetaInRadians = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInRadians).ConvertFrom(aInlet.AngleBetaInDegrees, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.AngleInDegrees));
+            double lengthY4 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(grateInletLength, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
+            double flowDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
             double lengthX4 = KerbInletOnGradient.CalculateLongitudinalKerbOpeningLength(lengthY4, angleAlphaInRadians, angleBetaInRadians);
             double flowX0 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.FlowMeasurement).ConvertFrom(inflow, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.CommonFlowMeasurement));
             double efficiencyPercent = akerbIOG.CalculateEfficiency(aInlet.GratingMaintenanceFactor, flowX0, flowDepthY2, lengthX4);
@@ -1488,12 +1504,12 @@ namespace Syrofen.Calculations.GVFSolver
              //***********************
              if (gutterDepressed && gutterWidth > 0)
              {
-                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                  {
                      ConventionalGutterSection cv = new ConventionalGutterSection();
                      aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                  }
-                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                  {
                      VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                      gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1526,7 +1542,7 @@ namespace Syrofen.Calculations.GVFSolver
              // not clear
              double gratingUKParameterValue = getGratingUKParameterValue(aInlet.GratingType, CalcOptions);
 
-             double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+             double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
              double flowX0 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.FlowMeasurement).ConvertFrom(inflow, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.CommonFlowMeasurement));
 
              double clogFactor = aInlet.GratingMaintenanceFactor;
@@ -1564,12 +1580,12 @@ namespace Syrofen.Calculations.GVFSolver
              double locDepth = aInlet.LocalDepression;
              if (gutterDepressed && gutterWidth > 0)
              {
-                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                 if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                  {
                      ConventionalGutterSection cv = new ConventionalGutterSection();
                      aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                  }
-                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                 else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                  {
                      VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                      gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1586,11 +1602,11 @@ namespace Syrofen.Calculations.GVFSolver
              double gutterParabolicWidth = aInlet.InterceptGutter.ParabolicWidth;
 
              double spreadAcrossGrateType1_DIS = 0;
-             if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+             if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter || aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
              {
                  spreadAcrossGrateType1_DIS = aGrateIIS.CalculateHeightAcrossGrate(type1Width, roadSlopeValue, gutterCrossSlope, gutterWidth, locDepth, locDepr);
              }
-             else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Parabolic)
+             else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ParabolicGutter)
              {
                  spreadAcrossGrateType1_DIS = aGrateIIS.CalculateParabolicHeightAcrossGrate(type1Width, gutterParabolicWidth, gutterParaboliucHeight, locDepth, locDepr);
              }
@@ -1630,7 +1646,7 @@ namespace Syrofen.Calculations.GVFSolver
 
              InSagGutterCalculation(ref aInlet, type1_depth_DIS);
 
-             double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+             double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
              double flowX0 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.FlowMeasurement).ConvertFrom(inflow, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.CommonFlowMeasurement));
 
              // The design variant only sets the sag depth and spread; it always reports full
@@ -1691,12 +1707,12 @@ namespace Syrofen.Calculations.GVFSolver
             //***********************
             if (gutterDepressed && gutterWidth > 0)
             {
-                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Conventional)
+                if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.ConventionalGutter)
                 {
                     ConventionalGutterSection cv = new ConventionalGutterSection();
                     aInlet.InterceptGutter.GutterDepressionCalculated = cv.CalculateGutterDepression(gutterCrossSlope, roadSlopeValue, gutterWidth);
                 }
-                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapeConventional)
+                else if (aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.VShapedGutter)
                 {
                     VShapedConventionalGutterSection pv = new VShapedConventionalGutterSection();
                     gutterCrossSlope = pv.CalculateEquivalentGutterCrossSlopeSx(curbSlope, gutterCrossSlope, roadSlopeValue, gutterWidth, 0);
@@ -1713,7 +1729,7 @@ namespace Syrofen.Calculations.GVFSolver
             // this is key Type I nominal area in m^2
             double gratingUKParameterValue = getGratingUKParameterValue(aInlet.GratingType, CalcOptions);
 
-            double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters));
+            double pondingDepthY2 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInMeters).ConvertFrom(aInlet.InterceptGutter.GutterDepth, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.LengthInFeet));
             double flowX0 = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.FlowMeasurement).ConvertFrom(inflow, Syrofen.Support.Units.UnitConversionManager.Current.UnitAt((Syrofen.Support.Units.UnitConversionManager.UnitIndex)BaseUnits.CommonFlowMeasurement));
             // this is the guaranteed clogging factor
             double clogFactor = aInlet.GratingMaintenanceFactor;
@@ -1777,7 +1793,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             // The efficiency is computed based on the inflow,
             // the gutter geometry, and inlet inteception method.
-            if (aInlet.aInletMethod == InletMethod.FlowBased || aInlet.aInletMethod == InletMethod.HeadBasedCurve)
+            if (aInlet.aInletMethod == InletMethod.Calculation || aInlet.aInletMethod == InletMethod.HeadBasedCurve)
             {
                 // Only the flow-based and head-based curve methods reach the geometry-driven
                 // efficiency routines. Those routines also write GutterDepth and GutterSpread onto
@@ -1917,7 +1933,7 @@ namespace Syrofen.Calculations.GVFSolver
             }
 
             if (aInlet.InletLoc == InletLoc.OnGrade
-                || (aInlet.aInletMethod != InletMethod.FlowBased && aInlet.aInletMethod != InletMethod.HeadBasedCurve))
+                || (aInlet.aInletMethod != InletMethod.Calculation && aInlet.aInletMethod != InletMethod.HeadBasedCurve))
             {
                 aInlet.SpreadSagLong = double.NaN;
             }
@@ -2013,7 +2029,7 @@ namespace Syrofen.Calculations.GVFSolver
             //*****************************
             aInlet.LocalRationalFlow = 1.008 * aInlet.LocalIntensity * aInlet.TotalInletCA;
 
-            if (m_CalOpt.CarryoverMathod == CarryoverMethod.UseRunoffArea)
+            if (m_CalOpt.CarryoverMathod == CarryoverMethod.UseCA)
             {
                 aInlet.CarryoverFlow = 1.008 * aInlet.LocalIntensity * aInlet.CarryoverCA2;
             }
@@ -2137,8 +2153,8 @@ namespace Syrofen.Calculations.GVFSolver
             //Gutter data is required for inlet capacity computation
             switch (aInlet.InterceptGutter.GutterShapeType)
             {
-                case GutterShapeTypeEnum.Conventional:
-                case GutterShapeTypeEnum.VShapeConventional:
+                case GutterShapeTypeEnum.ConventionalGutter:
+                case GutterShapeTypeEnum.VShapedGutter:
                     // A non-positive road cross slope or parabolic height returns without touching
                     // any capacity value, so earlier results remain.
                     if (aInlet.InterceptGutter.RoadCrossSlope <= 0)
@@ -2146,7 +2162,7 @@ namespace Syrofen.Calculations.GVFSolver
                         return;
                     }
                     break;
-                case GutterShapeTypeEnum.Parabolic:
+                case GutterShapeTypeEnum.ParabolicGutter:
                     if (aInlet.InterceptGutter.ParabolicHeight <= 0)
                     {
                         return;
@@ -2347,7 +2363,7 @@ namespace Syrofen.Calculations.GVFSolver
                     if (aInlet.InletLoc == InletLoc.OnGrade)
                     {                        
                         // On-grade grates on trapezoid gutters use the ditch formulas.
-                        if(aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+                        if(aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                         {
                             return getGradeDitchEfficiency(aInlet, localInflow);
                         }
@@ -2357,7 +2373,7 @@ namespace Syrofen.Calculations.GVFSolver
 
                     if (aInlet.InletLoc == InletLoc.InSag)
                     {
-                        if(aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+                        if(aInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
                         {
                             return getSagDitchEfficiency(aInlet, localInflow);
                         }
@@ -2468,7 +2484,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             double xMin = 0.0035;
             double xMax = 200;
-            if (aGVFInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid)
+            if (aGVFInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter)
             { xMax = xMax * 50; }
 
             //Determine the search range first.
@@ -2486,7 +2502,7 @@ namespace Syrofen.Calculations.GVFSolver
 
         private double CalculateCapacityAtDesignSpread(double designSpread_Ft, GVFInlet aGVFInlet)
         {
-            if (aGVFInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoid &&
+            if (aGVFInlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter &&
                     designSpread_Ft <= aGVFInlet.InterceptGutter.DitchBottomWidth)
             {
                 // A design spread no wider than the ditch bottom has no matching flow, so it is

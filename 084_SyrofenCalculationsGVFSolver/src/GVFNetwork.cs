@@ -9,7 +9,6 @@ using Syrofen.Support.NumericalMethods;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.GVFSolver.Design;
 using Syrofen.Calculations.GVFSolver.OutputReader;
-using Syrofen.Calculations.GVFSolver.PondRouteCalculations;
 using Syrofen.Calculations.GVFSolver.WQSolver;
 using Syrofen.Calculations.Dynamic;
 using Syrofen.Domain.StormSewer;
@@ -113,13 +112,13 @@ namespace Syrofen.Calculations.GVFSolver
 			    if(m_CalOpt.RunMode == RunMode.Design)
 			    {
 				    myLoading.RationalLoading(m_Rain);
-				    m_Designer.DesignRun(Design.DesignStepType.Normal);
+				    m_Designer.DesignRun(DesignStepType.Normal);
                     // The second normal design pass runs only when the network carries rational
                     // flow. It repeats the sizing so it uses flows that follow from the first
                     // pass's sizes.
                     if (HasRationalFlow)
                     {
-                        m_Designer.DesignRun(Design.DesignStepType.Normal);
+                        m_Designer.DesignRun(DesignStepType.Normal);
                     }
 
                     // When conduit travel time is included, sizes are checked against discharge.
@@ -128,11 +127,11 @@ namespace Syrofen.Calculations.GVFSolver
                     if (m_CalOpt.IncludeConduitFlowTravelTimeInDesign)
                     {
                         //re-run one more time the first design run
-                        m_Designer.DesignRun(Design.DesignStepType.Normal);
+                        m_Designer.DesignRun(DesignStepType.Normal);
                         //Design2
                         if (!m_Designer.CheckConduitCapacityMatchDischarge(DesignStepType.IncreaseAndDecreasePipeSizesAfterDesignRun))
                         {
-                            m_Designer.DesignRun(Design.DesignStepType.IncreaseAndDecreasePipeSizesAfterDesignRun);
+                            m_Designer.DesignRun(DesignStepType.IncreaseAndDecreasePipeSizesAfterDesignRun);
                             //Analysis2
                             AverageVelocityMethod myAverageVelocityMethod = m_CalOpt.AverageVelocityMethod;
                             // The follow-up analysis always uses uniform-flow average velocity.
@@ -146,7 +145,7 @@ namespace Syrofen.Calculations.GVFSolver
                             if (!m_Designer.CheckConduitCapacityMatchDischarge(DesignStepType.IncreasePipeSizeAfterAnalysisRun))
                             {
                                 //Design3
-                                m_Designer.DesignRun(Design.DesignStepType.IncreasePipeSizeAfterAnalysisRun);
+                                m_Designer.DesignRun(DesignStepType.IncreasePipeSizeAfterAnalysisRun);
                             }
                         }
                     }
@@ -327,7 +326,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             // Steady runs route flows only. Extended runs also write each subnetwork's hydrographs
             // to the cache, but skip the write when the subnetwork has no sewer nodes.
-            if (m_CalOpt.SewerRunMode == GVFSewerRunMode.Steady)
+            if (m_CalOpt.SewerRunMode == SewerRunMode.Steady)
             {
                 myFlowRouting.SteadyRouting(subnetworkOutfallID);
             }
@@ -366,7 +365,7 @@ namespace Syrofen.Calculations.GVFSolver
 
 			try
 			{
-				if( m_CalOpt.SewerRunMode == GVFSewerRunMode.Steady )
+				if( m_CalOpt.SewerRunMode == SewerRunMode.Steady )
 				{
                     sewerProfile.SteadyBackwater();
 					// Steady runs write records 2 and 3 after the backwater solve. The finally
@@ -1198,7 +1197,7 @@ namespace Syrofen.Calculations.GVFSolver
                     riseInPipe = ((PipeArchSection)myPipeDsND.ConduitSection).RiseInInches / 12.0;
                 }
 
-                if (myOutfall.aBoundaryType == BoundaryConditionTypeEnum.NormalDepth)
+                if (myOutfall.aBoundaryType == BoundaryConditionTypeEnum.BoundaryNormalType)
                 {
                     // A normal-depth outfall controls the branch at the crown of the last pipe's
                     // stop end: stop invert plus rise.

@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.GVFSolver
            {
                // Coordinates are dummy values that rise by one per node, so no two nodes share a
                // position; manholes are added first and outfalls after them.
-               parser.AddNode(((GVFManhole)m_NodeList[i]).HmiID, x, y, (short)NodeType.Junction);
+               parser.AddNode(((GVFManhole)m_NodeList[i]).HmiID, x, y, (short)NodeTypeEnum.Manhole);
                x = x + 1;
                y = y + 1;
              }
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.GVFSolver
            int outfallCount = m_OutfallList.Count;
            for(int i=0; i<outfallCount; i++)
             {
-               parser.AddNode(((GVFBoundary)m_OutfallList[i]).HmiID, x, y, (short)NodeType.Outfall);
+               parser.AddNode(((GVFBoundary)m_OutfallList[i]).HmiID, x, y, (short)NodeTypeEnum.Outfall);
 
                x = x + 1;
                y = y + 1;
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.GVFSolver
                     // Every edge is added with the same weight of 1 as a conduit.
                     parser.AddEdge(pipe.HmiID, pipe.StartNodeID,
                                    pipe.StartInvertElevation, pipe.StopNodeID,
-                                   pipe.StopInvertElevation, 1, (short)EdgeType.Conduit);
+                                   pipe.StopInvertElevation, 1, (short)LinkTypeEnum.Conduit);
                 }
             }
         }

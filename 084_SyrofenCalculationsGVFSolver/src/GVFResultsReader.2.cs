@@ -1,5 +1,3 @@
-using Syrofen.Domain.ModelingElements.StormSewer;
-using Syrofen.Framework;
 using System.IO;
 using System.Collections;
 
@@ -11,7 +9,7 @@ namespace Syrofen.Calculations.GVFSolver
     /// exactly this order and these types (int or 4-byte float), so a reorder, an added field or a
     /// changed cast shifts every value that follows.
     /// </summary>
-    public class GVFResultsReader
+    public partial class GVFResultsReader
     {
         /// <summary>
         /// Number of entries read from m_ConduitList. It must not exceed the list length or the

@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.GVFSolver
             m_versionNoSewerSSWriter = 1016; 
             m_versionNoSewerEPSWriter = 2016;   
 
-            if (aCalOpt.SewerRunMode == Syrofen.Hydraulics.GraduallyVariedFlowSolver.SewerRunMode.None_Write)
+            if (aCalOpt.SewerRunMode == SewerRunMode.Steady)
             {
                 switch (bWcontrol)
                 {
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.GVFSolver
                             FloatData = aManhole.VelocityIn;
                             // Manholes using HEC22_Governed head loss report their loss-governed
                             // inflow velocity instead of VelocityIn.
-                            if ( aManhole.HeadLossType == (int)Syrofen.Hydraulics.GraduallyVariedFlowElements.ManholeHeadLossMethod.HEC22_Governed )
+                            if ( aManhole.HeadLossType == (int)StructureHeadlossMethod.HEC22_ThirdEdition )
                             {
                                 FloatData = aManhole.LossGovVelocityIn;
                             }
@@ -2815,7 +2815,7 @@ namespace Syrofen.Calculations.GVFSolver
                         {
                             aManhole = (GVFManhole)m_NodeList[m - 1];
                             FloatData = aManhole.VelocityIn;
-                            if ( aManhole.HeadLossType == (int)Syrofen.Hydraulics.GraduallyVariedFlowElements.ManholeHeadLossMethod.HEC22_Governed )
+                            if ( aManhole.HeadLossType == (int)StructureHeadlossMethod.HEC22_ThirdEdition )
                             {
                                 FloatData = aManhole.LossGovVelocityIn;
                             }

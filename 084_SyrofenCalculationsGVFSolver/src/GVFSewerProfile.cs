@@ -365,7 +365,7 @@ namespace Syrofen.Calculations.GVFSolver
 				}
 			}
 
-			if (aCalOpt.SewerRunMode == EPSRunType.EPSHydrology)
+			if (aCalOpt.SewerRunMode == SewerRunMode.EPS)
 			{
 				for (i = 1; i <= aFallList.Count; i++)
 				{
@@ -520,8 +520,8 @@ namespace Syrofen.Calculations.GVFSolver
 			for (j = 0; j < aFallList.Count; j++)
 			{
 				GVFBoundary myFall = (GVFBoundary)aFallList[j];
-				if (myFall.aBoundaryType == BoundaryConditionTypeEnum.TimeStageHydrograph || 
-					myFall.aBoundaryType == BoundaryConditionTypeEnum.TimeStageHydrograph)
+				if (myFall.aBoundaryType == BoundaryConditionTypeEnum.TimeElevationType || 
+					myFall.aBoundaryType == BoundaryConditionTypeEnum.TimeElevationType)
 				{
 					// EPSRendatia must hold an entry for every hydrology step index used here.
 					myFall.HydraulicGradeLine = myFall.EPSRendatia[HydrologyTime];

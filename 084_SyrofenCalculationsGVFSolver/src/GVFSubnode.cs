@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Syrofen.Support.Utils;
 using Syrofen.Support.NumericalMethods.RootFinding;
 using Syrofen.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain;
@@ -324,7 +323,7 @@ namespace Syrofen.Calculations.GVFSolver
 					headlossValue = getStandardLoss();
 					break;
 				case (int)StructureHeadlossMethod.HDS2:
-					if (m_CalOpt.StructureLossMode == StructureLossMode.VelocityHeadBased)
+					if (m_CalOpt.StructureLossMode == StructureLossMode.RENDATIABased)
 						headlossValue = getGenericLoss();
 					if (m_CalOpt.StructureLossMode == StructureLossMode.EGLBased)
 						headlossValue = EGLGenericLoss();
@@ -336,7 +335,7 @@ namespace Syrofen.Calculations.GVFSolver
 					headlossValue = getHEC22_ThirdEdition_Losses_ForOnePipe();
 					break;
 				case (int)StructureHeadlossMethod.HCM_AASHTO:
-					if (m_CalOpt.StructureLossMode == StructureLossMode.VelocityHeadBased)
+					if (m_CalOpt.StructureLossMode == StructureLossMode.RENDATIABased)
 						headlossValue = getAASHTOLoss();
 					if (m_CalOpt.StructureLossMode == StructureLossMode.EGLBased)
 						headlossValue = EGLAASHTOLoss();
@@ -1287,17 +1286,17 @@ namespace Syrofen.Calculations.GVFSolver
 			double KndUnsub = 0.0;
 			double KndInterpolated = 0.0;
 			
-			if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FlatBottom) //Flat
+			if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.FlatFloor) //Flat
 			{
 				KndUnsub = benchingCalcOptions.FlatUnsubmergedFactor;
 				KndSub   = benchingCalcOptions.FlatSubmergedFactor;
 			}
-			else if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.Depressed) //Depressed
+			else if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.DepressedFloor) //Depressed
 			{
 				KndUnsub = benchingCalcOptions.DepressedUnsubmergedFactor;
 				KndSub   = benchingCalcOptions.DepressedSubmergedFactor;
 			}
-			else if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfBenched) //Half benched
+			else if (benchingType == Syrofen.Hydraulics.HeadLossMethods.Hec22BenchingType.HalfBench) //Half benched
 			{
 				KndUnsub = benchingCalcOptions.HalfBenchedUnsubmergedFactor;
 				KndSub   = benchingCalcOptions.HalfBenchedSubmergedFactor;
@@ -1311,17 +1310,17 @@ namespace Syrofen.Calculations.GVFSolver
 			// for full flowing downstream
 			if (YRatio > 3.2)
 			{
-				m_PipeUp.DnPipeFlowType = (int)Hec22ThirdEditionEnergyHeadlossMethod.Hec22FlowType.FullFlow;
+				m_PipeUp.DnPipeFlowType = (int)Hec22DownstreamFlowType.Pressure;
 				KND = KndSub;
 			}
 			else if (YRatio < 1.0)
 			{
-				m_PipeUp.DnPipeFlowType = (int)Hec22ThirdEditionEnergyHeadlossMethod.Hec22FlowType.PressurizedFlow;
+				m_PipeUp.DnPipeFlowType = (int)Hec22DownstreamFlowType.FreeSurface;
 				KND = KndUnsub;
 			}
 			else // need the interpolation
 			{
-				m_PipeUp.DnPipeFlowType = (int)Hec22ThirdEditionEnergyHeadlossMethod.Hec22FlowType.PartialFlow;
+				m_PipeUp.DnPipeFlowType = (int)Hec22DownstreamFlowType.Transitional;
 				double[] YArray = new double[2];
 				YArray[0] = 1.0;
 				YArray[1] = 3.2;
@@ -1330,7 +1329,7 @@ namespace Syrofen.Calculations.GVFSolver
 				KndArray[0] = KndUnsub;
 				KndArray[1] = KndSub;
 
-				Support.NumericalMethods.Interpolation.Interpolator.Linear(YArray, KndArray, YRatio, ref KndInterpolated, ref KndValueUsed);
+				Syrofen.Support.NumericalMethods.Interpolation.Interpolator.Linear(YArray, KndArray, YRatio, ref KndInterpolated, ref KndValueUsed);
 				KND = KndInterpolated;
 
 			}
@@ -1391,12 +1390,12 @@ namespace Syrofen.Calculations.GVFSolver
 			int nn = m_Manhole.HeadLossCurve.Count;
 			double[] FlowRates = new double[nn];
 			double[] LossValues = new double[nn];
-			Support.NumericalMethods.Point ssCurve;
-			ssCurve = new Support.NumericalMethods.Point();
+			Syrofen.Support.NumericalMethods.Point ssCurve;
+			ssCurve = new Syrofen.Support.NumericalMethods.Point();
   
 			for (int i = 0; i <= nn-1; i++)
 			{
-				ssCurve = (Support.NumericalMethods.Point)m_Manhole.HeadLossCurve[i];
+				ssCurve = (Syrofen.Support.NumericalMethods.Point)m_Manhole.HeadLossCurve[i];
 				FlowRates[i] = (double)ssCurve.X;
 				LossValues[i] = (double)ssCurve.Y;
 			}
@@ -1431,11 +1430,11 @@ namespace Syrofen.Calculations.GVFSolver
 		{
 
 			double[] resultArray = new double[size];
-			Support.NumericalMethods.Point aPoint;
-			aPoint = new Support.NumericalMethods.Point();
+			Syrofen.Support.NumericalMethods.Point aPoint;
+			aPoint = new Syrofen.Support.NumericalMethods.Point();
 			for (int i = 0; i<=size-1; i++)
 			{
-				aPoint = (Support.NumericalMethods.Point)m_CalOpt.AASHTOBendData[i];
+				aPoint = (Syrofen.Support.NumericalMethods.Point)m_CalOpt.AASHTOBendData[i];
 				resultArray[i] = (double)aPoint.X;
 				// type 1 returns the angles (X) and type 2 returns the coefficients (Y) from the
 				// AASHTO bend table.
@@ -1879,7 +1878,7 @@ namespace Syrofen.Calculations.GVFSolver
 				// MostAligned picks the smallest deflection and keeps the later pipe on ties.
 				// Qvelocity picks the largest velocity head. HighestUpstreamVelocityHead picks the
 				// largest discharge × velocity.
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MostAligned)
+				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MinimumBendAngle)
 				{
 					// the pipe has a smaller turn angle
 					double bendAngle = aPipeIn.BendAngle;
@@ -1893,7 +1892,7 @@ namespace Syrofen.Calculations.GVFSolver
 		
 				}
 
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.Qvelocity && VelocityFlrHeadUp>=minValue)
+				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumVelocityHead && VelocityFlrHeadUp>=minValue)
 				{
 					minValue = VelocityFlrHeadUp;
 					VelocityTry = VelocityUp;
@@ -1901,7 +1900,7 @@ namespace Syrofen.Calculations.GVFSolver
 					m_InPipeGovIndex = k;
 				}
 
-				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.HighestUpstreamVelocityHead)
+				if (m_CalOpt.GenericLossMethod == (H.HeadLossMethods.UpstreamVelocityHeadMethod)H.HeadLossMethods.UpstreamVelocityHeadMethod.MaximumQV)
 				{
 					double val = aPipeIn.Discharge * VelocityUp;
 					if (val >= minValue)

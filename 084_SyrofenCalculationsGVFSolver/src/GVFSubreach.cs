@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             if (aPipe.IsVirtual)
                 m_ProfilePoints = ComputeProfilePointsForVirtualPressurePipe(aPipe);
-            else if (aCalOpt.CalculatonType == CalculationType.BackCalculation)
+            else if (aCalOpt.CalculatonType == CalculationType.BackwaterAnalysis)
             {
                 try
                 {
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.GVFSolver
 
             // Profile and ProfileTypes must already be stored on aPipe here, because
             // SetConsecutiveSuperProfile reads them from the conduit.
-            if (aCalOpt.CalculatonType == CalculationType.BackCalculation && aCalOpt.ConsecutiveSuperMethod == ConsecutiveSuperMethod.UseNormalSepth)
+            if (aCalOpt.CalculatonType == CalculationType.BackwaterAnalysis && aCalOpt.ConsecutiveSuperMethod == ConsecutiveSuperMethod.UseNormalSepth)
                 SetConsecutiveSuperProfile(aPipe);
 
             // This runs last, so inlet, middle and outlet results reflect any control step and any
@@ -229,8 +229,8 @@ namespace Syrofen.Calculations.GVFSolver
             if (discharge < _dischargeTolerance || double.IsNaN(m_CriticalDepth) || m_CriticalDepth <= _depthTolerance || double.IsNaN(m_CriticalSlope))
             {
                 m_ProfilePoints = ZeroFlowBackwater();
-                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Closed_Channel);
-                m_ProfileTypes = GraduallyVariedFlowProfileType.Closed_Channel;
+                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.EMPTY);
+                m_ProfileTypes = GraduallyVariedFlowProfileType.EMPTY;
 
                 return;
             }
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.GVFSolver
 
                 switch (m_Section.SectionType)
                 {
-                    case SectionType.BasketHandleModified:
+                    case SectionType.BasketHandle:
                         {
                             BasketHandleTableBasedSection aSection = m_Section as BasketHandleTableBasedSection;
                             // For the table-based shapes the value passed as span is the section's
@@ -329,7 +329,7 @@ namespace Syrofen.Calculations.GVFSolver
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
 
-                    case SectionType.CatenaryArch:
+                    case SectionType.Catenary:
                         {
                             CatenaryArchTableBasedSection aSection = m_Section as CatenaryArchTableBasedSection;
                             double span = aSection.Rise;
@@ -395,7 +395,7 @@ namespace Syrofen.Calculations.GVFSolver
                             m_SubReach.Station1.Depth = m_Dsdepth;
                             break;
                         }
-                    case SectionType.Ellipse:
+                    case SectionType.Elliptical:
                         double EllipseSpan = (double)m_Section.SizeData[0];
                         double EllipseRise = (double)m_Section.SizeData[1];
 
@@ -436,7 +436,7 @@ namespace Syrofen.Calculations.GVFSolver
                         m_SubReach = new EllipseGraduallyVariedFlowSubreach(m_Length, S, criticalSlope, criticalDepth, normalDepth, EllipseRise, EllipseSpan, conjugateDepth, fullCapacity, maxCapacity, discharge, n, frictionFactor, frictionMethod, kV, rightSideStep, heightCoeff, widthCoeff, widthCoeffRight);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.GenericArch:
+                    case SectionType.Gothic:
                         {
                             GothicTableBasedSection aSection = m_Section as GothicTableBasedSection;
                             double span = aSection.Rise;
@@ -556,13 +556,13 @@ namespace Syrofen.Calculations.GVFSolver
                         m_SubReach = new ModifiedBasketHandleGraduallyVariedFlowSubreach(m_Length, S, criticalSlope, criticalDepth, normalDepth, rise1, span1, conjugateDepth, fullCapacity, maxCapacity, discharge, n, frictionFactor, frictionMethod, kV);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.Parabolic:
+                    case SectionType.ParabolicChannel:
                         double parabolicWidth = (double)m_Section.SizeData[0];
                         double parabolicDepth = (double)m_Section.SizeData[1];
                         m_SubReach = new ParabolicGraduallyVariedFlowSubreach(m_Length, S, criticalSlope, criticalDepth, normalDepth, parabolicWidth, parabolicDepth, discharge, n, frictionFactor, frictionMethod, kV);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.NonStandardArch:
+                    case SectionType.GenericArch:
                         {
                             GenericArchTableBasedSection aSection = m_Section as GenericArchTableBasedSection;
                             m_SubReach = new ArchGraduallyVariedFlowSubreach(m_Length, S, criticalSlope, criticalDepth, normalDepth, aSection.Rise, aSection.Span, conjugateDepth, fullCapacity, maxCapacity, discharge, n, frictionFactor, frictionMethod, kV);
@@ -584,14 +584,14 @@ namespace Syrofen.Calculations.GVFSolver
 
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.Power:
+                    case SectionType.PowerChannel:
                         double a = (double)m_Section.SizeData[0];
                         double power = (double)m_Section.SizeData[1];
                         double k = (double)m_Section.SizeData[2];
                         m_SubReach = new PowerFunctionGraduallyVariedFlowSubreach(m_Length, S, criticalSlope, criticalDepth, normalDepth, discharge, n, frictionFactor, frictionMethod, kV, a, power, k);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.RectangularRoundBottom:
+                    case SectionType.RectangularRound:
                         double bottomWidth0 = (double)m_Section.SizeData[0];
                         double sideSlope0 = (double)m_Section.SizeData[1];
                         double radius0 = (double)m_Section.SizeData[2];
@@ -599,7 +599,7 @@ namespace Syrofen.Calculations.GVFSolver
                             radius0, sideSlope0, bottomWidth0);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.RectangularTriangularBottom:
+                    case SectionType.RectangularTriangle:
                         double iBottomWidth1 = (double)m_Section.SizeData[0];
                         double iSideSlope1 = (double)m_Section.SizeData[1];
                         double iDepthAbove1 = (double)m_Section.SizeData[2];
@@ -607,7 +607,7 @@ namespace Syrofen.Calculations.GVFSolver
                             iBottomWidth1, iDepthAbove1, iSideSlope1);
                         m_SubReach.Station1.Depth = m_Dsdepth;
                         break;
-                    case SectionType.SemiCircular:
+                    case SectionType.SemiCircle:
                         {
                             SemiCircularTableBasedSection aSection = m_Section as SemiCircularTableBasedSection;
                             double span = aSection.Rise;
@@ -630,7 +630,7 @@ namespace Syrofen.Calculations.GVFSolver
                             m_SubReach.Station1.Depth = m_Dsdepth;
                             break;
                         }
-                    case SectionType.SemiElliptical:
+                    case SectionType.SemiEllipse:
                         {
                             SemiEllipticalTableBasedSection aSection = m_Section as SemiEllipticalTableBasedSection;
                             double span = aSection.Rise;
@@ -667,22 +667,22 @@ namespace Syrofen.Calculations.GVFSolver
                         break;
                 }
 
-                m_SubReach.FrontwaterCalcType = FrontwaterCalculationType.Backwater_Calculation;
+                m_SubReach.FrontwaterCalcType = FrontwaterCalculationType.FullCalculation;
                 m_ProfilePoints = calculator.CalculateOnePipePointsGivenDownstream(m_SubReach, m_nSteps, out message);
                 // A free-overfall result is refined by the last sub-profile type, so full or
                 // critical-start overfalls are reported as their own types.
-                if (m_SubReach.Profile.ProfileType == GraduallyVariedFlowProfileType.Free_Overfall)
+                if (m_SubReach.Profile.ProfileType == GraduallyVariedFlowProfileType.S2)
                 {
                     switch (m_SubReach.LastProfile.ProfileType)
                     {
-                        case GraduallyVariedFlowProfileType.Fullwater_Surface_at_Incidence:
-                            m_ProfileTypes = GraduallyVariedFlowProfileType.Fullwater_Free_Overfall;
+                        case GraduallyVariedFlowProfileType.S1:
+                            m_ProfileTypes = GraduallyVariedFlowProfileType.COMPOSITE_S1_S2;
                             break;
-                        case GraduallyVariedFlowProfileType.Surface_From_Critical_Incidence:
-                            m_ProfileTypes = GraduallyVariedFlowProfileType.Synthetic_Criticalwater_Surface;
+                        case GraduallyVariedFlowProfileType.S1SLUGCONJUGATE:
+                            m_ProfileTypes = GraduallyVariedFlowProfileType.COMPOSITE_S1SLUGCONJUGATE_S2;
                             break;
                         default:
-                            m_ProfileTypes = GraduallyVariedFlowProfileType.Free_Overfall;
+                            m_ProfileTypes = GraduallyVariedFlowProfileType.S2;
                             break;
                     }
                 }
@@ -694,27 +694,27 @@ namespace Syrofen.Calculations.GVFSolver
             else
             {
                 m_ProfilePoints = PressurePipeCal(slopeFull);
-                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Full_Flow);
-                m_ProfileTypes = GraduallyVariedFlowProfileType.Full_Flow;
+                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.PRESSURE);
+                m_ProfileTypes = GraduallyVariedFlowProfileType.PRESSURE;
                 
                 // In the pressure branch an outlet below the crown is reported as a
                 // counter-balance type, and an adverse slope overrides that with Backwater.
                 if (m_Dsdepth < m_DepthTop)
                 {
-                    m_ProfileTypes = GraduallyVariedFlowProfileType.Flow_Change_Counter_Balance;
-                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Flow_Change_Counter_Balance);
+                    m_ProfileTypes = GraduallyVariedFlowProfileType.COMPOSITE_M2_PRESSURE;
+                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.COMPOSITE_M2_PRESSURE);
                 }
                 if (S < 0)
                 {
-                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Backwater);
-                    m_ProfileTypes = GraduallyVariedFlowProfileType.Backwater;
+                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.COMPOSITE_A2_PRESSURE);
+                    m_ProfileTypes = GraduallyVariedFlowProfileType.COMPOSITE_A2_PRESSURE;
                 }
             }
             // A closed conduit with both ends above the crown is reported as full flow whatever
             // the step solver classified.
             if (m_SubReach != null && !IsOpenChannel() && m_Dsdepth > m_DepthTop && m_SubReach.Station2.Depth > this.m_DepthTop)
             {
-                m_ProfileTypes = GraduallyVariedFlowProfileType.Full_Flow;
+                m_ProfileTypes = GraduallyVariedFlowProfileType.PRESSURE;
             }
         }
 
@@ -788,13 +788,13 @@ namespace Syrofen.Calculations.GVFSolver
 
             double criticalDepth = m_CriticalDepth;
 
-            m_ProfileTypes = GraduallyVariedFlowProfileType.Capacity_Method;
-            m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Capacity_Method);
+            m_ProfileTypes = GraduallyVariedFlowProfileType.Full_Capacity;
+            m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Full_Capacity);
 
             if (Q > FlowFull)
             {
-                m_ProfileTypes = GraduallyVariedFlowProfileType.Flow_Exceeds_Full;
-                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Flow_Exceeds_Full);
+                m_ProfileTypes = GraduallyVariedFlowProfileType.Excess_Capacity;
+                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Excess_Capacity);
             }
 
             // On flat or adverse slopes the depth starts at the midpoint between critical depth
@@ -818,13 +818,13 @@ namespace Syrofen.Calculations.GVFSolver
                 if (Q == 0)
                 {
                     y = 0;
-                    m_ProfileTypes = GraduallyVariedFlowProfileType.Closed_Channel;
-                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Closed_Channel);
+                    m_ProfileTypes = GraduallyVariedFlowProfileType.EMPTY;
+                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.EMPTY);
                 }
                 else
                 {
-                    m_ProfileTypes = GraduallyVariedFlowProfileType.Flow_Exceeds_Full;
-                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Flow_Exceeds_Full);
+                    m_ProfileTypes = GraduallyVariedFlowProfileType.Excess_Capacity;
+                    m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Excess_Capacity);
                 }
                 p1.Y = y;
                 p2.Y = y + 0.5 * m_Length * (SlopeFull - m_Section.ChannelSlope);
@@ -838,8 +838,8 @@ namespace Syrofen.Calculations.GVFSolver
             }
             else if (Q <= 0.000000001)
             {
-                m_ProfileTypes = GraduallyVariedFlowProfileType.Closed_Channel;
-                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.Closed_Channel);
+                m_ProfileTypes = GraduallyVariedFlowProfileType.EMPTY;
+                m_ProfileType = DirectStepProfileCalculator.ProfileTypeToDescriptionString(GraduallyVariedFlowProfileType.EMPTY);
 
                 double y = 0;
                 if (!double.IsNaN(criticalDepth))
@@ -1132,7 +1132,7 @@ namespace Syrofen.Calculations.GVFSolver
             }
 
             double tempNormalDepth = aPipe.NormalDepth;
-            if (aPipe.ConduitSection.SectionType == SectionType.Irregular || aPipe.ConduitSection.SectionType == SectionType.ModifiedTrapezoidal)
+            if (aPipe.ConduitSection.SectionType == SectionType.Irregular || aPipe.ConduitSection.SectionType == SectionType.Trapezoidal)
             {
                 double topWidth = aPipe.ConduitSection.ComputeTopWidthGivenDepth();
                 // Irregular and modified trapezoidal sections always use A/T for the Froude
@@ -1184,7 +1184,7 @@ namespace Syrofen.Calculations.GVFSolver
             // (Free_Overfall) or above the point before them (Fullwater_Free_Overfall).
             if (!aPipe.IsConsecutiveSuper) return;
 
-            if (aPipe.ProfileTypes == GraduallyVariedFlowProfileType.Free_Overfall)
+            if (aPipe.ProfileTypes == GraduallyVariedFlowProfileType.S2)
             {
                 int count = aPipe.Profile.Count;
                 Point p = (Point)aPipe.Profile[0];
@@ -1201,7 +1201,7 @@ namespace Syrofen.Calculations.GVFSolver
                 }
             }
 
-            if (aPipe.ProfileTypes == GraduallyVariedFlowProfileType.Fullwater_Free_Overfall)
+            if (aPipe.ProfileTypes == GraduallyVariedFlowProfileType.COMPOSITE_S1_S2)
             {
                 int count = aPipe.Profile.Count;
                 // This is a running minimum along the list. Each point is compared with the point
@@ -1391,7 +1391,7 @@ namespace Syrofen.Calculations.GVFSolver
         /// </summary>
         private ArrayList ComputeProfilePointsForVirtualPressurePipe(GVFConduit pipe)
         {
-            this.m_ProfileTypes = GraduallyVariedFlowProfileType.Full_Flow;
+            this.m_ProfileTypes = GraduallyVariedFlowProfileType.PRESSURE;
             ArrayList points = new ArrayList();
             Point p;
             double depthStationMid = (pipe.StopInvertElevation + m_Dsdepth);

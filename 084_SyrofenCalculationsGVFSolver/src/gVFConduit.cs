@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.GVFSolver
             // The invert is the crown elevation minus the rise, so the shape check must come first
             // or an arch invert lands far below the crown.
             double conduitRise;
-            if (ConduitShape == ConduitShapeEnum.Arch)
+            if (ConduitShape == ConduitShapeEnum.PipeArchConduitType)
             {
                 // Arch sections keep Rise in a unit twelve times smaller than elevations, so it is
                 // divided by 12 before subtracting; for example a Rise of 36 gives 3.0 below the
@@ -268,7 +268,7 @@ namespace Syrofen.Calculations.GVFSolver
         public void SetDownstreamCrownElevation(double crownElev)
         {
             double conduitRise;
-            if (ConduitShape == ConduitShapeEnum.Arch)
+            if (ConduitShape == ConduitShapeEnum.PipeArchConduitType)
             {
                 // Same arch conversion as the upstream case: a Rise of 48 is 4.0 in elevation
                 // units, so a crown at 100.0 puts the invert at 96.0.
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.GVFSolver
         }
 
         /// <summary>
-        /// This is true for any shape not listed, so closed conduit shapes and User01 return false
+        /// This is true for any shape not listed, so the closed conduit shapes listed return false
         /// and everything else, including any enum value added later, counts as an open channel.
         /// </summary>
         public bool IsChannel
@@ -377,19 +377,14 @@ namespace Syrofen.Calculations.GVFSolver
             {
                 switch (ConduitShape)
                 {
-                    case ConduitShapeEnum.Arch:
-                    case ConduitShapeEnum.Rectangular:
-                    case ConduitShapeEnum.HorizontalEllipse:
-                    case ConduitShapeEnum.Circular:
-                    case ConduitShapeEnum.HighProfileArch:
-                    case ConduitShapeEnum.Semielliptical:
-                    case ConduitShapeEnum.Box:
-                    case ConduitShapeEnum.LowProfileArch:
-                    case ConduitShapeEnum.Egg:
-                    case ConduitShapeEnum.Horseshoe:
-                    case ConduitShapeEnum.SemiCircle:
-                    case ConduitShapeEnum.SemiParabola:
-                    case ConduitShapeEnum.User01:
+                    case ConduitShapeEnum.PipeArchConduitType:
+                    case ConduitShapeEnum.EllipseConduitType:
+                    case ConduitShapeEnum.CircularConduitType:
+                    case ConduitShapeEnum.SemiEllipseConduitType:
+                    case ConduitShapeEnum.BoxConduitType:
+                    case ConduitShapeEnum.EggConduitType:
+                    case ConduitShapeEnum.HorseshoeConduitType:
+                    case ConduitShapeEnum.SemiCircularConduitType:
                         return false;
                     default:
                         return true;

@@ -403,6 +403,7 @@ namespace Syrofen.Domain.StormSewer
 		CumulativeTimeDepthTable,
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
+		MajorMinor,
 		Rainfall = RainfallDepth,
 		TimeDepthType = RainfallDepth,
 		RainfallCurve = RainfallDepth,

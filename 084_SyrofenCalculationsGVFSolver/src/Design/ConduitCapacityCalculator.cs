@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Domain.Utility;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Domain.StormSewer;
 
@@ -184,7 +183,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 // conduit limits. Every other shape uses the catalog values directly.
                 switch (conduit.ConduitShape)
                 {
-                    case ConduitShapeEnum.Arch:
+                    case ConduitShapeEnum.PipeArchConduitType:
                         conduitRise = sectionData.Rise / 12.0;
                         conduitSpan = sectionData.Span / 12.0;
                         break;
@@ -464,7 +463,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             switch ((ConduitShapeEnum)conduit.ConduitShape)
             {
 
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
 
                     BasketHandleTableBasedSection basketHandle = (BasketHandleTableBasedSection)conduit.ConduitSection;
 
@@ -489,7 +488,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     BoxSection box = (BoxSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -531,7 +530,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     }
                     break;
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     CatenaryArchTableBasedSection catenaryArch = (CatenaryArchTableBasedSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -556,7 +555,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     discharge = velocity * flowArea * conduit.NumOfBarres;
 
                     break;
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     CircularSection circular = (CircularSection)conduit.ConduitSection;
                     double circularRise;
                     if (sectionData == null)
@@ -600,7 +599,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     }
                     break;
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     EggTableBasedSection egg = (EggTableBasedSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -624,7 +623,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.EllipseConduitType:
                     EllipseSection ellipseSection = (EllipseSection)conduit.ConduitSection;
 
                     double ellipseRise, ellipseSpan;
@@ -651,7 +650,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.Gothic:
+                case ConduitShapeEnum.GothicConduitType:
                     GothicTableBasedSection gothic = (GothicTableBasedSection)conduit.ConduitSection;
                     if (sectionData == null)
                     {
@@ -673,7 +672,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.HorizontalEllipse:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     HorseshoeTableBasedSection horseShoe = (HorseshoeTableBasedSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -700,7 +699,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 // Irregular sections take their rise from the elevation data and ignore
                 // sectionData. FlowDepth has to be set on the section before its area and
                 // perimeter are computed.
-                case ConduitShapeEnum.Irregular:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     IrregularClosedSection irregularSection = (IrregularClosedSection)conduit.ConduitSection;
                     rise = irregularSection.ComputeMaxRise(irregularSection.Elevations);
                     depth = rise * percentFull;
@@ -712,7 +711,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     velocity = irregularSection.CalculateVelocityGivenHydraulicRadius(conduit.ConduitSlope, irregularSection.Roughness, hydraulicRadius, irregularSection.KinematicViscosity, irregularSection.FrictionMethod);
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     ModifiedBasketHandleSection modBasket = (ModifiedBasketHandleSection)conduit.ConduitSection;
 
                     double modBasketRise, modBasketSpan;
@@ -739,7 +738,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.Arch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     PipeArchSection pipe = (PipeArchSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -776,7 +775,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.SemicircularArch:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     SemiCircularTableBasedSection semiCircular = (SemiCircularTableBasedSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -800,7 +799,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.SemiEllipticalArch:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     SemiEllipticalTableBasedSection semiElliptical = (SemiEllipticalTableBasedSection)conduit.ConduitSection;
 
                     if (sectionData == null)
@@ -824,7 +823,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     discharge = velocity * flowArea * conduit.NumOfBarres;
                     break;
-                case ConduitShapeEnum.Trapezoid:
+                case ConduitShapeEnum.TrapezoidalConduitType:
                     TrapezoidalSection trapezoidal = (TrapezoidalSection)conduit.ConduitSection;
 
                     // Trapezoids always use the conduit's own dimensions; sectionData is ignored.

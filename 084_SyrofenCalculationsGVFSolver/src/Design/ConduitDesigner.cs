@@ -321,12 +321,12 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         }
         
         /// <summary>
-        /// With PipeCrown, cover is ground minus crown. Otherwise the wall thickness is subtracted
+        /// With PipeSoffit, cover is ground minus crown. Otherwise the wall thickness is subtracted
         /// as well.
         /// </summary>
         public double depthOfCoverInFeet(GVFConduit areach) {
             MeasureCoverType measureCoverType = (MeasureCoverType) Network.Designer.ConstraintReader.GetConduitConstraintValue( areach, null, ConduitConstraints.MeasureCoverType );
-            if ( measureCoverType == MeasureCoverType.PipeCrown ) {
+            if ( measureCoverType == MeasureCoverType.PipeSoffit ) {
                 return ( GroundElevation(areach) - CrownElevationInFeetOf(areach) );
             } else {
                 return ( GroundElevation(areach) - CrownElevationInFeetOf(areach) - areach.ConduitThickness );
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         private bool MeetsMinimumCoverConstraint( GVFConduit conduit )
         {
             MeasureCoverType measureCoverType = (MeasureCoverType) Network.Designer.ConstraintReader.GetConduitConstraintValue( conduit, null, ConduitConstraints.MeasureCoverType );
-            if ( measureCoverType == MeasureCoverType.PipeCrown )
+            if ( measureCoverType == MeasureCoverType.PipeSoffit )
             {
                 return ( GroundElevation( conduit ) - CrownElevationInFeetOf( conduit ) ) >= GetConduitMinimumCover( conduit );
             }
@@ -434,14 +434,14 @@ namespace Syrofen.Calculations.GVFSolver.Design {
             else
             {
                 ConduitGlobalConstraint globalConstraint = Network.Designer.GlobalConstraint.ConduitGlobalConstraint;
-                if ( globalConstraint.CoverConstraintsType == ConstraintType.Constant )
+                if ( globalConstraint.CoverConstraintsType == ConstraintType.Simple )
                 {
                     minCover = globalConstraint.MinCover;
                 }
                 else
                 {
                     double riseInFeet;
-                    if ( conduit.ConduitShape == ConduitShapeEnum.Open )
+                    if ( conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                     {
                         riseInFeet = conduit.ConduitSection.Rise / 12; //Convert to imperial;
                     }
@@ -466,14 +466,14 @@ namespace Syrofen.Calculations.GVFSolver.Design {
             else
             {
                 ConduitGlobalConstraint globalConstraint = Network.Designer.GlobalConstraint.ConduitGlobalConstraint;
-                if ( globalConstraint.SlopeConstraintsType == ConstraintType.Constant )
+                if ( globalConstraint.SlopeConstraintsType == ConstraintType.Simple )
                 {
                     minSlope = globalConstraint.MinSlope;
                 }
                 else
                 {
                     double riseInFeet;
-                    if ( conduit.ConduitShape == ConduitShapeEnum.Open )
+                    if ( conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                     {
                         riseInFeet = conduit.ConduitSection.Rise / 12; //Convert to imperial;
                     }
@@ -498,14 +498,14 @@ namespace Syrofen.Calculations.GVFSolver.Design {
             else
             {
                 ConduitGlobalConstraint globalConstraint = Network.Designer.GlobalConstraint.ConduitGlobalConstraint;
-                if ( globalConstraint.SlopeConstraintsType == ConstraintType.Constant )
+                if ( globalConstraint.SlopeConstraintsType == ConstraintType.Simple )
                 {
                     maxSlope = globalConstraint.MaxSlope;
                 }
                 else
                 {
                     double riseInFeet;
-                    if ( conduit.ConduitShape == ConduitShapeEnum.Open )
+                    if ( conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                     {
                         riseInFeet = conduit.ConduitSection.Rise / 12; //Convert to imperial;
                     }
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
                 GVFConduit upConduit = (GVFConduit)Network.PipeList[conduitIndex];
 
                 double conduitRise;
-                if ( upConduit.ConduitShape == ConduitShapeEnum.Open )
+                if ( upConduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                 {
                     conduitRise = upConduit.ConduitSection.Rise / 12; //Convert to imperial;
                 }
@@ -654,7 +654,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
                 {
                     double upCrown;
                     double conduitRise;
-                    if ( upConduit.ConduitShape == ConduitShapeEnum.Open )
+                    if ( upConduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                     {
                         conduitRise = upConduit.ConduitSection.Rise / 12; //Convert to imperial;
                     }
@@ -743,7 +743,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         public override void SetPipeCrownElevationInFeet(GVFConduit apipe, double crownElev) {
             
             double conduitRise;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 conduitRise = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -837,7 +837,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         public override double CrownElevationInFeetOf(GVFConduit apipe)
         {
             double conduitRise;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 conduitRise = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -850,7 +850,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         
         public override double currentElevationInFeetOf(GVFConduit apipe) {
             double conduitRise;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 conduitRise = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -903,7 +903,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         
         public override void SetPipeCrownElevationInFeet(GVFConduit apipe, double crownElev) {
             double conduitRise;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 conduitRise = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -927,7 +927,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         
         public override double CrownElevationInFeetOf(GVFConduit apipe) {
             double conduitRise;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 conduitRise = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -981,7 +981,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         
         public override double CrownElevationInFeetOf(GVFConduit apipe) {
             double apipeHeight;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 apipeHeight = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }
@@ -1011,7 +1011,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
                 GVFConduit outPipe = (GVFConduit)Network.PipeList[ outPipeIndexValue ];
 
                 double outMovableHeight;
-                if ( outPipe.ConduitShape == ConduitShapeEnum.Open )
+                if ( outPipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
                 {
                     outMovableHeight = outPipe.ConduitSection.Rise / 12; //Convert to imperial;
                 }
@@ -1030,7 +1030,7 @@ namespace Syrofen.Calculations.GVFSolver.Design {
         public override double currentElevationInFeetOf( GVFConduit apipe )
         {
             double apipeHeight;
-            if ( apipe.ConduitShape == ConduitShapeEnum.Open )
+            if ( apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType )
             {
                 apipeHeight = apipe.ConduitSection.Rise / 12; //Convert to imperial;
             }

@@ -1,18 +1,5 @@
 namespace Syrofen.Calculations.GVFSolver.Design {
 	/// <summary>
-	/// Where cover depth is measured on a pipe: at either end's invert or crown, or by a varying
-	/// rule (Variant).
-	/// </summary>
-	public enum MeasureCoverType {
-
-		Variant,
-		UpstreamInvert,
-		DownstreamInvert,
-		UpstreamCrown,
-		DownstreamCrown
-	}
-
-	/// <summary>
 	/// Per-pipe design settings: which parts of the pipe the designer may change, and the velocity,
 	/// cover, slope and section-size limits it must keep to.
 	/// </summary>

@@ -1,11 +1,9 @@
-using DesignNetwork;
 using Syrofen;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Hydraulics;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
-using GVFSolver;
 using System;
 
 namespace Syrofen.Calculations.GVFSolver.Design {
@@ -37,16 +35,16 @@ namespace Syrofen.Calculations.GVFSolver.Design {
 
 			double slope;
 			switch (conduit.ConduitShape) {
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
 					slope = ((BasketHandleTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
 					slope = ((BoxSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Span, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-				case ConduitShapeEnum.Catenary:
+				case ConduitShapeEnum.CatenaryConduitType:
 					slope = ((CatenaryArchTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
 					// Only the circular solver is wrapped; a failure here turns into NaN, while
 					// exceptions from the other shapes pass up to the caller.
 					try {
@@ -55,35 +53,35 @@ namespace Syrofen.Calculations.GVFSolver.Design {
 						return double.NaN;
 					}
 					break;
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
 					slope = ((EggTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.EllipseConduitType:
 					slope = ((EllipseSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, conduit.ConduitSection.Span, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.Gothic:
+                case ConduitShapeEnum.GothicConduitType:
 					slope = ((GothicTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
 					slope = ((HorseshoeTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.IrregularClosed:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     // Irregular sections are described by width and elevation tables in place of
                     // rise and span.
                     slope = ((IrregularClosedSection)conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, ((IrregularClosedSection)conduit.ConduitSection).Widths, ((IrregularClosedSection)conduit.ConduitSection).Elevations, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
 					slope = ((ModifiedBasketHandleSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, conduit.ConduitSection.Span, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
 					// Pipe arch needs its flow area and arc geometry, and takes rise and span
 					// ahead of roughness, unlike the other shapes.
 					slope = ((PipeArchSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Rise, conduit.ConduitSection.Span, ((UniformFlowSectionBase) ((PipeArchSection) conduit.ConduitSection)).FlowArea, ((PipeArchSection) conduit.ConduitSection).BottomRadiusInFeet, ((PipeArchSection) conduit.ConduitSection).BottomDistanceInFeet, ((PipeArchSection) conduit.ConduitSection).CornerRadiusInFeet, ((PipeArchSection) conduit.ConduitSection).TopRadiusInFeet, conduit.ConduitSection.Roughness, velocity, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
 					slope = ((SemiCircularTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
-                case ConduitShapeEnum.SemiEllipticalArch:
+                case ConduitShapeEnum.SemiEllipseConduitType:
 					slope = ((SemiEllipticalTableBasedSection) conduit.ConduitSection).CalculateSlopeGivenVelocity(conduit.ConduitSection.Roughness, velocity, conduit.ConduitSection.Rise, barDischarge, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
 					break;
 				// Shapes with no case here, including any added to the enum later, give NaN.

@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain.StormSewer;
-using GVFSolver;
 
 
 namespace Syrofen.Calculations.GVFSolver.Design
@@ -49,7 +48,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
 		public override double currentElevationInFeetOf(GVFConduit apipe) {
 			double rise;
-            if (apipe.ConduitShape == ConduitShapeEnum.PipeArch) {
+            if (apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType) {
 				rise = apipe.ConduitSection.Rise / 12.0;
 			} else {
 				rise = apipe.ConduitSection.Rise ;
@@ -65,7 +64,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 			// With no joining pipes the target equals the current crown, so nothing moves.
 			if (joinPipeIndices.Count == 0) {
 				double rise;
-                if (apipe.ConduitShape == ConduitShapeEnum.PipeArch) {
+                if (apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType) {
 					rise = apipe.ConduitSection.Rise / 12.0;
 				} else {
 					rise = apipe.ConduitSection.Rise ;

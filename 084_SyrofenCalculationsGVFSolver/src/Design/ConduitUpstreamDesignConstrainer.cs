@@ -3,7 +3,6 @@ using System;
 using Syrofen;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework;
 
 
 namespace Syrofen.Calculations.GVFSolver.Design
@@ -33,7 +32,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 		/// </summary>
 		public override double CrownElevationInFeetOf(GVFConduit apipe) {
 			double rise;
-            if (apipe.ConduitShape == ConduitShapeEnum.PipeArch) {
+            if (apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType) {
 				rise = apipe.ConduitSection.Rise / 12.0;
 			} else {
 				rise = apipe.ConduitSection.Rise;
@@ -53,7 +52,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 			double elevation;
 			if (HasMinimumInvert){
 				double rise;
-                if (apipe.ConduitShape == ConduitShapeEnum.PipeArch ) {
+                if (apipe.ConduitShape == ConduitShapeEnum.PipeArchConduitType ) {
 					rise = apipe.ConduitSection.Rise/12.0;
 				} else {
 					rise = apipe.ConduitSection.Rise;

@@ -1,8 +1,6 @@
-using DesignNetwork;
 using Syrofen;
 using Syrofen.Calculations.GVFSolver;
 using Syrofen.Domain.StormSewer;
-using GVFSolver;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.GVFSolver.Design
@@ -26,7 +24,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
 		public override double CrownElevationInFeetOf(GVFConduit conduit) {
 			double rise;
-            if (conduit.ConduitShape == ConduitShapeEnum.PipeArch) {
+            if (conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType) {
                 rise = conduit.ConduitSection.Rise/12.0;
 			} else {
 				rise = conduit.ConduitSection.Rise;

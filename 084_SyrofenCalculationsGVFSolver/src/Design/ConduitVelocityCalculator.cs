@@ -1,10 +1,6 @@
 using System;
-using DWNetworkParser.DataObjects;
-using DWNetworkParser;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.HydraulicElements;
 using Syrofen.Hydraulics.UniformFlowSections;
-using Syrofen.Support.Agent;
 
 namespace Syrofen.Calculations.GVFSolver.Design
 {
@@ -103,7 +99,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
             switch (conduit.ConduitShape)
             {
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     //fill in the incomplete input with the data from the conduit shape: tableBasedSection. 
                     if (conduitSectionDataValue == null)
                     {
@@ -112,7 +108,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((BasketHandleTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((BoxSection)conduit.ConduitSection).Rise;
@@ -120,7 +116,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }
                     return ((BoxSection)conduit.ConduitSection).CalculateDepth(rise, conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, span, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((CatenaryArchTableBasedSection)conduit.ConduitSection).Rise;
@@ -128,7 +124,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((CatenaryArchTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     double diameter;
                     if (conduitSectionDataValue != null)
                     {
@@ -141,7 +137,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((CircularSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, diameter, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((EggTableBasedSection)conduit.ConduitSection).Rise;
@@ -149,7 +145,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((EggTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Ellipse:         
+                case ConduitShapeEnum.EllipseConduitType:         
                     // The designed rise and span are written onto the shared section object, not
                     // just read from it. Later calls for this conduit then see these dimensions
                     // even if they do not pass them in.
@@ -178,7 +174,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((EllipseSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, span, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity, v_range,v_range_values,v_heigh_values,v_range_values2,
                         conduit.ConduitSection.FrictionMethod);                 
-                case ConduitShapeEnum.Gothic: 
+                case ConduitShapeEnum.GothicConduitType: 
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((GothicTableBasedSection)conduit.ConduitSection).Rise;
@@ -186,7 +182,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((GothicTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((HorseshoeTableBasedSection)conduit.ConduitSection).Rise;
@@ -194,13 +190,13 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((HorseshoeTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.IrregularClosedSection:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     // Widths and elevations are read only from the designed section data, so this
                     // shape needs that data to be present.
                     return ((IrregularClosedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, ((IrregularClosedSectionData)conduitSectionDataValue).Widths, ((IrregularClosedSectionData)conduitSectionDataValue).Elevations, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((ModifiedBasketHandleSection)conduit.ConduitSection).Rise;
@@ -212,7 +208,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 // The designed pipe-arch geometry, including the full area and all radii, is
                 // copied onto the section object. CalculateDepth then reads it from there rather
                 // than from arguments, so this copy must happen before the call.
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     //fill in the incomplete input with the data from the conduit shape: tableBasedSection. 
                     if (conduitSectionDataValue != null)
                     {
@@ -227,7 +223,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }                   
                     return ((PipeArchSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness, conduit.ConduitSlope, dischargeInOneBarrel,
                         conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((SemiCircularTableBasedSection)conduit.ConduitSection).Rise;
@@ -235,7 +231,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((SemiCircularTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         conduit.ConduitSlope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.SemiElliptical:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((SemiEllipticalTableBasedSection)conduit.ConduitSection).Rise;
@@ -267,7 +263,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
             switch (conduit.ConduitShape)
             {
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     //fill in the incomplete input with the data from the conduit shape: tableBasedSection. 
                     if (conduitSectionDataValue == null)
                     {
@@ -276,7 +272,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((BasketHandleTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((BoxSection)conduit.ConduitSection).Rise;
@@ -284,7 +280,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }
                     return ((BoxSection)conduit.ConduitSection).CalculateDepth(rise, conduit.ConduitSection.Roughness,
                         slope, span, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((CatenaryArchTableBasedSection)conduit.ConduitSection).Rise;
@@ -292,7 +288,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((CatenaryArchTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     double diameter;
                     if (conduitSectionDataValue != null)
                     {
@@ -304,7 +300,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }
                     return ((CircularSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, diameter, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((EggTableBasedSection)conduit.ConduitSection).Rise;
@@ -312,7 +308,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((EggTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.EllipseConduitType:
                     // Overwrites the section object's rise and span with the designed values, as
                     // in CalculateNormalDepth.
                     if (conduitSectionDataValue != null)
@@ -336,7 +332,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((EllipseSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, span, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity, v_range, v_range_values, v_heigh_values, v_range_values2,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Gothic:
+                case ConduitShapeEnum.GothicConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((GothicTableBasedSection)conduit.ConduitSection).Rise;
@@ -344,7 +340,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((GothicTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((HorseshoeTableBasedSection)conduit.ConduitSection).Rise;
@@ -352,11 +348,11 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((HorseshoeTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.IrregularClosedSection:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     return ((IrregularClosedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, ((IrregularClosedSectionData)conduitSectionDataValue).Widths, ((IrregularClosedSectionData)conduitSectionDataValue).Elevations, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((ModifiedBasketHandleSection)conduit.ConduitSection).Rise;
@@ -365,7 +361,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((ModifiedBasketHandleSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, span, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     //fill in the incomplete input with the data from the conduit shape: tableBasedSection. 
                     if (conduitSectionDataValue != null)
                     {
@@ -379,7 +375,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }                    
                     return ((PipeArchSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness, slope, dischargeInOneBarrel,
                         conduit.ConduitSection.KinematicViscosity, conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((SemiCircularTableBasedSection)conduit.ConduitSection).Rise;
@@ -387,7 +383,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     return ((SemiCircularTableBasedSection)conduit.ConduitSection).CalculateDepth(conduit.ConduitSection.Roughness,
                         slope, rise, dischargeInOneBarrel, conduit.ConduitSection.KinematicViscosity,
                         conduit.ConduitSection.FrictionMethod);
-                case ConduitShapeEnum.SemiElliptical:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     if (conduitSectionDataValue == null)
                     {
                         rise = ((SemiEllipticalTableBasedSection)conduit.ConduitSection).Rise;
@@ -461,7 +457,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             ConduitSectionData conduitSectionDataValue = conduit.DesignedSectionData;
             switch (conduit.ConduitShape)
             {
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     BasketHandleTableBasedSection basketHandle = (BasketHandleTableBasedSection)conduit.ConduitSection;
 
                     double riseBasket;
@@ -477,7 +473,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = basketHandle.CalculateFlowArea(riseBasket, depth);
 
                     break;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     BoxSection box = (BoxSection)conduit.ConduitSection;
 
                     double spanBox;
@@ -498,7 +494,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = box.CalculateFlowAreaGivenDepthGivenBottomWidth(depth, riseBox, spanBox);
 
                     break;
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     CatenaryArchTableBasedSection catenaryArch = (CatenaryArchTableBasedSection)conduit.ConduitSection;
 
                     double riseCatenaryArch;
@@ -513,7 +509,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = catenaryArch.CalculateFlowArea(riseCatenaryArch, depth);
 
                     break;
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     CircularSection circular = (CircularSection)conduit.ConduitSection;
 
                     double diameterCircular;
@@ -533,7 +529,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = circular.CalculateFlowArea(diameterCircular, thetaCircular);
 
                     break;
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
 
                     EggTableBasedSection egg = (EggTableBasedSection)conduit.ConduitSection;
 
@@ -549,7 +545,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = egg.CalculateFlowArea(riseEgg, depth);
 
                     break;
-                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.EllipseConduitType:
 
                     EllipseSection ellipse = (EllipseSection)conduit.ConduitSection;
 
@@ -567,7 +563,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
                     flowArea = ellipse.CalculateFlowAreaGivenDepth(depth, riseEllipse, spanEllipse);
                     break;
-                case ConduitShapeEnum.Gothic:
+                case ConduitShapeEnum.GothicConduitType:
                     GothicTableBasedSection gothic = (GothicTableBasedSection)conduit.ConduitSection;
                     double riseGothic;
                     if (conduitSectionDataValue != null)
@@ -581,7 +577,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = gothic.CalculateFlowArea(riseGothic, depth);
 
                     break;
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     HorseshoeTableBasedSection horseshoe = (HorseshoeTableBasedSection)conduit.ConduitSection;
                     double riseHorseshoe;
                     if (conduitSectionDataValue != null)
@@ -595,7 +591,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = horseshoe.CalculateFlowArea(riseHorseshoe, depth);
 
                     break;
-                case ConduitShapeEnum.IrregularClosedSection:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     IrregularClosedSection irregularClosedSection = (IrregularClosedSection)conduit.ConduitSection;
 
                     double[] widths = ((IrregularClosedSectionData)conduit.DesignedSectionData).Widths;
@@ -604,7 +600,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = irregularClosedSection.CalculateFlowArea(widths, elevations, depth);
                    
                     break;
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     ModifiedBasketHandleSection modifiedBasketHandle = (ModifiedBasketHandleSection)conduit.ConduitSection;
                     double riseMBH, spanMBH;
                     if (conduitSectionDataValue != null)
@@ -620,7 +616,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }
                     flowArea = modifiedBasketHandle.CalculateFlowArea(depth, riseMBH, spanMBH);
                     break;
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     PipeArchSection pipeArch = (PipeArchSection)conduit.ConduitSection;
                     if (conduitSectionDataValue != null)
                     {
@@ -639,7 +635,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     pipeArch.CalculateAREAAndWPGivenDepth(depth, out areaFull , out flowArea, out wpFull);
 
                     break;
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     SemiCircularTableBasedSection semiCircular = (SemiCircularTableBasedSection)conduit.ConduitSection;
 
                     double riseSemiCircular;
@@ -654,7 +650,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     flowArea = semiCircular.CalculateFlowArea(riseSemiCircular, depth);
 
                     break;
-                case ConduitShapeEnum.SemiElliptical:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     SemiEllipticalTableBasedSection semiElliptical = (SemiEllipticalTableBasedSection)conduit.ConduitSection;
 
                     double riseSemiElliptical;
@@ -668,7 +664,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     }
                     flowArea = semiElliptical.CalculateFlowArea(riseSemiElliptical, depth);
                     break;
-                case ConduitShapeEnum.Unknown:
+                case ConduitShapeEnum.Undefined:
                     flowArea = 0;
                     break;
                 default:
@@ -691,7 +687,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             ConduitSectionData conduitSectionDataValue = conduit.DesignedSectionData;
             switch (conduit.ConduitShape)
             {
-                case ConduitShapeEnum.BasketHandle:
+                case ConduitShapeEnum.BasketHandleConduitType:
                     BasketHandleTableBasedSection basketHandle = (BasketHandleTableBasedSection)conduit.ConduitSection;
 
                     double riseBasket;
@@ -708,7 +704,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = basketHandle.CalculateWettedPerimeter(riseBasket, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     BoxSection box = (BoxSection)conduit.ConduitSection;
                     double spanBox;
                     double riseBox;
@@ -730,7 +726,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = box.CalculateWettedPerimeterGivenDepthGivenBottomWidth(depth, spanBox, riseBox);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.CatenaryArch:
+                case ConduitShapeEnum.CatenaryConduitType:
                     CatenaryArchTableBasedSection catenaryArch = (CatenaryArchTableBasedSection)conduit.ConduitSection;
                     double riseCatenaryArch;
                     if (conduitSectionDataValue != null)
@@ -745,7 +741,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = catenaryArch.CalculateWettedPerimeter(riseCatenaryArch, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     CircularSection circular = (CircularSection)conduit.ConduitSection;
                     double diameterCircular;
                     if (conduitSectionDataValue != null)
@@ -762,7 +758,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = circular.CalculateWettedPerimeter(thetaCircular, diameterCircular);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Egg:
+                case ConduitShapeEnum.EggConduitType:
                     EggTableBasedSection egg = (EggTableBasedSection)conduit.ConduitSection;
                     double riseEgg;
                     if (conduitSectionDataValue != null)
@@ -777,7 +773,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = egg.CalculateWettedPerimeter(riseEgg, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Ellipse:
+                case ConduitShapeEnum.EllipseConduitType:
                     EllipseSection ellipse = (EllipseSection)conduit.ConduitSection;
                     double riseEllipse, spanEllipse;
                     if (conduitSectionDataValue != null)
@@ -795,7 +791,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     hydraulicRadius = flowArea / wettedPerimeter;
 
                     break;
-                case ConduitShapeEnum.Gothic:
+                case ConduitShapeEnum.GothicConduitType:
                     GothicTableBasedSection gothic = (GothicTableBasedSection)conduit.ConduitSection;
                     double riseGothic;
                     if (conduitSectionDataValue != null)
@@ -810,7 +806,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = gothic.CalculateWettedPerimeter(riseGothic, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Horseshoe:
+                case ConduitShapeEnum.HorseshoeConduitType:
                     HorseshoeTableBasedSection horseshoe = (HorseshoeTableBasedSection)conduit.ConduitSection;
                     double riseHorseshoe;
                     if (conduitSectionDataValue != null)
@@ -825,7 +821,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = horseshoe.CalculateWettedPerimeter(riseHorseshoe, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.IrregularClosedSection:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     IrregularClosedSection irregularClosedSection = (IrregularClosedSection)conduit.ConduitSection;
 
                     double[] widths = ((IrregularClosedSectionData)conduit.DesignedSectionData).Widths;
@@ -835,7 +831,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = irregularClosedSection.CalculateWettedPerimeter(widths, elevations, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.ModifiedBasketHandle:
+                case ConduitShapeEnum.ModBasketHandleConduitType:
                     ModifiedBasketHandleSection modifiedBasketHandle = (ModifiedBasketHandleSection)conduit.ConduitSection;
                     double riseMBH, spanMBH;
                     if (conduitSectionDataValue != null)
@@ -852,7 +848,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = modifiedBasketHandle.CalculateWettedPerimeter(depth, riseMBH, spanMBH);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.PipeArch:
+                case ConduitShapeEnum.PipeArchConduitType:
                     PipeArchSection pipeArch = (PipeArchSection)conduit.ConduitSection;
                     // Copies the designed geometry onto the section object before evaluating it at
                     // this depth.
@@ -870,7 +866,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     pipeArch.CalculateAREAAndWPGivenDepth(depth, out areaFull, out flowArea, out wpFull);
                     hydraulicRadius = flowArea / areaFull;
                     break;
-                case ConduitShapeEnum.SemiCircular:
+                case ConduitShapeEnum.SemiCircularConduitType:
                     SemiCircularTableBasedSection semiCircular = (SemiCircularTableBasedSection)conduit.ConduitSection;
                     double riseSemiCircular;
                     if (conduitSectionDataValue != null)
@@ -885,7 +881,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = semiCircular.CalculateWettedPerimeter(riseSemiCircular, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.SemiElliptical:
+                case ConduitShapeEnum.SemiEllipseConduitType:
                     SemiEllipticalTableBasedSection semiElliptical = (SemiEllipticalTableBasedSection)conduit.ConduitSection;
                     double riseSemiElliptical;
                     if (conduitSectionDataValue != null)
@@ -900,7 +896,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     wettedPerimeter = semiElliptical.CalculateWettedPerimeter(riseSemiElliptical, depth);
                     hydraulicRadius = flowArea / wettedPerimeter;
                     break;
-                case ConduitShapeEnum.Unknown:
+                case ConduitShapeEnum.Undefined:
 
                     hydraulicRadius = 0;
                     break;

@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (selectedSectionData == null)
             {
 
-                if (conduit.ConduitShape == ConduitShapeEnum.Arch)
+                if (conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType)
                 {
                     // Arch rise is divided by 12 before the curve lookup; other shapes pass their
                     // rise unchanged. A 36 arch rise becomes 3.0.
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     conduitRise = conduit.ConduitSection.Rise;
                 }
             }
-            else if (conduit.ConduitShape == ConduitShapeEnum.Arch)
+            else if (conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType)
             {
                 // Same arch scaling as the no-selection branch, so a candidate section and the
                 // current section key the curves on the same units.
@@ -166,42 +166,42 @@ namespace Syrofen.Calculations.GVFSolver.Design
 				case ConduitConstraints.MinCover:
 					// AlwaysApplyConstant uses the single global value; any other setting reads
 					// the cover from the rise curve at conduitRise.
-					if (globalConstraint.CoverConstraintsType == DesignConstraintType.AlwaysApplyConstant)
+					if (globalConstraint.CoverConstraintsType == ConstraintType.Simple)
 					{
 						return globalConstraint.MinCover;
 					}
 					return GVFTools.getCurveValue(globalConstraint.RiseMinCoverList, conduitRise, 0/*runs from 0 to 1 on the graph, no multiple curves*/);
 
 				case ConduitConstraints.MaxCover:
-					if (globalConstraint.CoverConstraintsType == DesignConstraintType.AlwaysApplyConstant)
+					if (globalConstraint.CoverConstraintsType == ConstraintType.Simple)
 					{
 						return globalConstraint.MaxCover;
 					}
 					return GVFTools.getCurveValue(globalConstraint.RiseMaxCoverList, conduitRise, 0/*runs from 0 to 1 on the graph, no multiple curves*/);
 
 				case ConduitConstraints.MinSlope:
-					if (globalConstraint.SlopeConstraintsType == DesignConstraintType.AlwaysApplyConstant)						
+					if (globalConstraint.SlopeConstraintsType == ConstraintType.Simple)						
 					{
 						return globalConstraint.MinSlope;
 					}
 					return GVFTools.getCurveValue(globalConstraint.RiseMinSlopeList, conduitRise, 0/*runs from 0 to 1 on the graph, no multiple curves*/);
 
 				case ConduitConstraints.MaxSlope:
-					if (globalConstraint.SlopeConstraintsType == DesignConstraintType.AlwaysApplyConstant)						
+					if (globalConstraint.SlopeConstraintsType == ConstraintType.Simple)						
 					{
 						return globalConstraint.MaxSlope;
 					}
 					return GVFTools.getCurveValue(globalConstraint.RiseMaxSlopeList, conduitRise, 0/*runs from 0 to 1 on the graph, no multiple curves*/);
 
 				case ConduitConstraints.MinVelocity:
-					if (globalConstraint.VelocityConstraintsType == DesignConstraintType.AlwaysApplyConstant)						
+					if (globalConstraint.VelocityConstraintsType == ConstraintType.Simple)						
 					{
 						return globalConstraint.MinVelocity;
 					} 
 					return GVFTools.getCurveValue(globalConstraint.RiseMinVelocityList, conduitRise, 0/*runs from 0 to 1 on the graph, no multiple curves*/);
 
 				case ConduitConstraints.MaxVelocity:
-					if (globalConstraint.VelocityConstraintsType == DesignConstraintType.AlwaysApplyConstant)						
+					if (globalConstraint.VelocityConstraintsType == ConstraintType.Simple)						
 					{
 						return globalConstraint.MaxVelocity;
 					}
@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 					return globalConstraint.IsPartFullDesign;
 
 				case ConduitConstraints.DesignPercentFull:
-					if (globalConstraint.PercentFullConstraintType == DesignConstraintType.AlwaysApplyConstant)	
+					if (globalConstraint.PercentFullConstraintType == ConstraintType.Simple)	
 					{
 						return globalConstraint.PercentageFull;
 					} 

@@ -5,8 +5,6 @@ namespace Syrofen.Calculations.GVFSolver.Design
     using System.Collections;
     using Syrofen.Support.Units;
     using Syrofen.Support.Support;
-    using Syrofen.Support.Diagnostic;
-    using Syrofen.Support.UserInterface;
     using Syrofen.Calculations.HHSolver.Domain;
     using Syrofen.Domain.StormSewer;
     using Syrofen.Hydraulics.UniformFlowSections;
@@ -141,7 +139,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             bool designInletOpening;
             InletMethod inletMethod = (InletMethod)aInlet.aInletMethod;
             // These methods do not size an opening, so nothing is designed for them.
-            if (inletMethod == InletMethod.InfoOnly || inletMethod == InletMethod.Time
+            if (inletMethod == InletMethod.Percentage || inletMethod == InletMethod.Maximun
                 || inletMethod == InletMethod.FullCapture) return;
             designInletOpening = (bool)ConstraintReader.GetInletConstraintValue(aInlet, InletConstraints.DesignInletOpening);
             if (designInletOpening)
@@ -481,7 +479,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     double rise, span;
                     switch (conduit.ConduitShape)
                     {
-                        case ConduitShapeEnum.BasketHandle:
+                        case ConduitShapeEnum.BasketHandleConduitType:
                             rise = ((BasketHandleSectionData)sectionData).Rise;
                             span = ((BasketHandleSectionData)sectionData).Span;
                             ((BasketHandleTableBasedSection)conduit.ConduitSection).Rise = rise;
@@ -493,7 +491,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((BasketHandleTableBasedSection)
                                 conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.Box:
+                        case ConduitShapeEnum.BoxConduitType:
                             rise = ((BoxSectionData)sectionData).Rise;
                             span = ((BoxSectionData)sectionData).Span;
                             ((BoxSection)conduit.ConduitSection).Rise = rise;
@@ -502,7 +500,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((BoxSection)conduit.ConduitSection).SizeData.Add(span);
                             ((BoxSection)conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.CatenaryArch:
+                        case ConduitShapeEnum.CatenaryConduitType:
                             rise = ((CatenarySectionData)sectionData).Rise;
                             ((CatenaryArchTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((CatenaryArchTableBasedSection)
@@ -510,7 +508,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((CatenaryArchTableBasedSection)
                                 conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.Circular:
+                        case ConduitShapeEnum.CircularConduitType:
                             // For circular sections the diameter also serves as the rise, so code
                             // that reads Rise works for every shape.
                             double size = ((CircularSectionData)sectionData).Diameter;
@@ -519,13 +517,13 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((CircularSection)conduit.ConduitSection).SizeData.Clear();
                             ((CircularSection)conduit.ConduitSection).SizeData.Add(size);
                             break;
-                        case ConduitShapeEnum.Egg:
+                        case ConduitShapeEnum.EggConduitType:
                             rise = ((EggSectionData)sectionData).Rise;
                             ((EggTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((EggTableBasedSection)conduit.ConduitSection).SizeData.Clear();
                             ((EggTableBasedSection)conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.Elliptical:
+                        case ConduitShapeEnum.EllipseConduitType:
                             rise = ((EllipticalSectionData)sectionData).Rise;
                             span = ((EllipticalSectionData)sectionData).Span;
                             ((EllipseSection)conduit.ConduitSection).Rise = rise;
@@ -534,7 +532,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((EllipseSection)conduit.ConduitSection).SizeData.Add(span);
                             ((EllipseSection)conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.Gothic:
+                        case ConduitShapeEnum.GothicConduitType:
                             rise = ((GothicArchSectionData)sectionData).Rise;
                             ((GothicTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((GothicTableBasedSection)
@@ -542,7 +540,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((GothicTableBasedSection)
                                 conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.HorseshoeArch:
+                        case ConduitShapeEnum.HorseshoeConduitType:
                             rise = ((HorseshoeArchSectionData)sectionData).Rise;
                             ((HorseshoeTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((HorseshoeTableBasedSection)
@@ -550,7 +548,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((HorseshoeTableBasedSection)
                                 conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.Irregular:
+                        case ConduitShapeEnum.IrregularClosedSectionType:
                             double[] widths = ((IrregularClosedSectionData)sectionData).Widths;
                             double[] elevations = ((IrregularClosedSectionData)sectionData).Elevations;
                             ((IrregularClosedSection)conduit.ConduitSection).Widths = widths;
@@ -562,7 +560,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((IrregularClosedSection)
                                 conduit.ConduitSection).SizeData.Add(elevations);
                             break;
-                        case ConduitShapeEnum.ModifiedBasketHandle:
+                        case ConduitShapeEnum.ModBasketHandleConduitType:
                             rise = ((ModifiedBasketHandleSectionData)sectionData).Rise;
                             span = ((ModifiedBasketHandleSectionData)sectionData).Span;
                             ((ModifiedBasketHandleSection)conduit.ConduitSection).Rise = rise;
@@ -576,7 +574,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             break;
                         // Pipe-arch geometry is copied field by field, including area and radii,
                         // instead of through SizeData.
-                        case ConduitShapeEnum.PipeArch:
+                        case ConduitShapeEnum.PipeArchConduitType:
                             ((PipeArchSection)conduit.ConduitSection).Span =
                                 ((PipeArchSectionData)sectionData).Span;
                             ((PipeArchSection)conduit.ConduitSection).Rise =
@@ -592,7 +590,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((PipeArchSection)conduit.ConduitSection).BottomDistanceInFeet =
                                 ((PipeArchSectionData)sectionData).BottomDistance;
                             break;
-                        case ConduitShapeEnum.SemiCircular:
+                        case ConduitShapeEnum.SemiCircularConduitType:
                             rise = ((SemiCircularSectionData)sectionData).Rise;
                             ((SemiCircularTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((SemiCircularTableBasedSection)
@@ -600,7 +598,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             ((SemiCircularTableBasedSection)
                                 conduit.ConduitSection).SizeData.Add(rise);
                             break;
-                        case ConduitShapeEnum.SemiElliptical:
+                        case ConduitShapeEnum.SemiEllipseConduitType:
                             rise = ((SemiEllipticalSectionData)sectionData).Rise;
                             ((SemiEllipticalTableBasedSection)conduit.ConduitSection).Rise = rise;
                             ((SemiEllipticalTableBasedSection)
@@ -622,7 +620,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     && !conduit.IsLateral)
                 {
                     // Custom shapes skip the cover check but get every other check.
-                    if (conduit.ConduitShape != ConduitShapeEnum.Custom)
+                    if (conduit.ConduitShape != ConduitShapeEnum.GenericConduitType)
                     {   
                         ValidateCover(conduit);
                     }
@@ -639,7 +637,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (m_gvfNetwork.IsRunningTest) return;
             foreach (GVFConduit conduit in m_gvfNetwork.PipeList)
             {
-                if (conduit.ConduitShape != ConduitShapeEnum.ActualGeometry
+                if (conduit.ConduitShape != ConduitShapeEnum.IrregularChannel
                     && !conduit.IsCrossSectionChannel
                     && !conduit.IsLateral)
                 {
@@ -656,10 +654,10 @@ namespace Syrofen.Calculations.GVFSolver.Design
 	        }
             foreach (GVFConduit conduit in m_gvfNetwork.PipeList)
             {
-                if (conduit.ConduitShape != ConduitShapeEnum.ActualGeometry
+                if (conduit.ConduitShape != ConduitShapeEnum.IrregularChannel
                     && !conduit.IsCrossSectionChannel && !conduit.IsLateral)
                 {
-                    if (conduit.ConduitShape != ConduitShapeEnum.Custom)
+                    if (conduit.ConduitShape != ConduitShapeEnum.GenericConduitType)
                     {
                         ValidateCover(conduit);
                     }
@@ -671,7 +669,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     if (conduit.DesignedRiseSmallerThanUpstreamConduitRise)
                     {
                         DesignWarning warning = new DesignWarning(conduit.HmiID,
-                            DesignWarningType.DesignedConduitSmallerThanUpstreamLimiting);
+                            (int)DesignWarningTypes.CanNotMatchUpstreamRise);
                         DesignWarningList.Add(warning);
                     }
                 }
@@ -691,7 +689,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             if (inlet.CaptureEfficiency < minEfficiency)
                             {
                                 DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                    DesignWarningType.EfficiencyLowerThanMinimum);
+                                    (int)DesignWarningTypes.OnGradeInletEfficiencyLowerThanMinimumEfficiency);
                                 DesignWarningList.Add(warning);
                             }
                             double maxDepth =
@@ -705,30 +703,30 @@ namespace Syrofen.Calculations.GVFSolver.Design
                                 // The else-if chain gives at most one gutter warning per inlet. A
                                 // trapezoidal ditch whose bottom width already exceeds the spread
                                 // limit is reported as that case alone.
-                                if (inlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.Trapezoidal &&
+                                if (inlet.InterceptGutter.GutterShapeType == GutterShapeTypeEnum.TrapezoidalGutter &&
                                     inlet.InterceptGutter.DitchBottomWidth > maxSpread)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.InletBasinWidthExceedingSpread);
+                                        (int)DesignWarningTypes.DitchBottomWidthExceedsMaxSpread);
                                     DesignWarningList.Add(warning);
                                 }
                                 else if (inlet.InterceptGutter.GutterSpread > maxSpread &&
                                     inlet.InterceptGutter.GutterDepth > maxDepth)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.OnGradeInterceptGutterDepthSpreadExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletOnGradeBothGutterDepthAndSpreadExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                                 else if (inlet.InterceptGutter.GutterSpread > maxSpread)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.OnGradeInterceptGutterSpreadExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletOnGradeGutterSpreadExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                                 else if (inlet.InterceptGutter.GutterDepth > maxDepth)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.OnGradeInterceptGutterDepthExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletOnGradeGutterDepthExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                             }
@@ -740,7 +738,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                             if (inlet.CaptureEfficiency < minWarningEfficiency)
                             {
                                 DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                    DesignWarningType.SagEfficiencyLowerThanMinimum);
+                                    (int)DesignWarningTypes.InletInSagUKInletEfficiencyLowerThanMinimumEfficiency);
                                 DesignWarningList.Add(warning);
                             }
                             //Validate SAG InterceptGutter
@@ -756,19 +754,19 @@ namespace Syrofen.Calculations.GVFSolver.Design
                                     inlet.InterceptGutter.GutterDepth > maxDepth)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.InterceptGutterDepthSpreadExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletInSagBothGutterDepthAndSpreadExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                                 else if (inlet.InterceptGutter.GutterSpread > maxSpread)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.InterceptGutterSpreadExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletInSagGutterSpreadExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                                 else if (inlet.InterceptGutter.GutterDepth > maxDepth)
                                 {
                                     DesignWarning warning = new DesignWarning(inlet.HmiID,
-                                        DesignWarningType.InterceptGutterDepthExceedingInletLimit);
+                                        (int)DesignWarningTypes.InletInSagGutterDepthExceedsMax);
                                     DesignWarningList.Add(warning);
                                 }
                             }
@@ -786,7 +784,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     GVFBoundary outfall = (GVFBoundary)m_gvfNetwork.OutfallList[i];
                     if (outfall.HmiID >= 0)
                     {
-                        if (outfall.aBoundaryType == BoundaryConditionTypeEnum.HydraulicGradeLine)
+                        if (outfall.aBoundaryType == BoundaryConditionTypeEnum.UserDefinedTwType)
                         {
                             // The outfall elevation is accepted within 0.001 of the RENDATIA on either
                             // side. For an RENDATIA of 100, values from 99.999 to 100.001 pass.
@@ -794,7 +792,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                                 outfall.OutfallElevation > outfall.HydraulicGradeLine + 0.001)
                             {
                                 DesignWarning warning = new DesignWarning(outfall.HmiID,
-                                    DesignWarningType.TailwaterExceedsHGLinkTailwaterValue);
+                                    (int)DesignWarningTypes.OutfallTailWaterIgnoredBySteepPipe);
                                 DesignWarningList.Add(warning);
                             }
                         }
@@ -822,7 +820,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     int conduitHmiID = conduit.HmiID;
 
                     DesignWarning warning = new DesignWarning(conduitHmiID,
-                        DesignWarningType.ConduitAdverseSlope);
+                        (int)DesignWarningTypes.NegativeSlope);
                     DesignWarningList.Add(warning);
                 }
             }
@@ -830,11 +828,11 @@ namespace Syrofen.Calculations.GVFSolver.Design
 
         private void ValidateSectionSize(GVFConduit conduit)
         {
-            if (conduit.ConduitShape != ConduitShapeEnum.ActualGeometry && 
+            if (conduit.ConduitShape != ConduitShapeEnum.IrregularChannel && 
                 conduit.IsCrossSectionChannel == false)
             {
                 double size;
-                if (conduit.ConduitShape == ConduitShapeEnum.PipeArch)
+                if (conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType)
                 {
                     // Pipe-arch rise is divided by 12 to put it on the same scale as other shapes.
                     // A rise of 36 becomes 3.
@@ -854,7 +852,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     if (size > value)
                     {
                         DesignWarning warning = new DesignWarning(conduit.HmiID,
-                        DesignWarningType.ConduitSizeExceedingMaxRise);
+                        (int)DesignWarningTypes.MaxConduitRiseExceeded);
                         DesignWarningList.Add(warning);
                     }
                 }
@@ -866,7 +864,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             int conduitHmiID = conduit.HmiID;
 
             double size;
-            if (conduit.ConduitShape == ConduitShapeEnum.PipeArch)
+            if (conduit.ConduitShape == ConduitShapeEnum.PipeArchConduitType)
             {
                 size = conduit.ConduitSection.Rise / 12;
             }
@@ -918,7 +916,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 hasSiffitWithinSag && minUpCover < minCover - SMALLVALUE)
             {
                 DesignWarning warning = new DesignWarning(conduitHmiID,
-                    DesignWarningType.CoverLessThanMinimum);
+                    (int)DesignWarningTypes.MismatchMinCover);
                 DesignWarningList.Add(warning);
             }
             else
@@ -929,7 +927,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                     dsCover > maxCover + SMALLVALUE)
                 {
                     DesignWarning warning = new DesignWarning(conduitHmiID,
-                        DesignWarningType.CoverGreaterThanMaximum);
+                        (int)DesignWarningTypes.MismatchMaxCover);
                     DesignWarningList.Add(warning);
                 }
             }
@@ -942,7 +940,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (slope < -0.0001)
             {
                 DesignWarning warning = new DesignWarning(conduitHmiID,
-                    DesignWarningType.ConduitAdverseSlope);
+                    (int)DesignWarningTypes.NegativeSlope);
                 DesignWarningList.Add(warning);
                 return;
             }
@@ -953,7 +951,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (slope < minSlope - SMALLSLOPE)
             {
                 DesignWarning warning = new DesignWarning(conduitHmiID,
-                    DesignWarningType.SlopeLessThanMinimum);
+                    (int)DesignWarningTypes.MismatchMinSlope);
                 DesignWarningList.Add(warning);
             }
             else
@@ -963,7 +961,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 if (slope > maxSlope + SMALLSLOPE)
                 {
                     DesignWarning warning = new DesignWarning(conduitHmiID,
-                        DesignWarningType.SlopeGreaterThanMaximum);
+                        (int)DesignWarningTypes.MismatchMaxSlope);
                     DesignWarningList.Add(warning);
                 }
             }
@@ -979,7 +977,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (velocity < minVel - SMALLVALUE)
             {
                 DesignWarning warning = new DesignWarning(conduitHmiID,
-                    DesignWarningType.VelocityLessThanMinimum);
+                    (int)DesignWarningTypes.MismatchMinVelocity);
                 DesignWarningList.Add(warning);
             }
             else
@@ -989,7 +987,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 if (velocity > maxVel + SMALLVALUE)
                 {
                     DesignWarning warning = new DesignWarning(conduitHmiID,
-                        DesignWarningType.VelocityGreaterThanMaximum);
+                        (int)DesignWarningTypes.MismatchMaxVelocity);
                     DesignWarningList.Add(warning);
                 }
             }
@@ -1011,7 +1009,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                 if (conduit.TractiveStress < tractiveStressDesign)
                 {
                     DesignWarning warning = new DesignWarning(conduitHmiID,
-                        DesignWarningType.TractiveStressLessThanDesign);
+                        (int)DesignWarningTypes.MismatchMinTractiveStress);
                     DesignWarningList.Add(warning);
                 }
             }
@@ -1033,7 +1031,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
             if (capacity < dischargeFlow - SMALLVALUE)
             {
                 DesignWarning warning = new DesignWarning(conduitHmiID, 
-                    DesignWarningType.InsufficientConduitCapacity);
+                    (int)DesignWarningTypes.DischargeAboveCapacity);
                 DesignWarningList.Add(warning);
             }
         }

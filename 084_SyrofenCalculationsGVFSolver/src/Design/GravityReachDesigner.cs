@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                   double spanCompare;
                   if (currentConduit.DesignedSectionData == null)
                   {
-                     if (currentConduit.ConduitSection.SectionType == SectionType.BoxCulvert)
+                     if (currentConduit.ConduitSection.SectionType == SectionType.PipeArch)
                      {
                         // Box culvert sections hold rise and span in inches. Dividing by 12
                         // compares them in the same feet-based units as the other shapes.
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                   }
                   else
                   {
-                     if (currentConduit.ConduitSection.SectionType == SectionType.BoxCulvert)
+                     if (currentConduit.ConduitSection.SectionType == SectionType.PipeArch)
                      {
                         riseCompare = currentConduit.DesignedSectionData.Rise/12.0;
                         spanCompare = currentConduit.DesignedSectionData.Span/12.0;
@@ -381,7 +381,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
          double rise;
          // A box conduit's rise is in inches and is converted to feet before it is added to
          // elevations.
-         if (Conduit.ConduitShape == ConduitShapeEnum.Box)
+         if (Conduit.ConduitShape == ConduitShapeEnum.BoxConduitType)
          {
             rise = Conduit.ConduitSection.Rise/12.0;
          }
@@ -424,7 +424,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
 		 double upOutRim = upManhole.RimElevation;
          double upOutInvert = Conduit.StartInvertElevation;
          double rise;
-         if (Conduit.ConduitShape == ConduitShapeEnum.Box)
+         if (Conduit.ConduitShape == ConduitShapeEnum.BoxConduitType)
          {
             rise = Conduit.ConduitSection.Rise/12.0;
          }
@@ -1020,7 +1020,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                if (Conduit.DesignUpstreamInvert)
                {
                   if ((ConduitMatchingType) Network.Designer.ConstraintReader.GetNodeConstraintValue(upManhole, NodeConstraints.PipeMatchingType) ==
-                      ConduitMatchingType.Invert)
+                      ConduitMatchingType.Inverts)
                   {
                      constrainerUp = new ConduitUpstreamInvertMatchingConstrainer(Network);
                   }
@@ -1057,7 +1057,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                   if (Conduit.DesignDownstreamInvert)
                   {
                      if ((ConduitMatchingType) Network.Designer.ConstraintReader.GetNodeConstraintValue(downManhole, NodeConstraints.PipeMatchingType) ==
-                         ConduitMatchingType.Invert)
+                         ConduitMatchingType.Inverts)
                      {
                         constrainerDown = new ConduitDownstreamInvertMatchingConstrainer(Network);
                      }
@@ -1083,7 +1083,7 @@ namespace Syrofen.Calculations.GVFSolver.Design
                   GVFBoundary downOutfall = (GVFBoundary) Network.OutfallList[downNodeIndex];
                   if (Conduit.DesignDownstreamInvert)
                   {
-                     if ((ConduitMatchingType) Network.Designer.ConstraintReader.GetOutfallConstraintValue(downOutfall, NodeConstraints.PipeMatchingType) == ConduitMatchingType.Invert)
+                     if ((ConduitMatchingType) Network.Designer.ConstraintReader.GetOutfallConstraintValue(downOutfall, NodeConstraints.PipeMatchingType) == ConduitMatchingType.Inverts)
                      {
                         constrainerDown = new ConduitDownstreamInvertMatchingConstrainer(Network);
                      }

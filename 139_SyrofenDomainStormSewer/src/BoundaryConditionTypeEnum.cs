@@ -31,4 +31,12 @@ public enum BoundaryConditionTypeEnum
 	/// Enumerated value "BoundaryTidalType".
 	/// </summary>
 	BoundaryTidalType = 0x00000006,
+	/// <summary>
+	/// The outfall holds the water at the crown of its outlet pipe (GVF solver).
+	/// </summary>
+	Crown = 7,
+	/// <summary>
+	/// The outfall is a culvert: the profile starts at the crown of its outlet pipe (GVF solver).
+	/// </summary>
+	Culvert = 8,
 }

@@ -1,0 +1,69 @@
+using System.Collections;
+
+namespace Syrofen.Calculations.GVFSolver
+{
+    public partial class GVFNetwork
+    {
+        /// <summary>
+        /// Joins the elements of a network just set: the end nodes and branch of each conduit,
+        /// the pipes entering each manhole and outfall, the bend angles, the diversion and bypass
+        /// indexes and inlet capacities of the inlets, and the catchment flows.
+        /// </summary>
+        private void NetworkInitialSet()
+        {
+            GVFNetworkParser parser = this.GVFNetworkParser;
+
+            SetPipeUpDownNodeIndex(parser, m_PipeList, m_NodeList, m_OutfallList);
+            SetBranchAndOutfallPipes(parser);
+            SetPipeBendAngle(parser, m_PipeList, m_NodeList, m_OutfallList);
+
+            // A sewer network has no inlets; its structures carry the flows themselves.
+            if (m_InletList != null)
+            {
+                SetInletDiversionIndex(m_NodeList, m_InletList, m_DiversionList);
+                SetInletPipeIndex(m_DiversionList, m_PipeList);
+                SetInlet(m_InletList, m_NodeList);
+            }
+
+            if (m_Rain != null)
+            {
+                SetCatchmentData(m_InletList, m_CatchmentList, m_OutfallList, m_Rain);
+            }
+        }
+
+        /// <summary>
+        /// Numbers the conduits and manholes of each branch with it, and lists at each outfall the
+        /// conduits that end there together with their upstream structures.
+        /// </summary>
+        private void SetBranchAndOutfallPipes(GVFNetworkParser aParser)
+        {
+            foreach (GVFBoundary outfall in m_OutfallList)
+            {
+                outfall.UpPipeIndex.Clear();
+                outfall.UpNodeIndex.Clear();
+            }
+
+            for (int I = 1; I <= m_NumBranch; I++)
+            {
+                int numOfPipes = System.Convert.ToInt32(aParser.NumOfPipes[I - 1]);
+                int[] indexFromU = BranchElementIndexFromU(I, aParser);
+                for (int K = 1; K < 2 * numOfPipes; K = K + 2)
+                {
+                    GVFConduit pipe = (GVFConduit)m_PipeList[indexFromU[K]];
+                    pipe.BranchNo = I;
+                    if (pipe.UpNodeIndex >= 0)
+                    {
+                        ((GVFManhole)m_NodeList[pipe.UpNodeIndex]).BranchNo = I;
+                    }
+
+                    if (pipe.Dsfall && pipe.DownNodeIndex >= 0)
+                    {
+                        GVFBoundary outfall = (GVFBoundary)m_OutfallList[pipe.DownNodeIndex];
+                        outfall.UpPipeIndex.Add(indexFromU[K]);
+                        outfall.UpNodeIndex.Add(pipe.UpNodeIndex);
+                    }
+                }
+            }
+        }
+    }
+}
