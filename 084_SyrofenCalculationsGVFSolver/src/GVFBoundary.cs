@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.GVFSolver
         {
             double dsElevation = m_Invert;
 
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.FreeOutfallType)
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.UserDefinedTwType)
             {
                 dsElevation = m_OutfallElevation;
             }
@@ -97,8 +97,8 @@ namespace Syrofen.Calculations.GVFSolver
                 dsElevation = GVFTools.getCurveValue(m_RatingCurve, m_Discharge, 0);
             }
 
-            // A SpecifiedRENDATIA boundary with a NaN RENDATIA falls back to the invert.
-            if (m_aBoundaryType == BoundaryConditionTypeEnum.UserDefinedTwType && !double.IsNaN(m_HydraulicGradeLine))
+            // A time-elevation boundary with a NaN RENDATIA falls back to the invert.
+            if (m_aBoundaryType == BoundaryConditionTypeEnum.TimeElevationType && !double.IsNaN(m_HydraulicGradeLine))
             {
                 dsElevation = m_HydraulicGradeLine;
             }

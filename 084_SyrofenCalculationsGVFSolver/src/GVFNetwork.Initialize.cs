@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.GVFSolver
             SetPipeBendAngle(parser, m_PipeList, m_NodeList, m_OutfallList);
 
             // A sewer network has no inlets; its structures carry the flows themselves.
-            if (m_InletList != null)
+            if (m_InletList != null && m_InletList.Count > 0)
             {
                 SetInletDiversionIndex(m_NodeList, m_InletList, m_DiversionList);
                 SetInletPipeIndex(m_DiversionList, m_PipeList);
@@ -32,8 +32,9 @@ namespace Syrofen.Calculations.GVFSolver
         }
 
         /// <summary>
-        /// Numbers the conduits and manholes of each branch with it, and lists at each outfall the
-        /// conduits that end there together with their upstream structures.
+        /// Numbers the conduits and manholes of each branch with it and with the outfall they drain
+        /// to, and lists at each outfall the conduits that end there with their upstream
+        /// structures.
         /// </summary>
         private void SetBranchAndOutfallPipes(GVFNetworkParser aParser)
         {
@@ -43,17 +44,24 @@ namespace Syrofen.Calculations.GVFSolver
                 outfall.UpNodeIndex.Clear();
             }
 
+            // A branch drains to the outfall it ends at, or to that of the branch it joins, which
+            // has a lower number and so is set first.
             for (int I = 1; I <= m_NumBranch; I++)
             {
                 int numOfPipes = System.Convert.ToInt32(aParser.NumOfPipes[I - 1]);
                 int[] indexFromU = BranchElementIndexFromU(I, aParser);
+                int boundaryIndex = (int)aParser.BoundaryIndex[I - 1];
+                int outfallID = boundaryIndex < 0 ? ((GVFBoundary)m_OutfallList[-boundaryIndex - 1]).HmiID
+                    : ((GVFManhole)m_NodeList[boundaryIndex]).OutfallID;
                 for (int K = 1; K < 2 * numOfPipes; K = K + 2)
                 {
                     GVFConduit pipe = (GVFConduit)m_PipeList[indexFromU[K]];
                     pipe.BranchNo = I;
+                    pipe.OutfallID = outfallID;
                     if (pipe.UpNodeIndex >= 0)
                     {
                         ((GVFManhole)m_NodeList[pipe.UpNodeIndex]).BranchNo = I;
+                        ((GVFManhole)m_NodeList[pipe.UpNodeIndex]).OutfallID = outfallID;
                     }
 
                     if (pipe.Dsfall && pipe.DownNodeIndex >= 0)

@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.GVFSolver
         }
 
         /// <summary>
-        /// Writes the storm results of the last traversal and closes the file.
+        /// Writes the storm results of the last traversal; the network closes the file.
         /// </summary>
         /// <param name="numOfNetworkTraversals">The traversals made (0 without branches).</param>
         /// <param name="calculationSuccessFlag">0 when the flows converged, 1 when the traversal cap was reached.</param>
@@ -177,8 +177,6 @@ namespace Syrofen.Calculations.GVFSolver
             foreach (long offset in offsets) w.Write(offset);
             w.Write(StormMagicNumber);
             w.Flush();
-            w.Close();
-            m_BinaryWriter = null;
         }
 
         /// <summary>

@@ -1,0 +1,84 @@
+using System.Collections;
+using System.IO;
+
+using Syrofen.Calculations.StormSewer.OutputReader;
+using Syrofen.Calculations.Zendadex.OutputReader;
+using Xunit;
+
+namespace Syrofen.Calculations.GVFSolver.Tests
+{
+    public class SewerRoutingTests
+    {
+        private static GVFSewerNode SewerNode(int id, double baseFlow, double knownFlow)
+        {
+            GVFSewerNode node = new GVFSewerNode();
+            node.HmiID = id;
+            node.Label = "MH-" + id;
+            node.KnownFlow = knownFlow;
+            node.UnitCount = new double[] { baseFlow * 1000 };
+            node.UnitBaseFlow = new double[] { baseFlow };
+            node.SystemUnitCount = new double[1];
+            node.SystemUnitBaseFlow = new double[1];
+            node.SystemUnitFlow = new double[1];
+            node.UnitPeakingFactor = new double[1];
+            return node;
+        }
+
+        /// <summary>
+        /// A sewer network routed steady, as the sewer engine runs it: loads are routed to the
+        /// outfall of the subnetwork, then the profile is solved and the results file written.
+        /// </summary>
+        [Fact]
+        public void SteadyRoutingCarriesPeakedSanitaryLoadsDownTheNetwork()
+        {
+            string resultFile = Path.GetTempFileName();
+            try
+            {
+                ArrayList pipes = new ArrayList { StormNetworkTests.Pipe(21, 1, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(22, 2, 3, 1.0, 100.0, 98.6), StormNetworkTests.Pipe(23, 3, 4, 1.0, 98.5, 97.6) };
+                ArrayList nodes = new ArrayList { StormNetworkTests.Manhole(1, 100.0, 108, 0, 0), StormNetworkTests.Manhole(2, 100.0, 108, 0, 200), StormNetworkTests.Manhole(3, 98.5, 107, 300, 100) };
+                ArrayList sewerNodes = new ArrayList { SewerNode(1, 0.1, 0), SewerNode(2, 0.2, 0.05), SewerNode(3, 0, 0) };
+                GVFBoundary outfall = StormNetworkTests.Outfall(BoundaryConditionTypeEnum.FreeOutfallType);
+
+                GVFExtremFlowSetting load = new GVFExtremFlowSetting();
+                load.SewerUniteLoadType = SewerUniteLoadType.PopulationBased;
+                load.SewerExtremFlowMethodType = SewerExtremFlowMethodType.Constant;
+                load.Constant = 2.0;
+                GVFCalOptions options = new GVFCalOptions(1);
+                options.SewerRunMode = SewerRunMode.Steady;
+                options.NumUnitLoad = 1;
+                options.UnitLoad = new ArrayList { load };
+
+                GVFNetwork network = new GVFNetwork();
+                network.IsSewerCAD = true;
+                network.Designer.GlobalConstraint = new Design.GlobalConstraint();
+                network.SetNetwork(pipes, nodes, null, null, new ArrayList { outfall }, new ArrayList(), sewerNodes, null, options, resultFile);
+                network.SewerFlowRouting(outfall.HmiID);
+                network.SewerProfile();
+
+                // Base flows times the peaking factor, plus the known flow: 0.1 x 2, 0.2 x 2 + 0.05,
+                // and (0.1 + 0.2) x 2 + 0.05 below MH-3, as the program's sewer reader reads them.
+                SewerGravityOutputReader reader = new SewerGravityOutputReader();
+                reader.Open(resultFile);
+                try
+                {
+                    double[] expected = { 0.2, 0.45, 0.65 };
+                    for (int i = 0; i < 3; i++)
+                    {
+                        GVFConduit pipe = (GVFConduit)network.PipeList[i];
+                        Assert.Equal(expected[i], pipe.Discharge, 6);
+                        Assert.Equal(expected[i], reader.GetDoubleResult(0, ElementResultType.Conduit, pipe.HmiID, "FlowOutResults_TotalFlowOut"), 5);
+                    }
+                    Assert.Equal(0.65, reader.GetDoubleResult(0, ElementResultType.Boundary, outfall.HmiID, "FlowOutResults_TotalFlowOut"), 5);
+                }
+                finally
+                {
+                    reader.Close();
+                }
+            }
+            finally
+            {
+                File.Delete(resultFile);
+            }
+        }
+    }
+}
