@@ -8,8 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 
-using DomainElement = Syrofen.Domain.IElement;
-using DomainElementCol = Syrofen.Domain.IElementCollection;
 
 namespace Syrofen.LoadBuilder.Calculations
 {
@@ -52,7 +50,126 @@ namespace Syrofen.LoadBuilder.Calculations
 
       #endregion
 
+      #region Protected Methods
+
+      /// <summary>
+      /// Reads the file line by line and gives each customer's consumption to the node that the
+      /// customer is associated with, summed per node and type. A customer key that names no
+      /// customer of the model, or a customer with no associated node, is skipped. Types are
+      /// listed in the order they first appear. Returns false at once if the user cancels.
+      /// </summary>
+      protected override bool Run(LoadBuildDemandResult pResult)
+      {
+         CalculationStarted(ComputeLineCount());
+
+         IList<string> demandTypes = new List<string>();
+         IDictionary<int, IDictionary<int, double>> nodeToTypeDemands = new Dictionary<int, IDictionary<int, double>>();
+         IList<int> nodeOrder = new List<int>();
+         IDictionary<object, int> customerToNode = new Dictionary<object, int>();
+
+         using (StreamReader reader = new StreamReader(m_fileName))
+         {
+            IList<int> dataPositions = null;
+            char separator = ',';
+            ParseHeader(reader.ReadLine() ?? string.Empty, ref dataPositions, ref separator);
+            int[] positions = dataPositions.ToArray();
+
+            bool cancel = false;
+            CalculationUpdateStep(ref cancel);
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+               CalculationUpdateStep(ref cancel);
+               if (cancel)
+               {
+                  return false;
+               }
+
+               string customerKey = null;
+               double consumption = 0.0;
+               string typeName = null;
+               if (!ParseLine(line, positions, separator, ref customerKey, ref consumption, ref typeName))
+               {
+                  continue;
+               }
+
+               int customerID;
+               if (!int.TryParse(customerKey, out customerID) || !IsCustomer(customerID))
+               {
+                  continue;
+               }
+               object associatedNode = m_associatedNodeField.GetValue(customerID);
+               int nodeID = associatedNode is int ? (int)associatedNode : 0;
+               if (nodeID == 0)
+               {
+                  continue;
+               }
+               customerToNode[customerID] = nodeID;
+
+               int typeIndex = demandTypes.IndexOf(typeName);
+               if (typeIndex == -1)
+               {
+                  typeIndex = demandTypes.Count;
+                  demandTypes.Add(typeName);
+               }
+               IDictionary<int, double> typeDemands;
+               if (!nodeToTypeDemands.TryGetValue(nodeID, out typeDemands))
+               {
+                  typeDemands = new Dictionary<int, double>();
+                  nodeToTypeDemands[nodeID] = typeDemands;
+                  nodeOrder.Add(nodeID);
+               }
+               double demand;
+               typeDemands.TryGetValue(typeIndex, out demand);
+               typeDemands[typeIndex] = demand + consumption;
+            }
+         }
+
+         if (demandTypes.Count == 0)
+         {
+            demandTypes.Add(TextManager.Current["hlc.info.DefaultDemandTypeName"]);
+         }
+
+         pResult.Begin();
+         pResult.InitializeDemandTypes(demandTypes.ToArray());
+         foreach (int nodeID in nodeOrder)
+         {
+            LoadBuildDemandResultPair[] pairs = new LoadBuildDemandResultPair[demandTypes.Count];
+            foreach (KeyValuePair<int, double> typeDemand in nodeToTypeDemands[nodeID])
+            {
+               pairs[typeDemand.Key] = new LoadBuildDemandResultPair(typeDemand.Value, typeDemand.Key, nodeID, pResult);
+            }
+            pResult.AddNodeResult(new LoadBuildNodeResult(nodeID, pairs, pResult));
+         }
+         pResult.End();
+
+         foreach (KeyValuePair<object, int> customer in customerToNode)
+         {
+            pResult.MeterIDToNodeIDMap[customer.Key] = customer.Value;
+         }
+
+         CalculationFinished();
+         return true;
+      }
+
+      #endregion
+
       #region Private Methods
+
+      /// <summary>
+      /// True when the ID is an element of the model of the customer type.
+      /// </summary>
+      private bool IsCustomer(int elementID)
+      {
+         if (!m_DomainDataSet.Exists(elementID))
+         {
+            return false;
+         }
+         int typeID = m_customerType is ISupportElementType
+            ? m_DomainDataSet.SupportElementTypeID(elementID)
+            : m_DomainDataSet.DomainElementTypeID(elementID);
+         return typeID == m_customerType.Id;
+      }
 
       /// <summary>
       /// Returns false for a null or empty line so callers can skip it; a line with fewer than two

@@ -1,8 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 
-using DomainElement = Syrofen.Domain.IElement;
-using DomainElementCol = Syrofen.Domain.IElementCollection;
 
 namespace Syrofen.LoadBuilder.Calculations
 {

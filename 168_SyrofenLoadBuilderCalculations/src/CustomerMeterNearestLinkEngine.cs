@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using System.Collections.Generic;
 
@@ -75,9 +76,72 @@ namespace Syrofen.LoadBuilder.Calculations
 					
 					customerMeterNearestLinkResult.ResultListManagerItems.Add(new NearestLinkWithNearestElementResultPair(customerID, tapOrDemandNodeID));
 				}
+				ProcessConnectedCustomerMeters(customerMeterNearestLinkResult);
 			}
 
 			return base.ProcessNearestLinkResultsImpl(loadBuildResult);
+		}
+
+		/// <summary>
+		/// Connected meters keep their connection: one with a tap is placed on its pipe at the
+		/// tap, one with a demand node on that node.
+		/// </summary>
+		private void ProcessConnectedCustomerMeters(CustomerMeterNearestLinkResults result)
+		{
+			IList<IConnectedCustomerMetersDataWithTap> metersWithTap;
+			IList<IConnectedCustomerMetersDataWithDemandNode> metersWithDemandNode;
+			HmIDCollection customerMeterIds, tapIds, pipeIds;
+			GetElementIdsFromConnectedCMDataList(m_listConnectedCustomerMeterData, out metersWithTap, out metersWithDemandNode, out customerMeterIds, out tapIds, out pipeIds);
+
+			IDictionary<int, System.Collections.IDictionary> points = new Dictionary<int, System.Collections.IDictionary>();
+			HmIDCollection pointIds = new HmIDCollection(customerMeterIds);
+			pointIds.AddRange(tapIds);
+			GetNodesGeometry(ElementIDsByType(pointIds), ref points);
+			IDictionary<int, System.Collections.IDictionary> pipeGeometry = new Dictionary<int, System.Collections.IDictionary>();
+			IDictionary<int, System.Collections.IDictionary> startNodeIDs = new Dictionary<int, System.Collections.IDictionary>();
+			IDictionary<int, System.Collections.IDictionary> stopNodeIDs = new Dictionary<int, System.Collections.IDictionary>();
+			GetLinksGeometry(ElementIDsByType(pipeIds), ref pipeGeometry, ref startNodeIDs, ref stopNodeIDs);
+
+			foreach (IConnectedCustomerMetersDataWithTap meter in metersWithTap)
+			{
+				int pipeTypeID = DomainDataSet.DomainElementTypeID(meter.PipeId);
+				GeometryPoint[] polyline = (GeometryPoint[])pipeGeometry[pipeTypeID][meter.PipeId];
+				int segment;
+				double distance, lengthPolyline, offsetDistanceFromStart, offsetDistanceFromStop;
+				GeometryPoint offsetOnPolyline;
+				MathLibrary.CalculatePolylineClosestSegment(polyline, PointOf(points, meter.TapId), out segment, out distance, out offsetOnPolyline);
+				CaclulateOffsetDistanceFromStartStopLinkPoints(polyline, offsetOnPolyline, segment, out lengthPolyline, out offsetDistanceFromStart, out offsetDistanceFromStop);
+				int startNodeID = NodeIDOrZero(startNodeIDs[pipeTypeID][meter.PipeId]);
+				int stopNodeID = NodeIDOrZero(stopNodeIDs[pipeTypeID][meter.PipeId]);
+				result.ConnectedCustomerMeterProcessedResult.Add(new NearestLinkWithNearestElementResults.NearestLinkElementProcessedResult(meter.CustomerId, meter.PipeId, 0, true,
+					offsetDistanceFromStart <= offsetDistanceFromStop, lengthPolyline > 0 ? offsetDistanceFromStart / lengthPolyline : 0.0,
+					startNodeID != 0 && IsValidLateralNode(startNodeID), stopNodeID != 0 && IsValidLateralNode(stopNodeID), PointOf(points, meter.CustomerId), offsetOnPolyline));
+			}
+			foreach (IConnectedCustomerMetersDataWithDemandNode meter in metersWithDemandNode)
+			{
+				result.ConnectedCustomerMeterProcessedResult.Add(new NearestLinkWithNearestElementResults.NearestLinkElementProcessedResult(meter.CustomerId, 0, meter.DemandNodeId, false,
+					false, 0.0, false, false, new GeometryPoint(), new GeometryPoint()));
+			}
+		}
+
+		private IDictionary<int, HmIDCollection> ElementIDsByType(HmIDCollection ids)
+		{
+			IDictionary<int, HmIDCollection> idsByType = new Dictionary<int, HmIDCollection>();
+			for (int index = 0; index < ids.Count; index++)
+			{
+				int typeID = DomainDataSet.DomainElementTypeID(ids[index]);
+				if (!idsByType.ContainsKey(typeID))
+				{
+					idsByType[typeID] = new HmIDCollection();
+				}
+				idsByType[typeID].Add(ids[index]);
+			}
+			return idsByType;
+		}
+
+		private GeometryPoint PointOf(IDictionary<int, System.Collections.IDictionary> pointsByType, int id)
+		{
+			return (GeometryPoint)pointsByType[DomainDataSet.DomainElementTypeID(id)][id];
 		}
 
 		/// <summary>

@@ -1,11 +1,10 @@
 using Syrofen.Support.Support;
-using Syrofen.Support.Hydraulics;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 
 namespace Syrofen.LoadBuilder.Calculations
 {
-	public interface ILoadBuildEngineMethod
+	public interface ILoadBuildEngineMethod : System.IDisposable
 	{
 		/// <summary>
 		/// Takes the message handler and progress indicator that Run reports through.

@@ -1,4 +1,3 @@
-using Syrofen.Support.Hydraulics;
 using Syrofen.Support.Support;
 
 namespace Syrofen.LoadBuilder.Calculations

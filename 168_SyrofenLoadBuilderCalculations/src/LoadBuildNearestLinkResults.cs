@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
-using DomainElement = Syrofen.Domain.IElement;
-using DomainElementCollection = Syrofen.Domain.IElementCollection;
 
 namespace Syrofen.LoadBuilder.Calculations
 {

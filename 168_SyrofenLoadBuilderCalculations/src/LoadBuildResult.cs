@@ -27,6 +27,14 @@ namespace Syrofen.LoadBuilder.Calculations
 	public class LoadBuildDemandResult : LoadBuildResult, ILoadBuildResultLoad
 	{
 		/// <summary>
+		/// The demands are in the given flow unit, which the demand type list shows them in.
+		/// </summary>
+		public LoadBuildDemandResult ( UnitConversionManager.UnitIndex flowUnit )
+		{
+			m_flowUnit = flowUnit;
+		}
+
+		/// <summary>
 		/// Every demand type starts at zero consumption, and its position in the array becomes its
 		/// DemandTypeIndex.
 		/// </summary>

@@ -6,7 +6,6 @@ using System.Reflection;
 
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Supporting;
 using Syrofen.Support.Units;
 
 

@@ -217,6 +217,15 @@ namespace Syrofen.LoadBuilder.Calculations
 
          return true;
       }
+      /// <summary>
+      /// Hands the map that the search found to the result.
+      /// </summary>
+      private bool ProcessResults(LoadBuildNearestLinkResults loadBuildResult)
+      {
+         loadBuildResult.NodeIDToNearestLinkIDMap = NodeIdToNearestPipeIdMap;
+         return true;
+      }
+
       private bool IsNodeIdValid(int nodeId)
       {
          IsValidIDDelegate delDelegate = m_delegateNodeIdValidation;

@@ -14,6 +14,11 @@ namespace Syrofen.LoadBuilder.Calculations
 	{
 		private IDomainDataSet m_domainDataSet;
 
+		public NearestLinkWithNearestElementEngine(IDomainDataSet domainDataSet)
+		{
+			m_domainDataSet = domainDataSet;
+		}
+
 		public void SetLinksNodeTypeIDs(HmIDCollection validLinksNodeTypeIDs)
 		{
 			Debug.Assert(null != validLinksNodeTypeIDs);
@@ -23,6 +28,80 @@ namespace Syrofen.LoadBuilder.Calculations
 		protected virtual bool PostProcessNearestLinkResultsImpl(LoadBuildNearestLinkResults loadBuildResult)
 		{
 			return true;
+		}
+
+		/// <summary>
+		/// For each node (property connection or customer meter) and its nearest link, finds the
+		/// point of the link nearest the node and whether the load goes onto the link there or
+		/// onto one of its end nodes, then lets a subclass add its own. loadBuildResult must be a
+		/// NearestLinkWithNearestElementResults.
+		/// </summary>
+		protected override bool ProcessNearestLinkResultsImpl(LoadBuildNearestLinkResults loadBuildResult)
+		{
+			NearestLinkWithNearestElementResults results = (NearestLinkWithNearestElementResults)loadBuildResult;
+			IDictionary<int, int> nodeIDToNearestLinkIDMap = results.NodeIDToNearestLinkIDMap;
+			IDictionary<int, int> nodeIDToNodeTypeIDsMap = results.NodeIDToNodeTypeIDsMap;
+			IDictionary<int, int> linkIDToLinkTypeIDsMap = results.LinkIDToLinkTypeIDsMap;
+			IDictionary<int, HmIDCollection> nodeIDTypeToNodeIDsMap = new Dictionary<int, HmIDCollection>();
+			IDictionary<int, HmIDCollection> linkIDTypeToLinkIDsMap = new Dictionary<int, HmIDCollection>();
+			GetElementTypeToIDsMap(nodeIDToNearestLinkIDMap, ref nodeIDToNodeTypeIDsMap, ref linkIDToLinkTypeIDsMap, ref nodeIDTypeToNodeIDsMap, ref linkIDTypeToLinkIDsMap);
+
+			IDictionary<int, System.Collections.IDictionary> nodeGeometry = new Dictionary<int, System.Collections.IDictionary>();
+			IDictionary<int, System.Collections.IDictionary> linkGeometry = new Dictionary<int, System.Collections.IDictionary>();
+			IDictionary<int, System.Collections.IDictionary> linkStartNodeIDs = new Dictionary<int, System.Collections.IDictionary>();
+			IDictionary<int, System.Collections.IDictionary> linkStopNodeIDs = new Dictionary<int, System.Collections.IDictionary>();
+			GetNodesGeometry(nodeIDTypeToNodeIDsMap, ref nodeGeometry);
+			GetLinksGeometry(linkIDTypeToLinkIDsMap, ref linkGeometry, ref linkStartNodeIDs, ref linkStopNodeIDs);
+
+			foreach (KeyValuePair<int, int> pair in nodeIDToNearestLinkIDMap)
+			{
+				int linkTypeID = linkIDToLinkTypeIDsMap[pair.Value];
+				GeometryPoint nodePoint = (GeometryPoint)nodeGeometry[nodeIDToNodeTypeIDsMap[pair.Key]][pair.Key];
+				GeometryPoint[] linkPolyline = (GeometryPoint[])linkGeometry[linkTypeID][pair.Value];
+				results.PropertyConnectionProcessedResults.Add(ProcessNearestLink(pair.Key, nodePoint, pair.Value, linkPolyline,
+					NodeIDOrZero(linkStartNodeIDs[linkTypeID][pair.Value]), NodeIDOrZero(linkStopNodeIDs[linkTypeID][pair.Value])));
+			}
+
+			return PostProcessNearestLinkResultsImpl(loadBuildResult) && base.ProcessNearestLinkResultsImpl(loadBuildResult);
+		}
+
+		/// <summary>
+		/// Places the load of the node at nodePoint on the link: at the point of the link nearest
+		/// it, or on an end node when that point lies within 10 units of a valid end. The offset
+		/// from the start is given as a share of the link's length.
+		/// </summary>
+		protected NearestLinkWithNearestElementResults.NearestLinkElementProcessedResult ProcessNearestLink(int nodeID, GeometryPoint nodePoint, int linkID, GeometryPoint[] linkPolyline, int startNodeID, int stopNodeID)
+		{
+			int segment;
+			double distance, lengthPolyline, offsetDistanceFromStart, offsetDistanceFromStop;
+			GeometryPoint offsetOnPolyline;
+			MathLibrary.CalculatePolylineClosestSegment(linkPolyline, nodePoint, out segment, out distance, out offsetOnPolyline);
+			CaclulateOffsetDistanceFromStartStopLinkPoints(linkPolyline, offsetOnPolyline, segment, out lengthPolyline, out offsetDistanceFromStart, out offsetDistanceFromStop);
+
+			bool isValidStartNode = (0 != startNodeID) && IsValidLateralNode(startNodeID);
+			bool isValidStopNode = (0 != stopNodeID) && IsValidLateralNode(stopNodeID);
+			bool useStartNode = false, isInvalidStartStopNode = false, shouldRecomputeOffsetDistance = false;
+			bool useExistingNode = ShouldUseExistingNode(linkPolyline, segment, startNodeID, stopNodeID, lengthPolyline, offsetDistanceFromStart, offsetDistanceFromStop,
+				isValidStartNode, isValidStopNode, ref offsetOnPolyline, ref useStartNode, ref isInvalidStartStopNode, ref shouldRecomputeOffsetDistance);
+			if (shouldRecomputeOffsetDistance)
+			{
+				MathLibrary.CalculatePolylineClosestSegment(linkPolyline, offsetOnPolyline, out segment, out distance, out offsetOnPolyline);
+				CaclulateOffsetDistanceFromStartStopLinkPoints(linkPolyline, offsetOnPolyline, segment, out lengthPolyline, out offsetDistanceFromStart, out offsetDistanceFromStop);
+			}
+
+			int closestNodeID, farestNodeID;
+			CalculateClosestFarestNodeIDs(startNodeID, stopNodeID, offsetDistanceFromStart, offsetDistanceFromStop, out closestNodeID, out farestNodeID);
+			// The end node is kept when the load goes onto it, and also when it was near but not
+			// valid, which marks the result as such.
+			int nearestNodeID = (useExistingNode || isInvalidStartStopNode) ? (useStartNode ? startNodeID : stopNodeID) : 0;
+			return new NearestLinkWithNearestElementResults.NearestLinkElementProcessedResult(nodeID, linkID, nearestNodeID, !useExistingNode,
+				offsetDistanceFromStart <= offsetDistanceFromStop, lengthPolyline > 0 ? offsetDistanceFromStart / lengthPolyline : 0.0,
+				isValidStartNode, isValidStopNode, nodePoint, offsetOnPolyline);
+		}
+
+		protected static int NodeIDOrZero(object nodeIDValue)
+		{
+			return nodeIDValue is int ? (int)nodeIDValue : 0;
 		}
 
 		/// <summary>
@@ -201,10 +280,10 @@ namespace Syrofen.LoadBuilder.Calculations
 		/// Snaps the offset to a pipe end when it lies within 10 units of it. When both ends are
 		/// that close, the nearer one wins and the start end wins ties. Returns true only when the
 		/// snapped end node is valid. When the node is invalid, the offset is moved 10 units inside
-		/// the pipe and the invalid flag is set. The out pointers are written only when an end is
-		/// within range.
+		/// the pipe and the invalid flag is set. The flags are written only when an end is within
+		/// range.
 		/// </summary>
-		protected unsafe bool ShouldUseExistingNode(GeometryPoint[] geometryPolyline, int segment, int startNodeID, int stopNodeID, double lengthPolyline, double offsetDistanceFromStart, double offsetDistanceFromStop, bool isValidStartNode, bool isValidStopNode, ref GeometryPoint offsetOnPolyline, bool* useStartNode, bool* isInvalidStartStopNode, bool* shouldRecomputeOffsetDistance)
+		protected bool ShouldUseExistingNode(GeometryPoint[] geometryPolyline, int segment, int startNodeID, int stopNodeID, double lengthPolyline, double offsetDistanceFromStart, double offsetDistanceFromStop, bool isValidStartNode, bool isValidStopNode, ref GeometryPoint offsetOnPolyline, ref bool useStartNode, ref bool isInvalidStartStopNode, ref bool shouldRecomputeOffsetDistance)
 		{
 			bool isOffsetOnStartNode = (offsetDistanceFromStart < 10.0);
 			bool isOffsetOnStopNode = (offsetDistanceFromStop < 10.0);
@@ -215,14 +294,14 @@ namespace Syrofen.LoadBuilder.Calculations
 				// the stop branch.
 				if (!isOffsetOnStopNode || offsetDistanceFromStart < offsetDistanceFromStop)
 				{
-					*useStartNode = true;
-					*shouldRecomputeOffsetDistance = true;
+					useStartNode = true;
+					shouldRecomputeOffsetDistance = true;
 					if (isValidStartNode)
 					{
 						offsetOnPolyline = geometryPolyline[0];
 						return true;
 					}
-					*isInvalidStartStopNode = true;
+					isInvalidStartStopNode = true;
 					offsetOnPolyline = GetAdjustedOffsetOnPolyline(geometryPolyline, lengthPolyline, true, 10.0);
 					return false;
 				}
@@ -230,14 +309,14 @@ namespace Syrofen.LoadBuilder.Calculations
 
 			if (isOffsetOnStopNode)
 			{
-				*useStartNode = false;
-				*shouldRecomputeOffsetDistance = true;
+				useStartNode = false;
+				shouldRecomputeOffsetDistance = true;
 				if (isValidStopNode)
 				{
 					offsetOnPolyline = geometryPolyline[geometryPolyline.Length - 1];
 					return true;
 				}
-				*isInvalidStartStopNode = true;
+				isInvalidStartStopNode = true;
 				offsetOnPolyline = GetAdjustedOffsetOnPolyline(geometryPolyline, lengthPolyline, false, 10.0);
 				return false;
 			}
@@ -247,29 +326,29 @@ namespace Syrofen.LoadBuilder.Calculations
 		/// <summary>
 		/// Ties go to the start node.
 		/// </summary>
-		protected unsafe void CalculateClosestFarestNodeIDs(int startNodeID, int stopNodeID, double offsetDistanceFromStart, double offsetDistanceFromStop, int* closestNodeID, int* farestNodeID)
+		protected void CalculateClosestFarestNodeIDs(int startNodeID, int stopNodeID, double offsetDistanceFromStart, double offsetDistanceFromStop, out int closestNodeID, out int farestNodeID)
 		{
 			if (offsetDistanceFromStart <= offsetDistanceFromStop)
 			{
-				*closestNodeID = startNodeID;
-				*farestNodeID = stopNodeID;
+				closestNodeID = startNodeID;
+				farestNodeID = stopNodeID;
 			}
 			else
 			{
-				*closestNodeID = stopNodeID;
-				*farestNodeID = startNodeID;
+				closestNodeID = stopNodeID;
+				farestNodeID = startNodeID;
 			}
 		}
 
 		/// <summary>
 		/// Both distances are taken along the path, so their sum always equals the polyline length.
 		/// </summary>
-		protected unsafe void CaclulateOffsetDistanceFromStartStopLinkPoints(GeometryPoint[] geometryPolyline, GeometryPoint offsetOnPolyline, int segment, double* lengthPolyline, double* offsetDistanceFromStart, double* offsetDistanceFromStop)
+		protected void CaclulateOffsetDistanceFromStartStopLinkPoints(GeometryPoint[] geometryPolyline, GeometryPoint offsetOnPolyline, int segment, out double lengthPolyline, out double offsetDistanceFromStart, out double offsetDistanceFromStop)
 		{
-			*lengthPolyline = MathLibrary.CalculatePolylineLength(geometryPolyline);
+			lengthPolyline = MathLibrary.CalculatePolylineLength(geometryPolyline);
 			double lengthOfOffsetFromStart = GetLengthOfOffsetFromStart(geometryPolyline, segment, offsetOnPolyline);
-			*offsetDistanceFromStart = lengthOfOffsetFromStart;
-			*offsetDistanceFromStop = *lengthPolyline - lengthOfOffsetFromStart;
+			offsetDistanceFromStart = lengthOfOffsetFromStart;
+			offsetDistanceFromStop = lengthPolyline - lengthOfOffsetFromStart;
 		}
 
 		protected IDomainDataSet DomainDataSet

@@ -332,7 +332,7 @@ namespace Syrofen.LoadBuilder.Calculations
                     // For line meters the usage is split over the pipes: either by the share of
                     // the meter's length overlapping each pipe, or evenly; point meters give their
                     // full usage to every pipe found.
-                    if (m_billingMeterLayer.ShapeType == DomainElementShapeType.GeometryPolyline)
+                    if (m_billingMeterLayer.ShapeType == DomainElementShapeType.Polyline)
                     {
                         if (m_distributionMethod == PolylineDistributionMethod.ProportionalDistribution)
                         {
@@ -702,6 +702,50 @@ namespace Syrofen.LoadBuilder.Calculations
                         Unit.FromDimensionEnum(Dimension.Length, (int) LoadBuilderLibrary.DisplayLengthUnit));
             }
             return m_geometryPipeField.GetPoints(linkID);
+        }
+
+
+        /// <summary>
+        /// Reads the pipe's end nodes from its topology; an end whose node is not in the node
+        /// layer gives 0.
+        /// </summary>
+        private void GetStartAndStopNodeIDs(int pipeID, ref int startNodeID, ref int stopNodeID)
+        {
+            // The topology fields are those of the base link manager, which every link type shares.
+            if (m_startNodeIDField == null)
+            {
+                IDomainElementManager links = m_DomainDataSet.DomainElementManager((int) DomainElementType.BaseLinkElementManager);
+                m_startNodeIDField = links.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+                m_stopNodeIDField = links.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+            }
+            startNodeID = GetValidNodeID(m_startNodeIDField.GetValue(pipeID));
+            stopNodeID = GetValidNodeID(m_stopNodeIDField.GetValue(pipeID));
+        }
+
+
+        private int GetValidNodeID(object nodeIDValue)
+        {
+            int nodeID = nodeIDValue is int ? (int) nodeIDValue : 0;
+            return m_validNodeIDs.Contains(nodeID) ? nodeID : 0;
+        }
+
+
+        /// <summary>
+        /// The element's type, looked up once per element.
+        /// </summary>
+        private int GetDomainElementTypeID(int domainElementID)
+        {
+            if (m_domainElementTypeIDsDic == null)
+            {
+                m_domainElementTypeIDsDic = new HmIDToObjectHashtable();
+            }
+            object typeID = m_domainElementTypeIDsDic[domainElementID];
+            if (typeID == null)
+            {
+                typeID = m_DomainDataSet.DomainElementTypeID(domainElementID);
+                m_domainElementTypeIDsDic[domainElementID] = typeID;
+            }
+            return (int) typeID;
         }
 
 

@@ -3,6 +3,8 @@ using System.Collections;
 
 
 using Syrofen.Framework.Manager;
+using Syrofen.Support.Support;
+using Syrofen.Support.Units;
 
 namespace Syrofen.LoadBuilder.Calculations
 {
@@ -32,6 +34,21 @@ namespace Syrofen.LoadBuilder.Calculations
 				return typeof(LoadBuildDemandResultPair);
 			}
 		}
+		/// <summary>
+		/// The pair's node, its multiplied demand, its demand type and its pattern, named as the
+		/// pair's properties are.
+		/// </summary>
+		public override FieldCollection SupportedFields()
+		{
+			LoadBuildDemandResult rDemandResult = m_result as LoadBuildDemandResult;
+			FieldCollection rFields = new FieldCollection();
+			rFields.Add ( new ObjectListAttributeModel (new DisconnectedAttributeDefinition("NodeID", typeof(Int32), null, Unit.None, null, "NodeID", null, null, ""), this, "NodeID" ));
+			rFields.Add ( new ObjectListAttributeModel (new DisconnectedAttributeDefinition("Demand", typeof(Double), "flow", Unit.FromIndex ( rDemandResult.FlowUnit ), null, "Demand", null, null, ""), this, "Demand" ));
+			rFields.Add ( new ObjectListAttributeModel (new DisconnectedAttributeDefinition("DemandTypeIndex", typeof(Int32), null, Unit.None, null, "DemandTypeIndex", null, null, ""), this, "DemandTypeIndex" ));
+			rFields.Add ( new ObjectListAttributeModel (new DisconnectedAttributeDefinition("PatternID", typeof(Int32), null, Unit.None, null, "PatternID", null, null, ""), this, "PatternID" ));
+			return rFields;
+		}
+
 		/// <summary>
 		/// Adding new elements is not supported; this and SetDefaultValues only assert.
 		/// </summary>

@@ -6,8 +6,6 @@ namespace Syrofen.LoadBuilder.Calculations
 	using Syrofen.Domain;
 	using Syrofen.Calculations.Dynamic;
 	using Syrofen.DWNetworkParserBuilder;
-	using Syrofen.Support.Diagnostics;
-	using Syrofen.Support.Resources;
 	using Syrofen.Support.User;
 	using Syrofen.Support.Units;
 	using System.Collections;
@@ -104,7 +102,7 @@ namespace Syrofen.LoadBuilder.Calculations
 			// RunImpl runs only if both the nearest-node run and the parse succeed. Otherwise
 			// m_runSuccessful stays false and pResult is left unfilled.
 			if (m_mpNearestNodeEngine.IsRunSuccessful
-						&& (ParseNetwork(out parser) == ParsingResultTypeEnum.Success))
+						&& (ParseNetwork(out parser) == ParsingResultTypeEnum.CorrectParsing))
 			{
 				// first notify the user that we have started
 				CalculationStarted();
