@@ -1,7 +1,6 @@
 using System.IO;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Data;
 using Syrofen.Support.Units;
 
 namespace Syrofen.LoadBuilder.Calculations.Data

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.Tin;
 using Syrofen.Domain;
-using Syrofen.Calculations.DataTools;
 using Syrofen.Support.Units;
 using Syrofen.LoadBuilder.Calculations.Data.Domain;
 using Syrofen.LoadBuilder.Calculations.Data.Shapefile;

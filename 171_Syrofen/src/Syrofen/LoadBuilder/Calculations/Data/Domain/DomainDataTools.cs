@@ -5,7 +5,6 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Domain;
 using Syrofen.LoadBuilder.Calculations.Data;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingElement;
 using Syrofen.LoadBuilder.Calculations.Data.Domain;
 using LanviVia;
 
@@ -39,6 +38,14 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 			// The layer exists when at least one path segment names an element type. The selection
 			// set segment is not checked here.
 			return (listDomainElementTypeIDs.Count != 0);
+		}
+
+		/// <summary>
+		/// Opens the model elements that the path names (types and selection set) as a layer.
+		/// </summary>
+		public IDataLayer OpenLayer(string path)
+		{
+			return new StandardDataSet().DataLayer(path);
 		}
 
 		public string OpenWithDialogPrompting( IntPtr ownerWindowHandle, string dialogTitle, string startPath, DomainElementShapeType [] filter, IDomainElementManager [] domainElementManagers, bool isMultipleDomainElementsAllowed)

@@ -5,12 +5,9 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Syrofen.Calculations.DataTools;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingLinks;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Tin;
 using Syrofen.Support.User;
 using Syrofen.LoadBuilder.Calculations.Data.Shapefile;
 
@@ -221,7 +218,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 
 			// Point layer against a point or polygon: a point search finds the single element
 			// nearest the referenced layer's centroid.
-			if ((context.RelationType == SpatialFilterRelationType.SearchNearestNode)
+			if ((context.RelationType == SpatialFilterRelationType.Nearest)
 				&& (this.ShapeType == DomainElementShapeType.Point)
 				&& ((context.ReferencedLayer.ShapeType == DomainElementShapeType.Point)
 					|| (context.ReferencedLayer.ShapeType == DomainElementShapeType.Polygon)))
@@ -235,7 +232,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				m_nearestNodeVisited = false;
 				m_isDomainManagerDataMode = false;
 			}
-			else if ((context.RelationType == SpatialFilterRelationType.SearchNearestNode)
+			else if ((context.RelationType == SpatialFilterRelationType.Nearest)
 				&& (this.ShapeType == DomainElementShapeType.Polyline)
 				&& ((context.ReferencedLayer.ShapeType == DomainElementShapeType.Point)
 					|| (context.ReferencedLayer.ShapeType == DomainElementShapeType.Polygon)))
@@ -251,7 +248,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				m_nearestNodeVisited = false;
 				m_isDomainManagerDataMode = false;
 			}
-			else if ((context.RelationType == SpatialFilterRelationType.SearchNearestNode)
+			else if ((context.RelationType == SpatialFilterRelationType.Nearest)
 				&& (this.ShapeType == DomainElementShapeType.Polyline)
 				&& (context.ReferencedLayer.ShapeType == DomainElementShapeType.Polyline))
 			{
@@ -279,7 +276,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 				m_nearestNodeVisited = false;
 				m_isDomainManagerDataMode = false;
 			}
-			else if (context.RelationType == SpatialFilterRelationType.Point
+			else if (context.RelationType == SpatialFilterRelationType.Intersects
 				&& this.ShapeType == DomainElementShapeType.Point
 				&& context.ReferencedLayer.ShapeType == DomainElementShapeType.Polygon
 				&& context.ListRangeTreePointValueField != null)

@@ -3,10 +3,8 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.UI;
 using Syrofen.Shapefile;
 using Syrofen.Support.User;
-using Syrofen.LoadBuilder.Calculations.Import_Export;
 using System.Windows.Forms;
 using Syrofen.Support.Units;
 using System.IO;
@@ -29,10 +27,10 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 				{
 					return DomainElementShapeType.Point;
 				}
-				case Syrofen.Shapefile.ShapeType.PolyLine:
-				case Syrofen.Shapefile.ShapeType.MultiPoint:
-				case Syrofen.Shapefile.ShapeType.PolyLineM:
-				case Syrofen.Shapefile.ShapeType.PolyLineZ:
+				case Syrofen.Shapefile.ShapeType.Polyline:
+				case Syrofen.Shapefile.ShapeType.Multipoint:
+				case Syrofen.Shapefile.ShapeType.PolylineM:
+				case Syrofen.Shapefile.ShapeType.PolylineZ:
 				{
 					return DomainElementShapeType.Polyline;
 				}
@@ -48,35 +46,27 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 
 
 		/// <summary>
-		/// Double maps to the DBF float type and Float to single; unknown types throw.
+		/// Integers map to the DBF numeric type and reals to its float type; unknown types throw.
 		/// </summary>
 		public static DBFFieldType GetDBFFieldType(FieldDataType type)
 		{
 			switch (type)
 			{
-				case FieldDataType.Int32:
+				case FieldDataType.Integer:
 					{
-						return DBFFieldType.FieldTypeInteger;
+						return DBFFieldType.Numeric;
 					}
-				case FieldDataType.Int16:
+				case FieldDataType.Real:
 					{
-						return DBFFieldType.FieldTypeShortInteger;
-					}
-				case FieldDataType.Double:
-					{
-						return DBFFieldType.FieldTypeFloat;
-					}
-				case FieldDataType.Float:
-					{
-						return DBFFieldType.FieldTypeSingle;
+						return DBFFieldType.Float;
 					}
 				case FieldDataType.Boolean:
 					{
-						return DBFFieldType.FieldTypeLogical;
+						return DBFFieldType.Boolean;
 					}
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					{
-						return DBFFieldType.FieldTypeCharacter;
+						return DBFFieldType.String;
 					}
 			}
 

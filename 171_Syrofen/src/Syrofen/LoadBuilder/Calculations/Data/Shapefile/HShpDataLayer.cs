@@ -10,6 +10,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Mixed.Geometry;
 using Syrofen.Support.Support;
 using GeometryPoint = Syrofen.Support.Support.GeometryPoint;
+using ShapefileShapeTypeEnum = Syrofen.Shapefile.ShapeType;
 
 namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
 {
@@ -507,14 +508,14 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
                         m_targetReader.GetPointGeometry());
 
                 case ShapefileShapeTypeEnum.Polyline:
-                case ShapefileShapeTypeEnum.MultiPoint:
+                case ShapefileShapeTypeEnum.Multipoint:
                 case ShapefileShapeTypeEnum.PolylineZ:
                 case ShapefileShapeTypeEnum.MultiPointZ:
                 case ShapefileShapeTypeEnum.PolylineM:
                 case ShapefileShapeTypeEnum.MultiPointM:
                     {
                         // Multipoint shapes are read as polyline point arrays.
-                        GeometryPoint[] points = m_targetReader.GetPolylineGeometry() as GeometryPoint[];
+                        GeometryPoint[][] points = m_targetReader.GetPolylineGeometry();
                         if (points != null)
                         {
                             return MapObjectsLTDataTools.GetGeometryNative(points);
