@@ -71,6 +71,8 @@ namespace Syrofen.Domain.ModelingObjects
 								(DomainElementShapeType)Enum.Parse(typeof(DomainElementShapeType), parts[3]),
 								parts.Length > 4 ? domainDataSetType.DomainElementType(parts[4]).Id : 0);
 							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							// An element type's label (the name the load builder's layers go by) is its name too.
+							elementType.Label = parts[1];
 							break;
 						case "support":
 							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);

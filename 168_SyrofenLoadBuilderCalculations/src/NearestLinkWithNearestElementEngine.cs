@@ -175,8 +175,7 @@ namespace Syrofen.LoadBuilder.Calculations
 		}
 
 		/// <summary>
-		/// Fetches geometry for just the listed links of each type. Start and stop node IDs always
-		/// come from element manager 21, whatever the link's own type is.
+		/// Fetches geometry and start and stop node IDs for just the listed links of each type.
 		/// </summary>
 		protected void GetLinksGeometry(IDictionary<int, HmIDCollection> linkIDTypeToLinkIDsMap, ref IDictionary<int, System.Collections.IDictionary> linkIDTypeToLinkGeometry, ref IDictionary<int, System.Collections.IDictionary> linkIDTypeToLinkStartNodeID, ref IDictionary<int, System.Collections.IDictionary> linkIDTypeToLinkStopNodeID)
 		{
@@ -190,9 +189,9 @@ namespace Syrofen.LoadBuilder.Calculations
 					HmIDCollection linkIDs = pair.Value;
 					IField linkGeometryField = m_domainDataSet.DomainElementManager(linkTypeID).DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 					linkIDTypeToLinkGeometry[linkTypeID] = linkGeometryField.GetValues(linkIDs);
-					IField startNodeIDField = m_domainDataSet.DomainElementManager(21).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
+					IField startNodeIDField = m_domainDataSet.DomainElementManager(linkTypeID).DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 					linkIDTypeToLinkStartNodeID[linkTypeID] = startNodeIDField.GetValues(linkIDs);
-					IField stopNodeIDField = m_domainDataSet.DomainElementManager(21).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
+					IField stopNodeIDField = m_domainDataSet.DomainElementManager(linkTypeID).DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 					linkIDTypeToLinkStopNodeID[linkTypeID] = stopNodeIDField.GetValues(linkIDs);
 				}
 				while (enumerator.MoveNext());

@@ -711,10 +711,11 @@ namespace Syrofen.LoadBuilder.Calculations
         /// </summary>
         private void GetStartAndStopNodeIDs(int pipeID, ref int startNodeID, ref int stopNodeID)
         {
-            // The topology fields are those of the base link manager, which every link type shares.
+            // The topology fields are looked up once, on the first pipe's type, whose fields the
+            // other link types share.
             if (m_startNodeIDField == null)
             {
-                IDomainElementManager links = m_DomainDataSet.DomainElementManager((int) DomainElementType.BaseLinkElementManager);
+                IDomainElementManager links = m_DomainDataSet.DomainElementManager(GetDomainElementTypeID(pipeID));
                 m_startNodeIDField = links.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
                 m_stopNodeIDField = links.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
             }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Units;
 
@@ -10,13 +9,9 @@ namespace Syrofen.LoadBuilder.Calculations
 	/// proportion to the area each one has inside the boundary, and gives each share to the
 	/// service area's node. The boundary field names the demand type.
 	/// </summary>
-	public class ProportionalDistributionByAreaEngine : LoadBuildDemandEngineMethodBase
+	public class ProportionalDistributionByAreaEngine : ProportionalDistributionEngineBase
 	{
-		private IDataLayer m_flowBoundaryLayer;
-		private string m_flowField;
 		private string m_boundaryField;
-		private IDataLayer m_serviceAreaLayer;
-		private string m_nodeField;
 
 		public void InitializeFlowBoundary(IDataLayer flowBoundaryLayer, string flowField, string boundaryField, UnitConversionManager.UnitIndex flowUnit)
 		{
@@ -31,73 +26,17 @@ namespace Syrofen.LoadBuilder.Calculations
 			m_nodeField = nodeField;
 		}
 
-		public override void Dispose()
+		protected override string[] DemandTypes()
 		{
-			if (m_flowBoundaryLayer != null)
-			{
-				m_flowBoundaryLayer.Dispose();
-				m_flowBoundaryLayer = null;
-			}
-			if (m_serviceAreaLayer != null)
-			{
-				m_serviceAreaLayer.Dispose();
-				m_serviceAreaLayer = null;
-			}
+			return GetUniqueTypes(m_flowBoundaryLayer, m_boundaryField);
 		}
 
-		/// <summary>
-		/// A boundary that no service area overlaps gives its flow to no node. Returns false at
-		/// once if the user cancels.
-		/// </summary>
-		protected override bool Run(LoadBuildDemandResult pResult)
+		protected override double AddServiceAreaWeights(int nodeID, string[] demandTypes, IDictionary<KeyValuePair<int, int>, double> weights)
 		{
-			CalculationStarted(m_flowBoundaryLayer.FeatureCount);
-			string[] demandTypes = GetUniqueTypes(m_flowBoundaryLayer, m_boundaryField);
-			IDictionary resultCache = new Hashtable();
-
-			while (m_flowBoundaryLayer.MoveNext())
-			{
-				bool cancel = false;
-				CalculationUpdateStep(ref cancel);
-				if (cancel)
-					return false;
-
-				double flow = m_flowBoundaryLayer.GetDoubleValue(m_flowField);
-				int demandTypeIndex = demandTypes.Length > 1 ? Math.Max(0, Array.IndexOf(demandTypes, Convert.ToString(m_flowBoundaryLayer.GetObjectValue(m_boundaryField)))) : 0;
-
-				IList<KeyValuePair<int, double>> nodeAreas = new List<KeyValuePair<int, double>>();
-				double totalArea = 0.0;
-				m_serviceAreaLayer.BeginFilter(new SpatialFilterContext(m_flowBoundaryLayer, SpatialFilterRelationType.Intersects), true);
-				try
-				{
-					while (m_serviceAreaLayer.MoveNext())
-					{
-						double area = m_serviceAreaLayer.GetIntersectionAreaWith(m_flowBoundaryLayer);
-						nodeAreas.Add(new KeyValuePair<int, double>(m_serviceAreaLayer.GetInt32Value(m_nodeField), area));
-						totalArea += area;
-					}
-				}
-				finally
-				{
-					m_serviceAreaLayer.EndFilter();
-				}
-
-				if (totalArea > 0.0 && !double.IsNaN(flow))
-				{
-					foreach (KeyValuePair<int, double> nodeArea in nodeAreas)
-						AddNodeDemand(resultCache, nodeArea.Key, demandTypeIndex, demandTypes.Length, flow * nodeArea.Value / totalArea, pResult);
-				}
-			}
-
-			SetNodeResults(pResult, demandTypes, resultCache);
-			CalculationFinished();
-			return true;
-		}
-
-		protected override void InitializeEngineImp()
-		{
-			m_serviceAreaLayer.InitializeDataLater(m_nodeField);
-			m_flowBoundaryLayer.InitializeDataLater(m_flowField);
+			int demandTypeIndex = demandTypes.Length > 1 ? Math.Max(0, Array.IndexOf(demandTypes, Convert.ToString(m_flowBoundaryLayer.GetObjectValue(m_boundaryField)))) : 0;
+			double area = m_serviceAreaLayer.GetIntersectionAreaWith(m_flowBoundaryLayer);
+			AddWeight(weights, nodeID, demandTypeIndex, area);
+			return area;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Syrofen.LoadBuilder.Calculations
@@ -10,13 +9,9 @@ namespace Syrofen.LoadBuilder.Calculations
 	/// service area's node. A population polygon's count is spread over its area, and its land type
 	/// names the demand type.
 	/// </summary>
-	public class ProportionalDistributionByPopulationEngine : LoadBuildDemandEngineMethodBase
+	public class ProportionalDistributionByPopulationEngine : ProportionalDistributionEngineBase
 	{
-		private IDataLayer m_flowBoundaryLayer;
-		private string m_flowField;
 		private string m_boundaryField;
-		private IDataLayer m_serviceAreaLayer;
-		private string m_nodeField;
 		private IDataLayer m_populationLayer;
 		private string m_landTypeField;
 		private string m_populationField;
@@ -43,69 +38,27 @@ namespace Syrofen.LoadBuilder.Calculations
 
 		public override void Dispose()
 		{
-			foreach (IDataLayer layer in new IDataLayer[] { m_flowBoundaryLayer, m_serviceAreaLayer, m_populationLayer })
+			if (m_populationLayer != null)
 			{
-				if (layer != null)
-					layer.Dispose();
+				m_populationLayer.Dispose();
+				m_populationLayer = null;
 			}
-			m_flowBoundaryLayer = m_serviceAreaLayer = m_populationLayer = null;
+			base.Dispose();
 		}
 
-		/// <summary>
-		/// A boundary with no population in it gives its flow to no node. Returns false at once if
-		/// the user cancels.
-		/// </summary>
-		protected override bool Run(LoadBuildDemandResult pResult)
+		protected override string[] DemandTypes()
 		{
-			CalculationStarted(m_flowBoundaryLayer.FeatureCount);
-			string[] demandTypes = GetUniqueTypes(m_populationLayer, m_landTypeField);
-			IDictionary resultCache = new Hashtable();
-
-			while (m_flowBoundaryLayer.MoveNext())
-			{
-				bool cancel = false;
-				CalculationUpdateStep(ref cancel);
-				if (cancel)
-					return false;
-
-				double flow = m_flowBoundaryLayer.GetDoubleValue(m_flowField);
-				// Node ID and demand type index to the population inside the boundary.
-				IDictionary<KeyValuePair<int, int>, double> populations = new Dictionary<KeyValuePair<int, int>, double>();
-				double totalPopulation = 0.0;
-				m_serviceAreaLayer.BeginFilter(new SpatialFilterContext(m_flowBoundaryLayer, SpatialFilterRelationType.Intersects), true);
-				try
-				{
-					while (m_serviceAreaLayer.MoveNext())
-					{
-						int nodeID = m_serviceAreaLayer.GetInt32Value(m_nodeField);
-						double serviceArea = m_serviceAreaLayer.GetIntersectionAreaWith(m_serviceAreaLayer);
-						double shareInBoundary = serviceArea > 0.0 ? m_serviceAreaLayer.GetIntersectionAreaWith(m_flowBoundaryLayer) / serviceArea : 0.0;
-						totalPopulation += AddPopulations(nodeID, shareInBoundary, demandTypes, populations);
-					}
-				}
-				finally
-				{
-					m_serviceAreaLayer.EndFilter();
-				}
-
-				if (totalPopulation > 0.0 && !double.IsNaN(flow))
-				{
-					foreach (KeyValuePair<KeyValuePair<int, int>, double> population in populations)
-						AddNodeDemand(resultCache, population.Key.Key, population.Key.Value, demandTypes.Length, flow * population.Value / totalPopulation, pResult);
-				}
-			}
-
-			SetNodeResults(pResult, demandTypes, resultCache);
-			CalculationFinished();
-			return true;
+			return GetUniqueTypes(m_populationLayer, m_landTypeField);
 		}
 
 		/// <summary>
 		/// Adds, per land type, the population of the current service area times its share inside
-		/// the boundary; returns the sum added.
+		/// the boundary.
 		/// </summary>
-		private double AddPopulations(int nodeID, double shareInBoundary, string[] demandTypes, IDictionary<KeyValuePair<int, int>, double> populations)
+		protected override double AddServiceAreaWeights(int nodeID, string[] demandTypes, IDictionary<KeyValuePair<int, int>, double> weights)
 		{
+			double serviceArea = m_serviceAreaLayer.GetIntersectionAreaWith(m_serviceAreaLayer);
+			double shareInBoundary = serviceArea > 0.0 ? m_serviceAreaLayer.GetIntersectionAreaWith(m_flowBoundaryLayer) / serviceArea : 0.0;
 			double added = 0.0;
 			m_populationLayer.BeginFilter(new SpatialFilterContext(m_serviceAreaLayer, SpatialFilterRelationType.Intersects), true);
 			try
@@ -118,10 +71,7 @@ namespace Syrofen.LoadBuilder.Calculations
 						continue;
 					double population = count * m_populationLayer.GetIntersectionAreaWith(m_serviceAreaLayer) / populationArea * shareInBoundary;
 					int demandTypeIndex = demandTypes.Length > 1 ? Math.Max(0, Array.IndexOf(demandTypes, Convert.ToString(m_populationLayer.GetObjectValue(m_landTypeField)))) : 0;
-					KeyValuePair<int, int> key = new KeyValuePair<int, int>(nodeID, demandTypeIndex);
-					double sum;
-					populations.TryGetValue(key, out sum);
-					populations[key] = sum + population;
+					AddWeight(weights, nodeID, demandTypeIndex, population);
 					added += population;
 				}
 			}
@@ -134,8 +84,7 @@ namespace Syrofen.LoadBuilder.Calculations
 
 		protected override void InitializeEngineImp()
 		{
-			m_serviceAreaLayer.InitializeDataLater(m_nodeField);
-			m_flowBoundaryLayer.InitializeDataLater(m_flowField);
+			base.InitializeEngineImp();
 			m_populationLayer.InitializeDataLater(m_populationField);
 		}
 	}

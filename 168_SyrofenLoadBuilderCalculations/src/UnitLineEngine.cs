@@ -62,7 +62,7 @@ namespace Syrofen.LoadBuilder.Calculations
 			CalculationStarted(m_selectionSetIDs.Length);
 			string[] demandTypes = { TextManager.Current["hlc.info.DefaultDemandTypeName"] };
 			IDictionary<int, double> linkWeights = GetLinkWeights();
-			IDomainElementManager links = m_dataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager);
+			IDomainElementManager links = m_dataSet.DomainElementManager(m_linkDomainElementTypeID);
 			IField startNodeIDField = links.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
 			IField stopNodeIDField = links.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
 			IField selectionSetElementIDs = m_dataSet.SelectionSetManager.SelectionSetField("SelectionSetElementIDs");

@@ -75,9 +75,7 @@ namespace CodeBase
 			m_Table.ReadOnly = code.readOnly != 0;
 			try
 			{
-				m_Table.Stream = OpenStream(FileMode.Open);
-				byte[] content = new byte[m_Table.Stream.Length];
-				m_Table.Stream.Read(content, 0, content.Length);
+				byte[] content = ReadContent(code);
 				using (DbfReader reader = new DbfReader(new MemoryStream(content), null))
 				{
 					m_Table.Encoding = reader.Encoding;
@@ -313,6 +311,26 @@ namespace CodeBase
 			if (Path.GetExtension(name).Length == 0)
 				name += ".dbf";
 			return Path.GetFullPath(name);
+		}
+
+		/// <summary>
+		/// The file's content. The engine opens a file more than once, as one program may: a
+		/// read-only table reads it through a table of the engine that has it open (even
+		/// exclusively), else from the file, and keeps no handle on it.
+		/// </summary>
+		private byte[] ReadContent(Code4 code)
+		{
+			Data4 open = m_Table.ReadOnly ? code.OpenTables.Find(table => table.m_Table.Stream != null
+				&& string.Equals(table.m_Table.FileName, m_Table.FileName, StringComparison.OrdinalIgnoreCase)) : null;
+			FileStream stream = (open != null) ? open.m_Table.Stream : OpenStream(FileMode.Open);
+			byte[] content = new byte[stream.Length];
+			stream.Position = 0;
+			stream.Read(content, 0, content.Length);
+			if (!m_Table.ReadOnly)
+				m_Table.Stream = stream;
+			else if (open == null)
+				stream.Dispose();
+			return content;
 		}
 
 		private FileStream OpenStream(FileMode mode)

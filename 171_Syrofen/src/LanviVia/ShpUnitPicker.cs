@@ -89,6 +89,14 @@ namespace LanviVia
 
 
 		/// <summary>
+		/// The model has no element list: it edits itself, its one element at position 0.
+		/// </summary>
+		protected override int DefaultPosition(IDisconnectedElementManager amanager)
+		{
+			return 0;
+		}
+
+		/// <summary>
 		/// Selected lengthunit.
 		/// </summary>
 		public Unit LengthUnit
@@ -121,12 +129,14 @@ namespace LanviVia
 					this,
 					lengthUnitFieldRef);
 
-			((ChoiceFieldDefinition)ChoiceFieldDefinitionFactory.New(
+			// The factory's last argument makes the choice pick-only; the editor finds the field by
+			// its name among the model's field definitions.
+			FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(
 				"LengthUnit",
 				this,
 				lengthUnitField,
 				new ChoicesDelegate(LengthUnits),
-				true)).PickOnly = true;
+				true));
 		}
 
 		private System.Collections.IList LengthUnits(IFieldDefinition aifd,
