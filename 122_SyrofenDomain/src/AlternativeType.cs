@@ -63,6 +63,7 @@ namespace Syrofen.Domain
         HMI = HmiDataSetGeometryAlternative, Measured = HmiDataSetGeometryAlternative, Scenario = HmiDataSetGeometryAlternative, LocationAlternative = HmiDataSetGeometryAlternative,
         Network = HMIDataSetTopologyAlternative, Topological = HMIDataSetTopologyAlternative, TopologyAlternative = HMIDataSetTopologyAlternative, HmiActiveTopologyAlternative = HMIActiveTopologyAlternative,
         Design = DesignAlternative, DesignCriteria = DesignAlternative, Hydrologic = HydrologicAlternative,
-        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative
+        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative,
+        DefaultExisting = 1004,
     }
 }

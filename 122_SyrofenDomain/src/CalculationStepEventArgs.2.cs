@@ -92,7 +92,10 @@ namespace Syrofen.Domain
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
         ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate, // the hydraulic calculator (067)
-        DatabaseName = FileName // the storm-sewer output files (139)
+        DatabaseName = FileName, // the storm-sewer output files (139)
+		CacheConnection = 18,
+		Location = 19,
+		RequireMetaDataPreCheck = 20,
 	}
 
 	/// <summary>

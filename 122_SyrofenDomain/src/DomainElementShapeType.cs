@@ -26,7 +26,12 @@ namespace Syrofen.Domain
         // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
         Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41,
         // Another name the storm-sewer profiles (139) use: a junction is a point.
-        Junction = Point
+        Junction = Point,
+		Branch = 42,
+		Labeled_Point_Icon = 43,
+		PointUndirected = 44,
+		Point_With_Code = 45,
+		Reservoir = 46,
     }
 
     /// <summary>
@@ -342,7 +347,26 @@ namespace Syrofen.Domain
         // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
         Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
         Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,
-        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436
+        Hydrologic = -1429, Callout = -1430, IdahoControl = -1431, CirclePolygon = -1432, Plot = -1433, Interlink = -1434, Parabolic = -1435, Subpath = -1436,
+        D2A = 3103,
+        DETAPSLink = 3104,
+        DETAPSNode = 3105,
+        FMHMIConnectionNode = 3106,
+        FMHMIDistributionSystemJunction = 3107,
+        FMHMIDistributionSystemLink = 3108,
+        FMHMILink = 3109,
+        FMHMILinkMatrix = 3110,
+        FMHMINode = 3111,
+        FMHMIPipeElement = 3112,
+        FMHMIPipeSystemLink = 3113,
+        FMHMIPipeSystemNode = 3114,
+        FMHMISystemValveLink = 3115,
+        FlushingArea = 3116,
+        IrregularCrossSectionProperties = 3117,
+        Null = 3118,
+        ProfileAttribute = 3119,
+        ProjectOptions = 3120,
+        PumpCurve = 3121,
     }
 
 

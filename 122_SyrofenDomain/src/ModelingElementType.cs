@@ -43,6 +43,18 @@ namespace Syrofen.Domain
         // Another name the storm-sewer field manager (139) uses.
         Undefined = All,
         // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
-        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16
+        ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16,
+        AdditionalDataSetType = 310,
+        Collection = 311,
+        Data = 312,
+        FlexTableDefinition = 313,
+        IScenario = 314,
+        Notes = 315,
+        Pattern = 316,
+        PinPoint = 317,
+        Standard = 318,
+        StructuralNode = 319,
+        SystemAttribute = 320,
+        TableDefinition = 321,
     }
 }

@@ -4,5 +4,9 @@
 public enum CoordinateReferenceFrame
 {
     GDI,
-    OpenGL
+    OpenGL,
+    CAD = 2,
+    GLDeviceLocalCoordinates = 3,
+    GeoSpatial = 4,
+    WorldCoordinates = 5,
 }

@@ -40,6 +40,7 @@ namespace Syrofen.GraphicsLibrary.Support
         /// </summary>
         Lines = 0,
         Polygons = 1,
+        Linear = 2,
     }
 
     #endregion

@@ -21,6 +21,8 @@ namespace Syrofen.LicensingFacade
         Browser = 13,
         BentleyCloudServicesApplication = 14,
         BentleyCloudServicesBentleyAccount = 15,
-        StandaloneWithBentleyAccountSupport = 16
+        StandaloneWithBentleyAccountSupport = 16,
+        MapMobile = 17,
+        ModelBuilderMap = 18,
     }
 }

@@ -12,6 +12,7 @@ namespace Syrofen.Mapping
         // Other names the drawing part (140) uses.
         SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex,
         // Other names the drawing domain (142) uses.
-        SingleColorChange = ColorPerElement, PointUseAllPointsForColorData = ColorPerVertex
+        SingleColorChange = ColorPerElement, PointUseAllPointsForColorData = ColorPerVertex,
+        BlendedColor = 2,
     };
 }

@@ -11,6 +11,8 @@ namespace Syrofen.Support.Cad
         Text,
         Rectangle,
         Points,
+        Arc = 6,
+        Circle = 7,
     }
 
 }

@@ -24,6 +24,10 @@ namespace Syrofen.Support.Library
       // Other names the mapping part (173) uses.
       MethodTrace = Verbose,
       // Other names the drawing part (140) uses.
-      TraceInformation = Info
+      TraceInformation = Info,
+      Always = 5,
+      Caution = 6,
+      DebugShowStopper = 7,
+      NonCriticalError = 8,
       }
    }

@@ -17,6 +17,16 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
+		/// The text cut to at most the given length, its end replaced by "..." where it was cut.
+		/// </summary>
+		public static string ShortenToLength(string astring, int length)
+		{
+			if (astring == null || astring.Length <= length)
+				return astring;
+			return astring.Substring(0, System.Math.Max(0, length - 3)) + "...";
+		}
+
+		/// <summary>
 		/// True for null, empty or white space only.
 		/// </summary>
 		public static bool IsBlank(string astring)

@@ -21,6 +21,9 @@ namespace Syrofen.Support.Support
       LikeOrienceSqlWhereClause = Contains,
 
       // Text that ends with the value (BeginsWith is the other end).
-      RightLike = 100
+      RightLike = 100,
+      Between = 101,
+      EndsWith = 102,
+      NotBetween = 103,
       }
    }

@@ -19,6 +19,11 @@ namespace Syrofen.Support.Support
       // Other names the mapping part (173) uses.
       Literal = Key, AlreadyFormatted = Key,
       // Another name the user-data-extension editor (214) uses.
-      Unspecified = Key
+      Unspecified = Key,
+      AfterFormatter = 2,
+      DisplayString = 3,
+      HasBeenTranslated = 4,
+      None = 5,
+      keyAsText = 6,
       }
    }

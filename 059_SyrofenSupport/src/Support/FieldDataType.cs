@@ -73,7 +73,10 @@ namespace Syrofen.Support.Support
       DomainDataSet = 70, Percentage = 71, SelectedItem = 72, Elevation = 73, Frequency = 74, StringCollection = 75, TrueFalse = 76, GenericInteger = 77,
       RichString = 78, PowerUnitizedEnumerated = 79, MutableChoice = 80, TimeOfDay = 81, PowerUnitizedDouble = 82,
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
-      Name = 83, Complex = Collection, SizedEnumeratedValue = 84
+      Name = 83, Complex = Collection, SizedEnumeratedValue = 84,
+      ElementID = 85,
+      ElementIdentifierLabel = 86,
+      Measurement = 87,
       };
 
    }

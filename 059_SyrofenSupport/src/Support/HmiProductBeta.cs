@@ -103,6 +103,12 @@ namespace Syrofen.Support.Support
       WaterGEMS_Server = 25,
 
       // Products whose flex tables show no time status; no product built here is them.
-      FastFRA = 34, FastTunnel = 35
+      FastFRA = 34, FastTunnel = 35,
+      HammerPro = 36,
+      INTERGRAPH_WATER = 37,
+      NotesShared = 38,
+      Scada = 39,
+      SewersShared = 40,
+      WaterGEMS = 41,
       }
    }

@@ -36,6 +36,8 @@ namespace Syrofen.Support.Units
       // Other names the callers use for the members above.
       ElapsedHours = ElapsedTimeShort, ElapsedDays = ElapsedTimeLong,
       Date = ShortDate, Time = ElapsedTimeLong, TimeStandard = ShortTime, YearMonthDate = SortableDateTime, YearMonthDateTime = UniversalSortableDateTime,
-      CalendarMonthDayYear = LongDate, CalendarMonthDayYearTime = LongDateAndShortTime, CalendarMonthDayYearTimeMilli = LongDateAndLongTime
+      CalendarMonthDayYear = LongDate, CalendarMonthDayYearTime = LongDateAndShortTime, CalendarMonthDayYearTimeMilli = LongDateAndLongTime,
+      Absolute = 15,
+      Simulation = 16,
       }
    }

@@ -186,6 +186,7 @@ namespace Syrofen.Support.Units
         Days = 4,
         Years = 5,
         Milliseconds = 6,
+        md = 7,
     }
 
     public enum TorqueUnit

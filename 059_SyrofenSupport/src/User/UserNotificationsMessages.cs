@@ -90,7 +90,9 @@ namespace Syrofen.Support.User
 		UseDeletedGISIDTable = 41,
         SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation,
         // Other names the mapping part (173) uses.
-        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite
+        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite,
+		PreserveDeletedGISIDsQuestion = 43,
+		UpdateDatabaseCaches_AreYouSurePrompt = 44,
 	}
 	
 	

@@ -191,7 +191,7 @@ namespace Syrofen.Drawing.Control.Adapting
             rows.Add(3);
 
             //update flexgrid
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ModifiedElements, rows));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, rows));
         }
 
 

@@ -8,12 +8,11 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Support.Units;
 
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Extensions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Support.Storage;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.Drawing.Control.Adapting
 {
@@ -313,7 +312,7 @@ namespace Syrofen.Drawing.Control.Adapting
                     case DrawingSymbol.NoSymbol:
                     case DrawingSymbol.Pie:
                     case DrawingSymbol.HalfBox:
-                    case DrawingSymbol.Box:
+                    case DrawingSymbol.Square:
                     case DrawingSymbol.VArrow:
                     case DrawingSymbol.ConeUp:
                     case DrawingSymbol.ConeDown:
@@ -486,7 +485,7 @@ namespace Syrofen.Drawing.Control.Adapting
             symbolNames.Remove(DrawingSymbol.Pie.ToString());
             symbolNames.Remove(DrawingSymbol.HalfBox.ToString());
             symbolNames.Remove(DrawingSymbol.StarSix.ToString());
-            symbolNames.Remove(DrawingSymbol.Box.ToString());
+            symbolNames.Remove(DrawingSymbol.Square.ToString());
             symbolNames.Remove(DrawingSymbol.VArrow.ToString());
             symbolNames.Remove(DrawingSymbol.ConeUp.ToString());
             symbolNames.Remove(DrawingSymbol.ConeDown.ToString());

@@ -186,7 +186,7 @@ namespace Syrofen.Drawing.Control.Adapting
       string                          alabel,
       BackgroundLayerFolderDefinitionManager abackgroundLayerFolderElementManager,
       BackgroundLayerDefinitionManager       abackgroundLayerDefinitionManager)
-      : base((int)BackgroundLayerTreeNodeType.BackgroundLayerRoot, arootElement, null, alabel)
+      : base((int)BackgroundLayerTreeNodeType.Root, arootElement, null, alabel)
     {
       m_backgroundLayerDefinitionManager = abackgroundLayerDefinitionManager;
       m_backgroundLayerFolderDefinitionManager = abackgroundLayerFolderElementManager;

@@ -28,7 +28,6 @@ using Syrofen.Support.Cad;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using User=Syrofen.Support.User;
-using KeyGenerator=Syrofen.Domain.KeyGenerator;
 
 namespace Syrofen.Drawing.Control.Adapting
 {
@@ -90,17 +89,17 @@ namespace Syrofen.Drawing.Control.Adapting
 		{
 			switch (abackgroundLayerType)
 			{
-				case BackgroundLayerType.Dxf:
+				case BackgroundLayerType.DXF:
 					return new BackgroundLayerInputDXFEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
-				case BackgroundLayerType.ShapefileLine:
+				case BackgroundLayerType.ShpLine:
 					return new BackGroundLayerInputShpLineEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
-				case BackgroundLayerType.ShapefilePoint:
+				case BackgroundLayerType.ShpPoint:
 					return new BackGroundLayerInputShpPointEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
-				case BackgroundLayerType.ShapefilePolygon:
+				case BackgroundLayerType.ShpPolygon:
 					return new BackGroundLayerInputShpPolygonEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
 				case BackgroundLayerType.Image:
 					return new BackgroundLayerInputImageEditorModel(m_stringName, m_treeUserControlModel.BackgroundLayerDefinitionManager, m_npm, m_backgroundLayerUnit, m_applicationModel);
-				case BackgroundLayerType.BingMaps:
+				case BackgroundLayerType.BingMap:
 					return new BackGroundLayerInputBingMapEditorModel(m_treeUserControlModel.BingMapsBackgroundDefinition, m_npm,
 						m_treeUserControlModel.LazyGlobalUserOptions, ApplicationModel.LicensedFeatureSet, ((IApplicationHelpInformation)ApplicationModel.Description).HelpFile);
 				// Unrecognised layer types fall back to the DXF editor.
@@ -598,7 +597,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			IsOpening = isOpening;
 			try
 			{
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.EntireModel);
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
 			}
 			finally
 			{
@@ -621,7 +620,7 @@ namespace Syrofen.Drawing.Control.Adapting
         // event available to register for if they are interested in being notified.
         public void NotifyImagesUpdated(ITreeNodeModel aselectedNode)
         {
-            OnTreeNodeChanged(base.GetNodeModelPath(aselectedNode), TreeNodeChangedType.ImagesPerNodeUpdated);
+            OnTreeNodeChanged(base.GetNodeModelPath(aselectedNode), TreeNodeChangedType.ImageChanged);
         }
 
         // This is used to notify childern that the resetItem has changed.  I don't
@@ -629,7 +628,7 @@ namespace Syrofen.Drawing.Control.Adapting
         // event available to register for if they are interested in being notified.
         public void NotifyImagesUpdatedRecursive(ITreeNodeModel aselectedNode)
         {
-            OnTreeNodeChanged(base.GetNodeModelPath(aselectedNode), TreeNodeChangedType.ImagesPerNodeUpdated);
+            OnTreeNodeChanged(base.GetNodeModelPath(aselectedNode), TreeNodeChangedType.ImageChanged);
             ITreeNodeModel[] childs = GetChildTreeNodeModels(aselectedNode);
             if (childs != null)
             {
@@ -645,7 +644,7 @@ namespace Syrofen.Drawing.Control.Adapting
         // event available to register for if they are interested in being notified.
         public void NotifyTreeNodeExpanded(ITreeNodeModel aselectedNode)
         {
-            OnTreeNodeChanged(base.GetNodeModelPath((BackgroundLayerTreeNodeModel)aselectedNode), TreeNodeChangedType.ImagesPerNodeUpdated);
+            OnTreeNodeChanged(base.GetNodeModelPath((BackgroundLayerTreeNodeModel)aselectedNode), TreeNodeChangedType.ImageChanged);
         }
 
 		public void NotifyVirtualMapReset(IVirtualMaps virtualmaps)
@@ -662,7 +661,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = true;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.EntireModel);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
 		}
     
 		/// <summary>
@@ -676,7 +675,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				BackgroundLayerFolderDefinitionManager.ElementAt(i).Expanded = false;
 			}
 
-			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.EntireModel);
+			OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
 		}
 
 		/// <summary>
@@ -703,7 +702,7 @@ namespace Syrofen.Drawing.Control.Adapting
                     if (SwapTheIndexofSibling(aShiftType))
                     {
                         //here we just need to update the tree nodes.
-                        OnTreeNodeChanged(base.GetNodeModelPath(((BackgroundLayerTreeNodeModel)SelectedNodeModel).Parent), TreeNodeChangedType.EntireModel);
+                        OnTreeNodeChanged(base.GetNodeModelPath(((BackgroundLayerTreeNodeModel)SelectedNodeModel).Parent), TreeNodeChangedType.All);
                         OnTreeNodeSelectionChanged(selectedNodeModel);
                     }
                     break;
@@ -890,7 +889,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				nodeModel = new BackgroundLayerFolderTreeNodeModel(folder, (BackgroundLayerTreeNodeModel)aparentNodeModel, folder.Label,
 					m_treeUserControlModel.BackgroundLayerFolderDefinitionManager, m_treeUserControlModel.BackgroundLayerDefinitionManager);
 			}
-			else if (atype == (int)BackgroundLayerTreeNodeType.BingMap)
+			else if (atype == (int)BackgroundLayerTreeNodeType.VirtualMaps)
 			{
 				// This returns null. The Bing node is created later by the BingMapAdded callback
 				// once the properties dialog finishes.
@@ -947,8 +946,8 @@ namespace Syrofen.Drawing.Control.Adapting
 
 			// Parent is reassigned only after ReorderTheIndexOfSiblings has used the old parent.
 			sourceNodeModel.Parent = targetNodeModel;
-			OnTreeNodeChanged(base.GetNodeModelPath(oldParentNodeModel), TreeNodeChangedType.EntireModel);
-			OnTreeNodeChanged(base.GetNodeModelPath(atargetNodeModel), TreeNodeChangedType.EntireModel);
+			OnTreeNodeChanged(base.GetNodeModelPath(oldParentNodeModel), TreeNodeChangedType.All);
+			OnTreeNodeChanged(base.GetNodeModelPath(atargetNodeModel), TreeNodeChangedType.All);
 			OnTreeNodeSelectionChanged(asourceNodeModel);
 			m_treeUserControlModel.MakeCurrentProjectDirty();
 		}
@@ -974,7 +973,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				if (BackgroundLayerRemoved != null) BackgroundLayerRemoved(args);
 				m_treeUserControlModel.DeleteBackgroundFile(index);
 			}
-			else if (anodeModel.Type == (int)BackgroundLayerTreeNodeType.BingMap)
+			else if (anodeModel.Type == (int)BackgroundLayerTreeNodeType.VirtualMaps)
 			{
 				((IBackgoundLayer)BingMapsTreeNodeModel.Identifier).Active = false;
 				BingMapsTreeNodeModel = null;
@@ -1123,7 +1122,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				else
 					fileDefinition.Active = fileDefinition.Visible;
 			}
-			else if (anodeModel.Type == (int)BackgroundLayerTreeNodeType.BingMap)
+			else if (anodeModel.Type == (int)BackgroundLayerTreeNodeType.VirtualMaps)
 			{
 				if (aboolchecked) ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.BingBackgroundLayer);
 				IBackgoundLayer bingLayer = (IBackgoundLayer)anodeModel.Identifier;
@@ -1149,8 +1148,8 @@ namespace Syrofen.Drawing.Control.Adapting
 				UpdateVisibleStateRecursively(anodeModel, aboolchecked);
 			}
 
-			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.Checked);
-			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.ImagesPerNodeUpdated);
+			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.CheckedChanged);
+			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.ImageChanged);
 			ResumeDrawing();
 		}
 
@@ -1185,8 +1184,8 @@ namespace Syrofen.Drawing.Control.Adapting
 						UpdateVisibleStateRecursively(childs[i], aboolchecked);
 					}
 
-					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.Checked);
-					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.ImagesPerNodeUpdated);
+					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.CheckedChanged);
+					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.ImageChanged);
 				}
 			}
 		}
@@ -1226,7 +1225,7 @@ namespace Syrofen.Drawing.Control.Adapting
 		public void RefreshSelectedTreeNodeModel()
 		{
 			OnTreeNodeChanged(base.GetNodeModelPath(SelectedNodeModel),
-				TreeNodeChangedType.EntireModel);
+				TreeNodeChangedType.All);
 		}
 
         #endregion
@@ -1299,7 +1298,7 @@ namespace Syrofen.Drawing.Control.Adapting
 					IVectorFileDataSet[] vs;
 					ShapeFileLoadErrorType error = m_treeUserControlModel.LoadBackgroundFile((BackgroundLayerFileDefinitionData)manager.Elements()[i], out vs, out bgt);
 					m_treeUserControlModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.LoadBackgroundLayer, "Layer Type", Enum.GetName(typeof(BackgroundLayerType), bgt));
-					if (error != ShapeFileLoadErrorType.None)
+					if (error != ShapeFileLoadErrorType.NoError)
 					{
 						if (!types.Contains(error))
 							types.Add(error, new StringCollection());
@@ -1426,7 +1425,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			m_treeUserControlModel.BingMapCancelled += (object sender, EventArgs args) =>
 			{
 				BingMapsTreeNodeModel = null;
-				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.EntireModel);
+				OnTreeNodeChanged(new ITreeNodeModel[] {}, TreeNodeChangedType.All);
 			};
 
 			m_treeUserControlModel.OpenBingMapProperties(IsOpening, isAdding, false);

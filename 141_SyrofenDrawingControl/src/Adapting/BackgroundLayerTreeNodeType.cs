@@ -8,6 +8,8 @@ namespace Syrofen.Drawing.Control.Adapting
 		Root,
 		File,
 		Folder,
-        VirtualMaps
+        VirtualMaps,
+		MapControl = 4,
+		Node = 5,
 	}
 }

@@ -398,13 +398,13 @@ namespace Syrofen.Drawing.Control.Adapting
                     switch ((NamedViewNodeType)atype)
                     {
 
-                        case NamedViewNodeType.Element:
+                        case NamedViewNodeType.View:
                             aparentNodeModelTyped.NamedViewElementManager.ElementAt(aelementID).ParentId = (int)aparentNodeModelTyped.Identifier;
-                            aparentNodeModelTyped.NamedViewElementManager.ElementAt(aelementID).NamedViewNodeType = NamedViewNodeType.Element;
+                            aparentNodeModelTyped.NamedViewElementManager.ElementAt(aelementID).NamedViewNodeType = NamedViewNodeType.View;
 
                             anodeModel = new NamedViewTreeNodeModel(
                                     aparentNodeModelTyped.NamedViewElementManager,
-                                    NamedViewNodeType.Element,
+                                    NamedViewNodeType.View,
                                     aparentNodeModelTyped.NamedViewElementManager.ElementAt(aelementID).Id,
                                     aparentNodeModelTyped,
                                     aparentNodeModelTyped.NamedViewElementManager.ElementAt(aelementID));
@@ -580,17 +580,17 @@ namespace Syrofen.Drawing.Control.Adapting
             NamedViewTreeNodeModelBase anamednode = (NamedViewTreeNodeModelBase)SelectedNodeModel;
             if (anamednode == null)
             {
-                AddElement(null, (int)NamedViewNodeType.Element);
+                AddElement(null, (int)NamedViewNodeType.View);
                 return;
             }
             switch ((NamedViewNodeType)anamednode.Type)
             {
                 case NamedViewNodeType.Root :
                 case NamedViewNodeType.Folder:
-                    AddElement(SelectedNodeModel, (int)NamedViewNodeType.Element);
+                    AddElement(SelectedNodeModel, (int)NamedViewNodeType.View);
                     break;
-                case NamedViewNodeType.Element :
-                    AddElement((ITreeNodeModel)anamednode.Parent, (int)NamedViewNodeType.Element);
+                case NamedViewNodeType.View :
+                    AddElement((ITreeNodeModel)anamednode.Parent, (int)NamedViewNodeType.View);
                     break;
             }
            
@@ -610,7 +610,7 @@ namespace Syrofen.Drawing.Control.Adapting
                 case NamedViewNodeType.Folder :
                     AddElement(SelectedNodeModel, (int)NamedViewNodeType.Folder);
                     break;
-                case NamedViewNodeType.Element:
+                case NamedViewNodeType.View:
                     AddElement((ITreeNodeModel)anamednode.Parent, (int)NamedViewNodeType.Folder);
                     break;
             }

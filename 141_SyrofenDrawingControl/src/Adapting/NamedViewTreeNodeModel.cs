@@ -1,7 +1,5 @@
 using System;
 using Syrofen.Support;
-using Syrofen.Support.Adapting;
-using Syrofen.Support.Agile;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.GraphicsLibrary;
 using Syrofen.Support.Support;
-using Syrofen.Support.Collections;
 
 namespace Syrofen.Drawing.Control.Adapting
 {
@@ -124,10 +123,10 @@ namespace Syrofen.Drawing.Control.Adapting
 
         switch (element.NamedViewNodeType)
         {
-          case NamedViewNodeType.NamedView:
+          case NamedViewNodeType.View:
             {
               listChildren.Add(new NamedViewTreeNodeModel(NamedViewElementManager,
-                                  NamedViewNodeType.NamedView,
+                                  NamedViewNodeType.View,
                                   element.Id,
                                   this,
                                   element));
@@ -160,7 +159,7 @@ namespace Syrofen.Drawing.Control.Adapting
     {
 		// The localized text receives the given label as a format argument, and the result is the
 		// stem that a number is appended to.
-		return CalcNextUntitledName(Support.Support.TextManager.Current["hdca.NamedViewTreeNodeModelBaseNewElementLabelNextUntitledNameWithTrailingSpace", astringLabel]);
+		return CalcNextUntitledName(Syrofen.Support.Support.TextManager.Current["hdca.NamedViewTreeNodeModelBaseNewElementLabelNextUntitledNameWithTrailingSpace", astringLabel]);
     }
 
 

@@ -12,9 +12,6 @@ using DevExpress.XtraReports.UI;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Modal;
-using Syrofen.Framework.Application.UI;
-using Syrofen.Framework.DataExchange;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.Reports;
@@ -24,14 +21,9 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using DevExpress.XtraPrinting.Native;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Support.Reporting;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
-using Syrofen.Domain.Modeling;
 using Syrofen.Domain;
-using Syrofen.Framework.Application.Services;
-using DevExpress.XtraPrinting.Native.LayoutAdjustment;
 using DevExpress.XtraReports;
-using Syrofen.Drawing.Library;
 
 namespace Syrofen.Drawing.Control.Adapting
 {

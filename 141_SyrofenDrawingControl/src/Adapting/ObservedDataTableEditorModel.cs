@@ -50,8 +50,8 @@ namespace Syrofen.Drawing.Control.Adapting
 			NumericFormatter nfTime = this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.UnitlessNumberDefault ) ];
 			NumericFormatter nfElev = this.NumericPresentationManager[ NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.UnitlessNumberDefault ) ];
 
-			graphModel.GraphFieldDefinitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.Vertical, graphModel, ObservedDataTableElementManager.ObservedDataTableTimeField, nfTime );
-			graphModel.GraphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.Horizontal, graphModel, (IUnitizedField) ObservedDataTableElementManager.ObservedDataTableYField, nfElev );
+			graphModel.GraphFieldDefinitions[ 0 ] = new UnitizedGraphFieldDefinition( AxisType.YAxis, graphModel, ObservedDataTableElementManager.ObservedDataTableTimeField, nfTime );
+			graphModel.GraphFieldDefinitions[ 1 ] = new UnitizedGraphFieldDefinition( AxisType.XAxis, graphModel, (IUnitizedField) ObservedDataTableElementManager.ObservedDataTableYField, nfElev );
 
 			// A single series at index 0 with an empty name draws both field definitions.
 			graphModel.GraphSeriesModels.Add( new GraphSeriesModel( 0, string.Empty, ChartType.Scatter,

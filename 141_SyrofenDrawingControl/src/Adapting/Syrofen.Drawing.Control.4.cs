@@ -4,16 +4,9 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Domain;
 
 using Syrofen.Maps.Domain;
-using Syrofen.GraphicsLibrary.Domain;
 
-using Syrofen.Support.Application;
-using Syrofen.Support.Reporting;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Adapting;
-using Syrofen.Support.ValidationMessaging;
 using Syrofen.Support.User;
 
 using Syrofen.Drawing.Domain;

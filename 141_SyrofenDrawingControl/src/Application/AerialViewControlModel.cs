@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Framework.Application;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Graphing;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Support;

@@ -2,7 +2,6 @@ using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Licensing;
 using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Application

@@ -4,9 +4,7 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Library;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.Geometry;
 using Syrofen.Support.User;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Syrofen.Drawing.Domain;
-using Syrofen.Presentation;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Drawing.Control.Adapting;

@@ -1,9 +1,6 @@
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Framework.ProjectApplication;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ProjectManager;
 using Syrofen.Domain;
-using Syrofen.Framework.Alert;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
@@ -11,7 +8,6 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Cad;
-using Syrofen.Support.Properties;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Drawing.Control;
 using Syrofen.Support.User;

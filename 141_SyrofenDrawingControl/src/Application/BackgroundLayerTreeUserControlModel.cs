@@ -89,7 +89,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		public bool AddBingMap(BackgroundLayerTreeNodeModel nodeModel)
 		{
-			return m_backgroundLayerTreeEditorModel.AddElement(null, (int)BackgroundLayerTreeNodeType.BingMap);
+			return m_backgroundLayerTreeEditorModel.AddElement(null, (int)BackgroundLayerTreeNodeType.VirtualMaps);
 		}
 
 		public void AddFolder(BackgroundLayerTreeNodeModel parentNode)
@@ -200,7 +200,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					layerType = LoadBackgroundFile(m_strSelectedFileName, out dataSets);
 				}
-				else layerType = BackgroundLayerType.Bitmap;
+				else layerType = BackgroundLayerType.Image;
 
 				BackgroundLayerDefinitionEditorModelBase backgroundLayerInputEditorModel = (BackgroundLayerDefinitionEditorModelBase)m_backgroundLayerTreeEditorModel.NewBackgroundLayerInputEditorModel(layerType);
 				backgroundLayerInputEditorModel.Position = 0;
@@ -218,7 +218,7 @@ namespace Syrofen.Drawing.Control.Application
 
 				Syrofen.Drawing.Control.Adapting.BackgroundLayerImageTableEditorModel backgroundLayerImageTableEditorModel;
 				BackgroundLayerInputControlModel backgroundLayerInputControlModel;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 				{
 					if (LoadImageFileResolutions(backgroundElement.Filename, out imageResolutions) == false)
 					{
@@ -266,7 +266,7 @@ namespace Syrofen.Drawing.Control.Application
 				Cursor.Current = previousCursor;
 
 				backgroundLayerInputControlModel = null;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 					backgroundLayerInputControlModel = new BackgroundLayerImageInputControlModel(string.Empty, this.ApplicationModel, layerType, backgroundLayerInputEditorModel, this, backgroundLayerImageTableEditorModel);
 				else backgroundLayerInputControlModel = new BackgroundLayerInputControlModel(string.Empty, this.ApplicationModel, layerType, backgroundLayerInputEditorModel, this);
 				Syrofen.Framework.Windows.Forms.Forms.SyrofenForm formProperties = null;
@@ -274,21 +274,21 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					case BackgroundLayerType.Standard:
 					case BackgroundLayerType.IModelGeometry:
-					case BackgroundLayerType.DgnV8File:
-					case BackgroundLayerType.IModelFile:
+					case BackgroundLayerType.DgnV8:
+					case BackgroundLayerType.iModel:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerPropertiesForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePoint:
+					case BackgroundLayerType.ShpPoint:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpPointForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolyline:
+					case BackgroundLayerType.ShpLine:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpLineForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
 
-					case BackgroundLayerType.ShapePolygon:
+					case BackgroundLayerType.ShpPolygon:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputshpPolygonForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.Bitmap:
+					case BackgroundLayerType.Image:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputImageForm(new BackgroundLayerInputImageFormModel("BackgroundLayerInputImageFormModel", ApplicationModel, backgroundLayerInputEditorModel, backgroundLayerImageTableEditorModel, null), backgroundLayerInputControlModel, InProjectWise);
 						break;
 				}
@@ -297,7 +297,7 @@ namespace Syrofen.Drawing.Control.Application
 					if (Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(formProperties, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
 					{
 						bool status = true;
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 
 							// Load the image from the selected resolution.
@@ -459,7 +459,7 @@ namespace Syrofen.Drawing.Control.Application
 			string message;
 			if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.File)
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteFileTypeLabelDeleteBackgroundWithSelectedNodeModelLabel", ((BackgroundLayerFileDefinitionData)(m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier)).Label];
-			else if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.BingMap)
+			else if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.VirtualMaps)
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteBingMapTypeLabelDeleteBackgroundWithSelectedNodeModelLabel", ((IBackgoundLayer)m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier).Label];
 			else
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteAllItemsContainedInThisFolderWillBeDeleted", ((BackgroundLayerFolderData)(m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier)).Label];
@@ -497,7 +497,7 @@ namespace Syrofen.Drawing.Control.Application
 			ImageFilter currentFilter = backgroundLayer.ImageFilter;
 			double currentTransparency = backgroundLayer.Transparency;
 			int currentResolution = backgroundLayer.CurrentResolution;
-			if (layerType == BackgroundLayerType.Bitmap)
+			if (layerType == BackgroundLayerType.Image)
 			{
 				IMementoable mementoBitmap = backgroundLayer.BackgroundLayerImageManager;
 				memento = mementoBitmap.CreateMemento();
@@ -510,7 +510,7 @@ namespace Syrofen.Drawing.Control.Application
 			// definition is null and this cast fails.
 			m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)definition).Filename;
 
-			if (layerType == BackgroundLayerType.Bitmap)
+			if (layerType == BackgroundLayerType.Image)
 			{
 				IBitmap image = null;
 
@@ -552,7 +552,7 @@ namespace Syrofen.Drawing.Control.Application
 				m_strSelectedFileName = definition.Filename;
 
 				BackgroundLayerInputControlModel backgroundLayerInputControlModel;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 					backgroundLayerInputControlModel = new BackgroundLayerImageInputControlModel(string.Empty, ApplicationModel, layerType, backgroundLayerInputEditorModel, this, backgroundLayerImageTableEditorModel);
 				else backgroundLayerInputControlModel = new BackgroundLayerInputControlModel(string.Empty, ApplicationModel, layerType, backgroundLayerInputEditorModel, this);
 
@@ -572,24 +572,24 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					case BackgroundLayerType.Standard:
 					case BackgroundLayerType.IModelGeometry:
-					case BackgroundLayerType.DgnV8File:
-					case BackgroundLayerType.IModelFile:
+					case BackgroundLayerType.DgnV8:
+					case BackgroundLayerType.iModel:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerPropertiesForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePoint:
+					case BackgroundLayerType.ShpPoint:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpPointForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolyline:
+					case BackgroundLayerType.ShpLine:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpLineForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolygon:
+					case BackgroundLayerType.ShpPolygon:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputshpPolygonForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.Bitmap:
+					case BackgroundLayerType.Image:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputImageForm(new BackgroundLayerInputImageFormModel("BackgroundLayerInputImageFormModel",
 						  ApplicationModel, backgroundLayerInputEditorModel, backgroundLayerImageTableEditorModel, shapefileDefinition),
 						  backgroundLayerInputControlModel, InProjectWise);
@@ -609,7 +609,7 @@ namespace Syrofen.Drawing.Control.Application
 					Unit oldUnit = definition.LengthUnit;
 					string oldFilename = definition.Filename;
 					ShapefileDefinitionDataMemento memento1 = null;
-					if (layerType == BackgroundLayerType.Bitmap)
+					if (layerType == BackgroundLayerType.Image)
 					{
 						IMementoable mementoBitmap = definition.BackgroundLayerImageManager;
 						memento = mementoBitmap.CreateMemento();
@@ -631,7 +631,7 @@ namespace Syrofen.Drawing.Control.Application
 						m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).Filename;
 
 						// resize the bitmap after the user input the dimensions in world coordinates
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 							IBitmap image;
 
@@ -674,7 +674,7 @@ namespace Syrofen.Drawing.Control.Application
 					}
 					else
 					{
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 							IMementoable mementoBitmap = definition.BackgroundLayerImageManager;
 							// Restoring the memento also undoes the unit conversion done before
@@ -782,10 +782,10 @@ namespace Syrofen.Drawing.Control.Application
 
 			string extension = System.IO.Path.GetExtension(fileName).ToLowerInvariant();
 			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			BackgroundLayerType layerType = BackgroundLayerType.ShapePoint;
+			BackgroundLayerType layerType = BackgroundLayerType.ShpPoint;
 			if (extension == ".shp")
 			{
-				if (!file_exists) return BackgroundLayerType.ShapePoint;
+				if (!file_exists) return BackgroundLayerType.ShpPoint;
 				IShapeFileDataSet shapeFileDataSet = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.ShapeFileLibrary.LoadShapeFile(fileName);
 				if (shapeFileDataSet != null && shapeFileDataSet.IsValid)
 				{
@@ -795,16 +795,16 @@ namespace Syrofen.Drawing.Control.Application
 					{
 						case ShapeType.Point:
 						case ShapeType.Multipoint:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 						case ShapeType.Polyline:
-							layerType = BackgroundLayerType.ShapePolyline;
+							layerType = BackgroundLayerType.ShpLine;
 							break;
 						case ShapeType.Polygon:
-							layerType = BackgroundLayerType.ShapePolygon;
+							layerType = BackgroundLayerType.ShpPolygon;
 							break;
 						default:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 					}
 				}
@@ -843,12 +843,12 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else if (extension == ".imodel")
 			{
-				if (!file_exists) return BackgroundLayerType.IModelFile;
+				if (!file_exists) return BackgroundLayerType.iModel;
 				try
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadIModelFile(fileName);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.IModelFile;
+					layerType = BackgroundLayerType.iModel;
 					if (arrayList.Count < 4)
 					{
 						System.Windows.Forms.MessageBox.Show(String.Format(System.Globalization.CultureInfo.InvariantCulture, TextManager.Current["invalidCADFile"], fileName), TextManager.Current["errorLoadingBackgroundFile"],
@@ -865,12 +865,12 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else if (extension == ".dgn")
 			{
-				if (!file_exists) return BackgroundLayerType.DgnV8File;
+				if (!file_exists) return BackgroundLayerType.DgnV8;
 				try
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadDgnV8File(fileName, null);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.DgnV8File;
+					layerType = BackgroundLayerType.DgnV8;
 					if (arrayList.Count < 4)
 					{
 						System.Windows.Forms.MessageBox.Show(String.Format(System.Globalization.CultureInfo.InvariantCulture, TextManager.Current["invalidCADFile"], fileName), TextManager.Current["errorLoadingBackgroundFile"],
@@ -1083,7 +1083,7 @@ namespace Syrofen.Drawing.Control.Application
                 return ShapeFileLoadErrorType.NoError;
             }
 
-			layerType = BackgroundLayerType.ShapePoint;
+			layerType = BackgroundLayerType.ShpPoint;
 			bool file_exists;
 			string filename = backgroundLayer.Filename;
 			// is the filename valid?
@@ -1118,7 +1118,7 @@ namespace Syrofen.Drawing.Control.Application
 			string extension = System.IO.Path.GetExtension(filename).ToLowerInvariant();
 
 			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			layerType = BackgroundLayerType.ShapePoint;
+			layerType = BackgroundLayerType.ShpPoint;
 			if (extension == ".shp")
 			{
 				IShapeFileDataSet shapeFileDataSet = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.ShapeFileLibrary.LoadShapeFile(filename);
@@ -1131,16 +1131,16 @@ namespace Syrofen.Drawing.Control.Application
 					{
 						case ShapeType.Point:
 						case ShapeType.Multipoint:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 						case ShapeType.Polyline:
-							layerType = BackgroundLayerType.ShapePolyline;
+							layerType = BackgroundLayerType.ShpLine;
 							break;
 						case ShapeType.Polygon:
-							layerType = BackgroundLayerType.ShapePolygon;
+							layerType = BackgroundLayerType.ShpPolygon;
 							break;
 						default:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 					}
 				}
@@ -1176,7 +1176,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadIModelFile(filename);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.IModelFile;
+					layerType = BackgroundLayerType.iModel;
 				}
 				catch (System.IO.FileNotFoundException) { }
 				catch (System.IO.PathTooLongException) { }
@@ -1196,7 +1196,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadDgnV8File(filename, null);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.DgnV8File;
+					layerType = BackgroundLayerType.DgnV8;
 				}
 				catch (System.IO.FileNotFoundException) { }
 				catch (System.IO.PathTooLongException) { }
@@ -1392,7 +1392,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else
 			{
-				return Project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthNumeric)].DisplayUnit;
+				return Project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)].DisplayUnit;
 			}
 		}
 
@@ -1635,7 +1635,7 @@ namespace Syrofen.Drawing.Control.Application
 				// The open project's length formatter is preferred. The formatter passed to the
 				// constructor is the fallback when no project is open.
 				if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null && ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.IsOpen)
-					return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthNumeric)];
+					return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
 				else return m_backgroundLayerUnit;
 			}
 		}
@@ -1661,7 +1661,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		private void BackgroundAddHandler(object sender, ApplicationChangedArgs args)
 		{
-			if (args.ChangeType == ApplicationChangeType.AddBackground)
+			if (args.ChangeType == ApplicationChangeType.AddBackgroundFile)
 			{
 				AddBackgroundFileEventArgs e = (AddBackgroundFileEventArgs)args.Data;
 				// An AddBackground application change carries AddBackgroundFileEventArgs, and the

@@ -9,9 +9,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Reporting;
-using Syrofen.Mapping.Support.Actions;
 using Syrofen.Mapping.Support;
-using Syrofen.Reporting.Presentation.Library;
 
 namespace Syrofen.Drawing.Control.Application
 {

@@ -29,7 +29,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		public void NotifyExternalToolsChanged()
 		{
-			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExternalToolListChanged, DomainApplicationModel.ProjectManager.CurrentProject); 
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ExternalToolsChanged, DomainApplicationModel.ProjectManager.CurrentProject); 
 		}
 
 		/// <summary>

@@ -8,7 +8,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Drawing.Control.Library;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Windows.Forms.DocumentExport;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 
@@ -327,15 +326,15 @@ namespace Syrofen.Drawing.Control.Application
 			// Delegate the handling of the change based on the change type.
 			switch (aaea.ChangeType)
 			{
-				case ApplicationChangeType.ColorChange:
+				case ApplicationChangeType.WindowColor:
 					OnWindowColorChanged();
 					break;
 
-				case ApplicationChangeType.DisplayStyleChange:
+				case ApplicationChangeType.DisplayStyle:
 					OnDisplayStyleChanged(aaea);
 					break;
 
-				case ApplicationChangeType.SymbolSizeMultiplierChange:
+				case ApplicationChangeType.SymbolSizeMultiplier:
 					OnSymbolSizeMultiplierChanged(aaea);
 					break;
 

@@ -89,7 +89,7 @@ namespace Syrofen.Drawing.Control.Application
 					table = new XtraReportCollectionSection(CollectionFieldDefinition.Name, CollectionFieldDefinition.Label, reportgenerator, (ITableEditorModel)model);
 
 					break;
-				case CollectionType.EnumeratedCollection:
+				case CollectionType.Enumerated:
 					table = new XtraReportEnumeratedCollectionSection(CollectionFieldDefinition.Name, CollectionFieldDefinition.Label, reportgenerator, CollectionFieldDefinition);
 					break;
 			}

@@ -5,10 +5,7 @@ using System.Data;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.EditorModel;
-using Syrofen.Framework.Windows.Forms.Frameworks.Wrappers;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.ExceptionHandling;
 using Syrofen.Support.Support;
 
 using Steema.TeeChart;

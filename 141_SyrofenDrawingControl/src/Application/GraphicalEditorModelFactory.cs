@@ -1,5 +1,4 @@
 using Syrofen.Drawing.Control.Adapting;
-using Syrofen.Drawing.Control.EditorModel.Scenarios;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -14,7 +13,7 @@ namespace Syrofen.Drawing.Control.Application
    /// docking type to overridable builders, most of which return null unless a subclass overrides
    /// them.
    /// </summary>
-   public abstract class GraphicalEditorModelFactory : SyrofenEditorModelFactory
+   public abstract partial class GraphicalEditorModelFactory : SyrofenEditorModelFactory
    {
       public GraphicalEditorModelFactory( IDomainApplicationModel domainApplicationModel )
          : base( domainApplicationModel )
@@ -49,11 +48,11 @@ namespace Syrofen.Drawing.Control.Application
                return NewAlternativePropertyGridEditorModel( id, additionalParameters );
             case DockingManagerType.CalculationOptions:
                return NewCalculationOptionsPropertyGridEditorModel( id, additionalParameters );
-            case DockingManagerType.BackgroundLayer:
+            case DockingManagerType.BackgroundLayers:
                return NewBackgroundLayerPropertyGridEditorModel( id, additionalParameters );
-            case DockingManagerType.Contours:
+            case DockingManagerType.Contour:
                return NewContourPropertyGridEditorModel( id, additionalParameters );
-            case DockingManagerType.NetworkNavigator:
+            case DockingManagerType.DrawingNavigator:
                return NewNetworkNavigatorPropertyGridEditorModel( id, additionalParameters );
             // Hydrant flow curve results and hydrant flow curves share one builder, so overriding
             // it affects both.
@@ -62,7 +61,7 @@ namespace Syrofen.Drawing.Control.Application
             case DockingManagerType.Graphs:
                return NewGraphPropertyGridEditorModel( id, additionalParameters );
             // Same builder as for the results type above.
-            case DockingManagerType.HydrantFlowCurves:
+            case DockingManagerType.HydrantFlowCurve:
                return NewHydrantFlowCurvePropertyGridEditorModel( id, additionalParameters );
             case DockingManagerType.NamedViews:
                return NewNamedViewsPropertyGridEditorModel( id, additionalParameters );
@@ -74,56 +73,15 @@ namespace Syrofen.Drawing.Control.Application
                return NewQueriesPropertyGridEditorModel( id, additionalParameters );
             case DockingManagerType.SelectionSets:
                return NewSelectionSetsPropertyGridEditorModel( id, additionalParameters );
-            case DockingManagerType.SystemHeadCurves:
+            case DockingManagerType.SystemHeadCurve:
                return NewSystemHeadCurvePropertyGridEditorModel( id, additionalParameters );
-            case DockingManagerType.TotalizingFlowMeters:
+            case DockingManagerType.TotalizingFlowMeter:
                return NewTotalizingFlowMeterPropertyGridEditorModel( id, additionalParameters );
             default:
                return null;
          }
       }
 
-      #region Scenario Prototype
-      /// <summary>
-      /// Creates an instance of an <see cref="IPropertyGridEditorModel"/> for the 
-      /// <see cref="HydraulicScenarioEditorModel"/> model.
-      /// </summary>
-      /// <param name="id">The id of the <see cref="HydraulicScenarioEditorModel"/>
-      /// </param>
-      /// <returns>An <see cref="IPropertyGridEditorModel"/> for the 
-      /// <see cref="HydraulicScenarioEditorModel"/> model.</returns>
-      public override IPropertyGridEditorModel NewScenarioPropertyEditorModel( int id )
-      {
-         // CurrentDomainProject must be non-null; it is dereferenced several times. The two empty
-         // arrays are passed as empty lists.
-         return new GenericScenarioPropertyGridEditorModel( "Scenario", ( int )ElementType.Scenario,
-                                                             CurrentDomainProject.DomainDataSet.ScenarioManager, id,
-                                                                 DomainApplicationModel.ModelingElementEventChannel,
-                                                                 DomainApplicationModel.ScenarioEventChannel,
-                                                                 CurrentDomainProject.UndoManager,
-                                                                 new string[] { },
-                                                                 new int[] { },
-                                                                 DomainApplicationModel,
-                                                                 CurrentDomainProject.NumericPresentationManager );
-
-      }
-
-      public override IPropertyGridEditorModel NewComputeCenterScenarioPropertyGridEditorModel( int id )
-      {
-         // Same arguments as the scenario grid except for the name; the same non-null project
-         // requirement applies.
-         return new GenericComputeCenterScenarioPropertyGridEditorModel( "ScenarioPropertyGrid", ( int )ElementType.Scenario,
-                                                             CurrentDomainProject.DomainDataSet.ScenarioManager, id,
-                                                                 DomainApplicationModel.ModelingElementEventChannel,
-                                                                 DomainApplicationModel.ScenarioEventChannel,
-                                                                 CurrentDomainProject.UndoManager,
-                                                                 new string[] { },
-                                                                 new int[] { },
-                                                                 DomainApplicationModel,
-                                                                 CurrentDomainProject.NumericPresentationManager );
-      }
-
-      #endregion Scenario Prototype
 
       #region Calculation Options
       /// <summary>

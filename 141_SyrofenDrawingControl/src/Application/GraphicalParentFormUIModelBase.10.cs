@@ -13,10 +13,8 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.SelectionFilter;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Application.ActionFactory;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -134,7 +132,7 @@ namespace Syrofen.Drawing.Control.Application
             bool doQueryRunAfterForm = false;
             // Stays NewSelection when the dialog is cancelled. It is only read when the dialog
             // returned OK.
-            SelectionType modelSelectionType = SelectionType.NewSelection;
+            SelectionType modelSelectionType = SelectionType.CreateNewSelection;
             if (FormLibrary.ShowDialog(qbForm, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
             {
                 modelSelectionType = queryBuilderFormModel.QuerySelectByAttributeEditorModel.SelectionType;
@@ -168,7 +166,7 @@ namespace Syrofen.Drawing.Control.Application
                             SelectionSetItemCollection selectionSet = null;
                             switch (modelSelectionType)
                             {
-                                case SelectionType.NewSelection:
+                                case SelectionType.CreateNewSelection:
                                     selectionSet = this.CreateNewSelection(elemTypeId, queryResults);
                                     break;
                                 case SelectionType.AddToCurrentSelection:
@@ -433,7 +431,7 @@ namespace Syrofen.Drawing.Control.Application
             progressIndicator.BeginTask(domainElementTypeIds.Length);
             foreach (int domainElementTypeId in domainElementTypeIds)
             {
-                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", FieldType.Bool, domainElementTypeId);
+                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", FieldType.BooleanField, domainElementTypeId);
                 fc.Field = field;
 
                 ISelectableManager domainElementManager = domainDataSet.DomainElementManager(domainElementTypeId);

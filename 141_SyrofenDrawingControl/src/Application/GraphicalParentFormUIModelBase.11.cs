@@ -9,15 +9,11 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Framework.ApplicationHost;
-using Syrofen.Framework.SmartObjectManager;
 using System.Drawing.Design;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.GIS;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Schema;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Domain;
@@ -35,7 +31,6 @@ using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.Support.Integrations;
 using Syrofen.Framework.Windows.Forms.XtraReports.Application;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Adapting;
@@ -47,9 +42,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using AlternativeEditedEventArgs=Syrofen.Framework.Windows.Forms.Grid.Components.AlternativeEditedEventArgs;
-using DatabaseOptionsForm=Syrofen.Domain.Schema.DatabaseOptionsForm;
-using SelectItemType=Syrofen.Framework.Support.SelectItemType;
-using ZoomType=Syrofen.Support.Support.ZoomType;
 
 namespace Syrofen.Drawing.Control.Application
 {
@@ -158,7 +150,7 @@ namespace Syrofen.Drawing.Control.Application
 						// on them to locate and open the file.
 						ddsConnection.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
 						ddsConnection.SetConnectionProperty(ConnectionProperty.DataSourcePath, fileProxy.LocalFileName);
-						ddsConnection.SetConnectionProperty(ConnectionProperty.ShouldSchemaUpdate, ShouldSchemaUpdate());
+						ddsConnection.SetConnectionProperty(ConnectionProperty.SchemaUpdate, ShouldSchemaUpdate());
 
 						// Starts from the complete task set. Orphan GIS id deletion is removed
 						// when records are kept and added otherwise, so the choice decides the
@@ -194,7 +186,7 @@ namespace Syrofen.Drawing.Control.Application
 							AnimationFormManager.Current.ShouldAnimate = false;
 						Cursor.Current = Cursors.Default;
 						// Tells listeners to refresh now that compaction has finished.
-						ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActiveSelectionChanged);
+						ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionChanged);
 					}
 				}
 			}
@@ -218,7 +210,7 @@ namespace Syrofen.Drawing.Control.Application
 		private string GetSQLiteFileNameFromMDB(string mdbFileName)
 		{
 			string file = Path.Combine(Path.GetDirectoryName(mdbFileName), Path.GetFileNameWithoutExtension(mdbFileName));
-			file = file + "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(Syrofen.Domain.ConnectionType.SqLite);
+			file = file + "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(Syrofen.Domain.ConnectionType.SQLite);
 			return file;
 		}
 
@@ -369,7 +361,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					switch (dds.ModelingElementType(aintElementId))
 					{
-						case ModelingElementType.ModelingElement :
+						case ModelingElementType.ModelElement :
 							int intDomainElementTypeID = dds.DomainElementTypeID(aintElementId);
 							IDomainElementManager manager = dds.DomainElementManager(intDomainElementTypeID);
 							// Checks the element again against its own type manager before

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Control.Domain;
 using Syrofen.Drawing.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.DomainSupport;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Framework.Adapting;
@@ -509,14 +507,14 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     switch ((NewProjectChangeTracking)ApplicationModel.UserOptions.DefaultChangeTrackingNewProject)
                     {
-                        case NewProjectChangeTracking.On:
+                        case NewProjectChangeTracking.Track:
                             ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, true, false).Execute();
                             NotifyChangeTrackingStateChanged(true);
                             break;
-                        case NewProjectChangeTracking.Off:
+                        case NewProjectChangeTracking.DoNotTrack:
                             NotifyChangeTrackingStateChanged(false);
                             break;
-                        case NewProjectChangeTracking.ShowPrompt:
+                        case NewProjectChangeTracking.Prompt:
                             ShowPromptToEnableChangeTracking(false);
                             break;
                         default:
@@ -530,17 +528,17 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     switch ((OpenProjectChangeTracking)ApplicationModel.UserOptions.DefaultChangeTrackingOpenProject)
                     {
-                        case OpenProjectChangeTracking.On:
+                        case OpenProjectChangeTracking.Track:
                             ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, true, true).Execute();
                             NotifyChangeTrackingStateChanged(true);
                             break;
-                        case OpenProjectChangeTracking.Off:
+                        case OpenProjectChangeTracking.DoNotTrack:
                             NotifyChangeTrackingStateChanged(false);
                             break;
-                        case OpenProjectChangeTracking.ShowPrompt:
+                        case OpenProjectChangeTracking.AlwaysPrompt:
                             ShowPromptToEnableChangeTracking(true);
                             break;
-                        case OpenProjectChangeTracking.ShowPromptIfLastSavedWithChangeTrackingOn:
+                        case OpenProjectChangeTracking.PromptOnceOlderModels:
                             // Prompts only when the project was last saved with tracking on, as
                             // recorded by ChangeTrackingPromptOnOpen.
                             if (((IDomainProject)apea.Project).DomainDataSet.ChangeTrackingPromptOnOpen)
@@ -556,7 +554,7 @@ namespace Syrofen.Drawing.Control.Application
 
         private void NotifyChangeTrackingStateChanged(bool enabled)
         {
-            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ChangeTrackingStateToggle, enabled);
+            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ChangeTrackingStateChanged, enabled);
         }
 
         private void ShowPromptToEnableChangeTracking(bool onProjectOpen)

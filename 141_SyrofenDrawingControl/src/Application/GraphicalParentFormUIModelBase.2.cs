@@ -1,17 +1,13 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using SandDock.Win2K;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
 using Syrofen.Framework.Application;
+using CommandType = Syrofen.Framework.Application.CommandType;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.NodeDisplayFormat;
-using Syrofen.Framework.Validation;
-using Syrofen.Framework.Validation.Windows;
-using Syrofen.Framework.Validation.Windows.Forms;
 
 using Syrofen.Framework.Windows.Forms;
 
@@ -21,49 +17,32 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.Services;
 using Syrofen.Framework.Windows.Forms.Support;
 
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extension;
 using Syrofen.Support.User;
 
 using Syrofen.Domain;
 using Syrofen.Domain.DataExchange;
-using Syrofen.Domain.DataExchange.Forms;
-using Syrofen.Domain.DataExchange.IModel;
-using Syrofen.Domain.DataExchange.IModel.Support;
-using Syrofen.Domain.DataExchange.IModel.Forms;
-using Syrofen.Domain.DataExchange.IModel.DesignSyncControls;
-using Syrofen.Domain.DataExchange.DesignSync;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel.Support;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel.Forms;
+//WAITUSING using Syrofen.Domain.DataExchange.DesignSync;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Validation;
-using Syrofen.Domain.ConfigValidation;
 
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.NetworkCalculation;
-using Syrofen.Drawing.Domain.Hydraulics.ProfilePlot;
-using Syrofen.Drawing.Domain.Hydraulics.ProfilePlot.CrossSection;
-using Syrofen.Drawing.Domain.Support;
-using Syrofen.Drawing.Control.Application.AutoCalibrationApplication;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Support.Actions;
-using Syrofen.Drawing.Control.Support.SyrofenWindowsFormsServices;
 
-using Syrofen.Maps.Domain.Support;
-using Syrofen.Maps.Domain.Support.Forms;
 
 using Syrofen.LicensingFacade;
-using Syrofen.ModelBuilder.Core;
-using Syrofen.ModelBuilder.Model;
-using Syrofen.ModelBuilder.Forms;
-using Syrofen.ScenarioComparison;
-using Syrofen.Framework.ChangeLog;
-using Syrofen.Framework.ChangeLog.ChangeLogHistory;
-using Syrofen.Framework.ChangeLog.Forms;
+//WAITUSING using Syrofen.ModelBuilder.Forms;
+//WAITUSING using Syrofen.ScenarioComparison;
+//WAITUSING using Syrofen.Framework.ChangeLog;
+//WAITUSING using Syrofen.Framework.ChangeLog.Forms;
 
 using Syrofen.GraphicsLibrary;
 using Syrofen.GraphicsFileLibrary;
@@ -102,15 +81,15 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.ReportBySelection :
 						ReportBySelection(); 
 						return true;
-					case CommandType.DoActiveTopologySelection :
+					case CommandType.ActiveTopologySelection :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsActiveTopologySelection);
 						DoSmartActiveTopologySelection( new ProgressIndicatorForm( true, ParentOwnerWindow ) ); 
 						break;
-                    case CommandType.AddElementsToGraph:
+                    case CommandType.AddToGraph:
                         ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
                         AddElementsToGraph(data);
                         break;
-                    case CommandType.ToolsUpdateDatabaseCache:
+                    case CommandType.UpdateDatabaseCaches:
                         // ShouldAnimate is captured before the prompt so the finally below can
                         // restore the caller's setting whatever UpdateDatabaseCaches does.
                         bool oldValue = AnimationFormManager.Current.ShouldAnimate;
@@ -151,7 +130,7 @@ namespace Syrofen.Drawing.Control.Application
                         }
                         break;
 
-                    case CommandType.FeatureElementSynchronizeDecorations:
+                    case CommandType.RefreshDecorations:
                         // Decoration synchronization is housekeeping rather than a user-facing
                         // feature, so tracking is suppressed for this command.
                         ApplicationModel.LicensedFeatureSet.IgnoreFeatureTrackingMark();
@@ -164,7 +143,7 @@ namespace Syrofen.Drawing.Control.Application
                         LayoutController.SynchronizeDecorations(base.ParentFormModel.CurrentProject as IGraphicalProject, data is int[] ? (int[])data : scenarios, new ProgressIndicatorForm(true, ApplicationModel.UserInterface.OwnerWindow));
                         break;
 
-                    case CommandType.OpenUserDataExtensions:
+                    case CommandType.UserDataExtensions:
                         return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenUserDataExtensionsAction().Execute();
 
 					case CommandType.NoArgsReportElementTable :
@@ -232,7 +211,7 @@ namespace Syrofen.Drawing.Control.Application
 							case (int)DomainElementType.ScadaElement :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesScadaElement);
 								break;
-                            case (int)DomainElementType.Lateral:
+                            case (int)DomainElementType.LateralLinkElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesLateral);
 								break;
 
@@ -254,27 +233,27 @@ namespace Syrofen.Drawing.Control.Application
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesReservoir);
 								break;
 
-                            case (int)DomainElementType.Fcv:
+                            case (int)DomainElementType.FCVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesFCV);
                                 break;
 
-                            case (int)DomainElementType.Tcv:
+                            case (int)DomainElementType.TCVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTCV);
                                 break;
 
-                            case (int)DomainElementType.Gpv:
+                            case (int)DomainElementType.GPVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesGPV);
                                 break;
 
-                            case (int)DomainElementType.Prv:
+                            case (int)DomainElementType.PRVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPRV);
                                 break;
 
-                            case (int)DomainElementType.Psv:
+                            case (int)DomainElementType.PSVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPSV);
 								break;
 
-                            case (int)DomainElementType.Pbv:
+                            case (int)DomainElementType.PBVElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPBV);
 								break;
 
@@ -286,7 +265,7 @@ namespace Syrofen.Drawing.Control.Application
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPipe);
 								break;
 
-							case (int)DomainElementType.SpotElev :
+							case (int)DomainElementType.IdahoSpotElevationElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSpotElev);
 								break;
 
@@ -294,11 +273,11 @@ namespace Syrofen.Drawing.Control.Application
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesIsoValve);
 								break;
 
-							case (int)DomainElementType.Vspb :
+							case (int)DomainElementType.VariableSpeedPumpBatteryElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesVSPB);
 								break;
 
-							case (int)DomainElementType.UsageManager :
+							case (int)DomainElementType.CustomerNodeElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCustomer);
 								break;
 							case (int)DomainElementType.Turbine :
@@ -338,13 +317,13 @@ namespace Syrofen.Drawing.Control.Application
 							case (int)DomainElementType.PumpStation :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPumpStation);
 								break;
-							case (int)DomainElementType.LIDControl:
+							case (int)DomainElementType.LIDElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesLIDControl);
 								break;
 							case (int)DomainElementType.PumpCurve:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPC);
 								break;
-							case (int)DomainElementType.FireFlowNode :
+							case (int)DomainElementType.IdahoFireFlowNodeManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesFireFlowReport);
 								break;
 							case (int)DomainElementType.FlushingArea:
@@ -366,20 +345,20 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.EditGroupSelection :
 						EditGroupSelection();
 						break;
-					case CommandType.FileSaveToSeed :
+					case CommandType.SaveToSeedFile :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileSaveToSeed);
 						SaveSeedFile();
 						break;
-					case CommandType.FileNewFromSeed :
+					case CommandType.NewFromSeedFile :
 						// Seed open and cloud seed open/save record no feature mark here, so any
 						// tracking for them has to come from the handlers they call.
 						return NewSeedFile();
-					case CommandType.FileOpenFromSeedFromCloud :
+					case CommandType.ProjectWiseSeedOpen :
 						return ProjectWiseSeedOpen();
-					case CommandType.FileSaveToSeedFromCloud :
+					case CommandType.ProjectWiseSeedSave :
 						ProjectWiseSeedSave();
 						break;
-					case CommandType.ManageExternalReferences :
+					case CommandType.ExternalReferences :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsHyperlinks);
 						// A single External References form is kept and reused. The Closed handler
 						// is attached only once, when the form is created, so reopening does not
@@ -394,7 +373,7 @@ namespace Syrofen.Drawing.Control.Application
 						FormLibrary.DisableOwnerWindow(ApplicationModel.UserInterface.OwnerWindow);
 						FormLibrary.Show( ExternalReferencesForm, ParentOwnerWindow, FormStartPosition.CenterScreen );
 						return true;
-					case CommandType.DisplayOptions :
+					case CommandType.Options :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsOptions);
 						// data must be an EventHandler or null. Any other payload throws
 						// InvalidCastException before the options dialog opens.
@@ -404,36 +383,36 @@ namespace Syrofen.Drawing.Control.Application
 						if ( PropertyGridControl != null )
 							PropertyGridControl.RefreshControls();
 						return retVal;
-					case CommandType.OpenGraph :
+					case CommandType.Graph :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
 						OpenGraph( data );
 						break;
-					case CommandType.OpenQuickGraph :
+					case CommandType.QuickGraph :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
 						OpenQuickGraph( data );
 						break;
-					case CommandType.OpenDataTable:
+					case CommandType.DataTable:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.DataTable);
 						OpenDataTable(data);
 						break;
-					case CommandType.NoArgsOpenDataTable:
+					case CommandType.DataTableNoArgs:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.DataTable);
 						OpenDataTableNoArgs( data )
 						;
 						break;
-					case CommandType.NoArgsOpenGraph:
+					case CommandType.GraphNoArgs:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewGraphs);
 						OpenGraphNoArgs( data );
 						break;
 
-					case CommandType.NewObservedDataGraph :
+					case CommandType.ObservedDataGraph :
 						// Builds an unsaved graph element with id 0 to hold the observed data. The
 						// true argument to DisplayObservedDataGraph marks it as a new graph.
 						GraphElement ge = new GraphElement(0, ((ProjectBase)base.ParentFormModel.CurrentProject).GraphElementManager, ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, GetDomainDataSet() );
 						ge.Label = TextManager.Current["NewGraph"];
 						DisplayObservedDataGraph( data, ge, true );
 						break;
-					case CommandType.ClearGridSearchHighlight :
+					case CommandType.ClearHighlight :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditClearHighlight);
 						// Removes the after-draw highlight layers 1000, 1006 and 1018. All three
 						// are cleared so no grid search highlight is left on the drawing.
@@ -458,18 +437,18 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.SelectByAttribute :
 						// Select-by-attribute and report display record no mark here.
 						return SelectByAttribute( data );
-					case CommandType.ReportReportOptions :
+					case CommandType.ReportOptions :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportReportOptions);
 						DisplayReportOptions();
 						break;
-					case CommandType.ReportReport :
+					case CommandType.Report :
 						DisplayReport( data );
 						break;
-					case CommandType.FilePageSetup :
+					case CommandType.PageSetup :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePageSetup);
 						PrintSetup();
 						break;
-					case CommandType.FilePrintPreview :
+					case CommandType.PrintPreview :
 						// A missing or non-bool payload counts as fit-to-page. Only an explicit
 						// false counts as scaled. The mark is only for tracking, and the same data
 						// goes to DisplayPrintPreview.
@@ -479,7 +458,7 @@ namespace Syrofen.Drawing.Control.Application
 							ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FilePrintPreviewScaled);
 						DisplayPrintPreview( data );
 						break;
-					case CommandType.FilePrint :
+					case CommandType.Print :
 						// A non-null object[] is expected to carry a bool at index 1, true for
 						// fit-to-page. A shorter array or a non-bool item throws. Other payloads
 						// print with no mark recorded.
@@ -493,7 +472,7 @@ namespace Syrofen.Drawing.Control.Application
 						// Printing is delegated to an action built from the same data, and its
 						// result is returned to the caller.
 						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetPrintNetworkAction(  data ).Execute();
-					case CommandType.DisplayTimeSeriesFieldData :
+					case CommandType.TimeSeriesFieldData :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsTimeSeriesFieldData);
 						DisplayTimeSeriesFieldData();
 						break;
@@ -502,20 +481,20 @@ namespace Syrofen.Drawing.Control.Application
 						// The compaction result is returned so the caller can tell whether the
 						// database was compacted.
 						return CompactTheDatabase( data );
-					case CommandType.SubmodelImport :
+					case CommandType.SubmodelsImport :
 						return SubmodelImport( data );
-					case CommandType.SubmodelExport :
+					case CommandType.SubmodelsExport :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportSubmodels);
 						return SubmodelExport( data );
 					case CommandType.CopyCalculationFilesToProjectDirectory :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCopyResultsToProjectDirectory);
 						CopyCalculationFilesToProjectDirectory();
 						break;
-					case CommandType.UpdateCalculationFilesFromProjectDirectory :
+					case CommandType.CopyCalculationFilesFromProjectDirectory :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsUpdateResultsFromProjectDirectory);
 						CopyCalculationFilesFromProjectDirectory();
 						break;
-					case CommandType.CustomizeExternalTools :
+					case CommandType.ExternalTools :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCustomizeExternalTools);
 						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenExternalToolsAction().Execute();
 					case CommandType.CreatePrototypeFromElement :
@@ -524,19 +503,19 @@ namespace Syrofen.Drawing.Control.Application
 						// InvalidCastException, and null reaches the handler as null.
 						CreatePrototypeFromElement( (CreatePrototypeEventArgs)data );
 						break;
-					case CommandType.RunPipeSplitToolFromGraphicalEditor :
+					case CommandType.BatchSplitPipeTool :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsBatchPipeSplit);
 						RunBatchSplitPipeTool();
 						return true;
-					case CommandType.OpenMergeNodesInCloseProximityTool :
+					case CommandType.MergeNodesInCloseProximityTool :
                         // data must be an ElementIdentifier. Casting null to it throws
                         // NullReferenceException if ElementIdentifier is a struct.
                         OpenMergeNodesInCloseProximityTool((ElementIdentifier)data);
 						break;
-					case CommandType.GenerateiModel:
+					case CommandType.PublishIModel:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishIModel);
 						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishIModelAction(data).Execute();
-                    case CommandType.CreateNewRepository:
+                    case CommandType.CreateRepository:
                         ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementCreateRepository);
                         // The same design-sync export action serves both repository commands. true
                         // creates a repository and false updates an existing one.
@@ -544,10 +523,10 @@ namespace Syrofen.Drawing.Control.Application
                     case CommandType.UpdateRepository:
                         ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementUpdateRepository);
                         return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDesignSyncExportAction(false).Execute();
-                    case CommandType.CreateMapIModel:
+                    case CommandType.PublishMapMobileIModel:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishMapIModel);
 						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishMapMobileIModelAction(data).Execute();
-					case CommandType.ExportFlexTables:
+					case CommandType.FlexTableExport:
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportFlexTables);
 						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetFlexTableExportAction(data).Execute();
                     case CommandType.SavePackageFile:

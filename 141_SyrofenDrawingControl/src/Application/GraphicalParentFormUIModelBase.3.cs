@@ -4,14 +4,9 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel;
-using SandDock;
-using Syrofen.Animation;
-using Syrofen.Support.Settings;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Documentation;
 using Syrofen.Support.Win32Api;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.GraphicsLibrary.GDI;
@@ -21,7 +16,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Docking;
 using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -317,7 +311,7 @@ namespace Syrofen.Drawing.Control.Application
                 //NetworkNavigator
                 NetworkNavigatorProxy.DoLazyInitialization();
                 ((DrawingNavigatorUserControl)NetworkNavigatorProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.NetworkNavigator));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.DrawingNavigator));
                 // Each panel follows the same order. The proxy creates the control, the control is
                 // loaded with its model, and only then is PostInitialization called on the proxy.
                 NetworkNavigatorProxy.PostInitialization();
@@ -343,7 +337,7 @@ namespace Syrofen.Drawing.Control.Application
                 //alternatives tree view
                 AlternativeManagerProxy.DoLazyInitialization();
                 ((AlternativesTreeViewControl)AlternativeManagerProxy.WrappedControl).LoadAlternativesManager(
-                    (AlternativesUserControlModelBase)NewDockingUserControlModel(DockingManagerType.AlternativeManager));
+                    (AlternativesUserControlModelBase)NewDockingUserControlModel(DockingManagerType.Alternative));
                 ((AlternativesTreeViewControl)AlternativeManagerProxy.WrappedControl).AlternativeEdited += 
                     new AlternativeEditedDelegate(AlternativeTreeViewControl_AlternativeEdited);
                 // The AlternativeEdited handler is attached before PostInitialization, so edits
@@ -353,7 +347,7 @@ namespace Syrofen.Drawing.Control.Application
                 //calculation options manager
                 CalculationOptionsManagerProxy.DoLazyInitialization();
                 ((CalculationOptionsManagerTreeViewControl)CalculationOptionsManagerProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.CalculationOptionsManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.CalculationOptions));
                 CalculationOptionsManagerProxy.PostInitialization();
 
                 //statistics
@@ -372,14 +366,14 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     ProfilesProxy.DoLazyInitialization();
                     ((ProfileUserControl)ProfilesProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ProfileManager));
+                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Profiles));
                     ProfilesProxy.PostInitialization();
                 }
 
                 //element symbology
                 ElementSymbologyProxy.DoLazyInitialization();
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.SymbologyManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ElementSymbology));
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).AnnotationPropertiesFormHelpID =
                     "35070";
                 ((ElementSymbologyUserControl)ElementSymbologyProxy.WrappedControl).ColorCodingPropertiesFormHelpID =
@@ -393,7 +387,7 @@ namespace Syrofen.Drawing.Control.Application
                     //GraphsProxy
                     GraphsProxy.DoLazyInitialization();
                     ((GraphListViewUserControl) GraphsProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.GraphManager));
+                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Graphs));
                     // The graph list control created here is later cast and subscribed to under
                     // the same flag. Building it under a different condition would make that cast
                     // fail.
@@ -403,7 +397,7 @@ namespace Syrofen.Drawing.Control.Application
                 //selection sets tree view
                 SelectionSetProxy.DoLazyInitialization();
                 ((SelectionSetManagerUserControl) SelectionSetProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.SelectionSetManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.SelectionSets));
                 SelectionSetProxy.PostInitialization();
 
                 // This condition must stay equal to the one in CloseParentFormUIModel.
@@ -435,7 +429,7 @@ namespace Syrofen.Drawing.Control.Application
                 //PropertyGrid
                 PropertyGridProxy.DoLazyInitialization();
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.PropertyGrid));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Properties));
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).PropertyGridControl.LoadSearchHistory(DomainApplicationModel);
                 ((PropertyGridUserControl)PropertyGridProxy.WrappedControl).PropertyGridControl.SetFilterPropertyGridRequestedEventChannel(
                     DomainApplicationModel.PropertyGridFieldsRequestedEventChannel);
@@ -479,7 +473,7 @@ namespace Syrofen.Drawing.Control.Application
                 // The help IDs, editor type, factories and zoom handler are all assigned before
                 // LoadUserControl.
                 flexTableControl.LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.FlexTableManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.FlexTables));
                 // The element type is assigned only after the control has loaded.
                 flexTableControl.ElementType = typeof(DomainElementType);
                 FlexTableProxy.PostInitialization();
@@ -506,7 +500,7 @@ namespace Syrofen.Drawing.Control.Application
                 //Queries
                 QueriesProxy.DoLazyInitialization();
                 ((QueryTreeViewControl)QueriesProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.QueryManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Queries));
                 ((QueryTreeViewControl) QueriesProxy.WrappedControl).FeatureManager = LayoutController.FeatureManager;
                 // The query control is given the layout's feature manager after it has loaded.
                 QueriesProxy.PostInitialization();
@@ -514,13 +508,13 @@ namespace Syrofen.Drawing.Control.Application
                 //Prototypes
                 PrototypeProxy.DoLazyInitialization();
                 ((PrototypeControl)PrototypeProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.PrototypeManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Prototypes));
                 PrototypeProxy.PostInitialization();
 
                 //NamedViews
                 NamedViewProxy.DoLazyInitialization();
                 ((NamedViewControl)NamedViewProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.NamedView));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.NamedViews));
                 NamedViewProxy.PostInitialization();
 
                 // Tooltips
@@ -528,14 +522,14 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     TooltipsManagerProxy.DoLazyInitialization();
                     ((TooltipCustomizationTreeViewControl)TooltipsManagerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.TooltipCustomizationManager));
+                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ToolTipCustomization));
                     TooltipsManagerProxy.PostInitialization();
                 }
 
                 //Contours
                 ContoursProxy.DoLazyInitialization();
                 ((ContourUserControl)ContoursProxy.WrappedControl).LoadUserControl(
-                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ContourManager));
+                    (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.Contour));
                 ((ContourUserControl)ContoursProxy.WrappedControl).ContourEdited += new ContourEditedDelegate(HandleContourEdited);
 
                 // The ContourEdited handler is attached before PostInitialization, as is done for
@@ -564,7 +558,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     ViewAssociationsManagerProxy.DoLazyInitialization();
                     ((ViewAssociationsDockingUserControl)ViewAssociationsManagerProxy.WrappedControl).LoadUserControl(
-                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ViewAssociationsManager));
+                        (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.ViewAssociations));
                     ViewAssociationsManagerProxy.PostInitialization();
                 }
 
@@ -610,7 +604,7 @@ namespace Syrofen.Drawing.Control.Application
             // zoom-to-element handler.
             UserNotificationProxy.DoLazyInitialization();
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).LoadUserControl(
-                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.UserNotification));
+                (SyrofenContainerControlModel)NewDockingUserControlModel(DockingManagerType.UserNotifications));
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).
                 UserNotificationDoubleClicked += new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked);
             ((UserNotificationDockingListViewControl)UserNotificationProxy.WrappedControl).

@@ -10,18 +10,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Planning;
-using Syrofen.Framework.Support.Reports;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Data;
-using Syrofen.Framework.Log;
-using Syrofen.Framework.Logging;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.ModelingObjects;
-using Syrofen.Drawing.Control.LayerSettings;
-using Syrofen.Drawing.Control.SelectionSet;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Mapping.Application;
@@ -29,26 +21,18 @@ using Syrofen.Mapping.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.GraphicsLibrary.Model;
-using Syrofen.Mapping.Forms.Library;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.Library;
-using Syrofen.Drawing.Control.SelectionSet.Domain;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Drawing.Control.Components;
-using Syrofen.Framework.ChangeLog;
-using Syrofen.Framework.Windows.Forms.Reporting.Presentation.Forms;
+//WAITUSING using Syrofen.Framework.ChangeLog;
 using Syrofen.GraphicsLibrary.GDI;
 using Syrofen.Drawing.Support;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using System.Globalization;
-using Syrofen.Drawing.Control.Support.Animation;
-using Syrofen.Mapping.Live;
-using Syrofen.Drawing.Control.Components.DrawingNavigator.Domain;
-using Syrofen.Framework.Database;
 using System.Linq.Expressions;
 
 
@@ -727,7 +711,7 @@ namespace Syrofen.Drawing.Control.Application
             {
                 GenericDataSource genericData = new GenericDataSource();
                 genericData.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
-                genericData.SetConnectionProperty(ConnectionProperty.ConnectionFilename, filename);
+                genericData.SetConnectionProperty(ConnectionProperty.FileName, filename);
 
                 // Only FileLoadException is turned into false; any other exception reaches the
                 // caller.
@@ -843,7 +827,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             // The command result is cast to bool, so a null or non-bool result throws;
             // OnImportCompleted runs only on success.
-            bool wasSuccessful = (bool)ExecuteCommand(CommandType.ImportProjectDatabase, fileName, isLocal);
+            bool wasSuccessful = (bool)ExecuteCommand(CommandType.ImportDatabase, fileName, isLocal);
 
             if (wasSuccessful) OnImportCompleted();
 

@@ -34,76 +34,76 @@ namespace Syrofen.Drawing.Control.Application
         {
             switch (atypeDockingManager)
             {
-                case DockingManagerType.ScenarioManagerTreeUI:
+                case DockingManagerType.Scenario:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewScenarioManagerUserControlModel();
 
-                case DockingManagerType.AlternativeManagerUserControl:
+                case DockingManagerType.Alternative:
                     // Double-clicking an item in the alternatives panel reuses the notification
                     // double-click handler to zoom to the element.
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewAlternativesUserControlModel(new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked));
 
-                case DockingManagerType.CalculationOptionsTreeUippUI:
+                case DockingManagerType.CalculationOptions:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewCalculationOptionsManagerUserControlModel();
 
-                case DockingManagerType.ElementSymbologyUserControl:
+                case DockingManagerType.ElementSymbology:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewElementSymbologyUserControlModel();
 
-                case DockingManagerType.BackgroundLayerTreeUI:
+                case DockingManagerType.BackgroundLayers:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewBackgroundLayerTreeUserControlModel();
 
-                case DockingManagerType.ComputeCenterUserControl:
+                case DockingManagerType.ComputeCenter:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewComputeCenterControlModel();
 
                 case DockingManagerType.PlanningModelNavigatorTreeUserControl:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewDrawingNavigatorUserControlModel();
 
-                case DockingManagerType.SelectionSetListView:
+                case DockingManagerType.SelectionSets:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewSelectionSetUserControlModel();
 
-                case DockingManagerType.QueryTreeUI:
+                case DockingManagerType.Queries:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewQueryUserControlModel();
 
-                case DockingManagerType.PrototypeControlView:
+                case DockingManagerType.Prototypes:
                     // The prototype panel is built for the element type IDs this form supports.
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewPrototypeUserControlModel(DomainElementTypeIds);
 
-                case DockingManagerType.FlexTableManagerTreeUI:
+                case DockingManagerType.FlexTables:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewFlexTableManagerUserControlModel();
 
-                case DockingManagerType.GraphsListView:
+                case DockingManagerType.Graphs:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewGraphListViewUserControlModel();
 
-                case DockingManagerType.ProfilesListView:
+                case DockingManagerType.Profiles:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewProfileManagerListViewControlModel();
 
-                case DockingManagerType.ContourListView:
+                case DockingManagerType.Contour:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewContourControlModel();
 
-                case DockingManagerType.NamedViewListView:
+                case DockingManagerType.NamedViews:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewNamedViewUserControlModel();
 
                 case DockingManagerType.AerialView:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewAerialViewUserControlModel();
 
-                case DockingManagerType.PropertyGridUi:
+                case DockingManagerType.Properties:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewPropertyGridUserControlModel();
 
-                case DockingManagerType.ScenarioAnimationOptions:
+                case DockingManagerType.AnimationControl:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewScenarioAnimationOptionsControlModel();
 
-                case DockingManagerType.UserNotificationUI:
+                case DockingManagerType.UserNotifications:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewUserNotificationUserControlModel();
 
-                case DockingManagerType.WorkspacesUI:
+                case DockingManagerType.WorkspaceManager:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewWorkspaceManagerUserControlModel();
 
-                case DockingManagerType.TooltipsCustomizationUI:
+                case DockingManagerType.ToolTipCustomization:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewToolTipsCustomizationUserControlModel();
 
-                case DockingManagerType.ViewAssociationsManager:
+                case DockingManagerType.ViewAssociations:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewViewAssociationsDockingUserControlModel();
 
-                case DockingManagerType.RSSFeeds:
+                case DockingManagerType.RssFeeds:
                     return GraphicalParentFormModel.GraphicalEditorFormModelFactory.NewRSSFeedsUserControlModel();
 
                 case DockingManagerType.QuickGraph:

@@ -9,33 +9,25 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.StyleSheet;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Resource;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Query;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Domain.DataObjects.CoreCalculation;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.Settings;
 using Syrofen.Drawing.Options.Application;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Forms.Components;
 using Syrofen.Mapping.Support;
-using Syrofen.Framework.Application.MeasurementUnits;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Drawing.Control.Support;
@@ -392,7 +384,7 @@ namespace Syrofen.Drawing.Control.Application
                 
                 // A SQL Compact 3.1 connection uses the data model's full extension filter. Every
                 // other connection type lists only the current extension.
-                if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLCompactEdition31)
+                if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SqlCe)
                 {
                     filterSpecificExtensions = DomainApplicationModel.GetDatabaseFileExtensionsFilter();
                 }
@@ -624,7 +616,7 @@ namespace Syrofen.Drawing.Control.Application
             // against.
             dataSource.ExpectedSchemaVersionFileName = Path.Combine(ApplicationModel.Description.SchemaFilesDirectory, "Syrofen.Domain.SchemaVersion.bin");
             dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
-            dataSource.SetConnectionProperty(ConnectionProperty.DataSource, astringFilename);
+            dataSource.SetConnectionProperty(ConnectionProperty.DataSourcePath, astringFilename);
             // Connection caching is turned off for this probe and switched back on before the data
             // source is disposed.
             dataSource.SetConnectionProperty(ConnectionProperty.CacheConnection, false);

@@ -75,7 +75,7 @@ namespace Syrofen.Drawing.Control.Application
                     // format, the application runs on SQLite, and the file has the Microsoft
                     // database extension. Any other unrecognised file goes to the warning branch.
                     if (!isSqliteFile && Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite
-                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Microsoft).ToLowerInvariant())
+                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.MicrosoftAccess).ToLowerInvariant())
                     {
                         var newFileName = GetSQLiteFileNameFromMDB(fileName);
                         // An old file at the target path is deleted first, so a leftover from an
@@ -428,7 +428,7 @@ namespace Syrofen.Drawing.Control.Application
             // first and the previous ID second.
             if (scenarioIdBeforeImport != scenarioIdAfterImport)
             {
-                DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActiveScenarioSet, scenarioIdAfterImport, scenarioIdBeforeImport);
+                DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, scenarioIdAfterImport, scenarioIdBeforeImport);
             }
         }
 

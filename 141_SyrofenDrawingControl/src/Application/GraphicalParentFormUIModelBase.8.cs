@@ -14,31 +14,19 @@ namespace Syrofen.Drawing.Control.Application
   using DevExpress.XtraReports.UI;
 
   using Syrofen.Drawing.Domain;
-  using Syrofen.Drawing.Control.Common;
   using Syrofen.Drawing.Control.Components;
-  using Syrofen.Drawing.Control.DrawingTool;
   using Syrofen.Drawing.Control.Forms;
-  using Syrofen.Drawing.Control.Help;
   using Syrofen.Drawing.Control.Support;
   using Syrofen.Drawing.Control.Support.Actions;
-  using Syrofen.Drawing.Control.UI.Forms;
-  using Syrofen.Drawing.Domain.Integration.Data;
   using Syrofen.Domain;
   using Syrofen.Domain.DataExchange;
   using Syrofen.Domain.LibraryObjects;
   using Syrofen.ProjectWiseFacade;
   using Syrofen.Domain.ModelingObjects;
-  using Syrofen.Domain.ModelingObjects.Graphs;
-  using Syrofen.Domain.Reports;
-  using Syrofen.Domain.Shared;
   using Syrofen.Framework.Adapting;
   using Syrofen.Framework.Application;
-  using Syrofen.Framework.Application.ChangeLog.Forms;
   using Syrofen.Framework.EditorModel;
-  using Syrofen.Framework.Import;
   using Syrofen.Framework.Manager;
-  using Syrofen.Framework.Messaging;
-  using Syrofen.Framework.Scripting;
   using Syrofen.Framework.Support;
   using Syrofen.Framework.Support.Actions;
   using Syrofen.Framework.Windows.Forms.Application;
@@ -53,20 +41,12 @@ namespace Syrofen.Drawing.Control.Application
   using Syrofen.Mapping.Application;
   using Syrofen.Mapping.Forms;
   using Syrofen.Mapping.Support;
-  using Syrofen.ScenarioComparison.Application;
-  using Syrofen.ScenarioComparison.Forms;
   using Syrofen.Support.Library;
   using Syrofen.Support.Support;
-  using Syrofen.Support.Support.Actions;
-  using Syrofen.Support.Support.Services;
-  using Syrofen.Support.Types;
   using Syrofen.Support.Units;
   using Syrofen.Support.User;
-  using Syrofen.ModelBuilder;
-  using Syrofen.ModelBuilder.Forms;
-  using Syrofen.Framework.UpgradeUtility;
-  using Syrofen.Utilities.Extensions;
-  using Syrofen.ProjectWiseFacade.Services;
+  //WAITUSING using Syrofen.ModelBuilder;
+  //WAITUSING using Syrofen.ModelBuilder.Forms;
   #endregion
   #region <AUTO-DOCUMENT> class GraphicalParentFormUIModelBase : SyrofenParentFormUIModelBase, IGraphicalParentFormUIModel, IGraphicalUIAdapter, IParentFormHelper, IPresentationSettingsHelper  </AUTO-DOCUMENT>
   /// <summary>
@@ -499,52 +479,6 @@ namespace Syrofen.Drawing.Control.Application
           base.LazyRegisterEngineeringLibraries();
         }
         m_wereEngineeringLibrariesRegistered = true;
-      }
-      #endregion
-      #region <AUTO-DOCUMENT> Method RunScenarioComparison(engineTypes)  </AUTO-DOCUMENT>
-      /// <summary>
-      /// Opens a new <see cref="ScenarioComparisonParentForm"/> for the 
-      /// current project and populates it with the compatable scenario 
-      /// comparison extensions in the <paramref name="engineTypes"/> list, 
-      /// or restores the one already open for the current project.
-      /// </summary>
-      protected void RunScenarioComparison(StringCollection engineTypes)
-      {
-        Cursor.Current = Cursors.WaitCursor;
-        try
-        {
-
-          ScenarioComparisonParentForm parentForm = null;
-          // A comparison form is kept for each project. A new one is built when none exists or the
-          // cached one was closed, since a disposed form cannot be shown again.
-          if (!ScenarioComparisons.Contains(ApplicationModel.ProjectManager.CurrentProject) || (ScenarioComparisons.Contains(ApplicationModel.ProjectManager.CurrentProject) && ((Form)ScenarioComparisons[ApplicationModel.ProjectManager.CurrentProject]).IsDisposed))
-          {
-            SyrofenFormModel parentFormModel = NewScenarioComparisonParentFormModel(engineTypes);
-            parentForm = new ScenarioComparisonParentForm(parentFormModel);
-            // Replaces any disposed entry, so the map keeps one live form per project.
-            ScenarioComparisons[ApplicationModel.ProjectManager.CurrentProject] = parentForm;
-            FormLibrary.Show(parentForm, ParentOwnerWindow, FormStartPosition.CenterParent);
-          }
-          else
-          {
-            parentForm = (ScenarioComparisonParentForm)ScenarioComparisons[ApplicationModel.ProjectManager.CurrentProject];
-            FormLibrary.RestoreWindow(parentForm);
-          }
-        }
-        finally
-        {
-          // The cursor is reset even if building or showing the form throws.
-          Cursor.Current = Cursors.Default;
-        }
-      }
-
-      protected virtual ScenarioComparisonParentFormModel NewScenarioComparisonParentFormModel(StringCollection engineTypes)
-      {
-        return new ScenarioComparisonParentFormModel(ApplicationModel,
-                                                          engineTypes,
-                                                          new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked),
-                                                          LayoutController.FeatureManager,
-                                                          LayoutController.DomainManager);
       }
       #endregion
       #region <AUTO-DOCUMENT> Method UpdateActiveTimestepAfterCompute(numericalEngineName)  </AUTO-DOCUMENT>

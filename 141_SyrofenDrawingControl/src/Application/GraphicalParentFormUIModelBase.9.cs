@@ -16,7 +16,6 @@ using Syrofen.Mapping.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Framework.Adapting.Library;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Windows.Forms;
@@ -37,7 +36,7 @@ namespace Syrofen.Drawing.Control.Application
 			// line over time. Other result sets leave the chart type as the caller set it.
 			if (resultManager.HasResults)
 			{
-				double[] timeSteps = resultManager.TimeSteps(TimeUnit.Hour);
+				double[] timeSteps = resultManager.TimeSteps(TimeUnit.Hours);
 				if (timeSteps != null && timeSteps.Length == 1)
 					element.ChartType = ChartType.Bar;
 			}

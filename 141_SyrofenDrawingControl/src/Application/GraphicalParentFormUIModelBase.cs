@@ -1,7 +1,6 @@
 namespace Syrofen.Drawing.Control.Application {
 	#region Using Directives
 
-		using EditorRegistry;
 		using Support.DXF;
 		using System;
 		using System.Collections;
@@ -12,7 +11,6 @@ namespace Syrofen.Drawing.Control.Application {
 		using System.IO;
 		using System.Windows.Forms;
 		using System.Xml.Serialization;
-		using Templates;
 		using Forms;
 		using Framework.Adapting;
 		using Framework.Application;
@@ -20,31 +18,19 @@ namespace Syrofen.Drawing.Control.Application {
 		using Framework.Support;
 		using Framework.Support.Export;
 		using Framework.Support.Export.DXFWriter;
-		using Framework.Support.Import;
 		using Framework.Windows.Forms.Components;
 		using Framework.Windows.Forms.Forms;
 		using Framework.Windows.Forms.Library;
 		using Framework.Windows.Forms.Support;
 		using Mapping.Adapting;
 		using Mapping.Application;
-		using Mapping.DTM;
 		using Mapping.Forms;
-		using Mapping.Forms.Support;
-		using Mapping.PresentationSettings;
-		using Mapping.Services;
 		using Mapping.Support;
-		using Mapping.Wrappers;
 		using Microsoft.Win32;
-		using Support.DWF;
-		using Support.DXF.DrawingElementExporter;
-		using Support.EditorsRegistry;
-		using Support.XmlConverter;
-		using Drawing.Control.Elements;
-		using Drawing.Control.Forms;
+		using Syrofen.Drawing.Control.Forms;
 		using Domain;
 		using Support;
 		using Windows.Forms;
-		using Services;
 		using Components;
         using Syrofen.Domain;
         using Syrofen.Support.Support;
@@ -54,7 +40,6 @@ namespace Syrofen.Drawing.Control.Application {
 		using Syrofen.Maps.Domain;
 		using Syrofen.Framework.Windows.Forms.Application;
 		using Syrofen.Drawing.Control.Support;
-		using Syrofen.Drawing.Control.Forms.Support.DXF;
 		using Syrofen.Drawing.Support;
 		using Syrofen.Drawing.Windows.Forms;
 		using Syrofen.UserDataExtensions.Application;

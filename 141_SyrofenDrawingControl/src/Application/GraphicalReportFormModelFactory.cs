@@ -89,7 +89,7 @@ namespace Syrofen.Drawing.Control.Application
          // throws, and it is appended after the generator's own sections.
          if (graphImage != null)
          {
-            IGraphReportSection iGraphReportSection = new XtraReportGraphSection("Graph", TextManager.Current["Graph"], reportGenerator, ChartType.BarGraph, ((TChart)graphImage));
+            IGraphReportSection iGraphReportSection = new XtraReportGraphSection("Graph", TextManager.Current["Graph"], reportGenerator, ChartType.Bar, ((TChart)graphImage));
             iGraphReportSection.Scale = true;
             reportGenerator.ReportSections.Add(iGraphReportSection);
          }

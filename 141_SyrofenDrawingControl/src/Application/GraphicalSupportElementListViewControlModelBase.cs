@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Syrofen.Framework.ChangeLog;
+//WAITUSING using Syrofen.Framework.ChangeLog;
 using STO = Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 using UILP = Syrofen.Framework.Windows.Forms.Library.FormLibrary;

@@ -2,7 +2,6 @@ using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Library;
-using Syrofen.Support.Services;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Control.Application

@@ -2,11 +2,7 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Library;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Manager.ModelManager;
-using Syrofen.Framework.Manager.SelectionTools;
-using Syrofen.Framework.Support.Library;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;

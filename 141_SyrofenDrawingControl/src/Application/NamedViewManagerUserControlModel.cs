@@ -3,12 +3,10 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
 using Syrofen.Drawing.Control.Adapting;
-using Syrofen.Drawing.Control.Windows.Forms.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Win32;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Support;

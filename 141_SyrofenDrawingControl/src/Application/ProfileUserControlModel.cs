@@ -67,6 +67,14 @@ namespace Syrofen.Drawing.Control.Application
             ProfileListViewEditorModel.Commit();
         }
 
+        /// <summary>
+        /// The elements of the profile at the list's current position.
+        /// </summary>
+        protected override HmIDCollection GetCurrentProfileIDsCollection()
+        {
+            return (HmIDCollection)((IBindingFieldDefinition)ProfileListViewEditorModel.FieldDefinitionNamed("SelectionSetElementIDs")).Value;
+        }
+
         public void RemoveSelectedProfile(IList alistofIndices)
         {
             ProfileListViewEditorModel.RemoveIndices(alistofIndices);

@@ -1,7 +1,5 @@
 using System.Collections;
-using Syrofen.Adapting;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Graphing;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -9,14 +7,10 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Presentation;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Reporting;
-using Syrofen.Support.Adapting;
-using Syrofen.Support.Types;
 using Syrofen.Reporting;
 
 namespace Syrofen.Drawing.Control.Application

@@ -1,6 +1,5 @@
 using Syrofen.Framework.Application;
 
-using Syrofen.Presentation;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Control.Application

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.InlineForming;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.EditorModel;
 using Syrofen.Framework.Adapting;
@@ -10,7 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Drawing.Control.EditorModel.Adapters.ModelingElements;
 
 namespace Syrofen.Drawing.Control.Application
 {

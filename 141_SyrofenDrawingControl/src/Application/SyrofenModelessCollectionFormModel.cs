@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Mapping.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

@@ -4,7 +4,6 @@ using Syrofen.Framework.Application;
 
 namespace Syrofen.Drawing.Control.Application
 {
-    using Support = Syrofen.Domain.Support;
 
     public class TimeSeriesSelectAssociatedAttributesFormModel : SyrofenFormModel
     {

@@ -1,9 +1,7 @@
 using System.Globalization;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting.RTF;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
@@ -49,7 +47,7 @@ namespace Syrofen.Drawing.Control.Application
             // the general table section.
             switch (CollectionFieldDefinition.CollectionType)
             {
-                case CollectionType.EnumeratedCollection:
+                case CollectionType.Enumerated:
                     itablereportsection = new XtraReportEnumeratedCollectionSection(CollectionFieldDefinition.Name,
                                                                                     CollectionFieldDefinition.Label,
                                                                                     ireportgenerator,

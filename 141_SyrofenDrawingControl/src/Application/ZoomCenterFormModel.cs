@@ -3,8 +3,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Adapting;
-using Syrofen.Framework.Windows.Support;
 using Syrofen.Maps.Domain;
 using Syrofen.Support.Support;
 

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Application;
@@ -123,14 +122,14 @@ namespace Syrofen.Drawing.Control.Components
         {
             // Scenario locks skip the base handling; the pane only refreshes its controls for
             // them.
-            if (false == (e.ApplicationLockType == ApplicationLockType.Scenario))
+            if (false == (e.ApplicationLockType == ApplicationLockType.ScenarioAnimation))
                 base.HandleApplicationLock(sender, e);
             else RefreshControls(true);
         }
 
         protected override void HandleApplicationUnlock(object sender, ApplicationLockEventArgs e)
         {
-            if (false == (e.ApplicationLockType == ApplicationLockType.Scenario))
+            if (false == (e.ApplicationLockType == ApplicationLockType.ScenarioAnimation))
                 base.HandleApplicationUnlock(sender, e);
             else RefreshControls(true);
         }
@@ -189,10 +188,10 @@ namespace Syrofen.Drawing.Control.Components
             // The order of these Add calls fixes the image indices 0 to 3 used below.
             ImageList imageList = new ImageList();
 
-            imageList.Images.Add(Support.Support.GraphicResourceManager.Current["zoomextents"]);
-            imageList.Images.Add(Support.Support.GraphicResourceManager.Current["zoomin"]);
-            imageList.Images.Add(Support.Support.GraphicResourceManager.Current["zoomout"]);
-            imageList.Images.Add(Support.Support.GraphicResourceManager.Current["help"]);
+            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomextents"]);
+            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomin"]);
+            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomout"]);
+            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
 
             toolStripAerialView.ImageList = imageList;
             toolStripButtonZoomExtents.ImageIndex = 0;
@@ -208,7 +207,7 @@ namespace Syrofen.Drawing.Control.Components
         {
             base.InitializeText();
 
-            this.Text = Support.Support.TextManager.Current["aerialViewFormTitle"];
+            this.Text = Syrofen.Support.Support.TextManager.Current["aerialViewFormTitle"];
 
             SetToolbarText(toolStripAerialView);
         }
@@ -234,11 +233,11 @@ namespace Syrofen.Drawing.Control.Components
                         // The lower-cased tag is looked up first. A result starting with "#"
                         // counts as not set up, and the tag is looked up again as written, so
                         // "ViewZoomIn" tries "viewzoomin" and then "ViewZoomIn".
-                        string sToolTipText = Support.Support.TextManager.Current[toolStripButton.Tag.ToString().ToLowerInvariant()];
+                        string sToolTipText = Syrofen.Support.Support.TextManager.Current[toolStripButton.Tag.ToString().ToLowerInvariant()];
 
                         // if it is not setup in the data store, we format the toolstrip's text
                         if (sToolTipText.StartsWith("#"))
-                            toolStripButton.ToolTipText = StripAmpersands(Support.Support.TextManager.Current[toolStripButton.Tag.ToString()]);
+                            toolStripButton.ToolTipText = StripAmpersands(Syrofen.Support.Support.TextManager.Current[toolStripButton.Tag.ToString()]);
                         else
                             toolStripButton.ToolTipText = StripAmpersands(sToolTipText);
                     }

@@ -39,11 +39,11 @@ namespace Syrofen.Drawing.Control.Components
         protected void InitializeLabels()
         {
             // The keys are fixed lower-case names that must exist in the text store.
-            radioButtonSharedAxis.Text = Support.Support.TextManager.Current["axisoptionsshared"];
-            radioButtonStackedAxis.Text = Support.Support.TextManager.Current["axisoptionsstacked"];
-            buttonCancel.Text = Support.Support.TextManager.Current["axisoptionscancel"];
-            buttonHelp.Text = Support.Support.TextManager.Current["axisoptionshelp"];
-            buttonOk.Text = Support.Support.TextManager.Current["axisoptionsok"];
+            radioButtonSharedAxis.Text = Syrofen.Support.Support.TextManager.Current["axisoptionsshared"];
+            radioButtonStackedAxis.Text = Syrofen.Support.Support.TextManager.Current["axisoptionsstacked"];
+            buttonCancel.Text = Syrofen.Support.Support.TextManager.Current["axisoptionscancel"];
+            buttonHelp.Text = Syrofen.Support.Support.TextManager.Current["axisoptionshelp"];
+            buttonOk.Text = Syrofen.Support.Support.TextManager.Current["axisoptionsok"];
         }
 
         protected override void Dispose(bool disposing)

@@ -174,22 +174,22 @@ namespace Syrofen.Drawing.Control.Components
                 openFileDialog.AddExtension = true; 
                 openFileDialog.CheckFileExists = true; 
                 openFileDialog.CheckPathExists = true; 
-                if (originalBackgroundLayerType == BackgroundLayerType.Dxf)
+                if (originalBackgroundLayerType == BackgroundLayerType.DXF)
                 {
                     openFileDialog.DefaultExt = "dxf"; 
                     openFileDialog.Filter = TextManager.Current[ "hdcc.BackgroundLayerDXFFileFilter" ] + @" (*.dxf)|*.dxf";
                 }
-                else if (originalBackgroundLayerType == BackgroundLayerType.Microstation)
+                else if (originalBackgroundLayerType == BackgroundLayerType.DgnDb)
 				{ 
                     openFileDialog.DefaultExt = "idgndb"; 
                     openFileDialog.Filter = TextManager.Current[ "hdwf.FilterDgnDb" ] + @" (*.idgndb)|*.idgndb";
 				}
-                else if (originalBackgroundLayerType == BackgroundLayerType.IModelFileType)
+                else if (originalBackgroundLayerType == BackgroundLayerType.iModel)
                 {
                     openFileDialog.DefaultExt = "imodel";
                     openFileDialog.Filter = TextManager.Current[ "hdwf.FilterIModel" ] + @" (*.imodel)|*.imodel";
 	            }
-                else if (originalBackgroundLayerType == BackgroundLayerType.Microstation8)
+                else if (originalBackgroundLayerType == BackgroundLayerType.DgnV8)
                 {
                     openFileDialog.DefaultExt = "dgn";
                     openFileDialog.Filter = TextManager.Current[ "hdwf.FilterDgnV8" ] + @" (*.dgn)|*.dgn";
@@ -233,22 +233,22 @@ namespace Syrofen.Drawing.Control.Components
                 {
                     string fileloadstring;
                     switch (file_load_type) {
-                        case BackgroundLayerType.Shapefile_Points:
+                        case BackgroundLayerType.ShpPoint:
                             fileloadstring = TextManager.Current["shapefileType", TextManager.Current["point"]];
                             break;
-                        case BackgroundLayerType.Shapefile_Lines:
+                        case BackgroundLayerType.ShpLine:
                             fileloadstring = TextManager.Current["shapefileType",TextManager.Current["polyline"]];
                             break;
-                        case BackgroundLayerType.Shapefile_Areas:
+                        case BackgroundLayerType.ShpPolygon:
                             fileloadstring = TextManager.Current["shapefileType", TextManager.Current["area"]];
                             break;
-                        case BackgroundLayerType.Microstation:
+                        case BackgroundLayerType.DgnDb:
                             fileloadstring = TextManager.Current["dgndbFile"];
                             break;
-                        case BackgroundLayerType.Microstation8:
+                        case BackgroundLayerType.DgnV8:
                             fileloadstring = TextManager.Current["dgnv8File"];
                             break;
-                        case BackgroundLayerType.IModelFileType:
+                        case BackgroundLayerType.iModel:
                             fileloadstring = TextManager.Current["imodelFile"];
                             break;
                         default:
@@ -258,22 +258,22 @@ namespace Syrofen.Drawing.Control.Components
 
                     string originalloadstring;
                     switch (originalBackgroundLayerType) {
-                        case BackgroundLayerType.Shapefile_Points:
+                        case BackgroundLayerType.ShpPoint:
                             originalloadstring = TextManager.Current["shapefileType", TextManager.Current["point"]];
                             break;
-                        case BackgroundLayerType.Shapefile_Lines:
+                        case BackgroundLayerType.ShpLine:
                             originalloadstring = TextManager.Current["shapefileType",TextManager.Current["polyline"]];
                             break;
-                        case BackgroundLayerType.Shapefile_Areas:
+                        case BackgroundLayerType.ShpPolygon:
                             originalloadstring = TextManager.Current["shapefileType", TextManager.Current["area"]];
                             break;
-                        case BackgroundLayerType.Microstation:
+                        case BackgroundLayerType.DgnDb:
                             originalloadstring = TextManager.Current["dgndbFile"];
                             break;
-                        case BackgroundLayerType.Microstation8:
+                        case BackgroundLayerType.DgnV8:
                             originalloadstring = TextManager.Current["dgnv8File"];
                             break;
-                        case BackgroundLayerType.IModelFileType:
+                        case BackgroundLayerType.iModel:
                             originalloadstring = TextManager.Current["imodelFile"];
                             break;
                         default:

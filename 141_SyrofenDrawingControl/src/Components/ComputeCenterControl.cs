@@ -14,17 +14,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.ModelingObject;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Calculations;
-using Syrofen.Domain.Questions;
-using Syrofen.Framework.Settings;
-using Syrofen.Framework.SingleElementEditor;
-using Syrofen.Support.DependencyTracking;
-using Syrofen.Framework.ComputeOptions;
-using Syrofen.ModelingObjects;
-using Syrofen.Framework.ComputeOptions.Forms;
-using Syrofen.Framework.ViewControl;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.Drawing.Control.Components
@@ -770,12 +759,12 @@ namespace Syrofen.Drawing.Control.Components
 
     private void toolStripButtonFireFlowResultsBrowser_Click(object sender, EventArgs e)
     {
-      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.FireFlowResultsBrowser);
+      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.FireFlowNavigator);
     }
 
     private void toolStripButtonFlushingResultsBrowser_Click(object sender, EventArgs e)
     {
-      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.FlushingResultsBrowser);
+      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.FlushingNavigator);
     }
 
     private void toolStripButtonCalculationSummary_Click(object sender, EventArgs e)
@@ -785,7 +774,7 @@ namespace Syrofen.Drawing.Control.Components
 
     private void toolStripButtonUserNotifications_Click(object sender, EventArgs e)
     {
-      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.MessageBox);
+      ComputeCenterControlModel.ShowDockingManager(DockingManagerType.UserNotifications);
     }
 
     private void toolStripButtonHelp_Click(object sender, EventArgs e)
@@ -814,7 +803,7 @@ namespace Syrofen.Drawing.Control.Components
     /// </summary>
     private void hierarchyToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      BatchRunEditorFormModel lobjModel = ComputeCenterControlModel.NewBatchRunFormModel(BatchRunType.ScenarioHier, ComputeCenterControlModel.ActiveScenarioID);
+      BatchRunEditorFormModel lobjModel = ComputeCenterControlModel.NewBatchRunFormModel(BatchRunType.Hierarchy, ComputeCenterControlModel.ActiveScenarioID);
       lobjModel.SelectAll();
       if (MessageBoxLibrary.ShowQuestion(this, TextManager.Current["BatchScenarioQuestion", lobjModel.BatchCount.ToString()],
         TextManager.Current["BatchScenarioTitle"], MessageBoxDefaultButton.Button1) == DialogResult.Yes)
@@ -832,7 +821,7 @@ namespace Syrofen.Drawing.Control.Components
     {
       // Same flow as the hierarchy run, but with BatchRunType.ScenarioParent for the active
       // scenario.
-      BatchRunEditorFormModel lobjModel = ComputeCenterControlModel.NewBatchRunFormModel(BatchRunType.ScenarioParent, ComputeCenterControlModel.ActiveScenarioID);
+      BatchRunEditorFormModel lobjModel = ComputeCenterControlModel.NewBatchRunFormModel(BatchRunType.Children, ComputeCenterControlModel.ActiveScenarioID);
       lobjModel.SelectAll();
       if (MessageBoxLibrary.ShowQuestion(this, TextManager.Current["BatchScenarioQuestion", lobjModel.BatchCount.ToString()],
         TextManager.Current["BatchScenarioTitle"], MessageBoxDefaultButton.Button1) == DialogResult.Yes)
@@ -889,14 +878,14 @@ namespace Syrofen.Drawing.Control.Components
           lintScenarioIndex = GetIndexOfScenario(e.ScenarioId);
           UpdateComputeCenterDisplay();
           break;
-        case ScenarioChangeType.ScenariosAdded:
-        case ScenarioChangeType.ScenariosRemoved:
-        case ScenarioChangeType.ScenariosChanged:
+        case ScenarioChangeType.Added:
+        case ScenarioChangeType.Removed:
+        case ScenarioChangeType.Changed:
         case ScenarioChangeType.ActiveScenarioDataChanged:
           LoadScenarioList();
           lintScenarioIndex = GetIndexOfScenario(ComputeCenterControlModel.ActiveScenarioID);
           break;
-        case ScenarioChangeType.ComputeOptionsChanged:
+        case ScenarioChangeType.CalculationOptionsChanged:
           propertyGridControlCalcOptions.ElementEditorModel = ComputeCenterControlModel.NewComputeCenterScenarioPropertyGridEditorModel();
           break;
       }

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Database;
 
 namespace Syrofen.Drawing.Control.Components
 {

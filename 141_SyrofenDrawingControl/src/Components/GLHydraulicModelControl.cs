@@ -9,20 +9,15 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.DataExchange;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Control.View;
-using Syrofen.Drawing.Control.Exceptions;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Eventing;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Drawing.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports;
 using Syrofen.Reporting;
 using Syrofen.Support.Library;
-using Syrofen.Drawing.Library;
 using Syrofen.Drawing.Windows.Forms.Components;
 using Syrofen.Drawing.Windows.Forms;
 using Syrofen.Drawing;
@@ -720,11 +715,11 @@ namespace Syrofen.Drawing.Control.Components
 
 				switch (e.ScenarioChangeType)
 				{
-					case ScenarioChangeType.Add:
+					case ScenarioChangeType.Added:
 						UpdateScenarioListForGivenScenario(e.ScenarioId);
 						break;
 
-					case ScenarioChangeType.Rename:
+					case ScenarioChangeType.Renamed:
 						UpdateScenarioListForRenamedScenario(e.ScenarioId);
 						break;
 
@@ -732,13 +727,13 @@ namespace Syrofen.Drawing.Control.Components
 						LoadScenarioList(e.ScenarioId);
 						break;
 
-					case ScenarioChangeType.Refresh:
+					case ScenarioChangeType.CurrentReset:
 						LoadScenarioList();
 						break;
 
 					// Setting SelectedIndex raises SelectedIndexChanged, and that handler calls
 					// DoScenarioChange.
-					case ScenarioChangeType.SelectionChange:
+					case ScenarioChangeType.SelectionChanged:
 						UpdateSelectedScenario(e.ScenarioId);
 						break;
 				}

@@ -13,7 +13,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Exceptions;
 
 namespace Syrofen.Drawing.Control.Components {
 	public class GraphViewerOptionsControl : UserControl {

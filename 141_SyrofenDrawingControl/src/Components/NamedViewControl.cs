@@ -14,7 +14,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Components
@@ -639,7 +638,7 @@ namespace Syrofen.Drawing.Control.Components
 			}
 
 			// Set it to changed by default (Dirty)
-			((NamedViewTreeEditorModel)treeViewControlNamedView.TreeModel).TreeChanged(newTreeNodeModel, TreeNodeChangedType.Default);
+			((NamedViewTreeEditorModel)treeViewControlNamedView.TreeModel).TreeChanged(newTreeNodeModel, TreeNodeChangedType.Reset);
 		}
 
 		/// <summary>

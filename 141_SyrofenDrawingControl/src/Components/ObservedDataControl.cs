@@ -14,7 +14,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
@@ -574,7 +573,7 @@ namespace Syrofen.Drawing.Control.Components
             RefreshListViewToolbarButtonStates();
             // Change and Reorder only repaint the list and the buttons. Add, removal and any other
             // kind also re-read the bound field controls.
-            if( e.ItemChangeType != ItemChangeType.Change && e.ItemChangeType != ItemChangeType.Reorder )
+            if( e.ItemChangeType != ItemChangeType.Changed && e.ItemChangeType != ItemChangeType.Order )
             {
                 if( e.ItemChangeType == ItemChangeType.Add )
                 {

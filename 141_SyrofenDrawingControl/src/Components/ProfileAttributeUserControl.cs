@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Windows.Forms;
-using Syrofen.Drawing.Windows.Forms.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -242,7 +241,7 @@ namespace Syrofen.Drawing.Control.Components
 			// here.
 			if (
 				(e.ElementTypeID == (int)DomainElementType.ProfileAttribute) &&
-				(e.ElementChangeType == ElementChangeType.Updated)
+				(e.ElementChangeType == ElementChangeType.Update)
 				)
 			{
 				this.ProfileUserControlModel.ProfileListViewEditorModel.UpdateProfile() ;

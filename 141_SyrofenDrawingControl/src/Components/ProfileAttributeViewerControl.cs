@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;
-using Steema.TeeChart.Editors.PropertyEditors;
-using Steema.TeeChart.Editors;
 
 using Syrofen.Drawing;
 using Syrofen.Domain;
@@ -16,15 +14,13 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Support.Controls;
-using Syrofen.Framework.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Steema;
-using Syrofen.Drawing.Actions;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.EditorModel;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.Drawing.Control.Components
 {

@@ -5,10 +5,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Framework.Application;
 using System.Drawing;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.ExceptionHandling;
 using System.Windows.Forms;
-using Syrofen.Drawing.Control.Editors;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
@@ -595,7 +592,7 @@ namespace Syrofen.Drawing.Control.Components
                 e.ContextMenu.MenuItems.Add(TextManager.Current["toolBarButtonMakeCurrent"], new EventHandler(this.HandleMakePrototypeCurrent));
             }
             // Here a null selection throws, because nothing checks it before the cast.
-            if(((PrototypeTreeNodeModel)PrototypeUserControlModel.PrototypeTreeEditorModel.SelectedNodeModel).PrototypeTreeNodeType == PrototypeTreeNodeType.PrototypeElementNode)
+            if(((PrototypeTreeNodeModel)PrototypeUserControlModel.PrototypeTreeEditorModel.SelectedNodeModel).PrototypeTreeNodeType == PrototypeTreeNodeType.Element)
             {
                 e.ContextMenu.MenuItems.Add(new MenuItem("-"));
                 e.ContextMenu.MenuItems.Add(TextManager.Current["TreeViewProperties"], new EventHandler(this.HandleEditPrototype));

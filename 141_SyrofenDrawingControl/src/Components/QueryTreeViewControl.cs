@@ -16,7 +16,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Mapping.Support;
 
 using Syrofen.Support.Library;
@@ -1030,7 +1029,7 @@ namespace Syrofen.Drawing.Control.Components
 
       switch (atreeNodeChangedType)
       {
-        case TreeNodeChangedType.ExpandedStateChanged:
+        case TreeNodeChangedType.ExpandedChanged:
         default:
           return;
         case TreeNodeChangedType.LabelChanged:
@@ -1099,7 +1098,7 @@ namespace Syrofen.Drawing.Control.Components
         if (aqueryTreeNodeModel.QueryElement != null)
         {
           if (aqueryTreeNodeModel.QueryElement.QueryNodeType == QueryNodeType.File ||
-            aqueryTreeNodeModel.QueryElement.QueryNodeType == QueryNodeType.View)
+            aqueryTreeNodeModel.QueryElement.QueryNodeType == QueryNodeType.DrawingQuery)
           {
             e.ContextMenu.MenuItems.Clear();
             e.ContextMenu.MenuItems.Add(new MenuItem(TextManager.Current["TreeViewProperties"], new EventHandler(this.HandleQueryProperties)));

@@ -14,7 +14,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Support.Support;
 #endregion
 
@@ -66,13 +65,13 @@ namespace Syrofen.Drawing.Control.Components
             QuickGraphViewerControl graphViewer = null;
             switch( ge.ChartType )
             {
-                case ChartType.LineSeriesChart:
+                case ChartType.Line:
                     graphViewer = lineQuickGraphViewerControl;
                     break;
-                case ChartType.BarSeriesChart:
+                case ChartType.Bar:
                     graphViewer = barQuickGraphViewerControl;
                     break;
-                case ChartType.ScatterPlotChart:
+                case ChartType.Scatter:
                     graphViewer = scatterQuickGraphViewerControl;
                     break;
             }
@@ -143,7 +142,7 @@ namespace Syrofen.Drawing.Control.Components
 
                 try
                 {
-                    lineQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.LineSeriesChart );
+                    lineQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.Line );
                     lineQuickGraphViewerControl.NewItemSelected += LineQuickGraphViewerControlModel_NewItemSelected;
                     lineQuickGraphViewerControl.Visible = true;
                     lineQuickGraphViewerControl.AmbiguousSelection();
@@ -155,14 +154,14 @@ namespace Syrofen.Drawing.Control.Components
 				    lineQuickGraphViewerControl.HelpRequested += QuickGraphViewerDockingControl_HelpRequested;
                     lineQuickGraphViewerControl.KeyUp += QuickGraphViewerDockingControl_KeyUp;
 
-                    barQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.BarSeriesChart );
+                    barQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.Bar );
                     barQuickGraphViewerControl.NewItemSelected += BarQuickGraphViewerControlModel_NewItemSelected;
                     barQuickGraphViewerControl.HelpRequested += QuickGraphViewerDockingControl_HelpRequested;
                     barQuickGraphViewerControl.KeyUp += QuickGraphViewerDockingControl_KeyUp;
 
                     // The scatter viewer gets no NewItemSelected handler, so selection changes
                     // never bring it forward; only PreviewFromGraphManager does.
-                    scatterQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.ScatterPlotChart );
+                    scatterQuickGraphViewerControl = InitializeQuickViewGraphControl( ChartType.Scatter );
                     scatterQuickGraphViewerControl.HelpRequested += QuickGraphViewerDockingControl_HelpRequested;
                     scatterQuickGraphViewerControl.KeyUp += QuickGraphViewerDockingControl_KeyUp;
 
@@ -438,7 +437,7 @@ namespace Syrofen.Drawing.Control.Components
             switch(e.ScenarioChangeType)
             {
                 case ScenarioChangeType.Index:
-                case ScenarioChangeType.HydraulicModelOutputDataTimeStep:
+                case ScenarioChangeType.TimeStepChanged:
                 case ScenarioChangeType.SteadyStateHydraulicModelOutputDataTimeStep:
                     break;
                 default:
@@ -508,7 +507,7 @@ namespace Syrofen.Drawing.Control.Components
             switch(e.ScenarioChangeType)
             {
                 case ScenarioChangeType.Index:
-                case ScenarioChangeType.HydraulicModelOutputDataTimeStep:
+                case ScenarioChangeType.TimeStepChanged:
                 case ScenarioChangeType.SteadyStateHydraulicModelOutputDataTimeStep:
                     break;
                 default:

@@ -4,13 +4,11 @@ namespace Syrofen.Drawing.Control.Components {
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.EditorModel;
-    using Syrofen.Framework.Resources;
     using Syrofen.Framework.Windows.Forms.Components;
     using Syrofen.Framework.Windows.Forms.Application;
     using Syrofen.Framework.Windows.Forms.Resources;
     using System;
     using System.Drawing;
-    using Syrofen.Support.Resources;
     using Syrofen.Support.Support;
     
     public class ScatterGraphViewerOptionsControl : System.Windows.Forms.UserControl {

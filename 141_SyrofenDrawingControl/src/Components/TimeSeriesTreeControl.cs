@@ -20,7 +20,6 @@ using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Drawing.Control.EditorModel.Support;
 using Syrofen.Drawing.Control.EditorModel;
-using Syrofen.Support.Licensing;
 using Syrofen.Drawing.Control.Application;
 
 

@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Control.Forms
       private void ShowBackgroundDialog()
       {
          // Check to ensure layer type is of type image layer
-         if (BackgroundLayerFileDefinitionData.BackgroundLayerType != BackgroundLayerType.IMAGE)
+         if (BackgroundLayerFileDefinitionData.BackgroundLayerType != BackgroundLayerType.Image)
             return;
 
          using (OpenFileWrapper openFileDialog = new OpenFileWrapper())

@@ -117,10 +117,10 @@ namespace Syrofen.Drawing.Control.Forms
                 case BackgroundLayerType.DgnDb:
                     windowText = TextManager.Current["hdcf.BackgroundLayerPropertiesFormDgnDbProperties"];
                     break;
-                case BackgroundLayerType.IModel:
+                case BackgroundLayerType.iModel:
                     windowText = TextManager.Current["hdcf.BackgroundLayerPropertiesFormIModelProperties"];
                     break;
-                case BackgroundLayerType.DGN:
+                case BackgroundLayerType.DgnV8:
                     windowText = TextManager.Current["hdcf.BackgroundLayerPropertiesFormDgnV8Properties"];
                     break;
                 default:

@@ -15,7 +15,6 @@ using Syrofen.Mapping;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.ModelBuilder;
 using Syrofen.ModelBuilder.Forms;
 using Syrofen.ModelBuilder.Support;
@@ -108,11 +107,11 @@ namespace Syrofen.Drawing.Control.Forms
 			// the form.
 			ImageList imageList = new ImageList( components );
 
-			imageList.Images.Add( Support.Support.GraphicResourceManager.Current["copy"] as Icon );
-			imageList.Images.Add( Support.Support.GraphicResourceManager.Current["edit"] as Icon );
-			imageList.Images.Add( Support.Support.GraphicResourceManager.Current["refresh"] as Icon );
-			imageList.Images.Add( Support.Support.GraphicResourceManager.Current["zoomin"] as Icon );
-			imageList.Images.Add( Support.Support.GraphicResourceManager.Current["help"] as Icon );
+			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current["copy"] as Icon );
+			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current["edit"] as Icon );
+			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current["refresh"] as Icon );
+			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current["zoomin"] as Icon );
+			imageList.Images.Add( Syrofen.Support.Support.GraphicResourceManager.Current["help"] as Icon );
 
 			this.toolBar.ImageList     = imageList;
 			// These indexes must match the order in which the icons were added above.
@@ -350,7 +349,7 @@ namespace Syrofen.Drawing.Control.Forms
 			}
 			this.Name = "CustomerExtDForm";
 			this.helpProviderSyrofenForm.SetShowHelp(this, ((bool)(resources.GetObject("$this.ShowHelp"))));
-			this.Icon = (System.Drawing.Icon)Support.Support.GraphicResourceManager.Current["customerexternaldatatable"];
+			this.Icon = (System.Drawing.Icon)Syrofen.Support.Support.GraphicResourceManager.Current["customerexternaldatatable"];
 			this.ShowIcon = true;
 			this.ShowInTaskbar = true;
             this.Load += CustomerExtDForm_load;
@@ -367,11 +366,11 @@ namespace Syrofen.Drawing.Control.Forms
 		protected override void InitializeText()
 		{
 			// This title replaces the one set in InitializeComponent, including the project label.
-			this.Text = Support.Support.TextManager.Current["hdwf.custTable"] + " (" + ((ILabeled)m_applicationModel.ProjectManager.CurrentProject).Label + ")";
-			this.toolBarButtonCopy.ToolTipText = Support.Support.TextManager.Current["toolBarButtonCopy"];
-			this.toolBarButtonEdit.ToolTipText = Support.Support.TextManager.Current["toolBarButtonEdit"];
-			this.toolBarButtonRefresh.ToolTipText = Support.Support.TextManager.Current["toolBarButtonRefresh"];
-			this.toolBarButtonZoomTo.ToolTipText = Support.Support.TextManager.Current["toolBarButtonZoomTo"];
+			this.Text = Syrofen.Support.Support.TextManager.Current["hdwf.custTable"] + " (" + ((ILabeled)m_applicationModel.ProjectManager.CurrentProject).Label + ")";
+			this.toolBarButtonCopy.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonCopy"];
+			this.toolBarButtonEdit.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonEdit"];
+			this.toolBarButtonRefresh.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonRefresh"];
+			this.toolBarButtonZoomTo.ToolTipText = Syrofen.Support.Support.TextManager.Current["toolBarButtonZoomTo"];
 		}
 
 		#region Event Handlers

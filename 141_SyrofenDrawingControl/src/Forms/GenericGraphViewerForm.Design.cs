@@ -2,11 +2,7 @@ using System.Windows.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.UserInterface.Commands;
-using Syrofen.Framework.Windows.Forms.UserInterface;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
-using Syrofen.Drawing.Control.Commands;
-using Syrofen.Framework.Windows.UserInterface.Support;
 
 
 namespace Syrofen.Drawing.Control.Forms

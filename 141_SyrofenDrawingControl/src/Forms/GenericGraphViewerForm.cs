@@ -192,7 +192,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 
 				switch ( graphFieldDefinition.AxisType )
 				{
-					case AxisType.X:
+					case AxisType.XAxis:
 						// Values come from the first series model only, so at least one must
 						// exist. The X bounds are the first and last points rather than a scan for
 						// the minimum and maximum.
@@ -212,7 +212,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 							displayRangeSet = true;
 						}
 						break;
-					case AxisType.RightYAxis:
+					case AxisType.RightAxis:
 						// A stored custom axis increment and range takes precedence, so the left
 						// axis is left untouched.
 						if ( !m_chartControl.CustomAxisIncrementAndRangeExists )

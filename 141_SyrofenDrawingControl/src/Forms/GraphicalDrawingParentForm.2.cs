@@ -18,40 +18,27 @@ using Syrofen.Framework.Adapting;
 
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
+using Syrofen.Domain;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Support.Library;
 using Syrofen.Drawing.Windows.Forms.Components;
-using Syrofen.Drawing.Control.XtraReports.Components;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Drawing.Control.Data;
-using Syrofen.Framework.Windows.Forms.Util;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.ProgressIndicator;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using System.Runtime.InteropServices;
 using Syrofen.Support.Win32Api;
 using Syrofen.Maps;
-using Syrofen.Domain.DataExchange.LicenseModel;
-using Syrofen.Domain.DataExchange.Forms;
-using Syrofen.Framework.ChangeLog.Service;
-using Syrofen.Framework.ChangeLog.Forms;
-using Syrofen.Framework.ChangeLog.Service.Implementation;
+//WAITUSING using Syrofen.Framework.ChangeLog.Forms;
 using Syrofen.Maps.Domain;
-using Syrofen.Helper;
-using Syrofen.Additions;
-using Syrofen.Framework.Support.TextManagers;
-using Syrofen.Framework.Connect;
-using Syrofen.Framework.Windows.Forms.Views;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.PropertyGrid;
 using Syrofen.UserDataExtensions;
-using Syrofen.Domain.DataExchange.IModel;
-using Syrofen.ModelBuilder;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel;
+//WAITUSING using Syrofen.ModelBuilder;
 
 
 
@@ -86,7 +73,7 @@ namespace Syrofen.Drawing.Control.Forms
             
             try             
             {
-                HandleApplicationLock(this, new ApplicationLockEventArgs(ApplicationLockType.OpeningOrClosingFile));
+                HandleApplicationLock(this, new ApplicationLockEventArgs(ApplicationLockType.FileOperations));
 
                 ProjectProperties projectProperties = ProjectProperties.Default;
                 // A null indicator is set so that creating the untitled project shows no progress
@@ -558,7 +545,7 @@ namespace Syrofen.Drawing.Control.Forms
             if (ProjectWiseManager.ShouldShowProjectWisePrompt(false))
             {
                 projectWiseResult = ProjectWiseSaveAsImpl();
-                done = (projectWiseResult == FilePromptResult.Ok);
+                done = (projectWiseResult == FilePromptResult.OK);
             }
 
             if (projectWiseResult == FilePromptResult.Open)

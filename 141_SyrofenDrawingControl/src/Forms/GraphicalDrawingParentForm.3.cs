@@ -10,27 +10,15 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Divil.Library;
-using Syrofen.Framework.Windows.Forms.Divil.Wrappers;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
-using Syrofen.Drawing.Windows.Forms.Library;
-using Syrofen.Framework.Support.Library;
 using Syrofen.Framework.Windows.Forms.Components;
 using TD.SandDock;
-using DockAction = TD.SandDock.DockAction;
 using DockControl = TD.SandDock.DockControl;
-using MdiClient = TD.SandDock.MdiClient;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Framework.Windows.Forms.Wrappers;
-using Syrofen.Framework.Windows.Forms.Divil.EnvironmentValidation;
-using TaskDialogResult = Syrofen.Framework.Windows.Forms.Divil.MsgBox.TaskDialogResult;
-using TaskDialogIcon = Syrofen.Framework.Windows.Forms.Divil.MsgBox.TaskDialogIcon;
-using TaskDialogCommonButtons = Syrofen.Framework.Windows.Forms.Divil.MsgBox.TaskDialogCommonButtons;
-using Syrofen.Framework.Support.Services;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
+using ConnectClientInteraction.UI;
 
 namespace Syrofen.Drawing.Control.Forms
 {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using TD.SandDock;
 
 using Support=Syrofen.Support.Support;
-using SupportOS = Syrofen.Support.OperatingSystem ;
 using User=Syrofen.Support.User;
 using GLGraphics=Syrofen.GraphicsLibrary.OpenGL;
 using DataExtensions= Syrofen.UserDataExtensions;
@@ -16,23 +15,14 @@ using Syrofen.Domain;
 using Syrofen.Drawing;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.Domain.DataExchange;
 
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.Symbology;
-using Syrofen.Drawing.DataExchange;
 using Syrofen.Framework.Windows.Forms.Forms;
 
-using Syrofen.Drawing.Control.Forms.About;
-using Syrofen.Drawing.Control.Forms.Export;
-using Syrofen.Drawing.Control.Forms.Import;
-using Syrofen.Drawing.Control.Forms.Palette;
-using Syrofen.Drawing.Control.Forms.View;
-using Syrofen.Drawing.Control.Forms.Print;
 
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Drawing.Windows.Forms.Components;
@@ -41,36 +31,18 @@ using ControlComponents = Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Support;
 
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Database;
 using StdTextMgr= Syrofen.Support.Support.TextManager;
-using Syrofen.Framework.Exceptions;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Miscellaneous;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Maps.Domain.NullImplementations;
-using Syrofen.Framework.Windows.Forms.Docking;
-using Syrofen.Drawing.Control.Application.UIController;
 using Syrofen.Support.Units;
 using Syrofen.Drawing.Support;
-using Syrofen.Framework.Windows.Forms.Toolbar;
-using Syrofen.Framework.Windows.Forms.Framework;
 
 #region using items from ModelBuilder
-using Syrofen.Domain.ModelBuilder;
-using Syrofen.Domain.ModelBuilder.Forms;
-using Syrofen.ModelBuilder.Forms;
-using Syrofen.ModelBuilder.Domain;
+//WAITUSING using Syrofen.ModelBuilder.Forms;
+//WAITUSING using Syrofen.ModelBuilder.Domain;
 #endregion using items from ModelBuilder
 
-using Syrofen.Domain.ModelingObjectsDirect;
-using Syrofen.Framework.TaskLogInfrastructure;
 using Syrofen.Maps.Domain;
-using Syrofen.Domain.Activities;
-using Syrofen.ModelBuilder.Forms.ElementOperationsLibrary.ActivityForm;
-using Syrofen.Drawing.Interchange.Model;
-using Syrofen.Drawing.Interchange.Web;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.UserDataExtensions.Forms;
 
@@ -565,7 +537,7 @@ namespace Syrofen.Drawing.Control.Forms
             DoLazyInitialization(true);
             try
             {
-                ParentFormUIModel.ExecuteCommand(CommandType.SubmodelImport);
+                ParentFormUIModel.ExecuteCommand(CommandType.SubmodelsImport);
 
                 if (IsCurrentProjectOpen &&
                     (DrawingControl != null))

@@ -8,7 +8,6 @@ namespace Syrofen.Drawing.Control.Forms
 	using TD.SandDock;
 	using Syrofen.Domain;
 	using Syrofen.Drawing.Support;
-	using Syrofen.Drawing.Support.Tools;
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Control.Components;
 	using Syrofen.Drawing.Control.Library;

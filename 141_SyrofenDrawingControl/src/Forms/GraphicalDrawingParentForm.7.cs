@@ -8,7 +8,6 @@ using Syrofen.Drawing.Control.Components;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Windows.Forms.Components;
-using Syrofen.Drawing.Windows.Forms.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -244,7 +243,7 @@ namespace Syrofen.Drawing.Control.Forms
 
             // While a drawing is being opened under lock-down, any change of tab is undone by
             // activating the current project's tab again.
-            if (IsLockedDown && ApplicationLockType == ApplicationLockType.DrawingOpen)
+            if (IsLockedDown && ApplicationLockType == ApplicationLockType.DrawingSelection)
             {
                 IsFixingSelection = true;
                 // The try/finally clears IsFixingSelection even if Activate throws, so that later

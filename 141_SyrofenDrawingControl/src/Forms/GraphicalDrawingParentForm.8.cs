@@ -2,68 +2,39 @@ using System;
 using System.Globalization;
 using System.Windows.Forms;
 using TD.SandDock;
-using DevExpress.XtraBars;
 
-using Syrofen.Drawing.Windows.Forms.Helpers;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 using Syrofen.Support.Support;
 
-using Syrofen.Support.MVPFramework;
 
 using Syrofen.Drawing.Control;
 using Syrofen.Framework.Application;
 
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Framework.Application.Forms;
 
 using Syrofen.Drawing.Tools;
 using Syrofen.Drawing.Windows;
 using Syrofen.Drawing.Support;
-using Syrofen.Drawing.Symbology.DomainAdapters;
 using Syrofen.Maps.Domain;
-using Syrofen.Drawing.Domain.UserDataExtensions;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Drawing.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Support.Custom;
-using Syrofen.Support.Scenarios;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Search;
-using Syrofen.Framework.Support.Serialization;
-using Syrofen.Support.LineartRepresentation;
 using Syrofen.Drawing.Control.Properties;
-using Syrofen.Support.Tools;
-using Syrofen.Domain.ModelingObjects.Ctf.UserData;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.Customizing;
 using System.Reflection;
-using Syrofen.Framework.Support.Extensions;
-using Syrofen.Framework.Windows.Forms.Support.PrintPreview;
-using Syrofen.Framework.Windows.Forms.Dialogs;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Reporting;
-using Syrofen.Framework.Reporting.Domain;
-using Syrofen.Drawing.Control.Reporting;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.UndoRedo;
-using Syrofen.Drawing.Domain.DataExchange;
 using Syrofen.Reporting.Presentation.XtraReports;
-using Syrofen.Framework.Windows.Forms.WorkingSet;
-using Syrofen.Drawing.Control.Forms.PropertyControl;
-using Syrofen.Framework.ChangeLog;
-using Syrofen.Domain.DataExchange.IModel.Support;
-using Syrofen.Domain.DataExchange.IModel.Forms;
-using Syrofen.Framework.Windows.Forms.DataExchange;
-using Syrofen.Support.Customization;
+//WAITUSING using Syrofen.Framework.ChangeLog;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel.Support;
+//WAITUSING using Syrofen.Domain.DataExchange.IModel.Forms;
 using Syrofen.Framework.Windows.Forms.Divil;
 
 namespace Syrofen.Drawing.Control.Forms
@@ -273,28 +244,28 @@ namespace Syrofen.Drawing.Control.Forms
                             UpdateStatusBar(StatusbarUpdateType.ActiveScenarioChanged, "");
                             break;
                         }
-                    case ScenarioChangeType.ScenarioModified:
+                    case ScenarioChangeType.Changed:
                     case ScenarioChangeType.ScenarioModifiedInMemory:
                         {
                             SetRefreshNeeded(true);
                             break;
                         }
-                    case ScenarioChangeType.ScenarioAdded:
+                    case ScenarioChangeType.Added:
                         {
                             UpdateScenarioListForGivenScenario(e.ScenarioId);
                             break;
                         }
-                    case ScenarioChangeType.ScenarioNameChanged:
+                    case ScenarioChangeType.ScenarioNameChangedInDomainDataSet:
                         {
                             UpdateScenarioListForRenamedScenario(e.ScenarioId);
                             break;
                         }
-                    case ScenarioChangeType.ScenarioSelectedInUI:
+                    case ScenarioChangeType.SelectionChanged:
                         {
                             LoadScenarioList(e.ScenarioId);
                             break;
                         }
-                    case ScenarioChangeType.ScenarioNameChangedInDomainDataSet:
+                    case ScenarioChangeType.Renamed:
                         {
                             UpdateStatusBar(StatusbarUpdateType.ActiveScenarioChanged, string.Empty);
                             break;
@@ -325,10 +296,10 @@ namespace Syrofen.Drawing.Control.Forms
                 case DockingManagerType.AerialView:
                     DisplayDockedControl(dockControlAerialView, true, true);
                     break;
-                case DockingManagerType.Alternatives:
+                case DockingManagerType.Alternative:
                     DisplayDockedControl(dockControlAlternatives, true, true);
                     break;
-                case DockingManagerType.Animation:
+                case DockingManagerType.AnimationControl:
                     DisplayDockedControl(dockControlAnimationControl, true, true);
                     break;
                 case DockingManagerType.BackgroundLayers:
@@ -352,7 +323,7 @@ namespace Syrofen.Drawing.Control.Forms
                 case DockingManagerType.ElementSymbology:
                     DisplayDockedControl(dockControlElementSymbology, true, true);
                     break;
-                case DockingManagerType.Flextable:
+                case DockingManagerType.FlexTables:
                     DisplayDockedControl(dockControlFlexTables, true, true);
                     break;
                 case DockingManagerType.Graphs:
@@ -373,10 +344,10 @@ namespace Syrofen.Drawing.Control.Forms
                 case DockingManagerType.Prototypes:
                     DisplayDockedControl(dockControlPrototypes, true, true);
                     break;
-                case DockingManagerType.Query:
+                case DockingManagerType.Queries:
                     DisplayDockedControl(dockControlQuery, true, true);
                     break;
-                case DockingManagerType.Scenarios:
+                case DockingManagerType.Scenario:
                     DisplayDockedControl(dockControlScenarios, true, true);
                     break;
                 case DockingManagerType.SelectionSets:
@@ -385,22 +356,22 @@ namespace Syrofen.Drawing.Control.Forms
                 case DockingManagerType.UserNotifications:
                     DisplayDockedControl(dockControlUserNotifications, true, true);
                     break;
-                case DockingManagerType.SystemHeadCurves:
+                case DockingManagerType.SystemHeadCurve:
                     DisplayDockedControl(dockControlSystemHeadCurves, true, true);
                     break;
-                case DockingManagerType.HFC:
+                case DockingManagerType.HydrantFlowCurve:
                     DisplayDockedControl(dockControlHFC, true, true);
                     break;
                 case DockingManagerType.TotalizingFlowMeter:
                     DisplayDockedControl(dockControlTotalizingFlowMeter, true, true);
                     break;
-                case DockingManagerType.CombinationPumpCurves:
+                case DockingManagerType.CombinationPumpCurve:
                     DisplayDockedControl(dockControlCombinationPumpCurves, true, true);
                     break;
                 case DockingManagerType.WorkspaceManager:
                     DisplayDockedControl(dockControlWorkspaceManager, true, true);
                     break;
-                case DockingManagerType.RssReader:
+                case DockingManagerType.RssFeeds:
                     DisplayDockedControl(dockControlRssReader, true, true);
                     break;
                 case DockingManagerType.FireFlowNavigator:
@@ -464,7 +435,7 @@ namespace Syrofen.Drawing.Control.Forms
              
                 // Ignored when the event carries no data. With no open project the status bar
                 // shows change tracking as "false"; otherwise it shows the dataset's own setting.
-                case ApplicationChangeType.ChangeTrackingChanged:
+                case ApplicationChangeType.ChangeTrackingStateChanged:
                     // Returns from the handler instead of breaking out of the switch; nothing
                     // follows the switch, so both have the same effect.
                     if (aaea.Data == null) return;

@@ -81,7 +81,7 @@ namespace Syrofen.Drawing.Control.Forms
 				case "PressureIsolationValve":
 					return (int)DomainElementType.PressureIsolationValve;
 				case "PressureJunction":
-					return (int)DomainElementType.PressureJucntion;
+					return (int)DomainElementType.PressureJunctionElementManager;
 				case "CustomerNode":
 					return (int)DomainElementType.CustomerNode;
 				case "ScadaElement":

@@ -894,7 +894,7 @@ namespace Syrofen.Drawing.Control.Forms
 		{
 			ScenarioChangeType type = e.ScenarioChangeType;
 
-			if (type == ScenarioChangeType.CurrentScenarioSwitched)
+			if (type == ScenarioChangeType.SetCurrent)
 			{
 				UpdateData();
 			}

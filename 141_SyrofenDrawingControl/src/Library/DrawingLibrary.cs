@@ -35,7 +35,7 @@ namespace Syrofen.Drawing.Control.Library
                     case ProjectSize.ExtraLarge:
                     case ProjectSize.Massive:
                         showAnimationForm = true;
-                        AnimationFormManager.Current.StartAnimation(Support.Support.TextManager.Current["ScenarioChangeFeedback"], ownerWindow);
+                        AnimationFormManager.Current.StartAnimation(Syrofen.Support.Support.TextManager.Current["ScenarioChangeFeedback"], ownerWindow);
                         break;
                 }
 

@@ -200,7 +200,7 @@ namespace Syrofen.Drawing.Control.Support
 
 			switch (e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.Created:
+				case ScenarioChangeType.Added:
 					this.Load(-1);
 					break;
 

@@ -11,14 +11,11 @@ using Syrofen.Drawing.Windows.Forms.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Utilities;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Mapping.Support;
-using Syrofen.Support.Numeric;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Support;
-using Syrofen.Drawing.Windows.Forms.Forms;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Support.ExternalTools;
 using Syrofen.Drawing.Control.Support;
@@ -324,7 +321,7 @@ namespace Syrofen.Drawing.Control.Tools
 		{
             if (ParentFormUIModel != null)
             {
-			    ParentFormUIModel.ExecuteCommand(CommandType.ReviewElementResults);
+			    ParentFormUIModel.ExecuteCommand(CommandType.ElementResults);
             }
 		}
 
@@ -355,7 +352,7 @@ namespace Syrofen.Drawing.Control.Tools
 			{
 				IDrawingObject selectedObject = (IDrawingObject)((TaggedMenuItem)sender).Tag;
 				ElementIdentifier identifier = new ElementIdentifier(selectedObject.ElementTypeID, selectedObject.ElementID);
-				ParentFormUIModel.ExecuteCommand(CommandType.CreatePrototype, new CreatePrototypeEventArgs(identifier));
+				ParentFormUIModel.ExecuteCommand(CommandType.CreatePrototypeFromElement, new CreatePrototypeEventArgs(identifier));
 			}
 		}
 
@@ -365,7 +362,7 @@ namespace Syrofen.Drawing.Control.Tools
 			{
 				IDrawingObject selectedObject = (IDrawingObject)((TaggedMenuItem)sender).Tag;
 				ElementIdentifier identifier = new ElementIdentifier(selectedObject.ElementTypeID, selectedObject.ElementID);
-				ParentFormUIModel.ExecuteCommand(CommandType.MergeNodesInCloseProximity, identifier);
+				ParentFormUIModel.ExecuteCommand(CommandType.MergeNodesInCloseProximityTool, identifier);
 			}
 		}
 
@@ -373,7 +370,7 @@ namespace Syrofen.Drawing.Control.Tools
 		{
 			if ( ParentFormUIModel != null )
 			{
-				ParentFormUIModel.ExecuteCommand(CommandType.EditGroup);
+				ParentFormUIModel.ExecuteCommand(CommandType.EditGroupSelection);
 			}
 		}
 

@@ -24,5 +24,7 @@ namespace Syrofen.Framework.Adapting
 		VerticalAxis1 = LeftAxis, VerticalAxis2 = CustomLeftAxis1, VerticalAxis3 = CustomLeftAxis2, VerticalAxis4 = CustomLeftAxis3, VerticalAxis5 = CustomLeftAxis4, VerticalAxis6 = CustomLeftAxis5,
 		YAxis = LeftAxis, SecondaryYAxis = CustomLeftAxis1, TertiaryYAxis = CustomLeftAxis2, FourthYAxis = CustomLeftAxis3, FifthYAxis = CustomLeftAxis4, SixthYAxis = CustomLeftAxis5,
 		Elevation = LeftAxis, EnergyGrade = CustomLeftAxis1, Velocity = CustomLeftAxis2, Slope = CustomLeftAxis3, Flow = CustomLeftAxis4, HydraulicDepth = CustomLeftAxis5,
+		IndependentHorizontal = 14,
+		Time = 15,
 	}
 }

@@ -41,7 +41,14 @@ namespace Syrofen.Framework.Adapting
 		Auto,
 
 		// Other names the callers use for the members above.
-		Default = Line, Time_Series = Line, XY = Scatter
+		Default = Line, Time_Series = Line, XY = Scatter,
+		FastLine = 7,
+		FixedPropertyOverlay = 8,
+		Hyetograph = 9,
+		LastUsed = 10,
+		ProfileAttribute = 11,
+		XYPoint = 12,
+		XYLine = 13,
 	}
 	
 	/// <summary>

@@ -13,6 +13,7 @@ namespace Syrofen.Framework.Adapting
 		// Other names the reports (222) use.
 		IDAndLabel = IdLabel, ID = IdOnly, Label = LabelOnly,
 		// Other names the custom report editor (223) uses.
-		ElementID = IdOnly, ElementLabel = LabelOnly
+		ElementID = IdOnly, ElementLabel = LabelOnly,
+		Index = 3,
 	}
 }

@@ -22,7 +22,9 @@ namespace Syrofen.Framework.Adapting
         // Other names the mapping part (173) uses.
         ChildrenRemovedOrAdded = Reset, TreeNodeLabelOrImageIndex = LabelChanged, Other = All, ForAllNodesToLevel = 20, ForAllNodesToBottom = 21,
         // Other names the custom report editor (223) uses: a node's properties, and so its label, changed.
-        PropertyChanged = LabelChanged, Properties = LabelChanged
+        PropertyChanged = LabelChanged, Properties = LabelChanged,
+        Moved = 22,
+        ValueChanged = 23,
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

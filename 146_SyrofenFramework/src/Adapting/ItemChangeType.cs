@@ -20,6 +20,8 @@ namespace Syrofen.Framework.Adapting
         // Other names the hydraulic calculator's forms (067) use.
         Set = ItemsModified, Edit = ItemsModified, ItemsRefreshed = ItemsReset, DataValueChanged = ItemsModified, SortModeChanged = ItemsRenamed, Filter = ItemsReset, Deletion = ItemsRemoved, Count = ItemsAdded, Sort = ItemsRenamed,
         // Other names the custom report editor (223) uses: a property of the item was set.
-        ItemSet = ItemsModified, Properties = ItemsModified
+        ItemSet = ItemsModified, Properties = ItemsModified,
+        ShowingNewInformation = 7,
+        Value = 8,
     }
 }

@@ -12,6 +12,7 @@ namespace Syrofen.Framework.Adapting
         LabelChanged = 0x04,
         FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged,
         // Other names the mapping part (173) uses.
-        RowImage = ImageChanged, Text = LabelChanged
+        RowImage = ImageChanged, Text = LabelChanged,
+        Add = 9,
     }
 }

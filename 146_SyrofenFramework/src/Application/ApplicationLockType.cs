@@ -14,6 +14,11 @@ namespace Syrofen.Framework.Application
         // Other names the mapping part (173) uses.
         ModelingInternalLock = ComputeModel, Saving = FileOperations,
         // Another name the custom report editor (223) uses: a single element is picked in the drawing.
-        SelectSingle = DrawingSelection
+        SelectSingle = DrawingSelection,
+		CannotInteractWithUI = 6,
+		LockDown = 7,
+		LockImport = 8,
+		Minor = 9,
+		Partial = 10,
 	}
 }

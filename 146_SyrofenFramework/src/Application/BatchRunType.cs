@@ -7,6 +7,7 @@ namespace Syrofen.Framework.Application
     {
         All,
         Hierarchy,
-        Children
+        Children,
+        Custom = 3,
     }
 }

@@ -566,7 +566,10 @@ namespace Syrofen.Framework.Application
         // Other names the mapping part (173) uses.
         DomainElementTypeFlexTable = 290, QueryTool = 291,
         // Another name the mapping part's Support folder (173) uses: the user data extensions manager.
-        ShowModelingElementUserDataManager = UserDataExtensions
+        ShowModelingElementUserDataManager = UserDataExtensions,
+        DisplayHelpItem = 292,
+        Import = 293,
+        NoArgsReportElementTable = 294,
 
     };
 

@@ -41,6 +41,13 @@ namespace Syrofen.Framework.Application
         ProjectManager,
         Breaklines,
         SCADAOperations,
-        SCADAEmergencyResponse
+        SCADAEmergencyResponse,
+        EPSResultsBrowser = 37,
+        FormulaDataGrid = 38,
+        Managed = 39,
+        PlanningModelNavigatorTreeUserControl = 40,
+        TimeStepResouslts = 41,
+        ToolStripDropDown = 42,
+        HydrantFlowCurveResults = 43,
     }
 }

@@ -38,6 +38,7 @@ namespace Syrofen.Framework.Application
         // Another name a caller uses for the member above.
         ExtraLarge = Huge, V500 = Small, UserDataExtensions = 6,
         // Other names the drawing domain (142) uses.
-        VerySmall = Tiny, UltraLarge = Huge
+        VerySmall = Tiny, UltraLarge = Huge,
+        Massive = 7,
     }
 }

@@ -49,7 +49,8 @@ namespace Syrofen.Framework.Application
         /// <summary>
         /// Specifies global report options view mode.
         /// </summary>
-        Global = 1
+        Global = 1,
+        None = 2,
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ namespace Syrofen.Framework.EditorModel
     public enum PrototypeTreeNodeType
     {
         Folder,
-        Element
+        Element,
+        RootNode = 2,
     };
 }

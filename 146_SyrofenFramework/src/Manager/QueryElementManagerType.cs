@@ -13,6 +13,10 @@ namespace Syrofen.Framework.Manager
         // Other names the mapping part (173) uses.
         ProjectQuery = Project, ProjectQueryManager = Project, ProjectQueryElementsManager = Project, SharedQuery = Shared, SharedQueryManager = Shared, SharedQueryElementsManager = Shared, PredefinedQuery = Predefined, PredefinedQueryManager = Predefined, PredefinedQueryElementsManager = Predefined,
         // Another name the mapping part's Support folder (173) uses: the manager of the predefined drawing queries.
-        SpatialValueQuery = Predefined
+        SpatialValueQuery = Predefined,
+        Drawing = 16,
+        DynamicViewsFile = 17,
+        Independent = 18,
+        Workspace = 19,
     }
 }

@@ -18,6 +18,16 @@ namespace Syrofen.Framework.Support
         // No custom shape (the drawing part, 140).
         NONE = -1,
         // Other names the drawing domain (142) uses.
-        Simple = Circle
+        Simple = Circle,
+        ChannelA = 10,
+        ChannelTotalDepth = 11,
+        DefaultConduit = 12,
+        FlowRate = 13,
+        HydraulicRadiusLength = 14,
+        Line = 15,
+        Pump = 16,
+        RoughnessWidthScale = 17,
+        ThermalConductionCoefficient = 18,
+        UtilityFeature = 19,
     }
 }

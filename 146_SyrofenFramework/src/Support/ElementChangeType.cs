@@ -21,6 +21,8 @@ namespace Syrofen.Framework.Support
         // Other names the hydraulic calculator's forms (067) use.
         ElementModify = ElementsModified, UpdateElementsEventHandled = ElementsModified,
         // Other names the drawing domain (142) uses.
-        Synchronize = Refresh
+        Synchronize = Refresh,
+        ExtAppPropertiesChanged = 10,
+        PropertiesChanged = 11,
     }
 }

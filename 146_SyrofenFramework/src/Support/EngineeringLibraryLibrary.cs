@@ -69,5 +69,35 @@ namespace Syrofen.Framework.Support
 					return NotAvailable;
 			}
 		}
+
+		/// <summary>
+		/// The images of the support element lists: an element no element uses, and the
+		/// synchronization status of one that is (as GetSummaryFor's status row tells it).
+		/// </summary>
+		public enum ImageIndex
+		{
+			UnusedElement,
+			NotLinked,
+			LibraryUnavailable,
+			EntryNotFound,
+			Synchronized,
+			Modified
+		}
+
+		public static int GetStatusImageIndex(ISupportElement element, HmiProductBeta product)
+		{
+			if (element.EngineeringLibraryGuid == Guid.Empty || element.EngineeringReferenceGuid == Guid.Empty)
+				return (int)ImageIndex.NotLinked;
+			if (!EngineeringLibraryService.Exists(element.EngineeringLibraryGuid, product))
+				return (int)ImageIndex.LibraryUnavailable;
+			IEngineeringLibrary library = EngineeringLibraryService.EngineeringLibrary(element.EngineeringLibraryGuid, product);
+			if (!library.IsSourceAvailable())
+				return (int)ImageIndex.LibraryUnavailable;
+			if (!library.Exists(element.EngineeringReferenceGuid))
+				return (int)ImageIndex.EntryNotFound;
+			return element.DateModified == library.GetEngineeringObject(element.EngineeringReferenceGuid).DateModified
+				? (int)ImageIndex.Synchronized
+				: (int)ImageIndex.Modified;
+		}
 	}
 }

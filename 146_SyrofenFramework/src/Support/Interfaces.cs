@@ -934,7 +934,13 @@ namespace Syrofen.Framework.Support
         // Other names the mapping part (173) uses.
         MicrostationNonInteractive = 7, ArcMap = ArcGIS,
         // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
-        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
+        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation,
+        Desktop = 8,
+        Enterprise = 9,
+        Extended = 10,
+        FreeView = 11,
+        Headless = 12,
+        InventoryMgmtUI = 13,
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -984,7 +990,25 @@ namespace Syrofen.Framework.Support
         TimeIncrementChanged = 16,
         CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
         // Other names the mapping part (173) uses.
-        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged
+        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged,
+        ActiveComparisonChanged = 26,
+        ActiveScenarioDataChanged = 27,
+        ActivelyCalculateScenario = 28,
+        ComparedScenarioChanged = 29,
+        Deactivation = 30,
+        Edit = 31,
+        Generic = 32,
+        Index = 33,
+        Offset = 34,
+        ParentChanged = 35,
+        Restore = 36,
+        ResultsCreated = 37,
+        ScenarioModifiedInMemory = 38,
+        ScenarioSelectorBeingReloaded = 39,
+        ScenariosDataChanged = 40,
+        SteadyStateHydraulicModelOutputDataTimeStep = 41,
+        New = 42,
+        ScenarioNameChangedInDomainDataSet = 43,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -998,7 +1022,8 @@ namespace Syrofen.Framework.Support
         /// <summary>
         /// This enum holds a single value, so every request of this type asks for the profile form.
         /// </summary>
-        ShowProfileForm = 0
+        ShowProfileForm = 0,
+        CreateTempProfileElementRequested = 1,
     }
 
     public delegate void ShowFormRequestedHandler(object sender, ShowFormRequestedEventArgs e);
@@ -1160,7 +1185,12 @@ namespace Syrofen.Framework.Support
         HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
         // Formatters the drawing domain (142) names: the map control points' unitless image
         // coordinates and their latitudes and longitudes.
-        Unitless7Sig = 304, GeographicDecimalDegrees = 305
+        Unitless7Sig = 304, GeographicDecimalDegrees = 305,
+        ClassificationNumber = 306,
+        DXF_Export = 307,
+        ModeledArea = 308,
+        Real6DPrecisionNumericFormatter = 309,
+        UnitlessNumberDefault = 310,
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);

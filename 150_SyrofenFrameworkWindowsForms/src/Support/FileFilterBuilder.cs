@@ -23,7 +23,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 		public enum BuildOption
 		{
 			None = 0,
-			AppendAllSupportedExtensions = 1
+			AppendAllSupportedExtensions = 1,
+			ShowAll = 2,
 		}
 
 		/// <summary>

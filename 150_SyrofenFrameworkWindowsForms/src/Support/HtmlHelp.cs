@@ -40,7 +40,11 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			// Other names the mapping part (173) uses.
 			Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane, ContextDockingWindow = TriPane, Frameset = TriPane,
 			// Other names the hydraulic calculator's forms (067) use.
-			InTopicNavigationExpanded = TriPane, Main = TriPane, Normal = TriPane, StandAloneHtmlHelp = TopicOnly, Default = TriPane, HelpFile = TriPane
+			InTopicNavigationExpanded = TriPane, Main = TriPane, Normal = TriPane, StandAloneHtmlHelp = TopicOnly, Default = TriPane, HelpFile = TriPane,
+			Detail = 6,
+			Dialog = 7,
+			Navigation = 8,
+			Overview = 9,
 		}
 
 		#endregion //Enumerated Types

@@ -220,6 +220,38 @@ namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library
             }
         }
 
+        /// <summary>
+        /// Turns the rows of raw pixel data upside down in place (rows without padding).
+        /// </summary>
+        public static unsafe void FlipPixelDataY(int width, int height, int bpp, ref System.IntPtr pixelData)
+        {
+            int stride = width * (bpp / 8);
+            byte[] row = new byte[stride];
+            byte* pixel = (byte*)pixelData.ToPointer();
+            for (int top = 0, bottom = height - 1; top < bottom; ++top, --bottom)
+            {
+                System.Runtime.InteropServices.Marshal.Copy((System.IntPtr)(pixel + top * stride), row, 0, stride);
+                System.Buffer.MemoryCopy(pixel + bottom * stride, pixel + top * stride, stride, stride);
+                System.Runtime.InteropServices.Marshal.Copy(row, 0, (System.IntPtr)(pixel + bottom * stride), stride);
+            }
+        }
+
+        /// <summary>
+        /// A bitmap of the given size and format holding a copy of the raw pixel data (rows without
+        /// padding, top row first).
+        /// </summary>
+        public static unsafe System.Drawing.Bitmap CreateBitmapFromRawData(int width, int height, System.Drawing.Imaging.PixelFormat format, int bpp, System.IntPtr pixelData)
+        {
+            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(width, height, format);
+            System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, format);
+            int stride = width * (bpp / 8);
+            byte* source = (byte*)pixelData.ToPointer();
+            for (int y = 0; y < height; ++y)
+                System.Buffer.MemoryCopy(source + y * stride, (byte*)data.Scan0.ToPointer() + y * data.Stride, stride, stride);
+            bitmap.UnlockBits(data);
+            return bitmap;
+        }
+
         /**
          * @brief  Gets last error.
          * 

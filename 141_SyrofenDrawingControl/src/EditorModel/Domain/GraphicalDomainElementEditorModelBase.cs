@@ -15,7 +15,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.EditorModel.Main;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -23,6 +22,7 @@ using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Framework.Dialogs;
 
 #endregion
 
@@ -319,7 +319,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 			// The text form of the GIS ids is only offered when the data source is a SQL Server
 			// connection.
-			if ( connectionType == ConnectionType.SQLServer )
+			if ( connectionType == ConnectionType.SqlServerDirect )
 			{
 				IField gisIdsField = Manager.ModelingElementField( "GISIDs" );
 				FieldDefinitions.Add( new DomainFieldDefinition(

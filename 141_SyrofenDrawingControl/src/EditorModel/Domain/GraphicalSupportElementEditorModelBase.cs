@@ -14,7 +14,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
-using Syrofen.Framework.ProgressBar;
 
 using Syrofen.Support.Library;
 using Syrofen.Framework.Application;
@@ -24,22 +23,19 @@ using Syrofen.Framework.Adapting;
 
 using Syrofen.LicensingFacade;
 
-using Syrofen.Framework.Windows.Forms.Controls;
 
-using Syrofen.Framework.Validation;
 
 using WinForm = System.Windows.Forms;
 using MessageBox = System.Windows.Forms.MessageBox;
 
-using Syrofen.Framework.Windows.Forms.Interfaces;
 using Syrofen.Framework.Windows.Forms.Grid;
 
 
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.ProjectWiseFacade;
+using Syrofen.Framework.Dialogs;
 
 
-using Syrofen.Framework.Support.Licensing;
 
 
 
@@ -170,7 +166,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		/// </summary>
 		public void Refresh()		
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Order, new ArrayList()));
 		}
 
 		#region GetIndexOfImageAt
@@ -677,7 +673,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 			// Reordered is raised while IsSynchronizing is still true; the list-view Changed event
 			// follows only after it is cleared.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, items));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Order, items));
 
 			IsSynchronizing = false;
 			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));

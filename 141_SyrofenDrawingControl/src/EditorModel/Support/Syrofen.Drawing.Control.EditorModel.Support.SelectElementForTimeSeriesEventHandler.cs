@@ -1,6 +1,4 @@
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Diagnostics;
-using Syrofen.GraphicsLibrary.Domain;
 
 namespace Syrofen.Drawing.Control.EditorModel.Support
 {

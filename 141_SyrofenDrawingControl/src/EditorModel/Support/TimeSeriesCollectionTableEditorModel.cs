@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Drawing.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
@@ -51,7 +50,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			NumericFormatter timeFromStartNumericFormatter = NumericPresentationManager[timeFieldFromStart.FieldType.NumericFormatterName];
 			NumericFormatter dataNumericFormatter = NumericPresentationManager[dataField.FieldType.NumericFormatterName];
 			gcgm.GraphFieldDefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.IndependentHorizontal, gcgm, (IUnitizedField)timeFieldFromStart, timeFromStartNumericFormatter);
-			gcgm.GraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.VerticalPrimary, gcgm, (IUnitizedField)dataField, dataNumericFormatter);
+			gcgm.GraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.YAxis, gcgm, (IUnitizedField)dataField, dataNumericFormatter);
 			gcgm.GraphSeriesModels.Add(new GraphSeriesModel(0, string.Empty, ChartType.XYPoint, gcgm.GraphFieldDefinitions));
 			return gcgm;
 		}

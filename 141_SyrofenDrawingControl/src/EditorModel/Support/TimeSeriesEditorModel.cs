@@ -99,7 +99,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			// Every filtered element also counts as selected.
 			SelectedIds = ElementIds;
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.CollectionReloaded, new ArrayListEx()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reload, new ArrayListEx()));
 		}
 
 		public void SetTimeSeriesElementId(int timeSeriesElementId)

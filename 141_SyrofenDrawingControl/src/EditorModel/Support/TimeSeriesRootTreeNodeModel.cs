@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Adapting;

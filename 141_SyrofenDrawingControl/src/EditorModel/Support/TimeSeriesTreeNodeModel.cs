@@ -1,6 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 

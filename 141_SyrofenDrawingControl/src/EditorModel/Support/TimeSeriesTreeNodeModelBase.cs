@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;

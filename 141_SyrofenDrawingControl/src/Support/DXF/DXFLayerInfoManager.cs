@@ -323,7 +323,6 @@ namespace Syrofen.Drawing.Control.Support.DXF
            switch (shape)
            {
                case DomainElementShapeType.Point:
-               case DomainElementShapeType.Node:
                case DomainElementShapeType.Reservoir:
                    prefix = TextManager.Current["node"];
                    break;
@@ -384,7 +383,6 @@ namespace Syrofen.Drawing.Control.Support.DXF
                     switch (domainElementShapeType)
                     {
                         case DomainElementShapeType.Point:
-                        case DomainElementShapeType.Node:
                         case DomainElementShapeType.Reservoir:
                             return true;
                         default:

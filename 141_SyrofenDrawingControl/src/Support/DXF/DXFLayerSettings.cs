@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Support.Storage;
-using Syrofen.Support.Optimization;
 using Syrofen.Support.Support;
 using System.Windows.Forms;
 using Syrofen.Drawing.Domain;

@@ -4847,7 +4847,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders
+            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders,
+            Delimited = 3,
+            IncludeAll = 4,
         }
 
         public enum SelectionMode

@@ -189,7 +189,7 @@ namespace Syrofen.Drawing.Control.Application.Support.DXF
         {
             switch ((Syrofen.Support.Support.HmiProductBeta)this.ApplicationModel.Description.HmiProduct)
             {
-                case Syrofen.Support.Support.HmiProductBeta.HAMMER:
+                case Syrofen.Support.Support.HmiProductBeta.Hammer:
                     return true;
                 case Syrofen.Support.Support.HmiProductBeta.SewerCAD:
                     return true;

@@ -48,7 +48,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support.Tools
             // negative values are not rejected here.
             IAttributeDefinition def = new DisconnectedAttributeDefinition("Tolerance",
                 typeof(double),
-                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Distance),
+                NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length),
                 Unit.Feet,
                 ChoiceValidaterFactory.Current.None(),
                 "Tolerance",

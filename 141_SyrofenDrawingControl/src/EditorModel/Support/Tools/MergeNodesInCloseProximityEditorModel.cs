@@ -67,9 +67,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Support.Tools
       protected string GetElementIdentifierFormattedLabel(IField labelField, int elementID, ElementIdentifierFormat format)
       {
          string id = elementID.ToString(CultureInfo.InvariantCulture);
-         if (format == ElementIdentifierFormat.ModelingElementID) return id;
+         if (format == ElementIdentifierFormat.ElementID) return id;
          string label = labelField.GetValue(elementID).ToString();
-         if (format == ElementIdentifierFormat.ModelingElementLabel) return label;
+         if (format == ElementIdentifierFormat.ElementLabel) return label;
          return TextManager.Current["idLabelIdentifier", id, label];
       }
 

@@ -6,7 +6,6 @@ using System.Data;
 using Syrofen.Domain; 
 using Syrofen.Domain.ModelingObjects; 
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager; 
@@ -720,7 +719,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
         private static bool IsLinkDomainType(IDomainDataSet dataSet, int domainType)
         {
             DomainElementShapeType shapeType = GetShapeType(dataSet, domainType);
-            return shapeType == DomainElementShapeType.Line || shapeType == DomainElementShapeType.PolyLine;
+            return shapeType == DomainElementShapeType.Line || shapeType == DomainElementShapeType.Polyline;
         }
 
         private static DomainElementShapeType GetShapeType(IDomainDataSet dataSet, int domainType)

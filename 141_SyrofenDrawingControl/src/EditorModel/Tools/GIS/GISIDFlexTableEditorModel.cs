@@ -3,7 +3,6 @@ using System.Collections;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.EditorModel.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 

@@ -160,21 +160,21 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
 			// The order of these definitions is used: the last two lines address the GIS IDs
 			// definition as the final entry in the list.
 			Syrofen.Support.Support.IField field = null;
-			field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 0);
+			field = Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelElement, 0);
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
-			field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+			field = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelElement, 0);
 			FieldDefinitions.Add(new GISIDDomainFieldDefinition(this, field, field.Name, string.Empty));
 
 			// Derives the element type column from the ElementID field, so it has no stored field
 			// of its own.
-			field = new GISIDElementTypeField(Project.DomainDataSet, Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 0));
+			field = new GISIDElementTypeField(Project.DomainDataSet, Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelElement, 0));
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
-			field = Project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.ModelingElement, 0);
+			field = Project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.ModelElement, 0);
 			FieldDefinitions.Add(new DomainFieldDefinition(this, field, field.Name, 0));
 
-			field = Project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.ModelingElement, 0);
+			field = Project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.ModelElement, 0);
 			FieldDefinitions.Add(new GISIDDomainFieldDefinition(this, field, field.Name, string.Empty));
 			((DomainFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).SetSupportsSetValues(false);
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(HmiGISIDs_ValueSet);
@@ -265,11 +265,11 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
 		{
 			IDictionary map = new Hashtable();
 
-			map.Add("ElementID", Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 0));
-			map.Add("Label", Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0));
-			map.Add("GISIDElementType", new GISIDElementTypeField(Project.DomainDataSet, Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelingElement, 0)));
-			map.Add("HMIModelingElementGISIDsCount", Project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.ModelingElement, 0));
-			map.Add("GISIDs", Project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.ModelingElement, 0));
+			map.Add("ElementID", Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelElement, 0));
+			map.Add("Label", Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelElement, 0));
+			map.Add("GISIDElementType", new GISIDElementTypeField(Project.DomainDataSet, Project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.ModelElement, 0)));
+			map.Add("HMIModelingElementGISIDsCount", Project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.ModelElement, 0));
+			map.Add("GISIDs", Project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.ModelElement, 0));
 
 			return map;
 		}

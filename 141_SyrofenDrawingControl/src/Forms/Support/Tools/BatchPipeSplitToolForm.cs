@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.DataGridPanelComponent;
 using Syrofen.Drawing.Control.Application.Support.Tools;
 using Syrofen.Drawing.Control.EditorModel.Support.Tools;
 using Syrofen.Framework.Support;

@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Analysis
             if (!scenario.ResultManager(NumericalEngineTypeName).IsActive)
                 scenario.ResultManager(this.NumericalEngineTypeName).Open();
 
-            double[] times = scenario.ResultManager(NumericalEngineTypeName).TimeSteps(TimeUnit.Second);
+            double[] times = scenario.ResultManager(NumericalEngineTypeName).TimeSteps(TimeUnit.Seconds);
 
             // A valid index is 0 through times.Length - 1. With 5 steps, a stored index of 5 or
             // more resets both the scenario and the saved setting to 0. With no steps, any index

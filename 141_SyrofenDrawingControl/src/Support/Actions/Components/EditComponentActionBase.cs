@@ -1,4 +1,3 @@
-using Syrofen.Drawing.Control.Support.States;
 using Syrofen.Framework.Support.Actions;
 
 namespace Syrofen.Drawing.Control.Support.Actions.Components

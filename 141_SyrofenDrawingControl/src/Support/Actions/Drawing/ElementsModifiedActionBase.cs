@@ -1,4 +1,3 @@
-using Syrofen.Drawing.Control.Support.States;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Support;
 

@@ -1,7 +1,6 @@
 using System.Linq;
 
 using Syrofen.Domain;
-using Syrofen.Drawing.Control.Support.States;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;
@@ -73,7 +72,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Drawing
                         // code assumed feet.  The DomainDataSet was simply a file fully generated from the HMI spreadsheets.  Since this was assumed to be a Model pre version 2003+1
                         // nothing else special was required, since things such as unit conversion is all handled at the "item getter" level in the file format.  For convenience of
                         // calling code I will explicitly set the unit type to Feet
-                        geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+                        geometryPointField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         // An empty element id list leaves the drawing unchanged, but the method
                         // still reports that it ran.
                         for (var i = 0; i < this.Arguments.ElementIds.Count; i++)
@@ -92,7 +91,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Drawing
                         // code assumed feet.  The DomainDataSet was simply a file fully generated from the HMI spreadsheets.  Since this was assumed to be a Model pre version 2003+1
                         // nothing else special was required, since things such as unit conversion is all handled at the "item getter" level in the file format.  For convenience of
                         // calling code I will explicitly set the unit type to Feet
-                        geometryPolygonField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+                        geometryPolygonField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         for (var i = 0; i < this.Arguments.ElementIds.Count; i++)
                         {
                             var elementId = this.Arguments.ElementIds[i];
@@ -109,7 +108,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Drawing
                         // code assumed feet.  The DomainDataSet was simply a file fully generated from the HMI spreadsheets.  Since this was assumed to be a Model pre version 2003+1
                         // nothing else special was required, since things such as unit conversion is all handled at the "item getter" level in the file format.  For convenience of
                         // calling code I will explicitly set the unit type to Feet
-                        geometryPolylineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+                        geometryPolylineField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         for (var i = 0; i < this.Arguments.ElementIds.Count; i++)
                         {
                             var elementId = this.Arguments.ElementIds[i];

@@ -5,15 +5,11 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Control.Support.States;
-using Syrofen.Framework.Windows.Forms.Adapting.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Support.Actions;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
-using Syrofen.Drawing.Control.HydraulicAnnotations;
 
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Application;
 using ResourceManager = Syrofen.Support.Support.GraphicResourceManager;
 

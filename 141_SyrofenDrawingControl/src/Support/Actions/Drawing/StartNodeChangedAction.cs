@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Drawing.Control.Support.States;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping.Support;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Syrofen.Domain.DataExchange.IModel.Application;
 using Syrofen.Domain.DataExchange.IModel.Forms.Application;
 using Syrofen.Domain.DataExchange.IModel.Forms.Forms;
 using Syrofen.Domain.DataExchange.IModel.Support;

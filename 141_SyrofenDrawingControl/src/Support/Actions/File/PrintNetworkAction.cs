@@ -4,7 +4,6 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Drawing.Control.Application.Forms;
 using Syrofen.Drawing.Control.Application;
 
 

@@ -1,4 +1,3 @@
-using Syrofen.Drawing.Control.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
 

@@ -1,5 +1,4 @@
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Drawing.Control.Domain;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.Properties;
 using Syrofen.Drawing.Domain;

@@ -1,14 +1,10 @@
-using Syrofen.Drawing.Control.Domain;
 using Syrofen.Drawing.Control.Properties;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Validation;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Support.ExceptionHandling;
-using Syrofen.Support.IO;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System;

@@ -10,7 +10,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Facility;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support;
@@ -168,7 +167,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
          {
             var timeSteps = resultManager.TimeSteps(TimeUnit.Seconds);
             if (timeSteps.Length == 1)
-               return ChartType.XYScatterGraph;
+               return ChartType.Scatter;
          }
          return ChartType.Profile;
       }
@@ -373,7 +372,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
                DisplayGraph(ref data, elementIds, OpenGraphChartType);
             }
          }
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionEnded);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
       }
       #endregion
       #region Private Methods

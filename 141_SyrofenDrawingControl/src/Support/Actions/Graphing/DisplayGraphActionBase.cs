@@ -10,12 +10,13 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Facility;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Mapping.Forms;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
+using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.Mapping.Application;
 
 namespace Syrofen.Drawing.Control.Support.Actions.Graphing
 {
@@ -254,7 +255,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
                DisplayExistingGraph(element, true);
             }
          }
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.SelectionEnded);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
 
          // The form is shown again after the pick, whether the pick was cancelled or completed.
          if (form != null)

@@ -3,7 +3,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Settings;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;

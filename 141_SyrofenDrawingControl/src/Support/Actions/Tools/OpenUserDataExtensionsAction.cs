@@ -5,18 +5,15 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Scenarios.Calculation;
 using Syrofen.Support.Support;
 using Syrofen.UserDataExtensions.Application;
 using Syrofen.UserDataExtensions.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Support.Hosting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.User;
-using Syrofen.Framework.Support.Transactions;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping;
@@ -86,7 +83,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
                     DataSourceBase dataSource = (DataSourceBase)(dataSet.DomainDataSetType().DataSource);
 
                     //Get Datasource
-                    string dataSourceStr = (string)dataSource.GetConnectionProperty(ConnectionProperty.DataSource);
+                    string dataSourceStr = (string)dataSource.GetConnectionProperty(ConnectionProperty.DataSourcePath);
 
                     //Construct the UDX model from the Syrofen Band's application model
                     udxApplicationModel = new UDXApplicationModel(new object[]{

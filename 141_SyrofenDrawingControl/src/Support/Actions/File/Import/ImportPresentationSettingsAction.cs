@@ -7,7 +7,6 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Support.Actions;
-using Syrofen.Framework.Windows.Forms.Support.XmlUserInterface;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;

@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Notification;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
 using Syrofen.Mapping.Support;

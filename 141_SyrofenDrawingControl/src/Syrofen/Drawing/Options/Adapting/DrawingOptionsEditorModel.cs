@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;

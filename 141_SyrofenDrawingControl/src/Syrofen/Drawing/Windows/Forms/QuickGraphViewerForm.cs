@@ -60,7 +60,7 @@ namespace Syrofen.Drawing.Windows.Forms
 
             // The control model is built with ChartType.Normal, matching the chart type of the
             // control made in NewQuickGraphViewerControl.
-            quickGraphViewerControl.LoadUserControl(QuickGraphViewerFormModel.NewQuickGraphViewerControlModel(ChartType.Normal), element, scenarioAnimationOptionsControlModel, scenarioEventChannel, supportEventChannel, isStepWise, overrideUserSettings);
+            quickGraphViewerControl.LoadUserControl(QuickGraphViewerFormModel.NewQuickGraphViewerControlModel(ChartType.Line), element, scenarioAnimationOptionsControlModel, scenarioEventChannel, supportEventChannel, isStepWise, overrideUserSettings);
 
             // First fill of the graph, so there are no previously checked or selected elements to
             // carry over.
@@ -202,7 +202,7 @@ namespace Syrofen.Drawing.Windows.Forms
 
         protected virtual QuickGraphViewerControl NewQuickGraphViewerControl()
         {
-            return new QuickGraphViewerControl(ChartType.Normal);
+            return new QuickGraphViewerControl(ChartType.Line);
         }
 
         protected override void SyrofenForm_Load(object sender, System.EventArgs e)

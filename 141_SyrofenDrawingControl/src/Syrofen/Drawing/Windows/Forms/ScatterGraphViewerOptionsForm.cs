@@ -9,7 +9,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Support.Support;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Drawing.Windows.Forms
 {

@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Control.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Drawing.Control.EditorModel.Collection;
-using Syrofen.Drawing.Control.Mapping;
 using Syrofen.Mapping.Application;
 
 using Syrofen.Mapping.Support;

@@ -8,7 +8,6 @@ using Syrofen.Drawing.Tools;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.MapObjects;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsLibrary.Support;
@@ -284,7 +283,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             GLDevice.BeginRender(false);
 
             GLDevice.ColorStateManager.SetColor(Color.White);
-            GLDevice.DrawStyleManager.LogicOp = LogicOp.GL_XOR;
+            GLDevice.DrawStyleManager.LogicOp = LogicOp.Xor;
             GLDevice.DrawStyleManager.LogicOpEnabled = true;
 
             for (int drawIndex=0; drawIndex<TemporaryPolylinePoints.Length; drawIndex++)
@@ -499,7 +498,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				}
 
 				GLDevice.ColorStateManager.SetColor(Color.White);
-				GLDevice.DrawStyleManager.LogicOp = LogicOp.GL_XOR;
+				GLDevice.DrawStyleManager.LogicOp = LogicOp.Xor;
 				GLDevice.DrawStyleManager.LogicOpEnabled = true;
 
 				GLDevice.PrimitiveDrawing.DrawOutlineRect(x1, x2, y1, y2);
@@ -588,7 +587,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				{
 					ILayerDefinition layerDefinition = layerDefinitions[layerIndex];
 
-					if (layerDefinition.ShapeType != ShapeType.Line) continue;
+					if (layerDefinition.ShapeType != ShapeType.LinePrimitive) continue;
 
 					int bufferSize = (int)layerDefinition.SelectionBufferSizeInPixels;
 					int[] ids;
@@ -712,7 +711,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			{
 				ILayerDefinition layerDefinition = layerDefinitions[layerIndex];
 
-				if (layerDefinition.ShapeType != ShapeType.Line) continue;
+				if (layerDefinition.ShapeType != ShapeType.LinePrimitive) continue;
 
 				int bufferSize = (int)layerDefinition.SelectionBufferSizeInPixels;
 				int[] objectIds;

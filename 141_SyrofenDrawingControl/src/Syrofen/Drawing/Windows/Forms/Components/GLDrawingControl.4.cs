@@ -10,11 +10,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components
     using Syrofen.Support.Support;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Application;
-    using Syrofen.Framework.ChangeLog.Forms;
+    //WAITUSING using Syrofen.Framework.ChangeLog.Forms;
     using Syrofen.Framework.Support;
     using Syrofen.Framework.Support.Actions;
     using Syrofen.Framework.Windows.Forms.Components;
-    using Syrofen.Framework.Windows.Forms.EventHandlers;
     using Syrofen.Framework.Windows.Forms.Library;
     using Syrofen.Drawing.Control;
     using Syrofen.Drawing.Control.Adapting;
@@ -23,13 +22,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
     using Syrofen.Drawing.Control.Properties;
     using Syrofen.Drawing.Control.Support.Actions;
     using Syrofen.Drawing.Domain;
-    using Syrofen.Drawing.Domain.Detail;
-    using Syrofen.Drawing.Domain.ProjectAdapting;
-    using Syrofen.Drawing.Domain.LibraryObjects;
-    using Syrofen.Drawing.Domain.ModelingObjects;
     using Syrofen.GraphicsLibrary.OpenGL;
     using Syrofen.GraphicsLibrary.Support;
-    using Syrofen.GraphicsLibrary.Support.DeviceSupport;
     using Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image;
     using Syrofen.Support.User;
     using Syrofen.Framework.Windows.Forms.Reporting;

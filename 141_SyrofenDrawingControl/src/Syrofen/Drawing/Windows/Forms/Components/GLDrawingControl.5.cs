@@ -12,7 +12,6 @@ using Syrofen.Drawing.Support;
 using Syrofen.Drawing.Tools;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Application;
 using Syrofen.GraphicsLibrary.GDI;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsLibrary.Support;
@@ -409,10 +408,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                         device.AdvancedVectorFileDrawingHelper.GenerateBuddyDrawingForShapeFilePolygonDrawingId(displayListId, drawingOffset, lengthMultiplier);
                     }
                 }
-                else if (layerType == BackgroundLayerType.ACADFiles ||
-                         layerType == BackgroundLayerType.MicroStationFiles ||
-                         layerType == BackgroundLayerType.AutoCADFiles ||
-                         layerType == BackgroundLayerType.DXFFiles)
+                else if (layerType == BackgroundLayerType.DXF ||
+                         layerType == BackgroundLayerType.DgnV8 ||
+                         layerType == BackgroundLayerType.DXF ||
+                         layerType == BackgroundLayerType.DXF)
                 {
                     // CAD layers expect data sets in a fixed order: point, polyline, polygon,
                     // text. The array must have at least four entries, or indexing throws. Any
@@ -531,7 +530,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                         }
                     }
                 }
-                else if (layerType == BackgroundLayerType.GeorefImageFile)
+                else if (layerType == BackgroundLayerType.Image)
                 {
                     //There is nothing to do here for vector import.
                 }
@@ -677,7 +676,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                     {
                         device.VectorFileDrawingHelper.DrawPolylines(backgroundLayer.DisplayListIDs[i]);
                     }
-                    else if (AreLayerTypeAndEntityTypeMatching(CADEntityType.Polygon, backgroundLayer, i))
+                    else if (AreLayerTypeAndEntityTypeMatching(CADEntityType.Area, backgroundLayer, i))
                     {
                         device.VectorFileDrawingHelper.DrawPolygons(backgroundLayer.DisplayListIDs[i]);
                     }

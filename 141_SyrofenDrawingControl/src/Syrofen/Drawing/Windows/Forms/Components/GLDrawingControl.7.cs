@@ -11,8 +11,6 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Drawing.Framework;
-using Syrofen.GraphicsLibrary.GLCore;
 using Syrofen.GraphicsLibrary.GDI;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsLibrary.Support;
@@ -23,10 +21,8 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Win32Api;
-using Syrofen.Support.Window;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.Printing;
 using Array = System.Array;
 
 namespace Syrofen.Drawing.Windows.Forms.Components

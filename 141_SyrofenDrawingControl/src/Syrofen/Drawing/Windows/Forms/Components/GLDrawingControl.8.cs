@@ -6,43 +6,35 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Linq;
 
+using Ionic.Zip;
+using Ionic.Zlib;
 using Syrofen.Support.Cad;
 using Syrofen.Support.Support;
-using Syrofen.Support.DisplayResolution;
 
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Steema.Series.Editors;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.ChangeLog;
+//WAITUSING using Syrofen.Framework.ChangeLog;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ChangeLog.Windows.Forms;
 using Syrofen.Framework.Support.Export.DXFWriter;
 
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.GraphicsLibrary.GDI;
-using Syrofen.GraphicsLibrary.Printing;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image;
 using Syrofen.GraphicsFileLibrary.VectorFileLibrary;
 using Syrofen.Drawing.Domain;
 using Syrofen.Maps.Domain;
-using Syrofen.Drawing.Support.PrintHandling;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Drawing.Control.Support.GLDrawingHelpers;
 using Syrofen.Drawing.Windows.Forms.Components;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Drawing.Control.Services;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 
-using Ionic.Zip;
-using Ionic.Zlib;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Windows.Forms.Library.Dialogs;
 
 namespace Syrofen.Drawing.Windows.Forms.Components
 {
@@ -87,9 +79,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 						break;
 
 					case BackgroundLayerType.VectorFile:
-					case BackgroundLayerType.Dwg:
-					case BackgroundLayerType.Dgn:
-					case BackgroundLayerType.IModel:
+					case BackgroundLayerType.DXF:
+					case BackgroundLayerType.DgnV8:
+					case BackgroundLayerType.iModel:
 						// Each data set has its own display list at the same index. The point
 						// layer is identified by index, not by entity type, so it is handled
 						// before the entity type is read.
@@ -119,7 +111,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 										break;
 
-									case CADEntityType.Polygon:
+									case CADEntityType.Area:
 										GLDevice.VectorFileDrawingHelper.UpdatePolygonDrawingToNewDrawingOffset(
 											backgroundLayerDefinition.DisplayListIDs[i], e.OldDrawingOffset, e.NewDrawingOffset);
 
@@ -162,7 +154,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 						break;
 
-					case BackgroundLayerType.Shapeline:
+					case BackgroundLayerType.ShpLine:
 						if (backgroundLayerDefinition.ReferenceFrame == CoordinateReferenceFrame.WorldCoordinates)
 						{
 							// Same one-time world-to-local conversion as for point shapefiles, but
@@ -182,7 +174,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 						break;
 
-					case BackgroundLayerType.Shapepolygon:
+					case BackgroundLayerType.ShpPolygon:
 						if (backgroundLayerDefinition.ReferenceFrame == CoordinateReferenceFrame.WorldCoordinates)
 						{
 							// Same one-time world-to-local conversion as for point shapefiles, but
@@ -465,25 +457,25 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 		{
 			switch (imageFilter)
 			{
-				case ImageFilter.Linear:
+				case ImageFilter.Bilinear:
 					magFilter = MagnificationFilter.Linear;
-					minFilter = MinificationFilter.LinearMipMapNearest;
+					minFilter = MinificationFilter.LinearNearest;
 					break;
 
-				case ImageFilter.Mipmap:
+				case ImageFilter.Trilinear:
 					magFilter = MagnificationFilter.Linear;
-					minFilter = MinificationFilter.LinearMipMapLinear;
+					minFilter = MinificationFilter.LinearLinear;
 					
 					break;
 
-				case ImageFilter.Nearest:
+				case ImageFilter.Point:
 					magFilter = MagnificationFilter.Nearest;
-					minFilter = MinificationFilter.NearestMipMapNearest;
+					minFilter = MinificationFilter.NearestNearest;
 					break;
 
 				default:
 					magFilter = MagnificationFilter.Nearest;
-					minFilter = MinificationFilter.NearestMipMapNearest;
+					minFilter = MinificationFilter.NearestNearest;
 					break;
 			}
 		}
@@ -562,7 +554,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					newMultipliers[i] *= symbolMultiplier;
 				}
 			}
-			else if (symbol == DrawingSymbol.HollowTriangle)
+			else if (symbol == DrawingSymbol.Triangle)
 			{
 				elementSymbolID = GLDevice.SymbologyManager.GetElementSymbolID((int)DrawingSymbol.FilledTriangle);
 				GeometryPoint dimensions = DrawingSymbolInfo.GetWorldSymbolSize(DrawingSymbol.FilledTriangle);
@@ -578,7 +570,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					newMultipliers[i] *= multiplier;
 				}
 			}
-			else if (symbol == DrawingSymbol.HollowSquare)
+			else if (symbol == DrawingSymbol.Square)
 			{
 				elementSymbolID = GLDevice.SymbologyManager.GetElementSymbolID((int)DrawingSymbol.FilledSquare);
 				GeometryPoint dimensions = DrawingSymbolInfo.GetWorldSymbolSize(DrawingSymbol.FilledSquare);
@@ -889,13 +881,13 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 							device.VectorFileDrawingHelper.DeletePointDrawing(displayListArray[i], false);
 							backgroundLayer.HasZoomDependentBuddyDrawing = false;
 						}
-						else if (backgroundLayer.BackgroundLayerType == BackgroundLayerType.Shapeline ||
+						else if (backgroundLayer.BackgroundLayerType == BackgroundLayerType.ShpLine ||
 							(backgroundLayer.BackgroundLayerType == BackgroundLayerType.VectorFile && ((ICADFileDataSet)(backgroundLayer.DataSets[i])).EntityType == CADEntityType.Polyline))
 						{
 							device.VectorFileDrawingHelper.DeletePolylineDrawing(displayListArray[i]);
 						}
-						else if (backgroundLayer.BackgroundLayerType == BackgroundLayerType.Shapepolygon ||
-							(backgroundLayer.BackgroundLayerType == BackgroundLayerType.VectorFile && ((ICADFileDataSet)(backgroundLayer.DataSets[i])).EntityType == CADEntityType.Polygon))
+						else if (backgroundLayer.BackgroundLayerType == BackgroundLayerType.ShpPolygon ||
+							(backgroundLayer.BackgroundLayerType == BackgroundLayerType.VectorFile && ((ICADFileDataSet)(backgroundLayer.DataSets[i])).EntityType == CADEntityType.Area))
 						{
 							device.VectorFileDrawingHelper.DeletePolygonDrawing(displayListArray[i]);
 						}

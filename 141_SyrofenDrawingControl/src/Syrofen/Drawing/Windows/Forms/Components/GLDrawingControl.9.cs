@@ -7,29 +7,22 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
-using Syrofen.Domain.LibraryObjects.Support;
 
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Tools;
-using Syrofen.Drawing.Display;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Tools;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Controllers;
 using Syrofen.Framework.Support.Export.DXFWriter;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Menus;
-using Syrofen.Framework.Windows.Forms.Types;
-using Syrofen.Framework.Windows.Support;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image;
 using Syrofen.GraphicsLibrary.Support;
 using Syrofen.Maps.Domain;
 using Syrofen.Support.Cad;
 using Syrofen.Support.Support;
-using Syrofen.Utilities;
 
 namespace Syrofen.Drawing.Windows.Forms.Components
 {
@@ -436,7 +429,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             {
                 BackgroundLayerFileDefinitionData layer = (BackgroundLayerFileDefinitionData)layers[i];
                 // if match, return it
-                if ((BackgroundLayerType.ImageFile == layer.BackgroundLayerType) &&
+                if ((BackgroundLayerType.Image == layer.BackgroundLayerType) &&
                     layer.BackgroundLoaded && (imageId == layer.ImageID))
                 {
                     return layer;
@@ -464,7 +457,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 BackgroundLayerFileDefinitionData layer = (BackgroundLayerFileDefinitionData)layers[nLayerIndex];
                 if (!layer.BackgroundLoaded || !layer.Visible || !layer.Active || !layer.IsFilePathValid) { continue; }
 
-                if (BackgroundLayerType.ImageFile == layer.BackgroundLayerType)
+                if (BackgroundLayerType.Image == layer.BackgroundLayerType)
                 {
                     uint imageID = layer.ImageID;
                     IBitmapFromFile bitmap = (IBitmapFromFile)layer.Image;
@@ -769,7 +762,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 case BackgroundLayerType.WaterCAD:
                 case BackgroundLayerType.StormCAD: return ((ICADFileDataSet)layer.DataSets[datasetIndex]).EntityType == entityType;
                 case BackgroundLayerType.VectorEllipse:
-                case BackgroundLayerType.ImageFile: throw new InvalidEnumArgumentException(string.Format("Method not intended to handle BackgroundLayerType '{0}' ", layer.BackgroundLayerType));
+                case BackgroundLayerType.Image: throw new InvalidEnumArgumentException(string.Format("Method not intended to handle BackgroundLayerType '{0}' ", layer.BackgroundLayerType));
                 default: throw new InvalidOperationException(string.Format("BackgroundLayerType '{0}' not handled", layer.BackgroundLayerType));
             }
         }

@@ -18,23 +18,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Analysis;
-	using Syrofen.Support.ChangeLog;
-	using Syrofen.Support.AddInFramework;
 	
 	using Syrofen.Domain;
 	using Syrofen.Domain.LibraryObjects;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.DataExchange.Serialization.ResultDataObjects.V2;
 
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.EditorModel;
-	using Syrofen.Framework.Forms.Shared;
-	using Syrofen.Framework.ChangeLog.Application;
-	using Syrofen.Framework.BusinessLayer.Modules.GraphicsLibrary;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Application;
 	using Syrofen.Framework.Windows.Forms.Forms;
 	using Syrofen.Framework.Windows.Forms.Library;
 	using Syrofen.Framework.Windows.Forms.Support;
@@ -44,10 +38,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 	using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 	using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-	using Syrofen.Framework.ChangeLog;
-	using Syrofen.Framework.ChangeLog.EditorModel;
-	using Syrofen.Framework.ChangeLog.Forms;
-	using Syrofen.Framework.ChangeLog.Support;
+	//WAITUSING using Syrofen.Framework.ChangeLog;
+	//WAITUSING using Syrofen.Framework.ChangeLog.EditorModel;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Forms;
+	//WAITUSING using Syrofen.Framework.ChangeLog.Support;
 
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Resources;
@@ -330,7 +324,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			fieldTreeModel.InitializeGraphElement (GraphModel.GraphElement);
 			GraphOptionsFormModel aformmodel = GraphViewerControlModel.NewGraphOptionsFormModel(GraphModel.GraphElement);
 			System.Windows.Forms.Form form;
-			if ((GraphModel.GraphElement.ChartType == ChartType.XYScatter))
+			if ((GraphModel.GraphElement.ChartType == ChartType.Scatter))
 			{
 				form = new ScatterGraphViewerOptionsForm(aformmodel, scenarioTreeModel, elementTreeModel, fieldTreeModel);
 			}
@@ -1310,7 +1304,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					scenarioAnimationToolbarControl.Location = aPoint;
 					chartControl.Chart.Legend.Visible=false;
 					break;
-				case ChartType.XYScatter: //Scatter
+				case ChartType.Scatter: //Scatter
 					chartControl = new Syrofen.Framework.Windows.Forms.Steema.Components.ScatterChartControl(chartcontrolmodel);
 					contextMenuSettings.MenuItems.RemoveAt(1);
 					contextMenuSettings.MenuItems.Add(1, menuItemSettingsDetailedLabels);
@@ -1657,7 +1651,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					HandleTimeStepChanged(e.TimeStepIdentifier.Index);
 					UpdateAnimationProgressLineValue(e.TimeStepIdentifier.Index);
 					break;
-				case ScenarioChangeType.ResultsDeleted:
+				case ScenarioChangeType.ClearResults:
 				case ScenarioChangeType.ResultsCreated:
 					// Result changes refresh the step times before the grid, progress line and
 					// chart are rebuilt, so that the indicator uses the new steps.
@@ -1671,7 +1665,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					UpdateSeries();
 					UpdateSeriesLabels();
 					break;
-				case ScenarioChangeType.ActiveTimeComparisonChanged:
+				case ScenarioChangeType.ActiveTimeStepsComparisonChanged:
 				case ScenarioChangeType.ActiveComparisonChanged:
                     break;
 				case ScenarioChangeType.ComparedScenarioChanged:
@@ -1709,7 +1703,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			if (e.Project != Project) return;
 			if (e.ElementTypeID != (int) LibraryElementsID.ObservedData) return;
 			switch (e.ElementChangeType) {
-				case ElementChangeType.Add:
+				case ElementChangeType.Added:
 				case ElementChangeType.Update:
 					GraphModel.Update();
 					chartControl.Refresh();
@@ -2080,6 +2074,15 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			UpdateSeriesLabels();
 		}
 
+		/// <summary>
+		/// Builds the chart's series again from the graph model and labels them.
+		/// </summary>
+		private void UpdateSeries() {
+			if (chartControl == null || GraphModel == null) return;
+			chartControl.Refresh();
+			UpdateSeriesLabels();
+		}
+
 		private void UpdateSeriesLabels() {
 			if (chartControl.Chart.Series.Count>0){
 				menuItemSettingsDetailedLabels.Checked = GraphModel.GraphElement.IsDetailedLabels;
@@ -2426,7 +2429,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			if (GraphModel.GraphElement.ChartType == ChartType.XYLine){
 				((Syrofen.Framework.Windows.Forms.Steema.Components.ChartControl)chart).Chart.Legend.Visible = menuItemSettingsLegend.Checked;
 			}else if ((GraphModel.GraphElement.ChartType == ChartType.Hyetograph) ||
-				(GraphModel.GraphElement.ChartType == ChartType.XYScatter)){
+				(GraphModel.GraphElement.ChartType == ChartType.Scatter)){
 				((Syrofen.Framework.Windows.Forms.Steema.Components.ChartControl)chart).Chart.Legend.Visible = menuItemSettingsLegend.Checked;
 				UpdateSeriesLabels();
 			}

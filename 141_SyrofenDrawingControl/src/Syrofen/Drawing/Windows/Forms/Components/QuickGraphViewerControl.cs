@@ -17,7 +17,6 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 
-using Syrofen.Domain.Library;
 
 using Syrofen.Drawing.Control;
 
@@ -37,11 +36,8 @@ using Syrofen.Framework.Manager;
 
 using Syrofen.Framework.Support;
 
-using Syrofen.Framework.Support.Diagnostics;
 
-using Syrofen.Framework.Support.DisposeablesManager;
 
-using Syrofen.Framework.Support.Services;
 
 using Syrofen.Framework.Windows.Forms.Application;
 
@@ -53,7 +49,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
@@ -3289,9 +3284,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
-                case ScenarioChangeType.Removal:
+                case ScenarioChangeType.Removed:
 
                     // Before activation or removal the graph is detached from its element and the
                     // chart emptied, so nothing is drawn against a scenario that is about to
@@ -3362,7 +3357,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     break;
 
-                case ScenarioChangeType.Addition:
+                case ScenarioChangeType.New:
 
                 case ScenarioChangeType.Offset:
 
@@ -3396,17 +3391,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     break;
 
-                case ScenarioChangeType.Change:
+                case ScenarioChangeType.Changed:
 
                 case ScenarioChangeType.Deactivation:
 
-                case ScenarioChangeType.Removal:
+                case ScenarioChangeType.Removed:
 
-                case ScenarioChangeType.New:
+                case ScenarioChangeType.Added:
 
                     break;
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
                 case ScenarioChangeType.Restore:
 
@@ -3442,7 +3437,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
                 case ScenarioChangeType.Restore:
 
@@ -3546,7 +3541,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 case ElementChangeType.Update:
 
-                case ElementChangeType.Removal:
+                case ElementChangeType.Removed:
 
                     GraphModel.Update();
 
@@ -3852,6 +3847,16 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         }
 
 
+
+        /// <summary>
+        /// Builds the chart's series again from the graph model and labels them.
+        /// </summary>
+        private void UpdateSeries()
+        {
+            if ( chartControl == null || GraphModel == null ) return;
+            chartControl.Refresh( toolStripButtonBottomAxisCheckBox.Checked );
+            UpdateSeriesLabels();
+        }
 
         private void UpdateSeriesLabels()
 
@@ -5251,7 +5256,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 }
 
-                else if ( e.ElementChangeType == ElementChangeType.Removal )
+                else if ( e.ElementChangeType == ElementChangeType.Removed )
 
                 {
 
@@ -5696,7 +5701,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                         // A failed label lookup leaves the label empty rather than breaking the
                         // title update.
-                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.ModelingElement, m_QGElementTypeID ).GetValue( m_QGElementId );
+                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.ModelElement, m_QGElementTypeID ).GetValue( m_QGElementId );
 
 
 
