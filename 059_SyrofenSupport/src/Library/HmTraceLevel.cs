@@ -29,5 +29,6 @@ namespace Syrofen.Support.Library
       Caution = 6,
       DebugShowStopper = 7,
       NonCriticalError = 8,
+      On = 9,
       }
    }

@@ -32,6 +32,15 @@ namespace Syrofen.Support.Storage
       return;
     }
 
+    /// <summary>
+    /// A manager for reading or writing the file; which one follows from the call made (Read or
+    /// Write), so the context asks for nothing more.
+    /// </summary>
+    public StorageManagerBase(IStorageFile astoragefile, OperationContext acontext)
+      : this(astoragefile, -1)
+    {
+    }
+
     public StorageManagerBase(IStorageFile astoragefile, int acapacity)
     {
       // Any capacity of zero or less uses the Hashtable default.

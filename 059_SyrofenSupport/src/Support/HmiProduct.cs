@@ -12,5 +12,8 @@ namespace Syrofen.Support.Support
         public const int FlowMaster = (int)HmiProductBeta.FlowMaster;
         public const int SyrofenMethods = 36;
         public const int WastewaterCAD = 37;
+        public const int SewerGEMS = (int)HmiProductBeta.SewerGEMS;
+        public const int WaterGEMS = (int)HmiProductBeta.WaterGEMS;
+        public const int CoreModelBuilder = 38;
     }
 }

@@ -104,11 +104,11 @@ namespace Syrofen.Support.Support
 
       // Products whose flex tables show no time status; no product built here is them.
       FastFRA = 34, FastTunnel = 35,
-      HammerPro = 36,
-      INTERGRAPH_WATER = 37,
-      NotesShared = 38,
-      Scada = 39,
-      SewersShared = 40,
-      WaterGEMS = 41,
+      HammerPro = 40,
+      INTERGRAPH_WATER = 41,
+      NotesShared = 42,
+      Scada = 43,
+      SewersShared = 44,
+      WaterGEMS = 45,
       }
    }

@@ -31,6 +31,7 @@ using User=Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Adapting
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
 	public class BackgroundLayerTreeEditorModel : TreeEditorModelBase
 	{
 		#region Fields

@@ -23,6 +23,8 @@ using System.Linq;
 
 namespace Syrofen.Drawing.Control.Application
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
+	using ShapeType = Syrofen.GraphicsFileLibrary.VectorFileLibrary.ShapeFile.ShapeType;
 	public class BackgroundLayerTreeUserControlModel : Syrofen.Framework.Application.SyrofenDockingUserControlModel, Syrofen.Support.User.IMessageHandler
 	{
 		#region Fields

@@ -41,6 +41,7 @@ using Syrofen.Drawing.Control.Forms;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
+using CommandType = Syrofen.Framework.Application.CommandType;
 using AlternativeEditedEventArgs=Syrofen.Framework.Windows.Forms.Grid.Components.AlternativeEditedEventArgs;
 
 namespace Syrofen.Drawing.Control.Application
@@ -383,7 +384,7 @@ namespace Syrofen.Drawing.Control.Application
 									this.ExecuteCommand(CommandType.EditRoutingScenarios);
 									break;
 								case SupportElementType.UserSettings :
-									this.ExecuteCommand(CommandType.ShowOptions);
+									this.ExecuteCommand(CommandType.Options);
 									break;
                                 case SupportElementType.CrossRef:
 									this.ExecuteCommand(CommandType.EditModelingOptionsBasic);
@@ -418,7 +419,7 @@ namespace Syrofen.Drawing.Control.Application
 									this.ExecuteCommand(CommandType.LibraryHydraulicCoatingEditor, aintElementId);
 									break;
 								case SupportElementType.GlobalOptions :
-									this.ExecuteCommand(CommandType.ShowOptions);
+									this.ExecuteCommand(CommandType.Options);
 									break;
 								case SupportElementType.GeneralOptions :
 									this.ExecuteCommand(CommandType.SetAlternativeOptions);

@@ -63,6 +63,12 @@ namespace Syrofen.Drawing.Control.Application
 
 	{
 		/// <summary>
+		/// Runs the iModel publishing, repository and FlexTable export commands; their actions come
+		/// with parts 126, 128 and 129, and until then the commands answer null.
+		/// </summary>
+		partial void ExecuteDataExchangeCommand(CommandType type, object data, ref object result);
+
+		/// <summary>
 		/// Maps a menu or toolbar command to its handler. Returns true, false or the handler's
 		/// result when a case returns directly; cases that break fall through to return null.
 		/// Commands not handled here go to the base class.
@@ -144,7 +150,7 @@ namespace Syrofen.Drawing.Control.Application
                         break;
 
                     case CommandType.UserDataExtensions:
-                        return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenUserDataExtensionsAction().Execute();
+                        return ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenUserDataExtensionsAction().Execute();
 
 					case CommandType.NoArgsReportElementTable :
 						// data may be an int, a DomainElementType, or an object[] whose first item
@@ -471,7 +477,7 @@ namespace Syrofen.Drawing.Control.Application
 						}
 						// Printing is delegated to an action built from the same data, and its
 						// result is returned to the caller.
-						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetPrintNetworkAction(  data ).Execute();
+						return ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetPrintNetworkAction(  data ).Execute();
 					case CommandType.TimeSeriesFieldData :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ComponentsTimeSeriesFieldData);
 						DisplayTimeSeriesFieldData();
@@ -496,7 +502,7 @@ namespace Syrofen.Drawing.Control.Application
 						break;
 					case CommandType.ExternalTools :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsCustomizeExternalTools);
-						return ApplicationModel.GetActionFactory<Support.Actions.GraphicalActionFactory>().GetOpenExternalToolsAction().Execute();
+						return ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenExternalToolsAction().Execute();
 					case CommandType.CreatePrototypeFromElement :
 						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ViewPrototypes);
 						// data must be CreatePrototypeEventArgs. A wrong type throws
@@ -513,22 +519,16 @@ namespace Syrofen.Drawing.Control.Application
                         OpenMergeNodesInCloseProximityTool((ElementIdentifier)data);
 						break;
 					case CommandType.PublishIModel:
-						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishIModel);
-						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishIModelAction(data).Execute();
-                    case CommandType.CreateRepository:
-                        ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementCreateRepository);
-                        // The same design-sync export action serves both repository commands. true
-                        // creates a repository and false updates an existing one.
-                        return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDesignSyncExportAction(true).Execute();
-                    case CommandType.UpdateRepository:
-                        ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileRepositoryManagementUpdateRepository);
-                        return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDesignSyncExportAction(false).Execute();
-                    case CommandType.PublishMapMobileIModel:
-						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportPublishMapIModel);
-						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetPublishMapMobileIModelAction(data).Execute();
+					case CommandType.CreateRepository:
+					case CommandType.UpdateRepository:
+					case CommandType.PublishMapMobileIModel:
 					case CommandType.FlexTableExport:
-						ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileExportFlexTables);
-						return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetFlexTableExportAction(data).Execute();
+					{
+						// The publishing and export actions (parts 126, 128 and 129) answer these.
+						object result = null;
+						ExecuteDataExchangeCommand(type, data, ref result);
+						return result;
+					}
                     case CommandType.SavePackageFile:
                         return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSavePackageFileAction(data).Execute();
 					case CommandType.DisplayHelpItem:

@@ -29,6 +29,7 @@ using Syrofen.Maps.Domain;
 using Syrofen.Mapping.Forms.Components;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
+using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 
 namespace Syrofen.Drawing.Control.Application
 {
@@ -250,6 +251,11 @@ namespace Syrofen.Drawing.Control.Application
         }
 
         /// <summary>
+        /// Gives the model builder's connection manager (part 177) the help file.
+        /// </summary>
+        partial void SetModelBuilderHelpFile();
+
+        /// <summary>
         /// Initializes this form.
         /// </summary>
         public void Initialize()
@@ -258,10 +264,7 @@ namespace Syrofen.Drawing.Control.Application
             // leaves the form not initialized and a later call retries the whole setup.
             if (!IsFormInitialized)
             {
-                // The external database connection manager reads its help path from a static
-                // field. It is set before any user control is created.
-                Syrofen.ModelBuilder.HmExternalDBConnectionManager.HelpFilePath =
-                    ApplicationModel.Description.HelpFile;
+                SetModelBuilderHelpFile();
                 InitializeUserControls();
                 InitializeEvents();
 

@@ -355,8 +355,8 @@ namespace Syrofen.Drawing.Control.Application {
 
 						if (e.EditorModel != null) {
 							
-							IBindingFieldDefinition labelField = e.EditorModel.FieldDefinitionNamed("Label");
-							IBindingFieldDefinition elementIDField = e.EditorModel.FieldDefinitionNamed("ElementID");
+							IBindingFieldDefinition labelField = e.EditorModel.BindingFieldDefinitionNamed("Label");
+							IBindingFieldDefinition elementIDField = e.EditorModel.BindingFieldDefinitionNamed("ElementID");
 
 							string label = string.Empty;
 							string elementID = string.Empty;

@@ -189,13 +189,13 @@ namespace Syrofen.Drawing.Control.Application
 
       void libraryForm_Disposed(object sender, EventArgs e)
       {
-         TRACE.WriteLine(Support.Library.HmTraceLevel.On, typeof(EngineeringLibrariesForm),
+         TRACE.WriteLine(Syrofen.Support.Library.HmTraceLevel.On, typeof(EngineeringLibrariesForm),
                          "Disposed");
       }
 
       void aformLibrary_Disposed(object sender, EventArgs e)
       {
-         TRACE.WriteLine(Support.Library.HmTraceLevel.On, typeof(EngineeringLibrariesForm),
+         TRACE.WriteLine(Syrofen.Support.Library.HmTraceLevel.On, typeof(EngineeringLibrariesForm),
                          "Disposed");
       }
 

@@ -188,10 +188,10 @@ namespace Syrofen.Drawing.Control.Components
             // The order of these Add calls fixes the image indices 0 to 3 used below.
             ImageList imageList = new ImageList();
 
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomextents"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomin"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["zoomout"]);
-            imageList.Images.Add(Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["zoomextents"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["zoomin"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["zoomout"]);
+            imageList.Images.Add((Icon)Syrofen.Support.Support.GraphicResourceManager.Current["help"]);
 
             toolStripAerialView.ImageList = imageList;
             toolStripButtonZoomExtents.ImageIndex = 0;

@@ -355,23 +355,23 @@ namespace Syrofen.Drawing.Control.Components
 
 			// Each image index must match the order in which the images are added. For example,
 			// "shiftup" is the fifth image added and so has index 4.
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["new"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["new"]);
 			this.toolStripButtonNew.ImageIndex = 0;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["delete"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
 			this.toolStripButtonDelete.ImageIndex = 1;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["rename"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["rename"]);
 			this.toolStripButtonRename.ImageIndex = 2;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["edit"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["edit"]);
 			this.toolStripButtonEdit.ImageIndex = 3;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["shiftup"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["shiftup"]);
 			this.toolStripButtonShiftUp.ImageIndex = 4;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["shiftdown"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["shiftdown"]);
 			this.toolStripButtonShiftDown.ImageIndex = 5;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["expandall"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
 			this.toolStripButtonExpand.ImageIndex = 6;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["collapseall"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
 			this.toolStripButtonContract.ImageIndex = 7;
-            imageListToolStrip.Images.Add(GraphicResourceManager.Current["help"]);
+            imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["help"]);
             this.toolStripButtonHelp.ImageIndex = 8;
 
             // This replaces the empty image list assigned earlier with the node icons supplied by

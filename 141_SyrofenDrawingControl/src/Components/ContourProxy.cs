@@ -14,6 +14,12 @@ namespace Syrofen.Drawing.Control.Components
         {
         }
 
+        /// <summary>The wrapped ContourUserControl, made on first use.</summary>
+        public new ContourUserControl WrappedControl
+        {
+            get { return (ContourUserControl)base.WrappedControl; }
+        }
+
         protected override System.Windows.Forms.UserControl NewWrappedControl()
         {
             return new ContourUserControl();

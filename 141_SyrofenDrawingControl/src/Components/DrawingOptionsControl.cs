@@ -88,18 +88,18 @@ namespace Syrofen.Drawing.Control.Components
         {
         groupBoxDrawingOptions.Visible = true;
 
-        fdcScaled.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("Scaled");
+        fdcScaled.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("Scaled");
         fdcScaled.ComboSelectionCommitted += new ComboSelectionCommittedHandler(Scaled_ValueSet);
 
         // Bound here once at load and again whenever the length display unit changes.
         BindHorizontalScaleFactor();
         }
 
-      fdcSymbolSize.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("SymbolSizeMultiplier");
-      fdcTextHeight.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("TextHeightMultiplier");
+      fdcSymbolSize.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("SymbolSizeMultiplier");
+      fdcTextHeight.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("TextHeightMultiplier");
 
-      fdcAlignTextWithPipes.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("AlignTextWithPipes");
-      fdcApplyColorCodingToText.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("ApplyColorCodingToText");
+      fdcAlignTextWithPipes.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("AlignTextWithPipes");
+      fdcApplyColorCodingToText.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("ApplyColorCodingToText");
 
       // Forced visible here, so the Visible check in RefreshBoundControls always passes after
       // bindings are set.
@@ -160,9 +160,9 @@ namespace Syrofen.Drawing.Control.Components
     private void BindHorizontalScaleFactor()
       {
       if (npm["length"].DisplayUnit.UnitSystem == UnitSystem.UsCustomary)
-        fdcHorizontalScaleFactor.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("Scale");
+        fdcHorizontalScaleFactor.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("Scale");
       else
-        fdcHorizontalScaleFactor.FieldDefinition = DrawingOptionsEditorModel.FieldDefinitionNamed("ScaleSI");
+        fdcHorizontalScaleFactor.FieldDefinition = DrawingOptionsEditorModel.BindingFieldDefinitionNamed("ScaleSI");
       }
 
     #region Windows Form Designer generated code

@@ -145,9 +145,9 @@ namespace Syrofen.Drawing.Control.Components
       {
       // Assign image list to 'New', 'Delete' and 'Rename' toolbar buttons
       ImageList toolbarImageList = new ImageList();
-      toolbarImageList.Images.Add(GraphicResourceManager.Current["new"]);
-      toolbarImageList.Images.Add(GraphicResourceManager.Current["delete"]);
-      toolbarImageList.Images.Add(GraphicResourceManager.Current["rename"]);
+      toolbarImageList.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+      toolbarImageList.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
+      toolbarImageList.Images.Add((Icon)GraphicResourceManager.Current["rename"]);
       this.toolBarListView.ImageList = toolbarImageList;
 
       this.toolBarButtonListViewNew.ImageIndex = 0;
@@ -155,7 +155,7 @@ namespace Syrofen.Drawing.Control.Components
       this.toolBarButtonListViewRename.ImageIndex = 2;
 
       ImageList listViewImageList = new ImageList();
-      listViewImageList.Images.Add(GraphicResourceManager.Current["externaltool"]);
+      listViewImageList.Images.Add((Icon)GraphicResourceManager.Current["externaltool"]);
       this.listViewExternalToolElements.ListView.SmallImageList = listViewImageList;
       }
 

@@ -21,6 +21,12 @@ namespace Syrofen.Drawing.Control.Components
             (WrappedControl as GraphListViewUserControl).DoLazyInitialization();
         }
 
+        /// <summary>The wrapped GraphListViewUserControl, made on first use.</summary>
+        public new GraphListViewUserControl WrappedControl
+        {
+            get { return (GraphListViewUserControl)base.WrappedControl; }
+        }
+
         protected override System.Windows.Forms.UserControl NewWrappedControl()
         {
             return new GraphListViewUserControl();

@@ -329,21 +329,21 @@ namespace Syrofen.Drawing.Control.Components
 		protected override void InitializeVisually()
 		{
 			ImageList toolbarImages = new ImageList();
-			toolbarImages.Images.Add(GraphicResourceManager.Current["folderclosed"]);
-			toolbarImages.Images.Add(GraphicResourceManager.Current["namedview"]);
+			toolbarImages.Images.Add((Icon)GraphicResourceManager.Current["folderclosed"]);
+			toolbarImages.Images.Add((Icon)GraphicResourceManager.Current["namedview"]);
 			treeViewControlNamedView.TreeViewImageList = toolbarImages;
 
 			ImageList toolbarImage = new ImageList();
-			toolbarImage.Images.Add(GraphicResourceManager.Current["new"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["delete"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["zoomcenter"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["rename"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["help"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["shiftup"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["shiftdown"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["expandall"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["collapseall"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["namedview"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["zoomcenter"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["rename"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["help"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["shiftup"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["shiftdown"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["namedview"]);
 			toolStripNamedViewManager.ImageList = toolbarImage;
 
 			// Each index is a position in the image list built above, so reordering those Add

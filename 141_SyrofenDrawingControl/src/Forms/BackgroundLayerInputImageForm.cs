@@ -16,6 +16,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Control.Forms
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
 	/// <summary>
 	/// Edits the image settings of the current background layer. The Browse button swaps the file
 	/// only when the project is not in ProjectWise.
@@ -90,14 +91,14 @@ namespace Syrofen.Drawing.Control.Forms
       /// </summary>
       protected override void InitializeBindings()
       {
-         fdcFilename.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.Filename");
-         fdcImageFilter.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.ImageFilter");
-         fdcTransparency.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.Transparency");
-         fdcCurrentResolution.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.CurrentResolution");
-         fdcUseImageCompression.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.UseImageCompression");
-         fdcUseOptimalRasterMode.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.UseOptimalRasterMode");
+         fdcFilename.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Filename");
+         fdcImageFilter.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.ImageFilter");
+         fdcTransparency.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Transparency");
+         fdcCurrentResolution.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.CurrentResolution");
+         fdcUseImageCompression.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.UseImageCompression");
+         fdcUseOptimalRasterMode.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.UseOptimalRasterMode");
          fgcPinPoints.TableModel = BackgroundLayerInputControlModel.BackgroundLayerImageTableEditorModel;
-         fdcBackgroundUnit.FieldDefinition = BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.LengthUnit");
+         fdcBackgroundUnit.FieldDefinition = BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.LengthUnit");
       }
       #endregion
 

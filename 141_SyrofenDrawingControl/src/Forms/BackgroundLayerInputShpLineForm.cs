@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 			// The name string must match a field definition of the editor model exactly; the same
 			// name is used by the polygon dialog.
-			fdcLineWidth.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.LineWidth");
+			fdcLineWidth.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.LineWidth");
             ((TextBox)fdcLineWidth.ActiveInputControl).Width = 200;
 		}
 

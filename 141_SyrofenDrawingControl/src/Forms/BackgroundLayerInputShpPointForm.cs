@@ -55,8 +55,8 @@ namespace Syrofen.Drawing.Control.Forms
 			base.InitializeHelpEx(this.buttonHelp, BackgroundLayerInputControlModel.Description.HelpFile, "35060");
 
 			// Both names must match field definitions of the editor model exactly.
-			fdcSymbol.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.Symbol");
-			fdcSymbolSize.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.SymbolSize");
+			fdcSymbol.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.Symbol");
+			fdcSymbolSize.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.SymbolSize");
 
 			// The symbol control is sized through the base Control type, while the size control is
 			// cast to TextBox, which throws an InvalidCastException if its active input is any

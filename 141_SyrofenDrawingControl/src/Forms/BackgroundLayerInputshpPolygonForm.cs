@@ -69,8 +69,8 @@ namespace Syrofen.Drawing.Control.Forms
 		{
 			base.InitializeHelpEx(this.buttonHelp, BackgroundLayerInputControlModel.Description.HelpFile, "35060");
 
-			fdcFillFigure.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.FillFigure");
-			fdcLineWidth.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.FieldDefinitionNamed("IBackgroundLayerDefinitionData.LineWidth");
+			fdcFillFigure.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.FillFigure");
+			fdcLineWidth.FieldDefinition = BackgroundLayerInputControlModel.BackgroundLayerEditorModel.BindingFieldDefinitionNamed("IBackgroundLayerDefinitionData.LineWidth");
 			// The fill colour is not a field definition, so it is read from the current element as
 			// a packed ARGB integer and turned into a colour by hand.
 			FillColorPictureBox.BackColor = Color.FromArgb(BackgroundLayerFileDefinitionData.FillColor);

@@ -115,9 +115,9 @@ namespace Syrofen.Drawing.Control.Forms
          // show.
          ImageList fieldsScenariosImageList = new ImageList();
 
-         fieldsScenariosImageList.Images.Add(GraphicResourceManager.Current["new"]);
-         fieldsScenariosImageList.Images.Add(GraphicResourceManager.Current["flextableresultfield"]);
-         fieldsScenariosImageList.Images.Add(GraphicResourceManager.Current["folderclosed"]);
+         fieldsScenariosImageList.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+         fieldsScenariosImageList.Images.Add((Icon)GraphicResourceManager.Current["flextableresultfield"]);
+         fieldsScenariosImageList.Images.Add((Icon)GraphicResourceManager.Current["folderclosed"]);
 
          treeViewFields.TreeViewImageList                      = fieldsScenariosImageList;
          treeViewScenarios.TreeViewImageList                    = fieldsScenariosImageList;
@@ -125,8 +125,8 @@ namespace Syrofen.Drawing.Control.Forms
          // Add order sets the indices used below: 0 is expand all, 1 is collapse all. Both
          // toolbars share this list.
          ImageList toolbarsImageList = new ImageList();
-         toolbarsImageList.Images.Add(GraphicResourceManager.Current["expandall"]);
-         toolbarsImageList.Images.Add(GraphicResourceManager.Current["collapseall"]);
+         toolbarsImageList.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
+         toolbarsImageList.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
 
          toolBarFields.ImageList                   = toolbarsImageList;
          toolBarButtonFieldsExpandAll.ImageIndex   = 0;
@@ -137,7 +137,7 @@ namespace Syrofen.Drawing.Control.Forms
          toolBarButtonScenariosCollapseAll.ImageIndex = 1;
 
 
-         this.Icon = GraphicResourceManager.Current["graph"];
+         this.Icon = (Icon)GraphicResourceManager.Current["graph"];
       }
       
 

@@ -176,17 +176,17 @@ namespace Syrofen.Drawing.Control.Forms
 		protected override void InitializeBindings()
 		{
 			this.fdcCommand.FieldDefinition = 
-				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.FieldDefinitionNamed("CommandDisplayString");
+				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.BindingFieldDefinitionNamed("CommandDisplayString");
 
 			// Overriding the extra-edit button lets the form supply its own click behaviour, which
 			// opens the placeholder menu for this field.
 			this.fdcArguments.OverrideExtraEditButton = true;
 			this.fdcArguments.FieldDefinition = 
-				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.FieldDefinitionNamed("Arguments");
+				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.BindingFieldDefinitionNamed("Arguments");
 
 			this.fdcInitialDirectory.OverrideExtraEditButton = true;
 			this.fdcInitialDirectory.FieldDefinition = 
-				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.FieldDefinitionNamed("InitialDirectory");
+				ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.BindingFieldDefinitionNamed("InitialDirectory");
 
 			bool allowEdit = ExternalToolFormModel.ExternalToolUserControlModel.ExternalToolListViewEditorModel.AllowEdit;
 			// When the list model forbids editing, a read-only marker is appended to the caption

@@ -112,9 +112,9 @@ namespace Syrofen.Drawing.Control.Forms
 
 			// Initialize Imagelist for Toolstrip
 			System.Windows.Forms.ImageList imageList = new System.Windows.Forms.ImageList();
-            imageList.Images.Add(GraphicResourceManager.Current["import"]);
-			imageList.Images.Add( GraphicResourceManager.Current[ "export" ] );
-            imageList.Images.Add(GraphicResourceManager.Current["help"]);
+            imageList.Images.Add((Icon)GraphicResourceManager.Current["import"]);
+			imageList.Images.Add( (Icon)GraphicResourceManager.Current[ "export" ] );
+            imageList.Images.Add((Icon)GraphicResourceManager.Current["help"]);
 			toolStripCollection.ImageList = imageList;
 
 			// Imagelist for Toolstrip button

@@ -630,6 +630,23 @@ namespace Syrofen.Drawing.Control.Forms
             get { return m_projectNewCurrentProject; }
             set { m_projectNewCurrentProject = value; }
         }
+        /// <summary>
+        /// The kind of the application lock now held; None while the application is not locked.
+        /// </summary>
+        protected ApplicationLockType ApplicationLockType { get; private set; }
+
+        protected override void HandleApplicationLock(object sender, ApplicationLockEventArgs e)
+        {
+            ApplicationLockType = e.ApplicationLockType;
+            base.HandleApplicationLock(sender, e);
+        }
+
+        protected override void HandleApplicationUnlock(object sender, ApplicationLockEventArgs e)
+        {
+            ApplicationLockType = ApplicationLockType.None;
+            base.HandleApplicationUnlock(sender, e);
+        }
+
         protected bool IsLockedDown
         {
             get { return m_boolIsLockedDown; }

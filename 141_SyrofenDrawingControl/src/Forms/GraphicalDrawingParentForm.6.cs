@@ -269,7 +269,7 @@ namespace Syrofen.Drawing.Control.Forms
 						blnNoDisplay = CurrentGraphicalProject != null ? (CurrentGraphicalProject.ValidResults() && (text == "")) : true;
 
 						if (this.ComputeStatus == null)
-							this.ComputeStatus = GraphicResourceManager.Current["compute"];
+							this.ComputeStatus = (Icon)GraphicResourceManager.Current["compute"];
 
 						if (blnNoDisplay || text == "false")
 						{
@@ -299,7 +299,7 @@ namespace Syrofen.Drawing.Control.Forms
 					if (text.ToLowerInvariant() == "true")
 					{
 						if (this.DiskStatus == null)
-							this.DiskStatus = GraphicResourceManager.Current["save"];
+							this.DiskStatus = (Icon)GraphicResourceManager.Current["save"];
 
 						this.statusBarPanelSaveStatus.Image = (this.DiskStatus.ToBitmap());
 					}
@@ -313,7 +313,7 @@ namespace Syrofen.Drawing.Control.Forms
 				case StatusbarUpdateType.ProjectWiseStatus:
 
 					if (this.ProjectWiseStatus == null)
-						this.ProjectWiseStatus = GraphicResourceManager.Current["projectwise"];
+						this.ProjectWiseStatus = (Icon)GraphicResourceManager.Current["projectwise"];
 
 					// The document-server icon is shown only for a server project and when the
 					// text is not "false". Any other text counts as showing it.
@@ -335,7 +335,7 @@ namespace Syrofen.Drawing.Control.Forms
 					if (text.ToLowerInvariant() == "true")
 					{
 						if (this.ChangeTrackingStatus == null)
-							this.ChangeTrackingStatus = GraphicResourceManager.Current["trackchanges"];
+							this.ChangeTrackingStatus = (Icon)GraphicResourceManager.Current["trackchanges"];
 
 						this.statusBarPanelTracking.Image = (this.ChangeTrackingStatus.ToBitmap());
 					}

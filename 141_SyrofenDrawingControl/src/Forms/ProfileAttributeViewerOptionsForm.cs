@@ -41,7 +41,7 @@ namespace Syrofen.Drawing.Control.Forms
             // rather than being overwritten.
             base.InitializeVisually();
 
-            Icon = (Icon)Support.GraphicResourceManager.Current["profile"];
+            Icon = (Icon)Syrofen.Support.Support.GraphicResourceManager.Current["profile"];
             // Profiles offer no element choice for series labels, so that item is removed from the
             // menu once the base setup has run.
             contextMenuSeriesLabelFormat.MenuItems.Remove(menuItemElement);
@@ -52,8 +52,8 @@ namespace Syrofen.Drawing.Control.Forms
             // Base text is applied first; the profile title and checkbox label then overwrite it.
             base.InitializeText();
             
-            Text = Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.FormTitle.ProfileSeriesOptions"];
-            checkBoxShowOnCreation.Text = Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.checkBoxShowOnCreation.ShowOnProfileCreation"];
+            Text = Syrofen.Support.Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.FormTitle.ProfileSeriesOptions"];
+            checkBoxShowOnCreation.Text = Syrofen.Support.Support.TextManager.Current[@"hdcf.ProfileAttributeViewerOptionsForm.checkBoxShowOnCreation.ShowOnProfileCreation"];
         }
 
         protected override void Dispose(bool disposing)

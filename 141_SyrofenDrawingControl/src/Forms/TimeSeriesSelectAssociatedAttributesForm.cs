@@ -121,7 +121,7 @@ namespace Syrofen.Drawing.Control.Forms
 		{
             // The editor shows nothing until a field definition is assigned here; the designer
             // leaves it null. The name must match a field on the editor model.
-            fdcAttributeSelection.FieldDefinition = SelectAttributesFormModel.TimeSeriesSelectAssociatedAttributesEditorModel.FieldDefinitionNamed("AssociatedFieldName");
+            fdcAttributeSelection.FieldDefinition = SelectAttributesFormModel.TimeSeriesSelectAssociatedAttributesEditorModel.BindingFieldDefinitionNamed("AssociatedFieldName");
 		}
 
 		/// <summary>

@@ -10,6 +10,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Control.Support
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
    /// <summary>
    /// Caches one drawing texture per map tile, keyed by tile metadata, and keeps the bitmap each
    /// texture was built from so callers can fetch both by texture id.

@@ -58,7 +58,7 @@ namespace Syrofen.Drawing.Control.Forms.Support.Tools
 
 		protected override void InitializeBindings()
 		{
-			fdcTolerance.FieldDefinition = BatchPipeSplitToolEditorModel.FieldDefinitionNamed("Tolerance");
+			fdcTolerance.FieldDefinition = BatchPipeSplitToolEditorModel.BindingFieldDefinitionNamed("Tolerance");
 		}
 
 		protected override void InitializeVisually()

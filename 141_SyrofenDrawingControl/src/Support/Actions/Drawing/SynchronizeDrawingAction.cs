@@ -45,7 +45,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Drawing
 			}
 			// Handles pending window messages after the question closes and before the blocking
 			// synchronization starts.
-			Application.DoEvents();
+			System.Windows.Forms.Application.DoEvents();
 			if (dialogResult == DialogResult.Yes)
 			{
 				Cursor.Current = Cursors.WaitCursor;

@@ -12,6 +12,7 @@ using Syrofen.Support.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Framework.Manager;
+using DataLibrary = Syrofen.Domain.DataObjects.DataLibrary;
 
 namespace Syrofen.Drawing.Control.Support.Tools.GIS
 {

@@ -21,6 +21,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 {

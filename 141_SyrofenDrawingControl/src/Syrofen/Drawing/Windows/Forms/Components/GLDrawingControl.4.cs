@@ -146,9 +146,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 if (Project == null)
                     return false;
                 return (
-                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != Syrofen.Support.Application.ApplicationProduct.CoreModelBuilder &&
-                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != Syrofen.Support.Application.ApplicationProduct.SewerGEMS &&
-                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != Syrofen.Support.Application.ApplicationProduct.WaterGEMS);
+                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.CoreModelBuilder &&
+                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.SewerGEMS &&
+                    Project.ProjectManager.ApplicationModel.Description.HmiProduct != HmiProduct.WaterGEMS);
             }
         }
 

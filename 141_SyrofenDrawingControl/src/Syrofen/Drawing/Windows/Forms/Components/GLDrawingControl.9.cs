@@ -26,6 +26,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Windows.Forms.Components
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
     /// <summary>
     /// Displays the contents of a graphical project (<see cref="IDrawing"/>.
     /// </summary>
