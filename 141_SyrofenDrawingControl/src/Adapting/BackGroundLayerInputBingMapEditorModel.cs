@@ -9,6 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 
+using Syrofen.Maps.BingMaps;
 namespace Syrofen.Drawing.Control.Adapting
 {
     /// <summary>
@@ -116,9 +117,9 @@ namespace Syrofen.Drawing.Control.Adapting
         private IList GetBingMapTypes(IFieldDefinition aifd, int aintIdOrPosition)
         {
             IList list = new ArrayList();
-            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_Aerial"], (int)BingMapsImageryTypes.Aerial, DictionaryEntryExStringType.None));
-            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_AerialWithLabels"], (int)BingMapsImageryTypes.AerialWithLabels, DictionaryEntryExStringType.None));
-            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_Road"], (int)BingMapsImageryTypes.Road, DictionaryEntryExStringType.None));
+            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_Aerial"], (int)EnumBingMapsImagerySet.Aerial, DictionaryEntryExStringType.None));
+            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_AerialWithLabels"], (int)EnumBingMapsImagerySet.AerialWithLabels, DictionaryEntryExStringType.None));
+            list.Add(new DictionaryEntryEx(TextManager.Current["BingType_Road"], (int)EnumBingMapsImagerySet.Road, DictionaryEntryExStringType.None));
             return list;
         }
 

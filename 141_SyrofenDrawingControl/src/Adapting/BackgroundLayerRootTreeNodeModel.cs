@@ -64,7 +64,7 @@ namespace Syrofen.Drawing.Control.Adapting
                 {
                     // Only file definitions create a new node. Any other type re-adds the previous
                     // node, or null if none was built yet.
-                    if (ele.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.BackgroundLayerFileDefinitionData)
+                    if (ele.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.File)
                         backgroundLayerModel = new BackgroundLayerFileTreeNodeModel(ele, this, ele.Label,
                           m_backgroundLayerDefinitionManager);
  

@@ -1441,16 +1441,12 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		#region Delegates
 
-		public delegate void BackgroundLayerAddedDelegate(BackgroundLayerChangedEventArgs p);
 		public event BackgroundLayerAddedDelegate BackgroundLayerAdded;
 
-		public delegate void BackgroundLayerRemovedDelegate(BackgroundLayerChangedEventArgs p);
 		public event BackgroundLayerRemovedDelegate BackgroundLayerRemoved;
 
-		public delegate void BackgroundLayerVirtualMapRefreshDelegate();
 		public event BackgroundLayerVirtualMapRefreshDelegate BackgroundLayerVirtualMapRefresh;
 
-		public delegate void BackgroundLayerVirtualMapResetDelegate(IVirtualMaps virtualmaps);
 		public event BackgroundLayerVirtualMapResetDelegate BackgroundLayerVirtualMapReset;
 
 		#endregion //Delegates

@@ -81,17 +81,17 @@ namespace Syrofen.Drawing.Control.Adapting
 		#region IListViewEditorModel Members
 
 		/// <summary>
-		/// Rows that are not LayerDefinitionData report checked, so visibility defaults to shown.
+		/// Rows that are not LayerDefinition report checked, so visibility defaults to shown.
 		/// </summary>
 		public bool GetCheckedAt(int aposition) 
 		{
-			LayerDefinitionData lddata = ElementManager.Elements()[aposition] as LayerDefinitionData;
+			LayerDefinition lddata = ElementManager.Elements()[aposition] as LayerDefinition;
 			return lddata != null ? lddata.IsVisible : true;
 		}
 
 		public int GetIndexOfImageAt(int aposition) 
 		{
-			LayerDefinitionData lddata = ElementManager.Elements()[aposition] as LayerDefinitionData;
+			LayerDefinition lddata = ElementManager.Elements()[aposition] as LayerDefinition;
 			return lddata != null ? (int)lddata.Symbol : 0;
 		}
 
@@ -103,7 +103,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			if (alabel != null && alabel.Length < 1)
 				return false;
 
-			LayerDefinitionData lddata = ElementManager.Elements()[aposition] as LayerDefinitionData;
+			LayerDefinition lddata = ElementManager.Elements()[aposition] as LayerDefinition;
 			if (lddata != null) 
 			{
 				lddata.Label = alabel;
@@ -122,7 +122,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		public bool SetCheckedAt(int aposition, bool aboolchecked) 
 		{
-			LayerDefinitionData lddata = ElementManager.Elements()[aposition] as LayerDefinitionData;
+			LayerDefinition lddata = ElementManager.Elements()[aposition] as LayerDefinition;
 			if (lddata != null) 
 			{
 				lddata.IsVisible = aboolchecked;
@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		public string GetRowLabelAt(int aindex) 
 		{
-			LayerDefinitionData lddata = ElementManager.Elements()[aindex] as LayerDefinitionData;
+			LayerDefinition lddata = ElementManager.Elements()[aindex] as LayerDefinition;
 			return lddata != null ? lddata.Label : String.Empty;
 		}
 
@@ -219,11 +219,11 @@ namespace Syrofen.Drawing.Control.Adapting
 			// The casts assume SupportedAttributeMap holds these keys, taken from the attribute
 			// names in LayerDefinitionModelManager.SupportedFields; renaming one there breaks the
 			// lookup here.
-			field				= (IField)attributeMap["LayerDefinitionData.Label"];
+			field				= (IField)attributeMap["LayerDefinition.Label"];
 			FieldDefinition fd	= FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(fd);
 
-			field				= (IField)attributeMap["LayerDefinitionData.Symbol"];
+			field				= (IField)attributeMap["LayerDefinition.Symbol"];
 			// The Symbol and SymbolStyle fields must produce a ChoiceFieldDefinition, or this cast
 			// throws.
 			ChoiceFieldDefinition symDef = (ChoiceFieldDefinition) FieldDefinition.NewFieldDefinition(this, field);
@@ -231,29 +231,29 @@ namespace Syrofen.Drawing.Control.Adapting
 			symDef.PickOnly				= true;
 			FieldDefinitions.Add(symDef);
             
-			field				= (IField)attributeMap["LayerDefinitionData.IsVisible"];
+			field				= (IField)attributeMap["LayerDefinition.IsVisible"];
 			FieldDefinition visDef	= FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(visDef);
 
-			field				= (IField)attributeMap["LayerDefinitionData.SymbolStyle"];
+			field				= (IField)attributeMap["LayerDefinition.SymbolStyle"];
 			ChoiceFieldDefinition symstyleDef = (ChoiceFieldDefinition) FieldDefinition.NewFieldDefinition(this, field);
 			symstyleDef.ChoicesDelegate		= new ChoicesDelegate(AvailableSymbolStyles);
 			symstyleDef.PickOnly			= true;
 			FieldDefinitions.Add(symstyleDef);
 
-			field				= (IField)attributeMap["LayerDefinitionData.SymbolWidth"];
+			field				= (IField)attributeMap["LayerDefinition.SymbolWidth"];
 			FieldDefinition symwidthDef	= FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(symwidthDef);
 
-			field				= (IField)attributeMap["LayerDefinitionData.SymbolHeight"];
+			field				= (IField)attributeMap["LayerDefinition.SymbolHeight"];
 			FieldDefinition symheightDef = FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(symheightDef);
 
-			field				= (IField)attributeMap["LayerDefinitionData.SymbolPixelWidth"];
+			field				= (IField)attributeMap["LayerDefinition.SymbolPixelWidth"];
 			FieldDefinition symwidthpixelsDef	= FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(symwidthpixelsDef);
 
-			field				= (IField)attributeMap["LayerDefinitionData.SymbolPixelHeight"];
+			field				= (IField)attributeMap["LayerDefinition.SymbolPixelHeight"];
 			FieldDefinition symheightpixelsDef	= FieldDefinition.NewFieldDefinition(this, field);
 			FieldDefinitions.Add(symheightpixelsDef);
 

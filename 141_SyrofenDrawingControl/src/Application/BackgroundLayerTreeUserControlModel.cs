@@ -173,7 +173,7 @@ namespace Syrofen.Drawing.Control.Application
 			Cursor.Current = Cursors.WaitCursor;
 			// The new definition is inserted at index 0. Every failure path therefore removes it
 			// with DeleteBackgroundFile(0), which must stay in step with this index.
-			BackgroundLayerFileDefinitionData backgroundElement = (BackgroundLayerFileDefinitionData)BackgroundLayerDefinitionManager.Insert(0, EnumBackgoundLayerDefinitionDataType.eData);
+			BackgroundLayerFileDefinitionData backgroundElement = (BackgroundLayerFileDefinitionData)BackgroundLayerDefinitionManager.Insert(0, new object[] { EnumBackgoundLayerDefinitionDataType.File });
 			backgroundElement.Index = aposition;
 			if (aparentNodeModel == null || aparentNodeModel.Type == (int)BackgroundLayerTreeNodeType.Root)
 			{
@@ -1255,7 +1255,7 @@ namespace Syrofen.Drawing.Control.Application
 		public void DeleteBackgroundFile(int index)
 		{
 			IBackgroundLayerDefinitionData element = BackgroundLayerDefinitionManager.ElementAt(index);
-			if (element.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.eData)
+			if (element.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.File)
 			{
 				string s = ((IBackgroundLayerShapefileDefinitionData)(IBackgroundLayerFileDefinitionData)element).Filename;
 				GraphicalDomainProjectBase project = (GraphicalDomainProjectBase)Project;

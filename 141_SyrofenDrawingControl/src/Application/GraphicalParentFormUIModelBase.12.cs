@@ -369,7 +369,7 @@ namespace Syrofen.Drawing.Control.Application
                     }
 
                     if (((IPropertyGridEditorModel)e.Selection) is IGraphElementPropertyGridEditorModel)
-                        PreviewSelectedGraphToQuickGraphViewer(((IListManagerEditorModel)e.Selection).Position);
+                        PreviewSelectedGraphToQuickGraphViewer(((IEditorModel)e.Selection).Position);
                 }
                 else if (e.Selection == null)
                 {

@@ -22,6 +22,7 @@ using Syrofen.Drawing.Windows.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.Drawing.Control.Application
 {
@@ -532,7 +533,7 @@ namespace Syrofen.Drawing.Control.Application
 		private void EditGroupSelection()
 		{
 			ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditGroup);
-			FlexTableEditGroupFormModel model = new FlexTableEditGroupFormModel(ApplicationModel as IDomainApplicationModel, EditorModelFactory, LayoutController.FeatureManager);
+			FlexTableEditGroupFormModel model = new FlexTableEditGroupFormModel(ApplicationModel as IDomainApplicationModel, EditorModelFactory);
 			FlexTableEditGroupForm form = new FlexTableEditGroupForm(model);
 			if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
 			{

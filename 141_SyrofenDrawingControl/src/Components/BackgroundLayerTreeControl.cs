@@ -10,6 +10,7 @@ using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 using Syrofen.Maps.Domain;
 using Syrofen.Maps;
 using Syrofen.Drawing.Domain;
+using System.Drawing;
 
 namespace Syrofen.Drawing.Control.Components
 {
@@ -492,7 +493,7 @@ namespace Syrofen.Drawing.Control.Components
                 	BackgroundLayerTreeControlModel.ShiftDown();
 					break;
                 case "Help":
-                    this.HtmlHelp.ShowHelp(this, HelpWindowType.HelpWindow, 35001);
+                    this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 35001);
                     break;
 			}
 			// Every clicked item except Rename raises TreeNodeSelectionEdited, including New and

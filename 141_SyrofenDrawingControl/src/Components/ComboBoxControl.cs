@@ -40,6 +40,18 @@ namespace Syrofen.Drawing.Control.Components
             m_dropDown.Show(this, new Point(0, Height));
         }
 
+        /// <summary>Whether the shown control is open.</summary>
+        public bool IsDroppedDown
+        {
+            get { return m_dropDown != null && m_dropDown.Visible; }
+        }
+
+        public void HideDropDown()
+        {
+            if (m_dropDown != null)
+                m_dropDown.Close();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && m_dropDown != null)

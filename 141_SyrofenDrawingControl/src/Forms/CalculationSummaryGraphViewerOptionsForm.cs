@@ -5,6 +5,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
+using System.Drawing;
 
 namespace Syrofen.Drawing.Control.Forms
 {

@@ -21,6 +21,7 @@ namespace Syrofen.Drawing.Control.Forms
 	using Syrofen.ProjectWiseFacade;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
+	using System.Drawing;
 
 	public partial class GraphicalDrawingParentForm : SyrofenParentForm, IDragDropTarget
 	{

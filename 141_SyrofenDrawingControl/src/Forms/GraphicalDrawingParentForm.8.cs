@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Control.Forms
         {
             string helpKeyword = helpProviderSyrofenForm.GetHelpKeyword((System.Windows.Forms.Control)sender);
             int helpTopicId = int.Parse(helpKeyword, CultureInfo.InvariantCulture);
-            HtmlHelp.ShowHelp((System.Windows.Forms.Control)sender, HelpWindowType.Topic, helpTopicId);
+            HtmlHelp.ShowHelp((System.Windows.Forms.Control)sender, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, helpTopicId);
             // Marks the event handled so the default help handling does not run as well.
             hlpevent.Handled = true;
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Syrofen.Drawing.Control.Support
 {
-   public interface IAvailableScenarioCollection : IList<IAvailableScenario>
+   public interface IAvailableScenarioCollection : IList<IAvailableScenario>, System.Collections.Specialized.INotifyCollectionChanged
    {
       /// <summary>
       /// Returns items as plain objects, suitable for list controls that take an object array.

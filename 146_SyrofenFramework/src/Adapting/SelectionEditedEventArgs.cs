@@ -14,9 +14,23 @@ namespace Syrofen.Framework.Adapting
 				m_position = position;
 			}
 
+			/// <summary>An edit of the selection as a whole, at no one position.</summary>
+			public SelectionEditedEventArgs( SelectionEditedType type ) : this( -1 )
+			{
+				Type = type;
+			}
+
+			public SelectionEditedType Type { get; private set; }
+
 			public int Position 
 			{ 
 				get { return m_position; } 
 			}
+	}
+
+	/// <summary>What kind of edit the selection had.</summary>
+	public enum SelectionEditedType
+	{
+		SelectionEdit
 	}
 }

@@ -16,7 +16,7 @@ namespace Syrofen.Framework.EditorModel
 	/// position map. Editing calls throw NotSupportedException and the Allow flags all report
 	/// false.
 	/// </summary>
-	public abstract class GraphTableEditorModelBase : ElementEditorModelBase, ISelectableTableEditorModel
+	public abstract class GraphTableEditorModelBase : ElementEditorModelBase, ISelectableTableEditorModel, ITableEditorModel
 	{
 		public event EventHandler BeforeSortAndFilter;
 		public event EventHandler AfterSortAndFilter;

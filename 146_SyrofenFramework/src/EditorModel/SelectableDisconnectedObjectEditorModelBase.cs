@@ -17,7 +17,7 @@ namespace Syrofen.Framework.EditorModel
   /// be sorted and filtered through an ISelectableManager.
   /// </summary>
   public abstract class SelectableDisconnectedObjectEditorModelBase  : DisconnectedObjectEditorModelBase,
-		IDisconnectedSelectableTableEditorModel
+		IDisconnectedSelectableTableEditorModel, ITableEditorModel
   {
     #region Constructors
 

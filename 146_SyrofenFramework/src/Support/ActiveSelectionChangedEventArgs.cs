@@ -12,6 +12,15 @@ namespace Syrofen.Framework.Support
             m_ensureVisible = ensureVisible;
         }
 
+        /// <summary>The new active selection (the editor model selected), as sent with the change.</summary>
+        public ActiveSelectionChangedEventArgs(object selection, bool ensureVisible)
+            : this(ensureVisible)
+        {
+            Selection = selection;
+        }
+
+        public object Selection { get; private set; }
+
         public bool EnsureVisible
         {
             get { return m_ensureVisible; }

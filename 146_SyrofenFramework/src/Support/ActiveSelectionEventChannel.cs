@@ -12,7 +12,7 @@ namespace Syrofen.Framework.Support
         {
             if (ActiveSelectionChanged != null)
             {
-                ActiveSelectionChanged(asender, new ActiveSelectionChangedEventArgs(aboolEnsureVisible));
+                ActiveSelectionChanged(asender, new ActiveSelectionChangedEventArgs(asender, aboolEnsureVisible));
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
     /// </summary>
     public class GraphRequestedEventArgs : EventArgs
     {
-        private readonly IDictionary m_selectedElementIDsElementTypeIDs;
+        private IDictionary m_selectedElementIDsElementTypeIDs;
         private readonly ChartType m_chartType = ChartType.Auto;
         private readonly GraphElement m_graphElement;
 
@@ -47,6 +47,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
         public IDictionary SelectedElementIDsElementTypeIDs
         {
             get { return m_selectedElementIDsElementTypeIDs; }
+            set { m_selectedElementIDsElementTypeIDs = value ?? new Hashtable(); }
         }
 
         public ChartType ChartType

@@ -23,6 +23,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Dialogs;
+using Syrofen.Drawing.Control.Forms;
 
 #endregion
 

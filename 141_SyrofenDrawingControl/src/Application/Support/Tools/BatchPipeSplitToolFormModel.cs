@@ -1,4 +1,5 @@
 using Syrofen.Drawing.Control.EditorModel.Support.Tools;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -831,12 +831,12 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 			switch (backgroundLayerDefinitionData.LayerDefinitionDataType)
 			{
-				case EnumBackgoundLayerDefinitionDataType.FileDefinition:
+				case EnumBackgoundLayerDefinitionDataType.File:
 					backgroundLayerDeleted = DeleteBackgroundLayerFileDefinitionData(
 						(BackgroundLayerFileDefinitionData)backgroundLayerDefinitionData, device);
 					break;
 
-				case EnumBackgoundLayerDefinitionDataType.BingMapDefinition:
+				case EnumBackgoundLayerDefinitionDataType.VirtualMaps:
 					backgroundLayerDeleted = DeleteBackgroundLayerVirtualMapDefinitionData(
 						(IBackgroundLayerVirtualMapsDefinitionData)backgroundLayerDefinitionData, device);
 					break;

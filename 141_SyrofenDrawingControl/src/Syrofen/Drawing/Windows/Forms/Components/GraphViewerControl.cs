@@ -45,6 +45,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Resources;
+	using Syrofen.Drawing.Control.Forms;
 
 
 	public delegate void AddElementRequestedEventHandler(object sender, AddElementRequestedEventArgs e);
@@ -201,8 +202,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 				scenarioAnimationToolbarControl.Refresh();
-				flexGridControl.TableModel.Update();
-				flexGridControl.TableModel.FullRefresh();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 				flexGridControl.FullRefresh();
 				chartControl.Refresh();
 				UpdateSeries();
@@ -338,8 +339,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 				scenarioAnimationToolbarControl.Refresh();
-				flexGridControl.TableModel.Update();
-				flexGridControl.TableModel.FullRefresh();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+				((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 				flexGridControl.FullRefresh();
 				chartControl.Refresh();
 				UpdateSeries();
@@ -1439,8 +1440,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			ObservedDataForm observedDataForm = new ObservedDataForm(observedDataFormModel);
 			FormLibrary.ShowDialog(observedDataForm, this, false);
 			GraphModel.Update();
-			flexGridControl.TableModel.Update();
-			flexGridControl.TableModel.FullRefresh();
+			((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+			((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 			flexGridControl.FullRefresh();
 			chartControl.UpdateObservedDataSeriesType();
 			UpdateSeries();
@@ -1656,8 +1657,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					// Result changes refresh the step times before the grid, progress line and
 					// chart are rebuilt, so that the indicator uses the new steps.
 					if (ScenarioManager.Exists (ScenarioManager.ActiveScenarioID)) UpdateWithNewTimeSteps(ScenarioManager.ActiveScenarioID);
-					flexGridControl.TableModel.Update();
-					flexGridControl.TableModel.FullRefresh();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 					InitializeAnimationIndicator();
 					flexGridControl.FullRefresh();
 					GraphModel.Update();
@@ -1675,8 +1676,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 					if (ScenarioManager.Exists (ScenarioManager.ActiveScenarioID)) {
 						UpdateWithNewTimeSteps (ScenarioManager.ActiveScenarioID);
 						((DomainGraphModel) chartControl.GraphModel).Update();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						InitializeAnimationIndicator();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
@@ -1686,8 +1687,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						GraphModel.Update();
 						scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
 						scenarioAnimationToolbarControl.Refresh();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
 						UpdateSeries();
@@ -1948,8 +1949,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						break;
 					case "Refresh":
 						((DomainGraphModel)chartControl.GraphModel).Update();
-						flexGridControl.TableModel.Update();
-						flexGridControl.TableModel.FullRefresh();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+						((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 						flexGridControl.FullRefresh();
 						chartControl.Refresh();
 						UpdateSeries();
@@ -2451,8 +2452,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			// and move the progress line.
 			for (int counter = 0; counter < afea.NumericFormatters.Count; counter++) {
 				if (afea.NumericFormatters[counter] is DateTimeFormatter) {
-					flexGridControl.TableModel.Update();
-					flexGridControl.TableModel.FullRefresh();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).Update();
+					((GraphTableEditorModelBase)flexGridControl.TableModel).FullRefresh();
 					flexGridControl.FullRefresh();
 					IScenario activeScenario = (IScenario) Project.ScenarioManager.Element (Project.ScenarioManager.ActiveScenarioID);
 					UpdateAnimationProgressLineValue(activeScenario.ActiveTimeStep);

@@ -67,6 +67,7 @@ using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 
 using Steema.TeeChart.Tools;
+using Syrofen.Drawing.Control.Forms;
 
 using Label = System.Windows.Forms.Label;
 
