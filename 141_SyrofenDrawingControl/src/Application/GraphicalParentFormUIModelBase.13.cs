@@ -98,7 +98,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             IProject proj = ParentFormModel.CurrentProject;
 
-            string compresseFileType = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            string compresseFileType = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
             // The database file sits beside the project and is named after the full project file
             // name, e.g. "Model.prj" with extension "db" gives "Model.prj.db".
@@ -114,7 +114,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             IProject proj = ParentFormModel.CurrentProject;
 
-            string compresseFileType = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            string compresseFileType = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
             string compressedFileName = Path.Combine(Path.GetDirectoryName(proj.FullPath), Path.GetFileName(proj.FullPath) + "." + compresseFileType);
             GZip.Compress(new string[2] { proj.FullPath, compressedFileName },  seedFileName);

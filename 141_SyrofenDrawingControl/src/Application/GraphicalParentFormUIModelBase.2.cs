@@ -525,9 +525,9 @@ namespace Syrofen.Drawing.Control.Application
 					case CommandType.FlexTableExport:
 					{
 						// The publishing and export actions (parts 126, 128 and 129) answer these.
-						object result = null;
-						ExecuteDataExchangeCommand(type, data, ref result);
-						return result;
+						object dataExchangeResult = null;
+						ExecuteDataExchangeCommand(type, data, ref dataExchangeResult);
+						return dataExchangeResult;
 					}
                     case CommandType.SavePackageFile:
                         return ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetSavePackageFileAction(data).Execute();

@@ -29,10 +29,10 @@ using Syrofen.Maps.Domain;
 using Syrofen.Mapping.Forms.Components;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 
 namespace Syrofen.Drawing.Control.Application
 {
+	using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 	public abstract partial class GraphicalParentFormUIModelBase : SyrofenParentFormUIModelBase, IGraphicalParentFormUIModel
     {
         #region Methods

@@ -710,7 +710,7 @@ namespace Syrofen.Drawing.Control.Application
             try
             {
                 GenericDataSource genericData = new GenericDataSource();
-                genericData.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
+                genericData.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
                 genericData.SetConnectionProperty(ConnectionProperty.FileName, filename);
 
                 // Only FileLoadException is turned into false; any other exception reaches the

@@ -159,7 +159,7 @@ namespace Syrofen.Drawing.Control.Application
                 ((BackgroundLayerTreeControl)BackgroundLayerProxy.WrappedControl).Dispose();
             }
 
-            if (ApplicationModel.SupportsComputeCenter && ComputeCenterProxy != null && ComputeCenterProxy.WrappedControl != null)
+            if (((IMappingApplicationModelCore)ApplicationModel).SupportsComputeCenter && ComputeCenterProxy != null && ComputeCenterProxy.WrappedControl != null)
             {
                 ((ComputeCenterControl)ComputeCenterProxy.WrappedControl).UnloadUserControl();
                 ((ComputeCenterControl)ComputeCenterProxy.WrappedControl).Dispose();
@@ -198,10 +198,10 @@ namespace Syrofen.Drawing.Control.Application
 
             // Detaching from the application-wide channels stops them from holding this model
             // alive or calling it after the window closes.
-            ApplicationModel.DomainElementEventChannel.ElementsChanged -= HandleDomainElementEventChannel_ElementsChanged;
-            ApplicationModel.SupportElementEventChannel.ElementsChanged -= HandleSupportElementEventChannel_ElementsChanged;
-            ApplicationModel.ModelingElementEventChannel.ElementsChanged -= HandleModelingElementEventChannel_ElementsChanged;
-            ApplicationModel.ScenarioEventChannel.ScenarioChanged -= ScenarioEventChannel_ScenarioChanged;
+            ((DomainApplicationModel)ApplicationModel).DomainElementEventChannel.ElementsChanged -= HandleDomainElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel.ElementsChanged -= HandleSupportElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).ModelingElementEventChannel.ElementsChanged -= HandleModelingElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).ScenarioEventChannel.ScenarioChanged -= ScenarioEventChannel_ScenarioChanged;
             ApplicationModel.ActiveSelectionEventChannel.ActiveSelectionChanged -= HandleActiveSelectionEventChannel_ActiveSelectionChanged;
             ApplicationModel.ApplicationEventChannel.ApplicationChanged -= ApplicationEventChannel_ApplicationChanged;
             ApplicationModel.ProjectManager.ProjectClosed -= ProjectManager_ProjectClosed;
@@ -378,15 +378,15 @@ namespace Syrofen.Drawing.Control.Application
             {
                 openProxy.CheckFileExists = true;
                 openProxy.CheckPathExists = true;
-                string defaultExt = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+                string defaultExt = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
                 string filterSpecificExtensions;
                 
                 // A SQL Compact 3.1 connection uses the data model's full extension filter. Every
                 // other connection type lists only the current extension.
-                if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SqlCe)
+                if (Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SqlCe)
                 {
-                    filterSpecificExtensions = DomainApplicationModel.GetDatabaseFileExtensionsFilter();
+                    filterSpecificExtensions = Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtensionsFilter();
                 }
                 else
                 {
@@ -615,7 +615,7 @@ namespace Syrofen.Drawing.Control.Application
             // The schema version file from the schema directory is what an opened file is checked
             // against.
             dataSource.ExpectedSchemaVersionFileName = Path.Combine(ApplicationModel.Description.SchemaFilesDirectory, "Syrofen.Domain.SchemaVersion.bin");
-            dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
+            dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
             dataSource.SetConnectionProperty(ConnectionProperty.DataSourcePath, astringFilename);
             // Connection caching is turned off for this probe and switched back on before the data
             // source is disposed.

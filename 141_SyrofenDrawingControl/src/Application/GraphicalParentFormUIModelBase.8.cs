@@ -865,7 +865,7 @@ namespace Syrofen.Drawing.Control.Application
       #region <AUTO-DOCUMENT> Method DisplayGraph(e,elementIdentifiers,chartType)  </AUTO-DOCUMENT>
       protected virtual void DisplayGraph(ref GraphRequestedEventArgs e, ElementIdentifier[] elementIdentifiers, ChartType chartType)
       {
-        GraphElementManager graphs = base.ParentFormModel.CurrentProject.GraphElementManager;
+        GraphElementManager graphs = ((ProjectBase)base.ParentFormModel.CurrentProject).GraphElementManager;
 
         HelpProviderBinder helpProviderBinder = new HelpProviderBinder(
                        ApplicationModel.Description.HelpFile);

@@ -67,7 +67,7 @@ namespace Syrofen.Drawing.Control.Application
                 var form = NewGraphViewerForm(NewGraphViewerFormModel(element, (GraphRequestedEventArgs)data),
                         element, NewScenarioAnimationOptionsControlModel(), enableAddButton,
                         focusDataTable, ((GraphicalDomainGlobalUserOptions)ApplicationModel.UserOptions).ShowOptionsOnGraphCreate,
-                        ParentFormModel.ScenarioEventChannel, ApplicationModel.SupportElementEventChannel, "35080");
+                        ParentFormModel.ScenarioEventChannel, ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, "35080");
                 // adding this in so that the form will show in the taskbar when displaying PIXIE in a browser
                 form.ShowInTaskbar = true;
                 form.AddElementRequested += graphForm_AddElementRequested;
@@ -110,7 +110,7 @@ namespace Syrofen.Drawing.Control.Application
 						focusDataTable,
 						false,
 						ParentFormModel.ScenarioEventChannel, 
-						ApplicationModel.SupportElementEventChannel, 
+						((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, 
 						"35080",
 						graphicalActionFactory,
 						DomainElementTypeIds,
@@ -171,7 +171,7 @@ namespace Syrofen.Drawing.Control.Application
 				data = RemoveInvalidElements((GraphRequestedEventArgs)data);
 				var form = NewGraphViewerForm(NewGraphViewerFormModel(element, (GraphRequestedEventArgs)data),
 						element, NewScenarioAnimationOptionsControlModel(), enableAddButton, false, false,
-						ParentFormModel.ScenarioEventChannel, ApplicationModel.SupportElementEventChannel, 
+						ParentFormModel.ScenarioEventChannel, ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, 
 						"35080");
 				// adding this in so that the form will show in the taskbar when displaying PIXIE in a browser
 				form.ShowInTaskbar = true;

@@ -511,13 +511,13 @@ namespace Syrofen.Drawing.Control.Components
 			{
 				NamedViewTreeNodeModelBase selectedTreeModel = (NamedViewTreeNodeModelBase)treeViewControlNamedView.TreeModel.SelectedNodeModel;
 
-				if (selectedTreeModel.Type == NamedViewTreeNodeType.NamedView)
+				if (selectedTreeModel.Type == (int)NamedViewNodeType.View)
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewTreeNodeType.NamedView);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewNodeType.View);
 				}
 				else
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewTreeNodeType.NamedView);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewNodeType.View);
 				}
 
 				if (treeViewControlNamedView.TreeModel.SelectedNodeModel != null)
@@ -554,13 +554,13 @@ namespace Syrofen.Drawing.Control.Components
 			{
 				NamedViewTreeNodeModelBase selectedTreeModel = (NamedViewTreeNodeModelBase)treeViewControlNamedView.TreeModel.SelectedNodeModel;
 
-				if (selectedTreeModel.Type == NamedViewTreeNodeType.NamedView)
+				if (selectedTreeModel.Type == (int)NamedViewNodeType.View)
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewTreeNodeType.NamedViewFolder);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewNodeType.Folder);
 				}
 				else
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewTreeNodeType.NamedViewFolder);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewNodeType.Folder);
 				}
 
 				if (treeViewControlNamedView.TreeModel.SelectedNodeModel != null)
@@ -624,7 +624,7 @@ namespace Syrofen.Drawing.Control.Components
 
 			// A new named view starts as the drawing window that is currently shown, so creating
 			// it saves the current view at once. Folders carry no window.
-			if (newTreeNodeModel.Type == NamedViewTreeNodeType.NamedView)
+			if (newTreeNodeModel.Type == (int)NamedViewNodeType.View)
 			{
 				GeometryPoint loweLeft = GeometryPoint.Empty;
 				GeometryPoint upperRight = GeometryPoint.Empty;
@@ -696,7 +696,7 @@ namespace Syrofen.Drawing.Control.Components
                     HandleUpdate(this, EventArgs.Empty);
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, HelpWindowType.ContextSearch, 9000);
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Search, 9000);
 					break;
 				default:
 					TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "toolBarNamedViewManager_ButtonClick", "Default button");

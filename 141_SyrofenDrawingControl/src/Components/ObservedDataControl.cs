@@ -630,7 +630,7 @@ namespace Syrofen.Drawing.Control.Components
                     MakeDirty();
                     break;
                 case "Help":
-                    HtmlHelp.ShowHelp( this, HelpWindowType.Reference, "9002" );
+                    HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Reference, "9002" );
                     break;
             }
         }

@@ -425,7 +425,7 @@ namespace Syrofen.Drawing.Control.Components
                         UpdateAfterDraw();
                         break;
                     case "Help":
-                        HtmlHelp.ShowHelp(this, HelpWindowType.Inline, 35075);
+                        HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Inline, 35075);
                         break;
                 }
             }

@@ -469,13 +469,13 @@ namespace Syrofen.Drawing.Control.Components
         if (aqueryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
           return;
         
-        if (aqueryTreeNodeModel.Type == TreeNodeModelType.File || aqueryTreeNodeModel.Type == TreeNodeModelType.View)
+        if (aqueryTreeNodeModel.Type == (int)QueryNodeType.File || aqueryTreeNodeModel.Type == (int)QueryNodeType.DrawingQuery)
         {
-          this.treeViewControlQuery.TreeModel.AddElement(aqueryTreeNodeModel.Parent, TreeNodeModelType.File);
+          this.treeViewControlQuery.TreeModel.AddElement(aqueryTreeNodeModel.Parent, (int)QueryNodeType.File);
         }
         else
         {
-          this.treeViewControlQuery.TreeModel.AddElement(aqueryTreeNodeModel, TreeNodeModelType.File);
+          this.treeViewControlQuery.TreeModel.AddElement(aqueryTreeNodeModel, (int)QueryNodeType.File);
         }
 
         if (treeViewControlQuery.TreeModel.SelectedNodeModel != null)
@@ -514,13 +514,13 @@ namespace Syrofen.Drawing.Control.Components
         if (queryTreeNodeModel.QueryElementManager.QueryElementManagerType == QueryElementManagerType.DynamicViewsFile)
           return;
         
-        if (queryTreeNodeModel.Type == TreeNodeModelType.File || queryTreeNodeModel.Type == TreeNodeModelType.View)
+        if (queryTreeNodeModel.Type == (int)QueryNodeType.File || queryTreeNodeModel.Type == (int)QueryNodeType.DrawingQuery)
         {
-          treeViewControlQuery.TreeModel.AddElement(queryTreeNodeModel.Parent, TreeNodeModelType.Folder);
+          treeViewControlQuery.TreeModel.AddElement(queryTreeNodeModel.Parent, (int)QueryNodeType.Folder);
         }
         else
         {
-          treeViewControlQuery.TreeModel.AddElement(queryTreeNodeModel, TreeNodeModelType.Folder);
+          treeViewControlQuery.TreeModel.AddElement(queryTreeNodeModel, (int)QueryNodeType.Folder);
         }
 
         if (treeViewControlQuery.TreeModel.SelectedNodeModel != null)
@@ -556,7 +556,7 @@ namespace Syrofen.Drawing.Control.Components
       RefreshBoundControls();
       if (e.Selection != null)
       {
-        TraceLibrary.WriteLine(this, "treeViewControlQuery_TreeNodeSelectionChanged", e.Selection.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeSelectionChanged", e.Selection.ToString());
         QueryTreeNodeModelBase selectedNodeModel = (QueryTreeNodeModelBase) e.Selection;
         if (selectedNodeModel != null &&
           selectedNodeModel.QueryElementManager != null &&
@@ -586,7 +586,7 @@ namespace Syrofen.Drawing.Control.Components
     {
       if (aqueryTreeNodeModel != null)
       {
-        if (aqueryTreeNodeModel.Type == TreeNodeModelType.File)
+        if (aqueryTreeNodeModel.Type == (int)QueryNodeType.File)
         {
           
           QueryBuilderFormModel querryBuildForm = this.QueryManagerUserControlModel.NewQueryBuilderFormModel((DomainQueryElement) aqueryTreeNodeModel.QueryElement, QueryManagerUserControlModel.DomainProject, QueryManagerUserControlModel.DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -619,7 +619,7 @@ namespace Syrofen.Drawing.Control.Components
     /// </summary>
     private void treeViewControlQuery_TreeNodeAdded(object aobject, TreeNodeAddedEventArgs e)
     {
-      TraceLibrary.WriteLine(this, "treeViewControlQuery_TreeNodeAdded", e.NewNodeModel.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeAdded", e.NewNodeModel.ToString());
       // While this is true, the label change raised below for the new query does not call
       // NotifyActiveSelectionEdited. It must be cleared again at the end of this method.
       IsAddingNode = true;
@@ -629,7 +629,7 @@ namespace Syrofen.Drawing.Control.Components
 
       QueryTreeNodeModelBase aqueryTreeNodeModel = (QueryTreeNodeModelBase) e.NewNodeModel;
 
-      if (aqueryTreeNodeModel.Type == TreeNodeModelType.File)
+      if (aqueryTreeNodeModel.Type == (int)QueryNodeType.File)
       {
         SyrofenFormModel formModel = this.QueryManagerUserControlModel.NewQueryDomainElementTypeSelectorEditorFormModel((DomainQueryElement) aqueryTreeNodeModel.QueryElement);
         QueryDomainElementTypeSelectorForm filePropertiesDialog = new QueryDomainElementTypeSelectorForm(formModel);
@@ -687,7 +687,7 @@ namespace Syrofen.Drawing.Control.Components
 
     private void treeViewControlQuery_TreeNodeRemoved(object aobject, TreeNodeRemovedEventArgs e)
     {
-      TraceLibrary.WriteLine(this, "treeViewControlQuery_TreeNodeRemoved");
+      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeRemoved");
       QueryManagerUserControlModel.SetActiveSelectionEditorModel(null);
     }
     #endregion
@@ -696,7 +696,7 @@ namespace Syrofen.Drawing.Control.Components
 
     private void toolStripQueryManager_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-      TraceLibrary.WriteLine(this, "toolBarQueryManager_ButtonClick");
+      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarQueryManager_ButtonClick");
 
       switch ((string) e.ClickedItem.Tag)
       {
@@ -725,7 +725,7 @@ namespace Syrofen.Drawing.Control.Components
           {
             QueryTreeNodeModelBase aqueryTreeNodeModel = (QueryTreeNodeModelBase) treeViewControlQuery.TreeModel.SelectedNodeModel;
 
-            if (aqueryTreeNodeModel.Type == TreeNodeModelType.File)
+            if (aqueryTreeNodeModel.Type == (int)QueryNodeType.File)
             {
 
               QueryBuilderFormModel querryBuildForm = this.QueryManagerUserControlModel.NewQueryBuilderFormModel((DomainQueryElement) aqueryTreeNodeModel.QueryElement, QueryManagerUserControlModel.DomainProject, QueryManagerUserControlModel.DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -756,7 +756,7 @@ namespace Syrofen.Drawing.Control.Components
           break;
 
         case ("Help"):
-          HtmlHelp.ShowHelp(this, HelpWindowType.MapTOC, 9009);
+          HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC, 9009);
           break;
 
         case ("ExpandAll"):
@@ -768,7 +768,7 @@ namespace Syrofen.Drawing.Control.Components
           break;
 
         default:
-          TraceLibrary.WriteLine(this, "toolBarQueryManager_ButtonClick", "Default button");
+          TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarQueryManager_ButtonClick", "Default button");
           break;
       }
     }

@@ -370,7 +370,7 @@ namespace Syrofen.Drawing.Control.Components
             {
                 HtmlHelp.ShowHelp(
                     this,
-                    HelpWindowType.Contents,
+                    Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TOC,
                     81250 );
 
                 e.Handled = true;

@@ -294,7 +294,7 @@ namespace Syrofen.Drawing.Control.Forms
             if (TestUnitPermission.IsTestUnitRunning())
             {
                 if (ParentFormModel.CurrentProject != null)
-                    ParentFormModel.CurrentProject.MakeClean();
+                    ((ProjectBase)ParentFormModel.CurrentProject).MakeClean();
 
                 CloseCurrentFile();
             }

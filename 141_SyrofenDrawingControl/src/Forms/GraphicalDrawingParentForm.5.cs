@@ -853,7 +853,7 @@ namespace Syrofen.Drawing.Control.Forms
 
         protected Syrofen.Framework.Manager.ExternalToolElementManager ExternalToolElementManager
         {
-            get { return ParentFormUIModel.ApplicationModel.ExternalToolManager; }
+            get { return ((DomainApplicationModel)ParentFormUIModel.ApplicationModel).ExternalToolManager; }
         }
 
         protected virtual IMenuItemEditor MenuExternalToolButtonItemEditor

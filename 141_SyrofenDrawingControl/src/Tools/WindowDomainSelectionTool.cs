@@ -215,7 +215,7 @@ namespace Syrofen.Drawing.Control.Tools
 			menuItem.Click += new EventHandler(HandleMenuItemAddToGraph_Click);
 			// Enabled only while the project already holds at least one graph element, since there
 			// must be a graph to add to.
-			menuItem.Enabled = drawingControl.Project.GraphElementManager.Count > 0;
+			menuItem.Enabled = ((ProjectBase)drawingControl.Project).GraphElementManager.Count > 0;
 
 			return menuItem;
 		}

@@ -8,11 +8,6 @@ namespace Syrofen.Framework.Application
         TriPane,
         TopicOnly, Browser,
         // Other names the mapping part (173) uses.
-        Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane,
-        Contents = 3,
-        ContextSearch = 4,
-        Inline = 5,
-        MapTOC = 6,
-        Reference = 7,
+        Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane
     }
 }

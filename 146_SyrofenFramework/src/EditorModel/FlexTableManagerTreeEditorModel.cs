@@ -32,7 +32,9 @@ namespace Syrofen.Framework.EditorModel
       Shared = 1,
       Project = 2,
       FactoryDefined = 3,
-      Attribute = 4
+      Attribute = 4,
+      // The GIS ids table of the drawing window (part 141), whose table type is no element type.
+      IDTable = -1441
     }
 
     /// <summary>

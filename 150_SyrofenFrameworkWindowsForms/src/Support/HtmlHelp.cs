@@ -45,6 +45,8 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Dialog = 7,
 			Navigation = 8,
 			Overview = 9,
+			Inline = 10,
+			Reference = 11,
 		}
 
 		#endregion //Enumerated Types

@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Control.Application.Support
         // Listeners are told of the change even if resync fails, so views never keep showing stale
         // GIS IDs or scenario state.
         m_mappingApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ClearGISID);
-        m_mappingApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Generic, 0);
+        ((DomainApplicationModel)m_mappingApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Generic, 0);
       }
       return true;
     }

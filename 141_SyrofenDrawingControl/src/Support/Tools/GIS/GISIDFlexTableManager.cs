@@ -34,7 +34,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
       protected override ElementListManagerElementBase NewElementListManagerElement(FlexTableManagerCache.FlexTableElementRow row)
       {
          ElementListManagerElementBase newElement;
-         if (row.ElementType == (int)FlexTableType.Folder)
+         if (row.ElementType == (int)FlexTableElementType.Folder)
          {
             newElement = new FlexTableManagerFolder(this, row, DomainDataSet, IsEditable);
          }
@@ -54,7 +54,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
       /// </summary>
       protected override IElementListManagerElement NewElement()
       {
-         FlexTableManagerCache.FlexTableElementRow flexTableElementRow = FlexTableManagerCache.FlexTableElement.AddFlexTableElementRow(string.Empty, (int)FlexTableType.Table, 0, true);
+         FlexTableManagerCache.FlexTableElementRow flexTableElementRow = FlexTableManagerCache.FlexTableElement.AddFlexTableElementRow(string.Empty, (int)FlexTableElementType.FlexTable, 0, true);
          FlexTableManagerCache.FlexTableDefinition.AddFlexTableDefinitionRow(flexTableElementRow, 400, 300, -1, -1, 0, 0, "");
 
          return new GISIDFlexTableManagerElement(DomainDataSet, this, flexTableElementRow, null, IsEditable);

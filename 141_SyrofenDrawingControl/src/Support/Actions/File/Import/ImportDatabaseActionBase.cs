@@ -21,10 +21,10 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 {
+	using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 	public abstract class ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType> : UIActionBase<ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType>.ImportResult, TQueryApplicationState>
 		where TQueryApplicationState : class, IQueryApplicationState
 		where TDataSourceType : GenericDataSource, new()

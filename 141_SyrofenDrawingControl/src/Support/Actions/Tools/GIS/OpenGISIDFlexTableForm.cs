@@ -6,6 +6,7 @@ using Syrofen.Drawing.Control.Support.Tools.GIS;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
@@ -47,7 +48,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools.GIS
             FlexTableManagerElement flexTable = gisTableManager.ElementAt(flexTableElementId) as FlexTableManagerElement;
             // The table type must be set before the columns, so the editor models below treat it
             // as an ID table.
-            flexTable.SetTableType(FlexTableType.IDTable);
+            flexTable.SetTableType((int)FlexTableType.IDTable);
 
             // Add Columns 
             
@@ -79,7 +80,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools.GIS
             flexTable.SetSelectedFields(columnDefinitions);
 
             // Open GIS ID Editor...
-            GISIDTableEditorModel gisidEditorModel = new GISIDTableEditorModel("GISIDs", FlexTableType.IDTable, project.NumericPresentationManager, applicationModel.DomainElementEventChannel, project.UndoManager, project, applicationModel, uiAdapter);
+            GISIDTableEditorModel gisidEditorModel = new GISIDTableEditorModel("GISIDs", (int)FlexTableType.IDTable, project.NumericPresentationManager, applicationModel.DomainElementEventChannel, project.UndoManager, project, applicationModel, uiAdapter);
             GISIDFlexTableEditorModel flexEditorModel = new GISIDFlexTableEditorModel(gisidEditorModel, flexTable, applicationModel.ScenarioEventChannel, new FlexTableDefinitionEventChannel(), TextManager.Current["GISIDsFormTitle"], project.NumericPresentationManager, project.UndoManager, applicationModel.DomainElementEventChannel, project);
 
             // Initialize Flex Table Editor to manage User Interaction

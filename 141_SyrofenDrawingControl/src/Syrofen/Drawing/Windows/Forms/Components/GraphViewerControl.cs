@@ -46,6 +46,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Resources;
 	using Syrofen.Drawing.Control.Forms;
+	using Syrofen.Mapping.Support;
 
 
 	public delegate void AddElementRequestedEventHandler(object sender, AddElementRequestedEventArgs e);
@@ -197,7 +198,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 
 			if (forceRefresh){
 
-				GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+				((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
@@ -316,7 +317,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		public void OpenOptionsForm (){
 			IDomainApplicationModel appModel = m_usercontrolmodel.AppModel;
 
-			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel ((ITreeElementManager) ((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, (IScenarioEventChannel) appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, appModel.FeatureManager);
+			GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel = new GraphOptionsScenarioPickerTreeEditorModel ((ITreeElementManager) ((IDomainProject) appModel.ProjectManager.CurrentProject).DomainDataSet.ScenarioManager, GraphViewerControlModel, (IScenarioEventChannel) appModel.ScenarioEventChannel, appModel.ProjectManager, appModel.ModelingElementEventChannel, appModel, ((IMappingApplicationModel)appModel).FeatureManager);
 			scenarioTreeModel.InitializeSelectedScenarioIDs (GraphModel.ScenarioIDs);
 			scenarioTreeModel.InitializeGraphElement (GraphModel.GraphElement);
 			GraphOptionsTreeEditorModelBase elementTreeModel = NewGraphOptionsElementsPickerTreeEditorModel();
@@ -334,7 +335,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 				form = NewGraphViewerOptionsForm(aformmodel, scenarioTreeModel, elementTreeModel, fieldTreeModel);
 			}
 			if(FormLibrary.ShowDialog(form, this, true) == DialogResult.Cancel){
-				GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+				((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 				
 				GraphModel.Update();
 				scenarioAnimationToolbarControl.SetEnabled(ScenarioAnimationOptionsControlModel.HasTimeSteps(GraphModel.ScenarioIDs));
@@ -572,7 +573,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		}
 
 		protected virtual GraphOptionsTreeEditorModelBase NewGraphOptionsElementsPickerTreeEditorModel() {
-			return new GraphOptionsElementsPickerTreeEditorModel(GraphViewerControlModel, GraphViewerControlModel.AppModel.CommonGraphFieldsManager);
+			return new GraphOptionsElementsPickerTreeEditorModel(GraphViewerControlModel, ((DomainApplicationModel)GraphViewerControlModel.AppModel).CommonGraphFieldsManager);
 		}
 
 		protected virtual GraphViewerOptionsForm NewGraphViewerOptionsForm(GraphOptionsFormModel aformmodel, GraphOptionsScenarioPickerTreeEditorModel scenarioTreeModel, GraphOptionsTreeEditorModelBase elementTreeModel, GraphOptionsFieldsPickerTreeEditorModel fieldTreeModel) {
@@ -1447,7 +1448,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			UpdateSeries();
 			chartControl.Refresh();
 			observedDataForm.Dispose();
-			GraphViewerControlModel.AppModel.ProjectManager.CurrentProject.MakeDirty();
+			((ProjectBase)GraphViewerControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 		}
 
 		private void OpenChartOptionsForm (){

@@ -3821,7 +3821,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         {
 
-            HtmlHelp.ShowHelp( this, HelpWindowType.Topic, "81250" );
+            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "81250" );
 
         }
 
