@@ -85,13 +85,13 @@ namespace Syrofen.Drawing.Control.Adapting
 		/// </summary>
 		public bool GetCheckedAt(int aposition) 
 		{
-			LayerDefinition lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinition;
+			LayerDefinitionData lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinitionData;
 			return lddata != null ? lddata.IsVisible : true;
 		}
 
 		public int GetIndexOfImageAt(int aposition) 
 		{
-			LayerDefinition lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinition;
+			LayerDefinitionData lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinitionData;
 			return lddata != null ? (int)lddata.Symbol : 0;
 		}
 
@@ -103,7 +103,7 @@ namespace Syrofen.Drawing.Control.Adapting
 			if (alabel != null && alabel.Length < 1)
 				return false;
 
-			LayerDefinition lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinition;
+			LayerDefinitionData lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinitionData;
 			if (lddata != null) 
 			{
 				lddata.Label = alabel;
@@ -122,7 +122,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		public bool SetCheckedAt(int aposition, bool aboolchecked) 
 		{
-			LayerDefinition lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinition;
+			LayerDefinitionData lddata = ((IObjectListManager)ElementManager).Elements()[aposition] as LayerDefinitionData;
 			if (lddata != null) 
 			{
 				lddata.IsVisible = aboolchecked;
@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Control.Adapting
 
 		public string GetRowLabelAt(int aindex) 
 		{
-			LayerDefinition lddata = ((IObjectListManager)ElementManager).Elements()[aindex] as LayerDefinition;
+			LayerDefinitionData lddata = ((IObjectListManager)ElementManager).Elements()[aindex] as LayerDefinitionData;
 			return lddata != null ? lddata.Label : String.Empty;
 		}
 

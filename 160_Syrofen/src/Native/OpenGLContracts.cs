@@ -21,6 +21,11 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
     public interface IFeedback
     {
+        void SetFeedbackBuffer(int size, FeedbackType type);
+        void BeginFeedback();
+        int EndFeedback();
+        void WriteFeedbackBuffer(string fileName, IntPtr hDC, FeedbackType type);
+        void ReleaseFeedbackBuffer();
     }
 
     public enum FeedbackType : uint
@@ -47,6 +52,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
     {
         bool CopyToClipboard(Metafile metafile, IntPtr windowHandle);
         bool CopyToClipboard(Bitmap bitmap, IntPtr windowHandle);
+        void DrawTo(Metafile metafile, IFeedback feedback, FeedbackType type, IViewport viewport);
     }
 
     public interface IPrinterHelper

@@ -329,6 +329,10 @@ namespace Syrofen.GraphicsLibrary.OpenGL
 
     internal partial class Feedback
     {
+        // Nothing is rendered by GL here, so the feedback buffer never holds entries.
+        public virtual void SetFeedbackBuffer(int size, FeedbackType type) { }
+        public virtual void BeginFeedback() { }
+        public virtual int EndFeedback() { return m_numEntries; }
         public virtual void WriteFeedbackBuffer(string fileName, IntPtr hDC, FeedbackType type, double scaleX, double scaleY, Rectangle clipRectangle) { }
     }
 

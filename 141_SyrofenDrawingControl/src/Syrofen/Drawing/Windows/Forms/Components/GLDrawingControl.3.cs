@@ -1060,6 +1060,32 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             }
 		}
 
+		/// <summary>
+		/// Draws the view: the background colour (unless BlockClear), the background layers with the
+		/// virtual map under them, each visible layer of the drawing in its order, the contour lines
+		/// and the after-draw highlights and the map logo on top, then shows it. The GDI device behind the drawing
+		/// draws the whole view, so the scissor box is not needed.
+		/// </summary>
+		private void RedrawCore(bool useScissorBox, IDevice device, IFontInfo fontInfo)
+		{
+			if (Drawing == null || device == null)
+				return;
+			device.AcquireResourceContext();
+			device.ColorStateManager.SetClearColor(WindowBackColor);
+			device.ColorStateManager.SetColor(WindowForeColor);
+			device.BeginRender(!BlockClear);
+			DrawBackgroundLayers(device, fontInfo);
+			foreach (ILayerDefinition layer in Drawing.GetLayerDefinitions())
+			{
+				if (layer.IsVisible)
+					DrawLayer(layer, device, fontInfo);
+			}
+			DrawContourLines(device, fontInfo);
+			DrawAfterDrawData(device);
+			DrawBingMapsLogo(device);
+			device.EndRender();
+		}
+
 		public void WorldToWindow(IDevice device, double worldX, double worldY,
 				double worldZ, out double winX, out double winY, out double winZ)
 		{

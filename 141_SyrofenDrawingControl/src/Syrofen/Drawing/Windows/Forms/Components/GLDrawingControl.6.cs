@@ -993,7 +993,15 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				xScale = xScale * (worldWidth / worldSymbolSize.X);
                 yScale = yScale * (worldHeight / worldSymbolSize.Y);
 				device.LineDetails.LineWidth = customShapeThickness[i];
-				device.PrimitiveDrawing.DrawElements(drawingSymbolId, pos, clr, numberOfPoints, customActiveTopologyBytePointer, xScale, yScale, customSelectionStatesBytePointer);
+				// The device reads the arrays in place, so they stay pinned while it draws.
+				unsafe
+				{
+					fixed (GeometryPoint* positions = pos)
+					fixed (DrawingColor* colors = clr)
+					fixed (bool* actives = customActiveTopologyBytePointer)
+					fixed (byte* selections = customSelectionStatesBytePointer)
+						device.PrimitiveDrawing.DrawElements(drawingSymbolId, (IntPtr)positions, (IntPtr)colors, numberOfPoints, (IntPtr)actives, xScale, yScale, (IntPtr)selections);
+				}
 			}
 		}
 
