@@ -185,6 +185,7 @@ namespace Syrofen.Domain
         StructuralCoatingOptions = 378,
         UserDefinedUnitCollection = 379,
         UserSettings = 380,
+        ObservedData = 381, // the graphs' observed data sets
     }
 
     /// <summary>

@@ -224,3 +224,19 @@ namespace Syrofen.Drawing.Domain
 		}
 	}
 }
+
+namespace Syrofen.Drawing.Domain
+{
+	/// <summary>
+	/// The kind of geodatabase workspace the drawing options' WorkspaceType holds (as an int):
+	/// none set (-1, the options' default), a personal (Access) or file geodatabase, or an ArcSDE
+	/// connection, whose connection string the project explorer does not show.
+	/// </summary>
+	public enum EnumGdbWorkspaceType
+	{
+		NotSet = -1,
+		Access = 0,
+		File = 1,
+		ArcSde = 2
+	}
+}

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -191,6 +191,37 @@ namespace Syrofen.Drawing.Domain
                     ImportFromDatabase(iGraphicalProject, aprogressindicator);
 
                 }   
+            }
+        }
+
+        /// <summary>
+        /// Sets the drawing up for a project that has just been opened (or created): the feature
+        /// manager takes the project (a stand-alone one builds its layer definitions for an empty
+        /// drawing), the drawing styles and annotation follow the user's preference, and the
+        /// drawing is filled from the database when it is stand-alone (as ReloadOnProject does),
+        /// when the project asks for an import, or when the drawing options ask for one.
+        /// The question handler is there for callers that answer prompts of the import; the import
+        /// itself asks none.
+        /// </summary>
+        public void InitializeOnProject(IProject project, IMessageQuestionHandler messageQuestionHandler, IProgressIndicator aprogressindicator)
+        {
+            IGraphicalProject graphicalProject = (IGraphicalProject)project;
+            StandAloneFeatureManagerBase standAloneFeatureManager = FeatureManager as StandAloneFeatureManagerBase;
+            if (standAloneFeatureManager != null)
+            {
+                standAloneFeatureManager.InitializeOnProject(project);
+            }
+            else if (FeatureManager is FeatureManagerBase)
+            {
+                ((FeatureManagerBase)FeatureManager).Project = project;
+            }
+
+            InitializeLayerDrawingStyleAndAnnotation(graphicalProject);
+
+            if (standAloneFeatureManager != null || graphicalProject.NeedDrawingImport
+                || (AutoCADDrawing != null && AutoCADDrawing.ImportDatabase))
+            {
+                ImportFromDatabase(graphicalProject, aprogressindicator);
             }
         }
 

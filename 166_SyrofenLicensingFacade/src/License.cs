@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 
 namespace Syrofen.LicensingFacade
@@ -69,6 +69,15 @@ namespace Syrofen.LicensingFacade
 		public string GetFeatureLevelSelectorToolPath()
 		{
 			return Module1.LicenseClient_GetFeatureLevelSelectorToolPath();
+		}
+
+		/// <summary>
+		/// Starts the license client's management tool for the product (waiting for it to close
+		/// when asked). False when the client has no such tool.
+		/// </summary>
+		public bool StartMLA(ProductRelease product, bool wait)
+		{
+			return Module1.LicenseClient_StartManagementTool(product, wait);
 		}
 
 		public bool IsAnalysisEnabledMessage(bool aboolMessage)

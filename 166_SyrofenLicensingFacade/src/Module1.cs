@@ -1,4 +1,4 @@
-// Stand-in for the native license client that the mixed-mode Syrofen.LicensingFacade linked in
+﻿// Stand-in for the native license client that the mixed-mode Syrofen.LicensingFacade linked in
 // (the maker's licensing library, outside code). It keeps the client's settings (server name,
 // activation key, log file) and answers every license as the client does when no license server
 // grants one and the site holds no activation: each start and initialisation is refused, no
@@ -96,6 +96,14 @@ internal partial class Module1
     internal static string LicenseClient_GetFeatureLevelSelectorToolPath()
     {
         return null;
+    }
+
+    /// <summary>
+    /// The client installs no license management tool either, so none is started.
+    /// </summary>
+    internal static bool LicenseClient_StartManagementTool(ProductRelease product, bool wait)
+    {
+        return false;
     }
 
     /// <summary>

@@ -15,5 +15,7 @@ namespace Syrofen.Support.Support
         public const int SewerGEMS = (int)HmiProductBeta.SewerGEMS;
         public const int WaterGEMS = (int)HmiProductBeta.WaterGEMS;
         public const int CoreModelBuilder = 38;
+        public const int FlowNetMasterWater = 46;
+        public const int FlowNetMasterWaterAddIn = 47;
     }
 }

@@ -93,6 +93,7 @@ namespace Syrofen.Support.User
         PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite,
 		PreserveDeletedGISIDsQuestion = 43,
 		UpdateDatabaseCaches_AreYouSurePrompt = 44,
+		PackageComplete = 45, // the drawing window's "package saved, open its folder?" (141)
 	}
 	
 	

@@ -67,7 +67,7 @@ namespace Syrofen.Drawing.Control.Adapting
             {
                 graphicalProject = (IGraphicalProject)ProjectManager.Projects[id];
                 // ArcSde workspaces show fixed text, not the connection string.
-                if (graphicalProject.DrawingOptions.WorkspaceType == EnumGdbWorkspaceType.ArcSde)
+                if (graphicalProject.DrawingOptions.WorkspaceType == (int)EnumGdbWorkspaceType.ArcSde)
                 {
                     return TextManager.Current["sdeconnection"];
                 }

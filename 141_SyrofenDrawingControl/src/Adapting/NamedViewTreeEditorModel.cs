@@ -365,7 +365,7 @@ namespace Syrofen.Drawing.Control.Adapting
             {
                 // Reports a change on the parent's path so the selected node and its siblings are
                 // read again, then selects the same node again.
-                OnTreeNodeChanged(GetNodeModelPath((ITreeNodeModel)((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent));
+                OnTreeNodeChanged(GetNodeModelPath((ITreeNodeModel)((NamedViewTreeNodeModelBase)SelectedNodeModel).Parent), TreeNodeChangedType.Reset);
                 OnTreeNodeSelectionChanged(SelectedNodeModel);
 
             }
@@ -683,7 +683,7 @@ namespace Syrofen.Drawing.Control.Adapting
                             DomainProjectBase aproject = (DomainProjectBase)apea.Project;
                             m_managerNamedViewProject = (NamedViewsElementManager)(aproject).ProjectNamedViewManager;
                             m_treeExpandedStateManager = ((DomainProjectBase)apea.Project).NamedViewTreeExpandedState;
-                            OnTreeNodeChanged(new ITreeNodeModel[0]);
+                            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
                         }
 					}
 				}
@@ -706,7 +706,7 @@ namespace Syrofen.Drawing.Control.Adapting
 					// Set even for projects that are not DomainProjectBase, so the tree shows as
 					// empty whenever the current project is closed.
 					NamedViewTreeNodeModelBase.IsOpen = apea.Project.IsOpen;
-					OnTreeNodeChanged(new ITreeNodeModel[0]);
+					OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 				}
             }
         }
@@ -730,7 +730,7 @@ namespace Syrofen.Drawing.Control.Adapting
                 }
 			}
             NamedViewTreeNodeModelBase.IsOpen = apea.Project.IsOpen;
-			OnTreeNodeChanged(new ITreeNodeModel[0]);
+			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
         }
         #endregion
     }

@@ -198,7 +198,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				// The field is looked up once and then cached for the life of this model.
 				if (m_fieldLabel == null)
-					m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.TableDefinition, (int)TableDefinitionField.Label);
+					m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.TableDefinition, 0);
 				return m_fieldLabel;
 			}
 		}

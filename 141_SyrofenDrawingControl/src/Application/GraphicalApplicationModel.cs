@@ -64,7 +64,7 @@ namespace Syrofen.Drawing.Control.Application
       {
          // With no user interface attached, the close prompt is created without an owner window.
          IWin32Window owner = UserInterface != null
-            ? UserInterface.OwnerWindow
+            ? UserInterface.OwnerWindow as IWin32Window
             : null;
          return new WinFormProjectCloseQuestionHandler( owner );
       }

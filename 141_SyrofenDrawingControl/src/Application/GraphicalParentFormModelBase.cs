@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Diagnostics;
 
 using Syrofen.Domain;
@@ -359,7 +359,7 @@ namespace Syrofen.Drawing.Control.Application
 
 			if ( apea.Project != null && apea.Project.IsOpen == true )
 			{
-				LayoutController.FeatureManager.Project = apea.Project;
+				((Syrofen.Drawing.Domain.FeatureManagerBase)LayoutController.FeatureManager).Project = apea.Project;
 				// An empty engine type name means there is no numerical engine, so the result
 				// connection is left alone.
 				if (!String.IsNullOrEmpty(NumericalEngineTypeName))
@@ -377,7 +377,7 @@ namespace Syrofen.Drawing.Control.Application
 		protected virtual void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
 		{
 			// The feature manager follows the project carried by the close event.
-			LayoutController.FeatureManager.Project = apea.Project;
+			((Syrofen.Drawing.Domain.FeatureManagerBase)LayoutController.FeatureManager).Project = apea.Project;
 		}
 		protected override void ApplicationEventChannel_ApplicationChanged(object aobject, ApplicationChangedArgs aaea)
 		{

@@ -135,7 +135,7 @@ namespace Syrofen.Drawing.Control.Application
             SelectionType modelSelectionType = SelectionType.CreateNewSelection;
             if (FormLibrary.ShowDialog(qbForm, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
             {
-                modelSelectionType = queryBuilderFormModel.QuerySelectByAttributeEditorModel.SelectionType;
+                modelSelectionType = (SelectionType)queryBuilderFormModel.QuerySelectByAttributeEditorModel.SelectionType;
                 doQueryRunAfterForm = true;
             }
             // The form is disposed before the query runs. Only the query object and the selection
@@ -431,7 +431,7 @@ namespace Syrofen.Drawing.Control.Application
             progressIndicator.BeginTask(domainElementTypeIds.Length);
             foreach (int domainElementTypeId in domainElementTypeIds)
             {
-                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", FieldType.BooleanField, domainElementTypeId);
+                IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, domainElementTypeId);
                 fc.Field = field;
 
                 ISelectableManager domainElementManager = domainDataSet.DomainElementManager(domainElementTypeId);

@@ -312,7 +312,7 @@ namespace Syrofen.Drawing.Control.Application
 		protected virtual void UserControlProxy_ProxyActivated(UserControl userControl)
 		{
 			if (this.LayoutController.FeatureManager.PlatformType !=
-				SpatialPlatformType.SpatialView)
+				Syrofen.Framework.Support.PlatformType.SpatialView)
 			{
 				// Each of these early returns keeps the property grid unchanged while the form is
 				// locked down, the grid refuses model changes, or the project is closed.

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Windows.Forms;
 
@@ -41,11 +41,11 @@ namespace Syrofen.Drawing.Control.Application
                 // label.
                 manager.CacheNextElementLabel(saveGraphFormModel.GraphLabel);
 
-                e.Element.ParentID = (int)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel.Identifier;
+                ((GraphElement)e.Element).ParentID = (int)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel.Identifier;
 
                 // The element is reloaded from the manager at the returned index, and the viewer
                 // is linked to that stored instance, not to e.Element.
-                int newIndex = m_graphListViewUserControlProxy.WrappedControl.AddGraph(e.Element, (GraphTreeNodeModelBase)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel);
+                int newIndex = m_graphListViewUserControlProxy.WrappedControl.AddGraph((GraphElement)e.Element, (GraphTreeNodeModelBase)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel);
                 GraphElement newGraphElement = (GraphElement)manager.ElementAt(newIndex);
                 ((GraphViewerForm)sender).ReconnectElement(newGraphElement);
                 
@@ -59,10 +59,10 @@ namespace Syrofen.Drawing.Control.Application
 
             // A fixed-property overlay accepts only its own element type; other charts accept
             // every valid graph element type.
-            if (e.Element.ChartType == ChartType.FixedPropertyOverlay)
+            if (((GraphElement)e.Element).ChartType == ChartType.FixedPropertyOverlay)
             {
                 elementTypeIDs = new HmIDCollection();
-                elementTypeIDs.Add(e.Element.ElementTypeId);
+                elementTypeIDs.Add(((GraphElement)e.Element).ElementTypeId);
             }
 
             IMultipleSelectEx mSelectEx = new StandardMultiSelectEx(((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, new HmIDCollection(new HmIDCollection()), elementTypeIDs);
@@ -77,7 +77,7 @@ namespace Syrofen.Drawing.Control.Application
 
             // Kept in fields because AddToElement_SelectionEnded runs later, when the selection
             // ends, and needs the target graph and form.
-            m_graphElementAddTo = e.Element;
+            m_graphElementAddTo = (GraphElement)e.Element;
             m_graphViewerFormAddTo = (GraphViewerForm)sender;
 
             // Starts selection only after the handler is attached and the targets are stored, so

@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Control.Application
             saveWrapper.OverwritePrompt = true;
             saveWrapper.DefaultExt = lsDefaultExtension;
             saveWrapper.Filter = String.Format(TextManager.Current["SeedFileFilter"] + " (*." + lsDefaultExtension + ")|*." + lsDefaultExtension,
-                this.FormModel.ApplicationDescription.ProductName);
+                this.FormModel.ApplicationDescription.Label);
             saveWrapper.Title = TextManager.Current["SeedFileSaveDialogTitle"];
 
             saveWrapper.HasAProjectAssociated = false;

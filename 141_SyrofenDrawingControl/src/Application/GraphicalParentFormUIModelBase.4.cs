@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
@@ -825,9 +825,11 @@ namespace Syrofen.Drawing.Control.Application
 
         protected virtual bool ImportDatabaseImpl(string fileName, bool isLocal)
         {
-            // The command result is cast to bool, so a null or non-bool result throws;
-            // OnImportCompleted runs only on success.
-            bool wasSuccessful = (bool)ExecuteCommand(CommandType.ImportDatabase, fileName, isLocal);
+            // The file name and the local flag travel together as the command's data; the
+            // product's UI model handles the command. A result that is not true (no handler
+            // gives null) counts as failure; OnImportCompleted runs only on success.
+            object result = ExecuteCommand(CommandType.ImportDatabase, new object[] { fileName, isLocal });
+            bool wasSuccessful = result is bool && (bool)result;
 
             if (wasSuccessful) OnImportCompleted();
 

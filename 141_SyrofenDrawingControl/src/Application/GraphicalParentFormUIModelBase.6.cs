@@ -345,7 +345,7 @@ namespace Syrofen.Drawing.Control.Application
                 ElementIdentifier[] selectedElement = null;
                 // Data of any other type opens the report with a null selection.
                 if (data != null && data is ElementIdentifier[]) selectedElement = (ElementIdentifier[])data;
-                base.ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenMultiElementReportAction(graphics, selectedElement).Execute();
+                ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenMultiElementReportAction(graphics, selectedElement).Execute();
             }
         }
 
@@ -412,7 +412,7 @@ namespace Syrofen.Drawing.Control.Application
                     // Overwrite is on, so a leftover copy from an earlier import is replaced. The
                     // copy is made writable in case the copy came out read-only.
                     File.Copy(fileName, importPath, true);
-                    importPath.SetReadWriteSafely();
+                    FileLibrary.SetReadWriteSafely(importPath);
 
                     fileName = importPath;
                 }
@@ -448,15 +448,15 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     // A read-only copy left in the temporary directory is made writable and
                     // deleted first, because an overwriting copy onto a read-only target fails.
-                    if (File.Exists(vanillaLocalName) && vanillaLocalName.IsReadOnlySafely())
+                    if (File.Exists(vanillaLocalName) && FileLibrary.IsReadOnlySafely(vanillaLocalName))
                     {
-                        vanillaLocalName.SetReadWriteSafely();
+                        FileLibrary.SetReadWriteSafely(vanillaLocalName);
                         File.Delete(vanillaLocalName);
                     }
 
                     File.Copy(fileName, vanillaLocalName, true);
                     // The fresh copy is made writable so the caller can open it for writing.
-                    vanillaLocalName.SetReadWriteSafely();
+                    FileLibrary.SetReadWriteSafely(vanillaLocalName);
                     fileName = vanillaLocalName; //set to submit back to the method.
                 }
             }
@@ -476,7 +476,7 @@ namespace Syrofen.Drawing.Control.Application
 
         protected virtual void OpenPostCalculationProcessor()
         {
-            PostCalculationProcessor postCalcProcessor = new PostCalculationProcessor(ApplicationModel, ParentFormModel.CurrentProject, this);
+            PostCalculationProcessor postCalcProcessor = new PostCalculationProcessor(ApplicationModel, (IDomainProject)ParentFormModel.CurrentProject, this);
             postCalcProcessor.Execute();
         }
 

@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Control.Application
                     // project clears its undo history, and a No answer stops before any file
                     // dialog opens.
                     var response = MessageBoxLibrary.ShowStoredResponseMessageBox((PromptKey)GRAPH_MAXSELECTIONSIZEBEFOREWARNING, DialogResult.Yes,
-                        ApplicationModel.UserInterface.OwnerWindow,
+                        ApplicationModel.UserInterface.OwnerWindow as IWin32Window,
                         TextManager.Current["ClearUndoForSubmodelImportPrompt"],
                         ApplicationModel.Description.Label);
                     if (response == DialogResult.No)
@@ -422,7 +422,7 @@ namespace Syrofen.Drawing.Control.Application
             // Scenario notifications are sent only after the finally block has unlocked the
             // dataset, so listeners see an unlocked workspace. If the import throws, they are
             // skipped.
-            DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged);
+            DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged, scenarioIdAfterImport);
 
             // An import can switch the active scenario. The change is announced with the new ID
             // first and the previous ID second.

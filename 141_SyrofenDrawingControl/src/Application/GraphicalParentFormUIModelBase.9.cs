@@ -197,7 +197,7 @@ namespace Syrofen.Drawing.Control.Application
 			foreach (int id in existingIDsList)
 			{
 				if ((int)e.SelectedElementIDsElementTypeIDs[id] != (int)DomainElementType.ProjectOptions &&
-					(int)e.SelectedElementIDsElementTypeIDs[id] != (int)FlexTableMapping.DomainType.HMDataSource)
+					(int)e.SelectedElementIDsElementTypeIDs[id] != (int)SupportElementType.ScadaDataSource) // the data sources flex tables list
 					newDictionary.Add(id, (int)e.SelectedElementIDsElementTypeIDs[id]);
 			}
 			return new GraphRequestedEventArgs(newDictionary);
@@ -340,7 +340,7 @@ namespace Syrofen.Drawing.Control.Application
 			// otherwise null is returned.
 			if (InitialIrregularSectionEditorParentDomainEditorModel == null)
 			{
-				IPropertyGridEditorModel model = PropertyGridControl.ElementEditorModel;
+				IPropertyGridEditorModel model = PropertyGridControl.ElementEditorModel as IPropertyGridEditorModel;
 				if (model is IDomainElementEditorModel)
 				{
 					if (((IDomainElementEditorModel)model).ElementTypeID == (int)DomainElementType.IrregularCrossSectionProperties)

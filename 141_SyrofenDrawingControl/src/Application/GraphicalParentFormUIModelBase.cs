@@ -355,8 +355,8 @@ namespace Syrofen.Drawing.Control.Application {
 
 						if (e.EditorModel != null) {
 							
-							IBindingFieldDefinition labelField = e.EditorModel.BindingFieldDefinitionNamed("Label");
-							IBindingFieldDefinition elementIDField = e.EditorModel.BindingFieldDefinitionNamed("ElementID");
+							IBindingFieldDefinition labelField = e.EditorModel.FieldDefinitionNamed("Label") as IBindingFieldDefinition;
+							IBindingFieldDefinition elementIDField = e.EditorModel.FieldDefinitionNamed("ElementID") as IBindingFieldDefinition;
 
 							string label = string.Empty;
 							string elementID = string.Empty;

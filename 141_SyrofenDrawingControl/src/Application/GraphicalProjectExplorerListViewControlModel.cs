@@ -113,7 +113,7 @@ namespace Syrofen.Drawing.Control.Application
 
                 agraphicalProject.DrawingOptions.ConnectionString = String.Empty;
 
-                agraphicalProject.DrawingOptions.WorkspaceType = DrawingState.WorkspaceType.NotSet;
+                agraphicalProject.DrawingOptions.WorkspaceType = (int)EnumGdbWorkspaceType.NotSet;
 
                 ((ProjectBase)agraphicalProject).LeadProjectFile.Save(breakProperties);
             }

@@ -36,7 +36,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		public IReportModel GenericDetailedReportFor(IReportEditorModel reportEditorModel, string reportTitle, int position, object graphImage)
 		{
-			IReportGenerator reportGenerator = reportEditorModel.NewReportGenerator(position);
+			IReportGenerator reportGenerator = ((IReportEditorModelEx)reportEditorModel).NewReportGenerator(position);
 			if (graphImage != null)
 			{
 				IGraphReportSection graphSection = new XtraReportGraphSection("Graph", TextManager.Current["Graph"], reportGenerator, ChartType.Bar, (TChart)graphImage);

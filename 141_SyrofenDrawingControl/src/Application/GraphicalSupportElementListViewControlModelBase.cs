@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 //WAITUSING using Syrofen.Framework.ChangeLog;
@@ -33,6 +33,19 @@ namespace Syrofen.Drawing.Control.Application
 
       #endregion
 
+      /// <summary>
+      /// The id of the support element in the list's current row (-1 when the list model does
+      /// not give ids by position).
+      /// </summary>
+      private int CurrentElementId
+      {
+         get
+         {
+            IDisconnectedSelectableTableEditorModel model = ListViewEditorModel as IDisconnectedSelectableTableEditorModel;
+            return model != null ? model.ElementIdAt(ListViewEditorModel.Position) : -1;
+         }
+      }
+
       #region SupportElementListViewControlModelBase Implementation
 
       public override void BrowseEngineeringLibrary()
@@ -40,7 +53,7 @@ namespace Syrofen.Drawing.Control.Application
          EngineeringLibraryEditorFormModel formmodel = new EngineeringLibraryEditorFormModel((IApplicationModel)DomainApplicationModel,
                                                                                 false,
                                                                                 StandardEngineeringLibraryTypes,
-                                                                                EngineeringLibraryExplorerTreeNodeType.Library);
+                                                                                new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Library });
          EngineeringLibrariesForm form = new EngineeringLibrariesForm(formmodel);
 
          UILP.ShowDialog(form, DomainApplicationModel.UserInterface.OwnerWindow, true);
@@ -53,7 +66,7 @@ namespace Syrofen.Drawing.Control.Application
 
       public override bool IsSupportElementConnected
       {
-         get { return SynchronizableElementEditorModel.IsSupportElementConnected(ListViewEditorModel.ElementId); }
+         get { return SynchronizableElementEditorModel.IsSupportElementConnected(CurrentElementId); }
       }
 
       public override object[] SelectEngineeringLibrary()
@@ -97,7 +110,7 @@ namespace Syrofen.Drawing.Control.Application
             new EngineeringLibrariesForm(DomainApplicationModel,
                                          true,
                                          astringEngineeringLibraryTypes,
-                                         EngineeringLibraryExplorerTreeNodeType.Reference);
+                                         new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Reference });
 
          libraryForm.StartPosition = FormStartPosition.CenterParent;
          libraryForm.Disposed += new EventHandler(libraryForm_Disposed);
@@ -123,16 +136,14 @@ namespace Syrofen.Drawing.Control.Application
 
       public override IEngineeringReference SelectEngineeringReferenceFromCurrentAsTemplate()
       {
-         IBindingFieldDefinition bindingFieldDef = ListViewEditorModel.BindingFieldDefinitionNamed("Label");
-         // The "as" cast leaves the label null when the field value is not a string, and the form
-         // then gets a null template label.
-         String label = bindingFieldDef.Value as String;
+         // The current row's label is the template the library form preselects.
+         String label = ListViewEditorModel.GetRowLabelAt(ListViewEditorModel.Position);
 
          EngineeringLibrariesForm libraryForm =
             new EngineeringLibrariesForm(DomainApplicationModel,
                                          true,
                                          StandardEngineeringLibraryTypes,
-                                         EngineeringLibraryExplorerTreeNodeType.Reference,
+                                         new EngineeringLibraryExplorerTreeNodeType[] { EngineeringLibraryExplorerTreeNodeType.Reference },
                                          label);
 
          libraryForm.StartPosition = FormStartPosition.CenterParent;
@@ -155,7 +166,7 @@ namespace Syrofen.Drawing.Control.Application
 
       public override void SynchronizeFromLibrary()
       {
-         SynchronizableElementEditorModel.SynchronizeFromLibrary(ListViewEditorModel.ElementId);
+         SynchronizableElementEditorModel.SynchronizeFromLibrary(CurrentElementId);
          ((FWA.ProjectBase)(DomainApplicationModel).ProjectManager.CurrentProject).MakeDirty();
       }
 
@@ -164,7 +175,7 @@ namespace Syrofen.Drawing.Control.Application
          // Pending edits in the list view are committed first, so the library receives the values
          // on screen rather than the last committed state.
          ListViewEditorModel.Commit();
-         SynchronizableElementEditorModel.SynchronizeToLibrary(ListViewEditorModel.ElementId);
+         SynchronizableElementEditorModel.SynchronizeToLibrary(CurrentElementId);
       }
 
       public override void ImportFromLibrary(IEngineeringReference alibraryreference)
@@ -179,12 +190,12 @@ namespace Syrofen.Drawing.Control.Application
          // Commit before export for the same reason as in SynchronizeToLibrary: uncommitted row
          // edits would otherwise be left out of the exported element.
          ListViewEditorModel.Commit();
-         SynchronizableElementEditorModel.ExportToLibrary(ListViewEditorModel.ElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
+         SynchronizableElementEditorModel.ExportToLibrary(CurrentElementId, aengineeringlibrary, folder, astringEngineeringReferenceName);
       }
 
       public override void ConnectToLibrary(IEngineeringReference alibraryreference)
       {
-         SynchronizableElementEditorModel.ConnectToLibrary(ListViewEditorModel.ElementId, alibraryreference);
+         SynchronizableElementEditorModel.ConnectToLibrary(CurrentElementId, alibraryreference);
       }
 
       void libraryForm_Disposed(object sender, EventArgs e)

@@ -209,7 +209,7 @@ namespace Syrofen.Drawing.Control.Application
         if (PromptForProjectWiseIntegrationNotAvailable)
         {
           PromptForProjectWiseIntegrationNotAvailable = false;
-          MessageBoxLibrary.ShowProjectWiseInformation(OwnerWindow, ApplicationDescription.Label);
+          MessageBoxLibrary.ShowProjectWiseInformation(OwnerWindow as IWin32Window, ApplicationDescription.Label);
         }
         return false;
       }

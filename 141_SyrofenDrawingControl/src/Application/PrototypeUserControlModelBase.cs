@@ -229,7 +229,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				IList elementList = (IList)CategoryList[SortedCategories[i]];
 				// Section names are unique per category index: Section0, Section1 and so on.
-				IReportSection section = new XtraReportSection("Section" + i.ToString(System.Globalization.CultureInfo.InstalledUICulture), string.Empty, generator);
+				XtraReportSection section = new XtraReportSection("Section" + i.ToString(System.Globalization.CultureInfo.InstalledUICulture), string.Empty, generator);
 				ReportSectionCollection subSections = new ReportSectionCollection();
 
 				for (int j = 0; j < elementList.Count; j++)

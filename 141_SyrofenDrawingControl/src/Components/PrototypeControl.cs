@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Syrofen.Framework.Windows.Forms.Components;
@@ -503,9 +503,10 @@ namespace Syrofen.Drawing.Control.Components
             if (PrototypeUserControlModel.CurrentProject != e.Project) return;
 
             TreeViewNodeTraverser nodeTraverser = new TreeViewNodeTraverser();
+            // The traverser visits only the nodes already loaded (children of nodes never opened
+            // are dummies and are skipped), which is all that can show a status.
             nodeTraverser.Traverse(treeViewControl,
-                new TreeNodeAvailabilityStatusVisitor(e),
-                ProjectItemCollectorStyle.OpenOnly);
+                new TreeNodeAvailabilityStatusVisitor(e));
         }
 
         private void SetupToolbarState()

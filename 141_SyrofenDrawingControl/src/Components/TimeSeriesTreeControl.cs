@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Syrofen.Framework.Windows.Forms;
@@ -526,9 +526,12 @@ namespace Syrofen.Drawing.Control.Components
                     TimeSeriesEditorModel.
                     SetAssociatedAttribute(associatedField.Name,
                     associatedField.ResultRecordType.Name,
-                    new DataUnitEncoder(HmUnitConversionDataStandard.DataUnit));
+                    // No data unit is encoded yet (an encoding without the valid mark), so the
+                    // new series reads its data in the attribute's storage unit until a unit
+                    // is chosen.
+                    new DataUnitEncoder(0));
 
-                tsTreeEditorModel.AddElement(tsTreeNodeModelBase, (int)TimeSeriesElementTypeEnum.TimeSeries);
+                tsTreeEditorModel.AddElement(tsTreeNodeModelBase, (int)Syrofen.Domain.SupportElementType.TimeSeries);
             }
             // Not reset if anything above throws, so the flag can stay true.
             IsAddingNode = false;

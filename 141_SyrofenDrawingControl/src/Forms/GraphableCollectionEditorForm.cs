@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -193,7 +193,7 @@ namespace Syrofen.Drawing.Control.Forms
             ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 
             CollectionElementTableEditorModelBase tableModel =
-                ( ( FieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
+                ( ( CollectionDomainFieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
                 .Value as CollectionElementTableEditorModelBase;
 
             // The Tag holds the importer stored when the menu was built. A false return leaves the
@@ -215,7 +215,7 @@ namespace Syrofen.Drawing.Control.Forms
 			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
 
 			CollectionElementTableEditorModelBase tableModel =
-				( ( FieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
+				( ( CollectionDomainFieldDefinitionBase ) GraphableCollectionEditorFormModel.CollectionDomainFieldDefinition )
 				.Value as CollectionElementTableEditorModelBase;
 
 			( ( ICollectionExporter ) toolStripMenuItem.Tag ).Export( tableModel.CollectionFieldListManager );
@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Control.Forms
 
         private void UpdateGraph()
         {
-            lineChartControlCollection.GraphModel = cfdcCollection.CollectionTableModel.GraphModel();
+            lineChartControlCollection.GraphModel = ((ICollectionFieldListManagerEditorModel)cfdcCollection.CollectionTableModel).GraphModel();
             lineChartControlCollection.Refresh();
             // Legend visibility is re-applied after every new graph model and refresh, so
             // ShowLegend holds for each redraw.

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -18,6 +18,8 @@ using Syrofen.Maps.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Win32Api;
 using TD.SandDock;
+using Syrofen.Framework.Windows.Forms.Divil.Library;
+using Syrofen.Support.Library;
 using DockControl = TD.SandDock.DockControl;
 using LayoutControllerBase =Syrofen.Drawing.Domain.LayoutControllerBase;
 
@@ -34,6 +36,24 @@ namespace Syrofen.Drawing.Control.Forms
             ToolbarsInitialized = false;
             InitializeDefaultMenus();            
             InitializeDefaultToolbars();
+        }
+
+        /// <summary>
+        /// Lays the docked panels out as the text resource "DefaultGraphicalDockLayout" holds
+        /// them (a SandDock layout, as the flow calculator's window keeps its own). Without that
+        /// resource the panels stay where the designer code put them.
+        /// </summary>
+        protected virtual void SetDefaultLayout()
+        {
+            string layoutData = TextManager.Current["DefaultGraphicalDockLayout"];
+            if (!string.IsNullOrEmpty(layoutData) && !layoutData.StartsWith("#"))
+            {
+                SandDockLibrary.LoadLayout(sandDockManager, layoutData);
+            }
+            else
+            {
+                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "SetDefaultLayout", "DefaultGraphicalDockLayout not found.");
+            }
         }
 
         #endregion

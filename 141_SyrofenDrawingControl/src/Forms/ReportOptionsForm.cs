@@ -842,7 +842,7 @@ namespace Syrofen.Drawing.Control.Forms
                 // leaving it unchanged, so cancelling clears any image already chosen for that
                 // cell. A chosen file is stored as an image token built from its path, not as the
                 // raw path.
-                editor.FieldDefinitionNamed(e.FieldDefinitionName).Value = dialogResult == DialogResult.OK ? ReportOptionsDynamicVariableTokens.ImageFromPath(openFileDialog.FileProxy.ToString()) : String.Empty;
+                ((IBindingFieldDefinition)editor.FieldDefinitionNamed(e.FieldDefinitionName)).Value = dialogResult == DialogResult.OK ? ReportOptionsDynamicVariableTokens.ImageFromPath(openFileDialog.FileProxy.ToString()) : String.Empty;
             }
         }
 

@@ -1083,7 +1083,7 @@ namespace Syrofen.Drawing.Control.Forms
 				InitializeBindings();
 				InitializeVisually();
 				InitializeText();
-				InitializeForm();
+				InitializeEvents(); // wires again the events DisposeEvents took off above
 
 				LoadFormSettings();
 			}

@@ -49,6 +49,8 @@ namespace Syrofen.Framework.Adapting
 		ProfileAttribute = 11,
 		XYPoint = 12,
 		XYLine = 13,
+		Animation = 14,
+		GridProfile = 15,
 	}
 	
 	/// <summary>

@@ -6,6 +6,8 @@ namespace Syrofen.Framework.Adapting
 		/// Starts at 1, so an uninitialised value of 0 is neither state.
 		/// </summary>
 		Modified = 1,
-		Unchanged = 2
+		Unchanged = 2,
+		// Another name the drawing control (141) uses: an edit not committed yet.
+		Uncommitted = Modified
 	}
 }

@@ -40,5 +40,7 @@ namespace Syrofen.Framework.Application
         // Other names the drawing domain (142) uses.
         VerySmall = Tiny, UltraLarge = Huge,
         Massive = 7,
+        // A registry with no model behind it (the drawing window's modeless collection forms, 141).
+        Empty = 8,
     }
 }

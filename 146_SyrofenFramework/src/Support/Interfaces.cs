@@ -941,6 +941,7 @@ namespace Syrofen.Framework.Support
         FreeView = 11,
         Headless = 12,
         InventoryMgmtUI = 13,
+        SpatialView = 14, // the spatial viewer the drawing window (141) tells apart
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);

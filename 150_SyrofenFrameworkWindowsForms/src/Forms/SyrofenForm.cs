@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -185,10 +185,27 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 		}
 
+		/// <summary>
+		/// The help file the form's help shows; InitializeHelpEx sets it, and a form may set one
+		/// of its own (the drawing window opens its help items through it).
+		/// </summary>
 		protected HtmlHelp HtmlHelp
 		{
 			get { return m_htmlhelp; }
+			set { m_htmlhelp = value; }
 		}
+
+		/// <summary>
+		/// False keeps F1 from opening the form's help topic (the button set up by
+		/// InitializeHelpEx still opens it). True by default.
+		/// </summary>
+		protected bool AllowF1Help
+		{
+			get { return m_allowF1Help; }
+			set { m_allowF1Help = value; }
+		}
+
+		private bool m_allowF1Help = true;
 
 		/// <summary>
 		/// True makes the Load handler post SyrofenForm_Opened, so it runs once the form shows.
@@ -499,7 +516,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void HandleHelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			if (m_htmlhelp != null)
+			if (m_htmlhelp != null && m_allowF1Help)
 			{
 				m_htmlhelp.ShowHelp(this, HtmlHelp.HelpWindowType.TopicOnly, helpProviderSyrofenForm, hlpevent);
 			}

@@ -879,8 +879,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
         {
             get
             {
-                IField field = Manager.ModelingElementField("Label");
-                return (string)field.GetValue(ElementId);
+                IField labelField = Manager.ModelingElementField("Label");
+                return (string)labelField.GetValue(ElementId);
             }
         }
         #endregion

@@ -413,7 +413,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 				SortContextCollection sctxs = new SortContextCollection(1);
 				sctxs.Add(sctx);
 				
-				using (IHmIDDelayedCollection ids = cflm.SelectElementIDs(sctxs, new FilterContextCollection()))
+				using (IHmIDDelayedCollection ids = ((ISelectableManager)cflm).SelectElementIDs(sctxs, new FilterContextCollection()))
 				{
 					// load the sorted data for each field
 					double[] afTimeFromStart = new double[ids.Count];

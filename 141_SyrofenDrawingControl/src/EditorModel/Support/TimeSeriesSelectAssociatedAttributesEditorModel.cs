@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
@@ -75,6 +75,23 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
         }
         protected override void InitializeFieldDefinitions()
         {
+        }
+        /// <summary>
+        /// The result record type (group) of the element manager's result field of that name;
+        /// an empty string when the manager has no such result field.
+        /// </summary>
+        private string GetResultGroupForField(string fieldName)
+        {
+            FieldCollection fields = m_ElementManager.SupportedResultFields();
+            for (int i = 0; i < fields.Count; i++)
+            {
+                IResultField resultField = fields[i] as IResultField;
+                if (resultField != null && resultField.Name == fieldName && resultField.ResultRecordType != null)
+                {
+                    return resultField.ResultRecordType.Name;
+                }
+            }
+            return string.Empty;
         }
         protected void InitializeFieldDefinitionsImpl()
         {

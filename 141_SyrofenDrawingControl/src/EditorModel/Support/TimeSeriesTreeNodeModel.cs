@@ -39,8 +39,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
             get { return (string)TimeSeriesLabelField.GetValue(m_TimeSeriesId); }
             set
             {
-                IEditField field = (IEditField)TimeSeriesLabelField;
-                field.SetValue(m_TimeSeriesId, value);
+                IEditField labelField = (IEditField)TimeSeriesLabelField;
+                labelField.SetValue(m_TimeSeriesId, value);
             }
         }
         public override bool AllowLabelEdit()

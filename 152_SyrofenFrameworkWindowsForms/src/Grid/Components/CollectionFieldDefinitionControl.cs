@@ -25,6 +25,12 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 		public event PositionChangeHandler PositionChanged;
 
 		/// <summary>
+		/// Raised when the rows of the shown collection change (the bound table model's event,
+		/// passed on with this control as sender).
+		/// </summary>
+		public event ItemsChangedEventHandler ItemsChanged;
+
+		/// <summary>
 		/// The field whose value, a table editor model, the grid shows; null shows the
 		/// no-collection text.
 		/// </summary>
@@ -64,11 +70,13 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			if (m_boundTableModel != null)
 			{
 				m_boundTableModel.PositionChanged -= new PositionChangeHandler(TableModel_PositionChanged);
+				m_boundTableModel.ItemsChanged -= new ItemsChangedEventHandler(TableModel_ItemsChanged);
 			}
 			m_boundTableModel = tableModel;
 			if (m_boundTableModel != null)
 			{
 				m_boundTableModel.PositionChanged += new PositionChangeHandler(TableModel_PositionChanged);
+				m_boundTableModel.ItemsChanged += new ItemsChangedEventHandler(TableModel_ItemsChanged);
 			}
 			m_flexGridControl.TableModel = tableModel;
 			ShowCollection(tableModel != null);
@@ -115,6 +123,14 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 			if (PositionChanged != null)
 			{
 				PositionChanged(this, apea);
+			}
+		}
+
+		private void TableModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
+		{
+			if (ItemsChanged != null)
+			{
+				ItemsChanged(this, e);
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
       // true.
       if(graphicalApplicationModel.LicensedFeatureSet.IsPrintingEnabled(this))
       {
-        NetworkScaledPrintPreviewReportFormModel formModel = graphicalApplicationModel.EditorFormModelFactory.NewNetworkPrintPreviewReportFormModel();
+        NetworkScaledPrintPreviewReportFormModel formModel = ((GraphicalEditorFormModelFactory)graphicalApplicationModel.EditorFormModelFactory).NewNetworkPrintPreviewReportFormModel();
         // Must be set before PrintReport, which renders onto the supplied Graphics.
         formModel.FitToPage = FitToPage;
         formModel.PrintReport(Graphics);

@@ -116,8 +116,8 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
             if (ok)
             {
                 // The stored-response box can remember the user's answer under
-                // PromptKeys.PackageComplete, so the question may not appear again.
-                if (StoredResponseMessageBox.Show(PromptKeys.PackageComplete,
+                // PromptKey.PackageComplete, so the question may not appear again.
+                if (StoredResponseMessageBox.Show(PromptKey.PackageComplete,
                     DialogResult.Yes, (IWin32Window)ApplicationModel.UserInterface.OwnerWindow, TextManager.Current["PackageSavedMessage", zipFileName],
                     TextManager.Current["PackageSavedTitle"],
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)

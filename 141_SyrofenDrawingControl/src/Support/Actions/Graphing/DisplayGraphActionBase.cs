@@ -17,6 +17,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Mapping.Application;
+using Syrofen.Framework.Adapting;
 
 namespace Syrofen.Drawing.Control.Support.Actions.Graphing
 {

@@ -36,7 +36,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Reports
             var model = queryApplicationState.QueryApplicationModel<GraphicalApplicationModel>();
 
             // The scenario label is used in the report title.
-            var fieldLabel = currentProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario);
+            var fieldLabel = currentProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0);
 
             string label = (string)fieldLabel.GetValue(ScenarioID);
             

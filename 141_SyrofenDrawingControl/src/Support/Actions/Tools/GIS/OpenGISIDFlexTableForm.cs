@@ -48,31 +48,31 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools.GIS
             FlexTableManagerElement flexTable = gisTableManager.ElementAt(flexTableElementId) as FlexTableManagerElement;
             // The table type must be set before the columns, so the editor models below treat it
             // as an ID table.
-            flexTable.SetTableType((int)FlexTableType.IDTable);
+            flexTable.SetTableType((int)FlexTableManagerTreeEditorModel.FlexTableType.IDTable);
 
             // Add Columns 
             
             FlexTableColumnDefinitionCollection columnDefinitions = new FlexTableColumnDefinitionCollection();
 
-            IField field = project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.FlexTableDefinition);
+            IField field = project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.FlexTableDefinition, 0);
             FlexTableColumnDefinition columnDefinition = new FlexTableColumnDefinition(field, 15, field.Label);
             columnDefinitions.Add(columnDefinition);
 
-            field = project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.FlexTableDefinition);
+            field = project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.FlexTableDefinition, 0);
             columnDefinition = new FlexTableColumnDefinition(field, 15, field.Label);
             columnDefinitions.Add(columnDefinition);
 
             // This column takes its values from the ElementID field and shows the element's type
             // in its place.
-            field = new GISIDElementTypeField(project.DomainDataSet, project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.FlexTableDefinition));
+            field = new GISIDElementTypeField(project.DomainDataSet, project.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.FlexTableDefinition, 0));
             columnDefinition = new FlexTableColumnDefinition(field, 15, field.Label);
             columnDefinitions.Add(columnDefinition);
 
-            field = project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.FlexTableDefinition);
+            field = project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.FlexTableDefinition, 0);
             columnDefinition = new FlexTableColumnDefinition(field, 15, field.Label);
             columnDefinitions.Add(columnDefinition);
 
-            field = project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.FlexTableDefinition);
+            field = project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.FlexTableDefinition, 0);
             columnDefinition = new FlexTableColumnDefinition(field, 15, field.Label);
             columnDefinitions.Add(columnDefinition);
 
@@ -80,7 +80,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools.GIS
             flexTable.SetSelectedFields(columnDefinitions);
 
             // Open GIS ID Editor...
-            GISIDTableEditorModel gisidEditorModel = new GISIDTableEditorModel("GISIDs", (int)FlexTableType.IDTable, project.NumericPresentationManager, applicationModel.DomainElementEventChannel, project.UndoManager, project, applicationModel, uiAdapter);
+            GISIDTableEditorModel gisidEditorModel = new GISIDTableEditorModel("GISIDs", (int)FlexTableManagerTreeEditorModel.FlexTableType.IDTable, project.NumericPresentationManager, applicationModel.DomainElementEventChannel, project.UndoManager, project, applicationModel, uiAdapter);
             GISIDFlexTableEditorModel flexEditorModel = new GISIDFlexTableEditorModel(gisidEditorModel, flexTable, applicationModel.ScenarioEventChannel, new FlexTableDefinitionEventChannel(), TextManager.Current["GISIDsFormTitle"], project.NumericPresentationManager, project.UndoManager, applicationModel.DomainElementEventChannel, project);
 
             // Initialize Flex Table Editor to manage User Interaction
@@ -108,7 +108,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools.GIS
 
             // The registry keys the form by project and form ID, so this factory only runs when no
             // form is already open for that key.
-            ModelessFormRegistry.Current.ShowForm(project, FormRegistryId.GISIDsTable, typeof(XtraReportFlexTableEditorForm), () =>
+            ModelessFormRegistry.Current.ShowForm(project, (int)FlexTableManagerTreeEditorModel.FlexTableType.IDTable, typeof(XtraReportFlexTableEditorForm), () =>
             {
                     XtraReportFlexTableEditorForm flexTableForm = new XtraReportFlexTableEditorForm(gisFormModel, zoomToDelegate);                   
                     // The table is read-only: editing, relabelling, report and query filtering are

@@ -4,6 +4,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Mapping.Support;
+using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Options.Application
 {

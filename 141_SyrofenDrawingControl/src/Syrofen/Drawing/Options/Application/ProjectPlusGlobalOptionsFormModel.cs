@@ -1,5 +1,6 @@
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
+using Syrofen.Support.Support;
 
 namespace Syrofen.Drawing.Options.Application
 {

@@ -1703,7 +1703,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		/// </summary>
 		private void SupportEventChannel_ElementChanged(object sender, DomainElementsChangedEventArgs e) {
 			if (e.Project != Project) return;
-			if (e.ElementTypeID != (int) LibraryElementsID.ObservedData) return;
+			if (e.ElementTypeID != (int) Syrofen.Domain.SupportElementType.ObservedData) return;
 			switch (e.ElementChangeType) {
 				case ElementChangeType.Added:
 				case ElementChangeType.Update:
