@@ -66,6 +66,7 @@ namespace Syrofen.Domain
         PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative,
         // Other names the pond model (133) and the storm-derived engine (102) use: the geometry of an element, a pond's
         // physical data, and its hydrologic data.
-        Geometry = HmiDataSetGeometryAlternative, BasicInlet = PhysicalAlternative, Hydrograph = HydrologicAlternative
+        Geometry = HmiDataSetGeometryAlternative, BasicInlet = PhysicalAlternative, Hydrograph = HydrologicAlternative,
+        DefaultExisting = 1004,
     }
 }

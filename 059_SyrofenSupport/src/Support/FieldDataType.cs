@@ -79,7 +79,10 @@ namespace Syrofen.Support.Support
       // The pond model's (133) name for the calculation options type of its rating table columns.
       CalculationOption = CalculationOptions,
       // Fields whose values are arrays of integers or of doubles (the scenario comparison's (191) collection tables, 202's outlet curves).
-      IntArray = 86, DoubleArray = 87
+      IntArray = 86, DoubleArray = 87,
+      ElementID = 88,
+      ElementIdentifierLabel = 89,
+      Measurement = 90,
       };
 
    }

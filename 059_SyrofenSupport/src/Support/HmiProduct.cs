@@ -13,5 +13,10 @@ namespace Syrofen.Support.Support
         public const int SyrofenMethods = 36;
         public const int WastewaterCAD = 37;
         public const int Fire = 38;
+        public const int SewerGEMS = (int)HmiProductBeta.SewerGEMS;
+        public const int WaterGEMS = (int)HmiProductBeta.WaterGEMS;
+        public const int CoreModelBuilder = 48;
+        public const int FlowNetMasterWater = 46;
+        public const int FlowNetMasterWaterAddIn = 47;
     }
 }

@@ -103,6 +103,12 @@ namespace Syrofen.Support.Support
       WaterGEMS_Server = 25,
 
       // Products whose flex tables show no time status; no product built here is them.
-      FastFRA = 34, FastTunnel = 35
+      FastFRA = 34, FastTunnel = 35,
+      HammerPro = 40,
+      INTERGRAPH_WATER = 41,
+      NotesShared = 42,
+      Scada = 43,
+      SewersShared = 44,
+      WaterGEMS = 45,
       }
    }

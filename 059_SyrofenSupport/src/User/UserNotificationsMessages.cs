@@ -92,7 +92,10 @@ namespace Syrofen.Support.User
         // Other names the mapping part (173) uses.
         PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite,
         // The scenario comparison's (191) confirmation before it deletes a comparison or its results.
-        ScenarioDeleteResultsConfirm = 43
+        ScenarioDeleteResultsConfirm = 43,
+		PreserveDeletedGISIDsQuestion = 44,
+		UpdateDatabaseCaches_AreYouSurePrompt = 45,
+		PackageComplete = 46, // the drawing window's "package saved, open its folder?" (141)
 	}
 	
 	

@@ -1,12 +1,10 @@
-using System;
+﻿using System;
 using System.Collections;
 using System.Windows.Forms;
 
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Control.Domain;
 using Syrofen.Drawing.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.DomainSupport;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Framework.Adapting;
@@ -43,11 +41,11 @@ namespace Syrofen.Drawing.Control.Application
                 // label.
                 manager.CacheNextElementLabel(saveGraphFormModel.GraphLabel);
 
-                e.Element.ParentID = (int)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel.Identifier;
+                ((GraphElement)e.Element).ParentID = (int)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel.Identifier;
 
                 // The element is reloaded from the manager at the returned index, and the viewer
                 // is linked to that stored instance, not to e.Element.
-                int newIndex = m_graphListViewUserControlProxy.WrappedControl.AddGraph(e.Element, (GraphTreeNodeModelBase)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel);
+                int newIndex = m_graphListViewUserControlProxy.WrappedControl.AddGraph((GraphElement)e.Element, (GraphTreeNodeModelBase)saveGraphFormModel.SaveGraphTreeModel.SelectedNodeModel);
                 GraphElement newGraphElement = (GraphElement)manager.ElementAt(newIndex);
                 ((GraphViewerForm)sender).ReconnectElement(newGraphElement);
                 
@@ -61,10 +59,10 @@ namespace Syrofen.Drawing.Control.Application
 
             // A fixed-property overlay accepts only its own element type; other charts accept
             // every valid graph element type.
-            if (e.Element.ChartType == ChartType.FixedPropertyOverlay)
+            if (((GraphElement)e.Element).ChartType == ChartType.FixedPropertyOverlay)
             {
                 elementTypeIDs = new HmIDCollection();
-                elementTypeIDs.Add(e.Element.ElementTypeId);
+                elementTypeIDs.Add(((GraphElement)e.Element).ElementTypeId);
             }
 
             IMultipleSelectEx mSelectEx = new StandardMultiSelectEx(((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, new HmIDCollection(new HmIDCollection()), elementTypeIDs);
@@ -79,7 +77,7 @@ namespace Syrofen.Drawing.Control.Application
 
             // Kept in fields because AddToElement_SelectionEnded runs later, when the selection
             // ends, and needs the target graph and form.
-            m_graphElementAddTo = e.Element;
+            m_graphElementAddTo = (GraphElement)e.Element;
             m_graphViewerFormAddTo = (GraphViewerForm)sender;
 
             // Starts selection only after the handler is attached and the targets are stored, so
@@ -371,7 +369,7 @@ namespace Syrofen.Drawing.Control.Application
                     }
 
                     if (((IPropertyGridEditorModel)e.Selection) is IGraphElementPropertyGridEditorModel)
-                        PreviewSelectedGraphToQuickGraphViewer(((IListManagerEditorModel)e.Selection).Position);
+                        PreviewSelectedGraphToQuickGraphViewer(((IEditorModel)e.Selection).Position);
                 }
                 else if (e.Selection == null)
                 {
@@ -491,94 +489,11 @@ namespace Syrofen.Drawing.Control.Application
             }
         }
 
-        private void ConfigureDefaultChangeTracking(ProjectEventArgs apea)
-        {
-            if (!DomainApplicationModel.SupportsDomainElementChangeLogging)
-                return;
-
-            if (ApplicationModel.UserOptions.ShowChangeTrackingOptionsPrompt)
-            {
-                ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetDefaultChangeTrackingAction(true).Execute();
-            }
-
-            // New and opened projects each follow their own user default, and only when tracking
-            // is still off.
-            if (apea.Project.IsUntitled)
-            {
-                if (!CurrentGraphicalProject.DomainDataSet.ChangeTrackingEnabled)
-                {
-                    switch ((NewProjectChangeTracking)ApplicationModel.UserOptions.DefaultChangeTrackingNewProject)
-                    {
-                        case NewProjectChangeTracking.On:
-                            ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, true, false).Execute();
-                            NotifyChangeTrackingStateChanged(true);
-                            break;
-                        case NewProjectChangeTracking.Off:
-                            NotifyChangeTrackingStateChanged(false);
-                            break;
-                        case NewProjectChangeTracking.ShowPrompt:
-                            ShowPromptToEnableChangeTracking(false);
-                            break;
-                        default:
-                            break;
-                    }
-                }
-            }
-            else
-            {
-                if (!CurrentGraphicalProject.DomainDataSet.ChangeTrackingEnabled)
-                {
-                    switch ((OpenProjectChangeTracking)ApplicationModel.UserOptions.DefaultChangeTrackingOpenProject)
-                    {
-                        case OpenProjectChangeTracking.On:
-                            ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, true, true).Execute();
-                            NotifyChangeTrackingStateChanged(true);
-                            break;
-                        case OpenProjectChangeTracking.Off:
-                            NotifyChangeTrackingStateChanged(false);
-                            break;
-                        case OpenProjectChangeTracking.ShowPrompt:
-                            ShowPromptToEnableChangeTracking(true);
-                            break;
-                        case OpenProjectChangeTracking.ShowPromptIfLastSavedWithChangeTrackingOn:
-                            // Prompts only when the project was last saved with tracking on, as
-                            // recorded by ChangeTrackingPromptOnOpen.
-                            if (((IDomainProject)apea.Project).DomainDataSet.ChangeTrackingPromptOnOpen)
-                                ShowPromptToEnableChangeTracking(true);
-                            break;
-                        default:
-                            break;
-                    }
-                }
-            }
-            ((IDomainProject)apea.Project).DomainDataSet.ChangeTrackingPromptOnOpen = false;
-        }
-
-        private void NotifyChangeTrackingStateChanged(bool enabled)
-        {
-            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ChangeTrackingStateToggle, enabled);
-        }
-
-        private void ShowPromptToEnableChangeTracking(bool onProjectOpen)
-        {
-            DialogResult messageResult = MessageBoxLibrary.ShowQuestion(
-                ApplicationModel.UserInterface.OwnerWindow as IWin32Window,
-                TextManager.Current["ChangeTrackingPromptMessage"],
-                TextManager.Current["ChangeTrackingPromptTitle"]);
-
-            if (messageResult == DialogResult.Yes)
-            {
-                ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, true, onProjectOpen).Execute();
-                NotifyChangeTrackingStateChanged(true);
-            }
-            else
-            {
-                // On open, a No answer still runs the action with tracking off; for a new project
-                // No does nothing.
-                if (onProjectOpen)
-                    ApplicationModel.GetActionFactory<GraphicalActionFactory>().GetTrackChangesAction(false, false, true).Execute();
-            }
-        }
+        /// <summary>
+        /// Applies the user's default change tracking to a project just opened or made (the change
+        /// log, part 148).
+        /// </summary>
+        partial void ConfigureDefaultChangeTracking(ProjectEventArgs apea);
 
         #region ProjectWise
         private void AssociateCONNECTEDProject(ProjectEventArgs apea)

@@ -2,18 +2,15 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Adapting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
-using Syrofen.Support.Controls;
-using Syrofen.Framework.Windows.Forms.Support.ControlSupport;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Adapting;
 using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 using Syrofen.Maps.Domain;
 using Syrofen.Maps;
 using Syrofen.Drawing.Domain;
+using System.Drawing;
 
 namespace Syrofen.Drawing.Control.Components
 {
@@ -359,23 +356,23 @@ namespace Syrofen.Drawing.Control.Components
 
 			// Each image index must match the order in which the images are added. For example,
 			// "shiftup" is the fifth image added and so has index 4.
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["new"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["new"]);
 			this.toolStripButtonNew.ImageIndex = 0;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["delete"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
 			this.toolStripButtonDelete.ImageIndex = 1;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["rename"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["rename"]);
 			this.toolStripButtonRename.ImageIndex = 2;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["edit"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["edit"]);
 			this.toolStripButtonEdit.ImageIndex = 3;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["shiftup"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["shiftup"]);
 			this.toolStripButtonShiftUp.ImageIndex = 4;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["shiftdown"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["shiftdown"]);
 			this.toolStripButtonShiftDown.ImageIndex = 5;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["expandall"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
 			this.toolStripButtonExpand.ImageIndex = 6;
-			imageListToolStrip.Images.Add(GraphicResourceManager.Current["collapseall"]);
+			imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
 			this.toolStripButtonContract.ImageIndex = 7;
-            imageListToolStrip.Images.Add(GraphicResourceManager.Current["help"]);
+            imageListToolStrip.Images.Add((Icon)GraphicResourceManager.Current["help"]);
             this.toolStripButtonHelp.ImageIndex = 8;
 
             // This replaces the empty image list assigned earlier with the node icons supplied by
@@ -496,7 +493,7 @@ namespace Syrofen.Drawing.Control.Components
                 	BackgroundLayerTreeControlModel.ShiftDown();
 					break;
                 case "Help":
-                    this.HtmlHelp.ShowHelp(this, HelpWindowType.HelpWindow, 35001);
+                    this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 35001);
                     break;
 			}
 			// Every clicked item except Rename raises TreeNodeSelectionEdited, including New and

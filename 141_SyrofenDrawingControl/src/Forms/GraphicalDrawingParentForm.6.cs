@@ -8,7 +8,6 @@ namespace Syrofen.Drawing.Control.Forms
 	using TD.SandDock;
 	using Syrofen.Domain;
 	using Syrofen.Drawing.Support;
-	using Syrofen.Drawing.Support.Tools;
 	using Syrofen.Drawing.Control.Application;
 	using Syrofen.Drawing.Control.Components;
 	using Syrofen.Drawing.Control.Library;
@@ -22,6 +21,7 @@ namespace Syrofen.Drawing.Control.Forms
 	using Syrofen.ProjectWiseFacade;
 	using Syrofen.Support.Library;
 	using Syrofen.Support.Support;
+	using System.Drawing;
 
 	public partial class GraphicalDrawingParentForm : SyrofenParentForm, IDragDropTarget
 	{
@@ -270,7 +270,7 @@ namespace Syrofen.Drawing.Control.Forms
 						blnNoDisplay = CurrentGraphicalProject != null ? (CurrentGraphicalProject.ValidResults() && (text == "")) : true;
 
 						if (this.ComputeStatus == null)
-							this.ComputeStatus = GraphicResourceManager.Current["compute"];
+							this.ComputeStatus = (Icon)GraphicResourceManager.Current["compute"];
 
 						if (blnNoDisplay || text == "false")
 						{
@@ -300,7 +300,7 @@ namespace Syrofen.Drawing.Control.Forms
 					if (text.ToLowerInvariant() == "true")
 					{
 						if (this.DiskStatus == null)
-							this.DiskStatus = GraphicResourceManager.Current["save"];
+							this.DiskStatus = (Icon)GraphicResourceManager.Current["save"];
 
 						this.statusBarPanelSaveStatus.Image = (this.DiskStatus.ToBitmap());
 					}
@@ -314,7 +314,7 @@ namespace Syrofen.Drawing.Control.Forms
 				case StatusbarUpdateType.ProjectWiseStatus:
 
 					if (this.ProjectWiseStatus == null)
-						this.ProjectWiseStatus = GraphicResourceManager.Current["projectwise"];
+						this.ProjectWiseStatus = (Icon)GraphicResourceManager.Current["projectwise"];
 
 					// The document-server icon is shown only for a server project and when the
 					// text is not "false". Any other text counts as showing it.
@@ -336,7 +336,7 @@ namespace Syrofen.Drawing.Control.Forms
 					if (text.ToLowerInvariant() == "true")
 					{
 						if (this.ChangeTrackingStatus == null)
-							this.ChangeTrackingStatus = GraphicResourceManager.Current["trackchanges"];
+							this.ChangeTrackingStatus = (Icon)GraphicResourceManager.Current["trackchanges"];
 
 						this.statusBarPanelTracking.Image = (this.ChangeTrackingStatus.ToBitmap());
 					}

@@ -38,6 +38,9 @@ namespace Syrofen.Framework.Application
         // Another name a caller uses for the member above.
         ExtraLarge = Huge, V500 = Small, UserDataExtensions = 6,
         // Other names the drawing domain (142) uses.
-        VerySmall = Tiny, UltraLarge = Huge
+        VerySmall = Tiny, UltraLarge = Huge,
+        Massive = 7,
+        // A registry with no model behind it (the drawing window's modeless collection forms, 141).
+        Empty = 8,
     }
 }

@@ -4,7 +4,6 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Drawing.Control.Application.Forms;
 using Syrofen.Drawing.Control.Application;
 
 
@@ -42,7 +41,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
       // true.
       if(graphicalApplicationModel.LicensedFeatureSet.IsPrintingEnabled(this))
       {
-        NetworkScaledPrintPreviewReportFormModel formModel = graphicalApplicationModel.EditorFormModelFactory.NewNetworkPrintPreviewReportFormModel();
+        NetworkScaledPrintPreviewReportFormModel formModel = ((GraphicalEditorFormModelFactory)graphicalApplicationModel.EditorFormModelFactory).NewNetworkPrintPreviewReportFormModel();
         // Must be set before PrintReport, which renders onto the supplied Graphics.
         formModel.FitToPage = FitToPage;
         formModel.PrintReport(Graphics);

@@ -24,6 +24,7 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 {
+	using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 	public abstract class ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType> : UIActionBase<ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType>.ImportResult, TQueryApplicationState>
 		where TQueryApplicationState : class, IQueryApplicationState
 		where TDataSourceType : GenericDataSource, new()
