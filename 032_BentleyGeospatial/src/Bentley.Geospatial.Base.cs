@@ -993,6 +993,10 @@ public virtual Bentley.Ogc.IOgcIntegerValueLimitation CreateIntegerValueLimitati
 // Has no bounds set, so it accepts every value.
 return new CIntegerValueLimitation();
 } //&1
+public virtual Bentley.Ogc.IOgcIntegerValueLimitation CreateIntegerValueLimitation(int minimumValue, int maximumValue)
+{
+return new CIntegerValueLimitation(minimumValue, maximumValue);
+} //&1
 public virtual Bentley.Ogc.IOgcBoolValueLimitation CreateBoolValueLimitation()
 {
 return new CBoolValueLimitation();
@@ -1033,6 +1037,12 @@ public CBoolValueLimitation(CBoolValueLimitation boolLimitationToCopy)
 } //&1
 public CBoolValueLimitation()
 {
+} //&1
+[return: MarshalAs(UnmanagedType.U1)]
+public virtual bool ValidateStringValue(string stringValue)
+{
+bool value;
+return bool.TryParse(stringValue, out value);
 } //&1
 public virtual object Clone()
 {

@@ -16,6 +16,10 @@ namespace Bentley.Geospatial
 	/// <seealso cref="IOgcQuantityCollection">
 	public class CProperty : IOgcProperty
 	{
+		public CProperty()
+		{
+		}
+
 		/// <summary>
 		/// This constructor produces a complete copy of the supplied property
 		/// object.

@@ -278,10 +278,10 @@ namespace Bentley.Geospatial
       /// </summary>
       public void nc()
       {
-         // Finalization is suppressed before Finalize runs directly, so the cleanup runs once here
-         // and not again from the collector.
+         // Finalization is suppressed before the cleanup runs directly, so the cleanup runs once
+         // here and not again from the collector.
          System.GC.SuppressFinalize(this);
-         Finalize();
+         mv();
       }
 
 #pragma warning restore 1591

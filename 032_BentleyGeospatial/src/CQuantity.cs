@@ -243,7 +243,7 @@ namespace Bentley.Geospatial
                     // to the master base; the stored value stays in the quantity's own unit. With
                     // a ratio of 0.3048 and a value of 10, the check sees 3.048 while 10 is
                     // stored.
-                    if ((unitT == OgcUnitType.OGC_UNIT_Linear
+                    if ((unitT == OgcUnitType.Linear
                             || unitT == OgcUnitType.OGC_UNIT_Area)
                         && this.GetUnit() != null)
                     {
