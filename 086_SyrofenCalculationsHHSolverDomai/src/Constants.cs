@@ -392,7 +392,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         VRmanPitDetention = 614, Q = 615, Empty = 616,
         // Other names the H&H results reader (089) uses.
         STRUCT_ORIFICE = 617, None = FRMNONE, Catchment_Method_Modified_Rational = RATKIN,
-        Catchment_Method_Rational = fCatchmentArea
+        Catchment_Method_Rational = fCatchmentArea,
+        // Forms of their own that the H&H loader (087) handles: a unit hydrograph catchment and a
+        // free outfall node.
+        UnitHydrographCatchment = 618, FreeOutfallNode = 619
     }
 
     public enum AddReportType

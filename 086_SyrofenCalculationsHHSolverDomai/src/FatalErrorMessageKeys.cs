@@ -120,6 +120,12 @@ namespace Syrofen.Calculations.HHSolver.Domain
         TTBoundaryErrorMin = 121, TTBoundaryErrorMax = 122, NetworkLinkUpstomStreamConnectivityError = 123,
         NetworkFoundLoopErrorRemoveBridgeOrReservoirOut = 124, CalcTable_HWM_High = 125,
         CalcTableLookup_LowRow = 126, CalcTableLookup_HighRow = 127, MultiCross_NoData = 128,
-        MultiCross_OutBoundsLow = 129, MultiCross_OutBoundsHigh = 130, HygTableNotFound = 131
+        MultiCross_OutBoundsLow = 129, MultiCross_OutBoundsHigh = 130, HygTableNotFound = 131,
+        // The fatal errors that the H&H loader's message manager (087) words.
+        TotalInflowEqualashZeroVolFluid = 132, FlagEqualashCovergenceFailureFatal = 133, InstabilityInStructureForLandaVioion = 134,
+        NotEnoughxyCordsForSubAreaID = 135, DefinedCSEqualashProvided = 136, RoutingReachCannotBeZero = 137,
+        PullingDataForIncompatibleStructureType = 138, PullingDataForIncompatibleHydrographType = 139,
+        LstrNotValidForSourceControlType = 140, SomethingFooUpstreamOfIdId = 141, SomethingFooDownstreamOfIDId = 142,
+        InvalidInitialConditions = 143, HGLowerThanMax = 144
     }
 }

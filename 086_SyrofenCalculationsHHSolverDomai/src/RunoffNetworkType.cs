@@ -8,6 +8,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Unassigned = -1,
         Scs = 1,
         Rational,
-        Other
+        Other,
+        // The tag of a catchment's own storm event request (087).
+        Catchment
     }
 }

@@ -6,7 +6,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.TimeOfConcentra
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channels;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletStructures.Composite;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational;
@@ -55,92 +54,92 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
                 DataType formType = ((IHHElement) header).FormType;
                 switch (formType)
                 {
-                    case DataType.FirstFlushVolume:
+                    case DataType.FIRSTFLUSH_DATA:
                         dataLoader = new Worksheets.FirstFlushDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.RationalMethodQPeak:
+                    case DataType.QQPEAK_SUBMENU:
                         dataLoader = new Worksheets.RationalMethodQPeakDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ScsCnVolume:
+                    case DataType.SCSCNVOLUME_SUBMENU:
                         dataLoader = new Worksheets.ScsCnVolumeDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.MinimumDrainTime:
+                    case DataType.WORKSHEET_SUBMENU:
                         // Some loaders receive this factory so they can ask it for the loaders of
                         // the elements they depend on. Those nested calls go back through the same
                         // cache, so shared dependencies are built only once.
                         dataLoader = new Worksheets.MinimumDrainTimeDataLoader(((IHHElement)header).ID, DomainDataSet, this, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Tr55Tabular:
+                    case DataType.FRMHYDTR55:
                         // OwnerID is the element that contains the item and ID is the item itself.
                         // Worksheet loaders built from ID alone need no owner.
                         dataLoader = new Worksheets.Tr55TabularHydrographDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.PeakEstimatedStorage:
+                    case DataType.ESTIMATED_STORAGE_OUT:
                         dataLoader = new Worksheets.PeakEstimatedStorageDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.OverlayHydrograph:
+                    case DataType.HYD_OVERLAY_OUT:
                         dataLoader = new Worksheets.OverlayHydrographDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Tr55GraphicalPeak:
+                    case DataType.FRMTR55PEAK:
                     // Both graphical TR-55 types share one loader class, but each header still
                     // gets its own cache entry unless their keys collide.
-                    case DataType.Tr55GraphicalStorage:
+                    case DataType.FRMTR55POND:
                         dataLoader = new Worksheets.Tr55GraphicalPeakAndStorageDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.CircularChannel:
+                    case DataType.FRMCHNCIR:
                         dataLoader = new CircularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.IrregularChannel:
+                    case DataType.FRMCHNIRREG:
                         dataLoader = new IrregularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.RectangularChannel:
+                    case DataType.FRMCHNRECT:
                         dataLoader = new RectangularChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.TrapezoidalChannel:
+                    case DataType.FRMCHNTRAPZ:
                         dataLoader = new TrapezoidalChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ParabolicChannel:
+                    case DataType.FRMCHNPARAB:
                         dataLoader = new ParabolicChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.EQAChannel:
+                    case DataType.FRMCHNTBL:
                         // Sublabel is passed through as text here, unlike the structure cases
                         // below, which parse it as an integer.
                         dataLoader = new EQAChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
                         break;
-                    case DataType.EQChannel:
+                    case DataType.FRMTBLFLOW:
                         dataLoader = new EQChannelDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.NullElement:
+                    case DataType.FRMNONE:
                         dataLoader = new HHDomainNullElementLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ElevationVolumeVolume:
+                    case DataType.FRMVOLTBL:
                         dataLoader = new ElevationVolumeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ElevationAreaVolume:
+                    case DataType.FRMVOLAREA:
                         dataLoader = new ElevationAreaVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.PlanimeterVolume:
+                    case DataType.FRMVOLCNT:
                         dataLoader = new PlanimeterVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.PipeVolume:
+                    case DataType.FRMVOLPIPE:
                         dataLoader = new PipeVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.TrapezoidalVolume:
+                    case DataType.FRMVOLTRAPZ:
                         dataLoader = new TrapezoidalVolumeDataLoader(((IHHElement)header).OwnerID,((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.StorageChamberVolume :
+                    case DataType.FRMVOLCHAMBER :
                         dataLoader = new StorageChamberVolumeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.CompositeOutletStructure:
+                    case DataType.FRMOUTLETS:
                         dataLoader = new CompositeOutletStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Headwater:
+                    case DataType.FRMOTHWELV:
                         dataLoader = new HeadwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Tailwater:
+                    case DataType.FRMOTTWNRM:
                         dataLoader = new TailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.BoxCulvertStructure:
+                    case DataType.FRMOTCLVBX:
                         // Sublabel must hold an integer text for every outlet structure type.
                         // int.Parse throws FormatException on non-numeric text and
                         // ArgumentNullException on null, and nothing is cached in that case, so
@@ -148,92 +147,92 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
                         dataLoader = new BoxCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.CircularCulvertStructure:
+                    case DataType.FRMOTCLVCR:
                         dataLoader = new CircularCulvertStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                             int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.AreaOrificeStructure:
+                    case DataType.FRMOTORFAR:
                         dataLoader = new AreaOrificeStructureDataLoader(((IHHElement) header).OwnerID, ((IHHElement) header).ID,
                                                                         int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.CircularOrificeStructure:
+                    case DataType.FRMOTORFVC:
                         dataLoader = new CircularOrificeStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                             int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.VnotchWeirStructure:
+                    case DataType.FRMOTWRVN:
                         dataLoader = new VnotchWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                        int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.RectangularWeirStructure:
+                    case DataType.FRMOTWRVR:
                         dataLoader = new RectangularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                             int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.IrregularWeirStructure:
+                    case DataType.FRMOTWRXY:
                         dataLoader = new IrregularWeirStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                           int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.WeirDepthCoefficient:
+                    case DataType.FRMWEIRCTBL:
                         dataLoader = new Support.Hydraulics.OutletStructures.WeirDepthCoefficientDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.WeirSubmergenceTable:
+                    case DataType.FRMWEIRSTBL:
                         dataLoader = new Support.Hydraulics.OutletStructures.WeirSubmergenceTableDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.InletBoxRiserStructure:
+                    case DataType.FRMOTINLBX:
                         dataLoader = new InletBoxRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                         int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.StandPipeRiserStructure:
+                    case DataType.FRMOTSTAND:
                         dataLoader = new StandPipeRiserStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                         int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.RatingTableStructure:
+                    case DataType.FRMOTTBL:
                         dataLoader = new RatingTableStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                         int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.VortexValveStructure:
+                    case DataType.FRMOTVORTEXT:
                         dataLoader = new VortexValveStructureDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID,
                                                                         int.Parse(header.Sublabel), this, DomainDataSet, EngineInput, ((ITaggable)header).Tag as ICompositeOutletStructure, DataLoaderCache);
                         break;
-                    case DataType.ElevationFlowTailwater:
+                    case DataType.FRMOTLEQS:
                         dataLoader = new ElevationFlowTailwaterDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
                     case DataType.Hydrograph:
                         dataLoader = new HydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.HydrographQueue:
+                    case DataType.FRMHYDQUE:
                         dataLoader = new HydrographQueueDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ScsUnitHydrographCatchment:
+                    case DataType.FRMHYDSCS0:
                         dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.GenericUnitHydrograph:
+                    case DataType.FRMHYDGUH:
                         dataLoader = new GenericUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.DimensionlessUnitHydrograph:
+                    case DataType.FRMHYDUH:
                         dataLoader = new DimensionlessUnitHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.SbuhCatchment:
+                    case DataType.FRMHYDSBH0:
                         dataLoader = new SbuhCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ModifiedRationalMethodCatchment:
+                    case DataType.FRMRATNETMOD:
                         dataLoader = new ModifiedRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.QqpRationalMethodCatchment:
+                    case DataType.FRMRATNETQQP:
                         dataLoader = new QqpRationalCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.QqpTemplate:
+                    case DataType.FRMHYDQQPT:
                         dataLoader = new QqpTemplateDataLoader(((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.CnAreaTimeTable:
+                    case DataType.FRMRNFCN:
                         dataLoader = new CnAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.CAreaTimeTable:
+                    case DataType.FRMRNFC:
                         dataLoader = new CAreaDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Tc:
+                    case DataType.FRMTCCALC:
                         dataLoader = new TcDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.Network:
+                    case DataType.FRMCOMPUTE:
                         // The network loader is keyed by the owner only and is the only loader
                         // given EngineFeedback.
                         dataLoader = new NetworkDataLoader(((IHHElement)header).OwnerID, this, DomainDataSet, EngineInput, EngineFeedback, DataLoaderCache);
@@ -243,28 +242,28 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
                         // both types load the same way.
                         dataLoader = new ScsUnitHydrographCatchmentDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, this, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.AddLinkReach:
+                    case DataType.FRMLINKCOMBINE:
                         dataLoader = new AddLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.ReachLink:
+                    case DataType.FRMLINKREACH:
                         dataLoader = new ReachLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.OutletLink :
+                    case DataType.FRMLINKOTL :
                         dataLoader = new OutletLinkDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.HydrographNode:
+                    case DataType.FRMNODEHYD:
                         dataLoader = new HydrographNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.SubareaNode:
+                    case DataType.FRMNODESUBAREA:
                         dataLoader = new SubareaNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.JunctionNode:
+                    case DataType.FRMNODEJCT:
                         dataLoader = new JunctionNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.PondNode:
+                    case DataType.FRMNODEPOND:
                         dataLoader = new PondNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.OutfallNode:
+                    case DataType.FRMNODEOUT:
                         dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
                     case DataType.FreeOutfallNode:
@@ -272,29 +271,29 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
                         // must come from the data read for that ID.
                         dataLoader = new OutfallNodeDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.TimeElevation:
+                    case DataType.FRMTBLTIME:
                         dataLoader = new Support.Network.Nodes.TimeElevationDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.ModifiedPuls:
+                    case DataType.FRMCHNPULS:
                         dataLoader = new ModifiedPulsDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.Muskingum:
+                    case DataType.FRMCHNMUSK:
                         dataLoader = new MuskingumDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.Translate:
+                    case DataType.FRMCHNTRANS:
                         dataLoader = new TranslateDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, this, DataLoaderCache);
                         break;
-                    case DataType.StormEventRainfall:
+                    case DataType.OUTERR:
                         // Unlike the outlet structures, the tag here is a direct cast to
                         // RunoffNetworkType. A missing or wrongly typed tag throws when the loader
                         // is built, and nothing is cached.
                         dataLoader = new StormEventDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, header.StormEventGuid, DomainDataSet, EngineInput, (RunoffNetworkType)((ITaggable)header).Tag, DataLoaderCache);
                         break;
-                    case DataType.PondDesigner:
+                    case DataType.POND_AUTO_SIZE_SUBMENU:
                         // The pond designer loader is keyed by owner alone, with no element ID.
                         dataLoader = new PondMakerDataLoader(((IHHElement)header).OwnerID, DomainDataSet, EngineInput, DataLoaderCache);
                         break;
-                    case DataType.PondDesignerHydrograph:
+                    case DataType.FRMHYDTBL2:
                         dataLoader = new PondMakerHydrographDataLoader(((IHHElement)header).OwnerID, ((IHHElement)header).ID, DomainDataSet, EngineInput, header.Sublabel, DataLoaderCache);
                         break;
                     default:

@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
         {
             get
             {
-                return ActiveElement.ModelingElementType == ModelingElementType.ModelingScenario;
+                return ActiveElement.ModelingElementType == ModelingElementType.Scenario;
             }
         }
         protected int ActiveStormIndex { get; private set; }
@@ -63,11 +63,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
             // loaders read the engine's active scenario.
             if (IsScenario)
             {
-                EngineInput.SetActiveScenario(ActiveElement.Id);
+                EngineInput.SetActiveScenario(ActiveElement.Id, null);
             }
             else
             {
-                EngineInput.SetActiveScenario(DomainDataSet.ScenarioManager.ActiveScenarioID);
+                EngineInput.SetActiveScenario(DomainDataSet.ScenarioManager.ActiveScenarioID, null);
             }
             Initialize();
         }

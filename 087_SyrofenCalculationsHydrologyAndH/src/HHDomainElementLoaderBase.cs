@@ -13,12 +13,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
     /// Base for loaders that read one domain or support element into an engine element; holds the
     /// data set, engine input and label cache shared by all of them.
     /// </summary>
-    public abstract class HHDomainElementLoaderBase : HHElementLoaderBase, IDataInitializer
+    public abstract class HHDomainElementLoaderBase : HHElementLoaderBase, IDataInitializer, IDataInput
     {
         protected const int NULLID = 0;
         protected const double MINIMUM = 0.0;
         protected const int MINIMUMINT = 0;
         protected const double TOLERANCE = 0.000000000001;
+        protected const string PreCalculationSource = "PreCalculationSource";
+        protected const string PreCalculationSourceString = PreCalculationSource;
+        protected const string HydraulicsValidationSource = "HydraulicsValidationSource";
 
         private IField m_fieldLabel;
 
@@ -28,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
         /// </summary>
         public HHDomainElementLoaderBase(int ownerId, int id, IDomainDataSet domainDataSet, INumericalEngineInput engineInput, IDataLoaderCache dataLoaderCache)
             :
-            base(DataType.NulType, ownerId, id)
+            base(DataType.FRMNONE, ownerId, id)
         {
             DomainDataSet = domainDataSet;
             EngineInput = engineInput;
@@ -50,7 +53,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
         /// </summary>
         public virtual CalculationType GetCalculationType()
         {
-            return CalculationType.NullCalc;
+            return CalculationType.Unassigned;
         }
 
         public virtual void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
@@ -148,10 +151,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
             }
         }
 
+        /// <summary>
+        /// Adds a notification raised before the calculation (the worksheet loaders' form), for the
+        /// whole element rather than one of its time steps.
+        /// </summary>
+        protected void AddUserNotification(int elementTypeID, NotificationLevel notificationLevel, object messageKey, int displayID, int scenarioID, object[] args = null, Unit[] arg_units = null, string[] arg_caliber = null)
+        {
+            AddUserNotification(elementTypeID, notificationLevel, messageKey.ToString(), PreCalculationSource, displayID, scenarioID,
+                args ?? new object[0], arg_units ?? new Unit[0], arg_caliber ?? new string[0], -1);
+        }
+
         protected virtual IField GetLabelField()
         {
             // Looked up at most once per loader through LabelField, which caches the result.
-            return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, 0);
+            return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
         }
 
         protected object GetSupportElementValue(string elementTypeName, string fieldName, int id)

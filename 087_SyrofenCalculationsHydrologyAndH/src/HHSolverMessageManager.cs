@@ -171,6 +171,36 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
             }
         } // AddFatalErrorMessage(...)
 
+        /// <summary>
+        /// A warning of the solver for the element whose header is args[0] (the scenario when there
+        /// is none); the other arguments are its parameters.
+        /// </summary>
+        public virtual void AddWarningMessage(WarningMessageKeys message, params object[] args)
+        {
+            IDataHeader header = args != null && args.Length > 0 ? args[0] as IDataHeader : null;
+            int elementID = header != null ? Math.Abs(header.ID) : EngineInput.ActiveScenario;
+            int elementTypeID = 0;
+            switch (EngineInput.DomainDataSet.ModelingElementType(elementID))
+            {
+                case ModelingElementType.DomainElement:
+                    elementTypeID = EngineInput.DomainDataSet.DomainElementTypeID(elementID);
+                    break;
+                case ModelingElementType.SupportElement:
+                    elementTypeID = EngineInput.DomainDataSet.SupportElementTypeID(elementID);
+                    break;
+            }
+
+            int count = args == null ? 0 : Math.Max(0, args.Length - 1);
+            object[] parameters = new object[count];
+            if (count > 0)
+            {
+                Array.Copy(args, 1, parameters, 0, count);
+            }
+
+            WarningMessages.Add(new CalculationUserNotification(elementTypeID, NotificationLevel.Warning, message.ToString(), "HHWarning", elementID,
+                string.Empty, EngineInput.ActiveScenario, parameters, new Unit[count], new string[count], -1));
+        }
+
         public void AddInfoMessage(InfoMessageKeys message, params object[] args)
         {
             // No info key is mapped yet, so the notification stays null and nothing is ever added.
@@ -218,7 +248,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
                 {
                     WarningMessages.Add(data.WarningMessages[j]);
                 }
-                else if (level == NotificationLevel.Info)
+                else if (level == NotificationLevel.Information)
                 {
                     InfoMessages.Add(data.WarningMessages[j]);
                 }

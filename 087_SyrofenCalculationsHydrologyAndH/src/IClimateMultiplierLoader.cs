@@ -2,7 +2,6 @@ using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading {
     /// <summary>

@@ -2,12 +2,8 @@ using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Netsolving;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.HHSolver.Domain.TimeSteps;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.Hydrology;
-using Syrofen.Calculations.HydrologyAndHydraulics.Loading.HydraulicsLoaders;
-using Syrofen.Calculations.Hydrology.Nrcs;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading {
     /// <summary>

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.Support
 		/// Ctor.
 		/// </summary>
 		/// <param name="userNotifications"></param>
-		public EngineFatalErrorException(IUserNotification[] userNotifications)
+		public EngineFatalErrorException(params IUserNotification[] userNotifications)
 		{
 			m_userNotifications = userNotifications;
 		}

@@ -214,6 +214,9 @@ namespace Syrofen.Domain
         StormWaterNode = 3016,
         StormWaterSegment = 3017,
         ReferenceElement = 3018,
+        // Kinds the H&H loader (087) names that no data set here has (virtual links, LID composite
+        // devices), and the parent id of a top-level element type.
+        StormVirtualLink = 3019, StormLIDCompositeDevice = 3020, DomainDataSetRoot = 0,
         // Other names the dynamic-wave network parser builder (145) uses for the sewer model's
         // active-topology element types, which the sewer network builder (183) reads by the names above.
         Element_HMIActiveTopologyBaseNode = BaseNodeElementManager, Element_HMIActiveTopologyBaseLink = BaseLinkElementManager, Element_HMITopologyDirectedNodeBase = BaseDirectedNodeElementManager, Element_HMIActiveTopologyPipeLink = ConduitElementManager, Element_HMIActiveTopologyChannel = ChannelElementManager, Element_HMIActiveTopologyManhole = ManholeElementManager, Element_HMIActiveTopologyHoleNode = SosManhole, Element_HMIActiveTopologySingleConnection = Regulator, Element_HMIActiveTopologyStorageNode = WetWellElementManager, Element_HMIActiveTopologyOutfall = OutfallElementManager, Element_HMIActiveTopologyWaterSupplyJunction = PressureJunctionElementManager, Element_HMIActiveTopologyPressurePipeStructure = PumpElementManager, Element_HMIActiveTopologyPressurePipeCollection = VariableSpeedPumpBatteryElementManager,

@@ -38,7 +38,9 @@ public enum CatalogConduitShapeEnum
 	RectTriangleChannel,
 	RectRoundChannel,
 	PowerChannel,
-	IrregularChannel
+	IrregularChannel,
+	// Shapes a catalog channel below an outlet structure may have (087's tailwater loader).
+	Box, Ellipse
 }
 
 /// <summary>
@@ -59,7 +61,10 @@ public enum CulvertInletCoefficientBarrelShapeEnum
 public enum ConduitTypeEnum
 {
 	UserDefined,
-	CatalogConduit
+	CatalogConduit,
+	// Kinds the H&H loader (087) reads: natural channels, modified Puls tables, pressure,
+	// lined, unlined and virtual conduits.
+	Natural, ModifiedPuls, Pressure, Lined, UnLined, Virtual
 }
 
 /// <summary>

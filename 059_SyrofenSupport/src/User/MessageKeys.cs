@@ -3131,6 +3131,17 @@ namespace Syrofen.Support.User
         ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
         // The drawing domain's (142) warnings that a split pipe's minor losses were copied to both
         // halves: in an alternative, and in a scenario.
-        SplitPipeMinorLossRulesDuplicated = 5002, SplitPipeMinorLossScenarioCopied = 5003
+        SplitPipeMinorLossRulesDuplicated = 5002, SplitPipeMinorLossScenarioCopied = 5003,
+        // The H&H loader's (087) messages: the climate multiplier, the minimum drain time, peak flow
+        // estimated storage (pond dimensions) and SCS CN volume worksheets.
+        NumericalEngineClimateMultiplierNotDefined = 87001, TableNoItem = 87002,
+        MinimumDrainTimePondNotSpecified = 87003, MinimumDrainTimePondNotPresent = 87004,
+        MinimumDrainTimeOutletStructureNotSpecified = 87005, MinimumDrainTimeOutletStructureNotPresent = 87006,
+        PeakFlowEstimateNoRowsInUse = 87007, PeakFlowNoHydrographSpecified = 87008, PekFlowHydrographNoexists = 87009,
+        PeakFlowFrequency = 87010, PondDimensionPondAreaInvalid = 87011, PondDimensionPondSideSlopeInvalid = 87012,
+        PondDimensionPondDepthInvalid = 87013, PondDimensionPondFreeboardDepthInvalid = 87014,
+        PondDimensionPipeDiameterInvalid = 87015, PondDimensionPIpeNumberBarrelsInvalid = 87016,
+        PondDimensionPipeLengthInvalid = 87017, PondDimensionPipeDiameterIncrementInvalid = 87018,
+        ScsCNVolumeNoStorms = 87019, ScsCNStormFrequencyInvalid = 87020, ScsCNStormDepthInvalid = 87021
     }
 }

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.PondMaker;
+			return CalculationType.Other;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 					peakFlowEstimatedStorageWorksheet.UseCurvilinearOutflowEstimate = true;
 					// The curvilinear stretch is read only for this method and otherwise keeps its
 					// default.
-					peakFlowEstimatedStorageWorksheet.CurvilinearStretch = GetSupportElementDoubleValue("PondMaker", "CurvilinearType_CurvilinearStretch", this.ID, UnitConversionManager.UnitIndex.NumberOfCurvilinearStretches);
+					peakFlowEstimatedStorageWorksheet.CurvilinearStretch = GetSupportElementDoubleValue("PondMaker", "CurvilinearType_CurvilinearStretch", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 					break;
 				case PondMakerEstimatedStorageMethodEnum.UpperBoundary:
 					peakFlowEstimatedStorageWorksheet.UseUpperBoundary = true;
@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 			}
 			finally
 			{
-				EngineInput.SetActiveScenario(tempScenarioId);
+				EngineInput.SetActiveScenario(tempScenarioId, null);
 			}
 
 			// The cast assumes the worksheet exposes the concrete PondDimensions type; any other
@@ -257,7 +257,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 					}
 					break;
 
-				case Calculations.HHSolver.Domain.PondDimensionType.PipeDiameter:
+				case Calculations.HHSolver.Domain.PondDimensionType.PipeDiamter:
 					if (pondDimensions.PipeDiameter <= 0)
 					{
 						AddUserNotification(121, //PeakFlowEstimatedStorageWorksheet
@@ -340,14 +340,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 		private void LoadPondDimensions(Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions pondDimensions)
 		{
 			pondDimensions.PondDimension = (Syrofen.Calculations.HHSolver.Domain.PondDimensionType)GetSupportElementValue("PondMaker", "PondMaker_PondDimension", this.ID);
-			pondDimensions.FreeboardDepth = GetSupportElementDoubleValue("PondMaker", "PondMaker_FreeboardDepth", this.ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeDiameter = GetSupportElementDoubleValue("PondMaker", "PipeLengthType_PipeDiameter", this.ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PondDepth = GetSupportElementDoubleValue("PondMaker", "PondAreaType_PondDepth", this.ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeLength = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_PipeLength", this.ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.TopSurfaceArea = GetSupportElementDoubleValue("PondMaker", "PondDepthType_TopSurfaceArea", this.ID, UnitConversionManager.UnitIndex.Area);
-			pondDimensions.DiameterIncrement = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_DiameterIncrement", this.ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.SideSlope = GetSupportElementDoubleValue("PondMaker", "PondMaker_SideSlope", this.ID, UnitConversionManager.UnitIndex.Slope);
-			pondDimensions.TopPondElevation = GetSupportElementDoubleValue("PondMaker", "PondMaker_TopPondElevation", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.FreeboardDepth = GetSupportElementDoubleValue("PondMaker", "PondMaker_FreeboardDepth", this.ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeDiameter = GetSupportElementDoubleValue("PondMaker", "PipeLengthType_PipeDiameter", this.ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PondDepth = GetSupportElementDoubleValue("PondMaker", "PondAreaType_PondDepth", this.ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeLength = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_PipeLength", this.ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.TopSurfaceArea = GetSupportElementDoubleValue("PondMaker", "PondDepthType_TopSurfaceArea", this.ID, UnitConversionManager.UnitIndex.SquareFeet);
+			pondDimensions.DiameterIncrement = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_DiameterIncrement", this.ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.SideSlope = GetSupportElementDoubleValue("PondMaker", "PondMaker_SideSlope", this.ID, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+			pondDimensions.TopPondElevation = GetSupportElementDoubleValue("PondMaker", "PondMaker_TopPondElevation", this.ID, UnitConversionManager.UnitIndex.Feet);
 			pondDimensions.NumberOfBarrels = (int)GetSupportElementValue("PondMaker", "PondMaker_NumberOfBarrels", this.ID);
 		}
 
@@ -372,14 +372,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 
 			// This must run before the storm event is read, because the SystemStormEventID system
 			// record is taken from the active scenario.
-			EngineInput.SetActiveScenario(s);
+			EngineInput.SetActiveScenario(s, null);
 
 			//get the rainfall data
 			var stormEventId = (string)EngineInput.GetSystemRecordValue("RainfallRunoff",
 																		"SystemStormEventID");
 
 			var rainfall = rainfallDataLoader.LoadRainfall(stormEventId);
-			var header = new DataHeader(DataType.PeakEstimatedStorage, 2, 2, s, id, this.Label, rainfall.ReturnPeriod.ToString());
+			var header = new DataHeader(DataType.ESTIMATED_STORAGE_OUT, 2, 2, s, id, this.Label, rainfall.ReturnPeriod.ToString());
 
 			// New rows are always added with Use set to true, and the target peak outflow is read
 			// at the same row index.

@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.PondMaker_Input;
+			return CalculationType.Other;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 		{
 			var r = ValidationLibrary.ValidateTimes(113, ID, EngineInput.ActiveScenario, //PondMaker_Input
 																   hydrograph.StartTime, hydrograph.Increment, hydrograph.EndTime);
-			FatalErrorMessages.AddRange(r);
+			((List<IUserNotification>)FatalErrorMessages).AddRange(r);
 		}
 
 		#endregion

@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         {
             // Storm events are read from support element type 105 rather than from the catchment,
             // so the check spans all storm events in the data set.
-            IDomainElementSupportManager detailsManager = DomainDataSet.SupportElementManager(StormEventSupportElementType);
+            ISupportElementManager detailsManager = DomainDataSet.SupportElementManager(StormEventSupportElementType);
             ICrossElementFieldListManager fieldList = detailsManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
             FilterContextCollection stormEventsFilter = new FilterContextCollection();
 

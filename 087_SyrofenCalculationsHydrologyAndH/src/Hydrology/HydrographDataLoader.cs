@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         /// <returns>CalculationType</returns>
         public override CalculationType GetCalculationType()
         { 
-            return CalculationType.HydrographsCount;
+            return CalculationType.Hydrograph;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         /// <param name="configuration">Configuration to increment</param>
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.HydrographsCount);
+            configuration.IncrementCountFor(CalculationType.Hydrograph);
         }
 
 		#region ITxyTable Members
@@ -137,19 +137,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
             IHydrograph hydrograph = null;
             const string HYDROGRAPHS_COLLECTION = "HydrographCollection";
 
-            if ((ID > 0) && EngineInput.IsValidElementID(ModelingElementType.Hydrograph, ID))
+            if ((ID > 0) && EngineInput.IsValidElementID(ModelingElementType.SupportElement, ID))
             {
                 ICollectionFieldListManager hydrographsCollectionFieldList = (ICollectionFieldListManager)EngineInput.GetSupportElementValue("Hydrographs", HYDROGRAPHS_COLLECTION, ID);
                 IUnitizedField flowField = hydrographsCollectionFieldList.Field("HydrographCollection_Flow") as IUnitizedField;
                 // Flows are read in the continuous discharge unit so every hydrograph enters the
                 // engine in one unit whatever the stored unit is.
-                flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ContinuousDischargeUnitIndex;
+                flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                 // Times are rounded to whole units, halves away from zero, so 12.5 becomes 13
                 // before the series is stepped.
-                double startTime = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_StartTime", ID, UnitConversionManager.UnitIndex.TimeShortIndex), 0, MidpointRounding.AwayFromZero);
-                double timeIncrement = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_Increment", ID, UnitConversionManager.UnitIndex.TimeShortIndex), 0, MidpointRounding.AwayFromZero);
-                double endTime = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_EndTime", ID, UnitConversionManager.UnitIndex.TimeShortIndex), 0, MidpointRounding.AwayFromZero);
+                double startTime = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_StartTime", ID, UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
+                double timeIncrement = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_Increment", ID, UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
+                double endTime = Math.Round((double)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_EndTime", ID, UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
                 String hydrographTag = (string)EngineInput.GetSupportElementValue("Hydrographs", "Hydrographs_Tag", ID);
 
                 // Each flow row is placed at startTime plus i increments, e.g. start 0 and

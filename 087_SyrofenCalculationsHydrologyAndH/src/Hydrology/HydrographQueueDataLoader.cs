@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         /// <returns>CalculationType</returns>
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.HydrographQueueCount;
+            return CalculationType.Hydrograph;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         /// <param name="configuration">Configuration to increment</param>
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.HydrographQueueCount);
+            configuration.IncrementCountFor(CalculationType.Hydrograph);
         }
 
 		#region HHDomainElementLoaderBase Members
@@ -75,9 +75,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
 
             // hydrograph ID == 0 menas there is no hydrograph.
             // hydrograph ID > 0 means there is a hydrograph calculated from catchment.
-            if ((hydrograph_S_ID > 0) && (EngineInput.IsValidElementID(ModelingElementType.Hydrograph, hydrograph_S_ID)))
+            if ((hydrograph_S_ID > 0) && (EngineInput.IsValidElementID(ModelingElementType.SupportElement, hydrograph_S_ID)))
             {
-                string hydrographLabel = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.Hydrograph, HydrographElementTypeId, hydrograph_S_ID);
+                string hydrographLabel = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.SupportElement, HydrographElementTypeId, hydrograph_S_ID);
                 // A non-null tag from the calculation options takes priority; the hydrograph's own
                 // stored tag is only used when the options give none.
                 string hydrographTag = GetHydrographTag();

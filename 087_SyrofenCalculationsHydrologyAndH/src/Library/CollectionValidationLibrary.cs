@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library
       if (counterField != null)
       {
         idMap =
-            (HmIDCollection)cflm.SelectElementIDs(scc, new FilterContextCollection());
+            (HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(scc, new FilterContextCollection());
       }
       else
       {

@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 			IDictionary<string, IList<IDataHeader>> networkHeaders = LoadNetwork(isValidating);
 			if (IncludeStormData)
 			{
-				header = new DataHeader(DataType.RainfallRunoff, 0, 0, "", "");
+				header = new DataHeader(DataType.OUTERR, 0, 0, "", "");
 				header.Tag = RunoffType;
 				headers.Add(header);
 			}
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 		}
 		protected virtual IDataHeader NewComputeHeader(bool isValidating)
 		{
-			return new DataHeader(DataType.Network, 2, 2, OwnerID, ID);
+			return new DataHeader(DataType.FRMCOMPUTE, 2, 2, OwnerID, ID);
 		}
 		protected override IHHElement ReadDataImpl(params object[] args)
 		{
@@ -90,14 +90,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 
 			//Set the network output time step
 			network.tHYGstep
-				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_OutputIncrement", UnitConversionManager.UnitIndex.Hours), 0, MidpointRounding.AwayFromZero);
+				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_OutputIncrement", UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
 
 			//Simulation settings for a storm event
 			network.ICPRtimeStart = 0; //always starts at 0.0 (t=0.0) for CPM
 			network.ICPRtimeStep
-				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_ICPMTimeStep", UnitConversionManager.UnitIndex.Hours), 0, MidpointRounding.AwayFromZero);
+				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_ICPMTimeStep", UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
 			network.ICPRtimeEnd
-				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TotalSimulationTime", UnitConversionManager.UnitIndex.Hours), 0, MidpointRounding.AwayFromZero);
+				= Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TotalSimulationTime", UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
 			// The energy tolerance is fixed at 0.01; only the flow tolerances come from the
 			// options.
 			network.ICPRtolE = 0.01; //fixed at 0.01 because energy error is container at container.
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 			
 			network.StoreHydrographs
 				= (bool)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_StoreHydrographs");
-			network.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Hours), 0, MidpointRounding.AwayFromZero);
+			network.MinimumTc = Math.Round((double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Seconds), 0, MidpointRounding.AwayFromZero);
 			network.UseTruncation = (bool)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_UseHydrographApproximation");
 
 			// In validation mode the checks are left to ValidateImpl so they are not reported
@@ -179,9 +179,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 
 				// IEEERemainder returns a value near zero when the duration is a whole multiple of
 				// the step; 24 and 5 give -1, so this is information, not an error.
-				if (!MathLibrary.EqualsWithinAbsoluteTolerance(Math.IEEERemainder(simDuration, outputIncrement), 0d))
+				if (!MathLibrary.EqualsWithinAbsoluteTolerance(Math.IEEERemainder(simDuration, outputIncrement), 0d, TOLERANCE))
 				{
-					int rowCount = MathLibrary.GetRowCount(ordinate: outputIncrement, distance: simDuration);
+					int rowCount = MathLibrary.GetRowCount(0d, outputIncrement, simDuration);
 					// With step 5 and duration 24 the rows are 5 and 5 x 5 = 25 > 24, so the last
 					// output ordinate reported is (5 - 1) x 5 = 20.
 					if (rowCount * outputIncrement > simDuration)
@@ -284,7 +284,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 			for (int i = 0; i < headers.Count; i++)
 			{
 				IDataHeader header = headers[i];
-				if (header.FormType != DataType.Zero)
+				if (header.FormType != DataType.FRMNONE)
 				{
 					string sublabel = header.Sublabel;
 					object key = null;
@@ -350,7 +350,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.NetworkElement;
+            return CalculationType.NetworkElements;
         }
     }
 }

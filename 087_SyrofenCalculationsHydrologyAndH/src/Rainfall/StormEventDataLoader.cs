@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 			// null.
 			if (rainfallCurve != null)
 			{
-				stormEvent = new StormEvent(DataType.StormEvent, rainfallCurve.OwnerID, rainfallCurve.ID)
+				stormEvent = new StormEvent(DataType.FRMRNFSTORM, rainfallCurve.OwnerID, rainfallCurve.ID)
 				{
 					Label = (string)LabelField.GetValue(((IHHElement)rainfallCurve).OwnerID),
 					ClimateMultiplier = _ClimateMultiplierLoader.GetMultiplier()
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 							// The curve is replaced only when the transform returned a result;
 							// otherwise no header is built and the original curve is kept.
 							rainfallCurve = newRainfallCurve;
-							rainfallHeader = new DataHeader(DataType.Storm, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
+							rainfallHeader = new DataHeader(DataType.FRMRNFTBL, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
 							// The last ordinate of a cumulative curve is the total depth; for
 							// ordinates 0, 0.4, 1.1, 2.0 the total is 2.0.
 							stormEvent.TotalDepth = ((IList<Syrofen.Support.NumericalMethods.Point>)rainfallCurve)[((ICollection<Syrofen.Support.NumericalMethods.Point>)rainfallCurve).Count - 1].Y;
@@ -118,22 +118,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 							// in the curve ordinates.
 							stormEvent.DurationMultiplier = 1.0;
 							stormEvent.Depth = 1.0;
-							stormEvent.SetFormType(DataType.StormEvent_NonSta);
+							stormEvent.SetFormType(DataType.FRMRNFSTORM);
 							((List<IUserNotification>)FatalErrorMessages).AddRange(ValidationLibrary.ValidateTimes(105, rainfallCurve.ID, EngineInput.ActiveScenario, newRainfallCurve.Start, newRainfallCurve.Increment, newRainfallCurve.End));
 						}
 						break;
 					case StormEventGroupTypeEnum.IdfEventBasedDuration:
-						rainfallHeader = new DataHeader(DataType.StormEvent_EBD, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
+						rainfallHeader = new DataHeader(DataType.FRMRNFSTIDF2, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
 						stormEvent.UseCoeff = 1;
-						stormEvent.SetFormType(DataType.StormEvent_EBD);
+						stormEvent.SetFormType(DataType.FRMRNFSTIDF2);
 						ValidateEBDCoefficients(rainfallCurve);
 						// Assigning the multiplier here would change the coefficients seen by
 						// ValidateEBDCoefficients, so it must come after.
 						rainfallCurve.ClimateMultiplier = stormEvent.ClimateMultiplier; // NOTE: This needs to be performed AFTER ValidateEBDCoefficients
 						break;
 					default:
-						rainfallHeader = new DataHeader(DataType.StormEventIDF, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
-						stormEvent.SetFormType(DataType.StormEvent_IDF);
+						rainfallHeader = new DataHeader(DataType.FRMRNFIDF, 4, 105, rainfallCurve.OwnerID, rainfallCurve.ID, rainfallCurve.Label, stormEvent.StormTag);
+						stormEvent.SetFormType(DataType.FRMRNFSTIDF);
 						rainfallCurve.ClimateMultiplier = stormEvent.ClimateMultiplier;
 						break;
 				}
@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Rainfall
 			}
 			else
 			{
-				stormEvent = new StormEvent(DataType.Zero, 0, 0);
+				stormEvent = new StormEvent(DataType.FRMNONE, 0, 0);
 			}
 
 			return stormEvent;

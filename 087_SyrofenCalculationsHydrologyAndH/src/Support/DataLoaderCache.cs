@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			}
 			if (Labels == null)
 			{
-				Labels = EngineInput.GetModelingElementFieldValues("Label");
+				Labels = (IHmIDToObjectDictionary)EngineInput.GetModelingElementFieldValues("Label", ModelingElementType.All, 0);
 			}
 			// Unknown ids give an empty string instead of failing on the lookup.
 			if (!Labels.Contains(id))
@@ -113,7 +113,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 				// Unlike GetLabel and UnitHydrographMethodType, this getter and the others like it
 				// do no Contains check, so what happens for an id missing from the table depends
 				// on the dictionary.
-				RunoffMethodTypes = CatchmentHydrologicDataReader.GetValues("RunoffMethodType");
+				RunoffMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("RunoffMethodType");
 			}
 			return (RunoffMethodTypeEnum)(object)RunoffMethodTypes[id];
 		}
@@ -122,7 +122,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (LossMethodTypes == null)
 			{
-				LossMethodTypes = CatchmentHydrologicDataReader.GetValues("LossMethodType");
+				LossMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("LossMethodType");
 			}
 			return (LossMethodTypeEnum)(object)LossMethodTypes[id];
 		}
@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 				((EngineInput.DomainDataSet.FieldManager.DomainElementField("CNInputType", "Hydrologic", "Catchment") as IDomainField)).GetUniqueValues();
 				// The unique-values call on the domain field comes first, before the values are
 				// read from its reader.
-				CNInputTypes = CatchmentPondPackDataReader.GetValues("CNInputType");
+				CNInputTypes = (IHmIDToObjectDictionary)CatchmentPondPackDataReader.GetValues("CNInputType");
 			}
 			return (CNInputTypeEnum)(object)CNInputTypes[id];
 		}
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (TcComputeTypes == null)
 			{
-				TcComputeTypes = CatchmentHydrologicDataReader.GetValues("TcComputeType");
+				TcComputeTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("TcComputeType");
 			}
 			return (TCInputTypeEnum)(object)TcComputeTypes[id];
 		}
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				// The unit passed on the first call fixes the cached values; later calls with a
 				// different unit still return values in the first unit.
-				TimeOfConcentrations = CatchmentHydrologicDataReader.GetValues("Hydrologic_TimeOfConcentration", unit);
+				TimeOfConcentrations = (IHmIDToDoubleDictionary)CatchmentHydrologicDataReader.GetValues("Hydrologic_TimeOfConcentration", unit);
 			}
 			return TimeOfConcentrations[id];
 		}
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (UseScaledAreas == null)
 			{
-				UseScaledAreas = CatchmentHydrologicDataReader.GetValues("Hydrologic_UseScaledArea");
+				UseScaledAreas = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("Hydrologic_UseScaledArea");
 			}
 			return (bool)(object)UseScaledAreas[id];
 		}
@@ -174,7 +174,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				// As with time of concentration, the cached areas stay in the unit of the first
 				// call.
-				Areas = CatchmentHydrologicDataReader.GetValues("Hydrologic_Area", unit);
+				Areas = (IHmIDToDoubleDictionary)CatchmentHydrologicDataReader.GetValues("Hydrologic_Area", unit);
 			}
 			return Areas[id];
 		}
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (OutflowNodeIDs == null)
 			{
-				OutflowNodeIDs = CatchmentHydrologicDataReader.GetValues("Hydrologic_OutflowNode");
+				OutflowNodeIDs = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("Hydrologic_OutflowNode");
 			}
 
 			// Any stored value that is not a boxed int, including null, yields 0.
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			{
 				// Scaled areas come from the geometry data set, not the hydrologic one, and keep
 				// the unit of the first call.
-				ScaledAreas = CatchmentGeometryDataReader.GetValues("HMIGeometryScaledArea", unit);
+				ScaledAreas = (IHmIDToDoubleDictionary)CatchmentGeometryDataReader.GetValues("HMIGeometryScaledArea", unit);
 			}
 			return ScaledAreas[id];
 		}
@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			if (ScsUnitHydrographMethodTypes == null)
 			{
 				((EngineInput.DomainDataSet.FieldManager.DomainElementField("ScsUnitHydrographMethodType", "Hydrologic", "Catchment") as IDomainField)).GetUniqueValues();
-				ScsUnitHydrographMethodTypes = CatchmentHydrologicDataReader.GetValues("ScsUnitHydrographMethodType");
+				ScsUnitHydrographMethodTypes = (IHmIDToObjectDictionary)CatchmentHydrologicDataReader.GetValues("ScsUnitHydrographMethodType");
 			}
 			return (ScsUnitHydrographMethodTypeEnum)(object)ScsUnitHydrographMethodTypes[id];
 		}
@@ -248,7 +248,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (AreaDefinitionTypes == null)
 			{
-				AreaDefinitionTypes = CatchmentStormSewerDataReader.GetValues("AreaDefinitionType");
+				AreaDefinitionTypes = (IHmIDToObjectDictionary)CatchmentStormSewerDataReader.GetValues("AreaDefinitionType");
 			}
 			return (AreaDefinitionTypeEnum)(object)AreaDefinitionTypes[id];
 		}
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			if (CNs == null)
 			{
 				// Curve numbers are read with no unit conversion.
-				CNs = CatchmentHydrologicDataReader.GetValues("ScsCnType_CN", UnitConversionManager.UnitIndex.None);
+				CNs = (IHmIDToDoubleDictionary)CatchmentHydrologicDataReader.GetValues("ScsCnType_CN", UnitConversionManager.UnitIndex.None);
 			}
 			return CNs[id];
 		}
@@ -267,7 +267,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (UseLocalRainfalls == null)
 			{
-				UseLocalRainfalls = CatchmentRainfallDataReader.GetValues("RainfallRunoff_UseLocalRainfall");
+				UseLocalRainfalls = (IHmIDToObjectDictionary)CatchmentRainfallDataReader.GetValues("RainfallRunoff_UseLocalRainfall");
 			}
 			return (bool)(object)UseLocalRainfalls[id];
 		}
@@ -276,7 +276,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 		{
 			if (StormEventIDs == null)
 			{
-				StormEventIDs = CatchmentRainfallDataReader.GetValues("RainfallRunoff_StormEventID");
+				StormEventIDs = (IHmIDToObjectDictionary)CatchmentRainfallDataReader.GetValues("RainfallRunoff_StormEventID");
 			}
 			return (string)(object)StormEventIDs[id];
 		}
@@ -353,16 +353,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			return EngineInput.GetDomainElementDataReader(
 				"Hydrologic",
 				"Catchment",
-				"RunoffMethodType",
-				"LossMethodType",
-				"TcComputeType",
-				"Hydrologic_TimeOfConcentration",
-				"Hydrologic_UseScaledArea",
-				"Hydrologic_Area",
-				"Hydrologic_OutflowNode",
-				"UnitHydrographMethodType",
-				"ScsUnitHydrographMethodType",
-				"ScsCnType_CN"
+				new string[] { "RunoffMethodType", "LossMethodType", "TcComputeType", "Hydrologic_TimeOfConcentration", "Hydrologic_UseScaledArea", "Hydrologic_Area", "Hydrologic_OutflowNode", "UnitHydrographMethodType", "ScsUnitHydrographMethodType", "ScsCnType_CN" }
 			);
 		}
 
@@ -375,14 +366,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			return EngineInput.GetDomainElementDataReader(
 				"Hydrologic",
 				"Catchment",
-				"AreaDefinitionType"
+				new string[] { "AreaDefinitionType" }
 			);
 		}
 
 		private IAlternativeRecordDataReader GetGeometryCatchmentDataReader()
 		{
 			return EngineInput.GetDomainElementDataReader(
-				"HmiDataSetGeometry", "Catchment", "HMIGeometryScaledArea"
+				"HmiDataSetGeometry",
+				"Catchment",
+				new string[] { "HMIGeometryScaledArea" }
 			);
 		}
 
@@ -394,7 +387,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			return EngineInput.GetDomainElementDataReader(
 				"Hydrologic",
 				"Catchment",
-				"CNInputType"
+				new string[] { "CNInputType" }
 			);
 		}
 
@@ -406,8 +399,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support
 			return EngineInput.GetDomainElementDataReader(
 				"RainfallRunoff",
 				"Catchment",
-				"RainfallRunoff_UseLocalRainfall",
-				"RainfallRunoff_StormEventID"
+				new string[] { "RainfallRunoff_UseLocalRainfall", "RainfallRunoff_StormEventID" }
 			);
 		}
 

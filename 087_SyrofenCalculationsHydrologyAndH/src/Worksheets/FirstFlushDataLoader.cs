@@ -25,12 +25,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.FirstFlush;
+            return CalculationType.Other;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.FirstFlush);
+            configuration.IncrementCountFor(CalculationType.Other);
         }
 
         protected override IHHElement ReadDataImpl(params object[] args)
@@ -39,8 +39,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             // Area is read in the large size unit and depth in the rainfall depth unit, matching
             // the acres and inches used in the messages.
-            firstFlush.Area = GetSupportElementDoubleValue("FirstFlushCalculator", "FirstFlushCalculator_Area", ID, UnitConversionManager.UnitIndex.UnitSizeLarge);
-            firstFlush.RunoffDepth = GetSupportElementDoubleValue("FirstFlushCalculator", "FirstFlushCalculator_RunoffDepth", ID, UnitConversionManager.UnitIndex.UnitRainfallDepth);
+            firstFlush.Area = GetSupportElementDoubleValue("FirstFlushCalculator", "FirstFlushCalculator_Area", ID, UnitConversionManager.UnitIndex.Acres);
+            firstFlush.RunoffDepth = GetSupportElementDoubleValue("FirstFlushCalculator", "FirstFlushCalculator_RunoffDepth", ID, UnitConversionManager.UnitIndex.Inches);
 
             firstFlush.Label = Label;
 

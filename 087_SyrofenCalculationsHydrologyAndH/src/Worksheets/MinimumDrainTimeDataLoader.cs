@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.MinimumDrainTime;
+            return CalculationType.Other;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
         /// </summary>
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.MinimumDrainTime);
+            configuration.IncrementCountFor(CalculationType.Other);
             configuration.nPond++;
         }
 
@@ -77,8 +77,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             // Both headers are built even when an ID is zero or invalid, but they are only
             // returned when their element exists.
-            IDataHeader pondHeader = new DataHeader(DataType.Pond, (int)ModelingElementType.DomainElement, PondElementTypeID, ID, pondId, pondLabel, string.Empty);
-            IDataHeader outStructHeader = new DataHeader(DataType.OutStructure, (int)ModelingElementType.SupportElement, OutletStructureElementTypeID, ID, outStructId, outStructLabel, string.Empty);
+            IDataHeader pondHeader = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.DomainElement, PondElementTypeID, ID, pondId, pondLabel, string.Empty);
+            IDataHeader outStructHeader = new DataHeader(DataType.FRMOUTLETS, (int)ModelingElementType.SupportElement, OutletStructureElementTypeID, ID, outStructId, outStructLabel, string.Empty);
 
             //we dont want to create a header for a pond that doesn't exist
             if (pondId != 0 && EngineInput.IsValidElementID(ModelingElementType.DomainElement, pondId))
@@ -114,18 +114,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // holds values converted by the unit manager.
             MinimumDrainTimeWorksheet worksheet = (MinimumDrainTimeWorksheet)HHElementFactory.NewMinimumDrainTime(ID);
             
-            worksheet.Elevation = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_Elevation", ID, UnitConversionManager.UnitIndex.ELEVATION);
-            worksheet.StartTime = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_StartTime", ID, UnitConversionManager.UnitIndex.TIME_IN_HOURS);
-            worksheet.Increment = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_Increment", ID, UnitConversionManager.UnitIndex.TIME_IN_HOURS);
-            worksheet.EndTime = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_EndTime", ID, UnitConversionManager.UnitIndex.TIME_IN_HOURS);
+            worksheet.Elevation = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_Elevation", ID, UnitConversionManager.UnitIndex.Feet);
+            worksheet.StartTime = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_StartTime", ID, UnitConversionManager.UnitIndex.Hours);
+            worksheet.Increment = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_Increment", ID, UnitConversionManager.UnitIndex.Hours);
+            worksheet.EndTime = GetSupportElementDoubleValue("MinDrainTime", "MinDrainTime_EndTime", ID, UnitConversionManager.UnitIndex.Hours);
 
             int pondId = GetSupportElementReferencedID("MinDrainTime", "MinDrainTime_PondID", ID);
             int outStructId = GetSupportElementReferencedID("MinDrainTime", "MinDrainTime_OutletStructureID", ID);
             
             // These headers carry the raw referenced IDs even when they are zero or point at
             // nothing. Validation below relies on that to tell "not specified" from "not present".
-            worksheet.Pond = new DataHeader(DataType.Pond, (int)ModelingElementType.DomainElement, PondElementTypeID, ID, pondId);
-            worksheet.OutletStructure = new DataHeader(DataType.OutStructure, (int)ModelingElementType.SupportElement, OutletStructureElementTypeID, ID, outStructId);
+            worksheet.Pond = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.DomainElement, PondElementTypeID, ID, pondId);
+            worksheet.OutletStructure = new DataHeader(DataType.FRMOUTLETS, (int)ModelingElementType.SupportElement, OutletStructureElementTypeID, ID, outStructId);
 
             if (worksheet.Pond.ID > 0 && EngineInput.IsValidElementID(ModelingElementType.DomainElement, worksheet.Pond.ID))
             {
@@ -170,11 +170,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // reported as not present. Only an existing pond is validated further.
             if (minDrainTime.Pond.ID == 0)
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Fatal, MessageKeys.MinimumDrainTimePondNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else if (!EngineInput.IsValidElementID(ModelingElementType.DomainElement, minDrainTime.Pond.ID))
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Fatal, MessageKeys.MinimumDrainTimePondNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimePondNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else
             {
@@ -192,11 +192,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // uses the support-element type.
             if (minDrainTime.OutletStructure.ID == 0)
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Fatal, MessageKeys.MinimumDrainTimeOutletStructureNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotSpecified.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, minDrainTime.OutletStructure.ID))
             {
-                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Fatal, MessageKeys.MinimumDrainTimeOutletStructureNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.MinimumDrainTime, NotificationLevel.Error, MessageKeys.MinimumDrainTimeOutletStructureNotPresent.ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else
             {

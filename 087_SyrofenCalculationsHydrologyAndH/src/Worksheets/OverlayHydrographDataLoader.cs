@@ -45,12 +45,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.OverlayHydrograph;
+            return CalculationType.Other;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.OverlayHydrograph);
+            configuration.IncrementCountFor(CalculationType.Other);
         }
 
         public override bool GetTableOutput()
@@ -93,12 +93,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // specified" fatal notice.
             if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, worksheet.InflowHydrograph.ID))
             {
-                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Fatal, "OverlayHydrographNoInflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoInflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
 
             if (!EngineInput.IsValidElementID(ModelingElementType.SupportElement, worksheet.OutflowHydrograph.ID))
             {
-                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Fatal, "OverlayHydrographNoOutflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification((int)NotificationSource.OverlayHydrograph, NotificationLevel.Error, "OverlayHydrographNoOutflowSpecified", "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
         }
          

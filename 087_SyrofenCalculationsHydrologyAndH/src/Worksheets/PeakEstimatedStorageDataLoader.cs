@@ -47,12 +47,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Worksheet;
+			return CalculationType.Other;
 		}
 
-		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
+		public override void IncrementCalculationCount(Syrofen.Calculations.HHSolver.Domain.ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Worksheet);
+			configuration.IncrementCountFor(CalculationType.Other);
 		}
 
 		#endregion Public Methods
@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             estimatedStorage.UseCurvilinearOutflowEstimate = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearOutflowEstimate", ID);
             // The stretch value is read in nomograph units, unlike the pond dimensions, which use
             // length, area and slope units.
-            estimatedStorage.CurvilinearStretch = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearStretch", ID, UnitConversionManager.UnitIndex.Nomograph);
+            estimatedStorage.CurvilinearStretch = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearStretch", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
             estimatedStorage.UseUpperBoundary = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_UpperBoundary", ID);
             estimatedStorage.UseTotalInflowVolume = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TotalInflowVolume", ID);
 
@@ -185,7 +185,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		{
             switch (pondDimensions.PondDimension)
             {
-                case PondDimensionType.Area:
+                case PondDimensionType.PondArea:
                     if (pondDimensions.TopSurfaceArea <= 0)
                     {
                         AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondAreaInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -205,7 +205,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                             arg_caliber: new string[] { "slope", "slope" });
                     }
                     break;
-                case PondDimensionType.Volumetric_Irregular:
+                case PondDimensionType.PondDepth:
                     if (pondDimensions.PondDepth <= 0)
                     {
                         AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -232,7 +232,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     }
                     break;
-                case PondDimensionType.Orifice:
+                case PondDimensionType.PipeDiamter:
                     if (pondDimensions.PipeDiameter <= 0)
                     {
                         AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeDiameterInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -253,7 +253,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     }
                     break;
-                case PondDimensionType.Pipe:
+                case PondDimensionType.PipeLength:
                     if (pondDimensions.PipeLength <= 0)
                     {
                         AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeLengthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -292,14 +292,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		private void LoadPondDimensions(PondDimensions pondDimensions)
 		{
 			pondDimensions.PondDimension = (PondDimensionType)GetSupportElementValue("PeakFlowEstimatedStorage", "PondDimension", ID);
-			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.Area);
-			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.Slope);
-			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.SquareFeet);
+			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Feet);
 			pondDimensions.NumberOfBarrels = (int)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_NumberOfBarrels", ID);
 		}
 
@@ -316,8 +316,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             IUnitizedField frequencyField = cflm.Field("EstimatedStorageCollection_Frequency") as IUnitizedField;
             IUnitizedField targetField = cflm.Field("EstimatedStorageCollection_Target") as IUnitizedField;
 
-            frequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SmallTime;
-            targetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+            frequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+            targetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
             // Every row gets a data header, even when its hydrograph is missing. A missing
             // hydrograph keeps its stale ID and a missing choice uses ID 0, so validation can tell
@@ -331,10 +331,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             }
             else if (hydrographID > 0 && !HydrographManager.Exists(hydrographID))
             {
-                hydrograph = new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 113, ID, hydrographID);
+                hydrograph = new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 113, ID, hydrographID);
             } else if (hydrographID == 0)
             {
-                hydrograph = new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 113, ID, 0);
+                hydrograph = new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 113, ID, 0);
             }
 
             peakEstimatedStorageCollection.Add((bool)use.GetValue(index), hydrograph, 
@@ -350,10 +350,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             string hydrographTag = (string)GetSupportElementValue("Hydrographs", "Hydrographs_Tag", hydrographID);
 
             hydrographTag = string.IsNullOrEmpty(hydrographTag) ? string.Empty : hydrographTag;
-            return new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 
+            return new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 
                 113, ID, hydrographID, 
                 (string)EngineInput.GetModelingElementFieldValue("Label",
-                ModelingElementType.RainfallRunoffWorkspace, 113, hydrographID), hydrographTag);
+                ModelingElementType.SupportElement, 113, hydrographID), hydrographTag);
         }
 
         /// <summary>

@@ -53,12 +53,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Worksheet;
+			return CalculationType.Other;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Worksheet);
+			configuration.IncrementCountFor(CalculationType.Other);
 		}
 
 		#endregion

@@ -36,12 +36,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Worksheet;
+			return CalculationType.Other;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Worksheet);
+			configuration.IncrementCountFor(CalculationType.Other);
 		}
 
 		#endregion
@@ -140,8 +140,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 			// Working units must be set before the values are read: frequency comes back in
 			// small-time units and precipitation in depth units, while the messages above label
 			// frequency in years and depth in inches.
-			frequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.SmallTime;
-			precip.WorkingUnitIndex = UnitConversionManager.UnitIndex.Depth;
+			frequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+			precip.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
 			for (int i = 0; i < cnVolumeStorms.Count; i++)
 			{

@@ -62,12 +62,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Hydrology);
+            configuration.IncrementCountFor(CalculationType.Other);
         }
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Hydrology;
+            return CalculationType.Other;
         }
 
         /// <summary>
@@ -111,10 +111,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         void LoadInflow(Tr55GraphicalPeakAndStorage tr55)
         {
-            tr55.InflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowCN", ID, UnitConversionManager.UnitIndex.Coefficient);
-            tr55.InflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowArea", ID, UnitConversionManager.UnitIndex.HydraulicArea);
-            tr55.InflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowTC", ID, UnitConversionManager.UnitIndex.LongDuration);
-            tr55.InflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowSwampFactor", ID, UnitConversionManager.UnitIndex.Percent);
+            tr55.InflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowCN", ID, UnitConversionManager.UnitIndex.None);
+            tr55.InflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowArea", ID, UnitConversionManager.UnitIndex.Acres);
+            tr55.InflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowTC", ID, UnitConversionManager.UnitIndex.Hours);
+            tr55.InflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowSwampFactor", ID, UnitConversionManager.UnitIndex.PercentPercent);
         }
 
         void LoadRainfall(Tr55GraphicalPeakAndStorage tr55)
@@ -135,10 +135,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             IUnitizedField frequencyRainfallField = (IUnitizedField)rainfallCollection.Field("TR55RainfallDepths_Frequency");
             // The working units have to be set before any values are read, so that frequency is
             // returned as a return period and depth in the solver's depth unit.
-            frequencyRainfallField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ReturnPeriod;
+            frequencyRainfallField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IUnitizedField depthRainfallField = (IUnitizedField)rainfallCollection.Field("TR55RainfallDepths_Depth");
-            depthRainfallField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessLongDepth;
+            depthRainfallField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
             for (int count = 1; count <= stormCount; count++)
             {
@@ -161,15 +161,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             // Outflow rows are read only for the UserDefinedFlows criteria; for any other criteria
             // UserDefinedOutflows stays empty.
-            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.UserDefinedFlows)
+            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.UserDefinedOutflows)
             {
                 ICollectionFieldListManager outflowsCollection = (ICollectionFieldListManager)GetSupportElementValue("TR55GraphicalPeakStorage", "TR55UserDefinedOutflows", ID);
 
                 IUnitizedField frequencyOutflowField = (IUnitizedField)outflowsCollection.Field("TR55UserDefinedOutflows_Frequency");
-                frequencyOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ReturnPeriod;
+                frequencyOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
                 IUnitizedField flowOutflowField = (IUnitizedField)outflowsCollection.Field("TR55UserDefinedOutflows_Flow");
-                flowOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowPerLargeQuantity;
+                flowOutflowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 int storms = outflowsCollection.Count;
 
                 if (storms > MAXSTORMCOUNT)
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                     }
                     else
                     {
-                        AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                        AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                             DomainMessage.TR55GraphicalPeakStormNotFound.ToString(), PreCalculationSourceString,
                             ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { frequency },
                             new Unit[] { Unit.Years }, new string[] { "time_extended" }, -1);
@@ -205,22 +205,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
         {
             // Outflow CN, area, Tc and swamp factor are loaded only for SubareaSummary. Under any
             // other criteria they keep the worksheet's defaults and are never validated.
-            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.SubareaSummary)
+            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.GraphicalPeakDischarge)
             {
-                tr55.OutflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowCN", ID, UnitConversionManager.UnitIndex.Coefficient);
-                tr55.OutflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowArea", ID, UnitConversionManager.UnitIndex.HydraulicArea);
-                tr55.OutflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowTC", ID, UnitConversionManager.UnitIndex.LongDuration);
-                tr55.OutflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowSwampFactor", ID, UnitConversionManager.UnitIndex.Percent);
+                tr55.OutflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowCN", ID, UnitConversionManager.UnitIndex.None);
+                tr55.OutflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowArea", ID, UnitConversionManager.UnitIndex.Acres);
+                tr55.OutflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowTC", ID, UnitConversionManager.UnitIndex.Hours);
+                tr55.OutflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowSwampFactor", ID, UnitConversionManager.UnitIndex.PercentPercent);
             }
         }
 
         void ValidateOutflow(ITr55GraphicalPeakAndStorage tr55)
         {
-            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.SubareaSummary)
+            if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.GraphicalPeakDischarge)
             {
                 if ((tr55.OutflowCN <= MINIMUMCN) || (tr55.OutflowCN > MAXIMUMCN))
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakOutflowCNInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.OutflowCN, MINIMUMCN, MAXIMUMCN },
                         new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit, Unit.UnitlessUnit }, new string[] { "coefficient", "coefficient", "coefficient" }, -1);
@@ -228,7 +228,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (tr55.OutflowArea <= 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakOutflowAreaInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.OutflowArea, 0d },
                         new Unit[] { Unit.Acres, Unit.Acres }, new string[] { "area_medium", "area_medium" }, -1);
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if ((tr55.OutflowTc < MINIMUMTC) || (tr55.OutflowTc > MAXIMUMTC))
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakOutflowTcInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.OutflowTc, MINIMUMTC, MAXIMUMTC },
                         new Unit[] { Unit.Hours, Unit.Hours, Unit.Hours }, new string[] { "time_extended", "time_extended", "time_extended" }, -1);
@@ -244,7 +244,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (tr55.OutflowSwampFactor < 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakOutflowSwampInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.OutflowSwampFactor, 0d },
                         new Unit[] { Unit.PercentPercent, Unit.PercentPercent }, new string[] { "percent", "percent" }, -1);
@@ -266,12 +266,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             if (rainfallCollection.Count > MAXSTORMCOUNT)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Warning,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Warning,
                     DomainMessage.TR55GraphicalPeakNumberStormsExceedSiz.ToString(), PreCalculationSourceString, ID, DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
             else if (rainfallCollection.Count == 0)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TableNoItem.ToString(), PreCalculationSourceString, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                     new object[] { 1, rainfallDepths.ToLowerInvariant() }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
             }
@@ -283,7 +283,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 ITr55Storm rainfallDepth = tr55.Tr55RainfallDepths[index];
                 if (rainfallDepth.Frequency <= 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakStormFreqInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { rainfallDepth.Frequency, 0d },
                         new Unit[] { Unit.Years, Unit.Years }, new string[] { "time_long", "time_long" }, -1);
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (rainfallDepth.Depth <= 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55GraphicalPeakStormDepthInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { rainfallDepth.Depth, 0d },
                         new Unit[] { Unit.Inches, Unit.Inches }, new string[] { "depth", "depth" }, -1);
@@ -309,7 +309,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // is an error.
             if (tr55.InflowCN <= MINIMUMCN || tr55.InflowCN > MAXIMUMCN)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TR55GraphicalPeakInflowCNInvalid.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.InflowCN, MINIMUMCN, MAXIMUMCN },
                     new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit, Unit.UnitlessUnit }, new string[] { "coefficient", "coefficient", "coefficient" }, -1);
@@ -317,7 +317,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             if (tr55.InflowArea <= 0)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TR55GraphicalPeakInflowAreaInvalid.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.InflowArea, 0d },
                     new Unit[] { Unit.Acres, Unit.Acres }, new string[] { "area_medium", "area_medium" }, -1);
@@ -327,7 +327,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // to stay within [0.1, 10] hours.
             if (tr55.InflowTc < MINIMUMTC || tr55.InflowTc > MAXIMUMTC)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TR55GraphicalPeakInflowTcInvalid.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.InflowTc, MINIMUMTC, MAXIMUMTC },
                     new Unit[] { Unit.Hours, Unit.Hours, Unit.Hours }, new string[] { "time_extended", "time_extended", "time_extended" }, -1);
@@ -336,7 +336,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // Zero swamp factor is allowed here, and no upper bound is checked.
             if (tr55.InflowSwampFactor < 0)
             {
-                AddUserNotification((int)CalculationType.TR55GraphicalPeakAndStorage, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TR55GraphicalPeakInflowSwampInvalid.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tr55.InflowSwampFactor, 0d },
                     new Unit[] { Unit.PercentPercent, Unit.PercentPercent }, new string[] { "percent", "percent" }, -1);

@@ -27,12 +27,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Hydrology;
+            return CalculationType.Other;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Hydrology);
+            configuration.IncrementCountFor(CalculationType.Other);
         }
 
         protected override IHHElement ReadDataImpl(params object[] args)
@@ -50,9 +50,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             IField cnField = subareaCollection.Field("TR55SubareaCollection_CN");
             IField tcField = subareaCollection.Field("TR55SubareaCollection_Tc");
             IField ttField = subareaCollection.Field("TR55SubareaCollection_Tt");
-            ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.HydraulicArea;
-            ((IUnitizedField)tcField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LongDuration;
-            ((IUnitizedField)ttField).WorkingUnitIndex = UnitConversionManager.UnitIndex.LongDuration;
+            ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
+            ((IUnitizedField)tcField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)ttField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 
             // Every subarea row is read, with no cap on the count. Values are cast straight from
             // GetValue, so each field must hold a double in its working unit.
@@ -71,8 +71,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             IField useField = stormCollection.Field("TR55Storms_Use");
             IField frequencyField = stormCollection.Field("TR55Storms_Frequency");
             IField depthField = stormCollection.Field("TR55Storms_Depth");
-            ((IUnitizedField)frequencyField).WorkingUnitIndex = UnitConversionManager.UnitIndex.ReturnPeriod;
-            ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessLongDepth;
+            ((IUnitizedField)frequencyField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+            ((IUnitizedField)depthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             bool stormSelected = false;
 
             // Unlike the graphical loader, every storm row is kept here, with no six-storm limit,
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // outside the IsValidating guard.
             if (!stormSelected && workSheet.TR55Storms.Count > 0)
             {
-                AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TableNoItem.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { 1, TextManager.Current["TR55Storms"].ToLower() },
                     new Unit[] { Unit.None, Unit.None }, new string[2], -1);
@@ -140,7 +140,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
         {            
             if (subareas.Count == 0)
             {
-                AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                     DomainMessage.TableNoItem.ToString(), PreCalculationSourceString,
                     ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { 1, TextManager.Current["TR55SubareaCollection"].ToLower() },
                     new Unit[] { Unit.None, Unit.None }, new string[2], -1);
@@ -155,7 +155,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (areaValue <= 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                         DomainMessage.TR55TabularHydrographAreaInvalid.ToString(), PreCalculationSourceString,
                         ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { areaValue, 0d },
                         new Unit[] { Unit.Acres, Unit.Acres }, new string[] { "area_medium", "area_medium" }, -1);
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if ((cnValue <= CNMINIMUM) || (cnValue > CNMAXIMUM))
                 {
-                    AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                        DomainMessage.TR55TabularHydrographCNInvalid.ToString(), PreCalculationSourceString,
                        ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { cnValue, CNMINIMUM, CNMAXIMUM },
                        new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit, Unit.UnitlessUnit }, new string[] { "coefficient", "coefficient", "coefficient" }, -1);
@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 // be zero.
                 if (tcValue <= 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                        DomainMessage.TR55TabularHydrographTcInvalid.ToString(), PreCalculationSourceString,
                        ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { tcValue, 0d },
                        new Unit[] { Unit.Hours, Unit.Hours }, new string[] { "time_extended", "time_extended" }, -1);
@@ -181,7 +181,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (ttValue < 0)
                 {
-                    AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                    AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                       DomainMessage.TR55TabularHydrographTtInvalid.ToString(), PreCalculationSourceString,
                       ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { ttValue, 0d },
                       new Unit[] { Unit.Hours, Unit.Hours }, new string[] { "time_extended", "time_extended" }, -1);
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
         {
             if (storms.Count == 0)
             {
-                AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                      DomainMessage.TableNoItem.ToString(), PreCalculationSourceString,
                      ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { 1, TextManager.Current["TR55Storms"].ToLower() },
                      new Unit[] { Unit.None, Unit.None }, new string[2], -1);
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (frequency <= 0)
                     {
-                        AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                        AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                             DomainMessage.TR55TabularHydrographStormFrequencyInvalid.ToString(), PreCalculationSourceString,
                             ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { frequency, 0d },
                             new Unit[] { Unit.Years, Unit.Years }, new string[] { "time_long", "time_long" }, -1);
@@ -218,7 +218,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (depth <= 0)
                     {
-                        AddUserNotification((int)CalculationType.TR55TabularHydrograph, NotificationLevel.Error,
+                        AddUserNotification((int)CalculationType.Other, NotificationLevel.Error,
                              DomainMessage.TR55TabularHydrographStormDepthInvalid.ToString(), PreCalculationSourceString,
                              ID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { depth, 0d },
                              new Unit[] { Unit.Inches, Unit.Inches }, new string[] { "depth", "depth" }, -1);

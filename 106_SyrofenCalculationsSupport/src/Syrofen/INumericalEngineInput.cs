@@ -21,6 +21,8 @@ namespace Syrofen
 				/// types match the scenario being calculated.
 				/// </summary>
 				void SetActiveScenario(int scenarioID, int[] alternativeTypesToCache);
+				int ActiveScenario { get; }
+				IDomainDataSet DomainDataSet { get; }
 				int GetActiveAlternativeID(string alternativeTypeName);
 				int GetActiveCalculationOptionsID(string numericalEngineTypeName);
 				int GetDomainElementCount(string domainElementTypeName);

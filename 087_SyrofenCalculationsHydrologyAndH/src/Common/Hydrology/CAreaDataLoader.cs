@@ -18,9 +18,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.Hydrology {
         /// </summary>
         public override IList<IDataHeader> ReadHeaders(params object[] args) { return new List<IDataHeader>(); }
 
-        public override CalculationType GetCalculationType() { return CalculationType.CArea; }
+        public override CalculationType GetCalculationType() { return CalculationType.C; }
 
-        public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration) { configuration.IncrementCountFor(CalculationType.CArea); }
+        public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration) { configuration.IncrementCountFor(CalculationType.C); }
 
         /// <summary>
         /// No element is read; callers receive the shared null element instead of null.

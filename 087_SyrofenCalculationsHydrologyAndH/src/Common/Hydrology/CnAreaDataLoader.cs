@@ -14,13 +14,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.Hydrology {
 
         public override IList<IDataHeader> ReadHeaders(params object[] args) { return new List<IDataHeader>(); }
 
-        public override CalculationType GetCalculationType() { return CalculationType.CnArea; }
+        public override CalculationType GetCalculationType() { return CalculationType.CN; }
 
         /// <summary>
         /// Counts under CnArea; this must match GetCalculationType or the configuration tallies the
         /// wrong type.
         /// </summary>
-        public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration) { configuration.IncrementCountFor(CalculationType.CnArea); }
+        public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration) { configuration.IncrementCountFor(CalculationType.CN); }
 
         /// <summary>
         /// No element is read; callers receive the shared null element instead of null.

@@ -27,12 +27,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Common.TimeOfConce
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.TimeOfConcentration);
+			configuration.IncrementCountFor(CalculationType.Tc);
 		}
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.TimeOfConcentration;
+			return CalculationType.Tc;
 		}
 
 		/// <summary>

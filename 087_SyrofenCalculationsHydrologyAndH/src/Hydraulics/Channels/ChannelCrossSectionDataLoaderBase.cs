@@ -102,73 +102,73 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				// Working units are fixed before any read: flow fields in cubic feet per second
 				// and elevation fields in feet. This makes the values consistent with the units in
 				// the rating-table warnings.
-				varyFlowTypeMinimumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowTypeMinimumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				
 				IUnitizedField varyFlowTypeStepField = conduitManager.DomainElementField("VaryFlowType_Step", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowTypeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowTypeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				
 				IUnitizedField varyFlowTypeMaximumField = conduitManager.DomainElementField("VaryFlowType_Maximum", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowTypeMaximumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowTypeMaximumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyElevationTypeMinimumField = conduitManager.DomainElementField("VaryElevationType_Minimum", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeMinimumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeMinimumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				
 				IUnitizedField varyElevationTypeStepField = conduitManager.DomainElementField("VaryElevationType_Step", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeMaximumField = conduitManager.DomainElementField("VaryElevationType_Maximum", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeMaximumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeMaximumField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyFlowSpotElevation1Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation1", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation1Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation1Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation2Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation2", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation2Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation2Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation3Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation3", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation3Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation3Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation4Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation4", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation4Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation4Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation5Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation5", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation5Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation5Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation6Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation6", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation6Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation6Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				IUnitizedField varyFlowSpotElevation7Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation7", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation7Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation7Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				
 				IUnitizedField varyFlowSpotElevation8Field = conduitManager.DomainElementField("VaryFlowType_SpotElevation8", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowSpotElevation8Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowSpotElevation8Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				
 				IUnitizedField varyElevationTypeSpotElevation1Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation1", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation1Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation1Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation2Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation2", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation2Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation2Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation3Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation3", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation3Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation3Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation4Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation4", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation4Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation4Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation5Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation5", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation5Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation5Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation6Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation6", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation6Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation6Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyElevationTypeSpotElevation7Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation7", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation7Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation7Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				
 				IUnitizedField varyElevationTypeSpotElevation8Field = conduitManager.DomainElementField("VaryElevationType_SpotElevation8", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyElevationTypeSpotElevation8Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_Feet;
+				varyElevationTypeSpotElevation8Field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 				IUnitizedField varyFlowTypeToleranceField = conduitManager.DomainElementField("VaryFlowType_Tolerance", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
-				varyFlowTypeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Discharge_CubicFeetPerSecond;
+				varyFlowTypeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				// 1 selects vary-elevation and 2 selects vary-flow. Any other value leaves
 				// RatingtableType as it was, and then neither branch below runs.
@@ -357,13 +357,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		protected override IDictionary<int, IUnitizedField> GetFieldMapping(out int elementTypeID, out int baseActiveID,
 				out int activeID) {
 			IDictionary<int, IUnitizedField> fieldMapping = new Dictionary<int, IUnitizedField>();
-			ISupportElementManager constantRoughnessManager = DomainDataSet.SupportElementManager((int)SupportElementType.ConstantRoughness);
+			ISupportElementManager constantRoughnessManager = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
 
 			// Starts as Normal so that an owner of any other modeling type still maps roughness to
 			// the constant-roughness catalog. For such an owner, the slope and invert keys are
 			// never added.
-			ConduitTypeEnum conduitTypeEnum = ConduitTypeEnum.Normal;
+			ConduitTypeEnum conduitTypeEnum = ConduitTypeEnum.CatalogConduit;
 
 			activeID = OwnerID;
 			elementTypeID = 0;
@@ -375,16 +375,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 					// Each slope-parameter choice adds both the invert key and the slope key.
 					// Without this, the indexer in ReadCommonData would throw on a missing key.
 					switch ((SlopeParametersEnum)conduitManager.DomainElementField("SlopeParameters", FieldGroupDefinition.PhysicalFieldGroupName).GetValue(OwnerID)) {
-						case SlopeParametersEnum.UpstreamInvert_Slope:
+						case SlopeParametersEnum.StartInvertSlope:
 							fieldMapping.Add(INVERTELEVATION, conduitManager.DomainElementField("Physical_UpstreamInvert", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 							fieldMapping.Add(SLOPE, conduitManager.DomainElementField("Physical_Slope", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 							break;
-						case SlopeParametersEnum.DownstreamInvert_Slope:
+						case SlopeParametersEnum.StopInvertSlope:
 							fieldMapping.Add(INVERTELEVATION, conduitManager.DomainElementField("Physical_DownstreamInvert", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 							fieldMapping.Add(SLOPE, conduitManager.DomainElementField("Physical_Slope", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 
 							break;
-						case SlopeParametersEnum.UpstreamInvert_DownstreamInvert:
+						case SlopeParametersEnum.StartInvertStopInvert:
 							fieldMapping.Add(INVERTELEVATION, conduitManager.DomainElementField("Physical_UpstreamInvert", FieldGroupDefinition.PhysicalFieldGroupName) as IUnitizedField);
 							// A null here tells ReadCommonData to compute the slope rather than
 							// read it.
@@ -401,9 +401,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
 					// A Normal conduit takes its roughness from the referenced catalog pipe
 					// record. Other conduit types read it from the conduit itself.
-					if (conduitTypeEnum == ConduitTypeEnum.Normal) {
+					if (conduitTypeEnum == ConduitTypeEnum.CatalogConduit) {
 						activeID = (int)referenceField.GetValue(OwnerID);
-						elementTypeID = (int)SupportElementType.ConstantRoughness;
+						elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 					} else {
 						elementTypeID = (int)DomainElementType.Conduit;
 						activeID = OwnerID;
@@ -411,23 +411,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
 					break;
 				} //case ModelingElementType.Conduit
-				case ModelingElementType.CateogryCCompositeOutletStructureElement: {
+				case ModelingElementType.SupportElement: {
 
-					ISupportElementManager channelCatalogManager = DomainDataSet.SupportElementManager((int)SupportElementType.ChannelCatalog);
+					ISupportElementManager channelCatalogManager = DomainDataSet.SupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
 
 					fieldMapping.Add(INVERTELEVATION, channelCatalogManager.SupportElementField("ChannelCatalogType_ChannelInvertElevation") as IUnitizedField);
 					fieldMapping.Add(SLOPE, channelCatalogManager.SupportElementField("ChannelCatalogType_ChannelSlope") as IUnitizedField);
 
-					conduitTypeEnum = ConduitTypeEnum.Normal;
+					conduitTypeEnum = ConduitTypeEnum.CatalogConduit;
 
 					referenceField = new ReferenceField(
 							channelCatalogManager.SupportElementField("ChannelCatalogType_CatalogConduitID") as IEditField);
 
 					activeID = (int)referenceField.GetValue(OwnerID);
-					elementTypeID = (int)SupportElementType.ConstantRoughness;
+					elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 
 					break;
-				} //case ModelingElementType.CateogryCCompositeOutletStructureElement
+				} //case ModelingElementType.SupportElement
 			} //switch conduit vs. cat. channel
 
 			IUnitizedField roughness = null;
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				case ConduitTypeEnum.Lined: {
 					break;
 				}
-				case ConduitTypeEnum.Normal: {
+				case ConduitTypeEnum.CatalogConduit: {
 					roughness = constantRoughnessManager.SupportElementField("ConstantRoughnessType_ManningsN") as IUnitizedField;
 					break;
 				}
@@ -463,7 +463,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		private double ComputeSlope() {
 			((MontanaFieldManager)DomainDataSet.FieldManager).UseStandardField = false;
 			IUnitizedField field = DomainDataSet.FieldManager.DomainElementField("Physical_Slope", FieldGroupDefinition.PhysicalFieldGroupName, "Conduit") as IUnitizedField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope_FeetPerFoot;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 			return field.GetDoubleValue(OwnerID);
 		}
 

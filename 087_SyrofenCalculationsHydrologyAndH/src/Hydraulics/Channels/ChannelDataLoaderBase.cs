@@ -27,11 +27,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		/// there too.
 		/// </summary>
 		public override CalculationType GetCalculationType() {
-			return CalculationType.Channels;
+			return CalculationType.Channel;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration) {
-			configuration.IncrementCountFor(CalculationType.Channels);
+			configuration.IncrementCountFor(CalculationType.Channel);
 		}
 
 		/// <summary>
@@ -42,13 +42,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		protected bool IsCatalogConduit() {
 			var modelingElementType = ModelingElementTypeID(OwnerID);
 
-			return ((modelingElementType == ModelingElementType.CateogryCCompositeOutletStructureElement &&
-					SupportElementTypeID(OwnerID) == SupportElementType.ChannelCatalog)
+			return ((modelingElementType == ModelingElementType.SupportElement &&
+					SupportElementTypeID(OwnerID) == SupportElementType.CompositeOutletStructureElementManager)
 					|| ((modelingElementType == ModelingElementType.Conduit)
 					&& (ConduitTypeEnum)GetDomainElementValue(FieldGroupDefinition.ConduitFieldGroupName,
 					FieldGroupDefinition.PhysicalFieldGroupName,
 					"ConduitType", OwnerID)
-					== ConduitTypeEnum.Normal));
+					== ConduitTypeEnum.CatalogConduit));
 		}
 
 	} //End ChannelDataLoaderBase

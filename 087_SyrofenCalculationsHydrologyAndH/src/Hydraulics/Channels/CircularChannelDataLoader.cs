@@ -105,9 +105,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 						int catalogConduitID = GetCatalogConduitID(conduitManager, OwnerID);
 
 						activeID = catalogConduitID;
-						elementTypeID = (int)SupportElementType.ConstantRoughness;
+						elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 		
-						ISupportElementManager constantRoughnessManager = DomainDataSet.SupportElementManager((int)SupportElementType.ConstantRoughness);
+						ISupportElementManager constantRoughnessManager = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
 						fieldMapping.Add(DIAMETER, constantRoughnessManager.SupportElementField("CatalogConduitDiameter") as IUnitizedField);
 		
 					} else {		//Conduit

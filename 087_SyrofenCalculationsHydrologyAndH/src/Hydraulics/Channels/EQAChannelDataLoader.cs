@@ -32,12 +32,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     #region HHDomainElementLoaderBase Overrides
     public override CalculationType GetCalculationType()
     {
-      return CalculationType.ChannelEQACollection;
+      return CalculationType.Channel;
     }
 
     public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
     {
-      configuration.IncrementCountFor(CalculationType.ChannelEQACollection);
+      configuration.IncrementCountFor(CalculationType.Channel);
     }
 
     public override bool GetTableOutput()
@@ -103,9 +103,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       // Working units are set before any value is read so elevation comes back in feet, flow in
       // cfs and area in square feet.
-      eqaCurveElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
-      eqaCurveFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_discharge_English_cfs;
-      eqaCurveAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_areaElement_English_ft2;
+      eqaCurveElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      eqaCurveFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+      eqaCurveAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
       // An empty table is reported but not rejected; the loop below then adds nothing.
       if (collectionFieldListManager.Count == 0)

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         /// <returns></returns>
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.EQCalculation;
+            return CalculationType.Channel;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         /// <param name="configuration"></param>
         public override void IncrementCalculationCount( ICalculationTypeConfiguration configuration )
         {
-            configuration.IncrementCountFor( CalculationType.EQCalculation );
+            configuration.IncrementCountFor( CalculationType.Channel );
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
             // For an end node the curve is found through the boundary-condition outfall; otherwise
             // it is found through the composite outlet structure.
-            if ( DomainDataSet.ModelingElementType( OwnerID ) == ModelingElementType.EndNode )
+            if ( DomainDataSet.ModelingElementType( OwnerID ) == ModelingElementType.DomainElement )
             {
                 cflm = (ICollectionFieldListManager)EngineInput.GetDomainElementValue(
                     "BoundaryCondition",
@@ -95,8 +95,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
             elevation = cflm.Field("BoundaryElevationFlowCurve_Elevation") as IUnitizedField;
             discharge = cflm.Field("BoundaryElevationFlowCurve_Flow") as IUnitizedField;
 
-            elevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainAbsoluteLength;
-            discharge.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainDischarge;
+            elevation.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            discharge.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             // An empty table is reported but not stopped, so the method returns a channel with no
             // points.

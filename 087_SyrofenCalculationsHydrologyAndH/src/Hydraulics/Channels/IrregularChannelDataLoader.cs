@@ -133,9 +133,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
         activeID = catalogConduitID;
-        elementTypeID = (int)ModelingElementType.CatalogConduit;
+        elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 
-        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit);
+        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
         results.Add(LEFTX, sem.SupportElementField("IrregularChannelType_LeftBankStation") as IUnitizedField);
         results.Add(RIGHTX, sem.SupportElementField("IrregularChannelType_RightBankStation") as IUnitizedField);
 
@@ -205,13 +205,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       if(IsCatalogConduit())
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
-        crossSection = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit).SupportElementField("IrregularChannelCollection").GetValue(catalogConduitID) as ICollectionFieldListManager; 
+        crossSection = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).SupportElementField("IrregularChannelCollection").GetValue(catalogConduitID) as ICollectionFieldListManager; 
         xField = crossSection.Field("IrregularChannelCollection_Station") as IUnitizedField;
         yField = crossSection.Field("IrregularChannelCollection_Elevation") as IUnitizedField;
         // Only affects where the notification below is attached; the caller's activeID is a value
         // parameter and is not changed.
         activeID = catalogConduitID;
-        modelingElementTypeID = (int)ModelingElementType.CatalogConduit;
+        modelingElementTypeID = (int)SupportElementType.CatalogConduitElementManager;
       }
       else
       {
@@ -246,9 +246,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       // A Channel element type selects the catalog field names below; any other type uses the
       // conduit field names.
-      if (DomainDataSet.ModelingElementType(id) == ModelingElementType.Channel)
+      if (DomainDataSet.ModelingElementType(id) == ModelingElementType.DomainElement)
       {
-        elemetTypeID = (int)ModelingElementType.CatalogConduit;
+        elemetTypeID = (int)SupportElementType.CatalogConduitElementManager;
       }
       else
       {
@@ -276,22 +276,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       if (elemetTypeID == (int)ModelingElementType.Conduit)
       {
         depthField = (IUnitizedField)table.Field("ElevationRoughnessCurve_Depth");
-        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
         ornField = (IUnitizedField)table.Field("ElevationRoughnessCurve_ManningsN");
 
         interpolateDepthField = (IUnitizedField)table.Field("ElevationRoughnessCurve_Interpolate");
-        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       }
       else
       {
         depthField = (IUnitizedField)table.Field("VaryElevationRoughnessCurve_Depth");
-        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
         ornField = (IUnitizedField) table.Field("VaryElevationRoughnessCurve_ManningsN");
 
         interpolateDepthField = (IUnitizedField)table.Field("VaryElevationRoughnessCurve_Interpolate");
-        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       }
 
       for (int i = 0; i < table.Count; ++i)

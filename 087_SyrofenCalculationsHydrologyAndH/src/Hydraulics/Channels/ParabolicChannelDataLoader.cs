@@ -111,9 +111,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
         activeID = catalogConduitID;
-        elementTypeID = (int)ModelingElementType.CatalogConduit;
+        elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 
-        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit);
+        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
         results.Add(TOPELEVATION, sem.SupportElementField("CatalogConduitRise") as IUnitizedField);
         results.Add(TOPWIDTH, sem.SupportElementField("CatalogConduitSpan") as IUnitizedField);
       }

@@ -1,4 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Domain.StormSewer;
 
@@ -31,8 +32,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             ICollectionFieldListManager outletStructureList = this.EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            structure.Height = this.GetFieldValue(outletStructureList, "BoxType_Height", this.ID, UnitIndex.Length);
-            structure.Width = this.GetFieldValue(outletStructureList, "BoxType_Width", this.ID, UnitIndex.Length);
+            structure.Height = this.GetFieldValue(outletStructureList, "BoxType_Height", this.ID, UnitIndex.Feet);
+            structure.Width = this.GetFieldValue(outletStructureList, "BoxType_Width", this.ID, UnitIndex.Feet);
             
 
             // Arguments are not passed on, so the base relies on IsValidating having been set

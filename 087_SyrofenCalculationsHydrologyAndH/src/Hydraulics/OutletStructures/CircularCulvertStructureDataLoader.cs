@@ -1,9 +1,9 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             ICollectionFieldListManager outletStructureList = this.EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            structure.Diameter = this.GetFieldValue(outletStructureList, "CircularType_Diameter", this.ID, UnitIndex.Length);
+            structure.Diameter = this.GetFieldValue(outletStructureList, "CircularType_Diameter", this.ID, UnitIndex.Feet);
             
             // Unlike the box and area loaders, this loader passes the original arguments to the
             // base, so the base applies the same validation flag itself.

@@ -40,7 +40,7 @@ public class CircularOrificeStructureDataLoader : OrificeStructureDataLoaderBase
 		// The diameter is converted to domain units as it is read, so every later comparison works
 		// in the solver's units.
 		structure.Diameter = GetFieldValue(supportElement, "CircularOrificeType_OrificeDiameter", ID,
-		                                   UnitConversionManager.UnitIndex.DomainUnits);
+		                                   UnitConversionManager.UnitIndex.Feet);
 		return base.ReadDataImpl(args);
 	}
 	

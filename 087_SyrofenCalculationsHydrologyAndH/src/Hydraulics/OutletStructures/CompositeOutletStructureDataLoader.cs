@@ -19,10 +19,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
       { DataReader = dataReader; }
 
       public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
-      { configuration.IncrementCountFor(CalculationType.CompositeOutletStructure); }
+      { configuration.IncrementCountFor(CalculationType.Outlet); }
 
       public override CalculationType GetCalculationType()
-      { return CalculationType.CompositeOutletStructure; }
+      { return CalculationType.Outlet; }
 
       public override IList<IDataHeader> ReadHeaders(params object[] args)
       {
@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
          IList<IDataHeader> headers = new List<IDataHeader>();
          IDataHeader tailwaterHeader = NewTailwaterHeader();
-         IDataInput dataInput = DataReader.GetDataLoader(tailwaterHeader);
+         IDataInput dataInput = (IDataInput)DataReader.GetDataLoader(tailwaterHeader);
          IOutletTailwater outletTailwater = dataInput.ReadData(IsValidating) as IOutletTailwater;
 
          // Only the header of the tailwater's channel or table is returned. Any other tailwater
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
       protected void ReadTailwater(ICompositeOutletStructure cos)
       {
          IDataHeader tailwaterHeader = NewTailwaterHeader();
-         IDataInput dataInput = DataReader.GetDataLoader(tailwaterHeader);
+         IDataInput dataInput = (IDataInput)DataReader.GetDataLoader(tailwaterHeader);
          IOutletTailwater outletTailwater = dataInput.ReadData(IsValidating) as IOutletTailwater;
          outletTailwater.Tag = tailwaterHeader.Tag;
          ((CompositeOutletStructure)cos).SetTailwater(outletTailwater);
@@ -124,18 +124,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
       protected virtual IDataHeader NewOutletStructureHeader()
       {
-         return new DataHeader(HHSolver.Domain.DataType.OutletStructure, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOUTLETS, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
       }
 
       protected virtual IDataHeader NewHeadwaterHeader()
       {
          // Unlike the outlet and tailwater headers, this header uses ID as its owner, not OwnerID.
-         return new DataHeader(HHSolver.Domain.DataType.OutletHeadwater, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOTHWELV, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, ID, ID, Label, string.Empty);
       }
 
       protected virtual IDataHeader NewTailwaterHeader()
       {
-         return new DataHeader(HHSolver.Domain.DataType.OutletTailwater, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
+         return new DataHeader(HHSolver.Domain.DataType.FRMOTTWNRM, (int)EngTimeBasedSetTypeID.NoTime, (int)EngSetTypeID.Default, OwnerID, ID, Label, string.Empty);
       }
 
       protected virtual ICompositeOutletStructure ReadStructureData(ICollectionFieldListManager cflm)
@@ -224,10 +224,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          switch ((OrificeType)(fieldType.GetValue(index)))
          {
             case OrificeType.PipeInMaterial:
-               type = HHSolver.Domain.DataType.OrificePipe;
+               type = HHSolver.Domain.DataType.FRMOTORFVC;
                break;
             case OrificeType.PipeInWall:
-               type = HHSolver.Domain.DataType.OrificeWall;
+               type = HHSolver.Domain.DataType.FRMOTORFAR;
                break;
 
             default:
@@ -252,10 +252,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          switch ((RiserType)(fieldType.GetValue(index)))
          {
             case RiserType.Circular:
-               type = HHSolver.Domain.DataType.RiserCircular;
+               type = HHSolver.Domain.DataType.FRMOTSTAND;
                break;
             case RiserType.Rectangular:
-               type = HHSolver.Domain.DataType.RiserRectangular;
+               type = HHSolver.Domain.DataType.FRMOTINLBX;
                break;
 
             default:
@@ -278,13 +278,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          switch ((WeirType)(fieldType.GetValue(index)))
          {
             case WeirType.SuppressedRectangular:
-               type = HHSolver.Domain.DataType.WeirSuppressedRectangular;
+               type = HHSolver.Domain.DataType.FRMOTWRVR;
                break;
             case WeirType.SharpCrested:
-               type = HHSolver.Domain.DataType.WeirSharpCrested;
+               type = HHSolver.Domain.DataType.FRMOTWRVN;
                break;
             case WeirType.Trapezoidal:
-               type = HHSolver.Domain.DataType.WeirTrapezoidal;
+               type = HHSolver.Domain.DataType.FRMOTWRXY;
                break;
 
             default:
@@ -298,7 +298,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
       protected virtual IDataHeader ReadRatingTable(ICollectionFieldListManager cflm, int index)
       {
-         DataType type = HHSolver.Domain.DataType.RatingTable;
+         DataType type = HHSolver.Domain.DataType.FRMOTTBL;
 
          // The count is pre-incremented, so the first rating table gets suffix "1". The header
          // label is the structure's Label, not an outlet ID.
@@ -316,10 +316,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          switch ((CulvertType)(fieldType.GetValue(index)))
          {
             case CulvertType.Circular:
-               type = HHSolver.Domain.DataType.CulvertCircular;
+               type = HHSolver.Domain.DataType.FRMOTCLVCR;
                break;
             case CulvertType.Box:
-               type = HHSolver.Domain.DataType.CulvertBox;
+               type = HHSolver.Domain.DataType.FRMOTCLVBX;
                break;
 
             default:
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
       protected virtual IDataHeader ReadVortexValve(ICollectionFieldListManager cflm, int index)
       {
-         DataType type = HHSolver.Domain.DataType.VortexValve;
+         DataType type = HHSolver.Domain.DataType.FRMOTVORTEXT;
 
          // The count is pre-incremented, so the first vortex valve gets suffix "1". As with rating
          // tables, the label is the structure's Label.

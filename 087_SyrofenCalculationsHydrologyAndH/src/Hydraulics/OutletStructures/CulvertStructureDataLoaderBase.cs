@@ -1,7 +1,6 @@
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HHSolver.Domain.NumericalTypes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics.OutletStructures;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
@@ -45,37 +44,37 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// Elevations, length, tolerance and E1/E2 are read in domain units; coefficients use
 			// the undefined unit index so they pass through unconverted.
 			s.UpstreamInvert = GetFieldValue(supportElement, "CulvertType_UpstreamInvert", ID,
-			                                 UnitConversionManager.UnitIndex.DomainUnits);
+			                                 UnitConversionManager.UnitIndex.Feet);
 			s.DownstreamInvert = GetFieldValue(supportElement, "CulvertType_DownstreamInvert", ID,
-			                                 UnitConversionManager.UnitIndex.DomainUnits);
+			                                 UnitConversionManager.UnitIndex.Feet);
 			s.Length = GetFieldValue(supportElement, "CulvertType_Length", ID,
-			                         UnitConversionManager.UnitIndex.DomainUnits);
+			                         UnitConversionManager.UnitIndex.Feet);
 			s.ManningsN = GetFieldValue(supportElement, "CulvertType_ManningsN", ID,
-			                            UnitConversionManager.UnitIndex.Undefined);
-			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.Undefined);
+			                            UnitConversionManager.UnitIndex.None);
+			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.None);
+			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.None);
+			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.None);
+			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.None);
+			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.None);
+			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.None);
 			// T1 and T2 are headwater-to-diameter ratios bounding the unsubmerged and submerged
 			// inlet regimes, so they are unitless.
 			s.T1 = GetFieldValue(supportElement, "CulvertType_HWDEndUnsubmerged", ID,
-			                     UnitConversionManager.UnitIndex.Undefined);
+			                     UnitConversionManager.UnitIndex.None);
 			s.T2 = GetFieldValue(supportElement, "CulvertType_HWDBeginSubmerged", ID,
-								 UnitConversionManager.UnitIndex.Undefined);
+								 UnitConversionManager.UnitIndex.None);
 			s.SlopeCorrection = GetFieldValue(supportElement, "CulvertType_SlopeCorrectionFactor", ID,
-			                                  UnitConversionManager.UnitIndex.Undefined);
+			                                  UnitConversionManager.UnitIndex.None);
 			s.EquationForm = (int)GetFieldValue(supportElement, "EquationForm", ID);
 			// The user-facing equation form is zero-based while the solver's is one-based: 0
 			// becomes 1 and 1 becomes 2. Any other stored value is passed on unchanged.
 			if (s.EquationForm == 0) s.EquationForm = 1; else if (s.EquationForm == 1) s.EquationForm = 2; // switch from user to HHSolver equations
 			s.ConvergenceTolerance = GetFieldValue(supportElement, "CulvertType_ConvergenceTolerance", ID,
-			                                       UnitConversionManager.UnitIndex.DomainUnits);
+			                                       UnitConversionManager.UnitIndex.Feet);
 			s.E1 = GetFieldValue(supportElement, CompositeOutletStructureInput.OutletStructuresField_E1, ID, 
-								 UnitConversionManager.UnitIndex.DomainUnits);
+								 UnitConversionManager.UnitIndex.Feet);
 			s.E2 = GetFieldValue(supportElement, CompositeOutletStructureInput.OutletStructuresField_E2, ID,
-								 UnitConversionManager.UnitIndex.DomainUnits);
+								 UnitConversionManager.UnitIndex.Feet);
 			// IDs are assigned before validation because notifications and the ID check refer to
 			// the structure's outlet ID.
 			SetStructureIDs(supportElement, s);
@@ -99,7 +98,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// The downstream invert is compared with the channel invert only when the tailwater is
 			// a channel butting the culvert invert.
 			if (tailwaterType == TailwaterTypeEnum.ChannelButtInvert) {
-				double channelInvert = GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure, "ChannelCatalogType_ChannelInvertElevation", OwnerID, UnitConversionManager.UnitIndex.DomainUnits);
+				double channelInvert = GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure, "ChannelCatalogType_ChannelInvertElevation", OwnerID, UnitConversionManager.UnitIndex.Feet);
 				if (culvertStructure.DownstreamInvert < channelInvert) {
 					AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertDownstreamInvertLessChannelInvert.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.DownstreamInvert, channelInvert},
 					                            new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Elevation,

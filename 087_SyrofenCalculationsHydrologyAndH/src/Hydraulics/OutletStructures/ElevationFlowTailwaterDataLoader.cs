@@ -5,7 +5,6 @@ using Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.OutletStructures;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics;
-using Syrofen.Domain.ModelingObjects.Support.Components.Hydraulics;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -21,7 +20,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          // is loaded under that ID.
          if (ownerId != 0 &&
               id != 0 &&
-              DomainDataSet.ModelingElementType(ownerId) == ModelingElementType.EQTWTable &&
+              DomainDataSet.ModelingElementType(ownerId) == ModelingElementType.SupportElement &&
               DomainDataSet.SupportElementTypeID(ownerId) == (int)SupportComponentType.ElevationFlowTailwater)
          {
             int newOwnerID = GetSupportElementReferencedID(
@@ -36,7 +35,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
       public override CalculationType GetCalculationType()
       {
-         return CalculationType.EQTWCurveSeries;
+         return CalculationType.Outlet;
       }
 
       protected override IHHElement ReadDataImpl(params object[] args)
@@ -90,7 +89,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
          {
             case "elevation":
                // Three decimals, with a metres storage unit and a feet display unit.
-               return new NumericFormatter((int)NumericFormatter.Field.Elevation,
+               return new NumericFormatter(1,
                                              formatterName,
                                              "F",
                                              3,
@@ -101,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             case "flow":
                // Two decimals, with a cubic metres per second storage unit and a cubic feet per
                // second display unit.
-               return new NumericFormatter((int)NumericFormatter.Field.Discharge,
+               return new NumericFormatter(2,
                                              formatterName, 
                                              "F",
                                              2,

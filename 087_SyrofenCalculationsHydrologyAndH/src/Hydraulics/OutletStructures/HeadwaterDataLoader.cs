@@ -41,15 +41,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             hw.Minimum =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Minimum", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             hw.Increment =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Step", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             hw.Maximum =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Maximum", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             // Spot elevations are read before the range so they are loaded even when the pond
             // lookup returns early.
             ReadHeadwaterSpotElevations(hw);
@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 0d}, new[]{Unit.Feet,
                                     Unit.Feet}, new[]{EvaluateActionNames.Elevation, EvaluateActionNames.Elevation}, -1);
             }
-            else if (hw.Minimum > hw.Maximum || hw.Minimum.EqualsWithinPrecision(hw.Maximum, SIGNIFICANTDIGITS)) {
+            else if (hw.Minimum > hw.Maximum || MathLibrary.EqualsWithinPrecision(hw.Minimum, hw.Maximum, SIGNIFICANTDIGITS)) {
                 AddUserNotification((int)CalculationMessageType.Warning,
                                     NotificationLevel.Error, SignalName.OutletStructureMinHWGreaterThanEqualMaxHW.ToString(),
                                     CommandExecutionContext.PreCalculationSource, ID,
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected virtual bool IsNoVolume(int pondID) {
             return
                 ((VolumeType)
-                 GetDomainElementValue(DomainElementType.Pond, PondLibrary.Physical, PondInput.VolumeTypeField, pondID) ==
+                 GetDomainElementValue("Pond", PondLibrary.Physical, PondInput.VolumeTypeField, pondID) ==
                  VolumeType.None);
         }
 
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     IUnitizedField;
             // The working unit index is set before any value is read so the elevations come back
             // in domain units.
-            unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainUnits;
+            unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             int num = supportElement.Count;
             // Entries beyond the tenth are ignored without notice because there are only ten value
             // slots.

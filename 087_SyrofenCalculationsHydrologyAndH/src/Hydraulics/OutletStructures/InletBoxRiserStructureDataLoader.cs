@@ -36,7 +36,7 @@ public class InletBoxRiserStructureDataLoader : RiserStructureDataLoaderBase
 			                                                      CompositeOutletStructureInput.OutletStructuresField,
 			                                                      OwnerID) as ICollectionFieldListManager;
 			structure.WeirLength = GetFieldValue(supportElement, "InletBoxType_WeirLength", ID,
-			                                   UnitConversionManager.UnitIndex.DomainUnits);
+			                                   UnitConversionManager.UnitIndex.Feet);
 			// The orifice area uses its own unit index, not the length-based domain units, because
 			// it is an area.
 			structure.OrificeArea = GetFieldValue(supportElement, "InletBoxType_OrificeArea", ID,

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
@@ -56,23 +55,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             IrregularWeirStructure irregularWeirStructure = OutletStructure as IrregularWeirStructure;
             var cfl = EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
-            irregularWeirStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
-            irregularWeirStructure.WeirCoefficient = GetFieldValue(cfl, "WeirType_WeirCoefficient", this.ID, UnitConversionManager.UnitIndex.WeirCoefficientUS);
+            irregularWeirStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Feet);
+            irregularWeirStructure.WeirCoefficient = GetFieldValue(cfl, "WeirType_WeirCoefficient", this.ID, UnitConversionManager.UnitIndex.WeirCoefficientUs);
 
             var irregularWeirField = GetFieldValue(cfl, "IrregularWeirList", this.ID) as ICollectionFieldListManager;
 
             // Both columns are read in feet so that point offsets match the invert elevation read
             // above.
             IUnitizedField xField = irregularWeirField.Field("IrregularWeirList_WeirX") as IUnitizedField;
-            (xField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length0Feet;
+            (xField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             IUnitizedField yField = irregularWeirField.Field("IrregularWeirList_WeirY") as IUnitizedField;
-            (yField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length0Feet;
+            (yField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             // At least three points are required; fewer is fatal, but loading still continues so
             // that later checks can report too.
             if (irregularWeirField.Count < 3)
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "TableNoItems", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "TableNoItems", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { 3, xField.Label.ToLower() }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
             }
 
@@ -80,7 +79,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // not stop the points being loaded.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(irregularWeirField, xField, null))
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureWeirCrosSectionOrderInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureWeirCrosSectionOrderInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { xField.Label.ToLower() }, new Unit[] { Unit.None }, new string[1], -1);
             }
 
@@ -114,12 +113,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 // Being above it is fatal here, and being below it is fatal in the next branch.
                 if (maxElevation > headWaterMax && !MathLibrary.EqualsWithinPrecision(maxElevation, headWaterMax, 7))
                 {
-                    this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureCrossSectionWeirMaxElevationInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                    this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureCrossSectionWeirMaxElevationInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                              new object[] { maxElevation, headWaterMax }, new[] { Unit.Feet, Unit.Feet }, new[] { "elevation", "elevation" }, -1);
                 }
                 else if (maxElevation < headWaterMax && !MathLibrary.EqualsWithinPrecision(maxElevation, headWaterMax, 7))
                 {
-                    this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureCrossSectionWeirMaxElevationInvalidLower", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                    this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureCrossSectionWeirMaxElevationInvalidLower", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                              new object[] { maxElevation, headWaterMax }, new[] { Unit.Feet, Unit.Feet }, new[] { "elevation", "elevation" }, -1);
                 }
             }

@@ -1,5 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydraulics;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -56,13 +56,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // The cast to int assumes the stored value is boxed as an int, since unboxing requires
             // the exact type.
             orificeStructure.NumberOfOpenings = (int)GetFieldValue(cfl, "OrificeType_NumberOfOpenings", this.ID);
-            orificeStructure.OrificeCoefficient = GetFieldValue(cfl, "OrificeType_OrificeCoefficient", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit0);
-            orificeStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
+            orificeStructure.OrificeCoefficient = GetFieldValue(cfl, "OrificeType_OrificeCoefficient", this.ID, UnitConversionManager.UnitIndex.UnitlessUnit);
+            orificeStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Feet);
             // The stored value is cast directly to the enum, so it must hold a defined
             // OutletDirectionType value.
             orificeStructure.Direction = (OutletDirectionType)GetFieldValue(cfl, "LandaVioion", this.ID);
-            orificeStructure.E1 = GetFieldValue(cfl, "OutletStructureList_E1", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
-            orificeStructure.E2 = GetFieldValue(cfl, "OutletStructureList_E2", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
+            orificeStructure.E1 = GetFieldValue(cfl, "OutletStructureList_E1", this.ID, UnitConversionManager.UnitIndex.Feet);
+            orificeStructure.E2 = GetFieldValue(cfl, "OutletStructureList_E2", this.ID, UnitConversionManager.UnitIndex.Feet);
             this.SetStructureIDs(cfl, orificeStructure);
 
             // Skipping these checks in validating mode keeps ValidateImpl from adding the same
@@ -91,13 +91,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             if (orifice.NumberOfOpenings <= 0)
             {
-                AddOutletStructureUserNotification(NotificationLevel.Fatal, "OutletStructureOrificeNumberOpeningsInvalid",
+                AddOutletStructureUserNotification(NotificationLevel.Error, "OutletStructureOrificeNumberOpeningsInvalid",
                                                    new object[] { orifice.NumberOfOpenings, 0 }, new[] { Unit.None, Unit.None }, new string[2]);
             }
 
             if (orifice.OrificeCoefficient <= 0)
             {
-                AddOutletStructureUserNotification(NotificationLevel.Fatal, "OutletStructureOrificeCoefficientInvalid",
+                AddOutletStructureUserNotification(NotificationLevel.Error, "OutletStructureOrificeCoefficientInvalid",
                                                    new object[] { orifice.OrificeCoefficient, 0.0 }, new[] { Unit.UnitlessUnit, Unit.UnitlessUnit }, new[] { "coefficient", "coefficient" });
             }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -114,7 +113,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected void AddOutletStructureUserNotification(NotificationLevel level, string messageKey, object[] parameters, Unit[] workingUnits, string[] formatters)
         {
             // Only the Fatal and Warning levels are recorded; any other level is silently dropped.
-            if (level == NotificationLevel.Fatal)
+            if (level == NotificationLevel.Error)
             {
                 FatalErrorMessages.Add(new CalculationUserNotification(2, level, messageKey, "PreCalculationSource", this.OwnerID, string.Empty,
                                                                        DomainDataSet.ScenarioManager.ActiveScenarioID, parameters, workingUnits, formatters, -1));
@@ -153,7 +152,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // null ID check.
             if (string.IsNullOrEmpty(outletStructure.OutletID))
             {
-                AddOutletStructureUserNotification(NotificationLevel.Fatal, "OutletStructureIDInvalid",
+                AddOutletStructureUserNotification(NotificationLevel.Error, "OutletStructureIDInvalid",
                                                    new object[] { }, new Unit[] { }, new string[] { });
             }
 
@@ -162,7 +161,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                   || outletStructure.OutletID.ToUpperInvariant() == HEADWATER_LONG.ToUpperInvariant()
                   || outletStructure.OutletID.ToUpperInvariant() == TAILWATER_LONG.ToUpperInvariant())
             {
-                AddOutletStructureUserNotification(NotificationLevel.Fatal, "OutletStructureIDInvalid",
+                AddOutletStructureUserNotification(NotificationLevel.Error, "OutletStructureIDInvalid",
                                                    new object[] { }, new Unit[] { }, new string[] { });
             }
             ValidateDownstreamOutletID(outletStructure, cflm);
@@ -184,9 +183,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 // this method should never be executed when accepting and continuing with a
                 // failed validation; however, to be safe, we should set the return type 
                 // properly so we don't blow out of the method with a cast exception
-                if (((HmIDCollection)cflm.SelectElementIDs(new SortContextCollection(), filter)).Count == 0)
+                if (((HmIDCollection)((ISelectableManager)cflm).SelectElementIDs(new SortContextCollection(), filter)).Count == 0)
                 {
-                    AddOutletStructureUserNotification(NotificationLevel.Fatal, "OutletStructureDownstreamIDInvalid",
+                    AddOutletStructureUserNotification(NotificationLevel.Error, "OutletStructureDownstreamIDInvalid",
                                                    new object[] { }, new Unit[] { }, new string[] { });
 
                 }

@@ -58,10 +58,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             //local variable for collection field list
             var cfl = EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            ratingTableStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
+            ratingTableStructure.InvertElevation = GetFieldValue(cfl, "OutletStructureList_Elevation", this.ID, UnitConversionManager.UnitIndex.Feet);
             ratingTableStructure.Direction = (OutletDirectionType)GetFieldValue(cfl, "LandaVioion", this.ID);
-            ratingTableStructure.E1 = GetFieldValue(cfl, "OutletStructureList_E1", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
-            ratingTableStructure.E2 = GetFieldValue(cfl, "OutletStructureList_E2", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
+            ratingTableStructure.E1 = GetFieldValue(cfl, "OutletStructureList_E1", this.ID, UnitConversionManager.UnitIndex.Feet);
+            ratingTableStructure.E2 = GetFieldValue(cfl, "OutletStructureList_E2", this.ID, UnitConversionManager.UnitIndex.Feet);
             this.SetStructureIDs(cfl, ratingTableStructure);
 
             //the field list collection field
@@ -69,8 +69,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             IUnitizedField elevField = rtField.Field("ElevationFlowCurve_OutletElevation") as IUnitizedField;
             IUnitizedField disField = rtField.Field("ElevationFlowCurve_OutletDischarge") as IUnitizedField;
-            (elevField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length0Feet;
-            (disField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.FluidFlowRateCmsCms;
+            (elevField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            (disField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             // The names are inverted: maxElev ends up holding the lowest table elevation and
             // minElev the highest. The checks below depend on this.
@@ -101,13 +101,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 {
                     id = string.Empty;
                 }
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureRatingTableNoItems", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureRatingTableNoItems", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { id, COLUMNCOUNT }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
             }
 
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(rtField, elevField, null))
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureRatingTableSectionOrderInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureRatingTableSectionOrderInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { elevField.Label.ToLower(), ratingTableStructure.OutletID }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
             }
 
@@ -118,7 +118,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // 100.
             if (!MathLibrary.EqualsWithinAbsoluteTolerance(maxElev + ratingTableStructure.InvertElevation, headWaterMinimum, 0.00001))
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureRatingTableMinBelowHWMin", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureRatingTableMinBelowHWMin", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { (maxElev - ratingTableStructure.InvertElevation), ratingTableStructure.InvertElevation, headWaterMinimum },
                                          new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new[] { "elevation", "elevation", "elevation" }, -1);
             }
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // including spot elevations, within the same tolerance.
             if (!MathLibrary.EqualsWithinAbsoluteTolerance((minElev + ratingTableStructure.InvertElevation), headWaterMaximum, 0.00001))
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureRatingTableMaxAboveHWMax", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureRatingTableMaxAboveHWMax", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { (minElev - ratingTableStructure.InvertElevation), ratingTableStructure.InvertElevation, headWaterMaximum },
                                          new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new[] { "elevation", "elevation", "elevation" }, -1);
             }

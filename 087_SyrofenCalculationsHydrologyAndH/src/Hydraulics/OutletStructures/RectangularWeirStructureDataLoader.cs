@@ -1,5 +1,4 @@
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Hydraulics;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
@@ -38,10 +37,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // instance.
             RectangularWeirStructure rectangularWeirStructure = OutletStructure as RectangularWeirStructure;
             var cfl = EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
-            rectangularWeirStructure.WeirLength = GetFieldValue(cfl, "RectangularWeirType_WeirLength", this.ID, UnitConversionManager.UnitIndex.Length0Feet);
+            rectangularWeirStructure.WeirLength = GetFieldValue(cfl, "RectangularWeirType_WeirLength", this.ID, UnitConversionManager.UnitIndex.Feet);
             // The cast to int requires the stored value to be boxed as an int.
             rectangularWeirStructure.RectangularWeirType = (int)GetFieldValue(cfl, "RectangularWeirType", this.ID);
-            rectangularWeirStructure.WeirCoefficient = GetFieldValue(cfl, "WeirType_WeirCoefficient", this.ID, UnitConversionManager.UnitIndex.WeirCoefficientUS);
+            rectangularWeirStructure.WeirCoefficient = GetFieldValue(cfl, "WeirType_WeirCoefficient", this.ID, UnitConversionManager.UnitIndex.WeirCoefficientUs);
             return base.ReadDataImpl(args);
         }
 
@@ -66,7 +65,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             if (rectWeir.WeirLength <= 0)
             {
-                this.AddUserNotification(2, NotificationLevel.Fatal, "OutletStructureWeirLengthInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+                this.AddUserNotification(2, NotificationLevel.Error, "OutletStructureWeirLengthInvalid", "PreCalculationSource", this.OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                          new object[] { rectWeir.WeirLength, 0.0 }, new[] { Unit.Feet, Unit.Feet }, new[] { "length", "length" }, -1);
             }
         }

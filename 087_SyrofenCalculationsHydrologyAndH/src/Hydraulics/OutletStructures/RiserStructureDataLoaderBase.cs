@@ -68,19 +68,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             riserStructureBase.Direction = (OutletDirectionType)GetFieldValue( structureRiserFlm, "LandaVioion", ID );
             // Elevations are converted to the domain's absolute length unit on reading, so every
             // comparison in validation is made in one unit.
-            riserStructureBase.E1 = GetFieldValue( structureRiserFlm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            riserStructureBase.E2 = GetFieldValue( structureRiserFlm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            riserStructureBase.EntranceVelocityLossCoefficient = GetFieldValue( structureRiserFlm, "RiserType_RiserEntranceVelocityLossCoefficient", ID, UnitConversionManager.UnitIndex.DomainCoefficient );
-            riserStructureBase.InvertElevation = GetFieldValue( structureRiserFlm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            riserStructureBase.KReverse = GetFieldValue( structureRiserFlm, "RiserType_Kreverse", ID, UnitConversionManager.UnitIndex.DomainCoefficient );
-            riserStructureBase.OrificeCoefficient = GetFieldValue( structureRiserFlm, "RiserType_OrificeCoefficient", ID, UnitConversionManager.UnitIndex.DomainCoefficient );
-            riserStructureBase.TransitionElevation = GetFieldValue(structureRiserFlm, "RiserType_TransitionElevation", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength);
-            riserStructureBase.TransitionHeight = GetFieldValue( structureRiserFlm, "RiserType_TransitionHeight", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
+            riserStructureBase.E1 = GetFieldValue( structureRiserFlm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.Feet );
+            riserStructureBase.E2 = GetFieldValue( structureRiserFlm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.Feet );
+            riserStructureBase.EntranceVelocityLossCoefficient = GetFieldValue( structureRiserFlm, "RiserType_RiserEntranceVelocityLossCoefficient", ID, UnitConversionManager.UnitIndex.UnitlessUnit );
+            riserStructureBase.InvertElevation = GetFieldValue( structureRiserFlm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.Feet );
+            riserStructureBase.KReverse = GetFieldValue( structureRiserFlm, "RiserType_Kreverse", ID, UnitConversionManager.UnitIndex.UnitlessUnit );
+            riserStructureBase.OrificeCoefficient = GetFieldValue( structureRiserFlm, "RiserType_OrificeCoefficient", ID, UnitConversionManager.UnitIndex.UnitlessUnit );
+            riserStructureBase.TransitionElevation = GetFieldValue(structureRiserFlm, "RiserType_TransitionElevation", ID, UnitConversionManager.UnitIndex.Feet);
+            riserStructureBase.TransitionHeight = GetFieldValue( structureRiserFlm, "RiserType_TransitionHeight", ID, UnitConversionManager.UnitIndex.Feet );
             // An unboxing cast that throws if the stored value is not a bool, for instance when it
             // is null.
             riserStructureBase.UseOrificeDepthToCrest = (bool)GetFieldValue( structureRiserFlm, "RiserType_RiserUseOrificeDepthToCrest", ID );
             riserStructureBase.UseSubmergenceWeirEquation = (bool)GetFieldValue( structureRiserFlm, "RiserType_UseSubmergedWeirEquation", ID );
-            riserStructureBase.WeirCoefficient = GetFieldValue( structureRiserFlm, "RiserType_WeirCoefficient", ID, UnitConversionManager.UnitIndex.DomainWeirCoefficient );
+            riserStructureBase.WeirCoefficient = GetFieldValue( structureRiserFlm, "RiserType_WeirCoefficient", ID, UnitConversionManager.UnitIndex.WeirCoefficientUs );
 
             // Structure IDs are set before validation because ValidateOutletStructureIDs checks
             // them.

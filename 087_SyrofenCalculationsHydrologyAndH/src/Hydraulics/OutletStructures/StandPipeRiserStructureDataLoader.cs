@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             // Diameter
             ( OutletStructure as StandPipeRiserStructure ).Diameter = GetFieldValue(
-                structureRiserFlm, "StandPipeType_Diameter", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
+                structureRiserFlm, "StandPipeType_Diameter", ID, UnitConversionManager.UnitIndex.Feet );
 
             // The base class validates after loading, so the diameter must be set before this call
             // for the stand pipe check to see it.

@@ -63,12 +63,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 case TailwaterTypeEnum.ElevationDischarge:
                     {
-                        result.ElevationFlowChannel = new DataHeader(DataType.ElevationFlowChannel, (int)ModelingElementType.Catalog, (int)DomainElementType.CatalogConduit, this.OwnerID, this.ID, this.Label, string.Empty);
+                        result.ElevationFlowChannel = new DataHeader(DataType.FRMTBLFLOW, (int)ModelingElementType.SupportElement, (int)SupportElementType.CatalogConduitElementManager, this.OwnerID, this.ID, this.Label, string.Empty);
                         break;
                     }
                 case TailwaterTypeEnum.ElevationArea:
                     {
-                        result.ElevationFlowAreaChannel = new DataHeader(DataType.ElevationFlowArea, (int)ModelingElementType.Catalog, (int)DomainElementType.CatalogConduit, this.OwnerID, this.ID, this.Label, string.Empty);
+                        result.ElevationFlowAreaChannel = new DataHeader(DataType.FRMCHNTBL, (int)ModelingElementType.SupportElement, (int)SupportElementType.CatalogConduitElementManager, this.OwnerID, this.ID, this.Label, string.Empty);
                         break;
                     }
                 case TailwaterTypeEnum.StandardChannelCatalog:
@@ -78,39 +78,39 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         // leaves DownstreamChannel unset and adds no notification.
                         Int32 channelCatalogType_CatalogConduitID = this.GetSupportElementReferencedID("CompositeOutletStructure", "ChannelCatalogType_CatalogConduitID", this.ID);
 
-                        if (this.EngineInput.IsValidElementID(ModelingElementType.Catalog, channelCatalogType_CatalogConduitID))
+                        if (this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, channelCatalogType_CatalogConduitID))
                         {
                             CatalogConduitShapeEnum channelShape = (CatalogConduitShapeEnum)this.GetSupportElementValue("CatalogConduit", "CatalogConduitShape", channelCatalogType_CatalogConduitID);
 
-                            DataType dataType = DataType.Unknown;
+                            DataType dataType = DataType.FRMNONE;
                             switch (channelShape)
                             {
-                                case CatalogConduitShapeEnum.Circle:
-                                    dataType = DataType.DownstreamChannelCircular;
+                                case CatalogConduitShapeEnum.CircularPipe:
+                                    dataType = DataType.FRMCHNCIR;
                                     break;
                                 case CatalogConduitShapeEnum.Ellipse:
-                                    dataType = DataType.DownstreamChannelEllipticalPipe;
+                                    dataType = DataType.FRMCULVERTELLIPSE;
                                     break;
-                                case CatalogConduitShapeEnum.Arch:
-                                    dataType = DataType.DownstreamChannelArchPipe;
+                                case CatalogConduitShapeEnum.PipeArch:
+                                    dataType = DataType.FRMCULVERTARCH;
                                     break;
                                 case CatalogConduitShapeEnum.Box:
-                                    dataType = DataType.DownstreamChannelBox;
+                                    dataType = DataType.FRMCHNRECT;
                                     break;
-                                case CatalogConduitShapeEnum.Trapezoidal:
-                                    dataType = DataType.DownstreamChannelTrapezoidal;
+                                case CatalogConduitShapeEnum.TrapezoidalChannel:
+                                    dataType = DataType.FRMCHNTRAPZ;
                                     break;
                                 default:
-                                    dataType = DataType.Unknown;
+                                    dataType = DataType.FRMNONE;
                                     break;
                             }
-                            if (dataType != DataType.Unknown)
+                            if (dataType != DataType.FRMNONE)
                             {
                                 // The header's owner is this structure and its element is the
                                 // catalog conduit, so the label comes from the conduit and not
                                 // from this structure.
-                                result.DownstreamChannel = new DataHeader(dataType, (int)ModelingElementType.Catalog,
-                                    (int)DomainElementType.CatalogConduit, this.ID, channelCatalogType_CatalogConduitID, (String)this.LabelField.GetValue(channelCatalogType_CatalogConduitID), string.Empty);
+                                result.DownstreamChannel = new DataHeader(dataType, (int)ModelingElementType.SupportElement,
+                                    (int)SupportElementType.CatalogConduitElementManager, this.ID, channelCatalogType_CatalogConduitID, (String)this.LabelField.GetValue(channelCatalogType_CatalogConduitID), string.Empty);
                             }
                         }
                         else
@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     }
                 case TailwaterTypeEnum.ConstantTailwater:
                     {
-                        result.ConstantTailwater = this.GetSupportElementDoubleValue("CompositeOutletStructure", "ConstantTailwaterType_ConstantTailwater", this.ID, UnitIndex.Length);
+                        result.ConstantTailwater = this.GetSupportElementDoubleValue("CompositeOutletStructure", "ConstantTailwaterType_ConstantTailwater", this.ID, UnitIndex.Feet);
                         break;
                     }
                 // Unknown or unmapped types carry only the tolerances and the range.
@@ -169,9 +169,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             Int32 eqtwTableID = this.GetSupportElementReferencedID("CompositeOutletStructure", "StoreEQTWTableType_EQTWTableID", this.ID);
 
-            if (tw.StoreEQTW && this.EngineInput.IsValidElementID(ModelingElementType.Catalog, eqtwTableID))
+            if (tw.StoreEQTW && this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableID))
             {
-                tw.EQTW = new DataHeader(DataType.EQTWTable, (int)ModelingElementType.Catalog, (int)DomainElementType.InterconnectedPondsTable,
+                tw.EQTW = new DataHeader(DataType.FRMOTLEQS, (int)ModelingElementType.SupportElement, (int)SupportElementType.EQTWTableElementManager,
                     this.ID, eqtwTableID, (String)this.LabelField.GetValue(eqtwTableID), string.Empty);
             }
             else if (tw.StoreEQTW)
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 // A positive ID that is not a valid catalog element is treated as a broken
                 // reference. Storing is switched off with a warning instead of a new table being
                 // created.
-                if (eqtwTableID > 0 && !this.EngineInput.IsValidElementID(ModelingElementType.Catalog, eqtwTableID))
+                if (eqtwTableID > 0 && !this.EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableID))
                 {
                     this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Warning,
                         "OutletStructureEQTWTableNotSpecified",
@@ -193,10 +193,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     // Side effect on the model: when no table is referenced, a new
                     // interconnected-ponds table is added, linked to this structure and labelled
                     // with it. Reading the data therefore changes the data set.
-                    eqtwTableID = this.DomainDataSet.SupportElementManager((int)DomainElementType.InterconnectedPondsTable).Add();
+                    eqtwTableID = this.DomainDataSet.SupportElementManager((int)SupportElementType.EQTWTableElementManager).Add();
                     ((this.DomainDataSet.FieldManager.SupportElementField("StoreEQTWTableType_EQTWTableID", 2) as IEditField)).SetValue(this.ID, eqtwTableID);
-                    this.LabelField.SetValue(eqtwTableID, this.Label);
-                    tw.EQTW = new DataHeader(DataType.EQTWTable, (int)ModelingElementType.Catalog, (int)DomainElementType.InterconnectedPondsTable,
+                    ((IEditField)this.LabelField).SetValue(eqtwTableID, this.Label);
+                    tw.EQTW = new DataHeader(DataType.FRMOTLEQS, (int)ModelingElementType.SupportElement, (int)SupportElementType.EQTWTableElementManager,
                         this.ID, eqtwTableID, this.Label, string.Empty);
                 }
             }
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 {
                     Int32 pondOutfallID = this.GetSupportElementReferencedID("CompositeOutletStructure", "UsePondOutfallType_PondOutfallID", this.ID);
 
-                    if (!this.EngineInput.IsValidElementID(ModelingElementType.StormSewer, pondOutfallID))
+                    if (!this.EngineInput.IsValidElementID(ModelingElementType.DomainElement, pondOutfallID))
                     {
                         this.AddUserNotification((int)SectionID.PreCalculation, NotificationLevel.Error,
                             "OutletStructureTWPondNotSpecified",
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         {
             var outfallType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition", "BoundaryConditionType", pondOutfallID);
             // Only constant-elevation and tidal outfalls are accepted as linked outfalls.
-            return outfallType == BoundaryConditionTypeEnum.ConstantElevation || outfallType == BoundaryConditionTypeEnum.TidalBoundaryCondition;
+            return outfallType == BoundaryConditionTypeEnum.UserDefinedTwType || outfallType == BoundaryConditionTypeEnum.BoundaryTidalType;
         }
         /// <summary>
         /// SpotElevations uses a count-prefixed layout: index 0 holds the count and indexes 1 to
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             IUnitizedField spotElevation = spotElevations.Field("SpotElevationsTW_SpotElevation") as IUnitizedField;
             // Makes GetDoubleValue return the elevations in the length unit the other tailwater
             // values use.
-            spotElevation.WorkingUnitIndex = UnitIndex.Length;
+            spotElevation.WorkingUnitIndex = UnitIndex.Feet;
 
             int count = spotElevations.Count;
             // Extra rows beyond 10 are silently dropped. For example, 14 rows give a count of 10
@@ -330,13 +330,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected virtual void ReadTailwaterRange(Tailwater tw)
         {
             tw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Minimum", this.ID, UnitIndex.Length);
+                "InterconnectedPondsType_Minimum", this.ID, UnitIndex.Feet);
 
             tw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Step", this.ID, UnitIndex.Length);
+                "InterconnectedPondsType_Step", this.ID, UnitIndex.Feet);
 
             tw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Maximum", this.ID, UnitIndex.Length);
+                "InterconnectedPondsType_Maximum", this.ID, UnitIndex.Feet);
 
             this.ReadTailwaterSpotElevations(tw);
         }
@@ -483,22 +483,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 "CompositeOutletStructure_MaxIterations", this.ID);
 
             double minTw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MinTwTol", this.ID, UnitIndex.Length);
+                "CompositeOutletStructure_MinTwTol", this.ID, UnitIndex.Feet);
 
             double maxTw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MaxTwTol", this.ID, UnitIndex.Length);
+                "CompositeOutletStructure_MaxTwTol", this.ID, UnitIndex.Feet);
 
             double minHw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MinHwTol", this.ID, UnitIndex.Length);
+                "CompositeOutletStructure_MinHwTol", this.ID, UnitIndex.Feet);
 
             double maxHw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MaxHwTol", this.ID, UnitIndex.Length);
+                "CompositeOutletStructure_MaxHwTol", this.ID, UnitIndex.Feet);
 
             double minQ = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MinQTol", this.ID, UnitIndex.DischargeFlow);
+                "CompositeOutletStructure_MinQTol", this.ID, UnitIndex.CubicFeetPerSecond);
 
             double maxQ = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MaxQTol", this.ID, UnitIndex.DischargeFlow);
+                "CompositeOutletStructure_MaxQTol", this.ID, UnitIndex.CubicFeetPerSecond);
 
             tolerances.SetTolerances(maxIterations, minTw, maxTw, minHw, maxHw, minQ, maxQ);
         }

@@ -67,11 +67,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 "CompositeOutletStructure", "OutletStructureList", OwnerID ) as ICollectionFieldListManager;
             
             outletStructure.VNotchAngle = GetFieldValue(
-                structureRectWeirFlm, "VNotchWeirType_VNotchAngle", ID, UnitConversionManager.UnitIndex.DomainAngle );
+                structureRectWeirFlm, "VNotchWeirType_VNotchAngle", ID, UnitConversionManager.UnitIndex.AngleDegrees );
             // The V-notch reads its coefficient from the discharge coefficient field, not a weir
             // coefficient field, so it is checked as unitless.
             outletStructure.WeirCoefficient = GetFieldValue(
-                structureRectWeirFlm, "WeirType_DischargeCoefficient", ID, UnitConversionManager.UnitIndex.DomainCoefficient );
+                structureRectWeirFlm, "WeirType_DischargeCoefficient", ID, UnitConversionManager.UnitIndex.UnitlessUnit );
 
             // The base class loads the shared weir fields and tables, then calls this class's
             // ValidateStructure.

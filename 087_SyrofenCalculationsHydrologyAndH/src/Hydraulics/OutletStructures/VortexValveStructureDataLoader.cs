@@ -64,10 +64,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             VortexValveStructure vortexValveStucture = OutletStructure as VortexValveStructure;
 
             vortexValveStucture.InvertElevation = GetFieldValue(
-                structureDOFlm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
+                structureDOFlm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.Feet );
             vortexValveStucture.Direction = (OutletDirectionType)GetFieldValue( structureDOFlm, "LandaVioion", ID );
-            vortexValveStucture.E1 = GetFieldValue( structureDOFlm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            vortexValveStucture.E2 = GetFieldValue( structureDOFlm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
+            vortexValveStucture.E1 = GetFieldValue( structureDOFlm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.Feet );
+            vortexValveStucture.E2 = GetFieldValue( structureDOFlm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.Feet );
             SetStructureIDs(structureDOFlm, vortexValveStucture);
 
             // A value of 0 or less, or an ID not in the data set, means no valve was chosen, which
@@ -84,8 +84,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 // return domain length and discharge.
                 IUnitizedField headField = vortexValveFlm.Field("HeadFlowCurve_Head") as IUnitizedField;
                 IUnitizedField flowField = vortexValveFlm.Field( "HeadFlowCurve_Flow" ) as IUnitizedField;
-                headField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainAbsoluteLength;
-                flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainDischarge;
+                headField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                 // Read before the table is built because it decides whether a leading zero-flow
                 // point is added.

@@ -59,9 +59,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // The direction is cast from the raw field value with no unit conversion.
             weir.Direction = (OutletDirectionType)GetFieldValue( cflm, "LandaVioion", ID );
             weir.InvertElevation = GetFieldValue(
-                cflm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            weir.E1 = GetFieldValue( cflm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
-            weir.E2 = GetFieldValue( cflm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.DomainAbsoluteLength );
+                cflm, "OutletStructureList_Elevation", ID, UnitConversionManager.UnitIndex.Feet );
+            weir.E1 = GetFieldValue( cflm, "OutletStructureList_E1", ID, UnitConversionManager.UnitIndex.Feet );
+            weir.E2 = GetFieldValue( cflm, "OutletStructureList_E2", ID, UnitConversionManager.UnitIndex.Feet );
 
             // Tables load before validation because ValidateStructure reads
             // VaryCoefficientWithDepth, which is set here.
@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 {
                     // Only a header pointing to the table is stored, not the table rows, and its
                     // label is looked up by the table ID.
-                    IDataHeader depthCoefficient = new DataHeader( DataType.CoefficientDepthTable, 
+                    IDataHeader depthCoefficient = new DataHeader( DataType.FRMWEIRCTBL, 
                         (int)eSupportDataIndex.OutletStructureWeir, (int)eSupportData.OutletStructureWeirDepthCoefficient,
                         OwnerID, weirDepthCoefficientDataTableId, (string)LabelField.GetValue(weirDepthCoefficientDataTableId), string.Empty );
                     weir.WeirDepthCoeffiientTable = depthCoefficient;
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
                 if ( weirSubmergenceTableId > 0 && DomainDataSet.Exists(weirSubmergenceTableId) )
                 {
-                    IDataHeader submergence = new DataHeader( DataType.CoefficientSubmergenceTable, 
+                    IDataHeader submergence = new DataHeader( DataType.FRMWEIRSTBL, 
                         (int)eSupportDataIndex.OutletStructureWeir, (int)eSupportData.OutletStructureWeirSubmergence, OwnerID, weirSubmergenceTableId,
                         (string)LabelField.GetValue( weirSubmergenceTableId ), string.Empty );
                     weir.WeirSubmergenceTable = submergence;

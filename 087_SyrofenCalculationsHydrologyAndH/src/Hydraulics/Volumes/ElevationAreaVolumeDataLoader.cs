@@ -21,12 +21,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Hydraulic2D;
+            return CalculationType.Volume;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Hydraulic2D);
+            configuration.IncrementCountFor(CalculationType.Volume);
         }
 
         protected override IHHElement ReadDataImpl(params object[] args)
@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             // An unsorted elevation column is reported as an error, yet the rows are still added
             // in table order.
-            if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationAreatable, elevationItemElev))
+            if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationAreatable, elevationItemElev, null))
             {
                 AddUserNotification((int)ElementType.Pond,
                     NotificationLevel.Error,
@@ -83,8 +83,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             // Working units are set before the values are read, so every row comes back in feet
             // and the chosen area unit.
-            elevationItemElev.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
-            elevationItemArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.ArealRateMillionPerSquareFeet;
+            elevationItemElev.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            elevationItemArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
 
 
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             bool useVoidSpace = (bool)GetDomainElementValue(ModelTypes.Pond, AlternativeTypes.Physical, "Physical_UseVoidSpace", ID);
             double voidSpace = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.Physical, "Physical_VoidSpace", ID
-                ,UnitConversionManager.UnitIndex.DimensionlessPercentagePercent);
+                ,UnitConversionManager.UnitIndex.PercentPercent);
 
             volume.UseVoidSpace = useVoidSpace;
             volume.VoidSpace = voidSpace;

@@ -23,12 +23,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Hydraulic2D;
+            return CalculationType.Volume;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Hydraulic2D);
+            configuration.IncrementCountFor(CalculationType.Volume);
         }
 
         protected override IHHElement ReadDataImpl(params object[] args)
@@ -66,7 +66,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
                     new string[2]);
             }
 
-            if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationVolumeTable, elevationItemElev))
+            if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(elevationVolumeTable, elevationItemElev, null))
             {
                 AddUserNotification((int)ElementType.Pond,
                     NotificationLevel.Error,
@@ -85,8 +85,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             // Working units are set before the loop, so every value read comes back in feet and
             // acre-feet.
-            elevationItemElev.WorkingUnitIndex = UnitConversionManager.UnitIndex.LengthFeet;
-            elevationItemVolume.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeAcreFoot;
+            elevationItemElev.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            elevationItemVolume.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
             // Starts at MaxValue so the first row always sets the minimum.
             double minVolume = double.MaxValue;
@@ -125,7 +125,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             bool useVoidSpace = (bool)GetDomainElementValue(ModelTypes.Pond, AlternativeTypes.Physical, "Physical_UseVoidSpace", ID);
             double voidSpace = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.Physical, "Physical_VoidSpace", ID
-                ,UnitConversionManager.UnitIndex.DimensionlessPercentagePercent);
+                ,UnitConversionManager.UnitIndex.PercentPercent);
 
             volume.UseVoidSpace = useVoidSpace;
             volume.VoidSpace = voidSpace;

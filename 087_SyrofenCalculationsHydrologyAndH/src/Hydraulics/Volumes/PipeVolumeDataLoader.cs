@@ -1,16 +1,12 @@
-using Syrofen.Calculations.Hydak.Loading.Library;
-using Syrofen.Calculations.Hydak.Loading.Hydraulics.Elements;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
-using Syrofen.Calculations.Hydrology.Loading.Hydrology.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 {
@@ -27,12 +23,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Pond;
+			return CalculationType.Volume;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Pond);
+			configuration.IncrementCountFor(CalculationType.Volume);
 		}
 
 		/// <summary>
@@ -43,19 +39,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 		{
 			IVolumePipe pipe = new HHSolver.Domain.Hydraulics.Volumes.PipeVolume(OwnerID, ID);
 
-			pipe.UpstreamInvert = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_UpstreamInvert, ID, UnitConversionManager.UnitIndex.L);
-			pipe.DownstreamInvert = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_DownstreamInvert, ID, UnitConversionManager.UnitIndex.L);
-			pipe.BarrelLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_Length, ID, UnitConversionManager.UnitIndex.L);
-			pipe.Diameter = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_PipeDiameter, ID, UnitConversionManager.UnitIndex.L);
+			pipe.UpstreamInvert = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_UpstreamInvert, ID, UnitConversionManager.UnitIndex.Feet);
+			pipe.DownstreamInvert = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_DownstreamInvert, ID, UnitConversionManager.UnitIndex.Feet);
+			pipe.BarrelLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_Length, ID, UnitConversionManager.UnitIndex.Feet);
+			pipe.Diameter = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_PipeDiameter, ID, UnitConversionManager.UnitIndex.Feet);
 			// Barrel count is cast straight from the stored value; a non-integer boxed value would
 			// throw here rather than be rounded.
 			pipe.NumberOfBarrels = (int)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_NumberOfBarrels, ID);
-			pipe.SliceWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_SliceWidth, ID, UnitConversionManager.UnitIndex.L);
-			pipe.VerticalIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_VeritcalIncrement, ID, UnitConversionManager.UnitIndex.L);
+			pipe.SliceWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_SliceWidth, ID, UnitConversionManager.UnitIndex.Feet);
+			pipe.VerticalIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PipeType_VeritcalIncrement, ID, UnitConversionManager.UnitIndex.Feet);
 
 			
 			pipe.UseVoidSpace = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_UseVoidSpace, ID);
-			pipe.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
+			pipe.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.PercentPercent);
 			
 
 			// Infiltration is loaded after the geometry so the pipe object is complete when it is
@@ -88,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			// A pipe that rises downstream is fatal; equal inverts, a flat pipe, are allowed.
 			if (pipe.UpstreamInvert < pipe.DownstreamInvert)
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondUpstreamInvertLessDownstreamInvert", Tokens.ValidationSource, ID,
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondUpstreamInvertLessDownstreamInvert", Tokens.ValidationSource, ID,
 						   DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { pipe.UpstreamInvert, pipe.DownstreamInvert },
 						   new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "elevation", "elevation" }, -1);
 			}
@@ -98,7 +94,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			// 4.99956.
 			if (pipe.BarrelLength < (pipe.UpstreamInvert - pipe.DownstreamInvert - 0.00044))
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondLengthLessDifferenceUpstreamDownstreamInverts", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondLengthLessDifferenceUpstreamDownstreamInverts", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
 															new object[] { pipe.BarrelLength, (pipe.UpstreamInvert - pipe.DownstreamInvert - 0.00044) },
 															new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "length", "length" }, -1);
 			}
@@ -106,19 +102,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			// reported as fatal like a negative value.
 			if (pipe.Diameter <= 0)
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondDiameterInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondDiameterInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
 															new object[] { pipe.Diameter, 0.0 },
 															new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "diameter", "diameter" }, -1);
 			}
 			if (pipe.SliceWidth <= 0)
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondSliceWidthInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondSliceWidthInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
 															new object[] { pipe.SliceWidth, 0.0 },
 															new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "width", "width" }, -1);
 			}
 			if (pipe.VerticalIncrement <= 0)
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondVerticalIncrementInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondVerticalIncrementInvalid", Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
 															new object[] { pipe.VerticalIncrement, 0.0 },
 															new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "width", "width" }, -1);
 			}

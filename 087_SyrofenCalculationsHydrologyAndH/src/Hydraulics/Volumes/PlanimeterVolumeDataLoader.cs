@@ -1,15 +1,12 @@
-using Syrofen.Calculations.Hydak.Loading.Library;
-using Syrofen.Calculations.Hydak.Loading.Hydraulics.Elements;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 using System;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
@@ -27,12 +24,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Pond;
+            return CalculationType.Volume;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Pond);
+            configuration.IncrementCountFor(CalculationType.Volume);
         }
 
         protected override IHHElement ReadDataImpl(params object[] args)
@@ -46,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // reported in the same pass.
             if (listItem.Count == 0)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.TableNoItems,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.TableNoItems,
                             Tokens.ValidationSource, ID, EngineInput.ActiveScenario, new object[] { 3, TextManager.Current[Tokens.Pond.PlanimeterListItem_CollectionName].ToLower() },
                             new Unit[] { Unit.None, Unit.None }, new string[2], -1);
             }
@@ -55,15 +52,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // this check fails.
             if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(listItem, elevationField, null))
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.TableNotSorted,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.TableNotSorted,
                             Tokens.ValidationSource, ID, EngineInput.ActiveScenario, new object[] { elevationField.Label.ToLower() },
                             new Unit[] { Unit.None }, new string[1], -1);
             }
 
             // Working units are set before any value is read, so each elevation comes back as a
             // length and each area in square feet.
-            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.L;
-            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VolumeAreaSquareFeet;
+            elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
             for (int planimeterCounter = 0; planimeterCounter < listItem.Count; planimeterCounter++)
             {
@@ -73,19 +70,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             }
             // The scale multiplies the table areas; zero or negative would give no or negative
             // storage, so it is fatal.
-            double scaleValue = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PlanimeterType_PlanimeterScale, ID, UnitConversionManager.UnitIndex.WidthLengthRatio);
+            double scaleValue = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.PlanimeterType_PlanimeterScale, ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         
             planimeterVolume.Scale = scaleValue;
 
             if (scaleValue <= 0)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.InvalidPlanimeterScale,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.InvalidPlanimeterScale,
                             Tokens.ValidationSource, ID, EngineInput.ActiveScenario, new object[] { 0.0 },
                             new Unit[] { Unit.FeetPerInch }, new string[] { "scale" }, -1);
             }
 
             bool useVoidSpace = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_UseVoidSpace, ID);
-            double voidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
+            double voidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.PercentPercent);
 
             planimeterVolume.UseVoidSpace = useVoidSpace;
             planimeterVolume.VoidSpace = voidSpace;

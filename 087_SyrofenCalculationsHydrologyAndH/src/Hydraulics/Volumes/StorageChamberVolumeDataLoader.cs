@@ -1,15 +1,12 @@
-using Syrofen.Calculations.Hydak.Loading.Library;
-using Syrofen.Calculations.Hydak.Loading.Hydraulics.Elements;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics.Volumes;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Utilities;
 using System.Collections.Generic;
 using Syrofen.Support.User;
  
@@ -31,12 +28,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
         public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Pond;
+			return CalculationType.Volume;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Pond);
+			configuration.IncrementCountFor(CalculationType.Volume);
 		}
 
 		#endregion
@@ -65,26 +62,26 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			HH.Hydraulics.Volumes.StorageChamberVolume storageChamberVolume = new HH.Hydraulics.Volumes.StorageChamberVolume(OwnerID, ID);
             
 			storageChamberVolume.ChambersPerRow = (int)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_ChambersPerRow, ID);
-			storageChamberVolume.ElevationVolumeIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Pond_ElevationVolumeIncrement, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.EndFill = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_EndFill, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.FillBaseDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillBaseDepth, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.FillCoverDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillCoverDepth, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.FillSideSlope = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillSideSlope, ID, UnitConversionManager.UnitIndex.Slope);
-			storageChamberVolume.FillVoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillVoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
+			storageChamberVolume.ElevationVolumeIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Pond_ElevationVolumeIncrement, ID, UnitConversionManager.UnitIndex.Feet);
+			storageChamberVolume.EndFill = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_EndFill, ID, UnitConversionManager.UnitIndex.Feet);
+			storageChamberVolume.FillBaseDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillBaseDepth, ID, UnitConversionManager.UnitIndex.Feet);
+			storageChamberVolume.FillCoverDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillCoverDepth, ID, UnitConversionManager.UnitIndex.Feet);
+			storageChamberVolume.FillSideSlope = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillSideSlope, ID, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+			storageChamberVolume.FillVoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillVoidSpace, ID, UnitConversionManager.UnitIndex.PercentPercent);
 			storageChamberVolume.IncludesHeader = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_IncludeHeader, ID);
 			// Header data is read only when the header flag is set; otherwise
 			// StorageChamberHeaderLoader stays null and header validation is skipped.
 			if (storageChamberVolume.IncludesHeader)
 			{
 				storageChamberVolume.ChamberSystemHeader = GetHeaderStorageChamber();
-				storageChamberVolume.HeaderDistance = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_HeaderDistance, ID, UnitConversionManager.UnitIndex.L);
+				storageChamberVolume.HeaderDistance = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_HeaderDistance, ID, UnitConversionManager.UnitIndex.Feet);
 				storageChamberVolume.ChambersInHeader = (int)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_ChambersInHeader, ID);
 			}
 
-			storageChamberVolume.Elevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_StorageSystemElevation, ID, UnitConversionManager.UnitIndex.L);
+			storageChamberVolume.Elevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_StorageSystemElevation, ID, UnitConversionManager.UnitIndex.Feet);
 			storageChamberVolume.NumberOfRows = (int)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_NumberOfRows, ID);
-			storageChamberVolume.RowSpacing = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_RowSpacing, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.SideFill = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_SideFill, ID, UnitConversionManager.UnitIndex.L);
+			storageChamberVolume.RowSpacing = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_RowSpacing, ID, UnitConversionManager.UnitIndex.Feet);
+			storageChamberVolume.SideFill = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_SideFill, ID, UnitConversionManager.UnitIndex.Feet);
 
 
 			// The main chamber system is always read, so StorageChamberSystemLoader is set before
@@ -92,7 +89,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			storageChamberVolume.StorageChamber = GetStorageChamberHeader();
 
 			storageChamberVolume.UseVoidSpace = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_UseVoidSpace, ID);
-			storageChamberVolume.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
+			storageChamberVolume.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.PercentPercent);
 
 			LoadInfiltration(ID, storageChamberVolume);
 
@@ -134,10 +131,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			// rejected.
 			if (volume.FillVoidSpace > 100 || volume.FillVoidSpace <= 0)
 			{
-				AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.FillVoidSpaceInvalid, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
+				AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.FillVoidSpaceInvalid, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
 			}
 
-			AddUserNotification(ValidationLibrary.CheckIfGreaterThanZero(volume.ElevationVolumeIncrement, Tokens.Pond.Pond_ElevationVolumeIncrement, (int)CalculationType.Pond, ID, EngineInput));
+			AddUserNotification(ValidationLibrary.CheckIfGreaterThanZero(volume.ElevationVolumeIncrement, Tokens.Pond.Pond_ElevationVolumeIncrement, (int)CalculationType.Volume, ID, EngineInput));
 
 			AddUserNotification(ValidationLibrary.CheckIfNegative(volume.RowSpacing, Tokens.Pond.StorageChamberSystemType_RowSpacing, ID, EngineInput));
 			AddUserNotification(ValidationLibrary.CheckIfNegative(volume.SideFill, Tokens.Pond.StorageChamberSystemType_SideFill, ID, EngineInput));
@@ -147,7 +144,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
 			// Base depth, row count and chambers per row must all exceed zero; the other fill
 			// dimensions only need to be non-negative.
-			AddUserNotification(ValidationLibrary.CheckIfGreaterThan(volume.FillBaseDepth, Tokens.Pond.StorageChamberSystemType_FillBaseDepth, (int)CalculationType.Pond, ID, 0.0, Unit.Feet, Tokens.UnitCollections.ShortLength, EngineInput));
+			AddUserNotification(ValidationLibrary.CheckIfGreaterThan(volume.FillBaseDepth, Tokens.Pond.StorageChamberSystemType_FillBaseDepth, (int)CalculationType.Volume, ID, 0.0, Unit.Feet, Tokens.UnitCollections.ShortLength, EngineInput));
 			AddUserNotification(ValidationLibrary.CheckIfGreaterThan(volume.NumberOfRows, Tokens.Pond.StorageChamberSystemType_NumberOfRows, ID, 0.0, EngineInput));
 			AddUserNotification(ValidationLibrary.CheckIfGreaterThan(volume.ChambersPerRow, Tokens.Pond.StorageChamberSystemType_ChambersPerRow, ID, 0.0, EngineInput));
 
@@ -157,11 +154,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			{
 				if (volume.ChambersPerRow == 1)
 				{
-					AddUserNotification((int)CalculationType.Pond, NotificationLevel.Warning, Tokens.UserNotification.StorageChamberOneChamber, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
+					AddUserNotification((int)CalculationType.Volume, NotificationLevel.Warning, Tokens.UserNotification.StorageChamberOneChamber, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
 				}
 				if (volume.ChambersPerRow == 2)
 				{
-					AddUserNotification((int)CalculationType.Pond, NotificationLevel.Warning, Tokens.UserNotification.StorageChamberTwoChambers, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
+					AddUserNotification((int)CalculationType.Volume, NotificationLevel.Warning, Tokens.UserNotification.StorageChamberTwoChambers, Tokens.ValidationSource, ID, EngineInput.ActiveScenario);
 				}
 			}
 		}
@@ -184,14 +181,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 		{
 			int ownerableID = GetDomainElementReferencedID(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_StorageChamberID, ID);
             
-			if (EngineInput.IsValidElementID(ModelingElementType.StorageChamberSystem, ownerableID))
+			if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, ownerableID))
 			{
 				string label = (string)LabelField.GetValue(ownerableID);
 			}
 
             // The header pairs the pond ID with the referenced system ID; the loader is built from
             // that pair.
-            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.StorageChamberSystem, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
+            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
 
 			if (StorageChamberSystemLoader == null)
 			{
@@ -209,12 +206,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 		{
 			int ownerableID = GetDomainElementReferencedID(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_HeaderStorageChamberID, ID);
             
-			if (EngineInput.IsValidElementID(ModelingElementType.StorageChamberSystem, ownerableID))
+			if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, ownerableID))
 			{
 				string label = (string)LabelField.GetValue(ownerableID);
 			}
             
-            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.StorageChamberSystem, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
+            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
 
 			if (StorageChamberHeaderLoader == null)
 			{

@@ -1,15 +1,12 @@
-using Syrofen.Calculations.Hydak.Loading.Library;
-using Syrofen.Calculations.Hydak.Loading.Hydraulics.Elements;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 {
@@ -27,12 +24,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.Pond;
+            return CalculationType.Volume;
         }
 
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
-            configuration.IncrementCountFor(CalculationType.Pond);
+            configuration.IncrementCountFor(CalculationType.Volume);
         }
         #endregion
 
@@ -42,18 +39,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
         {
             IVolumeTrapezoidal trap = new HHSolver.Domain.Hydraulics.Volumes.TrapezoidalVolume(OwnerID, ID);
             
-            trap.TopElevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopElevation, ID, UnitConversionManager.UnitIndex.L);
-            trap.TopLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopLength, ID, UnitConversionManager.UnitIndex.L);
-            trap.TopWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopWidth, ID, UnitConversionManager.UnitIndex.L);
-            trap.BottomElevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomElevation, ID, UnitConversionManager.UnitIndex.L);
-            trap.BottomLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomLength, ID, UnitConversionManager.UnitIndex.L);
-            trap.BottomWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomWidth, ID, UnitConversionManager.UnitIndex.L);
-            trap.WidthOffset = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_WidthOffset, ID, UnitConversionManager.UnitIndex.L);
-            trap.LengthOffset = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_LengthOffset, ID, UnitConversionManager.UnitIndex.L);
-            trap.VerticalIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_VerticalIncrement, ID, UnitConversionManager.UnitIndex.L);
+            trap.TopElevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopElevation, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.TopLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopLength, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.TopWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_TopWidth, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.BottomElevation = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomElevation, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.BottomLength = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomLength, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.BottomWidth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_BottomWidth, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.WidthOffset = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_WidthOffset, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.LengthOffset = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_LengthOffset, ID, UnitConversionManager.UnitIndex.Feet);
+            trap.VerticalIncrement = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.TrapezoidalType_VerticalIncrement, ID, UnitConversionManager.UnitIndex.Feet);
 
             trap.UseVoidSpace = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_UseVoidSpace, ID);
-            trap.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
+            trap.VoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.Physical_VoidSpace, ID, UnitConversionManager.UnitIndex.PercentPercent);
 
             LoadInfiltration(ID, trap);
 
@@ -78,14 +75,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // bottom 8 against top 10 passes, since 10 < 10.0001.
             if (trap.WidthOffset + trap.BottomWidth >= trap.TopWidth + 0.0001)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.PondBottomWidthTopOffsetExceedsTopWidth, Tokens.ValidationSource, ID,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.PondBottomWidthTopOffsetExceedsTopWidth, Tokens.ValidationSource, ID,
                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { trap.WidthOffset, trap.BottomWidth, trap.TopWidth + 0.0001 },
                     new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new string[] { "width", "width", "width" }, -1);
             }
 
             if (trap.LengthOffset + trap.BottomLength > trap.TopLength + 0.0001)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, Tokens.UserNotification.PondBottomLengthLeftOffsetExceedsToplength, Tokens.ValidationSource, ID,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, Tokens.UserNotification.PondBottomLengthLeftOffsetExceedsToplength, Tokens.ValidationSource, ID,
                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { trap.LengthOffset, trap.BottomLength, trap.TopLength + 0.0001 },
                     new Unit[] { Unit.Feet, Unit.Feet, Unit.Feet }, new string[] { "length", "width", "width" }, -1);
             }
@@ -94,7 +91,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // is fatal.
             if (trap.BottomElevation > trap.TopElevation)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error,
                     Tokens.UserNotification.PondBottomElevExceedsTopELev, Tokens.ValidationSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                     new object[] { trap.BottomElevation, trap.TopElevation },
                     new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "elevation", "elevation" }, -1);
@@ -103,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
             // A zero or negative step between elevations is fatal.
             if (trap.VerticalIncrement <= 0)
             {
-                AddUserNotification((int)CalculationType.Pond, NotificationLevel.Fatal, "PondVerticalIncrementInvalid", Tokens.ValidationSource, ID,
+                AddUserNotification((int)CalculationType.Volume, NotificationLevel.Error, "PondVerticalIncrementInvalid", Tokens.ValidationSource, ID,
                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[] { trap.VerticalIncrement, 0.0 },
                     new Unit[] { Unit.Feet, Unit.Feet }, new string[] { "elevation", "elevation" }, -1);
             }

@@ -37,16 +37,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
                     "InfiltrationMethod", id);
 
                 infiltration.ConstantInfiltration = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.InfiltrationAndInflow,
-                    "ConstantType_FlowRate", id, UnitConversionManager.UnitIndex.Flow1000);
+                    "ConstantType_FlowRate", id, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
                 infiltration.AverageInfiltration = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.InfiltrationAndInflow,
-                    "AverageInfiltrationType_AverageRate", id, UnitConversionManager.UnitIndex.FluxInHourSquarefoot);
+                    "AverageInfiltrationType_AverageRate", id, UnitConversionManager.UnitIndex.InchesPerHour);
 
                 infiltration.InfiltrationRate = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.InfiltrationAndInflow,
-                    "InfiltrationHeadDepthType_InfiltrationRate", id, UnitConversionManager.UnitIndex.FluxInSquarefootPerSecond);
+                    "InfiltrationHeadDepthType_InfiltrationRate", id, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
                 infiltration.KExponent = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.InfiltrationAndInflow,
-                    "InfiltrationHeadDepthType_Exponent", id, UnitConversionManager.UnitIndex.DimensionlessHundredths);
+                    "InfiltrationHeadDepthType_Exponent", id, UnitConversionManager.UnitIndex.UnitlessUnit);
                 
             }
             else if (this.DomainDataSet.DomainDataSetType().AlternativeType("Physical").FieldTypeExists("PondInfiltrationMethod"))
@@ -75,9 +75,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
                 // This layout has no head-depth rate or exponent, so only the constant and average
                 // values are set.
                 infiltration.ConstantInfiltration = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.Physical,
-                    "ConstantFlowType_Flow", ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Flow1000);
+                    "ConstantFlowType_Flow", ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond);
                 infiltration.AverageInfiltration = GetDomainElementDoubleValue(ModelTypes.Pond, AlternativeTypes.Physical,
-                    "AverageInfiltrationType_AverageInfiltration", ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.FluxInHourSquarefoot);
+                    "AverageInfiltrationType_AverageInfiltration", ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour);
                 
             }
 

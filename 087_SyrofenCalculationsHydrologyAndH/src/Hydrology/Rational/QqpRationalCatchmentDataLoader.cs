@@ -36,9 +36,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 			IDataHeader header = null;
 			// Tabular-curve and constant-value headers are added with the "RAT" tag on top of the
 			// base headers.
-			header = new DataHeader(DataType.TabularCurve, 3, 6, this.OwnerID, this.ID, this.Label, "RAT");
+			header = new DataHeader(DataType.FRMRNFIDF, 3, 6, this.OwnerID, this.ID, this.Label, "RAT");
 			headerList.Add(header);
-			header = new DataHeader(DataType.ConstantValue, 3, 6, this.OwnerID, this.ID, this.Label, "RAT");
+			header = new DataHeader(DataType.FRMRNFSTRM2, 3, 6, this.OwnerID, this.ID, this.Label, "RAT");
 			headerList.Add(header);
 
 			int id = GetDomainElementReferencedID(Constants.CATCHMENT, Constants.HYDROLOGIC,Constants.RATIONALQQPTYPE_QQPTEMPLATEID, this.ID);
@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 			{
 				templateLabel = (string)EngineInput.GetModelingElementFieldValue(Constants.LABEL, ModelingElementType.SupportElement, 118, id);
 			}
-			header = new DataHeader(DataType.QqpTemplate, 4, 118, id, id, templateLabel, string.Empty);
+			header = new DataHeader(DataType.FRMHYDQQPT, 4, 118, id, id, templateLabel, string.Empty);
 			
 			headerList.Add(header);
 			return headerList;
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 			
 			// The header is assigned even when the ID is invalid. The fatal notification below is
 			// what blocks the calculation.
-			catchment.QqpTemplate = new DataHeader(DataType.QqpTemplate, 4, 118, id, id, templateLabel, string.Empty);
+			catchment.QqpTemplate = new DataHeader(DataType.FRMHYDQQPT, 4, 118, id, id, templateLabel, string.Empty);
 			catchment.QqpTemplate.Label = templateLabel;
 
 			// Both an unset reference (0) and a reference to a nonexistent element are treated as
@@ -77,7 +77,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 			if (id == 0 || (id > 0 && !EngineInput.IsValidElementID(ModelingElementType.SupportElement, id)))
 			{
 				AddUserNotification(6,
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.CATCHMENTQQPTEMPLATENOTSPECIFIED.ToString(), 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
 				                    this.ID, 
@@ -100,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
 		protected override DataType GetCatchmentDataType()
 		{
-			return DataType.QqpRationalCatchment;
+			return DataType.FRMRATNETQQP;
 		}
 
 		protected override ICatchment NewCatchment()

@@ -1,13 +1,14 @@
 using System;
 
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Calculations.Support;
+using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.HHSolver.Domain.Support.Hydrology.Rational;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.Library;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 {
@@ -39,12 +40,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 		#region overridable methods
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.QqpRationalFormula;
+			return CalculationType.Hydrograph;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-		    configuration.IncrementCountFor(CalculationType.QqpRationalFormula);
+		    configuration.IncrementCountFor(CalculationType.Hydrograph);
 		}
 		#endregion
 
@@ -66,11 +67,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 		private void LoadQqpTemplate(int id, IQqpTemplate qqpTemplate)
 		{
 			// Read Tc data from qqp template
-			double tc1 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc1", id, UnitConversionManager.UnitIndex.time_ll);
-			double tc2 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc2", id, UnitConversionManager.UnitIndex.time_ll);
-			double tc3 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc3", id, UnitConversionManager.UnitIndex.time_ll);
-			double tc4 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc4", id, UnitConversionManager.UnitIndex.time_ll);
-			double tc5 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc5", id, UnitConversionManager.UnitIndex.time_ll);
+			double tc1 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc1", id, UnitConversionManager.UnitIndex.Hours);
+			double tc2 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc2", id, UnitConversionManager.UnitIndex.Hours);
+			double tc3 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc3", id, UnitConversionManager.UnitIndex.Hours);
+			double tc4 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc4", id, UnitConversionManager.UnitIndex.Hours);
+			double tc5 = this.GetSupportElementDoubleValue("QqpTemplate", "QqpTemplate_Tc5", id, UnitConversionManager.UnitIndex.Hours);
 			// The array is indexed to match qqpFields. Slots 0 and 1 are unused, slots 2 to 6 hold
 			// Tc1 to Tc5, and slot 7 is 0.0, so the build loop skips it.
 			double[] tc = new double[8] { double.NaN, double.NaN, tc1, tc2, tc3, tc4, tc5, 0.0};
@@ -89,7 +90,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             if (cflm.Count < MINIMUMROWCOUNT)
             {
                 AddUserNotification(118, 
-                                    NotificationLevel.Fatal,
+                                    NotificationLevel.Error,
                                     HHLoadingMessages.TABLENOTENOUGHITEMS,
                                     StandardNotificationDestinations.PRECALCULATIONSOURCE, 
                                     this.ID, 
@@ -99,10 +100,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
                                     new string[1],
                                     -1);
             }
-			else if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(cflm, ttcField))
+			else if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(cflm, ttcField, null))
 			{
 				AddUserNotification(118,
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.TABLENOTSORTED, 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
                     				this.ID, 
@@ -195,7 +196,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 				// The row number is reported 1-based. For example, index 2 appears to the user as
 				// row 3.
 				AddUserNotification(118, 
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.QQPVALUELARGERTHAN1, 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
 				                    this.ID, 

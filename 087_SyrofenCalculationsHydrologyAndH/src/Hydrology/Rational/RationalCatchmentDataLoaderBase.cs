@@ -18,6 +18,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
     /// </summary>
     public abstract class RationalCatchmentDataLoaderBase : CatchmentDataLoaderBase
     {
+        protected const string SystemStormEventID = "SystemStormEventID";
+
         #region Constructors
 
         public RationalCatchmentDataLoaderBase(int ownerId, int id, IDataLoaderFactory dataReader, IDomainDataSet domainDataSet, INumericalEngineInput engineInput,
@@ -32,7 +34,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
         public override CalculationType GetCalculationType()
         {
-            return CalculationType.RationalAndModified;
+            return CalculationType.Hydrograph;
         }
 
         /// <summary>
@@ -42,7 +44,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
         public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
         {
             configuration.nSCSuh++;
-            configuration.IncrementCountFor(CalculationType.RationalAndModified);
+            configuration.IncrementCountFor(CalculationType.Hydrograph);
         }
 
         /// <summary>
@@ -53,7 +55,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
         {
             IList<IDataHeader> dataSetHeaders = new List<IDataHeader>();
             dataSetHeaders.Add(new DataHeader(GetCatchmentDataType(), DataTypeCategory.NetworkElement, (int)ElementType.Catchment,
-                OwnerID, ID, Label));
+                OwnerID, ID, Label, string.Empty));
 
             return dataSetHeaders;
         }
@@ -98,7 +100,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
         protected virtual void LoadUserDefinedTc(RationalCatchmentBase catchment)
         {
             var tc = this.GetDomainElementDoubleValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic, "Hydrologic_TimeOfConcentration",
-                ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.TimeHundredths);
+                ID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours);
 
             var userDefined = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserDefined) as IUserDefinedTcMethod;
             userDefined.Tc = tc;
@@ -144,7 +146,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             string rainfallID = (string)EngineInput.GetSystemRecordValue(
                 SystemRecordType.RainfallRunoff, SystemStormEventID);
 
-            var dataSetHeader = new DataHeader(DataType.StormEvent, DataTypeCategory.CommandAndOption);
+            var dataSetHeader = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
             dataSetHeader.Tag = RunoffNetworkType.Rational;
             var loader = DataReader.GetDataLoader(dataSetHeader);
 

@@ -17,7 +17,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Library;
-using Syrofen.Support.Reporting;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 #endregion
@@ -129,7 +128,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
     /// <returns>The <see cref="CalculationType"/> member corresponding to this method.</returns>
     public override CalculationType GetCalculationType()
     {
-      return CalculationType.UnitHydrograph;
+      return CalculationType.Hydrograph;
     }
 
 
@@ -138,7 +137,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       // Both the SCS UH counter and the per-type count are raised, so they stay in step for every
       // catchment.
       configuration.nSCSuh++;
-      configuration.IncrementCountFor(CalculationType.UnitHydrograph);
+      configuration.IncrementCountFor(CalculationType.Hydrograph);
     }
 
 
@@ -222,11 +221,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       {
         // A scaled area replaces the entered area when the cache says it is in use for this
         // catchment.
-        catchment.PerviousArea = CatchmentDataLoaderCache.ScaledArea(ID, UnitConversionManager.UnitIndex.Area);
+        catchment.PerviousArea = CatchmentDataLoaderCache.ScaledArea(ID, UnitConversionManager.UnitIndex.Acres);
       }
       else
       {
-        double value = CatchmentDataLoaderCache.Area(ID, UnitConversionManager.UnitIndex.Area);
+        double value = CatchmentDataLoaderCache.Area(ID, UnitConversionManager.UnitIndex.Acres);
 
         // A missing area is stored as 0 rather than NaN, so ValidateArea reports it as a
         // non-positive area. The scaled-area branch has no such guard.
@@ -248,7 +247,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       if (CatchmentDataLoaderCache.LossMethodType(ID) == LossMethodTypeEnum.SCSCN &&
         CatchmentDataLoaderCache.CNInputType(ID) == CNInputTypeEnum.Advanced)
       {
-        infiltrationHeader = new DataHeader(DataType.CnAreaCollection, 3, 6, OwnerID, ID, Label, string.Empty);
+        infiltrationHeader = new DataHeader(DataType.FRMRNFCN, 3, 6, OwnerID, ID, Label, string.Empty);
       }
       return infiltrationHeader;
     }
@@ -323,7 +322,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       // true.
       return new fLossInfiltrationMethod(false)
       {
-        fLoss = GetDomainElementDoubleValue("Catchment", "Hydrologic", "fLossType_fLoss", ID, UnitConversionManager.UnitIndex.InfiltrationOrRunoffRate),
+        fLoss = GetDomainElementDoubleValue("Catchment", "Hydrologic", "fLossType_fLoss", ID, UnitConversionManager.UnitIndex.InchesPerHour),
       };
     }
 
@@ -338,11 +337,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
       IInfiltrationMethod HortonInfiltrationMethod = new HortonInfiltrationMethod
       {
-        Fc = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fc", ID, UnitConversionManager.UnitIndex.InfiltrationOrRunoffRate),
-        Fo = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fo", ID, UnitConversionManager.UnitIndex.InfiltrationOrRunoffRate),
-        K = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_K", ID, UnitConversionManager.UnitIndex.HortonInfilitrationDecayConstant),
-        Ia = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_InitialAbstraction", ID, UnitConversionManager.UnitIndex.Perimeter),
-        MaxVolume = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_MaxVolume", ID, UnitConversionManager.UnitIndex.Perimeter)
+        Fc = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fc", ID, UnitConversionManager.UnitIndex.InchesPerHour),
+        Fo = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_fo", ID, UnitConversionManager.UnitIndex.InchesPerHour),
+        K = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_K", ID, UnitConversionManager.UnitIndex.UnitlessUnit),
+        Ia = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_InitialAbstraction", ID, UnitConversionManager.UnitIndex.Inches),
+        MaxVolume = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GenericHortonType_MaxVolume", ID, UnitConversionManager.UnitIndex.Inches)
       };
 
       return HortonInfiltrationMethod;
@@ -360,9 +359,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
       IInfiltrationMethod GreenAmpt = new GreenAndAmptInfiltrationMethod
       {
-        PSI = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_CapillarySuction", ID, UnitConversionManager.UnitIndex.Perimeter),
-        Md = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_MoistureDeficit", ID, UnitConversionManager.UnitIndex.GreenAndAmptMoistureDeficit),
-        Ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.InfiltrationOrRunoffRate)
+        PSI = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_CapillarySuction", ID, UnitConversionManager.UnitIndex.Inches),
+        Md = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_MoistureDeficit", ID, UnitConversionManager.UnitIndex.UnitlessUnit),
+        Ks = GetDomainElementDoubleValue("Catchment", "Hydrologic", "GreenAndAmptType_Ks", ID, UnitConversionManager.UnitIndex.InchesPerHour)
       };
 
       return GreenAmpt;
@@ -401,7 +400,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       {
 
         // Grab a single CN
-        double cn = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.GreenAndAmptMoistureDeficit);
+        double cn = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ScsCnType_CN", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
         // A missing single CN becomes 0, leaving range checks to the infiltration method's own
         // Validate call.
         if (double.IsNaN(cn))
@@ -426,7 +425,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       if ((CatchmentDataLoaderCache.UnitHydrographMethodType(ID) != UnitHydrographMethodTypeEnum.Generic) &&
           (CatchmentDataLoaderCache.TcComputeType(ID) == TCInputTypeEnum.Advanced))
       {
-        dataHeader = new DataHeader(DataType.TimeOfConcentrationCollection, 3, 6, OwnerID, ID, Label, string.Empty);
+        dataHeader = new DataHeader(DataType.FRMTCCALC, 3, 6, OwnerID, ID, Label, string.Empty);
       }
 
       return dataHeader;
@@ -494,7 +493,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
         tcType = TCInputTypeEnum.Simple;
 
         // Load the Simple Tc
-        double tc = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Time);
+        double tc = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Hours);
         IUserDefinedTcMethod userDefinedTc = (IUserDefinedTcMethod)tcCollection.AddTcMethod(TcMethodTypeEnum.UserDefined);
         userDefinedTc.Tc = tc;
 
@@ -553,7 +552,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       bool isLocalRainfall = (bool)GetDomainElementValue("Catchment", "RainfallRunoff", "RainfallRunoff_UseLocalRainfall", ID);
 
       string guidString = string.Empty;
-      IDataHeader dataHeader = new DataHeader(DataType.IntensityRainfallCurveImplementation, 0, 0, string.Empty, string.Empty);
+      IDataHeader dataHeader = new DataHeader(DataType.FRMRNFTBL3, 0, 0, string.Empty, string.Empty);
       // A local storm with an empty ID only warns. One whose ID is not found is fatal. In both
       // cases the header keeps no storm GUID, yet the storm loader below still runs.
       if (isLocalRainfall)
@@ -569,7 +568,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
         else if (!DoesStormEventExists(guidString))
         {
           AddUserNotification
-            (HydraulicsAndHydrologyModuleFile, NotificationLevel.FatalError, "CatchmentLocalRainfallUnavailable", "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
+            (HydraulicsAndHydrologyModuleFile, NotificationLevel.Error, "CatchmentLocalRainfallUnavailable", "HydrologyValidationSource", ID, EngineInput.ActiveScenario);
         }
         else
         {
@@ -620,7 +619,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
           if (Double.IsNaN(catchment.PerviousArea) || catchment.PerviousArea <= 0.0)
           {
             AddUserNotification(HydraulicsAndHydrologyModuleFile,
-              NotificationLevel.FatalError, "CatchmentAreaInvalid", "HydrologyValidationSource", ID, EngineInput.ActiveScenario,
+              NotificationLevel.Error, "CatchmentAreaInvalid", "HydrologyValidationSource", ID, EngineInput.ActiveScenario,
               new object[] { catchment.PerviousArea, 0.0 }, new Unit[] { Unit.Acres, Unit.Acres }, new string[] { "area_medium", "area_medium" }, -1);
           }
         }
@@ -629,7 +628,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
           if (Double.IsNaN(catchment.PerviousArea) || catchment.PerviousArea <= 0.0)
           {
             AddUserNotification(HydraulicsAndHydrologyModuleFile,
-              NotificationLevel.FatalError, "CatchmentAreaInvalid", "HydrologyValidationSource", ID, EngineInput.ActiveScenario,
+              NotificationLevel.Error, "CatchmentAreaInvalid", "HydrologyValidationSource", ID, EngineInput.ActiveScenario,
               new object[] { catchment.PerviousArea, 0.0 }, new Unit[] { Unit.Acres, Unit.Acres }, new string[] { "area_medium", "area_medium" }, -1);
           }
         }
@@ -638,7 +637,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
           //ADVANCED INPUT
           bool useScaledArea = CatchmentDataLoaderCache.UseScaledArea(ID);
 
-          double scaledArea = GetDomainElementDoubleValue("Catchment", "HmiDataSetGeometry", "HMIGeometryScaledArea", ID, UnitConversionManager.UnitIndex.Area);
+          double scaledArea = GetDomainElementDoubleValue("Catchment", "HmiDataSetGeometry", "HMIGeometryScaledArea", ID, UnitConversionManager.UnitIndex.Acres);
 
           // Sums the area of every CN row. An empty collection gives 0, which warns whenever the
           // catchment area is non-zero.
@@ -671,7 +670,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
         {
           // Fatal results stop the calculation; warnings and information are reported only. Any
           // other level is dropped.
-          if (userNotifications[ii].Level == NotificationLevel.FatalError)
+          if (userNotifications[ii].Level == NotificationLevel.Error)
           {
             FatalErrorMessages.Add(userNotifications[ii]);
           }
@@ -703,14 +702,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       // values are fatal.
       if (advOptions.CalculationIncrement < 0.0)
       {
-        AddUserNotification(HydraulicsAndHydrologyModuleFile, NotificationLevel.FatalError,
+        AddUserNotification(HydraulicsAndHydrologyModuleFile, NotificationLevel.Error,
           "CatchmentCalculationIncrementInvalid".ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
           new object[] { advOptions.CalculationIncrement, 0.0 }, new Unit[] { Unit.Seconds, Unit.Seconds }, new string[] { "time_extended", "time_extended" }, -1);
       }
 
       if (advOptions.BaseFlow < 0.0)
       {
-        AddUserNotification(HydraulicsAndHydrologyModuleFile, NotificationLevel.FatalError,
+        AddUserNotification(HydraulicsAndHydrologyModuleFile, NotificationLevel.Error,
           "CatchmentBaseFlowInvalid".ToString(), "PreCalculationSource", ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
           new object[] { advOptions.BaseFlow, 0.0 }, new Unit[] { Unit.CFS, Unit.CFS }, new string[] { "flow", "flow" }, -1);
       }
@@ -729,7 +728,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
     protected virtual void ReadCalculationIncrement(UnitHydrographCatchmentAdvancedOptions options)
     {
       options.CalculationIncrement = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_CalculationIncrement",
-                ID, UnitConversionManager.UnitIndex.Time);
+                ID, UnitConversionManager.UnitIndex.Hours);
     }
 
     /// <summary>
@@ -739,7 +738,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
     protected virtual void ReadBaseFlow(UnitHydrographCatchmentAdvancedOptions options)
     {
       options.BaseFlow = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_BaseFlow", ID, 
-                UnitConversionManager.UnitIndex.Flow);
+                UnitConversionManager.UnitIndex.CubicFeetPerSecond);
     }
 
     /// <summary>
@@ -756,7 +755,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       if (options.ImperviousArea.UseImperviousArea)
       {
         options.ImperviousArea.ImperviousArea =
-          GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_DirectlyConnectedImperviousArea", ID, UnitConversionManager.UnitIndex.Area);
+          GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_DirectlyConnectedImperviousArea", ID, UnitConversionManager.UnitIndex.Acres);
 
         // 0 selects SCS CN and 1 selects f-loss for the directly connected area. Any other value
         // leaves ImperviousInfiltrationMethod unchanged.
@@ -768,13 +767,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
             // The true argument marks these methods as the impervious-area variant, unlike the
             // false used for the pervious loss methods.
             ScsCnInfiltrationMethod scsCn = new ScsCnInfiltrationMethod(true);
-            scsCn.CNi = GetDomainElementDoubleValue("Catchment", "Hydrologic", "RunoffCNMethodType_RunoffCN", ID, UnitConversionManager.UnitIndex.GreenAndAmptMoistureDeficit);
+            scsCn.CNi = GetDomainElementDoubleValue("Catchment", "Hydrologic", "RunoffCNMethodType_RunoffCN", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
             options.ImperviousArea.ImperviousInfiltrationMethod = scsCn;
             break;
 
           case 1:
             fLossInfiltrationMethod fLossMethod = new fLossInfiltrationMethod(true);
-            fLossMethod.fLoss = GetDomainElementDoubleValue("Catchment", "Hydrologic", "fLossRateType_fLoss", ID, UnitConversionManager.UnitIndex.InfiltrationOrRunoffRate);
+            fLossMethod.fLoss = GetDomainElementDoubleValue("Catchment", "Hydrologic", "fLossRateType_fLoss", ID, UnitConversionManager.UnitIndex.InchesPerHour);
             options.ImperviousArea.ImperviousInfiltrationMethod = fLossMethod;
             break;
         }
@@ -784,7 +783,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
         if (options.ImperviousArea.UseDepressionStorage)
         {
           options.ImperviousArea.DepressionStorage =
-            GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_StorageDepth", ID, UnitConversionManager.UnitIndex.Perimeter);
+            GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_StorageDepth", ID, UnitConversionManager.UnitIndex.Inches);
         }
       }
     }

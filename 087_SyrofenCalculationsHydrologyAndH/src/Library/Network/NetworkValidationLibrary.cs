@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                                 filterContext.Add(
                                     outfallBoundaryConditionTypeField,
                                     ComparisonOperator.Equal,
-                                    (int)BoundaryConditionTypeEnum.IterativeStructure);
+                                    (int)BoundaryConditionTypeEnum.BoundaryElementType);
                                 filterContext.Add(
                                     outfallElementIDField,
                                     ComparisonOperator.Equal,
@@ -247,7 +247,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
             int scenarioID = domainDataSet.ScenarioManager.ActiveScenarioID;
             // Topology depends on the scenario, so connectivity reflects the alternative the
             // active scenario uses.
-            int alternativeID = ((IScenario)domainDataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)DomainElementType.NodeTopology);
+            int alternativeID = ((IScenario)domainDataSet.ScenarioManager.Element(scenarioID)).AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
             IAlternative topologyAlternative = (IAlternative)domainDataSet.AlternativeManager("HMIDataSetTopology").Element(alternativeID);
 
             string[] fieldNames = new string[2] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" };
@@ -404,9 +404,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
             {
                 switch (domainShapeType)
                 {
-                    case DomainElementShapeType.Node:
-                    case DomainElementShapeType.Chamber:
-                    case DomainElementShapeType.Manhole:
+                    case DomainElementShapeType.Point:
+                    case DomainElementShapeType.DirectedNode:
+                    case DomainElementShapeType.ReferenceNode:
                         result = true;
                         break;
                 }

@@ -2,7 +2,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.HHSolver;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System.Collections.Generic;
@@ -134,7 +133,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 DomainElementType elementType = (DomainElementType)EngineInput.GetDomainElementTypeID(startNodeID);
                 int engineElementType = (int)ModelingElementType.Node;
                 int engineElementFieldType = (int)elementType;
-                DataType dataType = DataType.Unknown;
+                DataType dataType = DataType.FRMNONE;
                 if (elementType == DomainElementType.Catchment)
                 {
                     // The runoff method is read for OwnerID, not startNodeID, so it describes the
@@ -144,13 +143,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                             "Hydrologic", "RunoffMethodType", OwnerID);
 
                     if (type == RunoffMethodTypeEnum.RatioOfNode)
-                        dataType = DataType.RatioCatchment;
+                        dataType = DataType.FRMNODESUBAREA;
                     else
-                        dataType = DataType.RegularCatchment;
+                        dataType = DataType.FRMNODESUBAREA;
                 }
                 else if (elementType == DomainElementType.Junction)
                 {
-                    dataType = DataType.JunctionNode;
+                    dataType = DataType.FRMNODEJCT;
                 }
 
                 upstreamDataHeader = new DataHeader(dataType, engineElementType, engineElementFieldType, startNodeID, startNodeID);
@@ -171,15 +170,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             if (stopNodeID > 0 && EngineInput.IsValidElementID(ModelingElementType.Node, stopNodeID))
             {
                 DomainElementType elementID = (DomainElementType)EngineInput.GetDomainElementTypeID(stopNodeID);
-                DataType dataType = DataType.Unknown;
+                DataType dataType = DataType.FRMNONE;
 
                 if (elementID == DomainElementType.Pond)
-                    dataType = DataType.PondNode;
+                    dataType = DataType.FRMNODEPOND;
                 else if (elementID == DomainElementType.Junction)
-                    dataType = DataType.JunctionNode;
+                    dataType = DataType.FRMNODEJCT;
                 else if (elementID == DomainElementType.Outfall)
                 {
-                    dataType = DataType.OutfallNode;
+                    dataType = DataType.FRMNODEOUT;
                     stopNodeID = GetStopNodeID(stopNodeID, ref dataType);
                 }
 
@@ -210,7 +209,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                       "BoundaryConditionType", id);
 
-            if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+            if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 //TailwaterElement is a pointer to a link element: 
                 //virtual node - upstream == downstream
@@ -222,7 +221,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 {
                     if (EngineInput.GetDomainElementTypeID(tailwaterElementID) == (int)DomainElementType.Pond)
                     {
-                        fType = DataType.PondNode;
+                        fType = DataType.FRMNODEPOND;
                         return tailwaterElementID;
                     }
                 }
@@ -280,7 +279,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                       "BoundaryConditionType", id);
 
-            if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+            if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 //TailwaterElement is a pointer to a link element: 
                 //virtual node - upstream == downstream

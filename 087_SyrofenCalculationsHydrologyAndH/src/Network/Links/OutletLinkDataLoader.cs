@@ -2,7 +2,6 @@ using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.Support;
-using Syrofen.Domain.HHSolver;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
@@ -41,25 +40,25 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             // structure's upstream pond reference.
             int pondOutletStructureNodeID = this.GetPondOutletStructureNodeID();
             int pondID = base.GetDomainElementReferencedID("PondOutletStructure", "Physical", "Physical_UpstreamPondID", pondOutletStructureNodeID);
-            IDataHeader header = new DataHeader(DataType.PondNode, 3, 7, pondID, pondID, (string)this.LabelField.GetValue(pondID), string.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMNODEPOND, 3, 7, pondID, pondID, (string)this.LabelField.GetValue(pondID), string.Empty);
             headers.Add(header);
             int nodeID = this.GetDomainElementReferencedID("PondRoute", "HMIDataSetTopology", "HMITopologyStopNodeID", base.ID);
             // An outfall whose tailwater points elsewhere is followed, so the header names the
             // final target. See GetStopNodeID.
             nodeID = this.GetStopNodeID(nodeID);
-            DataType nodeType = DataType.Unknown;
+            DataType nodeType = DataType.FRMNONE;
             switch (this.DomainDataSet.DomainElementTypeID(nodeID))
             {
                 case (int)DomainElementType.Outfall:
-                    nodeType = DataType.OutfallNode;
+                    nodeType = DataType.FRMNODEOUT;
                     break;
 
                 case (int)DomainElementType.Junction:
-                    nodeType = DataType.JunctionNode;
+                    nodeType = DataType.FRMNODEJCT;
                     break;
 
                 case (int)DomainElementType.Pond:
-                    nodeType = DataType.PondNode;
+                    nodeType = DataType.FRMNODEPOND;
                     break;
             }
             header = new DataHeader(nodeType, 3, this.DomainDataSet.DomainElementTypeID(nodeID), nodeID, nodeID, (string)this.LabelField.GetValue(nodeID), string.Empty);
@@ -73,7 +72,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 int outletStructureID = this.GetOutletStructureID();
                 if (base.EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
                 {
-                    IDataHeader structureHeader = new DataHeader(DataType.CompositeOutletStructure, 4, 2, outletStructureID, outletStructureID, (string)this.LabelField.GetValue(outletStructureID), string.Empty);
+                    IDataHeader structureHeader = new DataHeader(DataType.FRMOUTLETS, 4, 2, outletStructureID, outletStructureID, (string)this.LabelField.GetValue(outletStructureID), string.Empty);
                     headers.Add(structureHeader);
                     // Headers of the composite structure's own dependencies are appended after its
                     // header. The validation flag is passed through so nested loaders behave
@@ -93,7 +92,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 }
                 // The header is added even when the table ID is not positive or not valid. It then
                 // carries an empty label.
-                tableHeader = new DataHeader(DataType.Table, 4, 0x75, eqtwTableID, eqtwTableID, tableLabel, string.Empty);
+                tableHeader = new DataHeader(DataType.FRMOTLEQS, 4, 0x75, eqtwTableID, eqtwTableID, tableLabel, string.Empty);
                 if (tableHeader != null)
                 {
                     headers.Add(tableHeader);
@@ -120,7 +119,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             // the structure's upstream pond reference.
             int upstreamNodeID = GetPondOutletStructureNodeID();
             int pondID = GetDomainElementReferencedID("PondOutletStructure", "Physical", "Physical_UpstreamPondID", upstreamNodeID);
-            outletLink.UpstreamNode = new DataHeader(DataType.PondNode, (int)ModelingElementType.Node, (int)DomainElementType.Pond,
+            outletLink.UpstreamNode = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.Node, (int)DomainElementType.Pond,
                                                     pondID, pondID, (string)LabelField.GetValue(pondID), String.Empty);
 
             outletLink.DownstreamNode = GetDownstreamNodeHeader();
@@ -155,7 +154,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 int outletStructureID = GetOutletStructureID();
                 if (EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
                 {
-                    link.OutletStructure = new DataHeader(DataType.CompositeOutletStructure, 4,
+                    link.OutletStructure = new DataHeader(DataType.FRMOUTLETS, 4,
                                                     2,
                                                     outletStructureID, outletStructureID, (string)LabelField.GetValue(outletStructureID), String.Empty);
 
@@ -206,7 +205,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     int eqtwTableId = GetDomainElementReferencedID("PondRoute", "Physical", "EQTWTableType_EQTWTableID", ID);
                     if (EngineInput.IsValidElementID(ModelingElementType.Support, eqtwTableId))
                     {
-                        link.EQTW = new DataHeader(DataType.Table, 4, 117,
+                        link.EQTW = new DataHeader(DataType.FRMOTLEQS, 4, 117,
                                                     eqtwTableId, eqtwTableId, (string)LabelField.GetValue(eqtwTableId), String.Empty);
                     }
                     else if ((eqtwTableId > 0) && (!DomainDataSet.Exists(eqtwTableId)))
@@ -233,14 +232,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             {
                 switch (link.DownstreamNode.FormType)
                 {
-                    case DataType.JunctionNode:
+                    case DataType.FRMNODEJCT:
                         AddUserNotification(500,
                                           NotificationLevel.Error, "POSConnectionInvalid".ToString(),
                                           "PreCalculationSource", OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                           new object[] { link.UpstreamNode.Label.Trim(), link.DownstreamNode.Label.Trim() }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                         break;
 
-                    case DataType.OutfallNode:
+                    case DataType.FRMNODEOUT:
                         // stopNodeID has already been resolved through outfall tailwater
                         // redirection. It is still passed here as the outfall ID to inspect.
                         ValidateOutfallNode(link, pondID, stopNodeID);
@@ -275,17 +274,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
             stopNodeID = GetStopNodeID(stopNodeID);
 
-            DataType nType = DataType.Unknown;
+            DataType nType = DataType.FRMNONE;
             switch (DomainDataSet.DomainElementTypeID(stopNodeID))
             {
                 case (int)DomainElementType.Outfall:
-                    nType = DataType.OutfallNode;
+                    nType = DataType.FRMNODEOUT;
                     break;
                 case (int)DomainElementType.Junction:
-                    nType = DataType.JunctionNode;
+                    nType = DataType.FRMNODEJCT;
                     break;
                 case (int)DomainElementType.Pond:
-                    nType = DataType.PondNode;
+                    nType = DataType.FRMNODEPOND;
                     break;
 
             }
@@ -312,7 +311,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                         "BoundaryConditionType", id);
 
-                if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+                if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     //TailwaterElement is a pointer to a link element: 
                     //virtual node - upstream == downstream
@@ -350,7 +349,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
             switch (boundaryType)
             {
-                case BoundaryConditionTypeEnum.TailwaterObject:
+                case BoundaryConditionTypeEnum.BoundaryElementType:
                     {
                         int tailwaterObjectID = GetDomainElementReferencedID("Outfall", "BoundaryCondition",
                                                                              "BoundaryElementType_ElementID", outfallID);
@@ -374,9 +373,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
                 // An unspecified boundary is accepted without notification, because missing
                 // boundary data is common and is not treated as an error here.
-                case BoundaryConditionTypeEnum.Unspecified: // No data was found...this may or may not be an error condition.  Oftentimes, the user just didn't supply boundary conditions for a network
+                case BoundaryConditionTypeEnum.FreeOutfallType: // No data was found...this may or may not be an error condition.  Oftentimes, the user just didn't supply boundary conditions for a network
                     break;
-                case BoundaryConditionTypeEnum.DepthValue: //Normal depth, critical depth
+                case BoundaryConditionTypeEnum.BoundaryNormalType: //Normal depth, critical depth
                     break;
                 default:
                     AddUserNotification(500, NotificationLevel.Error, "POSConnectionInvalid".ToString(),

@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          // returned alone.
          if (reachType == ReachTypeEnum.FullyDynamic)
          {
-            headers.Add(new DataHeader(DataType.NetworkReachFullDynamic, 3, 3, OwnerID, ID, Label, string.Empty)); 
+            headers.Add(new DataHeader(DataType.FRMLINKREACH, 3, 3, OwnerID, ID, Label, string.Empty)); 
          }
          else if (reachType == ReachTypeEnum.ModifiedPuls)
          {
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          }
          else if (reachType == ReachTypeEnum.PipesNetwork)
          {
-            headers.Add(new DataHeader(DataType.NetworkReachPipesNetwork, 3, 3, OwnerID, ID, Label, string.Empty)); 
+            headers.Add(new DataHeader(DataType.FRMLINKREACH, 3, 3, OwnerID, ID, Label, string.Empty)); 
          }
 
 
@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          reachLink.InfiltrationType = 
             (InfiltrationMethodEnum)GetDomainElementValue("Conduit", "InfiltrationAndInflow", "InfiltrationMethod", ID);
          reachLink.ConstantInfiltration = 
-            GetDomainElementDoubleValue("Conduit", "InfiltrationAndInflow", "ConstantType_FlowRate", ID, UnitConversionManager.UnitIndex.FlowRateCubicFeetPerSecond);
+            GetDomainElementDoubleValue("Conduit", "InfiltrationAndInflow", "ConstantType_FlowRate", ID, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
          reachLink.AverageInfiltration = 
             GetDomainElementDoubleValue("Conduit", "InfiltrationAndInflow", "AverageInfiltrationType_AverageRate", ID, UnitConversionManager.UnitIndex.InfiltrationRateInchesPerHour);
          reachLink.InfiltrationRate = 
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          if (reachType == ReachTypeEnum.FullyDynamic)
          {
             // Unlike ReadHeaders, this header passes ID as its owner as well as its element ID.
-            reachHeader = new DataHeader(DataType.NetworkReachFullDynamic, 3, 3, ID, ID, Label, string.Empty); 
+            reachHeader = new DataHeader(DataType.FRMLINKREACH, 3, 3, ID, ID, Label, string.Empty); 
          }
          else if (reachType == ReachTypeEnum.ModifiedPuls)
          {
@@ -153,13 +153,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          }
          else if (reachType == ReachTypeEnum.PipesNetwork)
          {
-            reachHeader = new DataHeader(DataType.NetworkReachPipesNetwork, 3, 3, ID, ID, Label, string.Empty); 
+            reachHeader = new DataHeader(DataType.FRMLINKREACH, 3, 3, ID, ID, Label, string.Empty); 
          }
 
          reachLink.Reach = reachHeader;
 
          // Base flow is read with OwnerID, while the infiltration values above are read with ID.
-         reachLink.BaseFlow = GetDomainElementDoubleValue("Conduit", "InitialCondition", "InitialCondition_BaseFlow", OwnerID, UnitConversionManager.UnitIndex.FlowRateCubicFeetPerSecond); 
+         reachLink.BaseFlow = GetDomainElementDoubleValue("Conduit", "InitialCondition", "InitialCondition_BaseFlow", OwnerID, UnitConversionManager.UnitIndex.CubicFeetPerSecond); 
 
          //Only perform checks if Model validate is off.  Otherwise, model validate checks will catch these things
          if (!IsValidating)
@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          ConduitTypeEnum scenarioConduitType =  
             (ConduitTypeEnum)manager.DomainElementField("ConduitType", "Physical").GetValue(ID);
 
-         if (scenarioConduitType == ConduitTypeEnum.CatalogPipe)
+         if (scenarioConduitType == ConduitTypeEnum.CatalogConduit)
          {
             channelType = 4;
             channelSubType = 106;
@@ -207,14 +207,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             
             // An invalid catalog pipe ID is still put in the header, labeled with the conduit's
             // own label; it is flagged as fatal only when validate is true.
-            if (EngineInput.IsValidElementID(ModelingElementType.CatalogPipe, channelID))
+            if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, channelID))
             {
                channelLabel = (string)LabelField.GetValue(channelID);
             }
             else if (validate)
             {
                this.AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                        NotificationLevel.FatalError,
+                                        NotificationLevel.Error,
                                         ModelingMessages.NetworkChannelNotSpecified,
                                         Sources.PreCalculationSource,
                                         ID,
@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             }
          }
 
-         return new DataHeader(DataType.NetworkReachModifiedPuls,
+         return new DataHeader(DataType.FRMCHNPULS,
                                channelType,
                                channelSubType,
                                OwnerID,
@@ -260,7 +260,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                if (reachRoute.ConstantInfiltration < 0.0)
                {
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                      NotificationLevel.FatalError,
+                                      NotificationLevel.Error,
                                       ModelingMessages.InfiltrationConstantFlowRateInvalid,
                                       Sources.PreCalculationSource,
                                       ID,
@@ -277,7 +277,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                if (reachRoute.AverageInfiltration <= 0.0)
                {
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                      NotificationLevel.FatalError,
+                                      NotificationLevel.Error,
                                       ModelingMessages.InfiltrationAverageInvalid,
                                       Sources.PreCalculationSource,
                                       ID,
@@ -294,7 +294,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                if (reachRoute.InfiltrationRate <= 0.0)
                {
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                      NotificationLevel.FatalError,
+                                      NotificationLevel.Error,
                                       ModelingMessages.InfiltrationHeadDepthInvalid,
                                       Sources.PreCalculationSource,
                                       ID,
@@ -309,7 +309,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                if (reachRoute.KExponent <= 0.0)
                {
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                      NotificationLevel.FatalError,
+                                      NotificationLevel.Error,
                                       ModelingMessages.InfiltrationKExponentInvalid,
                                       Sources.PreCalculationSource,
                                       ID,
@@ -326,7 +326,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          if (reachRoute.BaseFlow < 0.0)
          {
             AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                NotificationLevel.FatalError,
+                                NotificationLevel.Error,
                                 ModelingMessages.NetworkBaseFlowInvalid,
                                 Sources.PreCalculationSource,
                                 ID,
@@ -365,7 +365,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          if (startNodeID == stopNodeID)
          {
             AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                NotificationLevel.FatalError,
+                                NotificationLevel.Error,
                                 ModelingMessages.NetworkTopologyUpstreamDownstreamSame,
                                 Sources.PreCalculationSource,
                                 OwnerID,
@@ -374,7 +374,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
          // An upstream end that is not a storm node gets no header, and UpstreamNodeHeader keeps
          // its earlier value.
-         if (EngineInput.GetDomainElementTypeID(startNodeID) == (int)DomainElementType.StormNode)
+         if (EngineInput.GetDomainElementTypeID(startNodeID) == (int)DomainElementType.GenericNode)
          {
             UpstreamNodeHeader = CreateJunctionHeader(startNodeID);
             headers.Add(UpstreamNodeHeader);
@@ -382,7 +382,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
          DomainElementType stopNodeDomainType = 
             (DomainElementType)EngineInput.GetDomainElementTypeID(stopNodeID);
-         if (stopNodeDomainType == DomainElementType.StormNode)
+         if (stopNodeDomainType == DomainElementType.GenericNode)
          {
             DownstreamNodeHeader = CreateJunctionHeader(stopNodeID);
             headers.Add(DownstreamNodeHeader);
@@ -406,9 +406,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
       /// </summary>
       private IDataHeader CreateJunctionHeader(int startNodeID)
       {
-         DataHeader header = new DataHeader(DataType.NetworkJunction,
+         DataHeader header = new DataHeader(DataType.FRMNODEJCT,
                                                      3,
-                                                     (int)DomainElementType.StormNode,
+                                                     (int)DomainElementType.GenericNode,
                                                      startNodeID,
                                                      startNodeID);
          ((IEditLabeled)header).Label = (string)LabelField.GetValue(startNodeID);
@@ -426,14 +426,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          BoundaryConditionTypeEnum type =
             (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition", "BoundaryConditionType", nodeID);
 
-         if (type == BoundaryConditionTypeEnum.StageTimeSeries)
+         if (type == BoundaryConditionTypeEnum.BoundaryElementType)
          {
             int elementId = GetDomainElementReferencedID("Outfall", "BoundaryCondition", "BoundaryElementType_ElementID", nodeID);
 
             if (EngineInput.IsValidElementID(ModelingElementType.Pond, elementId) == false)
             {
                AddUserNotification((int)ModelingTypeIndex.ModelingOutfall,
-                                             NotificationLevel.FatalError,
+                                             NotificationLevel.Error,
                                              ModelingMessages.NetworkOutfallBoundaryElementInvalid,
                                              Sources.PreCalculationSource,
                                              nodeID,
@@ -443,13 +443,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             }
             else
             {
-               nodeHeader = new DataHeader(DataType.NetworkOutfallWSTimeSeries, 3, (int)DomainElementType.Pond, elementId, elementId);
+               nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.Pond, elementId, elementId);
                ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(elementId);
             }
          }
          else
          {
-            nodeHeader = new DataHeader(DataType.NetworkOutfall, 3, (int)DomainElementType.Outfall, nodeID, nodeID);
+            nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.Outfall, nodeID, nodeID);
             ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(nodeID);
          }
 

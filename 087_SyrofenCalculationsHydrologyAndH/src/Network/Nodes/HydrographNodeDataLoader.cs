@@ -22,8 +22,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       List<IDataHeader> headers = new List<IDataHeader>();
 
       // The same form type is used again in ReadDataImpl, so both places must change together.
-      const DataType formType = DataType.csg_FormHYGque;
-      var           header    = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, ID, ID, Label);
+      const DataType formType = DataType.FRMHYDQUE;
+      var           header    = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, ID, ID, Label, string.Empty);
 
       headers.Add(header);
 
@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
     /// </summary>
     public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
     {
-      configuration.IncrementCountFor(CalculationType.csg_SubareaNode);
+      configuration.IncrementCountFor(CalculationType.Unassigned);
       configuration.nSCSuh++;        
     }
 
@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
     {
       var node = new HydrographNode(ID)
       {
-        FormHYGque = new DataHeader(DataType.csg_FormHYGque, ElementCategory.Node, NodeDataCategory.Hydrology, ID, ID, Label)
+        FormHYGque = new DataHeader(DataType.FRMHYDQUE, ElementCategory.Node, NodeDataCategory.Hydrology, ID, ID, Label, string.Empty)
       };
 
       return node;

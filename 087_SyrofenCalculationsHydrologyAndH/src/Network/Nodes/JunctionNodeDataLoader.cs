@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
     /// </summary>
     public override CalculationType GetCalculationType()
     {
-      return CalculationType.csg_JunctionNode;
+      return CalculationType.Unassigned;
     }
 
     protected override IHHElement ReadDataImpl(params object[] args)

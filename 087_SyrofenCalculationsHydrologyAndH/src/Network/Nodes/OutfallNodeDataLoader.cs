@@ -27,12 +27,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       // Any other boundary condition type adds no header, so the list may be empty.
       switch (boundaryConditionType)
       {
-        case BoundaryConditionTypeEnum.Time_Elevation:
-          headers.Add(new DataHeader(DataType.csg_SubElementOutfallTable, ElementCategory.Node, NodeDataCategory.Boundary,
+        case BoundaryConditionTypeEnum.TimeElevationType:
+          headers.Add(new DataHeader(DataType.FRMTBLTIME, ElementCategory.Node, NodeDataCategory.Boundary,
                                      OwnerID, ID, Label, "T_E"));
           break;
-        case BoundaryConditionTypeEnum.Elevation_Discharge:
-          headers.Add(new DataHeader(DataType.csg_SubElementOutfallEQ, ElementCategory.Node, NodeDataCategory.Boundary,
+        case BoundaryConditionTypeEnum.ElevationFlowCurveType:
+          headers.Add(new DataHeader(DataType.FRMOTLEQS, ElementCategory.Node, NodeDataCategory.Boundary,
                                      OwnerID, ID, Label, "E_Q"));
           break;
       }
@@ -48,23 +48,23 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
 
       IDataHeader headerTimeElev = null;
       IDataHeader headerElevQ    = null;
-      NodeType    nodeType       = NodeType.csg_OutfallNode;
+      NodeType    nodeType       = NodeType.JCT;
       int         icpr           = 0;
 
       // This mapping must stay in step with ReadHeaders; ICPR is 2 for a time-elevation table and
       // 1 for an elevation-discharge rating.
       switch (boundaryConditionType)
       {
-        case BoundaryConditionTypeEnum.Time_Elevation:
-          headerTimeElev = new DataHeader(DataType.csg_SubElementOutfallTable, ElementCategory.Node, NodeDataCategory.Boundary,
+        case BoundaryConditionTypeEnum.TimeElevationType:
+          headerTimeElev = new DataHeader(DataType.FRMTBLTIME, ElementCategory.Node, NodeDataCategory.Boundary,
                                           OwnerID, ID, Label, "T_E");
-          nodeType = NodeType.csg_OutfallVariableBC;
+          nodeType = NodeType.E_T;
           icpr     = 2;
           break;
-        case BoundaryConditionTypeEnum.Elevation_Discharge:
-          headerElevQ = new DataHeader(DataType.csg_SubElementOutfallEQ, ElementCategory.Node, NodeDataCategory.Boundary,
+        case BoundaryConditionTypeEnum.ElevationFlowCurveType:
+          headerElevQ = new DataHeader(DataType.FRMOTLEQS, ElementCategory.Node, NodeDataCategory.Boundary,
                                        OwnerID, ID, Label, "E_Q");
-          nodeType    = NodeType.csg_OutfallRating;
+          nodeType    = NodeType.E_Q;
           icpr        = 1;
           break;
         // Other boundary types get the enum default as node type, with no form and ICPR 0.

@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       node.StartingWSElevation =
         GetDomainElementDoubleValue("Pond", "InitialCondition",
                                     "UserDefinedWSElevationType_StartingWSElevation", ID,
-                                    UnitConversionManager.UnitIndex.csg_LengthElev);
+                                    UnitConversionManager.UnitIndex.Feet);
 
       node.DetentionTimeType = (DetentionTimeEnum)GetDomainElementValue("Pond", "Physical", 
                                                                         "DetentionTime", ID);
@@ -109,30 +109,30 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
     /// </summary>
     protected virtual IDataHeader GetVolumeHeader(int volumeType)
     {
-      DataType volumeFormType = DataType.eUknownInputType;
+      DataType volumeFormType = DataType.FRMNONE;
 
       switch ((VolumeType)volumeType)
       {
         case VolumeType.Area_Volume_Stage:
-          volumeFormType = DataType.csg_FormAVHPond;
+          volumeFormType = DataType.FRMVOLAREA;
           break;
         case VolumeType.Area_Height:
-          volumeFormType = DataType.csg_FormAhtPond;
+          volumeFormType = DataType.FRMVOLAREA;
           break;
         case VolumeType.Volume_Stage:
-          volumeFormType = DataType.csg_FormVshPond;
+          volumeFormType = DataType.FRMVOLTRAPZ;
           break;
         case VolumeType.Length_Width_Height:
-          volumeFormType = DataType.csg_FormLWHPond;
+          volumeFormType = DataType.FRMVOLTRAPZ;
           break;
         case VolumeType.Elevation_Volume:
-          volumeFormType = DataType.csg_FormVolElev;
+          volumeFormType = DataType.FRMVOLTBL;
           break;
         case VolumeType.Functional:
-          volumeFormType = DataType.csg_FormFunctionalPond;
+          volumeFormType = DataType.FRMVOLEQU;
           break;
         default:
-          volumeFormType = DataType.csg_FormElevAreaPond;
+          volumeFormType = DataType.FRMVOLAREA;
           break;
       }
 
@@ -156,22 +156,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       infiltration.ConstantInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "ConstantType_FlowRate", id,
-                                    UnitConversionManager.UnitIndex.Flow);
+                                    UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
       infiltration.AverageInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "AverageInfiltrationType_AverageRate", id,
-                                    UnitConversionManager.UnitIndex.Infiltration);
+                                    UnitConversionManager.UnitIndex.InchesPerHour);
 
       infiltration.InfiltrationRate =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "InfiltrationHeadDepthType_InfiltrationRate", id,
-                                    UnitConversionManager.UnitIndex.InfilExponent);
+                                    UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
       infiltration.KExponent =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "InfiltrationHeadDepthType_Exponent", id,
-                                    UnitConversionManager.UnitIndex.Dimensionless);
+                                    UnitConversionManager.UnitIndex.UnitlessUnit);
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           if (pond.Infiltration.ConstantInfiltration < 0)
           {
             AddUserNotification(InvalidValueErrorId,
-                                NotificationLevel.FatalError, 
+                                NotificationLevel.Error, 
                                 "InfiltrationConstantFlowRateInvalid",
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID, 
                                 new object[] { pond.Infiltration.ConstantInfiltration, 0d }, 
@@ -206,7 +206,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           if (pond.VolumeType == VolumeType.Elevation_Volume)
           {
             AddUserNotification(NotSupportedErrorId,
-                                NotificationLevel.FatalError, 
+                                NotificationLevel.Error, 
                                 "PondElevationVolumeAvgInfiltrationNotSupported", 
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[0], new Unit[0], new string[0]);
@@ -214,7 +214,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           else if (pond.Infiltration.AverageInfiltration <= 0)
           {
             AddUserNotification(InvalidValueErrorId,
-                                NotificationLevel.FatalError, "InfiltrationAverageInvalid", 
+                                NotificationLevel.Error, "InfiltrationAverageInvalid", 
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[] { pond.Infiltration.AverageInfiltration, 0d }, 
                                 new Unit[] { Unit.InfiltrationRateInchesPerDay, Unit.InfiltrationRateInchesPerHour },
@@ -228,7 +228,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           if (pond.VolumeType == VolumeType.Elevation_Volume)
           {
             AddUserNotification(NotSupportedErrorId,
-                                NotificationLevel.FatalError, 
+                                NotificationLevel.Error, 
                                 "PondElevationVolumeInfiltHeadInfiltrationNotSupported", 
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[0], new Unit[0], new string[0]);
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           else if (pond.Infiltration.InfiltrationRate <= 0)
           {
             AddUserNotification(InvalidValueErrorId, 
-                                NotificationLevel.FatalError, "InfiltrationHeadDepthInvalid", 
+                                NotificationLevel.Error, "InfiltrationHeadDepthInvalid", 
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[] { pond.Infiltration.InfiltrationRate, 0d }, 
                                 new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit },
@@ -248,7 +248,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           if (pond.Infiltration.KExponent <= 0)
           {
             AddUserNotification(InvalidValueErrorId, 
-                                NotificationLevel.FatalError, "InfiltrationKExponentInvalid", 
+                                NotificationLevel.Error, "InfiltrationKExponentInvalid", 
                                 preSource, ID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[] { pond.Infiltration.KExponent, 0d }, 
                                 new Unit[] { Unit.UnitlessUnit, Unit.UnitlessUnit },

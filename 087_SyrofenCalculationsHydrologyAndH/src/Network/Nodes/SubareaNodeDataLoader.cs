@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
     /// </summary>
     public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
     {
-      configuration.IncrementCountFor(CalculationType.csg_SubareaNode);
+      configuration.IncrementCountFor(CalculationType.Unassigned);
       configuration.nSCSuh++;
     }
 
@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
         (RunoffMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", 
                                                     "RunoffMethodType", OwnerID);
 
-      DataType formType = DataType.eUknownInputType;
+      DataType formType = DataType.FRMNONE;
 
       IHHDataLoader loader = null;
 
@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       {
         // Unit hydrograph uses the SCS form unless the catchment uses the Defra_RFCC_UD method.
         case RunoffMethodTypeEnum.Unit_Hydrograph:
-          formType = DataType.csg_FormSCS;
+          formType = DataType.FRMHYDSCS0;
 
           var hydrographType = 
             (UnitHydrographMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", 
@@ -52,10 +52,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
 
           if (hydrographType == UnitHydrographMethodTypeEnum.Defra_RFCC_UD)
           {
-            formType = DataType.csg_FormSCSDEFRARFCCUD;                        
+            formType = DataType.FRMHYDUH;                        
           }
 
-          loader = DataReader.GetDataLoader(new DataHeader(formType, OwnerID, ID, Label));
+          loader = DataReader.GetDataLoader(new DataHeader(formType, OwnerID, ID, Label, string.Empty));
 
           headers.AddRange(loader.ReadHeaders());
           break;
@@ -72,10 +72,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
             case RationalMethodTypeEnum.Rational_NonUrbanized:
               // These rational headers use ID as the owner, while the unit hydrograph header uses
               // OwnerID.
-              loader = DataReader.GetDataLoader(new DataHeader(DataType.csg_FormRNU, ID, ID, Label));
+              loader = DataReader.GetDataLoader(new DataHeader(DataType.FRMRATNETMOD, ID, ID, Label, string.Empty));
               break;
             case RationalMethodTypeEnum.Rational_Urbanized:
-              loader = DataReader.GetDataLoader(new DataHeader(DataType.csg_FormRU, ID, ID, Label));
+              loader = DataReader.GetDataLoader(new DataHeader(DataType.FRMRATNETMOD, ID, ID, Label, string.Empty));
               break;
           }
 
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
                                                     "RunoffMethodType", OwnerID);
 
       IDataHeader header = null;
-      DataType    formType = DataType.eUknownInputType;
+      DataType    formType = DataType.FRMNONE;
 
       switch (runoffMethodType)
       {
@@ -106,14 +106,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
                                                                 "UnitHydrographMethodType", 
                                                                 OwnerID);
 
-          formType = DataType.csg_FormSCS;
+          formType = DataType.FRMHYDSCS0;
 
           if (hydrographType == UnitHydrographMethodTypeEnum.Defra_RFCC_UD)
           {
-            formType = DataType.csg_FormSCSDEFRARFCCUD;
+            formType = DataType.FRMHYDUH;
           }
 
-          header = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, OwnerID, ID, Label);
+          header = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, OwnerID, ID, Label, string.Empty);
           break;
 
         case RunoffMethodTypeEnum.Rational_Formula:
@@ -124,14 +124,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
 
           // Any rational type other than urbanized maps to the non-urbanized form here, unlike
           // ReadHeaders.
-          formType = DataType.csg_FormRNU;
+          formType = DataType.FRMRATNETMOD;
 
           if (rationalType == RationalMethodTypeEnum.Rational_Urbanized)
           {
-            formType = DataType.csg_FormRU;       
+            formType = DataType.FRMRATNETMOD;       
           }
 
-          header = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, OwnerID, ID, Label);
+          header = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, OwnerID, ID, Label, string.Empty);
           break;
       }
 

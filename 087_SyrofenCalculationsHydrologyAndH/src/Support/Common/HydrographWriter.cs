@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 			this.MasterFormType = masterFormType;
 			// MasterID is also written as the source scenario and used as the match filter, so
 			// every writer outside the numerical engine shares source ID 0.
-			if (masterFormType == DataType.PondPackNumericalEngine)
+			if (masterFormType == DataType.FRMCOMPUTE)
 			{
 				this.MasterID = masterID;
 			}
@@ -66,13 +66,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 
 			//set the time values
 			var startTimeEditParams = hydrographManager.SupportElementField("Hydrographs_StartTime") as IEditField;
-			((IUnitizedField)startTimeEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+			((IUnitizedField)startTimeEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 			var timeStepEditParams = hydrographManager.SupportElementField("Hydrographs_Increment") as IEditField;
-			((IUnitizedField)timeStepEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+			((IUnitizedField)timeStepEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 			var endTimeEditParams = hydrographManager.SupportElementField("Hydrographs_EndTime") as IEditField;
-			((IUnitizedField)endTimeEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
+			((IUnitizedField)endTimeEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
 			// The start, increment and end times are stored in time units; the flow list holds
 			// only the flows.
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 
 			//flow values go into the hydrgraph list manager
 			var flowListEditParams = hydrographCollectionManager.Field("HydrographCollection_Flow") as IEditField;
-			((IUnitizedField)flowListEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
+			((IUnitizedField)flowListEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			// Flows are read from index 1 to nHygPts, so the array needs at least nHygPts + 1
 			// items and flows[0] is never stored; with 100 points, flows[1] to flows[100] are
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 					return false;
 				}
 
-				if (this.MasterFormType == DataType.PondPackNumericalEngine)
+				if (this.MasterFormType == DataType.FRMCOMPUTE)
 				{
 					// The option value is cast straight to bool, so a missing or non-boolean value
 					// throws here.
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 		{
 
 			string fixLabel = label.Trim();
-			if (suffix != SuffixType.none)
+			if (suffix != SuffixType.Empty)
 			{
 				fixLabel = TextManager.Current["ShortHydrographLabel", label.Trim(), suffix.ToString()];
 			}

@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     {
       int runoffType = -1;
 
-      HmIDCollection catchmentIDs = GetActiveElementIDs((int)DomainElementType.StormCatchment);
+      HmIDCollection catchmentIDs = GetActiveElementIDs((int)DomainElementType.CatchmentElementManager);
       // Orphaned-node messages are collected even when the runoff-method check fails, so the user
       // sees both groups in one pass.
       IUserNotification notification = ValidateCatchments(catchmentIDs);
@@ -119,9 +119,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
           // settings. One unit hydrograph header of any of the three kinds makes the whole run
           // type 2.
           IList<IDataHeader> hydrographHeaders = ((List<IDataHeader>)Headers[MISC]).FindAll(h =>
-            h.FormType == DataType.StormsewerUnitHydrograph ||
-            h.FormType == DataType.StormsewerUserUnitHydrograph ||
-            h.FormType == DataType.StormsewerGenericUnitHydrograph);
+            h.FormType == DataType.FRMHYDSCS0 ||
+            h.FormType == DataType.FRMHYDUH ||
+            h.FormType == DataType.FRMHYDGUH);
 
           if (hydrographHeaders != null && hydrographHeaders.Count > 0)
           {
@@ -159,9 +159,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected virtual void LoadIsActiveCaches()
     {
-      IField isActive = DomainDataSet.DomainElementManager((int)DomainElementType.StormNodeBase).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      IField isActive = DomainDataSet.DomainElementManager((int)DomainElementType.BaseNodeElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       m_cacheNodeIsActive = (IHmIDToObjectDictionary)isActive.GetValues();
-      isActive = DomainDataSet.DomainElementManager((int)DomainElementType.StormPond).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+      isActive = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       IDictionaryEnumerator enumerator = isActive.GetValues().GetEnumerator();
       while (enumerator.MoveNext())
       {
@@ -213,7 +213,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     {
       IUserNotification notification = null;
 
-      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormCatchment);
+      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
       IField runoffMethodTypeField = manager.DomainElementField("RunoffMethodType",
           "Hydrologic");
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       // later skipped as invalid still appear in it.
       InitializeOutflowNodeReverseMap(outflowNodeIDValues);
 
-      IField catchmentLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.PhysicalData, (int)DomainElementType.StormCatchment);
+      IField catchmentLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.CatchmentElementManager);
       IHmIDToObjectDictionary catchmentLabelValues
         = (IHmIDToObjectDictionary)catchmentLabelField.GetValues(catchmentIDs);
 
@@ -384,7 +384,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       DomainElementType outflowNode = (DomainElementType)DomainDataSet.DomainElementTypeID(outflowNodeID);
       switch (outflowNode)
       {
-        case DomainElementType.StormCatchment:
+        case DomainElementType.CatchmentElementManager:
           if (((RunoffMethodTypeEnum)EngineInput.GetDomainElementValue(
               "Hydrologic",
               "Catchment",
@@ -395,22 +395,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
           }
           return false;
 
-        case DomainElementType.StormChannel:
-        case DomainElementType.StormGutter:
-        case DomainElementType.StormLateral:
+        case DomainElementType.ConduitElementManager:
+        case DomainElementType.GutterLinkElementManager:
+        case DomainElementType.LateralLinkElementManager:
           return false;
 
-        case DomainElementType.StormNode:
-        case DomainElementType.StormJunction:
-        case DomainElementType.StormManhole:
+        case DomainElementType.GenericNode:
+        case DomainElementType.JunctionChamberElementManager:
+        case DomainElementType.ManholeElementManager:
         case DomainElementType.StormVirtualLink:
-        case DomainElementType.StormLowImpactDevelopment:
+        case DomainElementType.LIDElementManager:
         case DomainElementType.StormLIDCompositeDevice:
           return true;
 
-        case DomainElementType.StormOutlet:
-        case DomainElementType.StormPond:
-        case DomainElementType.StormFileWetPond:
+        case DomainElementType.OutfallElementManager:
+        case DomainElementType.PondElementManager:
+        case DomainElementType.WetWellElementManager:
           return true;
 
         default:
@@ -432,21 +432,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
               "HMIActiveTopology", "Conduit");
       
       IField label = DomainDataSet.FieldManager.ModelingElementField("Label",
-        ModelingElementType.PhysicalData, (int)DomainElementType.StormChannel);
+        ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
 
       FilterContextCollection filters = new FilterContextCollection();
       filters.Add(isActive, ComparisonOperator.EqualTo, true);
-      filters.Add(conduitTypeMap, ComparisonOperator.EqualTo, (int)ConduitType.Virtual);
+      filters.Add(conduitTypeMap, ComparisonOperator.EqualTo, (int)ConduitTypeEnum.Virtual);
 
       SortContextCollection sorts = new SortContextCollection();
       sorts.Add(label, SortOrder.Ascending);
       // The returned collection is owned here and disposed in the finally block, including when a
       // fatal error is thrown partway through.
-      HmIDCollection ids = FilterElementIDs((int)DomainElementType.StormChannel, sorts, filters, DomainDataSet);
+      HmIDCollection ids = FilterElementIDs((int)DomainElementType.ConduitElementManager, sorts, filters, DomainDataSet);
 
       try
       {
-        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormChannel);
+        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
         
         IField startNodeMap = manager.DomainElementField("HMITopologyStartNodeID",
             "HMIDataSetTopology");
@@ -483,16 +483,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 {
                   // An outlet or pond outlet structure cannot be the upstream end. In validating
                   // mode the link is still loaded after the message is added.
-                  case DomainElementType.StormOutlet:
-                  case DomainElementType.StormPondOutletStructure:
+                  case DomainElementType.OutfallElementManager:
+                  case DomainElementType.PondOutletStructureElementManager:
                     {
                       IUserNotification notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                        (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                         "NetworkTopologyInvalidUpstreamNodeType",
                         "PreCalculationSource", linkID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
                         new object[] {
-                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormChannel)].ToLower(),
+                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ConduitElementManager)].ToLower(),
                         TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(upstreamNodeID))].ToLower() },
                         new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -506,7 +506,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
                       break;
                     }
-                  case DomainElementType.StormFileWetPond:
+                  case DomainElementType.WetWellElementManager:
                     {
                       upstreamOutfallID = upstreamNodeID;
                       break;
@@ -516,7 +516,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 node = (DomainElementType)DomainDataSet.DomainElementTypeID(downstreamNodeID);
                 switch (node)
                 {
-                  case DomainElementType.StormOutlet:
+                  case DomainElementType.OutfallElementManager:
                     {
                       // The downstream outlet is replaced by the element its boundary condition
                       // refers to. This may be 0 when the reference does not exist.
@@ -524,20 +524,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
                       break;
                     }
-                  case DomainElementType.StormFileWetPond:
+                  case DomainElementType.WetWellElementManager:
                     {
                       downstreamOutfallID = downstreamNodeID;
                       break;
                     }
-                  case DomainElementType.StormPondOutletStructure:
+                  case DomainElementType.PondOutletStructureElementManager:
                     {
                       IUserNotification notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                        (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                         "NetworkTopologyInvalidDownstreamNodeType",
                         "PreCalculationSource", linkID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
                         new object[] {
-                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormChannel)].ToLower(),
+                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ConduitElementManager)].ToLower(),
                         TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(downstreamNodeID))].ToLower() },
                         new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -565,7 +565,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
           if(!isNetworkValid)
           {
             IUserNotification notification = new CalculationUserNotification(
-                          (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                          (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                           "NetworkUpstreamDownstreamNodeInactive",
                           "PreCalculationSource", linkID, string.Empty,
                           DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -599,19 +599,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
               "HMIActiveTopology", "Conduit");
 
       IField label = DomainDataSet.FieldManager.ModelingElementField("Label",
-        ModelingElementType.PhysicalData, (int)DomainElementType.StormChannel);
+        ModelingElementType.DomainElement, (int)DomainElementType.ConduitElementManager);
 
       FilterContextCollection filters = new FilterContextCollection();
       filters.Add(isActive, ComparisonOperator.EqualTo, true);
-      filters.Add(conduitTypeMap, ComparisonOperator.NotEqualTo, (int)ConduitType.Virtual);
+      filters.Add(conduitTypeMap, ComparisonOperator.NotEqualTo, (int)ConduitTypeEnum.Virtual);
 
       SortContextCollection sorts = new SortContextCollection();
       sorts.Add(label, SortOrder.Ascending);
-      HmIDCollection ids = FilterElementIDs((int)DomainElementType.StormChannel, sorts, filters, DomainDataSet);
+      HmIDCollection ids = FilterElementIDs((int)DomainElementType.ConduitElementManager, sorts, filters, DomainDataSet);
 
       try
       {
-        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormChannel);
+        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
         
         IField startNodeMap = manager.DomainElementField("HMITopologyStartNodeID",
             "HMIDataSetTopology");
@@ -647,16 +647,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 DomainElementType node = (DomainElementType)DomainDataSet.DomainElementTypeID(upstreamNodeID);
                 switch (node)
                 {
-                  case DomainElementType.StormOutlet:
-                  case DomainElementType.StormPondOutletStructure:
+                  case DomainElementType.OutfallElementManager:
+                  case DomainElementType.PondOutletStructureElementManager:
                     {
                       IUserNotification notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                        (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                         "NetworkTopologyInvalidUpstreamNodeType",
                         "PreCalculationSource", linkID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
                         new object[] {
-                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormChannel)].ToLower(),
+                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ConduitElementManager)].ToLower(),
                         TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(upstreamNodeID))].ToLower() },
                         new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -676,15 +676,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 {
                   // Unlike virtual links, outlets are accepted downstream here without being
                   // resolved to an outfall element.
-                  case DomainElementType.StormPondOutletStructure:
+                  case DomainElementType.PondOutletStructureElementManager:
                     {
                       IUserNotification notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                        (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                         "NetworkTopologyInvalidDownstreamNodeType",
                         "PreCalculationSource", linkID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
                         new object[] {
-                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormChannel)].ToLower(),
+                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.ConduitElementManager)].ToLower(),
                         TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(downstreamNodeID))].ToLower() },
                         new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -699,7 +699,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                     }
                 }
 
-                IDataHeader channelHeader = new DataHeader(DataType.StormsewerReachRoute, (int)DomainElementType.StormChannel, (int)DomainElementType.StormChannel, linkID, linkID, upstreamNodeLabel, string.Empty);
+                IDataHeader channelHeader = new DataHeader(DataType.FRMLINKREACH, (int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, linkID, linkID, upstreamNodeLabel, string.Empty);
 
                 IHHDataLoader reader = DataReader.GetDataLoader(channelHeader);
                 IList<IDataHeader> allHeaders = reader.ReadHeaders( isValidating);
@@ -742,7 +742,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
           if (!isNetworkValid)
           {
             IUserNotification notification = new CalculationUserNotification(
-                          (int)DomainElementType.StormChannel, NotificationLevel.Error,
+                          (int)DomainElementType.ConduitElementManager, NotificationLevel.Error,
                           "NetworkUpstreamDownstreamNodeInactive",
                           "PreCalculationSource", linkID, string.Empty,
                           DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -777,18 +777,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       FilterContextCollection filters = new FilterContextCollection();
       filters.Add(isActive, ComparisonOperator.EqualTo, true);
 
-      IField label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.PhysicalData, (int)DomainElementType.StormPondRoute);
+      IField label = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.PondRouteElementManager);
       SortContextCollection sorts = new SortContextCollection();
       sorts.Add(label, SortOrder.Ascending);
       // Smart label sorting is applied to pond routes only. Catchments and conduits use the plain
       // label order.
       sorts.UseSmartLabels = true;
 
-      HmIDCollection ids = FilterElementIDs((int)DomainElementType.StormPondRoute, sorts, filters, DomainDataSet);
+      HmIDCollection ids = FilterElementIDs((int)DomainElementType.PondRouteElementManager, sorts, filters, DomainDataSet);
 
       try
       {
-        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormPondRoute);
+        IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.PondRouteElementManager);
 
         IField startNodeMap = manager.DomainElementField("HMITopologyStartNodeID",
             "HMIDataSetTopology");
@@ -833,7 +833,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 DomainElementType node = (DomainElementType)DomainDataSet.DomainElementTypeID(upstreamNodeID);
                 switch (node)
                 {
-                  case DomainElementType.StormPondOutletStructure:
+                  case DomainElementType.PondOutletStructureElementManager:
 
                     // Assumes the reference holds an int. An unset reference is treated the same
                     // as a pond that does not exist, through the 0 check.
@@ -842,7 +842,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                     if (upstreamPondID == 0 || !DomainDataSet.Exists(upstreamPondID))
                     {
                       notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormPondOutletStructure, NotificationLevel.Error,
+                        (int)DomainElementType.PondOutletStructureElementManager, NotificationLevel.Error,
                         "NetworkTopologyPondOutletNoUpstreamPondIsSelected",
                         "PreCalculationSource", upstreamNodeID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -862,10 +862,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                       node = (DomainElementType)DomainDataSet.DomainElementTypeID(upstreamPondID);
                       // An outlet, catchment or wet pond referenced as the upstream pond is
                       // rejected. Other element types are accepted.
-                      if (node == DomainElementType.StormOutlet || node == DomainElementType.StormCatchment || node == DomainElementType.StormFileWetPond)
+                      if (node == DomainElementType.OutfallElementManager || node == DomainElementType.CatchmentElementManager || node == DomainElementType.WetWellElementManager)
                       {
                         notification = new CalculationUserNotification(
-                          (int)DomainElementType.StormPondOutletStructure, NotificationLevel.Error,
+                          (int)DomainElementType.PondOutletStructureElementManager, NotificationLevel.Error,
                           "NetworkTopologyPondOutletUpstreamNodeInvalid",
                           "PreCalculationSource", upstreamNodeID, string.Empty,
                           DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -885,12 +885,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                   default:
                     {
                       notification = new CalculationUserNotification(
-                          (int)DomainElementType.StormPondRoute, NotificationLevel.Error,
+                          (int)DomainElementType.PondRouteElementManager, NotificationLevel.Error,
                           "NetworkTopologyInvalidDownstreamNodeType",
                           "PreCalculationSource", pondRouteID, string.Empty,
                           DomainDataSet.ScenarioManager.ActiveScenarioID,
                           new object[] {
-                          TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormPondRoute)].ToLower(),
+                          TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.PondRouteElementManager)].ToLower(),
                           TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(upstreamNodeID))].ToLower() },
                           new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -909,7 +909,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                 node = (DomainElementType)DomainDataSet.DomainElementTypeID(downstreamNodeID);
                 switch (node)
                 {
-                  case DomainElementType.StormOutlet:
+                  case DomainElementType.OutfallElementManager:
                     {
                       // Repeats the active check done above. With both ends already known active
                       // here, it has no effect on the result.
@@ -924,7 +924,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                       if(isNetworkValid && !DomainDataSet.Exists(downstreamOutfallID))
                       {
                           notification = new CalculationUserNotification(
-                             (int)DomainElementType.StormOutlet, NotificationLevel.Error,
+                             (int)DomainElementType.OutfallElementManager, NotificationLevel.Error,
                              "NetworkOutfallBoundaryElementInvalid",
                              "PreCalculationSource", downstreamNodeID, string.Empty,
                              DomainDataSet.ScenarioManager.ActiveScenarioID,
@@ -941,7 +941,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                       }
                       break;
                     }
-                  case DomainElementType.StormFileWetPond:
+                  case DomainElementType.WetWellElementManager:
                     {
                       downstreamOutfallID = downstreamNodeID;
                       break;
@@ -949,12 +949,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                   default:
                     {
                       notification = new CalculationUserNotification(
-                        (int)DomainElementType.StormPondRoute, NotificationLevel.Error,
+                        (int)DomainElementType.PondRouteElementManager, NotificationLevel.Error,
                         "NetworkTopologyInvalidDownstreamNodeType",
                         "PreCalculationSource", pondRouteID, string.Empty,
                         DomainDataSet.ScenarioManager.ActiveScenarioID,
                         new object[] {
-                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.StormPondRoute)].ToLower(),
+                        TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName((int)DomainElementType.PondRouteElementManager)].ToLower(),
                         TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(downstreamNodeID))].ToLower() },
                         new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                       if (!isValidating)
@@ -998,7 +998,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
           if (!isNetworkValid)
           {
             IUserNotification notification = new CalculationUserNotification(
-                          (int)DomainElementType.StormPondRoute, NotificationLevel.Error,
+                          (int)DomainElementType.PondRouteElementManager, NotificationLevel.Error,
                           "NetworkUpstreamDownstreamNodeInactive",
                           "PreCalculationSource", pondRouteID, string.Empty,
                           DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -1026,7 +1026,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected virtual void LoadPondRoute(int id, int upstreamNodeID, int downstreamNodeID, bool isValidating)
     {
-      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormPondRoute);
+      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.PondRouteElementManager);
 
       string label = (string)manager.ModelingElementField("Label").GetValue(id);
 
@@ -1038,7 +1038,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
       // The header uses the pond route ID for both IDs and the channel type as its parent, so the
       // solver treats the route as a link.
-      IDataHeader mainHeader = new DataHeader(DataType.StormsewerOutfallRoute, (int)DomainElementType.StormChannel, (int)DomainElementType.StormPondRoute, id, id);
+      IDataHeader mainHeader = new DataHeader(DataType.FRMLINKOTL, (int)DomainElementType.ConduitElementManager, (int)DomainElementType.PondRouteElementManager, id, id);
       mainHeader.Label = label;
       IHHDataLoader reader = DataReader.GetDataLoader(mainHeader);
       IList<IDataHeader> allHeaders = reader.ReadHeaders(isValidating);
@@ -1108,7 +1108,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected void ValidateGlobalRainfall(ref int runoffType)
     {
-      IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.StormCatchment);
+      IDomainElementManager catchmentManager = DomainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
       int hydrologyAltID = EngineInput.GetActiveAlternativeID("Hydrologic");  
 
@@ -1313,7 +1313,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected virtual IList<IDataHeader> CreateAddLink(int linkID, int upstreamNodeID, int downstreamNodeID, bool isValidating)
     {
-      IDataHeader linkHeader = new DataHeader(DataType.StormsewerAddLink, (int)DomainElementType.StormChannel, (int)DomainElementType.StormAddLink, linkID > 0 ? linkID : upstreamNodeID, linkID > 0 ? linkID : downstreamNodeID);
+      IDataHeader linkHeader = new DataHeader(DataType.FRMLINKCOMBINE, (int)DomainElementType.ConduitElementManager, (int)DomainElementType.BaseLinkElementManager, linkID > 0 ? linkID : upstreamNodeID, linkID > 0 ? linkID : downstreamNodeID);
 
       if (linkID > 0)
       {
@@ -1344,14 +1344,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected int GetOutfallNodeID(int id)
     {
-      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.StormOutlet);
+      IDomainElementManager manager = DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
       BoundaryConditionTypeEnum boundaryConditionType
         = (BoundaryConditionTypeEnum)manager.DomainElementField("BoundaryConditionType",
         "BoundaryCondition").GetValue(id);
 
       switch (boundaryConditionType)
       {
-        case BoundaryConditionTypeEnum.NodeReferenceBoundary:
+        case BoundaryConditionTypeEnum.BoundaryElementType:
           {
             ReferenceField fieldRef = new ReferenceField(manager.DomainElementField("BoundaryElementType_ElementID",
               "BoundaryCondition") as IEditField);
@@ -1392,7 +1392,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     private void AddInactiveNodeValidation(bool isValidating, int catchmentID)
     {
       IUserNotification notification = new CalculationUserNotification(
-        (int)DomainElementType.StormCatchment, NotificationLevel.Error,
+        (int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
         "NetworkUpstreamDownstreamNodeInactive",
         "PreCalculationSource", catchmentID, string.Empty,
         DomainDataSet.ScenarioManager.ActiveScenarioID);
@@ -1414,7 +1414,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     private void AddInvalidOutflowNodeValidation(bool isValidating, int outflowNodeID)
     {
       UserNotifications.Add(new CalculationUserNotification(
-        (int)DomainElementType.StormCatchment, NotificationLevel.Error,
+        (int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
         InvalidOutflowNodeValidationKey, "PreCalculationSource", outflowNodeID, string.Empty,
         DomainDataSet.ScenarioManager.ActiveScenarioID,
         new object[0], new Unit[0], new string[0], -1));
@@ -1435,7 +1435,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     private void AddUnassignedOutflowNodeValidation(int catchmentID)
     {
       UserNotifications.Add(new CalculationUserNotification(
-        (int)DomainElementType.StormCatchment, NotificationLevel.Error,
+        (int)DomainElementType.CatchmentElementManager, NotificationLevel.Error,
         "CatchmentNoOutflowNodeSpecified", "PreCalculationSource", catchmentID, string.Empty,
         DomainDataSet.ScenarioManager.ActiveScenarioID,
         new object[0], new Unit[0], new string[0], -1));

@@ -10,8 +10,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.Elements;
-using Syrofen.Calculations.Support.Support;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
@@ -66,7 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
         public IRainfallCurve LoadRainfall(int catchmentID, int scenarioID)
         {
             // The scenario is made active before any catchment or system value is read below.
-            EngineInput.SetActiveScenario(scenarioID);
+            EngineInput.SetActiveScenario(scenarioID, null);
                         
             //Check if the catchment is referencing a local storm
             IRainfallCurve rainfallCurve = LoadLocalRainfall(catchmentID, scenarioID);
@@ -128,7 +126,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IField depthTypeField = stormEventList.Field("StormEventDepthType");
             IField labelField = stormEventList.Field("StormEventsCollection_Label");
 
-            ((IUnitizedField)stormEventList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             //To get a particular ID element
             FilterContextCollection filterCollection = new FilterContextCollection();
@@ -233,15 +231,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             // This takes the first storm in the group with this GUID. The caller reaches this
             // point only after the same GUID matched a row.
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             ICollectionFieldListManager stormEventIntensity
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventIntensities").GetValue(stormEventID);
 
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             // The time fields were switched to seconds above, so the values read here are in
             // seconds until they are converted to hours.
@@ -256,11 +254,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
             IUnitizedField intensityFieldField = (IUnitizedField)stormEventIntensity.Field("StormEventIntensities_StormEventIntensity");
             // Intensities are read in the same unit the curve is given as its Y unit.
-            intensityFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+            intensityFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
           
             // The times are converted from seconds to hours before they reach the curve. A
             // time-intensity storm is always marked Incremental.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeIntensityType, 
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeIntensityType, 
                 StormEventDepthTypeEnum.Incremental, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
 
             double timeValue = startTime;
@@ -293,15 +291,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             ICollectionFieldListManager stormEventDepth
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventDepths").GetValue(stormEventID);
                     
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             string eventName = (string)stormEventGroupList.Field("StormEventsCollection_Label").GetValue(stormEventID);
             StormEventDepthTypeEnum stormEventDepthType = (StormEventDepthTypeEnum)stormEventGroupList.Field("StormEventDepthType").GetValue(stormEventID);
@@ -316,10 +314,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
             IUnitizedField depthFieldField = (IUnitizedField)stormEventDepth.Field("StormEventDepths_StormEventDepth");
             // Depths are read in the same unit the curve is given as its Y unit.
-            depthFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_depth_s;
+            depthFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             
             // Unlike time-intensity storms, the depth type is taken from the storm row.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_depth_s, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeDepthType,
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeDepthType,
                 stormEventDepthType, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
             double timeValue = startTime;
             // The number of points comes from the depth rows. The end time does not limit the
@@ -349,7 +347,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // These coefficients are read by the group ID, so every storm in the group shares
             // them. Only the return period is read per storm.
@@ -361,11 +359,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField CoeffF = (IUnitizedField)stormEventGroupManager.SupportElementField("FloodEstimationHandbookUKType_f");
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
 
             // The curve holds only the coefficients and return period, and no points are added.
-            IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+            IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
             idfTimeSeries.StormEventGroupType = StormEventGroupTypeEnum.FloodEstimationHandbookUKType;
 
             idfTimeSeries.Coefficients.C = CoeffC.GetDoubleValue(stormEventGroupID);
@@ -395,7 +393,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // The table-equation coefficients belong to the group and are read by the group ID.
             // The log-polynomial and curve-equation coefficients are read per storm instead.
@@ -405,7 +403,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField exponM = (IUnitizedField)stormEventGroupManager.SupportElementField("TableEquationType_ExponM");
             
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -417,12 +415,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }            
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             // Loaded as an equation, the curve keeps the stored units and its own type, and it has
             // no points. Loaded as a table, it uses the rainfall working units and is typed as an
@@ -435,7 +433,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             }
             else
             {
-                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
                 timeSeries.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
@@ -452,9 +450,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
                 IUnitizedField durationField = (IUnitizedField)idfTable.Field("IDFCurve_IDFTime");
                 // The table is read in the same units the curve was created with, so the stored
                 // points match its X and Y units.
-                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
+                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField intensityField = (IUnitizedField)idfTable.Field("IDFCurve_IDFIntensity");
-                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 for (int i = 0; i < idfTable.Count; i++)
                 {
@@ -512,7 +510,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // These coefficients come from the storm row and are read by the storm ID, not the
             // group ID.
@@ -522,7 +520,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField coeffD = (IUnitizedField)stormEventGroupList.Field("IdfPolynomialLogType_CoeffD");
             
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -533,12 +531,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             // This follows the same rule as the table equation: the curve keeps its own units and
             // type with no points, or becomes an IDF time series filled from the stored table.
@@ -549,7 +547,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             }
             else
             {
-                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
                 timeSeries.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
@@ -563,9 +561,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             {
                 ICollectionFieldListManager idfTable = (ICollectionFieldListManager)stormEventGroupList.Field("IDFCurve").GetValue(stormEventID);
                 IUnitizedField durationField = (IUnitizedField)idfTable.Field("IDFCurve_IDFTime");
-                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
+                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField intensityField = (IUnitizedField)idfTable.Field("IDFCurve_IDFIntensity");
-                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 for (int i = 0; i < idfTable.Count; i++)
                 {
@@ -590,14 +588,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             IUnitizedField coeffA = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_CoeffA");
             IUnitizedField coeffB = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_CoeffB");
             IUnitizedField exponN = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_ExponN");
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -608,12 +606,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);                          
             // Both the ID and the owner are set to the group ID, so notifications about this curve
@@ -647,15 +645,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
             selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             // Table storms always use the rainfall working units. The duration and intensity unit
             // fields are not read for them.
-            UnitConversionManager.UnitIndex durationUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
-            UnitConversionManager.UnitIndex intensityUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+            UnitConversionManager.UnitIndex durationUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            UnitConversionManager.UnitIndex intensityUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             timeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);
             timeSeries.SetOwnerID(stormEventGroupID);

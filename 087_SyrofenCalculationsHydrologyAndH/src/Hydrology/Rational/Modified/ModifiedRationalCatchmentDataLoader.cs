@@ -42,30 +42,30 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
             IDataHeader dataSetHeader = null;
 
-            dataSetHeader = new DataHeader(DataType.CatchmentModifiedRational, DataTypeCategory.NetworkElement, (int)ElementType.Catchment,
-              OwnerID, ID, Label);
+            dataSetHeader = new DataHeader(DataType.FRMRATNETMOD, DataTypeCategory.NetworkElement, (int)ElementType.Catchment,
+              OwnerID, ID, Label, string.Empty);
             dataSetHeaders.Add(dataSetHeader);
 
             if ((OutflowCriteriaType)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                "OutflowCriteria", ID) == OutflowCriteriaType.UsePreDevelopmentConditions)
+                "OutflowCriteria", ID) == OutflowCriteriaType.Predeveloped)
             {
-                dataSetHeader = new DataHeader(DataType.CatchmentRCAreaAndCCoefficientCollection, DataTypeCategory.NetworkElement,
+                dataSetHeader = new DataHeader(DataType.FRMRNFC, DataTypeCategory.NetworkElement,
                     (int)ElementType.Catchment, OwnerID, ID, Label, "PRE");
                 dataSetHeaders.Add(dataSetHeader);
 
-                dataSetHeader = new DataHeader(DataType.CatchmentTcCollection, DataTypeCategory.NetworkElement,
+                dataSetHeader = new DataHeader(DataType.FRMTCCALC, DataTypeCategory.NetworkElement,
                     (int)ElementType.Catchment, OwnerID, ID, Label, "PRE");
                 dataSetHeaders.Add(dataSetHeader);
             }
 
-            dataSetHeader = new DataHeader(DataType.CatchmentRCAreaAndCCoefficientCollection, DataTypeCategory.NetworkElement,
+            dataSetHeader = new DataHeader(DataType.FRMRNFC, DataTypeCategory.NetworkElement,
                 (int)ElementType.Catchment, OwnerID, ID, Label, "POST");
             dataSetHeaders.Add(dataSetHeader);
 
             if ((TCInputTypeEnum)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
                               "TcComputeType", ID) == TCInputTypeEnum.Compute)
             {
-                dataSetHeader = new DataHeader(DataType.CatchmentTcCollection, DataTypeCategory.NetworkElement,
+                dataSetHeader = new DataHeader(DataType.FRMTCCALC, DataTypeCategory.NetworkElement,
                     (int)ElementType.Catchment, OwnerID, ID, Label, "POST");
                 dataSetHeaders.Add(dataSetHeader);
             }
@@ -84,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
                 "OutflowCriteria", ID);
             // Pre-development data and the target/C adjustment pair are mutually exclusive; only
             // the chosen branch is loaded, so the other keeps its defaults.
-            if (catchment.OutflowCriteria == OutflowCriteriaType.UsePreDevelopmentConditions)
+            if (catchment.OutflowCriteria == OutflowCriteriaType.Predeveloped)
             {
                 // The pre-development Tc reuses the same storm rainfall curve as the
                 // post-development Tc.
@@ -98,10 +98,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             else
             {
                 catchment.Target = this.GetDomainElementDoubleValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                    "UserDefinedType_Target", ID, UnitConversionManager.UnitIndex.Flow1000);
+                    "UserDefinedType_Target", ID, UnitConversionManager.UnitIndex.CubicFeetPerSecond);
 
                 catchment.CAdjustment = this.GetDomainElementDoubleValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                "UserDefinedType_CAdjustment", ID, UnitConversionManager.UnitIndex.DimensionlessHundredths);
+                "UserDefinedType_CAdjustment", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
 
                 // A zero C adjustment is taken as unset and replaced by 1, so it leaves the
                 // coefficients unchanged instead of zeroing them.
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             catchment.UserDefinedTD = (bool)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
                 "ModRatMethodType_UserDefinedTD", ID);
             catchment.UserDefinedCriticalTD = this.GetDomainElementDoubleValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                "ModRatMethodType_UserDefinedCriticalTD", ID, UnitConversionManager.UnitIndex.TimeHundredths);
+                "ModRatMethodType_UserDefinedCriticalTD", ID, UnitConversionManager.UnitIndex.Hours);
 
             // During validation, ValidateImpl runs the checks itself after reading, so skipping
             // them here avoids reporting each message twice.
@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
         protected override DataType GetCatchmentDataType()
         {
-            return DataType.CatchmentModifiedRational;
+            return DataType.FRMRATNETMOD;
         }
 
         #endregion
@@ -170,7 +170,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 
             AddMessages(rainDataLoaer.UserNotifications);
 
-            if (catchment.OutflowCriteria == OutflowCriteriaType.UsePreDevelopmentConditions)
+            if (catchment.OutflowCriteria == OutflowCriteriaType.Predeveloped)
             {
                 var preCArea = catchment.PreCArea;
                 AddMessages(preCArea.Validate(Syrofen.Support.Support.TextManager.Current["PreCAreaCollection"], (int)ElementType.Catchment, ID,

@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
 		protected override DataType GetCatchmentDataType()
 		{
-			return DataType.SbuhCatchment;
+			return DataType.FRMHYDSBH0;
 		}
 		
 		protected override ICatchment NewCatchment()

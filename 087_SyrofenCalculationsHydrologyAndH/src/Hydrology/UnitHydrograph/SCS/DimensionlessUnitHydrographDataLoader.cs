@@ -10,7 +10,6 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.Library;
 
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph.SCS
@@ -52,7 +51,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			if (this.ID == 0)
 			{
 				AddUserNotification(6, 
-				                    NotificationLevel.Fatal, 
+				                    NotificationLevel.Error, 
 				                    HHLoadingMessages.CATCHMENTDIMUHNOTSPECIFIED.ToString(), 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
 				                    this.OwnerID,
@@ -76,7 +75,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			if (dimensionlessUnitHydrographCurve.Count == 0)
 			{
 				AddUserNotification(16,
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.TABLENOITEMS.ToString(), 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
 				                    this.ID, 
@@ -89,10 +88,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			
 			// The sort check runs even on an empty table. Both errors can be raised together, and
 			// the solver still gets the points in their stored order.
-			if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(dimensionlessUnitHydrographCurve, tField))
+			if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(dimensionlessUnitHydrographCurve, tField, null))
 			{
 				AddUserNotification(16,
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.DIMENSIONLESSUHSORTORDERINVALID.ToString(), 
 				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
 				                    this.ID, 

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Domain.Library;
 
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain;
@@ -36,7 +35,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			if (this.ID == 0)
 			{
 				AddUserNotification(6, 
-				                    NotificationLevel.Fatal, 
+				                    NotificationLevel.Error, 
 				                    HHLoadingMessages.CATCHMENTGENUHNOTSPECIFIED.ToString(), 
 				                    "PreCalculationSource",
 				                    this.OwnerID,
@@ -56,16 +55,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			IUnitizedField UnitHydrographTimeField = genericUnitHydrographCurve.Field(Constants.GENERICUNITHYDROGRAPHCURVE_UNITHYDROGRAPHTIME) as IUnitizedField;
 			// Working units are set before any value is read, so GetDoubleValue returns time and
 			// flow in the units the solver expects.
-			UnitHydrographTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.time_ll;
+			UnitHydrographTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			IUnitizedField UnitHydrographFlowField = genericUnitHydrographCurve.Field(Constants.GENERICUNITHYDROGRAPHCURVE_UNITHYDROGRAPHFLOW) as IUnitizedField;
-			UnitHydrographFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.compoundRate_ll;
+			UnitHydrographFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			// An unsorted table is flagged but still loaded as it stands. The fatal notification
 			// is what stops the calculation.
-			if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(genericUnitHydrographCurve, UnitHydrographTimeField))
+			if (!CollectionValidationLibrary.ValidateSortedFieldCounterFieldCollectionOrder(genericUnitHydrographCurve, UnitHydrographTimeField, null))
 			{
 				AddUserNotification(6,
-				                    NotificationLevel.Fatal,
+				                    NotificationLevel.Error,
 				                    HHLoadingMessages.CATCHMENTGUHORDERINVALID.ToString(), 
 				                    "PreCalculationSource",
 				                    this.ID, 
@@ -85,7 +84,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			}
 
 			// additional values
-			genericUnitHydrograph.ConvolutionTimeStep = GetSupportElementDoubleValue(Constants.GENERICUNITHYDROGRAPH, Constants.GENERICUNITHYDROGRAPH_CONVOLUTIONTIMESTEP, this.ID, UnitConversionManager.UnitIndex.time_extended);
+			genericUnitHydrograph.ConvolutionTimeStep = GetSupportElementDoubleValue(Constants.GENERICUNITHYDROGRAPH, Constants.GENERICUNITHYDROGRAPH_CONVOLUTIONTIMESTEP, this.ID, UnitConversionManager.UnitIndex.Seconds);
 
 
 			#region validation ------------------------------
@@ -120,7 +119,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 				if (guh.ConvolutionTimeStep <= 0.0)
 				{
 					AddUserNotification(6,
-					                    NotificationLevel.Fatal,
+					                    NotificationLevel.Error,
 					                    HHLoadingMessages.CATCHMENTGUHCONVOLUTIONTIMESTEPINVALID.ToString(), 
 					                    "PreCalculationSource",
 					                    this.ID, 
@@ -135,7 +134,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 				if (guh.GenericUnitHydrographTable.Count == 0)
 				{
 					AddUserNotification(6,
-					                    NotificationLevel.Fatal,
+					                    NotificationLevel.Error,
 					                    HHLoadingMessages.TABLENOITEMS.ToString(), 
 					                    "PreCalculationSource",
 					                    this.ID, 

@@ -7,7 +7,6 @@ using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph;
 using Syrofen.Calculations.HHSolver.Domain.Hydrology.UnitHydrograph.SCS;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Domain.Library;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydrograph.SCS
 {
@@ -43,7 +42,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
 		protected override DataType GetCatchmentDataType()
 		{
-			return DataType.ScsUnitHydrographCatchment;
+			return DataType.FRMHYDSCS0;
 		}
 
 		protected override IDataHeader LoadGenericUnitHydrographHeader()
@@ -55,7 +54,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 			if (CatchmentDataLoaderCache.UnitHydrographMethodType(this.ID) == UnitHydrographMethodTypeEnum.Scs)
 			{
 				int unitHydrographID = GetDomainElementReferencedID(Constants.CATCHMENT, Constants.HYDROLOGIC, "GenericUnitHydrographType_GenericUnitHydrographID", this.ID);
-				genericUnitHydrograph = new DataHeader(DataType.GenericUnitHydrograph, 4, 126, unitHydrographID, unitHydrographID, this.Label, string.Empty);
+				genericUnitHydrograph = new DataHeader(DataType.FRMHYDGUH, 4, 126, unitHydrographID, unitHydrographID, this.Label, string.Empty);
 			}
 			return genericUnitHydrograph;
 		}
@@ -79,7 +78,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
 			// The shape factor and method are read by OwnerID, while headers elsewhere use ID. The
 			// two IDs are not interchangeable here.
-			scsOptions.ShapeFactor = GetDomainElementDoubleValue(Constants.CATCHMENT, Constants.HYDROLOGIC, Constants.TRIANGULARTYPE_SHAPEFACTOR, this.OwnerID, UnitConversionManager.UnitIndex.coefficient);
+			scsOptions.ShapeFactor = GetDomainElementDoubleValue(Constants.CATCHMENT, Constants.HYDROLOGIC, Constants.TRIANGULARTYPE_SHAPEFACTOR, this.OwnerID, UnitConversionManager.UnitIndex.UnitlessUnit);
 			scsOptions.DimensionlessUnitHydrograph = GetDimensionlessUnitHydrographHeader();
 
 
@@ -90,7 +89,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 				if (scsOptions.ShapeFactor <= 0	|| scsOptions.ShapeFactor > SHAPEFACTORMAXIMUM)
 				{
 					AddUserNotification(6,
-					                    NotificationLevel.Fatal,
+					                    NotificationLevel.Error,
 					                    HHLoadingMessages.CATCHMENTUSERDEFINEDSHAPEFACTORINVALID.ToString(),
 					                    "PreCalculationSource",
 					                    this.ID, 
@@ -115,7 +114,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 				{
 					dimensionlessUnitHydrographLabel = (string)base.LabelField.GetValue(dimensionlessUnitHydrographID);
 				}
-				return new DataHeader(DataType.DimensionlessUnitHydrograph, 4,
+				return new DataHeader(DataType.FRMHYDUH, 4,
 					16, this.OwnerID, dimensionlessUnitHydrographID, dimensionlessUnitHydrographLabel, string.Empty);
 			}
 			return null;

@@ -121,7 +121,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
             // Rows come back sorted by elevation, so the first row holds the lowest elevation and
             // the last row the highest.
-            HmIDCollection rowIDCollection = (HmIDCollection)elevAreaTableListManager.SelectElementIDs(sortContext, new FilterContextCollection());
+            HmIDCollection rowIDCollection = (HmIDCollection)((ISelectableManager)elevAreaTableListManager).SelectElementIDs(sortContext, new FilterContextCollection());
             minimum = dimensionsField.GetDoubleValue(rowIDCollection[0]);
             maximum = dimensionsField.GetDoubleValue(rowIDCollection[rowIDCollection.Count - 1]);
             DisposeLibrary.SafeDispose(ref rowIDCollection);
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             SortContextCollection sortContext = new SortContextCollection();
             sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
             HmIDCollection rowIDCollection =
-                (HmIDCollection)elevVolumeTable.SelectElementIDs(sortContext, new FilterContextCollection());
+                (HmIDCollection)((ISelectableManager)elevVolumeTable).SelectElementIDs(sortContext, new FilterContextCollection());
             minimum = dimensionsField.GetDoubleValue(rowIDCollection[0]);
             maximum = dimensionsField.GetDoubleValue(rowIDCollection[rowIDCollection.Count - 1]);
             DisposeLibrary.SafeDispose(ref rowIDCollection);
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             SortContextCollection sortContext = new SortContextCollection();
             sortContext.Add((IField)dimensionsField, SortOrder.Ascending);
             HmIDCollection rowIDCollection =
-                (HmIDCollection)planimeterTable.SelectElementIDs(sortContext, new FilterContextCollection());
+                (HmIDCollection)((ISelectableManager)planimeterTable).SelectElementIDs(sortContext, new FilterContextCollection());
             minimum = dimensionsField.GetDoubleValue(rowIDCollection[0]);
             maximum = dimensionsField.GetDoubleValue(rowIDCollection[rowIDCollection.Count - 1]);
             DisposeLibrary.SafeDispose(ref rowIDCollection);
@@ -260,10 +260,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             // both values.
             switch (boundaryCondition)
             {
-                case BoundaryConditionTypeEnum.ConstantTimeElevationCurve:
+                case BoundaryConditionTypeEnum.TimeElevationType:
                     GetTimeElevationMinMax(outfallManager, elementID, out minimum, out maximum);
                     break;
-                case BoundaryConditionTypeEnum.BoundaryElevationFlowCurve:
+                case BoundaryConditionTypeEnum.ElevationFlowCurveType:
                     GetElevationFlowCurveMinMax(outfallManager, elementID, out minimum, out maximum);
                     break;
             }
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             IField elevField = elevFlowCollFieldMgr.Field("TimeElevationCurve_TideElevation");
             SortContextCollection sortCtx = new SortContextCollection();
             sortCtx.Add(elevField, SortOrder.Ascending);
-            HmIDCollection filteredIDs = (HmIDCollection)elevFlowCollFieldMgr.SelectElementIDs(sortCtx, new FilterContextCollection());
+            HmIDCollection filteredIDs = (HmIDCollection)((ISelectableManager)elevFlowCollFieldMgr).SelectElementIDs(sortCtx, new FilterContextCollection());
             try
             {
                 // An empty curve returns NaN. A single row gives a range whose minimum and maximum
@@ -309,7 +309,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             IUnitizedField elevField = elevFlowCollFieldMgr.Field("BoundaryElevationFlowCurve_Elevation") as IUnitizedField;
             SortContextCollection sortCtx = new SortContextCollection();
             sortCtx.Add((IField)elevField, SortOrder.Ascending);
-            HmIDCollection filteredIDs = (HmIDCollection)elevFlowCollFieldMgr.SelectElementIDs(sortCtx, new FilterContextCollection());
+            HmIDCollection filteredIDs = (HmIDCollection)((ISelectableManager)elevFlowCollFieldMgr).SelectElementIDs(sortCtx, new FilterContextCollection());
             try
             {
                 if (filteredIDs.Count > 0)

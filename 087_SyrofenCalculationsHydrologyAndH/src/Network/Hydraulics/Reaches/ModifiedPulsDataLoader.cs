@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
 
       public override CalculationType GetCalculationType()
       {
-        return CalculationType.NetworkReachModifiedPuls;
+        return CalculationType.Route;
       }
 
       /// <summary>
@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
       {
          IList<IDataHeader> headers = new List<IDataHeader>();
 
-         DataType channelType = DataType.NaN;
+         DataType channelType = DataType.FRMNONE;
 
          //Check the domain to see what type of channel to return
          ConduitTypeEnum conduitType = 
@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          //Only headers for user shape or catalog pipes
          if (conduitType < ConduitTypeEnum.Natural)
          {
-            if (conduitType == ConduitTypeEnum.CatalogPipe)
+            if (conduitType == ConduitTypeEnum.CatalogConduit)
             {
                channelID = GetDomainElementReferencedID("Conduit", "Physical", "CatalogPipeType_CatalogPipeID", OwnerID);
             }
@@ -65,40 +65,40 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             switch (conduitShape)
             {
                case ConduitShapeTypeEnum.Bisymmetrical:
-                  channelType = DataType.NetworkChannelBisymmetrical;
+                  channelType = DataType.FRMCHNPARAB;
                   break;
 
                case ConduitShapeTypeEnum.Circular:
-                  channelType = DataType.NetworkChannelCircular;
+                  channelType = DataType.FRMCHNCIR;
                   break;
 
                case ConduitShapeTypeEnum.Circularize:
-                  channelType = DataType.NetworkChannelCircularArea;
+                  channelType = DataType.FRMCHNCIR;
                   break;
 
                case ConduitShapeTypeEnum.IrregularSection:
-                  channelType = DataType.NetworkChannelArbitrary;
+                  channelType = DataType.FRMCHNIRREG;
                   break;
 
                case ConduitShapeTypeEnum.Trapezoid:
-                  channelType = DataType.NetworkChannelTrapezoid;
+                  channelType = DataType.FRMCHNTRAPZ;
                   break;
 
                default:
-                  channelType = DataType.NaN;
+                  channelType = DataType.FRMNONE;
                   break;
             }
  
             // An unrecognized shape adds no channel header; overflow headers are still added
             // below.
-            if (channelType != DataType.NaN)
+            if (channelType != DataType.FRMNONE)
             {
                //Use the catalog pipe id, if valid, otherwise use the route link's ID
                //as the references ID
                int channelTypeID = 3;
                int channelSubType = 3;
 
-               if (conduitType == ConduitTypeEnum.CatalogPipe)
+               if (conduitType == ConduitTypeEnum.CatalogConduit)
                {
                   channelTypeID = 4;
                   channelSubType = 106;
@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          else if(conduitType == ConduitTypeEnum.ModifiedPuls)
          {
             //For user defined table interpolation
-            IDataHeader header = new DataHeader(DataType.NetworkChannelModifiedPuls,
+            IDataHeader header = new DataHeader(DataType.FRMCHNTBL,
                                                 3,
                                                 3,
                                                 OwnerID,
@@ -161,9 +161,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
 
             if (overflowID > 0)
             {
-               channelType = DataType.NetworkChannelModifiedPuls;
+               channelType = DataType.FRMCHNTBL;
                IDataHeader header =
-                  new DataHeader(DataType.NetworkChannelModifiedPuls,
+                  new DataHeader(DataType.FRMCHNTBL,
                                  3,
                                  3,
                                  overflowID,
@@ -232,28 +232,28 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             ConduitShapeTypeEnum shapeType = 
                (ConduitShapeTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitShape", OwnerID);
             bool isValid = true;
-            DataType channelType = DataType.NaN;
+            DataType channelType = DataType.FRMNONE;
 
             switch (shapeType)
             {
                case ConduitShapeTypeEnum.Bisymmetrical:
-                  channelType = DataType.NetworkChannelBisymmetrical;
+                  channelType = DataType.FRMCHNPARAB;
                   break;
 
                case ConduitShapeTypeEnum.Circular:
-                  channelType = DataType.NetworkChannelCircular;
+                  channelType = DataType.FRMCHNCIR;
                   break;
 
                case ConduitShapeTypeEnum.Circularize:
-                  channelType = DataType.NetworkChannelCircularArea;
+                  channelType = DataType.FRMCHNCIR;
                   break;
 
                case ConduitShapeTypeEnum.IrregularSection:
-                  channelType = DataType.NetworkChannelArbitrary;
+                  channelType = DataType.FRMCHNIRREG;
                   break;
 
                case ConduitShapeTypeEnum.Trapezoid:
-                  channelType = DataType.NetworkChannelTrapezoid;
+                  channelType = DataType.FRMCHNTRAPZ;
                   break;
 
                default:
@@ -270,13 +270,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
                int channelType2 = 3;
                int channelSubType = 3;
 
-               if (conduitType == ConduitTypeEnum.CatalogPipe)
+               if (conduitType == ConduitTypeEnum.CatalogConduit)
                {
                   //Channel will not have CID as it will not be created.  Therefore, use ownerid
                   int cpID = GetDomainElementReferencedID("Conduit", "Physical", "CatalogPipeType_CatalogPipeID", OwnerID);
                   // An invalid catalog pipe ID is still used as the channel ID, with an empty
                   // label.
-                  if (IsValidElementID(ModelingElementType.CatalogPipe, cpID))
+                  if (IsValidElementID(ModelingElementType.SupportElement, cpID))
                   {
                      channelLabel = (string)LabelField.GetValue(cpID);
                   }
@@ -305,7 +305,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             else
             {
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                   NotificationLevel.FatalError,
+                                   NotificationLevel.Error,
                                    ModelingMessages.NetworkChannelNotSpecifiedOrIncomplete,
                                    Sources.PreCalculationSource,
                                    ID,
@@ -316,7 +316,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          else if(conduitType == ConduitTypeEnum.ModifiedPuls)
          {
             //For user defined table interpolation
-            modifiedPuls.Channel = new DataHeader(DataType.NetworkChannelModifiedPuls,
+            modifiedPuls.Channel = new DataHeader(DataType.FRMCHNTBL,
                                                   3,
                                                   3,
                                                   OwnerID,
@@ -364,7 +364,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
          if (overflowID > 0)
          {
             modifiedPuls.OverflowChannel =
-               new DataHeader(DataType.NetworkChannelModifiedPuls,
+               new DataHeader(DataType.FRMCHNTBL,
                               3,
                               3,
                               overflowID,
@@ -404,7 +404,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             if (modifiedPuls.nSubreaches < SUBREACHES_USERDEFINEDMINIMUM)
             {
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                   NotificationLevel.FatalError,
+                                   NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsUserDefinedRoutingSubreachesInvalid,
                                    Sources.PreCalculationSource,
                                    ID,
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
             if (modifiedPuls.OverflowHeight < 0.0f)
             {
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
-                                   NotificationLevel.FatalError,
+                                   NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsApproximateExtrapolationInvalid,
                                    Sources.PreCalculationSource,
                                    ID,

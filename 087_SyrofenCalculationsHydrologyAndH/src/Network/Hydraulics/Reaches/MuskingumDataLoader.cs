@@ -1,16 +1,12 @@
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.Results;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Results;
 using Syrofen.Calculations.HHSolver.Domain.Network.Hydraulics.Reaches;
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Physical;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics.Reaches
@@ -40,7 +36,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
     /// </summary>
     public override HHSolver.Domain.CalculationType GetCalculationType()
     {
-      return CalculationType.Sanitary;
+      return CalculationType.Route;
     }
 
     #region Reading
@@ -50,13 +46,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
     protected override IHHElement ReadDataImpl(params object[] args)
     {
       // The element is keyed by the owning conduit and this loader's own ID.
-      INetworkReachMuskingum networkReachMuskingum = new Muskingum(OwnerID, ID);
+      Muskingum networkReachMuskingum = new Muskingum(OwnerID, ID);
 
       // K is read in extended time units and compared in ValidateCriticalData.
       networkReachMuskingum.KCoefficient = 
-        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Kcoeff", OwnerID, UnitConversionManager.UnitIndex.Time_Extended);
+        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Kcoeff", OwnerID, UnitConversionManager.UnitIndex.Seconds);
       networkReachMuskingum.XCoefficient =
-        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Xcoefficient", OwnerID, UnitConversionManager.UnitIndex.UnitLess);
+        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Xcoefficient", OwnerID, UnitConversionManager.UnitIndex.UnitlessUnit);
       RoutingSubreachesEnum routingSubreaches =
         (RoutingSubreachesEnum)EngineInput.GetDomainElementValue("Physical", "Conduit", "RoutingSubreaches", OwnerID);
       networkReachMuskingum.RoutingSubreaches = routingSubreaches;

@@ -1,16 +1,12 @@
 using Syrofen.Domain;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.Results;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Results;
 using Syrofen.Calculations.HHSolver.Domain.Network.Hydraulics.Reaches;
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Physical;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics.Reaches
 {
@@ -31,7 +27,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
     /// </summary>
     public override HHSolver.Domain.CalculationType GetCalculationType()
     {
-      return CalculationType.Sanitary;
+      return CalculationType.Route;
     }
 
     #region Reading
@@ -41,9 +37,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
     protected override IHHElement ReadDataImpl(params object[] args)
     {
       // The time is read in extended time units, the same unit index the Muskingum K uses.
-      double translate = GetDomainElementDoubleValue("Conduit", "Physical", "TranslationType_Translate", OwnerID, UnitConversionManager.UnitIndex.Time_Extended);
+      double translate = GetDomainElementDoubleValue("Conduit", "Physical", "TranslationType_Translate", OwnerID, UnitConversionManager.UnitIndex.Seconds);
 
-      INetworkReachTranslation networkReachTranslation =
+      Translation networkReachTranslation =
         new Translation(OwnerID, ID);
 
       networkReachTranslation.Translate = translate;

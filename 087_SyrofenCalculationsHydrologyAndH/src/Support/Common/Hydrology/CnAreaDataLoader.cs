@@ -32,8 +32,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Hyd
             // Area is read in acres and both rate fields in mm/h, whatever units they are stored
             // in.
             areaField.WorkingUnitIndex = Unit.Acres.UnitIndex;
-            cField.WorkingUnitIndex = Unit.MillimetersPerHour.UnitIndex;
-            ucField.WorkingUnitIndex = Unit.MillimetersPerHour.UnitIndex;
+            cField.WorkingUnitIndex = Unit.MilliMetersPerHour.UnitIndex;
+            ucField.WorkingUnitIndex = Unit.MilliMetersPerHour.UnitIndex;
 
             for (int iRow = 0; iRow < cflm.Count; iRow++)
             {

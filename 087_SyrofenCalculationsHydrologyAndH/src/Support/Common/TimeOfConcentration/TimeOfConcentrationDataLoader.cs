@@ -3,7 +3,6 @@ using System.Linq;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Settings;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Support.NumericalMethods;
@@ -198,7 +197,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                             // meters and m/m for this row and set back to their storage units
                             // after the call.
                             hydraulicLengthField.WorkingUnitIndex = Unit.Meters.UnitIndex;
-                            slopeField.WorkingUnitIndex = Unit.MetersPerMeter.UnitIndex;
+                            slopeField.WorkingUnitIndex = Unit.MeterPerMeter.UnitIndex;
                             
                             WallingfordTc(tcCollection.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i),
                                 slopeField.GetDoubleValue(i));
@@ -284,7 +283,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
             hydraulicLengthField.WorkingUnitIndex = Unit.Feet.UnitIndex;
 
             slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
-            slopeField.WorkingUnitIndex = Unit.FeetPerFeet.UnitIndex;
+            slopeField.WorkingUnitIndex = Unit.FootPerFoot.UnitIndex;
 
             // Fields without a unit set here are read in whatever working unit they already have.
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;

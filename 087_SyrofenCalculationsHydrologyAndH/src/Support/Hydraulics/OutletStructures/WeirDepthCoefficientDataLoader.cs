@@ -56,8 +56,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 			var coefficientField = wstListManager.Field("WeirDepthCoefficientTable_WeirCoefficient") as IUnitizedField;
 			// Working units are set before any value is read, so depths come back as lengths and
 			// coefficients as weir flow coefficients in internal units.
-			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
-			coefficientField.WorkingUnitIndex = UnitConversionManager.UnitIndex.WeirFlowCoefficient;
+			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+			coefficientField.WorkingUnitIndex = UnitConversionManager.UnitIndex.WeirCoefficientUs;
 
 			int totalRecords = wstListManager.Count;
 

@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 			// A depth-volume-per-length curve already gives volume directly, so the storage
 			// multiplier is only required for the other shapes.
-			if (chamber.StorageChamberType != StorageChamberType.DepthVolumePerLength)
+			if (chamber.StorageChamberType != StorageChamberType.VolumerPerLength)
 			{
 				AddUserNotification(
 					ValidationLibrary.CheckIfGreaterThanZero(chamber.StorageMultiplier, "StorageChamber_StorageMultiplier", StorageChamberElementType, ID, EngineInput));
@@ -98,16 +98,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 				case StorageChamberType.Circular:
 					ValidateCircular(chamber);
 					break;
-				case StorageChamberType.Rectangular:
+				case StorageChamberType.Box:
 					ValidateBox(chamber);
 					break;
-				case StorageChamberType.LevelWidthCurve:
+				case StorageChamberType.LevelWidth:
 					ValidateLevelWidth(chamber);
 					break;
-				case StorageChamberType.ArchPipe:
+				case StorageChamberType.PipeArch:
 					ValidatePipeArch(chamber);
 					break;
-				case StorageChamberType.DepthVolumePerLength:
+				case StorageChamberType.VolumerPerLength:
 					ValidateDepthVolumeCurve(chamber);
 					break;
 			}
@@ -181,12 +181,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 		/// </summary>
 		void LoadCommonData(StorageChamberSystem chamber)
 		{
-			chamber.EffectiveLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EffectiveLength", ID, UnitIndex.Length);
+			chamber.EffectiveLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EffectiveLength", ID, UnitIndex.Feet);
 			chamber.StorageMultiplier = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StorageMultiplier", ID, UnitIndex.None);
-			chamber.DefaultSpacing = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_DefaultSpacing", ID, UnitIndex.Length);
+			chamber.DefaultSpacing = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_DefaultSpacing", ID, UnitIndex.Feet);
 			chamber.SectionLengthVaries = (bool)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_SectionLengthVaries", ID);
-			chamber.StartSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StartSectionLength", ID, UnitIndex.Length);
-			chamber.EndSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EndSectionLength", ID, UnitIndex.Length);
+			chamber.StartSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StartSectionLength", ID, UnitIndex.Feet);
+			chamber.EndSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EndSectionLength", ID, UnitIndex.Feet);
 			chamber.Manufacturer = (string)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_Manufacturer", ID);
 			chamber.Website = (string)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_Website", ID);
 		}
@@ -204,16 +204,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 				case StorageChamberType.Circular:
 					LoadCircular(chamber);
 					break;
-				case StorageChamberType.Rectangular:
+				case StorageChamberType.Box:
 					LoadBox(chamber);
 					break;
-				case StorageChamberType.LevelWidthCurve:
+				case StorageChamberType.LevelWidth:
 					LoadLevelWidth(chamber);
 					break;
-				case StorageChamberType.ArchPipe:
+				case StorageChamberType.PipeArch:
 					LoadArchPipe(chamber);
 					break;
-				case StorageChamberType.DepthVolumePerLength:
+				case StorageChamberType.VolumerPerLength:
 					LoadVolumePerLength(chamber);
 					break;
 			}
@@ -221,15 +221,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 		void LoadCircular(StorageChamberSystem chamber)
 		{
-			chamber.Diameter = GetSupportElementDoubleValue(StorageChamberTypeName, "CircularPipeStorageType_Diameter", ID, UnitIndex.Length);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
+			chamber.Diameter = GetSupportElementDoubleValue(StorageChamberTypeName, "CircularPipeStorageType_Diameter", ID, UnitIndex.Feet);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Feet);
 		}
 
 		void LoadBox(StorageChamberSystem chamber)
 		{
-			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Length);
-			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Length);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
+			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Feet);
+			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Feet);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Feet);
 		}
 
 		void LoadLevelWidth(StorageChamberSystem chamber)
@@ -249,19 +249,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 				chamber.LevelWidthCurve.Add(new LevelWidth(level, width, outerWidth));
 			}
 
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Feet);
 		}
 
 		void LoadArchPipe(StorageChamberSystem chamber)
 		{
-			chamber.FullArea = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_FullArea", ID, UnitIndex.Area);
-			chamber.BottomRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomRadius", ID, UnitIndex.Length);
-			chamber.CornerRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_CornerRadius", ID, UnitIndex.Length);
-			chamber.BottomDistance = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomDistance", ID, UnitIndex.Length);
-			chamber.TopRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_TopRadius", ID, UnitIndex.Length);
-			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Length);
-			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Length);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
+			chamber.FullArea = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_FullArea", ID, UnitIndex.SquareFeet);
+			chamber.BottomRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomRadius", ID, UnitIndex.Feet);
+			chamber.CornerRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_CornerRadius", ID, UnitIndex.Feet);
+			chamber.BottomDistance = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomDistance", ID, UnitIndex.Feet);
+			chamber.TopRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_TopRadius", ID, UnitIndex.Feet);
+			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Feet);
+			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Feet);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Feet);
 		}
 
 		void LoadVolumePerLength(StorageChamberSystem chamber)
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 			// Maximum width is loaded only for this shape, because the depth-volume curve gives no
 			// width of its own.
-			chamber.MaximumWidth = GetSupportElementDoubleValue(StorageChamberTypeName, "VolumePerLengthStorageType_MaximumWidth", ID, UnitIndex.Length);
+			chamber.MaximumWidth = GetSupportElementDoubleValue(StorageChamberTypeName, "VolumePerLengthStorageType_MaximumWidth", ID, UnitIndex.Feet);
 		}
 	}
 }

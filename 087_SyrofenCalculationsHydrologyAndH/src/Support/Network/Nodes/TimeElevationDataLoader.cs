@@ -34,12 +34,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.TimeElevationTable;
+			return CalculationType.Unassigned;
 		}
 
 		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.TimeElevationTable);
+			configuration.IncrementCountFor(CalculationType.Unassigned);
 		}
 
 		/// <summary>
@@ -53,7 +53,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 			ICollectionFieldListManager timeElevationCurveListManager
 				= (ICollectionFieldListManager)GetDomainElementValue("Outfall", "BoundaryCondition", "TimeElevationCurve", ID);
 
-			double shift = GetDomainElementDoubleValue("Outfall", "BoundaryCondition", "TimeElevationType_Shift", ID, UnitIndex.TimeStep);
+			double shift = GetDomainElementDoubleValue("Outfall", "BoundaryCondition", "TimeElevationType_Shift", ID, UnitIndex.Seconds);
 			timeElevationTable.Shift = shift;
 
 			IUnitizedField timeCollectionField
@@ -61,8 +61,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 			IUnitizedField elevationCollectionField
 				= timeElevationCurveListManager.Field("TimeElevationCurve_TideElevation") as IUnitizedField;
 
-			timeCollectionField.WorkingUnitIndex = UnitIndex.TimeStep;
-			elevationCollectionField.WorkingUnitIndex = UnitIndex.Length;
+			timeCollectionField.WorkingUnitIndex = UnitIndex.Seconds;
+			elevationCollectionField.WorkingUnitIndex = UnitIndex.Feet;
 
 			for (int i = 0; i < timeElevationCurveListManager.Count; i++)
 			{
@@ -133,7 +133,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 
 			IUnitizedField timeCollectionField
 				= timeElevationCurveListManager.Field("TimeElevationCurve_TideTime") as IUnitizedField;
-			timeCollectionField.WorkingUnitIndex = UnitIndex.TimeStep;
+			timeCollectionField.WorkingUnitIndex = UnitIndex.Seconds;
 
 			// Rows are sorted ascending by time so that the first and last IDs give the earliest
 			// and latest tide times, whatever order they were entered in.
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 						ID,
 						DomainDataSet.ScenarioManager.ActiveScenarioID);
 
-				double totalSimulationTime = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TotalSimulationTime", UnitIndex.TimeStep);
+				double totalSimulationTime = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TotalSimulationTime", UnitIndex.Seconds);
 				// The series has to reach the total simulation time. A last time of 3600 against a
 				// 7200 run is reported.
 				if (timeCollectionField.GetDoubleValue(timeRowIDCollection[timeRowIDCollection.Count - 1]) < totalSimulationTime)

@@ -2,8 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.User;
 using System.Collections.Generic;
-using Syrofen.Support.Core;
-using Syrofen.Support.Threading;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
 

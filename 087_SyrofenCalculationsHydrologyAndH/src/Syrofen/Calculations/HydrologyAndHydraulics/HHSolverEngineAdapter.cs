@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
 
             // A multi-analysis header is left out of the list to check. Its loader is still used
             // to read the subordinate headers below.
-            if (header.FormType != DataType.MULTI_ANALYSIS)
+            if (header.FormType != DataType.FRMCOMPUTE)
             {
                 headers.Add(header);
             }
@@ -263,14 +263,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
             // Otherwise it is fixed at .005, the same default used for non-scenario elements.
             if (ppk.TruncationFlag)
             {
-                ppk.TruncationThreshold = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TruncationThreshold", UnitConversionManager.UnitIndex.FDepth);
+                ppk.TruncationThreshold = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_TruncationThreshold", UnitConversionManager.UnitIndex.Feet);
             }
             else
             {
                 ppk.TruncationThreshold = .005;
             }
 
-            ppk.PEAKDIFF = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_PeakTolerance", UnitConversionManager.UnitIndex.Percent);
+            ppk.PEAKDIFF = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_PeakTolerance", UnitConversionManager.UnitIndex.PercentPercent);
             ppk.StormLabel = (int)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "StormTagPrefix");
 
             // The values are copied into the configuration after all of them are set, so ppk and
@@ -300,7 +300,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
             ppk.HYGprintIncr = (double)EngineInput.GetCalculationOptionsValue(
                 "PondPackNumericalEngine",
                 "PondPackNumericalEngine_OutputIncrement",
-                UnitConversionManager.UnitIndex.FTime);
+                UnitConversionManager.UnitIndex.Seconds);
 
             EngineConfiguration.CalculationSettings.OutputIncrement = ppk.HYGprintIncr;
         }
@@ -313,12 +313,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
             EngineConfiguration.CalculationSettings.OutputIncrement = (double)EngineInput.GetCalculationOptionsValue(
                 "PondPackNumericalEngine",
                 "PondPackNumericalEngine_OutputIncrement",
-                UnitConversionManager.UnitIndex.FTime);
+                UnitConversionManager.UnitIndex.Seconds);
 
             EngineConfiguration.CalculationSettings.SimulationDuration = (double)EngineInput.GetCalculationOptionsValue(
                 "PondPackNumericalEngine",
                 "PondPackNumericalEngine_TotalSimulationTime",
-                UnitConversionManager.UnitIndex.FTime);
+                UnitConversionManager.UnitIndex.Seconds);
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
 
             // For a multi-analysis element the loader is expected to be an INetworkDataLoader. If
             // it is not, the as cast yields null and reading RunoffType throws.
-            if (element.fType == DataType.MULTI_ANALYSIS)
+            if (element.fType == DataType.FRMCOMPUTE)
             {
                 ppk.ComputeNet = -1;
                 ppk.TableOutput = true;
@@ -721,7 +721,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
                     limiter.Add(id, dataHeader);
                     IHHDataLoader dataForm = GetData(dataReader, element, dataHeader);
 
-                    Pair p = new Pair(dataForm.OwnerID, dataForm.ID);
+                    Pair p = new Pair(((IHHElement)dataForm).OwnerID, ((IHHElement)dataForm).ID);
 
                     // The networking is still non-generic, so some items still need to be hard-coded for channels,
                     // in general. 
@@ -777,11 +777,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
                     // under Networking.
                     if (loader.IsNetwork())
                     {
-                        if (!dataReader.DataQueue.ContainsKey(CalculationType.Networking))
+                        if (!dataReader.DataQueue.ContainsKey(CalculationType.NetworkElements))
                         {
-                            dataReader.DataQueue.Add(CalculationType.Networking, new List<IDataHeader>());
+                            dataReader.DataQueue.Add(CalculationType.NetworkElements, new List<IDataHeader>());
                         }
-                        dataReader.DataQueue[CalculationType.Networking].Add(dataHeader);
+                        dataReader.DataQueue[CalculationType.NetworkElements].Add(dataHeader);
                     }
                 }
             }

@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
         {
             string ret = databasePathAndFilename;
             
-            if (connectionType == ConnectionType.PersonalGeodatabase)
+            if (connectionType == ConnectionType.Jet4pt0)
                 ret = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFilename, connectionType);
 
             return ret;
@@ -80,7 +80,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Library
 
             // Example: project "C:\a\proj.mdb" as a personal geodatabase, data set 5, scenario 2,
             // element 9, extension "out" gives "C:\a\proj_5_2_9.out".
-            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}_{2}_{3}.{4}", connectionType == ConnectionType.PersonalGeodatabase ? ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(projectFileName, connectionType) : projectFileName, domainDataSet.Id, scenarioId, elementId, extension);
+            string fileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}_{2}_{3}.{4}", connectionType == ConnectionType.Jet4pt0 ? ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(projectFileName, connectionType) : projectFileName, domainDataSet.Id, scenarioId, elementId, extension);
             
             return fileName;
         }

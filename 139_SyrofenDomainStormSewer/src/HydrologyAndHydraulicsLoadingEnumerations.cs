@@ -1,0 +1,64 @@
+namespace Syrofen.Domain.StormSewer
+{
+    /// <summary>
+    /// The boundary condition of an outfall (its BoundaryConditionType field), as part 137 numbers it.
+    /// </summary>
+    public enum BoundaryConditionTypeEnum
+    {
+        FreeOutfallType = 0,
+        TimeElevationType = 1,
+        UserDefinedTwType = 2,
+        ElevationFlowCurveType = 3,
+        BoundaryElementType = 4,
+        BoundaryNormalType = 5,
+        BoundaryTidalType = 6
+    }
+
+    /// <summary>The rational method of a catchment whose runoff is a rational formula.</summary>
+    public enum RationalMethodTypeEnum
+    {
+        Rational_NonUrbanized = 0,
+        Rational_Urbanized = 1
+    }
+
+    /// <summary>The roughness of an irregular channel: constant (0) or by left bank, channel and right bank.</summary>
+    public enum RoughnessTypeEnum
+    {
+        eBankChannel = 1
+    }
+
+    /// <summary>Whether a composite outlet structure's interconnected-pond tailwater is linked to a pond or outfall.</summary>
+    public enum InterconnectedPondTypeEnum
+    {
+        None = 0,
+        Link = 1
+    }
+
+    /// <summary>The headwater range of a composite outlet structure: user defined (0) or that of a pond.</summary>
+    public enum HeadwaterTypeEnum
+    {
+        Pond = 1
+    }
+
+    /// <summary>Whether a composite outlet structure's stored tailwater uses its elevation-flow-tailwater table (StormEQTW).</summary>
+    public enum TailwaterUsingEQTWEnum
+    {
+        EQTW = 1
+    }
+
+    /// <summary>How a pond maker estimates the storage a pond needs.</summary>
+    public enum PondMakerEstimatedStorageMethodEnum
+    {
+        LinearOutflow = 0,
+        CurvilinearOutflowEstimate = 1,
+        TotalInflowVolume = 2,
+        UpperBoundary = 3,
+        LowerBoundary = 4
+    }
+
+    /// <summary>The orientation of an area orifice (0 vertical, perpendicular to the flow; 1 horizontal).</summary>
+    public enum OrificeOrientationEnum
+    {
+        Perpendicular = 0
+    }
+}
