@@ -19,6 +19,7 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  a numerical engine type, calculated by class C of assembly A if
 	///                                  named; the first engine of the table is the main one
 	///   alternative Name Id            an alternative type
+	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
@@ -98,6 +99,10 @@ namespace Syrofen.Domain.ModelingObjects
 							}
 							owner = engineType;
 							break;
+						case "dataset":
+							// A field of the data set itself (one value per data set).
+							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts);
+							break;
 						case "alternative":
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
@@ -119,7 +124,7 @@ namespace Syrofen.Domain.ModelingObjects
 		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, IFieldType collection,
 			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
 		{
-			bool isSystem = parts[0] == "system";
+			bool isSystem = parts[0] == "system" || parts[0] == "dataset";
 			int first = isSystem ? 1 : 0;
 			FieldDataType dataType = (FieldDataType)Enum.Parse(typeof(FieldDataType), parts[first + 1]);
 
@@ -137,6 +142,10 @@ namespace Syrofen.Domain.ModelingObjects
 				fieldType = isSystem
 					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
 					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is IDomainDataSetType)
+			{
+				fieldType = ((IDomainDataSetType)owner).AddFieldType(parts[first], dataType);
 			}
 			else if (owner is ISupportElementType)
 			{

@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     if (type == RunoffMethodTypeEnum.RatioOfNode)
                         dataType = DataType.FRMNODESUBAREA;
                     else
-                        dataType = DataType.FRMNODESUBAREA;
+                        dataType = DataType.FRMNODEHYD;
                 }
                 else if (elementType == DomainElementType.Junction)
                 {

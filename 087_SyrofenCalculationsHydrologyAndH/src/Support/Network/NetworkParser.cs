@@ -67,8 +67,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     #region Methods
 
     /// <summary>
-    /// Returns -1 when there is no usable network or catchment validation failed, 2 when MISC holds
-    /// any unit hydrograph header, and 1 otherwise. With isValidating false, the first topology
+    /// Returns -1 when there is no usable network or catchment validation failed, 1 when MISC holds
+    /// any unit hydrograph header, and 2 otherwise. With isValidating false, the first topology
     /// error throws EngineFatalErrorException instead of being collected.
     /// </summary>
     public int Parse(bool isValidating)
@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
         {
           // The runoff type is decided by what the loaders wrote to MISC, not by the catchment
           // settings. One unit hydrograph header of any of the three kinds makes the whole run
-          // type 2.
+          // type 1 (an SCS network, as the solver numbers the runoff types).
           IList<IDataHeader> hydrographHeaders = ((List<IDataHeader>)Headers[MISC]).FindAll(h =>
             h.FormType == DataType.FRMHYDSCS0 ||
             h.FormType == DataType.FRMHYDUH ||
@@ -125,11 +125,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
           if (hydrographHeaders != null && hydrographHeaders.Count > 0)
           {
-            runoffType = 2;
+            runoffType = 1;
           }
           else
           {
-            runoffType = 1;
+            runoffType = 2;
           }
         }
       }
@@ -1103,7 +1103,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
     /// <summary>
     /// Selects a storm event from the mix of runoff methods and checks that it suits runoffType.
-    /// Type 1 needs an IDF curve or table, and type 2 must not use one. Catchments using only
+    /// Type 2 (rational) needs an IDF curve or table, and type 1 (SCS) must not use one. Catchments using only
     /// Horton or Green-Ampt skip the rainfall load.
     /// </summary>
     protected void ValidateGlobalRainfall(ref int runoffType)
@@ -1212,7 +1212,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       {
         // A runoffType of -1 gets no storm-type check but still reaches the null-curve handling
         // below.
-        if (runoffType == 1)
+        if (runoffType == 2)
         {
           if (rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfCurve && rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfTable)
           {
@@ -1223,7 +1223,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                     new object[0], new Unit[0], new string[0], -1));
           }
         }
-        else if (runoffType == 2 && (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfCurve || rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfTable))
+        else if (runoffType == 1 && (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfCurve || rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfTable))
         {
           UserNotifications.Add(new CalculationUserNotification(
                   1, NotificationLevel.Error,

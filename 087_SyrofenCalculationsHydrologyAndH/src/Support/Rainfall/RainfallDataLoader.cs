@@ -236,9 +236,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             ICollectionFieldListManager stormEventIntensity
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventIntensities").GetValue(stormEventID);
 
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             // The time fields were switched to seconds above, so the values read here are in
@@ -296,9 +296,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             ICollectionFieldListManager stormEventDepth
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventDepths").GetValue(stormEventID);
                     
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             string eventName = (string)stormEventGroupList.Field("StormEventsCollection_Label").GetValue(stormEventID);

@@ -160,10 +160,10 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
 
 					// Collections serialized as binary are stored as a single column. Other
 					// collections get their own child tables keyed by CalculationOptionsID.
-					if (fieldDataType != FieldDataType.Integer || baseFieldTypeRow.IsSerializedAsBinary)
+					if (fieldDataType != FieldDataType.Collection || baseFieldTypeRow.IsSerializedAsBinary)
 					{
 						AddDdlForField(innerSb, fieldTypeRow.Name, baseFieldTypeRow);
-						if (fieldDataType == FieldDataType.Integer)
+						if (fieldDataType == FieldDataType.Referenced)
 						{
 							AddDdlForReferencedField(innerConstraint, fieldTypeRow.Name, baseFieldTypeRow, true);
 						}
