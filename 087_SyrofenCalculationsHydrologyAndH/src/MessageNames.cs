@@ -84,30 +84,6 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading
         public const string NetworkTopologyUpstreamDownstreamSame = "NetworkTopologyUpstreamDownstreamSame";
     }
 
-    /// <summary>The source key of the notifications raised before a calculation.</summary>
-    public static class CommandExecutionContext
-    {
-        public const string PreCalculationSource = "PreCalculationSource";
-    }
-
-    /// <summary>The source key of the notifications raised before a calculation.</summary>
-    public static class Sources
-    {
-        public const string PreCalculationSource = "PreCalculationSource";
-    }
-
-    /// <summary>The source key of the notifications raised before a calculation.</summary>
-    public static class MessageSources
-    {
-        public const string PreCalculationSource = "PreCalculationSource";
-    }
-
-    /// <summary>The source key of the notifications raised before a calculation.</summary>
-    public static class StandardNotificationDestinations
-    {
-        public const string PRECALCULATIONSOURCE = "PreCalculationSource";
-    }
-
     /// <summary>The numeric formatter keys of notification parameters.</summary>
     public static class EvaluateActionNames
     {

@@ -23,7 +23,6 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             Id = scenarioID;
             Label = "Scenario";
             Tag = string.Empty;
-            Warnings = new IUserNotification[0];
         }
 
         /// <summary>Loads and runs the engine, and returns the results file it wrote.</summary>
@@ -38,10 +37,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
                 adapter.Load(false);
                 adapter.Run(ticks);
             }
-            catch (EngineWarningsException e)
+            catch (EngineWarningsException)
             {
-                // A run with warnings ends this way; the numerical engine keeps them and goes on.
-                Warnings = e.UserNotifications;
+                // A run with warnings ends this way; the numerical engine keeps them and goes on
+                // (they are in the results file too).
             }
             finally
             {
@@ -49,9 +48,6 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             }
             return OutputFilenameLibrary.ResultFileName(m_dataSet, Id, Id, "out");
         }
-
-        /// <summary>The warnings the run ended with (none when it ended without).</summary>
-        public IUserNotification[] Warnings { get; private set; }
 
         #region IHHModelingElement (the scenario, computed as a network)
 

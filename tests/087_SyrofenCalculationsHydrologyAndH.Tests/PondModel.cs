@@ -126,8 +126,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
         {
             if (m_source.IsOpen())
                 m_source.Close();
-            if (File.Exists(m_fileName))
-                File.Delete(m_fileName);
+            // The model and the results files written beside it.
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(m_fileName), Path.GetFileName(m_fileName) + "*"))
+                File.Delete(file);
         }
     }
 }

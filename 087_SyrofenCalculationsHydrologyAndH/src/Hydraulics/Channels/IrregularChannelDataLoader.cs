@@ -106,12 +106,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       // Left X <= Right X
       if (irregular.LeftBankStation >= irregular.RightBankStation)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularLefXInvalid", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularLefXInvalid", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
       // Right X <= Left X
       if (irregular.RightBankStation <= irregular.LeftBankStation)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularRightXInvalid", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularRightXInvalid", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
     }
 
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       if (irregular.IrregularChannelCollection.Count < 4)
       {
-        AddUserNotification(modelingElementTypeID, NotificationLevel.Error, "ChannelIrregularTableInvalidPoints", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(modelingElementTypeID, NotificationLevel.Error, "ChannelIrregularTableInvalidPoints", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
     }
 

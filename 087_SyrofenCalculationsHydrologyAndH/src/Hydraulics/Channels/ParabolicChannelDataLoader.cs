@@ -88,11 +88,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       // rounding noise, is reported.
       if (parabolic.Rise <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
       if (parabolic.Span <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
     }
 

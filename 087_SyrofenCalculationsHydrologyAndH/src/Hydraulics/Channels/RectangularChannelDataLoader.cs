@@ -62,11 +62,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       // as an error.
       if (rectangular.Rise <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
       if (rectangular.Span <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
     }
 

@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     if (pondID == 0 || !DomainDataSet.Exists(pondID)) {
                         AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondNotSpecified.ToString(),
-                                            CommandExecutionContext.PreCalculationSource, ID,
+                                            PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID);
 						return;
                     }
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         var pondLabel = LabelField.GetValue(pondID);
                         AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondHasNoVolume.ToString(),
-                                            CommandExecutionContext.PreCalculationSource, ID,
+                                            PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{pondLabel}, new[]{Unit.None},
                                             new string[1], -1);
 						return;
@@ -120,20 +120,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             if (double.IsNaN(hw.Minimum) && double.IsNaN(hw.Maximum)) {
                 AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWRangeInvalid,
-                                    CommandExecutionContext.PreCalculationSource, ID, EngineInput.ActiveScenario,
+                                    PreCalculationSource, ID, EngineInput.ActiveScenario,
                                     new object[0], new Unit[0], new string[0], -1);
             }
             else if (hw.Increment <= 0.0) {
                 AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWStepInvalid.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 0d}, new[]{Unit.Feet,
                                     Unit.Feet}, new[]{EvaluateActionNames.Elevation, EvaluateActionNames.Elevation}, -1);
             }
             else if (hw.Minimum > hw.Maximum || MathLibrary.EqualsWithinPrecision(hw.Minimum, hw.Maximum, SIGNIFICANTDIGITS)) {
                 AddUserNotification((int)CalculationMessageType.Warning,
                                     NotificationLevel.Error, SignalName.OutletStructureMinHWGreaterThanEqualMaxHW.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Minimum, hw.Maximum},
                                     new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Elevation,
                                     EvaluateActionNames.Elevation}, -1);
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWCountExceeded.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 3000}, new[]{Unit.Feet,
                                     Unit.None}, new[]{EvaluateActionNames.Elevation, null}, -1);
             }

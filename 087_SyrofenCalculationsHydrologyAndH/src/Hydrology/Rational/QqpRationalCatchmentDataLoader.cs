@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
 				AddUserNotification(6,
 				                    NotificationLevel.Error,
 				                    HHLoadingMessages.CATCHMENTQQPTEMPLATENOTSPECIFIED.ToString(), 
-				                    StandardNotificationDestinations.PRECALCULATIONSOURCE,
+				                    PreCalculationSource,
 				                    this.ID, 
 				                    this.DomainDataSet.ScenarioManager.ActiveScenarioID);
 			}

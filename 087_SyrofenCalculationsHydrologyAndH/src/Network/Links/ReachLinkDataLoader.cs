@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                this.AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                         NotificationLevel.Error,
                                         ModelingMessages.NetworkChannelNotSpecified,
-                                        Sources.PreCalculationSource,
+                                        PreCalculationSource,
                                         ID,
                                         DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
@@ -262,7 +262,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationConstantFlowRateInvalid,
-                                      Sources.PreCalculationSource,
+                                      PreCalculationSource,
                                       ID,
                                       DomainDataSet.ScenarioManager.ActiveScenarioID,
                                       new object[] { reachRoute.ConstantInfiltration, 0.0 },
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationAverageInvalid,
-                                      Sources.PreCalculationSource,
+                                      PreCalculationSource,
                                       ID,
                                       DomainDataSet.ScenarioManager.ActiveScenarioID,
                                       new object[] { reachRoute.AverageInfiltration, 0.0 },
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationHeadDepthInvalid,
-                                      Sources.PreCalculationSource,
+                                      PreCalculationSource,
                                       ID,
                                       DomainDataSet.ScenarioManager.ActiveScenarioID,
                                       new object[] { reachRoute.InfiltrationRate, 0.0 },
@@ -311,7 +311,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                   AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                       NotificationLevel.Error,
                                       ModelingMessages.InfiltrationKExponentInvalid,
-                                      Sources.PreCalculationSource,
+                                      PreCalculationSource,
                                       ID,
                                       DomainDataSet.ScenarioManager.ActiveScenarioID,
                                       new object[] { reachRoute.KExponent, 0.0 },
@@ -328,7 +328,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                 NotificationLevel.Error,
                                 ModelingMessages.NetworkBaseFlowInvalid,
-                                Sources.PreCalculationSource,
+                                PreCalculationSource,
                                 ID,
                                 DomainDataSet.ScenarioManager.ActiveScenarioID,
                                 new object[] { reachRoute.BaseFlow, 0.0 },
@@ -367,7 +367,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                 NotificationLevel.Error,
                                 ModelingMessages.NetworkTopologyUpstreamDownstreamSame,
-                                Sources.PreCalculationSource,
+                                PreCalculationSource,
                                 OwnerID,
                                 DomainDataSet.ScenarioManager.ActiveScenarioID);
          }
@@ -435,7 +435,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                AddUserNotification((int)ModelingTypeIndex.ModelingOutfall,
                                              NotificationLevel.Error,
                                              ModelingMessages.NetworkOutfallBoundaryElementInvalid,
-                                             Sources.PreCalculationSource,
+                                             PreCalculationSource,
                                              nodeID,
                                              DomainDataSet.ScenarioManager.ActiveScenarioID);
 

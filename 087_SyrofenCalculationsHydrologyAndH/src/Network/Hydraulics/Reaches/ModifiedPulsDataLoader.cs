@@ -307,7 +307,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.NetworkChannelNotSpecifiedOrIncomplete,
-                                   Sources.PreCalculationSource,
+                                   PreCalculationSource,
                                    ID,
                                    EngineInput.ActiveScenario);
             }
@@ -406,7 +406,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsUserDefinedRoutingSubreachesInvalid,
-                                   Sources.PreCalculationSource,
+                                   PreCalculationSource,
                                    ID,
                                    DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
                AddUserNotification((int)ModelingTypeIndex.ModelingPipe,
                                    NotificationLevel.Error,
                                    ModelingMessages.ModifiedPulsApproximateExtrapolationInvalid,
-                                   Sources.PreCalculationSource,
+                                   PreCalculationSource,
                                    ID,
                                    DomainDataSet.ScenarioManager.ActiveScenarioID,
                                    new object[] { modifiedPuls.OverflowHeight, 0.0 },
