@@ -41,15 +41,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             hw.Minimum =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Minimum", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             hw.Increment =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Step", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             hw.Maximum =
                 GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure,
                                              "UserDefinedType_Maximum", ID,
-                                             UnitConversionManager.UnitIndex.DomainUnits);
+                                             UnitConversionManager.UnitIndex.Feet);
             // Spot elevations are read before the range so they are loaded even when the pond
             // lookup returns early.
             ReadHeadwaterSpotElevations(hw);
@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     if (pondID == 0 || !DomainDataSet.Exists(pondID)) {
                         AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondNotSpecified.ToString(),
-                                            CommandExecutionContext.PreCalculationSource, ID,
+                                            PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID);
 						return;
                     }
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         var pondLabel = LabelField.GetValue(pondID);
                         AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                             SignalName.OutletStructureHWPondHasNoVolume.ToString(),
-                                            CommandExecutionContext.PreCalculationSource, ID,
+                                            PreCalculationSource, ID,
                                             DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{pondLabel}, new[]{Unit.None},
                                             new string[1], -1);
 						return;
@@ -120,20 +120,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             if (double.IsNaN(hw.Minimum) && double.IsNaN(hw.Maximum)) {
                 AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWRangeInvalid,
-                                    CommandExecutionContext.PreCalculationSource, ID, EngineInput.ActiveScenario,
+                                    PreCalculationSource, ID, EngineInput.ActiveScenario,
                                     new object[0], new Unit[0], new string[0], -1);
             }
             else if (hw.Increment <= 0.0) {
                 AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWStepInvalid.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 0d}, new[]{Unit.Feet,
                                     Unit.Feet}, new[]{EvaluateActionNames.Elevation, EvaluateActionNames.Elevation}, -1);
             }
-            else if (hw.Minimum > hw.Maximum || hw.Minimum.EqualsWithinPrecision(hw.Maximum, SIGNIFICANTDIGITS)) {
+            else if (hw.Minimum > hw.Maximum || MathLibrary.EqualsWithinPrecision(hw.Minimum, hw.Maximum, SIGNIFICANTDIGITS)) {
                 AddUserNotification((int)CalculationMessageType.Warning,
                                     NotificationLevel.Error, SignalName.OutletStructureMinHWGreaterThanEqualMaxHW.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Minimum, hw.Maximum},
                                     new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Elevation,
                                     EvaluateActionNames.Elevation}, -1);
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 AddUserNotification((int) CalculationMessageType.Warning, NotificationLevel.Error,
                                     SignalName.OutletStructureHWCountExceeded.ToString(),
-                                    CommandExecutionContext.PreCalculationSource, ID,
+                                    PreCalculationSource, ID,
                                     DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{hw.Increment, 3000}, new[]{Unit.Feet,
                                     Unit.None}, new[]{EvaluateActionNames.Elevation, null}, -1);
             }
@@ -159,7 +159,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected virtual bool IsNoVolume(int pondID) {
             return
                 ((VolumeType)
-                 GetDomainElementValue(DomainElementType.Pond, PondLibrary.Physical, PondInput.VolumeTypeField, pondID) ==
+                 GetDomainElementValue("Pond", PondLibrary.Physical, PondInput.VolumeTypeField, pondID) ==
                  VolumeType.None);
         }
 
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     IUnitizedField;
             // The working unit index is set before any value is read so the elevations come back
             // in domain units.
-            unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DomainUnits;
+            unitizedField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             int num = supportElement.Count;
             // Entries beyond the tenth are ignored without notice because there are only ten value
             // slots.
