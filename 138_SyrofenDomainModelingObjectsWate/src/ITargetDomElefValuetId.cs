@@ -189,7 +189,35 @@ namespace Syrofen.Domain.ModelingObjects.Water
         /// -7 sits among the negative attribute values, so check for clashes before adding more
         /// negative members.
         /// </summary>
-        SS_SurfaceElevation = -7
+        SS_SurfaceElevation = -7,
+
+        // The kinds that the SCADA imports (189) and the SCADA results (095) name besides the
+        // above: Demand shares its legacy number, the others number on from 101.
+        Demand = -33,
+        SuctionPressure = 101,
+        DischargePressure = 102,
+        Level = 103,
+        TankPercentFull = 104,
+        TankVolume = 105,
+        SuctionHydraulicGrade = 106,
+        DischargeHydraulicGrade = 107,
+        TankHydraulicGrade = 108,
+        Velocity = 109,
+        Age = 110,
+        Hydrant_HydraulicGrade = 111,
+        Pzone_HydraulicGrade = 112,
+        Fzone_HydraulicGrade = 113,
+        Tank_CurrentElevation = 114,
+        Junction_CurrentPressure = 115,
+        TCValve_UpstreamPressure = 116,
+        FCValve_UpstreamPressure = 117,
+        FixedHead_HydraulicGrade = 118,
+        PressureBreaker_UpStreamRENDATIA = 119,
+        FlowBreaker_UpStreamRENDATIA = 120,
+        FireNode_FireFlow = 121,
+        LinkNetFlow = 122,
+        NodeEFH = 123,
+        NodeGroundWaterHead = 124
     }
 
     

@@ -170,8 +170,8 @@ namespace Syrofen.SCADA.Domain.Application
             SignalValueQuality[] values = new SignalValueQuality[TotalSignalCount];
             for (int i = 0; i < values.Length; i++)
             {
-                // Slots of skipped or unreturned signals keep WaitingForFirstRead.
-                values[i] = SignalValueQuality.WaitingForFirstRead;
+                // Slots of skipped or unreturned signals keep badWaitingForInitialData.
+                values[i] = SignalValueQuality.badWaitingForInitialData;
             }
 
             if (MappedSignalGroups.Count == 0)

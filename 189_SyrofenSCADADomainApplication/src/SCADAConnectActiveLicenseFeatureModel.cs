@@ -2,6 +2,7 @@ using System;
 
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Application;
+using Syrofen.Support.User;
 using Syrofen.LicensingFacade;
 using Syrofen.Support.Support;
 

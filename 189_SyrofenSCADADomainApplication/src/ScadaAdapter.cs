@@ -99,7 +99,7 @@ namespace Syrofen.SCADA.Domain.Application
     {
       // Closes every data source element defined in the data set. Ids that were never opened are
       // skipped by CloseScadaDataSource.
-      HmIDCollection ids = DomainDataSet.SupportElementManager(SupportElementTypeID.ScadaDatasource).ElementIDs();
+      HmIDCollection ids = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource).ElementIDs();
 
       for (int i = 0; i < ids.Count; i++)
       {
@@ -130,7 +130,7 @@ namespace Syrofen.SCADA.Domain.Application
       var testResult = dataSource.Connection.ValidateConnection(messageHandler);
       switch (testResult)
       {
-        case TestConnectionResult.ConnectionSuccessfullyMade:
+        case TestConnectionResult.ConnectionOK:
           // Open is called on every request that validates. A cached source therefore goes through
           // validation again each time it is fetched.
           dataSource.Connection.Open();
@@ -138,7 +138,7 @@ namespace Syrofen.SCADA.Domain.Application
 
         // A credential mismatch gives the application one chance to supply a new source file path.
         // The wrapper is returned whether or not that succeeds.
-        case TestConnectionResult.ConnectionFailedWithCredentialMismatch:
+        case TestConnectionResult.ConnectionSourceFileInvalid:
           if (TryResolveMissingConnectionSourceFile((IDatabaseDataSourceConnection)dataSource.Connection))
           {
             dataSource.Connection.Open();
@@ -523,7 +523,7 @@ namespace Syrofen.SCADA.Domain.Application
 
     private IMappedSignal NewMappedSignal(int signalId)
     {
-      ISupportElementManager ssEm = DomainDataSet.SupportElementManager(SupportElementTypeID.ScadaSignal);
+      ISupportElementManager ssEm = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
       // DataSource of each SCADA Signal.
       IField f_scadaDataSourceId = ssEm.SupportElementField("ScadaSignal_ScadaDatasourceID");
@@ -619,7 +619,7 @@ namespace Syrofen.SCADA.Domain.Application
       dataSourceConnection.RebuildConnectionString();
 
       // The new path counts as resolved only when the rebuilt connection validates.
-      return dataSourceConnection.ValidateConnection(null) == TestConnectionResult.ConnectionSuccessfullyMade;
+      return dataSourceConnection.ValidateConnection(null) == TestConnectionResult.ConnectionOK;
     }
 
     /// <summary>
@@ -734,7 +734,7 @@ namespace Syrofen.SCADA.Domain.Application
 
     private void FeatureTrackSignalUsage()
     {
-      ISupportElementManager ssEm = DomainDataSet.SupportElementManager(SupportElementTypeID.ScadaSignal);
+      ISupportElementManager ssEm = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
       int modelSignalCount = ssEm.Count;
 

@@ -20,7 +20,7 @@ namespace Syrofen.SCADA.Domain.Application
       // no transformations needed for these types
       if (ScadaValueType.Normal == scadaValueType) { return null; }
 
-      ICollectionFieldListManager signalTransforms = (ICollectionFieldListManager)domainDataSet.SupportElementManager(SupportElementTypeID.ScadaDatasource).SupportElementField("SignalTransforms").GetValue(dataSourceId);
+      ICollectionFieldListManager signalTransforms = (ICollectionFieldListManager)domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource).SupportElementField("SignalTransforms").GetValue(dataSourceId);
       IEditField transformTargetElementType = (IEditField)signalTransforms.Field(@"TransformTargetElementType");
       IEditField relationalOperator = (IEditField)signalTransforms.Field(@"RelationalOperator");
       IEditField transformType = (IEditField)signalTransforms.Field(@"TransformType");
@@ -55,12 +55,12 @@ namespace Syrofen.SCADA.Domain.Application
       var filterContext = new FilterContextCollection();
 
       var targetElementType = GetTransformationElementType(scadaValueType);
-      filterContext.Add(transformTargetElementType, ComparisonOperator.IsEqualTo, (int)targetElementType);
+      filterContext.Add(transformTargetElementType, ComparisonOperator.EqualTo, (int)targetElementType);
       // GPV uses the valve rules but leaves out rows whose valve output equals 1.
       if (scadaValueType == ScadaValueType.GPVStatus)
       {
         IField transformValveToGpv = (IEditField)signalTransforms.Field("TransformValveStatus");
-        filterContext.Add(transformValveToGpv, ComparisonOperator.IsNotEqualTo, 1);
+        filterContext.Add(transformValveToGpv, ComparisonOperator.NotEqualTo, 1);
       }
       HmIDCollection idsOfFilteredAndSortedElements =
           (HmIDCollection)((ISelectableManager)signalTransforms).SelectElementIDs(sortContext, filterContext);
@@ -68,7 +68,7 @@ namespace Syrofen.SCADA.Domain.Application
       int n = idsOfFilteredAndSortedElements.Count;
       // When there are no rows, or the first row is of type None, there is no transformation and
       // null is returned.
-      if (n == 0 || ((TransformType)transformType.GetValue(idsOfFilteredAndSortedElements[0]) == TransformType.None))
+      if (n == 0 || ((TransformType)transformType.GetValue(idsOfFilteredAndSortedElements[0]) == TransformType.NoTransform))
       {
         return null;
       }

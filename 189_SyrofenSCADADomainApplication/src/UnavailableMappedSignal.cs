@@ -17,7 +17,7 @@ namespace Syrofen.SCADA.Domain.Application
         /// Value Quality and DateTime all default to the unavailable values.
         /// </summary>
         /// <param name="wrappedDataSource"></param>
-        public UnavailableMappedSignal(IWrappedDataSource wrappedDataSource) : this(Double.NaN, DateTime.MinValue, SignalValueQuality.DataUnavailable)
+        public UnavailableMappedSignal(IWrappedDataSource wrappedDataSource) : this(Double.NaN, DateTime.MinValue, SignalValueQuality.badNotConnected)
         {
             // The chained constructor runs first and builds the cached unavailable value, so only
             // the data source is left to store here.

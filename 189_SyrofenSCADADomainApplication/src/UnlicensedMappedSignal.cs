@@ -20,7 +20,7 @@ namespace Syrofen.SCADA.Domain.Application
         {
             // The timestamp is taken once when the signal is built, not at each read, so later
             // reads return that construction time.
-            m_signalNullValue = ScadaFactory.NewSignalValue(Double.NaN, DateTime.Now, SignalValueQuality.DataUnlicensed);
+            m_signalNullValue = ScadaFactory.NewSignalValue(Double.NaN, DateTime.Now, SignalValueQuality.noLicense);
             m_wrappedDataSource = wrappedDataSource;
         }
 
@@ -32,7 +32,7 @@ namespace Syrofen.SCADA.Domain.Application
         /// <returns></returns>
         public ISignalValue GetValue(DateTime referenceDateTime)
         {
-            // Value is NaN and quality DataUnlicensed on every call; the reference time plays no
+            // Value is NaN and quality noLicense on every call; the reference time plays no
             // part.
             return m_signalNullValue;
         }

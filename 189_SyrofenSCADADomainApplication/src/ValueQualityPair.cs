@@ -19,7 +19,7 @@ namespace Syrofen.SCADA.Domain.Application
         public static ValueQualityPair None
         {
             // A new instance is built on every call because the pair is mutable.
-            get { return new ValueQualityPair(double.NaN, SignalValueQuality.None); }
+            get { return new ValueQualityPair(double.NaN, SignalValueQuality.none); }
         }
 
         /// <summary>

@@ -59,7 +59,7 @@ namespace Syrofen.SCADA.Domain.Application
       IUnitizedField timeToleranceField = scadaEM.SupportElementField("ScadaDataSource_TimeTolerance") as IUnitizedField;
       // The working unit is set to the SCADA unit before reading, so the number LoadTimeTolerance
       // reads is taken as seconds.
-      timeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SCADA;
+      timeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
       // Tolerance is loaded last, after the concrete source exists, because it is written onto
       // that source's DataSource.
@@ -96,7 +96,7 @@ namespace Syrofen.SCADA.Domain.Application
 
 
       IUnitizedField timeToleranceField = scadaEM.SupportElementField("ScadaDataSource_TimeTolerance") as IUnitizedField;
-      timeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SCADA;
+      timeToleranceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
       LoadTimeTolerance(dataSourceId, dataSource, timeToleranceField);
     }
@@ -160,7 +160,7 @@ namespace Syrofen.SCADA.Domain.Application
 
       IField isHistoricalField = scadaEM.SupportElementField("ScadaDataSource_SupportsHistoricalData");
       IUnitizedField samplePeriodField = scadaEM.SupportElementField("CitectType_SamplePeriod") as IUnitizedField;
-      samplePeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SCADA;
+      samplePeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
       isRemote = (bool)isRemoteField.GetValue(dataSourceId);
       citectServer = (string)citectServerField.GetValue(dataSourceId);

@@ -46,12 +46,12 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			if (initialConditionField is IAlternativeField)
 			{
 				IAlternativeField alternativeField = (IAlternativeField)initialConditionField;
-				switch((SystemModelingAlternativeType)alternativeField.AlternativeType.Id)
+				switch((AlternativeType)alternativeField.AlternativeType.Id)
 				{
-					case SystemModelingAlternativeType.InitialSettings:
+					case AlternativeType.InitialSettingsAlternative:
 						targetAlternative = TargetInitialSettingsAlternative;
 						break;
-					case SystemModelingAlternativeType.WaterConstituent:
+					case AlternativeType.ConstituentAlternative:
 						// Constituent targets need a constituent alternative, which the
 						// constructor may have been given as null.
 						if (TargetConstituentAlternative == null)

@@ -40,12 +40,12 @@ namespace Syrofen.SCADA.Domain.Application.Import
         /// </summary>
         protected override void InitializeTargetEnumerationMapping()
         {
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.Pipe)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.IdahoPipeElementManager)
             {
                 // Closed maps to Close and Open maps to Open. A status with no mapping is not
                 // written.
-                TargetEnumerationMapping.AddMappedValue((int)ScadaPipeStatus.Closed, (double)HydCommStatusType.Close);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaPipeStatus.Open, (double)HydCommStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Closed, (double)PipeStatusEnum.ClosedType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Open, (double)PipeStatusEnum.OpenType);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
         /// </summary>
         public override UnitConversionManager.UnitIndex TargetFieldUnitIndex
             {
-            get { return UnitConversionManager.UnitIndex.PressureValve_Setting; }
+            get { return UnitConversionManager.UnitIndex.Feet; }
             }
         }
     }

@@ -42,10 +42,10 @@ namespace Syrofen.SCADA.Domain.Application.Import
         /// </summary>
         protected override void InitializeTargetEnumerationMapping()
         {
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.Pump)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.StandardPumpElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaPumpStatus.Off, (double)HydCommStatusType.Close);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaPumpStatus.On, (double)HydCommStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformPumpStatus.PumpOff, (double)PumpStatusEnum.PumpOffType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformPumpStatus.PumpOn, (double)PumpStatusEnum.PumpOnType);
             }
         }
 

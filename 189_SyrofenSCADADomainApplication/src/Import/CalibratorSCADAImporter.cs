@@ -37,20 +37,20 @@ namespace Syrofen.SCADA.Domain.Application.Import
             {
                 // Only a null collection falls back to every SCADA element; an empty collection
                 // yields no actions.
-                scadaElementIds = DomainDataSet.DomainElementManager((int)ModelingElementTypeEnum.SCADAElementType).ElementIDs();
+                scadaElementIds = DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).ElementIDs();
             }
 
             IList<ImportActionBase> importActions = new List<ImportActionBase>(scadaElementIds.Count);
 
             // TargetAttribute is read from the alternative that the source scenario uses, so the
             // same element can map differently in another scenario.
-            IAlternative currentAlternative = DomainDataSet.AlternativeManager((int)AlternativeSetType.ScadaSetType).Element((DomainDataSet.ScenarioManager.Element(sourceScenarioId) as IScenario).AlternativeID((int)AlternativeSetType.ScadaSetType)) as IAlternative;
-            IField targetAttributeField = currentAlternative.AlternativeField("TargetAttribute", (int)ModelingElementTypeEnum.SCADAElementType);
+            IAlternative currentAlternative = DomainDataSet.AlternativeManager((int)AlternativeType.ScadaAlternative).Element((DomainDataSet.ScenarioManager.Element(sourceScenarioId) as IScenario).AlternativeID((int)AlternativeType.ScadaAlternative)) as IAlternative;
+            IField targetAttributeField = currentAlternative.AlternativeField("TargetAttribute", (int)DomainElementType.ScadaElementManager);
 
             foreach (int scadaElementID in scadaElementIds)
             {
                 // Non-positive and missing IDs are skipped silently, with no warning recorded.
-                if (scadaElementID > 0 && DomainDataSet.DomainElementManager((int)ModelingElementTypeEnum.SCADAElementType).Exists(scadaElementID))
+                if (scadaElementID > 0 && DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).Exists(scadaElementID))
                 {
                     ImportActionBase importAction = null;
 
@@ -61,19 +61,19 @@ namespace Syrofen.SCADA.Domain.Application.Import
                     {
                         // These attributes get a null-attribute action, so the element still has
                         // an action even though it has no specific mapping.
-                        case TargetAttribute.Nothing:
+                        case TargetAttribute.NullAttribute:
                         case TargetAttribute.Hydrant_HydraulicGrade:
                         case TargetAttribute.Pzone_HydraulicGrade:
                         case TargetAttribute.Fzone_HydraulicGrade:
                             importAction = new CalibratorNullAttributeImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.Valve_Status:
+                        case TargetAttribute.ValveStatus:
                             importAction = new CalibratorValveStatusImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.Pump_Status:
+                        case TargetAttribute.PumpStatus:
                             importAction = new CalibratorPumpStatusImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.Pipe_Status:
+                        case TargetAttribute.PipeStatus:
                             importAction = new CalibratorPipeStatusImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
                         case TargetAttribute.Tank_CurrentElevation:
@@ -93,16 +93,16 @@ namespace Syrofen.SCADA.Domain.Application.Import
                         case TargetAttribute.FlowBreaker_UpStreamRENDATIA:
                             importAction = new CalibratorHydraulicGradeImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.Pump_PumpSetting:
+                        case TargetAttribute.PumpSetting:
                             importAction = new CalibratorPumpSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.PRValve_HydraulicGradeSetting:
+                        case TargetAttribute.PressureValveSetting:
                             importAction = new CalibratorPressureValveSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.TCValve_FixedSetting:
+                        case TargetAttribute.TCValveSetting:
                             importAction = new CalibratorThrottleValeSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
-                        case TargetAttribute.FCValve_FlowSetting:
+                        case TargetAttribute.FCValveSetting:
                             importAction = new CalibratorFlowSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementID, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, TargetCalibrationProjectSnapshotID);
                             break;
                         case TargetAttribute.FireNode_FireFlow:

@@ -37,7 +37,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				if (!TargetElementIsValid)
 					return false;
 
-				if (TargetAttribute == TargetAttribute.None)
+				if (TargetAttribute == TargetAttribute.NullAttribute)
 					return false;
 
 				if (CalibratorAttributeFieldData == null)
@@ -63,7 +63,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				if (!TargetElementIsValid)
 					return UnitConversionManager.UnitIndex.None;
 				
-				if (TargetAttribute == TargetAttribute.None)
+				if (TargetAttribute == TargetAttribute.NullAttribute)
 					return UnitConversionManager.UnitIndex.None;
 
 				if (CalibratorAttributeFieldData == null)

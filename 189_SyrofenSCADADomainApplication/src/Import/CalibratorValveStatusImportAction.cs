@@ -40,32 +40,32 @@ namespace Syrofen.SCADA.Domain.Application.Import
         protected override void InitializeTargetEnumerationMapping()
         {
             // For TCV, PRV and PSV targets, Closed maps to Close and Open maps to Open.
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.TCV
-                || TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.PressureReducingValve
-                || TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.PressureReliefValve)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.TCVElementManager
+                || TargetElementInfo.TargetElementTypeID == (int)DomainElementType.PRVElementManager
+                || TargetElementInfo.TargetElementTypeID == (int)DomainElementType.PSVElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Closed, (double)HydCommStatusType.Close);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Open, (double)HydCommStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Closed, (double)ValveSettingEnum.ValveClosedType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Inactive, (double)ValveSettingEnum.ValveInactiveType);
             }
             // For backflow preventers the mapping is inverted: Open maps to Close and Closed maps
             // to Open.
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.BackflowPreventer)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.BackflowPreventer)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Open, (double)HydCommStatusType.Close);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Closed, (double)HydCommStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Inactive, (double)ValveSettingEnum.ValveClosedType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Closed, (double)ValveSettingEnum.ValveInactiveType);
             }
             // Control valves use the same inverted mapping as backflow preventers.
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.ControlValve)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.BaseValveElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Open, (double)HydCommStatusType.Close);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Closed, (double)HydCommStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Inactive, (double)ValveSettingEnum.ValveClosedType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Closed, (double)ValveSettingEnum.ValveInactiveType);
             }
             // For a general purpose valve, Active and Open map to the GPV status values. Closed
             // has no mapping, so it is not written.
-            if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.GeneralPurposeValve)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.GPVElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Active, (double)GeneralPurposeValveStatusType.Active);
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValveOpenStatus.Open, (double)GeneralPurposeValveStatusType.Open);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Active, (double)ValveSettingEnum.ValveActiveType);
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Inactive, (double)ValveSettingEnum.ValveInactiveType);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
         {
             get
             {
-                if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.GeneralPurposeValve)
+                if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.GPVElementManager)
                 {
                     return Domain.Application.ScadaValueType.GPVStatus;
                 }

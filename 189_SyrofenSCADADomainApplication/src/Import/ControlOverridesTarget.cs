@@ -64,7 +64,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			targetElementTypeField.SetValue( addId, targetElementInfo.TargetElementTypeID );
 			overrideEnabledField.SetValue( addId, 1 );	// Enabled is a const, always true
 			controlledElementField.SetValue( addId, targetElementInfo.TargetElementID );
-			priorityField.SetValue( addId, ControlPriorityEnum.Normal );
+			priorityField.SetValue( addId, ControlPriorityEnum.PriorityDefaultType );
 			valueField.SetValue( addId, value );
 			// Start date keeps only the day, while start time keeps the time of day to whole
 			// seconds, dropping milliseconds.

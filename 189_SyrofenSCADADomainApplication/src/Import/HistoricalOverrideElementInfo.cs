@@ -54,13 +54,13 @@ namespace Syrofen.SCADA.Domain.Application.Import
 
 				switch(TargetElementTypeID)
 				{
-					case (int)SystemModelingElementType.PRV:
-					case (int)SystemModelingElementType.PSV:
-					case (int)SystemModelingElementType.PBV:
-					case (int)SystemModelingElementType.TCV:
-					case (int)SystemModelingElementType.GPV:
-					case (int)SystemModelingElementType.Pump:
-					case (int)SystemModelingElementType.Pipe:
+					case (int)DomainElementType.PRVElementManager:
+					case (int)DomainElementType.PSVElementManager:
+					case (int)DomainElementType.PBVElementManager:
+					case (int)DomainElementType.TCVElementManager:
+					case (int)DomainElementType.GPVElementManager:
+					case (int)DomainElementType.StandardPumpElementManager:
+					case (int)DomainElementType.IdahoPipeElementManager:
 						return true;
 				}
 
@@ -76,33 +76,33 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				// status, not a setting.
 				switch(TargetElementTypeID)
 				{
-					case (int)SystemModelingElementType.Pump:
-						if(TargetAttribute == TargetAttribute.OverridesPumpSpeedFactor ||
-							TargetAttribute == TargetAttribute.OverridesPumpStatus)
+					case (int)DomainElementType.StandardPumpElementManager:
+						if(TargetAttribute == TargetAttribute.PumpSetting ||
+							TargetAttribute == TargetAttribute.PumpStatus)
 							return true;
 						break;
-					case (int)SystemModelingElementType.Pipe:
-						if(TargetAttribute == TargetAttribute.OverridesPipeStatus)
+					case (int)DomainElementType.IdahoPipeElementManager:
+						if(TargetAttribute == TargetAttribute.PipeStatus)
 							return true;
 						break;
-					case (int)SystemModelingElementType.TCV:
-					case (int)SystemModelingElementType.GPV:
-						if(TargetAttribute == TargetAttribute.OverridesValveSetting ||
-							TargetAttribute == TargetAttribute.OverridesValveStatus)
+					case (int)DomainElementType.TCVElementManager:
+					case (int)DomainElementType.GPVElementManager:
+						if(TargetAttribute == TargetAttribute.TCValveSetting ||
+							TargetAttribute == TargetAttribute.ValveStatus)
 							return true;
 						break;
-					case (int)SystemModelingElementType.PBV:
-						if(TargetAttribute == TargetAttribute.OverridesValveStatus)
+					case (int)DomainElementType.PBVElementManager:
+						if(TargetAttribute == TargetAttribute.ValveStatus)
 							return true;
 						break;
-					case (int)SystemModelingElementType.PRV:
-						if(TargetAttribute == TargetAttribute.OverridesPRVSetting ||
-							TargetAttribute == TargetAttribute.OverridesValveStatus)
+					case (int)DomainElementType.PRVElementManager:
+						if(TargetAttribute == TargetAttribute.PressureValveSetting ||
+							TargetAttribute == TargetAttribute.ValveStatus)
 							return true;
 						break;
-					case (int)SystemModelingElementType.PSV:
-						if(TargetAttribute == TargetAttribute.OverridesPSVSetting ||
-							TargetAttribute == TargetAttribute.OverridesValveStatus)
+					case (int)DomainElementType.PSVElementManager:
+						if(TargetAttribute == TargetAttribute.PressureValveSetting ||
+							TargetAttribute == TargetAttribute.ValveStatus)
 							return true;
 						break;
 				}
@@ -121,9 +121,9 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			{
 				switch(TargetAttribute)
 				{
-					case TargetAttribute.OverridesValveStatus:
-					case TargetAttribute.OverridesPumpStatus:
-					case TargetAttribute.OverridesPipeStatus:
+					case TargetAttribute.ValveStatus:
+					case TargetAttribute.PumpStatus:
+					case TargetAttribute.PipeStatus:
 						return true;
 					default:
 						return false;
@@ -154,7 +154,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		{
 			get
 			{
-				if(TargetAttribute == TargetAttribute.None)
+				if(TargetAttribute == TargetAttribute.NullAttribute)
 					return String.Empty;
 
 				return TargetAttribute.ToString();
@@ -179,13 +179,13 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			
 			switch(TargetAttribute)
 			{
-				case TargetAttribute.OverridesValveStatus:
+				case TargetAttribute.ValveStatus:
 					returnedVal = ((Syrofen.Calculations.Support.ValveSetting)statusEnumValue).ToString();
 					break;
-				case TargetAttribute.OverridesPumpStatus:
+				case TargetAttribute.PumpStatus:
 					returnedVal = ((PumpStatus)statusEnumValue).ToString();
 					break;
-				case TargetAttribute.OverridesPipeStatus:
+				case TargetAttribute.PipeStatus:
 					returnedVal = ((PipeStatus)statusEnumValue).ToString();
 					break;
 			}

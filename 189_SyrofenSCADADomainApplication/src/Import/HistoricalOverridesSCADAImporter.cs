@@ -231,22 +231,22 @@ namespace Syrofen.SCADA.Domain.Application.Import
             // If the specified Ids are empty then use all the SCADA elements.
             if (scadaElementIds == null)
             {
-                scadaElementIds = DomainDataSet.DomainElementManager((int)ModelingElementTypeEnum.SCADAElementType).ElementIDs();
+                scadaElementIds = DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).ElementIDs();
             }
 
             IList<ImportActionBase> importActions = new List<ImportActionBase>(scadaElementIds.Count);
 
             // Scenario depends on ScenarioId, which the public entry points set before calling
             // this method.
-            int scenarioHistoricalAlternativeID = Scenario.AlternativeID((int)AlternativeSetType.ScadaSetType);
-            IAlternative scadaAlternative = DomainDataSet.AlternativeManager((int)AlternativeSetType.ScadaSetType).Element(scenarioHistoricalAlternativeID) as IAlternative;
-            IField targetAttributeField = scadaAlternative.AlternativeField("TargetAttribute", (int)ModelingElementTypeEnum.SCADAElementType);
-            IField historicalSignalField = scadaAlternative.AlternativeField("Scada_SignalHistorical", (int)ModelingElementTypeEnum.SCADAElementType);
-            IField scadaElementLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, (int)ModelingElementTypeEnum.SCADAElementType);
+            int scenarioHistoricalAlternativeID = Scenario.AlternativeID((int)AlternativeType.ScadaAlternative);
+            IAlternative scadaAlternative = DomainDataSet.AlternativeManager((int)AlternativeType.ScadaAlternative).Element(scenarioHistoricalAlternativeID) as IAlternative;
+            IField targetAttributeField = scadaAlternative.AlternativeField("TargetAttribute", (int)DomainElementType.ScadaElementManager);
+            IField historicalSignalField = scadaAlternative.AlternativeField("Scada_SignalHistorical", (int)DomainElementType.ScadaElementManager);
+            IField scadaElementLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, (int)DomainElementType.ScadaElementManager);
 
             foreach (int scadaElementID in scadaElementIds)
             {
-                if (scadaElementID > 0 && DomainDataSet.DomainElementManager((int)ModelingElementTypeEnum.SCADAElementType).Exists(scadaElementID))
+                if (scadaElementID > 0 && DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).Exists(scadaElementID))
                 {
                     int historicalSignalId = GetSignalId(historicalSignalField, scadaElementID);
                     // Zero means the field is empty or points to a signal that does not exist (see
@@ -284,7 +284,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 
         protected void AddUserNotification(int scadaElementId, string astrMessageKey, NotificationLevel notificationLevel)
         {
-            UserNotifications.Add(new StandardUserNotification((int)ModelingElementTypeEnum.SCADAElementType, notificationLevel, astrMessageKey, "ScadaConnectSimulator", scadaElementId));
+            UserNotifications.Add(new StandardUserNotification((int)DomainElementType.ScadaElementManager, notificationLevel, astrMessageKey, "ScadaConnectSimulator", scadaElementId));
         }
 
         protected override string OnProcessStartedMessage
@@ -337,19 +337,19 @@ namespace Syrofen.SCADA.Domain.Application.Import
             {
                 // Attributes without override support return null, so no action is created and no
                 // warning is recorded.
-                case TargetAttribute.Nothing:
+                case TargetAttribute.NullAttribute:
                 case TargetAttribute.Hydrant_HydraulicGrade:
                 case TargetAttribute.Pzone_HydraulicGrade:
                 case TargetAttribute.Fzone_HydraulicGrade:
                     importAction = null;
                     break;
-                case TargetAttribute.Valve_Status:
+                case TargetAttribute.ValveStatus:
                     importAction = new OverridesValveStatusImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues);
                     break;
-                case TargetAttribute.Pump_Status:
+                case TargetAttribute.PumpStatus:
                     importAction = new OverridesPumpStatusImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues);
                     break;
-                case TargetAttribute.Pipe_Status:
+                case TargetAttribute.PipeStatus:
                     importAction = new OverridesPipeStatusImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues);
                     break;
                 case TargetAttribute.Tank_CurrentElevation:
@@ -361,16 +361,16 @@ namespace Syrofen.SCADA.Domain.Application.Import
                 case TargetAttribute.FlowBreaker_UpStreamRENDATIA:
                     importAction = null;
                     break;
-                case TargetAttribute.Pump_PumpSetting:
+                case TargetAttribute.PumpSetting:
                     importAction = new OverridesPumpSettingImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues, MinimumRelativeChange);
                     break;
-                case TargetAttribute.PRValve_HydraulicGradeSetting:
+                case TargetAttribute.PressureValveSetting:
                     importAction = new OverridesPressureValveSettingImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues, MinimumRelativeChange, true);
                     break;
-                case TargetAttribute.TCValve_FixedSetting:
+                case TargetAttribute.TCValveSetting:
                     importAction = new OverridesTCValveSettingImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues, MinimumRelativeChange);
                     break;
-                case TargetAttribute.FCValve_FlowSetting:
+                case TargetAttribute.FCValveSetting:
                     importAction = new OverridesFCValveSettingImportAction(DomainDataSet, targetElementInfo, ScadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics, useQuestionableValues, MinimumRelativeChange);
                     break;
                 case TargetAttribute.FireNode_FireFlow:

@@ -60,7 +60,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             ActionObserver = actionObserver;
 
             // Init values
-            ImportedQuality = SignalValueQuality.Undefined;
+            ImportedQuality = SignalValueQuality.none;
             // NaN stays as the imported value whenever no write happens, so a caller can tell a
             // skipped import from a real zero.
             ImportedValue = Double.NaN;
@@ -237,7 +237,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             DateTime timeStamp = DateTime.Now;
 
             // Quality and timestamp are fetched only for a good-quality value. After a bad read,
-            // ImportedQuality stays Undefined.
+            // ImportedQuality stays none.
             if (ScadaAdapter.GetSignalIsGoodQuality(HistoricalSignalID, ReferenceDateTime))
             {
                 ImportedQuality = ScadaAdapter.GetSignalValueQuality(HistoricalSignalID, ReferenceDateTime);
@@ -316,7 +316,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             return DomainDataSet.FieldManager.ModelingElementField(
                 "Label",
                 ModelingElementType.DomainElement,
-                SupportElementTypes.Device).GetValue(signalID) as string;
+                (int)DomainElementType.ScadaElementManager).GetValue(signalID) as string;
         }
 
         #endregion
@@ -402,7 +402,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
         {
             get
             {
-                var supportElementManager = DomainDataSet.SupportElementManager(SupportElementTypes.ScadaSignal);
+                var supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
                 // Signal ID 0 is rejected before the existence lookup is made.
                 if (RealtimeSignalID != 0 
@@ -418,7 +418,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
         {
             get
             {
-                var supportElementManager = DomainDataSet.SupportElementManager(SupportElementTypes.ScadaSignal);
+                var supportElementManager = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
                 if (HistoricalSignalID != 0 
                     && supportElementManager.Exists(HistoricalSignalID))
@@ -445,7 +445,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                     (m_scadaElementLabelField = DomainDataSet.FieldManager.ModelingElementField(
                                                     "Label",
                                                     ModelingElementType.DomainElement,
-                                                    SupportElementTypes.Device));
+                                                    (int)DomainElementType.ScadaElementManager));
             }
         }
 
@@ -456,7 +456,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                 return m_realTimeSignalIDField ??
                     (m_realTimeSignalIDField = ScadaAlternative.AlternativeField(
                                                     "Scada_SignalRealtime",
-                                                    SupportElementTypes.Device));
+                                                    (int)DomainElementType.ScadaElementManager));
             }
         }
 
@@ -467,7 +467,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                 return m_historicalSignalIDField ??
                     (m_historicalSignalIDField = ScadaAlternative.AlternativeField(
                                                     "Scada_SignalHistorical",
-                                                    SupportElementTypes.Device));
+                                                    (int)DomainElementType.ScadaElementManager));
             }
         }
 
@@ -483,7 +483,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                     m_scadaElementIsActiveField = DomainDataSet.FieldManager.AlternativeField(
                         "HMIActiveTopologyIsActive",
                         TOPOLOGY_ALTERNATIVE_TYPE_ID,
-                        SupportElementTypes.Device,
+                        (int)DomainElementType.ScadaElementManager,
                         topologyAlternativeId);
                 }
                 return m_scadaElementIsActiveField;

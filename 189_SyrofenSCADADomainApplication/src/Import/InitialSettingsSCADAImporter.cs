@@ -41,7 +41,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             {
             if (scadaElementIds == null)
                 {
-                scadaElementIds = DomainDataSet.DomainElementManager(ModelingElementType.ScadaElement).ElementIDs();
+                scadaElementIds = DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).ElementIDs();
                 }
 
             IList<ImportActionBase> importActions = new List<ImportActionBase>(scadaElementIds.Count);
@@ -49,11 +49,11 @@ namespace Syrofen.SCADA.Domain.Application.Import
             // The target attribute is read from the source scenario's SCADA alternative, so the
             // same element can map to different actions in different scenarios.
             IScenario sourceScenario = DomainDataSet.ScenarioManager.Element(sourceScenarioId) as IScenario;
-            int scadaAlternativeId = sourceScenario.AlternativeID(AlternativeType.ScadaAlternative);
-            IField scadaTargetAttributeField = (DomainDataSet.AlternativeManager(AlternativeType.ScadaAlternative).Element(scadaAlternativeId) as IAlternative).AlternativeField("TargetAttribute", ModelingElementType.ScadaElement);
+            int scadaAlternativeId = sourceScenario.AlternativeID((int)AlternativeType.ScadaAlternative);
+            IField scadaTargetAttributeField = (DomainDataSet.AlternativeManager((int)AlternativeType.ScadaAlternative).Element(scadaAlternativeId) as IAlternative).AlternativeField("TargetAttribute", (int)DomainElementType.ScadaElementManager);
             foreach (int scadaElementId in scadaElementIds)
                 {
-                if (scadaElementId > 0 && DomainDataSet.DomainElementManager(ModelingElementType.ScadaElement).Exists(scadaElementId))
+                if (scadaElementId > 0 && DomainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager).Exists(scadaElementId))
                     {
                     ImportActionBase importAction = null;
                     // The stored field value is converted to an int and cast straight to the enum,
@@ -62,10 +62,10 @@ namespace Syrofen.SCADA.Domain.Application.Import
                     TargetAttribute targetAttribute = (TargetAttribute)System.Convert.ToInt32(scadaTargetAttributeField.GetValue(scadaElementId));
                     switch (targetAttribute)
                         {
-                        case TargetAttribute.FlowSetting:
+                        case TargetAttribute.FCValveSetting:
                             importAction = new FlowSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementId, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, ActionObserver);
                             break;
-                        case TargetAttribute.Flow:
+                        case TargetAttribute.Discharge:
                             importAction = new FlowImportAction(DomainDataSet, sourceScenarioId, scadaElementId, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, ActionObserver);
                             break;
                         case TargetAttribute.Pressure:
@@ -94,7 +94,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                         case TargetAttribute.PressureValveSetting:
                             importAction = new PressureValveSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementId, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, ActionObserver);
                             break;
-                        case TargetAttribute.ThrottleValveSetting:
+                        case TargetAttribute.TCValveSetting:
                             importAction = new ThrottleValveSettingImportAction(DomainDataSet, sourceScenarioId, scadaElementId, ScadaAdapter, scadaImportType, referenceDateTime, scadaImportTarget, ignoreInactiveElements, importStatistics, ActionObserver);
                             break;
                         case TargetAttribute.ValveStatus:
@@ -111,7 +111,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
                             break;
                         // These attributes still get an action, so they are processed alongside
                         // the others instead of being dropped from the list.
-                        case TargetAttribute.None:
+                        case TargetAttribute.NullAttribute:
                         case TargetAttribute.Demand:
                         case TargetAttribute.Velocity:
                         case TargetAttribute.Age:

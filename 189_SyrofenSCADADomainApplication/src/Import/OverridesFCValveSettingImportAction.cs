@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.Support;
-using Syrofen.SCADA.Domain.Application.AppManagers;
 
 namespace Syrofen.SCADA.Domain.Application.Import
 {
@@ -17,7 +16,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             : base(domainDataSet, targetElementInfo, scadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics,
                    minimumRelativeChange)
         {
-            this.ControlOverridesAttribute = ControlOverridesAttribute.FlowControlValveSetting;
+            this.ControlOverridesAttribute = ControlOverridesAttribute.FlowControlSetting;
             this.UseQuestionableSignalValues = useQuestionableValues;
         }
 
@@ -32,7 +31,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
         /// </summary>
         protected override bool TransformRawValue(double rawValue, int signalID, out double value)
         {
-            UnitConversionManager.UnitIndex scadaUnitsForFlow = UnitConversionManager.UnitIndex.ufCFS;
+            UnitConversionManager.UnitIndex scadaUnitsForFlow = UnitConversionManager.UnitIndex.CFS;
             double dstValue = UnitConverter.ConvertFromScadaUnitToTargetUnit(DomainDataSet, signalID, ScadaUnitFieldName, rawValue, scadaUnitsForFlow);
             value = TargetTransform.TransformValue(dstValue);
             return true;

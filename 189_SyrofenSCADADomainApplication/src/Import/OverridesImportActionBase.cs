@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.User;
-using Syrofen.SCADA.Domain.Application.AppManagers;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.Support;
 

@@ -21,11 +21,11 @@ namespace Syrofen.SCADA.Domain.Application.Import
         {
             // The mapping is filled only for pipe elements, so on any other element type every
             // code is rejected.
-            if (TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.Pipe.Index)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.IdahoPipeElementManager)
             {
                 // SCADA Closed maps to 0 and Open maps to 1.
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValuePipeStatusMap.Closed, 0d); // L-Lib Closed
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValuePipeStatusMap.Open, 1d);   // L-Lib Open
+                TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Closed, 0d); // L-Lib Closed
+                TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Open, 1d);   // L-Lib Open
             }
         }
 

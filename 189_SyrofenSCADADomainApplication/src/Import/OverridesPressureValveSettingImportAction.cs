@@ -2,7 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Calculations.Support;
-using Syrofen.SCADA.Domain.Application.AppManagers;
 
 namespace Syrofen.SCADA.Domain.Application.Import
 {
@@ -43,13 +42,13 @@ namespace Syrofen.SCADA.Domain.Application.Import
             // 150 ft, elevation 100 ft, gravity 1.0 gives 50 * 0.4337 ≈ 21.7 psi.
             if (ConvertFromRendatiaToPressure)
             {
-                int nodeAlternativeID = Scenario.AlternativeID(ScenarioElementType.Node);
-                IUnitizedField elevationField = DomainDataSet.AlternativeManager(ScenarioElementType.Node).AlternativeField(
+                int nodeAlternativeID = Scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+                IUnitizedField elevationField = DomainDataSet.AlternativeManager((int)AlternativeType.PhysicalAlternative).AlternativeField(
                     "Physical_NodeElevation", TargetElementInfo.TargetElementTypeID, nodeAlternativeID) as IUnitizedField;
                 // Elevation is read in feet so it matches the RENDATIA converted to feet.
-                elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ufFeet;
+                elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 double baseElevation = (double)elevationField.GetValue(TargetElementInfo.TargetElementID);
-                UnitConversionManager.UnitIndex scadaUnitsForResultant = UnitConversionManager.UnitIndex.ufFeet;
+                UnitConversionManager.UnitIndex scadaUnitsForResultant = UnitConversionManager.UnitIndex.Feet;
                 double scadaRENDATIA = UnitConverter.ConvertFromScadaUnitToTargetUnit(DomainDataSet, signalID, ScadaUnitFieldName, rawValue, scadaUnitsForResultant);
                 double currentSpecificGravity = GetCurrentSpecificGravity();
                 double multiplier = currentSpecificGravity * SPECIFIC_WEIGHT;
@@ -59,7 +58,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             {
                 // A direct pressure reading is converted to psi, the same unit the RENDATIA path
                 // produces.
-                UnitConversionManager.UnitIndex scadaUnitsForResultant = UnitConversionManager.UnitIndex.ufPSI;
+                UnitConversionManager.UnitIndex scadaUnitsForResultant = UnitConversionManager.UnitIndex.PSI;
                 dstValue = UnitConverter.ConvertFromScadaUnitToTargetUnit(DomainDataSet, signalID, ScadaUnitFieldName, rawValue, scadaUnitsForResultant);
             }
             value = TargetTransform.TransformValue(dstValue);
@@ -93,10 +92,10 @@ namespace Syrofen.SCADA.Domain.Application.Import
             switch (this.TargetElementInfo.TargetElementTypeID)
             {
                 case 64:
-                    this.ControlOverridesAttribute = ControlOverridesAttribute.PressureControlValveSetting;
+                    this.ControlOverridesAttribute = ControlOverridesAttribute.PressureReductionSetting;
                     break;
                 case 65:
-                    this.ControlOverridesAttribute = ControlOverridesAttribute.TankBoundaryPressure;
+                    this.ControlOverridesAttribute = ControlOverridesAttribute.PressureSustainSetting;
                     break;
                 default:
                     AddUserNotification("Invalid Target Attribute", Syrofen.Support.User.NotificationLevel.Warning);

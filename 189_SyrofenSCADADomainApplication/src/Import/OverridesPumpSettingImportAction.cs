@@ -15,7 +15,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             : base(domainDataSet, targetElementInfo, scadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics,
                    minimumRelativeChange)
         {
-            this.ControlOverridesAttribute = ControlOverridesAttribute.PumpSpeedSetting;
+            this.ControlOverridesAttribute = ControlOverridesAttribute.PumpSetting;
             this.UseQuestionableSignalValues = useQuestionableValues;            
         }
 

@@ -13,7 +13,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			                         bool ignoreInactiveElements, ImportStatistics importStatistics, bool useQuestionableValues)
             : base(domainDataSet, targetElementInfo, scadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics)
         {
-            this.ControlOverridesAttribute = ControlOverridesAttribute.PumpOperationalStatus;
+            this.ControlOverridesAttribute = ControlOverridesAttribute.PumpStatus;
             this.UseQuestionableSignalValues = useQuestionableValues;            
         }
 
@@ -21,11 +21,11 @@ namespace Syrofen.SCADA.Domain.Application.Import
         {
             // The mapping is filled only for pump elements; on any other type every code fails to
             // map.
-            if (TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.Pump.Index)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.StandardPumpElementManager)
             {
                 // SCADA Off maps to 0 and On maps to 1.
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValuePumpStatusMap.Off, 0d); // L-Lib Off
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValuePumpStatusMap.On, 1d);  // L-Lib On
+                TargetEnumerationMapping.AddMappedValue((int)TransformPumpStatus.PumpOff, 0d); // L-Lib Off
+                TargetEnumerationMapping.AddMappedValue((int)TransformPumpStatus.PumpOn, 1d);  // L-Lib On
             }
         }
                 

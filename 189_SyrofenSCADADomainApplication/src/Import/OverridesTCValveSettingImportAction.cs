@@ -15,7 +15,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             : base(domainDataSet, targetElementInfo, scadaAdapter, scadaImportTarget, ignoreInactiveElements, importStatistics,
                    minimumRelativeChange)
         {
-            this.ControlOverridesAttribute = ControlOverridesAttribute.TCValveSetting;
+            this.ControlOverridesAttribute = ControlOverridesAttribute.ThrottleControlSetting;
             this.UseQuestionableSignalValues = useQuestionableValues;            
         }
 

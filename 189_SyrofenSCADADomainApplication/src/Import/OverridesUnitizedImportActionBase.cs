@@ -26,7 +26,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 
         protected override bool TransformRawValue(double rawValue, int signalID, out double value)
         {
-            Syrofen.Support.Units.UnitConversionManager.UnitIndex unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.ufNumeric;
+            Syrofen.Support.Units.UnitConversionManager.UnitIndex unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             // When the import target overrides units, its unit for the target field wins over the
             // field's own unit index.
             if (ScadaImportTarget.OverridesUnit)

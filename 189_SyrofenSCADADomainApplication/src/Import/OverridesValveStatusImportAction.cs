@@ -20,22 +20,22 @@ namespace Syrofen.SCADA.Domain.Application.Import
         protected override void InitializeTargetEnumerationMapping()
         {
             // These valve types accept three states: closed 0, open 1, controlled 2.
-            if (TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.FCValve.Index ||
-                TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.PressureValve.Index ||
-                TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.TCValve.Index ||
-                TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.GeneralTopology.Index ||
-                TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.CheckValve.Index)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.FCVElementManager ||
+                TargetElementInfo.TargetElementTypeID == (int)DomainElementType.PRVElementManager ||
+                TargetElementInfo.TargetElementTypeID == (int)DomainElementType.TCVElementManager ||
+                TargetElementInfo.TargetElementTypeID == (int)DomainElementType.PSVElementManager ||
+                TargetElementInfo.TargetElementTypeID == (int)DomainElementType.PBVElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValueValveStatusMap.Closed, 0d); // L-Lib Closed
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValueValveStatusMap.Opened, 1d); // L-Lib Open
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValueValveStatusMap.Controlled, 2d); //L-Lib Active
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Closed, 0d); // L-Lib Closed
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Inactive, 1d); // L-Lib Open
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Active, 2d); //L-Lib Active
             }
             // This type has no open state, so an open code from SCADA is logged as invalid and
             // skipped.
-            if (TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.PRVMultiphase.Index)
+            if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.GPVElementManager)
             {
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValueValveStatusMap.Closed, 0d); // L-Lib Closed
-                TargetEnumerationMapping.AddMappedValue((int)ScadaValueValveStatusMap.Controlled, 2d); // L-Lib Controlled
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Closed, 0d); // L-Lib Closed
+                TargetEnumerationMapping.AddMappedValue((int)TransformValveStatus.Active, 2d); // L-Lib Controlled
             }
         }
         
@@ -56,7 +56,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             {
                 // This element type reads its signal as a different status kind from the other
                 // valves.
-                if (TargetElementInfo.TargetElementTypeID == ScadaModelElementTypes.PRVMultiphase.Index)
+                if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.GPVElementManager)
                 {
                     return ScadaValueType.GPVStatus;
                 }

@@ -33,10 +33,10 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		/// </summary>
 		protected override void InitializeTargetEnumerationMapping()
 		{
-			if (TargetElementInfo.TargetElementTypeID == (int)SupportElementTypes.Pipe)
+			if (TargetElementInfo.TargetElementTypeID == (int)DomainElementType.IdahoPipeElementManager)
 			{
-				TargetEnumerationMapping.AddMappedValue((int)ScadaPipeStatus.Closed, (double)HydCommStatusType.Close);
-				TargetEnumerationMapping.AddMappedValue((int)ScadaPipeStatus.Open, (double)HydCommStatusType.Open);
+				TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Closed, (double)PipeStatusEnum.ClosedType);
+				TargetEnumerationMapping.AddMappedValue((int)TransformPipeStatus.Open, (double)PipeStatusEnum.OpenType);
 			}
 		}
 

@@ -107,11 +107,11 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			// throw.
 			switch (Convert.ToInt32(valveSetting))
 			{
-				case (int)PressureValveSettingEnum.PartiallyOpenOrActive:
+				case (int)ValveSettingEnum.ValveActiveType:
 					return Simulator.ValveStatus.PartiallyOpenOrActive;
-				case (int)PressureValveSettingEnum.FullyOpen:
+				case (int)ValveSettingEnum.ValveInactiveType:
 					return Simulator.ValveStatus.FullyOpen;
-				case (int)PressureValveSettingEnum.FullyClosed:
+				case (int)ValveSettingEnum.ValveClosedType:
 					return Simulator.ValveStatus.FullyClosed;
 				default:
 					throw new System.Exception( "Unknown valveSetting in PressureEngineInitialSettingsTarget::PressureValveSettingToValveStatus" );
@@ -122,9 +122,9 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		{
 			switch (Convert.ToInt32(pipeStatus))
 			{
-				case (int)PressurePipeStatusEnum.Open:
+				case (int)PipeStatusEnum.OpenType:
 					return Simulator.PipeStatus.Open;
-				case (int)PressurePipeStatusEnum.Closed:
+				case (int)PipeStatusEnum.ClosedType:
 					return Simulator.PipeStatus.Closed;
 				default:
 					throw new System.Exception( "Unknown pipeStatus in PressureEngineInitialSettingsTarget::PressurePipeStatusToPipeStatus" );
@@ -135,9 +135,9 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		{
 			switch (Convert.ToInt32(pumpStatus))
 			{
-				case (int)PressurePumpStatusEnum.On:
+				case (int)PumpStatusEnum.PumpOnType:
 					return Simulator.PumpStatus.On;
-				case (int)PressurePumpStatusEnum.Off:
+				case (int)PumpStatusEnum.PumpOffType:
 					return Simulator.PumpStatus.Off;
 				default:
 					throw new System.Exception( "Unknown pumpStatus in PressureEngineInitialSettingsTarget::PressurePumpStatusToPumpStatus" );

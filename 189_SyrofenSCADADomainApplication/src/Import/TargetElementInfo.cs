@@ -44,7 +44,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 		{
 			get
 			{
-				return DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.Silent, TargetElementTypeID ).GetValue( TargetElementID ) as String;
+				return DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.DomainElement, TargetElementTypeID ).GetValue( TargetElementID ) as String;
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				if (!TargetElementIsValid)
 					return null;
 
-				if (TargetAttribute == TargetAttribute.None)
+				if (TargetAttribute == TargetAttribute.NullAttribute)
 					return null;
 
 				return TargetAttributeFieldData.InitialConditionFieldFor( TargetElementTypeID );
@@ -77,7 +77,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				if (!TargetElementIsValid)
 					return UnitConversionManager.UnitIndex.None;
 
-				if (TargetAttribute == TargetAttribute.None)
+				if (TargetAttribute == TargetAttribute.NullAttribute)
 					return UnitConversionManager.UnitIndex.None;
 
 				return TargetAttributeFieldData.InitialConditionStorageUnitIndexFor( TargetElementTypeID );
@@ -170,7 +170,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			get
 			{
 				if (m_targetElementIDField == null)
-					m_targetElementIDField = ScadaAlternative.AlternativeField( "Scada_TargetElement", (int)SystemModelingElementType.ScadaElement );
+					m_targetElementIDField = ScadaAlternative.AlternativeField( "Scada_TargetElement", (int)DomainElementType.ScadaElementManager );
 
 				return m_targetElementIDField;
 			}
@@ -184,8 +184,8 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				{
 					// The active flag lives in the scenario's topology alternative, so the field
 					// is bound to that alternative ID.
-					Int32 topologyAlternativeId = Scenario.AlternativeID( (int)SystemModelingAlternativeType.Topology );
-					m_targetElementIsActiveField = DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", (int)SystemModelingAlternativeType.Topology, TargetElementTypeID, topologyAlternativeId );
+					Int32 topologyAlternativeId = Scenario.AlternativeID( (int)AlternativeType.HMIActiveTopologyAlternative );
+					m_targetElementIsActiveField = DomainDataSet.FieldManager.AlternativeField( "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, TargetElementTypeID, topologyAlternativeId );
 				}
 
 				return m_targetElementIsActiveField;
@@ -197,7 +197,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 			get
 			{
 				if (m_targetAttributeField == null)
-					m_targetAttributeField = ScadaAlternative.AlternativeField( "TargetAttribute", (int)SystemModelingElementType.ScadaElement );
+					m_targetAttributeField = ScadaAlternative.AlternativeField( "TargetAttribute", (int)DomainElementType.ScadaElementManager );
 
 				return m_targetAttributeField;
 			}

@@ -17,8 +17,8 @@ namespace Syrofen.SCADA.Domain.Application.Import
         /// </summary>
         public static Unit GetScadaSignalUnit(IDomainDataSet domainDataSet, int signalID, string scadaUnitFieldName)
             {
-            int scadaDatasourceId = Convert.ToInt32(domainDataSet.SupportElementManager(SupportElementType.ScadaSignal).SupportElementField("ScadaSignal_ScadaDatasourceID").GetValue(signalID));
-            UnitConversionManager.UnitIndex scadaUnitIndex = (UnitConversionManager.UnitIndex)Convert.ToInt32(domainDataSet.SupportElementManager(SupportElementType.SCADADatasource).SupportElementField(scadaUnitFieldName).GetValue(scadaDatasourceId));
+            int scadaDatasourceId = Convert.ToInt32(domainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal).SupportElementField("ScadaSignal_ScadaDatasourceID").GetValue(signalID));
+            UnitConversionManager.UnitIndex scadaUnitIndex = (UnitConversionManager.UnitIndex)Convert.ToInt32(domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource).SupportElementField(scadaUnitFieldName).GetValue(scadaDatasourceId));
             return UnitConversionManager.Current.UnitAt(scadaUnitIndex);
             }
 

@@ -25,7 +25,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
 
         protected override bool TransformRawValue(double rawValue, int signalID, out double value)
         {
-            Syrofen.Support.Units.UnitConversionManager.UnitIndex unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.ufNumeric;
+            Syrofen.Support.Units.UnitConversionManager.UnitIndex unitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
             // Units supplied by the import target take precedence over the target field's own unit
             // index.
             if (ScadaImportTarget.OverridesUnit)

@@ -1,9 +1,6 @@
 using Syrofen.Framework;
-using Syrofen.SCADA.Domain.Application.Persistence;
-using Syrofen.Calculations.Support.Engines.PSA;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Core.Extensions;
 
 namespace Syrofen.SCADA.Domain.Application.Simulator
 {
