@@ -231,14 +231,14 @@ namespace Syrofen.Calculations.Scada.Domain
 
 		/// <summary>
 		/// Chooses how the reader should interpret the signal. A missing target attribute, or a
-		/// LinkNetFlow point with no target element, falls back to Node.
+		/// LinkNetFlow point with no target element, falls back to Normal.
 		/// </summary>
 		protected ScadaValueType GetScadaValueType(int elementId, int scenarioId)
 		{
 			int alternativeId = GetScadaAlternativeId(scenarioId);
 			object value = GetScadaSignalField("TargetAttribute", alternativeId).GetValue(elementId);
 			if(value == null)
-				return ScadaValueType.Node;
+				return ScadaValueType.Normal;
 			TargetAttribute targetAttribute = (TargetAttribute) value;
 			switch(targetAttribute)
 			{
@@ -246,7 +246,7 @@ namespace Syrofen.Calculations.Scada.Domain
 					object targetElementValue = GetScadaSignalField("Scada_TargetElement", alternativeId).GetValue(elementId);
 					int targetElementId = (targetElementValue != null) ? (int) targetElementValue : 0;
 					if(targetElementId == 0)
-						return ScadaValueType.Node;
+						return ScadaValueType.Normal;
 					int targetElementTypeId = base.ResultDataConnection.DomainDataSet.DomainElementTypeID(targetElementId);
 					switch(targetElementTypeId)
 					{
@@ -266,7 +266,7 @@ namespace Syrofen.Calculations.Scada.Domain
 					return ScadaValueType.NodeGroundWaterHead;
 
 				default:
-					return ScadaValueType.Node;
+					return ScadaValueType.Normal;
 			}
 		} // GetScadaValueType()
 
@@ -290,7 +290,7 @@ namespace Syrofen.Calculations.Scada.Domain
 				object value = targetAttributeField.GetValue(elementId);
 				if(value == null)
 				{
-					scadaValueTypes[i] = ScadaValueType.Node;
+					scadaValueTypes[i] = ScadaValueType.Normal;
 					continue;
 				}
 				TargetAttribute targetAttribute = (TargetAttribute) value;
@@ -301,7 +301,7 @@ namespace Syrofen.Calculations.Scada.Domain
 						int targetElementId = (targetElementValue != null) ? (int) targetElementValue : 0;
 						if(targetElementId == 0)
 						{
-							scadaValueTypes[i] = ScadaValueType.Node;
+							scadaValueTypes[i] = ScadaValueType.Normal;
 							continue;
 						}
 						int targetElementTypeId = base.ResultDataConnection.DomainDataSet.DomainElementTypeID(targetElementId);
@@ -325,7 +325,7 @@ namespace Syrofen.Calculations.Scada.Domain
 						continue;
 
 					default:
-						scadaValueTypes[i] = ScadaValueType.Node;
+						scadaValueTypes[i] = ScadaValueType.Normal;
 						continue;
 				}
 			}
@@ -531,9 +531,9 @@ namespace Syrofen.Calculations.Scada.Domain
 			int scadaSignalElementId = this.GetSignalIdRealtime(elementId, scenarioId);
 			ScadaValueType scadaValueType = this.GetScadaValueType(elementId, scenarioId);
 			
-			// Node-type points use the reader overload without a value type. Other types pass it
+			// Normal points use the reader overload without a value type. Other types pass it
 			// explicitly.
-			if(scadaValueType == ScadaValueType.Node)
+			if(scadaValueType == ScadaValueType.Normal)
 			{
 				return ScadaReader.ReadSignalValue(scadaSignalElementId, DateTime.Now);
 			}
@@ -563,7 +563,7 @@ namespace Syrofen.Calculations.Scada.Domain
 			DateTime scenarioTime = GetScenarioTime(ResultDataConnection, scenarioId, timeStepIndex);
 			ScadaValueType scadaValueType = GetScadaValueType(elementId, scenarioId);
 
-			if(scadaValueType == ScadaValueType.Node)
+			if(scadaValueType == ScadaValueType.Normal)
 			{
 				return ScadaReader.ReadSignalValue(scadaSignalElementId, scenarioTime);
 			}

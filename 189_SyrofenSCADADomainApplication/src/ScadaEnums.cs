@@ -30,7 +30,13 @@ namespace Syrofen.SCADA.Domain.Application
 		PipeStatus,
 		PumpStatus,
 		ValveStatus,
-		GPVStatus
+		GPVStatus,
+		// The kinds that the SCADA results (095) ask for besides the above: a link's reading, its
+		// flow, and a node's EFH and groundwater head.
+		Link,
+		LinkFlow,
+		NodeEFH,
+		NodeGroundWaterHead
 	}
 
 	public enum TransformType
