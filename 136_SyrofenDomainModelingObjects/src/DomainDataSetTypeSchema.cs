@@ -25,7 +25,8 @@ namespace Syrofen.Domain.ModelingObjects
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's collection may hold
-	/// collections of its own in the same way. A field without a default takes 0, false or "" (a
+	/// collections of its own in the same way. Those under an Enumerated field ("Member notes...")
+	/// give the notes of its members. A field without a default takes 0, false or "" (a
 	/// reference or date none; a collection has no default).
 	/// </summary>
 	public static class DomainDataSetTypeSchema
@@ -55,6 +56,11 @@ namespace Syrofen.Domain.ModelingObjects
 
 					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					int level = (line.Length - line.TrimStart().Length) / 4;
+					if (level > 1 && collections[level - 1] != null && collections[level - 1].FieldDataType() == FieldDataType.Enumerated)
+					{
+						SetMemberNotes(collections[level - 1], parts[0], line.Trim().Substring(parts[0].Length).Trim());
+						continue;
+					}
 					if (level > 0)
 					{
 						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
@@ -203,6 +209,17 @@ namespace Syrofen.Domain.ModelingObjects
 				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
 			}
 			return fieldType;
+		}
+
+		private static void SetMemberNotes(IFieldType enumeratedFieldType, string memberName, string notes)
+		{
+			foreach (IEnumeratedTypeMember member in enumeratedFieldType.GetEnumeratedTypeMembers())
+			{
+				if (member.Name == memberName)
+				{
+					member.Notes = notes;
+				}
+			}
 		}
 
 		private static object DefaultValue(FieldDataType dataType, string value)

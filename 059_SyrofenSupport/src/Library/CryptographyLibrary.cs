@@ -264,6 +264,39 @@ namespace Syrofen.Support.Library
 		}
 
 		/// <summary>
+		/// The 3DES key of PasswordDeriveBytes.CryptDeriveKey with SHA-1: the password's hash,
+		/// extended as the Windows CryptoAPI extends a hash to a 3DES key; like it, the IV comes back
+		/// as zeros. Mono has no CryptoAPI (CryptDeriveKey throws there), so there the key is
+		/// derived here.
+		/// </summary>
+		private static byte[] CryptDeriveTripleDESKey(PasswordDeriveBytes derivedPKCS, string password, byte[] iv)
+		{
+			try
+			{
+				return derivedPKCS.CryptDeriveKey("TripleDES", "SHA1", 192, iv);
+			}
+			catch (NotSupportedException)
+			{
+				using (SHA1 sha1 = SHA1.Create())
+				{
+					byte[] hash = sha1.ComputeHash(new UTF8Encoding(false).GetBytes(password));
+					byte[] inner = new byte[64];
+					byte[] outer = new byte[64];
+					for (int i = 0; i < 64; i++)
+					{
+						inner[i] = (byte)(0x36 ^ (i < hash.Length ? hash[i] : 0));
+						outer[i] = (byte)(0x5C ^ (i < hash.Length ? hash[i] : 0));
+					}
+					byte[] key = new byte[24];
+					Array.Copy(sha1.ComputeHash(inner), key, 20);
+					Array.Copy(sha1.ComputeHash(outer), 0, key, 20, 4);
+					Array.Clear(iv, 0, iv.Length);
+					return key;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Encrypts the passed in byte[] data with a password and our salt atorum.
 		/// </summary>
 		/// <param name="data">The data to be encrypted.</param>
@@ -273,7 +306,7 @@ namespace Syrofen.Support.Library
 		{
 			PasswordDeriveBytes derivedPKCS = new PasswordDeriveBytes(password, new byte[1]);
 			byte[] ivPKCS = new byte[]{0x00, 0x01, 0x00, 0x01, 0x00, 0x00, 0x01, 0x00};
-			byte[] keyPKCS = derivedPKCS.CryptDeriveKey("TripleDES", "SHA1", 192, ivPKCS);
+			byte[] keyPKCS = CryptDeriveTripleDESKey(derivedPKCS, password, ivPKCS);
 			TripleDESCryptoServiceProvider crypt = new TripleDESCryptoServiceProvider();
 			crypt.Key = keyPKCS;
 			crypt.IV = ivPKCS;
@@ -291,7 +324,7 @@ namespace Syrofen.Support.Library
 		{
 			PasswordDeriveBytes derivedPKCS = new PasswordDeriveBytes(password, new byte[1]);
 			byte[] ivPKCS = new byte[]{0x00, 0x01, 0x00, 0x01, 0x00, 0x00, 0x01, 0x01};
-			byte[] keyPKCS = derivedPKCS.CryptDeriveKey("TripleDES", "SHA1", 192, ivPKCS);
+			byte[] keyPKCS = CryptDeriveTripleDESKey(derivedPKCS, password, ivPKCS);
 			TripleDESCryptoServiceProvider crypt = new TripleDESCryptoServiceProvider();
 			crypt.Key = keyPKCS;
 			crypt.IV = ivPKCS;
