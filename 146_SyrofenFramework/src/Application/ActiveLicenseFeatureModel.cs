@@ -28,11 +28,12 @@ namespace Syrofen.Framework.Application
         protected License XMLicense { get; private set; }
 
         /// <summary>
-        /// Key of the plural name of the elements that the license counts, for the exceeded message.
+        /// Key of the plural name of the elements that the license counts, for the exceeded message;
+        /// a product's model names its own.
         /// </summary>
         protected virtual string PluralElementTypeKey
         {
-            get { return "hfa.regPipes"; }
+            get { return string.Empty; }
         }
 
         /// <summary>
