@@ -1,19 +1,5 @@
 namespace Syrofen.Domain.StormSewer
 {
-    /// <summary>
-    /// The boundary condition of an outfall (its BoundaryConditionType field), as part 137 numbers it.
-    /// </summary>
-    public enum BoundaryConditionTypeEnum
-    {
-        FreeOutfallType = 0,
-        TimeElevationType = 1,
-        UserDefinedTwType = 2,
-        ElevationFlowCurveType = 3,
-        BoundaryElementType = 4,
-        BoundaryNormalType = 5,
-        BoundaryTidalType = 6
-    }
-
     /// <summary>The rational method of a catchment whose runoff is a rational formula.</summary>
     public enum RationalMethodTypeEnum
     {
