@@ -60,7 +60,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
                 TestUnitPermission.RevertAssert();
             }
             m_window.Show();
-            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Storm drains.stsw"));
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Design drains.stsw"));
 
             IDomainElementManager conduits = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
             foreach (KeyValuePair<string, double> conduit in new Dictionary<string, double> { { "CO-1", 0.3 }, { "CO-2", 0.6 }, { "CO-3", 1.5 } })

@@ -60,7 +60,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
             }
             m_state = new QueryApplicationState(m_model);
             m_window.Show();
-            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Storm drains.stsw"));
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Tracked drains.stsw"));
         }
 
         public void Dispose()

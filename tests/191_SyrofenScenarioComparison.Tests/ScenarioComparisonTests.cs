@@ -46,7 +46,7 @@ namespace Syrofen.ScenarioComparison.Tests
             StormSewerDatabaseFile.WritePrototype(Path.Combine(m_directory, StormSewerDatabaseFile.PrototypeName));
             m_model = new StormSewerApplicationModel(m_directory, m_window);
             m_window.Show();
-            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Storm drains.stsw"));
+            m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Compared drains.stsw"));
             // The product's project holds the formatters that numbers are shown with (its default formatters).
             m_model.ProjectManager.CurrentProject.NumericPresentationManager.AddFormatter(StandardFormatters.Diameter());
 
