@@ -2,6 +2,8 @@ using System;
 
 using Syrofen.Calculations.StormDerivedEngine.Support.StormEvents;
 using Syrofen.Domain;
+using Syrofen.Domain.ModelingObjects.Montana.Support.Components;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
@@ -25,7 +27,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         /// </summary>
         public ICollectionFieldListManager Calculate(BuildRNFFromIDFElement element, int stormEventGroupID)
         {
-            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager(SupportElementManagerName.StormEventGroup);
+            ISupportElementManager stormEventGroupManager = DomainDataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
 
             //Get storm groups
             IEditField stormEventGroupCollection = (IEditField)stormEventGroupManager.SupportElementField("StormEventsCollection");
@@ -125,7 +127,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
                 //Create new Storm Event
                 int object_id = stormEventGroupsList.Add();
-                stormEventType.SetValue(object_id, StormEventTypeEnum.Single);
+                stormEventType.SetValue(object_id, StormEventType.Hyetograph);
 
                 //Change Identifier to guid 
                 Guid stormEventID = Guid.NewGuid();
@@ -142,7 +144,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 ICollectionFieldListManager stormEventDepthsList = stormEventDepthCollection.GetValue(object_id) as ICollectionFieldListManager;
                 IEditField stormEventDepth = (IEditField)stormEventDepthsList.Field("StormEventDepths_StormEventDepth");
                 //Unitize as inche
-                ((IUnitizedField)stormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.One_Inches;
+                ((IUnitizedField)stormEventDepth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
 
                 // Rows 1 through NumberSteps are written, starting with the zero row. The last
                 // rearranged row at index NumberSteps + 1 is never stored, so the stored
@@ -155,11 +157,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
                 //Add times (and ensure that local temporary change to units does not change data)
                 IEditField start_time = (IEditField)stormEventGroupsList.Field("StormEvent_StartTime");
-                ((IUnitizedField)start_time).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds_short;
+                ((IUnitizedField)start_time).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 IEditField increment = (IEditField)stormEventGroupsList.Field("StormEvent_Increment");
-                ((IUnitizedField)increment).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds_short;
+                ((IUnitizedField)increment).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                 IEditField end_time = (IEditField)stormEventGroupsList.Field("StormEvent_EndTime");
-                ((IUnitizedField)end_time).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds_short;
+                ((IUnitizedField)end_time).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 // The working units were switched to seconds only so the values could be written.
                 // The finally block puts them back to storage units even if a write throws, so

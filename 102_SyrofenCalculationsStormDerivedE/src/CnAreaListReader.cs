@@ -5,14 +5,11 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 
 using Syrofen.Support.Units;
-using Syrofen.Participant;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Participant.ModelInterface;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Common.Hydrology;
 using Syrofen.Calculations.Support;
 using System.Collections;
-using Syrofen.Support.ModelLibrary;
 
 namespace Syrofen.Calculations.StormDerivedEngine
 {
@@ -87,12 +84,12 @@ namespace Syrofen.Calculations.StormDerivedEngine
         public double ComputeCompositeCn(int elementID, int hydrologyID)
         {
             IAlternativeManager hydrologyManager = DomainDataSet.AlternativeManager("Hydrologic");
-            IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
-            if (((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(StormSewerRM2EnumRunoffMethodType.RationalMethod_Rational))
-                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(RunoffMethodTypeEnum.Rational)))
+            IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
+            if (((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == RunoffMethodTypeEnum.Rational_STSW)
+                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(RunoffMethodTypeEnum.RationalMethod)))
             {
-                IField lossMethodField = hydrologyManager.AlternativeField("LossMethodType", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
-                if ((LossMethodTypeEnum)lossMethodField.GetValue(elementID) == (LossMethodTypeEnum)(StormSewerRM2EnumRunoffMethodType.SCSCurveNumber_SCSCurveNumber))
+                IField lossMethodField = hydrologyManager.AlternativeField("LossMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
+                if ((LossMethodTypeEnum)lossMethodField.GetValue(elementID) == LossMethodTypeEnum.ScsCn)
                 {
                     if (!( IsStormSewer ))
                     {
@@ -111,11 +108,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
         private double ComputePondPackCompositeCn(int elementID, int hydrologyID, IAlternativeManager hydrologyManager)
         {
             //Determine input method
-            IField cnInputTypeField = hydrologyManager.AlternativeField("CNInputType", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
-            IField cnAreaListField = hydrologyManager.AlternativeField("CnAreaList", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+            IField cnInputTypeField = hydrologyManager.AlternativeField("CNInputType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
+            IField cnAreaListField = hydrologyManager.AlternativeField("CnAreaList", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             ICollectionFieldListManager cnAreaListCollection = (ICollectionFieldListManager)cnAreaListField.GetValue(elementID);
 
-            if ((StormSewerRM2EnumCnMethodType)cnInputTypeField.GetValue(elementID) == StormSewerRM2EnumCnMethodType.CnAreaList)
+            if ((CNInputTypeEnum)cnInputTypeField.GetValue(elementID) == CNInputTypeEnum.Advanced)
             {
                 //Initialize our fields
                 IUnitizedField areaField = (IUnitizedField)cnAreaListCollection.Field("CnAreaList_Area");
@@ -125,7 +122,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
                 //Initialize the stored unit indexes to what they are during calculation
                 areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
-                cnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ScsCurveNumber;
+                cnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
                 percConnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
                 percUnconnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
@@ -144,7 +141,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             }
             else
             {
-                IUnitizedField cnField = (IUnitizedField)hydrologyManager.AlternativeField("ScsCnType_CN", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+                IUnitizedField cnField = (IUnitizedField)hydrologyManager.AlternativeField("ScsCnType_CN", (int)DomainElementType.CatchmentElementManager, hydrologyID);
                 return cnField.GetDoubleValue(elementID);
             }
         }
@@ -155,11 +152,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
         /// </summary>
         private double ComputeStormSewerCompositeCn(int elementID, int hydrologyID, IAlternativeManager hydrologyManager)
         {
-            IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
-            IField areaDefinitionField = hydrologyManager.AlternativeField("AreaDefinitionType", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+            IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
+            IField areaDefinitionField = hydrologyManager.AlternativeField("AreaDefinitionType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
 
-            if ((((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) != (RunoffMethodTypeEnum)(StormSewerRM2EnumRunoffMethodType.SCSCurveNumber_LocalMethod)))
-                && ((AreaDefinitionTypeEnum)areaDefinitionField.GetValue(elementID) == AreaDefinitionTypeEnum.Full))
+            if ((((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) != RunoffMethodTypeEnum.ScsCurveNumber))
+                && ((AreaDefinitionTypeEnum)areaDefinitionField.GetValue(elementID) == AreaDefinitionTypeEnum.Advanced))
             {
                 IScsCnCollection scsCnCollection = LoadScsCnCollection(elementID, hydrologyID, hydrologyManager);
 
@@ -170,18 +167,18 @@ namespace Syrofen.Calculations.StormDerivedEngine
             }
             else
             {
-                IUnitizedField cnField = (IUnitizedField)hydrologyManager.AlternativeField("ScsCnType_CN", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+                IUnitizedField cnField = (IUnitizedField)hydrologyManager.AlternativeField("ScsCnType_CN", (int)DomainElementType.CatchmentElementManager, hydrologyID);
                 return cnField.GetDoubleValue(elementID);
             }
         }
 
         public IScsCnCollection LoadScsCnCollection(int elementID, int hydrologyID, IAlternativeManager hydrologyManager)
         {
-            IField subareaCollection = hydrologyManager.AlternativeField("SubareaCollection", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+            IField subareaCollection = hydrologyManager.AlternativeField("SubareaCollection", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             ICollectionFieldListManager subareaCollectionList = (ICollectionFieldListManager)subareaCollection.GetValue(elementID);
 
             //Get total area
-            IUnitizedField areaField = (IUnitizedField)hydrologyManager.AlternativeField("Hydrologic_Area", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+            IUnitizedField areaField = (IUnitizedField)hydrologyManager.AlternativeField("Hydrologic_Area", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             // The area is read in acres. When the use-scaled-area flag is set, the geometry's
             // scaled area from the active scenario replaces it.
             areaField.WorkingUnitIndex = Unit.Acres.UnitIndex;
@@ -189,7 +186,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
 
             //Get Scaled Area
-            IField useScaledAreaField = hydrologyManager.AlternativeField("Hydrologic_UseScaledArea", Participant.ModelInterface.ComponentAssemblyTypeEnum.Hydrology, hydrologyID);
+            IField useScaledAreaField = hydrologyManager.AlternativeField("Hydrologic_UseScaledArea", (int)DomainElementType.CatchmentElementManager, hydrologyID);
 
             IScenario scenario = hydrologyManager.DomainDataSet.ScenarioManager.Element(hydrologyManager.DomainDataSet.ScenarioManager.ActiveScenarioID) as Syrofen.Domain.IScenario;
             int geometryAlternativeID = scenario.AlternativeID("HmiDataSetGeometry");
@@ -209,11 +206,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // subarea's area. For example 0.25 × 8 acres = 2 acres.
             subareaPercentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
             IUnitizedField subareaPercentConnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentConnectedImperviousArea");
-            subareaPercentConnectedImperviousAreaField.WorkingUnitIndex = Unit.Percent.UnitIndex;
+            subareaPercentConnectedImperviousAreaField.WorkingUnitIndex = Unit.PercentPercent.UnitIndex;
             IUnitizedField subareaPercentUnconnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentUnconnectedImperviousArea");
-            subareaPercentUnconnectedImperviousAreaField.WorkingUnitIndex = Unit.Percent.UnitIndex;
+            subareaPercentUnconnectedImperviousAreaField.WorkingUnitIndex = Unit.PercentPercent.UnitIndex;
             IUnitizedField subareaScsCnField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_ScsCN");
-            subareaScsCnField.WorkingUnitIndex = Unit.ScsCurveNumber.UnitIndex;
+            subareaScsCnField.WorkingUnitIndex = Unit.UnitlessUnit.UnitIndex;
 
             IScsCnCollection scsCnCollection = new ScsCnCollection(elementID);
             for (int i = 0; i < subareaCollectionList.Count; i++)
@@ -325,7 +322,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         {
             get
             {
-                return m_product == HmiProductBeta.StormSewer;
+                return m_product == HmiProductBeta.Melrevik;
             }
         }
 

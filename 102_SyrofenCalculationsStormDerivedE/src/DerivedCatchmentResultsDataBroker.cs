@@ -100,27 +100,27 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
             int hydrologicAlternativeID = scenario.AlternativeID("Hydrologic");
 
-            double minimumTc = CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.EnergyOrTime, scenarioID);
+            double minimumTc = CalculationOptionsRetriever.MinimumTc(UnitConversionManager.UnitIndex.Seconds, scenarioID);
 
             IAlternativeManager alternativeManager = ResultDataConnection.DomainDataSet.AlternativeManager("Hydrologic");
 
-            DH.IField fieldTcCollection = alternativeManager.AlternativeField("TcDataList", (int)DomainElementType.Catchment, hydrologicAlternativeID);
+            DH.IField fieldTcCollection = alternativeManager.AlternativeField("TcDataList", (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID);
 
             // Predevelopment runs read the Tc list from the predevelopment field instead of the
             // regular one.
             if (StormDerivedResultDataConnection.IsPredevelopment)
             {
-                fieldTcCollection = alternativeManager.AlternativeField("PreTcDataList", (int)DomainElementType.Catchment, hydrologicAlternativeID);
+                fieldTcCollection = alternativeManager.AlternativeField("PreTcDataList", (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID);
             }
 
-            DH.IField fieldTcComputeType = alternativeManager.AlternativeField("TcComputeType", (int)DomainElementType.Catchment, hydrologicAlternativeID);
-            IUnitizedField fieldUserTc = alternativeManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)DomainElementType.Catchment, hydrologicAlternativeID) as IUnitizedField;
+            DH.IField fieldTcComputeType = alternativeManager.AlternativeField("TcComputeType", (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID);
+            IUnitizedField fieldUserTc = alternativeManager.AlternativeField("Hydrologic_TimeOfConcentration", (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID) as IUnitizedField;
 
             // Sets the user Tc to be read in the same time unit as the minimum Tc, so Math.Max
             // compares like values.
-            fieldUserTc.WorkingUnitIndex = UnitConversionManager.UnitIndex.EnergyOrTime;
+            fieldUserTc.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
-            DH.IField fieldRunoffMethodType = alternativeManager.AlternativeField("RunoffMethodType", (int)DomainElementType.Catchment, hydrologicAlternativeID);
+            DH.IField fieldRunoffMethodType = alternativeManager.AlternativeField("RunoffMethodType", (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID);
 
             // use cache and compute new result
             if (StormDerivedResultDataConnection.UseCache)
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
             if ((int)fieldTcComputeType.GetValue(elementID) == TcComputeMethodCompute)
             {
-                tc = TcDataListReader.Compute(elementID, ResultDataConnection.DomainDataSet, rainfallCurve as IIntensityRainfallCurve, UnitConversionManager.UnitIndex.EnergyOrTime);
+                tc = TcDataListReader.Compute(elementID, ResultDataConnection.DomainDataSet, rainfallCurve as IIntensityRainfallCurve, UnitConversionManager.UnitIndex.Seconds);
             }
             else
             {

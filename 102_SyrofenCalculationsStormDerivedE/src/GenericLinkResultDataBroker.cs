@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // type always uses the scaled length.
             DomainElementType elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             bool isUserDefined = false;
-            if (elementType == DomainElementType.LinkWithXSection)
+            if (elementType == DomainElementType.ConduitElementManager)
             {
                 ((IAlternativeField)IsUserDefinedField).ActiveAlternativeID = PhysicalAlternativeID;
                 isUserDefined = (bool)IsUserDefinedField.GetValue(elementID);

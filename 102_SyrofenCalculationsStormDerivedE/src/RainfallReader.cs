@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField stormEventLabel = stormEventCollection.Field("StormEventsCollection_Label");
             IUnitizedField returnEventField = stormEventCollection.Field("StormEventsCollection_ReturnEvent")
                                                   as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
             filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
@@ -166,33 +166,33 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 // coefficients. An unlisted group type returns null with no notification.
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.TimeIntensity:
+                    case StormEventGroupTypeEnum.RainfallIntensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TimeDepth:
+                    case StormEventGroupTypeEnum.RainfallDepth:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
-                    case StormEventGroupTypeEnum.IDFCurveDataSource:
+                    case StormEventGroupTypeEnum.IdfTable:
+                    case StormEventGroupTypeEnum.IdfTimeSeriesType:
                         {
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfLogPolynomial:
+                    case StormEventGroupTypeEnum.IDFCurveLogPolynomial:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         {
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfCurveEquationType:
+                    case StormEventGroupTypeEnum.IDFCurve:
                         {
                             returnValue = LoadIDFCurveEquation(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             ComputeDefaultDurations(returnValue as IIDFRainfallTimeSeries);
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             }
             // A type mismatch does not stop the checks below, so one curve can collect several
             // errors.
-            if (expectedRainfallType == RainfallCurveType.TimeSeries && rainfall is IIDFRainfallTimeSeries)
+            if (expectedRainfallType == RainfallCurveType.NonIDF && rainfall is IIDFRainfallTimeSeries)
             {
                 // error: user selected type of rainfall rain fall but selected storm event is IDF series.
                 notification = new CalculationUserNotification(typeForMessages, NotificationLevel.Error
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     // Only the a, b, n equation form has its a and b checked. Both must be
                     // strictly greater than MINIMUM (0), so 0 or a negative value is reported.
                     // Each failing coefficient adds its own notification.
-                    if (rainfall.StormEventGroupType == StormEventGroupTypeEnum.IdfCurveEquationType)
+                    if (rainfall.StormEventGroupType == StormEventGroupTypeEnum.IDFCurve)
                     {
                         if (idfCurve.Coefficients.a <= MINIMUM)
                         {
@@ -444,7 +444,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField stormEventLabel = stormEventCollection.Field("StormEventsCollection_Label");
             IUnitizedField returnEventField = stormEventCollection.Field("StormEventsCollection_ReturnEvent")
                                                   as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
             filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
@@ -453,36 +453,36 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 int stormEventIndex = (int)sEGID.GetValue(0);
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.TimeIntensity:
+                    case StormEventGroupTypeEnum.RainfallIntensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TimeDepth:
+                    case StormEventGroupTypeEnum.RainfallDepth:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
-                    case StormEventGroupTypeEnum.IDFCurveDataSource:
+                    case StormEventGroupTypeEnum.IdfTable:
+                    case StormEventGroupTypeEnum.IdfTimeSeriesType:
                     // Unlike ReadRainfall(string, ...), TableEquationUI groups are loaded here as
                     // a plain IDF table.
-                    case StormEventGroupTypeEnum.TableEquationUI:
+                    case StormEventGroupTypeEnum.ShowTableEquation:
                         {
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfLogPolynomial:
+                    case StormEventGroupTypeEnum.IDFCurveLogPolynomial:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         {
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfCurveEquationType:
+                    case StormEventGroupTypeEnum.IDFCurve:
                         {
                             returnValue = LoadIDFCurveEquation(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             ComputeDefaultDurations(returnValue as IIDFRainfallTimeSeries);
@@ -563,7 +563,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField endTimeField = stormEvents.Field("StormEvent_EndTime") as IUnitizedField;
             endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField returnEventField = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             string label = (string)labelField.GetValue(stormEventID);
             double startTime = (double)startTimeField.GetDoubleValue(stormEventID);
@@ -578,7 +578,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.CentimetersPerHour
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.TimeIntensity
+                                                     , StormEventGroupTypeEnum.RainfallIntensity
                                                      , StormEventDepthTypeEnum.Cumulative
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
@@ -621,7 +621,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField endTimeField = stormEvents.Field("StormEvent_EndTime") as IUnitizedField;
             endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField returnEventField = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             string label = (string)labelField.GetValue(stormEventID);
             IField depthTypeField = stormEvents.Field("StormEventDepthType");
@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.Centimeters
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.TimeDepth, depthType
+                                                     , StormEventGroupTypeEnum.RainfallDepth, depthType
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
                                                      , Unit.Hours.ConvertFrom(increment, Unit.Seconds)
@@ -672,7 +672,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField exp1 = stormEventGroupManager.SupportElementField("TableEquationType_ExponN") as IUnitizedField;
             IUnitizedField exp2 = stormEventGroupManager.SupportElementField("TableEquationType_ExponM") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
 
@@ -695,13 +695,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
             if (!loadIDFEquationAsTable)
             {
                 rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.TableEquationType;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.TableEquation;
             }
             else
             {
                 rainfallCurve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours
                                                         , UnitConversionManager.UnitIndex.CentimetersPerHour);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
             rainfallCurve.Coefficients.a = (double)coeffA.GetDoubleValue(stormEventGroupID);
             rainfallCurve.Coefficients.b = (double)coeffB.GetDoubleValue(stormEventGroupID);
@@ -785,7 +785,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField logTypeCoeffC = stormEvents.Field("IdfPolynomialLogType_CoeffC") as IUnitizedField;
             IUnitizedField logTypeCoeffD = stormEvents.Field("IdfPolynomialLogType_CoeffD") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
@@ -802,12 +802,12 @@ namespace Syrofen.Calculations.StormDerivedEngine
             if (!loadIDFEquationAsTable)
             {
                 rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfLogPolynomial;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveLogPolynomial;
             }
             else
             {
                 rainfallCurve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.CentimetersPerHour);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
@@ -853,7 +853,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField idfCurveEqTypeExponN
                                = stormEvents.Field("IdfCurveEquationType_ExponN") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
@@ -872,7 +872,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
             ((IDFRainfallTimeSeries)rainfallCurve).SetID(stormEventGroupID);
             ((IDFRainfallTimeSeries)rainfallCurve).SetOwnerID(stormEventGroupID);
-            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfCurveEquationType;
+            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurve;
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
             rainfallCurve.Coefficients.a = (double)idfCurveEqTypeCoeffA.GetDoubleValue(stormEventID);
             rainfallCurve.Coefficients.b = (double)idfCurveEqTypeCoeffB.GetDoubleValue(stormEventID);
@@ -898,13 +898,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             UnitConversionManager.UnitIndex xUnit = UnitConversionManager.UnitIndex.Hours;
             UnitConversionManager.UnitIndex yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
             ((IDFRainfallTimeSeries)rainfallCurve).SetOwnerID(stormEventGroupID);
             ((IDFRainfallTimeSeries)rainfallCurve).SetID(stormEventGroupID);
-            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
             rainfallCurve.Label = (string)labelField.GetValue(stormEventID);
             IField idfTableField = stormEvents.Field("IDFCurve");

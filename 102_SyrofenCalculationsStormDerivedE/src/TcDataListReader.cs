@@ -25,14 +25,14 @@ namespace Syrofen.Calculations.StormDerivedEngine
 			// The list is looked up only so an empty list manager of the right shape exists,
 			// whatever the compute type, and the inner Compute never receives null from this
 			// overload.
-			IField value = domainDataSet.FieldManager.DomainElementField("TcDataList", DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID);
+			IField value = domainDataSet.FieldManager.DomainElementField("TcDataList", "Hydrologic", "Catchment");
             ICollectionFieldListManager cflm = ((ICollectionField)value).GetEmptyCollectionFieldListManager();
 
-            IField field = domainDataSet.FieldManager.DomainElementField(PropertyConstants.TcComputeType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID);
+            IField field = domainDataSet.FieldManager.DomainElementField("TcComputeType", "Hydrologic", "Catchment");
             // The stored list is only read when the catchment is set to use the list. Otherwise
             // the empty manager falls through to the stored single value or zero in the inner
             // Compute.
-            if ((TCInputTypeEnum)field.GetValue(id) == TCInputTypeEnum.TcDataList)
+            if ((TCInputTypeEnum)field.GetValue(id) == TCInputTypeEnum.CalculateComposite)
             {
                 cflm = (ICollectionFieldListManager)value.GetValue(id);
             }
@@ -90,62 +90,62 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // Each field's working unit fixes the unit in which GetDoubleValue returns its value,
             // so every length below is in feet, every slope in percent and every time in minutes
             // unless a case changes it.
-            IUnitizedField hydraulicLengthField = cflm.Field(PropertyConstants.TcMethodType_HydraulicLength) as IUnitizedField;
-            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+            IUnitizedField hydraulicLengthField = cflm.Field("TcMethodType_HydraulicLength") as IUnitizedField;
+            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-            IUnitizedField slopeField = cflm.Field(PropertyConstants.TcMethodType_Slope) as IUnitizedField;
-            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_3dp;
+            IUnitizedField slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
+            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
 
-            IUnitizedField manningsNField = cflm.Field(PropertyConstants.TcMethodType_ManningsN) as IUnitizedField;
+            IUnitizedField manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
-            IUnitizedField userDefinedTcField = cflm.Field(PropertyConstants.SubareaCollection_TcValue) as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+            IUnitizedField userDefinedTcField = cflm.Field("SubareaCollection_TcValue") as IUnitizedField;
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
-            IUnitizedField hydraulicRadiusField = cflm.Field(PropertyConstants.TcMethodType_HydraulicRadius) as IUnitizedField;
+            IUnitizedField hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
 
-            IUnitizedField overlandQLengthField = cflm.Field(PropertyConstants.FaaType_OverlandQLength) as IUnitizedField;
+            IUnitizedField overlandQLengthField = cflm.Field("FaaType_OverlandQLength") as IUnitizedField;
 
-            IUnitizedField rationalMethodCField = cflm.Field(PropertyConstants.FaaType_RationalMethodC) as IUnitizedField;
+            IUnitizedField rationalMethodCField = cflm.Field("FaaType_RationalMethodC") as IUnitizedField;
 
-            IUnitizedField Hec22InterceptCoeffField = cflm.Field(PropertyConstants.Hec22ShallowConcType_InterceptCoefficient) as IUnitizedField;
+            IUnitizedField Hec22InterceptCoeffField = cflm.Field("Hec22ShallowConcType_InterceptCoefficient") as IUnitizedField;
             
-            IUnitizedField tcMultiplier = cflm.Field(PropertyConstants.TcMethodType_TcMultiplier) as IUnitizedField;
+            IUnitizedField tcMultiplier = cflm.Field("TcMethodType_TcMultiplier") as IUnitizedField;
 
-            IUnitizedField velocityField = cflm.Field(PropertyConstants.LengthAndVelocityType_Velocity) as IUnitizedField;
+            IUnitizedField velocityField = cflm.Field("LengthAndVelocityType_Velocity") as IUnitizedField;
 
-            IUnitizedField CNField = cflm.Field(PropertyConstants.ScsLagType_ScsCN) as IUnitizedField;
+            IUnitizedField CNField = cflm.Field("ScsLagType_ScsCN") as IUnitizedField;
 
-            IUnitizedField precipField = cflm.Field(PropertyConstants.Tr55SheetFlowType_TwoYearTwentyFourHourPrecip) as IUnitizedField;
+            IUnitizedField precipField = cflm.Field("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip") as IUnitizedField;
 
             IField isPavedField = null;
-            IField flowTypeField = cflm.Field(PropertyConstants.ShallowConcFlowType);
-            IUnitizedField kCoeffField = cflm.Field(PropertyConstants.OtherType_KCoefficient) as IUnitizedField;
+            IField flowTypeField = cflm.Field("ShallowConcFlowType");
+            IUnitizedField kCoeffField = cflm.Field("OtherType_KCoefficient") as IUnitizedField;
 
-            IUnitizedField flowAreaField = cflm.Field(PropertyConstants.TcMethodType_FlowArea) as IUnitizedField;
+            IUnitizedField flowAreaField = cflm.Field("TcMethodType_FlowArea") as IUnitizedField;
 
-            IUnitizedField wettedPerimeterField = cflm.Field(PropertyConstants.TcMethodType_WettedPerimeter) as IUnitizedField;
+            IUnitizedField wettedPerimeterField = cflm.Field("TcMethodType_WettedPerimeter") as IUnitizedField;
 
-            IUnitizedField channelFactor = cflm.Field(PropertyConstants.EspeyWinslowType_ChannelFactor) as IUnitizedField;
+            IUnitizedField channelFactor = cflm.Field("EspeyWinslowType_ChannelFactor") as IUnitizedField;
 
-            IUnitizedField impervious = cflm.Field(PropertyConstants.EspeyWinslowType_PercentImpervious) as IUnitizedField;
+            IUnitizedField impervious = cflm.Field("EspeyWinslowType_PercentImpervious") as IUnitizedField;
 
-            IUnitizedField additionalTimeField = cflm.Field(PropertyConstants.TcMethodType_AdditionalTime) as IUnitizedField;
-            additionalTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+            IUnitizedField additionalTimeField = cflm.Field("TcMethodType_AdditionalTime") as IUnitizedField;
+            additionalTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
             
-            IEnumeratedField tcMethodField = cflm.Field(PropertyConstants.TcMethodType) as IEnumeratedField;
+            IEnumeratedField tcMethodField = cflm.Field("TcMethodType") as IEnumeratedField;
 
-            IUnitizedField hortonsRoughness = cflm.Field(PropertyConstants.FriendsType_HortonsRoughness) as IUnitizedField;
+            IUnitizedField hortonsRoughness = cflm.Field("FriendsType_HortonsRoughness") as IUnitizedField;
 
             // A fresh collection holds only this row's method, which is why a count of one means
             // the row produced a method.
-            ITimeOfConcentrationFactory factory = new TimeOfConcentrationCollection();
+            ITimeOfConcentrationCollection factory = new TimeOfConcentrationCollection();
 
             TcMethodTypeEnum tcMethod = (TcMethodTypeEnum)tcMethodField.GetValue(i);
             // Composite rows and any value with no case add nothing, and so lead to the null
             // return below.
             switch (tcMethod)
             {
-                case TcMethodTypeEnum.CompositeTc:
+                case TcMethodTypeEnum.TR55Channel:
                     {
 
                         break;
@@ -169,11 +169,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         EspeyWinslow(factory.AddTcMethod(TcMethodTypeEnum.EspeyWinslow) as IEspeyWinslowTcMethod, channelFactor.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), impervious.GetDoubleValue(i));
                         break;
                     }
-                case TcMethodTypeEnum.FAAFormula:
+                case TcMethodTypeEnum.FAA:
                     {
                         // The FAA slope is scaled by 100 after being read in percent, so a 2 %
                         // slope is passed as 200.
-                        FAA(factory.AddTcMethod(TcMethodTypeEnum.FAAFormula) as IFAATcMethod, rationalMethodCField.GetDoubleValue(i), overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i) * 100);
+                        FAA(factory.AddTcMethod(TcMethodTypeEnum.FAA) as IFAATcMethod, rationalMethodCField.GetDoubleValue(i), overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i) * 100);
                         break;
                     }
 
@@ -185,9 +185,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
 
-                case TcMethodTypeEnum.Hec22SheetFlow:
+                case TcMethodTypeEnum.Hec22Sheet:
                     {
-                        Hec22Sheet(factory.AddTcMethod(TcMethodTypeEnum.Hec22SheetFlow) as IHec22SheetTcMethod, manningsNField.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), rainfallCurve);
+                        Hec22Sheet(factory.AddTcMethod(TcMethodTypeEnum.Hec22Sheet) as IHec22SheetTcMethod, manningsNField.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), rainfallCurve);
                         break;
                     }
 
@@ -209,9 +209,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
 
-                case TcMethodTypeEnum.LengthVelocity:
+                case TcMethodTypeEnum.LengthAndVelocity:
                     {
-                        LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
+                        LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthAndVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
                         break;
                     }
 
@@ -227,13 +227,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
                 
-                case TcMethodTypeEnum.Nrcs:
+                case TcMethodTypeEnum.Hec22ChannelFlow:
                     {
-                        TR55ChannelFlow(factory.AddTcMethod(TcMethodTypeEnum.Nrcs) as ITR55ChannelFlowTcMethod, hydraulicLengthField.GetDoubleValue(i), flowAreaField.GetDoubleValue(i), wettedPerimeterField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i));
+                        TR55ChannelFlow(factory.AddTcMethod(TcMethodTypeEnum.Hec22ChannelFlow) as ITR55ChannelFlowTcMethod, hydraulicLengthField.GetDoubleValue(i), flowAreaField.GetDoubleValue(i), wettedPerimeterField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i));
                         break;
                     }
 
-                case TcMethodTypeEnum.SCSShallowConcentrated:
+                case TcMethodTypeEnum.TR55ShallowConc:
                     {
                         bool isPaved = false;
                         ShallowConcFlowType flowType = ShallowConcFlowType.Unpaved;
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             flowType = (ShallowConcFlowType)flowTypeField.GetValue(i);
                             kCoeff = kCoeffField.GetDoubleValue(i);
                         }
-                        TR55ShallowConcentrated(factory.AddTcMethod(TcMethodTypeEnum.SCSShallowConcentrated) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
+                        TR55ShallowConcentrated(factory.AddTcMethod(TcMethodTypeEnum.TR55ShallowConc) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
 
                         break;
                     }
@@ -277,16 +277,16 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         // Wallingford reads length and slope at one more decimal place. The
                         // finally block puts back the defaults that the other rows in the same
                         // shared field objects depend on.
-                        hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
-                        slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_4dp;
+                        hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                        slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
                         try
                         {
                             WallingfordTc(factory.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
                         }
                         finally
                         {
-                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
-                            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_3dp;
+                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
                         }
                         break;
                     }
@@ -295,51 +295,51 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     {
                         // Friends reads the overland length at two decimals, and the finally block
                         // restores one decimal even if setup throws.
-                        overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
+                        overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         try
                         {
                             Friends(factory.AddTcMethod(TcMethodTypeEnum.Friends) as IFriendsTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), hortonsRoughness.GetDoubleValue(i));
                         }
                         finally
                         {
-                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         }
                         break;
                     }
 
-                case TcMethodTypeEnum.Kinematic:
+                case TcMethodTypeEnum.KinematicWave:
                     {
                         try
                         {
                             // The overland length is changed inside the try, so the finally block
                             // also restores it if the change itself fails.
-                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
-                            Kinematic(factory.AddTcMethod(TcMethodTypeEnum.Kinematic) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, additionalTimeField.GetDoubleValue(i));
+                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                            Kinematic(factory.AddTcMethod(TcMethodTypeEnum.KinematicWave) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, additionalTimeField.GetDoubleValue(i));
                         }
                         finally
                         {
-                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                            overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         }
                         break;
                     }
 
-                case TcMethodTypeEnum.Bransby:
+                case TcMethodTypeEnum.BransbyWilliams:
                     {
                         try
                         {
                             // Bransby reads the hydraulic length in yards and the catchment area
                             // in hectares. For example, an area of 10 acres is passed as about
                             // 4.047 ha.
-                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Yd_1dp;
+                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Yards;
                             double catchmentArea = GetCatchmentArea(domainDataSet, alternativeId, id);
                             // GetCatchmentArea returns acres, because it sets the Acres_3dp
                             // working unit.
                             double catchmentAreaHa = Unit.Hectares.ConvertFrom(catchmentArea, Unit.Acres);
-                            Bransby(factory.AddTcMethod(TcMethodTypeEnum.Bransby) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
+                            Bransby(factory.AddTcMethod(TcMethodTypeEnum.BransbyWilliams) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
                         }
                         finally
                         {
-                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                         }
                         break;
                     }
@@ -400,15 +400,15 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 // These defaults are set again after GetTcFields, and every case that changes a
                 // unit restores these same values, so each row starts from one decimal foot and
                 // three decimal percent.
-                hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
-                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_3dp;
-                userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+                hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                
 
                 double tcValue = 0;
 
-                ITimeOfConcentrationFactory factory = new TimeOfConcentrationCollection();
+                ITimeOfConcentrationCollection factory = new TimeOfConcentrationCollection();
                 // Each row adds its own method to one shared collection, so the composite combines
                 // every timed row in list order.
                 for (int i = 0; i < cflm.Count; i++)
@@ -416,7 +416,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     TcMethodTypeEnum tcMethod = (TcMethodTypeEnum)tcMethodField.GetValue(i);
                     switch (tcMethod)
                     {
-                        case TcMethodTypeEnum.CompositeTc:
+                        case TcMethodTypeEnum.TR55Channel:
                             {
 
                                 break;
@@ -440,9 +440,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 EspeyWinslow(factory.AddTcMethod(TcMethodTypeEnum.EspeyWinslow) as IEspeyWinslowTcMethod, channelFactor.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), impervious.GetDoubleValue(i));
                                 break;
                             }
-                        case TcMethodTypeEnum.FAAFormula:
+                        case TcMethodTypeEnum.FAA:
                             {
-                                FAA(factory.AddTcMethod(TcMethodTypeEnum.FAAFormula) as IFAATcMethod, rationalMethodCField.GetDoubleValue(i), overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i) * 100);
+                                FAA(factory.AddTcMethod(TcMethodTypeEnum.FAA) as IFAATcMethod, rationalMethodCField.GetDoubleValue(i), overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i) * 100);
                                 break;
                             }
 
@@ -452,9 +452,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 break;
                             }
 
-                        case TcMethodTypeEnum.Hec22SheetFlow:
+                        case TcMethodTypeEnum.Hec22Sheet:
                             {
-                                Hec22Sheet(factory.AddTcMethod(TcMethodTypeEnum.Hec22SheetFlow) as IHec22SheetTcMethod, manningsNField.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), rainfallCurve);
+                                Hec22Sheet(factory.AddTcMethod(TcMethodTypeEnum.Hec22Sheet) as IHec22SheetTcMethod, manningsNField.GetDoubleValue(i), hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), rainfallCurve);
                                 break;
                             }
 
@@ -476,9 +476,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 break;
                             }
 
-                        case TcMethodTypeEnum.LengthVelocity:
+                        case TcMethodTypeEnum.LengthAndVelocity:
                             {
-                                LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
+                                LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthAndVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
                                 break;
                             }
 
@@ -494,12 +494,12 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 TR55ChannelFlow(factory.AddTcMethod(TcMethodTypeEnum.TR55ChannelFlow) as ITR55ChannelFlowTcMethod, hydraulicLengthField.GetDoubleValue(i), flowAreaField.GetDoubleValue(i), wettedPerimeterField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i));
                                 break;
                             }
-                        case TcMethodTypeEnum.Nrcs:
+                        case TcMethodTypeEnum.Hec22ChannelFlow:
                             {
-                                TR55ChannelFlow(factory.AddTcMethod(TcMethodTypeEnum.Nrcs) as ITR55ChannelFlowTcMethod, hydraulicLengthField.GetDoubleValue(i), flowAreaField.GetDoubleValue(i), wettedPerimeterField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i));
+                                TR55ChannelFlow(factory.AddTcMethod(TcMethodTypeEnum.Hec22ChannelFlow) as ITR55ChannelFlowTcMethod, hydraulicLengthField.GetDoubleValue(i), flowAreaField.GetDoubleValue(i), wettedPerimeterField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i));
                                 break;
                             }
-                        case TcMethodTypeEnum.SCSShallowConcentrated:
+                        case TcMethodTypeEnum.TR55ShallowConc:
                             {
                                 bool isPaved = false;
                                 ShallowConcFlowType flowType = ShallowConcFlowType.Unpaved;
@@ -518,7 +518,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                     flowType = (ShallowConcFlowType)flowTypeField.GetValue(i);
                                     kCoeff = kCoeffField.GetDoubleValue(i);
                                 }
-                                TR55ShallowConcentrated(factory.AddTcMethod(TcMethodTypeEnum.SCSShallowConcentrated) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
+                                TR55ShallowConcentrated(factory.AddTcMethod(TcMethodTypeEnum.TR55ShallowConc) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
                                 break;
                             }
 
@@ -535,62 +535,62 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             }
                         case TcMethodTypeEnum.Wallingford:
                             {
-                                hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
-                                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_4dp;
+                                hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
                                 try
                                 {
                                     WallingfordTc(factory.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
                                 }
                                 finally
                                 {
-                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
-                                    slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_3dp;
+                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+                                    slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
                                 }
                                 break;
                             }
 
                         case TcMethodTypeEnum.Friends:
                             {
-                                overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
+                                overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                 try
                                 {
                                     Friends(factory.AddTcMethod(TcMethodTypeEnum.Friends) as IFriendsTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), hortonsRoughness.GetDoubleValue(i));
                                 }
                                 finally
                                 {
-                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                 }
                                 break;
                             }
 
-                        case TcMethodTypeEnum.Kinematic:
+                        case TcMethodTypeEnum.KinematicWave:
                             {
                                 try
                                 {
-                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_2dp;
+                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                     // This path passes zero as the additional time for kinematic
                                     // rows.
-                                    Kinematic(factory.AddTcMethod(TcMethodTypeEnum.Kinematic) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, 0);
+                                    Kinematic(factory.AddTcMethod(TcMethodTypeEnum.KinematicWave) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, 0);
                                 }
                                 finally
                                 {
-                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                                    overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                 }
                                 break;
                             }
 
-                        case TcMethodTypeEnum.Bransby:
+                        case TcMethodTypeEnum.BransbyWilliams:
                             {
                                 try
                                 {
-                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Yd_1dp;
+                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Yards;
                                     double catchmentArea = GetCatchmentArea(domainDataSet, alternativeId, id);
                                     double catchmentAreaHa = Unit.Hectares.ConvertFrom(catchmentArea, Unit.Acres);
-                                    Bransby(factory.AddTcMethod(TcMethodTypeEnum.Bransby) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
+                                    Bransby(factory.AddTcMethod(TcMethodTypeEnum.BransbyWilliams) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
                                 }
                                 finally
                                 {
-                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+                                    hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                 }
                                 break;
                             }
@@ -612,13 +612,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // alternativeId.
             if (alternativeId == 0)
             {
-                IField field = domainDataSet.FieldManager.DomainElementField(PropertyConstants.TcComputeType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID);
+                IField field = domainDataSet.FieldManager.DomainElementField("TcComputeType", "Hydrologic", "Catchment");
                 // Compute type zero means a single stored time is used, read in minutes at two
                 // decimals. Any other type with no list rows gives zero.
                 if ((int)field.GetValue(id) == 0)
                 {
-                    IUnitizedField unitField = domainDataSet.FieldManager.DomainElementField(PropertyConstants.Hydrologic_TimeOfConcentration, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID) as IUnitizedField;
-                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+                    IUnitizedField unitField = domainDataSet.FieldManager.DomainElementField("Hydrologic_TimeOfConcentration", "Hydrologic", "Catchment") as IUnitizedField;
+                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                     // This value is read in minutes, while the list path above returns hours.
                     result = unitField.GetDoubleValue(id);
                 }
@@ -629,11 +629,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             }
             else
             {
-                IField field = domainDataSet.FieldManager.AlternativeField(PropertyConstants.TcComputeType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, alternativeId);
+                IField field = domainDataSet.FieldManager.AlternativeField("TcComputeType", "Hydrologic", "Catchment", alternativeId);
                 if ((int)field.GetValue(id) == 0)
                 {
-                    IUnitizedField unitField = domainDataSet.FieldManager.AlternativeField(PropertyConstants.Hydrologic_TimeOfConcentration, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, alternativeId) as IUnitizedField;
-                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+                    IUnitizedField unitField = domainDataSet.FieldManager.AlternativeField("Hydrologic_TimeOfConcentration", "Hydrologic", "Catchment", alternativeId) as IUnitizedField;
+                    unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
                     result = unitField.GetDoubleValue(id);
                 }
                 else
@@ -652,43 +652,43 @@ namespace Syrofen.Calculations.StormDerivedEngine
         /// </summary>
         static private void GetTcFields(ICollectionFieldListManager cflm, out IUnitizedField hydraulicLengthField, out IUnitizedField slopeField, out IUnitizedField manningsNField, out IUnitizedField userDefinedTcField, out IUnitizedField hydraulicRadiusField, out IUnitizedField overlandQLengthField, out IUnitizedField rationalMethodCField, out IUnitizedField tcMultiplier, out IUnitizedField velocityField, out IUnitizedField scsCNField, out IUnitizedField precipField, out IField isPavedField, out IUnitizedField flowAreaField, out IUnitizedField wettedPerimeterField, out IUnitizedField channelFactorField, out IUnitizedField imperviousField, out IEnumeratedField tcMethodField, out IUnitizedField hortonsRoughnessField, out IUnitizedField additionalTimeField, out IUnitizedField interceptCoeffField, out IField flowTypeField, out IUnitizedField kCoeffField)
         {
-            hydraulicLengthField = cflm.Field(PropertyConstants.TcMethodType_HydraulicLength) as IUnitizedField;
-            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ft_1dp;
+            hydraulicLengthField = cflm.Field("TcMethodType_HydraulicLength") as IUnitizedField;
+            hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
-            slopeField = cflm.Field(PropertyConstants.TcMethodType_Slope) as IUnitizedField;
-            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PerCent_3dp;
+            slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
+            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
 
-            manningsNField = cflm.Field(PropertyConstants.TcMethodType_ManningsN) as IUnitizedField;
+            manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
-            userDefinedTcField = cflm.Field(PropertyConstants.UserDefinedTcType_TcValue) as IUnitizedField;
-            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Min_2dp;
+            userDefinedTcField = cflm.Field("UserDefinedTcType_TcValue") as IUnitizedField;
+            userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
-            hydraulicRadiusField = cflm.Field(PropertyConstants.TcMethodType_HydraulicRadius) as IUnitizedField;
+            hydraulicRadiusField = cflm.Field("TcMethodType_HydraulicRadius") as IUnitizedField;
 
-            overlandQLengthField = cflm.Field(PropertyConstants.FaaType_OverlandQLength) as IUnitizedField;
+            overlandQLengthField = cflm.Field("FaaType_OverlandQLength") as IUnitizedField;
 
-            rationalMethodCField = cflm.Field(PropertyConstants.FaaType_RationalMethodC) as IUnitizedField;
+            rationalMethodCField = cflm.Field("FaaType_RationalMethodC") as IUnitizedField;
 
-            tcMultiplier = cflm.Field(PropertyConstants.TcMethodType_TcMultiplier) as IUnitizedField;
+            tcMultiplier = cflm.Field("TcMethodType_TcMultiplier") as IUnitizedField;
 
-            velocityField = cflm.Field(PropertyConstants.LengthAndVelocityType_Velocity) as IUnitizedField;
+            velocityField = cflm.Field("LengthAndVelocityType_Velocity") as IUnitizedField;
 
-            scsCNField = cflm.Field(PropertyConstants.ScsLagType_ScsCN) as IUnitizedField;
+            scsCNField = cflm.Field("ScsLagType_ScsCN") as IUnitizedField;
 
-            precipField = cflm.Field(PropertyConstants.Tr55SheetFlowType_TwoYearTwentyFourHourPrecip) as IUnitizedField;
+            precipField = cflm.Field("Tr55SheetFlowType_TwoYearTwentyFourHourPrecip") as IUnitizedField;
 
-            flowAreaField = cflm.Field(PropertyConstants.TcMethodType_FlowArea) as IUnitizedField;
+            flowAreaField = cflm.Field("TcMethodType_FlowArea") as IUnitizedField;
 
-            wettedPerimeterField = cflm.Field(PropertyConstants.TcMethodType_WettedPerimeter) as IUnitizedField;
+            wettedPerimeterField = cflm.Field("TcMethodType_WettedPerimeter") as IUnitizedField;
 
-            channelFactorField = cflm.Field(PropertyConstants.EspeyWinslowType_ChannelFactor) as IUnitizedField;
+            channelFactorField = cflm.Field("EspeyWinslowType_ChannelFactor") as IUnitizedField;
 
-            imperviousField = cflm.Field(PropertyConstants.EspeyWinslowType_PercentImpervious) as IUnitizedField;
+            imperviousField = cflm.Field("EspeyWinslowType_PercentImpervious") as IUnitizedField;
             isPavedField = null;
             flowTypeField = null;
             kCoeffField = null;
 
-            tcMethodField = cflm.Field(PropertyConstants.TcMethodType) as IEnumeratedField;
+            tcMethodField = cflm.Field("TcMethodType") as IEnumeratedField;
             // Schemas whose method enumeration has a value above 12 have the newer columns. Older
             // schemas only have the paved flag.
             IEnumeratedMember[] enumeratedMembers = tcMethodField.GetEnumeratedMembers();
@@ -711,17 +711,17 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // choice decides which branch the shallow concentrated case takes.
             if (isModern)
             {
-                hortonsRoughnessField = cflm.Field(PropertyConstants.FriendsType_HortonsRoughness) as IUnitizedField;
+                hortonsRoughnessField = cflm.Field("FriendsType_HortonsRoughness") as IUnitizedField;
                 
-                interceptCoeffField = cflm.Field(PropertyConstants.Hec22ShallowConcType_InterceptCoefficient) as IUnitizedField;
+                interceptCoeffField = cflm.Field("Hec22ShallowConcType_InterceptCoefficient") as IUnitizedField;
 
                 // Shallow Concentrated Flow propoerties
-                flowTypeField = cflm.Field(PropertyConstants.ShallowConcFlowType);
-                kCoeffField = cflm.Field(PropertyConstants.OtherType_KCoefficient) as IUnitizedField;
+                flowTypeField = cflm.Field("ShallowConcFlowType");
+                kCoeffField = cflm.Field("OtherType_KCoefficient") as IUnitizedField;
             }
             else
             {
-                isPavedField = cflm.Field(PropertyConstants.Tr55ShallowConcentratedFlowType_isPaved);
+                isPavedField = cflm.Field("Tr55ShallowConcentratedFlowType_isPaved");
             }
         }
 
@@ -763,7 +763,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         {
             // A type curve is translated to an intensity curve because the method needs
             // intensities. A null curve is left as null.
-            if (rainfallCurve != null && rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.TypeRainfallCurve)
+            if (rainfallCurve != null && rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Distribution)
             {
                 rainfallCurve = RainfallCurveLibrary.TranslateCurveToIntensity(rainfallCurve as IFixedStepRainfallCurve);
             }
@@ -859,7 +859,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         {
             // This uses the same type-to-intensity translation as the HEC-22 sheet flow method, so
             // either kind of curve can be passed in.
-            if (rainfallCurve != null && rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.TypeRainfallCurve)
+            if (rainfallCurve != null && rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Distribution)
             {
                 rainfallCurve = RainfallCurveLibrary.TranslateCurveToIntensity(rainfallCurve as IFixedStepRainfallCurve);
             }
@@ -885,16 +885,16 @@ namespace Syrofen.Calculations.StormDerivedEngine
         /// <returns></returns>
         static private double GetCatchmentArea(IDomainDataSet domainDataSet, int hydrologicAlternativeID, int elementID)
         {
-            IDomainElementManager dem = domainDataSet.DomainElementManager(DomainElementConstants.Catchment_ID);
+            IDomainElementManager dem = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             IUnitizedField unitField = null;
             if (hydrologicAlternativeID == 0)
             {
-                unitField = dem.ResultField(PropertyConstants.GravityDerivedPolygonResults_UnifiedArea, PropertyConstants.GravityDerivedEngine_MID, DomainElementConstants.GravityDerivedPolygonResults_MID) as IUnitizedField;
+                unitField = dem.ResultField("GravityDerivedPolygonResults_UnifiedArea", "GravityDerivedEngine", "GravityDerivedPolygonResults") as IUnitizedField;
             }
             else
             {
-                IField scaleAreaField = domainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", DomainElementConstants.Subareas_ID, DomainElementConstants.Catchment_ID, hydrologicAlternativeID);
+                IField scaleAreaField = domainDataSet.FieldManager.AlternativeField("Hydrologic_UseScaledArea", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID);
                 // A scaled area is read from the first element of alternative manager 1, not from
                 // the hydrologic alternative.
                 if ((bool)scaleAreaField.GetValue(elementID))
@@ -905,29 +905,29 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 }
                 else
                 {
-                    IField runoffMethodField = domainDataSet.FieldManager.AlternativeField(StormSewerFieldConstants.RunoffMethodType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, hydrologicAlternativeID);
-                    IField lossMethodTypeField = domainDataSet.FieldManager.AlternativeField(StormSewerFieldConstants.LossMethodType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, hydrologicAlternativeID);
+                    IField runoffMethodField = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic", "Catchment", hydrologicAlternativeID);
+                    IField lossMethodTypeField = domainDataSet.FieldManager.AlternativeField("LossMethodType", "Hydrologic", "Catchment", hydrologicAlternativeID);
                     RunoffMethodTypeEnum runoffMethod = (RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID);
                     // The CN list sum is used only for rational or SCS unit hydrograph runoff with
                     // SCS loss and CN list input. Every other combination falls back to the
                     // alternative's area field.
-                    if (runoffMethod == RunoffMethodTypeEnum.Rational || runoffMethod == RunoffMethodTypeEnum.ScsUnitHydrograph)
+                    if (runoffMethod == RunoffMethodTypeEnum.RationalMethod || runoffMethod == RunoffMethodTypeEnum.UnitHydrograph)
                     {
                         LossMethodTypeEnum lossMethodType = (LossMethodTypeEnum)lossMethodTypeField.GetValue(elementID);
-                        if (lossMethodType == LossMethodTypeEnum.ScsLoss)
+                        if (lossMethodType == LossMethodTypeEnum.ScsCn)
                         {
-                            IField cnInputTypeField = domainDataSet.FieldManager.AlternativeField(StormSewerFieldConstants.CNInputType, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, hydrologicAlternativeID);
-                            if ((CNInputTypeEnum)cnInputTypeField.GetValue(elementID) == CNInputTypeEnum.CNList)
+                            IField cnInputTypeField = domainDataSet.FieldManager.AlternativeField("CNInputType", "Hydrologic", "Catchment", hydrologicAlternativeID);
+                            if ((CNInputTypeEnum)cnInputTypeField.GetValue(elementID) == CNInputTypeEnum.Advanced)
                             {
                                 return GetCnCompositeArea(domainDataSet, elementID, hydrologicAlternativeID);
                             }
                         }
                     }
-                    unitField = domainDataSet.FieldManager.AlternativeField("Hydrologic_Area", DomainElementConstants.Subareas_ID, DomainElementConstants.Catchment_ID, hydrologicAlternativeID) as IUnitizedField;
+                    unitField = domainDataSet.FieldManager.AlternativeField("Hydrologic_Area", (int)AlternativeType.HydrologicAlternative, (int)DomainElementType.CatchmentElementManager, hydrologicAlternativeID) as IUnitizedField;
                 }
             }
 
-            unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres_3dp;
+            unitField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
             return unitField.GetDoubleValue(elementID);
 
         }
@@ -938,10 +938,10 @@ namespace Syrofen.Calculations.StormDerivedEngine
         /// </summary>
         static private double GetCnCompositeArea(IDomainDataSet domainDataSet, int elementID, int hydrologicAlternativeID)
         {
-            IField cnAreaListField = domainDataSet.FieldManager.AlternativeField(PropertyConstants.CnAreaList, DomainElementConstants.Subareas_MID, DomainElementConstants.Catchment_MID, hydrologicAlternativeID);
+            IField cnAreaListField = domainDataSet.FieldManager.AlternativeField("CnAreaList", "Hydrologic", "Catchment", hydrologicAlternativeID);
             ICollectionFieldListManager clfm = (ICollectionFieldListManager)cnAreaListField.GetValue(elementID);
-            IUnitizedField areaField = clfm.Field(PropertyConstants.CnAreaList_Area) as IUnitizedField;
-            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres_3dp;
+            IUnitizedField areaField = clfm.Field("CnAreaList_Area") as IUnitizedField;
+            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
             double area = 0.0;
             for (int row = 0; row < clfm.Count; row++) 
             {

@@ -297,6 +297,10 @@ namespace Syrofen.Domain.StormSewer
 		UserDefined,
 		ScsCurveNumber,
 		USGS_Regression,
+		// The SCS TR return-frequency methods, each with its own storm event.
+		SCSTrReturnFrequency2Yr_2H,
+		SCSTrReturnFrequency10Yr_10H,
+		SCSTrReturnFrequency100Yr_100H,
 		Unit_Hydrograph = UnitHydrograph,
 		Rational = RationalMethod,
 		Rational_Formula = RationalMethod,

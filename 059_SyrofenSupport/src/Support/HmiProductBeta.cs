@@ -110,5 +110,7 @@ namespace Syrofen.Support.Support
       Scada = 43,
       SewersShared = 44,
       WaterGEMS = 45,
+      // The product that a derived-results engine takes when no calculation options retriever names one.
+      InlineHydrographComputation = 46,
       }
    }

@@ -1,7 +1,6 @@
 using Syrofen.Calculations.StormDerivedEngine.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 

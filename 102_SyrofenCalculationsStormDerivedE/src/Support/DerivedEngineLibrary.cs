@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Calculations.StormDerivedEngine.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
@@ -40,7 +39,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
                 if( label.Contains( "Montana" ) )
                 {
                     Library.CurrentCalculationEngine = "PondPackNumericalEngine";
-                    Library.BaseLinkElementType = DomainElementType.PtaxLink;
+                    Library.BaseLinkElementType = DomainElementType.PondRouteElementManager;
                 }
             }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.Calculations.StormDerivedEngine.Support
 {

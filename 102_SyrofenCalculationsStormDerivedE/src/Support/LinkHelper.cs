@@ -5,8 +5,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Calculations;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.Calculations.StormDerivedEngine.Support
 {
@@ -90,10 +88,10 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
 
         protected override void InitializeFields()
         {
-            AddField( "HMITopologyStartNodeID" , AlternativeType.Topology , DomainElementType.ConduitElement );
-            AddField( "HMITopologyStopNodeID" , AlternativeType.Topology , DomainElementType.ConduitElement );
-            AddField( "HMIGeometryScaledLength" , AlternativeType.Geometry , DomainElementType.ConduitElement );
-            AddField( "HMIGeometry" , AlternativeType.Geometry , DomainElementType.ConduitElement );
+            AddField( "HMITopologyStartNodeID" , AlternativeType.Topology , DomainElementType.ConduitElementManager );
+            AddField( "HMITopologyStopNodeID" , AlternativeType.Topology , DomainElementType.ConduitElementManager );
+            AddField( "HMIGeometryScaledLength" , AlternativeType.Geometry , DomainElementType.ConduitElementManager );
+            AddField( "HMIGeometry" , AlternativeType.Geometry , DomainElementType.ConduitElementManager );
 
             // The topology and geometry fields above are added before UseStandardField is switched
             // off. The physical fields below use the library's base link type and are added after

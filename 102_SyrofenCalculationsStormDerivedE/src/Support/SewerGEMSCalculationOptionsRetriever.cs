@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
         {
             get
             {
-                return HmiProductBeta.Sewer;
+                return HmiProductBeta.SewerGEMS;
             }
         }
     }

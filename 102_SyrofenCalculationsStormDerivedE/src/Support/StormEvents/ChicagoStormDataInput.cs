@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
