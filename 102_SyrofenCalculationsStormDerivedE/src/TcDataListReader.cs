@@ -88,13 +88,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
         static public ITcMethod GetTcMethodFor(int id, ICollectionFieldListManager cflm, int i, IIntensityRainfallCurve rainfallCurve, IDomainDataSet domainDataSet, int alternativeId)
         {                       
             // Each field's working unit fixes the unit in which GetDoubleValue returns its value,
-            // so every length below is in feet, every slope in percent and every time in minutes
+            // so every length below is in feet, every slope in feet per foot and every time in minutes
             // unless a case changes it.
             IUnitizedField hydraulicLengthField = cflm.Field("TcMethodType_HydraulicLength") as IUnitizedField;
             hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IUnitizedField slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
-            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             IUnitizedField manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // return below.
             switch (tcMethod)
             {
-                case TcMethodTypeEnum.TR55Channel:
+                case TcMethodTypeEnum.GlobalTcMethod:
                     {
 
                         break;
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         // finally block puts back the defaults that the other rows in the same
                         // shared field objects depend on.
                         hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                        slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                        slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                         try
                         {
                             WallingfordTc(factory.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
@@ -286,7 +286,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         finally
                         {
                             hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                         }
                         break;
                     }
@@ -399,9 +399,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
 
                 // These defaults are set again after GetTcFields, and every case that changes a
                 // unit restores these same values, so each row starts from one decimal foot and
-                // three decimal percent.
+                // feet per foot.
                 hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                 userDefinedTcField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
 
                
@@ -416,7 +416,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     TcMethodTypeEnum tcMethod = (TcMethodTypeEnum)tcMethodField.GetValue(i);
                     switch (tcMethod)
                     {
-                        case TcMethodTypeEnum.TR55Channel:
+                        case TcMethodTypeEnum.GlobalTcMethod:
                             {
 
                                 break;
@@ -536,7 +536,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         case TcMethodTypeEnum.Wallingford:
                             {
                                 hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                                slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                                 try
                                 {
                                     WallingfordTc(factory.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
@@ -544,7 +544,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 finally
                                 {
                                     hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                                    slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+                                    slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
                                 }
                                 break;
                             }
@@ -656,7 +656,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
-            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentSlope;
+            slopeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.FootPerFoot;
 
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;
 

@@ -12,22 +12,6 @@ using Syrofen.Support.Support;
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
 {
     /// <summary>
-    /// The storm-derived engine (102), which the pond schema names, is not in the build: this engine
-    /// takes its place, as in 133's tests.
-    /// </summary>
-    public sealed class StormDerivedEngineInTest : NullNumericalEngine, IStormDerivedNumericalEngine
-    {
-        public StormDerivedEngineInTest(IDomainDataSet domainDataSet, string numericalEngineTypeName)
-            : base(domainDataSet, numericalEngineTypeName)
-        {
-        }
-
-        public void SetCalculationOptionsRetriever(ICalculationOptionsRetriever retriever)
-        {
-        }
-    }
-
-    /// <summary>
     /// A pond model on SQLite made through 133's data source, in feet, cubic feet and seconds: a
     /// catchment whose runoff is a made hydrograph drains to a pond; a pond route may lead from the
     /// pond's outlet structure to an outfall.
@@ -44,10 +28,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
             m_source.Create();
             m_source.Open();
             m_source.BeginSchemaEdit();
-            IDomainDataSetType type = m_source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
-            INumericalEngineType engine = type.NumericalEngineType("StormDerivedEngine");
-            engine.CalculationAssemblyName = typeof(StormDerivedEngineInTest).Assembly.GetName().Name;
-            engine.CalculationClassName = typeof(StormDerivedEngineInTest).FullName;
+            m_source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
             m_source.EndSchemaEdit();
             DataSet = m_source.MontanaDomainDataSet;
 

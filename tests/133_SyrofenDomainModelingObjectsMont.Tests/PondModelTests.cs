@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Syrofen.Calculations.StormDerivedEngine;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Montana;
@@ -11,25 +12,6 @@ using Xunit;
 
 namespace Syrofen.Domain.ModelingObjects.Montana.Tests
 {
-    /// <summary>
-    /// The storm-derived engine (102), which the pond schema names and the pond data set manager
-    /// hands its calculation options retriever to, is not in the build: this engine takes its place.
-    /// </summary>
-    public sealed class StormDerivedEngineInTest : NullNumericalEngine, IStormDerivedNumericalEngine
-    {
-        public ICalculationOptionsRetriever Retriever;
-
-        public StormDerivedEngineInTest(IDomainDataSet domainDataSet, string numericalEngineTypeName)
-            : base(domainDataSet, numericalEngineTypeName)
-        {
-        }
-
-        public void SetCalculationOptionsRetriever(ICalculationOptionsRetriever retriever)
-        {
-            Retriever = retriever;
-        }
-    }
-
     /// <summary>
     /// A pond model on SQLite, made and reopened through its data source as the program does;
     /// the rating table works in feet and cubic feet per second.
@@ -55,10 +37,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Tests
             source.Create();
             source.Open();
             source.BeginSchemaEdit();
-            IDomainDataSetType type = source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
-            INumericalEngineType engine = type.NumericalEngineType("StormDerivedEngine");
-            engine.CalculationAssemblyName = typeof(StormDerivedEngineInTest).Assembly.GetName().Name;
-            engine.CalculationClassName = typeof(StormDerivedEngineInTest).FullName;
+            source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
             source.EndSchemaEdit();
             return source.MontanaDomainDataSet;
         }
@@ -138,7 +117,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Tests
             ICalculationOptionsManager options = dataSet.ScenarioManager.CalculationOptionsManager("PondPackNumericalEngine");
             ((IEditField)options.CalculationOptionsField("PondPackNumericalEngine_MiniumumTc")).SetValue(scenario.CalculationOptionsID("PondPackNumericalEngine"), 300.0);
 
-            ICalculationOptionsRetriever retriever = ((StormDerivedEngineInTest)dataSet.NumericalEngine("StormDerivedEngine")).Retriever;
+            ICalculationOptionsRetriever retriever = ((StormDerivedResultDataConnection)dataSet.NumericalEngine("StormDerivedEngine").ResultDataConnection).CalculationOptionsRetriever;
             Assert.Equal(HmiProductBeta.PondPack, retriever.Product);
             Assert.Equal(5.0, retriever.MinimumTc(UnitConversionManager.UnitIndex.Minutes, scenario.Id), 6);
         }
