@@ -395,7 +395,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Catchment_Method_Rational = fCatchmentArea,
         // Forms of their own that the H&H loader (087) handles: a unit hydrograph catchment and a
         // free outfall node.
-        UnitHydrographCatchment = 618, FreeOutfallNode = 619
+        UnitHydrographCatchment = 618, FreeOutfallNode = 619,
+        // The report's input and output page headers, which the H&H results (088) put first.
+        HMI_INPUT_PAGE = 620, HMI_OUTPUT_PAGE = 621
     }
 
     public enum AddReportType

@@ -33,6 +33,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		TR55Calculations = 8000,
 		RationalMethodCalculations = 8500,
 		CoordinateGeometry = 9800,
+		// The report's page setup sections, which the H&H results (088) put first.
+		REPORT_PAGE_SETUP = 3,
+		OUTPUT_PAGE_SETUP = 4,
 		// Other names the H&H solver (085) uses.
 		NETWORK_SUMMARY = MasterNetworkSummary
 	}

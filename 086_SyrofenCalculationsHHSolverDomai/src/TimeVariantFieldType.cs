@@ -6,6 +6,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
     /// </summary>
     public enum TimeVariantFieldType
     {
+        // No field chosen yet (the H&H results, 088).
+        InvalidOrNotSet = -1,
         Flow           = 0,
         Outflow        = 1,
         ChannelInfiltration = 1,

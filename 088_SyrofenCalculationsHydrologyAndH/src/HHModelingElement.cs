@@ -3,23 +3,12 @@ using Syrofen.Support.Support;
 
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.MasterData;
-using Syrofen.Domain.Specialized;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
-using MasterDataLocal = Syrofen.Domain.MasterData;
 using ModelingObjects = Syrofen.Domain.ModelingObjects;
-using PressurePipe = Syrofen.Domain.PressurePipe;
-using PressurePipeSpecialized = Syrofen.Domain.PressurePipe.Specialized;
-using Syrofen.Calculations.HydrologyAndHydraulics.MasterData;
-using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Specialized;
-using Syrofen.Domain.FlexibleDataAttributes;
 using HHSolver = Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Interface.Model2003;
 using Syrofen.LicensingFacade;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Domain.ModelingObjects.ExtendedAttributes;
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
 
 

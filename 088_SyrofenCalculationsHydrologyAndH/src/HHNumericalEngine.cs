@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
             for (int index = 0; index < scenarios.Count; index++)
             {
                IHHModelingElement element = scenarios[index] as IHHModelingElement;
-               if (element.ModelingElementType == ModelingElementType.CalculationScenario)
+               if (element.ModelingElementType == ModelingElementType.Scenario)
                {
                   // Scenario ids are used as absolute values, so a negative id selects the same
                   // scenario as its positive form.
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
                   //Data Validation.  Check to see if the scenario passed in is an active scenario.  If it is an active scenario, save the id of 
                   //the active scenario in a variable, set the active scenario id of the domaindataset to the incoming scenario and then run the 
                   //calculation.  Restore the active scenario id in the domaindataset to the orignial id once the calculation is complete. 
-                  if (scenarios[index].ModelingElementType == ModelingElementType.CalculationScenario)
+                  if (scenarios[index].ModelingElementType == ModelingElementType.Scenario)
                   { 
                      // Only scenario elements switch the active scenario. Other elements run under
                      // the one left by an earlier pass, or the caller's.
@@ -429,9 +429,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
             int elementCount = int.MaxValue;
             // Expects at least one element. Only the first element's type decides whether the size
             // check runs, and it covers the whole collection.
-            if (scenarios[0].ModelingElementType == ModelingElementType.CalculationScenario)
+            if (scenarios[0].ModelingElementType == ModelingElementType.Scenario)
             {
-               IDomainElementManager mgr = DomainDataSet.DomainElementManager((int)ModelingElementType.ModelingProject);
+               IDomainElementManager mgr = DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
                // The size compared against the license is the ModelingProject element count of the
                // whole data set, not of this scenario.
                elementCount = mgr.Count;

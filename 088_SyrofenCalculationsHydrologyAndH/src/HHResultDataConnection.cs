@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 				if (scenarioIds.Count > 1)
 				{
 					string targetFormName = "FRMHYDSCSEQU";
-					SectionNumberType formSectionType = SectionNumberType.HYDROGRAPH_OPTIONS;
+					SectionNumberType formSectionType = SectionNumberType.RunoffHydrographs;
 					// Returns -1 when no section of this type has the form, and then nothing is
 					// removed.
 					int formLocation = FindFormType(mergedOutputSections, targetFormName, formSectionType);
@@ -439,7 +439,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			if (resultsReader != null)
 			{
 				ITimeVariantHeaderFileSectionReader headerReader =
-					resultsReader.GetSectionOfType(OutputSectionType.RESULT_TIMES) as ITimeVariantHeaderFileSectionReader;
+					resultsReader.GetSectionOfType(OutputSectionType.TimeVariantHeader) as ITimeVariantHeaderFileSectionReader;
 				if (headerReader != null)
 				{
 					double[] timeSteps = headerReader.Header.TimeStepsInSeconds;
@@ -490,9 +490,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 
 		public override LandaVioion GetLandaVioion(int elementID, int scenarioID, int timeStep)
 		{
-			LandaVioion dir = LandaVioion.NO_FLOW;
+			LandaVioion dir = LandaVioion.NoFlow;
 			DomainElementType domainElementType = (DomainElementType)base.DomainDataSet.DomainElementTypeID(elementID);
-			if (domainElementType == DomainElementType.STANDARD_PIPE || (int)domainElementType == 500) //Stand Alone Pipe
+			if (domainElementType == DomainElementType.ConduitElementManager || (int)domainElementType == 500) //Stand Alone Pipe
 			{
 				IResultTimeVariantField resultDischarge =
 					 base.DomainDataSet.FieldManager.ResultField("StandardLinkResults_StandardLinkDischarge", "PondPackNumericalEngine", "StandardLinkResults") as
@@ -504,19 +504,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 				discharge = System.Math.Round(discharge, 6);
 				if (double.IsNaN(discharge))
 				{
-					dir = LandaVioion.NO_FLOW;
+					dir = LandaVioion.NoFlow;
 				}
 				else if (discharge < 0.0)
 				{
-					dir = LandaVioion.NEGATIVE;
+					dir = LandaVioion.Negative;
 				}
 				else if (discharge > 0.0)
 				{
-					dir = LandaVioion.POSITIVE;
+					dir = LandaVioion.Positive;
 				}
 				else
 				{
-					dir = LandaVioion.NO_FLOW;
+					dir = LandaVioion.NoFlow;
 				}
 			}
 
@@ -538,7 +538,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			if (resultsReader != null)
 			{
 				ICalculationMessagesFileSectionReader userMsgReader =
-					 resultsReader.GetSectionOfType(OutputSectionType.MESSAGES) as ICalculationMessagesFileSectionReader;
+					 resultsReader.GetSectionOfType(OutputSectionType.CalculationMessages) as ICalculationMessagesFileSectionReader;
 				if (userMsgReader != null)
 				{
 					List<ICalculationUserNotification> filteredUserMessages = new List<ICalculationUserNotification>();
@@ -580,7 +580,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			if (resultsReader != null)
 			{
 				ICalculationMessagesFileSectionReader userMsgReader =
-					 resultsReader.GetSectionOfType(OutputSectionType.MESSAGES) as ICalculationMessagesFileSectionReader;
+					 resultsReader.GetSectionOfType(OutputSectionType.CalculationMessages) as ICalculationMessagesFileSectionReader;
 				if (userMsgReader != null)
 				{
 					List<ICalculationUserNotification> filteredUserMessages = new List<ICalculationUserNotification>();
@@ -619,7 +619,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			if (resultsReader != null)
 			{
 				ICalculationMessagesFileSectionReader userMsgReader =
-					 resultsReader.GetSectionOfType(OutputSectionType.MESSAGES) as ICalculationMessagesFileSectionReader;
+					 resultsReader.GetSectionOfType(OutputSectionType.CalculationMessages) as ICalculationMessagesFileSectionReader;
 				if (userMsgReader != null)
 				{
 					List<ICalculationUserNotification> filteredUserMessages = new List<ICalculationUserNotification>();
@@ -836,25 +836,25 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			for (int j = 0; j < masterReportSections.Count; j++)
 			{
 				IReportBuilderSection currentSection = masterReportSections[j];
-				if (currentSection.Section == SectionNumberType.IDF_GRAPHS)
+				if (currentSection.Section == SectionNumberType.DesignStormsSummary)
 				{
 					break;
 				}
 
-				if (currentSection.Section == SectionNumberType.MODIFIED_RATIONAL_METHOD) //modified rational
+				if (currentSection.Section == SectionNumberType.ModifiedRationalNetworkSummary) //modified rational
 				{
 					// Every modified rational section found before that point is collected for
 					// removal, not just the grand summaries.
 					rat202SectionsIndicies.Add(j);
 
-					if (((IHHElement)currentSection.Header).FormType == DataType.RAT_202_MOD_RAT_GRAND_SUMMARY)
+					if (((IHHElement)currentSection.Header).FormType == DataType.NETGRANDMODRAT)
 					{
 						// If several scenarios carry a grand summary of the same kind, the last
 						// one seen wins and the others are dropped.
 						m_rat202Section = currentSection;
 					}
-					else if (((IHHElement)currentSection.Header).FormType == DataType.RAT_200_MOD_RAT_GRAND_SUMMARY
-					 || ((IHHElement)currentSection.Header).FormType == DataType.RAT_201_MOD_RAT_GRAND_SUMMARY)
+					else if (((IHHElement)currentSection.Header).FormType == DataType.RATMODGRAND
+					 || ((IHHElement)currentSection.Header).FormType == DataType.FRMRATNETMOD)
 					{
 						m_rat200Section = currentSection;
 					}
@@ -976,9 +976,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 				// Rows are ordered by node ID, then return event, then direction, so the same
 				// node's results from different scenarios sit together.
 				SortContextCollection sortOrder = new SortContextCollection();
-				sortOrder.Add(nodeIdField, SortOrder.ASCENDING);
-				sortOrder.Add(eventField, SortOrder.ASCENDING);
-				sortOrder.Add(incomingField, SortOrder.ASCENDING);
+				sortOrder.Add(nodeIdField, SortOrder.Ascending);
+				sortOrder.Add(eventField, SortOrder.Ascending);
+				sortOrder.Add(incomingField, SortOrder.Ascending);
 				HmIDCollection sortedIds = (HmIDCollection)((ISelectableManager)mergedCollection).SelectElementIDs(sortOrder, new FilterContextCollection());
 				for (int j = 0; j < sortedIds.Count; j++)
 				{

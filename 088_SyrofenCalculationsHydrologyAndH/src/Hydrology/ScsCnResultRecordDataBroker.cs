@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology
 
                 // Add total
                 row = tbl.NewRow();
-                row[colDescription] = Support.TextManager.Current["CompositeAreaWeightedCNDescr"];
+                row[colDescription] = Syrofen.Support.Support.TextManager.Current["CompositeAreaWeightedCNDescr"];
                 row[colArea] = cnCollection.TotalArea;
                 row[colAdjustedCN] = cnCollection.CompositeCN;
                 tbl.Rows.Add(row);

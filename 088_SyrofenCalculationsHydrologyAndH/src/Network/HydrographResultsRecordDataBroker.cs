@@ -53,16 +53,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
 	            // section.
 	            if (fieldTypeName == "HydrographResults_Flow")
 	            {
-	                ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+	                ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
 	                // The element's domain type is looked up here because the section reader needs
 	                // both the id and its type to find the series.
 	                obj = fileSection.GetValueAt(elementID,
-	                                             ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.PrimaryFlow);
+	                                             ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.Flow);
 	            }
 	            else
 	            {
-	                IHydrographFileSectionReader fileSection = fileReader.GetSectionOfType( OutputSectionType.HydrographResults ) as IHydrographFileSectionReader;
+	                IHydrographFileSectionReader fileSection = fileReader.GetSectionOfType( OutputSectionType.Hydrographs ) as IHydrographFileSectionReader;
 	                // A field name that matches no case leaves the value as NaN.
 	                switch ( fieldTypeName )
 	                {
@@ -109,11 +109,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
 			{
                 if (fieldTypeName == "HydrographResults_Flow")
                 {
-                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     // A missing sub-area section also leaves the empty dictionary.
                     if (fileSection != null)
                     {
-                        valuesDictionary = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.PrimaryFlow);
+                        valuesDictionary = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.Flow);
                     }
                 }
                 else
@@ -148,12 +148,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
 		        if (fileReader != null && fileReader.HeaderSection.ContainsElement(elementID))
 		        {
 		            ITimeVariantFileSectionReader fileSection =
-		                fileReader.GetSectionOfType(OutputSectionType.SubArea) as
+		                fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as
 		                ITimeVariantFileSectionReader;
 
 		            valueCollection = fileSection.GetValuesOverTime(elementID,
 		                ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-		                TimeVariantFieldType.PrimaryFlow);
+		                TimeVariantFieldType.Flow);
 		        }
 		    }
 		    return valueCollection;
@@ -179,10 +179,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
             {
                 if (fieldTypeName == "HydrographResults_Flow")
                 {
-                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     if (fileSection != null)
                     {
-                        valuesDictionary = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.PrimaryFlow);
+                        valuesDictionary = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Flow);
                     }
                 }
                 else
@@ -216,14 +216,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
             {
                 // Extremes are read from the global extreme values section for the primary flow,
                 // whatever the field name.
-                ITimeVariantHeaderFileSectionReader fileSection = fileReader.GetSectionOfType( OutputSectionType.GlobalVariableExtremeValues ) as ITimeVariantHeaderFileSectionReader;
+                ITimeVariantHeaderFileSectionReader fileSection = fileReader.GetSectionOfType( OutputSectionType.TimeVariantHeader ) as ITimeVariantHeaderFileSectionReader;
 
                 double minVal =
                     fileSection.Header.StatisticFor(
-                        elementTypeID, StatisticType.Minimum, TimeVariantFieldType.PrimaryFlow);
+                        elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Flow);
                 double maxVal =
                     fileSection.Header.StatisticFor(
-                        elementTypeID, StatisticType.Maximum, TimeVariantFieldType.PrimaryFlow);
+                        elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Flow);
 
                 // A NaN statistic keeps the zero default rather than passing NaN to callers.
                 if (!(Double.IsNaN(minVal)))

@@ -53,9 +53,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
                 // directly, so the NaN default is not used here.
                 if (fieldTypeName == "InfiltrationResults_InfiltrationFlow")
                 {
-                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     return fileSection.GetValueAt(elementID,
-                        ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.SecondaryFlow);
+                        ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.Infiltration);
                 }
                 else
                 {
@@ -63,12 +63,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
                     // only when it has no entry for the element. When both exist for an element,
                     // head-depth data wins.
                     IFileSectionDefinition entry =
-                        fileReader.HeaderSection.FileSectionDefinitionFor(OutputSectionType.SubAreaInfiltrationHeadDepth,
+                        fileReader.HeaderSection.FileSectionDefinitionFor(OutputSectionType.Ponds,
                         elementID, elementID);
 
                     if (entry == null)
                     {
-                        entry = fileReader.HeaderSection.FileSectionDefinitionFor(OutputSectionType.SubAreaInfiltrationAverage,
+                        entry = fileReader.HeaderSection.FileSectionDefinitionFor(OutputSectionType.Ponds,
                                                          elementID, elementID);
                     }
 
@@ -150,10 +150,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
                 // field goes to the base class, with its result returned without a cast.
                 if (fieldTypeName == "InfiltrationResults_InfiltrationFlow")
                 {
-                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     if (fileSection != null)
                     {
-                        valuesDictionary = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.SecondaryFlow);
+                        valuesDictionary = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.Infiltration);
                     }
                 }
                 else
@@ -186,11 +186,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
                 if (fileReader != null && fileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader fileSection = 
-                    fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
                     valueCollection = fileSection.GetValuesOverTime(elementID,
                         ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), 
-                        TimeVariantFieldType.SecondaryFlow);
+                        TimeVariantFieldType.Infiltration);
                 }
             }
             return valueCollection;
@@ -214,10 +214,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
             {
                 if (fieldTypeName == "InfiltrationResults_InfiltrationFlow")
                 {
-                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.SubArea) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     if (fileSection != null)
                     {
-                        valuesDictionary = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.SecondaryFlow);
+                        valuesDictionary = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Infiltration);
                     }
                 }
                 else
@@ -257,15 +257,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
 				// Reads the secondary flow statistics of the same global extreme values section
 				// the hydrograph broker reads for primary flow.
 				ITimeVariantHeaderFileSectionReader fileSection =
-					fileReader.GetSectionOfType( OutputSectionType.GlobalVariableExtremeValues )
+					fileReader.GetSectionOfType( OutputSectionType.TimeVariantHeader )
 					as ITimeVariantHeaderFileSectionReader;
 
                 double minVal =
                     fileSection.Header.StatisticFor(
-                        elementTypeID, StatisticType.Minimum, TimeVariantFieldType.SecondaryFlow);
+                        elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Infiltration);
                 double maxVal =
                     fileSection.Header.StatisticFor(
-                        elementTypeID, StatisticType.Maximum, TimeVariantFieldType.SecondaryFlow);
+                        elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Infiltration);
 
                 // A NaN statistic leaves that bound at zero.
                 if (!(Double.IsNaN(minVal)))

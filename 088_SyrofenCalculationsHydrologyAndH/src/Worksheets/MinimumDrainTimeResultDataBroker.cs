@@ -48,7 +48,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
                 IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTimeResults) as IWorksheetMinimumDrainTimeFileSection;
+                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 // The values come from the pond recorded in the drain-time worksheet section, not
                 // from the requested element; elementID only controls whether anything is read at
                 // all.
@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Inflow); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Total); 
                         break;
                     case "MinDrainTimeResults_Outflow":
                         returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Outflow); 
@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                         break;
                     case "MinDrainTimeResults_Infiltration":
                         // Infiltration is read from the engine's OtherFlow field.
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.OtherFlow); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Infiltration); 
                         break;
                 }
             }
@@ -97,13 +97,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
                 IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTimeResults) as IWorksheetMinimumDrainTimeFileSection;
+                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 int pondID = minDrainTimeFileSection.GetPondID();
                 ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Inflow); 
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Total); 
                         break;
                     case "MinDrainTimeResults_Outflow":
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Outflow);
@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Volume);
                         break;
                     case "MinDrainTimeResults_Infiltration":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.OtherFlow);
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Infiltration);
                         break;
                 }
             }

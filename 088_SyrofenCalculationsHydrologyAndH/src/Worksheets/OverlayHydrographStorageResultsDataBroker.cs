@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                 // The as-casts need the concrete reader classes; a different implementation behind
                 // the section interface gives null and a NullReferenceException below.
                 OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
-                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.ConnectedHydrograph) as HydrographsFileSectionReader;
+                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)
                 {
@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             {
                 IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
                 OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
-                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.ConnectedHydrograph) as HydrographsFileSectionReader;
+                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)
                 {

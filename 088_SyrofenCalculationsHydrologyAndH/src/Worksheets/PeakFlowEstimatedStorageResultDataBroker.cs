@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             // Every field of this record comes from the peak estimate worksheet, so this section
             // is looked up once, before the field name is checked.
             PeakFlowEstimatedStorageFileSectionReader worksheetReader =
-               ws.GetWorksheetFileSection(WorksheetType.PeakEstimate) as PeakFlowEstimatedStorageFileSectionReader;
+               ws.GetWorksheetFileSection(WorksheetType.PondEstimatedStorage) as PeakFlowEstimatedStorageFileSectionReader;
 
             // Each known field returns straight from its case, so the NaN set above is only
             // reached when no case matches.
@@ -467,21 +467,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                // five type specific table pairs fetched above.
                switch(graph.PeakEstimateType)
                {
-                  case PeakEstimateType.LinearOutflow:
+                  case PeakEstimateType.LinearEstimate:
                      memberRecordTable = lindOutflowMemberRecordTable;
                      collTable = lindOutflowCollTable;
                      memberRecordTimeColumn = lindOutflowMemberRecordTimeColumn;
                      memberRecordFlowColumn = lindOutflowMemberRecordFlowColumn;
                      break;
 
-                  case PeakEstimateType.LowerBoundary:
+                  case PeakEstimateType.MinimumEstimate:
                      memberRecordTable = lowerBoundaryMemberRecordTable;
                      collTable = lowerBoundaryCollTable;
                      memberRecordTimeColumn = lowerBoundaryMemberRecordTimeColumn;
                      memberRecordFlowColumn = lowerBoundaryMemberRecordFlowColumn;
                      break;
 
-                  case PeakEstimateType.UpperBoundary:
+                  case PeakEstimateType.MaximumEstimate:
                      memberRecordTable = upperBoundaryMemberRecordTable;
                      collTable = upperBoundaryCollTable;
                      memberRecordTimeColumn = upperBoundaryMemberRecordTimeColumn;
@@ -495,7 +495,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                      memberRecordFlowColumn = curvilinearMemberRecordFlowColumn;
                      break;
 
-                  case PeakEstimateType.Inflow:
+                  case PeakEstimateType.InflowHydrograph:
                      memberRecordTable = hydrographMemberRecordTable;
                      collTable = hydrographCollTable;
                      memberRecordTimeColumn = hydrographMemberRecordTimeColumn;
@@ -511,7 +511,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                // Only inflow graphs carry the links to the other four curves, in the order lower,
                // linear, curvilinear, upper. This order differs from the pond estimate order used
                // above. If IDs is missing or not exactly four long, the link columns stay unset.
-               if (graph.PeakEstimateType == PeakEstimateType.Inflow 
+               if (graph.PeakEstimateType == PeakEstimateType.InflowHydrograph 
                   && graph.IDs != null
                   && graph.IDs.Length == 4)
                {

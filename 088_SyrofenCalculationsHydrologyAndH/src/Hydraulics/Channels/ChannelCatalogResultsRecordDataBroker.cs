@@ -27,10 +27,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.Channels
             // NaN is returned when the scenario has no open reader, when the element is not in the
             // irregular channel section, or when the field name matches no case below. Callers
             // must check for NaN, since the table fields otherwise return a field list manager.
-            if ( hhResultsFileReader != null && hhResultsFileReader.HeaderSection.ContainsElement( OutputSectionType.ChannelIrregularSection, elementID ) ) {
+            if ( hhResultsFileReader != null && hhResultsFileReader.HeaderSection.ContainsElement( OutputSectionType.Channels, elementID ) ) {
                 // An "as" cast gives null when the section does not implement
                 // IChannelFileSectionReader; every table builder then dereferences that null.
-                IChannelFileSectionReader channelFileSection = hhResultsFileReader.GetSectionOfType( OutputSectionType.ChannelIrregularSection ) as IChannelFileSectionReader;
+                IChannelFileSectionReader channelFileSection = hhResultsFileReader.GetSectionOfType( OutputSectionType.Channels ) as IChannelFileSectionReader;
                 switch ( fieldTypeName ) {
                     case "ChannelCatalogResults_LowestElevation":
                         // The lowest elevation and the sub-section and ground elevation tables

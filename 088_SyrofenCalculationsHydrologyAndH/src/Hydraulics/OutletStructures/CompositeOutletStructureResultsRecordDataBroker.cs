@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          {
             outletRow = HHResultDataConnection.OutletStructureRow;
          }
-         else if (timeStep > 0 && timeStep != (int)DataType.Max)
+         else if (timeStep > 0 && timeStep != (int)DataType.FRMOTRATEALL)
          {
             outletRow = elementID;
          }
@@ -55,10 +55,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          object value = double.NaN;
          bool fieldWasRead = false;
          
-         if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(OutputSectionType.OutletStructure, elementID))
+         if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(OutputSectionType.OutletStructures, elementID))
          {         
             IOutletStructureFileSectionReader outletStructureSection =
-               resultsFileReader.GetSectionOfType(OutputSectionType.OutletStructure) 
+               resultsFileReader.GetSectionOfType(OutputSectionType.OutletStructures) 
                as IOutletStructureFileSectionReader;
 
             if (outletStructureSection != null)
@@ -85,12 +85,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
                               elementID, HHResultDataConnection.OutletStructureTailwaterIndex,
                               (DataType)timeStep, outletStructureSection);
                            break;
-                        case OutletOutputType.StructureInSeriesElevation:
+                        case OutletOutputType.WithStructures:
                            value = GetSingleStructureInSeriesRatingCurve(
                               elementID, HHResultDataConnection.OutletStructureTailwaterIndex,
                               (DataType)timeStep, outletStructureSection);
                            break;
-                        case OutletOutputType.TailPondroutePointElevation:
+                        case OutletOutputType.SingleStructure:
                            value = GetSingleStructureRatingCurve(
                               elementID, HHResultDataConnection.OutletStructureTailwaterIndex,
                               (DataType)timeStep, outletStructureSection);
@@ -153,10 +153,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor(scenarioID);
          double[] values = new double[0];
 
-         if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(OutputSectionType.OutletStructure, elementID))
+         if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(OutputSectionType.OutletStructures, elementID))
          {
             IOutletStructureFileSectionReader outletStructureSection =
-               resultsFileReader.GetSectionOfType(OutputSectionType.OutletStructure) as IOutletStructureFileSectionReader;
+               resultsFileReader.GetSectionOfType(OutputSectionType.OutletStructures) as IOutletStructureFileSectionReader;
 
             if (outletStructureSection != null)
             {
@@ -189,9 +189,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          int elementID, DataType formType,
          IOutletStructureFileSectionReader fileSection)
       {
-         if (formType == DataType.Max)
+         if (formType == DataType.FRMOTRATEALL)
          {
-            return OutletOutputType.CompositeOutletStructure;
+            return OutletOutputType.Composite;
          }
          else
          {
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
          // For Max the curve comes from the composite table indexed by tailwater, and an index
          // beyond that list throws; otherwise the section reads the curve for the connection's
          // outlet row and tailwater.
-         if (formType == DataType.Max)
+         if (formType == DataType.FRMOTRATEALL)
          {
             ratingTable = fileSection.ReadCompositeRatingTable(elementID)[tailwaterIndex];
          }
@@ -332,7 +332,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
 
          IOutletStructureRatingTable ratingTable = null;
 
-         if (formType == DataType.Max)
+         if (formType == DataType.FRMOTRATEALL)
          {
             ratingTable = fileSection.ReadCompositeRatingTable(elementID)[tailwaterIndex];
          }
@@ -422,7 +422,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.OutletSt
 
          IOutletStructureRatingTable ratingTable = null;
 
-         if (formType == DataType.Max)
+         if (formType == DataType.FRMOTRATEALL)
          {
             ratingTable = fileSection.ReadCompositeRatingTable(elementID)[tailwaterIndex];
          }

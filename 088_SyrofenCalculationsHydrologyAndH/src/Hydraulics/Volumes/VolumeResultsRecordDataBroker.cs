@@ -38,10 +38,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydraulics.Volumes
       object resultValue = Double.NaN;
       // Membership is checked for the volume section itself, not for the file as a whole, so an
       // element present only in other sections still yields NaN.
-      if ((resultFileReader != null) && (resultFileReader.HeaderSection.ContainsElement(OutputSectionType.VolumeFileSection, elementID)))
+      if ((resultFileReader != null) && (resultFileReader.HeaderSection.ContainsElement(OutputSectionType.Volumes, elementID)))
       {
         // Ok...we've got our file reader
-        IVolumeFileSectionReader volFileSection = resultFileReader.GetSectionOfType(OutputSectionType.VolumeFileSection) as IVolumeFileSectionReader;
+        IVolumeFileSectionReader volFileSection = resultFileReader.GetSectionOfType(OutputSectionType.Volumes) as IVolumeFileSectionReader;
 
         switch (fieldTypeName)
         {

@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational
 
                 // Add total
                 row = tbl.NewRow();
-                row[colDescription] = Support.TextManager.Current["WeightedCTotalArea"];
+                row[colDescription] = Syrofen.Support.Support.TextManager.Current["WeightedCTotalArea"];
                 row[colC] = cAreaCollection.CompositeC;
                 row[colArea] = cAreaCollection.TotalArea;
                 row[colAdjArea] = cAreaCollection.AdjustedArea;

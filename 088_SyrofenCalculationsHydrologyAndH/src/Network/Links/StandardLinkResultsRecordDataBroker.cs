@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     // Link discharge is stored under the total inflow field type, the same field
                     // type the inflow nodes use for total inflow.
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesAt(
                         domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalInflow);
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesOverTime(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.TotalInflow);
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalInflow);
                 }
@@ -131,12 +131,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
             if (resultsFileReader != null)
             {
                 ITimeVariantHeaderFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResultsHeader) as ITimeVariantHeaderFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Min, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.TotalInflow);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Max, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.TotalInflow);
 
                 // A NaN statistic leaves that bound at 0.
                 if (!Double.IsNaN(minValue))

@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 // The section readers come from an "as" cast, so a missing or differently typed
                 // section gives null. The shown code uses them without a null check.
                 IPondFileSectionReader pondFileSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.PondVariableLengthSection)
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Ponds)
                     as IPondFileSectionReader;
 
                 ITimeVariantFileSectionReader tvFileSection =
@@ -104,12 +104,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                         // time-variant lookup uses the element's own type ID.
                         elementResult = tvFileSection.GetValueAt(elementID, 
 							ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, 
-							TimeVariantFieldType.LevelPoolRoutingResults_St2OPos);
+							TimeVariantFieldType.St2Pos);
                         break;
                     case LevelPoolRoutingResultsRecord.St2ONeg:
 						elementResult = tvFileSection.GetValueAt(elementID,
                             ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep,
-                            TimeVariantFieldType.LevelPoolRoutingResults_St2ONeg);
+                            TimeVariantFieldType.St2Neg);
 						break;
 					case LevelPoolRoutingResultsRecord.TimeIncrement:
 						elementResult = pondFileSection.GetTimeIncrement(elementID);
@@ -152,9 +152,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 					// guarantees that one of the two branches assigns the field type.
 					TimeVariantFieldType timeVariantFieldType = default(TimeVariantFieldType);
 					if(fieldTypeName == LevelPoolRoutingResultsRecord.St2OPos)
-						timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2OPos;
+						timeVariantFieldType = TimeVariantFieldType.St2Pos;
 					else if(fieldTypeName == LevelPoolRoutingResultsRecord.St2ONeg)
-						timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2ONeg;
+						timeVariantFieldType = TimeVariantFieldType.St2Neg;
 
 					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(
 						OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
@@ -189,10 +189,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 // unlike GetValue.
                 if (fieldTypeName == LevelPoolRoutingResultsRecord.St2OPos)
                     elementResults = fileSection.GetValuesOverTime(elementID,
-                        (int) HHElementType.Pond, TimeVariantFieldType.LevelPoolRoutingResults_St2OPos);
+                        (int)DomainElementType.PondElementManager, TimeVariantFieldType.St2Pos);
                 else if (fieldTypeName == LevelPoolRoutingResultsRecord.St2ONeg)
                     elementResults = fileSection.GetValuesOverTime(elementID,
-                        (int)HHElementType.Pond, TimeVariantFieldType.LevelPoolRoutingResults_St2ONeg);
+                        (int)DomainElementType.PondElementManager, TimeVariantFieldType.St2Neg);
 			}
 
             return elementResults;
@@ -215,9 +215,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 				{
 					TimeVariantFieldType timeVariantFieldType = default(TimeVariantFieldType);
 					if (fieldTypeName == LevelPoolRoutingResultsRecord.St2OPos)
-						timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2OPos;
+						timeVariantFieldType = TimeVariantFieldType.St2Pos;
 					else if (fieldTypeName == LevelPoolRoutingResultsRecord.St2ONeg)
-						timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2ONeg;
+						timeVariantFieldType = TimeVariantFieldType.St2Neg;
 
 					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(
 						OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
@@ -255,9 +255,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             {
 				TimeVariantFieldType timeVariantFieldType = default(TimeVariantFieldType);
 				if(fieldTypeName == LevelPoolRoutingResultsRecord.St2OPos)
-					timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2OPos;
+					timeVariantFieldType = TimeVariantFieldType.St2Pos;
 				else if(fieldTypeName == LevelPoolRoutingResultsRecord.St2ONeg)
-					timeVariantFieldType = TimeVariantFieldType.LevelPoolRoutingResults_St2ONeg;
+					timeVariantFieldType = TimeVariantFieldType.St2Neg;
 
                 ITimeVariantHeaderFileSectionReader fileSection =
                     resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantHeader)
@@ -265,8 +265,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 
 				// The statistics are per element type for the whole run, taken from the
 				// time-variant header, so no element or time step is involved.
-				double min2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.InstanceMinimum, timeVariantFieldType);
-				double max2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.InstanceMaximum, timeVariantFieldType);
+				double min2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.Minimum, timeVariantFieldType);
+				double max2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.Maximum, timeVariantFieldType);
 
 				// A NaN statistic leaves the bound at 0, so callers get 0 rather than NaN when the
 				// file has no statistic.

@@ -4,7 +4,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.DataSeries;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 {
@@ -53,11 +52,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 				if (fieldTypeName == OutfallResultsRecord.Flow)
 				{
 					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
-					toReturn = fileSection.GetValueAt(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.OutfallResults_Flow);
+					toReturn = fileSection.GetValueAt(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.Flow);
 				}
 				else
 				{
-					IHydrographFileSectionReader hydFileSection = resultFileReader.GetSectionOfType(OutputSectionType.Hydrograph) as IHydrographFileSectionReader;
+					IHydrographFileSectionReader hydFileSection = resultFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as IHydrographFileSectionReader;
 
 					switch(fieldTypeName)
 					{
@@ -98,7 +97,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 					// Unlike the pond broker, a missing time-variant section gives the empty
 					// dictionary instead of a null reference.
 					if(fileSection != null)
-						elementResults = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.OutfallResults_Flow);
+						elementResults = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, TimeVariantFieldType.Flow);
 				}
 				else
 				{
@@ -126,7 +125,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 {
 
                     ITimeVariantFileSectionReader fileSection = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
-                    elementDoubles = fileSection.GetValuesOverTime(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.OutfallResults_Flow);
+                    elementDoubles = fileSection.GetValuesOverTime(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.Flow);
                 }
             }
 
@@ -147,7 +146,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 {
                     ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
                     if (fileSection != null)
-                        elementResults = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.OutfallResults_Flow);
+                        elementResults = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Flow);
                 }
                 else
                 {
@@ -182,8 +181,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                     resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantHeader)
                     as ITimeVariantHeaderFileSectionReader;
 
-            	double min2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.InstanceMinimum, TimeVariantFieldType.OutfallResults_Flow);
-				double max2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.InstanceMaximum, TimeVariantFieldType.OutfallResults_Flow);
+            	double min2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Flow);
+				double max2 = fileSection.Header.StatisticFor(elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Flow);
 
             	// A NaN statistic leaves that bound at 0.
             	if (!double.IsNaN(min2)) min = min2;

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 // Both sections are fetched before the switch even though each field reads only
                 // one of them.
                 ITimeVariantFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                 IPondFileSectionReader pondResultsSection =
                     resultsFileReader.GetSectionOfType(OutputSectionType.Pond) as IPondFileSectionReader;
 
@@ -55,13 +55,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValueAt(elementID, StandardInflowNodeElementType, timeStep,
-                                                                       TimeVariantFieldType.TotalOutflow);
+                                                                       TimeVariantFieldType.Outflow);
                         break;
                     // "TotalOutflow" maps to pond outflow, while "TotalOutflowResult" maps to
                     // total outflow; the two names are not interchangeable.
                     case "StandardInflowNodeResults_TotalOutflow":
                         returnValue = networkResultsSection.GetValueAt(elementID, StandardInflowNodeElementType, timeStep,
-                                                                       TimeVariantFieldType.PondOutflow);
+                                                                       TimeVariantFieldType.Outflow);
                         break;
                     // The pond fields are totals per element, so the time step is not used for
                     // them.
@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null)
             {
                 ITimeVariantFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
@@ -103,11 +103,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValuesAt(
-                            domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalOutflow);
+                            domainElementTypeIDs, timeStep, TimeVariantFieldType.Outflow);
                         break;
                     case "StandardInflowNodeResults_TotalOutflow":
                         returnValue = networkResultsSection.GetValuesAt(
-                            domainElementTypeIDs, timeStep, TimeVariantFieldType.PondOutflow);
+                            domainElementTypeIDs, timeStep, TimeVariantFieldType.Outflow);
                         break;
                     default:
                         // The cast assumes the base class returns an IHmIDToDoubleDictionary for
@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
                 ITimeVariantFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
@@ -141,11 +141,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValuesOverTime(elementID, StandardInflowNodeElementType,
-                                                                              TimeVariantFieldType.TotalOutflow);
+                                                                              TimeVariantFieldType.Outflow);
                         break;
                     case "StandardInflowNodeResults_TotalOutflow":
                         returnValue = networkResultsSection.GetValuesOverTime(elementID, StandardInflowNodeElementType,
-                                                                              TimeVariantFieldType.PondOutflow);
+                                                                              TimeVariantFieldType.Outflow);
                         break;
                 }
             }
@@ -166,17 +166,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null)
             {
                 ITimeVariantFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
                         returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalInflow);
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
-                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalOutflow);
+                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Outflow);
                         break;
                     case "StandardInflowNodeResults_TotalOutflow":
-                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.PondOutflow);
+                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Outflow);
                         break;
                     default:
                         returnValue =
@@ -206,10 +206,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                     fieldType = TimeVariantFieldType.TotalInflow;
                     break;
                 case "StandardInflowNodeResults_TotalOutflowResult":
-                    fieldType = TimeVariantFieldType.TotalOutflow;
+                    fieldType = TimeVariantFieldType.Outflow;
                     break;
                 case "StandardInflowNodeResults_TotalOutflow":
-                    fieldType = TimeVariantFieldType.PondOutflow;
+                    fieldType = TimeVariantFieldType.Outflow;
                     break;
                 // Pond total fields have no stored statistics, so false is returned with min and
                 // max left at 0.
@@ -221,12 +221,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null)
             {
                 ITimeVariantHeaderFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResultsHeader) as ITimeVariantHeaderFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Min, fieldType);
+                    elementTypeID, StatisticType.Minimum, fieldType);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Max, fieldType);
+                    elementTypeID, StatisticType.Maximum, fieldType);
 
                 // A NaN statistic leaves the matching bound at 0 rather than passing NaN on.
                 if (!Double.IsNaN(minValue))

@@ -35,13 +35,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     // The element type is looked up per element from the domain data set so the
                     // same code serves every node type that uses this record.
                     returnValue = networkResultsSection.GetValueAt(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-                        timeStep, TimeVariantFieldType.HydraulicGrade);
+                        timeStep, TimeVariantFieldType.Elevation);
                 }
             }
 
@@ -63,10 +63,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesAt(
-                        domainElementTypeIDs, timeStep, TimeVariantFieldType.HydraulicGrade);
+                        domainElementTypeIDs, timeStep, TimeVariantFieldType.Elevation);
                 }
             }
 
@@ -88,10 +88,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesOverTime(
-                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.HydraulicGrade);
+                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.Elevation);
                 }
             }
 
@@ -109,9 +109,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
-                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.HydraulicGrade);
+                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Elevation);
                 }
             }
 
@@ -132,12 +132,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null)
             {
                 ITimeVariantHeaderFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResultsHeader) as ITimeVariantHeaderFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Min, TimeVariantFieldType.HydraulicGrade);
+                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Elevation);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Max, TimeVariantFieldType.HydraulicGrade);
+                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Elevation);
 
                 // A NaN statistic leaves that bound at 0.
                 if (!Double.IsNaN(minValue))

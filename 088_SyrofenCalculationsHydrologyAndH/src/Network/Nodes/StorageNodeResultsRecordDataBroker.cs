@@ -35,13 +35,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     // The element type is taken from the domain data set rather than fixed, so
                     // each storage element is read under its own type.
                     returnValue = networkResultsSection.GetValueAt(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-                        timeStep, TimeVariantFieldType.TotalVolumeInStorageNode);
+                        timeStep, TimeVariantFieldType.Volume);
                 }
             }
 
@@ -62,10 +62,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesAt(
-                        domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalVolumeInStorageNode);
+                        domainElementTypeIDs, timeStep, TimeVariantFieldType.Volume);
                 }
             }
 
@@ -87,10 +87,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                     returnValue = networkResultsSection.GetValuesOverTime(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-                        TimeVariantFieldType.TotalVolumeInStorageNode);
+                        TimeVariantFieldType.Volume);
                 }
             }
 
@@ -108,10 +108,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesForElementIds(
-                        elementIDs, timeStep, TimeVariantFieldType.TotalVolumeInStorageNode);
+                        elementIDs, timeStep, TimeVariantFieldType.Volume);
                 }
             }
 
@@ -131,12 +131,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null)
             {
                 ITimeVariantHeaderFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResultsHeader) as ITimeVariantHeaderFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Min, TimeVariantFieldType.TotalVolumeInStorageNode);
+                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Volume);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Max, TimeVariantFieldType.TotalVolumeInStorageNode);
+                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Volume);
 
                 // A NaN statistic leaves that bound at 0.
                 if (!Double.IsNaN(minValue))

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational.
       if ((resultFileReader != null) && (resultFileReader.HeaderSection.ContainsElement(elementID)))
       {
         // Ok...we've got our file reader
-        IModifiedRationalCatchmentFileSectionReader modFileSection = resultFileReader.GetSectionOfType(OutputSectionType.ModifiedRational) as IModifiedRationalCatchmentFileSectionReader;
+        IModifiedRationalCatchmentFileSectionReader modFileSection = resultFileReader.GetSectionOfType(OutputSectionType.Catchments) as IModifiedRationalCatchmentFileSectionReader;
 
         // Scalar fields are matched by string literals and table fields by
         // ModifiedRationalResultsFieldNames constants. A literal must equal the registered field

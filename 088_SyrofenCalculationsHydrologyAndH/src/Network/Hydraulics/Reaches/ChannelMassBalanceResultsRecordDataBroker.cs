@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
             if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
                 IChannelMassBalanceFileSectionReader massBalanceSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.ChannelMassBalance) as IChannelMassBalanceFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Reaches) as IChannelMassBalanceFileSectionReader;
 
                 switch (fieldTypeName)
                 {

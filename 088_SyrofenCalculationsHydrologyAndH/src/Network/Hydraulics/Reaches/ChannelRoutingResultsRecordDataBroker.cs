@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 				// The computational section is cast with "as", so when it is not a channel routing
 				// section this is null and any matched case below throws rather than returning
 				// NaN.
-				var channelRoutingSection = resultsFileReader.GetSectionOfType( OutputSectionType.ComputationalResultsSection )
+				var channelRoutingSection = resultsFileReader.GetSectionOfType( OutputSectionType.Reaches )
 					as IChannelRoutingFileSectionReader;
 				// Field names are matched exactly and are case-sensitive; any other name falls
 				// through and leaves NaN.

@@ -39,9 +39,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 				// Both sections are fetched before the switch even though each case uses only one;
 				// either cast may give null, which throws only when that reader is used.
 				var modifiedPulsSection =
-					resultsFileReader.GetSectionOfType( OutputSectionType.ComputationalResultsSection )
+					resultsFileReader.GetSectionOfType( OutputSectionType.Reaches )
 						as IModifiedPulsFileSectionReader;
-				var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.ReviewTimeVariantSection )
+				var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantResults )
 					as ITimeVariantFileSectionReader;
 
 				switch( fieldTypeName )
@@ -68,12 +68,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 						// The element type passed is ChannelRoutingResult, not a Modified Puls
 						// type, so the time-variant data is looked up under the channel routing
 						// element type.
-						returnVal = timeVariantSectionReader.GetValueAt( elementID, ( Int32 )OutputElementType.ChannelRoutingResult,
-							timeStep, TimeVariantFieldType.ModifiedPulsResultOPos );
+						returnVal = timeVariantSectionReader.GetValueAt( elementID, ( Int32 )DomainElementType.ChannelElementManager,
+							timeStep, TimeVariantFieldType.St2Pos );
 						break;
 					case "ModifiedPulsResults_St2ONeg":
-						returnVal = timeVariantSectionReader.GetValueAt( elementID, ( Int32 )OutputElementType.ChannelRoutingResult,
-							timeStep, TimeVariantFieldType.ModifiedPulsResultONeg );
+						returnVal = timeVariantSectionReader.GetValueAt( elementID, ( Int32 )DomainElementType.ChannelElementManager,
+							timeStep, TimeVariantFieldType.St2Neg );
 						break;
 				}
 			}
@@ -100,14 +100,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 
 					if( fieldTypeName == "ModifiedPulsResults_St2OPos" )
 					{
-						fieldType = TimeVariantFieldType.ModifiedPulsResultOPos;
+						fieldType = TimeVariantFieldType.St2Pos;
 					}
 					else if( fieldTypeName == "ModifiedPulsResults_St2ONeg" )
 					{
-						fieldType = TimeVariantFieldType.ModifiedPulsResultONeg;
+						fieldType = TimeVariantFieldType.St2Neg;
 					}
 
-					var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.ReviewTimeVariantSection )
+					var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantResults )
 						as ITimeVariantFileSectionReader;
 
 					returnVal = timeVariantSectionReader.GetValuesAt( domainElementTypeIDs, timeStep, fieldType );
@@ -132,18 +132,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 			IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor( scenarioID );
 			if( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement( elementID ) )
 			{
-				var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.ReviewTimeVariantSection )
+				var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantResults )
 					as ITimeVariantFileSectionReader;
 
 				if( fieldTypeName == "ModifiedPulsResults_St2OPos" )
 				{
-					returnVal = timeVariantSectionReader.GetValuesOverTime( elementID, ( Int32 )OutputElementType.ChannelRoutingResult,
-							TimeVariantFieldType.ModifiedPulsResultOPos );
+					returnVal = timeVariantSectionReader.GetValuesOverTime( elementID, ( Int32 )DomainElementType.ChannelElementManager,
+							TimeVariantFieldType.St2Pos );
 				}
 				else if( fieldTypeName == "ModifiedPulsResults_St2ONeg" )
 				{
-					returnVal = timeVariantSectionReader.GetValuesOverTime( elementID, ( Int32 )OutputElementType.ChannelRoutingResult,
-							TimeVariantFieldType.ModifiedPulsResultONeg );
+					returnVal = timeVariantSectionReader.GetValuesOverTime( elementID, ( Int32 )DomainElementType.ChannelElementManager,
+							TimeVariantFieldType.St2Neg );
 				}
 			}
 
@@ -167,14 +167,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 
 					if( fieldTypeName == "ModifiedPulsResults_St2OPos" )
 					{
-						fieldType = TimeVariantFieldType.ModifiedPulsResultOPos;
+						fieldType = TimeVariantFieldType.St2Pos;
 					}
 					else if( fieldTypeName == "ModifiedPulsResults_St2ONeg" )
 					{
-						fieldType = TimeVariantFieldType.ModifiedPulsResultONeg;
+						fieldType = TimeVariantFieldType.St2Neg;
 					}
 
-					var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.ReviewTimeVariantSection )
+					var timeVariantSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantResults )
 						as ITimeVariantFileSectionReader;
 
 					result = timeVariantSectionReader.GetValuesForElementIds( elementIDs, timeStep, fieldType );
@@ -214,11 +214,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 
 				if( fieldTypeName == "ModifiedPulsResults_St2OPos" )
 				{
-					fieldType = TimeVariantFieldType.ModifiedPulsResultOPos;
+					fieldType = TimeVariantFieldType.St2Pos;
 				}
 				else if( fieldTypeName == "ModifiedPulsResults_St2ONeg" )
 				{
-					fieldType = TimeVariantFieldType.ModifiedPulsResultONeg;
+					fieldType = TimeVariantFieldType.St2Neg;
 				}
 
 				var timeVariantHeaderSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantHeaderSection )

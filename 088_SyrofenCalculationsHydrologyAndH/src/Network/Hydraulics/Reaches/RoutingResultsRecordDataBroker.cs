@@ -1,6 +1,7 @@
 using System;
 
 using Syrofen.Calculations.HydrologyAndHydraulics.OutputReader;
+using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 
@@ -37,7 +38,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 			{
 				// The "as" cast is to the Muskingum interface, so a section of any other routing
 				// type becomes null and the GetReachSection call below throws.
-				IRoutingFileSectionReader routingFileSection = resultsFileReader.GetSectionOfType( OutputSectionType.ComputationalResultsSection )
+				IRoutingFileSectionReader routingFileSection = resultsFileReader.GetSectionOfType( OutputSectionType.Reaches )
 					as IMuskingumRoutingFileSectionReader;
 
 				var musKingumSection = routingFileSection as IMuskingumRoutingFileSectionReader;
