@@ -99,4 +99,6 @@ public enum ConduitShapeEnum
 	// Other names the storm-sewer domain (139) uses: an undefined shape and the irregular channel
 	// are shapes of their own.
 	CircularPipe = CircularConduitType, IrregularClosedSection = IrregularClosedSectionType, Undefined = -1, IrregularChannel = 23,
+	// Culvert barrels of their own (the H&H culvert loader, 088): an arch, and an elliptical pipe that the solver does not take.
+	Arch = 24, EllipticalPipe = 25,
 }

@@ -3142,6 +3142,11 @@ namespace Syrofen.Support.User
         PondDimensionPondDepthInvalid = 87013, PondDimensionPondFreeboardDepthInvalid = 87014,
         PondDimensionPipeDiameterInvalid = 87015, PondDimensionPIpeNumberBarrelsInvalid = 87016,
         PondDimensionPipeLengthInvalid = 87017, PondDimensionPipeDiameterIncrementInvalid = 87018,
-        ScsCNVolumeNoStorms = 87019, ScsCNStormFrequencyInvalid = 87020, ScsCNStormDepthInvalid = 87021
+        ScsCNVolumeNoStorms = 87019, ScsCNStormFrequencyInvalid = 87020, ScsCNStormDepthInvalid = 87021,
+        // The H&H support-element loaders' (088) messages: culvert headwalls and endwalls, outlet
+        // descriptions, rounding losses and coefficient sets that do not fit the barrel.
+        CulvertHeadwallNotDefined = 88001, CulvertEndwallNotDefined = 88002, AdjacentStructureNotHeadwall = 88003,
+        AdjacentStructureNotEndwall = 88004, CulvertInletTypeNotProvided = 88005, OutletDescriptionNotSet = 88006,
+        RoundingLossGreaterThanOrEqualToZero = 88007, RoundingLossLessThanOnePointFive = 88008, CulvertCoefBarrelMismatch = 88009
     }
 }

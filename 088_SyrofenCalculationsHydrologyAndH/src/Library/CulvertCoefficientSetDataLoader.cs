@@ -3,6 +3,7 @@ using Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.Reac
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
+using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 {
@@ -17,7 +18,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 		/// Reads the whole support table at once rather than row by row.
 		/// </summary>
 		public CulvertCoefficientSetDataLoader( HHElementDataLoaderFactory dataLoaderFactory )
-			: base( LoaderReadMethod.EntireTable, dataLoaderFactory )
+			: base( LoaderReadMethod.All, dataLoaderFactory )
 		{
 		}
 
@@ -70,7 +71,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 
 		protected override SupportElementType SupportType
 		{
-			get { return SupportElementType.CulvertInletCoefficient; }
+			get { return SupportElementType.CulvertInletCoefficients; }
 		}
 
 		/// <summary>
@@ -82,12 +83,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 		{
 			CulvertCoefficientSet culvSet = new CulvertCoefficientSet();
 
-			culvSet.Ke = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertKe", HDCMsg.INVALID_CULVERT_KE );
-			culvSet.Kr = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertKr", HDCMsg.INVALID_CULVERT_KR );
-			culvSet.K = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertK", HDCMsg.EVALUATION_ALL_BLANK );
-			culvSet.M = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertM", HDCMsg.EVALUATION_ALL_BLANK );
-			culvSet.C = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertC", HDCMsg.EVALUATION_ALL_BLANK );
-			culvSet.Y = GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertY", HDCMsg.EVALUATION_ALL_BLANK );
+			culvSet.Ke = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertKe", MessageKeys.ValCannotBeNegative );
+			culvSet.Kr = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertKr", MessageKeys.ValCannotBeNegative );
+			culvSet.K = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertK", MessageKeys.ValCannotBeNegative );
+			culvSet.M = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertM", MessageKeys.ValCannotBeNegative );
+			culvSet.C = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertC", MessageKeys.ValCannotBeNegative );
+			culvSet.Y = ( Double )GetValidatedFieldValue( CurrentID, "CulvertInletCoefficients_CulvertY", MessageKeys.ValCannotBeNegative );
 			culvSet.SlopeCorrection = ( Double )GetFieldValue( "CulvertInletCoefficients_CulvertSlopeCorrection", CurrentID );
 			// Example: a stored form of 0 becomes 1 here, matching GetDefaultSet.
 			culvSet.EquationForm = ( Int32 )GetFieldValue( "InletEquationForm", CurrentID ) + 1; /* enums start with zero but culvert tables starting at 1 */

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
 
     #region Constructors
     public CulvertDataLoader(HHElementDataLoaderFactory factory)
-      : base(DomainElementType.Culvert, LoaderReadMethod.ScenarioSpecificData, factory, true)
+      : base(DomainElementType.Culvert, LoaderReadMethod.All, factory, true)
     { }
     #endregion
 
@@ -47,12 +47,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
         "HMITopologyStartNodeID", "HMITopologyStopNodeID");
       AddFieldsToDataMap(AlternativeType.Geometry, DomainElementType.Culvert,
         "HMIGeometryScaledLength");
-      AddFieldsToDataMap(AlternativeType.Current, DomainElementType.Culvert, LoaderReadMethod.ScenarioSpecificData,
+      AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.Culvert, LoaderReadMethod.All,
         "Physical_ManningsN", "Physical_IsUserDefinedLength", "Physical_UserDefinedLength",
         "UpstreamHeadwallDefinitionType", "DownstreamEndwallDefinitionType", "CulvertHeadwallID", "CulvertEndwallID", "ConduitShape",
         "ConduitType", "CatalogPipeType_CatalogPipeID", "CatalogPipeType_CatalogPipeSize", "ConduitDiameter", "ConduitRise",
         "ConduitSpan", "Physical_UpstreamInvert", "Physical_DownstreamInvert", "Physical_NumberOfBarrels");
-      AddFieldsToDataMap(AlternativeType.Current, DomainElementType.NodePoint, "Physical_InletDescription");
+      AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.Headwall, "Physical_InletDescription");
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     {
       DomainElementType nodeType = base.Data.GetDomainElementTypeForID(nodeID);
 
-      if (nodeType != DomainElementType.PondNode)
+      if (nodeType != DomainElementType.PondElementManager)
         return 0;
 
       // In domain land all ids map 1:1 to solver land, so just return the
@@ -101,17 +101,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
       // null structure.
       switch ((ConduitShapeEnum)GetFieldValue(base.CurrentID, DomainElementType.Culvert, "ConduitShape"))
       {
-        case ConduitShapeEnum.Circular:
+        case ConduitShapeEnum.CircularConduitType:
           _CurrentStructure = SetCircularData();
           break;
-        case ConduitShapeEnum.Box:
+        case ConduitShapeEnum.BoxConduitType:
           _CurrentStructure = SetBoxData();
           break;
         case ConduitShapeEnum.Arch:
-        case ConduitShapeEnum.PipeArch:
+        case ConduitShapeEnum.PipeArchConduitType:
           _CurrentStructure = SetArchData();
           break;
-        case ConduitShapeEnum.Ellipse:
+        case ConduitShapeEnum.EllipseConduitType:
           _CurrentStructure = SetEllipseData();
           break;
         // Elliptical pipe is not supported by the solver
@@ -230,7 +230,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     private bool UsesPipeCatalog()
     {
       ConduitTypeEnum conduitType = (ConduitTypeEnum)GetFieldValue("ConduitType", base.CurrentID);
-      return conduitType == ConduitTypeEnum.UseCatalogPipe;
+      return conduitType == ConduitTypeEnum.CatalogConduit;
     }
 
     private ConduitCatalogSize GetCatalogConduitSize()
@@ -308,9 +308,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
       DomainElementType startNodeType = base.Data.GetDomainElementTypeForID(nodeID);
       // Only a plain node point is accepted as an adjacent headwall; any other node type raises an
       // info message and yields no coefficients.
-      if (startNodeType == DomainElementType.NodePoint)
+      if (startNodeType == DomainElementType.Headwall)
       {
-        return (int?)base.GetValidatedFieldValue(nodeID, DomainElementType.NodePoint, "Physical_InletDescription", MessageKeys.CulvertInletTypeNotProvided);
+        return (int?)base.GetValidatedFieldValue(nodeID, DomainElementType.Headwall, "Physical_InletDescription", MessageKeys.CulvertInletTypeNotProvided);
       }
       else
       {
@@ -338,19 +338,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
       {
         // Barrel shape codes: 0 circular, 1 arch or pipe arch, 2 ellipse, 3 box.
         case 0:
-          if (currentShape == ConduitShapeEnum.Circular)
+          if (currentShape == ConduitShapeEnum.CircularConduitType)
             gotMismatch = false;
           break;
         case 1:
-          if (currentShape == ConduitShapeEnum.Arch || currentShape == ConduitShapeEnum.PipeArch)
+          if (currentShape == ConduitShapeEnum.Arch || currentShape == ConduitShapeEnum.PipeArchConduitType)
             gotMismatch = false;
           break;
         case 2:
-          if (currentShape == ConduitShapeEnum.Ellipse)
+          if (currentShape == ConduitShapeEnum.EllipseConduitType)
             gotMismatch = false;
           break;
         case 3:
-          if (currentShape == ConduitShapeEnum.Box)
+          if (currentShape == ConduitShapeEnum.BoxConduitType)
             gotMismatch = false;
           break;
       }

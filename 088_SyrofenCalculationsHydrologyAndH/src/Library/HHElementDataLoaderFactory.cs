@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     /// active scenario later does not move an existing factory.
     /// </summary>
     public HHElementDataLoaderFactory(IDomainDataSet dataSet)
-      : base(dataSet, dataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.ScenarioSpecificData)
+      : base(dataSet, dataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.All)
     { }
 
     #endregion
@@ -88,9 +88,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
       base.ValidationManager.AddFieldValidator(new ValMustBeGreaterThanZeroValidator(base.ValidationManager));
       base.ValidationManager.AddFieldValidator(new ReferenceValidatorGeneric(MessageKeys.CulvertHeadwallNotDefined, false, base.ValidationManager));
       base.ValidationManager.AddFieldValidator(new ReferenceValidatorGeneric(MessageKeys.CulvertEndwallNotDefined, false, base.ValidationManager));
-      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.AdjacentStructureNotHeadwall, NotificationLevel.Info, base.ValidationManager));
-      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.AdjacentStructureNotEndwall, NotificationLevel.Info, base.ValidationManager));
-      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.OutletDescriptionNotSet, NotificationLevel.Info, base.ValidationManager));
+      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.AdjacentStructureNotHeadwall, NotificationLevel.Information, base.ValidationManager));
+      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.AdjacentStructureNotEndwall, NotificationLevel.Information, base.ValidationManager));
+      base.ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.OutletDescriptionNotSet, NotificationLevel.Information, base.ValidationManager));
       base.ValidationManager.AddFieldValidator(new InvalidReferenceValidator(base.ValidationManager));
       // The same validator type is registered twice with different keys, one per rounding-loss
       // bound.
