@@ -411,7 +411,7 @@ namespace Syrofen.FlowMaster.Forms
                 = new EngineeringLibraryExplorerTreeEditorModel(null,
                                                                 ((FlowMasterApplicationModel)applicationModel).DomainElementEventChannel,
                                                                 true,
-                                                                HmiProductBeta.FlowMaster,
+                                                                HmiProductBeta.Vegas,
                                                                 @"MaterialLibrary", 
 																applicationModel,
                                                                 new TreeExpandedStateManager( 1 ));
@@ -441,7 +441,7 @@ namespace Syrofen.FlowMaster.Forms
                 = new EngineeringLibraryExplorerTreeEditorModel(null,
                                                                 ((FlowMasterApplicationModel)applicationModel).DomainElementEventChannel,
                                                                 true,
-                                                                HmiProductBeta.FlowMaster,
+                                                                HmiProductBeta.Vegas,
                                                                 @"MaterialLibrary", 
 																applicationModel,
                                                                 new TreeExpandedStateManager( 1 ));

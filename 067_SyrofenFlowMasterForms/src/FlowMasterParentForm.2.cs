@@ -530,7 +530,7 @@ namespace Syrofen.FlowMaster.Forms
 			if ( !TestUnitPermission.IsTestUnitRunning() )
 				base.ShowException( ae );
 			else
-				TraceLibrary.WriteLine( HmTraceLevel.Critical, this, "ShowException", ae );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "ShowException", ae );
 		}
 
 		protected virtual bool ShouldSchemaUpdate()

@@ -57,11 +57,11 @@ namespace Syrofen.FlowMaster.Forms
 			}
 			catch (UnauthorizedAccessException ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SaveSettings", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SaveSettings", ex);
 			}
 			catch (ArgumentException ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SaveSettings", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SaveSettings", ex);
 			}
 
 			// Save form specific settings.
@@ -132,7 +132,7 @@ namespace Syrofen.FlowMaster.Forms
 				}
 				else
 				{
-				    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenRecentFile", fileName + @" is invalid.");
+				    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenRecentFile", fileName + @" is invalid.");
 					this.ShowWarning(TextManager.Current["fileInvalidFormat", fileName]);
 				}
 			}

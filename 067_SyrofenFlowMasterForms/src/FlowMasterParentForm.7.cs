@@ -106,7 +106,7 @@ namespace Syrofen.FlowMaster.Forms
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this,  "SetDefaultLayout", "DefaultFlowMasterDockLayout not found." );
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this,  "SetDefaultLayout", "DefaultFlowMasterDockLayout not found." );
             }
 
         }
@@ -871,7 +871,7 @@ namespace Syrofen.FlowMaster.Forms
 
             // The trace records the item's Name, while the worksheet type below comes from its
             // ToolTipText. Renaming either one changes different behaviour.
-            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolSTripWorksheets_ItemClicked", e.ClickedItem.Name);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "toolSTripWorksheets_ItemClicked", e.ClickedItem.Name);
             // The tooltip text is mapped to a tree node type, so editing a split button's tooltip
             // can change which worksheet it creates.
             ProjectExplorerTreeNodeType ePETNType = StringEnumReference.Instance.GetProjectExplorerTreeNodeType(e.ClickedItem.ToolTipText);

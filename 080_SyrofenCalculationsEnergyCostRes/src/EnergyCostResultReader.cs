@@ -3027,7 +3027,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetPumpTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostPumpTimeDetailRecord");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetPumpTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostPumpTimeDetailRecord");
                 // A new record is built on every out-of-range call. It is never cached.
                 return new EnergyCostPumpTimeDetailRecord();
             }
@@ -3050,7 +3050,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetTurbineTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostTurbineTimeDetailRecord");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetTurbineTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostTurbineTimeDetailRecord");
                 return new EnergyCostTurbineTimeDetailRecord();
             }
         }
@@ -3071,7 +3071,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetVspbTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostVspbTimeDetailRecord");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetVspbTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostVspbTimeDetailRecord");
                 return new EnergyCostVspbTimeDetailRecord();
             }
         }
@@ -3092,7 +3092,7 @@ namespace Syrofen.Calculations.EnergyCost.ResultsReader
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetPumpStationTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostPumpStationTimeDetailRecord");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetPumpStationTimeDetailRecord", "IndexOutOfRange - return new instance of EnergyCostPumpStationTimeDetailRecord");
                 return new EnergyCostPumpStationTimeDetailRecord();
             }
         }

@@ -18,26 +18,26 @@ namespace Syrofen.Calculations.HHSolver.Domain
 
         public TimeSeries()
         {
-            XUnitIndex = UnitConversionManager.UnitIndex.HourTime;
-            YUnitIndex = UnitConversionManager.UnitIndex.CFSFlow;
+            XUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            YUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         public TimeSeries(int ownerId, int id) : base(ownerId, id)
         {
-            XUnitIndex = UnitConversionManager.UnitIndex.HourTime;
-            YUnitIndex = UnitConversionManager.UnitIndex.CFSFlow;
+            XUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            YUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         public TimeSeries(int capacity, int ownerId, int id) : base(capacity, ownerId, id)
         {
-            XUnitIndex = UnitConversionManager.UnitIndex.HourTime;
-            YUnitIndex = UnitConversionManager.UnitIndex.CFSFlow;
+            XUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            YUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         public TimeSeries(IEnumerable<TimeFlowPoint> collection, int ownerId, int id) : base(collection, ownerId, id)
         {
-            XUnitIndex = UnitConversionManager.UnitIndex.HourTime;
-            YUnitIndex = UnitConversionManager.UnitIndex.CFSFlow;
+            XUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            YUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
         }
 
         #endregion

@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       filterContext.Add(m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive",
                                                                 ActiveTopologyRelationshipId,
                                                                 domainElementTypeId, m_activeScenario.AlternativeID(ActiveTopologyAlternativeTypeId)),
-                        ComparisonOperator.Equal, true);
+                        ComparisonOperator.EqualTo, true);
 
       filterContext.IdsToFilter = GetElementIDs(ModelingElementType.Element, domainElementTypeId);
 

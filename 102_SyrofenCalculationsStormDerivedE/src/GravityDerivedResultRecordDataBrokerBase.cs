@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         protected IHmIDDelayedCollection GetElementIDsForFieldValue(IField field, object value, IDomainElementManager manager)
         {
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(field, ComparisonOperator.Equals, value);
+            filter.Add(field, ComparisonOperator.EqualTo, value);
             SortContextCollection sort = new SortContextCollection();
             return manager.SelectElementIDs(sort, filter);            
         }

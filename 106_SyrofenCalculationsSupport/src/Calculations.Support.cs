@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.Support
               // Add returns the index of the new filter entry. That entry is then bound to the
               // active scenario's topology alternative, so only elements active in that
               // alternative pass.
-              filterContext[filterContext.Add(isActiveTopologyField, ComparisonOperator.Equals, true )].AlternativeID   = activeTopologyID;
+              filterContext[filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true )].AlternativeID   = activeTopologyID;
             }
 
             result = (HmIDCollection)((ISelectableManager) domainElementManager).SelectElementIDs(new SortContextCollection(), filterContext);
@@ -326,7 +326,7 @@ namespace Syrofen.Calculations.Support
       // This is added to the filterContext passed in by the caller, so the caller's collection
       // keeps the active topology condition after the call.
       IAlternativeField isActiveTopologyField = (IAlternativeField)m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", "HMIActiveTopology", domainElementTypeName, m_activeScenario.AlternativeID("HMIActiveTopology"));
-      filterContext.Add(isActiveTopologyField, ComparisonOperator.Equals, true);
+      filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
       return ((IAlternativeRecordEx) alternative.AlternativeRecord(domainElementTypeId)).GetDataReader(fieldNames, filterContext, sortContext);
     }
@@ -340,7 +340,7 @@ namespace Syrofen.Calculations.Support
 
       // As in the overload above, the caller's filterContext gains the active topology condition.
       IAlternativeField isActiveTopologyField = (IAlternativeField)m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", "HMIActiveTopology", domainElementTypeName, m_activeScenario.AlternativeID("HMIActiveTopology"));
-      filterContext.Add(isActiveTopologyField, ComparisonOperator.Equals, true);
+      filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
 
       return ((IAlternativeRecordEx) alternative.AlternativeRecord(domainElementTypeId)).GetDataReader(fieldNames, filterContext, sortContext);
     }
@@ -477,7 +477,7 @@ namespace Syrofen.Calculations.Support
       int calculationOptionsID = m_activeScenario.CalculationOptionsID(numericalEngineType);
       if (!calcOptionsManager.Exists(calculationOptionsID))
       {
-        throw new EngineFatalErrorException(CreateErrorUserNotification(ActiveScenario, MessageKeys.InvalidScenarioCalcOptions, 42000));
+        throw new EngineFatalErrorException(CreateErrorUserNotification(ActiveScenario, MessageKeys.GenericEngineInvalidOrMissingCalculationOptions, 42000));
       }
 
       return unitField.GetValue(calculationOptionsID);
@@ -502,7 +502,7 @@ namespace Syrofen.Calculations.Support
       int calculationOptionsID = m_activeScenario.CalculationOptionsID(numericalEngineType);
       if (!calcOptionsManager.Exists(calculationOptionsID))
       {
-        throw new EngineFatalErrorException(CreateErrorUserNotification(ActiveScenario, MessageKeys.InvalidScenarioCalcOptions, 42000));
+        throw new EngineFatalErrorException(CreateErrorUserNotification(ActiveScenario, MessageKeys.GenericEngineInvalidOrMissingCalculationOptions, 42000));
       }
 
       return field.GetValue(calculationOptionsID);
@@ -649,7 +649,7 @@ namespace Syrofen.Calculations.Support
     /// </summary>
     public virtual int GetEngineTimeValueInSeconds(string engineTypeName, string calculationOptionFieldName)
     {
-      return GetEngineTimeValueInSeconds(GetCalculationOptionsValue(engineTypeName, calculationOptionFieldName, UnitConversionManager.UnitIndex.Second));
+      return GetEngineTimeValueInSeconds(GetCalculationOptionsValue(engineTypeName, calculationOptionFieldName, UnitConversionManager.UnitIndex.Seconds));
     }
 
     /// <summary>
@@ -863,7 +863,7 @@ namespace Syrofen.Calculations.Support
 
       FilterContextCollection filterContext = new FilterContextCollection();
 
-      filterContext.Add(m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", HmKnownAlternativeType.HmTopologyAlternativeType, domainElementTypeID, m_activeScenario.AlternativeID(HmKnownAlternativeType.HmTopologyAlternativeType)), ComparisonOperator.Equals, true);
+      filterContext.Add(m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", HmKnownAlternativeType.HmTopologyAlternativeType, domainElementTypeID, m_activeScenario.AlternativeID(HmKnownAlternativeType.HmTopologyAlternativeType)), ComparisonOperator.EqualTo, true);
 
       return m_dataSet.DomainElementManager(domainElementTypeName).CrossElementFieldListManager(fieldName, alternativeTypeName, alternativeID, null, filterContext);
     }

@@ -74,8 +74,8 @@ namespace Syrofen.Calculations.Support
 
 					// The curve times are read in seconds so they match the seconds used by
 					// AddPoint.
-					timeFromStartField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Second;
-					multiplierField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Default;
+					timeFromStartField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Seconds;
+					multiplierField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.None;
 
 					int count = timeMultiplierListManager.Count;
 					for (int row = 0; row < count; ++row)

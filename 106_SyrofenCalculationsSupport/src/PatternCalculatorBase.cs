@@ -131,7 +131,7 @@ namespace Syrofen.Calculations.Support
 
 			ICollectionFieldListManager curve = (ICollectionFieldListManager)GetSupportElementValue(SupportElementTypeName, "PatternCurve", patternId);
 			IUnitizedField timeFromStartField = (IUnitizedField)curve.Field("PatternCurve_TimeFromStart");
-			timeFromStartField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Second;
+			timeFromStartField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Seconds;
 			Syrofen.Support.Support.IField multiplierField = curve.Field("PatternCurve_Multiplier");
 
 			for (int row = 0; row < curve.Count; ++row)

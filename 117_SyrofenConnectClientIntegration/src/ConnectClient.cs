@@ -241,7 +241,7 @@ namespace Syrofen.ConnectClientIntegration
 				if ( 0 != callStatus )
 				{
 					errorStatus = ConnectClientHelperLibrary.ConvertCallStatusToErrorStatus(callStatus);
-					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, "ConnectClient::LogOff()", callStatus); 
+					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2, "ConnectClient::LogOff()", callStatus); 
 				}
 			}
 			catch (Exception exception)
@@ -269,7 +269,7 @@ namespace Syrofen.ConnectClientIntegration
 				if ( 0 != callStatus )
 				{
 					errorStatus = ConnectClientHelperLibrary.ConvertCallStatusToErrorStatus(callStatus);
-					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, 
+					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2, 
 						"ConnectClient::StartClientApp()", callStatus); 
 				}
 			}
@@ -305,7 +305,7 @@ namespace Syrofen.ConnectClientIntegration
 				if (0 != callStatus)
 				{
 					errorStatus = ConnectClientHelperLibrary.ConvertCallStatusToErrorStatus(callStatus);
-					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose,
+					ConnectClientHelperLibrary.TraceLibraryWriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2,
 						"ConnectClient::ShowLoginWindow()", callStatus); 
 				}
 			}
@@ -558,14 +558,14 @@ namespace Syrofen.ConnectClientIntegration
 			string logLevel_TxtStr = string.Empty;
 			// Only level 1 is traced at Normal. Every other level, including unknown ones, stays
 			// Verbose, and an unknown level leaves its text empty.
-			Syrofen.Support.Library.HmTraceLevel hmLogLevel = Syrofen.Support.Library.HmTraceLevel.Verbose;
+			Syrofen.Support.Library.HmTraceLevel hmLogLevel = Syrofen.Support.Library.HmTraceLevel.Debug2;
 			//
 			switch (logLevel)
 			{
 					
 			case 1:
 				logLevel_TxtStr = "Debug";
-				hmLogLevel = Syrofen.Support.Library.HmTraceLevel.Normal;
+				hmLogLevel = Syrofen.Support.Library.HmTraceLevel.Debug1;
 				break;
 			case 2:
 				logLevel_TxtStr = "Information";

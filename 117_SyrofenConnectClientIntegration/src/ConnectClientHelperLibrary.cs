@@ -32,12 +32,12 @@ namespace Syrofen.ConnectClientIntegration
 
 		internal static void TraceLibraryWriteLine(string message)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, message);
+			TraceLibrary.WriteLine(HmTraceLevel.Release, message);
 		}
 
 		internal static void TraceLibraryWriteLine(string message, int callStatus)
 		{
-			TraceLibraryWriteLine(HmTraceLevel.Error, message, callStatus);
+			TraceLibraryWriteLine(HmTraceLevel.Release, message, callStatus);
 		}
 
 		internal static void TraceLibraryWriteLine(HmTraceLevel level, string message, int callStatus)
@@ -47,7 +47,7 @@ namespace Syrofen.ConnectClientIntegration
 
 		internal static void TraceLibraryWriteLine(object sender, string message, Exception exception)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, sender, message, exception);
+			TraceLibrary.WriteLine(HmTraceLevel.Release, sender, message, exception);
 		}
 
 		/// <summary>

@@ -73,10 +73,10 @@ namespace Syrofen.DesignStandards.Forms
             // other operator flags the elements that do match the value.
             FilterContext badElementsFilterContext =
                 new FilterContext(targetField,
-                                  (ComparisonOperator)ComparisonOperator.Equal,
+                                  (ComparisonOperator)ComparisonOperator.EqualTo,
                                   CriterionEnumValue);
             currentFilters.Add(badElementsFilterContext);
-            if (this.CriterionComparisonOperator == (int)ComparisonOperator.Equal)
+            if (this.CriterionComparisonOperator == (int)ComparisonOperator.EqualTo)
             {
                 currentFilters.SelectNOTElementIDs = true;
             }

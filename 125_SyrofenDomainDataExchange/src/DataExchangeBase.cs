@@ -152,14 +152,14 @@ namespace Syrofen.Domain.DataExchange
 				// At verbose trace level the whole map is read into memory and written to the
 				// trace. The stream must be seekable, because its position is reset to 0 before it
 				// is parsed.
-				if( TraceLibrary.CurrentTraceLevel >= HmTraceLevel.Verbose )
+				if( TraceLibrary.CurrentTraceLevel >= HmTraceLevel.Debug2 )
 				{
 					int length = (int)mapDriverStream.Length ;
 					byte[] bytes = new byte[ length ] ;
 					mapDriverStream.Read( bytes, 0, length ) ;
 					mapDriverStream.Position = 0 ;
 					string mapText = Encoding.Default.GetString( bytes, 0, length ) ;
-					TraceLibrary.WriteLine( HmTraceLevel.Verbose, mapText ) ;
+					TraceLibrary.WriteLine( HmTraceLevel.Debug2, mapText ) ;
 				}
 
                 xmlReader = new XmlTextReader( mapDriverStream );
@@ -594,7 +594,7 @@ namespace Syrofen.Domain.DataExchange
 						else if( valueString.ToUpper().Equals( "TRUE" ) == false && valueString.ToUpper().Equals( "FALSE" ) == false )
 						{
 							value = valueString ;
-							enumDataType = FieldDataType.String ;
+							enumDataType = FieldDataType.Text ;
 						}
 						else
 						{
@@ -988,15 +988,15 @@ namespace Syrofen.Domain.DataExchange
 			{
 				case FieldDataType.Integer : 
 					return "integerfields" ;
-				case FieldDataType.Double : 
+				case FieldDataType.Real : 
 					return "unitizedfields" ;
 				case FieldDataType.DateTime : 
 					return "datetimefields" ;
 				case FieldDataType.Boolean : 
 					return "booleanfields" ;
-				case FieldDataType.Binary : 
+				case FieldDataType.LongBinary : 
 					return "longbinaryfields" ;
-				case FieldDataType.Reference :
+				case FieldDataType.Referenced :
 					return "referencedfields" ;
 				case FieldDataType.Collection :
 					return "collectionfields" ;
@@ -1011,7 +1011,7 @@ namespace Syrofen.Domain.DataExchange
 		{
 			switch( field.FieldDataType )
 			{
-				case FieldDataType.Reference : 
+				case FieldDataType.Referenced : 
 					return new GenericReferencedIDDataTransformation( field, fieldAttributes, dataExchange ) ;
 				case FieldDataType.Collection : 
 					return new GenericCollectionDataTransformation( field, fieldAttributes, dataExchange ) ;

@@ -170,7 +170,7 @@ namespace Syrofen.Domain.DataExchange {
                         // all values at once through GetValues; all other fields are read one
                         // element at a time.
                         bool useCachedElementField = ( ( sourceConstantValue == null ) &&
-                            (altField != null) && ( field.FieldDataType != FieldDataType.Table ) );
+                            (altField != null) && ( field.FieldDataType != FieldDataType.Collection ) );
 
                         if (altField != null)
                         {
@@ -389,7 +389,7 @@ namespace Syrofen.Domain.DataExchange {
                                 // Only the latest failure is kept in ex. The field is skipped for
                                 // this element, but the other fields and elements still run.
                                 ex = m_ex;
-                                TraceLibrary.WriteLine(HmTraceLevel.Error,
+                                TraceLibrary.WriteLine(HmTraceLevel.Release,
                                     this, "Exporter::ImportElementsAndFieldsBasic", ex);
                                 // this case is regardless of fieldAttributes, therefore it cannot be handled at a  higher level
                                 continue;
@@ -648,7 +648,7 @@ namespace Syrofen.Domain.DataExchange {
 
                     sourceConstantValue = (string)fieldAttrs["sourceconstantvalue"];
                     bool useCachedElementField = ((sourceConstantValue == null) &&
-                        (field != null) && (field.FieldDataType != FieldDataType.Table));
+                        (field != null) && (field.FieldDataType != FieldDataType.Collection));
 
                     IDataTransformation transf = GetDataTransformation(field, fieldAttrs);
 

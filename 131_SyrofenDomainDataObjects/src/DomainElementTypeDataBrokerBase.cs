@@ -118,7 +118,7 @@ namespace Syrofen.Domain.DataObjects
                             }
                             catch (Exception e)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Error, GetType(), "RefactorAddAlternativeRecords",
+                                TraceLibrary.WriteLine(HmTraceLevel.Release, GetType(), "RefactorAddAlternativeRecords",
                                     e);
                             }
                         }

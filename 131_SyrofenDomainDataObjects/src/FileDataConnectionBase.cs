@@ -1202,7 +1202,7 @@ namespace Syrofen.Domain.DataObjects
 				}
 				catch (Exception ex)
 				{
-					Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "IsDataSourceImpl", ex);
+					Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "IsDataSourceImpl", ex);
 					return false;
 				}
 			}
@@ -1642,7 +1642,7 @@ namespace Syrofen.Domain.DataObjects
 					this.ProgressIndicator.IncrementStep();
 					this.progressIndicator.EndTask();
 				}
-				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "UpdateGISIDsDelimited", "Iterate thru GIS-IDs:  " + (sw.Elapsed).ToString());
+				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "UpdateGISIDsDelimited", "Iterate thru GIS-IDs:  " + (sw.Elapsed).ToString());
 			}
 		}
 
@@ -1663,7 +1663,7 @@ namespace Syrofen.Domain.DataObjects
 			}
 			catch (Exception ex)
 			{
-				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "LoadTextResourceAssembly", ex);
+				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "LoadTextResourceAssembly", ex);
 			}
 		}
 
@@ -1812,14 +1812,14 @@ namespace Syrofen.Domain.DataObjects
 					MetaDataCache.FieldTypeRow fieldTypeRow = fieldTypeRows[0];
 					fieldTypeRow.IsStandardType = true;
 					fieldTypeRow.SetUuidNull();
-					Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
+					Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
 				}
 			}
 			else if (rows.Length == 2)
 			{
 				//Duplicate found
 				metaDataCache.DomainDataSetFieldType.RemoveDomainDataSetFieldTypeRow((MetaDataCache.DomainDataSetFieldTypeRow)rows[1]);
-				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
+				Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
 
 				int fieldTypeID = (int)rows[0]["FieldTypeID"];
 				MetaDataCache.FieldTypeRow[] fieldTypeRows = (MetaDataCache.FieldTypeRow[])metaDataCache.FieldType.Select("FieldTypeID=" + fieldTypeID.ToString());

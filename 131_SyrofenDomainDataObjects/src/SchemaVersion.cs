@@ -1536,7 +1536,7 @@ namespace Syrofen.Domain.DataObjects
           {
               // A missing engine type does not stop the merge: the link is skipped and a warning
               // is traced.
-              TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "MergeResultFields", "NumericalEngineTypeID mismatch during Schema merging");
+              TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "MergeResultFields", "NumericalEngineTypeID mismatch during Schema merging");
           }
         }
       }

@@ -459,7 +459,7 @@ namespace Syrofen.Domain.LibraryObjects
 					}
 					catch (Exception excep)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Verbose, excep.Message);
+						TraceLibrary.WriteLine(HmTraceLevel.Debug2, excep.Message);
 					}
 				}
 				return libraryDataBroker;

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.LibraryObjects
 
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return new GenericEngineeringLibraryCollectionUnitizedField(fieldType, DataColumn(fieldType),
                         DataView, this);
 

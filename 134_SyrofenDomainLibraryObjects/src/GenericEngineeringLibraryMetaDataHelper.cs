@@ -84,7 +84,7 @@ namespace Syrofen.Domain.LibraryObjects
                     return new GenericEngineeringLibraryCollectionField( _SourceBroker, fieldType );
                 case FieldDataType.Enumerated:
                     return new GenericEngineeringLibraryEnumeratedField( _SourceBroker, fieldType );
-                case FieldDataType.Unitized:
+                case FieldDataType.Real:
                     return new GenericEngineeringLibraryUnitizedField( _SourceBroker, fieldType );
                 default:
                     return new GenericEngineeringLibraryField( _SourceBroker, fieldType );

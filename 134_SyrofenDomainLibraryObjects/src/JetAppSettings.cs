@@ -887,7 +887,7 @@ namespace Syrofen.Domain.LibraryObjects
 				}
 				catch (Exception ex)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenRegistryDatabase", ex);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenRegistryDatabase", ex);
 
 					// NOTE:  If the file could not be opened, delete it and create it again.
 					try
@@ -897,7 +897,7 @@ namespace Syrofen.Domain.LibraryObjects
 					}
 					catch (Exception biggerTribbleInExcelScript)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenRegistryDatabase", biggerTribbleInExcelScript);
+						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenRegistryDatabase", biggerTribbleInExcelScript);
 					}
 				}
 			}
@@ -938,7 +938,7 @@ namespace Syrofen.Domain.LibraryObjects
 			   }
 			   catch (Exception ex)
 			   {
-			      TraceLibrary.WriteLine(HmTraceLevel.Error, ex.Message);
+			      TraceLibrary.WriteLine(HmTraceLevel.Release, ex.Message);
 			      return;
 			   }
 			}

@@ -62,7 +62,7 @@ namespace Syrofen.Domain.LibraryObjects
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, @"IsSourceAvailable", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, @"IsSourceAvailable", e);
                     // On exception the cache stays null, so the next call queries the server
                     // again.
                     return false;
@@ -86,7 +86,7 @@ namespace Syrofen.Domain.LibraryObjects
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, @"IsEditable", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, @"IsEditable", e);
                     return false;
                 }
             }
@@ -163,7 +163,7 @@ namespace Syrofen.Domain.LibraryObjects
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, @"Close", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, @"Close", e);
                 }
             }
 
@@ -229,7 +229,7 @@ namespace Syrofen.Domain.LibraryObjects
                 case FieldDataType.Enumerated:
                     return new GenericEngineeringLibraryEnumeratedField(this, fieldType);
 
-                case FieldDataType.Unitized:
+                case FieldDataType.Real:
                     return new GenericEngineeringLibraryUnitizedField(this, fieldType);
 
                 default:

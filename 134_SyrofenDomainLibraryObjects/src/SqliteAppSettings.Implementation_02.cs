@@ -162,7 +162,7 @@ namespace Syrofen.Domain.LibraryObjects
             {
                 // On any failure the file is deleted and rebuilt, losing its registry contents. A
                 // second failure is only traced, and the constructor returns anyway.
-                TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "OpenRegistryDatabase", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenRegistryDatabase", e);
 
                 try
                 {
@@ -171,7 +171,7 @@ namespace Syrofen.Domain.LibraryObjects
                 }
                 catch (Exception e2)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "OpenRegistryDatabase", e2);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenRegistryDatabase", e2);
                 }
             }
         }

@@ -15,7 +15,7 @@ namespace Syrofen.Domain.LibraryObjects
                                                                           out MetaDataCache.EnumeratedTypeMemberRow[] memberRows)
     {
       MetaDataCache.FieldTypeRow fieldTypeRow =
-        AddFieldType(metaDataCache, fieldTypeName, Support.Support.FieldDataType.Enumeration, Support.Units.UnitConversionManager.UnitIndex.None, parentMemberRow, null, label);
+        AddFieldType(metaDataCache, fieldTypeName, Support.Support.FieldDataType.Enumerated, Support.Units.UnitConversionManager.UnitIndex.None, parentMemberRow, null, label);
       string[] names = Enum.GetNames(enumType);
       // The cast to int[] holds only for enums whose underlying type is int; any other underlying
       // type throws InvalidCastException here.
@@ -39,7 +39,7 @@ namespace Syrofen.Domain.LibraryObjects
                                                               out MetaDataCache.EnumeratedTypeMemberRow[] memberRows)
     {
       MetaDataCache.FieldTypeRow fieldTypeRow =
-        AddFieldType(metaDataCache, fieldTypeName, Support.Support.FieldDataType.Enumeration, Support.Units.UnitConversionManager.UnitIndex.None, null, parentEnumerationMemberRow, label);
+        AddFieldType(metaDataCache, fieldTypeName, Support.Support.FieldDataType.Enumerated, Support.Units.UnitConversionManager.UnitIndex.None, null, parentEnumerationMemberRow, label);
       string[] names = Enum.GetNames(enumType);
       int[] values = (int[])Enum.GetValues(enumType);
 

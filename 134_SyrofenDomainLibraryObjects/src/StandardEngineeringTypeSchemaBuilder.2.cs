@@ -31,7 +31,7 @@ namespace Syrofen.Domain.LibraryObjects
             , string.Empty
             );
 
-         AddFieldType(mdc, "CatalogPipe_Manufacturer", FieldDataType.String,
+         AddFieldType(mdc, "CatalogPipe_Manufacturer", FieldDataType.Text,
                    "libCatalogPipeManufacturer");
 
          MetaDataCache.EnumeratedTypeMemberRow[] enumeratedTypeMemberRows;
@@ -44,51 +44,51 @@ namespace Syrofen.Domain.LibraryObjects
                                                        "libCatalogPipeCrossSectionType",
                                                        out enumeratedTypeMemberRows);
          // Circular shapes have one dimension, so only position 0 gets a single diameter field.
-         AddFieldType(mdc, "CircularCxType_Diameter", FieldDataType.Double,
+         AddFieldType(mdc, "CircularCxType_Diameter", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[0],
                       "libCatalogPipeCircularCxTypeDiameter");
          // Every non-circular shape from position 1 to 7 gets a rise field and a span field, both
          // tied to the same member.
-         AddFieldType(mdc, "ArchCxType_ArchRise", FieldDataType.Double,
+         AddFieldType(mdc, "ArchCxType_ArchRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[1],
                       "libCatalogPipeArchCxTypeArchRise");
-         AddFieldType(mdc, "ArchCxType_ArchSpan", FieldDataType.Double,
+         AddFieldType(mdc, "ArchCxType_ArchSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[1],
                       "libCatalogPipeArchCxTypeArchSpan");
-         AddFieldType(mdc, "EllipseCxType_EllipseRise", FieldDataType.Double,
+         AddFieldType(mdc, "EllipseCxType_EllipseRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[2],
                       "libCatalogPipeEllipseCxTypeEllipseRise");
-         AddFieldType(mdc, "EllipseCxType_EllipseSpan", FieldDataType.Double,
+         AddFieldType(mdc, "EllipseCxType_EllipseSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[2],
                       "libCatalogPipeEllipseCxTypeEllipseSpan");
-         AddFieldType(mdc, "BoxCxType_BoxRise", FieldDataType.Double,
+         AddFieldType(mdc, "BoxCxType_BoxRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[3],
                       "libCatalogPipeBoxCxTypeBoxRise");
-         AddFieldType(mdc, "BoxCxType_BoxSpan", FieldDataType.Double,
+         AddFieldType(mdc, "BoxCxType_BoxSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[3],
                       "libCatalogPipeBoxCxTypeBoxSpan");
-         AddFieldType(mdc, "BasketHandleCxType_BasketRise", FieldDataType.Double,
+         AddFieldType(mdc, "BasketHandleCxType_BasketRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[4],
                       "libCatalogPipeBasketHandleCxTypeBasketRise");
-         AddFieldType(mdc, "BasketHandleCxType_BasketSpan", FieldDataType.Double,
+         AddFieldType(mdc, "BasketHandleCxType_BasketSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[4],
                       "libCatalogPipeBasketHandleCxTypeBasketSpan");
-         AddFieldType(mdc, "HorseshoeCxType_HorseshoeRise", FieldDataType.Double,
+         AddFieldType(mdc, "HorseshoeCxType_HorseshoeRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[5],
                       "libCatalogPipeHorseshoeCxTypeHorseshoeRise");
-         AddFieldType(mdc, "HorseshoeCxType_HorseshoeSpan", FieldDataType.Double,
+         AddFieldType(mdc, "HorseshoeCxType_HorseshoeSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[5],
                       "libCatalogPipeHorseshoeCxTypeHorseshoeSpan");
-         AddFieldType(mdc, "EggCxType_EggRise", FieldDataType.Double,
+         AddFieldType(mdc, "EggCxType_EggRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[6],
                       "libCatalogPipeEggCxTypeEggRise");
-         AddFieldType(mdc, "EggCxType_EggSpan", FieldDataType.Double,
+         AddFieldType(mdc, "EggCxType_EggSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[6],
                       "libCatalogPipeEggCxTypeEggSpan");
-         AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseRise", FieldDataType.Double,
+         AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseRise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[7],
                       "libCatalogPipeSemiEllipseCxTypeSemiEllipseRise");
-         AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseSpan", FieldDataType.Double,
+         AddFieldType(mdc, "SemiEllipseCxType_SemiEllipseSpan", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, enumeratedTypeMemberRows[7],
                       "libCatalogPipeSemiEllipseCxTypeSemiEllipseSpan");
 
@@ -101,7 +101,7 @@ namespace Syrofen.Domain.LibraryObjects
                                                         out enumeratedTypeMemberRows);
          // A single Manning's n value applies only when the roughness member at position 0 is
          // selected.
-         AddFieldType(mdc, "CatalogPipe_SingleNType_CatalogPipe_ManningsN", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogPipe_SingleNType_CatalogPipe_ManningsN", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, null, enumeratedTypeMemberRows[0],
                       "libCatalogPipeSingleNTypeManningsN");
          // This depth list is a table tied to roughness position 1. Its column fields name cMndl
@@ -118,10 +118,10 @@ namespace Syrofen.Domain.LibraryObjects
                       enumeratedTypeMemberRows[1], "libCatalogPipeManningsNDepthList");
          // Depth and n are paired columns, so each row of the table gives one n value at one
          // depth.
-         AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_Depth", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_Depth", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cMndl, null,
                       "libCatalogPipeManningsNDepthListPipeDepth");
-         AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_ManningsN", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogPipe_ManningsNDepthList_CatalogPipe_ManningsN", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cMndl, null,
                       "libCatalogPipeManningsNDepthListPipeManningsN");
          // The flow list mirrors the depth list but is tied to roughness position 2, with
@@ -134,10 +134,10 @@ namespace Syrofen.Domain.LibraryObjects
                                                          "libCatalogPipeManningsNFlowList");
          AddFieldType(mdc, "CatalogPipe_ManningsNFlowListCount", FieldDataType.Integer,
                       enumeratedTypeMemberRows[2], "libCatalogPipeManningsNFlowList");
-         AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_Discharge", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_Discharge", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.CFS, cMnfl, null,
                       "libCatalogPipeManningsNFlowListPipeDischarge");
-         AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_ManningsN", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogPipe_ManningsNFlowList_CatalogPipe_ManningsN", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cMnfl, null,
                       "libCatalogPipeManningsNFlowListPipeManningsN");
 
@@ -148,63 +148,63 @@ namespace Syrofen.Domain.LibraryObjects
          // every CatalogPipe entry. Each row is one size record.
          AddFieldType(mdc, "ClassSizeCollectionCount", FieldDataType.Integer, cscFrt, "ClassSizeCollectionCount");
          // The Guid is stored as a string, not as a typed identifier.
-         AddFieldType(mdc, "ClassSizeCollection_Guid", FieldDataType.String, cscFrt, "ClassSizeCollection_Guid");
-         AddFieldType(mdc, "ClassSizeCollection_Label", FieldDataType.String, cscFrt, "ClassSizeCollection_Label");
+         AddFieldType(mdc, "ClassSizeCollection_Guid", FieldDataType.Text, cscFrt, "ClassSizeCollection_Guid");
+         AddFieldType(mdc, "ClassSizeCollection_Label", FieldDataType.Text, cscFrt, "ClassSizeCollection_Label");
          AddFieldType(mdc, "ClassSizeCollection_AvailableForDesign", FieldDataType.Boolean, cscFrt,
                       "ClassSizeCollection_AvailableForDesign");
-         AddFieldType(mdc, "ClassSizeCollection_InsideDiameter", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_InsideDiameter", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_InsideDiameter");
-         AddFieldType(mdc, "ClassSizeCollection_WallWidth", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_WallWidth", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_WallWidth");
-         AddFieldType(mdc, "ClassSizeCollection_MinimumBendRadius", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_MinimumBendRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_MinimumBendRadius");
          // Joint deflection is the only column stored in angle units.
-         AddFieldType(mdc, "ClassSizeCollection_JointDeflection", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_JointDeflection", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.AngleDegrees, cscFrt, null, "ClassSizeCollection_JointDeflection");
-         AddFieldType(mdc, "ClassSizeCollection_UnitLength", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_UnitLength", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_UnitLength");
-         AddFieldType(mdc, "ClassSizeCollection_Rise", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_Rise", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_Rise");
-         AddFieldType(mdc, "ClassSizeCollection_Span", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_Span", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_Span");
-         AddFieldType(mdc, "ClassSizeCollection_BottomWidth", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_BottomWidth", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomWidth");
          // Side slopes use the rate-of-change unit instead of a length unit.
-         AddFieldType(mdc, "ClassSizeCollection_RightSideSlope", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_RightSideSlope", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.HorizontalPerVertical, cscFrt, null, "ClassSizeCollection_RightSideSlope");
-         AddFieldType(mdc, "ClassSizeCollection_LeftSideSlope", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_LeftSideSlope", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.HorizontalPerVertical, cscFrt, null, "ClassSizeCollection_LeftSideSlope");
-         AddFieldType(mdc, "ClassSizeCollection_FullArea", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_FullArea", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.SquareFeet, cscFrt, null, "ClassSizeCollection_FullArea");
-         AddFieldType(mdc, "ClassSizeCollection_BottomRadius", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_BottomRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomRadius");
-         AddFieldType(mdc, "ClassSizeCollection_CornerRadius", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_CornerRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_CornerRadius");
-         AddFieldType(mdc, "ClassSizeCollection_TopRadius", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_TopRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_TopRadius");
-         AddFieldType(mdc, "ClassSizeCollection_BottomDistance", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_BottomDistance", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_BottomDistance");
-         AddFieldType(mdc, "ClassSizeCollection_RectBottomRadius", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_RectBottomRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_RectBottomRadius");
-         AddFieldType(mdc, "ClassSizeCollection_RectTriangleTriangleHeight", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_RectTriangleTriangleHeight", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null,
                       "ClassSizeCollection_RectTriangleTriangleHeight");
          // The power exponent, Kutter's n and Hazen-Williams C all share the roughness-n unit
          // index, so they go through the same unit conversion as Manning's n.
-         AddFieldType(mdc, "ClassSizeCollection_PowerExponenet", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_PowerExponenet", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_PowerExponenet");
-         AddFieldType(mdc, "ClassSizeCollection_ManningsN", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_ManningsN", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_ManningsN");
-         AddFieldType(mdc, "ClassSizeCollection_KuttersN", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_KuttersN", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_KuttersN");
          // The Darcy-Weisbach value is stored as a length, unlike the other roughness columns.
-         AddFieldType(mdc, "ClassSizeCollection_DarcyWeisbachE", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_DarcyWeisbachE", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, cscFrt, null, "ClassSizeCollection_DarcyWeisbachE");
-         AddFieldType(mdc, "ClassSizeCollection_HazenWilliamsC", FieldDataType.Double,
+         AddFieldType(mdc, "ClassSizeCollection_HazenWilliamsC", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.None, cscFrt, null, "ClassSizeCollection_HazenWilliamsC");
 
          // Shape Type
-         MetaDataCache.FieldTypeRow dstFrt = AddFieldType(mdc, "DummyShapeType", FieldDataType.Enumeration,
+         MetaDataCache.FieldTypeRow dstFrt = AddFieldType(mdc, "DummyShapeType", FieldDataType.Enumerated,
                                                          UnitConversionManager.UnitIndex.None, cscFrt, null,
                                                          "DummyShapeType");
          // Here the members are added by hand instead of through AddEnumeratedFieldType, and the
@@ -236,10 +236,10 @@ namespace Syrofen.Domain.LibraryObjects
                                                            "IrregClosedDepthWidthCurve");
          // Elevation and width are paired columns of the curve table, giving one width at each
          // elevation.
-         AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedElevation", FieldDataType.Double,
+         AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedElevation", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, icdwcFrt, null,
                       "IrregClosedDepthWidthCurve_IrregClosedElevation");
-         AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedWidth", FieldDataType.Double,
+         AddFieldType(mdc, "IrregClosedDepthWidthCurve_IrregClosedWidth", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, icdwcFrt, null,
                       "IrregClosedDepthWidthCurve_IrregClosedWidth");
 
@@ -268,11 +268,11 @@ namespace Syrofen.Domain.LibraryObjects
                                               string.Empty, true, string.Empty,
                                               string.Empty);
 
-         AddFieldType(mdc, "CatalogConduit_Material", FieldDataType.String,
+         AddFieldType(mdc, "CatalogConduit_Material", FieldDataType.Text,
                       UnitConversionManager.UnitIndex.None, "CatalogConduit_Material");
          AddFieldType(mdc, "CatalogConduit_AvailableForDesign", FieldDataType.Boolean,
                       UnitConversionManager.UnitIndex.None, "CatalogConduit_AvailableForDesign");
-         AddFieldType(mdc, "CatalogConduit_Manufacturer", FieldDataType.String,
+         AddFieldType(mdc, "CatalogConduit_Manufacturer", FieldDataType.Text,
                       UnitConversionManager.UnitIndex.None, "CatalogConduit_Manufacturer");
 
          // Positions in this array map to CatalogConduit_ConduitShapeType members in the order
@@ -283,14 +283,14 @@ namespace Syrofen.Domain.LibraryObjects
                                                         "CatalogConduitShape", out enumeratedTypeMemberRows);
    
          // Only the shape at position 0 gets a diameter.
-         AddFieldType(mdc, "CatalogConduitDiameter", FieldDataType.Double,
+         AddFieldType(mdc, "CatalogConduitDiameter", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 0),
                       "CatalogConduitDiameter");
 
          // One rise field is shared by every listed shape, so a value entered under one of these
          // shapes stays in the same field when the entry switches to another listed shape.
          // Positions 0, 5 and 12 through 21 are left out.
-         AddSharedEnumFieldType(mdc, "CatalogConduitRise", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet
+         AddSharedEnumFieldType(mdc, "CatalogConduitRise", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet
                                 , new[]
                                      {LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                                       LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 2),
@@ -316,7 +316,7 @@ namespace Syrofen.Domain.LibraryObjects
 
          // Span is shared by a smaller set than rise. Positions 4, 8 to 11 and 24 to 26 have a
          // rise but no span.
-         AddSharedEnumFieldType(mdc, "CatalogConduitSpan", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet
+         AddSharedEnumFieldType(mdc, "CatalogConduitSpan", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet
                                 , new[]
                                      {LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                                       LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 2),
@@ -332,27 +332,27 @@ namespace Syrofen.Domain.LibraryObjects
 
          // The pipe-arch geometry extras (area and three radii with a distance) apply only to
          // position 1.
-         AddFieldType(mdc, "PipeArchType_FullArea", FieldDataType.Double,
+         AddFieldType(mdc, "PipeArchType_FullArea", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.SquareFeet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_FullArea");
-         AddFieldType(mdc, "PipeArchType_BottomRadius", FieldDataType.Double,
+         AddFieldType(mdc, "PipeArchType_BottomRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1), "PipeArchType_BottomRadius");
-         AddFieldType(mdc, "PipeArchType_CornerRadius", FieldDataType.Double,
+         AddFieldType(mdc, "PipeArchType_CornerRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_CornerRadius");
-         AddFieldType(mdc, "PipeArchType_TopRadius", FieldDataType.Double,
+         AddFieldType(mdc, "PipeArchType_TopRadius", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_TopRadius");
-         AddFieldType(mdc, "PipeArchType_BottomDistance", FieldDataType.Double,
+         AddFieldType(mdc, "PipeArchType_BottomDistance", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 1),
                       "PipeArchType_BottomDistance");
 
          //Trapezoidal Channel
-         AddFieldType(mdc, "TrapezoidalChannelType_BottomWidth", FieldDataType.Double,
+         AddFieldType(mdc, "TrapezoidalChannelType_BottomWidth", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.Feet, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4), "TrapezoidalChannelType_BottomWidth");
-         AddFieldType(mdc, "TrapezoidalChannelType_RightSideSlope", FieldDataType.Double,
+         AddFieldType(mdc, "TrapezoidalChannelType_RightSideSlope", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.HorizontalPerVertical, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
                       "TrapezoidalChannelType_RightSideSlope");
-         AddFieldType(mdc, "TrapezoidalChannelType_LeftSideSlope", FieldDataType.Double,
+         AddFieldType(mdc, "TrapezoidalChannelType_LeftSideSlope", FieldDataType.Real,
                       UnitConversionManager.UnitIndex.HorizontalPerVertical, null, LookUpEnumeratedTypeMemberRow(enumeratedTypeMemberRows, 4),
                       "TrapezoidalChannelType_LeftSideSlope");
 

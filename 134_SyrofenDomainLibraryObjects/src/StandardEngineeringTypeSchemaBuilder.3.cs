@@ -17,72 +17,72 @@ namespace Syrofen.Domain.LibraryObjects
 				"ClassSizeCollection");
 			// The count field is registered without the collection parent, so it sits beside the
 			// collection rather than inside each entry.
-			AddFieldType(metaDataCache, "ClassSizeCollectionCount", FieldDataType.Int32, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None,
 				"ClassSizeCollectionCount");
-			AddFieldType(metaDataCache, "ClassSizeCollection_Guid", FieldDataType.String, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_Guid", FieldDataType.Text, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_Guid");
-			AddFieldType(metaDataCache, "ClassSizeCollection_Label", FieldDataType.String, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_Label", FieldDataType.Text, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_Label");
 			AddFieldType(metaDataCache, "ClassSizeCollection_AvailableForDesign", FieldDataType.Boolean, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_AvailableForDesign");
 			// Lengths, the wall width and the radii share the Geo_Length_1 unit, so they convert
 			// together when the display unit changes.
-			AddFieldType(metaDataCache, "ClassSizeCollection_InsideDiameter", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_InsideDiameter", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_InsideDiameter");
-			AddFieldType(metaDataCache, "ClassSizeCollection_WallWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_WallWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_WallWidth");
-			AddFieldType(metaDataCache, "ClassSizeCollection_MinimumBendRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_MinimumBendRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_MinimumBendRadius");
 			// Joint deflection is the only angular field in the entry, so it uses Geo_Angle_1.
-			AddFieldType(metaDataCache, "ClassSizeCollection_JointDeflection", FieldDataType.Double, UnitConversionManager.UnitIndex.AngleDegrees,
+			AddFieldType(metaDataCache, "ClassSizeCollection_JointDeflection", FieldDataType.Real, UnitConversionManager.UnitIndex.AngleDegrees,
 				classSizeCollectionParent, null, "ClassSizeCollection_JointDeflection");
-			AddFieldType(metaDataCache, "ClassSizeCollection_UnitLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_UnitLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_UnitLength");
-			AddFieldType(metaDataCache, "ClassSizeCollection_Rise", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_Rise", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_Rise");
-			AddFieldType(metaDataCache, "ClassSizeCollection_Span", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_Span", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_Span");
-			AddFieldType(metaDataCache, "ClassSizeCollection_BottomWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_BottomWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_BottomWidth");
 			// Side slopes are ratios, so they take Ratio_2 and are not converted as lengths.
-			AddFieldType(metaDataCache, "ClassSizeCollection_RightSideSlope", FieldDataType.Double, UnitConversionManager.UnitIndex.HorizontalPerVertical,
+			AddFieldType(metaDataCache, "ClassSizeCollection_RightSideSlope", FieldDataType.Real, UnitConversionManager.UnitIndex.HorizontalPerVertical,
 				classSizeCollectionParent, null, "ClassSizeCollection_RightSideSlope");
-			AddFieldType(metaDataCache, "ClassSizeCollection_LeftSideSlope", FieldDataType.Double, UnitConversionManager.UnitIndex.HorizontalPerVertical,
+			AddFieldType(metaDataCache, "ClassSizeCollection_LeftSideSlope", FieldDataType.Real, UnitConversionManager.UnitIndex.HorizontalPerVertical,
 				classSizeCollectionParent, null, "ClassSizeCollection_LeftSideSlope");
 			// Full area uses an area unit. A change of length unit therefore scales it by the
 			// square of the length factor, for example 10 for length becomes 100 for area.
-			AddFieldType(metaDataCache, "ClassSizeCollection_FullArea", FieldDataType.Double, UnitConversionManager.UnitIndex.SquareFeet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_FullArea", FieldDataType.Real, UnitConversionManager.UnitIndex.SquareFeet,
 				classSizeCollectionParent, null, "ClassSizeCollection_FullArea");
-			AddFieldType(metaDataCache, "ClassSizeCollection_BottomRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_BottomRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_BottomRadius");
-			AddFieldType(metaDataCache, "ClassSizeCollection_CornerRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_CornerRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_CornerRadius");
-			AddFieldType(metaDataCache, "ClassSizeCollection_TopRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_TopRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_TopRadius");
-			AddFieldType(metaDataCache, "ClassSizeCollection_BottomDistance", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_BottomDistance", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_BottomDistance");
-			AddFieldType(metaDataCache, "ClassSizeCollection_RectBottomRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_RectBottomRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_RectBottomRadius");
-			AddFieldType(metaDataCache, "ClassSizeCollection_RectTriangleTriangleHeight", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_RectTriangleTriangleHeight", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_RectTriangleTriangleHeight");
-			AddFieldType(metaDataCache, "ClassSizeCollection_PowerExponenet", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_PowerExponenet", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_PowerExponenet");
-			AddFieldType(metaDataCache, "ClassSizeCollection_ManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_ManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_ManningsN");
-			AddFieldType(metaDataCache, "ClassSizeCollection_KuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_KuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_KuttersN");
 			// The Darcy-Weisbach roughness is registered as a length, unlike the other roughness
 			// coefficients, so it follows length unit changes.
-			AddFieldType(metaDataCache, "ClassSizeCollection_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ClassSizeCollection_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				classSizeCollectionParent, null, "ClassSizeCollection_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "ClassSizeCollection_HazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ClassSizeCollection_HazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, null, "ClassSizeCollection_HazenWilliamsC");
 			MetaDataCache.EnumeratedTypeMemberRow[] classSizeCollection_DummyShapeTypeMemberRows;
 			{
 				// The enumeration field sits inside the class size collection. Its member rows,
 				// built below, are what later field types point to when they should only apply to
 				// one shape.
-				MetaDataCache.FieldTypeRow enumType = AddFieldType(metaDataCache, "DummyShapeType", FieldDataType.Enumeration,
+				MetaDataCache.FieldTypeRow enumType = AddFieldType(metaDataCache, "DummyShapeType", FieldDataType.Enumerated,
 					UnitConversionManager.UnitIndex.None, classSizeCollectionParent, null, "DummyShapeType");
 				{
 					string[] classSizeCollection_DummyShapeTypeNames = Enum.GetNames(typeof(CatalogConduit_DummyShapeType));
@@ -109,15 +109,15 @@ namespace Syrofen.Domain.LibraryObjects
 				}
 			}
 			//irreg closed dwc
-			MetaDataCache.FieldTypeRow irregClosedDepthWidthCurveCount = AddFieldType(metaDataCache, "IrregClosedDepthWidthCurveCount", FieldDataType.Int32, UnitConversionManager.UnitIndex.None,
+			MetaDataCache.FieldTypeRow irregClosedDepthWidthCurveCount = AddFieldType(metaDataCache, "IrregClosedDepthWidthCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None,
 				classSizeCollectionParent, classSizeCollection_DummyShapeTypeMemberRows[0], "IrregClosedDepthWidthCurveCount");
 			// This collection is keyed to member row [0], like the count above it. It holds one
 			// elevation and width pair per entry, stored under the two child fields below.
 			MetaDataCache.FieldTypeRow irregClosedDepthWidthCurveParent = AddFieldType(metaDataCache, "IrregClosedDepthWidthCurve", FieldDataType.Collection,
 				UnitConversionManager.UnitIndex.None, classSizeCollectionParent, classSizeCollection_DummyShapeTypeMemberRows[0], "IrregClosedDepthWidthCurve");
-			AddFieldType(metaDataCache, "IrregClosedDepthWidthCurve_IrregClosedElevation", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregClosedDepthWidthCurve_IrregClosedElevation", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				irregClosedDepthWidthCurveParent, null, "IrregClosedDepthWidthCurve_IrregClosedElevation");
-			AddFieldType(metaDataCache, "IrregClosedDepthWidthCurve_IrregClosedWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregClosedDepthWidthCurve_IrregClosedWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				irregClosedDepthWidthCurveParent, null, "IrregClosedDepthWidthCurve_IrregClosedWidth");
 		}
 
@@ -128,9 +128,9 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitShapeBoxPipeLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "BoxPipeType_BoxRise", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "BoxPipeType_BoxRise", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "BoxPipeType_BoxRise");
-			AddFieldType(metaDataCache, "BoxPipeType_BoxSpan", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "BoxPipeType_BoxSpan", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "BoxPipeType_BoxSpan");
 		}
 
@@ -140,9 +140,9 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitShapeIrregularChannelLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "IrregularChannelType_LeftBankStation", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregularChannelType_LeftBankStation", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "IrregularChannelType_LeftBankStation");
-			AddFieldType(metaDataCache, "IrregularChannelType_RightBankStation", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregularChannelType_RightBankStation", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "IrregularChannelType_RightBankStation");
 		}
 
@@ -152,17 +152,17 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void IrregularChannelCollectionCollectionLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.FieldTypeRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "IrregularChannelCollection_Station", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_Station", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "IrregularChannelCollection_Station");
-			AddFieldType(metaDataCache, "IrregularChannelCollection_Elevation", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_Elevation", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "IrregularChannelCollection_Elevation");
-			AddFieldType(metaDataCache, "IrregularChannelCollection_ManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_ManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "IrregularChannelCollection_ManningsN");
-			AddFieldType(metaDataCache, "IrregularChannelCollection_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "IrregularChannelCollection_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "IrregularChannelCollection_HazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_HazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "IrregularChannelCollection_HazenWilliamsC");
-			AddFieldType(metaDataCache, "IrregularChannelCollection_KuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "IrregularChannelCollection_KuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "IrregularChannelCollection_KuttersN");
 		}
 
@@ -171,7 +171,7 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitShapeRectRoundChannelLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "RectRoundChannelType_RectBottomRadius", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "RectRoundChannelType_RectBottomRadius", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "RectRoundChannelType_RectBottomRadius");
 		}
 
@@ -180,7 +180,7 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitShapeRectTriangleChannelLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "RectTriangleChannelType_RectTriangleTriangleHeight", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "RectTriangleChannelType_RectTriangleTriangleHeight", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "RectTriangleChannelType_RectTriangleTriangleHeight");
 		}
 
@@ -189,7 +189,7 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitShapePowerChannelLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "PowerChannelType_PowerExponenet", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "PowerChannelType_PowerExponenet", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "PowerChannelType_PowerExponenet");
 		}
 
@@ -200,9 +200,9 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void ElevationWidthCurveCollectionLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.FieldTypeRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "ElevationWidthCurve_IrregClosedElevation", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ElevationWidthCurve_IrregClosedElevation", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "ElevationWidthCurve_IrregClosedElevation");
-			AddFieldType(metaDataCache, "ElevationWidthCurve_IrregClosedWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ElevationWidthCurve_IrregClosedWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "ElevationWidthCurve_IrregClosedWidth");
 		}
 
@@ -213,13 +213,13 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void CatalogConduitRoughnessTypeConstantRoughnessLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "ConstantRoughnessType_ManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ConstantRoughnessType_ManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "ConstantRoughnessType_ManningsN");
-			AddFieldType(metaDataCache, "ConstantRoughnessType_KuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ConstantRoughnessType_KuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "ConstantRoughnessType_KuttersN");
-			AddFieldType(metaDataCache, "ConstantRoughnessType_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "ConstantRoughnessType_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "ConstantRoughnessType_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "ConstantRoughnessType_HazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "ConstantRoughnessType_HazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "ConstantRoughnessType_HazenWilliamsC");
 		}
 
@@ -230,33 +230,33 @@ namespace Syrofen.Domain.LibraryObjects
 		private void CatalogConduitRoughnessTypeBankChannelLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
 			//banked channel - manningsn
-			AddFieldType(metaDataCache, "BankChannelType_LeftManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_LeftManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_LeftManningsN");
 			// This is the main channel value, between the left and right bank values.
-			AddFieldType(metaDataCache, "BankChannelType_ChannelManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_ChannelManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_ChannelManningsN");
-			AddFieldType(metaDataCache, "BankChannelType_RightManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_RightManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_RightManningsN");
 			//banked channel - hazendwilliams
-			AddFieldType(metaDataCache, "BankChannelType_LeftHazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_LeftHazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_LeftHazenWilliamsC");
-			AddFieldType(metaDataCache, "BankChannelType_ChannelHazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_ChannelHazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_ChannelHazenWilliamsC");
-			AddFieldType(metaDataCache, "BankChannelType_RightHazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_RightHazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_RightHazenWilliamsC");
 			//banked channel - DarcyWeisbachE
-			AddFieldType(metaDataCache, "BankChannelType_LeftDarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "BankChannelType_LeftDarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "BankChannelType_LeftDarcyWeisbachE");
-			AddFieldType(metaDataCache, "BankChannelType_ChannelDarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "BankChannelType_ChannelDarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "BankChannelType_ChannelDarcyWeisbachE");
-			AddFieldType(metaDataCache, "BankChannelType_RightDarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "BankChannelType_RightDarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				null, parentMemberRow, "BankChannelType_RightDarcyWeisbachE");
 			//banked channel - kuttersn
-			AddFieldType(metaDataCache, "BankChannelType_LeftKuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_LeftKuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_LeftKuttersN");
-			AddFieldType(metaDataCache, "BankChannelType_ChannelKuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_ChannelKuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_ChannelKuttersN");
-			AddFieldType(metaDataCache, "BankChannelType_RightKuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "BankChannelType_RightKuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				null, parentMemberRow, "BankChannelType_RightKuttersN");
 		}
 		
@@ -266,15 +266,15 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void RoughnessDepthCurveCollectionLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.FieldTypeRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "RoughnessDepthCurve_ManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessDepthCurve_ManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessDepthCurve_ManningsN");
-			AddFieldType(metaDataCache, "RoughnessDepthCurve_KuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessDepthCurve_KuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessDepthCurve_KuttersN");
-			AddFieldType(metaDataCache, "RoughnessDepthCurve_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "RoughnessDepthCurve_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "RoughnessDepthCurve_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "RoughnessDepthCurve_HazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessDepthCurve_HazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessDepthCurve_HazenWilliamsC");
-			AddFieldType(metaDataCache, "RoughnessDepthCurve_Depth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "RoughnessDepthCurve_Depth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "RoughnessDepthCurve_Depth");
 		}
 		
@@ -284,17 +284,17 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private void RoughnessFlowCurveCollectionLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.FieldTypeRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "RoughnessFlowCurve_ManningsN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessFlowCurve_ManningsN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessFlowCurve_ManningsN");
-			AddFieldType(metaDataCache, "RoughnessFlowCurve_KuttersN", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessFlowCurve_KuttersN", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessFlowCurve_KuttersN");
-			AddFieldType(metaDataCache, "RoughnessFlowCurve_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+			AddFieldType(metaDataCache, "RoughnessFlowCurve_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
 				parentMemberRow, null, "RoughnessFlowCurve_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "RoughnessFlowCurve_HazenWilliamsC", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+			AddFieldType(metaDataCache, "RoughnessFlowCurve_HazenWilliamsC", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
 				parentMemberRow, null, "RoughnessFlowCurve_HazenWilliamsC");
 			// The flow key is what separates this curve from the depth curve, so it is the one
 			// field here with a flow unit.
-			AddFieldType(metaDataCache, "RoughnessFlowCurve_Flow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS,
+			AddFieldType(metaDataCache, "RoughnessFlowCurve_Flow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS,
 				parentMemberRow, null, "RoughnessFlowCurve_Flow");
 		}
 		#endregion

@@ -39,29 +39,29 @@ namespace Syrofen.Domain.LibraryObjects
             // The record-set row is passed as the parent, which makes this a column of the
             // volume-flow table. Passing null instead would register it as a top-level field.
             AddFieldType(mdcMetaData, 
-                "VolumeFlowCurve_PumpVolume", FieldDataType.Double, UnitConversionManager.UnitIndex.CubicFeet, ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolume");
-            AddFieldType(mdcMetaData, "VolumeFlowCurve_PumpVolumeFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS,ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolumeFlow");
+                "VolumeFlowCurve_PumpVolume", FieldDataType.Real, UnitConversionManager.UnitIndex.CubicFeet, ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolume");
+            AddFieldType(mdcMetaData, "VolumeFlowCurve_PumpVolumeFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS,ftVolumeFlowCurveListTable, null, "libPumpCurveVolumeFlowCurveVolumeFlow");
            
             // Depth-Flow Curve table
             MetaDataCache.FieldTypeRow ftDepthFlowCurveListTable = AddFieldType(mdcMetaData, "DepthFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[1], "libPumpCurveDepthFlowCurve");
             AddFieldType(mdcMetaData, "DepthFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[1], "libPumpCurveDepthFlowCurve");
             AddFieldType(mdcMetaData, 
-                "DepthFlowCurve_PumpDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepth");
-            AddFieldType(mdcMetaData, "DepthFlowCurve_PumpDepthFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepthFlow");
+                "DepthFlowCurve_PumpDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepth");
+            AddFieldType(mdcMetaData, "DepthFlowCurve_PumpDepthFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, ftDepthFlowCurveListTable, null, "libPumpCurveDepthFlowCurveDepthFlow");
 
             // Head-Flow Curve table
             MetaDataCache.FieldTypeRow ftHeadFlowCurveListTable = AddFieldType(mdcMetaData, "HeadFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[2], "libPumpCurveHeadFlowCurve");
             AddFieldType(mdcMetaData, "HeadFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[2], "libPumpCurveHeadFlowCurve");
             AddFieldType(mdcMetaData, 
-                "HeadFlowCurve_PumpHead", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHead");
-            AddFieldType(mdcMetaData, "HeadFlowCurve_PumpHeadFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHeadFlow");
+                "HeadFlowCurve_PumpHead", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHead");
+            AddFieldType(mdcMetaData, "HeadFlowCurve_PumpHeadFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, ftHeadFlowCurveListTable, null, "libPumpCurveHeadFlowCurveHeadFlow");
 
             // VSD Depth-Flow Curve table
             MetaDataCache.FieldTypeRow ftVSDDepthFlowCurveListTable = AddFieldType(mdcMetaData, "VSDDepthFlowCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, etmVolumeFlowCureType[3], "libPumpCurveVSDDepthFlowCurve");
             AddFieldType(mdcMetaData, "VSDDepthFlowCurveCount", FieldDataType.Integer, etmVolumeFlowCureType[3], "libPumpCurveVSDDepthFlowCurve");
             AddFieldType(mdcMetaData, 
-                "VSDDepthFlowCurve_VsdDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveHead");
-            AddFieldType(mdcMetaData, "VSDDepthFlowCurve_VsdFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveFlow");
+                "VSDDepthFlowCurve_VsdDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveHead");
+            AddFieldType(mdcMetaData, "VSDDepthFlowCurve_VsdFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, ftVSDDepthFlowCurveListTable, null, "libPumpCurveVSDDepthFlowCurveFlow");
            
             return stvThisSchemaVersion;
         }
@@ -82,8 +82,8 @@ namespace Syrofen.Domain.LibraryObjects
             // rather than depending on a choice.
             MetaDataCache.FieldTypeRow ftDimensionlessUnitHydrographCurveList = AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, "libDimensionlessUnitHydrographCurve");
             AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurveCount", FieldDataType.Integer, "libDimensionlessUnitHydrographCurveCount");
-            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_TOverTp", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_TOverTp");
-            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_QOverQp", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_QOverQp");
+            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_TOverTp", FieldDataType.Real, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_TOverTp");
+            AddFieldType(mdcMetaData, "DimensionlessUnitHydrographCurve_QOverQp", FieldDataType.Real, UnitConversionManager.UnitIndex.None, ftDimensionlessUnitHydrographCurveList, null, "libDimensionlessUnitHydrographCurve_QOverQp");
 
             return stvThisSchemaVersion;
         }
@@ -106,12 +106,12 @@ namespace Syrofen.Domain.LibraryObjects
             // Time is in TIME units and flow is in YIELD units, so the flow column converts as a
             // flow per unit area rather than as a plain flow.
             AddFieldType(mdcMetaData, 
-                "GenericUnitHydrographCurve_UnitHydrographTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographTime");
-            AddFieldType(mdcMetaData, "GenericUnitHydrographCurve_UnitHydrographFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographFlow");
+                "GenericUnitHydrographCurve_UnitHydrographTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographTime");
+            AddFieldType(mdcMetaData, "GenericUnitHydrographCurve_UnitHydrographFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftGenericUnitHydrographCurveList, null, "GenericUnitHydrographCurve_UnitHydrographFlow");
             // The convolution time step is a single top-level value, not a column, because no
             // record-set parent is given.
             AddFieldType(mdcMetaData, 
-                "GenericUnitHydrograph_ConvolutionTimeStep", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "GenericUnitHydrograph_ConvolutionTimeStep");
+                "GenericUnitHydrograph_ConvolutionTimeStep", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, "GenericUnitHydrograph_ConvolutionTimeStep");
             
             return stvThisSchemaVersion;
         }
@@ -135,7 +135,7 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftDimListDepths = AddFieldType(mdcMetaData, 
                 "DimensionlessDepthsList", FieldDataType.Collection, "libDepthsCollection");
             AddFieldType(mdcMetaData, 
-                "DimensionlessDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftDimListDepths, null, "libDepth");
+                "DimensionlessDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.None, ftDimListDepths, null, "libDepth");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmTimeDataTypes = null;
 
@@ -145,24 +145,24 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftDimRfcTimeTypeMembers = AddEnumeratedFieldType(mdcMetaData, "TimeDataType", typeof(DimensionlessRainfallCurveType), "libDimRfcTimeType", out etmTimeDataTypes);
 
             // labeled/unlabeled time members
-            AddFieldType(mdcMetaData, "StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+            AddFieldType(mdcMetaData, "StartTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcStartTime");
-            AddFieldType(mdcMetaData, "StopTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+            AddFieldType(mdcMetaData, "StopTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcEndTime");
-            AddFieldType(mdcMetaData, "IncrementTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours,
+            AddFieldType(mdcMetaData, "IncrementTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.Time], "libDimRfcIncrement");
-            MetaDataCache.FieldTypeRow ftField = AddFieldType(mdcMetaData, "StartDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+            MetaDataCache.FieldTypeRow ftField = AddFieldType(mdcMetaData, "StartDimTime", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimStartTime");
             // The unlabeled curve's start is stored as a dimensionless length, so it defaults to
             // 0.0, the beginning of the dimensionless axis.
             ftField.DefaultValue = "0.0";
 
-            ftField = AddFieldType(mdcMetaData, "StopDimTime", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+            ftField = AddFieldType(mdcMetaData, "StopDimTime", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimEndTime");
             // The stop defaults to 100.0, so a new unlabeled curve spans 0.0 to 100.0 unless
             // edited. The dimensionless increment below gets no default and has to be supplied.
             ftField.DefaultValue = "100.0";
-            AddFieldType(mdcMetaData, "DimIncrement", FieldDataType.Double, UnitConversionManager.UnitIndex.None,
+            AddFieldType(mdcMetaData, "DimIncrement", FieldDataType.Real, UnitConversionManager.UnitIndex.None,
                 null, etmTimeDataTypes[(int)DimensionlessRainfallCurveType.DimensionlessTime], "libDimRfcDimIncrement");
 
             return stvThisSchemaVersion;
@@ -180,11 +180,11 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow StdSeLibTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("StormEventLibrary", "", "", true, "", string.Empty);
 
             // storm event time extent and internal time increment
-            AddFieldType(mdcMetaData, "StormEvent_StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventStartTime");
-            AddFieldType(mdcMetaData, "StormEvent_EndTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventStopTime");
-            AddFieldType(mdcMetaData, "StormEvent_Increment", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, "libStormEventIncrement");
+            AddFieldType(mdcMetaData, "StormEvent_StartTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, "libStormEventStartTime");
+            AddFieldType(mdcMetaData, "StormEvent_EndTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, "libStormEventStopTime");
+            AddFieldType(mdcMetaData, "StormEvent_Increment", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, "libStormEventIncrement");
             // The return event is stored in FREQUENCY units.
-            AddFieldType(mdcMetaData, "StormEvent_ReturnEvent", FieldDataType.Double, UnitConversionManager.UnitIndex.Years, "libStormEventReturnEvent");
+            AddFieldType(mdcMetaData, "StormEvent_ReturnEvent", FieldDataType.Real, UnitConversionManager.UnitIndex.Years, "libStormEventReturnEvent");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmIntensityTypes;
 
@@ -196,7 +196,7 @@ namespace Syrofen.Domain.LibraryObjects
 
             // Intensities are stored in INTENSITY units, while the depth column below uses
             // RAIN_ACCUMULATION.
-            AddFieldType(mdcMetaData, "StormEventIntensities_StormEventIntensity", FieldDataType.Double,
+            AddFieldType(mdcMetaData, "StormEventIntensities_StormEventIntensity", FieldDataType.Real,
                 UnitConversionManager.UnitIndex.InchesPerHour, ftSeListRainfallIntensity, null, "libStormEventIntensity");
 
             // This overload takes a member row where the others take an out array. The depth type
@@ -207,14 +207,14 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow ftSeListRainfallDepth = AddFieldType(mdcMetaData, "StormEventDepths", FieldDataType.Collection, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventDepthList");
             AddFieldType(mdcMetaData, "StormEventDepthsCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventDepthListCount");
 
-            AddFieldType(mdcMetaData, "StormEventDepths_StormEventDepth", FieldDataType.Double,
+            AddFieldType(mdcMetaData, "StormEventDepths_StormEventDepth", FieldDataType.Real,
                 UnitConversionManager.UnitIndex.Inches, ftSeListRainfallDepth, null, "libStormEventDepth");
 
             MetaDataCache.FieldTypeRow ftSeIDFType = AddFieldType(mdcMetaData, "IDFCurve", FieldDataType.Collection, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIDFCurve");
             AddFieldType(mdcMetaData, "IDFCurveCount", FieldDataType.Integer, etmIntensityTypes[(int)StormEventDataType.IntensityStormEvent], "libStormEventIDFCurveCount");
             // Each IDF curve row pairs a duration in TIME units with an intensity.
-            AddFieldType(mdcMetaData, "IDFCurve_IDFTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, ftSeIDFType, null, "libStormEventIDFCurveTime");
-            AddFieldType(mdcMetaData, "IDFCurve_IDFIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.InchesPerHour, ftSeIDFType, null, "libStormEventIDFCurveIntensity");
+            AddFieldType(mdcMetaData, "IDFCurve_IDFTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, ftSeIDFType, null, "libStormEventIDFCurveTime");
+            AddFieldType(mdcMetaData, "IDFCurve_IDFIntensity", FieldDataType.Real, UnitConversionManager.UnitIndex.InchesPerHour, ftSeIDFType, null, "libStormEventIDFCurveIntensity");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmInputMethodTypes;
 
@@ -240,7 +240,7 @@ namespace Syrofen.Domain.LibraryObjects
             AddFieldType(mdcMetaData, "ExtremeFlowFactor_FlowUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorFlowUnitID");
             AddFieldType(mdcMetaData, "ExtremeFlowFactor_PopUnitID", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorPopUnitID");
             // The cut-off value is a dimensionless ratio.
-            AddFieldType(mdcMetaData, "ExtremeFlowFactor_CutOffValue", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorCutOffValue");
+            AddFieldType(mdcMetaData, "ExtremeFlowFactor_CutOffValue", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorCutOffValue");
 
             MetaDataCache.EnumeratedTypeMemberRow[] etmEffDataTypes;
 
@@ -257,19 +257,19 @@ namespace Syrofen.Domain.LibraryObjects
             // extreme factor table curve list
             MetaDataCache.FieldTypeRow ftEffTableCurveList = AddFieldType(mdcMetaData, "EffTableCurve", FieldDataType.Collection, etmEffDataTypes[(int)ExtremeFlowFactorDataType.Table], "libExtremeFlowFactorTableCurve");
             AddFieldType(mdcMetaData, "EffTableCurveCount", FieldDataType.Integer, etmEffDataTypes[(int)ExtremeFlowFactorDataType.Table], "libExtremeFlowFactorTableCurveCount");
-            AddFieldType(mdcMetaData, "EffTableCurve_BaseLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveBaseLoad");
-            AddFieldType(mdcMetaData, "EffTableCurve_ContributingPopulation", FieldDataType.Double,
+            AddFieldType(mdcMetaData, "EffTableCurve_BaseLoad", FieldDataType.Real, UnitConversionManager.UnitIndex.CFSPerSquareMiles, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveBaseLoad");
+            AddFieldType(mdcMetaData, "EffTableCurve_ContributingPopulation", FieldDataType.Real,
                 UnitConversionManager.UnitIndex.Capita, ftEffTableCurveList, null, "libExtremeFlowFactorTableCurveContributingPopulation");
-            AddFieldType(mdcMetaData, "EffTableCurve_ExtremeFlowFactor", FieldDataType.Double, UnitConversionManager.UnitIndex.None, ftEffTableCurveList, null, "libExtremeFlowFactorEffTableCurveExtremeFlowFactor");
+            AddFieldType(mdcMetaData, "EffTableCurve_ExtremeFlowFactor", FieldDataType.Real, UnitConversionManager.UnitIndex.None, ftEffTableCurveList, null, "libExtremeFlowFactorEffTableCurveExtremeFlowFactor");
 
             // equation coefficients
-            AddFieldType(mdcMetaData, "EffEquationType_EffC1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffC2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC2");
-            AddFieldType(mdcMetaData, "EffEquationType_EffC3", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC3");
-            AddFieldType(mdcMetaData, "EffEquationType_EffE1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffE2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE2");
-            AddFieldType(mdcMetaData, "EffEquationType_EffM1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM1");
-            AddFieldType(mdcMetaData, "EffEquationType_EffM2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC1", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC2", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffC3", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffC3");
+            AddFieldType(mdcMetaData, "EffEquationType_EffE1", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffE2", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffE2");
+            AddFieldType(mdcMetaData, "EffEquationType_EffM1", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM1");
+            AddFieldType(mdcMetaData, "EffEquationType_EffM2", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libExtremeFlowFactorEquationTypeEffM2");
 
             return stvThisSchemaVersion;
 
@@ -288,7 +288,7 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.SupportElementTypeRow EffLibTypeRow = mdcMetaData.SupportElementType.AddSupportElementTypeRow("UnitSanitaryLoadLibrary", "", "", true, "", string.Empty);
 
             // The unit load is in YIELD units and applies to every load type.
-            AddFieldType(mdcMetaData, "UnitSanitaryLoad_UnitLoad", FieldDataType.Double, UnitConversionManager.UnitIndex.CFSPerSquareMiles, "libUnitSanitaryLoad_UnitLoad");
+            AddFieldType(mdcMetaData, "UnitSanitaryLoad_UnitLoad", FieldDataType.Real, UnitConversionManager.UnitIndex.CFSPerSquareMiles, "libUnitSanitaryLoad_UnitLoad");
      
             MetaDataCache.EnumeratedTypeMemberRow[] etmDataTypes;
             // The four groups below are each tied to one UnitSanitaryLoadType member through its
@@ -298,17 +298,17 @@ namespace Syrofen.Domain.LibraryObjects
 
 
             AddFieldType(mdcMetaData, "AreaBasedType_AreaUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaUnit");
-            AddFieldType(mdcMetaData, "AreaBasedType_AreaPopulationEquivalent", FieldDataType.Double,	UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaPopulationEquivalent");
+            AddFieldType(mdcMetaData, "AreaBasedType_AreaPopulationEquivalent", FieldDataType.Real,	UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaPopulationEquivalent");
             // The report fields are UnMappedString, unlike the numeric fields around them.
             AddFieldType(mdcMetaData, "AreaBasedType_AreaReportPopEquivalent", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.AreaBased], "libAreaBasedType_AreaReportPopEquivalent");
 
             // The count-based load unit is a Short, while the other load-unit fields are Integer.
             AddFieldType(mdcMetaData, "CountBasedType_CountLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountLoadUnit");
-            AddFieldType(mdcMetaData, "CountBasedType_CountPopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountPopEquivalent");
+            AddFieldType(mdcMetaData, "CountBasedType_CountPopEquivalent", FieldDataType.Real, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountPopEquivalent");
             AddFieldType(mdcMetaData, "CountBasedType_CountReportAdjustedEquivalent", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.CountBased], "libCountBasedType_CountReportAdjustedEquivalent");
 
             AddFieldType(mdcMetaData, "DischargeBasedType_DischargeUnitLoadUnit", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeUnitLoadUnit");
-            AddFieldType(mdcMetaData, "DischargeBasedType_DischargePopEquivalent", FieldDataType.Double, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargePopEquivalent");
+            AddFieldType(mdcMetaData, "DischargeBasedType_DischargePopEquivalent", FieldDataType.Real, UnitConversionManager.UnitIndex.Capita, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargePopEquivalent");
             AddFieldType(mdcMetaData, "DischargeBasedType_DischargeReportAdjustedPopulation", FieldDataType.Text, UnitConversionManager.UnitIndex.None, null, etmDataTypes[(int)UnitSanitaryLoadType.DischargeBased], "libDischargeBasedType_DischargeReportAdjustedPopulation");
 
             // The population-based type gets only a load unit field, with no population equivalent

@@ -28,20 +28,20 @@ namespace Syrofen.Domain.LibraryObjects
 			// so the field belongs to every pump definition.
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_MotorEfficiency",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.PercentPercent,
 						 "libIdahoPumpDefinition_MotorEfficiency");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_IsVariableSpeedDrive",
-						 FieldDataType.Bool,
+						 FieldDataType.Boolean,
 						 "libIdahoPumpDefinition_IsVariableSpeedDrive");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_HasUserDefinedBestEfficiencyMaxFlow",
-						 FieldDataType.Bool,
+						 FieldDataType.Boolean,
 						 "libIdahoPumpDefinition_HasUserDefinedBestEfficiencyMaxFlow");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CFS,
 						 "libIdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow");
 			AddFieldType(metaDataCache,
@@ -50,17 +50,17 @@ namespace Syrofen.Domain.LibraryObjects
 						 "libSpeedEfficiencyCurveCount");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_PumpAndMotorInertia",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.PoundSquareFeet,
 						 "libIdahoPumpDefinition_PumpAndMotorInertia");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_FullSpeed",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.RPM,
 						 "libIdahoPumpDefinition_FullSpeed");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_ReverseSpinAllowed",
-						 FieldDataType.Bool, "libIdahoPumpDefinition_ReverseSpinAllowed");
+						 FieldDataType.Boolean, "libIdahoPumpDefinition_ReverseSpinAllowed");
 			AddFieldType(metaDataCache,
 						 "IdahoPumpDefinition_SpecificSpeed",
 						 FieldDataType.Integer,
@@ -76,13 +76,13 @@ namespace Syrofen.Domain.LibraryObjects
 			// Speed is stored in the Exponent unit, not RotationalSpeed.
 			AddFieldType(metaDataCache,
 						 "SpeedEfficiencyCurve_Speed",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.None,
 						 aggFieldType, null,
 						 "libSpeedEfficiencyCurve_Speed");
 			AddFieldType(metaDataCache,
 						"SpeedEfficiencyCurve_Efficiency",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType, null,
 						"libSpeedEfficiencyCurve_Efficiency");
@@ -106,7 +106,7 @@ namespace Syrofen.Domain.LibraryObjects
 			// only.
 			AddFieldType(metaDataCache,
 						"ConstantPowerType_PumpPower",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.Horsepower,
 						null,
 						etpeEnums[0],
@@ -125,35 +125,35 @@ namespace Syrofen.Domain.LibraryObjects
 			// field per member.
 			AddSharedEnumFieldType(metaDataCache,
 								   "ShutoffHead",
-								   FieldDataType.Double,
+								   FieldDataType.Real,
 								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libShutoffHead");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "DesignDischarge",
-								   FieldDataType.Double,
+								   FieldDataType.Real,
 								   SyrofenUnitConversion.UnitIndex.CFS,
 								   etpeNotNplshEnums,
 								   "libDesignDischarge");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "DesignHead",
-								   FieldDataType.Double,
+								   FieldDataType.Real,
 								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libDesignHead");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "MaxOperatingDischarge",
-								   FieldDataType.Double,
+								   FieldDataType.Real,
 								   SyrofenUnitConversion.UnitIndex.CFS,
 								   etpeNotNplshEnums,
 								   "libMaxOperatingDischarge");
 
 			AddSharedEnumFieldType(metaDataCache,
 								   "MaxOperatingHead",
-								   FieldDataType.Double,
+								   FieldDataType.Real,
 								   SyrofenUnitConversion.UnitIndex.Feet,
 								   etpeNotNplshEnums,
 								   "libMaxOperatingHead");
@@ -162,7 +162,7 @@ namespace Syrofen.Domain.LibraryObjects
 			// members above.
 			AddFieldType(metaDataCache,
 						"CustomExtendedType_MaxExtendedDischarge",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.CFS,
 						null,
 						etpeEnums[4],
@@ -190,13 +190,13 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						  "PumpCurve_Head",
-						  FieldDataType.Double,
+						  FieldDataType.Real,
 						  SyrofenUnitConversion.UnitIndex.Feet,
 						  pumpCurveAggFieldType, null,
 						  "libPumpCurve_Head");
 			AddFieldType(metaDataCache,
 						 "PumpCurve_Discharge",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CFS,
 						 pumpCurveAggFieldType, null,
 						 "libPumpCurve_Discharge");
@@ -217,14 +217,14 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowDepthCurve_Flow",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CFS,
 						 flowDepthCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowDepthCurve_Depth",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.Feet,
 						 flowDepthCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Depth");
@@ -244,14 +244,14 @@ namespace Syrofen.Domain.LibraryObjects
 			// The label passed here is the same one used by the flow-depth curve's flow column.
 			AddFieldType(metaDataCache,
 						 "PumpFlowVolumeCurve_Flow",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CFS,
 						 flowVolumeCurveAggFieldType, null,
 						 "PumpFlowDepthCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						 "PumpFlowVolumeCurve_Volume",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CubicFeet,
 						 flowVolumeCurveAggFieldType, null,
 						 "PumpFlowVolumeCurve_Volume");
@@ -267,7 +267,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"ConstantEfficiencyType_PumpEfficiency",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						null,
 						etpeEfficiencyEnums[0],
@@ -275,7 +275,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache, 
 						"BestEfficiencyPointType_BEPFlow",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.CFS,
 						null,
 						etpeEfficiencyEnums[1],
@@ -283,7 +283,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache, 
 						"BestEfficiencyPointType_BEPEfficiency",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						null,
 						etpeEfficiencyEnums[1],
@@ -309,7 +309,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"DischargeEfficiencyCurve_Discharge",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.CFS,
 						aggDischargeEfficiencyFieldType,
 						null,
@@ -317,7 +317,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"DischargeEfficiencyCurve_Efficiency",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggDischargeEfficiencyFieldType,
 						null,
@@ -339,14 +339,14 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						 "NPSHCurve_Flow",
-						 FieldDataType.Double,
+						 FieldDataType.Real,
 						 SyrofenUnitConversion.UnitIndex.CFS,
 						 npshCurveAggField, null,
 						 "libNPSHCurve_Flow");
 
 			AddFieldType(metaDataCache,
 						"NPSHCurve_NPSHr",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.Feet,
 						npshCurveAggField, null,
 						"libNPSHCurve_NPSHr");
@@ -396,12 +396,12 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"PressureDependentDemandFunction_HasThresholdPressure",
-						FieldDataType.Bool,
+						FieldDataType.Boolean,
 						"libPressureDependentDemandFunction_HasThresholdPressure");
 
 			AddFieldType(metaDataCache,
 						"PressureDependentDemandFunction_PressureThreshold",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PoundsPerSquareInch,
 						"libPressureDependentDemandFunction_PressureThreshold");
 
@@ -416,7 +416,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"PowerFunctionType_PowerFunctionExponent",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.None,
 						null,
 						etpeEnums[0],
@@ -444,7 +444,7 @@ namespace Syrofen.Domain.LibraryObjects
 			// demand at 50 percent of pressure.
 			AddFieldType(metaDataCache,
 						"PressureFlowCurve_PressurePercent",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
@@ -452,7 +452,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"PressureFlowCurve_DemandPercent",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
@@ -478,7 +478,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"UnitDemandLoad_UnitLoad",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.GPD,
 						"libUnitSanitaryLoad_UnitLoad");
 
@@ -493,12 +493,12 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						  "ReportPopEquivalent",
-						  FieldDataType.Bool,
+						  FieldDataType.Boolean,
 						  "libReportPopEquivalent");
 
 			AddFieldType(metaDataCache,
 						"PopulationEquivalent",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.Capita,
 						"libPopulationEquivalent");
 
@@ -567,7 +567,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"GpvHeadlossFlowCurve_GpvHeadloss",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.Feet,
 						aggFieldType,
 						null,
@@ -575,7 +575,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"GpvHeadlossFlowCurve_GpvFlow",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.CFS,
 						aggFieldType,
 						null,
@@ -619,7 +619,7 @@ namespace Syrofen.Domain.LibraryObjects
 			// and 75 gives 75 percent of the open area at 40 percent closure.
 			AddFieldType(metaDataCache,
 						"ValveCharacteristicCurve_RelativeClosure",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,
@@ -627,7 +627,7 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache,
 						"ValveCharacteristicCurve_RelativeArea",
-						FieldDataType.Double,
+						FieldDataType.Real,
 						SyrofenUnitConversion.UnitIndex.PercentPercent,
 						aggFieldType,
 						null,

@@ -33,34 +33,34 @@ namespace Syrofen.Domain.LibraryObjects
 
 			// common attributes
 			AddFieldType(metaData, "IdahoPattern_PatternStartTime", FieldDataType.DateTime, UnitType.None, "IdahoPattern_PatternStartTime");
-			AddFieldType(metaData, "IdahoPattern_PatternStartingMultiplier", FieldDataType.Double, UnitType.None , "IdahoPattern_PatternStartingMultiplier");
-			AddFieldType(metaData, "IdahoPattern_PatternStartingRelativeClosure", FieldDataType.Double, UnitType.PercentPercent , "IdahoPattern_PatternStartingRelativeClosure");
+			AddFieldType(metaData, "IdahoPattern_PatternStartingMultiplier", FieldDataType.Real, UnitType.None , "IdahoPattern_PatternStartingMultiplier");
+			AddFieldType(metaData, "IdahoPattern_PatternStartingRelativeClosure", FieldDataType.Real, UnitType.PercentPercent , "IdahoPattern_PatternStartingRelativeClosure");
 			// The starting gate opening uses the RelativeClosure unit, the same as the starting
 			// relative closure above.
-			AddFieldType(metaData, "IdahoPattern_PatternStartingGateOpening", FieldDataType.Double, UnitType.PercentPercent , "IdahoPattern_PatternStartingGateOpening");
+			AddFieldType(metaData, "IdahoPattern_PatternStartingGateOpening", FieldDataType.Real, UnitType.PercentPercent , "IdahoPattern_PatternStartingGateOpening");
 			// Each day and month multiplier defaults to "1", so a pattern that leaves them unset
 			// scales nothing; for example a base demand of 10 stays 10 on a Monday in March.
-			AddFieldType(metaData, "IdahoPattern_MondayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_MondayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_TuesdayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_TuesdayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_WednesdayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_WednesdayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_ThursdayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_ThursdayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_FridayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_FridayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_SaturdayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_SaturdayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_SundayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_SundayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_JanuaryMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_JanuaryMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_MondayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_MondayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_TuesdayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_TuesdayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_WednesdayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_WednesdayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_ThursdayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_ThursdayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_FridayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_FridayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_SaturdayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_SaturdayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_SundayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_SundayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_JanuaryMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_JanuaryMultiplier").DefaultValue = "1";
 			// The field name is spelled as it stands; it is the stored key, so changing the
 			// spelling would stop existing data from matching.
-			AddFieldType(metaData, "IdahoPattern_FeburaryMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_FeburaryMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_MarchMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_MarchMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_AprilMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_AprilMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_MayMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_MayMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_JuneMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_JuneMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_JulyMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_JulyMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_AugustMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_AugustMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_SeptemberMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_SeptemberMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_OctoberMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_OctoberMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_NovemberMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_NovemberMultiplier").DefaultValue = "1";
-			AddFieldType(metaData, "IdahoPattern_DecemberMultiplier", FieldDataType.Double, UnitType.None, "IdahoPattern_DecemberMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_FeburaryMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_FeburaryMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_MarchMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_MarchMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_AprilMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_AprilMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_MayMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_MayMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_JuneMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_JuneMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_JulyMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_JulyMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_AugustMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_AugustMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_SeptemberMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_SeptemberMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_OctoberMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_OctoberMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_NovemberMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_NovemberMultiplier").DefaultValue = "1";
+			AddFieldType(metaData, "IdahoPattern_DecemberMultiplier", FieldDataType.Real, UnitType.None, "IdahoPattern_DecemberMultiplier").DefaultValue = "1";
 
 			MetaDataCache.EnumeratedTypeMemberRow[] enumMemberArray;
 			// The same out array is reused for both enums and overwritten each time; nothing below
@@ -77,37 +77,37 @@ namespace Syrofen.Domain.LibraryObjects
 			// The Count field is a separate top-level Long, not a child of the curve, so it sits
 			// beside the array rather than inside it.
 			AddFieldType(metaData, "PatternCurveCount", FieldDataType.Integer, UnitType.None, "PatternCurveCount");
-			AddFieldType(metaData, "PatternCurve_Multiplier", FieldDataType.Double, UnitType.None, patternCurveRow, null, "PatternCurve_Multiplier");
-			AddFieldType(metaData, "PatternCurve_TimeFromStart", FieldDataType.Double, UnitType.Hours, patternCurveRow, null, "PatternCurve_TimeFromStart");
+			AddFieldType(metaData, "PatternCurve_Multiplier", FieldDataType.Real, UnitType.None, patternCurveRow, null, "PatternCurve_Multiplier");
+			AddFieldType(metaData, "PatternCurve_TimeFromStart", FieldDataType.Real, UnitType.Hours, patternCurveRow, null, "PatternCurve_TimeFromStart");
 			#endregion
 
 			#region TransientPumpCurve
 			FieldTypeRow transientPump = AddFieldType(metaData, "TransientPumpCurve", FieldDataType.Collection, UnitType.None, "TransientPumpCurve");
 			AddFieldType(metaData, "TransientPumpCurveCount", FieldDataType.Integer, UnitType.None, "TransientPumpCurveCount");
-			AddFieldType(metaData, "TransientPumpCurve_RelativeSpeedMultiplier", FieldDataType.Double, UnitType.None, transientPump, null, "TransientPumpCurve_RelativeSpeedMultiplier");
-			AddFieldType(metaData, "TransientPumpCurve_TimeFromStart", FieldDataType.Double, UnitType.Hours, transientPump, null, "TransientPumpCurve_TimeFromStart");
+			AddFieldType(metaData, "TransientPumpCurve_RelativeSpeedMultiplier", FieldDataType.Real, UnitType.None, transientPump, null, "TransientPumpCurve_RelativeSpeedMultiplier");
+			AddFieldType(metaData, "TransientPumpCurve_TimeFromStart", FieldDataType.Real, UnitType.Hours, transientPump, null, "TransientPumpCurve_TimeFromStart");
 			#endregion
 			#region TransientValveCurve
 			FieldTypeRow transientValve = AddFieldType(metaData, "TransientValveCurve", FieldDataType.Collection, UnitType.None, "TransientValveCurve");
 			AddFieldType(metaData, "TransientValveCurveCount", FieldDataType.Integer, UnitType.None, "TransientValveCurveCount");
-			AddFieldType(metaData, "TransientValveCurve_RelativeClosure", FieldDataType.Double, UnitType.PercentPercent, transientValve, null, "TransientValveCurve_RelativeClosure");
-			AddFieldType(metaData, "TransientValveCurve_TimeFromStart", FieldDataType.Double, UnitType.Hours, transientValve, null, "TransientValveCurve_TimeFromStart");
+			AddFieldType(metaData, "TransientValveCurve_RelativeClosure", FieldDataType.Real, UnitType.PercentPercent, transientValve, null, "TransientValveCurve_RelativeClosure");
+			AddFieldType(metaData, "TransientValveCurve_TimeFromStart", FieldDataType.Real, UnitType.Hours, transientValve, null, "TransientValveCurve_TimeFromStart");
 			#endregion
 			#region TransientTurbineCurve
 			FieldTypeRow transientTurbineCurve = AddFieldType(metaData, "TransientTurbineCurve", FieldDataType.Collection, UnitType.None, "TransientTurbineCurve");
 			AddFieldType(metaData, "TransientTurbineCurveCount", FieldDataType.Integer, UnitType.None, "TransientTurbineCurveCount");
 			// The gate opening is stored with the RelativeClosure unit even though the field name
 			// says percent, so conversion follows RelativeClosure.
-			AddFieldType(metaData, "TransientTurbineCurve_GateOpeningPercent", FieldDataType.Double, UnitType.PercentPercent, transientTurbineCurve, null, "TransientTurbineCurve_GateOpeningPercent");
-			AddFieldType(metaData, "TransientTurbineCurve_TimeFromStart", FieldDataType.Double, UnitType.Hours, transientTurbineCurve, null, "TransientTurbineCurve_TimeFromStart");
+			AddFieldType(metaData, "TransientTurbineCurve_GateOpeningPercent", FieldDataType.Real, UnitType.PercentPercent, transientTurbineCurve, null, "TransientTurbineCurve_GateOpeningPercent");
+			AddFieldType(metaData, "TransientTurbineCurve_TimeFromStart", FieldDataType.Real, UnitType.Hours, transientTurbineCurve, null, "TransientTurbineCurve_TimeFromStart");
 			#endregion
 			#region ValveRelativeClosureCurve
 			FieldTypeRow valveRc = AddFieldType(metaData, "ValveRelativeClosureCurve", FieldDataType.Collection, UnitType.None, "ValveRelativeClosureCurve");
 			AddFieldType(metaData, "ValveRelativeClosureCurveCount", FieldDataType.Integer, UnitType.None, "ValveRelativeClosureCurveCount");
-			AddFieldType(metaData, "ValveRelativeClosureCurve_RelativeClosure", FieldDataType.Double, UnitType.PercentPercent, valveRc, null, "ValveRelativeClosureCurve_RelativeClosure");
+			AddFieldType(metaData, "ValveRelativeClosureCurve_RelativeClosure", FieldDataType.Real, UnitType.PercentPercent, valveRc, null, "ValveRelativeClosureCurve_RelativeClosure");
 			// Unlike the other curves, this time column uses TransientTime rather than Time, so
 			// its values are converted with a different unit.
-			AddFieldType(metaData, "ValveRelativeClosureCurve_TimeFromStart", FieldDataType.Double, UnitType.Seconds, valveRc, null, "ValveRelativeClosureCurve_TimeFromStart");
+			AddFieldType(metaData, "ValveRelativeClosureCurve_TimeFromStart", FieldDataType.Real, UnitType.Seconds, valveRc, null, "ValveRelativeClosureCurve_TimeFromStart");
 			#endregion
 
 			#endregion
@@ -147,10 +147,10 @@ namespace Syrofen.Domain.LibraryObjects
 
 			AddFieldType(metaDataCache, "GenericFlowHeadlossCurveCount", FieldDataType.Integer, UnitType.None, "GenericFlowHeadlossCurveCount");
 
-			AddFieldType(metaDataCache, "GenericFlowHeadlossCurve_Flow", FieldDataType.Double, UnitType.CFS, genericFlowHeadlossCurve, null, "GenericFlowHeadlossCurve_Flow");
+			AddFieldType(metaDataCache, "GenericFlowHeadlossCurve_Flow", FieldDataType.Real, UnitType.CFS, genericFlowHeadlossCurve, null, "GenericFlowHeadlossCurve_Flow");
 			// Headloss is stored as a Length, so it converts like any other length in the unit
 			// system.
-			AddFieldType(metaDataCache, "GenericFlowHeadlossCurve_Headloss", FieldDataType.Double, UnitType.Feet, genericFlowHeadlossCurve, null, "GenericFlowHeadlossCurve_Headloss");
+			AddFieldType(metaDataCache, "GenericFlowHeadlossCurve_Headloss", FieldDataType.Real, UnitType.Feet, genericFlowHeadlossCurve, null, "GenericFlowHeadlossCurve_Headloss");
 		}
 
 		private SchemaVersion WeirDepthCoefficientMetaData()
@@ -162,10 +162,10 @@ namespace Syrofen.Domain.LibraryObjects
 			metaData.SupportElementType.AddSupportElementTypeRow("WeirDepthCoefficientLibrary", String.Empty, String.Empty, true, "", String.Empty);
 
 			FieldTypeRow weirDepthCoefficientTable = AddFieldType(metaData, "WeirDepthCoefficientTable", FieldDataType.Collection, UnitType.None, "WeirDepthCoefficientTable");
-			AddFieldType(metaData, "WeirDepthCoefficientTable_WeirDepth", FieldDataType.Double, UnitType.Feet, weirDepthCoefficientTable, null, "WeirDepthCoefficientTable_WeirDepth");
+			AddFieldType(metaData, "WeirDepthCoefficientTable_WeirDepth", FieldDataType.Real, UnitType.Feet, weirDepthCoefficientTable, null, "WeirDepthCoefficientTable_WeirDepth");
 			// The coefficient column uses the US discharge coefficient unit rather than NoUnits,
 			// so it is converted when the unit system changes.
-			AddFieldType(metaData, "WeirDepthCoefficientTable_WeirCoefficient", FieldDataType.Double, UnitType.WeirCoefficientUs, weirDepthCoefficientTable, null, "WeirDepthCoefficientTable_WeirCoefficient");
+			AddFieldType(metaData, "WeirDepthCoefficientTable_WeirCoefficient", FieldDataType.Real, UnitType.WeirCoefficientUs, weirDepthCoefficientTable, null, "WeirDepthCoefficientTable_WeirCoefficient");
 			// Here the count field is added after its array columns; the order differs from the
 			// pattern curves, which shows that the position of the count field does not matter to
 			// the cache.
@@ -185,8 +185,8 @@ namespace Syrofen.Domain.LibraryObjects
 			FieldTypeRow weirSubmergenceTable = AddFieldType(metaData, "WeirSubmergenceTable", FieldDataType.Collection, UnitType.None, "WeirSubmergenceTable");
 			// Both submergence columns use the PatternMultiplier unit, treating the ratio and the
 			// flow multiplier as dimensionless scale factors.
-			AddFieldType(metaData, "WeirSubmergenceTable_HwTwRatio", FieldDataType.Double, UnitType.None, weirSubmergenceTable, null, "WeirSubmergenceTable_HwTwRatio");
-			AddFieldType(metaData, "WeirSubmergenceTable_QMultiplier", FieldDataType.Double, UnitType.None, weirSubmergenceTable, null, "WeirSubmergenceTable_QMultiplier");
+			AddFieldType(metaData, "WeirSubmergenceTable_HwTwRatio", FieldDataType.Real, UnitType.None, weirSubmergenceTable, null, "WeirSubmergenceTable_HwTwRatio");
+			AddFieldType(metaData, "WeirSubmergenceTable_QMultiplier", FieldDataType.Real, UnitType.None, weirSubmergenceTable, null, "WeirSubmergenceTable_QMultiplier");
 			AddFieldType(metaData, "WeirSubmergenceTableCount", FieldDataType.Integer, UnitType.None, "WeirSubmergenceTableCount");
 
 			return schemaVersion;
@@ -217,44 +217,44 @@ namespace Syrofen.Domain.LibraryObjects
 			// The enum members are picked by position, so reordering or inserting members in
 			// StorageChamberType would attach these shape fields to the wrong chamber type;
 			// indices 0, 3 and 4 must stay aligned with the enum declaration.
-			AddFieldType(metaData, "CircularPipeStorageType_Diameter", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[0], "CircularPipeStorageType_Diameter");
-			AddFieldType(metaData, "ArchPipeStorageType_FullArea", FieldDataType.Double, UnitType.SquareFeet, null, enumMemberArray[3], "ArchPipeStorageType_FullArea");
-			AddFieldType(metaData, "ArchPipeStorageType_BottomRadius", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_BottomRadius");
-			AddFieldType(metaData, "ArchPipeStorageType_CornerRadius", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_CornerRadius");
-			AddFieldType(metaData, "ArchPipeStorageType_BottomDistance", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_BottomDistance");
-			AddFieldType(metaData, "ArchPipeStorageType_TopRadius", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_TopRadius");
-			AddFieldType(metaData, "VolumePerLengthStorageType_MaximumWidth", FieldDataType.Double, UnitType.Feet, null, enumMemberArray[4], "VolumePerLengthStorageType_MaximumWidth");
+			AddFieldType(metaData, "CircularPipeStorageType_Diameter", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[0], "CircularPipeStorageType_Diameter");
+			AddFieldType(metaData, "ArchPipeStorageType_FullArea", FieldDataType.Real, UnitType.SquareFeet, null, enumMemberArray[3], "ArchPipeStorageType_FullArea");
+			AddFieldType(metaData, "ArchPipeStorageType_BottomRadius", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_BottomRadius");
+			AddFieldType(metaData, "ArchPipeStorageType_CornerRadius", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_CornerRadius");
+			AddFieldType(metaData, "ArchPipeStorageType_BottomDistance", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_BottomDistance");
+			AddFieldType(metaData, "ArchPipeStorageType_TopRadius", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[3], "ArchPipeStorageType_TopRadius");
+			AddFieldType(metaData, "VolumePerLengthStorageType_MaximumWidth", FieldDataType.Real, UnitType.Feet, null, enumMemberArray[4], "VolumePerLengthStorageType_MaximumWidth");
 
-			AddFieldType(metaData, "StorageChamber_EffectiveLength", FieldDataType.Double, UnitType.Feet, "StorageChamber_EffectiveLength");
+			AddFieldType(metaData, "StorageChamber_EffectiveLength", FieldDataType.Real, UnitType.Feet, "StorageChamber_EffectiveLength");
 			// The storage multiplier uses the RelativeClosure unit rather than a length or count.
-			AddFieldType(metaData, "StorageChamber_StorageMultiplier", FieldDataType.Double, UnitType.PercentPercent, "StorageChamber_StorageMultiplier");
+			AddFieldType(metaData, "StorageChamber_StorageMultiplier", FieldDataType.Real, UnitType.PercentPercent, "StorageChamber_StorageMultiplier");
 
-			AddFieldType(metaData, "PipeStorage_Thickness", FieldDataType.Double, UnitType.Feet, "PipeStorage_Thickness");
-			AddFieldType(metaData, "PipeStorage_Rise", FieldDataType.Double, UnitType.Feet, "PipeStorage_Rise");
-			AddFieldType(metaData, "PipeStorage_Span", FieldDataType.Double, UnitType.Feet, "PipeStorage_Span");
+			AddFieldType(metaData, "PipeStorage_Thickness", FieldDataType.Real, UnitType.Feet, "PipeStorage_Thickness");
+			AddFieldType(metaData, "PipeStorage_Rise", FieldDataType.Real, UnitType.Feet, "PipeStorage_Rise");
+			AddFieldType(metaData, "PipeStorage_Span", FieldDataType.Real, UnitType.Feet, "PipeStorage_Span");
 
-			AddFieldType(metaData, "StorageChamber_DefaultSpacing", FieldDataType.Double, UnitType.Feet, "StorageChamber_DefaultSpacing");
+			AddFieldType(metaData, "StorageChamber_DefaultSpacing", FieldDataType.Real, UnitType.Feet, "StorageChamber_DefaultSpacing");
 
 			// section length
 			AddFieldType(metaData, "StorageChamber_SectionLengthVaries", FieldDataType.Boolean, UnitType.None, "StorageChamber_SectionLengthVaries");
-			AddFieldType(metaData, "StorageChamber_StartSectionLength", FieldDataType.Double, UnitType.Feet, "StorageChamber_StartSectionLength");
-			AddFieldType(metaData, "StorageChamber_EndSectionLength", FieldDataType.Double, UnitType.Feet, "StorageChamber_EndSectionLength");
+			AddFieldType(metaData, "StorageChamber_StartSectionLength", FieldDataType.Real, UnitType.Feet, "StorageChamber_StartSectionLength");
+			AddFieldType(metaData, "StorageChamber_EndSectionLength", FieldDataType.Real, UnitType.Feet, "StorageChamber_EndSectionLength");
 
-			AddFieldType(metaData, "StorageChamber_Manufacturer", FieldDataType.String, UnitType.None, "StorageChamber_Manufacturer");
-			AddFieldType(metaData, "StorageChamber_Website", FieldDataType.String, UnitType.None, "StorageChamber_Website");
+			AddFieldType(metaData, "StorageChamber_Manufacturer", FieldDataType.Text, UnitType.None, "StorageChamber_Manufacturer");
+			AddFieldType(metaData, "StorageChamber_Website", FieldDataType.Text, UnitType.None, "StorageChamber_Website");
 
 			AddFieldType(metaData, "LevelWidthCurveCount", FieldDataType.Integer, UnitType.None, "LevelWidthCurveCount");
 			FieldTypeRow levelWidthCurveRow = AddFieldType(metaData, "LevelWidthCurve", FieldDataType.Collection, UnitType.None, "LevelWidthCurve");
-			AddFieldType(metaData, "LevelWidthCurve_Level", FieldDataType.Double, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_Level"); 
-			AddFieldType(metaData, "LevelWidthCurve_Width", FieldDataType.Double, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_Width");
-			AddFieldType(metaData, "LevelWidthCurve_OuterWidth", FieldDataType.Double, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_OuterWidth");
+			AddFieldType(metaData, "LevelWidthCurve_Level", FieldDataType.Real, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_Level"); 
+			AddFieldType(metaData, "LevelWidthCurve_Width", FieldDataType.Real, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_Width");
+			AddFieldType(metaData, "LevelWidthCurve_OuterWidth", FieldDataType.Real, UnitType.Feet, levelWidthCurveRow, null, "LevelWidthCurve_OuterWidth");
 
 			AddFieldType(metaData, "DepthVolumePerLengthCurveCount", FieldDataType.Integer, UnitType.None, "DepthVolumePerLengthCurveCount");
 			FieldTypeRow depthVolumePerLengthCurveRow = AddFieldType(metaData, "DepthVolumePerLengthCurve", FieldDataType.Collection, UnitType.None, "DepthVolumePerLengthCurve");
-			AddFieldType(metaData, "DepthVolumePerLengthCurve_Depth", FieldDataType.Double, UnitType.Feet, depthVolumePerLengthCurveRow, null, "DepthVolumePerLengthCurve_Depth");
+			AddFieldType(metaData, "DepthVolumePerLengthCurve_Depth", FieldDataType.Real, UnitType.Feet, depthVolumePerLengthCurveRow, null, "DepthVolumePerLengthCurve_Depth");
 			// The volume-per-length column uses a bulk unit type that also serves as an area,
 			// since volume per unit length has the dimensions of area.
-			AddFieldType(metaData, "DepthVolumePerLengthCurve_VolumePerLength", FieldDataType.Double, UnitType.CubicFeetPerFoot, depthVolumePerLengthCurveRow, null, "DepthVolumePerLengthCurve_VolumePerLength");
+			AddFieldType(metaData, "DepthVolumePerLengthCurve_VolumePerLength", FieldDataType.Real, UnitType.CubicFeetPerFoot, depthVolumePerLengthCurveRow, null, "DepthVolumePerLengthCurve_VolumePerLength");
 		
 			return schemaVersion;
 		}
@@ -270,14 +270,14 @@ namespace Syrofen.Domain.LibraryObjects
 			metaData.SupportElementType.AddSupportElementTypeRow("VortexValveLibrary",
 				String.Empty, String.Empty, true, "", String.Empty);
 
-			AddFieldType(metaData, "VortexValve_Manufacturer", FieldDataType.String, UnitType.None, "VortexValve_Manufacturer");
-			AddFieldType(metaData, "VortexValve_Website", FieldDataType.String, UnitType.None, "VortexValve_Website");
+			AddFieldType(metaData, "VortexValve_Manufacturer", FieldDataType.Text, UnitType.None, "VortexValve_Manufacturer");
+			AddFieldType(metaData, "VortexValve_Website", FieldDataType.Text, UnitType.None, "VortexValve_Website");
 
 			// Head and flow columns are children of this array row; the count field after them is
 			// top-level.
 			FieldTypeRow headFlowCurveMdaFieldTypeRow = AddFieldType(metaData, "HeadFlowCurve", FieldDataType.Collection, UnitType.None, "HeadFlowCurve");
-			AddFieldType(metaData, "HeadFlowCurve_Head", FieldDataType.Double, UnitType.Feet, headFlowCurveMdaFieldTypeRow, null, "HeadFlowCurve_Head");
-			AddFieldType(metaData, "HeadFlowCurve_Flow", FieldDataType.Double, UnitType.CFS, headFlowCurveMdaFieldTypeRow, null, "HeadFlowCurve_Flow");
+			AddFieldType(metaData, "HeadFlowCurve_Head", FieldDataType.Real, UnitType.Feet, headFlowCurveMdaFieldTypeRow, null, "HeadFlowCurve_Head");
+			AddFieldType(metaData, "HeadFlowCurve_Flow", FieldDataType.Real, UnitType.CFS, headFlowCurveMdaFieldTypeRow, null, "HeadFlowCurve_Flow");
 			AddFieldType(metaData, "HeadFlowCurveCount", FieldDataType.Integer, UnitType.None, "HeadFlowCurveCount");
 
 			return schemaVersion;

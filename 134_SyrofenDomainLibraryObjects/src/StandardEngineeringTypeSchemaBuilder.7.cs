@@ -27,11 +27,11 @@ namespace Syrofen.Domain.LibraryObjects
          // The five Tc fields are stored in minutes and pair by index with the five Qqp columns of
          // each collection row, so adding or removing one here needs the matching collection
          // field.
-         AddFieldType(metaDataCache, "QqpTemplate_Tc1", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc1");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc2", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc2");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc3", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc3");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc4", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc4");
-         AddFieldType(metaDataCache, "QqpTemplate_Tc5", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc5");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc1", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc1");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc2", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc2");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc3", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc3");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc4", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc4");
+         AddFieldType(metaDataCache, "QqpTemplate_Tc5", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, "QqpTemplate_Tc5");
          // The returned row is the parent for the per-row fields below; a Collection field only
          // groups its children, so its unit is the unitless factor.
          MetaDataCache.FieldTypeRow QqpTemplateCollection = AddFieldType(metaDataCache, "QqpTemplateCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, "QqpTemplateCollection");
@@ -41,22 +41,22 @@ namespace Syrofen.Domain.LibraryObjects
 
          // These children pass the collection row as the parent field and null for the enumerated
          // member, which ties them to each collection entry rather than to an inlet type.
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Ttc", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection, null,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Ttc", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection, null,
                                    "QqpTemplateCollection_Ttc");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp1", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp1");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp2", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp2");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp3", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp3", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp3");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp4", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp4", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp4");
 
-         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp5", FieldDataType.Double, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
+         AddFieldType(metaDataCache, "QqpTemplateCollection_Qqp5", FieldDataType.Real, UnitConversionManager.UnitIndex.None, QqpTemplateCollection,
                                    null, "QqpTemplateCollection_Qqp5");
 
          // The count field is registered without the collection as parent, so it sits beside the
@@ -90,8 +90,8 @@ namespace Syrofen.Domain.LibraryObjects
 
          #region Inlet Tables
          #region Main Store Table Fields
-         AddFieldType(metaDataCache, "Inlet_StructureLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureLength");
-         AddFieldType(metaDataCache, "Inlet_StructureWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureWidth");
+         AddFieldType(metaDataCache, "Inlet_StructureLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureLength");
+         AddFieldType(metaDataCache, "Inlet_StructureWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "Inlet_StructureWidth");
          #endregion
          #region CurbOpening Table Fields
          // The curb opening, grate and design length fields are registered without a parent
@@ -142,29 +142,29 @@ namespace Syrofen.Domain.LibraryObjects
       /// </summary>
       private void InletCurbOpeningLibraryMetaData(ref MetaDataCache metaDataCache)
       {
-         AddFieldType(metaDataCache, "InletType_CurbOpeningHeight", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_CurbOpeningHeight");
-         AddFieldType(metaDataCache, "InletType_DefaultCurbOpeningLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet,
+         AddFieldType(metaDataCache, "InletType_CurbOpeningHeight", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "InletType_CurbOpeningHeight");
+         AddFieldType(metaDataCache, "InletType_DefaultCurbOpeningLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet,
                       "InletType_DefaultCurbOpeningLength");
-         AddFieldType(metaDataCache, "InletType_LocalDepression", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_LocalDepression");
+         AddFieldType(metaDataCache, "InletType_LocalDepression", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "InletType_LocalDepression");
          // The throat angle is the only curb opening field stored as an angle; the others are
          // lengths in feet.
-         AddFieldType(metaDataCache, "InletType_ThroatAngle", FieldDataType.Double, UnitConversionManager.UnitIndex.AngleDegrees, "InletType_ThroatAngle");
-         AddFieldType(metaDataCache, "InletType_DepressionWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_DepressionWidth");
+         AddFieldType(metaDataCache, "InletType_ThroatAngle", FieldDataType.Real, UnitConversionManager.UnitIndex.AngleDegrees, "InletType_ThroatAngle");
+         AddFieldType(metaDataCache, "InletType_DepressionWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "InletType_DepressionWidth");
          AddEnumeratedFieldType(metaDataCache, "CurbInletThroatType", typeof (CurbInletThroatType), "CurbInletThroatType");
       }
 
       private void InletGrateLibraryMetaData(ref MetaDataCache metaDataCache)
       {
          AddEnumeratedFieldType(metaDataCache, "GrateType", typeof (GrateTypeType), "GrateType");
-         AddFieldType(metaDataCache, "InletType_DefaultGrateLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_DefaultGrateLength");
-         AddFieldType(metaDataCache, "InletType_GrateWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, "InletType_GrateWidth");
+         AddFieldType(metaDataCache, "InletType_DefaultGrateLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "InletType_DefaultGrateLength");
+         AddFieldType(metaDataCache, "InletType_GrateWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "InletType_GrateWidth");
       }
 
       private void InletSlotLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
       {
-         AddFieldType(metaDataCache, "SlotType_DefaultSlotLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow,
+         AddFieldType(metaDataCache, "SlotType_DefaultSlotLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow,
                       "SlotType_DefaultSlotLength");
-         AddFieldType(metaDataCache, "SlotType_SlotWidth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "SlotType_SlotWidth");
+         AddFieldType(metaDataCache, "SlotType_SlotWidth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "SlotType_SlotWidth");
       }
 
       private void InletGenericLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
@@ -175,9 +175,9 @@ namespace Syrofen.Domain.LibraryObjects
                                                                      UnitConversionManager.UnitIndex.None, null, parentMemberRow, "InletInflowCaptureCurve");
          AddFieldType(metaDataCache, "InletInflowCaptureCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, parentMemberRow,
                       "InletInflowCaptureCurveCount");
-         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowToInlet", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
+         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowToInlet", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
                       null, "InletInflowCaptureCurve_FlowToInlet");
-         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowCaptured", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
+         AddFieldType(metaDataCache, "InletInflowCaptureCurve_FlowCaptured", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, flowCapCollection,
                       null, "InletInflowCaptureCurve_FlowCaptured");
       }
 
@@ -189,9 +189,9 @@ namespace Syrofen.Domain.LibraryObjects
                                                                           UnitConversionManager.UnitIndex.None, null, parentMemberRow, "DepthCapturedFlowCurve");
          AddFieldType(metaDataCache, "DepthCapturedFlowCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, parentMemberRow,
                       "DepthCapturedFlowCurveCount");
-         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_Depth", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, depthCaptureCollection,
+         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_Depth", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, depthCaptureCollection,
                       null, "DepthCapturedFlowCurve_Depth");
-         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_CapturedFlow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFS, depthCaptureCollection,
+         AddFieldType(metaDataCache, "DepthCapturedFlowCurve_CapturedFlow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFS, depthCaptureCollection,
                       null, "DepthCapturedFlowCurve_CapturedFlow");
       }
 
@@ -202,7 +202,7 @@ namespace Syrofen.Domain.LibraryObjects
          MetaDataCache.FieldTypeRow lengthCollection = AddFieldType(metaDataCache, "DesignLengthCollection", FieldDataType.Collection, UnitConversionManager.UnitIndex.None,
                                                                     "DesignLengthCollection");
          AddFieldType(metaDataCache, "DesignLengthCollectionCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "DesignLengthCollectionCount");
-         AddFieldType(metaDataCache, "DesignLengthCollection_DesignLength", FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, lengthCollection, null,
+         AddFieldType(metaDataCache, "DesignLengthCollection_DesignLength", FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, lengthCollection, null,
                       "DesignLengthCollection_DesignLength");
       }
    }

@@ -45,31 +45,31 @@ namespace Syrofen.Domain.LibraryObjects
 
 			// Hydro35 stores six fixed depths: the 2-year and 100-year storms at 5, 15 and 60
 			// minutes. Each depth is in Length_SmallInch.
-			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearFiveMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearFiveMinuteDepth");
-			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearFifteenMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearFifteenMinuteDepth");
-			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearSixtyMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearSixtyMinuteDepth");
-			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearFiveMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearFiveMinuteDepth");
-			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearFifteenMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearFifteenMinuteDepth");
-			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearSixtyMinuteDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearSixtyMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearFiveMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearFiveMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearFifteenMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearFifteenMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_TwoYearSixtyMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_TwoYearSixtyMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearFiveMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearFiveMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearFifteenMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearFifteenMinuteDepth");
+			AddFieldType(miscMetaDataCache, "Hydro35Type_OneHundredYearSixtyMinuteDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, null, StormEventGroupTypeEnum[(int)StormEventGroupType.Hydro35], "Hydro35Type_OneHundredYearSixtyMinuteDepth");
 
-			AddFieldType(miscMetaDataCache, "TableEquationType_CoeffA", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_CoeffA");
-			AddFieldType(miscMetaDataCache, "TableEquationType_CoeffB", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_CoeffB");
-			AddFieldType(miscMetaDataCache, "TableEquationType_ExponM", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_ExponM");
-			AddFieldType(miscMetaDataCache, "TableEquationType_ExponN", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_ExponN");
+			AddFieldType(miscMetaDataCache, "TableEquationType_CoeffA", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_CoeffA");
+			AddFieldType(miscMetaDataCache, "TableEquationType_CoeffB", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_CoeffB");
+			AddFieldType(miscMetaDataCache, "TableEquationType_ExponM", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_ExponM");
+			AddFieldType(miscMetaDataCache, "TableEquationType_ExponN", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_ExponN");
 			// These unit selectors are stored as plain integers with no unit index. Whatever code
 			// reads them decides what each integer means.
 			AddFieldType(miscMetaDataCache, "TableEquationType_DurationUnit", FieldDataType.Integer, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_DurationUnit");
 			AddFieldType(miscMetaDataCache, "TableEquationType_IntensityUnit", FieldDataType.Integer, StormEventGroupTypeEnum[(int)StormEventGroupType.TableEquation], "TableEquationType_IntensityUnit");
 
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_C", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_C");
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d1", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d1");
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d2", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d2");
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d3", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d3");
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_e", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_e");
-			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_f", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_f");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_C", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_C");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d1", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d1");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d2", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d2");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_d3", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_d3");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_e", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_e");
+			AddFieldType(miscMetaDataCache, "FloodEstimationHandbookUKType_f", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.FloodEstimationUK), "FloodEstimationHandbookUKType_f");
 
-			AddFieldType(miscMetaDataCache, "UKStandardType_R", FieldDataType.Double, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.UKStandard), "UKStandardType_R");
-			AddFieldType(miscMetaDataCache, "UKStandardType_M560", FieldDataType.Double, UnitConversionManager.UnitIndex.PoundForce, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.UKStandard), "UKStandardType_M560");
+			AddFieldType(miscMetaDataCache, "UKStandardType_R", FieldDataType.Real, UnitConversionManager.UnitIndex.None, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.UKStandard), "UKStandardType_R");
+			AddFieldType(miscMetaDataCache, "UKStandardType_M560", FieldDataType.Real, UnitConversionManager.UnitIndex.PoundForce, null, LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.UKStandard), "UKStandardType_M560");
 
 			MetaDataCache.EnumeratedTypeMemberRow[] UKStandardLocationEnum;
 			AddEnumeratedFieldType(miscMetaDataCache, "UKStandardLocation", typeof(UKStandardLocation), "UKStandardLocation", LookUpEnumeratedTypeMemberRow(StormEventGroupTypeEnum, (int)StormEventGroupType.UKStandard), out UKStandardLocationEnum);
@@ -83,48 +83,48 @@ namespace Syrofen.Domain.LibraryObjects
 
 			// ReturnEvent uses Time_Hour, while the timing fields of a storm event use
 			// Time_Minute. The two must not be compared without conversion.
-			AddFieldType(miscMetaDataCache, "StormEventsCollection_ReturnEvent", FieldDataType.Double, UnitConversionManager.UnitIndex.Hours, stormEventCollection, null, "StormEventsCollection_ReturnEvent");
+			AddFieldType(miscMetaDataCache, "StormEventsCollection_ReturnEvent", FieldDataType.Real, UnitConversionManager.UnitIndex.Hours, stormEventCollection, null, "StormEventsCollection_ReturnEvent");
 			AddFieldType(miscMetaDataCache, "IdfDataInputMethod_DurationUnit", FieldDataType.Integer, stormEventCollection, "IdfDataInputMethod_DurationUnit");
 			AddFieldType(miscMetaDataCache, "IdfDataInputMethod_IntensityUnit", FieldDataType.Integer, stormEventCollection, "IdfDataInputMethod_IntensityUnit");
 			AddFieldType(miscMetaDataCache, "RainDataFileType_StationID", FieldDataType.Text, stormEventCollection, "RainDataFileType_StationID");
-			AddFieldType(miscMetaDataCache, "RainDataFileType_TimeInterval", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "RainDataFileType_TimeInterval");
-			AddFieldType(miscMetaDataCache, "StormEventsCollection_SnowCatchFactor", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventsCollection_SnowCatchFactor");
+			AddFieldType(miscMetaDataCache, "RainDataFileType_TimeInterval", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "RainDataFileType_TimeInterval");
+			AddFieldType(miscMetaDataCache, "StormEventsCollection_SnowCatchFactor", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventsCollection_SnowCatchFactor");
 
-			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_CoeffA", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_CoeffA");
-			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_CoeffB", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_CoeffB");
-			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_ExponN", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_ExponN");
+			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_CoeffA", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_CoeffA");
+			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_CoeffB", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_CoeffB");
+			AddFieldType(miscMetaDataCache, "IdfCurveEquationType_ExponN", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfCurveEquationType_ExponN");
 
-			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffA", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffA");
-			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffB", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffB");
-			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffC", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffC");
-			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffD", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffD");
+			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffA", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffA");
+			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffB", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffB");
+			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffC", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffC");
+			AddFieldType(miscMetaDataCache, "IdfPolynomialLogType_CoeffD", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "IdfPolynomialLogType_CoeffD");
 
 			AddFieldType(miscMetaDataCache, "StormEventsCollection_StormIdentifier", FieldDataType.Text, stormEventCollection, "StormEventsCollection_StormIdentifier");
 			AddFieldType(miscMetaDataCache, "StormEventsCollection_Label", FieldDataType.Text, stormEventCollection, "StormEventsCollection_Label");
-			AddFieldType(miscMetaDataCache, "StormEvent_StartTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_StartTime");
-			AddFieldType(miscMetaDataCache, "StormEvent_EndTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_EndTime");
-			AddFieldType(miscMetaDataCache, "StormEvent_Increment", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_Increment");
+			AddFieldType(miscMetaDataCache, "StormEvent_StartTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_StartTime");
+			AddFieldType(miscMetaDataCache, "StormEvent_EndTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_EndTime");
+			AddFieldType(miscMetaDataCache, "StormEvent_Increment", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_Increment");
 
 			AddFieldType(miscMetaDataCache, "StormEvent_Source", FieldDataType.Text, stormEventCollection, "StormEvent_Source");
 			AddFieldType(miscMetaDataCache, "StormEvent_WasConstructed", FieldDataType.Boolean, stormEventCollection, "StormEvent_WasConstructed");
-			AddFieldType(miscMetaDataCache, "StormEvent_StormEventDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, stormEventCollection, null, "StormEvent_StormEventDepth");
-			AddFieldType(miscMetaDataCache, "StormEvent_StormEventDuration", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_StormEventDuration");
+			AddFieldType(miscMetaDataCache, "StormEvent_StormEventDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, stormEventCollection, null, "StormEvent_StormEventDepth");
+			AddFieldType(miscMetaDataCache, "StormEvent_StormEventDuration", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "StormEvent_StormEventDuration");
 			AddFieldType(miscMetaDataCache, "StormEvent_DimensionlessCurveLibraryGUID", FieldDataType.Text, stormEventCollection, "StormEvent_DimensionlessCurveLibraryGUID");
 			AddFieldType(miscMetaDataCache, "StormEvent_DimensionlessCurveGUID", FieldDataType.Text, stormEventCollection, "StormEvent_DimensionlessCurveGUID");
 
-			AddFieldType(miscMetaDataCache, "ChicagoStormType_CoeffA", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_CoeffA");
+			AddFieldType(miscMetaDataCache, "ChicagoStormType_CoeffA", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_CoeffA");
 			// ConstB has a time unit, Time_SmallMinute, while the other Chicago parameters are
 			// dimensionless.
-			AddFieldType(miscMetaDataCache, "ChicagoStormType_ConstB", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "ChicagoStormType_ConstB");
-			AddFieldType(miscMetaDataCache, "ChicagoStormType_ExpoC", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_ExpoC");
-			AddFieldType(miscMetaDataCache, "ChicagoStormType_FractionR", FieldDataType.Double, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_FractionR");
+			AddFieldType(miscMetaDataCache, "ChicagoStormType_ConstB", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, stormEventCollection, null, "ChicagoStormType_ConstB");
+			AddFieldType(miscMetaDataCache, "ChicagoStormType_ExpoC", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_ExpoC");
+			AddFieldType(miscMetaDataCache, "ChicagoStormType_FractionR", FieldDataType.Real, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormType_FractionR");
 			AddFieldType(miscMetaDataCache, "ChicagoStormType_WasConstructed", FieldDataType.Boolean, stormEventCollection, "ChicagoStormType_WasConstructed");
 
 			MetaDataCache.EnumeratedTypeMemberRow[] stormEventTypeEnumerations;
 			// This enumeration field is added inside the storm event collection, so each event
 			// chooses its own StormEventType. The Idf, Depth and Intensity sub-collections below
 			// hang off its members.
-			MetaDataCache.FieldTypeRow stormEventTypeRow = AddFieldType(miscMetaDataCache, "StormEventType", FieldDataType.Enumeration, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventType");
+			MetaDataCache.FieldTypeRow stormEventTypeRow = AddFieldType(miscMetaDataCache, "StormEventType", FieldDataType.Enumerated, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventType");
 			string[] stormEventTypeNames = Enum.GetNames(typeof(StormEventType));
 			int[] stormEventTypeValues = (int[])Enum.GetValues(typeof(StormEventType));
 			// The array is sized from the values and the loop is bounded by the names.
@@ -142,7 +142,7 @@ namespace Syrofen.Domain.LibraryObjects
 			}
 
 			MetaDataCache.EnumeratedTypeMemberRow[] chicagoStormDataFormatEnumerations;
-			MetaDataCache.FieldTypeRow chicagoStormDataFormatTypeRow = AddFieldType(miscMetaDataCache, "ChicagoStormDataFormatType", FieldDataType.Enumeration, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormDataFormatType");
+			MetaDataCache.FieldTypeRow chicagoStormDataFormatTypeRow = AddFieldType(miscMetaDataCache, "ChicagoStormDataFormatType", FieldDataType.Enumerated, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "ChicagoStormDataFormatType");
 			string[] chicagoStormDataFormatTypeNames = Enum.GetNames(typeof(ChicagoStormDataFormat));
 			int[] chicagoStormDataFormatTypeValues = (int[])Enum.GetValues(typeof(ChicagoStormDataFormat));
 			chicagoStormDataFormatEnumerations = new MetaDataCache.EnumeratedTypeMemberRow[chicagoStormDataFormatTypeValues.Length];
@@ -166,8 +166,8 @@ namespace Syrofen.Domain.LibraryObjects
 			MetaDataCache.FieldTypeRow idfCurveField = AddFieldType(miscMetaDataCache, "IDFCurve", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, stormEventTypeEnumerations[(int)StormEventType.IDFStormEvent], "IDFCurve");
 			idfCurveField.CollectionFieldTypeID = stormEventCollection.FieldTypeID;
 
-			AddFieldType(miscMetaDataCache, "IDFCurve_IDFTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, idfCurveField, null, "IDFCurve_IDFTime");
-			AddFieldType(miscMetaDataCache, "IDFCurve_IDFIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, idfCurveField, null, "IDFCurve_IDFIntensity");
+			AddFieldType(miscMetaDataCache, "IDFCurve_IDFTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, idfCurveField, null, "IDFCurve_IDFTime");
+			AddFieldType(miscMetaDataCache, "IDFCurve_IDFIntensity", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, idfCurveField, null, "IDFCurve_IDFIntensity");
 
 			// The Chicago intensity table is parented to the Depth member, the same as
 			// StormEventDepths, so both apply when an event's type is Depth.
@@ -178,8 +178,8 @@ namespace Syrofen.Domain.LibraryObjects
 			chicagoStormIntensitiesField.CollectionFieldTypeID = stormEventCollection.FieldTypeID;
 
 			// Chicago times use Time_SmallMinute, whereas IDFCurve_IDFTime uses Time_Minute.
-			AddFieldType(miscMetaDataCache, "ChicagoStormIntensities_IDFTime", FieldDataType.Double, UnitConversionManager.UnitIndex.Minutes, chicagoStormIntensitiesField, null, "ChicagoStormIntensities_IDFTime");
-			AddFieldType(miscMetaDataCache, "ChicagoStormIntensities_IDFIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, chicagoStormIntensitiesField, null, "ChicagoStormIntensities_IDFIntensity");
+			AddFieldType(miscMetaDataCache, "ChicagoStormIntensities_IDFTime", FieldDataType.Real, UnitConversionManager.UnitIndex.Minutes, chicagoStormIntensitiesField, null, "ChicagoStormIntensities_IDFTime");
+			AddFieldType(miscMetaDataCache, "ChicagoStormIntensities_IDFIntensity", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, chicagoStormIntensitiesField, null, "ChicagoStormIntensities_IDFIntensity");
 
 			MetaDataCache.FieldTypeRow stormEventDepthsCountRow = AddFieldType(miscMetaDataCache, "StormEventDepthsCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, stormEventTypeEnumerations[(int)StormEventType.DepthStormEvent], "StormEventDepthsCount");
 			stormEventDepthsCountRow.CollectionFieldTypeID = stormEventCollection.FieldTypeID;
@@ -187,7 +187,7 @@ namespace Syrofen.Domain.LibraryObjects
 			MetaDataCache.FieldTypeRow stormEventDepthsField = AddFieldType(miscMetaDataCache, "StormEventDepths", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, stormEventTypeEnumerations[(int)StormEventType.DepthStormEvent], "StormEventDepths");
 			stormEventDepthsField.CollectionFieldTypeID = stormEventCollection.FieldTypeID;
 
-			AddFieldType(miscMetaDataCache, "StormEventDepths_StormEventDepth", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, stormEventDepthsField, null, "StormEventDepths_StormEventDepth");
+			AddFieldType(miscMetaDataCache, "StormEventDepths_StormEventDepth", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, stormEventDepthsField, null, "StormEventDepths_StormEventDepth");
 
 			// This count row gets no CollectionFieldTypeID, unlike the IDF, Chicago and depth
 			// counts and the intensities collection just below. It therefore sits at group level
@@ -197,12 +197,12 @@ namespace Syrofen.Domain.LibraryObjects
 			MetaDataCache.FieldTypeRow stormEventIntensitiesField = AddFieldType(miscMetaDataCache, "StormEventIntensities", FieldDataType.Collection, UnitConversionManager.UnitIndex.None, null, stormEventTypeEnumerations[(int)StormEventType.IntensityStormEvent], "StormEventIntensities");
 			stormEventIntensitiesField.CollectionFieldTypeID = stormEventCollection.FieldTypeID;
 
-			AddFieldType(miscMetaDataCache, "StormEventIntensities_StormEventIntensity", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, stormEventIntensitiesField, null, "StormEventIntensities_StormEventIntensity");
+			AddFieldType(miscMetaDataCache, "StormEventIntensities_StormEventIntensity", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, stormEventIntensitiesField, null, "StormEventIntensities_StormEventIntensity");
 
 			// The member rows are not kept here, because nothing later in this method is parented
 			// to a StormEventDepthType value. The type arrays declared earlier are reused to fill
 			// it.
-			MetaDataCache.FieldTypeRow stormEventDepthTypeRow = AddFieldType(miscMetaDataCache, "StormEventDepthType", FieldDataType.Enumeration, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventDepthType");
+			MetaDataCache.FieldTypeRow stormEventDepthTypeRow = AddFieldType(miscMetaDataCache, "StormEventDepthType", FieldDataType.Enumerated, UnitConversionManager.UnitIndex.None, stormEventCollection, null, "StormEventDepthType");
 			stormEventTypeNames = Enum.GetNames(typeof(StormEventDepthType));
 			stormEventTypeValues = (int[])Enum.GetValues(typeof(StormEventDepthType));
 			for (int i = 0; i < stormEventTypeNames.Length; i++)
@@ -222,23 +222,23 @@ namespace Syrofen.Domain.LibraryObjects
 			// parented neither to a collection nor to an enumeration member.
 			miscMetaDataCache.SupportElementType.AddSupportElementTypeRow("GasPipeTypeLibrary", string.Empty, string.Empty, true, "", string.Empty);
 
-			AddFieldType(miscMetaDataCache, "GasPipeType_InnerDiameter", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, "GasPipeType_InnerDiameter");
-			AddFieldType(miscMetaDataCache, "GasPipeType_PressureStage", FieldDataType.Double, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "GasPipeType_PressureStage");
-			AddFieldType(miscMetaDataCache, "GasPipeType_OuterDiameter", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, "GasPipeType_OuterDiameter");
-			AddFieldType(miscMetaDataCache, "GasPipeType_WallThickness", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, "GasPipeType_WallThickness");
+			AddFieldType(miscMetaDataCache, "GasPipeType_InnerDiameter", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, "GasPipeType_InnerDiameter");
+			AddFieldType(miscMetaDataCache, "GasPipeType_PressureStage", FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "GasPipeType_PressureStage");
+			AddFieldType(miscMetaDataCache, "GasPipeType_OuterDiameter", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, "GasPipeType_OuterDiameter");
+			AddFieldType(miscMetaDataCache, "GasPipeType_WallThickness", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, "GasPipeType_WallThickness");
 			// The Darcy-Weisbach roughness E is a length and so shares Diameter_Inch with the pipe
 			// dimensions.
-			AddFieldType(miscMetaDataCache, "GasPipeType_DarcyWeisbachE", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, "GasPipeType_DarcyWeisbachE");
-			AddFieldType(miscMetaDataCache, "GasPipeType_SpecificWeight", FieldDataType.Double, UnitConversionManager.UnitIndex.PoundsForcePerCubicFoot, "GasPipeType_SpecificWeight");
+			AddFieldType(miscMetaDataCache, "GasPipeType_DarcyWeisbachE", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, "GasPipeType_DarcyWeisbachE");
+			AddFieldType(miscMetaDataCache, "GasPipeType_SpecificWeight", FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsForcePerCubicFoot, "GasPipeType_SpecificWeight");
 			AddFieldType(miscMetaDataCache, "GasPipeType_Vendor", FieldDataType.Text, UnitConversionManager.UnitIndex.None, "GasPipeType_Vendor");
 			AddFieldType(miscMetaDataCache, "GasPipeType_Material", FieldDataType.Text, UnitConversionManager.UnitIndex.None, "GasPipeType_Material");
 			AddFieldType(miscMetaDataCache, "GasPipeType_OrderNumber", FieldDataType.Text, UnitConversionManager.UnitIndex.None, "GasPipeType_OrderNumber");
 			AddFieldType(miscMetaDataCache, "GasPipeType_UseForDesign", FieldDataType.Boolean, UnitConversionManager.UnitIndex.None, "GasPipeType_UseForDesign");
 			// This unit index is declared for air distribution systems and is reused here for the
 			// gas headloss limit.
-			AddFieldType(miscMetaDataCache, "GasPipeType_MaxSpecificHeadloss", FieldDataType.Double, UnitConversionManager.UnitIndex.PercentSlope, "GasPipeType_MaxSpecificHeadloss");
-			AddFieldType(miscMetaDataCache, "GasPipeType_MaxVelocity", FieldDataType.Double, UnitConversionManager.UnitIndex.VelocityFeetPerSecond, "GasPipeType_MaxVelocity");
-			AddFieldType(miscMetaDataCache, "GasPipeType_Costs", FieldDataType.Double, UnitConversionManager.UnitIndex.DollarsPerFoot, "GasPipeType_Costs");
+			AddFieldType(miscMetaDataCache, "GasPipeType_MaxSpecificHeadloss", FieldDataType.Real, UnitConversionManager.UnitIndex.PercentSlope, "GasPipeType_MaxSpecificHeadloss");
+			AddFieldType(miscMetaDataCache, "GasPipeType_MaxVelocity", FieldDataType.Real, UnitConversionManager.UnitIndex.VelocityFeetPerSecond, "GasPipeType_MaxVelocity");
+			AddFieldType(miscMetaDataCache, "GasPipeType_Costs", FieldDataType.Real, UnitConversionManager.UnitIndex.DollarsPerFoot, "GasPipeType_Costs");
 
 			return schemaVersion;
 		}
@@ -256,8 +256,8 @@ namespace Syrofen.Domain.LibraryObjects
 			// The count is added with no parent collection and no enumeration member, so it is
 			// stored once per curve entry. It sits beside the collection rather than inside it.
 			AddFieldType(miscMetaDataCache, "AirFlowPressureCurveCount", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, null, null, "AirFlowPressureCurveCount");
-			AddFieldType(miscMetaDataCache, "AirFlowPressureCurve_Flow", FieldDataType.Double, UnitConversionManager.UnitIndex.CFM, airFlowPressureCurve, null, "AirFlowPressureCurve_Flow");
-			AddFieldType(miscMetaDataCache, "AirFlowPressureCurve_Pressure", FieldDataType.Double, UnitConversionManager.UnitIndex.Inches, airFlowPressureCurve, null, "AirFlowPressureCurve_Pressure");
+			AddFieldType(miscMetaDataCache, "AirFlowPressureCurve_Flow", FieldDataType.Real, UnitConversionManager.UnitIndex.CFM, airFlowPressureCurve, null, "AirFlowPressureCurve_Flow");
+			AddFieldType(miscMetaDataCache, "AirFlowPressureCurve_Pressure", FieldDataType.Real, UnitConversionManager.UnitIndex.Inches, airFlowPressureCurve, null, "AirFlowPressureCurve_Pressure");
 
 			return schemaVersion;
 		}

@@ -32,11 +32,11 @@ namespace Syrofen.Domain.LibraryObjects
 			// CatalogGutter...
 			// These are the standard types that most if not all libraries should have.
 			// 
-			AddFieldType(metaDataCache, "CatalogGutter_Material",				FieldDataType.String,			UnitConversionManager.UnitIndex.Undefined, "CatalogGutter_Material");
-			AddFieldType(metaDataCache, "CatalogGutter_ManningsN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_ManningsN");
-			AddFieldType(metaDataCache, "CatalogGutter_DarcyWeisbachE",			FieldDataType.Double,			UnitConversionManager.UnitIndex.Feet, "CatalogGutter_DarcyWeisbachE");
-			AddFieldType(metaDataCache, "CatalogGutter_HazenWilliamsC",			FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_HazenWilliamsC");
-			AddFieldType(metaDataCache, "CatalogGutter_KuttersN",				FieldDataType.Double,			UnitConversionManager.UnitIndex.None, "CatalogGutter_KuttersN");
+			AddFieldType(metaDataCache, "CatalogGutter_Material",				FieldDataType.Text,			UnitConversionManager.UnitIndex.None, "CatalogGutter_Material");
+			AddFieldType(metaDataCache, "CatalogGutter_ManningsN",				FieldDataType.Real,			UnitConversionManager.UnitIndex.None, "CatalogGutter_ManningsN");
+			AddFieldType(metaDataCache, "CatalogGutter_DarcyWeisbachE",			FieldDataType.Real,			UnitConversionManager.UnitIndex.Feet, "CatalogGutter_DarcyWeisbachE");
+			AddFieldType(metaDataCache, "CatalogGutter_HazenWilliamsC",			FieldDataType.Real,			UnitConversionManager.UnitIndex.None, "CatalogGutter_HazenWilliamsC");
+			AddFieldType(metaDataCache, "CatalogGutter_KuttersN",				FieldDataType.Real,			UnitConversionManager.UnitIndex.None, "CatalogGutter_KuttersN");
 			
 			//
 			// GutterShape enumerated over catalog gutter.
@@ -52,8 +52,8 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType
 					(metaDataCache
 						,"ConventionalGutterType_GutterDepression"
-						, FieldDataType.Float
-						, UnitConversionManager.UnitIndex.Undefined
+						, FieldDataType.Real
+						, UnitConversionManager.UnitIndex.None
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.VShaped)},
@@ -62,7 +62,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType
 					(metaDataCache
 						, "ConventionalGutterType_GutterCrossSlope"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.PercentPercent
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
@@ -72,7 +72,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType
 					(metaDataCache
 						, "ConventionalGutterType_RoadCrossSlope"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.PercentPercent
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
@@ -82,7 +82,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType
 					(metaDataCache
 						, "ConventionalGutterType_GutterWidth"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.Feet
 						, new MetaDataCache.EnumeratedTypeMemberRow[]{
 							LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Conventional),
@@ -99,7 +99,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType
 					(metaDataCache
 						, "GutterShapeType_RightSideSlope"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.FootPerFoot
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Trapezoidal)
@@ -108,7 +108,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType
 					(metaDataCache
 						, "GutterShapeType_LeftSideSlope"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.FootPerFoot
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.Trapezoidal)
@@ -121,7 +121,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType
 					(metaDataCache
 						, "VShapedGutterType_CurbCrossSlope"
-						, FieldDataType.Double
+						, FieldDataType.Real
 						, UnitConversionManager.UnitIndex.PercentPercent
 						, null
 						, LookUpEnumeratedTypeMemberRow(gutterShapeEnumMemberRows, (int)GutterShapeType.VShaped)
@@ -138,7 +138,7 @@ namespace Syrofen.Domain.LibraryObjects
 				(metaDataCache
 					, "IrregularGutterCrossSection"
 					, FieldDataType.Collection
-					, UnitConversionManager.UnitIndex.Undefined
+					, UnitConversionManager.UnitIndex.None
 					, null
 					, gutterShapeEnumMemberRows[(int)GutterShapeType.Irregular]
 					, "IrregularGutterCrossSection");
@@ -147,7 +147,7 @@ namespace Syrofen.Domain.LibraryObjects
 				(metaDataCache
 					, "IrregularGutterCrossSectionCount"
 					, FieldDataType.Integer
-					, UnitConversionManager.UnitIndex.Undefined
+					, UnitConversionManager.UnitIndex.None
 					, null
 					, gutterShapeEnumMemberRows[(int)GutterShapeType.Irregular]
 					, "IrregularGutterCrossSectionCount");
@@ -166,17 +166,17 @@ namespace Syrofen.Domain.LibraryObjects
 		}
 		private void GutterShapeTrapezoidalGutterLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "TrapezoidalGutterType_BottomWidth",		FieldDataType.Double,			UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "TrapezoidalGutterType_BottomWidth");
+			AddFieldType(metaDataCache, "TrapezoidalGutterType_BottomWidth",		FieldDataType.Real,			UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "TrapezoidalGutterType_BottomWidth");
 		}
 		private void IrregularGutterCrossSectionCollectionLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.FieldTypeRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "IrregularGutterCrossSection_RelativeElevation",	FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, parentMemberRow, null, "IrregularGutterCrossSection_RelativeElevation");
-			AddFieldType(metaDataCache, "IrregularGutterCrossSection_Station",				FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, parentMemberRow, null, "IrregularGutterCrossSection_Station");
+			AddFieldType(metaDataCache, "IrregularGutterCrossSection_RelativeElevation",	FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, parentMemberRow, null, "IrregularGutterCrossSection_RelativeElevation");
+			AddFieldType(metaDataCache, "IrregularGutterCrossSection_Station",				FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, parentMemberRow, null, "IrregularGutterCrossSection_Station");
 		}
 		private void GutterShapeParabolicGutterLibraryMetaData(ref MetaDataCache metaDataCache, MetaDataCache.EnumeratedTypeMemberRow parentMemberRow)
 		{
-			AddFieldType(metaDataCache, "ParabolicGutterType_Height",	FieldDataType.Double, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "ParabolicGutterType_Height");
-			AddFieldType(metaDataCache, "ParabolicGutterType_Width",		FieldDataType.Double,	UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "ParabolicGutterType_Width");
+			AddFieldType(metaDataCache, "ParabolicGutterType_Height",	FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "ParabolicGutterType_Height");
+			AddFieldType(metaDataCache, "ParabolicGutterType_Width",		FieldDataType.Real,	UnitConversionManager.UnitIndex.Feet, null, parentMemberRow, "ParabolicGutterType_Width");
 		}
 		#endregion GutterCatalogMetaData
 	
@@ -202,7 +202,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_SurfaceStorageDepth",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -214,7 +214,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_VegetativeCoverFraction",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -226,7 +226,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_SurfaceManningsN",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -238,7 +238,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_SurfaceSlope",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.PercentPercent,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -251,7 +251,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilThickness",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -259,7 +259,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilPorosity",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -267,7 +267,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_FieldCapacity",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -275,7 +275,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_WiltingPoint",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -283,7 +283,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilConductivity",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.InchesPerHour,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -291,7 +291,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SoilConductivitySlope",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -299,7 +299,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SuctionHead",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -307,7 +307,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_UnderdrainCoefficient",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.DrainCoeffInchesPerHour,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -319,7 +319,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_UnderdrainExponent",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -331,7 +331,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_UnderdrainHeights",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.BioRetentionCell),
@@ -343,7 +343,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_StorageHeight",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
@@ -356,7 +356,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_StorageVoidRatio",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
@@ -366,7 +366,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_StorageConductivity",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.InchesPerHour,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
@@ -376,7 +376,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddSharedEnumFieldType(
 					metaDataCache,
 					"LIDControl_StorageCloggingFactor",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					new MetaDataCache.EnumeratedTypeMemberRow[] {
 						LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.InfiltrationTrench),
@@ -386,7 +386,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_PavementThickness",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
@@ -394,7 +394,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_PavementVoidRatio",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
@@ -402,7 +402,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_ImperviousSurfaceFraction",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
@@ -410,7 +410,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_PavementPermeability",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.InchesPerHour,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
@@ -418,7 +418,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_PavementCloggingFactor",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.PorousPavement),
@@ -426,7 +426,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_UnderdrainDelay",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Days,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.RainBarrel),
@@ -434,7 +434,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_SwaleSideSlope",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.FootPerFoot,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.VegetativeSwale),
@@ -442,7 +442,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_DrainageMatMannings",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.GreenRoof),
@@ -450,7 +450,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_DrainageMatThickness",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.Feet,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.GreenRoof),
@@ -458,7 +458,7 @@ namespace Syrofen.Domain.LibraryObjects
 				AddFieldType(
 					metaDataCache,
 					"LIDControl_DrainageMatVoidFraction",
-					FieldDataType.Double,
+					FieldDataType.Real,
 					UnitConversionManager.UnitIndex.None,
 					null,
 					LookUpEnumeratedTypeMemberRow(memberRows, (int)LIDControlType.GreenRoof),
@@ -538,15 +538,15 @@ namespace Syrofen.Domain.LibraryObjects
 		/// </summary>
 		private MetaDataCache.FieldTypeRow AddFieldType(MetaDataCache metaDataCache, string fieldTypeName, FieldDataType fieldDataType, string label)
 		{
-			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.Undefined, null, null, label);
+			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.None, null, null, label);
 		}
 		private MetaDataCache.FieldTypeRow AddFieldType(MetaDataCache metaDataCache, string fieldTypeName, FieldDataType fieldDataType, MetaDataCache.FieldTypeRow collectionFieldTypeRow, string label)
 		{
-			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.Undefined, collectionFieldTypeRow, null, label);
+			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.None, collectionFieldTypeRow, null, label);
 		}
 		private MetaDataCache.FieldTypeRow AddFieldType(MetaDataCache metaDataCache, string fieldTypeName, FieldDataType fieldDataType, MetaDataCache.EnumeratedTypeMemberRow parentEnumerationMemberRow, string label)
 		{
-			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.Undefined, null, parentEnumerationMemberRow, label);
+			return AddFieldType(metaDataCache, fieldTypeName, fieldDataType, UnitConversionManager.UnitIndex.None, null, parentEnumerationMemberRow, label);
 		}
 		private MetaDataCache.FieldTypeRow AddFieldType(MetaDataCache metaDataCache, string fieldTypeName, FieldDataType fieldDataType, UnitConversionManager.UnitIndex unitIndex, string label)
 		{

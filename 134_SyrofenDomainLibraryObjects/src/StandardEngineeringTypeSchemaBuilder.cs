@@ -98,16 +98,16 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "MaterialLibraryManningsCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None,  "libMaterialManningsCoefficient");
-            AddFieldType(metaData, "MaterialLibraryRoughnessHeight",     FieldDataType.Float, UnitConversionManager.UnitIndex.Feet, "libMaterialRoughnessHeight");
-            AddFieldType(metaData, "MaterialLibraryKuttersNCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMaterialKuttersNCoefficient");
-            AddFieldType(metaData, "MaterialLibraryHazenWilliamsCCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None,  "libMaterialHazenWilliamsCCoefficient");
+            AddFieldType(metaData, "MaterialLibraryManningsCoefficient", FieldDataType.Real, UnitConversionManager.UnitIndex.None,  "libMaterialManningsCoefficient");
+            AddFieldType(metaData, "MaterialLibraryRoughnessHeight",     FieldDataType.Real, UnitConversionManager.UnitIndex.Feet, "libMaterialRoughnessHeight");
+            AddFieldType(metaData, "MaterialLibraryKuttersNCoefficient", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libMaterialKuttersNCoefficient");
+            AddFieldType(metaData, "MaterialLibraryHazenWilliamsCCoefficient", FieldDataType.Real, UnitConversionManager.UnitIndex.None,  "libMaterialHazenWilliamsCCoefficient");
             // Young's modulus is stored in pounds per square inch, like the liquid bulk modulus,
             // so both elastic properties convert through the same unit index.
-            AddFieldType(metaData, "MaterialLibraryYoungsModulus",       FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "libMaterialYoungsModulus");
+            AddFieldType(metaData, "MaterialLibraryYoungsModulus",       FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "libMaterialYoungsModulus");
             // Poisson's ratio has its own unit index instead of NoUnit, even though the ratio
             // itself has no dimension.
-            AddFieldType(metaData, "MaterialLibraryPoissonsRatio",       FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMaterialPoissonsRatio");
+            AddFieldType(metaData, "MaterialLibraryPoissonsRatio",       FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libMaterialPoissonsRatio");
             return schemaVersion;
         }
 
@@ -122,15 +122,15 @@ namespace Syrofen.Domain.LibraryObjects
 
             // The gas properties use field names that match their labels exactly, unlike the
             // material library, whose labels use a lib prefix.
-            AddFieldType(metaData, "MediumStandardDensity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerCubicFoot, "MediumStandardDensity");
-            AddFieldType(metaData, "HeatingValue",  FieldDataType.Float, UnitConversionManager.UnitIndex.None, "HeatingValue");
-            AddFieldType(metaData, "MediumDynamicViscosity",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundSecondPerSquareFoot, "MediumDynamicViscosity");
+            AddFieldType(metaData, "MediumStandardDensity",  FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerCubicFoot, "MediumStandardDensity");
+            AddFieldType(metaData, "HeatingValue",  FieldDataType.Real, UnitConversionManager.UnitIndex.None, "HeatingValue");
+            AddFieldType(metaData, "MediumDynamicViscosity",  FieldDataType.Real, UnitConversionManager.UnitIndex.PoundSecondPerSquareFoot, "MediumDynamicViscosity");
             // The Sutherland constant is a temperature, so it is defined in Rankine, an absolute
             // scale.
-            AddFieldType(metaData, "SutherlandConstant",  FieldDataType.Float, UnitConversionManager.UnitIndex.None, "SutherlandConstant");
+            AddFieldType(metaData, "SutherlandConstant",  FieldDataType.Real, UnitConversionManager.UnitIndex.None, "SutherlandConstant");
             // The deviation coefficient is defined with a pressure unit, pounds force per square
             // foot.
-            AddFieldType(metaData, "DeviationCoefficient",  FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareFoot, "DeviationCoefficient");
+            AddFieldType(metaData, "DeviationCoefficient",  FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerSquareFoot, "DeviationCoefficient");
 
             return schemaVersion;
         }
@@ -148,10 +148,10 @@ namespace Syrofen.Domain.LibraryObjects
             // as their parent. Each storm entry then carries its curve library guid, curve guid,
             // depth and duration as child fields, not as library-level fields.
             MetaDataCache.FieldTypeRow ftr = AddFieldType(metaData, "HmiDesignStormLibraryStormCollection", FieldDataType.Collection, "libStormCollection");
-            AddFieldType(metaData, "HmiDesignStormLibraryCurveLibraryGuid", FieldDataType.String, ftr, "libStormCurveLibraryGuid");
-            AddFieldType(metaData, "HmiDesignStormLibraryCurveGuid", FieldDataType.String, ftr, "libStormCurveGuid");
-            AddFieldType(metaData, "HmiDesignStormLibraryDepth", FieldDataType.Float, ftr, "libStormDepth");
-            AddFieldType(metaData, "HmiDesignStormLibraryDuration", FieldDataType.Float, ftr, "libStormDuration");
+            AddFieldType(metaData, "HmiDesignStormLibraryCurveLibraryGuid", FieldDataType.Text, ftr, "libStormCurveLibraryGuid");
+            AddFieldType(metaData, "HmiDesignStormLibraryCurveGuid", FieldDataType.Text, ftr, "libStormCurveGuid");
+            AddFieldType(metaData, "HmiDesignStormLibraryDepth", FieldDataType.Real, ftr, "libStormDepth");
+            AddFieldType(metaData, "HmiDesignStormLibraryDuration", FieldDataType.Real, ftr, "libStormDuration");
             return schemaVersion;
         }
 
@@ -165,7 +165,7 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "HmiMinorLossCoefficient", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libMinorLossK");
+            AddFieldType(metaData, "HmiMinorLossCoefficient", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libMinorLossK");
             // The loss type is an enumerated field built from MinorLossType, so stored values are
             // limited to that enum's members, while the K coefficient is a plain unitless float.
             AddEnumeratedFieldType(metaData, "HmiMinorLossType", typeof(MinorLossType), "libMinorLossType");
@@ -184,14 +184,14 @@ namespace Syrofen.Domain.LibraryObjects
 
             // Kinematic viscosity is in square feet per second, the same unit index as constituent
             // diffusivity.
-            AddFieldType(metaData, "KinematicViscosity", FieldDataType.Float, UnitConversionManager.UnitIndex.SquareFeetPerSecond, "KinematicViscosity");
-            AddFieldType(metaData, "SpecificGravity", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "SpecificGravity");
+            AddFieldType(metaData, "KinematicViscosity", FieldDataType.Real, UnitConversionManager.UnitIndex.SquareFeetPerSecond, "KinematicViscosity");
+            AddFieldType(metaData, "SpecificGravity", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "SpecificGravity");
 
             // Temperature is defined in degrees Fahrenheit, a relative scale, unlike the Rankine
             // index used for the gas Sutherland constant.
-            AddFieldType(metaData, "Temperature", FieldDataType.Float, UnitConversionManager.UnitIndex.Fahrenheit, "Temperature");
-            AddFieldType(metaData, "VaporPressure", FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "VaporPressure");
-            AddFieldType(metaData, "BulkModulusOfElasticity", FieldDataType.Float, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "BulkModulusOfElasticity");
+            AddFieldType(metaData, "Temperature", FieldDataType.Real, UnitConversionManager.UnitIndex.Fahrenheit, "Temperature");
+            AddFieldType(metaData, "VaporPressure", FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "VaporPressure");
+            AddFieldType(metaData, "BulkModulusOfElasticity", FieldDataType.Real, UnitConversionManager.UnitIndex.PoundsPerSquareInch, "BulkModulusOfElasticity");
 
             return schemaVersion;
         }
@@ -205,20 +205,20 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "IdahoConstituent_Diffusivity", FieldDataType.Float, UnitConversionManager.UnitIndex.SquareFeetPerSecond, "IdahoConstituent_Diffusivity");
+            AddFieldType(metaData, "IdahoConstituent_Diffusivity", FieldDataType.Real, UnitConversionManager.UnitIndex.SquareFeetPerSecond, "IdahoConstituent_Diffusivity");
 
             // Flags and integer orders use the Undefined unit index instead of NoUnit, because
             // they are not physical quantities and need no unit conversion.
-            AddFieldType(metaData, "IdahoConstituent_HasUnlimitedConcentration", FieldDataType.Boolean, UnitConversionManager.UnitIndex.Undefined, "IdahoConstituent_HasUnlimitedConcentration");
+            AddFieldType(metaData, "IdahoConstituent_HasUnlimitedConcentration", FieldDataType.Boolean, UnitConversionManager.UnitIndex.None, "IdahoConstituent_HasUnlimitedConcentration");
             // The limit is defined in milligrams per liter. It sits next to the unlimited flag so
             // a constituent can carry a limit that goes unused while the flag is set.
-            AddFieldType(metaData, "IdahoConstituent_ConcentrationLimit", FieldDataType.Float, UnitConversionManager.UnitIndex.MilligramsPerLiter, "IdahoConstituent_ConcentrationLimit");
+            AddFieldType(metaData, "IdahoConstituent_ConcentrationLimit", FieldDataType.Real, UnitConversionManager.UnitIndex.MilligramsPerLiter, "IdahoConstituent_ConcentrationLimit");
 
-            AddFieldType(metaData, "IdahoConstituent_BulkReactionOrder", FieldDataType.Integer, UnitConversionManager.UnitIndex.Undefined, "IdahoConstituent_BulkReactionOrder");
-            AddFieldType(metaData, "IdahoConstituent_BulkReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MilliGramsPerHour, "IdahoConstituent_BulkReactionRate");
+            AddFieldType(metaData, "IdahoConstituent_BulkReactionOrder", FieldDataType.Integer, UnitConversionManager.UnitIndex.None, "IdahoConstituent_BulkReactionOrder");
+            AddFieldType(metaData, "IdahoConstituent_BulkReactionRate", FieldDataType.Real, UnitConversionManager.UnitIndex.MilliGramsPerHour, "IdahoConstituent_BulkReactionRate");
 
-            AddFieldType(metaData, "IdahoConstituent_IsRoughnessCorrelated", FieldDataType.Boolean, UnitConversionManager.UnitIndex.Undefined, "IdahoConstituent_IsRoughnessCorrelated");
-            AddFieldType(metaData, "IdahoConstituent_RoughnessCorrelationFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "IdahoConstituent_RoughnessCorrelationFactor");
+            AddFieldType(metaData, "IdahoConstituent_IsRoughnessCorrelated", FieldDataType.Boolean, UnitConversionManager.UnitIndex.None, "IdahoConstituent_IsRoughnessCorrelated");
+            AddFieldType(metaData, "IdahoConstituent_RoughnessCorrelationFactor", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "IdahoConstituent_RoughnessCorrelationFactor");
 
             MetaDataCache.EnumeratedTypeMemberRow[] memberRows;
             // The member rows come back in the enum's declaration order, and the two rate fields
@@ -228,10 +228,10 @@ namespace Syrofen.Domain.LibraryObjects
             MetaDataCache.FieldTypeRow reactionFieldType = AddEnumeratedFieldType(metaData, "WallReactionOrder", typeof(WallReactionOrder), "WallReactionOrder", out memberRows);
             // This rate field is tied to the zero-order member, so it belongs only to constituents
             // using zero-order wall reaction. Its unit is mass per square foot per day.
-            AddFieldType(metaData, "ZeroOrderType_ZeroOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.MilliGramsPerSquareFeetPerDay,  null, memberRows[0], "ZeroOrderType_ZeroOrderWallReactionRate");
+            AddFieldType(metaData, "ZeroOrderType_ZeroOrderWallReactionRate", FieldDataType.Real, UnitConversionManager.UnitIndex.MilliGramsPerSquareFeetPerDay,  null, memberRows[0], "ZeroOrderType_ZeroOrderWallReactionRate");
             // This rate field is tied to the first-order member and is held as a velocity in feet
             // per second.
-            AddFieldType(metaData, "FirstOrderType_FirstOrderWallReactionRate", FieldDataType.Float, UnitConversionManager.UnitIndex.VelocityFeetPerSecond,  null, memberRows[1], "FirstOrderType_FirstOrderWallReactionRate");
+            AddFieldType(metaData, "FirstOrderType_FirstOrderWallReactionRate", FieldDataType.Real, UnitConversionManager.UnitIndex.VelocityFeetPerSecond,  null, memberRows[1], "FirstOrderType_FirstOrderWallReactionRate");
 
             return schemaVersion;
         }
@@ -257,13 +257,13 @@ namespace Syrofen.Domain.LibraryObjects
             AddEnumeratedFieldType(metaData, "HmiCulvertInletEquationForm", typeof(InletEquationForm), "libCulvertEquationForm");
             AddEnumeratedFieldType(metaData, "HmiCulvertInletShape", typeof(BarrelShape), "libCulvertShape");
 
-            AddFieldType(metaData, "HmiCulvertInletK", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletK");
-            AddFieldType(metaData, "HmiCulvertInletC", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletC");
-            AddFieldType(metaData, "HmiCulvertInletM", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletM");
-            AddFieldType(metaData, "HmiCulvertInletY", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletY");
-            AddFieldType(metaData, "HmiCulvertInletKe", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletKe");
-            AddFieldType(metaData, "HmiCulvertInletKr", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletKr");
-            AddFieldType(metaData, "HmiCulvertInletSlopeCorrectionFactor", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCulvertInletSlopeCorrectionFactor");
+            AddFieldType(metaData, "HmiCulvertInletK", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletK");
+            AddFieldType(metaData, "HmiCulvertInletC", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletC");
+            AddFieldType(metaData, "HmiCulvertInletM", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletM");
+            AddFieldType(metaData, "HmiCulvertInletY", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletY");
+            AddFieldType(metaData, "HmiCulvertInletKe", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletKe");
+            AddFieldType(metaData, "HmiCulvertInletKr", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletKr");
+            AddFieldType(metaData, "HmiCulvertInletSlopeCorrectionFactor", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCulvertInletSlopeCorrectionFactor");
 
             // The SWMM culvert code is an integer with no unit argument. It is kept only to carry
             // the code through import, not for calculation.
@@ -281,19 +281,19 @@ namespace Syrofen.Domain.LibraryObjects
                 "", // Base Class not needed
                 true, "", string.Empty);
 
-            AddFieldType(metaData, "CulvertInletCoefficients_InletDescription", FieldDataType.String, "CulvertInletCoefficients_InletDescription");
+            AddFieldType(metaData, "CulvertInletCoefficients_InletDescription", FieldDataType.Text, "CulvertInletCoefficients_InletDescription");
             AddEnumeratedFieldType(metaData, "CulvertInletChart", typeof(CulvertInletChart), "CulvertInletChart");
             AddEnumeratedFieldType(metaData, "CulvertNomographType", typeof(CulvertNomographType), "CulvertNomographType");
             AddEnumeratedFieldType(metaData, "InletEquationForm", typeof(InletEquationForm), "InletEquationForm");
             AddEnumeratedFieldType(metaData, "BarrelShape", typeof(BarrelShape), "BarrelShape");
 
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertK", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertK");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertC", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertC");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertM", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertM");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertY", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertY");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKe", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKe");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKr", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKr");
-            AddFieldType(metaData, "CulvertInletCoefficients_CulvertSlopeCorrection", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertSlopeCorrection");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertK", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertK");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertC", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertC");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertM", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertM");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertY", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertY");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKe", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKe");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertKr", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertKr");
+            AddFieldType(metaData, "CulvertInletCoefficients_CulvertSlopeCorrection", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "CulvertInletCoefficients_CulvertSlopeCorrection");
 
             // This uses the same field name as the culvert inlet dictionary schema, so the
             // imported code is read the same way from either library.
@@ -312,7 +312,7 @@ namespace Syrofen.Domain.LibraryObjects
                 true, "", string.Empty);
 
             // The curve number library defines one unitless float for the soil type value.
-            AddFieldType(metaData, "HmiCnLibrarySoilTypeValue", FieldDataType.Float, UnitConversionManager.UnitIndex.None, "libCnSoilTypeValue");
+            AddFieldType(metaData, "HmiCnLibrarySoilTypeValue", FieldDataType.Real, UnitConversionManager.UnitIndex.None, "libCnSoilTypeValue");
 
             return schemaVersion;
         }

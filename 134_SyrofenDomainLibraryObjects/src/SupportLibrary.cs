@@ -170,7 +170,7 @@ namespace Syrofen.Domain.LibraryObjects
         case Support.Support.FieldDataType.Collection:
           LoadCollectionFieldTypes(metaDataCache, fieldType, supportTypeRow, enumeratedTypeMemberID, fieldTypeRow.FieldTypeID);
           break;
-        case Support.Support.FieldDataType.Enumeration:
+        case Support.Support.FieldDataType.Enumerated:
           LoadEnumeratedMembers(metaDataCache, fieldType, fieldTypeRow, supportTypeRow, collectionFieldTypeID);
           break;
       }
@@ -197,8 +197,8 @@ namespace Syrofen.Domain.LibraryObjects
       MetaDataCache.FieldTypeRow IdFieldTypeRow = metaDataCache.FieldType.NewFieldTypeRow();
       MetaDataCache.FieldTypeRow LabelFieldTypeRow = metaDataCache.FieldType.NewFieldTypeRow();
       MetaDataCache.FieldTypeRow NotesFieldTypeRow = metaDataCache.FieldType.NewFieldTypeRow();
-      IdFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.Int;
-      LabelFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.String;
+      IdFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.Integer;
+      LabelFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.Text;
       NotesFieldTypeRow.FieldDataType = (int)Support.Support.FieldDataType.LongText;
 
       //Assign label fields.

@@ -176,7 +176,7 @@ namespace Syrofen.Domain.LibraryObjects
         public override void SetValues(string fieldName, SetValuesOperation operation, object value)
         {
             // Only Replace is supported; every row of the field's table gets the same value.
-            if (operation != SetValuesOperation.Replace)
+            if (operation != SetValuesOperation.Set)
                 throw new NotImplementedException();
 
             base.SetValues(fieldName, operation, value);

@@ -43,7 +43,7 @@ namespace Syrofen.Domain.LibraryObjects.Install
 					string source = Path.Combine(libraryBasePath, libraryElement.GetAttribute("Source"));
 					if (!File.Exists(source))
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Install", source);
+						TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Install", source);
 						continue;
 					}
 

@@ -96,7 +96,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
             catch (Exception e)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, e.Message);
+               TraceLibrary.WriteLine(HmTraceLevel.Release, e.Message);
             }
             
          }
@@ -128,7 +128,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
             catch (Exception e)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, e.Message);
+               TraceLibrary.WriteLine(HmTraceLevel.Release, e.Message);
             }
          }
       }

@@ -136,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects
 				{
 					// A failure in one step is only traced. Compact carries on with the later
 					// steps and the compaction itself.
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ComputeBoundingBoxImpl", x, "");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ComputeBoundingBoxImpl", x, "");
 				}
 				finally
 				{
@@ -167,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects
 				}
 				catch (Exception x)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "VerifyVisualLinkConnectivityImpl", x, "");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "VerifyVisualLinkConnectivityImpl", x, "");
 				}
 				finally
 				{
@@ -743,14 +743,14 @@ namespace Syrofen.Domain.ModelingObjects
 					fieldTypeRow.IsStandardType = true;
 					fieldTypeRow.SetUuidNull();
 
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
 				}
 			}
 			else if (hydrometCONNECTFieldTypeRows.Length == 2)
 			{
 				metaDataCache.DomainDataSetFieldType.RemoveDomainDataSetFieldTypeRow((MetaDataCache.DomainDataSetFieldTypeRow)hydrometCONNECTFieldTypeRows[1]);
 
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
 
 				// it's possible that this row has already been modified and therefore the one that was just removed could have been the same one found in this search
 				int fieldTypeID = (int)hydrometCONNECTFieldTypeRows[0]["FieldTypeID"];
@@ -1075,7 +1075,7 @@ namespace Syrofen.Domain.ModelingObjects
 			fieldType.Label = "domainTimeResultFieldLabel";
 			fieldType.StorageUnit(UnitConversionManager.UnitIndex.Hours);
 
-			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumeration);
+			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumerated);
 			// The member names and values are listed in the same order, so each name lines up with
 			// its value.
 			fieldType.SetEnumeratedTypeMembers(new String[]{LandaVioion.Positive.ToString(), LandaVioion.NoFlow.ToString(), LandaVioion.Negative.ToString()}, new int[]{(int)LandaVioion.Positive, (int)LandaVioion.NoFlow, (int)LandaVioion.Negative});		

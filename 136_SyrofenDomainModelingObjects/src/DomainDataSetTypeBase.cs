@@ -2462,7 +2462,7 @@ using Syrofen.Support.Units;
                         IField sourceIsLocalField = dataSet.FieldManager.AlternativeField("IsLocal", sourceAlternative.AlternativeTypeID, domainElementTypeID,
                             sourceAlternative.Id);
                         FilterContextCollection isLocalFilterContext = new FilterContextCollection();
-                        isLocalFilterContext.Add(sourceIsLocalField, ComparisonOperator.Equal, true);
+                        isLocalFilterContext.Add(sourceIsLocalField, ComparisonOperator.EqualTo, true);
 
                         // The delayed ID collection is disposed by the using block. Only its count
                         // is needed, so the search stops at the first element type that has any

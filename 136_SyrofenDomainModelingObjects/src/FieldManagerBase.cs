@@ -1145,7 +1145,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
             catch (System.Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ResultFields", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ResultFields", ex);
             }
 
             IResultDataConnection resultDataConnection = null;
@@ -1190,7 +1190,7 @@ namespace Syrofen.Domain.ModelingObjects
             }
             catch (System.Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ScenarioResultFields", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ScenarioResultFields", ex);
             }
 
             // If there is no engine, an empty collection is returned. Unlike ResultFields, EC

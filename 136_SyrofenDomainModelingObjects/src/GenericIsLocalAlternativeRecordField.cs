@@ -81,7 +81,7 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Only elements whose current state differs from the target value are selected, so
 			// records already in the target state are not touched again.
-			filterContextCollection.Add(this, ComparisonOperator.NotEqual, !(bool)value);
+			filterContextCollection.Add(this, ComparisonOperator.NotEqualTo, !(bool)value);
 
 			 using(IHmIDDelayedCollection ids = DomainDataSet
 				 .DomainElementManager(DomainElementType.Name).SelectElementIDs(

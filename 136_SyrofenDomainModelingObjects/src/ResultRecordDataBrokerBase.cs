@@ -56,7 +56,7 @@ namespace Syrofen.Domain.ModelingObjects
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetValues", ex.ToString() + "\n" +
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetValues", ex.ToString() + "\n" +
                         scenarioID.ToString() + ", " + fieldTypeName + ", " + timeStep.ToString());
                 }
             }

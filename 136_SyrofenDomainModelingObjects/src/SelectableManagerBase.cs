@@ -241,7 +241,7 @@ namespace Syrofen.Domain.ModelingObjects
 					}
 					catch (Exception ex)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(SelectableManagerBase), MethodBase.GetCurrentMethod().Name, ex);
+						TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(SelectableManagerBase), MethodBase.GetCurrentMethod().Name, ex);
 						value = DBNull.Value;
 					}
 					// NaN and null become DBNull so DataView comparisons treat them as missing.
@@ -314,7 +314,7 @@ namespace Syrofen.Domain.ModelingObjects
 
 							switch (filter.ComparisonOperator)
 							{
-								case ComparisonOperator.Equals:
+								case ComparisonOperator.EqualTo:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({1} <= {0} AND {0} <= {2})", filter.Field.Name, filterMin, filterMax));
 									break;
 								case ComparisonOperator.NotEqualTo:
@@ -339,7 +339,7 @@ namespace Syrofen.Domain.ModelingObjects
 									break;
 							}
 						}
-						else if (filter.Field.FieldDataType == FieldDataType.ReferencedElementID)
+						else if (filter.Field.FieldDataType == FieldDataType.Referenced)
 						{
 							// A missing reference is compared as 0.
 							sb.Append(string.Format(CultureInfo.InvariantCulture, " IsNull({0}, 0) {1} {2}", filter.Field.Name, DataLibrary.ComparisonOperatorText(filter.ComparisonOperator), filterValue));

@@ -79,7 +79,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             }
             else
             {
-                return UnitConversionManager.UnitIndex.UnitLess;
+                return UnitConversionManager.UnitIndex.UnitlessUnit;
             }
         }
 

@@ -91,7 +91,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 		private IHmIDToDoubleDictionary GetValuesForElementIDsImpl(HmIDCollection elementIds, int scenarioId)
 		{
 			int count = elementIds.Count;
-			IHmIDToDoubleDictionary result = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, count);
+			IHmIDToDoubleDictionary result = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, count);
 
 			if(count <= 0)
 			{

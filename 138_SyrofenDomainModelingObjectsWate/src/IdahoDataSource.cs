@@ -106,7 +106,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
         catch
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Dispose", "Attempted to retrieve the EpaNetEngine but failed.  Required to close any potential SCADA connections.");
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Dispose", "Attempted to retrieve the EpaNetEngine but failed.  Required to close any potential SCADA connections.");
         }
       }
 
@@ -1235,11 +1235,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
           if (!systemRecordFieldTypes[j].IsStandardType)
           {
-            if (systemRecordFieldTypes[j].FieldDataType() == FieldDataType.Double)
+            if (systemRecordFieldTypes[j].FieldDataType() == FieldDataType.Real)
             {
               if (systemRecordFieldTypes[j].NumericFormatterName == "scoreformatter")
               {
-                systemRecordFieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.CriticalityScore);
+                systemRecordFieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.UnitlessUnit);
               }
             }
           }
@@ -1256,11 +1256,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
           if (!fieldTypes[j].IsStandardType)
           {
-            if (fieldTypes[j].FieldDataType() == FieldDataType.Double)
+            if (fieldTypes[j].FieldDataType() == FieldDataType.Real)
             {
               if (fieldTypes[j].NumericFormatterName == "scoreformatter")
               {
-                fieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.CriticalityScore);
+                fieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.UnitlessUnit);
               }
             }
           }
@@ -1366,9 +1366,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
       IEnumeratedTypeMember[] members = calculationTypeField.SetEnumeratedTypeMembers(new string[] { "FireFlowType", "CriticalityType", "AgeAnalysisType", "ConstituentAnalysisType", "TraceAnalysisType", "HydraulicsOnlyType", }, new int[] { 0, 1, 2, 3, 4, 5 });
 
       // Add new second field for Analysis types.
-      IFieldType ageTolerance2 = members[2].AddFieldType("AgeAnalysisType_AgeTolerance2", FieldDataType.Double);
-      IFieldType constituentTolerance2 = members[3].AddFieldType("ConstituentAnalysisType_ConstituentTolerance2", FieldDataType.Double);
-      IFieldType traceTolerance2 = members[4].AddFieldType("TraceAnalysisType_TraceTolerance2", FieldDataType.Double);
+      IFieldType ageTolerance2 = members[2].AddFieldType("AgeAnalysisType_AgeTolerance2", FieldDataType.Real);
+      IFieldType constituentTolerance2 = members[3].AddFieldType("ConstituentAnalysisType_ConstituentTolerance2", FieldDataType.Real);
+      IFieldType traceTolerance2 = members[4].AddFieldType("TraceAnalysisType_TraceTolerance2", FieldDataType.Real);
 
       DomainDataSetCollection dataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
 
@@ -1507,24 +1507,24 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
               case TankSectionEnum.CircularTankSectionType:
                 //if the section is circular, take the diameter and calculate the area
-                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                 //get the diameter since the units might be different
                 double diameter = ((IUnitizedField)diameterField).GetDoubleValue(elementID);
                 //calculate the area using Pi
                 double circularArea = (System.Math.PI * diameter * diameter) / 4;
                 //set the areaField
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
                 (areaField as IEditField).SetValue(elementID, circularArea);
 
                 break;
               case TankSectionEnum.NonCircularTankSectionType:
                 //if the section is non circular, take the area and calculate the diameter
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
                 double area = ((IUnitizedField)areaField).GetDoubleValue(elementID);
                 // For a non-circular section, this is the inverse of the circular case: an area of
                 // π gives a diameter of 2.
                 double noncircularDiameter = System.Math.Sqrt(4 * area / System.Math.PI);
-                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                 (diameterField as IEditField).SetValue(elementID, noncircularDiameter);
 
                 break;

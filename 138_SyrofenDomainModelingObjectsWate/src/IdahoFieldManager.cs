@@ -54,12 +54,12 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         switch (attributeType.FieldDataType())
         {
-          case FieldDataType.Unitized:
+          case FieldDataType.Real:
             return new UnitDemandLoadUnitizedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
           case FieldDataType.Enumerated:
-          case FieldDataType.EnumeratedCustom:
+          case FieldDataType.EnumerationType2:
             return new UnitDemandLoadEnumeratedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
-          case FieldDataType.Reference:
+          case FieldDataType.Referenced:
             return new UnitDemandLoadReferenceField(DomainDataSet, attributeType, supportElementManagerDataBroker);
           case FieldDataType.Collection:
             return new UnitDemandLoadCollectionField(DomainDataSet, attributeType, supportElementManagerDataBroker);
@@ -78,21 +78,21 @@ namespace Syrofen.Domain.ModelingObjects.Water
           case (int)SupportElementType.TankHeightData:
             switch (attributeType.FieldDataType())
             {
-              case FieldDataType.Unitized:
+              case FieldDataType.Real:
                 return new ControlsUnitizedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
-              case FieldDataType.Reference:
+              case FieldDataType.Referenced:
                 return new ControlsReferenceField(DomainDataSet, attributeType, supportElementManagerDataBroker);
               case FieldDataType.Enumerated:
-              case FieldDataType.EnumeratedCustom:
+              case FieldDataType.EnumerationType2:
                 return new ControlsEnumeratedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
 							// Element and Collection fields keep the base implementation even
 							// while controls load. Only the value-carrying types get control
 							// wrappers.
-							case FieldDataType.Element:
+							case FieldDataType.ObjectIDReferenceCollection:
 								return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
               case FieldDataType.Collection:
                 return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
-              case FieldDataType.String:
+              case FieldDataType.Text:
                 // String fields whose name ends in Count are kept on the base field rather than
                 // wrapped. The suffix test is case-sensitive.
                 if (attributeType.Name.EndsWith("Count"))

@@ -77,7 +77,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 		protected override IDictionary GetValuesImpl (HmIDCollection domainElementTypeIDs, int scenarioID)
 		{
 			HmIDCollection elementIDs = ((ResultDataConnectionBase) ResultDataConnection).ElementIDs(domainElementTypeIDs);
-			IHmIDToDoubleDictionary ret = (IHmIDToDoubleDictionary) TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, elementIDs.Count);
+			IHmIDToDoubleDictionary ret = (IHmIDToDoubleDictionary) TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, elementIDs.Count);
 			// With no elements, an empty dictionary is returned and no field is touched.
 			if (elementIDs.Count > 0)
 			{
@@ -148,7 +148,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				if (ret.Count > ids.Count)
 				{
 					IHmIDToDoubleDictionary subRet = (IHmIDToDoubleDictionary) 
-						TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
+						TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
 					for (int i = 0; i < ids.Count; i++)
 					{
 						int id = ids[i];
@@ -160,7 +160,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			else
 			{
 				ret = (IHmIDToDoubleDictionary) 
-					TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
+					TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
 
 				// Returns before ids[0] is read, which would fail on an empty collection.
 				if (ids.Count == 0)

@@ -71,7 +71,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             var pumpStationIDField = GetPumpStationIDField();
             var pumpManager = DomainDataSet.DomainElementManager(PumpElementTypeID);
             var filterContext = new FilterContextCollection();
-            filterContext.Add(pumpStationIDField, Syrofen.Support.Support.ComparisonOperator.Equal, pumpStationID);
+            filterContext.Add(pumpStationIDField, Syrofen.Support.Support.ComparisonOperator.EqualTo, pumpStationID);
             // Stays null until the selection succeeds, so the finally block can still run if the
             // selection or the cast throws.
             HmIDCollection ids = null;

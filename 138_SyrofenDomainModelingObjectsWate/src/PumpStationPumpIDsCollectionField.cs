@@ -65,7 +65,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             var pumpStationIDField = GetPumpStationIDField();
             var pumpManager = DomainDataSet.DomainElementManager(PumpElementTypeID);
             var filterContext = new FilterContextCollection();
-            filterContext.Add(pumpStationIDField, Syrofen.Support.Support.ComparisonOperator.Equal, pumpStationID);
+            filterContext.Add(pumpStationIDField, Syrofen.Support.Support.ComparisonOperator.EqualTo, pumpStationID);
             HmIDCollection ids = null;
             try {
                 // No sort is given, so rows follow the order the pump manager returns.

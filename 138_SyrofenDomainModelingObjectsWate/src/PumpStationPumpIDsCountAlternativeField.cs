@@ -72,7 +72,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPump);
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(pumpStationIDField, ComparisonOperator.Equals, pumpStationID);
+            filterContexts.Add(pumpStationIDField, ComparisonOperator.EqualTo, pumpStationID);
 
             using (HmIDCollection ids = (HmIDCollection)dem.SelectElementIDs(new SortContextCollection(), filterContexts))
                 return ids.Count;

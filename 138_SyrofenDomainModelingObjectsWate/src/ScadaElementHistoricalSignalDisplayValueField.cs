@@ -64,7 +64,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             // A NaN value, an unknown storage unit or a missing formatter leaves the value as
             // stored.
-            if (!double.IsNaN(displayValue) && unitIndex != UnitConversionManager.UnitIndex.NONE && !string.IsNullOrEmpty(formatterName))
+            if (!double.IsNaN(displayValue) && unitIndex != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit storageUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit unitIndexUnit = UnitConversionManager.Current.UnitAt(unitIndex);
@@ -104,7 +104,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             var unitIndex = GetSCADASignalStorageUnit(elementID, scenarioID, out formatterName);
             displayValue = (double)ResultRecordDataBroker.GetValue(elementID, scenarioID, ResultDataFieldNames.ScadaNumericalResults.ScadaElementData_SignalValueHistorical, timeStep);
 
-            if (!double.IsNaN(displayValue) && unitIndex != UnitConversionManager.UnitIndex.NONE && !String.IsNullOrEmpty(formatterName))
+            if (!double.IsNaN(displayValue) && unitIndex != UnitConversionManager.UnitIndex.None && !String.IsNullOrEmpty(formatterName))
             {
                 Unit storageUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit unitIndexUnit = UnitConversionManager.Current.UnitAt(unitIndex);
@@ -209,7 +209,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             double[] displayValues = (double[])ResultRecordDataBroker.GetValuesOverTime(elementID, scenarioID, ResultDataFieldNames.ScadaNumericalResults.ScadaElementData_SignalValueHistorical);
             string[] returnValues = new string[displayValues.Length];
 
-            if (siUnitIndex != UnitConversionManager.UnitIndex.NONE && !string.IsNullOrEmpty(formatterName))
+            if (siUnitIndex != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 var storageUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 var unitIndexUnit = UnitConversionManager.Current.UnitAt(siUnitIndex);
@@ -352,7 +352,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private UnitConversionManager.UnitIndex GetSCADASignalStorageUnit(int elementID, int scenarioID, out string formatterName)
         {
             IField targetField = null;
-            UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.NONE;
+            UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.None;
             formatterName = null;
 
             SetAlternativeID(TargetElementIDField, scenarioID);
@@ -362,19 +362,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             if (targetElementID == 0)
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             int targetAttributeType = (int)TargetAttributeField.GetValue(elementID);
 
             if (!AttributeFieldMap.ContainsKey(targetAttributeType))
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             if (!DoesElementTypeSupportAttribute(targetElementID, targetAttributeType))
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             ITargetAttributeFieldData targetFieldData = AttributeFieldMap[targetAttributeType];

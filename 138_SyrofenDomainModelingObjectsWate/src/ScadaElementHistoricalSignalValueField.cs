@@ -64,7 +64,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             UnitConversionManager.UnitIndex unitIndex = GetSCADASignalStorageUnit(elementID, scenarioID, out formatterName);
             double displayValue = (double)base.GetValueImpl(elementID, scenarioID, timeStep);
 
-            if (unitIndex != UnitConversionManager.UnitIndex.NONE && !string.IsNullOrEmpty(formatterName))
+            if (unitIndex != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit storageUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit unitIndexUnit = UnitConversionManager.Current.UnitAt(unitIndex);
@@ -94,7 +94,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             // The array is converted in place; no copy is made here.
             double[] displayValues = (double[])base.GetValuesOverTimeImpl(elementID, scenarioID);
 
-            if (siUnitIndex != UnitConversionManager.UnitIndex.NONE && !string.IsNullOrEmpty(formatterName))
+            if (siUnitIndex != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit storageUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit unitIndexUnit = UnitConversionManager.Current.UnitAt(siUnitIndex);
@@ -116,7 +116,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private UnitConversionManager.UnitIndex GetSCADASignalStorageUnit(int elementID, int scenarioID, out string formatterName)
         {
             IField targetField = null;
-            UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.NONE;
+            UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.UnitIndex.None;
             formatterName = null;
 
             SetAlternativeID(TargetElementIDField, scenarioID);
@@ -129,19 +129,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
             if (targetElementID == 0)
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             int targetAttributeType = (int)TargetAttributeField.GetValue(elementID);
 
             if (!AttributeFieldMap.ContainsKey(targetAttributeType))
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             if (!DoesElementTypeSupportAttribute(targetElementID, targetAttributeType))
             {
-                return UnitConversionManager.UnitIndex.NONE;
+                return UnitConversionManager.UnitIndex.None;
             }
 
             ITargetAttributeFieldData targetFieldData = AttributeFieldMap[targetAttributeType];

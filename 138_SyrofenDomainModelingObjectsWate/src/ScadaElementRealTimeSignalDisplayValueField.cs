@@ -72,7 +72,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             double value = (double)ResultRecordDataBroker.GetValue(elementID, scenarioID, "ScadaElementData_SignalValueRealtime", 0);
             // NaN means no reading; it is returned untouched so callers can tell it apart from a
             // real zero.
-            if (!double.IsNaN(value) && unitIndex != UnitConversionManager.UnitIndex.Unknown && !string.IsNullOrEmpty(formatterName))
+            if (!double.IsNaN(value) && unitIndex != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit displayUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit storageUnit = UnitConversionManager.Current.UnitAt(unitIndex);
@@ -108,7 +108,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             UnitConversionManager.UnitIndex storageUnit = GetSCADASignalStorageUnit(elementID, scenarioID, out formatterName);
 
             var value = (double)ResultRecordDataBroker.GetValue(elementID, scenarioID, "ScadaElementData_SignalValueRealtime", 0);
-            if (!double.IsNaN(value) && storageUnit != UnitConversionManager.UnitIndex.Unknown && !string.IsNullOrEmpty(formatterName))
+            if (!double.IsNaN(value) && storageUnit != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit displayUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit underlyingUnit = UnitConversionManager.Current.UnitAt(storageUnit);
@@ -349,7 +349,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private UnitConversionManager.UnitIndex GetSCADASignalStorageUnit(int elementID, int scenarioID, out string formatterName)
         {
             IField fieldValue = null;
-            UnitConversionManager.UnitIndex returnVal = UnitConversionManager.UnitIndex.Unknown;
+            UnitConversionManager.UnitIndex returnVal = UnitConversionManager.UnitIndex.None;
             formatterName = null;
             SetAlternativeID(TargetElementIDField, scenarioID);
             SetAlternativeID(TargetAttributeField, scenarioID);
@@ -358,16 +358,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
             int targetElementID = (int)TargetElementIDField.GetValue(elementID);
             if (targetElementID == 0)
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
             }
             int attributeType = (int)TargetAttributeField.GetValue(elementID);
             if (!AttributeFieldMap.ContainsKey(attributeType))
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
             }
             if (!DoesElementTypeSupportAttribute(targetElementID, attributeType))
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
 
             }
 

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             // The base value is converted whether or not it is NaN; no NaN check is made here.
             var value = (double)base.GetValueImpl(elementID, scenarioID);
             // If the storage unit stays Unknown, the value is returned as the base produced it.
-            if (storageUnit != UnitConversionManager.UnitIndex.Unknown && !string.IsNullOrEmpty(formatterName))
+            if (storageUnit != UnitConversionManager.UnitIndex.None && !string.IsNullOrEmpty(formatterName))
             {
                 Unit displayUnit = PresentationUnitManager.GetDisplayUnitFor(formatterName);
                 Unit underlyingUnit = UnitConversionManager.Current.UnitAt(storageUnit);
@@ -86,7 +86,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private UnitConversionManager.UnitIndex GetSCADASignalStorageUnit(int elementID, int scenarioID, out string formatterName)
         {
             IField fieldValue = null;
-            UnitConversionManager.UnitIndex returnVal = UnitConversionManager.UnitIndex.Unknown;
+            UnitConversionManager.UnitIndex returnVal = UnitConversionManager.UnitIndex.None;
             formatterName = null;
             SetAlternativeID(TargetElementIDField, scenarioID);
             SetAlternativeID(TargetAttributeField, scenarioID);
@@ -96,16 +96,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
             int targetElementID = (int)TargetElementIDField.GetValue(elementID);
             if (targetElementID == 0)
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
             }
             int attributeType = (int)TargetAttributeField.GetValue(elementID);
             if (!AttributeFieldMap.ContainsKey(attributeType))
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
             }
             if (!DoesElementTypeSupportAttribute(targetElementID, attributeType))
             {
-                return UnitConversionManager.UnitIndex.Unknown;
+                return UnitConversionManager.UnitIndex.None;
                 
             }
 

@@ -75,7 +75,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 		private IHmIDToObjectDictionary GetValuesForElementIDsImpl(HmIDCollection elementIds, int scenarioId)
 		{
 			int count = elementIds.Count;
-			IHmIDToObjectDictionary result = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Int, count);
+			IHmIDToObjectDictionary result = (IHmIDToObjectDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Integer, count);
 
 			if(count <= 0)
 			{

@@ -161,7 +161,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				{
 					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoad);
 					// Unit load is read in L/s, so the product is also in L/s.
-					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowLPS; // Specially because the UI doesn't have this value
+					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
 				return unitDemandLoadField;
 			}
@@ -177,7 +177,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 					// Base flow is written in L/s to match the unit load, so the stored value goes
 					// through the proper unit conversion.
 					baseFlowField = (IEditField)CollectionFieldListManager.Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
-					((IUnitizedField)baseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowLPS; // Specially because the UI doesn't have this value
+					((IUnitizedField)baseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
 				return baseFlowField;
 			}
@@ -312,7 +312,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				if( unitDemandLoadField == null )
 				{
 					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoad);
-					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowLPS; // Specially because the UI doesn't have this value
+					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
 				return unitDemandLoadField;
 			}
@@ -326,7 +326,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 				if( baseFlowField == null )
 				{
 					baseFlowField = (IEditField)CrossElementFieldListManager.Field("UnitDemandLoadCollection_UnitDemandBaseFlow");
-					((IUnitizedField)baseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.FlowLPS; // Specially because the UI doesn't have this value
+					((IUnitizedField)baseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
 				return baseFlowField;
 			}

@@ -109,7 +109,7 @@ namespace Syrofen.Domain.StormSewer
             var sizeGuidField = catalogPipeClassSizeFieldManager.Field("ClassSizeCollection_Guid");
             var sizeLabelField = catalogPipeClassSizeFieldManager.Field("ClassSizeCollection_Label");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(sizeGuidField, ComparisonOperator.Equal, size);
+            filters.Add(sizeGuidField, ComparisonOperator.EqualTo, size);
 
             using (var ids = ((ISelectableManager)catalogPipeClassSizeFieldManager).SelectElementIDs(new SortContextCollection(), filters))
             {
@@ -246,7 +246,7 @@ namespace Syrofen.Domain.StormSewer
                 timer.Dispose();
                 timer = null;
 
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose,
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2,
                                        this,
                                        "GetValuesForElementIDsImpl",
                                        ids.Count.ToString() + " ids:  " + elapsedTimeInMs);

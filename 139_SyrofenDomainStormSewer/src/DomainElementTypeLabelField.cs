@@ -64,7 +64,7 @@ namespace Syrofen.Domain.StormSewer
 
 		public string Label { get; set; }
 
-		public FieldDataType FieldDataType { get; private set; } = FieldDataType.String;
+		public FieldDataType FieldDataType { get; private set; } = FieldDataType.Text;
 
 		public ModelingElementType SupportedModelingElementType { get; private set; }
 

@@ -49,7 +49,7 @@ namespace Syrofen.Domain.StormSewer
 			if ( DomainElementType.Id != 9 )
 			{
                 FilterContextCollection filterContextCollection = new FilterContextCollection();
-                filterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.Equals, true );
+                filterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.EqualTo, true );
                 var selectableSetManager = this.DomainDataSet.DomainElementManager(DomainElementType.Id);
 
                 ((ISelectableField)RimElevationEditableField).SetValues(operation, value, filterContextCollection);

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.StormSewer
             // The filter is applied during construction, so from the start the manager exposes
             // only the rows for this hydrograph.
             FilterContextCollection inflowFilter = new FilterContextCollection();
-            inflowFilter.Add(Field("InflowHydrographList_HydrographIndex"), ComparisonOperator.Equal, itemID);
+            inflowFilter.Add(Field("InflowHydrographList_HydrographIndex"), ComparisonOperator.EqualTo, itemID);
             SelectElementIDs(new SortContextCollection(), inflowFilter);
         }
 

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.StormSewer
             m_intItemID = itemID;
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(Field("SanitaryInflowHydrographCurve_SanitaryHydIndex"), ComparisonOperator.Equal, itemID);
+            filterContexts.Add(Field("SanitaryInflowHydrographCurve_SanitaryHydIndex"), ComparisonOperator.EqualTo, itemID);
 
             // The filter is applied once, at construction.
             SelectElementIDs(new SortContextCollection(), filterContexts);

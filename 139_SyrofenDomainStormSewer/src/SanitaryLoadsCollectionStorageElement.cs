@@ -93,7 +93,7 @@ namespace Syrofen.Domain.StormSewer
 			IField patternIDField = loadCollection.Field( "SanitaryPatternLoadType_PatternID" );
 			IField baseFlowField = loadCollection.Field( "SanitaryPatternLoadType_SanitaryBaseFlow" );
 
-			( (IUnitizedField)baseFlowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.DischargeCubicFeetPerSecond;
+			( (IUnitizedField)baseFlowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			
 			for(int i = 0; i < loadCollection.Count; i++)
 			{
@@ -171,10 +171,10 @@ namespace Syrofen.Domain.StormSewer
                 // Times are stored in seconds and flows in cubic feet per second, the same units
                 // ReadHydrograph sets before reading.
                 IField timeField = hydrographList.Field("SanitaryHydrographCurve_SanitaryHydTime");
-                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
+                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                 IField flowField = hydrographList.Field("SanitaryHydrographCurve_SanitaryHydFlow");
-                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DischargeCubicFeetPerSecond;
+                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                 for (int row = 0; row < hydrographList.Count; row++)
                 {
@@ -214,7 +214,7 @@ namespace Syrofen.Domain.StormSewer
 			IField patternIDField = loadCollection.Field( "SanitaryPatternLoadType_PatternID" );
 			IField baseFlowField = loadCollection.Field( "SanitaryPatternLoadType_SanitaryBaseFlow" );
 
-			( (IUnitizedField)baseFlowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.DischargeCubicFeetPerSecond;
+			( (IUnitizedField)baseFlowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IField itemIDField = loadCollection.Field("SanitaryHydrographType_HydrographIndex");
 			
@@ -291,10 +291,10 @@ namespace Syrofen.Domain.StormSewer
             ICollectionFieldListManager hydrographList = (ICollectionFieldListManager)hydrographField.GetValue( ElementID );
             
             IEditField timeField = (IEditField)hydrographList.Field("SanitaryInflowHydrographCurve_SanitaryHydTime");
-            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
+            ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             
             IEditField flowField = (IEditField)hydrographList.Field("SanitaryInflowHydrographCurve_SanitaryHydFlow");
-            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DischargeCubicFeetPerSecond;
+            ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             
             // Each point adds a row and consumes two doubles, time then flow, in the order
             // WriteHydrograph wrote them.

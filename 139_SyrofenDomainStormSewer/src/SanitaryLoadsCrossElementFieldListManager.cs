@@ -69,7 +69,7 @@ namespace Syrofen.Domain.StormSewer
             switch (name)
             {
                 case "SanitaryInflowHydrographCurve":
-                    return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurve", FieldDataType.CollectionField);
+                    return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurve", FieldDataType.Collection);
 
                 case "SanitaryInflowHydrographCurveCount":
                     return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurveCount", FieldDataType.Integer);
@@ -81,7 +81,7 @@ namespace Syrofen.Domain.StormSewer
 
         protected override IField NewField(IFieldType fieldType)
         {
-            if (fieldType.FieldDataType() == FieldDataType.CollectionField)
+            if (fieldType.FieldDataType() == FieldDataType.Collection)
             {
                 return new SanitaryHydrographCrossElementCollectionField(DomainDataSet
                                                                , Field("ElementID")

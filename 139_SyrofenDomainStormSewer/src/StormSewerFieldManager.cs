@@ -164,38 +164,38 @@ namespace Syrofen.Domain.StormSewer
 					// Result combo fields take an engine name and a result record type name. The
 					// domain element combos below take an alternative name and an element type
 					// name instead. NodeUpstreamDownstream is the only String one.
-					return new ComboResultField( -1, FieldDataType.AliasSingle, "DepthUpstreamDownstream", TextManager.Current["DepthUpstreamDownstream"],
+					return new ComboResultField( -1, FieldDataType.Real, "DepthUpstreamDownstream", TextManager.Current["DepthUpstreamDownstream"],
 						"IxsalioProductEngine", "GVFGravityNodeResults");
 				case "EGLUpstreamDownstream" :
-					return new ComboResultField( -2, FieldDataType.AliasSingle, "EGLUpstreamDownstream", TextManager.Current["EGLUpstreamDownstream"],
+					return new ComboResultField( -2, FieldDataType.Real, "EGLUpstreamDownstream", TextManager.Current["EGLUpstreamDownstream"],
 						"IxsalioProductEngine", "GVFGravityNodeResults");
 				case "GroundElevationUpstreamDownstream" :
-					return new ComboDomainElementField( -5, FieldDataType.AliasSingle, "GroundElevationUpstreamDownstream", TextManager.Current["GroundElevationUpstreamDownstream"],
+					return new ComboDomainElementField( -5, FieldDataType.Real, "GroundElevationUpstreamDownstream", TextManager.Current["GroundElevationUpstreamDownstream"],
 						"Physical", "BaseNode");
 				case "RENDATIAUpstreamDownstream" :
-					return new ComboResultField( -3, FieldDataType.AliasSingle, "RENDATIAUpstreamDownstream", TextManager.Current["RENDATIAUpstreamDownstream"],
+					return new ComboResultField( -3, FieldDataType.Real, "RENDATIAUpstreamDownstream", TextManager.Current["RENDATIAUpstreamDownstream"],
 						"IxsalioProductEngine", "GVFGravityNodeResults");
 				case "InvertUpstreamDownstream" :
-					return new ComboDomainElementField( -6, FieldDataType.AliasSingle, "InvertUpstreamDownstream", TextManager.Current["InvertUpstreamDownstream"],
+					return new ComboDomainElementField( -6, FieldDataType.Real, "InvertUpstreamDownstream", TextManager.Current["InvertUpstreamDownstream"],
 						"Physical", "GravityNode");
 				case "NodeUpstreamDownstream" :
-					return new ComboDomainElementField( -7, FieldDataType.String, "NodeUpstreamDownstream", TextManager.Current["NodeUpstreamDownstream"],
+					return new ComboDomainElementField( -7, FieldDataType.Text, "NodeUpstreamDownstream", TextManager.Current["NodeUpstreamDownstream"],
 						"HMIDataSetTopology", "BaseNode");
 				case "SectionDischargeCapacity" :
-					return new ComboResultField( -4, FieldDataType.AliasSingle, "SectionDischargeCapacity", TextManager.Current["SectionDischargeCapacity"],
+					return new ComboResultField( -4, FieldDataType.Real, "SectionDischargeCapacity", TextManager.Current["SectionDischargeCapacity"],
 						"GravityDerivedEngine", "GravityDerivedConduitResults");
 				// FlexTableFieldExists reports this name for conduits, but this case yields null,
 				// so a caller that trusts the existence check must still handle a null field.
 				case "SectionShapeSize" :
 					return null;
 				case "XUpstreamDownstream" :
-					return new ComboDomainElementField( -8, FieldDataType.AliasSingle, "XUpstreamDownstream", TextManager.Current["XUpstreamDownstream"],
+					return new ComboDomainElementField( -8, FieldDataType.Real, "XUpstreamDownstream", TextManager.Current["XUpstreamDownstream"],
 						"HmiDataSetGeometry", "BaseNode");
 				case "YUpstreamDownstream" :
-					return new ComboDomainElementField( -9, FieldDataType.AliasSingle, "YUpstreamDownstream", TextManager.Current["YUpstreamDownstream"],
+					return new ComboDomainElementField( -9, FieldDataType.Real, "YUpstreamDownstream", TextManager.Current["YUpstreamDownstream"],
 						"HmiDataSetGeometry", "BaseNode");
 				case "ConduitInvertUpstreamDownstream" :
-					return new ComboDomainElementField( -10, FieldDataType.AliasSingle, "ConduitInvertUpstreamDownstream", TextManager.Current["ConduitInvertUpstreamDownstream"],
+					return new ComboDomainElementField( -10, FieldDataType.Real, "ConduitInvertUpstreamDownstream", TextManager.Current["ConduitInvertUpstreamDownstream"],
 					"Physical", "Conduit");
 				// The cases from here on wrap an existing field and show it under a
 				// NodeConnectedPipeFieldLabel_ text key.

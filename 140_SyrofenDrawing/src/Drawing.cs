@@ -2495,7 +2495,7 @@ namespace Syrofen.Drawing
 					// excluded, the layer uses GISStyleSymbol, and its shape type is affected by
 					// that style.
 					if ( includeGISStyleLayers || //if we should include all the annotation shapes, or if it's a domain layer, or if we're not showing this layer with a GIS style
-						 ( layerDefinition.SymbolStyle != SymbolStyle.GISStyleSymbol ) || //or if the size of the symbol isn't affected by the GIS style
+						 ( layerDefinition.SymbolStyle != SymbolStyle.GIS ) || //or if the size of the symbol isn't affected by the GIS style
 						 !this.IsSymbolAffectedByGISStyle( layerDefinition ) ) //then we want to include the extents
 					{
 						ArrayList drawingObjects = new ArrayList( layerDefinition.DrawingObjects );
@@ -2527,7 +2527,7 @@ namespace Syrofen.Drawing
 								//from the 2007 file which would save the exact east-west/north-south coordinates of
 								//a drawing object and its annotation objects - but if we don't sive everything now,
 								//the annotation must be accounted for.
-								if ( includeGISStyleLayers || layerDefinition.SymbolStyle == SymbolStyle.ActualSize ) //we want to include GIS Annotation and general annotation
+								if ( includeGISStyleLayers || layerDefinition.SymbolStyle == SymbolStyle.CAD ) //we want to include GIS Annotation and general annotation
 								{
 									ICompositeDrawingObject compositeDrawingObject = drawingObjects[ j ] as ICompositeDrawingObject;
 									if( compositeDrawingObject != null )
@@ -2647,7 +2647,7 @@ namespace Syrofen.Drawing
 			for( int i = 0; i < this.LayerDefinitionCount; ++ i )
 			{
 				ILayerDefinition layerDefinition = this.m_layerDefinitions[i] as ILayerDefinition;
-				if ( includeGISStyleLayers || layerDefinition.SymbolStyle != SymbolStyle.GISStyleSymbol ) // if we're showing it as a GIS Style, don't include -- which means if we should include GIS style layers go ahead and include it
+				if ( includeGISStyleLayers || layerDefinition.SymbolStyle != SymbolStyle.GIS ) // if we're showing it as a GIS Style, don't include -- which means if we should include GIS style layers go ahead and include it
 				{
 					// Layers are keyed by element type id. If two layers share an id, the later
 					// one replaces the earlier in this table.
@@ -2721,7 +2721,7 @@ namespace Syrofen.Drawing
 
 			// An invisible layer, or a GIS-style layer when GIS-style layers are excluded, has
 			// Empty extents.
-			if( ( ! layerDefinition.IsVisible ) || ( ( ! includeGISStyleLayers ) && ( layerDefinition.SymbolStyle == SymbolStyle.GISStyleSymbol ) ) )
+			if( ( ! layerDefinition.IsVisible ) || ( ( ! includeGISStyleLayers ) && ( layerDefinition.SymbolStyle == SymbolStyle.GIS ) ) )
 			{
 				return GeometryRectangle.Empty;
 			}

@@ -273,7 +273,7 @@ namespace Syrofen.Drawing
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(GZip), "Decompress", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(GZip), "Decompress", ex);
                 throw ex;
             }
             finally
@@ -292,7 +292,7 @@ namespace Syrofen.Drawing
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(GZip), "Decompress", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(GZip), "Decompress", ex);
                 throw ex;
             }            
             return true;

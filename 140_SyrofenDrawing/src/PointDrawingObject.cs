@@ -139,8 +139,8 @@ namespace Syrofen.Drawing
 		public override GeometryRectangle GetBoundingBox(IDrawingControl drawingControl)
 		{
 			// if symbol style changed from pixel to world size or 0 to 1, then reconstruct the bounding box
-			if (m_layerDefinition.SymbolStyle == SymbolStyle.Pixel
-				 || m_lastSymbolStyle == SymbolStyle.Pixel && m_layerDefinition.SymbolStyle == SymbolStyle.WorldSize)
+			if (m_layerDefinition.SymbolStyle == SymbolStyle.GIS
+				 || m_lastSymbolStyle == SymbolStyle.GIS && m_layerDefinition.SymbolStyle == SymbolStyle.CAD)
 			{
 				ConstructBoundingBox(drawingControl, Location);
 			}
@@ -152,8 +152,8 @@ namespace Syrofen.Drawing
 		public override void GetBoundingBox(IDrawingControl drawingControl, ref GeometryRectangle result)
 		{
 			// if symbol style changed from pixel to world size or 0 to 1, then reconstruct the bounding box
-			if (m_layerDefinition.SymbolStyle == SymbolStyle.Pixel
-				 || m_lastSymbolStyle == SymbolStyle.Pixel && m_layerDefinition.SymbolStyle == SymbolStyle.WorldSize)
+			if (m_layerDefinition.SymbolStyle == SymbolStyle.GIS
+				 || m_lastSymbolStyle == SymbolStyle.GIS && m_layerDefinition.SymbolStyle == SymbolStyle.CAD)
 			{
 				ConstructBoundingBox(drawingControl, Location);
 			}
@@ -409,7 +409,7 @@ namespace Syrofen.Drawing
 
 		protected override GeometryPoint GetWorldSymbolSize(IDrawingControl drawingControl)
 		{
-			if (drawingControl != null && m_layerDefinition.SymbolStyle == SymbolStyle.Pixel)
+			if (drawingControl != null && m_layerDefinition.SymbolStyle == SymbolStyle.GIS)
 			{
 				GeometryPoint devicePoint1 = GeometryPoint.Empty;
 				GeometryPoint worldPoint1 = drawingControl.DeviceToWorld(devicePoint1);
@@ -429,8 +429,8 @@ namespace Syrofen.Drawing
 		protected virtual GeometryRectangle GetBoundingBox(IDrawingControl drawingControl, bool includeBuffer)
 		{
 			// if symbol style changed from pixel to world size or 0 to 1, then reconstruct the bounding box
-			if (m_layerDefinition.SymbolStyle == SymbolStyle.Pixel
-				 || m_lastSymbolStyle == SymbolStyle.Pixel && m_layerDefinition.SymbolStyle == SymbolStyle.WorldSize)
+			if (m_layerDefinition.SymbolStyle == SymbolStyle.GIS
+				 || m_lastSymbolStyle == SymbolStyle.GIS && m_layerDefinition.SymbolStyle == SymbolStyle.CAD)
 			{
 				ConstructBoundingBox(drawingControl, Location);
 			}
@@ -467,6 +467,6 @@ namespace Syrofen.Drawing
 		/// Starts as Pixel, so an object made with the internal constructor rebuilds its box on the
 		/// first query.
 		/// </summary>
-		private SymbolStyle m_lastSymbolStyle = SymbolStyle.Pixel;
+		private SymbolStyle m_lastSymbolStyle = SymbolStyle.GIS;
 	}
 }

@@ -281,7 +281,7 @@ namespace Syrofen.Drawing
     public override GeometryRectangle GetBoundingBox(IDrawingControl drawingControl)
     {
       //OrientedBoxPoints is cached and cleared when rotation/text-change/justification-change is preformed--basically everything that can change the its location
-      if (OrientedBoxPoints == null || m_layerDefinition.SymbolStyle == SymbolStyle.ESRI)
+      if (OrientedBoxPoints == null || m_layerDefinition.SymbolStyle == SymbolStyle.GIS)
       { //esri is always refreshed because it depends on the zoomlevel
         ConstructOrientedBox();
         if (OrientedBoxPoints == null)
@@ -352,7 +352,7 @@ namespace Syrofen.Drawing
       //scales text for GIS style 
       double gisWidthScaleFactor = 1.0;
       double gisHeightScaleFactor = 1.0;
-      if (m_layerDefinition.SymbolStyle == SymbolStyle.ESRI && Drawing.CoordinateTransformer != null)
+      if (m_layerDefinition.SymbolStyle == SymbolStyle.GIS && Drawing.CoordinateTransformer != null)
       {
         GeometryPoint gisSymbolSize = Drawing.CoordinateTransformer.DeviceToWorldDistance(DrawingSymbolInfo.GetPixelSymbolSize(m_layerDefinition.Symbol));
         // Absolute values keep the GIS factors positive whatever sign the device-to-world
@@ -524,7 +524,7 @@ namespace Syrofen.Drawing
 
     public bool IsGISStyle
     {
-      get { return (m_layerDefinition.SymbolStyle == SymbolStyle.ESRI); }
+      get { return (m_layerDefinition.SymbolStyle == SymbolStyle.GIS); }
     }
 
     public bool IsAnnotationGroupVisible

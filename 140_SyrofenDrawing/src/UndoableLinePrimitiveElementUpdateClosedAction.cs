@@ -72,11 +72,11 @@ namespace Syrofen.Drawing
 		{
 			if (m_newIsClosed)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Closing line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Closing line primitive.");
 			}
 			else
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Opening line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Opening line primitive.");
 			}
 			UpdateClosed(m_newIsClosed);
 		}
@@ -93,11 +93,11 @@ namespace Syrofen.Drawing
 		{
 			if(m_newIsClosed)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redo closing line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redo closing line primitive.");
 			}
 			else
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redo opening line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redo opening line primitive.");
 			}
 			UpdateClosed(m_newIsClosed);
 		}
@@ -107,11 +107,11 @@ namespace Syrofen.Drawing
 			// The trace text follows the requested change, not the state being restored.
 			if (m_newIsClosed)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undo closing line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undo closing line primitive.");
 			}
 			else
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undo opening line primitive.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undo opening line primitive.");
 			}
 			UpdateClosed(m_oldIsClosed);
 		}

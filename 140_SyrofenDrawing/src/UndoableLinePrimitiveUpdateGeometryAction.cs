@@ -49,7 +49,7 @@ namespace Syrofen.Drawing
         
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Updating geometry.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Updating geometry.");
             UpdateGeometry(m_drawingObject, m_newPoints);
 		}
         
@@ -68,13 +68,13 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo update geometry.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo update geometry.");
             UpdateGeometry(m_drawingObject, m_newPoints);
 		}
 
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo update geometry.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo update geometry.");      
             UpdateGeometry(m_drawingObject, m_oldPoints);
         }
 

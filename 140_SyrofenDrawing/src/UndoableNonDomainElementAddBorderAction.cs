@@ -44,7 +44,7 @@ namespace Syrofen.Drawing
 		/// </summary>
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Adding border.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Adding border.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -73,7 +73,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo add border.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo add border.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -87,7 +87,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo add border.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo add border.");      
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {

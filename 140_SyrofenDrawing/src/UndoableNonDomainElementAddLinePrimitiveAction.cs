@@ -45,7 +45,7 @@ namespace Syrofen.Drawing
 		/// </summary>
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Adding line primitive.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Adding line primitive.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -73,7 +73,7 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo add line primitive.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo add line primitive.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -87,7 +87,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo add line primitive.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo add line primitive.");      
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {

@@ -45,7 +45,7 @@ namespace Syrofen.Drawing
 		/// </summary>
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Adding Text.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Adding Text.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -73,7 +73,7 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo add text.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo add text.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {
@@ -87,7 +87,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo add text.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo add text.");      
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition== null)
             {

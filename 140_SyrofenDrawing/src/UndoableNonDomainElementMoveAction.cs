@@ -96,7 +96,7 @@ namespace Syrofen.Drawing
 
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Moving non-domain element.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Moving non-domain element.");
             MoveElement(m_offset, m_index);
 		}
         
@@ -111,13 +111,13 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo move non-domain element.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo move non-domain element.");
 			MoveElement(m_offset, m_index);
 		}
 
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo move non-domain element.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo move non-domain element.");      
             // Undo moves by the negated offset, e.g. (5, -2) becomes (-5, 2), so redo and undo
             // must use the same index.
             GeometryPoint undoOffset = new GeometryPoint( 0 - m_offset.X, 0 - m_offset.Y);

@@ -43,7 +43,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Removing Non-Domain Elements.");                  
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Removing Non-Domain Elements.");                  
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition == null)
             {
@@ -69,7 +69,7 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo remove non-domain element.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo remove non-domain element.");
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition == null)
             {
@@ -86,7 +86,7 @@ namespace Syrofen.Drawing
         /// </summary>
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo remove non-domain element.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo remove non-domain element.");      
             ILayerDefinition layerDefinition = m_drawing.GetLayerDefinition(m_elementTypeId);
             if (layerDefinition == null)
             {

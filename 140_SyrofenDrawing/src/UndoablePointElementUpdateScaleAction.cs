@@ -52,7 +52,7 @@ namespace Syrofen.Drawing
 
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Modifying text scale.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Modifying text scale.");
             UpdateScale(m_newScale);
         }
         
@@ -67,13 +67,13 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo modify text scale.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo modify text scale.");
             UpdateScale(m_newScale);
 		}
 
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo modify text scale.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo modify text scale.");      
             UpdateScale(m_oldScale);
         }
 

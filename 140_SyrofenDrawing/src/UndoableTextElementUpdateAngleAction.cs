@@ -52,7 +52,7 @@ namespace Syrofen.Drawing
 
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Rotating non-domain element.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Rotating non-domain element.");
             UpdateAngle(m_newAngle);
         }
         
@@ -67,13 +67,13 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo rotate non-domain element.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo rotate non-domain element.");
             UpdateAngle(m_newAngle);
 		}
 
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo rotate non-domain element.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo rotate non-domain element.");      
             UpdateAngle(m_oldAngle);
         }
 

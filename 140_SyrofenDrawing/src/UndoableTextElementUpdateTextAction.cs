@@ -49,7 +49,7 @@ namespace Syrofen.Drawing
 
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Modifying text.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Modifying text.");
             UpdateText(m_newText);
         }
         
@@ -64,13 +64,13 @@ namespace Syrofen.Drawing
 
         protected override void RedoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Redo modify text.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo modify text.");
             UpdateText(m_newText);
 		}
 
         protected override void UndoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.TraceInformation, "Undo modify text.");      
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo modify text.");      
             UpdateText(m_oldText);
         }
 

@@ -454,7 +454,7 @@ namespace Syrofen.Framework.UI.Integration
             }
 
             //If this point is reached, there's no single character or character/number pair available for the requested localized label (and register combo)
-            TraceLibrary.WriteLine(HmTraceLevel.Error, "RibbonKeyTipManager::GenerateUniqueTopLevelKeyTip(). Unable to find unique letter based key tip for: " + cleanLabel + ". Trying used letter pool.");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, "RibbonKeyTipManager::GenerateUniqueTopLevelKeyTip(). Unable to find unique letter based key tip for: " + cleanLabel + ". Trying used letter pool.");
 
             string usedLetterPool = GetUsedLetterPoolString();
             // The pool string is sorted and holds each upper-cased character only once. This
@@ -467,7 +467,7 @@ namespace Syrofen.Framework.UI.Integration
             }
 
 
-            TraceLibrary.WriteLine(HmTraceLevel.Error, "RibbonKeyTipManager::GenerateUniqueTopLevelKeyTip(). Unable to find unique letter based key tip for: " + cleanLabel + ". All out of ideas so giving up.");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, "RibbonKeyTipManager::GenerateUniqueTopLevelKeyTip(). Unable to find unique letter based key tip for: " + cleanLabel + ". All out of ideas so giving up.");
             return string.Empty;
         }
 

@@ -163,7 +163,7 @@ namespace Syrofen.Framework.UI.Integration
 
       if( null == ribbonSearchLinkedUICommand )
       {
-        TraceLibrary.WriteLine( HmTraceLevel.Error, "TelerikWPFRibbonBuilder::AddReferenceToCommand(). ribbonUICommand with Name: " + ribbonUICommand.Name +
+        TraceLibrary.WriteLine( HmTraceLevel.Release, "TelerikWPFRibbonBuilder::AddReferenceToCommand(). ribbonUICommand with Name: " + ribbonUICommand.Name +
                                 " does not implement IRibbonSearchLinkedUICommand and therefore cannot be searched." );
         return;
       }
@@ -409,7 +409,7 @@ namespace Syrofen.Framework.UI.Integration
           // we exclude IRibbonBackstageUICommands from search results
           if( matchingSearchResult.RibbonUICommand is IRibbonBackstageUICommand )
           {
-            TraceLibrary.WriteLine( HmTraceLevel.Error, "RibbonSearchManager::GetSearchResults(). Excluded command name: " + matchingSearchResult.RibbonUICommand.Name + " from search results; since it implements IRibbonBackstageUICommand." );
+            TraceLibrary.WriteLine( HmTraceLevel.Release, "RibbonSearchManager::GetSearchResults(). Excluded command name: " + matchingSearchResult.RibbonUICommand.Name + " from search results; since it implements IRibbonBackstageUICommand." );
             continue;
           }
 

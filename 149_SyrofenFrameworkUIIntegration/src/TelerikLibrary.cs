@@ -176,14 +176,14 @@ namespace Syrofen.Framework.UI.Integration
 					IRibbonButton ownerButton = ((ContextMenuEx)dependObj).OwnerButton;
 					if (ownerButton == null)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Warning, "TelerikLibrary::GetOwnerButton(). Button not found for: " + menuItem.Name);
+						TraceLibrary.WriteLine(HmTraceLevel.Debug, "TelerikLibrary::GetOwnerButton(). Button not found for: " + menuItem.Name);
 					}
 
 					return ownerButton;
 				}
 			}
 
-			TraceLibrary.WriteLine(HmTraceLevel.Warning, "TelerikLibrary::GetOwnerButton(). Button not found for: " + menuItem.Name);
+			TraceLibrary.WriteLine(HmTraceLevel.Debug, "TelerikLibrary::GetOwnerButton(). Button not found for: " + menuItem.Name);
 			return null;
 		}
 

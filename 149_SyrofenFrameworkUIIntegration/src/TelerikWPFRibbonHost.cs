@@ -221,10 +221,10 @@ namespace Syrofen.Framework.UI.Integration
         {
             if ((WindowsFormsPanel.Width > this.Width) || (WindowsFormsPanel.Height + ElementHost.Height > this.Height))
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "TelerikWPFRibbonHost::OnResize(). WindowsFormsPanel is oversized. Sizes are:");
+                Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "TelerikWPFRibbonHost::OnResize(). WindowsFormsPanel is oversized. Sizes are:");
                 OutputCurrentSizesToLog();
                 AttemptWindowsFormsPanelFixUp();
-                Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "TelerikWPFRibbonHost::OnResize(). Fix up attempt complete. Sizes are now:");
+                Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "TelerikWPFRibbonHost::OnResize(). Fix up attempt complete. Sizes are now:");
                 OutputCurrentSizesToLog();
             }
         }
@@ -298,7 +298,7 @@ namespace Syrofen.Framework.UI.Integration
         /// </summary>
         private void AttemptWindowsFormsPanelFixUp()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "TelerikWPFRibbonHost::OnResize(). Attempting fix up.");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "TelerikWPFRibbonHost::OnResize(). Attempting fix up.");
 
             // We don't know why the width is bigger than the container and we don't know why the height is bigger than
             // the panel size minus the ribbon height. So just reset both sizes.
@@ -311,12 +311,12 @@ namespace Syrofen.Framework.UI.Integration
 
         private void OutputCurrentSizesToLog()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "Width: " + this.Width.ToString());
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "Height: " + this.Height.ToString());
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "ElementHost.Width: " + ElementHost.Width.ToString());
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "ElementHost.Height: " + ElementHost.Height.ToString());
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "WindowsFormsPanel.Width: " + WindowsFormsPanel.Width.ToString());
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "WindowsFormsPanel.Height: " + WindowsFormsPanel.Height.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "Width: " + this.Width.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "Height: " + this.Height.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "ElementHost.Width: " + ElementHost.Width.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "ElementHost.Height: " + ElementHost.Height.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "WindowsFormsPanel.Width: " + WindowsFormsPanel.Width.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "WindowsFormsPanel.Height: " + WindowsFormsPanel.Height.ToString());
         }
 
         /// <summary>
@@ -549,7 +549,7 @@ namespace Syrofen.Framework.UI.Integration
             {
                 if (!Win32Library.UnhookWindowsHookEx(KeyboardHook))
                 {
-                    Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Warning, "TelerikWPFRibbonHost::RemoveKeyboardHook(). Global hook removal failed.");
+                    Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Debug, "TelerikWPFRibbonHost::RemoveKeyboardHook(). Global hook removal failed.");
                 }
 
                 KeyboardProcDelegate = null;

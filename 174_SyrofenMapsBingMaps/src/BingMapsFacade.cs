@@ -70,14 +70,14 @@ namespace Syrofen.Maps.BingMaps
 				}
 				else
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Initialize()",
+					TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Initialize()",
 							string.Format("Failed to initialize the Bing Maps APIs.\n imageryMetadata: {0}\n IsValid:{1}", 
 							imageryMetaData != null ? imageryMetaData.ToString() : string.Empty, isValid.ToString()));
 				}
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Initialize()", ex,
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Initialize()", ex,
 							string.Format("Failed to initialize the Bing Maps APIs"));
 				// Initialize never throws. Callers find out about failure only through
 				// IsInitialized.
@@ -135,7 +135,7 @@ namespace Syrofen.Maps.BingMaps
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetTileImageFromTileXY()", ex,
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetTileImageFromTileXY()", ex,
 						string.Format("Failed to retrieve the tile.\n imageUrl: {0}\n tileX:{1}, tileY:{2}, LevelOfDetail:{3}",
 						imageUrl, tileX, tileY, levelOfDetail));
 				// Any failure, including invalid arguments or missing metadata, is logged and

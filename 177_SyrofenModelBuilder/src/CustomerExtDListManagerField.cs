@@ -63,7 +63,7 @@ namespace Syrofen.ModelBuilder
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
         }
 

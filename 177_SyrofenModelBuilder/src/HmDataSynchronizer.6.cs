@@ -848,7 +848,7 @@ namespace Syrofen.ModelBuilder
         }
         catch (Exception exc)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "SynchronizeDirectedNodeTopology",
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeDirectedNodeTopology",
             exc);
           continue;
         }

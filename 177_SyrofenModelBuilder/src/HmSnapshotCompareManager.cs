@@ -500,15 +500,15 @@ namespace Syrofen.ModelBuilder
                     returnType = DBFFieldType.Boolean;
                     break;
 
-                case FieldDataType.Numeric:
+                case FieldDataType.Real:
                     returnType = DBFFieldType.Integer;
                     break;
 
-                case FieldDataType.Float:
+                case FieldDataType.Real:
                     returnType = DBFFieldType.Number;
                     break;
 
-                case FieldDataType.Date:
+                case FieldDataType.DateTime:
                     returnType = DBFFieldType.Date;
                     break;
 

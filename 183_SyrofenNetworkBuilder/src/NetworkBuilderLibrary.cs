@@ -15,7 +15,7 @@ namespace Syrofen.NetworkBuilder
             IDomainElementManager manager)
         {
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.Equal, val);
+            filters.Add(field, ComparisonOperator.EqualTo, val);
             SortContextCollection sort = new SortContextCollection();
             IHmIDDelayedCollection boundaryLinks
                         = manager.SelectElementIDs(sort, filters);

@@ -204,7 +204,7 @@ namespace Syrofen.Shapefile
             catch (Exception ex)
             {
                 Syrofen.Support.Library.TraceLibrary.WriteLine(
-                    Syrofen.Support.Library.HmTraceLevel.Error, this, "GetCode4FieldValue", ex);
+                    Syrofen.Support.Library.HmTraceLevel.Release, this, "GetCode4FieldValue", ex);
                 fieldValue = null;
             }
 

@@ -275,11 +275,11 @@ namespace Syrofen.SQLiteConverter
          string klass;
          switch (product)
          {
-            case HmiProductBeta.FlowMaster:
+            case HmiProductBeta.Vegas:
                assembly = "FlowMaster.SQLiteConverter";
                klass = "FlowMaster.SQLiteConverter.FlowMasterFileConverterFactory";
                break;
-            case HmiProductBeta.PondPack:
+            case HmiProductBeta.Montana:
                assembly = "Syrofen.PondPack.SQLiteConverter";
                klass = "Syrofen.PondPack.SQLiteConverter.PondPackFileConverterFactory";
                break;
@@ -290,9 +290,9 @@ namespace Syrofen.SQLiteConverter
                assembly = "Syrofen.Water.SQLiteConverter";
                klass = "Syrofen.Water.SQLiteConverter.WaterFileConverterFactory";
                break;
-            case HmiProductBeta.StormCAD:
+            case HmiProductBeta.Melrevik:
             case HmiProductBeta.CulvertMaster:
-            case HmiProductBeta.SewerCAD:
+            case HmiProductBeta.Zendadex:
             case HmiProductBeta.SewerGEMS:
             case HmiProductBeta.StormCADWMods:
             case HmiProductBeta.StormCADSELines:

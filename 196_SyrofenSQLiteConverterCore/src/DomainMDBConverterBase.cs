@@ -1188,14 +1188,14 @@ namespace Syrofen.SQLiteConverter.Core
             FieldDataType fromFieldDataType = fromFieldType.FieldDataType();
             switch (fromFieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     toFieldType.StorageUnit(fromFieldType.StorageUnit());
                     if (toDataSetType.NumericFormatter(fromFieldType.NumericFormatterName) == null)
                         toDataSetType.AddNumericFormatter(fromFieldType.NumericFormatterName);
 
                     toFieldType.NumericFormatterName = fromFieldType.NumericFormatterName;
                     break;
-                case FieldDataType.Enumeration:
+                case FieldDataType.Enumerated:
                     IEnumeratedTypeMember[] members = fromFieldType.GetEnumeratedTypeMembers();
                     string[] names = new string[members.Length];
                     int[] values = new int[members.Length];

@@ -1026,7 +1026,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     else
                     {
-                        TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "ExportLogicalAction", "NULL ActionID found during Epanet export.");
+                        TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "ExportLogicalAction", "NULL ActionID found during Epanet export.");
                     }
                 }
 

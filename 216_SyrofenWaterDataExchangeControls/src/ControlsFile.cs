@@ -160,7 +160,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
                 if (t == null)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, "Controls Section not recognized: " + section);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Controls Section not recognized: " + section);
                     return null;
                 }
                 else

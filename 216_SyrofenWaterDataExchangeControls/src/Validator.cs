@@ -143,8 +143,8 @@ namespace Syrofen.Water.DataExchange.Controls
       
       // Selects simple conditions whose simple type is the zero value; other simple types are not
       // judged, and only their bad entries are cached.
-      filter.Add( conditionTypeField, ComparisonOperator.Equals, 0 );
-      filter.Add( simpleConditionTypeField, ComparisonOperator.Equals, 0 );
+      filter.Add( conditionTypeField, ComparisonOperator.EqualTo, 0 );
+      filter.Add( simpleConditionTypeField, ComparisonOperator.EqualTo, 0 );
       HmIDCollection simpleConditions = (HmIDCollection)ConditionsManager.SelectElementIDs( new SortContextCollection(), filter );
       
       for ( int i = 0; i < simpleConditions.Count; i++ )
@@ -163,7 +163,7 @@ namespace Syrofen.Water.DataExchange.Controls
       filter.Clear();
       // Composite conditions are judged after simple ones so their members can be looked up in the
       // cache.
-      filter.Add( conditionTypeField, ComparisonOperator.Equals, (int)ConditionType.Composite );
+      filter.Add( conditionTypeField, ComparisonOperator.EqualTo, (int)ConditionType.Composite );
       HmIDCollection compositeConditions = (HmIDCollection)ConditionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < compositeConditions.Count; i++ )
       {
@@ -181,7 +181,7 @@ namespace Syrofen.Water.DataExchange.Controls
       ReferenceField simpleActionElementField = new ReferenceField(ActionsManager.SupportElementField( "SimpleActionType_Element" ) as IEditField);
       FilterContextCollection filter = new FilterContextCollection();
       
-      filter.Add( actionTypeField, ComparisonOperator.Equals, 0 );
+      filter.Add( actionTypeField, ComparisonOperator.EqualTo, 0 );
       HmIDCollection simpleActions = (HmIDCollection)ActionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < simpleActions.Count; i++ )
       {
@@ -197,7 +197,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
       IField actionCollectionField = ActionsManager.SupportElementField( "ActionCollection" );
       filter.Clear();
-      filter.Add( actionTypeField, ComparisonOperator.Equals, (int)ControlActionTypeEnum.Compound );
+      filter.Add( actionTypeField, ComparisonOperator.EqualTo, (int)ControlActionTypeEnum.Compound );
       HmIDCollection compositeActions = (HmIDCollection)ActionsManager.SelectElementIDs( new SortContextCollection(), filter );
       for ( int i = 0; i < compositeActions.Count; i++ )
       {

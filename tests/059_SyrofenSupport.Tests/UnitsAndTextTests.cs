@@ -57,8 +57,8 @@ namespace Syrofen.Support.Tests
             Unit unit = Unit.FromSerializedString("noSuchUnit");
 
             Assert.Null(unit);
-            Assert.Equal(UnitConversionManager.UnitIndex.Unknown, UnitConversionManager.Current.UnitIndexFor(unit));
-            Assert.NotEqual(UnitConversionManager.UnitIndex.Unknown, Unit.Feet.UnitIndex);
+            Assert.Equal(UnitConversionManager.UnitIndex.None, UnitConversionManager.Current.UnitIndexFor(unit));
+            Assert.NotEqual(UnitConversionManager.UnitIndex.None, Unit.Feet.UnitIndex);
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace Syrofen.Mapping.Tests
         {
             // The project's number formats: the model's elevation and the standard coefficient.
             Formats.AddFormatter(new NumericFormatter(1, MappingModel.ElevationFormatter, Unit.Feet, "f", 1));
-            Formats.AddFormatter(new NumericFormatter(2, "coefficient", Unit.FromIndex(UnitConversionManager.UnitIndex.Coefficient), "f", 3));
+            Formats.AddFormatter(new NumericFormatter(2, "coefficient", Unit.FromIndex(UnitConversionManager.UnitIndex.None), "f", 3));
             Project.Returns("get_DomainDataSet", model.DataSet)
                 .Returns("get_ScenarioManager", model.DataSet.ScenarioManager)
                 .Returns("get_NumericPresentationManager", Formats)

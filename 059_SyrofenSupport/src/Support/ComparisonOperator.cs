@@ -13,12 +13,8 @@ namespace Syrofen.Support.Support
       LessThan,
       LessThanOrEqualTo,
       Contains,
-      BeginsWith, Equal = EqualTo,
+      BeginsWith,
 
-      // Other names the callers use for the members above.
-      None = NoOperator, NotEqual = NotEqualTo, GreaterThanOrEqual = GreaterThanOrEqualTo, LessThanOrEqual = LessThanOrEqualTo, Like = Contains, NumberEqual = EqualTo,
-      Equals = EqualTo, NotEquals = NotEqualTo, Less = LessThan, Greater = GreaterThan, LessEquals = LessThanOrEqualTo, GreaterEquals = GreaterThanOrEqualTo,
-      LikeOrienceSqlWhereClause = Contains,
 
       // Text that ends with the value (BeginsWith is the other end).
       RightLike = 100

@@ -3,7 +3,7 @@ namespace Syrofen.Support.Support
   public class GeometryPointComparer : System.Collections.IComparer
   {
     private CompareType m_compareType;
-    public enum CompareType { IncreasingX, IncreasingY, X = IncreasingX, Y = IncreasingY };
+    public enum CompareType { IncreasingX, IncreasingY };
     public GeometryPointComparer(CompareType compareType)
     {
       m_compareType=compareType;

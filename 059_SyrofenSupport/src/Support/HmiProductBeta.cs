@@ -92,12 +92,10 @@ namespace Syrofen.Support.Support
       /// </summary>
       SUE = 18,
 
-      // The release names of the products above (HmiProductRelease has the same values).
-      FlowMaster = Vegas, StormCad = Melrevik, PondPack = Montana, SewerCad = Zendadex,
 
       // Products that feature tracking counts apart and that no value above stands for.
       H2oMap = 19, Hydrant = 20, BentleyWater = 21, H2oMapSewer = 22, BentleyCulvert = 23, HammerH2OPlatform = 24,
-      StormCAD = Melrevik, SewerCAD = Zendadex, WaterOpenFlows = 26, WaterCAD = 27, WaterCADWMods = 28, WaterCADSELines = 29, CulvertMaster = 30, SewerGEMS = 31, StormCADWMods = 32, StormCADSELines = 33, // release names the converter program (195) takes
+      WaterOpenFlows = 26, WaterCAD = 27, WaterCADWMods = 28, WaterCADSELines = 29, CulvertMaster = 30, SewerGEMS = 31, StormCADWMods = 32, StormCADSELines = 33, // release names the converter program (195) takes
 
       // A server product that some screens tell apart; no product built here is it.
       WaterGEMS_Server = 25,

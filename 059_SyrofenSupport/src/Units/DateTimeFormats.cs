@@ -31,11 +31,7 @@ namespace Syrofen.Support.Units
       UniversalFullDateAndTime,
 
       // The .NET format letters the callers use; None shows the value as a number.
-      None = ElapsedTimeShort, t = ShortTime, T = LongTime, d = ShortDate, D = LongDate, g = ShortDateAndShortTime, G = ShortDateAndLongTime, f = LongDateAndShortTime, F = LongDateAndLongTime, s = SortableDateTime, u = UniversalSortableDateTime, M = 13, R = 14,
+      M = 13, R = 14,
 
-      // Other names the callers use for the members above.
-      ElapsedHours = ElapsedTimeShort, ElapsedDays = ElapsedTimeLong,
-      Date = ShortDate, Time = ElapsedTimeLong, TimeStandard = ShortTime, YearMonthDate = SortableDateTime, YearMonthDateTime = UniversalSortableDateTime,
-      CalendarMonthDayYear = LongDate, CalendarMonthDayYearTime = LongDateAndShortTime, CalendarMonthDayYearTimeMilli = LongDateAndLongTime
       }
    }

@@ -72,41 +72,12 @@ namespace Syrofen.Support.Units
 								MilligramsPerSquareFeet, MicrogramsPerSquareFeet, MilligramsPerSquareMeter, MicrogramsPerSquareMeter, MilligramsPerSquareCentimeter, MicrogramsPerSquareCentimeter,
 								NumbersPerLiter, ThousandNumbersPerLiter, MillionNumbersPerLiter, NumbersPerSquareMeter, ThousandNumbersPerSquareMeter, MillionNumbersPerSquareMeter, NumbersPerSquareFeet, ThousandNumbersPerSquareFeet, MillionNumbersPerSquareFeet, NumbersPerSquareCentimeter, ThousandNumbersPerSquareCentimeter, MillionNumbersPerSquareCentimeter, 
 								MolesPerLiter, MilliMolesPerLiter, MolesPerSquareMeter, MilliMolesPerSquareMeter, MolesPerSquareFeet, MilliMolesPerSquareFeet, MolesPerSquareCentimeter, MilliMolesPerSquareCentimeter,
-								// Not a table entry: an unknown unit, which UnitIndexFor gives as None.
-								Unknown = None,
-								// Other names the water model (138) uses. Its pump definition calculators work in US customary units (the constant-power
-								// curve is b = P * 550 / specific weight in lbf/ft3): head in feet, flow in cubic feet per second, power in horsepower.
-								NONE = None, Percent = PercentPercent, Diameter = Meters, Area = SquareMeters, CriticalityScore = UnitlessUnit, UnitLess = UnitlessUnit, FlowLPS = LitersPerSecond,
-								M = Feet, Other1 = Feet, Head_FT = Feet, HeadFeet = Feet, m3PerSec = CubicFeetPerSecond, Flow2 = CubicFeetPerSecond, Flow_GPM = CubicFeetPerSecond,
-								FlowLitersPerSecond = CubicFeetPerSecond, kW = Horsepower,
 
-								// Other names the callers use: time in seconds, elapsed time kept in hours and shown as ddd:hh:mm:ss, date-time kept in days.
-								Units_US_Customary_Flow_gpm = GPM, unitIndTime = Seconds, Units_ddd_hh_mm_ss = Hours, PresentationDateTime = Days,
-								Undefined = None, Section = None, Distance_Feet = Feet, UnitI_sec = Seconds,
-								// Other names the mapping part (173) uses.
-								Coefficient = None, unitNONE = None, Unitless = None, NotAUnit = None, Count = None,
-								// Other names the mapping part's Support folder (173) uses: its default storage units (SI, as the data sets store), the
-								// unitless fraction and symbol multiplier, and the inch.
-								UnitUnknown = None, Pressure = Pascals, Length = Meters, Fraction = UnitlessUnit, UnitIndexSymbolMultiplier = UnitlessUnit, UnitIndexInch = Inches,
-								// The storm-sewer helpers' (139) default unit: the field keeps its working unit.
-								US = None,
-								// Other names the storm-sewer domain (139) uses; Area and Slope are storage units, as Length is, and the
-								// intensity unit Primary leaves the inches per hour that the IDF equation gives.
-								NotSet = None, Primary = None, Slope = MeterPerMeter, TimeSeconds = Seconds, hourIndex = Hours,
-								DischargeCubicFeetPerSecond = CubicFeetPerSecond, cubicFeetPerSecondIndex = CubicFeetPerSecond, cubicMeterPerSecondIndex = CubicMetersPerSecond,
-								litersPerSecondIndex = LitersPerSecond, millionLitersPerDayIndex = MillionLitersPerDay,
-								// Other names the engine support part (106) uses: seconds, and the base unit (no conversion).
-								Second = Seconds, Default = None,
-								// Other names the H&H model (086) uses: its flows, elevations and depths are storage units, as Length is; its
-								// solver series are in hours and cubic feet per second, its rainfall in inches and inches per hour.
-								Flow = CubicMetersPerSecond, Elevation = Meters, Depth = Meters, Ratio = UnitlessUnit, Dimensionless = UnitlessUnit,
-								MinutesIndex = Minutes, HourTime = Hours, CFSFlow = CubicFeetPerSecond, RainfallInches = Inches, AMeasurementLength_in = Inches,
-								ARate_InPerHr = InchesPerHour, RainfallIntensityRMHSEVUK = InchesPerHour
 }
 		/// <summary>
 		/// Positions must match the array built in InitializeUnitSystems.
 		/// </summary>
-		public enum UnitSystemIndex { None, Si, UsCustomary, Both, SI = Si, MetricUnitSystemIndex = Si, UsUnitSystemIndex = UsCustomary }
+		public enum UnitSystemIndex { None, Si, UsCustomary, Both }
 
 		// static
 		

@@ -9,7 +9,7 @@ namespace Syrofen.Support.User
         // No response given or stored.
         Unknown,
         // Another name the callers use for Yes.
-        Accepted = Yes }
+        }
 
     public interface IMessageHandler
     {

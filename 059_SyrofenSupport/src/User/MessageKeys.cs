@@ -486,8 +486,6 @@ namespace Syrofen.Support.User
         // validator its factory registers, so each DataValMin key is that validator's key.
         ReferenceDoesNotExist = 139001, DataValMinHydrograph = 139002, GutterHasNoSections = 139003,
         ValMustBeGreaterThanZero = 139004, ValCannotBeNegative = 139005, InvalidReference = 139006,
-        DataValMinPattern = ReferenceDoesNotExist, DataValMinBaseFlowNoPattern = ValCannotBeNegative, DataValMinBaseFlowWithPattern = ValMustBeGreaterThanZero,
-        DataValMinUnitLoad = InvalidReference, Swmm_CropFactorsMustBeBetweenZeroAndOne = DataValMinHydrograph, OutOfBounds_ZeroToHundred = GutterHasNoSections,
 
         // SWMM import problems
         SwmmMissingNodeReference = 805000,
@@ -3125,8 +3123,6 @@ namespace Syrofen.Support.User
         ModelConverted,
         ApplicationError,
         CorruptModelVersion,
-        // Another name the engine input base (106) uses.
-        InvalidScenarioCalcOptions = GenericEngineInvalidOrMissingCalculationOptions,
         // The infiltration methods' checks of the H&H model (086).
         ValueOutsideBounds = 86001, PropertyCannotBeLessThanZero = 86002,
 

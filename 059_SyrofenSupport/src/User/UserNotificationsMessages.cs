@@ -11,8 +11,6 @@ namespace Syrofen.Support.User
 		Warning = 2,
 		Error = 3,
 
-		// Other names the callers use for the members above.
-		Critical = Error, Important = Warning, Severe = Error,
 
 		// A level of its own that validation reports.
 		Caution = 4
@@ -88,9 +86,7 @@ namespace Syrofen.Support.User
 		CONNECTProjectAssociationAdv = 39,
 		UseGISIDControlCenter = 40,
 		UseDeletedGISIDTable = 41,
-        SaveToPackage = 42, DeleteConfirmation = DeleteConfirmationPrompt, CONNECTProjectOptions = CONNECTProjectAssociation,
-        // Other names the mapping part (173) uses.
-        PromptWildcardsChangedWithSQLite = WildcardsChangedWithSQLite
+        SaveToPackage = 42,
 	}
 	
 	

@@ -398,7 +398,7 @@ namespace Syrofen.FlowMaster.Adapting
 			foreach (object value in values)
 			{
 				string key = EnumStringReference.Instance.GetReference(fieldName, Convert.ToInt32(value));
-				choices.Add(new DictionaryEntryEx(key.Length > 0 ? TextManager.Current[key] : value.ToString(), Convert.ToInt32(value), DictionaryEntryExStringType.Default));
+				choices.Add(new DictionaryEntryEx(key.Length > 0 ? TextManager.Current[key] : value.ToString(), Convert.ToInt32(value), DictionaryEntryExStringType.Key));
 			}
 			return choices;
 		}

@@ -126,7 +126,7 @@ namespace Syrofen.FlowMaster.Adapting
 			IList points = m_sectionDefinitionManager.Elements();
 			for (int i = 0; i < points.Count; i++)
 			{
-				choices.Add(new DictionaryEntryEx(((IrregularSectionDefinitionElement)points[i]).Station.ToString(), i, DictionaryEntryExStringType.Default));
+				choices.Add(new DictionaryEntryEx(((IrregularSectionDefinitionElement)points[i]).Station.ToString(), i, DictionaryEntryExStringType.Key));
 			}
 			return choices;
 		}

@@ -14,7 +14,7 @@ namespace Syrofen.FlowMaster.Application
 	public class FlowMasterApplicationDescription : ApplicationDescriptionBase
 	{
 		public FlowMasterApplicationDescription()
-			: base(HmiProductBeta.FlowMaster, "FlowMaster", new Version(10, 2, 3, 3), "10.02", "2016")
+			: base(HmiProductBeta.Vegas, "FlowMaster", new Version(10, 2, 3, 3), "10.02", "2016")
 		{
 		}
 

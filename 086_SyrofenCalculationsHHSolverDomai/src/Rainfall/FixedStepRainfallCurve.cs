@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall
         /// Defaults to minutes on the time axis and rainfall inches on the value axis.
         /// </summary>
         public FixedStepRainfallCurve()
-            : this(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.RainfallInches)
+            : this(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.Inches)
         {
         }
 
@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall
 
         public UnitConversionManager.UnitIndex IntensityUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.RainfallIntensityRMHSEVUK; }
+            get { return UnitConversionManager.UnitIndex.InchesPerHour; }
         }
 
         #endregion //Properties

@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall
         /// Defaults to minutes on the time axis and rainfall inches on the value axis.
         /// </summary>
         public RainfallCurveBase()
-            : this(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.RainfallInches)
+            : this(UnitConversionManager.UnitIndex.Minutes, UnitConversionManager.UnitIndex.Inches)
         {
         }
 

@@ -81,7 +81,7 @@ namespace Syrofen.SwmmInputBuilder
 
             switch (unitSystem)
             {
-                case Support.Units.UnitConversionManager.UnitSystemIndex.SI:
+                case Support.Units.UnitConversionManager.UnitSystemIndex.Si:
                     valUnitInOutUnitSystem = unitField.SiUnit;
                     break;
                 case Support.Units.UnitConversionManager.UnitSystemIndex.US:

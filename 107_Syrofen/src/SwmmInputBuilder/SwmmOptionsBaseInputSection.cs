@@ -59,7 +59,7 @@ namespace Syrofen.SwmmInputBuilder
             Unit outUnit;
             switch (unitSystem)
             {
-                case UnitConversionManager.UnitSystemIndex.SI:
+                case UnitConversionManager.UnitSystemIndex.Si:
                     outUnit = field.SiUnit;
                     break;
                 case UnitConversionManager.UnitSystemIndex.US:

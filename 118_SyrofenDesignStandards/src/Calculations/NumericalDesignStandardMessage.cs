@@ -83,15 +83,15 @@ namespace Syrofen.DesignStandards.Calculations
             {
                 switch (m_criterionComparisonOperator)
                 {
-                    case ComparisonOperator.Greater:
+                    case ComparisonOperator.GreaterThan:
                         return "DSNumericMessageGreater";
                     case ComparisonOperator.GreaterOrEqual:
                         return "DSNumericMessageGreaterOrEqual";
-                    case ComparisonOperator.Less:
+                    case ComparisonOperator.LessThan:
                         return "DSNumericMessageLess";
                     case ComparisonOperator.LessOrEqual:
                         return "DSNumericMessageLessOrEqual";
-                    case ComparisonOperator.Equal:
+                    case ComparisonOperator.EqualTo:
                         return "DSNumericMessageEquals";
 
                     // Any operator not listed, Differ included, falls back to the not-equals text.

@@ -669,7 +669,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
             }
             catch ( Exception ex )
             {
-               TraceLibrary.WriteLine( HmTraceLevel.Error,
+               TraceLibrary.WriteLine( HmTraceLevel.Release,
                                this,
                                "m_buttonOK_Click",
                                ex);

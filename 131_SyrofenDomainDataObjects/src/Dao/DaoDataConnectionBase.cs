@@ -258,7 +258,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error,
+				TraceLibrary.WriteLine( HmTraceLevel.Release,
 					"Exception while updating caches, before core db-compact: " + exc.Message );
 			}
 			CloseConnection( false );
@@ -1016,7 +1016,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			catch (Exception ex)
 			{
 				TraceLibrary.WriteLine(
-					HmTraceLevel.Error, this, "VerifyAutoNumberColumns", ex );
+					HmTraceLevel.Release, this, "VerifyAutoNumberColumns", ex );
 				// The catch also closes the connection and the finally closes it again, so
 				// CloseAdoConnection runs twice on this path.
 				AdoXLibrary.CloseAdoConnection( ptrToConnection );
@@ -1055,7 +1055,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						catch (Exception exception)
 						{
 							exceptionThrown = true;
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this,
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this,
 								"VerifyAutoNumberColumns", exception, recordset.Name );
 						}
 					}
@@ -1107,7 +1107,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				catch (Exception ex)
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Error,
+					TraceLibrary.WriteLine( HmTraceLevel.Release,
 						this, "VerifyAutoNumberColumns", ex );
 					AdoXLibrary.CloseAdoConnection( ptrToConnection );
 					OpenConnection( isOpenedExclusively );
@@ -1380,7 +1380,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} domain-element rows left behind by type-removal",
 									count ) );
@@ -1415,7 +1415,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} support-element rows left behind by type-removal",
 									count ) );
@@ -1450,7 +1450,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} alternative rows left behind by type-removal",
 									count ) );
@@ -2286,7 +2286,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 				if ( CanOpenConnectionExclusively() )
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Error,
+					TraceLibrary.WriteLine( HmTraceLevel.Release,
 						"SuccessfulCloseFlag is False. Compacting..." );
 					Compact( CompactOperationContext.BasicOperations );
 				}
@@ -2359,7 +2359,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				for ( int i = 0; i < errors.Length; i++ )
 				{
 					DaoError error = errors[ i ];
-					TraceLibrary.WriteLine( HmTraceLevel.Error, string.Format(
+					TraceLibrary.WriteLine( HmTraceLevel.Release, string.Format(
 						CultureInfo.InvariantCulture,
 						"Error {0}: Number = {1}; Description = {2}; Source = {3}",
 						i, error.Number, error.Description, error.Source ) );
@@ -2367,7 +2367,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception exception)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, string.Format(
+				TraceLibrary.WriteLine( HmTraceLevel.Release, string.Format(
 						CultureInfo.InvariantCulture,
 						"Error reporting corruption messages. Description: {0}; Stack: {1}",
 						exception.Message, exception.StackTrace) );

@@ -1603,7 +1603,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 							catch(Exception e)
 							{
 								count++;
-								TraceLibrary.WriteLine(HmTraceLevel.Error, 
+								TraceLibrary.WriteLine(HmTraceLevel.Release, 
 									this, "ExitBulkOperationState",
 									string.Format(CultureInfo.InvariantCulture, "Failed recreating foreign-key from {0} to {1}. Message: {2}",
 									relation[1], relation[3], e.Message

@@ -97,7 +97,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				catch (Exception ex)
 				{//The relation won't exist if there are not values for the reference
-					TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Delete", ex);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Delete", ex);
 				}
 			}
 
@@ -519,7 +519,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// unchanged.
 			if (fieldType == FieldDataType.Collection && GetIsSerializedAsBinary(fieldTypeID) == false)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RefactorSubEnumFieldTypeToNonEnumerated", "Collection-refactoring not supported at this time: " + columnName);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RefactorSubEnumFieldTypeToNonEnumerated", "Collection-refactoring not supported at this time: " + columnName);
                 return;
 			}
 
@@ -867,7 +867,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     }
                     catch (Exception ex)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ChangeDataTableRecordIDFieldType", ex);
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ChangeDataTableRecordIDFieldType", ex);
                     }
 				}
 
@@ -882,7 +882,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					}
 					catch (Exception ex)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ChangeDataTableRecordIDFieldType", ex);
+						TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ChangeDataTableRecordIDFieldType", ex);
 					}
 				}
 			}
@@ -910,7 +910,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						}
 						catch (Exception ex)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "DropChildDataTableForeignKeys", ex);
+							TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "DropChildDataTableForeignKeys", ex);
 						}
 					}
 				}
@@ -1003,7 +1003,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                             }
                             catch (Exception ex)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "UpdateChildDataTableForeignKeys", ex);
+                                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "UpdateChildDataTableForeignKeys", ex);
                             }
                         }
                     }

@@ -169,7 +169,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			catch (Exception ex)
 			{
 				// we need to be able to rectify this situation
-				TraceLibrary.WriteLine(HmTraceLevel.Error, ex.Message);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, ex.Message);
 			}
 
 			#region populate antecedent element type tables
@@ -546,7 +546,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					catch (Exception dropException)
 					{
 						// A failed drop is only traced. The move has already been written.
-						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RefactorFieldTypesUp", dropException);
+						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RefactorFieldTypesUp", dropException);
 					}
 				}
 			}
@@ -728,7 +728,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				catch (Exception dropException)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RefactorFieldTypesDown", dropException);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RefactorFieldTypesDown", dropException);
 				}
 			}
 			#endregion

@@ -965,7 +965,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             if (ProcessLibrary.IsRunningAs64Bit)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info,
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1,
                     "Workaround for bug in ACE 2010 x64. Remove when SP1 is available.");
                 database.ChangeFieldName(tableName, columnName, columnName + "Temp");
                 database.Execute(DaoFieldTypeDataBrokerBase.AddColumnQueryText(tableName, columnName, type, textLength,

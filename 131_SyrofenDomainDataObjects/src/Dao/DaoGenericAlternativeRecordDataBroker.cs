@@ -199,7 +199,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
 			}
 
 			try
@@ -208,7 +208,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
 			}
 
 			//drop the record table
@@ -220,7 +220,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				catch (Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
 				}
 			}
 
@@ -231,7 +231,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(DaoGenericAlternativeRecordDataBroker), "DropAlternativeRecordTables", e);
 			}
 		}
 

@@ -385,7 +385,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						}
 						catch (Exception exception)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AddIntermediateSupportElementTablesBuild18", exception);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AddIntermediateSupportElementTablesBuild18", exception);
 						}
 
 						using (DaoRecordset seTypeRecordset = Database.OpenTable(supportElementTypeRow.Name))

@@ -511,7 +511,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			if (count <= 0)
 			{
 				string message = "Cached-count about to be decremented below zero. " + $"DomainDataSetID: {domainDataSetID}, ElementType: {elementType}, TypeID: {typeID}";
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "DecrementElementTypeCount", message);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "DecrementElementTypeCount", message);
 			}
 			ElementTypeCountTable.Edit();
 			ElementTypeCountTable.SetFieldValue("Count", count - 1);

@@ -319,7 +319,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, "Exception while updating caches, before core db-compact: " + ex.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, "Exception while updating caches, before core db-compact: " + ex.Message);
             }
 
             // Dropping tables needs the cached commands disposed and the transaction committed,
@@ -592,7 +592,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 return; // Avoid potential causes of fragmentation.
             }
 
-            TraceLibrary.WriteLine(HmTraceLevel.Error, "SqliteDataConnectionBase.ExecuteAutoFlush");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, "SqliteDataConnectionBase.ExecuteAutoFlush");
             Flush();
         }
 
@@ -1683,12 +1683,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite
 
                     try
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, "SuccessfulCloseFlag is False. Compacting...");
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, "SuccessfulCloseFlag is False. Compacting...");
                         Compact(CompactOperationContext.BasicOperations);
                     }
                     catch (Exception ex)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Compact", ex);
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Compact", ex);
                     }
                 }
                 catch
@@ -2003,7 +2003,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
             catch (Exception copyingEx)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "BasicComand", copyingEx);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "BasicComand", copyingEx);
                 renameFilename = BackupCorruptedFile(FileName);
             }
 
@@ -2282,7 +2282,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
             catch(Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, ex.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, ex.Message);
             }
         }
 
@@ -2310,7 +2310,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                             int nRows = cmd.ExecuteNonQuery();
                             if (0 < nRows)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format(CultureInfo.InvariantCulture, "Missing data-rows added. Table: {0}, {1} rows added.", tableName, nRows));
+                                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format(CultureInfo.InvariantCulture, "Missing data-rows added. Table: {0}, {1} rows added.", tableName, nRows));
                             }
                         }
                     }

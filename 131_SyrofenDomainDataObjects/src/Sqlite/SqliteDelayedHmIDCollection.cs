@@ -129,7 +129,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 }
                 else
                 {
-                    Library.TraceLibrary.WriteLine(Library.HmTraceLevel.Info,
+                    Library.TraceLibrary.WriteLine(Library.HmTraceLevel.Debug1,
                         "SqliteDelayedHmIDCollection instance finalized without having been constructed first!");
                 }
             }

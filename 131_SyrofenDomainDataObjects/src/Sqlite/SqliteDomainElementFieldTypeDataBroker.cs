@@ -423,7 +423,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
             }
          }
 
-         SetStorageUnit(fieldTypeId, UnitConversionManager.UnitIndex.Unknown);
+         SetStorageUnit(fieldTypeId, UnitConversionManager.UnitIndex.None);
 
          // A sub-typed attribute is immediately supported on every element type that already
          // supports its enumerated parent, or its collection parent.

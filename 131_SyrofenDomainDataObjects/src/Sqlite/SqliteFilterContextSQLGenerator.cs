@@ -678,7 +678,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                      // NotEqual becomes "outside the range".
                      switch (fc.ComparisonOperator)
                      {
-                        case ComparisonOperator.Equal:
+                        case ComparisonOperator.EqualTo:
                            comparisonOperatorText = "BETWEEN";
                            fcValueText = string.Format(CultureInfo.InvariantCulture, "{0} AND {1}", low, high);
                            break;

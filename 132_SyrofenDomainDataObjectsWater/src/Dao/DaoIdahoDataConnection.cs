@@ -61,7 +61,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
                 query1.SetParameterValue("@PhysicalAltID", physicalAltId);
                 // The capacity is only a sizing hint taken from the element count. It does not
                 // limit the result.
-                IDictionary itemInfo1 = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, DomainElementManagerDataBroker(69).Count(1));
+                IDictionary itemInfo1 = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, DomainElementManagerDataBroker(69).Count(1));
 
                 using (DaoRecordset rs = query1.OpenRecordset(RecordsetType.Snapshot))
                 {

@@ -19,7 +19,7 @@ namespace Syrofen.Domain.StormSewer.Library
         {
             var calcID = dataSet.GetCalcOptionIDForScenario(scenarioID);
             var engineType = 
-                (int)dataSet.GetCalcOptionsValue(calcID, "HmiActiveSubNumericalEngine", UnitConversionManager.UnitIndex.US);
+                (int)dataSet.GetCalcOptionsValue(calcID, "HmiActiveSubNumericalEngine", UnitConversionManager.UnitIndex.None);
             return dataSet.DomainDataSetType().NumericalEngineType(engineType).Name;
 
         }
@@ -65,7 +65,7 @@ namespace Syrofen.Domain.StormSewer.Library
 
         public static T GetSystemAlternativeValue<T>(
             this IDomainDataSet dataSet, int scenarioID, AlternativeType altType,
-            string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+            string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             // Only one alternative type is requested, so element [0] is its id.
             var altID = dataSet
@@ -76,7 +76,7 @@ namespace Syrofen.Domain.StormSewer.Library
 
         public static void SetSystemAlternativeValue(
             this IDomainDataSet dataSet, int scenarioID, AlternativeType altType,
-            string fieldName, object value, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+            string fieldName, object value, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             var altID = dataSet
                .GetAlternativeIDsForScenario(scenarioID, altType)[0];
@@ -85,12 +85,12 @@ namespace Syrofen.Domain.StormSewer.Library
         }
 
         private static IField GetSytemAlternativField(this IDomainDataSet dataSet, int scenarioID, AlternativeType altType,
-            string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+            string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             var field = dataSet.FieldManager.SystemRecordField(fieldName, (int)altType);
             // For US units the field's working unit is left unchanged. Other units are set on the
             // field so the value is converted.
-            if (unit != UnitConversionManager.UnitIndex.US)
+            if (unit != UnitConversionManager.UnitIndex.None)
             {
                 ((IUnitizedField)field).WorkingUnitIndex = unit;
             }
@@ -101,14 +101,14 @@ namespace Syrofen.Domain.StormSewer.Library
 
 
         public static object GetCalcOptionsValue(
-            this IDomainDataSet dataSet, int calcOptionsID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+            this IDomainDataSet dataSet, int calcOptionsID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             // This reads the named field from the same engine's calculation options used by
             // GetCalcOptionIDForScenario.
             var field = dataSet.ScenarioManager
                 .CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField(fieldName);
 
-            if (unit != UnitConversionManager.UnitIndex.US)
+            if (unit != UnitConversionManager.UnitIndex.None)
             {
                 ((IUnitizedField)field).WorkingUnitIndex = unit;
             }
@@ -117,12 +117,12 @@ namespace Syrofen.Domain.StormSewer.Library
         }
 
         public static void SetCalcOptionsValue(
-           this IDomainDataSet dataSet, int calcOptionsID, string fieldName, object value, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+           this IDomainDataSet dataSet, int calcOptionsID, string fieldName, object value, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             var manager = dataSet.ScenarioManager
                .CalculationOptionsManager("IxsalioProductEngine").CalculationOptionsField(fieldName) as IEditField;
 
-            if (unit != UnitConversionManager.UnitIndex.US)
+            if (unit != UnitConversionManager.UnitIndex.None)
             {
                 ((IUnitizedField)manager).WorkingUnitIndex = unit;
             }
@@ -176,7 +176,7 @@ namespace Syrofen.Domain.StormSewer.Library
             // Only active property connections are kept. The SQL then keeps one when any of its
             // three load values is above zero.
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(activeField, ComparisonOperator.Equal, (object)true);
+            filters.Add(activeField, ComparisonOperator.EqualTo, (object)true);
 
             filters.AdditionalFilterStringToFieldsMap = hashTable;
             filters.AdditionalFilterSQL =
@@ -198,8 +198,8 @@ namespace Syrofen.Domain.StormSewer.Library
             var mgr = dataSet.DomainElementManager((int)domType);
             // Both filters must hold: the element is active and has at least one sanitary load.
             FilterContextCollection filters = new FilterContextCollection(2);
-            filters.Add(activeField, ComparisonOperator.Equal, (object)true);
-            filters.Add(loadCount, ComparisonOperator.Greater, 0);
+            filters.Add(activeField, ComparisonOperator.EqualTo, (object)true);
+            filters.Add(loadCount, ComparisonOperator.GreaterThan, 0);
             return GetSelectedItems(dataSet, domType, filters);
         }
 
@@ -226,9 +226,9 @@ namespace Syrofen.Domain.StormSewer.Library
         /// For US units the plain field is written. For other units the unitized field is written
         /// so the value is taken in that unit.
         /// </summary>
-        public static void SetValueAt(this ICollectionFieldListManager collection, string fieldName, int index, object value, UnitConversionManager.UnitIndex workingUnit = UnitConversionManager.UnitIndex.US)
+        public static void SetValueAt(this ICollectionFieldListManager collection, string fieldName, int index, object value, UnitConversionManager.UnitIndex workingUnit = UnitConversionManager.UnitIndex.None)
         {
-            if (workingUnit != UnitConversionManager.UnitIndex.US)
+            if (workingUnit != UnitConversionManager.UnitIndex.None)
             {
                 ((IEditField)collection.UnitizedField(fieldName, workingUnit)).SetValue(index, value);
             }
@@ -243,7 +243,7 @@ namespace Syrofen.Domain.StormSewer.Library
             return (T)collection.Field(fieldName).GetValue(index);
         }
 
-        public static double GetUnitizedValueAt(this ICollectionFieldListManager collection, string fieldName, int index, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+        public static double GetUnitizedValueAt(this ICollectionFieldListManager collection, string fieldName, int index, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             return collection.UnitizedField(fieldName, unit).GetDoubleValue(index);
         }
@@ -252,10 +252,10 @@ namespace Syrofen.Domain.StormSewer.Library
         /// The named field must implement IUnitizedField. Otherwise 'as' yields null, and setting a
         /// non-US unit throws NullReferenceException.
         /// </summary>
-        public static IUnitizedField UnitizedField(this ICollectionFieldListManager collection, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.US)
+        public static IUnitizedField UnitizedField(this ICollectionFieldListManager collection, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
         {
             var field = collection.Field(fieldName) as IUnitizedField;
-            if (unit != UnitConversionManager.UnitIndex.US)
+            if (unit != UnitConversionManager.UnitIndex.None)
             {
                 field.WorkingUnitIndex = unit;
             }

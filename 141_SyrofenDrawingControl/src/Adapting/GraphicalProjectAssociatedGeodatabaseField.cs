@@ -127,11 +127,11 @@ namespace Syrofen.Drawing.Control.Adapting
         }
 
         /// <summary>
-        /// Always returns FieldDataType.String
+        /// Always returns FieldDataType.Text
         /// </summary>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         /// <summary>

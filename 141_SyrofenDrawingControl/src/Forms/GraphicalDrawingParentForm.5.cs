@@ -303,9 +303,9 @@ namespace Syrofen.Drawing.Control.Forms
                         // every other product records the pressure junction mark.
                         switch (product)
                         {
-                            case (HmiProductBeta.StormCAD):
+                            case (HmiProductBeta.Melrevik):
                             case (HmiProductBeta.CulvertMaster):
-                            case (HmiProductBeta.PondPack):
+                            case (HmiProductBeta.Montana):
                                 {
                                     GraphicalParentFormUIModel.ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsLayoutJunction);
                                     break;
@@ -345,7 +345,7 @@ namespace Syrofen.Drawing.Control.Forms
                         // from the junction case above.
                         switch (product)
                         {
-                            case (HmiProductBeta.StormCAD):
+                            case (HmiProductBeta.Melrevik):
                             case (HmiProductBeta.CulvertMaster):
                             case (HmiProductBeta.HammerPro):
                                 {

@@ -184,7 +184,7 @@ namespace Syrofen.Framework.Adapting
 							{
 								if (members[i].EnumerationValue == aValue)
 								{
-									return new DictionaryEntryEx(members[i].Label, members[i].EnumerationValue, DictionaryEntryExStringType.Localized);
+									return new DictionaryEntryEx(members[i].Label, members[i].EnumerationValue, DictionaryEntryExStringType.Key);
 								}
 							}
 						}
@@ -197,7 +197,7 @@ namespace Syrofen.Framework.Adapting
 					{
 						// A field type not tied to a data set type shows a "none" entry that keeps
 						// the raw value.
-						return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], value, DictionaryEntryExStringType.Localized);
+						return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], value, DictionaryEntryExStringType.Key);
 					}
 				}
 			}
@@ -265,7 +265,7 @@ namespace Syrofen.Framework.Adapting
 		protected override void SetValueBasic(int id, object value)
 		{
 			// Text cannot become a Byte or Int32 choice, so such sets are dropped.
-			if ((FieldDataType == FieldDataType.Byte || FieldDataType == FieldDataType.Int32) && value is System.String) return;
+			if ((FieldDataType == FieldDataType.Integer || FieldDataType == FieldDataType.Integer) && value is System.String) return;
 			base.SetValueBasic(id, value);
 		}
 

@@ -464,7 +464,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// Every factory list entry is a DictionaryEntryEx, which is why the display and value
 			// members are "Key" and "Value".
-			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Upper);
+			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
 		}
 
 		/// <summary>

@@ -400,7 +400,7 @@ namespace Syrofen.Framework.Adapting
 			}
 			else
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning,
+				TraceLibrary.WriteLine(HmTraceLevel.Debug,
 					this, "DefaultNullValue", "Collection field missing DefaultValue.");
 			}
 

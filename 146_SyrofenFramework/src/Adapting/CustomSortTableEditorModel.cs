@@ -242,7 +242,7 @@ namespace Syrofen.Framework.Adapting
                 ColumnDefinition cd = (ColumnDefinition)TableEditorModel.ColumnDefinitions[i];
                 // Only selectable columns that are not Blob can be chosen for sorting.
                 if (((ISelectableTableEditorModel)TableEditorModel).IsSelectable(cd.FieldDefinition)
-                    && cd.FieldDataType != FieldDataType.Blob)
+                    && cd.FieldDataType != FieldDataType.LongBinary)
                 selectableColumns.Add(TableEditorModel.ColumnDefinitions[i]);
             }
 
@@ -316,7 +316,7 @@ namespace Syrofen.Framework.Adapting
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Enum; }
+            get { return FieldDataType.Enumerated; }
         }
 
         protected IList SortContexts

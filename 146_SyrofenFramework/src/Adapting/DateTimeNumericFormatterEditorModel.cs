@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Adapting
         if (NumericFormatter is DateTimeFormatter)
         {
           DateTimeFormatter dtf = (DateTimeFormatter)NumericFormatter;
-          if (dtf.DateTimeFormat != DateTimeFormats.None)
+          if (dtf.DateTimeFormat != DateTimeFormats.ElapsedTimeShort)
           {
             return true;
           }
@@ -100,19 +100,19 @@ namespace Syrofen.Framework.Adapting
     {
       ArrayList choices = new ArrayList();
 
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.None.ToString()], DateTimeFormats.None, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.D.ToString()], DateTimeFormats.D, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.d.ToString()], DateTimeFormats.d, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.F.ToString()], DateTimeFormats.F, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.f.ToString()], DateTimeFormats.f, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.g.ToString()], DateTimeFormats.g, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.G.ToString()], DateTimeFormats.G, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.M.ToString()], DateTimeFormats.M, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.R.ToString()], DateTimeFormats.R, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.s.ToString()], DateTimeFormats.s, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.T.ToString()], DateTimeFormats.T, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.t.ToString()], DateTimeFormats.t, DictionaryEntryExStringType.Text));
-      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.u.ToString()], DateTimeFormats.u, DictionaryEntryExStringType.Text));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.ElapsedTimeShort.ToString()], DateTimeFormats.ElapsedTimeShort, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.LongDate.ToString()], DateTimeFormats.LongDate, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.ShortDate.ToString()], DateTimeFormats.ShortDate, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.LongDateAndLongTime.ToString()], DateTimeFormats.LongDateAndLongTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.LongDateAndShortTime.ToString()], DateTimeFormats.LongDateAndShortTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.ShortDateAndShortTime.ToString()], DateTimeFormats.ShortDateAndShortTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.ShortDateAndLongTime.ToString()], DateTimeFormats.ShortDateAndLongTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.M.ToString()], DateTimeFormats.M, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.R.ToString()], DateTimeFormats.R, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.SortableDateTime.ToString()], DateTimeFormats.SortableDateTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.LongTime.ToString()], DateTimeFormats.LongTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.ShortTime.ToString()], DateTimeFormats.ShortTime, DictionaryEntryExStringType.Key));
+      choices.Add(new DictionaryEntryEx(TextManager.Current[DateTimeFormats.UniversalSortableDateTime.ToString()], DateTimeFormats.UniversalSortableDateTime, DictionaryEntryExStringType.Key));
       
       return choices;
     }

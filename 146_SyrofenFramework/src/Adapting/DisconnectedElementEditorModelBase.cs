@@ -148,7 +148,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         public virtual int Commit()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "Commit");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Commit");
             EndEdit();
             int count = ElementManagerCommit();
             if (count > 0)

@@ -68,7 +68,7 @@ namespace Syrofen.Framework.Adapting
             }
             catch (Exception e)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "GetValue: <" + Name + "> ", e.Message);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "GetValue: <" + Name + "> ", e.Message);
                 // On failure this returns an empty string instead of a DateTime, so callers must
                 // not assume the result is always a date.
                 return "";

@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// Like comparison, so the label may carry wildcard characters and match more than one
 			// element.
-			Syrofen.Support.Support.IFilterContext filterContext = new Syrofen.Support.Support.FilterContext(manager.ModelingElementField("Label"), Syrofen.Support.Support.ComparisonOperator.Like, label);
+			Syrofen.Support.Support.IFilterContext filterContext = new Syrofen.Support.Support.FilterContext(manager.ModelingElementField("Label"), Syrofen.Support.Support.ComparisonOperator.Contains, label);
 
 			Syrofen.Support.Support.FilterContextCollection filterContextCollection = new Syrofen.Support.Support.FilterContextCollection(new Syrofen.Support.Support.IFilterContext[] { filterContext });
 

@@ -166,7 +166,7 @@ namespace Syrofen.Framework.Adapting
 			object value = null;
 			switch (FieldDataType)
 			{
-				case FieldDataType.Int32:
+				case FieldDataType.Integer:
 					// Int32 text is parsed in the current culture; a malformed string throws
 					// FormatException before any element changes.
 					if (newValue is System.String)
@@ -446,7 +446,7 @@ namespace Syrofen.Framework.Adapting
 			{
 				// A set for an element other than the one being edited goes straight to storage
 				// instead of the edit buffer.
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, "Unexpected Setvalue for " + aid.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, "Unexpected Setvalue for " + aid.ToString());
 				SetAttributeValue(aid, avalue);	// Attempt to patch over
 			}
 
@@ -473,9 +473,9 @@ namespace Syrofen.Framework.Adapting
 					(Attribute as IDomainElementField).AlternativeRecord().MakeInherited(aid);
 				}
 
-				if (Attribute.FieldDataType == FieldDataType.TextFixed || Attribute.FieldDataType == FieldDataType.LongText)
+				if (Attribute.FieldDataType == FieldDataType.Text || Attribute.FieldDataType == FieldDataType.LongText)
 				{
-					if (Attribute is IDomainField && Attribute.FieldDataType == FieldDataType.TextFixed)
+					if (Attribute is IDomainField && Attribute.FieldDataType == FieldDataType.Text)
 					{
 						// Fixed text is cut to the field type's length, e.g. length 8 stores
 						// "ABCDEFGHIJ" as "ABCDEFGH"; long text is not shortened.
@@ -497,9 +497,9 @@ namespace Syrofen.Framework.Adapting
 
 		protected virtual void SetAttributeValue(int aid, object avalue)
 		{
-			if (Attribute.FieldDataType == FieldDataType.TextFixed || Attribute.FieldDataType == FieldDataType.LongText)
+			if (Attribute.FieldDataType == FieldDataType.Text || Attribute.FieldDataType == FieldDataType.LongText)
 			{
-				if (Attribute is IDomainField && Attribute.FieldDataType == FieldDataType.TextFixed)
+				if (Attribute is IDomainField && Attribute.FieldDataType == FieldDataType.Text)
 				{
 					int numChar = (Attribute as IDomainField).FieldType.TextLength();
 					if (avalue.ToString().Length > numChar)
@@ -532,8 +532,8 @@ namespace Syrofen.Framework.Adapting
 		{
 			IList list = new ArrayList(2);
 
-			list.Add(new DictionaryEntryEx(TextManager.Current["True"], TextManager.Current["True"], DictionaryEntryExStringType.Default));
-			list.Add(new DictionaryEntryEx(TextManager.Current["False"], TextManager.Current["False"], DictionaryEntryExStringType.Default));
+			list.Add(new DictionaryEntryEx(TextManager.Current["True"], TextManager.Current["True"], DictionaryEntryExStringType.Key));
+			list.Add(new DictionaryEntryEx(TextManager.Current["False"], TextManager.Current["False"], DictionaryEntryExStringType.Key));
 
 			return list;
 		}
@@ -679,7 +679,7 @@ namespace Syrofen.Framework.Adapting
 			// -1 means no element, so the call is logged and ignored.
 			if (aid == -1)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SetValue", "Invalid attempt to SetValue on nonexistent element <id = -1>.");
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SetValue", "Invalid attempt to SetValue on nonexistent element <id = -1>.");
 				return;
 			}
 			base.SetValue(aid, aoValue);
@@ -714,7 +714,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			get
 			{
-				return FieldDataType.Int32;
+				return FieldDataType.Integer;
 			}
 		}
 

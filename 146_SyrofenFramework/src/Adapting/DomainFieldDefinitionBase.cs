@@ -160,7 +160,7 @@ namespace Syrofen.Framework.Adapting
 			{
 				// Read failures are logged as warnings and turned into the default null value, so
 				// callers never see the exception.
-				TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "GetValue (" + Name + ")", e.Message );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "GetValue (" + Name + ")", e.Message );
 				return DefaultNullValue();
 			}
 		}
@@ -174,7 +174,7 @@ namespace Syrofen.Framework.Adapting
 			if ( aid == ElementEditorModelBase.NO_ID )
 			{
 				// Writes to a missing element are logged and dropped.
-				TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "SetValue", "Invalid attempt to SetValue on nonexistent element <id = -1>." );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "SetValue", "Invalid attempt to SetValue on nonexistent element <id = -1>." );
 				return;
 			}
 
@@ -191,7 +191,7 @@ namespace Syrofen.Framework.Adapting
       {
         // Write failures are logged as errors and swallowed, so the caller is not told that the
         // write failed.
-        TraceLibrary.WriteLine( HmTraceLevel.Error, this, "SetValue", e.Message );
+        TraceLibrary.WriteLine( HmTraceLevel.Release, this, "SetValue", e.Message );
       }
 		}
 		

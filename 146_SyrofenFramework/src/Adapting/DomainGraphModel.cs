@@ -794,7 +794,7 @@ namespace Syrofen.Framework.Adapting
 				}
 				catch (Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FieldNamed", e);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FieldNamed", e);
 					timeSeriesId = 0;
 				}
 

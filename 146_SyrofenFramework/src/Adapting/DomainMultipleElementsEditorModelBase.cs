@@ -269,13 +269,13 @@ namespace Syrofen.Framework.Adapting
 
             switch(fieldType)
             {
-                case FieldDataType.TypeBoolean:
+                case FieldDataType.Boolean:
                 case FieldDataType.TypeDouble:
-                case FieldDataType.TypeInteger:
-                case FieldDataType.TypeString:
+                case FieldDataType.Integer:
+                case FieldDataType.Text:
                     ifieldDefinition = NewDomainFieldDefinition(this, afieldEdit, ((IField)afieldEdit).Name, afieldEdit.DefaultValue);
                     break;
-                case FieldDataType.TypeUnitizedDouble:
+                case FieldDataType.Real:
                     IFieldType ifieldtype = ((IDomainField)afieldEdit).FieldType;
                     ifieldDefinition = NewUnitizedDomainFieldDefinition(this, afieldEdit,
                         ((IField)afieldEdit).Name, afieldEdit.DefaultValue,
@@ -290,16 +290,16 @@ namespace Syrofen.Framework.Adapting
                     ((ChoiceDomainFieldDefinition)ifieldDefinition).ChoicesDelegate =
                         new ChoicesDelegate(HandleChoices);
                     break;
-                case FieldDataType.TypeEnumString:
+                case FieldDataType.Enumerated:
                     ifieldDefinition = ChoiceFieldDefinitionFactory.New(
                         ((IField)afieldEdit).Name, this, 
                         (IEnumeratedField)afieldEdit);
                     break;
-                case FieldDataType.TypeDate:
+                case FieldDataType.DateTime:
                     ifieldDefinition = new DomainDateTimeFieldDefinition(this, (IField)afieldEdit,
                         ((IField)afieldEdit).Name, afieldEdit.DefaultValue);
                     break;
-                case FieldDataType.TypeList:
+                case FieldDataType.Collection:
                     ifieldDefinition = new CollectionDomainFieldDefinition(
                         ((IField)afieldEdit).Name,
                         typeof(EmptyCollectionElementTableEditorModel),
@@ -325,18 +325,18 @@ namespace Syrofen.Framework.Adapting
             FieldDataType fieldType = aresultField.FieldDataType;
             switch (fieldType)
             {
-                case FieldDataType.TypeBoolean:
+                case FieldDataType.Boolean:
                 case FieldDataType.TypeDouble:
-                case FieldDataType.TypeInteger:
-                case FieldDataType.TypeString:
+                case FieldDataType.Integer:
+                case FieldDataType.Text:
                     return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, null,
                          double.NaN, this, Project.DomainDataSet);
-                case FieldDataType.TypeUnitizedDouble:
+                case FieldDataType.Real:
                     return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField,
                         NumericPresentationManager[
                         ((aresultField as IDomainField).FieldType.NumericFormatterName)],
                          double.NaN, this, Project.DomainDataSet);
-                case FieldDataType.TypeEnumString:
+                case FieldDataType.Enumerated:
                     return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, null,
                          double.NaN, this, Project.DomainDataSet);
                 case FieldDataType.TypeEnum:
@@ -347,7 +347,7 @@ namespace Syrofen.Framework.Adapting
                     cdfd.PickOnly = true;
                     cdfd.ChoicesDelegate = new ChoicesDelegate(HandleChoices);
                     return cdfd;
-                case FieldDataType.TypeList:
+                case FieldDataType.Collection:
                     return new CollectionDomainFieldDefinition(
                         ((IField)aresultField).Name,
                         typeof(EmptyCollectionElementTableEditorModel),
@@ -377,7 +377,7 @@ namespace Syrofen.Framework.Adapting
 
             switch(field.FieldDataType)
             {
-                case FieldDataType.TypeUnitizedDouble:
+                case FieldDataType.Real:
                     // If the formatter lookup or the construction fails, the failure is traced and
                     // no column is made for the field. The exception does not abort the whole
                     // table.
@@ -389,11 +389,11 @@ namespace Syrofen.Framework.Adapting
                     catch(Exception e)
                     {
                         Syrofen.Support.Library.TraceLibrary.WriteLine(
-                            Syrofen.Support.Library.HmTraceLevel.Exception, this, "NewFieldDefinition", e);
+                            Syrofen.Support.Library.HmTraceLevel.Release, this, "NewFieldDefinition", e);
                         fieldDefinition = null;
                     }
                     break;
-                case FieldDataType.TypeInteger:
+                case FieldDataType.Integer:
                     try
                     {
                         fieldDefinition = NewDomainFieldDefinition(this, field, field.Name, 0);
@@ -401,11 +401,11 @@ namespace Syrofen.Framework.Adapting
                     catch(Exception e)
                     {
                         Syrofen.Support.Library.TraceLibrary.WriteLine(
-                            Syrofen.Support.Library.HmTraceLevel.Exception, this, "NewFieldDefinition", e);
+                            Syrofen.Support.Library.HmTraceLevel.Release, this, "NewFieldDefinition", e);
                         fieldDefinition = null;
                     }
                     break;
-                case FieldDataType.TypeDate:
+                case FieldDataType.DateTime:
                     // Date columns built this way default to the time when the definition is
                     // created.
                     fieldDefinition = new DomainDateTimeFieldDefinition(this, field, field.Name, DateTime.Now);
@@ -797,15 +797,15 @@ namespace Syrofen.Framework.Adapting
                 }
                 // Both DBNull and 0 are listed with the same none label, so an unset reference
                 // shows as none whichever of the two is stored.
-                ilistDictionaryEntryEx.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], DBNull.Value, DictionaryEntryExStringType.SameAsValue));
-                ilistDictionaryEntryEx.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.SameAsValue));
+                ilistDictionaryEntryEx.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], DBNull.Value, DictionaryEntryExStringType.Key));
+                ilistDictionaryEntryEx.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key));
                 return ilistDictionaryEntryEx;
             }
             IList ilist = new ArrayList();
             // Rows whose type does not support the field get blank labels for both DBNull and 0,
             // so the cell shows nothing.
-            ilist.Add(new DictionaryEntryEx(string.Empty, DBNull.Value, DictionaryEntryExStringType.SameAsValue));
-            ilist.Add(new DictionaryEntryEx(string.Empty, 0, DictionaryEntryExStringType.SameAsValue));
+            ilist.Add(new DictionaryEntryEx(string.Empty, DBNull.Value, DictionaryEntryExStringType.Key));
+            ilist.Add(new DictionaryEntryEx(string.Empty, 0, DictionaryEntryExStringType.Key));
             return ilist;
         }
         #endregion

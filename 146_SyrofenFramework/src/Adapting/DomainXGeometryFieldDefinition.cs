@@ -42,7 +42,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Float; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

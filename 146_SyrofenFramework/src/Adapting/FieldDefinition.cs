@@ -333,7 +333,7 @@ namespace Syrofen.Framework.Adapting
 		protected void IncompatibleTypeChange(string asMethod)
 		{
 			string stringMessage = "Incompatible FieldDefinition type change at runtime.";
-			TraceLibrary.WriteLine(HmTraceLevel.Warning, this, asMethod, stringMessage);
+			TraceLibrary.WriteLine(HmTraceLevel.Debug, this, asMethod, stringMessage);
 		}
 		
         /// <summary>
@@ -403,7 +403,7 @@ namespace Syrofen.Framework.Adapting
 			IFieldDefinition fieldDefinition;
 			switch (field.FieldDataType)
 			{
-			    case FieldDataType.Unitized:
+			    case FieldDataType.Real:
 			        // Unitized fields expect a NumericFormatter as the first extra argument.
 			        fieldDefinition = new UnitizedDomainFieldDefinition(editorModel, field, field.Name, ((IEditField)field).DefaultValue, 
 			                (NumericFormatter)args[0]);

@@ -213,19 +213,19 @@ namespace Syrofen.Framework.Adapting
 			// give 0, and DateTime gives the current time, so it differs between calls.
 			switch( FieldDataType )
 			{
-				case FieldDataType.Bool:
+				case FieldDataType.Boolean:
 					return false;
 				case FieldDataType.DateTime:
 					return DateTime.Now;
-				case FieldDataType.Int:
-				case FieldDataType.Enum:
+				case FieldDataType.Integer:
+				case FieldDataType.Enumerated:
 					return 0;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					return 0.0;
-				case FieldDataType.LargeString:
-				case FieldDataType.SmallString:
+				case FieldDataType.LongText:
+				case FieldDataType.Text:
 					return string.Empty;
-				case FieldDataType.LargeBlob:
+				case FieldDataType.LongBinary:
 					return null;
 				default:
 					return null;

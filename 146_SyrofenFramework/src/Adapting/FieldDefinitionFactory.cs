@@ -33,7 +33,7 @@ namespace Syrofen.Framework.Adapting
 			// type is traced as an error and yields null, so callers must allow for a null result.
 			switch (afield.FieldDataType)
 			{
-				case FieldDataType.DATE:
+				case FieldDataType.DateTime:
 					DomainDateTimeFieldDefinition datefielddef;
 
 					if (afield is IEditField)
@@ -60,10 +60,10 @@ namespace Syrofen.Framework.Adapting
 
 					return datefielddef;
 
-				case FieldDataType.STRING:
-				case FieldDataType.INTEGER:
-				case FieldDataType.BOOLEAN:
-				case FieldDataType.MEMO:
+				case FieldDataType.Text:
+				case FieldDataType.Integer:
+				case FieldDataType.Boolean:
+				case FieldDataType.LongText:
 					if (afield is IEditField)
 					{
 						object value = ((IEditField)afield).DefaultValue;
@@ -75,14 +75,14 @@ namespace Syrofen.Framework.Adapting
 						{
 							switch (afield.FieldDataType)
 							{
-								case FieldDataType.BOOLEAN:
+								case FieldDataType.Boolean:
 									value = false;
 									break;
-								case FieldDataType.INTEGER:
+								case FieldDataType.Integer:
 									value = 0;
 									break;
-								case FieldDataType.STRING:
-								case FieldDataType.MEMO:
+								case FieldDataType.Text:
+								case FieldDataType.LongText:
 									value = string.Empty;
 									break;
 							}
@@ -99,11 +99,11 @@ namespace Syrofen.Framework.Adapting
 						return newField;
 					}
 
-				case FieldDataType.CHOICE:
+				case FieldDataType.Enumerated:
 					// Choice fields are assumed to be IEnumeratedField. Any other implementation
 					// throws InvalidCastException here.
 					return ChoiceFieldDefinitionFactory.New(afield.Name, aeditorModel, (IEnumeratedField)afield, false);
-				case FieldDataType.UNITIZED:
+				case FieldDataType.Real:
 					IDomainField domainfield = (IDomainField)afield;
 					IDomainElementFieldType domainFieldType = (IDomainElementFieldType)domainfield.FieldType;
 
@@ -123,7 +123,7 @@ namespace Syrofen.Framework.Adapting
 						return new UnitizedDomainFieldDefinition(aeditorModel, domainfield, domainfield.Name, ((IEditField)afield).DefaultValue, anpm[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.None)]);
 					}
 				default:
-					TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(FieldDefinitionFactory),
+					TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(FieldDefinitionFactory),
 						"NewUserDataExtensionFieldDefinition",
 						"Invalid FieldDataType:  " + afield.FieldDataType.ToString());
 					return null;
@@ -273,7 +273,7 @@ namespace Syrofen.Framework.Adapting
 					(IResultNonTimeVariantField)afieldResult, domainDataSet.ScenarioManager, aformatterNumeric);
 				}
 			}
-			else if (fieldType.FieldDataType() == FieldDataType.CHOICE)
+			else if (fieldType.FieldDataType() == FieldDataType.Enumerated)
 			{
 				if (fieldType.IsTimeVariant)
 				{
@@ -321,7 +321,7 @@ namespace Syrofen.Framework.Adapting
 					returnval = new UnitizedResultNonTimeVariantFieldDefinition(editorModelDomain, (IResultNonTimeVariantField)attribute, scenarioManager, formatter);
 				}
 			}
-			else if (fieldtype.FieldDataType() == FieldDataType.CHOICE)
+			else if (fieldtype.FieldDataType() == FieldDataType.Enumerated)
 			{
 				if (fieldtype.IsTimeVariant)
 				{

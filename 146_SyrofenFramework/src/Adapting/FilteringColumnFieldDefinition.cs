@@ -99,7 +99,7 @@ namespace Syrofen.Framework.Adapting
 			filterContext.ColumnDefinition = selectedColumnDef;
 			// Choosing a unitized column resets the row's value unit to that column's display
 			// unit. Other column types keep the previous unit.
-			if (selectedColumnDef.FieldDataType == FieldDataType.UNITIZED)
+			if (selectedColumnDef.FieldDataType == FieldDataType.Real)
 			{
 				filterContext.ValueUnit = ((IUnitizedFieldDefinition)selectedColumnDef.FieldDefinition).DisplayUnit;
 			}

@@ -73,7 +73,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// These columns always present as choice lists, whatever the type of the filtered
 			// data.
-			get { return FieldDataType.CHOICE; }
+			get { return FieldDataType.Enumerated; }
 		}
 
 		/// <summary>

@@ -18,8 +18,8 @@ namespace Syrofen.Framework.Adapting
 			// An index outside the rows yields an empty list. Every row offers Equal and NotEqual.
 			if (aiPosition > -1 && aiPosition < FilterContexts.Count)
 			{
-				returnValue.Add(new DictionaryEntry(ComparisonOperator.Equal, TextManager.Current["filteringEqualTo"]));
-				returnValue.Add(new DictionaryEntry(ComparisonOperator.NotEqual, TextManager.Current["filteringNotEqualTo"]));
+				returnValue.Add(new DictionaryEntry(ComparisonOperator.EqualTo, TextManager.Current["filteringEqualTo"]));
+				returnValue.Add(new DictionaryEntry(ComparisonOperator.NotEqualTo, TextManager.Current["filteringNotEqualTo"]));
 
 				// This assumes the row has a column. A column-less row created from an SQL
 				// statement would throw here.
@@ -28,23 +28,23 @@ namespace Syrofen.Framework.Adapting
 				{
 					// Ordering operators are offered only for integer, unitized, string and memo
 					// columns. String and memo columns also get Contains and BeginsWith.
-					case FieldDataType.INTEGER:
-					case FieldDataType.UNITIZED:
-					case FieldDataType.STRING:
-					case FieldDataType.MEMO:
+					case FieldDataType.Integer:
+					case FieldDataType.Real:
+					case FieldDataType.Text:
+					case FieldDataType.LongText:
 						{
 							returnValue.Add(new DictionaryEntry(ComparisonOperator.GreaterThan, TextManager.Current["filteringGreaterThan"]));
-							returnValue.Add(new DictionaryEntry(ComparisonOperator.GreaterThanOrEqual, TextManager.Current["filteringGreaterThanOrEqualTo"]));
+							returnValue.Add(new DictionaryEntry(ComparisonOperator.GreaterThanOrEqualTo, TextManager.Current["filteringGreaterThanOrEqualTo"]));
 							returnValue.Add(new DictionaryEntry(ComparisonOperator.LessThan, TextManager.Current["filteringLessThan"]));
-							returnValue.Add(new DictionaryEntry(ComparisonOperator.LessThanOrEqual, TextManager.Current["filteringLessThanOrEqualTo"]));
+							returnValue.Add(new DictionaryEntry(ComparisonOperator.LessThanOrEqualTo, TextManager.Current["filteringLessThanOrEqualTo"]));
 							break;
 						}
 				}
 
 				switch (fieldDataType)
 				{
-					case FieldDataType.MEMO:
-					case FieldDataType.STRING:
+					case FieldDataType.LongText:
+					case FieldDataType.Text:
 						{
 							returnValue.Add(new DictionaryEntry(ComparisonOperator.Contains, TextManager.Current["filteringContains"]));
 							returnValue.Add(new DictionaryEntry(ComparisonOperator.BeginsWith, TextManager.Current["filteringBeginsWith"]));

@@ -271,7 +271,7 @@ namespace Syrofen.Framework.Adapting
 			// editor.
 			if (FilterContexts.Count == 0)
 			{
-				FilterContexts.Add(new TableEditorFilterContext(quickFilteringColumn, ComparisonOperator.Equal, null, aSQLString));
+				FilterContexts.Add(new TableEditorFilterContext(quickFilteringColumn, ComparisonOperator.EqualTo, null, aSQLString));
 			}
 		}
 
@@ -357,7 +357,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			// New rows default to the table's first column with Equal and no value, so the table
 			// must have at least one column.
-			return new TableEditorFilterContext((ColumnDefinition)TableEditorModel.ColumnDefinitions[0], ComparisonOperator.Equal, null, additionalSQLStatement);
+			return new TableEditorFilterContext((ColumnDefinition)TableEditorModel.ColumnDefinitions[0], ComparisonOperator.EqualTo, null, additionalSQLStatement);
 		}
 
 		private IFieldDefinition NewColumnFieldDefinition()
@@ -411,7 +411,7 @@ namespace Syrofen.Framework.Adapting
 			{
 				FilterContexts.Clear();
 				TableEditorFilterContext newFilterContext = new TableEditorFilterContext(null,
-					ComparisonOperator.Equal, null, additionalSQLStatement);
+					ComparisonOperator.EqualTo, null, additionalSQLStatement);
 				FilterContexts.Add(newFilterContext);
 			}
 		}

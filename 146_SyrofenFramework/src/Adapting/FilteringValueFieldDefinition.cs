@@ -88,7 +88,7 @@ namespace Syrofen.Framework.Adapting
 		{
 			TableEditorFilterContext loFilterContext = (TableEditorFilterContext) FilterContexts[position];
 			object loReturn;
-			if (loFilterContext.ColumnDefinition.FieldDataType == FieldDataType.Double)
+			if (loFilterContext.ColumnDefinition.FieldDataType == FieldDataType.Real)
 			{
 				if (!(loFilterContext.Value is double))
 				{
@@ -143,7 +143,7 @@ namespace Syrofen.Framework.Adapting
 					}
 					else loFilterContext.Value = 0;
 					break;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					double ldblValue;
 					if (value is double)
 					{

@@ -242,7 +242,7 @@ namespace Syrofen.Framework.Adapting
             {
                 Unit u = (Unit)il[i];
                 ilretVal.Add(new DictionaryEntryEx(u.Label, u, 
-                    DictionaryEntryExStringType.Label));
+                    DictionaryEntryExStringType.Key));
             }
             
             return ilretVal;

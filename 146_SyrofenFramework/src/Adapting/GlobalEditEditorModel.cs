@@ -77,7 +77,7 @@ namespace Syrofen.Framework.Adapting
 			{
 				// Data inheritance edits only run after the user accepts the not-undoable warning;
 				// declining applies nothing.
-				if (MessageQuestionHandler.ShowQuestion(TextManager.Current["confirmOperationNotUndoable"], TextManager.Current["globalEdit"], false) == MessageHandlerResult.Accepted)
+				if (MessageQuestionHandler.ShowQuestion(TextManager.Current["confirmOperationNotUndoable"], TextManager.Current["globalEdit"], false) == MessageHandlerResult.Yes)
 				{
 					loGlobalAction.DoAction(UndoManager);
 					// The whole undo history is cleared after this edit, so earlier actions can no
@@ -170,11 +170,11 @@ namespace Syrofen.Framework.Adapting
 				{
 					switch (DomainFieldDefinition.FieldDataType)
 					{
-						case FieldDataType.Double:
+						case FieldDataType.Real:
 							newValue = 0.0;
 							break;
-						case FieldDataType.String:
-						case FieldDataType.memo:
+						case FieldDataType.Text:
+						case FieldDataType.LongText:
 							newValue = String.Empty;
 							break;
 						case FieldDataType.Boolean:
@@ -184,7 +184,7 @@ namespace Syrofen.Framework.Adapting
 							newValue = DBNull.Value;
 							break;
 						case FieldDataType.Integer:
-						case FieldDataType.Choice:
+						case FieldDataType.Enumerated:
 							newValue = 0;
 							break;
 						case FieldDataType.DateTime:
@@ -249,7 +249,7 @@ namespace Syrofen.Framework.Adapting
 				// DBNull and Choice types, and any domain field that itself offers choices, get a
 				// choice-backed new value field so the editor picks from the domain's list.
 				case FieldDataType.DBNull:
-				case FieldDataType.Choice:
+				case FieldDataType.Enumerated:
 					FieldDefinitions.Add(new GlobalEditNewValueChoiceFieldDefinition(this));
 					break;
 				default:

@@ -92,7 +92,7 @@ namespace Syrofen.Framework.Adapting
 		
 		#region IOldFieldDefinition Members
 		public override string Name { get { return "GlobalEditOperationFieldDefinition"; } }
-		public override FieldDataType FieldDataType { get { return FieldDataType.Choice; } }
+		public override FieldDataType FieldDataType { get { return FieldDataType.Enumerated; } }
 
 		#endregion IOldFieldDefinition Members
 		
@@ -115,7 +115,7 @@ namespace Syrofen.Framework.Adapting
 
 			switch	(GlobalEditEditorModel.DomainFieldDefinition.FieldDataType)
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					loChoices.Add(new SetValuesOperationEnum(TextManager.Current["Add"], SetValuesOperation.Add));
 					loChoices.Add(new SetValuesOperationEnum(TextManager.Current["Divide"], SetValuesOperation.Divide));
 					loChoices.Add(new SetValuesOperationEnum(TextManager.Current["Multiply"], SetValuesOperation.Multiply));

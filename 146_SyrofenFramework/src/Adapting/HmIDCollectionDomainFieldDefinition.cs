@@ -48,7 +48,7 @@ namespace Syrofen.Framework.Adapting
 			}
 			else
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "DefaultNullValue", "HmIDCollection field missing DefaultValue.");
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "DefaultNullValue", "HmIDCollection field missing DefaultValue.");
 				RefreshTableEditorModelOn(new HmIDCollection());
 			}
 			return CollectionTableEditorModel;

@@ -103,7 +103,7 @@ namespace Syrofen.Framework.Adapting
 
     public virtual void RemoveIndices()
     {
-      TraceLibrary.WriteLine(HmTraceLevel.TraceWarning, this, "RemoveIndices", "No/Op");
+      TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RemoveIndices", "No/Op");
     }
 
     public virtual void RemoveIndices(IList aindices)
@@ -177,7 +177,7 @@ namespace Syrofen.Framework.Adapting
       if (EditId == ElementId) return;
 
       editId = ElementId;
-      TraceLibrary.WriteLine(HmTraceLevel.TraceInfo, this, "BeginEdit", EditId.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "BeginEdit", EditId.ToString());
 
       foreach (IFieldDefinition fd in FieldDefinitions)
       {
@@ -191,7 +191,7 @@ namespace Syrofen.Framework.Adapting
     public void EndEdit()
     {
       if (EditId == -1) return;
-      TraceLibrary.WriteLine(HmTraceLevel.TraceInfo, this, "EndEdit", EditId.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "EndEdit", EditId.ToString());
 
       // Modified fields are committed and reported; otherwise the field edits are cancelled so no
       // pending state is left.
@@ -223,7 +223,7 @@ namespace Syrofen.Framework.Adapting
     public void CancelEdit()
     {
       if (EditId == -1) return;
-      TraceLibrary.WriteLine(HmTraceLevel.TraceInfo, this, "CancelEdit", EditId.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CancelEdit", EditId.ToString());
 
       foreach (IFieldDefinition fd in FieldDefinitions)
       {

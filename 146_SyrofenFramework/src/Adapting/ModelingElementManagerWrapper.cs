@@ -113,7 +113,7 @@ namespace Syrofen.Framework.Adapting
 					{
 						choicesList.Add(new DictionaryEntryEx(DisplayLabel(enumerator.Int32Key, 
 							(string)enumerator.Value),
-							enumerator.Int32Key, DictionaryEntryExStringType.kString));
+							enumerator.Int32Key, DictionaryEntryExStringType.Key));
 					}
 				}
 				else
@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Adapting
 					{
 						choicesList.Add(new DictionaryEntryEx(DisplayLabel(ElementIds[i], 
 							(string)dictionary[ElementIds[i]]),
-							ElementIds[i], DictionaryEntryExStringType.kString));
+							ElementIds[i], DictionaryEntryExStringType.Key));
 					}
 				}
 
@@ -193,7 +193,7 @@ namespace Syrofen.Framework.Adapting
 					{
 						choicesList.Add(new DictionaryEntryEx(DisplayLabel(enumerator.Int32Key, 
 							(string)enumerator.Value),
-							enumerator.Int32Key, DictionaryEntryExStringType.kString));
+							enumerator.Int32Key, DictionaryEntryExStringType.Key));
 					}
 				}
 				else
@@ -202,7 +202,7 @@ namespace Syrofen.Framework.Adapting
 					{
 						choicesList.Add(new DictionaryEntryEx(DisplayLabel(ElementIds[i], 
 							(string)dictionary[ElementIds[i]]),
-							ElementIds[i], DictionaryEntryExStringType.kString));
+							ElementIds[i], DictionaryEntryExStringType.Key));
 					}
 				}
 

@@ -90,7 +90,7 @@ namespace Syrofen.Framework.Adapting
 
     public override int Commit()
     {
-      TraceLibrary.WriteLine(HmTraceLevel.TraceInfo, this, "Commit");
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "Commit");
       EndEdit();
       // Commits through the manager first, then notifies listeners that the formatter's format
       // changed.

@@ -54,7 +54,7 @@ namespace Syrofen.Framework.Adapting
     {
       get
       {
-        return FieldDataType.String;
+        return FieldDataType.Text;
       }
     }
 

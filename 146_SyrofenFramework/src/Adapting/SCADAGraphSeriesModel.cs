@@ -100,7 +100,7 @@ namespace Syrofen.Framework.Adapting
             var unit = m_presentationUnitsManager.GetDisplayUnitFor("datetime");
 
             //Checks to see if the Dimension units are the same but not the samething.
-            Syrofen.Support.Units.Unit modelUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.PresentationDateTime);
+            Syrofen.Support.Units.Unit modelUnit = Syrofen.Support.Units.UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Days);
             // Converts only within the same dimension when the display unit differs from the
             // model's date-time unit; otherwise the stored X values are returned as they are.
             if(unit.Dimension == modelUnit.Dimension && unit != modelUnit)

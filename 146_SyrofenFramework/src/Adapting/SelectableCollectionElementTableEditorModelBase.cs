@@ -498,7 +498,7 @@ namespace Syrofen.Framework.Adapting
 								break;
 							// A whole-number string is parsed as an ID. Any other string, any
 							// non-int, and the ID 0 all become null, meaning no reference.
-							case FieldDataType.ReferencedElementID:
+							case FieldDataType.Referenced:
 								if (theFilterContextFilterValue != null && theFilterContextFilterValue is string)
 								{
 									if (StringLibrary.IsWholeNumber ((string)theFilterContextFilterValue, CultureInfo.InvariantCulture.NumberFormat))

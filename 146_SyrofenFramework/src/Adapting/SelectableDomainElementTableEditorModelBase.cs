@@ -217,7 +217,7 @@ namespace Syrofen.Framework.Adapting
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SortAndFilterElementIdsImpl", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SortAndFilterElementIdsImpl", ex);
 			}
 			return ids;
 		}
@@ -384,7 +384,7 @@ namespace Syrofen.Framework.Adapting
 								val = 0;
 							}
 							break;
-						case FieldDataType.ReferencedElementID:
+						case FieldDataType.Referenced:
 							// A whole-number string is an id; other text, other values and id 0
 							// mean no reference.
 							if (val is string)

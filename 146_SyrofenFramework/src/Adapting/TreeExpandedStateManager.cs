@@ -73,7 +73,7 @@ namespace Syrofen.Framework.Adapting
             {
                 ExpandedNodes.Remove( aoIdentifier );
             }
-            TraceLibrary.WriteLine( HmTraceLevel.Informational, this, "SetExpanded", aoIdentifier + ( aboolExpanded ? " added" : " removed" ) + " (" + ExpandedNodes.Count + " expanded nodes)" );
+            TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "SetExpanded", aoIdentifier + ( aboolExpanded ? " added" : " removed" ) + " (" + ExpandedNodes.Count + " expanded nodes)" );
         }
 
         /// <summary>

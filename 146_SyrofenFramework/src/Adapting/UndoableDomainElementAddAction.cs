@@ -151,7 +151,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Adding element");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Adding element");
 
             // Add supplies the id, and redo and undo then reuse this same id.
             m_elementid = m_manager.Add();
@@ -233,7 +233,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redoing add element " + m_elementid);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redoing add element " + m_elementid);
 
             // Redo restores the original id rather than adding a new element, so notifications and
             // later undos keep pointing at the same element.
@@ -252,7 +252,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undoing add element " + m_elementid);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undoing add element " + m_elementid);
 
             // The GIS links are deleted before the element, while its id is still valid in the
             // manager.

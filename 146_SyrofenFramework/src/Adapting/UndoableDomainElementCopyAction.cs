@@ -127,7 +127,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Copying element");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Copying element");
 
             // Copy returns a new id for the duplicate, and redo and undo act on that id, never on
             // the original.
@@ -201,7 +201,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redoing copy element " + m_elementid);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redoing copy element " + m_elementid);
 
             // Redo restores the same id instead of copying again, so later undos and notifications
             // refer to one element.
@@ -213,7 +213,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undoing copy element " + m_elementid);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undoing copy element " + m_elementid);
 
             // Undo deletes only the copy; the original element is not touched.
             m_manager.Delete( m_elementid );

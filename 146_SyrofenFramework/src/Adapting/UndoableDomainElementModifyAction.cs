@@ -63,7 +63,7 @@ namespace Syrofen.Framework.Adapting
         /// </summary>
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Applying changes to: " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Applying changes to: " + m_elementid.ToString());
             // its already applied in the editormodel
             // all we do here is keep the veil on edits to the
             // field definitions until we know that the action has been executed
@@ -107,13 +107,13 @@ namespace Syrofen.Framework.Adapting
 
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redo changes to " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redo changes to " + m_elementid.ToString());
             this.ApplyMemento(m_mementoAfter);
         }
 
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undo changes to " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undo changes to " + m_elementid.ToString());
             this.ApplyMemento(this.m_mementoBefore);
         }
 
@@ -126,17 +126,17 @@ namespace Syrofen.Framework.Adapting
             awriter.Write((int)adatatype);
             switch (adatatype)
             {
-                case FieldDataType.Bool:
+                case FieldDataType.Boolean:
                     // A null bool is stored as false, so undo cannot tell a null apart from false.
                     bool booleanvalue = avalue != null && (bool)avalue;
                     awriter.Write(booleanvalue);
                     break;
-                case FieldDataType.Int:
-                case FieldDataType.Enum:
+                case FieldDataType.Integer:
+                case FieldDataType.Enumerated:
                     int intvalue = avalue == null ? 0 : (int)avalue;
                     awriter.Write(intvalue);
                     break;
-                case FieldDataType.NullableInt:
+                case FieldDataType.NullableInteger:
                     // NullableInt keeps null as -1 and DBNull as -2, so a real stored value of -1
                     // or -2 is read back as null or DBNull.
                     if (avalue == null || avalue == DBNull.Value)
@@ -156,12 +156,12 @@ namespace Syrofen.Framework.Adapting
                     }
 
                     break;
-                case FieldDataType.String:
-                case FieldDataType.MultilineString:
+                case FieldDataType.Text:
+                case FieldDataType.LongText:
                     string stringvalue = avalue == null ? "" : avalue.ToString();
                     awriter.Write(stringvalue);
                     break;
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     double doublevalue = avalue == null ? 0 : (double)avalue;
                     awriter.Write(doublevalue);
                     break;
@@ -215,12 +215,12 @@ namespace Syrofen.Framework.Adapting
             switch (datatype)
             {
                     // no need for -1, -2 val -- it's all ints today
-                case FieldDataType.Bool: retval = areader.ReadBoolean(); break;
+                case FieldDataType.Boolean: retval = areader.ReadBoolean(); break;
 
                 // no need for -1, -2 val -- it's all ints today
-                case FieldDataType.Int:
-                case FieldDataType.Enum: retval = areader.ReadInt32(); break;
-                case FieldDataType.NullableInt: 
+                case FieldDataType.Integer:
+                case FieldDataType.Enumerated: retval = areader.ReadInt32(); break;
+                case FieldDataType.NullableInteger: 
                     retval = areader.ReadInt32();
                     if((int)retval == -1)
                     {
@@ -232,9 +232,9 @@ namespace Syrofen.Framework.Adapting
                         retval = DBNull.Value;
                     }
                     break;
-                case FieldDataType.MultilineString:
-                case FieldDataType.String: retval = areader.ReadString(); break;
-                case FieldDataType.Double: retval = areader.ReadDouble(); break;
+                case FieldDataType.LongText:
+                case FieldDataType.Text: retval = areader.ReadString(); break;
+                case FieldDataType.Real: retval = areader.ReadDouble(); break;
                 case FieldDataType.DateTime: 
                     TimeSpan span = TimeSpan.FromMilliseconds(areader.ReadDouble());
                     DateTime minDateTime = DateTime.MinValue;
@@ -486,7 +486,7 @@ namespace Syrofen.Framework.Adapting
             // write elements
             for(int j=0; j<acollection.Count; ++j)
             {
-                SerializeValue(awriter, FieldDataType.Int, (int)acollection[j]);
+                SerializeValue(awriter, FieldDataType.Integer, (int)acollection[j]);
             }
         }
 
@@ -519,27 +519,27 @@ namespace Syrofen.Framework.Adapting
         {
             if (avalue == DBNull.Value || avalue == null)
             {
-                if(afieldDataType != FieldDataType.NullableInt)
+                if(afieldDataType != FieldDataType.NullableInteger)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SerializeCollection", "Null values in collection!");
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SerializeCollection", "Null values in collection!");
                 }
 
                 switch (afieldDataType)
                 {
-                    case FieldDataType.NullableInt:
+                    case FieldDataType.NullableInteger:
                         break;
-                    case FieldDataType.Bool:
+                    case FieldDataType.Boolean:
                         avalue = false;
                         break;
-                    case FieldDataType.Int:
-                    case FieldDataType.Enum:
+                    case FieldDataType.Integer:
+                    case FieldDataType.Enumerated:
                         avalue = 0;
                         break;
-                    case FieldDataType.MultilineString:
-                    case FieldDataType.String:
+                    case FieldDataType.LongText:
+                    case FieldDataType.Text:
                         avalue = string.Empty;
                         break;
-                    case FieldDataType.Double:
+                    case FieldDataType.Real:
                         avalue = 0d;
                         break;
                     case FieldDataType.DateTime:

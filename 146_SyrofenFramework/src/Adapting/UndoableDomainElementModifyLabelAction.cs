@@ -54,7 +54,7 @@ namespace Syrofen.Framework.Adapting
 
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Set label of " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Set label of " + m_elementid.ToString());
             SetLabel(m_labelAfter);
         }
 
@@ -71,13 +71,13 @@ namespace Syrofen.Framework.Adapting
 
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redo label change to " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redo label change to " + m_elementid.ToString());
             this.SetLabel(this.m_labelAfter);
         }
 
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undo label change to " + m_elementid.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undo label change to " + m_elementid.ToString());
             this.SetLabel(this.m_labelBefore);
         }
 

@@ -89,7 +89,7 @@ namespace Syrofen.Framework.Adapting
 
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Removing " + m_elementids.Count.ToString() + " elements)");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Removing " + m_elementids.Count.ToString() + " elements)");
 
             // eek, this assumes an IDomainElementManager
             IDomainDataSetGISIDLinks dataset = (IDomainDataSetGISIDLinks)m_manager.DomainDataSet;
@@ -127,13 +127,13 @@ namespace Syrofen.Framework.Adapting
 
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redoing remove " + m_elementids.Count.ToString() + " elements)");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redoing remove " + m_elementids.Count.ToString() + " elements)");
             DoActionBasic();
         }
 
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undoing remove " + m_elementids.Count.ToString() + " elements)");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undoing remove " + m_elementids.Count.ToString() + " elements)");
 
             // eek, this assumes an IDomainElementManager
             IDomainDataSetGISIDLinks dataset = (IDomainDataSetGISIDLinks)m_manager.DomainDataSet;

@@ -113,7 +113,7 @@ namespace Syrofen.Framework.Adapting
                     case SetValuesOperation.Multiply:
                         operand = dElementOldValue * (double)operand;
                         break;
-                    case SetValuesOperation.Replace:
+                    case SetValuesOperation.Set:
                         break;
                     case SetValuesOperation.Subtract:
                         operand = dElementOldValue - (double)operand;
@@ -276,7 +276,7 @@ namespace Syrofen.Framework.Adapting
                         return fieldDefinition.DefaultValue;
                     }
                     break;
-                case FieldDataType.HmEnumeration:
+                case FieldDataType.Enumerated:
                 case FieldDataType.Integer:
                     if (!(oldvalue is int))
                     {
@@ -290,7 +290,7 @@ namespace Syrofen.Framework.Adapting
                         return fieldDefinition.DefaultValue;
                     }
                     break;
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     if (!(oldvalue is double))
                     {
                         return fieldDefinition.DefaultValue;
@@ -368,10 +368,10 @@ namespace Syrofen.Framework.Adapting
                     value = areader.ReadBoolean();
                     break;
                 case FieldDataType.Integer:
-                case FieldDataType.HmEnumeration:
+                case FieldDataType.Enumerated:
                     value = areader.ReadInt32();
                     break;
-                case FieldDataType.ID:
+                case FieldDataType.Referenced:
                     value = areader.ReadInt32();
                     // An ID of -1 marks a null reference and is read back as null.
                     if ((int)value == -1)
@@ -383,7 +383,7 @@ namespace Syrofen.Framework.Adapting
                 case FieldDataType.Text:
                     value = areader.ReadString();
                     break;
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     value = areader.ReadDouble();
                     break;
                 case FieldDataType.DateTime:
@@ -449,10 +449,10 @@ namespace Syrofen.Framework.Adapting
                         awriter.Write((bool)avalue);
                         break;
                     case FieldDataType.Integer:
-                    case FieldDataType.HmEnumeration:
+                    case FieldDataType.Enumerated:
                         awriter.Write((int)avalue);
                         break;
-                    case FieldDataType.ID:
+                    case FieldDataType.Referenced:
                         if ((avalue == null) || (avalue == DBNull.Value))
                         {
                             awriter.Write(-1);
@@ -470,7 +470,7 @@ namespace Syrofen.Framework.Adapting
                         }
                         awriter.Write(avalue.ToString());
                         break;
-                    case FieldDataType.Double:
+                    case FieldDataType.Real:
                         awriter.Write((double)avalue);
                         break;
                     case FieldDataType.DateTime:
@@ -485,7 +485,7 @@ namespace Syrofen.Framework.Adapting
             catch (InvalidCastException e)
             {
                 // The failing type and value are logged before the exception is rethrown.
-                TraceLibrary.WriteLine(HmTraceLevel.Severe, this, "SerializeValue", e, String.Format("Parameters: adatatype = {0}, avalue = {1}",
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SerializeValue", e, String.Format("Parameters: adatatype = {0}, avalue = {1}",
                     adatatype.ToString(),
                     avalue != null ? avalue.ToString() : "NULL"));
 

@@ -92,7 +92,7 @@ namespace Syrofen.Framework.Adapting
                 // it is null.
                 if (NumericFormatter == null)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "DisplayUnit", string.Format("{0} <{1}> Numeric Formatter is null!", this.Label, this.Name));
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "DisplayUnit", string.Format("{0} <{1}> Numeric Formatter is null!", this.Label, this.Name));
                 }
 
                 return NumericFormatter.DisplayUnit;
@@ -178,7 +178,7 @@ namespace Syrofen.Framework.Adapting
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetValue: <" + this.Name + "> ", e.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetValue: <" + this.Name + "> ", e.Message);
                 // A read failure is logged and shows as an empty cell rather than breaking the
                 // grid.
                 return String.Empty;
@@ -204,7 +204,7 @@ namespace Syrofen.Framework.Adapting
             {
                 // A bad entry is only traced. The stored value stays as it was, and the caller is
                 // not told.
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SetValue", e.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SetValue", e.Message);
             }
         }
 
@@ -224,7 +224,7 @@ namespace Syrofen.Framework.Adapting
             double converted;
             switch (operation)
             {
-                case SetValuesOperation.SetEquals:
+                case SetValuesOperation.Set:
                 // Scale-type operations: the entered value goes through the unit conversion. For
                 // example, a view string of 3 ft with storage in metres becomes 0.9144.
                 case SetValuesOperation.Multiply: // Entered value must be viewunits since there is no viewunits in multiply mode

@@ -108,7 +108,7 @@ namespace Syrofen.Framework.Adapting
 
             catch (Exception e)
                 {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetValueAt", e.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "GetValueAt", e.Message);
                 }
 
             return string.Empty;
@@ -134,7 +134,7 @@ namespace Syrofen.Framework.Adapting
 
             catch(Exception e)
                 {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SetValueAt", e.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SetValueAt", e.Message);
                 }
             } // end SetValueAt
 

@@ -80,7 +80,7 @@ namespace Syrofen.Framework.Application
                 }
                 catch(Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "Start", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "Start", ex);
                 }
 
                 PostStart();
@@ -327,7 +327,7 @@ namespace Syrofen.Framework.Application
                     // Only the UI culture is changed, which drives localized text; number and date
                     // formatting keep the thread's current culture.
                     System.Threading.Thread.CurrentThread.CurrentUICulture = cultureinfo;
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, string.Format("UICulture set in the config file to '{0}'", cultureinfo));
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, string.Format("UICulture set in the config file to '{0}'", cultureinfo));
                 }
             }
         }
@@ -394,8 +394,8 @@ namespace Syrofen.Framework.Application
         protected virtual void LogStart()
         {
             // The cast goes through ILabeled because Label is read through that interface here.
-            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Info, ((ILabeled)Description).Label + " [" + Description.DisplayVersion + "]");
-            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Info, "Operating System:  " + Environment.OSVersion.ToString());
+            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Debug1, ((ILabeled)Description).Label + " [" + Description.DisplayVersion + "]");
+            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Debug1, "Operating System:  " + Environment.OSVersion.ToString());
         }
 
         /// <summary>
@@ -403,12 +403,12 @@ namespace Syrofen.Framework.Application
         /// </summary>
         protected void DumpStandardDirectories()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "AppFilesDirectory = " + Description.AppFilesDirectory);
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "CommonApplicationSettingsDirectory = " + Description.CommonApplicationSettingsDirectory);
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "CommonSettingsDirectory = " + Description.CommonSettingsDirectory);
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "LocalUserSettingsDirectory = " + Description.LocalUserSettingsDirectory);
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "UserDocumentsDirectory = " + Description.UserDocumentsDirectory);
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "RoamingUserSettingsDirectory = " + Description.RoamingUserSettingsDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "AppFilesDirectory = " + Description.AppFilesDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "CommonApplicationSettingsDirectory = " + Description.CommonApplicationSettingsDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "CommonSettingsDirectory = " + Description.CommonSettingsDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "LocalUserSettingsDirectory = " + Description.LocalUserSettingsDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "UserDocumentsDirectory = " + Description.UserDocumentsDirectory);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "RoamingUserSettingsDirectory = " + Description.RoamingUserSettingsDirectory);
         }
 
         /// <summary>
@@ -441,11 +441,11 @@ namespace Syrofen.Framework.Application
                     // Feature licenses add the feature string to the logged line.
                     if (license.Product.OffersFeatures)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, String.Format("License:  {0}, {1}, {2}, {3}, {4}", license.Product.Label, license.Product.PlatformType, license.FeatureString, license.Product.Architecture, license.Product.Version));                            
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, String.Format("License:  {0}, {1}, {2}, {3}, {4}", license.Product.Label, license.Product.PlatformType, license.FeatureString, license.Product.Architecture, license.Product.Version));                            
                     }
                     else
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, String.Format("License:  {0}, {1}, {2}, {3}",license.Product.Label,license.Product.PlatformType,license.Product.Architecture,license.Product.Version));                            
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, String.Format("License:  {0}, {1}, {2}, {3}",license.Product.Label,license.Product.PlatformType,license.Product.Architecture,license.Product.Version));                            
                     }
                 }
             }
@@ -458,7 +458,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         protected virtual void LogExit()
         {
-            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Info, "Exit.");
+            TraceLibrary.WriteTimeStampLine(HmTraceLevel.Debug1, "Exit.");
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace Syrofen.Framework.Application
                     m_ComputeChangeCount--;
                     if (m_ComputeChangeCount < 0) 
                     { 
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, "NotifyApplicationChanged called EndCompute too many times");  
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, "NotifyApplicationChanged called EndCompute too many times");  
                         m_ComputeChangeCount = 0; 
                     }
                     if (m_ComputeChangeCount == 0) { NotifyApplicationChanged(aoSender, achangetype, aoData); }

@@ -65,7 +65,7 @@ namespace Syrofen.Framework.Application
         {
             get
             {
-                return Syrofen.Support.Support.FieldDataType.Double;
+                return Syrofen.Support.Support.FieldDataType.Real;
             }
         }
 

@@ -40,38 +40,38 @@ namespace Syrofen.Framework.Application
 
         public void SaveWorkspaces()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveWorkspaces", "Save shared customizations...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveWorkspaces", "Save shared customizations...");
             StorageManagerHelper.SaveStorageManager(SharedWorkspaceStorageManager, WorkspaceManagerSharedStorageFile, StorageWriteContext);
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveWorkspaces", "Save predefined customizations...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveWorkspaces", "Save predefined customizations...");
             StorageManagerHelper.SaveStorageManager(PredefinedWorkspaceStorageManager, WorkspaceManagerPredefinedStorageFile, StorageWriteContext);
         }
 
         public void SaveQueryManagers()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveQueryManagers", "Save shared queries...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveQueryManagers", "Save shared queries...");
             StorageManagerHelper.SaveStorageManager(SharedQueryStorageManager, SharedQueryStorageFile, StorageWriteContext);
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveQueryManagers", "Save predefined queries...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveQueryManagers", "Save predefined queries...");
             StorageManagerHelper.SaveStorageManager(PredefinedQueryStorageManager, PredefinedQueryStorageFile, StorageWriteContext);
         }
 
         public void SaveNamedViewManagers()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveNamedViewManagers", "Save named views...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveNamedViewManagers", "Save named views...");
             StorageManagerHelper.SaveStorageManager(NamedViewStorageManager, NamedViewStorageFile, StorageWriteContext);
         }
 
 
         public void SavePropertyGridSearchHistory()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SavePropertyGridSearchHistory", "Save property-grid search history...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SavePropertyGridSearchHistory", "Save property-grid search history...");
             StorageManagerHelper.SaveStorageManager(m_propertyGridSearchHistoryStorageManager, m_searchHistoryStorageFile, StorageWriteContext);
         }
 
         public void SaveShapefileFieldNameMapper()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveShapefilefileNameMapper", "Save shape file mapper...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveShapefilefileNameMapper", "Save shape file mapper...");
             StorageManagerHelper.SaveStorageManager(ShapefileFieldNameMapperStorageManager, ShapefileFieldNameMapperStorageFile, StorageWriteContext);
         }
 
@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Application
             SavePropertyGridSearchHistory();
 
             // Save FlexTable Changes if any.
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "Stop", "Save FlexTables...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Stop", "Save FlexTables...");
             // Pending FlexTable changes are committed here, after the settings files have been
             // saved.
             SharedFlexTableManager.Commit();
@@ -1285,7 +1285,7 @@ namespace Syrofen.Framework.Application
                 }
                 catch (Exception exc)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Verbose, exc.Message);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug2, exc.Message);
                     // Fall Through
                 }
             }

@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Application
 		{
 			if (IsOpen)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CloseProjectStore", NominalPath);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CloseProjectStore", NominalPath);
 				DataSource.Close();
 				ClosedDataSource();
 			}
@@ -150,7 +150,7 @@ namespace Syrofen.Framework.Application
 						if (loresult == MessageHandlerResult.No) { return; }
 					}
 					
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CompactIfNeeded", "NumberOfOpensSinceLastCompact=" + NumberOfOpensSinceLastCompact + " OpensBetweenCompactPrompt=" + m_idomainglobaluseroptions.OpensBetweenCompactPrompt);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CompactIfNeeded", "NumberOfOpensSinceLastCompact=" + NumberOfOpensSinceLastCompact + " OpensBetweenCompactPrompt=" + m_idomainglobaluseroptions.OpensBetweenCompactPrompt);
 					// The store must be closed before it is re-initialised for compaction.
 					DataSource.Close();
 					IProgressIndicator lprogressindicatorCompact = NewCompactProgressIndicator();
@@ -216,7 +216,7 @@ namespace Syrofen.Framework.Application
 
 		protected virtual void OpenDataSource(string astringPathTransaction, IMessageQuestionHandler aimsgHandler, IProgressIndicator aiprogressIndicator)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenDataSource", astringPathTransaction);
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenDataSource", astringPathTransaction);
 			DataSource.SetConnectionProperty(ConnectionProperty.Name, astringPathTransaction);
 			// A connection type already set by a derived class is kept. Only an unset one falls
 			// back to the application default.
@@ -322,7 +322,7 @@ namespace Syrofen.Framework.Application
 			{
 				lgds.Open();
 			}
-			catch (Exception exc) { TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetSuccessfulCloseFlag", exc); }
+			catch (Exception exc) { TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetSuccessfulCloseFlag", exc); }
 			finally { if (lgds.IsOpen()) { lgds.Close(); } }
 		}
 	}

@@ -342,7 +342,7 @@ namespace Syrofen.Framework.Application
       bool doMoveInsteadOfCopy)
     {
       TraceLibrary.WriteLine(
-        HmTraceLevel.Tedious, this, "MoveCalculationFiles");
+        HmTraceLevel.Debug2, this, "MoveCalculationFiles");
       if (CloseResultsFiles())
       {
         for (int i=0; 
@@ -362,7 +362,7 @@ namespace Syrofen.Framework.Application
           }
           catch (Exception e)
           {
-            TraceLibrary.WriteLine(HmTraceLevel.Critical, this, 
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
               "CloseResultsFiles", e);
           }
           if (ne != null)
@@ -494,7 +494,7 @@ namespace Syrofen.Framework.Application
           catch (Exception e)
           {
             TraceLibrary.WriteLine(
-              HmTraceLevel.Critical, this, "CloseResultsFiles", e);
+              HmTraceLevel.Release, this, "CloseResultsFiles", e);
           }
           if (ne != null)
           {
@@ -517,7 +517,7 @@ namespace Syrofen.Framework.Application
       }
       catch (Exception e)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Critical, this, 
+        TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
           "CloseResultsFiles", e);
         ret = false;
         m_boolIgnoreResultFiles = true;

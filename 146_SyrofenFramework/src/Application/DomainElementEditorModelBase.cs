@@ -296,7 +296,7 @@ namespace Syrofen.Framework.Application
             if (m_editid != ElementId)
                 {
                 m_editid = ElementId;
-                TraceLibrary.WriteLine(DiagnosticSeverity.Informational, this, "BeginEdit", EditId.ToString());
+                TraceLibrary.WriteLine(DiagnosticSeverity.Debug1, this, "BeginEdit", EditId.ToString());
                 foreach (IFieldDefinition fielddefinition in FieldDefinitions)
                     {
                     if (fielddefinition is IEditFieldDefinition)
@@ -313,7 +313,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         public virtual void EndEdit()
         {
-            TraceLibrary.WriteLine(DiagnosticSeverity.Informational, this, "EndEdit", EditId.ToString());
+            TraceLibrary.WriteLine(DiagnosticSeverity.Debug1, this, "EndEdit", EditId.ToString());
 
             if(EditId == -1)
                 {
@@ -364,7 +364,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         public virtual void BeginBatch(ItemChangeType itemChangeType, string label)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BeginBatch " + itemChangeType.ToString() + ": (" + label + ")");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BeginBatch " + itemChangeType.ToString() + ": (" + label + ")");
 
             m_batchEventChannel = new CompositeDomainElementEventChannel(itemChangeType, DomainElementEventChannel);
             m_batchUndomanager = new CompositeUndoableAction(label, m_batchEventChannel);
@@ -377,7 +377,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         public virtual void EndBatch()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "EndBatch");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "EndBatch");
 
             m_batchmode = false;
             m_batchEventChannel.SendBatchNotifications();

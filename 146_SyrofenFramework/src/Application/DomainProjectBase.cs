@@ -644,7 +644,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
                 }
                 else
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateClientProjectLocation", ex, errorMessageFormat);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UpdateClientProjectLocation", ex, errorMessageFormat);
                 }
             }
         }
@@ -726,7 +726,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
                     }
                     else
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetCONNECTEDProject", "GetProjectInformation was successful but project was not returned.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetCONNECTEDProject", "GetProjectInformation was successful but project was not returned.");
                         if (Environment.UserInteractive && messageHandler != null)
                         {
                             messageHandler.ShowWarning(TextManager.Current["CONNECTEDProjectDoesNotExist", new string[] { m_connectedProjectName }]);
@@ -740,7 +740,7 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
                 }
                 else
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, "Associated project '" + m_connectedProjectName + "' does not exist.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, "Associated project '" + m_connectedProjectName + "' does not exist.");
                     if (Environment.UserInteractive && messageHandler != null)
                     {
                         messageHandler.ShowWarning(TextManager.Current["CONNECTEDProjectDoesNotExist", new string[] { m_connectedProjectName }]);
@@ -881,8 +881,8 @@ public abstract class DomainProjectBase : ProjectBase, IDomainProject, IProject,
         }
 
         // Written at error level, so it is logged whatever trace filter is active.
-        TraceLibrary.WriteLine(HmTraceLevel.Error, "  CONNECTED Project ID:  " + GetCONNECTEDProjectGUID().ToString());
-        TraceLibrary.WriteLine(HmTraceLevel.Error, "                  Name:  " + GetCONNECTEDProjectName());
+        TraceLibrary.WriteLine(HmTraceLevel.Release, "  CONNECTED Project ID:  " + GetCONNECTEDProjectGUID().ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Release, "                  Name:  " + GetCONNECTEDProjectName());
     }
 
     #endregion

@@ -219,7 +219,7 @@ namespace Syrofen.Framework.Application
 
         public override FieldDataType FieldDataType 
         { 
-            get { return FieldDataType.String; } 
+            get { return FieldDataType.Text; } 
         }
 
         public override string Name 

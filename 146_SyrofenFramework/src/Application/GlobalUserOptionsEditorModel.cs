@@ -217,7 +217,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         protected override void InitializeFieldDefinitions()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Info, this, "InitializeFieldDef for GraphicalDomainGlobalUserOptionsEditorModel");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "InitializeFieldDef for GraphicalDomainGlobalUserOptionsEditorModel");
 
             base.InitializeFieldDefinitions();
 
@@ -349,10 +349,10 @@ namespace Syrofen.Framework.Application
             IList list = new ArrayList(2);
             list.Add( new DictionaryEntryEx( TextManager.Current["drawingStyle_GIS"], 
                 (int)DrawingStyleEnum.GIS, 
-                DictionaryEntryExStringType.MustBeExact) );
+                DictionaryEntryExStringType.Key) );
             list.Add( new DictionaryEntryEx( TextManager.Current["drawingStyle_ACAD"], 
                 (int)DrawingStyleEnum.ACAD, 
-                DictionaryEntryExStringType.MustBeExact) );
+                DictionaryEntryExStringType.Key) );
 
             return list;
         }

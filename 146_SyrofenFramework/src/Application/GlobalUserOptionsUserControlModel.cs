@@ -112,7 +112,7 @@ public class GlobalUserOptionsUserControlModel : SyrofenUserControlModel
             get 
             {
                 // Layout options are offered for every product except the two listed here.
-                return (Syrofen.Support.Support.HmiProductBeta)ApplicationDescription.HmiProduct != Syrofen.Support.Support.HmiProductBeta.CulvertMaster && (Syrofen.Support.Support.HmiProductBeta)ApplicationDescription.HmiProduct != Syrofen.Support.Support.HmiProductBeta.PondPack;
+                return (Syrofen.Support.Support.HmiProductBeta)ApplicationDescription.HmiProduct != Syrofen.Support.Support.HmiProductBeta.CulvertMaster && (Syrofen.Support.Support.HmiProductBeta)ApplicationDescription.HmiProduct != Syrofen.Support.Support.HmiProductBeta.Montana;
             } 
         }
 

@@ -82,7 +82,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		private void InitializeCONNECTClient()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName());
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName());
 			
 			ConnectClient cc = LicensedFeatureSet.GetActiveCONNECTClient();
 			if (cc != null)
@@ -93,7 +93,7 @@ namespace Syrofen.Framework.Application
 
 		private void DeinitializeCONNECTClient()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName());
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName());
 			
 			ConnectClient cc = LicensedFeatureSet.GetActiveCONNECTClient();
 			if (cc != null)
@@ -106,7 +106,7 @@ namespace Syrofen.Framework.Application
 
 		private void StartLicenseFeatureSet()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName());
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName());
 
 			// Only start license tracking when not running in unit tests and there is a model size feature to track
 			if (!TestUnitPermission.IsTestUnitRunning() &&
@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		private void StopLicenseFeatureSet()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName());
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName());
 			
 			// Calling Stop on the feature set causes time consuming database updates, skip it during testing if hte license isn't active
 			if (LicensedFeatureSet.GetActiveLicense() != null &&
@@ -154,7 +154,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		protected void CONNECTClient_ClientChanged(EnumConnectClientEvent connectClientEventType)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName(), connectClientEventType.ToString());
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName(), connectClientEventType.ToString());
 
 			switch (connectClientEventType)
 			{

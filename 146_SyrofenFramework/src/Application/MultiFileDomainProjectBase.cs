@@ -112,7 +112,7 @@ namespace Syrofen.Framework.Application
 				}
 				catch(Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName(), e);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName(), e);
 					return ScenarioComputeStatus.Compute;
 				}
 			}
@@ -148,7 +148,7 @@ namespace Syrofen.Framework.Application
 			}
 			catch(Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName(), e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName(), e);
 				// On failure the scenario is marked Compute with the current time, so it shows as
 				// needing a new calculation.
 				ComputeStatusIndicator.SetScenarioStatus(scenarioId, DateTime.Now, ScenarioComputeStatus.Compute);
@@ -364,7 +364,7 @@ namespace Syrofen.Framework.Application
 				}
 				catch (Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName(), e);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName(), e);
 				}
 			}
 		}
@@ -399,7 +399,7 @@ namespace Syrofen.Framework.Application
 			}
 			catch(Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, TraceLibrary.GetCurrentMethodName(), e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, TraceLibrary.GetCurrentMethodName(), e);
 				return false;
 			}
 		}

@@ -137,7 +137,7 @@ namespace Syrofen.Framework.Application
 
 		public virtual void Create( ProjectProperties app )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Create" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Create" );
 			
 			try
 			{
@@ -170,7 +170,7 @@ namespace Syrofen.Framework.Application
 
 		public virtual void Open( ProjectProperties app )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Open" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Open" );
 		
 			try
 			{
@@ -220,7 +220,7 @@ namespace Syrofen.Framework.Application
 
 		public virtual void Save( ProjectProperties app )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Save" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Save" );
 
 			// The store is flushed before the lock check, so a refused save still has flushed data
 			// in the transaction file.
@@ -288,7 +288,7 @@ namespace Syrofen.Framework.Application
 		{
             if( m_iusernotificationmanager == null )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "AddUserNotification", exception );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "AddUserNotification", exception );
 				return;
 			}
             m_iusernotificationmanager.AddException( exception, "ProjectFileSource" );

@@ -713,7 +713,7 @@ namespace Syrofen.Framework.Application
                     }
                     catch (Exception exc)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OpenProject", exc, exc.Message);
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OpenProject", exc, exc.Message);
                     }
                 }
                 finally
@@ -923,7 +923,7 @@ namespace Syrofen.Framework.Application
 				}
 				catch (Exception exc)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this, "DropAndRestoreProject", exc);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "DropAndRestoreProject", exc);
 				}
 				// Remove goes through the project, not the list. It is assumed to call back into
 				// RemoveProject, so CurrentProject changes after this line.
@@ -1065,7 +1065,7 @@ namespace Syrofen.Framework.Application
             {
                 if (ProjectChanged != null)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OnProjectChanged", aprojectCurrent == null ? "null" : aprojectCurrent.FullPath);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OnProjectChanged", aprojectCurrent == null ? "null" : aprojectCurrent.FullPath);
                     ProjectChanged(this, new ChangedProjectEventArgs(aprojectCurrent, aprojectOld));
                 }
             }
@@ -1129,7 +1129,7 @@ namespace Syrofen.Framework.Application
 			{
 				if (ProjectClosed != null)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OnProjectClosed");
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OnProjectClosed");
 					ProjectClosed(this, new ProjectEventArgs(aproject));
 				}
 			}
@@ -1182,7 +1182,7 @@ namespace Syrofen.Framework.Application
 			{
 				if (ProjectOpening != null)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OnProjectOpening", aproject.FullPath);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OnProjectOpening", aproject.FullPath);
 					CancelProjectEventArgs cpea = new CancelProjectEventArgs(aproject);
 					ProjectOpening(this, cpea);
 					return !cpea.Cancel;
@@ -1195,7 +1195,7 @@ namespace Syrofen.Framework.Application
 		private void OnProjectOpenCanceled(IProject aproject)
 		{
 		    // The trace is written even when events are disabled.
-		    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OnProjectOpenCanceled", aproject.FullPath);
+		    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OnProjectOpenCanceled", aproject.FullPath);
 			if (m_boolRaiseEvents && ProjectOpenCanceled != null)
 			{
 				ProjectOpenCanceled(this, new ProjectEventArgs(aproject));
@@ -1208,7 +1208,7 @@ namespace Syrofen.Framework.Application
 			{
 				if (ProjectOpened != null)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this, "OnProjectOpened", aproject.FullPath);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OnProjectOpened", aproject.FullPath);
 					ProjectOpened(this, new ProjectEventArgs(aproject));
 					// This runs only when an ProjectOpened subscriber exists and events are on.
 					// Otherwise the ProjectWise flag is left as it was.

@@ -56,7 +56,7 @@ namespace Syrofen.Framework.Application
             QuickGraphCommonField.NewCommonField(_elementTypeID,
             new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
 
-          _defaultFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
+          _defaultFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.Key));
         }
 
         ArrayList _commonFieldsList = new ArrayList();
@@ -74,7 +74,7 @@ namespace Syrofen.Framework.Application
               QuickGraphCommonField _commonField =
                 QuickGraphCommonField.NewCommonField(_elementTypeID,
                 new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
-              _commonFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
+              _commonFieldsList.Add(new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.Key));
             }
 
             // for SCADA devices, we need to insert a "<ALL>" property at the first place of the
@@ -92,7 +92,7 @@ namespace Syrofen.Framework.Application
 
               // Inserting at index 0 puts "<All>" first in both lists, so it becomes the selected
               // field and the default used on selection.
-              _commonFieldsList.Insert(0, new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
+              _commonFieldsList.Insert(0, new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.Key));
 
 
               // A separate field object is created for the default list, so the two lists do not
@@ -101,7 +101,7 @@ namespace Syrofen.Framework.Application
                 QuickGraphCommonField.NewCommonField(_elementTypeID,
                 new KeyValuePair<string, KeyValuePair<string, string>>(_key, new KeyValuePair<string, string>(_title, _type)));
 
-              _defaultFieldsList.Insert(0, new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.PlainText));
+              _defaultFieldsList.Insert(0, new DictionaryEntryEx(_key, _commonField, DictionaryEntryExStringType.Key));
             }
           }
         }
@@ -198,7 +198,7 @@ namespace Syrofen.Framework.Application
     public void UpdateNewDefault(QuickGraphCommonField newDef)
     {
       QuickGraphSettings qgs = (QuickGraphSettings)m_quickGraphSettingsManager.Elements()[QuickGraphEditorModel.Position];
-      DictionaryEntryEx newDefault = new DictionaryEntryEx(newDef.CommonField.Key, newDef, DictionaryEntryExStringType.PlainText);
+      DictionaryEntryEx newDefault = new DictionaryEntryEx(newDef.CommonField.Key, newDef, DictionaryEntryExStringType.Key);
       qgs.DefaultFieldsList[0] = newDefault;
     }
 

@@ -348,7 +348,7 @@ namespace Syrofen.Framework.Application
       }
       catch (Exception e)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(RecentDocumentsListManager), "ReadFrom", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
+        TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(RecentDocumentsListManager), "ReadFrom", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
       }
       finally
       {
@@ -374,7 +374,7 @@ namespace Syrofen.Framework.Application
       }
       catch (Exception e)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Save", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
+        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Save", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
       }
       finally
       {

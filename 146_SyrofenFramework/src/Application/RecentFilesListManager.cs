@@ -370,7 +370,7 @@ namespace Syrofen.Framework.Application
             catch (Exception e)
             {
                 // Adds the inner exception message because XmlSerializer wraps the actual error.
-                TraceLibrary.WriteLine(HmTraceLevel.Minor, typeof(RecentFilesListManager), "ReadFrom",
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, typeof(RecentFilesListManager), "ReadFrom",
                           e, (e.InnerException != null) ? e.InnerException.Message : String.Empty);
             }
             finally
@@ -405,7 +405,7 @@ namespace Syrofen.Framework.Application
 
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Minor, this, "Save",
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Save",
                           e, (e.InnerException != null) ? e.InnerException.Message : String.Empty);
             }
             finally

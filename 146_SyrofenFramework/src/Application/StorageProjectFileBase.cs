@@ -128,8 +128,8 @@ namespace Syrofen.Framework.Application
 				&& StorageFile != null
 				&& StorageFile.Header != null )
 			{
-					TraceLibrary.WriteTimeStampLine( HmTraceLevel.Warning, "      Created In:  " + StorageFile.Header.ProductVersionCreated.ToString() );
-					TraceLibrary.WriteTimeStampLine( HmTraceLevel.Warning, "Last Modified In:  " + StorageFile.Header.ProductVersionLastModified.ToString() );
+					TraceLibrary.WriteTimeStampLine( HmTraceLevel.Debug, "      Created In:  " + StorageFile.Header.ProductVersionCreated.ToString() );
+					TraceLibrary.WriteTimeStampLine( HmTraceLevel.Debug, "Last Modified In:  " + StorageFile.Header.ProductVersionLastModified.ToString() );
 			}
 		}
 		protected void Write()

@@ -243,13 +243,13 @@ namespace Syrofen.Framework.Application
              }
              catch (IOException ioexception)
              {
-                 TraceLibrary.WriteLine( HmTraceLevel.Error, this, "SaveFormSettings", ioexception,
+                 TraceLibrary.WriteLine( HmTraceLevel.Release, this, "SaveFormSettings", ioexception,
                                                "Unable to save form settings.");
                  FormSettingsManager.Close();
              }
              catch (NullReferenceException nullexception)
              {
-                 TraceLibrary.WriteLine( HmTraceLevel.Error, this, "SaveFormSettings", nullexception,
+                 TraceLibrary.WriteLine( HmTraceLevel.Release, this, "SaveFormSettings", nullexception,
                                                "Unable to save form settings.");
                  FormSettingsManager.Close();
              }

@@ -93,7 +93,7 @@ namespace Syrofen.Framework.Application
 					if(iColumn < UserNotificationEditorModel.ColumnDefinitions.Count -1)
 					{
 						stringTemp = columndefinition.GetValueAt(aintPosition).ToString();
-						if(columndefinition.FieldDataType.Equals(Syrofen.Support.Support.FieldDataType.TEXT))
+						if(columndefinition.FieldDataType.Equals(Syrofen.Support.Support.FieldDataType.Text))
 						{
 							stringTemp = "\""+stringTemp+"\"";
 						}

@@ -64,7 +64,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 

@@ -60,7 +60,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.String;}
+			get { return FieldDataType.Text;}
 		}
 
 		public override string Category

@@ -64,7 +64,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.Int;
+				return FieldDataType.Integer;
 			}
 		}
 

@@ -60,7 +60,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Int;}
+			get { return FieldDataType.Integer;}
 		}
 
 		public override string Category

@@ -76,7 +76,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.String; }
+			get { return FieldDataType.Text; }
 		}
 
 		public string Label

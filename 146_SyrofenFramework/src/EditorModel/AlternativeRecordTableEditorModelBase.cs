@@ -330,7 +330,7 @@ namespace Syrofen.Framework.EditorModel
                {
                   // Names with no matching column definition are traced and skipped instead of
                   // throwing.
-                  TraceLibrary.WriteLine(HmTraceLevel.Warning, string.Format("FieldDefinition not found: {0}", fieldnamesInCategory[j]));
+                  TraceLibrary.WriteLine(HmTraceLevel.Debug, string.Format("FieldDefinition not found: {0}", fieldnamesInCategory[j]));
                }
             }
          }

@@ -61,7 +61,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace Syrofen.Framework.EditorModel
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.String; }
+			get { return FieldDataType.Text; }
 		}
 
 		public string Category

@@ -17,7 +17,7 @@ namespace Syrofen.Framework.EditorModel {
 		/// and cached, so repeated calls share one instance.
 		/// </summary>
 		public override IChoiceFieldDefinition AsChoiceFieldDefinition() {
-			if (FieldDataType == FieldDataType.kBoolean) {
+			if (FieldDataType == FieldDataType.Boolean) {
 				if (m_booleanCFD == null) {
 					m_booleanCFD = new ChoiceDomainFieldDefinition((IElementEditorModel)this.EditorModel, ResultField, ResultField.Name, false);
 					((ChoiceDomainFieldDefinition)m_booleanCFD).ChoiceDisplayMember = "Key";

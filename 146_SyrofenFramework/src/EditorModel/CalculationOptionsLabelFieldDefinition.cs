@@ -85,7 +85,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 

@@ -251,7 +251,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 		public string Label

@@ -113,9 +113,9 @@ namespace Syrofen.Framework.EditorModel
         IList GetNewPromptChangeTrackingChoices(IFieldDefinition aifd, Int32 aintIdOrPosition)
         {
             ArrayList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.KeyIsString));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.KeyIsString));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Prompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.KeyIsString));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Prompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.Key));
             // Choices are sorted by their localized text, so their order varies with language; the
             // value member keeps the stored integer unaffected.
             choices.Sort(new StringKeyDictionaryEntryExComparer());
@@ -127,10 +127,10 @@ namespace Syrofen.Framework.EditorModel
         IList GetOpenPromptChangeTrackingChoices(IFieldDefinition aifd, Int32 aintIdOrPosition)
         {
             ArrayList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.KeyIsString));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.KeyIsString));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_AlwaysPrompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.KeyIsString));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_PromptOnce"], (int)ChangeTrackingOptions.PromptUserOnce, DictionaryEntryExStringType.KeyIsString));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_AlwaysPrompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_PromptOnce"], (int)ChangeTrackingOptions.PromptUserOnce, DictionaryEntryExStringType.Key));
             choices.Sort(new StringKeyDictionaryEntryExComparer());
 
             return choices;

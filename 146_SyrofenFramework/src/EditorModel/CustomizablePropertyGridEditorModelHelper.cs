@@ -170,18 +170,18 @@ namespace Syrofen.Framework.EditorModel
 
                      switch (rule.FieldDataType)
                      {
-                        case FieldDataType.Bool:
+                        case FieldDataType.Boolean:
                            // A field is hidden as soon as one visibility rule does not match this
                            // element's current value; rules with no resolved field are skipped.
                            if (rule.BoolValue != (bool)(rule.Field.GetValue(id)))
                               fieldDef = null;
                            break;
-                        case FieldDataType.Int:
-                        case FieldDataType.Choice:
+                        case FieldDataType.Integer:
+                        case FieldDataType.Enumerated:
                            if (rule.IntValue != (int)(rule.Field.GetValue(id)))
                               fieldDef = null;
                            break;
-                        case FieldDataType.Double:
+                        case FieldDataType.Real:
                            IUnitizedFieldDefinition unvalufd = (IUnitizedFieldDefinition)fieldDef;
                            ((IUnitizedField)(rule.Field)).WorkingUnitIndex = UnitConversionManager.Current.UnitIndexFor(unvalufd.DisplayUnit);
 

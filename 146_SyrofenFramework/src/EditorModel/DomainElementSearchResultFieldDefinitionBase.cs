@@ -66,7 +66,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 	}
@@ -101,7 +101,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 	}

@@ -58,7 +58,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get 
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 

@@ -237,7 +237,7 @@ namespace Syrofen.Framework.EditorModel
 
         private Object NewFactoryChoiceListElement(Object aoKey, Object aoValue)
         {
-            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Resource);
+            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
         }
 
         private IList NewRelabelOperationChoiceList()

@@ -67,12 +67,12 @@ namespace Syrofen.Framework.EditorModel
 			// -1 means automatic and 0 means disabled. Explicit counts start at 2 because one
 			// parallel calculation is the same as disabled. For example, 4 CPUs give the choices
 			// -1, 0, 2, 3 and 4.
-			choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Automatic"], -1, DictionaryEntryExStringType.Resource));
-			choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Disabled"], 0, DictionaryEntryExStringType.Resource));
+			choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Automatic"], -1, DictionaryEntryExStringType.Key));
+			choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Disabled"], 0, DictionaryEntryExStringType.Key));
 
 			for (int c = 2; c <= cpuCount; c++)
 			{
-				choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Number", c.ToString()], c, DictionaryEntryExStringType.Resource));
+				choices.Add(new DictionaryEntryEx(TextManager.Current["parallelFireFlowCalculations_Number", c.ToString()], c, DictionaryEntryExStringType.Key));
 			}
 
 			return choices;

@@ -103,7 +103,7 @@ namespace Syrofen.Framework.EditorModel
                     // The shown text comes from the library Source read back as a document
                     // specification rather than from a name on the library.
                     IDocumentSpecification fileReference = SyrofenDocumentSpecificationFactory.CreateAndDeserializeSupportingFilenames(elCollection[i].Source);
-                    valueList.Add(new DictionaryEntryEx(fileReference.ToString(), elCollection[i].Guid, DictionaryEntryExStringType.DoNotShowKey));
+                    valueList.Add(new DictionaryEntryEx(fileReference.ToString(), elCollection[i].Guid, DictionaryEntryExStringType.Key));
                 }
             }
             return valueList;

@@ -189,7 +189,7 @@ namespace Syrofen.Framework.EditorModel
 
         private object NewFactoryChoiceListElement(object aoKey, object aoValue)
         {
-            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DoNotShowKey);
+            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
         }
 
         private ArrayList GetAvailableQueries(IList queryCollection)
@@ -214,7 +214,7 @@ namespace Syrofen.Framework.EditorModel
             foreach (IQueryElementNodeModel element in availableQueries)
             {
                 // The label is shown and the query id is stored as the value.
-                queryLabelToIDMap.Add(new DictionaryEntryEx(((IEditLabeled)element).Label, ((IQueryElement)element).Id, DictionaryEntryExStringType.DoNotShowKey));
+                queryLabelToIDMap.Add(new DictionaryEntryEx(((IEditLabeled)element).Label, ((IQueryElement)element).Id, DictionaryEntryExStringType.Key));
             }
             return queryLabelToIDMap;
         }

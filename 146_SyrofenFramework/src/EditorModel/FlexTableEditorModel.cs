@@ -393,7 +393,7 @@ namespace Syrofen.Framework.EditorModel
 					// Default for not found columns is fairly undetermined, but at least we couldn't 
 					// find it, so it's read-only.
 					domainFD = new DomainFieldDefinition((IElementEditorModel)this.TableEditorModel, flexColumn.Field, flexColumn.Field.Name, string.Empty);
-					TraceLibrary.WriteLine(HmTraceLevel.Warning, "ColumnDefinition not found in TableEditorModel (" + flexColumn.Label + ") (" + flexColumn.Field.Name + ")");
+					TraceLibrary.WriteLine(HmTraceLevel.Debug, "ColumnDefinition not found in TableEditorModel (" + flexColumn.Label + ") (" + flexColumn.Field.Name + ")");
 				}
 				
 				ColumnDefinition colDef = NewColumnDefnition(domainFD, flexColumn);

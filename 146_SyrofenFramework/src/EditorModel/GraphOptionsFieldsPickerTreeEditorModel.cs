@@ -654,7 +654,7 @@ namespace Syrofen.Framework.EditorModel
 						}
 						catch (Exception ex)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetAssociatedTimeSeriesDataFields", ex);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetAssociatedTimeSeriesDataFields", ex);
 							IField labelField = ((Syrofen.Domain.IModelingElementManager)timeseriesManager).ModelingElementField("Label");
 							ShowWarning(TextManager.Current["TimeSeriesInvalid", (string)labelField.GetValue(thisElementID)]);
 						}

@@ -231,7 +231,7 @@ namespace Syrofen.Framework.EditorModel
 
 			switch (comparisonOperator)
 			{
-				case ComparisonOperator.Equal:
+				case ComparisonOperator.EqualTo:
 					returnValue = value1 == value2;
 					break;
 				case ComparisonOperator.LessThan:
@@ -240,13 +240,13 @@ namespace Syrofen.Framework.EditorModel
 				case ComparisonOperator.GreaterThan:
 					returnValue = value1 > value2;
 					break;
-				case ComparisonOperator.LessThanOrEqual:
+				case ComparisonOperator.LessThanOrEqualTo:
 					returnValue = value1 <= value2;
 					break;
-				case ComparisonOperator.GreaterThanOrEqual:
+				case ComparisonOperator.GreaterThanOrEqualTo:
 					returnValue = value1 >= value2;
 					break;
-				case ComparisonOperator.NotEqual:
+				case ComparisonOperator.NotEqualTo:
 					returnValue = value1 != value2;
 					break;
 			}
@@ -371,7 +371,7 @@ namespace Syrofen.Framework.EditorModel
 		protected bool ShouldShowSimulationTimeInElapsedFormat()
 		{
 			DateTimeFormatter dtFormatter = (DateTimeFormatter)NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DateTime)];
-			if (dtFormatter.DateTimeFormat == DateTimeFormats.ElapsedHours || dtFormatter.DateTimeFormat == DateTimeFormats.ElapsedDays)
+			if (dtFormatter.DateTimeFormat == DateTimeFormats.ElapsedTimeShort || dtFormatter.DateTimeFormat == DateTimeFormats.ElapsedTimeLong)
 			{
 				return true;
 			}

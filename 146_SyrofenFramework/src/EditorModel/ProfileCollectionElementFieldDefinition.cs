@@ -86,7 +86,7 @@ namespace Syrofen.Framework.EditorModel
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Category

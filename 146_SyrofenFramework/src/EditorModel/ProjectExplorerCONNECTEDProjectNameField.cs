@@ -84,7 +84,7 @@ namespace Syrofen.Framework.EditorModel
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public int Id

@@ -72,7 +72,7 @@ namespace Syrofen.Framework.EditorModel
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         #endregion ILabeled Members

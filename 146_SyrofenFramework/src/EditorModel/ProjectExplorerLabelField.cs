@@ -73,7 +73,7 @@ namespace Syrofen.Framework.EditorModel
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         /// <summary>

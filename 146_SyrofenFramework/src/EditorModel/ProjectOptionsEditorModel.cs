@@ -332,11 +332,11 @@ namespace Syrofen.Framework.EditorModel
 			// ChoiceDisplayMember and ChoiceValueMember settings above.
 			IList list = new ArrayList( 3 );
 			list.Add( new DictionaryEntryEx( TextManager.Current[ "ElementIdentifierFormat_IdLabel" ],
-				ElementIdentifierFormat.IdLabel, DictionaryEntryExStringType.Direct ) );
+				ElementIdentifierFormat.IdLabel, DictionaryEntryExStringType.Key ) );
 			list.Add( new DictionaryEntryEx( TextManager.Current[ "ElementIdentifierFormat_IdOnly" ],
-				ElementIdentifierFormat.IdOnly, DictionaryEntryExStringType.Direct ) );
+				ElementIdentifierFormat.IdOnly, DictionaryEntryExStringType.Key ) );
 			list.Add( new DictionaryEntryEx( TextManager.Current[ "ElementIdentifierFormat_LabelOnly" ],
-				ElementIdentifierFormat.LabelOnly, DictionaryEntryExStringType.Direct ) );
+				ElementIdentifierFormat.LabelOnly, DictionaryEntryExStringType.Key ) );
 			return list;
 		}
 
@@ -344,9 +344,9 @@ namespace Syrofen.Framework.EditorModel
 		{
 			IList list = new ArrayList( 2 );
 			list.Add( new DictionaryEntryEx( TextManager.Current[ "ProductFilterFormat_ActiveSolver" ],
-				ProductFilterFormat.ActiveSolver, DictionaryEntryExStringType.Direct ) );
+				ProductFilterFormat.ActiveSolver, DictionaryEntryExStringType.Key ) );
 			list.Add( new DictionaryEntryEx( TextManager.Current[ "ProductFilterFormat_CurrentProduct" ],
-				ProductFilterFormat.CurrentProduct, DictionaryEntryExStringType.Direct ) );
+				ProductFilterFormat.CurrentProduct, DictionaryEntryExStringType.Key ) );
 			return list;
 		}
 

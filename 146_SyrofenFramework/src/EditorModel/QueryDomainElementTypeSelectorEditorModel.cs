@@ -110,7 +110,7 @@ namespace Syrofen.Framework.EditorModel
                 }
                 // The stored value keeps its sign, so domain and support types with the same
                 // absolute id stay distinct.
-                list.Add(new DictionaryEntryEx(label, DomainElementTypeIDs[i], DictionaryEntryExStringType.Label));
+                list.Add(new DictionaryEntryEx(label, DomainElementTypeIDs[i], DictionaryEntryExStringType.Key));
             }
 
             return list;

@@ -62,10 +62,10 @@ namespace Syrofen.Framework.EditorModel
 		{
 			IList lstSelectionTypes = new ArrayList(4);
 
-			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_CreateNewSelection"], 0, DictionaryEntryExStringType.Translated));
-			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_AddToCurrentSelection"], 1, DictionaryEntryExStringType.Translated));
-			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_RemoveFromCurrentSelection"], 2, DictionaryEntryExStringType.Translated));
-			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_SelectInCurrentSelection"], 3, DictionaryEntryExStringType.Translated));
+			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_CreateNewSelection"], 0, DictionaryEntryExStringType.Key));
+			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_AddToCurrentSelection"], 1, DictionaryEntryExStringType.Key));
+			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_RemoveFromCurrentSelection"], 2, DictionaryEntryExStringType.Key));
+			lstSelectionTypes.Add(new DictionaryEntryEx(TextManager.Current["SelectionType_SelectInCurrentSelection"], 3, DictionaryEntryExStringType.Key));
 
 			return lstSelectionTypes;
 		}

@@ -457,7 +457,7 @@ namespace Syrofen.Framework.EditorModel
           bool insertedValue = false;
           for (int j = 0; j < values.Count; j++)
           {
-            insertedValue = this.ComparisonMatch(sortContext.SortOrder == SortOrder.Ascending ? ComparisonOperator.Less : ComparisonOperator.Greater, value, values[j]);
+            insertedValue = this.ComparisonMatch(sortContext.SortOrder == SortOrder.Ascending ? ComparisonOperator.LessThan : ComparisonOperator.GreaterThan, value, values[j]);
             if (insertedValue)
             {
               values.Insert(j, value);
@@ -489,11 +489,11 @@ namespace Syrofen.Framework.EditorModel
 
         switch (comparisonOperator)
         {
-          case ComparisonOperator.Greater:
+          case ComparisonOperator.GreaterThan:
             // Ordinal compare is case-sensitive: "Z" sorts before "a".
             match = string.Compare(value1, value2, StringComparison.Ordinal) > 0;
             break;
-          case ComparisonOperator.Less:
+          case ComparisonOperator.LessThan:
             match = string.Compare(value1, value2, StringComparison.Ordinal) < 0;
             break;
         }

@@ -146,7 +146,7 @@ namespace Syrofen.Framework.EditorModel
 			ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("UniqueValues"), 15));
 			// The reference-label column is added only for Binary fields, whose values are element
 			// ids.
-			if (Field != null && Field.FieldDataType == FieldDataType.Binary)
+			if (Field != null && Field.FieldDataType == FieldDataType.LongBinary)
 				ColumnDefinitions.Add(new ColumnDefinition(FieldDefinitionNamed("QueryBuilderReferenceLabel"), 15));
 		}
 
@@ -190,7 +190,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			// Only Binary (element reference) values are filtered; every other type is copied
 			// through unchanged.
-			if (fieldDataType != FieldDataType.Binary)
+			if (fieldDataType != FieldDataType.LongBinary)
 			{
 				return new ArrayList(uniqueValues);
 			}
@@ -275,26 +275,26 @@ namespace Syrofen.Framework.EditorModel
 						{
 							switch(Field.FieldDataType)
 							{
-								case FieldDataType.BooleanType:
+								case FieldDataType.Boolean:
 									newValues[key] = false;
 									break;
-								case FieldDataType.TimeType:
+								case FieldDataType.DateTime:
 									// Time fields with no default get the current time, so the
 									// result depends on when this runs.
 									newValues[key] = DateTime.Now;
 									break;
-								case FieldDataType.EnumerationType:
-								case FieldDataType.Int32:
+								case FieldDataType.Enumerated:
+								case FieldDataType.Integer:
 									newValues[key] = 0;
 									break;
-								case FieldDataType.String:
+								case FieldDataType.Text:
 								case FieldDataType.EnumerationType2:
 									newValues[key] = string.Empty;
 									break;
-								case FieldDataType.Double:
+								case FieldDataType.Real:
 									newValues[key] = (double)0;
 									break;
-								case FieldDataType.Binary:
+								case FieldDataType.LongBinary:
 									newValues[key] = DBNull.Value;
 									break;
 								default:
@@ -391,26 +391,26 @@ namespace Syrofen.Framework.EditorModel
 			// null for value types, throws InvalidCastException.
 			switch(this.Field.FieldDataType)
 			{
-				case FieldDataType.BooleanType:
+				case FieldDataType.Boolean:
 					uniqueValue = ((bool)values[aintIndex]).ToString(CultureInfo.InvariantCulture);
 					break;
-				case FieldDataType.Int32:
+				case FieldDataType.Integer:
 					uniqueValue = ((int)values[aintIndex]).ToString(CultureInfo.InvariantCulture);
 					break;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					uniqueValue = ((double)values[aintIndex]).ToString(CultureInfo.InvariantCulture);
 					break;
-				case FieldDataType.String:
+				case FieldDataType.Text:
 				case FieldDataType.EnumerationType2:
 					uniqueValue = (string)values[aintIndex];
 					break;
-				case FieldDataType.TimeType:
+				case FieldDataType.DateTime:
 					uniqueValue = ((DateTime)values[aintIndex]).ToShortDateString();
 					break;
-				case FieldDataType.EnumerationType:
+				case FieldDataType.Enumerated:
 					uniqueValue = ((int)values[aintIndex]).ToString(CultureInfo.InvariantCulture);
 					break;
-				case FieldDataType.Binary:
+				case FieldDataType.LongBinary:
 					uniqueValue = ((int)values[aintIndex]).ToString(CultureInfo.InvariantCulture);
 					break;
 			}
@@ -495,7 +495,7 @@ namespace Syrofen.Framework.EditorModel
 			// the ToString or "None" text from above is kept.
 			switch(this.Field.FieldDataType)
 			{
-				case FieldDataType.BooleanType:
+				case FieldDataType.Boolean:
 				{
 					if(values[aindex] is bool)
 					{
@@ -503,7 +503,7 @@ namespace Syrofen.Framework.EditorModel
 					}
 				}
 					break;
-				case FieldDataType.Int32:
+				case FieldDataType.Integer:
 				{
 					if(values[aindex] is int)
 					{
@@ -511,7 +511,7 @@ namespace Syrofen.Framework.EditorModel
 					}
 				}
 					break;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				{
 					if(values[aindex] is double)
 					{
@@ -542,7 +542,7 @@ namespace Syrofen.Framework.EditorModel
 					}
 				}
 					break;
-				case FieldDataType.EnumerationType:
+				case FieldDataType.Enumerated:
 				{
 					if(values[aindex] is int)
 					{
@@ -573,7 +573,7 @@ namespace Syrofen.Framework.EditorModel
 				}
 					break;
 				case FieldDataType.EnumerationType2:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 				{
 					if(values[aindex] != null)
 						rowValue = values[aindex].ToString();
@@ -581,7 +581,7 @@ namespace Syrofen.Framework.EditorModel
 						rowValue = TextManager.Current["hfm.None"];
 				}
 					break;
-				case FieldDataType.TimeType:
+				case FieldDataType.DateTime:
 				{
 					if(values[aindex] is DateTime)
 					{
@@ -589,7 +589,7 @@ namespace Syrofen.Framework.EditorModel
 					}
 				}
 					break;
-				case FieldDataType.Binary:
+				case FieldDataType.LongBinary:
 				{
 					if(values[aindex] is int)
 					{

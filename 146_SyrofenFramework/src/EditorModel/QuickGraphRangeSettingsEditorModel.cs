@@ -243,7 +243,7 @@ namespace Syrofen.Framework.EditorModel
             
             if (readInitialValue == true)
             {
-                double value = (afield.FieldDataType == FieldDataType.TimeType)
+                double value = (afield.FieldDataType == FieldDataType.DateTime)
                                ? ((DateTime) dictEnum.Value).ToOADate()
                                : Convert.ToDouble(dictEnum.Value);
                 storageMaximumVal = value;
@@ -251,7 +251,7 @@ namespace Syrofen.Framework.EditorModel
 
                 while (dictEnum.MoveNext())
                 {
-                    double dictionaryVal = (afield.FieldDataType == FieldDataType.TimeType)
+                    double dictionaryVal = (afield.FieldDataType == FieldDataType.DateTime)
                                            ? ((DateTime) dictEnum.Value).ToOADate()
                                            : Convert.ToDouble(dictEnum.Value);
 

@@ -232,7 +232,7 @@ namespace Syrofen.Framework.EditorModel
             IList choices = new ArrayList(tempTokenLocalizedList.Count);
 			for (int i=0; i<tempTokenLocalizedList.Count; i++)
 			{
-				choices.Add(new DictionaryEntryEx(tempTokenLocalizedList[i], tempTokenValueList[i], DictionaryEntryExStringType.Localized));
+				choices.Add(new DictionaryEntryEx(tempTokenLocalizedList[i], tempTokenValueList[i], DictionaryEntryExStringType.Key));
 			}
 
 			return choices;

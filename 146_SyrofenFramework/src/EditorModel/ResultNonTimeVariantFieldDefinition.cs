@@ -49,7 +49,7 @@ namespace Syrofen.Framework.EditorModel
                     catch (Exception ex)
                     {
                         // A failed read is logged and the cell shows the blank default.
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }

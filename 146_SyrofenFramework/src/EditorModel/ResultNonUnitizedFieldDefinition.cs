@@ -19,7 +19,7 @@ namespace Syrofen.Framework.EditorModel {
 		/// on first call and cached in m_booleanCFD, so later calls return the same instance.
 		/// </summary>
 		public override IChoiceFieldDefinition AsChoiceFieldDefinition() {
-			if (FieldDataType == FieldDataType.kBoolean) {
+			if (FieldDataType == FieldDataType.Boolean) {
 				if (m_booleanCFD == null) {
 					m_booleanCFD = new ChoiceDomainFieldDefinition((IElementEditorModel)this.EditorModel, ResultField, ResultField.Name, false);
 					((ChoiceDomainFieldDefinition)m_booleanCFD).ChoiceDisplayMember = "Key";

@@ -35,7 +35,7 @@ namespace Syrofen.Framework.EditorModel {
 							return tempObject;
 						}
 					} catch (Exception err) {
-						TraceLibrary.WriteLine(HmTraceLevel.kError, this, "GetFieldValue", err.ToString());
+						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", err.ToString());
 						return DefaultNullValue();
 					}
 				} else

@@ -200,7 +200,7 @@ namespace Syrofen.Framework.EditorModel
             IDictionary lidictionaryAttributeMap = SupportedAttributeMap();
             IField field = (IField)lidictionaryAttributeMap["TimeStepIndex"];
 
-            IFilterContext filterContext = new FilterContext(field, ComparisonOperator.Equal, timeStepIndex);
+            IFilterContext filterContext = new FilterContext(field, ComparisonOperator.EqualTo, timeStepIndex);
             FilterContextCollection filterContextCollection = new FilterContextCollection(new IFilterContext[] { filterContext });
 
             // Every row position from 0 to Count - 1 is offered to the filter, so the search

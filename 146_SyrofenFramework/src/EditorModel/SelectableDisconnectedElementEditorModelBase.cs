@@ -317,7 +317,7 @@ namespace Syrofen.Framework.EditorModel
 			}
 			catch(Exception ex)
 			{
-				TraceLibrary.WriteLine ( HmTraceLevel.Warning, this, "SortAndFilterEelementIdsImpl",  ex);
+				TraceLibrary.WriteLine ( HmTraceLevel.Debug, this, "SortAndFilterEelementIdsImpl",  ex);
 			}
 			return ids;
 		}
@@ -423,7 +423,7 @@ namespace Syrofen.Framework.EditorModel
 
 						// Enumeration sorts receive the labels and values so they can order by
 						// label rather than raw value.
-						if(field.FieldDataType == FieldDataType.Enumeration)
+						if(field.FieldDataType == FieldDataType.Enumerated)
 						{
 							IEnumeratedMember[] members = ((IEnumeratedField)field).GetEnumeratedMembers();
 							
@@ -491,7 +491,7 @@ namespace Syrofen.Framework.EditorModel
 							{
 								switch(field.FieldDataType)
 								{
-									case FieldDataType.String : 
+									case FieldDataType.Text : 
 									{
 										if(val != null && val is String)
 										{
@@ -511,7 +511,7 @@ namespace Syrofen.Framework.EditorModel
 										filterContexts.Add(filterContext);
 										break;
 									}
-									case FieldDataType.Enumeration :
+									case FieldDataType.Enumerated :
 									{
 										// A non-int value on an enumeration column falls back to
 										// 0.

@@ -421,7 +421,7 @@ namespace Syrofen.Framework.EditorModel
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SortAndFilterEelementIdsImpl", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SortAndFilterEelementIdsImpl", e);
 			}
 
 			return idCollection;

@@ -144,7 +144,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				// Failures are traced at verbose level only, and the cell falls back to an empty
 				// label.
-				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, this,
+				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2, this,
 					"StartStopNodeLabelAndID",e.ToString());
 			}
 

@@ -117,7 +117,7 @@ namespace Syrofen.Framework.EditorModel
                 {
                     // Any failure while reading a result is logged and shown as the null text, so
                     // one bad cell never stops the table from drawing.
-                    TraceLibrary.WriteLine(HmTraceLevel.ERROR, this, "GetFieldValue", ex.ToString()); 
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", ex.ToString()); 
                     return DefaultNullValue();
                 }
             }
@@ -240,7 +240,7 @@ namespace Syrofen.Framework.EditorModel
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.ERROR, this, "GetFieldValue", ex.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
                     return DefaultNullValue();
                 }
             }

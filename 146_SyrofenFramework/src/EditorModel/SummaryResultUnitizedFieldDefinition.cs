@@ -115,7 +115,7 @@ namespace Syrofen.Framework.EditorModel
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.ERROR, this, Name + ":GetFieldValue", ex.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, Name + ":GetFieldValue", ex.ToString());
                     return DefaultNullValue();
                 }
             }

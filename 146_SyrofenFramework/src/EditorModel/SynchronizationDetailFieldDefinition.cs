@@ -52,7 +52,7 @@ namespace Syrofen.Framework.EditorModel
 
         public Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.LongString; }
+            get { return FieldDataType.LongText; }
         }
 
         public string Category

@@ -51,7 +51,7 @@ namespace Syrofen.Framework.EditorModel
 
         public Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Category

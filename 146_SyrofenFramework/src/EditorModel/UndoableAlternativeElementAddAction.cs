@@ -47,7 +47,7 @@ namespace Syrofen.Framework.EditorModel
 
 		protected override void DoActionBasic()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Event, "Adding element");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Adding element");
 			// ParentID of zero or less means there is no parent, so the list manager's
 			// parameterless Add creates a root alternative.
 			if(ParentID > 0) 

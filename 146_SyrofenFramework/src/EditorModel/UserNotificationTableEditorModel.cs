@@ -150,7 +150,7 @@ namespace Syrofen.Framework.EditorModel
                 return;
             }
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ProjectEventChannel_UserNotificationsChanged",
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ProjectEventChannel_UserNotificationsChanged",
                                aicea.ItemChangeType.ToString());
 
             UpdateManager(userNotificationManager, apea, true);

@@ -187,10 +187,10 @@ namespace Syrofen.Framework.EditorModel
 				// Only scalar types, plus Enumerated, are offered. Fields of any other data type
 				// are left out of both lists.
 				if( fld.FieldDataType != FieldDataType.Boolean &&
-					fld.FieldDataType != FieldDataType.Decimal &&
-					fld.FieldDataType != FieldDataType.Double &&
+					fld.FieldDataType != FieldDataType.Real &&
+					fld.FieldDataType != FieldDataType.Real &&
 					fld.FieldDataType != FieldDataType.Integer &&
-					fld.FieldDataType != FieldDataType.String &&
+					fld.FieldDataType != FieldDataType.Text &&
 					fld.FieldDataType != FieldDataType.Enumerated
 					)
 					continue;
@@ -204,7 +204,7 @@ namespace Syrofen.Framework.EditorModel
 				
 				// Choices and AttributeModel.Fields are filled in step and always hold the same
 				// fields in the same order.
-				Choices.Add(new DictionaryEntryEx( fld.Label, fld, DictionaryEntryExStringType.UseKey ));
+				Choices.Add(new DictionaryEntryEx( fld.Label, fld, DictionaryEntryExStringType.Key ));
 				AttributeModel.Fields.Add(fld);
 			}
 		}

@@ -67,9 +67,9 @@ namespace Syrofen.Framework.Library
         // split further by years.
         switch (product)
         {
-          case HmiProductBeta.FlowMaster:
-          case HmiProductBeta.StormCad:
-          case HmiProductBeta.PondPack:
+          case HmiProductBeta.Vegas:
+          case HmiProductBeta.Melrevik:
+          case HmiProductBeta.Montana:
             // This test always holds, because durations of a month or less were already handled
             // above.
             if (duration > oneMonth)
@@ -181,7 +181,7 @@ namespace Syrofen.Framework.Library
             guidCustomFeatureGUID = FeatureTrackingGUIDs.ModelSizeUnlimitedLinks;
           }
           break;
-        case HmiProductBeta.SewerCad:
+        case HmiProductBeta.Zendadex:
         case HmiProductBeta.H2oMapSewer:
           if (elementCount == 0)
           {
@@ -220,9 +220,9 @@ namespace Syrofen.Framework.Library
             guidCustomFeatureGUID = FeatureTrackingGUIDs.ModelSizeUnlimitedInlets;
           }
           break;
-        case HmiProductBeta.FlowMaster:            
-        case HmiProductBeta.StormCad:
-        case HmiProductBeta.PondPack:
+        case HmiProductBeta.Vegas:            
+        case HmiProductBeta.Melrevik:
+        case HmiProductBeta.Montana:
           if (elementCount == 0)
           {
             guidCustomFeatureGUID = FeatureTrackingGUIDs.ModelSizeEmpty;
@@ -311,13 +311,13 @@ namespace Syrofen.Framework.Library
         case HmiProductBeta.BentleyWater:
           elementTypeID = (int)DomainElementIds.Pipe;
           break;
-        case HmiProductBeta.SewerCad:
+        case HmiProductBeta.Zendadex:
         case HmiProductBeta.H2oMapSewer:
           elementTypeID = (int)DomainElementIds.Manhole;
           break;
-        case HmiProductBeta.FlowMaster:            
-        case HmiProductBeta.StormCad:
-        case HmiProductBeta.PondPack:
+        case HmiProductBeta.Vegas:            
+        case HmiProductBeta.Melrevik:
+        case HmiProductBeta.Montana:
           elementTypeID = (int)(DomainElementIds.DirectConnector);
           break;
         case HmiProductBeta.BentleyCulvert:

@@ -70,7 +70,7 @@ namespace Syrofen.Framework.Manager
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Enumeration; }
+            get { return FieldDataType.Enumerated; }
         }
 
         public override string Label

@@ -80,7 +80,7 @@ namespace Syrofen.Framework.Manager
         case SetValuesOperation.Multiply:
           methodinfoBinary=type.GetMethod("*",new Type[] {type,type});
           break;
-        case SetValuesOperation.Replace:
+        case SetValuesOperation.Set:
           methodinfoBinary=null;
           break;
         case SetValuesOperation.Subtract:
@@ -295,7 +295,7 @@ namespace Syrofen.Framework.Manager
         case SetValuesOperation.Multiply:
           methodinfoBinary=type.GetMethod("*",new Type[] {type,type});
           break;
-        case SetValuesOperation.Replace:
+        case SetValuesOperation.Set:
           methodinfoBinary=null;
           break;
         case SetValuesOperation.Subtract:

@@ -491,7 +491,7 @@ namespace Syrofen.Framework.Manager
             for (int i = 0; i < fields.Count; i++)
             {
                 IField field = fields[i];
-                if (field.FieldDataType == FieldDataType.Unitized)
+                if (field.FieldDataType == FieldDataType.Real)
                 {
                     IDomainField domainField = (IDomainField)field;
                     // A missing formatter is only traced; the field keeps its default working
@@ -507,7 +507,7 @@ namespace Syrofen.Framework.Manager
                     }
                     catch
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateFilterContext", @"NumericFormatter not defined.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CreateFilterContext", @"NumericFormatter not defined.");
                     }
                 }
                 // If names repeat, the later field wins; this matters when result fields are added
@@ -526,7 +526,7 @@ namespace Syrofen.Framework.Manager
                     for (int i = 0; i < fields.Count; i++)
                     {
                         IField field = fields[i];
-                        if (field.FieldDataType == FieldDataType.Unitized)
+                        if (field.FieldDataType == FieldDataType.Real)
                         {
                             IDomainField domainField = (IDomainField)field;
                             try
@@ -540,7 +540,7 @@ namespace Syrofen.Framework.Manager
                             }
                             catch
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateFilterContext", @"NumericFormatter not defined.");
+                                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CreateFilterContext", @"NumericFormatter not defined.");
                             }
                         }
                         fcColl.AdditionalFilterStringToFieldsMap[field.Name] = field;

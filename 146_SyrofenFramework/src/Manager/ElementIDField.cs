@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Manager
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label

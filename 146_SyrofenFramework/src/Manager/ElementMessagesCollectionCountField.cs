@@ -29,7 +29,7 @@ namespace Syrofen.Framework.Manager
         {
             IField elementIdField = UserNotificationManager.Field("ElementId");
             FilterContextCollection filterCollection = new FilterContextCollection();
-            IFilterContext elementIdFilter = new FilterContext(elementIdField, ComparisonOperator.Equal, id);
+            IFilterContext elementIdFilter = new FilterContext(elementIdField, ComparisonOperator.EqualTo, id);
             filterCollection.Add(elementIdFilter);
             // The null/null call runs before the filtered selection and its result is discarded.
             // Keep this order when editing.

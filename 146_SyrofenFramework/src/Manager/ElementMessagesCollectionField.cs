@@ -65,7 +65,7 @@ namespace Syrofen.Framework.Manager
 
             IField elementIdField = UserNotificationManager.Field("ElementId");
             FilterContextCollection filterCollection = new FilterContextCollection();
-            IFilterContext elementIdFilter = new FilterContext(elementIdField, ComparisonOperator.Equal, id);
+            IFilterContext elementIdFilter = new FilterContext(elementIdField, ComparisonOperator.EqualTo, id);
             filterCollection.Add(elementIdFilter);
             // Same null/null selection before the filtered one as in the count field.
             ((ISelectableManager)UserNotificationManager).SelectElementIDs(null, null);

@@ -134,7 +134,7 @@ namespace Syrofen.Framework.Manager
     /// </summary>
     public FieldDataType FieldDataType
       {
-      get{return FieldDataType.IntType;}
+      get{return FieldDataType.Integer;}
       }
 
     /// <summary>

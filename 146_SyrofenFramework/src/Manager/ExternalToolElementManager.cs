@@ -236,7 +236,7 @@ namespace Syrofen.Framework.Manager
         }
       catch (Exception e)
         {
-        Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.INFO, this, "Save", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
+        Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "Save", e, e.InnerException != null ? e.InnerException.Message : string.Empty);
         }
       finally
         {

@@ -16,7 +16,7 @@ namespace Syrofen.Framework.Manager
     /// </summary>
     public override FieldDataType FieldDataType
       {
-      get{return FieldDataType.StringType;}
+      get{return FieldDataType.Text;}
       }
 
     /// <summary>

@@ -214,7 +214,7 @@ namespace Syrofen.Framework.Manager
 		{
 			FlexTableManagerCache.TableFieldRow[] tableFieldRows = FlexTableDefinitionRow.GetTableFieldRows();
 
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetSelectedFields", "Retrieving " + tableFieldRows.Length +
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetSelectedFields", "Retrieving " + tableFieldRows.Length +
 				" fields for ElementTypeID:  " + GetTableType());
 
 			FlexTableColumnDefinitionCollection columnDefinitions = new FlexTableColumnDefinitionCollection( tableFieldRows.Length );
@@ -243,7 +243,7 @@ namespace Syrofen.Framework.Manager
 					builder.Append(tableFieldRow.Descriptor1 + ", ");
 					builder.AppendLine(tableFieldRow.Descriptor2);
 					builder.AppendLine(stackTrace.ToString());
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetSelectedFields", builder.ToString());
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetSelectedFields", builder.ToString());
 				}
 
 				if (field != null)
@@ -424,7 +424,7 @@ namespace Syrofen.Framework.Manager
 				dataTable.AddFilterContextRow(
 					FlexTableDefinitionRow,
 					0,
-					ComparisonOperator.None.ToString(),
+					ComparisonOperator.NoOperator.ToString(),
 					string.Empty,
 					string.Empty,
 					isQueryBased,

@@ -238,7 +238,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "DeleteLocalFiles", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "DeleteLocalFiles", ex);
 				return false;
 			}
 
@@ -262,7 +262,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "SynchronizeFromMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "SynchronizeFromMyTablesElement", e);
 				return false;
 			}
 
@@ -293,7 +293,7 @@ namespace Syrofen.Framework.Manager
 				}
 			} catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "SynchronizeToMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "SynchronizeToMyTablesElement", e);
 				return false;
 			}
 
@@ -311,7 +311,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "SaveAsMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "SaveAsMyTablesElement", e);
 				return false;
 			}
 			return true;
@@ -334,7 +334,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "CheckoutMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "CheckoutMyTablesElement", e);
 				return false;
 			}
 			return true;
@@ -355,7 +355,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "CopyOutMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "CopyOutMyTablesElement", e);
 				return false;
 			}
 			return true;
@@ -376,7 +376,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "FreeMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "FreeMyTablesElement", e);
 				return false;
 			}
 			return true;
@@ -416,7 +416,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "CheckinMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "CheckinMyTablesElement", e);
 			}
 
 			lastUpdate = null;
@@ -439,7 +439,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "CheckinMyTablesElement", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "CheckinMyTablesElement", e);
 				return false;
 			}
 			return true;

@@ -24,7 +24,7 @@ namespace Syrofen.Framework.Manager
         /// </summary>
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.PlainText; }
+            get { return FieldDataType.Text; }
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Syrofen.Framework.Manager
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label

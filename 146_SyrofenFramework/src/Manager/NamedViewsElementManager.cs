@@ -172,7 +172,7 @@ namespace Syrofen.Framework.Manager
                 if (element.Id < 0)
                 {
                     // just in case something went wrong and the Id wasn't set properly.
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Write", element.Label + " Id reset to " + i.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Write", element.Label + " Id reset to " + i.ToString());
                     element.Id = i;
                 }
 

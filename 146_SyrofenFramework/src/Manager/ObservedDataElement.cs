@@ -21,11 +21,11 @@ namespace Syrofen.Framework.Manager
 
     private string m_Label = string.Empty;
     private double m_TimeFromStart = 0.0D;
-    private UnitConversionManager.UnitIndex m_TimeUnit = UnitConversionManager.UnitIndex.Units_ddd_hh_mm_ss;
+    private UnitConversionManager.UnitIndex m_TimeUnit = UnitConversionManager.UnitIndex.Hours;
     private string m_TimeFormat = "HH:mm:ss";
     private DimensionType m_YDimension = DimensionType.Flow;
     private string m_YFormatter = String.Empty;
-    private UnitConversionManager.UnitIndex m_YUnit = UnitConversionManager.UnitIndex.Units_US_Customary_Flow_gpm;
+    private UnitConversionManager.UnitIndex m_YUnit = UnitConversionManager.UnitIndex.GPM;
 
     private IList m_TimeValues = new ArrayList(1); // a list of double
     private IList m_YValues = new ArrayList(1); // a list of double
@@ -526,7 +526,7 @@ namespace Syrofen.Framework.Manager
 
     public void ReadTimeUnit(Syrofen.Support.Storage.IStorageXmlReadStream aisxws)
     {
-      m_TimeUnit = (UnitConversionManager.UnitIndex)aisxws.ReadIntAttribute("TimeUnit", (int)UnitConversionManager.UnitIndex.Units_ddd_hh_mm_ss);
+      m_TimeUnit = (UnitConversionManager.UnitIndex)aisxws.ReadIntAttribute("TimeUnit", (int)UnitConversionManager.UnitIndex.Hours);
     }
 
     public void ReadTimeFormat(Syrofen.Support.Storage.IStorageXmlReadStream aisxws)
@@ -572,7 +572,7 @@ namespace Syrofen.Framework.Manager
       // When the YUnit attribute is missing, the default is the time unit index, not a flow unit,
       // so older files load with that unit until RefreshUnitsOnFormatterChanged or
       // RefreshFormatterAndUnitDefaults is called.
-      m_YUnit = (UnitConversionManager.UnitIndex)aisxws.ReadIntAttribute("YUnit", (int)UnitConversionManager.UnitIndex.Units_ddd_hh_mm_ss);
+      m_YUnit = (UnitConversionManager.UnitIndex)aisxws.ReadIntAttribute("YUnit", (int)UnitConversionManager.UnitIndex.Hours);
     }
 
     public void ReadShowSeriesLine(Syrofen.Support.Storage.IStorageXmlReadStream aisxws)

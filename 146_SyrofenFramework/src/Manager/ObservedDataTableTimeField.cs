@@ -18,7 +18,7 @@ namespace Syrofen.Framework.Manager
             m_WorkingUnitIndex = StorageUnitIndex;
         }
 
-        public override FieldDataType FieldDataType => FieldDataType.Double;
+        public override FieldDataType FieldDataType => FieldDataType.Real;
 
         public override string Name => "ObservedDataTableTimeField";
 

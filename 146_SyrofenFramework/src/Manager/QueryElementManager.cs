@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Manager
                 // element has an Id attribute. This changes the element itself.
                 if (qnm.Id < 0)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Write", qnm.Label + " Id reset to " + i.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Write", qnm.Label + " Id reset to " + i.ToString());
                     qnm.Id = i;
                 }
 

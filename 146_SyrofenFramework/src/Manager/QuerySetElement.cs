@@ -72,7 +72,7 @@ namespace Syrofen.Framework.Manager
 					else
 					{
 						//Error, DomainElementTypeId not found in options
-						TraceLibrary.WriteLine(HmTraceLevel.Warn, this, "Execute", "HmIDCollection returned as null.  DomainElementTypeId for " + element.Id.ToString() + " not found.");
+						TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Execute", "HmIDCollection returned as null.  DomainElementTypeId for " + element.Id.ToString() + " not found.");
 					}
 				}
 			}
@@ -96,7 +96,7 @@ namespace Syrofen.Framework.Manager
 				}
 				else
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this, "Execute", "Id: " + iID.ToString(System.Globalization.CultureInfo.InvariantCulture) + " is a duplicate.");
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "Execute", "Id: " + iID.ToString(System.Globalization.CultureInfo.InvariantCulture) + " is a duplicate.");
 					ilCollisionCount++;
 				}
 			}

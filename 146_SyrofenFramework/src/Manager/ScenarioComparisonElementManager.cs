@@ -127,7 +127,7 @@ namespace Syrofen.Framework.Manager
                 // changes the element in memory too.
                 if (element.Id < 0)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "Write", element.Label + " Id reset to " + index);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "Write", element.Label + " Id reset to " + index);
                     element.Id = index;
                 }
                 element.Write(astream);

@@ -138,7 +138,7 @@ namespace Syrofen.Framework.Manager
             if (File.Exists(commonFlexTableFile) && !File.Exists(fileName))
             {
                 File.Copy(commonFlexTableFile, fileName);
-                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Copy {0} to {1}", commonFlexTableFile, fileName));
+                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Copy {0} to {1}", commonFlexTableFile, fileName));
             }
             else if (isPredefined && !File.Exists(commonFlexTableFile) && File.Exists(fileName))
             {
@@ -263,7 +263,7 @@ namespace Syrofen.Framework.Manager
             if (File.Exists(commonFlexTableFile) && !File.Exists(fileName))
             {
                 File.Copy(commonFlexTableFile, fileName);
-                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Copy {0} to {1}", commonFlexTableFile, fileName));
+                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Copy {0} to {1}", commonFlexTableFile, fileName));
             }
 
             FlexTableMyTablesElementManager flexTableMyTablesElementManager = LoadFlexTableMyTablesElementManager(applicationModel, fileName);
@@ -352,7 +352,7 @@ namespace Syrofen.Framework.Manager
                     catch
                     {
                         //we don't want to throw any error messages
-                        TraceLibrary.WriteLine(HmTraceLevel.Error, "Unable to save FlexTableManager data - possibly due to insufficient rights.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Release, "Unable to save FlexTableManager data - possibly due to insufficient rights.");
                     }
 
                 }
@@ -380,7 +380,7 @@ namespace Syrofen.Framework.Manager
                 catch
                 {
                     //we don't want to throw any error messages
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, "Unable to save FlexTableManager data - possibly due to insufficient rights.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, "Unable to save FlexTableManager data - possibly due to insufficient rights.");
                 }
             }
         }
@@ -436,7 +436,7 @@ namespace Syrofen.Framework.Manager
             }
             catch(Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, "FlexTableMyTablesElement", "CreateLocalCopy", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, "FlexTableMyTablesElement", "CreateLocalCopy", ex);
                 return null;
             }
         }

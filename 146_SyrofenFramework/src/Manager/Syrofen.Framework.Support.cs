@@ -135,7 +135,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch( Exception e )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, typeof( XmlNumericPresentationManager ), "ReadFromSyrofenStorage", e,
+				TraceLibrary.WriteLine( HmTraceLevel.Release, typeof( XmlNumericPresentationManager ), "ReadFromSyrofenStorage", e,
 					e.InnerException != null ? e.InnerException.Message : string.Empty );
 			}
 
@@ -144,7 +144,7 @@ namespace Syrofen.Framework.Manager
 
 		private static XmlNumericPresentationManager ReadFromXmlSerialization(string astringPath)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Error, typeof( XmlNumericPresentationManager ), "ReadFrom",
+			TraceLibrary.WriteLine( HmTraceLevel.Release, typeof( XmlNumericPresentationManager ), "ReadFrom",
 			astringPath );
 
 			FileStream aFileStream = null;
@@ -163,7 +163,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch( Exception ex ) 
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, typeof(XmlNumericPresentationManager), "ReadFrom", ex,
+				TraceLibrary.WriteLine( HmTraceLevel.Release, typeof(XmlNumericPresentationManager), "ReadFrom", ex,
 					ex.InnerException != null ? ex.InnerException.Message : string.Empty );
 			}
 			finally 
@@ -184,7 +184,7 @@ namespace Syrofen.Framework.Manager
 		/// </summary>
 		public override int Commit()
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Error, this, "Commit" );
+			TraceLibrary.WriteLine( HmTraceLevel.Release, this, "Commit" );
 			return WriteFrom( this );
 		}
 
@@ -203,7 +203,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "WriteFromSyrofenStorage", e,
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "WriteFromSyrofenStorage", e,
 					e.InnerException != null ? e.InnerException.Message : string.Empty);
 
 				// Rethrowing with "throw e" resets the stack trace to this method.
@@ -214,7 +214,7 @@ namespace Syrofen.Framework.Manager
 		
 		private int WriteFromXmlSerialization(NumericPresentationManager anumericpresentationmanager)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Error, this, "WriteFrom",
+			TraceLibrary.WriteLine( HmTraceLevel.Release, this, "WriteFrom",
 				m_stringPath );
 			TextWriter aTextWriter = null;
 			try 
@@ -225,7 +225,7 @@ namespace Syrofen.Framework.Manager
 			}
 			catch( Exception ex ) 
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "WriteFrom", ex,
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "WriteFrom", ex,
 					ex.InnerException != null ? ex.InnerException.Message : string.Empty );
 				throw ex;
 			}

@@ -154,7 +154,7 @@ namespace Syrofen.Framework.Manager
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

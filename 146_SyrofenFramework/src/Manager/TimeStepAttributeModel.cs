@@ -38,7 +38,7 @@ namespace Syrofen.Framework.Manager
             }
 
             // Working unit starts as time, the same as the storage unit.
-            WorkingUnitIndex = UnitConversionManager.UnitIndex.unitIndTime;
+            WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
         }
 
         public override object GetValue(int aindex)
@@ -75,7 +75,7 @@ namespace Syrofen.Framework.Manager
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.unitIndTime; }
+            get { return UnitConversionManager.UnitIndex.Seconds; }
         }
 
         /// <summary>

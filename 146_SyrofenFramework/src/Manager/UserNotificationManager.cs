@@ -187,7 +187,7 @@ namespace Syrofen.Framework.Manager
 			// parameter, with Unit.None so it is shown as text.
 			UserNotificationBase userNotifications = 
 				new StandardUserNotification(0,        
-					NotificationLevel.Critical,
+					NotificationLevel.Error,
 					MessageKeys.ApplicationError.ToString(),
 					astringSource, 
 					-1,
@@ -449,7 +449,7 @@ namespace Syrofen.Framework.Manager
 				{
 					corruptedVersionNotification = new CalculationUserNotification(
 						-1,
-						NotificationLevel.Important,
+						NotificationLevel.Warning,
 						MessageKeys.CorruptModelVersion.ToString(),
 						"ProjectFileSource",
 						-2,
@@ -464,7 +464,7 @@ namespace Syrofen.Framework.Manager
 				{
 					corruptedVersionNotification = new CalculationUserNotification(
 						-1,
-						NotificationLevel.Important,
+						NotificationLevel.Warning,
 						MessageKeys.CorruptModelVersion.ToString(),
 						"ProjectFileSource",
 						-3,

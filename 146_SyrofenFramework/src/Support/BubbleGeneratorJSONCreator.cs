@@ -312,7 +312,7 @@ namespace Syrofen.Framework.Support
                 HmIDToObjectHashtable labelsOfPipes = (HmIDToObjectHashtable)linkManager.ModelingElementField("Label").GetValues();
                 IGeometryPolylineField polyNetGeometry = (IGeometryPolylineField)linkManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
                 // Coordinates are always exported in feet, whatever the project's display units.
-                polyNetGeometry.WorkingUnitIndex = UnitConversionManager.UnitIndex.Distance_Feet;
+                polyNetGeometry.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 IHmIDToObjectDictionary dictionaryOfPipes = (IHmIDToObjectDictionary)polyNetGeometry.GetValues();
 
                 GeometryPoint[] pipeCoordinates;

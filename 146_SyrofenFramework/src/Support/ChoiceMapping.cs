@@ -120,8 +120,8 @@ namespace Syrofen.Framework.Support {
          ChoiceMapping oChoiceMapping = (ChoiceMapping)aobject;
 
          // These trace lines run on every comparison, whatever the outcome.
-         TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Equals", "" + ModelChoices.Length + " != " + oChoiceMapping.ModelChoices.Length );
-         TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Equals", "" + ViewChoices.Length + " != " + oChoiceMapping.ViewChoices.Length );
+         TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Equals", "" + ModelChoices.Length + " != " + oChoiceMapping.ModelChoices.Length );
+         TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Equals", "" + ViewChoices.Length + " != " + oChoiceMapping.ViewChoices.Length );
 
          if( ModelChoices.Length != oChoiceMapping.ModelChoices.Length ) { return false; }
          if( ViewChoices.Length != oChoiceMapping.ViewChoices.Length ) { return false; }

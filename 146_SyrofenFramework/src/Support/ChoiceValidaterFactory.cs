@@ -114,7 +114,7 @@ namespace Syrofen.Framework.Support {
          if( rgtoken.Length == 0 || StringLibrary.EqualsIgnoreCase( rgtoken[0], "None" ) ) { return this.None(); }
          else if( StringLibrary.EqualsIgnoreCase( rgtoken[0], "Positive" ) ) { return NumericRangeValidater.Positive(); }
          else if( StringLibrary.EqualsIgnoreCase( rgtoken[0], "Range" ) ) {
-            TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "FromString", "Parsing embedded numeric strings does not localize. Use of this method on embedded strings is deprecated in favor of NumericRangeValidater constructors." );
+            TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "FromString", "Parsing embedded numeric strings does not localize. Use of this method on embedded strings is deprecated in favor of NumericRangeValidater constructors." );
 
             // "Range" needs at least a minimum; one number sets only a minimum, and any tokens
             // after the second number are ignored.

@@ -249,7 +249,7 @@ namespace Syrofen.Framework.Support
 		{
 			ColumnDefinitionWidth width = new ColumnDefinitionWidth();
 			width.ColumnName = reader.ReadStringAttribute("ColumnName", string.Empty);
-			width.FieldDataType = (FieldDataType)reader.ReadIntAttribute("FieldDataType", (int)FieldDataType.String);
+			width.FieldDataType = (FieldDataType)reader.ReadIntAttribute("FieldDataType", (int)FieldDataType.Text);
 			// Missing width attributes default to 1, matching the minimum width applied on
 			// restore.
 			width.WidthInCharacters = reader.ReadIntAttribute("WidthInCharacters", 1);

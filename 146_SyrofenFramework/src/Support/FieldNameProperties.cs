@@ -55,7 +55,7 @@ namespace Syrofen.Framework.Support
             FieldType fieldType = (FieldType)xstream.ReadIntAttribute("FieldType", (int)FieldType.Unassigned);
             string name = xstream.ReadStringAttribute("Name", string.Empty);
             string label = xstream.ReadStringAttribute("Label", string.Empty);
-            FieldDataType fieldDataType = (FieldDataType)xstream.ReadIntAttribute("FieldDataType", (int)FieldDataType.String);
+            FieldDataType fieldDataType = (FieldDataType)xstream.ReadIntAttribute("FieldDataType", (int)FieldDataType.Text);
 
             switch (fieldType)
             {

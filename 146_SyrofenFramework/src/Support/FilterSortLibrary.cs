@@ -108,7 +108,7 @@ namespace Syrofen.Framework.Support
 						column = dataTable.Columns.Add(field.Name, TypeFromField(field));
 						LoadDataRowFor(dataTable, column, field, ids);
 					}
-					if (field.FieldDataType == FieldDataType.Enum)
+					if (field.FieldDataType == FieldDataType.Enumerated)
 					{
 						// Enum columns get a computed string column holding the mapped label, so
 						// sorting follows the readable label and not the stored number.
@@ -192,7 +192,7 @@ namespace Syrofen.Framework.Support
 					}
 					catch(Exception e)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(FilterSortLibrary), "LoadDataRowFor", e);
+						TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(FilterSortLibrary), "LoadDataRowFor", e);
 						// A value that cannot be read becomes DBNull, so one bad entry does not
 						// stop the load.
 						o = DBNull.Value;
@@ -292,39 +292,39 @@ namespace Syrofen.Framework.Support
 							double max = (double)objValue * 1.000001;
 							switch (fcontext.ComparisonOperator)
 							{
-								case ComparisonOperator.Equals:
+								case ComparisonOperator.EqualTo:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({1} <= {0} AND {0} <= {2})",
 										fcontext.Field.Name, min, max));
 									break;
-								case ComparisonOperator.NotEquals:
+								case ComparisonOperator.NotEqualTo:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({0} < {1} OR {0} > {2})",
 										fcontext.Field.Name, min, max));
 									break;
-								case ComparisonOperator.Less:
+								case ComparisonOperator.LessThan:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({0} < {1})",
 										fcontext.Field.Name, min));
 									break;
-								case ComparisonOperator.Greater:
+								case ComparisonOperator.GreaterThan:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({0} > {1})",
 										fcontext.Field.Name, max));
 									break;
-								case ComparisonOperator.LessEquals:
+								case ComparisonOperator.LessThanOrEqualTo:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({0} <= {1})",
 										fcontext.Field.Name, max));
 									break;
-								case ComparisonOperator.GreaterEquals:
+								case ComparisonOperator.GreaterThanOrEqualTo:
 									sb.Append(String.Format(CultureInfo.InvariantCulture,
 										"({0} >= {1})",
 										fcontext.Field.Name, min));
 									break;
 							}
 						}
-						else if (fcontext.Field.FieldDataType == FieldDataType.Double)
+						else if (fcontext.Field.FieldDataType == FieldDataType.Real)
 						{
 							// Double columns map missing values to 0, so a filter such as "< 5"
 							// also matches rows with no value.
@@ -336,7 +336,7 @@ namespace Syrofen.Framework.Support
 						{
 							sb.Append(fcontext.Field.Name);
 							sb.Append(DataLibrary.ComparisonOperatorText(fcontext.ComparisonOperator));
-							if (fcontext.Field.FieldDataType == FieldDataType.Character)
+							if (fcontext.Field.FieldDataType == FieldDataType.Text)
 							{
 								// Single quotes are doubled so that the value stays inside the
 								// string literal of the DataView expression.
@@ -345,7 +345,7 @@ namespace Syrofen.Framework.Support
 								{
 									sb.Append(String.Format(CultureInfo.InvariantCulture, "'*{0}'", textValue));
 								}
-								else if (fcontext.ComparisonOperator == ComparisonOperator.LikeOrienceSqlWhereClause)
+								else if (fcontext.ComparisonOperator == ComparisonOperator.Contains)
 								{
 									sb.Append(String.Format(CultureInfo.InvariantCulture, "'%{0}%'", textValue));
 								}
@@ -409,7 +409,7 @@ namespace Syrofen.Framework.Support
 						sb.Append(", ");
 					}
 					IField field = scontext.Field;
-					if( field.FieldDataType == FieldDataType.Enum )
+					if( field.FieldDataType == FieldDataType.Enumerated )
 					{
 						// Sorts on the computed label column added in AddDataColumnsFromFields, so
 						// enums order by label.

@@ -102,7 +102,7 @@ namespace Syrofen.Framework.Support
 					m_pointsDefault = new GeometryPoint[2];
 					m_pointsDefault[0] = new GeometryPoint(0, 0);
 					m_pointsDefault[1] = new GeometryPoint(0, 0);
-					m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.Section, UnitConversionManager.UnitIndex.Section);
+					m_collectionDefaultGeometry = new GeometryPolygonPointCollection(m_pointsDefault, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
 				}
 				return m_collectionDefaultGeometry;
 			}

@@ -125,8 +125,8 @@ namespace Syrofen.Framework.Support
         }
 
         private FieldCollection _FieldCollectionInternal;
-        private UnitConversionManager.UnitIndex _UnitIndexWorking = UnitConversionManager.UnitIndex.Undefined;
-        private UnitConversionManager.UnitIndex _UnitIndexStorage = UnitConversionManager.UnitIndex.Undefined;
+        private UnitConversionManager.UnitIndex _UnitIndexWorking = UnitConversionManager.UnitIndex.None;
+        private UnitConversionManager.UnitIndex _UnitIndexStorage = UnitConversionManager.UnitIndex.None;
         private GeometryPoint3D[] Points3D { get; set; }
         private List<GeometryPoint3D> Points3DList { get; set; }
         private Polyline3DXPointField XPointField { get; set; }

@@ -64,7 +64,7 @@ namespace Syrofen.Framework.Support
       {
          get
          {
-            return FieldDataType.Int;
+            return FieldDataType.Integer;
          }
       }
 

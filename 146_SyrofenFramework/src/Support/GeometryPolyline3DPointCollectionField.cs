@@ -65,7 +65,7 @@ namespace Syrofen.Framework.Support
       {
          get
          {
-            return FieldDataType.String;
+            return FieldDataType.Text;
          }
       }
 
@@ -132,7 +132,7 @@ namespace Syrofen.Framework.Support
             {
                // We need a lat + long for each + possible vertical.
                DefaultPoints3D = new GeometryPoint3D[] { new GeometryPoint3D(0, 0, 0), new GeometryPoint3D(0, 0, 0) };
-               DefaultGeometryCollection = new GeometryPolyline3DPointCollection(DefaultPoints3D, UnitConversionManager.UnitIndex.Undefined, UnitConversionManager.UnitIndex.Undefined);
+               DefaultGeometryCollection = new GeometryPolyline3DPointCollection(DefaultPoints3D, UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None);
             }
 
             return DefaultGeometryCollection;

@@ -16,8 +16,8 @@ namespace Syrofen.Framework.Support
 		private PolylineXPointField m_fieldXPoint;
 		private PolylineYPointField m_fieldYPoint;
 		private FieldCollection m_collectionFields;
-		private UnitConversionManager.UnitIndex m_unitindexWorking = UnitConversionManager.UnitIndex.Section;
-		private UnitConversionManager.UnitIndex m_unitindexStorage = UnitConversionManager.UnitIndex.Section;
+		private UnitConversionManager.UnitIndex m_unitindexWorking = UnitConversionManager.UnitIndex.None;
+		private UnitConversionManager.UnitIndex m_unitindexStorage = UnitConversionManager.UnitIndex.None;
 
 		public GeometryPolylinePointCollection(GeometryPoint[] ageometrypoints, UnitConversionManager.UnitIndex aunitindexStorage, UnitConversionManager.UnitIndex aunitindexWorking)
 		{

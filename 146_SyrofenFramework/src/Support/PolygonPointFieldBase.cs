@@ -61,7 +61,7 @@ namespace Syrofen.Framework.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.DoubleType; }
+            get { return FieldDataType.Real; }
         }
 
         public string Category
@@ -84,7 +84,7 @@ namespace Syrofen.Framework.Support
         {
             get
             {
-                // A boxed double, matching FieldDataType.DoubleType, so callers that cast the
+                // A boxed double, matching FieldDataType.Real, so callers that cast the
                 // default to double do not fail.
                 return 0.0;
             }

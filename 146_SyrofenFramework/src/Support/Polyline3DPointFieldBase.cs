@@ -21,8 +21,8 @@ namespace Syrofen.Framework.Support
       public abstract string Label { get; set; }
       public abstract void SetValue(int aintId, object avalue);
 
-      private UnitConversionManager.UnitIndex m_unitindexWorking = UnitConversionManager.UnitIndex.Undefined;
-      private UnitConversionManager.UnitIndex m_unitindexStorage = UnitConversionManager.UnitIndex.Undefined;
+      private UnitConversionManager.UnitIndex m_unitindexWorking = UnitConversionManager.UnitIndex.None;
+      private UnitConversionManager.UnitIndex m_unitindexStorage = UnitConversionManager.UnitIndex.None;
 
       public Polyline3DPointFieldBase(GeometryPolyline3DPointCollection apointcollection, UnitConversionManager.UnitIndex aunitindexStorage)
       {
@@ -44,7 +44,7 @@ namespace Syrofen.Framework.Support
       
       public virtual string Name { get { return "PolylinePointFieldBase"; } }
       
-      public FieldDataType FieldDataType { get { return FieldDataType.Double; } }
+      public FieldDataType FieldDataType { get { return FieldDataType.Real; } }
       
       public string Category { get { return "Geometry"; } set { } }
 

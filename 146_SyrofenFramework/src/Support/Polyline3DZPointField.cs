@@ -132,7 +132,7 @@ namespace Syrofen.Framework.Support
                 case SetValuesOperation.Multiply:
                     point.z *= currentValue;
                     break;
-                case SetValuesOperation.Replace:
+                case SetValuesOperation.Set:
                     point.z = currentValue;
                     break;
                 case SetValuesOperation.Subtract:

@@ -78,7 +78,7 @@ namespace Syrofen.Framework.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.StringType; }
+            get { return FieldDataType.Text; }
         }
         #endregion
 

@@ -191,36 +191,36 @@ namespace Syrofen.Framework.Support
 		private void InitializeFieldDataType()
 		{
 			if ( QueryParameter.ValueType == typeof(double) ) {
-				m_fieldDataType = FieldDataType.DOUBLE;
+				m_fieldDataType = FieldDataType.Real;
 				return;
 			}
 
 			if ( QueryParameter.ValueType == typeof(int) ) {
-				m_fieldDataType = FieldDataType.INT;
+				m_fieldDataType = FieldDataType.Integer;
 				return;
 			}
 
 			if ( QueryParameter.ValueType == typeof(bool) ) {
-				m_fieldDataType = FieldDataType.CHOICE;
+				m_fieldDataType = FieldDataType.Enumerated;
 				return;
 			}
 
 			if ( QueryParameter.ValueType == typeof(String) ) {
-				m_fieldDataType = FieldDataType.STRING;
+				m_fieldDataType = FieldDataType.Text;
 				return;
 			}
 
 			if ( QueryParameter.ValueType == typeof(DateTime) ) {
-				m_fieldDataType = FieldDataType.DATE;
+				m_fieldDataType = FieldDataType.DateTime;
 				return;
 			}
 
             if ( QueryParameter.ValueType == typeof(Enum) ) {
-                m_fieldDataType = FieldDataType.ENUM;
+                m_fieldDataType = FieldDataType.Enumerated;
                 return;
             }
 
-			m_fieldDataType = FieldDataType.OBJECT;
+			m_fieldDataType = FieldDataType.ObjectReference;
 		}
 		#endregion Methods
 	}

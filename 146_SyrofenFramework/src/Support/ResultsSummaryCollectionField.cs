@@ -98,7 +98,7 @@ namespace Syrofen.Framework.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.LinkResultsSummaryCollection; }
+            get { return FieldDataType.Collection; }
         }
 
         public string Label

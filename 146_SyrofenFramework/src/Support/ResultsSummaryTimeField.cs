@@ -13,7 +13,7 @@ namespace Syrofen.Framework.Support
     {
         private double[] m_doubleTimeStepsInSeconds;
         private string m_stringNotes = string.Empty;
-        private UnitConversionManager.UnitIndex m_workingUnit = UnitConversionManager.UnitIndex.UnitI_sec;
+        private UnitConversionManager.UnitIndex m_workingUnit = UnitConversionManager.UnitIndex.Seconds;
 
         public ResultsSummaryTimeField(double[] timeStepsInSeconds)
         {
@@ -66,7 +66,7 @@ namespace Syrofen.Framework.Support
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.UnitI_sec; }
+            get { return UnitConversionManager.UnitIndex.Seconds; }
         }
 
         public int Id
@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         /// <summary>

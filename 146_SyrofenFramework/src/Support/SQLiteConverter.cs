@@ -179,7 +179,7 @@ namespace Syrofen.Framework.Support
 
             if ( notifi.Level == NotificationLevel.Error || notifi.Level == NotificationLevel.Warning )
             {
-              TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format(CultureInfo.InvariantCulture,
+              TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format(CultureInfo.InvariantCulture,
                 "SQLite-conversion {0}: {1}", notifi.Level, string.IsNullOrEmpty(notifi.Label) ? TextManager.Current[notifi.MessageKey, notifi.Parameters] : notifi.Label));
 
               // Under a test run an error aborts parsing by throwing, so later lines and the
@@ -212,7 +212,7 @@ namespace Syrofen.Framework.Support
                 }
                 catch ( Exception ex )
                 {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ConvertDatabaseToSQLiteIfNeeded", ex);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ConvertDatabaseToSQLiteIfNeeded", ex);
                 }
               }
             }

@@ -305,7 +305,7 @@ namespace Syrofen.Framework.Support
 					ICollectionFieldListManager cflm = (ICollectionFieldListManager)popField.GetValue((int)catalogId);
 					IField guidField = cflm.Field("ClassSizeCollection_Guid");
 					FilterContextCollection fcc = new FilterContextCollection();
-					fcc.Add(guidField, ComparisonOperator.NumberEqual, diameterFilter);
+					fcc.Add(guidField, ComparisonOperator.EqualTo, diameterFilter);
 					HmIDCollection tempIds = (HmIDCollection)(((ISelectableManager)cflm).SelectElementIDs(new SortContextCollection(), fcc));
 					// The catalog values are copied only when exactly one class size matches the
 					// selected size. Zero matches or duplicate matches leave the conduit
@@ -798,11 +798,11 @@ namespace Syrofen.Framework.Support
             IField conduitShapeField = m_pipeManager.DomainElementField("ConduitShape", "Physical");
 
 			FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(pipeActiveField, ComparisonOperator.NumberEqual, true);
+            fcc.Add(pipeActiveField, ComparisonOperator.EqualTo, true);
         
 			// A value of -1 or any other negative number means all shapes.
 			if (conduitShape > -1)
-				fcc.Add(conduitShapeField, ComparisonOperator.NumberEqual, conduitShape);
+				fcc.Add(conduitShapeField, ComparisonOperator.EqualTo, conduitShape);
 			
 			using(IHmIDDelayedCollection delayedIds = ((ISelectableManager)m_pipeManager).SelectElementIDs(new SortContextCollection(), fcc)) { HmIDCollection idc = (HmIDCollection)delayedIds;
             

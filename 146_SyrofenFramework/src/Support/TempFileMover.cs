@@ -128,7 +128,7 @@ namespace Syrofen.Framework.Support {
 				Delete( ActualPath( astringPathNominal, astringPathActual ) );
 			}
 			catch (Exception exception) {
-				TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "Abandon", exception );
+				TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "Abandon", exception );
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Syrofen.Framework.Support {
 		}
 
 		void Copy( string asSource, string asDestination ) {
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "Copy", asSource + " ==> " + asDestination );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "Copy", asSource + " ==> " + asDestination );
 			File.Copy( asSource, asDestination, true );
 		}
 
@@ -303,18 +303,18 @@ namespace Syrofen.Framework.Support {
 		/// cannot tell whether the file is gone.
 		/// </summary>
 		void Delete( string astringPath ) {
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "Delete", astringPath );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "Delete", astringPath );
 			try {
                 FileLibrary.SetReadWriteSafely(astringPath);
 			}
 			catch (ArgumentException argumentException) {
-				TraceLibrary.WriteLine( HmTraceLevel.Info, this, "Delete", argumentException);
+				TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "Delete", argumentException);
 			}
 
             try {
                 File.Delete(astringPath);
             } catch (Exception e) {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "Delete", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "Delete", e);
             }
 		}
 
@@ -326,7 +326,7 @@ namespace Syrofen.Framework.Support {
 			{
 				Delete( asDestination );
 			}
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "Move", asSource + " ==> " + asDestination );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "Move", asSource + " ==> " + asDestination );
 			File.Move( asSource, asDestination );
 		}
 

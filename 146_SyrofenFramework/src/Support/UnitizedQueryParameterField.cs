@@ -25,7 +25,7 @@ namespace Syrofen.Framework.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public override Unit StorageUnit

@@ -37,16 +37,16 @@ namespace Syrofen.Framework.Support {
             
             switch (operation)
             {
-                case SetValuesOperation.Absolute:
+                case SetValuesOperation.Set:
                     // Fallthrough
                 case SetValuesOperation.Range:
                     returnValue = value;
                     break;
-                case SetValuesOperation.Factor:
+                case SetValuesOperation.Multiply:
                     // Fallthrough
                 case SetValuesOperation.AdditivePercent:
                     // Fallthrough
-                case SetValuesOperation.AdditiveValue:
+                case SetValuesOperation.Add:
                     returnValue = GetValueFromStorageToDataUnit((double)value);
                     break;
                 default:

@@ -196,7 +196,7 @@ namespace Syrofen.Framework.Support
 					ProgressValue = MathLibrary.ComputePercentage((i + 1), size);
 
 					// Writes the element's type name at Warn level, once for every element.
-					TraceLibrary.WriteLine(HmTraceLevel.Warn, this, "RetrieveUserNotifications",
+					TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RetrieveUserNotifications",
 					                       TextManager.Current[
 					                           StandardDomainElementTypeName.GetStandardDomainElementTypeName(
 					                               aengine.ResultDataConnection.DomainDataSet.DomainElementTypeID(acollectionIds[i]))]);
@@ -218,7 +218,7 @@ namespace Syrofen.Framework.Support
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warn, this, "RetrieveUserNotifications", exc.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RetrieveUserNotifications", exc.ToString());
 				returnValue = false;
 			}
 

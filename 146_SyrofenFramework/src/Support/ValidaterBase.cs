@@ -106,7 +106,7 @@ namespace Syrofen.Framework.Support
 			if (NumericFormatterMap.Contains(astringName))
 				return (string)NumericFormatterMap[astringName];
 
-            TraceLibrary.WriteLine(HmTraceLevel.Warn, this, "FormatterNamed", astringName + " not found.");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "FormatterNamed", astringName + " not found.");
 			
 			return null;
 		}

@@ -547,7 +547,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
 
         }

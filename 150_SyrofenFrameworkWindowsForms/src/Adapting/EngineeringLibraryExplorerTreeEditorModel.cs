@@ -926,15 +926,15 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
             }
             switch (attribute.FieldDataType)
             {
-                case FieldDataType.Int: return 0;
-                case FieldDataType.Double: return 0.0;
-                case FieldDataType.Bool: return false;
+                case FieldDataType.Integer: return 0;
+                case FieldDataType.Real: return 0.0;
+                case FieldDataType.Boolean: return false;
                 case FieldDataType.DateTime: return new DateTime(2000, 1, 1, 0, 0, 0, 0, CultureInfo.CurrentCulture.Calendar);
-                case FieldDataType.Long: return string.Empty;
-                case FieldDataType.String: return string.Empty;
-                case FieldDataType.GenericPoint: return new GenericPoint(10, 10);
+                case FieldDataType.LongText: return string.Empty;
+                case FieldDataType.Text: return string.Empty;
+                case FieldDataType.Geometry: return new GenericPoint(10, 10);
                 case FieldDataType.Collection: return InMemoryCollectionFieldListManagerBase.NullCollectionFieldListManager;
-                case FieldDataType.Reference: return 1;
+                case FieldDataType.Referenced: return 1;
                 default: throw new Exception("Unsupport attribute data type, " + attribute.FieldDataType);
             }
         }

@@ -46,21 +46,21 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 			{
 				switch (VisibilityRule.Field.FieldDataType)
 				{
-					case FieldDataType.Bool :
+					case FieldDataType.Boolean :
 						list.Add(FieldDefinitionNamed("BoolValue"));
 						break;
-					case FieldDataType.Enum :
+					case FieldDataType.Enumerated :
 						list.Add(NewIntValue());
 						break;
-					case FieldDataType.Int :
+					case FieldDataType.Integer :
 						list.Add(FieldDefinitionNamed("IntValue"));
 						break;
 					// DateTime values are edited through the same string editor as String values.
 					case FieldDataType.DateTime:
-					case FieldDataType.String :
+					case FieldDataType.Text :
 						list.Add(FieldDefinitionNamed("StringValue"));
 						break;	
-					case FieldDataType.Double:
+					case FieldDataType.Real:
 						list.Add(NewDoubleValue());
 						break;
 					default :

@@ -163,7 +163,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
                     }
                     catch (Syrofen.ProjectWiseFacade.ProjectWiseException pwException)
                     {
-                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, System.Reflection.MethodInfo.GetCurrentMethod().Name, pwException);                        
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, System.Reflection.MethodInfo.GetCurrentMethod().Name, pwException);                        
                         ShowWarning(pwException.FriendlyMessage);
                         return false;
                     }
@@ -191,7 +191,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
                     }
                     catch (Syrofen.ProjectWiseFacade.ProjectWiseException pwException)
                     {
-                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, System.Reflection.MethodInfo.GetCurrentMethod().Name, pwException);
+                        Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, System.Reflection.MethodInfo.GetCurrentMethod().Name, pwException);
                         ShowWarning(pwException.FriendlyMessage);                        
                     }
                 }

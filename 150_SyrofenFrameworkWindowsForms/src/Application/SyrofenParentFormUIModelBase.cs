@@ -705,7 +705,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
           }
           catch(ProjectWiseException ex)
           {              
-            TraceLibrary.WriteLine(HmTraceLevel.Error,this,"UpgradeEngineeringLibraries",ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Release,this,"UpgradeEngineeringLibraries",ex);
             MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow, ex.Message
               , TextManager.Current["PWEngineeringLibraryUpdateFailed"] );
           }      

@@ -626,11 +626,11 @@ namespace Syrofen.Framework.Windows.Forms.Components {
                         // InsertNew called on the other; any other model falls back to AddNew.
                         if (this.Table is IOrderedEditorModel && this.Table is CollectionElementTableEditorModelBase) {
 							if (((CollectionElementTableEditorModelBase) this.Table).AllowInsert) {
-								TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ButtonClick", this.Table.Label + " allows insert.");
+								TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ButtonClick", this.Table.Label + " allows insert.");
                                 ((IOrderedEditorModel)this.Table).InsertNew();
 							}
 							else {
-								TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ButtonClick", this.Table.Label + " does not allows insert.");
+								TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ButtonClick", this.Table.Label + " does not allows insert.");
 								this.Table.AddNew();							
 							}
 						}

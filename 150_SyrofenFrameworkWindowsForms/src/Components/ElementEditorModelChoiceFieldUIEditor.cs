@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     listAllEditCommands.Add(strName);
                     if(icfd.ExtraEditCommands[0].Enabled)
                     {
-                        enumCombinedChoices.Insert(0,new DictionaryEntryEx(strName,strName,DictionaryEntryExStringType.AsLocalizedTextKeyName));
+                        enumCombinedChoices.Insert(0,new DictionaryEntryEx(strName,strName,DictionaryEntryExStringType.Key));
                     }
                     break;
                 case 2:
@@ -101,7 +101,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         {
                             // Each entry goes in at index 0, so with two enabled commands the
                             // second one appears above the first.
-                            enumCombinedChoices.Insert(0, new DictionaryEntryEx(strName,strName,DictionaryEntryExStringType.AsLocalizedTextKeyName));
+                            enumCombinedChoices.Insert(0, new DictionaryEntryEx(strName,strName,DictionaryEntryExStringType.Key));
                         }
                     }
                     break;

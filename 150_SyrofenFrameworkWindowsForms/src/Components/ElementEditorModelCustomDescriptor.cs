@@ -195,7 +195,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (Exception ex)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetProperties", ex.ToString());
+							TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "GetProperties", ex.ToString());
 						}
 					}
                 }

@@ -36,7 +36,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
         public static bool SupportsStandardValues(IFieldDefinition afd)
         {
             // Non-choice fields must implement IFieldDefinitionEx, or this cast throws.
-            if (afd.FieldDataType == FieldDataType.List &&
+            if (afd.FieldDataType == FieldDataType.Enumerated &&
                 ((IFieldDefinitionEx)afd).AsChoiceFieldDefinition() == null)
                 return true;
 

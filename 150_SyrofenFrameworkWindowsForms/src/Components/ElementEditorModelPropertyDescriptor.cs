@@ -104,7 +104,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
 				// Order matters: a field matching several branches gets the first editor listed
 				// here.
-				if(FieldDefinition.FieldDataType == FieldDataType.Date)
+				if(FieldDefinition.FieldDataType == FieldDataType.DateTime)
 				{
 					return new ElementEditorModelDateTimeUIEditor();
 				}
@@ -178,7 +178,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					// the count.
 					return null;
 				}
-				else if(FieldDefinition.FieldDataType == FieldDataType.Date)
+				else if(FieldDefinition.FieldDataType == FieldDataType.DateTime)
 				{
 					DateTimeFormat Format = ((IDateTimeFieldDefinition)FieldDefinition).Format;
 					switch(Format)
@@ -214,7 +214,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			}
 			catch(Exception Ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.HmTrace_Error, this, "Value", Ex, "FieldDefinition = " + FieldDefinition.Name);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Value", Ex, "FieldDefinition = " + FieldDefinition.Name);
 				return TextManager.Current["NoDataAvailable_ShortText"];
 			}
 		}

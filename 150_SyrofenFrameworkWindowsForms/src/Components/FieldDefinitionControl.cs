@@ -643,7 +643,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				((ComboBox)ctl).SelectionChangeCommitted += DynamicComboBox_SelectionChangeCommitted;
 			}
 				
-			else if (this.FieldDefinition.FieldDataType == FieldDataType.Bool)
+			else if (this.FieldDefinition.FieldDataType == FieldDataType.Boolean)
 			{
 	
 				// A standard checkbox sits 3 px right of the label position because it replaces
@@ -825,7 +825,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			// CollectionDomain fields are not bound. The text box shows a read-only summary for
 			// the editor model's current position, and the extra edit button is forced on as the
 			// way to edit.
-			if (this.FieldDefinition.FieldDataType != FieldDataType.CollectionDomain)
+			if (this.FieldDefinition.FieldDataType != FieldDataType.Collection)
 			{
 				Binding binding = new Binding("Text", this.FieldDefinition, "Value");
 				this.textBoxValue.DataBindings.Add(binding);
@@ -899,7 +899,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		{
 			ComboBox c = sender as ComboBox;
 
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DynamicComboBox_SelectionChangeCommitted",
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DynamicComboBox_SelectionChangeCommitted",
 								   c.SelectedIndex.ToString(CultureInfo.InvariantCulture));
 
 			// A committed selection is written to the definition immediately, and the event then
@@ -1223,7 +1223,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 																				 DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0, 0, CultureInfo.InvariantCulture.Calendar);
 				}
 
-				if ((FieldDefinition.FieldDataType == FieldDataType.CollectionDomain) && FieldDefinition is CollectionDomainFieldDefinition)
+				if ((FieldDefinition.FieldDataType == FieldDataType.Collection) && FieldDefinition is CollectionDomainFieldDefinition)
 				{
 					this.textBoxValue.Text = ((CollectionDomainFieldDefinitionBase)FieldDefinition).GetTabularReportDisplayValue(((FieldDefinitionBase)this.FieldDefinition).EditorModel.Position);
 					this.ExtraEditButton.Enabled = true;

@@ -63,7 +63,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		/// </summary>
 		public void LoadGlobalUserOptionsUserControl(GlobalUserOptionsUserControlModel globalOptionsUserControlModel, bool isAutoCADObserving)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "LoadGlobalUserOptionsUserControl");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "LoadGlobalUserOptionsUserControl");
 
 			// These fields must be assigned before InitializeUserControl, because
 			// InitializeBindings and InitializeEvents read them.
@@ -113,11 +113,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		/// </summary>
 		protected override void InitializeBindings()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "InitializeBindings");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "InitializeBindings");
 
 			colorPickerControlReadOnlyFore.FieldDefinition = m_GlobalOptionsEditorModel.BindingFieldDefinitionNamed("ReadOnlyFore");
 			if (colorPickerControlReadOnlyFore.FieldDefinition == null)
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "null fieldDef found");
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "null fieldDef found");
 			colorPickerControlReadOnlyBack.FieldDefinition = m_GlobalOptionsEditorModel.BindingFieldDefinitionNamed("ReadOnlyBack");
 
 			fdcDisplayInactiveTopology.FieldDefinition = m_GlobalOptionsEditorModel.BindingFieldDefinitionNamed("DisplayInactiveTopology");
@@ -147,8 +147,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				// other product it is hidden and stays unbound.
 				switch((HmiProductBeta)UserControlModel.ApplicationDescription.HmiProduct)
 				{
-                    case HmiProductBeta.SewerCad:
-                    case HmiProductBeta.StormCad:
+                    case HmiProductBeta.Zendadex:
+                    case HmiProductBeta.Melrevik:
 
 						fdcSelectPolygonsByEdge.Visible = true;
 						fdcSelectPolygonsByEdge.FieldDefinition = m_GlobalOptionsEditorModel.BindingFieldDefinitionNamed("SelectPolygonsByEdge");

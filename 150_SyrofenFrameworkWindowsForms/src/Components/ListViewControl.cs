@@ -119,7 +119,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         public virtual void FullRefresh()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Trace1, ListViewModel, "FullRefresh");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, ListViewModel, "FullRefresh");
 
             this.Invalidate();
             this.Update();
@@ -729,7 +729,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         internal void ListView_DoubleClickEvent(Object sender, EventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Trace2, "ListView_DoubleClickEvent");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "ListView_DoubleClickEvent");
             
             // With checkboxes shown, a double-click does not open properties unless
             // OverrideDoubleClick is set.

@@ -629,7 +629,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                             }
                             catch (NullReferenceException)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "set_ElementEditorModel", "Failed to set SelectedObject due to null reference");
+                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "set_ElementEditorModel", "Failed to set SelectedObject due to null reference");
                             }
                         }
                         else
@@ -642,7 +642,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         }
                         catch (ArgumentException)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "set_ElementEditorModel", "Failed to set PropertySort");
+                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "set_ElementEditorModel", "Failed to set PropertySort");
                         }
                         // When the new model is null, this brings the ambiguous-selection label to
                         // the front.
@@ -968,7 +968,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (ArgumentException)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "toolBarCustomizer_ButtonClick", "Failed to set PropertySort");
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "toolBarCustomizer_ButtonClick", "Failed to set PropertySort");
 						}
 						RefreshControls();
 					}
@@ -1025,7 +1025,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (Exception exception)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "comboBoxCustomizations_SelectedIndexChanged", exception);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "comboBoxCustomizations_SelectedIndexChanged", exception);
 							MessageBoxLibrary.ShowWarning(this, exception.Message, model.ApplicationDescription.Label);
 						}
 
@@ -1049,7 +1049,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (ArgumentException)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "comboBoxCustomizations_SelectedIndexChanged", "Failed to set PropertySort");
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "comboBoxCustomizations_SelectedIndexChanged", "Failed to set PropertySort");
 						}
 						RefreshControls();
 

@@ -175,7 +175,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		/// </summary>
 		protected virtual void HandleProjectEventChannel_ProjectOpened(object sender, ProjectEventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.MainFormHandlers, this, "HandleProjectEventChannel_ProjectOpened");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HandleProjectEventChannel_ProjectOpened");
 
 			// Only the manager's current project enables the control; opening any other project
 			// leaves it as it is. e.Project must not be null.
@@ -194,7 +194,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 		/// </summary>
 		protected virtual void HandleProjectEventChannel_ProjectChanged(object sender, ProjectEventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.MainFormHandlers, this, "HandleProjectEventChannel_ProjectChanged");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HandleProjectEventChannel_ProjectChanged");
 
 			// A null or closed project disables the control.
 			ExpectedEnabledStatus=(e.Project!=null && e.Project.IsOpen);
@@ -303,7 +303,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void SyrofenDockingUserControl_EnabledChanged(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose6, this, "SyrofenDockingUserControl_EnabledChanged");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SyrofenDockingUserControl_EnabledChanged");
 		}
 	}
 }

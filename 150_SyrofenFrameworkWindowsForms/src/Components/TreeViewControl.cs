@@ -499,7 +499,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "UpdateTreeView", ex.ToString() );
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "UpdateTreeView", ex.ToString() );
 				return;
 			}
 			finally
@@ -807,7 +807,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch( Exception ex )
 						{
-							TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "HandleTreeNodeChanged", ex.ToString() );
+							TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "HandleTreeNodeChanged", ex.ToString() );
 						}
 						finally
 						{
@@ -1199,7 +1199,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragDrop" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragDrop" );
 
 			m_dragOverNode = null;
 
@@ -1279,7 +1279,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragEnter" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragEnter" );
 
 			m_dragOverNode = null;
 			e.Effect = CustomDrageEffects;
@@ -1287,7 +1287,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragLeave(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragLeave" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragLeave" );
 			m_dragOverNode = null;
 		}
 
@@ -1360,11 +1360,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
 				if( TreeModel.Label != null )
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_AfterSelect", TreeModel.Label.ToString(System.Globalization.CultureInfo.InvariantCulture) );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_AfterSelect", TreeModel.Label.ToString(System.Globalization.CultureInfo.InvariantCulture) );
 				}
 				else
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_AfterSelect", TreeModel.ToString() );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_AfterSelect", TreeModel.ToString() );
 				}
 
 				// Within 100 ms after an activating click, the model selection is not updated
@@ -1463,7 +1463,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_GiveFeedback(object sender, System.Windows.Forms.GiveFeedbackEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_GiveFeedback" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_GiveFeedback" );
 		}
 		#endregion
 

@@ -34,7 +34,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 m_activatedTimeStamp = DateTime.Now;
             }
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "m_treeView_Click: " + m_justActivated.ToString(CultureInfo.InvariantCulture));
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "m_treeView_Click: " + m_justActivated.ToString(CultureInfo.InvariantCulture));
         }
 
         protected override void m_treeView_AfterSelect(object sender, TreeViewEventArgs e)
@@ -47,11 +47,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             if (((ILabeled)TreeModel).Label != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "m_treeView_AfterSelect", ((ILabeled)TreeModel).Label.ToString(CultureInfo.InvariantCulture));
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "m_treeView_AfterSelect", ((ILabeled)TreeModel).Label.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "m_treeView_AfterSelect", TreeModel.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "m_treeView_AfterSelect", TreeModel.ToString());
             }
 
             // Only a selection within 100 ms of the focusing click is deferred to the 50 ms timer
@@ -68,7 +68,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         private void HandleTimer_Tick(object sender, EventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "HandleTimer_Tick: (" + TreeView.Focused.ToString(CultureInfo.InvariantCulture) + ")");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "HandleTimer_Tick: (" + TreeView.Focused.ToString(CultureInfo.InvariantCulture) + ")");
 
             TimeSpan timeSpan = DateTime.Now - m_selectedIndexChangedTimeStamp;
             // Stops the timer once 300 ms have passed since the deferred selection.

@@ -1130,7 +1130,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
             }
         }
 

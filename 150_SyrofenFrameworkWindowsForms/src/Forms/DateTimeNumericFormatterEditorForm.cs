@@ -110,7 +110,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void buttonCancel_Click(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Info, this, "buttonCancel_Click");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "buttonCancel_Click");
 			// DialogResult is set before the model cancels, matching the OK path; the designer
 			// also gives buttonCancel DialogResult.Cancel.
 			DialogResult = DialogResult.Cancel;
@@ -120,7 +120,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void buttonOk_Click(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Info, this, "buttonOk_Click");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "buttonOk_Click");
 			// DialogResult is set before the model commits and before Close(), so a caller reading
 			// the result sees OK even if Ok() changes state further on.
 			DialogResult = DialogResult.OK;

@@ -322,7 +322,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void buttonCancel_Click( object sender, System.EventArgs e )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "buttonCancel_Click" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "buttonCancel_Click" );
 
 			DialogResult = DialogResult.Cancel;
 
@@ -333,7 +333,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void buttonOk_Click( object sender, System.EventArgs e )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "buttonOk_Click" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "buttonOk_Click" );
 
 			// DialogResult is set before the model's Ok, and Close follows.
 			DialogResult = DialogResult.OK;

@@ -901,7 +901,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleCopy", "Message failed to copy.\n" + ex.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleCopy", "Message failed to copy.\n" + ex.ToString());
 				return;
 			}
 		}
@@ -927,7 +927,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandlePaste", "Message failed to paste.\n" + ex.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandlePaste", "Message failed to paste.\n" + ex.ToString());
 				return;
 			}
 		}

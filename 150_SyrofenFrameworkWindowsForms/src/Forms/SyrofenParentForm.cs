@@ -241,7 +241,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// the non-dialog progress indicator is used.
 		/// </summary>
 		protected bool NewUntitledFile(ProjectProperties app) {
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "NewUntitledFile");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "NewUntitledFile");
 			System.Windows.Forms.Application.DoEvents();
 
 			bool isOk = true;
@@ -349,7 +349,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// </summary>
 		protected bool OpenFile(ProjectProperties app) {
 
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "OpenFile");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "OpenFile");
 			System.Windows.Forms.Application.DoEvents();
 
 			bool isOk = true;
@@ -446,7 +446,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				}
 
 
-				TraceLibrary.WriteLine(HmTraceLevel.High, this, "OpenFile", "Exit");
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenFile", "Exit");
 			}
 
 			return isOk;
@@ -653,7 +653,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				}
 			}
 			catch (Exception except) {
-				TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "ImportDatabase", except);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "ImportDatabase", except);
 				this.ParentFormModel.SyrofenLog.WriteLine(string.Empty);
 				this.ParentFormModel.SyrofenLog.WriteLine(except.StackTrace);
 				this.ParentFormModel.SyrofenLog.WriteLine(string.Empty);
@@ -774,7 +774,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// Failures are only traced, never shown.
 		/// </summary>
 		private void CacheProject() {
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "CacheProject");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CacheProject");
 			System.Windows.Forms.Application.DoEvents();
 
 			ProjectProperties projectproperties = ProjectProperties.Default;
@@ -783,10 +783,10 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				this.ParentFormModel.CacheProject(projectproperties);
 			}
 			catch (Exception exception){
-				TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "CacheProject", exception);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CacheProject", exception);
 				// CacheProject is non-critical. No message to user. Just log.
 			}
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "CacheProject", "Done.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CacheProject", "Done.");
 		}
 
 		private delegate void CacheProjectDelegate();
@@ -1012,7 +1012,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// failed with a caught exception. Callers treat Cancel as "stop".
 		/// </summary>
 		private DialogResult SaveProject(IProject aiproject) {
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "SaveProject");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "SaveProject");
 
 			if (this.ParentFormModel.LicensedFeatureSet.AllowSave(this) == false) {
 				return DialogResult.Cancel;
@@ -1103,7 +1103,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			finally {
 				AnimationFormManager.Current.StopAnimation();
 				Cursor.Current = Cursors.Default; 
-				TraceLibrary.WriteLine(HmTraceLevel.High, this, "SaveProject", "Exit");
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SaveProject", "Exit");
 			}
 
 			return DialogResult.Cancel;
@@ -1145,7 +1145,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private void WarmProject() {
 			System.Windows.Forms.Application.DoEvents();
 
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "WarmProject");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WarmProject");
 
 			ProjectProperties properties = ProjectProperties.Default;
 			properties.DisableEvents = true;
@@ -1154,7 +1154,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 				this.ParentFormModel.NewUntitledProject(properties);
 			}
 			catch (Exception exception){
-				TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "WarmProject", exception);
+				TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WarmProject", exception);
 				// WarmProject is non-critical. No message to user. Just log.
 			}
 			finally {
@@ -1165,7 +1165,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 
 
-			TraceLibrary.WriteLine(HmTraceLevel.Medium, this, "WarmProject", "Done.");
+			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WarmProject", "Done.");
 		}
 
 		/// <summary>

@@ -225,7 +225,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			}
 			catch (Exception lException)
 			{
-				Syrofen.Support.Library.TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Error, lException.ToString() + ": " + FormModel.ApplicationDescription.LessonFile );
+				Syrofen.Support.Library.TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Release, lException.ToString() + ": " + FormModel.ApplicationDescription.LessonFile );
 			}
 			// The form closes even when the lesson file fails to launch. The failure is only
 			// traced, together with the path.

@@ -306,10 +306,10 @@ namespace Syrofen.Framework.Windows.Forms.Library
 
         public static DialogResult ShowDeleteConfirmationResponseMessageBox(IWin32Window aowner, string message)
         {
-            // Delete confirmations all share PromptKey.DeleteConfirmation, so a remembered answer
+            // Delete confirmations all share PromptKey.DeleteConfirmationPrompt, so a remembered answer
             // for one applies to every message routed through here, with Yes as the default
             // result.
-            return ShowStoredResponseMessageBox(PromptKey.DeleteConfirmation, DialogResult.Yes, aowner, message, TextManager.Current["deleteItemQuestionCaption"]);
+            return ShowStoredResponseMessageBox(PromptKey.DeleteConfirmationPrompt, DialogResult.Yes, aowner, message, TextManager.Current["deleteItemQuestionCaption"]);
         }
 
                 /// <summary>
@@ -334,8 +334,8 @@ namespace Syrofen.Framework.Windows.Forms.Library
         public static DialogResult ShowException(object owner, Exception e, string product, object caller)
         {
             // Write exception to trace.
-            TraceLibrary.WriteLine(HmTraceLevel.Error, caller, "ShowException", e);
-            TraceLibrary.WriteLine(HmTraceLevel.Error, e.StackTrace);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, caller, "ShowException", e);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, e.StackTrace);
 
             return ShowWarning(owner, e.Message, product);
         }

@@ -69,7 +69,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 				{
 					IField field= domManager.DomainElementField("HMIActiveTopologyIsActive","HMIActiveTopology");
 					FilterContextCollection fcc= new FilterContextCollection();	
-					fcc.Add(field,ComparisonOperator.Equal,true);
+					fcc.Add(field,ComparisonOperator.EqualTo,true);
 					// The delayed ID collection is disposed once its count has been read.
 					using(IHmIDDelayedCollection hmIdc =  domManager.SelectElementIDs(new SortContextCollection(), fcc))
 					{
@@ -131,7 +131,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 		#region IFieldDefinition
 		public FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.Numeric; }
+			get{ return FieldDataType.Real; }
 		}
 		#endregion
 		#region IFieldDefinition

@@ -62,7 +62,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
                             {
                                 // Time results are formatted with the field type's own numeric
                                 // formatter.
-                                case FieldDataType.Time:
+                                case FieldDataType.DateTime:
                                     numericFormatterName = df.FieldType.NumericFormatterName;
                                     nf = NumericPresentationManager[numericFormatterName];
                                     tempFieldDefinition = new ResultsSummaryTimeVariantFieldDefinition(this, (IResultTimeVariantField)fc[intindex], nf, ParentElementId, ScenarioId, (IUnitizedField)fc[0]);
@@ -142,7 +142,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
 
         private object NewFactoryChoiceListElement(object aoKey, object aoValue)
         {
-            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DisplayType);
+            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
         }
         #endregion
         #endregion

@@ -63,7 +63,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.EditorModel
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", e.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", e.ToString());
                     return DefaultNullValue();
                 }
             }

@@ -69,8 +69,8 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 					}
 					break;
 				}
-				case FieldDataType.Choice :
-				case FieldDataType.Domain :
+				case FieldDataType.Enumerated :
+				case FieldDataType.Referenced :
 				{
 					bNeedCombineQuote = true;
 					object tempColumnDefinition = acolumnDefinition.FieldDefinition;
@@ -94,7 +94,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 
 					break;
 				}
-				case FieldDataType.Standard :
+				case FieldDataType.Real :
 				{
 					//Currently we don't have access to the Field Unit Abbr. when writing out., 
 					// but we do need to know when the field is a result and what kind of result.
@@ -288,7 +288,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 			{
 				IField field = supportFieldCollection[i];
 				
-				if (field.FieldDataType == FieldDataType.Choice)
+				if (field.FieldDataType == FieldDataType.Enumerated)
 				{
 					m_FieldIdToFieldMap[field.Id] = field;
 					// Dictionary.Add throws if a result field has the same name as a field already

@@ -348,7 +348,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     }
                     break;
 
-                case FieldDataType.ObjectIDReference:
+                case FieldDataType.Referenced:
                 case FieldDataType.ObjectIDReferenceCollection:
                     // Multi-element choice columns may already hold display text; a string is
                     // shown as it is and only other values go through the choice lookup.
@@ -593,7 +593,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     break;
 
                 case FieldDataType.ObjectReference:
-                case FieldDataType.ObjectIDReference:
+                case FieldDataType.Referenced:
                 case FieldDataType.ObjectIDReferenceCollection:
                     if (fd.GetValue(id) == null)
                     {
@@ -612,7 +612,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                 // Integer and Long choice fields show the choice's display text, while plain
                 // numbers pass through unchanged.
                 case FieldDataType.Integer:
-                case FieldDataType.Long:
+                case FieldDataType.LongText:
                     if (fd is IChoiceFieldDefinition)
                     {
                         value = GetStringForValue(fd.GetValue(id), (IChoiceFieldDefinition)fd, id);
@@ -623,7 +623,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     }
                     break;
 
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     value = fd.GetValue(id);
                     break;
                 // Types not listed here print as a blank cell, not as their raw value.
@@ -687,7 +687,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     }
                     break;
 
-                case FieldDataType.ObjectIDReference:
+                case FieldDataType.Referenced:
                 case FieldDataType.ObjectIDReferenceCollection:
                     if (pfd is IChoiceFieldDefinition)
                     {

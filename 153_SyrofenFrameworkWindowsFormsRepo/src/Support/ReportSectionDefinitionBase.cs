@@ -217,7 +217,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 			if (text==null)
 			{
 				text=string.Empty;
-				TraceLibrary.WriteLine(HmTraceLevel.HmAssertion,this,"GetHeaderFooterType",headerFooterElement.ID.ToString(CultureInfo.InvariantCulture));
+				TraceLibrary.WriteLine(HmTraceLevel.Release,this,"GetHeaderFooterType",headerFooterElement.ID.ToString(CultureInfo.InvariantCulture));
 			}
 			// Stored for subclasses that go on to handle the text of the cell just classified.
 			ActiveAlignmentValue=text;

@@ -1445,7 +1445,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	                    igfdPointColors = fieldDefintion;
 	                    break;
 	                default:
-	                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
+	                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
 	                    continue;
 	            }
 	        }
@@ -1649,7 +1649,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                     if (tempFormatter is DateTimeFormatter)
                     {
                         DateTimeFormatter dtfDateTimeFormatter = (DateTimeFormatter) tempFormatter;
-                        if (dtfDateTimeFormatter.DateTimeFormat == DateTimeFormats.Time)
+                        if (dtfDateTimeFormatter.DateTimeFormat == DateTimeFormats.ElapsedTimeLong)
                         {
                             try
                             {
@@ -1663,7 +1663,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                             }
                             catch (System.Exception ex)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Chart_GetAxisLabel", ex);
+                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Chart_GetAxisLabel", ex);
                             }
                         }
                     }

@@ -185,7 +185,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 		{
 			// The cast is only reached when FormatCode is "d", so a "d" formatter must be a
 			// DateTimeFormatter; plain date-only formats use the value format instead.
-			return (nf.FormatCode == "d" && ((Syrofen.Support.Units.DateTimeFormatter)nf).DateTimeFormat != Syrofen.Support.Units.DateTimeFormats.Date);
+			return (nf.FormatCode == "d" && ((Syrofen.Support.Units.DateTimeFormatter)nf).DateTimeFormat != Syrofen.Support.Units.DateTimeFormats.ShortDate);
 		}
 
 		private void SetAxisTitle()
@@ -206,7 +206,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 				}
 				catch (Exception ex)
 				{
-					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "SetAxisTitle", ex.ToString());
+					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "SetAxisTitle", ex.ToString());
 				}
 				TChart.AutoRepaint = true;
 			}
@@ -350,14 +350,14 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 			switch (tim.DateTimeFormat)
 			{
 				//note: adding/remvoing a date is a good test cause the custom size will be messed up
-				case Syrofen.Support.Units.DateTimeFormats.YearMonthDate:
-				case Syrofen.Support.Units.DateTimeFormats.YearMonthDateTime:
+				case Syrofen.Support.Units.DateTimeFormats.SortableDateTime:
+				case Syrofen.Support.Units.DateTimeFormats.UniversalSortableDateTime:
 					return 45;
-				case Syrofen.Support.Units.DateTimeFormats.CalendarMonthDayYear:
-				case Syrofen.Support.Units.DateTimeFormats.CalendarMonthDayYearTime:
-				case Syrofen.Support.Units.DateTimeFormats.CalendarMonthDayYearTimeMilli:
+				case Syrofen.Support.Units.DateTimeFormats.LongDate:
+				case Syrofen.Support.Units.DateTimeFormats.LongDateAndShortTime:
+				case Syrofen.Support.Units.DateTimeFormats.LongDateAndLongTime:
 					return 90;
-				case Syrofen.Support.Units.DateTimeFormats.TimeStandard:
+				case Syrofen.Support.Units.DateTimeFormats.ShortTime:
 					return 35;
 				default:
 					return 0;

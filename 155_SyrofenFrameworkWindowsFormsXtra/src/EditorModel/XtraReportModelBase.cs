@@ -314,7 +314,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
                 }
                 catch (NullReferenceException ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RunReport", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RunReport", ex);
                 }
                 catch (OutOfMemoryException)
                 {
@@ -367,7 +367,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
                 }
                 catch (NullReferenceException ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RunReport", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RunReport", ex);
                 }
             }
             finally
@@ -572,7 +572,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
 
             switch (pfd.FieldDataType)
             {
-                case FieldDataType.Hyperlink:
+                case FieldDataType.Collection:
                     //created a reference to the collection count field if it was passed in
                     if (pfd is ICollectionFieldDefinition)
                     {
@@ -591,7 +591,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
                     lobjDisplayValue = pfd.GetValueAt(aintIndex);
                     break;
 
-                case FieldDataType.ChoiceByObject:
+                case FieldDataType.ObjectReference:
                     // Checked before any conversion so a null choice shows the none-selected text
                     // instead of going through GetStringForValue.
                     if (pfd.GetValueAt(aintIndex) == null)
@@ -609,7 +609,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.EditorModel
                     }
                     break;
 
-                case FieldDataType.ComboBoxByObject:
+                case FieldDataType.Enumerated:
                 case FieldDataType.Clusterboxed:
 
                     // Choice fields go to GetStringForValue even when the value is null; only

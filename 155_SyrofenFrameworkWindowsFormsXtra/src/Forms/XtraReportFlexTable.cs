@@ -209,7 +209,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
 
                 if (columnDef.FieldDefinition is ResultTimeVariantFieldDefinitionBase)
                 {
-                    if (columnDef.FieldDataType == FieldDataType.Double || columnDef.FieldDataType == FieldDataType.Integer)
+                    if (columnDef.FieldDataType == FieldDataType.Real || columnDef.FieldDataType == FieldDataType.Integer)
                     {
                         // Columns on the engine named "GVFEngine" get no sparkline entries.
                         if (NumericEngine != "GVFEngine")

@@ -1985,7 +1985,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                 if (this.flexGridControl.TableModel.SupportsSorting &&
                     this.flexGridControl.TableModel is ISelectableTableEditorModel &&
                     ((ISelectableTableEditorModel)this.flexGridControl.TableModel).IsSelectable(columnDefinition.FieldDefinition) &&
-                    columnDefinition.FieldDefinition.FieldDataType != Syrofen.Support.Support.FieldDataType.Complex)
+                    columnDefinition.FieldDefinition.FieldDataType != Syrofen.Support.Support.FieldDataType.Collection)
                 {
                     // FIND FILTER MENU!
                     ToolStripMenuItem filterMenuItem = null;

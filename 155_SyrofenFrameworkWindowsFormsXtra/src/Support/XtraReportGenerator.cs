@@ -84,16 +84,16 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                     {
                    		case FieldDataType.Text:
                         case FieldDataType.Integer:
-                        case FieldDataType.Float:
-                        case FieldDataType.Selection:
+                        case FieldDataType.Real:
+                        case FieldDataType.Enumerated:
                         case FieldDataType.Matrix:
-                        case FieldDataType.Logical:
+                        case FieldDataType.Boolean:
                         case FieldDataType.DoublePair:
                         {
 							reportSection.FieldDefinitions.Add(field);
 							break;
 		                }
-		                case FieldDataType.Memo:
+		                case FieldDataType.LongText:
                         {
                             if (putNotesFieldAtEnd)
                             {
@@ -107,7 +107,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                         }
                         // Collection tables get their own sections after the category section.
                         // Other table fields stay inline.
-                        case FieldDataType.Table:
+                        case FieldDataType.Collection:
                         {
                             if (field is CollectionDomainFieldDefinitionBase)
                             {

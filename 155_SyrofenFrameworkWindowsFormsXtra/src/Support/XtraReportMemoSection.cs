@@ -100,8 +100,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 			get
 			{
 				return (FieldDefinitions.Count == 1 
-					&& (((IFieldDefinition)FieldDefinitions[0]).FieldDataType == FieldDataType.String ||
-						((IFieldDefinition)FieldDefinitions[0]).FieldDataType == FieldDataType.StringMultiLine));
+					&& (((IFieldDefinition)FieldDefinitions[0]).FieldDataType == FieldDataType.Text ||
+						((IFieldDefinition)FieldDefinitions[0]).FieldDataType == FieldDataType.LongText));
 			}
 		}
 

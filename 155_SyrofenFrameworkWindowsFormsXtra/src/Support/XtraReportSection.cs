@@ -333,7 +333,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                   }
 
                   /* Strings should be left-aligned because they conform better. */
-                  if (fieldDefinition.FieldDataType == FieldDataType.String && !(fieldDefinition is IChoiceFieldDefinition))
+                  if (fieldDefinition.FieldDataType == FieldDataType.Text && !(fieldDefinition is IChoiceFieldDefinition))
                   {
                      dataRow[textAlignmentColumn] = TextAlignment.TopLeft;
                   }
@@ -366,7 +366,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                   }
 
                   /* Strings should be left-aligned because they conform better. */
-                  if (fieldDefinition.FieldDataType == FieldDataType.String && !(fieldDefinition is IChoiceFieldDefinition))
+                  if (fieldDefinition.FieldDataType == FieldDataType.Text && !(fieldDefinition is IChoiceFieldDefinition))
                   {
                      dataRow[rightTextAlignmentColumn] = TextAlignment.TopLeft;
                   }

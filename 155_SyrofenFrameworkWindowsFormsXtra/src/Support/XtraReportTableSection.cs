@@ -659,7 +659,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                             // Only numeric columns look up a companion field named with a "Count"
                             // suffix. For example, "Flow" looks up "FlowCount". For other columns,
                             // countFieldDef stays null.
-                            if (cd.FieldDataType == FieldDataType.Numeric)
+                            if (cd.FieldDataType == FieldDataType.Real)
                             {
                                 countFieldDef =
                                     ((IElementEditorModel)TableEditorModel).FieldDefinitionNamed(
@@ -690,7 +690,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
                         }
                         else
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Warning, @"DataTable_BeforePrint", @"Cell name '" + strControlName + @"' not found!");
+                            TraceLibrary.WriteLine(HmTraceLevel.Debug, @"DataTable_BeforePrint", @"Cell name '" + strControlName + @"' not found!");
                         }
                     }
                 }

@@ -286,7 +286,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             switch (cd.FieldDataType)
             {
                 case FieldDataType.Integer:
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.UnitizedDouble:
                 case FieldDataType.MultiValueUnitizedDouble:
                     txtAlignment = TextAlignment.MiddleLeft;

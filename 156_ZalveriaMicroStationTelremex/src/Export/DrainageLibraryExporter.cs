@@ -173,19 +173,19 @@ namespace Zalveria.MicroStation.Telremex.Export
 
         propertyName = "InletType_DefaultCurbOpeningLength";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
         double curbLength = (double)pField.GetValue(id);
         pItem->CURB.length = curbLength;
 
         propertyName = "InletType_CurbOpeningHeight";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
         double curbHeight = (double)pField.GetValue(id);
         pItem->CURB.height = curbHeight;
 
         propertyName = "InletType_LocalDepression";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
         value = (double)pField.GetValue(id);
         pItem->CURB.ldep = value;
         
@@ -197,7 +197,7 @@ namespace Zalveria.MicroStation.Telremex.Export
           pItem->CURB.ldep_lwr = 0;
           propertyName = "InletType_DepressionWidth";
           pField = elementManager.SupportElementField(propertyName);
-          ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+          ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
           double value1 = (double)pField.GetValue(id);
           pItem->CURB.ldep_w = value1;
         }
@@ -215,13 +215,13 @@ namespace Zalveria.MicroStation.Telremex.Export
 
         propertyName = "InletType_GrateWidth";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
         double grateWidth = (double)pField.GetValue(currentID);
         pItem->GRATE.width = grateWidth;      
 
         propertyName = "InletType_DefaultGrateLength";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
         double value = (double)pField.GetValue(currentID);
         pItem->GRATE.length = value;
 

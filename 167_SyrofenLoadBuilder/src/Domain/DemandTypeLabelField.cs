@@ -81,7 +81,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Category

@@ -108,7 +108,7 @@ namespace Syrofen.Mapping.Adapting
 				else
 				{
 					m_DynamicFormatter = NumericPresentationManager["coefficient"];
-					ColorMappingManager.SetValueStorageUnit(UnitConversionManager.UnitIndex.Coefficient);
+					ColorMappingManager.SetValueStorageUnit(UnitConversionManager.UnitIndex.None);
 				}
 			}
 		}
@@ -119,10 +119,10 @@ namespace Syrofen.Mapping.Adapting
 			
 			// A null field counts as String. Only Numeric and Integer fields get the new formatter
 			// pushed into the CompareValue definition.
-			ColorMappingManager.FieldDataType = field == null ? FieldDataType.String :
+			ColorMappingManager.FieldDataType = field == null ? FieldDataType.Text :
                 field.FieldDataType;
 
-			if(ColorMappingManager.FieldDataType == FieldDataType.Numeric || 
+			if(ColorMappingManager.FieldDataType == FieldDataType.Real || 
 				ColorMappingManager.FieldDataType == FieldDataType.Integer)
 			{
                 ((DynamicUnitizedDomainFieldDefinition) this.FieldDefinitionNamed("CompareValue")).SetNumericFormatter(m_DynamicFormatter);
@@ -168,7 +168,7 @@ namespace Syrofen.Mapping.Adapting
 			if(m_DynamicFormatter == null)
 			{
 				m_DynamicFormatter = NumericPresentationManager["coefficient"];
-                ColorMappingManager.SetValueStorageUnit(UnitConversionManager.UnitIndex.Coefficient);
+                ColorMappingManager.SetValueStorageUnit(UnitConversionManager.UnitIndex.None);
 			}
 			return new DynamicUnitizedDomainFieldDefinition(this, 
 				fld,

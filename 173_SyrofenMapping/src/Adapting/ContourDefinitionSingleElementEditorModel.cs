@@ -616,7 +616,7 @@ namespace Syrofen.Mapping.Adapting
 				}
 
 				ContourFields = FieldLibrary.GetFieldsUnion(fieldHolders, true);
-				ContourFields = FieldLibrary.GetFilteredFields(ContourFields, FieldDataType.Numeric);
+				ContourFields = FieldLibrary.GetFilteredFields(ContourFields, FieldDataType.Real);
 
 				// Sort
 				string[] keyArray = new string[ContourFields.Count];

@@ -157,7 +157,7 @@ namespace Syrofen.Mapping.Adapting
         public DrawingNavigatorLabelFieldDefinition(DrawingNavigatorTableEditorModel model) : base(model) { }
 
         public override string Name { get { return "Label"; } }
-        public override FieldDataType FieldDataType { get { return FieldDataType.String; } }
+        public override FieldDataType FieldDataType { get { return FieldDataType.Text; } }
 
         public override object GetValueAt(int aposition)
         {

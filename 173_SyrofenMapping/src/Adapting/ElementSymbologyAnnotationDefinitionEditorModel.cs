@@ -434,14 +434,14 @@ namespace Syrofen.Mapping.Adapting
                 switch (aOriginalFieldCollection[i].FieldDataType)
                 {
                     case FieldDataType.Boolean:
-                    case FieldDataType.Int:
-                    case FieldDataType.Long:
-                    case FieldDataType.Float:
+                    case FieldDataType.Integer:
+                    case FieldDataType.LongText:
+                    case FieldDataType.Real:
                     // fall to next
-                    case FieldDataType.String:
-                    case FieldDataType.GraphicMapElementIDCollection:
+                    case FieldDataType.Text:
+                    case FieldDataType.Collection:
                     // fall to next
-                    case FieldDataType.Feature:
+                    case FieldDataType.Geometry:
                         break;
                     // all other FieldDataTypes aren't supported
                     default:

@@ -213,10 +213,10 @@ namespace Syrofen.Mapping.Adapting
                 case FieldDataType.Enumerated:
                     InitializeEnumeratedColorMap(element);
                     break;
-                case FieldDataType.String:
+                case FieldDataType.Text:
                         InitializeTextColorMap(element);
                     break;
-                case FieldDataType.Object:
+                case FieldDataType.Referenced:
                     InitializeReferenceColorMap(element);
                     break;
             }
@@ -380,7 +380,7 @@ namespace Syrofen.Mapping.Adapting
                 // A field with no unit and no date type falls back to the coefficient formatter,
                 // and the min and max are stored as unitless.
                 formatter = NumericPresentationManager["coefficient"];
-                ((ElementSymbologyColorCodingDefinitionManager)ListManager).SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.Unitless);
+                ((ElementSymbologyColorCodingDefinitionManager)ListManager).SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.None);
             }
             return formatter;
         }
@@ -1022,9 +1022,9 @@ namespace Syrofen.Mapping.Adapting
 					case FieldDataType.Integer:
 					case FieldDataType.Real:
 					case FieldDataType.Boolean:
-					case FieldDataType.Character:
+					case FieldDataType.Text:
 					case FieldDataType.DateTime:
-					case FieldDataType.Object:
+					case FieldDataType.Referenced:
 					case FieldDataType.Enumerated:
 						fieldCollection.Add(aOriginalFieldCollection[i]);
 						break;

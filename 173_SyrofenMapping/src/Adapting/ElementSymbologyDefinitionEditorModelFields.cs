@@ -41,7 +41,7 @@ namespace Syrofen.Mapping.Adapting
                 // not in list of currently available field names, mark it as unreferenced
                 if (AvailableFields(fielddef, Position).Count > 0)
                 {
-                    fielddef.Value = new GenericFieldNameProperties(TextManager.Current["UnreferencedFieldName"], TextManager.Current["UnreferencedFieldLabel"], FieldDataType.String);
+                    fielddef.Value = new GenericFieldNameProperties(TextManager.Current["UnreferencedFieldName"], TextManager.Current["UnreferencedFieldLabel"], FieldDataType.Text);
                     ((IEditableObject)fielddef).EndEdit();
                 }
 

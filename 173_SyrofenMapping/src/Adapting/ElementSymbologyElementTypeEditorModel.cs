@@ -143,8 +143,8 @@ namespace Syrofen.Mapping.Adapting
             // values.
             ChoiceDomainFieldDefinition result = new ChoiceDomainFieldDefinition(this, field, field.Name, 1);
             ArrayList choices = new ArrayList();
-            choices.Add (new Pair(TextManager.Current["hma.ElementSymbologyElementSymbolStyleCAD"], SymbolStyle.Cad));
-            choices.Add(new Pair(TextManager.Current["hma.ElementSymbologyElementSymbolStyleGIS"], SymbolStyle.Gis));
+            choices.Add (new Pair(TextManager.Current["hma.ElementSymbologyElementSymbolStyleCAD"], SymbolStyle.CAD));
+            choices.Add(new Pair(TextManager.Current["hma.ElementSymbologyElementSymbolStyleGIS"], SymbolStyle.GIS));
             result.Choices = choices;
             result.ChoiceDisplayMember = "Key";
             result.ChoiceValueMember = "Value";

@@ -35,7 +35,7 @@ namespace Syrofen.Mapping.Adapting
 			if (m_DynamicFormatter == null)
 			{
 				m_DynamicFormatter = this.NumericPresentationManager["coefficient"];
-				((ColorMappingManager)this.ListManager).SetValueStorageUnit(Syrofen.Support.Units.UnitConversionManager.UnitIndex.unitNONE);
+				((ColorMappingManager)this.ListManager).SetValueStorageUnit(Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
 			}
 			ChoiceDomainFieldDefinition fielddef = new ChoiceDomainFieldDefinition(this, field, "CompareValue", 0);
 			// PickOnly limits entry to the listed choices. Each choice shows its Key, which is the

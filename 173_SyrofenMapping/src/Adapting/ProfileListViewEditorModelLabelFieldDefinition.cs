@@ -76,7 +76,7 @@ namespace Syrofen.Mapping.Adapting
 
         public Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return Syrofen.Support.Support.FieldDataType.String; }
+            get { return Syrofen.Support.Support.FieldDataType.Text; }
         }
         #endregion IFieldDefinition Implementation
 

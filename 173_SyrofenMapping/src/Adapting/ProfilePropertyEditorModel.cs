@@ -65,7 +65,7 @@ namespace Syrofen.Mapping.Adapting
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
             }
             return results;
         }

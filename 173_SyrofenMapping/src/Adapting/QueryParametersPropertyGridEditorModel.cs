@@ -317,22 +317,22 @@ namespace Syrofen.Mapping.Adapting
       {
          IDomainProject project = ((IProjectApplicationModel)m_applicationModel).ProjectManager.CurrentProject as IDomainProject;
          ArrayList choices = new ArrayList();
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allElements_"], 0, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allNodes_"], -1, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allLinks_"], -2, DictionaryEntryExStringType.Literal));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allElements_"], 0, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allNodes_"], -1, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allLinks_"], -2, DictionaryEntryExStringType.Key));
 
          // The all-polygons entry appears only when the data set has at least one polygon element
          // type.
          if (IncludesDomainElementTypesOfShapeType(DomainElementShapeType.Polygon, project.DomainDataSet))
          {
-            choices.Add(new DictionaryEntryEx(TextManager.Current["_allPolygons_"], -3, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["_allPolygons_"], -3, DictionaryEntryExStringType.Key));
          }
 
          DomainElementTypeCollection domainTypes = project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
          ArrayList typeList = new ArrayList();
          foreach (IDomainElementType domainElementType in domainTypes)
          {
-            typeList.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+            typeList.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
          }
          typeList.Sort(new StringKeyDictionaryEntryExComparer());
          choices.AddRange(typeList);
@@ -506,8 +506,8 @@ namespace Syrofen.Mapping.Adapting
          newfielddef.ChoicesDelegate = delegate(IFieldDefinition fd, int id)
          {
             IList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_All"], 0, DictionaryEntryExStringType.Literal));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_Selection"], -1, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_All"], 0, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_Selection"], -1, DictionaryEntryExStringType.Key));
 
             DomainElementTypeCollection domainTypes = Project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             foreach (IDomainElementType domainElementType in domainTypes)
@@ -519,7 +519,7 @@ namespace Syrofen.Mapping.Adapting
                if (shape != DomainElementShapeType.Polyline && shape != DomainElementShapeType.Polygon &&
                    domainElementType.Id != (int)DomainElementType.WaterLink && domainElementType.Id != (int)DomainElementType.Composed1DDomainElement)
                {
-                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
                }
             }
 
@@ -538,8 +538,8 @@ namespace Syrofen.Mapping.Adapting
          newfielddef.ChoicesDelegate = delegate(IFieldDefinition fd, int id)
          {
             IList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_All"], 0, DictionaryEntryExStringType.Literal));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_Selection"], 1, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_All"], 0, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_Selection"], 1, DictionaryEntryExStringType.Key));
 
             DomainElementTypeCollection domainTypes = Project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             foreach (IDomainElementType domainElementType in domainTypes)
@@ -548,7 +548,7 @@ namespace Syrofen.Mapping.Adapting
                // the two fixed entries.
                if (domainElementType.DomainElementShapeType() == DomainElementShapeType.Polyline)
                {
-                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
                }
             }
             return choices;
@@ -638,7 +638,7 @@ namespace Syrofen.Mapping.Adapting
       {
          IList choices = new ArrayList();
          choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
-               System.DBNull.Value, DictionaryEntryExStringType.Literal));
+               System.DBNull.Value, DictionaryEntryExStringType.Key));
          return choices;
       }
 
@@ -743,7 +743,7 @@ namespace Syrofen.Mapping.Adapting
             {
                string label = (string)junctionLabelField.GetValue(junctionId);
                label = GetDisplayLabel(label, junctionId, elemIdFormat);
-               choices.Add(new DictionaryEntryEx(label, junctionId, DictionaryEntryExStringType.Literal));
+               choices.Add(new DictionaryEntryEx(label, junctionId, DictionaryEntryExStringType.Key));
 
                if(junctionId == currentFieldValue)
                {
@@ -761,7 +761,7 @@ namespace Syrofen.Mapping.Adapting
             {
                string label = (string)reservoirLabelField.GetValue(reservoirId);
                label = GetDisplayLabel(label, reservoirId, elemIdFormat);
-               choices.Add(new DictionaryEntryEx(label, reservoirId, DictionaryEntryExStringType.Literal));
+               choices.Add(new DictionaryEntryEx(label, reservoirId, DictionaryEntryExStringType.Key));
 
                if (reservoirId == currentFieldValue)
                {
@@ -778,7 +778,7 @@ namespace Syrofen.Mapping.Adapting
 
             string label = (string)labelField.GetValue(currentFieldValue);
             label = GetDisplayLabel(label, currentFieldValue, elemIdFormat);
-            choices.Add(new DictionaryEntryEx(label, currentFieldValue, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(label, currentFieldValue, DictionaryEntryExStringType.Key));
          }
 
          return choices;
@@ -812,9 +812,9 @@ namespace Syrofen.Mapping.Adapting
          IList choices = new ArrayList();
 
          choices.Add(new DictionaryEntryEx(TextManager.Current["UpToDown"], (int)ProfileDirectionType.UpStream2Downstream,
-            DictionaryEntryExStringType.Literal));
+            DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(TextManager.Current["DownToUp"], (int)ProfileDirectionType.Downstream2Upstream,
-            DictionaryEntryExStringType.Literal));
+            DictionaryEntryExStringType.Key));
 
          return choices;
       }
@@ -829,47 +829,47 @@ namespace Syrofen.Mapping.Adapting
          IList choices = new ArrayList();
 
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.NodalElement).Label,
-            (int)ModelingElementType.Nodal, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Nodal, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ReservoirNode).Label,
-            (int)ModelingElementType.Tabular, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Tabular, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Tank).Label,
-            (int)ModelingElementType.Tank, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Tank, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ThrustBlock).Label,
-            (int)ModelingElementType.Pathway, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Pathway, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Conduit).Label,
-            (int)ModelingElementType.Conduit, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Conduit, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pipe).Label,
-            (int)ModelingElementType.Pipe, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Pipe, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pump).Label,
-            (int)ModelingElementType.Pump, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Pump, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpStation).Label,
-            (int)ModelingElementType.PumpStation, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PumpStation, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Valve).Label,
-            (int)ModelingElementType.ControlValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.ControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BackflowPreventer).Label,
-            (int)ModelingElementType.BackflowPreventer, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.BackflowPreventer, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.FCV).Label,
-            (int)ModelingElementType.FlowControlValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.FlowControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.GPV).Label,
-            (int)ModelingElementType.GeneralPurposeValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.GeneralPurposeValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PBV).Label,
-            (int)ModelingElementType.PressureBreakerValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PressureBreakerValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PRV).Label,
-            (int)ModelingElementType.PressureReducingValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PressureReducingValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PSV).Label,
-            (int)ModelingElementType.PressureSustainingValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PressureSustainingValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PCV).Label,
-            (int)ModelingElementType.PumpControlValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PumpControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TCV).Label,
-            (int)ModelingElementType.ThrottleControlValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.ThrottleControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PowerGeneratingPump).Label,
-            (int)ModelingElementType.PowerGeneratingPump, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PowerGeneratingPump, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.CheckValve).Label,
-            (int)ModelingElementType.CheckValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.CheckValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.DiaphragmValve).Label,
-            (int)ModelingElementType.DiaphragmValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.DiaphragmValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.VariableSpeedPump).Label,
-            (int)ModelingElementType.VariableSpeedPump, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.VariableSpeedPump, DictionaryEntryExStringType.Key));
 
          return choices;
       }
@@ -881,9 +881,9 @@ namespace Syrofen.Mapping.Adapting
       private IList GetSelfCleansingPipesCriterionChoices(IFieldDefinition afd, int aintId)
       {
          var choices = new ArrayList(3);
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearStress"], 0, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeVelocity"],    1, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearAndVelocity"],2, DictionaryEntryExStringType.Literal));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearStress"], 0, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeVelocity"],    1, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearAndVelocity"],2, DictionaryEntryExStringType.Key));
          return choices;
       }
 

@@ -179,7 +179,7 @@ namespace Syrofen.Mapping.Adapting
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Category
@@ -280,7 +280,7 @@ namespace Syrofen.Mapping.Adapting
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label

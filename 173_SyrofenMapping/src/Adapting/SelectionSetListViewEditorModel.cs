@@ -81,7 +81,7 @@ namespace Syrofen.Mapping.Adapting
 
 		public FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.String; }
+			get{ return FieldDataType.Text; }
 		}
 
 		public string Category

@@ -69,7 +69,7 @@ namespace Syrofen.Mapping.Adapting
 			}
 			catch( Exception eX )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "ToHashtable", eX, "Error Occurring when clicking on property grid" );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "ToHashtable", eX, "Error Occurring when clicking on property grid" );
 			}
 			return retValue;
 		}

@@ -36,7 +36,7 @@ namespace Syrofen.Mapping.Adapting
 
         public string Category { get { return string.Empty; } set { } }
 
-        public FieldDataType FieldDataType { get { return FieldDataType.Choice; } }
+        public FieldDataType FieldDataType { get { return FieldDataType.Enumerated; } }
 
         /// <summary>
         /// Both wrappers report Id 1, so columns are told apart by Name, not by Id.
@@ -153,7 +153,7 @@ namespace Syrofen.Mapping.Adapting
 
         public string Category { get { return string.Empty; } set { } }
 
-        public FieldDataType FieldDataType { get { return FieldDataType.Choice; } }
+        public FieldDataType FieldDataType { get { return FieldDataType.Enumerated; } }
 
         public int Id { get { return 1; } }
 

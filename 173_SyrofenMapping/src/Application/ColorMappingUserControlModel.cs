@@ -28,15 +28,15 @@ namespace Syrofen.Mapping.Application
 			{
 				case FieldDataType.DateTime:
 					return NewDateTimeColorMappingTableEditorModel(aManager, name, npm, initialField); 
-				case FieldDataType.EnumerationString:
+				case FieldDataType.Enumerated:
 					// Constructs the enumeration model directly, so overriding
 					// NewEnumerationColorMappingTableEditorModel does not change what is returned
 					// here.
 					return new EnumerationColorMappingTableEditorModel(aManager, name, npm, initialField);
 				// Localized and non-localized strings share the text editor.
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					return NewTextColorMappingTableEditorModel(aManager, name, npm, initialField);
-				case FieldDataType.ReferenceEnumeration:
+				case FieldDataType.Referenced:
 					return NewReferenceColorMappingTableEditorModel(aManager, name, npm, initialField);
 
                 case FieldDataType.Boolean:

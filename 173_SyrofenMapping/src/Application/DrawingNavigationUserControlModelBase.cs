@@ -371,7 +371,7 @@ namespace Syrofen.Mapping.Application
 						{
 							labels.Add(
 								new DictionaryEntryEx(
-									sourceIDs[i].ToString(CultureInfo.InvariantCulture), sourceIDs[i], DictionaryEntryExStringType.AlreadyFormatted));
+									sourceIDs[i].ToString(CultureInfo.InvariantCulture), sourceIDs[i], DictionaryEntryExStringType.Key));
 						}
 						else
 						{

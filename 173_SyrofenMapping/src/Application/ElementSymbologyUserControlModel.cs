@@ -685,7 +685,7 @@ namespace Syrofen.Mapping.Application
                         return;
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.MethodTrace, this, "OnScenarioChanged", "Begin refresh");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "OnScenarioChanged", "Begin refresh");
 
                 if (((GraphicalDomainGlobalUserOptions)this.DomainApplicationModel.UserOptions).AutoRefresh)
                 {
@@ -753,7 +753,7 @@ namespace Syrofen.Mapping.Application
                         }
                     }
                 }
-                TraceLibrary.WriteLine(HmTraceLevel.MethodTrace, this, "OnScenarioChanged", "End refresh");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "OnScenarioChanged", "End refresh");
             }
             finally
             {
@@ -2144,7 +2144,7 @@ namespace Syrofen.Mapping.Application
         {
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     inrangeOperator = TextManager.Current["lessThanOrEqualToOperator"];
                     aboveRangeOperator = TextManager.Current["greaterThanOperator"];
                     break;
@@ -2159,7 +2159,7 @@ namespace Syrofen.Mapping.Application
         {
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return true;
             }
             return false;
@@ -2167,7 +2167,7 @@ namespace Syrofen.Mapping.Application
 
         private bool IsEnumeratedFieldType(FieldDataType fieldDataType)
         {
-            if (fieldDataType == FieldDataType.Enumeration)
+            if (fieldDataType == FieldDataType.Enumerated)
                 return true;
             return false;
         }
@@ -2190,7 +2190,7 @@ namespace Syrofen.Mapping.Application
                 case FieldDataType.Boolean:
                 case FieldDataType.Integer:
                 case FieldDataType.Referenced:
-				case FieldDataType.Enumeration:
+				case FieldDataType.Enumerated:
                     return false;
             }
             return true;

@@ -433,7 +433,7 @@ namespace Syrofen.Mapping.Application
 
 
 			//Add default custom view, it will fetch default cell styles ane backgrounds.
-			customizations.Add(new DictionaryEntryEx(TextManager.Current["defaultViewCustomizations"], -1, DictionaryEntryExStringType.Label));
+			customizations.Add(new DictionaryEntryEx(TextManager.Current["defaultViewCustomizations"], -1, DictionaryEntryExStringType.Key));
 
 			//get project cuctomizations:
 			int tmpactiveCustomizationIndex = customizations.Count;
@@ -444,7 +444,7 @@ namespace Syrofen.Mapping.Application
 				if(el.WorkspaceType == WorkspaceType.View)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Project", el.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Project", el.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					if(el.Id == projectWorkspaceManager.ActiveWorkspaceID)
 					{
@@ -462,7 +462,7 @@ namespace Syrofen.Mapping.Application
 				if(workspaceElement.WorkspaceType == WorkspaceType.View)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Shared", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Shared", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					// A later match overrides an earlier one, so when an ID appears in more than
 					// one manager, the last list searched decides the active index and type.
@@ -482,7 +482,7 @@ namespace Syrofen.Mapping.Application
 				if(workspaceElement.WorkspaceType == WorkspaceType.View)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Predefined", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Predefined", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					if(workspaceElement.Id == projectWorkspaceManager.ActiveWorkspaceID)
 					{

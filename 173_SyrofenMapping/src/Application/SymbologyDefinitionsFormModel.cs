@@ -300,10 +300,10 @@ namespace Syrofen.Mapping.Application
 			// back to imperial.
 			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.Metric)
 			{
-				return SymbolStyle.MetricMapping;
+				return SymbolStyle.CAD;
 			}
 			
-			return SymbolStyle.ImperialMapping;
+			return SymbolStyle.GIS;
 		}
 		#endregion
 	}

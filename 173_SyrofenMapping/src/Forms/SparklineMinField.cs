@@ -16,7 +16,7 @@ namespace Syrofen.Mapping.Forms
         /// Count is the default storage unit until the editor model assigns one from the source
         /// field's type.
         /// </summary>
-        UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.Count;
+        UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.None;
 
         public SparklineMinField(IElementListManager manager)
             : base(manager) { }
@@ -26,7 +26,7 @@ namespace Syrofen.Mapping.Forms
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public override string Name

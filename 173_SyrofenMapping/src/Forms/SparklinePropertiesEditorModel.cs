@@ -194,14 +194,14 @@ namespace Syrofen.Mapping.Forms
                 else if (field.FieldDataType == FieldDataType.DateTime)
                 {
                     formatter = new DateTimeNumericFormatter();
-                    SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.NotAUnit);
+                    SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.None);
                 }
             }
 
             if (formatter == null)
             {
                 formatter = NumericPresentationManager["coefficient"];
-                SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.Count);
+                SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.None);
             }
 
             return formatter;

@@ -211,7 +211,7 @@ namespace Syrofen.Mapping.Forms
 
             switch (type)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.Integer:
                     areLimitFieldsVisible = true;
                     isCalculateRangeViable = true;

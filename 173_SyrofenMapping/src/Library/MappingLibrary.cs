@@ -130,7 +130,7 @@ namespace Syrofen.Mapping.Library
 		/// <returns></returns>
 		public static SymbolStyle GetDrawingStyleFromUserOptions( IProjectApplicationModel projectApplicationModel )
 		{
-			SymbolStyle symbolStyle = SymbolStyle.Vector;
+			SymbolStyle symbolStyle = SymbolStyle.GIS;
 
 			// Make sure the projectApplicationModel is mapping and has a feature manager.
 			IMappingApplicationModel mappingApplicationModel = projectApplicationModel as IMappingApplicationModel;
@@ -147,11 +147,11 @@ namespace Syrofen.Mapping.Library
 			if( featureManager.HasSupportForVariousDrawingStyles )
 			{
 				DrawingStyleEnum drawingStyleEnum = ( DrawingStyleEnum ) projectApplicationModel.UserOptions.DrawingStyle;
-				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.Vector ) ? SymbolStyle.Vector : SymbolStyle.Raster;
+				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.Vector ) ? SymbolStyle.GIS : SymbolStyle.CAD;
 			}
 			else
 			{
-				symbolStyle = SymbolStyle.Vector;
+				symbolStyle = SymbolStyle.GIS;
 			}
 
 			return symbolStyle;

@@ -244,7 +244,7 @@ namespace Syrofen.Mapping.Support
             // throw here, before anything is checked.
             if ((geometry.Length != lengths.Length) && (geometry.Length != colors.Length))
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, "AfterDrawArgs: SetStippledLines() arguments are not valid.");
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, "AfterDrawArgs: SetStippledLines() arguments are not valid.");
             }
             else
             {
@@ -308,7 +308,7 @@ namespace Syrofen.Mapping.Support
             // NullReferenceException.
             if ((((shapeType.Length != lengths.Length) || (geometry.Length != colors.Length)) || ((shapeType.Length != thickness.Length) || (shapeType.Length != scaleX.Length))) || (shapeType.Length != scaleY.Length))
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, "AfterDrawArgs: SetCustomShapes() arguments are not valid.");
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, "AfterDrawArgs: SetCustomShapes() arguments are not valid.");
             }
             else
             {

@@ -78,7 +78,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				if( m_fieldDataType == FieldDataType.Numeric )
+				if( m_fieldDataType == FieldDataType.Real )
 				{
 					return TextManager.Current[ "lessThanOrEqualToOperator" ];
 				}
@@ -139,7 +139,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return m_fieldDataType == FieldDataType.Numeric;
+				return m_fieldDataType == FieldDataType.Real;
 			}
 		}
 		private ElementSymbologyManagerCollection ElementSymbologyManagerCollection
@@ -192,13 +192,13 @@ namespace Syrofen.Mapping.Support
 				FieldDataType realDataType = m_fieldDataType;
 				// A numeric field without a formatter cannot be unit-converted, so its values fall
 				// back to plain text, the same path as character fields.
-				if( (m_fieldDataType == FieldDataType.Numeric) && (numericFormatter == null) )
+				if( (m_fieldDataType == FieldDataType.Real) && (numericFormatter == null) )
 				{
-					realDataType = FieldDataType.Character;
+					realDataType = FieldDataType.Text;
 				}
 				switch( realDataType )
 				{
-					case FieldDataType.Numeric:
+					case FieldDataType.Real:
 						m_tableData = new NumericTableData( m_colorCodingDefinition, domainField as IUnitizedField, numericFormatter );
 						break;
 					case FieldDataType.Enumerated:
@@ -305,8 +305,8 @@ namespace Syrofen.Mapping.Support
 					{
 						case FieldDataType.Integer:
 						case FieldDataType.Boolean:
-						case FieldDataType.Character:
-						case FieldDataType.Decimal:
+						case FieldDataType.Text:
+						case FieldDataType.Real:
 						case FieldDataType.Enumerated:
 						case FieldDataType.Referenced:
 							return false;

@@ -21,7 +21,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
         }
 

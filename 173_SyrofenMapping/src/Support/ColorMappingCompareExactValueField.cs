@@ -20,7 +20,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 

@@ -18,7 +18,7 @@ namespace Syrofen.Mapping.Support
         /// <summary>
         /// Stays UnitUnknown until SetValueStorageUnit assigns it.
         /// </summary>
-        private UnitConversionManager.UnitIndex  m_StorageUnitIndex = UnitConversionManager.UnitIndex.UnitUnknown;
+        private UnitConversionManager.UnitIndex  m_StorageUnitIndex = UnitConversionManager.UnitIndex.None;
 
         public ColorMappingCompareValueField(IElementListManager manager)
             : base(manager)
@@ -29,7 +29,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 

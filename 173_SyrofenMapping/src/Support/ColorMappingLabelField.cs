@@ -19,7 +19,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                return FieldDataType.String;
+                return FieldDataType.Text;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Syrofen.Mapping.Support
         /// </summary>
         public void SortDoubleElements()
         {
-            if (FieldDataType != FieldDataType.Double)
+            if (FieldDataType != FieldDataType.Real)
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                if (FieldDataType == FieldDataType.Double)
+                if (FieldDataType == FieldDataType.Real)
                 {
                     IList elements = this.Elements();
                     int i;
@@ -205,7 +205,7 @@ namespace Syrofen.Mapping.Support
             {
                 newElement.CompareValue = 0;
             }
-            else if (m_fieldDataType == FieldDataType.String || m_fieldDataType == FieldDataType.MutableChoice)
+            else if (m_fieldDataType == FieldDataType.Text || m_fieldDataType == FieldDataType.MutableChoice)
             {
                 newElement.CompareValue = string.Empty;
             }
@@ -308,14 +308,14 @@ namespace Syrofen.Mapping.Support
                     case FieldDataType.PowerUnitizedEnumerated:
                         ((ColorMapping)this.ElementAt(i)).CompareValue = stream.ReadIntAttribute("CompareValue", 0);
                         break;
-                    case FieldDataType.String:
+                    case FieldDataType.Text:
                     case FieldDataType.MutableChoice:
                         ((ColorMapping)this.ElementAt(i)).CompareValue = stream.ReadStringAttribute("CompareValue", string.Empty);
                         break;
                     // Integer values are read back as double, matching Write, which widens ints to
                     // double.
                     case FieldDataType.Integer:
-                    case FieldDataType.Double:
+                    case FieldDataType.Real:
                     case FieldDataType.TimeOfDay:
                         ((ColorMapping)this.ElementAt(i)).CompareValue = stream.ReadDoubleAttribute("CompareValue", 0.0);
                         break;
@@ -361,12 +361,12 @@ namespace Syrofen.Mapping.Support
                     case FieldDataType.PowerUnitizedEnumerated:
                         stream.WriteAttribute("CompareValue", Convert.ToInt32(colorMapping.CompareValue));
                         break;
-                    case FieldDataType.String:
+                    case FieldDataType.Text:
                     case FieldDataType.MutableChoice:
                         stream.WriteAttribute("CompareValue", colorMapping.CompareValue.ToString());
                         break;
                     case FieldDataType.Integer:
-                    case FieldDataType.Double:
+                    case FieldDataType.Real:
                     case FieldDataType.TimeOfDay:
                         double value;
                         if (colorMapping.CompareValue is int)

@@ -204,7 +204,7 @@ namespace Syrofen.Mapping.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label
@@ -330,7 +330,7 @@ namespace Syrofen.Mapping.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label

@@ -33,7 +33,7 @@ namespace Syrofen.Mapping.Support
 			element.FieldName = afieldName;
 
 			// Check to confirm that this is a Numeric field, if so add 'user units' suffix.
-			if( afieldName.FieldDataType == FieldDataType.NumericField )
+			if( afieldName.FieldDataType == FieldDataType.Real )
 			{
 				// Numeric fields get a unit suffix by default.
 				element.Suffix = TextManager.Current[ "hms.AnnotationPropertiesFormatterDisplayUnitLabelSpecialReplacementCharacterWithLeadingSpace" ];
@@ -71,22 +71,22 @@ namespace Syrofen.Mapping.Support
 		{
 			if( fieldIds == null )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: fieldIds = NULL" );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: fieldIds = NULL" );
 			}
 			if( aelement == null )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: aelement = NULL" );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: aelement = NULL" );
 			}
 			if( manager == null )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: manager = NULL" );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: manager = NULL" );
 			}
 
 			FieldNameProperties[] fieldProperties = ( aelement == null ) ? null : aelement.FieldNames;
 
 			if( fieldProperties == null )
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: afieldProperties = NULL" );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", "UNEXPECTED: afieldProperties = NULL" );
 			}
 			if( ( fieldProperties != null ) && ( fieldIds != null ) && ( aelement != null ) && ( manager != null ) && aelement.Visible && aelement.Active )
 			{
@@ -96,7 +96,7 @@ namespace Syrofen.Mapping.Support
 
 					if( fieldProperty == null )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", string.Format( "UNEXPECTED: afieldProperty = NULL (i = {0})", j.ToString() ) );
+						TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", string.Format( "UNEXPECTED: afieldProperty = NULL (i = {0})", j.ToString() ) );
 					}
 
 					if( fieldProperty != null )
@@ -105,7 +105,7 @@ namespace Syrofen.Mapping.Support
 
 						if( field == null )
 						{
-							TraceLibrary.WriteLine( HmTraceLevel.Error, this, "DoesAnyFieldApplyToAnnotation", string.Format( "UNEXPECTED: afield = NULL (i = {0})", j.ToString() ) );
+							TraceLibrary.WriteLine( HmTraceLevel.Release, this, "DoesAnyFieldApplyToAnnotation", string.Format( "UNEXPECTED: afield = NULL (i = {0})", j.ToString() ) );
 						}
 
 						if( field != null )
@@ -137,7 +137,7 @@ namespace Syrofen.Mapping.Support
 			{
 				IDomainField field = ( IDomainField )FieldAt( fieldProperty, manager );
 
-				if( ( field != null ) && ( ( IField )field ).FieldDataType == FieldDataType.NumericField )
+				if( ( field != null ) && ( ( IField )field ).FieldDataType == FieldDataType.Real )
 				{
 					try
 					{
@@ -502,7 +502,7 @@ namespace Syrofen.Mapping.Support
 		/// </summary>
 		private void ApplyAnnotation( IDomainProject project, ElementSymbologyAnnotationDefinition annotationDefinition, ref HmIDCollection elementIds, IFeatureAnnotationManager featureManager, IDomainElementManager manager, AnnotationActionType action, HmIDCollection allElementIds )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "ApplyAnnotation", "Annotation ID: " + annotationDefinition.AnnotationID.ToString() );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "ApplyAnnotation", "Annotation ID: " + annotationDefinition.AnnotationID.ToString() );
 
 			HmIDCollection selectedElementIds = ( annotationDefinition.SelectedElementIDs == null ) ? null : new HmIDCollection( annotationDefinition.SelectedElementIDs );
 			int selectedElementIdsCount = ( selectedElementIds == null ) ? -1 : selectedElementIds.Count;

@@ -129,9 +129,9 @@ namespace Syrofen.Mapping.Support
                 case FieldDataType.Text:
                     boolIsDiscreteQualitative = true;
                     break;
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.Integer:
-                case FieldDataType.Date:
+                case FieldDataType.DateTime:
                     boolIsContinuous = true;
                     break;
             }
@@ -147,13 +147,13 @@ namespace Syrofen.Mapping.Support
                 // for the field's type, and dates are shown as date-time values.
                 if (field != null)
                 {
-                    if (field.FieldDataType == FieldDataType.Double)
+                    if (field.FieldDataType == FieldDataType.Real)
                     {
                         boolDoubleToLabel = true;
                         IDomainField domainField = field as IDomainField;
                         numericFormatter = project.NumericPresentationManager[domainField.FieldType.NumericFormatterName];
                     }
-                    else if (field.FieldDataType == FieldDataType.Date)
+                    else if (field.FieldDataType == FieldDataType.DateTime)
                     {
                         numericFormatter = new DateTimeNumericFormatter();
                     }

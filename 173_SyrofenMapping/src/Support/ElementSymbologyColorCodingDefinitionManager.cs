@@ -139,7 +139,7 @@ namespace Syrofen.Mapping.Support {
                                                           int defaultColor,
                                                           int scenarioId,
                                                           int symbologyDefinitionId) {
-                        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "RefreshColorCoding", "Element type: " + elementTypeID);
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "RefreshColorCoding", "Element type: " + elementTypeID);
 
                         // When there is no explicit list and the element manager has no elements,
                         // there is nothing to refresh.
@@ -528,8 +528,8 @@ namespace Syrofen.Mapping.Support {
 
 
                                     if (!ColorMappingFound(aUsedIDs[aID])) {
-                                          if (adefinition.FieldName.FieldDataType == FieldDataType.Double ||
-                                              adefinition.FieldName.FieldDataType == FieldDataType.DateTimeISO8601UTC ||
+                                          if (adefinition.FieldName.FieldDataType == FieldDataType.Real ||
+                                              adefinition.FieldName.FieldDataType == FieldDataType.DateTime ||
                                               adefinition.FieldName.FieldDataType == FieldDataType.Integer) {
                                                 // A null or NaN value gets the default colour but
                                                 // claims nothing. A later definition may still
@@ -592,8 +592,8 @@ namespace Syrofen.Mapping.Support {
                                     }
 
                                     if (!SizeMappingFound(aUsedIDs[aID])) {
-                                          if (adefinition.FieldName.FieldDataType == FieldDataType.Double ||
-                                              adefinition.FieldName.FieldDataType == FieldDataType.DateTimeISO8601UTC ||
+                                          if (adefinition.FieldName.FieldDataType == FieldDataType.Real ||
+                                              adefinition.FieldName.FieldDataType == FieldDataType.DateTime ||
                                               adefinition.FieldName.FieldDataType == FieldDataType.Integer) {
                                                 // Null or NaN resets the size to 0 without a claim,
                                                 // leaving the element free for a later definition.
@@ -657,7 +657,7 @@ namespace Syrofen.Mapping.Support {
                         bool isCorrectValue = false;
                         if (aValue != null) {
                               switch (fieldDataType) {
-                                    case Syrofen.Support.Support.FieldDataType.DateTimeISO8601UTC:
+                                    case Syrofen.Support.Support.FieldDataType.DateTime:
                                           // Dates are compared by calendar day only, after the
                                           // time of day is dropped from both sides. Any time on
                                           // the bound's day still matches.
@@ -667,7 +667,7 @@ namespace Syrofen.Mapping.Support {
                                           isCorrectValue = dblValue <= date.ToOADate();
                                           break;
                                     case Syrofen.Support.Support.FieldDataType.Integer:
-                                    case Syrofen.Support.Support.FieldDataType.Double:
+                                    case Syrofen.Support.Support.FieldDataType.Real:
                                           double val = aValue is int ? (int)aValue : (double)aValue;
                                           // Both sides are converted to display units before the
                                           // comparison, so the bounds the user typed are compared
@@ -689,7 +689,7 @@ namespace Syrofen.Mapping.Support {
                                                 isCorrectValue = ((bool)aValue) == ((bool)aCompareValue);
                                           }
                                           break;
-                                    case Syrofen.Support.Support.FieldDataType.String:
+                                    case Syrofen.Support.Support.FieldDataType.Text:
                                     case Syrofen.Support.Support.FieldDataType.RichString:
                                           if (aValue is string) {
                                                 isCorrectValue = ((string)aValue) == ((string)aCompareValue);
@@ -722,7 +722,7 @@ namespace Syrofen.Mapping.Support {
                               // numerically, and an int compares by equality unless the field is
                               // declared Integer.
                               if (aValue is double && !double.IsNaN((double)aValue)) {
-                                    dataType = Syrofen.Support.Support.FieldDataType.Double;
+                                    dataType = Syrofen.Support.Support.FieldDataType.Real;
                               }
                               else if (aValue is int && dataType != Syrofen.Support.Support.FieldDataType.Integer) {
                                     dataType = Syrofen.Support.Support.FieldDataType.GenericInteger;

@@ -22,7 +22,7 @@ namespace Syrofen.Mapping.Support
 		/// Values are stored in pressure units by default. DynamicStorageUnitIndex lets this be
 		/// changed at run time, and StorageUnitIndex reports the same field.
 		/// </summary>
-		private UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.Pressure;
+		private UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.Pascals;
 		public ElementSymbologyMinField(IElementListManager manager)
 			: base(manager)
 		{
@@ -32,7 +32,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace Syrofen.Mapping.Support
 		/// Values are stored in pressure units by default. DynamicStorageUnitIndex lets this be
 		/// changed at run time, and StorageUnitIndex reports the same field.
 		/// </summary>
-		private UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.Pressure;
+		private UnitConversionManager.UnitIndex m_StorageUnitIndex = UnitConversionManager.UnitIndex.Pascals;
 		public ElementSymbologyMaxField(IElementListManager manager)
 			: base(manager)
 		{
@@ -120,7 +120,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Int;
+				return FieldDataType.Integer;
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Int;
+				return FieldDataType.Integer;
 			}
 		}
 
@@ -311,7 +311,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 
@@ -409,7 +409,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Fraction;
+				return UnitConversionManager.UnitIndex.UnitlessUnit;
 			}
 		}
 
@@ -435,7 +435,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Int;
+				return FieldDataType.Integer;
 			}
 		}
 
@@ -485,7 +485,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 
@@ -531,7 +531,7 @@ namespace Syrofen.Mapping.Support
 		/// <summary>
 		/// The default field is the element label, with string data.
 		/// </summary>
-		private FieldNameProperties m_fieldName = new ModelingElementFieldNameProperties("Label", TextManager.Current["hms.ElementSymbologyDefinitionFieldNamePropertiesLabel"], FieldDataType.String);
+		private FieldNameProperties m_fieldName = new ModelingElementFieldNameProperties("Label", TextManager.Current["hms.ElementSymbologyDefinitionFieldNamePropertiesLabel"], FieldDataType.Text);
 		private int m_selectionSet = SymbologyDefinitionsManager.InvalidSelectionSetID;
 		private HmIDCollection m_selectedElementIDs = null;
 		private bool m_AllElementsSelected = true;
@@ -653,7 +653,7 @@ namespace Syrofen.Mapping.Support
 			base.ReadElement(astream, aiVersion);
 			IStorageXmlReadStream stream = (IStorageXmlReadStream)astream;
 			string fieldName = stream.ReadStringAttribute("FieldName");
-			int fieldDataType = stream.ReadIntAttribute("FieldDataType", (int)FieldDataType.Double);
+			int fieldDataType = stream.ReadIntAttribute("FieldDataType", (int)FieldDataType.Real);
 			this.FieldName = new GenericFieldNameProperties(fieldName, string.Empty, (FieldDataType)fieldDataType);			
 			this.SelectionSet = stream.ReadIntAttribute("SelectionSetID", SymbologyDefinitionsManager.InvalidSelectionSetID);
 			this.HasAllElementsSelected = stream.ReadBooleanAttribute("HasAllElementsSelected", true);
@@ -873,7 +873,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 
@@ -921,7 +921,7 @@ namespace Syrofen.Mapping.Support
 		{
 			get
 			{
-				return FieldDataType.Int;
+				return FieldDataType.Integer;
 			}
 		}
 

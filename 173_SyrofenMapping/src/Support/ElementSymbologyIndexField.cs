@@ -13,7 +13,7 @@ namespace Syrofen.Mapping.Support
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Int32; }
+            get { return FieldDataType.Integer; }
         }
 
         public override string Name

@@ -525,7 +525,7 @@ namespace Syrofen.Mapping.Support
                 return def.Visible;
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
                 // A missing definition is logged but still reported as enabled, so the label stays
                 // shown rather than quietly vanishing.
                 return true;
@@ -542,7 +542,7 @@ namespace Syrofen.Mapping.Support
                 return annotationData.Visible;
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
                 return true;
             }
         }

@@ -29,7 +29,7 @@ namespace Syrofen.Mapping.Support
 		#region Public Overrides
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Int32; }
+			get { return FieldDataType.Integer; }
 		}
 
 		public override String Name
@@ -71,7 +71,7 @@ namespace Syrofen.Mapping.Support
 		#region Public Overrides
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.String; }
+			get { return FieldDataType.Text; }
 		}
 
 		public override String Name
@@ -237,7 +237,7 @@ namespace Syrofen.Mapping.Support
 		#region Public Overrides
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Int32; }
+			get { return FieldDataType.Integer; }
 		}
 
 		public override String Name

@@ -19,7 +19,7 @@ namespace Syrofen.Mapping.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.StaticList; }
+			get { return FieldDataType.Collection; }
 		}
 
 		public override string Name

@@ -26,7 +26,7 @@ namespace Syrofen.Mapping.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public override string Name
@@ -62,7 +62,7 @@ namespace Syrofen.Mapping.Support
 
 		public UnitConversionManager.UnitIndex StorageUnitIndex
 		{
-			get { return UnitConversionManager.UnitIndex.UnitIndexSymbolMultiplier; }
+			get { return UnitConversionManager.UnitIndex.UnitlessUnit; }
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace Syrofen.Mapping.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public override string Name
@@ -132,7 +132,7 @@ namespace Syrofen.Mapping.Support
 		/// </summary>
 		public UnitConversionManager.UnitIndex StorageUnitIndex
 		{
-			get { return UnitConversionManager.UnitIndex.UnitIndexSymbolMultiplier; }
+			get { return UnitConversionManager.UnitIndex.UnitlessUnit; }
 		}
 
 		public double GetDoubleValue(int position)

@@ -72,7 +72,7 @@ namespace Syrofen.Mapping.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public override string Name
@@ -110,7 +110,7 @@ namespace Syrofen.Mapping.Support
 
 		public UnitConversionManager.UnitIndex StorageUnitIndex
 		{
-			get { return UnitConversionManager.UnitIndex.UnitIndexInch; }
+			get { return UnitConversionManager.UnitIndex.Inches; }
 		}
 
 		/// <summary>
@@ -145,7 +145,7 @@ namespace Syrofen.Mapping.Support
 
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public override string Name
@@ -183,7 +183,7 @@ namespace Syrofen.Mapping.Support
 
 		public UnitConversionManager.UnitIndex StorageUnitIndex
 		{
-			get { return UnitConversionManager.UnitIndex.UnitIndexInch; }
+			get { return UnitConversionManager.UnitIndex.Inches; }
 		}
 
 		public double GetDoubleValue(int position)

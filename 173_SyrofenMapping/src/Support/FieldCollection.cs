@@ -87,7 +87,7 @@ namespace Syrofen.Mapping.Support
         {
             // Offsets are stored as lengths, so unit-aware callers convert between this and
             // WorkingUnitIndex.
-            get { return UnitConversionManager.UnitIndex.Length; }
+            get { return UnitConversionManager.UnitIndex.Meters; }
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Syrofen.Mapping.Support
 
         public UnitConversionManager.UnitIndex StorageUnitIndex
         {
-            get { return UnitConversionManager.UnitIndex.Length; }
+            get { return UnitConversionManager.UnitIndex.Meters; }
         }
 
         public double GetDoubleValue(int position)
@@ -268,7 +268,7 @@ namespace Syrofen.Mapping.Support
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public override string Name
@@ -310,7 +310,7 @@ namespace Syrofen.Mapping.Support
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public override string Name
@@ -349,7 +349,7 @@ namespace Syrofen.Mapping.Support
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public override string Name
@@ -410,7 +410,7 @@ namespace Syrofen.Mapping.Support
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public override string Name

@@ -78,7 +78,7 @@ namespace Syrofen.Mapping.Support
          }
          catch (System.Runtime.InteropServices.COMException exception)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(MappingDomainLibrary), "GetValuesForElementList", exception);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(MappingDomainLibrary), "GetValuesForElementList", exception);
             if (!IsCOMExceptionOfNoCurrentRecordType(exception))
             {
                // Rethrowing the caught variable resets the stack trace.

@@ -219,7 +219,7 @@ namespace Syrofen.Mapping.Support
          }
 
          FieldCollection fields = FieldLibrary.GetFieldsUnion(managers, true, true);
-         fields = FieldLibrary.GetFilteredFields(fields, FieldDataType.Single);
+         fields = FieldLibrary.GetFilteredFields(fields, FieldDataType.Real);
 
          FieldCollection pcpFields = new FieldCollection();
          for (int i = 0; i < fields.Count; i++)
@@ -261,7 +261,7 @@ namespace Syrofen.Mapping.Support
          }
 
          FieldCollection fields = FieldLibrary.GetFieldsUnion(managers, false, true);
-         fields = FieldLibrary.GetFilteredFields(fields, FieldDataType.Single);
+         fields = FieldLibrary.GetFilteredFields(fields, FieldDataType.Real);
 
          FieldCollection pcpFields = new FieldCollection();
          for (int i = 0; i < fields.Count; i++)

@@ -274,8 +274,8 @@ namespace Syrofen.Mapping.Support
          // Annotation count error correction
          if (annotationIDs.Length != IDToAnnotationDefinitionMap.Count)
          {
-            TraceLibrary.WriteDividerLine(HmTraceLevel.Error);
-            TraceLibrary.WriteLine(HmTraceLevel.Error, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Annotation count mismatch!!! The ElementSymbologyAnnotationManager has a count of {0} annotation definitions, but symbology definition \"{1}\" has a count of {2}.", IDToAnnotationDefinitionMap.Count, FromSymbologyDefinition.Label, annotationIDs.Length));
+            TraceLibrary.WriteDividerLine(HmTraceLevel.Release);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Annotation count mismatch!!! The ElementSymbologyAnnotationManager has a count of {0} annotation definitions, but symbology definition \"{1}\" has a count of {2}.", IDToAnnotationDefinitionMap.Count, FromSymbologyDefinition.Label, annotationIDs.Length));
 
             // Each manager key is removed once from a copy of the definition's IDs. What remains
             // in the copy is in the definition but not in the manager (extra). Keys that could not
@@ -295,7 +295,7 @@ namespace Syrofen.Mapping.Support
             // ElementSymbologyAnnotationManager must have stray annotation definitions; This symbology definition might not have been handled by the addition of a previous annotation
             foreach (int extraAnnotationID in annotationIDsInSymbologyDefinition)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Needed to remove stray annotation definition id <{0}> from symbology definitions!", extraAnnotationID));
+               TraceLibrary.WriteLine(HmTraceLevel.Release, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Needed to remove stray annotation definition id <{0}> from symbology definitions!", extraAnnotationID));
                
                // Both definitions are edited the same way whether or not the to definition
                // actually held the ID. This keeps the two annotation sets identical for the
@@ -306,7 +306,7 @@ namespace Syrofen.Mapping.Support
 
             foreach (int missingAnnotationID in missingIDsInSymbologyDefinition)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Needed to add missing annotation definition id <{0}> to symbology definitions!", missingAnnotationID));
+               TraceLibrary.WriteLine(HmTraceLevel.Release, GetType(), "CalculateAnnotationChanges", String.Format("PROBLEM:  Needed to add missing annotation definition id <{0}> to symbology definitions!", missingAnnotationID));
                
                FromSymbologyDefinition.AddAnnotationData(missingAnnotationID);
                ToSymbologyDefinition.AddAnnotationData(missingAnnotationID);
@@ -316,7 +316,7 @@ namespace Syrofen.Mapping.Support
             // the stale one.
             annotationIDs = FromSymbologyDefinition.GetAnnotationIDs();
 
-            TraceLibrary.WriteDividerLine(HmTraceLevel.Error);
+            TraceLibrary.WriteDividerLine(HmTraceLevel.Release);
          }
 
          // The to definition is read with each from ID. This relies on the repair above, or on the

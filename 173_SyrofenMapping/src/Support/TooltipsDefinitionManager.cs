@@ -107,7 +107,7 @@ namespace Syrofen.Mapping.Support
 				case FieldDataType.DateTime:
 					returnValue = defaultRepresentationValue;
 					break;
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					returnValue = 0.0d.ToString("f2");
 					break;
 				case FieldDataType.Elevation:
@@ -122,7 +122,7 @@ namespace Syrofen.Mapping.Support
 				case FieldDataType.Percentage:
 					returnValue = defaultRepresentationValue;
 					break;
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					// String fields show the current date and time rather than the label.
 					returnValue = System.DateTime.Now.ToString();
 					break;

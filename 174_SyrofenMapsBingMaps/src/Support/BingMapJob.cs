@@ -77,7 +77,7 @@ namespace Syrofen.Maps.BingMaps.Support
 			{
 				// Exceptions are swallowed here. That includes a failed cast or an error thrown by
 				// a handler.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "DoJob()", ex, string.Format("exception occurred while doing the job."));
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "DoJob()", ex, string.Format("exception occurred while doing the job."));
 			}
 			// The job reports true after an exception, even though the tile may not have been
 			// cached. False is returned only for an empty download.

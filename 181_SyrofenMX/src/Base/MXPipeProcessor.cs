@@ -460,7 +460,7 @@ namespace Syrofen.MX.Base
                             (int)altType, (int)domType, altID);
 
             if (workingUnit != UnitConversionManager.UnitIndex._default
-                && workingUnit != UnitConversionManager.UnitIndex.Dimensionless)
+                && workingUnit != UnitConversionManager.UnitIndex.UnitlessUnit)
             {
                 ((IUnitizedField)tempField).WorkingUnitIndex = workingUnit;
             }

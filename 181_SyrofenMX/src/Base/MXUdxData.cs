@@ -197,25 +197,25 @@ namespace Syrofen.MX.Base
 			
 			m_pArray[m_LibraryItem] = new ElementUdxData(
                 "LibraryItem", "MX Drainage Data", 
-                TextManager.Current["LibraryItem"], FieldDataType.String,
+                TextManager.Current["LibraryItem"], FieldDataType.Text,
                 1, true, true, false);
 
 			m_pArray[m_LibraryItemDescription] = new ElementUdxData(
                 "LibraryItemDescription", "MX Drainage Data",
-                TextManager.Current["LibraryItemDescription"], FieldDataType.String,
+                TextManager.Current["LibraryItemDescription"], FieldDataType.Text,
                 2, true, true, false);
 
             // This is the only field whose display name is a literal rather than localised text,
             // and the only one used for links only.
             m_pArray[m_OffsetStringName] = new ElementUdxData(
                 "OffsetStringName", "MX Drainage Data",
-                "Offset String Name", FieldDataType.String,
+                "Offset String Name", FieldDataType.Text,
                 8, false, true, false);
 
 			// NetworkName is stored last in the array but shows first, because its order is 0.
 			m_pArray[m_NetworkName] = new ElementUdxData(
                 "NetworkName", "MX Drainage Data",
-                TextManager.Current["NetworkName"], FieldDataType.String,
+                TextManager.Current["NetworkName"], FieldDataType.Text,
                 0, true, true, false);
 		}
         
@@ -455,7 +455,7 @@ namespace Syrofen.MX.Base
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Slope;
+				return UnitConversionManager.UnitIndex.MeterPerMeter;
 			}
 		}
 	}

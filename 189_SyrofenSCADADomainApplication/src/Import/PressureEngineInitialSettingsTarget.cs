@@ -80,22 +80,22 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				case "InitialSettings_TankInitialElevation":
 				case "InitialSettings_TankInitialLevel":
 					// Tank RENDATIA and level both use elevation units; an RENDATIA valve setting does too.
-					return UnitConversionManager.UnitIndex.Elevation;
+					return UnitConversionManager.UnitIndex.Meters;
 				case "InitialSettings_FlowSetting":
-					return UnitConversionManager.UnitIndex.Flow;
+					return UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 				case "InitialSettings_HeadlossCoefficient":
 				case "InitialSettings_RelativeSpeedFactor":
-					return UnitConversionManager.UnitIndex.Dimensionless;
+					return UnitConversionManager.UnitIndex.UnitlessUnit;
 				case "InitialSettings_RelativeClosure":
-					return UnitConversionManager.UnitIndex.Percent;
+					return UnitConversionManager.UnitIndex.PercentPercent;
 				case "ValvePressureType_ValvePressureSetting":
-					return UnitConversionManager.UnitIndex.Pressure;
+					return UnitConversionManager.UnitIndex.Pascals;
 				case "ValveRENDATIAType_ValveRENDATIASetting":
-					return UnitConversionManager.UnitIndex.Elevation;
+					return UnitConversionManager.UnitIndex.Meters;
 				case "ValveSetting":
 				case "PipeStatus":
 				case "PumpStatus":
-					return UnitConversionManager.UnitIndex.Dimensionless;
+					return UnitConversionManager.UnitIndex.UnitlessUnit;
 				default:
 					throw new System.Exception( "Unhandled or unknown field name in PressureEngineInitialSettingsTarget::GetTargetUnit (" + targetFieldName + ")" );
 			}

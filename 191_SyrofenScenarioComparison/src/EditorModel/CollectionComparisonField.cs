@@ -94,16 +94,16 @@ namespace Syrofen.ScenarioComparison.EditorModel
 		{
 			switch (FieldDataType)
 			{
-				case FieldDataType.String:
-				case FieldDataType.Int:
-				case FieldDataType.Bool:
+				case FieldDataType.Text:
+				case FieldDataType.Integer:
+				case FieldDataType.Boolean:
 				case FieldDataType.IntArray:
 				case FieldDataType.DoubleArray:
 				case FieldDataType.Referenced:
 				case FieldDataType.CollectionList:
 					return null;
 
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					return double.NaN;
 
 				default:

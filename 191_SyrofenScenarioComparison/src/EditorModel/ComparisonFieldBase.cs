@@ -26,7 +26,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
       public FieldDataType FieldDataType
       {
-         get {return FieldDataType.String;}
+         get {return FieldDataType.Text;}
       }
 
       public IDictionary GetValues(HmIDCollection ids)

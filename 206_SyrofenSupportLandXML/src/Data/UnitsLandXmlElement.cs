@@ -122,7 +122,7 @@ namespace Syrofen.Support.LandXML.Data
 			switch(unitLabel)
 			{
 				case "none":
-					return UnitConversionManager.UnitIndex.Unitless;
+					return UnitConversionManager.UnitIndex.None;
 					
 				case "hectare":
 					return UnitConversionManager.UnitIndex.Hectares;

@@ -138,7 +138,7 @@ namespace Syrofen.UserDataExtensions.Application
                   // if the data type is Integer convert it to double for validation purposes.
                   if (element.DataType == (int)Syrofen.Support.Support.FieldDataType.Integer)
                   {
-                     currentType = Syrofen.Support.Support.FieldDataType.Double;
+                     currentType = Syrofen.Support.Support.FieldDataType.Real;
                   }
 
                   fieldsToValidate.Add(new ECEFieldDescriptor(element.Name, currentType, element.StorageUnitIndex));
@@ -147,7 +147,7 @@ namespace Syrofen.UserDataExtensions.Application
 
             // field itself for validation purposes
             ECEFieldDescriptor fieldInEditing = new ECEFieldDescriptor(UDXElement.Name,
-               Syrofen.Support.Support.FieldDataType.Double, 
+               Syrofen.Support.Support.FieldDataType.Real, 
                UDXElement.StorageUnitIndex);
 
             // go validate the formula

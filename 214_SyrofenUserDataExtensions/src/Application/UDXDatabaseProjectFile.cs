@@ -249,7 +249,7 @@ namespace Syrofen.UserDataExtensions.Application
         /// </summary>
         public override void Open(ProjectProperties app)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "Open");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Open");
             try
             {
                 // In-app projects are opened by the host, so Open does nothing for them.
@@ -862,7 +862,7 @@ namespace Syrofen.UserDataExtensions.Application
                         }
                         else
                         {
-                            fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.String);
+                            fieldType = aalternativeType.AddFieldType(aelement.Name, FieldDataType.Text);
                         }
                     }
                     else
@@ -871,7 +871,7 @@ namespace Syrofen.UserDataExtensions.Application
                     }
                     if (aelement.DataType == (int)UDXFieldDataType.Text)
                     {
-                        fieldType = CheckField(fieldType, aelement.Name, FieldDataType.String, aalternativeType);
+                        fieldType = CheckField(fieldType, aelement.Name, FieldDataType.Text, aalternativeType);
                     }
                     else
                     {

@@ -578,7 +578,7 @@ namespace Syrofen.UserDataExtensions.Application
 
 			for (int i = 0; i < categoryValuesSorted.Count; i++)
 			{
-				categories.Add(new DictionaryEntryEx(categoryValuesSorted[i], categoryValuesSorted[i], DictionaryEntryExStringType.Text));
+				categories.Add(new DictionaryEntryEx(categoryValuesSorted[i], categoryValuesSorted[i], DictionaryEntryExStringType.Key));
 			}
 
 			//add the user defined categories
@@ -590,7 +590,7 @@ namespace Syrofen.UserDataExtensions.Application
 				// displayed text.
 				if (((Hashtable)dictionaryCategories).ContainsValue(userCategoryValues[i]) == false)
 				{
-					categories.Add(new DictionaryEntryEx(userCategoryValues[i], userCategoryValues[i], DictionaryEntryExStringType.Text));
+					categories.Add(new DictionaryEntryEx(userCategoryValues[i], userCategoryValues[i], DictionaryEntryExStringType.Key));
 				}
 			}
 
@@ -665,7 +665,7 @@ namespace Syrofen.UserDataExtensions.Application
 						{
 							// Display text is the invariant-culture ID, a colon, two spaces, then
 							// the label, as in "5:  Label". The value is the numeric ID.
-							list.Add(new DictionaryEntryEx(altType.Id.ToString(CultureInfo.InvariantCulture) + ":  " + altType.Label, altType.Id, DictionaryEntryExStringType.Text));
+							list.Add(new DictionaryEntryEx(altType.Id.ToString(CultureInfo.InvariantCulture) + ":  " + altType.Label, altType.Id, DictionaryEntryExStringType.Key));
 						}
 					}
 
@@ -676,7 +676,7 @@ namespace Syrofen.UserDataExtensions.Application
 						// The appended entry uses the translated Name, whereas listed types use
 						// their Label.
 						list.Add(new DictionaryEntryEx(simpleAlternativeType.Id.ToString(CultureInfo.InvariantCulture) + ":  " +
-							TextManager.Current[simpleAlternativeType.Name], simpleAlternativeType.Id, DictionaryEntryExStringType.Text));
+							TextManager.Current[simpleAlternativeType.Name], simpleAlternativeType.Id, DictionaryEntryExStringType.Key));
 					}
 				}
 			}

@@ -216,7 +216,7 @@ namespace Syrofen.UserDataExtensions.Domain
 
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Load", e.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Load", e.ToString());
                 succeeded = false;
             }
 
@@ -282,7 +282,7 @@ namespace Syrofen.UserDataExtensions.Domain
 
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Load", e.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Load", e.ToString());
                 succeeded = false;
             }
 

@@ -147,7 +147,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
             // filtered out.
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                 case FieldDataType.Name:
                     return true;
                 default:
@@ -160,7 +160,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
         /// </summary>
         private object NewFactoryChoiceListElement(object aoKey, object aoValue)
         {
-            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Unspecified);
+            return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
         }
 
         /// <summary>

@@ -173,7 +173,7 @@ namespace Syrofen.UserDataExtensions.Forms
             }
             catch( System.Exception e )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Error, this, "CopyToClipboard",
+                TraceLibrary.WriteLine( HmTraceLevel.Release, this, "CopyToClipboard",
                     "Message failed to copy.\n" + e.ToString() );
             }
         }
@@ -196,7 +196,7 @@ namespace Syrofen.UserDataExtensions.Forms
             }
             catch( System.Exception e )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Error, this, "PasteFromClipboard",
+                TraceLibrary.WriteLine( HmTraceLevel.Release, this, "PasteFromClipboard",
                     "Message failed to paste.\n" + e.ToString() );
             }
         }

@@ -1572,7 +1572,7 @@ namespace Syrofen.UserDataExtensions.Forms
 
 		private void propertyGridControlUDX_ItemsChanged( object aobject, ItemsChangedEventArgs e )
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "propertyGridControlUDX_ItemsChanged" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "propertyGridControlUDX_ItemsChanged" );
 			// This prevents re-entrant events from erroneously getting handled.
 			if( !ItemsChangedHandled )
 			{

@@ -105,7 +105,7 @@ namespace Syrofen.FlowMaster.Adapting.RatingElements
 			ArrayList choices = new ArrayList();
 			foreach (int id in SteppableFieldIDs)
 			{
-				choices.Add(new DictionaryEntryEx(TextManager.Current[EnumStringReference.Instance.GetReference((WorksheetSolveFor)id)], (double)id, DictionaryEntryExStringType.Default));
+				choices.Add(new DictionaryEntryEx(TextManager.Current[EnumStringReference.Instance.GetReference((WorksheetSolveFor)id)], (double)id, DictionaryEntryExStringType.Key));
 			}
 			return choices;
 		}

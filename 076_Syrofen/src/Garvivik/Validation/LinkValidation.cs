@@ -737,7 +737,7 @@ namespace Syrofen.Garvivik.Validation
 
 				case CsControlStructureEnum.VirtualSideflowWeir://virtual side flow weir
 					ValidateConduitControlFunction(scenarioId, inputdata, controlStructureId, linkId, 
-                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.SI);
+                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.Si);
 					break;
 
 				case CsControlStructureEnum.OutletRatingCurve:

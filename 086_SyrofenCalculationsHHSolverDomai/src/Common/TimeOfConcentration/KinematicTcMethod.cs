@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
             double tc = 10; //Assume 10 min.
             int iteration = 1;
             int k = 1;
-            var minutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.MinutesIndex);
+            var minutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes);
             var intensityUnits = UnitConversionManager.Current.UnitAt(this.Rainfall.IntensityUnitIndex);
             var rainfallTimeUnit = UnitConversionManager.Current.UnitAt(((IUnitizedSeries<Point>) this.Rainfall).XUnitIndex);
 

@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures
 		{
 			// The table's X values are elevations and its Y values are flows. The table reference
 			// cannot be replaced.
-			this.RatingTable = new UnitizedXYSeries( UnitConversionManager.UnitIndex.Elevation, UnitConversionManager.UnitIndex.Flow );
+			this.RatingTable = new UnitizedXYSeries( UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicMetersPerSecond );
 
 		}
 

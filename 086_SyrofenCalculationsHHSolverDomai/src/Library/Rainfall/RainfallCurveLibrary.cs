@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
 
             // init the new curve, always depth in inches
             IFixedStepRainfallCurve cumulativeRainfallCurve = new FixedStepRainfallCurve(
-                UnitConversionManager.UnitIndex.Dimensionless, UnitConversionManager.UnitIndex.AMeasurementLength_in,
+                UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
                 rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
                 StormEventDepthTypeEnum.CumulativeDepth, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
 
             // init the new curve, always depth in inches
             IFixedStepRainfallCurve cumulativeRainfallCurve = new FixedStepRainfallCurve(
-                UnitConversionManager.UnitIndex.Dimensionless, UnitConversionManager.UnitIndex.AMeasurementLength_in,
+                UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
                 rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
                 StormEventDepthTypeEnum.IncrementalDepth, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
@@ -187,7 +187,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
 
             // init the new curve, always intensity in inches per hour
             IFixedStepRainfallCurve intensityRainfallCurve = new FixedStepRainfallCurve(
-                UnitConversionManager.UnitIndex.Dimensionless, UnitConversionManager.UnitIndex.ARate_InPerHr,
+                UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.InchesPerHour,
                 rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallIntensity,
                 StormEventDepthTypeEnum.IncrementalDepth, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
@@ -208,7 +208,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
                     // An incremental depth curve is first accumulated into a temporary cumulative
                     // curve in inches, and is then differenced into intensity.
                     IFixedStepRainfallCurve asCumulativeCurve = new FixedStepRainfallCurve(
-                        UnitConversionManager.UnitIndex.Dimensionless, UnitConversionManager.UnitIndex.AMeasurementLength_in,
+                        UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
                         rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
                         StormEventDepthTypeEnum.CumulativeDepth, rainfallCurve.ReturnPeriod, startInHours,
                         incrementInHours, endInHours);

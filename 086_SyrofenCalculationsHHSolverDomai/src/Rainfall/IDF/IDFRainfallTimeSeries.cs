@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
         /// two-argument constructor.
         /// </summary>
         public IDFRainfallTimeSeries()
-            : base(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.RainfallInches)
+            : base(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches)
         {
     
         }

@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       infiltration.ConstantInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "ConstantType_FlowRate", id,
-                                    UnitConversionManager.UnitIndex.Flow);
+                                    UnitConversionManager.UnitIndex.CubicMetersPerSecond);
 
       infiltration.AverageInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       infiltration.KExponent =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "InfiltrationHeadDepthType_Exponent", id,
-                                    UnitConversionManager.UnitIndex.Dimensionless);
+                                    UnitConversionManager.UnitIndex.UnitlessUnit);
     }
 
     /// <summary>

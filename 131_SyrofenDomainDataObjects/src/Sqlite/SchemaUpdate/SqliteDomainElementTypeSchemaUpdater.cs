@@ -819,12 +819,12 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate
                                 if ((colChildRow.RowState & DataRowState.Deleted) == DataRowState.Deleted ||
                                     (colChildRow.RowState & DataRowState.Modified) == DataRowState.Modified)
                                 {
-                                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AlterAlternativeDataTable", "Schema-update operation not implemented");
+                                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AlterAlternativeDataTable", "Schema-update operation not implemented");
                                 }
                                 else if (colChildRow.EnumeratedTypeMemberParentID != 0)
                                 {
                                     //This could introduce an issue where coll change could require drop of previous but no one does ths
-                                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AlterAlternativeDataTable", "Schema-update operation not implemented");
+                                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AlterAlternativeDataTable", "Schema-update operation not implemented");
                                 }
                                 else
                                 {

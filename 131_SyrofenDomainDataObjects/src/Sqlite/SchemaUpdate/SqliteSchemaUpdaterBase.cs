@@ -307,7 +307,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 
 								}
 								else {
-									TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "AlterSupportElementTable", "Schema-update operation not implemented");
+									TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "AlterSupportElementTable", "Schema-update operation not implemented");
 								}
 							}
 						}
@@ -484,7 +484,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite.SchemaUpdate {
 								cmd.ExecuteNonQuery();
 							}
 							catch (Exception ex) {
-								TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "CopyDataAndDropRenamedTables", ex);
+								TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "CopyDataAndDropRenamedTables", ex);
 							}
 
 							int? deletedTableCount = null;

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.Controls {
 			
 			// Enumeration values come back unboxed as int. A stored value boxed as any other type
 			// makes this cast throw.
-			if (FieldDataType == Syrofen.Support.Support.FieldDataType.Enumeration) {				
+			if (FieldDataType == Syrofen.Support.Support.FieldDataType.Enumerated) {				
 				return (int)retValue;
 			}
 

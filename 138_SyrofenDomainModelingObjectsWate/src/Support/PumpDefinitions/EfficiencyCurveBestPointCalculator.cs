@@ -138,8 +138,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
 				// The arrays replace the values set one by one above; the keyed entries are
 				// 1-based, the arrays 0-based.
-				FlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,flows);
-				EfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,efficiencies);
+				FlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,flows);
+				EfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,efficiencies);
 
 				computeResult = true;
 			}
@@ -258,7 +258,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldE_Qbep == null)
 				{
 					m_fieldE_Qbep = PumpDefinitionManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency") as IUnitizedField;
-					m_fieldE_Qbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+					m_fieldE_Qbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 				}
 				return m_fieldE_Qbep;
 			}
@@ -272,7 +272,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldQbep == null)
 				{
 					m_fieldQbep = PumpDefinitionManager.SupportElementField("BestEfficiencyPointType_BEPFlow") as IUnitizedField;
-					m_fieldQbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow_GPM;
+					m_fieldQbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				}
 				return m_fieldQbep;
 			}

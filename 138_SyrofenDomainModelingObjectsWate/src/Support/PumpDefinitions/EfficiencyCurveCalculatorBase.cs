@@ -80,8 +80,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				PumpCurveEfficiencyFlowField.SetValue(i+1,flow[i]);
 			}
 			// The stored flows are the given ones, not the speed-adjusted values used for lookup.
-			PumpCurveEfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,pumpEfficiency);
-			PumpCurveEfficiencyFlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,flow);
+			PumpCurveEfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,pumpEfficiency);
+			PumpCurveEfficiencyFlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,flow);
 			m_boolPumpCurveEfficiencyComputed = true;
 			return m_boolPumpCurveEfficiencyComputed ;
 		}

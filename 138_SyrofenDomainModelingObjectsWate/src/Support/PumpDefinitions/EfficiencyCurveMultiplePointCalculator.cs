@@ -64,8 +64,8 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				FlowField= new EfficiencyFlowGraphField(flowCollection.Count);
 				EfficiencyField= new EfficiencyGraphField(efficiencyCollection.Count);
             
-				FlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,flowCollection.ToArray());
-				EfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Replace,efficiencyCollection.ToArray());
+				FlowField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,flowCollection.ToArray());
+				EfficiencyField.SetValues(Syrofen.Support.Support.SetValuesOperation.Set,efficiencyCollection.ToArray());
 				
 				computeResult = true;
 			}
@@ -86,10 +86,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			ICollectionFieldListManager consolidatedDischargeEfficiencyCurveGroup = consolidatedDischargeEfficiencyCurve.GetValue(id) as ICollectionFieldListManager;
 			
 			IUnitizedField DischargeEfficiencyCurveFlow = consolidatedDischargeEfficiencyCurveGroup.Field("DischargeEfficiencyCurve_Discharge") as IUnitizedField;
-			DischargeEfficiencyCurveFlow.WorkingUnitIndex =UnitConversionManager.UnitIndex.Flow_GPM;
+			DischargeEfficiencyCurveFlow.WorkingUnitIndex =UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			IUnitizedField DischargeEfficiencyCurveEfficiency = consolidatedDischargeEfficiencyCurveGroup.Field("DischargeEfficiencyCurve_Efficiency") as IUnitizedField;
-			DischargeEfficiencyCurveEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			DischargeEfficiencyCurveEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 			
 			// Room for two extra entries: the zero-flow point and the maxFlow point.
 			flowCollection = new DoubleCollection((consolidatedDischargeEfficiencyCurveGroup as IListManager).Count+2);

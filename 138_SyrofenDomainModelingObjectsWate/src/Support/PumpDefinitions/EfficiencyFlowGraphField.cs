@@ -78,7 +78,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.Flow_GPM;
+                return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             }
             set
             {
@@ -89,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.Flow_GPM;
+                return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             }
         }
 
@@ -124,7 +124,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return FieldDataType.Double;
+                return FieldDataType.Real;
             }
         }
 

@@ -69,7 +69,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Percent;
+				return UnitConversionManager.UnitIndex.PercentPercent;
 			}
 			set
 			{
@@ -80,7 +80,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Percent;
+				return UnitConversionManager.UnitIndex.PercentPercent;
 			}
 		}
 
@@ -115,7 +115,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 

@@ -19,7 +19,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Flow_GPM;
+				return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			}
 			set
 			{
@@ -30,7 +30,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Flow_GPM;
+				return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			}
 		}
 	}

@@ -141,7 +141,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 

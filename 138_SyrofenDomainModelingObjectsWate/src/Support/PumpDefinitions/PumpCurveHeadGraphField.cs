@@ -21,7 +21,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Head_FT;
+				return UnitConversionManager.UnitIndex.Feet;
 			}
 			set
 			{
@@ -32,7 +32,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Head_FT;
+				return UnitConversionManager.UnitIndex.Feet;
 			}
 		}
 	}

@@ -51,7 +51,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
 				IUnitizedField fieldPumpPower = (IUnitizedField)PumpDefinitionManager.SupportElementField("ConstantPowerType_PumpPower");
 				// Power is read in horsepower before the coefficient b is built from it.
-				fieldPumpPower.WorkingUnitIndex = UnitConversionManager.UnitIndex.kW;
+				fieldPumpPower.WorkingUnitIndex = UnitConversionManager.UnitIndex.Horsepower;
 				double doublePumpPower = fieldPumpPower.GetDoubleValue(id);
 
 			
@@ -121,7 +121,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 					if((bool)fieldHasUserDefinedPeakEfficiencyMaxFlow.GetValue(id))
 					{
 						IUnitizedField fieldUserDefinedPeakEfficiencyMaxFlow = (IUnitizedField)PumpDefinitionManager.SupportElementField("IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow");
-						fieldUserDefinedPeakEfficiencyMaxFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.m3PerSec;
+						fieldUserDefinedPeakEfficiencyMaxFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 						return fieldUserDefinedPeakEfficiencyMaxFlow.GetDoubleValue(id);
 					}

@@ -160,7 +160,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			if((bool)fieldHasUserDefinedBestEfficiencyMaxFlow.GetValue(id))
 			{
 				IUnitizedField fieldUserDefinedBestEfficiencyMaxFlow = (IUnitizedField)PumpDefinitionManager.SupportElementField("IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow");
-				fieldUserDefinedBestEfficiencyMaxFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.m3PerSec;
+				fieldUserDefinedBestEfficiencyMaxFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 				return fieldUserDefinedBestEfficiencyMaxFlow.GetDoubleValue(id);
 			}
@@ -192,7 +192,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldShutoffHead == null)
 				{
 		            m_fieldShutoffHead=(IUnitizedField)PumpDefinitionManager.SupportElementField("ShutoffHead");
-					m_fieldShutoffHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.M;
+					m_fieldShutoffHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.Feet;
 				}
 				return m_fieldShutoffHead;
 			}
@@ -205,7 +205,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldDesignFlow == null)
 				{
 		            m_fieldDesignFlow=(IUnitizedField)PumpDefinitionManager.SupportElementField("DesignDischarge");
-					m_fieldDesignFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.m3PerSec;
+					m_fieldDesignFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				}
 				return m_fieldDesignFlow;
 			}
@@ -218,7 +218,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldDesignHead == null)
 				{
 		            m_fieldDesignHead=(IUnitizedField)PumpDefinitionManager.SupportElementField("DesignHead");
-					m_fieldDesignHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.M;
+					m_fieldDesignHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.Feet;
 				}
 				return m_fieldDesignHead;
 			}
@@ -231,7 +231,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldOperatingFlow == null)
 				{
 					m_fieldOperatingFlow=(IUnitizedField)PumpDefinitionManager.SupportElementField("MaxOperatingDischarge");
-					m_fieldOperatingFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.m3PerSec;
+					m_fieldOperatingFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				}
 				return m_fieldOperatingFlow;			
 			}
@@ -244,7 +244,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldOperatingHead == null)
 				{
 					m_fieldOperatingHead=(IUnitizedField)PumpDefinitionManager.SupportElementField("MaxOperatingHead");
-					m_fieldOperatingHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.M;
+					m_fieldOperatingHead.WorkingUnitIndex=UnitConversionManager.UnitIndex.Feet;
 				}
 				return m_fieldOperatingHead;				
 			}
@@ -258,7 +258,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldMaxOperatinFlow == null)
 				{
 					m_fieldMaxOperatinFlow = (IUnitizedField)PumpDefinitionManager.SupportElementField("MaxOperatingDischarge");
-					m_fieldMaxOperatinFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.m3PerSec;
+					m_fieldMaxOperatinFlow.WorkingUnitIndex=UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 				}
 				return m_fieldMaxOperatinFlow;
 			}

@@ -172,7 +172,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             {
                 //Need ability to edit ExtMaxOperating Flow
                 IUnitizedField fieldCustomMaxOperatingFlow = (IUnitizedField)PumpDefinitionManager.SupportElementField("CustomExtendedType_MaxExtendedDischarge");
-                fieldCustomMaxOperatingFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowLitersPerSecond;
+                fieldCustomMaxOperatingFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
                 double[] doubleFlow = FlowField.GetFlow();
                 double[] doubleHead = HeadField.GetHead();
@@ -304,7 +304,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                 if (m_fieldCustomMaxOperatingFlow == null)
                 {
                     m_fieldCustomMaxOperatingFlow = (IUnitizedField)PumpDefinitionManager.SupportElementField("CustomExtendedType_MaxExtendedDischarge");
-                    m_fieldCustomMaxOperatingFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.FlowLitersPerSecond;
+                    m_fieldCustomMaxOperatingFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 }
 
                 return m_fieldCustomMaxOperatingFlow;

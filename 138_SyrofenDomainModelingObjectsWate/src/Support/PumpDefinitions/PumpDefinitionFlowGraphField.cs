@@ -89,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.FlowLitersPerSecond;
+                return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             }
             set
             {
@@ -100,7 +100,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.FlowLitersPerSecond;
+                return UnitConversionManager.UnitIndex.CubicFeetPerSecond;
             }
         }
 
@@ -135,7 +135,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

@@ -89,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.HeadFeet;
+                return UnitConversionManager.UnitIndex.Feet;
             }
             // The unit is fixed, so any assignment is discarded.
             set
@@ -101,7 +101,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                return UnitConversionManager.UnitIndex.HeadFeet;
+                return UnitConversionManager.UnitIndex.Feet;
             }
         }
 
@@ -136,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Double; }
+            get { return FieldDataType.Real; }
         }
 
         public string Label

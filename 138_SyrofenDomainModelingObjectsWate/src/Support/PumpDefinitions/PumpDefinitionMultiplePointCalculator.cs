@@ -118,10 +118,10 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
             IUnitizedField headField = (IUnitizedField)currentPump.Field( "PumpCurve_Head" );
             // Heads are read in the Other1 unit and flows in Flow2, so every later computation
             // shares the same working units.
-            headField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Other1;
+            headField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
             IUnitizedField dischargeField = (IUnitizedField)currentPump.Field( "PumpCurve_Discharge" );
-            dischargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow2;
+            dischargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             IDictionary headValues = headField.GetValues();
             IDictionary dischargeValues = dischargeField.GetValues();
@@ -406,7 +406,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 
             IField hasUserDefinedMaxFlowField = PumpDefinitionManager.SupportElementField( "IdahoPumpDefinition_HasUserDefinedBestEfficiencyMaxFlow" );
             IUnitizedField maxFlowField = (IUnitizedField)PumpDefinitionManager.SupportElementField( "IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlow" );
-            maxFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow2;
+            maxFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
             if ( !CheckIfBestEfficiency )
             {

@@ -39,12 +39,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                m_fieldHead.WorkingUnitIndex = UnitConversionManager.UnitIndex.Other1;
+                m_fieldHead.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 return ElementId > 0 ? m_fieldHead.GetDoubleValue( ElementId ) : 0;
             }
             set
             {
-                m_fieldHead.WorkingUnitIndex = UnitConversionManager.UnitIndex.Other1;
+                m_fieldHead.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                 if ( ElementId > 0 )
                     ((IEditField)m_fieldHead).SetValue( ElementId, value );
             }
@@ -54,12 +54,12 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
         {
             get
             {
-                m_fieldDischarge.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow2;
+                m_fieldDischarge.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 return ElementId > 0 ? m_fieldDischarge.GetDoubleValue( ElementId ) : 0;
             }
             set
             {
-                m_fieldDischarge.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow2;
+                m_fieldDischarge.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 if ( ElementId > 0 )
                 ((IEditField)m_fieldDischarge).SetValue( ElementId, value );
             }

@@ -43,7 +43,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
             // The flag is set to true for every element, whatever operation was applied to the
             // value.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
 
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
@@ -53,7 +53,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             base.SetValues(operation, value, filterContextCollection);
 
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
 
         private IEditDomainElementField GetHasConduitChangedField()

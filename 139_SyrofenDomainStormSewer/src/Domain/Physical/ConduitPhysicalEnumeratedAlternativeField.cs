@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
             // The flag is always set to true for all elements, regardless of the operation used on
             // the value.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
 
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             base.SetValues(operation, value, filterContextCollection);
 
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
         
         private IEditDomainElementField GetHasConduitChangedField()

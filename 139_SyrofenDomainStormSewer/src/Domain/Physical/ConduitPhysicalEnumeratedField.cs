@@ -32,14 +32,14 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
         {
             base.SetValues(operation, value);
             // The bulk flag write is always SetToValue true, whatever operation changed the value.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
         {
             // The filter passes through ISelectableField, so only the matching elements are
             // flagged.
             base.SetValues(operation, value, filterContextCollection);
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
 
         /// <summary>

@@ -34,14 +34,14 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             base.SetValues(operation, value);
             // The flag is always set to true across all elements, whatever operation changed the
             // value.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
         {
             // The same filter reaches the flag through ISelectableField, so only the elements just
             // written are flagged.
             base.SetValues(operation, value, filterContextCollection);
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
 
         private IEditDomainElementField GetHasConduitChangedField()

@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
             // The flag write is always SetToValue true for all elements, independent of the
             // operation used on the text.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
 
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
@@ -51,7 +51,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             base.SetValues(operation, value, filterContextCollection);
 
             ((IAlternativeField)HasConduitChangedField).ActiveAlternativeID = ActiveAlternativeID;
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
 
         private IEditDomainElementField GetHasConduitChangedField()

@@ -34,7 +34,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
         {
             base.SetValues(operation, value);
             // Every element's flag becomes true, whatever operation was applied to the text.
-            HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+            HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
         }
 
         public override void SetValues(SetValuesOperation operation, object value, FilterContextCollection filterContextCollection)
@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             // The filter passes through ISelectableField, so only the filtered elements are
             // flagged.
             base.SetValues(operation, value, filterContextCollection);
-            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+            ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
         }
 
         

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
             {
                 // For Conduit, every element's flag is set to true regardless of the operation
                 // used on the value.
-                HasConduitChangedField.SetValues(SetValuesOperation.SetToValue, true);
+                HasConduitChangedField.SetValues(SetValuesOperation.Set, true);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Syrofen.Domain.StormSewer.Domain.Physical
 
             if (DomainElementType.Name == "Conduit")
             {
-                ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.SetToValue, true, filterContextCollection);
+                ((ISelectableField)HasConduitChangedField).SetValues(SetValuesOperation.Set, true, filterContextCollection);
             }
         }
 

@@ -97,7 +97,7 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
             {
                 // Any unit system other than SI is treated as customary, so only SI selects the
                 // metric units.
-                return (UnitSystem != UnitConversionManager.UnitSystemIndex.SI ? Unit.Fahrenheit : Unit.Celsius);
+                return (UnitSystem != UnitConversionManager.UnitSystemIndex.Si ? Unit.Fahrenheit : Unit.Celsius);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
         {
             get
             {
-                return (UnitSystem != UnitConversionManager.UnitSystemIndex.SI ? Unit.Miles : Unit.Kilometers);
+                return (UnitSystem != UnitConversionManager.UnitSystemIndex.Si ? Unit.Miles : Unit.Kilometers);
             }
         }
 
@@ -119,7 +119,7 @@ namespace Syrofen.Domain.StormSewer.Library.ClimateFile
         {
             get
             {
-                return (UnitSystem != UnitConversionManager.UnitSystemIndex.SI ? Unit.InchesPerDay : Unit.MilliMetersPerDay);
+                return (UnitSystem != UnitConversionManager.UnitSystemIndex.Si ? Unit.InchesPerDay : Unit.MilliMetersPerDay);
             }
         }
 

@@ -54,7 +54,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
    public class CollectionFieldValueCannotBeNegative : CollectionFieldValidator {
 
       public CollectionFieldValueCannotBeNegative(string fieldLabel) 
-               : base(fieldLabel, MessageKeys.Swmm_CropFactorsMustBeBetweenZeroAndOne) {}
+               : base(fieldLabel, MessageKeys.DataValMinHydrograph) {}
 
       /// <summary>
       /// Zero passes. A null value converts to 0 and passes, NaN fails, and a non-numeric string

@@ -57,7 +57,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
    public class CollectionFieldFactory {
       public CollectionFieldValidator GetNewFieldValidator(MessageKeys key, string fieldLabel) {
          switch (key) {
-            case MessageKeys.Swmm_CropFactorsMustBeBetweenZeroAndOne:
+            case MessageKeys.DataValMinHydrograph:
                return new CollectionFieldValueCannotBeNegative(fieldLabel);
          }
          throw new System.ArgumentOutOfRangeException();

@@ -76,7 +76,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             ICollectionFieldListManager irregularChannelData = (ICollectionFieldListManager)FieldMap["IrregularChannelCollection"].GetValue(catClass.ID);
             // Station and elevation are both read in length working units, so the rise below uses
             // the same unit.
-            catClass.IrregularStationElevationCurve = DataLoaderHelperLibrary.ConvertCollectionToCurve(irregularChannelData, "IrregularChannelCollection_Station", UnitConversionManager.UnitIndex.Length, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Length);
+            catClass.IrregularStationElevationCurve = DataLoaderHelperLibrary.ConvertCollectionToCurve(irregularChannelData, "IrregularChannelCollection_Station", UnitConversionManager.UnitIndex.Meters, "IrregularChannelCollection_Elevation", UnitConversionManager.UnitIndex.Meters);
             double minVal = Double.MaxValue;
             double maxVal = Double.MinValue;
             foreach (GeometryPoint pnt in catClass.IrregularStationElevationCurve)
@@ -190,8 +190,8 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             IrregularClosedSectionSize size = new IrregularClosedSectionSize();
             ICollectionFieldListManager irregularCurveData = (ICollectionFieldListManager)CollectionVal("IrregClosedDepthWidthCurve", index);
             size.DepthWidthCurve = DataLoaderHelperLibrary.ConvertCollectionToCurve(irregularCurveData,
-                                                                                    "IrregClosedDepthWidthCurve_IrregClosedElevation", UnitConversionManager.UnitIndex.Length,
-                                                                                    "IrregClosedDepthWidthCurve_IrregClosedWidth", UnitConversionManager.UnitIndex.Length);
+                                                                                    "IrregClosedDepthWidthCurve_IrregClosedElevation", UnitConversionManager.UnitIndex.Meters,
+                                                                                    "IrregClosedDepthWidthCurve_IrregClosedWidth", UnitConversionManager.UnitIndex.Meters);
 
             double minY = Double.MaxValue;
             double maxY = Double.MinValue;
@@ -250,47 +250,47 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
                 case CatalogConduitShapeEnum.PipeArch:
                     rise = "ClassSizeCollection_Rise";
                     span = "ClassSizeCollection_Span";
-                    InitializeCollectionField(rise,UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_FullArea",UnitConversionManager.UnitIndex.Area);
-                    InitializeCollectionField("ClassSizeCollection_BottomDistance", UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_BottomRadius", UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_CornerRadius", UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_TopRadius", UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise,UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_FullArea",UnitConversionManager.UnitIndex.SquareMeters);
+                    InitializeCollectionField("ClassSizeCollection_BottomDistance", UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_BottomRadius", UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_CornerRadius", UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_TopRadius", UnitConversionManager.UnitIndex.Meters);
                     return GetPipeArchShapeData;
                 case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     InitializeCollectionField("IrregClosedDepthWidthCurve");
                     return GetIrregularClosedSectionData;
                 case CatalogConduitShapeEnum.CircularPipe:
                     rise = "ClassSizeCollection_InsideDiameter";
-                    InitializeCollectionField(rise,UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise,UnitConversionManager.UnitIndex.Meters);
                     return GetCircularShapeData;
                 case CatalogConduitShapeEnum.TrapezoidalChannel:
                     rise = "ClassSizeCollection_Rise";
-                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_BottomWidth", UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_RightSideSlope", UnitConversionManager.UnitIndex.Slope);
-                    InitializeCollectionField("ClassSizeCollection_LeftSideSlope", UnitConversionManager.UnitIndex.Slope);
+                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_BottomWidth", UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_RightSideSlope", UnitConversionManager.UnitIndex.MeterPerMeter);
+                    InitializeCollectionField("ClassSizeCollection_LeftSideSlope", UnitConversionManager.UnitIndex.MeterPerMeter);
                     return GetTrapezoidalShapeData;
                 case CatalogConduitShapeEnum.RectTriangleChannel:
                     rise = "ClassSizeCollection_Rise";
                     span = "ClassSizeCollection_Span";
-                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Meters);
                     return GetRectangualrTriangularShapeData;
                 case CatalogConduitShapeEnum.RectRoundChannel:
                     rise = "ClassSizeCollection_Rise";
                     span = "ClassSizeCollection_Span";
-                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField("ClassSizeCollection_RectBottomRadius", UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField("ClassSizeCollection_RectBottomRadius", UnitConversionManager.UnitIndex.Meters);
                     return GetRectangularRoundShapeData;
                 case CatalogConduitShapeEnum.PowerChannel:
                     rise = "ClassSizeCollection_Rise";
                     span = "ClassSizeCollection_Span";
-                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Meters);
                     // The exponent is registered without a unit, so no unit conversion is set on
                     // it.
                     InitializeCollectionField("ClassSizeCollection_PowerExponenet");
@@ -299,8 +299,8 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
                 default:
                     rise = "ClassSizeCollection_Rise";
                     span = "ClassSizeCollection_Span";
-                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Length);
-                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Length);
+                    InitializeCollectionField(rise, UnitConversionManager.UnitIndex.Meters);
+                    InitializeCollectionField(span, UnitConversionManager.UnitIndex.Meters);
                     return GetBasicShapeData;
 	        }
         }

@@ -9,7 +9,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
     /// </summary>
     public class ReferenceNoLongerExistsValidator : FieldValidator {
 
-        public ReferenceNoLongerExistsValidator(ValidationManager manager) : base(MessageKeys.ReferenceDoesNotExist, NotificationLevel.Severe, manager) {
+        public ReferenceNoLongerExistsValidator(ValidationManager manager) : base(MessageKeys.ReferenceDoesNotExist, NotificationLevel.Error, manager) {
         }
 
         protected override IUserNotification GetUserNotification(int elementID, int elementType, string fieldLabel) {

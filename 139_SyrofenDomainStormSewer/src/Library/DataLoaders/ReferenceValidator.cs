@@ -10,7 +10,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
     public class ReferenceValidatorGeneric : FieldValidator {
 
         public ReferenceValidatorGeneric(MessageKeys messageKey, bool useFieldLabelAsParameter, ValidationManager validManager)
-            : base(messageKey, NotificationLevel.Severe, validManager) {
+            : base(messageKey, NotificationLevel.Error, validManager) {
                 this.UseFieldLabelAsParameter = useFieldLabelAsParameter;
         }
 

@@ -10,7 +10,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
     public class ValCannotBeNegativeValidator : FieldValidator {
 
         public ValCannotBeNegativeValidator(ValidationManager validManager)
-            : base(MessageKeys.ValCannotBeNegative, NotificationLevel.Severe, validManager) {
+            : base(MessageKeys.ValCannotBeNegative, NotificationLevel.Error, validManager) {
 
         }
 

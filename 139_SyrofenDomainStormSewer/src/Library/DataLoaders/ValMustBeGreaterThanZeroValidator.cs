@@ -9,7 +9,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
     public class ValMustBeGreaterThanZeroValidator : GenericValMustBeGreaterThanZeroValidator {
 
         public ValMustBeGreaterThanZeroValidator(ValidationManager validManager)
-            : base(MessageKeys.ValMustBeGreaterThanZero, NotificationLevel.Severe, validManager, true) {
+            : base(MessageKeys.ValMustBeGreaterThanZero, NotificationLevel.Error, validManager, true) {
         }
 
 

@@ -64,7 +64,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
 
         public void AddNotification(IUserNotification notification) {
             
-            if (notification.Level == NotificationLevel.Severe) {
+            if (notification.Level == NotificationLevel.Error) {
                 _IsCurrentlyValid = false;
             }
             _Notifications.Add(notification);

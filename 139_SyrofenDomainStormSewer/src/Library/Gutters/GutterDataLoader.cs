@@ -54,7 +54,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         {
             FilterContext filter = new FilterContext();
             filter.Field = Data.GetAlternativeField(fieldName, altType, DomainElementType.Gutter,
-                                                    Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet);
+                                                    Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
             filter.ComparisonOperator = op;
             filter.Value = value;
 
@@ -315,81 +315,81 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         protected override void InitializeFields()
         {
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters,
                               "Physical_UserDefinedLength");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_IsUserDefinedLength");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterLinkGutterType");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_GutterManningsN");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "CatalogGutterType_CatalogGutterID");
 
             AddFieldToDataMap(AlternativeType.Network, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMITopologyStartNodeID");
 
             AddFieldToDataMap(AlternativeType.Network, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMITopologyStopNodeID");
 
             AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_DesignInletDesign");
 
             AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_SpecifyLocalInletConstraints");
 
             AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_LocalMaximumSpreadInSag");
 
             AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_LocalMaximumDepthInSag");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "InletLocation");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "OnGradeType_LongitudinalSlope");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_SetRimToGroundElevation");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_RimElevation");
 
             AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_GroundElevation");
 
             AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMIGeometryScaledLength");
 
             // The section count is registered separately from the collection itself, because
             // GetVariableSectionData reads the count first.
             AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterSectionCollectionCount");
 
             AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+                              Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterSectionCollection");
         }
     }

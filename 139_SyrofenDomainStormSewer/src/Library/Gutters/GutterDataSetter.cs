@@ -17,7 +17,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		private void InitializeFields()
 		{
 			_Factory.DataManager.AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
 						  "GutterSectionCollection");
 		}
 
@@ -32,7 +32,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 				gutter.ID,
 				"GutterSectionCollection",
 				AlternativeType.Scenario,
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet) as ICollectionFieldListManager;
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None) as ICollectionFieldListManager;
 
 			if (SectionManager.Count > 0)
 				SectionManager.Clear();
@@ -78,7 +78,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 				"GutterSectionCollection",
 				AlternativeType.Scenario,
 				SectionManager,
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet);
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
 		}
 
 		private void SetParabolicData(IParabolicGutterSection section)

@@ -70,7 +70,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
             base.InitializeValidatorManager();
             // Runs after the base validators and adds a zero-to-hundred range check reported at
             // Error level.
-            ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.OutOfBounds_ZeroToHundred, NotificationLevel.Error, ValidationManager));
+            ValidationManager.AddFieldValidator(new GenericValidator(MessageKeys.GutterHasNoSections, NotificationLevel.Error, ValidationManager));
         }
         #endregion
     }

@@ -117,7 +117,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
             (AlternativeType.Topological, DomainElementType.Gutter, new [] { "HMITopologyStartNodeID", "HMITopologyStopNodeID"});
          AddFieldToDataMap
             (AlternativeType.Measured, DomainElementType.Gutter,
-                                       UnitConversionManager.UnitIndex.Length, "HMIGeometryScaledLength");
+                                       UnitConversionManager.UnitIndex.Meters, "HMIGeometryScaledLength");
          AddFieldsToDataMap
             (AlternativeType.Physical, DomainElementType.CatchBasin,
                                       new[] {

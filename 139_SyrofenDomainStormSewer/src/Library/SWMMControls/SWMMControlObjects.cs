@@ -81,7 +81,7 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
                     _IsFlowAttribute = false;
                     // Volume thresholds are read as cubic meters under metric flow units and as
                     // cubic feet otherwise.
-                    _SourceValUnit = UnitSystem == UnitConversionManager.UnitSystemIndex.MetricUnitSystemIndex ? Unit.CubicMeters : Unit.CubicFeet;
+                    _SourceValUnit = UnitSystem == UnitConversionManager.UnitSystemIndex.Si ? Unit.CubicMeters : Unit.CubicFeet;
                     _TargetValUnit = TargetVolumeUnit;
                     break;
                 case "HEAD":
@@ -90,7 +90,7 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
                     _IsFlowAttribute = false;
                     // Head and depth thresholds are read as meters under metric flow units and as
                     // feet otherwise.
-                    _SourceValUnit = UnitSystem == UnitConversionManager.UnitSystemIndex.MetricUnitSystemIndex ? Unit.Meters : Unit.Feet;
+                    _SourceValUnit = UnitSystem == UnitConversionManager.UnitSystemIndex.Si ? Unit.Meters : Unit.Feet;
                     _TargetValUnit = TargetLengthUnit;
                     break;
                 default:
@@ -251,12 +251,12 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
         {
             switch (flowUnit)
             {
-                case UnitConversionManager.UnitIndex.cubicMeterPerSecondIndex:
-                case UnitConversionManager.UnitIndex.litersPerSecondIndex:
-                case UnitConversionManager.UnitIndex.millionLitersPerDayIndex:
-                    return UnitConversionManager.UnitSystemIndex.MetricUnitSystemIndex;
+                case UnitConversionManager.UnitIndex.CubicMetersPerSecond:
+                case UnitConversionManager.UnitIndex.LitersPerSecond:
+                case UnitConversionManager.UnitIndex.MillionLitersPerDay:
+                    return UnitConversionManager.UnitSystemIndex.Si;
                 default:
-                    return UnitConversionManager.UnitSystemIndex.UsUnitSystemIndex;
+                    return UnitConversionManager.UnitSystemIndex.UsCustomary;
             }
         }
 
@@ -376,9 +376,9 @@ namespace Syrofen.Domain.StormSewer.Library.SWMMControls
         {
             switch (unitSystem)
             {
-                case UnitConversionManager.UnitSystemIndex.MetricUnitSystemIndex:
+                case UnitConversionManager.UnitSystemIndex.Si:
                     return siUnit;
-                case UnitConversionManager.UnitSystemIndex.UsUnitSystemIndex:
+                case UnitConversionManager.UnitSystemIndex.UsCustomary:
                 default:
                     return usUnit;
             }

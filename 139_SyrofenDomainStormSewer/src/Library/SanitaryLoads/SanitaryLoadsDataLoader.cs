@@ -58,9 +58,9 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         private void ApplyPatternLoad(int id)
         {
-            int? patternID = ((int?)GetValidatedFieldValue(id, "PropertyConnectionSanitaryPatternLoadType_PatternID", MessageKeys.DataValMinPattern));
+            int? patternID = ((int?)GetValidatedFieldValue(id, "PropertyConnectionSanitaryPatternLoadType_PatternID", MessageKeys.ReferenceDoesNotExist));
             // The minimum base flow message depends on whether a pattern is set.
-            MessageKeys baseFlowMinMessageKey = patternID == null ? MessageKeys.DataValMinBaseFlowNoPattern : MessageKeys.DataValMinBaseFlowWithPattern;
+            MessageKeys baseFlowMinMessageKey = patternID == null ? MessageKeys.ValCannotBeNegative : MessageKeys.ValMustBeGreaterThanZero;
             double baseFlow = (double)GetValidatedFieldValue(id, "PropertyConnectionSanitaryPatternLoadType_BaseFlow", baseFlowMinMessageKey);
             // A zero or negative base flow adds no entry, although it has already been validated.
             if (baseFlow > 0)
@@ -74,9 +74,9 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
             int? loadID = (int?)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
             if (loadID != null)
             {
-                Validate(MessageKeys.DataValMinUnitLoad, id, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId", loadID.Value);
+                Validate(MessageKeys.InvalidReference, id, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId", loadID.Value);
                 double count = (double)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
-                Validate(MessageKeys.DataValMinBaseFlowWithPattern, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
+                Validate(MessageKeys.ValMustBeGreaterThanZero, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
                 CurrentNode.AddUnitLoad(count, loadID);
             }
         }
@@ -87,12 +87,12 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
             double count = (double)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
             // A unit load only contributes when it has an ID and its unit count passes validation.
             // For example, 10 units at 0.002 cfs each gives a 0.02 cfs pattern load.
-            if(loadID != null && Validate(MessageKeys.DataValMinBaseFlowWithPattern, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count))
+            if(loadID != null && Validate(MessageKeys.ValMustBeGreaterThanZero, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count))
                 ApplyUnitLoadAsPattern(loadID.Value, count);
             else if(loadID == null && count != 0)
             {
-                SanFactory.ValidationManager.ApplyMessage(MessageKeys.DataValMinUnitLoad, id, (int)DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
-                Validate(MessageKeys.DataValMinBaseFlowNoPattern, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
+                SanFactory.ValidationManager.ApplyMessage(MessageKeys.InvalidReference, id, (int)DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
+                Validate(MessageKeys.ValCannotBeNegative, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
             }
                 
         }
@@ -106,9 +106,9 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
                 IUnitizedField timeField = (IUnitizedField)collection.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Time");
                 // Time is read in hours, and the curve is built in hours and cubic feet per
                 // second, so both read values must be in those units.
-                timeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.hourIndex; 
+                timeField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours; 
                 IUnitizedField flowField = (IUnitizedField)collection.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Flow");
-                ICurve curve = new Curve(Syrofen.Support.Units.UnitConversionManager.UnitIndex.hourIndex, Syrofen.Support.Units.UnitConversionManager.UnitIndex.cubicFeetPerSecondIndex);
+                ICurve curve = new Curve(Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours, Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicFeetPerSecond);
                 for (var i = 0; i < count; i++)
                 {
                     double timeInHours = timeField.GetDoubleValue(i);

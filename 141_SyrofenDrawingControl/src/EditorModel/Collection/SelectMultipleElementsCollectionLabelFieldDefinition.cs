@@ -34,7 +34,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Collection
 		{
 			get
 			{
-				return FieldDataType.String;
+				return FieldDataType.Text;
 			}
 		}
 		#endregion

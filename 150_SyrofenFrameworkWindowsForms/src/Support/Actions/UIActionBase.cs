@@ -176,7 +176,7 @@ namespace Syrofen.Framework.Windows.Forms.Support.Actions
 		protected void ShowException( IApplicationModel applicationModel, Exception e )
 		{
 			// The full exception goes to the trace at high level; the user sees only its message.
-			TraceLibrary.WriteLine( HmTraceLevel.High, this, "ShowException", e );
+			TraceLibrary.WriteLine( HmTraceLevel.Release, this, "ShowException", e );
 			ShowWarning( applicationModel, e.Message );
 		}
 

@@ -1438,7 +1438,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 && TableModel.AllowEdit && AllowGlobalEdit
                 && ((IDomainFieldDefinition)acolumndef.FieldDefinition).SupportsSetValues)
             {
-                if (acolumndef.FieldDefinition.FieldDataType != FieldDataType.Choice)
+                if (acolumndef.FieldDefinition.FieldDataType != FieldDataType.Enumerated)
                 {
                     if ((TableModel is ISelectableTableEditorModel))
                     {
@@ -2117,7 +2117,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             {
                 // Any model write failure is logged and dropped, so the grid keeps the edited text
                 // until the next repaint.
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleSaveCellInfo", ex.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleSaveCellInfo", ex.ToString());
             }
         }
 
@@ -3924,7 +3924,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 case FieldDataType.Real:
                 case FieldDataType.Text:
                 case FieldDataType.Boolean:
-                case FieldDataType.Date:    
+                case FieldDataType.DateTime:    
                     return true;
             }
 
@@ -4220,7 +4220,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 case FieldDataType.Real:
                 case FieldDataType.DateTime:
                 case FieldDataType.Text:
-                case FieldDataType.Choice:
+                case FieldDataType.Enumerated:
                 case FieldDataType.Collection:
                     // Colour fields get a colour picker whatever their data type; a single extra
                     // command gives a text box with a button.

@@ -950,10 +950,10 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             areaPoints = allAreaPoints.ToArray();
             // The export path sorts the combined points by X instead of slicing per adapter, so
             // per-adapter order does not matter here.
-            Array.Sort(areaPoints, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.X));
+            Array.Sort(areaPoints, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.IncreasingX));
 
             linePoints = allLinePoints.ToArray();
-            Array.Sort(linePoints, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.X));
+            Array.Sort(linePoints, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.IncreasingX));
         }
 
         /// <summary>
@@ -1028,7 +1028,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             }
 
             points = allAreaPoints.ToArray();
-            Array.Sort(points, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.X));
+            Array.Sort(points, new Syrofen.Support.Support.GeometryPointComparer(Syrofen.Support.Support.GeometryPointComparer.CompareType.IncreasingX));
         }
 
         /// <summary>

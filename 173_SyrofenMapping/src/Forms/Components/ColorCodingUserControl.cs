@@ -201,7 +201,7 @@ namespace Syrofen.Mapping.Forms.Components
 			// 
 			// colorMappingUserControl
 			// 
-			this.colorMappingUserControl.FieldDataType = FieldDataType.Double;
+			this.colorMappingUserControl.FieldDataType = FieldDataType.Real;
 			this.colorMappingUserControl.SyrofenContainerControlModel = null;
 			this.colorMappingUserControl.Location = new System.Drawing.Point(317, 0);
 			this.colorMappingUserControl.Name = "colorMappingUserControl";

@@ -51,7 +51,7 @@ namespace Syrofen.Mapping.Forms.Components
         /// Double is the default, so the numeric grid is active first. It is also the only grid
         /// that the designer leaves visible.
         /// </summary>
-        private FieldDataType m_fieldDataType = FieldDataType.Double;
+        private FieldDataType m_fieldDataType = FieldDataType.Real;
         private IDomainField m_SelectedDomainElementField;
         private bool m_boolMinimumHasUnits;
         private bool m_boolMaximumHasUnits;
@@ -371,10 +371,10 @@ namespace Syrofen.Mapping.Forms.Components
             // Every table gets a new model that shares the same ColorMappingManager, so Invert and
             // Initialize act on data common to all tables.
             fgcDateTimeColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.DateTime, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
-            fgcNumericalInputColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Double, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
-            fgcEnumeratedColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Enumeration, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
+            fgcNumericalInputColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Real, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
+            fgcEnumeratedColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Enumerated, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
             fgcTextColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Text, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
-            fgcReferenceColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Reference, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
+            fgcReferenceColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Referenced, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
             fgcBooleanColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Boolean, oManager, "ColorMapping", CurrentNumericPresentationManager, field);
 
             // This order matters. Column definitions are rebuilt on the new models first, and then
@@ -436,7 +436,7 @@ namespace Syrofen.Mapping.Forms.Components
                     boolBoolean = true;
                     boolGroupBox = true;
                     break;
-                case FieldDataType.Enumeration:
+                case FieldDataType.Enumerated:
                     m_CurrentColorMappingEditorModel = (ColorMappingEditorModel)fgcEnumeratedColorMap.TableModel;
                     m_CurrentFlexGridControl = fgcEnumeratedColorMap;
                     ((EnumerationColorMappingTableEditorModel)m_CurrentColorMappingEditorModel).EnumeratedField = (IEnumeratedField)SelectedDomainElementField;
@@ -449,7 +449,7 @@ namespace Syrofen.Mapping.Forms.Components
                     boolText = true;
                     boolGroupBox = true;
                     break;
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     m_CurrentColorMappingEditorModel = (ColorMappingEditorModel)fgcReferenceColorMap.TableModel;
                     m_CurrentFlexGridControl = fgcReferenceColorMap;
                     ((ReferenceColorMappingTableEditorModel)m_CurrentColorMappingEditorModel).ReferenceField = (IReferenceField)SelectedDomainElementField;
@@ -472,7 +472,7 @@ namespace Syrofen.Mapping.Forms.Components
                     MaximumHasUnits = false;
                     break;
                 case FieldDataType.Integer:
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     m_CurrentColorMappingEditorModel = (ColorMappingEditorModel)fgcNumericalInputColorMap.TableModel;
                     m_CurrentFlexGridControl = fgcNumericalInputColorMap;
                     ShowMinMax = true;
@@ -753,10 +753,10 @@ namespace Syrofen.Mapping.Forms.Components
             ColorMappingManager oManager = modelElementSymbologyColorCodingDefinition.ColorMappingManager;
             IField fCurrent = ColorMappingUserControlModel.ElementSymbologyColorCodingDefinitionEditorModel.SelectedDomainElementField;
             fgcDateTimeColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.DateTime, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
-            fgcNumericalInputColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Double, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
-            fgcEnumeratedColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Enumeration, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
+            fgcNumericalInputColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Real, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
+            fgcEnumeratedColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Enumerated, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
             fgcTextColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Text, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
-            fgcReferenceColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Reference, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
+            fgcReferenceColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Referenced, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
             fgcBooleanColorMap.TableModel = ColorMappingUserControlModel.NewColorMappingTableEditorModel(FieldDataType.Boolean, oManager, "ColorMapping", CurrentNumericPresentationManager, fCurrent);
 
             // RefreshActiveColorMap casts each grid's TableModel, so it must follow the

@@ -1024,7 +1024,7 @@ namespace Syrofen.Mapping.Forms.Components
             }
             catch(ArgumentException ex)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Verbose, typeof(ElementSymbologyUserControl), "RefreshBoundControls", ex);
+               TraceLibrary.WriteLine(HmTraceLevel.Debug2, typeof(ElementSymbologyUserControl), "RefreshBoundControls", ex);
             }
          }
       }

@@ -435,7 +435,7 @@ namespace Syrofen.Mapping.Forms.Components
 				{
 					windowOwner = PropertyGridUserControlModel.CurrentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow;
 				}
-				MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.PromptWildcardsChangedWithSQLite, DialogResult.OK, windowOwner as IWin32Window,
+				MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.WildcardsChangedWithSQLite, DialogResult.OK, windowOwner as IWin32Window,
 					TextManager.Current["hmfc_info_WildcardsChangedWithSQLite"], PropertyGridUserControlModel.ApplicationDescription.Label,
 					MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1,
 					PropertyGridUserControlModel.ApplicationDescription.HelpFile, "76022");

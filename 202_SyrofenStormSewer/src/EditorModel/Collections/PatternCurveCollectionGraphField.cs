@@ -101,7 +101,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 

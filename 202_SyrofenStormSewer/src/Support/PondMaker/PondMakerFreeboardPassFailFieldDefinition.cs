@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 			get
 			{
 				if (DisplayType == PondMakerToleranceDisplayTypeEnum.PassFail)
-					return FieldDataType.String;
+					return FieldDataType.Text;
 				else
 					return FieldDataType.Numerical;
 			}

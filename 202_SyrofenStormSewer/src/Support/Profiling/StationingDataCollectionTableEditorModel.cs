@@ -100,7 +100,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 			public FieldDataType FieldDataType
 			{
-				get {return FieldDataType.LongString;}
+				get {return FieldDataType.LongText;}
 			}
 
 			public string Category

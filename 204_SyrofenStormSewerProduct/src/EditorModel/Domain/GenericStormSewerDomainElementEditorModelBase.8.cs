@@ -147,16 +147,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			{
 			// Provides intrinsic data accessors (ie ToString())
 			case FieldDataType.Boolean:
-			case FieldDataType.Double:
+			case FieldDataType.Real:
 			case FieldDataType.Integer:
-			case FieldDataType.String:
+			case FieldDataType.Text:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			// Has a custom accessor...
 			case FieldDataType.UnitizedDouble:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this.NumericPresentationManager[((IDomainField)aresultField).FieldType.NumericFormatterName], this, DomainElementManager);
 
-			case FieldDataType.Enum:
+			case FieldDataType.Enumerated:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			case FieldDataType.Collection:

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
     protected override IAvailableScenario NewAvailableScenario(IScenario scenario)
     {
-      if (Product == HmiProductBeta.StormCAD)
+      if (Product == HmiProductBeta.Melrevik)
       {
         return new StormCADAvailableScenario(scenario, ((IProject)DomainProject).NumericPresentationManager,
                                              new IsProjectOpenDelegate(IsProjectOpened));

@@ -331,7 +331,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			}
 			finally
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetNetworkParser.Finally()",
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetNetworkParser.Finally()",
 					"EndTask(), CloseStatus()");
 			}
 		}
@@ -1172,7 +1172,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			if (progressindicator == null)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this,
+				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this,
 					"AddTask", "IProgressIndicator is null?");
 			}
 			else

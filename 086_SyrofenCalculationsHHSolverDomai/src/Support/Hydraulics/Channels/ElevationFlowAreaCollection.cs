@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels
 		#region constructor
 
 		public ElevationFlowAreaCollection()
-			: base(UnitConversionManager.UnitIndex.Length, UnitConversionManager.UnitIndex.Flow)
+			: base(UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicMetersPerSecond)
 		{
 		}
 

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels
 		#region constructor
 
 		public ElevationFlowCollection()
-			: base(UnitConversionManager.UnitIndex.Length, UnitConversionManager.UnitIndex.Flow)
+			: base(UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicMetersPerSecond)
 		{
 		}
 

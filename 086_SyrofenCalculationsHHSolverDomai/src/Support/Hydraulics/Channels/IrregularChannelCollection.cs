@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Hydraulics.Channels
 		#region Constructors
 
 		public IrregularChannelCollection()
-			: base(UnitConversionManager.UnitIndex.Length, UnitConversionManager.UnitIndex.Length)
+			: base(UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.Meters)
 		{
 		}
 

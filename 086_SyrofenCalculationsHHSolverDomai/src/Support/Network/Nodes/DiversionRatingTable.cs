@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 			if (!this.DataTable.Columns.Contains(text))
 			{
 				DataColumn dc = this.DataTable.Columns.Add(text, typeof(double));
-				IDiversionRatingTableField diversionRatingTableField = new DiversionRatingTableField(Guid.NewGuid(), dc, this.MainDataView, UnitConversionManager.UnitIndex.Flow, this.FlowFormatter.Name, this);
+				IDiversionRatingTableField diversionRatingTableField = new DiversionRatingTableField(Guid.NewGuid(), dc, this.MainDataView, UnitConversionManager.UnitIndex.CubicMetersPerSecond, this.FlowFormatter.Name, this);
 				diversionRatingTableField.OutfallID = outfallID;
 				diversionRatingTableField.OutfallLabel = outfallLabel;
 				if (outfallID > 0)
@@ -161,7 +161,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 
 		public void AddElevation(double headwater)
 		{
-			this.AddElevation(headwater, UnitConversionManager.UnitIndex.Depth);
+			this.AddElevation(headwater, UnitConversionManager.UnitIndex.Meters);
 		}
 
 		/// <summary>
@@ -318,7 +318,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes
 		private void InitializeDefaultFields()
 		{
 			DataColumn dataColumn = this.DataTable.Columns["PondElevationFlowCurve_PondElevation"];
-			DiversionRatingTableField diversionRatingTableField = new DiversionRatingTableField(Guid.NewGuid(), dataColumn, this.MainDataView, UnitConversionManager.UnitIndex.Depth, this.ElevationFormatter.Name, this);
+			DiversionRatingTableField diversionRatingTableField = new DiversionRatingTableField(Guid.NewGuid(), dataColumn, this.MainDataView, UnitConversionManager.UnitIndex.Meters, this.ElevationFormatter.Name, this);
 			diversionRatingTableField.OutfallID = -1;
 			diversionRatingTableField.OutfallLabel = "Headwater";
 			this.Fields.Add(diversionRatingTableField);

@@ -212,14 +212,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			ICrossElementFieldListManager crossElementFieldListManager = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			IField field = crossElementFieldListManager.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection fccStormIdentifier = new FilterContextCollection();
-			fccStormIdentifier.Add(field, ComparisonOperator.Equals, localStormEventGuid.ToString());
+			fccStormIdentifier.Add(field, ComparisonOperator.EqualTo, localStormEventGuid.ToString());
 			crossElementFieldListManager.Reload(new SortContextCollection(), fccStormIdentifier);
 			IField field2 = crossElementFieldListManager.Field("ElementID");
 			string result = string.Empty;
 			if (field2.GetValue(0) != DBNull.Value)
 			{
 				IUnitizedField unitizedField = crossElementFieldListManager.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-				unitizedField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Ratio;
+				unitizedField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
 				result = unitizedField.GetDoubleValue(0).ToString();
 			}
 			return result;

@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 				= timeElevationCurveListManager.Field("TimeElevationCurve_TideElevation") as IUnitizedField;
 
 			timeCollectionField.WorkingUnitIndex = UnitIndex.TimeStep;
-			elevationCollectionField.WorkingUnitIndex = UnitIndex.Length;
+			elevationCollectionField.WorkingUnitIndex = UnitIndex.Meters;
 
 			for (int i = 0; i < timeElevationCurveListManager.Count; i++)
 			{

@@ -173,7 +173,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 			else if(volType == VolumeTypeEnum.SIPondVolume)
 			{
-				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.SI);
+				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.Si);
 			}
 			else
 			{

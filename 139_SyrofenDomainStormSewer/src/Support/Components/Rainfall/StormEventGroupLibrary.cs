@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer.Support.Components.Rainfall
 
 		public static double[] ComputeIDFCurveEquation(double[] durations, double a, double b, double n, UnitConversionManager.UnitIndex durationUnitIndex)
 		{
-			return ComputeIDFCurveEquation(durations, a, b, n, durationUnitIndex, UnitConversionManager.UnitIndex.Primary);
+			return ComputeIDFCurveEquation(durations, a, b, n, durationUnitIndex, UnitConversionManager.UnitIndex.None);
 		}
 
 		/// <summary>

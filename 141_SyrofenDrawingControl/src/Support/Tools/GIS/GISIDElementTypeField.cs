@@ -96,7 +96,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.String; }
+         get { return FieldDataType.Text; }
       }
 
       public string Category

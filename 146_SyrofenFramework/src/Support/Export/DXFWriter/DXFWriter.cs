@@ -70,7 +70,7 @@ namespace Syrofen.Framework.Support.Export.DXFWriter
             catch (Exception e)
             {
                 // Opening errors are traced at Critical level instead of being thrown.
-                TraceLibrary.WriteLine(HmTraceLevel.Critical, this, "Write", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Write", e);
                 return false;
             }
             Write(stream);

@@ -55,9 +55,9 @@ namespace Syrofen.Framework.Windows.Forms.Support.Actions.CONNECT
 			IWin32Window ownerWindow = applicationModel.UserInterface.OwnerWindow as IWin32Window;           
 
             // The prompt goes through the stored-response message box, keyed by
-            // PromptKey.CONNECTProjectOptions, with the user options passed in.
+            // PromptKey.CONNECTProjectAssociation, with the user options passed in.
             MessageBoxLibrary.ShowCONNECTStoredResponseMessageBox(
-                PromptKey.CONNECTProjectOptions,
+                PromptKey.CONNECTProjectAssociation,
                 DialogResult.OK,
                 ownerWindow,
                 TextManager.Current["CONNECTProjectAssociationPrompt"],                

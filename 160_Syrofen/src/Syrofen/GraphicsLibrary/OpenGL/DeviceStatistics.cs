@@ -22,23 +22,23 @@ namespace Syrofen.GraphicsLibrary.OpenGL
             sortedStrArray = null;
 
             devStatistics = new DeviceStatistics();
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "GLVersion    = " + devStatistics.GLVersion);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "GLVersion    = " + devStatistics.GLVersion);
 
             sortedStrArray = devStatistics.GLExtensions;
             // Sorted in place so the log order does not depend on the driver's order.
             System.Array.Sort(sortedStrArray);
             for (int i = 0; i < sortedStrArray.Length; i++)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, "GLExtension  = " + sortedStrArray[i]);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, "GLExtension  = " + sortedStrArray[i]);
             }
 
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "GLUVersion   = " + devStatistics.GLUVersion);
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "GLUVersion   = " + devStatistics.GLUVersion);
 
             sortedStrArray = devStatistics.GLUExtensions;
             System.Array.Sort(sortedStrArray);
             for (int i = 0; i < sortedStrArray.Length; i++)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, "GLUExtension  = " + sortedStrArray[i]);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, "GLUExtension  = " + sortedStrArray[i]);
             }
         }
 

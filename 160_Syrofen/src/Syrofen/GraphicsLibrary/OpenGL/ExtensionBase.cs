@@ -110,7 +110,7 @@ namespace Syrofen.GraphicsLibrary.OpenGL
             //indicating such.
             if (m_isSupported == false)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, "Extension '" + name + "' is NOT supported");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Extension '" + name + "' is NOT supported");
             }
         }
         #endregion

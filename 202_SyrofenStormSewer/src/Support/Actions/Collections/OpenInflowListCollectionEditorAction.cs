@@ -108,8 +108,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                 switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
                 {
                     case HmiProductBeta.PondPackCivilD:
-                    case HmiProductBeta.SewerCAD:
-                    case HmiProductBeta.PondPack:
+                    case HmiProductBeta.Zendadex:
+                    case HmiProductBeta.Montana:
                         return true;
                     case HmiProductBeta.SWMM:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                                 return false;
                         }
                         return true; //For all other Domain Element Type
-                    case HmiProductBeta.StormCAD:
+                    case HmiProductBeta.Melrevik:
                     case HmiProductBeta.StormNETEngine:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
                         {

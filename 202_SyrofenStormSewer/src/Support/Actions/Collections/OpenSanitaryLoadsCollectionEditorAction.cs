@@ -101,8 +101,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             edit.EnabledDelegate = delegate {
                 switch ((HmiProductBeta) applicationModel.Description.HmiProduct)
                 {
-                    case HmiProductBeta.SewerCAD:
-                    case HmiProductBeta.PondPack:
+                    case HmiProductBeta.Zendadex:
+                    case HmiProductBeta.Montana:
                         return true;
 
                     case HmiProductBeta.SWMM:

@@ -101,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         // at are never selected.
         endStructureManholesFilterContext.IdsToFilter = uniqueEndNodeIDsForThisModel;
         endStructureManholesFilterContext.Add(structInletHeadlossField,
-                                              ComparisonOperator.Equals,
+                                              ComparisonOperator.EqualTo,
                                               this.HeadlossType);
         HmIDCollection inletStructureIDsWithSelectedHeadloss =
            (HmIDCollection) ((ISelectableManager) inletStructureElements).SelectElementIDs(
@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         else if (inletStructureIDsWithSelectedHeadloss.Count == 1)
         {
           manholesWithConduitsFilterContext.Add(structureNodeIDField,
-                                                ComparisonOperator.Equals,
+                                                ComparisonOperator.EqualTo,
                                                 inletStructureIDsWithSelectedHeadloss[ inletStructureIDsWithSelectedHeadloss.Count - 1 ]);
         }
 

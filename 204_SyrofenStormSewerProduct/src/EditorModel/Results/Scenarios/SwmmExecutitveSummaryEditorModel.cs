@@ -185,8 +185,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			switch (field.FieldDataType)
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.String:
-				case FieldDataType.Float:
+				case FieldDataType.Text:
+				case FieldDataType.Real:
 					fieldDefinition = CreateBasicDomainElementFieldDefinition(field);
 					break;
 				// Integer fields get a non-unitized result definition when they are results, so
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				case FieldDataType.Unit:
 					fieldDefinition = CreateUnitizedDomainElementFieldDefinition(field);
 					break;
-				case FieldDataType.Reference:
+				case FieldDataType.Referenced:
 					fieldDefinition = CreateReferenceDomainElementFieldDefinition(field);
                     break;
-				case FieldDataType.Enumeration:
+				case FieldDataType.Enumerated:
 					fieldDefinition = CreateEnumeratedDomainElementFieldDefinition(field);
 					break;
 				default:

@@ -639,8 +639,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             switch (afieldEdit.FieldDataType)
             {
                 case FieldDataType.Boolean:
-                case FieldDataType.Date:
-                case FieldDataType.Int32:
+                case FieldDataType.DateTime:
+                case FieldDataType.Integer:
                 case FieldDataType.Text:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -654,10 +654,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         fieldDefinition = new UnitizedDomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue, NumericPresentationManager[gft.NumericFormatterName]);
                     }
                     break;
-                case FieldDataType.Reference:
+                case FieldDataType.Referenced:
                     TraceLibrary.WriteLine(TraceLibrary.CurrentTraceLevel, this, "NewFieldDefinition", "Ignoring Referenced field type.");
                     break;
-                case FieldDataType.Enumeration:
+                case FieldDataType.Enumerated:
                     fieldDefinition = ChoiceFieldDefinitionFactory.New(afieldEdit.Name, this, (IEnumeratedField)afieldEdit);
 
                     break;

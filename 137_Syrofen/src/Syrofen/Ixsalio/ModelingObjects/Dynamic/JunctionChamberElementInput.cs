@@ -106,7 +106,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     // If two alternative types declare the same field name, the type read later
                     // wins the mapping.
                     FieldToAlternativeType[alternativeFields[j].Name] = alternativeType.Name;
-                    if (alternativeFields[j].FieldDataType() != FieldDataType.StringType)
+                    if (alternativeFields[j].FieldDataType() != FieldDataType.Text)
                     {
                         NameToField[alternativeFields[j].Name] = alternativeFields[j].DefaultValue();
                     }

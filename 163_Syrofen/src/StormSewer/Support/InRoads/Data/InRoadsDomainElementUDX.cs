@@ -22,11 +22,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
         /// </summary>
         public string GetDDLText() {
             switch (_fieldDataType) {
-                case FieldDataType.Long:
+                case FieldDataType.LongText:
                     return "Long";
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return "IEEEDouble";
-                case FieldDataType.String:
+                case FieldDataType.Text:
                 case FieldDataType.ShortString:
                 case FieldDataType.MediumString:
                     return string.Format(CultureInfo.InvariantCulture, "Text ({0})", 255);

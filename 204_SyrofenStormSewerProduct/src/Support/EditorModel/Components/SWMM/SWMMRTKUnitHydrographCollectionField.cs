@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
         {
             get
             {
-                return FieldDataType.CollectionField;
+                return FieldDataType.Collection;
             }
         }
 

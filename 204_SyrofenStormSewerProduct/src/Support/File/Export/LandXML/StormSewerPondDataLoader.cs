@@ -31,10 +31,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int geometryAltID = GetAlternativeID(AlternativeType.Default);
 
             //Default - Geometry
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.Unitless);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.None);
 
             //Physical - VolumeType
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.None);
 
             //Physical - VolumeFunction - Pond Invert
             AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);

@@ -313,7 +313,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 		/// </summary>
 		public override FieldDataType GetFieldDataType(string fieldName)
 		{
-			return FieldDataType.Int32;
+			return FieldDataType.Integer;
 		}
 
 		public override bool MoveNext()

@@ -54,7 +54,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 		{
 			switch (type)
 			{
-				case FieldDataType.Int32:
+				case FieldDataType.Integer:
 					{
 						return DBFFieldType.FieldTypeInteger;
 					}
@@ -62,11 +62,11 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					{
 						return DBFFieldType.FieldTypeShortInteger;
 					}
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					{
 						return DBFFieldType.FieldTypeFloat;
 					}
-				case FieldDataType.Float:
+				case FieldDataType.Real:
 					{
 						return DBFFieldType.FieldTypeSingle;
 					}
@@ -74,7 +74,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					{
 						return DBFFieldType.FieldTypeLogical;
 					}
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					{
 						return DBFFieldType.FieldTypeCharacter;
 					}

@@ -439,11 +439,11 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(double) || type == typeof(float))
       {
-        return FieldDataType.Double;
+        return FieldDataType.Real;
       }
       if (type == typeof(string))
       {
-        return FieldDataType.String;
+        return FieldDataType.Text;
       }
       if (type == typeof(bool))
       {
@@ -451,7 +451,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(DateTime))
       {
-        return FieldDataType.Date;
+        return FieldDataType.DateTime;
       }
       // Also reached for a field that does not exist, since GetFieldType then returns null.
       throw new ArgumentException();
