@@ -547,8 +547,8 @@ namespace Syrofen.FlowMaster.Forms
 			try
 			{
 				GenericDataSource newDataSource = new GenericDataSource();
-				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionType, ConnectionType.SqlCe );
-				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionString, filename );
+				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionType, ConnectionType.SQLCompactLocalMDB );
+				newDataSource.SetConnectionProperty( ConnectionProperty.FileName, filename );
 
 				return newDataSource.IsDataSource();
 			}

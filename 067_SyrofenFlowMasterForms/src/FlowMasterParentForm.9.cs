@@ -124,9 +124,9 @@ namespace Syrofen.FlowMaster.Forms
 
                                 AnimationFormManager.Current.StartAnimation(TextManager.Current["Compacting"], this);
 
-                                dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.GenericJetEngine);
+                                dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
                                 dataSource.SetConnectionProperty(ConnectionProperty.FileName, strFileName);
-                                dataSource.SetConnectionProperty(ConnectionProperty.SchemaUpdate, ShouldSchemaUpdate());
+                                dataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, ShouldSchemaUpdate());
 
                                 // Runs the full set of compact operations, unlike the cache
                                 // refresh, which uses only the basic ones.

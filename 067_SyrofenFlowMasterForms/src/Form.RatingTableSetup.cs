@@ -121,7 +121,7 @@ namespace Syrofen.FlowMaster.Forms
 			this.flexGridControlRatingTable.ListViewMode = false;
 			this.flexGridControlRatingTable.Location = new System.Drawing.Point(0, 28);
 			this.flexGridControlRatingTable.Name = "flexGridControlRatingTable";
-			this.flexGridControlRatingTable.QueryModelingElementType = Syrofen.Domain.ModelingElementType.LosseChannel;
+			this.flexGridControlRatingTable.QueryModelingElementType = Syrofen.Domain.ModelingElementType.SupportElement;
 			this.flexGridControlRatingTable.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlRatingTable, false);
 			this.flexGridControlRatingTable.Size = new System.Drawing.Size(474, 222);

@@ -257,7 +257,7 @@ namespace Syrofen.FlowMaster.Forms
 			this.flexGridControlSegmentDefinitions.ListViewMode = false;
 			this.flexGridControlSegmentDefinitions.Location = new System.Drawing.Point(240, 56);
 			this.flexGridControlSegmentDefinitions.Name = "flexGridControlSegmentDefinitions";
-			this.flexGridControlSegmentDefinitions.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+			this.flexGridControlSegmentDefinitions.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlSegmentDefinitions.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSegmentDefinitions, false);
 			this.flexGridControlSegmentDefinitions.Size = new System.Drawing.Size(304, 136);
@@ -277,7 +277,7 @@ namespace Syrofen.FlowMaster.Forms
 			this.flexGridControlSectionDefinitions.ListViewMode = false;
 			this.flexGridControlSectionDefinitions.Location = new System.Drawing.Point(16, 56);
 			this.flexGridControlSectionDefinitions.Name = "flexGridControlSectionDefinitions";
-			this.flexGridControlSectionDefinitions.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+			this.flexGridControlSectionDefinitions.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.flexGridControlSectionDefinitions.RefreshAfterGlobalEdit = false;
 			this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlSectionDefinitions, false);
 			this.flexGridControlSectionDefinitions.Size = new System.Drawing.Size(200, 136);

@@ -398,7 +398,7 @@ namespace Syrofen.FlowMaster.Forms
             this.flexGridControlRatingTable.ListViewMode = false;
             this.flexGridControlRatingTable.Location = new System.Drawing.Point(0, 25);
             this.flexGridControlRatingTable.Name = "flexGridControlRatingTable";
-            this.flexGridControlRatingTable.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Root;
+            this.flexGridControlRatingTable.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
             this.flexGridControlRatingTable.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlRatingTable, false);
             this.flexGridControlRatingTable.Size = new System.Drawing.Size(576, 316);

@@ -53,8 +53,8 @@ namespace Syrofen.Calculations.EnergyCost {
 			var filterContexts= new FilterContextCollection(2);
 				// The two conditions must both hold: an element is kept only when it is active in
 				// topology and marked for energy costing.
-				filterContexts.Add(activeTopoField, ComparisonOperator.EqualTo, true);
-				filterContexts.Add(includedInCalcField, ComparisonOperator.EqualTo, true);
+				filterContexts.Add(activeTopoField, ComparisonOperator.Equal, true);
+				filterContexts.Add(includedInCalcField, ComparisonOperator.Equal, true);
 			return ((ISelectableManager)elementManager).SelectElementIDs(new SortContextCollection(0), filterContexts);
 		}
 

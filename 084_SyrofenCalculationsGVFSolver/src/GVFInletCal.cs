@@ -2219,7 +2219,7 @@ namespace Syrofen.Calculations.GVFSolver
                     aInlet.EfficiencyAtCapacity = double.NaN;
                     aInlet.GutterCapacity = double.NaN;
                     TraceLibrary.WriteLine(
-                        HmTraceLevel.Release,
+                        HmTraceLevel.Error,
                         this,
                         "CalculateInletCapacity()",
                         "OutOfRangeException, likely due to invalid gutter dimensions.");

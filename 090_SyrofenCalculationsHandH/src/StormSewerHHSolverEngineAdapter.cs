@@ -197,7 +197,7 @@ namespace Syrofen.Calculations.HandH
 							}
 							else
 							{
-								TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SortHeaders", "The number of original headers " + conduits.Count + " and sorted headers " + headers.Count + " differ.");
+								TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SortHeaders", "The number of original headers " + conduits.Count + " and sorted headers " + headers.Count + " differ.");
 							}
 						}
 						finally
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.HandH
 				finally
 				{
 					Double time = sortTimer.ElapsedMilliseconds;
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SortHeaders", "Time to Execute:  " + time + " ms");
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SortHeaders", "Time to Execute:  " + time + " ms");
 					sortTimer.Dispose();
 					sortTimer = null;
 				}

@@ -692,8 +692,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 			// Both unitized fields are switched to seconds before their values are read, so
 			// hydraulic and report steps share one unit.
-			hydraulicTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-			reportTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+			hydraulicTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+			reportTimeStepField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
 
 			for (int timeStepsIndex = 0; timeStepsIndex < timeStepsRecord.Count; timeStepsIndex++)
 			{

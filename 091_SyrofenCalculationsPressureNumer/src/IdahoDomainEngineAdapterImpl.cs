@@ -606,7 +606,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			string[] fieldNames = new string[]{"Physical_NodeElevation"};
 			Domain.IAlternativeRecordDataReader modelingObjectDataReader = m_engineInput.GetDomainElementDataReader("Physical", "BaseDirectedNode", fieldNames);
 			Support.Support.IHmIDToDoubleDictionary  nodeIDToElevationDictionary = (Support.Support.IHmIDToDoubleDictionary )
-				modelingObjectDataReader.GetValues("Physical_NodeElevation", Support.Units.UnitConversionManager.UnitIndex.Meters);
+				modelingObjectDataReader.GetValues("Physical_NodeElevation", Support.Units.UnitConversionManager.UnitIndex.Length);
 			
 			// Pumps and valves are numbered with separate running labels (currentLabel and
 			// currentValveLabel), while indexOffset runs across both groups.

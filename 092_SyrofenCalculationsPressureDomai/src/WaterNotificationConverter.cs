@@ -112,19 +112,19 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 23:
 					break;
 				case 24:
-                    return new CalculationUserNotification(-1, NotificationLevel.Error, MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification.ToString(), "IdahoCalcWarnings", -1, ((int)MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification).ToString(), scenarioID, formatObjects, units, formatter, timeStep) { HasSubUserNotifications = false };
+                    return new CalculationUserNotification(-1, NotificationLevel.Severe, MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification.ToString(), "IdahoCalcWarnings", -1, ((int)MessageKeys.PressureGeneratedIdahoCalcLoopDefinitionCalculationUserNotification).ToString(), scenarioID, formatObjects, units, formatter, timeStep) { HasSubUserNotifications = false };
 				case 25:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossLowerExceededCalculationUserNotification, 40010, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossLowerExceededCalculationUserNotification, 40010, NotificationLevel.Severe);
 				case 26:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossHigherExceededCalculationUserNotification, 40011, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedHeadLossHigherExceededCalculationUserNotification, 40011, NotificationLevel.Severe);
 				case 27:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllegalValveUsageCalculationUserNotification, 40012, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedIllegalValveUsageCalculationUserNotification, 40012, NotificationLevel.Severe);
 				case 28:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedNoPowerToPumpCalculationUserNotification, 40017, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedNoPowerToPumpCalculationUserNotification, 40017, NotificationLevel.Severe);
 				case 29:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpHasMinimumFlowSetCalculationUserNotification, 40018, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpHasMinimumFlowSetCalculationUserNotification, 40018, NotificationLevel.Severe);
 				case 30:
-					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpExhibitsNoPumpingActionCalculationUserNotification, 40025, NotificationLevel.Error);
+					return CreateElementUserNotification(elementID, elementType, scenarioID, timeStep, MessageKeys.PressureGeneratedPumpExhibitsNoPumpingActionCalculationUserNotification, 40025, NotificationLevel.Severe);
 				default:
 					break;
 			}
@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 3:
 					return NewPostCalculationUserNotification(MessageKeys.GenericEngineTankHeadAboveMaximumCalculationUserNotification, 41354, NotificationLevel.Info, scenarioID, timeStep);
 				case 4:
-					return NewPostCalculationUserNotification(MessageKeys.GenericEngineSystemIsDisconnectedCalculationUserNotification, 41355, NotificationLevel.Error, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.GenericEngineSystemIsDisconnectedCalculationUserNotification, 41355, NotificationLevel.Severe, scenarioID, timeStep);
 				case 5:
 					return NewPostCalculationUserNotification(MessageKeys.GenericEngineAddedFixedflowTankCalculationUserNotification, 41356, NotificationLevel.Info, scenarioID, timeStep);
 				case 6:
@@ -186,7 +186,7 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 25:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoRuleOutOfRangeCalculationUserNotification, 41828, NotificationLevel.Warning, scenarioID, timeStep);
 				case 26:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoClosedFlowCloseRuleInvokedCalculationUserNotification, 41829, NotificationLevel.Error, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoClosedFlowCloseRuleInvokedCalculationUserNotification, 41829, NotificationLevel.Severe, scenarioID, timeStep);
 				case 27:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoTankFillingCalculationUserNotification, 41839, NotificationLevel.Warning, scenarioID, timeStep);
 				case 28:
@@ -267,9 +267,9 @@ namespace Syrofen.Calculations.Pressure.Domain
 				case 56:
 					return NewPostCalculationUserNotification(MessageKeys.HcpInfoUsvLowerCalculationHgrdCalculationUserNotification, 41937, NotificationLevel.Warning, scenarioID, timeStep);
 				case 57:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCrashedLoadCalculationUserNotification, 41956, NotificationLevel.Error, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCrashedLoadCalculationUserNotification, 41956, NotificationLevel.Severe, scenarioID, timeStep);
 				case 58:
-					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCalculationUserNotification, 41937, NotificationLevel.Error, scenarioID, timeStep);
+					return NewPostCalculationUserNotification(MessageKeys.HcpInfoPumpHasBadPumpingOperationCalculationUserNotification, 41937, NotificationLevel.Severe, scenarioID, timeStep);
 			}
 
 			// Null marks a flag ID with no notification, including the cases that only break.

@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.Zendadex
 			// raised and the load stops by throwing with every notification collected so far.
 			if (_pressureFrictionMethod == (int)SewerPressureFrictionMethodType.HazenWilliams)
 			{
-				EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+				EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 				 CalculationOptionsID, MessageKeys.HazenWillamsPressureFrictionNotAvailable.ToString(), String.Empty, new object[0], isValidating);
 
 				// The notification list is cast to ArrayList, so this throw depends on
@@ -120,17 +120,17 @@ namespace Syrofen.Calculations.Zendadex
 					// load, so the divisions below can still run with these values.
 					if (_hydrologicTimeStep.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							"SWRHydrologicTimeStepNegative", isValidating);
 					}
 					if (_hydraulicTimeStep.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							"SWRHydraulicTimeStepNegative", isValidating);
 					}
 					if (_durationField.GetDoubleValue(CalculationOptionsID) <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							"SWRDurationNegative", isValidating);
 					}
 
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Zendadex
 					// critical notification, but the value is kept.
 					if (CalculationOptions.minConvexC < 0 || CalculationOptions.minConvexC > 1)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 						CalculationOptionsID, MessageKeys.ExtendTimeSeriesMinConvexOutOfRange.ToString(), String.Empty, new object[0], isValidating);
 					}
 
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.Zendadex
 					if (_hydrologyTimeStepInHours > _hydraulicTimeStepInHours
 						|| !MathLibrary.EqualsWithinAbsoluteTolerance(_modRemainderHydrologyTimeStep_HydraulicTimeStep, 0, 0.1))
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							MessageKeys.TimeSeriesInvalidHydraulicHydrologicTimeSteps.ToString(), String.Empty, new object[0], isValidating);
 					}
 					else if (!MathLibrary.EqualsWithinAbsoluteTolerance(_modRemainderHydraulicTimeStep_Duration, 0, 0.1))
@@ -176,7 +176,7 @@ namespace Syrofen.Calculations.Zendadex
 						// The duration check runs only when the step check passed, so only one
 						// time-step message is raised at a time; for a duration of 24 and a
 						// hydraulic step of 5 the remainder is 4, which fails.
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							MessageKeys.ExtendedTimeSeriesInvalidHydraulicDurationDates.ToString(), String.Empty, new object[0], isValidating);
 					}
 
@@ -212,7 +212,7 @@ namespace Syrofen.Calculations.Zendadex
 			CalculationOptions.TractiveStress = _globalMinimumTractiveStress.GetDoubleValue(CalculationOptionsID);
 			if (CalculationOptions.TractiveStress < 0)
 			{
-				EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Error, CalculationOptionsID,
+				EngineDataReader.StandardValidation.CreateValueNegativeNotification(NotificationLevel.Critical, CalculationOptionsID,
 				((IField)_globalMinimumTractiveStress).Label, isValidating);
 			}
 
@@ -417,7 +417,7 @@ namespace Syrofen.Calculations.Zendadex
 						}
 						else if (_effMethodType != null)
 						{
-							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 							 (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
 						}
 					}
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.Zendadex
 								// type never set.
 								if (_effMethodValue is int && (int)_effMethodValue > 0 && !EngineInput.DomainDataSet.Exists((int)_effMethodValue))
 								{
-									EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
+									EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, (int)_extremeFlowSetupID, "DeletedExtremeFlowFactor", isValidating);
 								}
 								else if (_effMethodValue is int && (int)_effMethodValue > 0)
 								{
@@ -641,7 +641,7 @@ namespace Syrofen.Calculations.Zendadex
 							// notification, and that unit load gets no setting.
 							if (_patternValue is int && !EngineInput.DomainDataSet.Exists((int)_patternValue))
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 								 (int)_patternSetupID, "SWCPatternDeleted", isValidating);
 							}
 							else
@@ -751,7 +751,7 @@ namespace Syrofen.Calculations.Zendadex
 				new FilterContextCollection());
 			IField _field = _cflm.Field("LoadDefinition");
 			FilterContextCollection _filter = new FilterContextCollection();
-			_filter.Add(_field, ComparisonOperator.EqualTo, 1);
+			_filter.Add(_field, ComparisonOperator.Equals, 1);
 			_cflm.Reload(new SortContextCollection(), _filter);
 			IField _elementID = _cflm.Field("ElementID");
 			object _value = _elementID.GetValue(0);
@@ -1023,7 +1023,7 @@ namespace Syrofen.Calculations.Zendadex
 					"SanitaryLoading");
 				FilterContextCollection _pcActiveFilter = new FilterContextCollection(1);
 				// this value is for Not Equals Null
-				_pcActiveFilter.Add(new FilterContext(_pcUnitLoadId, ComparisonOperator.NotEqualTo, null));
+				_pcActiveFilter.Add(new FilterContext(_pcUnitLoadId, ComparisonOperator.NotEquals, null));
 				HmIDCollection _pcElementIdsToUse = (HmIDCollection)_pcManager.SelectElementIDs(new SortContextCollection(), _pcActiveFilter);
 				int[] _pcElementIds = _pcElementIdsToUse.ToArray();
 				foreach (int _id in _pcElementIds)
@@ -1049,7 +1049,7 @@ namespace Syrofen.Calculations.Zendadex
 					new FilterContextCollection());
 				IField _field = _cflm.Field("LoadDefinition");
 				FilterContextCollection _filter = new FilterContextCollection();
-				_filter.Add(_field, ComparisonOperator.EqualTo, 1);
+				_filter.Add(_field, ComparisonOperator.Equals, 1);
 				_cflm.Reload(new SortContextCollection(), _filter);
 				IField _elementID = _cflm.Field("ElementID");
 				IField _unitLoadID = _cflm.Field("SanitaryUnitLoadType_UnitSanitaryLoadId");
@@ -1091,7 +1091,7 @@ namespace Syrofen.Calculations.Zendadex
 					"SanitaryLoading");
 				FilterContextCollection _pcActiveFilter = new FilterContextCollection(1);
 				// this value is for Not Equals Null
-				_pcActiveFilter.Add(new FilterContext(_pcPatternID, ComparisonOperator.NotEqualTo, null));
+				_pcActiveFilter.Add(new FilterContext(_pcPatternID, ComparisonOperator.NotEquals, null));
 				HmIDCollection _pcElementIdsToUse = (HmIDCollection)_pcManager.SelectElementIDs(new SortContextCollection(), _pcActiveFilter);
 				int[] _pcElementIds = _pcElementIdsToUse.ToArray();
 
@@ -1160,7 +1160,7 @@ namespace Syrofen.Calculations.Zendadex
 					_patternField = "InflowPatternType_InflowPattern";
 				}
 				FilterContextCollection _filter = new FilterContextCollection();
-				_filter.Add(_loadDefinitionField, ComparisonOperator.EqualTo, loadDefinition);
+				_filter.Add(_loadDefinitionField, ComparisonOperator.Equals, loadDefinition);
 				_cflm.Reload(new SortContextCollection(), _filter);
 				IField _elementID = _cflm.Field("ElementID");
 				IField _loadPatternIDField = _cflm.Field(_patternField);
@@ -1202,7 +1202,7 @@ namespace Syrofen.Calculations.Zendadex
 							// not added in either case.
 							if ((bool)_isActiveField.GetValue((int)_value))
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 								 (int)_value, MessageKeys.InvalidPatternAssociation.ToString(), String.Empty, new object[] { elementTypeString }, isValidating);
 							}
 						}
@@ -1303,7 +1303,7 @@ namespace Syrofen.Calculations.Zendadex
 							// factor.
 							if (_tempUnitLoadEffSettings.PopulationEquivalent <= 0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 								 id, "ExtremeFlowFactorUnitLoadDiscrepency", String.Empty, new object[0], isValidating);
 							}
 						}
@@ -1364,7 +1364,7 @@ namespace Syrofen.Calculations.Zendadex
 							LoadUnitLoadData(_tempUnitLoadEffSettings, EngineInput.DomainDataSet.SupportElementManager((int)SupportElementType.UnitSanitaryLoad), effSetting.UnitLoadID);
 							if (_tempUnitLoadEffSettings.PopulationEquivalent <= 0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 								 id, "ExtremeFlowFactorUnitLoadDiscrepency", String.Empty, new object[0], isValidating);
 							}
 						}
@@ -1407,7 +1407,7 @@ namespace Syrofen.Calculations.Zendadex
 						Unit _flowUnit = UnitConversionManager.Current.UnitAt((_flowUnitIndex));
 						if (_flowUnit.Dimension != Dimension.Flow)
 						{
-							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+							EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 							 id, "SWRCExtremeFlowFactorFlowUnitInvalid", isValidating);
 						}
 					}
@@ -1454,7 +1454,7 @@ namespace Syrofen.Calculations.Zendadex
 					double _constantVariableTimeStep = (double)_reportingTimeStepsConstant.GetValue(CalculationOptionsID);
 					if (_constantVariableTimeStep <= 0)
 					{
-						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+						EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							"SWRConstantReportingTimeStepNegative", isValidating);
 					}
 
@@ -1465,7 +1465,7 @@ namespace Syrofen.Calculations.Zendadex
 					{
 						IUnitizedField _hydrologyTimeStep = (IUnitizedField)CalculationOptionsManager.CalculationOptionsField("EpsType_HydrologicTimeStep");
 						EngineDataReader.StandardValidation.CreateUserNotification(
-							NotificationLevel.Error,
+							NotificationLevel.Critical,
 							CalculationOptionsID,
 							MessageKeys.TimeSeriesInvalidReportingTimeHydrologyTime.ToString(),
 							String.Empty,
@@ -1526,7 +1526,7 @@ namespace Syrofen.Calculations.Zendadex
 							// value; every row's reporting step is checked either way.
 							if (i > 0 && firstTimeInHours % Unit.Seconds.ConvertFrom(options.HydrologyTimeStep, Unit.Hours) > 0.0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 							   MessageKeys.ExtendedTimeSeriesInvalidDurationTime.ToString(), String.Empty,
 								  new object[] { _d1, options.HydrologyTimeStep }, isValidating,
 							   new Unit[] { Unit.Hours, Unit.Hours },
@@ -1534,7 +1534,7 @@ namespace Syrofen.Calculations.Zendadex
 							}
 							if (secondTimeInHours % Unit.Seconds.ConvertFrom(options.HydrologyTimeStep, Unit.Hours) > 0.0)
 							{
-								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error, CalculationOptionsID,
+								EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical, CalculationOptionsID,
 								   MessageKeys.TimeSeriesInvalidReportingTimeHydrologyTime.ToString(), String.Empty,
 								   new object[] { _d2, options.HydrologyTimeStep }, isValidating,
 								   new Unit[] { Unit.Hours, Unit.Hours },
@@ -1617,7 +1617,7 @@ namespace Syrofen.Calculations.Zendadex
 		{
 			string unitLoadName = ((IDomainDataSetSearch)EngineInput.DomainDataSet).GetLabel(rowGroups[0].First().UnitLoadID.Value);
 
-			EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Error,
+			EngineDataReader.StandardValidation.CreateUserNotification(NotificationLevel.Critical,
 			 setupID, "SWRCEffSetupContainsDuplicates",
 			  string.Empty, new object[] { unitLoadName }, isValidating);
 

@@ -1434,7 +1434,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxRiseMap == null)
                 {
                     m_mapLocalMaxRiseMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxRise",
-                        UnitConversionManager.UnitIndex.Meters);
+                        UnitConversionManager.UnitIndex.Length);
                 }
                 return m_mapLocalMaxRiseMap;
             }
@@ -1482,7 +1482,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMinCoverMap == null)
                 {
                     m_mapLocalMinCoverMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMinCover",
-                        UnitConversionManager.UnitIndex.Meters);
+                        UnitConversionManager.UnitIndex.Length);
                 }
                 return m_mapLocalMinCoverMap;
             }
@@ -1498,7 +1498,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapLocalMaxCoverMap == null)
                 {
                     m_mapLocalMaxCoverMap = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Design_LocalMaxCover",
-                        UnitConversionManager.UnitIndex.Meters);
+                        UnitConversionManager.UnitIndex.Length);
                 }
                 return m_mapLocalMaxCoverMap;
             }
@@ -1646,7 +1646,7 @@ namespace Syrofen.Calculations.Zendadex
                     return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.US, conduit, isStartControl, isValidating);
 
                 case CsControlStructureEnum.SIEquationControlFunction:
-                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.Si, conduit, isStartControl, isValidating);
+                    return ReadConduitControlFunction(field, controlID, UnitConversionManager.UnitSystemIndex.SI, conduit, isStartControl, isValidating);
 
                 default:
                     return null;
@@ -1700,7 +1700,7 @@ namespace Syrofen.Calculations.Zendadex
                 // The working unit is set to Length before reading so that the value comes back in
                 // length units.
                 IField fieldCircularOriDiameter = field("CsCircleOrificeType_CsOrificeDiameter");
-                ((IUnitizedField)fieldCircularOriDiameter).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)fieldCircularOriDiameter).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 double diameter = (double)(fieldCircularOriDiameter.GetValue(structID));
                 if (diameter < SMALLVALUE2)
                 {
@@ -1720,7 +1720,7 @@ namespace Syrofen.Calculations.Zendadex
                 control.ControlType = ControlType.OrificeRectangular;
 
                 IField fieldRecOriWidth = field("CsRectangleOrificeType_CsOrificeWidth");
-                ((IUnitizedField)fieldRecOriWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)fieldRecOriWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 double width = (double)fieldRecOriWidth.GetValue(structID);
                 if (width < SMALLVALUE2)
                 {
@@ -1734,7 +1734,7 @@ namespace Syrofen.Calculations.Zendadex
                 }
 
                 IField fieldRecOriHei = field("CsRectangleOrificeType_CsOrificeHeight");
-                ((IUnitizedField)fieldRecOriHei).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)fieldRecOriHei).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 double height = (double)fieldRecOriHei.GetValue(structID);
                 if (height < SMALLVALUE2)
                 {
@@ -1786,7 +1786,7 @@ namespace Syrofen.Calculations.Zendadex
         private double ReadCrestElevation(Func<string, IField> field, int structID)
         {
             IField pcIFieldCrestElevation = field("ControlStructureElement_CsCrestElevation");
-            ((IUnitizedField)pcIFieldCrestElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)pcIFieldCrestElevation).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             return (double)pcIFieldCrestElevation.GetValue(structID);
         }
 
@@ -1815,7 +1815,7 @@ namespace Syrofen.Calculations.Zendadex
 
             // read value common value: Top Elevation
             IField fieldTopEle = field("CsWeirStructureType_CsTopElevation");
-            ((IUnitizedField)fieldTopEle).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)fieldTopEle).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             double topEle = (double)fieldTopEle.GetValue(structID);
             control.TopElevation = topEle;
             // The top must be at least 0.01 above the crest. Example: crest 10.00 with top 10.005
@@ -1856,7 +1856,7 @@ namespace Syrofen.Calculations.Zendadex
                         control.NumContractions = abutments;
 
                         IField fieldRecWeirLength = field("CsWeirStructureType_CsWeirLength");
-                        ((IUnitizedField)fieldRecWeirLength).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                        ((IUnitizedField)fieldRecWeirLength).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                         double weirLength = (double)fieldRecWeirLength.GetValue(structID);
                         if (weirLength < SMALLVALUE2)
                         {
@@ -1955,7 +1955,7 @@ namespace Syrofen.Calculations.Zendadex
                         control.NumContractions = abutments;
 
                         IField fieldWidth = field("CsWeirStructureType_CsWeirLength");
-                        ((IUnitizedField)fieldWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                        ((IUnitizedField)fieldWidth).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                         double weirLength = (double)fieldWidth.GetValue(structID);
                         if (weirLength < SMALLVALUE2)
                         {
@@ -2038,7 +2038,7 @@ namespace Syrofen.Calculations.Zendadex
             if (((IListManager)collectionOutletRatingCurve).Count > 1)
             {
                 IUnitizedField fieldCurveDepth = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDepth");
-                fieldCurveDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                fieldCurveDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 IUnitizedField fieldCurveFlow = (IUnitizedField)collectionOutletRatingCurve.Field("OutletRatingCurve_CsDischarge");
                 fieldCurveFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerFlow;
 
@@ -2168,7 +2168,7 @@ namespace Syrofen.Calculations.Zendadex
             }
 
             UnitConversionManager.UnitIndex flowUnitIndex = (UnitConversionManager.UnitIndex)field(
-                    (functionUnitSystem == UnitConversionManager.UnitSystemIndex.Si) ?
+                    (functionUnitSystem == UnitConversionManager.UnitSystemIndex.SI) ?
                     "ControlFunctionSIFlowUnit" : 
                     "ControlFunctionUSFlowUnit").GetValue(structID);
 
@@ -2376,7 +2376,7 @@ namespace Syrofen.Calculations.Zendadex
                             // the rate by it to get a rate per system unit. Example: a rate of 0.5
                             // per 100 ft where the system unit is ft gives 0.5 / 100 = 0.005 per
                             // ft.
-                            double d1NormalLength = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
+                            double d1NormalLength = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length).ConvertFrom(1.0, UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)(loadingUnitIndex)));
 
                             link.InfiltrationRate = (InfiltrationRateMap[id]) / d1NormalLength;   // convert to system unit for engine
                             this.ConduitValidater.ValidateInfiltrationRate(id, link.InfiltrationRate, "flow", isValidating);
@@ -3001,7 +3001,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapDarcyWeisbachE == null)
                 {
                     m_mapDarcyWeisbachE = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("Physical_DarcyWeisbachE",
-                        UnitConversionManager.UnitIndex.Meters);
+                        UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapDarcyWeisbachE;
@@ -3090,7 +3090,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapUserDefinedLength == null)
                 {
                     m_mapUserDefinedLength = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_UserDefinedLength", UnitConversionManager.UnitIndex.Meters);
+                        ConduitFieldDataReader.GetValues("Physical_UserDefinedLength", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapUserDefinedLength;
@@ -3128,7 +3128,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapUpstreamInvert == null)
                 {
                     m_mapUpstreamInvert = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_UpstreamInvert", UnitConversionManager.UnitIndex.Meters);
+                        ConduitFieldDataReader.GetValues("Physical_UpstreamInvert", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapUpstreamInvert;
@@ -3165,7 +3165,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_mapDownstreamInvert == null)
                 {
                     m_mapDownstreamInvert = (IHmIDToDoubleDictionary)
-                        ConduitFieldDataReader.GetValues("Physical_DownstreamInvert", UnitConversionManager.UnitIndex.Meters);
+                        ConduitFieldDataReader.GetValues("Physical_DownstreamInvert", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapDownstreamInvert;
@@ -3249,7 +3249,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitRise == null)
                 {
-                    m_mapConduitRise = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitRise", UnitConversionManager.UnitIndex.Meters);
+                    m_mapConduitRise = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitRise", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapConduitRise;
@@ -3265,7 +3265,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitSpan == null)
                 {
-                    m_mapConduitSpan = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitSpan", UnitConversionManager.UnitIndex.Meters);
+                    m_mapConduitSpan = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitSpan", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapConduitSpan;
@@ -3281,7 +3281,7 @@ namespace Syrofen.Calculations.Zendadex
             {
                 if (m_mapConduitDiameter == null)
                 {
-                    m_mapConduitDiameter = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitDiameter", UnitConversionManager.UnitIndex.Meters);
+                    m_mapConduitDiameter = (IHmIDToDoubleDictionary)ConduitFieldDataReader.GetValues("ConduitDiameter", UnitConversionManager.UnitIndex.Length);
                 }
 
                 return m_mapConduitDiameter;

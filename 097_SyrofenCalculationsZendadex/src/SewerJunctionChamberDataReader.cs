@@ -39,13 +39,13 @@ namespace Syrofen.Calculations.Zendadex
                     (IHmIDToObjectDictionary)this.ModelingElementManager.ModelingElementField("Label")
                         .GetValues();
                 IField physicalTopElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.StormSewer, ElementTypeId);
-                ((IUnitizedField)physicalTopElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)physicalTopElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 IHmIDToDoubleDictionary idToTopElevationDictionary =
                     (IHmIDToDoubleDictionary)physicalTopElevationField.GetValues();
                 IField physicalSetTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.StormSewer, ElementTypeId);
                 IDictionary idToSetTopToGroundDictionary = physicalSetTopToGroundField.GetValues();
                 IField physicalTransitionLengthField = GetAlternativeField("Physical_TransitionLength", AlternativeType.StormSewer, ElementTypeId);
-                ((IUnitizedField)physicalTransitionLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)physicalTransitionLengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 IHmIDToDoubleDictionary idToTransitionLengthDictionary = (IHmIDToDoubleDictionary)physicalTransitionLengthField.GetValues();
 
 

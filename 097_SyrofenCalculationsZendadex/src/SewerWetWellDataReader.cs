@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.Zendadex
             IField wetWellHmiisactivetopologyisactiveField = wetWellManager.DomainElementField("HMIActiveTopologyIsActive",
                 "HMIActiveTopology");
             FilterContextCollection wetWellActiveTopologyFilter = new FilterContextCollection();
-            wetWellActiveTopologyFilter.Add(wetWellHmiisactivetopologyisactiveField, ComparisonOperator.EqualTo, true);
+            wetWellActiveTopologyFilter.Add(wetWellHmiisactivetopologyisactiveField, ComparisonOperator.Equals, true);
             // Only wet wells whose active-topology flag equals true are selected, so inactive
             // wells produce no boundary or sewer node at all.
             HmIDCollection wetWellHmiIDs = (HmIDCollection) wetWellManager.SelectElementIDs(
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.Zendadex
 
                 // The working unit has to be set before GetValues so the known flows come back in
                 // flow units.
-                unitizedKnownFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+                unitizedKnownFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
                 IHmIDToDoubleDictionary knownFlowMap = (IHmIDToDoubleDictionary)unitizedKnownFlow.GetValues(wetWellHmiIDs);
 
                 // Progress is reported as a percentage of i over the well count, so it reads 0 for
@@ -179,7 +179,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_physicalNodeInvertElevMap == null)
                 {
                     IField tankBaseElev = GetAlternativeField("Physical_TankBaseElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)tankBaseElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)tankBaseElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)tankBaseElev.GetValues();
                 }
                 return m_physicalNodeInvertElevMap;
@@ -195,7 +195,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_wetWellMinimumElevationMap == null)
                 {
                     IField tankMinElev = GetAlternativeField("Physical_TankMinimumElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)tankMinElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)tankMinElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     m_wetWellMinimumElevationMap = (IHmIDToDoubleDictionary)tankMinElev.GetValues();
                 }
                 return m_wetWellMinimumElevationMap;
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_wetWellMinimumLevelMap == null)
                 {
                     IField oField = GetAlternativeField("Physical_TankMinimumLevel", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)oField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)oField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     m_wetWellMinimumLevelMap = (IHmIDToDoubleDictionary)oField.GetValues();
                 }
                 return m_wetWellMinimumLevelMap;
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Zendadex
                 if (m_physicalNodeGroundElevMap == null)
                 {
                     IField groundElev = GetAlternativeField("Physical_GroundElevation", AlternativeType.Scenario, ElementTypeId);
-                    ((IUnitizedField)groundElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)groundElev).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     m_physicalNodeGroundElevMap = (IHmIDToDoubleDictionary)groundElev.GetValues();
                 }
                 return m_physicalNodeGroundElevMap;

@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
 				if ((bool)hmiActiveTopologyField.GetValue(elementID) && (bool)hmiActiveTopologyField.GetValue(elementID))
 				{
-					IUserNotification notification = new CalculationUserNotification(domainElementType, NotificationLevel.Error, MessageKeys.ErrorElementNotSupported.ToString(),
+					IUserNotification notification = new CalculationUserNotification(domainElementType, NotificationLevel.Critical, MessageKeys.ErrorElementNotSupported.ToString(),
 							"PreCalculationSource", elementID,
 							string.Empty, scenarioId, new object[] { TextManager.Current["SWRCSolver"], GetElementTypeString(domainElementType) });
 					userNotificationList.Add(notification);

@@ -223,7 +223,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         /// <summary>
         /// Gets a FieldDataType.
         /// </summary>
-        public FieldDataType FieldDataType { get { return Syrofen.Support.Support.FieldDataType.Real; } }
+        public FieldDataType FieldDataType { get { return Syrofen.Support.Support.FieldDataType.Double; } }
 
         /// <summary>
         /// Gets the Label.

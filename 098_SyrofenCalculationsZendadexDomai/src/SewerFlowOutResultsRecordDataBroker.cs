@@ -813,7 +813,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          IField outflowNodeField = catchmentMgr.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
          FilterContextCollection simpleFilter = new FilterContextCollection();
-         simpleFilter.Add(outflowNodeField, ComparisonOperator.EqualTo, outflowNodeID);
+         simpleFilter.Add(outflowNodeField, ComparisonOperator.Equal, outflowNodeID);
          HmIDCollection catchments = null;
          HmIDCollection catchmentsCol = null;
          catchmentsCol = (HmIDCollection)((ISelectableManager)catchmentMgr).SelectElementIDs(new SortContextCollection(), simpleFilter);

@@ -95,7 +95,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
         private void ValidateNoElementsInNetwork()
         {
             var userNotification = new CalculationUserNotification(0,
-                                                                   NotificationLevel.Error,
+                                                                   NotificationLevel.Critical,
                                                                    MessageKeys.Calculation_ZendadexThereAreNoElementsInTheNetwork.ToString(),
                                                                    "HydraulicResults", 0, string.Empty, ScenarioId);
             UserNotificationList.Add(userNotification);
@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 {
                     var userNotification =
                         new CalculationUserNotification(0,
-                                                        NotificationLevel.Error,
+                                                        NotificationLevel.Critical,
                                                         MessageKeys.Calculation_ZendadexConduitIsConnectedToPressureJunction.ToString(),
                                                         "HydraulicResults", pipeId, string.Empty, ScenarioId);
                     UserNotificationList.Add(userNotification);
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                 var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Error,
+                                                    NotificationLevel.Critical,
                                                     MessageKeys.Calculation_ZendadexNetworkDoesNotContainAOutfall.
                                                         ToString(),
                                                     "HydraulicResults", 0, string.Empty, ScenarioId, elementIdLabelString);
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Error,
+                                                    NotificationLevel.Critical,
                                                     MessageKeys.Calculation_ZendadexValidationIsolatedGravityTree.ToString(),
                                                     "HydraulicResults", firstPressureConduit, string.Empty, ScenarioId, elementIdLabelString);
             UserNotificationList.Add(userNotification);
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
             var userNotification =
                      new CalculationUserNotification(0,
-                                                     NotificationLevel.Error,
+                                                     NotificationLevel.Critical,
                                                      MessageKeys.Calculation_ZendadexPressureSubNetworkWithoutReceivingNodes.ToString(),
                                                      "HydraulicResults", 0, string.Empty, ScenarioId, elementIdLabelString);
             UserNotificationList.Add(userNotification);
@@ -275,7 +275,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                                 var linkId = diversionLinks[jj];
                                 var userNotification =
                                     new CalculationUserNotification(0,
-                                                                    NotificationLevel.Error,
+                                                                    NotificationLevel.Critical,
                                                                     MessageKeys.Calculation_ZendadexFlumeDivertToItself.ToString(),
                                                                     "HydraulicResults", linkId, string.Empty, ScenarioId);
                                 UserNotificationList.Add(userNotification);
@@ -292,7 +292,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
 
                             var userNotification =
                             new CalculationUserNotification(0,
-                                                            NotificationLevel.Error,
+                                                            NotificationLevel.Critical,
                                                             MessageKeys.Calculation_ZendadexFlumeSelfDrain.ToString(),
                                                             "HydraulicResults", engineNodeFound, string.Empty, ScenarioId);
                             UserNotificationList.Add(userNotification);
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                             var wetWellFound = access.GetGravityToPressureWetWellId();
                             var userNotification =
                            new CalculationUserNotification(0,
-                                                           NotificationLevel.Error,
+                                                           NotificationLevel.Critical,
                                                            MessageKeys.Calculation_ZendadexSelfSupplySubNets.ToString(),
                                                            "HydraulicResults", wetWellFound, string.Empty, ScenarioId);
                             UserNotificationList.Add(userNotification);
@@ -337,7 +337,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 var linkId = links[ii];
                 var userNotification =
                     new CalculationUserNotification(0,
-                                                    NotificationLevel.Error,
+                                                    NotificationLevel.Critical,
                                                     MessageKeys.Calculation_ZendadexFlumeDivertFromDownstreamToUpstream.ToString(),
                                                     "HydraulicResults", linkId, string.Empty, ScenarioId);
                 UserNotificationList.Add(userNotification);
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                 var nodeId = nodesWithMoreThanOneOutfallOrWetWell[0];
                 var userNotification =
                     new CalculationUserNotification(m_domainDataSet.DomainElementTypeID(nodeId),
-                                                    NotificationLevel.Error,
+                                                    NotificationLevel.Critical,
                                                     MessageKeys.Calculation_ZendadexValidationFlumsSameTreeClumping.ToString(),
                                                     "HydraulicResults", nodeId, string.Empty, ScenarioId);
                 UserNotificationList.Add(userNotification);
@@ -388,7 +388,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             elementIdLabelString = CreateElementIdLabelString(linkIds, elementIdLabelString);
             var userNotification =
                 new CalculationUserNotification(0,
-                                                NotificationLevel.Error,
+                                                NotificationLevel.Critical,
                                                 MessageKeys.Calculation_ZendadexNetworkHasLoops.ToString(),
                                                 "HydraulicResults", 0, string.Empty,ScenarioId, elementIdLabelString);
 
@@ -436,7 +436,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
                         elementIdLabelString = CreateElementIdLabelString(nodes, elementIdLabelString);
 
                         var userNotification = new CalculationUserNotification(0,
-                                                                               NotificationLevel.Error,
+                                                                               NotificationLevel.Critical,
                                                                                MessageKeys.Calculation_ZendadexSubNetworkHasNoPressureElement.ToString(),
                                                                                "HydraulicResults", nodes[0], string.Empty, ScenarioId, elementIdLabelString);
                         UserNotificationList.Add(userNotification);

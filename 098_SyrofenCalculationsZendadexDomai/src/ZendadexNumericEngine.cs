@@ -1713,7 +1713,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
             //For the pressure pips connected to two manholes, just find one that meets the criteria.
             IField linkActivatedInCurrentScenario = pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection contexts = new FilterContextCollection();
-            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.EqualTo, true);
+            contexts.Add(linkActivatedInCurrentScenario, ComparisonOperator.Equal, true);
             HmIDCollection tempPressurePipeIds1 = null;
             HmIDCollection tempPressurePipeIds = null;
             try
@@ -1895,7 +1895,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
          IDomainElementManager pondManager = DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
          IField pondIsActiveField = pondManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          FilterContextCollection contexts = new FilterContextCollection();
-         contexts.Add(pondIsActiveField, ComparisonOperator.EqualTo, true);
+         contexts.Add(pondIsActiveField, ComparisonOperator.Equal, true);
          HmIDCollection pondIds = null;
          try
          {

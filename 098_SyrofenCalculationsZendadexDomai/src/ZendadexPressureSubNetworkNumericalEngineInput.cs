@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.Zendadex.Domain
       filterContext.Add(m_dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive",
                                                                 ActiveTopologyRelationshipId,
                                                                 domainElementTypeId, m_activeScenario.AlternativeID(ActiveTopologyAlternativeTypeId)),
-                        ComparisonOperator.EqualTo, true);
+                        ComparisonOperator.Equal, true);
 
       filterContext.IdsToFilter = GetElementIDs(ModelingElementType.Element, domainElementTypeId);
 

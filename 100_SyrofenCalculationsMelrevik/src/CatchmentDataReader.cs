@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.Melrevik
             IFieldCollectionDataReader melrevikDataReader = EngineInput.GetDomainElementDataReader( "Hydrologic", "Catchment", new string[] { "Hydrologic_OutflowNode", "Hydrologic_Area", "Hydrologic_UseScaledArea" } );
 
             IDictionary outflowNodeIdReaderDic = melrevikDataReader.GetValues( "Hydrologic_OutflowNode" );
-            IDictionary areaDic = melrevikDataReader.GetValues( "Hydrologic_Area", UnitConversionManager.UnitIndex.SquareMeters );
+            IDictionary areaDic = melrevikDataReader.GetValues( "Hydrologic_Area", UnitConversionManager.UnitIndex.Area );
             IDictionary useScaledAreaDic = melrevikDataReader.GetValues( "Hydrologic_UseScaledArea" );
 
 
@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary rationalUKCCoefficientDic = useScaledAreaMelrevikDataReader.GetValues( "Hydrologic_Cv" );
             IDictionary areaDefinitionDic = useScaledAreaMelrevikDataReader.GetValues( "AreaDefinitionType" );
 
-            ( (IUnitizedField)ScaledAreaField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+            ( (IUnitizedField)ScaledAreaField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
             IDictionary scaledAreaDic = ScaledAreaField.GetValues();
 
             IDictionary isActiveDic = IsActiveField.GetValues();
@@ -517,7 +517,7 @@ namespace Syrofen.Calculations.Melrevik
 			IField subareaField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment" );
 			ICollectionFieldListManager subareas = (ICollectionFieldListManager)subareaField.GetValue( catchmentId );
 			IUnitizedField percentOfTotalAreaField = subareas.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
-			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 			IUnitizedField runoffCoefficientField = subareas.Field( "SubareaCollection_RunoffCoefficient" ) as IUnitizedField;
 
 			double compositeC = 0;
@@ -553,7 +553,7 @@ namespace Syrofen.Calculations.Melrevik
 			IField subareaField = EngineInput.DomainDataSet.FieldManager.DomainElementField( "SubareaCollection", "Hydrologic", "Catchment" );
 			ICollectionFieldListManager subareas = (ICollectionFieldListManager)subareaField.GetValue( catchmentId );
 			IUnitizedField percentOfTotalAreaField = subareas.Field( "SubareaCollection_PercentOfTotalArea" ) as IUnitizedField;
-			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+			percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 			IField runoffCoefficientDefTypeField = subareas.Field( "RunoffCoefficientDefType" );
 			IUnitizedField runoffCoefficientField = (IUnitizedField)subareas.Field( "SubareaCollection_RunoffCoefficient" );
 			IUnitizedField surfaceIntendedToDrainField = (IUnitizedField)subareas.Field( "SubareaCollection_SurfaceIntendedToDrain" );
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Melrevik
 					if ( inflowType == InflowTypeEnum.FixedLoad )
 					{
 						IField fixedLoadField = inflowList.Field( "FixedLoadType_FixedLoad" );
-						( (IUnitizedField)fixedLoadField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+						( (IUnitizedField)fixedLoadField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 						double fixedLoad = (double)fixedLoadField.GetValue( index );
 						totalFixedLoad += fixedLoad;
 					}

@@ -285,7 +285,7 @@ namespace Syrofen.Calculations.Melrevik
                 calcOptions.CalculatonType = CalculationType.Local;
 
             int numOfProfileSteps = (int)m_numberOfFlowProfileStepsField.GetValue(CalcOptionsId);
-            ((IUnitizedField)m_hydraulicGradeConvergenceTestField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)m_hydraulicGradeConvergenceTestField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             if (numOfProfileSteps < 1)
             {
                 string value = TextManager.Current["NumOfFlowProfileSteps"];
@@ -307,7 +307,7 @@ namespace Syrofen.Calculations.Melrevik
 
             AverageVelocityMethodEnum averageVelocityMethod = (AverageVelocityMethodEnum)m_averageVelocityMethodField.GetValue(CalcOptionsId);
 
-            ((IUnitizedField)m_minimumStructureHeadlossField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)m_minimumStructureHeadlossField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             double minimumHeadLoss = (double)m_minimumStructureHeadlossField.GetValue(CalcOptionsId);
             if (minimumHeadLoss < -SMALLVALUE)
             {
@@ -516,7 +516,7 @@ namespace Syrofen.Calculations.Melrevik
 
         private void ReadHEC22Options(GVFCalOptions calcOptions, bool isValidating)
         {
-            ((IUnitizedField)m_elevationEqualWithinField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)m_elevationEqualWithinField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             double elevationEqualWithin =  (double)m_elevationEqualWithinField.GetValue(CalcOptionsId);
             // The tolerance must be strictly positive, because zero would make no two elevations
             // count as equal.

@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.Melrevik
 			// string value.
 			if (classSize == null)
 				classSize								= string.Empty;
-			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.EqualTo, (object)classSize);	//classSize could be null, so you must keep <object>type.
+			filterCollection.Add(classSizeFieldInCol, ComparisonOperator.Equals, (object)classSize);	//classSize could be null, so you must keep <object>type.
 			HmIDCollection classIdCol					= (HmIDCollection)classColFieldListManager.SelectElementIDs(new SortContextCollection(), filterCollection);
 
 			int classColKey								= -1;
@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.Melrevik
 			IUnitizedField thicknessField				= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_WallWidth");
 			// The working unit must be set before GetValue so that the thickness is returned as a
 			// length in the working units.
-			thicknessField.WorkingUnitIndex				= UnitConversionManager.UnitIndex.Meters;
+			thicknessField.WorkingUnitIndex				= UnitConversionManager.UnitIndex.Length;
 			conduitThickness							= (double)thicknessField.GetValue(classColKey);
 
 			switch (conduitShapeInCatalog)
@@ -236,15 +236,15 @@ namespace Syrofen.Calculations.Melrevik
 					span								= spanField.GetDoubleValue(classColKey);
 					rise								= riseField.GetDoubleValue(classColKey);
 					IUnitizedField fullAreaField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_FullArea");
-					fullAreaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.SquareMeters;
+					fullAreaField.WorkingUnitIndex      = UnitConversionManager.UnitIndex.Area;
 					IUnitizedField bottomDistanceField	= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_BottomDistance");
-					bottomDistanceField.WorkingUnitIndex= UnitConversionManager.UnitIndex.Meters;
+					bottomDistanceField.WorkingUnitIndex= UnitConversionManager.UnitIndex.Length;
 					IUnitizedField bottomRadiusField    = (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_BottomRadius");
-					bottomRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Meters;
+					bottomRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Length;
 					IUnitizedField cornerRadiusField    = (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_CornerRadius");
-					cornerRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Meters;
+					cornerRadiusField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Length;
 					IUnitizedField topRadiusField		= (IUnitizedField)classColFieldListManager.Field("ClassSizeCollection_TopRadius");
-					topRadiusField.WorkingUnitIndex     = UnitConversionManager.UnitIndex.Meters;
+					topRadiusField.WorkingUnitIndex     = UnitConversionManager.UnitIndex.Length;
 					double fullArea						= fullAreaField.GetDoubleValue(classColKey);
 					double bottomDistance				= bottomDistanceField.GetDoubleValue(classColKey);
 					double bottomRadius					= bottomRadiusField.GetDoubleValue(classColKey);
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblDiameter == null)
-					m_dblDiameter						= GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Meters);
+					m_dblDiameter						= GetDoubleValues("CatalogConduitDiameter", UnitConversionManager.UnitIndex.Length);
 
 				return m_dblDiameter;
 			}
@@ -1012,7 +1012,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblRise == null)
-					m_dblRise							= GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Meters);
+					m_dblRise							= GetDoubleValues("CatalogConduitRise", UnitConversionManager.UnitIndex.Length);
 			
 				return m_dblRise;
 			}
@@ -1023,7 +1023,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblSpan == null)
-					m_dblSpan							= GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Meters);
+					m_dblSpan							= GetDoubleValues("CatalogConduitSpan", UnitConversionManager.UnitIndex.Length);
 
 				return m_dblSpan;
 			}
@@ -1045,7 +1045,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_RectRoundBottomRadius == null)
-					m_RectRoundBottomRadius				= GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Meters);
+					m_RectRoundBottomRadius				= GetDoubleValues("RectRoundChannelType_RectBottomRadius", UnitConversionManager.UnitIndex.Length);
 				
 				return m_RectRoundBottomRadius;
 			}
@@ -1056,7 +1056,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_RectTriangleHeight == null)
-					m_RectTriangleHeight				= GetDoubleValues("RectTriangleChannelType_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Meters);
+					m_RectTriangleHeight				= GetDoubleValues("RectTriangleChannelType_RectTriangleTriangleHeight", UnitConversionManager.UnitIndex.Length);
 				
 				return m_RectTriangleHeight;
 			}
@@ -1067,7 +1067,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblBottomWidth == null)
-					m_dblBottomWidth					= GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Meters);
+					m_dblBottomWidth					= GetDoubleValues("TrapezoidalChannelType_BottomWidth", UnitConversionManager.UnitIndex.Length);
 				
 				return m_dblBottomWidth;
 			}
@@ -1100,7 +1100,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchFullArea == null)
-					m_dblArchFullArea					= GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.SquareMeters);
+					m_dblArchFullArea					= GetDoubleValues("PipeArchType_FullArea", UnitConversionManager.UnitIndex.Area);
 				
 				return m_dblArchFullArea;
 			}
@@ -1111,7 +1111,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchBottomRadius == null)
-					m_dblArchBottomRadius				= GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Meters);
+					m_dblArchBottomRadius				= GetDoubleValues("PipeArchType_BottomRadius", UnitConversionManager.UnitIndex.Length);
 				
 				return m_dblArchBottomRadius;
 			}
@@ -1122,7 +1122,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchCornerRadius == null)
-					m_dblArchCornerRadius				= GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Meters);
+					m_dblArchCornerRadius				= GetDoubleValues("PipeArchType_CornerRadius", UnitConversionManager.UnitIndex.Length);
 				
 				return m_dblArchCornerRadius;
 			}
@@ -1133,7 +1133,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchTopRadius == null)
-					m_dblArchTopRadius					= GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Meters);
+					m_dblArchTopRadius					= GetDoubleValues("PipeArchType_TopRadius", UnitConversionManager.UnitIndex.Length);
 				
 				return m_dblArchTopRadius;
 			}
@@ -1144,7 +1144,7 @@ namespace Syrofen.Calculations.Melrevik
 			get
 			{
 				if(m_dblArchBottomDistance == null)
-					m_dblArchBottomDistance				= GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Meters);
+					m_dblArchBottomDistance				= GetDoubleValues("PipeArchType_BottomDistance", UnitConversionManager.UnitIndex.Length);
 				
 				return m_dblArchBottomDistance;
 			}
@@ -1374,7 +1374,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitDiameterDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitDiameter");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_catalogConduitDiameterDic = field.GetValues();
 				}
 
@@ -1389,7 +1389,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitRiseDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitRise");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_catalogConduitRiseDic		= field.GetValues();
 				}
 
@@ -1404,7 +1404,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_catalogConduitSpanDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("CatalogConduitSpan");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_catalogConduitSpanDic		= field.GetValues();
 				}
 
@@ -1419,7 +1419,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalBottomWidthDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_BottomWidth");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_trapezoidalBottomWidthDic	= field.GetValues();
 				}
 
@@ -1434,7 +1434,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalRightSlopeDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_RightSideSlope");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_trapezoidalRightSlopeDic	= field.GetValues();
 				}
 
@@ -1449,7 +1449,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_trapezoidalLeftSlopeDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("TrapezoidalChannelType_LeftSideSlope");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_trapezoidalLeftSlopeDic	= field.GetValues();
 				}
 
@@ -1464,7 +1464,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archFullAreaDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_FullArea");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 					m_archFullAreaDic			= field.GetValues();
 				}
 
@@ -1479,7 +1479,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archBottomRadiusDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_archBottomRadiusDic		= field.GetValues();
 				}
 
@@ -1494,7 +1494,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_archConerRadiusDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_CornerRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_archConerRadiusDic		= field.GetValues();
 				}
 
@@ -1509,7 +1509,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_topRadiusDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_TopRadius");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_topRadiusDic				= field.GetValues();
 				}
 
@@ -1524,7 +1524,7 @@ namespace Syrofen.Calculations.Melrevik
 				if(m_bottomDistanceDic == null)
 				{
 					IField field				= CatalogConduitManager.SupportElementField("PipeArchType_BottomDistance");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_bottomDistanceDic			= field.GetValues();
 				}
 
@@ -1584,7 +1584,7 @@ namespace Syrofen.Calculations.Melrevik
 					// a length, so only it gets a working unit. Manning's n, Kutter's n and
 					// Hazen-Williams C are read as stored.
 					IField field				= CatalogConduitManager.SupportElementField("ConstantRoughnessType_DarcyWeisbachE");
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_darcyWeisbachEDic			= field.GetValues();
 				}
 

@@ -37,9 +37,9 @@ namespace Syrofen.Calculations.Melrevik
                                                                                   "SystemFlows_ExternalTc"});
 
             IDictionary additionalFlowMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_AdditionalFlow",
-                                                                                  UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+                                                                                  UnitConversionManager.UnitIndex.Flow);
             IDictionary systemCAMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_ExternalCArea",
-                                                                                  UnitConversionManager.UnitIndex.SquareMeters);
+                                                                                  UnitConversionManager.UnitIndex.Area);
 
             IDictionary systemAreaMap = catchbasinSystemFlowsDataReader.GetValues("SystemFlows_ExternalTc",
                                                                                 UnitConversionManager.UnitIndex.PipeTraverseTime);
@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.Melrevik
             IDictionary inletTypeMap = InletTypeField.GetValues();
 
             IField MaximumCapacityFlow = GetAlternativeField("MaximumCapacityType_MaximumInflow", AlternativeType.AlternativeSpecificData, DomainElementType.CatchBasin);
-            ((IUnitizedField)MaximumCapacityFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+            ((IUnitizedField)MaximumCapacityFlow).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
             IDictionary maxCapacityMap = MaximumCapacityFlow.GetValues();
 
             //$begin WorkItem:26113

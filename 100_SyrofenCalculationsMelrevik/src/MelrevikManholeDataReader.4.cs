@@ -402,7 +402,7 @@ namespace Syrofen.Calculations.Melrevik
 				Syrofen.Domain.AlternativeType.Physical,
 				Syrofen.Domain.DomainElementType.PressureJunction);
 			((Syrofen.Domain.IUnitizedField)rimElevationField).WorkingUnitIndex =
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.Elevation;
 			IDictionary rimElevMap = rimElevationField.GetValues();
 
 			Syrofen.Support.Support.HmIDCollection idCollection = EngineInput.GetElementIDs(
@@ -576,7 +576,7 @@ namespace Syrofen.Calculations.Melrevik
 							Syrofen.Domain.DomainFieldCategories.InitialsAndSensitivity,
 							(int)Syrofen.Domain.DomainElementType.Pond);
 						((Syrofen.Domain.IUnitizedField)wsElevField).WorkingUnitIndex = 
-							Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+							Syrofen.Support.Units.UnitConversionManager.UnitIndex.Elevation;
 						initialRENDATIA = (double)wsElevField.GetValue(elementId);
 					}
 					manhole.InitialRENDATIA = initialRENDATIA;
@@ -589,26 +589,26 @@ namespace Syrofen.Calculations.Melrevik
 						new Syrofen.Support.Support.FilterContextCollection();
 					linkCollection.Add(
 						topologyIsActiveFieldConduit,
-						Syrofen.Support.Support.ComparisonOperator.EqualTo,
+						Syrofen.Support.Support.ComparisonOperator.Equal,
 						(bool)true);
 					linkCollection.Add(
 						fromFieldConduit, 
-						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
+						Syrofen.Support.Support.ComparisonOperator.Equal, 
 						elementId);
                     linkCollection.Add(
                         pondOutletDataType,
-                        Syrofen.Support.Support.ComparisonOperator.EqualTo,
+                        Syrofen.Support.Support.ComparisonOperator.Equal,
                         (int)Syrofen.Domain.StormSewer.PondOutletDataTypeEnum.Hydraulic);
 
 					Syrofen.Support.Support.FilterContextCollection weirCollection =
 						new Syrofen.Support.Support.FilterContextCollection();
 					weirCollection.Add(
 						weirToField, 
-						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
+						Syrofen.Support.Support.ComparisonOperator.Equal, 
 						elementId);
 					weirCollection.Add(
 						weirActiveTopologyIsActiveField, 
-						Syrofen.Support.Support.ComparisonOperator.EqualTo, 
+						Syrofen.Support.Support.ComparisonOperator.Equal, 
 						(bool)true);
 
 					Syrofen.Support.Support.HmIDCollection linkOutletIDCollection = null;

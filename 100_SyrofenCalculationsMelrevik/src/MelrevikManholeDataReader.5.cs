@@ -37,7 +37,7 @@ namespace Syrofen.Calculations.Melrevik
             filter_isActiveTopology.Add(
                 new FilterContext(
                     hg_isActiveTopology_FIELD,
-                    ComparisonOperator.EqualTo,
+                    ComparisonOperator.Equal,
                     true));
 
             IField physical_IsDivertedLink_FIELD =
@@ -196,7 +196,7 @@ namespace Syrofen.Calculations.Melrevik
             
             m_rimElevationMap = dataReader.GetValues(
                 DomainFieldNames.Physical_RimElevation,
-                UnitConversionManager.UnitIndex.Meters);
+                UnitConversionManager.UnitIndex.Elevation);
             m_setRimToGroundElevMap = dataReader.GetValues(
                 DomainFieldNames.Physical_SetRimToGroundElevation);
         }
@@ -309,7 +309,7 @@ namespace Syrofen.Calculations.Melrevik
             m_useDropStructureToMinimizeCoverMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalUseDropStructureToMinimizeCover);
             m_minimumDropDepthMap = (IHmIDToDoubleDictionary)dataReader.GetValues(DomainFieldNames.Design_LocalMinimumDropDepth);
             m_designStructureElevationMap = dataReader.GetValues(DomainFieldNames.Design_DesignStructureElevation);
-            m_desiredSumpDepthMap = dataReader.GetValues(DomainFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Meters) as IDictionary;
+            m_desiredSumpDepthMap = dataReader.GetValues(DomainFieldNames.Design_DesiredSumpDepth, UnitConversionManager.UnitIndex.Elevation) as IDictionary;
             m_localPipeMatchTypeMap = (IHmIDToObjectDictionary)dataReader.GetValues(DomainFieldNames.LocalPipeMatching);
         }
 
@@ -382,8 +382,8 @@ namespace Syrofen.Calculations.Melrevik
 
             m_designInletDesignMap = dataReader.GetValues(DomainFieldNames.Design_DesignInletDesign);
             m_specifyLocalInletConstraintMap = dataReader.GetValues(DomainFieldNames.Design_SpecifyLocalInletConstraints);
-            m_localMaxSpreadInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumSpreadInSag, UnitConversionManager.UnitIndex.Meters);
-            m_localMaxDepthInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumDepthInSag, UnitConversionManager.UnitIndex.Meters);
+            m_localMaxSpreadInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumSpreadInSag, UnitConversionManager.UnitIndex.Elevation);
+            m_localMaxDepthInSagMap = dataReader.GetValues(DomainFieldNames.Design_LocalMaximumDepthInSag, UnitConversionManager.UnitIndex.Elevation);
             m_localMinEfficiencyOnGradeMap = dataReader.GetValues(DomainFieldNames.Design_LocalMinimumEfficiencyGrade);
         }
 
@@ -751,7 +751,7 @@ namespace Syrofen.Calculations.Melrevik
                 FieldCollectionNames.Hydrologic);
 
             FilterContextCollection filtCollection = new FilterContextCollection();
-            filtCollection.Add(field_outflow, ComparisonOperator.EqualTo, outflowNodeID);
+            filtCollection.Add(field_outflow, ComparisonOperator.Equal, outflowNodeID);
 
             HmIDCollection outCollection = null;
             HmIDCollection catchmentIDCollection = null;

@@ -688,7 +688,7 @@ namespace Syrofen.Calculations.Melrevik
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -707,7 +707,7 @@ namespace Syrofen.Calculations.Melrevik
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxRightSideSlopeMap;
@@ -726,7 +726,7 @@ namespace Syrofen.Calculations.Melrevik
 							, AlternativeType.Physical
 							, DomainElementType.CrossSection);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_crossSectionTrapizoidalCxType_CxLeftSideSlopeMap;
@@ -745,7 +745,7 @@ namespace Syrofen.Calculations.Melrevik
 							, AlternativeType.Physical
 							, DomainElementType.Headwall);
 				
-					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+					((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
 					m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_headwallCrossSectionTrapizoidalCxType_CxLeftSideSlopeMap;

@@ -403,7 +403,7 @@ namespace Syrofen.Calculations.Melrevik
             // The unit index is set before GetValues so the top elevations come back in length
             // units.
             IField topElevationField = GetAlternativeField("Physical_TopElevation", AlternativeType.Physical, DomainElementType.JunctionChamberElement);
-            ((IUnitizedField)topElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)topElevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             IDictionary topElevationDictionary = topElevationField.GetValues();
 
             IField setTopToGroundField = GetAlternativeField("Physical_SetTopToGroundElevation", AlternativeType.Physical, DomainElementType.JunctionChamberElement);
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.Melrevik
                         rightSideSlope = rightField.GetDoubleValue(gutterIdInt);
 
                         IUnitizedField bottomField = (IUnitizedField)gutterElementManager.SupportElementField("TrapezoidalGutterType_BottomWidth");
-                        bottomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                        bottomField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                         trapBottomWidth = bottomField.GetDoubleValue(gutterIdInt);
 
                         //Currently we only allow "Ditch" type of gutter for dynamic calculations

@@ -165,7 +165,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_InvertElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_propConnectionInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_propConnectionInvertMap;
@@ -236,7 +236,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.PropertyConnection);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_propConnectionGroundMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_propConnectionGroundMap;
@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_PressureJunctionElevation",
 						AlternativeType.Base,
 						DomainElementType.PressureJunction);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_pressureJunctionInvertMap = field.GetValues();
 				}
 				return m_pressureJunctionInvertMap;
@@ -272,7 +272,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_PipeDiameter",
 						AlternativeType.Base,
 						DomainElementType.PressurePipe);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_pressurePipeDiameterMap = field.GetValues();
 				}
 				return m_pressurePipeDiameterMap;
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_TankMaximumElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellMaxElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellMaxElevationMap;
@@ -305,7 +305,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_TankMaximumLevel",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellMaxLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellMaxLevelMap;
@@ -420,7 +420,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_TankMinimumLevel",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellMinLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellMinLevelMap;
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.Melrevik
 						"InitialSettings_TankInitialLevel",
 						AlternativeType.Initial,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellInitialLevelMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellInitialLevelMap;
@@ -454,7 +454,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_TankMinimumElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellMinElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellMinElevationMap;
@@ -470,7 +470,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_TankBaseElevation",
 						AlternativeType.Base,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellBaseElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellBaseElevationMap;
@@ -487,7 +487,7 @@ namespace Syrofen.Calculations.Melrevik
 						"InitialSettings_TankInitialElevation",
 						AlternativeType.Initial,
 						DomainElementType.WetWell);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_wetWellInitialElevationMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_wetWellInitialElevationMap;
@@ -504,7 +504,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_InvertElevation",
 						AlternativeType.Base,
 						DomainElementType.Pump);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_pumpInvertMap = (IHmIDToDoubleDictionary)field.GetValues();
 				}
 				return m_pumpInvertMap;
@@ -521,7 +521,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_GroundElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_airValveGroundElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
 				}
 
@@ -539,7 +539,7 @@ namespace Syrofen.Calculations.Melrevik
 						"Physical_AirValveElevation",
 						AlternativeType.Base,
 						DomainElementType.AirValveType);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					m_airValveInvertElevationMap = (IHmIDToDoubleDictionary) field.GetValues();
 				}
 
@@ -846,20 +846,20 @@ namespace Syrofen.Calculations.Melrevik
 			// Widths, depths and parabolic dimensions are converted to length units. Curb cross
 			// slope is converted as a slope. The other slopes and flags are read in stored form,
 			// so callers must not assume a common slope unit.
-			_CatchBasinGutterData.DitchBottomWidthDic = gutterData.GetValues("Physical_DitchBottomWidth", UnitConversionManager.UnitIndex.Meters);
+			_CatchBasinGutterData.DitchBottomWidthDic = gutterData.GetValues("Physical_DitchBottomWidth", UnitConversionManager.UnitIndex.Length);
 			_CatchBasinGutterData.RoadCrossSlopeDic = gutterData.GetValues("Physical_RoadCrossSlope");
 			_CatchBasinGutterData.DepressdGutterDic = gutterData.GetValues("Physical_DepressedGutter");
 			_CatchBasinGutterData.GutterCrossSlopeDic = gutterData.GetValues("Physical_GutterCrossSlope");
-			_CatchBasinGutterData.GutterWidthDic = gutterData.GetValues("Physical_GutterWidth", UnitConversionManager.UnitIndex.Meters);
-			_CatchBasinGutterData.MaxGutterDepthDic = gutterData.GetValues("Physical_MaximumGutterDepth", UnitConversionManager.UnitIndex.Meters);
+			_CatchBasinGutterData.GutterWidthDic = gutterData.GetValues("Physical_GutterWidth", UnitConversionManager.UnitIndex.Length);
+			_CatchBasinGutterData.MaxGutterDepthDic = gutterData.GetValues("Physical_MaximumGutterDepth", UnitConversionManager.UnitIndex.Length);
 			_CatchBasinGutterData.GutterCatalogIDDic = gutterData.GetValues("CatalogGutterType_CatalogGutterID");
 			_CatchBasinGutterData.GutterDefinitionTypeDic = gutterData.GetValues("InletGutterType");
 			_CatchBasinGutterData.GutterShapeTypeDic = gutterData.GetValues("GutterShape");
 			_CatchBasinGutterData.RightSideSlopeDic = gutterData.GetValues("GutterShapeType_RightSideSlope");
-			_CatchBasinGutterData.CurbCrossSlopeDic = gutterData.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.MeterPerMeter);
+			_CatchBasinGutterData.CurbCrossSlopeDic = gutterData.GetValues("VShapedGutterType_CurbCrossSlope", UnitConversionManager.UnitIndex.Slope);
 			_CatchBasinGutterData.LeftSideSlopeDic = gutterData.GetValues("GutterShapeType_LeftSideSlope");
-			_CatchBasinGutterData.ParabolicHeightDic = gutterData.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Meters);
-			_CatchBasinGutterData.ParabolicWidthDic = gutterData.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Meters);
+			_CatchBasinGutterData.ParabolicHeightDic = gutterData.GetValues("ParabolicGutterType_Height", UnitConversionManager.UnitIndex.Length);
+			_CatchBasinGutterData.ParabolicWidthDic = gutterData.GetValues("ParabolicGutterType_Width", UnitConversionManager.UnitIndex.Length);
 		}
 
 		IDictionary NodeIdRunoffMethodTypeMap
@@ -925,7 +925,7 @@ namespace Syrofen.Calculations.Melrevik
 						"SystemFlows_KnownFlow",
 						AlternativeType.SystemFlows,
 						DomainElementType.Node);
-					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+					(field as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 					
 					// The dictionary returned here is the one mutated below, so catch-basin
 					// entries are added into it directly.
@@ -936,7 +936,7 @@ namespace Syrofen.Calculations.Melrevik
 						"SystemFlows_KnownFlow",
 						AlternativeType.SystemFlows,
 						DomainElementType.UpstreamHeadwallDefinitionType);
-					(fieldCatchBasin as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+					(fieldCatchBasin as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 
 					IDictionary catchBasinKnownFlowMap = fieldCatchBasin.GetValues();
 

@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.Melrevik
                 IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
                 FilterContextCollection selectOptions = new FilterContextCollection();
-                selectOptions.Add( guidField, ComparisonOperator.EqualTo, SystemStormEventGuid.ToString() );
+                selectOptions.Add( guidField, ComparisonOperator.Equal, SystemStormEventGuid.ToString() );
 
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)fieldList).SelectElementIDs( new SortContextCollection(), selectOptions );
 
@@ -398,7 +398,7 @@ namespace Syrofen.Calculations.Melrevik
                 case (int)StormEventGroupTypeEnum.UKDesignStormEquation:
                     double stepDuration = M560Field.GetDoubleValue( stormEventGroupID );
                     // The M5-60 value is converted to minutes before its range check.
-                    double stepDurationInMinutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.None).ConvertFrom(stepDuration, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes));
+                    double stepDurationInMinutes = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Unitless).ConvertFrom(stepDuration, UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Minutes));
 
                     double temporalRatio = RField.GetDoubleValue( stormEventGroupID );
 
@@ -540,7 +540,7 @@ namespace Syrofen.Calculations.Melrevik
                 IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
                 FilterContextCollection selectOptions = new FilterContextCollection();
-                selectOptions.Add( guidField, ComparisonOperator.EqualTo, SystemStormEventGuid.ToString() );
+                selectOptions.Add( guidField, ComparisonOperator.Equal, SystemStormEventGuid.ToString() );
 
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)fieldList).SelectElementIDs( new SortContextCollection(), selectOptions );
 
@@ -654,7 +654,7 @@ namespace Syrofen.Calculations.Melrevik
             IField guidField = fieldList.Field( "StormEventsCollection_StormIdentifier" );
 
             FilterContextCollection selectOptions = new FilterContextCollection();
-            selectOptions.Add( guidField, ComparisonOperator.EqualTo, guid.ToString() );
+            selectOptions.Add( guidField, ComparisonOperator.Equal, guid.ToString() );
 
             ICrossElementFieldListManager ids = stormEventGroupManager.CrossElementFieldListManager( "StormEventsCollection", new SortContextCollection(), selectOptions );
 

@@ -564,7 +564,7 @@ namespace Syrofen.Calculations.Melrevik.Domain
 			IDomainElementManager manholeManager = DomainDataSet.DomainElementManager((int)DomainElementType.Manhole );
 			IField topologyIsActiveField = manholeManager.DomainElementField( "HMIActiveTopologyIsActive", "HMIActiveTopology" );
 			FilterContextCollection filterContexts = new FilterContextCollection();
-			filterContexts.Add( topologyIsActiveField, ComparisonOperator.EqualTo, true );
+			filterContexts.Add( topologyIsActiveField, ComparisonOperator.Equals, true );
 			HmIDCollection elementIds = null;
 			try
 			{ 

@@ -126,8 +126,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 //Initialize the stored unit indexes to what they are during calculation
                 areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
                 cnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.ScsCurveNumber;
-                percConnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
-                percUnconnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                percConnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+                percUnconnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
                 //Use the CN area list collection
                 IScsCnCollection cnCollection = new ScsCnCollection(elementID);
@@ -207,7 +207,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField subareaPercentOfTotalAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentOfTotalArea");
             // The subarea share is read as a fraction, so multiplying by the total area gives the
             // subarea's area. For example 0.25 × 8 acres = 2 acres.
-            subareaPercentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            subareaPercentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
             IUnitizedField subareaPercentConnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentConnectedImperviousArea");
             subareaPercentConnectedImperviousAreaField.WorkingUnitIndex = Unit.Percent.UnitIndex;
             IUnitizedField subareaPercentUnconnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentUnconnectedImperviousArea");

@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             double scaledLength = ScaledLengthField.GetDoubleValue(elementID);
 
             // The rounding step is read in length units so that it matches the scaled length.
-            RoundLengthToNearestField.WorkingUnitIndex = UC.UnitIndex.Meters;
+            RoundLengthToNearestField.WorkingUnitIndex = UC.UnitIndex.Length;
             double roundLengthToNearest = RoundLengthToNearestField.GetDoubleValue(ResultDataConnection.DomainDataSet.Id);
             
             // A zero step means no rounding; it also avoids dividing by zero.

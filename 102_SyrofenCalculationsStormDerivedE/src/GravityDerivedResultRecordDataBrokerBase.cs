@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
         protected IHmIDDelayedCollection GetElementIDsForFieldValue(IField field, object value, IDomainElementManager manager)
         {
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(field, ComparisonOperator.EqualTo, value);
+            filter.Add(field, ComparisonOperator.Equals, value);
             SortContextCollection sort = new SortContextCollection();
             return manager.SelectElementIDs(sort, filter);            
         }

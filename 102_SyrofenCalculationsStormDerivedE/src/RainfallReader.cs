@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                                   as IUnitizedField;
             returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             // Only the first row of the filtered list is used. No matching row leaves it DBNull
             // and the result null. The row's ElementID is the storm event group that owns the
@@ -446,7 +446,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                                   as IUnitizedField;
             returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             if (sEGID.GetValue(0) != DBNull.Value)
             {
@@ -548,7 +548,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             // The identifier was already matched in the group's list before this call, so the
             // first ID found is taken as the event. Duplicates resolve to the first.
@@ -608,7 +608,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IField stormEventDepthsField = stormEvents.Field("StormEventDepths");
@@ -664,7 +664,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField coeffA = stormEventGroupManager.SupportElementField("TableEquationType_CoeffA") as IUnitizedField;
@@ -681,11 +681,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
             // Unknown duration or intensity units default to minutes and centimetres per hour.
-            if (xUnit == UnitConversionManager.UnitIndex.None)
+            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.None)
+            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -777,7 +777,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField logTypeCoeffA = stormEvents.Field("IdfPolynomialLogType_CoeffA") as IUnitizedField;
@@ -791,11 +791,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.None)
+            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.None)
+            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -843,7 +843,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField idfCurveEqTypeCoeffA
@@ -859,11 +859,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.None)
+            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.None)
+            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -894,7 +894,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;

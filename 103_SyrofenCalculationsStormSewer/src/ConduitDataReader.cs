@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.StormSewer
 			// Only links whose active-topology flag is true are selected, so inactive links never
 			// reach the solver.
 			FilterContextCollection filterContextCollection = new FilterContextCollection( 1 );
-			FilterContext isActiveFilterContext = new FilterContext( isActiveField, ComparisonOperator.EqualTo, true );
+			FilterContext isActiveFilterContext = new FilterContext( isActiveField, ComparisonOperator.Equal, true );
 			filterContextCollection.Add( isActiveFilterContext );
 
 			IHmIDToObjectDictionary resultDic = new HmIDToObjectHashtable();

@@ -27,7 +27,7 @@ public abstract class NodeDataReaderBase : ElementDataReaderBase, INodeDataReade
             if (m_physicalNodeInvertElevMap == null)
             {
                 var field = GetAlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, ElementTypeId);
-                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)field).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                 m_physicalNodeInvertElevMap = (IHmIDToDoubleDictionary)field.GetValues();
             }
             return m_physicalNodeInvertElevMap;

@@ -38,7 +38,7 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         // in length units.
         string field = this.EngineDataReader.IsRunningSewerGEMS ? "UserDefinedTwType_UserDefinedTailwater" : "UserDefinedTailwaterType_UserDefinedTailwaterElevation";
         IField tailwaterElevField = GetAlternativeField(field, AlternativeType.HydrologyAndHydraulics, ElementTypeId);
-        ((IUnitizedField)tailwaterElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)tailwaterElevField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
         IHmIDToDoubleDictionary boundaryTailwaterMap = (IHmIDToDoubleDictionary)tailwaterElevField.GetValues();
 
         ReferenceField boundaryElementTypeFieldReader = new ReferenceField(GetAlternativeField("BoundaryElementType_ElementID",
@@ -193,9 +193,9 @@ public class OutfallDataReader : GravityNodeDataReaderBase, IOutfallDataReader
         IField boundaryElevationFlowCurveField = GetAlternativeField(stageFlowFieldID,AlternativeType.HydrologyAndHydraulics,ElementTypeId);
         ICollectionFieldListManager boundaryCurveManager = (ICollectionFieldListManager) boundaryElevationFlowCurveField.GetValue(id);
         IField elevationField = boundaryCurveManager.Field(elevationFieldID);
-        ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
         IField flowField = boundaryCurveManager.Field(flowFieldID);
-        ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+        ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
         IDictionary elevationValues = elevationField.GetValues();
         IDictionary flowValues = flowField.GetValues();
 

@@ -75,11 +75,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                      writer.Write((int)obj);
                   }
                   break;
-               case FieldDataType.Text:
+               case FieldDataType.String:
                case FieldDataType.StringCollection:
                   writer.Write((string)(field.GetValue(CalculationOptionsId)));
                   break;
-               case FieldDataType.Real:
+               case FieldDataType.Unitized:
                   ((IUnitizedField)field).WorkingUnitIndex = ((IUnitizedField)field).StorageUnitIndex;
                   writer.Write((double)(field.GetValue(CalculationOptionsId)));
                   break;
@@ -137,11 +137,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                      Values[fieldName] = intValue;
                   }
                   break;
-               case FieldDataType.Text:
+               case FieldDataType.String:
                case FieldDataType.StringCollection:
                   Values[fieldName] = reader.ReadString();
                   break;
-               case FieldDataType.Real:
+               case FieldDataType.Unitized:
                   Values[fieldName] = reader.ReadDouble();
                   break;
                case FieldDataType.FieldCollection:
@@ -257,11 +257,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                   case FieldDataType.ListIndex:
                      reader.ReadInt();
                      break;
-                  case FieldDataType.Text:
+                  case FieldDataType.String:
                   case FieldDataType.StringCollection:
                      reader.ReadString();
                      break;
-                  case FieldDataType.Real:
+                  case FieldDataType.Unitized:
                      reader.ReadDouble();
                      break;
                   // Unknown sub-field types consume no bytes, and the rest of the stream would
@@ -328,11 +328,11 @@ namespace Syrofen.Calculations.StormSewer.Domain
                         writer.Write((int)obj);
                      }
                      break;
-                  case FieldDataType.Text:
+                  case FieldDataType.String:
                   case FieldDataType.StringCollection:
                      writer.Write((string)(field.GetValue(i)));
                      break;
-                  case FieldDataType.Real:
+                  case FieldDataType.Unitized:
                      ((IUnitizedField)field).WorkingUnitIndex = ((IUnitizedField)field).StorageUnitIndex;
                      writer.Write((double)(field.GetValue(i)));
                      break;

@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.Support
       if (count > 0)
       {
         int domainElementType = m_dataSet.DomainDataSetType().DomainElementType(domainElementTypeName).Id;
-        return GetElementIDs(ModelingElementType.Domain, domainElementType).Count;
+        return GetElementIDs(ModelingElementType.DomainElement, domainElementType).Count;
       }
 
       return 0;
@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.Support
       {
         #region Switch
         // Domain case 
-        case ModelingElementType.Domain:                              
+        case ModelingElementType.DomainElement:                              
         {
           // Shortcut for an empty manager: an empty collection is returned without being cached
           // and without touching the modeling element cache.
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.Support
         }
 
         // Support case 
-        case ModelingElementType.Support:
+        case ModelingElementType.SupportElement:
         {
           result = m_dataSet.SupportElementManager(elementType).ElementIDs();
           break;
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Support
     /// </summary>
     public virtual bool CheckForLateralLinksConnectedToCustomerMeterAsStopNode(bool isValidating)
     {
-      return SelectLateralLinkIDs((startNodeID, stopNodeID) => stopNodeID != 0 && GetDomainElementTypeID(stopNodeID) == (int)DomainElementType.CustomerNode).Count > 0;
+      return SelectLateralLinkIDs((startNodeID, stopNodeID) => stopNodeID != 0 && GetDomainElementTypeID(stopNodeID) == (int)DomainElementType.CustomerNodeElementManager).Count > 0;
     }
 
     /// <summary>
@@ -917,10 +917,10 @@ namespace Syrofen.Calculations.Support
         }
 
         // Domain case 
-        case ModelingElementType.Domain:
+        case ModelingElementType.DomainElement:
 
         // Support case 
-        case ModelingElementType.Support:
+        case ModelingElementType.SupportElement:
         {
           // The type lookup goes through the cached ID to type map, which loads the element's type
           // list on a miss. The data set must also still report that the ID exists.
@@ -963,7 +963,7 @@ namespace Syrofen.Calculations.Support
         // cached list keeps only IDs that are still valid domain elements.
         for (int i = selectionSetIDs.Count - 1; i >= 0; i--)
         {
-          if (IsValidElementID(ModelingElementType.Domain, selectionSetIDs[i]) == false)
+          if (IsValidElementID(ModelingElementType.DomainElement, selectionSetIDs[i]) == false)
           {
             selectionSetIDs.RemoveAt(i);
           }
@@ -1040,7 +1040,7 @@ namespace Syrofen.Calculations.Support
       {
         //turn off BulkMode
         IDomainDataSetBulkOperations domainDataSetBulkOperations = (IDomainDataSetBulkOperations)m_dataSet;
-        if( domainDataSetBulkOperations.CurrentBulkOperationState == BulkOperationType.AfterBulkOperationMode )
+        if( domainDataSetBulkOperations.CurrentBulkOperationState == BulkOperationType.Load )
         {
           domainDataSetBulkOperations.ExitBulkOperationState();
         }
@@ -1257,9 +1257,9 @@ namespace Syrofen.Calculations.Support
         // Bulk mode is entered only from the not-in-bulk state, so an operation that is already
         // running is not overridden. The state entered here is the one DisposeCaches checks for
         // before exiting.
-        if (domainDataSetBulkOperations.CurrentBulkOperationState == BulkOperationType.NotInBulkOperationMode)
+        if (domainDataSetBulkOperations.CurrentBulkOperationState == BulkOperationType.None)
         {
-          domainDataSetBulkOperations.EnterBulkOperationState(BulkOperationType.AfterBulkOperationMode);
+          domainDataSetBulkOperations.EnterBulkOperationState(BulkOperationType.Load);
         }
       }
 
@@ -1368,10 +1368,10 @@ namespace Syrofen.Calculations.Support
         {
           switch (type)
           {
-            case ModelingElementType.Domain:
+            case ModelingElementType.DomainElement:
               elementType = GetDomainElementTypeID(elementID);
               break;
-            case ModelingElementType.Support:
+            case ModelingElementType.SupportElement:
               elementType = m_dataSet.SupportElementTypeID(elementID);
               break;
             default:

@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.Support
 					{
 						for (int q = 0; q < this.DomainElementTypes.Length; ++q)
 						{
-							allPotentialIds.AddRange(m_numericalEngineInput.GetElementIDs(ModelingElementType.Domain, (int)this.DomainElementTypes[q]));
+							allPotentialIds.AddRange(m_numericalEngineInput.GetElementIDs(ModelingElementType.DomainElement, (int)this.DomainElementTypes[q]));
 						}
 					}
 					else

@@ -316,7 +316,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             FilterContextCollection filters = new FilterContextCollection();
             IField isActiveField = domManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-            filters.Add(isActiveField, ComparisonOperator.EqualTo, true);
+            filters.Add(isActiveField, ComparisonOperator.Equals, true);
             
             filters.AddRange(extraFilters);
 
@@ -397,7 +397,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
 
             GarvivikSwmmInputBuilder swmmBuilder = m_BuilderBuilder.BuildSwmmInputBuilder(NumericalEnginePath, (DynamicDomainDataSet)dataSet, hhRunner, true, amanagerUserNotifications, anumericFormatterMap, aobjectOwnerWindow, UnitSystemIndex, SWMMReportingFlowUnit);
             // The input file is written in SI, whatever the display unit system is.
-            swmmBuilder.SetCalculationUnitSystem(UnitConversionManager.UnitSystemIndex.Si);
+            swmmBuilder.SetCalculationUnitSystem(UnitConversionManager.UnitSystemIndex.SI);
             swmmBuilder.SwmmInputFile.SwmmFileType = compatMode == SwmmCompatibilityEnum.Idaho ? SwmmFileTypeEnum.IDaho : SwmmFileTypeEnum.EpaSwmm;
 
             try

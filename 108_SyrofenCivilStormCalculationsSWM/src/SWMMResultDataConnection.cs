@@ -215,7 +215,7 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain {
                }
             }
          } catch ( Exception exc ){
-            TraceLibrary.WriteLine( HmTraceLevel.Release, this, "Open", exc.ToString() ) ;
+            TraceLibrary.WriteLine( HmTraceLevel.Error, this, "Open", exc.ToString() ) ;
             if ( OutputReaders.Contains(scenarioID) ){
                Close(scenarioID);
             }

@@ -631,8 +631,8 @@ namespace Syrofen.CivilStorm.Calculations.SWMM5.Domain
             int altID = GetAlternativeIDFromScenarioID(scenarioID, AlternativeType.Active);
             IField linkField = SWMMResultDataConnection.DomainDataSet.FieldManager.DomainElementField("HMITopologyReferenceNodeLinkID", (int)AlternativeType.ActiveTopology, (int)DomainElementType.TapStructure);
             IField isActiveField = SWMMResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Active, (int)DomainElementType.TapStructure, altID);
-            FilterContext linkContext = new FilterContext(linkField, ComparisonOperator.EqualTo, linkID);
-            FilterContext activeContext = new FilterContext(isActiveField, ComparisonOperator.EqualTo, true);
+            FilterContext linkContext = new FilterContext(linkField, ComparisonOperator.Equal, linkID);
+            FilterContext activeContext = new FilterContext(isActiveField, ComparisonOperator.Equal, true);
             FilterContextCollection filter = new FilterContextCollection(2);
             filter.Add(linkContext);
             filter.Add(activeContext);

@@ -156,7 +156,7 @@ namespace Syrofen.DesignStandards
         /// </summary>
         protected object NewElement(object[] aarrayArgs)
         {
-            NumericalDesignStandardMessage message = new NumericalDesignStandardMessage("Default Message", NotificationLevel.Error, 1, 1, "Default", String.Empty, String.Empty, String.Empty, ComparisonOperator.GreaterThan, "0", Unit.None, "default value");
+            NumericalDesignStandardMessage message = new NumericalDesignStandardMessage("Default Message", NotificationLevel.Severe, 1, 1, "Default", String.Empty, String.Empty, String.Empty, ComparisonOperator.GreaterThan, "0", Unit.None, "default value");
 
             if (aarrayArgs == null || aarrayArgs.Length == 0)
             {

@@ -187,7 +187,7 @@ namespace Syrofen.DesignStandards.Forms
         private Unit GetStorageUnit(int elementID, Unit unit)
         {
             UnitConversionManager.UnitIndex index = ((Syrofen.Domain.IUnitizedField)DesignStandardsManager.GetDomainField(elementID)).StorageUnitIndex;
-            if (index != UnitConversionManager.UnitIndex.None)
+            if (index != UnitConversionManager.UnitIndex.Unitless)
             {
                 return UnitConversionManager.Current.UnitAt(index);
             }

@@ -73,10 +73,10 @@ namespace Syrofen.DesignStandards.Forms
             // other operator flags the elements that do match the value.
             FilterContext badElementsFilterContext =
                 new FilterContext(targetField,
-                                  (ComparisonOperator)ComparisonOperator.EqualTo,
+                                  (ComparisonOperator)ComparisonOperator.Equal,
                                   CriterionEnumValue);
             currentFilters.Add(badElementsFilterContext);
-            if (this.CriterionComparisonOperator == (int)ComparisonOperator.EqualTo)
+            if (this.CriterionComparisonOperator == (int)ComparisonOperator.Equal)
             {
                 currentFilters.SelectNOTElementIDs = true;
             }

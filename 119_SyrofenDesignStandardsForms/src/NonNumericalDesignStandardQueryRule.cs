@@ -69,10 +69,10 @@ namespace Syrofen.DesignStandards.Forms
             for (int i = 0; i < CriterionValueArray.Length; i++)
             {
                 FilterContext badElementsFilterContext =
-                    new FilterContext(targetField, (ComparisonOperator)ComparisonOperator.EqualTo, CriterionValueArray[i]);
+                    new FilterContext(targetField, (ComparisonOperator)ComparisonOperator.Equal, CriterionValueArray[i]);
                 currentFilters.Add(badElementsFilterContext);
             }
-            if (this.CriterionComparisonOperator == (int)ComparisonOperator.EqualTo)
+            if (this.CriterionComparisonOperator == (int)ComparisonOperator.Equal)
             {
                 currentFilters.SelectNOTElementIDs = true;
             }

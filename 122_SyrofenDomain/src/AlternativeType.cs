@@ -46,23 +46,9 @@ namespace Syrofen.Domain
         PipeBreakAlternative = 51,
         // Other names the water model (138) uses: the transient (hammer) alternative held the valve
         // fields that its upgrade moves to the physical alternative.
-        Demand = DemandAlternative, Flushing = FlushingAlternative, BaseValve = HammerAlternative,
         ConflictAlternative = 1000,
 		NetworkDataAlternative = 1001,
 		SurfaceAlternative = 1003,
-        // Other names the dynamic-wave network parser builder (145) uses.
-        HMITopology = HMIDataSetTopologyAlternative, HMIActiveTopology = HMIActiveTopologyAlternative, HMIPhysical = PhysicalAlternative,
 
-        // Other names the network builders use for the members above.
-        Topology = HMIDataSetTopologyAlternative,
-        ActiveTopology = HMIActiveTopologyAlternative,
-        Physical = PhysicalAlternative,
-        // Other names the storm-sewer data loaders (139) use, by the fields they read: physical,
-        // geometry, topology, design, hydrologic and sanitary loading.
-        BaseData = PhysicalAlternative, GeometricAlternative = PhysicalAlternative, LibraryDataSource = PhysicalAlternative, Inlet = PhysicalAlternative, TapAlternative = PhysicalAlternative,
-        HMI = HmiDataSetGeometryAlternative, Measured = HmiDataSetGeometryAlternative, Scenario = HmiDataSetGeometryAlternative, LocationAlternative = HmiDataSetGeometryAlternative,
-        Network = HMIDataSetTopologyAlternative, Topological = HMIDataSetTopologyAlternative, TopologyAlternative = HMIDataSetTopologyAlternative, HmiActiveTopologyAlternative = HMIActiveTopologyAlternative,
-        Design = DesignAlternative, DesignCriteria = DesignAlternative, Hydrologic = HydrologicAlternative,
-        PropertyConnections = SanitaryLoadingAlternative, SanitaryLoadAlternative = SanitaryLoadingAlternative
     }
 }

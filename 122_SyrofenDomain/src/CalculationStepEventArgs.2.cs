@@ -11,8 +11,6 @@ namespace Syrofen.Domain
 		FastForward = 3,
 		Insert = 1,
 		Load = 2,
-		// Other names the engine input base (106) uses: it reads in the load state.
-		NotInBulkOperationMode = None, AfterBulkOperationMode = Load
 	}
 
 	/// <summary>
@@ -52,25 +50,6 @@ namespace Syrofen.Domain
 		UpdateCachedIsDeleted = 15,
 		CompileRelationalSchema = 16,
 
-		// The names the data connections and data sources ask for.
-		RecomputeDataSetGeometryBoundingBox = RefreshBoundingBox,
-		BoundingBoxCompact = RefreshBoundingBox,
-		Features = RefreshBoundingBox,
-		RefreshAlternativeGeometryScaledCache = RefreshCachedGeometryProperties,
-		AddReferenceNodeCache = RefreshReferenceNodeCachesOnly,
-		UpdateCachedManagerCounts = RefreshCachedManagerCounts,
-		CacheManagerCounts = RefreshCachedManagerCounts,
-		UpdateCachedCollectionCounts = RefreshCachedCollectionCounts,
-		UpdateSmartLabels = RefreshCachedSmartLabels,
-		CacheSmartLabels = RefreshCachedSmartLabels,
-		DeleteGISIDOrphans = PurgeDeletedGISIDs,
-		MarkDeletedAndPurge = PurgeDeletedGISIDs,
-		PurgeDataWithInvalidGISIDs = PurgeDataRowsFromGISIDsMarkedAsDeleted,
-		VerifySelectionSetThoroughly = VerifySelectionSetsThoroughly,
-		UpdateCachedAlternativeLevels = RefreshCachedAlternativeLevels,
-		ResynchronizePipeDemands = WaterRefreshCachedUnitDemandBaseFlow,
-		UpdateMinorLosses = WaterRefreshCachedMinorlosses,
-		UpdateBaseValveCachedMinorLossesValues = WaterRefreshCachedMinorlosses
 	}
 
 	/// <summary>
@@ -87,12 +66,9 @@ namespace Syrofen.Domain
 		ShouldUpdateCounters = 7,
 		EnableCoreSchemaUpdate = 8,
         CheckSuccessfulCloseFlag = 9,
-        DaoWorkspaceUserName = JetWorkspaceUserName, DaoWorkspacePassword = JetWorkspacePassword, // the water data source (138)
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
-        Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
-        ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate, // the hydraulic calculator (067)
-        DatabaseName = FileName // the storm-sewer output files (139)
+        ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
 	}
 
 	/// <summary>
@@ -102,16 +78,9 @@ namespace Syrofen.Domain
 	{
 		Jet4pt0 = 1,
         Sqlite = 2,
-        SQLCatalogFile = 3, SQLCompactLocalMDB = 4, Enterprise = 5,
-        MicrosoftAccess = Jet4pt0, // the water data source (138)
+        SQLCatalogFile = 3, SQLCompactLocalMDB = 4, SqlServerDirect = 5,
 
         // A local data source, which no storage engine above stands for.
         Local = 100,
-        // Other names the mapping part (173) uses.
-        SQLite = Sqlite,
-        // Other names the hydraulic calculator (067) uses.
-        SqlCe = SQLCompactLocalMDB, GenericJetEngine = Jet4pt0,
-        // Another name the storm-sewer output files (139) use.
-        SqlServerDirect = Enterprise
 	}
 }

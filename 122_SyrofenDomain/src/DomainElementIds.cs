@@ -9,7 +9,5 @@ namespace Syrofen.Domain
         None = 0,
         Manhole = DomainElementType.ManholeElementManager,
         Pipe = DomainElementType.IdahoPipeElementManager,
-        DirectConnector = None,
-        CulvertCrossSection = None
     }
 }

@@ -67,19 +67,11 @@ namespace Syrofen.Domain
         // Other names the water model (138) uses for the members above: its field manager calls the
         // three control types pump definition, tank and tank height data, and its isolation valve
         // distance names the isolation valve's domain element type through this enum.
-        Pattern = IdahoPatternElementManager, PumpDefinition = IdahoPumpDefinitionElementManager, Constituent = IdahoConstituentElementManager,
-        Zone = ZoneElementManager, Control = IdahoControlElementManager, ControlAction = IdahoControlActionElementManager,
-        ControlConditions = IdahoControlConditionElementManager, LogicalControlSet = IdahoLogicalControlSetElementManager,
-        PressureDependentDemand = PressureDependentDemandFunctionElementManager, PumpEnergyPricing = EnergyPricingElementManager,
-        UnitDemandLoad = UnitDemandLoadElementManager, GpvHeadlossCurve = GpvHeadlossCurveElementManager, AirFlowCurve = AirFlowCurveManager,
-        MinorLossCoefficient = MinorLossCoefficientElementManager, UnitCarbonEmission = UnitCarbonEmissions,
-        PumpDefinitionData = IdahoControlElementManager, TankData = IdahoControlActionElementManager, TankHeightData = IdahoControlConditionElementManager,
         IsolationValveData = (int)DomainElementType.PressureIsolationValveElementManager,
 
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,
         TimeSeriesElementManager = 102,
-        TimeSeries = TimeSeriesElementManager, // the graph and time-series callers' name
         InletElementManager = 103,
         GenericHeadlossElementManager = 104,
         StormEventGroup = 105,
@@ -156,9 +148,6 @@ namespace Syrofen.Domain
         LandCover                                   = 353,
         ControlCurve                                = 354,
 
-        // Other names the storm-sewer data loaders (139) use.
-        CatalogClass = CatalogConduitElementManager, GutterCatalog = CatalogGutter,
-        SanitaryPatternLoadsSetup = PatternSetupElementManager, SanitaryUnitLoad = UnitSanitaryLoadElementManager,
     }
 
     /// <summary>
@@ -174,10 +163,6 @@ namespace Syrofen.Domain
         Count = 5,
         StandardDeviation = 6,
         AreaUnderCurve = 7,
-        // Other names the mapping part (173) uses.
-        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum, Average = Mean,
-        // Other names the H&H time-variant results (086) use for the bounds they keep.
-        Lower = Minimum, Upper = Maximum
     }
 
     /// <summary>

@@ -18,9 +18,7 @@ namespace Syrofen.Domain
         /// </summary>
         Eliminated = 2,
 
-        // Other names the callers use for the values above.
-        FieldReplaced = Change, FieldModified = Change, Deleted = Eliminated,
         // Other names the mapping part's Support folder (173) uses; a change of data type is a kind of its own.
-        Value = Change, FieldRenamed = Change, NameChanged = Change, DataTypeChange = 3,
+        DataTypeChange = 3,
     }
 }

@@ -22,26 +22,9 @@ namespace Syrofen.Domain
         WorkspaceField = 11,
         Query = 12, Result = 13, // kinds that the converter (196) names: stored queries and result fields
 
-        // Other names the callers use for the kinds above.
-        Any = All, ModelElement = All, BaseElement = All,
-        Element = DomainElement, Both = DomainElement, Pipe = DomainElement, NormalElement = DomainElement, FlowElement = DomainElement, Asset = DomainElement, Node = DomainElement, NotDefined = All,
-        UndefinedType = Unknown,
 
-        // Other names the callers use for the members above.
-        Generic = All, PressurePipe = DomainElement, XS = SupportElement, Links_ = DomainElement, Label = DomainElement,
-        NumericalEngine = CalculationOptions, // the calculation options tree's name for the options kind
         // Other names the mapping part (173) uses.
-        ElementSet = Profile, Tabular = DomainElement, Nodal = (int)DomainElementType.NodalElement, Tank = (int)DomainElementType.Tank, Pathway = (int)DomainElementType.ThrustBlock, Conduit = (int)DomainElementType.Conduit, Pump = (int)DomainElementType.Pump, PumpStation = (int)DomainElementType.PumpStation, ControlValve = (int)DomainElementType.Valve, BackflowPreventer = (int)DomainElementType.BackflowPreventer, FlowControlValve = (int)DomainElementType.FCV, GeneralPurposeValve = (int)DomainElementType.GPV, PressureBreakerValve = (int)DomainElementType.PBV, PressureReducingValve = (int)DomainElementType.PRV, PressureSustainingValve = (int)DomainElementType.PSV, PumpControlValve = (int)DomainElementType.PCV, ThrottleControlValve = (int)DomainElementType.TCV, PowerGeneratingPump = (int)DomainElementType.PowerGeneratingPump, CheckValve = (int)DomainElementType.CheckValve, DiaphragmValve = (int)DomainElementType.DiaphragmValve, VariableSpeedPump = (int)DomainElementType.VariableSpeedPump,
-        // Other names the mapping part (173) uses.
-        None = All,
-        // Another name the mapping part's Support folder (173) uses.
-        Invalid = Unknown,
-        // Other names the hydraulic calculator's forms (067) use: worksheets are support elements.
-        LosseChannel = SupportElement, Root = All,
-        // Other names the engine input base (106) uses.
-        Domain = DomainElement, Support = SupportElement,
-        // Another name the storm-sewer field manager (139) uses.
-        Undefined = All,
+        Nodal = (int)DomainElementType.BaseNodeElementManager, Tank = (int)DomainElementType.IdahoTankElementManager, Pathway = (int)DomainElementType.ThrustBlock, PumpStation = (int)DomainElementType.PumpStationElementManager, ControlValve = (int)DomainElementType.BaseValveElementManager, BackflowPreventer = (int)DomainElementType.BackflowPreventer, FlowControlValve = (int)DomainElementType.FCVElementManager, GeneralPurposeValve = (int)DomainElementType.GPVElementManager, PressureBreakerValve = (int)DomainElementType.PBVElementManager, PressureReducingValve = (int)DomainElementType.PRVElementManager, PressureSustainingValve = (int)DomainElementType.PSVElementManager, PumpControlValve = (int)DomainElementType.PCV, ThrottleControlValve = (int)DomainElementType.TCVElementManager, PowerGeneratingPump = (int)DomainElementType.TurbineElementManager, CheckValve = (int)DomainElementType.CheckValve, DiaphragmValve = (int)DomainElementType.DiaphragmValve, VariableSpeedPump = (int)DomainElementType.VariableSpeedPumpBatteryElementManager,
         // Kinds of the H&H report filters and their sections, and of flex units (086), which no data set here holds.
         ReportFilter = 14, ReportFilterSection = 15, FlexUnit = 16
     }

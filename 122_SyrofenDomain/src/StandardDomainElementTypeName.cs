@@ -166,96 +166,96 @@ namespace Syrofen.Domain
 			// Each DomainElementType value maps to one name, but several IDs may share a name, so
 			// the mapping cannot be reversed from the returned string alone.
 			switch( DomainElementTypeID ) {
-				case (int) DomainElementType.Manhole:
+				case (int) DomainElementType.ManholeElementManager:
 					return Manhole;
-				case (int) DomainElementType.Catchbasin:
+				case (int) DomainElementType.CatchBasinElementManager:
 					return Catchbasin;
-				case (int) DomainElementType.Conduit:
+				case (int) DomainElementType.ConduitElementManager:
 					return Conduit;
-				case (int) DomainElementType.Channel:
+				case (int) DomainElementType.ChannelElementManager:
 					return Channel;
-				case (int) DomainElementType.Outfall:
+				case (int) DomainElementType.OutfallElementManager:
 					return Outfall;
-                case (int) DomainElementType.Catchment:
+                case (int) DomainElementType.CatchmentElementManager:
 					return Catchment;
-				case (int) DomainElementType.Pond:
+				case (int) DomainElementType.PondElementManager:
 					return Pond;
-				case (int) DomainElementType.PondOutletStructure:
+				case (int) DomainElementType.PondOutletStructureElementManager:
 					return PondOutletStructure;
-				case (int) DomainElementType.CrossSectionNode:
+				case (int) DomainElementType.CrossSectionNodeElementManager:
 					return CrossSectionNode;
-				case (int) DomainElementType.GutterLink:
+				case (int) DomainElementType.GutterLinkElementManager:
 					return GutterLink;
-				case (int) DomainElementType.Pump:
+				case (int) DomainElementType.PumpElementManager:
 					return Pump;
-				case (int) DomainElementType.WetWell:
+				case (int) DomainElementType.WetWellElementManager:
 					return WetWell;
-				case (int) DomainElementType.PressureJunction:
+				case (int) DomainElementType.PressureJunctionElementManager:
 					return PressureJunction;
-				case (int) DomainElementType.PressurePipe:
+				case (int) DomainElementType.PressurePipeElementManager:
 					return PressurePipe;
-				case (int) DomainElementType.JunctionChamber:
+				case (int) DomainElementType.JunctionChamberElementManager:
 					return JunctionChamber;
 				// Both the node element and the generic node IDs report the plain "Node" name.
-				case (int) DomainElementType.NodeElement:
+				case (int) DomainElementType.BaseNodeElementManager:
 				case (int) DomainElementType.GenericNode:
 					return Node;
-				case (int) DomainElementType.LinkElement:
+				case (int) DomainElementType.BaseLinkElementManager:
 					return Link;
-				case (int) DomainElementType.ScadaElement:
+				case (int) DomainElementType.ScadaElementManager:
 					return ScadaElement;
-				case (int) DomainElementType.LateralLink:
+				case (int) DomainElementType.LateralLinkElementManager:
 					return LateralLink;
-                case (int) DomainElementType.TapNode:
+                case (int) DomainElementType.TapNodeElementManager:
                     return TapNode;
-                case (int) DomainElementType.PropertyConnection:
+                case (int) DomainElementType.PropertyConnectionElementManager:
                     return PropertyConnection;
 
 				#region Skelebrated hydraulic element type strings
 				// The region markers below do not nest cleanly with the case groups; they only
 				// fold the editor view and do not affect which case matches.
-				case (int) DomainElementType.IdahoBaseNode:	
+				case (int) DomainElementType.BaseIdahoNodeElementManager:	
 					return IdahoBaseNode;
-				case (int) DomainElementType.IdahoTank:
+				case (int) DomainElementType.IdahoTankElementManager:
 					return IdahoTank;
-				case (int) DomainElementType.IdahoFireFlowNode:
+				case (int) DomainElementType.IdahoFireFlowNodeManager:
 					return IdahoFireFlowNode;
-				case (int) DomainElementType.IdahoHydrant:
+				case (int) DomainElementType.IdahoHydrantElementManager:
 					return IdahoHydrant;
-				case (int) DomainElementType.IdahoJunction:
+				case (int) DomainElementType.IdahoJunctionElementManager:
 					return IdahoJunction;
-				case (int) DomainElementType.IdahoReservoir:
+				case (int) DomainElementType.IdahoReservoirElementManager:
 					return IdahoReservoir;
-				case (int) DomainElementType.BaseValve:
+				case (int) DomainElementType.BaseValveElementManager:
 					return BaseValve;
 				case (int) DomainElementType.BasePump:
 					return BasePump;
-				case (int) DomainElementType.FCV:
+				case (int) DomainElementType.FCVElementManager:
 					return FCV;
-				case (int) DomainElementType.TCV:
+				case (int) DomainElementType.TCVElementManager:
 					return TCV;
-				case (int) DomainElementType.GPV:
+				case (int) DomainElementType.GPVElementManager:
 					return GPV;
-				case (int) DomainElementType.PRV:
+				case (int) DomainElementType.PRVElementManager:
 					return PRV;
-				case (int) DomainElementType.PSV:
+				case (int) DomainElementType.PSVElementManager:
 					return PSV;
-				case (int) DomainElementType.PBV:
+				case (int) DomainElementType.PBVElementManager:
 					return PBV;
-				case (int) DomainElementType.PumpStation:
+				case (int) DomainElementType.PumpStationElementManager:
 					return PumpStation;
-				case (int) DomainElementType.StandardPump:
+				case (int) DomainElementType.StandardPumpElementManager:
 					return StandardPump;
-				case (int) DomainElementType.IdahoPipe:
+				case (int) DomainElementType.IdahoPipeElementManager:
 					return IdahoPipe;
-				case (int) DomainElementType.IdahoSpotElevation:
+				case (int) DomainElementType.IdahoSpotElevationElementManager:
 					return IdahoSpotElevation;
-				case (int) DomainElementType.PressureIsolationValve:
+				case (int) DomainElementType.PressureIsolationValveElementManager:
 					return PressureIsolationValve;
-				case (int) DomainElementType.VariableSpeedPumpBattery:
+				case (int) DomainElementType.VariableSpeedPumpBatteryElementManager:
 					return VariableSpeedPumpBattery;
 				// CustomerNode sits among the hydraulic cases but returns the gas-region constant.
-				case (int) DomainElementType.CustomerNode:
+				case (int) DomainElementType.CustomerNodeElementManager:
 					return CustomerNode;
 				case (int) DomainElementType.IdahoPumpStation:
 					return IdahoPumpStation;
@@ -264,7 +264,7 @@ namespace Syrofen.Domain
 				#region Stormwater hydraulic element type strings
 				// These two cases return literal strings that have no matching constant in this
 				// struct, so renaming a constant will not reach them.
-				case (int) DomainElementType.SurfaceStructure:
+				case (int) DomainElementType.GravitySurfaceStructureElementManager:
 					return "SurfaceStructure";		
 				case (int) DomainElementType.ArchCulvert:
 				// Both culvert IDs report the same "GravityNode" name.
@@ -272,13 +272,13 @@ namespace Syrofen.Domain
 					return "GravityNode";
 
 				#region Skelebrated Water Surge Protection element type strings
-				case (int) DomainElementType.Turbine:
+				case (int) DomainElementType.TurbineElementManager:
 					return Turbine;
-				case (int) DomainElementType.AirValve:
+				case (int) DomainElementType.AirValveElementManager:
 					return AirValve;
-				case (int) DomainElementType.HydropneumaticTank:
+				case (int) DomainElementType.HydropneumaticTankElementManager:
 					return HydropneumaticTank;
-				case (int) DomainElementType.SavSrv:
+				case (int) DomainElementType.SavSrvElementManager:
 					return SavSrv;
 				case (int) DomainElementType.BaseOrifice:
 					return BaseOrifice;
@@ -302,7 +302,7 @@ namespace Syrofen.Domain
 				#endregion
 
 				#region PondPack Element Type Strings
-				case (int) DomainElementType.PondRoute:
+				case (int) DomainElementType.PondRouteElementManager:
 					return PondRoute;
 				#endregion
 
@@ -311,19 +311,19 @@ namespace Syrofen.Domain
 					return Headwall;
 				// The SWM_ IDs map onto the 2D surface constants, whose stored strings differ from
 				// the constant names (for example Grid returns "Grid2D").
-				case (int) DomainElementType.SWM_Grid:
+				case (int) DomainElementType.Grid:
 					return Grid;				
-				case (int) DomainElementType.SWM_Surface_Point:
+				case (int) DomainElementType.SurfacePoint:
 					return SurfacePoint;
-				case (int) DomainElementType.SWM_Surface_Polygon:
+				case (int) DomainElementType.SurfacePolygon:
 					return SurfacePolygon;
-				case (int) DomainElementType.SWM_Surface_Polyline:
+				case (int) DomainElementType.SurfacePolyline:
 					return SurfacePolyline;
-				case (int) DomainElementType.SWM_Surface_BoundaryLine:
+				case (int) DomainElementType.BoundaryConditionLine2D:
 					return BoundaryLine2D;
-				case (int) DomainElementType.SWM_Surface_BoundaryPoint:
+				case (int) DomainElementType.BoundaryPoint2D:
 					return BoundaryPoint2D;
-				case (int) DomainElementType.SWM_Surface_ProfilePolyline:
+				case (int) DomainElementType.SurfaceProfilePolyline:
 					return SurfaceProfilePolyline;
 				#endregion
 
@@ -345,7 +345,7 @@ namespace Syrofen.Domain
                 #endregion
 
 				#region Low Impact Development Element Type Strings
-				case (int) DomainElementType.LID:
+				case (int) DomainElementType.LIDElementManager:
 					return LID;
 				#endregion
 

@@ -302,7 +302,7 @@ namespace Syrofen.Domain.DataExchange
 			IDataSource dataSrc = null;
 
 			m_dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, m_connectionType);
-			m_dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, fileName);
+			m_dataSource.SetConnectionProperty(ConnectionProperty.FileName, fileName);
 			m_dataSource.Open();
 			dataSrc = (IDataSource)m_dataSource;
 

@@ -237,7 +237,7 @@ namespace Syrofen.Domain.DataExchange {
 			ProgressIndicator.IncrementTask();
 			ProgressIndicator.BeginTask(1);
 			((IDataSourceConnection)this.DomainDataSet.DomainDataSetManager.DataSource)
-					.UpdateCaches(new CompactOperationContext(CompactOperationTask.BoundingBoxCompact));
+					.UpdateCaches(new CompactOperationContext(CompactOperationTask.RefreshBoundingBox));
 			ProgressIndicator.IncrementStep();
 			ProgressIndicator.EndTask();
 			

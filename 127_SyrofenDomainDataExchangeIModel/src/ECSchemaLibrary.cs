@@ -185,7 +185,7 @@ namespace Syrofen.Domain.DataExchange.IModel
                     }
                     catch (Exception ex)
                     {
-                        TraceLibrary.WriteLine (HmTraceLevel.Release,  ex.Message);
+                        TraceLibrary.WriteLine (HmTraceLevel.Error,  ex.Message);
                         continue;
                     }
 
@@ -505,7 +505,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             if (field.FieldDataType == FieldDataType.ElementRelation)
             {
                 // Element relationships are exposed as a long, with an additional name + '_Label' string property
-                additionalProperty = new ECProperty(field.Name + "_Label", GetECTypeForFieldDataType(FieldDataType.Text));
+                additionalProperty = new ECProperty(field.Name + "_Label", GetECTypeForFieldDataType(FieldDataType.String));
                 additionalProperty.DisplayLabel = TextManager.Current["hddi_info_ReferencedFieldLabelName", ecProperty.DisplayLabel];
                 additionalProperty.IsReadOnly = ecProperty.IsReadOnly;
                 additionalProperty.Description = ecProperty.Description;
@@ -560,7 +560,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             }
 
             // Enumerations
-            if (field.FieldDataType == FieldDataType.Enumerated)
+            if (field.FieldDataType == FieldDataType.Enumeration)
             {
                 // Labels and codes are kept in parallel arrays at the same index, so the displayed
                 // label i stands for integer code i.
@@ -705,16 +705,16 @@ namespace Syrofen.Domain.DataExchange.IModel
                 case FieldDataType.Real:
                     return  ECObjects.DoubleType;
                 case FieldDataType.ModelingElementMappingValue:
-                case FieldDataType.Text:
+                case FieldDataType.String:
                     return ECObjects.StringType;
-                case FieldDataType.Enumerated:
+                case FieldDataType.Enumeration:
                     return ECObjects.IntegerType;
                 case FieldDataType.Integer:
                 case FieldDataType.ElementRelation:
                     return ECObjects.LongType;
                 case FieldDataType.Boolean:
                     return  ECObjects.BooleanType;
-                case FieldDataType.DateTime:
+                case FieldDataType.Time:
                     return  ECObjects.DateTimeType;
             }
 

@@ -214,7 +214,7 @@ namespace Syrofen.Domain.DataExchange.IModel
             // binding redirects can be seen in the log.
             if (asmb != null && asmb.FullName != args.Name)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release,
+                TraceLibrary.WriteLine(HmTraceLevel.Error,
                  string.Format(
                       "Binding Redirection: requested assembly \'{0}\' resolved with '{1}'",
                       args.Name,
@@ -526,7 +526,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 				throw new
 					ApplicationException(TextManager.Current["hddi_error_noimodelengineinstalled"]);
 			}
-			TraceLibrary.WriteLine(HmTraceLevel.Debug1,
+			TraceLibrary.WriteLine(HmTraceLevel.Info,
 			                       string.Format("Running iModelEngine {0} Version={1}", engine.DisplayName,
 			                                     engine.DisplayVersion));
 			IModelApiDgnImplementation.Initialize(imodelProduct, engine);
@@ -637,7 +637,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 				                                         context.Version.Build);
 
 				// Discovery attempts are traced only when the trace level is above Error.
-				if (TraceLibrary.CurrentTraceLevel > HmTraceLevel.Release)
+				if (TraceLibrary.CurrentTraceLevel > HmTraceLevel.Error)
 				{
 					string engineDescription = result == null
 					                           	? string.Empty
@@ -645,7 +645,7 @@ namespace Syrofen.Domain.DataExchange.IModel
 					                           	                result.DisplayName, result.DisplayVersion,
 					                           	                result.ProgramFullPath);
 					string contextDescription = string.Format("Name={0}, Version={1}", context.Name, context.Version);
-					TraceLibrary.WriteLine(HmTraceLevel.Debug1,
+					TraceLibrary.WriteLine(HmTraceLevel.Info,
 					                       string.Format("Discovering IModel Engine '{0}' for context '{1}'",
 					                                     engineDescription, contextDescription));
 				}

@@ -701,7 +701,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
         /// </remarks>
         private void DeserializeElementIdMultiplierMap( string unparsed )
         {
-            TraceLibrary.WriteLine( HmTraceLevel.Debug1,
+            TraceLibrary.WriteLine( HmTraceLevel.Informational,
                                     this,
                                     "DeserializeElementIdMultiplierMap",
                                     unparsed );
@@ -737,7 +737,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
             }
             catch ( Exception e )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Debug1,
+                TraceLibrary.WriteLine( HmTraceLevel.Informational,
                                         this,
                                         "DeserializeElementIdColorMap",
                                         e );
@@ -756,7 +756,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
         /// </remarks>
         private void DeserializeElementIdColorMap( string unparsed )
         {
-            TraceLibrary.WriteLine( HmTraceLevel.Debug1,
+            TraceLibrary.WriteLine( HmTraceLevel.Informational,
                                     this,
                                     "DeserializeElementIdColorMap",
                                     unparsed );
@@ -788,7 +788,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Support
             }
             catch ( Exception e )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Debug1,
+                TraceLibrary.WriteLine( HmTraceLevel.Informational,
                                         this,
                                         "DeserializeElementIdColorMap",
                                         e );

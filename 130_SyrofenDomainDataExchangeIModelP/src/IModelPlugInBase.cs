@@ -260,9 +260,9 @@ namespace Syrofen.Domain.DataExchange.IModelPlugIn
                 if (File.Exists(logFileName))
                 {
                     this.m_syrofenLog = new SyrofenLog(logFileName);
-                    if (TraceLibrary.CurrentTraceLevel < HmTraceLevel.Debug1)
+                    if (TraceLibrary.CurrentTraceLevel < HmTraceLevel.Information)
                     {
-                        TraceLibrary.CurrentTraceLevel = HmTraceLevel.Debug1;
+                        TraceLibrary.CurrentTraceLevel = HmTraceLevel.Information;
                     }
                 }
             }

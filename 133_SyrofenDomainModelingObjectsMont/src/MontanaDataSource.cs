@@ -437,7 +437,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             for (int i = 0; i < alternativeTcIDs.Count; i++)
             {
                 ((IAlternativeField)tcInputType).ActiveAlternativeID = alternativeTcIDs[i];
-                IFilterContext isRational = new FilterContext(runoffMethod, ComparisonOperator.EqualTo, 4, alternativeTcIDs[i]);
+                IFilterContext isRational = new FilterContext(runoffMethod, ComparisonOperator.Equals, 4, alternativeTcIDs[i]);
                 try
                 {
                     // The filter collection is reused, so it is cleared in the finally block. This
@@ -513,7 +513,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField weirTypeField = outletStructures.Field("WeirType");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(outletStructureTypeField, ComparisonOperator.EqualTo, (int)OutletStructureType.Weir);
+            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)OutletStructureType.Weir);
             outletStructures.Reload(new SortContextCollection(), filterContexts);
 
             IField elementIDField = outletStructures.Field("ElementID");
@@ -549,8 +549,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField runoffMethodI = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
             IField unitHydrographMethod = catchmentManager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethodI, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(unitHydrographMethod, ComparisonOperator.EqualTo, (int)UnitHydrographMethodType.GenericUnitHydrograph);
+            filterContexts.Add(runoffMethodI, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(unitHydrographMethod, ComparisonOperator.Equals, (int)UnitHydrographMethodType.GenericUnitHydrograph);
 
             HmIDCollection catchmentIDs = null;
             try
@@ -730,7 +730,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CopyPondAlternativeDataToPondMaker", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CopyPondAlternativeDataToPondMaker", ex);
                 }
             }
         }
@@ -794,8 +794,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField lossMethod = manager.DomainElementField("LossMethodType", "Hydrologic");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethod, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(lossMethod, ComparisonOperator.EqualTo, (int)LossMethodType.ScsCurveNumber);
+            filterContexts.Add(runoffMethod, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(lossMethod, ComparisonOperator.Equals, (int)LossMethodType.ScsCurveNumber);
 
             HmIDCollection catchmentIDs = null;
             try
@@ -835,8 +835,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField unitHydrographMethod = manager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethod, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(unitHydrographMethod, ComparisonOperator.EqualTo, (int)UnitHydrographMethodType.ScsUnitHydrograph);
+            filterContexts.Add(runoffMethod, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(unitHydrographMethod, ComparisonOperator.Equals, (int)UnitHydrographMethodType.ScsUnitHydrograph);
 
             HmIDCollection catchmentIDs = null;
             try

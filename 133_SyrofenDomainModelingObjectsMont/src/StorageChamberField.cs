@@ -21,10 +21,10 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             // The working unit is set to Length on both fields so the spacing moves between them
             // without unit conversion.
             _SupportDefaultSpacingField = dataSet.FieldManager.SupportElementField( "StorageChamber_DefaultSpacing", 124 );
-            ( ( Syrofen.Domain.IUnitizedField ) _SupportDefaultSpacingField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+            ( ( Syrofen.Domain.IUnitizedField ) _SupportDefaultSpacingField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
 
             _DomainRowSpacingField = ( IEditField ) dataSet.FieldManager.DomainElementField( "StorageChamberSystemType_RowSpacing", 4, 7 );
-            ( ( Syrofen.Domain.IUnitizedField ) _DomainRowSpacingField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+            ( ( Syrofen.Domain.IUnitizedField ) _DomainRowSpacingField ).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         }
 
         public override void SetValue( int elementID, object value )

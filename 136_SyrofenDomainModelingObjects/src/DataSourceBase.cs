@@ -115,9 +115,9 @@ namespace Syrofen.Domain.ModelingObjects
 			// This flag is used two ways. When the bounding box is recomputed, it is passed on so
 			// the scaled values are refreshed during the same pass. Otherwise the scaled values
 			// are refreshed on their own below.
-			bool refreshScaleValuesWhenRecomputeBox = context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache);
+			bool refreshScaleValuesWhenRecomputeBox = context.Contains(CompactOperationTask.RefreshCachedGeometryProperties);
 
-			if (context.Contains(CompactOperationTask.RecomputeDataSetGeometryBoundingBox))
+			if (context.Contains(CompactOperationTask.RefreshBoundingBox))
 			{
 				ProgressIndicator.AddTask(TextManager.Current["domainComputingBoundingBoxEyeCandy"]);
 				ProgressIndicator.IncrementTask();
@@ -184,11 +184,11 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Either flag leads to a bounding box pass. The reference node caches are updated only
 			// when neither is set.
-			if (context.Contains(CompactOperationTask.RecomputeDataSetGeometryBoundingBox) || context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache))
+			if (context.Contains(CompactOperationTask.RefreshBoundingBox) || context.Contains(CompactOperationTask.RefreshCachedGeometryProperties))
 			{
-				ComputeBoundingBoxImpl(context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache));
+				ComputeBoundingBoxImpl(context.Contains(CompactOperationTask.RefreshCachedGeometryProperties));
 			}
-			else if (context.Contains(CompactOperationTask.AddReferenceNodeCache))
+			else if (context.Contains(CompactOperationTask.RefreshReferenceNodeCachesOnly))
 			{
 				foreach (IDomainDataSetType rootType in SupportedDataSetTypes())
 				{
@@ -897,7 +897,7 @@ namespace Syrofen.Domain.ModelingObjects
 						// for each non link domain element, get incoming and outgoing links and give it the node's distance
 						for (int i = 0; i < domainElementTypeCollection.Count; ++i)
 						{
-							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Node ||
+							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Point ||
 								domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Point)
 							{
 								IGeometryPointField pointField = (IGeometryPointField)

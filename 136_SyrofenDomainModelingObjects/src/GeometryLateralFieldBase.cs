@@ -328,7 +328,7 @@ namespace Syrofen.Domain.ModelingObjects
 				shapeType = DomainDataSet.DomainDataSetType().DomainElementType(DomainDataSet.DomainElementTypeID(startID)).DomainElementShapeType();
 				return startID;
 			}
-			shapeType = DomainElementShapeType.NoShape;
+			shapeType = DomainElementShapeType.None;
 			return 0;
 		}
 
@@ -344,7 +344,7 @@ namespace Syrofen.Domain.ModelingObjects
 				shapeType = DomainDataSet.DomainDataSetType().DomainElementType(DomainDataSet.DomainElementTypeID(stopID)).DomainElementShapeType();
 				return stopID;
 			}
-			shapeType = DomainElementShapeType.NoShape;
+			shapeType = DomainElementShapeType.None;
 			return 0;
 		}
 

@@ -107,29 +107,29 @@ namespace Syrofen.Domain.ModelingObjects
 
             switch ((DomainElementType)nodeTypeID)
             {
-                case Syrofen.Domain.DomainElementType.Manhole:
-                case Syrofen.Domain.DomainElementType.Catchbasin:
+                case Syrofen.Domain.DomainElementType.ManholeElementManager:
+                case Syrofen.Domain.DomainElementType.CatchBasinElementManager:
                 // Junction, reservoir and collection reference look up the field by alternative
                 // type id; the other cases look it up by alternative type name and standard
                 // element type name.
-                case Syrofen.Domain.DomainElementType.Outfall:
+                case Syrofen.Domain.DomainElementType.OutfallElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Id, nodeTypeID) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.Pump:
-                case Syrofen.Domain.DomainElementType.JunctionChamber:
+                case Syrofen.Domain.DomainElementType.PumpElementManager:
+                case Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.WetWell:
+                case Syrofen.Domain.DomainElementType.WetWellElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_TankBaseElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.Turbine:
+                case Syrofen.Domain.DomainElementType.TurbineElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_AirValveElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.PressureJunction:
+                case Syrofen.Domain.DomainElementType.PressureJunctionElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_PressureJunctionElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
-                case Syrofen.Domain.DomainElementType.Pond:
-                case Syrofen.Domain.DomainElementType.CrossSectionNode:
+                case Syrofen.Domain.DomainElementType.PondElementManager:
+                case Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID)) as IUnitizedField;
                     break;
                 // An unlisted node type falls back to this link's own stored value rather than
@@ -276,25 +276,25 @@ namespace Syrofen.Domain.ModelingObjects
 
 			switch ((DomainElementType)nodeTypeID)
 			{
-				case Syrofen.Domain.DomainElementType.Manhole:
-				case Syrofen.Domain.DomainElementType.Catchbasin:
+				case Syrofen.Domain.DomainElementType.ManholeElementManager:
+				case Syrofen.Domain.DomainElementType.CatchBasinElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Id, nodeTypeID, ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.Pump:
-				case Syrofen.Domain.DomainElementType.JunctionChamber:
+				case Syrofen.Domain.DomainElementType.PumpElementManager:
+				case Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.PressureJunction:
+				case Syrofen.Domain.DomainElementType.PressureJunctionElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.Turbine:
+				case Syrofen.Domain.DomainElementType.TurbineElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.WetWell:
+				case Syrofen.Domain.DomainElementType.WetWellElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
-				case Syrofen.Domain.DomainElementType.Pond:
-				case Syrofen.Domain.DomainElementType.CrossSectionNode:
+				case Syrofen.Domain.DomainElementType.PondElementManager:
+				case Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager:
 					invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeType.Name, StandardDomainElementTypeName.GetStandardDomainElementTypeName(nodeTypeID), ActiveAlternativeID) as IUnitizedField;
 					break;
 				default:

@@ -138,7 +138,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 IDomainElementManager domainElementManager = DomainDataSet.DomainElementManager(ControlSetElementTypeID);
                 FieldTypeCollection fieldTypeArray = new FieldTypeCollection();
-                fieldTypeArray.Add(DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Element).ModelingElementFieldType("ElementID"));
+                fieldTypeArray.Add(DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.DomainElement).ModelingElementFieldType("ElementID"));
 
                 int[] controlledTypeIDArray = GetControlledElementTypeIDs();
 

@@ -125,7 +125,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       switch (connectionType)
       {
-        case ConnectionType.MicrosoftAccess:
+        case ConnectionType.Jet4pt0:
           DaoIdahoDataConnection daoConnection = new DaoIdahoDataConnection()
           {
             FileName = (string)GetConnectionProperty(ConnectionProperty.FileName),
@@ -133,14 +133,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
             EnableSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.EnableSchemaUpdate),
             ShouldUpdateCounters = (bool)GetConnectionProperty(ConnectionProperty.ShouldUpdateCounters),
             DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword),
-            DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspaceUserName),
-            DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspacePassword)
+            DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName),
+            DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword)
           };
           // When a compaction finishes updating caches, the handler can refresh cached minor
           // losses.
           daoConnection.UpdateCachesCompleted += UpdateCachesCompletedEventHandler;
           return daoConnection;
-        case ConnectionType.SQLite:
+        case ConnectionType.Sqlite:
           SqliteIdahoDataConnection sqliteConnection = new SqliteIdahoDataConnection()
           {
             FileName = (string)GetConnectionProperty(ConnectionProperty.FileName),
@@ -226,7 +226,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 141)
       {
-        IAlternativeType alternativeType = domainDataSetType.AlternativeType((int)AlternativeType.Demand);
+        IAlternativeType alternativeType = domainDataSetType.AlternativeType((int)AlternativeType.DemandAlternative);
 
         if (alternativeType.FieldTypeExists("UnitDemandLoadCollection"))
         {
@@ -263,19 +263,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
         IAlternativeType physicalAlternativeType = domainDataSet.DomainDataSetType().AlternativeType("Physical");
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankBaseElevation"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankBaseElevation", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankBaseElevation", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankMaximumElevation"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankMaximumElevation", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankMaximumElevation", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankMaximumLevel"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankMaximumLevel", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankMaximumLevel", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("OperatingRangeType"))
-          RemoveAlternativeField(AlternativeType.Physical, "OperatingRangeType", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "OperatingRangeType", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("TankSection"))
-          RemoveAlternativeField(AlternativeType.Physical, "TankSection", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "TankSection", domainDataSetType);
       }
 
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 163)
@@ -318,16 +318,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
           }
         }
 
-        if (domainDataSetType.AlternativeTypeExists((int)AlternativeType.BaseValve))
+        if (domainDataSetType.AlternativeTypeExists((int)AlternativeType.HammerAlternative))
         {
-          IAlternativeType baseValveAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.BaseValve);
+          IAlternativeType baseValveAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.HammerAlternative);
           if (baseValveAlternativeType.FieldTypeExists("Hammer_ValveCharacteristics") && baseValveAlternativeType.FieldTypeExists("ValveType"))
           {
             FieldTypeCollection fieldTypesToMove = new FieldTypeCollection();
             fieldTypesToMove.Add(baseValveAlternativeType.FieldType("Hammer_ValveCharacteristics"));
             fieldTypesToMove.Add(baseValveAlternativeType.FieldType("ValveType"));
 
-            IAlternativeType physicalAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.Physical);
+            IAlternativeType physicalAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.PhysicalAlternative);
 
             ((IDomainDataSetTypeRefactoring)domainDataSetType).MoveFieldTypesBetweenAlternativeTypes(fieldTypesToMove, physicalAlternativeType);
 
@@ -352,7 +352,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         IAlternativeType physicalAlternativeType = domainDataSet.DomainDataSetType().AlternativeType("Physical");
 
         if (physicalAlternativeType.FieldTypeExists("FixedHeadType_MaximumRelativeSpeedFactor"))
-          RemoveAlternativeField(AlternativeType.Physical, "FixedHeadType_MaximumRelativeSpeedFactor", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "FixedHeadType_MaximumRelativeSpeedFactor", domainDataSetType);
       }
 
       // This version is used twice: once here to capture the compatible-results flags, and once
@@ -672,9 +672,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema <= lowerCaseWaterSafeSchemaVersion && domainDataSetType.DataSource.SubDomainDataSetTypeExists(domainDataSetType.Id, "WaterSafeAnalysis"))
       {
         ConnectionType connectionType = (ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType);
-        if (connectionType == ConnectionType.MicrosoftAccess)
+        if (connectionType == ConnectionType.Jet4pt0)
           ((DaoIdahoDataConnection)this.DataConnection).RenameWaterSafeAnalysisSubSchema();
-        else if (connectionType == ConnectionType.SQLite)
+        else if (connectionType == ConnectionType.Sqlite)
           ((SqliteIdahoDataConnection)this.DataConnection).RenameWaterSafeAnalysisSubSchema();
         else
           throw new ArgumentException();
@@ -741,7 +741,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       // The flushing status is refreshed on every verification, not only after an update.
       UpdateFlushingStatus(domainDataSet);
 
-      if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.SQLite)
+      if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.Sqlite)
       {
         VerifyUserDefinedLengthRefactorUpBugTFS616558();
 
@@ -755,9 +755,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void MakeFlushingAlternativesBaseAlternatives(IDomainDataSet domainDataSet)
     {
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection flushingAlternativeIDs = flushingAlternativeManager.ElementIDs();
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField flushingAlternativeIDField = flushingEventManager.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderIndexField = flushingEventManager.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
 
@@ -808,7 +808,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       IEditField alternativeIDField = (IEditField)flushingAreaManager.SupportElementField("FlushingArea_AlternativeID");
       IEditField orderIndexField = (IEditField)flushingAreaManager.SupportElementField("FlushingArea_OrderIndex");
 
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       IField flushingAlternativeLabelField = flushingAlternativeManager.ModelingElementField("Label");
 
       HmIDCollection flushingAlternativeIDs = flushingAlternativeManager.ElementIDs();
@@ -842,7 +842,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         this.ProgressIndicator.EndTask();
       }
 
-      ISupportElementManager flushingEventsManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventsManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       ICrossElementFieldListManager flushingEventsCollectionList = flushingEventsManager.CrossElementFieldListManager("FlushingEventsCollection", new SortContextCollection(), new FilterContextCollection());
       IField parentIDsField = flushingEventsCollectionList.Field("ElementID");
@@ -862,7 +862,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void ComputeFlushingReportViewBounds(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IEditField viewIDField = flushingEventManager.SupportElementField("FlushingEvent_ReportViewsID") as IEditField;
 
       HmIDCollection flushingEventIDs = flushingEventManager.ElementIDs();
@@ -874,14 +874,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void CleanupOrphanFlushingEvents(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       IDomainField flushingAlternativeIDField = flushingEventManager.SupportElementField("FlushingEvent_AlternativeID") as IDomainField;
 
       // Events whose alternative no longer exists are deleted.
       int[] uniqueAlternativeIDs = (int[])flushingAlternativeIDField.GetUniqueValues();
 
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection orphanAlternativeIDs = new HmIDCollection(uniqueAlternativeIDs.Length);
 
       for (int i = 0; i < uniqueAlternativeIDs.Length; i++)
@@ -925,7 +925,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void UpdateFlushingStatus(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       ICrossElementFieldListManager flushingEventsCollectionList = flushingEventManager.CrossElementFieldListManager("FlushingEventsCollection", new SortContextCollection(), new FilterContextCollection());
       IField parentIDsField = flushingEventsCollectionList.Field("ElementID");
@@ -980,7 +980,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       IField selectionSetElementIDsField = domainDataSet.SelectionSetManager.SelectionSetField("SelectionSetElementIDs");
       
-      IAlternativeManager flushingAltMgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAltMgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       IEditField areaOfInterestCollectionField = flushingAltMgr.SystemRecordField("FlushingAreaOfInterestCollection") as IEditField;
 
       foreach (KeyValuePair<int, int> altIDToPipeSetMapKey in alternativeToPipeSetMap)
@@ -1028,7 +1028,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       IDictionary<int, int> result = new Dictionary<int, int>();
 
-      IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection ids = alternativeManager.ElementIDs();
 
       if (alternativeManager.AlternativeType().SystemRecordFieldTypeExists("PipeSet"))
@@ -1052,10 +1052,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void UpdateFlushingOrderIndex(IDomainDataSet domainDataSet, int defaultOrderIndex)
     {
-      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection alternatives = mgr.ElementIDs();
 
-      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField elementIDField = flushEvtMgr.ModelingElementField("ElementID");
       IField altIDField = flushEvtMgr.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderField = flushEvtMgr.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
@@ -1151,10 +1151,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
      */
     private void UpdateFlushingOrderIndex(IDomainDataSet domainDataSet)
     {
-      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection alternatives = mgr.ElementIDs();
 
-      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField elementIDField = flushEvtMgr.ModelingElementField("ElementID");
       IField altIDField = flushEvtMgr.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderField = flushEvtMgr.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
@@ -1192,16 +1192,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         BeginSchemaEdit();
 
-        int fieldTypeID = this.DataConnection.DomainElementFieldTypeDataBroker.GetId("Physical_UserDefinedLength", (int)AlternativeType.Physical);
+        int fieldTypeID = this.DataConnection.DomainElementFieldTypeDataBroker.GetId("Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative);
 
-        this.DataConnection.DomainElementFieldTypeDataBroker.AddSupportedDomainElementType((int)DomainElementType.Pipe, fieldTypeID);
+        this.DataConnection.DomainElementFieldTypeDataBroker.AddSupportedDomainElementType((int)DomainElementType.IdahoPipeElementManager, fieldTypeID);
 
         // Support for the field is added and the metadata cache is accepted before support is
         // dropped again. The whole sequence has to stay inside the BeginSchemaEdit/EndSchemaEdit
         // pair.
         this.DataConnection.CurrentSchemaVersion.MetaDataCache.AcceptChanges();
 
-        this.DataConnection.DomainElementFieldTypeDataBroker.DropSupportedDomainElementType((int)DomainElementType.Pipe, fieldTypeID);
+        this.DataConnection.DomainElementFieldTypeDataBroker.DropSupportedDomainElementType((int)DomainElementType.IdahoPipeElementManager, fieldTypeID);
 
         EndSchemaEdit();
       }
@@ -1321,7 +1321,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     
     private void RenamePDDPowerFunctionTypePressureFlowCurveBuild27_3(IDomainDataSetType domainDataSetType)
     {
-      ISupportElementType pddSupportElement = domainDataSetType.SupportElementType((int)DomainElementType.PddPowerFunctionTypePressureFlowCurveCollectionPrototype);
+      ISupportElementType pddSupportElement = domainDataSetType.SupportElementType((int)SupportElementType.PressureDependentDemandFunctionElementManager);
 
       IFieldType oldFieldType = pddSupportElement.FieldType("PowerFunctionType");
 
@@ -1341,13 +1341,13 @@ namespace Syrofen.Domain.ModelingObjects.Water
       DomainDataSetCollection dataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
       IDomainDataSet domainDataSet = dataSets[0];
 
-      WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical);
+      WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative);
       alternator5.AddFieldMap("PatternBasedType_Pattern", "Physical_VariableSpeedPatternID");
 
-      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPump).ElementIDs();
+      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
-      alternator5.GetData((int)DomainElementType.StandardPump, ids);
-      alternator5.SetData(ids, (int)DomainElementType.StandardPump, ids);
+      alternator5.GetData((int)DomainElementType.StandardPumpElementManager, ids);
+      alternator5.SetData(ids, (int)DomainElementType.StandardPumpElementManager, ids);
     }
 
     private void UpdateCalcOptionsBuild27Refactoring(IDomainDataSetType domainDataSetType)
@@ -1449,8 +1449,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
     private void Schema115Upgrade(IDomainDataSet dataSet, int domainElementType)
     {
       HmIDCollection elementIDs = dataSet.DomainElementManager(domainElementType).ElementIDs();
-      HmIDCollection alternativeIDs = dataSet.AlternativeManager((int)AlternativeType.Physical).ElementIDs();
-      IAlternativeField localMinorLosses = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)AlternativeType.Physical, domainElementType, 0);
+      HmIDCollection alternativeIDs = dataSet.AlternativeManager((int)AlternativeType.PhysicalAlternative).ElementIDs();
+      IAlternativeField localMinorLosses = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)AlternativeType.PhysicalAlternative, domainElementType, 0);
 
       //loop thru elements
       for (int i = 0; i < elementIDs.Count; i++)
@@ -1541,7 +1541,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     private void UpdateCachesCompletedEventHandler(object sender, CompactOperationEventArgs e)
     {
       // Minor losses are refreshed only when the compaction included that task.
-      if (e.Context.Contains(CompactOperationTask.UpdateBaseValveCachedMinorLossesValues))
+      if (e.Context.Contains(CompactOperationTask.WaterRefreshCachedMinorlosses))
       {
         UpdateAllCachedMinorlosses();
       }

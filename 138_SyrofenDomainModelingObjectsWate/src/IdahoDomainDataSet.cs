@@ -174,45 +174,45 @@ namespace Syrofen.Domain.ModelingObjects.Water
          switch ((DomainElementType)domainElementTypeID)
          {
                //Domain Managers
-            case DomainElementType.FCV:
+            case DomainElementType.FCVElementManager:
                return this.FCVElementManager; 
-            case DomainElementType.GPV:
+            case DomainElementType.GPVElementManager:
                return this.GPVElementManager; 
-            case DomainElementType.Hydrant:
+            case DomainElementType.IdahoHydrantElementManager:
                return this.IdahoHydrantElementManager; 
-            case DomainElementType.Junction:
+            case DomainElementType.IdahoJunctionElementManager:
                return this.IdahoJunctionElementManager;
-            case DomainElementType.DemandNode:
+            case DomainElementType.CustomerNodeElementManager:
                return this.CustomerNodeElementManager;
-            case DomainElementType.ScadaElement:
+            case DomainElementType.ScadaElementManager:
                return this.ScadaElementManager;
-            case DomainElementType.Pipe:
+            case DomainElementType.IdahoPipeElementManager:
                return this.IdahoPipeElementManager; 
-            case DomainElementType.LateralLink:
+            case DomainElementType.LateralLinkElementManager:
                return this.LateralLinkElementManager;
-            case DomainElementType.Reservoir:
+            case DomainElementType.IdahoReservoirElementManager:
                return this.IdahoReservoirElementManager; 
-            case DomainElementType.Tank:
+            case DomainElementType.IdahoTankElementManager:
                return this.IdahoTankElementManager; 
-            case DomainElementType.PBV:
+            case DomainElementType.PBVElementManager:
                return this.PBVElementManager; 
-            case DomainElementType.PRV:
+            case DomainElementType.PRVElementManager:
                return this.PRVElementManager; 
-            case DomainElementType.PSV:
+            case DomainElementType.PSVElementManager:
                return this.PSVElementManager; 
-            case DomainElementType.StandardPump:
+            case DomainElementType.StandardPumpElementManager:
                return this.StandardPumpElementManager; 
-            case DomainElementType.Turbine:
+            case DomainElementType.TurbineElementManager:
                return this.TurbineElementManager; 
-            case DomainElementType.TCV:
+            case DomainElementType.TCVElementManager:
                return this.TCVElementManager; 
-            case DomainElementType.SpotElevation:
+            case DomainElementType.IdahoSpotElevationElementManager:
                return this.IdahoSpotElevationElementManager; 
-            case DomainElementType.IsolationValve:
+            case DomainElementType.PressureIsolationValveElementManager:
                return this.IsolationValveElementManager; 
-            case DomainElementType.FireFlow:
+            case DomainElementType.IdahoFireFlowNodeManager:
                return this.IdahoFireFlowNodeElementManager; 
-            case DomainElementType.VSPB:
+            case DomainElementType.VariableSpeedPumpBatteryElementManager:
                return this.VariableSpeedPumpBatteryElementManager;
             default:
                return null;
@@ -269,7 +269,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                // The list manager is opened on the first element ID just to reach the shared bulk
                // recompute; ReComputeAll(true) then covers all unit demand loads.
-               ICrossElementFieldListManager UDLholdManager= ((IdahoDemandNodeElementManager)this.DomainElementManager((int)DomainElementType.Demand)).CrossElementFieldListManager("UnitDemandLoadCollection", "Demand", junctionIDs[0], new SortContextCollection(), new FilterContextCollection());
+               ICrossElementFieldListManager UDLholdManager= ((IdahoDemandNodeElementManager)this.DomainElementManager((int)DomainElementType.IdahoDemandNodeElementManager)).CrossElementFieldListManager("UnitDemandLoadCollection", "Demand", junctionIDs[0], new SortContextCollection(), new FilterContextCollection());
                ((IUnitDemandBulkReCompute)UDLholdManager).ReComputeAll(true); 
             }
          }
@@ -302,7 +302,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerFCV)
             {
-               m_managerFCV = (FCVElementManager)this.NewDomainElementManager((int)DomainElementType.FCV);
+               m_managerFCV = (FCVElementManager)this.NewDomainElementManager((int)DomainElementType.FCVElementManager);
             }
             return m_managerFCV;
          }
@@ -313,7 +313,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerGPV)
             {
-               m_managerGPV = (GPVElementManager)this.NewDomainElementManager((int)DomainElementType.GPV);
+               m_managerGPV = (GPVElementManager)this.NewDomainElementManager((int)DomainElementType.GPVElementManager);
             }
             return m_managerGPV;
          }
@@ -327,7 +327,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPBV)
             {
-               m_managerPBV = (PBVElementManager)this.NewDomainElementManager((int)DomainElementType.PBV);
+               m_managerPBV = (PBVElementManager)this.NewDomainElementManager((int)DomainElementType.PBVElementManager);
             }
             return m_managerPBV;
          }
@@ -341,7 +341,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPRV)
             {
-               m_managerPRV = (PRVElementManager)this.NewDomainElementManager((int)DomainElementType.PRV);
+               m_managerPRV = (PRVElementManager)this.NewDomainElementManager((int)DomainElementType.PRVElementManager);
             }
             return m_managerPRV;
          }
@@ -355,7 +355,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPSV)
             {
-               m_managerPSV = (PSVElementManager)this.NewDomainElementManager((int)DomainElementType.PSV);
+               m_managerPSV = (PSVElementManager)this.NewDomainElementManager((int)DomainElementType.PSVElementManager);
             }
             return m_managerPSV;
          }
@@ -369,7 +369,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerVariableSpeedPumpBattery)
             {
-               m_managerVariableSpeedPumpBattery = (VariableSpeedPumpBatteryElementManager)this.NewDomainElementManager((int)DomainElementType.VSPB);
+               m_managerVariableSpeedPumpBattery = (VariableSpeedPumpBatteryElementManager)this.NewDomainElementManager((int)DomainElementType.VariableSpeedPumpBatteryElementManager);
             }
             return m_managerVariableSpeedPumpBattery;
          }
@@ -383,7 +383,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerTCV)
             {
-               m_managerTCV = (TCVElementManager)this.NewDomainElementManager((int)DomainElementType.TCV);
+               m_managerTCV = (TCVElementManager)this.NewDomainElementManager((int)DomainElementType.TCVElementManager);
             }
             return m_managerTCV;
          }
@@ -397,7 +397,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerStandardPump)
             {
-               m_managerStandardPump = (StandardPumpElementManager)this.NewDomainElementManager((int)DomainElementType.StandardPump);
+               m_managerStandardPump = (StandardPumpElementManager)this.NewDomainElementManager((int)DomainElementType.StandardPumpElementManager);
             }
             return m_managerStandardPump;
          }
@@ -411,7 +411,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerTurbine)
             {
-               m_managerTurbine = (TurbineElementManager)this.NewDomainElementManager((int)DomainElementType.Turbine);
+               m_managerTurbine = (TurbineElementManager)this.NewDomainElementManager((int)DomainElementType.TurbineElementManager);
             }
             return m_managerTurbine;
          }
@@ -428,7 +428,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerConstituent)
             {
-               m_managerConstituent = (IdahoConstituentElementManager)this.NewSupportElementManager((int)SupportElementType.Constituent);
+               m_managerConstituent = (IdahoConstituentElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoConstituentElementManager);
             }
             return m_managerConstituent;
          }
@@ -442,7 +442,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPattern)
             {
-               m_managerPattern = (IdahoPatternElementManager)this.NewSupportElementManager((int)SupportElementType.Pattern);
+               m_managerPattern = (IdahoPatternElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoPatternElementManager);
             }
             return m_managerPattern;
          }
@@ -456,7 +456,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerEnergyPricing)
             {
-               m_managerEnergyPricing = (EnergyPricingElementManager)this.NewSupportElementManager((int)SupportElementType.PumpEnergyPricing);
+               m_managerEnergyPricing = (EnergyPricingElementManager)this.NewSupportElementManager((int)SupportElementType.EnergyPricingElementManager);
             }
             return m_managerEnergyPricing;
          }
@@ -470,7 +470,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPumpDefinition)
             {
-               m_managerPumpDefinition = (IdahoPumpDefinitionElementManager)this.NewSupportElementManager((int)SupportElementType.PumpDefinition);
+               m_managerPumpDefinition = (IdahoPumpDefinitionElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
             }
             return m_managerPumpDefinition;
          }
@@ -485,7 +485,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerZone)
             {
-               m_managerZone = (ZoneElementManager)this.NewSupportElementManager((int)SupportElementType.Zone);
+               m_managerZone = (ZoneElementManager)this.NewSupportElementManager((int)SupportElementType.ZoneElementManager);
             }
             return m_managerZone;
          }
@@ -501,7 +501,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPipe)
             {
-               m_managerPipe = (IdahoPipeElementManager)this.NewDomainElementManager((int)DomainElementType.Pipe);
+               m_managerPipe = (IdahoPipeElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoPipeElementManager);
             }
             return m_managerPipe;
          }
@@ -516,7 +516,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerLateralLink)
             {
-               m_managerLateralLink = (LateralLinkElementManager)this.NewDomainElementManager((int)DomainElementType.LateralLink);
+               m_managerLateralLink = (LateralLinkElementManager)this.NewDomainElementManager((int)DomainElementType.LateralLinkElementManager);
             }
             return m_managerLateralLink;
          }
@@ -528,7 +528,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerHydrant)
             {
-               m_managerHydrant = (IdahoHydrantElementManager)this.NewDomainElementManager((int)DomainElementType.Hydrant);
+               m_managerHydrant = (IdahoHydrantElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoHydrantElementManager);
             }
             return m_managerHydrant;
          }
@@ -539,7 +539,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerReservoir)
             {
-               m_managerReservoir = (IdahoReservoirElementManager)this.NewDomainElementManager((int)DomainElementType.Reservoir);
+               m_managerReservoir = (IdahoReservoirElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoReservoirElementManager);
             }
             return m_managerReservoir;
          }
@@ -550,7 +550,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerTank)
             {
-               m_managerTank = (IdahoTankElementManager)this.NewDomainElementManager((int)DomainElementType.Tank);
+               m_managerTank = (IdahoTankElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoTankElementManager);
             }
             return m_managerTank;
          }
@@ -561,7 +561,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerJunction)
             {
-               m_managerJunction = (IdahoJunctionElementManager)this.NewDomainElementManager((int)DomainElementType.Junction);
+               m_managerJunction = (IdahoJunctionElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
             }
             return m_managerJunction;
          }
@@ -573,7 +573,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerCustomerNode)
             {
-               m_managerCustomerNode = (CustomerNodeElementManager)this.NewDomainElementManager((int)DomainElementType.DemandNode);
+               m_managerCustomerNode = (CustomerNodeElementManager)this.NewDomainElementManager((int)DomainElementType.CustomerNodeElementManager);
             }
             return m_managerCustomerNode;
          }
@@ -585,7 +585,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerTapNode)
             {
-               m_managerTapNode = (TapNodeElementManager)this.NewDomainElementManager((int)DomainElementType.TapNode);
+               m_managerTapNode = (TapNodeElementManager)this.NewDomainElementManager((int)DomainElementType.TapNodeElementManager);
             }
             return m_managerTapNode;
          }
@@ -597,7 +597,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerScada)
             {
-               m_managerScada = (ScadaElementManager)this.NewDomainElementManager((int)DomainElementType.ScadaElement);
+               m_managerScada = (ScadaElementManager)this.NewDomainElementManager((int)DomainElementType.ScadaElementManager);
             }
             return m_managerScada;
          }
@@ -612,19 +612,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
          // Removing the cached control managers lets the next request rebuild them, so a change to
          // UseCoreControlManagers takes effect.
-         if (this.SupportElementManagers.Contains((int)SupportElementType.Control))
+         if (this.SupportElementManagers.Contains((int)SupportElementType.IdahoControlElementManager))
          {
-            this.SupportElementManagers.Remove((int)SupportElementType.Control);
+            this.SupportElementManagers.Remove((int)SupportElementType.IdahoControlElementManager);
          }
 
-         if (this.SupportElementManagers.Contains((int)SupportElementType.ControlConditions))
+         if (this.SupportElementManagers.Contains((int)SupportElementType.IdahoControlConditionElementManager))
          {
-            this.SupportElementManagers.Remove((int)SupportElementType.ControlConditions);
+            this.SupportElementManagers.Remove((int)SupportElementType.IdahoControlConditionElementManager);
          }
 
-         if (this.SupportElementManagers.Contains((int)SupportElementType.ControlAction))
+         if (this.SupportElementManagers.Contains((int)SupportElementType.IdahoControlActionElementManager))
          {
-            this.SupportElementManagers.Remove((int)SupportElementType.ControlAction);
+            this.SupportElementManagers.Remove((int)SupportElementType.IdahoControlActionElementManager);
          }
 
          // The typed fields are cleared too, or the properties would keep returning the old
@@ -643,7 +643,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerControlActions)
             {
-               m_managerControlActions = (IdahoControlActionElementManager)this.NewSupportElementManager((int)SupportElementType.ControlAction);
+               m_managerControlActions = (IdahoControlActionElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
             }
             return m_managerControlActions;
          }
@@ -658,7 +658,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerControlConditions)
             {
-               m_managerControlConditions = (IdahoControlConditionElementManager)this.NewSupportElementManager((int)SupportElementType.ControlConditions);
+               m_managerControlConditions = (IdahoControlConditionElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoControlConditionElementManager);
             }
             return m_managerControlConditions;
          }
@@ -673,7 +673,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerLogicalControls)
             {
-               m_managerLogicalControls = (IdahoControlElementManager)this.NewSupportElementManager((int)SupportElementType.Control);
+               m_managerLogicalControls = (IdahoControlElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoControlElementManager);
             }
             return m_managerLogicalControls;
          }
@@ -688,7 +688,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerLogicalControlSets)
             {
-               m_managerLogicalControlSets = (IdahoLogicalControlSetElementManager)this.NewSupportElementManager((int)SupportElementType.LogicalControlSet);
+               m_managerLogicalControlSets = (IdahoLogicalControlSetElementManager)this.NewSupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             }
             return m_managerLogicalControlSets;
          }
@@ -704,7 +704,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerPressureDependentDemands)
             {
-               m_managerPressureDependentDemands = (PressureDependentDemandFunctionElementManager)this.NewSupportElementManager((int)SupportElementType.PressureDependentDemand);
+               m_managerPressureDependentDemands = (PressureDependentDemandFunctionElementManager)this.NewSupportElementManager((int)SupportElementType.PressureDependentDemandFunctionElementManager);
             }
             return m_managerPressureDependentDemands;
          }
@@ -718,7 +718,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerSpotElevation)
             {
-               m_managerSpotElevation = (IdahoSpotElevationElementManager)this.NewDomainElementManager((int)DomainElementType.SpotElevation);
+               m_managerSpotElevation = (IdahoSpotElevationElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoSpotElevationElementManager);
             }
             return m_managerSpotElevation;
          }
@@ -729,7 +729,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerUnitDemandLoad)
             {
-               m_managerUnitDemandLoad = (UnitDemandLoadElementManager)this.NewSupportElementManager((int)SupportElementType.UnitDemandLoad);
+               m_managerUnitDemandLoad = (UnitDemandLoadElementManager)this.NewSupportElementManager((int)SupportElementType.UnitDemandLoadElementManager);
             }
             return m_managerUnitDemandLoad;
          }
@@ -740,7 +740,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerMinorLossCoefficient)
             {
-               m_managerMinorLossCoefficient = (MinorLossCoefficientElementManager)this.NewSupportElementManager((int)SupportElementType.MinorLossCoefficient);
+               m_managerMinorLossCoefficient = (MinorLossCoefficientElementManager)this.NewSupportElementManager((int)SupportElementType.MinorLossCoefficientElementManager);
             }
             return m_managerMinorLossCoefficient;
          }
@@ -751,7 +751,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerGpvHeadloss)
             {
-               m_managerGpvHeadloss = (GpvHeadlossCurveElementManager)this.NewSupportElementManager((int)SupportElementType.GpvHeadlossCurve);
+               m_managerGpvHeadloss = (GpvHeadlossCurveElementManager)this.NewSupportElementManager((int)SupportElementType.GpvHeadlossCurveElementManager);
             }
             return m_managerGpvHeadloss;
          }
@@ -765,7 +765,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerIsolationValve)
             {
-               m_managerIsolationValve = (IsolationValveElementManager)this.NewDomainElementManager((int)DomainElementType.IsolationValve);
+               m_managerIsolationValve = (IsolationValveElementManager)this.NewDomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
             }
             return m_managerIsolationValve;
          }
@@ -779,7 +779,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerFireFlowNodeManager)
             {
-               m_managerFireFlowNodeManager = (IdahoFireFlowNodeElementManager)this.NewDomainElementManager((int)DomainElementType.FireFlow);
+               m_managerFireFlowNodeManager = (IdahoFireFlowNodeElementManager)this.NewDomainElementManager((int)DomainElementType.IdahoFireFlowNodeManager);
             }
             return m_managerFireFlowNodeManager;
          }
@@ -793,7 +793,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerAirFlowCurve)
             {
-               m_managerAirFlowCurve = (AirFlowCurveElementManager)this.NewSupportElementManager((int)SupportElementType.AirFlowCurve);
+               m_managerAirFlowCurve = (AirFlowCurveElementManager)this.NewSupportElementManager((int)SupportElementType.AirFlowCurveManager);
             }
             return m_managerAirFlowCurve;
          }
@@ -807,7 +807,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
          {
             if (null == m_managerUnitCarbonEmission)
             {
-               m_managerUnitCarbonEmission = (UnitCarbonEmissionElementManager)this.NewSupportElementManager((int)SupportElementType.UnitCarbonEmission);
+               m_managerUnitCarbonEmission = (UnitCarbonEmissionElementManager)this.NewSupportElementManager((int)SupportElementType.UnitCarbonEmissions);
             }
             return m_managerUnitCarbonEmission;
          }
@@ -893,99 +893,99 @@ namespace Syrofen.Domain.ModelingObjects.Water
           {
 
               //Domain Model Managers
-              case DomainElementType.FCV:
+              case DomainElementType.FCVElementManager:
               {
                   return new FCVElementManager(this, domainElementTypeID,DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.TCV:
+              case DomainElementType.TCVElementManager:
               {
                   return new TCVElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.GPV:
+              case DomainElementType.GPVElementManager:
               {
                   return new GPVElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.PRV:
+              case DomainElementType.PRVElementManager:
               {
                   return new PRVElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.PBV:
+              case DomainElementType.PBVElementManager:
               {
                   return new PBVElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.PSV:
+              case DomainElementType.PSVElementManager:
               {
                   return new PSVElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.VSPB:
+              case DomainElementType.VariableSpeedPumpBatteryElementManager:
               {
                   return new VariableSpeedPumpBatteryElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Reservoir:
+              case DomainElementType.IdahoReservoirElementManager:
               {
                   return new IdahoReservoirElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Pipe:
+              case DomainElementType.IdahoPipeElementManager:
               {
                   return new IdahoPipeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.LateralLink:
+              case DomainElementType.LateralLinkElementManager:
               {
                   return new LateralLinkElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Tank:
+              case DomainElementType.IdahoTankElementManager:
               {
                   return new IdahoTankElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Junction:
+              case DomainElementType.IdahoJunctionElementManager:
               {
                   return new IdahoJunctionElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.DemandNode:
+              case DomainElementType.CustomerNodeElementManager:
                   {
                       return new CustomerNodeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-              case DomainElementType.TapNode:
+              case DomainElementType.TapNodeElementManager:
                   {
                       return new TapNodeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-              case DomainElementType.ScadaElement:
+              case DomainElementType.ScadaElementManager:
               {
                   // The type ID passed here is the ScadaElement constant, which is the same as the
                   // switch value.
-                  return new ScadaElementManager(this, (int)DomainElementType.ScadaElement, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                  return new ScadaElementManager(this, (int)DomainElementType.ScadaElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Hydrant:
+              case DomainElementType.IdahoHydrantElementManager:
               {
                   return new IdahoHydrantElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.StandardPump:
+              case DomainElementType.StandardPumpElementManager:
               {
                   return new StandardPumpElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
-              case DomainElementType.Turbine:
+              case DomainElementType.TurbineElementManager:
               {
                   return new TurbineElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
               }
               // Demand elements get the manager that supplies the unit demand cross element list;
               // ExitBulkOperationState casts to it.
-              case DomainElementType.Demand:
+              case DomainElementType.IdahoDemandNodeElementManager:
                   {
                       return new IdahoDemandNodeElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-              case DomainElementType.SpotElevation:
+              case DomainElementType.IdahoSpotElevationElementManager:
                   {
                       return new IdahoSpotElevationElementManager(this, domainElementTypeID, this.DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-              case DomainElementType.IsolationValve:
+              case DomainElementType.PressureIsolationValveElementManager:
                   {
                       return new IsolationValveElementManager(this, domainElementTypeID, this.DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-              case DomainElementType.FireFlow:
+              case DomainElementType.IdahoFireFlowNodeManager:
                   {
                       return new IdahoFireFlowNodeElementManager(this, domainElementTypeID, this.DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
-               case DomainElementType.VLVPumpStation:
+               case DomainElementType.IdahoPumpStation:
                   {
                       return new PumpStationElementManager(this, domainElementTypeID, this.DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                   }
@@ -1003,23 +1003,23 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
           switch ((SupportElementType)supportElementTypeID)
           {
-              case SupportElementType.Constituent:
+              case SupportElementType.IdahoConstituentElementManager:
                   {
                       return new IdahoConstituentElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-              case SupportElementType.Pattern:
+              case SupportElementType.IdahoPatternElementManager:
                   {
                       return new IdahoPatternElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-              case SupportElementType.PumpDefinition:
+              case SupportElementType.IdahoPumpDefinitionElementManager:
                   {
                       return new IdahoPumpDefinitionElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-            case SupportElementType.Zone:
+            case SupportElementType.ZoneElementManager:
               {
                       return new ZoneElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
               }
-              case SupportElementType.ControlAction:
+              case SupportElementType.IdahoControlActionElementManager:
                   {
                       // When UseCoreControlManagers is set, the three control manager types come
                       // from the base class, and the typed properties then fail their cast.
@@ -1029,7 +1029,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                       }
                       return base.NewSupportElementManager(supportElementTypeID);
                   }
-              case SupportElementType.ControlConditions:
+              case SupportElementType.IdahoControlConditionElementManager:
                   {
                       if (!UseCoreControlManagers)
                       {
@@ -1037,7 +1037,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
                       }
                       return base.NewSupportElementManager(supportElementTypeID);
                   }
-              case SupportElementType.Control:
+              case SupportElementType.IdahoControlElementManager:
                   {
                       if (!UseCoreControlManagers)
                       {
@@ -1046,36 +1046,36 @@ namespace Syrofen.Domain.ModelingObjects.Water
                       return base.NewSupportElementManager(supportElementTypeID);
                   }
               // Logical control sets always use this class, whatever UseCoreControlManagers says.
-              case SupportElementType.LogicalControlSet:
+              case SupportElementType.IdahoLogicalControlSetElementManager:
                   {
                       return new IdahoLogicalControlSetElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-               case SupportElementType.PressureDependentDemand:
+               case SupportElementType.PressureDependentDemandFunctionElementManager:
                {
                    return new PressureDependentDemandFunctionElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                }
 
-               case SupportElementType.PumpEnergyPricing:
+               case SupportElementType.EnergyPricingElementManager:
                {
                    return new EnergyPricingElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                }
-               case SupportElementType.UnitDemandLoad:
+               case SupportElementType.UnitDemandLoadElementManager:
                {
                    return new UnitDemandLoadElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                }
-               case SupportElementType.GpvHeadlossCurve:
+               case SupportElementType.GpvHeadlossCurveElementManager:
                {
                    return new GpvHeadlossCurveElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                }
-           case SupportElementType.MinorLossCoefficient:
+           case SupportElementType.MinorLossCoefficientElementManager:
                   {
                       return new MinorLossCoefficientElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-              case SupportElementType.AirFlowCurve:
+              case SupportElementType.AirFlowCurveManager:
                   {
                       return new AirFlowCurveElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                   }
-               case SupportElementType.UnitCarbonEmission:
+               case SupportElementType.UnitCarbonEmissions:
                  {
                      return new UnitCarbonEmissionElementManager(this, this.DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                  }

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     {
       // Unit demand load fields are always matched first, whether or not controls are loading. A
       // unit demand field therefore never becomes a control field.
-      if (attributeType.SupportElementType.Id == (int)SupportElementType.UnitDemandLoad)
+      if (attributeType.SupportElementType.Id == (int)SupportElementType.UnitDemandLoadElementManager)
       {
         switch (attributeType.FieldDataType())
         {
@@ -73,9 +73,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         switch (attributeType.SupportElementType.Id)
         {
-          case (int)SupportElementType.PumpDefinitionData:
-          case (int)SupportElementType.TankData:
-          case (int)SupportElementType.TankHeightData:
+          case (int)SupportElementType.IdahoControlElementManager:
+          case (int)SupportElementType.IdahoControlActionElementManager:
+          case (int)SupportElementType.IdahoControlConditionElementManager:
             switch (attributeType.FieldDataType())
             {
               case FieldDataType.Real:

@@ -249,9 +249,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
             int domainElementTypeID = DomainDataSet.DomainElementTypeID(nodeID);
             switch (this.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID).DomainElementShapeType())
             {
-                case DomainElementShapeType.Node:
+                case DomainElementShapeType.Point:
                     return (double)NodeElevationField.GetValue(nodeID);
-                case DomainElementShapeType.Valve:
+                case DomainElementShapeType.DirectedNode:
                     return (double)DirectedNodeElevationField.GetValue(nodeID);
                 default:
                     throw new IndexOutOfRangeException("Unexpected node element type.");

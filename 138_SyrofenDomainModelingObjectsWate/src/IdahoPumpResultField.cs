@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         protected virtual void InitializePumpDefinitionFields()
 		{
 			m_PumpDefinitionTypeField = 
-                (ISupportElementField)DomainDataSet.FieldManager.SupportElementField("PumpDefinitionType", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                (ISupportElementField)DomainDataSet.FieldManager.SupportElementField("PumpDefinitionType", (int)SupportElementType.IdahoPumpDefinitionElementManager);
 		}
 
 		/// <summary>
@@ -110,16 +110,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
 			switch (pumpType)
 			{
-				case DomainElementType.WaterPump:
+				case DomainElementType.StandardPumpElementManager:
 				{
 					m_PumpDefinitionIDField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PumpDefinitionID", (int)DomainAlternativeType.PumpDefinitionAlternative, (int)DomainElementType.WaterPump, alternativeID);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PumpDefinitionID", (int)DomainAlternativeType.PumpDefinitionAlternative, (int)DomainElementType.StandardPumpElementManager, alternativeID);
 					break;
 				}
-				case DomainElementType.VariableSpeedPump:
+				case DomainElementType.VariableSpeedPumpBatteryElementManager:
 				{
 					m_PumpDefinitionIDField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_VspbDefinition", (int)DomainAlternativeType.PumpDefinitionAlternative, (int)DomainElementType.VariableSpeedPump, alternativeID);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_VspbDefinition", (int)DomainAlternativeType.PumpDefinitionAlternative, (int)DomainElementType.VariableSpeedPumpBatteryElementManager, alternativeID);
 					break;
 				}
                 default:
@@ -170,7 +170,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				if (m_fieldDesignHead == null)
 				{
-					m_fieldDesignHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("DesignHead", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+					m_fieldDesignHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("DesignHead", (int)SupportElementType.IdahoPumpDefinitionElementManager);
 				}
 				return m_fieldDesignHead;
 			}
@@ -182,7 +182,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 if (m_fieldDesignFlow == null)
                 {
-                    m_fieldDesignFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("DesignDischarge", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                    m_fieldDesignFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("DesignDischarge", (int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
                 return m_fieldDesignFlow;
             }
@@ -194,7 +194,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 if (m_fieldShutoffHead == null)
                 {
-                    m_fieldShutoffHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("ShutoffHead", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                    m_fieldShutoffHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("ShutoffHead", (int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
                 return m_fieldShutoffHead;
             }
@@ -206,7 +206,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 if (m_fieldMaxOperatingHead == null)
                 {
-                    m_fieldMaxOperatingHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("MaxOperatingHead", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                    m_fieldMaxOperatingHead = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("MaxOperatingHead", (int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
                 return m_fieldMaxOperatingHead;
             }
@@ -218,7 +218,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 if (m_fieldMaxOperatingFlow == null)
                 {
-                    m_fieldMaxOperatingFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("MaxOperatingDischarge", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                    m_fieldMaxOperatingFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("MaxOperatingDischarge", (int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
                 return m_fieldMaxOperatingFlow;
             }
@@ -230,7 +230,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 if (m_fieldMaxExtendedFlow == null)
                 {
-                    m_fieldMaxExtendedFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("CustomExtendedType_MaxExtendedDischarge", (int)DomainElementType.Water_Pump_PumpDefinitionCurve);
+                    m_fieldMaxExtendedFlow = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("CustomExtendedType_MaxExtendedDischarge", (int)SupportElementType.IdahoPumpDefinitionElementManager);
                 }
                 return m_fieldMaxExtendedFlow;
             }

@@ -114,31 +114,31 @@ namespace Syrofen.Domain.ModelingObjects.Water
             IField field = null;
             switch (domType)
             {
-                case DomainElementType.Valve:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.FlowControlValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureReliefValve:
-                case DomainElementType.ThrottleControlValve:
+                case DomainElementType.BaseValveElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
+                case DomainElementType.TCVElementManager:
                 // GeneralPurposeValve reads ValveSetting here, but IsInitiallyClosed has no case
                 // for it, so it always reports false.
-                case DomainElementType.GeneralPurposeValve:
+                case DomainElementType.GPVElementManager:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("ValveSetting", 21, (int)domType, num);
                     break;
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                 case DomainElementType.CheckValvePipe:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("PipeStatus", 21, (int)domType, num);
                     break;
-                case DomainElementType.StandardPump:
-                case DomainElementType.VariableSpeedPump:
+                case DomainElementType.StandardPumpElementManager:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("PumpStatus", 21, (int)domType, num);
                     break;
                 // PumpElement is treated as a turbine and reads TurbineStatus.
-                case DomainElementType.PumpElement:
+                case DomainElementType.TurbineElementManager:
                     field = (IAlternativeField)this.DomainDataSet.FieldManager.AlternativeField("TurbineStatus", 21, (int)domType, num);
                     break;
-                case DomainElementType.Reservoir:
-                case DomainElementType.Tank:
+                case DomainElementType.IdahoReservoirElementManager:
+                case DomainElementType.IdahoTankElementManager:
                     return null;
                 default:
                     throw new System.NotSupportedException();
@@ -159,29 +159,29 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
             switch (domType)
             {
-                case DomainElementType.Valve:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.FlowControlValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureReliefValve:
-                case DomainElementType.ThrottleControlValve:
+                case DomainElementType.BaseValveElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
+                case DomainElementType.TCVElementManager:
                     ValveSettingEnum valveState = (ValveSettingEnum)val;
                     if( valveState != ValveSettingEnum.ValveClosedType)
                         return false;
                     return true;
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                 case DomainElementType.CheckValvePipe:
                     PipeStatusEnum pipeStatus = (PipeStatusEnum)val;
                     if( pipeStatus != PipeStatusEnum.ClosedType )
                         return false;
                     return true;
-                case DomainElementType.StandardPump:
-                case DomainElementType.VariableSpeedPump:
+                case DomainElementType.StandardPumpElementManager:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     PumpStatusEnum pumpStatus = (PumpStatusEnum)val;
                     if( pumpStatus != PumpStatusEnum.PumpOffType )
                         return false;
                     return true;
-                case DomainElementType.PumpElement:
+                case DomainElementType.TurbineElementManager:
                     TurbineStatusEnum turbinestate = (TurbineStatusEnum)val;
                     if (turbinestate != TurbineStatusEnum.ClosedType)
                         return false;

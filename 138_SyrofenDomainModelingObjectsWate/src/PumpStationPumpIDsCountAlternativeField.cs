@@ -69,7 +69,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private int GetPumpCount(int pumpStationID)
         {
             IField pumpStationIDField = GetPumpStationIDField();
-            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPump);
+            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPumpElementManager);
 
             FilterContextCollection filterContexts = new FilterContextCollection();
             filterContexts.Add(pumpStationIDField, ComparisonOperator.EqualTo, pumpStationID);

@@ -159,7 +159,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				if( unitDemandLoadField == null )
 				{
-					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoad);
+					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoadElementManager);
 					// Unit load is read in L/s, so the product is also in L/s.
 					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
@@ -311,7 +311,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 			{
 				if( unitDemandLoadField == null )
 				{
-					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoad);
+					unitDemandLoadField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("UnitDemandLoad_UnitLoad", (int)SupportElementType.UnitDemandLoadElementManager);
 					unitDemandLoadField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.LitersPerSecond; // Specially because the UI doesn't have this value
 				}
 				return unitDemandLoadField;

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer
 
             // All conduits (the sewers) are covered, looked up through the result data
             // connection.
-            return GetValuesImpl(new HmIDCollection(new int[] { (int)DomainElementType.Conduit }), scenario.Id);
+            return GetValuesImpl(new HmIDCollection(new int[] { (int)DomainElementType.ConduitElementManager }), scenario.Id);
         }
 
         public override IDictionary GetValues(HmIDCollection ids)

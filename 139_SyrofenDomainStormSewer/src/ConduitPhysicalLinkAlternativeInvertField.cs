@@ -81,8 +81,8 @@ namespace Syrofen.Domain.StormSewer
             IDomainElementType nodeType = DomainDataSet.DomainDataSetType().DomainElementType(typeId);
             switch ((DomainElementType)typeId)
             {
-                case Syrofen.Domain.DomainElementType.Node:
-                case Syrofen.Domain.DomainElementType.Outlet:
+                case Syrofen.Domain.DomainElementType.BaseNodeElementManager:
+                case Syrofen.Domain.DomainElementType.OutfallElementManager:
                     // The invert is read from the alternative set on this field, so edits can be
                     // shown for that alternative alone.
                     invertField = DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
@@ -102,8 +102,8 @@ namespace Syrofen.Domain.StormSewer
 
                     break;
 
-                case Syrofen.Domain.DomainElementType.Manhole:
-                case Syrofen.Domain.DomainElementType.Junction:
+                case Syrofen.Domain.DomainElementType.ManholeElementManager:
+                case Syrofen.Domain.DomainElementType.IdahoJunctionElementManager:
                 case Syrofen.Domain.DomainElementType.InletJunction:
                 case Syrofen.Domain.DomainElementType.CulvertEndInlet:
                 case Syrofen.Domain.DomainElementType.CulvertEndOutlet:
@@ -121,10 +121,10 @@ namespace Syrofen.Domain.StormSewer
                     }
                     break;
 
-                case Syrofen.Domain.DomainElementType.WetWell:
+                case Syrofen.Domain.DomainElementType.WetWellElementManager:
                     return GetWetWellInvert(domainElementId);
 
-                case Syrofen.Domain.DomainElementType.TapNode:
+                case Syrofen.Domain.DomainElementType.TapNodeElementManager:
                     // Tap nodes have no physical invert in this context, so NaN is returned
                     // instead of the derived connection elevation.
                     return Double.NaN;

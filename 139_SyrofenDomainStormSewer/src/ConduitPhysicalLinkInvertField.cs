@@ -61,8 +61,8 @@ namespace Syrofen.Domain.StormSewer
             // name and standard type name.
             switch ((DomainElementType)typeId)
             {
-                case Syrofen.Domain.DomainElementType.Node:
-                case Syrofen.Domain.DomainElementType.Outlet:
+                case Syrofen.Domain.DomainElementType.BaseNodeElementManager:
+                case Syrofen.Domain.DomainElementType.OutfallElementManager:
                     invertField = DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation",
                                                                                 AlternativeType.Id,
                                                                                 typeId) as IUnitizedField;
@@ -79,8 +79,8 @@ namespace Syrofen.Domain.StormSewer
 
                     break;
 
-                case Syrofen.Domain.DomainElementType.Manhole:
-                case Syrofen.Domain.DomainElementType.Junction:
+                case Syrofen.Domain.DomainElementType.ManholeElementManager:
+                case Syrofen.Domain.DomainElementType.IdahoJunctionElementManager:
                 case Syrofen.Domain.DomainElementType.InletJunction:
                 case Syrofen.Domain.DomainElementType.CulvertEndInlet:
                 case Syrofen.Domain.DomainElementType.CulvertEndOutlet:
@@ -98,11 +98,11 @@ namespace Syrofen.Domain.StormSewer
 
                     break;
 
-                case Syrofen.Domain.DomainElementType.WetWell:
+                case Syrofen.Domain.DomainElementType.WetWellElementManager:
                     // A wet well uses its tank base elevation and no sump depth is added.
                     return GetWetWellInvert(domainElementId);
 
-                case Syrofen.Domain.DomainElementType.TapNode:
+                case Syrofen.Domain.DomainElementType.TapNodeElementManager:
                     // A tap node's invert comes from a derived result, the connection elevation,
                     // and not from physical data.
                     return GetTapInvert(domainElementId, WorkingUnitIndex);
@@ -141,7 +141,7 @@ namespace Syrofen.Domain.StormSewer
         {
             // GetField is virtual, so the alternative subclass reads the tank base elevation from
             // its active alternative instead.
-            var tankBaseElevation = GetField("Physical_TankBaseElevation", Syrofen.Domain.DomainElementType.WetWell, WorkingUnitIndex);
+            var tankBaseElevation = GetField("Physical_TankBaseElevation", Syrofen.Domain.DomainElementType.WetWellElementManager, WorkingUnitIndex);
 
             double retval = (double)tankBaseElevation.GetValue(wetWellID);
             return retval;

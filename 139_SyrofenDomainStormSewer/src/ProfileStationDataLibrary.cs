@@ -253,8 +253,8 @@ namespace Syrofen.Domain.StormSewer
                 int elementTypeID = domainDataSet.DomainElementTypeID(elementID);
                 switch (domainDataSet.DomainDataSetType().DomainElementType(elementTypeID).DomainElementShapeType())
                 {
-                    case DomainElementShapeType.Link:
-                    case DomainElementShapeType.Junction:
+                    case DomainElementShapeType.Polyline:
+                    case DomainElementShapeType.Point:
                         continue;
                     default:
                         badElementIndices.Add(i);

@@ -50,7 +50,7 @@ namespace Syrofen.Domain.StormSewer
                                                                           DomainDataSet.FieldManager.
                                                                               ModelingElementField("ElementID",
                                                                                                    ModelingElementType.
-                                                                                                       Undefined, 0)).
+                                                                                                       All, 0)).
                                                                              FieldType, broker, ElementTypeID);
                 default:
                     return base.NewCrossElementFieldListManager(fieldType, broker);
@@ -69,7 +69,7 @@ namespace Syrofen.Domain.StormSewer
         {
             return new InflowListCrossElementFieldListManager(DomainDataSet, fieldType
                 , ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID",
-                                                                                 ModelingElementType.Undefined, 0)).
+                                                                                 ModelingElementType.All, 0)).
                       FieldType, broker, ElementTypeID);
         }
     }

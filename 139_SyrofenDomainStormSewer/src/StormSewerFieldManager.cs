@@ -38,7 +38,7 @@ namespace Syrofen.Domain.StormSewer
 
 			switch ( type )
 			{
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				{
 					// Each name must be one FlexTableField knows; an unknown name makes it return
 					// null, and that null would be added.
@@ -54,8 +54,8 @@ namespace Syrofen.Domain.StormSewer
 					fields.Add( FlexTableField( "ConduitInvertUpstreamDownstream" ) );
 					break;
 				}
-				case DomainElementType.Pipe:
-				case DomainElementType.Channel:
+				case DomainElementType.IdahoPipeElementManager:
+				case DomainElementType.ChannelElementManager:
 				case DomainElementType.Culvert:
 				case DomainElementType.Chute:
 				case DomainElementType.LowFlowDiversion:
@@ -99,7 +99,7 @@ namespace Syrofen.Domain.StormSewer
 			// case-sensitive.
 			switch( type )
 			{
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				{
 					switch( name )
 					{
@@ -119,8 +119,8 @@ namespace Syrofen.Domain.StormSewer
 					break;
 				}
 				case DomainElementType.DropManhole :
-				case DomainElementType.Pipe :
-				case DomainElementType.Channel :
+				case DomainElementType.IdahoPipeElementManager :
+				case DomainElementType.ChannelElementManager :
 				case DomainElementType.Culvert :
 				case DomainElementType.Chute :
 				case DomainElementType.LowFlowDiversion :
@@ -249,7 +249,7 @@ namespace Syrofen.Domain.StormSewer
 					return new ResultNonTimeVariantFieldFacade( DomainDataSet, ( csdisp as IDomainField ).FieldType, DomainDataSet.ScenarioManager,
 						csdisp.NumericalEngineType, csdisp.ResultRecordType, drecordBroker, "NodeConnectedPipeFieldLabel_SizeDisplay");
 				case "DomainElementTypeLabel":
-					return new DomainElementTypeLabelField( -1000, "DomainElementTypeLabel", "DomainElementTypeLabel", 204, ModelingElementType.Support, DomainDataSet);
+					return new DomainElementTypeLabelField( -1000, "DomainElementTypeLabel", "DomainElementTypeLabel", 204, ModelingElementType.SupportElement, DomainDataSet);
 				default:
 					return null;
 			}
@@ -439,7 +439,7 @@ namespace Syrofen.Domain.StormSewer
 					case "ConduitDiameter" :
 						// Only Conduit elements get the conduit physical field for these geometry
 						// names; any other element type with the same name gets the base field.
-						if ( deType.Id == (int)DomainElementType.Conduit )
+						if ( deType.Id == (int)DomainElementType.ConduitElementManager )
 						{
 							return new Syrofen.Domain.StormSewer.Domain.Physical.ConduitPhysicalAlternativeUnitizedField( DomainDataSet, fieldType, deType,
 								alternativeRecordDataBroker );
@@ -637,7 +637,7 @@ namespace Syrofen.Domain.StormSewer
 				case DomainElementType.HTable :
 				case DomainElementType.LowFlowDiversion :
 				case DomainElementType.OpenWater :
-				case DomainElementType.Pump :
+				case DomainElementType.PumpElementManager :
 				case DomainElementType.SanitarySewerAppurtenance :
 				case DomainElementType.SanitaryTreatmentPlant :
 				case DomainElementType.StormDrainAppurtenance :
@@ -660,7 +660,7 @@ namespace Syrofen.Domain.StormSewer
                 case DomainElementType.DomainElementTypeTable:
                 case DomainElementType.HTable:
                 case DomainElementType.OpenWater:
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                 case DomainElementType.SanitarySewerAppurtenance:
                 case DomainElementType.SanitaryTreatmentPlant:
                 case DomainElementType.StormDrainAppurtenance:

@@ -283,7 +283,7 @@ namespace Syrofen.Drawing.Domain
           foreach (ElementIdentifier idToMerge in nodeIdentifiersToMerge)
           {
             filterContexts.Clear();
-            filterContexts.Add(outflowNodeField, ComparisonOperator.EqualTo, idToMerge.ID);
+            filterContexts.Add(outflowNodeField, ComparisonOperator.Equals, idToMerge.ID);
 
             Dictionary<int, bool> usedCatchmentIds = new Dictionary<int, bool>();
             HmIDCollection catchmentIds = new HmIDCollection();
@@ -921,7 +921,7 @@ namespace Syrofen.Drawing.Domain
           return;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStart: " + oldStartIdentifier.ID.ToString() + " NewStart: " + newStartIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + " OldStart: " + oldStartIdentifier.ID.ToString() + " NewStart: " + newStartIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStartAction undoableReconnect = NewUndoableReconnectStartAction(linkIdentifier, oldStartIdentifier, newStartIdentifier, project, newPoint, oldPoint);
       undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
@@ -949,7 +949,7 @@ namespace Syrofen.Drawing.Domain
           return;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStop: " + oldStopIdentifier.ID.ToString() + " NewStop: " + newStopIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + " OldStop: " + oldStopIdentifier.ID.ToString() + " NewStop: " + newStopIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStopAction undoableReconnect = NewUndoableReconnectStopAction(linkIdentifier, oldStopIdentifier, newStopIdentifier, project, newPoint, oldPoint);
       undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
@@ -966,7 +966,7 @@ namespace Syrofen.Drawing.Domain
         return false;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + ", OldStart: " + StartIdentifier.ID.ToString() + ", OldStop: " + StopIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + ", OldStart: " + StartIdentifier.ID.ToString() + ", OldStop: " + StopIdentifier.ID.ToString());
 
       UndoableDomainElementReverseAction undoableReconnect = NewUndoableReverseAction(linkIdentifier, StartIdentifier, StopIdentifier, project);
       undoableReconnect.DoAction(project.UndoManager);
@@ -976,7 +976,7 @@ namespace Syrofen.Drawing.Domain
 
     public void ReverseDirectedNode(ElementIdentifier nodeIdentifier, ElementIdentifier upstreamLinkIdentifier, ElementIdentifier downstreamLinkIdentifier, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
 
       UndoableDirectedNodeReverseAction undoableReverse = new UndoableDirectedNodeReverseAction(nodeIdentifier.ElementTypeID, nodeIdentifier.ID,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project, upstreamLinkIdentifier.ID, downstreamLinkIdentifier.ID);
@@ -985,7 +985,7 @@ namespace Syrofen.Drawing.Domain
 
     public void SetDownstreamLink(ElementIdentifier nodeIdentifier, int downstreamLinkId, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Set Downstream Link: " + nodeIdentifier.ID.ToString() + " = " + downstreamLinkId.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Set Downstream Link: " + nodeIdentifier.ID.ToString() + " = " + downstreamLinkId.ToString());
 
       UndoableDirectedNodeSetDownstreamLink undoable = new UndoableDirectedNodeSetDownstreamLink(nodeIdentifier.ElementTypeID, nodeIdentifier.ID, downstreamLinkId,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project);
@@ -994,7 +994,7 @@ namespace Syrofen.Drawing.Domain
 
     public void ReverseDirectedNode(ElementIdentifier nodeIdentifier, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
 
       UndoableDirectedNodeReverseAction undoableReverse = new UndoableDirectedNodeReverseAction(nodeIdentifier.ElementTypeID, nodeIdentifier.ID,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project);
@@ -1054,7 +1054,7 @@ namespace Syrofen.Drawing.Domain
     /// </summary>
     public void UpdateFeaturesIsActive(SelectionSetItemCollection elementsToTurnOff, SelectionSetItemCollection elementsToTurnOn, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Update Features Is Active");
+      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Update Features Is Active");
 
       ContextManager.Context = FeatureTrackingGUIDs.ToolsActiveTopologySelection;
 
@@ -1569,7 +1569,7 @@ namespace Syrofen.Drawing.Domain
         }
         catch (Exception ex)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Debug2, ex.Message);
+          TraceLibrary.WriteLine(HmTraceLevel.Verbose, ex.Message);
         }
       }
     }

@@ -236,7 +236,7 @@ namespace Syrofen.Drawing.Domain
         {
             // This line is traced at Error level, so it appears even when trace filtering keeps
             // only errors.
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeWithDatabase");
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeWithDatabase");
 
             if (aproject.Drawing != null)
             {
@@ -682,7 +682,7 @@ namespace Syrofen.Drawing.Domain
             // tracing and the feature update block is never begun.
             if (!CurrentProject.IsOpen)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", "CurrentProject has not be opened!");
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", "CurrentProject has not be opened!");
                 return;
             }
 
@@ -721,7 +721,7 @@ namespace Syrofen.Drawing.Domain
                         }
                         catch (Exception e)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             // The failing element type is traced before the exception is rethrown.
                             // "throw e" resets the exception's stack trace to this line. The
                             // finally block still ends any update block this method started.

@@ -63,7 +63,7 @@ namespace Syrofen.Drawing.Domain
                       contexts.Clear();
                       IField activeTopologyField = project.DomainDataSet.FieldManager
                           .DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
-                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       
@@ -127,7 +127,7 @@ namespace Syrofen.Drawing.Domain
                       IField activeTopologyField = dataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
                       
                       contexts.Clear();
-                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       if(delayedIDs != null)
@@ -172,7 +172,7 @@ namespace Syrofen.Drawing.Domain
           IField isActiveField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, (int)DomainElementType.IsolationValve);
 
           FilterContextCollection filterContextCollection = new Syrofen.Support.Support.FilterContextCollection(1);
-          filterContextCollection.Add(isActiveField, ComparisonOperator.EqualTo, true);
+          filterContextCollection.Add(isActiveField, ComparisonOperator.Equal, true);
           // Getting the ids of all the active isolation valves.
           IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager((int)DomainElementType.IsolationValve).SelectElementIDs(new Syrofen.Support.Support.SortContextCollection(), filterContextCollection);
 
@@ -360,7 +360,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceUpstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceUpstream", exc);
                   errorMessage = exc.Message;
               }
           }
@@ -399,7 +399,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)   
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceDownstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceDownstream", exc);
                   errorMessage = exc.Message;
               }
           }

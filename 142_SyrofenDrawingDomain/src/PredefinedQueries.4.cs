@@ -59,11 +59,11 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
 			IDomainElementManager reservoirElementManager = project.DomainDataSet.DomainElementManager(57);
 			
-			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEqualTo, 0.0);
+			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEquals, 0.0);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
 			IHmIDDelayedCollection junctionIds = junctionElementManager.SelectElementIDs(new SortContextCollection(), junctionFcc);
 
-			FilterContext reservoirfc = new FilterContext(reservoirElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEqualTo, 0.0);
+			FilterContext reservoirfc = new FilterContext(reservoirElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEquals, 0.0);
 			FilterContextCollection reservoirFcc = new FilterContextCollection(new IFilterContext[] {reservoirfc});
 			IHmIDDelayedCollection reservoirIds = reservoirElementManager.SelectElementIDs(new SortContextCollection(), reservoirFcc);
 			// The capacity is sized to the two results combined, so adding them does not cause a
@@ -114,7 +114,7 @@ namespace Syrofen.Drawing.Domain
 				ISupportElementManager simpleControlActionsManager = project.DomainDataSet.SupportElementManager(55);
 				IField controlActionTypeField = simpleControlActionsManager.SupportElementField("ControlActionType");
 				FilterContextCollection compositeControlActionsFilter = new FilterContextCollection();
-				compositeControlActionsFilter.Add(controlActionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.ControlActions.ControlType.SimpleControlAction);
+				compositeControlActionsFilter.Add(controlActionTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.ControlActions.ControlType.SimpleControlAction);
 				bool isControlActionComposite = false;
 				// The delayed ID collection is only used to test whether any rows match, and the
 				// using block disposes it straight away.
@@ -190,7 +190,7 @@ namespace Syrofen.Drawing.Domain
 				ISupportElementManager controlsManager = project.DomainDataSet.SupportElementManager(56);
 				IField conditionTypeField = controlsManager.SupportElementField("ConditionType");
 				FilterContextCollection compositeControlsFilter = new FilterContextCollection();
-				compositeControlsFilter.Add(conditionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.Conditions.ConditionType.Composite);
+				compositeControlsFilter.Add(conditionTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.Conditions.ConditionType.Composite);
 				bool areControlsComposite = false;
 				using (IHmIDDelayedCollection compositeControlIds = controlsManager.SelectElementIDs(new SortContextCollection(), compositeControlsFilter))
 				{
@@ -244,7 +244,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(53);
 				ISelectableManager selectableJunctionManager = junctionManager;
-				FilterContext filterIsActiveNode = new FilterContext(junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.EqualTo, true);
+				FilterContext filterIsActiveNode = new FilterContext(junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.Equals, true);
 				FilterContextCollection andActiveNodesFilter = new FilterContextCollection(new IFilterContext[] { filterIsActiveNode });
 				IHmIDDelayedCollection activeNodeIds = selectableJunctionManager.SelectElementIDs(new SortContextCollection(), andActiveNodesFilter);           
 				fireFlowNodes = new HmIDCollection(activeNodeIds.Count);
@@ -303,7 +303,7 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection constituentSourceNodeIds = new HmIDCollection();
 			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
 		
-			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_IsConstituentSource", "Constituent"), ComparisonOperator.EqualTo, true);
+			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_IsConstituentSource", "Constituent"), ComparisonOperator.Equals, true);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
 			IHmIDDelayedCollection junctionIds = junctionElementManager.SelectElementIDs(new SortContextCollection(), junctionFcc);
 			// Only junctions flagged as constituent sources are included. Reservoirs are not

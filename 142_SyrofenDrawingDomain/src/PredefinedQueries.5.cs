@@ -129,7 +129,7 @@ namespace Syrofen.Drawing.Domain
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
 			// One filter collection is shared by the three selections, so it must be cleared
 			// before each new field is added. Otherwise the filters would pile up.
-			filterContextCollection.Add(catchmentInflowCountField, ComparisonOperator.NotEqualTo, 0);
+			filterContextCollection.Add(catchmentInflowCountField, ComparisonOperator.NotEquals, 0);
 
 			HmIDCollection catchmentIDs = null;
 			try
@@ -143,7 +143,7 @@ namespace Syrofen.Drawing.Domain
 
 			//CatchmentConnectionPoints
 			filterContextCollection.Clear();
-			filterContextCollection.Add(catchmentConnectionPointInflowCountField, ComparisonOperator.NotEqualTo, 0);
+			filterContextCollection.Add(catchmentConnectionPointInflowCountField, ComparisonOperator.NotEquals, 0);
 
 			HmIDCollection catchmentConnectionPointIDs = null;
 			try
@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Domain
 
 			//Junctions
 			filterContextCollection.Clear();
-			filterContextCollection.Add(junctionInflowCountField, ComparisonOperator.NotEqualTo, 0);
+			filterContextCollection.Add(junctionInflowCountField, ComparisonOperator.NotEquals, 0);
 
             HmIDCollection junctionIDs = null;
             try
@@ -209,7 +209,7 @@ namespace Syrofen.Drawing.Domain
 
             //Catchments
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(catchmentInflowCountField, ComparisonOperator.NotEqualTo, 0);
+            filterContextCollection.Add(catchmentInflowCountField, ComparisonOperator.NotEquals, 0);
 
             HmIDCollection catchmentIDs = null;
             try
@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Domain
 
             //CatchmentConnectionPoints
             filterContextCollection.Clear();
-            filterContextCollection.Add(catchmentConnectionPointInflowCountField, ComparisonOperator.NotEqualTo, 0);
+            filterContextCollection.Add(catchmentConnectionPointInflowCountField, ComparisonOperator.NotEquals, 0);
 
             HmIDCollection catchmentConnectionPointIDs = null;
             try
@@ -237,7 +237,7 @@ namespace Syrofen.Drawing.Domain
 
             //Junctions
             filterContextCollection.Clear();
-            filterContextCollection.Add(junctionInflowCountField, ComparisonOperator.NotEqualTo, 0);
+            filterContextCollection.Add(junctionInflowCountField, ComparisonOperator.NotEquals, 0);
 
             HmIDCollection junctionIDs = null;
             try
@@ -316,7 +316,7 @@ namespace Syrofen.Drawing.Domain
 
 		internal HmIDCollection GetElementIdsFromSimpleQuery(IDomainProject project, string fieldName, string alternativeName, object value, int[] domainElementTypes, out string errorMessage)
 		{
-			return GetElementIdsFromSimpleQuery(project, fieldName, alternativeName, ComparisonOperator.EqualTo, value, domainElementTypes, out errorMessage);
+			return GetElementIdsFromSimpleQuery(project, fieldName, alternativeName, ComparisonOperator.Equals, value, domainElementTypes, out errorMessage);
 		}
 
         /// <summary>
@@ -431,12 +431,12 @@ namespace Syrofen.Drawing.Domain
 				IHmIDToObjectDictionary fieldsByElementType = new HmIDToObjectHashtable();
 				fieldsByElementType.Add(500, outletTypeField);
 
-				HmIDCollection IDColl1 = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.EqualTo, 1, new int[]{500}, out errorMessage);
+				HmIDCollection IDColl1 = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.Equals, 1, new int[]{500}, out errorMessage);
 				noControlStruct.AddRange(IDColl1);
 
 				// This call overwrites errorMessage from the first query, so only the last query's
 				// message survives.
-				HmIDCollection IDColl2 = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.EqualTo, 0, new int[]{500}, out errorMessage);
+				HmIDCollection IDColl2 = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.Equals, 0, new int[]{500}, out errorMessage);
 				
 				foreach (int id in IDColl2)
 				{
@@ -516,12 +516,12 @@ namespace Syrofen.Drawing.Domain
 
                 IHmIDToObjectDictionary fieldsByElementType = new HmIDToObjectHashtable();
                 fieldsByElementType.Add( 7, pondIDField );
-                HmIDCollection pondIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.EqualTo, 1, new int[]{7}, out errorMessage);
+                HmIDCollection pondIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.Equals, 1, new int[]{7}, out errorMessage);
                 returnColl.AddRange(pondIDColl);
 
                 fieldsByElementType.Clear();
                 fieldsByElementType.Add( 3, pondOutletIDField );
-                HmIDCollection pondOutletIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.NotEqualTo, (double)0, new int[]{3}, out errorMessage);
+                HmIDCollection pondOutletIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.NotEquals, (double)0, new int[]{3}, out errorMessage);
                 returnColl.AddRange(pondOutletIDColl);
             }
 			catch (Exception exc)
@@ -573,7 +573,7 @@ namespace Syrofen.Drawing.Domain
                     IHmIDToObjectDictionary fieldsByElementType = new HmIDToObjectHashtable();
                     IField tcComputeMethodField = catchmentManager.DomainElementField("TcComputeType", "Hydrologic" );
                     fieldsByElementType.Add( 6, tcComputeMethodField );
-                    HmIDCollection tcElementIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.EqualTo, 0, new int[]{6}, out errorMessage);
+                    HmIDCollection tcElementIDColl = GetElementIdsFromSimpleQuery(project, fieldsByElementType, ComparisonOperator.Equals, 0, new int[]{6}, out errorMessage);
 
                     foreach(int id in tcElementIDColl)
                     {

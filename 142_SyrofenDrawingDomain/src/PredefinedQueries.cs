@@ -390,7 +390,7 @@ namespace Syrofen.Drawing.Domain
         public HmIDCollection FindAllElementsWithNoGisIDs(IDomainProject project, out string errorMessage)
         {
             // Elements whose GIS ID count is exactly zero.
-            return this.SelectElementsWithGisIDCountMatching(project, ComparisonOperator.EqualTo, out errorMessage);
+            return this.SelectElementsWithGisIDCountMatching(project, ComparisonOperator.Equal, out errorMessage);
         }
 
         public HmIDCollection FindAllCustomersWithoutAssociation(IDomainProject project, out string errorMessage)

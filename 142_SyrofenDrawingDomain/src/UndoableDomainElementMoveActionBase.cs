@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Domain
 
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Moving " + m_elementIds.Count + " elements");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Moving " + m_elementIds.Count + " elements");
             MoveElements(m_offset);
         }
 
@@ -94,13 +94,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Redo move " + m_elementIds.Count + " elements");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Redo move " + m_elementIds.Count + " elements");
             MoveElements(m_offset);
         }
 
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Undo move " + m_elementIds.Count + " elements");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Undo move " + m_elementIds.Count + " elements");
             // Undo moves by the opposite offset. For example, an offset of (5, -2) is undone by
             // (-5, 2).
             GeometryPoint reverseOffset = new GeometryPoint(0 - m_offset.X, 0 - m_offset.Y);

@@ -52,7 +52,7 @@ namespace Syrofen.Drawing.Domain
 
         protected override void DoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Updating link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Updating link geometry");
             UpdateLinkGeometry(m_newGeometry);
         }
 
@@ -81,13 +81,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void RedoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Redo update link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Redo update link geometry");
             UpdateLinkGeometry(m_newGeometry);
         }
 
         protected override void UndoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Undo update link geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Undo update link geometry");
             UpdateLinkGeometry(m_oldGeometry);
         }
 

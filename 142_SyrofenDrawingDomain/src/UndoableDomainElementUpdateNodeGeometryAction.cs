@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Domain
 
         protected override void DoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Updating node geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Updating node geometry");
             UpdateNodeGeometry(m_newGeometry);
         }
 
@@ -80,13 +80,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void RedoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Redo update node geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Redo update node geometry");
             UpdateNodeGeometry(m_newGeometry);
         }
 
         protected override void UndoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Undo update node geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Undo update node geometry");
             UpdateNodeGeometry(m_oldGeometry);
         }
 

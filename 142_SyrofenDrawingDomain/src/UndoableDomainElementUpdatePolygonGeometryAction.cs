@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Domain
 
         protected override void DoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Updating polygon geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Updating polygon geometry");
             UpdatePolygonGeometry(m_newGeometry);
         }
 
@@ -80,13 +80,13 @@ namespace Syrofen.Drawing.Domain
 
         protected override void RedoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Redo update polygon geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Redo update polygon geometry");
             UpdatePolygonGeometry(m_newGeometry);
         }
 
         protected override void UndoActionBasic()
         {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Debug2, "Undo update polygon geometry");
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Verbose, "Undo update polygon geometry");
             UpdatePolygonGeometry(m_oldGeometry);
         }
 

@@ -88,7 +88,7 @@ namespace Syrofen.DWNetworkParserBuilder
             {
                 if (m_nodeIdIsActiveDic == null)
                 {
-                    IField ff = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopology, DomainElementType.Element_HMIActiveTopologyBaseNode);
+                    IField ff = GetAlternativeField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, DomainElementType.BaseNodeElementManager);
                     m_nodeIdIsActiveDic = ff.GetValues();
                 }
                 return m_nodeIdIsActiveDic;
@@ -103,7 +103,7 @@ namespace Syrofen.DWNetworkParserBuilder
                 {
                     // Link activity is read through the element manager, not the scenario
                     // alternative the node activity uses.
-                    IField @field = DomainDataSet.DomainElementManager((int)DomainElementType.Element_HMIActiveTopologyBaseLink).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+                    IField @field = DomainDataSet.DomainElementManager((int)DomainElementType.BaseLinkElementManager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                     m_linkIdIsActiveDic = @field.GetValues();
                 }
                 return m_linkIdIsActiveDic;

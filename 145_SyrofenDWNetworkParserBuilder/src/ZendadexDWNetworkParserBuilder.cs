@@ -34,7 +34,7 @@ namespace Syrofen.DWNetworkParserBuilder
             // read only for the pipe link record.
             IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(DomainDataSet.ScenarioManager.ActiveScenarioID);
             IAlternativeManager alternativeManager = DomainDataSet.AlternativeManager("HMIDataSetTopology");
-            IAlternativeRecordDataReader dataReader = ((IAlternative)alternativeManager.Element(scenario.AlternativeID(alternativeManager.AlternativeType().Id))).AlternativeRecord((int)DomainElementType.Element_HMIActiveTopologyPipeLink).GetDataReader(new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" });
+            IAlternativeRecordDataReader dataReader = ((IAlternative)alternativeManager.Element(scenario.AlternativeID(alternativeManager.AlternativeType().Id))).AlternativeRecord((int)DomainElementType.ConduitElementManager).GetDataReader(new string[] { "HMITopologyStartNodeID", "HMITopologyStopNodeID" });
             IDictionary startVertextDic = dataReader.GetValues("HMITopologyStartNodeID");
             IDictionary endVertextDic = dataReader.GetValues("HMITopologyStopNodeID");
 
@@ -151,7 +151,7 @@ namespace Syrofen.DWNetworkParserBuilder
         {
             switch ((DomainElementType)ElementIdElementTypeDic[id])
             {
-                case DomainElementType.Element_HMIActiveTopologyPipeLink:
+                case DomainElementType.ConduitElementManager:
                     {
                         // Any pipe link that reaches this call is not diverted, since BuildEdges
                         // filters diverted links first, so this always yields Edge_Pipe there.
@@ -160,7 +160,7 @@ namespace Syrofen.DWNetworkParserBuilder
                         else
                             return LinkTypeEnum.Edge_Pipe;
                     }
-                case DomainElementType.Element_HMIActiveTopologyChannel:
+                case DomainElementType.ChannelElementManager:
                     {
                         return LinkTypeEnum.Edge_Pipe;
                     }
@@ -176,35 +176,35 @@ namespace Syrofen.DWNetworkParserBuilder
         {
             switch ((DomainElementType)ElementIdElementTypeDic[id])
             {
-                case DomainElementType.Element_HMIActiveTopologyHoleNode:
+                case DomainElementType.SosManhole:
                     {
                         return NodeTypeEnum.Node_Manhole;
                     }
-                case DomainElementType.Element_HMIActiveTopologyManhole:
+                case DomainElementType.ManholeElementManager:
                     {
                         return NodeTypeEnum.Node_Manhole;
                     }
-                case DomainElementType.Element_HMIActiveTopologyStorageNode:
+                case DomainElementType.WetWellElementManager:
                     {
                         return NodeTypeEnum.Node_StorageUnit;
                     }
-                case DomainElementType.Element_HMIActiveTopologyPressurePipeCollection:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     {
                         return NodeTypeEnum.Node_PumpSection;
                     }
-                case DomainElementType.Element_HMIActiveTopologyOutfall:
+                case DomainElementType.OutfallElementManager:
                     {
                         return NodeTypeEnum.Node_Outfall;
                     }
-                case DomainElementType.Element_HMIActiveTopologyWaterSupplyJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     {
                         return NodeTypeEnum.Node_PressureJunction;
                     }
-                case DomainElementType.Element_HMIActiveTopologyPressurePipeStructure:
+                case DomainElementType.PumpElementManager:
                     {
                         return NodeTypeEnum.Node_PumpSection;
                     }
-                case DomainElementType.Element_HMIActiveTopologySingleConnection:
+                case DomainElementType.Regulator:
                     {
                         return NodeTypeEnum.Node_Manhole;
                     }
@@ -223,7 +223,7 @@ namespace Syrofen.DWNetworkParserBuilder
             {
                 if (m_isDiversionDic == null)
                 {
-                    IField isDiversionField = GetAlternativeField("Physical_IsDivertedLink", AlternativeType.HMIPhysical, DomainElementType.Element_HMIActiveTopologyPipeLink);
+                    IField isDiversionField = GetAlternativeField("Physical_IsDivertedLink", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
                     m_isDiversionDic = isDiversionField.GetValues();
                 }
                 return m_isDiversionDic;
@@ -236,7 +236,7 @@ namespace Syrofen.DWNetworkParserBuilder
             {
                 if (m_directedNodeDownstreamLinkDic == null)
                 {
-                    IField @field = GetAlternativeField("HMITopologyDownstreamLinkID", AlternativeType.HMITopology, DomainElementType.Element_HMITopologyDirectedNodeBase);
+                    IField @field = GetAlternativeField("HMITopologyDownstreamLinkID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.BaseDirectedNodeElementManager);
                     m_directedNodeDownstreamLinkDic = @field.GetValues();
                 }
                 return m_directedNodeDownstreamLinkDic;

@@ -87,7 +87,7 @@ namespace Zalveria.MicroStation.Telremex {
                 HmIDCollection ids;
 
                 EngineeringLibraryCollection materialLibraries;
-                materialLibraries = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary", HmiProductBeta.Melrevik);
+                materialLibraries = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary", HmiProductBeta.StormCAD);
                 // With no material library, the map stays null, so MaterialMapInitialized stays
                 // false and the next call tries the load again.
                 if (materialLibraries.Count == 0) {

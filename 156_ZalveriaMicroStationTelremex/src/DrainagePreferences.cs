@@ -183,7 +183,7 @@ namespace Zalveria.MicroStation.Telremex
 			FilterContextCollection filterContexts = new FilterContextCollection();
 			// The event list is filtered to the active storm id, so row 0 is the matching event,
 			// if there is one.
-			filterContexts.Add(fldStormEventID, ComparisonOperator.EqualTo, activeStormEventID);
+			filterContexts.Add(fldStormEventID, ComparisonOperator.Equal, activeStormEventID);
 
 			stormEvents.Reload(new SortContextCollection(), filterContexts);
 

@@ -263,7 +263,7 @@ namespace Syrofen.LoadBuilder.Calculations
                     {
                         // The cache field is created on first save so the next run can skip the
                         // spatial search.
-                        iEditDataLayer.CreateField(m_NearestNodeCacheFieldName, FieldDataType.Integer);
+                        iEditDataLayer.CreateField(m_NearestNodeCacheFieldName, FieldDataType.Int32);
                     }
 
                     iEditDataLayer.BeginUpdate();

@@ -158,7 +158,7 @@ namespace Syrofen.LoadBuilder.Calculations
                     {
                         // Created on first save so later runs can read the pipe from the cache
                         // instead of searching.
-                        iEditDataLayer.CreateField(m_NearestPipeCacheFieldName, FieldDataType.Integer);
+                        iEditDataLayer.CreateField(m_NearestPipeCacheFieldName, FieldDataType.Int32);
                     }
 
                     iEditDataLayer.BeginUpdate();

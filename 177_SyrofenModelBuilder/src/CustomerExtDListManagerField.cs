@@ -63,7 +63,7 @@ namespace Syrofen.ModelBuilder
         {
             get
             {
-                return FieldDataType.Text;
+                return FieldDataType.String;
             }
         }
 

@@ -775,7 +775,7 @@ namespace Syrofen.ModelBuilder
                     DataRow dataRow;
                     if(!instanceIdToDataRow.TryGetValue(instanceId, out dataRow))
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Release, string.Format("ECInstanceId={0} of grafics has no corresponding database row", instanceId));
+                        TraceLibrary.WriteLine(HmTraceLevel.Error, string.Format("ECInstanceId={0} of grafics has no corresponding database row", instanceId));
                     }
                     else
                     {

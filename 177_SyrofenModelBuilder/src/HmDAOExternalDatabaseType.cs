@@ -207,7 +207,7 @@ namespace Syrofen.ModelBuilder
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "WriteOutFieldValues", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "WriteOutFieldValues", e);
 
                     string errorMsg = TextManager.Current["mb.DAOFieldWriteError", fieldsToWrite[i], e.Message];
                     throw new ApplicationException(errorMsg);

@@ -591,7 +591,7 @@ namespace Syrofen.ModelBuilder
 							// SyncFieldInBasic turns into the field's own value.
 							if (fieldValue is DBNull)
 							{
-								if (aField.FieldDataType == FieldDataType.Text)
+								if (aField.FieldDataType == FieldDataType.String)
 								{
 									fieldValue = String.Empty;
 								}

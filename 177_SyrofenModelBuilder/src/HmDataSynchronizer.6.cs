@@ -848,7 +848,7 @@ namespace Syrofen.ModelBuilder
         }
         catch (Exception exc)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeDirectedNodeTopology",
+          TraceLibrary.WriteLine(HmTraceLevel.Exception, this, "SynchronizeDirectedNodeTopology",
             exc);
           continue;
         }

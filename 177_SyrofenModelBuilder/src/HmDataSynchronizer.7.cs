@@ -218,7 +218,7 @@ namespace Syrofen.ModelBuilder
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadSourceData", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ReadSourceData", e);
 				ProgressIndicator.BeginTask(1);
 				AddSimpleStatusResult(SyncResult.SyncOpenTableFail, -1, tableLink.Label, e.Message);
 				ProgressIndicator.EndTask();
@@ -517,7 +517,7 @@ namespace Syrofen.ModelBuilder
 						}
 						catch (Exception err)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UseBulkLoadTechniquesIfNeeded", err);
+							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UseBulkLoadTechniquesIfNeeded", err);
 							this.m_BulkInsertAllowed = false;
 							MessageHandlerResult result = MessageHandler.ShowQuestion(TextManager.Current["mb.UnableToEnterBulkInsertModePrompt"], TextManager.Current["MBName"], false);
 							if (result != MessageHandlerResult.OK)
@@ -702,7 +702,7 @@ namespace Syrofen.ModelBuilder
 		{
 			switch (type)
 			{
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					if (val is double)
 					{
 						return val;
@@ -736,7 +736,7 @@ namespace Syrofen.ModelBuilder
 
 					return Convert.ToInt32(val);
 
-				case FieldDataType.Boolean:
+				case FieldDataType.Bool:
 
 					if (val is bool)
 					{

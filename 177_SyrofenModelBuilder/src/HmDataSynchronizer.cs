@@ -218,7 +218,7 @@ public virtual bool SynchronizeModel(IDomainDataSet dataSet, string localUserSet
 	}
 	catch (Exception ex)
 	{
-		TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmDataSynchronizer), "SynchronizeModel", ex);
+		TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(HmDataSynchronizer), "SynchronizeModel", ex);
 		memento.RestoreTo(ExternalDatabaseLink);
 		MessageBoxLibrary.ShowWarning(TextManager.Current["ExceptionHandlingSnapshots", ex.Message], TextManager.Current["MBName"]);
 		return false;

@@ -534,7 +534,7 @@ namespace Syrofen.ModelBuilder
                                             }
                                             catch (COMException ex)
                                             {
-                                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SyncFieldLinksOut", ex);
+                                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SyncFieldLinksOut", ex);
                                                 int supportElementTypeId = DataSet.SupportElementTypeID(id);
                                                 modelingElementManager = DataSet.SupportElementManager(supportElementTypeId);
                                             }
@@ -543,7 +543,7 @@ namespace Syrofen.ModelBuilder
                                         }
                                     }
                                 }
-                                else if (dataType == FieldDataType.Real)
+                                else if (dataType == FieldDataType.Double)
                                 {
                                     // NaN doubles are written as 0 (INT_FOR_NAN).
                                     if (val != null && val is double && double.IsNaN((double)val))
@@ -551,7 +551,7 @@ namespace Syrofen.ModelBuilder
                                         val = INT_FOR_NAN;
                                     }
                                 }
-                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.LongText)
+                                else if (dataType == FieldDataType.Text || dataType == FieldDataType.Memo)
                                 {
                                     // Null text is treated as empty. Text longer than the column
                                     // is cut to the column length and a warning is logged; for

@@ -1043,7 +1043,7 @@ namespace Syrofen.ModelBuilder
 				}
 				catch (Exception e)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", e);
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", e);
 				}
 
 				m_userName = reader.ReadStringAttribute("ExternalDatabaseUserName");
@@ -1107,7 +1107,7 @@ namespace Syrofen.ModelBuilder
 					}
 					catch (Exception e)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", e);
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", e);
 					}
 				}
 

@@ -859,7 +859,7 @@ namespace Syrofen.ModelBuilder
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetDataTable", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetDataTable", ex);
                 return false;
             }
             return (featureCodeValue == ((HmGeodatabaseExternalTableLink)tableLink).SubtypeCode);

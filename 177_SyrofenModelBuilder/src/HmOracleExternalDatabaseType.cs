@@ -111,7 +111,7 @@ namespace Syrofen.ModelBuilder
          }
          catch (Exception ex)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(HmOracleExternalDatabaseType), "TestConnection", ex, ex.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(HmOracleExternalDatabaseType), "TestConnection", ex, ex.ToString());
 
             // A missing or wrong-bitness Oracle client gets a specific message naming the process
             // bitness instead of the raw exception text.
@@ -374,7 +374,7 @@ namespace Syrofen.ModelBuilder
 			}
 			catch (Exception ex)
 			{
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "EnsureOpenOracleConnection", ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "EnsureOpenOracleConnection", ex);
 
             string errorMessage;
 
@@ -635,7 +635,7 @@ namespace Syrofen.ModelBuilder
                }
                else if (segments[i] != null)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "StorePolylineGeometryForRecord", "Geometry ignored: " + segments[i].GetType().Name);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "StorePolylineGeometryForRecord", "Geometry ignored: " + segments[i].GetType().Name);
                }
 
             }

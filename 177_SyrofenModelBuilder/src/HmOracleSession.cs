@@ -114,7 +114,7 @@ namespace Syrofen.ModelBuilder {
                 // On a failed restore the schema is cleared, so the next ECSchema read goes back
                 // to storage and takes a fresh copy.
                 m_Schema = null;
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RestoreSchemaToOriginalState", eceoe);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RestoreSchemaToOriginalState", eceoe);
             }
         }
 

@@ -500,15 +500,15 @@ namespace Syrofen.ModelBuilder
                     returnType = DBFFieldType.Boolean;
                     break;
 
-                case FieldDataType.Real:
+                case FieldDataType.Numeric:
                     returnType = DBFFieldType.Integer;
                     break;
 
-                case FieldDataType.Real:
+                case FieldDataType.Float:
                     returnType = DBFFieldType.Number;
                     break;
 
-                case FieldDataType.DateTime:
+                case FieldDataType.Date:
                     returnType = DBFFieldType.Date;
                     break;
 

@@ -673,7 +673,7 @@ namespace Syrofen.ModelBuilder.Forms {
                 ((IDisposable)aexdblink.ExternalDatabaseType).Dispose();
             }
             catch (Exception exp) {
-                TraceLibrary.WriteLine(HmTraceLevel.Release,typeof(DataExchangeForm), "EditLink",exp);
+                TraceLibrary.WriteLine(HmTraceLevel.Error,typeof(DataExchangeForm), "EditLink",exp);
             }
             if (memento != null && dr == DialogResult.Cancel) {
                 memento.RestoreTo(aexdblink);

@@ -49,7 +49,7 @@ namespace Syrofen.NetworkBuilder
         
         void CreateNodeIsActiveAndElementIdTypeDictionary()
         {
-            IField nodeActiveField = this.DomainDataSet.DomainElementManager(((int)(DomainElementType.ActiveTopology))).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
+            IField nodeActiveField = this.DomainDataSet.DomainElementManager(((int)(DomainElementType.BaseNodeElementManager))).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             this.nodeIdIsActiveDic = nodeActiveField.GetValues();
             this.idElementTypeDic = this.dataSet.DomainElementTypeIDs();
         }
@@ -85,17 +85,17 @@ namespace Syrofen.NetworkBuilder
         public override bool CanSearchStartAtNode(int domainElementTypeId)
         {
             DomainElementType id = ((DomainElementType)(domainElementTypeId));
-            if (((((int)(id)) >= ((int)(DomainElementType.Manhole))) 
+            if (((((int)(id)) >= ((int)(DomainElementType.ManholeElementManager))) 
                         && (((int)(id)) <= ((int)(DomainElementType.Transition))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Channel))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Catchment))) 
+                        && (((int)(id)) != ((int)(DomainElementType.ChannelElementManager))) 
+                        && (((int)(id)) != ((int)(DomainElementType.CatchmentElementManager))) 
                         && (((int)(id)) != ((int)(DomainElementType.Regulator))) 
-                        && (((int)(id)) != ((int)(DomainElementType.PondOutletStructure))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Gutter)))) 
+                        && (((int)(id)) != ((int)(DomainElementType.PondOutletStructureElementManager))) 
+                        && (((int)(id)) != ((int)(DomainElementType.GutterLinkElementManager)))) 
                     || (((int)(id)) == ((int)(DomainElementType.ManholeTank))) 
-                    || (((int)(id)) == ((int)(DomainElementType.Pump))) 
-                    || (((int)(id)) == ((int)(DomainElementType.PumpBattery))) 
-                    || (((int)(id)) == ((int)(DomainElementType.AirValve))) 
+                    || (((int)(id)) == ((int)(DomainElementType.PumpElementManager))) 
+                    || (((int)(id)) == ((int)(DomainElementType.VariableSpeedPumpBatteryElementManager))) 
+                    || (((int)(id)) == ((int)(DomainElementType.AirValveElementManager))) 
                     || (((int)(id)) == ((int)(DomainElementType.SosManhole)))) {
                 return true;
             }
@@ -107,7 +107,7 @@ namespace Syrofen.NetworkBuilder
             IScenario activeScenario = ((IScenario)(this.dataSet.ScenarioManager.Element(this.dataSet.ScenarioManager.ActiveScenarioID)));
             IAlternativeManager alternativeManager = this.dataSet.AlternativeManager("HMIDataSetTopology");
             IAlternative topologyAlt = ((IAlternative)(alternativeManager.Element(activeScenario.AlternativeID(alternativeManager.AlternativeType().Id))));
-            IAlternativeRecord alternativeRecord = topologyAlt.AlternativeRecord(((int)(DomainElementType.Pipe)));
+            IAlternativeRecord alternativeRecord = topologyAlt.AlternativeRecord(((int)(DomainElementType.IdahoPipeElementManager)));
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(new string[] {
                         "HMITopologyStartNodeID",
                         "HMITopologyStopNodeID"});
@@ -161,7 +161,7 @@ namespace Syrofen.NetworkBuilder
         {
             DomainElementType type = ((DomainElementType)(this.idElementTypeDic[id]));
             switch (type) {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return IdahoVertexTypes.Reservoir;
                 default:
                     return IdahoVertexTypes.Junction;
@@ -173,7 +173,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.pipeMan == null)) {
-                    this.pipeMan = this.dataSet.DomainElementManager(((int)(DomainElementType.Pipe)));
+                    this.pipeMan = this.dataSet.DomainElementManager(((int)(DomainElementType.IdahoPipeElementManager)));
                 }
                 return this.pipeMan;
             }
@@ -184,7 +184,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.isDiversionDic == null)) {
-                    IDomainElementManager conduitMan = this.dataSet.DomainElementManager(((int)(DomainElementType.Conduit)));
+                    IDomainElementManager conduitMan = this.dataSet.DomainElementManager(((int)(DomainElementType.ConduitElementManager)));
                     IField isDiversionField = conduitMan.DomainElementField("Physical_IsDivertedLink", "Physical");
                     this.isDiversionDic = isDiversionField.GetValues();
                 }

@@ -38,13 +38,13 @@ namespace Syrofen.NetworkBuilder
             // naming it.
             IScenario scenario = ((IScenario)(domainDataSet.ScenarioManager.Element(scenarioID)));
             IDomainElementManager headwallManager = domainDataSet.DomainElementManager(((int)(DomainElementType.Headwall)));
-            IDomainElementManager topologyManager = domainDataSet.DomainElementManager(((int)(DomainElementType.ConveyanceLink)));
+            IDomainElementManager topologyManager = domainDataSet.DomainElementManager(((int)(DomainElementType.BaseLinkElementManager)));
             IField startNodeField = topologyManager.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology");
             IField stopNodeField = topologyManager.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology");
             IField pondIdField = headwallManager.DomainElementField("Physical_UpstreamPondID", "Physical");
             IField boundaryTypeField = headwallManager.DomainElementField("BoundaryElementType_ElementID", "BoundaryCondition");
             IField boundaryConditionTypeField = headwallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
-            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager(((int)(DomainElementType.Catchment)));
+            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager(((int)(DomainElementType.CatchmentElementManager)));
             IField outflowNodeField = catchmentManager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             bool isNextToPond = false;
             // Non-positive ids, missing elements and non-headwalls all give InvalidConnection.
@@ -74,7 +74,7 @@ namespace Syrofen.NetworkBuilder
                 if ((boundaryConditionType == DomainElementBoundaryConditionTypes.BoundaryElement)) {
                     return ((int)(HeadwallNetworkConnectionType.Outlet));
                 }
-                IDomainElementManager startTopologyManager = domainDataSet.DomainElementManager(((int)(DomainElementType.ConveyanceLink)));
+                IDomainElementManager startTopologyManager = domainDataSet.DomainElementManager(((int)(DomainElementType.BaseLinkElementManager)));
                 IField startIsActiveField = startTopologyManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
                 bool isStartTopolocyActive = false;
                 // Collects links starting at this headwall; the headwall counts as a link start if

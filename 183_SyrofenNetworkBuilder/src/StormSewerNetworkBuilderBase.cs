@@ -99,8 +99,8 @@ namespace Syrofen.NetworkBuilder
 				if(nodeIdIsActiveDic == null)
 				{
 					IField	nodeIdIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive",
-																		AlternativeType.ActiveTopology,
-																		DomainElementType.StormSewerModel_Conveyance_Node);
+																		AlternativeType.HMIActiveTopologyAlternative,
+																		DomainElementType.BaseNodeElementManager);
 
 					// active node id, isActive dictionary
 					nodeIdIsActiveDic = nodeIdIsActiveField.GetValues();
@@ -120,7 +120,7 @@ namespace Syrofen.NetworkBuilder
 				if(directedNodeIdIsActiveDic == null)
 				{
 					IField	nodeIdIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive",
-						AlternativeType.ActiveTopology,
+						AlternativeType.HMIActiveTopologyAlternative,
 						BaseDirectedNodeType);
 
 					// active node id, isActive dictionary
@@ -137,8 +137,8 @@ namespace Syrofen.NetworkBuilder
 				if(pondIdIsActiveDic == null)
 				{
 					IField	pondIdIsActiveField = GetAlternativeField("HMIActiveTopologyIsActive",
-						AlternativeType.ActiveTopology,
-						DomainElementType.StormSewerModel_Conveyance_RetentionPond);
+						AlternativeType.HMIActiveTopologyAlternative,
+						DomainElementType.PondElementManager);
 
 					// active pond id, isActive dictionary
 					pondIdIsActiveDic = pondIdIsActiveField.GetValues();
@@ -157,7 +157,7 @@ namespace Syrofen.NetworkBuilder
 			{
 				if(linkIdIsActiveDic == null)
 				{
-					IField linkIdIsActiveField = dataSet.DomainElementManager((int) DomainElementType.StormSewerConveyance_Link)
+					IField linkIdIsActiveField = dataSet.DomainElementManager((int) DomainElementType.BaseLinkElementManager)
 																.DomainElementField("HMIActiveTopologyIsActive",
 																	"HMIActiveTopology");
 					// active link id, isActive dictionary
@@ -187,7 +187,7 @@ namespace Syrofen.NetworkBuilder
 		/// Returns the base directed node type
 		/// </summary>
 		protected virtual DomainElementType BaseDirectedNodeType
-		{get {return DomainElementType.StormSewerModel_Conveyance_NodeWithSurge;}}
+		{get {return DomainElementType.BaseDirectedNodeElementManager;}}
 
 		#endregion // Active Alternative Field Helpers
 

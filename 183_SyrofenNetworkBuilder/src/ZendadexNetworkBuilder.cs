@@ -33,8 +33,8 @@ namespace Syrofen.NetworkBuilder
         {
             // Both redirect maps are sized from the full outfall and pond outlet structure counts,
             // since at most one entry per element of that type is added.
-            this.outfallIdToPondOrOtherNodeIdDic = new Hashtable(this.dataSet.DomainElementManager((int)DomainElementType.Outfall).Count);
-            this.pondOutletStructureToPondIdDic = new Hashtable(this.dataSet.DomainElementManager((int)DomainElementType.PondOutletStructure).Count);
+            this.outfallIdToPondOrOtherNodeIdDic = new Hashtable(this.dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager).Count);
+            this.pondOutletStructureToPondIdDic = new Hashtable(this.dataSet.DomainElementManager((int)DomainElementType.PondOutletStructureElementManager).Count);
         }
         
         /// <summary>
@@ -76,7 +76,7 @@ namespace Syrofen.NetworkBuilder
             IAlternative topologyAlt = ((IAlternative)(alternativeManager.Element(activeScenario.AlternativeID(alternativeManager.AlternativeType().Id))));
             // The reader is opened on the conduit record, yet every link in LinkIdIsActiveDic is
             // looked up in it, so all link types are expected to share this topology table.
-            IAlternativeRecord alternativeRecord = topologyAlt.AlternativeRecord((int)DomainElementType.Conduit);
+            IAlternativeRecord alternativeRecord = topologyAlt.AlternativeRecord((int)DomainElementType.ConduitElementManager);
             IAlternativeRecordDataReader reader = alternativeRecord.GetDataReader(new string[] {
                         "HMITopologyStartNodeID",
                         "HMITopologyStopNodeID"});
@@ -128,15 +128,15 @@ namespace Syrofen.NetworkBuilder
                 // Pressure pipes touching a boundary-element outfall are still added as edges;
                 // they are only reported through
                 // PressurePipesConnectedToBoundaryElementTypeOutfall.
-                if ((((DomainElementType)(this.ElementIdElementTypeDic[linkId])) == DomainElementType.Pressurepipe)) {
+                if ((((DomainElementType)(this.ElementIdElementTypeDic[linkId])) == DomainElementType.PressurePipeElementManager)) {
                     bool isOutfallTypeBoundaryElement = false;
-                    if ((((DomainElementType)(this.ElementIdElementTypeDic[directStartNodeId])) == DomainElementType.Outfall)) {
+                    if ((((DomainElementType)(this.ElementIdElementTypeDic[directStartNodeId])) == DomainElementType.OutfallElementManager)) {
                         isOutfallTypeBoundaryElement = this.CheckIfOutfallIsBoundaryElementType(directStartNodeId);
                     }
                     
                     // The stop end is checked only when the start end did not already qualify, so
                     // each pipe is added at most once.
-                    if (!isOutfallTypeBoundaryElement && (((DomainElementType)(this.ElementIdElementTypeDic[directStopNodeId])) == DomainElementType.Outfall)) {
+                    if (!isOutfallTypeBoundaryElement && (((DomainElementType)(this.ElementIdElementTypeDic[directStopNodeId])) == DomainElementType.OutfallElementManager)) {
                         isOutfallTypeBoundaryElement = this.CheckIfOutfallIsBoundaryElementType(directStopNodeId);
                     }
                     
@@ -173,18 +173,18 @@ namespace Syrofen.NetworkBuilder
         public override bool CanSearchStartAtNode(int domainElementTypeId)
         {
             DomainElementType id = ((DomainElementType)(domainElementTypeId));
-            if (((((int)(id)) >= ((int)(DomainElementType.Manhole))) 
+            if (((((int)(id)) >= ((int)(DomainElementType.ManholeElementManager))) 
                         && (((int)(id)) <= ((int)(DomainElementType.Transition))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Channel))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Catchment))) 
+                        && (((int)(id)) != ((int)(DomainElementType.ChannelElementManager))) 
+                        && (((int)(id)) != ((int)(DomainElementType.CatchmentElementManager))) 
                         && (((int)(id)) != ((int)(DomainElementType.Regulator))) 
-                        && (((int)(id)) != ((int)(DomainElementType.PondOutletStructure))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Storage))) 
-                        && (((int)(id)) != ((int)(DomainElementType.Gutter)))) 
+                        && (((int)(id)) != ((int)(DomainElementType.PondOutletStructureElementManager))) 
+                        && (((int)(id)) != ((int)(DomainElementType.PondElementManager))) 
+                        && (((int)(id)) != ((int)(DomainElementType.GutterLinkElementManager)))) 
                     || (((int)(id)) == ((int)(DomainElementType.ManholeTank))) 
-                    || (((int)(id)) == ((int)(DomainElementType.Pump))) 
-                    || (((int)(id)) == ((int)(DomainElementType.PumpBattery))) 
-                    || (((int)(id)) == ((int)(DomainElementType.AirValve))) 
+                    || (((int)(id)) == ((int)(DomainElementType.PumpElementManager))) 
+                    || (((int)(id)) == ((int)(DomainElementType.VariableSpeedPumpBatteryElementManager))) 
+                    || (((int)(id)) == ((int)(DomainElementType.AirValveElementManager))) 
                     || (((int)(id)) == ((int)(DomainElementType.SosManhole)))) {
                 return true;
             }
@@ -224,12 +224,12 @@ namespace Syrofen.NetworkBuilder
                         }
                     }
                     
-                    if ((isOutfall || (elementType == ((int)(DomainElementType.Outfall))))) {
+                    if ((isOutfall || (elementType == ((int)(DomainElementType.OutfallElementManager))))) {
                         // The field is looked up under the outfall type but for the actual element
                         // type, so headwalls acting as outfalls read their own boundary condition.
-                        IField boundaryConditionTypeField = this.DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", ((int)(DomainElementType.Outfall)), elementType);
+                        IField boundaryConditionTypeField = this.DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", ((int)(DomainElementType.OutfallElementManager)), elementType);
                         if ((((int)(boundaryConditionTypeField.GetValue(elementId))) == ((int)(DomainElementBoundaryConditionTypes.BoundaryElement)))) {
-                            ReferenceField boundaryElementField = new ReferenceField(this.DomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", ((int)(DomainElementType.Outfall)), elementType) as IEditField);
+                            ReferenceField boundaryElementField = new ReferenceField(this.DomainDataSet.FieldManager.DomainElementField("BoundaryElementType_ElementID", ((int)(DomainElementType.OutfallElementManager)), elementType) as IEditField);
                             int referencedElementId = ((int)(boundaryElementField.GetValue(elementId)));
                             // Hashtable.Add throws if the same element comes in twice, e.g. listed
                             // in two of the active dictionaries.
@@ -238,8 +238,8 @@ namespace Syrofen.NetworkBuilder
                         }
                     }
                     
-                    if ((isPondOutletStructure || (elementType == ((int)(DomainElementType.PondOutletStructure))))) {
-                        DomainReferenceField pondField = new DomainReferenceField(this.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", ((int)(AlternativeType.Physical)), elementType) as IEditField);
+                    if ((isPondOutletStructure || (elementType == ((int)(DomainElementType.PondOutletStructureElementManager))))) {
+                        DomainReferenceField pondField = new DomainReferenceField(this.DomainDataSet.FieldManager.DomainElementField("Physical_UpstreamPondID", ((int)(AlternativeType.PhysicalAlternative)), elementType) as IEditField);
                         int pondId = ((int)(((ReferenceField)(pondField)).GetValue(elementId)));
                         this.pondOutletStructureToPondIdDic.Add(elementId, pondId);
                         continue;
@@ -259,11 +259,11 @@ namespace Syrofen.NetworkBuilder
         {
             DomainElementType elementType = ((DomainElementType)(this.ElementIdElementTypeDic[id]));
             switch (elementType) {
-                case DomainElementType.Pressurepipe:
+                case DomainElementType.PressurePipeElementManager:
                     return ZendadexEdgeTypes.PressurePipe;
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     return ZendadexEdgeTypes.GravityPipe;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     // Conduits missing from IsDiversionDic give null here and the unboxing throws;
                     // only conduits can be diversion links.
                     if (((bool)(this.IsDiversionDic[id]))) {
@@ -272,7 +272,7 @@ namespace Syrofen.NetworkBuilder
                     return ZendadexEdgeTypes.GravityPipe;
                 case DomainElementType.Culvert:
                     return ZendadexEdgeTypes.GravityPipe;
-                case DomainElementType.Gutter:
+                case DomainElementType.GutterLinkElementManager:
                     return ZendadexEdgeTypes.Gutter;
                 default:
                     throw new System.ApplicationException("Wrong edge type.");
@@ -299,29 +299,29 @@ namespace Syrofen.NetworkBuilder
                         default:
                             return ZendadexVertexTypes.Transition;
                     }
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return ZendadexVertexTypes.Manhole;
                 case DomainElementType.Transition:
                     return ZendadexVertexTypes.Transition;
-                case DomainElementType.Wetwell:
+                case DomainElementType.WetWellElementManager:
                     return ZendadexVertexTypes.WetWell;
-                case DomainElementType.Pump:
+                case DomainElementType.PumpElementManager:
                     return ZendadexVertexTypes.Pump;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return ZendadexVertexTypes.Outfall;
-                case DomainElementType.Pressurejunction:
+                case DomainElementType.PressureJunctionElementManager:
                     return ZendadexVertexTypes.PressureJunction;
-                case DomainElementType.PumpBattery:
+                case DomainElementType.VariableSpeedPumpBatteryElementManager:
                     return ZendadexVertexTypes.PumpBattery;
-                case DomainElementType.AirValve:
+                case DomainElementType.AirValveElementManager:
                     return ZendadexVertexTypes.AirValve;
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                     return ZendadexVertexTypes.Manhole;
-                case DomainElementType.Storage:
+                case DomainElementType.PondElementManager:
                     return ZendadexVertexTypes.Manhole;
                 case DomainElementType.Regulator:
                     return ZendadexVertexTypes.Manhole;
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                     return ZendadexVertexTypes.PondOutletStructure;
                 case DomainElementType.SosManhole:
                     return ZendadexVertexTypes.Manhole;
@@ -356,16 +356,16 @@ namespace Syrofen.NetworkBuilder
                 // A tap on a conduit or channel attaches to that link's start node; if that start
                 // is itself a pond outlet structure or outfall, the stop node is used instead,
                 // unredirected.
-                if (refElementTypeId == ((int)(DomainElementType.Conduit))
-                            || refElementTypeId == ((int)(DomainElementType.Channel))) {
+                if (refElementTypeId == ((int)(DomainElementType.ConduitElementManager))
+                            || refElementTypeId == ((int)(DomainElementType.ChannelElementManager))) {
                     object startNodeId = startIdDic[refElementId_Int];
                     if (startNodeId == null) {
                         return 0;
                     }
                     int startNodeId_Int = ((int)(startNodeId));
                     int startNodeTypeId = this.DomainDataSet.DomainElementTypeID(startNodeId_Int);
-                    if (startNodeTypeId == ((int)(DomainElementType.PondOutletStructure))
-                                || startNodeTypeId == ((int)(DomainElementType.Outfall))) {
+                    if (startNodeTypeId == ((int)(DomainElementType.PondOutletStructureElementManager))
+                                || startNodeTypeId == ((int)(DomainElementType.OutfallElementManager))) {
                         object stopNodeId = stopIdDic[refElementId_Int];
                         if (stopNodeId == null) {
                             return 0;
@@ -376,7 +376,7 @@ namespace Syrofen.NetworkBuilder
                 }
                 // Taps on pressure pipes are not supported as attachment points; they are
                 // collected and give 0, so their links become edges without an end node.
-                if (refElementTypeId == ((int)(DomainElementType.Pressurepipe))) {
+                if (refElementTypeId == ((int)(DomainElementType.PressurePipeElementManager))) {
                     if (this.tapNodesReferencePressurePipe == null) {
                         this.tapNodesReferencePressurePipe = new HmIDCollection();
                     }
@@ -391,7 +391,7 @@ namespace Syrofen.NetworkBuilder
         
         bool CheckIfOutfallIsBoundaryElementType(int outfallId)
         {
-            IField boundaryTypeField = this.DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", ((int)(DomainElementType.Outfall)), ((int)(DomainElementType.Outfall)));
+            IField boundaryTypeField = this.DomainDataSet.FieldManager.DomainElementField("BoundaryConditionType", ((int)(DomainElementType.OutfallElementManager)), ((int)(DomainElementType.OutfallElementManager)));
             return (((int)(boundaryTypeField.GetValue(outfallId))) == ((int)(DomainElementBoundaryConditionTypes.BoundaryElement)));
         }
         
@@ -400,7 +400,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.conduitMan == null)) {
-                    this.conduitMan = this.dataSet.DomainElementManager(((int)(DomainElementType.Conduit)));
+                    this.conduitMan = this.dataSet.DomainElementManager(((int)(DomainElementType.ConduitElementManager)));
                 }
                 return this.conduitMan;
             }
@@ -411,7 +411,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.pressurePipeMan == null)) {
-                    this.pressurePipeMan = this.dataSet.DomainElementManager(((int)(DomainElementType.Pressurepipe)));
+                    this.pressurePipeMan = this.dataSet.DomainElementManager(((int)(DomainElementType.PressurePipeElementManager)));
                 }
                 return this.pressurePipeMan;
             }
@@ -426,7 +426,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.isDiversionDic == null)) {
-                    IField @field = this.GetAlternativeField("Physical_IsDivertedLink", AlternativeType.Physical, DomainElementType.Conduit);
+                    IField @field = this.GetAlternativeField("Physical_IsDivertedLink", AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager);
                     this.isDiversionDic = @field.GetValues();
                 }
                 return this.isDiversionDic;
@@ -438,7 +438,7 @@ namespace Syrofen.NetworkBuilder
             get
             {
                 if ((this.tapNodeReferencedElementDic == null)) {
-                    IField refElementField = this.GetAlternativeField("HMITopologyReferenceNodeLinkID", AlternativeType.Topology, DomainElementType.Tap);
+                    IField refElementField = this.GetAlternativeField("HMITopologyReferenceNodeLinkID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.TapNodeElementManager);
                     this.tapNodeReferencedElementDic = refElementField.GetValues();
                 }
                 return this.tapNodeReferencedElementDic;

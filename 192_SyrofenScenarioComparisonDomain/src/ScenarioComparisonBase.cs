@@ -168,7 +168,7 @@ namespace Syrofen.ScenarioComparison.Domain
 					IDomainElementFieldType domElemFieldType = (IDomainElementFieldType)fieldType;
 
 					// Skip collection count fields
-					if (domElemFieldType.FieldDataType() == FieldDataType.Integer && domElemFieldType.Name.EndsWith("Count"))
+					if (domElemFieldType.FieldDataType() == FieldDataType.Int && domElemFieldType.Name.EndsWith("Count"))
 						continue;
 
 					if (fieldType.FieldDataType() != FieldDataType.Collection)

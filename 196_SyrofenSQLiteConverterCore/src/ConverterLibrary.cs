@@ -64,7 +64,7 @@ namespace Syrofen.SQLiteConverter.Core
         public static void CopyDataFromQuery(DaoDatabase jetDb, string fromSQL, SQLiteConnection toConn, string toTableName, IProgressIndicator progressIndicator, IUserNotificationManager userNotificationMgr, NewValueConverterDelegate valueConverterFactory)
         {
             using (DaoQueryDef qdef = jetDb.CreateQueryDef(fromSQL))
-            using (DaoRecordset jetRs = qdef.OpenRecordset(RecordsetType.ForwardOnly))
+            using (DaoRecordset jetRs = qdef.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
                 // An empty source recordset returns before any progress task is added, so empty
                 // tables leave no trace in the progress display.
@@ -254,7 +254,7 @@ namespace Syrofen.SQLiteConverter.Core
         public static void UpdateDataFromQuery(DaoDatabase jetDb, string fromSQL, int keyColumnCount, SQLiteConnection toConn, string toTableName, IProgressIndicator progressIndicator, IUserNotificationManager userNotificationMgr)
         {
             using (DaoQueryDef qdef = jetDb.CreateQueryDef(fromSQL))
-            using (DaoRecordset jetRs = qdef.OpenRecordset(RecordsetType.ForwardOnly))
+            using (DaoRecordset jetRs = qdef.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
                 if (jetRs.EOF)
                 {
@@ -368,23 +368,23 @@ namespace Syrofen.SQLiteConverter.Core
             // throws, which aborts building that table's parameters.
             switch (type)
             {
-                case DaoType.Long:
-                case DaoType.Integer:
+                case DaoType.dbLong:
+                case DaoType.dbInteger:
                     return DbType.Int32;
-                case DaoType.Double:
-                case DaoType.Float:
+                case DaoType.dbDouble:
+                case DaoType.dbFloat:
                     return DbType.Double;
-                case DaoType.Text:
-                case DaoType.Memo:
+                case DaoType.dbText:
+                case DaoType.dbMemo:
                     return DbType.String;
-                case DaoType.Boolean:
+                case DaoType.dbBoolean:
                     return DbType.Boolean;
-                case DaoType.Binary:
-                case DaoType.LongBinary:
+                case DaoType.dbBinary:
+                case DaoType.dbLongBinary:
                     return DbType.Binary;
-                case DaoType.Date:
+                case DaoType.dbDate:
                     return DbType.DateTime;
-                case DaoType.GUID:
+                case DaoType.dbGUID:
                     return DbType.Guid;
                 default:
                     throw new ArgumentException();

@@ -83,7 +83,7 @@ namespace Syrofen.SQLiteConverter.Core
 
           using (DaoQueryDef def = jetDb.CreateQueryDef("SELECT COUNT(*) FROM HMIProduct"))
           {
-            using (DaoRecordset rst = def.OpenRecordset(RecordsetType.ForwardOnly))
+            using (DaoRecordset rst = def.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
               return rst.GetInt32FieldValue(0) == 0;
             }

@@ -23,7 +23,7 @@ namespace Syrofen.StormSewer.SQLiteConverter
 				return null;
 			}
             default:
-                TraceLibrary.WriteLine(HmTraceLevel.Debug, "SubSchema: " + subDomainDataSetTypeName + " not converted to SQLite!");
+                TraceLibrary.WriteLine(HmTraceLevel.Warning, "SubSchema: " + subDomainDataSetTypeName + " not converted to SQLite!");
                 return null;
 
 			}

@@ -19,7 +19,7 @@ namespace Syrofen.Water.DataExchange.Controls
          // Databases converted from INP carry the AddedForINPConversion field on pipes; its
          // presence marks such a model.
          m_isMDBImportedFromINP = DomainDataSet.DomainDataSetType().DomainElementType(
-            (int) DomainElementType.Pipe).FieldTypeExists("AddedForINPConversion");
+            (int) DomainElementType.IdahoPipeElementManager).FieldTypeExists("AddedForINPConversion");
          m_labelFld =
             DomainDataSet.FieldManager.ModelingElementField("Label", 0, 0);
       }
@@ -88,11 +88,11 @@ namespace Syrofen.Water.DataExchange.Controls
          filterCtxCol.Add(hmiActiveTopologyField, ComparisonOperator.EqualTo, true);
 
          // Skip any pipes that were added to complete the network for EPANET INPs. HAMMER imports don't have the field at all.
-         if (domainElementType == DomainElementType.Pipe && m_isMDBImportedFromINP)
+         if (domainElementType == DomainElementType.IdahoPipeElementManager && m_isMDBImportedFromINP)
          {
             filterCtxCol.Add(
                DomainDataSet.FieldManager.DomainElementField("AddedForINPConversion",
-               (int) DomainElementType.Pipe), 
+               (int) DomainElementType.IdahoPipeElementManager), 
                ComparisonOperator.EqualTo, false);
          }
 

@@ -520,7 +520,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             WasDataImported = true;
 
-            ISupportElementManager controlSetManager = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.LogicalControlSet);
+            ISupportElementManager controlSetManager = m_importer.DomainDataSet.SupportElementManager((int)SupportElementType.IdahoLogicalControlSetElementManager);
             IEditField identifierCollectionField = (IEditField)controlSetManager.SupportElementField("LogicalControlCollection");
 
             // Create dictionary of ControlSet Label to existing control set ID.
@@ -1175,10 +1175,10 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (resolvedDomainElementType)
             {
-                case DomainElementType.HydroTank:
+                case DomainElementType.HydropneumaticTankElementManager:
                 case DomainElementType.SurgeTank:
-                case DomainElementType.Node:
-                case DomainElementType.Reservoir:
+                case DomainElementType.BaseNodeElementManager:
+                case DomainElementType.IdahoReservoirElementManager:
                 case DomainElementType.HydroSystemElementGroup:
                     IEditField controlNodeAtributeField;//HydroSystemElementGroup lumped here rather than seperate AttributeField
 
@@ -1186,7 +1186,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     // node-like type, including element groups, uses the node attribute field.
                     switch (lookupElementTypeId)
                     {
-                        case (int)DomainElementType.HydroTank:
+                        case (int)DomainElementType.HydropneumaticTankElementManager:
                             controlNodeAtributeField = HydroTankAttributeField;
                             break;
                         case (int)DomainElementType.SurgeTank:
@@ -1201,7 +1201,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     {
                         case ElementSetting.Demand:
                             // Demand not applicable to HydroTank.
-                            if (resolvedDomainElementType == DomainElementType.HydroTank)
+                            if (resolvedDomainElementType == DomainElementType.HydropneumaticTankElementManager)
                                 AddUnsupportedAttributeInConditionWarning(lineNumber, settingString);
                             else
                             {
@@ -1224,7 +1224,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case DomainElementType.Tank:
+                case DomainElementType.IdahoTankElementManager:
                     // TANKS - condition
                     switch (elementSetting)
                     {
@@ -1263,7 +1263,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     }
                     break;
 
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                     // PIPES - condition
                     switch (elementSetting)
                     {
@@ -1280,7 +1280,7 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.FCV:
+                case DomainElementType.FCVElementManager:
                     // FCV - condition
                     switch (elementSetting)
                     {
@@ -1318,7 +1318,7 @@ namespace Syrofen.Water.DataExchange.Controls
                             break;
                     }
                     break;
-                case DomainElementType.TCV:
+                case DomainElementType.TCVElementManager:
                     // TCV	- condition 
                     switch (elementSetting)
                     {
@@ -1364,9 +1364,9 @@ namespace Syrofen.Water.DataExchange.Controls
                 //			- BPrelief
                 //			- PRV
                 //			- PSV
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
                     // PRVs	- condition
                     switch (elementSetting)
                     {
@@ -1542,7 +1542,7 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (lookupElementTypeId)
             {
-                case (int)DomainElementType.Pipe:
+                case (int)DomainElementType.IdahoPipeElementManager:
                     // PIPES - action
                     if (actionKeyWord == "STATUS")
                     {
@@ -1622,9 +1622,9 @@ namespace Syrofen.Water.DataExchange.Controls
                 //  Use: (PRV or PSV)	OPEN | CLOSED | ACTIVE | [*] SETTING number
                 //
                 //
-                case (int)DomainElementType.PressureReducingValve:
-                case (int)DomainElementType.PressureSustainingValve:
-                case (int)DomainElementType.PressureBreakerValve:
+                case (int)DomainElementType.PRVElementManager:
+                case (int)DomainElementType.PSVElementManager:
+                case (int)DomainElementType.PBVElementManager:
                     // PRVs - action
                     {
                         IEditField actionPRVAttributeField = (IEditField)ActionManager.SupportElementField("PRVAttribute");
@@ -1669,7 +1669,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                     }
                     break;
-                case (int)DomainElementType.FCV:
+                case (int)DomainElementType.FCVElementManager:
                     // FCV - action
                     {
                         IEditField actionFCVAttributeField = (IEditField)ActionManager.SupportElementField("FCVAttribute");
@@ -1731,7 +1731,7 @@ namespace Syrofen.Water.DataExchange.Controls
                         }
                     }
                     break;
-                case (int)DomainElementType.TCV:
+                case (int)DomainElementType.TCVElementManager:
                     // TCV - action
                     {
                         IEditField actionTCVAttributeField = (IEditField)ActionManager.SupportElementField("TCVAttribute");
@@ -1914,7 +1914,7 @@ namespace Syrofen.Water.DataExchange.Controls
             // before AddLogicalControls or AddControlsets.
             ControlManager = domainDataSet.SupportElementManager((int)SupportElementType.ConditionalControl);
             ConditionManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlCondition);
-            ActionManager = domainDataSet.SupportElementManager((int)SupportElementType.ControlAction);
+            ActionManager = domainDataSet.SupportElementManager((int)SupportElementType.IdahoControlActionElementManager);
 
             ControlTypeField = (IEditField)ControlManager.SupportElementField("ControlType");
             ControlConditionField = (IEditField)ControlManager.SupportElementField("IdahoControl_ControlCondition");
@@ -2426,11 +2426,11 @@ namespace Syrofen.Water.DataExchange.Controls
 
             switch (domainElementType)
             {
-                case DomainElementType.FCV:
-                case DomainElementType.TCV:
-                case DomainElementType.PressureReducingValve:
-                case DomainElementType.PressureSustainingValve:
-                case DomainElementType.PressureBreakerValve:
+                case DomainElementType.FCVElementManager:
+                case DomainElementType.TCVElementManager:
+                case DomainElementType.PRVElementManager:
+                case DomainElementType.PSVElementManager:
+                case DomainElementType.PBVElementManager:
                     // CLOSED	INACTIVE
                     if (statusString == "CLOSED")
                         retval = 0;
@@ -2444,7 +2444,7 @@ namespace Syrofen.Water.DataExchange.Controls
                     else if (statusString == "ACTIVE")
                         retval = 1;
                     break;
-                case DomainElementType.Pipe:
+                case DomainElementType.IdahoPipeElementManager:
                 case DomainElementType.HeadlossPump:
                 case DomainElementType.PowerPump:
                     // OPEN	CLOSED

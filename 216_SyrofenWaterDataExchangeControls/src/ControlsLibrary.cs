@@ -53,7 +53,7 @@ namespace Syrofen.Water.DataExchange.Controls
          SortContextCollection sortFields = new SortContextCollection();
          FilterContextCollection filterFields = new FilterContextCollection(3);
          ISupportElementManager supportManagers = domainDataSet.SupportElementManager(
-            (int) SupportElementType.ControlAction);
+            (int) SupportElementType.IdahoControlActionElementManager);
          IField actionType = supportManagers.SupportElementField("ControlActionType");
          // Only composite actions can hold children, so only their rows can form edges in the
          // cycle search.
@@ -194,7 +194,7 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          // All control support element types go to the same logical controls section; the sub type
          // is ignored.
-         if (type == SupportElementType.ControlAction ||
+         if (type == SupportElementType.IdahoControlActionElementManager ||
             type == SupportElementType.ControlCondition || type == SupportElementType.ControlSets)
          {
             return StandardSectionName.LogicalControls;
@@ -320,29 +320,29 @@ namespace Syrofen.Water.DataExchange.Controls
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.Node;
+               return DomainElementType.BaseNodeElementManager;
 
             case "JUNCTION":
-               return DomainElementType.Junction;
+               return DomainElementType.IdahoJunctionElementManager;
 
             case "HYDRANT":
-               return DomainElementType.Hydrant;
+               return DomainElementType.IdahoHydrantElementManager;
 
             case "TANK":
-               return DomainElementType.Tank;
+               return DomainElementType.IdahoTankElementManager;
 
             case "LINK":
             case "PIPE":
-               return DomainElementType.Pipe;
+               return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
-               return DomainElementType.Pump;
+               return DomainElementType.PumpElementManager;
 
             case "VALVE":
-               return DomainElementType.Valve;
+               return DomainElementType.BaseValveElementManager;
 
             case "RESERVOIR":
-               return DomainElementType.Reservoir;
+               return DomainElementType.IdahoReservoirElementManager;
 
             default:
                throw new ArgumentException();
@@ -357,29 +357,29 @@ namespace Syrofen.Water.DataExchange.Controls
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.Node;
+               return DomainElementType.BaseNodeElementManager;
 
             case "JUNCTION":
-               return DomainElementType.Junction;
+               return DomainElementType.IdahoJunctionElementManager;
 
             case "HYDRANT":
-               return DomainElementType.Hydrant;
+               return DomainElementType.IdahoHydrantElementManager;
 
             case "TANK":
-               return DomainElementType.Tank;
+               return DomainElementType.IdahoTankElementManager;
 
             case "LINK":
             case "PIPE":
-               return DomainElementType.Pipe;
+               return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
                return DomainElementType.PumpBase;
 
             case "VALVE":
-               return DomainElementType.Valve;
+               return DomainElementType.BaseValveElementManager;
 
             case "RESERVOIR":
-               return DomainElementType.Reservoir;
+               return DomainElementType.IdahoReservoirElementManager;
 
             default:
                throw new ArgumentException();
@@ -394,17 +394,17 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch ((DomainElementType) elementType)
          {
-            case DomainElementType.Junction:
+            case DomainElementType.IdahoJunctionElementManager:
                return "JUNCTION";
 
-            case DomainElementType.Hydrant:
+            case DomainElementType.IdahoHydrantElementManager:
                return "HYDRANT";
 
-            case DomainElementType.Pipe:
+            case DomainElementType.IdahoPipeElementManager:
                return "PIPE";
 
-            case DomainElementType.Pump:
-            case DomainElementType.PumpStation:
+            case DomainElementType.PumpElementManager:
+            case DomainElementType.PumpStationElementManager:
                return "PUMP";
 
             case DomainElementType.PrvValve:
@@ -419,10 +419,10 @@ namespace Syrofen.Water.DataExchange.Controls
             case DomainElementType.VariableAreaTank:
                return "TANK";
 
-            case DomainElementType.Reservoir:
+            case DomainElementType.IdahoReservoirElementManager:
                return "RESERVOIR";
 
-            case DomainElementType.Node:
+            case DomainElementType.BaseNodeElementManager:
                return "NODE";
 
             default:
@@ -436,13 +436,13 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (elementTypeID)
          {
-            case (int)DomainElementType.Hydrant:
-            case (int)DomainElementType.Junction:
-            case (int)DomainElementType.Reservoir:
+            case (int)DomainElementType.IdahoHydrantElementManager:
+            case (int)DomainElementType.IdahoJunctionElementManager:
+            case (int)DomainElementType.IdahoReservoirElementManager:
                // Hydrant, junction and reservoir conditions all report the Node condition type.
                return ControlConditionElementTypeEnum.Node; // WHY node here...I don't know...but not going to mess with it
             case (int)DomainElementType.PumpBase:
-            case (int)DomainElementType.PumpStation:
+            case (int)DomainElementType.PumpStationElementManager:
                return ControlConditionElementTypeEnum.Pump;
             case (int)DomainElementType.PrvValve:
             case (int)DomainElementType.PsvValve:
@@ -454,7 +454,7 @@ namespace Syrofen.Water.DataExchange.Controls
                return ControlConditionElementTypeEnum.FCV;
             case (int)DomainElementType.NonCircularTank:
                return ControlConditionElementTypeEnum.NonCircularTank;
-            case (int)DomainElementType.Pipe:
+            case (int)DomainElementType.IdahoPipeElementManager:
                return ControlConditionElementTypeEnum.Pipe;
             case (int)DomainElementType.CircularTank:
                return ControlConditionElementTypeEnum.Tank;
@@ -478,7 +478,7 @@ namespace Syrofen.Water.DataExchange.Controls
          switch (elementTypeID)
          {
             case (int)DomainElementType.PumpBase:
-            case (int)DomainElementType.PumpStation:
+            case (int)DomainElementType.PumpStationElementManager:
                return ElementTypeEnum.Pump;
             case (int)DomainElementType.PrvValve:
             case (int)DomainElementType.PsvValve:
@@ -490,7 +490,7 @@ namespace Syrofen.Water.DataExchange.Controls
                return ElementTypeEnum.FCV;
             case (int)DomainElementType.TcvValve:
                return ElementTypeEnum.TCV;
-            case (int)DomainElementType.Pipe:
+            case (int)DomainElementType.IdahoPipeElementManager:
                return ElementTypeEnum.Pipe;
 
             default:

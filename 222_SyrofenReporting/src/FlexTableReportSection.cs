@@ -90,7 +90,7 @@ namespace Syrofen.Reporting
         {
             foreach (FlexTableColumnDefinition currentTableDefinition in FlexTableColumnDefinitions)
             {
-                if (currentTableDefinition.Field.FieldDataType == FieldDataType.Real && currentTableDefinition.Field is IUnitizedField)
+                if (currentTableDefinition.Field.FieldDataType == FieldDataType.DOUBLE && currentTableDefinition.Field is IUnitizedField)
                 {
                     ColumnLabels.Add(ReportingLibrary.GetDisplayLabelForUnitizedField(
                         currentTableDefinition.Label, DomainProject,
@@ -169,7 +169,7 @@ namespace Syrofen.Reporting
                                     // alternative was last set on the shared field.
                                     AssignActiveAlternativeID(activeAlternativeIds, scenario, field);
 
-                                    if (field.FieldDataType == FieldDataType.Real && field is IUnitizedField)
+                                    if (field.FieldDataType == FieldDataType.DOUBLE && field is IUnitizedField)
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetViewStringForUnitizedField(DomainProject, (field as IUnitizedField), rowID);
                                     }
@@ -246,7 +246,7 @@ namespace Syrofen.Reporting
                     // Formatting replaces the raw dictionary at currentColumnIndex, which stays
                     // aligned because exactly one entry is added per column above. Types not
                     // listed keep their raw values, which GetStringValue turns into text.
-                    if (field.FieldDataType == FieldDataType.Real && field is IUnitizedField)
+                    if (field.FieldDataType == FieldDataType.DOUBLE && field is IUnitizedField)
                     {
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetViewStringsForUnitizedField(DomainProject, (IUnitizedField)field, SelectionSetIDs, fieldResults[currentColumnIndex]);
 

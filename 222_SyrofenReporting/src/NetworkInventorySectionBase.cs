@@ -93,7 +93,7 @@ namespace Syrofen.Reporting
                     "HMIActiveTopologyIsActive", "HMIActiveTopology", StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID), activeTopologyAlternativeID);
 
                 FilterContextCollection filterContexts = new FilterContextCollection();
-                filterContexts.Add(isActiveField, ComparisonOperator.EqualTo, true);
+                filterContexts.Add(isActiveField, ComparisonOperator.Equals, true);
 
                 using (IHmIDDelayedCollection collection = domainElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))
                 {
@@ -128,9 +128,9 @@ namespace Syrofen.Reporting
 
             alternativeID = scenario.AlternativeID("HMIActiveTopology");
             IField activeField = DomainProject.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", "HMIActiveTopology", StandardDomainElementTypeName.GetStandardDomainElementTypeName(domainElementTypeID), alternativeID);
-            filterContexts.Add(activeField, ComparisonOperator.EqualTo, true);
+            filterContexts.Add(activeField, ComparisonOperator.Equals, true);
 
-            filterContexts.Add(field, ComparisonOperator.EqualTo, value);
+            filterContexts.Add(field, ComparisonOperator.Equals, value);
 
             // A length that is not a multiple of five drops every extra filter, so 10 items add
             // two filters and 7 add none.
@@ -149,16 +149,16 @@ namespace Syrofen.Reporting
                     // InvalidCastException. Data types not listed add no filter.
                     switch (fDType)
                     {
-                        case FieldDataType.Boolean:
+                        case FieldDataType.BOOLEAN:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (bool)otherValue);
                             break;
-                        case FieldDataType.Integer:case FieldDataType.CUSTOM_REFERENCE_FIELD:case FieldDataType.CUSTOM_ENUMERATED:
+                        case FieldDataType.INTEGER:case FieldDataType.CUSTOM_REFERENCE_FIELD:case FieldDataType.CUSTOM_ENUMERATED:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (int)otherValue);
                             break;
-                        case FieldDataType.Text:case FieldDataType.Text:
+                        case FieldDataType.STRING:case FieldDataType.TEXT:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (string)otherValue);
                             break;
-                        case FieldDataType.Real:
+                        case FieldDataType.DOUBLE:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (double)otherValue);
                             break;
                     }
@@ -180,8 +180,8 @@ namespace Syrofen.Reporting
             IField isActiveField = domainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(isActiveField, ComparisonOperator.EqualTo, true);
-            filterContexts.Add(resultField, ComparisonOperator.EqualTo, value);
+            filterContexts.Add(isActiveField, ComparisonOperator.Equals, true);
+            filterContexts.Add(resultField, ComparisonOperator.Equals, value);
 
             int count = 0;
             using (IHmIDDelayedCollection collection = domainElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))

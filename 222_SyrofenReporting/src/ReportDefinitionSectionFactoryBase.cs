@@ -920,7 +920,7 @@ namespace Syrofen.Reporting
                     // Float filter values are stored with the unit they were entered in. Setting
                     // the field's working unit makes the value compare in that unit, e.g. a filter
                     // of 10 entered in one unit is not read as 10 of the field's default unit.
-                    if (field.FieldDataType == FieldDataType.Real && field is IUnitizedField)
+                    if (field.FieldDataType == FieldDataType.Float && field is IUnitizedField)
                     {
                         Unit selectedUnit = Unit.FromSerializedString(units[filterIndex]);
                         UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.Current.UnitIndexFor(selectedUnit);

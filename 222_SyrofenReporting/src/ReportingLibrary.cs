@@ -105,7 +105,7 @@ namespace Syrofen.Reporting
         public static void GetUnitizedValues(IDomainProject domainProject, IUnitizedField unitizedField, int elementID,
                                              out double doubleValue, out string value, out string unitLabel)
         {
-            if ((((IField) unitizedField).FieldDataType == FieldDataType.Real) && (unitizedField is IDomainField))
+            if ((((IField) unitizedField).FieldDataType == FieldDataType.Double) && (unitizedField is IDomainField))
             {
                 double originalValue = unitizedField.GetDoubleValue(elementID);
                 Support.Units.Unit storageUnit = Support.Units.UnitConversionManager.Current.UnitAt(unitizedField.WorkingUnitIndex);

@@ -51,24 +51,24 @@ namespace Syrofen.Calculations.Support.Tests
         {
             using (SewerModel model = new SewerModel())
             {
-                int active = model.AddNode(DomainElementType.Manhole, true);
-                int inactive = model.AddNode(DomainElementType.Manhole, false);
-                int outfall = model.AddNode(DomainElementType.Outfall, true);
+                int active = model.AddNode(DomainElementType.ManholeElementManager, true);
+                int inactive = model.AddNode(DomainElementType.ManholeElementManager, false);
+                int outfall = model.AddNode(DomainElementType.OutfallElementManager, true);
 
                 using (GenericNumericalEngineInput input = new GenericNumericalEngineInput(model.DataSet))
                 {
                     input.SetActiveScenario(model.DataSet.ScenarioManager.ActiveScenarioID, new int[0]);
 
-                    HmIDCollection manholes = input.GetElementIDs(ModelingElementType.Domain, (int)DomainElementType.Manhole);
+                    HmIDCollection manholes = input.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ManholeElementManager);
                     Assert.Equal(new[] { active }, manholes.ToArray());
-                    Assert.Same(manholes, input.GetElementIDs(ModelingElementType.Domain, (int)DomainElementType.Manhole));
+                    Assert.Same(manholes, input.GetElementIDs(ModelingElementType.DomainElement, (int)DomainElementType.ManholeElementManager));
                     Assert.Equal(1, input.GetDomainElementCount("Manhole"));
 
-                    Assert.True(input.IsValidElementID(ModelingElementType.Domain, active));
-                    Assert.False(input.IsValidElementID(ModelingElementType.Domain, inactive));
+                    Assert.True(input.IsValidElementID(ModelingElementType.DomainElement, active));
+                    Assert.False(input.IsValidElementID(ModelingElementType.DomainElement, inactive));
                     Assert.False(input.SlowIsActiveElement(inactive, "Manhole"));
-                    Assert.Equal((int)DomainElementType.Outfall, input.GetDomainElementTypeID(outfall));
-                    Assert.Equal((int)DomainElementType.Manhole, input.GetElementType(active));
+                    Assert.Equal((int)DomainElementType.OutfallElementManager, input.GetDomainElementTypeID(outfall));
+                    Assert.Equal((int)DomainElementType.ManholeElementManager, input.GetElementType(active));
                 }
                 Assert.Equal(BulkOperationType.None, ((IDomainDataSetBulkOperations)model.DataSet).CurrentBulkOperationState);
             }

@@ -47,8 +47,8 @@ namespace Syrofen.Domain.DaoInterop.Tests
 			using (DaoRecordset pipes = database.OpenTable("Pipes"))
 			{
 				Assert.Equal(3, pipes.RecordCount);
-				Assert.Equal(DaoType.Long, pipes.get_Fields((short)0).Type);
-				Assert.Equal(DaoType.Text, pipes.get_Fields("Label").Type);
+				Assert.Equal(DaoType.dbLong, pipes.get_Fields((short)0).Type);
+				Assert.Equal(DaoType.dbText, pipes.get_Fields("Label").Type);
 				Assert.Equal(1, pipes.GetInt32FieldValue(0));
 				Assert.Equal("P-1", pipes.GetFieldValue("Label"));
 				pipes.MoveNext();
@@ -68,11 +68,11 @@ namespace Syrofen.Domain.DaoInterop.Tests
 			using (DaoQueryDef query = database.CreateQueryDef(
 				"PARAMETERS [@MinLength] Double; SELECT ID, Label FROM Pipes WHERE Length > [@MinLength]"))
 			{
-				DAOException tooFew = Assert.Throws<DAOException>(() => query.OpenRecordset(RecordsetType.ForwardOnly));
+				DAOException tooFew = Assert.Throws<DAOException>(() => query.OpenRecordset(RecordsetType.OpenForwardOnly));
 				Assert.Equal(3061, tooFew.JetErrorCode);
 
 				query.SetParameterValue("[@MinLength]", 10.0);
-				using (DaoRecordset longPipes = query.OpenRecordset(RecordsetType.ForwardOnly))
+				using (DaoRecordset longPipes = query.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					Assert.Equal(2, longPipes.FieldCount);
 					Assert.Equal(new object[] { 1, "P-1" }, new[] { longPipes.GetFieldValue(0), longPipes.GetFieldValue(1) });

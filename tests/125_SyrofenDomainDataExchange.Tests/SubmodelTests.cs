@@ -67,18 +67,18 @@ namespace Syrofen.Domain.DataExchange.Tests
             using (SewerModel source = new SewerModel())
             using (SewerModel submodel = new SewerModel())
             {
-                int manhole = source.AddNode(DomainElementType.Manhole, true);
-                int outfall = source.AddNode(DomainElementType.Outfall, true);
+                int manhole = source.AddNode(DomainElementType.ManholeElementManager, true);
+                int outfall = source.AddNode(DomainElementType.OutfallElementManager, true);
                 int conduit = source.AddConduit(manhole, outfall);
 
                 IDictionary linkOnly = new Hashtable();
-                linkOnly[(int)DomainElementType.Conduit] = new HmIDCollection(new int[] { conduit });
+                linkOnly[(int)DomainElementType.ConduitElementManager] = new HmIDCollection(new int[] { conduit });
                 Assert.Throws<ApplicationException>(() => new SewerDomainToSubmodel(source.DataSet, linkOnly).CheckForValidTopology());
 
                 IDictionary chosen = new Hashtable();
-                chosen[(int)DomainElementType.Manhole] = new HmIDCollection(new int[] { manhole });
-                chosen[(int)DomainElementType.Outfall] = new HmIDCollection(new int[] { outfall });
-                chosen[(int)DomainElementType.Conduit] = new HmIDCollection(new int[] { conduit });
+                chosen[(int)DomainElementType.ManholeElementManager] = new HmIDCollection(new int[] { manhole });
+                chosen[(int)DomainElementType.OutfallElementManager] = new HmIDCollection(new int[] { outfall });
+                chosen[(int)DomainElementType.ConduitElementManager] = new HmIDCollection(new int[] { conduit });
                 SewerDomainToSubmodel export = new SewerDomainToSubmodel(source.DataSet, chosen);
                 export.CheckForValidTopology();
                 Importer exporter = new Importer(export, submodel.DataSet, (IProject)null, false);
@@ -86,12 +86,12 @@ namespace Syrofen.Domain.DataExchange.Tests
                 exporter.Execute();
 
                 IDomainDataSet copy = submodel.DataSet;
-                int copiedConduit = copy.DomainElementManager((int)DomainElementType.Conduit).ElementIDs()[0];
+                int copiedConduit = copy.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs()[0];
                 int topologyID = ((IScenario)copy.ScenarioManager.Element(copy.ScenarioManager.ActiveScenarioID)).AlternativeID("HMIDataSetTopology");
                 IField start = copy.FieldManager.AlternativeField("HMITopologyStartNodeID", "HMIDataSetTopology", "Conduit", topologyID);
                 IField stop = copy.FieldManager.AlternativeField("HMITopologyStopNodeID", "HMIDataSetTopology", "Conduit", topologyID);
-                Assert.Equal(copy.DomainElementManager((int)DomainElementType.Manhole).ElementIDs()[0], start.GetValue(copiedConduit));
-                Assert.Equal(copy.DomainElementManager((int)DomainElementType.Outfall).ElementIDs()[0], stop.GetValue(copiedConduit));
+                Assert.Equal(copy.DomainElementManager((int)DomainElementType.ManholeElementManager).ElementIDs()[0], start.GetValue(copiedConduit));
+                Assert.Equal(copy.DomainElementManager((int)DomainElementType.OutfallElementManager).ElementIDs()[0], stop.GetValue(copiedConduit));
                 Assert.Equal(exporter.GetAssignedIDForSourceID(manhole), start.GetValue(copiedConduit));
             }
         }

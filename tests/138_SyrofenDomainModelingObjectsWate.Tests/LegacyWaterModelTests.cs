@@ -43,7 +43,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
                 AddElement(file, 1, "HMIDomainElement", "DomainElementID", "DomainElementTypeID", (int)DomainElementType.IdahoJunctionElementManager, false);
                 AddElement(file, 2, "HMIDomainElement", "DomainElementID", "DomainElementTypeID", (int)DomainElementType.IdahoJunctionElementManager, true);
                 AddElement(file, 3, "HMISupportElement", "SupportElementID", "SupportElementTypeID", StringLibrary.GetHashCode("CalibrationRun"), false);
-                AddElement(file, 4, "HMISupportElement", "SupportElementID", "SupportElementTypeID", (int)SupportElementType.Pattern, false);
+                AddElement(file, 4, "HMISupportElement", "SupportElementID", "SupportElementTypeID", (int)SupportElementType.IdahoPatternElementManager, false);
                 file.Execute("INSERT INTO BaseIdahoNode_Physical_Record (RecordID, DomainElementID) VALUES (10, 1)");
                 file.Execute("INSERT INTO BaseIdahoNode_Physical_Record (RecordID, DomainElementID) VALUES (11, 2)");
                 file.Execute("INSERT INTO CalibrationRun (SupportElementID) VALUES (3)");
@@ -51,7 +51,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
             }
 
             IdahoDataSource source = new IdahoDataSource();
-            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.MicrosoftAccess);
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
             source.SetConnectionProperty(ConnectionProperty.FileName, fileName);
             source.Open();
             Assert.IsType<DaoIdahoDataConnection>(source.GetDataConnection());
@@ -76,7 +76,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
         {
             HmIDCollection ids = new HmIDCollection();
             using (DaoQueryDef query = file.CreateQueryDef(sql))
-            using (DaoRecordset rs = query.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = query.OpenRecordset(RecordsetType.OpenSnapshot))
                 rs.BulkLoadData(ids);
             return ids.ToArray();
         }

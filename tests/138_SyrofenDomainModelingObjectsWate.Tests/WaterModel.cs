@@ -77,7 +77,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
             ((IElementTypeUpdatable)physical).SetId((int)AlternativeType.PhysicalAlternative);
 
             ISupportElementType pumpDefinition = type.AddSupportElementType("IdahoPumpDefinition");
-            ((IElementTypeUpdatable)pumpDefinition).SetId((int)SupportElementType.PumpDefinition);
+            ((IElementTypeUpdatable)pumpDefinition).SetId((int)SupportElementType.IdahoPumpDefinitionElementManager);
             IFieldType definitionType = pumpDefinition.AddFieldType("PumpDefinitionType", FieldDataType.Enumerated);
             definitionType.SetEnumeratedTypeMembers(Enum.GetNames(typeof(PumpDefinitionTypeEnum)), (int[])Enum.GetValues(typeof(PumpDefinitionTypeEnum)));
             foreach (string head in new[] { "ShutoffHead", "DesignHead", "MaxOperatingHead" })

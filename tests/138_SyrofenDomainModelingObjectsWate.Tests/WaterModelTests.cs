@@ -43,7 +43,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Tests
                     Assert.Equal((int)DomainElementType.StandardPumpElementManager, again.DomainElementTypeID(pump));
                     Assert.Equal(42.5, ((IUnitizedField)again.IdahoJunctionElementManager.DomainElementField("Physical_NodeElevation", "Physical")).GetDoubleValue(junction2), 6);
                     Assert.Equal(definition, again.StandardPumpElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical").GetValue(pump));
-                    IDomainElementManager pipes = again.GetDomainManager((int)DomainElementType.Pipe);
+                    IDomainElementManager pipes = again.GetDomainManager((int)DomainElementType.IdahoPipeElementManager);
                     Assert.Equal(junction2, pipes.DomainElementField("HMITopologyStartNodeID", "HMIDataSetTopology").GetValue(pipe2));
                     Assert.Equal(tank, pipes.DomainElementField("HMITopologyStopNodeID", "HMIDataSetTopology").GetValue(pipe2));
                 }

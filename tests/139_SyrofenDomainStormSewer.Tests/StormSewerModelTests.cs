@@ -61,82 +61,82 @@ namespace Syrofen.Domain.StormSewer.Tests
         public void ModelWithManholesConduitCatchmentAndInletKeepsItsValuesWhenReopened()
         {
             IDomainDataSet dataSet = NewModel();
-            int up = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            int down = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            int conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            int catchment = dataSet.DomainElementManager((int)DomainElementType.Catchment).Add();
-            int inlet = dataSet.DomainElementManager((int)DomainElementType.CatchBasin).Add();
+            int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            int down = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            int catchment = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).Add();
+            int inlet = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).Add();
 
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_GroundElevation", up, 105.0);
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", up, 101.5);
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", down, 100.0);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitDiameter", conduit, 0.45);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", catchment, 2500.0);
-            Set(dataSet, DomainElementType.CatchBasin, "Physical", "InletLocation", inlet, (int)InletLocation.OnGrade);
-            Set(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet, 0.02);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", up, 105.0);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", up, 101.5);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", down, 100.0);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 0.45);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", catchment, 2500.0);
+            Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "InletLocation", inlet, (int)InletLocation.OnGrade);
+            Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_LongitudinalSlope", inlet, 0.02);
 
             dataSet = Reopen();
-            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_GroundElevation", up), 6);
-            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", up), 6);
-            Assert.Equal(100.0, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", down), 6);
-            Assert.Equal(0.45, (double)Get(dataSet, DomainElementType.Conduit, "Physical", "ConduitDiameter", conduit), 6);
-            Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", catchment), 6);
-            Assert.Equal(0.02, (double)Get(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet), 6);
+            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", up), 6);
+            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", up), 6);
+            Assert.Equal(100.0, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", down), 6);
+            Assert.Equal(0.45, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit), 6);
+            Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", catchment), 6);
+            Assert.Equal(0.02, (double)Get(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_LongitudinalSlope", inlet), 6);
         }
     
         [Fact]
         public void StormSewerFieldsFollowTheirNodesGroundAndSystemValues()
         {
             IDomainDataSet dataSet = NewModel();
-            int up = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            int down = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            int conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            int inlet = dataSet.DomainElementManager((int)DomainElementType.CatchBasin).Add();
+            int up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            int down = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            int inlet = dataSet.DomainElementManager((int)DomainElementType.CatchBasinElementManager).Add();
 
             // The rim follows the ground while it is set to, and keeps that elevation after.
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_GroundElevation", up, 105.0);
-            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_RimElevation", up), 6);
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_SetRimToGroundElevation", up, false);
-            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_RimElevation", up), 6);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_GroundElevation", up, 105.0);
+            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", up), 6);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_SetRimToGroundElevation", up, false);
+            Assert.Equal(105.0, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_RimElevation", up), 6);
 
             // The upstream invert is the start node's invert while it is set to be.
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", up, 101.5);
-            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, up);
-            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, down);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_UpstreamInvert", conduit, 101.0);
-            Assert.Equal(101.0, (double)Get(dataSet, DomainElementType.Conduit, "Physical", "Physical_UpstreamInvert", conduit), 6);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_SetInvertToUpstream", conduit, true);
-            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.Conduit, "Physical", "Physical_UpstreamInvert", conduit), 6);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", up, 101.5);
+            Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", conduit, up);
+            Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", conduit, down);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit, 101.0);
+            Assert.Equal(101.0, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit), 6);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_SetInvertToUpstream", conduit, true);
+            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_UpstreamInvert", conduit), 6);
 
             // A changed size marks the conduit's shape label as changed.
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitDiameter", conduit, 0.6);
-            Assert.True((bool)Get(dataSet, DomainElementType.Conduit, "Physical", "Physical_HasConduitShapeLabelChanged", conduit));
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitDiameter", conduit, 0.6);
+            Assert.True((bool)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_HasConduitShapeLabelChanged", conduit));
 
             // A design constraint is the system's until the conduit specifies its own.
-            Assert.Equal(1.0, (double)Get(dataSet, DomainElementType.Conduit, "Design", "Design_LocalMinCover", conduit), 6);
-            Set(dataSet, DomainElementType.Conduit, "Design", "Design_LocalMinCover", conduit, 1.5);
-            Set(dataSet, DomainElementType.Conduit, "Design", "Design_SpecifyLocalConduitConstraint", conduit, true);
-            Assert.Equal(1.5, (double)Get(dataSet, DomainElementType.Conduit, "Design", "Design_LocalMinCover", conduit), 6);
+            Assert.Equal(1.0, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Design", "Design_LocalMinCover", conduit), 6);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Design", "Design_LocalMinCover", conduit, 1.5);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Design", "Design_SpecifyLocalConduitConstraint", conduit, true);
+            Assert.Equal(1.5, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Design", "Design_LocalMinCover", conduit), 6);
 
             // An inlet in a sag has no longitudinal slope.
-            Set(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet, 0.02);
-            Set(dataSet, DomainElementType.CatchBasin, "Physical", "InletLocation", inlet, (int)InletLocation.InSag);
-            Assert.True(double.IsNaN((double)Get(dataSet, DomainElementType.CatchBasin, "Physical", "OnGradeType_LongitudinalSlope", inlet)));
+            Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_LongitudinalSlope", inlet, 0.02);
+            Set(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "InletLocation", inlet, (int)InletLocation.InSag);
+            Assert.True(double.IsNaN((double)Get(dataSet, DomainElementType.CatchBasinElementManager, "Physical", "OnGradeType_LongitudinalSlope", inlet)));
         }
 
         [Fact]
         public void CatalogConduitWithoutItsCatalogPipeFailsValidationWithTheReferenceMessage()
         {
             IDomainDataSet dataSet = NewModel();
-            int conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitType", conduit, (int)ConduitTypeEnum.CatalogConduit);
+            int conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitType", conduit, (int)ConduitTypeEnum.CatalogConduit);
 
             DataLoaderFactory factory = new DataLoaderFactory(dataSet, dataSet.ScenarioManager.ActiveScenarioID, LoaderReadMethod.Single);
             ValidationManager validation = factory.ValidationManager;
             validation.AddFieldValidator(new InvalidReferenceValidator(validation));
-            object catalogPipe = factory.DataManager.GetDomainElementValue(DomainElementType.Conduit, conduit, "CatalogPipeType_CatalogPipeID", AlternativeType.Physical);
+            object catalogPipe = factory.DataManager.GetDomainElementValue(DomainElementType.ConduitElementManager, conduit, "CatalogPipeType_CatalogPipeID", AlternativeType.PhysicalAlternative);
 
-            Assert.False(validation.Validate(MessageKeys.InvalidReference, conduit, (int)DomainElementType.Conduit, "CatalogPipeType_CatalogPipeID", catalogPipe));
+            Assert.False(validation.Validate(MessageKeys.InvalidReference, conduit, (int)DomainElementType.ConduitElementManager, "CatalogPipeType_CatalogPipeID", catalogPipe));
             Assert.False(validation.IsCurrentlyValid);
             IUserNotification notification = Assert.Single(validation.Notifications);
             Assert.Equal(conduit, notification.ElementId);

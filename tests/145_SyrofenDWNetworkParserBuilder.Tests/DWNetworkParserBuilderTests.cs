@@ -14,11 +14,11 @@ namespace Syrofen.DWNetworkParserBuilder.Tests
             {
                 // 0 -> 1 -> 2 -> outfall with 3 -> 2 and 1 -> 3; 5 -> 6 -> pump -> 1, so 6 becomes
                 // the storage node that 5 drains to; 7 -> 8 drains nowhere.
-                int m0 = model.AddNode(DomainElementType.Manhole, 0), m1 = model.AddNode(DomainElementType.Manhole, 1), m2 = model.AddNode(DomainElementType.Manhole, 2);
-                int m3 = model.AddNode(DomainElementType.Manhole, 3), outfall = model.AddNode(DomainElementType.Outfall, 4);
-                int m5 = model.AddNode(DomainElementType.Manhole, 5), m6 = model.AddNode(DomainElementType.Manhole, 6);
-                int pump = model.AddNode(DomainElementType.Pump, 7);
-                int m7 = model.AddNode(DomainElementType.Manhole, 8), m8 = model.AddNode(DomainElementType.Manhole, 9);
+                int m0 = model.AddNode(DomainElementType.ManholeElementManager, 0), m1 = model.AddNode(DomainElementType.ManholeElementManager, 1), m2 = model.AddNode(DomainElementType.ManholeElementManager, 2);
+                int m3 = model.AddNode(DomainElementType.ManholeElementManager, 3), outfall = model.AddNode(DomainElementType.OutfallElementManager, 4);
+                int m5 = model.AddNode(DomainElementType.ManholeElementManager, 5), m6 = model.AddNode(DomainElementType.ManholeElementManager, 6);
+                int pump = model.AddNode(DomainElementType.PumpElementManager, 7);
+                int m7 = model.AddNode(DomainElementType.ManholeElementManager, 8), m8 = model.AddNode(DomainElementType.ManholeElementManager, 9);
                 model.AddConduit(m0, m1);
                 model.AddConduit(m1, m2);
                 model.AddConduit(m2, outfall);
@@ -49,8 +49,8 @@ namespace Syrofen.DWNetworkParserBuilder.Tests
 
                 // Without the lone sub-network the model parses.
                 foreach (int node in new[] { m7, m8 })
-                    model.SetActive(DomainElementType.Manhole, node, false);
-                model.SetActive(DomainElementType.Conduit, c8, false);
+                    model.SetActive(DomainElementType.ManholeElementManager, node, false);
+                model.SetActive(DomainElementType.ConduitElementManager, c8, false);
                 Assert.Equal(ParsingResultTypeEnum.CorrectParsing, new ZendadexDWNetworkParserBuilder(model.DataSet).CreateNetworkParser(out parser));
             }
         }

@@ -63,11 +63,11 @@ namespace Syrofen.DWNetworkParserBuilder.Tests
 
         public int AddConduit(int startNodeID, int stopNodeID)
         {
-            int id = DataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            SetActive(DomainElementType.Conduit, id, true);
-            Edit(DomainElementType.Conduit, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(id, startNodeID);
-            Edit(DomainElementType.Conduit, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(id, stopNodeID);
-            Edit(DomainElementType.Conduit, "Physical_IsDivertedLink", "Physical").SetValue(id, false);
+            int id = DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            SetActive(DomainElementType.ConduitElementManager, id, true);
+            Edit(DomainElementType.ConduitElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(id, startNodeID);
+            Edit(DomainElementType.ConduitElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(id, stopNodeID);
+            Edit(DomainElementType.ConduitElementManager, "Physical_IsDivertedLink", "Physical").SetValue(id, false);
             return id;
         }
 
@@ -99,11 +99,11 @@ namespace Syrofen.DWNetworkParserBuilder.Tests
                 { DomainElementType.BaseNodeElementManager, "BaseNode", DomainElementShapeType.Point, 0 },
                 { DomainElementType.BaseDirectedNodeElementManager, "DirectedNode", DomainElementShapeType.DirectedNode, DomainElementType.BaseNodeElementManager },
                 { DomainElementType.BaseLinkElementManager, "Link", DomainElementShapeType.Polyline, 0 },
-                { DomainElementType.Manhole, "Manhole", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
-                { DomainElementType.Outfall, "Outfall", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
-                { DomainElementType.WetWell, "WetWell", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
-                { DomainElementType.Pump, "Pump", DomainElementShapeType.DirectedNode, DomainElementType.BaseDirectedNodeElementManager },
-                { DomainElementType.Conduit, "Conduit", DomainElementShapeType.Polyline, DomainElementType.BaseLinkElementManager },
+                { DomainElementType.ManholeElementManager, "Manhole", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
+                { DomainElementType.OutfallElementManager, "Outfall", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
+                { DomainElementType.WetWellElementManager, "WetWell", DomainElementShapeType.Point, DomainElementType.BaseNodeElementManager },
+                { DomainElementType.PumpElementManager, "Pump", DomainElementShapeType.DirectedNode, DomainElementType.BaseDirectedNodeElementManager },
+                { DomainElementType.ConduitElementManager, "Conduit", DomainElementShapeType.Polyline, DomainElementType.BaseLinkElementManager },
             };
             for (int i = 0; i < types.GetLength(0); i++)
             {
@@ -125,7 +125,7 @@ namespace Syrofen.DWNetworkParserBuilder.Tests
             fieldType.FieldDataType = (int)FieldDataType.Boolean;
             cache.FieldType.AddFieldTypeRow(fieldType);
             MetaDataCache.DomainElementFieldTypeRow field = cache.DomainElementFieldType.AddDomainElementFieldTypeRow(fieldType, physical, "Physical_IsDivertedLink");
-            cache.SupportedDomainElementType.AddSupportedDomainElementTypeRow(cache.DomainElementType.FindByDomainElementTypeID((int)DomainElementType.Conduit), field);
+            cache.SupportedDomainElementType.AddSupportedDomainElementTypeRow(cache.DomainElementType.FindByDomainElementTypeID((int)DomainElementType.ConduitElementManager), field);
             return schema;
         }
     }

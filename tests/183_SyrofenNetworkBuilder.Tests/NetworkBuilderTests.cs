@@ -16,11 +16,11 @@ namespace Syrofen.NetworkBuilder.Tests
             {
                 // 1 -c1-> 2 -c2-> outfall, 3 -c3-> 2; manhole 4 is inactive, so its conduit has
                 // no end node in the graph.
-                int m1 = model.AddNode(DomainElementType.Manhole, true);
-                int m2 = model.AddNode(DomainElementType.Manhole, true);
-                int m3 = model.AddNode(DomainElementType.Manhole, true);
-                int m4 = model.AddNode(DomainElementType.Manhole, false);
-                int outfall = model.AddNode(DomainElementType.Outfall, true);
+                int m1 = model.AddNode(DomainElementType.ManholeElementManager, true);
+                int m2 = model.AddNode(DomainElementType.ManholeElementManager, true);
+                int m3 = model.AddNode(DomainElementType.ManholeElementManager, true);
+                int m4 = model.AddNode(DomainElementType.ManholeElementManager, false);
+                int outfall = model.AddNode(DomainElementType.OutfallElementManager, true);
                 int c1 = model.AddConduit(m1, m2);
                 int c2 = model.AddConduit(m2, outfall);
                 int c3 = model.AddConduit(m3, m2);

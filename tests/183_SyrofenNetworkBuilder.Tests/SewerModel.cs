@@ -53,18 +53,18 @@ namespace Syrofen.NetworkBuilder.Tests
         {
             int id = DataSet.DomainElementManager((int)type).Add();
             Edit(type, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(id, isActive);
-            if (type == DomainElementType.Outfall)
+            if (type == DomainElementType.OutfallElementManager)
                 Edit(type, "BoundaryConditionType", "BoundaryCondition").SetValue(id, 0);
             return id;
         }
 
         public int AddConduit(int startNodeID, int stopNodeID)
         {
-            int id = DataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            Edit(DomainElementType.Conduit, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(id, true);
-            Edit(DomainElementType.Conduit, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(id, startNodeID);
-            Edit(DomainElementType.Conduit, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(id, stopNodeID);
-            Edit(DomainElementType.Conduit, "Physical_IsDivertedLink", "Physical").SetValue(id, false);
+            int id = DataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            Edit(DomainElementType.ConduitElementManager, "HMIActiveTopologyIsActive", "HMIActiveTopology").SetValue(id, true);
+            Edit(DomainElementType.ConduitElementManager, "HMITopologyStartNodeID", "HMIDataSetTopology").SetValue(id, startNodeID);
+            Edit(DomainElementType.ConduitElementManager, "HMITopologyStopNodeID", "HMIDataSetTopology").SetValue(id, stopNodeID);
+            Edit(DomainElementType.ConduitElementManager, "Physical_IsDivertedLink", "Physical").SetValue(id, false);
             return id;
         }
 
@@ -84,12 +84,12 @@ namespace Syrofen.NetworkBuilder.Tests
             MetaDataCache.DomainElementTypeRow node = AddElementType(cache, DomainElementType.BaseNodeElementManager, "Node", DomainElementShapeType.Point, null);
             AddElementType(cache, DomainElementType.BaseDirectedNodeElementManager, "DirectedNode", DomainElementShapeType.DirectedNode, null);
             MetaDataCache.DomainElementTypeRow link = AddElementType(cache, DomainElementType.BaseLinkElementManager, "Link", DomainElementShapeType.Polyline, null);
-            AddElementType(cache, DomainElementType.Manhole, "Manhole", DomainElementShapeType.Point, node);
-            MetaDataCache.DomainElementTypeRow outfall = AddElementType(cache, DomainElementType.Outfall, "Outfall", DomainElementShapeType.Point, node);
-            AddElementType(cache, DomainElementType.Pond, "Pond", DomainElementShapeType.Point, null);
-            AddElementType(cache, DomainElementType.PondOutletStructure, "PondOutletStructure", DomainElementShapeType.Point, node);
-            AddElementType(cache, DomainElementType.TapNode, "TapNode", DomainElementShapeType.ReferenceNode, null);
-            MetaDataCache.DomainElementTypeRow conduit = AddElementType(cache, DomainElementType.Conduit, "Conduit", DomainElementShapeType.Polyline, link);
+            AddElementType(cache, DomainElementType.ManholeElementManager, "Manhole", DomainElementShapeType.Point, node);
+            MetaDataCache.DomainElementTypeRow outfall = AddElementType(cache, DomainElementType.OutfallElementManager, "Outfall", DomainElementShapeType.Point, node);
+            AddElementType(cache, DomainElementType.PondElementManager, "Pond", DomainElementShapeType.Point, null);
+            AddElementType(cache, DomainElementType.PondOutletStructureElementManager, "PondOutletStructure", DomainElementShapeType.Point, node);
+            AddElementType(cache, DomainElementType.TapNodeElementManager, "TapNode", DomainElementShapeType.ReferenceNode, null);
+            MetaDataCache.DomainElementTypeRow conduit = AddElementType(cache, DomainElementType.ConduitElementManager, "Conduit", DomainElementShapeType.Polyline, link);
 
             AddField(cache, physical, "Physical_IsDivertedLink", FieldDataType.Boolean, conduit);
             MetaDataCache.FieldTypeRow boundaryType = AddField(cache, boundary, "BoundaryConditionType", FieldDataType.Enumerated, outfall);

@@ -48,7 +48,7 @@ namespace Syrofen.UserDataExtensions.Tests
             physical.Label = "Physical";
             cache.AlternativeType.AddAlternativeTypeRow(physical);
             MetaDataCache.DomainElementTypeRow conduit = cache.DomainElementType.NewDomainElementTypeRow();
-            conduit.DomainElementTypeID = (int)DomainElementType.Conduit;
+            conduit.DomainElementTypeID = (int)DomainElementType.ConduitElementManager;
             conduit.Name = "Conduit";
             conduit.Label = "Conduit";
             conduit.DomainElementShapeType = "Polyline";
@@ -156,7 +156,7 @@ namespace Syrofen.UserDataExtensions.Tests
                 Assert.Equal(fields, afterDelete);
                 Assert.Equal(0, applicationModel.ExitCode);
                 List<string> names = new List<string>();
-                foreach (IFieldType fieldType in ((IModelingElementType)dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.Conduit)).FieldTypes())
+                foreach (IFieldType fieldType in ((IModelingElementType)dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager)).FieldTypes())
                 {
                     names.Add(fieldType.Name);
                 }
@@ -178,7 +178,7 @@ namespace Syrofen.UserDataExtensions.Tests
         [Fact]
         public void FieldWithoutNameOrUnitsIsRefused()
         {
-            UDXElement field = new UDXElement((int)DomainElementType.Conduit, null, new NumericPresentationManager());
+            UDXElement field = new UDXElement((int)DomainElementType.ConduitElementManager, null, new NumericPresentationManager());
             field.Validate();
             Assert.False(field.IsValid);
             Assert.Single(field.UserNotifications);

@@ -29,8 +29,8 @@ namespace Syrofen.Water.DataExchange.Controls.Tests
             m_source.Create();
             m_source.Open();
             m_dataSet = m_source.IdahoDomainDataSet;
-            AddElement(DomainElementType.IdahoPipe, "P-1");
-            AddElement(DomainElementType.StandardPump, "PMP-1");
+            AddElement(DomainElementType.IdahoPipeElementManager, "P-1");
+            AddElement(DomainElementType.StandardPumpElementManager, "PMP-1");
         }
 
         public void Dispose()

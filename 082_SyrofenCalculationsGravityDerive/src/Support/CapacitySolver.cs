@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
           section = null;
           break;
         default:
-          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetNewSection", "ConduitShapeType undefined");
+          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetNewSection", "ConduitShapeType undefined");
           section = null;
           break;
       }

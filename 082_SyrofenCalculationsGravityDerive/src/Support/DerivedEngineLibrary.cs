@@ -535,7 +535,7 @@ namespace Syrofen.Calculations.GravityDerived.Support
             IField field = supportCollection.Field("ClassSizeCollection_Guid");
 
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(field, ComparisonOperator.EqualTo, classSize);
+            filters.Add(field, ComparisonOperator.Equal, classSize);
 
             // The class-size rows are filtered by their Guid column against the size string; only
             // the first match is used.

@@ -340,14 +340,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Design
 		private void LoadPondDimensions(Syrofen.Calculations.HHSolver.Domain.Support.Worksheets.PondDimensions pondDimensions)
 		{
 			pondDimensions.PondDimension = (Syrofen.Calculations.HHSolver.Domain.PondDimensionType)GetSupportElementValue("PondMaker", "PondMaker_PondDimension", this.ID);
-			pondDimensions.FreeboardDepth = GetSupportElementDoubleValue("PondMaker", "PondMaker_FreeboardDepth", this.ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PipeDiameter = GetSupportElementDoubleValue("PondMaker", "PipeLengthType_PipeDiameter", this.ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PondDepth = GetSupportElementDoubleValue("PondMaker", "PondAreaType_PondDepth", this.ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PipeLength = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_PipeLength", this.ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.TopSurfaceArea = GetSupportElementDoubleValue("PondMaker", "PondDepthType_TopSurfaceArea", this.ID, UnitConversionManager.UnitIndex.SquareMeters);
-			pondDimensions.DiameterIncrement = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_DiameterIncrement", this.ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.SideSlope = GetSupportElementDoubleValue("PondMaker", "PondMaker_SideSlope", this.ID, UnitConversionManager.UnitIndex.MeterPerMeter);
-			pondDimensions.TopPondElevation = GetSupportElementDoubleValue("PondMaker", "PondMaker_TopPondElevation", this.ID, UnitConversionManager.UnitIndex.Meters);
+			pondDimensions.FreeboardDepth = GetSupportElementDoubleValue("PondMaker", "PondMaker_FreeboardDepth", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PipeDiameter = GetSupportElementDoubleValue("PondMaker", "PipeLengthType_PipeDiameter", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PondDepth = GetSupportElementDoubleValue("PondMaker", "PondAreaType_PondDepth", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PipeLength = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_PipeLength", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.TopSurfaceArea = GetSupportElementDoubleValue("PondMaker", "PondDepthType_TopSurfaceArea", this.ID, UnitConversionManager.UnitIndex.Area);
+			pondDimensions.DiameterIncrement = GetSupportElementDoubleValue("PondMaker", "PipeDiameterType_DiameterIncrement", this.ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.SideSlope = GetSupportElementDoubleValue("PondMaker", "PondMaker_SideSlope", this.ID, UnitConversionManager.UnitIndex.Slope);
+			pondDimensions.TopPondElevation = GetSupportElementDoubleValue("PondMaker", "PondMaker_TopPondElevation", this.ID, UnitConversionManager.UnitIndex.Length);
 			pondDimensions.NumberOfBarrels = (int)GetSupportElementValue("PondMaker", "PondMaker_NumberOfBarrels", this.ID);
 		}
 

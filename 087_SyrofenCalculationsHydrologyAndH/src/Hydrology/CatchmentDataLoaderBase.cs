@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
 
             // Only rows whose storm identifier equals the given guid survive the reload, so an
             // empty or unknown guid leaves no match.
-            stormEventsFilter.Add(stormEventTagField, ComparisonOperator.EqualTo, stormEventGuid);
+            stormEventsFilter.Add(stormEventTagField, ComparisonOperator.Equals, stormEventGuid);
 
             // The reload with the filter must come after the filter is built; the field list
             // starts unfiltered and the lookup below reads the first row of the filtered result.

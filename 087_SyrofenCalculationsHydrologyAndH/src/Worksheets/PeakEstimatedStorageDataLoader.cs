@@ -134,14 +134,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             if (estimatedStorage.PeakEstimatedStorageCollection.Count == 0)
             {
-                AddUserNotification(116, NotificationLevel.Error, MessageKeys.TableNoItem.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                AddUserNotification(116, NotificationLevel.Critical, MessageKeys.TableNoItem.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                     args: new object[] { 1, TextManager.Current["EstimatedStorageCollection"].ToLower() },
                     arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                     arg_caliber: new string[2]);
             }
             else if (!isAnyItemToBeUsed)
             {
-                AddUserNotification(116, NotificationLevel.Error, MessageKeys.PeakFlowEstimateNoRowsInUse.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PeakFlowEstimateNoRowsInUse.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                     args: new object[] { 1 },
                     arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None },
                     arg_caliber: new string[1]);
@@ -160,12 +160,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 // since been deleted gets its own message. Negative IDs raise neither message.
                 if (estimatedStorage.HYGdata.ID == 0)
                 {
-                    AddUserNotification(116, NotificationLevel.Error, MessageKeys.PeakFlowNoHydrographSpecified.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PeakFlowNoHydrographSpecified.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
 
                 if (estimatedStorage.HYGdata.ID > 0 && !HydrographManager.Exists(estimatedStorage.HYGdata.ID))
                 {
-                    AddUserNotification(116, NotificationLevel.Error, MessageKeys.PekFlowHydrographNoexists.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PekFlowHydrographNoexists.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
 
                 // A non-positive frequency is only a warning, not critical, so it does not stop
@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 case PondDimensionType.Area:
                     if (pondDimensions.TopSurfaceArea <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondAreaInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondAreaInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.TopSurfaceArea, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Acres, Syrofen.Support.Units.Unit.Acres },
                             arg_caliber: new string[] { "area_medium", "area_medium" });
@@ -199,7 +199,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                     // applies to freeboard depth below.
                     if (pondDimensions.SideSlope < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.SideSlope, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.FootPerFoot, Syrofen.Support.Units.Unit.FootPerFoot },
                             arg_caliber: new string[] { "slope", "slope" });
@@ -208,7 +208,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 case PondDimensionType.Volumetric_Irregular:
                     if (pondDimensions.PondDepth <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PondDepth, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "elevation", "elevation" });
@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.SideSlope < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.SideSlope, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.FootPerFoot, Syrofen.Support.Units.Unit.FootPerFoot },
                             arg_caliber: new string[] { "slope", "slope" });
@@ -225,7 +225,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.FreeboardDepth < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondFreeboardDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondFreeboardDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.FreeboardDepth, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "elevation", "elevation" });
@@ -235,7 +235,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 case PondDimensionType.Orifice:
                     if (pondDimensions.PipeDiameter <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeDiameterInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeDiameterInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PipeDiameter, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "diameter", "diameter" });
@@ -246,7 +246,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                     // that must be at least one.
                     if (pondDimensions.NumberOfBarrels <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.NumberOfBarrels, 1 },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                             arg_caliber: new string[2]);
@@ -256,7 +256,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 case PondDimensionType.Pipe:
                     if (pondDimensions.PipeLength <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeLengthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeLengthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PipeLength, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "length", "length" });
@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.NumberOfBarrels <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.NumberOfBarrels, 1 },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                             arg_caliber: new string[2]);
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.DiameterIncrement <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeDiameterIncrementInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeDiameterIncrementInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.DiameterIncrement, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "diameter", "diameter" });
@@ -292,14 +292,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		private void LoadPondDimensions(PondDimensions pondDimensions)
 		{
 			pondDimensions.PondDimension = (PondDimensionType)GetSupportElementValue("PeakFlowEstimatedStorage", "PondDimension", ID);
-			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.SquareMeters);
-			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Meters);
-			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.MeterPerMeter);
-			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Meters);
+			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.Area);
+			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.Slope);
+			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Length);
 			pondDimensions.NumberOfBarrels = (int)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_NumberOfBarrels", ID);
 		}
 

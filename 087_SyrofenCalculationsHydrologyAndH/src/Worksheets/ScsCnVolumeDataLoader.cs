@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // second check requires Count > 0, so an empty table is reported only once.
             if (worksheet.FrequencyDepthCollection.Count == 0)
             {
-                AddUserNotification(107, NotificationLevel.Error, MessageKeys.ScsCNVolumeNoStorms, displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
+                AddUserNotification(107, NotificationLevel.Critical, MessageKeys.ScsCNVolumeNoStorms, displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
             }
 
             // Check to make sure that at least one storm event is used.
@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 // uses the active scenario.
                 if (freqDepth.Frequency <= 0)
                 {
-                    AddUserNotification(107, NotificationLevel.Error, MessageKeys.ScsCNStormFrequencyInvalid, displayID: ID, scenarioID: ID,
+                    AddUserNotification(107, NotificationLevel.Critical, MessageKeys.ScsCNStormFrequencyInvalid, displayID: ID, scenarioID: ID,
                         args: new object[] { freqDepth.Frequency, 0d },
                         arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Years, Syrofen.Support.Units.Unit.Years },
                         arg_caliber: new string[] { "time_long", "time_long" });
@@ -105,7 +105,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                 if (freqDepth.Depth <= 0)
                 {
-                    AddUserNotification(107, NotificationLevel.Error, MessageKeys.ScsCNStormDepthInvalid, displayID: ID, scenarioID: ID,
+                    AddUserNotification(107, NotificationLevel.Critical, MessageKeys.ScsCNStormDepthInvalid, displayID: ID, scenarioID: ID,
                         args: new object[] { freqDepth.Depth, 0d },
                         arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Inches, Syrofen.Support.Units.Unit.Inches },
                         arg_caliber: new string[] { "depth", "depth" });
@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             if (!isAnyStormInUse && worksheet.FrequencyDepthCollection.Count > 0)
             {
-                AddUserNotification(107, NotificationLevel.Error, MessageKeys.ScsCNVolumeNoStorms, displayID: ID, scenarioID: ID);
+                AddUserNotification(107, NotificationLevel.Critical, MessageKeys.ScsCNVolumeNoStorms, displayID: ID, scenarioID: ID);
             }
 
             // Validate COllections
@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 			// small-time units and precipitation in depth units, while the messages above label
 			// frequency in years and depth in inches.
 			frequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.SmallTime;
-			precip.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			precip.WorkingUnitIndex = UnitConversionManager.UnitIndex.Depth;
 
 			for (int i = 0; i < cnVolumeStorms.Count; i++)
 			{

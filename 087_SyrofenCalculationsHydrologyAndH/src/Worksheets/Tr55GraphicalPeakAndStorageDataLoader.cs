@@ -111,10 +111,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
         void LoadInflow(Tr55GraphicalPeakAndStorage tr55)
         {
-            tr55.InflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowCN", ID, UnitConversionManager.UnitIndex.None);
+            tr55.InflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowCN", ID, UnitConversionManager.UnitIndex.Coefficient);
             tr55.InflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowArea", ID, UnitConversionManager.UnitIndex.HydraulicArea);
             tr55.InflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowTC", ID, UnitConversionManager.UnitIndex.LongDuration);
-            tr55.InflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowSwampFactor", ID, UnitConversionManager.UnitIndex.PercentPercent);
+            tr55.InflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_InflowSwampFactor", ID, UnitConversionManager.UnitIndex.Percent);
         }
 
         void LoadRainfall(Tr55GraphicalPeakAndStorage tr55)
@@ -207,10 +207,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             // other criteria they keep the worksheet's defaults and are never validated.
             if (tr55.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.SubareaSummary)
             {
-                tr55.OutflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowCN", ID, UnitConversionManager.UnitIndex.None);
+                tr55.OutflowCN = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowCN", ID, UnitConversionManager.UnitIndex.Coefficient);
                 tr55.OutflowArea = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowArea", ID, UnitConversionManager.UnitIndex.HydraulicArea);
                 tr55.OutflowTc = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowTC", ID, UnitConversionManager.UnitIndex.LongDuration);
-                tr55.OutflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowSwampFactor", ID, UnitConversionManager.UnitIndex.PercentPercent);
+                tr55.OutflowSwampFactor = GetSupportElementDoubleValue("TR55GraphicalPeakStorage", "TR55GraphicalPeakStorage_OutflowSwampFactor", ID, UnitConversionManager.UnitIndex.Percent);
             }
         }
 

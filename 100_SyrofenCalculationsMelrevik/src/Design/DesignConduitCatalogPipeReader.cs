@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Melrevik.Design
                     Guid newClassSizeGUID = Guid.NewGuid();
                     ((IEditField)guidField).SetValue(currentRow, newClassSizeGUID.ToString());
                     classSize = newClassSizeGUID.ToString();
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ReadCatalogPipesForOneMaterialAndShape", "The GUID for class size \"" + classSizeLabel + "\" was not found.  Resetting to a new GUID.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ReadCatalogPipesForOneMaterialAndShape", "The GUID for class size \"" + classSizeLabel + "\" was not found.  Resetting to a new GUID.");
                 }
 
                 // Read one catalog

@@ -147,7 +147,7 @@ namespace Syrofen.Calculations.StormSewer.Design
             ISupportElementManager supportElementMngr = EngineInput.DomainDataSet.SupportElementManager(CatalogConduitClassType);
             IField availableCatalogConduitField = supportElementMngr.SupportElementField("CatalogConduit_AvailableForDesign");
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(availableCatalogConduitField, ComparisonOperator.EqualTo, true);
+            filterContext.Add(availableCatalogConduitField, ComparisonOperator.Equal, true);
             // Only catalog conduits flagged available for design take part. The same filter is
             // applied again when the class size list is reloaded.
             HmIDCollection availableCatalogConduitIDs = (HmIDCollection) supportElementMngr.SelectElementIDs(new SortContextCollection(), filterContext);
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                 //Get the ids for catalog conduit only which are available for design.
                 FilterContextCollection filters = new FilterContextCollection();
                 IField availableCatalogConduitField = ((ISupportElementManager)ModelingElementManager).SupportElementField("CatalogConduit_AvailableForDesign");
-                filters.Add(availableCatalogConduitField, ComparisonOperator.EqualTo, true);
+                filters.Add(availableCatalogConduitField, ComparisonOperator.Equal, true);
                 m_catalogConduitIds = (HmIDCollection) ((ISelectableManager)ModelingElementManager).SelectElementIDs(new SortContextCollection(), filters);
                 // The ids are copied into a new collection and the one returned by the selection
                 // is disposed. The cached collection is therefore owned and disposed by this

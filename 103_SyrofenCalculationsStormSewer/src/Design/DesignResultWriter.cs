@@ -117,7 +117,7 @@ namespace Syrofen.Calculations.StormSewer.Design
                             IField classSizeGuidField = classSizeMng.Field("ClassSizeCollection_Guid");
                             FilterContextCollection filterContext = new FilterContextCollection();
                             //We are fetching the rise value though it is span as well since Class size and size are same for Box shape.
-                            filterContext.Add(classSizeGuidField, ComparisonOperator.EqualTo, conduit.DesignedSectionData.Size);
+                            filterContext.Add(classSizeGuidField, ComparisonOperator.Equal, conduit.DesignedSectionData.Size);
                             // The lookup expects exactly one class size row whose guid equals the
                             // designed size. The first match is the one updated.
                             HmIDCollection selectedInlets = (HmIDCollection) ((Domain.ISelectableManager)classSizeMng).SelectElementIDs(new SortContextCollection(), filterContext);

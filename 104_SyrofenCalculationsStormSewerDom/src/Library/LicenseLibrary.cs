@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.StormSewer.Domain.Library
                 IField field = domainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)SupportElementType.PredictedTopologies, elementTypeID);
                 FilterContextCollection filter = new FilterContextCollection();
                 // Counts only elements active in the predicted topology.
-                filter.Add(field, ComparisonOperator.EqualTo, true);
+                filter.Add(field, ComparisonOperator.Equal, true);
                 HmIDCollection elementIDs = null;
                 
                 try

@@ -67,7 +67,7 @@ namespace Syrofen.SwmmInputBuilder
 
 			public FieldDataType FieldDataType
 			{
-				get { return FieldDataType.Real; }
+				get { return FieldDataType.Numeric; }
 			}
 
 			/// <summary>

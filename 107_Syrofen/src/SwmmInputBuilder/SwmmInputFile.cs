@@ -491,9 +491,9 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (SwmmFileType == SwmmFileTypeEnum.ExportFile && UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
+                if (SwmmFileType == SwmmFileTypeEnum.ExportFile && UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
                 {
-                    return Support.Units.UnitConversionManager.UnitSystemIndex.Si;
+                    return Support.Units.UnitConversionManager.UnitSystemIndex.SI;
                 }
 
                 return Support.Units.UnitConversionManager.UnitSystemIndex.US;
@@ -551,7 +551,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.Meters;
                 }
@@ -563,7 +563,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond;
                 }
@@ -575,7 +575,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
+                if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
                 {
                     return Support.Units.UnitConversionManager.UnitIndex.CubicMeters;
                 }
@@ -587,7 +587,7 @@ namespace Syrofen.SwmmInputBuilder
         {
             get
             {
-				if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.Si)
+				if (UnitSystem == Support.Units.UnitConversionManager.UnitSystemIndex.SI)
 				{
 					return Support.Units.UnitConversionManager.UnitIndex.SquareMeters;
 				}

@@ -81,7 +81,7 @@ namespace Syrofen.SwmmInputBuilder
 
             switch (unitSystem)
             {
-                case Support.Units.UnitConversionManager.UnitSystemIndex.Si:
+                case Support.Units.UnitConversionManager.UnitSystemIndex.SI:
                     valUnitInOutUnitSystem = unitField.SiUnit;
                     break;
                 case Support.Units.UnitConversionManager.UnitSystemIndex.US:

@@ -59,7 +59,7 @@ namespace Syrofen.SwmmInputBuilder
             Unit outUnit;
             switch (unitSystem)
             {
-                case UnitConversionManager.UnitSystemIndex.Si:
+                case UnitConversionManager.UnitSystemIndex.SI:
                     outUnit = field.SiUnit;
                     break;
                 case UnitConversionManager.UnitSystemIndex.US:

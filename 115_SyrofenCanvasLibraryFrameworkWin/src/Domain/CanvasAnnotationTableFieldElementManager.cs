@@ -224,7 +224,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug, string.Format("File {0} does not exists.", fromDirectory));
+                TraceLibrary.WriteLine(HmTraceLevel.Warning, string.Format("File {0} does not exists.", fromDirectory));
                 return false;
             }
             return true;

@@ -129,7 +129,7 @@ namespace Syrofen.DesignStandards.Calculations
             {
                 // Only Equal selects the equals text; every other operator, Differ included, gives
                 // the not-equals text.
-                if (m_criterionComparisonOperator == ComparisonOperator.EqualTo)
+                if (m_criterionComparisonOperator == ComparisonOperator.Equal)
                 {
                     return "DSNonNumericMessageEquals";
                 }

@@ -83,15 +83,15 @@ namespace Syrofen.DesignStandards.Calculations
             {
                 switch (m_criterionComparisonOperator)
                 {
-                    case ComparisonOperator.GreaterThan:
+                    case ComparisonOperator.Greater:
                         return "DSNumericMessageGreater";
                     case ComparisonOperator.GreaterOrEqual:
                         return "DSNumericMessageGreaterOrEqual";
-                    case ComparisonOperator.LessThan:
+                    case ComparisonOperator.Less:
                         return "DSNumericMessageLess";
                     case ComparisonOperator.LessOrEqual:
                         return "DSNumericMessageLessOrEqual";
-                    case ComparisonOperator.EqualTo:
+                    case ComparisonOperator.Equal:
                         return "DSNumericMessageEquals";
 
                     // Any operator not listed, Differ included, falls back to the not-equals text.

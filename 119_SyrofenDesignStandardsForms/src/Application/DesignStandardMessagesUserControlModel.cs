@@ -289,7 +289,7 @@ namespace Syrofen.DesignStandards.Forms.Application
                         strValue = defn.GetValueAt(aintPosition).ToString();
                         
                         // Field is of the type String
-                        if (defn.FieldDataType.Equals(FieldDataType.Text))
+                        if (defn.FieldDataType.Equals(FieldDataType.String))
                         {
                             // String fields are wrapped in double quotes so a delimiter inside the
                             // text stays in one field; embedded quotes are not doubled.

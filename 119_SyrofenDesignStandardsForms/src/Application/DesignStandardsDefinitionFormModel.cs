@@ -182,7 +182,7 @@ namespace Syrofen.DesignStandards.Forms.Application
             {
                 // Failures are traced as errors and reported to the caller only as false.
                 Syrofen.Support.Library.TraceLibrary.WriteLine(
-                    Syrofen.Support.Library.HmTraceLevel.Release, this, "Write", ex);
+                    Syrofen.Support.Library.HmTraceLevel.Error, this, "Write", ex);
 
                 blnResult = false;
             }

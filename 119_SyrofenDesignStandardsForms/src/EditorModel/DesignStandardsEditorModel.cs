@@ -309,7 +309,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 {
                     if (field is IDomainElementField)
                     {
-                        if (vdatatype == FieldDataType.Integer || vdatatype == FieldDataType.Real || vdatatype == FieldDataType.Boolean || vdatatype == FieldDataType.Enumerated || vdatatype == FieldDataType.DateTime)
+                        if (vdatatype == FieldDataType.Integer || vdatatype == FieldDataType.Double || vdatatype == FieldDataType.Boolean || vdatatype == FieldDataType.Enumeration || vdatatype == FieldDataType.DateTime)
                             strings.Add(GetFieldEntry(field));
                     }
                 }
@@ -325,9 +325,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             // The choice value pairs the field name with the name of its element type. Later
             // lookups through DesignStandardLibrary.GetField need both parts.
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Label);
 
-            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
+            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Label);
         }
 
         private DictionaryEntryEx GetFieldEntry(IField field, string customLabel)
@@ -335,9 +335,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             string label = GetLabelForFieldEntry(field, customLabel);
 
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Label);
 
-            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
+            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Label);
         }
 
         private void SetQuery(DomainQueryElement query)
@@ -405,7 +405,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             {
                 // "Status" is skipped so it cannot be chosen as a rule's message level.
                 if (b[i].Equals("Status")) continue; //remove the status field from the list of selectable notification levels
-                list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], a.GetValue(i), DictionaryEntryExStringType.Key));
+                list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], a.GetValue(i), DictionaryEntryExStringType.Label));
             }
             return list;
         }
@@ -449,13 +449,13 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                     // the list.
                     if (!(b[i].Contains("Than") || b[i].Contains("Equal"))) 
                         continue;
-                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Key));
+                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Label));
                 }
                 // The range entry's value is the ComparisonOperator name count plus one, which
                 // equals RangeComparisonOperatorInt, so no enum member can collide with it. With
                 // five members, for example, Range is 6. IsRangeType and IsNotRangeType test
                 // against that same number, so both must change together.
-                list.Add(new DictionaryEntryEx("Range", b.Length + 1, DictionaryEntryExStringType.Key));
+                list.Add(new DictionaryEntryEx("Range", b.Length + 1, DictionaryEntryExStringType.Label));
             }
             else
             {
@@ -467,7 +467,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                     if (!b[i].Contains("Equal")) 
                         continue;
 
-                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Key));
+                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Label));
                 }
             }
             return list;
@@ -494,7 +494,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                         continue;
                     }
 
-                    strings.Add(new DictionaryEntryEx(label, orderedDomainElementTypeIDs[i], DictionaryEntryExStringType.Key));
+                    strings.Add(new DictionaryEntryEx(label, orderedDomainElementTypeIDs[i], DictionaryEntryExStringType.Label));
                 }
             }
 
@@ -509,7 +509,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             // returned.
             if (id < 0)
             {
-                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
+                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Label));
                 return list;
             }
             
@@ -523,9 +523,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             else if (elementTypeID == -1) //Node
             {
-                IField groundElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", FieldDataType.Real, NodeDomainElementTypeIdWrapper);
-                IField invertElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", FieldDataType.Real, NodeDomainElementTypeIdWrapper);
-                IField rimElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", FieldDataType.Real, NodeDomainElementTypeIdWrapper);
+                IField groundElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_GroundElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
+                IField invertElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_InvertElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
+                IField rimElevationField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", FieldDataType.Double, NodeDomainElementTypeIdWrapper);
                 list.Add(GetFieldEntry(groundElevationField));
                 list.Add(GetFieldEntry(invertElevationField));
                 list.Add(GetFieldEntry(rimElevationField));
@@ -533,7 +533,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             else if (elementTypeID == -2) //Link
             {
                 IField derivedLengthField = this.Project.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_UnifiedLength", "GravityDerivedEngine", "DerivedLinkResults");
-                IField pipeDiameterField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter", FieldDataType.Real, LinkDomainElementTypeIdWrapper);
+                IField pipeDiameterField = this.Project.DomainDataSet.FieldManager.DomainElementField("Physical_PipeDiameter", FieldDataType.Double, LinkDomainElementTypeIdWrapper);
                 IField pipeSlopeField = this.Project.DomainDataSet.FieldManager.ResultField("DerivedLinkResults_Slope", "GravityDerivedEngine", "DerivedLinkResults");
                 list.Add(GetFieldEntry(derivedLengthField));
                 list.Add(GetFieldEntry(pipeDiameterField, TextManager.Current["LinkHeightFieldLabel"]));
@@ -541,7 +541,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             else
             {
-                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
+                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Label));
             }
             
             return list;
@@ -804,7 +804,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 cvfd.Value = pform.SelectedDefinitionValue.Value;
                 // Enumerated fields store the display text in CriterionValue and the integer in
                 // CriterionEnumValue. Both must be set together.
-                if (field.FieldDataType == FieldDataType.Enumerated) //Enumerated fields - query value is text, set it to the value
+                if (field.FieldDataType == FieldDataType.Enumeration) //Enumerated fields - query value is text, set it to the value
                 {
                     enumField.Value = pform.SelectedDefinitionValue.EnumValue;  //Integer value of enum
                 }

@@ -74,7 +74,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 }
 
             }
-            if (DomainField.FieldDataType == FieldDataType.Real)
+            if (DomainField.FieldDataType == FieldDataType.Double)
             {
                 var hashValues = DomainField.GetValues();
                 string unitPresentation = PresentationUnitsManager.GetDisplayUnitFor(((IDomainField)DomainField).FieldType.NumericFormatterName).ShortLabel;
@@ -100,7 +100,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 return;
             // Numeric lists are kept as they are, because their values are formatted view strings
             // that would not match raw unique values.
-            if (DomainField.FieldDataType == FieldDataType.Real)
+            if (DomainField.FieldDataType == FieldDataType.Double)
                 return;
                 // The current list is snapshotted before Clear, so only entries that already
                 // existed and also occur among the field's unique values survive, and they keep
@@ -155,7 +155,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
         {
             var originalStorage = (domainField as IUnitizedField).StorageUnitIndex;
             // Falls back to the given unit only when the field's storage unit index is Unknown.
-            if (originalStorage != UnitConversionManager.UnitIndex.None)
+            if (originalStorage != UnitConversionManager.UnitIndex.Unknown)
             return UnitConversionManager.Current.UnitAt(originalStorage);
 
             return unit;

@@ -892,7 +892,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
             }
         }
 

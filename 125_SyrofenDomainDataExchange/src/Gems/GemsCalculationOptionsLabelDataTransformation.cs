@@ -35,7 +35,7 @@ namespace Syrofen.Domain.DataExchange.Gems
 
             // The ID is put straight into the SQL text. It is an int, so only digits go in.
             string sql = $"SELECT Label FROM HMIModelingElement INNER JOIN HMIScenario ON HMIModelingElement.ElementID = HMIScenario.ScenarioID WHERE CalculationOptionsID = { context.OldElementID };";
-            using (DaoRecordset rst = gemsSrc.GetFromQuery(sql, RecordsetType.Snapshot))
+            using (DaoRecordset rst = gemsSrc.GetFromQuery(sql, RecordsetType.OpenSnapshot))
             {
                 // A calculation options record with no scenario exports an empty label.
                 object obj = rst.EOF ? string.Empty : rst.GetFieldValue(0);

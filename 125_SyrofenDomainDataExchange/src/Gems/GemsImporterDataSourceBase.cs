@@ -84,7 +84,7 @@ namespace Syrofen.Domain.DataExchange.Gems
             try
             {
                 queryDef.SetParameterValue("[@ScenarioID]", sourceScenarioID);
-                using (DaoInterop.DaoRecordset recordset = queryDef.OpenRecordset(DaoInterop.RecordsetType.Snapshot))
+                using (DaoInterop.DaoRecordset recordset = queryDef.OpenRecordset(DaoInterop.RecordsetType.OpenSnapshot))
                 {
                     if (recordset.EOF)
                         return 0;
@@ -498,7 +498,7 @@ namespace Syrofen.Domain.DataExchange.Gems
 
         public DaoInterop.DaoRecordset GetFromQuery(string sql)
         {
-            return GetFromQuery(sql, DaoInterop.RecordsetType.ForwardOnly);
+            return GetFromQuery(sql, DaoInterop.RecordsetType.OpenForwardOnly);
         }
 
         #endregion
@@ -513,7 +513,7 @@ namespace Syrofen.Domain.DataExchange.Gems
             {
                 // The forward-only recordset is enough because the IDs are read once, in order, by
                 // BulkLoadData.
-                dataTable = queryDef.OpenRecordset(DaoInterop.RecordsetType.ForwardOnly);
+                dataTable = queryDef.OpenRecordset(DaoInterop.RecordsetType.OpenForwardOnly);
                 dataTable.BulkLoadData(queryIDs);
             }
             finally
@@ -616,7 +616,7 @@ namespace Syrofen.Domain.DataExchange.Gems
                 // Value FROM T ORDER BY ID, Seq".
                 string[] stringArray = new string[] { sourceField, sourceCollectionTable, dataTable3.get_Fields(0).Name, dataTable3.get_Fields(1).Name };
                 string queryString = string.Format(CultureInfo.InvariantCulture, "SELECT {2}, {0} FROM {1} ORDER BY {2}, {3}", stringArray);
-                dataTable2 = GetFromQuery(queryString, DaoInterop.RecordsetType.Snapshot);
+                dataTable2 = GetFromQuery(queryString, DaoInterop.RecordsetType.OpenSnapshot);
                 m_crossCollectionRecordsetPair.First = sourceCollectionTable;
                 m_crossCollectionRecordsetPair.Second = dataTable2;
             }
@@ -735,7 +735,7 @@ namespace Syrofen.Domain.DataExchange.Gems
                         queryDef = m_database.CreateQueryDef(
                             string.Format("SELECT {0} FROM {1} WHERE {2} = {3}",
                                           new string[] { fieldNamesString, sourceCollectionTable, crossCollectionTableIDField, recordID.ToString() }));
-                        recordset = queryDef.OpenRecordset(DaoInterop.RecordsetType.ForwardOnly);
+                        recordset = queryDef.OpenRecordset(DaoInterop.RecordsetType.OpenForwardOnly);
                         while (recordset.EOF == false)
                         {
                             object[] nextValue = new object[fieldNames.Length];

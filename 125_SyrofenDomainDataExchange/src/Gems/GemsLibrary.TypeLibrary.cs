@@ -64,14 +64,14 @@ namespace Syrofen.Domain.DataExchange.Gems
         {
             switch (type)
             {
-                case hmiAttributeType.hmiBool: return FieldDataType.Boolean;
-                case hmiAttributeType.hmiByte: return FieldDataType.Integer;
+                case hmiAttributeType.hmiBool: return FieldDataType.Bool;
+                case hmiAttributeType.hmiByte: return FieldDataType.Byte;
                 case hmiAttributeType.hmiInt16: return FieldDataType.Int16;
-                case hmiAttributeType.hmiInt32: return FieldDataType.Integer;
-                case hmiAttributeType.hmiSingle: return FieldDataType.Real;
-                case hmiAttributeType.hmiDouble: return FieldDataType.Real;
+                case hmiAttributeType.hmiInt32: return FieldDataType.Int32;
+                case hmiAttributeType.hmiSingle: return FieldDataType.Single;
+                case hmiAttributeType.hmiDouble: return FieldDataType.Double;
                 case hmiAttributeType.hmiTime: return FieldDataType.DateTime;
-                case hmiAttributeType.hmiText: return FieldDataType.Text;
+                case hmiAttributeType.hmiText: return FieldDataType.String;
 
                 default: throw new IndexOutOfRangeException();
             }

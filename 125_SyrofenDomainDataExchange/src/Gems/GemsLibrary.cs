@@ -475,25 +475,25 @@ namespace Syrofen.Domain.DataExchange.Gems
             hmiDomainElementType gemsType;
             switch (domainElementType)
             {
-                case DomainElementType.IdahoJunction: gemsType = hmiDomainElementType.wtrJunction; break;
-                case DomainElementType.StandardPump: gemsType = hmiDomainElementType.wtrPump; break;
-                case DomainElementType.IdahoTank: gemsType = hmiDomainElementType.wtrTank; break;
-                case DomainElementType.IdahoReservoir: gemsType = hmiDomainElementType.wtrReservoir; break;
-                case DomainElementType.PRV: gemsType = hmiDomainElementType.wtrPressureReducingValve; break;
-                case DomainElementType.PSV: gemsType = hmiDomainElementType.wtrPressureSustainingValve; break;
-                case DomainElementType.PBV: gemsType = hmiDomainElementType.wtrPressureBreakerValve; break;
-                case DomainElementType.FCV: gemsType = hmiDomainElementType.wtrFlowControlValve; break;
-                case DomainElementType.TCV: gemsType = hmiDomainElementType.wtrThrottleControlValve; break;
-                case DomainElementType.GPV: gemsType = hmiDomainElementType.wtrGeneralPurposeValve; break;
-                case DomainElementType.IdahoPipe: gemsType = hmiDomainElementType.wtrPipe; break;
-                case DomainElementType.Manhole: gemsType = hmiDomainElementType.swrManhole; break;
-                case DomainElementType.JunctionChamber: gemsType = hmiDomainElementType.swrJunctionChamber; break;
-                case DomainElementType.WetWell: gemsType = hmiDomainElementType.swrWetWell; break;
-                case DomainElementType.Pump: gemsType = hmiDomainElementType.swrPump; break;
-                case DomainElementType.PressureJunction: gemsType = hmiDomainElementType.swrPressureJunction; break;
-                case DomainElementType.Outfall: gemsType = hmiDomainElementType.swrOutlet; break;
-                case DomainElementType.PressurePipe: gemsType = hmiDomainElementType.swrForceMain; break;
-                case DomainElementType.Conduit: gemsType = hmiDomainElementType.swrGravityPipe; break;
+                case DomainElementType.IdahoJunctionElementManager: gemsType = hmiDomainElementType.wtrJunction; break;
+                case DomainElementType.StandardPumpElementManager: gemsType = hmiDomainElementType.wtrPump; break;
+                case DomainElementType.IdahoTankElementManager: gemsType = hmiDomainElementType.wtrTank; break;
+                case DomainElementType.IdahoReservoirElementManager: gemsType = hmiDomainElementType.wtrReservoir; break;
+                case DomainElementType.PRVElementManager: gemsType = hmiDomainElementType.wtrPressureReducingValve; break;
+                case DomainElementType.PSVElementManager: gemsType = hmiDomainElementType.wtrPressureSustainingValve; break;
+                case DomainElementType.PBVElementManager: gemsType = hmiDomainElementType.wtrPressureBreakerValve; break;
+                case DomainElementType.FCVElementManager: gemsType = hmiDomainElementType.wtrFlowControlValve; break;
+                case DomainElementType.TCVElementManager: gemsType = hmiDomainElementType.wtrThrottleControlValve; break;
+                case DomainElementType.GPVElementManager: gemsType = hmiDomainElementType.wtrGeneralPurposeValve; break;
+                case DomainElementType.IdahoPipeElementManager: gemsType = hmiDomainElementType.wtrPipe; break;
+                case DomainElementType.ManholeElementManager: gemsType = hmiDomainElementType.swrManhole; break;
+                case DomainElementType.JunctionChamberElementManager: gemsType = hmiDomainElementType.swrJunctionChamber; break;
+                case DomainElementType.WetWellElementManager: gemsType = hmiDomainElementType.swrWetWell; break;
+                case DomainElementType.PumpElementManager: gemsType = hmiDomainElementType.swrPump; break;
+                case DomainElementType.PressureJunctionElementManager: gemsType = hmiDomainElementType.swrPressureJunction; break;
+                case DomainElementType.OutfallElementManager: gemsType = hmiDomainElementType.swrOutlet; break;
+                case DomainElementType.PressurePipeElementManager: gemsType = hmiDomainElementType.swrForceMain; break;
+                case DomainElementType.ConduitElementManager: gemsType = hmiDomainElementType.swrGravityPipe; break;
                 default: throw new IndexOutOfRangeException();
             }
             return (int)gemsType;

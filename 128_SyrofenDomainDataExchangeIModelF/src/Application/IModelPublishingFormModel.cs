@@ -586,7 +586,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
 
             while (listEnumerator.MoveNext())
             {
-                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Key));
+                sortedList.Add(new DictionaryEntryEx(listEnumerator.Value, listEnumerator.Key, DictionaryEntryExStringType.Default));
             }
 
             ((ArrayList)sortedList).Sort(new StringKeyDictionaryEntryExComparer());
@@ -749,7 +749,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "MovingExtraDgnsGeneratedLocally", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "MovingExtraDgnsGeneratedLocally", e);
             }
         }
 
@@ -783,7 +783,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
                 }
                 catch (Exception e)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "DeletingFile", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Information, this, "DeletingFile", e);
                 }
             }
         }
@@ -946,7 +946,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "UpdateFileInProjectWise", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "UpdateFileInProjectWise", e);
             }
         }
 
@@ -967,7 +967,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CreateNewProjectWiseDocument", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateNewProjectWiseDocument", e);
             }
         }
 
@@ -996,7 +996,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (Exception exception)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CopyingFileToTempLocation", exception);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CopyingFileToTempLocation", exception);
             }
         }
 
@@ -1018,7 +1018,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Application
             }
             catch (ProjectWiseException e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CheckOutFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CheckOutFile", e);
             }
             return doc;
         }

@@ -669,7 +669,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Forms
             }
             catch ( Exception ex )
             {
-               TraceLibrary.WriteLine( HmTraceLevel.Release,
+               TraceLibrary.WriteLine( HmTraceLevel.Error,
                                this,
                                "m_buttonOK_Click",
                                ex);

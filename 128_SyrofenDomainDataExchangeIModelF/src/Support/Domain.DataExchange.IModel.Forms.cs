@@ -919,7 +919,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug, this, "SerializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "SerializeData", ex);
             }
         }
 
@@ -939,7 +939,7 @@ namespace Syrofen.Domain.DataExchange.IModel.Forms.Support
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug, this, "DeserializeData", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "DeserializeData", ex);
             }
             return IModelPublishingManager;
         }

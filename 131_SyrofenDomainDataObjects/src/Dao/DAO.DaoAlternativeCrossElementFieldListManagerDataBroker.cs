@@ -1013,7 +1013,7 @@ namespace Syrofen.Domain.DataObjects.Dao
               NewQuery( LazyInitializedRowsQueryText( AlternativeID, recordTableName, collectionTableName,
                                                       enumeratedTableName ) ) )
           {
-            using( DaoRecordset table2 = query.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+            using( DaoRecordset table2 = query.OpenRecordset( RecordsetType.OpenForwardOnly ) )
             {
               // -------------------------------------------------------------------------
               // Add the row, but don't touch it otherwise.
@@ -1290,7 +1290,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
         int recordsFound = 0;
 
-        using( DaoRecordset table = query.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+        using( DaoRecordset table = query.OpenRecordset( RecordsetType.OpenForwardOnly ) )
         {
           while( !table.EOF )
           {
@@ -1327,7 +1327,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         HmIDCollection itemIDs = new HmIDCollection();
 
-        using( DaoRecordset table = query.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+        using( DaoRecordset table = query.OpenRecordset( RecordsetType.OpenForwardOnly ) )
         {
           table.BulkLoadData( itemIDs );
         }
@@ -1408,7 +1408,7 @@ namespace Syrofen.Domain.DataObjects.Dao
           query.SetParameterValue( "[@AlternativeID]", AlternativeID );
           query.SetParameterValue( "[@DomainDataSetID]", DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( AlternativeID ) );
 
-          using( DaoRecordset rs = query.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+          using( DaoRecordset rs = query.OpenRecordset( RecordsetType.OpenForwardOnly ) )
           {
             while( !rs.EOF )
             {

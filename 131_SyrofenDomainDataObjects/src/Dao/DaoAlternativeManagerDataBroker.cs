@@ -392,7 +392,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             HmIDCollection result = new HmIDCollection();
 
-            using (DaoRecordset rs = SelectBaseIDsQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = SelectBaseIDsQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 rs.BulkLoadData(result);
             }
@@ -437,7 +437,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             HmIDCollection result = new HmIDCollection();
 
-            using (DaoRecordset rs = SelectChildIDsQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = SelectChildIDsQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 rs.BulkLoadData(result);
             }
@@ -470,7 +470,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             SelectChildCountQuery.SetParameterValue("[@ParentID]", elementID);
 
-            using (DaoRecordset rs = SelectChildCountQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = SelectChildCountQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 // COUNT(*) always yields exactly one row, so reading field 0 is enough; a parent
                 // with no children gives 0.
@@ -508,7 +508,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             ReferencedScenarioIDsQuery.SetParameterValue("[@AlternativeID]", alternativeID);
             HmIDCollection result = new HmIDCollection();
 
-            using (DaoRecordset rs = ReferencedScenarioIDsQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = ReferencedScenarioIDsQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 rs.BulkLoadData(result);
             }

@@ -241,7 +241,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             {
                 queryDef.SetParameterValue( "[@AlternativeID]", alternativeID );
 
-                using( var recordset = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+                using( var recordset = queryDef.OpenRecordset( RecordsetType.OpenForwardOnly ) )
                 {
                     // The dictionary is presized with the cached element count of the data set so
                     // bulk loading does not keep growing it.
@@ -532,7 +532,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     queryDef.SetParameterValue( "[@IsPrototype]", false );
                     queryDef.SetParameterValue( "[@DomainDataSetID]", DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( alternativeID ) );
 
-                    using( var queryRecordSet = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+                    using( var queryRecordSet = queryDef.OpenRecordset( RecordsetType.OpenForwardOnly ) )
                     {
                         // Despite its name, this is true on every pass after the first, when
                         // results must be merged with earlier batches.
@@ -686,7 +686,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             IDictionary dictionary = null;
             FieldDataType type = DataConnection.DomainElementFieldTypeDataBroker.GetFieldDataType( attributeTypeID );
 
-            using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+            using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.OpenForwardOnly ) )
             {
                 dictionary = TypeLibrary.NewTypedDictionaryFor( type, DataConnection.DomainElementManagerDataBroker( domainElementTypeID).CachedCount( DataConnection.DomainDataSetDataBroker.GetDomainDataSetID( alternativeID ), domainElementTypeID ) );
                 queryRecordset.BulkLoadData( new[] { dictionary } );
@@ -715,7 +715,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
             // A static recordset is used because RecordCount is accurate only after moving to the
             // last row; empty sets skip the move.
-            using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenStatic ) )
+            using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.OpenSnapshot ) )
             {
                 if( !queryRecordset.BOF && !queryRecordset.EOF )
                 {
@@ -996,7 +996,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 {
                     using( var queryDef = Database.CreateQueryDef( string.Format( CultureInfo.InvariantCulture, "SELECT MAX(RecordID) FROM {0};", DataRecordTable.Name ) ) )
                     {
-                        using( var recordset = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+                        using( var recordset = queryDef.OpenRecordset( RecordsetType.OpenForwardOnly ) )
                         {
                             var currentMax = recordset.GetInt32FieldValue( 0 );
                             newID = ( currentMax + 1 );
@@ -1581,7 +1581,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 {
                     using( var queryDef = NewQuery( DaoDomainElementManagerDataBrokerBase.LazyInitializedRowsQueryText( domainDataSetID, alternativeID, alternativeRecordTableName, alternativeDataTableName, dataTableName ) ) )
                     {
-                        using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenForwardOnly ) )
+                        using( var queryRecordset = queryDef.OpenRecordset( RecordsetType.OpenForwardOnly ) )
                         {
                             while( !queryRecordset.EOF )
                             {
@@ -1838,7 +1838,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                                 if( queryRecordset == null )
                                 {
                                     queryDef = NewQuery( string.Format( CultureInfo.InvariantCulture, "SELECT ItemID FROM {0} WHERE RecordID = {1}", tableName, fromRecordID ) );
-                                    queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenSnapshot );
+                                    queryRecordset = queryDef.OpenRecordset( RecordsetType.OpenSnapshot );
                                     this.copyCollectionQueryRecordsetCache[ tableName ] = queryRecordset;
                                 }
                             }
@@ -1851,7 +1851,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                                 }
 
                                 queryDef = NewQuery( string.Format( CultureInfo.InvariantCulture, "SELECT ItemID FROM {0} WHERE RecordID = {1}", tableName, fromRecordID ) );
-                                queryRecordset = queryDef.OpenRecordset( RecordsetType.dbOpenSnapshot );
+                                queryRecordset = queryDef.OpenRecordset( RecordsetType.OpenSnapshot );
                             }
 
 

@@ -191,7 +191,7 @@ namespace Syrofen.Domain.DataObjects.Dao
           queryDef.SetParameterValue("[@DomainElementTypeID]", DomainElementTypeID);
         }
 
-        using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnly))
+        using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
         {
           int count = 0;
           // Sums cached element counts over the type and its descendants to presize each

@@ -64,9 +64,9 @@ namespace Syrofen.Domain.DataObjects.Dao
         // Forward-only is used only during a bulk Create, when rows are read in sequence; all
         // other states need a dynaset for random positioning.
         if (DataConnection.DomainDataSetDataBroker.CurrentBulkOperationState != BulkOperationType.Insert)
-          return Syrofen.Domain.DaoInterop.RecordsetType.Dynaset;
+          return Syrofen.Domain.DaoInterop.RecordsetType.OpenDynaset;
 
-        return Syrofen.Domain.DaoInterop.RecordsetType.ForwardOnly;
+        return Syrofen.Domain.DaoInterop.RecordsetType.OpenForwardOnly;
       }
     }
 
@@ -115,7 +115,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       {
         // A forward-only recordset has no AbsolutePosition, so its position is tracked in
         // forwardOnlyPos, which only advances.
-        if (RecordsetType != Syrofen.Domain.DaoInterop.RecordsetType.ForwardOnly)
+        if (RecordsetType != Syrofen.Domain.DaoInterop.RecordsetType.OpenForwardOnly)
           return CrossElementRecordset.AbsolutePosition;
 
         return forwardOnlyPos;
@@ -125,7 +125,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         if (value == Position)
           return;
 
-        if (RecordsetType != Syrofen.Domain.DaoInterop.RecordsetType.ForwardOnly)
+        if (RecordsetType != Syrofen.Domain.DaoInterop.RecordsetType.OpenForwardOnly)
         {
           if (value == Position + 1)
             CrossElementRecordset.MoveNext();
@@ -356,7 +356,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       using (DaoQueryDef query = NewQuery(SelectStatisticValuesQueryText(statTypes, fieldTypeID, fieldTypeName, filterContexts)))
       {
         AssignStatisticsQueryParameters(query);
-        using (DaoRecordset rs = query.OpenRecordset(DaoInterop.RecordsetType.ForwardOnly))
+        using (DaoRecordset rs = query.OpenRecordset(DaoInterop.RecordsetType.OpenForwardOnly))
         {
           double[] stats = new double[statTypes.Length];
           for (short i = 0; i < stats.Length; i++)

@@ -170,7 +170,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				// A step of zero turns rounding off and also avoids dividing by zero below.
 				bool dontRound = roundToNearest == 0;
 
-				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnly))
+				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					// The first type ID's element count only sizes the dictionary initially.
 					IHmIDToDoubleDictionary lengths = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(
@@ -287,7 +287,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		public override void UpdateCaches(CompactOperationContext context)
 		{
 			if ( context.Contains( CompactOperationTask.CompileRelationalSchema ) ||
-				context.Contains( CompactOperationTask.MarkDeletedAndPurge ) )
+				context.Contains( CompactOperationTask.PurgeDeletedGISIDs ) )
 			{
 				// IDs of elements left behind by type-drops are dropped first.
 				CheckIDsLeftBehindByTypeDrop();
@@ -301,11 +301,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 				CascadeDeleteOneToOneReferenceElements();
 
 				// Order is very important!!!! Delete deleted rows last!!!
-				UnReferenceDeletedElements( context.Contains( CompactOperationTask.MarkDeletedAndPurge ) ||
-					context.Contains( CompactOperationTask.PurgeDataWithInvalidGISIDs ) );
+				UnReferenceDeletedElements( context.Contains( CompactOperationTask.PurgeDeletedGISIDs ) ||
+					context.Contains( CompactOperationTask.PurgeDataRowsFromGISIDsMarkedAsDeleted ) );
 				// This has to be called after method UnReferenceDeletedElements, for it to work properly.
-                PurgeDeletedRows(context.Contains(CompactOperationTask.MarkDeletedAndPurge));
-				PurgeOrphanDataRows( context.Contains( CompactOperationTask.PurgeDataWithInvalidGISIDs ) );
+                PurgeDeletedRows(context.Contains(CompactOperationTask.PurgeDeletedGISIDs));
+				PurgeOrphanDataRows( context.Contains( CompactOperationTask.PurgeDataRowsFromGISIDsMarkedAsDeleted ) );
 
                 VerifyAutoNumberColumns();
 			}
@@ -315,12 +315,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 				VerifySelectionSetsThoroughly();
 			}
 
-			if ( context.Contains( CompactOperationTask.CacheManagerCounts ) )
+			if ( context.Contains( CompactOperationTask.RefreshCachedManagerCounts ) )
 			{
 				UpdateCachedManagerCounts();
 			}
 
-			if ( context.Contains( CompactOperationTask.CacheSmartLabels ) )
+			if ( context.Contains( CompactOperationTask.RefreshCachedSmartLabels ) )
 			{
 				UpdateCachedSmartLabels();
 			}
@@ -880,7 +880,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				"WHERE SmartLabel IS NULL OR SmartLabel = \"\"" ) )
 			{
 				using ( DaoRecordset recordset = queryDef.OpenRecordset(
-							RecordsetType.Dynaset ) )
+							RecordsetType.OpenDynaset ) )
 				{
 					while ( !recordset.EOF )
 					{
@@ -920,7 +920,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using ( DaoQueryDef queryDef = Database.CreateQueryDef( sb.ToString() ) )
 			{
 				HmIDCollection deletedElementIDs = new HmIDCollection();
-				using ( DaoRecordset recordset = queryDef.OpenRecordset( RecordsetType.Snapshot ) )
+				using ( DaoRecordset recordset = queryDef.OpenRecordset( RecordsetType.OpenSnapshot ) )
 				{
 					recordset.BulkLoadData( deletedElementIDs );
 				}
@@ -1075,7 +1075,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						"SELECT MAX({0}) FROM {1}", autoNumberFields[i], autoNumberTables[i])))
 					{
 						using ( DaoRecordset snapshot = queryDef.OpenRecordset(
-							RecordsetType.ForwardOnly ) )
+							RecordsetType.OpenForwardOnly ) )
 						{
 							// The new seed is one past the largest key in use, e.g. MAX = 41 gives
 							// a seed of 42, so the next insert cannot collide.
@@ -1247,7 +1247,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 									secondTable, firstTable ) ) )
 								{
 									using ( DaoRecordset recordset = queryDef.OpenRecordset(
-										RecordsetType.Snapshot ) )
+										RecordsetType.OpenSnapshot ) )
 									{
 										recordset.BulkLoadData( recordIDs ); // first column
 									}
@@ -1373,7 +1373,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
@@ -1408,7 +1408,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
@@ -1443,7 +1443,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
@@ -1525,7 +1525,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 "SELECT ElementID FROM HMIModelingElement WHERE IsDeleted = True AND ElementType = " + 3.ToString(
                 CultureInfo.InvariantCulture)))
             {
-                using (DaoRecordset daoRecordset = queryDef.OpenRecordset(RecordsetType.ForwardOnly))
+                using (DaoRecordset daoRecordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
                 {
                     daoRecordset.BulkLoadData(deletedElementIDCollection);
                 }
@@ -1707,7 +1707,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using ( DaoQueryDef queryDef = Database.CreateQueryDef(sb.ToString()) )
 			{
 				using ( DaoRecordset recordset = queryDef.OpenRecordset(
-					RecordsetType.Snapshot ) )
+					RecordsetType.OpenSnapshot ) )
 				{
 					try
 					{

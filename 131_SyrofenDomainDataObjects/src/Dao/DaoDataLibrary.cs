@@ -82,19 +82,19 @@ namespace Syrofen.Domain.DataObjects.Dao
 			switch (type)
 			{
 				case FieldDataType.Boolean:
-					return DaoType.Boolean;
+					return DaoType.dbBoolean;
 				case FieldDataType.Integer:
 				// ID, Integer and Long all share one integer storage type, so stored values cannot
 				// tell them apart.
-					return DaoType.Long;
+					return DaoType.dbLong;
 				case FieldDataType.Text:
-					return DaoType.Text;
+					return DaoType.dbText;
 				case FieldDataType.LongText:
-					return DaoType.Memo;
+					return DaoType.dbMemo;
 				case FieldDataType.Real:
-					return DaoType.IEEEDouble;
+					return DaoType.dbDouble;
 				case FieldDataType.DateTime:
-					return DaoType.Date;
+					return DaoType.dbDate;
 				// ByteArray has no storage type here, although ParameterTypeFromFieldDataType
 				// accepts it.
 				default:

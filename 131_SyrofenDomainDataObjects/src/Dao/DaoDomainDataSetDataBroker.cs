@@ -678,7 +678,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			IHmIDToObjectDictionary result = null;
 
 			DomainElementTypeIDsQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
-			using (DaoRecordset recordSet = DomainElementTypeIDsQuery.OpenRecordset(RecordsetType.ForwardOnlySnapshot))
+			using (DaoRecordset recordSet = DomainElementTypeIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				// NOTE: The following line seems goofy, but it is required. It appears the Jet drivers
 				// do not recognize the query as "returning rows" unless you invoke "MoveLast"
@@ -808,7 +808,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			SelectDomainDataSetIDsQuery.SetParameterValue("[@DomainDataSetTypeID]", domainDataSetTypeID);
 			HmIDCollection result;
-			using (DaoRecordset recordset = SelectDomainDataSetIDsQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using (DaoRecordset recordset = SelectDomainDataSetIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				result = new HmIDCollection();
 				recordset.BulkLoadData(result);
@@ -946,7 +946,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				queryDef.SetParameterValue("@ElementTypeID", elementTypeID);
 				queryDef.SetParameterValue("@DomainDataSetID", domainDataSetId);				
 
-				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					recordset.BulkLoadData(elementIDs);
 				}
@@ -978,7 +978,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			queryDefinition.SetParameterValue("@Label", label);
 			queryDefinition.SetParameterValue("@DomainDataSetID", domainDataSetId);
 
-			using (DaoRecordset recordset = queryDefinition.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using (DaoRecordset recordset = queryDefinition.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				recordset.BulkLoadData(elementIDs);
 			}
@@ -1169,7 +1169,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			StringCollection result = new StringCollection();
 
 			GISIDsForElementIDQuery.SetParameterValue("@ElementID", elementID);
-			using(DaoRecordset recordset = GISIDsForElementIDQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = GISIDsForElementIDQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				while(!recordset.EOF)
 				{
@@ -1193,7 +1193,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// element, and here only deleted elements of the data set are kept.
 			HmIDCollection result = new HmIDCollection(1);
 			ElementIDsForGISIDQuery.SetParameterValue("@GISID", gisID);
-			using(DaoRecordset recordset = ElementIDsForGISIDQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = ElementIDsForGISIDQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				while(!recordset.EOF)
 				{
@@ -1213,7 +1213,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			HmIDCollection result = new HmIDCollection(1);
 
 			ElementIDsForGISIDQuery.SetParameterValue("@GISID", gisID);
-			using(DaoRecordset recordset = ElementIDsForGISIDQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = ElementIDsForGISIDQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				while(!recordset.EOF)
 				{
@@ -1243,7 +1243,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				"ON HMIModelingElement.ElementID = HMIModelingElementGISIDs.ElementID " +
 				"WHERE IsDeleted = True AND DomainDataSetID = " + domainDataSetID.ToString()))
 			{
-				using(DaoRecordset recordset = q.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+				using(DaoRecordset recordset = q.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					while(!recordset.EOF)
 					{
@@ -1276,7 +1276,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				"INNER JOIN HMIModelingElementGISIDs ON HMIModelingElement.ElementID = HMIModelingElementGISIDs.ElementID " +
 				"WHERE IsDeleted = False AND DomainDataSetID = " + domainDataSetID.ToString()))
 			{
-				using(DaoRecordset recordset = q.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+				using(DaoRecordset recordset = q.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					while(!recordset.EOF)
 					{
@@ -1301,7 +1301,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			ElementIDForExternalIDQuery.SetParameterValue("@ExternalIDType", (int)idType);
 			ElementIDForExternalIDQuery.SetParameterValue("@ExternalID", externalID);
-			using(DaoRecordset recordset = ElementIDForExternalIDQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = ElementIDForExternalIDQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				// Only the first matching row is used. Another element with the same external ID
 				// in a different data set is not looked at, and null is returned instead.
@@ -1324,7 +1324,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			IList<string> result = new List<string>(1);
 			ExternalIDsForElementIDQuery.SetParameterValue("@ElementID", elementID);
 			ExternalIDsForElementIDQuery.SetParameterValue("@ExternalIDType", (int)idType);
-			using(DaoRecordset recordset = ExternalIDsForElementIDQuery.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = ExternalIDsForElementIDQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				while(!recordset.EOF)
 				{
@@ -1418,7 +1418,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				queryDef.SetParameterValue("[@NodeElementID]", domainElementID);
 				queryDef.SetParameterValue("[@AlternativeID]", alternativeID);
 
-				using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+				using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					while(!recordset.EOF)
 					{
@@ -1457,7 +1457,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				queryDef.SetParameterValue("[@NodeElementID]", domainElementID);
 				queryDef.SetParameterValue("[@AlternativeID]", alternativeID);
 
-				using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+				using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					while(!recordset.EOF)
 					{
@@ -1511,7 +1511,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			HmIDCollection elementIDs = new HmIDCollection();
 			using(DaoQueryDef queryDef = Database.CreateQueryDef(sb.ToString()))
-			using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnlyReadOnly))
+			using(DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				recordset.BulkLoadData(elementIDs);
 			}

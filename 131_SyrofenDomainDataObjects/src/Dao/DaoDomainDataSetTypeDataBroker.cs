@@ -185,7 +185,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       SelectIdQuery.SetParameterValue("[@Name]", name);
 
-      using (DaoRecordset rv = SelectIdQuery.OpenRecordset(RecordsetType.Snapshot))
+      using (DaoRecordset rv = SelectIdQuery.OpenRecordset(RecordsetType.OpenSnapshot))
       {
         object value = rv.GetFieldValue("DomainDataSetTypeID");
         if (value is int)
@@ -282,7 +282,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         q.SetParameterValue("[@ParentID]", parentDomainDataSetTypeID);
         q.SetParameterValue("[@Name]", childDomainDataSetTypeName);
 
-        using (DaoRecordset rv = q.OpenRecordset(RecordsetType.Snapshot))
+        using (DaoRecordset rv = q.OpenRecordset(RecordsetType.OpenSnapshot))
         {
           return !rv.EOF;
         }
@@ -370,7 +370,7 @@ namespace Syrofen.Domain.DataObjects.Dao
     {
       HmIDCollection rv = new HmIDCollection();
 
-      using (DaoRecordset daoRecordset = SelectDomainDataSetTypeIDsQuery.OpenRecordset(RecordsetType.Snapshot))
+      using (DaoRecordset daoRecordset = SelectDomainDataSetTypeIDsQuery.OpenRecordset(RecordsetType.OpenSnapshot))
       {
         daoRecordset.BulkLoadData(rv);
       }
@@ -385,7 +385,7 @@ namespace Syrofen.Domain.DataObjects.Dao
       using (DaoQueryDef query = NewQuery(
         String.Format(CultureInfo.InvariantCulture, "SELECT DomainDataSetTypeID FROM HMIDomainDataSetType WHERE ParentID = {0}", parentDomainDataSetTypeID)))
       {
-        using (DaoRecordset daoRecordset = query.OpenRecordset(RecordsetType.Snapshot))
+        using (DaoRecordset daoRecordset = query.OpenRecordset(RecordsetType.OpenSnapshot))
         {
           daoRecordset.BulkLoadData(rv);
         }      

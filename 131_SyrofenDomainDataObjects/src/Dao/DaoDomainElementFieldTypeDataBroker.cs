@@ -935,7 +935,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                     {
                         // Make sure all RecordIDs in the child exist in the base, and re-add them if they don't.
                         using (DaoQueryDef qd = Database.CreateQueryDef(String.Format(CultureInfo.InvariantCulture, "SELECT RecordID FROM {0} WHERE RecordID NOT IN (SELECT RecordID FROM {1});", childTableName, baseTableName)))
-                        using (DaoRecordset recordIDsRs = qd.OpenRecordset(RecordsetType.ForwardOnly))
+                        using (DaoRecordset recordIDsRs = qd.OpenRecordset(RecordsetType.OpenForwardOnly))
                         using (DaoRecordset baseRs = Database.OpenTable(baseTableName))
                         {
                             while (!recordIDsRs.EOF)
@@ -1472,7 +1472,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					using (DaoQueryDef qd = Database.CreateQueryDef(
                         string.Format(CultureInfo.InvariantCulture, "SELECT HMIAlternative.AlternativeID, HMIDomainElement.DomainElementID FROM HMIDomainElement INNER JOIN (HMIAlternative INNER JOIN {0} ON HMIAlternative.AlternativeID = {0}.AlternativeID) ON HMIDomainElement.DomainElementID = {0}.DomainElementID WHERE HMIDomainElement.DomainElementTypeID IN ({1}) AND HMIDomainElement.IsDeleted = False AND HMIAlternative.IsDeleted = False AND NOT HMIAlternative.ParentID IS NULL AND {0}.IsLocal = True", prevRecTable.Key, domainElementTypeIDs.ToString())))
-					using (DaoRecordset rs = qd.OpenRecordset(RecordsetType.ForwardOnly))
+					using (DaoRecordset rs = qd.OpenRecordset(RecordsetType.OpenForwardOnly))
 					{
 						while (!rs.EOF)
 						{

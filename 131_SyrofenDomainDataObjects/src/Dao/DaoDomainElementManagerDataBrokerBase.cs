@@ -322,7 +322,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
                     // have the same length.
                     using (DaoQueryDef query = NewQuery(LazyInitializedRowsQueryText(domainDataSetID, alternativeIDs[index], altRecordTableName, altDataTableName, enumeratedRecordTableName)))
                     {
-                        using (DaoRecordset rs =query.OpenRecordset(RecordsetType.ForwardOnly))
+                        using (DaoRecordset rs =query.OpenRecordset(RecordsetType.OpenForwardOnly))
                         {
                             while (!rs.EOF)
                             {
@@ -757,7 +757,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
             // from then on.
             DaoQueryDef query = SelectValuesQueryForFieldType("ElementID");
             AssignSelectElementIDsQueryParameters(domainDataSetID, query);
-            DaoRecordset valuesRecordset = query.OpenRecordset(RecordsetType.Dynaset);
+            DaoRecordset valuesRecordset = query.OpenRecordset(RecordsetType.OpenDynaset);
             int totalCount = 0;
             if(!valuesRecordset.EOF)
             {
@@ -864,7 +864,7 @@ namespace Syrofen.Domain.DataObjects.Dao{
 
         public IHmIDDelayedCollection ElementIDDelayedCollection(int domainDataSetID, SortContextCollection sortContextCollection, FilterContextCollection filterContextCollection)
         {
-            DaoRecordset valueRs = ElementIDsBasic(domainDataSetID, sortContextCollection, filterContextCollection, RecordsetType.Dynaset);
+            DaoRecordset valueRs = ElementIDsBasic(domainDataSetID, sortContextCollection, filterContextCollection, RecordsetType.OpenDynaset);
             int count;
             if (valueRs.EOF)
                 count = 0;

@@ -352,8 +352,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using (DaoRecordset destinationAltDataTable = DaoDataConnection.Database.OpenTable(destinationAltDataTableName))
 			using (DaoRecordset sourceAltRecordTable = DaoDataConnection.Database.OpenTable(sourceAltRecordTableName))
 			using (DaoRecordset sourceAltDataTable = DaoDataConnection.Database.OpenTable(sourceAltDataTableName))
-			using (DaoRecordset elementQuery = domainElementQuery.OpenRecordset(RecordsetType.dbOpenForwardOnly))
-			using (DaoRecordset altQuery = alternativeQuery.OpenRecordset(RecordsetType.dbOpenForwardOnly))
+			using (DaoRecordset elementQuery = domainElementQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
+			using (DaoRecordset altQuery = alternativeQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				// The alternative ids are buffered first because the forward-only query can be
 				// read only once, while each element needs the full list.
@@ -614,8 +614,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using (DaoRecordset destinationAltRecordTable = DaoDataConnection.Database.OpenTable(destinationAltRecordTableName))
 			using (DaoRecordset destinationAltDataTable = DaoDataConnection.Database.OpenTable(sourceAltDataTableName))
 			using (DaoRecordset sourceAltRecordTable = DaoDataConnection.Database.OpenTable(sourceAltRecordTableName))
-			using (DaoRecordset elementQuery = domainElementQuery.OpenRecordset(RecordsetType.dbOpenForwardOnly))
-			using (DaoRecordset altQuery = alternativeQuery.OpenRecordset(RecordsetType.dbOpenForwardOnly))
+			using (DaoRecordset elementQuery = domainElementQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
+			using (DaoRecordset altQuery = alternativeQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				HmIDCollection alternativeIds = new HmIDCollection();
 				while (!altQuery.EOF)
@@ -782,8 +782,8 @@ namespace Syrofen.Domain.DataObjects.Dao
 					string.Format("SELECT COUNT(*) FROM HMIDomainElement INNER JOIN {0} ON HMIDomainElement.DomainElementID = {0}.DomainElementID WHERE IsDeleted = False AND DomainDataSetID = {1};",
 						elementTypeName,
 						domainDataSetId)))
-				using (DaoRecordset parentRecordset = getParentCount.OpenRecordset(RecordsetType.dbOpenForwardOnly))
-				using (DaoRecordset elementRecordset = getElementCount.OpenRecordset(RecordsetType.dbOpenForwardOnly))
+				using (DaoRecordset parentRecordset = getParentCount.OpenRecordset(RecordsetType.OpenForwardOnly))
+				using (DaoRecordset elementRecordset = getElementCount.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					elementCount = parentRecordset.EOF ? 0 : parentRecordset.GetInt32FieldValue(0);
 					elementTypeTableCount = elementRecordset.EOF ? 0 : elementRecordset.GetInt32FieldValue(0);
@@ -799,7 +799,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						string.Format("SELECT HMIDomainElement.DomainElementID FROM HMIDomainElement INNER JOIN {0} ON HMIDomainElement.DomainElementID = {0}.DomainElementID WHERE IsDeleted = False AND DomainDataSetID = {1};",
 							elementTypeName,
 							domainDataSetId)))
-					using (DaoRecordset getParentIdsRecordSet = getParentIds.OpenRecordset(RecordsetType.dbOpenForwardOnly))
+					using (DaoRecordset getParentIdsRecordSet = getParentIds.OpenRecordset(RecordsetType.OpenForwardOnly))
 					using (DaoRecordset parentDestinationRecordSet = DaoDataConnection.Database.OpenTable(parentDomainElementTypeName))
 					{
 						while (!getParentIdsRecordSet.EOF)

@@ -84,7 +84,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
                 using (DaoQueryDef queryDef = Database.CreateQueryDef(query))
                 {
-                    using (DaoRecordset rs = queryDef.OpenRecordset(RecordsetType.Snapshot))
+                    using (DaoRecordset rs = queryDef.OpenRecordset(RecordsetType.OpenSnapshot))
                     {
                         // Only tables flagged as collection tables get the element ID as the
                         // default for column 1, the foreign key column by the convention

@@ -113,7 +113,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             // call. Concurrent calls would overwrite each other's parameters.
             ElementIDsForDomainElementIDQuery.SetParameterValue("[@DomainElementID]", domainElementID);
             HmIDCollection idCollection = new HmIDCollection();
-            using (DaoRecordset rs = ElementIDsForDomainElementIDQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = ElementIDsForDomainElementIDQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 rs.BulkLoadData(idCollection);
             }
@@ -125,7 +125,7 @@ namespace Syrofen.Domain.DataObjects.Dao
             ElementIDsForDomainElementTypeQuery.SetParameterValue("[@DomainElementTypeID]", domainElementTypeID);
             ElementIDsForDomainElementTypeQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
             HmIDCollection idCollection = new HmIDCollection();
-            using (DaoRecordset rs = ElementIDsForDomainElementTypeQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (DaoRecordset rs = ElementIDsForDomainElementTypeQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                 rs.BulkLoadData(idCollection);
             }

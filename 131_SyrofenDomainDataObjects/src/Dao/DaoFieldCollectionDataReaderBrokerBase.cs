@@ -90,7 +90,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 }
 
 
-                using (DaoRecordset rs = queryDef.OpenRecordset(RecordsetType.Snapshot))
+                using (DaoRecordset rs = queryDef.OpenRecordset(RecordsetType.OpenSnapshot))
                 {
                     // Initialize data structures for Collections.
                     int capacity = DataConnection.DomainElementManagerDataBroker(domainElementTypeID).CachedCount(domainDataSetID, domainElementTypeID);
@@ -107,7 +107,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                         {
                             DaoField field = rs.get_Fields((short)(fieldIndex + 1));
                             string fieldName = field.Name;
-                            if (field.Type == DaoType.Memo)
+                            if (field.Type == DaoType.dbMemo)
                             {
                                 fieldValuesCollections[fieldIndex] = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Text, capacity);
                             }

@@ -183,7 +183,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 					//numerical engine type ids don't change release to release so it is safe to just compare to build 12's values
 					if (numericalEngineTypeTable.Count > 0)
 					{
-						using (DaoRecordset result = query.OpenRecordset(RecordsetType.ForwardOnly))
+						using (DaoRecordset result = query.OpenRecordset(RecordsetType.OpenForwardOnly))
 						{
 							using (var calcRecordset = Database.OpenTable("HMICalculationOptions"))
 							{

@@ -86,7 +86,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		public virtual int Count(int domainDataSetID)
 		{
 			SelectElementCountQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
-			using (DaoRecordset recordset = SelectElementCountQuery.OpenRecordset(RecordsetType.ForwardOnly)) 
+			using (DaoRecordset recordset = SelectElementCountQuery.OpenRecordset(RecordsetType.OpenForwardOnly)) 
 				return (int)recordset.GetFieldValue(0);
 		}
 		/// <summary>
@@ -112,7 +112,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			SelectAllElementIDsQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
 			SelectAllElementIDsQuery.SetParameterValue("@ElementType", ModelingElementTypeImpl);
 			HmIDCollection idIndex = new HmIDCollection();
-			using (DaoRecordset table = SelectAllElementIDsQuery.OpenRecordset(RecordsetType.ForwardOnly))
+			using (DaoRecordset table = SelectAllElementIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 				table.BulkLoadData(idIndex);
 			return idIndex;
 		}
@@ -165,7 +165,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			AssignGetValuesQueryParameters(domainDataSetID, query);
 			IDictionary values = new Hashtable();
 			FieldDataType fieldDataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementTypeImpl).GetFieldDataType(fieldTypeID);
-			using (DaoRecordset table = query.OpenRecordset(RecordsetType.ForwardOnly))
+			using (DaoRecordset table = query.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				// Sized from the total element count as a capacity hint; replaces the Hashtable
 				// created above.
@@ -185,7 +185,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			query.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
 			query.SetParameterValue("[@ElementType]", ModelingElementTypeImpl);
 			query.SetParameterValue("[@IsDeleted]", false);
-			using (DaoRecordset table = query.OpenRecordset(RecordsetType.ForwardOnly))
+			using (DaoRecordset table = query.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				values = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Text, this.Count(domainDataSetID));
 				table.BulkLoadData(new IDictionary[] { values });
@@ -209,7 +209,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			AssignGetValuesQueryParameters(domainDataSetID, query);
 			System.Array values = null;
 			FieldDataType fieldDataType = DataConnection.ModelingElementFieldTypeDataBroker(ModelingElementTypeImpl).GetFieldDataType(fieldTypeID);
-			using (DaoRecordset table = query.OpenRecordset(RecordsetType.Snapshot))
+			using (DaoRecordset table = query.OpenRecordset(RecordsetType.OpenSnapshot))
 			{
 				// A snapshot's RecordCount is exact only after visiting the last record, so move
 				// last then back before sizing the array; an empty set keeps RecordCount at zero.

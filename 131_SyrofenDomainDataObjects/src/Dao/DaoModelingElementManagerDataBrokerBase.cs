@@ -173,7 +173,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		{
 			AssignSelectElementCountQueryParameters(domainDataSetID, SelectElementCountQuery);
 
-			using (DaoRecordset recordset = SelectElementCountQuery.OpenRecordset(RecordsetType.ForwardOnly))
+			using (DaoRecordset recordset = SelectElementCountQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				// COUNT(*) always yields exactly one row, so field 0 is always present.
 				return (int)recordset.GetFieldValue(0);
@@ -198,7 +198,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// A negative cached count is treated as unknown and replaced by a capacity of 0.
 			HmIDCollection ids = new HmIDCollection((cacheCount > -1 ? cacheCount : 0));
 
-			using (DaoRecordset recordset = getAllElementIDs.OpenRecordset(RecordsetType.ForwardOnly))
+			using (DaoRecordset recordset = getAllElementIDs.OpenRecordset(RecordsetType.OpenForwardOnly))
 			{
 				recordset.BulkLoadData(ids);
 			}
@@ -211,7 +211,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// The cached count is used only as initial capacity here.
 			HmIDCollection ids = new HmIDCollection(CachedCount(domainDataSetID, ElementTypeID));
 
-			using (DaoRecordset recordset = ElementIDsBasic(domainDataSetID, sortContextCollection, filterContextCollection, RecordsetType.ForwardOnly))
+			using (DaoRecordset recordset = ElementIDsBasic(domainDataSetID, sortContextCollection, filterContextCollection, RecordsetType.OpenForwardOnly))
 			{
 			    // When IdsToFilter is given, rows are kept only if their id is in that set. The
 			    // recordset order, and therefore the SQL sort, is preserved. The hashtable gives
@@ -271,7 +271,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			{
 				AssignSelectFilteredElementIDsQueryParameters(domainDataSetID, selectFilteredElementIDs);
 
-				using (selectFilteredElementIDs.OpenRecordset(RecordsetType.ForwardOnly))
+				using (selectFilteredElementIDs.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					// Success is determined by not generating an exception
 				}
@@ -289,7 +289,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				fieldTypeName,
 				filterContexts)))
 			{
-				using (DaoRecordset recordset = sqlQuery.OpenRecordset(RecordsetType.ForwardOnly))
+				using (DaoRecordset recordset = sqlQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					// There is one result per requested statistic, in the same order as statTypes.
 					double[] ret = new double[statTypes.Length];

@@ -323,7 +323,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             SelectBaseIDsQuery.SetParameterValue("[@DomainDataSetID]", domainDataSetID);
             HmIDCollection ids = new HmIDCollection();
-            using (DaoRecordset recordset = SelectBaseIDsQuery.OpenRecordset(RecordsetType.Forward))
+            using (DaoRecordset recordset = SelectBaseIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
                 recordset.BulkLoadData(ids);
             }
@@ -334,7 +334,7 @@ namespace Syrofen.Domain.DataObjects.Dao
         {
             SelectChildIDsQuery.SetParameterValue("[@ParentID]", elementID);
             HmIDCollection ids = new HmIDCollection();
-            using (DaoRecordset recordset = SelectChildIDsQuery.OpenRecordset(RecordsetType.Forward))
+            using (DaoRecordset recordset = SelectChildIDsQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
                 recordset.BulkLoadData(ids);
             }
@@ -354,7 +354,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 SelectChildCountQuery.SetParameterValue("[@ParentID]", elementID);
             }
 
-            using (DaoRecordset recordset = SelectChildCountQuery.OpenRecordset(RecordsetType.Forward))
+            using (DaoRecordset recordset = SelectChildCountQuery.OpenRecordset(RecordsetType.OpenForwardOnly))
             {
                 return (int)recordset.GetFieldValue(0);
             }

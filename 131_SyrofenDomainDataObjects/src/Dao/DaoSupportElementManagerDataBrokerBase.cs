@@ -101,7 +101,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			SelectSupportElementCountQuery.SetParameterValue("[@IsDeleted]", false);
 			SelectSupportElementCountQuery.SetParameterValue("[@IsPrototype]", PrototypeValue);
 
-			using (DaoRecordset supportElementRecordset = SelectSupportElementCountQuery.OpenRecordset(RecordsetType.Snapshot))
+			using (DaoRecordset supportElementRecordset = SelectSupportElementCountQuery.OpenRecordset(RecordsetType.OpenSnapshot))
 			{
 				return (int) supportElementRecordset.GetFieldValue(0);
 			}	
@@ -128,7 +128,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			// The collection is pre-sized from the cached count of this type in the data set.
 			HmIDCollection idCollection = new HmIDCollection(CachedCount(domainDataSetID, SupportElementTypeID));
 
-			using (DaoRecordset elementIDsRecordset = command.OpenRecordset(RecordsetType.Snapshot))
+			using (DaoRecordset elementIDsRecordset = command.OpenRecordset(RecordsetType.OpenSnapshot))
 			{
 				elementIDsRecordset.BulkLoadData(idCollection);
 			}
@@ -673,7 +673,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				{
 					using (DaoQueryDef lazyInitializedElements = NewQuery(LazyInitializedRowsQueryText(domainDataSetID, supportElementTableName, fieldTableName)))
 					{
-						using (DaoRecordset lazyInitializedElementsRecordSet = lazyInitializedElements.OpenRecordset(RecordsetType.Snapshot))
+						using (DaoRecordset lazyInitializedElementsRecordSet = lazyInitializedElements.OpenRecordset(RecordsetType.OpenSnapshot))
 						{
 							while (!lazyInitializedElementsRecordSet.EOF)
 							{

@@ -676,7 +676,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 								{
 									systemRecordQuery = NewQuery(string.Format(
 										CultureInfo.InvariantCulture, "SELECT ItemID FROM {0} WHERE RecordID = {1}", tableName, fromRecordID));
-									systemRecordQueryRS = systemRecordQuery.OpenRecordset(RecordsetType.Snapshot);
+									systemRecordQueryRS = systemRecordQuery.OpenRecordset(RecordsetType.OpenSnapshot);
                                 copyCollectionQueryRecordsetCache[tableName] = systemRecordQueryRS;
 							}
                         }
@@ -690,7 +690,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                             
                             systemRecordQuery = NewQuery(string.Format(
 									CultureInfo.InvariantCulture, "SELECT ItemID FROM {0} WHERE RecordID = {1}", tableName, fromRecordID));
-                                systemRecordQueryRS = systemRecordQuery.OpenRecordset(RecordsetType.Snapshot);
+                                systemRecordQueryRS = systemRecordQuery.OpenRecordset(RecordsetType.OpenSnapshot);
                         }
 
 

@@ -44,7 +44,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 			HmIDCollection deletedChildIDs = new HmIDCollection();
 
-			using ( DaoRecordset recordset = SelectDeletedChildIDsQuery.OpenRecordset( RecordsetType.ForwardOnly ) )
+			using ( DaoRecordset recordset = SelectDeletedChildIDsQuery.OpenRecordset( RecordsetType.OpenForwardOnly ) )
 				recordset.BulkLoadData( deletedChildIDs );
 
 			for ( int i = 0; i < deletedChildIDs.Count; i++ )

@@ -348,7 +348,7 @@ namespace Syrofen.Domain.DataObjects.Sqlite
         /// </summary>
         public override void UpdateCaches(CompactOperationContext context)
         {
-            if (context.Contains(CompactOperationTask.UpdateCachedAlternativeLevels))
+            if (context.Contains(CompactOperationTask.RefreshCachedAlternativeLevels))
             {
                 UpdateCachedAlternativeLevels();
             }
@@ -372,23 +372,23 @@ namespace Syrofen.Domain.DataObjects.Sqlite
                 UpdateNullGISIDs();
             }
 
-            if (context.Contains(CompactOperationTask.VerifySelectionSetThoroughly))
+            if (context.Contains(CompactOperationTask.VerifySelectionSetsThoroughly))
             {
                 VerifySelectionSetsThoroughly();
             }
 
-            if (context.Contains(CompactOperationTask.UpdateCachedManagerCounts))
+            if (context.Contains(CompactOperationTask.RefreshCachedManagerCounts))
             {
                 UpdateCachedManagerCounts();
             }
 
-            if (context.Contains(CompactOperationTask.UpdateSmartLabels))
+            if (context.Contains(CompactOperationTask.RefreshCachedSmartLabels))
             {
                 UpdateCachedSmartLabels();
             }
 
 
-            if (context.Contains(CompactOperationTask.UpdateCachedCollectionCounts))
+            if (context.Contains(CompactOperationTask.RefreshCachedCollectionCounts))
             {
                 UpdateCachedCollectionCounts();
             }

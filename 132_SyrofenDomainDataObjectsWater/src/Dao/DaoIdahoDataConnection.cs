@@ -63,7 +63,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
                 // limit the result.
                 IDictionary itemInfo1 = TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, DomainElementManagerDataBroker(69).Count(1));
 
-                using (DaoRecordset rs = query1.OpenRecordset(RecordsetType.Snapshot))
+                using (DaoRecordset rs = query1.OpenRecordset(RecordsetType.OpenSnapshot))
                 {
                     while (!rs.EOF)
                     {
@@ -119,7 +119,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
         public override void UpdateCaches(CompactOperationContext context)
         {
             base.UpdateCaches(context);
-            if (context.Contains(CompactOperationTask.ResynchronizePipeDemands))
+            if (context.Contains(CompactOperationTask.WaterRefreshCachedUnitDemandBaseFlow))
             {
                 HmIDCollection dataSetIDs = DomainDataSetDataBroker.DomainDataSetIDs(ActiveDataSetTypeID);
                 foreach (int modelingDataSetID in dataSetIDs)
@@ -225,7 +225,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
                 "LEFT JOIN IdahoTank_Physical_Data ON BaseIdahoNode_Physical_Record.RecordID = IdahoTank_Physical_Data.RecordID "+
                 "WHERE HMIDomainElement.IsDeleted = False AND HMIAlternative.IsDeleted = False AND DomainElementTypeID = " + 52 + " AND IdahoTank_Physical_Data.RecordID IS NULL"))
             {
-                using (DaoRecordset missingRs = missingQuery.OpenRecordset(RecordsetType.Snapshot))
+                using (DaoRecordset missingRs = missingQuery.OpenRecordset(RecordsetType.OpenSnapshot))
                 {
                     using (DaoRecordset idahoTankPhysicalRs = Database.OpenTable("IdahoTank_Physical_Data"))
                     {
@@ -417,7 +417,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
             // identifier.
             using (DaoQueryDef query = Database.CreateQueryDef(string.Format("SELECT DISTINCT {2} FROM {0} INNER JOIN [{3}] ON {0}.{1} = [{3}].{1}", mainTableName, mainIDColumnName, typeColumnName, tableName)))
             {
-                using (DaoRecordset rs = query.OpenRecordset(RecordsetType.Snapshot))
+                using (DaoRecordset rs = query.OpenRecordset(RecordsetType.OpenSnapshot))
                 {
                     rs.BulkLoadData(collection);
                 }
@@ -496,7 +496,7 @@ namespace Syrofen.Domain.DataObjects.Water.Dao
 
             using (DaoQueryDef listOfWrongIDsQuery = Database.CreateQueryDef("SELECT CalibrationRun.SupportElementID FROM CalibrationRun INNER JOIN HMISupportElement ON CalibrationRun.SupportElementID = HMISupportElement.SupportElementID WHERE HMISupportElement.SupportElementTypeID <> " + calibrationRunHashCode))
             {
-                using (DaoRecordset rs = listOfWrongIDsQuery.OpenRecordset(RecordsetType.Snapshot))
+                using (DaoRecordset rs = listOfWrongIDsQuery.OpenRecordset(RecordsetType.OpenSnapshot))
                 {
                     while (!rs.EOF)
                     {

@@ -185,7 +185,7 @@ namespace Syrofen.Domain.DataObjects.Water.Sqlite
         public override void UpdateCaches(CompactOperationContext context)
         {
             base.UpdateCaches(context);
-            if (context.Contains(CompactOperationTask.ResynchronizePipeDemands))
+            if (context.Contains(CompactOperationTask.WaterRefreshCachedUnitDemandBaseFlow))
             {
                 HmIDCollection dataSetIDs = DomainDataSetDataBroker.DomainDataSetIDs(ActiveDataSetTypeID);
                 foreach (int modelingDataSetID in dataSetIDs)

@@ -47,7 +47,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support
 
         public override Syrofen.Support.Support.HmiProductBeta Product
         {
-            get { return Syrofen.Support.Support.HmiProductBeta.Montana; }
+            get { return Syrofen.Support.Support.HmiProductBeta.PondPack; }
         }
         #endregion
     }

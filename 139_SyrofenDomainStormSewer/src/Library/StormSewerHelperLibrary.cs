@@ -147,9 +147,9 @@ namespace Syrofen.Domain.StormSewer.Library
         public static HmIDCollection GetElementsWithSanitaryLoads(this IDomainDataSet dataSet, int scenarioID)
         {
             HmIDCollection elements = new HmIDCollection();
-            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.NODE));
-            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.LINK));
-            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.POLYGON));
+            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.BaseNodeElementManager));
+            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.BaseLinkElementManager));
+            elements.AddRange(GetActiveElementsWithSanitaryLoads(scenarioID, dataSet, DomainElementType.BasePolygonElementManager));
             elements.AddRange(GetActivePcNodesWithSantiaryLoads(scenarioID, dataSet));
             return elements;
         }
@@ -159,12 +159,12 @@ namespace Syrofen.Domain.StormSewer.Library
             int[] returnVal = new int[0];
             // Index 0 is the active-topology alternative and index 1 is the sanitary-load
             // alternative. Both are used below.
-            int[] altIDs = dataSet.GetAlternativeIDsForScenario(scenarioID, AlternativeType.HmiActiveTopologyAlternative,
-                AlternativeType.SanitaryLoadAlternative);
-            IField activeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HmiActiveTopologyAlternative, (int)DomainElementType.PROPERTYCONNECTION, altIDs[0]);
-            IField unitLoadField = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", (int)AlternativeType.SanitaryLoadAlternative, (int)DomainElementType.PROPERTYCONNECTION, altIDs[1]);
-            IField hydDomainFieldName = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryHydrographType_HydrographCount", (int)AlternativeType.SanitaryLoadAlternative, (int)DomainElementType.PROPERTYCONNECTION, altIDs[1]);
-            IField patternFlowFieldName = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", (int)AlternativeType.SanitaryLoadAlternative, (int)DomainElementType.PROPERTYCONNECTION, altIDs[1]);
+            int[] altIDs = dataSet.GetAlternativeIDsForScenario(scenarioID, AlternativeType.HMIActiveTopologyAlternative,
+                AlternativeType.SanitaryLoadingAlternative);
+            IField activeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.PropertyConnectionElementManager, altIDs[0]);
+            IField unitLoadField = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", (int)AlternativeType.SanitaryLoadingAlternative, (int)DomainElementType.PropertyConnectionElementManager, altIDs[1]);
+            IField hydDomainFieldName = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryHydrographType_HydrographCount", (int)AlternativeType.SanitaryLoadingAlternative, (int)DomainElementType.PropertyConnectionElementManager, altIDs[1]);
+            IField patternFlowFieldName = dataSet.FieldManager.AlternativeField("PropertyConnectionSanitaryPatternLoadType_BaseFlow", (int)AlternativeType.SanitaryLoadingAlternative, (int)DomainElementType.PropertyConnectionElementManager, altIDs[1]);
             
             // Maps the field names used in AdditionalFilterSQL to field objects so the SQL text
             // can be resolved.
@@ -184,17 +184,17 @@ namespace Syrofen.Domain.StormSewer.Library
                 "PropertyConnectionSanitaryHydrographType_HydrographCount", "PropertyConnectionSanitaryPatternLoadType_BaseFlow",
                 "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
 
-            returnVal = GetSelectedItems(dataSet, DomainElementType.PROPERTYCONNECTION, filters);
+            returnVal = GetSelectedItems(dataSet, DomainElementType.PropertyConnectionElementManager, filters);
             return returnVal;
         }
 
         private static int[] GetActiveElementsWithSanitaryLoads(int scenarioID, IDomainDataSet dataSet,
             DomainElementType domType)
         {
-            int[] altIDs = dataSet.GetAlternativeIDsForScenario(scenarioID, AlternativeType.HmiActiveTopologyAlternative,
-                AlternativeType.SanitaryLoadAlternative);
-            IField activeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HmiActiveTopologyAlternative, (int)domType, altIDs[0]);
-            IField loadCount = dataSet.FieldManager.AlternativeField("SanitaryLoadsCount", (int)AlternativeType.SanitaryLoadAlternative, (int)domType, altIDs[1]);
+            int[] altIDs = dataSet.GetAlternativeIDsForScenario(scenarioID, AlternativeType.HMIActiveTopologyAlternative,
+                AlternativeType.SanitaryLoadingAlternative);
+            IField activeField = dataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)domType, altIDs[0]);
+            IField loadCount = dataSet.FieldManager.AlternativeField("SanitaryLoadsCount", (int)AlternativeType.SanitaryLoadingAlternative, (int)domType, altIDs[1]);
             var mgr = dataSet.DomainElementManager((int)domType);
             // Both filters must hold: the element is active and has at least one sanitary load.
             FilterContextCollection filters = new FilterContextCollection(2);

@@ -127,11 +127,11 @@ namespace Syrofen.Drawing.Control.Adapting
         }
 
         /// <summary>
-        /// Always returns FieldDataType.Text
+        /// Always returns FieldDataType.String
         /// </summary>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         /// <summary>

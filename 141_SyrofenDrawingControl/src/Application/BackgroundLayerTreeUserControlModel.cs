@@ -343,7 +343,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenShapeFile", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenShapeFile", ex);
 				// Any failure while loading also removes the placeholder at index 0, and the
 				// exception is traced rather than rethrown.
 				DeleteBackgroundFile(0);
@@ -1498,7 +1498,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
 				return null;
 			}
 			return drawingCoordinates;

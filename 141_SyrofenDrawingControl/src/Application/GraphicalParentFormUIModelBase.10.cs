@@ -565,7 +565,7 @@ namespace Syrofen.Drawing.Control.Application
             }
             catch (Exception exception)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, exception.ToString() + ": " + URL);
+                TraceLibrary.WriteLine(HmTraceLevel.Info, exception.ToString() + ": " + URL);
             }
         }
 

@@ -219,7 +219,7 @@ namespace Syrofen.Drawing.Control.Application
             contourFieldIndex = 0;
             for (int i = 0; i < fields.Count; i++)
             {
-                ContourFieldChoiceList.Add(new DictionaryEntryEx(fields[i].Label, i, DictionaryEntryExStringType.Key));
+                ContourFieldChoiceList.Add(new DictionaryEntryEx(fields[i].Label, i, DictionaryEntryExStringType.Text));
                 if (contourField != null)
                     if (contourField.Name == fields[i].Name)
                         contourFieldIndex = i;

@@ -170,7 +170,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     // A damaged or unreadable template ends here with a warning, before anything
                     // else is touched.
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", e);
 
                     ShowWarning(TextManager.Current["SeedNotValid", ParentFormModel.ApplicationDescription.LabelShort]);
                     return false;
@@ -180,7 +180,7 @@ namespace Syrofen.Drawing.Control.Application
                 // ignoring case; otherwise nothing is opened.
                 if (!AreFilesSupported(alFiles, ref lsNewFileName))
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", "AreFilesSupported returned false");
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", "AreFilesSupported returned false");
                     MessageBox.Show(TextManager.Current["SeedNotValid", ParentFormModel.ApplicationDescription.LabelShort], TextManager.Current["SeedFileErrorCaption"], MessageBoxButtons.OK);
                 }
                 else
@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Control.Application
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", e);
                 throw e;
             }
             // Delete all of the temporary files.

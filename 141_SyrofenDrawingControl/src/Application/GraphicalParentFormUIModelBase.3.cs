@@ -293,7 +293,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             // Returns true when lazy initialization had already been done, and false when this
             // call built the panels.
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DoLazyInitialization");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DoLazyInitialization");
             try
             {
                 // This flag stays true for the whole setup, and the finally block clears it on

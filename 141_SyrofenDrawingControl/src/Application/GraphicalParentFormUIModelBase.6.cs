@@ -595,7 +595,7 @@ namespace Syrofen.Drawing.Control.Application
                 catch (Exception ex)
                 {
                     // Any failure is traced and swallowed so the import itself still completes.
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AutoRelabelElements", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AutoRelabelElements", ex);
                 }
             }
         }

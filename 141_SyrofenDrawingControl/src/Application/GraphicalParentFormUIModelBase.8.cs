@@ -635,7 +635,7 @@ namespace Syrofen.Drawing.Control.Application
         catch (Exception ex)
         {
           // A failure to show the notice is only traced. It never stops the caller.
-          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NotifyUserAboutSqlite", ex);
+          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NotifyUserAboutSqlite", ex);
           return;
         }
       }

@@ -119,7 +119,7 @@ namespace Syrofen.Drawing.Control.Application
             }
             catch (UnauthorizedAccessException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RemoveGeodatabaseReferencesFromProject", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RemoveGeodatabaseReferencesFromProject", ex);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["UnauthorizedToDetachFromGeodatabase"], this.ApplicationDescription.Label);
             }
         }

@@ -75,7 +75,7 @@ namespace Syrofen.Drawing.Control.Application
                             //It is sufficient to catch the win32 exception because the way that there error is returned is printer (not document) specific so
                             // it should be caught at this level. See also issue NFS TFS 9203
                             // We are still writing the message to the trace file here.
-                            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug1, we.Message);
+                            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Information, we.Message);
                         }
                     }
                 }

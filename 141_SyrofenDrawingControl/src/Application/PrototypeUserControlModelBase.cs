@@ -240,7 +240,7 @@ namespace Syrofen.Drawing.Control.Application
 
 					// A collection field gets its own table section. That section is added after
 					// its category's section, so plain fields print before collections.
-					if (fd.FieldDataType == FieldDataType.Collection)
+					if (fd.FieldDataType == FieldDataType.CollectionField)
 					{
 						// Report collection fields as a sub report.
 						ITableReportSection subSection = new XtraReportCollectionSection(fd.Name, fd.Label, generator, (ICollectionFieldDefinition)fd);
@@ -479,7 +479,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				astringCategory = TextManager.Current["hfwfda.General"];
 				TraceLibrary.WriteLine(
-					HmTraceLevel.Debug1,
+					HmTraceLevel.Information,
 					this,
 					"AddCategory",
 					"Category is null.  Resetting to ' <General>'");

@@ -594,7 +594,7 @@ namespace Syrofen.Drawing.Control.Components
 
 			if (e.Selection != null)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "treeViewControlNamedView_TreeNodeSelectionChanged", e.Selection.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "treeViewControlNamedView_TreeNodeSelectionChanged", e.Selection.ToString());
 				NamedViewTreeNodeModelBase currentSelectionTreeNodeModel = (NamedViewTreeNodeModelBase)e.Selection;
 
 				if (currentSelectionTreeNodeModel != null && currentSelectionTreeNodeModel.NamedViewElementManager != null && currentSelectionTreeNodeModel.NamedViewElement != null)
@@ -617,7 +617,7 @@ namespace Syrofen.Drawing.Control.Components
 
 		private void treeViewControlNamedView_TreeNodeAdded(object aobject, TreeNodeAddedEventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "treeViewControlNamedView_TreeNodeAdded", e.NewNodeModel.ToString());
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "treeViewControlNamedView_TreeNodeAdded", e.NewNodeModel.ToString());
 
 			bool isDirty = treeViewControlNamedView.TreeModel.IsDirty;
 
@@ -648,14 +648,14 @@ namespace Syrofen.Drawing.Control.Components
 		/// </summary>
 		private void treeViewControlNamedView_TreeNodeRemoved(object aobject, TreeNodeRemovedEventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "treeViewControlNamedView_TreeNodeRemoved");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "treeViewControlNamedView_TreeNodeRemoved");
 			NamedViewManagerUserControlModel.SetActiveSelectionEditorModel(null);
 			NotifyActiveSelectionChanged();
 		}
 
 		private void toolStripNamedViewManager_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "toolBarNamedViewManager_ButtonClick");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "toolBarNamedViewManager_ButtonClick");
 			NamedViewTreeEditorModel editor = (NamedViewTreeEditorModel)treeViewControlNamedView.TreeModel;
 
 			switch ((string)e.ClickedItem.Tag)
@@ -700,7 +700,7 @@ namespace Syrofen.Drawing.Control.Components
 					HtmlHelp.ShowHelp(this, HelpWindowType.ContextSearch, 9000);
 					break;
 				default:
-					TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "toolBarNamedViewManager_ButtonClick", "Default button");
+					TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "toolBarNamedViewManager_ButtonClick", "Default button");
 					break;
 			}
 		}
@@ -836,7 +836,7 @@ namespace Syrofen.Drawing.Control.Components
 		private void treeViewControlNamedView_TreeNodeSelectionEdited(object aobject, TreeNodeSelectionEditedEventArgs e)
 		{
 			if (!Enabled) RefreshControls(false);
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "treeViewControlNamedView_TreeNodeSelectionChanged", e.TreeNodeModel.ToString());
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "treeViewControlNamedView_TreeNodeSelectionChanged", e.TreeNodeModel.ToString());
 
 			RefreshBoundControls();
 

@@ -402,12 +402,12 @@ namespace Syrofen.Drawing.Control.Components
             object aobject,
             TreeNodeAddedEventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "treeViewControlTimeSeries_TreeNodeAdded", e.NewNodeModel.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlTimeSeries_TreeNodeAdded", e.NewNodeModel.ToString());
         }
 
         private void treeViewTimeSeries_TreeNodeRemoved( object aobject, TreeNodeRemovedEventArgs e )
         {
-            TraceLibrary.WriteLine( HmTraceLevel.Debug1 , this , "treeViewTimeSeries_TreeNodeRemoved" );
+            TraceLibrary.WriteLine( HmTraceLevel.Info , this , "treeViewTimeSeries_TreeNodeRemoved" );
         }
 
         private void treeViewTimeSeries_TreeNodeChanged( object aobject, TreeNodeChangedEventArgs e )
@@ -445,7 +445,7 @@ namespace Syrofen.Drawing.Control.Components
             // not told.
             if (e.Selection != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this,"treeViewTimeSeries_TreeNodeSelectionChanged", e.Selection.ToString() );
+                TraceLibrary.WriteLine(HmTraceLevel.Info, this,"treeViewTimeSeries_TreeNodeSelectionChanged", e.Selection.ToString() );
                 RefreshBoundControls();
 
                 ((TimeSeriesTreeNodeModelBase)e.Selection).TimeSeriesEditorModel.
@@ -467,7 +467,7 @@ namespace Syrofen.Drawing.Control.Components
         /// <param name="e">The <see cref="System.Windows.Forms.ToolStripItemClickedEventArgs"/> instance containing the event data.</param>
         private void toolStripTimeSeriesControl_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "toolBarTimeSeriesControl_ButtonClick");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarTimeSeriesControl_ButtonClick");
 
             // May be null; each action checks permission or null before using it, except Report
             // and Help, which do not need a node.
@@ -504,7 +504,7 @@ namespace Syrofen.Drawing.Control.Components
                     HtmlHelp.ShowHelp(this, HtmlHelp.HelpWindowType.Detail, TimeSeriesTreeControlModel.HelpId);
                     break;
                 default:
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "toolBarTimeSeriesControl_ButtonClick", "Default button");
+                    TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarTimeSeriesControl_ButtonClick", "Default button");
                     break;
             }
         }

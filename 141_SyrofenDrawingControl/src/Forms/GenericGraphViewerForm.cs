@@ -160,7 +160,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 			}
 			catch ( Exception ex )
 			{
-                        TraceLibrary.WriteLine( HmTraceLevel.Release, this, "toolBarGenericGraphViewer_ButtonClick", ex.ToString() );
+                        TraceLibrary.WriteLine( HmTraceLevel.Error, this, "toolBarGenericGraphViewer_ButtonClick", ex.ToString() );
 			}
 		}
 

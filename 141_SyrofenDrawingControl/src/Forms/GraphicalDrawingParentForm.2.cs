@@ -158,7 +158,7 @@ namespace Syrofen.Drawing.Control.Forms
             try
             {
                 IsOpening = true;
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "FileOpen_Click (Enter)");
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "FileOpen_Click (Enter)");
 
                 bool fileOpenSuccess = FileOpenCore(astringOpenFileName, aboolAsDatabase, false);
 
@@ -902,7 +902,7 @@ namespace Syrofen.Drawing.Control.Forms
                     catch (ApplicationException exception)
                     {
                         //This may not be an issue because the OpenGL instance could have been disposed.
-                        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "RefreshDrawingControlCache", exception);
+                        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "RefreshDrawingControlCache", exception);
                     }
 
                 }

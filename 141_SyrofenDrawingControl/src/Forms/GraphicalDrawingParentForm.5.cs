@@ -303,9 +303,9 @@ namespace Syrofen.Drawing.Control.Forms
                         // every other product records the pressure junction mark.
                         switch (product)
                         {
-                            case (HmiProductBeta.Melrevik):
+                            case (HmiProductBeta.StormCAD):
                             case (HmiProductBeta.CulvertMaster):
-                            case (HmiProductBeta.Montana):
+                            case (HmiProductBeta.PondPack):
                                 {
                                     GraphicalParentFormUIModel.ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsLayoutJunction);
                                     break;
@@ -345,7 +345,7 @@ namespace Syrofen.Drawing.Control.Forms
                         // from the junction case above.
                         switch (product)
                         {
-                            case (HmiProductBeta.Melrevik):
+                            case (HmiProductBeta.StormCAD):
                             case (HmiProductBeta.CulvertMaster):
                             case (HmiProductBeta.HammerPro):
                                 {

@@ -718,7 +718,7 @@ namespace Syrofen.Drawing.Control.Forms
 			//This prevents the windows designer from spewing out errors
 			if (DesignMode) { return; }
 
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GraphicalDrawingParentForm_Opened");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GraphicalDrawingParentForm_Opened");
 
 			// The first lazy initialization pass, with false, runs before the base Opened logic
 			// and before Show. The pass with true runs only on the two client-project paths below,

@@ -199,7 +199,7 @@ namespace Syrofen.Drawing.Control.Forms
                 // tool windows.
                 if (e.DockControl.DockSituation == DockSituation.Document)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
+					TraceLibrary.WriteLine(HmTraceLevel.Info, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
                     ((System.Windows.Forms.Control)e.DockControl).Refresh();
                 }
 				else if(PropertyGridControl != null)
@@ -262,7 +262,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_ActiveDocumentChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_ActiveDocumentChanged");
                 if (ActiveDocument != null)
                 {
                     try
@@ -322,7 +322,7 @@ namespace Syrofen.Drawing.Control.Forms
             if (e.DockControl.DockSituation != DockSituation.Document)
                 return;
 
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing");
             // While locked down or opening, the tab is never allowed to close, which keeps the
             // project and its drawing together until that work is done.
             if (IsLockedDown || IsOpening)
@@ -331,7 +331,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else if (!ClosingProject && ParentFormModel.CurrentProject != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
                 if (!CloseCurrentFile())
                 {
                     // ProjectCloseCancelled records that the close was refused, and e.Cancel keeps
@@ -396,7 +396,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             catch (ArgumentException argEx)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "ShowControlContextMenu", argEx);
+                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "ShowControlContextMenu", argEx);
             }
         }
 
@@ -551,7 +551,7 @@ namespace Syrofen.Drawing.Control.Forms
                     }
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ProjectEventChannel_ProjectChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ProjectEventChannel_ProjectChanged");
                 if (apea.Project != null)
                 {
                     UpdateBentleyServices(apea.Project);
@@ -840,7 +840,7 @@ namespace Syrofen.Drawing.Control.Forms
                 return;
             if (CurrentGraphicalProject == null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
                 return;
             }
 

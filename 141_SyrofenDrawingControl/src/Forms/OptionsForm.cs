@@ -403,7 +403,7 @@ namespace Syrofen.Drawing.Control.Forms
 		#endregion
 		protected override void InitializeVisually()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "InitializeVisually");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "InitializeVisually");
 			// Runs the tab hiding while the feature manager is set. After each removal, the later
 			// pages shift one position down.
 			IFeaturesSupportedByPlatform pm = m_featureManager;
@@ -433,7 +433,7 @@ namespace Syrofen.Drawing.Control.Forms
 			// the selection did not change and so raised no event.
 			tabControlOptions.SelectedIndex = 0;
 			LoadTabPageIfNotLoaded(0);
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "InitializeVisually done");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "InitializeVisually done");
 		}
 
 		/// <summary>
@@ -450,7 +450,7 @@ namespace Syrofen.Drawing.Control.Forms
 		/// </summary>
 		protected void HideDrawingOptionsTabPage()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HideDrawingOptionsTabPage");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "HideDrawingOptionsTabPage");
 
 			ArrayList list = new ArrayList();
 			list.AddRange(tabControlOptions.TabPages);
@@ -470,7 +470,7 @@ namespace Syrofen.Drawing.Control.Forms
 		/// </summary>
 		protected void HideProjectwiseTabPage()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HideProjectwiseTabPage");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "HideProjectwiseTabPage");
 			ArrayList list = new ArrayList();
 			list.AddRange(tabControlOptions.TabPages);
 			tabControlOptions.TabPages.Clear();
@@ -489,7 +489,7 @@ namespace Syrofen.Drawing.Control.Forms
 		/// </summary>
 		protected void HideElementLabelingTabPage()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HideElementLabelingTabPage");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "HideElementLabelingTabPage");
 
 			ArrayList list = new ArrayList();
 			list.AddRange(tabControlOptions.TabPages);
@@ -509,7 +509,7 @@ namespace Syrofen.Drawing.Control.Forms
 		/// </summary>
 		protected void HideEngineTabPage()
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "HideEngineTabPage");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "HideEngineTabPage");
 			ArrayList list = new ArrayList();
 			list.AddRange(tabControlOptions.TabPages);
 			tabControlOptions.TabPages.Clear();
@@ -572,7 +572,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 		private void tabControlOptions_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "tab_SelectedIndexChanged to " + tabControlOptions.SelectedIndex.ToString(CultureInfo.InvariantCulture));
+			TraceLibrary.WriteLine(HmTraceLevel.Info, this, "tab_SelectedIndexChanged to " + tabControlOptions.SelectedIndex.ToString(CultureInfo.InvariantCulture));
 
 			// Negative indices, such as the -1 set in the constructor, are skipped here.
 			if (tabControlOptions.SelectedIndex < 0 || tabControlOptions.SelectedIndex > Loaded.Length)

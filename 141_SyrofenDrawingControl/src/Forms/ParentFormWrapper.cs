@@ -266,7 +266,7 @@ namespace Syrofen.Drawing.Control.Forms
 				{
 					case Syrofen.Support.Support.FieldDataType.Integer:
 						return (int)fieldDef.GetValue( elementID );
-					case Syrofen.Support.Support.FieldDataType.Enumerated:
+					case Syrofen.Support.Support.FieldDataType.Choice:
 						if( fieldDef is IChoiceFieldDefinition )
 						{
 							IChoiceFieldDefinition choiceFieldDef = (IChoiceFieldDefinition)fieldDef;

@@ -178,9 +178,9 @@ namespace Syrofen.Framework.Adapting
 
                 else if(field is IModelingElementField
                     && (((IModelingElementField)field).SupportedModelingElementType ==
-                         ModelingElementType.PressurePipe
+                         ModelingElementType.DomainElement
                          || ((IModelingElementField)field).SupportedModelingElementType == 
-                         ModelingElementType.Generic))
+                         ModelingElementType.All))
                 {
                     // This field is looked up through its element manager with no alternative
                     // type, so the editable domain field is used rather than the modeling field
@@ -694,7 +694,7 @@ namespace Syrofen.Framework.Adapting
             // every row.
             if (selectedColumn.Field is IModelingElementField)
             {
-                if (((IModelingElementField)selectedColumn.Field).SupportedModelingElementType == ModelingElementType.Generic)
+                if (((IModelingElementField)selectedColumn.Field).SupportedModelingElementType == ModelingElementType.All)
                 {
                     return true;
                 }
@@ -713,7 +713,7 @@ namespace Syrofen.Framework.Adapting
                     DomainElementShapeType ddst = det.DomainElementShapeType();
                     switch (ddst)
                     {
-                        case DomainElementShapeType.Line:
+                        case DomainElementShapeType.Polyline:
                         case DomainElementShapeType.None:
                             return false;
                         default:
@@ -779,7 +779,7 @@ namespace Syrofen.Framework.Adapting
                     hmiidc.Add(iid);
                     // Cross section elements are held by a support element manager, so their
                     // manager is looked up through the support type id.
-                    if (met == ModelingElementType.XS)
+                    if (met == ModelingElementType.SupportElement)
                     {
                         elementManagerID = Project.DomainDataSet.SupportElementTypeID(iid);
                         dem = Project.DomainDataSet.SupportElementManager(elementManagerID);

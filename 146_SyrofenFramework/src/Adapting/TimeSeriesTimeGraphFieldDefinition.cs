@@ -52,7 +52,7 @@ namespace Syrofen.Framework.Adapting
         private double GetTimeOffsetFromSimulationStart(Unit displayUnit)
         {
             //Attempt to calculate the time offset.  We need to know the base date and Analysis start time.
-            IField startTimeField = DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeries).SupportElementField("TimeSeries_StartDateTime");
+            IField startTimeField = DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager).SupportElementField("TimeSeries_StartDateTime");
             // The cast throws if the stored start value is not a DateTime.
             DateTime seriesStartTime = (DateTime)startTimeField.GetValue(m_TimeSeriesId);
             DateTime baseDateTime = ActiveEngineLibrary.GetSimulationStartDateTime(DomainDataSet, DomainDataSet.ScenarioManager.ActiveScenarioID);

@@ -81,7 +81,7 @@ namespace Syrofen.Framework.Adapting
             // An upstream id of 0 means no start node.
             if (upstreamNodeId != 0)
             {
-                if ((DomainElementType)this.DomainDataset.DomainElementTypeID(upstreamNodeId) == DomainElementType.CrossSection)
+                if ((DomainElementType)this.DomainDataset.DomainElementTypeID(upstreamNodeId) == DomainElementType.CrossSectionNodeElementManager)
                 {
                     if ((DomainElementType)this.DomainDataset.DomainElementTypeID(aintId) == DomainElementType.InlineControl)
                     {
@@ -105,14 +105,14 @@ namespace Syrofen.Framework.Adapting
             }
             switch ((DomainElementType)this.DomainDataset.DomainElementTypeID(upstreamNodeId))
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                 case DomainElementType.ElevationConnector:
                 case DomainElementType.WaterQualityTank:
                     return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
                 case DomainElementType.BridgeCrossSection:
                     IDomainElementManager ele = this.GetDomainElementManager(upstreamNodeId);
                     return ele.DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
-                case DomainElementType.PressureTank:
+                case DomainElementType.HydropneumaticTankElementManager:
                     IDomainElementManager pressureTankManager = this.GetDomainElementManager(upstreamNodeId);
                     // Pressure tanks without a base elevation field fall back to ground elevation.
                     if (((IModelingElementType)pressureTankManager.DomainElementType()).FieldTypeExists("Physical_TankBaseElevation"))
@@ -123,11 +123,11 @@ namespace Syrofen.Framework.Adapting
                     {
                         return pressureTankManager.DomainElementField("Physical_GroundElevation", "Physical").GetValue(upstreamNodeId);
                     }
-                case DomainElementType.Reservoir:
+                case DomainElementType.IdahoReservoirElementManager:
                     return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
                 case DomainElementType.StorageVault:
                     return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(upstreamNodeId);
-                case DomainElementType.PressureJunction:
+                case DomainElementType.PressureJunctionElementManager:
                     return this.GetDomainElementManager(upstreamNodeId).DomainElementField("Physical_PressureJunctionElevation", "Physical").GetValue(upstreamNodeId);
                 default:
                     // Other upstream types keep the element's own value.

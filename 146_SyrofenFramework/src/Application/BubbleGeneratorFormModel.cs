@@ -170,7 +170,7 @@ namespace Syrofen.Framework.Application
         protected static string GetProjectFileName(IDomainDataSet domainDataSet)
         {
             IDataSourceConnection dataSourceConnection = (IDataSourceConnection)domainDataSet.DomainDataSetManager.DataSource;
-            string filename = (string)dataSourceConnection.GetConnectionProperty(ConnectionProperty.DataSourcePath);
+            string filename = (string)dataSourceConnection.GetConnectionProperty(ConnectionProperty.FileName);
 
             // For SQLite sources the database extension is removed from the path before it is
             // used.

@@ -71,7 +71,7 @@ namespace Syrofen.Framework.Application
             // Refreshes labels only for a single modified numerical engine; bulk edits of several
             // engines do not refresh.
             if (e.ElementChangeType == ElementChangeType.ElementsModified &&
-                e.ElementTypeID == (int)ModelingElementTypeEnum.NumericalEngine &&
+                e.ElementTypeID == (int)ModelingElementTypeEnum.CalculationOptions &&
                 e.ElementIds.Count == 1)
             {
                 CalculationOptionsManagerTreeViewEditorModel.Refresh(TreeNodeChangedType.LabelChanged);

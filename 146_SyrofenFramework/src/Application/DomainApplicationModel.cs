@@ -1207,7 +1207,7 @@ namespace Syrofen.Framework.Application
             // With Enterprise there is one entry per ConnectionType value, in enum order. Two
             // types with the same default extension would give a duplicate entry. Any other
             // connection type yields only the File extension.
-            if (GetDataSourceConnectionType() == ConnectionType.Enterprise)
+            if (GetDataSourceConnectionType() == ConnectionType.SqlServerDirect)
             {
                 ConnectionType[] connectionTypes = (ConnectionType[])Enum.GetValues(typeof(ConnectionType));
                 string[] fileExtensions = new string[connectionTypes.Length];
@@ -1291,7 +1291,7 @@ namespace Syrofen.Framework.Application
             }
 
             // This default applies when the setting is absent, empty or cannot be parsed.
-            return (ConnectionType)ConnectionPropertyHelper.DefaultValue(ConnectionProperty.Type);
+            return (ConnectionType)ConnectionPropertyHelper.DefaultValue(ConnectionProperty.ConnectionType);
         }
 
         /// <summary>

@@ -217,7 +217,7 @@ namespace Syrofen.Framework.Application
 		protected virtual void OpenDataSource(string astringPathTransaction, IMessageQuestionHandler aimsgHandler, IProgressIndicator aiprogressIndicator)
 		{
 			TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenDataSource", astringPathTransaction);
-			DataSource.SetConnectionProperty(ConnectionProperty.Name, astringPathTransaction);
+			DataSource.SetConnectionProperty(ConnectionProperty.FileName, astringPathTransaction);
 			// A connection type already set by a derived class is kept. Only an unset one falls
 			// back to the application default.
 			if (!DataSource.IsConnectionPropertySet(ConnectionProperty.ConnectionType))
@@ -311,7 +311,7 @@ namespace Syrofen.Framework.Application
 			// open of the saved file.
 			if (!IsFileMode) { return; }
 			GenericDataSource lgds = new GenericDataSource();
-			lgds.SetConnectionProperty(ConnectionProperty.Name, NominalPath);
+			lgds.SetConnectionProperty(ConnectionProperty.FileName, NominalPath);
 			lgds.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
 			lgds.SetConnectionProperty(ConnectionProperty.OwnershipFlag, false);
 			lgds.SetConnectionProperty(ConnectionProperty.TransactionFailure, false);

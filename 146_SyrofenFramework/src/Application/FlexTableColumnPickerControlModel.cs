@@ -395,7 +395,7 @@ namespace Syrofen.Framework.Application
 						index = DomainElementTypeLibrary.GetOrderIndex(ddst, type.Id);
 						TableTypesTable.Rows.Add( new object[]{ TextManager.Current[ StandardDomainElementTypeName.GetStandardDomainElementTypeName( type.Id ) ], type.Id, index } );
 					}
-					else if (!this.IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Node))
+					else if (!this.IsNodeConnectedPipeFlexTable && (type.DomainElementShapeType() == DomainElementShapeType.Point))
 					{
 						// only add objects that support node-linked tables
 						if (this.SupportsPipeNodeTable(type.Id))
@@ -498,11 +498,11 @@ namespace Syrofen.Framework.Application
 		{
 			switch((DomainElementType)elementTypeID)
 			{
-                case DomainElementType.Hydrant:
-                case DomainElementType.Junction:
-                case DomainElementType.PressurePipe:
-				case DomainElementType.IdahoReservoir:
-				case DomainElementType.IdahoTank:
+                case DomainElementType.IdahoHydrantElementManager:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.PressurePipeElementManager:
+				case DomainElementType.IdahoReservoirElementManager:
+				case DomainElementType.IdahoTankElementManager:
 					return false;
 				default:
 					return true;
@@ -513,10 +513,10 @@ namespace Syrofen.Framework.Application
 		{
 			switch((DomainElementType)elementTypeID)
 			{
-				case DomainElementType.Conduit:
+				case DomainElementType.ConduitElementManager:
 				case DomainElementType.Partition:
-				case DomainElementType.PressurePipe:
-				case DomainElementType.BaseValve:
+				case DomainElementType.PressurePipeElementManager:
+				case DomainElementType.BaseValveElementManager:
 				case DomainElementType.FittingElement:
                 case DomainElementType.HydraulicElement:
 					return true;

@@ -382,7 +382,7 @@ namespace Syrofen.Framework.Application
             {
                 // Follows the support-element flag set at construction.
                 if (!m_boolSupportElement)
-                    return ModelingElementType.NormalElement;
+                    return ModelingElementType.DomainElement;
                 return ModelingElementType.SupportElement;
             }
         }

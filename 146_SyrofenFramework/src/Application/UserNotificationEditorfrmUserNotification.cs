@@ -221,7 +221,7 @@ namespace Syrofen.Framework.Application
 					// elements are skipped, so the selection holds each flow element only once.
 					if ( localElementId > 0 
 						&& !elementIdsOfSameType.Contains( localElementId ) 
-						&& dataset.ModelingElementType( localElementId ) == ModelingElementType.FlowElement )
+						&& dataset.ModelingElementType( localElementId ) == ModelingElementType.DomainElement )
 					{
 						elementIdsOfSameType.Add( localElementId );
 					}
@@ -246,7 +246,7 @@ namespace Syrofen.Framework.Application
 				{
 					var modelingElementType = domainProject.DomainDataSet.ModelingElementType( localElementId );
 
-					if( modelingElementType == ModelingElementType.FlowElement )
+					if( modelingElementType == ModelingElementType.DomainElement )
 						return true;
 				}
 			}

@@ -251,7 +251,7 @@ namespace Syrofen.Framework.EditorModel
 		{
 			get
 			{
-				return FieldDataType.Real;
+				return FieldDataType.Double;
 			}
 		}
 		public string Label

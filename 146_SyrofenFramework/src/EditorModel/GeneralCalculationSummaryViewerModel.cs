@@ -96,7 +96,7 @@ namespace Syrofen.Framework.EditorModel
 				IResultField lfieldResult = null;
 
 				// Label
-				lfieldAttribute = (IEditField)Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Any, 0);
+				lfieldAttribute = (IEditField)Manager.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
 				FieldDefinitions.Add(new DomainFieldDefinition(this, lfieldAttribute, lfieldAttribute.Name, lfieldAttribute.DefaultValue));
 
 				// Element Type
@@ -190,7 +190,7 @@ namespace Syrofen.Framework.EditorModel
 
 		protected override IEditField AttributeNamed(string astringFieldName)
 		{
-			return (IEditField)Manager.DomainDataSet.FieldManager.ModelingElementField(astringFieldName, ModelingElementType.Any, 0);
+			return (IEditField)Manager.DomainDataSet.FieldManager.ModelingElementField(astringFieldName, ModelingElementType.All, 0);
 		}
 
 		protected override IEditField DomainAttributeNamed(string astringFieldName, string astringAlternativeTypeName)

@@ -614,7 +614,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				return new IField[0];
 			}
-			var  timeseriesManager = ((IModelingElementManager)domainElementManager).DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeries);
+			var  timeseriesManager = ((IModelingElementManager)domainElementManager).DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeriesElementManager);
 
 			IField timeSeriesDomainElementTypeIDField = timeseriesManager.SupportElementField("TimeSeries_DomainElementType");
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
@@ -996,7 +996,7 @@ namespace Syrofen.Framework.EditorModel
 		private bool IsTimeSeriesSupported(IDomainElementManager domainElementManager)
 		{
 			var domainDataSetType = ((IModelingElementManager) domainElementManager).DomainDataSet.DomainDataSetType();
-			return domainDataSetType.SupportElementTypeExists((int)SupportElementTypeEnum.TimeSeries);
+			return domainDataSetType.SupportElementTypeExists((int)SupportElementTypeEnum.TimeSeriesElementManager);
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace Syrofen.Framework.EditorModel
 			// The Label field is looked up for this row's own element type, because a single
 			// manager field cannot serve rows of different types.
 			int intElementTypeId		= ContextProject.DomainDataSet.DomainElementTypeID(intId);
-			IField ifield				= ContextProject.DomainDataSet.FieldManager.ModelingElementField("Label",ModelingElementType.Asset,intElementTypeId);
+			IField ifield				= ContextProject.DomainDataSet.FieldManager.ModelingElementField("Label",ModelingElementType.DomainElement,intElementTypeId);
 			object ob		= ifield.GetValue(intId);
 			string labelValue			= ob == null? string.Empty: ob.ToString();
 

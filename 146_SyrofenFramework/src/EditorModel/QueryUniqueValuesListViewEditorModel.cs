@@ -137,7 +137,7 @@ namespace Syrofen.Framework.EditorModel
 			FieldDefinitions.Add(fieldDef);
 			// Binary fields hold element ids, so this second field shows the referenced element's
 			// label next to each id.
-			QueryBuilderReferenceLabelField referenceLabelField = new QueryBuilderReferenceLabelField(this, DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.NotDefined, 0));
+			QueryBuilderReferenceLabelField referenceLabelField = new QueryBuilderReferenceLabelField(this, DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0));
 			FieldDefinitions.Add(new FieldDefinition(this, referenceLabelField, referenceLabelField.Name));
 		}
 

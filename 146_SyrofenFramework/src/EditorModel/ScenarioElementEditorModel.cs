@@ -183,7 +183,7 @@ public class ScenarioElementEditorModel : DomainElementEditorModelBase
 		}
 		catch (Exception ex)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
+			TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "ToHashtable", ex, "Error Occurring when clicking on property grid");
 		}
 		return propertyBag;
 	}

@@ -318,10 +318,10 @@ namespace Syrofen.Framework.Library
         case HmiProductBeta.Vegas:            
         case HmiProductBeta.Melrevik:
         case HmiProductBeta.Montana:
-          elementTypeID = (int)(DomainElementIds.DirectConnector);
+          elementTypeID = (int)(DomainElementIds.None);
           break;
         case HmiProductBeta.BentleyCulvert:
-          elementTypeID = (int)DomainElementIds.CulvertCrossSection;
+          elementTypeID = (int)DomainElementIds.None;
           break;
       }
 

@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Manager
         private int m_intAlternativeTypeId = -1;
         private QueryElementManagerType m_typeQueryElementManager;
         private QueryElementManagerType m_typeDefaultQueryElementManagerType;
-        private ModelingElementType m_modelingElementType = ModelingElementType.Both;
+        private ModelingElementType m_modelingElementType = ModelingElementType.DomainElement;
 
         public DomainQueryElement()
             : base()
@@ -70,7 +70,7 @@ namespace Syrofen.Framework.Manager
             {
                 if (DomainElementTypeId == 0 || !domainDS.DomainDataSetType().DomainElementTypeExists(DomainElementTypeId))
                 {
-                    if (ModelingElementType == ModelingElementType.Both)
+                    if (ModelingElementType == ModelingElementType.DomainElement)
                     {
                         return null;
                     }
@@ -81,7 +81,7 @@ namespace Syrofen.Framework.Manager
 
             if (MultipleDomainElementTypeIds == null || MultipleDomainElementTypeIds.Count == 0)
             {
-                if (ModelingElementType == ModelingElementType.Both)
+                if (ModelingElementType == ModelingElementType.DomainElement)
                 {
                     selectableManagers = new List<Domain.ISelectableManager>(
                         new Domain.ISelectableManager[]{domainDS.DomainElementManager(this.DomainElementTypeId)});
@@ -298,7 +298,7 @@ namespace Syrofen.Framework.Manager
             }
 
             // Read without a version check; files that lack the attribute get Both.
-            this.ModelingElementType = (ModelingElementType) readStream.ReadIntAttribute("ModelingElementType", (int) ModelingElementType.Both);
+            this.ModelingElementType = (ModelingElementType) readStream.ReadIntAttribute("ModelingElementType", (int) ModelingElementType.DomainElement);
         }
 
         private string FixUpSQLStatementIfRequired(string sqlStatement)

@@ -59,7 +59,7 @@ namespace Syrofen.Framework.Manager
                          // Domain elements use their standard type name and support elements use
                          // their own type label; every other kind falls back to translating the
                          // enum name.
-                         if (modelingElementType == ModelingElementType.Element)
+                         if (modelingElementType == ModelingElementType.DomainElement)
                          {
                              return TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName(DomainDataSet.DomainElementTypeID(scenarioID))];
                          }

@@ -219,7 +219,7 @@ namespace Syrofen.Framework.Manager
                         {
                             FlexTableColumnDefinition fieldDefinition = selectedFields[j];
                             IUpdatedFieldInformation updatedDomainFieldInformation = schemaUpdateResults.GetUpdatedDomainFieldInformation(flexTable.GetTableType(), fieldDefinition.Field.Name);
-                            if (updatedDomainFieldInformation.FieldUpdateType == FieldUpdateTypeEnum.FieldReplaced)
+                            if (updatedDomainFieldInformation.FieldUpdateType == FieldUpdateTypeEnum.Change)
                             {
                                 if (updatedDomainFieldInformation.IsResultField)
                                 {
@@ -312,7 +312,7 @@ namespace Syrofen.Framework.Manager
                 // Each new table starts with a single Label column of width 15.
                 flexTable.Label = this.CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNextUntitledTableName"]);
                 FlexTableColumnDefinitionCollection fields = new FlexTableColumnDefinitionCollection(1);
-                IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Any, 0);
+                IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
                 fields.Add(new FlexTableColumnDefinition(field, 15, field.Label));
                 flexTable.SetSelectedFields(fields);
             }

@@ -656,7 +656,7 @@ namespace Syrofen.Framework.Manager
 
 			switch( domainFieldType )
 			{
-				case DomainFieldType.DataProperty:
+				case DomainFieldType.SupportElementField:
 					{
 						if (fieldRow.Descriptor1 == string.Empty)
 						{
@@ -666,7 +666,7 @@ namespace Syrofen.Framework.Manager
 						}
 					}
 					break;
-				case DomainFieldType.ResultsProperty:
+				case DomainFieldType.ResultField:
 					{
 						if (fieldRow.Descriptor2 == string.Empty)
 						{

@@ -312,7 +312,7 @@ namespace Syrofen.Framework.Manager
                     for (int fieldIndex = 0; fieldIndex < fieldList.Count; fieldIndex++)
                     {
                         IUpdatedFieldInformation fieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(domainId, (string)fieldList[fieldIndex]);    
-                        if (fieldInfo.FieldUpdateType != FieldUpdateTypeEnum.Deleted)
+                        if (fieldInfo.FieldUpdateType != FieldUpdateTypeEnum.Eliminated)
                         {
                             updated.Add(fieldInfo.NewFieldName);
                         }

@@ -109,7 +109,7 @@ namespace Syrofen.Framework.Manager
 		{
 			DomainElementShapeType type = GetShapeType(domainElementTypeId);
 			// Both Node and Vertex shapes count as nodes in a profile.
-			return ((type == DomainElementShapeType.Node) || (type == DomainElementShapeType.Vertex));
+			return ((type == DomainElementShapeType.Point) || (type == DomainElementShapeType.DirectedNode));
 		}
 
 		public DomainElementShapeType GetShapeType(int domainElementTypeId)
@@ -140,7 +140,7 @@ namespace Syrofen.Framework.Manager
 		{
 			int elementTypeId = DomainDataSet.DomainElementTypeID(domainElementId);
 			DomainElementShapeType type = GetShapeType(elementTypeId);
-			return ((type == DomainElementShapeType.Node) || (type == DomainElementShapeType.Vertex));
+			return ((type == DomainElementShapeType.Point) || (type == DomainElementShapeType.DirectedNode));
 		}
 
 		public override void Read(IStorageReadStream astream, int aiVersion)

@@ -42,7 +42,7 @@ namespace Syrofen.Framework.Manager
 
                 supportElementFlexTableManagerElement.Label = CalcNextUntitledName(TextManager.Current["hfm.FlexTableManagerNextUntitledTableName"]);
                 FlexTableColumnDefinitionCollection selectedFields = new FlexTableColumnDefinitionCollection(1);
-                IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelElement, 0);
+                IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.All, 0);
                 selectedFields.Add(new FlexTableColumnDefinition(labelField, 15, labelField.Label));
 
                 supportElementFlexTableManagerElement.SetSelectedFields(selectedFields);

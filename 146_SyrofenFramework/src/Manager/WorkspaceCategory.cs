@@ -127,7 +127,7 @@ namespace Syrofen.Framework.Manager
 
         public ModelingElementType ModelingElementType
         {
-            get { return ModelingElementType.UndefinedType; }
+            get { return ModelingElementType.Unknown; }
         }
 
         public string Notes

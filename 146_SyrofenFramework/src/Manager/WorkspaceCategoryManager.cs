@@ -644,7 +644,7 @@ namespace Syrofen.Framework.Manager
                 IUpdatedFieldInformation updatedFieldInformation = schemaUpdateResults.GetUpdatedDomainFieldInformation(elementTypeID, oldFieldName);
                 // Only WorkspaceField instances are updated in place. The field object stays the
                 // same while its key becomes out of date.
-                if (updatedFieldInformation.FieldUpdateType == FieldUpdateTypeEnum.FieldModified && field is WorkspaceField)
+                if (updatedFieldInformation.FieldUpdateType == FieldUpdateTypeEnum.Change && field is WorkspaceField)
                 {
                     WorkspaceField workspaceField = (WorkspaceField)field;
                     workspaceField.UpdatePersistedFieldInformation(updatedFieldInformation);

@@ -815,7 +815,7 @@ namespace Syrofen.Framework.Manager
                                             IField elementField = null;
                                             try
                                             {
-                                                if (domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.BaseElement).FieldTypeExists(field.Name))
+                                                if (domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.All).FieldTypeExists(field.Name))
                                                 {
                                                     elementField = elementManager.ModelingElementField(field.Name);
                                                 }
@@ -1072,7 +1072,7 @@ namespace Syrofen.Framework.Manager
             {
                 case DomainElementShapeType.Undefined:
                 case DomainElementShapeType.Polygon:
-                case DomainElementShapeType.NoShape:
+                case DomainElementShapeType.None:
                     return false;
 
                 default:

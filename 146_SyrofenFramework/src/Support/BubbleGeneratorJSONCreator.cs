@@ -79,7 +79,7 @@ namespace Syrofen.Framework.Support
         public void Execute(string filePath)
         {
             m_saveLocation = filePath;
-            IDomainElementManager pipes = m_dataSet.DomainElementManager((int)DomainElementType.Pipe);
+            IDomainElementManager pipes = m_dataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
             HmIDCollection pipeIds = pipes.ElementIDs();
 
             // These three calls must stay in size, speed, colour order because GetUnits below
@@ -119,7 +119,7 @@ namespace Syrofen.Framework.Support
             switch (bubbleFieldType)
             {
                 case BubbleFieldType.Diameter:
-                    m_chosenFields[currentFieldIndex] = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.Physical, (int)DomainElementType.Pipe);
+                    m_chosenFields[currentFieldIndex] = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoPipeElementManager);
                     currentFieldIndex++;
                     switchCalled = true;
                     break;
@@ -167,7 +167,7 @@ namespace Syrofen.Framework.Support
             switch(bubbleFieldType)
             {
                 case BubbleFieldType.Diameter:
-                    chosenFields = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.Physical, (int)DomainElementType.Pipe);
+                    chosenFields = (IUnitizedField)m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[(int)bubbleFieldType], (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoPipeElementManager);
                     break;
                 case BubbleFieldType.Concentration:
                 case BubbleFieldType.Age:
@@ -244,7 +244,7 @@ namespace Syrofen.Framework.Support
             }
             else if (id == 3)
             {
-                return m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[id], (int)AlternativeType.Physical, (int)DomainElementType.Pipe).GetValues();
+                return m_dataSet.FieldManager.DomainElementField(m_dictionaryOfIdsAndResultFields[id], (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoPipeElementManager).GetValues();
             }
             else if (id > 3)
             {

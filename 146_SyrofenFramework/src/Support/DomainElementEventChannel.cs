@@ -54,8 +54,8 @@ namespace Syrofen.Framework.Support
             { return dependentAttributeIds; }
 
             // Get attribute ids for GISIds & GISIdsCount fields
-            IField gisIdsField = project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.Pipe, 0);
-            IField gisIdsCountField = project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.Pipe, 0);
+            IField gisIdsField = project.DomainDataSet.FieldManager.ModelingElementField("GISIDs", ModelingElementType.DomainElement, 0);
+            IField gisIdsCountField = project.DomainDataSet.FieldManager.ModelingElementField("HMIModelingElementGISIDsCount", ModelingElementType.DomainElement, 0);
 
             // The pair is kept symmetric: changing either field also reports the other, so a
             // listener refreshing one stays consistent with its partner.

@@ -793,7 +793,7 @@ namespace Syrofen.Framework.Support
 		/// </summary>
 		private void GetAllDictionaries(int conduitShape)
 		{
-			m_pipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			m_pipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             IField pipeActiveField = m_pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField conduitShapeField = m_pipeManager.DomainElementField("ConduitShape", "Physical");
 
@@ -817,7 +817,7 @@ namespace Syrofen.Framework.Support
 				IField barrelsField = m_pipeManager.DomainElementField("Physical_NumberOfBarrels", "Physical");
 				m_barrelsDic = (IHmIDToObjectDictionary)barrelsField.GetValues(idc);
             
-				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.Conduit, m_domainDataSet);
+				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.ConduitElementManager, m_domainDataSet);
 				lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				m_lengthDic = (IHmIDToDoubleDictionary)((IField)lengthField).GetValues(idc);
 

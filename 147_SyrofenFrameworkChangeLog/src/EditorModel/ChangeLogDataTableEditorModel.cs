@@ -294,7 +294,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SortAndFilterEelementIdsImpl", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SortAndFilterEelementIdsImpl", e);
                 // On failure, usually a bad where clause, the list is emptied and listeners are
                 // told before the exception is rethrown, so the grid does not keep stale rows.
                 ElementIds = new HmIDCollection();

@@ -59,7 +59,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
         // be a string (the db type) and never get properly looked up.
         switch (lfldActual.FieldDataType)
         {
-          case FieldDataType.Real:
+          case FieldDataType.Decimal:
             {
               // This will be the DB value, probably a numeric string. Fix it up for display with the site units.
               lo = GetFormattedValue(lfldActual, lo);

@@ -162,10 +162,10 @@ namespace Syrofen.Framework.ChangeLog.Support
                             // for this filter.
                             switch (fc1.ComparisonOperator)
                             {
-                                case ComparisonOperator.EqualTo:
+                                case ComparisonOperator.Equals:
                                     sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({1} <= {0} AND {0} <= {2})", key1, l1, u1));
                                     break;
-                                case ComparisonOperator.NotEqualTo:
+                                case ComparisonOperator.NotEquals:
                                     sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0} < {1} OR {0} > {2})", key1, l1, u1));
                                     break;
                                 case ComparisonOperator.LessThan:
@@ -203,7 +203,7 @@ namespace Syrofen.Framework.ChangeLog.Support
                         {
                             sb.Append(key1);
                             // "Db LIKE '%asdf%'"
-                            if (fc1.Field.FieldDataType == FieldDataType.Text)
+                            if (fc1.Field.FieldDataType == FieldDataType.String)
                             {
                                 // Single quotes are doubled so a quote in the value cannot end the
                                 // string literal.
@@ -211,7 +211,7 @@ namespace Syrofen.Framework.ChangeLog.Support
                                 if (fc1.ComparisonOperator == ComparisonOperator.BeginsWith)
                                 {
                                     // Switching to the like operator
-                                    sb.Append(ComparisonOperator.Contains.ComparisonOperatorText());
+                                    sb.Append(ComparisonOperator.Like.ComparisonOperatorText());
                                     // BeginsWith has no expression operator of its own. It is
                                     // written as LIKE with a trailing wildcard, so "abc" becomes
                                     // LIKE 'abc*'.
@@ -220,7 +220,7 @@ namespace Syrofen.Framework.ChangeLog.Support
                                 else
                                 {
                                     sb.Append(fc1.ComparisonOperator.ComparisonOperatorText());
-                                    if (fc1.ComparisonOperator == ComparisonOperator.Contains)
+                                    if (fc1.ComparisonOperator == ComparisonOperator.Like)
                                     {
                                         sb.Append(string.Format(System.Globalization.CultureInfo.InvariantCulture, "'%{0}%'", text1));
                                     }

@@ -382,7 +382,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
             finally
             {
                 watch.Stop();
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "BindToListViewModel", watch.Elapsed.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "BindToListViewModel", watch.Elapsed.ToString());
             }
         }
 
@@ -583,7 +583,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
             else if (e.UserState is object[])
             {
                 object[] results = e.UserState as object[];
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, (Type) results[0], (string) results[1],
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, (Type) results[0], (string) results[1],
                                        ((Stopwatch) results[2]).Elapsed + " (" + (int) results[3] +
                                        " rows)");
             }

@@ -85,11 +85,11 @@ namespace Syrofen.Framework.Windows.Forms.Application
 		/// included.
 		/// </summary>
 		public QuickAttributeSelectionUserControlModel(IDomainApplicationModel applicationModel, int domainElementType)
-			: this(applicationModel, domainElementType, ModelingElementType.Element)
+			: this(applicationModel, domainElementType, ModelingElementType.DomainElement)
 		{
 		}
 
-		private ModelingElementType m_modelingElementType = ModelingElementType.Element;
+		private ModelingElementType m_modelingElementType = ModelingElementType.DomainElement;
 		/// <summary>
 		/// Builds the map from the domain element type; a non-Element modeling type reads fields
 		/// from the support element manager instead of the domain element manager.
@@ -348,7 +348,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
                 }
                 else
                 {
-                    if (m_modelingElementType == ModelingElementType.Element)
+                    if (m_modelingElementType == ModelingElementType.DomainElement)
                     {
                         BuildDomainElementFiledCollection(m_DomainElementType, dictionaryAddedFields);
                     }

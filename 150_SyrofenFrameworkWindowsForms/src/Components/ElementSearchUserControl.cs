@@ -179,7 +179,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             try {
                 HmIDCollection idCol = DomainDataSetSearch.GetDomainElementIDsForLabel(label, true);
-                IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Links_, 0);
+                IField field = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                 IHmIDToObjectDictionary dict = (IHmIDToObjectDictionary)field.GetValues(idCol);
                 IHmIDToObjectDictionaryEnumerator enumerator = dict.GetEnumerator();
 
@@ -237,7 +237,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
         /// </summary>
         private void GetValue() {
             if(this.IsBound) {
-                IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Links_, 0);
+                IField labelField = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                 object value = this.BindingFieldDefinition.Value;
 
                 // Null and DBNull both mean nothing is bound, so the list and text are emptied.

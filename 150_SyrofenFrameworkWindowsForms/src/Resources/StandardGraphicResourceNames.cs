@@ -988,19 +988,19 @@ namespace Syrofen.Framework.Windows.Forms.Resources
             // Several element types share one icon, and "Synced" variants reuse the icon of their
             // base type. Adding a new element type needs a case here, or it shows the blank icon.
             switch ((Syrofen.Domain.DomainElementType)domainElementTypeID) {
-                case Syrofen.Domain.DomainElementType.Catchbasin:
+                case Syrofen.Domain.DomainElementType.CatchBasinElementManager:
                     return Catchbasin;
-                case Syrofen.Domain.DomainElementType.HeadwallNode:
+                case Syrofen.Domain.DomainElementType.Headwall:
                     return HeadwallNode;
-                case Syrofen.Domain.DomainElementType.Catchment:
+                case Syrofen.Domain.DomainElementType.CatchmentElementManager:
                     return Catchment;
-                case Syrofen.Domain.DomainElementType.Channel:
+                case Syrofen.Domain.DomainElementType.ChannelElementManager:
                     return Channel;
-                case Syrofen.Domain.DomainElementType.Conduit:
+                case Syrofen.Domain.DomainElementType.ConduitElementManager:
                     return Conduit;
-                case Syrofen.Domain.DomainElementType.CrossSection:
+                case Syrofen.Domain.DomainElementType.CrossSectionNodeElementManager:
                     return CrossSection;
-                case Syrofen.Domain.DomainElementType.FlowControlValve:
+                case Syrofen.Domain.DomainElementType.FCVElementManager:
                     // Flow control, pressure breaker, pressure reducing, pressure sustaining and
                     // throttle control valves, and ModelValve, all get the general purpose valve
                     // icon. This happens even though the struct also declares separate keys for
@@ -1008,44 +1008,44 @@ namespace Syrofen.Framework.Windows.Forms.Resources
                     return GeneralPurposeValve;
                 case Syrofen.Domain.DomainElementType.FlowControlValveSynced:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.Gutter:
+                case Syrofen.Domain.DomainElementType.GutterLinkElementManager:
                     return Gutter;
-                case Syrofen.Domain.DomainElementType.LateralPipe:
+                case Syrofen.Domain.DomainElementType.LateralLinkElementManager:
                     return LateralPipe;
-                case Syrofen.Domain.DomainElementType.Hydrant:
+                case Syrofen.Domain.DomainElementType.IdahoHydrantElementManager:
                     return Hydrant;
-                case Syrofen.Domain.DomainElementType.PressureJunction:
+                case Syrofen.Domain.DomainElementType.PressureJunctionElementManager:
                     return PressureJunction;
-                case Syrofen.Domain.DomainElementType.PressurePipe:
+                case Syrofen.Domain.DomainElementType.PressurePipeElementManager:
                     return PressurePipe;
-                case Syrofen.Domain.DomainElementType.Reservoir:
+                case Syrofen.Domain.DomainElementType.IdahoReservoirElementManager:
                     return Reservoir;
-                case Syrofen.Domain.DomainElementType.Tank:
+                case Syrofen.Domain.DomainElementType.IdahoTankElementManager:
                     return Tank;
-                case Syrofen.Domain.DomainElementType.Customer:
+                case Syrofen.Domain.DomainElementType.CustomerNodeElementManager:
                     return Customer;
-                case Syrofen.Domain.DomainElementType.ScadaElement:
+                case Syrofen.Domain.DomainElementType.ScadaElementManager:
                     return ScadaElement;
                 // The Synced variant gets the same icon as Customer. PressureJunctionSynced,
                 // PressurePipeSynced, PumpSynced and FlowControlValveSynced follow the same rule.
                 case Syrofen.Domain.DomainElementType.CustomerSynced:
                     return Customer;
-                case Syrofen.Domain.DomainElementType.TapNode:
+                case Syrofen.Domain.DomainElementType.TapNodeElementManager:
                     return TapNode;
-                case Syrofen.Domain.DomainElementType.JunctionChamber:
+                case Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
                     return JunctionChamber;
-                case Syrofen.Domain.DomainElementType.Manhole:
+                case Syrofen.Domain.DomainElementType.ManholeElementManager:
                     return Manhole;
-                case Syrofen.Domain.DomainElementType.Outfall:
+                case Syrofen.Domain.DomainElementType.OutfallElementManager:
                     return Outfall;
-                case Syrofen.Domain.DomainElementType.PressureBreakerValve:
+                case Syrofen.Domain.DomainElementType.PBVElementManager:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.Pond:
+                case Syrofen.Domain.DomainElementType.PondElementManager:
                     return Pond;
                 // The names cross over here. PondOutlet elements return Outlet ("outlet"), and
                 // PondOutletLink elements return the constant PondOutlet, whose key is
                 // "pondoutletlink".
-                case Syrofen.Domain.DomainElementType.PondOutlet:
+                case Syrofen.Domain.DomainElementType.PondOutletStructureElementManager:
                     return Outlet;
                 case Syrofen.Domain.DomainElementType.PondOutletLink:
                     return PondOutlet;
@@ -1053,42 +1053,42 @@ namespace Syrofen.Framework.Windows.Forms.Resources
                     return PressureJunction;
                 case Syrofen.Domain.DomainElementType.PressurePipeSynced:
                     return PressurePipe;
-                case Syrofen.Domain.DomainElementType.PressureReducingValve:
+                case Syrofen.Domain.DomainElementType.PRVElementManager:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.PressureSustainingValve:
+                case Syrofen.Domain.DomainElementType.PSVElementManager:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.Pump:
+                case Syrofen.Domain.DomainElementType.PumpElementManager:
                     return Pump;
                 // A variable speed pump returns the VariableSpeedPumpBattery key, not Pump.
-                case Syrofen.Domain.DomainElementType.VariableSpeedPump:
+                case Syrofen.Domain.DomainElementType.VariableSpeedPumpBatteryElementManager:
                     return VariableSpeedPumpBattery;
                 case Syrofen.Domain.DomainElementType.PumpSynced:
                     return Pump;
-                case Syrofen.Domain.DomainElementType.ThrottleControlValve:
+                case Syrofen.Domain.DomainElementType.TCVElementManager:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.Wetwell:
+                case Syrofen.Domain.DomainElementType.WetWellElementManager:
                     return Wetwell;
-                case Syrofen.Domain.DomainElementType.IsolationValve:
+                case Syrofen.Domain.DomainElementType.PressureIsolationValveElementManager:
                     return IsolationValve;
-                case Syrofen.Domain.DomainElementType.SpotElevation:
+                case Syrofen.Domain.DomainElementType.IdahoSpotElevationElementManager:
                     return SpotElevation;
-                case Syrofen.Domain.DomainElementType.Turbine:
+                case Syrofen.Domain.DomainElementType.TurbineElementManager:
                     return Turbine;
-                case Syrofen.Domain.DomainElementType.AirValve:
+                case Syrofen.Domain.DomainElementType.AirValveElementManager:
                     return AirValve;
-                case Syrofen.Domain.DomainElementType.HydroTank:
+                case Syrofen.Domain.DomainElementType.HydropneumaticTankElementManager:
                     return HydroTank;
-                case Syrofen.Domain.DomainElementType.SurgeValve:
+                case Syrofen.Domain.DomainElementType.SavSrvElementManager:
                     return SurgeValve;
-                case Syrofen.Domain.DomainElementType.DischargeToAtomsphere:
+                case Syrofen.Domain.DomainElementType.DischargeToAtmosphere:
                     return DischargeToAtomsphere;
                 case Syrofen.Domain.DomainElementType.RuptureDisk:
                     return RuptureDisk;
                 case Syrofen.Domain.DomainElementType.CheckValve:
                     return CheckValve;
-                case Syrofen.Domain.DomainElementType.OrificeBetweenPipes:
+                case Syrofen.Domain.DomainElementType.OrificeBetweenTwoPipes:
                     return OrificeBetwenPipes;
-                case Syrofen.Domain.DomainElementType.LinearAreaValve:
+                case Syrofen.Domain.DomainElementType.ValveWithLinearAreaChange:
                     return LinearAreaValve;
                 case Syrofen.Domain.DomainElementType.SurgeTank:
                     return SurgeTank;
@@ -1102,9 +1102,9 @@ namespace Syrofen.Framework.Windows.Forms.Resources
                     return PressureJunction;
                 case Syrofen.Domain.DomainElementType.ModelValve:
                     return GeneralPurposeValve;
-                case Syrofen.Domain.DomainElementType.PumpStation:
+                case Syrofen.Domain.DomainElementType.PumpStationElementManager:
                     return PumpStation;
-                case Syrofen.Domain.DomainElementType.LID:
+                case Syrofen.Domain.DomainElementType.LIDElementManager:
                     return LID;
                 // Blank and Transparent hold the same key "blankicon", so an unmapped type gets
                 // the same image as anything asking for Transparent.

@@ -403,7 +403,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             // cast below.
             if (FormModel is Syrofen.Framework.Windows.Forms.Application.FlexTableFormModel && FlexGridControl.TableModel is FlexTableEditorModel)
             {
-                var stats = ((FlexTableEditorModel)FlexGridControl.TableModel).GetStatistics(new StatisticType[] { StatisticType.Maximum, StatisticType.Average, StatisticType.Minimum, StatisticType.StandardDeviation, StatisticType.Sum, StatisticType.Count}, (IDomainFieldDefinition)acolumndef.FieldDefinition);
+                var stats = ((FlexTableEditorModel)FlexGridControl.TableModel).GetStatistics(new StatisticType[] { StatisticType.Maximum, StatisticType.Mean, StatisticType.Minimum, StatisticType.StandardDeviation, StatisticType.Sum, StatisticType.Count}, (IDomainFieldDefinition)acolumndef.FieldDefinition);
                 
                 // Edited values are offered only for fields that are not DomainFieldDefinition.
                 bool addEditedValues = !(acolumndef.FieldDefinition is DomainFieldDefinition);

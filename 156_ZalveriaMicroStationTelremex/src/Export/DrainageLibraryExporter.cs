@@ -173,19 +173,19 @@ namespace Zalveria.MicroStation.Telremex.Export
 
         propertyName = "InletType_DefaultCurbOpeningLength";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         double curbLength = (double)pField.GetValue(id);
         pItem->CURB.length = curbLength;
 
         propertyName = "InletType_CurbOpeningHeight";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         double curbHeight = (double)pField.GetValue(id);
         pItem->CURB.height = curbHeight;
 
         propertyName = "InletType_LocalDepression";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         value = (double)pField.GetValue(id);
         pItem->CURB.ldep = value;
         
@@ -197,7 +197,7 @@ namespace Zalveria.MicroStation.Telremex.Export
           pItem->CURB.ldep_lwr = 0;
           propertyName = "InletType_DepressionWidth";
           pField = elementManager.SupportElementField(propertyName);
-          ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+          ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
           double value1 = (double)pField.GetValue(id);
           pItem->CURB.ldep_w = value1;
         }
@@ -215,13 +215,13 @@ namespace Zalveria.MicroStation.Telremex.Export
 
         propertyName = "InletType_GrateWidth";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         double grateWidth = (double)pField.GetValue(currentID);
         pItem->GRATE.width = grateWidth;      
 
         propertyName = "InletType_DefaultGrateLength";
         pField = elementManager.SupportElementField(propertyName);
-        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters;
+        ((IUnitizedField)pField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length;
         double value = (double)pField.GetValue(currentID);
         pItem->GRATE.length = value;
 

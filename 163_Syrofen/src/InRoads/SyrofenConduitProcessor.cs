@@ -36,8 +36,8 @@ namespace Syrofen.InRoads
             AddAlternativeField( ConduitSyrofenFields.Physical_ManningsN, AlternativeType.Physical, DomainElementType.Conduit, alternativeId );
             // The side slopes use the slope unit index, while the base width uses the import's
             // length unit.
-            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.MeterPerMeter );
-            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.MeterPerMeter );
+            AddAlternativeField( "TrapezoidalChannelType_LeftSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
+            AddAlternativeField( "TrapezoidalChannelType_RightSideSlope", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, UnitConversionManager.UnitIndex.Slope );
             AddAlternativeField( "TrapezoidalChannelType_BaseWidth", AlternativeType.Physical, DomainElementType.Conduit, alternativeId, Units.LengthUnit );
 
             // Set only after every conduit field is registered.

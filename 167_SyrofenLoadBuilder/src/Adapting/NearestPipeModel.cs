@@ -157,17 +157,17 @@ namespace Syrofen.LoadBuilder.Adapting
                 // field lookup and leaves the ID field at its empty default.
                 if (PipesLayer != String.Empty)
                 {
-                    PipeIDField = LoadBuilderLibrary.FirstFieldForLayer(PipesLayer, FieldDataType.Text, "ElementId", Context.ActiveEnumDataset);
+                    PipeIDField = LoadBuilderLibrary.FirstFieldForLayer(PipesLayer, FieldDataType.String, "ElementId", Context.ActiveEnumDataset);
                 }
 
                 if (NodesLayer != String.Empty)
                 {
-                    NodeIDField = LoadBuilderLibrary.FirstFieldForLayer(NodesLayer, FieldDataType.Text, Context.ActiveEnumDataset);
+                    NodeIDField = LoadBuilderLibrary.FirstFieldForLayer(NodesLayer, FieldDataType.String, Context.ActiveEnumDataset);
                 }
 
                 if (BillingMeterLayer != String.Empty)
                 {
-                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Real, Context.ActiveEnumDataset);
+                    UsageField = LoadBuilderLibrary.FirstFieldForLayer(BillingMeterLayer, FieldDataType.Numeric, Context.ActiveEnumDataset);
                 }
 
                 DemandAssignmentStrategy = 1;
@@ -319,7 +319,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (PipeIDField == String.Empty || PipeIDField == null) { PipeIDField = (string)fields[0]; }
@@ -345,7 +345,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (NodeIDField == String.Empty || NodeIDField == null) { NodeIDField = (string)fields[0]; }
@@ -371,7 +371,7 @@ namespace Syrofen.LoadBuilder.Adapting
                 return fieldList;
             }
 
-            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text }, Context.ActiveEnumDataset);
+            IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.String }, Context.ActiveEnumDataset);
 
             if (fields.Count == 0) { fields.Add(TextManager.Current["None"]); }
             else if (BillingMeterIDField == String.Empty || BillingMeterIDField == null) { BillingMeterIDField = (string)fields[0]; }

@@ -180,7 +180,7 @@ namespace Syrofen.LoadBuilder.Adapting
 
             if (LandUseLayer != string.Empty)
             {
-               LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(LandUseLayer, FieldDataType.Text, Context.ActiveEnumDataset);
+               LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(LandUseLayer, FieldDataType.StringType, Context.ActiveEnumDataset);
             }
 
             RefreshTable = true;
@@ -278,7 +278,7 @@ namespace Syrofen.LoadBuilder.Adapting
          }
 
          IList fields = LoadBuilderLibrary.Fields(
-            layerName, new FieldDataType[] { FieldDataType.IntegerType, FieldDataType.Real },
+            layerName, new FieldDataType[] { FieldDataType.IntegerType, FieldDataType.DoubleType },
             Context.ActiveEnumDataset);
          if (fields.Count == 0)
          {
@@ -303,7 +303,7 @@ namespace Syrofen.LoadBuilder.Adapting
             listNoneOnly.Add(TextManager.Current["None"]);
             return listNoneOnly;
          }
-         IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.Text, FieldDataType.IntegerType, FieldDataType.Real }, Context.ActiveEnumDataset);
+         IList fields = LoadBuilderLibrary.Fields(layerName, new FieldDataType[] { FieldDataType.StringType, FieldDataType.IntegerType, FieldDataType.DoubleType }, Context.ActiveEnumDataset);
          if (fields.Count > 0)
          {
             if (!m_landTypeFieldSet)

@@ -256,14 +256,14 @@ namespace Syrofen.LoadBuilder.Adapting
 
         if (ServiceAreaLayer != String.Empty)
           ManholeField = LoadBuilderLibrary.FirstFieldForLayer(ServiceAreaLayer
-            , FieldDataType.Text, Context.ActiveEnumDataset);
+            , FieldDataType.String, Context.ActiveEnumDataset);
 
         if (PopulationLayer != String.Empty)
         {
           PopulationDensityTypeField = LoadBuilderLibrary.FirstFieldForLayer(PopulationLayer
             , FieldDataType.DemandCollectionIndex, Context.ActiveEnumDataset);
           PopulationDensityField = LoadBuilderLibrary.FirstFieldForLayer(PopulationLayer
-            , FieldDataType.Real, Context.ActiveEnumDataset);
+            , FieldDataType.Double, Context.ActiveEnumDataset);
         }
 
         RefreshTable = true;
@@ -387,7 +387,7 @@ namespace Syrofen.LoadBuilder.Adapting
       // String and double fields are both offered, though the default picked at start-up is a
       // string field.
       IList list = LoadBuilderLibrary.Fields(strLayer, new FieldDataType[]
-        { FieldDataType.Text, FieldDataType.Real }, Context.ActiveEnumDataset);
+        { FieldDataType.String, FieldDataType.Double }, Context.ActiveEnumDataset);
 
       // Reading the choices also picks the first field when none is selected. This getter
       // therefore has the side effect of changing ManholeField.
@@ -409,7 +409,7 @@ namespace Syrofen.LoadBuilder.Adapting
       try
       {
         m_listPopulationDensityField = LoadBuilderLibrary.Fields(strPopulationLayer, new FieldDataType[]
-        { FieldDataType.Real, FieldDataType.Text }, Context.ActiveEnumDataset);
+        { FieldDataType.Double, FieldDataType.String }, Context.ActiveEnumDataset);
       }
       catch
       {

@@ -159,7 +159,7 @@ namespace Syrofen.LoadBuilder.Adapting
           // Land type defaults to the first string field, not an identifier field, because it
           // holds a category label.
           LandTypeField = LoadBuilderLibrary.FirstFieldForLayer(
-            PopulationLayer, FieldDataType.Text, Context.ActiveEnumDataset);
+            PopulationLayer, FieldDataType.String, Context.ActiveEnumDataset);
         }
       }
       else
@@ -333,7 +333,7 @@ namespace Syrofen.LoadBuilder.Adapting
 
       // Land type accepts string and identifier-typed fields.
       m_listLandTypeField = LoadBuilderLibrary.Fields(strLayerName,
-        new FieldDataType[] { FieldDataType.Text, LataDataType }, Context.ActiveEnumDataset);
+        new FieldDataType[] { FieldDataType.String, LataDataType }, Context.ActiveEnumDataset);
 
       if (m_listPopulationIDField.Count == 0)
       {

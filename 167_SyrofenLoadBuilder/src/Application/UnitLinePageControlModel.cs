@@ -146,7 +146,7 @@ namespace Syrofen.LoadBuilder.Application
         {
           currentFieldName = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", fieldName, i++);
         }
-        Syrofen.Domain.IFieldType fieldType = alternativeType.AddFieldType(currentFieldName, FieldDataType.Real);
+        Syrofen.Domain.IFieldType fieldType = alternativeType.AddFieldType(currentFieldName, FieldDataType.DOUBLE);
         fieldType.Label = currentFieldName;
         fieldType.NumericFormatterName = Syrofen.Framework.Support.NumericFormatterLibrary.GetNumericFormatterName(Syrofen.Framework.Support.StandardNumericFormatters.GenericNumber2to8Decimals);
         // The storage unit is set to the per-day unit, and new elements take defaultValue.

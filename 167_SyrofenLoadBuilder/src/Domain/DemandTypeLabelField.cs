@@ -81,7 +81,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         public string Category

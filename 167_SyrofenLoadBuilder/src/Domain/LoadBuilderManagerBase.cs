@@ -96,7 +96,7 @@ namespace Syrofen.LoadBuilder.Domain
 
         private IField NewLabelAttributeModel()
         {
-            return new LoadBuildMethodFieldAccessor("Label", FieldDataType.Text, this);
+            return new LoadBuildMethodFieldAccessor("Label", FieldDataType.String, this);
         }
 
         /// <summary>

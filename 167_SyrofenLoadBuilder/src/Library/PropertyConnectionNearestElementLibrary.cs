@@ -653,7 +653,7 @@ namespace Syrofen.LoadBuilder.Library
                 groupName: "HMIActiveTopology");
 
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(fieldActive, ComparisonOperator.EqualTo, false);
+            filterContextCollection.Add(fieldActive, ComparisonOperator.Equals, false);
 
             // The selection is a delayed collection; its IDs are copied into memory and it is
             // disposed, so the returned collection no longer depends on it.

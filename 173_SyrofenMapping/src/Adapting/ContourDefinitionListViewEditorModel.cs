@@ -338,8 +338,8 @@ namespace Syrofen.Mapping.Adapting
 
             ContourSelectionSetSpecialValues selectionSetType;
 
-            bool spotElementsExist = domainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementTypeEnum.Spot);
-            bool isolationValveElementsExist = domainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementTypeEnum.IsolationValve);
+            bool spotElementsExist = domainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementTypeEnum.IdahoSpotElevationElementManager);
+            bool isolationValveElementsExist = domainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementTypeEnum.PressureIsolationValveElementManager);
 
             // Default to all
             selectionSetType = ContourSelectionSetSpecialValues.AllElements;

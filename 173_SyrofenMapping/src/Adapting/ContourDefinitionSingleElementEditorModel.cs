@@ -128,7 +128,7 @@ namespace Syrofen.Mapping.Adapting
 					if (field is IResultField)
 					{
 						int scenarioID = DomainDataSet.ScenarioManager.ActiveScenarioID;
-						StatisticType[] stats = new StatisticType[] { StatisticType.MinimumTransient, StatisticType.MaximumTransient };
+						StatisticType[] stats = new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum };
 						IDomainField df = (IDomainField)field;
 						HmIDCollection ids = ((IResultFieldType)df.FieldType).SupportedDomainElementTypeIDs();
 
@@ -143,7 +143,7 @@ namespace Syrofen.Mapping.Adapting
 					}
 					else
 					{
-						values = ((IFieldStatistics)field).GetStatistics(new StatisticType[] { StatisticType.MinimumTransient, StatisticType.MaximumTransient });
+						values = ((IFieldStatistics)field).GetStatistics(new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum });
 					}
 				}
 				else
@@ -540,8 +540,8 @@ namespace Syrofen.Mapping.Adapting
 			// the label field follow them. The -3 entry appears only when both spots and isolation
 			// valves exist.
 			ssicl.Add(new DictionaryEntryEx(TextManager.Current["allElements"], 0));
-			bool hasIsoValves = DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.ISOVALVE);
-			bool hasSpots = DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.SPOT);
+			bool hasIsoValves = DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.PressureIsolationValveElementManager);
+			bool hasSpots = DomainDataSet.DomainDataSetType().DomainElementTypeExists((int)DomainElementType.IdahoSpotElevationElementManager);
 
 			if (hasSpots)
 			{
@@ -600,7 +600,7 @@ namespace Syrofen.Mapping.Adapting
 							break;
 						}
 						
-						case DomainElementShapeType.LinearRun:
+						case DomainElementShapeType.Polyline:
 						{
 							gettableElementTypeIDs.Add(myDomainElementType.Id);
 							break;

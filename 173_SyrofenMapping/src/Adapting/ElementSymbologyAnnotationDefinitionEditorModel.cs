@@ -247,7 +247,7 @@ namespace Syrofen.Mapping.Adapting
 					    DomainElementManager( elementTypeID ).DomainElementType().DomainElementShapeType();
 
 				    if ( elementTypeShape != DomainElementShapeType.None &&
-					     elementTypeShape != DomainElementShapeType.Line )
+					     elementTypeShape != DomainElementShapeType.Polyline )
 				    {
 					    return true;
 				    }

@@ -136,7 +136,7 @@ namespace Syrofen.Mapping.Adapting
                 {
                     int scenario_id = DomainElementManager(element.ElementTypeID).DomainDataSet.ScenarioManager.ActiveScenarioID;
                     HmIDCollection ids = new HmIDCollection(new int[] { element.ElementTypeID });
-                    StatisticType[] stats = { StatisticType.Min, StatisticType.Max };
+                    StatisticType[] stats = { StatisticType.Minimum, StatisticType.Maximum };
                     // The estimate path uses GetStatisticsEstimate in place of the full
                     // GetStatistics computation. Both take the same scenario, ids, stats and
                     // filters.
@@ -151,12 +151,12 @@ namespace Syrofen.Mapping.Adapting
                 }
                 else if (field is ISelectableFieldStatistics)
                 {
-                    StatisticType[] stats = { StatisticType.Min, StatisticType.Max };
+                    StatisticType[] stats = { StatisticType.Minimum, StatisticType.Maximum };
                     values = ((field as ISelectableFieldStatistics).GetStatistics(stats, filters));
                 }
                 else
                 {
-                    values = (field as IFieldStatistics).GetStatistics(new StatisticType[] { StatisticType.Min, StatisticType.Max });
+                    values = (field as IFieldStatistics).GetStatistics(new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum });
                 }
             }
             else

@@ -101,7 +101,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         protected override void HandleElementsChanged(object asender, DomainElementsChangedEventArgs e)
         {
-            if (e.ElementTypeID == (int)ModelingElementType.ElementSet)
+            if (e.ElementTypeID == (int)ModelingElementType.Profile)
             {
                 switch (e.ElementChangeType)
                 {

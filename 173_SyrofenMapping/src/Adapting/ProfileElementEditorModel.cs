@@ -30,7 +30,7 @@ namespace Syrofen.Mapping.Adapting
 		/// Constructor
 		/// </summary>
 		public ProfileElementEditorModel(FieldDelegate fielddelegate, IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IProjectEventChannel projecteventchannel, IApplicationModel applicationModel) : 
-            base("ProfileUserControlProxyLabel", (int)ModelingElementType.ElementSet, amanager, anpm, achannel, aundomanager, (IDomainProject)((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject)
+            base("ProfileUserControlProxyLabel", (int)ModelingElementType.Profile, amanager, anpm, achannel, aundomanager, (IDomainProject)((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject)
 		{
             m_projecteventchannel = projecteventchannel;
             m_applicationModel = applicationModel;
@@ -50,7 +50,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         public bool HasProfileReportPath() 
         {
-            return Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.ElementSet)
+            return Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile)
                 .ModelingElementFieldTypeExists("ProfileReportPath", Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
         }
 
@@ -67,7 +67,7 @@ namespace Syrofen.Mapping.Adapting
             if (HasProfileReportPath())
             {
                 IField field =  Manager.DomainDataSet.FieldManager.ModelingElementField("ProfileReportPath",
-                    ModelingElementType.ElementSet, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
+                    ModelingElementType.Profile, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
 
                 return (bool)field.GetValue(id);
             }
@@ -84,7 +84,7 @@ namespace Syrofen.Mapping.Adapting
             if (HasProfileReportPath())
             {
                 IField field = Manager.DomainDataSet.FieldManager.ModelingElementField("ProfileReportPath",
-                    ModelingElementType.ElementSet, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
+                    ModelingElementType.Profile, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
 
                 ((Syrofen.Support.Support.IEditField)field).SetValue(ElementId, profileReportPath);
                 MakeDirty();

@@ -707,14 +707,14 @@ namespace Syrofen.Mapping.Adapting
          IList choices = new ArrayList();
 
          //Active Junctions
-         IDomainElementManager junctionMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+         IDomainElementManager junctionMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
          HmIDCollection junctionIds = junctionMgr.ElementIDs();
          IField junctionBoundaryConditionField = junctionMgr.DomainElementField("BoundaryConditionType", "BoundaryCondition");
          IField junctionIsActiveField = junctionMgr.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          IField junctionLabelField = junctionMgr.ModelingElementField("Label");
 
          //Active Reservoirs
-         IDomainElementManager reservoirMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Reservoir);
+         IDomainElementManager reservoirMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoReservoirElementManager);
          HmIDCollection reservoirIds = reservoirMgr.ElementIDs();
          IField reservoirBoundaryConditionField = reservoirMgr.DomainElementField("BoundaryConditionType", "BoundaryCondition");
          IField reservoirIsActiveField = reservoirMgr.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -774,7 +774,7 @@ namespace Syrofen.Mapping.Adapting
          if(bFoundCurrentValueInList == false && Project.DomainDataSet.Exists(currentFieldValue))
          {
             int domainElementTypeID = Project.DomainDataSet.DomainElementTypeID(currentFieldValue);
-            IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Tabular, domainElementTypeID);
+            IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, domainElementTypeID);
 
             string label = (string)labelField.GetValue(currentFieldValue);
             label = GetDisplayLabel(label, currentFieldValue, elemIdFormat);
@@ -828,47 +828,47 @@ namespace Syrofen.Mapping.Adapting
          IDomainDataSetType domaindataset = Project.DomainDataSet.DomainDataSetType();
          IList choices = new ArrayList();
 
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.NodalElement).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BaseNodeElementManager).Label,
             (int)ModelingElementType.Nodal, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ReservoirNode).Label,
-            (int)ModelingElementType.Tabular, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Tank).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoReservoirElementManager).Label,
+            (int)ModelingElementType.DomainElement, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoTankElementManager).Label,
             (int)ModelingElementType.Tank, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ThrustBlock).Label,
             (int)ModelingElementType.Pathway, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Conduit).Label,
-            (int)ModelingElementType.Conduit, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pipe).Label,
-            (int)ModelingElementType.Pipe, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pump).Label,
-            (int)ModelingElementType.Pump, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpStation).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ConduitElementManager).Label,
+            (int)DomainElementType.ConduitElementManager, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoPipeElementManager).Label,
+            (int)ModelingElementType.DomainElement, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpElementManager).Label,
+            (int)DomainElementType.PumpElementManager, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpStationElementManager).Label,
             (int)ModelingElementType.PumpStation, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Valve).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BaseValveElementManager).Label,
             (int)ModelingElementType.ControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BackflowPreventer).Label,
             (int)ModelingElementType.BackflowPreventer, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.FCV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.FCVElementManager).Label,
             (int)ModelingElementType.FlowControlValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.GPV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.GPVElementManager).Label,
             (int)ModelingElementType.GeneralPurposeValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PBV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PBVElementManager).Label,
             (int)ModelingElementType.PressureBreakerValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PRV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PRVElementManager).Label,
             (int)ModelingElementType.PressureReducingValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PSV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PSVElementManager).Label,
             (int)ModelingElementType.PressureSustainingValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PCV).Label,
             (int)ModelingElementType.PumpControlValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TCV).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TCVElementManager).Label,
             (int)ModelingElementType.ThrottleControlValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PowerGeneratingPump).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TurbineElementManager).Label,
             (int)ModelingElementType.PowerGeneratingPump, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.CheckValve).Label,
             (int)ModelingElementType.CheckValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.DiaphragmValve).Label,
             (int)ModelingElementType.DiaphragmValve, DictionaryEntryExStringType.Key));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.VariableSpeedPump).Label,
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.VariableSpeedPumpBatteryElementManager).Label,
             (int)ModelingElementType.VariableSpeedPump, DictionaryEntryExStringType.Key));
 
          return choices;
@@ -915,7 +915,7 @@ namespace Syrofen.Mapping.Adapting
                // exists, the field shows "(none)" instead of raising an error from the grid.
                try
                {
-                  IField field = drw.FieldManager.ModelingElementField("Label", ModelingElementType.Tabular, 0);
+                  IField field = drw.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                   label = (string)field.GetValue(id);
                   typeid = drw.DomainElementTypeID(id);
                }
@@ -1072,7 +1072,7 @@ namespace Syrofen.Mapping.Adapting
          {
             switch ((DomainElementType)domainElementType.Id)
             {
-               case DomainElementType.Outfall:
+               case DomainElementType.OutfallElementManager:
                   if (queryType != DrawingQueryType.Isolate)
                   {
                      // continue skips to the next type, so this one is never added. break falls
@@ -1092,7 +1092,7 @@ namespace Syrofen.Mapping.Adapting
                case DomainElementType.WaterLink:
                case DomainElementType.Composed1DDomainElement:
                case DomainElementType.Meter:
-               case DomainElementType.Orifice:
+               case DomainElementType.BaseOrifice:
                   continue;
             }
             availableElementTypeIds.Add(domainElementType.Id);
@@ -1113,12 +1113,12 @@ namespace Syrofen.Mapping.Adapting
                DomainElementType type = (DomainElementType)domainElementType.Id;
                switch (type)
                {
-                  case DomainElementType.LateralPipeline:
+                  case DomainElementType.LateralLinkElementManager:
                   case DomainElementType.Conveyance:
                   case DomainElementType.Subsecond:
                   case DomainElementType.Pipeline:
                   case DomainElementType.CustomLinkElement:
-                  case DomainElementType.Outfall:
+                  case DomainElementType.OutfallElementManager:
                   case DomainElementType.WaterLink:
                      continue;
                }

@@ -347,7 +347,7 @@ namespace Syrofen.Mapping.Application
 				// Find the Label field.
 				IField labelField =
 					CurrentDomainDataSet.FieldManager.ModelingElementField(
-						"Label", ModelingElementType.Node, 0);
+						"Label", ModelingElementType.DomainElement, 0);
 
 				ArrayList labels = new ArrayList();
 

@@ -1505,7 +1505,7 @@ namespace Syrofen.Mapping.Application
 						case DomainElementShapeType.CompressedStationInvert:
 							this.m_elementTypeIdToTreeNodeTypeMap[typeId] = ElementSymbologyTreeNodeType.NodeElementType;
 							break;
-						case DomainElementShapeType.Line:
+						case DomainElementShapeType.Polyline:
 							this.m_elementTypeIdToTreeNodeTypeMap[typeId] = ElementSymbologyTreeNodeType.LinkElementType;
 							break;
 						case DomainElementShapeType.Polygon:

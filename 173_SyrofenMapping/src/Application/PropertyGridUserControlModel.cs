@@ -629,7 +629,7 @@ namespace Syrofen.Mapping.Application
 				return false;
 			}
 
-			return DomainDataSet.ModelingElementType( id ) == ModelingElementType.Element;
+			return DomainDataSet.ModelingElementType( id ) == ModelingElementType.DomainElement;
 		}
 
 		private string GetLabelForID(int id)
@@ -739,7 +739,7 @@ namespace Syrofen.Mapping.Application
 		{
 			get
 			{
-				return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0);
+				return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 			}
 		}
 

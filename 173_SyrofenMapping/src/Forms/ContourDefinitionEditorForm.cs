@@ -384,7 +384,7 @@ namespace Syrofen.Mapping.Forms
       this.fgcColorMap.IsDockingWindow = false;
       this.fgcColorMap.ListViewMode = false;
       this.fgcColorMap.Name = "fgcColorMap";
-      this.fgcColorMap.QueryModelingElementType = Syrofen.Domain.ModelingElementType.None;
+      this.fgcColorMap.QueryModelingElementType = Syrofen.Domain.ModelingElementType.All;
       this.fgcColorMap.RefreshAfterGlobalEdit = false;
       this.helpProviderSyrofenForm.SetShowHelp(this.fgcColorMap, ((bool)(resources.GetObject("fgcColorMap.ShowHelp"))));
       this.fgcColorMap.SupportsColumnTooltips = false;

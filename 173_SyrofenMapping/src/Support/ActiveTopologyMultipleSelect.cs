@@ -650,13 +650,13 @@ namespace Syrofen.Mapping.Support
 				// shape type falls to the polygon path.
 				switch (elementShapeType)
 				{
-					case DomainElementShapeType.Pull:
+					case DomainElementShapeType.DirectedNode:
 					case DomainElementShapeType.Point:
-					case DomainElementShapeType.Anyshape:
+					case DomainElementShapeType.ReferenceNode:
 						NodeTypes.Add(elementTypeId);
 						break;
 
-					case DomainElementShapeType.Push:
+					case DomainElementShapeType.Polyline:
 						LinkTypes.Add(elementTypeId);
 						break;
 				}

@@ -644,7 +644,7 @@ namespace Syrofen.Mapping.Support
         InitializeContourField();
       }
 
-      DomainFieldType fieldType = DomainFieldType.ElementInputField;
+      DomainFieldType fieldType = DomainFieldType.DomainElementField;
       string fieldName = string.Empty;
       string fieldDescriptor1 = string.Empty;
       string fieldDescriptor2 = string.Empty;
@@ -708,7 +708,7 @@ namespace Syrofen.Mapping.Support
 
       // The actual field will be initialized after all of the domain datasets have been read.
       // We don't want to lose track of the field name in case all of the fields have not been read in yet.
-      m_fieldType = (DomainFieldType) xmlStream.ReadIntAttribute("FieldType", (int) DomainFieldType.ElementInputField);
+      m_fieldType = (DomainFieldType) xmlStream.ReadIntAttribute("FieldType", (int) DomainFieldType.DomainElementField);
       m_fieldName = xmlStream.ReadStringAttribute("FieldName", string.Empty);
       m_fieldDescriptor1 = xmlStream.ReadStringAttribute("FieldDescriptor1", string.Empty);
       m_fieldDescriptor2 = xmlStream.ReadStringAttribute("FieldDescriptor2", string.Empty);

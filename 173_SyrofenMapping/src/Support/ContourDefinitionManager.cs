@@ -100,7 +100,7 @@ namespace Syrofen.Mapping.Support
                     {
                         switch (updatedFieldInfo.FieldUpdateType)
                         {
-                        case FieldUpdateTypeEnum.Value:
+                        case FieldUpdateTypeEnum.Change:
                             contourDefinition.InitializeContourField(updatedFieldInfo);
                             didUpdateValues = true;
                             break;

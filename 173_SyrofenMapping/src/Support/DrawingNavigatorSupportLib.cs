@@ -249,7 +249,7 @@ namespace Syrofen.Mapping.Support
                 {
                     m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField(
                         "Label",
-                        ModelingElementType.Label, 0);
+                        ModelingElementType.DomainElement, 0);
                 }
 
                 return m_fieldLabel;

@@ -379,7 +379,7 @@ namespace Syrofen.Mapping.Support
 
                     // This assumes the update results always return an object for every field
                     // name. A null result would throw here.
-                    if (fieldUpdateResults.FieldUpdateType == FieldUpdateTypeEnum.FieldRenamed)
+                    if (fieldUpdateResults.FieldUpdateType == FieldUpdateTypeEnum.Change)
                     {
                         string enclosedFieldNameProperties  = FreeFormFieldFormatter.EnclosedFreeFormTextForField(fieldNameProperties.Name);
                         string enclosedNewFieldName         = FreeFormFieldFormatter.EnclosedFreeFormTextForField(fieldUpdateResults.NewFieldName);

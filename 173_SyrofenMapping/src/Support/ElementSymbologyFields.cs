@@ -762,7 +762,7 @@ namespace Syrofen.Mapping.Support
 			// Only a rename of the persisted field is followed here. Any other kind of update
 			// leaves FieldName unchanged, and the existing data type is kept.
 			IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(ElementTypeID, this.FieldName.Name);
-			if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.NameChanged)
+			if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Change)
 			{
 				FieldName = new GenericFieldNameProperties(updatedFieldInfo.NewFieldName, string.Empty, this.FieldName.FieldDataType);
 			}

@@ -97,7 +97,7 @@ namespace Syrofen.Mapping.Support
                 if (m_fieldLabel == null)
                 {
                     // Cached after the first lookup, for the node type and index 0.
-                    m_fieldLabel = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0);
+                    m_fieldLabel = this.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                 }
                 return m_fieldLabel;
             }

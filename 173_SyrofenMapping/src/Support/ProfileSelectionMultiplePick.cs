@@ -470,7 +470,7 @@ namespace Syrofen.Mapping.Support
 			{
 				switch( elem.DomainElementShapeType() )
 				{
-					case DomainElementShapeType.Link:
+					case DomainElementShapeType.Polyline:
 						// These link type ids are left out, so their elements are neither joined
 						// as links nor counted as valid picks.
 						if(elem.Id != 10 &&
@@ -479,7 +479,7 @@ namespace Syrofen.Mapping.Support
 							LinkTypes.Add(elem.Id);
 						}
 						break;
-					case DomainElementShapeType.Node:
+					case DomainElementShapeType.Point:
 					case DomainElementShapeType.Polygon:
 						// Polygon-shaped types are cached as node types as well, apart from the
 						// excluded ids.

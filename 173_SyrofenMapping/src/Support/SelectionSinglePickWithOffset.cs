@@ -225,7 +225,7 @@ namespace Syrofen.Mapping.Support
             //convert the point based on the type of element, since lines and polygons can be complex shapes
             //there may be offsets from multiple segments to compensate in Z and C factors
             
-            if (domainElementShapeType == DomainElementShapeType.ePolyline)
+            if (domainElementShapeType == DomainElementShapeType.Polyline)
             {
                 // Reads the polyline vertices from the element's geometry field for the segment
                 // search.

@@ -120,7 +120,7 @@ namespace Syrofen.Mapping.Support {
         /// </summary>
         public ModelingElementType ModelingElementType {
             get {
-                return ModelingElementType.Invalid;
+                return ModelingElementType.Unknown;
             }
         }
 

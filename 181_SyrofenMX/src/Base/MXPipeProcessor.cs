@@ -460,7 +460,7 @@ namespace Syrofen.MX.Base
                             (int)altType, (int)domType, altID);
 
             if (workingUnit != UnitConversionManager.UnitIndex._default
-                && workingUnit != UnitConversionManager.UnitIndex.UnitlessUnit)
+                && workingUnit != UnitConversionManager.UnitIndex.Dimensionless)
             {
                 ((IUnitizedField)tempField).WorkingUnitIndex = workingUnit;
             }

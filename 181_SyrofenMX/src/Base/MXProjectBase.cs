@@ -94,7 +94,7 @@ namespace Syrofen.MX.Base
 			// overwrites the stored name.
 			if (!DomainDataSet.DomainDataSetType().FieldTypeExists(MXFileNameField))
 			{
-				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.Text);
+				DomainDataSet.DomainDataSetType().AddFieldType(MXFileNameField, FieldDataType.String);
 			}
 
 			// The "as" cast gives null if the field does not implement IEditField, and SetValue

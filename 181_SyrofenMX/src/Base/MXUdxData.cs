@@ -197,25 +197,25 @@ namespace Syrofen.MX.Base
 			
 			m_pArray[m_LibraryItem] = new ElementUdxData(
                 "LibraryItem", "MX Drainage Data", 
-                TextManager.Current["LibraryItem"], FieldDataType.Text,
+                TextManager.Current["LibraryItem"], FieldDataType.String,
                 1, true, true, false);
 
 			m_pArray[m_LibraryItemDescription] = new ElementUdxData(
                 "LibraryItemDescription", "MX Drainage Data",
-                TextManager.Current["LibraryItemDescription"], FieldDataType.Text,
+                TextManager.Current["LibraryItemDescription"], FieldDataType.String,
                 2, true, true, false);
 
             // This is the only field whose display name is a literal rather than localised text,
             // and the only one used for links only.
             m_pArray[m_OffsetStringName] = new ElementUdxData(
                 "OffsetStringName", "MX Drainage Data",
-                "Offset String Name", FieldDataType.Text,
+                "Offset String Name", FieldDataType.String,
                 8, false, true, false);
 
 			// NetworkName is stored last in the array but shows first, because its order is 0.
 			m_pArray[m_NetworkName] = new ElementUdxData(
                 "NetworkName", "MX Drainage Data",
-                TextManager.Current["NetworkName"], FieldDataType.Text,
+                TextManager.Current["NetworkName"], FieldDataType.String,
                 0, true, true, false);
 		}
         
@@ -455,7 +455,7 @@ namespace Syrofen.MX.Base
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.MeterPerMeter;
+				return UnitConversionManager.UnitIndex.Slope;
 			}
 		}
 	}

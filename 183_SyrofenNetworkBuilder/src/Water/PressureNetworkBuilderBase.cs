@@ -480,13 +480,13 @@ namespace  Syrofen.NetworkBuilder.Water
 			DomainElementType domainElementType = (DomainElementType)IdElementTypeMap[id];
 			switch(domainElementType)
 			{
-				case	DomainElementType.BaseIdahoNode:
+				case	DomainElementType.BaseIdahoNodeElementManager:
 					return	IdahoVertexTypes.Junction;
-				case	DomainElementType.BaseIdahoReservoir:
+				case	DomainElementType.IdahoReservoirElementManager:
 					return	IdahoVertexTypes.Reservoir;
-				case	DomainElementType.BaseIdahoTank:
+				case	DomainElementType.IdahoTankElementManager:
 					return	IdahoVertexTypes.Tank;
-				case	DomainElementType.Hydrant:
+				case	DomainElementType.IdahoHydrantElementManager:
 					return	IdahoVertexTypes.Hydrant;
 				// A surge tank with no type value stays a surge tank, and a differential one
 				// becomes a tank. Any other type stays a surge tank only if it has a check valve;
@@ -515,9 +515,9 @@ namespace  Syrofen.NetworkBuilder.Water
 					}
 					return IdahoVertexTypes.Tank;
 				}
-				case	DomainElementType.AirValve:
+				case	DomainElementType.AirValveElementManager:
 					return	IdahoVertexTypes.AirValve;
-				case	DomainElementType.Hmi_Hammer_HydropneumaticTank:
+				case	DomainElementType.HydropneumaticTankElementManager:
 				{
 					if (this.IsFindNearestElementOfTypeTrace)
 					{
@@ -525,9 +525,9 @@ namespace  Syrofen.NetworkBuilder.Water
 					}
 					return	IdahoVertexTypes.Tank;					
 				}
-				case	DomainElementType.Hmi_Hammer_SavsrvValve:
+				case	DomainElementType.SavSrvElementManager:
 					return	IdahoVertexTypes.SavSrv;
-				case	DomainElementType.Hmi_Hammer_DischargeToAtmosphereVertex:
+				case	DomainElementType.DischargeToAtmosphere:
 					return	IdahoVertexTypes.DischargeToAtmosphere;
 				case	DomainElementType.RuptureDisk:
 					return  IdahoVertexTypes.RuptureDisk;
@@ -691,7 +691,7 @@ namespace  Syrofen.NetworkBuilder.Water
 		#region concrete Methods
 		public		bool							IsIsolationValveType(int elementType)
 		{
-			return (elementType == (int)DomainElementType.ProsPipeNetwork_Operations_IsolationValve ? true : false);
+			return (elementType == (int)DomainElementType.PressureIsolationValveElementManager ? true : false);
 		}
 
 		public		IDomainElementManager			IsolationValveManager
@@ -700,7 +700,7 @@ namespace  Syrofen.NetworkBuilder.Water
 			{
 				if(m_isoMan == null)
 				{
-					m_isoMan = m_dataSet.DomainElementManager((int)DomainElementType.ProsPipeNetwork_Operations_IsolationValve);
+					m_isoMan = m_dataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager);
 				}
 				return m_isoMan;
 			}

@@ -72,7 +72,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Adapting
         /// <summary>
         /// Always reports String, whatever the wrapped definition's type.
         /// </summary>
-        public FieldDataType FieldDataType { get { return FieldDataType.Text; } }
+        public FieldDataType FieldDataType { get { return FieldDataType.String; } }
         public Unit       StorageUnit { get { return AttributeDefinition.StorageUnit; } }
         public string     UnitLabel { get; private set; }
         public Type       Type { get { return AttributeDefinition.Type; } }

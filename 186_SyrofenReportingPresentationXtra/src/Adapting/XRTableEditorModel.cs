@@ -87,7 +87,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Adapting
             if (
                 TabularReportSection is IFlexTableReportSection)
             {
-                if (((IFlexTableReportSection)TabularReportSection).GetFlexTableColumnDefinitionAt(i).Field.FieldDataType == FieldDataType.Real)
+                if (((IFlexTableReportSection)TabularReportSection).GetFlexTableColumnDefinitionAt(i).Field.FieldDataType == FieldDataType.Double)
                 {
                     return ColumnDefinitionHorizontalAlignment.Right;
                 }

@@ -80,22 +80,22 @@ namespace Syrofen.SCADA.Domain.Application.Import
 				case "InitialSettings_TankInitialElevation":
 				case "InitialSettings_TankInitialLevel":
 					// Tank RENDATIA and level both use elevation units; an RENDATIA valve setting does too.
-					return UnitConversionManager.UnitIndex.Meters;
+					return UnitConversionManager.UnitIndex.Elevation;
 				case "InitialSettings_FlowSetting":
-					return UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+					return UnitConversionManager.UnitIndex.Flow;
 				case "InitialSettings_HeadlossCoefficient":
 				case "InitialSettings_RelativeSpeedFactor":
-					return UnitConversionManager.UnitIndex.UnitlessUnit;
+					return UnitConversionManager.UnitIndex.Dimensionless;
 				case "InitialSettings_RelativeClosure":
-					return UnitConversionManager.UnitIndex.PercentPercent;
+					return UnitConversionManager.UnitIndex.Percent;
 				case "ValvePressureType_ValvePressureSetting":
-					return UnitConversionManager.UnitIndex.Pascals;
+					return UnitConversionManager.UnitIndex.Pressure;
 				case "ValveRENDATIAType_ValveRENDATIASetting":
-					return UnitConversionManager.UnitIndex.Meters;
+					return UnitConversionManager.UnitIndex.Elevation;
 				case "ValveSetting":
 				case "PipeStatus":
 				case "PumpStatus":
-					return UnitConversionManager.UnitIndex.UnitlessUnit;
+					return UnitConversionManager.UnitIndex.Dimensionless;
 				default:
 					throw new System.Exception( "Unhandled or unknown field name in PressureEngineInitialSettingsTarget::GetTargetUnit (" + targetFieldName + ")" );
 			}

@@ -22,7 +22,7 @@ namespace Syrofen.SCADA.Forms.Library
          // empty member array throws here.
          if (String.IsNullOrEmpty(domainElementTypeName))
          {
-            attributes.Add(new DictionaryEntryEx(typeMembers[0].Label, typeMembers[0].EnumerationValue, DictionaryEntryExStringType.Key));
+            attributes.Add(new DictionaryEntryEx(typeMembers[0].Label, typeMembers[0].EnumerationValue, DictionaryEntryExStringType.Label));
 
             for (int i = 0; i < typeMembers.Length; i++)
             {
@@ -30,7 +30,7 @@ namespace Syrofen.SCADA.Forms.Library
 
                if (typeMember.EnumerationValue < 0)
                {
-                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Key));
+                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Label));
                }
             }
          }
@@ -45,7 +45,7 @@ namespace Syrofen.SCADA.Forms.Library
 
                if (supportedElementTypes != null && Array.IndexOf(supportedElementTypes, domainElementTypeName) > -1)
                {
-                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Key));
+                  attributes.Add(new DictionaryEntryEx(typeMember.Label, typeMember.EnumerationValue, DictionaryEntryExStringType.Label));
                }
             }
          }

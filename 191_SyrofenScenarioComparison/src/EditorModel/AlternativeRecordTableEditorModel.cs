@@ -350,16 +350,16 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 		/// </summary>
 		protected virtual void NewFieldDefinitions(IFieldType fieldType, IField fieldAlt1, IField fieldAlt2, out FieldDefinitionBase afd1, out FieldDefinitionBase afd2) {
 			switch (fieldType.FieldDataType()) {
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					afd1 = new ScenarioComparisonUnitizedDomainFieldDefinition(this, fieldAlt1, NumericPresentationManager[fieldType.NumericFormatterName]);
 					afd2 = new ScenarioComparisonUnitizedDomainFieldDefinition(this, fieldAlt2, NumericPresentationManager[fieldType.NumericFormatterName]);
 					break;
 
-				case FieldDataType.Boolean:
-				case FieldDataType.Real:
-				case FieldDataType.Integer:
-				case FieldDataType.LongText:
-				case FieldDataType.Text:
+				case FieldDataType.Bool:
+				case FieldDataType.Float:
+				case FieldDataType.Int:
+				case FieldDataType.Long:
+				case FieldDataType.String:
 					afd1 = new ScenarioComparisonDomainFieldDefinition(this, fieldAlt1);
 					afd2 = new ScenarioComparisonDomainFieldDefinition(this, fieldAlt2);
 					break;

@@ -94,16 +94,16 @@ namespace Syrofen.ScenarioComparison.EditorModel
 		{
 			switch (FieldDataType)
 			{
-				case FieldDataType.Text:
-				case FieldDataType.Integer:
-				case FieldDataType.Boolean:
+				case FieldDataType.String:
+				case FieldDataType.Int:
+				case FieldDataType.Bool:
 				case FieldDataType.IntArray:
 				case FieldDataType.DoubleArray:
 				case FieldDataType.Referenced:
 				case FieldDataType.CollectionList:
 					return null;
 
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					return double.NaN;
 
 				default:

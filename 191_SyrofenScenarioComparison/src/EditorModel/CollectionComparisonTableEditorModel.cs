@@ -289,14 +289,14 @@ namespace Syrofen.ScenarioComparison.EditorModel
                 FieldDefinitionBase def1, def2;
                 switch (fieldType.FieldDataType())
                 {
-                    case FieldDataType.Real:
+                    case FieldDataType.Double:
                         def1 = new UnitizedDomainFieldDefinition(this, field1, fieldType.Name, fieldType.DefaultValue(), NumericPresentationManager[fieldType.NumericFormatterName]);
                         def2 = new UnitizedDomainFieldDefinition(this, field2, fieldType.Name, fieldType.DefaultValue(), NumericPresentationManager[fieldType.NumericFormatterName]);
                         break;
 
-                    case FieldDataType.Boolean:
-                    case FieldDataType.Integer:
-                    case FieldDataType.Text:
+                    case FieldDataType.Bool:
+                    case FieldDataType.Int:
+                    case FieldDataType.String:
                     case FieldDataType.IntArray:
                     case FieldDataType.DoubleArray:
                         def1 = new DomainFieldDefinition(this, field1, fieldType.Name, fieldType.DefaultValue());

@@ -39,7 +39,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.Text; }
+         get { return FieldDataType.String; }
       }
 
       public IDictionary GetValues(HmIDCollection ids)

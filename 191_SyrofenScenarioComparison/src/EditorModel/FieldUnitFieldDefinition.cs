@@ -21,7 +21,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
       //Determine if Field Data Type is Numeric
       IFieldType fieldType = this.FieldTypeList[aposition];
 
-      if ((fieldType.FieldDataType() == FieldDataType.Real))
+      if ((fieldType.FieldDataType() == FieldDataType.Numeric))
       {
         // Unit label follows the display unit of the formatter that the field type names.
         return NumericPresentationManager[fieldType.NumericFormatterName].DisplayUnit.Label;

@@ -46,7 +46,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 				case FieldDataType.EnumeratedType: 
 					valStr = GetStringForEnum(field, val); 
 					break;
-				case FieldDataType.Real: 
+				case FieldDataType.Double: 
 					valStr = GetStringForReal(field, val); 
 					break;
 				case FieldDataType.Referenced: 

@@ -213,7 +213,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = aparentNodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetChildTreeNodeModels", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetChildTreeNodeModels", string.Format("{0} not handled", nodeType));
             return new ITreeNodeModel[0];
 
         }
@@ -326,7 +326,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = anodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetIndexOfImage", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetIndexOfImage", string.Format("{0} not handled", nodeType));
             // Unknown node kinds are traced and get the invalid image index instead of throwing.
             return (int)TreeNodeImages.InvalidImageIndex;
         }
@@ -439,7 +439,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = anodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetNodeModelPathBasic", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetNodeModelPathBasic", string.Format("{0} not handled", nodeType));
             return new ITreeNodeModel[0];
 
         }
@@ -702,7 +702,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = aparentNodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AddElementBasic", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AddElementBasic", string.Format("{0} not handled", nodeType));
             // Any atype other than zero is traced and adds nothing.
             return null;
         }

@@ -103,7 +103,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
                     }
                     catch (Exception e)
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Release, e.Message);
+                        TraceLibrary.WriteLine(HmTraceLevel.Error, e.Message);
                     }
                 }
             }
@@ -249,7 +249,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
             // Only unitized fields use the tolerance; every other type uses a strict <>
             // comparison.
-            AddOuterWhereStatement(sb, fieldType.Name, fieldType.FieldDataType() == FieldDataType.Real);
+            AddOuterWhereStatement(sb, fieldType.Name, fieldType.FieldDataType() == FieldDataType.Unitized);
             return sb.ToString();
         }
 
@@ -415,7 +415,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
             sb.Append("WHERE Data1.DomainElementID = Data2.DomainElementID AND ((Data1.ItemIndex = Data2.ItemIndex AND ");
             switch (fieldDataType)
             {
-                case FieldDataType.Real:
+                case FieldDataType.Unitized:
                     {
                         // Unitized values are equal within the tolerance. A NULL on either side
                         // makes Abs return NULL, so such a row is not reported as a value
@@ -423,7 +423,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
                         sb.Append(string.Format(CultureInfo.InvariantCulture, "Abs(Data1.{0} - Data2.{0}) > {1}", fieldTypeName, FuzzyComparisonDiff.ToString("G", CultureInfo.InvariantCulture)));
                         break;
                     }
-                case FieldDataType.Text:
+                case FieldDataType.String:
                     {
                         // In SQL, <> with a NULL operand is not true. The explicit IS NULL checks
                         // make a value on only one side count as a difference, while NULL on both

@@ -171,12 +171,12 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 			sb.Append( "WHERE Data1.DomainElementID = Data2.DomainElementID AND " );
 			switch ( fieldDataType )
 			{
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					// A double counts as changed only when the values differ by more than the
 					// tolerance; for example 1.0000005 and 1.0 are treated as equal.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "Abs(Data1.{0} - Data2.{0}) > {1};", fieldTypeName, FuzzyComparisonDiff.ToString( "G", CultureInfo.InvariantCulture ) ) );
 					break;
-				case FieldDataType.Text:
+				case FieldDataType.String:
 					// NOTE:  Need to explicitly handle case where one of the values is NULL.  Unlike other comparisons (E.G. 1 != NULL), again unlike almost every other programming environment, Sqlite seems to treat that comparison as always false.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "(Data1.{0} <> Data2.{0} OR (Data1.{0} IS NULL AND NOT Data2.{0} IS NULL) OR (NOT Data1.{0} IS NULL AND Data2.{0} IS NULL));", fieldTypeName ) );
 					break;
@@ -336,11 +336,11 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
 			switch ( fieldDataType )
 			{
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "Abs(Data1.{0} - Data2.{0}) > {1}",
 						fieldTypeName, FuzzyComparisonDiff.ToString( "G", CultureInfo.InvariantCulture ) ) );
 					break;
-				case FieldDataType.Text:
+				case FieldDataType.String:
 					// NOTE:  Need to explicitly handle case where one of the values is NULL.  Unlike other comparisons (E.G. 1 != NULL), again unlike almost every other programming environment, Sqlite seems to treat that comparison as always false.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "(Data1.{0} <> Data2.{0} OR (Data1.{0} IS NULL AND NOT Data2.{0} IS NULL) OR (NOT Data1.{0} IS NULL AND Data2.{0} IS NULL))",
 						fieldTypeName ) );

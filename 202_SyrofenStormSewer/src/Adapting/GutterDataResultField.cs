@@ -144,7 +144,7 @@ namespace Syrofen.StormSewer.Adapting
         {
             get 
             { 
-                return FieldDataType.Referenced;
+                return FieldDataType.Object;
             }
         }
 

@@ -67,7 +67,7 @@ namespace Syrofen.StormSewer.Application
       switch ((HmiProductBeta)ApplicationModel.Description.HmiProduct)
       {
         case HmiProductBeta.StormSewer:
-        case HmiProductBeta.Zendadex:
+        case HmiProductBeta.SewerCad:
         case HmiProductBeta.HammerAndHadden:
         case HmiProductBeta.HammerSewer:
           return true;

@@ -315,7 +315,7 @@ namespace Syrofen.StormSewer.Application
 
         private void libraryForm_Disposed(object sender, EventArgs e)
             {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, typeof(StormSewerEngineeringLibrariesForm), "Disposed");
             }
 
         } //lend class

@@ -221,12 +221,12 @@ namespace Syrofen.StormSewer.Application
 			{
 				IField isBoundaryField = elementManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection outfallFilters = new FilterContextCollection();
-				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				outfallFilters.Add(isBoundaryField, ComparisonOperator.NotEquals, (int)BoundaryConditionTypeEnum.BoundaryElement);
 				outfallIDs = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
 				IField headwallIsBoundaryField = headwallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 				FilterContextCollection headwallFilters = new FilterContextCollection();
-				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionTypeEnum.BoundaryElement);
+				headwallFilters.Add(headwallIsBoundaryField, ComparisonOperator.NotEquals, (int)BoundaryConditionTypeEnum.BoundaryElement);
 
 				headwallIDs = (HmIDCollection)headwallManager.SelectElementIDs(new SortContextCollection(), outfallFilters);
 
@@ -839,7 +839,7 @@ namespace Syrofen.StormSewer.Application
 			IDomainElementManager elementManager = domainDataSet.DomainElementManager(pondInletElementType);
 
 			FilterContextCollection filters = new FilterContextCollection();
-			FilterContext pondFilter = new FilterContext(uniqueField, ComparisonOperator.EqualTo, pondID);
+			FilterContext pondFilter = new FilterContext(uniqueField, ComparisonOperator.Equals, pondID);
 			filters.Add(pondFilter);
 
 			IScenario currentScenario = (IScenario)domainDataSet.ScenarioManager.Element(domainDataSet.ScenarioManager.ActiveScenarioID);

@@ -164,7 +164,7 @@ namespace Syrofen.StormSewer.Drawing
 				}
 				catch (Exception Ex)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Release,Ex.Message);
+					TraceLibrary.WriteLine(HmTraceLevel.Error,Ex.Message);
 				}
 			}
 

@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.Library
 
             // Direct references take their target type from the field type itself. Every other
             // field has to declare the target through its associated action settings.
-            if (field.FieldDataType == FieldDataType.Referenced && field is IReferenceField)
+            if (field.FieldDataType == FieldDataType.Reference && field is IReferenceField)
             {
                 IReferenceField referenceField = (IReferenceField)field;
                 IElementType referenceElementType = ((IDomainField)field).FieldType.GetReferenceElementType();
@@ -154,21 +154,21 @@ namespace Syrofen.StormSewer.Library
         {
             switch (field.FieldDataType)
             {
-                case FieldDataType.Boolean:
+                case FieldDataType.Bool:
                     return new DomainFieldDefinition(editorModel, field, field.Name, null);
-                case FieldDataType.Text:
-                case FieldDataType.LongText:
+                case FieldDataType.String:
+                case FieldDataType.LongString:
                     return new DomainFieldDefinition(editorModel, field, field.Name, string.Empty);
                 case FieldDataType.Integer:
                     return new DomainFieldDefinition(editorModel, field, field.Name, 0);
-                case FieldDataType.Referenced:
+                case FieldDataType.Reference:
                 case FieldDataType.SupportReference:
                     // Reference fields get no extra commands here, while real fields at the next
                     // case get an empty collection.
                     return NewDomainFieldDefinition(editorModel, npm, project, field as IDomainField, (CommandItemCollection)null); 
                 case FieldDataType.DateTime:
                     return new DomainDateTimeFieldDefinition(editorModel, field, field.Name, DateTime.Now);
-                case FieldDataType.Enumerated:
+                case FieldDataType.Enum:
                     bool isStandard = false;
                     // A field that is not an IDomainField is treated as non-standard when the
                     // choice list is built.
@@ -203,10 +203,10 @@ namespace Syrofen.StormSewer.Library
 
             switch (((IField)field).FieldDataType)
             {
-                case FieldDataType.Boolean:
+                case FieldDataType.Bool:
                     return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
-                case FieldDataType.Text:
-                case FieldDataType.LongText:
+                case FieldDataType.String:
+                case FieldDataType.LongString:
                     // A plug-in action may supply a custom definition. It takes precedence, and a
                     // plain text definition is used only when none is returned.
                     IDomainFieldDefinition domainFieldDefinition = NewDomainFieldDefinition(editorModel, project, field);
@@ -219,7 +219,7 @@ namespace Syrofen.StormSewer.Library
                     return ApplySUDAState(field, new DomainFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
                 case FieldDataType.DateTime:
                     return ApplySUDAState(field, new DomainDateTimeFieldDefinition(editorModel, field, ((IField)field).Name, ((IEditField)field).DefaultValue));
-                case FieldDataType.Enumerated:
+                case FieldDataType.Enum:
                     bool isStandard = false;
                     if (field != null)
                     {
@@ -271,7 +271,7 @@ namespace Syrofen.StormSewer.Library
                         }
                     }
                     return ApplySUDAState(field, tempDefinition);
-                case FieldDataType.Referenced:
+                case FieldDataType.Reference:
                     if (field is IReferenceField)
                     {
                         // The field is rewrapped in the concrete reference field class that
@@ -601,7 +601,7 @@ namespace Syrofen.StormSewer.Library
                                         IDomainFieldDefinition refFieldDef = (IDomainFieldDefinition)editorModel.FieldDefinitionNamed(associatedFieldName);
                                         // The new id is written to the associated field only when
                                         // that field is editable and is itself a reference.
-                                        if (refFieldDef != null && refFieldDef.GetReadOnly(elementID) == false && refFieldDef.FieldDataType == FieldDataType.Referenced)
+                                        if (refFieldDef != null && refFieldDef.GetReadOnly(elementID) == false && refFieldDef.FieldDataType == FieldDataType.Reference)
                                         {
                                             refFieldDef.SetValue(elementID, newId);
                                         }

@@ -250,7 +250,7 @@ namespace Syrofen.StormSewerProduct.Application
                      // it, the type info for PumpCurveLibrary is dropped as well.
                      EngineeringLibraryService.DropEngineeringLibraryTypeInfo(
                         libraryTypeName,
-                        new HmiProductBeta[] { HmiProductBeta.ChannelManager, HmiProductBeta.InRoadsStormAndSanitaryAnalysis, HmiProductBeta.Melrevik, HmiProductBeta.Pondpack, HmiProductBeta.HydraulicsAndHydrology });
+                        new HmiProductBeta[] { HmiProductBeta.ChannelManager, HmiProductBeta.InRoadsStormAndSanitaryAnalysis, HmiProductBeta.StormCAD, HmiProductBeta.Pondpack, HmiProductBeta.HydraulicsAndHydrology });
                   }
                }
             }

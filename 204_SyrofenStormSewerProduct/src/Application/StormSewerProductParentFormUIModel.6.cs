@@ -380,7 +380,7 @@ namespace Syrofen.StormSewerProduct.Application {
 				allElements = new HmIDCollection(upStreamSorter.GetDendriditicUpstreamDownstreamOrder(CurrentGraphicalProject.DomainDataSet, out numBranches).ToArray());
 			} catch (Exception ex) {
 				MessageBoxLibrary.ShowException(this, ex, FormModel.ApplicationDescription.Label, this);
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetElementsByBranchUpstreamToDownstreamOrderImpl", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetElementsByBranchUpstreamToDownstreamOrderImpl", ex);
 				allUpstreamNodes = null;
 				allUpstreamPipes = null;
 				allElements = null;

@@ -2941,7 +2941,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                 // The same filter context is reused to restrict SetValues to the
                                 // selected ids.
                                 context.IdsToFilter = queriedIds;
-                                hasShapeLabelChanged.SetValues(SetValuesOperation.Set, true, context);
+                                hasShapeLabelChanged.SetValues(SetValuesOperation.Replace, true, context);
                             }
                         }
                     }
@@ -2969,7 +2969,7 @@ namespace Syrofen.StormSewerProduct.Drawing
                                     StandardFieldName.GutterPhysicalHasGutterCatalogChanged,
                                     StandardDomainRecordName.GutterPhysical) as ISelectableField;
                                 context.IdsToFilter = queriedIds;
-                                hasShapeLabelChanged.SetValues(SetValuesOperation.Set, true, context);
+                                hasShapeLabelChanged.SetValues(SetValuesOperation.Replace, true, context);
                             }
                         }
                     }

@@ -121,7 +121,7 @@ namespace Syrofen.StormSewerProduct.Support
 			}
 		}
 
-		public FieldDataType FieldDataType => FieldDataType.Real;
+		public FieldDataType FieldDataType => FieldDataType.DoubleType;
 
 		public int Id => m_intID;
 

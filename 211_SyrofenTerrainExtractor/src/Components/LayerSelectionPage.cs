@@ -770,7 +770,7 @@ namespace Syrofen.TerrainExtractor.Components
             {
                 // Browse failures are logged and shown as a warning rather than thrown, so the
                 // page stays usable.
-                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "LayerSelectionEditorModel_BrowseForDEMFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "LayerSelectionEditorModel_BrowseForDEMFile", e);
                 MessageBoxLibrary.ShowWarning(this, e.Message, TextManager.Current["ht.TREXWizard"]);
             }
 

@@ -18,7 +18,7 @@ namespace Syrofen.Water.Forms.Library
             ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsRealtimeData");
             FilterContextCollection filterByRealtimeData = new FilterContextCollection();
-            filterByRealtimeData.Add(filterField, ComparisonOperator.EqualTo, true);
+            filterByRealtimeData.Add(filterField, ComparisonOperator.Equal, true);
 
             HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByRealtimeData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);
@@ -34,7 +34,7 @@ namespace Syrofen.Water.Forms.Library
             ISupportElementManager scadaDataSourceManager = domainDataSet.SupportElementManager(DomainSupportElementType.ScadaDataSource);
             IField filterField = scadaDataSourceManager.SupportElementField("ScadaDataSource_SupportsHistoricalData");
             FilterContextCollection filterByHistoricalData = new FilterContextCollection();
-            filterByHistoricalData.Add(filterField, ComparisonOperator.EqualTo, true);
+            filterByHistoricalData.Add(filterField, ComparisonOperator.Equal, true);
 
             HmIDCollection ids = scadaDataSourceManager.SelectElementIDs(new SortContextCollection(), filterByHistoricalData);
             return FilterOnDatasourceIDs(domainDataSet, ids, identifierFormat);

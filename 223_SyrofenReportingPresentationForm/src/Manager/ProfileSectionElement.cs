@@ -175,7 +175,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
       switch (product)
       {
         case HmiProductBeta.FlowMasterV8:
-        case HmiProductBeta.Montana:
+        case HmiProductBeta.PondPack:
         case HmiProductBeta.StormCADV8:
           return true;
         default:

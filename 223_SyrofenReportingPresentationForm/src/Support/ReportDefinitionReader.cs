@@ -64,17 +64,17 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
             }
             catch (XmlException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", ex);
                 reportDefinition = null;
             }
             catch (System.IO.FileNotFoundException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", ex);
                 reportDefinition = null;
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Read", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Read", ex);
                 reportDefinition = null;
             }
 
@@ -101,7 +101,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
                 // as errors.
                 if (node.NodeType != XmlNodeType.Element)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadDocument", "NodeType " + node.NodeType.ToString() +
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ReadDocument", "NodeType " + node.NodeType.ToString() +
                         " not supported.  Ignoring");
                     continue;
                 }
@@ -137,7 +137,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
                         sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.PROJECT_PROPERTIES_SECTION, report, DomainProject);
                         break;
                     default:
-                        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadDocument", node.Name + " not recognized.  Ignored.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ReadDocument", node.Name + " not recognized.  Ignored.");
                         break;
                 }
 

@@ -50,7 +50,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Write", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Write", ex);
                 bSucceeded = false;
             }
 

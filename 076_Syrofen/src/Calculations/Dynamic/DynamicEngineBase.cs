@@ -178,7 +178,7 @@ namespace Syrofen.Calculations.Dynamic
                     {
                         if (thereIsNetworkError)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Debug1, typeof(DynamicEngine), "RunAnalysis");
+                            TraceLibrary.WriteLine(HmTraceLevel.Info, typeof(DynamicEngine), "RunAnalysis");
                         }
                         else
                         {

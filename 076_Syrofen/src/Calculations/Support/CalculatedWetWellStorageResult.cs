@@ -27,9 +27,9 @@ namespace Syrofen.Calculations.Support
 			WET_WELL_EXPONENT_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Exponent", AlternativeType.Physical, wetWellType);
 			WET_WELL_COEFF_FLD = FieldCache.AddField("VolumeFunctionTankSectionType_Coefficient", AlternativeType.Physical, wetWellType);
 			WET_WELL_DEPTH_AREA_CURVE_FLD = FieldCache.AddField("TankDepthAreaCurve", AlternativeType.Physical, wetWellType);
-			WET_WELL_CONSTANT_AREA_FLD = FieldCache.AddField("NonCircularTankSectionType_TankAverageArea", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.SquareMeters);
-			WET_WELL_MIN_ELEV_FLD = FieldCache.AddField("Physical_TankMinimumElevation", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Meters);
-			WET_WELL_MIN_LEVEL_FLD = FieldCache.AddField("Physical_TankMinimumLevel", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Meters);
+			WET_WELL_CONSTANT_AREA_FLD = FieldCache.AddField("NonCircularTankSectionType_TankAverageArea", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Area);
+			WET_WELL_MIN_ELEV_FLD = FieldCache.AddField("Physical_TankMinimumElevation", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Elevation);
+			WET_WELL_MIN_LEVEL_FLD = FieldCache.AddField("Physical_TankMinimumLevel", AlternativeType.Physical, wetWellType, UnitConversionManager.UnitIndex.Elevation);
 			WET_WELL_DIAMETER_FLD = FieldCache.AddField("CircularTankSectionType_TankDiameter", AlternativeType.Physical, wetWellType);
 		}
 		#endregion
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.Support
 						// before use; Constant types are used as stored.
 						if (m_VolumeType == TankSectionType.Function)
 							Garvivik.Tools.SwmmInputBuilder.SwmmInputCalculator.ConvertStorageFunctionUnits(
-								 UnitConversionManager.UnitSystemIndex.Si, UnitConversionManager.UnitSystemIndex.English,
+								 UnitConversionManager.UnitSystemIndex.SI, UnitConversionManager.UnitSystemIndex.English,
 								ref m_EquationCoefficient, ref m_EquationConstant, m_EquationExponent);
 				
 					}
@@ -159,9 +159,9 @@ namespace Syrofen.Calculations.Support
 			// depths add directly to the invert elevation.
 			m_DepthAreaCurve = (ICollectionFieldListManager)FieldCache[WET_WELL_DEPTH_AREA_CURVE_FLD].GetValue(ElementID);
 			m_DepthField = m_DepthAreaCurve.Field("TankDepthAreaCurve_Depth");
-			((IUnitizedField)m_DepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			((IUnitizedField)m_DepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Elevation;
 			m_AreaField = m_DepthAreaCurve.Field("TankDepthAreaCurve_Area");
-			((IUnitizedField)m_AreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+			((IUnitizedField)m_AreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 		}
 
 		protected override double GetVoidSpaceAtIndex(int index)

@@ -367,7 +367,7 @@ namespace Syrofen.Garvivik.Validation
                     localPipeSpan = NetworkInput.ConduitElementInput().ConduitSpan(ID);
                     localPipeRise = NetworkInput.ConduitElementInput().ConduitRise(ID);
                     Syrofen.Support.Support.IField bottomCurveField = networkinput.DomainDataSet.ConduitElementManager.DomainElementField("RectRoundChannelType_RectBottomRadius", "Physical");
-                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     double radius = (double)bottomCurveField.GetValue(id);
                     ValidateRectangularRoundChannelRadius(scenarioId, id, radius, localPipeSpan, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -377,7 +377,7 @@ namespace Syrofen.Garvivik.Validation
                     localPipeSpan = ConduitElement.ConduitSpan;
                     localPipeRise = ConduitElement.ConduitRise;
                     Syrofen.Support.Support.IField triangleHeightField = networkinput.DomainDataSet.ConduitElementManager.DomainElementField("RectTriangleChannelType_RectTriangleTriangleHeight", "Physical");
-                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     double triangleHeight = (double)triangleHeightField.GetValue(id);
                     ValidateRectangularTriangularChannelTriangleHeight(scenarioId, id, localPipeRise, triangleHeight, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -535,14 +535,14 @@ namespace Syrofen.Garvivik.Validation
                     // The trapezoid reads raw field values, so each field's working unit is set
                     // explicitly before GetValue to get comparable lengths and slopes.
                     Syrofen.Support.Support.IField riseField = rise;
-                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    rise.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 
                     IUnitizedField bottomWidth = (IUnitizedField)classSizeList.Field("ClassSizeCollection_BottomWidth");
                     IUnitizedField leftSideSlope = (IUnitizedField)classSizeList.Field("ClassSizeCollection_LeftSideSlope");
                     IUnitizedField rightSideSlope = (IUnitizedField)classSizeList.Field("ClassSizeCollection_RightSideSlope");
 
                     Syrofen.Support.Support.IField bottomWidthField = bottomWidth;
-                    bottomWidth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    bottomWidth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 
                     Syrofen.Support.Support.IField leftSideSlopeField = leftSideSlope;
                     leftSideSlope.WorkingUnitIndex = UnitConversionManager.UnitIndex.StormSewerBankSlope;
@@ -576,7 +576,7 @@ namespace Syrofen.Garvivik.Validation
                     pipeSpan = span.GetDoubleValue(rowID);
                     pipeRise = rise.GetDoubleValue(rowID);
                     Syrofen.Support.Support.IField triangleHeightField = classSizeList.Field("ClassSizeCollection_RectTriangleTriangleHeight");
-                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)triangleHeightField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     double triangleHeight = (double)triangleHeightField.GetValue(rowID);
                     ValidateRectangularTriangularChannelTriangleHeight(scenarioId, id, pipeRise, triangleHeight, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -584,7 +584,7 @@ namespace Syrofen.Garvivik.Validation
                     pipeSpan = span.GetDoubleValue(rowID);
                     pipeRise = rise.GetDoubleValue(rowID);
                     Syrofen.Support.Support.IField bottomCurveField = classSizeList.Field("ClassSizeCollection_RectBottomRadius");
-                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                    ((IUnitizedField)bottomCurveField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
                     double radius = (double)bottomCurveField.GetValue(rowID);
                     ValidateRectangularRoundChannelRadius(scenarioId, id, radius, pipeSpan, UserNotifications, NumericFormatterMap, false);
                     break;
@@ -651,9 +651,9 @@ namespace Syrofen.Garvivik.Validation
             Syrofen.Support.Support.IField irregularClosedDepthWidthCurveField = cflm.Field("IrregClosedDepthWidthCurve");
             ICollectionFieldListManager irregularClosedDepthWidthCurveList = irregularClosedDepthWidthCurveField.GetValue(rowID) as ICollectionFieldListManager;
             Syrofen.Support.Support.IField irregularClosedDepthField = irregularClosedDepthWidthCurveList.Field("IrregClosedDepthWidthCurve_IrregClosedElevation");
-            ((IUnitizedField)irregularClosedDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)irregularClosedDepthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
             Syrofen.Support.Support.IField irregularClosedWidthField = irregularClosedDepthWidthCurveList.Field("IrregClosedDepthWidthCurve_IrregClosedWidth");
-            ((IUnitizedField)irregularClosedWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+            ((IUnitizedField)irregularClosedWidthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 
             IDictionary irregularClosedDepthTbl = irregularClosedDepthField.GetValues();
             IDictionary irregularClosedWidthTbl = irregularClosedWidthField.GetValues();
@@ -689,8 +689,8 @@ namespace Syrofen.Garvivik.Validation
                 int stationsCount = irregularChannelCollectionList.Count;
                 Syrofen.Support.Support.IField stationsField = irregularChannelCollectionList.Field("IrregularChannelCollection_Station");
                 Syrofen.Support.Support.IField elevationsField = irregularChannelCollectionList.Field("IrregularChannelCollection_Elevation");
-                ((IUnitizedField)stationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
-                ((IUnitizedField)elevationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)stationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+                ((IUnitizedField)elevationsField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 
                 IDictionary stationTable = stationsField.GetValues();
                 IDictionary elevationTable = elevationsField.GetValues();

@@ -138,7 +138,7 @@ namespace Syrofen.Garvivik.Validation
             if (numericFormatterMap.Contains(astringName))
                 return (string)numericFormatterMap[astringName];
 
-            TraceLibrary.WriteLine(HmTraceLevel.Release, "FormatterNamed function in DataValidation : " + astringName + " not found in numericFormatterMap.");
+            TraceLibrary.WriteLine(HmTraceLevel.Error, "FormatterNamed function in DataValidation : " + astringName + " not found in numericFormatterMap.");
             return null;
 
         }

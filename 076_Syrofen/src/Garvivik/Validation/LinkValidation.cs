@@ -737,7 +737,7 @@ namespace Syrofen.Garvivik.Validation
 
 				case CsControlStructureEnum.VirtualSideflowWeir://virtual side flow weir
 					ValidateConduitControlFunction(scenarioId, inputdata, controlStructureId, linkId, 
-                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.Si);
+                        linkInvert, position, userNotificationList, numericFormatterMap, inCalculation, UnitConversionManager.UnitSystemIndex.SI);
 					break;
 
 				case CsControlStructureEnum.OutletRatingCurve:

@@ -299,7 +299,7 @@ namespace Syrofen.Garvivik.Validation
                 if ( (bool)applyRTKValues[manholeID] )
                 {
                     IUserNotification notification = new CalculationUserNotification( 0,
-                            NotificationLevel.Error,
+                            NotificationLevel.Critical,
                             MessageKeys.ValidationSWMMRTKInManholes.ToString(),
                             "HydraulicsValidationSource", manholeID,
                             string.Empty, scenarioId);

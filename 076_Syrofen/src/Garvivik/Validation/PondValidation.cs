@@ -236,7 +236,7 @@ namespace Syrofen.Garvivik.Validation
 				IField voidSpaceField = pondElevationAreaList.Field("ElevationAreaListItem_VoidSpace");
 
 				((IUnitizedField)elevationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length2;
-				((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+				((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 
 				IDictionary dictElevation = elevationField.GetValues();
 				IDictionary dictArea = areaField.GetValues();
@@ -441,7 +441,7 @@ namespace Syrofen.Garvivik.Validation
 			switch ((int)PondInfiltrationMethodField.GetValue(this.ID))
 			{
 				case (int)(PondInfiltrationMethods.ConstantFlow):
-					((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+					((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 					double constantFlow = (double)ConstantFlowField.GetValue(this.ID);
 					ValidatePondInfiltrationConstantFlow(this.ScenarioId, this.ID, this.UserNotifications, constantFlow, false);
 					break;

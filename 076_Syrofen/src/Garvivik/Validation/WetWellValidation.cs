@@ -119,9 +119,9 @@ namespace Syrofen.Garvivik.Validation
                 // len is at least 2 here, so dDepth[len-1] below is inside the array.
                 int len = pCurve.Count;
                 IField pcDepthfield=pCurve.Field("TankDepthAreaCurve_Depth");
-                ((IUnitizedField)pcDepthfield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)pcDepthfield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Elevation;
                 IField pcAreafield = pCurve.Field("TankDepthAreaCurve_Area");
-                ((IUnitizedField)pcAreafield).WorkingUnitIndex=UnitConversionManager.UnitIndex.SquareMeters;
+                ((IUnitizedField)pcAreafield).WorkingUnitIndex=UnitConversionManager.UnitIndex.Area;
                 IDictionary pcDepths = pcDepthfield.GetValues();
                 IDictionary pcAreas = pcAreafield.GetValues();
                 // This assumes the dictionary values come back in row order, because the depth at
@@ -146,7 +146,7 @@ namespace Syrofen.Garvivik.Validation
             double totalVolume;
             double[] dDepths, dAreas;
             VolumeHelper volumehelper = new VolumeHelper(NetworkInput.DomainDataSet);
-            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
+            volumehelper.GetElevationVolumeCurveFromVariableVolume(ID, UnitConversionManager.UnitIndex.Elevation, UnitConversionManager.UnitIndex.Volume, out dDepths, out dAreas, out totalVolume);
             ValidateWetwellTotalVolume(scenarioId, totalVolume, ID, UserNotifications, false);
             // Fewer than two points only adds a notification. Execution still falls through to the
             // curve check below, which then runs on the short arrays.
@@ -168,7 +168,7 @@ namespace Syrofen.Garvivik.Validation
             double depth = wetWellTopElevation - wetWellInvertElevation;
             ValidateWetWellMaximumDepth(scenarioId, depth, id, inputData, UserNotifications, NumericFormatterMap, false);
             IField pField=networkinput.DomainDataSet.WetWellElementManager.DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical");
-            ((IUnitizedField)pField).WorkingUnitIndex=UnitConversionManager.UnitIndex.SquareMeters;
+            ((IUnitizedField)pField).WorkingUnitIndex=UnitConversionManager.UnitIndex.Area;
             double constantArea = (double)pField.GetValue(id);
             ValidateWetWellConstantArea(scenarioId, constantArea, id, inputData, UserNotifications, NumericFormatterMap, false);
             // Adds the depth that was just subtracted, so the top keeps the value it had. A

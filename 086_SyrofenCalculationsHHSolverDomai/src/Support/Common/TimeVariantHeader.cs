@@ -164,31 +164,31 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
             int elementCount = 0;
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                 case DomainElementType.UnitHydrograph:
                 case DomainElementType.RunoffHydrograph:
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
                     elementCount = JUNCTIONFIELDCOUNT;
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     elementCount = OUTFALLFIELDCOUNT;
                     break;
-                case DomainElementType.Routing:
+                case DomainElementType.PondRouteElementManager:
                     elementCount = PONDROUTEFIELDCOUNT;
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     elementCount = CONDUITFIELDCOUNT;
                     break;
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     elementCount = CATCHMENTFIELDCOUNT;
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     elementCount = PONDFIELDCOUNT;
                     break;
-                case DomainElementType.LID:
+                case DomainElementType.LIDElementManager:
                     elementCount = LIDFIELDCOUNT;
                     break;
                 default:
@@ -212,23 +212,23 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
             var fieldTypes = new List<TimeVariantFieldType>();
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                 case DomainElementType.UnitHydrograph:
                 case DomainElementType.RunoffHydrograph:
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     fieldTypes.Add(TimeVariantFieldType.Elevation);
                     break;
-                case DomainElementType.Routing:
+                case DomainElementType.PondRouteElementManager:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     fieldTypes.Add(TimeVariantFieldType.Infiltration);
                     fieldTypes.Add(TimeVariantFieldType.Elevation);
@@ -236,10 +236,10 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
                     fieldTypes.Add(TimeVariantFieldType.St2Pos);
                     fieldTypes.Add(TimeVariantFieldType.St2Neg);
                     break;
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     fieldTypes.Add(TimeVariantFieldType.Flow);
                     fieldTypes.Add(TimeVariantFieldType.Outflow);
                     fieldTypes.Add(TimeVariantFieldType.Infiltration);
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
                     fieldTypes.Add(TimeVariantFieldType.St2Neg);
                     fieldTypes.Add(TimeVariantFieldType.Total);
                     break;
-                case DomainElementType.LID:
+                case DomainElementType.LIDElementManager:
                     fieldTypes.Add(TimeVariantFieldType.LID_TOTAL_INFLOW);
                     fieldTypes.Add(TimeVariantFieldType.LID_TOTAL_EVAP);
                     fieldTypes.Add(TimeVariantFieldType.LID_SURF_INFIL);
@@ -287,9 +287,9 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
             double stat = double.NaN;
             // stats[0] is the lower bound and stats[1] the upper bound. Any other statistic type
             // gives NaN, and an array shorter than two throws IndexOutOfRangeException.
-            if (statisticType == StatisticType.Lower)
+            if (statisticType == StatisticType.Minimum)
                 stat = stats[0];
-            else if (statisticType == StatisticType.Upper)
+            else if (statisticType == StatisticType.Maximum)
                 stat = stats[1];
 
             return stat;
@@ -339,7 +339,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> JunctionIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Junction]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.IdahoJunctionElementManager]; }
         }
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> OutfallIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Outfall]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.OutfallElementManager]; }
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> PondRouteIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Routing]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.PondRouteElementManager]; }
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> ConduitIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Conduit]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.ConduitElementManager]; }
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> CatchmentIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Catchment]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.CatchmentElementManager]; }
         }
 
         /// <summary>
@@ -379,13 +379,13 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         /// </summary>
         public IList<int> PondIDs
         {
-            get { return ElementTypeIDElementIds[(int)DomainElementType.Pond]; }
+            get { return ElementTypeIDElementIds[(int)DomainElementType.PondElementManager]; }
         }
 
         /// <summary>
         /// Gets the LID IDs.
         /// </summary>
-        public IList<int> LIDIDs { get { return ElementTypeIDElementIds[(int)DomainElementType.LID]; } }
+        public IList<int> LIDIDs { get { return ElementTypeIDElementIds[(int)DomainElementType.LIDElementManager]; } }
 
 
         /// <summary>
@@ -401,12 +401,12 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
                 int outfallCount = JunctionIDs.Count;                //  junctions
 
                 outfallCount +=
-                    OutfallIDs.Count * FieldCountFor((int)DomainElementType.Outfall) +     //  outfalls
+                    OutfallIDs.Count * FieldCountFor((int)DomainElementType.OutfallElementManager) +     //  outfalls
                     PondRouteIDs.Count +
-                    ConduitIDs.Count * FieldCountFor((int)DomainElementType.Conduit) +
+                    ConduitIDs.Count * FieldCountFor((int)DomainElementType.ConduitElementManager) +
                     CatchmentIDs.Count +
-                    PondIDs.Count * FieldCountFor((int)DomainElementType.Pond)+
-                    LIDIDs.Count * FieldCountFor((int)DomainElementType.LID);
+                    PondIDs.Count * FieldCountFor((int)DomainElementType.PondElementManager)+
+                    LIDIDs.Count * FieldCountFor((int)DomainElementType.LIDElementManager);
                 // Each field value takes 4 bytes. For example, 3 junctions and 2 conduits give (3
                 // + 2*6) * 4 = 60.
                 return outfallCount * 4;
@@ -426,14 +426,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
         {
             switch ((DomainElementType)elementTypeID)
             {
-                case DomainElementType.Junction:
+                case DomainElementType.IdahoJunctionElementManager:
                 case DomainElementType.UnitHydrograph:
                 case DomainElementType.RunoffHydrograph:
-                case DomainElementType.Inlet:
+                case DomainElementType.CatchBasinElementManager:
                 case DomainElementType.StructureInlet:
                 case DomainElementType.Weir:
                 case DomainElementType.CurbInlet:
-                    return (int)DomainElementType.Junction;
+                    return (int)DomainElementType.IdahoJunctionElementManager;
 
             }
 
@@ -470,32 +470,32 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Common
 
         private void InitializeElementTypeIds(int[] elementTypeIds)
         {
-            ElementTypeIDs.Add((int)DomainElementType.Junction);
+            ElementTypeIDs.Add((int)DomainElementType.IdahoJunctionElementManager);
             ElementTypeIDs.Add((int)DomainElementType.UnitHydrograph);
             ElementTypeIDs.Add((int)DomainElementType.RunoffHydrograph);
-            ElementTypeIDs.Add((int)DomainElementType.Inlet);
+            ElementTypeIDs.Add((int)DomainElementType.CatchBasinElementManager);
             ElementTypeIDs.Add((int)DomainElementType.StructureInlet);
             ElementTypeIDs.Add((int)DomainElementType.Weir);
             ElementTypeIDs.Add((int)DomainElementType.CurbInlet);
-            ElementTypeIDs.Add((int)DomainElementType.Outfall);
-            ElementTypeIDs.Add((int)DomainElementType.Routing);
-            ElementTypeIDs.Add((int)DomainElementType.Conduit);
-            ElementTypeIDs.Add((int)DomainElementType.Catchment);
-            ElementTypeIDs.Add((int)DomainElementType.Pond);
-            ElementTypeIDs.Add((int)DomainElementType.LID);
+            ElementTypeIDs.Add((int)DomainElementType.OutfallElementManager);
+            ElementTypeIDs.Add((int)DomainElementType.PondRouteElementManager);
+            ElementTypeIDs.Add((int)DomainElementType.ConduitElementManager);
+            ElementTypeIDs.Add((int)DomainElementType.CatchmentElementManager);
+            ElementTypeIDs.Add((int)DomainElementType.PondElementManager);
+            ElementTypeIDs.Add((int)DomainElementType.LIDElementManager);
 
             if (elementTypeIds == null)
             {
                 // The default order for time-variant data is nodes and links interleaved as listed
                 // below. The Junction-like types that map to Junction are not listed separately.
                 OrderedElementTypeIDs = new int[7];
-                OrderedElementTypeIDs[0] = (int)DomainElementType.Junction;                 //  node
-                OrderedElementTypeIDs[1] = (int)DomainElementType.Outfall;                  //  node
-                OrderedElementTypeIDs[2] = (int)DomainElementType.Routing;                  //  link
-                OrderedElementTypeIDs[3] = (int)DomainElementType.Conduit;                  //  link
-                OrderedElementTypeIDs[4] = (int)DomainElementType.Catchment;                //  node
-                OrderedElementTypeIDs[5] = (int)DomainElementType.Pond;                     //  node
-                OrderedElementTypeIDs[6] = (int)DomainElementType.LID;                      // node
+                OrderedElementTypeIDs[0] = (int)DomainElementType.IdahoJunctionElementManager;                 //  node
+                OrderedElementTypeIDs[1] = (int)DomainElementType.OutfallElementManager;                  //  node
+                OrderedElementTypeIDs[2] = (int)DomainElementType.PondRouteElementManager;                  //  link
+                OrderedElementTypeIDs[3] = (int)DomainElementType.ConduitElementManager;                  //  link
+                OrderedElementTypeIDs[4] = (int)DomainElementType.CatchmentElementManager;                //  node
+                OrderedElementTypeIDs[5] = (int)DomainElementType.PondElementManager;                     //  node
+                OrderedElementTypeIDs[6] = (int)DomainElementType.LIDElementManager;                      // node
             }
             else
             {

@@ -179,9 +179,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				d.Add(BASEWIDTH, sem.SupportElementField("TrapezoidalChannelType_BottomWidth") as IUnitizedField); //TrapezoidalChannelType_BottomWidth
 				d.Add(LEFTSLOPE, sem.SupportElementField("TrapezoidalChannelType_LeftSideSlope") as IUnitizedField); //TrapezoidalChannelType_LeftSideSlope
 				// Slopes are read in slope working units rather than the field's default unit.
-				d[LEFTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.MeterPerMeter);
+				d[LEFTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.Slope);
 				d.Add(RIGHTSLOPE, sem.SupportElementField("TrapezoidalChannelType_RightSideSlope") as IUnitizedField); //TrapezoidalChannelType_RightSideSlope
-				d[RIGHTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.MeterPerMeter);
+				d[RIGHTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.Slope);
 			}
 			else
 			{
@@ -191,9 +191,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				d.Add(TOPELEVATION, dem.DomainElementField("ConduitRise", "Physical") as IUnitizedField); //Conduit Rise
 				d.Add(BASEWIDTH, dem.DomainElementField("TrapezoidalChannelType_BaseWidth", "Physical") as IUnitizedField); //TrapezoidalChannelType_BaseWidth
 				d.Add(LEFTSLOPE, dem.DomainElementField("TrapezoidalChannelType_LeftSideSlope", "Physical") as IUnitizedField); //TrapezoidalChannelType_LeftSideSlope
-				d[LEFTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.MeterPerMeter);
+				d[LEFTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.Slope);
 				d.Add(RIGHTSLOPE, dem.DomainElementField("TrapezoidalChannelType_RightSideSlope", "Physical") as IUnitizedField); //TrapezoidalChannelType_RightSideSlope
-				d[RIGHTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.MeterPerMeter);
+				d[RIGHTSLOPE].WorkingUnitIndex = (UnitConversionManager.UnitIndex.Slope);
 			}
 
 			return d;

@@ -38,12 +38,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             // OwnerID, with each row selected by this ID.
             ICollectionFieldListManager outletStructureList = this.EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            result.OrificeArea = this.GetFieldValue(outletStructureList, "AreaOrificeType_OrificeArea", this.ID, UnitIndex.SquareMeters);
+            result.OrificeArea = this.GetFieldValue(outletStructureList, "AreaOrificeType_OrificeArea", this.ID, UnitIndex.Area);
             result.Orientation = (int)this.GetFieldValue(outletStructureList, "OrificeOrientation", this.ID);
             // The datum and top elevations are read for every orientation, but they are only
             // checked for perpendicular orifices.
-            result.DatumElevation = this.GetFieldValue(outletStructureList, "PerpendicularOrificeType_DatumElevation", this.ID, UnitIndex.Meters);
-            result.TopElevation = this.GetFieldValue(outletStructureList, "PerpendicularOrificeType_TopElevation", this.ID, UnitIndex.Meters);
+            result.DatumElevation = this.GetFieldValue(outletStructureList, "PerpendicularOrificeType_DatumElevation", this.ID, UnitIndex.Length);
+            result.TopElevation = this.GetFieldValue(outletStructureList, "PerpendicularOrificeType_TopElevation", this.ID, UnitIndex.Length);
             return base.ReadDataImpl();
         }
 

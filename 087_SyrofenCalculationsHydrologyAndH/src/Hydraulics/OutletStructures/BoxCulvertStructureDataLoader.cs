@@ -31,8 +31,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             ICollectionFieldListManager outletStructureList = this.EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            structure.Height = this.GetFieldValue(outletStructureList, "BoxType_Height", this.ID, UnitIndex.Meters);
-            structure.Width = this.GetFieldValue(outletStructureList, "BoxType_Width", this.ID, UnitIndex.Meters);
+            structure.Height = this.GetFieldValue(outletStructureList, "BoxType_Height", this.ID, UnitIndex.Length);
+            structure.Width = this.GetFieldValue(outletStructureList, "BoxType_Width", this.ID, UnitIndex.Length);
             
 
             // Arguments are not passed on, so the base relies on IsValidating having been set

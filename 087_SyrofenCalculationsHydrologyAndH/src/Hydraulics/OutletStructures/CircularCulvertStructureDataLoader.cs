@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             ICollectionFieldListManager outletStructureList = this.EngineInput.GetSupportElementValue("CompositeOutletStructure", "OutletStructureList", this.OwnerID) as ICollectionFieldListManager;
 
-            structure.Diameter = this.GetFieldValue(outletStructureList, "CircularType_Diameter", this.ID, UnitIndex.Meters);
+            structure.Diameter = this.GetFieldValue(outletStructureList, "CircularType_Diameter", this.ID, UnitIndex.Length);
             
             // Unlike the box and area loaders, this loader passes the original arguments to the
             // base, so the base applies the same validation flag itself.

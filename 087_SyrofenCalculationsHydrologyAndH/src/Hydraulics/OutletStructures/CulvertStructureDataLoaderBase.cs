@@ -51,21 +51,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			s.Length = GetFieldValue(supportElement, "CulvertType_Length", ID,
 			                         UnitConversionManager.UnitIndex.DomainUnits);
 			s.ManningsN = GetFieldValue(supportElement, "CulvertType_ManningsN", ID,
-			                            UnitConversionManager.UnitIndex.None);
-			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.None);
-			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.None);
-			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.None);
-			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.None);
-			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.None);
-			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.None);
+			                            UnitConversionManager.UnitIndex.Undefined);
+			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.Undefined);
+			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.Undefined);
+			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.Undefined);
+			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.Undefined);
+			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.Undefined);
+			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.Undefined);
 			// T1 and T2 are headwater-to-diameter ratios bounding the unsubmerged and submerged
 			// inlet regimes, so they are unitless.
 			s.T1 = GetFieldValue(supportElement, "CulvertType_HWDEndUnsubmerged", ID,
-			                     UnitConversionManager.UnitIndex.None);
+			                     UnitConversionManager.UnitIndex.Undefined);
 			s.T2 = GetFieldValue(supportElement, "CulvertType_HWDBeginSubmerged", ID,
-								 UnitConversionManager.UnitIndex.None);
+								 UnitConversionManager.UnitIndex.Undefined);
 			s.SlopeCorrection = GetFieldValue(supportElement, "CulvertType_SlopeCorrectionFactor", ID,
-			                                  UnitConversionManager.UnitIndex.None);
+			                                  UnitConversionManager.UnitIndex.Undefined);
 			s.EquationForm = (int)GetFieldValue(supportElement, "EquationForm", ID);
 			// The user-facing equation form is zero-based while the solver's is one-based: 0
 			// becomes 1 and 1 becomes 2. Any other stored value is passed on unchanged.

@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             {
                 var outletIDField = cflm.Field("OutletStructureList_OutletID");
                 var filter = new Syrofen.Support.Support.FilterContextCollection();
-                filter.Add(outletIDField, ComparisonOperator.EqualTo, outletStructure.DownstreamOutletID);
+                filter.Add(outletIDField, ComparisonOperator.Equals, outletStructure.DownstreamOutletID);
                 // this method should never be executed when accepting and continuing with a
                 // failed validation; however, to be safe, we should set the return type 
                 // properly so we don't blow out of the method with a cast exception

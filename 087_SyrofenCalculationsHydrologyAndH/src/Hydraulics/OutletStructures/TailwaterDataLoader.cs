@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                     }
                 case TailwaterTypeEnum.ConstantTailwater:
                     {
-                        result.ConstantTailwater = this.GetSupportElementDoubleValue("CompositeOutletStructure", "ConstantTailwaterType_ConstantTailwater", this.ID, UnitIndex.Meters);
+                        result.ConstantTailwater = this.GetSupportElementDoubleValue("CompositeOutletStructure", "ConstantTailwaterType_ConstantTailwater", this.ID, UnitIndex.Length);
                         break;
                     }
                 // Unknown or unmapped types carry only the tolerances and the range.
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
             IUnitizedField spotElevation = spotElevations.Field("SpotElevationsTW_SpotElevation") as IUnitizedField;
             // Makes GetDoubleValue return the elevations in the length unit the other tailwater
             // values use.
-            spotElevation.WorkingUnitIndex = UnitIndex.Meters;
+            spotElevation.WorkingUnitIndex = UnitIndex.Length;
 
             int count = spotElevations.Count;
             // Extra rows beyond 10 are silently dropped. For example, 14 rows give a count of 10
@@ -330,13 +330,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected virtual void ReadTailwaterRange(Tailwater tw)
         {
             tw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Minimum", this.ID, UnitIndex.Meters);
+                "InterconnectedPondsType_Minimum", this.ID, UnitIndex.Length);
 
             tw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Step", this.ID, UnitIndex.Meters);
+                "InterconnectedPondsType_Step", this.ID, UnitIndex.Length);
 
             tw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
-                "InterconnectedPondsType_Maximum", this.ID, UnitIndex.Meters);
+                "InterconnectedPondsType_Maximum", this.ID, UnitIndex.Length);
 
             this.ReadTailwaterSpotElevations(tw);
         }
@@ -483,16 +483,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                 "CompositeOutletStructure_MaxIterations", this.ID);
 
             double minTw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MinTwTol", this.ID, UnitIndex.Meters);
+                "CompositeOutletStructure_MinTwTol", this.ID, UnitIndex.Length);
 
             double maxTw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MaxTwTol", this.ID, UnitIndex.Meters);
+                "CompositeOutletStructure_MaxTwTol", this.ID, UnitIndex.Length);
 
             double minHw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MinHwTol", this.ID, UnitIndex.Meters);
+                "CompositeOutletStructure_MinHwTol", this.ID, UnitIndex.Length);
 
             double maxHw = GetSupportElementDoubleValue("CompositeOutletStructure",
-                "CompositeOutletStructure_MaxHwTol", this.ID, UnitIndex.Meters);
+                "CompositeOutletStructure_MaxHwTol", this.ID, UnitIndex.Length);
 
             double minQ = GetSupportElementDoubleValue("CompositeOutletStructure",
                 "CompositeOutletStructure_MinQTol", this.ID, UnitIndex.DischargeFlow);

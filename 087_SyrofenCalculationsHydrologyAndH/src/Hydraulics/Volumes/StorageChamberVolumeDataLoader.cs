@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 			storageChamberVolume.EndFill = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_EndFill, ID, UnitConversionManager.UnitIndex.L);
 			storageChamberVolume.FillBaseDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillBaseDepth, ID, UnitConversionManager.UnitIndex.L);
 			storageChamberVolume.FillCoverDepth = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillCoverDepth, ID, UnitConversionManager.UnitIndex.L);
-			storageChamberVolume.FillSideSlope = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillSideSlope, ID, UnitConversionManager.UnitIndex.MeterPerMeter);
+			storageChamberVolume.FillSideSlope = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillSideSlope, ID, UnitConversionManager.UnitIndex.Slope);
 			storageChamberVolume.FillVoidSpace = GetDomainElementDoubleValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_FillVoidSpace, ID, UnitConversionManager.UnitIndex.VolumePercent);
 			storageChamberVolume.IncludesHeader = (bool)GetDomainElementValue(Tokens.DataType_Pond, Tokens.Pond.Physical_CollectionName, Tokens.Pond.StorageChamberSystemType_IncludeHeader, ID);
 			// Header data is read only when the header flag is set; otherwise

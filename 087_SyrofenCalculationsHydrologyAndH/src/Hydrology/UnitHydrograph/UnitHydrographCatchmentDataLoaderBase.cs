@@ -222,11 +222,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       {
         // A scaled area replaces the entered area when the cache says it is in use for this
         // catchment.
-        catchment.PerviousArea = CatchmentDataLoaderCache.ScaledArea(ID, UnitConversionManager.UnitIndex.SquareMeters);
+        catchment.PerviousArea = CatchmentDataLoaderCache.ScaledArea(ID, UnitConversionManager.UnitIndex.Area);
       }
       else
       {
-        double value = CatchmentDataLoaderCache.Area(ID, UnitConversionManager.UnitIndex.SquareMeters);
+        double value = CatchmentDataLoaderCache.Area(ID, UnitConversionManager.UnitIndex.Area);
 
         // A missing area is stored as 0 rather than NaN, so ValidateArea reports it as a
         // non-positive area. The scaled-area branch has no such guard.
@@ -638,7 +638,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
           //ADVANCED INPUT
           bool useScaledArea = CatchmentDataLoaderCache.UseScaledArea(ID);
 
-          double scaledArea = GetDomainElementDoubleValue("Catchment", "HmiDataSetGeometry", "HMIGeometryScaledArea", ID, UnitConversionManager.UnitIndex.SquareMeters);
+          double scaledArea = GetDomainElementDoubleValue("Catchment", "HmiDataSetGeometry", "HMIGeometryScaledArea", ID, UnitConversionManager.UnitIndex.Area);
 
           // Sums the area of every CN row. An empty collection gives 0, which warns whenever the
           // catchment area is non-zero.
@@ -739,7 +739,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
     protected virtual void ReadBaseFlow(UnitHydrographCatchmentAdvancedOptions options)
     {
       options.BaseFlow = GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_BaseFlow", ID, 
-                UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+                UnitConversionManager.UnitIndex.Flow);
     }
 
     /// <summary>
@@ -756,7 +756,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       if (options.ImperviousArea.UseImperviousArea)
       {
         options.ImperviousArea.ImperviousArea =
-          GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_DirectlyConnectedImperviousArea", ID, UnitConversionManager.UnitIndex.SquareMeters);
+          GetDomainElementDoubleValue("Catchment", "Hydrologic", "UnitHydrographTypeType_DirectlyConnectedImperviousArea", ID, UnitConversionManager.UnitIndex.Area);
 
         // 0 selects SCS CN and 1 selects f-loss for the directly connected area. Any other value
         // leaves ImperviousInfiltrationMethod unchanged.

@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                         filterContext.Clear();
                         filterContext.Add(
                             outflowNodeField,
-                            ComparisonOperator.EqualTo,
+                            ComparisonOperator.Equal,
                             nodeIDForExamination);
                         using (HmIDCollection considerRemoving =
                             (HmIDCollection)catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
@@ -130,11 +130,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                                 filterContext.Clear();
                                 filterContext.Add(
                                     outfallBoundaryConditionTypeField,
-                                    ComparisonOperator.EqualTo,
+                                    ComparisonOperator.Equal,
                                     (int)BoundaryConditionTypeEnum.IterativeStructure);
                                 filterContext.Add(
                                     outfallElementIDField,
-                                    ComparisonOperator.EqualTo,
+                                    ComparisonOperator.Equal,
                                     nodeIDForExamination);
                                 using (HmIDCollection considerRemovingBecauseOutfall =
                                     (HmIDCollection)outfallManager.SelectElementIDs(new SortContextCollection(), filterContext))

@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       infiltration.ConstantInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "ConstantType_FlowRate", id,
-                                    UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+                                    UnitConversionManager.UnitIndex.Flow);
 
       infiltration.AverageInfiltration =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
       infiltration.KExponent =
         GetDomainElementDoubleValue("Pond", "InfiltrationAndInflow",
                                     "InfiltrationHeadDepthType_Exponent", id,
-                                    UnitConversionManager.UnitIndex.UnitlessUnit);
+                                    UnitConversionManager.UnitIndex.Dimensionless);
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common
 
 			//flow values go into the hydrgraph list manager
 			var flowListEditParams = hydrographCollectionManager.Field("HydrographCollection_Flow") as IEditField;
-			((IUnitizedField)flowListEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+			((IUnitizedField)flowListEditParams).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 
 			// Flows are read from index 1 to nHygPts, so the array needs at least nHygPts + 1
 			// items and flows[0] is never stored; with 100 points, flows[1] to flows[100] are

@@ -132,7 +132,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
+            filterCollection.Add(stormGuidField, ComparisonOperator.Equals, stormEventGuid);
             stormEventList.Reload(new SortContextCollection(), filterCollection);
             #endregion
 
@@ -229,7 +229,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             // This takes the first storm in the group with this GUID. The caller reaches this
             // point only after the same GUID matched a row.
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -393,7 +393,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -588,7 +588,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -645,7 +645,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 

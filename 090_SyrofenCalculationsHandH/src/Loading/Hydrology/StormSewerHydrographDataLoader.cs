@@ -115,7 +115,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology
             IUnitizedField;
          // Working units are set before reading, so times are taken as unitless and flows are
          // taken in cubic feet per second.
-         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.None;
+         timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Unitless;
          IUnitizedField flowField = fieldListManager.Field("RainfallHydrograph_Flow") as
             IUnitizedField;
          flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;

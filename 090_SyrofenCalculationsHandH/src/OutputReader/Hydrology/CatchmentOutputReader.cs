@@ -706,7 +706,7 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                                                                           "PondPackNumericalEngine",
                                                                           "HydrographResults") as IResultNonTimeVariantField;
 
-            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+            ((IUnitizedField)RunoffDischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 
 
             RunoffVolumeField = DomainDataSet.FieldManager.ResultField("HydrographResults_RunoffVolume", 
@@ -727,21 +727,21 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
                                                                 "PondPackNumericalEngine",
                                                                 "HydrographResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+            ((IUnitizedField)FlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 
 
             InflowFlowField = DomainDataSet.FieldManager.ResultField("StandardInflowNodeResults_TotalInflowResult",
                                                                      "PondPackNumericalEngine",
                                                                      "StandardInflowNodeResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+            ((IUnitizedField)InflowFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 
 
             OutfallFlowField = DomainDataSet.FieldManager.ResultField("OutfallResults_Flow",
                                                                        "PondPackNumericalEngine",
                                                                        "OutfallResults") as IResultTimeVariantField;
 
-            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+            ((IUnitizedField)OutfallFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
         }
 
         private IHHResultsFileReader OpenResultsIfNeeded(int scenarioId)
@@ -830,9 +830,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 IField outflowNodeField = dem.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -872,9 +872,9 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
 
                 FilterContextCollection filterContext = new FilterContextCollection();
 
-                filterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
+                filterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
 
-                filterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementId);
+                filterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementId);
 
                 using (IHmIDDelayedCollection catchmentIDs = dem.SelectElementIDs(new SortContextCollection(), filterContext))
                 {
@@ -902,8 +902,8 @@ namespace Syrofen.Calculations.HandH.OutputReader.Hydrology
             IField isActiveTopologyField = demCatchment.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField outflowNodeField = demCatchment.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
             var catchmentFilterContext = new FilterContextCollection();
-            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.EqualTo, true);
-            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.EqualTo, elementID);
+            catchmentFilterContext.Add(isActiveTopologyField, ComparisonOperator.Equal, true);
+            catchmentFilterContext.Add(outflowNodeField, ComparisonOperator.Equal, elementID);
 
             using (IHmIDDelayedCollection catchmentIDs = demCatchment.SelectElementIDs(new SortContextCollection(), catchmentFilterContext))
             {

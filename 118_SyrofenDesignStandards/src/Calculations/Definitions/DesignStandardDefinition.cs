@@ -130,16 +130,16 @@ namespace Syrofen.DesignStandards.Calculations.Definitions
           || m_criterionComparisonOperator == (int)ComparisonOperator.GreaterThanOrEquals
           || m_criterionComparisonOperator == (int)ComparisonOperator.LessThan
           || m_criterionComparisonOperator == (int)ComparisonOperator.LessThanOrEquals
-          || m_criterionComparisonOperator == (int)ComparisonOperator.NotEqualTo
-          || m_criterionComparisonOperator == (int)ComparisonOperator.EqualTo))
+          || m_criterionComparisonOperator == (int)ComparisonOperator.NotEquals
+          || m_criterionComparisonOperator == (int)ComparisonOperator.Equals))
       {
         returnVal = false;
         invalidFields.Add(DesignStandardsFieldName.ComparisonOperator);
       }
       else if ((Type == DesignStandardType.Nonnumerical 
         || Type == DesignStandardType.Enumerated)
-        && !(m_criterionComparisonOperator == (int)ComparisonOperator.EqualTo 
-        || m_criterionComparisonOperator == (int)ComparisonOperator.NotEqualTo))
+        && !(m_criterionComparisonOperator == (int)ComparisonOperator.Equals 
+        || m_criterionComparisonOperator == (int)ComparisonOperator.NotEquals))
       {
         returnVal = false;
         invalidFields.Add(DesignStandardsFieldName.ComparisonOperator);
@@ -220,7 +220,7 @@ namespace Syrofen.DesignStandards.Calculations.Definitions
         {
           return DesignStandardType.Undefined;
         }
-        if (CriterionField.FieldDataType == FieldDataType.Enumerated)
+        if (CriterionField.FieldDataType == FieldDataType.Enum)
         {
           return DesignStandardType.Enumerated;
         }

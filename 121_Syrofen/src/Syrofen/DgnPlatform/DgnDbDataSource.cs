@@ -288,7 +288,7 @@ namespace Syrofen.DgnPlatform
 			{
 				substitutions = new string[] { unitLabel };
 				string message = TextManager.Current["DgnDbMatchingUnitNotFound", substitutions];
-				TraceLibrary.WriteLine(HmTraceLevel.Release, message);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, message);
 			}
 
 			return unit;
@@ -421,7 +421,7 @@ namespace Syrofen.DgnPlatform
 						unit = UnitConversionManager.Current.UnitAt(ui);
 						if (m_ecUnitNameToSyrofenUnitMap.ContainsKey(unit.BentleyName))
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Debug, "Non unique unit name: " +
+							TraceLibrary.WriteLine(HmTraceLevel.Warning, "Non unique unit name: " +
 								unit.BentleyName);
 						}
 						else

@@ -55,7 +55,7 @@ namespace Syrofen.DgnPlatform
             bool isOK = converter.Convert(dgnV8Filename, dgndbFilename, modelname);
             if (!isOK)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Conversion from DgnV8 to iDgnDb ended with errors for file '{0}'", dgnV8Filename));
+                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Conversion from DgnV8 to iDgnDb ended with errors for file '{0}'", dgnV8Filename));
             }
 
             return isOK;
@@ -100,7 +100,7 @@ namespace Syrofen.DgnPlatform
                     {
                         return datasets;
                     }
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Running the DgnV8Converter again.", intermediateFilename));
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Running the DgnV8Converter again.", intermediateFilename));
                 }
             }
 
@@ -159,7 +159,7 @@ namespace Syrofen.DgnPlatform
                     {
                         return datasets;
                     }
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Extracting the DgnDb from the i-Model again.", intermediateFilename));
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("Loading the DgnDb from the intermediate file '{0}' failed. Extracting the DgnDb from the i-Model again.", intermediateFilename));
                 }
             }
 

@@ -16,7 +16,7 @@ namespace Syrofen.DgnPlatform
         protected override void CreateDgnDbFile()
         {
             if (!m_converter.Convert(m_dgnV8Filename, m_dgndbFilename, m_modelname))
-                TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format("On the fly DgnV8 to iDgnDb conversion ended with errors for file '{0}'", m_dgnV8Filename));
+                TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format("On the fly DgnV8 to iDgnDb conversion ended with errors for file '{0}'", m_dgnV8Filename));
         }
     }
 }

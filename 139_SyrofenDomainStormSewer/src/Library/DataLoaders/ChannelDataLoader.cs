@@ -5,7 +5,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
     public class ChannelDataLoader : LinkDataLoader
     {
         public ChannelDataLoader(LoaderReadMethod method, DataLoaderFactory loaderFactory)
-            : base(DomainElementType.Channel, method, loaderFactory)
+            : base(DomainElementType.ChannelElementManager, method, loaderFactory)
         {
         }
 
@@ -13,7 +13,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         {
             base.InitializeFields();
             // Topology end nodes are read as a subset regardless of the loader's own read method.
-            AddFieldsToDataMap(AlternativeType.Topology, DomainElementType.Channel, LoaderReadMethod.Subset, new string[] 
+            AddFieldsToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.ChannelElementManager, LoaderReadMethod.Subset, new string[] 
                         {
                             "HMITopologyStartNodeID",
                             "HMITopologyStopNodeID"
@@ -26,8 +26,8 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         /// </summary>
         protected override void CalculateRiseDataForLink(int linkID, out double startRise, out double stopRise)
         {
-            int startNode = (int)GetFieldValue(linkID, DomainElementType.Channel, "HMITopologyStartNodeID");
-            int stopNode = (int)GetFieldValue(linkID, DomainElementType.Channel, "HMITopologyStopNodeID");
+            int startNode = (int)GetFieldValue(linkID, DomainElementType.ChannelElementManager, "HMITopologyStartNodeID");
+            int stopNode = (int)GetFieldValue(linkID, DomainElementType.ChannelElementManager, "HMITopologyStopNodeID");
 
             startRise = GetRiseForBoundingNodeIfApplicable(startNode);
             stopRise = GetRiseForBoundingNodeIfApplicable(stopNode);
@@ -42,9 +42,9 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
             switch (type)
             {
-                case DomainElementType.Cx:
+                case DomainElementType.CrossSectionNodeElementManager:
                     return GetRiseForCx(nodeID);
-                case DomainElementType.HW:
+                case DomainElementType.Headwall:
                     return GetRiseForHw(nodeID);
                 default:
                     return double.NaN;

@@ -331,7 +331,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private void InitializeFields()
         {
-            _FieldMap = _DataManager.GetSupportElementFields(SupportElementType.CatalogClass, 
+            _FieldMap = _DataManager.GetSupportElementFields(SupportElementType.CatalogConduitElementManager, 
                                                              "CatalogConduitShape", 
                                                              "ClassSizeCollection",
                                                              "ClassSizeCollectionCount",

@@ -15,7 +15,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         ConduitCoverCalculator _CoverCalculator;
 
         public ConduitDataLoader(LoaderReadMethod method, DataLoaderFactory loaderFactory)
-            : base(DomainElementType.Conduit, method, loaderFactory)
+            : base(DomainElementType.ConduitElementManager, method, loaderFactory)
         {
         }
 
@@ -35,7 +35,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         protected override void InitializeFields()
         {
             base.InitializeFields();
-            AddFieldsToDataMap(AlternativeType.Physical, DomainElementType.Conduit, new string[]
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, new string[]
                 {
                     "ConduitShape",
                     "ConduitRise",
@@ -49,13 +49,13 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
             // Collection fields are read one element at a time whatever read method the loader
             // uses.
-            AddFieldsToDataMap(AlternativeType.Physical, DomainElementType.Conduit, LoaderReadMethod.Single, new string[]
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.ConduitElementManager, LoaderReadMethod.Single, new string[]
                 {
                     "IrregularChannelCollection",
                     "ElevationWidthCurve"
                 });
 
-            AddFieldsToDataMap(AlternativeType.Design, DomainElementType.Conduit, new string[]
+            AddFieldsToDataMap(AlternativeType.DesignAlternative, DomainElementType.ConduitElementManager, new string[]
                 {
                     "Design_SpecifyLocalConduitConstraint",
                     "LocalMeasureCoverType"
@@ -68,13 +68,13 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         /// </summary>
         protected override void CalculateRiseDataForLink(int linkID, out double startRise, out double stopRise)
         {
-            ConduitShapeEnum conduitShape = (ConduitShapeEnum)GetFieldValue(linkID, DomainElementType.Conduit, "ConduitShape");
+            ConduitShapeEnum conduitShape = (ConduitShapeEnum)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "ConduitShape");
 
             double rise;
 
             if (conduitShape == ConduitShapeEnum.CircularPipe)
             {
-                rise = (double)GetFieldValue(linkID, DomainElementType.Conduit, "ConduitDiameter");
+                rise = (double)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "ConduitDiameter");
             }
             else if (conduitShape == ConduitShapeEnum.IrregularChannel)
             {
@@ -86,7 +86,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             }
             else
             {
-                rise = (double)GetFieldValue(linkID, DomainElementType.Conduit, "ConduitRise");
+                rise = (double)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "ConduitRise");
             }
 
             startRise = rise;
@@ -95,7 +95,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private double GetIrregularChannelRise(int id)
         {
-            ConduitTypeEnum conduitType = (ConduitTypeEnum)GetFieldValue(id, DomainElementType.Conduit, "ConduitType");
+            ConduitTypeEnum conduitType = (ConduitTypeEnum)GetFieldValue(id, DomainElementType.ConduitElementManager, "ConduitType");
 
             if (conduitType == ConduitTypeEnum.CatalogConduit)
             {
@@ -109,7 +109,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private double GetUserDefinedIrregularChannelRise(int id)
         {
-            ICollectionFieldListManager listManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Conduit, "IrregularChannelCollection");
+            ICollectionFieldListManager listManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.ConduitElementManager, "IrregularChannelCollection");
 
             return DataLoaderHelperLibrary.GetRiseFromIrregularChannel(listManager);
         }
@@ -117,7 +117,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         private double GetCatalogConduitIrregularChannel(int id)
         {
             // A catalog conduit with no catalog chosen gives NaN instead of failing.
-            int? catalogID = (int?)GetFieldValue(id, DomainElementType.Conduit, "CatalogPipeType_CatalogPipeID");
+            int? catalogID = (int?)GetFieldValue(id, DomainElementType.ConduitElementManager, "CatalogPipeType_CatalogPipeID");
 
             if (catalogID != null)
             {
@@ -131,7 +131,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private double GetIrregularClosedSectionRise(int linkID)
         {
-            ConduitTypeEnum conduitType = (ConduitTypeEnum)GetFieldValue(linkID, DomainElementType.Conduit, "ConduitType");
+            ConduitTypeEnum conduitType = (ConduitTypeEnum)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "ConduitType");
 
             if (conduitType == ConduitTypeEnum.CatalogConduit)
             {
@@ -148,7 +148,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         /// </summary>
         private double GetUserDefinedIrregularClosedSectionRise(int id)
         {
-            ICollectionFieldListManager listManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Conduit, "ElevationWidthCurve");
+            ICollectionFieldListManager listManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.ConduitElementManager, "ElevationWidthCurve");
 
             double min;
             double max;
@@ -182,7 +182,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
             if (catalogClass != null)
             {
-                string catalogSizeName = (string)GetFieldValue(linkID, DomainElementType.Conduit, "CatalogPipeType_CatalogPipeSize");
+                string catalogSizeName = (string)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "CatalogPipeType_CatalogPipeSize");
 
                 if (String.IsNullOrEmpty(catalogSizeName) == false && catalogClass.ContainsSize(catalogSizeName))
                 {
@@ -195,7 +195,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private ConduitCatalogClass GetCatalogClass(int linkID)
         {
-            int? catalogID = (int?)GetFieldValue(linkID, DomainElementType.Conduit, "CatalogPipeType_CatalogPipeID");
+            int? catalogID = (int?)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "CatalogPipeType_CatalogPipeID");
 
             if (catalogID != null)
             {
@@ -231,9 +231,9 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
         /// </summary>
         private StormLib.TapNode.ConduitCoverData GetConduitCoverData(int conduitID)
         {
-            double upInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLink, "Physical_UpstreamInvert");
+            double upInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLinkElementManager, "Physical_UpstreamInvert");
 
-            double dsInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLink, "Physical_DownstreamInvert");
+            double dsInvert = (double)GetFieldValue(conduitID, DomainElementType.PhysicalLinkElementManager, "Physical_DownstreamInvert");
 
             double conduitRise;
             double conduitSpan;
@@ -245,16 +245,16 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             StormLib.TapNode.MeasureCoverType measureType;
 
             // A local constraint overrides the system-wide cover type for this conduit only.
-            if ((bool)GetFieldValue(conduitID, DomainElementType.Conduit, "Design_SpecifyLocalConduitConstraint"))
+            if ((bool)GetFieldValue(conduitID, DomainElementType.ConduitElementManager, "Design_SpecifyLocalConduitConstraint"))
             {
-                measureType = (StormLib.TapNode.MeasureCoverType)GetFieldValue(conduitID, DomainElementType.Conduit, "LocalMeasureCoverType");
+                measureType = (StormLib.TapNode.MeasureCoverType)GetFieldValue(conduitID, DomainElementType.ConduitElementManager, "LocalMeasureCoverType");
             }
             else
             {
                 measureType = _GlobalMeasureCoverType;
             }
 
-            double thickness = (double)GetFieldValue(conduitID, DomainElementType.Conduit, "ConduitThickness");
+            double thickness = (double)GetFieldValue(conduitID, DomainElementType.ConduitElementManager, "ConduitThickness");
 
             ConduitCoverData conduitCoverData = _CoverCalculator.GetConduitCoverData(conduitID, upInvert, dsInvert, conduitRise, thickness, measureType);
 
@@ -263,7 +263,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         private void SetGlobalMeasureCoverType()
         {
-            _GlobalMeasureCoverType = (StormLib.TapNode.MeasureCoverType)Data.GetSystemValue(AlternativeType.Design, "SystemMeasureCoverType");
+            _GlobalMeasureCoverType = (StormLib.TapNode.MeasureCoverType)Data.GetSystemValue(AlternativeType.DesignAlternative, "SystemMeasureCoverType");
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
     public class CrossSectionDataLoader : NodeWithCxDataLoaderBase
     {
         public CrossSectionDataLoader(LoaderReadMethod method, DataLoaderFactory factory)
-            : base(DomainElementType.Cx, method, factory)
+            : base(DomainElementType.CrossSectionNodeElementManager, method, factory)
         {
         }
     }

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
         protected override void InitializeFields() {
             base.InitializeFields();
-            AddFieldsToDataMap(AlternativeType.GeometricAlternative, this.DomType, "Physical_HeadwallHasCrossSection");
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, this.DomType, "Physical_HeadwallHasCrossSection");
         }
 
         /// <summary>

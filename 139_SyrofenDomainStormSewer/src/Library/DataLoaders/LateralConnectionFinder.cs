@@ -49,7 +49,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             {
                 DomainElementType domType = (DomainElementType)_DataSet.DomainElementTypeID(link);
 
-                if (domType != DomainElementType.LateralLink)
+                if (domType != DomainElementType.LateralLinkElementManager)
                 {
                     nonLateralLinks.Add(link);
                 }
@@ -185,7 +185,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
                 {
                     // Maps lateral link ID to start node ID; the reverse maps are built from this,
                     // so it is read before them.
-                    _LateralStartNodeMap = GetValues("HMITopologyStartNodeID", AlternativeType.Topology, DomainElementType.LateralLink);
+                    _LateralStartNodeMap = GetValues("HMITopologyStartNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager);
                 }
 
                 return _LateralStartNodeMap;
@@ -198,7 +198,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             {
                 if (_LateralStopNodeMap == null)
                 {
-                    _LateralStopNodeMap = GetValues("HMITopologyStopNodeID", AlternativeType.Topology, DomainElementType.LateralLink);
+                    _LateralStopNodeMap = GetValues("HMITopologyStopNodeID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.LateralLinkElementManager);
                 }
 
                 return _LateralStopNodeMap;
@@ -229,7 +229,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             _LinkToTapMap = new ElementAssociationsMap();
 
             // Tap node values hold their reference link, so inverting gives link to taps.
-            FillOutMap(_LinkToTapMap, "HMITopologyReferenceNodeLinkID", AlternativeType.Topology, DomainElementType.TapNode);
+            FillOutMap(_LinkToTapMap, "HMITopologyReferenceNodeLinkID", AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.TapNodeElementManager);
         }
 
         void InitializeNodeToCatchmentIDMap()
@@ -237,7 +237,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             _NodeToCatchmentMap = new ElementAssociationsMap();
 
             // Catchment values hold their outflow node, so inverting gives node to catchments.
-            FillOutMap(_NodeToCatchmentMap, "Hydrologic_OutflowNode", AlternativeType.Hydrologic, DomainElementType.Catchment);
+            FillOutMap(_NodeToCatchmentMap, "Hydrologic_OutflowNode", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager);
         }
 
         void FillOutMap(ElementAssociationsMap map, string fieldLabel, AlternativeType altType, DomainElementType domType)

@@ -14,15 +14,15 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
         }
         protected override void InitializeFields() {
             AddFieldsToDataMap(
-                AlternativeType.BaseData, DomainElementType.Link,
+                AlternativeType.PhysicalAlternative, DomainElementType.BaseLinkElementManager,
                 "Physical_IsUserDefinedLength", "Physical_UserDefinedLength");
             AddFieldsToDataMap(
-                AlternativeType.HMI, DomainElementType.Link,
+                AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.BaseLinkElementManager,
                 "HMIGeometryScaledLength", "HMIGeometry");
             // Inverts are read per node as a subset, so only the nodes referenced by the links
             // being loaded are fetched.
             AddFieldsToDataMap(
-                AlternativeType.BaseData, DomainElementType.Node,
+                AlternativeType.PhysicalAlternative, DomainElementType.BaseNodeElementManager,
                 LoaderReadMethod.Subset,
                 "Physical_UpstreamInvert", "Physical_DownstreamInvert");
         }
@@ -36,22 +36,22 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
                 ID = CurrentID,
                 StartInvert =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.Node, "Physical_UpstreamInvert"),
+                            CurrentID, DomainElementType.BaseNodeElementManager, "Physical_UpstreamInvert"),
                 StopInvert =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.Node, "Physical_DownstreamInvert"),
+                            CurrentID, DomainElementType.BaseNodeElementManager, "Physical_DownstreamInvert"),
                 ScaledLength =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.Link, "HMIGeometryScaledLength"),
+                            CurrentID, DomainElementType.BaseLinkElementManager, "HMIGeometryScaledLength"),
                 UserDefinedLength =
                     (double)GetFieldValue(
-                            CurrentID, DomainElementType.Link, "Physical_UserDefinedLength"),
+                            CurrentID, DomainElementType.BaseLinkElementManager, "Physical_UserDefinedLength"),
                 IsUserDefinedLength =
                     (bool)GetFieldValue(
-                            CurrentID, DomainElementType.Link, "Physical_IsUserDefinedLength"),
+                            CurrentID, DomainElementType.BaseLinkElementManager, "Physical_IsUserDefinedLength"),
                 Polyline =
                     (GeometryPoint[])GetFieldValue(
-                            CurrentID, DomainElementType.Link, "HMIGeometry")
+                            CurrentID, DomainElementType.BaseLinkElementManager, "HMIGeometry")
             };
 
             double startRise;

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
 
         protected override void InitializeFields() {
             AddFieldsToDataMap(
-                AlternativeType.BaseData, DomType,
+                AlternativeType.PhysicalAlternative, DomType,
                 "Physical_InvertElevation", "CxDataType",
                 "TrapizoidalCxType_CxChannelDepth", "CrossSectionType",
                 "CatalogCrossSectionType_CatalogConduitID", "CatalogCrossSectionType_CatalogConduitSIze");
@@ -21,7 +21,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders {
             // The irregular channel collection is read with the Single method, unlike the scalar
             // fields above.
             AddFieldsToDataMap(
-                AlternativeType.BaseData, DomType, LoaderReadMethod.Single,
+                AlternativeType.PhysicalAlternative, DomType, LoaderReadMethod.Single,
                 "IrregularChannelCollection");
         }
 

@@ -6,7 +6,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
     public class CatchBasinGutterDataLoader : GutterSectionDataLoaderBase
     {      
         public CatchBasinGutterDataLoader(LoaderReadMethod method, DataLoaderFactoryBase factory)
-            : base(DomainElementType.SanitaryCatchbasin, method, factory, true)
+            : base(DomainElementType.CatchBasinElementManager, method, factory, true)
         {
             
         }    
@@ -42,7 +42,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         /// </summary>
         protected override void InitializeElementFields()
         {
-            AddFieldsToDataMap(AlternativeType.Inlet, DomainElementType.SanitaryCatchbasin,
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                                "InletGutterType",
                                "OnGradeType_ManningsN");
         }        

@@ -72,7 +72,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
         protected override SupportElementType SupportType
         {
-            get { return SupportElementType.GutterCatalog; }
+            get { return SupportElementType.CatalogGutter; }
         }        
 
         protected override IGutterSectionData GetNewElementImpl()

@@ -17,7 +17,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
     public class GutterDataLoader : DomainElementDataLoaderBase<GutterData> 
     {
         public GutterDataLoader(LoaderReadMethod method, DataLoaderFactoryBase factory)
-            : base(DomainElementType.Gutter, method, factory, false)
+            : base(DomainElementType.GutterLinkElementManager, method, factory, false)
         {}
 
         /// <summary>
@@ -27,11 +27,11 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         {
             // Both filters must match for a gutter to be returned.
             using (IHmIDDelayedCollection delayedCollection = Data.GetFilteredElements(
-                        DomainElementType.Gutter,
+                        DomainElementType.GutterLinkElementManager,
                         new FilterContext[]
                         {
-                            CreateFilter("HMIActiveTopologyIsActive", AlternativeType.ActiveTopology, ComparisonOperator.EqualTo, true),
-                            CreateFilter("GutterLinkGutterType", AlternativeType.LibraryDataSource, ComparisonOperator.EqualTo, 4)
+                            CreateFilter("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative, ComparisonOperator.EqualTo, true),
+                            CreateFilter("GutterLinkGutterType", AlternativeType.PhysicalAlternative, ComparisonOperator.EqualTo, 4)
                         }))
             {
                 // Every element is read into this list before the using block disposes the delayed
@@ -53,7 +53,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
                                            ComparisonOperator op, object value)
         {
             FilterContext filter = new FilterContext();
-            filter.Field = Data.GetAlternativeField(fieldName, altType, DomainElementType.Gutter,
+            filter.Field = Data.GetAlternativeField(fieldName, altType, DomainElementType.GutterLinkElementManager,
                                                     Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
             filter.ComparisonOperator = op;
             filter.Value = value;
@@ -125,16 +125,16 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         /// </summary>
         private void ApplyDesignConstraints(GutterData gd)
         {
-            if (Data.GetDomainElementTypeForID(gd.StopID) == DomainElementType.Inlet)
+            if (Data.GetDomainElementTypeForID(gd.StopID) == DomainElementType.CatchBasinElementManager)
             {
                 // The && short-circuits, so the local-constraints flag is read only when inlet
                 // design is on.
-                if ((bool)GetFieldValue(gd.StopID, DomainElementType.Inlet, "Design_DesignInletDesign") &&
-                    (bool)GetFieldValue(gd.StopID, DomainElementType.Inlet, "Design_SpecifyLocalInletConstraints"))
+                if ((bool)GetFieldValue(gd.StopID, DomainElementType.CatchBasinElementManager, "Design_DesignInletDesign") &&
+                    (bool)GetFieldValue(gd.StopID, DomainElementType.CatchBasinElementManager, "Design_SpecifyLocalInletConstraints"))
                 {
-                    gd.DesignSpread = (double)GetFieldValue(gd.StopID, DomainElementType.Inlet,
+                    gd.DesignSpread = (double)GetFieldValue(gd.StopID, DomainElementType.CatchBasinElementManager,
                                                             "Design_LocalMaximumSpreadInSag");
-                    gd.DesignDepth = (double)GetFieldValue(gd.StopID, DomainElementType.Inlet,
+                    gd.DesignDepth = (double)GetFieldValue(gd.StopID, DomainElementType.CatchBasinElementManager,
                                                            "Design_LocalMaximumDepthInSag");
                     // Returns early so the system defaults below do not overwrite the local
                     // limits.
@@ -142,9 +142,9 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
                 }
             }
 
-            gd.DesignSpread = (double)Data.GetSystemAlternativeValue(AlternativeType.DesignCriteria,
+            gd.DesignSpread = (double)Data.GetSystemAlternativeValue(AlternativeType.DesignAlternative,
                                                                      "Design_SystemMaximumSpreadInSag");
-            gd.DesignDepth = (double)Data.GetSystemAlternativeValue(AlternativeType.DesignCriteria,
+            gd.DesignDepth = (double)Data.GetSystemAlternativeValue(AlternativeType.DesignAlternative,
                                                                     "Design_SystemMaximumDepthInSag");
         }
 
@@ -206,7 +206,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
             }
             else
             {
-                Factory.ValidationManager.ApplyMessage(Syrofen.Support.User.MessageKeys.GutterHasNoSections, gutterid, (int)DomainElementType.Gutter, "GutterSectionCollectionCount");
+                Factory.ValidationManager.ApplyMessage(Syrofen.Support.User.MessageKeys.GutterHasNoSections, gutterid, (int)DomainElementType.GutterLinkElementManager, "GutterSectionCollectionCount");
                 return new List<IGutterSectionData>(0); //no collections;
             }
         }
@@ -314,81 +314,81 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
         /// </summary>
         protected override void InitializeFields()
         {
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters,
                               "Physical_UserDefinedLength");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_IsUserDefinedLength");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterLinkGutterType");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_GutterManningsN");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "CatalogGutterType_CatalogGutterID");
 
-            AddFieldToDataMap(AlternativeType.Network, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMITopologyStartNodeID");
 
-            AddFieldToDataMap(AlternativeType.Network, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMITopologyStopNodeID");
 
-            AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_DesignInletDesign");
 
-            AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_SpecifyLocalInletConstraints");
 
-            AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_LocalMaximumSpreadInSag");
 
-            AddFieldToDataMap(AlternativeType.DesignCriteria, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.DesignAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Design_LocalMaximumDepthInSag");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "InletLocation");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "OnGradeType_LongitudinalSlope");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_SetRimToGroundElevation");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_RimElevation");
 
-            AddFieldToDataMap(AlternativeType.LibraryDataSource, DomainElementType.Inlet,
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "Physical_GroundElevation");
 
-            AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "HMIGeometryScaledLength");
 
             // The section count is registered separately from the collection itself, because
             // GetVariableSectionData reads the count first.
-            AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterSectionCollectionCount");
 
-            AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
+            AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
                               Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
                               "GutterSectionCollection");
         }

@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		
 		private void InitializeFields()
 		{
-			_Factory.DataManager.AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
+			_Factory.DataManager.AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
 						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
 						  "GutterSectionCollection");
 		}
@@ -28,10 +28,10 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		public void SetData(IGutter gutter)
 		{
 			SectionManager = _Factory.DataManager.GetDomainElementValue(
-				DomainElementType.Gutter,
+				DomainElementType.GutterLinkElementManager,
 				gutter.ID,
 				"GutterSectionCollection",
-				AlternativeType.Scenario,
+				AlternativeType.HmiDataSetGeometryAlternative,
 				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None) as ICollectionFieldListManager;
 
 			if (SectionManager.Count > 0)
@@ -73,10 +73,10 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
 			// The edited collection is stored back only after every section is written.
 			_Factory.DataManager.SetDomainElementValue(
-				DomainElementType.Gutter,
+				DomainElementType.GutterLinkElementManager,
 				gutter.ID,
 				"GutterSectionCollection",
-				AlternativeType.Scenario,
+				AlternativeType.HmiDataSetGeometryAlternative,
 				SectionManager,
 				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
 		}

@@ -14,7 +14,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
    public class GutterSectionDataLoader : GutterSectionDataLoaderBase {
 
       public GutterSectionDataLoader(GutterSectionDataLoaderFactory fct) 
-             : base(DomainElementType.Gutter, LoaderReadMethod.Single, fct) {}
+             : base(DomainElementType.GutterLinkElementManager, LoaderReadMethod.Single, fct) {}
 
       protected override IGutterSectionData GetNewElementImpl() {
          GutterSection gutterSectionData = null;
@@ -53,7 +53,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
          int startNodeID = Val<int>("HMITopologyStartNodeID");
          // The start node's fields are always read as a catch basin, while the stop node's type is
          // looked up.
-         double deltaZ = RimElevation(startNodeID, DomainElementType.CatchBasin) - GetStopElevation();
+         double deltaZ = RimElevation(startNodeID, DomainElementType.CatchBasinElementManager) - GetStopElevation();
          return deltaZ/Length();
       }
 
@@ -75,10 +75,10 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
          int stopNodeID = Val<int>("HMITopologyStopNodeID");
          DomainElementType stopNodeType = Data.GetDomainElementTypeForID(stopNodeID);
          switch (stopNodeType) {
-            case DomainElementType.CatchBasin:
-            case DomainElementType.Outlet:
+            case DomainElementType.CatchBasinElementManager:
+            case DomainElementType.OutfallElementManager:
                return RimElevation(stopNodeID, stopNodeType);
-            case DomainElementType.Junction:
+            case DomainElementType.IdahoJunctionElementManager:
                return (double)GetFieldValue(stopNodeID, stopNodeType, "Physical_InvertElevation");
             default:
                throw new ArgumentOutOfRangeException();
@@ -101,7 +101,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
       /// </summary>
       private GutterSection GetCatchBasinSectionData(string boundingNodeField) {
          int boundingNodeID = Val<int>(boundingNodeField);
-         if (Data.GetDomainElementTypeForID( boundingNodeID ) != DomainElementType.CatchBasin) {
+         if (Data.GetDomainElementTypeForID( boundingNodeID ) != DomainElementType.CatchBasinElementManager) {
             return null;
          }
          return GutterSectionFactory.CatchBasinGutterDataLoader.GetElement(boundingNodeID) as GutterSection;
@@ -114,31 +114,31 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
       /// </summary>
       protected override void InitializeElementFields() {
          AddFieldsToDataMap
-            (AlternativeType.Topological, DomainElementType.Gutter, new [] { "HMITopologyStartNodeID", "HMITopologyStopNodeID"});
+            (AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.GutterLinkElementManager, new [] { "HMITopologyStartNodeID", "HMITopologyStopNodeID"});
          AddFieldToDataMap
-            (AlternativeType.Measured, DomainElementType.Gutter,
+            (AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
                                        UnitConversionManager.UnitIndex.Meters, "HMIGeometryScaledLength");
          AddFieldsToDataMap
-            (AlternativeType.Physical, DomainElementType.CatchBasin,
+            (AlternativeType.PhysicalAlternative, DomainElementType.CatchBasinElementManager,
                                       new[] {
                                                "Physical_SetRimToGroundElevation",
                                                "Physical_GroundElevation",
                                                "Physical_RimElevation",
                                       });
          AddFieldsToDataMap
-            (AlternativeType.Physical, DomainElementType.Outlet,
+            (AlternativeType.PhysicalAlternative, DomainElementType.OutfallElementManager,
                                       new[] {
                                                "Physical_SetRimToGroundElevation",
                                                "Physical_GroundElevation",
                                                "Physical_RimElevation",
                                       });
          AddFieldsToDataMap
-            (AlternativeType.Physical, DomainElementType.Junction,
+            (AlternativeType.PhysicalAlternative, DomainElementType.IdahoJunctionElementManager,
                                       new[] {
                                                "Physical_InvertElevation", 
                                       });
          AddFieldsToDataMap
-            (AlternativeType.Physical, DomainElementType.Gutter,
+            (AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager,
                                       new[] {
                                                "GutterLinkGutterType",
                                                "Physical_IsUserDefinedLength",

@@ -84,7 +84,7 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters {
       }
 
       private void InitializeCommonFields() {
-         AddFieldsToDataMap(AlternativeType.Physical, DomType,
+         AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomType,
                                                       new[]  {
                                                          "GutterShape",
                                                          "GutterShapeType_LeftSideSlope", 

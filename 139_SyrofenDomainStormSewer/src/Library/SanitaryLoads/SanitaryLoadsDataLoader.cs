@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         #endregion
         #region Constructor
         public PropertyConnectionNodeDataLoader(SanitaryLoadsNodeDataFactory factory)
-            : base(DomainElementType.PropertyConnection, LoaderReadMethod.All, factory)
+            : base(DomainElementType.PropertyConnectionElementManager, LoaderReadMethod.All, factory)
         {
         }
         #endregion
@@ -24,7 +24,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         #region Overrides
         protected override void InitializeFields()
         {
-            AddFieldsToDataMap(AlternativeType.PropertyConnections, DomainElementType.PropertyConnection,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager,
                 new string[] { "PropertyConnectionSanitaryPatternLoadType_PatternID",
                                "PropertyConnectionSanitaryPatternLoadType_BaseFlow",
                                "PropertyConnectionSanitaryUnitLoadType_UnitLoadId",
@@ -33,7 +33,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
                              });
             // The hydrograph collection is mapped separately with the Single read method, unlike
             // the scalar fields above, which use the loader's All method.
-            AddFieldsToDataMap(AlternativeType.PropertyConnections, DomainElementType.PropertyConnection,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadingAlternative, DomainElementType.PropertyConnectionElementManager,
                 LoaderReadMethod.Single, 
                 new string[] { "PropertyConnectionSanitaryHydrographType_Hydrograph" 
                              });
@@ -71,11 +71,11 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         private void ApplyUnitLoad(int id)
         {
-            int? loadID = (int?)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
+            int? loadID = (int?)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
             if (loadID != null)
             {
                 Validate(MessageKeys.InvalidReference, id, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId", loadID.Value);
-                double count = (double)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
+                double count = (double)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
                 Validate(MessageKeys.ValMustBeGreaterThanZero, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
                 CurrentNode.AddUnitLoad(count, loadID);
             }
@@ -83,15 +83,15 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         private void ApplyUnitLoadAsPattern(int id)
         {
-            int? loadID = (int?)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
-            double count = (double)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
+            int? loadID = (int?)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
+            double count = (double)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber");
             // A unit load only contributes when it has an ID and its unit count passes validation.
             // For example, 10 units at 0.002 cfs each gives a 0.02 cfs pattern load.
             if(loadID != null && Validate(MessageKeys.ValMustBeGreaterThanZero, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count))
                 ApplyUnitLoadAsPattern(loadID.Value, count);
             else if(loadID == null && count != 0)
             {
-                SanFactory.ValidationManager.ApplyMessage(MessageKeys.InvalidReference, id, (int)DomainElementType.PropertyConnection, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
+                SanFactory.ValidationManager.ApplyMessage(MessageKeys.InvalidReference, id, (int)DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryUnitLoadType_UnitLoadId");
                 Validate(MessageKeys.ValCannotBeNegative, id, "PropertyConnectionSanitaryUnitLoadType_LoadingUnitNumber", count);
             }
                 
@@ -99,10 +99,10 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         private void ApplyHydrographLoad(int id)
         {
-            int count = (int)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryHydrographType_HydrographCount");
+            int count = (int)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryHydrographType_HydrographCount");
             if (count > 0)
             {
-                var collection = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.PropertyConnection, "PropertyConnectionSanitaryHydrographType_Hydrograph");
+                var collection = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.PropertyConnectionElementManager, "PropertyConnectionSanitaryHydrographType_Hydrograph");
                 IUnitizedField timeField = (IUnitizedField)collection.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Time");
                 // Time is read in hours, and the curve is built in hours and cubic feet per
                 // second, so both read values must be in those units.
@@ -119,7 +119,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
                 }
                 // Messages for all points of the collection are reported once, after every point
                 // has been checked.
-                HydrogrographValidator.ApplyUserNotificationsIfAny(id, (int)DomainElementType.PropertyConnection);
+                HydrogrographValidator.ApplyUserNotificationsIfAny(id, (int)DomainElementType.PropertyConnectionElementManager);
                 CurrentNode.AddTimeSeries(curve);
             }
         }

@@ -34,11 +34,11 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         {
             switch (nodeType)
             {
-                case DomainElementType.SanitaryManhole:
+                case DomainElementType.ManholeElementManager:
                     return ManholeDataLoader.GetElement(elementID);
-                case DomainElementType.SanitaryCatchbasin:
+                case DomainElementType.CatchBasinElementManager:
                     return CatchBasinDataLoader.GetElement(elementID);
-                case DomainElementType.UserDefinedSanityPropertyConnection:
+                case DomainElementType.PropertyConnectionElementManager:
                     return PropertyConnectionDataLoader.GetElement(elementID);
                 // Any other element type gets an empty node with no load instead of an error.
                 default:
@@ -50,13 +50,13 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         public SanitaryLoadsNodeDataLoader ManholeDataLoader
         {
             // The manhole and catch basin loaders read one element at a time.
-            get { return _ManholeDataLoader ?? (_ManholeDataLoader = new SanitaryLoadsNodeDataLoader(DomainElementType.SanitaryManhole, LoaderReadMethod.Single, this)); }
+            get { return _ManholeDataLoader ?? (_ManholeDataLoader = new SanitaryLoadsNodeDataLoader(DomainElementType.ManholeElementManager, LoaderReadMethod.Single, this)); }
         }
 
         private SanitaryLoadsNodeDataLoader _CatchBasinDataLoader;
         public SanitaryLoadsNodeDataLoader CatchBasinDataLoader
         {
-            get { return _CatchBasinDataLoader ?? (_CatchBasinDataLoader = new SanitaryLoadsNodeDataLoader(DomainElementType.SanitaryCatchbasin, LoaderReadMethod.Single, this)); }
+            get { return _CatchBasinDataLoader ?? (_CatchBasinDataLoader = new SanitaryLoadsNodeDataLoader(DomainElementType.CatchBasinElementManager, LoaderReadMethod.Single, this)); }
         }
 
         private LateralConnectionFinder _AssociationFinder;

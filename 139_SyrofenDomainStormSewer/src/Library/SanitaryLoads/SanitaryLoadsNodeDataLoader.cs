@@ -28,13 +28,13 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         {
             // Counts are read for all elements at once. The load and curve collections are read
             // one element at a time.
-            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.All,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadingAlternative, DomType, LoaderReadMethod.All,
                                "SanitaryLoadsCount", "SanitaryInflowHydrographCurveCount");
 
-            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.Single,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadingAlternative, DomType, LoaderReadMethod.Single,
                                "SanitaryLoads");
 
-            AddFieldsToDataMap(AlternativeType.SanitaryLoadAlternative, DomType, LoaderReadMethod.Single,
+            AddFieldsToDataMap(AlternativeType.SanitaryLoadingAlternative, DomType, LoaderReadMethod.Single,
                                "SanitaryInflowHydrographCurve");
         }
 

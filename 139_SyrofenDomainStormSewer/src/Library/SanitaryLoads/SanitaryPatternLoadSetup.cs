@@ -59,7 +59,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
         {
             get
             {
-                return SupportElementType.SanitaryPatternLoadsSetup;
+                return SupportElementType.PatternSetupElementManager;
             }
         }
 

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.StormSewer.Library.SanitaryLoads
 
         protected override SupportElementType SupportType
         {
-            get { return SupportElementType.SanitaryUnitLoad; }
+            get { return SupportElementType.UnitSanitaryLoadElementManager; }
         }
 
         protected override string[] FieldsToInitialize

@@ -16,7 +16,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
         /// </summary>
         public TapNodeDataLoader(Syrofen.Support.NumericalMethods.IDTMSurfaceReader dtmSurfaceReader, 
             LoaderReadMethod loadMethod, DataLoaderFactory factory)
-            :base(DomainElementType.TAP, loadMethod, factory )
+            :base(DomainElementType.TapNodeElementManager, loadMethod, factory )
         {
 
         }
@@ -24,16 +24,16 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 
         protected override void InitializeFields()
         {
-            AddFieldsToDataMap(AlternativeType.LocationAlternative, DomainElementType.TAP, 
+            AddFieldsToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.TapNodeElementManager, 
                 "HMIGeometryReferenceNodeDistanceFromEndPoint", "HMIGeometry");
-            AddFieldsToDataMap(AlternativeType.TopologyAlternative, DomainElementType.TAP,
+            AddFieldsToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.TapNodeElementManager,
                 "HMITopologyReferenceNodeLinkID");
-            AddFieldsToDataMap(AlternativeType.TapAlternative, DomainElementType.TAP,
+            AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.TapNodeElementManager,
                 "TapElevationOffset", "TapConnectsAt");
             // This geometry field is kept so the tap's reference node can be refreshed when its
             // distance changes.
             _RefNodeField = (IGeometryReferenceNodeField)Data
-                .GetAlternativeField("HMIGeometry", AlternativeType.LocationAlternative, DomainElementType.TAP);
+                .GetAlternativeField("HMIGeometry", AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.TapNodeElementManager);
 
         }
 
@@ -41,8 +41,8 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
         {
             var tap = new TapData(CurrentID) 
             {
-                ConnectionDelta = (double)GetFieldValue(CurrentID, DomainElementType.TAP, "TapElevationOffset"),
-                TapConnectionType = (TapConnectionTypeEnum)GetFieldValue(CurrentID, DomainElementType.TAP, "TapConnectsAt"),
+                ConnectionDelta = (double)GetFieldValue(CurrentID, DomainElementType.TapNodeElementManager, "TapElevationOffset"),
+                TapConnectionType = (TapConnectionTypeEnum)GetFieldValue(CurrentID, DomainElementType.TapNodeElementManager, "TapConnectsAt"),
                 ReferenceLinkData = GetLinkDataFromTap(CurrentID)
             };
             // LengthFromStartNode must be set before ComputeElevation, which uses it.
@@ -54,7 +54,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 
         private void InitializeLengthFromEndNode(TapData tap)
         {
-            var prevComputedVal = (double)GetFieldValue(tap.ID, DomainElementType.TAP, "HMIGeometryReferenceNodeDistanceFromEndPoint");
+            var prevComputedVal = (double)GetFieldValue(tap.ID, DomainElementType.TapNodeElementManager, "HMIGeometryReferenceNodeDistanceFromEndPoint");
             var computedVal = GetComputedLengthFromEndPoint(tap);
             // The stored distance is refreshed only when the new distance differs by more than
             // 0.001. Smaller drift keeps the stored value.
@@ -71,7 +71,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 
         private double GetComputedLengthFromEndPoint(TapData data)
         {
-            var point = (GeometryPoint)GetFieldValue(data.ID, DomainElementType.TAP, "HMIGeometry");
+            var point = (GeometryPoint)GetFieldValue(data.ID, DomainElementType.TapNodeElementManager, "HMIGeometry");
             if (data.ReferenceLinkData != null)
             {
                 return GeometryLibraryEx.GetGeometryReferenceNode(
@@ -95,14 +95,14 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
         {
             // Only conduits and channels give link data. Any other link type, or no link, gives
             // null.
-            var linkID = (int?)GetFieldValue(tapID, DomainElementType.TAP, "HMITopologyReferenceNodeLinkID");
+            var linkID = (int?)GetFieldValue(tapID, DomainElementType.TapNodeElementManager, "HMITopologyReferenceNodeLinkID");
             if (linkID.HasValue)
             {
                 switch (this.Data.GetDomainElementTypeForID(linkID.Value))
                 {
-                    case DomainElementType.CONDUIT:
+                    case DomainElementType.ConduitElementManager:
                         return this.FactoryGeneric.GetConduitDataLoader().GetElement(linkID.Value);
-                    case DomainElementType.CHANNEL:
+                    case DomainElementType.ChannelElementManager:
                         return this.FactoryGeneric.GetChannelDataLoader().GetElement(linkID.Value);
                     default:
                         return null;

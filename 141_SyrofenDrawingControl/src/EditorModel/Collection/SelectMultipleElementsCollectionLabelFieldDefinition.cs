@@ -34,7 +34,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Collection
 		{
 			get
 			{
-				return FieldDataType.Text;
+				return FieldDataType.String;
 			}
 		}
 		#endregion

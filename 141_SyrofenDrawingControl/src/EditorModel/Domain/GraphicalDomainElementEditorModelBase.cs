@@ -573,9 +573,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( afieldEdit.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 				case FieldDataType.Integer:
-				case FieldDataType.Text:
+				case FieldDataType.String:
 					@field = new DomainFieldDefinition(
 						this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue );
 					break;
@@ -589,7 +589,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 				case FieldDataType.Referenced:
 					//Use of the object composite is intentionally ignored for selection and property grid for now
-					TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", "Ignoring Referenced field type." );
+					TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", "Ignoring Referenced field type." );
 					break;
 
 				case FieldDataType.Enumerated:
@@ -628,7 +628,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -641,7 +641,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -676,9 +676,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( aresultField.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 				case FieldDataType.Integer:
-				case FieldDataType.Text:
+				case FieldDataType.String:
 					return FieldDefinitionFactory.NewResultsFieldDefinition( aresultField, this, DomainElementManager );
 
 				case FieldDataType.Measurement:

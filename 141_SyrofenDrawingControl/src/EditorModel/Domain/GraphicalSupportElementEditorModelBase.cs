@@ -574,7 +574,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// A library not known to the service is only traced, with no message shown to the
 				// user.
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;
@@ -645,7 +645,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// This trace names "SynchronizeFromLibrary" even though it is raised from the push
 				// direction.
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;

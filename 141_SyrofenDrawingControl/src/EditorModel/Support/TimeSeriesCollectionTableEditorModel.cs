@@ -159,7 +159,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 				catch (Exception X)
 				{
 					// unable to use the unitized data field so fall through to the default case below
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetTimeSeriesDataField", X);
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetTimeSeriesDataField", X);
 				}
 			}
 

@@ -472,7 +472,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			IList choices = new ArrayList();
 			foreach (Unit u in orderedUnits)
 			{
-				choices.Add(new DictionaryEntryEx(u.Label, DataUnitEncoder.EncodeValue(u.EnumValue), DictionaryEntryExStringType.Key));
+				choices.Add(new DictionaryEntryEx(u.Label, DataUnitEncoder.EncodeValue(u.EnumValue), DictionaryEntryExStringType.Label));
 			}
 
 			return choices;
@@ -500,7 +500,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			}
 
 			ArrayList noChoices = new ArrayList(1);
-			noChoices.Add(new DictionaryEntryEx("<" + TextManager.Current["none"] + ">", 0, DictionaryEntryExStringType.Key));
+			noChoices.Add(new DictionaryEntryEx("<" + TextManager.Current["none"] + ">", 0, DictionaryEntryExStringType.Label));
 			return noChoices;
 		}
 

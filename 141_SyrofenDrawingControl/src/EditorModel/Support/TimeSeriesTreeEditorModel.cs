@@ -330,7 +330,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
             IField domainTypeField = tsManager.SupportElementField("TimeSeries_DomainElementType");
 
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(domainTypeField, ComparisonOperator.EqualTo, (int)elementType);
+            filter.Add(domainTypeField, ComparisonOperator.Equal, (int)elementType);
 
             IHmIDDelayedCollection hmIDCollection = tsManager.SelectElementIDs(new SortContextCollection(), filter);
             // Copies the IDs into a new collection before the delayed collection is disposed, so

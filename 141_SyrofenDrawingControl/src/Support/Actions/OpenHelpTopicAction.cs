@@ -150,7 +150,7 @@ namespace Syrofen.Drawing.Control.Support.Actions
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, e.ToString() + ": " + URL);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, e.ToString() + ": " + URL);
                 return false;
             }
         }

@@ -493,7 +493,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands
             // any link in that chain is null, the first comparison throws before any command is
             // built.
             if (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.HammerStudio ||
-                (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.Zendadex) ||
+                (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.SewerCad) ||
                 (ParentFormUIModel.ApplicationModel.Description.HmiProduct ==  HmiProductBeta.WaterGems))
             {
                 mnemonicsKey = "profilepressure";

@@ -43,11 +43,11 @@ namespace Syrofen.Framework.Adapting.Domain
 			// alternative, so both values stay in step.
 			if (Attribute is IAlternativeField)
 			{
-				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.AlternativeField("Physical_SetInvertToDownstream", (int)DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID, ((IAlternativeField)Attribute).ActiveAlternativeID);
+				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.AlternativeField("Physical_SetInvertToDownstream", (int)DomainElementType.IdahoPipeElementManager, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID, ((IAlternativeField)Attribute).ActiveAlternativeID);
 			}
 			else
 			{
-				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.DomainElementField("Physical_SetInvertToDownstream", (int)DomainElementType.Pipe, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID);
+				setInvertToDownstreamField = (IEditDomainElementField)DomainDataset.FieldManager.DomainElementField("Physical_SetInvertToDownstream", (int)DomainElementType.IdahoPipeElementManager, ((IDomainElementEditorModel)this.EditorModel).ElementTypeID);
 			}
 			setInvertToDownstreamField.SetValue(((IDomainElementEditorModel)this.EditorModel).ElementIdAt(position), false, true);
 			return true;
@@ -73,7 +73,7 @@ namespace Syrofen.Framework.Adapting.Domain
 		{
 			int downstreamNodeId = GetDownstreamNodeId(intId);
 			// An id of 0 means there is no stop node. Only pipes qualify, not other conduit types.
-			return (downstreamNodeId != 0 && (DomainDataset.DomainElementTypeID(downstreamNodeId) == (int)DomainElementType.CrossSection && DomainDataset.DomainElementTypeID(intId) == (int)DomainElementType.Pipe));
+			return (downstreamNodeId != 0 && (DomainDataset.DomainElementTypeID(downstreamNodeId) == (int)DomainElementType.CrossSectionNodeElementManager && DomainDataset.DomainElementTypeID(intId) == (int)DomainElementType.IdahoPipeElementManager));
 		}
 		/// <summary>
 		/// Returns the downstream node invert field value for a given element ID.
@@ -88,18 +88,18 @@ namespace Syrofen.Framework.Adapting.Domain
 			}
 			DomainElementType downstreamNodeElementType = (DomainElementType)DomainDataset.DomainElementTypeID(downstreamNodeId);
 			switch (downstreamNodeElementType) {
-			case DomainElementType.Junction: 
-			case DomainElementType.Manhole: 
+			case DomainElementType.IdahoJunctionElementManager: 
+			case DomainElementType.ManholeElementManager: 
 			case DomainElementType.Swimming_Pool: 
 			{
 				return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(downstreamNodeId));
 			}
-			case DomainElementType.Outfall: 
+			case DomainElementType.OutfallElementManager: 
 			{
 				return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(downstreamNodeId));
 			}
-			case DomainElementType.CrossSection: 
-			case DomainElementType.Tank: 
+			case DomainElementType.CrossSectionNodeElementManager: 
+			case DomainElementType.IdahoTankElementManager: 
 			{
 				// Cross sections and tanks share this branch. The base elevation is used only
 				// where the element type defines that field; otherwise the node elevation is used.
@@ -110,15 +110,15 @@ namespace Syrofen.Framework.Adapting.Domain
 				}
 				return (m.DomainElementField("Physical_NodeElevation", "Physical").GetValue(downstreamNodeId));
 			}
-			case DomainElementType.Pressure_Junction: 
+			case DomainElementType.PressureJunctionElementManager: 
 			{
 				return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_PressureJunctionElevation", "Physical").GetValue(downstreamNodeId));
 			}
-			case DomainElementType.Catch_Basin: 
+			case DomainElementType.CatchBasinElementManager: 
 			{
 				return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(downstreamNodeId));
 			}
-			case DomainElementType.Valve: 
+			case DomainElementType.BaseValveElementManager: 
 			{
 				return (GetDomainElementManager(downstreamNodeId).DomainElementField("Physical_InvertElevation", "Physical").GetValue(downstreamNodeId));
 			}

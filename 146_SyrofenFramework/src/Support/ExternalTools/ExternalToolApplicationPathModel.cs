@@ -79,7 +79,7 @@ namespace Syrofen.Framework.Support.ExternalTools
 				IDomainProject domainProject = (IDomainProject)aProject;
 				var dataset = domainProject.DomainDataSet;
 				var dataSource = (Syrofen.Domain.ModelingObjects.DataSourceBase)dataset.DomainDataSetManager.DataSource;
-				return Path.GetFileName((string)dataSource.GetConnectionProperty(Syrofen.Domain.ConnectionProperty.HDX_FILENAME));
+				return Path.GetFileName((string)dataSource.GetConnectionProperty(Syrofen.Domain.ConnectionProperty.FileName));
 			}
             return Path.GetFileName(aProject.FullPath) + "." + (DomainApplicationModel.GetCurrentDatabaseFileExtension());
 

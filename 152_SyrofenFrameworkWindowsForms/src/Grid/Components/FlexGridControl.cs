@@ -4725,7 +4725,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             }
             else
             {
-                fm = new QueryBuilderFormModel(dqe, null, QueryModelingElementType == ModelingElementType.Pipe);
+                fm = new QueryBuilderFormModel(dqe, null, QueryModelingElementType == ModelingElementType.DomainElement);
             }
 
             QueryBuilderForm qsf = new QueryBuilderForm(fm);
@@ -4812,7 +4812,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         private bool m_isBatchEditingRange = false;
         private bool m_allowQueryBasedFiltering = false;
         private IApplicationModel m_applicationModel = null;
-        private ModelingElementType m_queryModelingElementType = ModelingElementType.Node;
+        private ModelingElementType m_queryModelingElementType = ModelingElementType.DomainElement;
         private bool m_boolAllowGlobalEdit = true;
         protected bool m_gridRegisterSelectionOnCellChange = true;
 

@@ -514,7 +514,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             }
 
             DomainElementType domainElementTypeId = (DomainElementType)DomainProject.DomainDataSet.DomainElementTypeID(domainElement.Id);
-            if (domainElementTypeId != DomainElementType.DropTap)
+            if (domainElementTypeId != DomainElementType.TapNodeElementManager)
             {
                 // Drop taps do not move the station forward or become the previous element. The
                 // next element therefore starts where the last non-tap element ended.
@@ -976,7 +976,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             for (int i = 0; i < adapters.Length; i++)
             {
                 // Drop taps add no EGL points, so their count stays 0 and their slice is empty.
-                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID != (int)DomainElementType.DropTap)
+                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID != (int)DomainElementType.TapNodeElementManager)
                 {
                     ProfileComponentAdapter thisAdapter = adapters[i];
                     Syrofen.Support.Support.GeometryPointCollection eglAreaPoints = new Syrofen.Support.Support.GeometryPointCollection();
@@ -1021,7 +1021,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
             foreach (ProfileComponentAdapter thisAdapter in adapters)
             {
                 // Drop taps add no EGL points.
-                if (thisAdapter.DomainElementTypeId != (int)DomainElementType.DropTap)
+                if (thisAdapter.DomainElementTypeId != (int)DomainElementType.TapNodeElementManager)
                 {
                     thisAdapter.ApplyEglPointsAtTime(atime, makeLeftToRight, ref allAreaPoints);
                 }
@@ -1219,7 +1219,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 
                 // Drop taps do not add to the top, bottom or ground lines. Every adapter still
                 // adds one annotation point and label.
-                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID != (int)DomainElementType.DropTap)
+                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID != (int)DomainElementType.TapNodeElementManager)
                 {
                     ReorderPointsIfNecessary(ref topPoints, makeLeftToRight);
                     allTopPoints.AddRange(topPoints);
@@ -1234,7 +1234,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
                 allAnnotationPoints.Add(centralBottom);
                 allAnnotationLabels.Add(centralBottomAnnotationLabel);
 
-                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID == (int)DomainElementType.DropTap)
+                if (((IDomainElement)AllDomainElements[i]).DomainElementTypeID == (int)DomainElementType.TapNodeElementManager)
                 {
                     if (adapters[i].IsDropTap())
                     {
@@ -1406,7 +1406,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling
 
             // Taps draw only their ellipse, and the drop line for drop taps. Their ground and
             // structure outlines are switched off.
-            if (adapter.DomainElementTypeId == (int)DomainElementType.DropTap)
+            if (adapter.DomainElementTypeId == (int)DomainElementType.TapNodeElementManager)
             {
                 isTap = true;
                 isDropTap = adapter.IsDropTap();

@@ -425,7 +425,7 @@ namespace Syrofen.Mapping.Forms.Components
 			string lookupLabel = comboBoxFind.Text.Trim();
 			// With SQLite as the data source, a label holding '*' or '?' shows a stored-response
 			// warning first. The search still runs with the text unchanged.
-			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite &&
+			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite &&
 				lookupLabel.IndexOfAny(new char[] { '*', '?' }) != -1)
 			{
 				object windowOwner = null;

@@ -163,7 +163,7 @@ namespace Syrofen.StormSewer.Application.Alternatives
 					// StormCADSubmittal products. The product is read once, when the filter is
 					// first built.
 					m_listViewFilter = new HydrologyColumnFilterListViewEditorModel( 
-                        new HydrologyColumnFilterElementManager(ApplicationDescription.HmiProduct == ( int )HmiProductBeta.Melrevik || ApplicationDescription.HmiProduct == ( int )HmiProductBeta.StormCADSubmittal),
+                        new HydrologyColumnFilterElementManager(ApplicationDescription.HmiProduct == ( int )HmiProductBeta.StormCAD || ApplicationDescription.HmiProduct == ( int )HmiProductBeta.StormCADSubmittal),
 						CurrentNumericPresentationManager );
 				}
 				return m_listViewFilter;

@@ -98,7 +98,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 ICollectionFieldListManager chicagoIDFCurveCFLM = (ICollectionFieldListManager)chicagoStormIDFCurveField.GetValue(0);
 
                 IEditField chicagoStormIDFTimeField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFTime") as IEditField;
-                ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
                 IEditField chicagoStormIDFIntensityField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFIntensity") as IEditField;
                 ((IUnitizedField)chicagoStormIDFIntensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
@@ -282,7 +282,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     ICrossElementFieldListManager stormEventsNamesCflm = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
                     IField idField = stormEventsNamesCflm.Field("StormEventsCollection_StormIdentifier");
                     FilterContextCollection filter = new FilterContextCollection();
-                    filter.Add(idField, ComparisonOperator.EqualTo, id);
+                    filter.Add(idField, ComparisonOperator.Equal, id);
                     // The filter keeps only rows whose identifier equals the selection. Row 0 is
                     // DBNull when nothing matched, and the import then fails.
                     stormEventsNamesCflm.Reload(new SortContextCollection(), filter);
@@ -311,7 +311,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
             SortContextCollection sortContexts = new SortContextCollection();
             IField field = cflm.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(field, ComparisonOperator.EqualTo, selectedIDFStorm);
+            filterContexts.Add(field, ComparisonOperator.Equal, selectedIDFStorm);
             using (IHmIDDelayedCollection ids = ((ISelectableManager)cflm).SelectElementIDs(sortContexts, filterContexts)) {
                 if (ids.Count == 1) {
                     int id = ids[0];
@@ -322,12 +322,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
                     ICollectionFieldListManager idfCurveCDLM = collectionEditorModel.CollectionFieldListManager;
 
                     IEditField chicagoStormIDFTimeField = idfCurveCDLM.Field("ChicagoStormIntensities_IDFTime") as IEditField;
-                    ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                    ((IUnitizedField)chicagoStormIDFTimeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
                     IEditField chicagoStormIDFIntensityField = idfCurveCDLM.Field("ChicagoStormIntensities_IDFIntensity") as IEditField;
                     ((IUnitizedField)chicagoStormIDFIntensityField).WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                     IUnitizedField chicagoIDFTimeField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFTime") as IUnitizedField;
-                    chicagoIDFTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                    chicagoIDFTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
                     IUnitizedField chicagoIDFIntensityField = chicagoIDFCurveCFLM.Field("IDFCurve_IDFIntensity") as IUnitizedField;
                     chicagoIDFIntensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
@@ -458,9 +458,9 @@ namespace Syrofen.StormSewer.Application.StormEvents
             IUnitizedField durationField = CollectionFieldListManager.Field("StormEvent_StormEventDuration") as IUnitizedField;
             IUnitizedField timeIntervalField = CollectionFieldListManager.Field("RainDataFileType_TimeInterval") as IUnitizedField;
             IField intensityUnitField = CollectionFieldListManager.Field("IdfDataInputMethod_IntensityUnit");
-            constantBField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
-            timeIntervalField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            constantBField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
+            timeIntervalField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
             
             // The intensity unit is read at Index while the other values use position. Every call
             // here passes Index, so both refer to the same row.
@@ -486,7 +486,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                 IUnitizedField idfCurveTableIntensityField = idfCurveTableCflm.Field("ChicagoStormIntensities_IDFIntensity") as IUnitizedField;
                 // The tabulated points are handed over in seconds and in/hr, the same units the
                 // graph and import paths use.
-                idfCurveTableTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                idfCurveTableTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
                 idfCurveTableIntensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 PopulateIDFCurve(chicagoStormDataInput, idfCurveTableCflm, idfCurveTableTimeField, idfCurveTableIntensityField);
@@ -528,12 +528,12 @@ namespace Syrofen.StormSewer.Application.StormEvents
             }
 
             IUnitizedField sourceTimeField = source.Field(idfTime1) as IUnitizedField;
-            sourceTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            sourceTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
             IUnitizedField sourceintensityField = source.Field(idfINtensity1) as IUnitizedField;
             sourceintensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             IUnitizedField destinationTimeField = destination.Field(idfTime2) as IUnitizedField;
-            destinationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            destinationTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
             IUnitizedField destinationintensityField = destination.Field(idfIntensity2) as IUnitizedField;
             destinationintensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 

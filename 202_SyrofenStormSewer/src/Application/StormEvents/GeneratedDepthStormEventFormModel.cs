@@ -103,7 +103,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
                         IUserNotification userNotification;
                         userNotification = new Syrofen.Support.User.CalculationUserNotification(
                                 105,
-                                NotificationLevel.Error,
+                                NotificationLevel.Severe,
                                 "StartGreaterThanEnd",
                                 "PreCalculationSource",
                                 0,

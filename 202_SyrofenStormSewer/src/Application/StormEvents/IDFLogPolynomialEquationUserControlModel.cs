@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.Application.StormEvents
 
 			// If either unit is Unknown, nothing is computed and an empty collection is returned,
 			// so HasResults reports false.
-			if(currentDurationUnitIndex != UnitConversionManager.UnitIndex.None && currentIntensityUnitIndex != UnitConversionManager.UnitIndex.None)
+			if(currentDurationUnitIndex != UnitConversionManager.UnitIndex.Unknown && currentIntensityUnitIndex != UnitConversionManager.UnitIndex.Unknown)
 			{
 				// Compute the storm event group
 				IDFLogPolynomialEquationManager.Compute(currentDurationUnitIndex, currentIntensityUnitIndex);

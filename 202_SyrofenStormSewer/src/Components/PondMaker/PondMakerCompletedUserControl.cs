@@ -156,7 +156,7 @@ namespace Syrofen.StormSewer.Components.PondMaker
 				{
 					// Any other failure is logged in full and the user sees only a generic
 					// message, so the dialog does not close the application.
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "m_buttonGenerateReport_Click", ex);
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "m_buttonGenerateReport_Click", ex);
 					MessageBoxLibrary.ShowWarning(TextManager.Current["PondMakerReportUnexpectedFailure"], PondMakerCompletedUserControlModel.AppModel.Description.Label);
 				}
 			}

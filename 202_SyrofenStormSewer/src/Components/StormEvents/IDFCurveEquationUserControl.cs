@@ -472,7 +472,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       }
       catch (Exception exception)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RefreshBoundControls", exception);
+        TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RefreshBoundControls", exception);
       }
       // When the control is not loaded, the graph is given an empty collection with minutes and
       // inches per hour as the units, which clears any stale curves.

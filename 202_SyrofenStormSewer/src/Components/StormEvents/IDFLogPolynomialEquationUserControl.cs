@@ -374,7 +374,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
       }
       catch (Exception ex)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "RefreshBoundControls", ex);
+        TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "RefreshBoundControls", ex);
       }
 
       // Compute runs only once the control is loaded.

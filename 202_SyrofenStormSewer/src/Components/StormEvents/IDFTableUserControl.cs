@@ -421,7 +421,7 @@ namespace Syrofen.StormSewer.Components.StormEvents {
         }
         
         private void Grid_CellClick(object sender, DataGridViewCellEventArgs e) {
-            Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2, this, "Grid_CellClick", this.flexGridControlIDFTable.Grid.SelectionMode.ToString());
+            Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, this, "Grid_CellClick", this.flexGridControlIDFTable.Grid.SelectionMode.ToString());
             // Enable remove return events button
             this.toolBarButtonRemoveReturnEvent.Enabled = false;
             // The remove button is enabled only for a click on a data cell; column zero is the

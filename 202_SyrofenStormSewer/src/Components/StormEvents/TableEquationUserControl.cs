@@ -598,7 +598,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
                             }
                             catch (Exception e)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RefreshBoundControls", e);
+                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RefreshBoundControls", e);
                             }
                         }
                     }
@@ -614,7 +614,7 @@ namespace Syrofen.StormSewer.Components.StormEvents
                             }
                             catch (Exception e)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RefreshBoundControls", e);
+                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RefreshBoundControls", e);
                             }
                         }
                     }

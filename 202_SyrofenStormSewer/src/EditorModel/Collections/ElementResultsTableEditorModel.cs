@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             def = new DomainFieldDefinition( this , field , field.Name , false ); 
             break;
 
-          case FieldDataType.Enumerated:
+          case FieldDataType.Enumeration:
             def = ChoiceFieldDefinitionFactory.New( field.Name , this , field as IEnumeratedField , true );
             break;
 
@@ -73,17 +73,17 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             def = new DomainFieldDefinition( this , field , field.Name , 0 );
             break;
 
-          case FieldDataType.Referenced:
+          case FieldDataType.Reference:
             def = ChoiceFieldDefinitionFactory.New( field.Name , this , field , (field as IReferenceField).ReferencedElementManager , ElementIdentifierFormat.ShortLabelResId );
             break;
 
-          case FieldDataType.Real:
+          case FieldDataType.Double:
             def = new UnitizedDomainFieldDefinition( this , field , field.Name ,
                                           0.0d , NumericPresentationManager[ ( field as IDomainField ).FieldType.NumericFormatterName ] );
             break;
 
-          case FieldDataType.Text:
-          case FieldDataType.Referenced:
+          case FieldDataType.String:
+          case FieldDataType.Object:
             def = new DomainFieldDefinition( this , field , field.Name , string.Empty );
             break;
 

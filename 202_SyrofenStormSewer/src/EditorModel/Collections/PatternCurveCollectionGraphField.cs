@@ -101,7 +101,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			get
 			{
-				return FieldDataType.Real;
+				return FieldDataType.Double;
 			}
 		}
 

@@ -37,12 +37,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             if( columnIndex <= 0 )
             {
                 displayUnit = UnitConversionManager.Current.UnitAt(
-                    UnitConversionManager.UnitIndex.None);
+                    UnitConversionManager.UnitIndex.Count);
             }
             else
             {
                 displayUnit = UnitConversionManager.Current.UnitAt(
-                    UnitConversionManager.UnitIndex.Meters);
+                    UnitConversionManager.UnitIndex.Length);
             }
             
             m_numericConversionHandler = new NumericConversionHandler(displayUnit, numericFormatter);
@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
         public override Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Unitized; }
         }
 
         /// <summary>

@@ -390,7 +390,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, 
 					"FilterOnSelection", e);
 				MessageBoxLibrary.ShowWarning(
 					DomainApplicationModel.UserInterface.OwnerWindow,
@@ -562,7 +562,7 @@ namespace Syrofen.StormSewer.EditorModel.InflowControlCenter
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, 
 					"SortAndFilterElementIndicesImpl", e);
 				MessageBoxLibrary.ShowWarning(
 					DomainApplicationModel.UserInterface.OwnerWindow,

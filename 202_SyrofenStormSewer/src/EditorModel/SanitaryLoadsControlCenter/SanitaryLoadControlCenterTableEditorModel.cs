@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
 
                         // set base flow
                         IEditField sanitaryPatternLoadTypeSanitaryBaseFlowField = (IEditField)CrossElementFieldListManager.Field("SanitaryPatternLoadType_SanitaryBaseFlow");
-                        ((IUnitizedField)sanitaryPatternLoadTypeSanitaryBaseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+                        ((IUnitizedField)sanitaryPatternLoadTypeSanitaryBaseFlowField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Flow;
                         // The working unit is switched to Flow just before the write, so the raw
                         // double is read in flow units rather than in whatever unit the field last
                         // held.

@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Real; }
+			get { return FieldDataType.Double; }
 		}
 
 		public string Label

@@ -26,7 +26,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			// With no supported fields the graph gets an empty definition array, never a null one.
 			if (IDFCollection.SupportedFields().Count > 0)
 			{
-				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug2, this, "InitializeGraphModel");
+				Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Verbose, this, "InitializeGraphModel");
 
 				Syrofen.Support.Support.FieldCollection idfFields = IDFCollection.Columns();
 				Syrofen.Support.Support.IField timeField = IDFCollection.Field("IDFCurve_IDFTime");

@@ -821,7 +821,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, "Error in PondMakerWorksheetForm::SaveLayoutSettings -- " + ex.Message.ToString());
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, "Error in PondMakerWorksheetForm::SaveLayoutSettings -- " + ex.Message.ToString());
             }
         }
 
@@ -838,7 +838,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
             }
             catch (Exception ex)
             {
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, "Error in PondMakerWorksheetForm::LoadSettings -- " + ex.Message.ToString());
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, "Error in PondMakerWorksheetForm::LoadSettings -- " + ex.Message.ToString());
             }
         }
 
@@ -1214,7 +1214,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
             {
                 // A failed switch is traced and shown as a warning, not rethrown, so the tree
                 // selection change still goes ahead.
-                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, this, "ChangeToNewWorksheet", ex);
+                Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, this, "ChangeToNewWorksheet", ex);
                 MessageBoxLibrary.ShowWarning(this, ex.Message, TextManager.Current["PondMakerCaption"]);
             }
         }

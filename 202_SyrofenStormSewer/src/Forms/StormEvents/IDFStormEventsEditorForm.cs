@@ -625,7 +625,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
             }
             catch (Exception exc)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "RefreshBoundControls", exc);
+                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "RefreshBoundControls", exc);
             }
         }
 
@@ -736,7 +736,7 @@ namespace Syrofen.StormSewer.Forms.StormEvents
                 }
             }
 
-            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug1, this, "RefreshGraph", refreshNode + ", " + durationUnitIndex + ", " + intensityUnitIndex);
+            TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Information, this, "RefreshGraph", refreshNode + ", " + durationUnitIndex + ", " + intensityUnitIndex);
 
             if (shouldUpdateGraph)
             {

@@ -78,7 +78,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                 IEditField collectionFieldStormIdentifier = idfs.Field( "StormEventsCollection_StormIdentifier" ) as IEditField;
                 IEditField collectionFieldStormEventType = idfs.Field( "StormEventType" ) as IEditField;
                 IEditField collectionReturnPeriod = idfs.Field( "StormEventsCollection_ReturnEvent" ) as IEditField;
-                ( (IUnitizedField)collectionReturnPeriod ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+                ( (IUnitizedField)collectionReturnPeriod ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
 
                 // The group is rebuilt when either collection is empty. The rebuild replaces all
                 // stored storm events with the twelve standard return periods, and it reuses
@@ -330,7 +330,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             sortContext.Add( returnEventField, SortOrder.Ascending );
             stormEvents.Reload( sortContext, filterContext );
 
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
             NumericFormatter formatter = NewTimeLongFormatter();
 
             // Reads rows until the ID field returns DBNull, which marks the row after the last
@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
                     IUnitizedField returnPeriod = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IUnitizedField;
                     // End collection of StormEvent types requested.
 
-                    returnPeriod.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+                    returnPeriod.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
                     NumericFormatter formatter = NewTimeLongFormatter();
 
                     for ( int i = 0; idField.GetValue( i ) != DBNull.Value; i++ )
@@ -434,7 +434,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             stormEvents.Reload( new SortContextCollection(), filterContext );
 
             IUnitizedField returnEventField = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
             NumericFormatter formatter = NewTimeLongFormatter();
 
             int index = 0;
@@ -708,11 +708,11 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IEditField dataType = stormEvents.Field( "StormEventType" ) as IEditField;
             IEditField depthType = stormEvents.Field( "StormEventDepthType" ) as IEditField;
             IEditField startTime = stormEvents.Field( "StormEvent_StartTime" ) as IEditField;
-            (startTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            (startTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
             IEditField increment = stormEvents.Field( "StormEvent_Increment" ) as IEditField;
-            (increment as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            (increment as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
             IEditField endTime = stormEvents.Field( "StormEvent_EndTime" ) as IEditField;
-            (endTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            (endTime as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.TimeSeconds;
 
             try
             {
@@ -753,7 +753,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IEditField field = stormEventGroupManager.SupportElementField( "StormEventsCollection" ) as IEditField;
             ICollectionFieldListManager stormEvents = field.GetValue( id ) as ICollectionFieldListManager;
             IEditField returnPeriodField = stormEvents.Field( "StormEventsCollection_ReturnEvent" ) as IEditField;
-            ( (IUnitizedField)returnPeriodField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+            ( (IUnitizedField)returnPeriodField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
             IEditField dataGuidField = stormEvents.Field( "StormEventsCollection_StormIdentifier" ) as IEditField;
             IEditField labelField = stormEvents.Field( "StormEventsCollection_Label" ) as IEditField;
             IEditField dataType = stormEvents.Field( "StormEventType" ) as IEditField;
@@ -1130,7 +1130,7 @@ namespace Syrofen.StormSewer.Library.StormEvents
             IField collectionField = stormEventGroupManager.SupportElementField( "StormEventsCollection" );
             ICollectionFieldListManager dataRecord = (ICollectionFieldListManager)collectionField.GetValue( id );
             IField returnPeriods = dataRecord.Field( "StormEventsCollection_ReturnEvent" );
-            ( returnPeriods as IUnitizedField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
+            ( returnPeriods as IUnitizedField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.RainfallInches;
 
             HmIDCollection ids2Delete = new HmIDCollection( dataRecord.Count );
             IDictionary dic = new Hashtable( dataRecord.Count );

@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Support.Domain
 
     public FieldDataType FieldDataType
     {
-      get { return FieldDataType.Real; }
+      get { return FieldDataType.Double; }
     }
 
     public string Label

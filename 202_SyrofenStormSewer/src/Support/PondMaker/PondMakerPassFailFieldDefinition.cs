@@ -118,7 +118,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 			get
 			{
 				if (DisplayType == PondMakerToleranceDisplayTypeEnum.PassFail)
-					return FieldDataType.Text;
+					return FieldDataType.String;
 				else
 					return FieldDataType.Numerical;
 			}

@@ -169,7 +169,7 @@ namespace Syrofen.StormSewer.Support.Profiling
                                                                               7);
             // Side slope is read in slope units whatever the caller's length units are, so the
             // result is not a length.
-            thicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.MeterPerMeter;
+            thicknessField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Slope;
             return thicknessField.GetDoubleValue(elementId);
         }
 

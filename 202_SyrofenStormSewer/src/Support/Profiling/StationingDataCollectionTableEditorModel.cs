@@ -100,7 +100,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 
 			public FieldDataType FieldDataType
 			{
-				get {return FieldDataType.LongText;}
+				get {return FieldDataType.LongString;}
 			}
 
 			public string Category

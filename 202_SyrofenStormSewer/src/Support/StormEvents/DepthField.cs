@@ -121,7 +121,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         /// </summary>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Double; }
         }
 
         /// <summary>

@@ -392,7 +392,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
                 return;
             if (StormEventGroupID < 1)
                 return;
-            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Commit");
+            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "Commit");
 
             // Extract the iDuration field from the record so that we have a proxy of how
             // many records (state) we have in the list.
@@ -846,7 +846,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             }
             catch(IOException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ImportTextFile", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ImportTextFile", ex);
                 ret=false;
             }
 

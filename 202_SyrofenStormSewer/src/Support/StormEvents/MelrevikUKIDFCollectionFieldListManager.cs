@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             bool isUKStandardLocationLondon = standardUKLocation == 0;
             // The working unit is set before each read so r comes back dimensionless and m560 as a
             // rainfall depth, whatever unit was set earlier.
-            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
+            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Dimensionless;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
             m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);
@@ -66,7 +66,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             int standardUKLocation = (int)standardUKLocationField.GetValue(stormEventGroupID);
             // Location code 0 selects the London form of the intensity equation.
             bool isUKStandardLocationLondon = standardUKLocation == 0;
-            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
+            rChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Dimensionless;
             double r = rChoiceField.GetDoubleValue(stormEventGroupID);
             m560ChoiceField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.RainfallDepth;
             double m560 = m560ChoiceField.GetDoubleValue(stormEventGroupID);

@@ -104,7 +104,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Double; }
         }
 
         public string Label

@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
         {
             get
             {
-               return FieldDataType.Real;
+               return FieldDataType.Double;
             }
         }
 

@@ -72,7 +72,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Enumerated; }
+            get { return FieldDataType.Enum; }
         }
 
         public string Label

@@ -69,7 +69,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         public string Label

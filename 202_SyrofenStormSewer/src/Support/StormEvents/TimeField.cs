@@ -111,7 +111,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 		}
 		public override FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Real; }
+			get { return FieldDataType.Double; }
 		}
 		public override int Id
 		{

@@ -284,7 +284,7 @@ namespace Syrofen.StormSewer.Support.Tools {
         protected int[] GetMeshNodeIDs() {
             IDomainElementManager elementManager = DomainDataSet.DomainElementManager(1);
             IField field = elementManager.ModelingElementField("Notes");
-            FilterContext filter = new FilterContext(field, ComparisonOperator.Contains, "2D");
+            FilterContext filter = new FilterContext(field, ComparisonOperator.Like, "2D");
             FilterContextCollection filterContextCollection = new FilterContextCollection(1);
             filterContextCollection.Add(filter);
             HmIDCollection elementIDs = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection);

@@ -77,7 +77,7 @@ namespace Syrofen.StormSewerProduct.Adapting.Domain
         {
             get
             {
-                return FieldDataType.Integer ;
+                return FieldDataType.INTEGER ;
             }
         }
 		#endregion //END PUBLIC PROPERTIES

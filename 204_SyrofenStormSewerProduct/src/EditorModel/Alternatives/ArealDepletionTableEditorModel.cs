@@ -324,7 +324,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         protected override string DefaultLabel

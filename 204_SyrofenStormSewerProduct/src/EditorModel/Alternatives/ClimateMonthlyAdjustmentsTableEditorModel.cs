@@ -25,7 +25,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Alternatives
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         public override object GetValueAt(int aposition)

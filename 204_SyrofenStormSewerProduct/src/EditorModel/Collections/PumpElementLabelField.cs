@@ -96,7 +96,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections
 
             get
             {
-                return FieldDataType.Text;
+                return FieldDataType.String;
             }
 
             #endregion

@@ -50,7 +50,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 IList crossSectionList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)EditableDomainElementField("GutterShape", "Physical"), true, ActiveSolver);
                 // The none entry goes at index 0, so it is shown first. It uses -1, the same value
                 // the gutter-type handlers write to clear the shape.
-                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
+                crossSectionList.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
                 return crossSectionList;
             }
             else
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         {
                             woCustList = ChoiceFieldDefinitionFactory.NewFactoryChoiceList((IEnumeratedField)DomainElementField("ConduitShape", "Physical"), true);
                             IList noneList = new System.Collections.ArrayList(woCustList.Count);
-                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Key));
+                            noneList.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], -1, DictionaryEntryExStringType.Localized));
                             // With no catalog shapes, a stored shape is reset to -1 so the value
                             // matches the single None choice. The write is skipped when the value
                             // is already -1.
@@ -406,7 +406,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         }
                         // None is inserted at index 0, after the catalog shapes are added, so it
                         // is always the first choice.
-                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Key));
+                        retList2.Insert(0, new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.Localized));
                         return retList2;
                     }
                 default:
@@ -459,7 +459,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 
                 // Here the None entry uses the localized text as its value. The shape lists use -1
                 // as the value for none.
-                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Key));
+                m_listGutterMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"],DictionaryEntryExStringType.Localized));
 
                 ReferenceField catGutRef = new ReferenceField(EditableDomainElementField("CatalogGutterType_CatalogGutterID", "Physical"));
                 int iCatGutID = (int)catGutRef.GetValue(id);
@@ -468,7 +468,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((iCatGutID > 0) && (Project.DomainDataSet.Exists(iCatGutID)))
                 {
                     string strGutMat = (string)catGutMatFld.GetValue(iCatGutID);
-                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Key));
+                    m_listGutterMaterials.Add(new DictionaryEntryEx(strGutMat, strGutMat, DictionaryEntryExStringType.Localized));
                     IEditField materialFld = EditableDomainElementField("Physical_GutterMaterial", "Physical");
                     // Building the list also writes the catalog gutter's material into the
                     // element, so the material always follows the catalog entry.
@@ -501,7 +501,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             // its roughness is ignored.
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
+                                m_listGutterAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 MaterialRoughnesses roughness = new MaterialRoughnesses();
@@ -542,7 +542,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                         // holds a label supplies its roughness values.
                         if (!LibraryMap.Contains(value))
                         {
-                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
+                            m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
 
                             IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                             IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -632,7 +632,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // all shapes then appear in the list.
                 if (iCatCondShp != -1)
                 {
-                    catCondFilter.Add(catCondShpFld, ComparisonOperator.EqualTo, iCatCondShp);
+                    catCondFilter.Add(catCondShpFld, ComparisonOperator.Equal, iCatCondShp);
                 }
                 HmIDCollection condIDs = (HmIDCollection)mm.SelectElementIDs(new SortContextCollection(), catCondFilter);
 
@@ -641,7 +641,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // The list is rebuilt on every call outside a commit, so a change to the catalog
                 // shows up the next time the list is opened.
                 m_listCxMaterials = new ArrayList(materialObjs.Count);
-                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Key));
+                m_listCxMaterials.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], TextManager.Current["hfm.None"], DictionaryEntryExStringType.Localized));
 
                 //Add unique materials to the list:
                 IDictionary materialMap = new Hashtable();
@@ -653,7 +653,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     // list None, A, B.
                     if (!materialMap.Contains(condMaterial))
                     {
-                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Key));
+                        m_listCxMaterials.Add(new DictionaryEntryEx(condMaterial, condMaterial, DictionaryEntryExStringType.Localized));
                         materialMap.Add(condMaterial, true);
                     }
                 }
@@ -678,7 +678,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                             string value = (string)field.GetValue(hmid_col[j]);
                             if (!LibraryMap.Contains(value))
                             {
-                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Key));
+                                m_listAllMaterials.Add(new DictionaryEntryEx(value, value, DictionaryEntryExStringType.Localized));
 
                                 IField mannField = library.EngineeringLibraryField("MaterialLibraryManningsCoefficient");
                                 IField kuttersField = library.EngineeringLibraryField("MaterialLibraryKuttersNCoefficient");
@@ -727,7 +727,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             IHmIDToObjectDictionary materialObjs = (IHmIDToObjectDictionary)materialFld.GetValues(condIDs);
             // The None entry has the string "0" as its value. The entries added below use element
             // IDs as their values.
-            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Key));
+            m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(TextManager.Current["hfm.None"], "0", DictionaryEntryExStringType.Localized));
 
             //Add unique labels to the list:
             IDictionary materialMap = new Hashtable();
@@ -738,7 +738,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 // same label cannot be chosen from this list.
                 if (!materialMap.Contains(condMaterial))
                 {
-                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Key));
+                    m_listConduitCulvertInletCoeffElements.Add(new DictionaryEntryEx(condMaterial, condIDs[i], DictionaryEntryExStringType.Localized));
                     materialMap.Add(condMaterial, true);
                 }
             }

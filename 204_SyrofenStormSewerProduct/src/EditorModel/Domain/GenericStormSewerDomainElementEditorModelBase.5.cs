@@ -91,7 +91,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                     IField stormIdentifierField = colMgr.Field(StandardSupportElementTypeName.StormEventsCollection_StormIdentifier);
 
                     FilterContextCollection fcc = new FilterContextCollection();
-                    fcc.Add(stormIdentifierField, ComparisonOperator.EqualTo, stormEventId);
+                    fcc.Add(stormIdentifierField, ComparisonOperator.Equal, stormEventId);
 
                     ICrossElementFieldListManager stormCrossManager = stormEventManager.CrossElementFieldListManager(StandardSupportElementTypeName.StormEventsCollection, 
                         new SortContextCollection(), fcc);
@@ -298,7 +298,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                     // one shape only, and the solver check is skipped.
                                     if (gutterShapeID >= 0) // if there is a particular shape selected in the shape combo box only show the catalog items of that shape
                                     {
-                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.EqualTo, gutterShapeID);
+                                        FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.Equal, gutterShapeID);
                                         fcc.Add(shapeFilter);
                                     }
                                     else
@@ -348,7 +348,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                                             // the whole catalogue is shown.
                                             if (! availableShapesLookup.ContainsKey((int) availShape.Value))
                                             {
-                                                FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.NotEqualTo, (int) availShape.Value);
+                                                FilterContext shapeFilter = new FilterContext(shapeTypeField, ComparisonOperator.NotEqual, (int) availShape.Value);
                                                 fcc.Add(shapeFilter);
                                             }
 

@@ -102,7 +102,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 								// shape the active solver does not offer.
 								if (shape >= 0)
 								{
-									FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.EqualTo, shape);
+									FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.Equal, shape);
 									gutterFilters.Add(fc);
 								}
 								else
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 										DictionaryEntryEx choice = (DictionaryEntryEx) supportedChoices[i];
 										if(! lookup.ContainsKey((int)choice.Value) )
 										{
-											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqualTo, (int)choice.Value);
+											FilterContext fc = new FilterContext(catalogShapeField, ComparisonOperator.NotEqual, (int)choice.Value);
 											gutterFilters.Add(fc);
 										}
 									}
@@ -322,7 +322,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							ISupportElementManager tcurMgr = Manager.DomainDataSet.SupportElementManager(50);
 							IField availablePatternTypeField = tcurMgr.SupportElementField("PatternCategory");
 							FilterContextCollection filters = new FilterContextCollection();
-							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.EqualTo, 0);
+							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.Equal, 0);
 							filters.Add(fc);
 							HmIDCollection availableIDs = (HmIDCollection)tcurMgr.SelectElementIDs(new SortContextCollection(), filters);
 							ModelingElementManagerWrapper mew =
@@ -422,7 +422,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 							FilterContextCollection filters = new FilterContextCollection();
 							// The pump pattern list uses PatternCategory 3, which differs from the
 							// 0 used for conduit infiltration patterns.
-							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.EqualTo, 3);
+							FilterContext fc = new FilterContext(availablePatternTypeField, ComparisonOperator.Equal, 3);
 							filters.Add(fc);
 							HmIDCollection availableIDs = (HmIDCollection)tcurMgr.SelectElementIDs(new SortContextCollection(), filters);
 							ModelingElementManagerWrapper mew =

@@ -154,7 +154,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
                 if ((int)entry.Value == value)
                     return entry;
             }
-            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key);
+            return new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Text);
         }
 
         private void AddFieldToMap(IField field)
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
         {
             CommandItemCollection commands = new CommandItemCollection();
 
-            if (field.FieldDataType == FieldDataType.Referenced)
+            if (field.FieldDataType == FieldDataType.Reference)
             {
                 IReferenceField referenceField = (IReferenceField)field;
                 IElementType elementType = field.FieldType.GetReferenceElementType();

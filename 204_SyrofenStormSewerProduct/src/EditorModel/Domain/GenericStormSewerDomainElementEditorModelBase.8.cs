@@ -147,16 +147,16 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
 			{
 			// Provides intrinsic data accessors (ie ToString())
 			case FieldDataType.Boolean:
-			case FieldDataType.Real:
+			case FieldDataType.Double:
 			case FieldDataType.Integer:
-			case FieldDataType.Text:
+			case FieldDataType.String:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			// Has a custom accessor...
 			case FieldDataType.UnitizedDouble:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this.NumericPresentationManager[((IDomainField)aresultField).FieldType.NumericFormatterName], this, DomainElementManager);
 
-			case FieldDataType.Enumerated:
+			case FieldDataType.Enum:
 				return FieldDefinitionFactory.NewResultsFieldDefinition(aresultField, this, DomainElementManager);
 
 			case FieldDataType.Collection:

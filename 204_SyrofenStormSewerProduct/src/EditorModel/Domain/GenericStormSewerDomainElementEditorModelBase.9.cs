@@ -348,7 +348,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain
             {
                 int subnetID = subnetIDs[i];
                 FilterContextCollection fcc = new FilterContextCollection();
-                fcc.Add(subnetworkOutfallIDField, ComparisonOperator.EqualTo,
+                fcc.Add(subnetworkOutfallIDField, ComparisonOperator.Equals,
                     subnetID);
                 fcc.IdsToFilter = selectedIds;
                 HmIDCollection ids = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), fcc);

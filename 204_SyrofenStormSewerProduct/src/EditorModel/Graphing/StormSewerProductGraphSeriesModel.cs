@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Graphing
 					scenarioId = this.ScenarioID;
 				}
 
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Graphing Error", "Jdoe to debug result time steps for field: " + fdY.Name + " for scenario: " + scenarioId + " for element ID: " + id);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Graphing Error", "Jdoe to debug result time steps for field: " + fdY.Name + " for scenario: " + scenarioId + " for element ID: " + id);
 			}
 		}
 

@@ -310,7 +310,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 							ApplyCustomFieldDefinitionState(field, fd);
 						}
 					} else {
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FieldDefinition " + field.Name + " not found.");
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FieldDefinition " + field.Name + " not found.");
 					}
 					AddFieldToMap(field);
 				}
@@ -388,7 +388,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 					// Enumeration and Boolean fields control the visibility of dependent fields,
 					// so they are collected as controlling fields whether or not they are
 					// excluded; others are kept only when not excluded.
-					if ((field.FieldDataType == FieldDataType.Enumerated) || (field.FieldDataType == FieldDataType.Boolean)) {
+					if ((field.FieldDataType == FieldDataType.Enumeration) || (field.FieldDataType == FieldDataType.Boolean)) {
 						this.ControllingFields.Add(field);
 					} else if (!ExcludedFields.ContainsKey(field.Name)) {
 						this.UncontrolledFields.Add(field);
@@ -426,7 +426,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.PondMaker
 				// field whose parent is already recorded is visible only when the parent is
 				// visible and holds a matching value. A duplicate field name here would throw from
 				// Dictionary.Add.
-				if ((field.FieldDataType == FieldDataType.Enumerated) || (field.FieldDataType == FieldDataType.Boolean)) {
+				if ((field.FieldDataType == FieldDataType.Enumeration) || (field.FieldDataType == FieldDataType.Boolean)) {
 					SubEnumFieldNameIsVisibleMap.Add(field.Name, displayField);
 				}
 				IFieldDefinition fieldDefinition = FieldDefinitionNamed(field.Name);

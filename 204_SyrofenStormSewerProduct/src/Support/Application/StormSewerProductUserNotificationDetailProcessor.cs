@@ -88,7 +88,7 @@ namespace Syrofen.StormSewerProduct.Support.Application
                 FilterContextCollection filters = new FilterContextCollection();
                 // The filter is ">= 0" on a count, so it selects every element of the type that
                 // has that field.
-                filters.Add(sanitaryLoadsField, ComparisonOperator.GreaterThanOrEqualTo, 0);
+                filters.Add(sanitaryLoadsField, ComparisonOperator.GreaterThanOrEqual, 0);
                 using (IHmIDDelayedCollection idCollection = elementManager.SelectElementIDs(new SortContextCollection(), filters))
                 {
                     foreach (int id in idCollection)

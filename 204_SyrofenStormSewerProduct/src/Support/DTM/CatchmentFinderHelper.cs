@@ -82,7 +82,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             FilterContextCollection filter = new FilterContextCollection();
 
             // Only junctions in the active topology are candidates.
-            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
+            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -183,7 +183,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
+            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 
@@ -334,7 +334,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
 			IField primaryField = manager.DomainElementField("Hydrologic_OutflowNode", "Hydrologic");
 
 			FilterContextCollection contexts = new FilterContextCollection();
-			contexts.Add(primaryField, ComparisonOperator.EqualTo, catchbasinId);
+			contexts.Add(primaryField, ComparisonOperator.Equal, catchbasinId);
 
 			HmIDCollection catchmentIds = (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), contexts);
 			// Zero or several catchments with this outflow node both return id 0, with the count
@@ -459,7 +459,7 @@ namespace Syrofen.StormSewerProduct.Support.DTM
             // Apply filter to junctions, only select those junctions that are active.
             FilterContextCollection filter = new FilterContextCollection();
 
-            filter.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
+            filter.Add(activeTopologyField, ComparisonOperator.Equal, true);
 
             HmIDCollection activeJunctionIds = (HmIDCollection)junctionManager.SelectElementIDs(new SortContextCollection(), filter);
 

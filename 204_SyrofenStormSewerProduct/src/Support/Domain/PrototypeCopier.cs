@@ -256,7 +256,7 @@ namespace Syrofen.StormSewerProduct.Support.Domain
         {
             IField labelField = elementManager.ModelingElementField("Label");
             FilterContextCollection filterContextCollection = new FilterContextCollection();
-            filterContextCollection.Add(labelField, ComparisonOperator.EqualTo, catalogLabel);
+            filterContextCollection.Add(labelField, ComparisonOperator.Equal, catalogLabel);
             filterContextCollection.UseSmartLabels = true;
 
             using (IHmIDDelayedCollection elementIds = elementManager.SelectElementIDs(new SortContextCollection(), filterContextCollection))
@@ -325,7 +325,7 @@ namespace Syrofen.StormSewerProduct.Support.Domain
                     object sourceValue = sourceFields[i].GetValue(sourcePrototypeID);
                     // Only references to support elements are remapped to destination catalog IDs.
                     // Other reference values are written as they are.
-                    if (sourceFields[i].FieldDataType == FieldDataType.Referenced)
+                    if (sourceFields[i].FieldDataType == FieldDataType.Reference)
                     {
                         DomainReferenceField referenceField = new DomainReferenceField(sourceFields[i] as IEditField);
                         IElementType referenceType = referenceField.FieldType.GetReferenceElementType();

@@ -20,7 +20,7 @@ namespace Syrofen.StormSewerProduct.Support.Drawing
 
     protected override IAvailableScenario NewAvailableScenario(IScenario scenario)
     {
-      if (Product == HmiProductBeta.Melrevik)
+      if (Product == HmiProductBeta.StormCAD)
       {
         return new StormCADAvailableScenario(scenario, ((IProject)DomainProject).NumericPresentationManager,
                                              new IsProjectOpenDelegate(IsProjectOpened));

@@ -115,15 +115,15 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 DRange3d drange = m_DTM.Range3d;
 
                 outputMessage.AppendFormat( "DEM File {0}: X range = {1} to {2}", path, drange.Low.X, drange.High.X );
-                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
 
                 outputMessage = new StringBuilder();
                 outputMessage.AppendFormat( "DEM File {0}: Y range = {1} to {2}", path, drange.Low.Y, drange.High.Y );
-                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
 
                 outputMessage = new StringBuilder();
                 outputMessage.AppendFormat( "DEM File {0}: Z range = {1} to {2}", path, drange.Low.Z, drange.High.Z );
-                TraceLibrary.WriteLine( HmTraceLevel.Release, outputMessage.ToString() );
+                TraceLibrary.WriteLine( HmTraceLevel.Error, outputMessage.ToString() );
 
                 // m_loaded is set only after the build, so GetValue reports invalid points until
                 // then.
@@ -326,7 +326,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
             }
             catch( Exception ex )
             {
-                TraceLibrary.WriteLine( HmTraceLevel.Release, this, "LoadFileHeader", ex );
+                TraceLibrary.WriteLine( HmTraceLevel.Error, this, "LoadFileHeader", ex );
             }
 
             return false;
@@ -347,7 +347,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
                 return;
             }
 
-            TraceLibrary.WriteLine( HmTraceLevel.Release, "Unable to locate the GeoCoordinateData directory for the DEM logic" );
+            TraceLibrary.WriteLine( HmTraceLevel.Error, "Unable to locate the GeoCoordinateData directory for the DEM logic" );
 
         }
 

@@ -576,7 +576,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
 			}
 			catch( FileLoadException ex ) 
 			{
-				TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Release, ex.Message );
+				TraceLibrary.WriteLine( Syrofen.Support.Library.HmTraceLevel.Error, ex.Message );
 				// Null tells LoadBentleyMXModelFile that the file could not be read. An empty list
 				// means the file was read but holds no triangulations.
 				return null;
@@ -619,7 +619,7 @@ namespace Syrofen.TerrainExtractor.Data.Store
 			}
 			catch (FileLoadException ex)
 			{
-				TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release, ex.Message);
+				TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Error, ex.Message);
 			}
 			finally
 			{

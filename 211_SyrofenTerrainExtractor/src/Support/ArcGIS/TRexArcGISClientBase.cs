@@ -157,11 +157,11 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
 			catch(Exception exception)
 			{
 				Syrofen.Support.Library.TraceLibrary.WriteLine(
-					HmTraceLevel.Release, 
+					HmTraceLevel.Error, 
 					this,
 					"DemFileBrowse",
 					exception);
-				Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Release, "Filter description was: <" + filterDescription + "> for " + demType.ToString());
+				Syrofen.Support.Library.TraceLibrary.WriteLine(HmTraceLevel.Error, "Filter description was: <" + filterDescription + "> for " + demType.ToString());
 				throw exception;
 			}
 
@@ -768,8 +768,8 @@ namespace Syrofen.TerrainExtractor.Support.ArcGIS
 			DatasetName = inputDEMFilename;
 			DatasetPath = inputDEMPath;
 			DEMType = DemTypes.Raster;
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, "SDTS Export: DataSetName = <" + inputDEMFilename + ">");
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, "SDTS Export: DataSetPath = <" + inputDEMPath + ">");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, "SDTS Export: DataSetName = <" + inputDEMFilename + ">");
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, "SDTS Export: DataSetPath = <" + inputDEMPath + ">");
 		}
 
 		/// <summary>

@@ -124,7 +124,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 				{
 					// An unknown section is logged and gives null. AddTokens then skips the line,
 					// so unknown sections are read but stay empty.
-					TraceLibrary.WriteLine(HmTraceLevel.Release, string.Format("EPANET Section not recognized: {0}", className));
+					TraceLibrary.WriteLine(HmTraceLevel.Error, string.Format("EPANET Section not recognized: {0}", className));
 					return null;
 				}
 			}

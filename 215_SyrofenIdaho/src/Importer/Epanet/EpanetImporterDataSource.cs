@@ -495,7 +495,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 			// The exponent is read as unitless before it is copied into the conversion manager, so
 			// no unit conversion touches it. The value comes from the first calculation options
 			// element.
-			exponentField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.None;
+			exponentField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Unitless;
 			
 			double exponent;
 			HmIDCollection ids = com.ElementIDs();

@@ -198,7 +198,7 @@ namespace Syrofen.Idaho.Importer.Gems
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ImportDataSetFields", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ImportDataSetFields", e);
 			}
 
 			control1 = (IEditField) this.m_importer.DomainDataSet.FieldManager.DomainDataSetField("IdahoDataSet_HmRoundToNearest");
@@ -208,7 +208,7 @@ namespace Syrofen.Idaho.Importer.Gems
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ImportDataSetFields", e);
+				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ImportDataSetFields", e);
 			}
 		}
 
@@ -1326,7 +1326,7 @@ namespace Syrofen.Idaho.Importer.Gems
 		/// </summary>
 		private void Addv7DescriptionField(IDomainElementType domainElementType)
 		{
-			IFieldType descriptionField = domainElementType.AddFieldType("v7ElementDescription", (FieldDataType) FieldDataType.LongText);
+			IFieldType descriptionField = domainElementType.AddFieldType("v7ElementDescription", (FieldDataType) FieldDataType.Memo);
 			descriptionField.Label = TextManager.Current["hwdg.info.v7ElementDescriptionFieldLabel"];
 			descriptionField.Notes = TextManager.Current["hwdg.info.v7ElementDescriptionFieldNotes"];
 			descriptionField.Category = TextManager.Current["hwdg.info.v7ElementDescriptionFieldCategory"];

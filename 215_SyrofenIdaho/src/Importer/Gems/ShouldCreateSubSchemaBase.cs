@@ -131,7 +131,7 @@ namespace Syrofen.Idaho.Importer.Gems
                 catch (Exception ex)
                 {
                     Support.Library.TraceLibrary.WriteLine( 
-                        Support.Library.HmTraceLevel.Debug, 
+                        Support.Library.HmTraceLevel.Warning, 
                         this, 
                         "ShouldCreateSubSchema", 
                         ex );
@@ -160,7 +160,7 @@ namespace Syrofen.Idaho.Importer.Gems
                 catch (Exception ex)
                 {
                     Support.Library.TraceLibrary.WriteLine( 
-                        Support.Library.HmTraceLevel.Debug, 
+                        Support.Library.HmTraceLevel.Warning, 
                         this, 
                         "ShouldCreateSubSchema", 
                         ex );

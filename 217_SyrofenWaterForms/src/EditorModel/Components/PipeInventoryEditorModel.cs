@@ -507,7 +507,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         {
             get
             {
-                return FieldDataType.Real;
+                return FieldDataType.Double;
             }
         }
 
@@ -635,7 +635,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
         {
             m_columnIndex = columnIndex;
             m_totalLengths = ((PipeInventoryTableEditorModel)amodel).TotalLengths;
-            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters);
+            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length);
             m_numericConversionHandler = new NumericConversionHandler(lengthDisplayUnit, formatter);
         }
 
@@ -672,7 +672,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components
             m_diameters = ((PipeInventoryTableEditorModel)amodel).Diameters;
             m_materials = ((PipeInventoryTableEditorModel)amodel).Materials;
             m_totalLengths = ((PipeInventoryTableEditorModel)amodel).TotalLengths;
-            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Meters);
+            Unit lengthDisplayUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Length);
             m_numericConversionHandler = new NumericConversionHandler(lengthDisplayUnit, numericFormatter);
         }
 

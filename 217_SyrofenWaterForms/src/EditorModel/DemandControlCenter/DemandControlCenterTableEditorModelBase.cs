@@ -231,7 +231,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			}
 			catch(Exception e)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "SortAndFilterElementIndicesImpl", e );
+				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "SortAndFilterElementIndicesImpl", e );
 
 				MessageBoxLibrary.ShowWarning(ApplicationModel.UserInterface.OwnerWindow, e.Message,ApplicationModel.Description.Label );
 
@@ -818,7 +818,7 @@ namespace Syrofen.Water.Forms.EditorModel.DemandControlCenter
 			}
 			catch (Exception e)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "FilterOnSelection", e );
+				TraceLibrary.WriteLine( HmTraceLevel.Error, this, "FilterOnSelection", e );
 
 				// error encountered, cancel the selection
 				MessageBoxLibrary.ShowWarning( ApplicationModel.UserInterface.OwnerWindow, e.Message, ApplicationModel.Description.Label);

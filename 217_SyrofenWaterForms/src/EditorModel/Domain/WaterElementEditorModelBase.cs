@@ -315,7 +315,7 @@ namespace Syrofen.Water.Forms.EditorModel.Domain {
             
             IDomainDataSet domainDataSet = Project.DomainDataSet;
             IField patternCategoryField = domainDataSet.SupportElementManager(50).SupportElementField("PatternCategory");
-            IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, (int)PatternFilter);
+            IFilterContext filterContext = new FilterContext(patternCategoryField, ComparisonOperator.Equal, (int)PatternFilter);
             FilterContextCollection fcc = new FilterContextCollection(filterContext);
             HmIDCollection ids = ((ISelectableManager)domainDataSet.SupportElementManager(50)).SelectElementIDs(new SortContextCollection(), fcc);
 

@@ -82,7 +82,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     {
                         // A failed read is logged at error level and shown as no data rather than
                         // raised to the grid.
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
+                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }
@@ -128,7 +128,7 @@ namespace Syrofen.Water.Forms.EditorModel.Scenarios
                     }
                     catch (Exception ex)
                     {
-                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Release, this, "GetFieldValue", ex.ToString());
+                        Support.Library.TraceLibrary.WriteLine(Support.Library.HmTraceLevel.Error, this, "GetFieldValue", ex.ToString());
                         return DefaultNullValue();
                     }
                 }

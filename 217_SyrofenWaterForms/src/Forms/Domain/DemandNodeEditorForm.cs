@@ -1324,7 +1324,7 @@ namespace Syrofen.Water.Forms.Forms.Domain
         /// </summary>
         private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "ChangeType:  " + e.ScenarioChangeType.ToString());
+            TraceLibrary.WriteLine(HmTraceLevel.Information, "ChangeType:  " + e.ScenarioChangeType.ToString());
             switch (e.ScenarioChangeType)
             {
                 case ScenarioChangeType.ActiveScenarioChanged:

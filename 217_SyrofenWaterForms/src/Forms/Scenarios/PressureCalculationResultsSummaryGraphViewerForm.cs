@@ -1016,7 +1016,7 @@ namespace Syrofen.Water.Forms.Forms.Scenarios {
 							}
 							catch (System.ComponentModel.Win32Exception ex)
 							{
-								TraceLibrary.WriteLine(HmTraceLevel.Release, ex.Message);
+								TraceLibrary.WriteLine(HmTraceLevel.Error, ex.Message);
 							}
 						}
 						else

@@ -157,8 +157,8 @@ namespace Syrofen.Water.Forms.Library.SCADA
             IField operableState = dem.DomainElementField("Physical_IsOperable", "Physical");
 
             FilterContextCollection filterFCC = new FilterContextCollection();
-            filterFCC.Add(referenceValve, ComparisonOperator.EqualTo, brokenPipeId);
-            filterFCC.Add(operableState, ComparisonOperator.EqualTo, true);
+            filterFCC.Add(referenceValve, ComparisonOperator.Equals, brokenPipeId);
+            filterFCC.Add(operableState, ComparisonOperator.Equals, true);
 
             try {
                 using( IHmIDDelayedCollection idc = dem.SelectElementIDs(new SortContextCollection(), filterFCC) ) {

@@ -94,7 +94,7 @@ namespace Syrofen.Water.Forms.Support.Domain
         {
             get
             {
-                return FieldDataType.Collection;
+                return FieldDataType.CollectionField;
             }
         }
 

@@ -154,7 +154,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 			get
 			{
                 // Always reports Unitized without asking the wrapped field.
-                return FieldDataType.Real;
+                return FieldDataType.Unitized;
 			}
         }
 
@@ -235,7 +235,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 				return (IUnitizedField)AverageAreaField;
 			}
 		}
@@ -243,7 +243,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
 				return (IUnitizedField)DiameterField;
 			}
 		}
@@ -265,7 +265,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
                 return (IUnitizedField)EditableCurrentField;
 			}
 		}

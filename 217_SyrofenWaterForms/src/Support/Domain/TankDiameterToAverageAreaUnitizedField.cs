@@ -153,7 +153,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                return FieldDataType.Real;
+                return FieldDataType.Unitized;
 			}
         }
 
@@ -229,7 +229,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+				((IUnitizedField)AverageAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
 				return (IUnitizedField)AverageAreaField;
 			}
 		}
@@ -241,7 +241,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+				((IUnitizedField)DiameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
 				return (IUnitizedField)DiameterField;
 			}
 		}
@@ -263,7 +263,7 @@ namespace Syrofen.Water.Forms.Support.Domain
 		{
 			get
 			{
-                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+                ((IUnitizedField)EditableCurrentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
                 return (IUnitizedField)EditableCurrentField;
 			}
 		}

@@ -331,7 +331,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 			}
 			finally
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetNetworkParser.Finally()",
+				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetNetworkParser.Finally()",
 					"EndTask(), CloseStatus()");
 			}
 		}
@@ -1172,7 +1172,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		{
 			if (progressindicator == null)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Debug2, this,
+				TraceLibrary.WriteLine(HmTraceLevel.Verbose, this,
 					"AddTask", "IProgressIndicator is null?");
 			}
 			else

@@ -198,13 +198,13 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 
          FilterContextCollection fcc = new FilterContextCollection();
          FilterContextCollection fccJunction = new FilterContextCollection();
-         fcc.Add(pondNodeIdField, ComparisonOperator.EqualTo, pondNodeId);
-         fccJunction.Add(pondNodeIdFieldJunction, ComparisonOperator.EqualTo, pondNodeId);
-         fcc.Add(isNodeFlagFieldActiveSurcharge, ComparisonOperator.EqualTo, true);
-         fccJunction.Add(isNodeFlagFieldActiveSurchargeJunction, ComparisonOperator.EqualTo, true);
+         fcc.Add(pondNodeIdField, ComparisonOperator.Equals, pondNodeId);
+         fccJunction.Add(pondNodeIdFieldJunction, ComparisonOperator.Equals, pondNodeId);
+         fcc.Add(isNodeFlagFieldActiveSurcharge, ComparisonOperator.Equals, true);
+         fccJunction.Add(isNodeFlagFieldActiveSurchargeJunction, ComparisonOperator.Equals, true);
 
-         fcc.Add(boundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
-         fccJunction.Add(boundaryTypeFieldJunction, ComparisonOperator.EqualTo, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
+         fcc.Add(boundaryTypeField, ComparisonOperator.Equals, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
+         fccJunction.Add(boundaryTypeFieldJunction, ComparisonOperator.Equals, (int)BoundaryConditionTypeEnum.WetWeatherFlow);
 
          SortContextCollection sc = new SortContextCollection();
          SortContextCollection scJunction = new SortContextCollection();

@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             ICollectionFieldListManager classSizeCollectionManager = (ICollectionFieldListManager)(classSizeCollectionField.GetValue(catalogConduitId));
             IField guidField = classSizeCollectionManager.Field("ClassSizeCollection_Guid");
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(guidField, ComparisonOperator.EqualTo, classSize);
+            filterContext.Add(guidField, ComparisonOperator.Equals, classSize);
             CatalogConduitShapeEnum catalogConduitShape = catalogConduitElement.CatalogConduitShape;
             HmIDCollection idCollection = (HmIDCollection)(((ISelectableManager)classSizeCollectionManager).SelectElementIDs(new SortContextCollection(), filterContext));
             int classSizeCollectionId = -1;
@@ -300,7 +300,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                     span = diameter;
                     break;
                 default:
-                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetCatalogPipeDiameter", "Shape:  " + catalogConduitShape);
+                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetCatalogPipeDiameter", "Shape:  " + catalogConduitShape);
                     // Unhandled shapes are traced as errors. The rise is then used as the
                     // diameter, without the barrel count.
                     rise = riseField.GetDoubleValue(classSizeCollectionId);
@@ -484,7 +484,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                                 ICollectionFieldListManager classSizeCollectionManager = (ICollectionFieldListManager)(classSizeCollectionField.GetValue(crossSectionConduitId));
                                 IField guidField = classSizeCollectionManager.Field("ClassSizeCollection_Guid");
                                 FilterContextCollection filterContext = new FilterContextCollection();
-                                filterContext.Add(guidField, ComparisonOperator.EqualTo, classSize);
+                                filterContext.Add(guidField, ComparisonOperator.Equals, classSize);
                                 HmIDCollection idCollection = (HmIDCollection)(((ISelectableManager)classSizeCollectionManager).SelectElementIDs(new SortContextCollection(),
                                                                                 filterContext));
                                 // A class-size match must be unique. If nothing matches, or more

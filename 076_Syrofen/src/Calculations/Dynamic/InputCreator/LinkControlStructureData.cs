@@ -185,18 +185,18 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 		/// Unknown is the default unit, so the field is read in whatever unit it is already set to.
 		/// The cast to T fails if the stored value has a different type.
 		/// </summary>
-		private T GetFieldValue<T>( int elementID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
+		private T GetFieldValue<T>( int elementID, string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.Unknown)
 		{
 			return (T)Field(fieldName, unit).GetValue(elementID);
 		}
 
-		private IField Field(string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.None)
+		private IField Field(string fieldName, UnitConversionManager.UnitIndex unit = UnitConversionManager.UnitIndex.Unknown)
 		{
 			IField field = ((DomainDataSetBase)NetworkInput.DomainDataSet).FieldManager.SupportElementField(fieldName, 9);
 
 			// Setting the working unit changes the shared field object, so the unit stays in
 			// effect for later reads of that field.
-			if ( unit != UnitConversionManager.UnitIndex.None )
+			if ( unit != UnitConversionManager.UnitIndex.Unknown )
 				((IUnitizedField)field).WorkingUnitIndex = unit;
 
 			return field;

@@ -285,7 +285,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 							return roughnessDepthCurveCount;
 
 						IField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" );
-						( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+						( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 						IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 
 						IDictionary depthHashTable = depthField.GetValues();
@@ -321,7 +321,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 							return -1 * roughnessFlowCurve.Count;
 
 						IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+						((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 						IField flowManningNFieldConduit = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 
 						IDictionary flowHashTable = flowField.GetValues();
@@ -369,7 +369,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 						IField stationField = null;
 						IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 						IField manningNField = null;
 
 						IDictionary elevationFieldValues = elevationField.GetValues();
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						if( !onlyWriteType )
 						{
 							stationField = irregularChannelCollection.Field("IrregularChannelCollection_Station");
-							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 							IDictionary stationFieldValues = stationField.GetValues();
 							stationArray = ValidationUtility.GetValuesFromHashtable(stationFieldValues);
 
@@ -524,7 +524,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 					ICollectionFieldListManager roughnessDepthCurve = conduitCatalog.RoughnessDepthCurve;
 
 					IField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" );
-					( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+					( (IUnitizedField)depthField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 					IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 
 					// The values are read by row index 0..count-1, straight from the field. The
@@ -550,7 +550,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 					ICollectionFieldListManager roughnessFlowCurve = conduitCatalog.RoughnessFlowCurve;
 
 					IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-					( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+					( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 					IField manningNFieldConduitFlow = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 
 					for( int i = 0; i < roughnessFlowCurveCount; i++ )
@@ -700,7 +700,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						int rowCount = roughnessDepthCurve.Count;
 						// The working unit is set before the rows are read by index, so depths
 						// come out in length units.
-						depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+						depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 						WriteRoughnessCurve( rowCount, depthField, manningNFieldConduit );
 						break;
 
@@ -744,7 +744,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 						IField stationField = null;
 						IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+						( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 						IField manningNField = null;
 
 						IDictionary elevationFieldValues = elevationField.GetValues();
@@ -757,7 +757,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 						if( !onlyWriteType )
 						{
 							stationField = irregularChannelCollection.Field("IrregularChannelCollection_Station");
-							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+							((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 							IDictionary stationFieldValues = stationField.GetValues();
 							stationArray = ValidationUtility.GetValuesFromHashtable(stationFieldValues);
 
@@ -876,7 +876,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 			IField stationField = null;
 			IField elevationField = irregularChannelCollection.Field( "IrregularChannelCollection_Elevation" );
-			( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			( (IUnitizedField)elevationField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 			IField manningNField = null;
 
 			IDictionary elevationFieldValues = elevationField.GetValues();
@@ -888,7 +888,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 			// converter.
 			if( !onlyWriteType ) {
 				stationField = irregularChannelCollection.Field( "IrregularChannelCollection_Station" );
-				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+				((IUnitizedField)stationField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 				IDictionary stationFieldValues = stationField.GetValues();
 				stationArray = ValidationUtility.GetValuesFromHashtable( stationFieldValues );
 
@@ -949,7 +949,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 
 			int flowCount = roughnessFlowCurve.Count;
 			IField flowField = roughnessFlowCurve.Field( "RoughnessFlowCurve_Flow" );
-			( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+			( (IUnitizedField)flowField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
 			IField manningNFieldFlow = roughnessFlowCurve.Field( "RoughnessFlowCurve_ManningsN" );
 			for( int i = 0; i < flowCount; i++ )
 				WriteDouble( " {0, 7:G}", (double)manningNFieldFlow.GetValue( i ) );
@@ -1014,7 +1014,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator {
 				return roughnessDepthCurve.Count;
 
 			IUnitizedField depthField = roughnessDepthCurve.Field( "RoughnessDepthCurve_Depth" ) as IUnitizedField;
-			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 			IField manningNFieldConduit = roughnessDepthCurve.Field( "RoughnessDepthCurve_ManningsN" );
 			WriteRoughnessCurve( roughnessDepthCurve.Count, depthField, manningNFieldConduit );
 

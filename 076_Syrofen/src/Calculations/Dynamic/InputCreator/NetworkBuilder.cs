@@ -128,7 +128,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
 					"HMIActiveTopology");
 
 				FilterContextCollection activeTopologyIsActiveFilter = new FilterContextCollection();
-				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+				activeTopologyIsActiveFilter.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
 
 				HmIDCollection customNodeIDs = (HmIDCollection)customNodeManager.SelectElementIDs(new SortContextCollection(), activeTopologyIsActiveFilter);
 

@@ -993,7 +993,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
                   this.SW.Write(" {0, 9:G}", 1);
                else
                {
-                  ((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
+                  ((IUnitizedField)ConstantFlowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Flow;
                   double flow = (double)ConstantFlowField.GetValue(pondId);
 
                   PondValidation.ValidatePondInfiltrationConstantFlow(ScenarioId, pondId, this.FileCreator.UserNotificationList, flow, true);
@@ -1205,7 +1205,7 @@ namespace Syrofen.Calculations.Dynamic.InputCreator
             elevations = new double[2];
             areasOrVolumes = new double[2];
             IField average = NetworkInput.DomainDataSet.WetWellElementManager.DomainElementField("NonCircularTankSectionType_TankAverageArea", "Physical");
-            ((IUnitizedField)average).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+            ((IUnitizedField)average).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
             double area = 0.0;
             area = (double)average.GetValue(nodeId);
             WetWellValidation.ValidateWetWellConstantArea(ScenarioId, area, nodeId, InputData, FileCreator.UserNotificationList, FileCreator.NumericFormatterMap, true);

@@ -961,7 +961,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
             var filters = new FilterContextCollection();
             // Catchments are chosen by their hydrologic outflow node, so every catchment draining
             // to this node adds its runoff.
-            filters.Add(onf, ComparisonOperator.EqualTo, outflowNodeID);
+            filters.Add(onf, ComparisonOperator.Equal, outflowNodeID);
             HmIDCollection filteredids = null;
             HmIDCollection catids = null;
             catids = (HmIDCollection)((ISelectableManager)dem).SelectElementIDs(new SortContextCollection(), filters);

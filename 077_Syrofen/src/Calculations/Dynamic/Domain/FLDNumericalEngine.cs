@@ -360,7 +360,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 				}
 				catch (Exception ex)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FLDEngineRunning", ex);
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FLDEngineRunning", ex);
 				}
 			} while (m_isListeningEvent && !process.HasExited);
 

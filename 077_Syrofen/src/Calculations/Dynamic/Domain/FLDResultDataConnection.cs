@@ -1186,7 +1186,7 @@ namespace Syrofen.Calculations.Dynamic.Domain
 
             FilterContextCollection filterContexts = new FilterContextCollection();
 
-            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.EqualTo, true);
+            FilterContext fcActive = new FilterContext(activeField, ComparisonOperator.Equal, true);
 
             filterContexts.Add(fcActive);
 

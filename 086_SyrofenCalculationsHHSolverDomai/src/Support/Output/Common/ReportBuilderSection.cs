@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			if (string.IsNullOrEmpty(this.StormFrequency)) this.StormFrequency = string.Empty;
 			// Only pond nodes (FRMNODEPONDADD, or domain type 7) that are not FRMVOL forms get a
 			// direction. An unknown suffix defaults to IN, and PONDEVQ forces NONE.
-			if (this.Header.FormType == DataType.FRMNODEPONDADD || (this.Header.ID > 0 && this.DomainDataSet.Exists(this.Header.ID) && this.DomainDataSet.ModelingElementType(this.Header.ID) == ModelingElementType.Element))
+			if (this.Header.FormType == DataType.FRMNODEPONDADD || (this.Header.ID > 0 && this.DomainDataSet.Exists(this.Header.ID) && this.DomainDataSet.ModelingElementType(this.Header.ID) == ModelingElementType.DomainElement))
 			{
                 if (!this.Header.FormType.ToString().ToUpperInvariant().StartsWith("FRMVOL"))
 				{

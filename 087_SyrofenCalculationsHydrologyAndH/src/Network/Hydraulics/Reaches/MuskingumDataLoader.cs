@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Hydraulics
       networkReachMuskingum.KCoefficient = 
         EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Kcoeff", OwnerID, UnitConversionManager.UnitIndex.Time_Extended);
       networkReachMuskingum.XCoefficient =
-        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Xcoefficient", OwnerID, UnitConversionManager.UnitIndex.UnitlessUnit);
+        EngineInput.GetDomainElementValue("Physical", "Conduit", "MuskingumType_Xcoefficient", OwnerID, UnitConversionManager.UnitIndex.UnitLess);
       RoutingSubreachesEnum routingSubreaches =
         (RoutingSubreachesEnum)EngineInput.GetDomainElementValue("Physical", "Conduit", "RoutingSubreaches", OwnerID);
       networkReachMuskingum.RoutingSubreaches = routingSubreaches;

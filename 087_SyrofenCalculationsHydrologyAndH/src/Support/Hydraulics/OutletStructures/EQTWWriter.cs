@@ -59,7 +59,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 			EqtwTable.AddingRange = true;
 			try
 			{
-				EqtwTable.AddHeadwater(hw, UnitIndex.Meters);
+				EqtwTable.AddHeadwater(hw, UnitIndex.Length);
 			}
 			finally
 			{

@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 			var coefficientField = wstListManager.Field("WeirDepthCoefficientTable_WeirCoefficient") as IUnitizedField;
 			// Working units are set before any value is read, so depths come back as lengths and
 			// coefficients as weir flow coefficients in internal units.
-			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
+			depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
 			coefficientField.WorkingUnitIndex = UnitConversionManager.UnitIndex.WeirFlowCoefficient;
 
 			int totalRecords = wstListManager.Count;

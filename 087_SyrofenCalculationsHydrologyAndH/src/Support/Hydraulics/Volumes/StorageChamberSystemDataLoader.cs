@@ -181,12 +181,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 		/// </summary>
 		void LoadCommonData(StorageChamberSystem chamber)
 		{
-			chamber.EffectiveLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EffectiveLength", ID, UnitIndex.Meters);
+			chamber.EffectiveLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EffectiveLength", ID, UnitIndex.Length);
 			chamber.StorageMultiplier = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StorageMultiplier", ID, UnitIndex.None);
-			chamber.DefaultSpacing = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_DefaultSpacing", ID, UnitIndex.Meters);
+			chamber.DefaultSpacing = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_DefaultSpacing", ID, UnitIndex.Length);
 			chamber.SectionLengthVaries = (bool)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_SectionLengthVaries", ID);
-			chamber.StartSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StartSectionLength", ID, UnitIndex.Meters);
-			chamber.EndSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EndSectionLength", ID, UnitIndex.Meters);
+			chamber.StartSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_StartSectionLength", ID, UnitIndex.Length);
+			chamber.EndSectionLength = GetSupportElementDoubleValue(StorageChamberTypeName, "StorageChamber_EndSectionLength", ID, UnitIndex.Length);
 			chamber.Manufacturer = (string)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_Manufacturer", ID);
 			chamber.Website = (string)GetSupportElementValue(StorageChamberTypeName, "StorageChamber_Website", ID);
 		}
@@ -221,15 +221,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 		void LoadCircular(StorageChamberSystem chamber)
 		{
-			chamber.Diameter = GetSupportElementDoubleValue(StorageChamberTypeName, "CircularPipeStorageType_Diameter", ID, UnitIndex.Meters);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Meters);
+			chamber.Diameter = GetSupportElementDoubleValue(StorageChamberTypeName, "CircularPipeStorageType_Diameter", ID, UnitIndex.Length);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
 		}
 
 		void LoadBox(StorageChamberSystem chamber)
 		{
-			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Meters);
-			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Meters);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Meters);
+			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Length);
+			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Length);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
 		}
 
 		void LoadLevelWidth(StorageChamberSystem chamber)
@@ -249,19 +249,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 				chamber.LevelWidthCurve.Add(new LevelWidth(level, width, outerWidth));
 			}
 
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Meters);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
 		}
 
 		void LoadArchPipe(StorageChamberSystem chamber)
 		{
-			chamber.FullArea = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_FullArea", ID, UnitIndex.SquareMeters);
-			chamber.BottomRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomRadius", ID, UnitIndex.Meters);
-			chamber.CornerRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_CornerRadius", ID, UnitIndex.Meters);
-			chamber.BottomDistance = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomDistance", ID, UnitIndex.Meters);
-			chamber.TopRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_TopRadius", ID, UnitIndex.Meters);
-			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Meters);
-			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Meters);
-			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Meters);
+			chamber.FullArea = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_FullArea", ID, UnitIndex.Area);
+			chamber.BottomRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomRadius", ID, UnitIndex.Length);
+			chamber.CornerRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_CornerRadius", ID, UnitIndex.Length);
+			chamber.BottomDistance = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_BottomDistance", ID, UnitIndex.Length);
+			chamber.TopRadius = GetSupportElementDoubleValue(StorageChamberTypeName, "ArchPipeStorageType_TopRadius", ID, UnitIndex.Length);
+			chamber.Rise = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Rise", ID, UnitIndex.Length);
+			chamber.Span = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Span", ID, UnitIndex.Length);
+			chamber.WallThickness = GetSupportElementDoubleValue(StorageChamberTypeName, "PipeStorage_Thickness", ID, UnitIndex.Length);
 		}
 
 		void LoadVolumePerLength(StorageChamberSystem chamber)
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Hydraulics
 
 			// Maximum width is loaded only for this shape, because the depth-volume curve gives no
 			// width of its own.
-			chamber.MaximumWidth = GetSupportElementDoubleValue(StorageChamberTypeName, "VolumePerLengthStorageType_MaximumWidth", ID, UnitIndex.Meters);
+			chamber.MaximumWidth = GetSupportElementDoubleValue(StorageChamberTypeName, "VolumePerLengthStorageType_MaximumWidth", ID, UnitIndex.Length);
 		}
 	}
 }

@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network.No
 				= timeElevationCurveListManager.Field("TimeElevationCurve_TideElevation") as IUnitizedField;
 
 			timeCollectionField.WorkingUnitIndex = UnitIndex.TimeStep;
-			elevationCollectionField.WorkingUnitIndex = UnitIndex.Meters;
+			elevationCollectionField.WorkingUnitIndex = UnitIndex.Length;
 
 			for (int i = 0; i < timeElevationCurveListManager.Count; i++)
 			{

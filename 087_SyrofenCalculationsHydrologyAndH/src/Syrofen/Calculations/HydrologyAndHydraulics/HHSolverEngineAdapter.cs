@@ -270,7 +270,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics
                 ppk.TruncationThreshold = .005;
             }
 
-            ppk.PEAKDIFF = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_PeakTolerance", UnitConversionManager.UnitIndex.PercentPercent);
+            ppk.PEAKDIFF = (double)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "PondPackNumericalEngine_PeakTolerance", UnitConversionManager.UnitIndex.Percent);
             ppk.StormLabel = (int)EngineInput.GetCalculationOptionsValue("PondPackNumericalEngine", "StormTagPrefix");
 
             // The values are copied into the configuration after all of them are set, so ppk and

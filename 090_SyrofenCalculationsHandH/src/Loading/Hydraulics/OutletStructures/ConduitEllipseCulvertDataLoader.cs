@@ -146,7 +146,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       var conduitType = (ConduitTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitType", Topology.LinkId);
       if (conduitType == ConduitTypeEnum.UserDefined)
       {
-        height = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Meters);
+        height = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitRise", Topology.LinkId, UnitConversionManager.UnitIndex.Length);
       }
       else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
       {
@@ -157,9 +157,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var catalog = (ICollectionFieldListManager)GetSupportElementValue("CatalogConduit", "ClassSizeCollection", catalogID);
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
-        fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
+        fcc.Add(guid, ComparisonOperator.Equals, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
-        height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Meters);
+        height = GetFieldValue(catalog, "ClassSizeCollection_Rise", ids[0], UnitConversionManager.UnitIndex.Length);
       }
 
       return height;
@@ -175,7 +175,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
       var conduitType = (ConduitTypeEnum)GetDomainElementValue("Conduit", "Physical", "ConduitType", Topology.LinkId);
       if (conduitType == ConduitTypeEnum.UserDefined)
       {
-        width = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Meters);
+        width = GetDomainElementDoubleValue("Conduit", "Physical", "ConduitSpan", Topology.LinkId, UnitConversionManager.UnitIndex.Length);
       }
       else if (conduitType == ConduitTypeEnum.StandardBoxCulvert)
       {
@@ -184,9 +184,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
         var catalog = (ICollectionFieldListManager)GetSupportElementValue("CatalogConduit", "ClassSizeCollection", catalogID);
         var guid = catalog.Field("ClassSizeCollection_Guid");
         var fcc = new FilterContextCollection();
-        fcc.Add(guid, ComparisonOperator.EqualTo, catalogSize);
+        fcc.Add(guid, ComparisonOperator.Equals, catalogSize);
         var ids = (HmIDCollection)catalog.SelectElementIDs(new SortContextCollection(), fcc);
-        width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Meters);
+        width = GetFieldValue(catalog, "ClassSizeCollection_Span", ids[0], UnitConversionManager.UnitIndex.Length);
       }
 
       return width;

@@ -37,8 +37,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 
       RectangularWeirStructure weirStructure = OutletStructure as RectangularWeirStructure;
 
-      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters);
-      double length = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrossSectionLength", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Meters);
+      double minimum = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrestElevation", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
+      double length = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayCrossSectionLength", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.Length);
       double weir = GetDomainElementDoubleValue("Conduit", "Physical", "Physical_RoadwayWeirCoefficient", OwnerID, Syrofen.Support.Units.UnitConversionManager.UnitIndex.DischargeCoefficient);
       // E1 and E2 are zeroed and the weir type is fixed at 1, so only the crest, length and
       // coefficient come from the conduit.

@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 							"Physical",
 							"Physical_UpstreamInvert",
 							Topology.LinkId,
-							UnitConversionManager.UnitIndex.Meters);
+							UnitConversionManager.UnitIndex.Length);
 
 						// A zero invert is treated as unset and not checked against the range.
 						if (upstreamInvert != 0)
@@ -166,17 +166,17 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 						hw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Minimum",
 							this.ID,
-							UnitConversionManager.UnitIndex.Meters);
+							UnitConversionManager.UnitIndex.Length);
 
 						hw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Step",
 							this.ID,
-							UnitConversionManager.UnitIndex.Meters);
+							UnitConversionManager.UnitIndex.Length);
 
 						hw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 							"UserDefinedType_Maximum",
 							this.ID,
-							UnitConversionManager.UnitIndex.Meters);
+							UnitConversionManager.UnitIndex.Length);
 					}
 				}
 				else
@@ -184,17 +184,17 @@ namespace Syrofen.Calculations.HandH.Loading.Hydraulics.OutletStructures
 					hw.Minimum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Minimum",
 						this.ID,
-						UnitConversionManager.UnitIndex.Meters);
+						UnitConversionManager.UnitIndex.Length);
 
 					hw.Increment = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Step",
 						this.ID,
-						UnitConversionManager.UnitIndex.Meters);
+						UnitConversionManager.UnitIndex.Length);
 
 					hw.Maximum = this.GetSupportElementDoubleValue("CompositeOutletStructure",
 						"UserDefinedType_Maximum",
 						this.ID,
-						UnitConversionManager.UnitIndex.Meters);
+						UnitConversionManager.UnitIndex.Length);
 				}
 			}
 		}

@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.EPA
             lIDData.Label = this.Label;
 
             lIDData.LIDControlID = StormSewerDataLoaderCache.LIDControlID(this.ID);
-            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Feet);
+            lIDData.TopWidthOverlandFlow = StormSewerDataLoaderCache.TopWidthOverlandFlow(this.ID, UnitIndex.Distance_Feet);
             lIDData.LIDUnderdrainOutflowElementID = StormSewerDataLoaderCache.LIDUnderdrainOutflowElementID(this.ID);
             lIDData.OccupiesFullCatchment = StormSewerDataLoaderCache.OccupiesFullSubcatchment(this.ID);
             // A control that fills the whole catchment always counts as exactly one unit, whatever

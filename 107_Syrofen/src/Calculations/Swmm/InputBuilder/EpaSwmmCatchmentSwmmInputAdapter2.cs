@@ -1303,8 +1303,8 @@ namespace Syrofen.Calculations.SWMM.InputBuilder {
             IField catchmentIDLIDFrom = DynamicDomainDataSet.FieldManager.DomainElementField("LID_ParentCatchment", (int)DomainElementTypeEnum.LID);
             IField hmiIsActive = DynamicDomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", (int)AlternativeTypeEnum.ActiveTopology, (int)DomainElementTypeEnum.LID);
 
-            Syrofen.Support.Support.FilterContext routeFromCatchmentFilter = new Syrofen.Support.Support.FilterContext(catchmentIDLIDFrom, ComparisonOperator.EqualTo, IDomainElement.Id);
-            Syrofen.Support.Support.FilterContext isActive = new Syrofen.Support.Support.FilterContext(hmiIsActive, ComparisonOperator.EqualTo, true);
+            Syrofen.Support.Support.FilterContext routeFromCatchmentFilter = new Syrofen.Support.Support.FilterContext(catchmentIDLIDFrom, ComparisonOperator.Equal, IDomainElement.Id);
+            Syrofen.Support.Support.FilterContext isActive = new Syrofen.Support.Support.FilterContext(hmiIsActive, ComparisonOperator.Equal, true);
             Syrofen.Support.Support.FilterContextCollection filterContext = new Syrofen.Support.Support.FilterContextCollection(2);
 
             filterContext.Add(routeFromCatchmentFilter);

@@ -172,7 +172,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         private void BuildStandardCalcOptionsData(SwmmOptionsSection options)
         {
             // Flow units follow the input file's unit system: LPS for SI, CFS otherwise.
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
                 options.SetValue("FLOW_UNITS", "LPS");
             else
                 options.SetValue("FLOW_UNITS", "CFS");

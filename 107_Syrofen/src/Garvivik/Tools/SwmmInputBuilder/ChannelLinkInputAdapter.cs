@@ -350,7 +350,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 ICollectionFieldListManager manager = (ICollectionFieldListManager)data.GetValue("ClassSizeCollection", elementID);
                 Syrofen.Support.Support.IField guidField = manager.Field("ClassSizeCollection_Guid");
                 FilterContextCollection contexts = new FilterContextCollection();
-                contexts.Add(guidField, ComparisonOperator.EqualTo, classSize);
+                contexts.Add(guidField, ComparisonOperator.Equal, classSize);
                 HmIDCollection selectedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                 // Later Guid matches are ignored.
                 int id = selectedIDs[0];
@@ -418,7 +418,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                         ICollectionFieldListManager manager = (ICollectionFieldListManager)chunk.GetValue("ClassSizeCollection", elementID);
                         Syrofen.Support.Support.IField guidField = manager.Field("ClassSizeCollection_Guid");
                         FilterContextCollection contexts = new FilterContextCollection();
-                        contexts.Add(guidField, ComparisonOperator.EqualTo, classSize);
+                        contexts.Add(guidField, ComparisonOperator.Equal, classSize);
                         HmIDCollection selectedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                         int id = selectedIDs[0];
                         IUnitizedField manningsNField = manager.Field("ClassSizeCollection_ManningsN") as IUnitizedField;

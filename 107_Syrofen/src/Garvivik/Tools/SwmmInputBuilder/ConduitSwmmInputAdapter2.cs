@@ -749,7 +749,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 FilterContextCollection filters = new FilterContextCollection();
                 // Finds the catalog size whose Guid equals classSize; the user-defined branch of
                 // the caller passes an empty string here.
-                filters.Add(s, ComparisonOperator.EqualTo, classSize);
+                filters.Add(s, ComparisonOperator.Equal, classSize);
 
                 HmIDCollection Ids                = (HmIDCollection) temp.SelectElementIDs(new SortContextCollection(), filters);
                 IField          syrofenAreaCurve    = temp.Field("IrregClosedDepthWidthCurve");

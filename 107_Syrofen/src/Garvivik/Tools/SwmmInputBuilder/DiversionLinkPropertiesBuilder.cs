@@ -79,7 +79,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
     {
       // Selects conduits whose Physical_IsDivertedLink flag equals true, with no sorting.
       IField boolField = _DataSet.FieldManager.DomainElementField("Physical_IsDivertedLink", (int)AlternativeType.None, (int)DomainElementType.Conduit);
-      FilterContext isDivertedLinkFilterContext = new FilterContext(boolField, ComparisonOperator.EqualTo, true);
+      FilterContext isDivertedLinkFilterContext = new FilterContext(boolField, ComparisonOperator.Equal, true);
       FilterContextCollection filterChildNc = new FilterContextCollection(1);
       filterChildNc.Add(isDivertedLinkFilterContext);
       _DivLinks = (HmIDCollection)_DataSet.DomainElementManager((int)DomainElementType.Conduit).SelectElementIDs(new SortContextCollection(), filterChildNc);

@@ -96,7 +96,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 				    // Maximum depth is held in feet and converted to the unit system of the file.
 				    CurrentInputRow.SetValue("Ht", dLink.MaximumDepth, Unit.Feet, InputFile.UnitSystem);
                     // Convert units back to meters before passing in for modeling if units in meters.
-				    if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+				    if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
 				    {
                         double weirLengthM = Unit.Meters.ConvertFrom(dLink.WeirLength, Unit.Feet);
                         double weirCoeffAdjusted = Unit.WeirCoefficientSi.ConvertFrom(dLink.WeirCoefficient, Unit.WeirCoefficientUs);
@@ -140,7 +140,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
 			// Working units are set before any value is read, so the points come out in the flow
 			// unit of the file.
-			if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+			if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
 			{
 				systemFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 				divertedFlow.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;

@@ -389,7 +389,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
                     return UnitConversionManager.UnitIndex.DepthPerTime_mmPerhr;
                 else
                     return UnitConversionManager.UnitIndex.DepthPerTime_inPerhr;

@@ -1657,8 +1657,8 @@ using Syrofen.SwmmInputBuilder;
                                                               "HMIActiveTopology");
 
             FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(activeTopologyField, ComparisonOperator.EqualTo, true);
-            fcc.Add(runoffField, ComparisonOperator.NotEqualTo, (int)RunoffMethodTypeEnum.Rational);
+            fcc.Add(activeTopologyField, ComparisonOperator.Equals, true);
+            fcc.Add(runoffField, ComparisonOperator.NotEquals, (int)RunoffMethodTypeEnum.Rational);
 
             HmIDCollection col = null;
             int cnt = 0;

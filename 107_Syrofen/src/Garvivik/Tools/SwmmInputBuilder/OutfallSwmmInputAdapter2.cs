@@ -602,7 +602,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
         {
             get
             {
-                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+                if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
                 {
                     return UnitConversionManager.UnitIndex.Height_Meters;
                 }

@@ -126,7 +126,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si )
+				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI )
 				{
 					return Unit.LitersPerSecond;
 				}
@@ -138,7 +138,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 		{
 			get
 			{
-				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si )
+				if( InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI )
 				{
 					return Unit.Meters;
 				}

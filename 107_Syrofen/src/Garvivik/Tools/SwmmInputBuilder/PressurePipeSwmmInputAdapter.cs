@@ -153,7 +153,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 
             double nodeInvert;
             double nodeRimElevation;
-            GarvivikLibrary.GetTopAndBottomOfNode(nodeID, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Meters, out nodeInvert, out nodeRimElevation);
+            GarvivikLibrary.GetTopAndBottomOfNode(nodeID, DynamicDomainDataSet, UnitConversionManager.UnitIndex.Elevation, out nodeInvert, out nodeRimElevation);
 
             //For outfall nodes see if we need to set the invert to the downstream...
             if ((nodeType == DomainElementType.OutfallElement) || (setInvert == true))
@@ -211,7 +211,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             // The Darcy-Weisbach working unit depends on the file unit system, so the value read
             // later is already in the unit the file expects.
             UnitConversionManager.UnitIndex index = UnitConversionManager.UnitIndex.Rate;
-            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.Si)
+            if (InputFile.UnitSystem == UnitConversionManager.UnitSystemIndex.SI)
                 index = UnitConversionManager.UnitIndex.SewerModelAutoDimensionHw;
 
             ((IUnitizedField)m_DarcyWeisbachField).WorkingUnitIndex = index;

@@ -173,7 +173,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 			}
 			else if(volType == VolumeTypeEnum.SIPondVolume)
 			{
-				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.Si);
+				BuildFunctionalPond(Units.UnitConversionManager.UnitSystemIndex.SI);
 			}
 			else
 			{

@@ -346,7 +346,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
 						// The coefficients are converted to the equation unit system of the output
 						// file, not to the stored units, so that the function matches how the
 						// file's equations are read.
-						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.Si)
+						if (InputFile.EquationCoefficientUnitSystem == UnitSystemIndex.SI)
 						{
 							treatmentToExport = treatmentToExport.ConvertToUnitSystem(UnitsEnum.dimensionlessSI);
 						}

@@ -25,18 +25,5 @@ public enum DaoType : int {
 	dbInteger = 0x03,
 	dbByte = 0x02,
 	dbBoolean = 0x01,
-	// the names that the callers use for the same codes
-	Boolean = dbBoolean,
-	Integer = dbInteger,
-	Long = dbLong,
-	Double = dbDouble,
-	IEEEDouble = dbDouble,
-	Float = dbFloat,
-	Date = dbDate,
-	Binary = dbBinary,
-	Text = dbText,
-	LongBinary = dbLongBinary,
-	Memo = dbMemo,
-	GUID = dbGUID
 } // DaoType
 } // namespace Syrofen.Domain.DaoInterop

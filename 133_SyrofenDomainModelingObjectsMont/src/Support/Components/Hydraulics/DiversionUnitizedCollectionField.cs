@@ -105,7 +105,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", ex);
             }
         }
 

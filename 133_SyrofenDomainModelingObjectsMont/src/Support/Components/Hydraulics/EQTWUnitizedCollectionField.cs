@@ -97,7 +97,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "SetValue", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "SetValue", ex);
             }
         }
 
@@ -151,7 +151,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Unitized; }
         }
 
         #endregion        

@@ -191,7 +191,7 @@ namespace Syrofen.Drawing.Control.Application.Support.DXF
             {
                 case Syrofen.Support.Support.HmiProductBeta.HAMMER:
                     return true;
-                case Syrofen.Support.Support.HmiProductBeta.Zendadex:
+                case Syrofen.Support.Support.HmiProductBeta.SewerCAD:
                     return true;
                 case Syrofen.Support.Support.HmiProductBeta.INTERGRAPH_WATER:
                     return true;

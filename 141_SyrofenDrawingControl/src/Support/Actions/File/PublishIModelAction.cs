@@ -1679,7 +1679,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File
 			{
 				// A nested Begin only logs a warning and still leaves the flag set.
 				if (IsUpdateFeaturesActive())
-					TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BeginUpdateFeatures", "Unexpected call to BeginUpdateFeatures when IsUpdateFeaturesActive");
+					TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BeginUpdateFeatures", "Unexpected call to BeginUpdateFeatures when IsUpdateFeaturesActive");
 
 				m_isUpdateFeaturesActive = true;
 			}

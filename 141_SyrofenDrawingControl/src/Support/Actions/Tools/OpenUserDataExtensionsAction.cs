@@ -65,7 +65,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             UDXParentForm udxParentForm = null; //in case the try fails
 
             //Check if UDX can be run (may have open flextables)
-            if (CheckForOpenFlexTables(parentFormUIModel.FlexTableProxy.WrappedControl as FlexTableManagerUserControl) == MessageHandlerResult.Yes)
+            if (CheckForOpenFlexTables(parentFormUIModel.FlexTableProxy.WrappedControl as FlexTableManagerUserControl) == MessageHandlerResult.Accepted)
             {
                 // UDX may change the shared default icon while it runs, so the old value is saved
                 // here and restored in the finally block.
@@ -181,13 +181,13 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             {
                 // you have open tables msg
                 if (ShowQuestion(TextManager.Current["CloseOpenFlexTablesUDX"], TextManager.Current["CloseOpenFlexTableCaptionUDX"], false) ==
-                    MessageHandlerResult.Yes)
+                    MessageHandlerResult.Accepted)
                 {
                     // close all open flex tables
                     aflexTableUserControl.CloseFlexTables();
                     // The tables are closed before Accepted is returned, so UDX never runs while a
                     // flex table still holds data open.
-                    return MessageHandlerResult.Yes;
+                    return MessageHandlerResult.Accepted;
                 }
                 else
                 {
@@ -199,7 +199,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             else
             {
                 // When no tables are open, the check passes without prompting the user.
-                return MessageHandlerResult.Yes; // no open tables
+                return MessageHandlerResult.Accepted; // no open tables
             }
         }
 

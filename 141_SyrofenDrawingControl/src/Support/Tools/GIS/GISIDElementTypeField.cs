@@ -96,7 +96,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.Text; }
+         get { return FieldDataType.String; }
       }
 
       public string Category

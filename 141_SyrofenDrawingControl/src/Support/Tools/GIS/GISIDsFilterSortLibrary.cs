@@ -163,7 +163,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                }
 
                // add a special data column for the mapped enum fields
-               if (field.FieldDataType == FieldDataType.Enumerated)
+               if (field.FieldDataType == FieldDataType.Enum)
                {
                   // A computed string column maps each enum value to its sort text, so sorting
                   // follows the mapping rather than raw values.
@@ -240,7 +240,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                }
                catch (Exception ex)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(GISIDsFilterSortLibrary), "LoadDataRowFor", ex);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(GISIDsFilterSortLibrary), "LoadDataRowFor", ex);
                   value = DBNull.Value;
                }
 
@@ -358,11 +358,11 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                            sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} > {1})",
                                filterContext.Field.Name, fudgedHigherValue));
                            break;
-                        case ComparisonOperator.LessThanOrEqualTo:
+                        case ComparisonOperator.LessThanOrEqual:
                            sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} <= {1})",
                                filterContext.Field.Name, fudgedHigherValue));
                            break;
-                        case ComparisonOperator.GreaterThanOrEqualTo:
+                        case ComparisonOperator.GreaterThanOrEqual:
                            sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} >= {1})",
                                filterContext.Field.Name, fudgedLowerValue));
                            break;
@@ -381,7 +381,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
                      sb.Append(DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator));
                      sb.Append(" ");
 
-                     if (filterContext.Field.FieldDataType == FieldDataType.Text || filterContext.Field.FieldDataType == FieldDataType.LongText)
+                     if (filterContext.Field.FieldDataType == FieldDataType.String || filterContext.Field.FieldDataType == FieldDataType.LongString)
                      {
                         // Single quotes are doubled so the text stays inside the string literal;
                         // Contains and EndsWith add the wildcards.
@@ -452,7 +452,7 @@ namespace Syrofen.Drawing.Control.Support.Tools.GIS
 
                // handle enum types differently.  
                // the values have already been mapped into the data table, so we key off one of those columns to effect the desired sort order
-               if (field.FieldDataType == FieldDataType.Enumerated)
+               if (field.FieldDataType == FieldDataType.Enum)
                {
                   sb.Append(field.Name + "_EnumMap");
                }

@@ -40,7 +40,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Help
             catch(Exception e)
             {
                 // A failure is only traced with the path; Execute ignores the result.
-                TraceLibrary.WriteLine(HmTraceLevel.Release, e + ": " + URL);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, e + ": " + URL);
                 return false;
             }
         }

@@ -75,7 +75,7 @@ namespace Syrofen.Drawing.UI.Integration.Support.Commands.Tools
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleExternalToolClick", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleExternalToolClick", ex);
 			}
 		}
 

@@ -159,7 +159,7 @@ namespace Syrofen.UserDataExtensions.Forms
       }
       catch (Exception e)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CopyToClipboard", "Message failed to copy.\n" + e.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Exceptioninfo, this, "CopyToClipboard", "Message failed to copy.\n" + e.ToString());
       }
     }
 
@@ -183,7 +183,7 @@ namespace Syrofen.UserDataExtensions.Forms
       }
       catch (Exception e)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Release, this, "PasteFromClipboard", "Message failed to paste.\n" + e.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Exceptioninfo, this, "PasteFromClipboard", "Message failed to paste.\n" + e.ToString());
       }
     }
 

@@ -193,7 +193,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
                     WriteCollectionData(collection, def as CollectionFieldDefinition);
                     valueSetter(def, collection);
                     break;
-                case Syrofen.Support.Support.FieldDataType.Enumerated:
+                case Syrofen.Support.Support.FieldDataType.Choice:
                     valueSetter(def, def.Value);
                     break;
                 // An integer of -1 is never written, so the dataset keeps its own value; other

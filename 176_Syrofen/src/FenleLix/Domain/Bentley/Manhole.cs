@@ -20,10 +20,10 @@ namespace Syrofen.FenleLix.Domain.Bentley
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("HeadlossMethod", AlternativeType.StormSewerAnalysis, 3));
             Fields.AddChoiceFieldDefinition(new ChoiceListFieldDefinition("GravityStructureType", AlternativeType.Physical, 0));
             // These dimensions are in metres, while the elevations that Node adds are in feet.
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("CircularStructureType_Diameter", 0.0d, FieldDataType.Real, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Length", 0.0d, FieldDataType.Real, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m)); 
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Width", 0.0d, FieldDataType.Real, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m));
-            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StandardType_StandardHeadlossCoefficient", 0.0d, FieldDataType.Real, AlternativeType.StormSewerAnalysis, UnitConversionManager.UnitIndex._unitless));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("CircularStructureType_Diameter", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Length", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m)); 
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("BoxStructureType_Width", 0.0d, FieldDataType.Double, AlternativeType.Physical, UnitConversionManager.UnitIndex._length_m));
+            Fields.AddPrimitiveFieldDefinition(new FieldDefinition("StandardType_StandardHeadlossCoefficient", 0.0d, FieldDataType.Double, AlternativeType.StormSewerAnalysis, UnitConversionManager.UnitIndex._unitless));
             Fields.AddPrimitiveFieldDefinition(new FieldDefinition("Physical_IsBolted", false, FieldDataType.Boolean, AlternativeType.Physical, UnitConversionManager.UnitIndex._unitless));
 
         }

@@ -28,7 +28,7 @@ namespace Syrofen.FenleLix.Domain.Bentley
             AddFieldDef("HMIActiveTopologyIsActive", Syrofen.Support.Support.FieldDataType.Boolean, AlternativeType.ActiveTopology, true, UnitConversionManager.UnitIndex._unitless);
             AddFieldDef("HMIGeometry", Syrofen.Support.Support.FieldDataType.GeometryPoint, AlternativeType.Graphical, new GeometryPoint(0d, 0d), UnitConversionManager.UnitIndex._length_ft);
             AddReferenceFieldDef("Physical_UpstreamPondID", AlternativeType.Physical);
-            AddFieldDef("Physical_GroundElevation", Syrofen.Support.Support.FieldDataType.Real, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
+            AddFieldDef("Physical_GroundElevation", Syrofen.Support.Support.FieldDataType.Double, AlternativeType.Physical, 0.0d, UnitConversionManager.UnitIndex._length_ft);
             // The default choice is 1. The composite-outlet reference is only visible when choice
             // 0 is active.
             ChoiceListFieldDefinition def=new ChoiceListFieldDefinition("PondOutletDataType", AlternativeType.Physical,1);

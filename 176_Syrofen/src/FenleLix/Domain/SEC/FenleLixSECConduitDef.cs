@@ -125,9 +125,9 @@ namespace Syrofen.FenleLix.Domain.SEC
         {
             AddIntField(SECRowField.ConduitNumber    , 1, 3, 0);
             AddTextField(SECRowField.Symbol          , 4, 6, "[ ]");
-            AddUnitizedField(SECRowField.Width       , 8, 12 , UnitConversionManager.UnitIndex.Meters, 0);
-            AddUnitizedField(SECRowField.Height      , 15, 19, UnitConversionManager.UnitIndex.Meters, 0);
-            AddUnitizedField(SECRowField.ConnectionHeight, 21, 25, UnitConversionManager.UnitIndex.Meters, 0);
+            AddUnitizedField(SECRowField.Width       , 8, 12 , UnitConversionManager.UnitIndex.Length, 0);
+            AddUnitizedField(SECRowField.Height      , 15, 19, UnitConversionManager.UnitIndex.Length, 0);
+            AddUnitizedField(SECRowField.ConnectionHeight, 21, 25, UnitConversionManager.UnitIndex.Length, 0);
             AddUnitizedField(SECRowField.SideAngle   , 27, 29, UnitConversionManager.UnitIndex.Angle, 0);
             // This is passed a stop column like the others, but AddSecFieldData treats its third
             // argument as a length.
@@ -148,17 +148,17 @@ namespace Syrofen.FenleLix.Domain.SEC
         {
             // Each area or perimeter value takes six columns with a one-column gap, then two
             // before the next pair, such as 42 to 47 then 49 to 54.
-            AddUnitizedField(SECRowField.Area_10    , 42 , 47 , UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_10    , 42 , 47 , UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_10   , 49 , 54 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_30    , 57 , 62 , UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_30    , 57 , 62 , UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_30   , 64 , 69 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_50    , 72 , 77 , UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_50    , 72 , 77 , UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_50   , 79 , 84 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_70    , 87 , 92 , UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_70    , 87 , 92 , UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_70   , 94 , 99 , UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_90    , 102, 107, UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_90    , 102, 107, UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_90   , 109, 114, UnitConversionManager.UnitIndex.Coordinate, 3);
-            AddUnitizedField(SECRowField.Area_100   , 117, 122, UnitConversionManager.UnitIndex.SquareMeters, 3);
+            AddUnitizedField(SECRowField.Area_100   , 117, 122, UnitConversionManager.UnitIndex.Area, 3);
             AddUnitizedField(SECRowField.Perim_100  , 124, 129, UnitConversionManager.UnitIndex.Coordinate, 3);
         }
 

@@ -52,8 +52,8 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             });
 
             AddFieldToDataMap(AlternativeType.Existing, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Coordinate2, "HMIGeometry");
-            AddFieldToDataMap(AlternativeType.Combined, DomainElementType.Catchment, UnitConversionManager.UnitIndex.SquareMeters, "Hydrologic_Area");
-            AddFieldToDataMap(AlternativeType.Existing, DomainElementType.Catchment, UnitConversionManager.UnitIndex.SquareMeters, "HMIGeometryScaledArea");
+            AddFieldToDataMap(AlternativeType.Combined, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Area, "Hydrologic_Area");
+            AddFieldToDataMap(AlternativeType.Existing, DomainElementType.Catchment, UnitConversionManager.UnitIndex.Area, "HMIGeometryScaledArea");
             AddResultFieldToDataMap("StandardCatchmentResults_CompositeTc", "StandardCatchmentResults", "IxsalioProductEngine", DomainElementType.Catchment, UnitConversionManager.UnitIndex.Time);
         }
 
@@ -187,7 +187,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
             ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Catchment, "SubareaCollection");
             IUnitizedField percentArea = (IUnitizedField)subareaListManager.Field("SubareaCollection_PercentOfTotalArea");
             // Percentages are read as fractions, so 60% comes back as 0.6.
-            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 
@@ -217,7 +217,7 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             ICollectionFieldListManager subareaListManager = (ICollectionFieldListManager)GetFieldValue(id, DomainElementType.Catchment, "SubareaCollection");
             IUnitizedField percentArea = (IUnitizedField)subareaListManager.Field("SubareaCollection_PercentOfTotalArea");
-            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            percentArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
 
             Syrofen.Support.Support.IField cvField = subareaListManager.Field("SubareaCollection_RunoffCoefficient");
 

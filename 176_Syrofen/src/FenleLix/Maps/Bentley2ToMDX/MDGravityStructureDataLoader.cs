@@ -52,9 +52,9 @@ namespace Syrofen.FenleLix.Maps.Bentley2ToMDX
 
             // All three dimensions are registered with length units for every node, since the
             // shape is only known per node.
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Meters, "CircularStructureType_Diameter");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Meters, "BoxStructureType_Length");
-            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Meters, "BoxStructureType_Width");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "CircularStructureType_Diameter");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "BoxStructureType_Length");
+            AddFieldToDataMap(AlternativeType.PhysicalAlternative, DomType, UnitConversionManager.UnitIndex.Length, "BoxStructureType_Width");
             AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomType,
                                "Physical_IsBolted",
                                "GravityStructureType");

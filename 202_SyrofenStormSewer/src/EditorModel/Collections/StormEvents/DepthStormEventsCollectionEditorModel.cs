@@ -308,7 +308,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);
@@ -432,7 +432,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);
@@ -550,7 +550,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField inpStormEventGUID = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
 
             FilterContextCollection ssfcc = new FilterContextCollection();
-            ssfcc.Add(inpStormEventGUID, ComparisonOperator.EqualTo, guid.ToString());
+            ssfcc.Add(inpStormEventGUID, ComparisonOperator.Equal, guid.ToString());
 
             HmIDCollection aSelectedIDs = (HmIDCollection)CollectionFieldListManager.SelectElementIDs(
                 new SortContextCollection(), ssfcc);

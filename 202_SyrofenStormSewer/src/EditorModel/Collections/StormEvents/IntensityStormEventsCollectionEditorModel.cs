@@ -311,7 +311,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             ResetEditorModel((ICollectionFieldListManager)StormEventsCollectionField.GetValue(StormEventGroupID));
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
             int position = -1;
             // Only an exact match on the storm identifier is updated. With no match, or more than
@@ -431,7 +431,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField retEventField = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
             if (ids.Count == 1)
             {
@@ -536,7 +536,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IField retEventField = CollectionFieldListManager.Field("StormEventsCollection_ReturnEvent");
             IField guidField = CollectionFieldListManager.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(guidField, ComparisonOperator.EqualTo, guid.ToString());
+            filters.Add(guidField, ComparisonOperator.Equals, guid.ToString());
             HmIDCollection ids = (HmIDCollection)((ISelectableManager)CollectionFieldListManager).SelectElementIDs(new SortContextCollection(), filters);
 
             // A NaN new duration means keep the current duration.

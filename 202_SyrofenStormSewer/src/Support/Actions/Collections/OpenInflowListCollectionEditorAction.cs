@@ -108,8 +108,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                 switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
                 {
                     case HmiProductBeta.PondPackCivilD:
-                    case HmiProductBeta.Zendadex:
-                    case HmiProductBeta.Montana:
+                    case HmiProductBeta.SewerCAD:
+                    case HmiProductBeta.PondPack:
                         return true;
                     case HmiProductBeta.SWMM:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
@@ -119,7 +119,7 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
                                 return false;
                         }
                         return true; //For all other Domain Element Type
-                    case HmiProductBeta.Melrevik:
+                    case HmiProductBeta.StormCAD:
                     case HmiProductBeta.StormNETEngine:
                         switch ((DomainElementType)base.DomainEditorModel.ElementTypeID)
                         {

@@ -101,8 +101,8 @@ namespace Syrofen.StormSewer.Support.Actions.Collections
             edit.EnabledDelegate = delegate {
                 switch ((HmiProductBeta) applicationModel.Description.HmiProduct)
                 {
-                    case HmiProductBeta.Zendadex:
-                    case HmiProductBeta.Montana:
+                    case HmiProductBeta.SewerCAD:
+                    case HmiProductBeta.PondPack:
                         return true;
 
                     case HmiProductBeta.SWMM:

@@ -146,7 +146,7 @@ namespace Syrofen.StormSewer.Support.StormEvents.Australia
 
         private void Parser_RecordFailed(ref int CurrentLineNumber, string LineText, string ErrorMessage, ref bool Continue)
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Parser_RecordFailed", "\nLine:  " + CurrentLineNumber + "\n" + LineText + "\n" + ErrorMessage);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Parser_RecordFailed", "\nLine:  " + CurrentLineNumber + "\n" + LineText + "\n" + ErrorMessage);
             ImportFailed = true;
             // Setting Continue to false stops the parser at the first bad line.
             Continue = false;

@@ -34,11 +34,11 @@ namespace Syrofen.StormSewerProduct.Adapting.Components.Hydrology
 		#endregion
 
 		/// <summary>
-		/// Returns the data-type that this field definition supports. Always FieldDataType.Text.
+		/// Returns the data-type that this field definition supports. Always FieldDataType.String.
 		/// </summary>
 		public override FieldDataType FieldDataType
 		{
-			get{ return FieldDataType.Text; }
+			get{ return FieldDataType.String; }
 		}
 
 		/// <summary>

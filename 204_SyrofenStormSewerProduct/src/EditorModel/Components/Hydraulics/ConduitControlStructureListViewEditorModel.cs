@@ -147,11 +147,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
             IEditField field = (IEditField)SupportElementField(fieldName);
             switch (field.FieldDataType)
             {
-                case FieldDataType.Real:
+                case FieldDataType.Double:
                     FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, field, field.Name, field.DefaultValue, NumericPresentationManager[(field as IDomainField).FieldType.NumericFormatterName]));
                     break;
 
-                case FieldDataType.Enumerated:
+                case FieldDataType.Enum:
                     FieldDefinitions.Add(ChoiceFieldDefinitionFactory.New(fieldName, this, (IEnumeratedField)field));
                     break;
 

@@ -251,7 +251,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Components.Hydraulics
         }
         catch (Exception e)
         {
-          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Debug, this, "UpdateHWFromPondMakerPond", e);
+          TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Warning, this, "UpdateHWFromPondMakerPond", e);
         }
       }
 

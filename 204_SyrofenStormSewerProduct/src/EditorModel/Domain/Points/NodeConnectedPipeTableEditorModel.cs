@@ -85,8 +85,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Points
 
         public int GetUnfilteredCount()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
-            TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {GetCount()}");
+            TraceLibrary.WriteLine(HmTraceLevel.Info, this, "GetUnfilteredCount", $"Count:  {Manager.Count + LinkCount}");
             // Counts one row per element plus one per pipe occurrence. A pipe connected to two
             // listed nodes is therefore counted twice.
             return ElementIds.Count + LinkCount;

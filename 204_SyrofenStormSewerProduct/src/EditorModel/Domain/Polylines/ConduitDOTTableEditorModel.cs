@@ -380,12 +380,12 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 				{
 					case FieldDataType.Integer:
 					case FieldDataType.Short:
-					case FieldDataType.Real:
+					case FieldDataType.Double:
 					case FieldDataType.Boolean:
 						newFieldDefinition = new MultiRowResultNonTimeVariantFieldDefinition(this, resultField, Manager.DomainDataSet.ScenarioManager);
 						break;
 
-					case FieldDataType.Real:
+					case FieldDataType.Single:
 						// Single-precision results are split by whether they vary over time. Only
 						// the time-variant ones use the time-variant definition.
 						if (resultField is IResultTimeVariantField)
@@ -403,7 +403,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 						break;
 
-					case FieldDataType.Enumerated:
+					case FieldDataType.Enum:
 						newFieldDefinition = FieldDefinitionFactory.NewResultsFieldDefinition(resultField, this, DomainElementManager);
 						break;
 				}
@@ -432,11 +432,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 			{
 				case FieldDataType.Integer:
 				case FieldDataType.Short:
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 				case FieldDataType.Boolean:
 					newFieldDefinition = new MultiRowDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					break;
-				case FieldDataType.Real:
+				case FieldDataType.Single:
 					IFieldType fieldType = (attribute as IDomainField).FieldType;
 					newFieldDefinition = new MultiRowUnitizedDomainFieldDefinition(this, 
                                                                                                    attribute, 
@@ -459,7 +459,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 					}
 					
 					break;
-				case FieldDataType.Enumerated://enumerated
+				case FieldDataType.Enum://enumerated
 					newFieldDefinition = new MultiRowChoiceDomainFieldDefinition(this, attribute, attribute.Name, attribute.DefaultValue);
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceDisplayMember = "Key";
 					(newFieldDefinition as ChoiceDomainFieldDefinition).ChoiceValueMember = "Value";
@@ -633,14 +633,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines
 
 			if (selectedShape != -1)
 			{
-				filterContexts.Add(catalogConduitShape, ComparisonOperator.EqualTo, selectedShape);
+				filterContexts.Add(catalogConduitShape, ComparisonOperator.Equals, selectedShape);
 			}
 
 			// A material of "None" or an empty string adds no material filter, so every material
 			// of the shape is listed.
 			if (selectedMaterial != TextManager.Current["hfm.None"] && selectedMaterial != "")
 			{
-				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.EqualTo, selectedMaterial);
+				filterContexts.Add(catalogConduitMaterial, ComparisonOperator.Equals, selectedMaterial);
 			}
 
 			var sortContexts = new SortContextCollection();

@@ -101,7 +101,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         // at are never selected.
         endStructureManholesFilterContext.IdsToFilter = uniqueEndNodeIDsForThisModel;
         endStructureManholesFilterContext.Add(structInletHeadlossField,
-                                              ComparisonOperator.EqualTo,
+                                              ComparisonOperator.Equals,
                                               this.HeadlossType);
         HmIDCollection inletStructureIDsWithSelectedHeadloss =
            (HmIDCollection) ((ISelectableManager) inletStructureElements).SelectElementIDs(
@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Domain.Polylines {
         else if (inletStructureIDsWithSelectedHeadloss.Count == 1)
         {
           manholesWithConduitsFilterContext.Add(structureNodeIDField,
-                                                ComparisonOperator.EqualTo,
+                                                ComparisonOperator.Equals,
                                                 inletStructureIDsWithSelectedHeadloss[ inletStructureIDsWithSelectedHeadloss.Count - 1 ]);
         }
 

@@ -66,7 +66,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             for (int i = 0; i < ids.Count; i++)
             {
                 FilterContextCollection conditions = new FilterContextCollection();
-                conditions.Add(field, ComparisonOperator.EqualTo, ids[i]);
+                conditions.Add(field, ComparisonOperator.Equal, ids[i]);
 
                 HmIDCollection temp = (HmIDCollection)
                     ((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), conditions);
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             IField field = Manager.DomainElementField(
                 "HMIActiveTopologyIsActive", "HMIActiveTopology");
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(field, ComparisonOperator.EqualTo, true);
+            filterCollection.Add(field, ComparisonOperator.Equal, true);
             filterCollection.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = field;
 
             ElementIds = ((ISelectableManager)Manager).SelectElementIDs(

@@ -178,9 +178,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			switch(type)
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.LongText:
-				case FieldDataType.Text:
-				case FieldDataType.Real:
+				case FieldDataType.Long:
+				case FieldDataType.String:
+				case FieldDataType.Double:
 					newFieldDefinition = new Syrofen.Framework.Adapting.DomainFieldDefinition( this,
 					                                                                          afieldEdit,
 					                                                                          afieldEdit.Name,

@@ -418,11 +418,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                         // Enum and collection results get no generic definition here; the choice
                         // and curve fields they need are added by name further down with pick-only
                         // or collection editors.
-                        case FieldDataType.Enumerated:
+                        case FieldDataType.Enum:
                             break;
                         case FieldDataType.DoubleCollection:
                             break;
-                        case FieldDataType.Real:
+                        case FieldDataType.Double:
                             FieldDefinitions.Add(new UnitizedResultNonTimeVariantFieldDefinition(this,
                                 (IResultNonTimeVariantField)tempResultField,
                                 Manager.DomainDataSet.ScenarioManager,
@@ -454,7 +454,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
                             }
                             break;
 
-                        case FieldDataType.Referenced:
+                        case FieldDataType.ID:
                             ISupportElementManager supportManager = null;
                             if (tempResultField.Name == "GVFPressureEngine_ExtremeFlowSetupID")
                             {

@@ -263,11 +263,11 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // Add filter by subnetwork id.
       object fieldValue = FilterID;
       // Rows are limited to results whose subnetwork id equals FilterID.
-      IFilterContext subnetworkFilter = new FilterContext((IField)ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.EqualTo, fieldValue);
+      IFilterContext subnetworkFilter = new FilterContext((IField)ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"), ComparisonOperator.Equal, fieldValue);
       filters.Add(subnetworkFilter);
 
       // Add an added safety of only visible elements.
-      filters.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.EqualTo, true);
+      filters.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.Equal, true);
 
       // Filters don't work if the point context cache.  So we need to pass the cached data (id's to filter) through the IProperties of the filter.
       if (hasFilters || (SortContext != null &&  SortContext.Length > 0))

@@ -287,14 +287,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             // Only rows whose SubnetworkID result equals FilterID are kept; -1 is passed through
             // unchanged as the compared value.
             FilterContext filter = new FilterContext(ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"),
-                ComparisonOperator.EqualTo, filterValue);
+                ComparisonOperator.Equal, filterValue);
 
             fcc.Add(filter);
 
             //add a filter for active
             fcc.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", 
                                          "HMIActiveTopology"), 
-            ComparisonOperator.EqualTo, true);
+            ComparisonOperator.Equal, true);
 
             // Only when other filters or a sort are in effect is the filter limited to the current
             // ids.

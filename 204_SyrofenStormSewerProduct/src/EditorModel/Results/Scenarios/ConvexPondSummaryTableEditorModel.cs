@@ -252,14 +252,14 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
             object filterValue = FilterID;
             // Only ponds whose SubnetworkID result equals FilterID are kept.
             FilterContext filter = new FilterContext(ResultField("ElementResults_SubnetworkID", "ElementResults", "GVFPressureEngine"),
-                ComparisonOperator.EqualTo, filterValue);
+                ComparisonOperator.Equal, filterValue);
 
             fcc.Add(filter);
 
             //add a filter for active
             fcc.Add(((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", 
                                          "HMIActiveTopology"), 
-            ComparisonOperator.EqualTo, true);
+            ComparisonOperator.Equal, true);
 
             // Only when other filters or a sort are in effect is the filter limited to the current
             // ids.

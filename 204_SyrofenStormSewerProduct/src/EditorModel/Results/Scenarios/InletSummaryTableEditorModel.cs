@@ -133,7 +133,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
-      allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
+      allFilters.Add(activeField, ComparisonOperator.Equal, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
       ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);
@@ -242,7 +242,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       // applicable" entry with value 0, so an ID of 0 still shows a label.
       ModelingElementManagerWrapper choicesManager = new ModelingElementManagerWrapper(Manager.DomainDataSet.SupportElementManager(103),
         true,
-        new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key),
+        new DictionaryEntryEx(TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Label),
         ((IProject) Project).Options.ElementIdentifierFormat);
 
       return choicesManager.AvailableChoices(fd, id);
@@ -281,10 +281,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         IList choices = new ArrayList();
 
         choices.Add( new DictionaryEntryEx(
-          TextManager.Current["notApplicableWithParentheses"], Double.NaN, DictionaryEntryExStringType.Key ) );
+          TextManager.Current["notApplicableWithParentheses"], Double.NaN, DictionaryEntryExStringType.Label ) );
 
         choices.Add( new DictionaryEntryEx(
-          TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Key ) );
+          TextManager.Current["notApplicableWithParentheses"], 0, DictionaryEntryExStringType.Label ) );
 
         return choices;
       }

@@ -129,7 +129,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
     {
       IField activeField = Manager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
       FilterContextCollection allFilters = new FilterContextCollection();
-      allFilters.Add(activeField, ComparisonOperator.EqualTo, true);
+      allFilters.Add(activeField, ComparisonOperator.Equal, true);
       allFilters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeField;
 
       ElementIds = Manager.SelectElementIDs(new SortContextCollection(), allFilters);
@@ -277,7 +277,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
         choices.Add(new DictionaryEntryEx(
           TextManager.Current["notApplicableWithParentheses"],
           outfallId,
-          DictionaryEntryExStringType.Key));
+          DictionaryEntryExStringType.Label));
 
         return choices;
       }
@@ -286,7 +286,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
       choices.Add(new DictionaryEntryEx(
         TextManager.Current["notApplicableWithParentheses"],
         Double.NaN,
-        DictionaryEntryExStringType.Key));
+        DictionaryEntryExStringType.Label));
 
       return choices;
     }

@@ -178,7 +178,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			// never appear.
 			IField activeTopologyIsActiveField = ((IDomainElementManager)Manager).DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 			FilterContextCollection filters = new FilterContextCollection();
-			filters.Add(activeTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+			filters.Add(activeTopologyIsActiveField, ComparisonOperator.Equal, true);
 			// Registers the field under its name as well, so the filter text can be resolved back
 			// to this field.
 			filters.AdditionalFilterStringToFieldsMap["HMIActiveTopologyIsActive"] = activeTopologyIsActiveField;

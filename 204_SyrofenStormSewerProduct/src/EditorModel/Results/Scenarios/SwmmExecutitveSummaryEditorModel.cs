@@ -185,8 +185,8 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 			switch (field.FieldDataType)
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Text:
-				case FieldDataType.Real:
+				case FieldDataType.String:
+				case FieldDataType.Float:
 					fieldDefinition = CreateBasicDomainElementFieldDefinition(field);
 					break;
 				// Integer fields get a non-unitized result definition when they are results, so
@@ -198,10 +198,10 @@ namespace Syrofen.StormSewerProduct.EditorModel.Results.Scenarios
 				case FieldDataType.Unit:
 					fieldDefinition = CreateUnitizedDomainElementFieldDefinition(field);
 					break;
-				case FieldDataType.Referenced:
+				case FieldDataType.Reference:
 					fieldDefinition = CreateReferenceDomainElementFieldDefinition(field);
                     break;
-				case FieldDataType.Enumerated:
+				case FieldDataType.Enumeration:
 					fieldDefinition = CreateEnumeratedDomainElementFieldDefinition(field);
 					break;
 				default:

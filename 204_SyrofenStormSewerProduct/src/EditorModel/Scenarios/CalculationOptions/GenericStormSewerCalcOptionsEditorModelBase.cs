@@ -426,7 +426,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Scenarios.CalculationOptions
 					{
 						// A field with no definition is only traced. It is still sorted into the
 						// controlling or uncontrolled list below.
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FieldDefinition " + field.Name + " not found.");
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FieldDefinition " + field.Name + " not found.");
 					}
 					//we need to add the field to the correct section for filtering later.
 					AddFieldToMap(field);

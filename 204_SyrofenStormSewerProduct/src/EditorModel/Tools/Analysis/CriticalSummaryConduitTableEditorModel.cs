@@ -93,7 +93,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis {
                 if (!idmap.ContainsKey(id)) {
                     int domainelementTypeID = Project.DomainDataSet.DomainElementTypeID(id);
                     string doestypename = StandardDomainElementTypeName.GetStandardDomainElementTypeName(domainelementTypeID);
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "UpdateElementIDs", "Id not found:  " + doestypename + " - " + id);
+                    TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "UpdateElementIDs", "Id not found:  " + doestypename + " - " + id);
                     continue;
                 }
 

@@ -109,7 +109,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis
             {
                int typeId = Project.DomainDataSet.DomainElementTypeID(id);
                string typeName = StandardDomainElementTypeName.GetStandardDomainElementTypeName(typeId);
-               TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "UpdateElementIDs", ("Id not found:  " + typeName + " - " + id));
+               TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "UpdateElementIDs", ("Id not found:  " + typeName + " - " + id));
                continue;
             }
 

@@ -53,7 +53,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Tools
             MeshGenerationOptions meshOptions)
         {
             meshColorCodingDefinition.FieldName = new ModelingElementFieldNameProperties(meshOptions.MeshResultsCurrentField,
-                    TextManager.Current[meshOptions.MeshResultsCurrentField], FieldDataType.Real);
+                    TextManager.Current[meshOptions.MeshResultsCurrentField], FieldDataType.Double);
             // Only this exact field name selects the depth arrays; any other field, including a
             // null one, falls through to the velocity arrays.
             if (meshOptions.MeshResultsCurrentField == "BasicDepthResults_Depth")

@@ -570,7 +570,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <value>The type of the field data.</value>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Numeric; }
         }
 
         /// <summary>
@@ -740,7 +740,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", e);
             }
 
         }

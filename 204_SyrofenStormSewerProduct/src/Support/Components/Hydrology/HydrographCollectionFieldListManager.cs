@@ -480,7 +480,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
         /// <value>The type of the field data.</value>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Numeric; }
         }
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace Syrofen.StormSewerProduct.Support.Components.Hydrology
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", e);
             }
         }
 

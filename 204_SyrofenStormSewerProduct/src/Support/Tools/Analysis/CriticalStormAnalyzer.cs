@@ -1434,7 +1434,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 					// Every link ID must be in the topology map or the indexer throws.
 					if (!(bool)activeTopologyMap[activeTopAltID][pipeIDs[i]])
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "GetPipeID", string.Format("PipeID {0} is inactive.", pipeIDs[i]));
+						TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "GetPipeID", string.Format("PipeID {0} is inactive.", pipeIDs[i]));
 						continue;
 					}
 					DomainElementType type = (DomainElementType)DomainDataSet.DomainElementTypeID(pipeIDs[i]);

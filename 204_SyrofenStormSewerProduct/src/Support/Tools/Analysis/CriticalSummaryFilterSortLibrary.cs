@@ -239,7 +239,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 					}
 					catch (Exception ex)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Release, typeof(CriticalSummaryFilterSortLibrary), "LoadDataRowFor", ex);
+						TraceLibrary.WriteLine(HmTraceLevel.Error, typeof(CriticalSummaryFilterSortLibrary), "LoadDataRowFor", ex);
 						value = DBNull.Value;
 					}
 
@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 			{
 				// String and label fields that are sorted get a smart label instead of the raw
 				// text.
-				if ((field.FieldDataType == FieldDataType.Text || field.FieldDataType == FieldDataType.Label) && isSorting)
+				if ((field.FieldDataType == FieldDataType.String || field.FieldDataType == FieldDataType.Label) && isSorting)
 				{
 					idsToVauesMap = new Hashtable(indices.Count);
 
@@ -363,7 +363,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 									continue;
 
 								// NotEqualTo
-								case ComparisonOperator.NotEqualTo:
+								case ComparisonOperator.NotEqual:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} < {1} OR {0} > {2})", context.Field.Name, filterLowerValue, filterUpperValue));
 									continue;
 
@@ -378,12 +378,12 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 									continue;
 
 								// LessThanOrEqual
-								case ComparisonOperator.LessThanOrEqualTo:
+								case ComparisonOperator.LessThanOrEqual:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} <= {1})", context.Field.Name, filterUpperValue));
 									continue;
 
 								// GreaterThanOrEqual
-								case ComparisonOperator.GreaterThanOrEqualTo:
+								case ComparisonOperator.GreaterThanOrEqual:
 									sb.Append(string.Format(CultureInfo.InvariantCulture, "({0} >= {1})", context.Field.Name, filterLowerValue));
 									continue;
 
@@ -406,7 +406,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis
 						{
 							sb.Append(context.Field.Name);
 							sb.Append(" ");
-							if (context.Field.FieldDataType == FieldDataType.Text || context.Field.FieldDataType == FieldDataType.LongText)
+							if (context.Field.FieldDataType == FieldDataType.String || context.Field.FieldDataType == FieldDataType.LongText)
 							{
 								if (context.ComparisonOperator == ComparisonOperator.LikeEndingWith)
 								{

@@ -72,7 +72,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components
                     fieldDefinitions.Add(new EnergyPricingCurveUnitizedGraphFieldDefinition(AxisType.XAxis, 
                                                                 this, 
                                                                 new PatternCurveCollectionGraphField(ArrayToHashtable(timesArray), 
-                                                                                                     UnitConversionManager.UnitIndex.Seconds,
+                                                                                                     UnitConversionManager.UnitIndex.Second,
                                                                                                      UnitConversionManager.UnitIndex.Hour, 
                                                                                                      TextManager.Current["EnergyPriceCurve_TimeFromStart"], 
                                                                                                      "EnergyPriceCurve_TimeFromStart"), 

@@ -512,14 +512,14 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.SCADA
             else //The Element has been deleted.
             {
                retlist.Add(new DictionaryEntryEx(TextManager.Current["elementDeleted"],
-                  hmIdCollection[0], DictionaryEntryExStringType.Key));
+                  hmIdCollection[0], DictionaryEntryExStringType.Label));
 
                return retlist;
             }
          }
          else
          {
-            retlist.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Key));
+            retlist.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], 0, DictionaryEntryExStringType.Label));
             return retlist;
          }
       }

@@ -206,7 +206,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
                 // cast.
                 if ( val != null && ( int )val == ( Element as CombinationPumpCurveElement ).ElementId )
                 {
-                    retList.Add( new DictionaryEntryEx( ewr.DisplayLabel( ids[ i ], ( string )flabel.GetValue( ids[ i ] ) ), ids[ i ], DictionaryEntryExStringType.Key ) );
+                    retList.Add( new DictionaryEntryEx( ewr.DisplayLabel( ids[ i ], ( string )flabel.GetValue( ids[ i ] ) ), ids[ i ], DictionaryEntryExStringType.Label ) );
                 }
             }
 

@@ -48,7 +48,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 
       public override FieldDataType FieldDataType
       {
-         get { return FieldDataType.Real; }
+         get { return FieldDataType.Double; }
       }
 
       public override string Name

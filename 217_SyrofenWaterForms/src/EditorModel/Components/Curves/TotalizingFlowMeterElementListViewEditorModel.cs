@@ -309,8 +309,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Curves
 			else
 			{
 				StackTrace stackTrace = new StackTrace(true);
-				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RemoveElementIndex", "The index " + id + " is invalid.");
-				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "RemoveElementIndex", stackTrace.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RemoveElementIndex", "The index " + id + " is invalid.");
+				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "RemoveElementIndex", stackTrace.ToString());
 			}
 		}
 

@@ -1263,7 +1263,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
                context = new FilterContextCollection();
                // Type 1 is excluded, so the result is limited to the containing actions whose type
                // is not 1, taken from the IDs found above.
-               context.Add(ctf, ComparisonOperator.NotEqualTo, 1);
+               context.Add(ctf, ComparisonOperator.NotEquals, 1);
                context.IdsToFilter = actionIDs;
                actionIDs = (HmIDCollection)((ISelectableManager)Manager).SelectElementIDs(new SortContextCollection(), context);
 
@@ -1274,7 +1274,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
          }
          catch (Exception ex)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FilterCompositeActions", ex);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FilterCompositeActions", ex);
             filterOk = false;
          }
 

@@ -798,9 +798,9 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             switch (afieldEdit.FieldDataType)
             {
-                case FieldDataType.Text:
+                case FieldDataType.String:
                 case FieldDataType.Integer:
-                case FieldDataType.Real:
+                case FieldDataType.Double:
                 case FieldDataType.Boolean:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -1495,7 +1495,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.LogicalControls
 
             Project = project;
 
-            TraceLibrary.WriteLine( HmTraceLevel.Debug2, this, "UpdateManager", project.FullPath );
+            TraceLibrary.WriteLine( HmTraceLevel.Verbose, this, "UpdateManager", project.FullPath );
 
             //// Get the related supporting element manager.
             m_manager = ((DomainProjectBase)project).GetSupportManager( ElementTypeID );

@@ -639,8 +639,8 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
             switch (afieldEdit.FieldDataType)
             {
                 case FieldDataType.Boolean:
-                case FieldDataType.DateTime:
-                case FieldDataType.Integer:
+                case FieldDataType.Date:
+                case FieldDataType.Int32:
                 case FieldDataType.Text:
                     fieldDefinition = new DomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue);
                     break;
@@ -654,10 +654,10 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
                         fieldDefinition = new UnitizedDomainFieldDefinition(this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue, NumericPresentationManager[gft.NumericFormatterName]);
                     }
                     break;
-                case FieldDataType.Referenced:
+                case FieldDataType.Reference:
                     TraceLibrary.WriteLine(TraceLibrary.CurrentTraceLevel, this, "NewFieldDefinition", "Ignoring Referenced field type.");
                     break;
-                case FieldDataType.Enumerated:
+                case FieldDataType.Enumeration:
                     fieldDefinition = ChoiceFieldDefinitionFactory.New(afieldEdit.Name, this, (IEnumeratedField)afieldEdit);
 
                     break;

@@ -51,7 +51,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 
         public override FieldDataType FieldDataType
         {
-            get { return FieldDataType.Text; }
+            get { return FieldDataType.String; }
         }
 
         protected override string DefaultLabel

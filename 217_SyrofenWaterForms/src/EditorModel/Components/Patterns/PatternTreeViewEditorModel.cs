@@ -662,7 +662,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				else
 				{
 					// An unknown library Guid is only traced, with no message to the user.
-					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release,
+					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.ERROR,
 						this, "SynchronizeFromLibrary",
 						"Synchronization failed: " + supportElement.Label);
 				}
@@ -762,7 +762,7 @@ namespace Syrofen.Water.Forms.EditorModel.Components.Patterns
 				}
 				else
 				{
-					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.Release,
+					Syrofen.Support.Library.TraceLibrary.WriteLine(Syrofen.Support.Library.HmTraceLevel.ERROR,
 						this, "SynchronizeFromLibrary",
 						"Synchronization failed: " + supportElement.Label);
 				}

@@ -77,14 +77,14 @@ namespace Syrofen.Water.Forms.EditorModel.Domain.Polygons {
                     case FieldDataType.Integer:
                         fd = new DomainFieldDefinition(this, fld, fld.Name, 0);
                         break;
-                    case FieldDataType.Referenced:
+                    case FieldDataType.Reference:
                         fd = ChoiceFieldDefinitionFactory.New(fld.Name, this, fld, ((IReferenceField)fld).ReferencedElementManager,
                             ElementIdentifierFormat.LabelDescription);
                         break;
-                    case FieldDataType.Real:
+                    case FieldDataType.Double:
                         fd = new UnitizedDomainFieldDefinition(this, fld, fld.Name, 0.0, NumericPresentationManager[((IDomainField)fld).FieldType.NumericFormatterName]);
                         break;
-                    case FieldDataType.Text:
+                    case FieldDataType.String:
                     case FieldDataType.StringList:
                         fd = new DomainFieldDefinition(this, fld, fld.Name, string.Empty);
                         break;

@@ -98,7 +98,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.Real; }
+         get { return FieldDataType.DOUBLE; }
       }
 
       public string Label
@@ -118,13 +118,13 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
       
       public UnitConversionManager.UnitIndex WorkingUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.PercentPercent; }
+         get { return UnitConversionManager.UnitIndex.Percent; }
          set { }
       }
 
       public UnitConversionManager.UnitIndex StorageUnitIndex
       {
-         get { return UnitConversionManager.UnitIndex.PercentPercent; }
+         get { return UnitConversionManager.UnitIndex.Percent; }
       } 
       #endregion
 

@@ -97,7 +97,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.Real; }
+         get { return FieldDataType.DOUBLE; }
       }
 
       public string Label

@@ -34,7 +34,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
 
       public FieldDataType FieldDataType
       {
-         get { return FieldDataType.Integer; }
+         get { return FieldDataType.INT; }
       }
 
       public int Id

@@ -723,7 +723,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves
         {
             get
             {
-                return FieldDataType.Collection;
+                return FieldDataType.CollectionField;
             }
         }
 

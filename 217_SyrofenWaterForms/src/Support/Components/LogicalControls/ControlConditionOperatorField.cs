@@ -53,7 +53,7 @@ namespace Syrofen.Water.Forms.Support.Components.LogicalControls
 
 		public FieldDataType FieldDataType
 		{
-			get {return FieldDataType.Text;}
+			get {return FieldDataType.String;}
 		}
 
 		public string Label

@@ -96,7 +96,7 @@ namespace Syrofen.Water.Forms.Support.Components.Patterns
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Text; }
+			get { return FieldDataType.String; }
 		}
 
 		public string Label

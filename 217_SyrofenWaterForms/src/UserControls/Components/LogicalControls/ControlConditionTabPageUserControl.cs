@@ -155,7 +155,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.LogicalControls
       // editor then would index past the model, so the change is only traced.
       if (apea.Position >= listViewControlConditions.ListViewModel.Count)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "listViewControlConditions_PositionChanged", "Position no longer valid.");
+        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "listViewControlConditions_PositionChanged", "Position no longer valid.");
         return;
       }
 

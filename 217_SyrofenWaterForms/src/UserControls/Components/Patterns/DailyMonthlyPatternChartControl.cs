@@ -281,7 +281,7 @@ namespace Syrofen.Water.Forms.UserControls.Components.Patterns
                         break;
 
                     default:
-                        TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "BindSeries", "AxisType not supported. FieldDefinition ignored.");
                         break;
                 }
             }

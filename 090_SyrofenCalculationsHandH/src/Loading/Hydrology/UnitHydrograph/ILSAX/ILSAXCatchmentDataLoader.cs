@@ -45,12 +45,12 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       var ilsaxCatchment = element as ILSAXCatchment;
 
       // Lookup - selection.
-      ilsaxCatchment.MoistureCondition = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ILSAXMethodType_MoistureCondition", ID, UnitConversionManager.UnitIndex.None);
+      ilsaxCatchment.MoistureCondition = GetDomainElementDoubleValue("Catchment", "Hydrologic", "ILSAXMethodType_MoistureCondition", ID, UnitConversionManager.UnitIndex.Unitless);
 
       var perviousCoverDefinitionType = (ILSAXPerviousCoverDefinitionTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", "ILSAXPerviousCoverDefinitionType", ID);
 
       // Default value is not supplied in model but retained here for backwards compatibility.
-      double soilType = GetDomainElementDoubleValue("Catchment", "Hydrologic", "NormalType_ILSAXSoilValue", ID, UnitConversionManager.UnitIndex.None);
+      double soilType = GetDomainElementDoubleValue("Catchment", "Hydrologic", "NormalType_ILSAXSoilValue", ID, UnitConversionManager.UnitIndex.Unitless);
       // The Default cover definition always forces soil type 3, whatever value is stored.
       if (perviousCoverDefinitionType == ILSAXPerviousCoverDefinitionTypeEnum.Default)
         soilType = 3.0;
@@ -226,8 +226,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
 
       // Both filters apply, so inactive LID elements are excluded even when they are linked to
       // this catchment.
-      fc.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-      fc.Add(lidParentCatchmentField, ComparisonOperator.EqualTo, catchmentID);
+      fc.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equal, true);
+      fc.Add(lidParentCatchmentField, ComparisonOperator.Equal, catchmentID);
 
       IList<IDataHeader> dataHeaders = new List<IDataHeader>();
 
@@ -296,7 +296,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       double catchmentTotalArea = (double)unifiedArea.GetValue(ID, EngineInput.ActiveScenario);
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
       IEditField areaField = cflm.Field("SubareaCollection_Area") as IEditField;
       ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.AreaSmall;
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;
@@ -459,7 +459,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.ILSAX
       ITimeOfConcentrationCollection tocc = new TimeOfConcentrationCollection();
 
       IUnitizedField percentOfTotalAreaField = cflm.Field("SubareaCollection_PercentOfTotalArea") as IUnitizedField;
-      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+      percentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
       IUnitizedField lagTimeField = cflm.Field("SubareaCollection_LagTime") as IUnitizedField;
       lagTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Time;

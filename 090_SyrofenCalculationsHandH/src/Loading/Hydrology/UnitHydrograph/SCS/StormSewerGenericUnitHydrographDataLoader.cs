@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographTime") as IUnitizedField;
             // The working units must be set before values are read, or GetDoubleValue returns
             // numbers in whatever units the field last used.
-            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
             IUnitizedField flowField =
                 guhCurveCfLm.Field("GenericUnitHydrographCurve_UnitHydrographFlow") as IUnitizedField;
             flowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFootPerSecond;
@@ -68,7 +68,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 // An out-of-order curve only raises a notification. The rows are still loaded in
                 // stored order below.
                 AddUserNotification(6,
-                                    NotificationLevel.Warning,
+                                    NotificationLevel.Important,
                                     "CatchmentGUHOrderInvalid",
                                     "PreCalculationSource",
                                     ID,

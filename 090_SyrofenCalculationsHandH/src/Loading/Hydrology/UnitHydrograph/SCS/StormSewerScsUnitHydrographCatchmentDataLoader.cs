@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                         if (!IsValidating)
                         {
                             AddUserNotification(6,
-                                                NotificationLevel.Warning,
+                                                NotificationLevel.Important,
                                                 "RunoffCoefficientLossMethodNotSupported",
                                                 "PreCalculationSource",
                                                 ID,
@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                     String engineName = DomainDataSet.DomainDataSetType().GetMainNumericalEngineTypeName();
                     // The minimum Tc is taken from the main engine's calculation options, in
                     // seconds.
-                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Seconds);
+                    double minimumTc = (double)EngineInput.GetCalculationOptionsValue(engineName, "PondPackNumericalEngine_MiniumumTc", UnitConversionManager.UnitIndex.Second);
 
                     tocCollection.Compute(minimumTc);
 
@@ -239,7 +239,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                 {
                     catchment.TcInputType = TCInputTypeEnum.UserTc;
 
-                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Seconds);
+                    double timeOfConcentration = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Second);
 
                     IUserDefinedTcMethod userDefinedTcMethod = catchment.TimeOfConcentration.AddTcMethod(TcMethodTypeEnum.UserTc);
                      
@@ -481,7 +481,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.SCS
                                                             "Hydrologic",
                                                             "ConstantLossFraction", 
                                                             ID,
-                                                            UnitConversionManager.UnitIndex.UnitlessUnit);
+                                                            UnitConversionManager.UnitIndex.Fraction);
 
             return method;
         }

@@ -263,8 +263,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
             ICollectionFieldListManager collection = Val<ICollectionFieldListManager>("TimeAreaMethodCollection");
             IUnitizedField timeField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Time", UnitConversionManager.UnitIndex.Time);
-            IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.SquareMeters);
-            IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.UnitlessUnit);
+            IUnitizedField areaField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_Area", UnitConversionManager.UnitIndex.Area);
+            IUnitizedField runoffCoefField = StormSewerHelperLibrary.UnitizedField(collection, "TimeAreaMethodCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
 
             LossMethodTypeEnum lossMethodType = CatchmentDataLoaderCache.LossMethodType(ID);
             bool isTimeAreaMethod = (lossMethodType == LossMethodTypeEnum.TimeArea);
@@ -353,9 +353,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       {
          ICollectionFieldListManager subareas = Val<ICollectionFieldListManager>("SubareaCollection");
 
-         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.PercentPercent);
+         IUnitizedField percentAreaField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_PercentOfTotalArea", UnitConversionManager.UnitIndex.Percent);
          IField coverTypeField = subareas.Field("CoverType");
-         IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.UnitlessUnit);
+         IUnitizedField runoffCoefficientField = StormSewerHelperLibrary.UnitizedField(subareas, "SubareaCollection_RunoffCoefficient", UnitConversionManager.UnitIndex.Ratio);
 
          int count = subareas.Count;
          double area = GetUnifiedAreaInAcres();
@@ -514,7 +514,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
       /// </summary>
       private IInfiltrationMethod GetSimpleConstantLossRateMethod(string initLossFieldName, string rateFieldName, string fractionFieldName, Func<string, UnitConversionManager.UnitIndex, double> valGetter)
       {
-         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Meters);
+         double initLoss = valGetter.Invoke(initLossFieldName, UnitConversionManager.UnitIndex.Depth);
          // Only the two initial-loss methods are accepted here, and any other loss method throws.
          // The initial loss is read before the switch, so it is read in both cases.
          switch (LossMethod)
@@ -524,7 +524,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                return NewInitialLossAndConstantRate(initLoss, lossRate);
 
             case LossMethodTypeEnum.InitialAndFraction:
-               double lossFraction = valGetter.Invoke(fractionFieldName, UnitConversionManager.UnitIndex.UnitlessUnit);
+               double lossFraction = valGetter.Invoke(fractionFieldName, UnitConversionManager.UnitIndex.Ratio);
                return NewInitialLossAndConstantFraction(initLoss, lossFraction);
                
             default:
@@ -586,7 +586,7 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          catchment.TimeAreaMethod = TimeAreaMethod;
          // Area equals the total area times the unitized percent for this row. For example, 25% of
          // 8 acres gives 2 acres.
-         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.PercentPercent));
+         catchment.PerviousArea = (TotalAreaInAcres) * (StormSewerHelperLibrary.GetUnitizedValueAt(subareas, "SubareaCollection_PercentOfTotalArea", index, UnitConversionManager.UnitIndex.Percent));
          catchment.TimeMode = TimeModeType.Unspecified;
          catchment.TimeOfConcentration = tocCollection;
          catchment.LocalStormEvent = parent.LocalStormEvent;
@@ -648,8 +648,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidParentCatchmentIDField = lidElements.DomainElementField("LID_ParentCatchment");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {
@@ -676,11 +676,11 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID","Hydrologic");
 
             FilterContextCollection filterContext = new FilterContextCollection();
-            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
+            filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
             // The first query finds active features owned by another catchment whose underdrain
             // drains into this one.
-            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchmentID);
-            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchmentID);
+            filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchmentID);
+            filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchmentID);
 
             using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
             {
@@ -691,9 +691,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
                if (ids.Count == 0)
                {
                   FilterContextCollection filterContext2 = new FilterContextCollection();
-                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchmentID);
-                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, null);
+                  filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+                  filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchmentID);
+                  filterContext2.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, null);
 
                   using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                   {
@@ -720,9 +720,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
          IField lidUnderdrainOutflowIDField = lidElements.DomainElementField("Hydrologic_LIDUnderdrainOutflowElementID", "Hydrologic");
 
          FilterContextCollection filterContext = new FilterContextCollection();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEqualTo, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.NotEquals, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
 
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext)) 
          {
@@ -731,8 +731,8 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
             if (ids.Count > 0)
             {
                FilterContextCollection filterContext2 = new FilterContextCollection();
-               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
+               filterContext2.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+               filterContext2.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
                using (var ids2 = lidElements.SelectElementIDs(new SortContextCollection(), filterContext2))
                {
                   for (int i = 0; i < ids2.Count; ++i)
@@ -779,9 +779,9 @@ namespace Syrofen.Calculations.HandH.Loading.Hydrology.UnitHydrograph.TimeArea
 
          //Linked Underdrain
          filterContext.Clear();
-         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.EqualTo, true);
-         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.EqualTo, catchment.ID);
-         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.EqualTo, catchment.ID);
+         filterContext.Add(hmiActiveTopologyIsActiveField, ComparisonOperator.Equals, true);
+         filterContext.Add(lidParentCatchmentIDField, ComparisonOperator.Equals, catchment.ID);
+         filterContext.Add(lidUnderdrainOutflowIDField, ComparisonOperator.Equals, catchment.ID);
          
          using (var ids = lidElements.SelectElementIDs(new SortContextCollection(), filterContext))
          {

@@ -134,7 +134,7 @@ namespace Syrofen.Calculations.HandH.Loading.PondRoute.Hydraulics.Volumes
             IUnitizedField elevationField = collection.Field("ElevationAreaListItem_PondElevation") as IUnitizedField;
             elevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PondElevation;
             IUnitizedField areaField = collection.Field("ElevationAreaListItem_PondArea") as IUnitizedField;
-            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
+            areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
             IUnitizedField voidSpaceField = collection.Field("ElevationAreaListItem_VoidSpace") as IUnitizedField;
             voidSpaceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VoidSpace;
 

@@ -465,7 +465,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             IField filterField = classSizeList.Field("ClassSizeCollection_Guid");
             // Rows are filtered by the class-size Guid, and a row is used only when exactly one
             // matches; none or several leave rise and span at 0.
-            filters.Add(filterField, ComparisonOperator.EqualTo, classSize);
+            filters.Add(filterField, ComparisonOperator.Equal, classSize);
             HmIDCollection rowIDs = classSizeList.SelectElementIDs(new SortContextCollection(), filters) as HmIDCollection;;
 
             int rowIndex = -1;
@@ -555,7 +555,7 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
             Support.Units.Unit linearUnit1 = Support.Units.Unit.Meters;
             Support.Units.Unit linearUnit2 = Support.Units.Unit.Feet;
 
-            if (toSystem == UnitConversionManager.UnitSystemIndex.Si)
+            if (toSystem == UnitConversionManager.UnitSystemIndex.SI)
             {
                 unit1 = Support.Units.Unit.SquareFeet;
                 unit2 = Support.Units.Unit.SquareMeters;
@@ -605,11 +605,11 @@ namespace Syrofen.Garvivik.Tools.SwmmInputBuilder
                 coeff = UnitAt(toFlowUnit).ConvertFrom(coeff, UnitAt(fromFlowUnit));
 
                 Support.Units.Unit fromLinearUnit =
-                    (fromSystem == UnitConversionManager.UnitSystemIndex.Si)
+                    (fromSystem == UnitConversionManager.UnitSystemIndex.SI)
                         ? Support.Units.Unit.Meters
                         : Support.Units.Unit.Feet;
                 Support.Units.Unit toLinearUnit =
-                    (toSystem == UnitConversionManager.UnitSystemIndex.Si)
+                    (toSystem == UnitConversionManager.UnitSystemIndex.SI)
                         ? Support.Units.Unit.Meters
                         : Support.Units.Unit.Feet;
                 //convert units

@@ -261,7 +261,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
             }
             catch (Exception x)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+               TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
             }
          }
       }
@@ -348,7 +348,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
         }
         catch (Exception x)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+          TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
         }
       } 
       // pass through logic to fix missing records and records that
@@ -379,7 +379,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
                try
                {
@@ -388,13 +388,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
          }
 
          //check catchment_landuse table for needed percent landuse area column
@@ -418,13 +418,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
          }
          // check the conduit physical elevation width curve table
          try
@@ -447,7 +447,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
                //create missing irregular closed width column
                try
@@ -456,13 +456,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
          }
       }
       /// <summary>

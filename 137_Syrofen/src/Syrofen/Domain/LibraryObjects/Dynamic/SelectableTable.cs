@@ -288,14 +288,14 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
 
                         switch (filterContext.ComparisonOperator)
                         {
-                            case ComparisonOperator.EqualTo:
+                            case ComparisonOperator.Equal:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({1} <= {0} AND {0} <= {2})"
                                         , filterContext.Field.Name, minValue, maxValue)
                                         );
                                 break;
-                            case ComparisonOperator.NotEqualTo:
+                            case ComparisonOperator.NotEqual:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} < {1} OR {0} > {2})"
@@ -321,7 +321,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                         );
                                 break;
 
-                            case ComparisonOperator.LessThanOrEqualTo:
+                            case ComparisonOperator.LessThanOrEqual:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} <= {1})"
@@ -329,7 +329,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                         );
                                 break;
 
-                            case ComparisonOperator.GreaterThanOrEqualTo:
+                            case ComparisonOperator.GreaterThanOrEqual:
                                 sb.Append(
                                     string.Format(System.Globalization.CultureInfo.InvariantCulture
                                         , "({0} >= {1})"

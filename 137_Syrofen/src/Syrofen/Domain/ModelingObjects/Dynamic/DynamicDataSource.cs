@@ -196,7 +196,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       string pathToUpdater = Path.Combine(schemaUpdateDirectory, "Syrofen.CivilStormSS1Updater.exe");
       if (!File.Exists(pathToUpdater))
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Release, pathToUpdater + " not found");
+        TraceLibrary.WriteLine(HmTraceLevel.Error, pathToUpdater + " not found");
         return;
       }
 
@@ -211,7 +211,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       ProcessLibrary.WaitForExit(updateProcess);
       if (updateProcess.ExitCode != 0)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Release, "External Schema Update failed with error code "+updateProcess.ExitCode);
+        TraceLibrary.WriteLine(HmTraceLevel.Error, "External Schema Update failed with error code "+updateProcess.ExitCode);
       }
     }
 
@@ -237,7 +237,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           }
           catch
           {
-            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
+            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
           }
         }
       }
@@ -1646,7 +1646,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 DomainElementField("Physical_SetRimToGroundElevation",
                 "Physical");
       FilterContextCollection filterContext = new FilterContextCollection();
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
 
       HmIDCollection elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filterContext);
 
@@ -1682,7 +1682,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 "Physical");
       filterContext = new FilterContextCollection();
 
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
 
       elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(),
                                                      filterContext);
@@ -1823,11 +1823,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (ilsaxSoilValueField as IAlternativeField).ActiveAlternativeID = alternativeIds[alternativeCount];
           
           filterContext.Add(
-              runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.Mod_Rat_ILSAX
+              runoffMethodTypeField, ComparisonOperator.Equals, (int)RunoffMethodTypeEnum.Mod_Rat_ILSAX
               );
 
           filterContext.Add(
-          pervioudDefinitionField, ComparisonOperator.EqualTo, (int)PervCoverDefinition.CN
+          pervioudDefinitionField, ComparisonOperator.Equals, (int)PervCoverDefinition.CN
           );
 
           HmIDCollection elementIds = null;

@@ -277,7 +277,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 // The bulk query returns every link of the types; only the requested IDs are kept.
                 if (lengthTable.Count > ids.Count)
                 {
-                    IHmIDToDoubleDictionary filteredLengthTable = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
+                    IHmIDToDoubleDictionary filteredLengthTable = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
 
                     for (int i = 0; i < ids.Count; i++)
                     {
@@ -291,7 +291,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             }
             else
             {
-                lengthTable = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Real, ids.Count);
+                lengthTable = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(FieldDataType.Double, ids.Count);
                 for (int i = 0; i < ids.Count; i++)
                 {
                     int id = ids[i];

@@ -179,7 +179,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 // Unknown types log a warning and report 0 for both, so callers cannot tell this
                 // case from a real zero elevation.
                 default:
-                    TraceLibrary.WriteLine(HmTraceLevel.Debug, "InvertElevation for an unknown element type requested.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Warning, "InvertElevation for an unknown element type requested.");
                     bottom = 0;
                     top = 0;
                     break;

@@ -66,7 +66,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			((IUnitizedField)RimElevationField).WorkingUnitIndex = WorkingUnitIndex;
 			((IUnitizedField)GroundElevationField).WorkingUnitIndex = WorkingUnitIndex;
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
-			filterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.EqualTo, true);
+			filterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.Equals, true);
 			// The filter string map entry lets the flag field be found by its name when the filter
 			// is turned into a query.
 			filterContextCollection.AdditionalFilterStringToFieldsMap["Physical_SetRimToGroundElevation"] = SetRimToGroundElevationField;
@@ -98,7 +98,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Unlike the other setters, the ground field's working unit is not set here, so it
 			// keeps whatever unit it last had.
 			FilterContextCollection cloneFilterContextCollection = (FilterContextCollection)((ICloneable)filterContextCollection).Clone();
-			cloneFilterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.EqualTo, true);
+			cloneFilterContextCollection.Add(SetRimToGroundElevationField, ComparisonOperator.Equals, true);
 			cloneFilterContextCollection.AdditionalFilterStringToFieldsMap["Physical_SetRimToGroundElevation"] = SetRimToGroundElevationField;
 			((ISelectableField)RimElevationField).SetValues(operation, value, cloneFilterContextCollection);
 			((ISelectableField)GroundElevationField).SetValues(operation, value, filterContextCollection);

@@ -140,7 +140,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					// If two alternative types declare the same field name, the one read last
 					// wins, and reads of that field go to its reader.
 					FieldToAlternativeType[colFields[i2].Name] = aalternativeType.Name;
-					if(colFields[i2].FieldDataType() != FieldDataType.Collection)
+					if(colFields[i2].FieldDataType() != FieldDataType.Table)
 					{
 						NameToField[colFields[i2].Name] = colFields[i2].DefaultValue();
 					}

@@ -741,7 +741,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			}
 			catch(Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "StoreOldSubareaCollection", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "StoreOldSubareaCollection", ex);
 				boolSuccessfull = false;
 			}
 			finally
@@ -854,7 +854,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "StoreOldTcDataList", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "StoreOldTcDataList", ex);
 				boolSuccessfull = false;
 			}
 			finally

@@ -228,7 +228,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
           case SupportElementType.TimeBasedControl:
             switch (attributeType.FieldDataType())
             {
-              case FieldDataType.Real:
+              case FieldDataType.Double:
                 return new ControlsUnitizedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
               case FieldDataType.Integer:
                 return new ControlsReferenceField(DomainDataSet, attributeType, supportElementManagerDataBroker);
@@ -237,11 +237,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 return new ControlsEnumeratedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
               // List and ListOfReferences control fields use the base implementation, not a
               // Controls* wrapper.
-              case FieldDataType.Enumerated:
+              case FieldDataType.List:
                   return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
               case FieldDataType.ListOfReferences:
                 return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
-              case FieldDataType.Text:
+              case FieldDataType.String:
                 // Count fields of the String type keep the base field. The suffix check is
                 // case-sensitive, so a name ending in "count" gets a ControlsBasicField instead.
                 if (attributeType.Name.EndsWith("Count"))

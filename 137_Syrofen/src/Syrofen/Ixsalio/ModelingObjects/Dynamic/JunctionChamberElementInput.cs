@@ -106,7 +106,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     // If two alternative types declare the same field name, the type read later
                     // wins the mapping.
                     FieldToAlternativeType[alternativeFields[j].Name] = alternativeType.Name;
-                    if (alternativeFields[j].FieldDataType() != FieldDataType.Text)
+                    if (alternativeFields[j].FieldDataType() != FieldDataType.StringType)
                     {
                         NameToField[alternativeFields[j].Name] = alternativeFields[j].DefaultValue();
                     }

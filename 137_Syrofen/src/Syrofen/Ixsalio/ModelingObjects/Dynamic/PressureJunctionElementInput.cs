@@ -108,7 +108,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     // When two alternative types list the same field, the one read later in the
                     // loop owns the lookup.
                     FieldToAlternativeType[alternativeFields[j].Name] = alternativeType.Name;
-                    if (alternativeFields[j].FieldDataType() != FieldDataType.Text)
+                    if (alternativeFields[j].FieldDataType() != FieldDataType.StringType)
                     {
                         NameToField[alternativeFields[j].Name] = alternativeFields[j].DefaultValue();
                     }

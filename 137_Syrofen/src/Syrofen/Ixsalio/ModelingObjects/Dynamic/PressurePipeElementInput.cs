@@ -192,7 +192,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						// it.
 						FieldToAlternativeType[fieldTypes[i].Name] = alternativeType.Name;
 						// Table fields have no scalar default and are stored as the int 0.
-						if (fieldTypes[i].FieldDataType() != FieldDataType.Collection)
+						if (fieldTypes[i].FieldDataType() != FieldDataType.Table)
 						{
 							NameToField[fieldTypes[i].Name] = fieldTypes[i].DefaultValue();
 						}

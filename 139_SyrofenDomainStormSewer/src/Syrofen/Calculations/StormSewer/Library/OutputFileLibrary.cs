@@ -302,7 +302,7 @@ namespace Syrofen.Calculations.StormSewer.Library
             // Throws InvalidCastException if the manager's data source is not an
             // IDataSourceConnection. The database name is the base of every file name in this
             // class.
-            string filename = (string)dataSource.GetConnectionProperty(ConnectionProperty.DatabaseName);
+            string filename = (string)dataSource.GetConnectionProperty(ConnectionProperty.FileName);
 
             // HACK: If SQL Server dB, cut off any 'extensions' to normalize
             if ((ConnectionType)dataSource.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.SqlServerDirect)

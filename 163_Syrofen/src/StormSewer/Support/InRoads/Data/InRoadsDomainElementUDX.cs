@@ -22,11 +22,11 @@ namespace Syrofen.StormSewer.Support.InRoads.Data {
         /// </summary>
         public string GetDDLText() {
             switch (_fieldDataType) {
-                case FieldDataType.LongText:
+                case FieldDataType.Long:
                     return "Long";
-                case FieldDataType.Real:
+                case FieldDataType.Double:
                     return "IEEEDouble";
-                case FieldDataType.Text:
+                case FieldDataType.String:
                 case FieldDataType.ShortString:
                 case FieldDataType.MediumString:
                     return string.Format(CultureInfo.InvariantCulture, "Text ({0})", 255);

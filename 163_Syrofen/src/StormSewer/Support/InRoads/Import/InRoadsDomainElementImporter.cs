@@ -183,7 +183,7 @@ namespace Syrofen.StormSewer.Support.InRoads.Import
         IField pField = _pFieldManager.AlternativeField(inUDX.FieldName, _alternativeID, (DomainElementType)pElement.DomainElementType(), _userActAlternative);
         _value = inUDX.FieldValue;
 
-        if (pField.FieldDataType == FieldDataType.Real) //Check is it double data type.
+        if (pField.FieldDataType == FieldDataType.Double) //Check is it double data type.
         {
           IUnitizedField pUnitiField = pField as IUnitizedField;
           // Double values are treated as international units, so the working unit is switched

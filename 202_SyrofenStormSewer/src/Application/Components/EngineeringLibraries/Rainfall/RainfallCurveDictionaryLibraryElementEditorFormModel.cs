@@ -119,15 +119,15 @@ namespace Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfal
                         }
 
                         startTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StartDimTime") as IUnitizedField;
-                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                        startTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
                         valueStart = Math.Round(startTime.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         increment = LibraryEditorModel.EngineeringLibraryAttributeNamed("DimIncrement") as IUnitizedField;
-                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                        increment.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
                         valueIncrement = Math.Round(increment.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         endTime = LibraryEditorModel.EngineeringLibraryAttributeNamed("StopDimTime") as IUnitizedField;
-                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                        endTime.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
                         valueEnd = Math.Round(endTime.GetDoubleValue(LibraryEditorModel.ElementId), idisplayPercision);
 
                         // Dimensionless values are checked as percentages, using the percent

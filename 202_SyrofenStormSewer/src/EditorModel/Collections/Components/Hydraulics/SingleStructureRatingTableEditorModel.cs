@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 
 					switch (f.FieldDataType)
 					{
-						case FieldDataType.Real:
+						case FieldDataType.Double:
 							// The generic path gives the tailwater definition only to
 							// ConvergeDSHGL, not to NextDownstreamRENDATIA.
 							if (f.Name == "SingleStructureInSeriesRatingCurve_ConvergeDSHGL")
@@ -204,7 +204,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 
 							this.FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnly = true;
 							break;
-						case FieldDataType.Text:
+						case FieldDataType.String:
 							this.FieldDefinitions.Add(new DomainFieldDefinition(
 								this,
 								f,

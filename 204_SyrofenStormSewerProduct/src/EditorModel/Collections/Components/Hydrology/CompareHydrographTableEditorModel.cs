@@ -139,7 +139,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Collections.Components.Hydrology
             // Generic time and flow fields are used so one axis serves every hydrograph and does
             // not belong to any single field.
             GenericUnitizedField gufFirst = new GenericUnitizedField(1, nfFirst.Name, UnitConversionManager.UnitIndex.Time);
-            GenericUnitizedField gufSecond = new GenericUnitizedField(2, nfSecond.Name, UnitConversionManager.UnitIndex.CubicMetersPerSecond);
+            GenericUnitizedField gufSecond = new GenericUnitizedField(2, nfSecond.Name, UnitConversionManager.UnitIndex.Flow);
 
             gfds[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), gufFirst, nfFirst);
             gfds[0].Label = nfFirst.Label;

@@ -279,7 +279,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     if (stormEventType == DimensionlessRainfallCurveType.DesignStorm)
                     {
                       IUnitizedField fieldTotalDuration = engineeringLibrary.EngineeringLibraryField("StopTime") as IUnitizedField;
-                      fieldTotalDuration.WorkingUnitIndex = UnitConversionManager.UnitIndex.Minutes;
+                      fieldTotalDuration.WorkingUnitIndex = UnitConversionManager.UnitIndex.MinutesIndex;
                       ((ScenarioCreatorElement)Element).FixedTimeCurveDuration = fieldTotalDuration.GetDoubleValue(engineeringReference.Id);
                     }
                   }

@@ -239,9 +239,9 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
             IList list = new ArrayList();
 
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_bentleytype"],
-                (int)SWMMSolverCompatibilityType.BentleySWMM5, DictionaryEntryExStringType.Key));
+                (int)SWMMSolverCompatibilityType.BentleySWMM5, DictionaryEntryExStringType.Text));
             list.Add(new DictionaryEntryEx(TextManager.Current["swmmcalcoptionstype_solvercompatiability_epatype"],
-                (int) SWMMSolverCompatibilityType.OpenSWMM, DictionaryEntryExStringType.Key));
+                (int) SWMMSolverCompatibilityType.OpenSWMM, DictionaryEntryExStringType.Text));
 
             return list;
         }
@@ -320,7 +320,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                             {
                                 ReferenceMap[engineeringLibrary.Guid.ToString()].Add(
                                     new DictionaryEntryEx(((IEngineeringReference)mec[j]).Label, ((IEngineeringReference)mec[j]).Guid.ToString(),
-                                                              DictionaryEntryExStringType.Key));
+                                                              DictionaryEntryExStringType.Text));
                             }
                         }
                     }
@@ -356,7 +356,7 @@ namespace Syrofen.StormSewerProduct.EditorModel.Tools.Analysis.Wizard
                     {
                         // Shows the file name of the library source and stores the library Guid
                         // string as the value.
-                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Key));
+                        Libraries.Add(new DictionaryEntryEx(Path.GetFileName(library.Source), library.Guid.ToString(), DictionaryEntryExStringType.Text));
                     }
                 }
 

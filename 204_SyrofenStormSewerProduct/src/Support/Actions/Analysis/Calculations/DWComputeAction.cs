@@ -68,7 +68,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // listed falls through with no block.
                 switch ((HmiProductBeta)dwStormApplicationModel.Description.HmiProduct)
                 {
-                    case HmiProductBeta.Vegas:
+                    case HmiProductBeta.FlowMaster:
                     case HmiProductBeta.ChannelModeller:
                     case HmiProductBeta.GradualVariedFlow:
                         // These products cannot use the dynamic solver at all, whatever licence is
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                     // Here the block depends on the licence rather than the product. Only the
                     // licence IDs listed below are stopped, and any other PondPack licence goes
                     // through.
-                    case HmiProductBeta.Montana:
+                    case HmiProductBeta.PondPack:
                         ILicense license = dwStormApplicationModel.LicensedFeatureSet.GetActiveLicense();
 
                         switch ((ProductId)license.Product.ID)
@@ -150,7 +150,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 // This filter keeps only the catchments that are active in the current topology.
                 // It is built once and used again by both queries below.
                 IField catchmentActiveTopologyElementCountField = catchmentDataSet.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
-                FilterContext filterContext = new FilterContext(catchmentActiveTopologyElementCountField, ComparisonOperator.EqualTo, true);
+                FilterContext filterContext = new FilterContext(catchmentActiveTopologyElementCountField, ComparisonOperator.Equal, true);
                 FilterContextCollection filterContextCollection = new FilterContextCollection(1);
                 filterContextCollection.Add(filterContext);
 
@@ -182,7 +182,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         // active catchments as the first. The two counts can then be compared
                         // directly.
                         epaRunoffMethodfilterContextCollection.Add(filterContext);
-                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.EqualTo, (int)HydrologicRunoffModelMethodology.EPASWMM);
+                        epaRunoffMethodfilterContextCollection.Add(epaRunoffMethodfilterContextCollectionElementCountField, ComparisonOperator.Equal, (int)HydrologicRunoffModelMethodology.EPASWMM);
                         using (IHmIDDelayedCollection epaRunoffMethodCollection = catchmentDataSet.SelectElementIDs(new SortContextCollection(), epaRunoffMethodfilterContextCollection))
                         {
                             // Equal counts means every active catchment uses EPA SWMM runoff. This

@@ -77,10 +77,10 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             // passes with no notification.
             switch ((HmiProductBeta)applicationModel.Description.HmiProduct)
             {
-                case HmiProductBeta.Vegas:
+                case HmiProductBeta.FlowMaster:
                     userNotification = new CalculationUserNotification(2, NotificationLevel.Error, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, string.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, applicationModel.Description.LabelShort);
                     break;
-                case HmiProductBeta.Melrevik:
+                case HmiProductBeta.StormCAD:
                     License activeLicense = applicationModel.LicensedFeatureSet.GetActiveLicense();
                     ProductId productID = (ProductId)(activeLicense.Product.ID);
                     if (productID == ProductId.SUDA)

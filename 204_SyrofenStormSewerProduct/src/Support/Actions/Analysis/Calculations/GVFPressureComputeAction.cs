@@ -64,7 +64,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                 case Syrofen.Support.Support.HmiProductBeta.WaterDistribution:
                 case Syrofen.Support.Support.HmiProductBeta.EpanetOnly:
                 case Syrofen.Support.Support.HmiProductBeta.StormwaterManagement:
-                    wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Error, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                    wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Critical, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                     break;
                 case Syrofen.Support.Support.HmiProductBeta.StormSewer:
                     var license = casModel.LicensedFeatureSet.GetActiveLicense();
@@ -79,7 +79,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
                         case LicensingFacade.ProductId.Sewer8:
                         case LicensingFacade.ProductId.Storm:
                         case LicensingFacade.ProductId.Storm8:
-                            wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Error, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
+                            wrongEngineNotification = new CalculationUserNotification(NotificationObjectType.Network, NotificationLevel.Critical, "NumericalSolverNotSupported", "PreCalculationSource", project.DomainDataSet.ScenarioManager.ActiveScenarioID, String.Empty, project.DomainDataSet.ScenarioManager.ActiveScenarioID, casModel.Description.LabelShort);
                             break;
                     }
                     break;

@@ -175,7 +175,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
 				    }
 					catch (Exception ex)
 					{
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ExecuteImpl", ex);
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ExecuteImpl", ex);
 					}
 
 					if (runUserNotifications != null)

@@ -138,7 +138,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.Analysis.Calculations
             int countLimit = elementManagerNodes.Count + elementManagerPipes.Count + elementManagerReaches.Count;
 
             if (project.ProjectManager.ApplicationModel.Description.HmiProduct
-                        == (int)HmiProductBeta.Montana ||
+                        == (int)HmiProductBeta.PondPack ||
                     project.ProjectManager.ApplicationModel.Description.HmiProduct
                     == (int)HmiProductBeta.Sudan)
             {

@@ -115,7 +115,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.DGN
 				}
 				catch (Exception ex)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Execute", ex);
+					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Execute", ex);
 					return null;
 				}
 				finally

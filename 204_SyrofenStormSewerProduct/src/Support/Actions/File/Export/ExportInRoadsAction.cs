@@ -350,7 +350,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Export
             }
             catch (DAOException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ExportInRoadsPrompt", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ExportInRoadsPrompt", ex);
 
                 string messageText = TextManager.Current["DAOErrorReadingSDB_LikelyMissingACE", ProcessLibrary.IsRunningAs64Bit ? "64" : "32"];
 

@@ -147,7 +147,7 @@ namespace Syrofen.StormSewerProduct.Support.Actions.File.Import
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Exclamation);
 
-                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FenleLixImport", mdiex.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FenleLixImport", mdiex.Message);
                 mdFileImportSucceeded = false;
             }
             catch (System.ApplicationException ae)

@@ -57,7 +57,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 						// When the stored value cannot be read, the error is logged, the default
 						// is written back, and the value is read again. A second failure
 						// propagates to the caller.
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, 
 							"AverageWindSpeed", exc);
 						AverageWindSpeedField.SetValue(ElementId, AverageWindSpeedField.DefaultValue);
 						readValue = ((IUnitizedField)AverageWindSpeedField).GetDoubleValue(ElementId);

@@ -55,7 +55,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Climatology
 					{   // Program or project version invalid.
 						// On a read failure, the error is logged, the stored value is reset to the
 						// default, and the value is read again. A second failure is not caught.
-						TraceLibrary.WriteLine(HmTraceLevel.Release, this, 
+						TraceLibrary.WriteLine(HmTraceLevel.Error, this, 
 							"Evaporation", exc);
 						EvaporationField.SetValue(ElementId, EvaporationField.DefaultValue);
 						readValue = ((IUnitizedField)EvaporationField).GetDoubleValue(ElementId);

@@ -40,7 +40,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.SWMM
         {
             get
             {
-                return FieldDataType.Collection;
+                return FieldDataType.CollectionField;
             }
         }
 

@@ -128,7 +128,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Components.Statistics
 		{
 			get
 			{
-				return FieldDataType.Real;
+				return FieldDataType.Unitized;
 			}
 		}
 

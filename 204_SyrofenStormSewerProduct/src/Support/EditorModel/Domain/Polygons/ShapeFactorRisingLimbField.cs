@@ -86,7 +86,7 @@ namespace Syrofen.StormSewerProduct.Support.EditorModel.Domain.Polygons
         {
             get
             {
-                return FieldDataType.Real;
+                return FieldDataType.Double;
             }
         }
 

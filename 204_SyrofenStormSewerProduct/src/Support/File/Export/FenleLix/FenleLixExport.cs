@@ -605,10 +605,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection outfallFilters = new FilterContextCollection(2);
 
       // Is Boundary (active)
-      outfallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
+      outfallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
 
       // Type is not Free (open)
-      outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqualTo, (int)BoundaryConditionType.Open);
+      outfallFilters.Add(boundaryConditionTypeField, ComparisonOperator.NotEqual, (int)BoundaryConditionType.Open);
 
       using (IHmIDDelayedCollection outfallCollection = GetFilteredIds(DomainElementType.Outfall, outfallFilters))
       {
@@ -623,10 +623,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.FenleLix
       FilterContextCollection headwallFilters = new FilterContextCollection(1);
 
       // Is Boundary (active)
-      headwallFilters.Add(isActiveField, ComparisonOperator.EqualTo, true);
+      headwallFilters.Add(isActiveField, ComparisonOperator.Equal, true);
 
       // Type is Free (open)
-      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.EqualTo, (int)BoundaryConditionType.Open);
+      headwallFilters.Add(headwallBoundaryTypeField, ComparisonOperator.Equal, (int)BoundaryConditionType.Open);
 
       using (IHmIDDelayedCollection headwallCollection = GetFilteredIds(DomainElementType.Headwall, headwallFilters))
       {

@@ -217,7 +217,7 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             
             
             // Only SI selects the metric names. Every other index is treated as imperial.
-            if (m_UnitSystemIndex == UnitConversionManager.UnitSystemIndex.Si)
+            if (m_UnitSystemIndex == UnitConversionManager.UnitSystemIndex.SI)
             {
                 areaUnit = "squareMeter";
                 linearUnit = "meter";

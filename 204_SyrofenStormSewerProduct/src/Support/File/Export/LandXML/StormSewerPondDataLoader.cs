@@ -31,10 +31,10 @@ namespace Syrofen.StormSewerProduct.Support.File.Export.LandXML
             int geometryAltID = GetAlternativeID(AlternativeType.Default);
 
             //Default - Geometry
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.None);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Default, "HMIGeometry", geometryAltID, UnitConversionManager.UnitIndex.Unitless);
 
             //Physical - VolumeType
-            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.None);
+            AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeType", physicalAltID, UnitConversionManager.UnitIndex.Unitless);
 
             //Physical - VolumeFunction - Pond Invert
             AddDictionary(DomainElementType.StormSewerNode, AlternativeType.Physical, "VolumeFunctionType_PondInvertElevation", physicalAltID, Units.ElevationUnit);

@@ -315,7 +315,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          ICollectionFieldListManager dimenstionlessDepths = (ICollectionFieldListManager)depthField1.GetValue(profile.Id);
 
          IUnitizedField dimenstionlessDepth = dimenstionlessDepths.Field("DimensionlessDepth") as IUnitizedField;
-         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+         dimenstionlessDepth.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
 
          double[] timeArray = new double[dimenstionlessDepths.Count];
          double[] depthArray = new double[dimenstionlessDepths.Count];
@@ -391,13 +391,13 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
          if (timeType == DimensionlessRainfallCurveType.Dimensionless)
          {
             IUnitizedField startTimeProfile = profile.EngineeringReferenceField("StartDimTime") as IUnitizedField;
-            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            startTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
 
             IUnitizedField incrementTimeProfile = profile.EngineeringReferenceField("DimIncrement") as IUnitizedField;
-            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            incrementTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
 
             IUnitizedField endTimeProfile = profile.EngineeringReferenceField("StopDimTime") as IUnitizedField;
-            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            endTimeProfile.WorkingUnitIndex = UnitConversionManager.UnitIndex.Ratio;
 
             // Ratios are scaled by the element duration. For example, a start ratio of 0.1 with a
             // 120 min duration gives 12 min.
@@ -605,7 +605,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
 
          IEditField climateAdjustmentTypeField = DomainDataSet.FieldManager.SystemRecordField("ClimateAdjustmentType", "RainfallRunoff") as IEditField;
          IEditField climateAdjustmentField = DomainDataSet.FieldManager.SystemRecordField("ConstantClimateType_ClimateAdjustment", "RainfallRunoff") as IEditField;
-         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+         ((IUnitizedField)climateAdjustmentField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
 
          // The first alternative for a return period is a root. Any later alternative with the
          // same return period is added as its child.
@@ -875,7 +875,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
             IEditField swmmOutputStepField = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_SwmmOutputIncrement") as IEditField;
             ((IUnitizedField)swmmOutputStepField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;
             IEditField swmmRoutingTimeStep = calculationOptionsManager.CalculationOptionsField("SwmmCalcOptionsType_RoutingTimeStep") as IEditField;
-            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)swmmRoutingTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Second;
             IEditField timeAnalysisTypeField = calculationOptionsManager.CalculationOptionsField("TimeAnalysisType") as IEditField;
             IEditField hydraulicTimeStep = calculationOptionsManager.CalculationOptionsField("EpsType_HydraulicTimeStep") as IEditField;
             ((IUnitizedField)hydraulicTimeStep).WorkingUnitIndex = UnitConversionManager.UnitIndex.Minute;

@@ -206,7 +206,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.Text);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "ProfileLibrary", FieldDataType.String);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -223,7 +223,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.Text);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Profile", FieldDataType.String);
 
                 Fields.Add( advancedDataField );
                 FieldMap.Add( advancedDataField.Name, advancedDataField );
@@ -239,7 +239,7 @@ namespace Syrofen.StormSewerProduct.Support.Tools.Analysis.Wizard
                                                                                   String.Empty,
                                                                                   Guid.Empty.ToString());
 
-                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.Text);
+                advancedDataField = new SelectableObjectListAttributeModel(attributeDefinition, this, "Parent", FieldDataType.String);
 
                 Fields.Add(advancedDataField);
                 FieldMap.Add(advancedDataField.Name, advancedDataField);

@@ -344,7 +344,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
           // Find design storm event by storm event GUID stored in the SCM
           IField stormEventGuidField = scm.Field("StormEventsCollection_StormIdentifier");
           FilterContextCollection contextCollection = new FilterContextCollection();
-          contextCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid.ToString());
+          contextCollection.Add(stormEventGuidField, ComparisonOperator.Equals, stormEventGuid.ToString());
 
           // Exepct to get exactly 1.
           HmIDCollection IDs = (HmIDCollection)scm.SelectElementIDs(new SortContextCollection(), contextCollection);
@@ -398,7 +398,7 @@ namespace Syrofen.StormSewer.EditorModel.Alternatives
           // Find design storm event by storm event GUID stored in the SCM
           IField stormEventGuidField = scm.Field("StormEventsCollection_StormIdentifier");
           FilterContextCollection contextCollection = new FilterContextCollection();
-          contextCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid.ToString());
+          contextCollection.Add(stormEventGuidField, ComparisonOperator.Equals, stormEventGuid.ToString());
 
           // Expect to get exactly 1.
           HmIDCollection IDs = (HmIDCollection)scm.SelectElementIDs(new SortContextCollection(), contextCollection);

@@ -108,7 +108,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Components.Patterns
 
         public Syrofen.Support.Support.FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Double; }
         }
 
         public string Label

@@ -237,7 +237,7 @@ namespace Syrofen.Water.Forms.EditorModel.Collections.Domain.Nodes
         protected IList GetPatterns(IFieldDefinition fd, int id)
         {
             IField patternCategoryField = DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SupportElementField("PatternCategory");
-            IFilterContext fc = new FilterContext(patternCategoryField, ComparisonOperator.EqualTo, 0);
+            IFilterContext fc = new FilterContext(patternCategoryField, ComparisonOperator.Equals, 0);
             FilterContextCollection fcc = new FilterContextCollection(new IFilterContext[] { fc });
             HmIDCollection patternIds = (HmIDCollection)DomainDataSet.SupportElementManager((int)DomainElementType.Pattern).SelectElementIDs(new SortContextCollection(), fcc);
 

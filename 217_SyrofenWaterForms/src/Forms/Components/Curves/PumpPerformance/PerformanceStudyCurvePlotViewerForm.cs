@@ -279,7 +279,7 @@ namespace Syrofen.Water.Forms.Forms.Components.Curves.PumpPerformance
                }
                catch (Win32Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
                }
 
             }

@@ -93,7 +93,7 @@ namespace Syrofen.Water.Forms.Support.Components.Curves.PumpDefinitions
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.Real; }
+            get { return FieldDataType.Double; }
         }
 
         public string Label

@@ -201,11 +201,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			// Pipes are selected per old catalog conduit: a conduit-type value of 1 plus a catalog
 			// pipe ID equal to the old ID. Entry 1 is the ID condition, and its Value is
 			// overwritten for each map entry further down, so the order of these two Adds matters.
-			catalogConduitsOnPipesFilterContext.Add( catalogConduitRefOnPipeField, ComparisonOperator.EqualTo, 1 ); // 1 is closed conduit
-			catalogConduitsOnPipesFilterContext.Add( catalogPipeIdOnPipeField, ComparisonOperator.EqualTo, 0 );
+			catalogConduitsOnPipesFilterContext.Add( catalogConduitRefOnPipeField, ComparisonOperator.Equals, 1 ); // 1 is closed conduit
+			catalogConduitsOnPipesFilterContext.Add( catalogPipeIdOnPipeField, ComparisonOperator.Equals, 0 );
 			FilterContextCollection catalogConduitsOnCrossSectionFilterContext = new FilterContextCollection();
-			catalogConduitsOnCrossSectionFilterContext.Add( crossSectionRefOnCrossSectionField, ComparisonOperator.EqualTo, 1 ); // 1 is closed conduit
-			catalogConduitsOnCrossSectionFilterContext.Add( catalogConduitIdOnCrossSectionField, ComparisonOperator.EqualTo, 0 );
+			catalogConduitsOnCrossSectionFilterContext.Add( crossSectionRefOnCrossSectionField, ComparisonOperator.Equals, 1 ); // 1 is closed conduit
+			catalogConduitsOnCrossSectionFilterContext.Add( catalogConduitIdOnCrossSectionField, ComparisonOperator.Equals, 0 );
 
 			for ( int aID = 0; aID < alternativeIds.Count; aID++ )
 			{
@@ -299,7 +299,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			FilterContextCollection filterContext = new FilterContextCollection();
 			// Only closed irregular channels are selected, which makes the shape check in the
 			// grouping loop below redundant but harmless.
-			filterContext.Add( shapeFilterField, ComparisonOperator.EqualTo, (int)CatalogConduitShapeEnum.ClosedIrregularChannel );
+			filterContext.Add( shapeFilterField, ComparisonOperator.Equals, (int)CatalogConduitShapeEnum.ClosedIrregularChannel );
 			IEditField labelField = catalogConduitManager.ModelingElementField("Label") as IEditField;
 			SortContextCollection sortContext = new SortContextCollection();
 			sortContext.Add( labelField, SortOrder.Ascending );
@@ -463,8 +463,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			// Create, for the purpose of matching pipes, a FilterContext collection for our catalog conduits
 			// that we can re-use through the pipes.
 			FilterContextCollection catalogConduitsOnPipesFilterContext = new FilterContextCollection();
-			catalogConduitsOnPipesFilterContext.Add( catalogConduitRefOnPipeField, ComparisonOperator.EqualTo, 1 ); // 1 is closed conduit
-			catalogConduitsOnPipesFilterContext.Add( catalogPipeIdOnPipeField, ComparisonOperator.EqualTo, 0 );
+			catalogConduitsOnPipesFilterContext.Add( catalogConduitRefOnPipeField, ComparisonOperator.Equals, 1 ); // 1 is closed conduit
+			catalogConduitsOnPipesFilterContext.Add( catalogPipeIdOnPipeField, ComparisonOperator.Equals, 0 );
 
 			for ( int aID = 0; aID < alternativeIds.Count; aID++ )
 			{

@@ -257,7 +257,7 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
                         }
                         catch (Exception e)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Debug2, e.Message);
+                            TraceLibrary.WriteLine(HmTraceLevel.Verbose, e.Message);
                         }
                     }
                 }

@@ -668,7 +668,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 			BlockSelectionDrawing = true;
 			Drawing.AllowRefresh = false;
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "CreateBitmap(Size)", String.Format("sizeWidth = {0}, sizeHeight = {1}", sizeInPixels.Width, sizeInPixels.Height));
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "CreateBitmap(Size)", String.Format("sizeWidth = {0}, sizeHeight = {1}", sizeInPixels.Width, sizeInPixels.Height));
 			Bitmap bitmap = null;
 
 			//Fit the extents to the size requested.
@@ -678,7 +678,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			Size newSize = new Size((sizeInPixels.Width > ClientRectangle.Width) ? ClientRectangle.Width : sizeInPixels.Width,
 									(sizeInPixels.Height > ClientRectangle.Height) ? ClientRectangle.Height : sizeInPixels.Height);
 
-			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "CreateBitmap(Size)", String.Format("newSizeWidth = {0}, newSizeHeight = {1}", newSize.Width, newSize.Height));
+			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "CreateBitmap(Size)", String.Format("newSizeWidth = {0}, newSizeHeight = {1}", newSize.Width, newSize.Height));
 
 			DrawingColor exportWindowBackColor = WindowBackColor;
 			DrawingColor exportWindowForeColor = WindowForeColor;

@@ -1912,7 +1912,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 									chartControl.Chart.Printer.Print(true);
 									chartControl.Chart.Text = graphTitle;
 								} catch (System.ComponentModel.Win32Exception swepp){
-									TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Release, swepp.Message);
+									TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Error, swepp.Message);
 								}
 							} else {
 								try {
@@ -2470,7 +2470,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						chartControl.Chart.Printer.Print(true);
 						chartControl.Chart.Text = graphTitle;
 					} catch (System.ComponentModel.Win32Exception swepp){
-						TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Release, swepp.Message);
+						TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Error, swepp.Message);
 					}
 				} else {
 					try {

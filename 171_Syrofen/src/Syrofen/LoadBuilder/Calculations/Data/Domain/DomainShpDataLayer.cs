@@ -313,7 +313,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Domain
 		/// </summary>
 		public override FieldDataType GetFieldDataType(string fieldName)
 		{
-			return FieldDataType.Integer;
+			return FieldDataType.Int32;
 		}
 
 		public override bool MoveNext()

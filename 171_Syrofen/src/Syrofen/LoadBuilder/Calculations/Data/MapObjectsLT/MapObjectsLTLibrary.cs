@@ -54,7 +54,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 		{
 			switch (type)
 			{
-				case FieldDataType.Integer:
+				case FieldDataType.Int32:
 					{
 						return DBFFieldType.FieldTypeInteger;
 					}
@@ -62,11 +62,11 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					{
 						return DBFFieldType.FieldTypeShortInteger;
 					}
-				case FieldDataType.Real:
+				case FieldDataType.Double:
 					{
 						return DBFFieldType.FieldTypeFloat;
 					}
-				case FieldDataType.Real:
+				case FieldDataType.Float:
 					{
 						return DBFFieldType.FieldTypeSingle;
 					}
@@ -74,7 +74,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					{
 						return DBFFieldType.FieldTypeLogical;
 					}
-				case FieldDataType.Text:
+				case FieldDataType.String:
 					{
 						return DBFFieldType.FieldTypeCharacter;
 					}

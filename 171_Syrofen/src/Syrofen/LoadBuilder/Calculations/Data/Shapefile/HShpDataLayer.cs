@@ -439,11 +439,11 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(double) || type == typeof(float))
       {
-        return FieldDataType.Real;
+        return FieldDataType.Double;
       }
       if (type == typeof(string))
       {
-        return FieldDataType.Text;
+        return FieldDataType.String;
       }
       if (type == typeof(bool))
       {
@@ -451,7 +451,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(DateTime))
       {
-        return FieldDataType.DateTime;
+        return FieldDataType.Date;
       }
       // Also reached for a field that does not exist, since GetFieldType then returns null.
       throw new ArgumentException();

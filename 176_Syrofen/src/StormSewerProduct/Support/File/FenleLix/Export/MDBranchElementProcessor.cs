@@ -33,7 +33,7 @@ namespace Syrofen.StormSewerProduct.Support.File.FenleLix.Export
 		private void InitalizeFields()
 		{
 			_Factory.DataManager.AddResultFieldToDataMap("HeadwallBoundaryType", "HeadwallNodeDerivedResults", "GravityDerivedEngine",
-				Domain.DomainElementType.HEADWALL, UnitConversionManager.UnitIndex.UnitlessUnit);	
+				Domain.DomainElementType.HEADWALL, UnitConversionManager.UnitIndex.UnitLess);	
 		}
 
 		public void FilterToValidElements(HmIDCollection elementIDs)

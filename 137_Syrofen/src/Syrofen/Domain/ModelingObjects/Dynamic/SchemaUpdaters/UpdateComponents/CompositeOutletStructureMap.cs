@@ -120,7 +120,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                         {
                             headwaterTypeFld.SetValue(compositeStructElementID, 0);
                             double min, max;
-                            GarvivikLibrary.GetTopAndBottomOfNode((int) val, DataSet, UnitConversionManager.UnitIndex.Feet, out min, out max);
+                            GarvivikLibrary.GetTopAndBottomOfNode((int) val, DataSet, UnitConversionManager.UnitIndex.Distance_Feet, out min, out max);
                             double interval = AdjustRangeIncrement(min,max);
 
                             userDefMinFld.SetValue(compositeStructElementID, min);
