@@ -49,7 +49,7 @@ namespace Syrofen.FlowMaster
             ApplicationModelBase.ApplicationStarted += (sender, e) => { ((ApplicationModelBase)amodelApplication).WindowOwner = fmParentForm.Handle.ToInt32(); };
 
             // Start the application
-            fmParentForm.StartApplication(ApplicationMode.Gui);
+            fmParentForm.StartApplication(ApplicationMode.Run);
 
             // The exit code is read only after StartApplication returns.
             return (amodelApplication.ExitCode);

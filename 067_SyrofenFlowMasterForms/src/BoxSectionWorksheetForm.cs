@@ -280,8 +280,8 @@ namespace Syrofen.FlowMaster.Forms
                 + slopeFullValue + sNewLine
                 + flowTypeValue + sNewLine;
 
-            if ( frictionMethod == SelectedFrictionMethod.Darcy_Weisbach ||
-                frictionMethod == SelectedFrictionMethod.Colebrook_White )
+            if ( frictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain ||
+                frictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
             {
                 uniformFlowData += viscocityValue + sNewLine;
                 outputFlowValue += frictionFactorValue + sNewLine;
@@ -457,10 +457,10 @@ namespace Syrofen.FlowMaster.Forms
 
             // setup roughness and viscocity controls
             if( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value ==
-                SelectedFrictionMethod.Darcy_Weisbach
+                SelectedFrictionMethod.DarcyWeisbachSwameeJain
                 ||
                 (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value ==
-                SelectedFrictionMethod.Colebrook_White )
+                SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
             {
                 fdcRoughness.FieldDefinition = BoxElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
                 fdcKinematicViscosity.Visible = true;
@@ -696,10 +696,10 @@ namespace Syrofen.FlowMaster.Forms
         {
             // setup roughness and viscocity controls
             if( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value ==
-                SelectedFrictionMethod.Darcy_Weisbach
+                SelectedFrictionMethod.DarcyWeisbachSwameeJain
                 ||
                 (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value ==
-                SelectedFrictionMethod.Colebrook_White )
+                SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
             {
                 fdcRoughness.FieldDefinition = BoxElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
                 fdcKinematicViscosity.Visible = true;

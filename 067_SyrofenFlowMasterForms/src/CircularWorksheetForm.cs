@@ -204,7 +204,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// Viscosity, friction factor and Reynolds number are copied only for the two
 			// Darcy-Weisbach methods, matching when those controls are visible.
-			if (frictionMethod == SelectedFrictionMethod.DarcyWeisbach_Colebrook || frictionMethod == SelectedFrictionMethod.DarcyWeisbach_SwameeJain)
+			if (frictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite || frictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 			{
 				inputsColumn1 = inputsColumn1 + kinematicViscosityC + NewLine;
 				outputsColumn1 = outputsColumn1 + frictionFactorC + NewLine;
@@ -494,8 +494,8 @@ namespace Syrofen.FlowMaster.Forms
 			// friction method. Both Darcy-Weisbach variants use roughness height and show
 			// viscosity, friction factor and Reynolds number; every other method uses the
 			// roughness coefficient and hides them.
-			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbach_Colebrook) 
-				||((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbach_SwameeJain))
+			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite) 
+				||((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain))
 			{
 				// This overrides the RoughnessCoefficient binding made above, so the roughness
 				// binding must stay after the simple bindings.
@@ -751,8 +751,8 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		void HandleFrictionMethodSet(object sender, EventArgs e)
 		{
-			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbach_Colebrook)
-				|| ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbach_SwameeJain))
+			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
+				|| ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain))
 			{
 				this.fdcRoughness.FieldDefinition = CircularElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 				this.fdcKinematicViscosity.Visible = true;

@@ -315,9 +315,9 @@ namespace Syrofen.FlowMaster.Forms
 			ArrayList loOptions = new ArrayList();
 
 			// Add in the extra options if the worksheet solves for efficiency
-			if (((CombinationInletOnGradeWorksheetElement)CombinationInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.SolveForEfficiency)
+			if (((CombinationInletOnGradeWorksheetElement)CombinationInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.Efficiency)
 			{
-				loOptions.Add((int)WorksheetSolveFor.SolveForT);				
+				loOptions.Add((int)WorksheetSolveFor.Spread);				
 				loOptions.Add((int)WorksheetSolveFor.SolveForBypassFlow);
 			}
 			
@@ -326,7 +326,7 @@ namespace Syrofen.FlowMaster.Forms
 			
 
 			// Add in all other desired solve for inlet options
-			loOptions.Add((int)WorksheetSolveFor.SolveForSpread);
+			loOptions.Add((int)WorksheetSolveFor.Spread);
 			
 
 			ArrayList loDesiredFields = new ArrayList();

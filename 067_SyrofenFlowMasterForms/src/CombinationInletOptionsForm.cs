@@ -50,7 +50,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			InitializeHelp(buttonHelp, FormModel.HelpFile);
 			// The help keyword is the topic's numeric value written as text.
-			helpProviderSyrofenForm.SetHelpKeyword(this, ((int)Syrofen.Framework.HelpTopics.CombinationInletOptionsForm).ToString());
+			helpProviderSyrofenForm.SetHelpKeyword(this, ((int)Syrofen.Framework.HelpTopics.COMBINATION_INLET_OPTIONS).ToString());
 
 			m_CombinationCalculationOptionFieldDefinition = combinationCalculationOptionFieldDefinition;
 			m_GrateFlowOptionFieldDefinition = grateFlowOptionFieldDefinition;
@@ -170,7 +170,7 @@ namespace Syrofen.FlowMaster.Forms
 			// buttonOK_Click saves as ExcludeRightSide.
 			if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value== GrateCycleOption.ExcludeNone)
 				radioButtonExcludeNone.Checked=ischecked;
-			else if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value==GrateCycleOption.ExcludeFrontSide)
+			else if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value==GrateCycleOption.ExcludeFront)
 				radioButtonExcludeFront.Checked=ischecked;
 			else
 				radioButtonExcludeSide.Checked=ischecked;
@@ -209,9 +209,9 @@ namespace Syrofen.FlowMaster.Forms
 				if (radioButtonExcludeNone.Checked)
 					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeNone;
 				else if (radioButtonExcludeFront.Checked)
-					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeFrontSide;
+					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeFront;
 				else
-					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeRightSide;
+					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeSide;
 			}
 			// Setting DialogResult closes a modal dialog and tells the caller the field
 			// definitions were updated.

@@ -381,22 +381,22 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.RectangularChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.RectangularWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.TriangularChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.TriangularWorksheet;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.ParabolicChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.ParabolicWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.GutterSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GutterWorksheet;
 							break;
 						case 5:
-							aTreeNode = ProjectExplorerTreeNodeType.IrregularChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.IrregularWorksheet;
 							break;
 					}
 					break;
@@ -406,19 +406,19 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.CircularPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.CircularWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.BoxPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.BoxSectionWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.EllipticalPipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.EllipseSectionWorksheet;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.IrregularChannelSection;
+							aTreeNode = ProjectExplorerTreeNodeType.IrregularWorksheet;
 							break;
 					}
 					break;
@@ -428,19 +428,19 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.RectangularWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.RectangularWeirWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.VNotchWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.VNotchWeirWorksheet;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirSection;
+							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet;
 							break;
 					}
 					break;
@@ -450,13 +450,13 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.CircularOrificeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.CircularOrificeWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeSection;
+							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeWorksheet;
 							break;
 					}
 					break;
@@ -466,34 +466,34 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.GrateInletInSag;
+							aTreeNode = ProjectExplorerTreeNodeType.GrateInletInSagWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.GrateInletOnGrade;
+							aTreeNode = ProjectExplorerTreeNodeType.GrateInletOnGradeWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.CurbInletInSag;
+							aTreeNode = ProjectExplorerTreeNodeType.CurbInletInSagWorksheet;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.CurbInletOnGrade;
+							aTreeNode = ProjectExplorerTreeNodeType.CurbInletOnGradeWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.DitchInletInSag;
+							aTreeNode = ProjectExplorerTreeNodeType.DitchInletInSagWorksheet;
 							break;
 						case 5:
-							aTreeNode = ProjectExplorerTreeNodeType.DitchInletOnGrade;
+							aTreeNode = ProjectExplorerTreeNodeType.DitchInletOnGradeWorksheet;
 							break;
 						case 6:
-							aTreeNode = ProjectExplorerTreeNodeType.SlottedDrainInletInSag;
+							aTreeNode = ProjectExplorerTreeNodeType.SlotInletInSagWorksheet;
 							break;
 						case 7:
-							aTreeNode = ProjectExplorerTreeNodeType.SlottedDrainInletOnGrade;
+							aTreeNode = ProjectExplorerTreeNodeType.SlotInletOnGradeWorksheet;
 							break;
 						case 8:
-							aTreeNode = ProjectExplorerTreeNodeType.CombinationInletInSag;
+							aTreeNode = ProjectExplorerTreeNodeType.CombinationInletInSagWorksheet;
 							break;
 						case 9:
-							aTreeNode = ProjectExplorerTreeNodeType.CombinationInletOnGrade;
+							aTreeNode = ProjectExplorerTreeNodeType.CombinationInletOnGradeWorksheet;
 							break;
 					}
 					break;

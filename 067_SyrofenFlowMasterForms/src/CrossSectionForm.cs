@@ -385,7 +385,7 @@ namespace Syrofen.FlowMaster.Forms {
 
 			// Only a refresh of the element this window shows is handled; the first changed index
 			// is read, so a refresh event must carry at least one index.
-			if (e.ItemChangeType == ItemChangeType.Refresh && (int)e.ItemIndices[0] == ElementEditorModel.Position) {
+			if (e.ItemChangeType == ItemChangeType.ItemsReset && (int)e.ItemIndices[0] == ElementEditorModel.Position) {
 				//Update the cross section (maybe the tailwater or initial step has changed)
 				((CrossSectionBase)m_CrossSection).InitializeValues();
 				panelDrawingPane.Invalidate();

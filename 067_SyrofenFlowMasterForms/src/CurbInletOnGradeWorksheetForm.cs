@@ -191,7 +191,7 @@ namespace Syrofen.FlowMaster.Forms
         // A curve is offered for two columns: whatever the worksheet currently solves for, and the
         // bypass column. Both are stored as int.
         lRatingCurveTypesArrayList.Add((int)((WorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).WorksheetSolveFor);
-        lRatingCurveTypesArrayList.Add((int)WorksheetSolveFor.BypassFlow);
+        lRatingCurveTypesArrayList.Add((int)WorksheetSolveFor.SolveForBypassFlow);
 
         System.Collections.ArrayList lArrayList = new System.Collections.ArrayList();
         lArrayList.Add(((CurbInletOnGradeWorksheetElement)CurbInletOnGradeElementEditorModel.CurrentElement).Discharge);

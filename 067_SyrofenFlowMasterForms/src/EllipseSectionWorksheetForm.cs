@@ -206,7 +206,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// The clipboard text follows the same method rule as the visible fields. Kinematic
 			// viscosity, friction factor and Reynolds number are copied only for Darcy or Manning.
-			if (selMethod == SelectedFrictionMethod.Darcy ||
+			if (selMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
 				selMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain )
 			{
 				uFlowData += KinematicViscosity + NewLine;
@@ -532,7 +532,7 @@ namespace Syrofen.FlowMaster.Forms
 			// roughness control is rebound to RoughnessHeight, and the viscosity, friction factor
 			// and Reynolds number fields are shown. With any other method, RoughnessCoefficient is
 			// bound and those three fields are hidden.
-			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Darcy 
+			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite 
                || ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)EllipseElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
@@ -759,7 +759,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		private void HandleFrictionMethodSet(object sender, EventArgs e)
 		{
-			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Darcy || 
+			if(((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite || 
 				((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)EllipseElementEditorModel.FieldDefinitionNamed("RoughnessHeight");

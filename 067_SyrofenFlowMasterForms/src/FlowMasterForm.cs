@@ -134,7 +134,7 @@ namespace Syrofen.FlowMaster.Forms
 
 		private void HandleElementsChanged(object sender, DomainElementsChangedEventArgs e)
 		{
-			if (e.ElementChangeType == ElementChangeType.Deleted)
+			if (e.ElementChangeType == ElementChangeType.ElementsRemoved)
 			{
                 // The path runs from the project node down to this form's node, so path[0] is the
                 // project that owns the edited element. An empty path means the node is no longer

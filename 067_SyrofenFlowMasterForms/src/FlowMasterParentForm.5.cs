@@ -456,119 +456,119 @@ namespace Syrofen.FlowMaster.Forms
         {
             switch (atype)
             {
-                case ProjectExplorerTreeNodeType.RectangularChannel:
+                case ProjectExplorerTreeNodeType.RectangularWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmRectangularChannel"];
                     toolStripSplitButtonChannels.Image = ((Icon) GraphicResourceManager.Current["worksheetlargerectangular"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.TriangularChannel:
+                case ProjectExplorerTreeNodeType.TriangularWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmTriangularChannel"];
                     toolStripSplitButtonChannels.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeirregular"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.TrapezoidalChannel:
+                case ProjectExplorerTreeNodeType.TrapezoidalWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmTrapezoidalChannel"];
                     toolStripSplitButtonChannels.Image = ((Icon)GraphicResourceManager.Current["worksheetlargetrapezoidal"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.Gutter:
+                case ProjectExplorerTreeNodeType.GutterWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmGutter"];
                     toolStripSplitButtonChannels.Image = ((Icon)GraphicResourceManager.Current["worksheetlargegutter"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.IrregularChannel:
+                case ProjectExplorerTreeNodeType.IrregularWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmIrregularSection"];
                     toolStripSplitButtonChannels.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeirregular"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.ParabolicChannel:
+                case ProjectExplorerTreeNodeType.ParabolicWorksheet:
                     toolStripSplitButtonChannels.ToolTipText = TextManager.Current["fmParabolicChannel"];
                     toolStripSplitButtonChannels.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeparabolic"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.PressurePipe:
+                case ProjectExplorerTreeNodeType.PressurePipeWorksheet:
                     toolStripSplitButtonPipes.ToolTipText = TextManager.Current["fmPressurePipe"];
                     toolStripSplitButtonPipes.Image = ((Icon)GraphicResourceManager.Current["worksheetlargepressurepipe"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CircularPipe:
+                case ProjectExplorerTreeNodeType.CircularWorksheet:
                     toolStripSplitButtonPipes.ToolTipText = TextManager.Current["fmCircularPipe"];
                     toolStripSplitButtonPipes.Image = ((Icon)GraphicResourceManager.Current["worksheetlargecircular"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.BoxPipe:
+                case ProjectExplorerTreeNodeType.BoxSectionWorksheet:
                     toolStripSplitButtonPipes.ToolTipText = TextManager.Current["fmBoxPipe"];
                     toolStripSplitButtonPipes.Image = ((Icon)GraphicResourceManager.Current["worksheetlargebox"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.EllipticalPipe:
+                case ProjectExplorerTreeNodeType.EllipseSectionWorksheet:
                     toolStripSplitButtonPipes.ToolTipText = TextManager.Current["fmEllipticalPipe"];
                     toolStripSplitButtonPipes.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeelliptical"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.IrregularPipe:
+                case ProjectExplorerTreeNodeType.IrregularPipeWorksheet:
                     toolStripSplitButtonPipes.ToolTipText = TextManager.Current["fmIrregularSection"];
                     toolStripSplitButtonPipes.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeirregular"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.GenericOrifice:
+                case ProjectExplorerTreeNodeType.GenericOrificeWorksheet:
                     toolStripSplitButtonOrifices.ToolTipText = TextManager.Current["fmGenericOrifice"];
                     toolStripSplitButtonOrifices.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeorifice"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CircularOrifice:
+                case ProjectExplorerTreeNodeType.CircularOrificeWorksheet:
                     toolStripSplitButtonOrifices.ToolTipText = TextManager.Current["fmCircularOrifice"];
                     toolStripSplitButtonOrifices.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeorifice"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.RectangularOrifice:
+                case ProjectExplorerTreeNodeType.RectangularOrificeWorksheet:
                     toolStripSplitButtonOrifices.ToolTipText = TextManager.Current["fmRectangularOrifice"];
                     toolStripSplitButtonOrifices.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeorifice"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.RectangularWeir:
+                case ProjectExplorerTreeNodeType.RectangularWeirWorksheet:
                     toolStripSplitButtonWeirs.ToolTipText = TextManager.Current["fmRectangularWeir"];
                     toolStripSplitButtonWeirs.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeweir"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.VNotchWeir:
+                case ProjectExplorerTreeNodeType.VNotchWeirWorksheet:
                     toolStripSplitButtonWeirs.ToolTipText = TextManager.Current["fmVNotchWeir"];
                     toolStripSplitButtonWeirs.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeweir"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CipollettiWeir:
+                case ProjectExplorerTreeNodeType.CipollettiWeirWorksheet:
                     toolStripSplitButtonWeirs.ToolTipText = TextManager.Current["fmCipollettiWeir"];
                     toolStripSplitButtonWeirs.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeweir"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.GenericWeir:
+                case ProjectExplorerTreeNodeType.GenericWeirWorksheet:
                     toolStripSplitButtonWeirs.ToolTipText = TextManager.Current["fmGenericWeir"];
                     toolStripSplitButtonWeirs.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeweir"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.BroadCrestedWeir:
+                case ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet:
                     toolStripSplitButtonWeirs.ToolTipText = TextManager.Current["fmBroadCrestedWeir"];
                     toolStripSplitButtonWeirs.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeweir"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.GrateInletInSag:
+                case ProjectExplorerTreeNodeType.GrateInletInSagWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmGrateInletInSag"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.GrateInletOnGrade:
+                case ProjectExplorerTreeNodeType.GrateInletOnGradeWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmGrateInletOnGrade"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CurbInletInSag:
+                case ProjectExplorerTreeNodeType.CurbInletInSagWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmCurbInletInSag"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CurbInletOnGrade:
+                case ProjectExplorerTreeNodeType.CurbInletOnGradeWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmCurbInletOnGrade"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.DitchInletInSag:
+                case ProjectExplorerTreeNodeType.DitchInletInSagWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmDitchInletInSag"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.DitchInletOnGrade:
+                case ProjectExplorerTreeNodeType.DitchInletOnGradeWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmDitchInletOnGrade"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.SlotInletInSag:
+                case ProjectExplorerTreeNodeType.SlotInletInSagWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmSlotInletInSag"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.SlotInletOnGrade:
+                case ProjectExplorerTreeNodeType.SlotInletOnGradeWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmSlotInletOnGrade"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CombinationInletInSag:
+                case ProjectExplorerTreeNodeType.CombinationInletInSagWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmCombinationInletInSag"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;
-                case ProjectExplorerTreeNodeType.CombinationInletOnGrade:
+                case ProjectExplorerTreeNodeType.CombinationInletOnGradeWorksheet:
                     toolStripSplitButtonInlets.ToolTipText = TextManager.Current["fmCombinationInletOnGrade"];
                     toolStripSplitButtonInlets.Image = ((Icon)GraphicResourceManager.Current["worksheetlargeinlet"]).ToBitmap();
                     break;

@@ -795,7 +795,7 @@ namespace Syrofen.FlowMaster.Forms
 						break;
 				}
 			}
-			HelpDocument.ShowHelp(this,HtmlHelp.HelpWindowType.Default, selectedDlg);
+			HelpDocument.ShowHelp(this,HtmlHelp.HelpWindowType.TriPane, selectedDlg);
 		}
 
 		#endregion

@@ -662,7 +662,7 @@ namespace Syrofen.FlowMaster.Forms
 
         void menuButtonItemHelpReleaseNotes_Click( object sender, EventArgs e )
         {
-            HelpDocument.ShowHelp( this, HtmlHelp.HelpWindowType.HelpFile, (int)HelpParameter.ReleaseNotes );
+            HelpDocument.ShowHelp( this, HtmlHelp.HelpWindowType.TriPane, (int)HelpParameter.ReleaseNotes );
         }
 
         void menuButtonItemHelpBentleyServices_Click( object sender, EventArgs e )
@@ -912,57 +912,57 @@ namespace Syrofen.FlowMaster.Forms
         {
             // The shape menu items pass an exact tree node type and skip the tooltip lookup and
             // category fallback used by the split buttons.
-            AddWorksheet(ProjectExplorerTreeNodeType.RectangularOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.RectangularWorksheet);
 
         }
 
 
         private void menuButtonItemChannelsTriangular_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.TriangularOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.TriangularWorksheet);
         }
 
 
         private void menuButtonItemChannelsTrapezoidal_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
         }
 
 
         private void menuButtonItemChannelsGutter_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.GutterOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.GutterWorksheet);
         }
 
 
         private void menuButtonItemChannelsParabolic_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.ParabolicOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.ParabolicWorksheet);
         }
 
 
         private void menuButtonItemChannelsIrregular_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.IrregularOpenChannel);
+            AddWorksheet(ProjectExplorerTreeNodeType.IrregularWorksheet);
         }
 
 
         // Closed Conduits.
         private void menuButtonItemPipesPressurePipes_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.PressurePipe);
+            AddWorksheet(ProjectExplorerTreeNodeType.PressurePipeWorksheet);
         }
 
 
         private void menuButtonItemPipesCircular_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.CircularClosedConduit);
+            AddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
         }
 
 
         private void menuButtonItemPipesBox_Click(object sender, EventArgs e)
         {
-            AddWorksheet(ProjectExplorerTreeNodeType.BoxClosedConduit);
+            AddWorksheet(ProjectExplorerTreeNodeType.BoxSectionWorksheet);
         }
         #endregion
     }

@@ -19,102 +19,102 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		private void menuButtonItemPipesElliptical_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.EllipticalPipe);
+			AddWorksheet(ProjectExplorerTreeNodeType.EllipseSectionWorksheet);
 		}
 
 		private void menuButtonItemPipesIrregular_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.IrregularPipe);
+			AddWorksheet(ProjectExplorerTreeNodeType.IrregularPipeWorksheet);
 		}
 
 		private void menuButtonItemWeirsRectangular_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.RectangularNotch);
+			AddWorksheet(ProjectExplorerTreeNodeType.RectangularWeirWorksheet);
 		}
 
 		private void menuButtonItemWeirsVNotch_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.VNotch);
+			AddWorksheet(ProjectExplorerTreeNodeType.VNotchWeirWorksheet);
 		}
 
 		private void menuButtonItemWeirsCipolletti_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.CipollettiNotch);
+			AddWorksheet(ProjectExplorerTreeNodeType.CipollettiWeirWorksheet);
 		}
 
 		private void menuButtonItemWeirsBroadCrested_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.BroadCrested);
+			AddWorksheet(ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet);
 		}
 
 		private void menuButtonItemWeirsGeneric_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.GenericNotch);
+			AddWorksheet(ProjectExplorerTreeNodeType.GenericWeirWorksheet);
 		}
 
 		private void menuButtonItemOrificesRectangular_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.RectangularOrifice);
+			AddWorksheet(ProjectExplorerTreeNodeType.RectangularOrificeWorksheet);
 		}
 
 		private void menuButtonItemOrificesCircular_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.CircularOrifice);
+			AddWorksheet(ProjectExplorerTreeNodeType.CircularOrificeWorksheet);
 		}
 
 		private void menuButtonItemOrificesGeneric_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.GenericOrifice);
+			AddWorksheet(ProjectExplorerTreeNodeType.GenericOrificeWorksheet);
 		}
 
 		private void menuButtonItemInletsGrateInletInSag_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.SagGrateInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.GrateInletInSagWorksheet);
 		}
 
 		private void menuButtonItemInletsGrateInletOnGrade_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.OnGradeGrateInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.GrateInletOnGradeWorksheet);
 		}
 
 		private void menuButtonItemInletsCurbInletInSag_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.SagCurbInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.CurbInletInSagWorksheet);
 		}
 
 		private void menuButtonItemInletsCurbInletOnGrade_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.OnGradeCurbInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.CurbInletOnGradeWorksheet);
 		}
 
 		private void menuButtonItemInletsDitchInletInSag_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.SagDitchInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.DitchInletInSagWorksheet);
 		}
 
 		private void menuButtonItemInletsDitchInletOnGrade_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.OnGradeDitchInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.DitchInletOnGradeWorksheet);
 		}
 
 		private void menuButtonItemInletsSlottedDrainInletInSag_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.SagSlottedDrainInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.SlotInletInSagWorksheet);
 		}
 
 		private void menuButtonItemInletsSlottedDrainInletOnGrade_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.OnGradeSlottedDrainInlet);
+			AddWorksheet(ProjectExplorerTreeNodeType.SlotInletOnGradeWorksheet);
 		}
 
 		private void menuButtonItemInletsCombinationInletInSag_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.SagCombination);
+			AddWorksheet(ProjectExplorerTreeNodeType.CombinationInletInSagWorksheet);
 		}
 
 		private void menuButtonItemInletsCombinationOnGrade_Click(object sender, EventArgs e)
 		{
-			AddWorksheet(ProjectExplorerTreeNodeType.OnGradeCombination);
+			AddWorksheet(ProjectExplorerTreeNodeType.CombinationInletOnGradeWorksheet);
 		}
 
 		/// <summary>

@@ -298,7 +298,7 @@ namespace Syrofen.FlowMaster.Forms
 		{
 			// The units item is offered only when exactly one cell is selected in a
 			// numeric-formatter column.
-			if( flexGridControlRatingTable.GridSelectionMode == SelectionMode.MultipleRange )
+			if( flexGridControlRatingTable.GridSelectionMode == SelectionMode.Cell )
 			{
 				SelectionRangeList selectionList = flexGridControlRatingTable.GetActiveSelection();
 				if( selectionList.CellCount == 1 )
@@ -422,7 +422,7 @@ namespace Syrofen.FlowMaster.Forms
 		}
 		private void OpenHelp()
 		{
-			HelpDocument.ShowHelp( this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.InTopicNavigationExpanded, 25160 );
+			HelpDocument.ShowHelp( this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 25160 );
 
 		}
 		private void buttonHelp_Click(object sender, EventArgs e)

@@ -230,7 +230,7 @@ namespace Syrofen.FlowMaster.Forms
             // is ignored.
             switch (changeType)
             {
-                case ElementChangeType.ElementModify:
+                case ElementChangeType.ElementsModified:
                     break;
                 default:
                     return;

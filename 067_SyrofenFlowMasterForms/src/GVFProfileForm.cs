@@ -311,7 +311,7 @@ namespace Syrofen.FlowMaster.Forms
       {
          // Redraw only when the current element is replaced. Inserts, removals and changes at
          // other positions are ignored.
-         if ( ( e.ItemChangeType == ItemChangeType.Replace ) &&
+         if ( ( e.ItemChangeType == ItemChangeType.ItemsReset ) &&
             ( ( (int)e.ItemIndices[0] ) ==
             ElementEditorModel.Position ) )
          {   //Need to rebuild and redraw what is shown for profile.

@@ -191,7 +191,7 @@ namespace Syrofen.FlowMaster.Forms
 			// are stored as ints, not enum values.
 			ArrayList extraDependentVariables = new ArrayList();
 			extraDependentVariables.Add((int)GrateInletInSagElementEditorModel.CurrentElement.WorksheetSolveFor );
-			extraDependentVariables.Add((int)WorksheetSolveFor.TotalFlow );
+			extraDependentVariables.Add((int)WorksheetSolveFor.Discharge );
 
 			ArrayList indVariables = new ArrayList();
 

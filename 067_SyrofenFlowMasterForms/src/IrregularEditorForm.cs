@@ -113,11 +113,11 @@ namespace Syrofen.FlowMaster.Forms
 			m_SectionDefinitionTableModel.SectionDefinitionChanged += new SectionDefinitionChangedHandler(m_SectionDefinitionTableModel_SectionDefinitionChanged);
 
 			//segment label
-			if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Rigid || aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Flexible)
+			if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite || aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
 				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmRoughnessHeight"];
-			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Kutter)
+			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Kutters)
 				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmKuttersNCoefficient"];
-			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.Chezy)
+			else if (aModel.CurrentElement.SelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
 				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmCCoefficient"];
 			else
 				((ColumnDefinition)flexGridControlSegmentDefinitions.TableModel.ColumnDefinitions[2]).Label = TextManager.Current["fmRoughnessCoefficient"];
@@ -152,8 +152,8 @@ namespace Syrofen.FlowMaster.Forms
 
 			// The Rigid and Flexible methods validate RoughnessHeight. Every other method
 			// validates RoughnessCoefficient. An empty segment list passes either branch.
-			if (m_worksheetElementEditorModel.CurrentElement.SelectedFrictionMethod != SelectedFrictionMethod.Flexible
-					&& m_worksheetElementEditorModel.CurrentElement.SelectedFrictionMethod != SelectedFrictionMethod.Rigid)
+			if (m_worksheetElementEditorModel.CurrentElement.SelectedFrictionMethod != SelectedFrictionMethod.DarcyWeisbachSwameeJain
+					&& m_worksheetElementEditorModel.CurrentElement.SelectedFrictionMethod != SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
 			{
 				//loop through all of the segment definitions and find one that has a zero/negative roughness
 				for (int j = 0; j < arrSegmentElements.Count; j++)
@@ -765,7 +765,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			switch(e.ItemChangeType)
 			{
-				case ItemChangeType.Edit:
+				case ItemChangeType.ItemsModified:
 					ArrayList arrSegmentDefinitionsForEdit = (ArrayList)m_SegmentDefinitionTableModel.IrregularSegmentDefinitionManager.Elements();
 					// The first segment whose start is at or past its end shows an error and stops
 					// the scan. The edit itself is kept and the graph is still redrawn.
@@ -1000,7 +1000,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		private void OpenHelp()
 		{
-			aHelpDocument.ShowHelp(this, HtmlHelp.HelpWindowType.Main, 25229);
+			aHelpDocument.ShowHelp(this, HtmlHelp.HelpWindowType.TriPane, 25229);
 		}
 
 		/// <summary>

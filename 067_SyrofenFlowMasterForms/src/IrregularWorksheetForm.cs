@@ -220,8 +220,8 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// Viscosity, friction factor and Reynolds number are added only for the two
 			// Reynolds-based methods, matching which fields are visible.
-			if( SelectedFrictionMethod.ManningDarcyWeisbachByReynolds == selectedFrictionMethod ||
-				SelectedFrictionMethod.HazenWilliamsDarcyWeisbachByReynolds == selectedFrictionMethod )
+			if( SelectedFrictionMethod.DarcyWeisbachColebrookWhite == selectedFrictionMethod ||
+				SelectedFrictionMethod.DarcyWeisbachSwameeJain == selectedFrictionMethod )
 			{
 				strUpp += colSV + NewLine;
 				strLow += colFF + NewLine;
@@ -293,15 +293,15 @@ namespace Syrofen.FlowMaster.Forms
                 // EGL maps to water surface elevation and RENDATIA to actual depth, so the curve's
                 // solve-for is never EGL or RENDATIA.
                 WorksheetSolveFor solvingForMethod;
-                if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.EGL )
+                if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation )
                 {
                     solvingForMethod = WorksheetSolveFor.WaterSurfaceElevation;
                     columnInformationList.Add( (int)WorksheetSolveFor.WaterSurfaceElevation );
                 }
-                else if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.RENDATIA )
+                else if( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth )
                 {
-                    solvingForMethod = WorksheetSolveFor.DepthActual;
-                    columnInformationList.Add( (int)WorksheetSolveFor.DepthActual );
+                    solvingForMethod = WorksheetSolveFor.NormalDepth;
+                    columnInformationList.Add( (int)WorksheetSolveFor.NormalDepth );
                 }
                 else
                 {
@@ -310,8 +310,8 @@ namespace Syrofen.FlowMaster.Forms
 
                 // For EGL, RENDATIA, velocity and velocity head the plotted column is velocity;
                 // otherwise it is the solve-for value cast to int.
-                if( ( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.EGL
-                    || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.RENDATIA
+                if( ( ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.WaterSurfaceElevation
+                    || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.NormalDepth
                     || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.Velocity )
                     || ( (IrregularWorksheetElement)IrregularElementEditorModel.CurrentElement ).WorksheetSolveFor == WorksheetSolveFor.VelocityHead )
                 {
@@ -508,8 +508,8 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// Same friction method rule as HandleFrictionMethodSet; the roughness control binds to
 			// a different field depending on the method.
-			if( ( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ManningDarcyWeisbachByReynolds ||
-				( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.HazenWilliamsDarcyWeisbachByReynolds )
+			if( ( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+				( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain )
 			{
 				fdcRoughness.FieldDefinition = IrregularElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
 				fdcKinematicViscosity.Visible = true;
@@ -716,8 +716,8 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		void HandleFrictionMethodSet( object sender, System.EventArgs e )
 		{
-			if( ( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ManningDarcyWeisbachByReynolds ||
-				( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.HazenWilliamsDarcyWeisbachByReynolds )
+			if( ( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+				( SelectedFrictionMethod )fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain )
 			{
 				fdcRoughness.FieldDefinition = IrregularElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
 				fdcKinematicViscosity.Visible = true;

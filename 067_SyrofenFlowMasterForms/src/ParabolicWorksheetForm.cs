@@ -148,7 +148,7 @@ namespace Syrofen.FlowMaster.Forms
 			string uniformColumnTwo = flowAreaVal + NewLine + wettedPerimeterVal + NewLine + hydraulicRadiusVal + NewLine + topWidthVal + NewLine + criticalDepthVal + NewLine + criticalSlopeVal + NewLine + velocityVal + NewLine + velocityHeadVal + NewLine + specificEnergyVal + NewLine + froudeNumberVal + NewLine + flowTypeVal + NewLine;
 
 			// Checks what the friction method is.
-			if ( frictionMethod == FlowMaster.Domain.SelectedFrictionMethod.UniformRoughness || frictionMethod == FlowMaster.Domain.SelectedFrictionMethod.ColebrookWhite )
+			if ( frictionMethod == FlowMaster.Domain.SelectedFrictionMethod.DarcyWeisbachSwameeJain || frictionMethod == FlowMaster.Domain.SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				// Viscosity, friction factor and Reynolds number are only meaningful for the
 				// roughness-height methods. They are appended only in that case, matching the rows
@@ -390,8 +390,8 @@ namespace Syrofen.FlowMaster.Forms
 			// The same switch appears in HandleFrictionMethodSet. Both copies must stay in step so
 			// that the roughness field and the three viscosity-dependent outputs match the
 			// friction method when the form opens and each time the method changes.
-			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.UniformRoughness ||
-				(SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ColebrookWhite )
+			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain ||
+				(SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				// fdcRoughness was bound to RoughnessCoefficient a few lines above. This rebinds
 				// it to RoughnessHeight for the two methods that take a roughness height, which is
@@ -600,8 +600,8 @@ namespace Syrofen.FlowMaster.Forms
 
 		private void HandleFrictionMethodSet(object sender, EventArgs e)
 		{
-			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.UniformRoughness ||
-				(SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ColebrookWhite )
+			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain ||
+				(SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				fdcRoughness.FieldDefinition = ParabolicElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
 				fdcKinematicViscosity.Visible = true;

@@ -711,7 +711,7 @@ namespace Syrofen.FlowMaster.Forms
                 NewLine + sFrictionSlopeString + NewLine;
 
             // Adjust for the friction method if applicable.
-            if (selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachByColebrook || selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachByMoody)
+            if (selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite || selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 // For the Darcy-Weisbach methods, viscosity and specific weight are appended to
                 // the inputs and friction factor and Reynolds number to the outputs. These are the
@@ -947,8 +947,8 @@ namespace Syrofen.FlowMaster.Forms
 
             // For appropriate friction types, use the absolute roughness in place of roughness coefficients, and 
             // add the extra fields (kinematic viscosity, friction factor and reynolds number)
-            if ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachByColebrook ||
-                (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachByMoody)
+            if ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+                (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 fdcRoughness.FieldDefinition = (IBindingFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("RoughnessHeight");   
 
@@ -1096,8 +1096,8 @@ namespace Syrofen.FlowMaster.Forms
         /// </summary>
         private void HandleFrictionMethodSet(object sender, EventArgs e)
         {
-            if ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachByColebrook ||
-                (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachByMoody)
+            if ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+                (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 fdcRoughness.FieldDefinition = (IBindingFieldDefinition)PressurePipeElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 

@@ -867,7 +867,7 @@ namespace Syrofen.FlowMaster.Forms
 
 		private void OpenHelp()
 		{
-			HelpDocument.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.StandAloneHtmlHelp, 25170);
+			HelpDocument.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 25170);
 		}
 
 		private void buttonHelp_Click(object sender, System.EventArgs e)

@@ -242,7 +242,7 @@ namespace Syrofen.FlowMaster.Forms
         private void HandleElementsChanged(object sender, DomainElementsChangedEventArgs e)
         {
             ElementChangeType changeType = e.ElementChangeType;
-            if (changeType != ElementChangeType.UpdateElementsEventHandled)
+            if (changeType != ElementChangeType.ElementsModified)
                 return;
 
             if (e.ElementIds[0] == m_ElementID)

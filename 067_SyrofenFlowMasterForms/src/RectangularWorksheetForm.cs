@@ -149,7 +149,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			// Viscosity, friction factor and Reynolds number are copied only for the two methods
 			// that show them. This keeps the copy in step with the form.
-			if ( selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachEquation || selectedFrictionMethod == SelectedFrictionMethod.ColebrookWhiteEquation )
+			if ( selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain || selectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				leftPaneData += saKinematicViscosity + NewLine;
 				rightPaneData += saFrictionFactor + NewLine;
@@ -396,7 +396,7 @@ namespace Syrofen.FlowMaster.Forms
 			// and the roughness coefficient for every other method. Only those two methods show
 			// viscosity, friction factor and Reynolds number. HandleFrictionMethodSet repeats this
 			// switch, so the two must stay in step.
-			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachEquation || (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ColebrookWhiteEquation )
+			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain || (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
 				fdcKinematicViscosity.Visible	= true;
@@ -629,7 +629,7 @@ namespace Syrofen.FlowMaster.Forms
 		/// </summary>
 		private void HandleFrictionMethodSet( object sender, EventArgs e )
 		{
-			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachEquation || (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.ColebrookWhiteEquation )
+			if ( (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachSwameeJain || (SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value == SelectedFrictionMethod.DarcyWeisbachColebrookWhite )
 			{
 				fdcRoughness.FieldDefinition = (IBindingFieldDefinition)RectangularElementEditorModel.FieldDefinitionNamed( "RoughnessHeight" );
 				fdcKinematicViscosity.Visible	= true;

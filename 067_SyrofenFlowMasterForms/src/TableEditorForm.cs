@@ -489,9 +489,9 @@ namespace Syrofen.FlowMaster.Forms
         {
             switch (e.ItemChangeType)
             {
-                case ItemChangeType.ItemsRefreshed:
-                case ItemChangeType.DataValueChanged:
-                case ItemChangeType.SortModeChanged:
+                case ItemChangeType.ItemsReset:
+                case ItemChangeType.ItemsModified:
+                case ItemChangeType.Sort:
                     break;//OK
                 default:
                     return;

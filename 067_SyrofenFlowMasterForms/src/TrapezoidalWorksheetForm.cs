@@ -157,7 +157,7 @@ namespace Syrofen.FlowMaster.Forms
             string left = sRoughness + NewLine + sSlope + NewLine + sDepth + NewLine + sLeftSideSlope + NewLine + sRightSideSlope + NewLine + sBottomWidth + NewLine + sDischarge + NewLine;
             string right = sFlowArea + NewLine + sWettedPerimeter + NewLine + sHydraulicRadius + NewLine + sTopWidth + NewLine + sCriticalDepth + NewLine + sCriticalSlope + NewLine + sVelocity + NewLine + sVelocityHead + NewLine + sSpecificEnergy + NewLine + sFroudeNumber + NewLine + sFlowType + NewLine;
             
-            if (eSelectedFrictionMethod == SelectedFrictionMethod.Chezy || eSelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbach)
+            if (eSelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite || eSelectedFrictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 left += sKinematicViscosity + NewLine;
 
@@ -431,8 +431,8 @@ namespace Syrofen.FlowMaster.Forms
             // and Reynolds number. Other methods take a roughness coefficient and hide those three
             // controls. HandleFrictionMethodSet applies the same rule, so the two must change
             // together.
-            if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Chezy ||
-                ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbach)
+            if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+                ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 fdcRoughness.FieldDefinition = TrapezoidalElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
                 fdcKinematicViscosity.Visible = true;
@@ -657,8 +657,8 @@ namespace Syrofen.FlowMaster.Forms
         /// </summary>
         private void HandleFrictionMethodSet(object sender, EventArgs e)
         {
-            if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Chezy ||
-                ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbach)
+            if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite ||
+                ((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain)
             {
                 fdcRoughness.FieldDefinition = TrapezoidalElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
                 fdcKinematicViscosity.Visible = true;

@@ -150,7 +150,7 @@ namespace Syrofen.FlowMaster.Forms
 			// The copied text follows the same rule as the visible fields. Viscosity joins the
 			// input block, and friction factor and Reynolds number join the output block, only for
 			// Darcy-Weisbach or Colebrook.
-			if (frictionMethod == SelectedFrictionMethod.DarcyWeisbach || frictionMethod == SelectedFrictionMethod.Colebrook)
+			if (frictionMethod == SelectedFrictionMethod.DarcyWeisbachSwameeJain || frictionMethod == SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
 			{
 				clipboardData += sKinematicViscosity + NewLine;
 				clipboardData2 += sFrictionFactor + NewLine;
@@ -199,7 +199,7 @@ namespace Syrofen.FlowMaster.Forms
 				ArrayList lockedVariables = new ArrayList();
 				// Only when solving for discharge do these two ids join the locked list. The
 				// remaining entries are locked in every mode.
-				if (((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.SolveForDischarge)
+				if (((WorksheetElement)TriangularElementEditorModel.CurrentElement).WorksheetSolveFor == WorksheetSolveFor.Discharge)
 				{
 					lockedVariables.Add(37);
 					lockedVariables.Add(48);
@@ -356,8 +356,8 @@ namespace Syrofen.FlowMaster.Forms
 			// This branch must match HandleFrictionMethodSet. Darcy-Weisbach and Colebrook take a
 			// roughness height and need viscosity, friction factor and Reynolds number. Every
 			// other method uses the roughness coefficient and hides those three.
-			if (((SelectedFrictionMethod) fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbach ||
-				((SelectedFrictionMethod) fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Colebrook)
+			if (((SelectedFrictionMethod) fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain ||
+				((SelectedFrictionMethod) fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
 			{
 				fdcRoughness.FieldDefinition = TriangularElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 				fdcKinematicViscosity.Visible = true;
@@ -572,8 +572,8 @@ namespace Syrofen.FlowMaster.Forms
 			// Runs on every ValueSet of "SelectedFrictionMethod". It rebinds the roughness control
 			// before HandleValueSet, so the follow-up handling sees the control bound to the new
 			// method's field.
-			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbach ||
-				((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.Colebrook)
+			if (((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachSwameeJain ||
+				((SelectedFrictionMethod)fdcFrictionMethod.FieldDefinition.Value) == SelectedFrictionMethod.DarcyWeisbachColebrookWhite)
 			{
 				fdcRoughness.FieldDefinition = TriangularElementEditorModel.FieldDefinitionNamed("RoughnessHeight");
 				fdcKinematicViscosity.Visible = true;

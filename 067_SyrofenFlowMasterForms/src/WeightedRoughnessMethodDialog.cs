@@ -324,27 +324,27 @@ namespace Syrofen.FlowMaster.Forms
             {
                 switch (OpenChannelDropDown.SelectedIndex)
                 {
-                    case ((Int32)SelectedWeightedRoughnessMethod.PavlovskiiMethodImplicit):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.PavlovskiiMethodImplicit;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Pavlovskii):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
                         break;
 
-                    case ((Int32)SelectedWeightedRoughnessMethod.HortonsMethodExplicit):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.HortonsMethodExplicit;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Hortons):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
                         break;
 
-                     case ((Int32)SelectedWeightedRoughnessMethod.ColebatchMethod):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.ColebatchMethod;
+                     case ((Int32)SelectedWeightedRoughnessMethod.Colebatch):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Colebatch;
                         break;
                         
-                    case ((Int32)SelectedWeightedRoughnessMethod.CoxMethod):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.CoxMethod;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Cox):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Cox;
                         break;
                    
-                    case ((Int32)SelectedWeightedRoughnessMethod.LottersMethod):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.LottersMethod;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Lotters):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Lotters;
                         break;
-                    case ((Int32)SelectedWeightedRoughnessMethod.ImprovedLottersMethod):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.ImprovedLottersMethod;
+                    case ((Int32)SelectedWeightedRoughnessMethod.ImprovedLotters):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedOpenChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.ImprovedLotters;
                         break;
                 }
             } 
@@ -354,11 +354,11 @@ namespace Syrofen.FlowMaster.Forms
                 // items in that list.
                 switch (ClosedChannelDropDown.SelectedIndex)
 	            {
-                    case ((Int32)SelectedWeightedRoughnessMethod.PavlovskiiMethodImplicit):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.PavlovskiiMethodImplicit;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Pavlovskii):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Pavlovskii;
                         break;
-                    case ((Int32)SelectedWeightedRoughnessMethod.HortonsMethodExplicit):
-                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.HortonsMethodExplicit;
+                    case ((Int32)SelectedWeightedRoughnessMethod.Hortons):
+                        ((IrregularWorksheetElement)m_editorModel.CurrentElement).SelectedClosedChannelWeightedRoughnessMethod = SelectedWeightedRoughnessMethod.Hortons;
                     break;
                 }
             }
@@ -370,7 +370,7 @@ namespace Syrofen.FlowMaster.Forms
             // 25230 is the same help topic id used as the dialog's help keyword in the
             // constructor.
             HtmlHelp tempHelpForm = new HtmlHelp(FormModel.HelpFile);
-            tempHelpForm.ShowHelp(this, HtmlHelp.HelpWindowType.Normal, 25230);
+            tempHelpForm.ShowHelp(this, HtmlHelp.HelpWindowType.TriPane, 25230);
         }
 
         private void buttonHelp_Click(object sender, EventArgs e)

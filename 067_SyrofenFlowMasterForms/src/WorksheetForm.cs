@@ -239,7 +239,7 @@ namespace Syrofen.FlowMaster.Forms {
 		protected void EditorModel_ItemsChanged( object aobject, ItemsChangedEventArgs e ) {
 			// Only a Set change that includes the current position re-titles the form and
 			// re-solves. Changes to other rows are ignored.
-			if( e.ItemChangeType == ItemChangeType.Set && e.ItemIndices.Contains( ElementEditorModel.Position ) ) {
+			if( e.ItemChangeType == ItemChangeType.ItemsModified && e.ItemIndices.Contains( ElementEditorModel.Position ) ) {
 				this.Text = TextManager.Current["fmWorksheet"] + " : " + ((IEditLabeled)ElementEditorModel.CurrentElement).Label;
 				HandleSolveWorksheet();
 				RefreshBoundControls( null, null );

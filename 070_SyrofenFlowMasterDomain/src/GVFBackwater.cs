@@ -14,7 +14,5 @@ namespace Syrofen.FlowMaster.Domain
         /// </summary>
         Frontwater,
 
-        // Other names the profile drawings (067) use: a backwater profile starts downstream.
-        Downstream = Backwater, Upstream = Frontwater
     }
 }

@@ -19,18 +19,6 @@ namespace Syrofen.FlowMaster.Domain
 		/// <summary/>
 		DarcyWeisbachSwameeJain,
 
-		// Other names the worksheet forms (067) use for the members above.
-		Kutter = Kutters,
-		DarcyWeisbach_Colebrook = DarcyWeisbachColebrookWhite, DarcyWeisbach_SwameeJain = DarcyWeisbachSwameeJain,
-		ColebrookWhite = DarcyWeisbachColebrookWhite, UniformRoughness = DarcyWeisbachSwameeJain,
-		Colebrook_White = DarcyWeisbachColebrookWhite, Darcy_Weisbach = DarcyWeisbachSwameeJain,
-		ColebrookWhiteEquation = DarcyWeisbachColebrookWhite, DarcyWeisbachEquation = DarcyWeisbachSwameeJain,
-		DarcyWeisbachByColebrook = DarcyWeisbachColebrookWhite, DarcyWeisbachByMoody = DarcyWeisbachSwameeJain,
-		WhiteColebrook = DarcyWeisbachColebrookWhite, ChenPipeFlow = DarcyWeisbachSwameeJain,
-		Colebrook = DarcyWeisbachColebrookWhite, DarcyWeisbach = DarcyWeisbachSwameeJain, Chezy = DarcyWeisbachColebrookWhite,
-		Darcy = DarcyWeisbachColebrookWhite,
-		ManningDarcyWeisbachByReynolds = DarcyWeisbachColebrookWhite, HazenWilliamsDarcyWeisbachByReynolds = DarcyWeisbachSwameeJain,
-		Rigid = DarcyWeisbachColebrookWhite, Flexible = DarcyWeisbachSwameeJain
 	};
 	#endregion
 }

@@ -18,8 +18,5 @@ namespace Syrofen.FlowMaster.Domain
 		/// <summary/>
 		ImprovedLotters,
 
-		// Other names the worksheet forms (067) use for the members above.
-		PavlovskiiMethodImplicit = Pavlovskii, HortonsMethodExplicit = Hortons, ColebatchMethod = Colebatch,
-		CoxMethod = Cox, LottersMethod = Lotters, ImprovedLottersMethod = ImprovedLotters
 	}
 }

@@ -144,12 +144,8 @@ namespace Syrofen.FlowMaster.Domain
 
 		// Results the worksheet forms (067) offer to plot on a rating curve, and solve-for
 		// modes they test for that no worksheet has.
-		BypassFlow, CriticalDepth, CriticalSlope, VelocityHead,
+		SolveForBypassFlow, CriticalDepth, CriticalSlope, VelocityHead,
 		SlopeDepth, ResultingDepression, TimeToEmptyType, MinimumDepth, MinimumDiameter,
 
-		// Other names the worksheet forms (067) use for the members above.
-		SolveForDischarge = Discharge, SolveForEfficiency = Efficiency, SolveForSpread = Spread, SolveForT = Spread,
-		SolveForBypassFlow = BypassFlow, TotalFlow = Discharge,
-		EGL = WaterSurfaceElevation, RENDATIA = NormalDepth, DepthActual = NormalDepth,
 	}
 }

@@ -7,7 +7,5 @@ namespace Syrofen.Calculations.HHSolver.Domain
     {
         NoExtrapolation = 0,
         Extrapolate = 1,
-        // Another name the XY series uses: interpolate only, holding the end values outside the range.
-        InterpolateOnly = NoExtrapolation
     }
 }

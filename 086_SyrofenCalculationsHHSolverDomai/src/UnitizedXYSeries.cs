@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
             if (x == xValues[Count - 1]) { return yValues[Count - 1]; }
 
             // InterpolateOnly clamps x outside the range to the nearest end value.
-            if (interpolationType == InterpolationOptionType.InterpolateOnly)
+            if (interpolationType == InterpolationOptionType.NoExtrapolation)
             {
                 if (x < xValues[0]) { return yValues[0]; }
                 if (x > xValues[Count - 1]) { return yValues[Count - 1]; }

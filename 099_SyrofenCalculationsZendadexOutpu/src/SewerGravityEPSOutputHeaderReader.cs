@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
         {
             IDictionary invertElevationMap = null;
 
-            if (elementResultType == ElementResultType.gravityStructureDownstream)
+            if (elementResultType == ElementResultType.GravityNode)
             {
                 switch (resultFieldName)
                 {
@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                         break;
                 }
             }
-            else if (elementResultType == ElementResultType.boundaryStructureUpstream)
+            else if (elementResultType == ElementResultType.Boundary)
             {
                 switch (resultFieldName)
                 {

@@ -91,21 +91,21 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          switch (elementResultType)
          {
-            case ElementResultType.GRAVITY_NODE:
+            case ElementResultType.GravityNode:
                if (Header.GravityNodeIdToIndexMap.Contains(elementId))
                {
                   int idByIndx = (int)Header.GravityNodeIdToIndexMap[elementId];
                   return timeStepReader.GravityNodeInt32ResultAt(timeStepIndex, idByIndx, resultFieldIndex);
                }
                break;
-            case ElementResultType.CONDUIT:
+            case ElementResultType.Conduit:
                if (Header.ConduitIdToIndexMap.Contains(elementId))
                {
                   int idByIndx = (int)Header.ConduitIdToIndexMap[elementId];
                   return timeStepReader.ConduitInt32ResultAt(timeStepIndex, idByIndx, resultFieldIndex);
                }
                break;
-            case ElementResultType.OUTFALL:
+            case ElementResultType.Boundary:
                if (Header.BoundaryNodeIdToIndexMap.Contains(elementId))
                {
                   int idByIndx = (int)Header.BoundaryNodeIdToIndexMap[elementId];
@@ -138,21 +138,21 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          switch (elementResultType)
          {
-            case ElementResultType.GRAVITY_NODE:
+            case ElementResultType.GravityNode:
                if (Header.GravityNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.GravityNodeIdToIndexMap[elementId];
                   return DynamicHydrologic.GravityNodeDoubleResults(indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.CONDUIT:
+            case ElementResultType.Conduit:
                if (Header.ConduitIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.ConduitIdToIndexMap[elementId];
                   return DynamicHydrologic.ConduitDoubleResults(indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.OUTFALL:
+            case ElementResultType.Boundary:
                if (Header.BoundaryNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.BoundaryNodeIdToIndexMap[elementId];
@@ -180,21 +180,21 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          switch (elementResultType)
          {
-            case ElementResultType.GRAVITY_NODE:
+            case ElementResultType.GravityNode:
                if (Header.GravityNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.GravityNodeIdToIndexMap[elementId];
                   return DynamicHydraulic.GravityNodeInt32Results(indx, resultFieldIndex);
                }
                break;
-            case ElementResultType.CONDUIT:
+            case ElementResultType.Conduit:
                if (Header.ConduitIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.ConduitIdToIndexMap[elementId];
                   return DynamicHydraulic.ConduitInt32Results(indx, resultFieldIndex);
                }
                break;
-            case ElementResultType.OUTFALL:
+            case ElementResultType.Boundary:
                throw new NotImplementedException("GetInt32sOverTime() not yet supported for outfalls.");
          }
 
@@ -222,21 +222,21 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          switch (elementResultType)
          {
-            case ElementResultType.GRAVITY_NODE:
+            case ElementResultType.GravityNode:
                if (Header.GravityNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.GravityNodeIdToIndexMap[elementId];
                   return DynamicHydraulic.GravityNodeDoubleResults(indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.CONDUIT:
+            case ElementResultType.Conduit:
                if (Header.ConduitIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.ConduitIdToIndexMap[elementId];
                   return DynamicHydraulic.ConduitDoubleResults(indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.OUTFALL:
+            case ElementResultType.Boundary:
                if (Header.BoundaryNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int) Header.BoundaryNodeIdToIndexMap[elementId];
@@ -266,28 +266,28 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
          switch (elementResultType)
          {
-            case ElementResultType.GRAVITY_NODE:
+            case ElementResultType.GravityNode:
                if (Header.GravityNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.GravityNodeIdToIndexMap[elementId];
                   return timeStepReader.GravityNodeDoubleResultAt(timeStepIndex, indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.CONDUIT:
+            case ElementResultType.Conduit:
                if (Header.ConduitIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.ConduitIdToIndexMap[elementId];
                   return timeStepReader.ConduitDoubleResultAt(timeStepIndex, indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.OUTFALL:
+            case ElementResultType.Boundary:
                if (Header.BoundaryNodeIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.BoundaryNodeIdToIndexMap[elementId];
                   return timeStepReader.BoundaryNodeDoubleResultAt(timeStepIndex, indx, resultFieldIndex, false);
                }
                break;
-            case ElementResultType.LATERAL:
+            case ElementResultType.LateralLink:
                if (Header.LateralIdToIndexMap.Contains(elementId))
                {
                   int indx = (int)Header.LateralIdToIndexMap[elementId];
@@ -312,15 +312,15 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
             case "FlowOutResults_TotalFlowOut":
                // Element types other than conduit, node and outfall fall through to column 0
                // rather than -1.
-               if (elementResultType == ElementResultType.CONDUIT)
+               if (elementResultType == ElementResultType.Conduit)
                {
                   return 1;
                }
-               else if (elementResultType == ElementResultType.GRAVITY_NODE)
+               else if (elementResultType == ElementResultType.GravityNode)
                {
                   return 3;
                }
-               else if (elementResultType == ElementResultType.OUTFALL)
+               else if (elementResultType == ElementResultType.Boundary)
                {
                   return 1;
                }
@@ -328,15 +328,15 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
             case "BasicVolumeResults_Volume":
             case "FlowSummaryResults_TotalHydrographVolume":
-               if (elementResultType == ElementResultType.CONDUIT)
+               if (elementResultType == ElementResultType.Conduit)
                {
                   return 0;
                }
-               else if (elementResultType == ElementResultType.GRAVITY_NODE)
+               else if (elementResultType == ElementResultType.GravityNode)
                {
                   return 9;
                }
-               else if (elementResultType == ElementResultType.OUTFALL)
+               else if (elementResultType == ElementResultType.Boundary)
                {
                   return 0;
                }
@@ -376,14 +376,14 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                return 2;
 
             case "BasicSurchargedResults_IsSurcharged":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 10;
                }
                return 21;
 
             case "BasicSurchargedResults_IsEverSurcharged":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 11;
                }
@@ -395,29 +395,29 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                return 1;
             case "GVFGravityNodeResults_HydraulicGradeLineIn":
             case "BoundingHydraulicGradeResults_HydraulicGradeLineIn":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 2;
                }
-               else if (elementResultType == ElementResultType.CONDUIT)
+               else if (elementResultType == ElementResultType.Conduit)
                {
                   return 3;
                }
                return 1;
             case "GVFGravityNodeResults_HydraulicGradeLineOut":
             case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 3;
                }
-               else if (elementResultType == ElementResultType.CONDUIT)
+               else if (elementResultType == ElementResultType.Conduit)
                {
                   return 4;
                }
                return 1;
             case "GVFGravityNodeResults_VelocityIn":
             case "BoundingVelocityResults_VelocityIn":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 4;
                }
@@ -425,7 +425,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
             case "GVFGravityNodeResults_VelocityOut":
             case "BoundingVelocityResults_VelocityOut":
-               if (elementResultType == ElementResultType.GRAVITY_NODE)
+               if (elementResultType == ElementResultType.GravityNode)
                {
                   return 5;
                }
@@ -473,14 +473,14 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                return 0;
             case "GVFConduitResults_DepthIn":
             case "BoundingDepthResults_DepthIn":
-               if (elementResultType == ElementResultType.CONDUIT)
+               if (elementResultType == ElementResultType.Conduit)
                {
                   return 1;
                }
                return 0;
             case "BoundingDepthResults_DepthOut":
             case "GVFConduitResults_DepthOut":
-               if (elementResultType == ElementResultType.CONDUIT)
+               if (elementResultType == ElementResultType.Conduit)
                {
                   return 2;
                }
@@ -625,7 +625,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
                // Non-outfall elements return 1 immediately, so the version adjustment below
                // applies only to outfalls.
                int i = 0;
-               if (elementResultType == ElementResultType.OUTFALL)
+               if (elementResultType == ElementResultType.Boundary)
                {
                   i = 12;
                }
@@ -643,7 +643,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
             case "NodeStatisticsResults_MaximumRendatia":
             case "StandardStatistics_MaximumRENDATIA":
                int j = 0;
-               if (elementResultType == ElementResultType.OUTFALL)
+               if (elementResultType == ElementResultType.Boundary)
                {
                   j = 11;
                }

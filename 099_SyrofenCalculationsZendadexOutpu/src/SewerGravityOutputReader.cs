@@ -45,20 +45,20 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 				case "GVFGravityNodeResults_DepthIn":
 					// Nodes store depth in at position 0; every other element type stores it one
 					// position later, at 1.
-					return elementResultType == ElementResultType.Node ? 0 : 1;
+					return elementResultType == ElementResultType.GravityNode ? 0 : 1;
 				case "BoundingDepthResults_DepthOut":
 				case "GVFGravityNodeResults_DepthOut":
-					return elementResultType == ElementResultType.Node ? 1 : 2;
+					return elementResultType == ElementResultType.GravityNode ? 1 : 2;
 				case "GVFGravityNodeResults_HydraulicGradeLineIn":
 					return 2;
 				case "GVFGravityNodeResults_HydraulicGradeLineOut":
 					return 3;
 				case "BoundingVelocityResults_VelocityIn":
 				case "GVFGravityNodeResults_VelocityIn":
-					return elementResultType == ElementResultType.Node ? 4 : 5;
+					return elementResultType == ElementResultType.GravityNode ? 4 : 5;
 				case "BoundingVelocityResults_VelocityOut":
 				case "GVFGravityNodeResults_VelocityOut":
-					return elementResultType == ElementResultType.Node ? 5 : 6;
+					return elementResultType == ElementResultType.GravityNode ? 5 : 6;
 				case "GVFGravityNodeResults_SpecificEnergyIn":
 					return 16;
 				case "GVFGravityNodeResults_SpecificEnergyOut":
@@ -73,15 +73,15 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 				case "GVFGravityNodeInvertResults_InvertInElevation1":
 					// Invert elevations 1 to 5 are consecutive in both layouts: 38 to 42 for nodes
 					// and 12 to 16 otherwise.
-					return elementResultType == ElementResultType.Node ? 38 : 12;
+					return elementResultType == ElementResultType.GravityNode ? 38 : 12;
 				case "GVFGravityNodeInvertResults_InvertInElevation2":
-					return elementResultType == ElementResultType.Node ? 39 : 13;
+					return elementResultType == ElementResultType.GravityNode ? 39 : 13;
 				case "GVFGravityNodeInvertResults_InvertInElevation3":
-					return elementResultType == ElementResultType.Node ? 40 : 14;
+					return elementResultType == ElementResultType.GravityNode ? 40 : 14;
 				case "GVFGravityNodeInvertResults_InvertInElevation4":
-					return elementResultType == ElementResultType.Node ? 41 : 15;
+					return elementResultType == ElementResultType.GravityNode ? 41 : 15;
 				case "GVFGravityNodeInvertResults_InvertInElevation5":
-					return elementResultType == ElementResultType.Node ? 42 : 16;
+					return elementResultType == ElementResultType.GravityNode ? 42 : 16;
 				case"BasicOverflowingResults_IsOverflowing":
 					return 44;
 				case"BasicOverflowingResults_EverOverflowing":
@@ -92,80 +92,80 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 				case "GVFDivertedFlowResults_GlobalDivertedFlowIn":
 					// Diversion flows are read from node records for nodes; every other type uses
 					// the diversion layout, which starts lower.
-					return elementResultType == ElementResultType.Node ? 10 : 9;
+					return elementResultType == ElementResultType.GravityNode ? 10 : 9;
 				case "GVFDivertedFlowResults_LocalDivertedFlowIn":
-					return elementResultType == ElementResultType.Node ? 12 : 5;
+					return elementResultType == ElementResultType.GravityNode ? 12 : 5;
 				case "GVFDivertedFlowResultsOut_NonDivertedFlowOut":
-					return elementResultType == ElementResultType.Node ? 13 : 6;
+					return elementResultType == ElementResultType.GravityNode ? 13 : 6;
 				case "GVFDivertedFlowResultsOut_PercentDivertedOut":
-					return elementResultType == ElementResultType.Node ? 14 : 7;
+					return elementResultType == ElementResultType.GravityNode ? 14 : 7;
 				case "GVFDivertedFlowResults_TotalDivertedFlowIn":
-					return elementResultType == ElementResultType.Node ? 31 : 8;
+					return elementResultType == ElementResultType.GravityNode ? 31 : 8;
 				case "GVFDivertedFlowResultsOut_DivertedFlowOut":
-					return elementResultType == ElementResultType.Node ? 7 : 8;
+					return elementResultType == ElementResultType.GravityNode ? 7 : 8;
 
 				//Pump station nodes
 				case "GVFPressureNodeResults_TotalPumpedFlow":
 				case "GVFPressureNodeResults_SystemPumpedFlow":
 					// Three-way choice: node 30, link 21, any other type 27.
-					if (elementResultType == ElementResultType.Node) return 30;
-					return elementResultType == ElementResultType.Link 
+					if (elementResultType == ElementResultType.GravityNode) return 30;
+					return elementResultType == ElementResultType.Conduit 
 					       	? 21 
 					       	: 27;
 
 				//Sanitary flow nodes
 				case"SanitaryFlowResults_SanitaryPopulation":
-					return elementResultType == ElementResultType.Node ? 18 : 0;
+					return elementResultType == ElementResultType.GravityNode ? 18 : 0;
 				case "SanitaryFlowResults_SanitaryServiceArea":
-					return elementResultType == ElementResultType.Node ? 20 : 1;
+					return elementResultType == ElementResultType.GravityNode ? 20 : 1;
 				case "SanitaryFlowResults_SanitaryBaseLoad":
-					return elementResultType == ElementResultType.Node ? 21 : 2;
+					return elementResultType == ElementResultType.GravityNode ? 21 : 2;
 				case "SanitaryFlowResults_SanitaryAdjustedPopulation":
-					return elementResultType == ElementResultType.Node ? 19 : 3;
+					return elementResultType == ElementResultType.GravityNode ? 19 : 3;
 
 				//System flow nodes
 				case "SystemFlowResults_SystemAdditionalInfiltration":
 					// Link is tested first, so the node branch and the final fallback apply only
 					// to non-link types.
-					if (elementResultType == ElementResultType.Link) return 24;
-					return elementResultType == ElementResultType.Node  
+					if (elementResultType == ElementResultType.Conduit) return 24;
+					return elementResultType == ElementResultType.GravityNode  
 					       		? 22 
 					       		: 19;
 				case "SystemFlowResults_SystemAdjustedPopulation":
-					if (elementResultType == ElementResultType.Link) return 25;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 25;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 23
 					       		: 20;
 				case "SystemFlowResults_SystemInfiltration":
-					if (elementResultType == ElementResultType.Link) return 26;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 26;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 24
 					       		: 21;
 				case "SystemFlowResults_SystemInflow":
 					// Here the link, node and fallback positions (34, 36, 10) are the same as for
 					// FlowSummaryResults_TotalWetWeatherFlow below.
-					if (elementResultType == ElementResultType.Link) return 34;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 34;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 36
 					       		: 10;
 				case "SystemFlowResults_SystemKnownFlow":
-					if (elementResultType == ElementResultType.Link) return 28;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 28;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 26
 					       		: 23;
 				case "SystemFlowResults_SystemPopulation":
-					if (elementResultType == ElementResultType.Link) return 29;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 29;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 27
 					       		: 24;
 				case "SystemFlowResults_SystemServiceArea":
-					if (elementResultType == ElementResultType.Link) return 30;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 30;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 28
 					       		: 25;
 				case "SystemFlowResults_SystemTotalInfiltration":
-					if (elementResultType == ElementResultType.Link) return 31;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 31;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 29
 					       		: 26;
 
@@ -181,20 +181,20 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 
 				//Flow Summary Results
 				case "FlowSummaryResults_TotalSanitaryFlow":
-					if (elementResultType == ElementResultType.Link) return 33;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 33;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 35
 					       		: 28;
 
 				case "FlowSummaryResults_TotalWetWeatherFlow":
-					if (elementResultType == ElementResultType.Link) return 34;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 34;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 36
 					       		: 10;
 
 				case "FlowSummaryResults_TotalHydrographVolume":
-					if (elementResultType == ElementResultType.Link) return 32;
-					return elementResultType == ElementResultType.Node
+					if (elementResultType == ElementResultType.Conduit) return 32;
+					return elementResultType == ElementResultType.GravityNode
 					       		? 34
 					       		: 18; 
 
@@ -287,12 +287,12 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 					// Link records use position 3. Node records use 2, and every other type uses
 					// 1. The outgoing grade below also falls back to 1 for non-link, non-node
 					// types.
-					if (elementResultType == ElementResultType.Link) return 3;
-					return elementResultType == ElementResultType.Node ? 2 : 1;
+					if (elementResultType == ElementResultType.Conduit) return 3;
+					return elementResultType == ElementResultType.GravityNode ? 2 : 1;
 				case "GVFConduitResults_HydraulicGradeOut":
 				case "BoundingHydraulicGradeResults_HydraulicGradeLineOut":
-					if (elementResultType == ElementResultType.Link) return 4;
-					return elementResultType == ElementResultType.Node ? 3 : 1;
+					if (elementResultType == ElementResultType.Conduit) return 4;
+					return elementResultType == ElementResultType.GravityNode ? 3 : 1;
 				case "GVFConduitResults_VelocityIn":
 					return 5;
 				case "GVFConduitResults_VelocityOut":
@@ -349,14 +349,14 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 				case "GVFConduitResults_SpecificEnergyIn":
 					// Links keep specific energy at 22 and 23; other types use 16 and 17, the same
 					// positions as the node specific energy fields.
-					return elementResultType == ElementResultType.Link ? 22 : 16;
+					return elementResultType == ElementResultType.Conduit ? 22 : 16;
 				case "BoundingSpecificEnergyResults_SpecificEnergyOut":
 				case "GVFConduitResults_SpecificEnergyOut":
-					return elementResultType == ElementResultType.Link ? 23 : 17;
+					return elementResultType == ElementResultType.Conduit ? 23 : 17;
 				case "GVFConduitResults_Flow":
 					// For link records the conduit flow sits at 36; every other type reads
 					// position 0.
-					return elementResultType == ElementResultType.Link ? 36 : 0;
+					return elementResultType == ElementResultType.Conduit ? 36 : 0;
 				case "GVFHec22PipeResults_DownstreamStructure":
 					return 49;
 				case "GVFHec22PipeResults_DownStructEquivDiameter":
@@ -444,7 +444,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 					// Flow position depends on element type: boundary 3, diversion and pump
 					// station 0, every other type 36.
 					if (elementResultType == ElementResultType.Boundary) return 3;
-					if (elementResultType == ElementResultType.Diversion) return 0;
+					if (elementResultType == ElementResultType.DiversionLink) return 0;
 					if (elementResultType == ElementResultType.PumpStation) return 0;
 					return 36;
 				case "GVFOutfallResults_Flow":
@@ -452,7 +452,7 @@ namespace Syrofen.Calculations.Zendadex.OutputReader
 					return 3;
 				case "FlowOutResults_TotalFlowOut":
 					if (elementResultType == ElementResultType.Boundary) return 3;
-					return elementResultType == ElementResultType.Node
+					return elementResultType == ElementResultType.GravityNode
 					       		? 32
 					       		: 36;
 				case "BasicEnergyGradeLineResults_EnergyGradeLine":

@@ -21,10 +21,6 @@ namespace Syrofen.Calculations.StormSewer.OutputReader
 		HydrographCollection,
 		// A kind the sewer reader (099) names; nothing in this file holds its results.
 		PumpStation,
-		// Other names the sewer readers (099) use for the kinds above.
-		Node = GravityNode, GRAVITY_NODE = GravityNode, gravityStructureDownstream = GravityNode,
-		Link = Conduit, CONDUIT = Conduit, OUTFALL = Boundary, boundaryStructureUpstream = Boundary,
-		LATERAL = LateralLink, Diversion = DiversionLink
 	}
 
 

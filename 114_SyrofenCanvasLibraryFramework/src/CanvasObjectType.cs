@@ -21,13 +21,5 @@ namespace Syrofen.CanvasLibrary.Framework
         AnnotationTableCanvasObject = 12,
         DashedLineCanvasObject = 13,
 
-        // The short names that the profile window and its managers (115, 202) use.
-        Polyline = PolylineCanvasObject,
-        Text = TextCanvasObject,
-        Grid = GridCanvasObject,
-        Rectangle = RectangleCanvasObject,
-        TextToPolylineLeaderLine = TextToPolylineLeaderLineCanvasObject,
-        Circle = CircleCanvasObject,
-        Table = AnnotationTableCanvasObject,
     }
 }

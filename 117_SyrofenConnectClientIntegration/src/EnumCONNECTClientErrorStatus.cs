@@ -6,9 +6,6 @@ namespace Syrofen.ConnectClientIntegration
 	public enum EnumCONNECTClientErrorStatus
 	{
 		Success = 0,
-		OK = Success,
-		ecceSuccess = Success,
-		ClientError_NoError = Success,
 		ClientError_UserCancel = 1,
 		InitializationFailed = 2,
 		Exception = 3,

@@ -191,7 +191,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
                 popEq = 0.0;
             }
-            else if (type != UnitDemandLoadTypeEnum.Population)
+            else if (type != UnitDemandLoadTypeEnum.PopulationBasedType)
             {
                 popEq = m_fieldPopEquivalent.GetDoubleValue(unitLoadID);
             }

@@ -358,10 +358,6 @@ public enum EpaNetEngine_EngineCompatibilityEnum : int
     V8iSS1 = 1,
     EPANET2_12 = 2,
     EPANET2_10 = 3,
-    // Other names the multiple point pump calculator uses: the current engine modes work on the
-    // advanced data types, the EPANET 2 ones on EPANET-compatible data.
-    AdvancedModeWithAdvancedDataType = V8iSS2, BasicModeWithAdvancedDataType = V8iSS1,
-    AdvancedModeWithEpanetCompatibleDataType = EPANET2_12, BasicModeWithEpanetCompatibleDataType = EPANET2_10,
 }
 
 public enum EpaNetEngine_FrictionMethodEnum : int

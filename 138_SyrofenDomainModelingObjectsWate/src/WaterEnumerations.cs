@@ -271,8 +271,6 @@ public enum UnitDemandLoadTypeEnum
     PopulationBasedType = 0,
     AreaBasedType = 1,
     CountUnitType = 3,
-    // Another name the adjusted population field uses.
-    Population = PopulationBasedType
 }
 
 public enum VSPTypeEnum

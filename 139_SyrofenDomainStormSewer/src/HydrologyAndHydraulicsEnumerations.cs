@@ -62,24 +62,11 @@ namespace Syrofen.Domain.StormSewer
 	public enum OutletDirectionType
 	{
 		Forward,
-		Reverse,
+		ReverseFlow,
 		Bidirectional,
 		StormSewerToTW,
 		EXITLOSSOutlet,
 		FP1,
-		ForwardFlow = Forward,
-		Foward = Forward,
-		Approaching = Forward,
-		Downstream = Forward,
-		INTEROutlet = Forward,
-		ReverseFlow = Reverse,
-		Reversed = Reverse,
-		Backward = Reverse,
-		Leaving = Reverse,
-		UpstreamReverseInverse = Reverse,
-		COMPOutlet = Reverse,
-		BiDirectional = Bidirectional,
-		Upstream = Bidirectional
 	}
 
 	public enum TailwaterTypeEnum
@@ -89,38 +76,20 @@ namespace Syrofen.Domain.StormSewer
 		WSvAreaKnown,
 		Channel,
 		Tabular,
-		Constant,
+		ConstantTailwater,
 		InterconnectedPonds,
 		ChannelButtInvert,
 		Unknown,
 		DepthTailwater,
 		LevelTailwater,
 		UserDefined,
-		NormalDepth = NoTailwater,
-		FreeOutfall = NoTailwater,
-		ConstantElevationFlowAreaChannel = KnownWS,
-		ElevationFlow = KnownWS,
-		ElevationDischarge = KnownWS,
-		UpstreamElevationFlowAreaChannel = WSvAreaKnown,
-		ElevationFlowArea = WSvAreaKnown,
-		ElevationArea = WSvAreaKnown,
-		BackwaterChannel = Channel,
-		StandardChannelCatalog = Channel,
-		BackwaterCurvePoints = Tabular,
-		StormEQTW = Tabular,
-		ConstantElevation = Constant,
-		ConstantTailwater = Constant
 	}
 
 	public enum PondOutletDataTypeEnum
 	{
 		Composite,
-		EQTW,
+		Tailwater,
 		Type5,
-		ReferenceOutletComposite = Composite,
-		Outlet = Composite,
-		TableOutlet = EQTW,
-		Tailwater = EQTW
 	}
 
 	public enum VolumeType
@@ -129,7 +98,7 @@ namespace Syrofen.Domain.StormSewer
 		ElevationArea,
 		ElevationVolume,
 		Planimeter,
-		Trapezoidal,
+		Trapezoid,
 		Pipe,
 		StorageChamber,
 		Area_Volume_Stage,
@@ -142,11 +111,6 @@ namespace Syrofen.Domain.StormSewer
 		Prismoidal,
 		Conic,
 		Grid,
-		ElevationAreaTable = ElevationArea,
-		ElevationVolumeTable = ElevationVolume,
-		PlanimeterVolumeTable = Planimeter,
-		Trapezoid = Trapezoidal,
-		StorageChamberSystem = StorageChamber
 	}
 
 	/// <summary>
@@ -158,24 +122,17 @@ namespace Syrofen.Domain.StormSewer
 		Constant,
 		Average,
 		HeadDepth,
-		Exclude = None,
-		ConstantFlow = Constant,
-		AverageInfiltration = Average,
-		AvgLinearFunction = Average,
-		UniformWithHeadDepth = HeadDepth
 	}
 
 	public enum ConduitShapeTypeEnum
 	{
 		Circular,
 		Rectangular,
-		Trapezoidal,
+		Trapezoid,
 		Parabolic,
-		Irregular,
+		IrregularSection,
 		Bisymmetrical,
 		Circularize,
-		Trapezoid = Trapezoidal,
-		IrregularSection = Irregular
 	}
 
 	public enum CatalogConduitRoughnessTypeEnum
@@ -189,10 +146,8 @@ namespace Syrofen.Domain.StormSewer
 
 	public enum RatingTableTypeEnum
 	{
-		Elevation,
-		Flow,
-		VaryElevation = Elevation,
-		VaryFlow = Flow
+		VaryElevation,
+		VaryFlow,
 	}
 
 	public enum ReachTypeEnum
@@ -202,7 +157,6 @@ namespace Syrofen.Domain.StormSewer
 		Translation,
 		FullyDynamic,
 		PipesNetwork,
-		MuskingumCunge = Muskingum
 	}
 
 	public enum RoutingSubreachesEnum
@@ -229,8 +183,8 @@ namespace Syrofen.Domain.StormSewer
 	public enum LossMethodTypeEnum
 	{
 		None,
-		ScsCn,
-		GreenAmpt,
+		ScsCurveNumber,
+		GreenAndAmpt,
 		Horton,
 		InitialAndRate,
 		InitialAndFraction,
@@ -257,29 +211,16 @@ namespace Syrofen.Domain.StormSewer
 		GreenAmptCONTINUOUS,
 		HortonCONTINUOUS,
 		ConstantRateCONTINUOUS,
-		USNRCSCNCoefficient = ScsCn,
-		INFILTRATION_SCS_CN_LM = ScsCn,
-		SCSCN = ScsCn,
-		SCSCurveNumber = ScsCn,
-		ScsCurveNumber = ScsCn,
-		INFILTRATION_GREEN_AMPT_LM = GreenAmpt,
-		GreenAndAmpt = GreenAmpt,
-		HortonInfiltration = Horton,
-		HoltonInfiltration = Horton,
-		INFILTRATION_HORTON_LM = Horton,
-		SCSInitialAbstraction = InitialAndRate,
-		INFILTRATION_CONSTANT_IA_LM = InitialAndRate,
-		ConstantFractionInitialAbstraction = InitialAndFraction
 	}
 
 	public enum RunoffMethodTypeEnum
 	{
-		UnitHydrograph,
-		RationalMethod,
-		ModifiedRationalMethod,
+		Unit_Hydrograph,
+		Rational,
+		ModifiedRational,
 		UserDefinedHydrograph,
 		NoRunoffMethod,
-		EPASWMM,
+		SWMM_EPA,
 		ILSAX,
 		Time_Area_Method,
 		RatioOfNode,
@@ -297,13 +238,6 @@ namespace Syrofen.Domain.StormSewer
 		UserDefined,
 		ScsCurveNumber,
 		USGS_Regression,
-		Unit_Hydrograph = UnitHydrograph,
-		Rational = RationalMethod,
-		Rational_Formula = RationalMethod,
-		ModifiedRational = ModifiedRationalMethod,
-		User_Defined_Hydrograph = UserDefinedHydrograph,
-		Epa_Swmm_Runoff_Method = EPASWMM,
-		SWMM_EPA = EPASWMM
 	}
 
 	public enum UnitHydrographMethodTypeEnum
@@ -337,13 +271,7 @@ namespace Syrofen.Domain.StormSewer
 	public enum TCInputTypeEnum
 	{
 		UserDefined,
-		CalculateComposite,
-		UsersSpecified = UserDefined,
-		UserTc = UserDefined,
-		Simple = UserDefined,
-		Advanced = CalculateComposite,
-		Compute = CalculateComposite,
-		UseSubareaTCs = CalculateComposite
+		Advanced,
 	}
 
 	public enum CNInputTypeEnum
@@ -372,16 +300,16 @@ namespace Syrofen.Domain.StormSewer
 	public enum StormEventGroupTypeEnum
 	{
 		Calculated,
-		RainfallDepth,
-		RainfallIntensity,
+		Rainfall,
+		Intensity,
 		TableEquation,
 		ShowTableEquation,
 		ExtendedTableEquation,
 		WallingfordMethod,
-		IDFCurve,
-		IDFCurveLogPolynomial,
+		IdfCurveEquationType,
+		IdfPolynomialLogType,
 		IDFHydrologicTableEquation,
-		IDFUKestimate,
+		FloodEstimationHandbookUKType,
 		Distribution,
 		User,
 		Standard,
@@ -403,17 +331,6 @@ namespace Syrofen.Domain.StormSewer
 		CumulativeTimeDepthTable,
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
-		Rainfall = RainfallDepth,
-		TimeDepthType = RainfallDepth,
-		RainfallCurve = RainfallDepth,
-		Intensity = RainfallIntensity,
-		TimeIntensityType = RainfallIntensity,
-		IntensityRainfallCurve = RainfallIntensity,
-		TableEquationType = TableEquation,
-		IdfCurve = IDFCurve,
-		IdfCurveEquationType = IDFCurve,
-		IdfPolynomialLogType = IDFCurveLogPolynomial,
-		FloodEstimationHandbookUKType = IDFUKestimate
 	}
 
 	public enum StormEventDepthTypeEnum
@@ -423,8 +340,6 @@ namespace Syrofen.Domain.StormSewer
 		User,
 		None,
 		FixedStepMeterPerHour,
-		IncrementalDepth = Incremental,
-		CumulativeDepth = Cumulative
 	}
 
 	/// <summary>
@@ -439,7 +354,7 @@ namespace Syrofen.Domain.StormSewer
 		FAA,
 		KerbyHathaway,
 		KirpichTN,
-		LengthAndVelocity,
+		LengthVelocity,
 		SCSLag,
 		TR55SheetFlow,
 		TR55ShallowConc,
@@ -448,8 +363,8 @@ namespace Syrofen.Domain.StormSewer
 		KirpichPA,
 		TR55Channel,
 		Friends,
-		KinematicWave,
-		BransbyWilliams,
+		Kinematic,
+		Bransby,
 		Wallingford,
 		Hec22Sheet,
 		Hec22ShallowConc,
@@ -469,20 +384,6 @@ namespace Syrofen.Domain.StormSewer
 		Kerby,
 		Mockus,
 		None,
-		UserTc = UserDefined,
-		UserTcMethodType = UserDefined,
-		UserVelocity = LengthAndVelocity,
-		LengthVelocity = LengthAndVelocity,
-		KirpichTn = KirpichTN,
-		KirpichPa = KirpichPA,
-		ScsLagSample = SCSLag,
-		TR55Sheet = TR55SheetFlow,
-		Kinematic = KinematicWave,
-		Kinematic_Wave = KinematicWave,
-		Bransby = BransbyWilliams,
-		Bransby_Williams = BransbyWilliams,
-		Espey_Winslow = EspeyWinslow,
-		FAA_Equation = FAA
 	}
 
 	/// <summary>

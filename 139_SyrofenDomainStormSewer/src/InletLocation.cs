@@ -7,7 +7,5 @@ namespace Syrofen.Domain.StormSewer
     {
         OnGrade = 0,
         InSag = 1,
-        // Another name the storm-sewer longitudinal slope (139) uses: an inlet on grade.
-        OffGrade = OnGrade,
     }
 }

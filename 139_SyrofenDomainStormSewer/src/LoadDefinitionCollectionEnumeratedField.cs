@@ -30,7 +30,7 @@ namespace Syrofen.Domain.StormSewer
 
             // Only the hydrograph definition draws a fresh index; any other definition gets -1.
             LoadDefinitionEnum loadDefinition = (LoadDefinitionEnum)value;
-            if (loadDefinition == LoadDefinitionEnum.HydrographDefinition)
+            if (loadDefinition == LoadDefinitionEnum.SanitaryHydrographType)
                 ItemIDField.SetValue(elementID, SanitaryLoadsCollectionFieldListManager.NextItemID());
             else
                 ItemIDField.SetValue(elementID, -1);

@@ -27,7 +27,7 @@ namespace Syrofen.Domain.StormSewer
 
             // For the hydrograph definition the index is copied from the row's ItemID; otherwise
             // -1 marks no hydrograph.
-            if ((LoadDefinitionEnum)value == LoadDefinitionEnum.HydrographDefinition)
+            if ((LoadDefinitionEnum)value == LoadDefinitionEnum.SanitaryHydrographType)
                 SetItemID(elementID);
             else
                 SetItemID(elementID, -1);

@@ -7,6 +7,4 @@ public enum LoadDefinitionEnum
 	SanitaryHydrographType,
 	SanitaryUnitLoadType,
 	SanitaryPatternLoadType,
-	HydrographDefinition = SanitaryHydrographType,
-	BaseFlowHydrographCurve = SanitaryHydrographType
 }

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         public override object GetValue(int elementID)
         {
-            if ((InletLocation)InletLocationField.GetValue(elementID) != InletLocation.OffGrade)
+            if ((InletLocation)InletLocationField.GetValue(elementID) != InletLocation.OnGrade)
 				return double.NaN;
 
 			return base.GetValue(elementID);
@@ -39,7 +39,7 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         public override double GetDoubleValue(int id)
         {
-            if ((InletLocation)InletLocationField.GetValue(id) != InletLocation.OffGrade)
+            if ((InletLocation)InletLocationField.GetValue(id) != InletLocation.OnGrade)
                 return double.NaN;
 
             return base.GetDoubleValue(id);

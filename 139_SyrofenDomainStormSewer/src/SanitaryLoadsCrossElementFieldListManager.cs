@@ -43,7 +43,7 @@ namespace Syrofen.Domain.StormSewer
             IField loadDefinitionField = Field("LoadDefinition");
 
             // delete the curve if the definition is vs+hydrograph
-            if ((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.BaseFlowHydrographCurve)
+            if ((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryHydrographType)
             {
                 IEditField shhc = (IEditField)Field("SanitaryInflowHydrographCurve");
                 ICollectionFieldListManager hydCurves = (ICollectionFieldListManager)shhc.GetValue(index);

@@ -103,12 +103,12 @@ namespace Syrofen.Drawing
 					polylineLengths,
 					polylineColors,
 					1.0f,
-					AfterDrawColorDataStyle.SingleColor,
+					AfterDrawColorDataStyle.ColorPerElement,
 					polygonGeometry,
 					polygonLengths,
 					polygonColors,
 					1.0f,
-					AfterDrawColorDataStyle.SingleColor
+					AfterDrawColorDataStyle.ColorPerElement
 			)
 		{ }
 

@@ -182,7 +182,7 @@ namespace Syrofen.Drawing
 
 			if (IsSelected)
 			{
-				obj.DrawingSelectionType	= DrawingSelectionType.SimpleSelected;
+				obj.DrawingSelectionType	= DrawingSelectionType.Explicit;
 				obj.CurrentIndexGroup		= IndexGroup.Top;
 			}
 

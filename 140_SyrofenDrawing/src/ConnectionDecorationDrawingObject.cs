@@ -114,7 +114,7 @@ namespace Syrofen.Drawing
          var selectionType = DrawingSelectionType.None;
          var indexGroup = IndexGroup.None;
 
-         var connectionDrawingSelectionType = DrawingSelectionType.SetMember;
+         var connectionDrawingSelectionType = DrawingSelectionType.Implicit;
 
          if (StartDrawingObject.IsSelected)
          {

@@ -2131,12 +2131,12 @@ namespace Syrofen.Drawing
 				polylineLengths,
 				polylineColors,
 				DEFAULT_AFTER_DRAW_LINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder,
+				AfterDrawColorDataStyle.ColorPerVertex,
 				polygonGeometry,
 				polygonLengths,
 				polygonColors,
 				DEFAULT_AFTER_DRAW_LINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder );
+				AfterDrawColorDataStyle.ColorPerVertex );
 		}
 
 		public void UpdateAfterDrawData(
@@ -2171,17 +2171,17 @@ namespace Syrofen.Drawing
 				polylineLengths,
 				polylineColors,
 				DEFAULT_AFTER_DRAW_LINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder,
+				AfterDrawColorDataStyle.ColorPerVertex,
 				polygonGeometry,
 				polygonLengths,
 				polygonColors,
 				DEFAULT_AFTER_DRAW_LINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder,
+				AfterDrawColorDataStyle.ColorPerVertex,
 				stippledLineGeometry,
 				stippledLineLengths,
 				stippledLineColors,
 				DEFAULT_AFTER_DRAW_STIPPLEDLINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder,
+				AfterDrawColorDataStyle.ColorPerVertex,
 				customShapeType,
 				customShapeGeometry,
 				customShapeLength,
@@ -2189,7 +2189,7 @@ namespace Syrofen.Drawing
 				customShapeThickness,
 				customShapeScaleX,
 				customShapeScaleY,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder );
+				AfterDrawColorDataStyle.ColorPerVertex );
 		}
 
 		public void UpdateAfterDrawData(
@@ -2229,7 +2229,7 @@ namespace Syrofen.Drawing
 				new int[ 0 ],
 				new DrawingColor[ 0 ],
 				DEFAULT_AFTER_DRAW_STIPPLEDLINE_WIDTH,
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder,
+				AfterDrawColorDataStyle.ColorPerVertex,
 				new Syrofen.Framework.Support.AfterDrawCustomShapeType[] { Syrofen.Framework.Support.AfterDrawCustomShapeType.NONE },
 				new GeometryPoint[ 0 ],
 				new int[ 0 ],
@@ -2237,7 +2237,7 @@ namespace Syrofen.Drawing
 				new float[ 0 ],
 				new double[ 0 ],
 				new double[ 0 ],
-				AfterDrawColorDataStyle.ColorEachSegmentUsingSameColorOrder
+				AfterDrawColorDataStyle.ColorPerVertex
 			);
 		}
 

@@ -72,7 +72,7 @@ namespace Syrofen.Drawing
 					IDrawingObject drawingObject = (IDrawingObject)drawingObjects[i] ;
 					if (includeInactiveTopology || drawingObject.IsActive)
 					{
-						drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+						drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 						drawingObject.CurrentIndexGroup = IndexGroup.All ;
 
 						// Add throws if the same object is listed in two layers.
@@ -112,7 +112,7 @@ namespace Syrofen.Drawing
 					}
 					else
 					{
-						subObj.DrawingSelectionType = DrawingSelectionType.Selected ;
+						subObj.DrawingSelectionType = DrawingSelectionType.Explicit ;
 						subObj.CurrentIndexGroup = IndexGroup.All;
 						Selection.Add(subObj, subObj);
 						ProperSelection.Add(subObj, subObj);
@@ -138,7 +138,7 @@ namespace Syrofen.Drawing
 						}
 						else
 						{
-							drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 							drawingObject.CurrentIndexGroup = IndexGroup.All;
 							Selection.Add(drawingObject, drawingObject) ;
 							ProperSelection.Add(drawingObject, drawingObject) ;
@@ -159,7 +159,7 @@ namespace Syrofen.Drawing
 								if (!link.IsSelected)
 								{
 									this.Selection.Add(link, link);
-									link.DrawingSelectionType = DrawingSelectionType.SelectedBecauseOfAttachment;
+									link.DrawingSelectionType = DrawingSelectionType.Implicit;
 								}
 
 								// A link records which of its ends are held by selected junctions
@@ -206,7 +206,7 @@ namespace Syrofen.Drawing
 						{
 							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup & ~IndexGroup.BodySelection;
 							ProperSelection.Remove(linkDrawingObject);
-							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.SelectedBecauseOfAttachment;
+							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Implicit;
 
 							if (linkDrawingObject.CurrentIndexGroup == IndexGroup.None)
 							{
@@ -217,7 +217,7 @@ namespace Syrofen.Drawing
 						else
 						{
 							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup | IndexGroup.BodySelection;
-							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 													
 							// The link may already be in Selection through an attached junction.
 							// Only ProperSelection is new here, so only that Add is unconditional.
@@ -238,7 +238,7 @@ namespace Syrofen.Drawing
 						}
 						else
 						{
-							drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 							drawingObject.CurrentIndexGroup = IndexGroup.All;
 							Selection.Add(drawingObject, drawingObject) ;
 							ProperSelection.Add(drawingObject, drawingObject) ;
@@ -267,7 +267,7 @@ namespace Syrofen.Drawing
 					if (!Selection.Contains(drawingObjects[i]))
 					{
 						ICompositeSubDrawingObject subObj = (ICompositeSubDrawingObject)drawingObjects[i];
-						subObj.DrawingSelectionType = DrawingSelectionType.Selected ;
+						subObj.DrawingSelectionType = DrawingSelectionType.Explicit ;
 						subObj.CurrentIndexGroup = IndexGroup.All;
 						Selection.Add(subObj, subObj);
 						ProperSelection.Add(subObj, subObj);
@@ -284,7 +284,7 @@ namespace Syrofen.Drawing
 					{
 						if (!Selection.Contains(drawingObject))
 						{
-							drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 							drawingObject.CurrentIndexGroup = IndexGroup.All;
 							Selection.Add(drawingObject, drawingObject) ;
 							ProperSelection.Add(drawingObject, drawingObject) ;
@@ -300,7 +300,7 @@ namespace Syrofen.Drawing
 							if (!link.IsSelected)
 							{
 								this.Selection.Add(link, link);
-								link.DrawingSelectionType = DrawingSelectionType.SelectedBecauseOfAttachment;
+								link.DrawingSelectionType = DrawingSelectionType.Implicit;
 							}
 
 							if (endDrawingObject == link.StartNode)
@@ -330,7 +330,7 @@ namespace Syrofen.Drawing
 							linkDrawingObject.CurrentIndexGroup = 
 									linkDrawingObject.CurrentIndexGroup | IndexGroup.BodySelection;
 
-							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 													
 							if (!Selection.Contains(linkDrawingObject))
 								this.Selection.Add(linkDrawingObject, linkDrawingObject);
@@ -342,7 +342,7 @@ namespace Syrofen.Drawing
 					{
 						if (!Selection.Contains(drawingObject))
 						{
-							drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+							drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 							drawingObject.CurrentIndexGroup = IndexGroup.All;
 							Selection.Add(drawingObject, drawingObject) ;
 							ProperSelection.Add(drawingObject, drawingObject) ;
@@ -437,7 +437,7 @@ namespace Syrofen.Drawing
 								linkDrawingObject.DrawingSelectionType = DrawingSelectionType.None ;
 							}
 							else
-								linkDrawingObject.DrawingSelectionType = DrawingSelectionType.SelectedBecauseOfAttachment;
+								linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Implicit;
 						}
 					}
 					else if (Selection.Contains(drawingObject))
@@ -468,7 +468,7 @@ namespace Syrofen.Drawing
 				IDrawingObject drawingObject = drawingObjects[i] as IDrawingObject;
 				if (drawingObject != null)
 				{
-					drawingObject.DrawingSelectionType = DrawingSelectionType.Selected ;
+					drawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 					drawingObject.CurrentIndexGroup = IndexGroup.All;
 					Selection[drawingObject] = drawingObject;
 					ProperSelection[drawingObject] = drawingObject;

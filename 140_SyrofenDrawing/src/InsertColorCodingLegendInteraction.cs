@@ -47,7 +47,7 @@ namespace Syrofen.Drawing
             // cancel from elsewhere.
             AssistanceForm.ShowCloseButton(false);
             // This sends ActivityStarted itself; the base class only ever sends ActivityEnded.
-            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityStarted);
+            applicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
         }
 
         protected override void HandleInteractionCancelledCore(IDrawingControl drawingControl)
@@ -56,7 +56,7 @@ namespace Syrofen.Drawing
 
             // Sent even if the base already sent ActivityEnded because shouldUnlockAppWhenDone was
             // true, and even when the base skipped a cancel after completion.
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
         }
 
         protected override void HandleInteractionCompletedCore(IDrawingControl drawingControl, System.Windows.Forms.MouseEventArgs e)
@@ -65,7 +65,7 @@ namespace Syrofen.Drawing
 
             // Sent after the base has run the callback, so the legend is placed before the
             // application is unlocked.
-            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+            ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
         }
 
         protected ILayerDefinition LayerDefinition

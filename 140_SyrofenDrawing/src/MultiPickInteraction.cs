@@ -39,7 +39,7 @@ namespace Syrofen.Drawing
 		{
 			get
 			{
-				if (MultiplePick == null || MultiplePick.SelectionMode == MultiPickSelectionMode.Replace )
+				if (MultiplePick == null || MultiplePick.SelectionMode == MultiPickSelectionMode.Add )
 				{
 					CursorFactory factory = new CursorFactory();
 					return factory.ProfileAddCursor;
@@ -79,7 +79,7 @@ namespace Syrofen.Drawing
 			menuItem.Text = TextManager.Current["profileAdd"];
 			menuItem.Click += new EventHandler(HandleMenuItemAdd_Click);
 			menuItem.RadioCheck = true;
-			if (MultiplePick.SelectionMode == MultiPickSelectionMode.Replace)
+			if (MultiplePick.SelectionMode == MultiPickSelectionMode.Add)
 			{
 				menuItem.Checked = true;
 			}
@@ -107,7 +107,7 @@ namespace Syrofen.Drawing
 		{
 			switch (MultiplePick.SelectionMode)
 			{
-				case MultiPickSelectionMode.Replace:
+				case MultiPickSelectionMode.Add:
 					HandleElementAdded(aid);
 					break;
 				case MultiPickSelectionMode.Remove:
@@ -148,7 +148,7 @@ namespace Syrofen.Drawing
 
 		protected void HandleMenuItemAdd_Click(object sender, EventArgs e)
 		{
-			MultiplePick.SelectionMode = MultiPickSelectionMode.Replace;
+			MultiplePick.SelectionMode = MultiPickSelectionMode.Add;
 		}
 
 		protected void HandleMenuItemRemove_Click(object sender, EventArgs e)

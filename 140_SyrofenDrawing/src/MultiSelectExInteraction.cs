@@ -231,7 +231,7 @@ namespace Syrofen.Drawing
 			menuItem.Click += new System.EventHandler(HandleMenuItemPolygonSelect);
 			// The polygon item is a toggle: it is checked in GroupSelect style, and clicking it
 			// flips the style between SinglePick and GroupSelect.
-			menuItem.Checked = MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect;
+			menuItem.Checked = MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default;
 			contextMenu.MenuItems.Add( menuItem );
 
 			return contextMenu;
@@ -241,7 +241,7 @@ namespace Syrofen.Drawing
 		{
 			if(MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.SinglePick)
 			{
-				MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.GroupSelect;
+				MultipleSelectEx.SelectionStyle = MultiSelectSelectionStyle.Default;
 			}
 			else
 			{
@@ -301,7 +301,7 @@ namespace Syrofen.Drawing
 		{
 			IProgressIndicator progressIndicator = new ProgressIndicatorForm(true, m_drawingControl);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 			{
 				if( ShouldAnimate() )
 				{
@@ -317,7 +317,7 @@ namespace Syrofen.Drawing
 			for( int i = 0; i < ssitemCollection.Count; i++ )
 				HandleElementsAdded( ssitemCollection[i], progressIndicator);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				progressIndicator.Done();
 		}
 
@@ -334,7 +334,7 @@ namespace Syrofen.Drawing
 
 			HmIDCollection ssIds = ssitem.Ids;
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 			{
 				// Each element type becomes one progress task, with one step per returned item.
 				indicator.AddTask( TextManager.Current["MultiSelectExInteractin_ProcessSelectionSet", TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName( ssitem.ElementTypeId )]] );
@@ -343,18 +343,18 @@ namespace Syrofen.Drawing
 
 			SelectionSetItemCollection ssitemCollection = MultipleSelectEx.AddElements(elementTypeId, ssIds);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				indicator.BeginTask( ssitemCollection.Count );
 
 			for( int x = 0; x < ssitemCollection.Count; x++ )
 			{
 				m_drawingControl.Drawing.AddSelectionExact( ssitemCollection[x].ElementTypeId, ssitemCollection[x].Ids );
 
-				if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+				if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 					indicator.IncrementStep();
 			}
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				indicator.EndTask();
 		}
 
@@ -382,7 +382,7 @@ namespace Syrofen.Drawing
 		{
 			IProgressIndicator progressIndicator = new ProgressIndicatorForm(true, m_drawingControl);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 			{
 				if( ShouldAnimate() )
 				{
@@ -398,7 +398,7 @@ namespace Syrofen.Drawing
 			for( int i = 0; i < ssitemCollection.Count; i++ )
 				HandleElementsRemoved( ssitemCollection[i], progressIndicator	);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				progressIndicator.Done();
 		}
 
@@ -411,7 +411,7 @@ namespace Syrofen.Drawing
 
 			HmIDCollection ssIds = ssitem.Ids;
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 			{
 				indicator.AddTask( TextManager.Current["MultiSelectExInteractin_ProcessSelectionSet", TextManager.Current[StandardDomainElementTypeName.GetStandardDomainElementTypeName( ssitem.ElementTypeId )]] );
 				indicator.IncrementTask();
@@ -421,18 +421,18 @@ namespace Syrofen.Drawing
 			// drawing.
 			SelectionSetItemCollection ssitemCollection = MultipleSelectEx.RemoveElements( elementTypeId, ssIds );
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				indicator.BeginTask( ssitemCollection.Count );
 
 			for( int x = 0; x < ssitemCollection.Count; x++ )
 			{
 				m_drawingControl.Drawing.RemoveSelectionExact( ssitemCollection[x].ElementTypeId, ssitemCollection[x].Ids );
 
-				if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+				if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 					indicator.IncrementStep();
 			}
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				indicator.EndTask();
 		}
 
@@ -702,7 +702,7 @@ namespace Syrofen.Drawing
 			
 			IProgressIndicator progressIndicator = new ProgressIndicatorForm(true, m_drawingControl);
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 			{
 				if( ShouldAnimate() )
 				{
@@ -721,7 +721,7 @@ namespace Syrofen.Drawing
 				{					
 					IList drawingObjectList = layerDefinitions[i].DrawingObjects;
 
-					if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+					if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 					{
 						// Each visible layer is a progress task, with its object count as the
 						// number of steps.
@@ -750,17 +750,17 @@ namespace Syrofen.Drawing
 							{
 								AddToSelectionSet(tempDrawingObject, ref ssitemCollection);
 							}
-							if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+							if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 								progressIndicator.IncrementStep();
 						}
 					}
 
-					if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+					if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 						progressIndicator.EndTask();
 				}
 			}
 
-			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.GroupSelect )
+			if( MultipleSelectEx.SelectionStyle == MultiSelectSelectionStyle.Default )
 				progressIndicator.Done();
 
 			// HandleElementsSelected opens its own progress window, after this one has finished.

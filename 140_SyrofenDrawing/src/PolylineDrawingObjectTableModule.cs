@@ -276,7 +276,7 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
                 IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex ) ?
@@ -379,7 +379,7 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
                 IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex) ? 
@@ -437,7 +437,7 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(4);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
                 IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add(0 < newIndex ?
@@ -708,7 +708,7 @@ namespace Syrofen.Drawing
             ScaleCollection.Add((GeometryPoint)IDToScaleMap[id]);
             IDToScaleMap.Remove(id);
 
-            SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
+            SelectedCollection.Add((byte)(DrawingSelectionType.None));
             IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
             RelativeIndexList.Add((0 < index) ?
                                     RelativeIndexList[index - 1] +
@@ -838,7 +838,7 @@ namespace Syrofen.Drawing
 
             // Select these points as unselected.
             //
-            SelectedCollection.AddRange((byte)(DrawingSelectionType.Unselected), 
+            SelectedCollection.AddRange((byte)(DrawingSelectionType.None), 
                                         recordCount);
 
             // Select unique breaks for these points as the first item in the group.

@@ -124,7 +124,7 @@ namespace Syrofen.Drawing
             {
                 if (ShouldUnlockAppWhenDone == true)
                 {
-                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+                    ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace Syrofen.Drawing
                 {
                     if (ShouldUnlockAppWhenDone == true)
                     {
-                        ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+                        ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
                     }
                 }
             }

@@ -59,7 +59,7 @@ namespace Syrofen.Drawing
             drawingControl.Restore();
 
             // Notify the application to lock out other modes until this one is complete.
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityStarted);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 
             // Tell everyone what the current selection set is (because we just changed it above).
             domainSelectionEventChannel.NotifySelectionChanged(amultipleSelectEx.CurrentSelection());
@@ -246,7 +246,7 @@ namespace Syrofen.Drawing
 
             // Notify the application that the selection interaction has ended, so we can release the 
             // modal mode hold.
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace Syrofen.Drawing
 
             // Notify the application that the selection interaction has ended, so we can release the 
             // modal mode hold.
-            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ActivityEnded);
+            ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
         }
 
         public override void HandleMouseDown(IDrawingControl drawingControl, System.Windows.Forms.MouseEventArgs e,

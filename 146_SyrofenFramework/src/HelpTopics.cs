@@ -49,7 +49,5 @@ namespace Syrofen.Framework
 		WEIGHTED_ROUGHNESS,
 		WORKSHEET_FORMAT,
 
-		// Other names the forms use.
-		CombinationInletOptionsForm = COMBINATION_INLET_OPTIONS
 	}
 }

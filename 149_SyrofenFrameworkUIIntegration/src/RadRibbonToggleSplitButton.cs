@@ -86,7 +86,7 @@ namespace Syrofen.Framework.UI.Integration
 
 				RibbonCallbacks.ApplicationEventChannel.NotifyApplicationChanged(
 					this,
-					ApplicationChangeType.RibbonButtonDefaultCommandSet,
+					ApplicationChangeType.RibbonSettingsChange,
 					data);
 			}
 		}

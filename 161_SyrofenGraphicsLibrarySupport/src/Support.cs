@@ -16,8 +16,6 @@ namespace Syrofen.GraphicsLibrary.Support
         None,
         Explicit,
         Implicit,
-        // Other names the drawing part (140) uses.
-        Selected = Explicit, SimpleSelected = Explicit, Unselected = None, SelectedBecauseOfAttachment = Implicit, SetMember = Implicit,
     }
 
     // Face

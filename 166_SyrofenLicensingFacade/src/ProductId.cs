@@ -38,30 +38,5 @@ namespace Syrofen.LicensingFacade
 		Bentley_CivilStorm					= 1207,
 		Bentley_Calibrator					= 1211,
 
-		// The names that the callers use for the same ids.
-		WaterSAFE							= Bentley_WaterSAFE,
-		WaterGEMS							= Bentley_WaterGEMS,
-		WaterCAD							= Bentley_WaterCAD,
-		AUTOSOLIUM							= Bentley_SUE,
-		StormCAD							= Bentley_StormCAD,
-		Skelebrator							= Bentley_Skelebrator,
-		SewerGEMS							= Bentley_SewerGEMS,
-		SewerCAD							= Bentley_SewerCAD,
-		BentleyScheduler					= Bentley_Scheduler,
-		SCADAConnect						= Bentley_SCADAConnect,
-		IKWorkspace							= Bentley_Redline,
-		PondPack							= Bentley_PondPack,
-		BentleyPipeAssetPlanner				= Bentley_PipeAssetPlanner,
-		OpenRoadsDesigner					= Bentley_OpenRoadsDesigner,
-		OpenRailDesigner					= Bentley_OpenRailDesigner,
-		HECPack								= Bentley_HEC_Pack,
-		HAMMER								= Bentley_HAMMER,
-		GISConnect							= Bentley_GISConnect,
-		GasIntegrator						= Bentley_GasAnalysis,
-		FlowMaster							= Bentley_FlowMaster,
-		Designer							= Bentley_Designer,
-		CulvertMaster						= Bentley_CulvertMaster,
-		CivilStorm							= Bentley_CivilStorm,
-		Calibrator							= Bentley_Calibrator
 	}
 }

@@ -154,26 +154,26 @@ namespace Syrofen.LicensingFacade
 				// ProductId, reports false.
 				switch (ID)
 				{
-				case (int)ProductId.Calibrator:
-				case (int)ProductId.CivilStorm:
-				case (int)ProductId.CulvertMaster:
-				case (int)ProductId.Designer:
-				case (int)ProductId.FlowMaster:
-				case (int)ProductId.GISConnect:
-				case (int)ProductId.HAMMER:
-				case (int)ProductId.HECPack:
-				case (int)ProductId.PondPack:
-				case (int)ProductId.SCADAConnect:
-				case (int)ProductId.BentleyScheduler:
-				case (int)ProductId.SewerCAD:
-				case (int)ProductId.SewerGEMS:
-				case (int)ProductId.Skelebrator:
-				case (int)ProductId.StormCAD:
-				case (int)ProductId.WaterCAD:
-				case (int)ProductId.WaterGEMS:
-				case (int)ProductId.WaterSAFE:
-				case (int)ProductId.GasIntegrator:
-				case (int)ProductId.BentleyPipeAssetPlanner:
+				case (int)ProductId.Bentley_Calibrator:
+				case (int)ProductId.Bentley_CivilStorm:
+				case (int)ProductId.Bentley_CulvertMaster:
+				case (int)ProductId.Bentley_Designer:
+				case (int)ProductId.Bentley_FlowMaster:
+				case (int)ProductId.Bentley_GISConnect:
+				case (int)ProductId.Bentley_HAMMER:
+				case (int)ProductId.Bentley_HEC_Pack:
+				case (int)ProductId.Bentley_PondPack:
+				case (int)ProductId.Bentley_SCADAConnect:
+				case (int)ProductId.Bentley_Scheduler:
+				case (int)ProductId.Bentley_SewerCAD:
+				case (int)ProductId.Bentley_SewerGEMS:
+				case (int)ProductId.Bentley_Skelebrator:
+				case (int)ProductId.Bentley_StormCAD:
+				case (int)ProductId.Bentley_WaterCAD:
+				case (int)ProductId.Bentley_WaterGEMS:
+				case (int)ProductId.Bentley_WaterSAFE:
+				case (int)ProductId.Bentley_GasAnalysis:
+				case (int)ProductId.Bentley_PipeAssetPlanner:
 					return true;
 				}
 				return false;
@@ -209,16 +209,16 @@ namespace Syrofen.LicensingFacade
 			{
 				switch (ID)
 				{
-					case (int)ProductId.CivilStorm:
-					case (int)ProductId.GasIntegrator:
-					case (int)ProductId.HAMMER:
-					case (int)ProductId.PondPack:
-					case (int)ProductId.SCADAConnect:
-					case (int)ProductId.SewerCAD:
-					case (int)ProductId.SewerGEMS:
-					case (int)ProductId.StormCAD:
-					case (int)ProductId.WaterCAD:
-					case (int)ProductId.WaterGEMS:
+					case (int)ProductId.Bentley_CivilStorm:
+					case (int)ProductId.Bentley_GasAnalysis:
+					case (int)ProductId.Bentley_HAMMER:
+					case (int)ProductId.Bentley_PondPack:
+					case (int)ProductId.Bentley_SCADAConnect:
+					case (int)ProductId.Bentley_SewerCAD:
+					case (int)ProductId.Bentley_SewerGEMS:
+					case (int)ProductId.Bentley_StormCAD:
+					case (int)ProductId.Bentley_WaterCAD:
+					case (int)ProductId.Bentley_WaterGEMS:
 						return true;
 				}
 				return false;
@@ -302,25 +302,25 @@ namespace Syrofen.LicensingFacade
 				// with a null key or a zero default.
 				switch (ID)
 				{
-					case (int)ProductId.CivilStorm:
+					case (int)ProductId.Bentley_CivilStorm:
 						return "link";
-					case (int)ProductId.GasIntegrator:
+					case (int)ProductId.Bentley_GasAnalysis:
 						return "pipe";
-					case (int)ProductId.HAMMER:
+					case (int)ProductId.Bentley_HAMMER:
 						return "pipe";
-					case (int)ProductId.PondPack:
+					case (int)ProductId.Bentley_PondPack:
 						return "pond";
-					case (int)ProductId.SCADAConnect:
+					case (int)ProductId.Bentley_SCADAConnect:
 						return "sgnl";
-					case (int)ProductId.SewerCAD:
+					case (int)ProductId.Bentley_SewerCAD:
 						return "pipe";
-					case (int)ProductId.SewerGEMS:
+					case (int)ProductId.Bentley_SewerGEMS:
 						return "pipe";
-					case (int)ProductId.StormCAD:
+					case (int)ProductId.Bentley_StormCAD:
 						return "inlt";
-					case (int)ProductId.WaterCAD:
+					case (int)ProductId.Bentley_WaterCAD:
 						return "pipe";
-					case (int)ProductId.WaterGEMS:
+					case (int)ProductId.Bentley_WaterGEMS:
 						return "pipe";
 				}
 				return null;
@@ -336,27 +336,27 @@ namespace Syrofen.LicensingFacade
 			{
 				switch (ID)
 				{
-					case (int)ProductId.CivilStorm:
+					case (int)ProductId.Bentley_CivilStorm:
 						return 10;
-					case (int)ProductId.GasIntegrator:
+					case (int)ProductId.Bentley_GasAnalysis:
 						return 10;
-					case (int)ProductId.HAMMER:
+					case (int)ProductId.Bentley_HAMMER:
 						// Any code comparing sizes must test for UnlimitedSize before comparing
 						// numbers, because -1 is below every real count.
 						return UnlimitedSize;
-					case (int)ProductId.PondPack:
+					case (int)ProductId.Bentley_PondPack:
 						return 1;
-					case (int)ProductId.SCADAConnect:
+					case (int)ProductId.Bentley_SCADAConnect:
 						return 25;
-					case (int)ProductId.SewerCAD:
+					case (int)ProductId.Bentley_SewerCAD:
 						return 10;
-					case (int)ProductId.SewerGEMS:
+					case (int)ProductId.Bentley_SewerGEMS:
 						return 250;
-					case (int)ProductId.StormCAD:
+					case (int)ProductId.Bentley_StormCAD:
 						return 5;
-					case (int)ProductId.WaterCAD:
+					case (int)ProductId.Bentley_WaterCAD:
 						return 10;
-					case (int)ProductId.WaterGEMS:
+					case (int)ProductId.Bentley_WaterGEMS:
 						return 250;
 				}
 				return 0;
@@ -398,53 +398,53 @@ namespace Syrofen.LicensingFacade
 			{
 				case (int)ProductId.MicroStation:
 					return SupportLibrary.TextValue("hlf.MicroStation");
-				case (int)ProductId.WaterGEMS:
+				case (int)ProductId.Bentley_WaterGEMS:
 					return SupportLibrary.TextValue("hlf.BentleyWaterGEMS");
-				case (int)ProductId.SewerGEMS:
+				case (int)ProductId.Bentley_SewerGEMS:
 					return SupportLibrary.TextValue("hlf.BentleySewerGEMS");
-				case (int)ProductId.StormCAD:
+				case (int)ProductId.Bentley_StormCAD:
 					return SupportLibrary.TextValue("hlf.BentleyStormCAD");
-				case (int)ProductId.WaterCAD:
+				case (int)ProductId.Bentley_WaterCAD:
 					return SupportLibrary.TextValue("hlf.BentleyWaterCAD");
-				case (int)ProductId.SewerCAD:
+				case (int)ProductId.Bentley_SewerCAD:
 					return SupportLibrary.TextValue("hlf.BentleySewerCAD");
-				case (int)ProductId.PondPack:
+				case (int)ProductId.Bentley_PondPack:
 					return SupportLibrary.TextValue("hlf.BentleyPondPack");
-				case (int)ProductId.CulvertMaster:
+				case (int)ProductId.Bentley_CulvertMaster:
 					return SupportLibrary.TextValue("hlf.BentleyCulvertMaster");
-				case (int)ProductId.CivilStorm:
+				case (int)ProductId.Bentley_CivilStorm:
 					return SupportLibrary.TextValue("hlf.BentleyCivilStorm");
-				case (int)ProductId.WaterSAFE:
+				case (int)ProductId.Bentley_WaterSAFE:
 					return SupportLibrary.TextValue("hlf.BentleyWaterSAFE");
-				case (int)ProductId.SCADAConnect:
+				case (int)ProductId.Bentley_SCADAConnect:
 					return SupportLibrary.TextValue("hlf.BentleySCADAConnect");
-				case (int)ProductId.GISConnect:
+				case (int)ProductId.Bentley_GISConnect:
 					return SupportLibrary.TextValue("hlf.BentleyGISConnect");
-				case (int)ProductId.GasIntegrator:
+				case (int)ProductId.Bentley_GasAnalysis:
 					return SupportLibrary.TextValue("hlf.BentleyGasAnalysis");
-				case (int)ProductId.AUTOSOLIUM:
+				case (int)ProductId.Bentley_SUE:
 					return SupportLibrary.TextValue("hlf.BentleySUE");
-				case (int)ProductId.IKWorkspace:
+				case (int)ProductId.Bentley_Redline:
 					return SupportLibrary.TextValue("hlf.BentleyRedline");
-				case (int)ProductId.HECPack:
+				case (int)ProductId.Bentley_HEC_Pack:
 					return SupportLibrary.TextValue("hlf.BentleyHEC-Pack");
-				case (int)ProductId.HAMMER:
+				case (int)ProductId.Bentley_HAMMER:
 					return SupportLibrary.TextValue("hlf.BentleyHAMMER");
-				case (int)ProductId.BentleyPipeAssetPlanner:
+				case (int)ProductId.Bentley_PipeAssetPlanner:
 					return SupportLibrary.TextValue("hlf.BentleyPipeAssetPlanner");
-				case (int)ProductId.FlowMaster:
+				case (int)ProductId.Bentley_FlowMaster:
 					return SupportLibrary.TextValue("hlf.BentleyFlowMaster");
-				case (int)ProductId.Designer:
+				case (int)ProductId.Bentley_Designer:
 					return SupportLibrary.TextValue("hlf.BentleyDesigner");
-				case (int)ProductId.Calibrator:
+				case (int)ProductId.Bentley_Calibrator:
 					return SupportLibrary.TextValue("hlf.BentleyCalibrator");
-				case (int)ProductId.Skelebrator:
+				case (int)ProductId.Bentley_Skelebrator:
 					return SupportLibrary.TextValue("hlf.BentleySkelebrator");
-				case (int)ProductId.BentleyScheduler:
+				case (int)ProductId.Bentley_Scheduler:
 					return SupportLibrary.TextValue("hlf.BentleyScheduler");
-				case (int)ProductId.OpenRailDesigner:
+				case (int)ProductId.Bentley_OpenRailDesigner:
 					return SupportLibrary.TextValue("hlf.BentleyOpenRailDesigner");
-				case (int)ProductId.OpenRoadsDesigner:
+				case (int)ProductId.Bentley_OpenRoadsDesigner:
 					return SupportLibrary.TextValue("hlf.BentleyOpenRoadsDesigner");
 			}
 			return null;

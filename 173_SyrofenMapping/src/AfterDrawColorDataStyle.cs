@@ -7,9 +7,5 @@ namespace Syrofen.Mapping
     {
         ColorPerElement,
         ColorPerVertex,
-        // Other names the mapping part (173) uses.
-        Gradient = ColorPerVertex, Uniform = ColorPerElement,
-        // Other names the drawing part (140) uses.
-        SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex
     };
 }

@@ -811,7 +811,7 @@ namespace Syrofen.Shapefile
             for (int i = 0; i < fieldsToCreate.Length; i++)
             {
                 // Only string fields are length-checked, against 254.
-                if ((fieldsToCreate[i].FieldType == DBFFieldType.String) && 
+                if ((fieldsToCreate[i].FieldType == DBFFieldType.Text) && 
                     (fieldsToCreate[i].FieldLength > DBFFieldInfo.MaxTextFieldLength))
                     return false;
             }

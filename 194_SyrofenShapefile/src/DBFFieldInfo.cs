@@ -154,7 +154,7 @@ namespace Syrofen.Shapefile
                 case 'M': return DBFFieldType.Memo;
                 case 'Y': return DBFFieldType.Currency;
                 // Any type code not listed, including 'C', is read back as String.
-                default: return DBFFieldType.String;    // Current, Binary and OLE are all treated at text in this framework 
+                default: return DBFFieldType.Text;    // Current, Binary and OLE are all treated at text in this framework 
             }
         }
 

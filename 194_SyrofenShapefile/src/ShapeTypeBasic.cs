@@ -7,11 +7,9 @@ namespace Syrofen.Shapefile
 	public enum ShapeTypeBasic
 	{
 		Unknown,
-		None = Unknown,
 		NullShape,
 		Point,
 		Polyline,
-		PolyLine = Polyline,
 		Polygon,
 		MultiPoint,
 		MultiPatch

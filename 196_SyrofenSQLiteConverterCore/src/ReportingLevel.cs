@@ -8,7 +8,5 @@ namespace Syrofen.SQLiteConverter.Core
     EndUser,
     Developer,
 
-    // The level of the notifications that reach the user.
-    Default = EndUser
   }
 }

@@ -54,7 +54,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             FlowMasterParentForm parent = new FlowMasterParentForm(new FlowMasterParentFormModel(application));
             if (startUpFile != null)
                 parent.StartUpFile = startUpFile;
-            parent.StartApplication(ApplicationMode.ModelessDialog);
+            parent.StartApplication(ApplicationMode.Show);
             Pump();
             return parent;
         }
@@ -108,7 +108,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             form.HandleFileNew(null, null);
             ProjectExplorerTreeEditorModel tree = form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel;
             ITreeNodeModel root = Projects(form)[0];
-            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
             Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
             ITreeNodeModel folder = Array.Find(tree.GetChildTreeNodeModels(root), n => n.Type == (int)ProjectExplorerTreeNodeType.Folder);
             Assert.True(tree.AddElement(folder, (int)ProjectExplorerTreeNodeType.Folder));
@@ -139,7 +139,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
             ITreeNodeModel folder = tree.GetChildTreeNodeModels(root)[0];
             tree.SelectedNodeModel = folder;
-            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.CircularPipe);
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
             Assert.True(tree.SetLabel(worksheet, "Culvert"));
 
             // Save As (as the window's SaveAsFile does), then an edit saved by File Save.

@@ -37,7 +37,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             TestUnitPermission.Assert();
             IApplicationModel application = new FlowMasterApplicationModel(new object[0]);
             parent = new FlowMasterParentForm(new FlowMasterParentFormModel(application));
-            parent.StartApplication(ApplicationMode.ModelessDialog);
+            parent.StartApplication(ApplicationMode.Show);
             Pump();
         }
 
@@ -59,7 +59,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
         [Fact]
         public void CircularPipeSolvedForDischarge()
         {
-            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularPipe);
+            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularWorksheet);
 
             Enter(worksheet, "fdcRoughness", "0.013");
             Enter(worksheet, "fdcSlope", "0.010");
@@ -76,7 +76,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
         [Fact]
         public void TrapezoidalChannelSolvedForDepth()
         {
-            TrapezoidalWorksheetForm worksheet = Open<TrapezoidalWorksheetForm>(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+            TrapezoidalWorksheetForm worksheet = Open<TrapezoidalWorksheetForm>(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
 
             Choose(worksheet, "fdcSolveFor", (int)WorksheetSolveFor.NormalDepth);
             Enter(worksheet, "fdcRoughness", "0.013");
@@ -95,7 +95,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
         [Fact]
         public void GrateInletInSagSolvedForSpread()
         {
-            GrateInletInSagWorksheetForm worksheet = Open<GrateInletInSagWorksheetForm>(ProjectExplorerTreeNodeType.GrateInletInSag);
+            GrateInletInSagWorksheetForm worksheet = Open<GrateInletInSagWorksheetForm>(ProjectExplorerTreeNodeType.GrateInletInSagWorksheet);
 
             Choose(worksheet, "fdcGrateType", (int)Syrofen.Hydraulics.InletElements.GrateType.P50_MM);
             Enter(worksheet, "fdcDischarge", "4");
@@ -183,7 +183,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
         [Fact]
         public void EmptyRequiredFieldGivesTheMessage()
         {
-            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularPipe);
+            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularWorksheet);
 
             Enter(worksheet, "fdcRoughness", "0.013");
             Enter(worksheet, "fdcSlope", "0.010");
@@ -197,7 +197,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
 
         private CircularWorksheetForm CircularPipe()
         {
-            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularPipe);
+            CircularWorksheetForm worksheet = Open<CircularWorksheetForm>(ProjectExplorerTreeNodeType.CircularWorksheet);
             Enter(worksheet, "fdcRoughness", "0.013");
             Enter(worksheet, "fdcSlope", "0.010");
             Enter(worksheet, "fdcDepth", "1.00");

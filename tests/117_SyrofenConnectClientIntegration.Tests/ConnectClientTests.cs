@@ -18,7 +18,7 @@ namespace Syrofen.ConnectClientIntegration.Tests
 				bool isLoggedIn;
 				client.IsRunning(out isRunning);
 				Assert.True(isRunning);
-				Assert.Equal(EnumCONNECTClientErrorStatus.ClientError_NoError, client.IsLoggedIn(out isLoggedIn));
+				Assert.Equal(EnumCONNECTClientErrorStatus.Success, client.IsLoggedIn(out isLoggedIn));
 				Assert.False(isLoggedIn);
 
 				Assert.False(client.Logon("user", "password"));

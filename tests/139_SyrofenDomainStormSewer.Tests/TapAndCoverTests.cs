@@ -57,7 +57,7 @@ namespace Syrofen.Domain.StormSewer.Tests
             ConduitCoverCalculator calculator = new ConduitCoverCalculator(new MadeGround());
 
             // Cover to the crown: 2.4 at the start, 1.8 at 25 m, 2.2 at the end.
-            ConduitCoverData crown = calculator.GetConduitCoverData(7, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.CrownToGround);
+            ConduitCoverData crown = calculator.GetConduitCoverData(7, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeSoffit);
             Assert.Equal(1.8, crown.MinimumCover, 6);
             Assert.Equal(25.0, crown.MinimumCoverDistanceFromStart, 6);
             Assert.Equal(2.05, crown.AverageCover, 6);
@@ -65,7 +65,7 @@ namespace Syrofen.Domain.StormSewer.Tests
             ConduitCoverData top = calculator.GetConduitCoverData(7, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeTop);
             Assert.Equal(1.75, top.MinimumCover, 6);
 
-            Assert.Null(calculator.GetConduitCoverData(8, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.CrownToGround));
+            Assert.Null(calculator.GetConduitCoverData(8, 100.0, 99.0, 0.6, 0.05, MeasureCoverType.PipeSoffit));
         }
     }
 }

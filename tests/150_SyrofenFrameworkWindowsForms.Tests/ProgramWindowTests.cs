@@ -221,7 +221,7 @@ namespace Syrofen.Framework.Windows.Forms.Tests
             watchdog.Start();
 
             model.WindowOwner = form.Handle.ToInt32();
-            form.StartApplication(ApplicationMode.Gui);
+            form.StartApplication(ApplicationMode.Run);
             watchdog.Stop();
             watchdog.Dispose();
 

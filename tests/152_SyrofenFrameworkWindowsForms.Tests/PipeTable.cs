@@ -106,7 +106,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Tests
                 Pipes.Clear();
                 Pipes.AddRange(sorted);
             }
-            if (ItemsChanged != null) ItemsChanged(this, new ItemsChangedEventArgs(ItemChangeType.Updated, new ArrayList()));
+            if (ItemsChanged != null) ItemsChanged(this, new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             if (AfterSortAndFilter != null) AfterSortAndFilter(this, EventArgs.Empty);
         }
 

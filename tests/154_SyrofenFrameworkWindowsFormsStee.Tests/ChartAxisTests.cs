@@ -18,15 +18,15 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tests
         {
             TChart chart = new TChart();
 
-            global::Steema.TeeChart.Axis third = ChartControl.AxisFor(AxisType.CustomAxis3, chart.Chart);
-            global::Steema.TeeChart.Axis first = ChartControl.AxisFor(AxisType.VerticalAxis2, chart.Chart);
+            global::Steema.TeeChart.Axis third = ChartControl.AxisFor(AxisType.CustomLeftAxis3, chart.Chart);
+            global::Steema.TeeChart.Axis first = ChartControl.AxisFor(AxisType.CustomLeftAxis1, chart.Chart);
 
             Assert.Equal(3, chart.Axes.Custom.Count);
             Assert.Same(chart.Axes.Custom[2], third);
             Assert.Same(chart.Axes.Custom[0], first);
             Assert.False(third.Horizontal);
-            Assert.Same(chart.Axes.Bottom, ChartControl.AxisFor(AxisType.Bottom, chart.Chart));
-            Assert.Same(chart.Axes.Left, ChartControl.AxisFor(AxisType.VerticalAxis1, chart.Chart));
+            Assert.Same(chart.Axes.Bottom, ChartControl.AxisFor(AxisType.BottomAxis, chart.Chart));
+            Assert.Same(chart.Axes.Left, ChartControl.AxisFor(AxisType.LeftAxis, chart.Chart));
         }
 
         [Fact]

@@ -44,8 +44,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Tests
             GenericCollectionGraphModel graph = new GenericCollectionGraphModel(formatters, false);
             graph.GraphFieldDefinitions = new IGraphFieldDefinition[]
             {
-                new UnitizedGraphFieldDefinition(AxisType.Bottom, graph, time, formatters["time"]),
-                new UnitizedGraphFieldDefinition(AxisType.VerticalAxis1, graph, flow, formatters["flow"]),
+                new UnitizedGraphFieldDefinition(AxisType.BottomAxis, graph, time, formatters["time"]),
+                new UnitizedGraphFieldDefinition(AxisType.LeftAxis, graph, flow, formatters["flow"]),
             };
             graph.GraphSeriesModels.Add(new GraphSeriesModel(0, "Outfall flow", ChartType.Line, graph.GraphFieldDefinitions));
 

@@ -28,7 +28,7 @@ namespace Syrofen.LicensingFacade.Tests
             string logPath = Path.GetTempFileName();
             new Computer().LicenseLogPath = logPath;
 
-            using (License license = License.Default(new ProductRelease(ProductId.StormCAD, "10.00")))
+            using (License license = License.Default(new ProductRelease(ProductId.Bentley_StormCAD, "10.00")))
             {
                 Assert.Equal(LicenseStatus.NotEntitled, license.StartDesktop(true));
                 Assert.Equal(RunStatus.NotLicensedRead, license.RunStatus);
@@ -46,7 +46,7 @@ namespace Syrofen.LicensingFacade.Tests
         [Fact]
         public void DisposingALicenseTwiceFreesItOnce()
         {
-            License license = License.Default(new ProductRelease(ProductId.WaterGEMS, "10.00"));
+            License license = License.Default(new ProductRelease(ProductId.Bentley_WaterGEMS, "10.00"));
             license.Dispose();
             license.Dispose();
         }
@@ -54,9 +54,9 @@ namespace Syrofen.LicensingFacade.Tests
         [Fact]
         public void LabelComesFromTheStringTableOrTheId()
         {
-            Assert.Equal("StormCAD", new ProductRelease(ProductId.StormCAD, "10.00").Label);
+            Assert.Equal("StormCAD", new ProductRelease(ProductId.Bentley_StormCAD, "10.00").Label);
             Assert.Equal("Product 4711", new ProductRelease(4711, "10.00").Label);
-            Assert.Equal("Mine", new ProductRelease(ProductId.StormCAD, "Mine", "10.00").Label);
+            Assert.Equal("Mine", new ProductRelease(ProductId.Bentley_StormCAD, "Mine", "10.00").Label);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Syrofen.Mapping.Tests
                 Fake<IFeatureManager> drawing = new Fake<IFeatureManager>()
                     .On("ExecuteDrawingQuery", args => new HmIDCollection(new[] { second, first, second }));
                 DrawingQueryElementManager predefined = new DrawingQueryElementManager(QueryElementManagerType.Predefined, drawing.Object);
-                predefined.Add(new object[] { QueryNodeType.Query });
+                predefined.Add(new object[] { QueryNodeType.DrawingQuery });
                 DrawingQueryElement query = (DrawingQueryElement)predefined.ElementAt(0);
                 query.Id = 0;
                 query.DrawingQueryType = DrawingQueryType.OrphanedNodes;
@@ -34,7 +34,7 @@ namespace Syrofen.Mapping.Tests
                 ISelectionSetManager selectionSets = model.DataSet.SelectionSetManager;
                 int setID = selectionSets.Add();
                 IHmIDToObjectDictionary managers = new HmIDToObjectHashtable(3);
-                managers[QueryElementManagerType.PredefinedQueryElementsManager] = predefined;
+                managers[QueryElementManagerType.Predefined] = predefined;
                 QuerySetElement querySet = new QuerySetElement(managers);
                 querySet.SelectionSetId = setID;
                 querySet.QueryElements.Add(query);

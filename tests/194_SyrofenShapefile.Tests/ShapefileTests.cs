@@ -24,7 +24,7 @@ namespace Syrofen.Shapefile.Tests
 
 		private static DBFFieldInfo[] Fields()
 		{
-			DBFFieldInfo label = new DBFFieldInfo("LABEL", DBFFieldType.String);
+			DBFFieldInfo label = new DBFFieldInfo("LABEL", DBFFieldType.Text);
 			label.FieldLength = 20;
 			return new DBFFieldInfo[] { new DBFFieldInfo("ID", DBFFieldType.Numeric), label, new DBFFieldInfo("ELEV", DBFFieldType.Float) };
 		}
@@ -68,7 +68,7 @@ namespace Syrofen.Shapefile.Tests
 			DBFFieldInfo label = new DBFFieldInfo("ConduitLabel", DBFFieldType.Text);
 			label.FieldLength = 30;
 			SnapshotDataSourceWriter writer = new SnapshotDataSourceWriter();
-			Assert.True(writer.CreateDataFile(fileName, new DBFFieldInfo[] { new DBFFieldInfo("ID", DBFFieldType.Integer), label }, true, ShapeType.Polyline));
+			Assert.True(writer.CreateDataFile(fileName, new DBFFieldInfo[] { new DBFFieldInfo("ID", DBFFieldType.Numeric), label }, true, ShapeType.Polyline));
 			Assert.True(writer.AddRecordBegin());
 			writer.WriteFieldData(7, "ID");
 			writer.WriteFieldData("CO-7", "ConduitLabel");

@@ -148,7 +148,7 @@ namespace Syrofen.UserDataExtensions.Tests
                     });
                 };
                 timer.Start();
-                editor.StartApplication(new ApplicationContextBase(ApplicationMode.BatchConsole, false));
+                editor.StartApplication(new ApplicationContextBase(ApplicationMode.ShowDialog, false));
                 timer.Dispose();
 
                 Assert.Null(failure);

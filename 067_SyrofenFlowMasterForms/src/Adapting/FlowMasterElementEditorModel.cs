@@ -538,7 +538,7 @@ namespace Syrofen.FlowMaster.Adapting
 			{
 				ArrayList indices = new ArrayList();
 				indices.Add(Position);
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, indices));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, indices));
 				return;
 			}
 			base.HandleElementsChanged(asender, e);

@@ -106,7 +106,7 @@ namespace Syrofen.FlowMaster.Forms.Components
             ProjectExplorerTreeNodeType currentNodeType = (ProjectExplorerTreeNodeType)amodel.Type;
             switch (currentNodeType)
             {
-                case ProjectExplorerTreeNodeType.RectangularElement:
+                case ProjectExplorerTreeNodeType.RectangularWorksheet:
                     // Every case follows the same steps: look up the position, create the form
                     // model, hand it out through formModel, set the position, then build the form.
                     // Only some types also receive an EngineeringLibrarySelector.
@@ -119,7 +119,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new RectangularWorksheetForm(r, iElementID, amodel);
                     break;
 
-               case ProjectExplorerTreeNodeType.TriangularElement:
+               case ProjectExplorerTreeNodeType.TriangularWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).TriangularWorksheetElementManager.ElementPosition(iElementID);
                     TriangularWorksheetEditorFormModel tri = new TriangularWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = tri;
@@ -129,7 +129,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new TriangularWorksheetForm(tri, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.TrapezoidalElement:
+                case ProjectExplorerTreeNodeType.TrapezoidalWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).TrapezoidalWorksheetElementManager.ElementPosition(iElementID);
                     TrapezoidalWorksheetEditorFormModel trap = new TrapezoidalWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = trap;
@@ -139,7 +139,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new TrapezoidalWorksheetForm(trap, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CircularElement:
+                case ProjectExplorerTreeNodeType.CircularWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CircularWorksheetElementManager.ElementPosition(iElementID);
                     CircularWorksheetEditorFormModel cir = new CircularWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = cir;
@@ -149,7 +149,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CircularWorksheetForm(cir, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.PressurePipeElement:
+                case ProjectExplorerTreeNodeType.PressurePipeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).PressurePipeWorksheetElementManager.ElementPosition(iElementID);
                     PressurePipeWorksheetEditorFormModel p = new PressurePipeWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = p;
@@ -161,7 +161,7 @@ namespace Syrofen.FlowMaster.Forms.Components
 
                 // This type, like the orifice, weir, sag ditch and sag slot types below, is given
                 // no EngineeringLibrarySelector.
-                case ProjectExplorerTreeNodeType.IrregularElement:
+                case ProjectExplorerTreeNodeType.IrregularWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).IrregularWorksheetElementManager.ElementPosition(iElementID);
                     IrregularWorksheetEditorFormModel irregular = new IrregularWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = irregular;
@@ -170,7 +170,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new IrregularWorksheetForm(irregular, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.GutterElement:
+                case ProjectExplorerTreeNodeType.GutterWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).GutterWorksheetElementManager.ElementPosition(iElementID);
                     GutterWorksheetEditorFormModel gutter = new GutterWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = gutter;
@@ -180,7 +180,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new GutterWorksheetForm(gutter, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.GenericOrificeElement:
+                case ProjectExplorerTreeNodeType.GenericOrificeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).GenericOrificeWorksheetElementManager.ElementPosition(iElementID);
                     GenericOrificeWorksheetEditorFormModel gwf = new GenericOrificeWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = gwf;
@@ -189,7 +189,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new GenericOrificeWorksheetForm(gwf, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CircularOrificeElement:
+                case ProjectExplorerTreeNodeType.CircularOrificeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CircularOrificeWorksheetElementManager.ElementPosition(iElementID);
                     CircularOrificeWorksheetEditorFormModel cof = new CircularOrificeWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = cof;
@@ -198,7 +198,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CircularOrificeWorksheetForm(cof, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.RectangularOrificeElement:
+                case ProjectExplorerTreeNodeType.RectangularOrificeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).RectangularOrificeWorksheetElementManager.ElementPosition(iElementID);
                     RectangularOrificeWorksheetEditorFormModel rof = new RectangularOrificeWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = rof;
@@ -207,7 +207,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new RectangularOrificeWorksheetForm(rof, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.RectangularWeirElement:
+                case ProjectExplorerTreeNodeType.RectangularWeirWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).RectangularWeirWorksheetElementManager.ElementPosition(iElementID);
                     RectangularWeirWorksheetEditorFormModel wf = new RectangularWeirWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = wf;
@@ -216,7 +216,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new RectangularWeirWorksheetForm(wf, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.VNotchWeirElement:
+                case ProjectExplorerTreeNodeType.VNotchWeirWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).VNotchWeirWorksheetElementManager.ElementPosition(iElementID);
                     VNotchWeirWorksheetEditorFormModel vwf = new VNotchWeirWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = vwf;
@@ -225,7 +225,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new VNotchWeirWorksheetForm(vwf, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CipollettiWeirElement:
+                case ProjectExplorerTreeNodeType.CipollettiWeirWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CipollettiWeirWorksheetElementManager.ElementPosition(iElementID);
                     CipollettiWeirWorksheetEditorFormModel cwf = new CipollettiWeirWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = cwf;
@@ -234,7 +234,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CipollettiWeirWorksheetForm(cwf, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.GenericWeirElement:
+                case ProjectExplorerTreeNodeType.GenericWeirWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).GenericWeirWorksheetElementManager.ElementPosition(iElementID);
                     GenericWeirWorksheetEditorFormModel gwwf = new GenericWeirWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = gwwf;
@@ -243,7 +243,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new GenericWeirWorksheetForm(gwwf, iElementID, amodel);
                     break;                    
                     
-                case ProjectExplorerTreeNodeType.BroadCrestedWeirElement:
+                case ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).BroadCrestedWeirWorksheetElementManager.ElementPosition(iElementID);
                     BroadCrestedWeirWorksheetEditorFormModel bwf = new BroadCrestedWeirWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = bwf;
@@ -252,7 +252,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new BroadCrestedWeirWorksheetForm(bwf, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CombinationInletInSagElement:
+                case ProjectExplorerTreeNodeType.CombinationInletInSagWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CombinationInletInSagWorksheetElementManager.ElementPosition(iElementID);
                     CombinationInletInSagEditorFormModel combo = new CombinationInletInSagEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = combo;
@@ -261,7 +261,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CombinationInletInSagWorksheetForm(combo, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CombinationInletOnGradeElement:
+                case ProjectExplorerTreeNodeType.CombinationInletOnGradeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CombinationInletOnGradeWorksheetElementManager.ElementPosition(iElementID);
                     CombinationInletOnGradeEditorFormModel combo2 = new CombinationInletOnGradeEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = combo2;
@@ -271,7 +271,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CombinationInletOnGradeWorksheetForm(combo2, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CurbInletInSagElement:
+                case ProjectExplorerTreeNodeType.CurbInletInSagWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CurbInletInSagWorksheetElementManager.ElementPosition(iElementID);
                     CurbInletInSagEditorFormModel curb = new CurbInletInSagEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = curb;
@@ -281,7 +281,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CurbInletInSagWorksheetForm(curb, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.CurbInletOnGradeElement:
+                case ProjectExplorerTreeNodeType.CurbInletOnGradeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).CurbInletOnGradeWorksheetElementManager.ElementPosition(iElementID);
                     CurbInletOnGradeEditorFormModel curb2 = new CurbInletOnGradeEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = curb2;
@@ -291,7 +291,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new CurbInletOnGradeWorksheetForm(curb2, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.DitchInletInSagElement:
+                case ProjectExplorerTreeNodeType.DitchInletInSagWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).DitchInletInSagWorksheetElementManager.ElementPosition(iElementID);
                     DitchInletInSagEditorFormModel dif = new DitchInletInSagEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = dif;
@@ -300,7 +300,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new DitchInletInSagWorksheetForm(dif, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.DitchInletOnGradeElement:
+                case ProjectExplorerTreeNodeType.DitchInletOnGradeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).DitchInletOnGradeWorksheetElementManager.ElementPosition(iElementID);
                     DitchInletOnGradeEditorFormModel dif2 = new DitchInletOnGradeEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = dif2;
@@ -310,7 +310,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new DitchInletOnGradeWorksheetForm(dif2, iElementID, amodel);
                     break;
                     
-				case ProjectExplorerTreeNodeType.GrateInletInSagElement:
+				case ProjectExplorerTreeNodeType.GrateInletInSagWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).GrateInletInSagWorksheetElementManager.ElementPosition(iElementID);
                     GrateInletInSagEditorFormModel grate = new GrateInletInSagEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = grate;
@@ -320,7 +320,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new GrateInletInSagWorksheetForm(grate, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.GrateInletOnGradeElement:
+                case ProjectExplorerTreeNodeType.GrateInletOnGradeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).GrateInletOnGradeWorksheetElementManager.ElementPosition(iElementID);
                     GrateInletOnGradeEditorFormModel grate2 = new GrateInletOnGradeEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = grate2;
@@ -330,7 +330,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new GrateInletOnGradeWorksheetForm(grate2, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.SlotInletInSagElement:
+                case ProjectExplorerTreeNodeType.SlotInletInSagWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).SlotInletInSagWorksheetElementManager.ElementPosition(iElementID);
                     SlotInletInSagEditorFormModel slot = new SlotInletInSagEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = slot;
@@ -339,7 +339,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new SlotInletInSagWorksheetForm(slot, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.SlotInletOnGradeElement:
+                case ProjectExplorerTreeNodeType.SlotInletOnGradeWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).SlotInletOnGradeWorksheetElementManager.ElementPosition(iElementID);
                     SlotInletOnGradeEditorFormModel slot2 = new SlotInletOnGradeEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = slot2;
@@ -349,7 +349,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new SlotInletOnGradeWorksheetForm(slot2, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.BoxElement:
+                case ProjectExplorerTreeNodeType.BoxSectionWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).BoxWorksheetElementManager.ElementPosition(iElementID);
                     BoxWorksheetEditorFormModel box = new BoxWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = box;
@@ -359,7 +359,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new BoxSectionWorksheetForm(box, iElementID, amodel);
                      break;
 
-                case ProjectExplorerTreeNodeType.EllipseWorksheetElement:
+                case ProjectExplorerTreeNodeType.EllipseSectionWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).EllipseWorksheetElementManager.ElementPosition(iElementID);
                     EllipseWorksheetEditorFormModel ws = new EllipseWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = ws;
@@ -369,7 +369,7 @@ namespace Syrofen.FlowMaster.Forms.Components
                     worksheetForm = new EllipseSectionWorksheetForm(ws, iElementID, amodel);
                     break;
 
-                case ProjectExplorerTreeNodeType.ParabolicElement:
+                case ProjectExplorerTreeNodeType.ParabolicWorksheet:
                     position = ((FlowMasterProject)tempTreeEditorModel.ProjectApplicationModel.ProjectManager.CurrentProject).ParabolicWorksheetElementManager.ElementPosition(iElementID);
                     ParabolicWorksheetEditorFormModel par = new ParabolicWorksheetEditorFormModel(tempTreeEditorModel.ProjectApplicationModel);
                     formModel = par;

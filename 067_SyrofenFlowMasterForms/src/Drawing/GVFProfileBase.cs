@@ -27,7 +27,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
         protected ArrayList m_FlowLines;
         protected bool m_IsReversed = false;
         protected bool m_StartsFromEnd = false;
-        protected GVFBackwater m_Direction = GVFBackwater.Downstream;
+        protected GVFBackwater m_Direction = GVFBackwater.Backwater;
         protected float m_TopMost = 0;
 
         protected ArrayList m_ProfilePoints = null;
@@ -109,7 +109,7 @@ namespace Syrofen.FlowMaster.Forms.Drawing
                 // Places the start indicator. With downstream not reversed, or upstream reversed,
                 // it goes at the last segment's end when m_StartsFromEnd is set, otherwise at the
                 // first segment's start. The other two combinations swap these ends.
-                if ( ( ( m_Direction == GVFBackwater.Downstream ) && ( !m_IsReversed ) ) || ( ( m_Direction == GVFBackwater.Upstream ) && ( m_IsReversed ) ) )
+                if ( ( ( m_Direction == GVFBackwater.Backwater ) && ( !m_IsReversed ) ) || ( ( m_Direction == GVFBackwater.Frontwater ) && ( m_IsReversed ) ) )
                 {
                     if ( m_StartsFromEnd )
                     {

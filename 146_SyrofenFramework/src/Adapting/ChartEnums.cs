@@ -40,8 +40,6 @@ namespace Syrofen.Framework.Adapting
 		/// </summary>
 		Auto,
 
-		// Other names the callers use for the members above.
-		Default = Line, Time_Series = Line, XY = Scatter
 	}
 	
 	/// <summary>
@@ -52,8 +50,6 @@ namespace Syrofen.Framework.Adapting
 	{
 		Argb,
 		KnownColor,
-		DrawingColor, Value = Argb, Known = KnownColor, ARGB = Argb, None,
-		// Other names the mapping part (173) uses.
-		Color = Argb, ColorAndName = KnownColor
+		DrawingColor,
 	}
 }

@@ -269,7 +269,7 @@ namespace Syrofen.Framework.Adapting
             ItemChangeType le = e.ItemChangeType;
 
             // Other change types, such as position moves, do not mark the field dirty.
-            if (le == ItemChangeType.Add || le == ItemChangeType.Delete || le == ItemChangeType.Update)
+            if (le == ItemChangeType.ItemsAdded || le == ItemChangeType.ItemsRemoved || le == ItemChangeType.ItemsModified)
             {
                 EditStatus = EditStatus.Modified;
             }

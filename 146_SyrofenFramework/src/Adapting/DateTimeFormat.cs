@@ -4,6 +4,6 @@ namespace Syrofen.Framework.Adapting
 	{
 		Date,
 		Time,
-		Custom, Short = Date, ShortDate = Date, ShortTime = Time, ShortDateFormat = Date, ShortTimeFormat = Time, CustomFormat = Custom, Default = Date
+		Custom,
 	}
 }

@@ -18,9 +18,8 @@ namespace Syrofen.Framework.Adapting
         ImageChanged,
         All,
         ExpandedChanged,
-        ContentLabeling = Reset, Element = Reset, Labeling = LabelChanged, Label = LabelChanged, Checkbox = CheckChanged, CheckedChanged = CheckChanged, Image = ImageChanged, Expansion = ExpandedChanged, TextFontForeground = All, TreeNodeAdded = Reset, TreeNodeChanged = LabelChanged, TreeNodeExpanded = ExpandedChanged, Expanded = ExpandedChanged, TreeNodeRefreshed = Reset,
         // Other names the mapping part (173) uses.
-        ChildrenRemovedOrAdded = Reset, TreeNodeLabelOrImageIndex = LabelChanged, Other = All, ForAllNodesToLevel = 20, ForAllNodesToBottom = 21
+        ForAllNodesToLevel = 20, ForAllNodesToBottom = 21
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

@@ -10,8 +10,6 @@ namespace Syrofen.Framework.Adapting
         CheckChanged = 0x01,
         ImageChanged = 0x02,
         LabelChanged = 0x04,
-        FieldsChanged = 0x08, Checked = CheckChanged, Image = ImageChanged, Label = LabelChanged, SubItem = FieldsChanged,
-        // Other names the mapping part (173) uses.
-        RowImage = ImageChanged, Text = LabelChanged
+        FieldsChanged = 0x08,
     }
 }

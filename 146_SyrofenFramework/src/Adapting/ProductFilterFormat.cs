@@ -13,6 +13,5 @@ namespace Syrofen.Framework.Adapting
         [Description("Current Product")]
         CurrentProduct,
 
-        Native = ActiveSolver
     }
 }

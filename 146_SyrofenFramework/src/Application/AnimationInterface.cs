@@ -17,7 +17,7 @@ namespace Syrofen.Framework.Application
 		/// </summary>
 		Play,
 		Pause,
-		Reverse, Playing = Play, Paused = Pause, PlayingBack = Reverse, Stopped = Pause, Forward = Play, Revers = Reverse,
+		Reverse,
 	}
 
 	/// <summary>
@@ -30,6 +30,6 @@ namespace Syrofen.Framework.Application
         /// </summary>
         Normal,
         Loop,
-        Rocker, PlayAndStop = Normal, PlayContinuous = Loop, StayAtEnd = Normal, NoLoop = Normal, BeginningAgain = Loop,
+        Rocker,
 	}
 }

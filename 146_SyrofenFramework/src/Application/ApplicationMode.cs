@@ -8,6 +8,5 @@ namespace Syrofen.Framework.Application
         Run,
         Show,
         ShowDialog,
-        Windowed = Run, Gui = Run, Normal = Run, ModelessDialog = Show, ModalDialog = ShowDialog, BatchConsole = ShowDialog
     }
 }

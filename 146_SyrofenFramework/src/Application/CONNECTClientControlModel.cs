@@ -84,7 +84,7 @@ namespace Syrofen.Framework.Application
 
             EnumCONNECTClientErrorStatus status = CONNECTClient.IsRunning(out isRunning);
 
-            if (EnumCONNECTClientErrorStatus.ClientError_NoError != status)
+            if (EnumCONNECTClientErrorStatus.Success != status)
             {
                 // Each warning nests a second localised string: the key for the client's error
                 // status is resolved and passed as the argument of the outer message.
@@ -100,7 +100,7 @@ namespace Syrofen.Framework.Application
 
             status = CONNECTClient.StartClientApp(minimizeOnStartup);
 
-            if (EnumCONNECTClientErrorStatus.ClientError_NoError != status)
+            if (EnumCONNECTClientErrorStatus.Success != status)
             {
                 ShowWarning(messageHandler, TextManager.Current["CONNECTClientControlModel_StartClientAppFailed", TextManager.Current[ConnectClient.GetResourceStringKeyForErrorStatus(status)]]);
                 return false;
@@ -133,7 +133,7 @@ namespace Syrofen.Framework.Application
                         
                     // A user cancel is not treated as an error and shows no warning. The client is
                     // refreshed in either case.
-                    if (EnumCONNECTClientErrorStatus.ClientError_NoError != status &&
+                    if (EnumCONNECTClientErrorStatus.Success != status &&
                         EnumCONNECTClientErrorStatus.ClientError_UserCancel != status)                    
                     {
                         ShowWarning(messageHandler, TextManager.Current["CONNECTClientControlModel_ShowLoginWindowFailed", TextManager.Current[ConnectClient.GetResourceStringKeyForErrorStatus(status)]]);
@@ -166,7 +166,7 @@ namespace Syrofen.Framework.Application
                 {
                     EnumCONNECTClientErrorStatus status = CONNECTClient.DisplayUI();
    
-                    if (EnumCONNECTClientErrorStatus.ClientError_NoError != status)
+                    if (EnumCONNECTClientErrorStatus.Success != status)
                     {
                         ShowWarning(messageHandler, TextManager.Current["CONNECTClientControlModel_DisplayUIFailed", TextManager.Current[ConnectClient.GetResourceStringKeyForErrorStatus(status)]]);
                     }
@@ -316,7 +316,7 @@ namespace Syrofen.Framework.Application
         {
             EnumCONNECTClientErrorStatus status = CONNECTClient.IsLoggedIn(out isLoggedIn);
 
-            if (EnumCONNECTClientErrorStatus.ClientError_NoError != status)
+            if (EnumCONNECTClientErrorStatus.Success != status)
             {
                 ShowWarning(messageHandler, TextManager.Current["CONNECTClientControlModel_IsLoggedInFailed", TextManager.Current[ConnectClient.GetResourceStringKeyForErrorStatus(status)]]);
                 return false;
@@ -334,7 +334,7 @@ namespace Syrofen.Framework.Application
         {
             EnumCONNECTClientErrorStatus status = CONNECTClient.LogOff();
 
-            if (EnumCONNECTClientErrorStatus.ClientError_NoError != status)
+            if (EnumCONNECTClientErrorStatus.Success != status)
             {
                 ShowWarning(messageHandler, TextManager.Current["CONNECTClientControlModel_LogOffFailed", TextManager.Current[ConnectClient.GetResourceStringKeyForErrorStatus(status)]]);
                 return false;

@@ -562,11 +562,8 @@ namespace Syrofen.Framework.Application
 
         AlertEmailsSetup,            // 289
 
-        ShowAboutBox = AboutBox, SaveCurrentProjectWiseServerVersion = SaveAndUpdateProjectWiseServerCopy, ProjectOptions = ProjectProperties,
         // Other names the mapping part (173) uses.
         DomainElementTypeFlexTable = 290, QueryTool = 291,
-        // Another name the mapping part's Support folder (173) uses: the user data extensions manager.
-        ShowModelingElementUserDataManager = UserDataExtensions
 
     };
 

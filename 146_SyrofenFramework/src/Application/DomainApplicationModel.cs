@@ -198,11 +198,11 @@ namespace Syrofen.Framework.Application
             // effect.
             switch (adecea.ElementChangeType)
             {
-                case ElementChangeType.Modified:
-                case ElementChangeType.Added:
-                case ElementChangeType.Deleted:
-                case ElementChangeType.Reset:
-                case ElementChangeType.Refreshed:
+                case ElementChangeType.ElementsModified:
+                case ElementChangeType.ElementsAdded:
+                case ElementChangeType.ElementsRemoved:
+                case ElementChangeType.ElementsReset:
+                case ElementChangeType.Refresh:
                     break;
                 default:
                     return;
@@ -224,10 +224,10 @@ namespace Syrofen.Framework.Application
             // elements also recheck whether elements of that type are available.
             switch (adecea.ElementChangeType)
             {
-                case ElementChangeType.Added:
-                case ElementChangeType.Deleted:
-                case ElementChangeType.Reset:
-                case ElementChangeType.Refreshed:
+                case ElementChangeType.ElementsAdded:
+                case ElementChangeType.ElementsRemoved:
+                case ElementChangeType.ElementsReset:
+                case ElementChangeType.Refresh:
                     CheckDomainElementAvailabilityStatus(adecea.ElementTypeID, adecea.Project);
                     break;
             }

@@ -7,7 +7,5 @@ namespace Syrofen.Framework.Application
 	{
 		GIS,
         ACAD,
-        // Other names the mapping part (173) uses.
-        Vector = GIS, Metric = ACAD
 	}
 }

@@ -204,7 +204,7 @@ namespace Syrofen.Framework.Application
                 CustomResultFileLocationFormat = xmlreadstream.ReadStringAttribute("CustomResultFileLocationFormat", CustomResultFileLocationFormatDefault);
                 // The attribute name is spelled as it is in saved files; changing it would stop
                 // older files from loading this value.
-                ProductFilterFormat = (ProductFilterFormat)xmlreadstream.ReadIntAttribute("ProdutFitlerFormat", (int)ProductFilterFormat.Native);
+                ProductFilterFormat = (ProductFilterFormat)xmlreadstream.ReadIntAttribute("ProdutFitlerFormat", (int)ProductFilterFormat.ActiveSolver);
             }
         }
 

@@ -21,7 +21,5 @@ namespace Syrofen.Framework.Application
         AlwaysPrompt = 2,
         PromptOnceOlderModels = 3,
 
-        // Other names the change tracking prompt uses for the members above.
-        EnableChangeTracking = Track, DisableChangeTracking = DoNotTrack, PromptUser = AlwaysPrompt, PromptUserOnce = PromptOnceOlderModels
     }
 }

@@ -20,8 +20,6 @@ namespace Syrofen.Framework.EditorModel
 		InheritedAlternative,
 		AlternativeType,
 
-		// Other names the alternatives tree uses for the members above.
-		ActiveInheritedAlternative = CurrentAlternative, ImportedAlternative = InheritedAlternative
 	}
 	/// <summary>
 	/// Implicit values: Active is 0, NonActive 1 and Folder 2.
@@ -40,8 +38,6 @@ namespace Syrofen.Framework.EditorModel
 		AlternativeType,
 		Alternative,
 
-		// Other names the callers use for the members above.
-		Type = AlternativeType, Element = Alternative
 	}
 	/// <summary>
 	/// The engine node is numbered 0 and the options node 1.
@@ -51,7 +47,5 @@ namespace Syrofen.Framework.EditorModel
 		NumericalEngine,
 		CalculationOptions,
 
-		// Another name a caller uses for the engine (root) node.
-		RootCalculationOptions = NumericalEngine
 	}
 }

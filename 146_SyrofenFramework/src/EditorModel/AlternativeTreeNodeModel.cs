@@ -12,7 +12,7 @@ namespace Syrofen.Framework.EditorModel
 	{
 		private int alternativetypeid=-1;
 		public AlternativeTreeNodeModel (int identifier,int alternativetypeid)
-			: base((int)AlternativesNodeType.Element, identifier)
+			: base((int)AlternativesNodeType.Alternative, identifier)
 		{
 			this.alternativetypeid = alternativetypeid;
 		}

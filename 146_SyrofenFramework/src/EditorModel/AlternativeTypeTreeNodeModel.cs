@@ -12,7 +12,7 @@ namespace Syrofen.Framework.EditorModel
 		private int index;
 
 		public AlternativeTypeTreeNodeModel(int identifier, int index)
-			: base((int)AlternativesNodeType.Type, identifier)
+			: base((int)AlternativesNodeType.AlternativeType, identifier)
 		{
 			this.index = index;
 		}

@@ -290,15 +290,15 @@ namespace Syrofen.Framework.EditorModel
 						// gets the imported icon, and the active one gets the active icon.
 						if (Scenario.AlternativeID(this.AlternativeManager.AlternativeType().Id) != ((int)anodeModel.Identifier))
 						{
-							return (int)AlternativesImageIndex.ImportedAlternative;
+							return (int)AlternativesImageIndex.InheritedAlternative;
 						}
 						else if (Scenario.AlternativeID(AlternativeManager.AlternativeType().Id) == ((int)anodeModel.Identifier))
 						{
-							return (int)AlternativesImageIndex.ActiveInheritedAlternative;
+							return (int)AlternativesImageIndex.CurrentAlternative;
 						}
 						else
 						{
-							return (int)AlternativesImageIndex.ImportedAlternative;
+							return (int)AlternativesImageIndex.InheritedAlternative;
 						}
 					}
 					else
@@ -307,21 +307,21 @@ namespace Syrofen.Framework.EditorModel
 						// whether the scenario holds its own alternative for this type.
 						if (Scenario.AlternativeID(this.AlternativeManager.AlternativeType().Id) != ((int)anodeModel.Identifier) && Scenario.IsAlternativeLocal(AlternativeManager.AlternativeType().Id))
 						{
-							return (int)AlternativesImageIndex.ImportedAlternative;
+							return (int)AlternativesImageIndex.InheritedAlternative;
 						}
 						else if (Scenario.AlternativeID(AlternativeManager.AlternativeType().Id) == ((int)anodeModel.Identifier))
 						{
-							return (int)AlternativesImageIndex.ActiveInheritedAlternative;
+							return (int)AlternativesImageIndex.CurrentAlternative;
 						}
 						else
 						{
-							return (int)AlternativesImageIndex.ImportedAlternative;
+							return (int)AlternativesImageIndex.InheritedAlternative;
 						}
 					}
 				}
 				default:
 				{
-					return (int)AlternativesImageIndex.ImportedAlternative;
+					return (int)AlternativesImageIndex.InheritedAlternative;
 				}
 			}
 		}

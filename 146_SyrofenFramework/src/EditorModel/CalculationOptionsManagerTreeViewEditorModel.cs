@@ -162,7 +162,7 @@ namespace Syrofen.Framework.EditorModel
             // Add is offered only on engine root nodes. A null parent is not checked here and
             // fails on the Type access.
             CalculationOptionsTreeNodeModelBase parent = (CalculationOptionsTreeNodeModelBase)aparentNodeModelOrNull;
-            if (parent.Type == (int)CalculationOptionsNodeType.RootCalculationOptions)
+            if (parent.Type == (int)CalculationOptionsNodeType.NumericalEngine)
             {
                 return new CommandItem(TextManager.Current["Add"], new SimpleCommand(HandleAddElement));
             }

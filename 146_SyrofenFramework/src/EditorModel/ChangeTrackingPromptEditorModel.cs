@@ -56,7 +56,7 @@ namespace Syrofen.Framework.EditorModel
 
             // The stored value is the integer of a ChangeTrackingOptions member, defaulting to
             // PromptUser.
-            attributeDefinition = new DisconnectedAttributeDefinition("DefaultChangeTrackingNewProject", typeof(int), String.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "DefaultChangeTrackingNewProjectLabel", String.Empty, String.Empty, (int)ChangeTrackingOptions.PromptUser);
+            attributeDefinition = new DisconnectedAttributeDefinition("DefaultChangeTrackingNewProject", typeof(int), String.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "DefaultChangeTrackingNewProjectLabel", String.Empty, String.Empty, (int)ChangeTrackingOptions.AlwaysPrompt);
             field = new ObjectAttributeModel(attributeDefinition, Element, "DefaultChangeTrackingNewProject");
             // The choice settings are applied to the definition just added, found as the last one
             // in the list.
@@ -68,7 +68,7 @@ namespace Syrofen.Framework.EditorModel
             ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoicesDelegate = GetNewPromptChangeTrackingChoices;
 
 
-            attributeDefinition = new DisconnectedAttributeDefinition("DefaultChangeTrackingOpenProject", typeof(int), String.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "DefaultChangeTrackingOpenProjectLabel", String.Empty, String.Empty, (int)ChangeTrackingOptions.PromptUser);
+            attributeDefinition = new DisconnectedAttributeDefinition("DefaultChangeTrackingOpenProject", typeof(int), String.Empty, Unit.None, ChoiceValidaterFactory.Current.None(), "DefaultChangeTrackingOpenProjectLabel", String.Empty, String.Empty, (int)ChangeTrackingOptions.AlwaysPrompt);
             field = new ObjectAttributeModel(attributeDefinition, Element, "DefaultChangeTrackingOpenProject");
             FieldDefinitions.Add(new ChoiceFieldDefinition(this, field, field.Name));
             ((ChoiceFieldDefinition)FieldDefinitions[FieldDefinitions.Count - 1]).ChoiceDisplayMember = "Key";
@@ -113,9 +113,9 @@ namespace Syrofen.Framework.EditorModel
         IList GetNewPromptChangeTrackingChoices(IFieldDefinition aifd, Int32 aintIdOrPosition)
         {
             ArrayList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.Key));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.Key));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Prompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Track"], (int)ChangeTrackingOptions.Track, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DoNotTrack, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NewProjectChangeTracking_Prompt"], (int)ChangeTrackingOptions.AlwaysPrompt, DictionaryEntryExStringType.Key));
             // Choices are sorted by their localized text, so their order varies with language; the
             // value member keeps the stored integer unaffected.
             choices.Sort(new StringKeyDictionaryEntryExComparer());
@@ -127,10 +127,10 @@ namespace Syrofen.Framework.EditorModel
         IList GetOpenPromptChangeTrackingChoices(IFieldDefinition aifd, Int32 aintIdOrPosition)
         {
             ArrayList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_Track"], (int)ChangeTrackingOptions.EnableChangeTracking, DictionaryEntryExStringType.Key));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DisableChangeTracking, DictionaryEntryExStringType.Key));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_AlwaysPrompt"], (int)ChangeTrackingOptions.PromptUser, DictionaryEntryExStringType.Key));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_PromptOnce"], (int)ChangeTrackingOptions.PromptUserOnce, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_Track"], (int)ChangeTrackingOptions.Track, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_DoNotTrack"], (int)ChangeTrackingOptions.DoNotTrack, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_AlwaysPrompt"], (int)ChangeTrackingOptions.AlwaysPrompt, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["OpenProjectChangeTracking_PromptOnce"], (int)ChangeTrackingOptions.PromptOnceOlderModels, DictionaryEntryExStringType.Key));
             choices.Sort(new StringKeyDictionaryEntryExComparer());
 
             return choices;

@@ -901,7 +901,7 @@ namespace Syrofen.Framework.Application
 				Syrofen.ConnectClientIntegration.EnumCONNECTClientErrorStatus stat;
 				bool bIsLoggedIn;
 				stat = cClient.IsLoggedIn(out bIsLoggedIn);
-				if (stat == Syrofen.ConnectClientIntegration.EnumCONNECTClientErrorStatus.ecceSuccess)
+				if (stat == Syrofen.ConnectClientIntegration.EnumCONNECTClientErrorStatus.Success)
 				{
 					if (bIsLoggedIn)
 					{

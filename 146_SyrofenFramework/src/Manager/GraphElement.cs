@@ -869,7 +869,7 @@ namespace Syrofen.Framework.Manager
 		/// </summary>
 		public void ReadChartType(IStorageXmlReadStream aisxws)
 		{
-			m_chartType = (Syrofen.Framework.Adapting.ChartType)(aisxws.ReadIntAttribute("ChartType", (int)Syrofen.Framework.Adapting.ChartType.Default));
+			m_chartType = (Syrofen.Framework.Adapting.ChartType)(aisxws.ReadIntAttribute("ChartType", (int)Syrofen.Framework.Adapting.ChartType.Line));
 		}
 
 		/// <summary>
@@ -1229,7 +1229,7 @@ namespace Syrofen.Framework.Manager
 		private bool							m_InitialFieldsTreeCollapsedState = true;
 
 
-		private Syrofen.Framework.Adapting.ChartType m_chartType = Syrofen.Framework.Adapting.ChartType.Default;
+		private Syrofen.Framework.Adapting.ChartType m_chartType = Syrofen.Framework.Adapting.ChartType.Line;
         private GraphTreeNodeType m_graphTreeNodeType = GraphTreeNodeType.Graph;
         private int m_intParentId = -1;
         private bool m_boolExpanded;

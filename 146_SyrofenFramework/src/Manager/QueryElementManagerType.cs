@@ -10,9 +10,5 @@ namespace Syrofen.Framework.Manager
         Shared = 1,
         Predefined = 2,
         Combined = Predefined + 1,
-        // Other names the mapping part (173) uses.
-        ProjectQuery = Project, ProjectQueryManager = Project, ProjectQueryElementsManager = Project, SharedQuery = Shared, SharedQueryManager = Shared, SharedQueryElementsManager = Shared, PredefinedQuery = Predefined, PredefinedQueryManager = Predefined, PredefinedQueryElementsManager = Predefined,
-        // Another name the mapping part's Support folder (173) uses: the manager of the predefined drawing queries.
-        SpatialValueQuery = Predefined
     }
 }

@@ -11,9 +11,7 @@ namespace Syrofen.Framework.Manager
         Folder,
         DrawingQuery,
         // Other names the mapping part (173) uses.
-        QueryElement = DomainQuery, DrawingQueryElement = DrawingQuery, QueryFolder = Folder, Item = DomainQuery, PreDefined = 4,
-        // Another name the mapping part's Support folder (173) uses: the node of a drawing query.
-        Query = DrawingQuery
+        PreDefined = 4,
     };
 
 }

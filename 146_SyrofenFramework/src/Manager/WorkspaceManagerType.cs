@@ -9,8 +9,6 @@ namespace Syrofen.Framework.Manager
         Project = 2,
         FactoryDefined = 3,
         // Other names the mapping part (173) uses.
-        Predefined = FactoryDefined, PendingInventory = 4,
-        // Other names the mapping part's Support folder (173) uses.
-        ProjectWorkspace = Project, SharedWorkspace = Shared, PredefinedWorkspace = FactoryDefined
+        PendingInventory = 4,
     }
 }

@@ -7,9 +7,5 @@ namespace Syrofen.Framework.Manager
     {
         Workspace,
         Folder,
-        // Other names the mapping part (173) uses.
-        View = Workspace,
-        // Other names the mapping part's Support folder (173) uses: a workspace, and the folder that holds no tooltips of its own.
-        BaseWorkspace = Workspace, Global = Folder
     };
 }

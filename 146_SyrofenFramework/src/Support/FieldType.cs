@@ -42,7 +42,5 @@ namespace Syrofen.Framework.Support
         /// The free-form text pseudo-field of an annotation.
         /// </summary>
         FreeFormText,
-        // Other names the mapping part (173) uses.
-        Generic = Unassigned, Hydraulic = Modeling
     }
 }

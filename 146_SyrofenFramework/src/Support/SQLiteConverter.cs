@@ -174,7 +174,7 @@ namespace Syrofen.Framework.Support
 
             // Only notifications at the default reporting level are returned to the caller; the
             // others are still traced below.
-            if ( (ReportingLevel)Enum.Parse(typeof(ReportingLevel), lineData[9]) == ReportingLevel.Default )
+            if ( (ReportingLevel)Enum.Parse(typeof(ReportingLevel), lineData[9]) == ReportingLevel.EndUser )
               userNotifications.Add(notifi);
 
             if ( notifi.Level == NotificationLevel.Error || notifi.Level == NotificationLevel.Warning )

@@ -735,7 +735,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                                     // ProjectWise documents are never deleted from disk here.
                                     System.IO.File.Delete(file.LocalFileName);
                                 }
-                                OnTreeNodeChanged(new[] { aparentNodeModel }, TreeNodeChangedType.Element);
+                                OnTreeNodeChanged(new[] { aparentNodeModel }, TreeNodeChangedType.Reset);
                             }
                             else if (fileAlreadyInUseWithinApplication && fileAlreadyInUseByAnotherApplication)
                             {
@@ -1511,7 +1511,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 m_selectedNodeModel = null;
             }
 
-            OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Element);
+            OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Reset);
         }
 
         #endregion

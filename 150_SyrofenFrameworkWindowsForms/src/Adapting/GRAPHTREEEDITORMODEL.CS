@@ -55,7 +55,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
         {
 
 
-            this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+            this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
         }
 
         public int AddGraph(ITreeNodeModel aparentNodeModel, int atype)
@@ -192,7 +192,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
             {
                 ExpandAll(node);
             }
-            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
 
             SelectedNodeModel = model;
         }
@@ -206,7 +206,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 CollapseAll(node);
             }
 
-            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
         }
         #endregion
 
@@ -551,7 +551,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
         private void OnNewGraphRequested()
         {
             if (NewGraphRequested != null)
-                NewGraphRequested(this, new GraphRequestedEventArgs(ChartType.Time_Series));
+                NewGraphRequested(this, new GraphRequestedEventArgs(ChartType.Line));
         }
 
         #region Event Handlers
@@ -574,7 +574,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 if (e.Project.IsOpen && e.Project is Syrofen.Framework.Application.DomainProjectBase)
                 {
                     GraphTreeNodeModelBase.IsOpen = e.Project.IsOpen;
-                    this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+                    this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
                 }
             }
         }
@@ -595,7 +595,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
                 GraphElementManager.ReadDefaultSettings(e.Project.ProjectManager.ApplicationModel.Description);
 
                 GraphTreeNodeModelBase.IsOpen = e.Project.IsOpen;
-                this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+                this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
             }
         }
 
@@ -616,7 +616,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
                     GraphTreeNodeModelBase.IsOpen = false;
                     ReinitializeManager();
-                    this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeRefreshed);
+                    this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
                 }
             }
         }

@@ -152,7 +152,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 			if (treeSearchResultsManager != null) {
 				ITreeNodeModel selectedElement = GetSelectedElement();
 				treeSearchResultsManager.UpdateResults(searchResults);
-				OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList(), ListViewItemAttributeChangeType.None));
+				OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList(), ListViewItemAttributeChangeType.None));
 				int num = -1;
 				if (selectedElement != null) {
 					// Looks up the new position only when the old node is still among the results.

@@ -133,7 +133,7 @@ namespace Syrofen.Framework.Windows.Forms.Adapting
 
 			// A Reload with an empty change list makes the grid ask FilteredFieldDefinitions for
 			// its rows again.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reload, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 	}
 }

@@ -244,18 +244,18 @@ namespace Syrofen.Framework.Windows.Forms.Application
         {
             switch (type)
             {
-                case CommandType.ShowAboutBox:
+                case CommandType.AboutBox:
                     ShowAboutBox();
                     break;
 
-                case CommandType.SaveCurrentProjectWiseServerVersion:
+                case CommandType.SaveAndUpdateProjectWiseServerCopy:
                     // The feature is marked before saving, so the mark is recorded even if the
                     // save fails.
                     ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.FileUpdateServerCopy);
                     SaveCurrentProjectImpl(true);
                     break;
                 
-                case CommandType.ProjectOptions:
+                case CommandType.ProjectProperties:
                     // The only case with a result: a boxed bool from the properties action. Every
                     // other case returns null.
                     return OpenProjectProperties();

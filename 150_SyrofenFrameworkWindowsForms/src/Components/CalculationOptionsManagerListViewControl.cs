@@ -433,7 +433,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					CalculationOptionsUserControlModel.NewCalculationOptionsManagerListViewModel().Position > -1;
 				// The host is told about a new active selection only when the selected item itself
 				// changed.
-				if(e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.SelectedItemChanged)
+				if(e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.PositionChanged)
 					NotifyActiveSelectionChanged();
 			}
 		}

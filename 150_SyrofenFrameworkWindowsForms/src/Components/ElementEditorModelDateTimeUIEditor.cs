@@ -54,12 +54,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				// the catch handler throws again.
 				switch (((IDateTimeFieldDefinition)bfd).Format)
 				{
-					case DateTimeFormat.ShortDate:
+					case DateTimeFormat.Date:
 						picker = new PropertyGridDateTimePickerControl();
 						picker.DateTimePicker.Format = DateTimePickerFormat.Custom;
 						picker.DateTimePicker.CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
 						break;
-					case DateTimeFormat.ShortTime://Lots of assumptions here.
+					case DateTimeFormat.Time://Lots of assumptions here.
 						picker = new PropertyGridDateTimePickerControl();
 						picker.DateTimePicker.Format = DateTimePickerFormat.Time;
 						picker.DateTimePicker.CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern;

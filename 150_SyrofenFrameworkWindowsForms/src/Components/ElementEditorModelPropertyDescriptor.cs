@@ -153,9 +153,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					ColorDisplayFormat Format = ((IColorFieldDefinition)FieldDefinition).ColorDisplayFormat;
 					switch(Format)
 					{
-						case ColorDisplayFormat.Value:
+						case ColorDisplayFormat.Argb:
 							return Color.FromArgb((int)((IBindingFieldDefinition)FieldDefinition).Value);
-						case ColorDisplayFormat.Known:
+						case ColorDisplayFormat.KnownColor:
 							Color newColor = Color.FromArgb((int)((IBindingFieldDefinition)FieldDefinition).Value);
 							// Known colours are returned by name so the grid shows a named colour
 							// rather than raw ARGB.
@@ -183,10 +183,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					DateTimeFormat Format = ((IDateTimeFieldDefinition)FieldDefinition).Format;
 					switch(Format)
 					{
-						case DateTimeFormat.ShortDateFormat:
+						case DateTimeFormat.Date:
 							return ((DateTime)((IBindingFieldDefinition)FieldDefinition).Value).ToString(
 								CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
-						case DateTimeFormat.ShortTimeFormat:
+						case DateTimeFormat.Time:
 							return ((DateTime)((IBindingFieldDefinition)FieldDefinition).Value).ToString(
 								CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern);
 						default:
@@ -490,17 +490,17 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					IDateTimeFieldDefinition DateTimeFieldDefinition = (IDateTimeFieldDefinition)FieldDefinition;
 					switch(DateTimeFieldDefinition.Format)
 					{
-						case DateTimeFormat.ShortDateFormat:
+						case DateTimeFormat.Date:
 							// Short date and short time values arrive as text in the current
 							// culture and are reparsed before reformatting.
 							Time = DateTime.Parse((string)value, CultureInfo.CurrentCulture.DateTimeFormat);
 							string ShortDateString = Time.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 							return ShortDateString;
-						case DateTimeFormat.ShortTimeFormat:
+						case DateTimeFormat.Time:
 							Time = DateTime.Parse((string)value, CultureInfo.CurrentCulture.DateTimeFormat);
 							string LongTimeString = Time.ToString(CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern);
 							return LongTimeString;
-						case DateTimeFormat.CustomFormat:
+						case DateTimeFormat.Custom:
 							// Custom format values must arrive as a DateTime, unlike the two text
 							// formats above.
 							Time = (DateTime)value;

@@ -674,7 +674,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					{
 						// Short needs nothing because the picker is created with Short. Time and
 						// Custom use the up-down spinner instead of a calendar.
-						case Framework.Adapting.DateTimeFormat.Short:
+						case Framework.Adapting.DateTimeFormat.Date:
 							break;
 						case Framework.Adapting.DateTimeFormat.Time:
 							((DateTimePicker)ctl).Format = DateTimePickerFormat.Time;

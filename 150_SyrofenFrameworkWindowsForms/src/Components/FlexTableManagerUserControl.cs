@@ -522,7 +522,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             }
 
             // Only label changes mark the project dirty; other change types leave it clean.
-            if (e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.Label)
+            if (e.TreeNodeChangedType == Syrofen.Framework.Adapting.TreeNodeChangedType.LabelChanged)
             {
                 ((ProjectBase)CurrentProject).MakeDirty();
             }

@@ -813,7 +813,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     // requested and the project is not marked dirty.
                     if (e.ClickedItem.Pressed)
                         break;
-                    OnNewGraphRequested(this, new GraphRequestedEventArgs(ChartType.XY));
+                    OnNewGraphRequested(this, new GraphRequestedEventArgs(ChartType.Scatter));
                     MakeDirty();
                     break;
                 case "Open":

@@ -338,22 +338,22 @@ namespace Syrofen.Framework.Windows.Forms.Components
         protected virtual void HandleListViewModel_ItemsChanged(object sender, ItemsChangedEventArgs e)
         {
             switch (e.ItemChangeType) {
-                case ItemChangeType.UpdateItems:
+                case ItemChangeType.ItemsModified:
                     ListViewItemsChangedEventArgs args;
                     // A plain ItemsChangedEventArgs is treated as changing the checked state,
                     // label and subitems, but not the image.
                     if (e is ListViewItemsChangedEventArgs) {
                         args = (e as ListViewItemsChangedEventArgs);
                     } else {
-                        args = new ListViewItemsChangedEventArgs(e.ItemChangeType, e.ItemIndices, ListViewItemAttributeChangeType.Checked | ListViewItemAttributeChangeType.Label | ListViewItemAttributeChangeType.SubItem);
+                        args = new ListViewItemsChangedEventArgs(e.ItemChangeType, e.ItemIndices, ListViewItemAttributeChangeType.CheckChanged | ListViewItemAttributeChangeType.LabelChanged | ListViewItemAttributeChangeType.FieldsChanged);
                     }
                     UpdateListViewItems(args);
                     break;
-                case ItemChangeType.AppendItems:
+                case ItemChangeType.ItemsAdded:
                     ListViewSelectedItemsClear();
                     AppendListViewItems(e.ItemIndices);
                     break;
-                case ItemChangeType.RemveItems:
+                case ItemChangeType.ItemsRemoved:
                     int[] removeIndices = new int[e.ItemIndices.Count];
                     e.ItemIndices.CopyTo(removeIndices, 0);
                     Array.Sort(removeIndices);
@@ -385,7 +385,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
 
                     break;
-                case ItemChangeType.Reset:
+                case ItemChangeType.ItemsReset:
                     UpdateListView();
                     break;
                 default:
@@ -565,10 +565,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // BeginUpdate/EndUpdate is only used for more than 20 rows; the wait cursor already
             // appears at 2 or more.
             bool multipleItemsChanging = e.ItemIndices.Count > 20;
-            bool hasNewImageIndexes = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.Image) == ListViewItemAttributeChangeType.Image;
-            bool hasNewCheckedValues = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.Checked) == ListViewItemAttributeChangeType.Checked;
-            bool hasNewLabels = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.Label) == ListViewItemAttributeChangeType.Label;
-            bool hasNewSubItems = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.SubItem) == ListViewItemAttributeChangeType.SubItem;
+            bool hasNewImageIndexes = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.ImageChanged) == ListViewItemAttributeChangeType.ImageChanged;
+            bool hasNewCheckedValues = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.CheckChanged) == ListViewItemAttributeChangeType.CheckChanged;
+            bool hasNewLabels = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.LabelChanged) == ListViewItemAttributeChangeType.LabelChanged;
+            bool hasNewSubItems = (e.ItemAttributeChangeType & ListViewItemAttributeChangeType.FieldsChanged) == ListViewItemAttributeChangeType.FieldsChanged;
 
             if(multipleItemsChanging) {
                 ListView.BeginUpdate();

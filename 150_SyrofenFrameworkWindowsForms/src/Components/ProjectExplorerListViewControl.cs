@@ -796,8 +796,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
             {
                 // Only changes that affect projects, subprojects or scenarios trigger a refresh.
                 // Every other change type is ignored.
-                case ApplicationChangeType.ConnectClientProjectAdded:
-                case ApplicationChangeType.ConnectClientProjectRemoved:
+                case ApplicationChangeType.BeginReportGeneration:
+                case ApplicationChangeType.EndReportGeneration:
                 case ApplicationChangeType.ConnectClientSubProjectAdded:
                 case ApplicationChangeType.ConnectClientSubProjectRemoved:
                 case ApplicationChangeType.ConnectClientScenarioAdded:

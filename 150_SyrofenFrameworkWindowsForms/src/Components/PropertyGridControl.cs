@@ -385,7 +385,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			PropertyGrid.Refresh();
             // The empty list means the change is reported as a modification without naming
             // specific items.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 		}
 
 		public void LoadCustomizations(IList customizations, int activeWorkspaceIndex, bool editable)
@@ -850,7 +850,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
                 // Both branches clear the model, so any creation empties the grid regardless of
                 // the item count.
-                case ItemChangeType.Created:
+                case ItemChangeType.ItemsAdded:
                     {
                         if (ElementEditorModel != null && (ElementEditorModel).Count == 0)
                         {
@@ -865,7 +865,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         break;
                     }
 
-                case ItemChangeType.Deleted:
+                case ItemChangeType.ItemsRemoved:
                     {
                         // The same model is reassigned through null so that the reference check
                         // sees a change; IsEquals(null, model) is false, so the descriptor is

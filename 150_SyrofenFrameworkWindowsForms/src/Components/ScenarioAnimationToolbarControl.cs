@@ -309,11 +309,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 			switch (e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.Current:
+				case ScenarioChangeType.SetCurrent:
 					RefreshUnboundControls(e.TimeStepIdentifier.AdjustedIndex);
 					break;
 
-				case ScenarioChangeType.Results:
+				case ScenarioChangeType.Computed:
 
 					// The track bar range is updated only when the event carries both bounds. A
 					// value of -1 in either bound means they are unset.
@@ -454,12 +454,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			else if (e.Button == toolBarButtonPause)
 			{
 				TimerForAnimation(false);
-				PlayStateChanged(PlayState.Paused);
+				PlayStateChanged(PlayState.Pause);
 			}
 			else if (e.Button == toolBarButtonPlay)
 			{
 				TimerForAnimation(true);
-				PlayStateChanged(PlayState.Playing);
+				PlayStateChanged(PlayState.Play);
 			}
 		}
 
@@ -480,11 +480,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 			try
 			{
-				if (EditorModel.PlayingStatus == PlayState.Paused)
+				if (EditorModel.PlayingStatus == PlayState.Pause)
 				{
 					TimerForAnimation(false);
 				}
-				else if (EditorModel.PlayingStatus == PlayState.Playing)
+				else if (EditorModel.PlayingStatus == PlayState.Play)
 				{
 					// A step is taken only if it lands within range. Otherwise the end behaviour
 					// depends on PlayType.
@@ -499,7 +499,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						// Stop mode snaps to the last step if the increment overshot it. For
 						// example, with Value 8, increment 3 and Maximum 10, the position becomes
 						// 10 and playback pauses.
-						if (EditorModel.PlayType == PlayType.PlayAndStop)
+						if (EditorModel.PlayType == PlayType.Normal)
 						{
 							TimerForAnimation(false);
 
@@ -510,9 +510,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 								RefreshUnboundControls(trackBarTimeSteps.Value);
 							}
 
-							PlayStateChanged(PlayState.Paused);
+							PlayStateChanged(PlayState.Pause);
 						}
-						else if (EditorModel.PlayType == PlayType.PlayContinuous)
+						else if (EditorModel.PlayType == PlayType.Loop)
 						{
 							trackBarTimeSteps.Value = 0;
 							TimePositionChanged(0);
@@ -522,12 +522,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						{
 							trackBarTimeSteps.Value = trackBarTimeSteps.Maximum;
 							TimePositionChanged(trackBarTimeSteps.Value);
-							EditorModel.PlayingStatus = PlayState.PlayingBack;
+							EditorModel.PlayingStatus = PlayState.Reverse;
 							RefreshUnboundControls(trackBarTimeSteps.Value);
 						}
 					}
 				}
-				else if (EditorModel.PlayingStatus == PlayState.PlayingBack)
+				else if (EditorModel.PlayingStatus == PlayState.Reverse)
 				{
 					// Playing back is bounded by 0, not Minimum. Minimum is always set to 0 in
 					// this control.
@@ -539,7 +539,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 					}
 					else
 					{
-						if (EditorModel.PlayType == PlayType.PlayAndStop)
+						if (EditorModel.PlayType == PlayType.Normal)
 						{
 							TimerForAnimation(false);
 
@@ -550,9 +550,9 @@ namespace Syrofen.Framework.Windows.Forms.Components
 								RefreshUnboundControls(trackBarTimeSteps.Value);
 							}
 
-							PlayStateChanged(PlayState.Paused);
+							PlayStateChanged(PlayState.Pause);
 						}
-						else if (EditorModel.PlayType == PlayType.PlayContinuous)
+						else if (EditorModel.PlayType == PlayType.Loop)
 						{
 							trackBarTimeSteps.Value = trackBarTimeSteps.Maximum;
 							TimePositionChanged(trackBarTimeSteps.Value);
@@ -562,7 +562,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						{
 							trackBarTimeSteps.Value = trackBarTimeSteps.Minimum;
 							TimePositionChanged(trackBarTimeSteps.Value);
-							EditorModel.PlayingStatus = PlayState.Playing;
+							EditorModel.PlayingStatus = PlayState.Play;
 							RefreshUnboundControls(trackBarTimeSteps.Value);
 						}
 					}
@@ -624,12 +624,12 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 			switch (newPlayState)
 			{
-				case PlayState.Playing:
-				case PlayState.PlayingBack:
-					m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationPlayStarted);
+				case PlayState.Play:
+				case PlayState.Reverse:
+					m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationControlPlaying);
 					break;
-				case PlayState.Paused:
-					m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationPlayStopped);
+				case PlayState.Pause:
+					m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationControlStopped);
 					break;
 			}
 

@@ -783,7 +783,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void HandleTreeNodeChanged(object sender, TreeNodeChangedEventArgs e)
 		{
-			if( e.TreeNodeChangedType == TreeNodeChangedType.ContentLabeling )
+			if( e.TreeNodeChangedType == TreeNodeChangedType.Reset )
 			{
 				// ContentLabeling with an empty path, or with a path that is not found, falls back
 				// to a full rebuild. Otherwise only the node's subtree is rebuilt.
@@ -823,8 +823,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				// images together.
 				TreeNode treenode			= FindNode(e.NodePath);
 				ITreeNodeModel treenodemodel= GetTreeNodeModel(treenode);
-                if (e.TreeNodeChangedType == TreeNodeChangedType.Labeling ||
-                    e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+                if (e.TreeNodeChangedType == TreeNodeChangedType.LabelChanged ||
+                    e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
                     if ( treenodemodel is ITreeEditorModelEx )
                     {
@@ -832,18 +832,18 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
 					treenode.Text			= TreeModel.GetLabel(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Checkbox
-                    || e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+				if( e.TreeNodeChangedType == TreeNodeChangedType.CheckChanged
+                    || e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
 					treenode.Checked		= TreeModel.GetChecked(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Image ||
-                    e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+				if( e.TreeNodeChangedType == TreeNodeChangedType.ImageChanged ||
+                    e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
 					treenode.ImageIndex			= TreeModel.GetIndexOfImage(treenodemodel);
 					treenode.SelectedImageIndex	= TreeModel.GetIndexOfSelectedImage(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Expansion )
+				if( e.TreeNodeChangedType == TreeNodeChangedType.ExpandedChanged )
 				{
 					if( TreeModel.GetInitiallyExpanded(treenodemodel) )
 						treenode.Expand();

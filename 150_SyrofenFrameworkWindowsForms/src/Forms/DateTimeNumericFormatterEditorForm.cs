@@ -146,7 +146,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 		private void HandleItemsChanged(object sender, ItemsChangedEventArgs e)
 		{
-			if (e.ItemChangeType == ItemChangeType.Update)
+			if (e.ItemChangeType == ItemChangeType.ItemsModified)
 			{
 				// Only updates that touch the item at the editor's current position refresh the
 				// controls; adds, removes and updates to other items are ignored.

@@ -569,7 +569,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
         private void engineeringLibraryControl_TreeNodeChanged( object aobject, TreeNodeChangedEventArgs e )
         {
-            if( e.TreeNodeChangedType == TreeNodeChangedType.CheckedChanged &&
+            if( e.TreeNodeChangedType == TreeNodeChangedType.CheckChanged &&
                 LibraryFormModel.IsReadOnly )
             {
                 // In read-only mode, Select follows the tick count alone. This overrides the

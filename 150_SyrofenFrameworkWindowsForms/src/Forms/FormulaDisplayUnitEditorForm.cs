@@ -141,7 +141,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		{
 			// Only a change to the item at the current position affects what this form shows;
 			// inserts, removals and changes elsewhere are ignored.
-			if( ( e.ItemChangeType == ItemChangeType.Changed ) && ( e.ItemIndices.Contains( NumericFormatterEditorModel.Position ) ) )
+			if( ( e.ItemChangeType == ItemChangeType.ItemsModified ) && ( e.ItemIndices.Contains( NumericFormatterEditorModel.Position ) ) )
 			{
 				RefreshBoundControls( sender, e );
 			}

@@ -361,7 +361,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private void HandleItemsChanged( object sender, ItemsChangedEventArgs e )
 		{
 			// Only updates that include the current position refresh the controls.
-			if( e.ItemChangeType == ItemChangeType.Updated &&
+			if( e.ItemChangeType == ItemChangeType.ItemsModified &&
 				e.ItemIndices.Contains( NumericFormatterEditorModel.Position ) ) {
 				
 				RefreshBoundControls( sender, e );

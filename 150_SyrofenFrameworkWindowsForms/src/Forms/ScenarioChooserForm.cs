@@ -221,7 +221,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// ignored. Unchecks are not listed here, so clearing a node directly does not disable
 			// OK until the next batch action or check.
 			if (e.TreeNodeChangedType == Adapting.TreeNodeChangedType.CheckChanged ||
-				e.TreeNodeChangedType == Adapting.TreeNodeChangedType.CheckedChanged)
+				e.TreeNodeChangedType == Adapting.TreeNodeChangedType.CheckChanged)
 			{
 				// trigger OK button state
 				SetOKButtonState();

@@ -67,7 +67,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// </summary>
 		public virtual void Open(IApplicationContext acontext)
 		{
-			if (acontext != null && acontext.ApplicationMode == ApplicationMode.ModalDialog)
+			if (acontext != null && acontext.ApplicationMode == ApplicationMode.ShowDialog)
 			{
 				ShowDialog();
 			}

@@ -70,14 +70,14 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 
 
 			switch (acontext.ApplicationMode) {
-				case ApplicationMode.Windowed:
+				case ApplicationMode.Run:
 					System.Windows.Forms.Application.EnableVisualStyles();
 					System.Windows.Forms.Application.Run(this);
 					break;
-				case ApplicationMode.ModelessDialog:
+				case ApplicationMode.Show:
 					this.Show();
 					break;
-				case ApplicationMode.ModalDialog:
+				case ApplicationMode.ShowDialog:
 					// Do not change to ShowDialog(this).  Would introduce a crash on exit.
 					// Leave alone until change in ownership model is understood.
 					this.ShowDialog();

@@ -37,10 +37,6 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Index = 3, //	Display the Index tab
 			Search = 4, //	Display the Search tab
 			Close = 5, //	Close all open Help windows.
-			// Other names the mapping part (173) uses.
-			Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane, ContextDockingWindow = TriPane, Frameset = TriPane,
-			// Other names the hydraulic calculator's forms (067) use.
-			InTopicNavigationExpanded = TriPane, Main = TriPane, Normal = TriPane, StandAloneHtmlHelp = TopicOnly, Default = TriPane, HelpFile = TriPane
 		}
 
 		#endregion //Enumerated Types

@@ -415,17 +415,17 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
         public void PausePlayback()
         {
-            PlayStateChanged(PlayState.Stopped);
+            PlayStateChanged(PlayState.Pause);
         }
 
         public void PlayForScreenCapture()
         {
             // A capture run always starts from the first step and stops at the end, so it is not
             // played forever.
-            SetPlayingType(PlayType.StayAtEnd);
+            SetPlayingType(PlayType.Normal);
             SetAnimationToBeginning();
             TimerForAnimation(true);
-            SetPlayState(PlayState.Forward);
+            SetPlayState(PlayState.Play);
         }
 
         public void SetAnimationToBeginning()
@@ -595,7 +595,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             switch (e.ScenarioChangeType)
             {
-                case Syrofen.Framework.Support.ScenarioChangeType.ActiveTimeIncrementChanged:
+                case Syrofen.Framework.Support.ScenarioChangeType.TimeIncrementChanged:
 
                     // This event is the echo of comboBoxIncrements_SelectedIndexChanged writing
                     // scenario.ActiveTimeIncrement. That handler has already refiltered and reset
@@ -613,7 +613,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
                     break;
 
-                case Syrofen.Framework.Support.ScenarioChangeType.ActiveTimeStepsChanged:
+                case Syrofen.Framework.Support.ScenarioChangeType.TimeStepChanged:
                 case Syrofen.Framework.Support.ScenarioChangeType.ActiveTimeStepsComparisonChanged:
 
                     flexGridListViewControlTimes.Position = trackBarTimeSteps.Value;
@@ -632,8 +632,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
                     break;
                     
-                case Syrofen.Framework.Support.ScenarioChangeType.StartScenario:
-                case Syrofen.Framework.Support.ScenarioChangeType.FinishScenario:
+                case Syrofen.Framework.Support.ScenarioChangeType.Compute:
+                case Syrofen.Framework.Support.ScenarioChangeType.Computed:
 
                     IResultManager resultManager = scenario.ResultManager(scenario.GetActiveNumericalEngineTypeName("HMIStandardResultRecord"));
                     Boolean hasResults = false;
@@ -913,16 +913,16 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // animating.
             if (!User32Dll.IsWindowVisible(this.Handle))
             {
-                SetPlayState(PlayState.Stopped);
+                SetPlayState(PlayState.Pause);
             }
            
             try
             {
-                if (EditorModel.PlayingStatus == PlayState.Stopped)
+                if (EditorModel.PlayingStatus == PlayState.Pause)
                 {
                     TimerForAnimation(false);
                 }
-                else if (EditorModel.PlayingStatus == PlayState.Forward)
+                else if (EditorModel.PlayingStatus == PlayState.Play)
                 {
                     // A forward step is taken only if the whole increment fits. Example: value 8,
                     // increment 3, maximum 10 gives 11, which is past the end, so the end-of-range
@@ -944,7 +944,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         // reverse.
                         switch (EditorModel.PlayType)
                         {
-                            case PlayType.StayAtEnd:
+                            case PlayType.Normal:
                             {
                                 TimerForAnimation(false);
                                 // The snap to the end is skipped when the value is already there,
@@ -955,10 +955,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
                                     RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
                                     RefreshUnboundControls(comboBoxIncrements.SelectedIndex > 0 ? trackBarTimeSteps.Value : -1);
                                 }
-                                PlayStateChanged(PlayState.Stopped);
+                                PlayStateChanged(PlayState.Pause);
                             }
                                 break;
-                            case PlayType.BeginningAgain:
+                            case PlayType.Loop:
                             {
                                 trackBarTimeSteps.Value = trackBarTimeSteps.Minimum;
                                 RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
@@ -969,7 +969,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                             {
                                 trackBarTimeSteps.Value = trackBarTimeSteps.Maximum;
                                 RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
-                                EditorModel.PlayingStatus = PlayState.Revers;
+                                EditorModel.PlayingStatus = PlayState.Reverse;
                                 RefreshUnboundControls(comboBoxIncrements.SelectedIndex > 0 ? trackBarTimeSteps.Value : -1);
                             }
                                 break;
@@ -977,7 +977,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
                 }                
                 // Playing State is Reverse
-                else if (EditorModel.PlayingStatus == PlayState.Revers)
+                else if (EditorModel.PlayingStatus == PlayState.Reverse)
                 {
                     // This mirrors the forward check against zero. Example: value 2, increment 3
                     // gives -1, so the start-of-range handling runs.
@@ -994,7 +994,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         // turns playback forward again.
                         switch (EditorModel.PlayType)
                         {
-                            case PlayType.StayAtEnd:
+                            case PlayType.Normal:
                             {
                                 TimerForAnimation(false);
                                 if (trackBarTimeSteps.Value > trackBarTimeSteps.Minimum)
@@ -1003,10 +1003,10 @@ namespace Syrofen.Framework.Windows.Forms.Components
                                     RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
                                     RefreshUnboundControls(comboBoxIncrements.SelectedIndex > 0 ? trackBarTimeSteps.Value : -1);
                                 }
-                                PlayStateChanged(PlayState.Stopped);
+                                PlayStateChanged(PlayState.Pause);
                             }
                                 break;
-                            case PlayType.BeginningAgain:
+                            case PlayType.Loop:
                             {
                                 trackBarTimeSteps.Value = trackBarTimeSteps.Maximum;
                                 RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
@@ -1017,7 +1017,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                             {
                                 trackBarTimeSteps.Value = trackBarTimeSteps.Minimum;
                                 RefreshOnTimePositionChanged(trackBarTimeSteps.Value, false);
-                                EditorModel.PlayingStatus = PlayState.Forward;
+                                EditorModel.PlayingStatus = PlayState.Play;
                                 RefreshUnboundControls(comboBoxIncrements.SelectedIndex > 0 ? trackBarTimeSteps.Value : -1);
                             }
                                 break;
@@ -1048,7 +1048,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             
             // While playing, the grid follows the track bar here. When stopped, callers set the
             // grid position themselves.
-            if (EditorModel.PlayingStatus != PlayState.Stopped)
+            if (EditorModel.PlayingStatus != PlayState.Pause)
             {
                 flexGridListViewControlTimes.Position = trackBarValue;
             }
@@ -1065,15 +1065,15 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
             switch (newPlayState)
             {
-                case PlayState.Forward:
-                case PlayState.Revers:
+                case PlayState.Play:
+                case PlayState.Reverse:
                     m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationControlPlaying);
                     // The increment cannot be changed while playing, because its handler resets
                     // the position to zero.
                     comboBoxIncrements.Enabled = false;
                     break;
 
-                case PlayState.Stopped:
+                case PlayState.Pause:
                     m_ControlModel.AppModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AnimationControlStopped);
                     comboBoxIncrements.Enabled = true;
                     break;
@@ -1119,7 +1119,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
            {
                // The state is set before the timer starts, so the first tick already moves in
                // reverse.
-               PlayStateChanged(PlayState.Revers);
+               PlayStateChanged(PlayState.Reverse);
                TimerForAnimation(true);
            }
            else if (e.ClickedItem == toolStripButtonBack) //"<"
@@ -1137,7 +1137,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                else
                {
                    // At the first step, Back only stops playback.
-                   PlayStateChanged(PlayState.Stopped);
+                   PlayStateChanged(PlayState.Pause);
                }
            }
            else if (e.ClickedItem == toolStripButtonPause) //"||"
@@ -1145,7 +1145,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                // The timer is turned off before the state changes, so no further tick runs after
                // the pause.
                TimerForAnimation(false);
-               PlayStateChanged(PlayState.Stopped);
+               PlayStateChanged(PlayState.Pause);
            }
            else if (e.ClickedItem == toolStripButtonForward) //">"
            {
@@ -1158,13 +1158,13 @@ namespace Syrofen.Framework.Windows.Forms.Components
                }
                else
                {
-                   PlayStateChanged(PlayState.Stopped);
+                   PlayStateChanged(PlayState.Pause);
                }
            }
            else if (e.ClickedItem == toolStripButtonPlay) //">>"
            {
                TimerForAnimation(true);
-               PlayStateChanged(PlayState.Forward);
+               PlayStateChanged(PlayState.Play);
            }
            else if (e.ClickedItem == toolStripButtonEnd) //">|
            {
@@ -1195,7 +1195,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 return;
             }
 
-            if (EditorModel.PlayingStatus == PlayState.Stopped)
+            if (EditorModel.PlayingStatus == PlayState.Pause)
             {
                 flexGridListViewControlTimes.Position = trackBarTimeSteps.Value;
                 flexGridListViewControlTimes.Refresh();
@@ -1203,7 +1203,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                 RefreshOnTimePositionChanged(trackBarTimeSteps.Value, true);
                 RefreshUnboundControls(comboBoxIncrements.SelectedIndex > 0 ? trackBarTimeSteps.Value : -1);
             }
-            else if (EditorModel.PlayingStatus == PlayState.Forward || EditorModel.PlayingStatus == PlayState.Revers)
+            else if (EditorModel.PlayingStatus == PlayState.Play || EditorModel.PlayingStatus == PlayState.Reverse)
             {
                 flexGridListViewControlTimes.Position = trackBarTimeSteps.Value;
                 flexGridListViewControlTimes.Refresh();
@@ -1315,7 +1315,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             // the timer owns the position, and TrackBar.Value would throw outside
             // Minimum..Maximum.
             if (apea.Position > -1
-                    && EditorModel.PlayingStatus == PlayState.Stopped
+                    && EditorModel.PlayingStatus == PlayState.Pause
                         && trackBarTimeSteps.Maximum > trackBarTimeSteps.Minimum 
                         && apea.Position >= trackBarTimeSteps.Minimum 
                         && apea.Position <= trackBarTimeSteps.Maximum)

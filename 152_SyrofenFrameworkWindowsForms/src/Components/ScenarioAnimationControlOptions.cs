@@ -53,7 +53,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
       InitializeEvents();
 
       // Any play type other than NoLoop or Loop selects the rocker button.
-      if (currentPlayType == PlayType.NoLoop)
+      if (currentPlayType == PlayType.Normal)
       {
         radioButtonNoLoop.Checked = true;
       }
@@ -265,7 +265,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
     private void radioButtonNoLoop_Click(object sender, System.EventArgs e)
     {
-      m_AnimationControl.SetPlayingType(PlayType.NoLoop);
+      m_AnimationControl.SetPlayingType(PlayType.Normal);
     }
 
     private void radioButtonLoop_Click(object sender, System.EventArgs e)

@@ -565,7 +565,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
             switch (e.ItemChangeType)
             {
                 // Property changes only repaint. Size and selection stay as they are.
-                case ItemChangeType.ItemPropertiesUpdate:
+                case ItemChangeType.ItemsModified:
                     base.FullRefresh();
                     break;
 
@@ -584,7 +584,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     Refresh();
                     break;
 
-                case ItemChangeType.ItemsTotalRefresh:
+                case ItemChangeType.ItemsReset:
                     FullRefresh();
                     break;
             }

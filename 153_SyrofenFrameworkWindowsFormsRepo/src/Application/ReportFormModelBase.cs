@@ -59,12 +59,12 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Application
 
 		public void StartReport()
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.HmiReportingFormEstablished);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.FormOpened);
 		}
 
 		public void EndReport()
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.HmiReportingFormRemoved);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( this, ApplicationChangeType.FormClosed);
 		}
 		
 		public abstract string HelpKeyword

@@ -13,6 +13,5 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
 		Standard   = 1,
 		Image      = 2,
 		Pagination = 3,
-		Blank = None, Picture = Image, DynamicVariableWithPageInfo = Pagination, LabelOrDynamicVariable = Standard,
 	}
 }

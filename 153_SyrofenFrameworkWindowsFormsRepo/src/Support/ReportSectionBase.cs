@@ -386,7 +386,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     {
                         switch (((IDateTimeFieldDefinition)cd.FieldDefinition).Format)
                         {
-                            case DateTimeFormat.Default:
+                            case DateTimeFormat.Date:
                                 // Default and Time formats follow the current culture's short date
                                 // and long time patterns. The value must be a boxed DateTime,
                                 // because a null or other type makes the cast throw.
@@ -568,7 +568,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     {
                         switch (((IDateTimeFieldDefinition)fd).Format)
                         {
-                            case DateTimeFormat.Default:
+                            case DateTimeFormat.Date:
                                 // The value must be a boxed DateTime, because a null value makes
                                 // this cast throw.
                                 value = ((System.DateTime)fd.GetValue(id)).ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
@@ -708,7 +708,7 @@ namespace Syrofen.Framework.Windows.Forms.Reporting.Support
                     {
                         switch (((IDateTimeFieldDefinition)pfd).Format)
                         {
-                            case DateTimeFormat.Default:
+                            case DateTimeFormat.Date:
                                 value = ((System.DateTime)pfd.GetValueAt(aintIndex)).ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
                                 break;
 

@@ -134,7 +134,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 this.Chart.Axes.Right.Grid.Visible = false;
             }
             // This is the primary vertical axis, even though the variable is named xAxis.
-            global::Steema.TeeChart.Axis xAxis = AxisFor(AxisType.YAxis);
+            global::Steema.TeeChart.Axis xAxis = AxisFor(AxisType.LeftAxis);
             foreach (global::Steema.TeeChart.Styles.Series series in this.Chart.Series)
             {
                 string valueFormatString = "";
@@ -175,15 +175,15 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                     AxisType axisType = graphFieldDefinition.AxisType;
                     // Only the secondary through sixth vertical axes count as defined here. The
                     // primary YAxis does not set the flag.
-                    if ( axisType == AxisType.SecondaryYAxis || axisType == AxisType.TertiaryYAxis || 
-                        axisType == AxisType.FourthYAxis || axisType == AxisType.FifthYAxis ||
-                        axisType == AxisType.SixthYAxis)
+                    if ( axisType == AxisType.CustomLeftAxis1 || axisType == AxisType.CustomLeftAxis2 || 
+                        axisType == AxisType.CustomLeftAxis3 || axisType == AxisType.CustomLeftAxis4 ||
+                        axisType == AxisType.CustomLeftAxis5)
                     {
                         yaxisDefined = true;
                     }
                     // The horizontal axis is handled separately below as a bottom axis with hidden
                     // text labels.
-                    if (axisType != AxisType.XAxis)
+                    if (axisType != AxisType.BottomAxis)
                     {
                         global::Steema.TeeChart.Axis axis = AxisFor( axisType );
                         ApplyBorderOffset( axis, true );
@@ -272,15 +272,15 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 AxisType axisType = graphFieldDefinition.AxisType;
                 switch (axisType)
                 {
-                    case AxisType.XAxis:
+                    case AxisType.BottomAxis:
                         xFieldDefinition = graphFieldDefinition;
                         break;
-                    case AxisType.YAxis:
-                    case AxisType.SecondaryYAxis:
-                    case AxisType.TertiaryYAxis:
-                    case AxisType.FourthYAxis:
-                    case AxisType.FifthYAxis:
-                    case AxisType.SixthYAxis:
+                    case AxisType.LeftAxis:
+                    case AxisType.CustomLeftAxis1:
+                    case AxisType.CustomLeftAxis2:
+                    case AxisType.CustomLeftAxis3:
+                    case AxisType.CustomLeftAxis4:
+                    case AxisType.CustomLeftAxis5:
                         yFieldDefinition = graphFieldDefinition;
                         break;
                 }
@@ -452,14 +452,14 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             series.HorizAxis = global::Steema.TeeChart.Styles.HorizontalAxis.Bottom;
             switch ( axisType )
             {
-                case AxisType.YAxis:
+                case AxisType.LeftAxis:
                     series.VertAxis = global::Steema.TeeChart.Styles.VerticalAxis.Left;
                     return;
-                case AxisType.SecondaryYAxis:
-                case AxisType.TertiaryYAxis:
-                case AxisType.FourthYAxis:
-                case AxisType.FifthYAxis:
-                case AxisType.SixthYAxis:
+                case AxisType.CustomLeftAxis1:
+                case AxisType.CustomLeftAxis2:
+                case AxisType.CustomLeftAxis3:
+                case AxisType.CustomLeftAxis4:
+                case AxisType.CustomLeftAxis5:
                     series.VertAxis = global::Steema.TeeChart.Styles.VerticalAxis.Custom;
                     series.CustomVertAxis = CustomAxis( axisType );
                     return;
@@ -481,7 +481,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             for ( int i = 0; i < yAxisCount; i++ )
             {
                 // Relies on the vertical axis enum values being consecutive, starting at YAxis.
-                AxisType axisType = (AxisType)(AxisType.YAxis + i);
+                AxisType axisType = (AxisType)(AxisType.LeftAxis + i);
                 global::Steema.TeeChart.Axis axis = AxisFor(axisType);
 
 

@@ -585,11 +585,11 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            AxisType wAxisType = fieldDefintion.AxisType;
 	            switch (wAxisType)
 	            {
-	                case AxisType.VerticalAxis2:
-	                case AxisType.VerticalAxis3:
-	                case AxisType.VerticalAxis4:
-	                case AxisType.VerticalAxis5:
-	                case AxisType.VerticalAxis6:
+	                case AxisType.CustomLeftAxis1:
+	                case AxisType.CustomLeftAxis2:
+	                case AxisType.CustomLeftAxis3:
+	                case AxisType.CustomLeftAxis4:
+	                case AxisType.CustomLeftAxis5:
 	                    flag = true;
 	                    break;
 	            }
@@ -606,7 +606,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	                this.AxisBinders.Add(uabinder);
 	                // The bottom binder is kept because BindSeries and the bottom interval use it
 	                // to decide whether to show calendar dates.
-	                if (fieldDefintion.AxisType == AxisType.Bottom)
+	                if (fieldDefintion.AxisType == AxisType.BottomAxis)
 	                    m_BottomAxisBinder = uabinder;
 	            }
 	        }
@@ -1165,7 +1165,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
 	        for (int i = 0; i < j; i++)
 	        {
-	            wAxisType = (AxisType)(AxisType.VerticalAxis1 + i);
+	            wAxisType = (AxisType)(AxisType.LeftAxis + i);
 
 	            wAxis = this.AxisFor(wAxisType);
 	            
@@ -1199,7 +1199,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            }
 	            //hard wire based on unit dimension.
 	            bool isPercentageBasedResult = (numericFormatter.Dimension.Name == UnitConversionManager.Current.DimensionAt(UnitConversionManager.DimensionIndex.Percent).Name);
-	            if (((GraphFieldDefinitionBase) unitizedGraphFieldDefinition).AxisType == AxisType.Bottom)
+	            if (((GraphFieldDefinitionBase) unitizedGraphFieldDefinition).AxisType == AxisType.BottomAxis)
 	            {
 	                this.InitializeBottomAxisInterval(minValue, unitizedGraphFieldDefinition);
 	            }
@@ -1367,29 +1367,29 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            switch (wAxisType)
 	            {
 
-	                case AxisType.TraceLegend:
-	                case AxisType.PointSize:
+	                case AxisType.PointsLegend:
+	                case AxisType.ZValues:
 	                case AxisType.PointColor:
 	                    break;
 
-	                case AxisType.Bottom:
+	                case AxisType.BottomAxis:
 	                    series.HorizAxis = HorizontalAxis.Bottom;
 	                    break;
 
-	                case AxisType.VerticalAxis1:
+	                case AxisType.LeftAxis:
 	                    series.VertAxis = VerticalAxis.Left;
 	                    break;
 
-	                case AxisType.VerticalAxis2:
-	                case AxisType.VerticalAxis3:
-	                case AxisType.VerticalAxis4:
-	                case AxisType.VerticalAxis5:
-	                case AxisType.VerticalAxis6:
+	                case AxisType.CustomLeftAxis1:
+	                case AxisType.CustomLeftAxis2:
+	                case AxisType.CustomLeftAxis3:
+	                case AxisType.CustomLeftAxis4:
+	                case AxisType.CustomLeftAxis5:
 	                    series.VertAxis = VerticalAxis.Custom;
 	                    series.CustomVertAxis = this.CustomAxis(wAxisType);
 	                    break;
 
-	                case AxisType.VerticalSecondAxis1:
+	                case AxisType.RightAxis:
 	                    series.VertAxis = VerticalAxis.Right;
 	                    break;
 
@@ -1424,21 +1424,21 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 	            switch (wAxisType)
 	            {
 
-	                case AxisType.Bottom:
+	                case AxisType.BottomAxis:
 	                    igfdBottomAxis = fieldDefintion;
 	                    break;
-	                case AxisType.VerticalSecondAxis1:
+	                case AxisType.RightAxis:
 	                    igfdVertFirstAxis = fieldDefintion;
 	                    break;
-	                case AxisType.VerticalAxis1:
-	                case AxisType.VerticalAxis2:
-	                case AxisType.VerticalAxis3:
-	                case AxisType.VerticalAxis4:
-	                case AxisType.VerticalAxis5:
-	                case AxisType.VerticalAxis6:
+	                case AxisType.LeftAxis:
+	                case AxisType.CustomLeftAxis1:
+	                case AxisType.CustomLeftAxis2:
+	                case AxisType.CustomLeftAxis3:
+	                case AxisType.CustomLeftAxis4:
+	                case AxisType.CustomLeftAxis5:
 	                    igfdVertFirstAxis = fieldDefintion;
 	                    break;
-	                case AxisType.TraceLegend:
+	                case AxisType.PointsLegend:
 	                    igfdPointLegend = fieldDefintion;
 	                    break;
 	                case AxisType.PointColor:

@@ -105,11 +105,11 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 		public virtual Steema.TeeChart.Axis AxisFor(AxisType axisType)
 		{
 			Steema.TeeChart.Axis steemaAxis = null;
-			if (( axisType == AxisType.CustomAxis1 ) ||
-				( axisType == AxisType.CustomAxis2 ) ||
-				( axisType == AxisType.CustomAxis3 ) ||
-				( axisType == AxisType.CustomAxis4 ) ||
-				( axisType == AxisType.CustomAxis5))
+			if (( axisType == AxisType.CustomLeftAxis1 ) ||
+				( axisType == AxisType.CustomLeftAxis2 ) ||
+				( axisType == AxisType.CustomLeftAxis3 ) ||
+				( axisType == AxisType.CustomLeftAxis4 ) ||
+				( axisType == AxisType.CustomLeftAxis5))
 			{
 				steemaAxis = this.CustomAxis(axisType);
 			}
@@ -935,13 +935,13 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
             switch(aat)
             {
-                case AxisType.HorizontalBottomAxis:
+                case AxisType.BottomAxis:
                     axis = achart.Axes.Bottom;
                     break;
                 case AxisType.LeftAxis:
                     axis = achart.Axes.Left;
                     break;
-                case AxisType.CustomAxis1:
+                case AxisType.CustomLeftAxis1:
                     if (achart.Axes.Custom.Count > 0)
                     {
                         axis = achart.Axes.Custom[0];
@@ -954,7 +954,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 						axis.Title.Angle = 90;
                     }
                     break;
-                case AxisType.CustomAxis2:
+                case AxisType.CustomLeftAxis2:
 					if (achart.Axes.Custom.Count > 1)
                     {
                         axis = achart.Axes.Custom[1];
@@ -967,7 +967,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 						axis.Title.Angle = 90;
                     }
                     break;
-                case AxisType.CustomAxis3:
+                case AxisType.CustomLeftAxis3:
 					if (achart.Axes.Custom.Count > 2)
                     {
                         axis = achart.Axes.Custom[2];
@@ -980,7 +980,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 						axis.Title.Angle = 90;
                     }
                     break;
-                case AxisType.CustomAxis4:
+                case AxisType.CustomLeftAxis4:
 					if (achart.Axes.Custom.Count > 3)
                     {
                         axis = achart.Axes.Custom[3];
@@ -993,7 +993,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 						axis.Title.Angle = 90;
                     }
                     break;
-                case AxisType.CustomAxis5:
+                case AxisType.CustomLeftAxis5:
 					if (achart.Axes.Custom.Count > 4)
                     {
                         axis = achart.Axes.Custom[4];

@@ -97,11 +97,11 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             foreach (IGraphFieldDefinition graphFieldDefinition in GraphModel.FieldDefinitions)
             {
                 AxisType axisType = graphFieldDefinition.AxisType;
-                if (axisType == AxisType.EnergyGrade
-                    || axisType == AxisType.Slope
-                    || axisType == AxisType.Velocity
-                    || axisType == AxisType.HydraulicDepth
-                    || axisType == AxisType.Flow)
+                if (axisType == AxisType.CustomLeftAxis1
+                    || axisType == AxisType.CustomLeftAxis3
+                    || axisType == AxisType.CustomLeftAxis2
+                    || axisType == AxisType.CustomLeftAxis5
+                    || axisType == AxisType.CustomLeftAxis4)
                 {
                     axisMade = true;
                 }
@@ -172,7 +172,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
             for (int i = 0; i < visibleAxesCount; i++)
             {
-                AxisType axisType = (AxisType)((int)AxisType.Elevation + i);
+                AxisType axisType = (AxisType)((int)AxisType.LeftAxis + i);
                 Axis axis = AxisFor(axisType);
                 axis.StartPosition = currentPosition;
                 currentPosition += displayAreaWidth;             
@@ -225,7 +225,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                         AxisType axisType = graphFieldDefinition.AxisType;
                         switch (axisType)
                         {
-                            case AxisType.Stationing:
+                            case AxisType.BottomAxis:
                                 // Stationing is taken from the first series model only. Every
                                 // series is plotted against those X values.
                                 if (xValues == null)
@@ -233,12 +233,12 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                                     xValues = graphFieldDefinition.GetValues(profileAttributeSeriesModel);
                                 }
                                 break;
-                            case AxisType.Elevation:
-                            case AxisType.EnergyGrade:
-                            case AxisType.Velocity:
-                            case AxisType.Slope:
-                            case AxisType.Flow:
-                            case AxisType.HydraulicDepth:
+                            case AxisType.LeftAxis:
+                            case AxisType.CustomLeftAxis1:
+                            case AxisType.CustomLeftAxis2:
+                            case AxisType.CustomLeftAxis3:
+                            case AxisType.CustomLeftAxis4:
+                            case AxisType.CustomLeftAxis5:
                                 Pair seriesKey = new Pair(profileAttributeSeriesModel.ScenarioID, ((GraphFieldDefinitionBase)graphFieldDefinition).FieldId);
 
                                 // Several series models may share a scenario and field. They then
@@ -337,7 +337,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             // AxisFor(Elevation) is the left value axis, not the horizontal one. The value format
             // comes from the first series model's second field definition, so that definition must
             // exist and be unitized.
-            Axis xAxis = AxisFor(AxisType.Elevation);
+            Axis xAxis = AxisFor(AxisType.LeftAxis);
             foreach (Series series in Chart.Series)
             {
                 string formatString = string.Empty;
@@ -410,14 +410,14 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             series.HorizAxis = HorizontalAxis.Top;
             switch (axisType)
             {
-                case AxisType.Elevation:
+                case AxisType.LeftAxis:
                     series.VertAxis = VerticalAxis.Left;
                     break;
-                case AxisType.EnergyGrade:
-                case AxisType.Velocity:
-                case AxisType.Slope:
-                case AxisType.Flow:
-                case AxisType.HydraulicDepth:
+                case AxisType.CustomLeftAxis1:
+                case AxisType.CustomLeftAxis2:
+                case AxisType.CustomLeftAxis3:
+                case AxisType.CustomLeftAxis4:
+                case AxisType.CustomLeftAxis5:
                     series.VertAxis = VerticalAxis.Custom;
                     series.CustomVertAxis = CustomAxis(axisType);
                     break;

@@ -36,8 +36,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             // Assumes InitializeChartSeries has already added the single Points series.
             Series series = Chart.Series[0];
 
-            IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.Stationing];
-            IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.Elevation];
+            IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.BottomAxis];
+            IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.LeftAxis];
             for (int scenarioIndex = 0; scenarioIndex < xValuesCollection.Count; scenarioIndex++)
             {
                 Array xValues = (Array)xValuesCollection[scenarioIndex];
@@ -78,12 +78,12 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             Axis axis = null;
             switch (axisType)
             {
-                case AxisType.EnergyGrade:
-                case AxisType.Velocity:
-                case AxisType.HydraulicDepth:
-                case AxisType.Slope:
-                case AxisType.Flow:
-                    axis = AxisFor(AxisType.Elevation);
+                case AxisType.CustomLeftAxis1:
+                case AxisType.CustomLeftAxis2:
+                case AxisType.CustomLeftAxis5:
+                case AxisType.CustomLeftAxis3:
+                case AxisType.CustomLeftAxis4:
+                    axis = AxisFor(AxisType.LeftAxis);
                     break;
                 default:
                     axis = ChartControl.AxisFor(axisType, Chart.Chart);
@@ -99,8 +99,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             // count leaves the last X model without a Y.
             ScenarioIdsInOrderOfPoints = new int[GraphModel.GraphSeriesModels.Count / 2 + 1];
             m_fieldToValuesMap = new Hashtable();
-            m_fieldToValuesMap[AxisType.Stationing] = new ArrayList();
-            m_fieldToValuesMap[AxisType.Elevation] = new ArrayList();
+            m_fieldToValuesMap[AxisType.BottomAxis] = new ArrayList();
+            m_fieldToValuesMap[AxisType.LeftAxis] = new ArrayList();
             m_elementLabels = new ArrayList();
             m_horizontalAxisFieldName = null;
             m_verticalAxisFieldName = null;
@@ -113,10 +113,10 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 int index = 0;
                 foreach (IGraphSeriesModel graphSeriesModel in GraphModel.GraphSeriesModels)
                 {
-                    AxisType axisType = (index % 2 == 0) ? AxisType.Stationing : AxisType.Elevation;
+                    AxisType axisType = (index % 2 == 0) ? AxisType.BottomAxis : AxisType.LeftAxis;
                     InitializeSeriesValues(graphSeriesModel, axisType);
 
-                    if (axisType == AxisType.Stationing)
+                    if (axisType == AxisType.BottomAxis)
                     {
                         m_elementLabels.Add(graphSeriesModel.NonUnitizedLabel);
                     }
@@ -136,7 +136,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 series.Title = GraphModel.GraphSeriesModels[0].Label;
 
                 string formatString = string.Empty;
-                Axis yAxis = AxisFor(AxisType.Elevation);
+                Axis yAxis = AxisFor(AxisType.LeftAxis);
                 if (yAxis != null)
                 {
                     // The vertical format comes from the second series model, so at least two
@@ -154,8 +154,8 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
                 // at least two series models.
                 if (m_horizontalAxisFieldName != null && m_verticalAxisFieldName != null)
                 {
-                    IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.Stationing];
-                    IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.Elevation];
+                    IList xValuesCollection = (IList)m_fieldToValuesMap[AxisType.BottomAxis];
+                    IList yValuesCollection = (IList)m_fieldToValuesMap[AxisType.LeftAxis];
                     for (int i = 0; i < xValuesCollection.Count; i++)
                     {
                         Array xValues = (Array)xValuesCollection[i];
@@ -201,9 +201,9 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
             if (GraphModel.GraphSeriesModels.Count >= 2)
             {
-                InitializeChartAxis(AxisType.Stationing,
+                InitializeChartAxis(AxisType.BottomAxis,
                   (UnitizedGraphFieldDefinitionBase)GraphModel.GraphSeriesModels[0].FieldDefinitions[1]);
-                InitializeChartAxis(AxisType.Elevation,
+                InitializeChartAxis(AxisType.LeftAxis,
                   (UnitizedGraphFieldDefinitionBase)GraphModel.GraphSeriesModels[1].FieldDefinitions[1]);
             }
         }
@@ -219,7 +219,7 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
             double max = double.NaN;
 
             AxisType axisType = fieldName == m_verticalAxisFieldName ?
-                AxisType.Elevation : AxisType.Stationing;
+                AxisType.LeftAxis : AxisType.BottomAxis;
             IList valuesCollection = (IList)m_fieldToValuesMap[axisType];
             for (int i = 0; i < valuesCollection.Count; i++)
             {
@@ -355,11 +355,11 @@ namespace Syrofen.Framework.Windows.Forms.Steema.Components
 
             // Only the first X field name and the first Y field name are kept. Later pairs are
             // assumed to plot the same fields.
-            if (axisType == AxisType.Stationing && m_horizontalAxisFieldName == null)
+            if (axisType == AxisType.BottomAxis && m_horizontalAxisFieldName == null)
             {
                 m_horizontalAxisFieldName = fieldName;
             }
-            else if (axisType == AxisType.Elevation && m_verticalAxisFieldName == null)
+            else if (axisType == AxisType.LeftAxis && m_verticalAxisFieldName == null)
             {
                 m_verticalAxisFieldName = fieldName;
             }

@@ -1180,7 +1180,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         private void SetIdsForSelectionSets()
         {
             IList selection = null;
-            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
             {
                 selection = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
             }
@@ -1781,9 +1781,9 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         {
             switch (e.ItemChangeType)
             {
-                case ItemChangeType.Filter:
-                case ItemChangeType.Deletion:
-                case ItemChangeType.Count:
+                case ItemChangeType.ItemsReset:
+                case ItemChangeType.ItemsRemoved:
+                case ItemChangeType.ItemsAdded:
                 case ItemChangeType.Sort:
                     UpdateToolBar();
                     UpdateStatusBar();
@@ -1963,7 +1963,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
 
         protected virtual void HandleShowSelectedRows(object sender, EventArgs e)
         {
-            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells && TableModel is ISelectableDomainTableEditorModel)
+            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell && TableModel is ISelectableDomainTableEditorModel)
             {
                 (TableModel as ISelectableDomainTableEditorModel).SelectedIds = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
                 (TableModel as ISelectableDomainTableEditorModel).ApplySortFilter();
@@ -2204,7 +2204,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             {
                 // In Cells mode the selected rows are passed to the model. When no IDs come back,
                 // or in any other mode, the model's default overload is used.
-                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
                 {
                     HmIDCollection ids;
                     ids = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -2240,7 +2240,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             OpenAllRows(this, EventArgs.Empty);
             HandleSelectFromDrawing(m_SelectionContextMenu, EventArgs.Empty);
 
-            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+            if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
             {
                 HmIDCollection ids
                     = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -2264,7 +2264,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         {
             if (((FlexTableFormModel)FormModel).IsCurrentProjectAssociated)
             {
-                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
                 {
                     HmIDCollection ids;
                     ids = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -2283,7 +2283,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         {
             if (((FlexTableFormModel)FormModel).IsCurrentProjectAssociated)
             {
-                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
                 {
                     HmIDCollection ids;
                     ids = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -2302,7 +2302,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         {
             if (((FlexTableFormModel)FormModel).IsCurrentProjectAssociated)
             {
-                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cells)
+                if (flexGridControl.GridSelectionMode == FlexGridControl.SelectionMode.Cell)
                 {
                     HmIDCollection ids;
                     ids = flexGridControl.GetIDsForSelection(flexGridControl.GetActiveSelection());
@@ -2323,8 +2323,8 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         /// </summary>
         private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e)
         {
-            if (e.ScenarioChangeType == ScenarioChangeType.TimeSteps ||
-                e.ScenarioChangeType == ScenarioChangeType.ActiveTimeStepChanged)
+            if (e.ScenarioChangeType == ScenarioChangeType.TimeIncrementChanged ||
+                e.ScenarioChangeType == ScenarioChangeType.TimeStepChanged)
             {
                 this.flexGridControl.Refresh();
             }
@@ -2408,7 +2408,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                     // filtering events do not register the proper type.  needed
                     // to pass into the UI for visible label update.
                     flexGridControl_ItemsChanged(this,
-                        new Syrofen.Framework.Adapting.ItemsChangedEventArgs(ItemChangeType.Filter,
+                        new Syrofen.Framework.Adapting.ItemsChangedEventArgs(ItemChangeType.ItemsReset,
                                                            new ArrayList()));
                 }
             }

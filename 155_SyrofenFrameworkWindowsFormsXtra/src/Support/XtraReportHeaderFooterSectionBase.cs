@@ -365,18 +365,18 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
             HeaderFooterType type = GetHeaderFooterType(element, reportAlignment);
             switch (type)
             {
-                case HeaderFooterType.Blank:
+                case HeaderFooterType.None:
                     return false;
-                case HeaderFooterType.Picture:
+                case HeaderFooterType.Image:
                     // SetupImageControl reads the image path from the cell text, so the text must
                     // be set before it is called.
                     cell.Text = ActiveAlignmentValue;
                     SetupImageControl(cell, alignment, reportAlignment, element, row);
                     return true;
-                case HeaderFooterType.DynamicVariableWithPageInfo:
+                case HeaderFooterType.Pagination:
                     SetupPageInfo(cell, alignment, element);
                     return true;
-                case HeaderFooterType.LabelOrDynamicVariable:
+                case HeaderFooterType.Standard:
                     cell.Text = ActiveAlignmentValue;
                     TranslateDynamicVariable(cell);
                     return true;

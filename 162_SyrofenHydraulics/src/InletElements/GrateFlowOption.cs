@@ -18,7 +18,5 @@ namespace Syrofen.Hydraulics.InletElements
 		///</summary>
         ExcludeSide = 2,
 
-        // Other names the combination inlet options form (067) uses.
-        ExcludeFrontSide = ExcludeFront, ExcludeRightSide = ExcludeSide
     }
 }

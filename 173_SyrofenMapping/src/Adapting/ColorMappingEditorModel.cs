@@ -134,7 +134,7 @@ namespace Syrofen.Mapping.Adapting
 		public void NotifyElementsChanged()
 		{
 			this.OnItemsChanged(new ItemsChangedEventArgs(
-				ItemChangeType.FullRefresh,null));
+				ItemChangeType.ItemsReset,null));
 		}
 
 		/// <summary>

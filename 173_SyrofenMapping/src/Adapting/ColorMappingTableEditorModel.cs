@@ -42,7 +42,7 @@ namespace Syrofen.Mapping.Adapting
 			this.ListManager = colorMappingManager;
 			InitializeFieldDefinitions();
 			this.OnItemsChanged(new ItemsChangedEventArgs(
-				ItemChangeType.FullRefresh, new ArrayList()));
+				ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Syrofen.Mapping.Adapting
 					break;
 			}
 			this.OnItemsChanged(new ItemsChangedEventArgs(
-				ItemChangeType.FullRefresh, new ArrayList()));
+				ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		#region Properties

@@ -108,7 +108,7 @@ namespace Syrofen.Mapping.Adapting
 
 		public void FullRefresh()
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.FullRefresh, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 		
 		public string GetRowLabelAt(int position)
@@ -149,7 +149,7 @@ namespace Syrofen.Mapping.Adapting
 			// Color.
 			field = ((IListManager)ElementManager).SupportedFields()[1];
             // The ColorDisplayFormat argument is accepted by this constructor but not kept.
-            this.FieldDefinitions.Add(new ContourColorFieldDefinition(ColorDisplayFormat.Color, this, field, field.Name));
+            this.FieldDefinitions.Add(new ContourColorFieldDefinition(ColorDisplayFormat.Argb, this, field, field.Name));
 		}
 
 		#endregion // Non-public Methods

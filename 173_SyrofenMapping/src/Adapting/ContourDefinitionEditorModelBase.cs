@@ -122,7 +122,7 @@ namespace Syrofen.Mapping.Adapting
             // the event.
             int selectedIndex = this.Position;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ManagerChanged, applicable));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, applicable));
             this.Position = selectedIndex - 1;
             return true;
         }
@@ -144,7 +144,7 @@ namespace Syrofen.Mapping.Adapting
             applicable.Add(this.Position + 1);
             int selectedIndex = this.Position;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ManagerChanged, applicable));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, applicable));
             this.Position = selectedIndex + 1;
             return true;
         }
@@ -261,7 +261,7 @@ namespace Syrofen.Mapping.Adapting
             InitializeColumnDefinitions();
             SetPosition(this.Count > 0 ? 0 : -1, false, true);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ManagerChanged, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         /// <summary>
@@ -298,7 +298,7 @@ namespace Syrofen.Mapping.Adapting
                 SetPosition(-1, false, true);
             }
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ManagerChanged, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         /// <summary>
@@ -314,7 +314,7 @@ namespace Syrofen.Mapping.Adapting
             InitializeColumnDefinitions();
             SetPosition(-1, false, true);
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ManagerChanged, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new System.Collections.ArrayList()));
         }
 
         #endregion

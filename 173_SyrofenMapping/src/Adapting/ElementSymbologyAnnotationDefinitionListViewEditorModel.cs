@@ -67,7 +67,7 @@ namespace Syrofen.Mapping.Adapting
             annotation.HeightMultiplier = 1.0;
             ArrayList changedList = new ArrayList();
             changedList.Add(listPosition);
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemAdded, changedList));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, changedList));
             // Position is set last, after listeners have seen the new row.
             this.Position = Count - 1; // set the position of the listviewmodel and selected item change to the new item
             return position;
@@ -117,7 +117,7 @@ namespace Syrofen.Mapping.Adapting
                     rowsChanged.Add(Position);
             // Marks only the text of the selected row as changed, so the list view redraws just
             // its label.
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemChanged, rowsChanged, ListViewItemAttributeChangeType.Text));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, rowsChanged, ListViewItemAttributeChangeType.LabelChanged));
         }
 
         public void SetOffsetColumns(string horizontaloffset, string verticaloffset)
@@ -128,7 +128,7 @@ namespace Syrofen.Mapping.Adapting
             EndEdit();
             IList rowsChanged = new ArrayList();
             rowsChanged.Add(Position);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemChanged, rowsChanged));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, rowsChanged));
         }
 
         public int GetRealPosition()

@@ -265,7 +265,7 @@ namespace Syrofen.Mapping.Adapting
       }
       
       // Display style is always broadcast, even when only a multiplier changed.
-      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.HydraulicElementMappingDisplayStyle, new GenericPair<int,System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
+      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.DisplayStyle, new GenericPair<int,System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
 
       System.Collections.IDictionaryEnumerator idictionaryenum = elementTypeIDToSymbolMultiplierHashtable.GetEnumerator();
       while( idictionaryenum.MoveNext() )

@@ -142,7 +142,7 @@ namespace Syrofen.Mapping.Adapting
       }
 
       // Sent even when no row qualified; the dictionary is then empty.
-      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.HydraulicElementMappingDisplayStyle, new GenericPair<int, System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
+      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.DisplayStyle, new GenericPair<int, System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
 
       System.Collections.IDictionaryEnumerator idictionaryenum = elementTypeIDToMultiplierHashtable.GetEnumerator();
       while( idictionaryenum.MoveNext() )

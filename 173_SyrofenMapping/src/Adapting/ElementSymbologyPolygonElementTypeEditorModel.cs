@@ -139,7 +139,7 @@ namespace Syrofen.Mapping.Adapting
         elementTypeIDToDisplayStyleHashtable.Add( CurrentElementSymbology.ElementTypeID, FieldNamed( "DisplayStyle" ).GetValue( (int)e.ItemIndices[i] ) );
       }
 
-      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.HydraulicElementMappingDisplayStyle, new GenericPair<int,System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
+      DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged( aobject, ApplicationChangeType.DisplayStyle, new GenericPair<int,System.Collections.IDictionary>( symbologyDefinitionID, elementTypeIDToDisplayStyleHashtable ));
 
       MakeDirty();
     }

@@ -242,7 +242,7 @@ namespace Syrofen.Mapping.Adapting
 					ReOrderColorCoding(rootNodeModel, 0);
 					// The parent's children are reported as changed so the view rebuilds them in
 					// the new order. The moved node is then reselected.
-					OnTreeNodeChanged(GetNodeModelPath(nodeModel.Parent), TreeNodeChangedType.ChildrenRemovedOrAdded);
+					OnTreeNodeChanged(GetNodeModelPath(nodeModel.Parent), TreeNodeChangedType.Reset);
 					OnTreeNodeSelectionChanged(nodeModel);
 					((ProjectBase)m_UserControlModel.AppModel.ProjectManager.CurrentProject).MakeDirty();
 				}
@@ -636,7 +636,7 @@ namespace Syrofen.Mapping.Adapting
 			if (!isProjectChanging)
 			{
 				ITreeNodeModel selectedNode = this.SelectedNodeModel;
-				OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.ChildrenRemovedOrAdded);
+				OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.Reset);
 				if (selectedNode != null)
 				{
 					this.SelectedNodeModel = selectedNode;
@@ -647,7 +647,7 @@ namespace Syrofen.Mapping.Adapting
 				try
 				{
 					m_boolIsProjectChanging = true;
-					OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.ChildrenRemovedOrAdded);
+					OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.Reset);
 				}
 				finally
 				{
@@ -662,7 +662,7 @@ namespace Syrofen.Mapping.Adapting
 		public void RefreshTreeLevel()
         {
             ITreeNodeModel parent = ((ElementSymbologyTreeNodeModel)SelectedNodeModel).Parent;
-            OnTreeNodeChanged(this.GetNodeModelPath(parent), TreeNodeChangedType.ChildrenRemovedOrAdded);
+            OnTreeNodeChanged(this.GetNodeModelPath(parent), TreeNodeChangedType.Reset);
         }
 
 		/// <summary>
@@ -679,7 +679,7 @@ namespace Syrofen.Mapping.Adapting
 
 		public void NotifyImagesUpdated(ITreeNodeModel aselectedNode)
 		{
-			OnTreeNodeChanged(this.GetNodeModelPath(aselectedNode), TreeNodeChangedType.TreeNodeLabelOrImageIndex);
+			OnTreeNodeChanged(this.GetNodeModelPath(aselectedNode), TreeNodeChangedType.LabelChanged);
 		}
 
 		/// <summary>
@@ -690,7 +690,7 @@ namespace Syrofen.Mapping.Adapting
 		/// </summary>
 		public void NotifyImagesUpdatedRecursive(ITreeNodeModel aselectedNode)
 		{
-			OnTreeNodeChanged(this.GetNodeModelPath(aselectedNode), TreeNodeChangedType.TreeNodeLabelOrImageIndex);
+			OnTreeNodeChanged(this.GetNodeModelPath(aselectedNode), TreeNodeChangedType.LabelChanged);
 			ITreeNodeModel[] childrenNodes = GetChildTreeNodeModels(aselectedNode);
 			if (childrenNodes != null)
 			{
@@ -704,7 +704,7 @@ namespace Syrofen.Mapping.Adapting
 		public void NotifyTreeNodeExpanded(ITreeNodeModel aselectedNode)
 		{
 
-			OnTreeNodeChanged(this.GetNodeModelPath((ElementSymbologyTreeNodeModel)aselectedNode), TreeNodeChangedType.TreeNodeLabelOrImageIndex);
+			OnTreeNodeChanged(this.GetNodeModelPath((ElementSymbologyTreeNodeModel)aselectedNode), TreeNodeChangedType.LabelChanged);
 		}
 
 		/// <summary>
@@ -715,7 +715,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			ITreeNodeModel selectedNode = this.SelectedNodeModel;
 			this.SelectedNodeModel = null;
-			OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.ChildrenRemovedOrAdded);
+			OnTreeNodeChanged(new ITreeNodeModel[]{}, TreeNodeChangedType.Reset);
 			this.SelectedNodeModel = selectedNode;
 		}
 

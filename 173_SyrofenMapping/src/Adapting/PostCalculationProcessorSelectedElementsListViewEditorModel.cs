@@ -140,7 +140,7 @@ namespace Syrofen.Mapping.Adapting
             // The event is raised once after the whole loop rather than once per item, with an
             // empty list of changed items, so listeners must reload rather than rely on the items
             // passed. Unlike removing a single row, this does not commit the change.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Delete, new System.Collections.ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRemoved, new System.Collections.ArrayList()));
         }
 
         /// <summary>

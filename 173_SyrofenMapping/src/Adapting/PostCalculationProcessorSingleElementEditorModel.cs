@@ -124,7 +124,7 @@ namespace Syrofen.Mapping.Adapting
 
 			// StructureChanged with an empty item list tells listeners to re-read every field. The
 			// scenario choice list changes shape here.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		public void ResetTimeStepsAndFields()
@@ -146,7 +146,7 @@ namespace Syrofen.Mapping.Adapting
 
 			if (notify)
 			{
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.StructureChanged, new ArrayList()));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 		}
 
@@ -724,7 +724,7 @@ namespace Syrofen.Mapping.Adapting
 		{
 			// A scenario pick changes one value, so AttributeChanged is raised rather than
 			// StructureChanged.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.AttributeChanged, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 		}
 
 		/// <summary>

@@ -105,7 +105,7 @@ namespace Syrofen.Mapping.Adapting
             {
                 switch (e.ElementChangeType)
                 {
-                    case ElementChangeType.Update:
+                    case ElementChangeType.ElementsModified:
                         // Skipped when the list is empty, so no attribute elements are created
                         // while no profiles are shown.
                         if (Count > 0)

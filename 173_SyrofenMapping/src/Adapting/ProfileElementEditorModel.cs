@@ -90,7 +90,7 @@ namespace Syrofen.Mapping.Adapting
                 MakeDirty();
             }
 
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { this.Position }), ListViewItemAttributeChangeType.RowImage));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position }), ListViewItemAttributeChangeType.ImageChanged));
         }
 
         public override void Dispose()
@@ -302,7 +302,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UpdateManager((IDomainProject)apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         protected virtual void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -317,7 +317,7 @@ namespace Syrofen.Mapping.Adapting
                 // rebinding.
                 UnloadManager();
                 UpdateManager((IDomainProject)apea.Project);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
             }
         }
 
@@ -328,7 +328,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UnloadManager();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
         #endregion Private Methods
 

@@ -55,11 +55,11 @@ namespace Syrofen.Mapping.Adapting
             // Fire a changed event so the view will we updated
             if (position > -1)
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, new ArrayList(new int[] { position })));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList(new int[] { position })));
             }
             else
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, new ArrayList(new int[] { })));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList(new int[] { })));
             }
         }
 
@@ -86,7 +86,7 @@ namespace Syrofen.Mapping.Adapting
             fielddefinition.SetValueAt(aposition, alabel);
             // The label value is committed before the view is told the row label changed.
             Commit();
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { aposition }), ListViewItemAttributeChangeType.Label));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { aposition }), ListViewItemAttributeChangeType.LabelChanged));
             return true;
         }
         #endregion Methods

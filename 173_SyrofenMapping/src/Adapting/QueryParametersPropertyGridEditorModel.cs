@@ -1037,7 +1037,7 @@ namespace Syrofen.Mapping.Adapting
          OnSingleSelectionStarted();
 
          ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
-            Framework.Application.ApplicationChangeType.SingleSelectionStarted);
+            Framework.Application.ApplicationChangeType.StartDrawingSelection);
 
          SelectFromDrawingForm = new SelectFromDrawingAssistanceForm(
             SinglePick, FeatureManager, TextManager.Current["SelectElement"], TextManager.Current[fieldName]);
@@ -1048,7 +1048,7 @@ namespace Syrofen.Mapping.Adapting
 
          // Stand-alone map hosts use their own element pick. Every other platform uses the shared
          // single-pick.
-         if (FeatureManager.PlatformType != PlatformType.StandAloneMap)
+         if (FeatureManager.PlatformType != PlatformType.StandAlone)
          {
             FeatureManager.DoSinglePick(SinglePick, false, TextManager.Current["hma.SelectEntity"]);
          }
@@ -1151,7 +1151,7 @@ namespace Syrofen.Mapping.Adapting
          SinglePick.SelectionEnded -= singlePick_SelectionEnded;
          SinglePick = null;
 
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, Framework.Application.ApplicationChangeType.SingleSelectionEnded);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, Framework.Application.ApplicationChangeType.EndDrawingSelection);
 
          if (m_currentFieldName != null)
          {

@@ -70,7 +70,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         public void FullRefresh()
         {
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         #region Properties
@@ -226,7 +226,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UpdateManager((IDomainProject)apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         protected virtual void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -238,7 +238,7 @@ namespace Syrofen.Mapping.Adapting
             {
                 UnloadManager();
                 UpdateManager((IDomainProject)apea.Project);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
             }
         }
 
@@ -248,7 +248,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UnloadManager();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         private IProjectEventChannel ProjectEventChannel

@@ -60,7 +60,7 @@ namespace Syrofen.Mapping.Adapting
             IPositioningFieldDefinition fielddefinition = (IPositioningFieldDefinition)base.FieldDefinitionNamed("Label");
             fielddefinition.SetValueAt(aposition, alabel);
             Commit();
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { aposition }), ListViewItemAttributeChangeType.Label));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { aposition }), ListViewItemAttributeChangeType.LabelChanged));
             return true;
         }
 

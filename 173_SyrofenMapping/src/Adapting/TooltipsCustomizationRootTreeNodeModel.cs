@@ -61,7 +61,7 @@ namespace Syrofen.Mapping.Adapting
         return false;
       }
 
-      if (TooltipsWorkspaceManager.WorkspaceManagerType == WorkspaceManagerType.Predefined)
+      if (TooltipsWorkspaceManager.WorkspaceManagerType == WorkspaceManagerType.FactoryDefined)
       {
         return false;
       }

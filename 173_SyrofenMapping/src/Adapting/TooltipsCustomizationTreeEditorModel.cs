@@ -145,7 +145,7 @@ namespace Syrofen.Mapping.Adapting
 
       TooltipsCustomizationTreeNodeModelBase tooltipsCustomizationTreeNodeModelBase =  (TooltipsCustomizationTreeNodeModelBase)anodeModel;
       if ((anodeModel is TooltipsCustomizationWorkspaceTreeNodeModel) &&
-        tooltipsCustomizationTreeNodeModelBase.TooltipsWorkspaceManager.WorkspaceManagerType == WorkspaceManagerType.Predefined)
+        tooltipsCustomizationTreeNodeModelBase.TooltipsWorkspaceManager.WorkspaceManagerType == WorkspaceManagerType.FactoryDefined)
       {
         return true;
       }
@@ -216,7 +216,7 @@ namespace Syrofen.Mapping.Adapting
       workspaceClone.ParentID = (int)(targetNodeModel.Identifier);
       workspaceManager.Add(workspaceClone);
 
-      OnTreeNodeChanged(new ITreeNodeModel[0]{}, TreeNodeChangedType.Other);
+      OnTreeNodeChanged(new ITreeNodeModel[0]{}, TreeNodeChangedType.All);
     }
 
     /// <summary>
@@ -321,7 +321,7 @@ namespace Syrofen.Mapping.Adapting
       TooltipsProjectWorkspaceManager.LocalActiveWorkspaceID = (int)(tooltipsNodeModel.Identifier);
       TooltipsProjectWorkspaceManager.LocalActiveWorkspaceManagerType = tooltipsNodeModel.TooltipsWorkspaceManager.WorkspaceManagerType;
 
-      this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Other);
+      this.OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
       // The selection is set after the refresh, so it survives the rebuild.
       this.SelectedNodeModel = anodeModel;
     }
@@ -441,7 +441,7 @@ namespace Syrofen.Mapping.Adapting
       m_rootNodes[1] = new TooltipsCustomizationRootTreeNodeModel(-2, sharedTooltipsWorkspaceManager);
       m_rootNodes[2] = new TooltipsCustomizationRootTreeNodeModel(-3, predefinedTooltipsWorkspaceManager);
 
-      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Other);
+      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
     }
 
     #endregion //Private Methods
@@ -497,14 +497,14 @@ namespace Syrofen.Mapping.Adapting
       {
         m_rootNodes = new ITreeNodeModel[0];
       }
-      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Other);
+      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
     }
 
     private void ProjectEventChannel_ProjectClosed(object aobject, ProjectEventArgs apea)
     {
       // Clear Tree
       m_rootNodes = new ITreeNodeModel[0];
-      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Other);
+      OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.All);
     }
 
     /// <summary>

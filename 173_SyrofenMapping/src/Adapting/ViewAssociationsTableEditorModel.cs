@@ -131,7 +131,7 @@ namespace Syrofen.Mapping.Adapting
         {
             if (ProjectManager.CurrentProject != null && ProjectManager.CurrentProject.IsOpen)
             {
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Refresh, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
             }
         }
 

@@ -33,7 +33,7 @@ namespace Syrofen.Mapping.Application
 			// pointer move shows up in the editor.
 			m_editorModel = new ContourTipWindowEditorModel(ContourDefinition, "ContourTipWindowEditorModel", DomainApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ContourTipDataElement);
 			ContourMouseMove.MouseMoved += new MouseMoveEventHandler(MouseMoved);
-			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OtherWindowOpened);
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FormOpened);
 			DomainApplicationModel.ProjectManager.ProjectChanged += ProjectManager_ProjectChanged;
 		}
 
@@ -47,7 +47,7 @@ namespace Syrofen.Mapping.Application
 			ContourMouseMove.MouseMoved -= new MouseMoveEventHandler(MouseMoved);
 			ContourMouseMove.StopMouseMove();
 
-			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.OtherWindowClosed);
+			ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FormClosed);
 			DomainApplicationModel.ProjectManager.ProjectChanged -= ProjectManager_ProjectChanged;
 
 			base.Dispose();

@@ -532,7 +532,7 @@ namespace Syrofen.Mapping.Application
 		{
 			switch (e.ScenarioChangeType)
 			{
-				case ScenarioChangeType.ActiveScenarioChange:
+				case ScenarioChangeType.SetCurrent:
 					// A view switch is excluded from active-scenario refreshes. The other branch
 					// only refreshes the affected scenario's time-variant fields.
 					if (FeatureManager.IsSwitchingViews == false && AutoRefresh == true)
@@ -540,7 +540,7 @@ namespace Syrofen.Mapping.Application
 						RefreshAllContours(false);
 					}
 					break;
-				case ScenarioChangeType.ElementValueChange:
+				case ScenarioChangeType.AlternativeUpdated:
 					if (AutoRefresh == true)
 					{
 						RefreshAllTimeVariantContours(false, e.ScenarioId);
@@ -1169,7 +1169,7 @@ namespace Syrofen.Mapping.Application
 
 			switch (contourDefinition.ColorType)
 			{
-				case ContourDefinition.ContourColorType.ColorByValue:
+				case ContourDefinition.ContourColorType.ColorByRange:
 					Unit storageUnit;
 					IUnitizedField unitizedField = contourField as IUnitizedField;
 					if (unitizedField != null)

@@ -84,7 +84,7 @@ namespace Syrofen.Mapping.Application
 			if (isInitialSetChanged)
 			{
 				OnDrawingNavigatorSetItemsChanged(
-					new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Remove, aset.ElementIds, true));
+					new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsRemoved, aset.ElementIds, true));
 
 			}
 		}
@@ -325,23 +325,23 @@ namespace Syrofen.Mapping.Application
             
 			switch (e.ElementChangeType)
 			{
-				case ElementChangeType.Delete:
-					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Remove, e.ElementIds, false));
+				case ElementChangeType.ElementsRemoved:
+					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsRemoved, e.ElementIds, false));
 					break;
-				case ElementChangeType.New:
+				case ElementChangeType.ElementsAdded:
 				// A rename counts as an Insert because the label, and so the sorted position, may
 				// change.
 				case ElementChangeType.ChangeRename:
-					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Insert, e.ElementIds, false));
+					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsAdded, e.ElementIds, false));
 					break;
-				case ElementChangeType.Change:
-					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Update, e.ElementIds, false));
+				case ElementChangeType.ElementsModified:
+					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsModified, e.ElementIds, false));
 					break;
-				case ElementChangeType.ChangeDomainElementReferences:
-				case ElementChangeType.Undelete:
+				case ElementChangeType.ElementsReset:
+				case ElementChangeType.ElementsRestored:
 					// Reference changes and undeletes raise Replace with no IDs, which asks
 					// listeners to rebuild the whole list.
-					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Replace, new int[0], false));
+					OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsReset, new int[0], false));
 					break;
 				default:
 					break;
@@ -350,7 +350,7 @@ namespace Syrofen.Mapping.Application
 
 		private void HandleSearchResultsChanged(object sender, SearchResultsChangedEventArgs e)
 		{
-			OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.Replace, new int[0], false));
+			OnDrawingNavigatorSetItemsChanged(new DrawingNavigatorSetsItemsChangedEventArgs(ItemChangeType.ItemsReset, new int[0], false));
 		}
 		#endregion  Event Handlers
 
@@ -379,13 +379,13 @@ namespace Syrofen.Mapping.Application
 					m_drawingNavigatorQuerySet.PostExecuteQuery(ids, errorMessage);
 					OnDrawingNavigatorSetItemsChanged(
 						new DrawingNavigatorSetsItemsChangedEventArgs(
-							ItemChangeType.Remove, m_drawingNavigatorQuerySet.ElementIds, shouldRefreshHighlight));
+							ItemChangeType.ItemsRemoved, m_drawingNavigatorQuerySet.ElementIds, shouldRefreshHighlight));
 				}
 				else
 				{
 					OnDrawingNavigatorSetItemsChanged(
 						new DrawingNavigatorSetsItemsChangedEventArgs(
-							ItemChangeType.Remove, ids, shouldRefreshHighlight));
+							ItemChangeType.ItemsRemoved, ids, shouldRefreshHighlight));
 				}
 			}
 			finally 

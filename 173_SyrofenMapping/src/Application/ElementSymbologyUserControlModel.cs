@@ -676,10 +676,10 @@ namespace Syrofen.Mapping.Application
                 // opened above is always closed.
                 switch (e.ScenarioChangeType)
                 {
-                    case ScenarioChangeType.ActiveScenarioChanged:
-                    case ScenarioChangeType.ActiveScenarioAlternativeChanged:
-                    case ScenarioChangeType.ActiveScenarioLabelChanged:
-                    case ScenarioChangeType.ActiveScenarioPreviousChanged:
+                    case ScenarioChangeType.SetCurrent:
+                    case ScenarioChangeType.AlternativeUpdated:
+                    case ScenarioChangeType.Renamed:
+                    case ScenarioChangeType.CurrentReset:
                         break;
                     default:
                         return;
@@ -1793,7 +1793,7 @@ namespace Syrofen.Mapping.Application
         public ViewAssociationsMode GetViewAssociationsSymbologyDefinitionMode()
         {
             // Without a view association manager, the default mode is always used.
-            return (this.ViewAssociationsModeManager == null) ? ViewAssociationsMode.AlwaysUseDefault : this.ViewAssociationsModeManager.GetSymbologyDefinitionMode();
+            return (this.ViewAssociationsModeManager == null) ? ViewAssociationsMode.Synchronized : this.ViewAssociationsModeManager.GetSymbologyDefinitionMode();
         }
 
 
@@ -2060,9 +2060,9 @@ namespace Syrofen.Mapping.Application
 				if (qse.QueryElementManagers == null)
 				{
 					IHmIDToObjectDictionary queryManagerDictionary = new HmIDToObjectHashtable(3);
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.ProjectQueryManager] = project.ProjectQueryManager;
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.SharedQueryManager] = DomainApplicationModel.SharedQueryManager;
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.PredefinedQueryManager] = DomainApplicationModel.PredefinedQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Project] = project.ProjectQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Shared] = DomainApplicationModel.SharedQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Predefined] = DomainApplicationModel.PredefinedQueryManager;
 					qse.QueryElementManagers = queryManagerDictionary;
 				}
 
@@ -2234,7 +2234,7 @@ namespace Syrofen.Mapping.Application
                     }
                 }
             }
-            else if (annotationDefinition.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Generic)
+            else if (annotationDefinition.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Unassigned)
             {
                 FieldCollection resultFields = this.CurrentProject.DomainDataSet.DomainElementManager(annotationDefinition.ElementTypeID).SupportedResultFields();
                 if (resultFields != null)
@@ -2502,7 +2502,7 @@ namespace Syrofen.Mapping.Application
         {
             FieldType fieldType = element.FieldName.FieldType;
             bool changed = true;
-            if (element.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Generic)
+            if (element.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Unassigned)
             {
                 FieldCollection fields = this.CurrentProject.DomainDataSet.DomainElementManager(element.ElementTypeID).SupportedFields();
                 for (int i = 0; i < fields.Count; i++)
@@ -2513,7 +2513,7 @@ namespace Syrofen.Mapping.Application
                     {
                         if (fields[i] is IModelingElementField)
                         {
-                            fieldType = global::Syrofen.Framework.Support.FieldType.Hydraulic;
+                            fieldType = global::Syrofen.Framework.Support.FieldType.Modeling;
                         }
                         else if (fields[i] is IDomainElementField)
                         {
@@ -2532,7 +2532,7 @@ namespace Syrofen.Mapping.Application
                 }
             }
 
-            if (fieldType == global::Syrofen.Framework.Support.FieldType.Hydraulic)
+            if (fieldType == global::Syrofen.Framework.Support.FieldType.Modeling)
             {
                 changed = false;
             }
@@ -2728,7 +2728,7 @@ namespace Syrofen.Mapping.Application
                 if (elementTypeIdToDisplayStyleMap.Count > 0)
                 {
                     // this will do all the refreshing in 3d.  If we call this once for each change (as was done before) it killed performance
-                    this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FormatChanged, new GenericPair<int, IDictionary>(e.ToSymbologyDefinition.ID, elementTypeIdToDisplayStyleMap));
+                    this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisplayOptions, new GenericPair<int, IDictionary>(e.ToSymbologyDefinition.ID, elementTypeIdToDisplayStyleMap));
                 }
 
                 // =============

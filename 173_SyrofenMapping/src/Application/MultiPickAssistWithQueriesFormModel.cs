@@ -230,7 +230,7 @@ namespace Syrofen.Mapping.Application
             {
                 // Needs both the multi-select's support and the standalone platform.
                 return m_multipleSelectEx.SupportsSelectionStyle
-                    && m_featureManager.PlatformType == PlatformType.Standalone;
+                    && m_featureManager.PlatformType == PlatformType.StandAlone;
             }
         }
         public bool SupportsQueries

@@ -157,13 +157,13 @@ namespace Syrofen.Mapping.Application
 
 		public void BeginSelection()
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginSelection);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			MappingApplicationModel.FeatureManager.DoMultipleSelect(MultipleSelect, false, String.Empty);
 		}
 		
 		public void EndSelection(MultiSelectExSelectionEndedEventArgs e)
 		{
-			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
+			DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 			if (!e.Cancelled)
 			{
 				HmIDCollection selectedIDCollection = new HmIDCollection();
@@ -524,7 +524,7 @@ namespace Syrofen.Mapping.Application
 
 		private void NotifyScenarioComputed()
 		{
-			DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenarioComputed, DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
+			DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.Computed, DomainProject.DomainDataSet.ScenarioManager.ActiveScenarioID);
 		}
 
 		private void CompleteAndReportResults(IDictionary<int , KeyValuePair<SelectionSetItemCollection , PostCalculationProcessorEngine.ErrorCode>> results)

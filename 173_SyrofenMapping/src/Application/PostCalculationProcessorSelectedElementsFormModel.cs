@@ -61,7 +61,7 @@ namespace Syrofen.Mapping.Application
 
         public void BeginSelection() 
         {
-            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.BeginSelection);
+            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
             // The multiple select is created lazily here. Its starting IDs come from the list view
             // editor model's selected elements.
             MappingApplicationModel.FeatureManager.DoMultipleSelect(MultipleSelect, false, string.Empty); 
@@ -69,7 +69,7 @@ namespace Syrofen.Mapping.Application
 
         public void EndSelection(MultiSelectExSelectionEndedEventArgs e) 
         {
-            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
+            DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
            
             // On a cancelled pick the element keeps its IDs, but the callback, Ok and the map
             // reset below still run.

@@ -441,7 +441,7 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement el = projectWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(el.WorkspaceType == WorkspaceType.View)
+				if(el.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
 					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Project", el.Label], elementIds[i], DictionaryEntryExStringType.Key));
@@ -459,7 +459,7 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement workspaceElement = sharedWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(workspaceElement.WorkspaceType == WorkspaceType.View)
+				if(workspaceElement.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
 					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Shared", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
@@ -479,7 +479,7 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement workspaceElement = predefinedWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(workspaceElement.WorkspaceType == WorkspaceType.View)
+				if(workspaceElement.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
 					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Predefined", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
@@ -487,7 +487,7 @@ namespace Syrofen.Mapping.Application
 					if(workspaceElement.Id == projectWorkspaceManager.ActiveWorkspaceID)
 					{
 						activeCustomizationIndex = customizations.Count - 1;
-						activeManagerType = WorkspaceManagerType.Predefined;
+						activeManagerType = WorkspaceManagerType.FactoryDefined;
 						editable = false;
 					}
 				}
@@ -550,9 +550,9 @@ namespace Syrofen.Mapping.Application
 			}
 			else if (((string)activeWorkspaceEntry.Key).IndexOf(predefinedCustomizationEntryKey) > 0)
 			{
-				projectWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Predefined;
+				projectWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.FactoryDefined;
 				sharedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Shared;
-				predefinedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Predefined;
+				predefinedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.FactoryDefined;
 			}
 			else
 			{
@@ -571,7 +571,7 @@ namespace Syrofen.Mapping.Application
 		{
 			get 
 			{
-				return MappingApplicationModel.FeatureManager.PlatformType == Syrofen.Framework.Support.PlatformType.ESRI;
+				return MappingApplicationModel.FeatureManager.PlatformType == Syrofen.Framework.Support.PlatformType.ArcGIS;
 			}
 		}
 
@@ -795,7 +795,7 @@ namespace Syrofen.Mapping.Application
 			// Selection differs by platform. Off ESRI, adding selects the element and plain
 			// navigation centers on it. On ESRI, adding merges with the current selection and
 			// plain navigation centers and notifies.
-			if (MappingApplicationModel.FeatureManager.PlatformType != PlatformType.ESRI)
+			if (MappingApplicationModel.FeatureManager.PlatformType != PlatformType.ArcGIS)
 			{
 				if (eventArgs.Add == true)
 				{

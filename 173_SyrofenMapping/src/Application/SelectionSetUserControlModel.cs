@@ -107,9 +107,9 @@ namespace Syrofen.Mapping.Application
 					// Same three project, shared and predefined query managers as NewQuerySet
 					// builds; keep the two in step when adding a manager type.
 					IHmIDToObjectDictionary querymanagerdictionary = new HmIDToObjectHashtable(3);
-					querymanagerdictionary[QueryElementManagerType.ProjectQueryElementsManager] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
-					querymanagerdictionary[QueryElementManagerType.SharedQueryElementsManager] = this.DomainApplicationModel.SharedQueryManager;
-					querymanagerdictionary[QueryElementManagerType.PredefinedQueryElementsManager] = this.DomainApplicationModel.PredefinedQueryManager;
+					querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
+					querymanagerdictionary[QueryElementManagerType.Shared] = this.DomainApplicationModel.SharedQueryManager;
+					querymanagerdictionary[QueryElementManagerType.Predefined] = this.DomainApplicationModel.PredefinedQueryManager;
 					
 					element.QueryElementManagers = querymanagerdictionary;
 				}
@@ -136,9 +136,9 @@ namespace Syrofen.Mapping.Application
 			element.SelectionSetId = aintSelectionSetId;
 			
 			IHmIDToObjectDictionary querymanagerdictionary = new HmIDToObjectHashtable(3);
-			querymanagerdictionary[QueryElementManagerType.ProjectQueryElementsManager] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
-			querymanagerdictionary[QueryElementManagerType.SharedQueryElementsManager] = this.DomainApplicationModel.SharedQueryManager;
-			querymanagerdictionary[QueryElementManagerType.PredefinedQueryElementsManager] = this.DomainApplicationModel.PredefinedQueryManager;
+			querymanagerdictionary[QueryElementManagerType.Project] = ((IDomainProject)((IProjectApplicationModel)this.DomainApplicationModel).ProjectManager.CurrentProject).ProjectQueryManager;
+			querymanagerdictionary[QueryElementManagerType.Shared] = this.DomainApplicationModel.SharedQueryManager;
+			querymanagerdictionary[QueryElementManagerType.Predefined] = this.DomainApplicationModel.PredefinedQueryManager;
 			
 			element.QueryElementManagers = querymanagerdictionary;
 			

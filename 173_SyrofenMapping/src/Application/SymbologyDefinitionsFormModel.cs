@@ -298,7 +298,7 @@ namespace Syrofen.Mapping.Application
 		{
 			// Metric drawing style selects the metric mapping style; any other drawing style falls
 			// back to imperial.
-			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.Metric)
+			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.ACAD)
 			{
 				return SymbolStyle.CAD;
 			}

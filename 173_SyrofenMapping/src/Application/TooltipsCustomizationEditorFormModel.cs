@@ -161,7 +161,7 @@ namespace Syrofen.Mapping.Application
           case Framework.Manager.WorkspaceManagerType.Shared:
             workspace = (IWorkspaceTooltipsElement)((IModelingElementManager)DomainApplicationModel.SharedWorkspaceManager).Element(workspaceID);
             break;
-          case Framework.Manager.WorkspaceManagerType.Predefined:
+          case Framework.Manager.WorkspaceManagerType.FactoryDefined:
             workspace = (IWorkspaceTooltipsElement)((IModelingElementManager)DomainApplicationModel.PredefinedWorkspaceManager).Element(workspaceID);
             break;
         }

@@ -183,7 +183,7 @@ namespace Syrofen.Mapping.Application
 
           if (m_scenarioDeleted && m_deletedId > 0)
           {
-            if (MappingProject.ViewAssociationsManager.ScenarioViewMode == ViewAssociationsMode.Multi)
+            if (MappingProject.ViewAssociationsManager.ScenarioViewMode == ViewAssociationsMode.Independent)
             {
               MappingProject.ViewAssociationsManager.UpdateViewsOnScenarioDeletetion(m_deletedId, e.ScenarioID, MappingProject.DomainDataSet.ScenarioManager);
             }
@@ -195,7 +195,7 @@ namespace Syrofen.Mapping.Application
 
         // Views on the removed scenario move to the active view's scenario, unless that is the one
         // removed. The removal is always kept for the next Renamed event.
-        if (e.ScenarioChangeType == ScenarioChangeType.Removed && e.ScenarioID > 0)
+        if (e.ScenarioChangeType == ScenarioChangeType.Deleted && e.ScenarioID > 0)
         {
           if (e.ScenarioID != existingScenarioId)
           {
@@ -205,14 +205,14 @@ namespace Syrofen.Mapping.Application
           m_deletedId = e.ScenarioID;
         }
 
-        if (e.ScenarioChangeType == ScenarioChangeType.Changed && e.ScenarioID > 0)
+        if (e.ScenarioChangeType == ScenarioChangeType.AlternativesChanged && e.ScenarioID > 0)
         {
           List<int> affectedViewIndices = new List<int>();
           m_dockingControlModel.ViewAssociationsTableEditorModel.RefreshOnViewAssociationsChanged(affectedViewIndices);
         }
 
         // On Clear, the active view takes the project's active scenario.
-        if (e.ScenarioChangeType == ScenarioChangeType.Clear)
+        if (e.ScenarioChangeType == ScenarioChangeType.HierarchyReset)
         {
           MappingProject.ViewAssociationsManager.SetScenarioID(GetActiveViewIndex(), MappingProject.ScenarioManager.ActiveScenarioID, false);
         }

@@ -110,7 +110,7 @@ namespace Syrofen.Mapping.Application
     public ViewAssociationsMode GetViewAssociationsScenarioMode()
     {
       if (ViewAssociationsModeManager == null)
-        return ViewAssociationsMode.Single;
+        return ViewAssociationsMode.Synchronized;
 
       return ViewAssociationsModeManager.GetScenarioMode();
     }
@@ -123,7 +123,7 @@ namespace Syrofen.Mapping.Application
     public ViewAssociationsMode GetViewAssociationsSymbologyDefinitionMode()
     {
       if (ViewAssociationsModeManager == null)
-        return ViewAssociationsMode.Single;
+        return ViewAssociationsMode.Synchronized;
 
       return ViewAssociationsModeManager.GetSymbologyDefinitionMode();
     }

@@ -45,7 +45,7 @@ namespace Syrofen.Mapping.Application
         /// </summary>
         public ViewAssociationsMode GetScenarioMode()
         {
-            return ViewAssociationsManager == null ? ViewAssociationsMode.NoFileViews : ViewAssociationsManager.ScenarioViewMode;
+            return ViewAssociationsManager == null ? ViewAssociationsMode.Synchronized : ViewAssociationsManager.ScenarioViewMode;
         }
 
         #endregion IViewAssociationsScenarioModeManager Members
@@ -65,7 +65,7 @@ namespace Syrofen.Mapping.Application
         public ViewAssociationsMode GetSymbologyDefinitionMode()
         {
             return ViewAssociationsManager == null
-                       ? ViewAssociationsMode.NoFileViews
+                       ? ViewAssociationsMode.Synchronized
                        : ViewAssociationsManager.SymbologyDefinitionsViewMode;
         }
 

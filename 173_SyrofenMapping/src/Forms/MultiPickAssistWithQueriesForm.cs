@@ -715,7 +715,7 @@ namespace Syrofen.Mapping.Forms
 			{
 				switch (node.QueryNodeType)
 				{
-					case QueryNodeType.QueryElement:
+					case QueryNodeType.DomainQuery:
 						// Parameterized queries are listed only when the model supports them.
 						// Non-parameterized ones are always eligible.
 						if (MultiPickAssistWithQueriesFormModel.SupportsParameterizedQueries || !node.IsParameterized)
@@ -742,7 +742,7 @@ namespace Syrofen.Mapping.Forms
 						break;
 					// Drawing queries are shown only when the model supports them, and they are
 					// not filtered by element type.
-					case QueryNodeType.DrawingQueryElement:
+					case QueryNodeType.DrawingQuery:
 						if (MultiPickAssistWithQueriesFormModel.SupportsDrawingQueries)
 						{
 							if (MultiPickAssistWithQueriesFormModel.SupportsParameterizedQueries || !node.IsParameterized)
@@ -762,7 +762,7 @@ namespace Syrofen.Mapping.Forms
 							}
 						}
 						break;
-					case QueryNodeType.QueryFolder:
+					case QueryNodeType.Folder:
 						MenuItem folderMenuItem = new MenuItem(node.Label);
 						// The folder's children are collected first. A folder that ends up empty,
 						// after filtering or because it has no children, is left out of the menu.

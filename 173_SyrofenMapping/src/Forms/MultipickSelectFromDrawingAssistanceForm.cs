@@ -68,7 +68,7 @@ namespace Syrofen.Mapping.Forms
 			{
 				// True only when the pick also implements IMultipleSelect, reports support for it,
 				// and the platform is MicroStation3D or MicroStation3DMap.
-				return (m_multiPick is IMultipleSelect) && (m_multiPick as IMultipleSelect).SupportsSelectionStyle && (m_featureManager.PlatformType ==PlatformType.MicroStation3D || m_featureManager.PlatformType == PlatformType.MicroStation3DMap);
+				return (m_multiPick is IMultipleSelect) && (m_multiPick as IMultipleSelect).SupportsSelectionStyle && (m_featureManager.PlatformType ==PlatformType.Microstation || m_featureManager.PlatformType == PlatformType.Microstation);
 			}
 		}
 		#endregion
@@ -539,7 +539,7 @@ namespace Syrofen.Mapping.Forms
 
 			// cancel microstation interaction if user closes form from ESC key stroke or
 			// some similarily undesirable action, whereby the Done button was not used.
-			if (m_featureManager.PlatformType != PlatformType.MicroStation)
+			if (m_featureManager.PlatformType != PlatformType.Microstation)
 			{
 				m_featureManager.CancelUserInteraction();
 			}

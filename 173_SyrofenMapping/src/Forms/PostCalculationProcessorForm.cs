@@ -294,7 +294,7 @@ namespace Syrofen.Mapping.Forms
       {
          // Removing items can drop the active scenario, so a new one is picked and dependent time
          // steps and fields are reset; other change types just redraw.
-         if (e.ItemChangeType == ItemChangeType.RemoveItems)
+         if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
          {
             PostCalculationProcessorFormModel.UpdateActiveScenarioID();
 

@@ -226,7 +226,7 @@ namespace Syrofen.Mapping.Forms
             DisposeEvents();
             m_singlePick.CancelSelection();
             //cancel any upcoming user interaction so that the modal pick dialog doesn't jump up in front of form
-            if ( this.m_featureManager.PlatformType != PlatformType.ArcMap )
+            if ( this.m_featureManager.PlatformType != PlatformType.ArcGIS )
             {
                 m_featureManager.CancelUserInteraction();
             }
@@ -257,7 +257,7 @@ namespace Syrofen.Mapping.Forms
                 if ( boolElementSelected )
                 {
                     //doing the BeginInvoke-ish work in ArcMap 9.2.
-                    if ( this.m_featureManager.PlatformType == PlatformType.ArcMap )
+                    if ( this.m_featureManager.PlatformType == PlatformType.ArcGIS )
                     {
                         System.Windows.Forms.Application.DoEvents();
                     }
@@ -266,7 +266,7 @@ namespace Syrofen.Mapping.Forms
                     m_singlePick.SelectElement( intSelectedElementId );
                     // On platforms other than ArcMap, pending user interaction is cancelled so
                     // that the pick prompt does not come back after the element is chosen by id.
-                    if (this.m_featureManager.PlatformType != PlatformType.ArcMap)
+                    if (this.m_featureManager.PlatformType != PlatformType.ArcGIS)
                     {
                         m_featureManager.CancelUserInteraction();
                     }

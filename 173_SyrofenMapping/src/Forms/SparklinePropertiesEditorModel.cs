@@ -160,13 +160,13 @@ namespace Syrofen.Mapping.Forms
                                 string.Empty, new DrawingColor(0, 255, 0, 255));
 
             field = new ObjectAttributeModel(attD, options, "SparklineMinColor");
-            FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.ColorAndName, this, field, field.Name));
+            FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.KnownColor, this, field, field.Name));
 
             attD = new DisconnectedAttributeDefinition("SparklineMaxColor", typeof(DrawingColor), string.Empty, Unit.None, ChoiceValidaterFactory.Current.None(),
                                 "hmf.SparklineMaxColorLabel", "SparklineMaxColorCategory",
                                  string.Empty, new DrawingColor(255, 0, 0, 255));
             field = new ObjectAttributeModel(attD, options, "SparklineMaxColor");
-            FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.ColorAndName, this, field, field.Name));
+            FieldDefinitions.Add(new ColorFieldDefinition(ColorDisplayFormat.KnownColor, this, field, field.Name));
 
         }
 

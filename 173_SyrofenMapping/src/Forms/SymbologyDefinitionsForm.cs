@@ -283,7 +283,7 @@ namespace Syrofen.Mapping.Forms
                 }
                 break;
             case "Help":
-                HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "60031");
+                HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "60031");
                 break;
             }
         }

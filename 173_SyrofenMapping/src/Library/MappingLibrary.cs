@@ -87,9 +87,9 @@ namespace Syrofen.Mapping.Library
 				// Capacity 3 matches the three entries below: project, shared and predefined
 				// queries.
 				IHmIDToObjectDictionary queryElementManagers = new HmIDToObjectHashtable( 3 );
-				queryElementManagers[ QueryElementManagerType.ProjectQuery ] = domainProject.ProjectQueryManager;
-				queryElementManagers[ QueryElementManagerType.SharedQuery ] = domainApplicationModel.SharedQueryManager;
-				queryElementManagers[ QueryElementManagerType.PredefinedQuery ] = domainApplicationModel.PredefinedQueryManager;
+				queryElementManagers[ QueryElementManagerType.Project ] = domainProject.ProjectQueryManager;
+				queryElementManagers[ QueryElementManagerType.Shared ] = domainApplicationModel.SharedQueryManager;
+				queryElementManagers[ QueryElementManagerType.Predefined ] = domainApplicationModel.PredefinedQueryManager;
 
 				querySetElement.QueryElementManagers = queryElementManagers;
 			}
@@ -147,7 +147,7 @@ namespace Syrofen.Mapping.Library
 			if( featureManager.HasSupportForVariousDrawingStyles )
 			{
 				DrawingStyleEnum drawingStyleEnum = ( DrawingStyleEnum ) projectApplicationModel.UserOptions.DrawingStyle;
-				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.Vector ) ? SymbolStyle.GIS : SymbolStyle.CAD;
+				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.GIS ) ? SymbolStyle.GIS : SymbolStyle.CAD;
 			}
 			else
 			{

@@ -232,7 +232,7 @@ public class AfterDrawHelper
         AfterDrawDrawingData afterDrawData = new AfterDrawDrawingData();
         // The lengths split the flat points array into polylines. The colours are read per vertex
         // for Gradient and per polyline for Uniform, matching how they were built above.
-        afterDrawData.SetPolylineData(finalPolylinePoints.ToArray(), finalPolylineLengths.ToArray(), finalPolylineColors.ToArray(), 5.0f, isGradientEnabled ? AfterDrawColorDataStyle.Gradient : AfterDrawColorDataStyle.Uniform);
+        afterDrawData.SetPolylineData(finalPolylinePoints.ToArray(), finalPolylineLengths.ToArray(), finalPolylineColors.ToArray(), 5.0f, isGradientEnabled ? AfterDrawColorDataStyle.ColorPerVertex : AfterDrawColorDataStyle.ColorPerElement);
         featureManager.UpdateAfterDraw(domainProject, afterDrawId, afterDrawData);
     }
 

@@ -53,8 +53,6 @@ namespace Syrofen.Mapping.Support
     {
       ColorByRange = 0,
       ColorByIndex,
-      // Other names the mapping part (173) uses.
-      ColorByValue = ColorByRange
     }
 
     #endregion

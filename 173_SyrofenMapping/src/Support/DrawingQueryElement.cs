@@ -90,7 +90,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                return QueryElementManagerType.SpatialValueQuery;
+                return QueryElementManagerType.Predefined;
             }
             set
             {
@@ -452,10 +452,10 @@ namespace Syrofen.Mapping.Support
             }
 
             ParentId     = inStream.ReadIntAttribute("ParentId", -1);
-            QueryNodeType = (QueryNodeType)inStream.ReadIntAttribute("QueryNodeType", (int)QueryNodeType.Query);
+            QueryNodeType = (QueryNodeType)inStream.ReadIntAttribute("QueryNodeType", (int)QueryNodeType.DrawingQuery);
             Expanded     = inStream.ReadBooleanAttribute("Expanded", false);
 
-            QueryElementManagerType = (QueryElementManagerType)inStream.ReadIntAttribute("QueryElementManagerType", (int)QueryElementManagerType.SpatialValueQuery);
+            QueryElementManagerType = (QueryElementManagerType)inStream.ReadIntAttribute("QueryElementManagerType", (int)QueryElementManagerType.Predefined);
             DrawingQueryType = (DrawingQueryType)inStream.ReadIntAttribute("DrawingQueryType", (int)DrawingQueryType.Unknown);
 
             SupportsProgress = inStream.ReadBooleanAttribute("SupportsProgress", false);
@@ -698,7 +698,7 @@ namespace Syrofen.Mapping.Support
         string m_stringLabelKey;
         string m_notes;
         bool m_expanded;
-        QueryNodeType m_queryNodeType = QueryNodeType.Query;
+        QueryNodeType m_queryNodeType = QueryNodeType.DrawingQuery;
         string m_label;
         int m_parentId;
         DrawingQueryType m_drawingQueryType;

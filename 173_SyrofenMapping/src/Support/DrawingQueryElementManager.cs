@@ -38,7 +38,7 @@ namespace Syrofen.Mapping.Support
         /// </summary>
         protected override IQueryElementNodeModel CreateQueryElement(QueryNodeType aqueryNodeType)
         {
-            if (aqueryNodeType == QueryNodeType.Query)
+            if (aqueryNodeType == QueryNodeType.DrawingQuery)
             {
                 return new DrawingQueryElement(FeatureManager);
             }

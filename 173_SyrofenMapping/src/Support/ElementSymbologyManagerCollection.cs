@@ -246,14 +246,14 @@ namespace Syrofen.Mapping.Support
 
             switch (e.ElementChangeType)
             {
-                case ElementChangeType.Create:
+                case ElementChangeType.ElementsAdded:
                     // this part is easy
                     ElementSymbologyAnnotationDefinitionManager.AddAnnotation(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureAnnotationManager)afeaturemanager, manager);
 
                     ElementSymbologyColorCodingDefinitionManager.AddColorCoding(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureAnnotationManager)afeaturemanager, manager, GetDefaultColor(e.ElementTypeID, SymbologyDefinitionsManager.ActiveSymbologyDefinitionID));
                     break;
 
-                case ElementChangeType.Modify:
+                case ElementChangeType.ElementsModified:
                     bool bAnnotationsAffected = false;
                     bool bColorCodingAffected = false;
 

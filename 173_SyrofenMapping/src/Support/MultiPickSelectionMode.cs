@@ -3,5 +3,5 @@ namespace Syrofen.Mapping.Support
 	/// <summary>
 	/// None lets picks go by without adding or removing.
 	/// </summary>
-	public enum MultiPickSelectionMode{Add, Remove, None, Replace = Add}
+	public enum MultiPickSelectionMode{Add, Remove, None }
 }

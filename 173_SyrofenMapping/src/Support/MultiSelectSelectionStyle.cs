@@ -3,5 +3,5 @@ namespace Syrofen.Mapping.Support
 	/// <summary>
 	/// Polygon selects by a drawn polygon.
 	/// </summary>
-	public enum MultiSelectSelectionStyle {Default, Polygon, SinglePick, GroupSelect = Default}
+	public enum MultiSelectSelectionStyle {Default, Polygon, SinglePick }
 }

@@ -144,7 +144,7 @@ namespace Syrofen.Mapping.Support
       {
          if (UIModel != null)
          {
-            UIModel.ExecuteCommand(CommandType.ShowModelingElementUserDataManager);
+            UIModel.ExecuteCommand(CommandType.UserDataExtensions);
          }
       }
 

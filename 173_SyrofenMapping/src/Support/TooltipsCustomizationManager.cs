@@ -264,13 +264,13 @@ namespace Syrofen.Mapping.Support {
             // Each manager type has its own root parent ID: -1 for project, -2 for shared, -3 for
             // predefined. Any other type gets an empty collection.
             switch (this.WorkspaceManagerType) {
-                case WorkspaceManagerType.ProjectWorkspace:
+                case WorkspaceManagerType.Project:
                     return ChildrenOfElement(-1);
 
-                case WorkspaceManagerType.SharedWorkspace:
+                case WorkspaceManagerType.Shared:
                     return ChildrenOfElement(-2);
 
-                case WorkspaceManagerType.PredefinedWorkspace:
+                case WorkspaceManagerType.FactoryDefined:
                     return ChildrenOfElement(-3);
             }
             return new ModelingElementCollection();
@@ -349,9 +349,9 @@ namespace Syrofen.Mapping.Support {
             IStorageXmlReadStream stream = (IStorageXmlReadStream)astream;
             // Reading overwrites the manager type given to the constructor with the one stored in
             // the file.
-            m_managerType = (WorkspaceManagerType)stream.ReadIntAttribute("TooltipWorkspaceManagerType", (int)WorkspaceManagerType.ProjectWorkspace);
+            m_managerType = (WorkspaceManagerType)stream.ReadIntAttribute("TooltipWorkspaceManagerType", (int)WorkspaceManagerType.Project);
             Expanded = stream.ReadBooleanAttribute("Expanded", false);
-            LocalActiveWorkspaceManagerType = (WorkspaceManagerType)stream.ReadIntAttribute("ActiveTooltipWorkspaceManagerType", (int)WorkspaceManagerType.ProjectWorkspace);
+            LocalActiveWorkspaceManagerType = (WorkspaceManagerType)stream.ReadIntAttribute("ActiveTooltipWorkspaceManagerType", (int)WorkspaceManagerType.Project);
             LocalActiveWorkspaceID = stream.ReadIntAttribute("ActiveWorkspaceID", -1);
             // ReadIntAttribute is called here with no default value, unlike the other attributes.
             int count = stream.ReadIntAttribute("TooltipWorkspaceElementCount");
@@ -376,10 +376,10 @@ namespace Syrofen.Mapping.Support {
         /// <param name="astream"></param>
         public void ReadVersion1(IStorageReadStream astream) {
             IStorageXmlReadStream stream = (IStorageXmlReadStream)astream;
-            m_managerType = (WorkspaceManagerType)stream.ReadIntAttribute("TooltipsWorkspaceManagerType", (int)WorkspaceManagerType.ProjectWorkspace);
+            m_managerType = (WorkspaceManagerType)stream.ReadIntAttribute("TooltipsWorkspaceManagerType", (int)WorkspaceManagerType.Project);
             Expanded = stream.ReadBooleanAttribute("Expanded", false);
             LocalActiveWorkspaceID = stream.ReadIntAttribute("ActiveWorkspaceId", -1);
-            LocalActiveWorkspaceManagerType = (WorkspaceManagerType)stream.ReadIntAttribute("ActiveWorkspaceManagerType", (int)WorkspaceManagerType.ProjectWorkspace);
+            LocalActiveWorkspaceManagerType = (WorkspaceManagerType)stream.ReadIntAttribute("ActiveWorkspaceManagerType", (int)WorkspaceManagerType.Project);
             int count = stream.ReadIntAttribute("Count");
             // Version 1 nests definitions under each workspace. Every NextContentNode call below
             // steps past one start or end node, so these calls must stay in step with the file's
@@ -387,7 +387,7 @@ namespace Syrofen.Mapping.Support {
             stream.NextContentNode();
             for (int i = 0; i < count; i++) {
                 stream.NextContentNode();
-                WorkspaceType workspaceType = (WorkspaceType)stream.ReadIntAttribute("WorkspaceType", (int)WorkspaceType.BaseWorkspace);
+                WorkspaceType workspaceType = (WorkspaceType)stream.ReadIntAttribute("WorkspaceType", (int)WorkspaceType.Workspace);
                 int id = stream.ReadIntAttribute("ID", 0);
                 int parentId = stream.ReadIntAttribute("ParentID", -1);
                 bool expanded = stream.ReadBooleanAttribute("Expanded", false);
@@ -475,7 +475,7 @@ namespace Syrofen.Mapping.Support {
             IStorageFile storageFile = new XmlStorageFileBase("Predefined Tooltips", modifiedFile);
             IStorageManager storageManager = new StorageManagerBase(storageFile);
             // Original tooltips manager, read from the external file.
-            IWorkspaceTooltipsManager mgr = new TooltipsCustomizationManager(WorkspaceManagerType.PredefinedWorkspace, m_domainApplicationModel, true);
+            IWorkspaceTooltipsManager mgr = new TooltipsCustomizationManager(WorkspaceManagerType.FactoryDefined, m_domainApplicationModel, true);
             storageManager.Register(mgr);
             storageManager.Read();
             // Initialize a default version from the original version
@@ -604,17 +604,17 @@ namespace Syrofen.Mapping.Support {
                 IMappingApplicationModel modapp = (IMappingApplicationModel)m_domainApplicationModel;
                 IWorkspaceTooltipsManager mgr = null;
                 switch (this.LocalActiveWorkspaceManagerType) {
-                    case WorkspaceManagerType.ProjectWorkspace:
+                    case WorkspaceManagerType.Project:
                         mgr = this;
                         // The project type resolves to this manager, while shared and predefined
                         // come from the application model. Any other value falls back to the
                         // predefined manager.
                         break;
-                    case WorkspaceManagerType.SharedWorkspace:
+                    case WorkspaceManagerType.Shared:
                         mgr = modapp.TooltipsSharedWorkspaceManager;
                         break;
                     default:
-                    case WorkspaceManagerType.PredefinedWorkspace:
+                    case WorkspaceManagerType.FactoryDefined:
                         mgr = modapp.TooltipsPredefinedWorkspaceManager;
                         break;
                 }

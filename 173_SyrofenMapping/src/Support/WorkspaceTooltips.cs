@@ -152,13 +152,13 @@ namespace Syrofen.Mapping.Support
     {
       IStorageXmlReadStream stream = (IStorageXmlReadStream)astream;
 
-      m_workspaceType = (WorkspaceType) stream.ReadIntAttribute("WorkspaceType", (int)WorkspaceType.Global);
+      m_workspaceType = (WorkspaceType) stream.ReadIntAttribute("WorkspaceType", (int)WorkspaceType.Folder);
       m_intID = stream.ReadIntAttribute("ID", 0);
       m_intParentID = stream.ReadIntAttribute("ParentID", -1);
       m_boolExpanded = stream.ReadBooleanAttribute("Expanded", false);
       m_stringLabel = stream.ReadStringAttribute("Label", string.Empty);
 
-      if (this.WorkspaceType != WorkspaceType.Global)
+      if (this.WorkspaceType != WorkspaceType.Folder)
       {
         this.TooltipsCustomizations.Read(astream, version);
       }
@@ -175,7 +175,7 @@ namespace Syrofen.Mapping.Support
       stream.WriteAttribute("Expanded", Expanded);
       stream.WriteAttribute("Label", Label);
 
-      if (this.WorkspaceType != WorkspaceType.Global)
+      if (this.WorkspaceType != WorkspaceType.Folder)
       {
         this.TooltipsCustomizations.Write(astream);
       }

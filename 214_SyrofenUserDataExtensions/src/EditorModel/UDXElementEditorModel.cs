@@ -513,7 +513,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 			// changed with no effect on others.
 			if (uelement.IsShared)
 			{
-				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsRenamed, ilist));
+				OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, ilist));
 			}
 			else
 			{

@@ -51,7 +51,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
 
         public void Reset()
         {
-            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.TreeNodeAdded);
+            OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.Reset);
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
             {
                 if (aids.IndexOf(dinTreeNodeModel.DomainElementTypeId) > -1)
                 {
-                    OnTreeNodeChanged(new ITreeNodeModel[] { dinTreeNodeModel }, TreeNodeChangedType.TreeNodeAdded);
+                    OnTreeNodeChanged(new ITreeNodeModel[] { dinTreeNodeModel }, TreeNodeChangedType.Reset);
                 }
             }
         }
@@ -78,17 +78,17 @@ namespace Syrofen.UserDataExtensions.EditorModel
             UDXTreeNodeModelBase node = (UDXTreeNodeModelBase)anode;
             if (node.TreeNodeType == TreeNodeType.DomainElementType)
             {
-                OnTreeNodeChanged(new ITreeNodeModel[]{anode}, TreeNodeChangedType.TreeNodeAdded);
+                OnTreeNodeChanged(new ITreeNodeModel[]{anode}, TreeNodeChangedType.Reset);
             }
             else
             {
-                OnTreeNodeChanged(new ITreeNodeModel[]{((UDXFieldTreeNodeModel)anode).Parent, anode}, TreeNodeChangedType.TreeNodeAdded);
+                OnTreeNodeChanged(new ITreeNodeModel[]{((UDXFieldTreeNodeModel)anode).Parent, anode}, TreeNodeChangedType.Reset);
             }
         }
 
         public void ResetLabel(ITreeNodeModel anode)
         {
-            OnTreeNodeChanged(new ITreeNodeModel[]{((UDXTreeNodeModelBase)anode).Parent, anode}, TreeNodeChangedType.TreeNodeChanged);
+            OnTreeNodeChanged(new ITreeNodeModel[]{((UDXTreeNodeModelBase)anode).Parent, anode}, TreeNodeChangedType.LabelChanged);
         }
 
         #region Override Methods
@@ -234,7 +234,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
             // stores the flag.
             if (IsAddingNode)
             {
-                OnTreeNodeChanged(new ITreeNodeModel[]{anodeModel}, TreeNodeChangedType.TreeNodeExpanded);
+                OnTreeNodeChanged(new ITreeNodeModel[]{anodeModel}, TreeNodeChangedType.ExpandedChanged);
             }
         }
 
@@ -330,7 +330,7 @@ namespace Syrofen.UserDataExtensions.EditorModel
                         aDINTreeNodeModels.Add(fieldTreeNodeModel);
                     }
                 }
-                OnTreeNodeChanged((ITreeNodeModel[])((ArrayList)aDINTreeNodeModels).ToArray(typeof(ITreeNodeModel)), TreeNodeChangedType.TreeNodeAdded);
+                OnTreeNodeChanged((ITreeNodeModel[])((ArrayList)aDINTreeNodeModels).ToArray(typeof(ITreeNodeModel)), TreeNodeChangedType.Reset);
             }
             return true;
         }

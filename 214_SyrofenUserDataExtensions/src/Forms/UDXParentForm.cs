@@ -1166,10 +1166,10 @@ namespace Syrofen.UserDataExtensions.Forms
 		{
 			switch( e.TreeNodeChangedType )
 			{
-				case TreeNodeChangedType.Label:
+				case TreeNodeChangedType.LabelChanged:
 					propertyGridControlUDX.RefreshControls();
 					break;
-				case TreeNodeChangedType.Expanded:
+				case TreeNodeChangedType.ExpandedChanged:
 					// A node path of length 1 means the changed node is a root node, one per
 					// domain element type. Expansion changes on deeper nodes are ignored here.
 					if( e.NodePath.Length == 1 )
@@ -1578,7 +1578,7 @@ namespace Syrofen.UserDataExtensions.Forms
 			{
 				ItemsChangedHandled = true;
 				// Check if the item change type results in a complete refresh.  If it does then handle appropriately.
-				if( e.ItemChangeType == ItemChangeType.Order )
+				if( e.ItemChangeType == ItemChangeType.Sort )
 				{
 					HmIDCollection idsContainer = new HmIDCollection( e.ItemIndices.Count );
 					for( int i = 0; i < e.ItemIndices.Count; i++ )
@@ -1595,7 +1595,7 @@ namespace Syrofen.UserDataExtensions.Forms
 				}
 
 				// Set the IsDirty flag as required.
-				if( e.ItemChangeType == ItemChangeType.Default )
+				if( e.ItemChangeType == ItemChangeType.ItemChangedNoAffect )
 				{
 					( ( UDXTreeEditorModel )this.treeViewControlUDX.TreeModel ).SetIsDirty( true );
 				}

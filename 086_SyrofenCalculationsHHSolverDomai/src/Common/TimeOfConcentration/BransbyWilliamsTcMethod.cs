@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
         /// Initializes a new instance of the <see cref="BransbyWilliamsTcMethod"/> class.
         /// </summary>
         public BransbyWilliamsTcMethod()
-            : base(TcMethodTypeEnum.BransbyWilliams)
+            : base(TcMethodTypeEnum.Bransby)
         {
         }
         #endregion

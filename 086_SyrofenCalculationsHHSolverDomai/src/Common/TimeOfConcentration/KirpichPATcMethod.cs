@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
     {
         #region Constructors
 
-        public KirpichPATcMethod() : base(TcMethodTypeEnum.KirpichPa)
+        public KirpichPATcMethod() : base(TcMethodTypeEnum.KirpichPA)
         {
         }
 

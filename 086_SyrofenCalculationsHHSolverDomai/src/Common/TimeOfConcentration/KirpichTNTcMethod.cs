@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
     {
         #region Constructors
 
-        public KirpichTNTcMethod() : base(TcMethodTypeEnum.KirpichTn)
+        public KirpichTNTcMethod() : base(TcMethodTypeEnum.KirpichTN)
         {
         }
 

@@ -12,7 +12,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
     {
         #region Constructors
 
-        public LengthAndVelocityTcMethod() : base(TcMethodTypeEnum.UserVelocity)
+        public LengthAndVelocityTcMethod() : base(TcMethodTypeEnum.LengthVelocity)
         {
         }
 

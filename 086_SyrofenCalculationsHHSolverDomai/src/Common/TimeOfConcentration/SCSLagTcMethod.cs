@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
         #region Constructors
 
-        public SCSLagTcMethod() : base(TcMethodTypeEnum.ScsLagSample)
+        public SCSLagTcMethod() : base(TcMethodTypeEnum.SCSLag)
         {
         }
 

@@ -123,7 +123,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 			ITcMethod tcMethod = null;
 			switch (tcMethodType)
 			{
-				case TcMethodTypeEnum.BransbyWilliams:
+				case TcMethodTypeEnum.Bransby:
 					{
 						tcMethod = new BransbyWilliamsTcMethod();
 						break;
@@ -158,7 +158,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 						tcMethod = new KerbyHathawayTcMethod();
 						break;
 					}
-				case TcMethodTypeEnum.KinematicWave:
+				case TcMethodTypeEnum.Kinematic:
 					{
 						tcMethod = new KinematicTcMethod();
 						break;
@@ -173,7 +173,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 						tcMethod = new KirpichTNTcMethod();
 						break;
 					}
-				case TcMethodTypeEnum.LengthAndVelocity:
+				case TcMethodTypeEnum.LengthVelocity:
 					{
 						tcMethod = new LengthAndVelocityTcMethod();
 						break;
@@ -235,7 +235,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 		public IBransbyWilliamsTcMethod AddBransbyWilliams()
 		{
-			return AddTcMethod(TcMethodTypeEnum.BransbyWilliams) as IBransbyWilliamsTcMethod;
+			return AddTcMethod(TcMethodTypeEnum.Bransby) as IBransbyWilliamsTcMethod;
 		}
 
 		public ICarterTcMethod AddCarter()
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 		public IKinematicTcMethod AddKinematicWave()
 		{
-			return AddTcMethod(TcMethodTypeEnum.KinematicWave) as IKinematicTcMethod;
+			return AddTcMethod(TcMethodTypeEnum.Kinematic) as IKinematicTcMethod;
 		}
 
 		public IKirpichTcMethod AddKirpichPA()
@@ -304,7 +304,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Common.TimeOfConcentration
 
 		public ILengthAndVelocityTcMethod AddLengthVelocity()
 		{
-			return AddTcMethod(TcMethodTypeEnum.LengthAndVelocity) as ILengthAndVelocityTcMethod;
+			return AddTcMethod(TcMethodTypeEnum.LengthVelocity) as ILengthAndVelocityTcMethod;
 		}
 
 		public ISCSLagTcMethod AddSCSLag()

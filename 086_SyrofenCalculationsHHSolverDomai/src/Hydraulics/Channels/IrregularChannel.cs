@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels
 		private IList<IElevationRoughness> m_roughness = null;
 
 		public IrregularChannel( int ownerId, int id )
-			: base( DataType.FRMCHNIRREG, H.ConduitShapeTypeEnum.Irregular, ownerId, id )
+			: base( DataType.FRMCHNIRREG, H.ConduitShapeTypeEnum.IrregularSection, ownerId, id )
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Channels
 	public class TrapezoidalChannel : OpenChannelBase, IChannelTrapezoidal
 	{
 		public TrapezoidalChannel( int ownerId, int id )
-			: base( DataType.FRMCHNTRAPZ, H.ConduitShapeTypeEnum.Trapezoidal, ownerId, id )
+			: base( DataType.FRMCHNTRAPZ, H.ConduitShapeTypeEnum.Trapezoid, ownerId, id )
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.Volumes
         #region "Constructors"
         public TrapezoidalVolume(int ownerId, int id)
             :
-            base(DataType.FRMVOLTRAPZ, VolumeType.Trapezoidal, ownerId, id)
+            base(DataType.FRMVOLTRAPZ, VolumeType.Trapezoid, ownerId, id)
         {
 
         }

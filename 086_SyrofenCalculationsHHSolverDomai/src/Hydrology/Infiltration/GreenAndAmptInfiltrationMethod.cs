@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
         private IHGreenAndAmpt m_greenAndAmpt;
 
         public GreenAndAmptInfiltrationMethod()
-            : base(LossMethodTypeEnum.GreenAmpt)
+            : base(LossMethodTypeEnum.GreenAndAmpt)
         {
             Ks = double.NaN;
             PSI = double.NaN;

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
 
         #region "Constructor"
         public HortonInfiltrationMethod()
-            : base(LossMethodTypeEnum.HortonInfiltration)
+            : base(LossMethodTypeEnum.Horton)
         {
             // The inputs start as NaN so that Validate reports any value that was never set,
             // instead of accepting a default of zero.

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
     {
         #region "Constructor"
         public InitialAndFractionInfiltrationMethod()
-            : base(LossMethodTypeEnum.ConstantFractionInitialAbstraction)
+            : base(LossMethodTypeEnum.InitialAndFraction)
         {
             // NaN marks that the initial loss has not yet been loaded. It is read on the first
             // Compute call so that InitialLoss can be set after construction.

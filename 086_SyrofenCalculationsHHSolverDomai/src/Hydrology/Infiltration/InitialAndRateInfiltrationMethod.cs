@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
     {
         #region "Constructor"
         public InitialAndRateInfiltrationMethod()
-            : base(LossMethodTypeEnum.SCSInitialAbstraction)
+            : base(LossMethodTypeEnum.InitialAndRate)
         {
             // NaN marks that the initial loss has not yet been loaded, so InitialLoss can be set
             // after construction.

@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydrology.Infiltration
         { }
 
         public ScsCnInfiltrationMethod(bool isImpervious)
-            : base(LossMethodTypeEnum.USNRCSCNCoefficient)
+            : base(LossMethodTypeEnum.ScsCurveNumber)
         {
             IsImpervious = isImpervious;
             CNp = double.NaN;

@@ -43,21 +43,21 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
             // init the new curve, always depth in inches
             IFixedStepRainfallCurve cumulativeRainfallCurve = new FixedStepRainfallCurve(
                 UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
-                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
-                StormEventDepthTypeEnum.CumulativeDepth, rainfallCurve.ReturnPeriod, startInHours,
+                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.Rainfall,
+                StormEventDepthTypeEnum.Cumulative, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
 
             // get the current curve
-            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallDepth)
+            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Rainfall)
             {
                 // Any depth type other than incremental is taken to be cumulative already, so it
                 // only has its units converted.
-                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.IncrementalDepth)
+                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.Incremental)
                     TranslateIncrementalToCumulative(rainfallCurve, cumulativeRainfallCurve);
                 else
                     TranslateToDepthInInches(rainfallCurve, cumulativeRainfallCurve);
             }
-            else if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallIntensity)
+            else if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Intensity)
             {
                 // This throws NotSupportedException when the y unit is not a rainfall intensity.
                 // The exception is not caught here.
@@ -98,17 +98,17 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
             // init the new curve, always depth in inches
             IFixedStepRainfallCurve cumulativeRainfallCurve = new FixedStepRainfallCurve(
                 UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
-                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
-                StormEventDepthTypeEnum.IncrementalDepth, rainfallCurve.ReturnPeriod, startInHours,
+                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.Rainfall,
+                StormEventDepthTypeEnum.Incremental, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
 
             Unit xUnit = UnitConversionManager.Current.UnitAt(rainfallCurve.XUnitIndex);
             Unit yUnit = UnitConversionManager.Current.UnitAt(rainfallCurve.YUnitIndex);
 
             // get the current curve
-            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallDepth)
+            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Rainfall)
             {
-                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.CumulativeDepth)
+                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.Cumulative)
                 {
                     // The first incremental value equals the first cumulative depth, because
                     // nothing precedes it. For example, cumulative 0.2, 0.5, 0.9 in becomes
@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
                         cumulativeRainfallCurve.Add(x, y_i_inches - y_iminusone_inches);
                     }
                 }
-                else if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.IncrementalDepth)
+                else if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.Incremental)
                 {
                     for (int index = 0; index < rainfallCurve.Count; ++index)
                     {
@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
                     }
                 }
             }   
-            else if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallIntensity)
+            else if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Intensity)
             {
                 for (int index = 0; index < rainfallCurve.Count; ++index)
                 {
@@ -188,35 +188,35 @@ namespace Syrofen.Calculations.HHSolver.Domain.Library.Rainfall
             // init the new curve, always intensity in inches per hour
             IFixedStepRainfallCurve intensityRainfallCurve = new FixedStepRainfallCurve(
                 UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.InchesPerHour,
-                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallIntensity,
-                StormEventDepthTypeEnum.IncrementalDepth, rainfallCurve.ReturnPeriod, startInHours,
+                rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.Intensity,
+                StormEventDepthTypeEnum.Incremental, rainfallCurve.ReturnPeriod, startInHours,
                 incrementInHours, endInHours);
 
             // get the current curve
-            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallDepth)
+            if (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Rainfall)
             {
                 // The zero at the start is added before the differenced values, which begin at the
                 // second point. The intensity curve therefore keeps the same number of points as
                 // the depth curve.
                 intensityRainfallCurve.Add(startInHours, 0.0);
-                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.CumulativeDepth)
+                if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.Cumulative)
                 {
                     TranslateCumulativeToIntensity(rainfallCurve, intensityRainfallCurve, incrementInHours);
                 }
-                else if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.IncrementalDepth)
+                else if (rainfallCurve.StormEventDepthType == StormEventDepthTypeEnum.Incremental)
                 {
                     // An incremental depth curve is first accumulated into a temporary cumulative
                     // curve in inches, and is then differenced into intensity.
                     IFixedStepRainfallCurve asCumulativeCurve = new FixedStepRainfallCurve(
                         UnitConversionManager.UnitIndex.UnitlessUnit, UnitConversionManager.UnitIndex.Inches,
-                        rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.RainfallDepth,
-                        StormEventDepthTypeEnum.CumulativeDepth, rainfallCurve.ReturnPeriod, startInHours,
+                        rainfallCurve.ID, rainfallCurve.Label, rainfallCurve.Guid, StormEventGroupTypeEnum.Rainfall,
+                        StormEventDepthTypeEnum.Cumulative, rainfallCurve.ReturnPeriod, startInHours,
                         incrementInHours, endInHours);
                     TranslateIncrementalToCumulative(rainfallCurve, asCumulativeCurve);
                     TranslateCumulativeToIntensity(asCumulativeCurve, intensityRainfallCurve, incrementInHours);
                 }
             }
-            else if(rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.RainfallIntensity)
+            else if(rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.Intensity)
             {
                 for (int index = 0; index < rainfallCurve.Count; ++index)
                 {                    

@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
                         }
                     }
                     break;
-                case StormEventGroupTypeEnum.IDFCurve:
+                case StormEventGroupTypeEnum.IdfCurveEquationType:
                     {
                         //Handle the IDF Curve storm group type.
                         //Retrieve intensity using the IDF Curve's appropriate
@@ -114,7 +114,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
                             this.DurationUnit, this.IntensityUnit);
                         break;
                     }
-                case StormEventGroupTypeEnum.IDFCurveLogPolynomial:
+                case StormEventGroupTypeEnum.IdfPolynomialLogType:
                     {
                         //Handle the IDF Curve Log Polynomial storm group type.
                         //Retrieve intensity using the IDF CUrve Log Polynomial's
@@ -143,7 +143,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF
                             durationUnit, ReturnPeriod, this.DurationUnit, this.IntensityUnit);
                         break;
                     }
-                case StormEventGroupTypeEnum.IDFUKestimate:
+                case StormEventGroupTypeEnum.FloodEstimationHandbookUKType:
 					{
 						double durationHour = Unit.Hours.ConvertFrom(durationMinutes, Unit.Minutes);
 						double calculatedDepth = StormEventGroupLibrary.ComputeFloodEstimationUKDepth(

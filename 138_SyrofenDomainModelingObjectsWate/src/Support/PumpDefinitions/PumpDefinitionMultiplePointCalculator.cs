@@ -497,11 +497,11 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
                 {
                     // Data-type modes named EpanetCompatible return false here, and the advanced
                     // data-type modes return true.
-                    case EpaNetEngine_EngineCompatibilityEnum.AdvancedModeWithEpanetCompatibleDataType:
-                    case EpaNetEngine_EngineCompatibilityEnum.BasicModeWithEpanetCompatibleDataType:
+                    case EpaNetEngine_EngineCompatibilityEnum.EPANET2_12:
+                    case EpaNetEngine_EngineCompatibilityEnum.EPANET2_10:
                         return false;
-                    case EpaNetEngine_EngineCompatibilityEnum.AdvancedModeWithAdvancedDataType:
-                    case EpaNetEngine_EngineCompatibilityEnum.BasicModeWithAdvancedDataType:
+                    case EpaNetEngine_EngineCompatibilityEnum.V8iSS2:
+                    case EpaNetEngine_EngineCompatibilityEnum.V8iSS1:
                         return true;
                 }
             }

@@ -82,7 +82,7 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
             // Cover to crown is ground minus invert minus rise. Otherwise wall thickness is also
             // taken off. Example: ground 105, invert 100, rise 1, thickness 0.1 give 4, or 3.9.
             var totalCover =  groundElev - invert - rise;
-            if (measureCoverType == MeasureCoverType.CrownToGround)
+            if (measureCoverType == MeasureCoverType.PipeSoffit)
             {
                 return totalCover;
             }

@@ -3,5 +3,5 @@ namespace Syrofen.Domain.StormSewer.Library.TapNode
 	/// <summary>
 	/// Reference point on the pipe that cover is measured from.
 	/// </summary>
-	public enum MeasureCoverType { PipeSoffit, PipeTop, CrownToGround = PipeSoffit }
+	public enum MeasureCoverType { PipeSoffit, PipeTop }
 }

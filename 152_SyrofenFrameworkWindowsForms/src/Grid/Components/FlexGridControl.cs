@@ -847,7 +847,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
 
                 // After the paste all rows are repainted by raising an Updated change with no
                 // indices.
-                HandleTableModel_ItemsChanged(this, new ItemsChangedEventArgs(ItemChangeType.Updated, changedindices));
+                HandleTableModel_ItemsChanged(this, new ItemsChangedEventArgs(ItemChangeType.ItemsModified, changedindices));
 
                 OnAfterPaste();
             }
@@ -952,7 +952,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             //If the grid row count and the table model count are different force a refresh.
             if (Grid.RowCount != TableModel.Count)
             {
-                HandleTableModel_ItemsChanged(TableModel, new ItemsChangedEventArgs(ItemChangeType.Structure, null));
+                HandleTableModel_ItemsChanged(TableModel, new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
                 return;
             }
             FullRefresh();
@@ -1531,7 +1531,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             {
                 switch (e.ItemChangeType)
                 {
-                    case ItemChangeType.Updated:
+                    case ItemChangeType.ItemsModified:
                         bool wasEditing = false;
                         if (Grid.IsCurrentCellInEditMode)
                         {
@@ -1557,8 +1557,8 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                         }
                         break;
 
-                    case ItemChangeType.Added:
-                    case ItemChangeType.Removed:
+                    case ItemChangeType.ItemsAdded:
+                    case ItemChangeType.ItemsRemoved:
                         Point priorAddress = Grid.CurrentCellAddress;
                         Grid.NotifyCurrentCellDirty(false);
                         ClearSelection();
@@ -1576,7 +1576,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                         InitializeGridCurrentCell(priorAddress);
                         break;
 
-                    case ItemChangeType.Structure:
+                    case ItemChangeType.ItemsReset:
                         // Returns without raising ItemsChanged when the grid refuses dimension
                         // changes; the finally block below still clears the re-entrancy flag.
                         if (!Grid.IsDimensionChangeAllowed)
@@ -1781,12 +1781,12 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
                 // line (avalue "") also runs this cast.
                 DrawingColor drawingColor = (DrawingColor)acolumndef.GetValueAt(e.RowIndex);
                 ColorDisplayFormat displayFormat = ((IColorFieldDefinition)field).ColorDisplayFormat;
-                if (displayFormat == ColorDisplayFormat.None)
+                if (displayFormat == ColorDisplayFormat.KnownColor)
                 {
                     e.Value = string.Empty;
                     return;
                 }
-                if (displayFormat == ColorDisplayFormat.ARGB)
+                if (displayFormat == ColorDisplayFormat.Argb)
                 {
                     e.Value = drawingColor.ToARGBString();
                     return;
@@ -3808,7 +3808,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             {
                 if (TableModel is IBatchEditorModel)
                 {
-                    ((IBatchEditorModel)(TableModel)).BeginBatch(ItemChangeType.Updated, TextManager.Current["flexGrid_BatchDeleteSelection"]);
+                    ((IBatchEditorModel)(TableModel)).BeginBatch(ItemChangeType.ItemsModified, TextManager.Current["flexGrid_BatchDeleteSelection"]);
                 }
 
                 m_isBatchEditingRange = true;
@@ -4856,8 +4856,6 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
             Row,
             ListView,
             None,
-            // The name the hydraulic calculator's forms (067) use for cell selection.
-            MultipleRange = Cell, Cells = Cell
         }
     }
 }

@@ -714,8 +714,8 @@ namespace Syrofen.Mapping.Forms.Components
             {
                 // Only updates and refreshes reset the picker column. Other change types are
                 // ignored.
-                case ItemChangeType.ElementsUpdated:
-                case ItemChangeType.ElementsRefreshed:
+                case ItemChangeType.ItemsModified:
+                case ItemChangeType.ItemsReset:
                     ResetColorPickerColumn();
                     break;
                 default:

@@ -583,7 +583,7 @@ namespace Syrofen.Mapping.Forms.Components
 
         private void listViewControlContours_ItemsChanged(object aobject, ItemsChangedEventArgs e)
         {
-            if (e.ItemChangeType == ItemChangeType.Removed)
+            if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
             {
                 NotifyActiveSelectionChanged();
             }
@@ -636,7 +636,7 @@ namespace Syrofen.Mapping.Forms.Components
                 case "Export":
                     break;
                 case "Help":
-                    this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Frameset, 32500);
+                    this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 32500);
                     break;
                 default:
                     break;

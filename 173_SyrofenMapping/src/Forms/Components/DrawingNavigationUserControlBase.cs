@@ -97,7 +97,7 @@ namespace Syrofen.Mapping.Forms.Components
 			// Change notices from other projects' data sets are ignored here.
 			if( CurrentDomainDataSet == e.Project.DomainDataSet )
 			{
-				if ( e.ElementChangeType ==  ElementChangeType.Element_Deleted )
+				if ( e.ElementChangeType ==  ElementChangeType.ElementsRemoved )
 				{
 					// Each deleted id is passed to the MRU update, so entries for elements that no
 					// longer exist are handled before the list is refreshed.

@@ -470,7 +470,7 @@ namespace Syrofen.Mapping.Forms.Components
                     break;
                 case "Help":
                     {
-                        HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, 35052);
+                        HtmlHelp.ShowHelp(this, Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 35052);
                     }
                     break;
             }
@@ -589,7 +589,7 @@ namespace Syrofen.Mapping.Forms.Components
             ItemChangeType itemChangeType = e.ItemChangeType;
             switch (itemChangeType)
             {
-                case ItemChangeType.Changed:
+                case ItemChangeType.ItemsModified:
                     {
                         RefreshUserControl();
                     }
@@ -601,13 +601,13 @@ namespace Syrofen.Mapping.Forms.Components
         {
             switch (e.ItemChangeType)
             {
-                case ItemChangeType.Added:
-                case ItemChangeType.Changed:
+                case ItemChangeType.ItemsAdded:
+                case ItemChangeType.ItemsModified:
                     {
                         RefreshUserControl();
                     }
                     break;
-                case ItemChangeType.Cleared:
+                case ItemChangeType.ItemsReset:
                     {
                         // After a clear only the combo and buttons are rebuilt. The wider
                         // bound-control refresh is not run.
@@ -615,7 +615,7 @@ namespace Syrofen.Mapping.Forms.Components
                         RefreshControls(true);
                     }
                     break;
-                case ItemChangeType.Removed:
+                case ItemChangeType.ItemsRemoved:
                     {
                         // Clearing the selection first makes the refresh start again at the first
                         // set instead of at the index of the removed one.
@@ -648,7 +648,7 @@ namespace Syrofen.Mapping.Forms.Components
                 elementChangeType = e.ElementChangeType;
                 switch (elementChangeType)
                 {
-                    case ElementChangeType.Attributes:
+                    case ElementChangeType.ElementsModified:
                         {
                             IDomainElementManager elementManager = e.Project.DomainDataSet.DomainElementManager(e.ElementTypeID);
                             IField labelField = elementManager.DomainElementField("Label");
@@ -663,14 +663,14 @@ namespace Syrofen.Mapping.Forms.Components
                         break;
                     case ElementChangeType.HighlightColor:
                     case ElementChangeType.FillPatternColor:
-                    case ElementChangeType.Topology:
+                    case ElementChangeType.ElementsReset:
                         {
                             // Colour and topology changes reload the lists and keep the user's
                             // sort, filter and position.
                             RefreshOnElementsChanged();
                         }
                         break;
-                    case ElementChangeType.Removed:
+                    case ElementChangeType.ElementsRemoved:
                         return;
                 }
             }
@@ -750,7 +750,7 @@ namespace Syrofen.Mapping.Forms.Components
             {
                 switch (queryElement.QueryNodeType)
                 {
-                    case QueryNodeType.Item:
+                    case QueryNodeType.DomainQuery:
                     case QueryNodeType.PreDefined:
                         {
                             TaggedMenuItem menuItem = new TaggedMenuItem(((IEditLabeled)queryElement).Label, HandleMenuItemExecuteQuery_Click);

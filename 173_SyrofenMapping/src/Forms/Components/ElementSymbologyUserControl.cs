@@ -1451,7 +1451,7 @@ namespace Syrofen.Mapping.Forms.Components
             case "DrawingStyle":
                break;
             case "Help":
-               base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, 35069);
+               base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 35069);
                break;
          }
       }
@@ -1510,7 +1510,7 @@ namespace Syrofen.Mapping.Forms.Components
                e.Button.Pushed = false;
                break;
             case "Help":
-               base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, 35069);
+               base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 35069);
                break;
          }
       }

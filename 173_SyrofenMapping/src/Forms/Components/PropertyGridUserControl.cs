@@ -576,7 +576,7 @@ namespace Syrofen.Mapping.Forms.Components
 					ZoomToSelectedElement(false);
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Secondary, 35059); 
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 35059); 
 					break;
 			}
 		}
@@ -892,7 +892,7 @@ namespace Syrofen.Mapping.Forms.Components
 				return;
 			}
 
-		    if (e.ItemChangeType == ItemChangeType.SourceItemChanged)
+		    if (e.ItemChangeType == ItemChangeType.ItemsModified)
 			{
 				// Override lets PropertyGridControl_PropertyEditorModelChanged run past its
 				// lock-down and test-unit checks. The finally block resets it even if the refresh

@@ -592,7 +592,7 @@ namespace Syrofen.Mapping.Forms.Components
 
 				case "Help":
 					// The same topic id as in InitializeBindings.
-					base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Popup, 35068);
+					base.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, 35068);
 					break;
 
 				// This is the default action of the split button. The drop-down items are wired

@@ -652,7 +652,7 @@ namespace Syrofen.Mapping.Forms.Components
 
 				case "Help":
                     // This help topic must match the one registered in InitializeBindings.
-                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "75006");
+                    HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "75006");
 					break;
 			}
 		} 

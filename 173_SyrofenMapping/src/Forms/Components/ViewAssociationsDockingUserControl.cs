@@ -306,7 +306,7 @@ namespace Syrofen.Mapping.Forms.Components {
     }
 
     private void toolStripHelpButton_Click(object sender, System.EventArgs e) {
-      this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.ContextDockingWindow, "80000");
+      this.HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, "80000");
     }
 
     /// <summary>

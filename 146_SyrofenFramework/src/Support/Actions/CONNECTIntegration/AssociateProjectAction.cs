@@ -66,7 +66,7 @@ namespace Syrofen.Framework.Support.Actions.CONNECTIntegration
 
 				// A failed chooser gives a warning only when a message handler was supplied; the
 				// action fails either way.
-				if (result != EnumCONNECTClientErrorStatus.OK)
+				if (result != EnumCONNECTClientErrorStatus.Success)
 				{
 					if (MessageHandler != null)
 					{

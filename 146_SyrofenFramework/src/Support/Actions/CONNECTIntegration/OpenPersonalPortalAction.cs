@@ -32,7 +32,7 @@ namespace Syrofen.Framework.Support.Actions.CONNECTIntegration
 				string url = string.Empty;
 				EnumCONNECTClientErrorStatus result = client.GetPersonalPortalURL(out url);
 
-				if (result == EnumCONNECTClientErrorStatus.OK)
+				if (result == EnumCONNECTClientErrorStatus.Success)
 				{
 					// The URL goes to the shell, which opens it in the default browser.
 					Process.Start(url);

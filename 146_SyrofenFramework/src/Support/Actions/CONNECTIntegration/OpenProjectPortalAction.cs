@@ -39,7 +39,7 @@ namespace Syrofen.Framework.Support.Actions.CONNECTIntegration
 				// The portal is looked up by the GUID stored on the current project.
 				EnumCONNECTClientErrorStatus result = client.GetProjectProtal(project.GetCONNECTEDProjectGUID(), out url);
 
-				if (result == EnumCONNECTClientErrorStatus.OK)
+				if (result == EnumCONNECTClientErrorStatus.Success)
 				{
 					Process.Start(url);
 					return true;
