@@ -384,16 +384,16 @@ namespace Syrofen.FlowMaster.Forms
 							aTreeNode = ProjectExplorerTreeNodeType.RectangularWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalWorksheet;
-							break;
-						case 2:
 							aTreeNode = ProjectExplorerTreeNodeType.TriangularWorksheet;
 							break;
+						case 2:
+							aTreeNode = ProjectExplorerTreeNodeType.TrapezoidalWorksheet;
+							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.ParabolicWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.GutterWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.GutterWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.ParabolicWorksheet;
 							break;
 						case 5:
 							aTreeNode = ProjectExplorerTreeNodeType.IrregularWorksheet;
@@ -406,16 +406,16 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.CircularWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.BoxSectionWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.CircularWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.EllipseSectionWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.BoxSectionWorksheet;
 							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.PressurePipeWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.EllipseSectionWorksheet;
 							break;
 						case 4:
 							aTreeNode = ProjectExplorerTreeNodeType.IrregularWorksheet;
@@ -431,16 +431,16 @@ namespace Syrofen.FlowMaster.Forms
 							aTreeNode = ProjectExplorerTreeNodeType.RectangularWeirWorksheet;
 							break;
 						case 1:
-							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirWorksheet;
-							break;
-						case 2:
 							aTreeNode = ProjectExplorerTreeNodeType.VNotchWeirWorksheet;
 							break;
+						case 2:
+							aTreeNode = ProjectExplorerTreeNodeType.CipollettiWeirWorksheet;
+							break;
 						case 3:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet;
 							break;
 						case 4:
-							aTreeNode = ProjectExplorerTreeNodeType.BroadCrestedWeirWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericWeirWorksheet;
 							break;
 					}
 					break;
@@ -450,13 +450,13 @@ namespace Syrofen.FlowMaster.Forms
 					switch( m_LastSelection )
 					{
 						case 0:
-							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeWorksheet;
 							break;
 						case 1:
 							aTreeNode = ProjectExplorerTreeNodeType.CircularOrificeWorksheet;
 							break;
 						case 2:
-							aTreeNode = ProjectExplorerTreeNodeType.RectangularOrificeWorksheet;
+							aTreeNode = ProjectExplorerTreeNodeType.GenericOrificeWorksheet;
 							break;
 					}
 					break;

@@ -166,15 +166,15 @@ namespace Syrofen.Drawing.Domain
 							hasUpdates = true;
 							switch (manager.DomainElementType().DomainElementShapeType())
 							{
-								case DomainElementShapeType.Link:
+								case DomainElementShapeType.Polyline:
 									SynchronizeLinkDrawingObjectsFromManager(manager, atransactiontype, project, scenarioId);
 									break;
                                 case DomainElementShapeType.Polygon:
 									SynchronizePolygonDrawingObjectsFromManager(manager, atransactiontype, project, scenarioId);
 									break;
-								case DomainElementShapeType.Node:
-								case DomainElementShapeType.Text:
-								case DomainElementShapeType.Special:
+								case DomainElementShapeType.Point:
+								case DomainElementShapeType.DirectedNode:
+								case DomainElementShapeType.ReferenceNode:
 									SynchronizeNodeDrawingObjectsFromManager(manager, atransactiontype, project, scenarioId);
 									break;
 							}
@@ -416,7 +416,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				foreach (IDomainElementType link in links)
 				{
-					if (link.DomainElementShapeType() == DomainElementShapeType.Link)
+					if (link.DomainElementShapeType() == DomainElementShapeType.Polyline)
 					{
 						IDomainElementManager linkManager = domainDataSet.DomainElementManager(link.Id);
 
@@ -451,7 +451,7 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc == null)
 					ahidc = new HmIDCollection();
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 				
 				//The elements to sync are selected either by being in the Modified Index or from the entire manager
 				IHmIDToObjectDictionary idGeomPoint, idIsActive, idStartNodeId, idStopNodeId;
@@ -462,10 +462,10 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && ahidc.Count > 0)
 				{
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					// This read is not limited to ahidc and returns the active flag for every
 					// element of the type in the scenario's steady state alternative.
 					idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
@@ -527,14 +527,14 @@ namespace Syrofen.Drawing.Domain
 					ahidc = new HmIDCollection();
 
 				IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-				int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+				int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 				
 				IHmIDToObjectDictionary idGeomPoint;
 				
 				if (ahidc != null && ahidc.Count > 0)
 				{
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 				}
 				else
@@ -542,7 +542,7 @@ namespace Syrofen.Drawing.Domain
 					idGeomPoint = new HmIDToObjectHashtable();
 				}
 
-				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+				IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 				IHmIDToObjectDictionary idIsActive = null;
 				
 				// Protect against performance issues with demand pipes/link and demand junction tables.
@@ -593,13 +593,13 @@ namespace Syrofen.Drawing.Domain
 				if (ahidc != null && (!includesOnlyModifiedElements || ahidc.Count > 0))
 				{
 					IScenario scenario = (IScenario) amanager.DomainDataSet.ScenarioManager.Element(scenarioId);
-					int scenarioIDAlternateID=scenario.AlternativeID(AlternativeType.SteadyState);
+					int scenarioIDAlternateID=scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
 
 					IField geomPointField = amanager.DomainElementField("HMIGeometry", DataSetName.HmiDataSetGeometry);
-					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Length;
+					((IUnitizedField) geomPointField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
 					IHmIDToObjectDictionary idGeomPoint = (IHmIDToObjectDictionary) geomPointField.GetValues(ahidc);
 
-					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeType.SteadyState, amanager.DomainElementType().Id, scenarioIDAlternateID);
+					IField idIsActiveField = amanager.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, amanager.DomainElementType().Id, scenarioIDAlternateID);
 					IHmIDToObjectDictionary idIsActive = (IHmIDToObjectDictionary) idIsActiveField.GetValues();
 
 					switch (atransactiontype)
@@ -656,7 +656,7 @@ namespace Syrofen.Drawing.Domain
 				// picks up locale-specific digit grouping.
 				filterContextCollection.AdditionalFilterSQL = string.Format(CultureInfo.InvariantCulture, "{0} > {1} OR {0} IS NULL", geometryOpenNumberModifiedField.Name, m_drawingTotalNumberOfOpens);
 				filterContextCollection.AdditionalFilterStringToFieldsMap.Add(geometryOpenNumberModifiedField.Name, geometryOpenNumberModifiedField);
-				return manager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
+				return (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), filterContextCollection);
 			}
 		}
 
@@ -665,7 +665,7 @@ namespace Syrofen.Drawing.Domain
 			// An empty id list is skipped so no change event is raised for nothing.
 			if (aelementids.Count > 0)
 			{
-				DomainElementsChangedEventArgs arg = new DomainElementsChangedEventArgs(elementTypeID, ElementChangeType.Added, aelementids, new HmIDCollection(0), project);
+				DomainElementsChangedEventArgs arg = new DomainElementsChangedEventArgs(elementTypeID, ElementChangeType.ElementsAdded, aelementids, new HmIDCollection(0), project);
 				ElementSymbologyManagerCollection.UpdateSymbology(arg, manager, FeatureManager);
 			}
 		}

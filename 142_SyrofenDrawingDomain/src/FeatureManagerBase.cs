@@ -787,7 +787,7 @@ namespace Syrofen.Drawing.Domain
             // contour's z value there.
             var dbfFields =   new DBFFieldInfo[1];
 
-            dbfFields[0] = new DBFFieldInfo(fieldName, DBFFieldType.FloatingPointNumber);
+            dbfFields[0] = new DBFFieldInfo(fieldName, DBFFieldType.Float);
 
             GeometryPoint[] contourGeometry = contourDefinitionDrawingData.LineGeometry;
             int[] contourLengths = contourDefinitionDrawingData.LineLengths;
@@ -795,7 +795,7 @@ namespace Syrofen.Drawing.Domain
             var dataSource = new ShapefileDataSourceWriter();
             
             // Create a shapefile creator.
-            if (dataSource.CreateDataFile(filename, dbfFields, true, ShapeType.Polyline))
+            if (dataSource.CreateDataFile(filename, dbfFields, true, Syrofen.Shapefile.ShapeType.Polyline))
             {
                 try
                 {
@@ -1192,6 +1192,21 @@ namespace Syrofen.Drawing.Domain
             annotationDefinitionIDs = null;
             // Both outputs are null, not empty arrays, when no annotation data exists.
             isVisibles = null;
+        }
+
+        public virtual void UpdateSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, DomainElementsChangedEventArgs e, IDomainElementManager manager)
+        {
+            elementSymbologyManagercollection.UpdateSymbology(e, manager, this);
+        }
+
+        public virtual void UpdateTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagercollection, IDomainApplicationModel domainApplicationModel)
+        {
+            elementSymbologyManagercollection.UpdateTimeVariantSymbology(this, domainApplicationModel);
+        }
+
+        public virtual void UpdateNonTimeVariantResultsSymbology(ElementSymbologyManagerCollection elementSymbologyManagerCollection, IDomainApplicationModel domainApplicationModel)
+        {
+            elementSymbologyManagerCollection.UpdateNonTimeVariantResultsSymbology(this, domainApplicationModel);
         }
 
         #endregion
@@ -1688,7 +1703,7 @@ namespace Syrofen.Drawing.Domain
 
         private HmIDCollection GetDeadEndJunctionIds(IDomainProject project, IMessageHandler messageHandler, out string errorMessage)
         {
-            int[] nodeTypes = new int[] { (int)DomainElementType.Junction };
+            int[] nodeTypes = new int[] { (int)DomainElementType.IdahoJunctionElementManager };
             return GetDeadEndNodeIds(project, new HmIDCollection(nodeTypes), messageHandler, out errorMessage);
         }
 
@@ -2471,7 +2486,7 @@ namespace Syrofen.Drawing.Domain
             {
                 filterContextCollection.Clear();
                 //  Currently, model only supports EpaNetEngine calc messages 
-                filterContextCollection.Add(project.DomainDataSet.DomainElementManager(curElementTypeId).ResultField("IdahoDomainElementResults_HasCalculationMessages", "EpaNetEngine", "IdahoDomainElementResults"), ComparisonOperator.IsEqualTo, true);
+                filterContextCollection.Add(project.DomainDataSet.DomainElementManager(curElementTypeId).ResultField("IdahoDomainElementResults_HasCalculationMessages", "EpaNetEngine", "IdahoDomainElementResults"), ComparisonOperator.EqualTo, true);
 
                 IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager(curElementTypeId).SelectElementIDs(new SortContextCollection(), filterContextCollection);
 
@@ -2848,7 +2863,7 @@ namespace Syrofen.Drawing.Domain
                         {
                             filterContextCollection.Clear();
                             // Only links flagged active in active topology enter the range tree.
-                            filterContextCollection.Add(project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, curTypeId), ComparisonOperator.IsEqualTo, true);
+                            filterContextCollection.Add(project.DomainDataSet.FieldManager.DomainElementField("HMIActiveTopologyIsActive", 3, curTypeId), ComparisonOperator.EqualTo, true);
 
                             using (IHmIDDelayedCollection delayedIDs = project.DomainDataSet.DomainElementManager(curTypeId).SelectElementIDs(new SortContextCollection(), filterContextCollection))
                             {
@@ -3072,9 +3087,9 @@ namespace Syrofen.Drawing.Domain
         private HmIDCollection GetFilteredSplitTypeLinkIDS(HmIDCollection hmIDCollection)
         {
             //Remove Valve from splittable link types
-            if (hmIDCollection.Contains((int)DomainElementType.Valve) == true)
+            if (hmIDCollection.Contains((int)DomainElementType.BaseValveElementManager) == true)
             {
-                hmIDCollection.Remove((int)DomainElementType.Valve);
+                hmIDCollection.Remove((int)DomainElementType.BaseValveElementManager);
             }
 
             return hmIDCollection;

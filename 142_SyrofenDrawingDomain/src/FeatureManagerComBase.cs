@@ -818,7 +818,7 @@ namespace Syrofen.Drawing.Domain
 
 		public override Syrofen.Framework.Support.PlatformType PlatformType
 		{
-			get{ return Syrofen.Framework.Support.PlatformType.MicroStation;}
+			get{ return Syrofen.Framework.Support.PlatformType.Microstation;}
 		}
 
 		#endregion
@@ -934,6 +934,14 @@ namespace Syrofen.Drawing.Domain
 			{
 				SelectionEnded(this, e);
 			}
+		}
+
+		/// <summary>
+		/// The pick's end is handed on to this assistor's listeners (its form closes itself).
+		/// </summary>
+		private void SinglePick_SelectionEnded(object sender, Syrofen.Mapping.Support.SelectionEndedEventArgs e)
+		{
+			OnSelectionEnded(e);
 		}
 
 		#endregion

@@ -236,7 +236,7 @@ namespace Syrofen.Drawing.Domain
         {
             // This line is traced at Error level, so it appears even when trace filtering keeps
             // only errors.
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeWithDatabase");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeWithDatabase");
 
             if (aproject.Drawing != null)
             {
@@ -299,7 +299,7 @@ namespace Syrofen.Drawing.Domain
 
                     // Retrieve new IsActive values using Stored queries. This will return isActivevalue for all Elements for the current Scenario. 
                     IScenario scenario = (IScenario)CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.Topology);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
                     Hashtable conditions = new Hashtable(1);
                     conditions["@AlternativeID"] = alternativeId;
                     FieldTypeCollection fieldTypes = new FieldTypeCollection(1);
@@ -356,12 +356,12 @@ namespace Syrofen.Drawing.Domain
                 {
                     int scenarioId = scenarioIds[scenarioCnt];
                     IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.Topology);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
                     for (int domainElementTypeCnt = 0; domainElementTypeCnt < relevantDomainElementTypes.Count; domainElementTypeCnt++)
                     {
                         int domainElementType = relevantDomainElementTypes[domainElementTypeCnt];
-                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Topology, domainElementType, alternativeId);
+                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIDataSetTopologyAlternative, domainElementType, alternativeId);
                         System.Collections.IDictionary tempvalues = field.GetValues();
 
                         IDictionaryEnumerator enumerator = tempvalues.GetEnumerator();
@@ -682,7 +682,7 @@ namespace Syrofen.Drawing.Domain
             // tracing and the feature update block is never begun.
             if (!CurrentProject.IsOpen)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", "CurrentProject has not be opened!");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", "CurrentProject has not be opened!");
                 return;
             }
 
@@ -703,7 +703,7 @@ namespace Syrofen.Drawing.Domain
             {
                 foreach (IDomainElementType de in targetTypes)
                 {
-                    if (de.DomainElementShapeType() == DomainElementShapeType.Link)
+                    if (de.DomainElementShapeType() == DomainElementShapeType.Polyline)
                     {
                         int domainType = de.Id;
                         try
@@ -721,7 +721,7 @@ namespace Syrofen.Drawing.Domain
                         }
                         catch (Exception e)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             // The failing element type is traced before the exception is rethrown.
                             // "throw e" resets the exception's stack trace to this line. The
                             // finally block still ends any update block this method started.
@@ -763,13 +763,13 @@ namespace Syrofen.Drawing.Domain
                     {
                         // For brand new layers, we want the default mode to be Symbol.
                         // Fetch the global drawing style and annotation visibility from user preference.
-                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.Symbol);
-                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.Symbol, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
+                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.GIS);
+                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.GIS, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
                     else if (userDrawingStylePreference == DrawingStyleEnum.Symbol)
                     {
-                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.Feature);
-                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.Feature, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
+                        ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.CAD);
+                        project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.CAD, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
 
                     // Set each of the element symbology to show or hide auto-generated annotations.

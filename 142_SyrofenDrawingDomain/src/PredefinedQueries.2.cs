@@ -7,16 +7,14 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Network;
 using Syrofen.NetworkBuilder;
-using Syrofen.ModelBuilder;
+using INetworkBuilder = Syrofen.NetworkBuilder.NetworkBuilderBase;
 using Syrofen.Support.Library;
 using Syrofen.Mapping.Support;
 using Syrofen.Framework.Support;
 using GraphicsSupport=Syrofen.Support.Support;
 using Syrofen.Mapping;
-using HC = Syrofen.Support.Collections;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Reporting;
 
 namespace Syrofen.Drawing.Domain
 {
@@ -63,7 +61,7 @@ namespace Syrofen.Drawing.Domain
                       contexts.Clear();
                       IField activeTopologyField = project.DomainDataSet.FieldManager
                           .DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
-                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       
@@ -111,7 +109,7 @@ namespace Syrofen.Drawing.Domain
 
           // These are the only types whose inactive elements are passed to the customer lookup. An
           // inactive type must be added here to count.
-          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.GravitySewerPipe, DomainElementType.PressureSewerPipe};
+          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.IdahoPipeElementManager, DomainElementType.PumpElementManager, DomainElementType.BaseValveElementManager, DomainElementType.ConduitElementManager, DomainElementType.PressurePipeElementManager};
 
           try
           {
@@ -127,7 +125,7 @@ namespace Syrofen.Drawing.Domain
                       IField activeTopologyField = dataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
                       
                       contexts.Clear();
-                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       if(delayedIDs != null)
@@ -169,12 +167,12 @@ namespace Syrofen.Drawing.Domain
       {
           HmIDCollection validOrphanedIsoIds = new HmIDCollection();
           errorMessage = string.Empty;
-          IField isActiveField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, (int)DomainElementType.IsolationValve);
+          IField isActiveField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, (int)DomainElementType.PressureIsolationValveElementManager);
 
           FilterContextCollection filterContextCollection = new Syrofen.Support.Support.FilterContextCollection(1);
-          filterContextCollection.Add(isActiveField, ComparisonOperator.Equal, true);
+          filterContextCollection.Add(isActiveField, ComparisonOperator.EqualTo, true);
           // Getting the ids of all the active isolation valves.
-          IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager((int)DomainElementType.IsolationValve).SelectElementIDs(new Syrofen.Support.Support.SortContextCollection(), filterContextCollection);
+          IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager).SelectElementIDs(new Syrofen.Support.Support.SortContextCollection(), filterContextCollection);
 
           // The ids are copied so the delayed collection can be disposed straight away, before the
           // per-valve loop.
@@ -185,7 +183,7 @@ namespace Syrofen.Drawing.Domain
           // This maps the id of every link to its active flag. A reference link that is absent
           // from this map is treated the same as an inactive one.
           IHmIDToObjectDictionary linkActiveIsDictionary = QuerySupportLibrary.GetIsActiveForAllLinks(project, linkTypeIds);
-          IField referenceLinkIdField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMITopologyReferenceNodeLinkID, (int)HmAlternativeID.HMIDataSetTopology, (int)DomainElementType.IsolationValve);
+          IField referenceLinkIdField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMITopologyReferenceNodeLinkID, (int)HmAlternativeID.HMIDataSetTopology, (int)DomainElementType.PressureIsolationValveElementManager);
           IHmIDToObjectDictionary referenceLinkIdDictionary= (IHmIDToObjectDictionary)referenceLinkIdField.GetValues();
           for(int i = 0; i < allIsoIds.Count; i++)
           {
@@ -275,7 +273,7 @@ namespace Syrofen.Drawing.Domain
 
           // The modelling element type passed here is always Link, whatever shape type was
           // selected.
-          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.Link, domainElementTypeIds, sameParentType);
+          return search.GetElementIDsWithDuplicateLabels(ModelingElementType.DomainElement, domainElementTypeIds, sameParentType);
       }
 
 
@@ -360,7 +358,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceUpstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceUpstream", exc);
                   errorMessage = exc.Message;
               }
           }
@@ -399,7 +397,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)   
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceDownstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceDownstream", exc);
                   errorMessage = exc.Message;
               }
           }
@@ -449,9 +447,9 @@ namespace Syrofen.Drawing.Domain
                   switch ((DomainElementType)connectedNodeTypeId)
                   {
                       case DomainElementType.Pipehead:
-                      case DomainElementType.Outfall:
+                      case DomainElementType.OutfallElementManager:
                       case DomainElementType.PressureSewerNode:
-                      case DomainElementType.Tank:
+                      case DomainElementType.IdahoTankElementManager:
                           startElementId = (int)stopNodeFld.GetValue(selectedId);   
                           break;
                       default:
@@ -462,7 +460,7 @@ namespace Syrofen.Drawing.Domain
               {
                   switch ((DomainElementType)connectedNodeTypeId)
                   {
-                      case DomainElementType.Junction:
+                      case DomainElementType.IdahoJunctionElementManager:
                       case DomainElementType.Typical:
                       case DomainElementType.System:
                       case DomainElementType.PipeJunction:
@@ -529,7 +527,7 @@ namespace Syrofen.Drawing.Domain
           int searchStartingId = domainDataSet.DomainElementTypeID(originElementId);
           // A link cannot start a search, so its stop node is used. If that node is a linear asset
           // node, the start node is used instead.
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               originElementId = FindSearchStartIdForLink(project, originElementId, false);
           }
@@ -543,7 +541,7 @@ namespace Syrofen.Drawing.Domain
 
           INetwork network = networkBuilder.CreateNetwork();
 
-          return GetFindConnectedIds(project, network, originElementId);
+          return GetFindConnectedIds(project, (HmiNetwork)network, originElementId);
       }
 
       /// <summary>
@@ -583,7 +581,7 @@ namespace Syrofen.Drawing.Domain
           NetworkBuilderBase networkBuilder = networkFactory.NewNetworkBuilder(domainDataSet);
 
           int searchStartingId = domainDataSet.DomainElementTypeID(originElementId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               originElementId = FindSearchStartIdForLink(project, originElementId, false);
           }
@@ -766,13 +764,13 @@ namespace Syrofen.Drawing.Domain
           }
 
           int searchStartingId = domainDataSet.DomainElementTypeID(startId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               startId = FindSearchStartIdForLink(project, startId, false);
           }
           
           int stopSearchingId = domainDataSet.DomainElementTypeID(stopId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(stopSearchingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(stopSearchingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               stopId = FindSearchStartIdForLink(project, stopId, false);
           }
@@ -894,7 +892,7 @@ namespace Syrofen.Drawing.Domain
           if (drawingQueryType == DrawingQueryType.JunctionRoutingTraceUpstream)
           {
               if (project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.GravityCatchment
-                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Lateral)
+                  || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.LateralLinkElementManager)
               {
                   IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.LinearAssetStructural);
                   IField subcatchmentConnectionNodeField = manager.DomainElementField(
@@ -907,7 +905,7 @@ namespace Syrofen.Drawing.Domain
               return GetTraceUpstreamIds(project, networkBuilder, originElementId, project.DomainDataSet);
           }
           if (project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Subcatchment
-              || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Channel)
+              || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.ChannelElementManager)
           {
               IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.LinearAssetStructural);
               IField subcatchmentConnectionNodeField = manager.DomainElementField(

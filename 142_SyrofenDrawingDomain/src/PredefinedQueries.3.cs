@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Drawing.Domain.MapExtensions;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
@@ -79,8 +78,8 @@ namespace Syrofen.Drawing.Domain
 				return GetTraceDownstreamIds(project, mapNetworkBuilder, organizationId, project.DomainDataSet);
 			}
 
-			else if (project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.Conduit
-				|| project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.Channel)
+			else if (project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.ConduitElementManager
+				|| project.DomainDataSet.DomainElementTypeID(organizationId) == (int)DomainElementType.ChannelElementManager)
 			{
 				IDomainElementManager feManager = project.DomainDataSet.DomainElementManager(21);
 				IField stopNodeIdField = feManager.DomainElementField(
@@ -99,7 +98,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindFailsSlopeConstraints(IDomainProject project)
 		{
 			HmIDCollection conduits = new HmIDCollection();
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit );
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 			HmIDCollection ids = manager.ElementIDs();
 			IField designedField = manager.DomainElementField("Design_DesignConduit", "Design");
 			IField shapeField = manager.DomainElementField("ConduitShape", "Physical");
@@ -236,7 +235,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindFailsVelocityConstraints( IDomainProject project )
 		{
 			HmIDCollection conduits = new HmIDCollection();
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit );
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 			HmIDCollection ids = manager.ElementIDs();
 			IField designedField = manager.DomainElementField("Design_DesignConduit", "Design");
 			IField shapeField = manager.DomainElementField("ConduitShape", "Physical");
@@ -359,7 +358,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindFailsInletConstraints(IDomainProject project)
 		{
 			HmIDCollection inlets = new HmIDCollection();
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.Inlet );
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.CatchBasinElementManager );
 			HmIDCollection ids = manager.ElementIDs();
 			IField designedField = manager.DomainElementField("Design_DesignInletDesign", "Design");
 			IField constrainedField = manager.DomainElementField("Design_SpecifyLocalInletConstraints", "Design");
@@ -447,7 +446,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindFailsCoverConstraints(IDomainProject project)
 		{
 			HmIDCollection conduits = new HmIDCollection();
-			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit );
+			IDomainElementManager manager = project.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 			// Ground elevations are read through element manager 204 using the conduit's start and
 			// stop node ids. Each node must therefore have a value in that manager's field.
 			IDomainElementManager dendManager = project.DomainDataSet.DomainElementManager(204);
@@ -631,7 +630,7 @@ namespace Syrofen.Drawing.Domain
         public HmIDCollection FindConduitsThatExceedDesignCapacity(IDomainProject domainProject, bool shouldCheckAllTimeSteps)
         {
 			HmIDCollection overCapacityConduits = new HmIDCollection();
-			IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit );
+			IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 
 			HmIDCollection ids = conduitManager.ElementIDs();
 			IField designCapacityField = conduitManager.ResultField( "GravityDerivedCapacityResults_DesignCapacity", "GravityDerivedCapacityResults" );
@@ -694,7 +693,7 @@ namespace Syrofen.Drawing.Domain
 		public HmIDCollection FindInletsWithBypassedFlow( IDomainProject domainProject )
 		{
 			HmIDCollection bypassedInlets = new HmIDCollection();
-			IDomainElementManager inletManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.Inlet );
+			IDomainElementManager inletManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.CatchBasinElementManager );
 
 			HmIDCollection ids = inletManager.ElementIDs();
 			IField  bypassedAdditionalFlowField = inletManager.ResultField( "GVFBypassedFlowResults_BypassedAdditionalFlow", "GVFBypassedFlowResults" );
@@ -734,7 +733,7 @@ namespace Syrofen.Drawing.Domain
         public HmIDCollection FindConduitsThatExceedFullCapacity( IDomainProject domainProject, bool shouldCheckAllTimeSteps )
 		{
             HmIDCollection overCapacityConduits = new HmIDCollection();
-			IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.Conduit );
+			IDomainElementManager conduitManager = domainProject.DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
 
 			HmIDCollection ids = conduitManager.ElementIDs();
 			IField fullFlowCapacityField = conduitManager.ResultField( "GravityDerivedCapacityResults_FullFlowCapacity", "GravityDerivedCapacityResults" );

@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementType startNodeType = DomainElementManager.DomainDataSet.DomainDataSetType().DomainElementType(startNodeElementTypeId);
 
 			DomainElementShapeType startShapeType = startNodeType.DomainElementShapeType();
-			if (startShapeType == DomainElementShapeType.PolygonElement)
+			if (startShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStartNode = StartNodeDownstreamLinkID.GetValue(m_startId);
 				if (valueStartNode == null)
@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementType stopNodeType = DomainElementManager.DomainDataSet.DomainDataSetType().DomainElementType(stopNodeElementTypeId);
 			DomainElementShapeType stopShapeType = stopNodeType.DomainElementShapeType();
 
-			if (stopShapeType == DomainElementShapeType.PolygonElement)
+			if (stopShapeType == DomainElementShapeType.Polygon)
 			{
 				dynamic valueStopNode = StopNodeDownstreamLinkID.GetValue(m_stopId);
 				// Unlike the add action, this needs more than one attached link. A count of
@@ -105,7 +105,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			base.DoActionBasic();
 			IGeometryPolylineField field = GeometryField;
-			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.LinearUnitIndex;
+			field.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 			field.SetPoints(m_elementid, m_geometry);
 			TopologyStartNodeID.SetValue(m_elementid, m_startId);
 			TopologyStopNodeID.SetValue(m_elementid, m_stopId);
@@ -216,7 +216,7 @@ namespace Syrofen.Drawing.Domain
 						if (linkDomainElementType.SupportsAlternativeType(physicalAlternativeType.Id, true)
 							&& linkDomainElementType.SupportsFieldType(userDefinedLengthFieldType.Id, true))
 						{
-							IAlternativeField domainItemIsLocalField = (IAlternativeField)domainDataSet.FieldManager.AlternativeField("IsLocal", FieldType.BooleanField, m_linkTypeId);
+							IAlternativeField domainItemIsLocalField = (IAlternativeField)domainDataSet.FieldManager.DomainElementField("IsLocal", (int)FieldType.BooleanField, m_linkTypeId);
 
 							// Every Physical scenario is visited, but only those where the
 							// original element is local are written.
@@ -274,7 +274,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			if (m_isUserDefinedLengthField == null)
 			{
-				m_isUserDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", FieldType.BooleanField, m_linkTypeId, alternativeId);
+				m_isUserDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)FieldType.BooleanField, m_linkTypeId, alternativeId);
 			}
 			else
 			{
@@ -283,7 +283,7 @@ namespace Syrofen.Drawing.Domain
 
 			if (m_userDefinedLengthField == null)
 			{
-				m_userDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", FieldType.BooleanField, m_linkTypeId, alternativeId);
+				m_userDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)FieldType.BooleanField, m_linkTypeId, alternativeId);
 			}
 			else
 			{

@@ -7,5 +7,11 @@ namespace Syrofen.Mapping
     {
         ColorPerElement,
         ColorPerVertex,
+        // Other names the mapping part (173) uses.
+        Gradient = ColorPerVertex, Uniform = ColorPerElement,
+        // Other names the drawing part (140) uses.
+        SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex,
+        // Other names the drawing domain (142) uses.
+        SingleColorChange = ColorPerElement, PointUseAllPointsForColorData = ColorPerVertex
     };
 }

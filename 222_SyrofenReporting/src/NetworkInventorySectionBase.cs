@@ -3,28 +3,13 @@ using System.Collections.Generic;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Plugin.ApplicationHost;
-using Syrofen.Support.Users;
 using Syrofen.Domain;
 using Syrofen.Framework;
-using Syrofen.Framework.Support.User;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.About;
-using Syrofen.Framework.FileApplication;
-using Syrofen.Framework.Plugin.ApplicationHost;
-using Syrofen.Framework.Plugin.PluginSupport;
-using Syrofen.Framework.Plugin.PluginMigration;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Plugin.PluginSupport;
 using Syrofen.Support.User;
-using Syrofen.Support.User.SerializableRecords;
-using Syrofen.Framework.Support.ReportDefinition;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Application.Template;
-using Syrofen.Framework.Datatypes;
-using Syrofen.Framework.Plugin.PluginMigration.Project;
 using Syrofen.Support.Units;
-using Syrofen.Support.GeneralPurposeDataControls;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Adapting;
 
@@ -84,7 +69,7 @@ namespace Syrofen.Reporting
             HmIDCollection ids;
 
             // Don't count inactive elements
-            if (domainElementManager.DomainElementType().SupportsAlternativeType((int)AlternativeTypeIds.Topology, true))
+            if (domainElementManager.DomainElementType().SupportsAlternativeType((int)AlternativeType.HMIDataSetTopologyAlternative, true))
             {
                 // The active flag is read from the topology alternative of the report scenario,
                 // not of the active scenario.
@@ -93,7 +78,7 @@ namespace Syrofen.Reporting
                     "HMIActiveTopologyIsActive", "HMIActiveTopology", StandardDomainElementTypeName.GetStandardDomainElementTypeName(elementTypeID), activeTopologyAlternativeID);
 
                 FilterContextCollection filterContexts = new FilterContextCollection();
-                filterContexts.Add(isActiveField, ComparisonOperator.Equals, true);
+                filterContexts.Add(isActiveField, ComparisonOperator.EqualTo, true);
 
                 using (IHmIDDelayedCollection collection = domainElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))
                 {
@@ -128,9 +113,9 @@ namespace Syrofen.Reporting
 
             alternativeID = scenario.AlternativeID("HMIActiveTopology");
             IField activeField = DomainProject.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", "HMIActiveTopology", StandardDomainElementTypeName.GetStandardDomainElementTypeName(domainElementTypeID), alternativeID);
-            filterContexts.Add(activeField, ComparisonOperator.Equals, true);
+            filterContexts.Add(activeField, ComparisonOperator.EqualTo, true);
 
-            filterContexts.Add(field, ComparisonOperator.Equals, value);
+            filterContexts.Add(field, ComparisonOperator.EqualTo, value);
 
             // A length that is not a multiple of five drops every extra filter, so 10 items add
             // two filters and 7 add none.
@@ -149,16 +134,16 @@ namespace Syrofen.Reporting
                     // InvalidCastException. Data types not listed add no filter.
                     switch (fDType)
                     {
-                        case FieldDataType.BOOLEAN:
+                        case FieldDataType.Boolean:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (bool)otherValue);
                             break;
-                        case FieldDataType.INTEGER:case FieldDataType.CUSTOM_REFERENCE_FIELD:case FieldDataType.CUSTOM_ENUMERATED:
+                        case FieldDataType.Integer:case FieldDataType.Referenced:case FieldDataType.Enumerated:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (int)otherValue);
                             break;
-                        case FieldDataType.STRING:case FieldDataType.TEXT:
+                        case FieldDataType.Text:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (string)otherValue);
                             break;
-                        case FieldDataType.DOUBLE:
+                        case FieldDataType.Real:
                             filterContexts.Add(domainElementManager.DomainElementField(fName, eName), cOp, (double)otherValue);
                             break;
                     }
@@ -180,8 +165,8 @@ namespace Syrofen.Reporting
             IField isActiveField = domainElementManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(isActiveField, ComparisonOperator.Equals, true);
-            filterContexts.Add(resultField, ComparisonOperator.Equals, value);
+            filterContexts.Add(isActiveField, ComparisonOperator.EqualTo, true);
+            filterContexts.Add(resultField, ComparisonOperator.EqualTo, value);
 
             int count = 0;
             using (IHmIDDelayedCollection collection = domainElementManager.SelectElementIDs(new SortContextCollection(), filterContexts))

@@ -930,9 +930,11 @@ namespace Syrofen.Framework.Support
         // Read when a file names no platform.
         Unknown = -1,
         // Other names the mapping part (173) uses.
-        Web = 5, AutoCADObserver = 6,
+        StandAloneMap = StandAlone, Standalone = StandAlone, ESRI = ArcGIS, MicroStation = Microstation, MicroStation3D = Microstation, MicroStation3DMap = Microstation, Web = 5, AutoCADObserver = 6,
         // Other names the mapping part (173) uses.
-        MicrostationNonInteractive = 7,
+        MicrostationNonInteractive = 7, ArcMap = ArcGIS,
+        // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
+        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -980,7 +982,9 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
+        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
+        // Other names the mapping part (173) uses.
+        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1153,7 +1157,10 @@ namespace Syrofen.Framework.Support
         ElapsedTime = Time,
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
-        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
+        // Formatters the drawing domain (142) names: the map control points' unitless image
+        // coordinates and their latitudes and longitudes.
+        Unitless7Sig = 304, GeographicDecimalDegrees = 305
     }
 
     public delegate void UndoChangeHandler(object aobject, UndoChangedEventArgs e);
@@ -1179,6 +1186,8 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Synchronized = 0,
         Independent = 1,
+        // Other names the mapping part (173) uses.
+        Single = Synchronized, Multi = Independent, NoFileViews = Synchronized, AlwaysUseDefault = Synchronized
     }
 }
 

@@ -70,6 +70,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
             case SectionType.ElementSummary:
             case SectionType.ScenarioCalibrationSummary:
             case SectionType.TabularTimeSeriesElementSummary:
+            case SectionType.ConduitInventory: case SectionType.PressurePipeInventory: case SectionType.Collection:
                {
                   ITabularReportSection definition = sectionDefinition as ITabularReportSection;
                   // The data table is taken from the definition and wrapped so the table editor
@@ -171,7 +172,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
 
          // XY is used unless the graph model is a DomainGraphModel, whose element supplies the
          // chart type.
-         ChartType chartType = ChartType.XY;
+         ChartType chartType = ChartType.Scatter;
          if (graphDefinition.GraphModel is DomainGraphModel)
             chartType = (graphDefinition.GraphModel as DomainGraphModel).GraphElement.ChartType;
 

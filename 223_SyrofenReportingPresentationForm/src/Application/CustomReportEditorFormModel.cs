@@ -318,7 +318,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			HmIDCollection graphableElementTypeIDs = this.GraphableElementTypeIDs;
 			IMappingApplicationModel mappingApplicationModel = DomainApplicationModel as IMappingApplicationModel;
-			SinglePick = new SelectionSinglePick(DomainDataSet, editorModel, "ElementID", (int) ModelingElementType.Any, graphableElementTypeIDs.ToArray());
+			SinglePick = new SelectionSinglePick(DomainDataSet, editorModel, "ElementID", (int) ModelingElementType.All, graphableElementTypeIDs.ToArray());
 			SinglePick.SelectionEnded += new SelectionEndedEventHandler(this.SinglePick_SelectionEnded);
 			this.SelectFromDrawingForm = new SelectFromDrawingAssistanceForm(SinglePick, mappingApplicationModel.FeatureManager);
 			this.SelectFromDrawingForm.UseFind(graphableElementTypeIDs);
@@ -327,7 +327,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartSelectionPick);
 			// Standalone platforms use the standalone manager's own pick call. All other platforms
 			// go through the generic FeatureManager pick.
-			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.Standalone)
+			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.StandAlone)
 			{
 				mappingApplicationModel.FeatureManager.DoSinglePick(SinglePick, false, "Select Entity");
 			}
@@ -341,7 +341,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			// Returns null for ids of 0 or less, for missing elements and for anything that is not
 			// a node, so callers must check for null.
-			if(elementID > 0 && DomainDataSet.Exists(elementID) && DomainDataSet.ModelingElementType(elementID) == ModelingElementType.Node)
+			if(elementID > 0 && DomainDataSet.Exists(elementID) && DomainDataSet.ModelingElementType(elementID) == ModelingElementType.DomainElement)
 			{
 				int elementTypeID = DomainDataSet.DomainElementTypeID(elementID);
 
@@ -435,6 +435,11 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		public GraphPickerFormModel NewGraphPickerFormModel()
 		{
 			return new GraphPickerFormModel(DomainApplicationModel);
+		}
+
+		public string GetNamedViewPath(NamedViewElement namedView)
+		{
+			return CustomReportLibrary.GetPathForNamedView(DomainProject.ProjectNamedViewManager, namedView);
 		}
 
 		public string GetGraphPath(GraphElement graph)

@@ -8,14 +8,12 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Adapting.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using HelpWindowType = Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.Extended;
 using Syrofen.Reporting;
 using Syrofen.Reporting.Presentation;
 using Syrofen.Reporting.Presentation.Forms;
@@ -1323,7 +1321,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void toolStripButtonHelp_Click( object sender, EventArgs e )
     {
-      HtmlHelp.ShowHelp( this, HelpWindowType.Primary, "81210" );
+      HtmlHelp.ShowHelp( this, HelpWindowType.TriPane, "81210" );
     }
 
 
