@@ -418,8 +418,8 @@ namespace Syrofen.FlowMaster.Forms
 
             // Closed conduit requests are added under the storm sewer worksheets node type, so
             // both types create the same kind of worksheet.
-            if (atype == ProjectExplorerTreeNodeType.StormSewerClosedConduits)
-                atype = ProjectExplorerTreeNodeType.StormSewerWorksheets;
+            if (atype == ProjectExplorerTreeNodeType.IrregularPipeWorksheet)
+                atype = ProjectExplorerTreeNodeType.IrregularWorksheet;
            
             ITreeNodeModel newWorksheet = FlowMasterParentFormModel.ProjectExplorerTreeEditorModel.HandleAddWorksheet(
                 atype);

@@ -54,10 +54,5 @@ namespace Syrofen.FlowMaster.Domain
 
 
 
-		// The names the parent window's new-worksheet request uses: a closed conduit of irregular
-		// section (Pipes > Irregular Pipe) is added as an irregular section worksheet, as the
-		// worksheet type list's pipes add it; no worksheet element is of the irregular pipe type.
-		StormSewerWorksheets = IrregularWorksheet,
-		StormSewerClosedConduits = IrregularPipeWorksheet
 	}
 }

@@ -14,19 +14,13 @@ namespace Syrofen.Domain
         SimplePolyline = 6,
 
         // Node and Vertex are other names the callers use; the rest are shapes no element type has.
-        Node = Point, Vertex = DirectedNode, Undefined = -1, NoShape = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
-        // Another name the water model (138) uses: its valves are directed nodes.
-        Valve = DirectedNode,
+        Undefined = -1, None = -2, Null = -3, LayeredTrack = 20, TrackPoint = 21,
 
-        // Other names the callers use for the members above.
-        Line = Polyline, None = NoShape,
         // Other names the mapping part (173) uses.
-        LinearRun = Polyline, Point3D = 30, TextPoint = 31, PointofInterest = 32, CompressedStationInvert = 33,
+        Point3D = 30, TextPoint = 31, PointofInterest = 32, CompressedStationInvert = 33,
         // Other names the mapping part's Support folder (173) uses: Pull and Anyshape are counted with the point shapes as nodes, Push, Link
         // and ePolyline as links; annotation and custom drawing points are shapes no element type has.
-        Pull = DirectedNode, Anyshape = ReferenceNode, Push = Polyline, Link = Polyline, ePolyline = Polyline, AnnotationPoint = 40, CustomDrawingPoint = 41,
-        // Another name the storm-sewer profiles (139) use: a junction is a point.
-        Junction = Point
+        AnnotationPoint = 40, CustomDrawingPoint = 41,
     }
 
     /// <summary>
@@ -85,7 +79,7 @@ namespace Syrofen.Domain
         /// <summary>
         ///  Adding for Tap connection to pipe
         /// </summary>
-        TapNodeElementManager = 26, DropTap = TapNodeElementManager,
+        TapNodeElementManager = 26,
 
         /// <summary>
         /// Adding PropertyConnection element for H2OBilling
@@ -211,106 +205,20 @@ namespace Syrofen.Domain
         StormWaterNode = 3016,
         StormWaterSegment = 3017,
         ReferenceElement = 3018,
-        // Other names the dynamic-wave network parser builder (145) uses for the sewer model's
-        // active-topology element types, which the sewer network builder (183) reads by the names above.
-        Element_HMIActiveTopologyBaseNode = BaseNodeElementManager, Element_HMIActiveTopologyBaseLink = BaseLinkElementManager, Element_HMITopologyDirectedNodeBase = BaseDirectedNodeElementManager, Element_HMIActiveTopologyPipeLink = ConduitElementManager, Element_HMIActiveTopologyChannel = ChannelElementManager, Element_HMIActiveTopologyManhole = ManholeElementManager, Element_HMIActiveTopologyHoleNode = SosManhole, Element_HMIActiveTopologySingleConnection = Regulator, Element_HMIActiveTopologyStorageNode = WetWellElementManager, Element_HMIActiveTopologyOutfall = OutfallElementManager, Element_HMIActiveTopologyWaterSupplyJunction = PressureJunctionElementManager, Element_HMIActiveTopologyPressurePipeStructure = PumpElementManager, Element_HMIActiveTopologyPressurePipeCollection = VariableSpeedPumpBatteryElementManager,
 
         // The names GetStandardDomainElementTypeName switches on.
-        Manhole = ManholeElementManager,
-        Catchbasin = CatchBasinElementManager,
-        Conduit = ConduitElementManager,
-        Channel = ChannelElementManager,
-        Outfall = OutfallElementManager,
-        Catchment = CatchmentElementManager,
-        Pond = PondElementManager,
-        PondOutletStructure = PondOutletStructureElementManager,
-        CrossSectionNode = CrossSectionNodeElementManager,
-        GutterLink = GutterLinkElementManager,
-        Pump = PumpElementManager,
-        WetWell = WetWellElementManager,
-        PressureJunction = PressureJunctionElementManager,
-        PressurePipe = PressurePipeElementManager,
-        JunctionChamber = JunctionChamberElementManager,
-        NodeElement = BaseNodeElementManager,
         GenericNode = 25,
-        LinkElement = BaseLinkElementManager,
-        ScadaElement = ScadaElementManager,
-        LateralLink = LateralLinkElementManager,
-        TapNode = TapNodeElementManager,
-        PropertyConnection = PropertyConnectionElementManager,
-        IdahoBaseNode = BaseIdahoNodeElementManager,
-        IdahoTank = IdahoTankElementManager,
-        IdahoFireFlowNode = IdahoFireFlowNodeManager,
-        IdahoHydrant = IdahoHydrantElementManager,
-        IdahoJunction = IdahoJunctionElementManager,
-        IdahoReservoir = IdahoReservoirElementManager,
-        BaseValve = BaseValveElementManager,
-        FCV = FCVElementManager,
-        TCV = TCVElementManager,
-        GPV = GPVElementManager,
-        PRV = PRVElementManager,
-        PSV = PSVElementManager,
-        PBV = PBVElementManager,
-        PumpStation = PumpStationElementManager,
-        StandardPump = StandardPumpElementManager,
-        IdahoPipe = IdahoPipeElementManager,
-        IdahoSpotElevation = IdahoSpotElevationElementManager,
-        PressureIsolationValve = PressureIsolationValveElementManager,
-        VariableSpeedPumpBattery = VariableSpeedPumpBatteryElementManager,
-        CustomerNode = CustomerNodeElementManager,
-        SurfaceStructure = GravitySurfaceStructureElementManager,
         ArchCulvert = 205,
         PipeCulvert = 206,
-        Turbine = TurbineElementManager,
-        AirValve = AirValveElementManager,
-        HydropneumaticTank = HydropneumaticTankElementManager,
-        SavSrv = SavSrvElementManager,
-        PondRoute = PondRouteElementManager,
-        SWM_Grid = Grid,
-        SWM_Surface_Point = SurfacePoint,
-        SWM_Surface_Polygon = SurfacePolygon,
-        SWM_Surface_Polyline = SurfacePolyline,
-        SWM_Surface_BoundaryLine = BoundaryConditionLine2D,
-        SWM_Surface_BoundaryPoint = BoundaryPoint2D,
-        SWM_Surface_ProfilePolyline = SurfaceProfilePolyline,
         GasDemandNode = 600,
         Compressor = 601,
         GasIsolationValve = 604,
-        LID = LIDElementManager,
         // Other names the water model (138) uses for the members above (its flushing, risk and
         // pressure-dependent-demand code names support element type ids through this enum too);
         // CheckValvePipe is a link type no data set here has.
-        Demand = IdahoDemandNodeElementManager, DemandNode = CustomerNodeElementManager, FireFlow = IdahoFireFlowNodeManager, VSPB = VariableSpeedPumpBatteryElementManager,
-        VLVPumpStation = IdahoPumpStation, WaterPump = StandardPumpElementManager, PumpElement = TurbineElementManager, PressureReliefValve = PBVElementManager,
-        GeneralPurposeValve = GPVElementManager, CheckValvePipe = -30,
-        Water_Pump_PumpDefinitionCurve = (int)SupportElementType.IdahoPumpDefinitionElementManager, FlushingEventCollectionPrototype = (int)SupportElementType.FlushingEventElementManager,
+        CheckValvePipe = -30,
         FlushingStudyCollectionPrototype = (int)SupportElementType.FlushingStudy, FlushingAreaCollectionPrototype = (int)SupportElementType.FlushingArea, RiskSummaryCollection = (int)SupportElementType.MainScore,
-        PddPowerFunctionTypePressureFlowCurveCollectionPrototype = (int)SupportElementType.PressureDependentDemandFunctionElementManager,
 
-        // Other names the network builders use for the members above.
-        Pipe = IdahoPipeElementManager,
-        Gutter = GutterLinkElementManager,
-        Wetwell = WetWellElementManager,
-        Pressurejunction = PressureJunctionElementManager,
-        Pressurepipe = PressurePipeElementManager,
-        Tap = TapNodeElementManager,
-        Storage = PondElementManager,
-        StormSewerModel_Conveyance_RetentionPond = PondElementManager,
-        ActiveTopology = BaseNodeElementManager,
-        StormSewerModel_Conveyance_Node = BaseNodeElementManager,
-        StormSewerModel_Conveyance_NodeWithSurge = BaseDirectedNodeElementManager,
-        ConveyanceLink = BaseLinkElementManager,
-        StormSewerConveyance_Link = BaseLinkElementManager,
-        BaseIdahoNode = BaseIdahoNodeElementManager,
-        BaseIdahoTank = IdahoTankElementManager,
-        BaseIdahoReservoir = IdahoReservoirElementManager,
-        Hydrant = IdahoHydrantElementManager,
-        Junction = IdahoJunctionElementManager,
-        ProsPipeNetwork_Operations_IsolationValve = PressureIsolationValveElementManager,
-        PumpBattery = VariableSpeedPumpBatteryElementManager,
-        Hmi_Hammer_HydropneumaticTank = HydropneumaticTankElementManager,
-        Hmi_Hammer_SavsrvValve = SavSrvElementManager,
-        Hmi_Hammer_DischargeToAtmosphereVertex = DischargeToAtmosphere,
         // Sewer element types with no member above; Regulator lies below Transition, as the
         // search-start checks of the sewer network builders expect.
         Regulator = 16,
@@ -321,24 +229,18 @@ namespace Syrofen.Domain
         Partition = 3100, FittingElement = 3101, HydraulicElement = 3102, // network-partition element types, which no data set here holds,
 
         // Other names the callers use; the negative ones are node types no data set here has.
-        CrossSection = CrossSectionNodeElementManager, Pressure_Junction = PressureJunctionElementManager, Catch_Basin = CatchBasinElementManager, Tank = IdahoTankElementManager, Reservoir = IdahoReservoirElementManager, Valve = BaseValveElementManager, PressureTank = HydropneumaticTankElementManager, Swimming_Pool = -1, StorageVault = -2, InlineControl = -3, ElevationConnector = -4, WaterQualityTank = -5, BridgeCrossSection = -6,
-        HeadwallNode = Headwall, FlowControlValve = FCVElementManager, LateralPipe = LateralLinkElementManager, Customer = CustomerNodeElementManager, PressureBreakerValve = PBVElementManager, PondOutlet = PondOutletStructureElementManager, PressureReducingValve = PRVElementManager, PressureSustainingValve = PSVElementManager, VariableSpeedPump = VariableSpeedPumpBatteryElementManager, ThrottleControlValve = TCVElementManager, IsolationValve = PressureIsolationValveElementManager, SpotElevation = IdahoSpotElevationElementManager, HydroTank = HydropneumaticTankElementManager, SurgeValve = SavSrvElementManager, DischargeToAtomsphere = DischargeToAtmosphere, OrificeBetweenPipes = OrificeBetweenTwoPipes, LinearAreaValve = ValveWithLinearAreaChange, FlowControlValveSynced = -7, CustomerSynced = -8, PressureJunctionSynced = -9, PressurePipeSynced = -10, PumpSynced = -11, PondOutletLink = -12, ModelConduit = -13, ModelJunction = -14, ModelValve = -15,
+        Swimming_Pool = -1, StorageVault = -2, InlineControl = -3, ElevationConnector = -4, WaterQualityTank = -5, BridgeCrossSection = -6,
+        FlowControlValveSynced = -7, CustomerSynced = -8, PressureJunctionSynced = -9, PressurePipeSynced = -10, PumpSynced = -11, PondOutletLink = -12, ModelConduit = -13, ModelJunction = -14, ModelValve = -15,
         // Other names the mapping part (173) uses.
-        ISOVALVE = PressureIsolationValveElementManager, SPOT = IdahoSpotElevationElementManager, ReservoirNode = IdahoReservoirElementManager, Orifice = BaseOrifice, LateralPipeline = LateralLinkElementManager, PowerGeneratingPump = TurbineElementManager, NodalElement = BaseNodeElementManager, BackflowPreventer = -16, Composed1DDomainElement = -17, CompositionGroupElement = -18, Conveyance = -19, CustomLinkElement = -20, DiaphragmValve = -21, Meter = -22, PCV = -23, Pipeline = -24, Quick = -25, Subsecond = -26, ThrustBlock = -27, Unknown = -28, WaterLink = -29,
-        // Other names the mapping part (173) uses.
-        Spot = IdahoSpotElevationElementManager,
+        BackflowPreventer = -16, Composed1DDomainElement = -17, CompositionGroupElement = -18, Conveyance = -19, CustomLinkElement = -20, DiaphragmValve = -21, Meter = -22, PCV = -23, Pipeline = -24, Quick = -25, Subsecond = -26, ThrustBlock = -27, Unknown = -28, WaterLink = -29,
         // Other names the storm-sewer domain (139) uses: an inlet is a catch basin, and the sanitary
         // load nodes are the manholes, catch basins and property connections; the negative ones
         // are element types no data set here has.
-        CONDUIT = Conduit, CHANNEL = Channel, CatchBasin = CatchBasinElementManager, Inlet = CatchBasinElementManager, SanitaryCatchbasin = CatchBasinElementManager,
-        SanitaryManhole = Manhole, UserDefinedSanityPropertyConnection = PropertyConnection, PROPERTYCONNECTION = PropertyConnection, TAP = TapNodeElementManager,
-        Cx = CrossSectionNodeElementManager, HW = Headwall, Outlet = Outfall, PhysicalLink = PhysicalLinkElementManager,
-        Node = BaseNodeElementManager, NODE = BaseNodeElementManager, Link = BaseLinkElementManager, LINK = BaseLinkElementManager, POLYGON = BasePolygonElementManager,
         Chute = -1391, LowFlowDiversion = -1392, DropManhole = -1393, DomainElementTypeTable = -1394, HTable = -1395, OpenWater = -1396, SanitarySewerAppurtenance = -1397,
         SanitaryTreatmentPlant = -1398, StormDrainAppurtenance = -1399, Weir_Velocity = -1400, InletJunction = -1401, CulvertEndInlet = -1402, CulvertEndOutlet = -1403,
         // Other names the H&H results (086) use: a pond route is a routing element; the negative ones are
         // node types no data set here has.
-        Routing = PondRouteElementManager, UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
+        UnitHydrograph = -1404, RunoffHydrograph = -1405, StructureInlet = -1406, Weir = -1407, CurbInlet = -1408,
         // Element types the drawing domain (142) names that no data set here has (its weir is 086's).
         Diversion = -1409, Profile = -1410, CoveredWaterCourse = -1411, Feature = -1412, FeatureMap = -1413, FeatureMapLayer = -1414, WaterPumpControlStationData = -1415, MeterZone = -1416, FireFlowResultField = -1417, ProtectionAgentLocation = -1418,
         Subcatchment = -1419, GravityCatchment = -1420, LinearAssetStructural = -1421, LinearAssetNode = -1422, Pipehead = -1423, PressureSewerNode = -1424, Typical = -1425, System = -1426, PipeJunction = -1427, DrainageLink = -1428,
@@ -358,9 +260,5 @@ namespace Syrofen.Domain
         AlternativeField = 5,
         SystemRecordField = 6,
 
-        // Other names the callers use for the members above.
-        DataProperty = SupportElementField, ResultsProperty = ResultField,
-        // Another name the mapping part's Support folder (173) uses: an element's input field.
-        ElementInputField = DomainElementField
     }
 }

@@ -7,7 +7,6 @@ namespace Syrofen.Domain
 	public enum ElementTypes
 	{
 		Customer = (int)DomainElementType.CustomerNodeElementManager,
-		CustomerNode = (int)DomainElementType.CustomerNodeElementManager,
 		JunctionNode = (int)DomainElementType.IdahoJunctionElementManager,
 		PressurePipe = (int)DomainElementType.IdahoPipeElementManager,
 		CollectionJunctionNode = -1437,

@@ -161,7 +161,7 @@ namespace Syrofen.Drawing.Domain
                 return NewEmptyIDCollection();
             }
 
-            IField elementIdField = domainDataSet.DomainElementManager((int)ElementTypes.CustomerNode).ModelingElementField("ElementID");
+            IField elementIdField = domainDataSet.DomainElementManager((int)ElementTypes.Customer).ModelingElementField("ElementID");
            
             StringBuilder additionalFilterSQL = new StringBuilder();
             additionalFilterSQL.Append("ElementID");
@@ -241,7 +241,7 @@ namespace Syrofen.Drawing.Domain
                
                 foreach (IDomainElementType domainElementType in domainElementTypes)
                 {
-                    if (domainElementType.Id == (int)ElementTypes.CustomerNode)
+                    if (domainElementType.Id == (int)ElementTypes.Customer)
                     {
                         s_customerNodeSupported = true;
                         break;
@@ -254,7 +254,7 @@ namespace Syrofen.Drawing.Domain
 
         private static IDomainElementManager GetCustomerNodeElementManager(IDomainDataSet domainDataSet)
         {
-            int elementTypeId = (int)ElementTypes.CustomerNode;
+            int elementTypeId = (int)ElementTypes.Customer;
             return domainDataSet.DomainElementManager(elementTypeId);
         }
 

@@ -109,7 +109,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		public bool ExecuteImpl(BatchFeatureTransactionType atransactiontype, IDomainProject project, int scenarioId, int symbologyDefinitionId)
 		{
-			if (FeatureManager.HasSupportForAnnotationSync && atransactiontype == BatchFeatureTransactionType.Update)
+			if (FeatureManager.HasSupportForAnnotationSync && atransactiontype == BatchFeatureTransactionType.SynchronizeWithDatabase)
 				ProgressIndicator.AddTask(TextManager.Current["annotation"]);
 
             foreach (IDomainElementManager manager in DomainElementManagers)
@@ -124,7 +124,7 @@ namespace Syrofen.Drawing.Domain
 			ProgressIndicator.AddTask(TextManager.Current["decorations"]);
 
 			bool boolOkToEnd = true;
-			if (FeatureManager.HasSupportForAnnotationSync && atransactiontype == BatchFeatureTransactionType.Update)
+			if (FeatureManager.HasSupportForAnnotationSync && atransactiontype == BatchFeatureTransactionType.SynchronizeWithDatabase)
 			{
 				ProgressIndicator.IncrementTask();
 
@@ -161,7 +161,7 @@ namespace Syrofen.Drawing.Domain
 						// On create, managers with no elements are skipped and do not count as
 						// changes; on update every manager is visited so deleted elements can
 						// still be removed from the drawing.
-						if (atransactiontype == BatchFeatureTransactionType.Update || manager.Count > 0)
+						if (atransactiontype == BatchFeatureTransactionType.SynchronizeWithDatabase || manager.Count > 0)
 						{
 							hasUpdates = true;
 							switch (manager.DomainElementType().DomainElementShapeType())
@@ -256,7 +256,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		public void SynchronizeDecorations(IDomainProject project, int[] scenarioIds)
 		{
-			BeginTransaction(project, BatchFeatureTransactionType.Update);
+			BeginTransaction(project, BatchFeatureTransactionType.SynchronizeWithDatabase);
 			try
 			{
 				ProgressIndicator.AddTask(TextManager.Current["decorations"]);
@@ -296,7 +296,7 @@ namespace Syrofen.Drawing.Domain
 								UpdateIsDiversionLinks(project, scenarioId, manager.DomainElementType().Id, idToIsDiversionLinkMap);
 							}
 
-							UpdateFlowArrowDirectionsFromManager(manager, scenarioId, project, BatchFeatureTransactionType.Update);
+							UpdateFlowArrowDirectionsFromManager(manager, scenarioId, project, BatchFeatureTransactionType.SynchronizeWithDatabase);
 							
 							ProgressIndicator.IncrementStep();
 							// This break leaves only the manager loop; the scenario loop keeps
@@ -391,7 +391,7 @@ namespace Syrofen.Drawing.Domain
 					if (idictResult != null)
 						FeatureManager.UpdateFeaturesLandaVioions(project, scenarioId, amanager.DomainElementType().Id, idictResult);
 				}
-				else if (transactionType != BatchFeatureTransactionType.Create)
+				else if (transactionType != BatchFeatureTransactionType.ImportFromDatabase)
 				{
 					ClearFlowArrows(project, scenarioId);
 				}
@@ -486,7 +486,7 @@ namespace Syrofen.Drawing.Domain
 				
 				switch (atransactiontype)
 				{
-					case BatchFeatureTransactionType.Create:
+					case BatchFeatureTransactionType.ImportFromDatabase:
 						CreateLinkDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive, idStartNodeId, idStopNodeId);
 					if (FeatureManager.PlatformType != PlatformType.ArcGIS)
 					{
@@ -496,7 +496,7 @@ namespace Syrofen.Drawing.Domain
 						UpdateAddedSymoblogyVisibility(amanager.DomainElementType().Id, project);
 					}
 						break;
-					case BatchFeatureTransactionType.Update:
+					case BatchFeatureTransactionType.SynchronizeWithDatabase:
 						// The subclass returns the ids of drawing objects it newly added, and only
 						// those get added-element symbology before the full refresh.
 						HmIDCollection aaddidToRefreshSymbology =SynchronizeLinkDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive, idStartNodeId, idStopNodeId);
@@ -557,7 +557,7 @@ namespace Syrofen.Drawing.Domain
 
 				switch (atransactiontype)
 				{
-					case BatchFeatureTransactionType.Create:
+					case BatchFeatureTransactionType.ImportFromDatabase:
 						CreateNodeDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive);
 					if (FeatureManager.PlatformType != PlatformType.ArcGIS)
 					{
@@ -565,7 +565,7 @@ namespace Syrofen.Drawing.Domain
 						UpdateAddedSymoblogyVisibility(amanager.DomainElementType().Id, project);
 					}
 						break;
-					case BatchFeatureTransactionType.Update:
+					case BatchFeatureTransactionType.SynchronizeWithDatabase:
 						HmIDCollection aaddidToRefreshSymbology =SynchronizeNodeDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive);
 						if (FeatureManager.PlatformType != PlatformType.ArcGIS)
 						{
@@ -604,7 +604,7 @@ namespace Syrofen.Drawing.Domain
 
 					switch (atransactiontype)
 					{
-						case BatchFeatureTransactionType.Create:
+						case BatchFeatureTransactionType.ImportFromDatabase:
 							CreatePolygonDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive);
 						if (FeatureManager.PlatformType != PlatformType.ArcGIS)
 						{
@@ -612,7 +612,7 @@ namespace Syrofen.Drawing.Domain
 							UpdateAddedSymoblogyVisibility(amanager.DomainElementType().Id, project);
 						}
 							break;
-						case BatchFeatureTransactionType.Update:
+						case BatchFeatureTransactionType.SynchronizeWithDatabase:
 							HmIDCollection aaddidToRefreshSymbology = SynchronizePolygonDrawingObjects(project, scenarioId, amanager.DomainElementType().Id, ahidc, idGeomPoint, idIsActive);
 							if (FeatureManager.PlatformType != PlatformType.ArcGIS)
 							{
@@ -679,7 +679,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			// A null id list with the Synchronize change type asks for symbology of the whole
 			// element type.
-			DomainElementsChangedEventArgs arg = new DomainElementsChangedEventArgs(elementTypeID, ElementChangeType.Synchronize, null, new HmIDCollection(0), project);
+			DomainElementsChangedEventArgs arg = new DomainElementsChangedEventArgs(elementTypeID, ElementChangeType.Refresh, null, new HmIDCollection(0), project);
 			ElementSymbologyManagerCollection.UpdateSymbology(arg, manager, FeatureManager);
 		}
 

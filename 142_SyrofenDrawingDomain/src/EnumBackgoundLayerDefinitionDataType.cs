@@ -7,7 +7,5 @@ namespace Syrofen.Drawing.Domain
     {
         File,
         VirtualMaps,
-        // Other names this part and the main window (141) use.
-        IBackgroundLayerFileDefinitionData = File, BackgroundLayerFileDefinitionData = File, FileDefinition = File, eData = File, BingMapDefinition = VirtualMaps
     }
 }

@@ -426,7 +426,7 @@ namespace Syrofen.Drawing.Domain
             int[] polylineLength = null;
             DrawingColor[] polylineColors = null;
             float polylineWidth = 1.0f;
-            AfterDrawColorDataStyle polylineColorStyle = AfterDrawColorDataStyle.SingleColorChange;
+            AfterDrawColorDataStyle polylineColorStyle = AfterDrawColorDataStyle.ColorPerElement;
             if (afterDrawDrawingData.HasPolylineData())
             {
                 afterDrawDrawingData.GetPolylineData(out polylineGeometry, out polylineLength, out polylineColors, out polylineWidth, out polylineColorStyle);
@@ -436,7 +436,7 @@ namespace Syrofen.Drawing.Domain
             int[] polygonLength = null;
             DrawingColor[] polygonColors = null;
             float polygonWidth = 1.0f;
-            AfterDrawColorDataStyle polygonColorStyle = AfterDrawColorDataStyle.SingleColorChange;
+            AfterDrawColorDataStyle polygonColorStyle = AfterDrawColorDataStyle.ColorPerElement;
             if (afterDrawDrawingData.HasPolygonData())
             {
                 afterDrawDrawingData.GetPolygonData(out polygonGeometry, out polygonLength, out polygonColors, out polygonWidth, out polygonColorStyle);
@@ -446,7 +446,7 @@ namespace Syrofen.Drawing.Domain
             int[] stippledLineLength = null;
             DrawingColor[] stippledLineColors = null;
             float stippledLineWidth = 1.0f;
-            AfterDrawColorDataStyle stippledLineColorStyle = AfterDrawColorDataStyle.SingleColorChange;
+            AfterDrawColorDataStyle stippledLineColorStyle = AfterDrawColorDataStyle.ColorPerElement;
             if (afterDrawDrawingData.HasStippledLineData())
             {
                 afterDrawDrawingData.GetStippledLineData(out stippledLineGeometry, out stippledLineLength, out stippledLineColors, out stippledLineWidth, out stippledLineColorStyle);
@@ -459,7 +459,7 @@ namespace Syrofen.Drawing.Domain
             float[] customShapeThickness = null;
             double[] customShapeScaleX = null;
             double[] customShapeScaleY = null;
-            AfterDrawColorDataStyle shapeColorStyle = AfterDrawColorDataStyle.SingleColorChange;
+            AfterDrawColorDataStyle shapeColorStyle = AfterDrawColorDataStyle.ColorPerElement;
             if (afterDrawDrawingData.HasCustomShapeData())
             {
                 afterDrawDrawingData.GetCustomShapeData(out customShapeType, out customShapeGeometry, out customShapeLength, out customShapeColor, out customShapeThickness, out customShapeScaleX, out customShapeScaleY, out shapeColorStyle);
@@ -548,25 +548,25 @@ namespace Syrofen.Drawing.Domain
                 // Queries common across drawing layers. 
                 #region Common Queries
 
-                case DrawingQueryType.DeadEnd:
+                case DrawingQueryType.DeadEndNodes:
                     return GetDeadEndNodeIds(project, messageHandler, out errorMessage);
-                case DrawingQueryType.DeadEndJunction:
+                case DrawingQueryType.DeadEndJunctions:
                     return GetDeadEndJunctionIds(project, messageHandler, out errorMessage); 
-                case DrawingQueryType.DuplicateLink:
+                case DrawingQueryType.DuplicateLinks:
                     return GetDuplicateLinkIds(project, messageHandler, out errorMessage);
-                case DrawingQueryType.Orphaned:
+                case DrawingQueryType.OrphanedNodes:
                     return GetOrphanedNodeIds(project, messageHandler, out errorMessage);
-                case DrawingQueryType.SourceNoDemand:
+                case DrawingQueryType.TerminalNodesWithNoDemand:
                     return this.GetTerminalNodeIdsWithNoDemand(project, messageHandler, out errorMessage);
-                case DrawingQueryType.LinkMissingNode:
+                case DrawingQueryType.LinksMissingNodes:
                     return GetLinkMissingNodeIds(project, messageHandler, out errorMessage);
-                case DrawingQueryType.LinkSplitCandidate:
+                case DrawingQueryType.LinkSplitCandidates:
                     return GetLinkSplitCandidateIds(project, numericPresentationManager, queryParameters, messageHandler, out errorMessage);
-                case DrawingQueryType.NodeInCloseProximity:
+                case DrawingQueryType.NodesInCloseProximity:
                     return GetNodeInCloseProximityIds(project, numericPresentationManager, queryParameters, messageHandler, out errorMessage);
-                case DrawingQueryType.FindStartAdjacent:
+                case DrawingQueryType.FindAdjacentStartNodes:
                     return this.FindAdjacentNodeIds(project, FeatureManagerBase.FindAdjacentMode.StartNode);
-                case DrawingQueryType.FindStopAdjacent:
+                case DrawingQueryType.FindAdjacentStopNodes:
                     return this.FindAdjacentNodeIds(project, FeatureManagerBase.FindAdjacentMode.StopNode);
                 case DrawingQueryType.FindAdjacent:
                     return this.FindAdjacentNodeIds(project, FeatureManagerBase.FindAdjacentMode.AnyNode);
@@ -597,7 +597,7 @@ namespace Syrofen.Drawing.Domain
 
                         return FindAdjacentLinkIds(project, nodeIds, linkIds, out errorMessage);
                     }
-                case DrawingQueryType.InitiallyIsolated:
+                case DrawingQueryType.FindInitiallyIsolatedElements:
                     return this.FindInitiallyIsolatedElementsIds(project, out errorMessage);
                 case DrawingQueryType.ElementsWithSCADALinks:
                     return FindElementsWithSCADALinks(project, queryParameters, out errorMessage);
@@ -676,7 +676,7 @@ namespace Syrofen.Drawing.Domain
 
                     return FindElementsAssociatedWithSelectedCustomerMeters(project, nodeIds, out errorMessage);
                 }
-                    case DrawingQueryType.FindCrossingPipes:
+                    case DrawingQueryType.CrossingPipes:
                     return FindCrossingPipes(project, progressIndicator, out errorMessage);
                 #endregion
                 
@@ -1239,7 +1239,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (PlatformType != PlatformType.BasicDrawingCore);
+                return (PlatformType != PlatformType.StandAlone);
             }
         }
 
@@ -1284,8 +1284,8 @@ namespace Syrofen.Drawing.Domain
             get
             {
                 return ((PlatformType == PlatformType.AutoCAD) ||
-                        (PlatformType == PlatformType.BasicDrawingCore) ||
-                        (PlatformType == PlatformType.BentleyMicroStation));
+                        (PlatformType == PlatformType.StandAlone) ||
+                        (PlatformType == PlatformType.Microstation));
                         
             }
         }
@@ -1294,7 +1294,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (PlatformType == PlatformType.BentleyMicroStation);
+                return (PlatformType == PlatformType.Microstation);
             }
         }
 
@@ -1304,8 +1304,8 @@ namespace Syrofen.Drawing.Domain
             get
             {
                 return (PlatformType == PlatformType.AutoCAD ||
-                        PlatformType == PlatformType.BentleyMicroStation ||
-                        PlatformType == PlatformType.BasicDrawingCore);
+                        PlatformType == PlatformType.Microstation ||
+                        PlatformType == PlatformType.StandAlone);
             }
         }
 
@@ -1316,7 +1316,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (PlatformType == PlatformType.BasicDrawingCore || PlatformType == PlatformType.BentleyMicroStation);
+                return (PlatformType == PlatformType.StandAlone || PlatformType == PlatformType.Microstation);
             }
         }
 
@@ -1325,8 +1325,8 @@ namespace Syrofen.Drawing.Domain
             get
             {
                 return (PlatformType == PlatformType.AutoCAD ||
-                        PlatformType == PlatformType.BentleyMicroStation ||
-                        PlatformType == PlatformType.BasicDrawingCore ||
+                        PlatformType == PlatformType.Microstation ||
+                        PlatformType == PlatformType.StandAlone ||
                         PlatformType == PlatformType.ArcGIS);
             }
         }
@@ -1343,7 +1343,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (this.PlatformType == PlatformType.BasicDrawingCore);
+                return (this.PlatformType == PlatformType.StandAlone);
             }
         }
 
@@ -1367,7 +1367,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (this.PlatformType != PlatformType.BasicDrawingCore);
+                return (this.PlatformType != PlatformType.StandAlone);
             }
         }
 
@@ -1375,7 +1375,7 @@ namespace Syrofen.Drawing.Domain
         {
             get
             {
-                return (this.PlatformType == PlatformType.BasicDrawingCore) || (this.PlatformType == PlatformType.ArcGIS);
+                return (this.PlatformType == PlatformType.StandAlone) || (this.PlatformType == PlatformType.ArcGIS);
             }
         }
 

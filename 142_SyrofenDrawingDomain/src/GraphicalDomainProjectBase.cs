@@ -64,7 +64,7 @@ namespace Syrofen.Drawing.Domain
             // ProjectFiles.
             if (!IsAutoCADObserving)
             {
-                ProjectFileProperties drawingFileProperties = new ProjectFileProperties(ProjectMode.Normal, aunitsystem, NewPrototypeTempFileMover());
+                ProjectFileProperties drawingFileProperties = new ProjectFileProperties(ProjectMode.File, aunitsystem, NewPrototypeTempFileMover());
                 drawingFileProperties.UserNotificationManager = UserNotificationManager;
                 // The index returned by Add is stored so DrawingProjectFile can find this file
                 // later, whatever files the base constructor added first.
@@ -349,7 +349,7 @@ namespace Syrofen.Drawing.Domain
 
                 if (drawingElementCount < 100)
                 {
-                    return ProjectSize.VerySmall;
+                    return ProjectSize.Tiny;
                 }
                 else if (drawingElementCount < 1000)
                 {
@@ -364,7 +364,7 @@ namespace Syrofen.Drawing.Domain
                     return ProjectSize.Large;
                 }
 
-                return ProjectSize.UltraLarge;
+                return ProjectSize.Huge;
             }
         }
 
@@ -641,7 +641,7 @@ namespace Syrofen.Drawing.Domain
                     {
                         // Only file-based layers carry a path that must be rebased onto the new
                         // nominal project path. Other layer types are left as they are.
-                        case EnumBackgoundLayerDefinitionDataType.IBackgroundLayerFileDefinitionData:
+                        case EnumBackgoundLayerDefinitionDataType.File:
                             BackgroundLayerFileDefinitionData Blayder = (BackgroundLayerFileDefinitionData)blayder;
 
                             Blayder.RelativePath = RelativePathLocator.RelativePath(Blayder.Filename, app.NominalProjectPath);

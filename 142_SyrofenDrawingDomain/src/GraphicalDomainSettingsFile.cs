@@ -398,7 +398,7 @@ namespace Syrofen.Drawing.Domain
                   {
                   if( eset is ElementSymbologyLinkElementType )
                      {
-                     int treeNodeType = (int)ElementSymbologyTreeNodeType.Link;
+                     int treeNodeType = (int)ElementSymbologyTreeNodeType.LinkElementType;
 
                      int annotationIndex =
                         m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -443,7 +443,7 @@ namespace Syrofen.Drawing.Domain
                      }
                   else if( eset is ElementSymbologyNodeElementType )
                      {
-                     int treeNodeType = (int)ElementSymbologyTreeNodeType.Node;
+                     int treeNodeType = (int)ElementSymbologyTreeNodeType.NodeElementType;
 
                      int annotationIndex =
                         m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -482,7 +482,7 @@ namespace Syrofen.Drawing.Domain
                      }
                   else if( eset is ElementSymbologyPolygonElementType )
                      {
-                     int treeNodeType = (int)ElementSymbologyTreeNodeType.Polygon;
+                     int treeNodeType = (int)ElementSymbologyTreeNodeType.PolygonElementType;
 
                      int annotationIndex =
                         m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -556,7 +556,7 @@ namespace Syrofen.Drawing.Domain
 
             if( UsesDefaultLabelAnnotation( elementSymbologyElementType.ElementTypeID ) )
                {
-               int treeNodeType = (int)ElementSymbologyTreeNodeType.Node;
+               int treeNodeType = (int)ElementSymbologyTreeNodeType.NodeElementType;
 
                int annotationIndex =
                   m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -604,7 +604,7 @@ namespace Syrofen.Drawing.Domain
 
             if( UsesDefaultLabelAnnotation( elementSymbologyElementType.ElementTypeID ) )
                {
-               int treeNodeType = (int)ElementSymbologyTreeNodeType.Link;
+               int treeNodeType = (int)ElementSymbologyTreeNodeType.LinkElementType;
 
                int annotationIndex =
                   m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -652,7 +652,7 @@ namespace Syrofen.Drawing.Domain
 
             if( UsesDefaultLabelAnnotation( elementSymbologyElementType.ElementTypeID ) )
                {
-               int treeNodeType = (int)ElementSymbologyTreeNodeType.Polygon;
+               int treeNodeType = (int)ElementSymbologyTreeNodeType.PolygonElementType;
 
                int annotationIndex =
                   m_elementSymbologyManagerCollection.ElementSymbologyAnnotationDefinitionManager.
@@ -705,11 +705,11 @@ namespace Syrofen.Drawing.Domain
          {
          switch( treeNodeType )
             {
-            case ElementSymbologyTreeNodeType.Node:
+            case ElementSymbologyTreeNodeType.NodeElementType:
                newHorizontalOffset = 8;
                newVerticalOffset = 8;
                break;
-            case ElementSymbologyTreeNodeType.Link:
+            case ElementSymbologyTreeNodeType.LinkElementType:
                newHorizontalOffset = currentHorizontalOffset;
                newVerticalOffset = 8;
                break;

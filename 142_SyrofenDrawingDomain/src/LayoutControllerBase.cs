@@ -247,7 +247,7 @@ namespace Syrofen.Drawing.Domain
 
             // A full sync runs with the given open count. The drawing options are refreshed only
             // after the sync, and only when there is a drawing.
-            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.Everything, aprogressindicator, drawingTotalNumberOfOpens);
+            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.SynchronizeWithDatabase, aprogressindicator, drawingTotalNumberOfOpens);
 
             if( aproject.Drawing != null)
             {    
@@ -593,7 +593,7 @@ namespace Syrofen.Drawing.Domain
         protected void ImportFromDatabase(IGraphicalProject aproject, IProgressIndicator aprogressindicator)
         {
             // A zero open count is passed for the import.
-            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.Import, aprogressindicator, 0);
+            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.ImportFromDatabase, aprogressindicator, 0);
 
             // On our first trip into the updated drawing, reset the flag
             // so that we don't repeatedly try and import from the database
@@ -759,14 +759,14 @@ namespace Syrofen.Drawing.Domain
                     // The style that is applied is the opposite of the user preference: Feature
                     // gives Symbol, and Symbol gives Feature. Any other preference value changes
                     // no style, although the annotations below are still set.
-                    if (userDrawingStylePreference == DrawingStyleEnum.Feature)
+                    if (userDrawingStylePreference == DrawingStyleEnum.GIS)
                     {
                         // For brand new layers, we want the default mode to be Symbol.
                         // Fetch the global drawing style and annotation visibility from user preference.
                         ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.GIS);
                         project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.GIS, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
-                    else if (userDrawingStylePreference == DrawingStyleEnum.Symbol)
+                    else if (userDrawingStylePreference == DrawingStyleEnum.ACAD)
                     {
                         ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.CAD);
                         project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.CAD, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
@@ -777,7 +777,7 @@ namespace Syrofen.Drawing.Domain
                     for (int idx = 0; idx < annotationsManager.Count; idx++)
                     {
                         ElementSymbologyAnnotationDefinition symbologyProperty = (ElementSymbologyAnnotationDefinition)annotationsManager.ElementAt(idx);
-                        ((IFeatureAnnotationManager)FeatureManager).ShowAnnotation(project, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, symbologyProperty.AnnotationID, symbologyProperty.ElementTypeID, userDrawingStylePreference == DrawingStyleEnum.Symbol);
+                        ((IFeatureAnnotationManager)FeatureManager).ShowAnnotation(project, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, symbologyProperty.AnnotationID, symbologyProperty.ElementTypeID, userDrawingStylePreference == DrawingStyleEnum.ACAD);
                     }
                 }
                 else

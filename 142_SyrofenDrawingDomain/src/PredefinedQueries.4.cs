@@ -422,20 +422,20 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection levelTwoElementTypeIds = new HmIDCollection(1);
 			switch (queryType)
 			{
-				case DrawingQueryType.WithHyperlink:
+				case DrawingQueryType.PipesWithHyperlinks:
 					levelTwoElementTypeIds.Add(69);
 					break;
 				
-				case DrawingQueryType.WithNodeHyperlink:
+				case DrawingQueryType.PipesWithHyperlinks_Zendadex:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(14);
 					break;
 				
-				case DrawingQueryType.WithNotesOverdueOrInspectionDue:
+				case DrawingQueryType.PipesWithHyperlinks_CSD:
 					levelTwoElementTypeIds.Add(3);
 					break;
 				
-				case DrawingQueryType.WithHyperlinkAndReportingCondition:
+				case DrawingQueryType.PipesWithHyperlinks_SWRG:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(4);
 					levelTwoElementTypeIds.Add(10);
@@ -443,7 +443,7 @@ namespace Syrofen.Drawing.Domain
 					filtersPerQuery = 10;
 					break;
 				
-				case DrawingQueryType.WithNodeHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.PipesWithHyperlinks_Melrevik:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(4);
 					levelTwoElementTypeIds.Add(10);
@@ -451,7 +451,7 @@ namespace Syrofen.Drawing.Domain
 					filtersPerQuery = 10;
 					break;
 
-				case DrawingQueryType.WithIdahoConsimClosed:
+				case DrawingQueryType.PipesWithHyperlinks_Gas:
 					levelTwoElementTypeIds.Add(603);
 					filtersPerQuery = 4;
 					break;
@@ -478,7 +478,7 @@ namespace Syrofen.Drawing.Domain
 			// depending on the query type.
 			switch (queryType)
 			{				
-				case DrawingQueryType.WithHyperlinkAndConsimIdentifiersAndOutsideServiceAreaCondition:
+				case DrawingQueryType.NodesWithHyperlinks:
 					supportPressureAndScadaRTUElements.Add(60);
 					supportPressureAndScadaRTUElements.Add(62);
 					supportPressureAndScadaRTUElements.Add(66);
@@ -494,7 +494,7 @@ namespace Syrofen.Drawing.Domain
 					tankPumpStationReservoirElements.Add(71);
 					tankPumpStationReservoirElements.Add(70);
 					break;
-				case DrawingQueryType.WithReservoirPressureEvents:
+				case DrawingQueryType.NodesWithHyperlinks_Zendadex:
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(15);
 					reservoirPressureElements.Add(5);
@@ -506,7 +506,7 @@ namespace Syrofen.Drawing.Domain
 					junctionTankHydrantPumpStationElements.Add(301);
 					junctionTankHydrantPumpStationElements.Add(800);
 					break;
-				case DrawingQueryType.WithTankPressureEvents:
+				case DrawingQueryType.NodesWithHyperlinks_CSD:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -514,7 +514,7 @@ namespace Syrofen.Drawing.Domain
 					reservoirPressureElements.Add(800);
 					reservoirPressureElements.Add(810);
 					break;
-				case DrawingQueryType.WithHyperlinkAndConsimIdentifiersAndConditions:
+				case DrawingQueryType.NodesWithHyperlinks_SWRG:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -526,7 +526,7 @@ namespace Syrofen.Drawing.Domain
 					reservoirPressureElements.Add(810);
 					filtersPerQuery = 12;
 					break;
-				case DrawingQueryType.WithHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.NodesWithHyperlinks_Melrevik:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -542,9 +542,9 @@ namespace Syrofen.Drawing.Domain
 					break;
 				// These query types add no node types, so the method returns an empty collection
 				// for them.
-				case DrawingQueryType.WithHyperlinkAndReportingCondition:
+				case DrawingQueryType.PipesWithHyperlinks_SWRG:
 					break;
-				case DrawingQueryType.WithNodeHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.PipesWithHyperlinks_Melrevik:
 					break;
 			}
 			

@@ -824,20 +824,20 @@ namespace Syrofen.Drawing.Domain
                     bool include = false;
                     switch (customDuplicateLabelsTypeId)
                     {
-                        case QueryParameterElementShapeTypeId.Line:
+                        case QueryParameterElementShapeTypeId.AllLinks:
                             include = (type.DomainElementShapeType() == LineShapeType);
                             break;
-                        case QueryParameterElementShapeTypeId.Polygon:
+                        case QueryParameterElementShapeTypeId.AllPolygons:
                             include = (type.DomainElementShapeType() == PolygonShapeType);
                             break;
 
-                        case QueryParameterElementShapeTypeId.PrePostNodeInformationText:
+                        case QueryParameterElementShapeTypeId.AllNodes:
                             include = type.DomainElementShapeType() == PointShapeType
                                 || type.DomainElementShapeType() == NoneShapeType
                                 || type.DomainElementShapeType() == OtherShapeType;
                             break;
 
-                        case QueryParameterElementShapeTypeId.Node:
+                        case QueryParameterElementShapeTypeId.All:
                             include = true;
                             break;
                         default:

@@ -74,7 +74,7 @@ namespace Syrofen.Drawing.Domain
         public HmIDCollection FindPathToNearestElementType(IDomainProject project, IQueryParameter[] queryParameters, DrawingQueryType queryType, out string errorMessage)
         {
             errorMessage = String.Empty;
-            int parameterCount = queryType == DrawingQueryType.FindPathToNearestElement ? 2 : 1;
+            int parameterCount = queryType == DrawingQueryType.PathToNearestElementOfType ? 2 : 1;
             if (queryParameters == null || queryParameters.Length != parameterCount
                 || queryParameters[0].Value == null || queryParameters[0].Value == DBNull.Value)
             {

@@ -39,170 +39,170 @@ namespace Syrofen.Drawing.Domain
             {
                 // The _Hidden variants reach the same handlers and pass their own query type
                 // along, so any difference in behaviour lives in the handler, not here.
-                case DrawingQueryType.ConnectedIds:
-                    return this.FindConnectedIds(DrawingQueryType.ConnectedIds, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindConnected:
+                    return this.FindConnectedIds(DrawingQueryType.FindConnected, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.ConnectedIds_Hidden:
-                    return this.FindConnectedIds(DrawingQueryType.ConnectedIds_Hidden, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindConnected_Melrevik:
+                    return this.FindConnectedIds(DrawingQueryType.FindConnected_Melrevik, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.DisconnectedIds:
-                    return this.FindDisconnectedIds(DrawingQueryType.DisconnectedIds, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindDisconnected:
+                    return this.FindDisconnectedIds(DrawingQueryType.FindDisconnected, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.DisconnectedIds_Hidden:
-                    return this.FindDisconnectedIds(DrawingQueryType.DisconnectedIds_Hidden, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindDisconnected_Melrevik:
+                    return this.FindDisconnectedIds(DrawingQueryType.FindDisconnected_Melrevik, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.DisconnectedIds_Hidden_2:
-                    return this.FindDisconnectedIds(DrawingQueryType.DisconnectedIds_Hidden_2, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindDisconnected_Zendadex:
+                    return this.FindDisconnectedIds(DrawingQueryType.FindDisconnected_Zendadex, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.ShortestPathIds:
+                case DrawingQueryType.FindShortestPath:
                     // The false flag is passed for both the visible and hidden shortest-path
                     // queries.
-                    return this.FindShortestPathIds(DrawingQueryType.ShortestPathIds, project, queryParameters, false, out errorMessage);
+                    return this.FindShortestPathIds(DrawingQueryType.FindShortestPath, project, queryParameters, false, out errorMessage);
 
-                case DrawingQueryType.ShortestPathIds_Hidden:
-                    return this.FindShortestPathIds(DrawingQueryType.ShortestPathIds_Hidden, project, queryParameters, false, out errorMessage);
+                case DrawingQueryType.FindShortestPath_Melrevik:
+                    return this.FindShortestPathIds(DrawingQueryType.FindShortestPath_Melrevik, project, queryParameters, false, out errorMessage);
 
-                case DrawingQueryType.TraceUpstreamIds:
-                    return this.FindTraceUpstreamIds(DrawingQueryType.TraceUpstreamIds, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindTraceUpstream:
+                    return this.FindTraceUpstreamIds(DrawingQueryType.FindTraceUpstream, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.TraceUpstreamIds_Hidden:
-                    return this.FindTraceUpstreamIds(DrawingQueryType.TraceUpstreamIds_Hidden, project, queryParameters, out errorMessage);
+                case DrawingQueryType.TraceUpstream_Melrevik:
+                    return this.FindTraceUpstreamIds(DrawingQueryType.TraceUpstream_Melrevik, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.TraceDownstreamIds:
-                    return this.FindTraceDownstreamIds(DrawingQueryType.TraceDownstreamIds, project, queryParameters, out errorMessage);
+                case DrawingQueryType.FindTraceDownstream:
+                    return this.FindTraceDownstreamIds(DrawingQueryType.FindTraceDownstream, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.TraceDownstreamIds_Hidden:
-                    return this.FindTraceDownstreamIds(DrawingQueryType.TraceDownstreamIds_Hidden, project, queryParameters, out errorMessage);
+                case DrawingQueryType.TraceDownstream_Melrevik:
+                    return this.FindTraceDownstreamIds(DrawingQueryType.TraceDownstream_Melrevik, project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.FindIsolateIds:
+                case DrawingQueryType.Isolate:
                     return this.FindIsolateIds(project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.GetOrphanedIsoValves:
+                case DrawingQueryType.OrphanedIsoValves:
                     return this.GetOrphanedIsoValves(project, messageHandler, out errorMessage);
 
-                case DrawingQueryType.GetControlledElements:
+                case DrawingQueryType.ControlledElements:
                     // Only the controlled-element queries use scenarioId. The other handlers get
                     // the project alone.
                     return this.GetControlledElements(project, scenarioId, out errorMessage);
 
-                case DrawingQueryType.GetControlledPumps:
+                case DrawingQueryType.ControlledPumps:
                     return this.GetControlledPumps(project, scenarioId, out errorMessage);
 
-                case DrawingQueryType.GetControlledValves:
+                case DrawingQueryType.ControlledValves:
                     return this.GetControlledValves(project, scenarioId, out errorMessage);
 
-                case DrawingQueryType.GetControlledPipes:
+                case DrawingQueryType.ControlledPipes:
                     return this.GetControlledPipes(project, scenarioId, out errorMessage);
 
-                case DrawingQueryType.GetControllingElements:
+                case DrawingQueryType.ControllingElements:
                     return this.GetControllingElements(project, out errorMessage);
 
-                case DrawingQueryType.GetFireFlowNodes:
+                case DrawingQueryType.FireFlowNodes:
                     return this.GetFireFlowNodes(project, out errorMessage);
 
-                case DrawingQueryType.GetConstituentSourceNodes:
+                case DrawingQueryType.ConstituentSourceNodes:
                     return this.GetConstituentSourceNodes(project, out errorMessage);
 
                 // All five hyperlink query types for pipes, and likewise for nodes, share one
                 // handler, which receives the exact query type.
-                case DrawingQueryType.GetPipesWithHyperlinks:
-                case DrawingQueryType.GetPipesWithHyperlinks_2:
-                case DrawingQueryType.GetPipesWithHyperlinks_3:
-                case DrawingQueryType.GetPipesWithHyperlinks_4:
-                case DrawingQueryType.GetPipesWithHyperlinks_5:
+                case DrawingQueryType.PipesWithHyperlinks:
+                case DrawingQueryType.PipesWithHyperlinks_Melrevik:
+                case DrawingQueryType.PipesWithHyperlinks_CSD:
+                case DrawingQueryType.PipesWithHyperlinks_SWRG:
+                case DrawingQueryType.PipesWithHyperlinks_Zendadex:
                     return this.GetPipesWithHyperlinks(queryType, project, out errorMessage);
 
-                case DrawingQueryType.GetNodesWithHyperlinks:
-                case DrawingQueryType.GetNodesWithHyperlinks_2:
-                case DrawingQueryType.GetNodesWithHyperlinks_3:
-                case DrawingQueryType.GetNodesWithHyperlinks_4:
-                case DrawingQueryType.GetNodesWithHyperlinks_5:
+                case DrawingQueryType.NodesWithHyperlinks:
+                case DrawingQueryType.NodesWithHyperlinks_Melrevik:
+                case DrawingQueryType.NodesWithHyperlinks_CSD:
+                case DrawingQueryType.NodesWithHyperlinks_SWRG:
+                case DrawingQueryType.NodesWithHyperlinks_Zendadex:
                     return this.GetNodesWithHyperlinks(queryType, project, out errorMessage);
 
-                case DrawingQueryType.GetLinksWithHyperlinksEx:
+                case DrawingQueryType.LinksWithHyperlinksEx:
                     return this.GetLinksWithHyperlinksEx(project, out errorMessage);
 
-                case DrawingQueryType.GetNodesWithHyperlinksEx:
+                case DrawingQueryType.NodesWithHyperlinksEx:
                     return this.GetNodesWithHyperlinksEx(project, out errorMessage);
 
-                case DrawingQueryType.GetPolygonsWithHyperlinksEx:
+                case DrawingQueryType.PolygonsWithHyperlinksEx:
                     return this.GetPolygonsWithHyperlinksEx(project, out errorMessage);
 
-                case DrawingQueryType.GetElementsWithHyperlinksEx:
+                case DrawingQueryType.ElementsWithHyperlinksEx:
                     return this.GetElementsWithHyperlinksEx(project, out errorMessage);
 
-                case DrawingQueryType.GetFailedFireFlowConstraints:
+                case DrawingQueryType.FailedFireFlowConstraints:
                     return this.GetFailedFireFlowConstraints(project, out errorMessage);
 
-                case DrawingQueryType.FindInactiveElements:
+                case DrawingQueryType.AllInactiveElements:
                     return this.FindAllInactiveElements(project, out errorMessage);
 
-                case DrawingQueryType.GetNonZeroInitialConstituentConcentrations:
+                case DrawingQueryType.NonZeroInitialConstituentConcentration:
                     return this.GetNonZeroInitialConstituentConcentrationElements(project, out errorMessage);
 
-                case DrawingQueryType.FindElementsWithDuplicateLabels:
+                case DrawingQueryType.ElementsWithDuplicateLabels:
                     return this.FindElementsWithDuplicateLabels(project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.GetElementsWithGisIDs:
+                case DrawingQueryType.ElementsWithGisIDs:
                     return this.FindAllElementsWithGisIDs(project, out errorMessage);
 
-                case DrawingQueryType.GetElementsWithoutGisIDs:
+                case DrawingQueryType.ElementsWithNoGisIDs:
                     return this.FindAllElementsWithNoGisIDs(project, out errorMessage);
 
-                case DrawingQueryType.GetOvertoppingChannelSubmergedType:
+                case DrawingQueryType.OvertoppingChannels:
                     return this.GetOvertoppingChannels(project, out errorMessage);
 
-                case DrawingQueryType.GetSurchargedPipes:
+                case DrawingQueryType.SurchargedPipes:
                     // The boolean passed here is false for the visible query and true for its
                     // _Hidden counterpart. The capacity queries below follow the same pairing.
                     return this.GetSurchargedPipes(project, false, out errorMessage);
 
-                case DrawingQueryType.GetSurchargedPipes_Hidden:
+                case DrawingQueryType.SurchargedPipesEver:
                     return this.GetSurchargedPipes(project, true, out errorMessage);
 
-                case DrawingQueryType.FindFloodedNodes:
+                case DrawingQueryType.FloodedNodes:
                     return this.FindFloodedNodes(project);
 
-                case DrawingQueryType.FindConduitsExceedingDesignCapacity:
+                case DrawingQueryType.ExceedsDesignCapacity:
                     return this.FindConduitsThatExceedDesignCapacity(project, false);
 
-                case DrawingQueryType.FindConduitsExceedingDesignCapacity_Hidden:
+                case DrawingQueryType.ExceedsDesignCapacityEver:
                     return this.FindConduitsThatExceedDesignCapacity(project, true);
 
-                case DrawingQueryType.FindConduitsExceedingFullCapacity:
+                case DrawingQueryType.ExceedsFullCapacity:
                     return this.FindConduitsThatExceedFullCapacity(project, false);
 
-                case DrawingQueryType.FindConduitsExceedingFullCapacity_Hidden:
+                case DrawingQueryType.ExceedsFullCapacityEver:
                     return this.FindConduitsThatExceedFullCapacity(project, true);
 
-                case DrawingQueryType.FindInletsWithBypassedFlow:
+                case DrawingQueryType.InletsWithBypassedFlow:
                     return this.FindInletsWithBypassedFlow(project);
 
-                case DrawingQueryType.FailsCoverConstraint:
+                case DrawingQueryType.FailsCoverConstraints:
                     return this.FindFailsCoverConstraints(project);
 
-                case DrawingQueryType.FailsSlopeConstraint:
+                case DrawingQueryType.FailsSlopeConstraints:
                     return this.FindFailsSlopeConstraints(project);
 
-                case DrawingQueryType.FailsVelocityConstraint:
+                case DrawingQueryType.FailsVelocityConstraints:
                     return this.FindFailsVelocityConstraints(project);
 
-                case DrawingQueryType.FailsInletConstraint:
+                case DrawingQueryType.FailsInletConstraints:
                     return this.FindFailsInletConstraints(project);
 
-                case DrawingQueryType.FindInitiallyIsolatedNetworkElements:
+                case DrawingQueryType.IsolatedNetworkElements:
                     return this.FindInitiallyIsolatedNetworkElements(project, out errorMessage);
 
-                case DrawingQueryType.FindIsolatedGravityElements:
+                case DrawingQueryType.IsolatedGravityElements:
                     return this.FindIsolatedGravityElements(project, out errorMessage);
 
-                case DrawingQueryType.FindPressureElementsWithoutGravityReceivingNodes:
+                case DrawingQueryType.PressureElementsWithoutGravityReceivingNodes:
                     return this.FindPressureElementsWithoutGravityReceivingNodes(project, out errorMessage);
 
-                case DrawingQueryType.FindLoopsInNetwork:
+                case DrawingQueryType.LoopsInNetwork:
                     return this.FindLoopsInNetwork(project, out errorMessage);
 
-                case DrawingQueryType.FindConnectedNetworkWithoutOutfall:
+                case DrawingQueryType.ConnectedNetworkWithoutOutfall:
                     return this.FindConnectedNetworkWithoutOutfall(project, out errorMessage);
 
                 case DrawingQueryType.TraceUpstream:
@@ -211,34 +211,34 @@ namespace Syrofen.Drawing.Domain
                 case DrawingQueryType.TraceDownstream:
                     return this.FindTraceDownstream(project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.FindConnectedElementsInSubnetwork:
+                case DrawingQueryType.ConnectedElementsInSubnetwork:
                     return this.FindConnectedElementsInSubnetwork(project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.FindGravitySubnetworkWithMoreThanOneOutfallOrWetWell:
+                case DrawingQueryType.GravitySubnetworkWithMoreThanOneOutfallOrWetWell:
                     return this.FindGravitySubnetworkWithMoreThanOneOutfallOrWetWell(project, out errorMessage);
 
-                case DrawingQueryType.FindPathToNearestReceivingNode:
+                case DrawingQueryType.FindShortestPath_Zendadex:
                     return this.FindShortestPath(project, queryParameters, false, out errorMessage);
 
-                case DrawingQueryType.GetAllNodes:
+                case DrawingQueryType.AllNodes_Zendadex:
                     return this.GetAllNodes_Zendadex(project);
 
-                case DrawingQueryType.GetAllPressureNodes:
+                case DrawingQueryType.AllPressureNodes_Zendadex:
                     return this.GetAllPressureNodes_Zendadex(project);
 
-                case DrawingQueryType.GetAllNodesOptions:
+                case DrawingQueryType.AllNodesOption:
                     return this.GetAllNodesOptions(project, queryParameters, out errorMessage);
 
-                case DrawingQueryType.GetNodesWithInflow:
+                case DrawingQueryType.InflowListCount:
                     return this.GetAllNodesWithInflow(project);
 
-                case DrawingQueryType.GetNodesWithSanitaryLoads:
+                case DrawingQueryType.SanitaryLoadsCount:
                     return this.GetAllNodesWithSanitaryLoads(project);
 
-                case DrawingQueryType.FindVirtualFlowDepthPipes:
+                case DrawingQueryType.VirtualFlowDepth:
                     return this.GetVirtualFlowDepthPipes(project, out errorMessage);
 
-                case DrawingQueryType.FindNodesWithInflow:
+                case DrawingQueryType.NodesWithInflow:
                     return this.GetNodesWithInflow(project, out errorMessage);
 
                 // Every headloss query reads the "HeadlossMethod" field and differs only in the
@@ -273,7 +273,7 @@ namespace Syrofen.Drawing.Domain
                 // The Tc method values are not in enum order. The Yen equation uses 3 and the
                 // manually entered method uses 6, so check the value and not the case position
                 // when editing.
-                case DrawingQueryType.GetScsTcMethodCatchments:
+                case DrawingQueryType.TcMethodType_ScsLag:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 0, out errorMessage);
 
                 case DrawingQueryType.GetManningsEquationTcType:
@@ -291,10 +291,10 @@ namespace Syrofen.Drawing.Domain
                 case DrawingQueryType.GetIowaStormDrainEquationTcType:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 7, out errorMessage);
 
-                case DrawingQueryType.GetKerbypiaEquationTcType:
+                case DrawingQueryType.TcMethodType_KerbyHathaway:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 8, out errorMessage);
 
-                case DrawingQueryType.GetKirpichEquationTcType:
+                case DrawingQueryType.TcMethodType_KirpichTN:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 9, out errorMessage);
 
                 case DrawingQueryType.GetTemplesEquationTcType:
@@ -309,46 +309,46 @@ namespace Syrofen.Drawing.Domain
                 case DrawingQueryType.GetYenEquationTcType:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 3, out errorMessage);
 
-                case DrawingQueryType.GetManuallyEnteredTcMethodCatchments:
+                case DrawingQueryType.TcMethodType_UserDefinedTc:
                     return this.GetCatchmentsWithTcMethodInCollection(project, 6, out errorMessage);
 
-                case DrawingQueryType.GetPondOutletsWithoutControlStructure:
+                case DrawingQueryType.PondOutletsWithoutControlStructure:
                     return this.GetPondOutletsWithoutControlStructure(project, out errorMessage);
 
-                case DrawingQueryType.FindNodesWithCatchmentsWithoutOutflowNode:
+                case DrawingQueryType.CatchmentsWithNoOutflowNode:
                     return this.GetCatchmentsWithoutOutflowNode(project, out errorMessage);
 
-                case DrawingQueryType.FindPondOutletsWithIndependentControlStructures:
+                case DrawingQueryType.PondEntrancesWithoutUpstreamPond:
                     return this.GetPondOutletEntrancesWithoutUpstreamPond(project, out errorMessage);
 
-                case DrawingQueryType.FindPondPackElementsWithInitialConditions:
+                case DrawingQueryType.PondPackElementsWithInitialConditions:
                     return this.GetPondPackElementsWithInitialConditions(project, out errorMessage);
 
                 // The flag chooses between the paired queries: true returns elements receding,
                 // filling or before peak, and false returns the complement. The junction handler's
                 // name reads the other way round, but true is passed for "before time of peak".
-                case DrawingQueryType.GetWatershedsReceedingFlow:
+                case DrawingQueryType.WatershedsWithReceedingFlow:
                     return this.GetWatershedsWithReceedingFlow(project, out errorMessage, true);
 
-                case DrawingQueryType.GetWatershedsNotReceedingFlow:
+                case DrawingQueryType.WatershedsWithRisingFlow:
                     return this.GetWatershedsWithReceedingFlow(project, out errorMessage, false);
 
-                case DrawingQueryType.GetStorageElementsCurrentlyFilling:
+                case DrawingQueryType.PondsCurrentlyFilling:
                     return this.GetPondsCurrentlyFilling(project, out errorMessage, true);
 
-                case DrawingQueryType.GetStorageElementsNotCurrentlyFilling:
+                case DrawingQueryType.PondsCurrentlyEmptying:
                     return this.GetPondsCurrentlyFilling(project, out errorMessage, false);
 
-                case DrawingQueryType.GetJunctionListBeforeTimeOfPeak:
+                case DrawingQueryType.JunctionsBeforePeak:
                     return this.GetJunctionsAfterPeak(project, out errorMessage, true);
 
-                case DrawingQueryType.GetJunctionListAfterTimeOfPeak:
+                case DrawingQueryType.JunctionsAfterPeak:
                     return this.GetJunctionsAfterPeak(project, out errorMessage, false);
 
-                case DrawingQueryType.GetElementsWithTimeSeriesData:
+                case DrawingQueryType.TimeSeriesDataElements:
                     return this.GetElementsWithTimeSeriesData(project, out errorMessage);
 
-                case DrawingQueryType.FindPathToNearestRegulatingValve:
+                case DrawingQueryType.PathToNearestRegulatingValve:
                     return this.FindPathToNearestRegulatingValveType(project, queryParameters, out errorMessage);
 
                 case DrawingQueryType.FindPathToNearestTank:
@@ -357,24 +357,24 @@ namespace Syrofen.Drawing.Domain
                 case DrawingQueryType.FindPathToNearestReservoir:
                     return this.FindPathToNearestElementType(project, queryParameters, DrawingQueryType.FindPathToNearestReservoir, out errorMessage);
 
-                case DrawingQueryType.FindPathToNearestElement:
-                    return this.FindPathToNearestElementType(project, queryParameters, DrawingQueryType.FindPathToNearestElement, out errorMessage);
+                case DrawingQueryType.PathToNearestElementOfType:
+                    return this.FindPathToNearestElementType(project, queryParameters, DrawingQueryType.PathToNearestElementOfType, out errorMessage);
 
-                case DrawingQueryType.FindSelfCleansingPipes:
+                case DrawingQueryType.SelfCleansingPipes:
                     // This handler takes the domain data set rather than the project and sets no
                     // errorMessage.
                     return this.FindSelfCleansingPipes(project.DomainDataSet, queryParameters);
 
-                case DrawingQueryType.FindCustomersWithoutAssociations:
+                case DrawingQueryType.CustomersWithoutAssociation:
                     return this.FindAllCustomersWithoutAssociation(project, out errorMessage);
 
-                case DrawingQueryType.FindCustomersAssociatedWithInactiveAssemblies:
+                case DrawingQueryType.FindCustomersAssociatedWithInactiveElements:
                     return this.FindCustomersAssociatedWithInactiveElements(project, out errorMessage);
 
-                case DrawingQueryType.FindScadaElementsWithoutTarget:
+                case DrawingQueryType.ScadaElementsWithoutTarget:
                     return this.FindAllScadaElementsWithoutTarget(project, out errorMessage);
 
-                case DrawingQueryType.FindIsolatedPipe:
+                case DrawingQueryType.IsolatePipeBreak:
                     return this.FindIsolatedPipe(project, queryParameters, out errorMessage);
             }
             errorMessage = TextManager.Current["unknownDrawingQueryType"];

@@ -1342,11 +1342,11 @@ namespace Syrofen.Drawing.Domain
 					drawingSymbols = new DrawingSymbol[] { DrawingSymbol.CustomSymbol };
 					break;
 
-				case SubDrawingObject.Decorations:
+				case SubDrawingObject.AllDecorations:
 					drawingSymbols = ((IGraphicalProject)project).AllDecorationSymbols;
 					break;
 
-				case SubDrawingObject.LayerAnnotations:
+				case SubDrawingObject.Annotation:
 					isAnnotation = false;
 					// Layer annotations are handled by a single layer-level call instead of the
 					// per-symbol loop.
@@ -1403,21 +1403,21 @@ namespace Syrofen.Drawing.Domain
 			}
 			switch (drawingQueryType)
 			{
-				case DrawingQueryType.Taps:
+				case DrawingQueryType.OrphanedNodes:
 					HmIDCollection orphanNodes = GetOrphanedNodeIds(irenaProject, out errorMessage);
 					// Orphaned taps are kept only when their reference link is unset or no longer
 					// exists. Orphaned nodes of other types pass through unchanged.
 					HmIDCollection orphanTaps = RemoveTapsWithReferenceLinks(project.DomainDataSet, orphanNodes);
 					return orphanTaps;
-				case DrawingQueryType.DeadEnds:
+				case DrawingQueryType.DeadEndNodes:
 					return GetDeadEndNodeIds(irenaProject, out errorMessage);
 				case DrawingQueryType.DeadEndJunctions:
 					return GetDeadEndJunctionIds(irenaProject, out errorMessage);
-				case DrawingQueryType.MissingNodes:
+				case DrawingQueryType.LinksMissingNodes:
 					return GetLinkMissingNodeIds(irenaProject, out errorMessage);
-				case DrawingQueryType.CloseProximity:
+				case DrawingQueryType.NodesInCloseProximity:
 					return GetNodesInCloseProximityIds(irenaProject, queryParameters, out errorMessage);
-				case DrawingQueryType.OpenLinks:
+				case DrawingQueryType.LinkSplitCandidates:
 					return GetLinkSplitCandidateNodeIds(irenaProject, queryParameters, out errorMessage);
 				default:
 					return base.ExecuteDrawingQuery(drawingQueryType, project, numericPresentationManager, queryParameters, messageHandler, progressIndicator, out errorMessage);
@@ -1476,7 +1476,7 @@ namespace Syrofen.Drawing.Domain
             AddBackgroundFileEventArgs e = new AddBackgroundFileEventArgs(fileName);
             // Adding a background file is only announced on the application event channel. The
             // file itself is loaded by whatever handles that event.
-            project.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AddingBackgroundFile, e);
+            project.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.AddBackgroundFile, e);
         }
 		#endregion
 
@@ -1513,7 +1513,7 @@ namespace Syrofen.Drawing.Domain
             stippledLineGeometry = ConvertPhysicalToWorldCoordinates(stippledLineGeometry);
             customShapeGeometry = ConvertPhysicalToWorldCoordinates(customShapeGeometry);
             // This overload always uses the all-points colour style for every shape kind.
-            AfterDrawColorDataStyle AfterDrawColorDataStyleNA = AfterDrawColorDataStyle.PointUseAllPointsForColorData;
+            AfterDrawColorDataStyle AfterDrawColorDataStyleNA = AfterDrawColorDataStyle.ColorPerVertex;
 			((IGraphicalProject)project).Drawing.UpdateAfterDrawData(id, pointGeometry, pointColors, pointSize,
 				polylineGeometry, polylineLengths, polylineColors, polylineWidth, AfterDrawColorDataStyleNA,
 				polygonGeometry, polygonLengths, polygonColors, polygonWidth, AfterDrawColorDataStyleNA,
@@ -1723,7 +1723,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			// Started is sent before the interaction begins, and Completed is sent in the finally
 			// block, so listeners always see a matching pair even if the pick throws.
-			GraphicalProject.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ObjectSelectionStarted);
+			GraphicalProject.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			
 			try
 			{
@@ -1747,7 +1747,7 @@ namespace Syrofen.Drawing.Domain
 			}
 			finally
 			{
-				GraphicalProject.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.ObjectSelectionCompleted);
+				GraphicalProject.ProjectManager.ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 			}
 		}
 
@@ -2002,7 +2002,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			get
 			{
-				return PlatformType.Mapping;
+				return PlatformType.StandAlone;
 			}
 		}
 		#endregion
@@ -2493,11 +2493,11 @@ namespace Syrofen.Drawing.Domain
 					// dependence is enabled and the matching apply flag is also set. The
 					// thresholds are passed through either way.
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.LayerAnnotations, elementSymbologyNodeElementType.ZoomDependentVisibilityEnabled && elementSymbologyNodeElementType.ApplyZoomThresholdToAnnotation 
+						, SubDrawingObject.Annotation, elementSymbologyNodeElementType.ZoomDependentVisibilityEnabled && elementSymbologyNodeElementType.ApplyZoomThresholdToAnnotation 
 						, elementSymbologyNodeElementType.MinimumZoomThreshold, elementSymbologyNodeElementType.MaximumZoomThreshold
 					);
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.Decorations, elementSymbologyNodeElementType.ZoomDependentVisibilityEnabled && elementSymbologyNodeElementType.ApplyZoomThresholdToDecorations
+						, SubDrawingObject.AllDecorations, elementSymbologyNodeElementType.ZoomDependentVisibilityEnabled && elementSymbologyNodeElementType.ApplyZoomThresholdToDecorations
 						, elementSymbologyNodeElementType.MinimumZoomThreshold, elementSymbologyNodeElementType.MaximumZoomThreshold
 					);
 
@@ -2527,12 +2527,12 @@ namespace Syrofen.Drawing.Domain
 					int symbologyDefinitionId = ((IMappingProject)domainProject).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID;
 
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.LayerAnnotations, elementSymbologyLinkElementType.ZoomDependentVisibilityEnabled && elementSymbologyLinkElementType.ApplyZoomThresholdToAnnotation
+						, SubDrawingObject.Annotation, elementSymbologyLinkElementType.ZoomDependentVisibilityEnabled && elementSymbologyLinkElementType.ApplyZoomThresholdToAnnotation
 						, elementSymbologyLinkElementType.MinimumZoomThreshold, elementSymbologyLinkElementType.MaximumZoomThreshold
 					);
 
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.Decorations, elementSymbologyLinkElementType.ZoomDependentVisibilityEnabled && elementSymbologyLinkElementType.ApplyZoomThresholdToDecorations
+						, SubDrawingObject.AllDecorations, elementSymbologyLinkElementType.ZoomDependentVisibilityEnabled && elementSymbologyLinkElementType.ApplyZoomThresholdToDecorations
 						, elementSymbologyLinkElementType.MinimumZoomThreshold, elementSymbologyLinkElementType.MaximumZoomThreshold
 					);
 
@@ -2564,12 +2564,12 @@ namespace Syrofen.Drawing.Domain
 					int symbologyDefinitionId = ((IMappingProject)domainProject).ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID;
 
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.LayerAnnotations, elementSymbologyPolygonElementType.ZoomDependentVisibilityEnabled && elementSymbologyPolygonElementType.ApplyZoomThresholdToAnnotation
+						, SubDrawingObject.Annotation, elementSymbologyPolygonElementType.ZoomDependentVisibilityEnabled && elementSymbologyPolygonElementType.ApplyZoomThresholdToAnnotation
 						, elementSymbologyPolygonElementType.MinimumZoomThreshold, elementSymbologyPolygonElementType.MaximumZoomThreshold
 					);
 
 					UpdateSubObjectZoomDependentVisibility(domainProject, symbologyDefinitionId, elementTypeID
-						, SubDrawingObject.Decorations, elementSymbologyPolygonElementType.ZoomDependentVisibilityEnabled && elementSymbologyPolygonElementType.ApplyZoomThresholdToDecorations
+						, SubDrawingObject.AllDecorations, elementSymbologyPolygonElementType.ZoomDependentVisibilityEnabled && elementSymbologyPolygonElementType.ApplyZoomThresholdToDecorations
 						, elementSymbologyPolygonElementType.MinimumZoomThreshold, elementSymbologyPolygonElementType.MaximumZoomThreshold
 					);
 

@@ -216,7 +216,7 @@ namespace Syrofen.Drawing.Domain
 						if (linkDomainElementType.SupportsAlternativeType(physicalAlternativeType.Id, true)
 							&& linkDomainElementType.SupportsFieldType(userDefinedLengthFieldType.Id, true))
 						{
-							IAlternativeField domainItemIsLocalField = (IAlternativeField)domainDataSet.FieldManager.DomainElementField("IsLocal", (int)FieldType.BooleanField, m_linkTypeId);
+							IAlternativeField domainItemIsLocalField = (IAlternativeField)domainDataSet.FieldManager.DomainElementField("IsLocal", (int)FieldType.Collection, m_linkTypeId);
 
 							// Every Physical scenario is visited, but only those where the
 							// original element is local are written.
@@ -274,7 +274,7 @@ namespace Syrofen.Drawing.Domain
 		{
 			if (m_isUserDefinedLengthField == null)
 			{
-				m_isUserDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)FieldType.BooleanField, m_linkTypeId, alternativeId);
+				m_isUserDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)FieldType.Collection, m_linkTypeId, alternativeId);
 			}
 			else
 			{
@@ -283,7 +283,7 @@ namespace Syrofen.Drawing.Domain
 
 			if (m_userDefinedLengthField == null)
 			{
-				m_userDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)FieldType.BooleanField, m_linkTypeId, alternativeId);
+				m_userDefinedLengthField = (IEditField)DomainElementManager.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)FieldType.Collection, m_linkTypeId, alternativeId);
 			}
 			else
 			{

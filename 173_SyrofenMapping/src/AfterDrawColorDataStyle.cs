@@ -7,11 +7,5 @@ namespace Syrofen.Mapping
     {
         ColorPerElement,
         ColorPerVertex,
-        // Other names the mapping part (173) uses.
-        Gradient = ColorPerVertex, Uniform = ColorPerElement,
-        // Other names the drawing part (140) uses.
-        SingleColor = ColorPerElement, ColorEachSegmentUsingSameColorOrder = ColorPerVertex,
-        // Other names the drawing domain (142) uses.
-        SingleColorChange = ColorPerElement, PointUseAllPointsForColorData = ColorPerVertex
     };
 }

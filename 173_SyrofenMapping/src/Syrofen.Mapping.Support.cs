@@ -180,31 +180,6 @@ namespace Syrofen.Mapping
 	    IsolatePipeBreak = 364,
 	    FindReversedLaterals = 365,
 	    // Other names the drawing domain (142) uses: its drawing queries, predefined queries and their product variants (each hyperlink query once by its own name and once by the name its handler's switch gives it); the kinds with no member above run from 400.
-	    NodeInCloseProximity = NodesInCloseProximity, CloseProximity = NodesInCloseProximity, Orphaned = OrphanedNodes, Taps = OrphanedNodes, DeadEnd = DeadEndNodes, DeadEnds = DeadEndNodes, LinkSplitCandidate = LinkSplitCandidates, OpenLinks = LinkSplitCandidates, LinkMissingNode = LinksMissingNodes, MissingNodes = LinksMissingNodes, DuplicateLink = DuplicateLinks, DeadEndJunction = DeadEndJunctions, SourceNoDemand = TerminalNodesWithNoDemand,
-	    FindStartAdjacent = FindAdjacentStartNodes, FindStopAdjacent = FindAdjacentStopNodes, InitiallyIsolated = FindInitiallyIsolatedElements, FindCrossingPipes = CrossingPipes,
-	    ConnectedIds = FindConnected, ConnectedIds_Hidden = FindConnected_Melrevik, DisconnectedIds = FindDisconnected, DisconnectedIds_Hidden = FindDisconnected_Melrevik, DisconnectedIds_Hidden_2 = FindDisconnected_Zendadex,
-	    ShortestPathIds = FindShortestPath, ShortestPathIds_Hidden = FindShortestPath_Melrevik, TraceUpstreamIds = FindTraceUpstream, TraceUpstreamIds_Hidden = TraceUpstream_Melrevik, TraceDownstreamIds = FindTraceDownstream, TraceDownstreamIds_Hidden = TraceDownstream_Melrevik,
-	    FindIsolateIds = Isolate, GetOrphanedIsoValves = OrphanedIsoValves, GetControlledElements = ControlledElements, GetControlledPumps = ControlledPumps, GetControlledValves = ControlledValves, GetControlledPipes = ControlledPipes, GetControllingElements = ControllingElements,
-	    GetFireFlowNodes = FireFlowNodes, GetConstituentSourceNodes = ConstituentSourceNodes, GetFailedFireFlowConstraints = FailedFireFlowConstraints, FindInactiveElements = AllInactiveElements, GetNonZeroInitialConstituentConcentrations = NonZeroInitialConstituentConcentration,
-	    FindElementsWithDuplicateLabels = ElementsWithDuplicateLabels, GetElementsWithGisIDs = ElementsWithGisIDs, GetElementsWithoutGisIDs = ElementsWithNoGisIDs,
-	    GetPipesWithHyperlinks = PipesWithHyperlinks, GetPipesWithHyperlinks_2 = PipesWithHyperlinks_Melrevik, GetPipesWithHyperlinks_3 = PipesWithHyperlinks_CSD, GetPipesWithHyperlinks_4 = PipesWithHyperlinks_SWRG, GetPipesWithHyperlinks_5 = PipesWithHyperlinks_Zendadex,
-	    WithHyperlink = PipesWithHyperlinks, WithNodeHyperlinkAndExtremeQualityCondition = PipesWithHyperlinks_Melrevik, WithNotesOverdueOrInspectionDue = PipesWithHyperlinks_CSD, WithHyperlinkAndReportingCondition = PipesWithHyperlinks_SWRG, WithNodeHyperlink = PipesWithHyperlinks_Zendadex, WithIdahoConsimClosed = PipesWithHyperlinks_Gas,
-	    GetNodesWithHyperlinks = NodesWithHyperlinks, GetNodesWithHyperlinks_2 = NodesWithHyperlinks_Melrevik, GetNodesWithHyperlinks_3 = NodesWithHyperlinks_CSD, GetNodesWithHyperlinks_4 = NodesWithHyperlinks_SWRG, GetNodesWithHyperlinks_5 = NodesWithHyperlinks_Zendadex,
-	    WithHyperlinkAndConsimIdentifiersAndOutsideServiceAreaCondition = NodesWithHyperlinks, WithHyperlinkAndExtremeQualityCondition = NodesWithHyperlinks_Melrevik, WithTankPressureEvents = NodesWithHyperlinks_CSD, WithHyperlinkAndConsimIdentifiersAndConditions = NodesWithHyperlinks_SWRG, WithReservoirPressureEvents = NodesWithHyperlinks_Zendadex,
-	    GetLinksWithHyperlinksEx = LinksWithHyperlinksEx, GetNodesWithHyperlinksEx = NodesWithHyperlinksEx, GetPolygonsWithHyperlinksEx = PolygonsWithHyperlinksEx, GetElementsWithHyperlinksEx = ElementsWithHyperlinksEx,
-	    GetOvertoppingChannelSubmergedType = OvertoppingChannels, GetSurchargedPipes = SurchargedPipes, GetSurchargedPipes_Hidden = SurchargedPipesEver, FindFloodedNodes = FloodedNodes,
-	    FailsSlopeConstraint = FailsSlopeConstraints, FailsCoverConstraint = FailsCoverConstraints, FailsVelocityConstraint = FailsVelocityConstraints, FailsInletConstraint = FailsInletConstraints,
-	    FindConduitsExceedingDesignCapacity = ExceedsDesignCapacity, FindConduitsExceedingDesignCapacity_Hidden = ExceedsDesignCapacityEver, FindConduitsExceedingFullCapacity = ExceedsFullCapacity, FindConduitsExceedingFullCapacity_Hidden = ExceedsFullCapacityEver, FindInletsWithBypassedFlow = InletsWithBypassedFlow,
-	    FindInitiallyIsolatedNetworkElements = IsolatedNetworkElements, FindIsolatedGravityElements = IsolatedGravityElements, FindPressureElementsWithoutGravityReceivingNodes = PressureElementsWithoutGravityReceivingNodes, FindLoopsInNetwork = LoopsInNetwork,
-	    FindConnectedNetworkWithoutOutfall = ConnectedNetworkWithoutOutfall, FindConnectedElementsInSubnetwork = ConnectedElementsInSubnetwork, FindGravitySubnetworkWithMoreThanOneOutfallOrWetWell = GravitySubnetworkWithMoreThanOneOutfallOrWetWell,
-	    FindPathToNearestReceivingNode = FindShortestPath_Zendadex, GetAllNodes = AllNodes_Zendadex, GetAllPressureNodes = AllPressureNodes_Zendadex, GetAllNodesOptions = AllNodesOption,
-	    GetNodesWithInflow = InflowListCount, GetNodesWithSanitaryLoads = SanitaryLoadsCount, FindNodesWithInflow = NodesWithInflow, FindVirtualFlowDepthPipes = VirtualFlowDepth,
-	    GetManuallyEnteredTcMethodCatchments = TcMethodType_UserDefinedTc, GetKerbypiaEquationTcType = TcMethodType_KerbyHathaway, GetKirpichEquationTcType = TcMethodType_KirpichTN, GetScsTcMethodCatchments = TcMethodType_ScsLag,
-	    GetPondOutletsWithoutControlStructure = PondOutletsWithoutControlStructure, FindPondOutletsWithIndependentControlStructures = PondEntrancesWithoutUpstreamPond, FindNodesWithCatchmentsWithoutOutflowNode = CatchmentsWithNoOutflowNode,
-	    FindPondPackElementsWithInitialConditions = PondPackElementsWithInitialConditions, GetWatershedsReceedingFlow = WatershedsWithReceedingFlow, GetWatershedsNotReceedingFlow = WatershedsWithRisingFlow,
-	    GetStorageElementsCurrentlyFilling = PondsCurrentlyFilling, GetStorageElementsNotCurrentlyFilling = PondsCurrentlyEmptying, GetJunctionListAfterTimeOfPeak = JunctionsAfterPeak, GetJunctionListBeforeTimeOfPeak = JunctionsBeforePeak,
-	    GetElementsWithTimeSeriesData = TimeSeriesDataElements, FindPathToNearestRegulatingValve = PathToNearestRegulatingValve, FindPathToNearestElement = PathToNearestElementOfType, FindSelfCleansingPipes = SelfCleansingPipes,
-	    FindCustomersWithoutAssociations = CustomersWithoutAssociation, FindCustomersAssociatedWithInactiveAssemblies = FindCustomersAssociatedWithInactiveElements, FindScadaElementsWithoutTarget = ScadaElementsWithoutTarget, FindIsolatedPipe = IsolatePipeBreak,
 	    FindAdjacent = 400, FindAdjacentLinks = 401, FindShortestGraphicalPath = 402, FindShortestWaterGraphicalPath = 403, JunctionRoutingTraceUpstream = 404, WaterTraceDownstream = 405, TraceUpstreamIdsWithoutResults = 406, TraceDownstreamIdsWithoutResults = 407,
 	    GetDarcyWeisbachPipes = 408, GetHazenWilliamsPipes = 409, GetMannings = 410, GetModifiedColebrookWhitePipes = 411, GetModifiedHazenWilliamsPipes = 412, GetScsInfiltrationCatchments = 413, GetScsUHInfiltrationCatchments = 414, GetGreenAmptInfiltrationCatchments = 415,
 	    GetManningsEquationTcType = 416, GetNrcsEquationsTcType = 417, GetYenEquationTcType = 418, GetSaintVenantTcType = 419, GetBransbyWilliamsEquationTcType = 420, GetIowaStormDrainEquationTcType = 421, GetTemplesEquationTcType = 422, GetUsbrEquationTcType = 423, GetWilliamsEquationTcType = 424,
@@ -255,8 +230,6 @@ namespace Syrofen.Mapping
     	PolygonElementType,
     	AnnotationDefinition,
 	    ColorCodingDefinition,
-	    // Other names the drawing domain (142) uses.
-	    Node = NodeElementType, Link = LinkElementType, Polygon = PolygonElementType
     }
 
     /// <summary>
@@ -546,7 +519,7 @@ namespace Syrofen.Mapping.Support
 	    SynchronizeWithDatabase,
 	    ScenarioChanged,
 	    // Other names the drawing domain (142) uses: a batch that creates every feature (an import) and one that brings the features in step (a full synchronisation); a change of the active topology is a kind of its own.
-	    Create = ImportFromDatabase, Import = ImportFromDatabase, Update = SynchronizeWithDatabase, Everything = SynchronizeWithDatabase, ActiveTopology = 3
+	    ActiveTopology = 3
     }
 
     public delegate void DTMPointSelectEventHandler(DTMPointSelectEventArgs e);

@@ -89,17 +89,17 @@ namespace Syrofen.Reporting.Presentation.XtraReports
       {
          switch (definition.SectionType)
          {
-            case SectionType.Title:
+            case SectionType.SectionTitle:
             case SectionType.PageBreak:
 
             case SectionType.ElementSummary:
-            case SectionType.ScenarioCalibrationSummary:
+            case SectionType.FlexTable:
             case SectionType.TabularTimeSeriesElementSummary:
 
-            case SectionType.Map:
-            case SectionType.GraphRule:
+            case SectionType.MapView:
+            case SectionType.Graph:
 
-            case SectionType.TRVConstituents:
+            case SectionType.TRVProfile:
                return true;
          }
 

@@ -18,8 +18,5 @@ namespace Syrofen.Reporting {
 		DateOnly,
 		TimeOnly,
 
-		// Other names the callers use.
-		Date = DateOnly,
-		Time = TimeOnly
 	}
 }

@@ -9,7 +9,5 @@ namespace Syrofen.Reporting
         Center,
         Right,
 
-        // Another name the custom report editor (223) uses.
-        Near = Left
     }
 }

@@ -599,12 +599,12 @@ namespace Syrofen.Reporting
 
                 switch (domainProject.Options.ElementIdentifierFormat)
                 {
-                    case ElementIdentifierFormat.IDAndLabel:
+                    case ElementIdentifierFormat.IdLabel:
                         // For example element 12 labelled "J-1" shows as "12: J-1".
                         return elementID.ToString(CultureInfo.InvariantCulture) + ": " + label;
-                    case ElementIdentifierFormat.ID:
+                    case ElementIdentifierFormat.IdOnly:
                         return elementID.ToString(CultureInfo.InvariantCulture);
-                    case ElementIdentifierFormat.Label:
+                    case ElementIdentifierFormat.LabelOnly:
                         return label;
                 }
             }

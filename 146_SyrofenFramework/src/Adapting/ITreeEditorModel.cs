@@ -18,11 +18,8 @@ namespace Syrofen.Framework.Adapting
         ImageChanged,
         All,
         ExpandedChanged,
-        ContentLabeling = Reset, Element = Reset, Labeling = LabelChanged, Label = LabelChanged, Checkbox = CheckChanged, CheckedChanged = CheckChanged, Image = ImageChanged, Expansion = ExpandedChanged, TextFontForeground = All, TreeNodeAdded = Reset, TreeNodeChanged = LabelChanged, TreeNodeExpanded = ExpandedChanged, Expanded = ExpandedChanged, TreeNodeRefreshed = Reset,
         // Other names the mapping part (173) uses.
-        ChildrenRemovedOrAdded = Reset, TreeNodeLabelOrImageIndex = LabelChanged, Other = All, ForAllNodesToLevel = 20, ForAllNodesToBottom = 21,
-        // Other names the custom report editor (223) uses: a node's properties, and so its label, changed.
-        PropertyChanged = LabelChanged, Properties = LabelChanged
+        ForAllNodesToLevel = 20, ForAllNodesToBottom = 21,
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

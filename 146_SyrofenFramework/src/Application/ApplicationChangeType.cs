@@ -45,18 +45,12 @@ namespace Syrofen.Framework.Application
         FeatureTrackingEnd,
         StartVirtualMapPointSelection,
         EndVirtualMapPointSelection,
-        ChangeTrackingStateChanged, FormOpened, FormClosed, ConnectClientProjectAdded, ConnectClientProjectRemoved, ConnectClientSubProjectAdded, ConnectClientSubProjectRemoved, ConnectClientScenarioAdded, ConnectClientScenarioRemoved, AnimationPlayStarted, AnimationPlayStopped, AnimationControlPlaying = AnimationPlayStarted, AnimationControlStopped = AnimationPlayStopped, HmiReportingFormEstablished = FormOpened, HmiReportingFormRemoved = FormClosed, BeginReportGeneration, EndReportGeneration,
+        ChangeTrackingStateChanged, FormOpened, FormClosed, ConnectClientSubProjectAdded, ConnectClientSubProjectRemoved, ConnectClientScenarioAdded, ConnectClientScenarioRemoved, AnimationControlPlaying, AnimationControlStopped, BeginReportGeneration, EndReportGeneration,
         // Other names the mapping part (173) uses.
-        BeginSelection = StartDrawingSelection, EndSelection = EndDrawingSelection, SingleSelectionStarted = StartDrawingSelection, SingleSelectionEnded = EndDrawingSelection, OtherWindowOpened = FormOpened, OtherWindowClosed = FormClosed, FormatChanged = DisplayOptions, HydraulicElementMappingDisplayStyle = DisplayStyle, ProjectDataChanged = 100,
+        ProjectDataChanged = 100,
         // Changes the mapping part's Support folder (173) announces: the symbology of a definition changed, its children were committed.
         ElementSymbologyChanged = 110, ElementSymbologyChildrenCommitted = 111,
-        // Other names the drawing part (140) uses: a pick in the drawing starts and ends.
-        ActivityStarted = StartDrawingSelection, ActivityEnded = EndDrawingSelection,
-        // Other names for a ribbon setting change: the ribbon (149) announces a drop-down button's new default command, the drawing control (141) listens.
-        RibbonButtonDefaultCommandSet = RibbonSettingsChange, RibbonSettingChanged = RibbonSettingsChange,
-        // Other names the custom report editor (223) uses: an element pick in the drawing starts and ends.
-        StartSelectionPick = StartDrawingSelection, StopSelectionPick = EndDrawingSelection,
         // Other names the drawing domain (142) uses, and the change of the selection in a hosting program.
-        AddingBackgroundFile = AddBackgroundFile, ObjectSelectionStarted = StartDrawingSelection, ObjectSelectionCompleted = EndDrawingSelection, SelectionChanged = 120
+        SelectionChanged = 120
     }
 }

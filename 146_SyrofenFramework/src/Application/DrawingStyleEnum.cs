@@ -7,9 +7,7 @@ namespace Syrofen.Framework.Application
 	{
 		GIS,
         ACAD,
-        // Other names the mapping part (173) uses.
-        Vector = GIS, Metric = ACAD,
         // Other names the drawing domain (142) uses; Other is a style of its own.
-        Feature = GIS, Symbol = ACAD, Other = 2
+        Other = 2
 	}
 }

@@ -16,6 +16,6 @@ namespace Syrofen.Framework.Application
         /// </summary>
         File = 1, Reported = 2,
         // Other names the drawing domain (142) uses; its drawing file's incremental save mode is a mode of its own.
-        Normal = File, INCWIN = 3
+        INCWIN = 3
     }
 }

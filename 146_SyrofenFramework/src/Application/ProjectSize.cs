@@ -36,8 +36,6 @@ namespace Syrofen.Framework.Application
         Huge = 5,
 
         // Another name a caller uses for the member above.
-        ExtraLarge = Huge, V500 = Small, UserDataExtensions = 6,
-        // Other names the drawing domain (142) uses.
-        VerySmall = Tiny, UltraLarge = Huge
+        UserDataExtensions = 6,
     }
 }

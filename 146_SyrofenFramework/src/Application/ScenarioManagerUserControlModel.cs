@@ -198,7 +198,7 @@ namespace Syrofen.Framework.Application
                 ProjectSize size = scenariomodel.ProjectSize;
                 
                 if (size == ProjectSize.Large
-                    || size == ProjectSize.ExtraLarge
+                    || size == ProjectSize.Huge
                     || size == ProjectSize.Huge)
                 {
                     return true;

@@ -42,9 +42,5 @@ namespace Syrofen.Framework.Support
         /// The free-form text pseudo-field of an annotation.
         /// </summary>
         FreeFormText,
-        // Other names the mapping part (173) uses.
-        Generic = Unassigned, Hydraulic = Modeling,
-        // The Physical alternative type (4), by which the drawing domain (142) asks for a link's length fields.
-        BooleanField = 4
     }
 }

@@ -930,11 +930,9 @@ namespace Syrofen.Framework.Support
         // Read when a file names no platform.
         Unknown = -1,
         // Other names the mapping part (173) uses.
-        StandAloneMap = StandAlone, Standalone = StandAlone, ESRI = ArcGIS, MicroStation = Microstation, MicroStation3D = Microstation, MicroStation3DMap = Microstation, Web = 5, AutoCADObserver = 6,
+        Web = 5, AutoCADObserver = 6,
         // Other names the mapping part (173) uses.
-        MicrostationNonInteractive = 7, ArcMap = ArcGIS,
-        // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
-        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation
+        MicrostationNonInteractive = 7,
     }
 
     public delegate void PropertyGridFieldsRequestedHandler(object sender, PropertyGridFieldsRequestedEventArgs e);
@@ -982,9 +980,7 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
-        // Other names the mapping part (173) uses.
-        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged
+        CalculationOptionsChanged = 17, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
     }
 
     public delegate void ScenarioManagerChangeHandler(object sender, ScenarioChangedEventArgs e);
@@ -1186,8 +1182,6 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Synchronized = 0,
         Independent = 1,
-        // Other names the mapping part (173) uses.
-        Single = Synchronized, Multi = Independent, NoFileViews = Synchronized, AlwaysUseDefault = Synchronized
     }
 }
 

@@ -589,7 +589,7 @@ namespace Syrofen.Framework.Windows.Forms.Support
 
       public ProjectSize ProjectSize
       {
-        get { return ProjectSize.V500; }
+        get { return ProjectSize.Small; }
       }
 
       public void Remove()

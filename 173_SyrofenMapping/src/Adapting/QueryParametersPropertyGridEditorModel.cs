@@ -792,13 +792,13 @@ namespace Syrofen.Mapping.Adapting
       {
          switch (format)
          {
-            case ElementIdentifierFormat.ID_Label:
+            case ElementIdentifierFormat.IdLabel:
                label = id.ToString() + ":" + label;
                break;
-            case ElementIdentifierFormat.ID_Only:
+            case ElementIdentifierFormat.IdOnly:
                label = id.ToString();
                break;
-            case ElementIdentifierFormat.Label_Only:
+            case ElementIdentifierFormat.LabelOnly:
             default:
                //do nothing
                break;

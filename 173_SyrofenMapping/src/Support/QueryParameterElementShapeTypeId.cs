@@ -6,5 +6,5 @@ namespace Syrofen.Mapping.Support
 	/// </summary>
 	public enum QueryParameterElementShapeTypeId {All = 0, AllNodes = -1, AllLinks = -2, AllPolygons = -3,
 		// Other names the drawing domain (142) uses: every type, the point (node) types, the links and the polygons.
-		Node = All, PrePostNodeInformationText = AllNodes, Line = AllLinks, Polygon = AllPolygons}
+		}
 }

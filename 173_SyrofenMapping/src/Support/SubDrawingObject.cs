@@ -9,6 +9,6 @@ namespace Syrofen.Mapping.Support
 		AllDecorations = 1, 
 		Annotation = 2,
 		// Other names the drawing domain (142) uses; custom symbols are a kind of their own.
-		Decorations = AllDecorations, LayerAnnotations = Annotation, CustomSymbols = 3
+		CustomSymbols = 3
 	}
 }

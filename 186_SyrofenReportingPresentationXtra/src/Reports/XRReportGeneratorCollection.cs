@@ -30,7 +30,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
          // When the definition contains any title, an empty title is placed first so the sections
          // before the first real title become their own labelled group. It is removed again at the
          // end, leaving the definition's section list as it was.
-         if (ReportDefinition.ReportSections.Count((s) => s.SectionType == SectionType.Title) > 0)
+         if (ReportDefinition.ReportSections.Count((s) => s.SectionType == SectionType.SectionTitle) > 0)
          {
             ReportDefinition.ReportSections.Insert(0, new SectionTitleSection(string.Empty));
             useFakeTitle = true;
@@ -55,7 +55,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
 
 				switch (reportSection.SectionType)
 				{
-					case SectionType.Title:
+					case SectionType.SectionTitle:
 						//Use title as generator label or generator as section title if this isn't the first page
 						if (ii > 0)
 						{
@@ -127,19 +127,19 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
       {
          switch (definition.SectionType)
          {
-            case SectionType.Title:
+            case SectionType.SectionTitle:
             case SectionType.PageBreak:
             case SectionType.BlankLine:
 
             case SectionType.ElementSummary:
-            case SectionType.ScenarioCalibrationSummary:
+            case SectionType.FlexTable:
             case SectionType.TabularTimeSeriesElementSummary:
             case SectionType.ConduitInventory: case SectionType.PressurePipeInventory: case SectionType.Collection:
 
-            case SectionType.Map:
-            case SectionType.GraphRule:
+            case SectionType.MapView:
+            case SectionType.Graph:
 
-            case SectionType.TRVConstituents:
+            case SectionType.TRVProfile:
                return true;
          }
 

@@ -68,7 +68,7 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
 
                // Element N: Normal (non matrix) element section...
             case SectionType.ElementSummary:
-            case SectionType.ScenarioCalibrationSummary:
+            case SectionType.FlexTable:
             case SectionType.TabularTimeSeriesElementSummary:
             case SectionType.ConduitInventory: case SectionType.PressurePipeInventory: case SectionType.Collection:
                {
@@ -90,8 +90,8 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
                   collectionSection.UseColumnWidthInCharacters = true;
                   // Calibration summaries are the only ones that use conservative widths and the
                   // flex table layout.
-                  collectionSection.UseConservativeColumnWidths = (sectionDefinition.SectionType == SectionType.ScenarioCalibrationSummary);
-                  collectionSection.IsFlexTable = (sectionDefinition.SectionType == SectionType.ScenarioCalibrationSummary);
+                  collectionSection.UseConservativeColumnWidths = (sectionDefinition.SectionType == SectionType.FlexTable);
+                  collectionSection.IsFlexTable = (sectionDefinition.SectionType == SectionType.FlexTable);
                   reportSection = collectionSection;
                }
                break;
@@ -106,19 +106,19 @@ namespace Syrofen.Reporting.Presentation.XtraReports.Reports
                break;
 
 
-            case SectionType.GraphRule:
+            case SectionType.Graph:
                reportSection = NewGraphSection(generator, sectionDefinition);
                break;
 
-            case SectionType.Map:
+            case SectionType.MapView:
                reportSection = NewMapViewSection(generator, sectionDefinition);
                break;
 
-            case SectionType.TRVConstituents:
+            case SectionType.TRVProfile:
                reportSection = NewTRVProfileSection(generator, sectionDefinition);
                break;
 
-            case SectionType.Title:
+            case SectionType.SectionTitle:
             case SectionType.PageBreak:
                // Don't actually add XtraReportSections for these section types.
                break;

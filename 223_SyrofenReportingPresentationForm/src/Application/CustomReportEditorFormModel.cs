@@ -324,7 +324,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			this.SelectFromDrawingForm.UseFind(graphableElementTypeIDs);
 			FormLibrary.Show(this.SelectFromDrawingForm, ApplicationModel.UserInterface.OwnerWindow);
 			FormLibrary.BringToFrontAndFocus(this.SelectFromDrawingForm);
-			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartSelectionPick);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			// Standalone platforms use the standalone manager's own pick call. All other platforms
 			// go through the generic FeatureManager pick.
 			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.StandAlone)
@@ -493,7 +493,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 				{
 					m_treeModel = new ReportTreeEditorModel(
 						this, ReportDefinition, this.CurrentNumericPresentationManager,
-						SupportsSection(SectionType.Timestep), SupportsSection(SectionType.Transient), DomainProject);
+						SupportsSection(SectionType.Timestep), SupportsSection(SectionType.TRVProfile), DomainProject);
 				}
 				return m_treeModel; 
 			}
@@ -598,7 +598,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			SelectionEndedEventArgs = e;
 			SinglePick.SelectionEnded -= new Syrofen.Mapping.Support.SelectionEndedEventHandler(this.SinglePick_SelectionEnded);
 			SinglePick = null;
-			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StopSelectionPick);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 		}
 
 		#endregion

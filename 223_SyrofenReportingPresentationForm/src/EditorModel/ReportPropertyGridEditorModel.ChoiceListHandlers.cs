@@ -98,11 +98,11 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                     IField labelField = DomainDataSet.FieldManager.ModelingElementField(ReportFieldNames.Label,
                         ModelingElementType.DomainElement, domainElementType);
 
-                    if (labelFormat == ElementIdentifierFormat.ElementLabel)
+                    if (labelFormat == ElementIdentifierFormat.LabelOnly)
                     {
                         elementList.Add(new DictionaryEntryEx((string)labelField.GetValue(elementID), elementID));
                     }
-                    else if (labelFormat == ElementIdentifierFormat.ElementID)
+                    else if (labelFormat == ElementIdentifierFormat.IdOnly)
                     {
                         elementList.Add(new DictionaryEntryEx(elementID, elementID));
                     }

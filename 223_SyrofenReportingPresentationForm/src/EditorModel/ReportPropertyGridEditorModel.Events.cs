@@ -22,7 +22,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
             // item at the current position changed.
             Commit();
             MakeDirty();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemSet, new ArrayList { Position }));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList { Position }));
         }
     }
 }

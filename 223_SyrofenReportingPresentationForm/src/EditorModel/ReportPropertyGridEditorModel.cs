@@ -56,7 +56,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                 // All dependent fields are removed first and then only the ones for the current
                 // graph type are put back at fixed positions, so they always follow the graph type
                 // field in the same order.
-                if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.ElementList)
+                if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.Graph)
                 {
                     filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.Name));
                     filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.ElementID));
@@ -77,7 +77,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                         filteredList.Insert(2, FieldDefinitionNamed(ReportFieldNames.DisplayFieldNames));        
                     }
                 }
-                else if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.GraphList)
+                else if ((Element as IReportDefinitionSectionElement).SectionType == SectionType.DataTable)
                 {
                     filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.GraphName));
                     filteredList.Remove(FieldDefinitionNamed(ReportFieldNames.ElementID));

@@ -47,12 +47,12 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Scenario.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddScenario)));
                ccmditem.CommandItems.Add(new CommandItem("-"));
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Graph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddGraph)));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Table.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddDataTable)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.DataTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddDataTable)));
                ccmditem.CommandItems.Add(new CommandItem("-"));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Title.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddSectionTitle)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.SectionTitle.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddSectionTitle)));
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.ProjectProperties.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddProjectProperties)));
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.PageBreak.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddPageBreak)));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.BlankSection.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddBlankSection)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.BlankLine.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddBlankSection)));
            }
            else if (aparentNodeModelOrNull.Type == SectionTreeNodeModel.SCENARIO_SECTION_TYPE)
            {
@@ -62,28 +62,28 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                {
                    CompositeCommandItem trcommand = new CompositeCommandItem(TextManager.Current["transientResultsSectionToolStripMenuItem"]);
 
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientProfileSection.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVProfile)));
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientProfileTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVProfileTable)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVProfile.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVProfile)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVProfileTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVProfileTable)));
                    trcommand.CommandItems.Add(new CommandItem("-"));
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientTimeHistoryGraph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVTimeHistoryGraph)));
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientTimeHistoryTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVTimeHistoryTable)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVTimeHistoryGraph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVTimeHistoryGraph)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVTimeHistoryTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVTimeHistoryTable)));
                    trcommand.CommandItems.Add(new CommandItem("-"));
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientExtendedPeriodGraph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVExtendedNodeGraph)));
-                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientExtendedPeriodTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVExtendedNodeTable)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVExtendedNodeDataGraph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVExtendedNodeGraph)));
+                   trcommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TRVExtendedNodeDataTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL2], new SimpleCommand(AddTRVExtendedNodeTable)));
 
                    ccmditem.CommandItems.Add(trcommand);
                    ccmditem.CommandItems.Add(new CommandItem("-"));
 
                }
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Graph.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddGraph)));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Table.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddDataTable)));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Flextable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddFlextable)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.DataTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddDataTable)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.FlexTable.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddFlextable)));
 				ccmditem.CommandItems.Add(new CommandItem("-"));
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.MapView.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddMapView)));
                ccmditem.CommandItems.Add(new CommandItem("-"));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.Title.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddSectionTitle)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.SectionTitle.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddSectionTitle)));
                ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.PageBreak.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddPageBreak)));
-               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.BlankSection.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddBlankSection)));
+               ccmditem.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.BlankLine.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddBlankSection)));
                ccmditem.CommandItems.Add(new CommandItem("-"));
 
                CompositeCommandItem summaryCommand = new CompositeCommandItem(TextManager.Current["summarySectionToolStripMenuItem"]);
@@ -96,20 +96,20 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
                    summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.WaterQualitySummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddWaterQuality)));
                }
                summaryCommand.CommandItems.Add(new CommandItem("-"));
-				summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.NetworkSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddNetworkInventory)));
-               summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.PressurePipeSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddPressurePipeInventory)));
+				summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.NetworkInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddNetworkInventory)));
+               summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.PressurePipeInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddPressurePipeInventory)));
                // Water products offer lateral and transient network summaries; other products
                // offer conduit and lateral summaries instead.
                if (IsWaterProduct)
                {
-				   summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.LateralSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddLateralInventory)));
-                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientNetworkSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddTransientNetworkInventory)));
+				   summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.LateralInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddLateralInventory)));
+                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.TransientNetworkInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddTransientNetworkInventory)));
 
                }
                else
                {
-                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.ConduitSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddConduitInventory)));
-                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.LateralSummary.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddLateralInventory)));
+                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.ConduitInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddConduitInventory)));
+                  summaryCommand.CommandItems.Add(new CommandItem(TextManager.Current[SectionType.LateralInventory.ToString() + ReportDefinitionPresenterResources.NODE_LABEL], new SimpleCommand(AddLateralInventory)));
 
                }
 
@@ -186,7 +186,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 			}
 			finally
 			{
-				OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.PropertyChanged);
+				OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.LabelChanged);
 				OnTreeNodeSelectionChanged(selectedNodeModelBase, null);
 				m_isDirty = true;
 			}
@@ -212,7 +212,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 			}
 			finally
 			{
-				OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.PropertyChanged);
+				OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.LabelChanged);
 				OnTreeNodeSelectionChanged(selectedNodeModelBase, null);
 				m_isDirty = true;
 			}
@@ -234,7 +234,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 			}
 			SetExpanded(rootNodes[0], true);
 			
-			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.PropertyChanged);
+			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.LabelChanged);
 		}
 
 		/// <summary>
@@ -248,7 +248,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 				SetExpanded(child, false);
 			}
 			SetExpanded(rootNodes[0], false);
-			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.PropertyChanged);
+			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.LabelChanged);
 		}
 
 		public void AddSection(SectionType sectionType)
@@ -276,7 +276,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 						// copy.
 						ReportTreeNodeModelBase selectedNodeModelBase = SelectedNodeModel as ReportTreeNodeModelBase;
 
-						OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.PropertyChanged);
+						OnTreeNodeChanged(GetNodeModelPath(selectedNodeModelBase.Parent), TreeNodeChangedType.LabelChanged);
 						OnTreeNodeSelectionChanged(selectedNodeModelBase, null);
 						m_isDirty = true;
 					}
@@ -296,7 +296,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 			m_isDirty = false;
 			ReportDefinition = reportDefinition;
 
-			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.PropertyChanged);
+			OnTreeNodeChanged(new ITreeNodeModel[0], TreeNodeChangedType.LabelChanged);
 		}
 
 		public override bool IsDirty
@@ -419,7 +419,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
 		private void AddSectionTitle()
 		{
-			AddElement(GetParentNode(), (int)SectionType.Title);
+			AddElement(GetParentNode(), (int)SectionType.SectionTitle);
 		}
 
 		private void AddProjectProperties()
@@ -434,7 +434,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
 		private void AddBlankSection()
 		{
-			AddElement(GetParentNode(), (int)SectionType.BlankSection);
+			AddElement(GetParentNode(), (int)SectionType.BlankLine);
 		}
 
 		private void AddGraph()
@@ -444,7 +444,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
 		private void AddDataTable()
 		{
-			AddElement(GetParentNode(), (int)SectionType.Table);
+			AddElement(GetParentNode(), (int)SectionType.DataTable);
 		}
 
 		private void AddScenario()
@@ -454,7 +454,7 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
 		private void AddFlextable()
 		{
-			AddElement(GetParentNode(), (int)SectionType.Flextable);
+			AddElement(GetParentNode(), (int)SectionType.FlexTable);
 		}
 
 		private void AddScenarioSummary()
@@ -474,27 +474,27 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
 		private void AddNetworkInventory()
 		{
-			AddElement(GetParentNode(), (int)SectionType.NetworkSummary);
+			AddElement(GetParentNode(), (int)SectionType.NetworkInventory);
 		}
 
 		private void AddPressurePipeInventory()
 		{
-			AddElement(GetParentNode(), (int)SectionType.PressurePipeSummary);
+			AddElement(GetParentNode(), (int)SectionType.PressurePipeInventory);
 		}
 
 		private void AddConduitInventory()
 		{
-			AddElement(GetParentNode(), (int)SectionType.ConduitSummary);
+			AddElement(GetParentNode(), (int)SectionType.ConduitInventory);
 		}
 
 		private void AddLateralInventory()
 		{
-			AddElement(GetParentNode(), (int)SectionType.LateralSummary);
+			AddElement(GetParentNode(), (int)SectionType.LateralInventory);
 		}
 
 		private void AddTransientNetworkInventory()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientNetworkSummary);
+			AddElement(GetParentNode(), (int)SectionType.TransientNetworkInventory);
 		}
 
 		private void AddWaterQuality()
@@ -504,32 +504,32 @@ namespace Syrofen.Reporting.Presentation.Forms.EditorModel
 
         private void AddTRVProfile()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientProfileSection);
+			AddElement(GetParentNode(), (int)SectionType.TRVProfile);
 		}
 
         private void AddTRVProfileTable()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientProfileTable);
+			AddElement(GetParentNode(), (int)SectionType.TRVProfileTable);
 		}
 
         private void AddTRVTimeHistoryGraph()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientTimeHistoryGraph);
+			AddElement(GetParentNode(), (int)SectionType.TRVTimeHistoryGraph);
 		}
 
         private void AddTRVTimeHistoryTable()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientTimeHistoryTable);
+			AddElement(GetParentNode(), (int)SectionType.TRVTimeHistoryTable);
 		}
 
         private void AddTRVExtendedNodeGraph()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientExtendedPeriodGraph);
+			AddElement(GetParentNode(), (int)SectionType.TRVExtendedNodeDataGraph);
 		}
 
         private void AddTRVExtendedNodeTable()
 		{
-			AddElement(GetParentNode(), (int)SectionType.TransientExtendedPeriodTable);
+			AddElement(GetParentNode(), (int)SectionType.TRVExtendedNodeDataTable);
 		}
 	}
 }

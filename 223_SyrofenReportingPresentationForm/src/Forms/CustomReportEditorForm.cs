@@ -218,7 +218,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
       conduitInventoryToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.ConduitInventory);
       lateralInventoryToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.LateralInventory);
 
-      transientResultsSectionToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.TransientResults);
+      transientResultsSectionToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.TRVProfile);
       if (transientResultsSectionToolStripMenuItem.Visible)
       {
         toolStripSeparatorTransientResults.Visible= true;
@@ -261,9 +261,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
       sectionTitleToolStripMenuItem.Text = TextManager.Current[SectionType.SectionTitle.ToString() + "NodeLabel"];
       projectPropertiesToolStripMenuItem.Text = TextManager.Current[SectionType.ProjectProperties.ToString() + "NodeLabel"];
       pageBreakToolStripMenuItem.Text = TextManager.Current[SectionType.PageBreak.ToString() + "NodeLabel"];
-      blankLineToolStripMenuItem.Text = TextManager.Current[SectionType.BlankLines.ToString() + "NodeLabel"];
-      graphToolStripMenuItem.Text = TextManager.Current[SectionType.QuickGraph.ToString() + "NodeLabel"];
-      dataTableToolStripMenuItem.Text = TextManager.Current[SectionType.QuickTable.ToString() + "NodeLabel"];
+      blankLineToolStripMenuItem.Text = TextManager.Current[SectionType.BlankLine.ToString() + "NodeLabel"];
+      graphToolStripMenuItem.Text = TextManager.Current[SectionType.Graph.ToString() + "NodeLabel"];
+      dataTableToolStripMenuItem.Text = TextManager.Current[SectionType.DataTable.ToString() + "NodeLabel"];
       scenarioToolStripMenuItem.Text = TextManager.Current[SectionType.Scenario.ToString() + "NodeLabel"];
       
       summarySectionToolStripMenuItem.Text = TextManager.Current["summarySectionToolStripMenuItem"];
@@ -279,12 +279,12 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
       waterQualitySummaryToolStripMenuItem.Text = TextManager.Current[SectionType.WaterQualitySummary.ToString() + "NodeLabel"];
 
       transientResultsSectionToolStripMenuItem.Text = TextManager.Current["transientResultsSectionToolStripMenuItem"];
-      transientResultsProfileToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResults.ToString() + "NodeLabel2"];
-      transientResultsProfileTableToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResultsProfileTable.ToString() + "NodeLabel2"];
-      transientResultsTimeHistoryGraphToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResultsProfileWithTime.ToString() + "NodeLabel2"];
-      transientResultsTimeHistoryDataTableToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResultsProfileWithTimeTable.ToString() + "NodeLabel2"];
-      transientResultsExtendedNodeGraphToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResultsProfileWithEndNodes.ToString() + "NodeLabel2"];
-      transientResultsExtendedNodeDataTableToolStripMenuItem.Text = TextManager.Current[SectionType.TransientResultsProfileWithEndNodesTable.ToString() + "NodeLabel2"];
+      transientResultsProfileToolStripMenuItem.Text = TextManager.Current[SectionType.TRVProfile.ToString() + "NodeLabel2"];
+      transientResultsProfileTableToolStripMenuItem.Text = TextManager.Current[SectionType.TRVProfileTable.ToString() + "NodeLabel2"];
+      transientResultsTimeHistoryGraphToolStripMenuItem.Text = TextManager.Current[SectionType.TRVTimeHistoryGraph.ToString() + "NodeLabel2"];
+      transientResultsTimeHistoryDataTableToolStripMenuItem.Text = TextManager.Current[SectionType.TRVTimeHistoryTable.ToString() + "NodeLabel2"];
+      transientResultsExtendedNodeGraphToolStripMenuItem.Text = TextManager.Current[SectionType.TRVExtendedNodeDataGraph.ToString() + "NodeLabel2"];
+      transientResultsExtendedNodeDataTableToolStripMenuItem.Text = TextManager.Current[SectionType.TRVExtendedNodeDataTable.ToString() + "NodeLabel2"];
     }
 
     /// <summary>
@@ -330,7 +330,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
           fieldFieldNames.Value = String.Empty;
           propertyGridControlCustomReport.ElementEditorModel.Commit();
         }
-        CustomReportFormModel.ReportTreeModel.RefreshSelectedNode( TreeNodeChangedType.Properties );
+        CustomReportFormModel.ReportTreeModel.RefreshSelectedNode( TreeNodeChangedType.LabelChanged );
       }
       else
       {
@@ -365,8 +365,8 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
         scenarioToolStripMenuItem.Visible = false;
         toolStripSeparator3.Visible = false;
 
-        transientResultsSectionToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.TransientResults);
-        if (CustomReportFormModel.SupportsSection(SectionType.TransientResults))
+        transientResultsSectionToolStripMenuItem.Visible = CustomReportFormModel.SupportsSection(SectionType.TRVProfile);
+        if (CustomReportFormModel.SupportsSection(SectionType.TRVProfile))
         {
           toolStripSeparatorTransientResults.Visible = true;
         }
@@ -483,7 +483,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
         string fieldName = "ScenarioID";
         editorModel.FieldDefinitionNamed( fieldName ).ExtraEditCommands.Add( commandItem );
       }
-      else if( node.Type == (int)SectionType.QuickGraph || node.Type == (int)SectionType.QuickTable )
+      else if( node.Type == (int)SectionType.Graph || node.Type == (int)SectionType.DataTable )
       {
         ICommandItem commandItem = new CommandItem( TextManager.Current[ "CustomReportSelectElement" ], new SimpleCommand( SelectElement ) );
         
@@ -572,7 +572,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
         field = editorModel.FieldDefinitionNamed(fieldName);
         field.ExtraEditCommands.Add( commandItem );
       }
-      else if( node.Type == (int)SectionType.TransientResults || node.Type == (int)SectionType.TransientResultsProfileTable)
+      else if( node.Type == (int)SectionType.TRVProfile || node.Type == (int)SectionType.TRVProfileTable)
       {
         ICommandItem commandItem = new CommandItem( TextManager.Current[ "CustomReportSelectTimes" ], new SimpleCommand( SelectProfileTimes ) );
         string fieldName = "Times";
@@ -582,7 +582,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
           field.ExtraEditCommands.Add( commandItem );
         }
       }
-      else if( node.Type == (int)SectionType.TransientResultsProfileWithTime || node.Type == (int)SectionType.TransientResultsProfileWithTimeTable)
+      else if( node.Type == (int)SectionType.TRVTimeHistoryGraph || node.Type == (int)SectionType.TRVTimeHistoryTable)
       {
         ICommandItem commandItem = new CommandItem( TextManager.Current[ "TRVSelectAdditionalScenarios" ], new SimpleCommand( SelectTHAdditionalScenarios ) );
         string fieldName = "AdditionalScenariosLabel";
@@ -592,7 +592,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
           field.ExtraEditCommands.Add( commandItem );
         }
       }
-      else if (node.Type == (int)SectionType.TransientResultsProfileWithEndNodes || node.Type == (int)SectionType.TransientResultsProfileWithEndNodesTable)
+      else if (node.Type == (int)SectionType.TRVExtendedNodeDataGraph || node.Type == (int)SectionType.TRVExtendedNodeDataTable)
       {
         ICommandItem commandItem = new CommandItem(TextManager.Current["TRVSelectAdditionalScenarios"], new SimpleCommand(SelectENDAdditionalScenarios));
         string fieldName = "AdditionalScenariosLabel";
@@ -1024,7 +1024,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void blankLineToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.BlankLines);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.BlankLine);
     }
 
 
@@ -1035,7 +1035,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void graphToolStripMenuItem_Click( object sender, EventArgs e )
     {
-      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.QuickGraph );
+      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.Graph );
     }
 
 
@@ -1046,7 +1046,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void dataTableToolStripMenuItem_Click( object sender, EventArgs e )
     {
-      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.QuickTable );
+      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.DataTable );
     }
 
 
@@ -1078,7 +1078,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event argument.</param>
     private void elementDataTableToolStripMenuItem_Click( object sender, EventArgs e )
     {
-      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.Table );
+      CustomReportFormModel.ReportTreeModel.AddSection( SectionType.DataTable );
     }
 
 
@@ -1332,9 +1332,9 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Items Changed Event Args</param>
 		private void propertyGridControlCustomReport_ItemsChanged(object aobject, ItemsChangedEventArgs e)
     {
-      if (e.ItemChangeType == ItemChangeType.Properties)
+      if (e.ItemChangeType == ItemChangeType.ItemsModified)
       {
-        CustomReportFormModel.ReportTreeModel.RefreshSelectedNode( TreeNodeChangedType.Properties );
+        CustomReportFormModel.ReportTreeModel.RefreshSelectedNode( TreeNodeChangedType.LabelChanged );
         CustomReportFormModel.MakeDirty();            
       }
     }
@@ -1356,7 +1356,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsProfileToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResults);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVProfile);
     }
 
     /// <summary>
@@ -1366,7 +1366,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsProfileTableToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResultsProfileTable);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVProfileTable);
     }
 
     /// <summary>
@@ -1376,7 +1376,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsTimeHistoryGraphToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResultsProfileWithTime);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVTimeHistoryGraph);
     }
 
     /// <summary>
@@ -1386,7 +1386,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsTimeHistoryDataTableToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResultsProfileWithTimeTable);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVTimeHistoryTable);
     }
 
     /// <summary>
@@ -1396,7 +1396,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsExtendedNodeGraphToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResultsProfileWithEndNodes);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVExtendedNodeDataGraph);
     }
 
     /// <summary>
@@ -1406,7 +1406,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     /// <param name="e">Event Arguments</param>
     private void transientResultsExtendedNodeDataTableToolStripMenuItem_Click(object sender, EventArgs e)
     {
-      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TransientResultsProfileWithEndNodesTable);
+      CustomReportFormModel.ReportTreeModel.AddSection(SectionType.TRVExtendedNodeDataTable);
     }
 
     /// <summary>

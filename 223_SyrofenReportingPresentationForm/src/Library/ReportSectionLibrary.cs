@@ -22,15 +22,15 @@ namespace Syrofen.Reporting.Presentation.Forms.Library
 			{
 				case SectionType.FlexTable:
 					return new FlexTableSectionElement(parent, domainProject);
-				case SectionType.AdditionalProfileGraph:
+				case SectionType.Graph:
 					return new GraphSectionElement(parent, 0, domainProject);
-				case SectionType.AdditionalProfileTable:
+				case SectionType.DataTable:
 					return new DataTableSectionElement(parent, 0, domainProject);
-				case SectionType.ProfileGraph:
+				case SectionType.ElementGraph:
 					return new GraphSectionElement(parent, 1, domainProject);
-				case SectionType.ProfileTable:
+				case SectionType.ElementDataTable:
 					return new DataTableSectionElement(parent, 1, domainProject);
-				case SectionType.HydraulicDataSummary:
+				case SectionType.HydraulicSummary:
 					return new HydraulicSummarySectionElement(parent, domainProject);
 				case SectionType.MapView:
 					return new MapViewSectionElement(parent, domainProject); 
@@ -48,7 +48,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Library
 					return new LateralInventorySectionElement(parent, domainProject);
 				case SectionType.ProjectProperties:
 					return new ProjectPropertiesSectionElement(parent, domainProject);
-				case SectionType.ScenarioIntroduction:
+				case SectionType.Scenario:
 					return new ScenarioSectionElement(parent, domainProject);
 				case SectionType.ScenarioSummary:
 					return new ScenarioSummarySectionElement(parent, domainProject);
@@ -62,11 +62,11 @@ namespace Syrofen.Reporting.Presentation.Forms.Library
 					return new TRVTimeHistoryGraphSectionElement(parent, domainProject);
 				case SectionType.TRVTimeHistoryTable:
 					return new TRVTimeHistoryTableSectionElement(parent, domainProject);
-				case SectionType.TRVExtendedNodeTable:
+				case SectionType.TRVExtendedNodeDataTable:
 					return new TRVExtendedNodeTableSectionElement(parent, domainProject);
-				case SectionType.TRVExtendedNodeGraph:
+				case SectionType.TRVExtendedNodeDataGraph:
 					return new TRVExtendedNodeGraphSectionElement(parent, domainProject);
-				case SectionType.TRVProfileGraph:
+				case SectionType.TRVProfile:
 					return new TRVProfileSectionElement(parent, domainProject);
 				case SectionType.TRVProfileTable:
 					return new TRVProfileTableSectionElement(parent, domainProject);
@@ -80,7 +80,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Library
 		{
 			// Only scenario introduction sections get their own tree node model; every other type
 			// uses the generic SectionTreeNodeModel.
-			if (section.SectionType == SectionType.ScenarioIntroduction)
+			if (section.SectionType == SectionType.Scenario)
 			{
 				return new ScenarioSectionTreeNodeModel((int)section.SectionType, section, parent, npm, domainProject);
 			}

@@ -27,7 +27,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 			// These defaults match the fallbacks in InitializeAttributes and in the storage Read,
 			// so a new section and one loaded without these attributes look the same.
 			AspectRatio = "3:2";
-			Alignment = (int)ReportingAlignment.Near;
+			Alignment = (int)ReportingAlignment.Left;
 			WidthOfPageFactor = 1.0;
 		}
 		#endregion
@@ -117,7 +117,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 				}
 				catch
 				{
-					Alignment = (int)ReportingAlignment.Near;
+					Alignment = (int)ReportingAlignment.Left;
 				}
 			}
 			// The path pair has to be rebuilt from the two IDs after they are read, or it keeps
@@ -172,7 +172,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 			// No fallback here: a stored alignment name that is not a ReportingAlignment value
 			// makes Enum.Parse throw.
 			Alignment = (int)Enum.Parse(typeof(ReportingAlignment), 
-										xmlStream.ReadStringAttribute("alignment", ReportingAlignment.Near.ToString()), 
+										xmlStream.ReadStringAttribute("alignment", ReportingAlignment.Left.ToString()), 
 										true);
 			TRVTimeHistoryPath = new Pair(TRVTimeHistoryPipeID, TRVTimeHistoryNodeID);
 			string storedAdditionalScenarios = xmlStream.ReadStringAttribute("trvadditionalscenarios", String.Empty);

@@ -116,25 +116,25 @@ namespace Syrofen.Reporting.Presentation.Forms.Support
                 switch (node.Name)
                 {
                     case ("scenario"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.DOMAIN_DATA_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.Scenario, report, DomainProject);
                         break;
                     case ("sectiontitle"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.SECTION_TITLE_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.SectionTitle, report, DomainProject);
                         break;
                     case ("pagebreak"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.PAGE_BREAK_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.PageBreak, report, DomainProject);
                         break;
                     case ("blankline"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.BLANK_LINE_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.BlankLine, report, DomainProject);
                         break;
                     case ("graph"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.GRAPH_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.Graph, report, DomainProject);
                         break;
                     case ("datatable"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.DATA_TABLE_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.DataTable, report, DomainProject);
                         break;
                     case ("projectproperties"):
-                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.PROJECT_PROPERTIES_SECTION, report, DomainProject);
+                        sectionElement = ReportSectionLibrary.NewSectionElement(SectionType.ProjectProperties, report, DomainProject);
                         break;
                     default:
                         TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ReadDocument", node.Name + " not recognized.  Ignored.");
