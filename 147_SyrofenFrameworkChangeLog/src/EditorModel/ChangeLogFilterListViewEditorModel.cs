@@ -58,7 +58,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
       public void Refresh()
       {
-         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
       }
 
       public bool GetCheckedAt(int aposition)
@@ -87,7 +87,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
          // The ticked row also becomes the current position, and only that row is reported as
          // changed.
          Position = aposition;
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, new ArrayList(new int[] { Position })));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { Position })));
          return true;
       }
 
@@ -102,7 +102,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             checkedFD.SetValueAt(i, isChecked);
             changedPositions.Add(i);
          }
-         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, changedPositions, ListViewItemAttributeChangeType.Check));
+         OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, changedPositions, ListViewItemAttributeChangeType.CheckChanged));
       }
 
       public string GetRowLabelAt(int aindex)

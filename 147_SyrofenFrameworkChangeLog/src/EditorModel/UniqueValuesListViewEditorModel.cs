@@ -50,7 +50,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       // With DomainElements marked for delete. We can't use the ElementMamanger.ReQuery since it does not commit the changes.
       ((UniqueValuesDataTableManager)ElementManager).ReQuery();
 
-      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, new ArrayList()));
+      OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
     }
 
     public override void ApplySortFilter()
@@ -97,8 +97,8 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       // modified row.
       ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
       OnItemsChanged(
-          new ListViewItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { aposition }),
-              ListViewItemAttributeChangeType.Checkboxes));
+          new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { aposition }),
+              ListViewItemAttributeChangeType.CheckChanged));
 
       return true;
     }
@@ -115,7 +115,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
       // DBNull and empty strings get their own localized labels, so null and blank values stay
       // distinguishable in the list.
-      if(o == DBNull.Value)
+      if(o == null || o == DBNull.Value)
       {
           return NULLSTRING;
       }
@@ -164,8 +164,8 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
         }
         ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
         OnItemsChanged(
-            new ListViewItemsChangedEventArgs(ItemChangeType.Modified, ids,
-                ListViewItemAttributeChangeType.Checkboxes));       
+            new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, ids,
+                ListViewItemAttributeChangeType.CheckChanged));       
     }
 
     #endregion
@@ -246,7 +246,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
     #region Protected Methods
 
-    protected override bool ReadOnlySupported
+    protected bool ReadOnlySupported
     {
       get { return false; }
     }

@@ -88,7 +88,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
          if (DesignMode == false)
          {
             Text = FormModel.Label;
-            buttonApplyFilter.Text = Support.TextManager.Current[buttonApplyFilter.Name];
+            buttonApplyFilter.Text = Syrofen.Support.Support.TextManager.Current[buttonApplyFilter.Name];
             labelFilterState.Text = ChangeLogFilterFormModel.GetXOfY();
          }
       }
@@ -97,7 +97,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
          if (DesignMode == false)
          {
-            Icon = (System.Drawing.Icon) Support.GraphicResourceManager.Current[@"filter"];
+            Icon = (System.Drawing.Icon) Syrofen.Support.Support.GraphicResourceManager.Current[@"filter"];
          }
       }
 
@@ -156,7 +156,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       {
          bool canApplyFilter;
 
-         using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.Hourglass, this))
+         using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, this))
          {
             // The form model and the panels must be committed first, so that the "Filter" field
             // holds the current text when it is read below.
@@ -178,8 +178,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
             {
                if (ChangeLogFilterFormModel.MessageQuestionHandler != null)
                {
-                  MessageHandlerResult messageResult = ChangeLogFilterFormModel.MessageQuestionHandler.ShowQuestion(Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
-                                                                                                                                                       Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"],
+                  MessageHandlerResult messageResult = ChangeLogFilterFormModel.MessageQuestionHandler.ShowQuestion(Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
+                                                                                                                                                       Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"],
                                                                                                                                                        true);
 
                   if (messageResult != MessageHandlerResult.Yes) return messageResult;
@@ -187,8 +187,8 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
                else if (ChangeLogFilterFormModel.MessageQuestionHandler == null && TestUnitPermission.IsTestUnitRunning() == false)
                {
                   var diagResult = MessageBoxLibrary.ShowQuestion(this,
-                                                                            Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
-                                                                            Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"]);
+                                                                            Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterQuestion"],
+                                                                            Syrofen.Support.Support.TextManager.Current["changeLogFilter_ApplyFilterTitle"]);
                   if (diagResult == DialogResult.Cancel)
                   {
                      return MessageHandlerResult.Cancel;
@@ -213,7 +213,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
 
          if (canApplyFilter)
          {
-            using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.Hourglass, this))
+            using (CursorWaitCursor cursorWaitCursor = new CursorWaitCursor(WaitCursorStyle.HourglassWaitCursor, this))
             {
                OnApplyFilterRequested(whereClause);
             }
@@ -395,7 +395,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       // List View Filter Choice
       private void listViewControlFilters_ItemsChanged(object aobject, ItemsChangedEventArgs e)
       {
-         if (e.ItemChangeType == ItemChangeType.Changed)
+         if (e.ItemChangeType == ItemChangeType.ItemsModified)
          {
             if (e.ItemIndices.Count == 1)
             {
@@ -439,7 +439,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       private void listViewControlFilters_MenuRequested(object aobject, ListViewControlMenuEventArgs e)
       {
          e.ContextMenu.MenuItems.Clear();
-         e.ContextMenu.MenuItems.Add(new MenuItem(Support.TextManager.Current["clearChangeLogFilter"], HandleClearFilter));
+         e.ContextMenu.MenuItems.Add(new MenuItem(Syrofen.Support.Support.TextManager.Current["clearChangeLogFilter"], HandleClearFilter));
       }
 
       // Context Menu

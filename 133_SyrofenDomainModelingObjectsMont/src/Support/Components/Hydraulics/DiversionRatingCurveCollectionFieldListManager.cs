@@ -96,7 +96,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
 
         public void AddElevation(double headwater)
         {
-            AddElevation(headwater, UnitConversionManager.UnitIndex.Foot);
+            AddElevation(headwater, UnitConversionManager.UnitIndex.Feet);
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Support.Components.Hydraulics
                                     new DiversionUnitizedCollectionField(Guid.NewGuid(),
                                                                          columnComponentID,
                                                                          MainDataView,
-                                                                         UnitConversionManager.UnitIndex.Foot,
+                                                                         UnitConversionManager.UnitIndex.Feet,
                                                                          this.ElevationFormatter.Name,
                                                                          this);
             // OutfallID -1 marks the headwater column, keeping it apart from real outfalls.
