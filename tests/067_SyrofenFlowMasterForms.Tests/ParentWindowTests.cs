@@ -22,11 +22,15 @@ namespace Syrofen.FlowMaster.Forms.Tests
     public class ParentWindowTests : IDisposable
     {
         private readonly string fileName = Path.Combine(Path.GetTempPath(), "fm067-" + Guid.NewGuid().ToString("N") + ".fm8");
+        private readonly string userData = Path.Combine(Path.GetTempPath(), "fm067-userdata-" + Guid.NewGuid().ToString("N"));
         private FlowMasterParentForm form;
         private FlowMasterParentForm reopened;
 
         public ParentWindowTests()
         {
+            // The user options and window settings the program keeps under the local application
+            // data folder are this test's own, not those other runs on the machine wrote.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             TestUnitPermission.Assert();
             // As the program's configuration (065's App.config) sets it.
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
@@ -45,6 +49,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
             TestUnitPermission.RevertAssert();
             if (File.Exists(fileName))
                 File.Delete(fileName);
+            if (Directory.Exists(userData))
+                Directory.Delete(userData, true);
         }
 
         /// <summary>The window as FlowMasterStarter.Main builds and starts it.</summary>

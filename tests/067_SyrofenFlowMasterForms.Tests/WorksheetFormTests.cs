@@ -31,9 +31,12 @@ namespace Syrofen.FlowMaster.Forms.Tests
     public class WorksheetFormTests : IDisposable
     {
         private readonly FlowMasterParentForm parent;
+        private readonly string userData = Path.Combine(Path.GetTempPath(), "fm067-userdata-" + Guid.NewGuid().ToString("N"));
 
         public WorksheetFormTests()
         {
+            // The program's user options and window settings are this test's own (see ParentWindowTests).
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             TestUnitPermission.Assert();
             IApplicationModel application = new FlowMasterApplicationModel(new object[0]);
             parent = new FlowMasterParentForm(new FlowMasterParentFormModel(application));
@@ -54,6 +57,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
             }
             parent.Dispose();
             TestUnitPermission.RevertAssert();
+            if (Directory.Exists(userData))
+                Directory.Delete(userData, true);
         }
 
         [Fact]
