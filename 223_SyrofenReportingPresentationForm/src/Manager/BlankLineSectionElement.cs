@@ -73,7 +73,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         public override SectionType SectionType
         {
-            get { return SectionType.BLANK_LINE_SECTION; }
+            get { return SectionType.BlankLine; }
         }
 
         public int nBlankLines

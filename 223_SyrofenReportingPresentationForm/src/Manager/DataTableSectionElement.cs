@@ -171,7 +171,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         public override SectionType SectionType
         {
-            get { return SectionType.DATA_TABLE_SECTION; }
+            get { return SectionType.DataTable; }
         }
 
         public int GraphType
@@ -217,13 +217,13 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             FieldCollection localFieldCollection = new FieldCollection();
             // Type, element ID and field-name fields appear only under a domain data section.
             // Other parents show only the name and path.
-            if (this.Parent.SectionType == SectionType.DOMAIN_DATA_SECTION)
+            if (this.Parent.SectionType == SectionType.Scenario)
             {
                 localFieldCollection.Add(NewField("GraphType", "GraphTypeNotes", typeof(int), 0));
             }
             localFieldCollection.Add(this.NewField("GraphName", "GraphNameNotes", typeof(string), string.Empty));
             localFieldCollection.Add(this.NewField("Path", "GraphPathNotes", typeof(string), string.Empty));
-            if (this.Parent.SectionType == SectionType.DOMAIN_DATA_SECTION)
+            if (this.Parent.SectionType == SectionType.Scenario)
             {
                 localFieldCollection.Add(this.NewField("ElementID", "ElementIDNotes", typeof(int), 0));
                 localFieldCollection.Add(this.NewField("FieldNames", "FieldNamesNotes", typeof(string), string.Empty));
@@ -253,7 +253,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         protected override string GetSectionName()
         {
             string label = string.Empty;
-            if (this.Parent.SectionType == SectionType.DOMAIN_DATA_SECTION)
+            if (this.Parent.SectionType == SectionType.Scenario)
             {
                 if (this.GraphType == 0)
                 {

@@ -160,7 +160,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         public override SectionType SectionType
         {
-            get { return SectionType.FLEXTABLE_SECTION; }
+            get { return SectionType.FlexTable; }
         }
 
         public string Label

@@ -203,7 +203,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
       public override SectionType SectionType
       {
-         get { return SectionType.GraphSection; }
+         get { return SectionType.Graph; }
       }
       public int GraphType { get; set; }
       public string Name { get; set; }
@@ -229,7 +229,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
          // GraphType, ElementID and the field names are only editable when the parent is a custom
          // report. Other parents only get the custom-graph fields.
-         if (this.Parent.SectionType == SectionType.CustomReport)
+         if (this.Parent.SectionType == SectionType.Report)
          {
             fields.Add(NewField("GraphType", "GraphType" + strNotes, typeof(int), CustomGraph));
          }
@@ -237,7 +237,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
          fields.Add(NewField("Name", "Name" + strNotes, typeof(string), string.Empty));
          fields.Add(NewField("Path", "GraphPath" + strNotes, typeof(string), string.Empty));
 
-         if (this.Parent.SectionType == SectionType.CustomReport)
+         if (this.Parent.SectionType == SectionType.Report)
          {
             fields.Add(NewField("ElementID", "ElementID" + strNotes, typeof(int), 0));
             fields.Add(NewField("FieldNames", "FieldNames" + strNotes, typeof(string), string.Empty));
@@ -276,7 +276,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
       {
          string strName = string.Empty;
 
-         if (this.Parent.SectionType == SectionType.CustomReport)
+         if (this.Parent.SectionType == SectionType.Report)
          {
             if (GraphType == CustomGraph)
             {

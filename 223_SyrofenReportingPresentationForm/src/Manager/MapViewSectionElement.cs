@@ -138,7 +138,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
       public override SectionType SectionType
       {
-         get { return SectionType.MapViewSection; }
+         get { return SectionType.MapView; }
       }
       public string Name { get; set; }
       public string Path { get; set; }

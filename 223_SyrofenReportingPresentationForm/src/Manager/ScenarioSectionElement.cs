@@ -104,76 +104,76 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                         // A flextable inherits this group's SelectionSetID. The cast assumes the
                         // library returns a FlexTableSectionElement for this section type.
                         case "flextable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.FlexTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.FlexTable, this, DomainProject);
                             ((FlexTableSectionElement)readSection).SelectionSetID = this.SelectionSetID;
                             break;
                         case "sectiontitle":
                             readSection = ReportSectionLibrary.NewSectionElement(SectionType.SectionTitle, this, DomainProject);
                             break;
                         case "pagebreak":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PageBreakSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PageBreak, this, DomainProject);
                             break;
                         case "blankline":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.BlankLineSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.BlankLine, this, DomainProject);
                             break;
                         case "graph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.GraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.Graph, this, DomainProject);
                             break;
                         case "datatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.DataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.DataTable, this, DomainProject);
                             break;
                         case "elementgraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementGraph, this, DomainProject);
                             break;
                         case "elementdatatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementDataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementDataTable, this, DomainProject);
                             break;
                         case "mapview":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.MapViewSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.MapView, this, DomainProject);
                             break;
                         case "scenariosummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ScenarioSummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ScenarioSummary, this, DomainProject);
                             break;
                         case "pressurepipeinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PressurePipeInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PressurePipeInventory, this, DomainProject);
                             break;
 
                         case "conduitinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ConduitInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ConduitInventory, this, DomainProject);
                             break;
                         case "lateralinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.LateralInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.LateralInventory, this, DomainProject);
                             break;
 
                         case "networkinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.NetworkInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.NetworkInventory, this, DomainProject);
                             break;
                         case "transientnetworkinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TransientNetworkInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TransientNetworkInventory, this, DomainProject);
                             break;
                         case "waterqualitysummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.WaterQualitySummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.WaterQualitySummary, this, DomainProject);
                             break;
                         case "hydraulicsummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.HydraulicSummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.HydraulicSummary, this, DomainProject);
                             break;
                         case "trvtimehistorygraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVTimeHistoryGraph, this, DomainProject);
                             break;
                         case "trvtimehistorytable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVTimeHistoryTable, this, DomainProject);
                             break;
                         case "trvextendednodedatagraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvExtendedNodeDataGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVExtendedNodeDataGraph, this, DomainProject);
                             break;
                         case "trvextendednodedatatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvExtendedNodeDataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVExtendedNodeDataTable, this, DomainProject);
                             break;
                         case "trvprofile":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvProfileSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVProfile, this, DomainProject);
                             break;
                         case "trvprofiletable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvProfileTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVProfileTable, this, DomainProject);
                             break;
                         // An elementdetails child is recognised but creates no section, so it is
                         // dropped on load, as is any unrecognised tag. Neither is written back by
@@ -228,7 +228,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                     switch (xmlRstream.Name)
                     {
                         case "flextable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.FlexTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.FlexTable, this, DomainProject);
                             ((FlexTableSectionElement)readSection).SelectionSetID = this.SelectionSetID;
 
                             break;
@@ -236,69 +236,69 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                             readSection = ReportSectionLibrary.NewSectionElement(SectionType.SectionTitle, this, DomainProject);
                             break;
                         case "pagebreak":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PageBreakSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PageBreak, this, DomainProject);
                             break;
                         case "blankline":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.BlankLineSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.BlankLine, this, DomainProject);
                             break;
                         case "graph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.GraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.Graph, this, DomainProject);
                             break;
                         case "datatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.DataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.DataTable, this, DomainProject);
                             break;
                         case "elementgraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementGraph, this, DomainProject);
                             break;
                         case "elementdatatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementDataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ElementDataTable, this, DomainProject);
                             break;
                         case "mapview":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.MapViewSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.MapView, this, DomainProject);
                             break;
                         case "scenariosummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ScenarioSummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ScenarioSummary, this, DomainProject);
                             break;
                         case "pressurepipeinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PressurePipeInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.PressurePipeInventory, this, DomainProject);
                             break;
 
                         case "conduitinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ConduitInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.ConduitInventory, this, DomainProject);
                             break;
                         case "lateralinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.LateralInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.LateralInventory, this, DomainProject);
                             break;
 
                         case "networkinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.NetworkInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.NetworkInventory, this, DomainProject);
                             break;
                         case "transientnetworkinventory":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TransientNetworkInventorySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TransientNetworkInventory, this, DomainProject);
                             break;
                         case "waterqualitysummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.WaterQualitySummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.WaterQualitySummary, this, DomainProject);
                             break;
                         case "hydraulicsummary":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.HydraulicSummarySection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.HydraulicSummary, this, DomainProject);
                             break;
                         case "trvtimehistorygraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVTimeHistoryGraph, this, DomainProject);
                             break;
                         case "trvtimehistorytable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVTimeHistoryTable, this, DomainProject);
                             break;
                         case "trvextendednodedatatable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvExtendedNodeDataTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVExtendedNodeDataTable, this, DomainProject);
                             break;
                         case "trvextendednodedatagraph":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvExtendedNodeDataGraphSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVExtendedNodeDataGraph, this, DomainProject);
                             break;
                         case "trvprofile":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvProfileSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVProfile, this, DomainProject);
                             break;
                         case "trvprofiletable":
-                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TrvProfileTableSection, this, DomainProject);
+                            readSection = ReportSectionLibrary.NewSectionElement(SectionType.TRVProfileTable, this, DomainProject);
                             break;
                         case "elementdetails":
                             break;

@@ -39,7 +39,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         }
         public override SectionType SectionType
         {
-            get { return SectionType.ScenarioSummarySection; }
+            get { return SectionType.ScenarioSummary; }
         }
 
         protected override FieldCollection InitializeAttributes()

@@ -187,7 +187,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         /// </summary>
         public override SectionType SectionType
         {
-            get { return SectionType.TRVExtendedNodeSectionGraph; }
+            get { return SectionType.TRVExtendedNodeDataGraph; }
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         {
             get
             {
-                return SectionType.TRVExtendedNodeTable;
+                return SectionType.TRVExtendedNodeDataTable;
             }
         }
 

@@ -134,7 +134,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
         /// </summary>
         public override SectionType SectionType
         {
-            get { return SectionType.ReportSectionProfile; }
+            get { return SectionType.TRVProfile; }
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
 
         public override SectionType SectionType
         {
-            get { return SectionType.TransientNetworkInventorySection; }
+            get { return SectionType.TransientNetworkInventory; }
         }
 
         protected override FieldCollection InitializeAttributes()
