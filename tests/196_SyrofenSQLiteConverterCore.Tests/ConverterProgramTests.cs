@@ -76,9 +76,10 @@ namespace Syrofen.SQLiteConverter.Core.Tests
             string target = Path.Combine(folder, "Worksheets.sqlite");
             string log = Path.Combine(folder, "convert.log");
 
-            // In the program's folder, as the framework starts it: the FlowMaster converter
-            // copies its prototype store from there.
-            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:FlowMaster", "/s:true", "/t:" + target, "/l:" + log, source));
+            // In the program's folder, as the framework starts it (its /p: is the product's
+            // HmiProductBeta name, Vegas for FlowMaster): the FlowMaster converter copies its
+            // prototype store from there.
+            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:Vegas", "/s:true", "/t:" + target, "/l:" + log, source));
 
             string line = Assert.Single(File.ReadAllLines(log));
             Assert.Contains("," + NotificationLevel.Information + ",hsc_info_TimeElapsed,", line);
@@ -121,7 +122,7 @@ namespace Syrofen.SQLiteConverter.Core.Tests
         [Fact]
         public void WithoutSourceTheFilePickerOpensAndCancellingShowsTheUsage()
         {
-            List<string> shown = ConverterProgram.RunShowing("/p:StormCAD");
+            List<string> shown = ConverterProgram.RunShowing("/p:Melrevik");
 
             Assert.Equal(2, shown.Count);
             Assert.Equal("Databases to convert", shown[0]);

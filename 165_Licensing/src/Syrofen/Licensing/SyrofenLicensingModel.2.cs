@@ -28,12 +28,13 @@ namespace Syrofen.Licensing
         }
 
         /// <summary>
-        /// The product id that an application name stands for, such as "StormCAD". A name that is
-        /// no product throws ArgumentException.
+        /// The product id that an application name stands for, such as "StormCAD" (Bentley_StormCAD):
+        /// the id of that name, else the Bentley_ id of that product. A name that is no product throws
+        /// ArgumentException.
         /// </summary>
         protected ProductId get_ProductIdForApp(string appName)
         {
-            return (ProductId)Enum.Parse(typeof(ProductId), appName);
+            return (ProductId)Enum.Parse(typeof(ProductId), Enum.IsDefined(typeof(ProductId), appName) ? appName : "Bentley_" + appName);
         }
     }
 }
