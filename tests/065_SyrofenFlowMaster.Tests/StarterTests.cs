@@ -19,6 +19,10 @@ namespace Syrofen.FlowMaster.Tests
         {
             string directory = System.IO.Path.GetDirectoryName(new Uri(typeof(StarterTests).Assembly.CodeBase).LocalPath);
             string exe = System.IO.Path.Combine(directory, "Syrofen.FlowMaster.exe");
+            // The program's user options and window settings are this test's own, not those other
+            // runs on the machine wrote under the local application data folder.
+            string userData = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fm065-userdata-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = directory;
             setup.ConfigurationFile = exe + ".config";
@@ -38,6 +42,8 @@ namespace Syrofen.FlowMaster.Tests
             finally
             {
                 AppDomain.Unload(program);
+                if (System.IO.Directory.Exists(userData))
+                    System.IO.Directory.Delete(userData, true);
             }
         }
 

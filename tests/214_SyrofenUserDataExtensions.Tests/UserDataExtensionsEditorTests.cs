@@ -78,6 +78,10 @@ namespace Syrofen.UserDataExtensions.Tests
         {
             string fileName = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N") + ".sqlite");
             string xmlFile = Path.ChangeExtension(fileName, ".udx.xml");
+            // The editor's user options and window settings are this test's own, not those other
+            // runs on the machine wrote under the local application data folder.
+            string userData = Path.ChangeExtension(fileName, ".userdata");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             GenericDataSource source = NewModel(fileName);
             try
             {
@@ -167,6 +171,8 @@ namespace Syrofen.UserDataExtensions.Tests
                 source.Close();
                 File.Delete(fileName);
                 File.Delete(xmlFile);
+                if (Directory.Exists(userData))
+                    Directory.Delete(userData, true);
             }
         }
 
