@@ -75,16 +75,16 @@ namespace Syrofen.Calculations.HHSolver
         Array.Resize(ref Engine.Current.HYGpointer, Engine.Current.HYGpointer[0].nArrayElements + 1 + 1);
 
         Engine.Current.ppk.StormNumber = 1;
-        Engine.Current.CurrentCalculationType = CalculationType.Init;
+        Engine.Current.CurrentCalculationType = CalculationType.Network;
 
         // Runs each stage from Init up to and including Precipitation, and stops early on a fatal
         // error or once NoCalculation is reached.
-        while (Engine.Current.CurrentCalculationType != CalculationType.NoCalculation &&
-               (int)Engine.Current.CurrentCalculationType <= (int)CalculationType.Precipitation && !Engine.Current.FatalError)
+        while (Engine.Current.CurrentCalculationType != CalculationType.Unassigned &&
+               (int)Engine.Current.CurrentCalculationType <= (int)CalculationType.Other && !Engine.Current.FatalError)
         {
           Engine.Current.IsDataOK = true;
 
-          Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ConfiguringEngine"), true, (int)Engine.Current.CurrentCalculationType, (int)CalculationType.Precipitation);
+          Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ConfiguringEngine"), true, (int)Engine.Current.CurrentCalculationType, (int)CalculationType.Other);
 
           if (PerformCalculation(Engine.Current.CalcFlag))
           {
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.HHSolver
 
         // Goes back to Init because the network routing below reads the Init queue; its first
         // header is the one passed to the network calculator.
-        Engine.Current.CurrentCalculationType = CalculationType.Init;
+        Engine.Current.CurrentCalculationType = CalculationType.Network;
 
         if (Engine.Current.ComputeNetwork && Engine.Current.Network.nLinks > 0 && Engine.Current.IsDataOK)
         {
@@ -175,9 +175,9 @@ namespace Syrofen.Calculations.HHSolver
             }
             finally
             {
-              // The IconicModeling form is left loaded after routing; any other form type is
+              // The network form (FRMCOMPUTE) is left loaded after routing; any other form type is
               // removed.
-              if (Engine.Current.CurrentHeader.FormType != DataType.IconicModeling)
+              if (Engine.Current.CurrentHeader.FormType != DataType.FRMCOMPUTE)
                 Engine.Current.RemoveLoadedForm();
             }
           }
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.HHSolver
     /// </summary>
     bool CalculateElement(IDataHeader header, int FormNumber, int nHeaders, out SpecialCalcType SpecialCalc, CalcDataType InputData)
     {
-      Engine.Current.SetLoadedForm(UnitSystem.US, header);
+      Engine.Current.SetLoadedForm(1, header);
       // The status display refreshes only on every fifth form; see ShouldRefreshStatus.
       Engine.Current.UpdateStatus(ShouldRefreshStatus(FormNumber), FormNumber + 1, nHeaders);
 
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.HHSolver
 
           switch (t2)
           {
-            case CalculationType.PondLink:
+            case CalculationType.Outlet:
               if (Engine.Current.CalcFlag.nOutlet > 0)
               {
                 SpecialCalc = SpecialCalcType.Outlet;
@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.ChannelLink:
+            case CalculationType.Channel:
               if (Engine.Current.CalcFlag.nChannel > 0)
               {
                 // The channel form is cloned from CurrentHeader, which SetLoadedForm is expected
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.ReservoirRouting:
+            case CalculationType.Volume:
               if (Engine.Current.CalcFlag.nVolume > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.TimeOfConcentration:
+            case CalculationType.Tc:
               if (Engine.Current.CalcFlag.nTc > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.CurveNumber:
+            case CalculationType.CN:
               if (Engine.Current.CalcFlag.nCN > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.CoefficientC:
+            case CalculationType.C:
               if (Engine.Current.CalcFlag.nC > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -315,9 +315,9 @@ namespace Syrofen.Calculations.HHSolver
                 t1 = header.FormType;
                 switch (t1)
                 {
-                  case DataType.IconRationalHydrograph:
-                  case DataType.IconSCSUnitHydrograph:
-                  case DataType.IconRationalHydrographConnection:
+                  case DataType.FRMRATNETMOD:
+                  case DataType.FRMHYDSCS0:
+                  case DataType.FRMRATNETMODSS:
                     SpecialCalc = SpecialCalcType.RationalMethods;
 
                     break;
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.BMP: //  Calculate BMPs
+            case CalculationType.LID: //  Calculate BMPs
 
               if (Engine.Current.ComputeNetwork)
               {
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.HHSolver
 
             switch (t2)
             {
-              case CalculationType.Routing:
+              case CalculationType.Route:
                 if (Engine.Current.CalcFlag.nRoute > 0)
                 {
                   switch (t1)
@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.HHSolver
 
                 break;
 
-              case CalculationType.Precipitation:
+              case CalculationType.Other:
                 if (Engine.Current.CalcFlag.nOther > 0)
                 {
                   switch (t1)
@@ -394,10 +394,10 @@ namespace Syrofen.Calculations.HHSolver
 
                       break;
 
-                    case DataType.IconChartTR55:             // TR55 computational charts
+                    case DataType.FRMHYDTR55:             // TR55 tabular hydrograph
                     case DataType.IconTR55UserUnitHydrograph:// TR55 user unit hydrograph
-                    case DataType.IconTR55BUserUnitControl:  // TR55 user unit hydrograph
-                    case DataType.IconTR55BGraph:            // graphical time distributions
+                    case DataType.FRMTR55POND:  // TR55 graphical pond storage
+                    case DataType.FRMTR55PEAK:            // TR55 graphical peak
                       SpecialCalc = SpecialCalcType.TR55;
 
                       break;
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.HHSolver
           {
             t2 = Engine.Current.CurrentCalculationType;
 
-            if (t2 == CalculationType.Init) // Initialization calculations
+            if (t2 == CalculationType.Network) // Initialization calculations
             {
               if (Engine.Current.CalcFlag.nNetwork > 0)
               {
@@ -494,15 +494,15 @@ namespace Syrofen.Calculations.HHSolver
 
       switch (Engine.Current.CurrentCalculationType)
       {
-        case CalculationType.Init:
+        case CalculationType.Network:
           {
-            if (fType == DataType.IconicModeling)
+            if (fType == DataType.FRMCOMPUTE)
             {
               result = true;
             }
             break;
           }
-        case CalculationType.ChannelLink:
+        case CalculationType.Channel:
           {
             switch (fType)
             {
@@ -520,16 +520,16 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.ReservoirRouting:
+        case CalculationType.Volume:
           {
             switch (fType)
             {
-              case DataType.IconPondZone1:
-              case DataType.IconPondZone2:
-              case DataType.IconPondZone3:
-              case DataType.IconPondZone4:
-              case DataType.IconWeirZone3:
-              case DataType.IconStageStorage:
+              case DataType.FRMVOLAREA:
+              case DataType.FRMVOLCNT:
+              case DataType.FRMVOLTBL:
+              case DataType.FRMVOLPIPE:
+              case DataType.FRMVOLTRAPZ:
+              case DataType.FRMVOLCHAMBER:
                 {
                   result = true;
                   break;
@@ -537,13 +537,13 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.PondLink:
+        case CalculationType.Outlet:
           {
             switch (fType)
             {
-              case DataType.IconCulvert:
-              case DataType.IconOutletStructure:
-              case DataType.IconCompositeOutlet:
+              case DataType.FRMCULVERT:
+              case DataType.FRMBATCHOTS:
+              case DataType.FRMOUTLETS:
                 {
                   result = true;
                   break;
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.TimeOfConcentration:
+        case CalculationType.Tc:
           {
             if (fType == DataType.IconSheetAndShallowType)
             {
@@ -559,7 +559,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.CurveNumber:
+        case CalculationType.CN:
           {
             if (fType == DataType.IconCurveNumber)
             {
@@ -567,7 +567,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.CoefficientC:
+        case CalculationType.C:
           {
             if (fType == DataType.IconRunoffCoefficient)
             {
@@ -575,7 +575,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.BMP:
+        case CalculationType.LID:
           {
             if (fType == DataType.IconLID)
             {
@@ -587,16 +587,16 @@ namespace Syrofen.Calculations.HHSolver
           {
             switch (fType)
             {
-              case DataType.IconSCSUnitHydrograph:
-              case DataType.IconRationalHydrograph:
-              case DataType.IconUnitHydrograph:
-              case DataType.IconNormalizedGraph:
-              case DataType.IconRationalHydrographConnection:
-              case DataType.IconOverlandFlow:
-              case DataType.IconOverlandFlowTotal:
-              case DataType.IconLagCombine:
-              case DataType.IconAreaReduction:
-              case DataType.IconImportInflow:
+              case DataType.FRMHYDSCS0:
+              case DataType.FRMRATNETMOD:
+              case DataType.FRMHYDSBH0:
+              case DataType.FRMHYDRTK:
+              case DataType.FRMRATNETMODSS:
+              case DataType.FRMHYDTIMEAREA:
+              case DataType.FRMHYDILSAX:
+              case DataType.FRMRATNETQQP:
+              case DataType.FRMHYDEPA:
+              case DataType.FRMHYDQUE:
                 {
                   result = true;
                   break;
@@ -604,7 +604,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.Routing:
+        case CalculationType.Route:
           {
             switch (fType)
             {
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.Precipitation:
+        case CalculationType.Other:
           {
             switch (fType)
             {
@@ -636,10 +636,10 @@ namespace Syrofen.Calculations.HHSolver
               case DataType.IconTable:
               case DataType.IconReadHydrograph:
 
-              case DataType.IconChartTR55:
+              case DataType.FRMHYDTR55:
               case DataType.IconDevelopmentType:
-              case DataType.IconTR55BUserUnitControl:
-              case DataType.IconTR55BGraph:
+              case DataType.FRMTR55POND:
+              case DataType.FRMTR55PEAK:
 
               case DataType.IconRationalMethod:
               case DataType.IconModifiedRationalMethod:
@@ -707,32 +707,32 @@ namespace Syrofen.Calculations.HHSolver
 
       switch (Engine.Current.CurrentCalculationType)
       {
-        case CalculationType.PondLink:
+        case CalculationType.Outlet:
           result = (CalcFlag.nOutlet > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.ChannelLink:
+        case CalculationType.Channel:
           result = (CalcFlag.nChannel > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.ReservoirRouting:
+        case CalculationType.Volume:
           result = (CalcFlag.nVolume > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.TimeOfConcentration:
+        case CalculationType.Tc:
           result = (CalcFlag.nTc > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.CurveNumber:
+        case CalculationType.CN:
           result = (CalcFlag.nCN > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.CoefficientC:
+        case CalculationType.C:
           result = (CalcFlag.nC > 0) && IsFirstStormEvent;
 
           break;
@@ -755,7 +755,7 @@ namespace Syrofen.Calculations.HHSolver
         {
           switch (Engine.Current.CurrentCalculationType)
           {
-            case CalculationType.Precipitation:
+            case CalculationType.Other:
               result = true;
 
               break;

@@ -6,6 +6,6 @@ namespace Syrofen.Calculations.HHSolver
     public enum OrificeOrientationType
     {
         ParallelToWaterSurface,
-        PerpendicularToWaterSurface,
+        PerpendicularToWaterSurface
     }
 }

@@ -21,6 +21,13 @@ namespace Syrofen.Calculations.HHSolver.Domain
         TW,
         POS,
         NEG,
-        TOT
+        TOT,
+        // Kinds the H&H solver (085) uses that no member above is.
+        DiversionNode = 8, Combined = 9, PeakInSeries = 10,
+        Storage = 11, S_SUMMARY = 12, OptionalMajor = 13, PlusNetSumOut = 14,
+        MulOut = 15, GridExpression = 16, DiversionIn = 17,
+        DiversionOut = 18, OriginalCalcIn = 19,
+        Both = 20, Virtual = 21, TOTAL_OUTFLOW_NEG2_ST = 22,
+        TOTAL_OUTFLOW_POS_ST2 = 23
     }
 }

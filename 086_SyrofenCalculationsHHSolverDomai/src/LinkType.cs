@@ -10,6 +10,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         PONDrt,
         NegativeFlow,
         DIVERT,
-        NONE
+        NONE,
+        // Kinds the H&H solver (085) uses that no member above is.
+        Orifices = 6, Conduit = 7,
+        Weir = 8, Culvert = 9, LateralInflow = 10
     }
 }

@@ -9,6 +9,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         OUT,
         INF,
         NONE,
-        Reverse
+        Reverse,
+        // Directions the H&H solver (085) uses that no member above is.
+        OriginalCalcIn = 5, Both = 6
     }
 }

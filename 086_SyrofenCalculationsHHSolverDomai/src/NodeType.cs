@@ -11,6 +11,9 @@ namespace Syrofen.Calculations.HHSolver.Domain
         POND,
         E_Q,
         E_T,
-        NONE
+        NONE,
+        // Kinds the H&H solver (085) uses that no member above is.
+        SinkNode = 7, TailWaterAbutment = 8, TailWaterConstant = 9,
+        Mult = 10, Divert = 11, Outfall = 12, OpenChannel = 13, Compute = 14
     }
 }

@@ -57,7 +57,7 @@ namespace Syrofen.Water.DataExchange.Controls
          IField actionType = supportManagers.SupportElementField("ControlActionType");
          // Only composite actions can hold children, so only their rows can form edges in the
          // cycle search.
-         filterFields.Add(new FilterContext(actionType, ComparisonOperator.EqualTo, (int) ControlActionType.Composite));
+         filterFields.Add(new FilterContext(actionType, ComparisonOperator.EqualTo, (int) ControlActionTypeEnum.CompositeActionType));
 
          using (IHmIDDelayedCollection compositeActions = supportManagers.SelectElementIDs(sortFields, filterFields))
          {
@@ -163,17 +163,17 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (comparisonOperator)
          {
-            case (int) LogicalOperator.EqualTo:
+            case (int) CompareOperatorEnum.EqualsType:
                return "=";
-            case (int) LogicalOperator.GreaterThan:
+            case (int) CompareOperatorEnum.GreaterThanType:
                return ">";
-            case (int) LogicalOperator.GreaterThanOrEqualTo:
+            case (int) CompareOperatorEnum.GreaterThanEqualType:
                return ">=";
-            case (int) LogicalOperator.LessThan:
+            case (int) CompareOperatorEnum.LessThanType:
                return "<";
-            case (int) LogicalOperator.LessThanOrEqualTo:
+            case (int) CompareOperatorEnum.LessThanEqualType:
                return "<=";
-            case (int) LogicalOperator.NotEqualTo:
+            case (int) CompareOperatorEnum.NotEqualType:
                return "<>";
             default:
                // Any value outside the six known operators is rejected rather than written as an
@@ -195,7 +195,7 @@ namespace Syrofen.Water.DataExchange.Controls
          // All control support element types go to the same logical controls section; the sub type
          // is ignored.
          if (type == SupportElementType.IdahoControlActionElementManager ||
-            type == SupportElementType.ControlCondition || type == SupportElementType.ControlSets)
+            type == SupportElementType.IdahoControlConditionElementManager || type == SupportElementType.IdahoLogicalControlSetElementManager)
          {
             return StandardSectionName.LogicalControls;
          }
@@ -320,7 +320,7 @@ namespace Syrofen.Water.DataExchange.Controls
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.BaseNodeElementManager;
+               return DomainElementType.BaseIdahoNodeElementManager;
 
             case "JUNCTION":
                return DomainElementType.IdahoJunctionElementManager;
@@ -336,7 +336,7 @@ namespace Syrofen.Water.DataExchange.Controls
                return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
-               return DomainElementType.PumpElementManager;
+               return DomainElementType.BasePump;
 
             case "VALVE":
                return DomainElementType.BaseValveElementManager;
@@ -350,14 +350,14 @@ namespace Syrofen.Water.DataExchange.Controls
       }
 
       /// <summary>
-      /// Same mapping as for actions, except PUMP resolves to PumpBase here, not Pump.
+      /// Same mapping as for actions: PUMP resolves to the base pump type of the water model.
       /// </summary>
       internal static DomainElementType GetConditionDomainElementType(string upperTypeName)
       {
          switch (upperTypeName)
          {
             case "NODE":
-               return DomainElementType.BaseNodeElementManager;
+               return DomainElementType.BaseIdahoNodeElementManager;
 
             case "JUNCTION":
                return DomainElementType.IdahoJunctionElementManager;
@@ -373,7 +373,7 @@ namespace Syrofen.Water.DataExchange.Controls
                return DomainElementType.IdahoPipeElementManager;
 
             case "PUMP":
-               return DomainElementType.PumpBase;
+               return DomainElementType.BasePump;
 
             case "VALVE":
                return DomainElementType.BaseValveElementManager;
@@ -407,14 +407,14 @@ namespace Syrofen.Water.DataExchange.Controls
             case DomainElementType.PumpStationElementManager:
                return "PUMP";
 
-            case DomainElementType.PrvValve:
-            case DomainElementType.PsvValve:
-            case DomainElementType.PbvValve:
-            case DomainElementType.FcvValve:
-            case DomainElementType.TcvValve:
+            case DomainElementType.PRVElementManager:
+            case DomainElementType.PSVElementManager:
+            case DomainElementType.PBVElementManager:
+            case DomainElementType.FCVElementManager:
+            case DomainElementType.TCVElementManager:
                return "VALVE";
 
-            case DomainElementType.CircularTank:
+            case DomainElementType.IdahoTankElementManager:
             case DomainElementType.NonCircularTank:
             case DomainElementType.VariableAreaTank:
                return "TANK";
@@ -422,7 +422,7 @@ namespace Syrofen.Water.DataExchange.Controls
             case DomainElementType.IdahoReservoirElementManager:
                return "RESERVOIR";
 
-            case DomainElementType.BaseNodeElementManager:
+            case DomainElementType.BaseIdahoNodeElementManager:
                return "NODE";
 
             default:
@@ -440,28 +440,28 @@ namespace Syrofen.Water.DataExchange.Controls
             case (int)DomainElementType.IdahoJunctionElementManager:
             case (int)DomainElementType.IdahoReservoirElementManager:
                // Hydrant, junction and reservoir conditions all report the Node condition type.
-               return ControlConditionElementTypeEnum.Node; // WHY node here...I don't know...but not going to mess with it
-            case (int)DomainElementType.PumpBase:
+               return ControlConditionElementTypeEnum.ControlConditionNodeType; // WHY node here...I don't know...but not going to mess with it
+            case (int)DomainElementType.StandardPumpElementManager:
             case (int)DomainElementType.PumpStationElementManager:
-               return ControlConditionElementTypeEnum.Pump;
-            case (int)DomainElementType.PrvValve:
-            case (int)DomainElementType.PsvValve:
-            case (int)DomainElementType.PbvValve:
-               return ControlConditionElementTypeEnum.Valve;
+               return ControlConditionElementTypeEnum.ControlConditionPumpType;
+            case (int)DomainElementType.PRVElementManager:
+            case (int)DomainElementType.PSVElementManager:
+            case (int)DomainElementType.PBVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionPressureValveType;
             case (int)DomainElementType.ControlCondition:
-               return ControlConditionElementTypeEnum.Control;
-            case (int)DomainElementType.FcvValve:
-               return ControlConditionElementTypeEnum.FCV;
+               return ControlConditionElementTypeEnum.ControlConditionControlType;
+            case (int)DomainElementType.FCVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionFCVType;
             case (int)DomainElementType.NonCircularTank:
-               return ControlConditionElementTypeEnum.NonCircularTank;
+               return ControlConditionElementTypeEnum.ControlConditionNonCircularTankType;
             case (int)DomainElementType.IdahoPipeElementManager:
-               return ControlConditionElementTypeEnum.Pipe;
-            case (int)DomainElementType.CircularTank:
-               return ControlConditionElementTypeEnum.Tank;
+               return ControlConditionElementTypeEnum.ControlConditionPipeType;
+            case (int)DomainElementType.IdahoTankElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionTankType;
             case (int)DomainElementType.VariableAreaTank:
-               return ControlConditionElementTypeEnum.VariableAreaTank;
-            case (int)DomainElementType.TcvValve:
-               return ControlConditionElementTypeEnum.TCV;
+               return ControlConditionElementTypeEnum.ControlConditionVariableAreaTankType;
+            case (int)DomainElementType.TCVElementManager:
+               return ControlConditionElementTypeEnum.ControlConditionTCVType;
 
             default:
                throw new InvalidOperationException("Unhandled case requesting domainElementType for control condition.");
@@ -477,21 +477,21 @@ namespace Syrofen.Water.DataExchange.Controls
       {
          switch (elementTypeID)
          {
-            case (int)DomainElementType.PumpBase:
+            case (int)DomainElementType.StandardPumpElementManager:
             case (int)DomainElementType.PumpStationElementManager:
-               return ElementTypeEnum.Pump;
-            case (int)DomainElementType.PrvValve:
-            case (int)DomainElementType.PsvValve:
-            case (int)DomainElementType.PbvValve:
-               return ElementTypeEnum.Valve;
+               return ElementTypeEnum.ControlActionPumpType;
+            case (int)DomainElementType.PRVElementManager:
+            case (int)DomainElementType.PSVElementManager:
+            case (int)DomainElementType.PBVElementManager:
+               return ElementTypeEnum.ControlActionPressureValveType;
             case (int)DomainElementType.ControlAction:
-               return ElementTypeEnum.Control;
-            case (int)DomainElementType.FcvValve:
-               return ElementTypeEnum.FCV;
-            case (int)DomainElementType.TcvValve:
-               return ElementTypeEnum.TCV;
+               return ElementTypeEnum.ControlActionControlType;
+            case (int)DomainElementType.FCVElementManager:
+               return ElementTypeEnum.ControlActionFCVType;
+            case (int)DomainElementType.TCVElementManager:
+               return ElementTypeEnum.ControlActionTCVType;
             case (int)DomainElementType.IdahoPipeElementManager:
-               return ElementTypeEnum.Pipe;
+               return ElementTypeEnum.ControlActionPipeType;
 
             default:
                throw new InvalidOperationException("Unhandled case requesting domainElementType for control action.");

@@ -415,7 +415,7 @@ namespace Syrofen.Reporting
             {
                 if (m_sectionTitle == string.Empty)
                 {
-                    NumericFormatter timeFormatter = DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElapsedTime)];
+                    NumericFormatter timeFormatter = DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
                     NumericConversionHandler timeConversionHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Seconds), timeFormatter);
                     string timeString = timeConversionHandler.ViewStringFromStorageDouble(Convert.ToDouble(TimeInSeconds)) + " " + timeFormatter.DisplayUnitLabel;
 

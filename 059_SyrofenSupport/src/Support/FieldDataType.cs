@@ -54,7 +54,9 @@ namespace Syrofen.Support.Support
       // An enumerated list shown through its labels, a type of its own that the change log's sort (147) tells apart; no change-log column has it.
       EnumMappedList = 85,
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
-      Name = 83, SizedEnumeratedValue = 84
+      Name = 83, SizedEnumeratedValue = 84,
+      // Fields whose values are arrays of integers or of doubles (the scenario comparison's (191) collection tables, 202's outlet curves).
+      IntArray = 86, DoubleArray = 87
       };
 
    }

@@ -87,6 +87,8 @@ namespace Syrofen.Support.User
 		UseGISIDControlCenter = 40,
 		UseDeletedGISIDTable = 41,
         SaveToPackage = 42,
+        // The scenario comparison's (191) confirmation before it deletes a comparison or its results.
+        ScenarioDeleteResultsConfirm = 43
 	}
 	
 	

@@ -5,14 +5,11 @@ using System.Linq;
 
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.NetworkSupport.Extensions;
 using Syrofen.Calculations.HHSolver.Output;
 using Syrofen.Calculations.HHSolver.Output.Common;
 using Syrofen.Calculations.HHSolver.Support;
-using Syrofen.Calculations.HHSolver.Support.Extensions;
 using Syrofen.Calculations.HHSolver.Support.Network;
 using Syrofen.Support.Support;
-using Syrofen.Calculations.HHSolver.Support.Data;
 using Syrofen.Support.NumericalMethods;
 
 namespace Syrofen.Calculations.HHSolver.Network
@@ -74,14 +71,14 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("StoringNetworkSummary"), true, 1, 2);
             Engine.Current.PrintHead = header.Clone();
-            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.NETWORK);
+            ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.NETMASTERNODE);
             ((DataHeader)Engine.Current.PrintHead).SetId(0);
             // The header is padded with blanks of fixed width: 16 characters for the label and 6
             // for the sublabel.
             Engine.Current.PrintHead.Label = string.Empty.PadRight(16);
             Engine.Current.PrintHead.Sublabel = string.Empty.PadRight(6);
-            ReportBuilderOutput output = Engine.Current.GetOutput(OutputSectionType.NETWORK_SUMMARY, header) as ReportBuilderOutput;
-            output.ReportBuilder.AddReportSection(SectionNumberType.NETWORK_SUMMARY, 10, Engine.Current.PrintHead, string.Empty, NodeDirection.NA);
+            ReportBuilderOutput output = Engine.Current.GetOutput(OutputSectionType.ReportBuilder, header) as ReportBuilderOutput;
+            output.ReportBuilder.AddReportSection(SectionNumberType.NETWORK_SUMMARY, 10, Engine.Current.PrintHead, string.Empty, NodeDirection.NONE);
             PrintNetworkSummary(Engine.Current.Network.nLinkNodes,
                 Engine.Current.Network.nNodes,
                 Engine.Current.Network.nLinks,
@@ -116,7 +113,7 @@ namespace Syrofen.Calculations.HHSolver.Network
               int ICPRanalysis, ComputeNetType ComputeNet, int HYGfileOnly, INetwork network)
         {
             int FirstHead = 0;
-            INetworkSummaryOutput networkSummary = Engine.Current.GetOutput(OutputSectionType.NETWORK_SUMMARY, ComputeNet.Network) as INetworkSummaryOutput;
+            INetworkSummaryOutput networkSummary = Engine.Current.GetOutput(OutputSectionType.Network, ComputeNet.Network) as INetworkSummaryOutput;
             double frequency = 0.0;
 
             // If network is valid we add the network parameters to the report
@@ -151,7 +148,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                     int PointerNum = FindMatchingLinkNum(nLinks, Engine.Current.Network.LinkPointer, SortedNodeLinks[nNodes + Link]);
                     // Links that LinkTypeSet gave no recognised type (LinkType.None) are left out
                     // of the summary.
-                    print = (LinkPointer[PointerNum].LinkType == Syrofen.Calculations.HHSolver.Domain.LinkType.None) == false;
+                    print = (LinkPointer[PointerNum].LinkType == Syrofen.Calculations.HHSolver.Domain.LinkType.ADD) == false;
 
                     if (print)
                     {
@@ -177,7 +174,7 @@ namespace Syrofen.Calculations.HHSolver.Network
             DataType NodeTyp = NodeLink.FormType;
             int LinkID = NodeLink.ID;
 
-            SuffixType suffix = SuffixType.Default;
+            SuffixType suffix = SuffixType.Empty;
             int HYGnum = 0;
             int HYGnumOut;
             string NodeLbl;
@@ -185,7 +182,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
             switch (LinkPointerData.LinkType)
             {
-                case LinkType.ConduitIcpr:
+                case LinkType.PONDrt:
                     // An ICPR conduit takes its upstream figures from the upstream node's HYG
                     // entries. It also gets an extra OUT row from that node's downstream HYG
                     // entry.
@@ -239,7 +236,7 @@ namespace Syrofen.Calculations.HHSolver.Network
             }
             // Print the downstream Link
             NodeLbl = string.Empty.PadRight(255);
-            suffix = SuffixType.Default;
+            suffix = SuffixType.Empty;
             HYGnum = LinkPointerData.HYGpointerNumDS;
             PrintLinkPosNegFlow(LinkID, HYGnum, LinkLbl, LinkTyp, "DL", 0, NodeLbl, suffix, LinkPointerData.LinkType, linkExecutiveSummary);
 
@@ -285,26 +282,26 @@ namespace Syrofen.Calculations.HHSolver.Network
             string TxtQ, Truncate;
             GetTruncateAbbreviation(PosNeg, HYGnum, out Vh, out Tph, out QpH, out EmaxT, out EmaxE, out EmaxV, out TxtQ, out Truncate);
 
-            NodeDirection linkSuffix = NodeDirection.NA;
+            NodeDirection linkSuffix = NodeDirection.NONE;
             if (suffix == SuffixType.DiversionIn)
-                linkSuffix = NodeDirection.Downstream;
+                linkSuffix = NodeDirection.OUT;
             else if (suffix == SuffixType.DiversionOut)
-                linkSuffix = NodeDirection.Upstream;
+                linkSuffix = NodeDirection.IN;
             else
-                linkSuffix = NodeDirection.NA;
+                linkSuffix = NodeDirection.NONE;
 
-            LinkLocationType linkLocation = LinkLocationType.NA;
+            LinkLocationType linkLocation = LinkLocationType.None;
             // UsDs must be one of "UN", "DN", "DL" or "OUT". Any other value gives
             // LinkLocationType.NA.
             switch (UsDs.Trim().ToUpperInvariant())
             {
                 case "DN":
-                    linkLocation = LinkLocationType.Downstream;
+                    linkLocation = LinkLocationType.DownstreamNode;
                     break;
                 case "UN":
-                    linkLocation = LinkLocationType.Upstream;
-                    if (LinkTypeNum == Syrofen.Calculations.HHSolver.Domain.LinkType.ConduitIcpr)
-                        linkSuffix = NodeDirection.Upstream;
+                    linkLocation = LinkLocationType.UpstreamNode;
+                    if (LinkTypeNum == Syrofen.Calculations.HHSolver.Domain.LinkType.PONDrt)
+                        linkSuffix = NodeDirection.IN;
 
                     break;
                 case "DL":
@@ -314,7 +311,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                     linkLocation = LinkLocationType.Outflow;
                     break;
                 default:
-                    linkLocation = LinkLocationType.NA;
+                    linkLocation = LinkLocationType.None;
                     break;
             }
 
@@ -393,7 +390,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                 returnEvent, nodeExecutiveSummary);
             // A diversion node gets a second set of rows from its downstream HYG entry, marked as
             // DiversionIn.
-            if (NodePointerData.NodeType == NodeType.NetworkDiversion)
+            if (NodePointerData.NodeType == NodeType.POND)
             {
                 NodeLbl = Engine.Current.HYGpointer[NodePointerData.HYGpointerNumDS].cID;
                 HYGnum = NodePointerData.HYGpointerNumDS;
@@ -426,23 +423,23 @@ namespace Syrofen.Calculations.HHSolver.Network
             string TxtQ, Truncate;
             GetTruncateAbbreviation(PosNeg, HYGnum, out Vhp, out Tphp, out QpHp, out EmaxT, out EmaxE, out EmaxV, out TxtQ, out Truncate);
 
-            NodeDirection NodeSuffix = NodeDirection.NA;
+            NodeDirection NodeSuffix = NodeDirection.NONE;
             // Only diversion nodes carry a direction. All other node types are reported with NA.
-            if (NodeTypeNum == NodeType.NetworkDiversion)
+            if (NodeTypeNum == NodeType.POND)
             {
                 if (suffix == SuffixType.DiversionIn)
-                    NodeSuffix = NodeDirection.Downstream;
+                    NodeSuffix = NodeDirection.OUT;
                 else if (suffix == SuffixType.OriginalCalcIn)
                     NodeSuffix = NodeDirection.OriginalCalcIn;
-                else if (suffix == SuffixType.Upstream)
-                    NodeSuffix = NodeDirection.NA;
-                else if (suffix == SuffixType.Downstream)
-                    NodeSuffix = NodeDirection.NA;
+                else if (suffix == SuffixType.IN)
+                    NodeSuffix = NodeDirection.NONE;
+                else if (suffix == SuffixType.OUT)
+                    NodeSuffix = NodeDirection.NONE;
                 else if (PosNeg == -1)
                     NodeSuffix = NodeDirection.Reverse;
                 else
                 {
-                    NodeSuffix = NodeDirection.Upstream;
+                    NodeSuffix = NodeDirection.IN;
                 }
             }
 
@@ -559,7 +556,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
         private void PrintCurrentGlobalDesignStorm(ref double frequency, INetworkSummaryOutput networkSummary)
         {
-            IDataHeader NetworkInfo = new DataHeader(DataType.STORM, 0, 0, string.Empty, string.Empty);
+            IDataHeader NetworkInfo = new DataHeader(DataType.OUTERR, 0, 0, string.Empty, string.Empty);
             IHHDataLoader reader = Engine.Current.DataReader.GetDataLoader(NetworkInfo, new object[] { false, System.Guid.Empty });
 
             IStormEvent stormData = reader.ReadData() as IStormEvent;
@@ -654,7 +651,7 @@ namespace Syrofen.Calculations.HHSolver.Network
         /// </summary>
         private void DefineHYGnums()
         {
-            IList<IDataHeader> SortQue = Engine.Current.DataReader.DataQueue[CalculationType.Calculation_UnitHydrograph];
+            IList<IDataHeader> SortQue = Engine.Current.DataReader.DataQueue[CalculationType.NetworkElements];
             int ZeroToNum = SortQue.Count;
             int HYGpointer = 0;
 
@@ -784,12 +781,12 @@ namespace Syrofen.Calculations.HHSolver.Network
                             // INFLOW and LATERAL nodes reuse the HYG number their data already
                             // has. All other nodes get a new slot after the existing ones, filled
                             // from the node header.
-                            case DataType.INFLOW:
-                            case DataType.LATERAL:
+                            case DataType.FRMNODEHYD:
+                            case DataType.FRMNODESUBAREA:
                                 {
                                     // Only INFLOW clears the -1. A network that contains only
                                     // LATERAL nodes still counts as hydrograph-only.
-                                    if (FormType != DataType.LATERAL)
+                                    if (FormType != DataType.FRMNODESUBAREA)
                                         HYGfileOnly = 0;
 
                                     nodeReader = Engine.Current.DataReader.GetDataLoader(NodeLink);
@@ -849,39 +846,39 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             switch (fType)
             {
-                case DataType.NETWORK_CHANNEL:
-                    NodePointer[NodeNum].NodeType = NodeType.NetworkChannel;
+                case DataType.FRMNODEJCT:
+                    NodePointer[NodeNum].NodeType = NodeType.JCT;
                     break;
 
-                case DataType.NETWORK_OUTFALL:
+                case DataType.FRMNODEOUT:
                     IHHDataLoader outfallReader = Engine.Current.DataReader.GetDataLoader(NodeLink);
                     INetworkNodeOutfall outfallNode = outfallReader.ReadData() as INetworkNodeOutfall;
                     switch (outfallNode.ICPR)
                     {
                         case 0:
-                            NodePointer[NodeNum].NodeType = NodeType.NetworkChannel;
+                            NodePointer[NodeNum].NodeType = NodeType.JCT;
                             break;
                         case 1:
-                            NodePointer[NodeNum].NodeType = NodeType.NetworkICPRoffline;
+                            NodePointer[NodeNum].NodeType = NodeType.E_Q;
                             NodePointer[NodeNum].ICPR = 1;
                             break;
                         case 2:
-                            NodePointer[NodeNum].NodeType = NodeType.NetworkICPRonline;
+                            NodePointer[NodeNum].NodeType = NodeType.E_T;
                             NodePointer[NodeNum].ICPR = 1;
                             break;
                     }
                     break;
 
-                case DataType.INFLOW:
-                    NodePointer[NodeNum].NodeType = NodeType.NetworkInflow;
+                case DataType.FRMNODEHYD:
+                    NodePointer[NodeNum].NodeType = NodeType.HYG;
                     break;
 
-                case DataType.LATERAL:
-                    NodePointer[NodeNum].NodeType = NodeType.NetworkLateral;
+                case DataType.FRMNODESUBAREA:
+                    NodePointer[NodeNum].NodeType = NodeType.AREA;
                     break;
 
-                case DataType.JUNCTION1:
-                    NodePointer[NodeNum].NodeType = NodeType.NetworkDiversion;
+                case DataType.FRMNODEPOND:
+                    NodePointer[NodeNum].NodeType = NodeType.POND;
                     break;
             }
         } // end of NodeTypeSet()
@@ -953,7 +950,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
                         LinkPointer[nLinks].HYGpointerNumDS = 0;
                         LinkPointer[nLinks].ICPR = 0;
-                        if (linkData.LinkType == LinkType.ConduitIcpr)
+                        if (linkData.LinkType == LinkType.PONDrt)
                         {
                             // If it is an ICPR system, then there will be a set of ICPR
                             // tolerances in the Links - we just need to identify that the
@@ -967,7 +964,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                                 NodePointer[LinkPointer[nLinks].NodeNumUS].ICPR = 1;
                                 switch (NodePointer[LinkPointer[nLinks].NodeNumDS].NodeType)
                                 {
-                                    case NodeType.NetworkDiversion:
+                                    case NodeType.POND:
                                         NodePointer[LinkPointer[nLinks].NodeNumDS].ICPR = 1;
                                         break;
                                 }
@@ -996,16 +993,16 @@ namespace Syrofen.Calculations.HHSolver.Network
         {
             switch (fType)
             {
-                case DataType.ORIFICE:
-                    LinkPointer[LinkNum].LinkType = LinkType.Orifice;
+                case DataType.FRMLINKREACH:
+                    LinkPointer[LinkNum].LinkType = LinkType.REACH;
                     break;
 
                 case DataType.ICPR_LINK:
-                    LinkPointer[LinkNum].LinkType = LinkType.ConduitIcpr;
+                    LinkPointer[LinkNum].LinkType = LinkType.PONDrt;
                     break;
 
                 default:
-                    LinkPointer[LinkNum].LinkType = LinkType.None;
+                    LinkPointer[LinkNum].LinkType = LinkType.ADD;
                     break;
             }
         } //end of LinkTypeSet()
@@ -1031,12 +1028,12 @@ namespace Syrofen.Calculations.HHSolver.Network
             {
                 if (Engine.Current.EngineConfiguration.StoreMinimalResults)
                 {
-                    if (SortID == SortIDType.SortByUpstreamNode)
+                    if (SortID == SortIDType.SortByUpstreamID)
                     {
                         Array.Sort(LinkPointer, 1, nLinks, new LinkPointerComparerUpstream());
                         return;
                     }
-                    else if (SortID == SortIDType.SortByDownstreamNode)
+                    else if (SortID == SortIDType.SortByDownstream)
                     {
                         Array.Sort(LinkPointer, 1, nLinks, new LinkPointerComparerDownstream());
                         return;
@@ -1053,14 +1050,14 @@ namespace Syrofen.Calculations.HHSolver.Network
                         {
                             switch (SortID)
                             {
-                                case SortIDType.SortByUpstreamNode:
+                                case SortIDType.SortByUpstreamID:
                                     IDataHeader NodeLinkIndex = NumCodeToID(LinkPointer[Store2].NodeNumUS);
                                     ContiIDlink = NodeLinkIndex.ToSortableString();
                                     NodeLinkIndex = NumCodeToID(LinkPointer[Store2 + NumInList].NodeNumUS);
                                     NodeLink = NodeLinkIndex.ToSortableString();
                                     break;
 
-                                case SortIDType.SortByDownstreamNode:
+                                case SortIDType.SortByDownstream:
                                     NodeLinkIndex = NumCodeToID(LinkPointer[Store2].NodeNumDS);
                                     ContiIDlink = NodeLinkIndex.ToSortableString();
                                     NodeLinkIndex = NumCodeToID(LinkPointer[Store2 + NumInList].NodeNumDS);
@@ -1123,7 +1120,7 @@ namespace Syrofen.Calculations.HHSolver.Network
 
             // Sort the LinkList based on the upstream node, this will be fixed everytime.
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ProcessingNetwork_SortUpstream"), true, 1, 9);
-            SortLinkPointers(0, SortIDType.SortByUpstreamNode, nLinks, LinkPointer);
+            SortLinkPointers(0, SortIDType.SortByUpstreamID, nLinks, LinkPointer);
 
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ProcessingNetwork_FindOutfalls"), true, 2, 9);
             FindWatershedOutfallNodes(nLinks, LinkPointer, NodePointer);
@@ -1133,7 +1130,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                  ref nDiversions, ref DiversionLinks);
 
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ProcessingNetwork_SortDownstream"), true, 4, 9);
-            SortLinkPointers(0, SortIDType.SortByDownstreamNode, nLinks, LinkPointer);
+            SortLinkPointers(0, SortIDType.SortByDownstream, nLinks, LinkPointer);
 
             Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ProcessingNetwork_FindClusters"), true, 5, 9);
             FindClusters(nLinks, LinkPointer, ref nClusters, ref ClusterLinks);
@@ -1262,7 +1259,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                             // The non-short-circuit & is used here. Because the comparison has
                             // higher precedence, the second operand is the result of Diversion <
                             // 1.
-                            if ((NodePointer[NodeNum].NodeType == NodeType.NetworkDiversion) & NodePointer[NodeNum].Diversion < 1)
+                            if ((NodePointer[NodeNum].NodeType == NodeType.POND) & NodePointer[NodeNum].Diversion < 1)
                             {
                                 Linkup = 1;
                                 LinkPointer[NetLoop - 1].Diversion = 1;
@@ -1280,7 +1277,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                             // diversion node just above.
                             if (LinkPointer[NetLoop - 1].NodeNumUS == LinkPointer[NetLoop].NodeNumUS)
                             {
-                                if (NodePointer[LinkPointer[NetLoop - 1].NodeNumUS].NodeType != NodeType.NetworkDiversion)
+                                if (NodePointer[LinkPointer[NetLoop - 1].NodeNumUS].NodeType != NodeType.POND)
                                 {
                                     nDiversions = nDiversions + 1;
                                 }
@@ -1334,7 +1331,7 @@ namespace Syrofen.Calculations.HHSolver.Network
                         }
                         // Check for diversion out of last node
                         NodeNum = LinkPointer[nLinks].NodeNumUS;
-                        if ((NodePointer[NodeNum].NodeType == NodeType.NetworkDiversion) & NodePointer[NodeNum].Diversion < 1)
+                        if ((NodePointer[NodeNum].NodeType == NodeType.POND) & NodePointer[NodeNum].Diversion < 1)
                         {
                             Linkup = 1;
                             LinkPointer[nLinks].Diversion = 1;
@@ -1814,8 +1811,8 @@ namespace Syrofen.Calculations.HHSolver.Network
                     // Warns about the first link out of a node with diversion index greater than 1
                     // when that link is a real conduit without ICPR. Orifices and untyped links
                     // are exempt.
-                    if ((NodePointer[NodeOut].Diversion > 1) && (LinkPointer[NetLoop].Diversion == 1) && (LinkPointer[NetLoop].ICPR != 1) && (LinkPointer[NetLoop].LinkType != LinkType.Orifice)
-                        && (LinkPointer[NetLoop].LinkType != LinkType.None))
+                    if ((NodePointer[NodeOut].Diversion > 1) && (LinkPointer[NetLoop].Diversion == 1) && (LinkPointer[NetLoop].ICPR != 1) && (LinkPointer[NetLoop].LinkType != LinkType.REACH)
+                        && (LinkPointer[NetLoop].LinkType != LinkType.ADD))
                     {
                         strucCnt = strucCnt + 1;
                         Array.Resize(ref ICPRstruc, strucCnt + 2 + 1);

@@ -37,8 +37,8 @@ namespace Syrofen.Calculations.HHSolver.Support
             }
 
             // Initialize Files
-            this.CalcPointerFile.Open(WorkingFileMode.ReadWrite);
-            this.CalcTableFile.Open(WorkingFileMode.ReadWrite);
+            this.CalcPointerFile.Open(WorkingFileMode.OpenOrCreate);
+            this.CalcTableFile.Open(WorkingFileMode.OpenOrCreate);
         }
 
         /// <summary>

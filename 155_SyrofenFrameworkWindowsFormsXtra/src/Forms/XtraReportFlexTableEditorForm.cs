@@ -701,7 +701,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         /// <param name="sender">The object that is sending the event.</param>
         protected override void HandleApplicationLock(Object sender, ApplicationLockEventArgs e)
         {
-            if (e.ApplicationLockType == ApplicationLockType.Saving)
+            if (e.ApplicationLockType == ApplicationLockType.FileOperations)
             {
                 this.LastWindowState = this.WindowState;
                 this.WindowState = FormWindowState.Minimized;
@@ -719,7 +719,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
         /// <param name="e">The unlock event data associated with the sending instance.</param>
         protected override void HandleApplicationUnlock(Object sender, ApplicationLockEventArgs e)
         {
-            if (e.ApplicationLockType == ApplicationLockType.Saving)
+            if (e.ApplicationLockType == ApplicationLockType.FileOperations)
             {
                 this.WindowState = this.LastWindowState;
             }
@@ -1238,7 +1238,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
                             NumericFormatter hourNumericFormatter =
                                 dataProject.NumericPresentationManager[
                                     NumericFormatterLibrary.GetNumericFormatterName(
-                                        StandardNumericFormatters.TimeShortFormat)];
+                                        StandardNumericFormatters.Time_Short)];
 
                             // The time step in seconds is formatted with the project's short time
                             // formatter, and its display unit label is added to the title.

@@ -179,7 +179,7 @@ namespace Syrofen.Mapping.Forms
          object         sender,
          ApplicationLockEventArgs e)
       {
-         if (e.ApplicationLockType == ApplicationLockType.ModelingInternalLock)
+         if (e.ApplicationLockType == ApplicationLockType.ComputeModel)
          {
             Hide();
          }
@@ -194,7 +194,7 @@ namespace Syrofen.Mapping.Forms
          object         sender,
          ApplicationLockEventArgs e)
       {
-         if (e.ApplicationLockType == ApplicationLockType.ModelingInternalLock)
+         if (e.ApplicationLockType == ApplicationLockType.ComputeModel)
          {
             Show();
          }

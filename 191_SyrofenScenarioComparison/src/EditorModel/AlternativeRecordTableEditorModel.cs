@@ -22,7 +22,7 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 	/// Read-only comparison table for one alternative type: a label column, then each field shown
 	/// twice, once per scenario, in adjacent columns.
 	/// </summary>
-	public class AlternativeRecordTableEditorModel : SelectableDomainElementTableEditorModelBase {
+	public class AlternativeRecordTableEditorModel : SelectableDomainElementTableEditorModelBase, ITableEditorModel {
 		#region Fields...
 
 		[NonSerialized]
@@ -162,7 +162,7 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 		protected IField LabelField {
 			get {
 				if (labelFld == null) {
-					labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, 0);
+					labelFld = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 				}
 				return labelFld;
 			}
@@ -350,16 +350,15 @@ namespace Syrofen.ScenarioComparison.EditorModel {
 		/// </summary>
 		protected virtual void NewFieldDefinitions(IFieldType fieldType, IField fieldAlt1, IField fieldAlt2, out FieldDefinitionBase afd1, out FieldDefinitionBase afd2) {
 			switch (fieldType.FieldDataType()) {
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					afd1 = new ScenarioComparisonUnitizedDomainFieldDefinition(this, fieldAlt1, NumericPresentationManager[fieldType.NumericFormatterName]);
 					afd2 = new ScenarioComparisonUnitizedDomainFieldDefinition(this, fieldAlt2, NumericPresentationManager[fieldType.NumericFormatterName]);
 					break;
 
-				case FieldDataType.Bool:
-				case FieldDataType.Float:
-				case FieldDataType.Int:
-				case FieldDataType.Long:
-				case FieldDataType.String:
+				case FieldDataType.Boolean:
+				case FieldDataType.Integer:
+				case FieldDataType.LongText:
+				case FieldDataType.Text:
 					afd1 = new ScenarioComparisonDomainFieldDefinition(this, fieldAlt1);
 					afd2 = new ScenarioComparisonDomainFieldDefinition(this, fieldAlt2);
 					break;

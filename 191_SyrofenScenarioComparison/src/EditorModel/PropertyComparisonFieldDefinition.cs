@@ -40,13 +40,13 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
 			switch(field.FieldDataType)
 			{
-				case FieldDataType.CollectionList: 
+				case FieldDataType.Collection: 
 					valStr = GetStringForCollection(field, val); 
 					break;
-				case FieldDataType.EnumeratedType: 
+				case FieldDataType.Enumerated: 
 					valStr = GetStringForEnum(field, val); 
 					break;
-				case FieldDataType.Double: 
+				case FieldDataType.Real: 
 					valStr = GetStringForReal(field, val); 
 					break;
 				case FieldDataType.Referenced: 

@@ -213,7 +213,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = aparentNodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetChildTreeNodeModels", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetChildTreeNodeModels", string.Format("{0} not handled", nodeType));
             return new ITreeNodeModel[0];
 
         }
@@ -230,7 +230,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
         public void RefreshTreeNodeImage(ITreeNodeModel[] treeNodeModelPath)
         {
-            OnTreeNodeChanged(treeNodeModelPath, TreeNodeChangedType.RefreshImage);
+            OnTreeNodeChanged(treeNodeModelPath, TreeNodeChangedType.ImageChanged);
         }
 
         /// <summary>
@@ -326,7 +326,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = anodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetIndexOfImage", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetIndexOfImage", string.Format("{0} not handled", nodeType));
             // Unknown node kinds are traced and get the invalid image index instead of throwing.
             return (int)TreeNodeImages.InvalidImageIndex;
         }
@@ -439,7 +439,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = anodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetNodeModelPathBasic", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetNodeModelPathBasic", string.Format("{0} not handled", nodeType));
             return new ITreeNodeModel[0];
 
         }
@@ -608,7 +608,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
 
                 // The refresh covers the whole path to the node, so parent images and child
                 // presence are redrawn after new results.
-                OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Update);
+                OnTreeNodeChanged(GetNodeModelPath(anodeModel), TreeNodeChangedType.Reset);
             }
 
         }
@@ -702,7 +702,7 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 nodeType = aparentNodeModel.GetType().ToString();
             }
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AddElementBasic", string.Format("{0} not handled", nodeType));
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AddElementBasic", string.Format("{0} not handled", nodeType));
             // Any atype other than zero is traced and adds nothing.
             return null;
         }
@@ -855,8 +855,8 @@ namespace Syrofen.ScenarioComparison.EditorModel
             {
                 case ScenarioChangeType.Added:
                 case ScenarioChangeType.Deleted:
-                case ScenarioChangeType.CurrentScenarioChanged:
-                case ScenarioChangeType.ActiveTopologyChanged:
+                case ScenarioChangeType.SetCurrent:
+                case ScenarioChangeType.AlternativesChanged:
                     ITreeNodeModel[] path = GetNodeModelPath(SelectedNodeModel);
                     // path[0] is always the comparison root, whose image shows valid or invalid
                     // scenarios.

@@ -67,6 +67,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 				{
 					using ( SQLiteCommand command = new SQLiteCommand( NewFieldDiffQueryText( supportedTypeID, fieldType, alternativeID1, alternativeID2 ), this.Connection ) )
 					{
+						this.AddParameters( command );
 						using ( DbDataReader reader = command.ExecuteReader() )
 						{
 							while ( reader.Read() )
@@ -171,12 +172,12 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 			sb.Append( "WHERE Data1.DomainElementID = Data2.DomainElementID AND " );
 			switch ( fieldDataType )
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					// A double counts as changed only when the values differ by more than the
 					// tolerance; for example 1.0000005 and 1.0 are treated as equal.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "Abs(Data1.{0} - Data2.{0}) > {1};", fieldTypeName, FuzzyComparisonDiff.ToString( "G", CultureInfo.InvariantCulture ) ) );
 					break;
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					// NOTE:  Need to explicitly handle case where one of the values is NULL.  Unlike other comparisons (E.G. 1 != NULL), again unlike almost every other programming environment, Sqlite seems to treat that comparison as always false.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "(Data1.{0} <> Data2.{0} OR (Data1.{0} IS NULL AND NOT Data2.{0} IS NULL) OR (NOT Data1.{0} IS NULL AND Data2.{0} IS NULL));", fieldTypeName ) );
 					break;
@@ -256,7 +257,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 			// Gets the alternative and its parents; with more than one ID the value is taken from
 			// the deepest level that has rows for the element, which lets an inherited alternative
 			// take its data from its parent.
-			HmIDCollection alternativeIDs = ( (SqliteAlternativeManagerDataBroker)this.DataConnection.AlternativeManagerDataBroker( AlternativeTypeSupport.Optimized ) ).GetAlternativeParentIDs( alternativeID );
+			HmIDCollection alternativeIDs = ( (SqliteAlternativeManagerDataBroker)this.DataConnection.AlternativeManagerDataBroker( (int)AlternativeType.HmiDataSetGeometryAlternative ) ).GetAlternativeParentIDs( alternativeID );
 			if ( alternativeIDs.Count == 1 )
 			{
 				sbAlternativeID.Append( " = " );
@@ -336,11 +337,11 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
 
 			switch ( fieldDataType )
 			{
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "Abs(Data1.{0} - Data2.{0}) > {1}",
 						fieldTypeName, FuzzyComparisonDiff.ToString( "G", CultureInfo.InvariantCulture ) ) );
 					break;
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					// NOTE:  Need to explicitly handle case where one of the values is NULL.  Unlike other comparisons (E.G. 1 != NULL), again unlike almost every other programming environment, Sqlite seems to treat that comparison as always false.
 					sb.Append( string.Format( CultureInfo.InvariantCulture, "(Data1.{0} <> Data2.{0} OR (Data1.{0} IS NULL AND NOT Data2.{0} IS NULL) OR (NOT Data1.{0} IS NULL AND Data2.{0} IS NULL))",
 						fieldTypeName ) );

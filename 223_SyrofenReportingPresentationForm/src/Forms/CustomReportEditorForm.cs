@@ -296,7 +296,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     {
       ApplicationLockType type = e.ApplicationLockType;
 
-      if ( type == ApplicationLockType.SelectSingle )
+      if ( type == ApplicationLockType.DrawingSelection )
       {
         FormLibrary.EnableOwnerWindow( CustomReportFormModel.OwnerWindow );
 
@@ -317,7 +317,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Forms
     {
       ApplicationLockType type = e.ApplicationLockType;
 
-      if ( type == ApplicationLockType.SelectSingle )
+      if ( type == ApplicationLockType.DrawingSelection )
       {
         FormLibrary.DisableOwnerWindow( CustomReportFormModel.OwnerWindow );
 

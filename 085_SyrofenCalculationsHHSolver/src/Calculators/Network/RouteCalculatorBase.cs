@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				}
 				else
 				{
-					NodeLink.Suffix = SuffixType.Null;
+					NodeLink.Suffix = SuffixType.Empty;
 				}
 				HYGdata.FormHYGout = NodeLink.Clone();
 				HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
@@ -203,17 +203,17 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// suffix.
 			HYGdata.FormHYGout.Label = NodeLink.Label;
 			HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
-			HYGdata.FormHYGout.Suffix = SuffixType.StagePos;
+			HYGdata.FormHYGout.Suffix = SuffixType.POS;
 			bool HYGupdate = false;
 			bool HYGintegrationFlag = true;
 			bool HYGgraphFlag = false;
 			Engine.Current.HygTableData.AddtoHYGtable(HYGupdate, HYGintegrationFlag, HYGgraphFlag, HYGdata, St20OutPos);
 
-			HYGdata.FormHYGout.Suffix = SuffixType.StageNeg;
+			HYGdata.FormHYGout.Suffix = SuffixType.NEG;
 			HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
 			Engine.Current.HygTableData.AddtoHYGtable(HYGupdate, HYGintegrationFlag, HYGgraphFlag, HYGdata, St20OutNeg);
 
-			HYGdata.FormHYGout.Suffix = SuffixType.Null;
+			HYGdata.FormHYGout.Suffix = SuffixType.Empty;
 
 		}
 
@@ -227,12 +227,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				if (RouteType == DataType.ROUTERCH)
 				{
 					Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTRCHHYG);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGREACH);
 				}
 				else if (RouteType == DataType.ROUTEPOND)
 				{
 					Engine.Current.PrintHead = HYGdata.FormPondNode.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTPONDHYG);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGPOND);
 					Engine.Current.PrintHead.Suffix = SuffixType.PlusNetSumOut;
 				}
 
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 		{
 
 			IDataHeader OwnerObj = null;
-			OutputSectionType PrintType = OutputSectionType.Null;
+			OutputSectionType PrintType = OutputSectionType.NullSection;
 			ILevelPoolRoutingOutput OutPrint = null;
 
 			if (Qp.FormReachData != null && Qp.FormReachData.FormType == DataType.FRMRCH)
@@ -308,37 +308,37 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				{
 					Engine.Current.PrintHead = Qp.FormReachData.Clone();
 				}
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTRCH);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGREACHSUM);
 				// Section-based channels take their report id from the owner id.
 				if (Qp.OTL.FormChan.FormType == DataType.FRMSEC)
 				{
 					((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
 				}
 
-				OutPrint = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as ILevelPoolRoutingOutput;
+				OutPrint = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as ILevelPoolRoutingOutput;
 				OwnerObj = Qp.FormReachData;
-				PrintType = OutputSectionType.ModifiedPuls;
+				PrintType = OutputSectionType.Reaches;
 
-				IModifiedPulsOutput mpOutput = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as IModifiedPulsOutput;
+				IModifiedPulsOutput mpOutput = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as IModifiedPulsOutput;
 				mpOutput.StoreModifiedPulsResults(Qp.ReachLength, Qp.MuskIncr, Qp.ReachLength / Qp.MuskIncr, Qp.MuskIncr * TravelTime, Qavg, Qp.mTopChn);
 
-				IHydrographOutput outPrintHyd = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as IHydrographOutput;
+				IHydrographOutput outPrintHyd = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as IHydrographOutput;
 				outPrintHyd.StoreHydrographProperties(PeakOut, Qp.TpH, Qp.Vh);
 			}
 			else if (Qp.FormPondNode != null)
 			{
 				Engine.Current.PrintHead = Qp.FormPondNode.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTPOND);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMLINKOTLSUM);
 				((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
-				Engine.Current.PrintHead.Suffix = SuffixType.Null;
-				OutPrint = Engine.Current.GetOutput(OutputSectionType.Routing, Qp.FormPondNode) as ILevelPoolRoutingOutput;
+				Engine.Current.PrintHead.Suffix = SuffixType.Empty;
+				OutPrint = Engine.Current.GetOutput(OutputSectionType.Ponds, Qp.FormPondNode) as ILevelPoolRoutingOutput;
 				OwnerObj = Qp.FormPondNode;
-				PrintType = OutputSectionType.Routing;
+				PrintType = OutputSectionType.Ponds;
 			}
 
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-			if (PrintType != OutputSectionType.Null)
+			if (PrintType != OutputSectionType.NullSection)
 			{
 				ILevelPoolRoutingOutput LPRoutOut = Engine.Current.GetOutput(PrintType, OwnerObj) as ILevelPoolRoutingOutput;
 				LPRoutOut.StoreLevelPoolRoutingIniitalConditions(Qp.PondStartWSelev, Qp.PondStartVol, Qp.PondStartFlow, Qp.PondStartInfilt, Qp.PondStartFlow + Qp.PondStartInfilt, Qp.tHYGstep);
@@ -407,7 +407,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// reused with the DETENTIONTIME form type.
 			if (OverFlowed == 0 && detentionTimeCalculator != null && Qp.PondDetentionTime > 0 && Qp.PondType != 2)
 			{
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.DETENTIONTIME);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMBMPMDT);
 				Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 
@@ -421,10 +421,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			{
 				// Infiltration is stored only when an infiltration type is set. The read suffix is
 				// reset to none afterwards.
-				ReadData.Suffix = SuffixType.Infiltration;
-				HYGdata.FormHYGout.Suffix = SuffixType.Infiltration;
+				ReadData.Suffix = SuffixType.INF;
+				HYGdata.FormHYGout.Suffix = SuffixType.INF;
 				StoreInfiltration(HYGdata, InflowHYG, ReadData, Infilt, h, HYGque);
-				ReadData.Suffix = SuffixType.Null;
+				ReadData.Suffix = SuffixType.Empty;
 			}
 		}
 
@@ -434,7 +434,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			bool intflag = true;
 			bool graphflag = false;
 			CalcTableType HYG_Table = CalcTableType.New();
-			HYG_Table.OwnerType = DataType.TABHYG;
+			HYG_Table.OwnerType = DataType.FRMVOLTIME;
 			HYG_Table.OwnerLabel = ReadData.fID;
 			HYG_Table.OwnerTag = ReadData.fTag;
 			HYG_Table.Type = HYG_Table.OwnerType;
@@ -489,7 +489,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			if (HYGdata.PondType != 2)
 			{
 				Engine.Current.PrintHead = NodeLink.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.TABHYG);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMVOLTIME);
 				Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			}
 
@@ -505,7 +505,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			bool intflag = true;
 			bool graphflag = false;
 			CalcTableType HYG_Table = CalcTableType.New();
-			HYG_Table.OwnerType = DataType.TABELV;
+			HYG_Table.OwnerType = DataType.FRMTBLTIME;
 			HYG_Table.OwnerLabel = ReadData.fID;
 			HYG_Table.OwnerTag = ReadData.fTag;
 			HYG_Table.Type = HYG_Table.OwnerType;
@@ -545,7 +545,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			}
 
 			Engine.Current.PrintHead = NodeLink.Clone();
-			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.TABELV);
+			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMTBLTIME);
 			// Channel forms get the net sum suffix on the elevation section only when there is no
 			// infiltration. The suffix is cleared after the section is added.
 			if (NodeLink.FormType == DataType.FRMCHN)
@@ -556,7 +556,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				}
 				else if (HYGdata.InfiltType > 0)
 				{
-					Engine.Current.PrintHead.Suffix = SuffixType.Null;
+					Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 				}
 			}
 
@@ -564,7 +564,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 
 			if (NodeLink.FormType == DataType.FRMCHN)
 			{
-				Engine.Current.PrintHead.Suffix = SuffixType.Null;
+				Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 			}
 
 			HYG_Table.GraphOutput = GraphOutputType.Curve;
@@ -603,8 +603,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// The current header's suffix is switched to Infiltration while the infiltration
 			// hydrograph is stored, then restored at the end.
 			SuffixType Temp2Suffix = Engine.Current.CurrentHeader.Suffix;
-			Engine.Current.CurrentHeader.Suffix = SuffixType.Infiltration;
-			ReadData.Suffix = SuffixType.Infiltration;
+			Engine.Current.CurrentHeader.Suffix = SuffixType.INF;
+			ReadData.Suffix = SuffixType.INF;
 
 			INFdata.FormHYGout.Label = ReadData.fID;
 			INFdata.FormHYGout.Sublabel = ReadData.fTag;
@@ -616,25 +616,25 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				if (INFdata.FormReachData.FormType.ToString().ToUpperInvariant().Contains("FRMCHN"))
 				{
 					Engine.Current.PrintHead = INFdata.FormReachData.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINF);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMRCHINFILT);
 					// The label is rebuilt so that "INF" sits after padding to 252 characters.
 					Engine.Current.PrintHead.Label = Engine.Current.PrintHead.Label.Replace("INF", "").PadRight(252) + "INF";
 				}
 				else
 				{
 					Engine.Current.PrintHead = INFdata.FormPondNode.Clone();
-					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINFPOND);
+					((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGINFILT);
 					Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 				}
 			}
 			else
 			{
 				Engine.Current.PrintHead = INFdata.FormPondNode.Clone();
-				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.OUTINFPOND);
+				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMHYGINFILT);
 				Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 			}
 
-			Engine.Current.PrintHead.Suffix = SuffixType.Infiltration;
+			Engine.Current.PrintHead.Suffix = SuffixType.INF;
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			bool HYGupdate;
 			bool HYGintegrationFlag;

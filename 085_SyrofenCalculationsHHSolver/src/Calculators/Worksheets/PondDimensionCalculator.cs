@@ -48,18 +48,18 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             switch (pondWorksheet.PondDimensions.PondDimension)
             {
-                case PondDimensionType.RequiredDepth:
+                case PondDimensionType.PondDepth:
                     ComputePondDepth(ref pondDimensions);
                     ComputePondElevations(ref pondDimensions);
                     break;
-                case PondDimensionType.RequiredArea:
+                case PondDimensionType.PondArea:
                     ComputePondArea(ref pondDimensions);
                     ComputePondElevations(ref pondDimensions);
                     break;
-                case PondDimensionType.RequiredPipeLength:
+                case PondDimensionType.PipeLength:
                     ComputePipeLength(ref pondDimensions);
                     break;
-                case PondDimensionType.RequiredPipeDiameter:
+                case PondDimensionType.PipeDiamter:
                     ComputePipeDiameter(ref pondDimensions);
                     break;
                 case PondDimensionType.None:

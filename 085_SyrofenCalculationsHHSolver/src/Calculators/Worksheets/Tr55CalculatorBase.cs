@@ -25,27 +25,27 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             switch (TR55distrType)
             {
-                case SCSRainfallType.Type1:
+                case SCSRainfallType.TypeI:
                     TR55distrFile = "TYPEI";
                     TR55distrName = "TYPE I";
                     break;
-                case SCSRainfallType.Type1A:
+                case SCSRainfallType.TypeIA:
                     TR55distrFile = "TYPEIA";
                     TR55distrName = "TYPE IA";
                     break;
-                case SCSRainfallType.Type2:
+                case SCSRainfallType.TypeII:
                     TR55distrFile = "TYPEII";
                     TR55distrName = "TYPE II";
                     break;
-                case SCSRainfallType.Type3:
+                case SCSRainfallType.TypeIII:
                     TR55distrFile = "TYPEIII";
                     TR55distrName = "TYPE III";
                     break;
-                case SCSRainfallType.CenterUsersDM2:
+                case SCSRainfallType.DMTypeII:
                     TR55distrFile = "TYPEDM2";
                     TR55distrName = "DM2";
                     break;
-                case SCSRainfallType.CenterUsersDM3:
+                case SCSRainfallType.DMTypeIII:
                     TR55distrFile = "TYPEDM3";
                     TR55distrName = "DM3";
                     break;

@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.VALIDATION; }
+            get { return OutputSectionType.NullSection; }
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 
 namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 {
@@ -9,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 	public class MinimumDrainTimeOutput : WorksheetOutputBase
 	{
 		public MinimumDrainTimeOutput( object uid , int id ):
-			base ( DataType.BasicDrainTimeOutput , uid , (int)ModelingElementType.Pond , (int)PondType.MinimumDrainTime , id )
+			base ( DataType.BasicDrainTimeOutput , uid , (int)ModelingElementType.SupportElement , (int)PondType.MinimumDrainTime , id )
 		{
 		}
 
@@ -39,7 +40,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 

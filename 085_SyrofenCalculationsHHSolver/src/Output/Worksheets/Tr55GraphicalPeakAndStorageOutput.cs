@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support.Output.Worksheets;
 
 namespace Syrofen.Calculations.HHSolver.Output.Worksheets
@@ -11,7 +12,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
     public class Tr55GraphicalPeakAndStorageOutput : WorksheetOutputBase
 	{
         public Tr55GraphicalPeakAndStorageOutput( object uid , int id )
-            : base( DataType.BasicGraphicalPeakAndStorage , uid , ( int )ModelingElementType.Pond , ( int )PondType.Tr55GraphicalPeakAndStorage , id )
+            : base( DataType.BasicGraphicalPeakAndStorage , uid , ( int )ModelingElementType.SupportElement , ( int )PondType.Tr55GraphicalPeakAndStorage , id )
 		{
             StormResults				= new List<TR55GraphicalPeakStormResult>();
             SummaryResults			    = new List<TR55GraphicalPeakSummaryResult>();
@@ -100,7 +101,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
         {
             get 
             { 
-                return WorksheetType.GraphicalPeakAndStorage;
+                return WorksheetType.TR55GraphicalPeakAndStorage;
             }
         }
 
@@ -108,7 +109,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 	    #endregion

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
+using Syrofen.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Worksheets
@@ -11,7 +12,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
     {
         public Tr55TabularHydrographOutput( object uid, int id )
             :
-                base(DataType.BasicTabularHydrograph, uid, (int)ModelingElementType.Pond, (int)PondType.Tr55TabularHydrograph , id)
+                base(DataType.BasicTabularHydrograph, uid, (int)ModelingElementType.SupportElement, (int)PondType.Tr55TabularHydrograph , id)
         {
             Tr55Hydrographs = new Dictionary<int, KeyValuePair<CalcDataType, double[]>>();
         }
@@ -32,12 +33,12 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.TabularReport; }
+            get { return OutputSectionType.Worksheets; }
         }
 
         public override  WorksheetType WorksheetType
         {
-            get { return WorksheetType.TabularHydrograph; }
+            get { return WorksheetType.TR55TabularHydrograph; }
         }
         #endregion
     }

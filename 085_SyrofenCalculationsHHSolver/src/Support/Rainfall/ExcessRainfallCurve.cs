@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HHSolver.Support.Rainfall
         public IFixedStepRainfallCurve GetAdjustedIntensityCurve(double outputIncrementHours, double simulationDurationInHours, IFixedStepRainfallCurve rainfallCurve, ICatchmentRunoff runoffDepth, bool computeRunoffDepth)
         {
             IFixedStepRainfallCurve cumulativeRainfallDepthCurve = RainfallCurveLibrary.TranslateCurveToCumulative(rainfallCurve);
-            IFixedStepRainfallCurve keyRainfallIncrementCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.THR, UnitConversionManager.UnitIndex.IN_HR, cumulativeRainfallDepthCurve.ID, string.Empty, Guid.NewGuid(), StormEventGroupTypeEnum.Distribution, StormEventDepthTypeEnum.None, cumulativeRainfallDepthCurve.ReturnPeriod, 0, outputIncrementHours, simulationDurationInHours);
+            IFixedStepRainfallCurve keyRainfallIncrementCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour, cumulativeRainfallDepthCurve.ID, string.Empty, Guid.NewGuid(), StormEventGroupTypeEnum.Distribution, StormEventDepthTypeEnum.None, cumulativeRainfallDepthCurve.ReturnPeriod, 0, outputIncrementHours, simulationDurationInHours);
             double[] rainTimes = new double[] { };
             double[] rainDepths = new double[] { };
             double[] newExcessRainfallCurve = new double[]{};

@@ -46,7 +46,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
         private const int LID_STOR_LEVEL = 11;
         private const int OUTFALL_ELEV = 1;
         public TimeVariantFileSectionReader(long sectionOffset, System.IO.BinaryReader reader, ITimeVariantHeader header)
-        :base(OutputSectionType.TimeVariant, sectionOffset, reader)
+        :base(OutputSectionType.TimeVariantResults, sectionOffset, reader)
         {
             Header = header;
         }
@@ -240,44 +240,44 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
         {
             switch ((DomainElementType)elementTypeId)
             {
-                case DomainElementType.Junction:
-                case DomainElementType.WasteHierarchyNode:
-                case DomainElementType.WasteHierarchy:
-                case DomainElementType.WasteHierarchyPond:
-                case DomainElementType.WasteHierarchyDetentionFacility:
-                case DomainElementType.WasteHierarchyPumpStation:
-                case DomainElementType.PondPumpStation:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.UnitHydrograph:
+                case DomainElementType.RunoffHydrograph:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.StructureInlet:
+                case DomainElementType.Weir:
+                case DomainElementType.CurbInlet:
                     return 0;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return Header.JunctionIDs.Count * 4;
-                case DomainElementType.PondRoute:
+                case DomainElementType.PondRouteElementManager:
                     return (Header.JunctionIDs.Count
-                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.Outfall))
+                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.OutfallElementManager))
                         * 4;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     return (Header.JunctionIDs.Count
-                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.Outfall)
+                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.OutfallElementManager)
                         + Header.PondRouteIDs.Count)
                         * 4;
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     return (Header.JunctionIDs.Count
-                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.Outfall)
-                        + Header.PondRouteIDs.Count + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.Conduit))
+                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.OutfallElementManager)
+                        + Header.PondRouteIDs.Count + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.ConduitElementManager))
                         * 4;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     return (Header.JunctionIDs.Count
-                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.Outfall)
+                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.OutfallElementManager)
                         + Header.PondRouteIDs.Count
-                        + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.Conduit)
+                        + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.ConduitElementManager)
                         + Header.CatchmentIDs.Count)
                         * 4;
-                case DomainElementType.LID:
+                case DomainElementType.LIDElementManager:
                     return (Header.JunctionIDs.Count
-                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.Outfall)
+                        + Header.OutfallIDs.Count * Header.FieldCountFor((int)DomainElementType.OutfallElementManager)
                         + Header.PondRouteIDs.Count
-                        + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.Conduit)
+                        + Header.ConduitIDs.Count * Header.FieldCountFor((int)DomainElementType.ConduitElementManager)
                         + Header.CatchmentIDs.Count
-                        + Header.PondIDs.Count * Header.FieldCountFor((int)DomainElementType.Pond))
+                        + Header.PondIDs.Count * Header.FieldCountFor((int)DomainElementType.PondElementManager))
                         * 4;
                 default:
                     // Element types that have no block in this section throw here.
@@ -294,83 +294,83 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
         {
             switch ((DomainElementType)elementTypeId)
             {
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     switch (fieldType)
                     {
-                        case TimeVariantFieldType.InvertElevation:
-                        case TimeVariantFieldType.FlowRate:
+                        case TimeVariantFieldType.Infiltration:
+                        case TimeVariantFieldType.Outflow:
                             // For conduits, InvertElevation and FlowRate map to the same position,
                             // and any field not listed maps to position 0.
                             return 4 * Header.ConduitIDs.Count;
-                        case TimeVariantFieldType.WaterSurfaceElevation:
+                        case TimeVariantFieldType.Elevation:
                             return (8 * Header.ConduitIDs.Count);
                         case TimeVariantFieldType.Volume:
                             return (12 * Header.ConduitIDs.Count);
-                        case TimeVariantFieldType.ST2Pos:
+                        case TimeVariantFieldType.St2Pos:
                             return (16 * Header.ConduitIDs.Count);
-                        case TimeVariantFieldType.ST2Neg:
+                        case TimeVariantFieldType.St2Neg:
                             return (20 * Header.ConduitIDs.Count);
                         default:
                             return 0;
                     }
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     // Outfalls have elevation at field 1; every other outfall field maps to field
                     // 0.
-                    if (fieldType == TimeVariantFieldType.WaterSurfaceElevation)
+                    if (fieldType == TimeVariantFieldType.Elevation)
                     {
                         return 4 * Header.OutfallIDs.Count;
                     }
                     return 0;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     switch (fieldType)
                     {
-                        case TimeVariantFieldType.Hydrograph:
+                        case TimeVariantFieldType.Flow:
                             return HYDROGRAPH;
-                        case TimeVariantFieldType.FlowRate:
+                        case TimeVariantFieldType.Outflow:
                             return POND_OUTFLOW * Header.PondIDs.Count * 4;
-                        case TimeVariantFieldType.InvertElevation:
+                        case TimeVariantFieldType.Infiltration:
                             return POND_INF * Header.PondIDs.Count * 4;
-                        case TimeVariantFieldType.WaterSurfaceElevation:
+                        case TimeVariantFieldType.Elevation:
                             return POND_ELEV * Header.PondIDs.Count * 4;
                         case TimeVariantFieldType.Volume:
                             return POND_VOL * (Header.PondIDs.Count * 4);
-                        case TimeVariantFieldType.ST2Pos:
+                        case TimeVariantFieldType.St2Pos:
                             return POND_ST2POS * (Header.PondIDs.Count * 4);
-                        case TimeVariantFieldType.ST2Neg:
+                        case TimeVariantFieldType.St2Neg:
                             return POND_ST2NEG * (Header.PondIDs.Count * 4);
-                        case TimeVariantFieldType.TotalInflow:
+                        case TimeVariantFieldType.Total:
                             return POND_TOTAL * (Header.PondIDs.Count * 4);
                         default:
                             return 0;
                     }
-                case DomainElementType.LID:
+                case DomainElementType.LIDElementManager:
                     switch (fieldType)
                     {
-                        case TimeVariantFieldType.LIDTotalInflow:
+                        case TimeVariantFieldType.LID_TOTAL_INFLOW:
                             // The LID offsets use the LID_* constants as field positions, for
                             // example SoilPerceloationRate with 5 LIDs is 4*(4*5) = 80.
                             return LID_TOTAL_INFLOW;
-                        case TimeVariantFieldType.EvaporationRate:
+                        case TimeVariantFieldType.LID_TOTAL_EVAP:
                             return 4 * (LID_TOTAL_EVAP * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.InfiltrationRate:
+                        case TimeVariantFieldType.LID_SURF_INFIL:
                             return 4 * (LID_SURF_INFIL * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.PavementPerceloationRate:
+                        case TimeVariantFieldType.LID_PAVE_PERC:
                             return 4 * (LID_PAVE_PERC * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.SoilPerceloationRate:
+                        case TimeVariantFieldType.LID_SOIL_PERC:
                             return 4 * (LID_SOIL_PERC * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.StorageExfiltrationRate:
+                        case TimeVariantFieldType.LID_STOR_EXFIL:
                             return 4 * (LID_STOR_EXFIL * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.SurfaceRunoffRate:
+                        case TimeVariantFieldType.LID_SURF_RUNOFF:
                             return 4 * (LID_SURF_RUNOFF * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.DrainOutflowRate:
+                        case TimeVariantFieldType.LID_DRAIN_OUTFLOW:
                             return 4 * (LID_DRAIN_OUTFLOW * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.SurfaceWaterElevation:
+                        case TimeVariantFieldType.LID_SURF_LEVEL:
                             return 4 * (LID_SURF_LEVEL * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.PavementWaterElevation:
+                        case TimeVariantFieldType.LID_PAVE_LEVEL:
                             return 4 * (LID_PAVE_LEVEL * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.SoilMoisturePercentage:
+                        case TimeVariantFieldType.LID_SOIL_MOIST:
                             return 4 * (LID_SOIL_MOIST * Header.LIDIDs.Count);
-                        case TimeVariantFieldType.StorageWaterElevation:
+                        case TimeVariantFieldType.LID_STOR_LEVEL:
                             return 4 * (LID_STOR_LEVEL * Header.LIDIDs.Count);
                         default:
                             return 0;
@@ -388,31 +388,31 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
             long offset = -1;
             switch ((DomainElementType)elementTypeId)
             {
-                case DomainElementType.Junction:
-                case DomainElementType.WasteHierarchyNode:
-                case DomainElementType.WasteHierarchy:
-                case DomainElementType.WasteHierarchyPond:
-                case DomainElementType.WasteHierarchyDetentionFacility:
-                case DomainElementType.WasteHierarchyPumpStation:
-                case DomainElementType.PondPumpStation:
+                case DomainElementType.IdahoJunctionElementManager:
+                case DomainElementType.UnitHydrograph:
+                case DomainElementType.RunoffHydrograph:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.StructureInlet:
+                case DomainElementType.Weir:
+                case DomainElementType.CurbInlet:
                     offset = Header.JunctionIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     offset = Header.OutfallIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.PondRoute:
+                case DomainElementType.PondRouteElementManager:
                     offset = Header.PondRouteIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     offset = Header.ConduitIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     offset = Header.CatchmentIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     offset = Header.PondIDs.IndexOf(elementId) * 4;
                     break;
-                case DomainElementType.LID:
+                case DomainElementType.LIDElementManager:
                     offset = Header.LIDIDs.IndexOf(elementId) * 4;
                     break;
                 default:

@@ -14,7 +14,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
     /// Holds the catchment section's element table and three sub-readers, one each for unit
     /// hydrograph, modified rational and rational results. It routes each query to one of them.
     /// </summary>
-    public class CatchmentsFileSectionReader : FileSectionReaderBase, ICatchmentsFileSectionReader
+    // The section answers for every catchment kind it holds (the results brokers ask it as the
+    // unit hydrograph, rational or modified rational catchment reader).
+    public class CatchmentsFileSectionReader : FileSectionReaderBase, ICatchmentsFileSectionReader, IUnitHydrographCatchmentFileSectionReader, IModifiedRationalCatchmentFileSectionReader, IRationalMethodCatchmentFileSectionReader, IScsCnCollectionFileSectionReader
     {
 
         #region Properties
@@ -47,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructors
 
         public CatchmentsFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Catchment, sectionOffset, reader)
+            : base(OutputSectionType.Catchments, sectionOffset, reader)
         {
             FileSectionDefinitions = new List<IFileSectionDefinition>();
         }
@@ -71,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 var ordinal = Reader.ReadInt32();
                 var offset = Reader.ReadInt32();
                 var flags = Reader.ReadInt32();
-                FileSectionDefinitions.Add(new FileSectionDefinition(formType, OutputSectionType.Catchment, id, ordinal, offset, flags));
+                FileSectionDefinitions.Add(new FileSectionDefinition(formType, OutputSectionType.Catchments, id, ordinal, offset, flags));
             }
 
             //read file locations
@@ -114,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 return fsd.FormType;
             }
             
-            return DataType.None;
+            return DataType.FRMNONE;
         }
 
         /// <summary>
@@ -226,11 +228,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             ICAreaDataCollection cAreaDataCollection = null;
 
             var fsd = FileSectionDefinitions.Find(h => h.ID == id);
-            if (fsd != null && fsd.FormType == DataType.Catchment_Method_Modified_Rational) 
+            if (fsd != null && fsd.FormType == DataType.RATKIN) 
             {
                 cAreaDataCollection = ModifiedRationalReader.GetCAreaCollection(id);
             }
-            else if (fsd != null && fsd.FormType == DataType.Catchment_Method_Rational)
+            else if (fsd != null && fsd.FormType == DataType.fCatchmentArea)
             {
                 cAreaDataCollection = QqpRationalReader.GetCAreaCollection(id);
             }
@@ -253,11 +255,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             ITimeOfConcentrationCollection timeOfConcentrationCollection = null;
 
             var fsd = FileSectionDefinitions.Find(h => h.ID == id);
-            if (fsd != null && fsd.FormType == DataType.Catchment_Method_Modified_Rational) 
+            if (fsd != null && fsd.FormType == DataType.RATKIN) 
             {
                 timeOfConcentrationCollection = ModifiedRationalReader.GetPreTimeOfConcentrationCollection(id);
             }
-            else if (fsd != null && fsd.FormType == DataType.Catchment_Method_Rational)
+            else if (fsd != null && fsd.FormType == DataType.fCatchmentArea)
             {
                 timeOfConcentrationCollection = QqpRationalReader.GetTimeOfConcentrationCollection(id);
             }

@@ -46,18 +46,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
         public override void InitializeSection() {
             // The header is at the section offset itself. It holds the section type, the entry
             // count, the section size, then count index entries of 16 bytes each.
-            m_reader.BaseStream.Seek(this.m_sectionOffset, SeekOrigin.Begin);
-            int sectionType = this.m_reader.ReadInt32();
-            int count = m_reader.ReadInt32();
-            m_sectionSize = this.m_reader.ReadInt64();
+            Reader.BaseStream.Seek(SectionOffset, SeekOrigin.Begin);
+            int sectionType = Reader.ReadInt32();
+            int count = Reader.ReadInt32();
+            m_sectionSize = Reader.ReadInt64();
             Offsets = new List<KeyValuePair<int, long>>();
 
             for (int i = 0; i < count; i++) {
-                int id = this.m_reader.ReadInt32();
+                int id = Reader.ReadInt32();
                 // The second int of each index entry is read only to advance the stream and is not
                 // kept.
-                int i2 = this.m_reader.ReadInt32();
-                long offset = this.m_reader.ReadInt64();
+                int i2 = Reader.ReadInt32();
+                long offset = Reader.ReadInt64();
                 Offsets.Add(new KeyValuePair<int, long>(id, offset));
             }
         }
@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if(index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
                 
-                if(type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if(type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_STARTTIME;
                     Seek(pos);
@@ -88,7 +88,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if (index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
                 
-                if (type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if (type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_INCREMENT;
                     Seek(pos);
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if (index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
 
-                if (type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if (type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_ENDTIME;
                     Seek(pos);
@@ -157,8 +157,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 bool isIDF = false;
 
                 switch (type) {
-                    case StormEventGroupTypeEnum.IntensityRainfallCurve:
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.Intensity:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                     case StormEventGroupTypeEnum.IntensityDuration:
                     case StormEventGroupTypeEnum.CheyenneIntensity:
                     case StormEventGroupTypeEnum.FAAIntensityChart:
@@ -186,8 +186,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 bool isIDF = false;
 
                 switch (type) {
-                    case StormEventGroupTypeEnum.IntensityRainfallCurve:
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.Intensity:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                     case StormEventGroupTypeEnum.IntensityDuration:
                     case StormEventGroupTypeEnum.CheyenneIntensity:
                     case StormEventGroupTypeEnum.FAAIntensityChart:
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
 
                 switch(type) {
                     case StormEventGroupTypeEnum.TextTable:
-                    case StormEventGroupTypeEnum.RainfallCurve:
+                    case StormEventGroupTypeEnum.Rainfall:
                         long pos = Offsets[index].Value + SectionOffset;
                         pos += OFFSET_CURVECOUNT;
                         Seek(pos);
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 
                 switch(type) {
                     case StormEventGroupTypeEnum.TextTable:
-                    case StormEventGroupTypeEnum.RainfallCurve:
+                    case StormEventGroupTypeEnum.Rainfall:
                         // Each helper call seeks elsewhere in the record, so they all have to
                         // finish before the seek to the curve count below. Moving the point loop
                         // above them would read from the wrong position.

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 
       public TR55TabularHydrographFileSectionReader(long sectionOffset, BinaryReader reader)
                             :
-                            base(OutputSectionType.Worksheet, sectionOffset, reader)
+                            base(OutputSectionType.Worksheets, sectionOffset, reader)
       {
       }
 

@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
       /// <param name="sectionOffset">Offset of this section from beginning of the file</param>
       /// <param name="reader">Reader used to parse the section data</param>
       public WorksheetFileSectionReader(long sectionOffset, BinaryReader reader)
-         : base(OutputSectionType.Worksheet, sectionOffset, reader)
+         : base(OutputSectionType.Worksheets, sectionOffset, reader)
       {
          WorksheetSections = new Dictionary<WorksheetType, IFileSectionReader>();
       }
@@ -38,12 +38,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
          // SectionOffset + 104.
          m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.FirstFlush, SectionOffset + m_sectionSize);
          m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.MinimumDrainTime, SectionOffset + m_sectionSize);
-         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.OverlayHydrograph, SectionOffset + m_sectionSize);
-         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.PeakFlowEstimatedStorage, SectionOffset + m_sectionSize);
+         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.OverlayHydrographs, SectionOffset + m_sectionSize);
+         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.PondEstimatedStorage, SectionOffset + m_sectionSize);
          m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.RationalMethodQPeak, SectionOffset + m_sectionSize);
-         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.Scs_CnVolume, SectionOffset + m_sectionSize);
-         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.Tr55GraphicalPeakAndStorage, SectionOffset + m_sectionSize);
-         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.Tr55TabularHydrograph, SectionOffset + m_sectionSize);
+         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.SCSCNVolume, SectionOffset + m_sectionSize);
+         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.TR55GraphicalPeakAndStorage, SectionOffset + m_sectionSize);
+         m_sectionSize += CreateAndInitializeWorksheetSection(WorksheetType.TR55TabularHydrograph, SectionOffset + m_sectionSize);
       }
 
       #endregion ------------------------------------------
@@ -64,7 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
       {
          // The cast assumes the Scs_CnVolume reader implements IScsCnCollectionFileSectionReader;
          // if it does not, an InvalidCastException follows.
-         return ((IScsCnCollectionFileSectionReader)GetWorksheetFileSection(WorksheetType.Scs_CnVolume)).GetScsCnDataCollection(elementID);
+         return ((IScsCnCollectionFileSectionReader)GetWorksheetFileSection(WorksheetType.SCSCNVolume)).GetScsCnDataCollection(elementID);
       }
 
       #endregion  

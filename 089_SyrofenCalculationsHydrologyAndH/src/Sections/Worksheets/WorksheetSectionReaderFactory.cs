@@ -17,17 +17,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
                     return new FirstFlushFileSectionReader(sectionOffset, reader);
                 case WorksheetType.MinimumDrainTime:
                     return new MinimumDrainTimeFileSectionReader(sectionOffset, reader);
-                case WorksheetType.OverlayHydrograph:
+                case WorksheetType.OverlayHydrographs:
                     return new OverlayHydrographFileSectionReader(sectionOffset, reader);
-                case WorksheetType.PeakFlowEstimatedStorage:
+                case WorksheetType.PondEstimatedStorage:
                     return new PeakFlowEstimatedStorageFileSectionReader(sectionOffset, reader);
                 case WorksheetType.RationalMethodQPeak:
                     return new RationalMethodQPeakFileSectionReader(sectionOffset, reader);
-                case WorksheetType.Scs_CnVolume:
+                case WorksheetType.SCSCNVolume:
                     return new SCSCNVolumeFileSectionReader(sectionOffset, reader);
-                case WorksheetType.Tr55GraphicalPeakAndStorage:
+                case WorksheetType.TR55GraphicalPeakAndStorage:
                     return new TR55GraphicalPeakAndStorageFileSectionReader(sectionOffset, reader);
-                case WorksheetType.Tr55TabularHydrograph:
+                case WorksheetType.TR55TabularHydrograph:
                     return new TR55TabularHydrographFileSectionReader(sectionOffset, reader);
                 // An unknown kind gives null, so a caller that uses the result at once will throw
                 // a NullReferenceException.

@@ -1,8 +1,5 @@
  using System;
- using Syrofen.Hydraulics.Types;
  using Syrofen.Hydraulics.UniformFlowSections;
- using Syrofen.Hydraulics.UniformFlowSections.GeometricSections;
- using Syrofen.Support.Optimization;
  using Syrofen.Support.Support;
  using Syrofen.Support.Library;
  using Syrofen.Domain.StormSewer;
@@ -370,7 +367,7 @@
          void LoadSpots(CalcDataType Qp, IChannelRatingTableRange ratingTableRange)
          {
              // Load the spot stuff
-             if (ratingTableRange.RatingtableType == RatingTableTypeEnum.Elevation)
+             if (ratingTableRange.RatingtableType == RatingTableTypeEnum.VaryElevation)
              {
                  for (int k = 1; k < ratingTableRange.SpotElevations.Length; k++)
                  {
@@ -378,7 +375,7 @@
                  }
                  Qp.OTL.mSpotElev[0] = 10;
              }
-             else if (ratingTableRange.RatingtableType == RatingTableTypeEnum.Flow)
+             else if (ratingTableRange.RatingtableType == RatingTableTypeEnum.VaryFlow)
              {
                  for (int k = 1; k < ratingTableRange.SpotElevations.Length; k++)
                  {
@@ -581,11 +578,11 @@
 
              if (!Qp.mNoPrint)
              {
-                 if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.Flow)
+                 if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryFlow)
                  {
                      Qp.mSolve = 2;
                  }
-                 else if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.Elevation)
+                 else if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryElevation)
                  {
                      Qp.mSolve = 1;
                  }

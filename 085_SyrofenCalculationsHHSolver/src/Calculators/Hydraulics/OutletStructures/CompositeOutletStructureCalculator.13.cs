@@ -2,9 +2,6 @@
 
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements.DataObjects.HydrologyModeling;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Misc;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;
@@ -422,7 +419,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     case -1:
                         switch (OutletX[Er].FlowDir)
                         {
-                            case OutletDirectionType.ForwardFlow:
+                            case OutletDirectionType.Forward:
                                 OutletX[Er].On_Renamed = 0;
                                 break;
                             case OutletDirectionType.ReverseFlow:
@@ -437,7 +434,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
                         switch (OutletX[Er].FlowDir)
                         {
-                            case OutletDirectionType.ForwardFlow:
+                            case OutletDirectionType.Forward:
                                 OutletX[Er].On_Renamed = 1;
                                 break;
                             case OutletDirectionType.ReverseFlow:

@@ -1,12 +1,8 @@
 using System;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Weirs;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Orifices;
-using Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Pumps;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.User;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
@@ -557,10 +553,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     case -1:
                         switch (OutletX[i].FlowDir)
                         {
-                            case OutletDirectionType.Foward:
+                            case OutletDirectionType.Forward:
                                 OutletX[i].On_Renamed = 0;
                                 break;
-                            case OutletDirectionType.Reversed:
+                            case OutletDirectionType.ReverseFlow:
                                 OutletX[i].On_Renamed = 1;
                                 break;
                             default:
@@ -571,10 +567,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     default:
                         switch (OutletX[i].FlowDir)
                         {
-                            case OutletDirectionType.Foward:
+                            case OutletDirectionType.Forward:
                                 OutletX[i].On_Renamed = 1;
                                 break;
-                            case OutletDirectionType.Reversed:
+                            case OutletDirectionType.ReverseFlow:
                                 OutletX[i].On_Renamed = 0;
                                 break;
                             default:
@@ -627,7 +623,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     TWqp.mSolve = 2;
                     var dataLoader = Engine.Current.DataReader.GetDataLoader(TWqp.OTL.FormChan);
                     IHHElement hhChannel = ((IDataInput)dataLoader).ReadData();
-                    var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.CalcChannels) as IChannelCalculatorFactory;
+                    var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Channel) as IChannelCalculatorFactory;
                     m_channelCalculator = factory.NewSectionCalculator(TWqp.OTL.FormChan.GetKey(), hhChannel as IChannel);
                     m_channelCalculator.Load(TWqp);
                 }

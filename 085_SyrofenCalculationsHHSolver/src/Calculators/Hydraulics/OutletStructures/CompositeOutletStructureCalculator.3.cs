@@ -1,16 +1,12 @@
 using System;
 
-using Syrofen.Calculations.HHSolver.Properties;
-using Syrofen.Calculations.HHSolver.Service;
 using Syrofen.Calculations.HHSolver.Support;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Support.Extensions;
 
-using Syrofen.Calculations.HHSolver.Results;
 
 using Syrofen.Hydraulics.UniformFlowSections;
 using FrictionMethods = Syrofen.Hydraulics.FrictionMethods;
@@ -255,8 +251,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             // there before this call.
             switch (oData.OTL.FlowDir)
             {
-                case OutletDirectionType.Approaching:
-                case OutletDirectionType.Leaving:
+                case OutletDirectionType.Forward:
+                case OutletDirectionType.ReverseFlow:
                     // Approaching and Leaving (one-way flow) give 1, and Bidirectional gives 0.
                     // Any other direction leaves On_Renamed unchanged.
                     oData.OTL.On_Renamed = 1;

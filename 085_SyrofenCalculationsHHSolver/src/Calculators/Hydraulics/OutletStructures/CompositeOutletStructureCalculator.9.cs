@@ -1,19 +1,13 @@
 using System;
 using System.Collections.Specialized;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Hydraulics;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.StructureCalculators;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulics;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.Modeling;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.UserInterface;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 {
@@ -156,7 +150,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
       StringCollection stringCollection2 = new StringCollection();
       string eqStr = string.Empty;
       string eqStr2 = string.Empty;
-      Engine.Current.PrintHead.SetFormType(DataType.StructureData);
+      Engine.Current.PrintHead.SetFormType(DataType.FRMOTRATEONE);
       Engine.Current.AddReportSection(Engine.Current.PrintHead);
       double num2 = double.NaN;
       // Capacity is reported only for culvert types; other structures pass NaN.
@@ -411,7 +405,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
       CalcOutletType[] OutletX, int Backwater, IStructureOutput output)
     {
       Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();
-      Engine.Current.PrintHead.SetFormType(DataType.CompositeSumData);
+      Engine.Current.PrintHead.SetFormType(DataType.FRMOTRATEALL);
       Engine.Current.AddReportSection(Engine.Current.PrintHead);
       if (Composite != 1)
         return;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Hydrology;
-using Syrofen.Calculations.HHSolver.TimeSeries;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.Support;
@@ -12,7 +11,6 @@ using SyrofenSupport = Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Library;
 using Syrofen.Support.Units;
-using SyrofenUnitsFileReaderWriter = Syrofen.Calculations.HHSolver.UnitsTable.SyrofenUnitsFileReaderWriter;
 using Syrofen.Calculations.HHSolver.Output;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
@@ -31,7 +29,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
         #region Methods: Interface Implementation
         public override void Calculate(params object[] args)
         {
-            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator);
+            IDataHeader dataHeader = new DataHeader(DataType.EpaSwmmExternalCalculator, 0, 0, string.Empty, string.Empty);
             // Nothing is imported unless the data reader supports this external calculator type.
             if (Engine.Current.DataReader.SupportsExternalCalculatorType(dataHeader.FormType))
             {
@@ -144,7 +142,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
             double startTime = (double)dataTable.ExtendedProperties["StormEvent_StartTime"];
             double increment = (double)dataTable.ExtendedProperties["StormEvent_Increment"];
             double endTime = (double)dataTable.ExtendedProperties["StormEvent_EndTime"];
-            IFixedStepRainfallCurve rainfallCurve = new Syrofen.Calculations.HHSolver.Domain.Rainfall.FixedStepRainfallCurve(UnitConversionManager.UnitIndex.TimeFixedStepHours, UnitConversionManager.UnitIndex.Incremental, elementID, "", new Guid(), StormEventGroupTypeEnum.User, StormEventDepthTypeEnum.FixedStepMeterPerHour, double.NaN, startTime, increment, endTime);
+            IFixedStepRainfallCurve rainfallCurve = new Syrofen.Calculations.HHSolver.Domain.Rainfall.FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Meters, elementID, "", new Guid(), StormEventGroupTypeEnum.User, StormEventDepthTypeEnum.FixedStepMeterPerHour, double.NaN, startTime, increment, endTime);
 
             double[] xArray = new double[dataTable.Rows.Count];
             double[] yArray = new double[dataTable.Rows.Count];
@@ -186,7 +184,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
 
         private void StoreRainfall(IDataHeader header, IRainfallCurve rainfallCurve)
         {
-            IRainfallOutput op = Engine.Current.GetOutput(OutputSectionType.Rainfall, header) as IRainfallOutput;
+            IRainfallOutput op = Engine.Current.GetOutput(OutputSectionType.StormEvents, header) as IRainfallOutput;
 
             //used for EPA Runoff.  Note: rain for each timestep is given instead of cumulative at each timestep
             //so we change back to cumulative rain

@@ -109,12 +109,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
             switch (infiltrationMethodType)
             {
 
-                case LossMethodTypeEnum.ScsCn:
+                case LossMethodTypeEnum.ScsCurveNumber:
                     InputData.HYGinfiltration = 0;
                     InputData.CNp = ((IScsCnInfiltrationMethod)((ICatchmentRunoff)catchment).InfiltrationMethod).CNp;
                     InputData.Ap = ((ICatchmentRunoff)catchment).PerviousArea;
 
-                    IUnitHydrographCatchmentOutput unitHydOutputSCS = Engine.Current.GetOutput(OutputSectionType.Precalculated, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+                    IUnitHydrographCatchmentOutput unitHydOutputSCS = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
                     unitHydOutputSCS.StoreScsCnResults(((IScsCnInfiltrationMethod)((ICatchmentRunoff)catchment).InfiltrationMethod).ScsCollection); 
                     break;
 
@@ -125,13 +125,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
                     break;
 
 
-                case LossMethodTypeEnum.GreenAmpt:
+                case LossMethodTypeEnum.GreenAndAmpt:
                     InputData.HYGinfiltration = 2;
                     InputData.gaArea = ((ICatchmentRunoff)catchment).PerviousArea;
                     break;
 
 
-                case LossMethodTypeEnum.HoltonInfiltration:
+                case LossMethodTypeEnum.Horton:
                     InputData.HYGinfiltration = 3;
                     InputData.hiArea = ((ICatchmentRunoff)catchment).PerviousArea;
                     break;
@@ -152,12 +152,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
 
             switch (tcInputType)
             {
-                case TCInputTypeEnum.CalculateComposite:
+                case TCInputTypeEnum.Advanced:
 
                     InputData.HYGtc = 0;
                     break;
 
-                case TCInputTypeEnum.UsersSpecified:
+                case TCInputTypeEnum.UserDefined:
 
                     InputData.HYGtc = 1;
                     break;
@@ -170,12 +170,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
 
             switch (unitHydrographMethodType)
             {
-                case UnitHydrographMethodTypeEnum.ScsUnitHydrograph:
+                case UnitHydrographMethodTypeEnum.Generic:
 
                     InputData.UHMethodType = 1;
                     break;
 
-                case UnitHydrographMethodTypeEnum.ClarkUnitHydrograph:
+                case UnitHydrographMethodTypeEnum.Scs:
 
                     InputData.UHMethodType = 0;
                     break;
@@ -184,16 +184,17 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
                     break;
             }
 
-            // For every method except the SCS unit hydrograph, the composite Tc is computed here,
-            // with the network minimum Tc converted from seconds to hours as the lower bound.
+            // For every method except the generic (dimensional) unit hydrograph, the composite Tc
+            // is computed here, with the network minimum Tc converted from seconds to hours as the
+            // lower bound.
             if (catchment.UnitHydrographMethod !=
-                UnitHydrographMethodTypeEnum.ScsUnitHydrograph)
+                UnitHydrographMethodTypeEnum.Generic)
             {
 
                 // Tc must be computed before UnitHydrograph Method.
                 catchment.TimeOfConcentration.Compute(Unit.Hours.ConvertFrom(Engine.Current.Network.ComputeNet.MinimumTc, Unit.Seconds));
                 InputData.Tc = catchment.TimeOfConcentration.CompositeTc;
-                ICatchmentOutput catchmentOutput = Engine.Current.GetOutput(OutputSectionType.Precalculated, Engine.Current.CurrentHeader) as ICatchmentOutput;
+                ICatchmentOutput catchmentOutput = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as ICatchmentOutput;
                 catchmentOutput.StoreTcResults(catchment.TimeOfConcentration);
 
             }
@@ -207,7 +208,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
 
                 InputData.UseImpervArea = 1;
                 InputData.Ai = catchment.AdvancedOptions.ImperviousArea.ImperviousArea;
-                if (catchment.AdvancedOptions.ImperviousArea.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.ScsCn)
+                if (catchment.AdvancedOptions.ImperviousArea.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.ScsCurveNumber)
                 {
                     InputData.HYGinfiltrationImp = 0;
                     InputData.CNi = ((IScsCnInfiltrationMethod)catchment.AdvancedOptions.ImperviousArea.ImperviousInfiltrationMethod).CNi;
@@ -421,9 +422,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
             // at 1.5 gives 2 * 1.5 * 3630 = 10890.
             h.Vrp = h.Ap * h.Vp * 3630.0;
             h.Vri = h.Ai * h.Vi * 3630.0;
-            IUnitHydrographCatchmentOutput unitHydrographCatchmentOutput = Engine.Current.GetOutput(OutputSectionType.Precalculated, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+            IUnitHydrographCatchmentOutput unitHydrographCatchmentOutput = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
             unitHydrographCatchmentOutput.StoreComputationalHydrographResults(h.tSCS, h.TP, h.Qp, QplusBase, h.Vp, h.Vri, h.Vrp, h.Vi);
-            IScsUnitHydrographCatchmentOutput scsUnitHydrographCatchmentOutput = Engine.Current.GetOutput(OutputSectionType.Precalculated, Engine.Current.CurrentHeader) as IScsUnitHydrographCatchmentOutput;
+            IScsUnitHydrographCatchmentOutput scsUnitHydrographCatchmentOutput = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IScsUnitHydrographCatchmentOutput;
             // The second value passed is Kp expressed as a percentage of half its value; Kp = 0.5
             // gives 25.
             scsUnitHydrographCatchmentOutput.StoreSCSUnitHydrographParameters(h.Ks, ((h.Kp / 2.0) * 100), h.Kp, h.TrRatio, h.QpUH, h.TpUH, h.TrUH, h.TbUH);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Support;
-using Syrofen.Calculations.HHSolver.Contracts;
 using Syrofen.Calculations.HHSolver.Calculators.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.Support;
@@ -88,7 +87,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                             break;
 
-                        case NodeType.Pond:
+                        case NodeType.POND:
 
                             nDivertTbls = 1;
                             divertTable = new int[nDivertTbls + 1];
@@ -501,7 +500,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                     switch (NodePointer[iBottomNodeNum].NodeType)
                     {
-                        case NodeType.Pond:
+                        case NodeType.POND:
                         case NodeType.TailWaterConstant:
                         case NodeType.TailWaterAbutment:
                             Engine.Current.HYGpointer[NodePointer[iBottomNodeNum].HYGpointerNumUS].fOffset = -1;
@@ -527,7 +526,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                    
                     dataHeader = NetworkLibrary.NumCodeToID(NodePointer[CountAssigned].NodeNum);
 
-                    if (NodePointer[CountAssigned].NodeType == NodeType.Pond)
+                    if (NodePointer[CountAssigned].NodeType == NodeType.POND)
                     {
                         ext = SuffixType.PeakInSeries;
                         dataHeader.Suffix = SuffixType.PeakInSeries;
@@ -555,7 +554,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                 // second element - node footer hyg
                 CountAssigned = iBottomNodeNum;
 
-                if (NodePointer[CountAssigned].NodeType == NodeType.Pond)
+                if (NodePointer[CountAssigned].NodeType == NodeType.POND)
                 {
                     ext = SuffixType.Storage;
                 }
@@ -607,7 +606,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                                     LinkPointer[iInner].HYGpointerNumUS = NodePointer[LinkPointer[iInner].NodeNumUS].HYGpointerNumDS;
                                 }
 
-                                AddNodeLinkHYGpointer(SuffixType.None, 1, 1, ref iInner, ref NodePointer, ref LinkPointer);
+                                AddNodeLinkHYGpointer(SuffixType.Empty, 1, 1, ref iInner, ref NodePointer, ref LinkPointer);
                                
                             }
                             else
@@ -628,7 +627,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                             {
                                 if (LinkPointer[iInner].HYGpointerNumUS <= 0)
                                 {
-                                    AddNodeLinkHYGpointer(SuffixType.None, 1, 0, ref iInner, ref NodePointer, ref LinkPointer);
+                                    AddNodeLinkHYGpointer(SuffixType.Empty, 1, 0, ref iInner, ref NodePointer, ref LinkPointer);
                                 }
 
                                 LinkPointer[iInner].HYGpointerNumDS = LinkPointer[iInner].HYGpointerNumUS;
@@ -644,7 +643,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                 {
                     ICPRnode = NodePointer[iBottomNodeNum].ICPRnodeNum;
 
-                    if (NodePointer[iBottomNodeNum].NodeType == NodeType.Pond)
+                    if (NodePointer[iBottomNodeNum].NodeType == NodeType.POND)
                     {
                         hOffset = 0;
                         nPondLinks = ICPRpondLinks[ICPRnode, 0];
@@ -1411,7 +1410,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                 formData = NetworkLibrary.NumCodeToID(ICPRnodes[ICPRnode].NodeNum);
                 warnCount = 0;
 
-                if (NodePointer[ICPRnodes[ICPRnode].NodeNum].NodeType == NodeType.Pond && ICPRnodes[ICPRnode].T2.WSelev >= ICPRnodes[ICPRnode].ElevMax)
+                if (NodePointer[ICPRnodes[ICPRnode].NodeNum].NodeType == NodeType.POND && ICPRnodes[ICPRnode].T2.WSelev >= ICPRnodes[ICPRnode].ElevMax)
                 {
                     warnCount++;
                 }
@@ -1941,7 +1940,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
             // Elevation and storage tables are only built for node series that are neither
             // peak-in-series nor infiltration series.
-            if (Engine.Current.HYGpointer[HYGnum].Suffix != SuffixType.PeakInSeries && Engine.Current.HYGpointer[HYGnum].Suffix != SuffixType.Infiltration && LinkOrNode == 0)
+            if (Engine.Current.HYGpointer[HYGnum].Suffix != SuffixType.PeakInSeries && Engine.Current.HYGpointer[HYGnum].Suffix != SuffixType.INF && LinkOrNode == 0)
             {
                 bool tempBool = false;
                 bool tempBool2 = true;
@@ -2006,7 +2005,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                     tableData.OwnerID =Engine.Current.HYGpointer[HYGnum].OwnerID;
                     Engine.Current.CalcTableData.AddToCalcTable(tableData, 0.0d, TblData, tempBool, tempBool2, tempBool3);
                     Engine.Current.PrintHead = new DataHeader(tableData.OwnerType, tableData.OwnerID, tableData.ID, tableData.OwnerLabel, tableData.OwnerTag);
-                    Engine.Current.PrintHead.Suffix = SuffixType.None;
+                    Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
                 }
@@ -2039,7 +2038,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                     Engine.Current.CalcTableData.AddToCalcTable(tableData, 0.0d, TblData, tempBool, tempBool2, tempBool3);
 
                     Engine.Current.PrintHead = new DataHeader(tableData.OwnerType, tableData.OwnerID, tableData.ID, tableData.Label, tableData.Tag);
-                    Engine.Current.PrintHead.Suffix = SuffixType.None;
+                    Engine.Current.PrintHead.Suffix = SuffixType.Empty;
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
                 }
 
@@ -2272,7 +2271,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
             // The working stream is created only here, after setup; the point store and read
             // methods depend on it being open.
             gICPRHyg = new WorkingFileMemoryStream();
-            gICPRHyg.Open(WorkingFileMode.ReadWrite);
+            gICPRHyg.Open(WorkingFileMode.OpenOrCreate);
 
             InitializeICPRvariables(ref BlankICPRpond);
 
@@ -2398,7 +2397,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                     switch (NodePointer[iBottomNodeNum].NodeType)
                     {
-                        case NodeType.Pond:
+                        case NodeType.POND:
                             ICPR_NodePond(ref ComputeNet, ref LinkPointer, ref NodePointer, ref Engine.Current.ICPRlinks, ref Engine.Current.ICPRnodes, ref ICPRnode,
                                 ref ICPRtime, ref ICPRtimeCounter, ref ICPRpondLinks, ref ICPRpondLinkPointers);
 
@@ -2462,7 +2461,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
 
                 if (icprFlag != 0)
                 {
-                    AddNodeLinkHYGpointer(SuffixType.Infiltration, 0, 2, ref nodeNum, ref NodePointer, ref LinkPointer);
+                    AddNodeLinkHYGpointer(SuffixType.INF, 0, 2, ref nodeNum, ref NodePointer, ref LinkPointer);
                     ICPR_ReadHYGmatrixStoreHYG(ref ComputeNet, 0, (int)NodePointer[nodeNum].NodeType, ref Engine.Current.ICPRnodes[n].ICPRhygNumInf, 
                         ref NodePointer[nodeNum].HYGpointerNumINF, ref hData);
                 }
@@ -2485,7 +2484,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                 // infiltration hydrograph
                 if (icprFlag != 0)
                 {
-                    AddNodeLinkHYGpointer(SuffixType.Infiltration, 1, 2, ref linkNum, ref NodePointer, ref LinkPointer);
+                    AddNodeLinkHYGpointer(SuffixType.INF, 1, 2, ref linkNum, ref NodePointer, ref LinkPointer);
                     ICPR_ReadHYGmatrixStoreHYG(ref ComputeNet, 1, (int)LinkPointer[linkNum].LinkType, ref Engine.Current.ICPRlinks[n].ICPRhygNumInf, ref LinkPointer[linkNum].HYGpointerNumINF, ref hData);
                 }
             }
@@ -2505,7 +2504,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Interconnected
                 iBottomNodeNum = LinkPointer[ClusterLinks[iOuter, 1].LinkArray].NodeNumDS;
                 ICPRnode = NodePointer[iBottomNodeNum].ICPRnodeNum;
 
-                if (NodePointer[iBottomNodeNum].NodeType == NodeType.Pond)
+                if (NodePointer[iBottomNodeNum].NodeType == NodeType.POND)
                 {
                     hOffset = 0;
                     nPondLinks = ICPRpondLinks[ICPRnode, 0];

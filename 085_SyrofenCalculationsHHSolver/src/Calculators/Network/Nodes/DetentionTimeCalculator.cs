@@ -3,7 +3,6 @@ using System;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.Objects;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
 
@@ -145,12 +144,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes
 
 			if (OutfallNode == -1)
 			{
-				formOutput = Engine.Current.GetOutput(OutputSectionType.PondRoute_DetentionTime, Engine.Current.CurrentHeader) as IDetentionTimeFormOutput;
+				formOutput = Engine.Current.GetOutput(OutputSectionType.Ponds, Engine.Current.CurrentHeader) as IDetentionTimeFormOutput;
 			}
 			else
 			{
 				IDataHeader outfallHeader = NetworkLibrary.NumCodeToID(OutfallNode);
-				formOutput = Engine.Current.GetOutput(OutputSectionType.PondRoute_DetentionTime, outfallHeader) as IDetentionTimeFormOutput;
+				formOutput = Engine.Current.GetOutput(OutputSectionType.Ponds, outfallHeader) as IDetentionTimeFormOutput;
 			}
 
 			if (PondDetentionTime == 2 | PondDetentionTime == 1)

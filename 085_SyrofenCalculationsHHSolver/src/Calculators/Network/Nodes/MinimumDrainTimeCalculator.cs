@@ -2,11 +2,7 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
-using Syrofen.Calculations.HHSolver.Objects;
-using Syrofen.Calculations.HHSolver.Storage.Config;
-using Syrofen.Calculations.HHSolver.DataReaders;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.Domain.Output;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes
@@ -58,7 +54,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes
 			IHHDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader);
 			IWorksheetMinimumDrainTime minDrainTime = loader.ReadData() as IWorksheetMinimumDrainTime;
 
-			MinimumDrainTimeOutput output = Engine.Current.GetOutput(OutputSectionType.MinimumDrainTime, dataHeader) as MinimumDrainTimeOutput;
+			MinimumDrainTimeOutput output = Engine.Current.GetOutput(OutputSectionType.Worksheets, dataHeader) as MinimumDrainTimeOutput;
 			output.SaveResults(minDrainTime.Elevation, minDrainTime.StartTime, minDrainTime.Increment, minDrainTime.EndTime, minDrainTime.Pond.ID, minDrainTime.OutletStructure.ID);
 
 			// The worksheet's start, increment and end times are written back to the network

@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes {
 
             // The suffix is cleared before routing, so the output produced by CalculateImpl is
             // labelled without one.
-            header.Suffix = SuffixType.None;
+            header.Suffix = SuffixType.Empty;
             int HYFpn = Hyddat;
             int HDim = 2;
             double[] HYFpoints = new double[HDim + 1];
@@ -135,7 +135,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes {
 
             // Engine.Current.AddLoadedForm is called from LoadData. For this form type, the loaded
             // form is removed again here once routing is finished.
-            if (Engine.Current.CurrentHeader.FormType == DataType.FISHMTH) {
+            if (Engine.Current.CurrentHeader.FormType == DataType.FRMNODEPOND) {
                 Engine.Current.RemoveLoadedForm();
             }
 
@@ -447,7 +447,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes {
                 ref TableVols, ref TableArea, ref TableVoids, ref nPondLinks, ref PondLinks, ref VolTblNum, 0);
 
                 var output = Engine.Current.GetOutput(
-                                OutputSectionType.Infiltration, NodeLink) as IInfiltrationOutput;
+                                OutputSectionType.Ponds, NodeLink) as IInfiltrationOutput;
 
                 NetworkLibrary.ComputeInfiltration(nElev, LevelPool, HYGdata, 0, output);
             }

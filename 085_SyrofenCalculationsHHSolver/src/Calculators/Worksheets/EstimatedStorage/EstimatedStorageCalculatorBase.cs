@@ -328,13 +328,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
 
             //Summary 
-            if (storageOptions.PondDimensions.PondDimension != PondDimensionType.NotUsed)
+            if (storageOptions.PondDimensions.PondDimension != PondDimensionType.None)
             {
                 IDataHeader summaryDataHeader = dataHeader.Clone();
                 ((HHElementBase)(object)summaryDataHeader).SetFormType(DataType.EstimatedStoragesWorksheet);
                 
                 //Factory Object
-                ICalculatorFactory calcFactory = CalculatorFactory.NewCalculatorFactory(CalculationType.Worksheet);
+                ICalculatorFactory calcFactory = CalculatorFactory.NewCalculatorFactory(CalculationType.Pump);
                 IHHCalculator calc = calcFactory.NewCalculator(summaryDataHeader);
                 // The summary runs as a separate worksheet calculator and receives this output as
                 // its argument.

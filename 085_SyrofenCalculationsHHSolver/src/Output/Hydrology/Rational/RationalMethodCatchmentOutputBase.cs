@@ -54,7 +54,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Rational
         {
             get
             {
-                return OutputSectionType.Hydrology;
+                return OutputSectionType.Catchments;
             }
         }
 

@@ -1,8 +1,7 @@
 using System;
 
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Domain.Support.Input.Hydrology.Runoff;
-using Syrofen.Support.DataTransfer;
+using Syrofen.Domain;
 
 namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
 {
@@ -35,7 +34,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
         /// first read, so it must be the number of time steps expected.
         /// </summary>
         public RunoffDepthOutput(double start, double increment, double duration, int length)
-            : base(DataType.fNoData, String.Empty, (int)ModelingElementType.RunoffCatchment, 
+            : base(DataType.fNoData, String.Empty, (int)ModelingElementType.DomainElement, 
                                                    (int)OutputElementType.RunoffDepth, 0, 0)
         {
             RainfallStartTime = start;
@@ -76,7 +75,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
         {
             get
             {
-                return OutputSectionType.Hydrology;
+                return OutputSectionType.Catchments;
             }
         }
 

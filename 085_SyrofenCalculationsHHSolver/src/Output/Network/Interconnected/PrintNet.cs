@@ -1,14 +1,11 @@
 using System;
 using Syrofen.Calculations.HHSolver.Calculators.Library.Network;
-using Syrofen.Calculations.HHSolver.Calculators.Library.Report;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
 using Syrofen.Domain.StormSewer.Support;
-using Syrofen.Support.Solver.NumericalMethods;
 using Syrofen.Calculations.HHSolver.Domain.Support.Network.Nodes;
 using Syrofen.Calculations.HHSolver.Output.Network.Nodes;
-using Syrofen.Domain.SingleStructure.Support;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
@@ -38,7 +35,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 			IDataHeader outfallHeader = null;
 			LnkLabel = new string[nPondLinks + 3];
 
-			IDiversionFormOutput output = Engine.Current.GetOutput(OutputSectionType.OtherPondingOutput, pondData) as IDiversionFormOutput;
+			IDiversionFormOutput output = Engine.Current.GetOutput(OutputSectionType.Ponds, pondData) as IDiversionFormOutput;
 
 			Engine.Current.PrintHead = pondData.Clone();
 
@@ -55,7 +52,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 			output.AddOutfall(0, Engine.Current.FastGetResourceStringForKey(@"TotalDiversionFlow"));
 
 			// print general information
-			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FORMOUTLETSUMMARY);
+			((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMPONDDIVERT);
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
 			// Printing Elevation
@@ -102,7 +99,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-			IICPMRoutingOutput output = Engine.Current.GetOutput(OutputSectionType.OtherPondingOutput, dataHeader) as IICPMRoutingOutput;
+			IICPMRoutingOutput output = Engine.Current.GetOutput(OutputSectionType.Ponds, dataHeader) as IICPMRoutingOutput;
 			output.StoreICPMInitialConditions(ICPRnodeDat.INF.StartWSelev, ICPRnodeDat.INF.PondStartVol, ICPRnodeDat.INF.PondStartFlow, ICPRnodeDat.INF.InfiltStartFlow);
 		}
 	}

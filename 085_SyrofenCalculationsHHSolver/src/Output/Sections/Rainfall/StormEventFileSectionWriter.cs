@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Rainfall
         #region Constructors
 
         public StormEventFileSectionWriter()
-            : base(OutputSectionType.FileOutputRainfallCurves)
+            : base(OutputSectionType.StormEvents)
         { }
         #endregion
         #region Overrides

@@ -2,7 +2,6 @@ using System.IO;
 
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.CalcCore.Engines.Worksheets;
 
 namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
 {
@@ -15,7 +14,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public RationalMethodQPeakFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         { }
         #endregion
 

@@ -3,7 +3,6 @@ using System.IO;
 
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Output.Worksheets;
-using Syrofen.Calculations.HHSolver.Output.Worksheets.UH;
 using Syrofen.Calculations.HHSolver.Support;
 
 
@@ -18,7 +17,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public TR55TabularHydrographFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         {}
         #endregion
 

@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructors
 
         public QqpRationalCatchmentFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Catchment, sectionOffset, reader)
+            : base(OutputSectionType.Catchments, sectionOffset, reader)
         {
         }
 

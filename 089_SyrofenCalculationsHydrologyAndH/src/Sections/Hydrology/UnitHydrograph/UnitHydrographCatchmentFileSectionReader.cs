@@ -61,7 +61,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructors
 
         public UnitHydrographCatchmentFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Catchment, sectionOffset, reader)
+            : base(OutputSectionType.Catchments, sectionOffset, reader)
         {
         }
 

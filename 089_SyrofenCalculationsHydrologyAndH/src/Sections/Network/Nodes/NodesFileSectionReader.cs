@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         private const long OFFSET_ADDITIONSUMMARY = 0;
         private const long OFFSET_FLOWSUMMARY = 8;
 
-        public NodesFileSectionReader(long sectionOffset, BinaryReader reader) : base(OutputSectionType.NodesNetwork, sectionOffset, reader) {
+        public NodesFileSectionReader(long sectionOffset, BinaryReader reader) : base(OutputSectionType.Nodes, sectionOffset, reader) {
             // The list is created in the constructor, so InitializeSection appends to it. Calling
             // it twice would leave duplicate entries.
             Offsets = new List<KeyValuePair<int, long>>();
@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             // A position of zero or less means the node has no addition summary, and an empty list
             // is returned.
             if(pos > 0) {
-                Seek(this.m_sectionOffset + pos);
+                Seek(SectionOffset + pos);
                 int numRecords = this.ReadInt32();
                 for(int i = 0; i < numRecords; i++) {
                     int linkId = ReadInt32();
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
             long pos = GetOffsetValue(id, OFFSET_FLOWSUMMARY);
             // A position of zero or less returns an empty list.
             if(pos > 0) {
-                Seek(this.m_sectionOffset + pos);
+                Seek(SectionOffset + pos);
                 int numRecords = this.ReadInt32();
                 for(int i = 0; i < numRecords; i++) {
                     InflowType inflowType = (InflowType)ReadInt32();

@@ -5,7 +5,6 @@ using Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Library;
 using Syrofen.Support.Units;
 
 namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBUH
@@ -92,7 +91,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SBU
          h.tHYGstart = h.tRainStart;
          h.tHYGend = 0;
 
-         IUnitHydrographCatchmentOutput unitHydrographOutput = Engine.Current.GetOutput(OutputSectionType.UnitHydrograph, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+         IUnitHydrographCatchmentOutput unitHydrographOutput = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
 
          // A simulation duration later than the rain start replaces the storm duration, converted
          // from hours to seconds.

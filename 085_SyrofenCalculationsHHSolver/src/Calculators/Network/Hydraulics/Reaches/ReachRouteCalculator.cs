@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Library;
-using Syrofen.Calculations.HHSolver.Output.DataTables;
 using Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches;
 using Syrofen.Calculations.HHSolver.Support;
 using Syrofen.Calculations.HHSolver.Support.Network;
@@ -529,6 +528,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             }
         }
 
+        /// <summary>
+        /// A Muskingum-Cunge reach is kept as a Muskingum reach (its K, X and subreaches).
+        /// </summary>
+        private void RetrieveCungeData(IDataHeader dataHeader, CalcDataType HYGdata)
+        {
+            RetrieveMuskingumData(dataHeader, HYGdata);
+        }
+
         private void RetrieveModifiedPulsData(IDataHeader dataHeader, CalcDataType HYGdata)
         {
             IHHDataLoader loader = Engine.Current.DataReader.GetDataLoader(dataHeader);
@@ -554,7 +561,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
 
                 var tmpChan = ((IDataInput)SectionLoader).ReadData();
 
-                var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Reach);
+                var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Channel);
                 IHHCalculator calculator = factory.NewCalculator(HYGdata.OTL.FormChan);
                 
                 // A value of 0 makes the section calculator create a new calculation table, which
@@ -579,7 +586,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             double InflowQp, double InflowTp, double InflowVh, double VolBaseFlow, double VolInfilt, double tStart, double tEnd, int LowerIncr, int UpperIncr, int MuskError)
         {
             double tmp = 0;
-            var routingOutput = Engine.Current.GetOutput(OutputSectionType.RouteHydrograph, HYGdata.FormReachData) as IReachRoutingOutput; //they should be stored in temporary memory from the outputManager
+            var routingOutput = Engine.Current.GetOutput(OutputSectionType.Reaches, HYGdata.FormReachData) as IReachRoutingOutput; //they should be stored in temporary memory from the outputManager
 
             if (reachType == DataType.RtRouteTrans)
             {
@@ -770,7 +777,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             
             //need to create an array of infiltration for each subreach if infiltration
             HasAreas = -2;
-            IInfiltrationOutput infiltOut = Engine.Current.GetOutput(OutputSectionType.RouteHydrograph, HYGdata.FormReachData) as IInfiltrationOutput;            
+            IInfiltrationOutput infiltOut = Engine.Current.GetOutput(OutputSectionType.Reaches, HYGdata.FormReachData) as IInfiltrationOutput;            
             Calculators.Library.Network.NetworkLibrary.ComputeInfiltration(nElev, LevelPool, HYGdata, 1, infiltOut);
 
             //calc baseflow for reach sections not used

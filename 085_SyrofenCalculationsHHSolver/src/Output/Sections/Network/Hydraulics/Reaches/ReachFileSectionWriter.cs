@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
     /// </summary>
     public class ModifiedPulsReachFileSectionWriter : FileSectionWriterBase
     {
-        public ModifiedPulsReachFileSectionWriter() : base(OutputSectionType.ModifiedPulsMethod) { }
+        public ModifiedPulsReachFileSectionWriter() : base(OutputSectionType.Reaches) { }
 
         public override void Write(BinaryWriter writer)
         {
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Hydraulics.Reach
     /// </summary>
     public class MuskingumReachFileSectionWriter : FileSectionWriterBase
     {
-        public MuskingumReachFileSectionWriter() : base(OutputSectionType.ModifiedPulsMethod) { }
+        public MuskingumReachFileSectionWriter() : base(OutputSectionType.Reaches) { }
 
         public override void Write(BinaryWriter writer)
         {
