@@ -152,9 +152,9 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// Any value other than UseBoth or UseCurbOnly checks the grate-only button, matching
 			// how buttonOK_Click maps the fallback back.
-			if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseBothCurbAndGrateInlets)
+			if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseBoth)
 				radioButtonUseBoth.Checked=ischecked;
-			else if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseCurbInletOnly)
+			else if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseCurbOnly)
 				radioButtonUseCurbOnly.Checked=ischecked;
 			else
 				radioButtonUseGrateOnly.Checked=ischecked;
@@ -196,11 +196,11 @@ namespace Syrofen.FlowMaster.Forms
 			if (groupBoxCalculationOption.Visible)
 			{
 				if (radioButtonUseBoth.Checked)
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseBothCurbAndGrateInlets;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseBoth;
 				else if (radioButtonUseGrateOnly.Checked)
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseGrateInletOnly;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseGrateOnly;
 				else
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseCurbInletOnly;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseCurbOnly;
 			}
 			// Only visible groups are saved, so a hidden group's field definition, which may be
 			// null, is never touched.

@@ -367,15 +367,15 @@ namespace Syrofen.FlowMaster.Forms {
 
 			xpToolBarCrossSection.ImageList = ToolbarMenuImages.Images;
 
-			barItemPrintPreview.ImageIndex = (int)ToolbarMenuImages.Icons.PRINT_PREVIEW;
+			barItemPrintPreview.ImageIndex = (int)ToolbarMenuImages.Icons.PrintPreview;
 			barItemOptions.ImageIndex = (int)ToolbarMenuImages.Icons.OPTIONS;
 		}
 
 		protected override void InitializeText() {
-			barItemPrintPreview.Text = ToolbarMenuImages.ImageText(ToolbarMenuImages.Icons.PRINT_PREVIEW);
+			barItemPrintPreview.Text = ToolbarMenuImages.ImageText(ToolbarMenuImages.Icons.PrintPreview);
 			barItemOptions.Text = ToolbarMenuImages.ImageText(ToolbarMenuImages.Icons.OPTIONS);
 
-			barItemPrintPreview.ToolTipText = ToolbarMenuImages.ImageTooltip(ToolbarMenuImages.Icons.PRINT_PREVIEW);
+			barItemPrintPreview.ToolTipText = ToolbarMenuImages.ImageTooltip(ToolbarMenuImages.Icons.PrintPreview);
 			barItemOptions.ToolTipText = ToolbarMenuImages.ImageTooltip(ToolbarMenuImages.Icons.OPTIONS);		
 		}
 		#endregion

@@ -11,8 +11,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		MaximumEstimate = 4,
 		TotalOutflow = 5,
 		InflowHydrograph = 6,
-		// Other names the H&H solver (085) uses.
-		Maximum = MaximumEstimate, NotDefined = 7, MinimumLinear = MinimumEstimate, Linear = LinearEstimate,
+		// Kinds the H&H solver (085) uses that no member above is.
+		NotDefined = 7,
 		BasinElevDischarge = 8
 	}
 }

@@ -32,8 +32,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		PondStorageEstimates = 7400,
 		TR55Calculations = 8000,
 		RationalMethodCalculations = 8500,
-		CoordinateGeometry = 9800,
-		// Other names the H&H solver (085) uses.
-		NETWORK_SUMMARY = MasterNetworkSummary
+		CoordinateGeometry = 9800
 	}
 }

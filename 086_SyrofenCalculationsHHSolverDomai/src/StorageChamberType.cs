@@ -7,8 +7,6 @@ namespace Syrofen.Calculations.HHSolver.Domain {
         Box,
         LevelWidth,
         PipeArch,
-        VolumerPerLength,
-        // Other names the H&H solver (085) uses.
-        Arch = PipeArch, VolumePerUnitLength = VolumerPerLength
+        VolumerPerLength
     }
 }

@@ -8,9 +8,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
         None = 0,
         Left, 
         Right,
-        LeftRight,
-        // Other names the H&H solver (085) uses.
-        NONE = None, FIRST = Left, LAST = Right, BOTH = LeftRight, LeftTruncationZone = Left,
-        RightTruncationZone = Right, LeftAndRightTruncationZone = LeftRight
+        LeftRight
     }
 }

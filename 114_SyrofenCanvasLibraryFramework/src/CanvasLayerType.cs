@@ -18,11 +18,6 @@ namespace Syrofen.CanvasLibrary.Framework
         Tap = 9,
         TapSide = 10,
         AnnotationTable = 11,
-        AnnotationTableText = 12,
-
-        // The names that 115's layer list uses.
-        Energy = EnergyGrade,
-        Ground = GroundElevation,
-        Hydraulic = HydraulicGrade
+        AnnotationTableText = 12
     }
 }

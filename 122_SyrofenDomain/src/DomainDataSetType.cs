@@ -5,9 +5,6 @@ namespace Syrofen.Domain
     /// </summary>
     public enum DomainDataSetType
     {
-        Standard = 1,
-
-        // Another name the callers use for the standard data set.
-        GlobalStandard = Standard
+        Standard = 1
     }
 }

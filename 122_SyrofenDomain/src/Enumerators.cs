@@ -117,8 +117,6 @@ namespace Syrofen.Domain
         
         // Professional Edition Support Types
         PressureZoneStudyGroupElementManager        = 200,
-        // Other names the H&H solver (085) uses.
-        OverlayHydrographStorageEst = PeakFlowEstimatedStorage, USER_DEFINED_STRUCTURE = CompositeOutletStructureElementManager,
         PressureZoneStudyElementManager             = 201,
         UnitCarbonEmissions                         = 202,
         PowerMeter                                  = 203,

@@ -82,7 +82,7 @@ namespace Syrofen.Domain.StormSewer
 
             var shape = (ConduitShapeEnum)DomainDataSet.FieldManager.AlternativeField("ConduitShape", "Physical", "Conduit", alternativeId).GetValue(elementID);
             // Undefined and irregular closed-section shapes have no catalog size to show.
-            if (shape == ConduitShapeEnum.Undefined || shape == ConduitShapeEnum.IrregularClosedSection)
+            if (shape == ConduitShapeEnum.Undefined || shape == ConduitShapeEnum.IrregularClosedSectionType)
             {
                 return NotApplicable;
             }

@@ -96,7 +96,7 @@ public enum ConduitShapeEnum
 	/// </summary>
 	IrregularClosedSectionType = 22,
 
-	// Other names the storm-sewer domain (139) uses: an undefined shape and the irregular channel
-	// are shapes of their own.
-	CircularPipe = CircularConduitType, IrregularClosedSection = IrregularClosedSectionType, Undefined = -1, IrregularChannel = 23,
+	// Shapes of their own that the storm-sewer domain (139) uses: an undefined shape and the
+	// irregular channel.
+	Undefined = -1, IrregularChannel = 23
 }

@@ -14,10 +14,7 @@ namespace Syrofen.Domain.StormSewer
 		VortexValve,
 		Pump,
 		Circular,
-		Rectangular,
-		Table = RatingTable,
-		VortextValve = VortexValve,
-		PumpStation = Pump
+		Rectangular
 	}
 
 	public enum OrificeType
@@ -249,11 +246,7 @@ namespace Syrofen.Domain.StormSewer
 		Sbuh,
 		Defra_RFCC_UD,
 		Standard,
-		None,
-		GenericUnitHydrograph = Generic,
-		ScsUnitHydrograph = Scs,
-		SCS = Scs,
-		NotApplicable = None
+		None
 	}
 
 	public enum ScsUnitHydrographMethodTypeEnum
@@ -261,8 +254,7 @@ namespace Syrofen.Domain.StormSewer
 		Rulebook,
 		ShapeFactor,
 		UserDefined,
-		TabularCurve,
-		DUH = UserDefined
+		TabularCurve
 	}
 
 	/// <summary>
@@ -284,10 +276,7 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Basic,
 		Advanced,
-		Polygon,
-		Total = Basic,
-		Subareas = Advanced,
-		Subarea = Advanced
+		Polygon
 	}
 
 	public enum ILSAXPerviousCoverDefinitionTypeEnum
@@ -395,8 +384,7 @@ namespace Syrofen.Domain.StormSewer
 		ShallowPaved,
 		Unpaved,
 		Yreguivalent,
-		NotSet,
-		Paved = ShallowPaved
+		NotSet
 	}
 
 	/// <summary>
@@ -407,8 +395,7 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Linear,
 		HEC,
-		UserDefined,
-		TimeArea = UserDefined
+		UserDefined
 	}
 
 	public enum TimeModeType

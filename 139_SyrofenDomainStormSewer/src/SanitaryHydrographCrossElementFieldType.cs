@@ -47,7 +47,7 @@ namespace Syrofen.Domain.StormSewer
         /// </summary>
         public ReferenceCardinality GetReferenceCardinality()
         {
-            return ReferenceCardinality.ZeroToOne;
+            return ReferenceCardinality.OneToOne;
         }
 
         public void SetReferenceElementType(IElementType elementType)

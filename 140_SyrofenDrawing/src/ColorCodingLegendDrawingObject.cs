@@ -134,7 +134,7 @@ namespace Syrofen.Drawing
       public override IDrawingObjectHandle[] GetHandles()
       {
          // In the Minor group no handles are given, and GetHandleIndexInfo reports none.
-         if (CurrentIndexGroup == IndexGroup.Minor)
+         if (CurrentIndexGroup == IndexGroup.None)
          {
             // clicked on the frame
             return null;

@@ -183,7 +183,7 @@ namespace Syrofen.Drawing
 			if (IsSelected)
 			{
 				obj.DrawingSelectionType	= DrawingSelectionType.Explicit;
-				obj.CurrentIndexGroup		= IndexGroup.Top;
+				obj.CurrentIndexGroup		= IndexGroup.All;
 			}
 
 			// Only point objects pass their scale on to their sub-objects.

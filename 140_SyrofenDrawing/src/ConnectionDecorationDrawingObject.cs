@@ -119,13 +119,13 @@ namespace Syrofen.Drawing
          if (StartDrawingObject.IsSelected)
          {
             selectionType = connectionDrawingSelectionType;
-            indexGroup |= IndexGroup.StartIndexGroup;
+            indexGroup |= IndexGroup.Start;
          }
 
          if (StopDrawingObject.IsSelected)
          {
             selectionType = connectionDrawingSelectionType;
-            indexGroup |= IndexGroup.StopIndexGroup;
+            indexGroup |= IndexGroup.Stop;
          }
 
          DrawingSelectionType = selectionType;

@@ -204,7 +204,7 @@ namespace Syrofen.Drawing
 						// its end junctions is still selected.
 						if (ProperSelection.Contains(linkDrawingObject))
 						{
-							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup & ~IndexGroup.BodySelection;
+							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup & ~IndexGroup.Intermediates;
 							ProperSelection.Remove(linkDrawingObject);
 							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Implicit;
 
@@ -216,7 +216,7 @@ namespace Syrofen.Drawing
 						}
 						else
 						{
-							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup | IndexGroup.BodySelection;
+							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup | IndexGroup.Intermediates;
 							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 													
 							// The link may already be in Selection through an attached junction.
@@ -328,7 +328,7 @@ namespace Syrofen.Drawing
 										linkDrawingObject.CurrentIndexGroup | IndexGroup.Stop;
 
 							linkDrawingObject.CurrentIndexGroup = 
-									linkDrawingObject.CurrentIndexGroup | IndexGroup.BodySelection;
+									linkDrawingObject.CurrentIndexGroup | IndexGroup.Intermediates;
 
 							linkDrawingObject.DrawingSelectionType = DrawingSelectionType.Explicit ;
 													
@@ -428,7 +428,7 @@ namespace Syrofen.Drawing
 						// junctions.
 						if (ProperSelection.Contains(linkDrawingObject))
 						{
-							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup & ~IndexGroup.BodySelection;
+							linkDrawingObject.CurrentIndexGroup = linkDrawingObject.CurrentIndexGroup & ~IndexGroup.Intermediates;
 							ProperSelection.Remove(linkDrawingObject);	
 							
 							if (linkDrawingObject.CurrentIndexGroup == IndexGroup.None)

@@ -166,7 +166,7 @@ namespace Syrofen.Drawing
                 IsActiveCollection.Add(newVal);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));  // Defaults to scale (1.0, 1.0)
                 SelectedCollection.Add((byte)DrawingSelectionType.None);
-                IndexGroupCollection.Add((byte)IndexGroup.Graphic);  // Default to the graphic index group
+                IndexGroupCollection.Add((byte)IndexGroup.None);  // Default to the graphic index group
                 IDToIndexMap.Add(id, i);
             }
         }
@@ -224,7 +224,7 @@ namespace Syrofen.Drawing
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
                 SelectedCollection.Add((byte)DrawingSelectionType.None);
-                IndexGroupCollection.Add((byte)IndexGroup.Graphic);  // Default to the graphic index group
+                IndexGroupCollection.Add((byte)IndexGroup.None);  // Default to the graphic index group
                 IDToIndexMap.Add(id, i);
             }
         }
@@ -489,7 +489,7 @@ namespace Syrofen.Drawing
             m_selectedCollection = new GenericMemoryCollection<byte>(idCount);
             m_selectedCollection.AddRange((byte)DrawingSelectionType.None, idCount);
             m_indexGroupCollection = new GenericMemoryCollection<byte>(idCount);
-            m_indexGroupCollection.AddRange((byte)IndexGroup.Graphic, idCount);
+            m_indexGroupCollection.AddRange((byte)IndexGroup.None, idCount);
         }
 
         public string Name

@@ -95,7 +95,7 @@ namespace Syrofen.Drawing
       public override IDrawingObjectHandle[] GetHandles()
       {
          IndexGroup currentGroup = (IndexGroup)this.CurrentIndexGroup;
-         if ( currentGroup == IndexGroup.NoGroup )
+         if ( currentGroup == IndexGroup.None )
          { 
             // Nothing to return
             return null;

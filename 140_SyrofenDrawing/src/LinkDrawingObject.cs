@@ -143,7 +143,7 @@ namespace Syrofen.Drawing
          if (CurrentIndexGroup == IndexGroup.None)
             return null;
 
-         if ((SuppressHandles) || ((CurrentIndexGroup & IndexGroup.Points) != IndexGroup.Points))
+         if ((SuppressHandles) || ((CurrentIndexGroup & IndexGroup.All) != IndexGroup.All))
             return new IDrawingObjectHandle[]{};
       
          return base.GetHandles();
@@ -153,7 +153,7 @@ namespace Syrofen.Drawing
       {
          // Reports no handle range under the same conditions that make GetHandles return an empty
          // array.
-         if ((SuppressHandles) || ((CurrentIndexGroup & IndexGroup.Points) != IndexGroup.Points))
+         if ((SuppressHandles) || ((CurrentIndexGroup & IndexGroup.All) != IndexGroup.All))
          {
             startingIndex = -1;
             length = 0;

@@ -85,7 +85,7 @@ namespace Syrofen.Drawing
 		public override IDrawingObjectHandle[] GetHandles()
 		{
 			// Objects in IndexGroup.Neither have no handle.
-			if (CurrentIndexGroup == IndexGroup.Neither)
+			if (CurrentIndexGroup == IndexGroup.None)
 				return null;
 
 			IDrawingObjectHandle[] drawingObjectHandleArray = new DrawingObjectHandle[1];

@@ -867,13 +867,13 @@ namespace Syrofen.Drawing
 			if ((indexGroup & IndexGroup.Start) != IndexGroup.None)
 				points[0].MoveBy(handleOffset.X, handleOffset.Y);
 
-			if ((indexGroup & IndexGroup.Middle) != IndexGroup.None)
+			if ((indexGroup & IndexGroup.Intermediates) != IndexGroup.None)
 			{
 				for (int i = 1; i < points.Length - 1; i++)
 					points[i].MoveBy(handleOffset.X, handleOffset.Y);
 			}
 
-			if ((indexGroup & IndexGroup.End) != IndexGroup.None)
+			if ((indexGroup & IndexGroup.Stop) != IndexGroup.None)
 				points[points.Length - 1].MoveBy(handleOffset.X, handleOffset.Y);
 
 			return points;

@@ -277,7 +277,7 @@ namespace Syrofen.Drawing
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
                 SelectedCollection.Add((byte)(DrawingSelectionType.None));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex ) ?
                                         RelativeIndexList[newIndex - 1] + 
@@ -380,7 +380,7 @@ namespace Syrofen.Drawing
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
                 SelectedCollection.Add((byte)(DrawingSelectionType.None));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex) ? 
                                         RelativeIndexList[newIndex - 1] +
@@ -438,7 +438,7 @@ namespace Syrofen.Drawing
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
                 SelectedCollection.Add((byte)(DrawingSelectionType.None));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add(0 < newIndex ?
                                         RelativeIndexList[newIndex - 1] +
@@ -709,7 +709,7 @@ namespace Syrofen.Drawing
             IDToScaleMap.Remove(id);
 
             SelectedCollection.Add((byte)(DrawingSelectionType.None));
-            IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+            IndexGroupCollection.Add((byte)(IndexGroup.Start));
             RelativeIndexList.Add((0 < index) ?
                                     RelativeIndexList[index - 1] +
                                         LengthCollection[index - 1] :
@@ -843,7 +843,7 @@ namespace Syrofen.Drawing
 
             // Select unique breaks for these points as the first item in the group.
             //
-            IndexGroupCollection.AddRange((byte)(IndexGroup.FirstItemInGroup), 
+            IndexGroupCollection.AddRange((byte)(IndexGroup.Start), 
                                             recordCount);
 
             for (int i = 0; i < recordCount; i++)

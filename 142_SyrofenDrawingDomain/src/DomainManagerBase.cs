@@ -53,7 +53,7 @@ namespace Syrofen.Drawing.Domain
 
     public bool CanMorph(int newNodeElementTypeID, int previousNodeType, int previousNodeId, ILabeledElementDomainProject project)
     {
-      return !(CanMorphNode(newNodeElementTypeID, previousNodeType, previousNodeId, project) == AllowMorphResult.NotAllowed);
+      return !(CanMorphNode(newNodeElementTypeID, previousNodeType, previousNodeId, project) == AllowMorphResult.No);
     }
 
     public int CreateNode(int elementTypeID, GeometryPoint point, ILabeledElementDomainProject project)
@@ -438,12 +438,12 @@ namespace Syrofen.Drawing.Domain
 
       AllowMorphResult allowMorph = this.CanMorphNode(nodeElementTypeID, previousNodeIdentifier.ElementTypeID, previousNodeIdentifier.ID, project);
 
-      if (allowMorph != AllowMorphResult.Allowed)
+      if (allowMorph != AllowMorphResult.Yes)
       {
         // A morph that breaks connectivity can be forced only through the stored-response prompt,
         // and only when a handler exists. Otherwise doMorph is false. On this path
         // previousNodeLabel stays empty.
-        if (allowMorph == AllowMorphResult.AllowPrompt && messageHandler != null)
+        if (allowMorph == AllowMorphResult.PromptWhenInvalid && messageHandler != null)
         {
           previousNodeManager = GetManager(previousNodeIdentifier.ElementTypeID, project);
           newNodeManager = GetManager(nodeElementTypeID, project);
@@ -1669,7 +1669,7 @@ namespace Syrofen.Drawing.Domain
 
         if (LinkConnectivityManager.IsLinkConnectionValidForElementType(inComingLinkElementTypeID, startElementTypeID, newNodeElementTypeID, project) == false)
         {
-          return AllowMorphResult.AllowPrompt;
+          return AllowMorphResult.PromptWhenInvalid;
         }
       }
 
@@ -1687,11 +1687,11 @@ namespace Syrofen.Drawing.Domain
 
         if (LinkConnectivityManager.IsLinkConnectionValidForElementType(outGoingLinkElementTypeID, newNodeElementTypeID, stopElementTypeID, project) == false)
         {
-          return AllowMorphResult.AllowPrompt;
+          return AllowMorphResult.PromptWhenInvalid;
         }
       }
 
-      return AllowMorphResult.Allowed;
+      return AllowMorphResult.Yes;
     }
 
     protected virtual UndoableDomainElementReconnectStartAction NewUndoableReconnectStartAction(ElementIdentifier linkIdentifier, ElementIdentifier oldStartIdentifier, ElementIdentifier newStartIdentifier, ILabeledElementDomainProject project)

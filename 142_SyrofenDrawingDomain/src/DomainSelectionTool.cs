@@ -413,7 +413,7 @@ namespace Syrofen.Drawing.Domain
             // combined for it.
             if (indexGroup == IndexGroup.All)
             {
-                return IndexActionType.Index;
+                return IndexActionType.All;
             }
 
             // Each of the Label, Input and Result bits adds its own update flag. For example,

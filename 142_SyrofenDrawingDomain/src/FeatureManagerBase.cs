@@ -254,14 +254,14 @@ namespace Syrofen.Drawing.Domain
             int count = GetSelectedElementIdentifiers(project, out elementIdentifiers);
             if (count == 0)
             {
-                return SelectionState.NoneSelected;
+                return SelectionState.None;
             }
             else if (count == 1)
             {
-                return SelectionState.OneSelected;
+                return SelectionState.One;
             }
 
-            return SelectionState.MoreThanOneSelected;
+            return SelectionState.Many;
         }
 
         public virtual void UpdateElementTypeMultiplier(IDomainProject project, int symbologyDefinitionId, int elementTypeID, double multiplier)

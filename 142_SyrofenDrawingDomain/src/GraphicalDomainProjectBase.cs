@@ -598,7 +598,7 @@ namespace Syrofen.Drawing.Domain
                 // if found, make sure to add it tot he client project.
                 for (int i = 0; i < paths.Length; i++)
                 {
-                    ClientProject.Add(document.FolderNamePath, paths[i], ReferenceType.ReferencedFile);
+                    ClientProject.Add(document.FolderNamePath, paths[i], ReferenceType.Shared);
                 }
             }
 

@@ -31,8 +31,8 @@ namespace Syrofen.Drawing.Domain
 			// Parameter 0 picks the criterion; shear stress is tested for the combined and
 			// shear-only choices, and velocity for the combined and velocity-only choices.
 			if(
-				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.MaxShearStressAndMaximumVelocity) ||
-				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.MaxShearStress))
+				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.ShearAndVelocity) ||
+				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.ShearStress))
 			{
 				IField maxShearStressField = domainElementManager.ResultField("IdahoPipeStatistics_MaxShearStress", "IdahoPipeStatistics");
 				// Parameter 1 carries the shear stress threshold and must box a double, or the
@@ -42,8 +42,8 @@ namespace Syrofen.Drawing.Domain
             }
 
 			if(
-				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.MaxShearStressAndMaximumVelocity) ||
-				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.MaximumVelocity))
+				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.ShearAndVelocity) ||
+				((SelfCleansingPipesCriterion)queryParameters[0].Value == SelfCleansingPipesCriterion.Velocity))
 			{
 				IField maxVelocityField = domainElementManager.ResultField("IdahoPipeStatistics_MaxVelocity", "IdahoPipeStatistics");
 				// Parameter 2 carries the velocity threshold; it is read only when velocity is

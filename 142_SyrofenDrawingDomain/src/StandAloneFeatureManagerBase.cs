@@ -1490,7 +1490,7 @@ namespace Syrofen.Drawing.Domain
             // custom shape with no geometry.
             UpdateAfterDraw(project, id, pointGeometry, pointColors, 12, polylineGeometry, polylineLengths, polylineColors, 5, polygonGeometry, polygonLengths, polygonColors, 5
 				, new GeometryPoint[0], new int[0], new DrawingColor[0], 5
-				, new AfterDrawCustomShapeType[] { AfterDrawCustomShapeType.Simple }, new GeometryPoint[0], new int[0], new DrawingColor[0]
+				, new AfterDrawCustomShapeType[] { AfterDrawCustomShapeType.Circle }, new GeometryPoint[0], new int[0], new DrawingColor[0]
 				, new float[0], new double[0], new double[0]);		
 		}
 

@@ -42,11 +42,6 @@ namespace Syrofen.Framework.UI.Integration
 
         // Shortcuts.
 
-        /// <summary>
-        /// The lowest level at which key tips are shown: any support beyond hot keys.
-        /// </summary>
-        KeyTips = RibbonNavigation,
-
         All = HotKeys |
               RibbonNavigation |
               TabsAndControls |

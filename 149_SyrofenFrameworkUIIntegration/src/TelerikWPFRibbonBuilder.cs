@@ -1902,7 +1902,7 @@ namespace Syrofen.Framework.UI.Integration
             // With key tips, Alt starts key tip navigation and the File tab gets its key tip.
             // Without them, a hot key opens the backstage instead. The search hot key is
             // registered in both cases.
-            if (KeyboardNavigationSupportFlags >= KeyNavSupportFlags.KeyTips)
+            if (KeyboardNavigationSupportFlags >= KeyNavSupportFlags.RibbonNavigation)
             {                                
                 KeyTipService.SetIsKeyTipsEnabled(Ribbon, true);
 

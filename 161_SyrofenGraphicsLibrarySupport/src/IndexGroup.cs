@@ -11,8 +11,6 @@ namespace Syrofen.GraphicsLibrary.Support {
 		Stop = 0x02,
 		Intermediates = 0x04,
 		All = Start | Stop | Intermediates,
-		// Other names the drawing part (140) uses.
-		NoGroup = None, Neither = None, Graphic = None, FirstItemInGroup = Start, StartIndexGroup = Start, StopIndexGroup = Stop, End = Stop, Middle = Intermediates, BodySelection = Intermediates, Points = All, Top = All, Minor = None,
 		// The label, input and result index groups (the drawing domain, 142).
 		Label = 0x08, Input = 0x10, Result = 0x20
 	}

@@ -8,8 +8,6 @@ namespace Syrofen.LicensingFacade
 		Error   = -1,
 		Unknown = -999,
 		OK = 101,
-		// A valid licence is the client's OK.
-		LicenseValid = OK,
 		Offline = 102,
 		InGracePeriod = 103,
 		PreActivation = 104,

@@ -260,11 +260,8 @@ namespace Syrofen.Mapping
     	StartMask		    = Start,
     	CenterMask		    = Center,
 
-    	// Other names the drawing part (140) uses: no structure, a structure at both ends, the
-    	// stop with its flap gate, the end structures by their long names, and the orifice in the
-    	// middle.
-    	Undefined = 0, No = 0, Both = Start | Stop, StopFlapGate = Stop | FlapGate,
-    	StartControlStructure = Start, StopControlStructure = Stop, Orifice = Center
+    	// Kinds the drawing part (140) uses: no structure, and a structure at both ends.
+    	Undefined = 0, Both = Start | Stop
     }
 
 }
@@ -505,8 +502,6 @@ namespace Syrofen.Mapping.Support
 	    Yes,
 	    PromptWhenInvalid,
 	    No,
-	    // Other names the drawing domain (142) uses.
-	    Allowed = Yes, AllowPrompt = PromptWhenInvalid, NotAllowed = No
     }
 
     /// <summary>

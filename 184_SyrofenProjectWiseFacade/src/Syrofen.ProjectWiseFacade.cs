@@ -64,9 +64,7 @@ namespace Syrofen.ProjectWiseFacade
     public enum ReferenceType
     {
         Owned = 0,
-        Shared = 1,
-        // Another name the drawing domain (142) uses: a file the project refers to.
-        ReferencedFile = Shared
+        Shared = 1
     }
 
     /// <summary>
@@ -143,7 +141,7 @@ namespace Syrofen.ProjectWiseFacade
         /// <summary>
         /// Indicates the file should not be checked in to ProjectWise and not be unlocked.  
         /// </summary>
-        LeaveOut = 2, LeaveCheckedOut = LeaveOut
+        LeaveOut = 2
     }
     #endregion
 

@@ -7,10 +7,7 @@ namespace Syrofen.Reporting {
 		Project,
 		Shared,
 		Predefined,
-		Default,
-
-		// Another name the custom report editor (223) uses.
-		CUSTOM = Project
+		Default
 	}
 
 	public enum DateTimeType {

@@ -657,7 +657,7 @@ namespace Syrofen.Reporting
 
         private string GetPathForNamedView(NamedViewsElementManager manager, NamedViewElement mapView)
         {
-            if (mapView.NamedViewNodeType != NamedViewNodeType.namedView)
+            if (mapView.NamedViewNodeType != NamedViewNodeType.View)
             {
                 throw new Exception("Expecting only Views in ReportDefinitionSectionFactoryBase::NewMapViewSections().");
             }
@@ -754,7 +754,7 @@ namespace Syrofen.Reporting
             for (int i = 0; i < manager.Count; i++)
             {
                 NamedViewElement mapView = manager.ElementAt(i);
-                if (mapView.NamedViewNodeType == NamedViewNodeType.namedView)
+                if (mapView.NamedViewNodeType == NamedViewNodeType.View)
                 {
                     string pathForElement = GetPathForNamedView(manager, mapView);
 
@@ -778,7 +778,7 @@ namespace Syrofen.Reporting
             NamedViewElement foundNamedView = null;
             foreach (NamedViewElement namedView in DomainProject.ProjectNamedViewManager.Elements())
             {
-                if (namedView.NamedViewNodeType == NamedViewNodeType.namedView && 
+                if (namedView.NamedViewNodeType == NamedViewNodeType.View && 
                     namedView.Id == mapViewID)
                 {
                     foundNamedView = namedView;

@@ -698,7 +698,7 @@ namespace Syrofen.Support.Library
 		/// <param name="rootStorage">The root object for this structured file. </param>
 		public static void OpenStructuredStorageFile(string filename, out StructuredFileHelper.IStorage rootStorage)
 		{
-			StructuredFileHelper.STGM grfMode	= StructuredFileHelper.STGM.READWRITE | StructuredFileHelper.STGM.SHARE_EXCLUSIVE;	
+			StructuredFileHelper.STGM grfMode	= StructuredFileHelper.STGM.STGM_READWRITE | StructuredFileHelper.STGM.STGM_SHARE_EXCLUSIVE;	
 			OpenStructuredStorageFile(filename, out rootStorage, grfMode);
 		}
 

@@ -41,7 +41,7 @@ namespace Syrofen.Support.Library
 				
 				// Note:  Use the following cast on a read only DGN file or CreateStorage would try to open for write
 				uint rootStorageOpenMode = (uint)(rootStorageStatistics.grfMode == (int)StructuredFileHelper.STGM.SHARE_DENY_WRITE
-																	 ? (int)StructuredFileHelper.STGM.SHARE_EXCLUSIVE
+																	 ? (int)StructuredFileHelper.STGM.STGM_SHARE_EXCLUSIVE
 																	 : rootStorageStatistics.grfMode);
 
 				// The HRESULT from both calls is not checked; callers detect failure only by
@@ -79,7 +79,7 @@ namespace Syrofen.Support.Library
 				// storage does not exist.
 				if (FileLibrary.IsStructuredStorageFile(filename))
 				{
-					StructuredFileHelper.STGM ssFileOpenMode = StructuredFileHelper.STGM.SHARE_EXCLUSIVE; // Required. Only value that works with structured storage in C#.
+					StructuredFileHelper.STGM ssFileOpenMode = StructuredFileHelper.STGM.STGM_SHARE_EXCLUSIVE; // Required. Only value that works with structured storage in C#.
 					FileLibrary.OpenStructuredStorageFile(filename, out rootStorage, ssFileOpenMode);
 
 					// Access the root IStorage. From here on I will be using the root IStorage for all

@@ -16,8 +16,7 @@ namespace Syrofen.FlowMaster.Images
 			PRINT,
 			print,
 			OPTIONS,
-			RatingTableSetup,
-			PRINT_PREVIEW = PrintPreview
+			RatingTableSetup
 		}
 
 		public enum ToolbarMenuImagesEnum

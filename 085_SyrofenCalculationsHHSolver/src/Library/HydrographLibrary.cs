@@ -429,23 +429,23 @@ namespace Syrofen.Calculations.HHSolver.Library
 				oData.HYGpeaktime = oData.tHYGstart;
 			}
 
-			oData.HYGtrunc = TruncationType.NONE;
+			oData.HYGtrunc = TruncationType.None;
 
 			double threshold = Engine.Current.ppk.TruncationThreshold;
 			if( Math.Abs( Q[ 1 ] ) > threshold )
 			{
-				oData.HYGtrunc = TruncationType.FIRST;
+				oData.HYGtrunc = TruncationType.Left;
 			}
 
 			if( Math.Abs( Q[ oData.nHYGpts ] ) > threshold )
 			{
-				if( oData.HYGtrunc == TruncationType.NONE )
+				if( oData.HYGtrunc == TruncationType.None )
 				{
-					oData.HYGtrunc = TruncationType.LAST;
+					oData.HYGtrunc = TruncationType.Right;
 				}
 				else
 				{
-					oData.HYGtrunc = TruncationType.BOTH;
+					oData.HYGtrunc = TruncationType.LeftRight;
 				}
 			}
 		}

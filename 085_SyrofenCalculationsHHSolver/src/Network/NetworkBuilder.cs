@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.HHSolver.Network
             Engine.Current.PrintHead.Label = string.Empty.PadRight(16);
             Engine.Current.PrintHead.Sublabel = string.Empty.PadRight(6);
             ReportBuilderOutput output = Engine.Current.GetOutput(OutputSectionType.ReportBuilder, header) as ReportBuilderOutput;
-            output.ReportBuilder.AddReportSection(SectionNumberType.NETWORK_SUMMARY, 10, Engine.Current.PrintHead, string.Empty, NodeDirection.NONE);
+            output.ReportBuilder.AddReportSection(SectionNumberType.MasterNetworkSummary, 10, Engine.Current.PrintHead, string.Empty, NodeDirection.NONE);
             PrintNetworkSummary(Engine.Current.Network.nLinkNodes,
                 Engine.Current.Network.nNodes,
                 Engine.Current.Network.nLinks,
@@ -322,13 +322,13 @@ namespace Syrofen.Calculations.HHSolver.Network
             switch (Truncate.Trim().ToUpperInvariant())
             {
                 case "L":
-                    truncationType = TruncationType.LeftTruncationZone;
+                    truncationType = TruncationType.Left;
                     break;
                 case "R":
-                    truncationType = TruncationType.RightTruncationZone;
+                    truncationType = TruncationType.Right;
                     break;
                 case "LR":
-                    truncationType = TruncationType.LeftAndRightTruncationZone;
+                    truncationType = TruncationType.LeftRight;
                     break;
                 case "":
                     truncationType = TruncationType.None;
@@ -447,13 +447,13 @@ namespace Syrofen.Calculations.HHSolver.Network
             switch (Truncate.Trim().ToUpperInvariant())
             {
                 case "L":
-                    truncationType = TruncationType.LeftTruncationZone;
+                    truncationType = TruncationType.Left;
                     break;
                 case "R":
-                    truncationType = TruncationType.RightTruncationZone;
+                    truncationType = TruncationType.Right;
                     break;
                 case "LR":
-                    truncationType = TruncationType.LeftAndRightTruncationZone;
+                    truncationType = TruncationType.LeftRight;
                     break;
                 case "":
                     truncationType = TruncationType.None;
@@ -498,19 +498,19 @@ namespace Syrofen.Calculations.HHSolver.Network
             // zone is reported as blank.
             switch (HYGpointer[HYGnum].Htrunc)
             {
-                case TruncationType.LeftTruncationZone:
+                case TruncationType.Left:
                     if (Engine.Current.ppk.TruncationFlag == true)
                         Truncate = "L";
                     else
                         Truncate = " ";
                     break;
-                case TruncationType.RightTruncationZone:
+                case TruncationType.Right:
                     if (Engine.Current.ppk.TruncationFlag)
                         Truncate = "R";
                     else
                         Truncate = " ";
                     break;
-                case TruncationType.LeftAndRightTruncationZone:
+                case TruncationType.LeftRight:
                     if (Engine.Current.ppk.TruncationFlag == true)
                         Truncate = "LR";
                     else

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer.Library
                     case OutletStructureType.Riser:
                     case OutletStructureType.Weir:
                     case OutletStructureType.RatingTable:
-                    case OutletStructureType.VortextValve:
+                    case OutletStructureType.VortexValve:
                         curComputedElev = (double)elev.GetValue(i);
                         break;
                 }

@@ -36,7 +36,7 @@ namespace Syrofen.Drawing.Support
 
       protected override LinkControlStructureType ControlStructureType
       {
-         get { return LinkControlStructureType.StopFlapGate;}
+         get { return LinkControlStructureType.StopFlapGateMask;}
       }
 
       protected override string DXFBlockName

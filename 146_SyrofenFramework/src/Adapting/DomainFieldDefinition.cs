@@ -313,7 +313,7 @@ namespace Syrofen.Framework.Adapting
 					// several times on the same filter.
 					if (!activeFilterContext.AdditionalFilterStringToFieldsMap.Contains(parentFieldType.Name))
 					{
-						IDomainDataSet _domainDataSet = ((IFieldTypeEx)parentFieldType).GetDomainDataSetType().DataSource.DomainDataSetManager.DomainDataSet((int)DomainDataSetType.GlobalStandard);
+						IDomainDataSet _domainDataSet = ((IFieldTypeEx)parentFieldType).GetDomainDataSetType().DataSource.DomainDataSetManager.DomainDataSet((int)DomainDataSetType.Standard);
 						IDomainElementField domEleField = Attribute as IDomainElementField;
 						IField parentField = _domainDataSet.FieldManager.DomainElementField(parentFieldType.Name, domEleField.AlternativeType.Name, domEleField.DomainElementType.Name);
 						activeFilterContext.AdditionalFilterStringToFieldsMap.Add(parentFieldType.Name, parentField);

@@ -205,7 +205,7 @@ namespace Syrofen.Framework.Application
         /// </summary>
         public virtual LicenseStatus AquireLicense()
         {
-            return LicenseStatus.LicenseValid;
+            return LicenseStatus.OK;
         }
 
         /// <summary>

@@ -6,8 +6,6 @@ namespace Syrofen.Framework.Application
     public enum HelpWindowType
     {
         TriPane,
-        TopicOnly, Browser,
-        // Other names the mapping part (173) uses.
-        Topic = TopicOnly, Popup = TopicOnly, Secondary = TriPane
+        TopicOnly, Browser
     }
 }

@@ -148,7 +148,7 @@ namespace Syrofen.Framework.EditorModel
                 {
                     // A folder shows checked when any child is checked, not all; an empty folder
                     // shows unchecked.
-                    case TreeNodeType.Folder:
+                    case TreeNodeType.Manager:
                         ITreeNodeModel[] children = GetChildTreeNodeModels(anodeModel);
                         foreach (ITreeNodeModel model in children)
                         {
@@ -180,7 +180,7 @@ namespace Syrofen.Framework.EditorModel
 
             switch (treeNodeType)
             {
-                case TreeNodeType.Folder:
+                case TreeNodeType.Manager:
                     IList children = (IList)aparentNodeModel.Identifier;
                     childTreeNodeModels = new ITreeNodeModel[children.Count];
 
@@ -224,7 +224,7 @@ namespace Syrofen.Framework.EditorModel
 
                     // The folder label comes from the element manager registered under the same
                     // key in ElementManagers.
-                    ITreeNodeModel currentRoot = new GraphOptionsTreeNodeModel((int)TreeNodeType.Folder, new ArrayList(), domainDataSetType.DomainElementType(currentKey).Label, null);
+                    ITreeNodeModel currentRoot = new GraphOptionsTreeNodeModel((int)TreeNodeType.Manager, new ArrayList(), domainDataSetType.DomainElementType(currentKey).Label, null);
                     roots.Add(currentRoot);
 
                     IList ElementList = (IList)availableElementsEnumerator.Value;
@@ -262,7 +262,7 @@ namespace Syrofen.Framework.EditorModel
 
             switch ((TreeNodeType)anodeModel.Type)
             {
-                case TreeNodeType.Folder:
+                case TreeNodeType.Manager:
                     FolderSetChecked(currentTreeModel, aboolchecked);
                     break;
                 case TreeNodeType.Element:

@@ -10,9 +10,6 @@ namespace Syrofen.Framework.EditorModel
         Element,
         FieldsFolder,
         Field,
-        Scenario,
-
-        // Another name a caller uses for the element-type node that holds the elements.
-        Folder = Manager
+        Scenario
     };
 }

@@ -7,9 +7,6 @@ namespace Syrofen.Framework.Manager
 	{
 		Root = 0,
 		Folder = 1,
-		FlexTable = 2,
-
-		// Another name the callers use for a table.
-		Table = FlexTable
+		FlexTable = 2
 	}
 }

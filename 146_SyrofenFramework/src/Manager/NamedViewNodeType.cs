@@ -7,8 +7,6 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         View,
-        Folder,
-        // Another name the report section factory (222) uses.
-        namedView = View
+        Folder
     };
 }

@@ -8,8 +8,6 @@ namespace Syrofen.Framework.Manager
     {
         ShearStress,
         Velocity,
-        ShearAndVelocity,
-        // Other names the drawing domain (142) uses.
-        MaxShearStress = ShearStress, MaximumVelocity = Velocity, MaxShearStressAndMaximumVelocity = ShearAndVelocity
+        ShearAndVelocity
     }
 }

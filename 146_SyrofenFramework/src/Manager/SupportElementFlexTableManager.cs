@@ -22,7 +22,7 @@ namespace Syrofen.Framework.Manager
         {
             // Each new table gets a cache row and a definition row. The definition uses a 400 by
             // 300 size and -1 for its position.
-            FlexTableManagerCache.FlexTableElementRow newFlexTableElementRow = FlexTableManagerCache.FlexTableElement.AddFlexTableElementRow(String.Empty, (int)FlexTableElementType.Table, 0, true);
+            FlexTableManagerCache.FlexTableElementRow newFlexTableElementRow = FlexTableManagerCache.FlexTableElement.AddFlexTableElementRow(String.Empty, (int)FlexTableElementType.FlexTable, 0, true);
             FlexTableManagerCache.FlexTableDefinition.AddFlexTableDefinitionRow(newFlexTableElementRow, 400, 300, -1, -1, 0, 0, "");
 
             return new SupportElementFlexTableManagerElement(DomainDataSet, this, newFlexTableElementRow, null, IsEditable);

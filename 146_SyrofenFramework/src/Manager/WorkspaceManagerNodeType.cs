@@ -7,10 +7,6 @@ namespace Syrofen.Framework.Manager
     {
         Root,
         Folder,
-        Workspace, Model, TopLevelFolder,
-        // Other names the mapping part (173) uses.
-        Element = Workspace,
-        // Other names the mapping part (173) uses.
-        WorkspaceNode = Workspace, WorkspaceFolderNode = Folder
+        Workspace, Model, TopLevelFolder
     };
 }

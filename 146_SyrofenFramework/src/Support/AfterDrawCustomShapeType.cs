@@ -16,8 +16,6 @@ namespace Syrofen.Framework.Support
         FilledTriangle,
         FilledLightningBolt,
         // No custom shape (the drawing part, 140).
-        NONE = -1,
-        // Other names the drawing domain (142) uses.
-        Simple = Circle
+        NONE = -1
     }
 }

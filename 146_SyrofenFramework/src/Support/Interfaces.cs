@@ -950,7 +950,7 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Standard = 0,
         Table = 1,
-        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5, ReportFormat = TabularSubreport
+        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5
     }
 
     public delegate void RowCommandDelegate(int ai);

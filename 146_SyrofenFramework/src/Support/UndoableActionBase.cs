@@ -7,7 +7,7 @@ namespace Syrofen.Framework.Support {
 	/// </summary>
 	public abstract class UndoableActionBase : IUndoableAction {
 
-		protected enum UndoableActionState { DoingAction=1, UndoingAction, RedoingAction, Current = DoingAction, Undo = UndoingAction, UserRedo = RedoingAction }; // the last three: names the mapping part (173) uses
+		protected enum UndoableActionState { DoingAction=1, UndoingAction, RedoingAction };
 		protected UndoableActionState m_undoActionState;
 
 		public abstract string Label { get; }

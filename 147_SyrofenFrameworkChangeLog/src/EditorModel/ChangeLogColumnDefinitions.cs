@@ -9,7 +9,6 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
     {
         Label = 3,
         NewValue = 7,
-        Value = NewValue,
         Notes = -1
     }
 }

@@ -755,7 +755,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
          // Only the value, label and notes columns get filler text. Which filler is used depends
          // on the row's change type, and for modified rows also on the changed field.
          if(colIndex == (int)ChangeLogColumnDefinitions.Label 
-            || colIndex == (int)ChangeLogColumnDefinitions.Value 
+            || colIndex == (int)ChangeLogColumnDefinitions.NewValue 
             || colIndex == (int)ChangeLogColumnDefinitions.NewValue 
             || colIndex == (int)ChangeLogColumnDefinitions.Notes)
          {

@@ -29,7 +29,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
         ///<summary>
         /// Include high-level information about the handles active in the process.
         ///</summary>
-        WithHandleData = 0x00000004, MiniDumpWithHandleData = WithHandleData,
+        WithHandleData = 0x00000004,
         ///<summary>
         /// Zero out stack and backing store memory not needed to recover stack traces.
         ///</summary>

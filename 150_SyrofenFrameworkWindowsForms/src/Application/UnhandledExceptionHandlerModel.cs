@@ -125,7 +125,7 @@ namespace Syrofen.Framework.Windows.Forms.Application
 			const string defaultDumpFileName = "minidump.dmp";
 			// The minidump goes next to the log under a fixed name, so each crash replaces the
 			// previous dump.
-			MinidumpWriter.TryWriteDump(Path.Combine(LogFileDirectory, defaultDumpFileName), MinidumpType.MiniDumpWithHandleData);
+			MinidumpWriter.TryWriteDump(Path.Combine(LogFileDirectory, defaultDumpFileName), MinidumpType.WithHandleData);
 
 			// Blocks until the dialog process exits; the log file must still exist while the
 			// script reads it.

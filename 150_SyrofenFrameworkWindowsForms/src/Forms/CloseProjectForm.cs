@@ -17,7 +17,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		private Button buttonCheckIn;
 		private Button buttonUnlock;
 		private Button buttonLeaveCheckedOut;
-		private ProjectCloseResult m_result = ProjectCloseResult.LeaveCheckedOut;
+		private ProjectCloseResult m_result = ProjectCloseResult.LeaveOut;
 
 		public CloseProjectForm(string astringDocumentName)
 		{
@@ -50,7 +50,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 			// 
 			InitializeButton(this.buttonCheckIn, "buttonCheckIn", 12, ProjectCloseResult.CheckIn);
 			InitializeButton(this.buttonUnlock, "buttonUnlock", 124, ProjectCloseResult.Unlock);
-			InitializeButton(this.buttonLeaveCheckedOut, "buttonLeaveCheckedOut", 236, ProjectCloseResult.LeaveCheckedOut);
+			InitializeButton(this.buttonLeaveCheckedOut, "buttonLeaveCheckedOut", 236, ProjectCloseResult.LeaveOut);
 			// 
 			// CloseProjectForm
 			// 

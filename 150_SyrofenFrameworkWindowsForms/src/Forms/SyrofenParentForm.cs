@@ -1505,7 +1505,7 @@ namespace Syrofen.Framework.Windows.Forms.Forms
 		/// </summary>
 		private class WinFormProjectCloseUsingLeaveOutHandler : Syrofen.ProjectWiseFacade.IProjectCloseQuestionHandler {
 			public Syrofen.ProjectWiseFacade.ProjectCloseResult ShowQuestion(string astringDocumentName) {
-				return Syrofen.ProjectWiseFacade.ProjectCloseResult.LeaveCheckedOut;
+				return Syrofen.ProjectWiseFacade.ProjectCloseResult.LeaveOut;
 			}
 		}
 

@@ -2660,7 +2660,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             {
                 return;
             }
-            flexGridControl.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.NoHeaders);
+            flexGridControl.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.DontIncludeHeaders);
         }
 
         private void menuItemCopyWithHeaders_Click(object sender, EventArgs e)
@@ -2669,7 +2669,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Forms
             {
                 return;
             }
-            flexGridControl.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.HeadersOnly);
+            flexGridControl.CopyToClipboard(FlexGridControl.FlexGridControlCopyBehaviors.IncludeHeaders);
         }
 
         /// <summary>

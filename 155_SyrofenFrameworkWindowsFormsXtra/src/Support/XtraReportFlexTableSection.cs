@@ -43,7 +43,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Support
 			base(name, label, generator)
 		{
 			m_tableEditorModel = tableEditorModel;
-			ReportSectionType = ReportSectionType.ReportFormat;
+			ReportSectionType = ReportSectionType.TabularSubreport;
 			SupportsRegeneration = true;
 		}
 		#endregion

@@ -1,7 +1,7 @@
 namespace Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image
 {
     public enum EnumColorFormat { RGB, RGBA };
-    public enum RasterFileErrorType { NONE, OUT_OF_MEMORY, INVALID_FILE, OutOfMemory = OUT_OF_MEMORY };
+    public enum RasterFileErrorType { NONE, OUT_OF_MEMORY, INVALID_FILE };
     public enum EnumTextureMagFilter { Nearest, Linear }
     public enum EnumTextureMinFilter { NearestMipmapNearest, LinearMipmapLinear }
 

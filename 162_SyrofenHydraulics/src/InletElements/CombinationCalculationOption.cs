@@ -15,9 +15,6 @@ namespace Syrofen.Hydraulics.InletElements
 		///Clogging and depression data is removed from the grate section,
 		///but a clogging factor of 1.0 is put in the curb section.
 		///</summary>
-        UseCurbOnly = 2,
-
-        // Other names the combination inlet options form (067) uses.
-        UseBothCurbAndGrateInlets = UseBoth, UseGrateInletOnly = UseGrateOnly, UseCurbInletOnly = UseCurbOnly
+        UseCurbOnly = 2
     }
 }

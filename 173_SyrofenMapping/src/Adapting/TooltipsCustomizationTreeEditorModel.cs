@@ -514,7 +514,7 @@ namespace Syrofen.Mapping.Adapting
     private void AddFolder()
     {
       ITreeNodeModel selectedNodeModel = SelectedNodeModel;
-      if (selectedNodeModel.Type == (int)WorkspaceManagerNodeType.Element)
+      if (selectedNodeModel.Type == (int)WorkspaceManagerNodeType.Workspace)
       {
         selectedNodeModel = ((TooltipsCustomizationTreeNodeModelBase)selectedNodeModel).Parent;
       }
@@ -527,11 +527,11 @@ namespace Syrofen.Mapping.Adapting
     private void AddWorkspace()
     {
       ITreeNodeModel selectedNodeModel = SelectedNodeModel;
-      if (selectedNodeModel.Type == (int)WorkspaceManagerNodeType.Element)
+      if (selectedNodeModel.Type == (int)WorkspaceManagerNodeType.Workspace)
       {
         selectedNodeModel = ((TooltipsCustomizationTreeNodeModelBase)selectedNodeModel).Parent;
       }
-      AddElement(selectedNodeModel, (int)WorkspaceManagerNodeType.Element);
+      AddElement(selectedNodeModel, (int)WorkspaceManagerNodeType.Workspace);
     }
     #endregion Event Handlers
 

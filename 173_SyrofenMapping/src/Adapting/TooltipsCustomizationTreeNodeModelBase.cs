@@ -80,7 +80,7 @@ namespace Syrofen.Mapping.Adapting
       ITreeNodeModel newNode = null;
       int newParentId = (int)Identifier;
       // Any type other than Element creates a folder element.
-      WorkspaceType workspaceType = (type == WorkspaceManagerNodeType.Element) ? WorkspaceType.Workspace : WorkspaceType.Folder;
+      WorkspaceType workspaceType = (type == WorkspaceManagerNodeType.Workspace) ? WorkspaceType.Workspace : WorkspaceType.Folder;
 
       string newLabel =  (workspaceType == WorkspaceType.Folder) ?
         TextManager.Current["workspacefolder"] : TextManager.Current["Workspace"];
@@ -95,7 +95,7 @@ namespace Syrofen.Mapping.Adapting
           newNode = new TooltipsCustomizationFolderTreeNodeModel(newWorkspaceId, TooltipsWorkspaceManager, this);
           break;
 
-        case WorkspaceManagerNodeType.Element:
+        case WorkspaceManagerNodeType.Workspace:
           newNode = new TooltipsCustomizationWorkspaceTreeNodeModel(newWorkspaceId, TooltipsWorkspaceManager, this);
           break;
       }

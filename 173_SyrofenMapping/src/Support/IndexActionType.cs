@@ -24,7 +24,7 @@ namespace Syrofen.Mapping.Support
 		///  All elements within the profile between the endpoints.
 		/// </summary>
         Intermediates = 0x4000,  //16384
-        // Other names the drawing domain (142) uses, and its updates of the label, input and result indexes.
-        Index = All, NoIndex = 0, UpdateLabelIndex = 0x8000, UpdateInputIndex = 0x10000, UpdateResultIndex = 0x20000
+        // No index, and the drawing domain's (142) updates of the label, input and result indexes.
+        NoIndex = 0, UpdateLabelIndex = 0x8000, UpdateInputIndex = 0x10000, UpdateResultIndex = 0x20000
     }
 }

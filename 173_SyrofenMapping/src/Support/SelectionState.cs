@@ -3,9 +3,7 @@ namespace Syrofen.Mapping.Support
 /// <summary>
 /// Used to tell whether none, one or many elements are selected.
 /// </summary>
-public enum SelectionState {None, One, Many,
-// Other names the drawing domain (142) uses.
-NoneSelected = None, OneSelected = One, MoreThanOneSelected = Many
+public enum SelectionState {None, One, Many
 }
 
 }

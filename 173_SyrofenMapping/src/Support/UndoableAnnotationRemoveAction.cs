@@ -69,7 +69,7 @@ namespace Syrofen.Mapping.Support
 			{
 				// A user redo always notifies the platform, whatever the platform's
 				// undo-notification setting.
-				if (m_undoActionState == UndoableActionState.UserRedo) return true;
+				if (m_undoActionState == UndoableActionState.RedoingAction) return true;
 				return m_UserControlModel.FeaturesSupportedByPlatform.ShouldNotifyPlatformOfElementSymbologyUndo;
 			}
 		}

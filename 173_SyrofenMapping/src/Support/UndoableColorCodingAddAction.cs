@@ -66,7 +66,7 @@ namespace Syrofen.Mapping.Support
 			{
 				// A user redo always refreshes the platform's color coding; otherwise the platform
 				// setting decides.
-				if (m_undoActionState == UndoableActionState.UserRedo) return true;
+				if (m_undoActionState == UndoableActionState.RedoingAction) return true;
 				return m_userControlModel.FeaturesSupportedByPlatform.ShouldNotifyPlatformOfElementSymbologyUndo;
 			}
 		}

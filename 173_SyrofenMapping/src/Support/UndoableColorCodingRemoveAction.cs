@@ -77,7 +77,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                if (UndoableActionState.Current == m_undoActionState 
+                if (UndoableActionState.DoingAction == m_undoActionState 
                     || m_userControlModel.FeaturesSupportedByPlatform.ShouldNotifyPlatformOfElementSymbologyUndo)
                 {
                     return true;

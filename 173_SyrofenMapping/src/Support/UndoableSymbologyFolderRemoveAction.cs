@@ -84,7 +84,7 @@ namespace Syrofen.Mapping.Support
                 if (child is ElementSymbologyAnnotationDefinition)
                 {
                     // Undo adds annotations back to the map; a first run or a redo removes them.
-                    if (UndoableActionState.Undo == m_undoActionState)
+                    if (UndoableActionState.UndoingAction == m_undoActionState)
                     {
                         m_UserControlModel.AddAnnotation((ElementSymbologyAnnotationDefinition)child);
                     }
@@ -104,7 +104,7 @@ namespace Syrofen.Mapping.Support
         {
             get
             {
-                if (UndoableActionState.Current == m_undoActionState
+                if (UndoableActionState.DoingAction == m_undoActionState
                     || m_UserControlModel.FeaturesSupportedByPlatform.ShouldNotifyPlatformOfElementSymbologyUndo)
                 {
                     return true;

@@ -86,7 +86,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
                 }
                 catch
                 {
-                    this.TableType = (int)FlexTableType.CUSTOM;
+                    this.TableType = (int)FlexTableType.Project;
                 }
             }
 
@@ -145,7 +145,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             this.Label = sxrs.ReadStringAttribute("label", string.Empty);
             // Unlike the XML reader, an unknown type name throws here instead of falling back to
             // CUSTOM.
-            this.TableType = (int)Enum.Parse(typeof(FlexTableType), sxrs.ReadStringAttribute("flextabletype", FlexTableType.CUSTOM.ToString()), true); 
+            this.TableType = (int)Enum.Parse(typeof(FlexTableType), sxrs.ReadStringAttribute("flextabletype", FlexTableType.Project.ToString()), true); 
             this.Path = sxrs.ReadStringAttribute("path", string.Empty);
             this.OverrideSelectionSetID = sxrs.ReadBooleanAttribute("overrideselectionsetid", false);
             if (OverrideSelectionSetID)
@@ -207,7 +207,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Manager
             FieldCollection localFieldCollection = new FieldCollection();
             localFieldCollection.Add(this.NewField("Label", "LabelNotes", typeof(string), string.Empty));
             localFieldCollection.Add(this.NewField("Path", "FlexTablePathNotes", typeof(string), string.Empty));
-            localFieldCollection.Add(this.NewField("TableType", "TableTypeNotes", typeof(int), (int)FlexTableType.CUSTOM));
+            localFieldCollection.Add(this.NewField("TableType", "TableTypeNotes", typeof(int), (int)FlexTableType.Project));
             localFieldCollection.Add(this.NewField("OverrideSelectionSetID", "OverrideSelectionSetIDNotes", typeof(bool), false));
             localFieldCollection.Add(this.NewField("SelectionSetID", "SelectionSetIDNotes", typeof(int), 0));
             // Times is stored in seconds and shown through the extended-duration formatter.

@@ -439,7 +439,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					break;
 				case ModelingElementType.SupportElement: {
 					SupportElementType supportElementType = Engine.Current.DataReader.SupportElementTypeFor(CALCpointer.ID);
-					if(supportElementType == SupportElementType.USER_DEFINED_STRUCTURE) {
+					if(supportElementType == SupportElementType.CompositeOutletStructureElementManager) {
 						fType = DataType.OCALC_VOLUME_TIME;
 					} else {
 						fType = CALCpointer.OwnerType;

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures
 		private const int COLUMN2 = 2;
 
 		public RatingTableStructure( int ownerId, int id, int counter )
-			: base( DataType.FRMOTTBL, ownerId, id, counter, H.OutletStructureType.Table )
+			: base( DataType.FRMOTTBL, ownerId, id, counter, H.OutletStructureType.RatingTable )
 		{
 			// The table's X values are elevations and its Y values are flows. The table reference
 			// cannot be replaced.

@@ -72,7 +72,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
 
             double rise;
 
-            if (conduitShape == ConduitShapeEnum.CircularPipe)
+            if (conduitShape == ConduitShapeEnum.CircularConduitType)
             {
                 rise = (double)GetFieldValue(linkID, DomainElementType.ConduitElementManager, "ConduitDiameter");
             }
@@ -80,7 +80,7 @@ namespace Syrofen.Domain.StormSewer.Library.DataLoaders
             {
                 rise = GetIrregularChannelRise(linkID);
             }
-            else if (conduitShape == ConduitShapeEnum.IrregularClosedSection)
+            else if (conduitShape == ConduitShapeEnum.IrregularClosedSectionType)
             {
                 rise = GetIrregularClosedSectionRise(linkID);
             }

@@ -4847,7 +4847,7 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders, NoHeaders = DontIncludeHeaders, HeadersOnly = IncludeHeaders
+            SmartIncludeHeaders
         }
 
         public enum SelectionMode

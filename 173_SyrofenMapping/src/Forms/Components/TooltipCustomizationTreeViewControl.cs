@@ -463,7 +463,7 @@ namespace Syrofen.Mapping.Forms.Components
 			}
 
             //Add dynamic node duplication patterns
-            if (e.Node.Type == (int)WorkspaceTreeNodeTypes.WorkspaceNode)
+            if (e.Node.Type == (int)WorkspaceTreeNodeTypes.Workspace)
             {
                 MenuItem duplicateMenu = new MenuItem(TextManager.Current["DuplicateMenuItem"]);
 
@@ -571,9 +571,9 @@ namespace Syrofen.Mapping.Forms.Components
 			ITreeNodeModel parentNodeModel = treeViewControlTooltips.TreeModel.SelectedNodeModel;
             // When a layout is selected, the new folder is created in that layout's parent, so it
             // becomes a sibling of the layout rather than a child.
-            if (parentNodeModel.Type == (int)WorkspaceTreeNodeTypes.WorkspaceNode)
+            if (parentNodeModel.Type == (int)WorkspaceTreeNodeTypes.Workspace)
 				parentNodeModel = ((TooltipsCustomizationTreeNodeModelBase)parentNodeModel).Parent;
-			treeViewControlTooltips.TreeModel.AddElement(parentNodeModel, (int)WorkspaceTreeNodeTypes.WorkspaceFolderNode);
+			treeViewControlTooltips.TreeModel.AddElement(parentNodeModel, (int)WorkspaceTreeNodeTypes.Folder);
 		}
 
 		private void menuItemNewTooltipsCustomization_Click(object sender, System.EventArgs e)
@@ -581,9 +581,9 @@ namespace Syrofen.Mapping.Forms.Components
 			ITreeNodeModel parentNodeModel = treeViewControlTooltips.TreeModel.SelectedNodeModel;
             // This follows the same rule as the new-folder handler: a new layout goes beside a
             // selected layout, not under it.
-            if (parentNodeModel.Type == (int)WorkspaceTreeNodeTypes.WorkspaceNode)
+            if (parentNodeModel.Type == (int)WorkspaceTreeNodeTypes.Workspace)
                 parentNodeModel = ((TooltipsCustomizationTreeNodeModelBase)parentNodeModel).Parent;
-			treeViewControlTooltips.TreeModel.AddElement(parentNodeModel, (int)WorkspaceTreeNodeTypes.WorkspaceNode);
+			treeViewControlTooltips.TreeModel.AddElement(parentNodeModel, (int)WorkspaceTreeNodeTypes.Workspace);
 		}
 
 		private void HandleMakeTooltipActive(object sender, System.EventArgs e)

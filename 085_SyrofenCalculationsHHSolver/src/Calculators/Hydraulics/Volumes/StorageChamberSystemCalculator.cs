@@ -299,10 +299,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Volumes
                 case StorageChamberType.LevelWidth:
                     scItem = GetLevelWidthStorageVolume(storageChamber, storageChamberInvert);
                     break;
-                case StorageChamberType.Arch:
+                case StorageChamberType.PipeArch:
                     scItem = GetPipeArchStorageVolume(storageChamber, storageChamberInvert);
                     break;
-                case StorageChamberType.VolumePerUnitLength:
+                case StorageChamberType.VolumerPerLength:
                     scItem = GetVolumePerUnitLength(storageChamber, storageChamberInvert);
                     break;
             }

@@ -243,7 +243,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph
                         InputData.KsUD = options.ShapeFactor;
                         break;
 
-                    case ScsUnitHydrographMethodTypeEnum.DUH:
+                    case ScsUnitHydrographMethodTypeEnum.UserDefined:
                         InputData.UHflag = 2;
                         InputData.FormDUH = options.DimensionlessUnitHydrograph; ;
                         break;

@@ -227,8 +227,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                             {
                                 switch (CompareFlag)
                                 {
-                                    case (int)PeakEstimateType.MinimumLinear: //ESTIMATE 1
-                                        if (EstimateType == (int)PeakEstimateType.MinimumLinear)
+                                    case (int)PeakEstimateType.MinimumEstimate: //ESTIMATE 1
+                                        if (EstimateType == (int)PeakEstimateType.MinimumEstimate)
                                         {
                                             OldData.FormHYGoverlay = new DataHeader(DataType.HydrographData, 0, 0, string.Empty, string.Empty);
                                             OldData.FormHYGoverlay.Label = "Minimum Est";
@@ -246,7 +246,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                                             h2q[2] = OldData.HYGpeak;
                                         }
                                         break;
-                                    case (int)PeakEstimateType.Linear: //ESTIMATE 2
+                                    case (int)PeakEstimateType.LinearEstimate: //ESTIMATE 2
                                         OldData.FormHYGoverlay = new DataHeader(DataType.HydrographData, 0, 0, string.Empty, string.Empty);
                                         OldData.FormHYGoverlay.Label = "Linear estimate";
                                         OldData.FormHYGoverlay.Sublabel = GetTagfromFrquency(peakEstimatedStorage.Frequency);
@@ -278,7 +278,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                                             h2q[i4] = x3_cross_objArray[i4];
                                         }
                                         break;
-                                    case (int)PeakEstimateType.Maximum: //ESTIMATE 4
+                                    case (int)PeakEstimateType.MaximumEstimate: //ESTIMATE 4
                                         OldData.FormHYGoverlay = new DataHeader(DataType.HydrographData, 0, 0, string.Empty, string.Empty);
                                         OldData.FormHYGoverlay.Label = "Maximum Est";
                                         OldData.FormHYGoverlay.Sublabel = GetTagfromFrquency(peakEstimatedStorage.Frequency);
@@ -524,11 +524,11 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                 // Per-estimate crossing searches run only for the minimum/linear estimate type and
                 // only for active estimates. Otherwise the polygon uses the crossings from the
                 // shared construction.
-                if (EstType == (int)PeakEstimateType.MinimumLinear && PondEst[ctr2].Active == 1)
+                if (EstType == (int)PeakEstimateType.MinimumEstimate && PondEst[ctr2].Active == 1)
                 {
                     switch (ctr2)
                     {
-                        case (int)PeakEstimateType.MinimumLinear: //ESTIMATE 1
+                        case (int)PeakEstimateType.MinimumEstimate: //ESTIMATE 1
                             CalculateLowerBoundaryStorageEstimate(h1time, h1q, ref h2time, ref h2q, H1, H2,
                                 ref lt_flag, ref rt_flag, ctr2, ref Cross2, ref Cross, ref t_chk, ref Y_xSec,
                                 ref xt, ref b2, ref m2, ref b1, ref m1, ref xo, ref Xi, ref RiseLoop,
@@ -541,7 +541,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                                 ctr2, ref Cross2, ref Cross, ref t_chk, ref Y_xSec, ref xt, ref b2, ref m2, ref b1, ref m1, ref xo,
                                 ref Xi, ref RiseLoop, ref depart2, ref Depart, ref x_Cross_L, ref y_Cross_L, ref x_Cross_R, ref y_Cross_R);
                             break;
-                        case (int)PeakEstimateType.Maximum:
+                        case (int)PeakEstimateType.MaximumEstimate:
                             CalculateUpperBoundaryStorageEstimate(h1time, h1q, ref h2time,
                                 ref h2q, H1, H2, ref lt_flag, ref rt_flag, ref TmpOutflow, Cross, y_Cross_R, x_Cross_R, ctr2,
                                 ref Cross2, ref Cross, ref t_chk, ref Y_xSec, ref xt, ref b2, ref m2, ref b1, ref m1, ref xo, ref Xi, ref RiseLoop,
@@ -596,7 +596,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                 // a rectangle-like upper bound.
                 switch (ctr2)
                 {
-                    case (int)PeakEstimateType.MinimumLinear:
+                    case (int)PeakEstimateType.MinimumEstimate:
                     case (int)PeakEstimateType.Curvilinear:
 
                         for (ctr = Cross2 - 1; ctr >= depart2 + 1; ctr += -1)
@@ -608,7 +608,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
                             R[i2] = h2q[ctr];
                         }
                         break;
-                    case (int)PeakEstimateType.Maximum:
+                    case (int)PeakEstimateType.MaximumEstimate:
                         i2++;
                         Array.Resize(ref L, i2 + 1);
                         Array.Resize(ref R, i2 + 1);
@@ -826,7 +826,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
             // rt_flag is left at 0 for the maximum estimate.
             if (compSW == 0)
             {
-                if (PeakEstType != (int)PeakEstimateType.Maximum) { rt_flag = 1; }
+                if (PeakEstType != (int)PeakEstimateType.MaximumEstimate) { rt_flag = 1; }
                 Cross = H1.nHYGpts;
                 Cross2 = H2.nHYGpts;
                 t_chk = h1time[H1.nHYGpts] - h2time[H2.nHYGpts];
@@ -1001,7 +1001,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
             if (compSW == 0)
             {
-                if (PeakEstType != (int)PeakEstimateType.Maximum) { rt_flag = 1; }
+                if (PeakEstType != (int)PeakEstimateType.MaximumEstimate) { rt_flag = 1; }
 
 
                 Cross = H1.nHYGpts;
@@ -1174,7 +1174,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
             if (compSW == 0)
             {
-                if (PeakEstType != (int)PeakEstimateType.Maximum) { rt_flag = 1; }
+                if (PeakEstType != (int)PeakEstimateType.MaximumEstimate) { rt_flag = 1; }
                 Cross = H1.nHYGpts;
                 Cross2 = H2.nHYGpts;
                 t_chk = h1time[H1.nHYGpts] - h2time[H2.nHYGpts];
@@ -1365,7 +1365,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
             if (compSW == 0)
             {
-                if (PeakEstType != (int)PeakEstimateType.Maximum) { rt_flag = 1; }
+                if (PeakEstType != (int)PeakEstimateType.MaximumEstimate) { rt_flag = 1; }
 
 
                 Cross = H1.nHYGpts;
@@ -1910,7 +1910,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets.EstimatedStorage
 
             if (compSW == 0)
             {
-                if (PeakEstType != (int)PeakEstimateType.Maximum) { rt_flag = 1; }
+                if (PeakEstType != (int)PeakEstimateType.MaximumEstimate) { rt_flag = 1; }
                 Cross = H1.nHYGpts;
                 Cross2 = H2.nHYGpts;
                 t_chk = h1time_hrs[H1.nHYGpts] - h2time_hrs[H2.nHYGpts];

@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage
     public class OverlayHydrographStorageEstimateOutput : EstimatedStorageOutputBase
     {
         public OverlayHydrographStorageEstimateOutput(object uid, int id)
-            : base(DataType.OverlayHydrographStorageEstimate, uid, id, SupportElementType.OverlayHydrographStorageEst)
+            : base(DataType.OverlayHydrographStorageEstimate, uid, id, SupportElementType.PeakFlowEstimatedStorage)
         {
         }
 

@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 			{
 				return CalculateMultipleSubareasUsingInitialLossMethods(rainfall, startTime, endTime, timeStep);
 			}
-			else if (this.TimeAreaCatchment.TimeAreaMethod != Syrofen.Domain.StormSewer.TimeAreaMethodEnum.TimeArea &&
+			else if (this.TimeAreaCatchment.TimeAreaMethod != Syrofen.Domain.StormSewer.TimeAreaMethodEnum.UserDefined &&
 				this.TimeAreaCatchment.TimeMode == Syrofen.Domain.StormSewer.TimeModeType.MaximumFlow)
 			{
 				var excessRainfalls = new ExcessRainfallCurve();
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 		private ITimeSeries CalculateSingleArea(IFixedStepRainfallCurve intensityCurve, double timeStep)
 		{
-			if (this.TimeAreaCatchment.TimeAreaMethod == Syrofen.Domain.StormSewer.TimeAreaMethodEnum.TimeArea)
+			if (this.TimeAreaCatchment.TimeAreaMethod == Syrofen.Domain.StormSewer.TimeAreaMethodEnum.UserDefined)
 			{
 				// A zero-time row with zero coefficient is inserted only on this run's copy of the
 				// table when the first row starts after t=0.
