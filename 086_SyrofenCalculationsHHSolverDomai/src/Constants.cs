@@ -386,7 +386,10 @@ namespace Syrofen.Calculations.HHSolver.Domain
         StorageLayerDepth = 611, VRmanImpDetention = 612, VRmanNatDetention = 613,
         VRmanPitDetention = 614, Q = 615, Empty = 616,
         // A kind the H&H results reader (089) uses.
-        STRUCT_ORIFICE = 617
+        STRUCT_ORIFICE = 617,
+        // Forms of their own that the H&H loader (087) handles: a unit hydrograph catchment and a
+        // free outfall node.
+        UnitHydrographCatchment = 618, FreeOutfallNode = 619,
     }
 
     public enum AddReportType

@@ -50,5 +50,6 @@ namespace Syrofen.Domain
 		NetworkDataAlternative = 1001,
 		SurfaceAlternative = 1003,
 
+        DefaultExisting = 1004,
     }
 }

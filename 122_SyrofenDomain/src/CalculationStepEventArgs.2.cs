@@ -69,6 +69,9 @@ namespace Syrofen.Domain
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
         ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
+		CacheConnection = 18,
+		Location = 19,
+		RequireMetaDataPreCheck = 20,
 	}
 
 	/// <summary>

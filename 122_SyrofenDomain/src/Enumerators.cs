@@ -150,6 +150,33 @@ namespace Syrofen.Domain
         LandCover                                   = 353,
         ControlCurve                                = 354,
 
+        AutoCalibrationOptions = 355,
+        CctvOptions = 356,
+        CrossRef = 357,
+        CrossRef3D = 358,
+        DXFExportOptions = 359,
+        DesktopReport = 360,
+        ExtendedPeriodAssistant = 361,
+        FileAttachments = 362,
+        GeneralOptions = 363,
+        GlobalOptions = 364,
+        ImageLayer = 365,
+        LibraryCablePath = 366,
+        LibraryCoatingSurface = 367,
+        LibraryHydraulicCoatingType = 368,
+        LibraryLineType = 369,
+        LibraryLinkType = 370,
+        LibraryStructuralCoatingType = 371,
+        Oaneqn = 372,
+        OpenChannelCalc = 373,
+        OptionsForLines = 374,
+        RelativeProject = 375,
+        RoutingScenarios = 376,
+        ScenarioBook = 377,
+        StructuralCoatingOptions = 378,
+        UserDefinedUnitCollection = 379,
+        UserSettings = 380,
+        ObservedData = 381, // the graphs' observed data sets
     }
 
     /// <summary>

@@ -19,13 +19,15 @@ namespace Syrofen.Domain.ModelingObjects
 	///                                  a numerical engine type, calculated by class C of assembly A if
 	///                                  named; the first engine of the table is the main one
 	///   alternative Name Id            an alternative type
+	///   dataset Name DataType [options] a field of the data set itself
 	/// Each level of indent is four spaces. The lines indented under an alternative type are its fields:
 	///   Name DataType [default=v] [unit=UnitIndex] [format=Formatter] [members=Name:value,...] [ref=ElementType] : ElementType ...
 	///   system Name DataType [options]   (a field of the alternative itself)
 	/// the lines indented under a support element type its fields, and those under an engine its
 	/// calculation options ("Name DataType [options]"). The lines indented one level deeper under a
 	/// Collection field are the fields of each of its rows; a support type's collection may hold
-	/// collections of its own in the same way. A field without a default takes 0, false or "" (a
+	/// collections of its own in the same way. Those under an Enumerated field ("Member notes...")
+	/// give the notes of its members. A field without a default takes 0, false or "" (a
 	/// reference or date none; a collection has no default).
 	/// </summary>
 	public static class DomainDataSetTypeSchema
@@ -55,6 +57,11 @@ namespace Syrofen.Domain.ModelingObjects
 
 					string[] parts = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					int level = (line.Length - line.TrimStart().Length) / 4;
+					if (level > 1 && collections[level - 1] != null && collections[level - 1].FieldDataType() == FieldDataType.Enumerated)
+					{
+						SetMemberNotes(collections[level - 1], parts[0], line.Trim().Substring(parts[0].Length).Trim());
+						continue;
+					}
 					if (level > 0)
 					{
 						collections[level] = AddField(domainDataSetType, owner, level > 1 ? collections[level - 1] : null, supportElementFieldTypes, parts);
@@ -71,6 +78,8 @@ namespace Syrofen.Domain.ModelingObjects
 								(DomainElementShapeType)Enum.Parse(typeof(DomainElementShapeType), parts[3]),
 								parts.Length > 4 ? domainDataSetType.DomainElementType(parts[4]).Id : 0);
 							((IElementTypeUpdatable)elementType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
+							// An element type's label (the name the load builder's layers go by) is its name too.
+							elementType.Label = parts[1];
 							break;
 						case "support":
 							ISupportElementType supportElementType = domainDataSetType.AddSupportElementType(parts[1]);
@@ -98,6 +107,10 @@ namespace Syrofen.Domain.ModelingObjects
 							}
 							owner = engineType;
 							break;
+						case "dataset":
+							// A field of the data set itself (one value per data set).
+							AddField(domainDataSetType, domainDataSetType, null, supportElementFieldTypes, parts);
+							break;
 						case "alternative":
 							IAlternativeType alternativeType = domainDataSetType.AddAlternativeType(parts[1]);
 							((IElementTypeUpdatable)alternativeType).SetId(int.Parse(parts[2], CultureInfo.InvariantCulture));
@@ -119,7 +132,7 @@ namespace Syrofen.Domain.ModelingObjects
 		private static IFieldType AddField(IDomainDataSetType domainDataSetType, object owner, IFieldType collection,
 			ISupportElementFieldTypeDataBroker supportElementFieldTypes, string[] parts)
 		{
-			bool isSystem = parts[0] == "system";
+			bool isSystem = parts[0] == "system" || parts[0] == "dataset";
 			int first = isSystem ? 1 : 0;
 			FieldDataType dataType = (FieldDataType)Enum.Parse(typeof(FieldDataType), parts[first + 1]);
 
@@ -137,6 +150,10 @@ namespace Syrofen.Domain.ModelingObjects
 				fieldType = isSystem
 					? (IFieldType)((IAlternativeType)owner).AddSystemRecordFieldType(parts[first], dataType)
 					: ((IAlternativeType)owner).AddFieldType(parts[first], dataType);
+			}
+			else if (owner is IDomainDataSetType)
+			{
+				fieldType = ((IDomainDataSetType)owner).AddFieldType(parts[first], dataType);
 			}
 			else if (owner is ISupportElementType)
 			{
@@ -203,6 +220,17 @@ namespace Syrofen.Domain.ModelingObjects
 				domainDataSetType.DomainElementType(parts[i]).AddFieldType(fieldType.Id);
 			}
 			return fieldType;
+		}
+
+		private static void SetMemberNotes(IFieldType enumeratedFieldType, string memberName, string notes)
+		{
+			foreach (IEnumeratedTypeMember member in enumeratedFieldType.GetEnumeratedTypeMembers())
+			{
+				if (member.Name == memberName)
+				{
+					member.Notes = notes;
+				}
+			}
 		}
 
 		private static object DefaultValue(FieldDataType dataType, string value)

@@ -320,6 +320,7 @@ namespace Syrofen.Domain.StormSewer
 		CumulativeTimeDepthTable,
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
+		MajorMinor,
 	}
 
 	public enum StormEventDepthTypeEnum

@@ -38,6 +38,7 @@ namespace Syrofen.GraphicsLibrary.Support
         /// </summary>
         Lines = 0,
         Polygons = 1,
+        Linear = 2,
     }
 
     #endregion

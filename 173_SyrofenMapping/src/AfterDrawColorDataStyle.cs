@@ -7,5 +7,6 @@ namespace Syrofen.Mapping
     {
         ColorPerElement,
         ColorPerVertex,
+        BlendedColor = 2,
     };
 }

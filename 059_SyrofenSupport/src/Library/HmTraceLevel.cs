@@ -11,5 +11,10 @@ namespace Syrofen.Support.Library
       Debug1      = 3,      
       Debug2      = 4,      
 
+      Always = 5,
+      Caution = 6,
+      DebugShowStopper = 7,
+      NonCriticalError = 8,
+      On = 9,
       }
    }

@@ -10,5 +10,10 @@ namespace Syrofen.Support.Support
 
 
 
+      AfterFormatter = 2,
+      DisplayString = 3,
+      HasBeenTranslated = 4,
+      None = 5,
+      keyAsText = 6,
       }
    }

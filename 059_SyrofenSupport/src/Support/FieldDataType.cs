@@ -56,7 +56,10 @@ namespace Syrofen.Support.Support
       // A type of its own that the user-data-extension editor's formula field list (214) offers beside Double.
       Name = 83, SizedEnumeratedValue = 84,
       // Fields whose values are arrays of integers or of doubles (the scenario comparison's (191) collection tables, 202's outlet curves).
-      IntArray = 86, DoubleArray = 87
+      IntArray = 86, DoubleArray = 87,
+      ElementID = 88,
+      ElementIdentifierLabel = 89,
+      Measurement = 90,
       };
 
    }

@@ -33,5 +33,7 @@ namespace Syrofen.Support.Units
       // The .NET format letters the callers use; None shows the value as a number.
       M = 13, R = 14,
 
+      Absolute = 15,
+      Simulation = 16,
       }
    }

@@ -76,7 +76,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
         {
             // Storm events are read from support element type 105 rather than from the catchment,
             // so the check spans all storm events in the data set.
-            IDomainElementSupportManager detailsManager = DomainDataSet.SupportElementManager(StormEventSupportElementType);
+            ISupportElementManager detailsManager = DomainDataSet.SupportElementManager(StormEventSupportElementType);
             ICrossElementFieldListManager fieldList = detailsManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
             FilterContextCollection stormEventsFilter = new FilterContextCollection();
 
@@ -85,7 +85,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology
 
             // Only rows whose storm identifier equals the given guid survive the reload, so an
             // empty or unknown guid leaves no match.
-            stormEventsFilter.Add(stormEventTagField, ComparisonOperator.Equals, stormEventGuid);
+            stormEventsFilter.Add(stormEventTagField, ComparisonOperator.EqualTo, stormEventGuid);
 
             // The reload with the filter must come after the filter is built; the field list
             // starts unfiltered and the lookup below reads the first row of the filtered result.

@@ -47,12 +47,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
 		public override CalculationType GetCalculationType()
 		{
-			return CalculationType.Worksheet;
+			return CalculationType.Other;
 		}
 
-		public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
+		public override void IncrementCalculationCount(Syrofen.Calculations.HHSolver.Domain.ICalculationTypeConfiguration configuration)
 		{
-			configuration.IncrementCountFor(CalculationType.Worksheet);
+			configuration.IncrementCountFor(CalculationType.Other);
 		}
 
 		#endregion Public Methods
@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             estimatedStorage.UseCurvilinearOutflowEstimate = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearOutflowEstimate", ID);
             // The stretch value is read in nomograph units, unlike the pond dimensions, which use
             // length, area and slope units.
-            estimatedStorage.CurvilinearStretch = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearStretch", ID, UnitConversionManager.UnitIndex.Nomograph);
+            estimatedStorage.CurvilinearStretch = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_CurvilinearStretch", ID, UnitConversionManager.UnitIndex.UnitlessUnit);
             estimatedStorage.UseUpperBoundary = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_UpperBoundary", ID);
             estimatedStorage.UseTotalInflowVolume = (bool)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TotalInflowVolume", ID);
 
@@ -134,14 +134,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
             if (estimatedStorage.PeakEstimatedStorageCollection.Count == 0)
             {
-                AddUserNotification(116, NotificationLevel.Critical, MessageKeys.TableNoItem.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                AddUserNotification(116, NotificationLevel.Error, MessageKeys.TableNoItem.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                     args: new object[] { 1, TextManager.Current["EstimatedStorageCollection"].ToLower() },
                     arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                     arg_caliber: new string[2]);
             }
             else if (!isAnyItemToBeUsed)
             {
-                AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PeakFlowEstimateNoRowsInUse.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                AddUserNotification(116, NotificationLevel.Error, MessageKeys.PeakFlowEstimateNoRowsInUse.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                     args: new object[] { 1 },
                     arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None },
                     arg_caliber: new string[1]);
@@ -160,12 +160,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                 // since been deleted gets its own message. Negative IDs raise neither message.
                 if (estimatedStorage.HYGdata.ID == 0)
                 {
-                    AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PeakFlowNoHydrographSpecified.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    AddUserNotification(116, NotificationLevel.Error, MessageKeys.PeakFlowNoHydrographSpecified.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
 
                 if (estimatedStorage.HYGdata.ID > 0 && !HydrographManager.Exists(estimatedStorage.HYGdata.ID))
                 {
-                    AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PekFlowHydrographNoexists.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
+                    AddUserNotification(116, NotificationLevel.Error, MessageKeys.PekFlowHydrographNoexists.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
 
                 // A non-positive frequency is only a warning, not critical, so it does not stop
@@ -185,10 +185,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		{
             switch (pondDimensions.PondDimension)
             {
-                case PondDimensionType.Area:
+                case PondDimensionType.PondArea:
                     if (pondDimensions.TopSurfaceArea <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondAreaInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondAreaInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.TopSurfaceArea, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Acres, Syrofen.Support.Units.Unit.Acres },
                             arg_caliber: new string[] { "area_medium", "area_medium" });
@@ -199,16 +199,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                     // applies to freeboard depth below.
                     if (pondDimensions.SideSlope < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.SideSlope, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.FootPerFoot, Syrofen.Support.Units.Unit.FootPerFoot },
                             arg_caliber: new string[] { "slope", "slope" });
                     }
                     break;
-                case PondDimensionType.Volumetric_Irregular:
+                case PondDimensionType.PondDepth:
                     if (pondDimensions.PondDepth <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PondDepth, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "elevation", "elevation" });
@@ -217,7 +217,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.SideSlope < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondSideSlopeInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.SideSlope, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.FootPerFoot, Syrofen.Support.Units.Unit.FootPerFoot },
                             arg_caliber: new string[] { "slope", "slope" });
@@ -225,17 +225,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.FreeboardDepth < 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPondFreeboardDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPondFreeboardDepthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.FreeboardDepth, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "elevation", "elevation" });
 
                     }
                     break;
-                case PondDimensionType.Orifice:
+                case PondDimensionType.PipeDiamter:
                     if (pondDimensions.PipeDiameter <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeDiameterInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeDiameterInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PipeDiameter, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "diameter", "diameter" });
@@ -246,17 +246,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
                     // that must be at least one.
                     if (pondDimensions.NumberOfBarrels <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.NumberOfBarrels, 1 },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                             arg_caliber: new string[2]);
 
                     }
                     break;
-                case PondDimensionType.Pipe:
+                case PondDimensionType.PipeLength:
                     if (pondDimensions.PipeLength <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeLengthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeLengthInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.PipeLength, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "length", "length" });
@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.NumberOfBarrels <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPIpeNumberBarrelsInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.NumberOfBarrels, 1 },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.None, Syrofen.Support.Units.Unit.None },
                             arg_caliber: new string[2]);
@@ -274,7 +274,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 
                     if (pondDimensions.DiameterIncrement <= 0)
                     {
-                        AddUserNotification(116, NotificationLevel.Critical, MessageKeys.PondDimensionPipeDiameterIncrementInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
+                        AddUserNotification(116, NotificationLevel.Error, MessageKeys.PondDimensionPipeDiameterIncrementInvalid.ToString(), displayID: ID, scenarioID: DomainDataSet.ScenarioManager.ActiveScenarioID,
                             args: new object[] { pondDimensions.DiameterIncrement, 0d },
                             arg_units: new Syrofen.Support.Units.Unit[] { Syrofen.Support.Units.Unit.Feet, Syrofen.Support.Units.Unit.Feet },
                             arg_caliber: new string[] { "diameter", "diameter" });
@@ -292,14 +292,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
 		private void LoadPondDimensions(PondDimensions pondDimensions)
 		{
 			pondDimensions.PondDimension = (PondDimensionType)GetSupportElementValue("PeakFlowEstimatedStorage", "PondDimension", ID);
-			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.Area);
-			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Length);
-			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.Slope);
-			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Length);
+			pondDimensions.FreeboardDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_FreeboardDepth", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeDiameter = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeDiameter", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PondDepth = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PondDepth", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.PipeLength = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_PipeLength", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.TopSurfaceArea = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopSurfaceArea", ID, UnitConversionManager.UnitIndex.SquareFeet);
+			pondDimensions.DiameterIncrement = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_DiameterIncrement", ID, UnitConversionManager.UnitIndex.Feet);
+			pondDimensions.SideSlope = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_SideSlope", ID, UnitConversionManager.UnitIndex.HorizontalPerVertical);
+			pondDimensions.TopPondElevation = (double)GetSupportElementDoubleValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_TopPondElevation", ID, UnitConversionManager.UnitIndex.Feet);
 			pondDimensions.NumberOfBarrels = (int)GetSupportElementValue("PeakFlowEstimatedStorage", "PeakFlowEstimatedStorage_NumberOfBarrels", ID);
 		}
 
@@ -316,8 +316,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             IUnitizedField frequencyField = cflm.Field("EstimatedStorageCollection_Frequency") as IUnitizedField;
             IUnitizedField targetField = cflm.Field("EstimatedStorageCollection_Target") as IUnitizedField;
 
-            frequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SmallTime;
-            targetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume;
+            frequencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
+            targetField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeet;
 
             // Every row gets a data header, even when its hydrograph is missing. A missing
             // hydrograph keeps its stale ID and a missing choice uses ID 0, so validation can tell
@@ -331,10 +331,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             }
             else if (hydrographID > 0 && !HydrographManager.Exists(hydrographID))
             {
-                hydrograph = new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 113, ID, hydrographID);
+                hydrograph = new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 113, ID, hydrographID);
             } else if (hydrographID == 0)
             {
-                hydrograph = new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 113, ID, 0);
+                hydrograph = new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 113, ID, 0);
             }
 
             peakEstimatedStorageCollection.Add((bool)use.GetValue(index), hydrograph, 
@@ -350,10 +350,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Worksheets
             string hydrographTag = (string)GetSupportElementValue("Hydrographs", "Hydrographs_Tag", hydrographID);
 
             hydrographTag = string.IsNullOrEmpty(hydrographTag) ? string.Empty : hydrographTag;
-            return new DataHeader(DataType.PreCalculation, (int)ModelingElementType.RainfallRunoffWorkspace, 
+            return new DataHeader(DataType.FRMHYDTBL, (int)ModelingElementType.SupportElement, 
                 113, ID, hydrographID, 
                 (string)EngineInput.GetModelingElementFieldValue("Label",
-                ModelingElementType.RainfallRunoffWorkspace, 113, hydrographID), hydrographTag);
+                ModelingElementType.SupportElement, 113, hydrographID), hydrographTag);
         }
 
         /// <summary>

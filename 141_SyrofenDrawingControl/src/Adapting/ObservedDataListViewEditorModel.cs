@@ -46,7 +46,7 @@ namespace Syrofen.Drawing.Control.Adapting
             {
                 // The event carries the list of affected positions, here just the one added.
                 ArrayList list = new ArrayList(new int[] { position});
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Add, list));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsAdded, list));
                 this.Position = position;
             }
             return position;

@@ -23,6 +23,8 @@ using System.Linq;
 
 namespace Syrofen.Drawing.Control.Application
 {
+	using IBitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Image.IBitmap;
+	using ShapeType = Syrofen.GraphicsFileLibrary.VectorFileLibrary.ShapeFile.ShapeType;
 	public class BackgroundLayerTreeUserControlModel : Syrofen.Framework.Application.SyrofenDockingUserControlModel, Syrofen.Support.User.IMessageHandler
 	{
 		#region Fields
@@ -89,7 +91,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		public bool AddBingMap(BackgroundLayerTreeNodeModel nodeModel)
 		{
-			return m_backgroundLayerTreeEditorModel.AddElement(null, (int)BackgroundLayerTreeNodeType.BingMap);
+			return m_backgroundLayerTreeEditorModel.AddElement(null, (int)BackgroundLayerTreeNodeType.VirtualMaps);
 		}
 
 		public void AddFolder(BackgroundLayerTreeNodeModel parentNode)
@@ -171,7 +173,7 @@ namespace Syrofen.Drawing.Control.Application
 			Cursor.Current = Cursors.WaitCursor;
 			// The new definition is inserted at index 0. Every failure path therefore removes it
 			// with DeleteBackgroundFile(0), which must stay in step with this index.
-			BackgroundLayerFileDefinitionData backgroundElement = (BackgroundLayerFileDefinitionData)BackgroundLayerDefinitionManager.Insert(0, EnumBackgoundLayerDefinitionDataType.eData);
+			BackgroundLayerFileDefinitionData backgroundElement = (BackgroundLayerFileDefinitionData)BackgroundLayerDefinitionManager.Insert(0, new object[] { EnumBackgoundLayerDefinitionDataType.File });
 			backgroundElement.Index = aposition;
 			if (aparentNodeModel == null || aparentNodeModel.Type == (int)BackgroundLayerTreeNodeType.Root)
 			{
@@ -200,7 +202,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					layerType = LoadBackgroundFile(m_strSelectedFileName, out dataSets);
 				}
-				else layerType = BackgroundLayerType.Bitmap;
+				else layerType = BackgroundLayerType.Image;
 
 				BackgroundLayerDefinitionEditorModelBase backgroundLayerInputEditorModel = (BackgroundLayerDefinitionEditorModelBase)m_backgroundLayerTreeEditorModel.NewBackgroundLayerInputEditorModel(layerType);
 				backgroundLayerInputEditorModel.Position = 0;
@@ -218,7 +220,7 @@ namespace Syrofen.Drawing.Control.Application
 
 				Syrofen.Drawing.Control.Adapting.BackgroundLayerImageTableEditorModel backgroundLayerImageTableEditorModel;
 				BackgroundLayerInputControlModel backgroundLayerInputControlModel;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 				{
 					if (LoadImageFileResolutions(backgroundElement.Filename, out imageResolutions) == false)
 					{
@@ -266,7 +268,7 @@ namespace Syrofen.Drawing.Control.Application
 				Cursor.Current = previousCursor;
 
 				backgroundLayerInputControlModel = null;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 					backgroundLayerInputControlModel = new BackgroundLayerImageInputControlModel(string.Empty, this.ApplicationModel, layerType, backgroundLayerInputEditorModel, this, backgroundLayerImageTableEditorModel);
 				else backgroundLayerInputControlModel = new BackgroundLayerInputControlModel(string.Empty, this.ApplicationModel, layerType, backgroundLayerInputEditorModel, this);
 				Syrofen.Framework.Windows.Forms.Forms.SyrofenForm formProperties = null;
@@ -274,21 +276,21 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					case BackgroundLayerType.Standard:
 					case BackgroundLayerType.IModelGeometry:
-					case BackgroundLayerType.DgnV8File:
-					case BackgroundLayerType.IModelFile:
+					case BackgroundLayerType.DgnV8:
+					case BackgroundLayerType.iModel:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerPropertiesForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePoint:
+					case BackgroundLayerType.ShpPoint:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpPointForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolyline:
+					case BackgroundLayerType.ShpLine:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpLineForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
 
-					case BackgroundLayerType.ShapePolygon:
+					case BackgroundLayerType.ShpPolygon:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputshpPolygonForm(backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.Bitmap:
+					case BackgroundLayerType.Image:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputImageForm(new BackgroundLayerInputImageFormModel("BackgroundLayerInputImageFormModel", ApplicationModel, backgroundLayerInputEditorModel, backgroundLayerImageTableEditorModel, null), backgroundLayerInputControlModel, InProjectWise);
 						break;
 				}
@@ -297,7 +299,7 @@ namespace Syrofen.Drawing.Control.Application
 					if (Syrofen.Framework.Windows.Forms.Library.FormLibrary.ShowDialog(formProperties, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
 					{
 						bool status = true;
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 
 							// Load the image from the selected resolution.
@@ -343,7 +345,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenShapeFile", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenShapeFile", ex);
 				// Any failure while loading also removes the placeholder at index 0, and the
 				// exception is traced rather than rethrown.
 				DeleteBackgroundFile(0);
@@ -459,7 +461,7 @@ namespace Syrofen.Drawing.Control.Application
 			string message;
 			if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.File)
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteFileTypeLabelDeleteBackgroundWithSelectedNodeModelLabel", ((BackgroundLayerFileDefinitionData)(m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier)).Label];
-			else if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.BingMap)
+			else if (m_backgroundLayerTreeEditorModel.SelectedNodeModel.Type == (int)BackgroundLayerTreeNodeType.VirtualMaps)
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteBingMapTypeLabelDeleteBackgroundWithSelectedNodeModelLabel", ((IBackgoundLayer)m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier).Label];
 			else
 				message = TextManager.Current["hdca.BackgroundLayerTreeUserControlModelShowWarningBeforeDeleteAllItemsContainedInThisFolderWillBeDeleted", ((BackgroundLayerFolderData)(m_backgroundLayerTreeEditorModel.SelectedNodeModel.Identifier)).Label];
@@ -497,7 +499,7 @@ namespace Syrofen.Drawing.Control.Application
 			ImageFilter currentFilter = backgroundLayer.ImageFilter;
 			double currentTransparency = backgroundLayer.Transparency;
 			int currentResolution = backgroundLayer.CurrentResolution;
-			if (layerType == BackgroundLayerType.Bitmap)
+			if (layerType == BackgroundLayerType.Image)
 			{
 				IMementoable mementoBitmap = backgroundLayer.BackgroundLayerImageManager;
 				memento = mementoBitmap.CreateMemento();
@@ -510,7 +512,7 @@ namespace Syrofen.Drawing.Control.Application
 			// definition is null and this cast fails.
 			m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)definition).Filename;
 
-			if (layerType == BackgroundLayerType.Bitmap)
+			if (layerType == BackgroundLayerType.Image)
 			{
 				IBitmap image = null;
 
@@ -552,7 +554,7 @@ namespace Syrofen.Drawing.Control.Application
 				m_strSelectedFileName = definition.Filename;
 
 				BackgroundLayerInputControlModel backgroundLayerInputControlModel;
-				if (layerType == BackgroundLayerType.Bitmap)
+				if (layerType == BackgroundLayerType.Image)
 					backgroundLayerInputControlModel = new BackgroundLayerImageInputControlModel(string.Empty, ApplicationModel, layerType, backgroundLayerInputEditorModel, this, backgroundLayerImageTableEditorModel);
 				else backgroundLayerInputControlModel = new BackgroundLayerInputControlModel(string.Empty, ApplicationModel, layerType, backgroundLayerInputEditorModel, this);
 
@@ -572,24 +574,24 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					case BackgroundLayerType.Standard:
 					case BackgroundLayerType.IModelGeometry:
-					case BackgroundLayerType.DgnV8File:
-					case BackgroundLayerType.IModelFile:
+					case BackgroundLayerType.DgnV8:
+					case BackgroundLayerType.iModel:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerPropertiesForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePoint:
+					case BackgroundLayerType.ShpPoint:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpPointForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolyline:
+					case BackgroundLayerType.ShpLine:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputShpLineForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.ShapePolygon:
+					case BackgroundLayerType.ShpPolygon:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputshpPolygonForm(
 						  backgroundLayerInputControlModel, InProjectWise);
 						break;
-					case BackgroundLayerType.Bitmap:
+					case BackgroundLayerType.Image:
 						formProperties = new Syrofen.Drawing.Control.Forms.BackgroundLayerInputImageForm(new BackgroundLayerInputImageFormModel("BackgroundLayerInputImageFormModel",
 						  ApplicationModel, backgroundLayerInputEditorModel, backgroundLayerImageTableEditorModel, shapefileDefinition),
 						  backgroundLayerInputControlModel, InProjectWise);
@@ -609,7 +611,7 @@ namespace Syrofen.Drawing.Control.Application
 					Unit oldUnit = definition.LengthUnit;
 					string oldFilename = definition.Filename;
 					ShapefileDefinitionDataMemento memento1 = null;
-					if (layerType == BackgroundLayerType.Bitmap)
+					if (layerType == BackgroundLayerType.Image)
 					{
 						IMementoable mementoBitmap = definition.BackgroundLayerImageManager;
 						memento = mementoBitmap.CreateMemento();
@@ -631,7 +633,7 @@ namespace Syrofen.Drawing.Control.Application
 						m_strSelectedFileName = ((IBackgroundLayerShapefileDefinitionData)shapefileDefinition).Filename;
 
 						// resize the bitmap after the user input the dimensions in world coordinates
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 							IBitmap image;
 
@@ -674,7 +676,7 @@ namespace Syrofen.Drawing.Control.Application
 					}
 					else
 					{
-						if (layerType == BackgroundLayerType.Bitmap)
+						if (layerType == BackgroundLayerType.Image)
 						{
 							IMementoable mementoBitmap = definition.BackgroundLayerImageManager;
 							// Restoring the memento also undoes the unit conversion done before
@@ -782,10 +784,10 @@ namespace Syrofen.Drawing.Control.Application
 
 			string extension = System.IO.Path.GetExtension(fileName).ToLowerInvariant();
 			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			BackgroundLayerType layerType = BackgroundLayerType.ShapePoint;
+			BackgroundLayerType layerType = BackgroundLayerType.ShpPoint;
 			if (extension == ".shp")
 			{
-				if (!file_exists) return BackgroundLayerType.ShapePoint;
+				if (!file_exists) return BackgroundLayerType.ShpPoint;
 				IShapeFileDataSet shapeFileDataSet = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.ShapeFileLibrary.LoadShapeFile(fileName);
 				if (shapeFileDataSet != null && shapeFileDataSet.IsValid)
 				{
@@ -795,16 +797,16 @@ namespace Syrofen.Drawing.Control.Application
 					{
 						case ShapeType.Point:
 						case ShapeType.Multipoint:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 						case ShapeType.Polyline:
-							layerType = BackgroundLayerType.ShapePolyline;
+							layerType = BackgroundLayerType.ShpLine;
 							break;
 						case ShapeType.Polygon:
-							layerType = BackgroundLayerType.ShapePolygon;
+							layerType = BackgroundLayerType.ShpPolygon;
 							break;
 						default:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 					}
 				}
@@ -843,12 +845,12 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else if (extension == ".imodel")
 			{
-				if (!file_exists) return BackgroundLayerType.IModelFile;
+				if (!file_exists) return BackgroundLayerType.iModel;
 				try
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadIModelFile(fileName);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.IModelFile;
+					layerType = BackgroundLayerType.iModel;
 					if (arrayList.Count < 4)
 					{
 						System.Windows.Forms.MessageBox.Show(String.Format(System.Globalization.CultureInfo.InvariantCulture, TextManager.Current["invalidCADFile"], fileName), TextManager.Current["errorLoadingBackgroundFile"],
@@ -865,12 +867,12 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else if (extension == ".dgn")
 			{
-				if (!file_exists) return BackgroundLayerType.DgnV8File;
+				if (!file_exists) return BackgroundLayerType.DgnV8;
 				try
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadDgnV8File(fileName, null);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.DgnV8File;
+					layerType = BackgroundLayerType.DgnV8;
 					if (arrayList.Count < 4)
 					{
 						System.Windows.Forms.MessageBox.Show(String.Format(System.Globalization.CultureInfo.InvariantCulture, TextManager.Current["invalidCADFile"], fileName), TextManager.Current["errorLoadingBackgroundFile"],
@@ -947,7 +949,7 @@ namespace Syrofen.Drawing.Control.Application
 				bitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.LoadBitmapFromFile(fileName, resolution.Width, resolution.Height);
 				if (bitmap == null)
 				{
-					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OutOfMemory)
+					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OUT_OF_MEMORY)
 						imageFileLoadErrorType = ImageFileLoadErrorType.OutOfMemory;
 					else imageFileLoadErrorType = ImageFileLoadErrorType.InvalidFileFormat;
 				}
@@ -1030,7 +1032,7 @@ namespace Syrofen.Drawing.Control.Application
 				if (bitmap == null)
 				{
 					backgroundLayer.IsFilePathValid = false;
-					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OutOfMemory)
+					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OUT_OF_MEMORY)
 						imageFileLoadErrorType = ImageFileLoadErrorType.OutOfMemory;
                     else if (IsMrSID(filename))
                     {
@@ -1083,7 +1085,7 @@ namespace Syrofen.Drawing.Control.Application
                 return ShapeFileLoadErrorType.NoError;
             }
 
-			layerType = BackgroundLayerType.ShapePoint;
+			layerType = BackgroundLayerType.ShpPoint;
 			bool file_exists;
 			string filename = backgroundLayer.Filename;
 			// is the filename valid?
@@ -1118,7 +1120,7 @@ namespace Syrofen.Drawing.Control.Application
 			string extension = System.IO.Path.GetExtension(filename).ToLowerInvariant();
 
 			System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
-			layerType = BackgroundLayerType.ShapePoint;
+			layerType = BackgroundLayerType.ShpPoint;
 			if (extension == ".shp")
 			{
 				IShapeFileDataSet shapeFileDataSet = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.ShapeFileLibrary.LoadShapeFile(filename);
@@ -1131,16 +1133,16 @@ namespace Syrofen.Drawing.Control.Application
 					{
 						case ShapeType.Point:
 						case ShapeType.Multipoint:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 						case ShapeType.Polyline:
-							layerType = BackgroundLayerType.ShapePolyline;
+							layerType = BackgroundLayerType.ShpLine;
 							break;
 						case ShapeType.Polygon:
-							layerType = BackgroundLayerType.ShapePolygon;
+							layerType = BackgroundLayerType.ShpPolygon;
 							break;
 						default:
-							layerType = BackgroundLayerType.ShapePoint;
+							layerType = BackgroundLayerType.ShpPoint;
 							break;
 					}
 				}
@@ -1176,7 +1178,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadIModelFile(filename);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.IModelFile;
+					layerType = BackgroundLayerType.iModel;
 				}
 				catch (System.IO.FileNotFoundException) { }
 				catch (System.IO.PathTooLongException) { }
@@ -1196,7 +1198,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					ICADFileDataSet[] cadFileDataSets = Syrofen.GraphicsFileLibrary.VectorFileLibrary.Library.CADFileLibrary.LoadDgnV8File(filename, null);
 					arrayList.AddRange(cadFileDataSets);
-					layerType = BackgroundLayerType.DgnV8File;
+					layerType = BackgroundLayerType.DgnV8;
 				}
 				catch (System.IO.FileNotFoundException) { }
 				catch (System.IO.PathTooLongException) { }
@@ -1253,7 +1255,7 @@ namespace Syrofen.Drawing.Control.Application
 		public void DeleteBackgroundFile(int index)
 		{
 			IBackgroundLayerDefinitionData element = BackgroundLayerDefinitionManager.ElementAt(index);
-			if (element.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.eData)
+			if (element.LayerDefinitionDataType == EnumBackgoundLayerDefinitionDataType.File)
 			{
 				string s = ((IBackgroundLayerShapefileDefinitionData)(IBackgroundLayerFileDefinitionData)element).Filename;
 				GraphicalDomainProjectBase project = (GraphicalDomainProjectBase)Project;
@@ -1392,7 +1394,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			else
 			{
-				return Project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthNumeric)].DisplayUnit;
+				return Project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)].DisplayUnit;
 			}
 		}
 
@@ -1498,7 +1500,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
 				return null;
 			}
 			return drawingCoordinates;
@@ -1635,7 +1637,7 @@ namespace Syrofen.Drawing.Control.Application
 				// The open project's length formatter is preferred. The formatter passed to the
 				// constructor is the fallback when no project is open.
 				if (((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject != null && ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.IsOpen)
-					return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.LengthNumeric)];
+					return ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)];
 				else return m_backgroundLayerUnit;
 			}
 		}
@@ -1661,7 +1663,7 @@ namespace Syrofen.Drawing.Control.Application
 
 		private void BackgroundAddHandler(object sender, ApplicationChangedArgs args)
 		{
-			if (args.ChangeType == ApplicationChangeType.AddBackground)
+			if (args.ChangeType == ApplicationChangeType.AddBackgroundFile)
 			{
 				AddBackgroundFileEventArgs e = (AddBackgroundFileEventArgs)args.Data;
 				// An AddBackground application change carries AddBackgroundFileEventArgs, and the

@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Control.Application
             saveWrapper.OverwritePrompt = true;
             saveWrapper.DefaultExt = lsDefaultExtension;
             saveWrapper.Filter = String.Format(TextManager.Current["SeedFileFilter"] + " (*." + lsDefaultExtension + ")|*." + lsDefaultExtension,
-                this.FormModel.ApplicationDescription.ProductName);
+                this.FormModel.ApplicationDescription.Label);
             saveWrapper.Title = TextManager.Current["SeedFileSaveDialogTitle"];
 
             saveWrapper.HasAProjectAssociated = false;
@@ -98,7 +98,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             IProject proj = ParentFormModel.CurrentProject;
 
-            string compresseFileType = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            string compresseFileType = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
             // The database file sits beside the project and is named after the full project file
             // name, e.g. "Model.prj" with extension "db" gives "Model.prj.db".
@@ -114,7 +114,7 @@ namespace Syrofen.Drawing.Control.Application
         {
             IProject proj = ParentFormModel.CurrentProject;
 
-            string compresseFileType = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+            string compresseFileType = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
             string compressedFileName = Path.Combine(Path.GetDirectoryName(proj.FullPath), Path.GetFileName(proj.FullPath) + "." + compresseFileType);
             GZip.Compress(new string[2] { proj.FullPath, compressedFileName },  seedFileName);
@@ -170,7 +170,7 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     // A damaged or unreadable template ends here with a warning, before anything
                     // else is touched.
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", e);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", e);
 
                     ShowWarning(TextManager.Current["SeedNotValid", ParentFormModel.ApplicationDescription.LabelShort]);
                     return false;
@@ -180,7 +180,7 @@ namespace Syrofen.Drawing.Control.Application
                 // ignoring case; otherwise nothing is opened.
                 if (!AreFilesSupported(alFiles, ref lsNewFileName))
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", "AreFilesSupported returned false");
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", "AreFilesSupported returned false");
                     MessageBox.Show(TextManager.Current["SeedNotValid", ParentFormModel.ApplicationDescription.LabelShort], TextManager.Current["SeedFileErrorCaption"], MessageBoxButtons.OK);
                 }
                 else
@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Control.Application
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NewFromSeedFile", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NewFromSeedFile", e);
                 throw e;
             }
             // Delete all of the temporary files.

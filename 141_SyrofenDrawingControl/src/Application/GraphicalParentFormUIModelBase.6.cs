@@ -9,33 +9,25 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.StyleSheet;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Resource;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Query;
 using Syrofen.Framework.Windows.Forms.XtraReports.Library;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Domain.DataObjects.CoreCalculation;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Domain.Settings;
 using Syrofen.Drawing.Options.Application;
 using Syrofen.Mapping;
 using Syrofen.Mapping.Forms.Components;
 using Syrofen.Mapping.Support;
-using Syrofen.Framework.Application.MeasurementUnits;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Drawing.Control.Support;
@@ -167,7 +159,7 @@ namespace Syrofen.Drawing.Control.Application
                 ((BackgroundLayerTreeControl)BackgroundLayerProxy.WrappedControl).Dispose();
             }
 
-            if (ApplicationModel.SupportsComputeCenter && ComputeCenterProxy != null && ComputeCenterProxy.WrappedControl != null)
+            if (((IMappingApplicationModelCore)ApplicationModel).SupportsComputeCenter && ComputeCenterProxy != null && ComputeCenterProxy.WrappedControl != null)
             {
                 ((ComputeCenterControl)ComputeCenterProxy.WrappedControl).UnloadUserControl();
                 ((ComputeCenterControl)ComputeCenterProxy.WrappedControl).Dispose();
@@ -206,10 +198,10 @@ namespace Syrofen.Drawing.Control.Application
 
             // Detaching from the application-wide channels stops them from holding this model
             // alive or calling it after the window closes.
-            ApplicationModel.DomainElementEventChannel.ElementsChanged -= HandleDomainElementEventChannel_ElementsChanged;
-            ApplicationModel.SupportElementEventChannel.ElementsChanged -= HandleSupportElementEventChannel_ElementsChanged;
-            ApplicationModel.ModelingElementEventChannel.ElementsChanged -= HandleModelingElementEventChannel_ElementsChanged;
-            ApplicationModel.ScenarioEventChannel.ScenarioChanged -= ScenarioEventChannel_ScenarioChanged;
+            ((DomainApplicationModel)ApplicationModel).DomainElementEventChannel.ElementsChanged -= HandleDomainElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel.ElementsChanged -= HandleSupportElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).ModelingElementEventChannel.ElementsChanged -= HandleModelingElementEventChannel_ElementsChanged;
+            ((DomainApplicationModel)ApplicationModel).ScenarioEventChannel.ScenarioChanged -= ScenarioEventChannel_ScenarioChanged;
             ApplicationModel.ActiveSelectionEventChannel.ActiveSelectionChanged -= HandleActiveSelectionEventChannel_ActiveSelectionChanged;
             ApplicationModel.ApplicationEventChannel.ApplicationChanged -= ApplicationEventChannel_ApplicationChanged;
             ApplicationModel.ProjectManager.ProjectClosed -= ProjectManager_ProjectClosed;
@@ -353,7 +345,7 @@ namespace Syrofen.Drawing.Control.Application
                 ElementIdentifier[] selectedElement = null;
                 // Data of any other type opens the report with a null selection.
                 if (data != null && data is ElementIdentifier[]) selectedElement = (ElementIdentifier[])data;
-                base.ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenMultiElementReportAction(graphics, selectedElement).Execute();
+                ApplicationModel.GetActionFactory<Syrofen.Drawing.Control.Support.Actions.GraphicalActionFactory>().GetOpenMultiElementReportAction(graphics, selectedElement).Execute();
             }
         }
 
@@ -386,15 +378,15 @@ namespace Syrofen.Drawing.Control.Application
             {
                 openProxy.CheckFileExists = true;
                 openProxy.CheckPathExists = true;
-                string defaultExt = DomainApplicationModel.GetCurrentDatabaseFileExtension();
+                string defaultExt = Syrofen.Framework.Application.DomainApplicationModel.GetCurrentDatabaseFileExtension();
 
                 string filterSpecificExtensions;
                 
                 // A SQL Compact 3.1 connection uses the data model's full extension filter. Every
                 // other connection type lists only the current extension.
-                if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLCompactEdition31)
+                if (Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLCompactLocalMDB)
                 {
-                    filterSpecificExtensions = DomainApplicationModel.GetDatabaseFileExtensionsFilter();
+                    filterSpecificExtensions = Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtensionsFilter();
                 }
                 else
                 {
@@ -420,7 +412,7 @@ namespace Syrofen.Drawing.Control.Application
                     // Overwrite is on, so a leftover copy from an earlier import is replaced. The
                     // copy is made writable in case the copy came out read-only.
                     File.Copy(fileName, importPath, true);
-                    importPath.SetReadWriteSafely();
+                    FileLibrary.SetReadWriteSafely(importPath);
 
                     fileName = importPath;
                 }
@@ -456,15 +448,15 @@ namespace Syrofen.Drawing.Control.Application
                 {
                     // A read-only copy left in the temporary directory is made writable and
                     // deleted first, because an overwriting copy onto a read-only target fails.
-                    if (File.Exists(vanillaLocalName) && vanillaLocalName.IsReadOnlySafely())
+                    if (File.Exists(vanillaLocalName) && FileLibrary.IsReadOnlySafely(vanillaLocalName))
                     {
-                        vanillaLocalName.SetReadWriteSafely();
+                        FileLibrary.SetReadWriteSafely(vanillaLocalName);
                         File.Delete(vanillaLocalName);
                     }
 
                     File.Copy(fileName, vanillaLocalName, true);
                     // The fresh copy is made writable so the caller can open it for writing.
-                    vanillaLocalName.SetReadWriteSafely();
+                    FileLibrary.SetReadWriteSafely(vanillaLocalName);
                     fileName = vanillaLocalName; //set to submit back to the method.
                 }
             }
@@ -484,7 +476,7 @@ namespace Syrofen.Drawing.Control.Application
 
         protected virtual void OpenPostCalculationProcessor()
         {
-            PostCalculationProcessor postCalcProcessor = new PostCalculationProcessor(ApplicationModel, ParentFormModel.CurrentProject, this);
+            PostCalculationProcessor postCalcProcessor = new PostCalculationProcessor(ApplicationModel, (IDomainProject)ParentFormModel.CurrentProject, this);
             postCalcProcessor.Execute();
         }
 
@@ -595,7 +587,7 @@ namespace Syrofen.Drawing.Control.Application
                 catch (Exception ex)
                 {
                     // Any failure is traced and swallowed so the import itself still completes.
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AutoRelabelElements", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AutoRelabelElements", ex);
                 }
             }
         }
@@ -623,8 +615,8 @@ namespace Syrofen.Drawing.Control.Application
             // The schema version file from the schema directory is what an opened file is checked
             // against.
             dataSource.ExpectedSchemaVersionFileName = Path.Combine(ApplicationModel.Description.SchemaFilesDirectory, "Syrofen.Domain.SchemaVersion.bin");
-            dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
-            dataSource.SetConnectionProperty(ConnectionProperty.DataSource, astringFilename);
+            dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
+            dataSource.SetConnectionProperty(ConnectionProperty.FileName, astringFilename);
             // Connection caching is turned off for this probe and switched back on before the data
             // source is disposed.
             dataSource.SetConnectionProperty(ConnectionProperty.CacheConnection, false);

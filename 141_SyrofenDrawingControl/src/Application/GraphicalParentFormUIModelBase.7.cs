@@ -51,7 +51,7 @@ namespace Syrofen.Drawing.Control.Application
                     // project clears its undo history, and a No answer stops before any file
                     // dialog opens.
                     var response = MessageBoxLibrary.ShowStoredResponseMessageBox((PromptKey)GRAPH_MAXSELECTIONSIZEBEFOREWARNING, DialogResult.Yes,
-                        ApplicationModel.UserInterface.OwnerWindow,
+                        ApplicationModel.UserInterface.OwnerWindow as IWin32Window,
                         TextManager.Current["ClearUndoForSubmodelImportPrompt"],
                         ApplicationModel.Description.Label);
                     if (response == DialogResult.No)
@@ -74,8 +74,8 @@ namespace Syrofen.Drawing.Control.Application
                     // The conversion is tried only when the file is not already in the expected
                     // format, the application runs on SQLite, and the file has the Microsoft
                     // database extension. Any other unrecognised file goes to the warning branch.
-                    if (!isSqliteFile && Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite
-                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Microsoft).ToLowerInvariant())
+                    if (!isSqliteFile && Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite
+                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0).ToLowerInvariant())
                     {
                         var newFileName = GetSQLiteFileNameFromMDB(fileName);
                         // An old file at the target path is deleted first, so a leftover from an
@@ -422,13 +422,13 @@ namespace Syrofen.Drawing.Control.Application
             // Scenario notifications are sent only after the finally block has unlocked the
             // dataset, so listeners see an unlocked workspace. If the import throws, they are
             // skipped.
-            DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged);
+            DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ScenariosDataChanged, scenarioIdAfterImport);
 
             // An import can switch the active scenario. The change is announced with the new ID
             // first and the previous ID second.
             if (scenarioIdBeforeImport != scenarioIdAfterImport)
             {
-                DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActiveScenarioSet, scenarioIdAfterImport, scenarioIdBeforeImport);
+                DomainApplicationModel.ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent, scenarioIdAfterImport, scenarioIdBeforeImport);
             }
         }
 

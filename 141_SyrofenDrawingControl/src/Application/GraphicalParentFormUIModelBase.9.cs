@@ -16,13 +16,13 @@ using Syrofen.Mapping.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Framework.Adapting.Library;
 using Syrofen.Drawing.Control.Support.Actions;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Windows.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Components;
 using Syrofen.Framework.Windows.Forms.Support;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.Drawing.Control.Application
 {
@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.Control.Application
 			// line over time. Other result sets leave the chart type as the caller set it.
 			if (resultManager.HasResults)
 			{
-				double[] timeSteps = resultManager.TimeSteps(TimeUnit.Hour);
+				double[] timeSteps = resultManager.TimeSteps(TimeUnit.Hours);
 				if (timeSteps != null && timeSteps.Length == 1)
 					element.ChartType = ChartType.Bar;
 			}
@@ -67,7 +67,7 @@ namespace Syrofen.Drawing.Control.Application
                 var form = NewGraphViewerForm(NewGraphViewerFormModel(element, (GraphRequestedEventArgs)data),
                         element, NewScenarioAnimationOptionsControlModel(), enableAddButton,
                         focusDataTable, ((GraphicalDomainGlobalUserOptions)ApplicationModel.UserOptions).ShowOptionsOnGraphCreate,
-                        ParentFormModel.ScenarioEventChannel, ApplicationModel.SupportElementEventChannel, "35080");
+                        ParentFormModel.ScenarioEventChannel, ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, "35080");
                 // adding this in so that the form will show in the taskbar when displaying PIXIE in a browser
                 form.ShowInTaskbar = true;
                 form.AddElementRequested += graphForm_AddElementRequested;
@@ -110,7 +110,7 @@ namespace Syrofen.Drawing.Control.Application
 						focusDataTable,
 						false,
 						ParentFormModel.ScenarioEventChannel, 
-						ApplicationModel.SupportElementEventChannel, 
+						((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, 
 						"35080",
 						graphicalActionFactory,
 						DomainElementTypeIds,
@@ -171,7 +171,7 @@ namespace Syrofen.Drawing.Control.Application
 				data = RemoveInvalidElements((GraphRequestedEventArgs)data);
 				var form = NewGraphViewerForm(NewGraphViewerFormModel(element, (GraphRequestedEventArgs)data),
 						element, NewScenarioAnimationOptionsControlModel(), enableAddButton, false, false,
-						ParentFormModel.ScenarioEventChannel, ApplicationModel.SupportElementEventChannel, 
+						ParentFormModel.ScenarioEventChannel, ((DomainApplicationModel)ApplicationModel).SupportElementEventChannel, 
 						"35080");
 				// adding this in so that the form will show in the taskbar when displaying PIXIE in a browser
 				form.ShowInTaskbar = true;
@@ -197,7 +197,7 @@ namespace Syrofen.Drawing.Control.Application
 			foreach (int id in existingIDsList)
 			{
 				if ((int)e.SelectedElementIDsElementTypeIDs[id] != (int)DomainElementType.ProjectOptions &&
-					(int)e.SelectedElementIDsElementTypeIDs[id] != (int)FlexTableMapping.DomainType.HMDataSource)
+					(int)e.SelectedElementIDsElementTypeIDs[id] != (int)SupportElementType.ScadaDataSource) // the data sources flex tables list
 					newDictionary.Add(id, (int)e.SelectedElementIDsElementTypeIDs[id]);
 			}
 			return new GraphRequestedEventArgs(newDictionary);
@@ -340,7 +340,7 @@ namespace Syrofen.Drawing.Control.Application
 			// otherwise null is returned.
 			if (InitialIrregularSectionEditorParentDomainEditorModel == null)
 			{
-				IPropertyGridEditorModel model = PropertyGridControl.ElementEditorModel;
+				IPropertyGridEditorModel model = PropertyGridControl.ElementEditorModel as IPropertyGridEditorModel;
 				if (model is IDomainElementEditorModel)
 				{
 					if (((IDomainElementEditorModel)model).ElementTypeID == (int)DomainElementType.IrregularCrossSectionProperties)
@@ -533,7 +533,7 @@ namespace Syrofen.Drawing.Control.Application
 		private void EditGroupSelection()
 		{
 			ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.EditGroup);
-			FlexTableEditGroupFormModel model = new FlexTableEditGroupFormModel(ApplicationModel as IDomainApplicationModel, EditorModelFactory, LayoutController.FeatureManager);
+			FlexTableEditGroupFormModel model = new FlexTableEditGroupFormModel(ApplicationModel as IDomainApplicationModel, EditorModelFactory);
 			FlexTableEditGroupForm form = new FlexTableEditGroupForm(model);
 			if (FormLibrary.ShowDialog(form, ApplicationModel.UserInterface.OwnerWindow, false) == DialogResult.OK)
 			{

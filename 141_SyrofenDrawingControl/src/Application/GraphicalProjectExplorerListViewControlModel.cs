@@ -113,13 +113,13 @@ namespace Syrofen.Drawing.Control.Application
 
                 agraphicalProject.DrawingOptions.ConnectionString = String.Empty;
 
-                agraphicalProject.DrawingOptions.WorkspaceType = DrawingState.WorkspaceType.NotSet;
+                agraphicalProject.DrawingOptions.WorkspaceType = (int)EnumGdbWorkspaceType.NotSet;
 
                 ((ProjectBase)agraphicalProject).LeadProjectFile.Save(breakProperties);
             }
             catch (UnauthorizedAccessException ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "RemoveGeodatabaseReferencesFromProject", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "RemoveGeodatabaseReferencesFromProject", ex);
                 MessageBoxLibrary.ShowWarning(TextManager.Current["UnauthorizedToDetachFromGeodatabase"], this.ApplicationDescription.Label);
             }
         }

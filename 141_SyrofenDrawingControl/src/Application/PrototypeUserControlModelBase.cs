@@ -229,7 +229,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				IList elementList = (IList)CategoryList[SortedCategories[i]];
 				// Section names are unique per category index: Section0, Section1 and so on.
-				IReportSection section = new XtraReportSection("Section" + i.ToString(System.Globalization.CultureInfo.InstalledUICulture), string.Empty, generator);
+				XtraReportSection section = new XtraReportSection("Section" + i.ToString(System.Globalization.CultureInfo.InstalledUICulture), string.Empty, generator);
 				ReportSectionCollection subSections = new ReportSectionCollection();
 
 				for (int j = 0; j < elementList.Count; j++)
@@ -240,7 +240,7 @@ namespace Syrofen.Drawing.Control.Application
 
 					// A collection field gets its own table section. That section is added after
 					// its category's section, so plain fields print before collections.
-					if (fd.FieldDataType == FieldDataType.CollectionField)
+					if (fd.FieldDataType == FieldDataType.Collection)
 					{
 						// Report collection fields as a sub report.
 						ITableReportSection subSection = new XtraReportCollectionSection(fd.Name, fd.Label, generator, (ICollectionFieldDefinition)fd);
@@ -479,7 +479,7 @@ namespace Syrofen.Drawing.Control.Application
 			{
 				astringCategory = TextManager.Current["hfwfda.General"];
 				TraceLibrary.WriteLine(
-					HmTraceLevel.Information,
+					HmTraceLevel.Debug1,
 					this,
 					"AddCategory",
 					"Category is null.  Resetting to ' <General>'");

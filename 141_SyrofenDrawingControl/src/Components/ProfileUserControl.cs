@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Syrofen.Application;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Messaging.Client.Session.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Command.Support;
 using Syrofen.Framework.Support;
-using Syrofen.CommandCatalog;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Mapping;
@@ -17,8 +13,6 @@ using Syrofen.Mapping.Adapting;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Drawing.Domain;
-using Syrofen.Setting;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Control.Application;
@@ -431,7 +425,7 @@ namespace Syrofen.Drawing.Control.Components
                         UpdateAfterDraw();
                         break;
                     case "Help":
-                        HtmlHelp.ShowHelp(this, HelpWindowType.Inline, 35075);
+                        HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Inline, 35075);
                         break;
                 }
             }
@@ -477,7 +471,7 @@ namespace Syrofen.Drawing.Control.Components
         }
 
         private void listViewControl_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e) {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.Removed)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved)
                 ((ProfileListViewEditorModel)(listViewControlProfileElementManager.ListViewModel)).DeleteProfile((int)e.ItemIndices[0]);
 
             toolStripButtonDelete.Enabled = ProfileUserControlModel.ProfileListViewEditorModel.Count > 0;

@@ -8,7 +8,6 @@ using Syrofen.Drawing.Control.Components;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Windows.Forms.Components;
-using Syrofen.Drawing.Windows.Forms.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -199,7 +198,7 @@ namespace Syrofen.Drawing.Control.Forms
                 // tool windows.
                 if (e.DockControl.DockSituation == DockSituation.Document)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
                     ((System.Windows.Forms.Control)e.DockControl).Refresh();
                 }
 				else if(PropertyGridControl != null)
@@ -244,7 +243,7 @@ namespace Syrofen.Drawing.Control.Forms
 
             // While a drawing is being opened under lock-down, any change of tab is undone by
             // activating the current project's tab again.
-            if (IsLockedDown && ApplicationLockType == ApplicationLockType.DrawingOpen)
+            if (IsLockedDown && ApplicationLockType == ApplicationLockType.DrawingSelection)
             {
                 IsFixingSelection = true;
                 // The try/finally clears IsFixingSelection even if Activate throws, so that later
@@ -262,7 +261,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_ActiveDocumentChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_ActiveDocumentChanged");
                 if (ActiveDocument != null)
                 {
                     try
@@ -322,7 +321,7 @@ namespace Syrofen.Drawing.Control.Forms
             if (e.DockControl.DockSituation != DockSituation.Document)
                 return;
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing");
             // While locked down or opening, the tab is never allowed to close, which keeps the
             // project and its drawing together until that work is done.
             if (IsLockedDown || IsOpening)
@@ -331,7 +330,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else if (!ClosingProject && ParentFormModel.CurrentProject != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
                 if (!CloseCurrentFile())
                 {
                     // ProjectCloseCancelled records that the close was refused, and e.Cancel keeps
@@ -396,7 +395,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             catch (ArgumentException argEx)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "ShowControlContextMenu", argEx);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "ShowControlContextMenu", argEx);
             }
         }
 
@@ -551,7 +550,7 @@ namespace Syrofen.Drawing.Control.Forms
                     }
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ProjectEventChannel_ProjectChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ProjectEventChannel_ProjectChanged");
                 if (apea.Project != null)
                 {
                     UpdateBentleyServices(apea.Project);
@@ -840,7 +839,7 @@ namespace Syrofen.Drawing.Control.Forms
                 return;
             if (CurrentGraphicalProject == null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
                 return;
             }
 

@@ -18,5 +18,7 @@ namespace Syrofen.Framework.Adapting
 		RightAxis,
 		// The top and centre horizontal axes, which ChartControl.AxisFor leaves without an axis.
 		TopHorizontalAxis, HorizontalCenterAxis,
+		IndependentHorizontal = 14,
+		Time = 15,
 	}
 }

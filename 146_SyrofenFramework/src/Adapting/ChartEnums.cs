@@ -40,6 +40,15 @@ namespace Syrofen.Framework.Adapting
 		/// </summary>
 		Auto,
 
+		FastLine = 7,
+		FixedPropertyOverlay = 8,
+		Hyetograph = 9,
+		LastUsed = 10,
+		ProfileAttribute = 11,
+		XYPoint = 12,
+		XYLine = 13,
+		Animation = 14,
+		GridProfile = 15,
 	}
 	
 	/// <summary>

@@ -8,5 +8,6 @@ namespace Syrofen.Framework.Adapting
 		IdLabel = 0,
 		IdOnly = 1,
 		LabelOnly = 2,
+		Index = 3,
 	}
 }

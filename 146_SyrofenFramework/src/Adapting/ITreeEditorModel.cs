@@ -20,6 +20,8 @@ namespace Syrofen.Framework.Adapting
         ExpandedChanged,
         // Other names the mapping part (173) uses.
         ForAllNodesToLevel = 20, ForAllNodesToBottom = 21,
+        Moved = 22,
+        ValueChanged = 23,
     }
 
     public delegate void TreeNodeAddedEventHandler(object aobject, TreeNodeAddedEventArgs e);

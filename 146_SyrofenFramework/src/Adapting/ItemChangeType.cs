@@ -13,5 +13,7 @@ namespace Syrofen.Framework.Adapting
 
         // Other names the callers use for the members above.
         PositionChanged, Sort, ItemChangedNoAffect,
+        ShowingNewInformation = 7,
+        Value = 8,
     }
 }

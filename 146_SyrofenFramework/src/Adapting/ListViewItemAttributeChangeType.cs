@@ -11,5 +11,6 @@ namespace Syrofen.Framework.Adapting
         ImageChanged = 0x02,
         LabelChanged = 0x04,
         FieldsChanged = 0x08,
+        Add = 9,
     }
 }

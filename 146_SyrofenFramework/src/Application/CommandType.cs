@@ -564,6 +564,31 @@ namespace Syrofen.Framework.Application
 
         // Other names the mapping part (173) uses.
         DomainElementTypeFlexTable = 290, QueryTool = 291,
+        DisplayHelpItem = 292,
+        Import = 293,
+        NoArgsReportElementTable = 294,
+        AddFiles = 295,
+        BackgroundImageLayersDock = 296,
+        EditDefaultExisting = 297,
+        EditDesktopReport = 298,
+        EditElement = 299,
+        EditModelingOptionsBasic = 300,
+        EditRelativeProjects = 301,
+        EditRoutingScenarios = 302,
+        EditUnitsCollection = 303,
+        ExportDxf = 304,
+        ExtendedPeriod = 305,
+        LibraryCablePathEditor = 306,
+        LibraryConveyanceSystemsEditor = 307,
+        LibraryHydraulicCoatingEditor = 308,
+        LibraryPipeSize = 309,
+        LibraryStructuralCoatingEditor = 310,
+        ModelCalibration = 311,
+        NetworkTraversal = 312,
+        OpenChannelCalc = 313,
+        PSXCalc = 314,
+        ScenarioBook = 315,
+        SetAlternativeOptions = 316,
 
     };
 

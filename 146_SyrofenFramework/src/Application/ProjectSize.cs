@@ -37,5 +37,8 @@ namespace Syrofen.Framework.Application
 
         // Another name a caller uses for the member above.
         UserDataExtensions = 6,
+        Massive = 7,
+        // A registry with no model behind it (the drawing window's modeless collection forms, 141).
+        Empty = 8,
     }
 }

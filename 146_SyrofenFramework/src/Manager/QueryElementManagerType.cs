@@ -10,5 +10,9 @@ namespace Syrofen.Framework.Manager
         Shared = 1,
         Predefined = 2,
         Combined = Predefined + 1,
+        Drawing = 16,
+        DynamicViewsFile = 17,
+        Independent = 18,
+        Workspace = 19,
     }
 }

@@ -12,6 +12,8 @@ namespace Syrofen.Framework.Manager
         DrawingQuery,
         // Other names the mapping part (173) uses.
         PreDefined = 4,
+        File = 5,
+        Name = 6,
     };
 
 }

@@ -16,6 +16,16 @@ namespace Syrofen.Framework.Support
         FilledTriangle,
         FilledLightningBolt,
         // No custom shape (the drawing part, 140).
-        NONE = -1
+        NONE = -1,
+        ChannelA = 10,
+        ChannelTotalDepth = 11,
+        DefaultConduit = 12,
+        FlowRate = 13,
+        HydraulicRadiusLength = 14,
+        Line = 15,
+        Pump = 16,
+        RoughnessWidthScale = 17,
+        ThermalConductionCoefficient = 18,
+        UtilityFeature = 19,
     }
 }

@@ -15,5 +15,7 @@ namespace Syrofen.Framework.Support
         ChangeRename = 7,
         // Other names the mapping part (173) uses.
         HighlightColor = 8, FillPatternColor = 9,
+        ExtAppPropertiesChanged = 10,
+        PropertiesChanged = 11,
     }
 }

@@ -37,6 +37,12 @@ namespace Syrofen.Framework.Windows.Forms.Support
 			Index = 3, //	Display the Index tab
 			Search = 4, //	Display the Search tab
 			Close = 5, //	Close all open Help windows.
+			Detail = 6,
+			Dialog = 7,
+			Navigation = 8,
+			Overview = 9,
+			Inline = 10,
+			Reference = 11,
 		}
 
 		#endregion //Enumerated Types

@@ -32,12 +32,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     #region HHDomainElementLoaderBase Overrides
     public override CalculationType GetCalculationType()
     {
-      return CalculationType.ChannelEQACollection;
+      return CalculationType.Channel;
     }
 
     public override void IncrementCalculationCount(ICalculationTypeConfiguration configuration)
     {
-      configuration.IncrementCountFor(CalculationType.ChannelEQACollection);
+      configuration.IncrementCountFor(CalculationType.Channel);
     }
 
     public override bool GetTableOutput()
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         // Only a conduit owner reads the conduit curve; any other owner type is read from the
         // composite outlet structure support data.
-        if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.Conduit)
+        if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.DomainElement)
         {
           collectionFieldListManager = EngineInput.GetDomainElementValue("Physical", "Conduit", "EQAChannelCurve", ID) as ICollectionFieldListManager;
           label = Syrofen.Support.Support.TextManager.Current["EQAChannelCurve"];
@@ -103,21 +103,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       // Working units are set before any value is read so elevation comes back in feet, flow in
       // cfs and area in square feet.
-      eqaCurveElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
-      eqaCurveFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_discharge_English_cfs;
-      eqaCurveAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_areaElement_English_ft2;
+      eqaCurveElevationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
+      eqaCurveFlowField.WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
+      eqaCurveAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
 
       // An empty table is reported but not rejected; the loop below then adds nothing.
       if (collectionFieldListManager.Count == 0)
       {
         AddUserNotification(
-          (int)ModelingElementType.Conduit,
+          (int)ModelingElementType.DomainElement,
           NotificationLevel.Error,
           "TableNoItems",
-          MessageSources.PreCalculationSource,
+          PreCalculationSource,
           ID,
           DomainDataSet.ScenarioManager.ActiveScenarioID,
-          new object[] { (int)ModelingElementType.Conduit, label.ToLower() }, new[] { Unit.None, Unit.None},
+          new object[] { (int)ModelingElementType.DomainElement, label.ToLower() }, new[] { Unit.None, Unit.None},
           new string[2], -1);
       }
 
@@ -126,10 +126,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         collectionFieldListManager, eqaCurveElevationField, eqaCurveFlowField, eqaCurveAreaField))
       {
         AddUserNotification(
-          (int)ModelingElementType.Conduit,
+          (int)ModelingElementType.DomainElement,
           NotificationLevel.Error,
           "ChannelElevFlowAreaOrderInvalid",
-          MessageSources.PreCalculationSource,
+          PreCalculationSource,
           ID,
           DomainDataSet.ScenarioManager.ActiveScenarioID,
           new object[] { label.ToLower(), eqaCurveElevationField.Label.ToLower(), eqaCurveFlowField.Label.ToLower(), eqaCurveAreaField.Label.ToLower() },

@@ -106,12 +106,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       // Left X <= Right X
       if (irregular.LeftBankStation >= irregular.RightBankStation)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularLefXInvalid", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularLefXInvalid", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
       // Right X <= Left X
       if (irregular.RightBankStation <= irregular.LeftBankStation)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularRightXInvalid", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelIrregularRightXInvalid", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
     }
 
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     {
       IDictionary<int, IUnitizedField> results = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
 
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
       dem.DomainElementField("ConduitType", "Physical");
 
       // Catalog conduits read every value from the catalog support element, keyed by the catalog
@@ -133,9 +133,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
         activeID = catalogConduitID;
-        elementTypeID = (int)ModelingElementType.CatalogConduit;
+        elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 
-        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit);
+        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
         results.Add(LEFTX, sem.SupportElementField("IrregularChannelType_LeftBankStation") as IUnitizedField);
         results.Add(RIGHTX, sem.SupportElementField("IrregularChannelType_RightBankStation") as IUnitizedField);
 
@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       }
       else
       {
-        elementTypeID = (int)ModelingElementType.Conduit;
+        elementTypeID = (int)ModelingElementType.DomainElement;
         activeID = ID;
 
         results.Add(LEFTX, dem.DomainElementField("IrregularChannelType_LeftBankStation","Physical") as IUnitizedField);
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     /// </summary>
     private void ReadCrossSection(IChannelIrregular irregular, int activeID)
     {
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
 
       ICollectionFieldListManager crossSection;
       IUnitizedField xField;
@@ -201,17 +201,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       dem.DomainElementField("ConduitType", "Physical");
 
-      int modelingElementTypeID = (int)ModelingElementType.Conduit;
+      int modelingElementTypeID = (int)ModelingElementType.DomainElement;
       if(IsCatalogConduit())
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
-        crossSection = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit).SupportElementField("IrregularChannelCollection").GetValue(catalogConduitID) as ICollectionFieldListManager; 
+        crossSection = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).SupportElementField("IrregularChannelCollection").GetValue(catalogConduitID) as ICollectionFieldListManager; 
         xField = crossSection.Field("IrregularChannelCollection_Station") as IUnitizedField;
         yField = crossSection.Field("IrregularChannelCollection_Elevation") as IUnitizedField;
         // Only affects where the notification below is attached; the caller's activeID is a value
         // parameter and is not changed.
         activeID = catalogConduitID;
-        modelingElementTypeID = (int)ModelingElementType.CatalogConduit;
+        modelingElementTypeID = (int)SupportElementType.CatalogConduitElementManager;
       }
       else
       {
@@ -231,7 +231,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       if (irregular.IrregularChannelCollection.Count < 4)
       {
-        AddUserNotification(modelingElementTypeID, NotificationLevel.Error, "ChannelIrregularTableInvalidPoints", MessageSources.PreCalculationSource, activeID, EngineInput.ActiveScenario);
+        AddUserNotification(modelingElementTypeID, NotificationLevel.Error, "ChannelIrregularTableInvalidPoints", PreCalculationSource, activeID, EngineInput.ActiveScenario);
       }
     }
 
@@ -246,13 +246,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       // A Channel element type selects the catalog field names below; any other type uses the
       // conduit field names.
-      if (DomainDataSet.ModelingElementType(id) == ModelingElementType.Channel)
+      if (DomainDataSet.ModelingElementType(id) == ModelingElementType.DomainElement)
       {
-        elemetTypeID = (int)ModelingElementType.CatalogConduit;
+        elemetTypeID = (int)SupportElementType.CatalogConduitElementManager;
       }
       else
       {
-        elemetTypeID = (int)ModelingElementType.Conduit;
+        elemetTypeID = (int)ModelingElementType.DomainElement;
       }
 
       ICollectionFieldListManager table = (ICollectionFieldListManager) GetElevationRoughnessCurveField().GetValue(id);
@@ -273,25 +273,25 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       IUnitizedField ornField;
       IUnitizedField interpolateDepthField;
       // Depth and interpolation depth are read in feet; Manning's n has no unit to set.
-      if (elemetTypeID == (int)ModelingElementType.Conduit)
+      if (elemetTypeID == (int)ModelingElementType.DomainElement)
       {
         depthField = (IUnitizedField)table.Field("ElevationRoughnessCurve_Depth");
-        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
         ornField = (IUnitizedField)table.Field("ElevationRoughnessCurve_ManningsN");
 
         interpolateDepthField = (IUnitizedField)table.Field("ElevationRoughnessCurve_Interpolate");
-        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       }
       else
       {
         depthField = (IUnitizedField)table.Field("VaryElevationRoughnessCurve_Depth");
-        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
         ornField = (IUnitizedField) table.Field("VaryElevationRoughnessCurve_ManningsN");
 
         interpolateDepthField = (IUnitizedField)table.Field("VaryElevationRoughnessCurve_Interpolate");
-        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.asm_length_English_ft;
+        interpolateDepthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
       }
 
       for (int i = 0; i < table.Count; ++i)
@@ -311,7 +311,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         return DomainDataSet.FieldManager.SupportElementField("ElevationRoughnessCurve", "CatalogConduit");
       }
-      return DomainDataSet.FieldManager.DomainElementField("ElevationRoughnessCurve", "Physical", ModelingElementType.Conduit.ToString());
+      return DomainDataSet.FieldManager.DomainElementField("ElevationRoughnessCurve", "Physical", "Conduit");
     }
 
     /// <summary>

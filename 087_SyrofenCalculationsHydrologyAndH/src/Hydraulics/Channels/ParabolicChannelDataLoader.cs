@@ -88,11 +88,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       // rounding noise, is reported.
       if (parabolic.Rise <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelTopChannelInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
       if (parabolic.Span <= 0.00000001)
       {
-        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", MessageSources.PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
+        AddUserNotification(elementTypeID, NotificationLevel.Error, "ChannelWidthInvalid", PreCalculationSource, activeID, DomainDataSet.ScenarioManager.ActiveScenarioID);
       }
     }
 
@@ -104,22 +104,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     {
       IDictionary<int, IUnitizedField> results = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
 
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
       dem.DomainElementField("ConduitType", "Physical");
 
       if (IsCatalogConduit())
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
         activeID = catalogConduitID;
-        elementTypeID = (int)ModelingElementType.CatalogConduit;
+        elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 
-        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)ModelingElementType.CatalogConduit);
+        ISupportElementManager sem = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
         results.Add(TOPELEVATION, sem.SupportElementField("CatalogConduitRise") as IUnitizedField);
         results.Add(TOPWIDTH, sem.SupportElementField("CatalogConduitSpan") as IUnitizedField);
       }
       else
       {
-        elementTypeID = (int)ModelingElementType.Conduit;
+        elementTypeID = (int)ModelingElementType.DomainElement;
         activeID = ID;
 
         results.Add(TOPELEVATION, dem.DomainElementField("ConduitRise", "Physical") as IUnitizedField);

@@ -2,7 +2,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.HHSolver;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using System.Collections.Generic;
@@ -116,7 +115,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                         "Conduit", "HMIDataSetTopology", "HMITopologyStopNodeID", OwnerID);
 
                     //If the boundary element ends up being an outfall, we need to get the outfall node ID
-                    if (EngineInput.GetDomainElementTypeID(stopNodeID) == (int)DomainElementType.Outfall)
+                    if (EngineInput.GetDomainElementTypeID(stopNodeID) == (int)DomainElementType.OutfallElementManager)
                         stopNodeID = GetOutfallNodeID(stopNodeID);
                 }
             }
@@ -132,10 +131,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             if (startNodeID > 0)
             {
                 DomainElementType elementType = (DomainElementType)EngineInput.GetDomainElementTypeID(startNodeID);
-                int engineElementType = (int)ModelingElementType.Node;
+                int engineElementType = (int)ModelingElementType.DomainElement;
                 int engineElementFieldType = (int)elementType;
-                DataType dataType = DataType.Unknown;
-                if (elementType == DomainElementType.Catchment)
+                DataType dataType = DataType.FRMNONE;
+                if (elementType == DomainElementType.CatchmentElementManager)
                 {
                     // The runoff method is read for OwnerID, not startNodeID, so it describes the
                     // owning element rather than the start node.
@@ -144,17 +143,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                             "Hydrologic", "RunoffMethodType", OwnerID);
 
                     if (type == RunoffMethodTypeEnum.RatioOfNode)
-                        dataType = DataType.RatioCatchment;
+                        dataType = DataType.FRMNODESUBAREA;
                     else
-                        dataType = DataType.RegularCatchment;
+                        dataType = DataType.FRMNODEHYD;
                 }
-                else if (elementType == DomainElementType.Junction)
+                else if (elementType == DomainElementType.IdahoJunctionElementManager)
                 {
-                    dataType = DataType.JunctionNode;
+                    dataType = DataType.FRMNODEJCT;
                 }
 
                 upstreamDataHeader = new DataHeader(dataType, engineElementType, engineElementFieldType, startNodeID, startNodeID);
-                upstreamDataHeader.Label = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.Node, engineElementFieldType, startNodeID);
+                upstreamDataHeader.Label = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.DomainElement, engineElementFieldType, startNodeID);
             }
 
             return upstreamDataHeader;
@@ -168,22 +167,22 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
         {
             IDataHeader downstreamDataHeader = null;
 
-            if (stopNodeID > 0 && EngineInput.IsValidElementID(ModelingElementType.Node, stopNodeID))
+            if (stopNodeID > 0 && EngineInput.IsValidElementID(ModelingElementType.DomainElement, stopNodeID))
             {
                 DomainElementType elementID = (DomainElementType)EngineInput.GetDomainElementTypeID(stopNodeID);
-                DataType dataType = DataType.Unknown;
+                DataType dataType = DataType.FRMNONE;
 
-                if (elementID == DomainElementType.Pond)
-                    dataType = DataType.PondNode;
-                else if (elementID == DomainElementType.Junction)
-                    dataType = DataType.JunctionNode;
-                else if (elementID == DomainElementType.Outfall)
+                if (elementID == DomainElementType.PondElementManager)
+                    dataType = DataType.FRMNODEPOND;
+                else if (elementID == DomainElementType.IdahoJunctionElementManager)
+                    dataType = DataType.FRMNODEJCT;
+                else if (elementID == DomainElementType.OutfallElementManager)
                 {
-                    dataType = DataType.OutfallNode;
+                    dataType = DataType.FRMNODEOUT;
                     stopNodeID = GetStopNodeID(stopNodeID, ref dataType);
                 }
 
-                int engineElementType = (int)ModelingElementType.Node;
+                int engineElementType = (int)ModelingElementType.DomainElement;
                 // The field type comes from the original element type before any redirection. When
                 // an outfall is redirected to a pond, it still carries the outfall type while the
                 // data type is PondNode.
@@ -193,7 +192,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                                                      engineElementType,
                                                      engineElementFieldType, stopNodeID, stopNodeID);
 
-                downstreamDataHeader.Label = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.Node, engineElementFieldType, stopNodeID);
+                downstreamDataHeader.Label = (string)EngineInput.GetModelingElementFieldValue("Label", ModelingElementType.DomainElement, engineElementFieldType, stopNodeID);
             }
 
             return downstreamDataHeader;
@@ -210,7 +209,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                       "BoundaryConditionType", id);
 
-            if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+            if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 //TailwaterElement is a pointer to a link element: 
                 //virtual node - upstream == downstream
@@ -218,11 +217,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                 int tailwaterElementID = GetDomainElementReferencedID("Outfall", "BoundaryCondition",
                                                                       "BoundaryElementType_ElementID", id);
 
-                if (EngineInput.IsValidElementID(ModelingElementType.Node, tailwaterElementID))
+                if (EngineInput.IsValidElementID(ModelingElementType.DomainElement, tailwaterElementID))
                 {
-                    if (EngineInput.GetDomainElementTypeID(tailwaterElementID) == (int)DomainElementType.Pond)
+                    if (EngineInput.GetDomainElementTypeID(tailwaterElementID) == (int)DomainElementType.PondElementManager)
                     {
-                        fType = DataType.PondNode;
+                        fType = DataType.FRMNODEPOND;
                         return tailwaterElementID;
                     }
                 }
@@ -238,14 +237,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
         protected virtual void ValidateBoundaryElement(int outfallID, int id)
         {
             //Validate elementRefence pointer
-            if (!EngineInput.IsValidElementID(ModelingElementType.Node, id))
+            if (!EngineInput.IsValidElementID(ModelingElementType.DomainElement, id))
             {
                 AddUserNotification(5, NotificationLevel.Error, "OutfallBoundaryElementNotDefined", "PreCalculationSource", outfallID, EngineInput.ActiveScenario);
                 return;
             }
 
             int etypeID = EngineInput.GetDomainElementTypeID(id);
-            if (etypeID != (int)DomainElementType.Pond)
+            if (etypeID != (int)DomainElementType.PondElementManager)
             {
                 AddUserNotification(5, NotificationLevel.Error, "NetworkOutfallBoundaryElementInvalid", "PreCalculationSource", outfallID, EngineInput.ActiveScenario);
                 return;
@@ -280,7 +279,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                       "BoundaryConditionType", id);
 
-            if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+            if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
             {
                 //TailwaterElement is a pointer to a link element: 
                 //virtual node - upstream == downstream

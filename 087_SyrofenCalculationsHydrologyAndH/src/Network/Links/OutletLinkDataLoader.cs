@@ -2,7 +2,6 @@ using System;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Network.Links;
 using Syrofen.Calculations.Support;
-using Syrofen.Domain.HHSolver;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain;
@@ -41,25 +40,25 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             // structure's upstream pond reference.
             int pondOutletStructureNodeID = this.GetPondOutletStructureNodeID();
             int pondID = base.GetDomainElementReferencedID("PondOutletStructure", "Physical", "Physical_UpstreamPondID", pondOutletStructureNodeID);
-            IDataHeader header = new DataHeader(DataType.PondNode, 3, 7, pondID, pondID, (string)this.LabelField.GetValue(pondID), string.Empty);
+            IDataHeader header = new DataHeader(DataType.FRMNODEPOND, 3, 7, pondID, pondID, (string)this.LabelField.GetValue(pondID), string.Empty);
             headers.Add(header);
             int nodeID = this.GetDomainElementReferencedID("PondRoute", "HMIDataSetTopology", "HMITopologyStopNodeID", base.ID);
             // An outfall whose tailwater points elsewhere is followed, so the header names the
             // final target. See GetStopNodeID.
             nodeID = this.GetStopNodeID(nodeID);
-            DataType nodeType = DataType.Unknown;
+            DataType nodeType = DataType.FRMNONE;
             switch (this.DomainDataSet.DomainElementTypeID(nodeID))
             {
-                case (int)DomainElementType.Outfall:
-                    nodeType = DataType.OutfallNode;
+                case (int)DomainElementType.OutfallElementManager:
+                    nodeType = DataType.FRMNODEOUT;
                     break;
 
-                case (int)DomainElementType.Junction:
-                    nodeType = DataType.JunctionNode;
+                case (int)DomainElementType.IdahoJunctionElementManager:
+                    nodeType = DataType.FRMNODEJCT;
                     break;
 
-                case (int)DomainElementType.Pond:
-                    nodeType = DataType.PondNode;
+                case (int)DomainElementType.PondElementManager:
+                    nodeType = DataType.FRMNODEPOND;
                     break;
             }
             header = new DataHeader(nodeType, 3, this.DomainDataSet.DomainElementTypeID(nodeID), nodeID, nodeID, (string)this.LabelField.GetValue(nodeID), string.Empty);
@@ -71,9 +70,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             if (pondOutletDataType == PondOutletDataTypeEnum.Composite)
             {
                 int outletStructureID = this.GetOutletStructureID();
-                if (base.EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
+                if (base.EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureID))
                 {
-                    IDataHeader structureHeader = new DataHeader(DataType.CompositeOutletStructure, 4, 2, outletStructureID, outletStructureID, (string)this.LabelField.GetValue(outletStructureID), string.Empty);
+                    IDataHeader structureHeader = new DataHeader(DataType.FRMOUTLETS, 4, 2, outletStructureID, outletStructureID, (string)this.LabelField.GetValue(outletStructureID), string.Empty);
                     headers.Add(structureHeader);
                     // Headers of the composite structure's own dependencies are appended after its
                     // header. The validation flag is passed through so nested loaders behave
@@ -82,18 +81,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     headers.AddRange(dataLoader.ReadHeaders(new object[] { base.IsValidating }));
                 }
             }
-            else if ((pondOutletDataType == PondOutletDataTypeEnum.EQTW) && (pondEQTWTableType == 0))
+            else if ((pondOutletDataType == PondOutletDataTypeEnum.Tailwater) && (pondEQTWTableType == 0))
             {
                 IDataHeader tableHeader = null;
                 int eqtwTableID = this.GetDomainElementReferencedID("PondRoute", "Physical", "EQTWTableType_EQTWTableID", base.ID);
                 string tableLabel = string.Empty;
-                if ((eqtwTableID > 0) && base.EngineInput.IsValidElementID(ModelingElementType.Support, eqtwTableID))
+                if ((eqtwTableID > 0) && base.EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableID))
                 {
                     tableLabel = (string)this.LabelField.GetValue(eqtwTableID);
                 }
                 // The header is added even when the table ID is not positive or not valid. It then
                 // carries an empty label.
-                tableHeader = new DataHeader(DataType.Table, 4, 0x75, eqtwTableID, eqtwTableID, tableLabel, string.Empty);
+                tableHeader = new DataHeader(DataType.FRMOTLEQS, 4, 0x75, eqtwTableID, eqtwTableID, tableLabel, string.Empty);
                 if (tableHeader != null)
                 {
                     headers.Add(tableHeader);
@@ -120,7 +119,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             // the structure's upstream pond reference.
             int upstreamNodeID = GetPondOutletStructureNodeID();
             int pondID = GetDomainElementReferencedID("PondOutletStructure", "Physical", "Physical_UpstreamPondID", upstreamNodeID);
-            outletLink.UpstreamNode = new DataHeader(DataType.PondNode, (int)ModelingElementType.Node, (int)DomainElementType.Pond,
+            outletLink.UpstreamNode = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.DomainElement, (int)DomainElementType.PondElementManager,
                                                     pondID, pondID, (string)LabelField.GetValue(pondID), String.Empty);
 
             outletLink.DownstreamNode = GetDownstreamNodeHeader();
@@ -153,9 +152,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             {
                 //Get Outlet structure
                 int outletStructureID = GetOutletStructureID();
-                if (EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
+                if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureID))
                 {
-                    link.OutletStructure = new DataHeader(DataType.CompositeOutletStructure, 4,
+                    link.OutletStructure = new DataHeader(DataType.FRMOUTLETS, 4,
                                                     2,
                                                     outletStructureID, outletStructureID, (string)LabelField.GetValue(outletStructureID), String.Empty);
 
@@ -163,7 +162,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     TailwaterTypeEnum type = (TailwaterTypeEnum)GetSupportElementValue("CompositeOutletStructure",
                                                                                         "TailwaterType",
                                                                                         outletStructureID);
-                    if (type == TailwaterTypeEnum.StormEQTW)
+                    if (type == TailwaterTypeEnum.Tabular)
                     {
                         link.ICPR = 1;
                         link.UseEQTW = 0;
@@ -197,16 +196,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                                   "PreCalculationSource", OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
             }
-            else if (pondOutletDataType == PondOutletDataTypeEnum.EQTW)
+            else if (pondOutletDataType == PondOutletDataTypeEnum.Tailwater)
             {
                 if (GetDomainElementReferencedID("PondRoute", "Physical", "PondEQTWTableType", ID) == 0)
                 {
                     link.ICPR = 1;
                     link.UseEQTW = 1;
                     int eqtwTableId = GetDomainElementReferencedID("PondRoute", "Physical", "EQTWTableType_EQTWTableID", ID);
-                    if (EngineInput.IsValidElementID(ModelingElementType.Support, eqtwTableId))
+                    if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableId))
                     {
-                        link.EQTW = new DataHeader(DataType.Table, 4, 117,
+                        link.EQTW = new DataHeader(DataType.FRMOTLEQS, 4, 117,
                                                     eqtwTableId, eqtwTableId, (string)LabelField.GetValue(eqtwTableId), String.Empty);
                     }
                     else if ((eqtwTableId > 0) && (!DomainDataSet.Exists(eqtwTableId)))
@@ -233,14 +232,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             {
                 switch (link.DownstreamNode.FormType)
                 {
-                    case DataType.JunctionNode:
+                    case DataType.FRMNODEJCT:
                         AddUserNotification(500,
                                           NotificationLevel.Error, "POSConnectionInvalid".ToString(),
                                           "PreCalculationSource", OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID,
                                           new object[] { link.UpstreamNode.Label.Trim(), link.DownstreamNode.Label.Trim() }, new Unit[] { Unit.None, Unit.None }, new string[2], -1);
                         break;
 
-                    case DataType.OutfallNode:
+                    case DataType.FRMNODEOUT:
                         // stopNodeID has already been resolved through outfall tailwater
                         // redirection. It is still passed here as the outfall ID to inspect.
                         ValidateOutfallNode(link, pondID, stopNodeID);
@@ -275,21 +274,21 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
             stopNodeID = GetStopNodeID(stopNodeID);
 
-            DataType nType = DataType.Unknown;
+            DataType nType = DataType.FRMNONE;
             switch (DomainDataSet.DomainElementTypeID(stopNodeID))
             {
-                case (int)DomainElementType.Outfall:
-                    nType = DataType.OutfallNode;
+                case (int)DomainElementType.OutfallElementManager:
+                    nType = DataType.FRMNODEOUT;
                     break;
-                case (int)DomainElementType.Junction:
-                    nType = DataType.JunctionNode;
+                case (int)DomainElementType.IdahoJunctionElementManager:
+                    nType = DataType.FRMNODEJCT;
                     break;
-                case (int)DomainElementType.Pond:
-                    nType = DataType.PondNode;
+                case (int)DomainElementType.PondElementManager:
+                    nType = DataType.FRMNODEPOND;
                     break;
 
             }
-            return new DataHeader(nType, (int)ModelingElementType.Node, DomainDataSet.DomainElementTypeID(stopNodeID), stopNodeID, stopNodeID,
+            return new DataHeader(nType, (int)ModelingElementType.DomainElement, DomainDataSet.DomainElementTypeID(stopNodeID), stopNodeID, stopNodeID,
                                  (string)LabelField.GetValue(stopNodeID), String.Empty);
         }
 
@@ -307,19 +306,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
         {
             //Boundary == Tailwater Element : TailwaterElementID points to stop node
             //Boundary == Normal depth : return outfall ID
-            if ((int)DomainElementType.Outfall == DomainDataSet.DomainElementTypeID(id))
+            if ((int)DomainElementType.OutfallElementManager == DomainDataSet.DomainElementTypeID(id))
             {
                 BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                         "BoundaryConditionType", id);
 
-                if (boundaryType == BoundaryConditionTypeEnum.TailwaterObject)
+                if (boundaryType == BoundaryConditionTypeEnum.BoundaryElementType)
                 {
                     //TailwaterElement is a pointer to a link element: 
                     //virtual node - upstream == downstream
                     //pressure conduit - upstream != downstream
                     int tailwaterElementID = GetDomainElementReferencedID("Outfall", "BoundaryCondition",
                                                                           "BoundaryElementType_ElementID", id);
-                    if ((int)DomainElementType.Pond == DomainDataSet.DomainElementTypeID(tailwaterElementID))
+                    if ((int)DomainElementType.PondElementManager == DomainDataSet.DomainElementTypeID(tailwaterElementID))
                         return tailwaterElementID;
 
                     // A target that is not an outfall passes through the outer check and is
@@ -350,20 +349,20 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
             switch (boundaryType)
             {
-                case BoundaryConditionTypeEnum.TailwaterObject:
+                case BoundaryConditionTypeEnum.BoundaryElementType:
                     {
                         int tailwaterObjectID = GetDomainElementReferencedID("Outfall", "BoundaryCondition",
                                                                              "BoundaryElementType_ElementID", outfallID);
 
                         //Validate elementRefence pointer
-                        if (!EngineInput.IsValidElementID(ModelingElementType.Node, tailwaterObjectID))
+                        if (!EngineInput.IsValidElementID(ModelingElementType.DomainElement, tailwaterObjectID))
                         {
                             AddUserNotification(5, NotificationLevel.Error, "OutfallBoundaryElementNotDefined".ToString(), "PreCalculationSource", outfallID, DomainDataSet.ScenarioManager.ActiveScenarioID);
                             return;
                         }
 
                         DomainElementType etype = (DomainElementType)DomainDataSet.DomainElementTypeID(tailwaterObjectID);
-                        if (etype != DomainElementType.Outfall)
+                        if (etype != DomainElementType.OutfallElementManager)
                         {
                             return;
                         }
@@ -374,9 +373,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
 
                 // An unspecified boundary is accepted without notification, because missing
                 // boundary data is common and is not treated as an error here.
-                case BoundaryConditionTypeEnum.Unspecified: // No data was found...this may or may not be an error condition.  Oftentimes, the user just didn't supply boundary conditions for a network
+                case BoundaryConditionTypeEnum.FreeOutfallType: // No data was found...this may or may not be an error condition.  Oftentimes, the user just didn't supply boundary conditions for a network
                     break;
-                case BoundaryConditionTypeEnum.DepthValue: //Normal depth, critical depth
+                case BoundaryConditionTypeEnum.BoundaryNormalType: //Normal depth, critical depth
                     break;
                 default:
                     AddUserNotification(500, NotificationLevel.Error, "POSConnectionInvalid".ToString(),

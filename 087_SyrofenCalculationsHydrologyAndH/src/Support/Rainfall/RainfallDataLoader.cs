@@ -10,8 +10,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall.IDF;
 using Syrofen.Calculations.HHSolver.Domain.Rainfall;
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Support.Elements;
-using Syrofen.Calculations.Support.Support;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library;
 
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
@@ -66,7 +64,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
         public IRainfallCurve LoadRainfall(int catchmentID, int scenarioID)
         {
             // The scenario is made active before any catchment or system value is read below.
-            EngineInput.SetActiveScenario(scenarioID);
+            EngineInput.SetActiveScenario(scenarioID, null);
                         
             //Check if the catchment is referencing a local storm
             IRainfallCurve rainfallCurve = LoadLocalRainfall(catchmentID, scenarioID);
@@ -128,11 +126,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IField depthTypeField = stormEventList.Field("StormEventDepthType");
             IField labelField = stormEventList.Field("StormEventsCollection_Label");
 
-            ((IUnitizedField)stormEventList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             //To get a particular ID element
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormGuidField, ComparisonOperator.Equals, stormEventGuid);
+            filterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventList.Reload(new SortContextCollection(), filterCollection);
             #endregion
 
@@ -148,10 +146,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
                 switch (stormEventGroupType)
                 {
-                    case StormEventGroupTypeEnum.TimeIntensityType:
+                    case StormEventGroupTypeEnum.Intensity:
                         timeSeries = LoadTimeIntensityCurve(stormEventGroupManager, stormEventGroupID, stormEventGuid);
                         break;
-                    case StormEventGroupTypeEnum.TimeDepthType:
+                    case StormEventGroupTypeEnum.Rainfall:
                         timeSeries = LoadTimeDepthCurve(stormEventGroupManager, stormEventGroupID, stormEventGuid);
                         break;
                     case StormEventGroupTypeEnum.TableType: // It is being treated as IDF. This seems to be the original behavior.
@@ -162,7 +160,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
                     case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         timeSeries = LoadIDFLogPolynomial(stormEventGroupManager, stormEventGroupID, stormEventGuid, loadIDFequationAsTable);
                         break;
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         timeSeries = LoadIDFTableEquation(stormEventGroupManager, stormEventGroupID, stormEventGuid, loadIDFequationAsTable);
                         break;
                     case StormEventGroupTypeEnum.IdfCurveEquationType:
@@ -229,19 +227,19 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             // This takes the first storm in the group with this GUID. The caller reaches this
             // point only after the same GUID matched a row.
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             ICollectionFieldListManager stormEventIntensity
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventIntensities").GetValue(stormEventID);
 
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             // The time fields were switched to seconds above, so the values read here are in
             // seconds until they are converted to hours.
@@ -256,11 +254,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
             IUnitizedField intensityFieldField = (IUnitizedField)stormEventIntensity.Field("StormEventIntensities_StormEventIntensity");
             // Intensities are read in the same unit the curve is given as its Y unit.
-            intensityFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+            intensityFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
           
             // The times are converted from seconds to hours before they reach the curve. A
             // time-intensity storm is always marked Incremental.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeIntensityType, 
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.Intensity, 
                 StormEventDepthTypeEnum.Incremental, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
 
             double timeValue = startTime;
@@ -291,17 +289,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             ICollectionFieldListManager stormEventDepth
                 = (ICollectionFieldListManager)stormEventGroupList.Field("StormEventDepths").GetValue(stormEventID);
                     
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_s;
-            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_StartTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_Increment")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEvent_EndTime")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+            ((IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent")).WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             string eventName = (string)stormEventGroupList.Field("StormEventsCollection_Label").GetValue(stormEventID);
             StormEventDepthTypeEnum stormEventDepthType = (StormEventDepthTypeEnum)stormEventGroupList.Field("StormEventDepthType").GetValue(stormEventID);
@@ -316,10 +314,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
             IUnitizedField depthFieldField = (IUnitizedField)stormEventDepth.Field("StormEventDepths_StormEventDepth");
             // Depths are read in the same unit the curve is given as its Y unit.
-            depthFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_depth_s;
+            depthFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             
             // Unlike time-intensity storms, the depth type is taken from the storm row.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_depth_s, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeDepthType,
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.Rainfall,
                 stormEventDepthType, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
             double timeValue = startTime;
             // The number of points comes from the depth rows. The end time does not limit the
@@ -347,9 +345,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // These coefficients are read by the group ID, so every storm in the group shares
             // them. Only the return period is read per storm.
@@ -361,11 +359,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField CoeffF = (IUnitizedField)stormEventGroupManager.SupportElementField("FloodEstimationHandbookUKType_f");
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
             double returnPeriod = returnPeriodField.GetDoubleValue(stormEventID);
 
             // The curve holds only the coefficients and return period, and no points are added.
-            IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+            IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
             idfTimeSeries.StormEventGroupType = StormEventGroupTypeEnum.FloodEstimationHandbookUKType;
 
             idfTimeSeries.Coefficients.C = CoeffC.GetDoubleValue(stormEventGroupID);
@@ -393,9 +391,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // The table-equation coefficients belong to the group and are read by the group ID.
             // The log-polynomial and curve-equation coefficients are read per storm instead.
@@ -405,7 +403,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField exponM = (IUnitizedField)stormEventGroupManager.SupportElementField("TableEquationType_ExponM");
             
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -417,12 +415,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }            
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             // Loaded as an equation, the curve keeps the stored units and its own type, and it has
             // no points. Loaded as a table, it uses the rainfall working units and is typed as an
@@ -431,11 +429,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (!loadIDFEquationAsTable)
             {
                 timeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);
-                timeSeries.StormEventGroupType = StormEventGroupTypeEnum.TableEquationType;
+                timeSeries.StormEventGroupType = StormEventGroupTypeEnum.TableEquation;
             }
             else
             {
-                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
                 timeSeries.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
@@ -452,9 +450,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
                 IUnitizedField durationField = (IUnitizedField)idfTable.Field("IDFCurve_IDFTime");
                 // The table is read in the same units the curve was created with, so the stored
                 // points match its X and Y units.
-                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
+                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField intensityField = (IUnitizedField)idfTable.Field("IDFCurve_IDFIntensity");
-                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 for (int i = 0; i < idfTable.Count; i++)
                 {
@@ -510,9 +508,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             // These coefficients come from the storm row and are read by the storm ID, not the
             // group ID.
@@ -522,7 +520,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             IUnitizedField coeffD = (IUnitizedField)stormEventGroupList.Field("IdfPolynomialLogType_CoeffD");
             
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -533,12 +531,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             // This follows the same rule as the table equation: the curve keeps its own units and
             // type with no points, or becomes an IDF time series filled from the stored table.
@@ -549,7 +547,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             }
             else
             {
-                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.rainfall_time_s, UnitConversionManager.UnitIndex.rainfall_s);
+                timeSeries = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour);
                 timeSeries.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
@@ -563,9 +561,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             {
                 ICollectionFieldListManager idfTable = (ICollectionFieldListManager)stormEventGroupList.Field("IDFCurve").GetValue(stormEventID);
                 IUnitizedField durationField = (IUnitizedField)idfTable.Field("IDFCurve_IDFTime");
-                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
+                durationField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IUnitizedField intensityField = (IUnitizedField)idfTable.Field("IDFCurve_IDFIntensity");
-                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+                intensityField.WorkingUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
                 for (int i = 0; i < idfTable.Count; i++)
                 {
@@ -588,16 +586,16 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             IUnitizedField coeffA = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_CoeffA");
             IUnitizedField coeffB = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_CoeffB");
             IUnitizedField exponN = (IUnitizedField)stormEventGroupList.Field("IdfCurveEquationType_ExponN");
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             IField durationUnitField = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnitField = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
@@ -608,12 +606,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (durationUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.hours equivalent.
-                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.time_h;
+                durationUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
             }
             if (intensityUnitIndex == default(UnitConversionManager.UnitIndex))
             {
                 // old Support.Units UnitIndex.inch_m equivalent
-                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.rainfall_s;
+                intensityUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.InchesPerHour;
             }
             IDFRainfallTimeSeries idfTimeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);                          
             // Both the ID and the owner are set to the group ID, so notifications about this curve
@@ -645,17 +643,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
-            int stormEventID = ((HmIDCollection)stormEventGroupList.SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
+            int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
             IUnitizedField returnPeriodField = (IUnitizedField)stormEventGroupList.Field("StormEventsCollection_ReturnEvent");
-            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.none_s;
+            returnPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Years;
 
             // Table storms always use the rainfall working units. The duration and intensity unit
             // fields are not read for them.
-            UnitConversionManager.UnitIndex durationUnitIndex = UnitConversionManager.UnitIndex.rainfall_time_s;
-            UnitConversionManager.UnitIndex intensityUnitIndex = UnitConversionManager.UnitIndex.rainfall_s;
+            UnitConversionManager.UnitIndex durationUnitIndex = UnitConversionManager.UnitIndex.Hours;
+            UnitConversionManager.UnitIndex intensityUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
 
             timeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);
             timeSeries.SetOwnerID(stormEventGroupID);

@@ -15,7 +15,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.EditorModel.Main;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -23,6 +22,8 @@ using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
+using Syrofen.Framework.Dialogs;
+using Syrofen.Drawing.Control.Forms;
 
 #endregion
 
@@ -319,7 +320,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 			// The text form of the GIS ids is only offered when the data source is a SQL Server
 			// connection.
-			if ( connectionType == ConnectionType.SQLServer )
+			if ( connectionType == ConnectionType.SqlServerDirect )
 			{
 				IField gisIdsField = Manager.ModelingElementField( "GISIDs" );
 				FieldDefinitions.Add( new DomainFieldDefinition(
@@ -573,9 +574,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( afieldEdit.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				case FieldDataType.Integer:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					@field = new DomainFieldDefinition(
 						this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue );
 					break;
@@ -589,7 +590,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 				case FieldDataType.Referenced:
 					//Use of the object composite is intentionally ignored for selection and property grid for now
-					TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", "Ignoring Referenced field type." );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", "Ignoring Referenced field type." );
 					break;
 
 				case FieldDataType.Enumerated:
@@ -628,7 +629,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -641,7 +642,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -676,9 +677,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( aresultField.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				case FieldDataType.Integer:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					return FieldDefinitionFactory.NewResultsFieldDefinition( aresultField, this, DomainElementManager );
 
 				case FieldDataType.Measurement:

@@ -14,7 +14,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
-using Syrofen.Framework.ProgressBar;
 
 using Syrofen.Support.Library;
 using Syrofen.Framework.Application;
@@ -24,22 +23,19 @@ using Syrofen.Framework.Adapting;
 
 using Syrofen.LicensingFacade;
 
-using Syrofen.Framework.Windows.Forms.Controls;
 
-using Syrofen.Framework.Validation;
 
 using WinForm = System.Windows.Forms;
 using MessageBox = System.Windows.Forms.MessageBox;
 
-using Syrofen.Framework.Windows.Forms.Interfaces;
 using Syrofen.Framework.Windows.Forms.Grid;
 
 
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.ProjectWiseFacade;
+using Syrofen.Framework.Dialogs;
 
 
-using Syrofen.Framework.Support.Licensing;
 
 
 
@@ -170,7 +166,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		/// </summary>
 		public void Refresh()		
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, new ArrayList()));
 		}
 
 		#region GetIndexOfImageAt
@@ -574,7 +570,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// A library not known to the service is only traced, with no message shown to the
 				// user.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;
@@ -582,8 +578,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, items));
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, items));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -645,7 +641,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// This trace names "SynchronizeFromLibrary" even though it is raised from the push
 				// direction.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;
@@ -653,8 +649,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, items));
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, items));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -677,10 +673,10 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 			// Reordered is raised while IsSynchronizing is still true; the list-view Changed event
 			// follows only after it is cleared.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reordered, items));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, items));
 
 			IsSynchronizing = false;
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -710,7 +706,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			// event reflects the saved library.
 			aengineeringlibrary.Commit();
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -725,7 +721,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 
@@ -851,7 +847,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			
 			ArrayList items = new ArrayList(1);
 			items.Add(aposition);
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Text));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.LabelChanged));
 			return true;
 		}
 
@@ -883,8 +879,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
         {
             get
             {
-                IField field = Manager.ModelingElementField("Label");
-                return (string)field.GetValue(ElementId);
+                IField labelField = Manager.ModelingElementField("Label");
+                return (string)labelField.GetValue(ElementId);
             }
         }
         #endregion

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Drawing.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
@@ -51,7 +50,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 			NumericFormatter timeFromStartNumericFormatter = NumericPresentationManager[timeFieldFromStart.FieldType.NumericFormatterName];
 			NumericFormatter dataNumericFormatter = NumericPresentationManager[dataField.FieldType.NumericFormatterName];
 			gcgm.GraphFieldDefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.IndependentHorizontal, gcgm, (IUnitizedField)timeFieldFromStart, timeFromStartNumericFormatter);
-			gcgm.GraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.VerticalPrimary, gcgm, (IUnitizedField)dataField, dataNumericFormatter);
+			gcgm.GraphFieldDefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, gcgm, (IUnitizedField)dataField, dataNumericFormatter);
 			gcgm.GraphSeriesModels.Add(new GraphSeriesModel(0, string.Empty, ChartType.XYPoint, gcgm.GraphFieldDefinitions));
 			return gcgm;
 		}
@@ -159,7 +158,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
 				catch (Exception X)
 				{
 					// unable to use the unitized data field so fall through to the default case below
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetTimeSeriesDataField", X);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetTimeSeriesDataField", X);
 				}
 			}
 

@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
@@ -79,7 +78,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
         }
         public ISupportElementManager TimeSeriesManager
         {
-            get { return Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeries); }
+            get { return Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager); }
         }
         public TimeSeriesTreeNodeModelBase Parent
         {

@@ -4847,7 +4847,9 @@ namespace Syrofen.Framework.Windows.Forms.Grid.Components
         {
             DontIncludeHeaders,
             IncludeHeaders,
-            SmartIncludeHeaders
+            SmartIncludeHeaders,
+            Delimited = 3,
+            IncludeAll = 4,
         }
 
         public enum SelectionMode

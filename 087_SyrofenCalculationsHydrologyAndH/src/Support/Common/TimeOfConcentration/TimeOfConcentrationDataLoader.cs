@@ -3,7 +3,6 @@ using System.Linq;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Settings;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Support.NumericalMethods;
@@ -172,7 +171,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                                 isPaved = (bool)isPavedField.GetValue(i);
                                 if (isPaved)
                                 {
-                                    flowType = ShallowConcFlowType.Paved;
+                                    flowType = ShallowConcFlowType.ShallowPaved;
                                 }
                             }
                             else if (flowTypeField != null)
@@ -186,8 +185,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                             TR55ShallowConcentrated(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55ShallowConc) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i),
                                 slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
                             break;
-                        case TcMethodTypeEnum.TR55Sheet:
-                            TR55SheetFlow(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55Sheet) as ITR55SheetFlowTcMethod, manningsNField.GetDoubleValue(i),
+                        case TcMethodTypeEnum.TR55SheetFlow:
+                            TR55SheetFlow(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55SheetFlow) as ITR55SheetFlowTcMethod, manningsNField.GetDoubleValue(i),
                                 hydraulicLengthField.GetDoubleValue(i), precipField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
                             break;
                         case TcMethodTypeEnum.UserDefined:
@@ -198,7 +197,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                             // meters and m/m for this row and set back to their storage units
                             // after the call.
                             hydraulicLengthField.WorkingUnitIndex = Unit.Meters.UnitIndex;
-                            slopeField.WorkingUnitIndex = Unit.MetersPerMeter.UnitIndex;
+                            slopeField.WorkingUnitIndex = Unit.MeterPerMeter.UnitIndex;
                             
                             WallingfordTc(tcCollection.AddTcMethod(TcMethodTypeEnum.Wallingford) as IWallingfordTcMethod, hydraulicLengthField.GetDoubleValue(i),
                                 slopeField.GetDoubleValue(i));
@@ -284,7 +283,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
             hydraulicLengthField.WorkingUnitIndex = Unit.Feet.UnitIndex;
 
             slopeField = cflm.Field("TcMethodType_Slope") as IUnitizedField;
-            slopeField.WorkingUnitIndex = Unit.FeetPerFeet.UnitIndex;
+            slopeField.WorkingUnitIndex = Unit.FootPerFoot.UnitIndex;
 
             // Fields without a unit set here are read in whatever working unit they already have.
             manningsNField = cflm.Field("TcMethodType_ManningsN") as IUnitizedField;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.DataGridPanelComponent;
 using Syrofen.Drawing.Control.Application.Support.Tools;
 using Syrofen.Drawing.Control.EditorModel.Support.Tools;
 using Syrofen.Framework.Support;
@@ -59,7 +58,7 @@ namespace Syrofen.Drawing.Control.Forms.Support.Tools
 
 		protected override void InitializeBindings()
 		{
-			fdcTolerance.FieldDefinition = BatchPipeSplitToolEditorModel.FieldDefinitionNamed("Tolerance");
+			fdcTolerance.FieldDefinition = BatchPipeSplitToolEditorModel.BindingFieldDefinitionNamed("Tolerance");
 		}
 
 		protected override void InitializeVisually()

@@ -3,7 +3,6 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Settings;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Forms;
@@ -37,7 +36,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Reports
             var model = queryApplicationState.QueryApplicationModel<GraphicalApplicationModel>();
 
             // The scenario label is used in the report title.
-            var fieldLabel = currentProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario);
+            var fieldLabel = currentProject.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Scenario, 0);
 
             string label = (string)fieldLabel.GetValue(ScenarioID);
             

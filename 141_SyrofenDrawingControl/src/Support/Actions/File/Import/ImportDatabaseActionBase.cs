@@ -24,6 +24,7 @@ using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 {
+	using SQLiteConverter = Syrofen.Framework.Support.SQLiteConverter;
 	public abstract class ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType> : UIActionBase<ImportDatabaseActionBase<TQueryApplicationState, TDataSourceType>.ImportResult, TQueryApplicationState>
 		where TQueryApplicationState : class, IQueryApplicationState
 		where TDataSourceType : GenericDataSource, new()
@@ -431,7 +432,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 
 			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
 
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, FileName);
+			dataSource.SetConnectionProperty(ConnectionProperty.FileName, FileName);
 
 			// pre-step is required step for Connect Edition using OpenFileDialog.
 			dataSource.SetConnectionProperty(ConnectionProperty.RequireMetaDataPreCheck, false);
@@ -479,7 +480,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 			TDataSourceType dataSource = NewDataSource();
 
 			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, FileName);
+			dataSource.SetConnectionProperty(ConnectionProperty.FileName, FileName);
 
 			return dataSource.IsDataSource(); // as a result, we'll check a file twice
 		}

@@ -5,21 +5,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.LayerDefinitions;
 using Syrofen.Drawing.Resources;
 using Syrofen.Drawing.Support;
-using Syrofen.Drawing.Support.PresentationProviders;
-using Syrofen.Drawing.Support.TemporaryElements;
-using Syrofen.Drawing.Support.Validation;
-using Syrofen.Drawing.Symbols;
 using Syrofen.Drawing.Tools;
-using Syrofen.Drawing.Tools.Interactions;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.SimpleProjectManagement;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Export.DXFWriter;
-using Syrofen.Framework.Validation;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -1066,6 +1058,32 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                     MessageBox.Show(ex.Message);
                 }
             }
+		}
+
+		/// <summary>
+		/// Draws the view: the background colour (unless BlockClear), the background layers with the
+		/// virtual map under them, each visible layer of the drawing in its order, the contour lines
+		/// and the after-draw highlights and the map logo on top, then shows it. The GDI device behind the drawing
+		/// draws the whole view, so the scissor box is not needed.
+		/// </summary>
+		private void RedrawCore(bool useScissorBox, IDevice device, IFontInfo fontInfo)
+		{
+			if (Drawing == null || device == null)
+				return;
+			device.AcquireResourceContext();
+			device.ColorStateManager.SetClearColor(WindowBackColor);
+			device.ColorStateManager.SetColor(WindowForeColor);
+			device.BeginRender(!BlockClear);
+			DrawBackgroundLayers(device, fontInfo);
+			foreach (ILayerDefinition layer in Drawing.GetLayerDefinitions())
+			{
+				if (layer.IsVisible)
+					DrawLayer(layer, device, fontInfo);
+			}
+			DrawContourLines(device, fontInfo);
+			DrawAfterDrawData(device);
+			DrawBingMapsLogo(device);
+			device.EndRender();
 		}
 
 		public void WorldToWindow(IDevice device, double worldX, double worldY,

@@ -11,8 +11,6 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Drawing.Framework;
-using Syrofen.GraphicsLibrary.GLCore;
 using Syrofen.GraphicsLibrary.GDI;
 using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.GraphicsLibrary.Support;
@@ -23,10 +21,8 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Win32Api;
-using Syrofen.Support.Window;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.Printing;
 using Array = System.Array;
 
 namespace Syrofen.Drawing.Windows.Forms.Components
@@ -668,7 +664,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 			BlockSelectionDrawing = true;
 			Drawing.AllowRefresh = false;
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "CreateBitmap(Size)", String.Format("sizeWidth = {0}, sizeHeight = {1}", sizeInPixels.Width, sizeInPixels.Height));
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "CreateBitmap(Size)", String.Format("sizeWidth = {0}, sizeHeight = {1}", sizeInPixels.Width, sizeInPixels.Height));
 			Bitmap bitmap = null;
 
 			//Fit the extents to the size requested.
@@ -678,7 +674,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			Size newSize = new Size((sizeInPixels.Width > ClientRectangle.Width) ? ClientRectangle.Width : sizeInPixels.Width,
 									(sizeInPixels.Height > ClientRectangle.Height) ? ClientRectangle.Height : sizeInPixels.Height);
 
-			TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "CreateBitmap(Size)", String.Format("newSizeWidth = {0}, newSizeHeight = {1}", newSize.Width, newSize.Height));
+			TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "CreateBitmap(Size)", String.Format("newSizeWidth = {0}, newSizeHeight = {1}", newSize.Width, newSize.Height));
 
 			DrawingColor exportWindowBackColor = WindowBackColor;
 			DrawingColor exportWindowForeColor = WindowForeColor;

@@ -17,7 +17,6 @@ using System.Windows.Forms;
 
 using Syrofen.Domain;
 
-using Syrofen.Domain.Library;
 
 using Syrofen.Drawing.Control;
 
@@ -37,11 +36,8 @@ using Syrofen.Framework.Manager;
 
 using Syrofen.Framework.Support;
 
-using Syrofen.Framework.Support.Diagnostics;
 
-using Syrofen.Framework.Support.DisposeablesManager;
 
-using Syrofen.Framework.Support.Services;
 
 using Syrofen.Framework.Windows.Forms.Application;
 
@@ -53,7 +49,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
@@ -72,6 +67,7 @@ using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 
 using Steema.TeeChart.Tools;
+using Syrofen.Drawing.Control.Forms;
 
 using Label = System.Windows.Forms.Label;
 
@@ -1078,7 +1074,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             formmodel = ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphOptionsFormModel( GraphModel.GraphElement );
 
-            if ( GraphModel.GraphElement.ChartType == ChartType.XY )
+            if ( GraphModel.GraphElement.ChartType == ChartType.Scatter )
 
             {
 
@@ -2419,7 +2415,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-                case ChartType.XY:
+                case ChartType.Scatter:
 
                     chartControl = new ScatterChartControl( chartmodel );
 
@@ -3289,9 +3285,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
-                case ScenarioChangeType.Removal:
+                case ScenarioChangeType.Deleted:
 
                     // Before activation or removal the graph is detached from its element and the
                     // chart emptied, so nothing is drawn against a scenario that is about to
@@ -3362,7 +3358,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     break;
 
-                case ScenarioChangeType.Addition:
+                case ScenarioChangeType.New:
 
                 case ScenarioChangeType.Offset:
 
@@ -3396,17 +3392,17 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     break;
 
-                case ScenarioChangeType.Change:
+                case ScenarioChangeType.AlternativesChanged:
 
                 case ScenarioChangeType.Deactivation:
 
-                case ScenarioChangeType.Removal:
+                case ScenarioChangeType.Deleted:
 
-                case ScenarioChangeType.New:
+                case ScenarioChangeType.Added:
 
                     break;
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
                 case ScenarioChangeType.Restore:
 
@@ -3442,7 +3438,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ScenarioChangeType.Activation:
+                case ScenarioChangeType.SetCurrent:
 
                 case ScenarioChangeType.Restore:
 
@@ -3544,9 +3540,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ElementChangeType.Update:
+                case ElementChangeType.ElementsModified:
 
-                case ElementChangeType.Removal:
+                case ElementChangeType.ElementsRemoved:
 
                     GraphModel.Update();
 
@@ -3825,7 +3821,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         {
 
-            HtmlHelp.ShowHelp( this, HelpWindowType.Topic, "81250" );
+            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "81250" );
 
         }
 
@@ -3852,6 +3848,16 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         }
 
 
+
+        /// <summary>
+        /// Builds the chart's series again from the graph model and labels them.
+        /// </summary>
+        private void UpdateSeries()
+        {
+            if ( chartControl == null || GraphModel == null ) return;
+            chartControl.Refresh( toolStripButtonBottomAxisCheckBox.Checked );
+            UpdateSeriesLabels();
+        }
 
         private void UpdateSeriesLabels()
 
@@ -5221,7 +5227,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                if ( e.ElementChangeType == ElementChangeType.Update )
+                if ( e.ElementChangeType == ElementChangeType.ElementsModified )
 
                 {
 
@@ -5251,7 +5257,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 }
 
-                else if ( e.ElementChangeType == ElementChangeType.Removal )
+                else if ( e.ElementChangeType == ElementChangeType.ElementsRemoved )
 
                 {
 
@@ -5628,7 +5634,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             // Bar and XY labels are recomputed so the report shows the current detailed-label
             // setting.
-            if ( GraphModel.GraphElement.ChartType == ChartType.Bar || GraphModel.GraphElement.ChartType == ChartType.XY )
+            if ( GraphModel.GraphElement.ChartType == ChartType.Bar || GraphModel.GraphElement.ChartType == ChartType.Scatter )
 
             {
 
@@ -5696,7 +5702,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                         // A failed label lookup leaves the label empty rather than breaking the
                         // title update.
-                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.ModelingElement, m_QGElementTypeID ).GetValue( m_QGElementId );
+                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.All, m_QGElementTypeID ).GetValue( m_QGElementId );
 
 
 

@@ -10,6 +10,7 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Mixed.Geometry;
 using Syrofen.Support.Support;
 using GeometryPoint = Syrofen.Support.Support.GeometryPoint;
+using ShapefileShapeTypeEnum = Syrofen.Shapefile.ShapeType;
 
 namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
 {
@@ -439,11 +440,11 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(double) || type == typeof(float))
       {
-        return FieldDataType.Double;
+        return FieldDataType.Real;
       }
       if (type == typeof(string))
       {
-        return FieldDataType.String;
+        return FieldDataType.Text;
       }
       if (type == typeof(bool))
       {
@@ -451,7 +452,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
       }
       if (type == typeof(DateTime))
       {
-        return FieldDataType.Date;
+        return FieldDataType.DateTime;
       }
       // Also reached for a field that does not exist, since GetFieldType then returns null.
       throw new ArgumentException();
@@ -507,14 +508,14 @@ namespace Syrofen.LoadBuilder.Calculations.Data.Shapefile
                         m_targetReader.GetPointGeometry());
 
                 case ShapefileShapeTypeEnum.Polyline:
-                case ShapefileShapeTypeEnum.MultiPoint:
+                case ShapefileShapeTypeEnum.Multipoint:
                 case ShapefileShapeTypeEnum.PolylineZ:
                 case ShapefileShapeTypeEnum.MultiPointZ:
                 case ShapefileShapeTypeEnum.PolylineM:
                 case ShapefileShapeTypeEnum.MultiPointM:
                     {
                         // Multipoint shapes are read as polyline point arrays.
-                        GeometryPoint[] points = m_targetReader.GetPolylineGeometry() as GeometryPoint[];
+                        GeometryPoint[][] points = m_targetReader.GetPolylineGeometry();
                         if (points != null)
                         {
                             return MapObjectsLTDataTools.GetGeometryNative(points);
