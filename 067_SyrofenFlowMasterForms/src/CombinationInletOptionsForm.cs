@@ -50,7 +50,7 @@ namespace Syrofen.FlowMaster.Forms
 
 			InitializeHelp(buttonHelp, FormModel.HelpFile);
 			// The help keyword is the topic's numeric value written as text.
-			helpProviderSyrofenForm.SetHelpKeyword(this, ((int)Syrofen.Framework.HelpTopics.CombinationInletOptionsForm).ToString());
+			helpProviderSyrofenForm.SetHelpKeyword(this, ((int)Syrofen.Framework.HelpTopics.COMBINATION_INLET_OPTIONS).ToString());
 
 			m_CombinationCalculationOptionFieldDefinition = combinationCalculationOptionFieldDefinition;
 			m_GrateFlowOptionFieldDefinition = grateFlowOptionFieldDefinition;
@@ -152,9 +152,9 @@ namespace Syrofen.FlowMaster.Forms
 			
 			// Any value other than UseBoth or UseCurbOnly checks the grate-only button, matching
 			// how buttonOK_Click maps the fallback back.
-			if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseBothCurbAndGrateInlets)
+			if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseBoth)
 				radioButtonUseBoth.Checked=ischecked;
-			else if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseCurbInletOnly)
+			else if ((CombinationCalculationOption)m_CombinationCalculationOptionFieldDefinition.Value==CombinationCalculationOption.UseCurbOnly)
 				radioButtonUseCurbOnly.Checked=ischecked;
 			else
 				radioButtonUseGrateOnly.Checked=ischecked;
@@ -170,7 +170,7 @@ namespace Syrofen.FlowMaster.Forms
 			// buttonOK_Click saves as ExcludeRightSide.
 			if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value== GrateCycleOption.ExcludeNone)
 				radioButtonExcludeNone.Checked=ischecked;
-			else if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value==GrateCycleOption.ExcludeFrontSide)
+			else if ((GrateCycleOption)m_GrateFlowOptionFieldDefinition.Value==GrateCycleOption.ExcludeFront)
 				radioButtonExcludeFront.Checked=ischecked;
 			else
 				radioButtonExcludeSide.Checked=ischecked;
@@ -196,11 +196,11 @@ namespace Syrofen.FlowMaster.Forms
 			if (groupBoxCalculationOption.Visible)
 			{
 				if (radioButtonUseBoth.Checked)
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseBothCurbAndGrateInlets;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseBoth;
 				else if (radioButtonUseGrateOnly.Checked)
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseGrateInletOnly;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseGrateOnly;
 				else
-					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseCurbInletOnly;
+					m_CombinationCalculationOptionFieldDefinition.Value=CombinationCalculationOption.UseCurbOnly;
 			}
 			// Only visible groups are saved, so a hidden group's field definition, which may be
 			// null, is never touched.
@@ -209,9 +209,9 @@ namespace Syrofen.FlowMaster.Forms
 				if (radioButtonExcludeNone.Checked)
 					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeNone;
 				else if (radioButtonExcludeFront.Checked)
-					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeFrontSide;
+					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeFront;
 				else
-					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeRightSide;
+					m_GrateFlowOptionFieldDefinition.Value=GrateCycleOption.ExcludeSide;
 			}
 			// Setting DialogResult closes a modal dialog and tells the caller the field
 			// definitions were updated.

@@ -530,7 +530,7 @@ namespace Syrofen.FlowMaster.Forms
 			if ( !TestUnitPermission.IsTestUnitRunning() )
 				base.ShowException( ae );
 			else
-				TraceLibrary.WriteLine( HmTraceLevel.Critical, this, "ShowException", ae );
+				TraceLibrary.WriteLine( HmTraceLevel.Release, this, "ShowException", ae );
 		}
 
 		protected virtual bool ShouldSchemaUpdate()
@@ -547,8 +547,8 @@ namespace Syrofen.FlowMaster.Forms
 			try
 			{
 				GenericDataSource newDataSource = new GenericDataSource();
-				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionType, ConnectionType.SqlCe );
-				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionString, filename );
+				newDataSource.SetConnectionProperty( ConnectionProperty.ConnectionType, ConnectionType.SQLCompactLocalMDB );
+				newDataSource.SetConnectionProperty( ConnectionProperty.FileName, filename );
 
 				return newDataSource.IsDataSource();
 			}

@@ -338,8 +338,8 @@ namespace Syrofen.Calculations.HHSolver
 			System.Collections.Generic.IList<IDataHeader> header = null;
 			// Only the first header in the Normal queue carries the network summary. GetOutput
 			// creates and stores that output if it does not exist yet.
-			if (Current.DataReader.DataQueue.TryGetValue(CalculationType.Normal, out header) && (header != null) && (header.Count > 0)) {
-				INetworkSummaryOutput summaryOutput = Current.GetOutput(OutputSectionType.ReportNetworkSummary, header[0]) as INetworkSummaryOutput;
+			if (Current.DataReader.DataQueue.TryGetValue(CalculationType.Network, out header) && (header != null) && (header.Count > 0)) {
+				INetworkSummaryOutput summaryOutput = Current.GetOutput(OutputSectionType.Network, header[0]) as INetworkSummaryOutput;
 				if (summaryOutput != null) {
 					summaryOutput.SetStartingComputationTime(ticks);
 				}
@@ -351,8 +351,8 @@ namespace Syrofen.Calculations.HHSolver
 			// Runs only for network runs whose configuration asks for the report builder.
 			if (this.ComputeNetwork && this.EngineConfiguration.StoreReportBuilder) {
 				System.Collections.Generic.IList<IDataHeader> header = null;
-				if (Current.DataReader.DataQueue.TryGetValue(CalculationType.Normal, out header) && (header != null) && (header.Count > 0)) {
-					INetworkSummaryOutput summaryOutput = Current.GetOutput(OutputSectionType.ReportNetworkSummary, header[0]) as INetworkSummaryOutput;
+				if (Current.DataReader.DataQueue.TryGetValue(CalculationType.Network, out header) && (header != null) && (header.Count > 0)) {
+					INetworkSummaryOutput summaryOutput = Current.GetOutput(OutputSectionType.Network, header[0]) as INetworkSummaryOutput;
 					if (summaryOutput != null) {
 						summaryOutput.StoreRunTime(DateTime.Now.Ticks);
 					}
@@ -580,7 +580,7 @@ namespace Syrofen.Calculations.HHSolver
 			{
 				// The as-cast followed by a direct call throws NullReferenceException if the
 				// returned output is not a ReportBuilderOutput.
-				ReportBuilderOutput reportBuilder = GetOutput(OutputSectionType.ReportBuilderSection, this.Network.ComputeNet.Network) as ReportBuilderOutput;
+				ReportBuilderOutput reportBuilder = GetOutput(OutputSectionType.ReportBuilder, this.Network.ComputeNet.Network) as ReportBuilderOutput;
 				reportBuilder.StartSection(header);
 			}
 		}
@@ -617,7 +617,7 @@ namespace Syrofen.Calculations.HHSolver
 
 		public void OpenOutletFile()
 		{
-			this.OutletFile.Open(WorkingFileMode.Write);
+			this.OutletFile.Open(WorkingFileMode.Create);
 		}
 
 		public IWorkingFileStream GetOutletFile()

@@ -6,8 +6,6 @@ namespace Syrofen.Calculations.HHSolver
     public enum OrificeOrientationType
     {
         ParallelToWaterSurface,
-        PerpendicularToWaterSurface,
-        // Another name the solver uses.
-        Horizontal = ParallelToWaterSurface
+        PerpendicularToWaterSurface
     }
 }

@@ -9,9 +9,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
 		WithStructures = 0,
 		SingleStructure = 1,
 		Composite = 2,
-		// Other names the H&H solver (085) uses.
-		CompositeOutlet = Composite, Loss = 3, Normal = 4,
-		// Other names the H&H results reader (089) uses.
-		eRating = SingleStructure, eUndefined = Unknown
+		// Kinds the H&H solver (085) uses that no member above is.
+		Loss = 3, Normal = 4
 	}
 }

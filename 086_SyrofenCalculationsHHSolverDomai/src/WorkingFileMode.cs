@@ -8,8 +8,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	public enum WorkingFileMode
 	{
 		Create = FileMode.Create,
-		OpenOrCreate = FileMode.OpenOrCreate,
-		// Other names the H&H solver (085) uses.
-		ReadWrite = OpenOrCreate, Write = Create
+		OpenOrCreate = FileMode.OpenOrCreate
 	}
 }

@@ -75,12 +75,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
         public bool ContainsElement(int id)
         {
             // When no section type is given, time-variant definitions are left out.
-            return SectionDefinitions.Find((IFileSectionDefinition d) => { return d.SectionType != OutputSectionType.TimeVariant && d.ID == id; }) != null;
+            return SectionDefinitions.Find((IFileSectionDefinition d) => { return d.SectionType != OutputSectionType.TimeVariantResults && d.ID == id; }) != null;
         }
 
         public bool ContainsElement(OutputSectionType sectionType, int id)
         {
-            if (sectionType == OutputSectionType.NotDefined)
+            if (sectionType == OutputSectionType.None)
                 return ContainsElement(id);
 
             return SectionDefinitions.Find((IFileSectionDefinition d) => { return d.SectionType == sectionType && d.ID == id; }) != null;
@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
             if (definition != null)
                 return definition.SectionType;
 
-            return OutputSectionType.NotDefined;
+            return OutputSectionType.None;
         }
 
         #endregion

@@ -67,13 +67,6 @@ namespace Syrofen.Domain
         // Other names the water model (138) uses for the members above: its field manager calls the
         // three control types pump definition, tank and tank height data, and its isolation valve
         // distance names the isolation valve's domain element type through this enum.
-        Pattern = IdahoPatternElementManager, PumpDefinition = IdahoPumpDefinitionElementManager, Constituent = IdahoConstituentElementManager,
-        Zone = ZoneElementManager, Control = IdahoControlElementManager, ControlAction = IdahoControlActionElementManager,
-        ControlConditions = IdahoControlConditionElementManager, LogicalControlSet = IdahoLogicalControlSetElementManager,
-        PressureDependentDemand = PressureDependentDemandFunctionElementManager, PumpEnergyPricing = EnergyPricingElementManager,
-        UnitDemandLoad = UnitDemandLoadElementManager, GpvHeadlossCurve = GpvHeadlossCurveElementManager, AirFlowCurve = AirFlowCurveManager,
-        MinorLossCoefficient = MinorLossCoefficientElementManager, UnitCarbonEmission = UnitCarbonEmissions,
-        PumpDefinitionData = IdahoControlElementManager, TankData = IdahoControlActionElementManager, TankHeightData = IdahoControlConditionElementManager,
         IsolationValveData = (int)DomainElementType.PressureIsolationValveElementManager,
         // Kinds the EPANET import (215) names that no water data set here has: curves and reaction options kept as support elements.
         CurveManager = -1443, ReactionOptionsManager = -1444,
@@ -81,7 +74,6 @@ namespace Syrofen.Domain
         // From CalculatorElementManagers.cs
         MinorLossCoefficientElementManager = 101,
         TimeSeriesElementManager = 102,
-        TimeSeries = TimeSeriesElementManager, // the graph and time-series callers' name
         InletElementManager = 103,
         GenericHeadlossElementManager = 104,
         StormEventGroup = 105,
@@ -125,8 +117,6 @@ namespace Syrofen.Domain
         
         // Professional Edition Support Types
         PressureZoneStudyGroupElementManager        = 200,
-        // Other names the H&H solver (085) uses.
-        OverlayHydrographStorageEst = PeakFlowEstimatedStorage, USER_DEFINED_STRUCTURE = CompositeOutletStructureElementManager,
         PressureZoneStudyElementManager             = 201,
         UnitCarbonEmissions                         = 202,
         PowerMeter                                  = 203,
@@ -160,9 +150,6 @@ namespace Syrofen.Domain
         LandCover                                   = 353,
         ControlCurve                                = 354,
 
-        // Other names the storm-sewer data loaders (139) use.
-        CatalogClass = CatalogConduitElementManager, GutterCatalog = CatalogGutter,
-        SanitaryPatternLoadsSetup = PatternSetupElementManager, SanitaryUnitLoad = UnitSanitaryLoadElementManager,
         AutoCalibrationOptions = 355,
         CctvOptions = 356,
         CrossRef = 357,
@@ -205,10 +192,6 @@ namespace Syrofen.Domain
         Count = 5,
         StandardDeviation = 6,
         AreaUnderCurve = 7,
-        // Other names the mapping part (173) uses.
-        Min = Minimum, Max = Maximum, MinimumTransient = Minimum, MaximumTransient = Maximum, Average = Mean,
-        // Other names the H&H time-variant results (086) use for the bounds they keep.
-        Lower = Minimum, Upper = Maximum
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 		{
 			int typeID = base.DomainDataSet.DomainElementTypeID(elementID);
 			_InfiltrationRateField = (IEditField)base.DomainDataSet.FieldManager.DomainElementField("InfiltrationHeadDepthType_InfiltrationRate", PhysicalAlternativeType, typeID);
-			((IUnitizedField)_InfiltrationRateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Inf_MetricInflDepth;
+			((IUnitizedField)_InfiltrationRateField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CentimeterPerHourPerMeterToKexp;
 		}
 	}
 }

@@ -52,7 +52,7 @@ namespace Syrofen.Domain.StormSewer
 
             // All conduits (the sewers) are covered, looked up through the result data
             // connection.
-            return GetValuesImpl(new HmIDCollection(new int[] { (int)DomainElementType.Conduit }), scenario.Id);
+            return GetValuesImpl(new HmIDCollection(new int[] { (int)DomainElementType.ConduitElementManager }), scenario.Id);
         }
 
         public override IDictionary GetValues(HmIDCollection ids)
@@ -82,7 +82,7 @@ namespace Syrofen.Domain.StormSewer
 
             var shape = (ConduitShapeEnum)DomainDataSet.FieldManager.AlternativeField("ConduitShape", "Physical", "Conduit", alternativeId).GetValue(elementID);
             // Undefined and irregular closed-section shapes have no catalog size to show.
-            if (shape == ConduitShapeEnum.Undefined || shape == ConduitShapeEnum.IrregularClosedSection)
+            if (shape == ConduitShapeEnum.Undefined || shape == ConduitShapeEnum.IrregularClosedSectionType)
             {
                 return NotApplicable;
             }
@@ -109,7 +109,7 @@ namespace Syrofen.Domain.StormSewer
             var sizeGuidField = catalogPipeClassSizeFieldManager.Field("ClassSizeCollection_Guid");
             var sizeLabelField = catalogPipeClassSizeFieldManager.Field("ClassSizeCollection_Label");
             FilterContextCollection filters = new FilterContextCollection();
-            filters.Add(sizeGuidField, ComparisonOperator.Equal, size);
+            filters.Add(sizeGuidField, ComparisonOperator.EqualTo, size);
 
             using (var ids = ((ISelectableManager)catalogPipeClassSizeFieldManager).SelectElementIDs(new SortContextCollection(), filters))
             {
@@ -246,7 +246,7 @@ namespace Syrofen.Domain.StormSewer
                 timer.Dispose();
                 timer = null;
 
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose,
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2,
                                        this,
                                        "GetValuesForElementIDsImpl",
                                        ids.Count.ToString() + " ids:  " + elapsedTimeInMs);

@@ -53,7 +53,7 @@ namespace Syrofen.Drawing.Domain
 
     public bool CanMorph(int newNodeElementTypeID, int previousNodeType, int previousNodeId, ILabeledElementDomainProject project)
     {
-      return !(CanMorphNode(newNodeElementTypeID, previousNodeType, previousNodeId, project) == AllowMorphResult.NotAllowed);
+      return !(CanMorphNode(newNodeElementTypeID, previousNodeType, previousNodeId, project) == AllowMorphResult.No);
     }
 
     public int CreateNode(int elementTypeID, GeometryPoint point, ILabeledElementDomainProject project)
@@ -86,10 +86,10 @@ namespace Syrofen.Drawing.Domain
     {
       point = ConvertWorldToPhysicalCoordinate(point);
 
-      if (connectingLinkTypeID == (int)DomainElementType.LateralPipe)
+      if (connectingLinkTypeID == (int)DomainElementType.LateralLinkElementManager)
       {
-        if (targetLinkID.ElementTypeID == (int)DomainElementType.Pipe
-          || targetLinkID.ElementTypeID == (int)DomainElementType.Channel
+        if (targetLinkID.ElementTypeID == (int)DomainElementType.IdahoPipeElementManager
+          || targetLinkID.ElementTypeID == (int)DomainElementType.ChannelElementManager
           || targetLinkID.ElementTypeID == (int)DomainElementType.CoveredWaterCourse)
         {
           string caption = TextManager.Current["attachToLink"];
@@ -334,7 +334,7 @@ namespace Syrofen.Drawing.Domain
           foreach (ElementIdentifier idToMerge in nodeIdentifiersToMerge)
           {
             filterContexts.Clear();
-            filterContexts.Add(outflowNodeField, ComparisonOperator.Equals, idToMerge.ID);
+            filterContexts.Add(outflowNodeField, ComparisonOperator.EqualTo, idToMerge.ID);
 
             Dictionary<int, bool> usedCatchmentIds = new Dictionary<int, bool>();
             HmIDCollection catchmentIds = new HmIDCollection();
@@ -388,7 +388,7 @@ namespace Syrofen.Drawing.Domain
         IDomainElementManager manager = GetManager(pair.Key, project);
 
         // Recursive deletion is enabled only for node types. Queued links are removed without it.
-        bool recursivelyDeleteIsEnabled = manager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Node;
+        bool recursivelyDeleteIsEnabled = manager.DomainElementType().DomainElementShapeType() == DomainElementShapeType.Point;
 
         UndoableDomainElementRemoveAction undoableDomainElementRemove = new UndoableDomainElementRemoveAction(pair.Key,
           manager,
@@ -438,12 +438,12 @@ namespace Syrofen.Drawing.Domain
 
       AllowMorphResult allowMorph = this.CanMorphNode(nodeElementTypeID, previousNodeIdentifier.ElementTypeID, previousNodeIdentifier.ID, project);
 
-      if (allowMorph != AllowMorphResult.Allowed)
+      if (allowMorph != AllowMorphResult.Yes)
       {
         // A morph that breaks connectivity can be forced only through the stored-response prompt,
         // and only when a handler exists. Otherwise doMorph is false. On this path
         // previousNodeLabel stays empty.
-        if (allowMorph == AllowMorphResult.AllowPrompt && messageHandler != null)
+        if (allowMorph == AllowMorphResult.PromptWhenInvalid && messageHandler != null)
         {
           previousNodeManager = GetManager(previousNodeIdentifier.ElementTypeID, project);
           newNodeManager = GetManager(nodeElementTypeID, project);
@@ -651,9 +651,9 @@ namespace Syrofen.Drawing.Domain
       string newElementLabel = NextElementLabel(linkElementTypeID, project);
 
       // Reads topology and geometry from the generic link fields, so this works for any link type.
-      Syrofen.Support.Support.IField startNodeIdField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.Link);
-      Syrofen.Support.Support.IField stopNodeIdField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.Link);
-      Syrofen.Support.Support.IField pointsField = project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, (int)DomainElementType.Link);
+      Syrofen.Support.Support.IField startNodeIdField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)DomainElementType.BaseLinkElementManager);
+      Syrofen.Support.Support.IField stopNodeIdField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)DomainElementType.BaseLinkElementManager);
+      Syrofen.Support.Support.IField pointsField = project.DomainDataSet.FieldManager.DomainElementField("HMIGeometry", 1, (int)DomainElementType.BaseLinkElementManager);
 
       int startNodeId = (int)startNodeIdField.GetValue(previousLinkIdentifier.ID);
       int stopNodeId = (int)stopNodeIdField.GetValue(previousLinkIdentifier.ID);
@@ -972,7 +972,7 @@ namespace Syrofen.Drawing.Domain
           return;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + " OldStart: " + oldStartIdentifier.ID.ToString() + " NewStart: " + newStartIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStart: " + oldStartIdentifier.ID.ToString() + " NewStart: " + newStartIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStartAction undoableReconnect = NewUndoableReconnectStartAction(linkIdentifier, oldStartIdentifier, newStartIdentifier, project, newPoint, oldPoint);
       undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
@@ -1000,7 +1000,7 @@ namespace Syrofen.Drawing.Domain
           return;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + " OldStop: " + oldStopIdentifier.ID.ToString() + " NewStop: " + newStopIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + " OldStop: " + oldStopIdentifier.ID.ToString() + " NewStop: " + newStopIdentifier.ID.ToString());
 
       UndoableDomainElementReconnectStopAction undoableReconnect = NewUndoableReconnectStopAction(linkIdentifier, oldStopIdentifier, newStopIdentifier, project, newPoint, oldPoint);
       undoableReconnect.DoAction((IUndoableActionManager)project.UndoManager);
@@ -1017,7 +1017,7 @@ namespace Syrofen.Drawing.Domain
         return false;
       }
 
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Link: " + linkIdentifier.ID.ToString() + ", OldStart: " + StartIdentifier.ID.ToString() + ", OldStop: " + StopIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Link: " + linkIdentifier.ID.ToString() + ", OldStart: " + StartIdentifier.ID.ToString() + ", OldStop: " + StopIdentifier.ID.ToString());
 
       UndoableDomainElementReverseAction undoableReconnect = NewUndoableReverseAction(linkIdentifier, StartIdentifier, StopIdentifier, project);
       undoableReconnect.DoAction(project.UndoManager);
@@ -1027,7 +1027,7 @@ namespace Syrofen.Drawing.Domain
 
     public void ReverseDirectedNode(ElementIdentifier nodeIdentifier, ElementIdentifier upstreamLinkIdentifier, ElementIdentifier downstreamLinkIdentifier, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
 
       UndoableDirectedNodeReverseAction undoableReverse = new UndoableDirectedNodeReverseAction(nodeIdentifier.ElementTypeID, nodeIdentifier.ID,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project, upstreamLinkIdentifier.ID, downstreamLinkIdentifier.ID);
@@ -1036,7 +1036,7 @@ namespace Syrofen.Drawing.Domain
 
     public void SetDownstreamLink(ElementIdentifier nodeIdentifier, int downstreamLinkId, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Set Downstream Link: " + nodeIdentifier.ID.ToString() + " = " + downstreamLinkId.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Set Downstream Link: " + nodeIdentifier.ID.ToString() + " = " + downstreamLinkId.ToString());
 
       UndoableDirectedNodeSetDownstreamLink undoable = new UndoableDirectedNodeSetDownstreamLink(nodeIdentifier.ElementTypeID, nodeIdentifier.ID, downstreamLinkId,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project);
@@ -1045,7 +1045,7 @@ namespace Syrofen.Drawing.Domain
 
     public void ReverseDirectedNode(ElementIdentifier nodeIdentifier, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Reverse Directed Node: " + nodeIdentifier.ID.ToString());
 
       UndoableDirectedNodeReverseAction undoableReverse = new UndoableDirectedNodeReverseAction(nodeIdentifier.ElementTypeID, nodeIdentifier.ID,
         GetManager(nodeIdentifier.ElementTypeID, project), m_applicationModel.DomainElementEventChannel, project);
@@ -1105,7 +1105,7 @@ namespace Syrofen.Drawing.Domain
     /// </summary>
     public void UpdateFeaturesIsActive(SelectionSetItemCollection elementsToTurnOff, SelectionSetItemCollection elementsToTurnOn, ILabeledElementDomainProject project)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Verbose, "Update Features Is Active");
+      TraceLibrary.WriteLine(HmTraceLevel.Debug2, "Update Features Is Active");
 
       ContextManager.Context = FeatureTrackingGUIDs.ToolsActiveTopologySelection;
 
@@ -1620,7 +1620,7 @@ namespace Syrofen.Drawing.Domain
         }
         catch (Exception ex)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Verbose, ex.Message);
+          TraceLibrary.WriteLine(HmTraceLevel.Debug2, ex.Message);
         }
       }
     }
@@ -1669,7 +1669,7 @@ namespace Syrofen.Drawing.Domain
 
         if (LinkConnectivityManager.IsLinkConnectionValidForElementType(inComingLinkElementTypeID, startElementTypeID, newNodeElementTypeID, project) == false)
         {
-          return AllowMorphResult.AllowPrompt;
+          return AllowMorphResult.PromptWhenInvalid;
         }
       }
 
@@ -1687,11 +1687,11 @@ namespace Syrofen.Drawing.Domain
 
         if (LinkConnectivityManager.IsLinkConnectionValidForElementType(outGoingLinkElementTypeID, newNodeElementTypeID, stopElementTypeID, project) == false)
         {
-          return AllowMorphResult.AllowPrompt;
+          return AllowMorphResult.PromptWhenInvalid;
         }
       }
 
-      return AllowMorphResult.Allowed;
+      return AllowMorphResult.Yes;
     }
 
     protected virtual UndoableDomainElementReconnectStartAction NewUndoableReconnectStartAction(ElementIdentifier linkIdentifier, ElementIdentifier oldStartIdentifier, ElementIdentifier newStartIdentifier, ILabeledElementDomainProject project)
@@ -2020,7 +2020,7 @@ namespace Syrofen.Drawing.Domain
     private void DisplayUserNotificationsForPipesWithMinorLoss(ILabeledElementDomainProject project, ElementIdentifier linkIdentifier, int[] newLinks)
     {
       // Only pressure pipes have the minor loss fields read here.
-      if (linkIdentifier.ElementTypeID != (int)DomainElementType.Pipe)
+      if (linkIdentifier.ElementTypeID != (int)DomainElementType.IdahoPipeElementManager)
       {
         return;
       }
@@ -2413,7 +2413,7 @@ namespace Syrofen.Drawing.Domain
         string caption = TextManager.Current["attachToLink"];
 
         if (targetLinkIdentifier.ElementTypeID == (int)DomainElementType.Profile
-          || targetLinkIdentifier.ElementTypeID == (int)DomainElementType.LateralPipe
+          || targetLinkIdentifier.ElementTypeID == (int)DomainElementType.LateralLinkElementManager
           || targetLinkIdentifier.ElementTypeID == (int)DomainElementType.CoveredWaterCourse)
         {
           DialogResult response = MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.LayoutTapsWithoutAttachingToInvalidLinks

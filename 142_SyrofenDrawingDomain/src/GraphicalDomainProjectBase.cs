@@ -64,7 +64,7 @@ namespace Syrofen.Drawing.Domain
             // ProjectFiles.
             if (!IsAutoCADObserving)
             {
-                ProjectFileProperties drawingFileProperties = new ProjectFileProperties(ProjectMode.Normal, aunitsystem, NewPrototypeTempFileMover());
+                ProjectFileProperties drawingFileProperties = new ProjectFileProperties(ProjectMode.File, aunitsystem, NewPrototypeTempFileMover());
                 drawingFileProperties.UserNotificationManager = UserNotificationManager;
                 // The index returned by Add is stored so DrawingProjectFile can find this file
                 // later, whatever files the base constructor added first.
@@ -349,7 +349,7 @@ namespace Syrofen.Drawing.Domain
 
                 if (drawingElementCount < 100)
                 {
-                    return ProjectSize.VerySmall;
+                    return ProjectSize.Tiny;
                 }
                 else if (drawingElementCount < 1000)
                 {
@@ -364,7 +364,7 @@ namespace Syrofen.Drawing.Domain
                     return ProjectSize.Large;
                 }
 
-                return ProjectSize.UltraLarge;
+                return ProjectSize.Huge;
             }
         }
 
@@ -598,7 +598,7 @@ namespace Syrofen.Drawing.Domain
                 // if found, make sure to add it tot he client project.
                 for (int i = 0; i < paths.Length; i++)
                 {
-                    ClientProject.Add(document.FolderNamePath, paths[i], ReferenceType.ReferencedFile);
+                    ClientProject.Add(document.FolderNamePath, paths[i], ReferenceType.Shared);
                 }
             }
 
@@ -641,7 +641,7 @@ namespace Syrofen.Drawing.Domain
                     {
                         // Only file-based layers carry a path that must be rebased onto the new
                         // nominal project path. Other layer types are left as they are.
-                        case EnumBackgoundLayerDefinitionDataType.IBackgroundLayerFileDefinitionData:
+                        case EnumBackgoundLayerDefinitionDataType.File:
                             BackgroundLayerFileDefinitionData Blayder = (BackgroundLayerFileDefinitionData)blayder;
 
                             Blayder.RelativePath = RelativePathLocator.RelativePath(Blayder.Filename, app.NominalProjectPath);
@@ -997,7 +997,7 @@ namespace Syrofen.Drawing.Domain
                     IUpdatedFieldInformation updatedFieldInfo = schemaUpdateResults.GetUpdatedDomainFieldInformation(domainElementType, resultFieldName);
                     // Only renames are applied. Both the result record and the field name are
                     // rewritten together, so they stay consistent.
-                    if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.FieldRenamed)
+                    if (updatedFieldInfo.FieldUpdateType == FieldUpdateTypeEnum.Change)
                     {
                         ((IEditField)hydraulicsResultRecordIdField).SetValue(timeSeriesIds[counter], updatedFieldInfo.NewSource);
                         ((IEditField)hydraulicsResultFieldNameField).SetValue(timeSeriesIds[counter], updatedFieldInfo.NewFieldName);

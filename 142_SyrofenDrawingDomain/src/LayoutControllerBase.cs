@@ -267,7 +267,7 @@ namespace Syrofen.Drawing.Domain
         {
             // This line is traced at Error level, so it appears even when trace filtering keeps
             // only errors.
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeWithDatabase");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeWithDatabase");
 
             if (aproject.Drawing != null)
             {
@@ -278,7 +278,7 @@ namespace Syrofen.Drawing.Domain
 
             // A full sync runs with the given open count. The drawing options are refreshed only
             // after the sync, and only when there is a drawing.
-            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.Everything, aprogressindicator, drawingTotalNumberOfOpens);
+            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.SynchronizeWithDatabase, aprogressindicator, drawingTotalNumberOfOpens);
 
             if( aproject.Drawing != null)
             {    
@@ -330,7 +330,7 @@ namespace Syrofen.Drawing.Domain
 
                     // Retrieve new IsActive values using Stored queries. This will return isActivevalue for all Elements for the current Scenario. 
                     IScenario scenario = (IScenario)CurrentProject.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.Topology);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
                     Hashtable conditions = new Hashtable(1);
                     conditions["@AlternativeID"] = alternativeId;
                     FieldTypeCollection fieldTypes = new FieldTypeCollection(1);
@@ -387,12 +387,12 @@ namespace Syrofen.Drawing.Domain
                 {
                     int scenarioId = scenarioIds[scenarioCnt];
                     IScenario scenario = (IScenario)project.DomainDataSet.ScenarioManager.Element(scenarioId);
-                    int alternativeId = scenario.AlternativeID((int)AlternativeType.Topology);
+                    int alternativeId = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
                     for (int domainElementTypeCnt = 0; domainElementTypeCnt < relevantDomainElementTypes.Count; domainElementTypeCnt++)
                     {
                         int domainElementType = relevantDomainElementTypes[domainElementTypeCnt];
-                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.Topology, domainElementType, alternativeId);
+                        IField field = project.DomainDataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIDataSetTopologyAlternative, domainElementType, alternativeId);
                         System.Collections.IDictionary tempvalues = field.GetValues();
 
                         IDictionaryEnumerator enumerator = tempvalues.GetEnumerator();
@@ -624,7 +624,7 @@ namespace Syrofen.Drawing.Domain
         protected void ImportFromDatabase(IGraphicalProject aproject, IProgressIndicator aprogressindicator)
         {
             // A zero open count is passed for the import.
-            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.Import, aprogressindicator, 0);
+            ExecuteSynchronizer(aproject, BatchFeatureTransactionType.ImportFromDatabase, aprogressindicator, 0);
 
             // On our first trip into the updated drawing, reset the flag
             // so that we don't repeatedly try and import from the database
@@ -713,7 +713,7 @@ namespace Syrofen.Drawing.Domain
             // tracing and the feature update block is never begun.
             if (!CurrentProject.IsOpen)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", "CurrentProject has not be opened!");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", "CurrentProject has not be opened!");
                 return;
             }
 
@@ -734,7 +734,7 @@ namespace Syrofen.Drawing.Domain
             {
                 foreach (IDomainElementType de in targetTypes)
                 {
-                    if (de.DomainElementShapeType() == DomainElementShapeType.Link)
+                    if (de.DomainElementShapeType() == DomainElementShapeType.Polyline)
                     {
                         int domainType = de.Id;
                         try
@@ -752,7 +752,7 @@ namespace Syrofen.Drawing.Domain
                         }
                         catch (Exception e)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ClearFlowArrows", e, "domainType = " + domainType.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             // The failing element type is traced before the exception is rethrown.
                             // "throw e" resets the exception's stack trace to this line. The
                             // finally block still ends any update block this method started.
@@ -790,14 +790,14 @@ namespace Syrofen.Drawing.Domain
                     // The style that is applied is the opposite of the user preference: Feature
                     // gives Symbol, and Symbol gives Feature. Any other preference value changes
                     // no style, although the annotations below are still set.
-                    if (userDrawingStylePreference == DrawingStyleEnum.Feature)
+                    if (userDrawingStylePreference == DrawingStyleEnum.GIS)
                     {
                         // For brand new layers, we want the default mode to be Symbol.
                         // Fetch the global drawing style and annotation visibility from user preference.
                         ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.GIS);
                         project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.GIS, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
                     }
-                    else if (userDrawingStylePreference == DrawingStyleEnum.Symbol)
+                    else if (userDrawingStylePreference == DrawingStyleEnum.ACAD)
                     {
                         ((IFeatureAnnotationManager)FeatureManager).SetDrawingStylesForAllLayers(project, activeSymbologyId, SymbolStyle.CAD);
                         project.ElementSymbologyManagerCollection.SetDrawingStyleForAllSymbologyManagers(SymbolStyle.CAD, project.ProjectManager.ApplicationModel.ApplicationEventChannel, activeSymbologyId);
@@ -808,7 +808,7 @@ namespace Syrofen.Drawing.Domain
                     for (int idx = 0; idx < annotationsManager.Count; idx++)
                     {
                         ElementSymbologyAnnotationDefinition symbologyProperty = (ElementSymbologyAnnotationDefinition)annotationsManager.ElementAt(idx);
-                        ((IFeatureAnnotationManager)FeatureManager).ShowAnnotation(project, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, symbologyProperty.AnnotationID, symbologyProperty.ElementTypeID, userDrawingStylePreference == DrawingStyleEnum.Symbol);
+                        ((IFeatureAnnotationManager)FeatureManager).ShowAnnotation(project, project.ElementSymbologyManagerCollection.SymbologyDefinitionsManager.ActiveSymbologyDefinitionID, symbologyProperty.AnnotationID, symbologyProperty.ElementTypeID, userDrawingStylePreference == DrawingStyleEnum.ACAD);
                     }
                 }
                 else

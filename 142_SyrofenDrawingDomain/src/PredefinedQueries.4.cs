@@ -58,11 +58,11 @@ namespace Syrofen.Drawing.Domain
 			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
 			IDomainElementManager reservoirElementManager = project.DomainDataSet.DomainElementManager(57);
 			
-			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEquals, 0.0);
+			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEqualTo, 0.0);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
 			IHmIDDelayedCollection junctionIds = junctionElementManager.SelectElementIDs(new SortContextCollection(), junctionFcc);
 
-			FilterContext reservoirfc = new FilterContext(reservoirElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEquals, 0.0);
+			FilterContext reservoirfc = new FilterContext(reservoirElementManager.DomainElementField("Constituent_InitialConcentration", "Constituent"), ComparisonOperator.NotEqualTo, 0.0);
 			FilterContextCollection reservoirFcc = new FilterContextCollection(new IFilterContext[] {reservoirfc});
 			IHmIDDelayedCollection reservoirIds = reservoirElementManager.SelectElementIDs(new SortContextCollection(), reservoirFcc);
 			// The capacity is sized to the two results combined, so adding them does not cause a
@@ -113,7 +113,7 @@ namespace Syrofen.Drawing.Domain
 				ISupportElementManager simpleControlActionsManager = project.DomainDataSet.SupportElementManager(55);
 				IField controlActionTypeField = simpleControlActionsManager.SupportElementField("ControlActionType");
 				FilterContextCollection compositeControlActionsFilter = new FilterContextCollection();
-				compositeControlActionsFilter.Add(controlActionTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.ControlActions.ControlType.SimpleControlAction);
+				compositeControlActionsFilter.Add(controlActionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.ControlActions.ControlType.SimpleControlAction);
 				bool isControlActionComposite = false;
 				// The delayed ID collection is only used to test whether any rows match, and the
 				// using block disposes it straight away.
@@ -189,7 +189,7 @@ namespace Syrofen.Drawing.Domain
 				ISupportElementManager controlsManager = project.DomainDataSet.SupportElementManager(56);
 				IField conditionTypeField = controlsManager.SupportElementField("ConditionType");
 				FilterContextCollection compositeControlsFilter = new FilterContextCollection();
-				compositeControlsFilter.Add(conditionTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.Conditions.ConditionType.Composite);
+				compositeControlsFilter.Add(conditionTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.Conditions.ConditionType.Composite);
 				bool areControlsComposite = false;
 				using (IHmIDDelayedCollection compositeControlIds = controlsManager.SelectElementIDs(new SortContextCollection(), compositeControlsFilter))
 				{
@@ -243,7 +243,7 @@ namespace Syrofen.Drawing.Domain
 			{
 				IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager(53);
 				ISelectableManager selectableJunctionManager = junctionManager;
-				FilterContext filterIsActiveNode = new FilterContext(junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.Equals, true);
+				FilterContext filterIsActiveNode = new FilterContext(junctionManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology"), ComparisonOperator.EqualTo, true);
 				FilterContextCollection andActiveNodesFilter = new FilterContextCollection(new IFilterContext[] { filterIsActiveNode });
 				IHmIDDelayedCollection activeNodeIds = selectableJunctionManager.SelectElementIDs(new SortContextCollection(), andActiveNodesFilter);           
 				fireFlowNodes = new HmIDCollection(activeNodeIds.Count);
@@ -302,7 +302,7 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection constituentSourceNodeIds = new HmIDCollection();
 			IDomainElementManager junctionElementManager = project.DomainDataSet.DomainElementManager(50);
 		
-			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_IsConstituentSource", "Constituent"), ComparisonOperator.Equals, true);
+			FilterContext junctionfc = new FilterContext(junctionElementManager.DomainElementField("Constituent_IsConstituentSource", "Constituent"), ComparisonOperator.EqualTo, true);
 			FilterContextCollection junctionFcc = new FilterContextCollection(new IFilterContext[] {junctionfc});
 			IHmIDDelayedCollection junctionIds = junctionElementManager.SelectElementIDs(new SortContextCollection(), junctionFcc);
 			// Only junctions flagged as constituent sources are included. Reservoirs are not
@@ -325,7 +325,7 @@ namespace Syrofen.Drawing.Domain
 			// all misc. elements
 			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.ReferenceNode, project));
 			// all elements that use nodes
-			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.Link, project));
+			elementElementTypeIDs.AddRange(GetElementTypesForShapeType(DomainElementShapeType.Polyline, project));
 
 			return GetElementsWithHyperlinksForTypes(elementElementTypeIDs, project, out errorMessage);
 		}
@@ -422,20 +422,20 @@ namespace Syrofen.Drawing.Domain
 			HmIDCollection levelTwoElementTypeIds = new HmIDCollection(1);
 			switch (queryType)
 			{
-				case DrawingQueryType.WithHyperlink:
+				case DrawingQueryType.PipesWithHyperlinks:
 					levelTwoElementTypeIds.Add(69);
 					break;
 				
-				case DrawingQueryType.WithNodeHyperlink:
+				case DrawingQueryType.PipesWithHyperlinks_Zendadex:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(14);
 					break;
 				
-				case DrawingQueryType.WithNotesOverdueOrInspectionDue:
+				case DrawingQueryType.PipesWithHyperlinks_CSD:
 					levelTwoElementTypeIds.Add(3);
 					break;
 				
-				case DrawingQueryType.WithHyperlinkAndReportingCondition:
+				case DrawingQueryType.PipesWithHyperlinks_SWRG:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(4);
 					levelTwoElementTypeIds.Add(10);
@@ -443,7 +443,7 @@ namespace Syrofen.Drawing.Domain
 					filtersPerQuery = 10;
 					break;
 				
-				case DrawingQueryType.WithNodeHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.PipesWithHyperlinks_Melrevik:
 					levelTwoElementTypeIds.Add(3);
 					levelTwoElementTypeIds.Add(4);
 					levelTwoElementTypeIds.Add(10);
@@ -451,7 +451,7 @@ namespace Syrofen.Drawing.Domain
 					filtersPerQuery = 10;
 					break;
 
-				case DrawingQueryType.WithIdahoConsimClosed:
+				case DrawingQueryType.PipesWithHyperlinks_Gas:
 					levelTwoElementTypeIds.Add(603);
 					filtersPerQuery = 4;
 					break;
@@ -478,7 +478,7 @@ namespace Syrofen.Drawing.Domain
 			// depending on the query type.
 			switch (queryType)
 			{				
-				case DrawingQueryType.WithHyperlinkAndConsimIdentifiersAndOutsideServiceAreaCondition:
+				case DrawingQueryType.NodesWithHyperlinks:
 					supportPressureAndScadaRTUElements.Add(60);
 					supportPressureAndScadaRTUElements.Add(62);
 					supportPressureAndScadaRTUElements.Add(66);
@@ -494,7 +494,7 @@ namespace Syrofen.Drawing.Domain
 					tankPumpStationReservoirElements.Add(71);
 					tankPumpStationReservoirElements.Add(70);
 					break;
-				case DrawingQueryType.WithReservoirPressureEvents:
+				case DrawingQueryType.NodesWithHyperlinks_Zendadex:
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(15);
 					reservoirPressureElements.Add(5);
@@ -506,7 +506,7 @@ namespace Syrofen.Drawing.Domain
 					junctionTankHydrantPumpStationElements.Add(301);
 					junctionTankHydrantPumpStationElements.Add(800);
 					break;
-				case DrawingQueryType.WithTankPressureEvents:
+				case DrawingQueryType.NodesWithHyperlinks_CSD:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -514,7 +514,7 @@ namespace Syrofen.Drawing.Domain
 					reservoirPressureElements.Add(800);
 					reservoirPressureElements.Add(810);
 					break;
-				case DrawingQueryType.WithHyperlinkAndConsimIdentifiersAndConditions:
+				case DrawingQueryType.NodesWithHyperlinks_SWRG:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -526,7 +526,7 @@ namespace Syrofen.Drawing.Domain
 					reservoirPressureElements.Add(810);
 					filtersPerQuery = 12;
 					break;
-				case DrawingQueryType.WithHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.NodesWithHyperlinks_Melrevik:
 					reservoirPressureElements.Add(2);
 					reservoirPressureElements.Add(1);
 					reservoirPressureElements.Add(5);
@@ -542,9 +542,9 @@ namespace Syrofen.Drawing.Domain
 					break;
 				// These query types add no node types, so the method returns an empty collection
 				// for them.
-				case DrawingQueryType.WithHyperlinkAndReportingCondition:
+				case DrawingQueryType.PipesWithHyperlinks_SWRG:
 					break;
-				case DrawingQueryType.WithNodeHyperlinkAndExtremeQualityCondition:
+				case DrawingQueryType.PipesWithHyperlinks_Melrevik:
 					break;
 			}
 			

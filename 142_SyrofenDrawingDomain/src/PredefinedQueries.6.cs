@@ -230,12 +230,12 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		private static void GetOutflowNodeCandidates(IDomainProject project, out HmIDToObjectHashtable coordinates, out Dictionary<int, IField> invertElevationFields)
 		{
-			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
-			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Pipe);
-			IDomainElementManager outfallManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+			IDomainElementManager junctionManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
+			IDomainElementManager pipeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPipeElementManager);
+			IDomainElementManager outfallManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 			IDomainElementManager weirManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Weir);
-			IDomainElementManager orificeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Orifice);
-			IDomainElementManager wetWellManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWell);
+			IDomainElementManager orificeManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.BaseOrifice);
+			IDomainElementManager wetWellManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.WetWellElementManager);
 			// This sum only presizes the collections; candidates are added type by type in the
 			// order below.
 			int batchSize = (junctionManager.Count + pipeManager.Count + outfallManager.Count + weirManager.Count + orificeManager.Count + wetWellManager.Count);
@@ -358,7 +358,7 @@ namespace Syrofen.Drawing.Domain
 		/// </summary>
 		private static int GetBestOutflowPondCandidateId(IDomainProject project, GeometryPoint[] catchmentVertices)
 		{
-			IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.Pond);
+			IDomainElementManager pondManager = project.DomainDataSet.DomainElementManager((int)DomainElementType.PondElementManager);
 			IField pondCoordinatesField = pondManager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");
 			HmIDToObjectHashtable pondCoordinates = (HmIDToObjectHashtable)pondCoordinatesField.GetValues();
 			// No ponds gives -1, which the caller stores as the catchment's candidate.
@@ -457,7 +457,7 @@ namespace Syrofen.Drawing.Domain
 				
 				// -- query elements
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(project.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.All).ModelingElementFieldType("ElementID"));
 				System.Collections.IDictionary queryParameters = new System.Collections.Hashtable();
 				// Parameters are numbered from 1; after the loop, iter is one past the last type
 				// that was filled.
@@ -578,7 +578,7 @@ namespace Syrofen.Drawing.Domain
 			try
 			{
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.All).ModelingElementFieldType("ElementID"));
 				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				dataReader = controlElementManager.GetDataReader("HMIIdahoControl_ConditionElementIDsQueryDef", queryFieldTypes, queryParameters);
 				
@@ -769,7 +769,7 @@ namespace Syrofen.Drawing.Domain
 				// -- query
 				IDomainElementManager controlElementManager = domainDataSet.DomainElementManager((int)DomainElementType.IdahoControl);
 				FieldTypeCollection queryFieldTypes = new FieldTypeCollection();
-				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Undefined).ModelingElementFieldType("ElementID"));
+				queryFieldTypes.Add(domainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.All).ModelingElementFieldType("ElementID"));
 				
 				thenDataReader = controlElementManager.GetDataReader("HMIIdahoControl_ThenActionElementIDsQueryDef", queryFieldTypes, queryParameters);
 				IHmIDToObjectDictionary thenFoundElements = (IHmIDToObjectDictionary)thenDataReader.GetValues("ElementID");

@@ -36,7 +36,7 @@ namespace Syrofen.Drawing.Domain
         {
             HmiNetwork network = NewNetworkBuilder(project).CreateNetwork();
             HmiSegmentation segmentation = new HmiSegmentation(network);
-            bool isLink = project.DomainDataSet.DomainDataSetType().DomainElementType(project.DomainDataSet.DomainElementTypeID(inputId)).DomainElementShapeType() == DomainElementShapeType.Link;
+            bool isLink = project.DomainDataSet.DomainDataSetType().DomainElementType(project.DomainDataSet.DomainElementTypeID(inputId)).DomainElementShapeType() == DomainElementShapeType.Polyline;
             HmiSegmentList segments = isLink ? segmentation.CreateSegmentForOnePipe(inputId, false) : segmentation.CreateSegmentForOneNode(inputId, false);
             return SegmentIds(segments, null);
         }
@@ -74,7 +74,7 @@ namespace Syrofen.Drawing.Domain
         public HmIDCollection FindPathToNearestElementType(IDomainProject project, IQueryParameter[] queryParameters, DrawingQueryType queryType, out string errorMessage)
         {
             errorMessage = String.Empty;
-            int parameterCount = queryType == DrawingQueryType.FindPathToNearestElement ? 2 : 1;
+            int parameterCount = queryType == DrawingQueryType.PathToNearestElementOfType ? 2 : 1;
             if (queryParameters == null || queryParameters.Length != parameterCount
                 || queryParameters[0].Value == null || queryParameters[0].Value == DBNull.Value)
             {

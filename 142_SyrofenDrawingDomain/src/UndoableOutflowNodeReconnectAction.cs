@@ -53,7 +53,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void DoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "Reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Reconnecting Catchments' Outflow nodes");
             HmIDCollection ids = this.Project.DomainDataSet.AlternativeManager("Hydrologic").ElementIDs();
             foreach ( int id in ids )
             {
@@ -93,7 +93,7 @@ namespace Syrofen.Drawing.Domain
             HmIDCollection fieldIds = new HmIDCollection( 1 );
             fieldIds.Add( this.OutFlowNodeField.Id );
             HmIDCollection assetsModified = new HmIDCollection( m_catchmentIDs );
-            this.DomainElementEventChannel.NotifyElementsModified( (int)DomainElementType.Catchment, assetsModified, fieldIds, this.Project );
+            this.DomainElementEventChannel.NotifyElementsModified( (int)DomainElementType.CatchmentElementManager, assetsModified, fieldIds, this.Project );
 
             base.DoSucceeded();
         }
@@ -104,7 +104,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void RedoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "Redo reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Redo reconnecting Catchments' Outflow nodes");
             foreach ( KeyValuePair<int, HmIDCollection> modifiedCatchmentsKVP in m_hydrologicAltToModifiedCatchmentsMap )
             {
                 int id = modifiedCatchmentsKVP.Key;
@@ -124,7 +124,7 @@ namespace Syrofen.Drawing.Domain
         /// </summary>
         protected override void UndoActionBasic()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Info, "Undo reconnecting Catchments' Outflow nodes");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug1, "Undo reconnecting Catchments' Outflow nodes");
             foreach ( KeyValuePair<int, HmIDCollection> modifiedCatchmentsKVP in m_hydrologicAltToModifiedCatchmentsMap )
             {
                 int id = modifiedCatchmentsKVP.Key;

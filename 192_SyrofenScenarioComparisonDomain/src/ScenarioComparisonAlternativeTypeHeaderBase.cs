@@ -149,7 +149,7 @@ namespace Syrofen.ScenarioComparison.Domain
     {
       FieldTypeCollection collection = new FieldTypeCollection( fieldIdentifiers.Count );
       
-      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.Undefined );
+      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.All );
       IAlternativeType alternativeType = DomainDataSet.DomainDataSetType().AlternativeType( AlternativeTypeID );
       foreach( KeyValuePair<int,IList<FieldTypeDescriptor>> fieldIdentifierPair in fieldIdentifiers )
         collection.Add( FieldTypeDescriptorLibrary.GetModelingElementFieldType( fieldIdentifierPair.Value, alternativeType, modelingElementType ) );

@@ -7,10 +7,7 @@ namespace Syrofen.Reporting {
 		Project,
 		Shared,
 		Predefined,
-		Default,
-
-		// Another name the custom report editor (223) uses.
-		CUSTOM = Project
+		Default
 	}
 
 	public enum DateTimeType {
@@ -18,8 +15,5 @@ namespace Syrofen.Reporting {
 		DateOnly,
 		TimeOnly,
 
-		// Other names the callers use.
-		Date = DateOnly,
-		Time = TimeOnly
 	}
 }

@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 {
                     Label = "Catchment",
                     UnitHydrographMethod = UnitHydrographMethodTypeEnum.Scs,
-                    TcInputType = TCInputTypeEnum.UsersSpecified,
+                    TcInputType = TCInputTypeEnum.UserDefined,
                     PerviousArea = 100.0,
                     InfiltrationMethod = new ScsCnInfiltrationMethod { CNp = 80 },
                 };
@@ -74,8 +74,8 @@ namespace Syrofen.Calculations.HHSolver.Tests
         internal static StormEvent Storm(DomainModel domain, double depth)
         {
             int id = domain.NewElement();
-            var curve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.RainfallInches, id, "24-hour storm",
-                Guid.Empty, StormEventGroupTypeEnum.RainfallDepth, StormEventDepthTypeEnum.CumulativeDepth, 10, 0, 0.5, 24);
+            var curve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches, id, "24-hour storm",
+                Guid.Empty, StormEventGroupTypeEnum.Rainfall, StormEventDepthTypeEnum.Cumulative, 10, 0, 0.5, 24);
             for (int i = 0; i <= 48; i++)
             {
                 double t = i / 2.0;

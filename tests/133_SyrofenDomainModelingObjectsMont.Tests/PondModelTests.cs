@@ -139,7 +139,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Tests
             ((IEditField)options.CalculationOptionsField("PondPackNumericalEngine_MiniumumTc")).SetValue(scenario.CalculationOptionsID("PondPackNumericalEngine"), 300.0);
 
             ICalculationOptionsRetriever retriever = ((StormDerivedEngineInTest)dataSet.NumericalEngine("StormDerivedEngine")).Retriever;
-            Assert.Equal(HmiProductBeta.PondPack, retriever.Product);
+            Assert.Equal(HmiProductBeta.Montana, retriever.Product);
             Assert.Equal(5.0, retriever.MinimumTc(UnitConversionManager.UnitIndex.Minutes, scenario.Id), 6);
         }
     }

@@ -50,7 +50,7 @@ namespace Syrofen.ScenarioComparison.Tests
             // The product's project holds the formatters that numbers are shown with (its default formatters).
             m_model.ProjectManager.CurrentProject.NumericPresentationManager.AddFormatter(StandardFormatters.Diameter());
 
-            IDomainElementManager conduits = Model.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager conduits = Model.DomainElementManager((int)DomainElementType.ConduitElementManager);
             m_conduit = conduits.Add();
             ((IEditField)conduits.DomainElementField("ConduitDiameter", "Physical")).SetValue(m_conduit, 0.45);
 

@@ -48,7 +48,7 @@ namespace Syrofen.UserDataExtensions.Tests
             physical.Label = "Physical";
             cache.AlternativeType.AddAlternativeTypeRow(physical);
             MetaDataCache.DomainElementTypeRow conduit = cache.DomainElementType.NewDomainElementTypeRow();
-            conduit.DomainElementTypeID = (int)DomainElementType.Conduit;
+            conduit.DomainElementTypeID = (int)DomainElementType.ConduitElementManager;
             conduit.Name = "Conduit";
             conduit.Label = "Conduit";
             conduit.DomainElementShapeType = "Polyline";
@@ -78,6 +78,10 @@ namespace Syrofen.UserDataExtensions.Tests
         {
             string fileName = Path.Combine(Path.GetTempPath(), "udx214-" + Guid.NewGuid().ToString("N") + ".sqlite");
             string xmlFile = Path.ChangeExtension(fileName, ".udx.xml");
+            // The editor's user options and window settings are this test's own, not those other
+            // runs on the machine wrote under the local application data folder.
+            string userData = Path.ChangeExtension(fileName, ".userdata");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             GenericDataSource source = NewModel(fileName);
             try
             {
@@ -148,7 +152,7 @@ namespace Syrofen.UserDataExtensions.Tests
                     });
                 };
                 timer.Start();
-                editor.StartApplication(new ApplicationContextBase(ApplicationMode.BatchConsole, false));
+                editor.StartApplication(new ApplicationContextBase(ApplicationMode.ShowDialog, false));
                 timer.Dispose();
 
                 Assert.Null(failure);
@@ -156,7 +160,7 @@ namespace Syrofen.UserDataExtensions.Tests
                 Assert.Equal(fields, afterDelete);
                 Assert.Equal(0, applicationModel.ExitCode);
                 List<string> names = new List<string>();
-                foreach (IFieldType fieldType in ((IModelingElementType)dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.Conduit)).FieldTypes())
+                foreach (IFieldType fieldType in ((IModelingElementType)dataSet.DomainDataSetType().DomainElementType((int)DomainElementType.ConduitElementManager)).FieldTypes())
                 {
                     names.Add(fieldType.Name);
                 }
@@ -167,6 +171,8 @@ namespace Syrofen.UserDataExtensions.Tests
                 source.Close();
                 File.Delete(fileName);
                 File.Delete(xmlFile);
+                if (Directory.Exists(userData))
+                    Directory.Delete(userData, true);
             }
         }
 
@@ -178,7 +184,7 @@ namespace Syrofen.UserDataExtensions.Tests
         [Fact]
         public void FieldWithoutNameOrUnitsIsRefused()
         {
-            UDXElement field = new UDXElement((int)DomainElementType.Conduit, null, new NumericPresentationManager());
+            UDXElement field = new UDXElement((int)DomainElementType.ConduitElementManager, null, new NumericPresentationManager());
             field.Validate();
             Assert.False(field.IsValid);
             Assert.Single(field.UserNotifications);

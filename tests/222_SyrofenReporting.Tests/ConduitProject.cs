@@ -42,7 +42,7 @@ namespace Syrofen.Reporting.Tests
             Model.ProjectManager.CreateProject(Path.Combine(Folder, "Conduits.stsw"));
             Project = (TestProject)Model.ProjectManager.CurrentProject;
             // The product's time formats, which FlexTable sections show their time in.
-            foreach (StandardNumericFormatters time in new[] { StandardNumericFormatters.ElapsedTime, StandardNumericFormatters.Time_Extended })
+            foreach (StandardNumericFormatters time in new[] { StandardNumericFormatters.Time, StandardNumericFormatters.Time_Extended })
                 Project.NumericPresentationManager.AddFormatter(new NumericFormatter((int)time,
                     NumericFormatterLibrary.GetNumericFormatterName(time), Unit.FromIndex(UnitConversionManager.UnitIndex.Hours), "f", 2));
 

@@ -98,7 +98,7 @@ namespace Syrofen.Calculations.HHSolver.Rainfall
 						ReportBuilderOutput rb = Engine.Current.GetOutput(OutputSectionType.ReportBuilder, Engine.Current.Network.ComputeNet.Network) as ReportBuilderOutput;
 						rb.StartSection(Engine.Current.PrintHead);
 
-						IRainfallOutput rOutput = Engine.Current.GetOutput(OutputSectionType.StormEvent, Engine.Current.PrintHead.Clone()) as IRainfallOutput;
+						IRainfallOutput rOutput = Engine.Current.GetOutput(OutputSectionType.StormEvents, Engine.Current.PrintHead.Clone()) as IRainfallOutput;
 						//The rainfall curve that is printed should not the modified in anyway in the event that an incomplete rainfall 
 						//curve is used.[CAUTION-If the storm event is specified as a global storm event, the original rainfall curve passed in 
 						//is replaced with the complete curve with the rainfall time steps overlaid on top (See HHSolverCode.SetGlobalFreq() with GblStmFlag 
@@ -163,7 +163,7 @@ namespace Syrofen.Calculations.HHSolver.Rainfall
 			h.nRainPts = cumRainfall.Count;
 
 			//Storm for CSV output.
-			rainOutput = Engine.Current.GetOutput(OutputSectionType.StormEvent, rainfallHeader) as IRainfallOutput;
+			rainOutput = Engine.Current.GetOutput(OutputSectionType.StormEvents, rainfallHeader) as IRainfallOutput;
 			rainOutput.StoreRainfall(isLocalRainfall, (isLocalRainfall) ? localStormEvent.Rainfall : GlobalRainfall.Rainfall);
 
 			// A copy is returned so that callers cannot change the cached array.

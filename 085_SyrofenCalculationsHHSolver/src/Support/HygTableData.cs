@@ -388,7 +388,7 @@ namespace Syrofen.Calculations.HHSolver.Support
             // So we only need to set this once when the table is added outside of cluster get\insert.
             if (NodeType == NodeType.Compute)
             {
-                HYGdata.FormHYGout.Suffix = SuffixType.Total;
+                HYGdata.FormHYGout.Suffix = SuffixType.TOT;
             }
 
             HYGdata.nHYGpts = t2Pts;

@@ -548,7 +548,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Application
             {
                 if (m_fieldLabel == null)
                 {
-                    m_fieldLabel = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.Undefined, 0);
+                    m_fieldLabel = (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.FieldManager.ModelingElementField("Label", Syrofen.Domain.ModelingElementType.All, 0);
                 }
                 return m_fieldLabel;
             }

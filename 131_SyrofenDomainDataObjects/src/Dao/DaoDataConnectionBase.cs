@@ -170,7 +170,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				// A step of zero turns rounding off and also avoids dividing by zero below.
 				bool dontRound = roundToNearest == 0;
 
-				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.ForwardOnly))
+				using (DaoRecordset recordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
 				{
 					// The first type ID's element count only sizes the dictionary initially.
 					IHmIDToDoubleDictionary lengths = (IHmIDToDoubleDictionary)TypeLibrary.NewTypedDictionaryFor(
@@ -258,7 +258,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error,
+				TraceLibrary.WriteLine( HmTraceLevel.Release,
 					"Exception while updating caches, before core db-compact: " + exc.Message );
 			}
 			CloseConnection( false );
@@ -287,7 +287,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 		public override void UpdateCaches(CompactOperationContext context)
 		{
 			if ( context.Contains( CompactOperationTask.CompileRelationalSchema ) ||
-				context.Contains( CompactOperationTask.MarkDeletedAndPurge ) )
+				context.Contains( CompactOperationTask.PurgeDeletedGISIDs ) )
 			{
 				// IDs of elements left behind by type-drops are dropped first.
 				CheckIDsLeftBehindByTypeDrop();
@@ -301,11 +301,11 @@ namespace Syrofen.Domain.DataObjects.Dao
 				CascadeDeleteOneToOneReferenceElements();
 
 				// Order is very important!!!! Delete deleted rows last!!!
-				UnReferenceDeletedElements( context.Contains( CompactOperationTask.MarkDeletedAndPurge ) ||
-					context.Contains( CompactOperationTask.PurgeDataWithInvalidGISIDs ) );
+				UnReferenceDeletedElements( context.Contains( CompactOperationTask.PurgeDeletedGISIDs ) ||
+					context.Contains( CompactOperationTask.PurgeDataRowsFromGISIDsMarkedAsDeleted ) );
 				// This has to be called after method UnReferenceDeletedElements, for it to work properly.
-                PurgeDeletedRows(context.Contains(CompactOperationTask.MarkDeletedAndPurge));
-				PurgeOrphanDataRows( context.Contains( CompactOperationTask.PurgeDataWithInvalidGISIDs ) );
+                PurgeDeletedRows(context.Contains(CompactOperationTask.PurgeDeletedGISIDs));
+				PurgeOrphanDataRows( context.Contains( CompactOperationTask.PurgeDataRowsFromGISIDsMarkedAsDeleted ) );
 
                 VerifyAutoNumberColumns();
 			}
@@ -315,12 +315,12 @@ namespace Syrofen.Domain.DataObjects.Dao
 				VerifySelectionSetsThoroughly();
 			}
 
-			if ( context.Contains( CompactOperationTask.CacheManagerCounts ) )
+			if ( context.Contains( CompactOperationTask.RefreshCachedManagerCounts ) )
 			{
 				UpdateCachedManagerCounts();
 			}
 
-			if ( context.Contains( CompactOperationTask.CacheSmartLabels ) )
+			if ( context.Contains( CompactOperationTask.RefreshCachedSmartLabels ) )
 			{
 				UpdateCachedSmartLabels();
 			}
@@ -880,7 +880,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				"WHERE SmartLabel IS NULL OR SmartLabel = \"\"" ) )
 			{
 				using ( DaoRecordset recordset = queryDef.OpenRecordset(
-							RecordsetType.Dynaset ) )
+							RecordsetType.OpenDynaset ) )
 				{
 					while ( !recordset.EOF )
 					{
@@ -920,7 +920,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using ( DaoQueryDef queryDef = Database.CreateQueryDef( sb.ToString() ) )
 			{
 				HmIDCollection deletedElementIDs = new HmIDCollection();
-				using ( DaoRecordset recordset = queryDef.OpenRecordset( RecordsetType.Snapshot ) )
+				using ( DaoRecordset recordset = queryDef.OpenRecordset( RecordsetType.OpenSnapshot ) )
 				{
 					recordset.BulkLoadData( deletedElementIDs );
 				}
@@ -1016,7 +1016,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			catch (Exception ex)
 			{
 				TraceLibrary.WriteLine(
-					HmTraceLevel.Error, this, "VerifyAutoNumberColumns", ex );
+					HmTraceLevel.Release, this, "VerifyAutoNumberColumns", ex );
 				// The catch also closes the connection and the finally closes it again, so
 				// CloseAdoConnection runs twice on this path.
 				AdoXLibrary.CloseAdoConnection( ptrToConnection );
@@ -1055,7 +1055,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						catch (Exception exception)
 						{
 							exceptionThrown = true;
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this,
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this,
 								"VerifyAutoNumberColumns", exception, recordset.Name );
 						}
 					}
@@ -1075,7 +1075,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 						"SELECT MAX({0}) FROM {1}", autoNumberFields[i], autoNumberTables[i])))
 					{
 						using ( DaoRecordset snapshot = queryDef.OpenRecordset(
-							RecordsetType.ForwardOnly ) )
+							RecordsetType.OpenForwardOnly ) )
 						{
 							// The new seed is one past the largest key in use, e.g. MAX = 41 gives
 							// a seed of 42, so the next insert cannot collide.
@@ -1107,7 +1107,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				}
 				catch (Exception ex)
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Error,
+					TraceLibrary.WriteLine( HmTraceLevel.Release,
 						this, "VerifyAutoNumberColumns", ex );
 					AdoXLibrary.CloseAdoConnection( ptrToConnection );
 					OpenConnection( isOpenedExclusively );
@@ -1247,7 +1247,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 									secondTable, firstTable ) ) )
 								{
 									using ( DaoRecordset recordset = queryDef.OpenRecordset(
-										RecordsetType.Snapshot ) )
+										RecordsetType.OpenSnapshot ) )
 									{
 										recordset.BulkLoadData( recordIDs ); // first column
 									}
@@ -1373,14 +1373,14 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} domain-element rows left behind by type-removal",
 									count ) );
@@ -1408,14 +1408,14 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} support-element rows left behind by type-removal",
 									count ) );
@@ -1443,14 +1443,14 @@ namespace Syrofen.Domain.DataObjects.Dao
 						{
 							int count;
 							using ( DaoRecordset recordset = queryDef.OpenRecordset(
-								RecordsetType.ForwardOnly ) )
+								RecordsetType.OpenForwardOnly ) )
 							{
 								count = recordset.GetInt32FieldValue( 0 );
 							}
 
 							if ( count > 0 )
 							{
-								TraceLibrary.WriteLine( HmTraceLevel.Error,
+								TraceLibrary.WriteLine( HmTraceLevel.Release,
 									string.Format( CultureInfo.InvariantCulture,
 									"Dropping {0} alternative rows left behind by type-removal",
 									count ) );
@@ -1525,7 +1525,7 @@ namespace Syrofen.Domain.DataObjects.Dao
                 "SELECT ElementID FROM HMIModelingElement WHERE IsDeleted = True AND ElementType = " + 3.ToString(
                 CultureInfo.InvariantCulture)))
             {
-                using (DaoRecordset daoRecordset = queryDef.OpenRecordset(RecordsetType.ForwardOnly))
+                using (DaoRecordset daoRecordset = queryDef.OpenRecordset(RecordsetType.OpenForwardOnly))
                 {
                     daoRecordset.BulkLoadData(deletedElementIDCollection);
                 }
@@ -1707,7 +1707,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			using ( DaoQueryDef queryDef = Database.CreateQueryDef(sb.ToString()) )
 			{
 				using ( DaoRecordset recordset = queryDef.OpenRecordset(
-					RecordsetType.Snapshot ) )
+					RecordsetType.OpenSnapshot ) )
 				{
 					try
 					{
@@ -2286,7 +2286,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 
 				if ( CanOpenConnectionExclusively() )
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Error,
+					TraceLibrary.WriteLine( HmTraceLevel.Release,
 						"SuccessfulCloseFlag is False. Compacting..." );
 					Compact( CompactOperationContext.BasicOperations );
 				}
@@ -2359,7 +2359,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 				for ( int i = 0; i < errors.Length; i++ )
 				{
 					DaoError error = errors[ i ];
-					TraceLibrary.WriteLine( HmTraceLevel.Error, string.Format(
+					TraceLibrary.WriteLine( HmTraceLevel.Release, string.Format(
 						CultureInfo.InvariantCulture,
 						"Error {0}: Number = {1}; Description = {2}; Source = {3}",
 						i, error.Number, error.Description, error.Source ) );
@@ -2367,7 +2367,7 @@ namespace Syrofen.Domain.DataObjects.Dao
 			}
 			catch (Exception exception)
 			{
-				TraceLibrary.WriteLine( HmTraceLevel.Error, string.Format(
+				TraceLibrary.WriteLine( HmTraceLevel.Release, string.Format(
 						CultureInfo.InvariantCulture,
 						"Error reporting corruption messages. Description: {0}; Stack: {1}",
 						exception.Message, exception.StackTrace) );

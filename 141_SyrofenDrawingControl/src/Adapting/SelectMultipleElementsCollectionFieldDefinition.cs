@@ -42,7 +42,7 @@ public SelectMultipleElementsCollectionTableEditorModel SelectMultipleElementsCo
 /// </summary>
 public void MakeDirty()
 {
-			EditStatus = EditStatus.Uncommitted;
+			EditStatus = EditStatus.Modified;
 }
 }
 }

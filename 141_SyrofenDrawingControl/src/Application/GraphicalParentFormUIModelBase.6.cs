@@ -384,7 +384,7 @@ namespace Syrofen.Drawing.Control.Application
                 
                 // A SQL Compact 3.1 connection uses the data model's full extension filter. Every
                 // other connection type lists only the current extension.
-                if (Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SqlCe)
+                if (Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLCompactLocalMDB)
                 {
                     filterSpecificExtensions = Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtensionsFilter();
                 }
@@ -587,7 +587,7 @@ namespace Syrofen.Drawing.Control.Application
                 catch (Exception ex)
                 {
                     // Any failure is traced and swallowed so the import itself still completes.
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "AutoRelabelElements", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "AutoRelabelElements", ex);
                 }
             }
         }
@@ -616,7 +616,7 @@ namespace Syrofen.Drawing.Control.Application
             // against.
             dataSource.ExpectedSchemaVersionFileName = Path.Combine(ApplicationModel.Description.SchemaFilesDirectory, "Syrofen.Domain.SchemaVersion.bin");
             dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
-            dataSource.SetConnectionProperty(ConnectionProperty.DataSourcePath, astringFilename);
+            dataSource.SetConnectionProperty(ConnectionProperty.FileName, astringFilename);
             // Connection caching is turned off for this probe and switched back on before the data
             // source is disposed.
             dataSource.SetConnectionProperty(ConnectionProperty.CacheConnection, false);

@@ -113,7 +113,7 @@ namespace Syrofen.Drawing.Control.Application
         ElementIdentifierFormat format = base.ParentFormModel.CurrentProject.Options.ElementIdentifierFormat;
 
         IField nodeLabelField = domainProject.DomainDataSet.FieldManager.ModelingElementField("Label",
-                                                                                 ModelingElementType.Node,
+                                                                                 ModelingElementType.DomainElement,
                                                                                  0);
 
         for (int i = 0; i < originalArrayIndex.Length; i++)
@@ -257,7 +257,7 @@ namespace Syrofen.Drawing.Control.Application
         // The label is read only when it is needed, and its value must not be null here.
         string labelString = labelField.GetValue(elementID).ToString();
         
-        if (format == ElementIdentifierFormat.Label)
+        if (format == ElementIdentifierFormat.LabelOnly)
         {
           return labelString;
         }
@@ -534,7 +534,7 @@ namespace Syrofen.Drawing.Control.Application
         if (m_sqliteNotified)
           return;
 
-        if (!(Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite))
+        if (!(Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite))
           return;
 
         if (TestUnitPermission.IsTestUnitRunning())
@@ -569,7 +569,7 @@ namespace Syrofen.Drawing.Control.Application
         catch (Exception ex)
         {
           // A failure to show the notice is only traced. It never stops the caller.
-          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "NotifyUserAboutSqlite", ex);
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "NotifyUserAboutSqlite", ex);
           return;
         }
       }

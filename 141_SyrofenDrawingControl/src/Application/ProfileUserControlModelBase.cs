@@ -420,12 +420,12 @@ namespace Syrofen.Drawing.Control.Application
 
         private bool IsNodeShape(DomainElementShapeType shapeType)
         {
-            return shapeType == DomainElementShapeType.PointUndirected || shapeType == DomainElementShapeType.Node;
+            return shapeType == DomainElementShapeType.PointUndirected || shapeType == DomainElementShapeType.Point;
         }
 
         private bool IsLinkShape(DomainElementShapeType shapeType)
         {
-            return shapeType == DomainElementShapeType.Link;
+            return shapeType == DomainElementShapeType.Polyline;
         }
 
 
@@ -457,7 +457,7 @@ namespace Syrofen.Drawing.Control.Application
             int elementTypeId = CurrentDomainDataSet.DomainElementTypeID(id);
             switch (CurrentDomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).DomainElementShapeType())
             {
-                case DomainElementShapeType.Node:
+                case DomainElementShapeType.Point:
                     return true;
                 case DomainElementShapeType.PointUndirected:
                     return true;

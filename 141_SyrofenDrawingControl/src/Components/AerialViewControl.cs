@@ -431,7 +431,7 @@ namespace Syrofen.Drawing.Control.Components
             // makes Int32.Parse throw.
             if (AerialViewUserControlModel.HelpID != "")
             {
-                HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, Int32.Parse(AerialViewUserControlModel.HelpID, System.Globalization.CultureInfo.InvariantCulture));
+                HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, Int32.Parse(AerialViewUserControlModel.HelpID, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 

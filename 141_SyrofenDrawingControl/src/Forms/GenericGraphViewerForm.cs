@@ -160,7 +160,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 			}
 			catch ( Exception ex )
 			{
-                        TraceLibrary.WriteLine( HmTraceLevel.Error, this, "toolBarGenericGraphViewer_ButtonClick", ex.ToString() );
+                        TraceLibrary.WriteLine( HmTraceLevel.Release, this, "toolBarGenericGraphViewer_ButtonClick", ex.ToString() );
 			}
 		}
 
@@ -192,7 +192,7 @@ this.toolBarButtonEdit.ImageIndex = 0;
 
 				switch ( graphFieldDefinition.AxisType )
 				{
-					case AxisType.XAxis:
+					case AxisType.BottomAxis:
 						// Values come from the first series model only, so at least one must
 						// exist. The X bounds are the first and last points rather than a scan for
 						// the minimum and maximum.

@@ -52,7 +52,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "SetDefaultLayout", "DefaultGraphicalDockLayout not found.");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "SetDefaultLayout", "DefaultGraphicalDockLayout not found.");
             }
         }
 

@@ -198,7 +198,7 @@ namespace Syrofen.Drawing.Control.Forms
                 // tool windows.
                 if (e.DockControl.DockSituation == DockSituation.Document)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Info, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
+					TraceLibrary.WriteLine(HmTraceLevel.Debug1, this,"sandDockManager_DockControlActivated", ((System.Windows.Forms.Control)e.DockControl).Text);
                     ((System.Windows.Forms.Control)e.DockControl).Refresh();
                 }
 				else if(PropertyGridControl != null)
@@ -261,7 +261,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_ActiveDocumentChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_ActiveDocumentChanged");
                 if (ActiveDocument != null)
                 {
                     try
@@ -321,7 +321,7 @@ namespace Syrofen.Drawing.Control.Forms
             if (e.DockControl.DockSituation != DockSituation.Document)
                 return;
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing");
             // While locked down or opening, the tab is never allowed to close, which keeps the
             // project and its drawing together until that work is done.
             if (IsLockedDown || IsOpening)
@@ -330,7 +330,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             else if (!ClosingProject && ParentFormModel.CurrentProject != null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DocumentContainer_DocumentClosing", sender.GetType().ToString());
                 if (!CloseCurrentFile())
                 {
                     // ProjectCloseCancelled records that the close was refused, and e.Cancel keeps
@@ -395,7 +395,7 @@ namespace Syrofen.Drawing.Control.Forms
             }
             catch (ArgumentException argEx)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Info, this, "ShowControlContextMenu", argEx);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "ShowControlContextMenu", argEx);
             }
         }
 
@@ -550,7 +550,7 @@ namespace Syrofen.Drawing.Control.Forms
                     }
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "ProjectEventChannel_ProjectChanged");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "ProjectEventChannel_ProjectChanged");
                 if (apea.Project != null)
                 {
                     UpdateBentleyServices(apea.Project);
@@ -839,7 +839,7 @@ namespace Syrofen.Drawing.Control.Forms
                 return;
             if (CurrentGraphicalProject == null)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "DrawingControl_CursorPositionChanged", "CurrentProject is null.");
                 return;
             }
 

@@ -93,7 +93,7 @@ namespace Syrofen.Framework.Application
 					if(iColumn < UserNotificationEditorModel.ColumnDefinitions.Count -1)
 					{
 						stringTemp = columndefinition.GetValueAt(aintPosition).ToString();
-						if(columndefinition.FieldDataType.Equals(Syrofen.Support.Support.FieldDataType.TEXT))
+						if(columndefinition.FieldDataType.Equals(Syrofen.Support.Support.FieldDataType.Text))
 						{
 							stringTemp = "\""+stringTemp+"\"";
 						}
@@ -221,7 +221,7 @@ namespace Syrofen.Framework.Application
 					// elements are skipped, so the selection holds each flow element only once.
 					if ( localElementId > 0 
 						&& !elementIdsOfSameType.Contains( localElementId ) 
-						&& dataset.ModelingElementType( localElementId ) == ModelingElementType.FlowElement )
+						&& dataset.ModelingElementType( localElementId ) == ModelingElementType.DomainElement )
 					{
 						elementIdsOfSameType.Add( localElementId );
 					}
@@ -246,7 +246,7 @@ namespace Syrofen.Framework.Application
 				{
 					var modelingElementType = domainProject.DomainDataSet.ModelingElementType( localElementId );
 
-					if( modelingElementType == ModelingElementType.FlowElement )
+					if( modelingElementType == ModelingElementType.DomainElement )
 						return true;
 				}
 			}

@@ -614,7 +614,7 @@ namespace Syrofen.Framework.EditorModel
 			{
 				return new IField[0];
 			}
-			var  timeseriesManager = ((IModelingElementManager)domainElementManager).DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeries);
+			var  timeseriesManager = ((IModelingElementManager)domainElementManager).DomainDataSet.SupportElementManager((int)SupportElementTypeEnum.TimeSeriesElementManager);
 
 			IField timeSeriesDomainElementTypeIDField = timeseriesManager.SupportElementField("TimeSeries_DomainElementType");
 			FilterContextCollection filterContextCollection = new FilterContextCollection();
@@ -654,7 +654,7 @@ namespace Syrofen.Framework.EditorModel
 						}
 						catch (Exception ex)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetAssociatedTimeSeriesDataFields", ex);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetAssociatedTimeSeriesDataFields", ex);
 							IField labelField = ((Syrofen.Domain.IModelingElementManager)timeseriesManager).ModelingElementField("Label");
 							ShowWarning(TextManager.Current["TimeSeriesInvalid", (string)labelField.GetValue(thisElementID)]);
 						}
@@ -996,7 +996,7 @@ namespace Syrofen.Framework.EditorModel
 		private bool IsTimeSeriesSupported(IDomainElementManager domainElementManager)
 		{
 			var domainDataSetType = ((IModelingElementManager) domainElementManager).DomainDataSet.DomainDataSetType();
-			return domainDataSetType.SupportElementTypeExists((int)SupportElementTypeEnum.TimeSeries);
+			return domainDataSetType.SupportElementTypeExists((int)SupportElementTypeEnum.TimeSeriesElementManager);
 		}
 
 		/// <summary>

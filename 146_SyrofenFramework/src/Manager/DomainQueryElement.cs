@@ -37,7 +37,7 @@ namespace Syrofen.Framework.Manager
         private int m_intAlternativeTypeId = -1;
         private QueryElementManagerType m_typeQueryElementManager;
         private QueryElementManagerType m_typeDefaultQueryElementManagerType;
-        private ModelingElementType m_modelingElementType = ModelingElementType.Both;
+        private ModelingElementType m_modelingElementType = ModelingElementType.DomainElement;
 
         public DomainQueryElement()
             : base()
@@ -70,7 +70,7 @@ namespace Syrofen.Framework.Manager
             {
                 if (DomainElementTypeId == 0 || !domainDS.DomainDataSetType().DomainElementTypeExists(DomainElementTypeId))
                 {
-                    if (ModelingElementType == ModelingElementType.Both)
+                    if (ModelingElementType == ModelingElementType.DomainElement)
                     {
                         return null;
                     }
@@ -81,7 +81,7 @@ namespace Syrofen.Framework.Manager
 
             if (MultipleDomainElementTypeIds == null || MultipleDomainElementTypeIds.Count == 0)
             {
-                if (ModelingElementType == ModelingElementType.Both)
+                if (ModelingElementType == ModelingElementType.DomainElement)
                 {
                     selectableManagers = new List<Domain.ISelectableManager>(
                         new Domain.ISelectableManager[]{domainDS.DomainElementManager(this.DomainElementTypeId)});
@@ -298,7 +298,7 @@ namespace Syrofen.Framework.Manager
             }
 
             // Read without a version check; files that lack the attribute get Both.
-            this.ModelingElementType = (ModelingElementType) readStream.ReadIntAttribute("ModelingElementType", (int) ModelingElementType.Both);
+            this.ModelingElementType = (ModelingElementType) readStream.ReadIntAttribute("ModelingElementType", (int) ModelingElementType.DomainElement);
         }
 
         private string FixUpSQLStatementIfRequired(string sqlStatement)
@@ -491,7 +491,7 @@ namespace Syrofen.Framework.Manager
             for (int i = 0; i < fields.Count; i++)
             {
                 IField field = fields[i];
-                if (field.FieldDataType == FieldDataType.Unitized)
+                if (field.FieldDataType == FieldDataType.Real)
                 {
                     IDomainField domainField = (IDomainField)field;
                     // A missing formatter is only traced; the field keeps its default working
@@ -507,7 +507,7 @@ namespace Syrofen.Framework.Manager
                     }
                     catch
                     {
-                        TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateFilterContext", @"NumericFormatter not defined.");
+                        TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CreateFilterContext", @"NumericFormatter not defined.");
                     }
                 }
                 // If names repeat, the later field wins; this matters when result fields are added
@@ -526,7 +526,7 @@ namespace Syrofen.Framework.Manager
                     for (int i = 0; i < fields.Count; i++)
                     {
                         IField field = fields[i];
-                        if (field.FieldDataType == FieldDataType.Unitized)
+                        if (field.FieldDataType == FieldDataType.Real)
                         {
                             IDomainField domainField = (IDomainField)field;
                             try
@@ -540,7 +540,7 @@ namespace Syrofen.Framework.Manager
                             }
                             catch
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Information, this, "CreateFilterContext", @"NumericFormatter not defined.");
+                                TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "CreateFilterContext", @"NumericFormatter not defined.");
                             }
                         }
                         fcColl.AdditionalFilterStringToFieldsMap[field.Name] = field;

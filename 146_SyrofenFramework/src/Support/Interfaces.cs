@@ -930,11 +930,9 @@ namespace Syrofen.Framework.Support
         // Read when a file names no platform.
         Unknown = -1,
         // Other names the mapping part (173) uses.
-        StandAloneMap = StandAlone, Standalone = StandAlone, ESRI = ArcGIS, MicroStation = Microstation, MicroStation3D = Microstation, MicroStation3DMap = Microstation, Web = 5, AutoCADObserver = 6,
+        Web = 5, AutoCADObserver = 6,
         // Other names the mapping part (173) uses.
-        MicrostationNonInteractive = 7, ArcMap = ArcGIS,
-        // Other names the drawing domain (142) uses: the stand-alone program's own drawing.
-        BasicDrawingCore = StandAlone, Mapping = StandAlone, BentleyMicroStation = Microstation,
+        MicrostationNonInteractive = 7,
         // The platform of the profile-drawing window's canvas (115).
         TabletPC = 8,
         Desktop = 15,
@@ -959,7 +957,7 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Standard = 0,
         Table = 1,
-        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5, ReportFormat = TabularSubreport
+        Graph = 2, DataGridTable = 3, Tabular = 4, TabularSubreport = 5
     }
 
     public delegate void RowCommandDelegate(int ai);
@@ -991,9 +989,7 @@ namespace Syrofen.Framework.Support
         ActiveFireFlowNodeChanged = 14,
         ActiveFlushingEventChanged = 15,
         TimeIncrementChanged = 16,
-        CalculationOptionsChanged = 17, Current = SetCurrent, Results = Computed, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeIncrementChanged = TimeIncrementChanged, ActiveTimeStepsChanged = TimeStepChanged, StartScenario = Compute, FinishScenario = Computed, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
-        // Other names the mapping part (173) uses.
-        ActiveScenarioChanged = SetCurrent, ActiveScenarioChange = SetCurrent, ActiveScenarioAlternativeChanged = AlternativeUpdated, ActiveScenarioLabelChanged = Renamed, ActiveScenarioPreviousChanged = CurrentReset, ElementValueChange = AlternativeUpdated, ScenarioComputed = Computed, Removed = Deleted, Changed = AlternativesChanged, Clear = HierarchyReset, TimeSteps = TimeIncrementChanged, ActiveTimeStepChanged = TimeStepChanged,
+        CalculationOptionsChanged = 17, NewCalcProcessOut = 18, RemoveCalcProcessOut = 19, Obsolete = 20, ClearResults = 21, StatusMessage = 22, FXUpdateControlValues = 23, ActiveTimeStepsComparisonChanged = 24, NumericalResultsInFile = 25,
         ActiveComparisonChanged = 26,
         ActiveScenarioDataChanged = 27,
         ActivelyCalculateScenario = 28,
@@ -1181,11 +1177,9 @@ namespace Syrofen.Framework.Support
         InputTimePeriod = 209, GeneralNumbers = 210, BasicInt = 211, Time = 212,
         // Other names the mapping part (173) uses.
         DateTimeStamp = 213,
-        // The elapsed time of a result time step (155's FlexTable reports).
-        ElapsedTime = Time,
         // Formatters the mapping part's Support folder (173) names: contour colour range values and limits, contour line weight, and
         // the post-calculation processor's pipe upstream depth.
-        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303, TimeShortFormat = Time_Short,
+        HAMap_2Decimals = 300, Mapping1_000 = 301, Basic0_0 = 302, PostCalculationProcessorPipeUpstreamDepth = 303,
         // Formatters the drawing domain (142) names: the map control points' unitless image
         // coordinates and their latitudes and longitudes.
         Unitless7Sig = 304, GeographicDecimalDegrees = 305,
@@ -1225,8 +1219,6 @@ namespace Syrofen.Framework.Support
         /// </summary>
         Synchronized = 0,
         Independent = 1,
-        // Other names the mapping part (173) uses.
-        Single = Synchronized, Multi = Independent, NoFileViews = Synchronized, AlwaysUseDefault = Synchronized
     }
 }
 

@@ -292,12 +292,12 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
             }
             catch (Exception e)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SortAndFilterEelementIdsImpl", e);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SortAndFilterEelementIdsImpl", e);
                 // On failure, usually a bad where clause, the list is emptied and listeners are
                 // told before the exception is rethrown, so the grid does not keep stale rows.
                 ElementIds = new HmIDCollection();
 
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Cleared, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
                 throw new InvalidWhereClauseException(e.Message, e);
             }
 
@@ -418,7 +418,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
                if (labelField == null)
                {
                    // Cached on first use; a later change of data set does not refresh this field.
-                   labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, 0);
+                   labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                }
                return labelField;
            }

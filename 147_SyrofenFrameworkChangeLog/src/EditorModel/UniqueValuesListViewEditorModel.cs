@@ -97,7 +97,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
       // modified row.
       ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
       OnItemsChanged(
-          new ListViewItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { aposition }),
+          new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { aposition }),
               ListViewItemAttributeChangeType.CheckChanged));
 
       return true;
@@ -164,7 +164,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
         }
         ChangeLogUniqueValuesElement.ResetDependentRequiresRefresh(true);
         OnItemsChanged(
-            new ListViewItemsChangedEventArgs(ItemChangeType.Modified, ids,
+            new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, ids,
                 ListViewItemAttributeChangeType.CheckChanged));       
     }
 

@@ -395,7 +395,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Forms
       // List View Filter Choice
       private void listViewControlFilters_ItemsChanged(object aobject, ItemsChangedEventArgs e)
       {
-         if (e.ItemChangeType == ItemChangeType.Changed)
+         if (e.ItemChangeType == ItemChangeType.ItemsModified)
          {
             if (e.ItemIndices.Count == 1)
             {

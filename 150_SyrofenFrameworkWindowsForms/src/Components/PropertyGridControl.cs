@@ -385,7 +385,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			PropertyGrid.Refresh();
             // The empty list means the change is reported as a modification without naming
             // specific items.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 		}
 
 		public void LoadCustomizations(IList customizations, int activeWorkspaceIndex, bool editable)
@@ -629,7 +629,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                             }
                             catch (NullReferenceException)
                             {
-                                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "set_ElementEditorModel", "Failed to set SelectedObject due to null reference");
+                                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "set_ElementEditorModel", "Failed to set SelectedObject due to null reference");
                             }
                         }
                         else
@@ -642,7 +642,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         }
                         catch (ArgumentException)
                         {
-                            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "set_ElementEditorModel", "Failed to set PropertySort");
+                            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "set_ElementEditorModel", "Failed to set PropertySort");
                         }
                         // When the new model is null, this brings the ambiguous-selection label to
                         // the front.
@@ -850,7 +850,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
                 // Both branches clear the model, so any creation empties the grid regardless of
                 // the item count.
-                case ItemChangeType.Created:
+                case ItemChangeType.ItemsAdded:
                     {
                         if (ElementEditorModel != null && (ElementEditorModel).Count == 0)
                         {
@@ -865,7 +865,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
                         break;
                     }
 
-                case ItemChangeType.Deleted:
+                case ItemChangeType.ItemsRemoved:
                     {
                         // The same model is reassigned through null so that the reference check
                         // sees a change; IsEquals(null, model) is false, so the descriptor is
@@ -968,7 +968,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (ArgumentException)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "toolBarCustomizer_ButtonClick", "Failed to set PropertySort");
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "toolBarCustomizer_ButtonClick", "Failed to set PropertySort");
 						}
 						RefreshControls();
 					}
@@ -1025,7 +1025,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (Exception exception)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "comboBoxCustomizations_SelectedIndexChanged", exception);
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "comboBoxCustomizations_SelectedIndexChanged", exception);
 							MessageBoxLibrary.ShowWarning(this, exception.Message, model.ApplicationDescription.Label);
 						}
 
@@ -1049,7 +1049,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch (ArgumentException)
 						{
-							TraceLibrary.WriteLine(HmTraceLevel.Error, this, "comboBoxCustomizations_SelectedIndexChanged", "Failed to set PropertySort");
+							TraceLibrary.WriteLine(HmTraceLevel.Release, this, "comboBoxCustomizations_SelectedIndexChanged", "Failed to set PropertySort");
 						}
 						RefreshControls();
 

@@ -129,7 +129,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
         // locale.
         for( int i = 0; i < times.Length; i++ )
         {
-          NumericFormatter timeFormatter = project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ElapsedTime )];
+          NumericFormatter timeFormatter = project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time )];
           string currentTimeStr = timeFormatter.StringFromDoubleUnit( times[i], Unit.Seconds );
           // The display unit is appended only when the elapsed-time formatter reports that it has
           // a unit to show. This relies on that formatter being a DateTimeFormatter.
@@ -199,7 +199,7 @@ namespace Syrofen.Framework.Windows.Forms.XtraReports.Application
         bool hasResults = engine.ResultDataConnection.HasResults( scenarioID );
         if( hasResults )
         {
-          NumericFormatter timeFormatter = project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.ElapsedTime )];
+          NumericFormatter timeFormatter = project.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.Time )];
           // The active time step is used as an index into the result time steps, so it must lie
           // within that array.
           string currentTimeStr = timeFormatter.StringFromDoubleUnit( engine.ResultDataConnection.TimeStepsInSeconds( scenarioID )[scenario.ActiveTimeStep], Unit.Seconds );

@@ -317,22 +317,22 @@ namespace Syrofen.Mapping.Adapting
       {
          IDomainProject project = ((IProjectApplicationModel)m_applicationModel).ProjectManager.CurrentProject as IDomainProject;
          ArrayList choices = new ArrayList();
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allElements_"], 0, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allNodes_"], -1, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["_allLinks_"], -2, DictionaryEntryExStringType.Literal));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allElements_"], 0, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allNodes_"], -1, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["_allLinks_"], -2, DictionaryEntryExStringType.Key));
 
          // The all-polygons entry appears only when the data set has at least one polygon element
          // type.
          if (IncludesDomainElementTypesOfShapeType(DomainElementShapeType.Polygon, project.DomainDataSet))
          {
-            choices.Add(new DictionaryEntryEx(TextManager.Current["_allPolygons_"], -3, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["_allPolygons_"], -3, DictionaryEntryExStringType.Key));
          }
 
          DomainElementTypeCollection domainTypes = project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
          ArrayList typeList = new ArrayList();
          foreach (IDomainElementType domainElementType in domainTypes)
          {
-            typeList.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+            typeList.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
          }
          typeList.Sort(new StringKeyDictionaryEntryExComparer());
          choices.AddRange(typeList);
@@ -506,8 +506,8 @@ namespace Syrofen.Mapping.Adapting
          newfielddef.ChoicesDelegate = delegate(IFieldDefinition fd, int id)
          {
             IList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_All"], 0, DictionaryEntryExStringType.Literal));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_Selection"], -1, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_All"], 0, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["NodeProximity_Selection"], -1, DictionaryEntryExStringType.Key));
 
             DomainElementTypeCollection domainTypes = Project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             foreach (IDomainElementType domainElementType in domainTypes)
@@ -519,7 +519,7 @@ namespace Syrofen.Mapping.Adapting
                if (shape != DomainElementShapeType.Polyline && shape != DomainElementShapeType.Polygon &&
                    domainElementType.Id != (int)DomainElementType.WaterLink && domainElementType.Id != (int)DomainElementType.Composed1DDomainElement)
                {
-                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
                }
             }
 
@@ -538,8 +538,8 @@ namespace Syrofen.Mapping.Adapting
          newfielddef.ChoicesDelegate = delegate(IFieldDefinition fd, int id)
          {
             IList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_All"], 0, DictionaryEntryExStringType.Literal));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_Selection"], 1, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_All"], 0, DictionaryEntryExStringType.Key));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["CrossingPipes_Selection"], 1, DictionaryEntryExStringType.Key));
 
             DomainElementTypeCollection domainTypes = Project.DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             foreach (IDomainElementType domainElementType in domainTypes)
@@ -548,7 +548,7 @@ namespace Syrofen.Mapping.Adapting
                // the two fixed entries.
                if (domainElementType.DomainElementShapeType() == DomainElementShapeType.Polyline)
                {
-                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Literal));
+                  choices.Add(new DictionaryEntryEx(domainElementType.Label, domainElementType.Id, DictionaryEntryExStringType.Key));
                }
             }
             return choices;
@@ -638,7 +638,7 @@ namespace Syrofen.Mapping.Adapting
       {
          IList choices = new ArrayList();
          choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"],
-               System.DBNull.Value, DictionaryEntryExStringType.Literal));
+               System.DBNull.Value, DictionaryEntryExStringType.Key));
          return choices;
       }
 
@@ -707,14 +707,14 @@ namespace Syrofen.Mapping.Adapting
          IList choices = new ArrayList();
 
          //Active Junctions
-         IDomainElementManager junctionMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Junction);
+         IDomainElementManager junctionMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoJunctionElementManager);
          HmIDCollection junctionIds = junctionMgr.ElementIDs();
          IField junctionBoundaryConditionField = junctionMgr.DomainElementField("BoundaryConditionType", "BoundaryCondition");
          IField junctionIsActiveField = junctionMgr.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
          IField junctionLabelField = junctionMgr.ModelingElementField("Label");
 
          //Active Reservoirs
-         IDomainElementManager reservoirMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Reservoir);
+         IDomainElementManager reservoirMgr = Project.DomainDataSet.DomainElementManager((int)DomainElementType.IdahoReservoirElementManager);
          HmIDCollection reservoirIds = reservoirMgr.ElementIDs();
          IField reservoirBoundaryConditionField = reservoirMgr.DomainElementField("BoundaryConditionType", "BoundaryCondition");
          IField reservoirIsActiveField = reservoirMgr.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -743,7 +743,7 @@ namespace Syrofen.Mapping.Adapting
             {
                string label = (string)junctionLabelField.GetValue(junctionId);
                label = GetDisplayLabel(label, junctionId, elemIdFormat);
-               choices.Add(new DictionaryEntryEx(label, junctionId, DictionaryEntryExStringType.Literal));
+               choices.Add(new DictionaryEntryEx(label, junctionId, DictionaryEntryExStringType.Key));
 
                if(junctionId == currentFieldValue)
                {
@@ -761,7 +761,7 @@ namespace Syrofen.Mapping.Adapting
             {
                string label = (string)reservoirLabelField.GetValue(reservoirId);
                label = GetDisplayLabel(label, reservoirId, elemIdFormat);
-               choices.Add(new DictionaryEntryEx(label, reservoirId, DictionaryEntryExStringType.Literal));
+               choices.Add(new DictionaryEntryEx(label, reservoirId, DictionaryEntryExStringType.Key));
 
                if (reservoirId == currentFieldValue)
                {
@@ -774,11 +774,11 @@ namespace Syrofen.Mapping.Adapting
          if(bFoundCurrentValueInList == false && Project.DomainDataSet.Exists(currentFieldValue))
          {
             int domainElementTypeID = Project.DomainDataSet.DomainElementTypeID(currentFieldValue);
-            IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Tabular, domainElementTypeID);
+            IField labelField = Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, domainElementTypeID);
 
             string label = (string)labelField.GetValue(currentFieldValue);
             label = GetDisplayLabel(label, currentFieldValue, elemIdFormat);
-            choices.Add(new DictionaryEntryEx(label, currentFieldValue, DictionaryEntryExStringType.Literal));
+            choices.Add(new DictionaryEntryEx(label, currentFieldValue, DictionaryEntryExStringType.Key));
          }
 
          return choices;
@@ -792,13 +792,13 @@ namespace Syrofen.Mapping.Adapting
       {
          switch (format)
          {
-            case ElementIdentifierFormat.ID_Label:
+            case ElementIdentifierFormat.IdLabel:
                label = id.ToString() + ":" + label;
                break;
-            case ElementIdentifierFormat.ID_Only:
+            case ElementIdentifierFormat.IdOnly:
                label = id.ToString();
                break;
-            case ElementIdentifierFormat.Label_Only:
+            case ElementIdentifierFormat.LabelOnly:
             default:
                //do nothing
                break;
@@ -812,9 +812,9 @@ namespace Syrofen.Mapping.Adapting
          IList choices = new ArrayList();
 
          choices.Add(new DictionaryEntryEx(TextManager.Current["UpToDown"], (int)ProfileDirectionType.UpStream2Downstream,
-            DictionaryEntryExStringType.Literal));
+            DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(TextManager.Current["DownToUp"], (int)ProfileDirectionType.Downstream2Upstream,
-            DictionaryEntryExStringType.Literal));
+            DictionaryEntryExStringType.Key));
 
          return choices;
       }
@@ -828,48 +828,48 @@ namespace Syrofen.Mapping.Adapting
          IDomainDataSetType domaindataset = Project.DomainDataSet.DomainDataSetType();
          IList choices = new ArrayList();
 
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.NodalElement).Label,
-            (int)ModelingElementType.Nodal, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ReservoirNode).Label,
-            (int)ModelingElementType.Tabular, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Tank).Label,
-            (int)ModelingElementType.Tank, DictionaryEntryExStringType.Literal));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BaseNodeElementManager).Label,
+            (int)ModelingElementType.Nodal, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoReservoirElementManager).Label,
+            (int)ModelingElementType.DomainElement, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoTankElementManager).Label,
+            (int)ModelingElementType.Tank, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ThrustBlock).Label,
-            (int)ModelingElementType.Pathway, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Conduit).Label,
-            (int)ModelingElementType.Conduit, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pipe).Label,
-            (int)ModelingElementType.Pipe, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Pump).Label,
-            (int)ModelingElementType.Pump, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpStation).Label,
-            (int)ModelingElementType.PumpStation, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.Valve).Label,
-            (int)ModelingElementType.ControlValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.Pathway, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.ConduitElementManager).Label,
+            (int)DomainElementType.ConduitElementManager, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.IdahoPipeElementManager).Label,
+            (int)ModelingElementType.DomainElement, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpElementManager).Label,
+            (int)DomainElementType.PumpElementManager, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PumpStationElementManager).Label,
+            (int)ModelingElementType.PumpStation, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BaseValveElementManager).Label,
+            (int)ModelingElementType.ControlValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.BackflowPreventer).Label,
-            (int)ModelingElementType.BackflowPreventer, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.FCV).Label,
-            (int)ModelingElementType.FlowControlValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.GPV).Label,
-            (int)ModelingElementType.GeneralPurposeValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PBV).Label,
-            (int)ModelingElementType.PressureBreakerValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PRV).Label,
-            (int)ModelingElementType.PressureReducingValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PSV).Label,
-            (int)ModelingElementType.PressureSustainingValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.BackflowPreventer, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.FCVElementManager).Label,
+            (int)ModelingElementType.FlowControlValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.GPVElementManager).Label,
+            (int)ModelingElementType.GeneralPurposeValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PBVElementManager).Label,
+            (int)ModelingElementType.PressureBreakerValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PRVElementManager).Label,
+            (int)ModelingElementType.PressureReducingValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PSVElementManager).Label,
+            (int)ModelingElementType.PressureSustainingValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PCV).Label,
-            (int)ModelingElementType.PumpControlValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TCV).Label,
-            (int)ModelingElementType.ThrottleControlValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.PowerGeneratingPump).Label,
-            (int)ModelingElementType.PowerGeneratingPump, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.PumpControlValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TCVElementManager).Label,
+            (int)ModelingElementType.ThrottleControlValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.TurbineElementManager).Label,
+            (int)ModelingElementType.PowerGeneratingPump, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.CheckValve).Label,
-            (int)ModelingElementType.CheckValve, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.CheckValve, DictionaryEntryExStringType.Key));
          choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.DiaphragmValve).Label,
-            (int)ModelingElementType.DiaphragmValve, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.VariableSpeedPump).Label,
-            (int)ModelingElementType.VariableSpeedPump, DictionaryEntryExStringType.Literal));
+            (int)ModelingElementType.DiaphragmValve, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(domaindataset.DomainElementType((int)DomainElementType.VariableSpeedPumpBatteryElementManager).Label,
+            (int)ModelingElementType.VariableSpeedPump, DictionaryEntryExStringType.Key));
 
          return choices;
       }
@@ -881,9 +881,9 @@ namespace Syrofen.Mapping.Adapting
       private IList GetSelfCleansingPipesCriterionChoices(IFieldDefinition afd, int aintId)
       {
          var choices = new ArrayList(3);
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearStress"], 0, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeVelocity"],    1, DictionaryEntryExStringType.Literal));
-         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearAndVelocity"],2, DictionaryEntryExStringType.Literal));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearStress"], 0, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeVelocity"],    1, DictionaryEntryExStringType.Key));
+         choices.Add(new DictionaryEntryEx(TextManager.Current["hma.pipeShearAndVelocity"],2, DictionaryEntryExStringType.Key));
          return choices;
       }
 
@@ -915,7 +915,7 @@ namespace Syrofen.Mapping.Adapting
                // exists, the field shows "(none)" instead of raising an error from the grid.
                try
                {
-                  IField field = drw.FieldManager.ModelingElementField("Label", ModelingElementType.Tabular, 0);
+                  IField field = drw.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
                   label = (string)field.GetValue(id);
                   typeid = drw.DomainElementTypeID(id);
                }
@@ -1037,7 +1037,7 @@ namespace Syrofen.Mapping.Adapting
          OnSingleSelectionStarted();
 
          ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this,
-            Framework.Application.ApplicationChangeType.SingleSelectionStarted);
+            Framework.Application.ApplicationChangeType.StartDrawingSelection);
 
          SelectFromDrawingForm = new SelectFromDrawingAssistanceForm(
             SinglePick, FeatureManager, TextManager.Current["SelectElement"], TextManager.Current[fieldName]);
@@ -1048,7 +1048,7 @@ namespace Syrofen.Mapping.Adapting
 
          // Stand-alone map hosts use their own element pick. Every other platform uses the shared
          // single-pick.
-         if (FeatureManager.PlatformType != PlatformType.StandAloneMap)
+         if (FeatureManager.PlatformType != PlatformType.StandAlone)
          {
             FeatureManager.DoSinglePick(SinglePick, false, TextManager.Current["hma.SelectEntity"]);
          }
@@ -1072,7 +1072,7 @@ namespace Syrofen.Mapping.Adapting
          {
             switch ((DomainElementType)domainElementType.Id)
             {
-               case DomainElementType.Outfall:
+               case DomainElementType.OutfallElementManager:
                   if (queryType != DrawingQueryType.Isolate)
                   {
                      // continue skips to the next type, so this one is never added. break falls
@@ -1092,7 +1092,7 @@ namespace Syrofen.Mapping.Adapting
                case DomainElementType.WaterLink:
                case DomainElementType.Composed1DDomainElement:
                case DomainElementType.Meter:
-               case DomainElementType.Orifice:
+               case DomainElementType.BaseOrifice:
                   continue;
             }
             availableElementTypeIds.Add(domainElementType.Id);
@@ -1113,12 +1113,12 @@ namespace Syrofen.Mapping.Adapting
                DomainElementType type = (DomainElementType)domainElementType.Id;
                switch (type)
                {
-                  case DomainElementType.LateralPipeline:
+                  case DomainElementType.LateralLinkElementManager:
                   case DomainElementType.Conveyance:
                   case DomainElementType.Subsecond:
                   case DomainElementType.Pipeline:
                   case DomainElementType.CustomLinkElement:
-                  case DomainElementType.Outfall:
+                  case DomainElementType.OutfallElementManager:
                   case DomainElementType.WaterLink:
                      continue;
                }
@@ -1151,7 +1151,7 @@ namespace Syrofen.Mapping.Adapting
          SinglePick.SelectionEnded -= singlePick_SelectionEnded;
          SinglePick = null;
 
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, Framework.Application.ApplicationChangeType.SingleSelectionEnded);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, Framework.Application.ApplicationChangeType.EndDrawingSelection);
 
          if (m_currentFieldName != null)
          {

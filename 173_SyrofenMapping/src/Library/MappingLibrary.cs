@@ -87,9 +87,9 @@ namespace Syrofen.Mapping.Library
 				// Capacity 3 matches the three entries below: project, shared and predefined
 				// queries.
 				IHmIDToObjectDictionary queryElementManagers = new HmIDToObjectHashtable( 3 );
-				queryElementManagers[ QueryElementManagerType.ProjectQuery ] = domainProject.ProjectQueryManager;
-				queryElementManagers[ QueryElementManagerType.SharedQuery ] = domainApplicationModel.SharedQueryManager;
-				queryElementManagers[ QueryElementManagerType.PredefinedQuery ] = domainApplicationModel.PredefinedQueryManager;
+				queryElementManagers[ QueryElementManagerType.Project ] = domainProject.ProjectQueryManager;
+				queryElementManagers[ QueryElementManagerType.Shared ] = domainApplicationModel.SharedQueryManager;
+				queryElementManagers[ QueryElementManagerType.Predefined ] = domainApplicationModel.PredefinedQueryManager;
 
 				querySetElement.QueryElementManagers = queryElementManagers;
 			}
@@ -130,7 +130,7 @@ namespace Syrofen.Mapping.Library
 		/// <returns></returns>
 		public static SymbolStyle GetDrawingStyleFromUserOptions( IProjectApplicationModel projectApplicationModel )
 		{
-			SymbolStyle symbolStyle = SymbolStyle.Vector;
+			SymbolStyle symbolStyle = SymbolStyle.GIS;
 
 			// Make sure the projectApplicationModel is mapping and has a feature manager.
 			IMappingApplicationModel mappingApplicationModel = projectApplicationModel as IMappingApplicationModel;
@@ -147,11 +147,11 @@ namespace Syrofen.Mapping.Library
 			if( featureManager.HasSupportForVariousDrawingStyles )
 			{
 				DrawingStyleEnum drawingStyleEnum = ( DrawingStyleEnum ) projectApplicationModel.UserOptions.DrawingStyle;
-				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.Vector ) ? SymbolStyle.Vector : SymbolStyle.Raster;
+				symbolStyle = ( drawingStyleEnum == DrawingStyleEnum.GIS ) ? SymbolStyle.GIS : SymbolStyle.CAD;
 			}
 			else
 			{
-				symbolStyle = SymbolStyle.Vector;
+				symbolStyle = SymbolStyle.GIS;
 			}
 
 			return symbolStyle;

@@ -242,7 +242,7 @@ namespace Syrofen.SCADA.Domain.Application.Import
             IAlternative scadaAlternative = DomainDataSet.AlternativeManager((int)AlternativeType.ScadaAlternative).Element(scenarioHistoricalAlternativeID) as IAlternative;
             IField targetAttributeField = scadaAlternative.AlternativeField("TargetAttribute", (int)DomainElementType.ScadaElementManager);
             IField historicalSignalField = scadaAlternative.AlternativeField("Scada_SignalHistorical", (int)DomainElementType.ScadaElementManager);
-            IField scadaElementLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Element, (int)DomainElementType.ScadaElementManager);
+            IField scadaElementLabelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.ScadaElementManager);
 
             foreach (int scadaElementID in scadaElementIds)
             {

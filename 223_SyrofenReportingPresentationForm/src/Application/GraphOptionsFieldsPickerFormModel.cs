@@ -202,7 +202,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			{
 				if(m_labelField == null)
 				{
-					m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, ElementTypeID);
+					m_labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, ElementTypeID);
 				}
 				return m_labelField;
 			}

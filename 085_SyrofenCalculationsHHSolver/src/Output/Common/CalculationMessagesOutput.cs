@@ -30,7 +30,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.MESSAGE; }
+            get { return OutputSectionType.CalculationMessages; }
         }
 
     }

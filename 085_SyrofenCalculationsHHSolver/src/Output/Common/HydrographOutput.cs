@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
 
         public HydrographOutput(object uid, int ownerId, int id)
             : base(DataType.SERIES,
-            uid, (int)ModelingElementType.Network, (int)NetworkObjectType.Series,
+            uid, (int)ModelingElementType.Scenario, (int)NetworkObjectType.Series,
             ownerId, id)
         { }
 
@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.SERIES; }
+            get { return OutputSectionType.Hydrographs; }
         }
 
         #endregion

@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.TIMEVARIANT_HEADER; }
+            get { return OutputSectionType.TimeVariantHeader; }
         }
 
         #endregion

@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 
 		public override OutputSectionType SectionType {
 			get {
-				return OutputSectionType.TIME_VARIANT;
+				return OutputSectionType.TimeVariantResults;
 			}
 		}
 
@@ -82,16 +82,16 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					foreach(KeyValuePair<int, IList<OutputHydrograph>> element in elements) {
 						Header.AddElementId(elementTypeID, element.Key);
 						switch((DomainElementType) elementTypeID) {
-							case DomainElementType.CONDUIT:
+							case DomainElementType.ConduitElementManager:
 								VerifyConduitTimeSeries(elementTypeID, element);
 								break;
-							case DomainElementType.POND:
+							case DomainElementType.PondElementManager:
 								VerifyPondTimeSeries(elementTypeID, element);
 								break;
-							case DomainElementType.OUTFALL:
+							case DomainElementType.OutfallElementManager:
 								VerifyOutfallTimeSeries(elementTypeID, element);
 								break;
-							case DomainElementType.LID_TECHNIQUE:
+							case DomainElementType.LIDElementManager:
 								VerifyLIDTimeSeries(elementTypeID, element);
 								break;
 
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 
 			// The raw hydrograph is always stored above. Only hydrographs with a positive ID whose
 			// element is a LINK go on into the time-series map.
-			if((id <= 0) || (Engine.Current.DataReader.ModelingElementTypeFor(HYG.ID) != ModelingElementType.LINK)) {
+			if((id <= 0) || (Engine.Current.DataReader.ModelingElementTypeFor(HYG.ID) != ModelingElementType.DomainElement)) {
 				return;
 			}
 
@@ -150,23 +150,23 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			// twice for one element appends a duplicate, unlike AddGraphData, which replaces in
 			// place.
 			switch(HYG.Suffix) {
-				case SuffixType.INFLOW:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.INFLOW));
+				case SuffixType.IN:
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.InflowHydrograph));
 					break;
-				case SuffixType.TOTAL_OUTFLOW:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.TOTAL));
+				case SuffixType.TOT:
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.Total));
 					break;
 				case SuffixType.TOTAL_OUTFLOW_NEG2_ST:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.ST2NEG));
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.St2Neg));
 					break;
-				case SuffixType.OUTFLOW:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.OUTFLOW));
+				case SuffixType.OUT:
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.OutflowHydrograph));
 					break;
 				case SuffixType.TOTAL_OUTFLOW_POS_ST2:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.ST2POS));
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.St2Pos));
 					break;
 				default:
-					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.DEFAULT));
+					timeSeries.Add(NewHydrograph(ownerId, id, startTime, increment, flows, TimeSeriesType.Other));
 					break;
 			}
 		}
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			for(int row = 1; row <= tableHeader.nRows; row++) {
 				hydrograph[row] = GroupTable[1, row, 2];
 			}
-			return NewHydrograph(tableHeader.OwnerID, tableHeader.ID, 0, OutputIncrement, hydrograph, TimeSeriesType.ELEVATION);
+			return NewHydrograph(tableHeader.OwnerID, tableHeader.ID, 0, OutputIncrement, hydrograph, TimeSeriesType.TimeElevation);
 		}
 
 		private OutputHydrograph ReadLIDTimeData(CalcTableType CalcTable, double[,,] GroupTable, TimeSeriesType seriesType, TimeVariantFieldType fieldType) {
@@ -360,8 +360,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				}
 			}
 
-			Header.AddElementId((int) DomainElementType.LID_TECHNIQUE, CalcTable.ID);
-			Header.AddStatistic((int) DomainElementType.LID_TECHNIQUE, fieldType, new double[] {minValue, maxValue});
+			Header.AddElementId((int) DomainElementType.LIDElementManager, CalcTable.ID);
+			Header.AddStatistic((int) DomainElementType.LIDElementManager, fieldType, new double[] {minValue, maxValue});
 
 			return NewHydrograph(CalcTable.OwnerID, CalcTable.ID, 0, OutputIncrement, hydrograph, seriesType);
 		}
@@ -387,7 +387,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 					hydrograph[row] = GroupTable[group, row, 1];
 				}
 			}
-			return NewHydrograph(tableHeader.OwnerID, tableHeader.ID, 0, OutputIncrement, hydrograph, TimeSeriesType.VOLUME);
+			return NewHydrograph(tableHeader.OwnerID, tableHeader.ID, 0, OutputIncrement, hydrograph, TimeSeriesType.TimeVolume);
 		}
 
 		/// <summary>
@@ -424,22 +424,22 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			DataType fType = DataType.UNDEFINED;
 			ModelingElementType modelingElementType = Engine.Current.DataReader.ModelingElementTypeFor(CALCpointer.ID);
 			switch(modelingElementType) {
-				case ModelingElementType.LINK:
+				case ModelingElementType.DomainElement:
 					switch(Engine.Current.DataReader.DomainElementTypeFor(CALCpointer.ID)) {
-						case DomainElementType.POND:
+						case DomainElementType.PondElementManager:
 							fType = DataType.OCALC_VOLUME_TIME;
 							break;
-						case DomainElementType.OUTFALL:
+						case DomainElementType.OutfallElementManager:
 							fType = DataType.OCALC_INFLOW_ELEVATION_TIME;
 							break;
-						case DomainElementType.CONDUIT:
+						case DomainElementType.ConduitElementManager:
 							fType = DataType.OCALC_INFLOW_VOLUME_ELEVATION_TIME;
 							break;
 					}
 					break;
-				case ModelingElementType.CONTROL: {
+				case ModelingElementType.SupportElement: {
 					SupportElementType supportElementType = Engine.Current.DataReader.SupportElementTypeFor(CALCpointer.ID);
-					if(supportElementType == SupportElementType.USER_DEFINED_STRUCTURE) {
+					if(supportElementType == SupportElementType.CompositeOutletStructureElementManager) {
 						fType = DataType.OCALC_VOLUME_TIME;
 					} else {
 						fType = CALCpointer.OwnerType;
@@ -459,29 +459,29 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				for(int i = 0; i < element.Value.Count; i++) {
 					TimeVariantFieldType fieldType = 0;
 					switch(element.Value[i].TimeSeriesType) {
-						case TimeSeriesType.DEFAULT:
-							fieldType = TimeVariantFieldType.HYDROGRAPH;
+						case TimeSeriesType.Other:
+							fieldType = TimeVariantFieldType.Flow;
 							break;
-						case TimeSeriesType.OUTFLOW:
-							fieldType = TimeVariantFieldType.POND_OUTFLOW;
+						case TimeSeriesType.OutflowHydrograph:
+							fieldType = TimeVariantFieldType.Outflow;
 							break;
-						case TimeSeriesType.INFLOW:
-							fieldType = TimeVariantFieldType.POND_INF;
+						case TimeSeriesType.InflowHydrograph:
+							fieldType = TimeVariantFieldType.Infiltration;
 							break;
-						case TimeSeriesType.ELEVATION:
-							fieldType = TimeVariantFieldType.POND_ELEV;
+						case TimeSeriesType.TimeElevation:
+							fieldType = TimeVariantFieldType.Elevation;
 							break;
-						case TimeSeriesType.VOLUME:
-							fieldType = TimeVariantFieldType.POND_VOL;
+						case TimeSeriesType.TimeVolume:
+							fieldType = TimeVariantFieldType.Volume;
 							break;
-						case TimeSeriesType.ST2POS:
-							fieldType = TimeVariantFieldType.POND_ST2POS;
+						case TimeSeriesType.St2Pos:
+							fieldType = TimeVariantFieldType.St2Pos;
 							break;
-						case TimeSeriesType.ST2NEG:
-							fieldType = TimeVariantFieldType.POND_ST2NEG;
+						case TimeSeriesType.St2Neg:
+							fieldType = TimeVariantFieldType.St2Neg;
 							break;
-						case TimeSeriesType.TOTAL:
-							fieldType = TimeVariantFieldType.POND_TOTAL;
+						case TimeSeriesType.Total:
+							fieldType = TimeVariantFieldType.Total;
 							break;
 						case TimeSeriesType.LID_CISTERN:
 							fieldType = TimeVariantFieldType.LID_CISTERN;
@@ -563,12 +563,12 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 		private void VerifyConduitTimeSeries(int elementTypeID, KeyValuePair<int, IList<OutputHydrograph>> element) {
 			if(!IsHydrographCountValid(element.Value, elementTypeID)) {
 				IList<TimeSeriesType> fieldTypes = new List<TimeSeriesType>();
-				fieldTypes.Add(TimeSeriesType.DEFAULT);
-				fieldTypes.Add(TimeSeriesType.INFLOW);
-				fieldTypes.Add(TimeSeriesType.ELEVATION);
-				fieldTypes.Add(TimeSeriesType.VOLUME);
-				fieldTypes.Add(TimeSeriesType.ST2POS);
-				fieldTypes.Add(TimeSeriesType.ST2NEG);
+				fieldTypes.Add(TimeSeriesType.Other);
+				fieldTypes.Add(TimeSeriesType.InflowHydrograph);
+				fieldTypes.Add(TimeSeriesType.TimeElevation);
+				fieldTypes.Add(TimeSeriesType.TimeVolume);
+				fieldTypes.Add(TimeSeriesType.St2Pos);
+				fieldTypes.Add(TimeSeriesType.St2Neg);
 				foreach(TimeSeriesType fieldType in fieldTypes) {
 					OutputHydrograph timeSeries = GetCurve(fieldType, element.Value);
 					if(timeSeries == null) {
@@ -587,33 +587,33 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				// against pond field codes. Positions beyond the listed cases are not checked.
 				TimeVariantFieldType type = (TimeVariantFieldType) i;
 				switch(type) {
-					case TimeVariantFieldType.HYDROGRAPH:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.DEFAULT) {
+					case TimeVariantFieldType.Flow:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.Other) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_INF:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.INFLOW) {
+					case TimeVariantFieldType.Infiltration:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.InflowHydrograph) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ELEV:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ELEVATION) {
+					case TimeVariantFieldType.Elevation:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.TimeElevation) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_VOL:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.VOLUME) {
+					case TimeVariantFieldType.Volume:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.TimeVolume) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ST2POS:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ST2POS) {
+					case TimeVariantFieldType.St2Pos:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.St2Pos) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ST2NEG:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ST2NEG) {
+					case TimeVariantFieldType.St2Neg:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.St2Neg) {
 							isValidSeriesOrder = false;
 						}
 						break;
@@ -627,12 +627,12 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 				// The list is rebuilt in canonical order. A type absent from the list becomes a
 				// null entry, and series of any other type are dropped.
 				IList<OutputHydrograph> results = new List<OutputHydrograph>(element.Value.Count);
-				results.Add(GetCurve(TimeSeriesType.DEFAULT, element.Value));
-				results.Add(GetCurve(TimeSeriesType.INFLOW, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ELEVATION, element.Value));
-				results.Add(GetCurve(TimeSeriesType.VOLUME, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ST2POS, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ST2NEG, element.Value));
+				results.Add(GetCurve(TimeSeriesType.Other, element.Value));
+				results.Add(GetCurve(TimeSeriesType.InflowHydrograph, element.Value));
+				results.Add(GetCurve(TimeSeriesType.TimeElevation, element.Value));
+				results.Add(GetCurve(TimeSeriesType.TimeVolume, element.Value));
+				results.Add(GetCurve(TimeSeriesType.St2Pos, element.Value));
+				results.Add(GetCurve(TimeSeriesType.St2Neg, element.Value));
 
 				element.Value.Clear();
 				for(int i = 0; i < results.Count; i++) {
@@ -776,14 +776,14 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 		private void VerifyPondTimeSeries(int elementTypeID, KeyValuePair<int, IList<OutputHydrograph>> element) {
 			if(!IsHydrographCountValid(element.Value, elementTypeID)) {
 				IList<TimeSeriesType> fieldTypes = new List<TimeSeriesType>();
-				fieldTypes.Add(TimeSeriesType.DEFAULT);
-				fieldTypes.Add(TimeSeriesType.OUTFLOW);
-				fieldTypes.Add(TimeSeriesType.INFLOW);
-				fieldTypes.Add(TimeSeriesType.ELEVATION);
-				fieldTypes.Add(TimeSeriesType.VOLUME);
-				fieldTypes.Add(TimeSeriesType.ST2POS);
-				fieldTypes.Add(TimeSeriesType.ST2NEG);
-				fieldTypes.Add(TimeSeriesType.TOTAL);
+				fieldTypes.Add(TimeSeriesType.Other);
+				fieldTypes.Add(TimeSeriesType.OutflowHydrograph);
+				fieldTypes.Add(TimeSeriesType.InflowHydrograph);
+				fieldTypes.Add(TimeSeriesType.TimeElevation);
+				fieldTypes.Add(TimeSeriesType.TimeVolume);
+				fieldTypes.Add(TimeSeriesType.St2Pos);
+				fieldTypes.Add(TimeSeriesType.St2Neg);
+				fieldTypes.Add(TimeSeriesType.Total);
 				foreach(TimeSeriesType fieldType in fieldTypes) {
 					OutputHydrograph timeSeries = GetCurve(fieldType, element.Value);
 					if(timeSeries == null) {
@@ -804,43 +804,43 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 			for(int i = 0; i < element.Value.Count; i++) {
 				TimeVariantFieldType type = (TimeVariantFieldType) i;
 				switch(type) {
-					case TimeVariantFieldType.HYDROGRAPH:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.DEFAULT) {
+					case TimeVariantFieldType.Flow:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.Other) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_OUTFLOW:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.OUTFLOW) {
+					case TimeVariantFieldType.Outflow:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.OutflowHydrograph) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_INF:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.INFLOW) {
+					case TimeVariantFieldType.Infiltration:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.InflowHydrograph) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ELEV:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ELEVATION) {
+					case TimeVariantFieldType.Elevation:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.TimeElevation) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_VOL:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.VOLUME) {
+					case TimeVariantFieldType.Volume:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.TimeVolume) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ST2POS:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ST2POS) {
+					case TimeVariantFieldType.St2Pos:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.St2Pos) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_ST2NEG:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.ST2NEG) {
+					case TimeVariantFieldType.St2Neg:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.St2Neg) {
 							isValidSeriesOrder = false;
 						}
 						break;
-					case TimeVariantFieldType.POND_TOTAL:
-						if(element.Value[i].TimeSeriesType != TimeSeriesType.TOTAL) {
+					case TimeVariantFieldType.Total:
+						if(element.Value[i].TimeSeriesType != TimeSeriesType.Total) {
 							isValidSeriesOrder = false;
 						}
 						break;
@@ -912,14 +912,14 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 
 			if(!isValidSeriesOrder) {
 				IList<OutputHydrograph> results = new List<OutputHydrograph>(element.Value.Count);
-				results.Add(GetCurve(TimeSeriesType.DEFAULT, element.Value));
-				results.Add(GetCurve(TimeSeriesType.OUTFLOW, element.Value));
-				results.Add(GetCurve(TimeSeriesType.INFLOW, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ELEVATION, element.Value));
-				results.Add(GetCurve(TimeSeriesType.VOLUME, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ST2POS, element.Value));
-				results.Add(GetCurve(TimeSeriesType.ST2NEG, element.Value));
-				results.Add(GetCurve(TimeSeriesType.TOTAL, element.Value));
+				results.Add(GetCurve(TimeSeriesType.Other, element.Value));
+				results.Add(GetCurve(TimeSeriesType.OutflowHydrograph, element.Value));
+				results.Add(GetCurve(TimeSeriesType.InflowHydrograph, element.Value));
+				results.Add(GetCurve(TimeSeriesType.TimeElevation, element.Value));
+				results.Add(GetCurve(TimeSeriesType.TimeVolume, element.Value));
+				results.Add(GetCurve(TimeSeriesType.St2Pos, element.Value));
+				results.Add(GetCurve(TimeSeriesType.St2Neg, element.Value));
+				results.Add(GetCurve(TimeSeriesType.Total, element.Value));
 
 				element.Value.Clear();
 				for(int i = 0; i < results.Count; i++) {
@@ -934,7 +934,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common {
 		/// </summary>
 		private void VerifyOutfallTimeSeries(int elementTypeID, KeyValuePair<int, IList<OutputHydrograph>> element) {
 			if(!IsHydrographCountValid(element.Value, elementTypeID)) {
-				element.Value.Add(NewHydrograph(0, 0, 0, OutputIncrement, new double[0], TimeSeriesType.ELEVATION));
+				element.Value.Add(NewHydrograph(0, 0, 0, OutputIncrement, new double[0], TimeSeriesType.TimeElevation));
 			}
 		}
 

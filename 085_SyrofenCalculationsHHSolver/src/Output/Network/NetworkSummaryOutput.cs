@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network
         {
             // Water surface and pond storage are kept only for open channel nodes or downstream
             // nodes; all other rows show NaN so they print as blank.
-            if ((nodeType != NodeType.OpenChannel) && (direction != NodeDirection.Downstream))
+            if ((nodeType != NodeType.OpenChannel) && (direction != NodeDirection.OUT))
             {
                 maximumWSElevation = double.NaN;
                 maximumPondStorage = double.NaN;
@@ -172,7 +172,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.NetworkSummaries; }
+            get { return OutputSectionType.Network; }
         }
 
         public IList<IModifiedRationalSummary> GrandSummary { get; private set; }

@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 	public class MinimumDrainTimeOutput : WorksheetOutputBase
 	{
 		public MinimumDrainTimeOutput( object uid , int id ):
-			base ( DataType.BasicDrainTimeOutput , uid , (int)ModelingElementType.Pond , (int)PondType.MinimumDrainTime , id )
+			base ( DataType.BasicDrainTimeOutput , uid , (int)ModelingElementType.SupportElement , (int)PondType.MinimumDrainTime , id )
 		{
 		}
 
@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 

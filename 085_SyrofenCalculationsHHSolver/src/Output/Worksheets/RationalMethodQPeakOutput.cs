@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get
 			{
-				return OutputSectionType.TabularReport;
+				return OutputSectionType.Worksheets;
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
         {
             get 
             { 
-                return WorksheetType.ScsCnVolume;
+                return WorksheetType.SCSCNVolume;
             }
         }
     }

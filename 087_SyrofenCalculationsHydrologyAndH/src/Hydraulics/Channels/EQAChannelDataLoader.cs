@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         // Only a conduit owner reads the conduit curve; any other owner type is read from the
         // composite outlet structure support data.
-        if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.Conduit)
+        if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.DomainElement)
         {
           collectionFieldListManager = EngineInput.GetDomainElementValue("Physical", "Conduit", "EQAChannelCurve", ID) as ICollectionFieldListManager;
           label = Syrofen.Support.Support.TextManager.Current["EQAChannelCurve"];
@@ -111,13 +111,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       if (collectionFieldListManager.Count == 0)
       {
         AddUserNotification(
-          (int)ModelingElementType.Conduit,
+          (int)ModelingElementType.DomainElement,
           NotificationLevel.Error,
           "TableNoItems",
           PreCalculationSource,
           ID,
           DomainDataSet.ScenarioManager.ActiveScenarioID,
-          new object[] { (int)ModelingElementType.Conduit, label.ToLower() }, new[] { Unit.None, Unit.None},
+          new object[] { (int)ModelingElementType.DomainElement, label.ToLower() }, new[] { Unit.None, Unit.None},
           new string[2], -1);
       }
 
@@ -126,7 +126,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
         collectionFieldListManager, eqaCurveElevationField, eqaCurveFlowField, eqaCurveAreaField))
       {
         AddUserNotification(
-          (int)ModelingElementType.Conduit,
+          (int)ModelingElementType.DomainElement,
           NotificationLevel.Error,
           "ChannelElevFlowAreaOrderInvalid",
           PreCalculationSource,

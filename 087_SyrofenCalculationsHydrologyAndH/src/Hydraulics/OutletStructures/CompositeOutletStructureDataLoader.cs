@@ -45,11 +45,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                   headers.Add(outletTailwater.DownstreamChannel);
                break;
 
-            case TailwaterTypeEnum.ElevationFlow:
+            case TailwaterTypeEnum.KnownWS:
                headers.Add(outletTailwater.ElevationFlowChannel);
                break;
 
-            case TailwaterTypeEnum.ElevationFlowArea:
+            case TailwaterTypeEnum.WSvAreaKnown:
                headers.Add(outletTailwater.ElevationFlowAreaChannel);
                break;
          }
@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                   header = ReadCulvert(cflm, i);
                   break;
                // no support for pump stations, so don't read
-               case OutletStructureType.PumpStation:
+               case OutletStructureType.Pump:
                   header = null;
                   break;
                case OutletStructureType.VortexValve:

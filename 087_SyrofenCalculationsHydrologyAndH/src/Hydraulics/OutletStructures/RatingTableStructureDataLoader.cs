@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
         protected override void ValidateStructure(IOutletStructure outletStructure)
         {
             //check to see if the tailwater type is something other than free outfall.
-            if((TailwaterTypeEnum)GetSupportElementValue("CompositeOutletStructure", "TailwaterType", this.OwnerID) != TailwaterTypeEnum.FreeOutfall)
+            if((TailwaterTypeEnum)GetSupportElementValue("CompositeOutletStructure", "TailwaterType", this.OwnerID) != TailwaterTypeEnum.NoTailwater)
             {
                 this.AddUserNotification(new CalculationUserNotification(2, NotificationLevel.Information, "OutletStructureRatingTableWithNoFreeOutfall", "PreCalculationSource",
                                                                  this.OwnerID, string.Empty, this.EngineInput.ActiveScenario,

@@ -61,17 +61,17 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 
             switch (tailwaterType)
             {
-                case TailwaterTypeEnum.ElevationDischarge:
+                case TailwaterTypeEnum.KnownWS:
                     {
                         result.ElevationFlowChannel = new DataHeader(DataType.FRMTBLFLOW, (int)ModelingElementType.SupportElement, (int)SupportElementType.CatalogConduitElementManager, this.OwnerID, this.ID, this.Label, string.Empty);
                         break;
                     }
-                case TailwaterTypeEnum.ElevationArea:
+                case TailwaterTypeEnum.WSvAreaKnown:
                     {
                         result.ElevationFlowAreaChannel = new DataHeader(DataType.FRMCHNTBL, (int)ModelingElementType.SupportElement, (int)SupportElementType.CatalogConduitElementManager, this.OwnerID, this.ID, this.Label, string.Empty);
                         break;
                     }
-                case TailwaterTypeEnum.StandardChannelCatalog:
+                case TailwaterTypeEnum.Channel:
                     {
                         // A channel ID that IsValidElementID rejects produces an error
                         // notification. A valid catalog conduit whose shape has no mapping here
@@ -222,11 +222,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
                         Boolean isValid = true;
                         // Only ponds and outfalls are checked. Any other element type passes with
                         // isValid left true.
-                        if (this.EngineInput.GetDomainElementTypeID(pondOutfallID) == (int)DomainElementType.Pond)
+                        if (this.EngineInput.GetDomainElementTypeID(pondOutfallID) == (int)DomainElementType.PondElementManager)
                         {
                             isValid = this.IsVolumeValid(pondOutfallID);
                         }
-                        else if (this.EngineInput.GetDomainElementTypeID(pondOutfallID) == (int)DomainElementType.Outfall)
+                        else if (this.EngineInput.GetDomainElementTypeID(pondOutfallID) == (int)DomainElementType.OutfallElementManager)
                         {
                             isValid = this.IsValidOutfall(pondOutfallID);
                         }

@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             // Only the Compute setting builds Tc from the method list; any other setting falls
             // back to the single user-defined Tc value.
             if ((TCInputTypeEnum)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                "TcComputeType", ID) == TCInputTypeEnum.Compute)
+                "TcComputeType", ID) == TCInputTypeEnum.Advanced)
             {
                 // If the storm event's rainfall is not an intensity curve, the cast yields null
                 // and the Tc loader receives no curve.

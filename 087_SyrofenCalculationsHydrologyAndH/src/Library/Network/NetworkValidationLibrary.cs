@@ -49,8 +49,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
             IField outfallBoundaryConditionTypeField = domainDataSet.FieldManager.DomainElementField("BoundaryConditionType", "BoundaryCondition", "Outfall");
 
             FilterContextCollection filterContext = new FilterContextCollection();
-            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
-            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
             for (int i = 0; i < allNodes.Count; i++)
             {
                 int nodeIDForExamination = allNodes[i];
@@ -108,7 +108,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                         filterContext.Clear();
                         filterContext.Add(
                             outflowNodeField,
-                            ComparisonOperator.Equal,
+                            ComparisonOperator.EqualTo,
                             nodeIDForExamination);
                         using (HmIDCollection considerRemoving =
                             (HmIDCollection)catchmentManager.SelectElementIDs(new SortContextCollection(), filterContext))
@@ -130,11 +130,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                                 filterContext.Clear();
                                 filterContext.Add(
                                     outfallBoundaryConditionTypeField,
-                                    ComparisonOperator.Equal,
+                                    ComparisonOperator.EqualTo,
                                     (int)BoundaryConditionTypeEnum.BoundaryElementType);
                                 filterContext.Add(
                                     outfallElementIDField,
-                                    ComparisonOperator.Equal,
+                                    ComparisonOperator.EqualTo,
                                     nodeIDForExamination);
                                 using (HmIDCollection considerRemovingBecauseOutfall =
                                     (HmIDCollection)outfallManager.SelectElementIDs(new SortContextCollection(), filterContext))
@@ -151,7 +151,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
             }
             // Labels are read for the orphaned nodes, but the warning below is built from the ID
             // alone.
-            IHmIDToObjectDictionary idLabelMap = (IHmIDToObjectDictionary)domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0).GetValues(orphanedNodes);
+            IHmIDToObjectDictionary idLabelMap = (IHmIDToObjectDictionary)domainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0).GetValues(orphanedNodes);
 
             for (int i = 0; i < orphanedNodes.Count; i++)
             {
@@ -342,7 +342,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
                 // are link types.
                 IHmIDToObjectDictionary isActiveMap = (IHmIDToObjectDictionary)domainDataSet.FieldManager.DomainElementField(
                     "HMIActiveTopologyIsActive",
-                    (int)ModelingElementType.Node, elementTypeID).GetValues();
+                    (int)ModelingElementType.DomainElement, elementTypeID).GetValues();
                 IHmIDToObjectDictionaryEnumerator enumerator = isActiveMap.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
@@ -398,7 +398,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Network
 
             if (shapeType == BasicElementShapeType.Link)
             {
-                result = domainShapeType == DomainElementShapeType.Link;
+                result = domainShapeType == DomainElementShapeType.Polyline;
             }
             else
             {

@@ -387,7 +387,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             DownstreamNodeHeader = CreateJunctionHeader(stopNodeID);
             headers.Add(DownstreamNodeHeader);
          }
-         else if (stopNodeDomainType == DomainElementType.Outfall)
+         else if (stopNodeDomainType == DomainElementType.OutfallElementManager)
          {
             // A null result means the stage time-series boundary was invalid. That has already
             // been reported, so no downstream header is set.
@@ -430,7 +430,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
          {
             int elementId = GetDomainElementReferencedID("Outfall", "BoundaryCondition", "BoundaryElementType_ElementID", nodeID);
 
-            if (EngineInput.IsValidElementID(ModelingElementType.Pond, elementId) == false)
+            if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, elementId) == false)
             {
                AddUserNotification((int)ModelingTypeIndex.ModelingOutfall,
                                              NotificationLevel.Error,
@@ -443,13 +443,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             }
             else
             {
-               nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.Pond, elementId, elementId);
+               nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.PondElementManager, elementId, elementId);
                ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(elementId);
             }
          }
          else
          {
-            nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.Outfall, nodeID, nodeID);
+            nodeHeader = new DataHeader(DataType.FRMNODEOUT, 3, (int)DomainElementType.OutfallElementManager, nodeID, nodeID);
             ((IEditLabeled)nodeHeader).Label = (string)LabelField.GetValue(nodeID);
          }
 

@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 		/// </summary>
 		/// <param name="reader">File stream which contains a OverlayHydrographFileSection.</param>
 		public OverlayHydrographFileSectionReader(long sectionOffset, BinaryReader reader)
-			: base(OutputSectionType.WorksheetsSection, sectionOffset, reader)
+			: base(OutputSectionType.Worksheets, sectionOffset, reader)
 		{
 		}
 		#endregion

@@ -21,7 +21,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 		/// </summary>
 		/// <param name="reader">File stream which contains a PeakFlowEstimatedStorageFileSection.</param>
 		public PeakFlowEstimatedStorageFileSectionReader(long sectionOffset, BinaryReader reader)
-			: base(OutputSectionType.WorksheetsSection, sectionOffset, reader)
+			: base(OutputSectionType.Worksheets, sectionOffset, reader)
 		{}
 		#endregion
 

@@ -22,7 +22,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 		/// </summary>
 		/// <param name="reader">File stream which contains a SCSCNVolumeFileSection.</param>
 		public SCSCNVolumeFileSectionReader(long sectionOffset, BinaryReader reader)
-			: base(OutputSectionType.WorksheetsSection, sectionOffset, reader)
+			: base(OutputSectionType.Worksheets, sectionOffset, reader)
 		{
 		}
 		#endregion
@@ -141,7 +141,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 			/// </summary>
 			/// <param name="reader">File stream which contains a ScsCnRunoffVolumeFileSection.</param>
 			public ScsCnRunoffVolumeFileSectionReader(long sectionOffset, BinaryReader reader)
-				: base(OutputSectionType.DetailsSection, sectionOffset, reader)
+				: base(OutputSectionType.Worksheets, sectionOffset, reader)
 			{
 			}
 			

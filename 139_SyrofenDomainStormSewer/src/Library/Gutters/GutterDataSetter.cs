@@ -16,8 +16,8 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		
 		private void InitializeFields()
 		{
-			_Factory.DataManager.AddFieldToDataMap(AlternativeType.Scenario, DomainElementType.Gutter,
-						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet,
+			_Factory.DataManager.AddFieldToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.GutterLinkElementManager,
+						  Syrofen.Support.Units.UnitConversionManager.UnitIndex.None,
 						  "GutterSectionCollection");
 		}
 
@@ -28,11 +28,11 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 		public void SetData(IGutter gutter)
 		{
 			SectionManager = _Factory.DataManager.GetDomainElementValue(
-				DomainElementType.Gutter,
+				DomainElementType.GutterLinkElementManager,
 				gutter.ID,
 				"GutterSectionCollection",
-				AlternativeType.Scenario,
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet) as ICollectionFieldListManager;
+				AlternativeType.HmiDataSetGeometryAlternative,
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None) as ICollectionFieldListManager;
 
 			if (SectionManager.Count > 0)
 				SectionManager.Clear();
@@ -73,12 +73,12 @@ namespace Syrofen.Domain.StormSewer.Library.Gutters
 
 			// The edited collection is stored back only after every section is written.
 			_Factory.DataManager.SetDomainElementValue(
-				DomainElementType.Gutter,
+				DomainElementType.GutterLinkElementManager,
 				gutter.ID,
 				"GutterSectionCollection",
-				AlternativeType.Scenario,
+				AlternativeType.HmiDataSetGeometryAlternative,
 				SectionManager,
-				Syrofen.Support.Units.UnitConversionManager.UnitIndex.NotSet);
+				Syrofen.Support.Units.UnitConversionManager.UnitIndex.None);
 		}
 
 		private void SetParabolicData(IParabolicGutterSection section)

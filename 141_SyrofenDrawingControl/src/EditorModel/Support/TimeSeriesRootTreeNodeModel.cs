@@ -41,7 +41,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
                 // all time series of one element type are edited through one model.
                 if(m_TimeSeriesEditorModel == null)
                 {
-                        m_TimeSeriesEditorModel = new TimeSeriesEditorModel((int)DomainElementType, (int)SupportElementType.TimeSeries,
+                        m_TimeSeriesEditorModel = new TimeSeriesEditorModel((int)DomainElementType, (int)SupportElementType.TimeSeriesElementManager,
                         TimeSeriesManager,
                         Project.NumericPresentationManager,
                         ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel,
@@ -58,7 +58,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
                 // Position set to -1.
                 if(m_DomainTypeEditorModel == null)
                 {
-                        m_DomainTypeEditorModel = new TimeSeriesEditorModel((int)DomainElementType, (int)SupportElementType.TimeSeries,
+                        m_DomainTypeEditorModel = new TimeSeriesEditorModel((int)DomainElementType, (int)SupportElementType.TimeSeriesElementManager,
                         TimeSeriesManager,
                         Project.NumericPresentationManager,
                         ((IDomainApplicationModel)Project.ProjectManager.ApplicationModel).SupportElementEventChannel,

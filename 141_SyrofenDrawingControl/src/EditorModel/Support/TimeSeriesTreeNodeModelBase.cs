@@ -78,7 +78,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
         }
         public ISupportElementManager TimeSeriesManager
         {
-            get { return Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeries); }
+            get { return Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager); }
         }
         public TimeSeriesTreeNodeModelBase Parent
         {

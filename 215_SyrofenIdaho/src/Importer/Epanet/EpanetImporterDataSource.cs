@@ -603,7 +603,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 			// The exponent is read as unitless before it is copied into the conversion manager, so
 			// no unit conversion touches it. The value comes from the first calculation options
 			// element.
-			exponentField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.Unitless;
+			exponentField.WorkingUnitIndex  = UnitConversionManager.UnitIndex.None;
 			
 			double exponent;
 			HmIDCollection ids = com.ElementIDs();
@@ -1053,7 +1053,7 @@ namespace Syrofen.Idaho.Importer.Epanet
 			for(int index = ids.Count - 1; index >= 0; index--)
 			{
 				int domainElementTypeID = m_importer.DomainDataSet.DomainElementTypeID(ids[index]);
-				if(m_importer.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID).DomainElementShapeType() != DomainElementShapeType.Link)
+				if(m_importer.DomainDataSet.DomainDataSetType().DomainElementType(domainElementTypeID).DomainElementShapeType() != DomainElementShapeType.Polyline)
 				{
 					ids.RemoveAt(index);
 				}

@@ -367,7 +367,7 @@
          void LoadSpots(CalcDataType Qp, IChannelRatingTableRange ratingTableRange)
          {
              // Load the spot stuff
-             if (ratingTableRange.RatingtableType == RatingTableTypeEnum.Elevation)
+             if (ratingTableRange.RatingtableType == RatingTableTypeEnum.VaryElevation)
              {
                  for (int k = 1; k < ratingTableRange.SpotElevations.Length; k++)
                  {
@@ -375,7 +375,7 @@
                  }
                  Qp.OTL.mSpotElev[0] = 10;
              }
-             else if (ratingTableRange.RatingtableType == RatingTableTypeEnum.Flow)
+             else if (ratingTableRange.RatingtableType == RatingTableTypeEnum.VaryFlow)
              {
                  for (int k = 1; k < ratingTableRange.SpotElevations.Length; k++)
                  {
@@ -578,11 +578,11 @@
 
              if (!Qp.mNoPrint)
              {
-                 if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.Flow)
+                 if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryFlow)
                  {
                      Qp.mSolve = 2;
                  }
-                 else if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.Elevation)
+                 else if (Channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryElevation)
                  {
                      Qp.mSolve = 1;
                  }

@@ -629,7 +629,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                                 tdsType = Convert.ToInt32(TWqp.OTL.FormChan.FormType);
                                 if (tdsType == (int)DataType.SurfaceArea || tdsType == (int)DataType.Volume)
                                 {
-                                    if (Qp.FlowDir == OutletDirectionType.Reverse)
+                                    if (Qp.FlowDir == OutletDirectionType.ReverseFlow)
                                     {
                                         Qp.Mesg = "Note: HW below TW; Q set to 0.";
                                         Qp.Qflg = -1;

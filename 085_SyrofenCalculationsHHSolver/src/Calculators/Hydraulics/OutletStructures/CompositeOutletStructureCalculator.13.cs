@@ -419,7 +419,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     case -1:
                         switch (OutletX[Er].FlowDir)
                         {
-                            case OutletDirectionType.ForwardFlow:
+                            case OutletDirectionType.Forward:
                                 OutletX[Er].On_Renamed = 0;
                                 break;
                             case OutletDirectionType.ReverseFlow:
@@ -434,7 +434,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
                         switch (OutletX[Er].FlowDir)
                         {
-                            case OutletDirectionType.ForwardFlow:
+                            case OutletDirectionType.Forward:
                                 OutletX[Er].On_Renamed = 1;
                                 break;
                             case OutletDirectionType.ReverseFlow:

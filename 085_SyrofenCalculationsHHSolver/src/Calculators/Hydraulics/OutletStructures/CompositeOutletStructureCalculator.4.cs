@@ -668,9 +668,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     TWr = OutletX[i].IDOut.ToUpperInvariant();
                     outletType = OutletX[i].ChkTW.ToUpperInvariant();
 
-                    if (OutletX[i].FlowDir != OutletDirectionType.Backward || (!string.IsNullOrEmpty(TWr) && idType != "TW" && TWr != "TW" && idType != "HW" && TWr != "HW" && idType != TWr))
+                    if (OutletX[i].FlowDir != OutletDirectionType.ReverseFlow || (!string.IsNullOrEmpty(TWr) && idType != "TW" && TWr != "TW" && idType != "HW" && TWr != "HW" && idType != TWr))
                     {
-                        if (OutletX[i].FlowDir != OutletDirectionType.Backward || idType != TWr && string.IsNullOrEmpty(OutletX[i].ChkTW.ToUpperInvariant()))
+                        if (OutletX[i].FlowDir != OutletDirectionType.ReverseFlow || idType != TWr && string.IsNullOrEmpty(OutletX[i].ChkTW.ToUpperInvariant()))
                         {
                             if (idType != "HW" && idType != "TW")
                             {

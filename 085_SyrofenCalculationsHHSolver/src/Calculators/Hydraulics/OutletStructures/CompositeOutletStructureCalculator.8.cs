@@ -281,7 +281,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
             }
 
             // If Orifice with Reverse Flow
-            if (Qp.HasReverseFlow && Qp.OrificeOrientation == OrificeOrientationType.Horizontal)
+            if (Qp.HasReverseFlow && Qp.OrificeOrientation == OrificeOrientationType.ParallelToWaterSurface)
             {
                 // Qp.TW is passed by ref as the driving elevation. A zero result returns before
                 // the Holes multiplier and the message code below.
@@ -297,7 +297,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
 
                 // Set default values for the Horizontal Orifices
                 // for ease of calculations
-                if (Qp.OrificeOrientation == OrificeOrientationType.Horizontal)
+                if (Qp.OrificeOrientation == OrificeOrientationType.ParallelToWaterSurface)
                 {
                     // Horizontal orifices measure head from the invert, so the top and the datum
                     // are both set to it.
@@ -360,7 +360,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     // For forward flow
                     if ((Qp.TW + Qp.Kb*Qp.CulvertLength) > Qp.DatumElevation)
                     {
-                        if (Qp.OrificeOrientation == OrificeOrientationType.Horizontal)
+                        if (Qp.OrificeOrientation == OrificeOrientationType.ParallelToWaterSurface)
                         {
                             ForwardStandPipeOrifice(ref Qp);
                             CalculateOrificeFlow(ref Qp);
@@ -839,7 +839,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     // put out reverse flow warning if needed
                     ReverseFlowWarningMessage(QC, ref Qold);
                     Emen = 1;
-                    OutStructTbl.AddTailwater(tempElevation[1], OutletOutputType.CompositeOutlet);
+                    OutStructTbl.AddTailwater(tempElevation[1], OutletOutputType.Composite);
                     PrintCompositeTable(Emen, eString, id, elv, QC, Qerr, tempElevation, OutletX, D, Mesg, ErrHW, ErrQ,
                                         HGLds, strHW, QjTemp, WSOptionFlag, OutStructTbl);
                     // When WSOptionFlag is zero, a second table is printed with Emen set to 0.

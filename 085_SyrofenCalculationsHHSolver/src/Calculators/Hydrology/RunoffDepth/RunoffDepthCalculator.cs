@@ -72,7 +72,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                 // addition, so rounding error does not grow over long storms.
                 double tsec = startTimeInSeconds + Qi * incrementInSeconds;
                 tde = xUnit.ConvertFrom(tsec, Unit.Seconds);
-                results.RainfallDepth[Qi] = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.InterpolateOnly);
+                results.RainfallDepth[Qi] = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.NoExtrapolation);
             }
 
             // Only SCS CN methods need MaxS ready before the loop; for any other method the cast
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             {
                 double tsec = startTimeInSeconds + Qi * incrementInSeconds;
                 tde = xUnit.ConvertFrom(tsec, Unit.Seconds);
-                double accumulativeRainfallDepth = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.InterpolateOnly);
+                double accumulativeRainfallDepth = this.RainfallCurve.InterpolateValueAt(tde, InterpolationOptionType.NoExtrapolation);
 
                 ComputeRunoffDepth(results, Qi, rainfallCurveIncrement, accumulativeRainfallDepth);
 
@@ -138,7 +138,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
             // through unchanged.
             switch (this.PerviousRunoff.InfiltrationMethod.LossMethod)
             {
-                case LossMethodTypeEnum.INFILTRATION_HORTON_LM:
+                case LossMethodTypeEnum.Horton:
                     {
                         incrementalPerviousDepth = incrementalRainfallDepth - this.PerviousRunoff.InfiltrationMethod.Compute(Double.NaN, increment);
 
@@ -149,13 +149,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                         accumulativePerviousDepth = (this.LastPerviousRunoffDepth + incrementalPerviousDepth);
                         break;
                     }
-                case LossMethodTypeEnum.INFILTRATION_GREEN_AMPT_LM:
+                case LossMethodTypeEnum.GreenAndAmpt:
                     {
                         incrementalPerviousDepth = this.PerviousRunoff.InfiltrationMethod.Compute(incrementalRainfallDepth, increment);
                         accumulativePerviousDepth = (this.LastPerviousRunoffDepth + incrementalPerviousDepth);
                         break;
                     }
-                case LossMethodTypeEnum.INFILTRATION_SCS_CN_LM:
+                case LossMethodTypeEnum.ScsCurveNumber:
                     {
                         accumulativePerviousDepth = this.PerviousRunoff.InfiltrationMethod.Compute(accumulativeRainfallDepth, increment);
                         incrementalPerviousDepth = accumulativePerviousDepth - this.LastPerviousRunoffDepth;
@@ -167,7 +167,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                         accumulativePerviousDepth = (this.LastPerviousRunoffDepth + incrementalPerviousDepth);
                         break;
                     }
-                case LossMethodTypeEnum.INFILTRATION_CONSTANT_IA_LM:
+                case LossMethodTypeEnum.InitialAndRate:
                     {
                         incrementalPerviousDepth = incrementalRainfallDepth;
                         accumulativePerviousDepth = (this.LastPerviousRunoffDepth + incrementalPerviousDepth);
@@ -261,7 +261,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                 {
                     double Fai = ImperviousRunoff.Compute(Pa, increment);
 
-                    if (ImperviousRunoff.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.INFILTRATION_HORTON_LM)
+                    if (ImperviousRunoff.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.Horton)
                     {
                         Rti = Pi - Fai;
                         if (Rti < 0.0)
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.RunoffDepth
                         // Horton adds only non-negative increments, so the total never falls.
                         Rai += Rti;
                     }
-                    else if (ImperviousRunoff.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.INFILTRATION_SCS_CN_LM)
+                    else if (ImperviousRunoff.ImperviousInfiltrationMethod.LossMethod == LossMethodTypeEnum.ScsCurveNumber)
                     {
                         // SCS CN already returns an accumulated depth, so it replaces the total.
                         // Any other method leaves Rai unchanged.

@@ -738,7 +738,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 				Engine.Current.AddLoadedForm(NodeLink);
 				Engine.Current.HygTableData.AddtoHYGtable(PrintVolume, OutHYG_WS, ClusterTable, dataType, Qresults);
 				Engine.Current.RemoveLoadedForm();
-				IHHOutputElement output = Engine.Current.GetOutput(OutputSectionType.pond, NodeLink);
+				IHHOutputElement output = Engine.Current.GetOutput(OutputSectionType.Ponds, NodeLink);
 				var pondOutput = output as IPondOutput;
 				pondOutput.StoreHydrographProperties(dataType.HYGpeak, dataType.HYGpeaktime, dataType.Vh);
 			}
@@ -1488,7 +1488,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
                         Engine.Current.PrintHead = Qp.FormReachData.Clone();
                         ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
                     }
-                    Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
+                    Engine.Current.PrintHead.Suffix = SuffixType.Empty;
                     Engine.Current.AddReportSection(Engine.Current.PrintHead);
                 }
                 if (infiltrationOutput != null)
@@ -1544,7 +1544,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Library.Network
 						    Engine.Current.PrintHead = Qp.FormReachData.Clone();
 							((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.INFILTRATERCH);
 						}
-						Engine.Current.PrintHead.Suffix = SuffixType.DefaultNone;
+						Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 						Engine.Current.AddReportSection(Engine.Current.PrintHead);
 					}
                     if (infiltrationOutput != null)

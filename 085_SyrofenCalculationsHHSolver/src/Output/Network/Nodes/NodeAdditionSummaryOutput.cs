@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Nodes
         {
             get
             {
-                return OutputSectionType.NodeAdditionSummaries;
+                return OutputSectionType.Nodes;
             }
         }
 

@@ -334,7 +334,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Nodes
 		{
 			get
 			{
-				return OutputSectionType.OtherPondingOutput;
+				return OutputSectionType.Ponds;
 			}
 		}
 

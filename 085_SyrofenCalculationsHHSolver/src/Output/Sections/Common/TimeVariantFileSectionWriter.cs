@@ -17,8 +17,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Common
     {
         private static readonly DomainElementType[] ElementTypes =
         {
-            DomainElementType.Junction, DomainElementType.Outfall, DomainElementType.PondRoute, DomainElementType.Conduit,
-            DomainElementType.Catchment, DomainElementType.Pond, DomainElementType.LID
+            DomainElementType.IdahoJunctionElementManager, DomainElementType.OutfallElementManager, DomainElementType.PondRouteElementManager, DomainElementType.ConduitElementManager,
+            DomainElementType.CatchmentElementManager, DomainElementType.PondElementManager, DomainElementType.LIDElementManager
         };
 
         public TimeVariantFileSectionWriter()

@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public WorksheetsFileSectionWriter()
-            :base(OutputSectionType.FileOutputWorksheets)
+            :base(OutputSectionType.Worksheets)
         {
             // Each sub-writer is created once in the constructor, and every type written in Write
             // must have been added here.

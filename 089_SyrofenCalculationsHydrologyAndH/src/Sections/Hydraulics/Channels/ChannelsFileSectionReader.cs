@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         private IrregularChannelFileSectionReader IrregularChannelSectionReader { get; set; }
 
         public ChannelsFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.eChannels, sectionOffset, reader)
+            : base(OutputSectionType.Channels, sectionOffset, reader)
         {
         }
 
@@ -168,7 +168,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         private IDictionary<int, long[]> ElementOffsetMs { get; set; }
 
         public IrregularChannelFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.eChannels, sectionOffset, reader)
+            : base(OutputSectionType.Channels, sectionOffset, reader)
         {
         }
 
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         private IDictionary<int, long[]> ElementOffsets { get; set; }
 
         public StandardChannelFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.eChannels, sectionOffset, reader)
+            : base(OutputSectionType.Channels, sectionOffset, reader)
         {
         }
 

@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructor
 
         public VolumesFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.HydraulicsVolumeFile, sectionOffset, reader)
+            : base(OutputSectionType.Volumes, sectionOffset, reader)
         {
         }
 

@@ -14,7 +14,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         private const long OFFSET_ADDITIONSUMMARY = 0;
         private const long OFFSET_FLOWSUMMARY = 8;
 
-        public NodesFileSectionReader(long sectionOffset, BinaryReader reader) : base(OutputSectionType.NodesNetwork, sectionOffset, reader) {
+        public NodesFileSectionReader(long sectionOffset, BinaryReader reader) : base(OutputSectionType.Nodes, sectionOffset, reader) {
             // The list is created in the constructor, so InitializeSection appends to it. Calling
             // it twice would leave duplicate entries.
             Offsets = new List<KeyValuePair<int, long>>();

@@ -372,7 +372,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
                DisplayGraph(ref data, elementIds, OpenGraphChartType);
             }
          }
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
       }
       #endregion
       #region Private Methods

@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             ICAreaDataCollection CArea = null;
             ITimeOfConcentrationCollection TimeOfConc = null;
 
-            IModifiedRationalCatchmentOutput cao = Engine.Current.GetOutput(OutputSectionType.Catchment, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
+            IModifiedRationalCatchmentOutput cao = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
 
             if (RatPreCalc)  //this is a predevelopment calc
             {
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             RationalCalc RatCalc = new RationalCalc();
             CalculateRationalpeak(catchment, RatCAdj, RatQmax, QpreAllow, hData, ref RatDat, ref RatCalc);
 
-            IRationalMethodCatchmentOutput rcalcOutput = Engine.Current.GetOutput(OutputSectionType.Catchment, Engine.Current.CurrentHeader) as IRationalMethodCatchmentOutput;
+            IRationalMethodCatchmentOutput rcalcOutput = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IRationalMethodCatchmentOutput;
             
             // Only the developed pass builds and stores a hydrograph. The pre-development pass
             // records just its peak.
@@ -356,7 +356,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
 
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-            IModifiedRationalCatchmentOutput mod = Engine.Current.GetOutput(OutputSectionType.Catchment, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
+            IModifiedRationalCatchmentOutput mod = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
 
             for (int i = 0; i <= n_Durations; i++)
             {
@@ -445,7 +445,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.RV4);
             Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-            IModifiedRationalCatchmentOutput mod = Engine.Current.GetOutput(OutputSectionType.Catchment, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
+            IModifiedRationalCatchmentOutput mod = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
 
             mod.StoreModRatGraphResults(RatCalc.IDFRainfall.ReturnPeriod, Cadj, Qmax, vstore, td_maxdata, Tc, ic_maxdata, qc_maxdata, Ap, C, Cwt, ta_maxdata, id_maxdata, qd_maxdata, TbCompmax);
         }

@@ -561,7 +561,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
 
                 var tmpChan = ((IDataInput)SectionLoader).ReadData();
 
-                var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Reach);
+                var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Channel);
                 IHHCalculator calculator = factory.NewCalculator(HYGdata.OTL.FormChan);
                 
                 // A value of 0 makes the section calculator create a new calculation table, which
@@ -586,7 +586,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             double InflowQp, double InflowTp, double InflowVh, double VolBaseFlow, double VolInfilt, double tStart, double tEnd, int LowerIncr, int UpperIncr, int MuskError)
         {
             double tmp = 0;
-            var routingOutput = Engine.Current.GetOutput(OutputSectionType.RouteHydrograph, HYGdata.FormReachData) as IReachRoutingOutput; //they should be stored in temporary memory from the outputManager
+            var routingOutput = Engine.Current.GetOutput(OutputSectionType.Reaches, HYGdata.FormReachData) as IReachRoutingOutput; //they should be stored in temporary memory from the outputManager
 
             if (reachType == DataType.RtRouteTrans)
             {
@@ -777,7 +777,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Hydraulics.Reaches
             
             //need to create an array of infiltration for each subreach if infiltration
             HasAreas = -2;
-            IInfiltrationOutput infiltOut = Engine.Current.GetOutput(OutputSectionType.RouteHydrograph, HYGdata.FormReachData) as IInfiltrationOutput;            
+            IInfiltrationOutput infiltOut = Engine.Current.GetOutput(OutputSectionType.Reaches, HYGdata.FormReachData) as IInfiltrationOutput;            
             Calculators.Library.Network.NetworkLibrary.ComputeInfiltration(nElev, LevelPool, HYGdata, 1, infiltOut);
 
             //calc baseflow for reach sections not used

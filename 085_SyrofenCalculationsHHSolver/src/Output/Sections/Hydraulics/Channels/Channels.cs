@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
         /// Initializes a new instance of the IrregularChannelFileSectionWriter class.
         /// </summary>
         public IrregularChannelFileSectionWriter()
-            : base(OutputSectionType.Output_Channels)
+            : base(OutputSectionType.Channels)
         {
         }
 
@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
             long sectionStartPosition = writer.BaseStream.Position;
 
             // Write Section Name
-            writer.Write((long) OutputSectionType.Output_Channels);
+            writer.Write((long) OutputSectionType.Channels);
 
             // Write Section Version
             writer.Write(Version);
@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
         /// Initializes a new instance of the StandardChannelFileSectionWriter class.
         /// </summary>
         public StandardChannelFileSectionWriter()
-            : base(OutputSectionType.Output_Channels)
+            : base(OutputSectionType.Channels)
         {
         }
 
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.Channels
         #region Class Constructors & Destructor
 
         public ChannelsFileSectionWriter()
-            : base(OutputSectionType.Output_Channels)
+            : base(OutputSectionType.Channels)
 
         {
             StandardChannelSectionWriter = new StandardChannelFileSectionWriter();

@@ -12,7 +12,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network.Nodes
     /// </summary>
     public class NodesFileSectionWriter : FileSectionWriterBase
     {
-        public NodesFileSectionWriter() : base(OutputSectionType.UpstreamFlows) { }
+        public NodesFileSectionWriter() : base(OutputSectionType.Nodes) { }
 
         public override void Write(BinaryWriter writer)
         {

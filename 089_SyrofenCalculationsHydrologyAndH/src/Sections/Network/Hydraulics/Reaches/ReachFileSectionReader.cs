@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         #region Constructors
 
         public ReachFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Reach, sectionOffset, reader)
+            : base(OutputSectionType.Reaches, sectionOffset, reader)
         {
         }
 

@@ -1074,7 +1074,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             formmodel = ( (GraphViewerControlModelBase) GraphViewerControlModel ).NewGraphOptionsFormModel( GraphModel.GraphElement );
 
-            if ( GraphModel.GraphElement.ChartType == ChartType.XY )
+            if ( GraphModel.GraphElement.ChartType == ChartType.Scatter )
 
             {
 
@@ -2415,7 +2415,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 
 
-                case ChartType.XY:
+                case ChartType.Scatter:
 
                     chartControl = new ScatterChartControl( chartmodel );
 
@@ -3287,7 +3287,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 case ScenarioChangeType.SetCurrent:
 
-                case ScenarioChangeType.Removed:
+                case ScenarioChangeType.Deleted:
 
                     // Before activation or removal the graph is detached from its element and the
                     // chart emptied, so nothing is drawn against a scenario that is about to
@@ -3392,11 +3392,11 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     break;
 
-                case ScenarioChangeType.Changed:
+                case ScenarioChangeType.AlternativesChanged:
 
                 case ScenarioChangeType.Deactivation:
 
-                case ScenarioChangeType.Removed:
+                case ScenarioChangeType.Deleted:
 
                 case ScenarioChangeType.Added:
 
@@ -3540,9 +3540,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                case ElementChangeType.Update:
+                case ElementChangeType.ElementsModified:
 
-                case ElementChangeType.Removed:
+                case ElementChangeType.ElementsRemoved:
 
                     GraphModel.Update();
 
@@ -3821,7 +3821,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         {
 
-            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, "81250" );
+            HtmlHelp.ShowHelp( this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, "81250" );
 
         }
 
@@ -5227,7 +5227,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             {
 
-                if ( e.ElementChangeType == ElementChangeType.Update )
+                if ( e.ElementChangeType == ElementChangeType.ElementsModified )
 
                 {
 
@@ -5257,7 +5257,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 }
 
-                else if ( e.ElementChangeType == ElementChangeType.Removed )
+                else if ( e.ElementChangeType == ElementChangeType.ElementsRemoved )
 
                 {
 
@@ -5634,7 +5634,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             // Bar and XY labels are recomputed so the report shows the current detailed-label
             // setting.
-            if ( GraphModel.GraphElement.ChartType == ChartType.Bar || GraphModel.GraphElement.ChartType == ChartType.XY )
+            if ( GraphModel.GraphElement.ChartType == ChartType.Bar || GraphModel.GraphElement.ChartType == ChartType.Scatter )
 
             {
 
@@ -5702,7 +5702,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                         // A failed label lookup leaves the label empty rather than breaking the
                         // title update.
-                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.ModelElement, m_QGElementTypeID ).GetValue( m_QGElementId );
+                        elementLabel = (string) GraphModel.GraphElement.DomainDataSet.FieldManager.ModelingElementField( "Label", ModelingElementType.All, m_QGElementTypeID ).GetValue( m_QGElementId );
 
 
 
