@@ -75,16 +75,16 @@ namespace Syrofen.Calculations.HHSolver
         Array.Resize(ref Engine.Current.HYGpointer, Engine.Current.HYGpointer[0].nArrayElements + 1 + 1);
 
         Engine.Current.ppk.StormNumber = 1;
-        Engine.Current.CurrentCalculationType = CalculationType.Init;
+        Engine.Current.CurrentCalculationType = CalculationType.Network;
 
         // Runs each stage from Init up to and including Precipitation, and stops early on a fatal
         // error or once NoCalculation is reached.
-        while (Engine.Current.CurrentCalculationType != CalculationType.NoCalculation &&
-               (int)Engine.Current.CurrentCalculationType <= (int)CalculationType.Precipitation && !Engine.Current.FatalError)
+        while (Engine.Current.CurrentCalculationType != CalculationType.Unassigned &&
+               (int)Engine.Current.CurrentCalculationType <= (int)CalculationType.Other && !Engine.Current.FatalError)
         {
           Engine.Current.IsDataOK = true;
 
-          Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ConfiguringEngine"), true, (int)Engine.Current.CurrentCalculationType, (int)CalculationType.Precipitation);
+          Engine.Current.UpdateStatus(Engine.Current.FastGetResourceStringForKey("ConfiguringEngine"), true, (int)Engine.Current.CurrentCalculationType, (int)CalculationType.Other);
 
           if (PerformCalculation(Engine.Current.CalcFlag))
           {
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.HHSolver
 
         // Goes back to Init because the network routing below reads the Init queue; its first
         // header is the one passed to the network calculator.
-        Engine.Current.CurrentCalculationType = CalculationType.Init;
+        Engine.Current.CurrentCalculationType = CalculationType.Network;
 
         if (Engine.Current.ComputeNetwork && Engine.Current.Network.nLinks > 0 && Engine.Current.IsDataOK)
         {
@@ -233,7 +233,7 @@ namespace Syrofen.Calculations.HHSolver
 
           switch (t2)
           {
-            case CalculationType.PondLink:
+            case CalculationType.Outlet:
               if (Engine.Current.CalcFlag.nOutlet > 0)
               {
                 SpecialCalc = SpecialCalcType.Outlet;
@@ -245,7 +245,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.ChannelLink:
+            case CalculationType.Channel:
               if (Engine.Current.CalcFlag.nChannel > 0)
               {
                 // The channel form is cloned from CurrentHeader, which SetLoadedForm is expected
@@ -271,7 +271,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.ReservoirRouting:
+            case CalculationType.Volume:
               if (Engine.Current.CalcFlag.nVolume > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -279,7 +279,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.TimeOfConcentration:
+            case CalculationType.Tc:
               if (Engine.Current.CalcFlag.nTc > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -287,7 +287,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.CurveNumber:
+            case CalculationType.CN:
               if (Engine.Current.CalcFlag.nCN > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.CoefficientC:
+            case CalculationType.C:
               if (Engine.Current.CalcFlag.nC > 0)
               {
                 SpecialCalc = SpecialCalcType.Generic;
@@ -333,7 +333,7 @@ namespace Syrofen.Calculations.HHSolver
 
               break;
 
-            case CalculationType.BMP: //  Calculate BMPs
+            case CalculationType.LID: //  Calculate BMPs
 
               if (Engine.Current.ComputeNetwork)
               {
@@ -363,7 +363,7 @@ namespace Syrofen.Calculations.HHSolver
 
             switch (t2)
             {
-              case CalculationType.Routing:
+              case CalculationType.Route:
                 if (Engine.Current.CalcFlag.nRoute > 0)
                 {
                   switch (t1)
@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.HHSolver
 
                 break;
 
-              case CalculationType.Precipitation:
+              case CalculationType.Other:
                 if (Engine.Current.CalcFlag.nOther > 0)
                 {
                   switch (t1)
@@ -440,7 +440,7 @@ namespace Syrofen.Calculations.HHSolver
           {
             t2 = Engine.Current.CurrentCalculationType;
 
-            if (t2 == CalculationType.Init) // Initialization calculations
+            if (t2 == CalculationType.Network) // Initialization calculations
             {
               if (Engine.Current.CalcFlag.nNetwork > 0)
               {
@@ -494,7 +494,7 @@ namespace Syrofen.Calculations.HHSolver
 
       switch (Engine.Current.CurrentCalculationType)
       {
-        case CalculationType.Init:
+        case CalculationType.Network:
           {
             if (fType == DataType.FRMCOMPUTE)
             {
@@ -502,7 +502,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.ChannelLink:
+        case CalculationType.Channel:
           {
             switch (fType)
             {
@@ -520,7 +520,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.ReservoirRouting:
+        case CalculationType.Volume:
           {
             switch (fType)
             {
@@ -537,7 +537,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.PondLink:
+        case CalculationType.Outlet:
           {
             switch (fType)
             {
@@ -551,7 +551,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.TimeOfConcentration:
+        case CalculationType.Tc:
           {
             if (fType == DataType.IconSheetAndShallowType)
             {
@@ -559,7 +559,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.CurveNumber:
+        case CalculationType.CN:
           {
             if (fType == DataType.IconCurveNumber)
             {
@@ -567,7 +567,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.CoefficientC:
+        case CalculationType.C:
           {
             if (fType == DataType.IconRunoffCoefficient)
             {
@@ -575,7 +575,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.BMP:
+        case CalculationType.LID:
           {
             if (fType == DataType.IconLID)
             {
@@ -604,7 +604,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.Routing:
+        case CalculationType.Route:
           {
             switch (fType)
             {
@@ -618,7 +618,7 @@ namespace Syrofen.Calculations.HHSolver
             }
             break;
           }
-        case CalculationType.Precipitation:
+        case CalculationType.Other:
           {
             switch (fType)
             {
@@ -707,32 +707,32 @@ namespace Syrofen.Calculations.HHSolver
 
       switch (Engine.Current.CurrentCalculationType)
       {
-        case CalculationType.PondLink:
+        case CalculationType.Outlet:
           result = (CalcFlag.nOutlet > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.ChannelLink:
+        case CalculationType.Channel:
           result = (CalcFlag.nChannel > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.ReservoirRouting:
+        case CalculationType.Volume:
           result = (CalcFlag.nVolume > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.TimeOfConcentration:
+        case CalculationType.Tc:
           result = (CalcFlag.nTc > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.CurveNumber:
+        case CalculationType.CN:
           result = (CalcFlag.nCN > 0) && IsFirstStormEvent;
 
           break;
 
-        case CalculationType.CoefficientC:
+        case CalculationType.C:
           result = (CalcFlag.nC > 0) && IsFirstStormEvent;
 
           break;
@@ -755,7 +755,7 @@ namespace Syrofen.Calculations.HHSolver
         {
           switch (Engine.Current.CurrentCalculationType)
           {
-            case CalculationType.Precipitation:
+            case CalculationType.Other:
               result = true;
 
               break;

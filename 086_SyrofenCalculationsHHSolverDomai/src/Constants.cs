@@ -22,13 +22,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         Route,
         Other,
         NetworkElements,
-        // Other names the H&H solver (085) uses.
-        Net = C, Culvert = CN, OpenChannel = Tc, Split = Other, Weir = Channel, Storage = Volume,
-        All = Network, Catch = Hydrograph, Pump = 13, VIEW_CHANNEL_TABLE = Channel, CalcChannels = Channel,
-        LIDControls = LID, Reach = Channel, Worksheet = Pump, Normal = Network, Init = Network,
-        PondLink = Outlet, ChannelLink = Channel, ReservoirRouting = Volume, TimeOfConcentration = Tc,
-        CurveNumber = CN, CoefficientC = C, BMP = LID, Routing = Route, Precipitation = Other,
-        NoCalculation = Unassigned, Calculation_UnitHydrograph = NetworkElements, RatModAllCatchments = 14,
+        // Kinds the H&H solver (085) tells apart that no member above is.
+        Pump = 13, RatModAllCatchments = 14,
         RatModCatchment = 15, RENDATIAComputation = 16
     };
 
@@ -390,9 +385,8 @@ namespace Syrofen.Calculations.HHSolver.Domain
         SurfaceLayerDepth = 608, PavementLayerWLEV = 609, SoilPavementMoisture = 610,
         StorageLayerDepth = 611, VRmanImpDetention = 612, VRmanNatDetention = 613,
         VRmanPitDetention = 614, Q = 615, Empty = 616,
-        // Other names the H&H results reader (089) uses.
-        STRUCT_ORIFICE = 617, None = FRMNONE, Catchment_Method_Modified_Rational = RATKIN,
-        Catchment_Method_Rational = fCatchmentArea,
+        // A kind the H&H results reader (089) uses.
+        STRUCT_ORIFICE = 617,
         // Forms of their own that the H&H loader (087) handles: a unit hydrograph catchment and a
         // free outfall node.
         UnitHydrographCatchment = 618, FreeOutfallNode = 619,

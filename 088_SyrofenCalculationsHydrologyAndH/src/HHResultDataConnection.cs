@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain
 			if (resultsReader != null)
 			{
 				IReportBuilderFileSectionReader sectionReader =
-					resultsReader.GetSectionOfType(OutputSectionType.REPORT_BUILDER) as IReportBuilderFileSectionReader;
+					resultsReader.GetSectionOfType(OutputSectionType.ReportBuilder) as IReportBuilderFileSectionReader;
 				if (sectionReader != null)
 				{
 					return FilterSections(sectionReader.ReadReportBuilderSections(), reportFilter);

@@ -86,10 +86,10 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IAlternativeManager hydrologyManager = DomainDataSet.AlternativeManager("Hydrologic");
             IField runoffMethodField = hydrologyManager.AlternativeField("RunoffMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
             if (((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == RunoffMethodTypeEnum.Rational_STSW)
-                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(RunoffMethodTypeEnum.RationalMethod)))
+                || ((RunoffMethodTypeEnum)runoffMethodField.GetValue(elementID) == (RunoffMethodTypeEnum)(RunoffMethodTypeEnum.Rational)))
             {
                 IField lossMethodField = hydrologyManager.AlternativeField("LossMethodType", (int)DomainElementType.CatchmentElementManager, hydrologyID);
-                if ((LossMethodTypeEnum)lossMethodField.GetValue(elementID) == LossMethodTypeEnum.ScsCn)
+                if ((LossMethodTypeEnum)lossMethodField.GetValue(elementID) == LossMethodTypeEnum.ScsCurveNumber)
                 {
                     if (!( IsStormSewer ))
                     {
@@ -123,8 +123,8 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 //Initialize the stored unit indexes to what they are during calculation
                 areaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
                 cnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
-                percConnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
-                percUnconnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+                percConnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                percUnconnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                 //Use the CN area list collection
                 IScsCnCollection cnCollection = new ScsCnCollection(elementID);
@@ -204,7 +204,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField subareaPercentOfTotalAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentOfTotalArea");
             // The subarea share is read as a fraction, so multiplying by the total area gives the
             // subarea's area. For example 0.25 × 8 acres = 2 acres.
-            subareaPercentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Fraction;
+            subareaPercentOfTotalAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IUnitizedField subareaPercentConnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentConnectedImperviousArea");
             subareaPercentConnectedImperviousAreaField.WorkingUnitIndex = Unit.PercentPercent.UnitIndex;
             IUnitizedField subareaPercentUnconnectedImperviousAreaField = (IUnitizedField)subareaCollectionList.Field("SubareaCollection_PercentUnconnectedImperviousArea");

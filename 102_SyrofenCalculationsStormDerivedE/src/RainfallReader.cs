@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency2Yr_2H:
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency10Yr_10H:
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency100Yr_100H:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.Rational:
                     rainfall = ReadLocalRainfall(elementID, scenarioID);
                     break;
             }
@@ -154,7 +154,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                                   as IUnitizedField;
             returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             // Only the first row of the filtered list is used. No matching row leaves it DBNull
             // and the result null. The row's ElementID is the storm event group that owns the
@@ -166,12 +166,12 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 // coefficients. An unlisted group type returns null with no notification.
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.RainfallIntensity:
+                    case StormEventGroupTypeEnum.Intensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.RainfallDepth:
+                    case StormEventGroupTypeEnum.Rainfall:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
@@ -182,7 +182,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurveLogPolynomial:
+                    case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
@@ -192,7 +192,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                         {
                             returnValue = LoadIDFCurveEquation(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             ComputeDefaultDurations(returnValue as IIDFRainfallTimeSeries);
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // for every other element.
             int typeForMessages = NetworkElementTypeID;
             ModelingElementType modelingType = DomainDataSet.ModelingElementType(elementID);
-            if (modelingType == ModelingElementType.Catchment)
+            if (modelingType == ModelingElementType.DomainElement)
             {
                 typeForMessages = CatchmentElementTypeID;
             }
@@ -375,7 +375,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     // Only the a, b, n equation form has its a and b checked. Both must be
                     // strictly greater than MINIMUM (0), so 0 or a negative value is reported.
                     // Each failing coefficient adds its own notification.
-                    if (rainfall.StormEventGroupType == StormEventGroupTypeEnum.IDFCurve)
+                    if (rainfall.StormEventGroupType == StormEventGroupTypeEnum.IdfCurveEquationType)
                     {
                         if (idfCurve.Coefficients.a <= MINIMUM)
                         {
@@ -446,19 +446,19 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                                   as IUnitizedField;
             returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             if (sEGID.GetValue(0) != DBNull.Value)
             {
                 int stormEventIndex = (int)sEGID.GetValue(0);
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.RainfallIntensity:
+                    case StormEventGroupTypeEnum.Intensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.RainfallDepth:
+                    case StormEventGroupTypeEnum.Rainfall:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
@@ -472,7 +472,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurveLogPolynomial:
+                    case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
@@ -482,7 +482,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                         {
                             returnValue = LoadIDFCurveEquation(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             ComputeDefaultDurations(returnValue as IIDFRainfallTimeSeries);
@@ -548,7 +548,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             // The identifier was already matched in the group's list before this call, so the
             // first ID found is taken as the event. Duplicates resolve to the first.
@@ -578,7 +578,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.CentimetersPerHour
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.RainfallIntensity
+                                                     , StormEventGroupTypeEnum.Intensity
                                                      , StormEventDepthTypeEnum.Cumulative
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
@@ -608,7 +608,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IField stormEventDepthsField = stormEvents.Field("StormEventDepths");
@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.Centimeters
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.RainfallDepth, depthType
+                                                     , StormEventGroupTypeEnum.Rainfall, depthType
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
                                                      , Unit.Hours.ConvertFrom(increment, Unit.Seconds)
@@ -664,7 +664,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField coeffA = stormEventGroupManager.SupportElementField("TableEquationType_CoeffA") as IUnitizedField;
@@ -681,11 +681,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
             // Unknown duration or intensity units default to minutes and centimetres per hour.
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -777,7 +777,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField logTypeCoeffA = stormEvents.Field("IdfPolynomialLogType_CoeffA") as IUnitizedField;
@@ -791,18 +791,18 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
             if (!loadIDFEquationAsTable)
             {
                 rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveLogPolynomial;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfPolynomialLogType;
             }
             else
             {
@@ -843,7 +843,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField idfCurveEqTypeCoeffA
@@ -859,11 +859,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -872,7 +872,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
             ((IDFRainfallTimeSeries)rainfallCurve).SetID(stormEventGroupID);
             ((IDFRainfallTimeSeries)rainfallCurve).SetOwnerID(stormEventGroupID);
-            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurve;
+            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfCurveEquationType;
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
             rainfallCurve.Coefficients.a = (double)idfCurveEqTypeCoeffA.GetDoubleValue(stormEventID);
             rainfallCurve.Coefficients.b = (double)idfCurveEqTypeCoeffB.GetDoubleValue(stormEventID);
@@ -894,7 +894,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;

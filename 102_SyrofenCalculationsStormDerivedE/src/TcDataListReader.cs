@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // The stored list is only read when the catchment is set to use the list. Otherwise
             // the empty manager falls through to the stored single value or zero in the inner
             // Compute.
-            if ((TCInputTypeEnum)field.GetValue(id) == TCInputTypeEnum.CalculateComposite)
+            if ((TCInputTypeEnum)field.GetValue(id) == TCInputTypeEnum.Advanced)
             {
                 cflm = (ICollectionFieldListManager)value.GetValue(id);
             }
@@ -209,9 +209,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
 
-                case TcMethodTypeEnum.LengthAndVelocity:
+                case TcMethodTypeEnum.LengthVelocity:
                     {
-                        LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthAndVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
+                        LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
                         break;
                     }
 
@@ -247,7 +247,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             isPaved = (bool)isPavedField.GetValue(i);
                             if (isPaved)
                             {
-                                flowType = ShallowConcFlowType.Paved;
+                                flowType = ShallowConcFlowType.ShallowPaved;
                             }
                         }
                         else if (flowTypeField != null)
@@ -307,14 +307,14 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
 
-                case TcMethodTypeEnum.KinematicWave:
+                case TcMethodTypeEnum.Kinematic:
                     {
                         try
                         {
                             // The overland length is changed inside the try, so the finally block
                             // also restores it if the change itself fails.
                             overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
-                            Kinematic(factory.AddTcMethod(TcMethodTypeEnum.KinematicWave) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, additionalTimeField.GetDoubleValue(i));
+                            Kinematic(factory.AddTcMethod(TcMethodTypeEnum.Kinematic) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, additionalTimeField.GetDoubleValue(i));
                         }
                         finally
                         {
@@ -323,7 +323,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                         break;
                     }
 
-                case TcMethodTypeEnum.BransbyWilliams:
+                case TcMethodTypeEnum.Bransby:
                     {
                         try
                         {
@@ -335,7 +335,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                             // GetCatchmentArea returns acres, because it sets the Acres_3dp
                             // working unit.
                             double catchmentAreaHa = Unit.Hectares.ConvertFrom(catchmentArea, Unit.Acres);
-                            Bransby(factory.AddTcMethod(TcMethodTypeEnum.BransbyWilliams) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
+                            Bransby(factory.AddTcMethod(TcMethodTypeEnum.Bransby) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
                         }
                         finally
                         {
@@ -476,9 +476,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 break;
                             }
 
-                        case TcMethodTypeEnum.LengthAndVelocity:
+                        case TcMethodTypeEnum.LengthVelocity:
                             {
-                                LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthAndVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
+                                LengthVelocity(factory.AddTcMethod(TcMethodTypeEnum.LengthVelocity) as ILengthAndVelocityTcMethod, hydraulicLengthField.GetDoubleValue(i), velocityField.GetDoubleValue(i));
                                 break;
                             }
 
@@ -510,7 +510,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                     isPaved = (bool)isPavedField.GetValue(i);
                                     if (isPaved)
                                     {
-                                        flowType = ShallowConcFlowType.Paved;
+                                        flowType = ShallowConcFlowType.ShallowPaved;
                                     }
                                 }
                                 else if (flowTypeField != null)
@@ -563,14 +563,14 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 break;
                             }
 
-                        case TcMethodTypeEnum.KinematicWave:
+                        case TcMethodTypeEnum.Kinematic:
                             {
                                 try
                                 {
                                     overlandQLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
                                     // This path passes zero as the additional time for kinematic
                                     // rows.
-                                    Kinematic(factory.AddTcMethod(TcMethodTypeEnum.KinematicWave) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, 0);
+                                    Kinematic(factory.AddTcMethod(TcMethodTypeEnum.Kinematic) as IKinematicTcMethod, overlandQLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), manningsNField.GetDoubleValue(i), rainfallCurve, 0);
                                 }
                                 finally
                                 {
@@ -579,14 +579,14 @@ namespace Syrofen.Calculations.StormDerivedEngine
                                 break;
                             }
 
-                        case TcMethodTypeEnum.BransbyWilliams:
+                        case TcMethodTypeEnum.Bransby:
                             {
                                 try
                                 {
                                     hydraulicLengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Yards;
                                     double catchmentArea = GetCatchmentArea(domainDataSet, alternativeId, id);
                                     double catchmentAreaHa = Unit.Hectares.ConvertFrom(catchmentArea, Unit.Acres);
-                                    Bransby(factory.AddTcMethod(TcMethodTypeEnum.BransbyWilliams) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
+                                    Bransby(factory.AddTcMethod(TcMethodTypeEnum.Bransby) as IBransbyWilliamsTcMethod, hydraulicLengthField.GetDoubleValue(i), slopeField.GetDoubleValue(i), catchmentAreaHa);
                                 }
                                 finally
                                 {
@@ -911,10 +911,10 @@ namespace Syrofen.Calculations.StormDerivedEngine
                     // The CN list sum is used only for rational or SCS unit hydrograph runoff with
                     // SCS loss and CN list input. Every other combination falls back to the
                     // alternative's area field.
-                    if (runoffMethod == RunoffMethodTypeEnum.RationalMethod || runoffMethod == RunoffMethodTypeEnum.UnitHydrograph)
+                    if (runoffMethod == RunoffMethodTypeEnum.Rational || runoffMethod == RunoffMethodTypeEnum.Unit_Hydrograph)
                     {
                         LossMethodTypeEnum lossMethodType = (LossMethodTypeEnum)lossMethodTypeField.GetValue(elementID);
-                        if (lossMethodType == LossMethodTypeEnum.ScsCn)
+                        if (lossMethodType == LossMethodTypeEnum.ScsCurveNumber)
                         {
                             IField cnInputTypeField = domainDataSet.FieldManager.AlternativeField("CNInputType", "Hydrologic", "Catchment", hydrologicAlternativeID);
                             if ((CNInputTypeEnum)cnInputTypeField.GetValue(elementID) == CNInputTypeEnum.Advanced)

@@ -14,8 +14,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         public InfiltrationFieldsSupportObject(NumericFormatter infFormatter)
         {
             _InfiltrationPerDepthFormatter = infFormatter;
-            _metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inf_MetricInflDepth) as InfiltrationPerUnitDepthUnit;
-            _usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inf_USInflDepth) as InfiltrationPerUnitDepthUnit;
+            _metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CentimeterPerHourPerMeterToKexp) as InfiltrationPerUnitDepthUnit;
+            _usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.InchesPerHourPerFeetToKexp) as InfiltrationPerUnitDepthUnit;
         }
 
         public bool IsConversionNecessary()

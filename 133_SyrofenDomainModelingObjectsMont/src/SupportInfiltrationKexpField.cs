@@ -52,7 +52,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             _InfiltrationRateField = ( IEditField ) DomainDataSet.FieldManager.SupportElementField(
                 "InfiltrationHeadDepthType_InfiltrationRate",
                 121 );
-            ( ( IUnitizedField ) _InfiltrationRateField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.InfiltrationUnitPerMetricLengthUnit;
+            ( ( IUnitizedField ) _InfiltrationRateField ).WorkingUnitIndex = UnitConversionManager.UnitIndex.CentimeterPerHourPerMeterToKexp;
         }
     }
 }

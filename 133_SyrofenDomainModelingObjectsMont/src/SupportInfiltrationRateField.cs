@@ -21,8 +21,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         {
             // Both units are shared objects from the current conversion manager, so setting KExp
             // on them affects every user of those units.
-            _metricUnit = UnitConversionManager.Current.UnitAt( UnitConversionManager.UnitIndex.InfiltrationUnitPerMetricLengthUnit ) as InfiltrationPerUnitDepthUnit;
-            _usUnit = UnitConversionManager.Current.UnitAt( UnitConversionManager.UnitIndex.InfiltrationUnitPerUsLengthUnit ) as InfiltrationPerUnitDepthUnit;
+            _metricUnit = UnitConversionManager.Current.UnitAt( UnitConversionManager.UnitIndex.CentimeterPerHourPerMeterToKexp ) as InfiltrationPerUnitDepthUnit;
+            _usUnit = UnitConversionManager.Current.UnitAt( UnitConversionManager.UnitIndex.InchesPerHourPerFeetToKexp ) as InfiltrationPerUnitDepthUnit;
         }
 
         public override object GetValue( int elementID )

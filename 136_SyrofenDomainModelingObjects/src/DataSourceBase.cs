@@ -115,9 +115,9 @@ namespace Syrofen.Domain.ModelingObjects
 			// This flag is used two ways. When the bounding box is recomputed, it is passed on so
 			// the scaled values are refreshed during the same pass. Otherwise the scaled values
 			// are refreshed on their own below.
-			bool refreshScaleValuesWhenRecomputeBox = context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache);
+			bool refreshScaleValuesWhenRecomputeBox = context.Contains(CompactOperationTask.RefreshCachedGeometryProperties);
 
-			if (context.Contains(CompactOperationTask.RecomputeDataSetGeometryBoundingBox))
+			if (context.Contains(CompactOperationTask.RefreshBoundingBox))
 			{
 				ProgressIndicator.AddTask(TextManager.Current["domainComputingBoundingBoxEyeCandy"]);
 				ProgressIndicator.IncrementTask();
@@ -136,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects
 				{
 					// A failure in one step is only traced. Compact carries on with the later
 					// steps and the compaction itself.
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ComputeBoundingBoxImpl", x, "");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ComputeBoundingBoxImpl", x, "");
 				}
 				finally
 				{
@@ -167,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects
 				}
 				catch (Exception x)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "VerifyVisualLinkConnectivityImpl", x, "");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "VerifyVisualLinkConnectivityImpl", x, "");
 				}
 				finally
 				{
@@ -184,11 +184,11 @@ namespace Syrofen.Domain.ModelingObjects
 		{
 			// Either flag leads to a bounding box pass. The reference node caches are updated only
 			// when neither is set.
-			if (context.Contains(CompactOperationTask.RecomputeDataSetGeometryBoundingBox) || context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache))
+			if (context.Contains(CompactOperationTask.RefreshBoundingBox) || context.Contains(CompactOperationTask.RefreshCachedGeometryProperties))
 			{
-				ComputeBoundingBoxImpl(context.Contains(CompactOperationTask.RefreshAlternativeGeometryScaledCache));
+				ComputeBoundingBoxImpl(context.Contains(CompactOperationTask.RefreshCachedGeometryProperties));
 			}
-			else if (context.Contains(CompactOperationTask.AddReferenceNodeCache))
+			else if (context.Contains(CompactOperationTask.RefreshReferenceNodeCachesOnly))
 			{
 				foreach (IDomainDataSetType rootType in SupportedDataSetTypes())
 				{
@@ -743,14 +743,14 @@ namespace Syrofen.Domain.ModelingObjects
 					fieldTypeRow.IsStandardType = true;
 					fieldTypeRow.SetUuidNull();
 
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", fieldName + " :  Updated to be a standard field with no assigned UUID");
 				}
 			}
 			else if (hydrometCONNECTFieldTypeRows.Length == 2)
 			{
 				metaDataCache.DomainDataSetFieldType.RemoveDomainDataSetFieldTypeRow((MetaDataCache.DomainDataSetFieldTypeRow)hydrometCONNECTFieldTypeRows[1]);
 
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "UpdateCONNECTFieldTypeRow", "Removed duplicate DomainDataSet field:  " + fieldName);
 
 				// it's possible that this row has already been modified and therefore the one that was just removed could have been the same one found in this search
 				int fieldTypeID = (int)hydrometCONNECTFieldTypeRows[0]["FieldTypeID"];
@@ -897,7 +897,7 @@ namespace Syrofen.Domain.ModelingObjects
 						// for each non link domain element, get incoming and outgoing links and give it the node's distance
 						for (int i = 0; i < domainElementTypeCollection.Count; ++i)
 						{
-							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Node ||
+							if (domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Point ||
 								domainElementTypeCollection[i].DomainElementShapeType() == DomainElementShapeType.Point)
 							{
 								IGeometryPointField pointField = (IGeometryPointField)
@@ -1075,7 +1075,7 @@ namespace Syrofen.Domain.ModelingObjects
 			fieldType.Label = "domainTimeResultFieldLabel";
 			fieldType.StorageUnit(UnitConversionManager.UnitIndex.Hours);
 
-			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumeration);
+			fieldType = resultRecordType.AddFieldType("LandaVioion", FieldDataType.Enumerated);
 			// The member names and values are listed in the same order, so each name lines up with
 			// its value.
 			fieldType.SetEnumeratedTypeMembers(new String[]{LandaVioion.Positive.ToString(), LandaVioion.NoFlow.ToString(), LandaVioion.Negative.ToString()}, new int[]{(int)LandaVioion.Positive, (int)LandaVioion.NoFlow, (int)LandaVioion.Negative});		

@@ -96,9 +96,9 @@ public enum ConduitShapeEnum
 	/// </summary>
 	IrregularClosedSectionType = 22,
 
-	// Other names the storm-sewer domain (139) uses: an undefined shape and the irregular channel
-	// are shapes of their own.
-	CircularPipe = CircularConduitType, IrregularClosedSection = IrregularClosedSectionType, Undefined = -1, IrregularChannel = 23,
+	// Shapes of their own that the storm-sewer domain (139) uses: an undefined shape and the
+	// irregular channel.
+	Undefined = -1, IrregularChannel = 23,
 	// Culvert barrels of their own (the H&H culvert loader, 088): an arch, and an elliptical pipe that the solver does not take.
-	Arch = 24, EllipticalPipe = 25,
+	Arch = 24, EllipticalPipe = 25
 }

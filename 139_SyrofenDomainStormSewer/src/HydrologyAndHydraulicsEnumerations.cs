@@ -14,10 +14,7 @@ namespace Syrofen.Domain.StormSewer
 		VortexValve,
 		Pump,
 		Circular,
-		Rectangular,
-		Table = RatingTable,
-		VortextValve = VortexValve,
-		PumpStation = Pump
+		Rectangular
 	}
 
 	public enum OrificeType
@@ -62,24 +59,11 @@ namespace Syrofen.Domain.StormSewer
 	public enum OutletDirectionType
 	{
 		Forward,
-		Reverse,
+		ReverseFlow,
 		Bidirectional,
 		StormSewerToTW,
 		EXITLOSSOutlet,
 		FP1,
-		ForwardFlow = Forward,
-		Foward = Forward,
-		Approaching = Forward,
-		Downstream = Forward,
-		INTEROutlet = Forward,
-		ReverseFlow = Reverse,
-		Reversed = Reverse,
-		Backward = Reverse,
-		Leaving = Reverse,
-		UpstreamReverseInverse = Reverse,
-		COMPOutlet = Reverse,
-		BiDirectional = Bidirectional,
-		Upstream = Bidirectional
 	}
 
 	public enum TailwaterTypeEnum
@@ -89,38 +73,20 @@ namespace Syrofen.Domain.StormSewer
 		WSvAreaKnown,
 		Channel,
 		Tabular,
-		Constant,
+		ConstantTailwater,
 		InterconnectedPonds,
 		ChannelButtInvert,
 		Unknown,
 		DepthTailwater,
 		LevelTailwater,
 		UserDefined,
-		NormalDepth = NoTailwater,
-		FreeOutfall = NoTailwater,
-		ConstantElevationFlowAreaChannel = KnownWS,
-		ElevationFlow = KnownWS,
-		ElevationDischarge = KnownWS,
-		UpstreamElevationFlowAreaChannel = WSvAreaKnown,
-		ElevationFlowArea = WSvAreaKnown,
-		ElevationArea = WSvAreaKnown,
-		BackwaterChannel = Channel,
-		StandardChannelCatalog = Channel,
-		BackwaterCurvePoints = Tabular,
-		StormEQTW = Tabular,
-		ConstantElevation = Constant,
-		ConstantTailwater = Constant
 	}
 
 	public enum PondOutletDataTypeEnum
 	{
 		Composite,
-		EQTW,
+		Tailwater,
 		Type5,
-		ReferenceOutletComposite = Composite,
-		Outlet = Composite,
-		TableOutlet = EQTW,
-		Tailwater = EQTW
 	}
 
 	public enum VolumeType
@@ -129,7 +95,7 @@ namespace Syrofen.Domain.StormSewer
 		ElevationArea,
 		ElevationVolume,
 		Planimeter,
-		Trapezoidal,
+		Trapezoid,
 		Pipe,
 		StorageChamber,
 		Area_Volume_Stage,
@@ -142,11 +108,6 @@ namespace Syrofen.Domain.StormSewer
 		Prismoidal,
 		Conic,
 		Grid,
-		ElevationAreaTable = ElevationArea,
-		ElevationVolumeTable = ElevationVolume,
-		PlanimeterVolumeTable = Planimeter,
-		Trapezoid = Trapezoidal,
-		StorageChamberSystem = StorageChamber
 	}
 
 	/// <summary>
@@ -158,24 +119,17 @@ namespace Syrofen.Domain.StormSewer
 		Constant,
 		Average,
 		HeadDepth,
-		Exclude = None,
-		ConstantFlow = Constant,
-		AverageInfiltration = Average,
-		AvgLinearFunction = Average,
-		UniformWithHeadDepth = HeadDepth
 	}
 
 	public enum ConduitShapeTypeEnum
 	{
 		Circular,
 		Rectangular,
-		Trapezoidal,
+		Trapezoid,
 		Parabolic,
-		Irregular,
+		IrregularSection,
 		Bisymmetrical,
 		Circularize,
-		Trapezoid = Trapezoidal,
-		IrregularSection = Irregular
 	}
 
 	public enum CatalogConduitRoughnessTypeEnum
@@ -189,10 +143,8 @@ namespace Syrofen.Domain.StormSewer
 
 	public enum RatingTableTypeEnum
 	{
-		Elevation,
-		Flow,
-		VaryElevation = Elevation,
-		VaryFlow = Flow
+		VaryElevation,
+		VaryFlow,
 	}
 
 	public enum ReachTypeEnum
@@ -202,7 +154,6 @@ namespace Syrofen.Domain.StormSewer
 		Translation,
 		FullyDynamic,
 		PipesNetwork,
-		MuskingumCunge = Muskingum
 	}
 
 	public enum RoutingSubreachesEnum
@@ -229,8 +180,8 @@ namespace Syrofen.Domain.StormSewer
 	public enum LossMethodTypeEnum
 	{
 		None,
-		ScsCn,
-		GreenAmpt,
+		ScsCurveNumber,
+		GreenAndAmpt,
 		Horton,
 		InitialAndRate,
 		InitialAndFraction,
@@ -257,29 +208,16 @@ namespace Syrofen.Domain.StormSewer
 		GreenAmptCONTINUOUS,
 		HortonCONTINUOUS,
 		ConstantRateCONTINUOUS,
-		USNRCSCNCoefficient = ScsCn,
-		INFILTRATION_SCS_CN_LM = ScsCn,
-		SCSCN = ScsCn,
-		SCSCurveNumber = ScsCn,
-		ScsCurveNumber = ScsCn,
-		INFILTRATION_GREEN_AMPT_LM = GreenAmpt,
-		GreenAndAmpt = GreenAmpt,
-		HortonInfiltration = Horton,
-		HoltonInfiltration = Horton,
-		INFILTRATION_HORTON_LM = Horton,
-		SCSInitialAbstraction = InitialAndRate,
-		INFILTRATION_CONSTANT_IA_LM = InitialAndRate,
-		ConstantFractionInitialAbstraction = InitialAndFraction
 	}
 
 	public enum RunoffMethodTypeEnum
 	{
-		UnitHydrograph,
-		RationalMethod,
-		ModifiedRationalMethod,
+		Unit_Hydrograph,
+		Rational,
+		ModifiedRational,
 		UserDefinedHydrograph,
 		NoRunoffMethod,
-		EPASWMM,
+		SWMM_EPA,
 		ILSAX,
 		Time_Area_Method,
 		RatioOfNode,
@@ -301,13 +239,6 @@ namespace Syrofen.Domain.StormSewer
 		SCSTrReturnFrequency2Yr_2H,
 		SCSTrReturnFrequency10Yr_10H,
 		SCSTrReturnFrequency100Yr_100H,
-		Unit_Hydrograph = UnitHydrograph,
-		Rational = RationalMethod,
-		Rational_Formula = RationalMethod,
-		ModifiedRational = ModifiedRationalMethod,
-		User_Defined_Hydrograph = UserDefinedHydrograph,
-		Epa_Swmm_Runoff_Method = EPASWMM,
-		SWMM_EPA = EPASWMM
 	}
 
 	public enum UnitHydrographMethodTypeEnum
@@ -319,11 +250,7 @@ namespace Syrofen.Domain.StormSewer
 		Sbuh,
 		Defra_RFCC_UD,
 		Standard,
-		None,
-		GenericUnitHydrograph = Generic,
-		ScsUnitHydrograph = Scs,
-		SCS = Scs,
-		NotApplicable = None
+		None
 	}
 
 	public enum ScsUnitHydrographMethodTypeEnum
@@ -331,8 +258,7 @@ namespace Syrofen.Domain.StormSewer
 		Rulebook,
 		ShapeFactor,
 		UserDefined,
-		TabularCurve,
-		DUH = UserDefined
+		TabularCurve
 	}
 
 	/// <summary>
@@ -341,13 +267,7 @@ namespace Syrofen.Domain.StormSewer
 	public enum TCInputTypeEnum
 	{
 		UserDefined,
-		CalculateComposite,
-		UsersSpecified = UserDefined,
-		UserTc = UserDefined,
-		Simple = UserDefined,
-		Advanced = CalculateComposite,
-		Compute = CalculateComposite,
-		UseSubareaTCs = CalculateComposite
+		Advanced,
 	}
 
 	public enum CNInputTypeEnum
@@ -360,10 +280,7 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Basic,
 		Advanced,
-		Polygon,
-		Total = Basic,
-		Subareas = Advanced,
-		Subarea = Advanced
+		Polygon
 	}
 
 	public enum ILSAXPerviousCoverDefinitionTypeEnum
@@ -376,16 +293,16 @@ namespace Syrofen.Domain.StormSewer
 	public enum StormEventGroupTypeEnum
 	{
 		Calculated,
-		RainfallDepth,
-		RainfallIntensity,
+		Rainfall,
+		Intensity,
 		TableEquation,
 		ShowTableEquation,
 		ExtendedTableEquation,
 		WallingfordMethod,
-		IDFCurve,
-		IDFCurveLogPolynomial,
+		IdfCurveEquationType,
+		IdfPolynomialLogType,
 		IDFHydrologicTableEquation,
-		IDFUKestimate,
+		FloodEstimationHandbookUKType,
 		Distribution,
 		User,
 		Standard,
@@ -408,17 +325,6 @@ namespace Syrofen.Domain.StormSewer
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
 		MajorMinor,
-		Rainfall = RainfallDepth,
-		TimeDepthType = RainfallDepth,
-		RainfallCurve = RainfallDepth,
-		Intensity = RainfallIntensity,
-		TimeIntensityType = RainfallIntensity,
-		IntensityRainfallCurve = RainfallIntensity,
-		TableEquationType = TableEquation,
-		IdfCurve = IDFCurve,
-		IdfCurveEquationType = IDFCurve,
-		IdfPolynomialLogType = IDFCurveLogPolynomial,
-		FloodEstimationHandbookUKType = IDFUKestimate
 	}
 
 	public enum StormEventDepthTypeEnum
@@ -428,8 +334,6 @@ namespace Syrofen.Domain.StormSewer
 		User,
 		None,
 		FixedStepMeterPerHour,
-		IncrementalDepth = Incremental,
-		CumulativeDepth = Cumulative
 	}
 
 	/// <summary>
@@ -444,7 +348,7 @@ namespace Syrofen.Domain.StormSewer
 		FAA,
 		KerbyHathaway,
 		KirpichTN,
-		LengthAndVelocity,
+		LengthVelocity,
 		SCSLag,
 		TR55SheetFlow,
 		TR55ShallowConc,
@@ -453,8 +357,8 @@ namespace Syrofen.Domain.StormSewer
 		KirpichPA,
 		TR55Channel,
 		Friends,
-		KinematicWave,
-		BransbyWilliams,
+		Kinematic,
+		Bransby,
 		Wallingford,
 		Hec22Sheet,
 		Hec22ShallowConc,
@@ -474,20 +378,6 @@ namespace Syrofen.Domain.StormSewer
 		Kerby,
 		Mockus,
 		None,
-		UserTc = UserDefined,
-		UserTcMethodType = UserDefined,
-		UserVelocity = LengthAndVelocity,
-		LengthVelocity = LengthAndVelocity,
-		KirpichTn = KirpichTN,
-		KirpichPa = KirpichPA,
-		ScsLagSample = SCSLag,
-		TR55Sheet = TR55SheetFlow,
-		Kinematic = KinematicWave,
-		Kinematic_Wave = KinematicWave,
-		Bransby = BransbyWilliams,
-		Bransby_Williams = BransbyWilliams,
-		Espey_Winslow = EspeyWinslow,
-		FAA_Equation = FAA
 	}
 
 	/// <summary>
@@ -499,8 +389,7 @@ namespace Syrofen.Domain.StormSewer
 		ShallowPaved,
 		Unpaved,
 		Yreguivalent,
-		NotSet,
-		Paved = ShallowPaved
+		NotSet
 	}
 
 	/// <summary>
@@ -511,8 +400,7 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Linear,
 		HEC,
-		UserDefined,
-		TimeArea = UserDefined
+		UserDefined
 	}
 
 	public enum TimeModeType

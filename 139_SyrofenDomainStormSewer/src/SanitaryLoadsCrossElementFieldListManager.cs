@@ -43,7 +43,7 @@ namespace Syrofen.Domain.StormSewer
             IField loadDefinitionField = Field("LoadDefinition");
 
             // delete the curve if the definition is vs+hydrograph
-            if ((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.BaseFlowHydrographCurve)
+            if ((LoadDefinitionEnum)loadDefinitionField.GetValue(index) == LoadDefinitionEnum.SanitaryHydrographType)
             {
                 IEditField shhc = (IEditField)Field("SanitaryInflowHydrographCurve");
                 ICollectionFieldListManager hydCurves = (ICollectionFieldListManager)shhc.GetValue(index);
@@ -69,7 +69,7 @@ namespace Syrofen.Domain.StormSewer
             switch (name)
             {
                 case "SanitaryInflowHydrographCurve":
-                    return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurve", FieldDataType.CollectionField);
+                    return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurve", FieldDataType.Collection);
 
                 case "SanitaryInflowHydrographCurveCount":
                     return new SanitaryHydrographCrossElementFieldType("SanitaryInflowHydrographCurveCount", FieldDataType.Integer);
@@ -81,7 +81,7 @@ namespace Syrofen.Domain.StormSewer
 
         protected override IField NewField(IFieldType fieldType)
         {
-            if (fieldType.FieldDataType() == FieldDataType.CollectionField)
+            if (fieldType.FieldDataType() == FieldDataType.Collection)
             {
                 return new SanitaryHydrographCrossElementCollectionField(DomainDataSet
                                                                , Field("ElementID")

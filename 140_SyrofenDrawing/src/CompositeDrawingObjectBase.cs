@@ -182,8 +182,8 @@ namespace Syrofen.Drawing
 
 			if (IsSelected)
 			{
-				obj.DrawingSelectionType	= DrawingSelectionType.SimpleSelected;
-				obj.CurrentIndexGroup		= IndexGroup.Top;
+				obj.DrawingSelectionType	= DrawingSelectionType.Explicit;
+				obj.CurrentIndexGroup		= IndexGroup.All;
 			}
 
 			// Only point objects pass their scale on to their sub-objects.

@@ -276,8 +276,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex ) ?
                                         RelativeIndexList[newIndex - 1] + 
@@ -379,8 +379,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(newVal.Length);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(new GeometryPoint(1.0, 1.0));
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add((0 < newIndex) ? 
                                         RelativeIndexList[newIndex - 1] +
@@ -437,8 +437,8 @@ namespace Syrofen.Drawing
                 LengthCollection.Add(4);
                 IsActiveCollection.Add(true);
                 ScaleCollection.Add(newVal);
-                SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
-                IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+                SelectedCollection.Add((byte)(DrawingSelectionType.None));
+                IndexGroupCollection.Add((byte)(IndexGroup.Start));
                 IDToIndexMap.Add(id, newIndex);
                 RelativeIndexList.Add(0 < newIndex ?
                                         RelativeIndexList[newIndex - 1] +
@@ -708,8 +708,8 @@ namespace Syrofen.Drawing
             ScaleCollection.Add((GeometryPoint)IDToScaleMap[id]);
             IDToScaleMap.Remove(id);
 
-            SelectedCollection.Add((byte)(DrawingSelectionType.Unselected));
-            IndexGroupCollection.Add((byte)(IndexGroup.FirstItemInGroup));
+            SelectedCollection.Add((byte)(DrawingSelectionType.None));
+            IndexGroupCollection.Add((byte)(IndexGroup.Start));
             RelativeIndexList.Add((0 < index) ?
                                     RelativeIndexList[index - 1] +
                                         LengthCollection[index - 1] :
@@ -838,12 +838,12 @@ namespace Syrofen.Drawing
 
             // Select these points as unselected.
             //
-            SelectedCollection.AddRange((byte)(DrawingSelectionType.Unselected), 
+            SelectedCollection.AddRange((byte)(DrawingSelectionType.None), 
                                         recordCount);
 
             // Select unique breaks for these points as the first item in the group.
             //
-            IndexGroupCollection.AddRange((byte)(IndexGroup.FirstItemInGroup), 
+            IndexGroupCollection.AddRange((byte)(IndexGroup.Start), 
                                             recordCount);
 
             for (int i = 0; i < recordCount; i++)

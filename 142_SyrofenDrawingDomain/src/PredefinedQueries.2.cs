@@ -61,7 +61,7 @@ namespace Syrofen.Drawing.Domain
                       contexts.Clear();
                       IField activeTopologyField = project.DomainDataSet.FieldManager
                           .DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
-                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       
@@ -109,7 +109,7 @@ namespace Syrofen.Drawing.Domain
 
           // These are the only types whose inactive elements are passed to the customer lookup. An
           // inactive type must be added here to count.
-          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.Pipe, DomainElementType.Pump, DomainElementType.Valve, DomainElementType.ConduitElementManager, DomainElementType.PressurePipeElementManager};
+          DomainElementType[] domainElementTypes = new DomainElementType[]{DomainElementType.IdahoPipeElementManager, DomainElementType.PumpElementManager, DomainElementType.BaseValveElementManager, DomainElementType.ConduitElementManager, DomainElementType.PressurePipeElementManager};
 
           try
           {
@@ -125,7 +125,7 @@ namespace Syrofen.Drawing.Domain
                       IField activeTopologyField = dataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, typeId);
                       
                       contexts.Clear();
-                      contexts.Add(activeTopologyField, ComparisonOperator.Equal, false);
+                      contexts.Add(activeTopologyField, ComparisonOperator.EqualTo, false);
 
                       delayedIDs = manager.SelectElementIDs(new SortContextCollection(), contexts);
                       if(delayedIDs != null)
@@ -167,12 +167,12 @@ namespace Syrofen.Drawing.Domain
       {
           HmIDCollection validOrphanedIsoIds = new HmIDCollection();
           errorMessage = string.Empty;
-          IField isActiveField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, (int)DomainElementType.IsolationValve);
+          IField isActiveField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMIActiveTopologyIsActive, (int)HmAlternativeID.HMIActiveTopology, (int)DomainElementType.PressureIsolationValveElementManager);
 
           FilterContextCollection filterContextCollection = new Syrofen.Support.Support.FilterContextCollection(1);
-          filterContextCollection.Add(isActiveField, ComparisonOperator.Equal, true);
+          filterContextCollection.Add(isActiveField, ComparisonOperator.EqualTo, true);
           // Getting the ids of all the active isolation valves.
-          IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager((int)DomainElementType.IsolationValve).SelectElementIDs(new Syrofen.Support.Support.SortContextCollection(), filterContextCollection);
+          IHmIDDelayedCollection delayedCollection = project.DomainDataSet.DomainElementManager((int)DomainElementType.PressureIsolationValveElementManager).SelectElementIDs(new Syrofen.Support.Support.SortContextCollection(), filterContextCollection);
 
           // The ids are copied so the delayed collection can be disposed straight away, before the
           // per-valve loop.
@@ -183,7 +183,7 @@ namespace Syrofen.Drawing.Domain
           // This maps the id of every link to its active flag. A reference link that is absent
           // from this map is treated the same as an inactive one.
           IHmIDToObjectDictionary linkActiveIsDictionary = QuerySupportLibrary.GetIsActiveForAllLinks(project, linkTypeIds);
-          IField referenceLinkIdField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMITopologyReferenceNodeLinkID, (int)HmAlternativeID.HMIDataSetTopology, (int)DomainElementType.IsolationValve);
+          IField referenceLinkIdField = project.DomainDataSet.FieldManager.DomainElementField(ModelingDateSetConstants.FieldName.HMITopologyReferenceNodeLinkID, (int)HmAlternativeID.HMIDataSetTopology, (int)DomainElementType.PressureIsolationValveElementManager);
           IHmIDToObjectDictionary referenceLinkIdDictionary= (IHmIDToObjectDictionary)referenceLinkIdField.GetValues();
           for(int i = 0; i < allIsoIds.Count; i++)
           {
@@ -358,7 +358,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceUpstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceUpstream", exc);
                   errorMessage = exc.Message;
               }
           }
@@ -397,7 +397,7 @@ namespace Syrofen.Drawing.Domain
               }
               catch (Exception exc)   
               {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "FindTraceDownstream", exc);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "FindTraceDownstream", exc);
                   errorMessage = exc.Message;
               }
           }
@@ -447,9 +447,9 @@ namespace Syrofen.Drawing.Domain
                   switch ((DomainElementType)connectedNodeTypeId)
                   {
                       case DomainElementType.Pipehead:
-                      case DomainElementType.Outfall:
+                      case DomainElementType.OutfallElementManager:
                       case DomainElementType.PressureSewerNode:
-                      case DomainElementType.Tank:
+                      case DomainElementType.IdahoTankElementManager:
                           startElementId = (int)stopNodeFld.GetValue(selectedId);   
                           break;
                       default:
@@ -460,7 +460,7 @@ namespace Syrofen.Drawing.Domain
               {
                   switch ((DomainElementType)connectedNodeTypeId)
                   {
-                      case DomainElementType.Junction:
+                      case DomainElementType.IdahoJunctionElementManager:
                       case DomainElementType.Typical:
                       case DomainElementType.System:
                       case DomainElementType.PipeJunction:
@@ -527,7 +527,7 @@ namespace Syrofen.Drawing.Domain
           int searchStartingId = domainDataSet.DomainElementTypeID(originElementId);
           // A link cannot start a search, so its stop node is used. If that node is a linear asset
           // node, the start node is used instead.
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               originElementId = FindSearchStartIdForLink(project, originElementId, false);
           }
@@ -581,7 +581,7 @@ namespace Syrofen.Drawing.Domain
           NetworkBuilderBase networkBuilder = networkFactory.NewNetworkBuilder(domainDataSet);
 
           int searchStartingId = domainDataSet.DomainElementTypeID(originElementId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               originElementId = FindSearchStartIdForLink(project, originElementId, false);
           }
@@ -764,13 +764,13 @@ namespace Syrofen.Drawing.Domain
           }
 
           int searchStartingId = domainDataSet.DomainElementTypeID(startId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(searchStartingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               startId = FindSearchStartIdForLink(project, startId, false);
           }
           
           int stopSearchingId = domainDataSet.DomainElementTypeID(stopId);
-          if (domainDataSet.DomainDataSetType().DomainElementType(stopSearchingId).DomainElementShapeType() == DomainElementShapeType.Link)
+          if (domainDataSet.DomainDataSetType().DomainElementType(stopSearchingId).DomainElementShapeType() == DomainElementShapeType.Polyline)
           {
               stopId = FindSearchStartIdForLink(project, stopId, false);
           }
@@ -905,7 +905,7 @@ namespace Syrofen.Drawing.Domain
               return GetTraceUpstreamIds(project, networkBuilder, originElementId, project.DomainDataSet);
           }
           if (project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Subcatchment
-              || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.Channel)
+              || project.DomainDataSet.DomainElementTypeID(originElementId) == (int)DomainElementType.ChannelElementManager)
           {
               IDomainElementManager manager = project.DomainDataSet.DomainElementManager((int)DomainElementType.LinearAssetStructural);
               IField subcatchmentConnectionNodeField = manager.DomainElementField(

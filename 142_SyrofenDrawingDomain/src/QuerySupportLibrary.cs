@@ -348,7 +348,7 @@ namespace Syrofen.Drawing.Domain
             bool sameShape = false;
             if(shapeType == BasicElementShapeType.Link)
             {
-                sameShape = (domainShapeType == DomainElementShapeType.Line);
+                sameShape = (domainShapeType == DomainElementShapeType.Polyline);
             }
             else if(shapeType == BasicElementShapeType.Polygon)
             {
@@ -359,7 +359,7 @@ namespace Syrofen.Drawing.Domain
                 // Any other domain shape leaves the result false.
                 switch(domainShapeType)
                 {
-                    case DomainElementShapeType.Node:
+                    case DomainElementShapeType.Point:
                     case DomainElementShapeType.DirectedNode:
                     case DomainElementShapeType.ReferenceNode:
                         sameShape = true;
@@ -425,7 +425,7 @@ namespace Syrofen.Drawing.Domain
                 int elementTypeId = elementTypeIds[i];
                 // Valve and circle polygon types are read from the element ID field instead of the
                 // active topology field, and every listed element is marked active.
-                if((elementTypeId == (int)DomainElementType.Valve) || 
+                if((elementTypeId == (int)DomainElementType.BaseValveElementManager) || 
                     (elementTypeId == (int)DomainElementType.CirclePolygon))
                 {
                     IField field

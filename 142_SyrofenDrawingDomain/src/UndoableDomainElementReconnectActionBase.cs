@@ -195,7 +195,7 @@ namespace Syrofen.Drawing.Domain
 
       protected override void DoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Reconnecting (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );       
+         TraceLibrary.WriteLine( HmTraceLevel.Debug2, "Reconnecting (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );       
 
          ReconnectToNode( m_newNodeManager, m_newNodeId, this.NewPoint );
 
@@ -235,14 +235,14 @@ namespace Syrofen.Drawing.Domain
 
       protected override void RedoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Redoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
+         TraceLibrary.WriteLine( HmTraceLevel.Debug2, "Redoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
          ReconnectToNode( m_newNodeManager, m_newNodeId, this.NewPoint );
          UpdateDownstream( m_newNodeManager, m_newNodeId, m_linkId as object );
       }
 
       protected override void UndoActionBasic()
       {
-         TraceLibrary.WriteLine( HmTraceLevel.Verbose, "Undoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
+         TraceLibrary.WriteLine( HmTraceLevel.Debug2, "Undoing Reconnect (" + m_linkStartOrStopTopologyFieldName + ") " + m_linkId );
          ReconnectToNode( m_oldNodeManager, m_oldNodeId, this.OldPoint );
          // Undo restores the new node's downstream value and leaves the old node's downstream
          // field as it is.

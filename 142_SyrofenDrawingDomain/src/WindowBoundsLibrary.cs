@@ -32,8 +32,8 @@ namespace Syrofen.Drawing.Domain
             IList<int> rowIds = new List<int>( elements.Count );
             int totalIds = 0;
 
-            IField startNodeField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID",(int)DomainAction.Map,(int) DomainElementType.Link);
-            IField endNodeField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",(int)DomainAction.Map,(int) DomainElementType.Link);
+            IField startNodeField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStartNodeID",(int)DomainAction.Map,(int) DomainElementType.BaseLinkElementManager);
+            IField endNodeField = project.DomainDataSet.FieldManager.DomainElementField("HMITopologyStopNodeID",(int)DomainAction.Map,(int) DomainElementType.BaseLinkElementManager);
 
             for (int i = 0; i < elements.Count; i++)
             {
@@ -42,7 +42,7 @@ namespace Syrofen.Drawing.Domain
                 DomainElementType elementType = (DomainElementType)currentSelectionSetItem.ElementTypeId;
                 switch (elementType) 
                 {
-                    case DomainElementType.Link:
+                    case DomainElementType.BaseLinkElementManager:
                     case DomainElementType.Interlink:
                     case DomainElementType.Parabolic:
                     case DomainElementType.Plot:
@@ -118,7 +118,7 @@ namespace Syrofen.Drawing.Domain
                 DomainElementType elementType = (DomainElementType)currentSelectionSetItem.ElementTypeId;
                 switch (elementType)
                 {
-                    case DomainElementType.Link:
+                    case DomainElementType.BaseLinkElementManager:
                     case DomainElementType.Plot:
                     case DomainElementType.Interlink:
                     case DomainElementType.Parabolic:

@@ -105,7 +105,7 @@ namespace Syrofen.Reporting
         public static void GetUnitizedValues(IDomainProject domainProject, IUnitizedField unitizedField, int elementID,
                                              out double doubleValue, out string value, out string unitLabel)
         {
-            if ((((IField) unitizedField).FieldDataType == FieldDataType.Double) && (unitizedField is IDomainField))
+            if ((((IField) unitizedField).FieldDataType == FieldDataType.Real) && (unitizedField is IDomainField))
             {
                 double originalValue = unitizedField.GetDoubleValue(elementID);
                 Support.Units.Unit storageUnit = Support.Units.UnitConversionManager.Current.UnitAt(unitizedField.WorkingUnitIndex);
@@ -599,12 +599,12 @@ namespace Syrofen.Reporting
 
                 switch (domainProject.Options.ElementIdentifierFormat)
                 {
-                    case ElementIdentifierFormat.IDAndLabel:
+                    case ElementIdentifierFormat.IdLabel:
                         // For example element 12 labelled "J-1" shows as "12: J-1".
                         return elementID.ToString(CultureInfo.InvariantCulture) + ": " + label;
-                    case ElementIdentifierFormat.ID:
+                    case ElementIdentifierFormat.IdOnly:
                         return elementID.ToString(CultureInfo.InvariantCulture);
-                    case ElementIdentifierFormat.Label:
+                    case ElementIdentifierFormat.LabelOnly:
                         return label;
                 }
             }

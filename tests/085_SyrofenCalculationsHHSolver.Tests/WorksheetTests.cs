@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HHSolver.Tests
                 var reader = new HHResultsFileReader(model.ResultsFile, domain.DataSet);
                 Assert.True(reader.Open());
                 var worksheets = (WorksheetFileSectionReader)reader.GetSectionOfType(OutputSectionType.Worksheets);
-                double[] flows = ((IWorksheetTr55TabularHydrographReader)worksheets.GetWorksheetFileSection(WorksheetType.Tr55TabularHydrograph)).GetFlowsFor(0);
+                double[] flows = ((IWorksheetTr55TabularHydrographReader)worksheets.GetWorksheetFileSection(WorksheetType.TR55TabularHydrograph)).GetFlowsFor(0);
                 reader.Close();
 
                 // Ordinates every 0.1 h from 11.0 h to 25.9 h (the table's hydrograph times).

@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             // The scenario's storm: a 10-year IDF curve, i = a / (t + b)^n.
             ISupportElementManager groups = dataSet.SupportElementManager((int)SupportElementType.StormEventGroup);
             int group = groups.Add();
-            ((IEditField)dataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup)).SetValue(group, (int)Syrofen.Domain.StormSewer.StormEventGroupTypeEnum.IDFCurve);
+            ((IEditField)dataSet.FieldManager.SupportElementField("StormEventGroupType", (int)SupportElementType.StormEventGroup)).SetValue(group, (int)Syrofen.Domain.StormSewer.StormEventGroupTypeEnum.IdfCurveEquationType);
             IEditField stormsField = (IEditField)dataSet.FieldManager.SupportElementField("StormEventsCollection", (int)SupportElementType.StormEventGroup);
             ICollectionFieldListManager storms = (ICollectionFieldListManager)stormsField.GetValue(group);
             storms.Add();

@@ -62,7 +62,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             m_window.Show();
             m_model.ProjectManager.CreateProject(Path.Combine(m_directory, "Design drains.stsw"));
 
-            IDomainElementManager conduits = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager conduits = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             foreach (KeyValuePair<string, double> conduit in new Dictionary<string, double> { { "CO-1", 0.3 }, { "CO-2", 0.6 }, { "CO-3", 1.5 } })
             {
                 int id = conduits.Add();
@@ -180,8 +180,8 @@ namespace Syrofen.DesignStandards.Forms.Tests
         {
             DesignStandardQueryBasedDefinitionsManager definitions = (DesignStandardQueryBasedDefinitionsManager)((IDesignStandardSettingsFile)((ProjectBase)Project).LeadProjectFile).ProjectDesignStandardDefinitionsManager;
             definitions.DomainDataSet = Project.DomainDataSet;
-            IField diameter = Project.DomainDataSet.DomainElementManager((int)DomainElementType.Conduit).DomainElementField("ConduitDiameter", "Physical");
-            definitions.Add(new DesignStandardQueryBasedDefinition(true, "Most size", NotificationLevel.Error, (int)DomainElementType.Conduit, null, diameter,
+            IField diameter = Project.DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).DomainElementField("ConduitDiameter", "Physical");
+            definitions.Add(new DesignStandardQueryBasedDefinition(true, "Most size", NotificationLevel.Error, (int)DomainElementType.ConduitElementManager, null, diameter,
                 (int)ComparisonOperator.LessThanOrEqualTo, "1.0", 0, 0, 0, Syrofen.Support.Units.Unit.Meters, Guid.NewGuid()));
 
             DesignStandardProjectRunner runner = new DesignStandardProjectRunner(definitions, Project);
@@ -226,13 +226,13 @@ namespace Syrofen.DesignStandards.Forms.Tests
         public void TheLibraryRunnerChecksRangeAndEnumeratedRules()
         {
             IDomainDataSet model = Project.DomainDataSet;
-            IDomainElementManager conduits = model.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager conduits = model.DomainElementManager((int)DomainElementType.ConduitElementManager);
             ((IEditField)conduits.DomainElementField("ConduitShape", "Physical")).SetValue(m_conduits["CO-2"], 3);
             List<IDesignStandardDefinition> definitions = new List<IDesignStandardDefinition>
             {
-                new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Size", NotificationLevel.Warning, (int)DomainElementType.Conduit, conduits.DomainElementField("ConduitDiameter", "Physical"),
+                new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Size", NotificationLevel.Warning, (int)DomainElementType.ConduitElementManager, conduits.DomainElementField("ConduitDiameter", "Physical"),
                     Enum.GetNames(typeof(ComparisonOperator)).Length + 1, "", 0.5, 1.0, 0, Syrofen.Support.Units.Unit.Meters, Guid.NewGuid()),
-                new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Shape", NotificationLevel.Error, (int)DomainElementType.Conduit, conduits.DomainElementField("ConduitShape", "Physical"),
+                new Syrofen.DesignStandards.Calculations.Definitions.DesignStandardDefinition(true, "Shape", NotificationLevel.Error, (int)DomainElementType.ConduitElementManager, conduits.DomainElementField("ConduitShape", "Physical"),
                     (int)ComparisonOperator.EqualTo, "CircularPipe", 0, 0, 2, Syrofen.Support.Units.Unit.None, Guid.NewGuid()),
             };
 
@@ -263,7 +263,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
             int row = editor.Count - 1;
             editor.Position = row;
             Set(editor, row, DesignStandardsFieldName.StandardLabel, label);
-            Set(editor, row, DesignStandardsFieldName.ElementTypeID, (int)DomainElementType.Conduit);
+            Set(editor, row, DesignStandardsFieldName.ElementTypeID, (int)DomainElementType.ConduitElementManager);
             Set(editor, row, DesignStandardsFieldName.CriterionField, new KeyValuePair<string, string>("ConduitDiameter", "Physical"));
             if (comparison >= 0)
                 Set(editor, row, DesignStandardsFieldName.ComparisonOperator, comparison);

@@ -118,7 +118,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana.Tests
             ((IEditField)options.CalculationOptionsField("PondPackNumericalEngine_MiniumumTc")).SetValue(scenario.CalculationOptionsID("PondPackNumericalEngine"), 300.0);
 
             ICalculationOptionsRetriever retriever = ((StormDerivedResultDataConnection)dataSet.NumericalEngine("StormDerivedEngine").ResultDataConnection).CalculationOptionsRetriever;
-            Assert.Equal(HmiProductBeta.PondPack, retriever.Product);
+            Assert.Equal(HmiProductBeta.Montana, retriever.Product);
             Assert.Equal(5.0, retriever.MinimumTc(UnitConversionManager.UnitIndex.Minutes, scenario.Id), 6);
         }
     }

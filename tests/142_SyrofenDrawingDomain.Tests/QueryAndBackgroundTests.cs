@@ -37,7 +37,7 @@ namespace Syrofen.Drawing.Domain.Tests
         public void ShapefileBackgroundLayerKeepsItsFilesThroughStorage()
         {
             string shapefile = Path.Combine(Path.GetTempPath(), "roads142.shp");
-            DBFFieldInfo name = new DBFFieldInfo("NAME", DBFFieldType.Character);
+            DBFFieldInfo name = new DBFFieldInfo("NAME", DBFFieldType.Text);
             name.FieldLength = 30;
             ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
             Assert.True(writer.CreateDataFile(shapefile, new[] { name }, true, Syrofen.Shapefile.ShapeType.Polyline));

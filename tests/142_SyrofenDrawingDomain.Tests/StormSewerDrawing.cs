@@ -19,8 +19,8 @@ namespace Syrofen.Drawing.Domain.Tests
     /// </summary>
     internal sealed class StormSewerDrawing : IDisposable
     {
-        public const int Manhole = (int)DomainElementType.Manhole;
-        public const int Conduit = (int)DomainElementType.Conduit;
+        public const int Manhole = (int)DomainElementType.ManholeElementManager;
+        public const int Conduit = (int)DomainElementType.ConduitElementManager;
 
         private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "model142-" + Guid.NewGuid().ToString("N") + ".sqlite");
         private readonly StormSewerDataSource m_source = new StormSewerDataSource();
@@ -117,7 +117,7 @@ namespace Syrofen.Drawing.Domain.Tests
 
             protected override bool IsPolygonElementType(int elementTypeID)
             {
-                return elementTypeID == (int)DomainElementType.Catchment;
+                return elementTypeID == (int)DomainElementType.CatchmentElementManager;
             }
         }
 

@@ -92,7 +92,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.Tests
             Assert.True(new TrackChangesAction(m_state, false).Execute());
             Assert.True(Model.ChangeTrackingEnabled);
 
-            IDomainElementManager manholes = Model.DomainElementManager((int)DomainElementType.Manhole);
+            IDomainElementManager manholes = Model.DomainElementManager((int)DomainElementType.ManholeElementManager);
             int mh1 = manholes.Add();
             int mh2 = manholes.Add();
             ((IEditField)manholes.ModelingElementField("Label")).SetValue(mh1, "MH-1");

@@ -23,7 +23,7 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
             LoadBuildDemandResult result = new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerSecond);
             using (NearestNodeEngine engine = new NearestNodeEngine())
             {
-                engine.InitializeDemandNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunction)), "ElementID");
+                engine.InitializeDemandNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunctionElementManager)), "ElementID");
                 engine.InitializeBillingMeterLayer(lb.Layers.DataLayer(meters), "METERID", null, usageField, UnitConversionManager.UnitIndex.LitersPerSecond, usePreviousRun);
                 engine.Run(result);
                 Assert.True(engine.IsRunSuccessful);
@@ -76,11 +76,11 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
                 using (NearestPipeEngine engine = new NearestPipeEngine())
                 {
                     engine.InitializeProject(lb.DataSet);
-                    engine.InitializePipeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoPipe)), "ElementID",
-                        DemandAssignmentStrategy.DistanceWeighted, new HmIDCollection(new[] { (int)DomainElementType.IdahoPipe }));
+                    engine.InitializePipeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoPipeElementManager)), "ElementID",
+                        DemandAssignmentStrategy.DistanceWeighted, new HmIDCollection(new[] { (int)DomainElementType.IdahoPipeElementManager }));
                     engine.InitializeBillingMeterLayer(lb.Layers.DataLayer(meters), "METERID", null, "DEMAND", false);
-                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunction)), "ElementID",
-                        new HmIDCollection(new[] { (int)DomainElementType.IdahoJunction }));
+                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunctionElementManager)), "ElementID",
+                        new HmIDCollection(new[] { (int)DomainElementType.IdahoJunctionElementManager }));
                     engine.Run(result);
                     Assert.True(engine.IsRunSuccessful);
                 }
@@ -99,7 +99,7 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
                 LoadBuildDemandResult result = new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerSecond);
                 using (EqualFlowDistributionEngine engine = new EqualFlowDistributionEngine())
                 {
-                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunction)), "ElementID");
+                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunctionElementManager)), "ElementID");
                     engine.InitializeFlowBoundary(lb.Layers.DataLayer(lb.Square("boundary", "FLOW", DBFFieldType.Float, 90.0, -10, -10, 250, 10)), "FLOW", UnitConversionManager.UnitIndex.LitersPerSecond);
                     engine.Run(result);
                     Assert.True(engine.IsRunSuccessful);
@@ -116,7 +116,7 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
                 LoadBuildDemandResult result = new LoadBuildDemandResult(UnitConversionManager.UnitIndex.LitersPerDay);
                 using (ProjectionByLandUseEngine engine = new ProjectionByLandUseEngine())
                 {
-                    engine.InitializeLandUseLayer(lb.Layers.DataLayer(lb.Square("landuse", "LANDUSE", DBFFieldType.String, "Homes", 50, 0, 150, 100)), "LANDUSE");
+                    engine.InitializeLandUseLayer(lb.Layers.DataLayer(lb.Square("landuse", "LANDUSE", DBFFieldType.Text, "Homes", 50, 0, 150, 100)), "LANDUSE");
                     engine.InitializeServiceAreaLayer(lb.Layers.DataLayer(lb.Square("serviceareas", "NODEID", DBFFieldType.Numeric, lb.Junctions[0], 0, 0, 100, 100)), "NODEID");
                     Assert.Equal(new[] { "Homes" }, engine.LandUseTypes());
                     engine.SetDemandDensityPerArea(UnitConversionManager.UnitIndex.LitersPerSquareMeterPerDay, UnitConversionManager.UnitIndex.LitersPerDay, new[] { 2.0 });
@@ -144,9 +144,9 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
                 CustomerMeterNearestLinkResults result = new CustomerMeterNearestLinkResults();
                 using (CustomerMeterNearestLinkEngine engine = new CustomerMeterNearestLinkEngine(lb.DataSet, DemandAssignmentStrategy.UseDistance, true))
                 {
-                    engine.InitializeLinkLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoPipe)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.IdahoPipe }));
-                    engine.InitializeLinksNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunction)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.IdahoJunction }));
-                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.CustomerNode)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.CustomerNode }));
+                    engine.InitializeLinkLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoPipeElementManager)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.IdahoPipeElementManager }));
+                    engine.InitializeLinksNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.IdahoJunctionElementManager)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.IdahoJunctionElementManager }));
+                    engine.InitializeNodeLayer(lb.Layers.DataLayer(lb.AllElements(DomainElementType.CustomerNodeElementManager)), "ElementID", new HmIDCollection(new[] { (int)DomainElementType.CustomerNodeElementManager }));
                     engine.Run(result);
                     Assert.True(engine.IsRunSuccessful);
                 }
@@ -169,7 +169,7 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
             {
                 dialog.InitializeData(new IDomainElementManager[] { lb.DataSet.IdahoJunctionElementManager, lb.DataSet.IdahoPipeElementManager });
                 ListBox list = dialog.Controls.OfType<ListBox>().Single();
-                list.SelectedIndex = list.Items.IndexOf(lb.AllElements(DomainElementType.IdahoPipe));
+                list.SelectedIndex = list.Items.IndexOf(lb.AllElements(DomainElementType.IdahoPipeElementManager));
                 using (IDataLayer layer = lb.Layers.DataLayer(dialog.SelectedText))
                 {
                     Assert.Equal(DomainElementShapeType.Polyline, layer.ShapeType);

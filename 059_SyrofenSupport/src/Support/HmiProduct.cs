@@ -9,7 +9,7 @@ namespace Syrofen.Support.Support
     {
         public const int WaterCAD = (int)HmiProductBeta.WaterCAD;
         public const int Hammer = (int)HmiProductBeta.Hammer;
-        public const int FlowMaster = (int)HmiProductBeta.FlowMaster;
+        public const int FlowMaster = (int)HmiProductBeta.Vegas;
         public const int SyrofenMethods = 36;
         public const int WastewaterCAD = 37;
         public const int Fire = 38;

@@ -14,32 +14,32 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 			ICalculatorFactory      calc	          = null;
 			switch (computeType)
 			{
-				case CalculationType.Net:
+				case CalculationType.C:
 					calc                = new CCalculatorFactory();
 					break;
-				case CalculationType.Culvert:
+				case CalculationType.CN:
 					calc                = new CnCalculatorFactory();
 					break;
-				case CalculationType.OpenChannel:
+				case CalculationType.Tc:
 					calc                = new TcCalculatorFactory();
 					break;
-				case CalculationType.Split:
+				case CalculationType.Other:
 					// Split and Pump both get the worksheet factory.
 					calc                = new WorksheetCalculatorFactory();
 					break;
-				case CalculationType.Weir:
+				case CalculationType.Channel:
 					calc                = new ChannelCalculatorFactory();
 					break;
-				case CalculationType.Storage:
+				case CalculationType.Volume:
 					calc                = new VolumeCalculatorFactory();
 					break;
-				case CalculationType.All:
+				case CalculationType.Network:
 					calc                = new NetworkCalculatorFactory();
 					break;
 				case CalculationType.LID:
 					calc                = new LIDCalculatorFactory();
 					break;
-				case CalculationType.Catch:
+				case CalculationType.Hydrograph:
 					calc                = new CatchmentCalculatorFactory();
 					break;
 				case CalculationType.Pump:
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 		/// </summary>
 		public static IHHCalculator NewExternalCalculator(CalculationType calculationType)
 		{
-			if(calculationType == CalculationType.Catch)
+			if(calculationType == CalculationType.Hydrograph)
 				return new EpaSwmmExternalCalculator();
             if (calculationType == CalculationType.LID)
 				return new EpaSwmmLIDExternalCalculator();
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 					throw new InvalidOperationException("SpecialCalc " + SpecialCalc + " not yet handled.");
 				case SpecialCalcType.Catchments       :
 					// Uses the same factories as the matching CalculationType values.
-					calc    = NewCalculatorFactory(CalculationType.Catch);
+					calc    = NewCalculatorFactory(CalculationType.Hydrograph);
 					break;
 				case SpecialCalcType.LID              :
 					calc    = NewCalculatorFactory(CalculationType.LID);

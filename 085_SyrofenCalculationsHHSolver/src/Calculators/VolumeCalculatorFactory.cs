@@ -45,22 +45,22 @@ namespace Syrofen.Calculations.HHSolver.Calculators
 			// section calculator.
 			switch (volume.VolumeType)
 			{
-				case VolumeType.ElevationAreaTable :
+				case VolumeType.ElevationArea :
 					calculator = new ElevationAreaTableCalculator(uid, volume);
 					break;
 				case VolumeType.Pipe :
 					calculator = new PipeVolumeCalculator(uid, volume);
 					break;
-				case VolumeType.PlanimeterVolumeTable :
+				case VolumeType.Planimeter :
 					calculator = new PlanimeterVolumeTableCalculator(uid, volume);
 					break;
 				case VolumeType.Trapezoid :
 					calculator = new TrapezoidalVolumeCalculator(uid, volume);
 					break;
-				case VolumeType.ElevationVolumeTable :
+				case VolumeType.ElevationVolume :
 					calculator = new ElevationVolumeTableCalculator(uid, volume);
 					break;
-				case VolumeType.StorageChamberSystem :
+				case VolumeType.StorageChamber :
 					calculator = new StorageChamberSystemCalculator(uid, volume);
 					break;
 			}

@@ -32,8 +32,8 @@ namespace Syrofen.Calculations.HHSolver.Output
             // Element 0 of the hydrograph table holds the count; real hydrographs sit at indices 1
             // through that count, so the loop below is one-based and inclusive.
             if (HYG[0].nArrayElements > 0) {
-                TimeVariantHeaderOutput summary = Engine.Current.GetOutput( OutputSectionType.Summary, Engine.Current.CurrentHeader ) as TimeVariantHeaderOutput;
-                TimeVariantOutput tvOutput = Engine.Current.GetOutput( OutputSectionType.TimeVariantElements, Engine.Current.CurrentHeader ) as TimeVariantOutput;
+                TimeVariantHeaderOutput summary = Engine.Current.GetOutput( OutputSectionType.TimeVariantHeader, Engine.Current.CurrentHeader ) as TimeVariantHeaderOutput;
+                TimeVariantOutput tvOutput = Engine.Current.GetOutput( OutputSectionType.TimeVariantResults, Engine.Current.CurrentHeader ) as TimeVariantOutput;
                 
                 for ( int i = 1; i <= HYG[ 0 ].nArrayElements; i++ ) {
                     StoreHydrograph( tvOutput, i, HYG[ i ], Engine.Current.Network.nNodes );
@@ -54,8 +54,8 @@ namespace Syrofen.Calculations.HHSolver.Output
 
 		    if (CALC[0].nArrayElements > 0) {
                 
-                TimeVariantHeaderOutput summary = Engine.Current.GetOutput( OutputSectionType.Summary, Engine.Current.CurrentHeader ) as TimeVariantHeaderOutput;
-		        TimeVariantOutput tvOutput = Engine.Current.GetOutput( OutputSectionType.TimeVariantElements, Engine.Current.CurrentHeader ) as TimeVariantOutput;
+                TimeVariantHeaderOutput summary = Engine.Current.GetOutput( OutputSectionType.TimeVariantHeader, Engine.Current.CurrentHeader ) as TimeVariantHeaderOutput;
+		        TimeVariantOutput tvOutput = Engine.Current.GetOutput( OutputSectionType.TimeVariantResults, Engine.Current.CurrentHeader ) as TimeVariantOutput;
                 
                 for ( int i = 1; i <= CALC[ 0 ].nArrayElements; i++ ) {
 		            // A table is saved when the network is not being computed in the mode flagged
@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.HHSolver.Output
         /// </summary>
         public void AddResults(IHHOutputElement output)
         {
-            ((IHeaderFileSectionWriter)Sections[OutputSectionType.FileHeader]).AddSectionDefinition(output.FileSectionDefinition);
+            ((IHeaderFileSectionWriter)Sections[OutputSectionType.Header]).AddSectionDefinition(output.FileSectionDefinition);
             Sections[output.SectionType].AddOutput(output);
         }
 
@@ -119,23 +119,23 @@ namespace Syrofen.Calculations.HHSolver.Output
                 //This list must be in proper order for the output file we're writing
                 IList<OutputSectionType> outputSectionTypes = new List<OutputSectionType>( 16 )
                 {
-                    OutputSectionType.FileHeader, 
-                    OutputSectionType.NetworkNames, 
-                    OutputSectionType.Summary, 
-                    OutputSectionType.TimeVariantElements, 
-                    OutputSectionType.Segmentation, 
-                    OutputSectionType.Scenarios, 
-                    OutputSectionType.ResultIndex, 
-                    OutputSectionType.ModelingElements, 
+                    OutputSectionType.Header, 
+                    OutputSectionType.CalculationMessages, 
+                    OutputSectionType.TimeVariantHeader, 
+                    OutputSectionType.TimeVariantResults, 
+                    OutputSectionType.StormEvents, 
+                    OutputSectionType.Hydrographs, 
+                    OutputSectionType.Network, 
+                    OutputSectionType.Nodes, 
                     OutputSectionType.Reaches,
                     OutputSectionType.Ponds,
-                    OutputSectionType.GraphicalData,
-                    OutputSectionType.ProjectInformation,
+                    OutputSectionType.ReportBuilder,
+                    OutputSectionType.Catchments,
 					OutputSectionType.Volumes,
-                    OutputSectionType.WorksheetIndex,
-					OutputSectionType.WorksheetReportIndex,
-                    OutputSectionType.TabularReport,
-                    OutputSectionType.WorksheetReport
+                    OutputSectionType.Channels,
+					OutputSectionType.OutletStructures,
+                    OutputSectionType.Worksheets,
+                    OutputSectionType.Footer
                 };
 
                 // Status text is formatted per section below with this template and the section's
@@ -231,26 +231,26 @@ namespace Syrofen.Calculations.HHSolver.Output
 		
 		private void CreateFileSections()
 		{
-            Sections.Add(OutputSectionType.FileHeader, SectionWriterFactory.NewSection(OutputSectionType.FileHeader));
-            Sections.Add(OutputSectionType.NetworkNames, SectionWriterFactory.NewSection(OutputSectionType.NetworkNames));
-            Sections.Add(OutputSectionType.Summary, SectionWriterFactory.NewSection(OutputSectionType.Summary));
-            Sections.Add(OutputSectionType.TimeVariantElements, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantElements));
-            Sections.Add(OutputSectionType.Segmentation, SectionWriterFactory.NewSection(OutputSectionType.Segmentation));
-            Sections.Add(OutputSectionType.Scenarios, SectionWriterFactory.NewSection(OutputSectionType.Scenarios));
-            Sections.Add(OutputSectionType.ResultIndex, SectionWriterFactory.NewSection(OutputSectionType.ResultIndex));
-            Sections.Add(OutputSectionType.ModelingElements, SectionWriterFactory.NewSection(OutputSectionType.ModelingElements));
+            Sections.Add(OutputSectionType.Header, SectionWriterFactory.NewSection(OutputSectionType.Header));
+            Sections.Add(OutputSectionType.CalculationMessages, SectionWriterFactory.NewSection(OutputSectionType.CalculationMessages));
+            Sections.Add(OutputSectionType.TimeVariantHeader, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantHeader));
+            Sections.Add(OutputSectionType.TimeVariantResults, SectionWriterFactory.NewSection(OutputSectionType.TimeVariantResults));
+            Sections.Add(OutputSectionType.StormEvents, SectionWriterFactory.NewSection(OutputSectionType.StormEvents));
+            Sections.Add(OutputSectionType.Hydrographs, SectionWriterFactory.NewSection(OutputSectionType.Hydrographs));
+            Sections.Add(OutputSectionType.Network, SectionWriterFactory.NewSection(OutputSectionType.Network));
+            Sections.Add(OutputSectionType.Nodes, SectionWriterFactory.NewSection(OutputSectionType.Nodes));
             Sections.Add(OutputSectionType.Reaches, SectionWriterFactory.NewSection(OutputSectionType.Reaches));
             Sections.Add(OutputSectionType.Ponds, SectionWriterFactory.NewSection(OutputSectionType.Ponds));
-            Sections.Add(OutputSectionType.GraphicalData, SectionWriterFactory.NewSection(OutputSectionType.GraphicalData));
-            Sections.Add(OutputSectionType.ProjectInformation, SectionWriterFactory.NewSection(OutputSectionType.ProjectInformation));
+            Sections.Add(OutputSectionType.ReportBuilder, SectionWriterFactory.NewSection(OutputSectionType.ReportBuilder));
+            Sections.Add(OutputSectionType.Catchments, SectionWriterFactory.NewSection(OutputSectionType.Catchments));
 		    Sections.Add(OutputSectionType.Volumes, SectionWriterFactory.NewSection(OutputSectionType.Volumes));
-		    Sections.Add(OutputSectionType.WorksheetIndex, SectionWriterFactory.NewSection(OutputSectionType.WorksheetIndex));
-		    Sections.Add(OutputSectionType.WorksheetReportIndex, SectionWriterFactory.NewSection(OutputSectionType.WorksheetReportIndex));
-            Sections.Add(OutputSectionType.TabularReport, SectionWriterFactory.NewSection(OutputSectionType.TabularReport));
+		    Sections.Add(OutputSectionType.Channels, SectionWriterFactory.NewSection(OutputSectionType.Channels));
+		    Sections.Add(OutputSectionType.OutletStructures, SectionWriterFactory.NewSection(OutputSectionType.OutletStructures));
+            Sections.Add(OutputSectionType.Worksheets, SectionWriterFactory.NewSection(OutputSectionType.Worksheets));
             // FileHeaderIndex is registered but missing from the write order list in WriteResults,
             // so its Write is not invoked there.
-            Sections.Add(OutputSectionType.FileHeaderIndex, SectionWriterFactory.NewSection(OutputSectionType.FileHeaderIndex));
-		    Sections.Add(OutputSectionType.WorksheetReport, SectionWriterFactory.NewSection(OutputSectionType.WorksheetReport));
+            Sections.Add(OutputSectionType.NullSection, SectionWriterFactory.NewSection(OutputSectionType.NullSection));
+		    Sections.Add(OutputSectionType.Footer, SectionWriterFactory.NewSection(OutputSectionType.Footer));
         }
 
         private string Filename { get; set; }

@@ -32,10 +32,10 @@ namespace Syrofen.Calculations.HHSolver.Output
 				case OutputSectionType.TimeVariantHeader:
 					return new TimeVariantHeaderFileSectionWriter();
 
-				case OutputSectionType.TimeVariant:
+				case OutputSectionType.TimeVariantResults:
 					return new TimeVariantFileSectionWriter();
 
-				case OutputSectionType.StormEvent:
+				case OutputSectionType.StormEvents:
 					return new StormEventFileSectionWriter();
 
 				case OutputSectionType.Hydrographs:
@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 				case OutputSectionType.Catchments:
 					return new CatchmentsFileSectionWriter();
 
-				case OutputSectionType.Pond:
+				case OutputSectionType.Ponds:
 					return new PondFileSectionWriter();
 
 				case OutputSectionType.Channels:
@@ -65,13 +65,13 @@ namespace Syrofen.Calculations.HHSolver.Output
 				case OutputSectionType.OutletStructures:
 					return new CompositeOutletStructuresFileSectionWriter();
 
-				case OutputSectionType.StageStorage:
+				case OutputSectionType.Volumes:
 					return new VolumesFileSectionWriter();
 
                 case OutputSectionType.Worksheets:
                     return new WorksheetsFileSectionWriter();
 
-				case OutputSectionType.Null:
+				case OutputSectionType.NullSection:
 					return new NullFileSectionWriter();
 
 				case OutputSectionType.Footer:

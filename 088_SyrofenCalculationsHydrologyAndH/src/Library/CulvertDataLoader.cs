@@ -43,9 +43,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     /// </summary>
     protected override void InitializeFields()
     {
-      AddFieldsToDataMap(AlternativeType.Topology, DomainElementType.Culvert,
+      AddFieldsToDataMap(AlternativeType.HMIDataSetTopologyAlternative, DomainElementType.Culvert,
         "HMITopologyStartNodeID", "HMITopologyStopNodeID");
-      AddFieldsToDataMap(AlternativeType.Geometry, DomainElementType.Culvert,
+      AddFieldsToDataMap(AlternativeType.HmiDataSetGeometryAlternative, DomainElementType.Culvert,
         "HMIGeometryScaledLength");
       AddFieldsToDataMap(AlternativeType.PhysicalAlternative, DomainElementType.Culvert, LoaderReadMethod.All,
         "Physical_ManningsN", "Physical_IsUserDefinedLength", "Physical_UserDefinedLength",
@@ -383,7 +383,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Library
     /// </summary>
     private void ApplyDefaultCulvertCalcOptions()
     {
-      _CurrentStructure.Direction = OutletDirectionType.Downstream;
+      _CurrentStructure.Direction = OutletDirectionType.Forward;
       _CurrentStructure.SpecifyTransition = false;
       _CurrentStructure.SpecifyNumberBackwaterSections = false;
       _CurrentStructure.NumberOfCrossSections = 11;

@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network
 				// The "as" cast yields null if the section is of another type, and every case
 				// below then dereferences it, so the reader must supply a network summaries
 				// section here.
-				var fileSection = fileReader.GetSectionOfType(OutputSectionType.NetworkSummaries) as INetworkSummaryFileSectionReader;
+				var fileSection = fileReader.GetSectionOfType(OutputSectionType.Network) as INetworkSummaryFileSectionReader;
 
 				switch (fieldTypeName)
 				{

@@ -47,7 +47,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor(scenarioID);
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 // The values come from the pond recorded in the drain-time worksheet section, not
                 // from the requested element; elementID only controls whether anything is read at
@@ -55,7 +55,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                 int pondID = minDrainTimeFileSection.GetPondID();
                 // As with the worksheet section, a missing time-variant section leaves this
                 // reference null, and any field lookup below would then throw.
-                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                         returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Outflow); 
                         break;
                     case "MinDrainTimeResults_Elevation":
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.WaterSurfaceElevation); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Elevation); 
                         break;
                     case "MinDrainTimeResults_Volume":
                         returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Volume); 
@@ -96,10 +96,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor(scenarioID);
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 int pondID = minDrainTimeFileSection.GetPondID();
-                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Outflow);
                         break;
                     case "MinDrainTimeResults_Elevation":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.WaterSurfaceElevation);
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Elevation);
                         break;
                     case "MinDrainTimeResults_Volume":
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Volume);

@@ -42,10 +42,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
 
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 // The as-casts need the concrete reader classes; a different implementation behind
                 // the section interface gives null and a NullReferenceException below.
-                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
+                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrographs) as OverlayHydrographFileSectionReader;
                 HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)
@@ -93,8 +93,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
 
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
+                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrographs) as OverlayHydrographFileSectionReader;
                 HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)

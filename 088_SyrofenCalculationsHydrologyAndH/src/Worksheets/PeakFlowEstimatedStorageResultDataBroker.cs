@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
          object value = Double.NaN;
          if (outputReader != null && outputReader.HeaderSection.ContainsElement(elementID))
          {
-            IWorksheetFileSection ws =  outputReader.GetSectionOfType(OutputSectionType.Worksheet) 
+            IWorksheetFileSection ws =  outputReader.GetSectionOfType(OutputSectionType.Worksheets) 
                as IWorksheetFileSection;
 
             // Every field of this record comes from the peak estimate worksheet, so this section

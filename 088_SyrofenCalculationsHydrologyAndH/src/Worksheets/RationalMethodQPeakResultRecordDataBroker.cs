@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
          if (outputReader != null && outputReader.HeaderSection.ContainsElement(elementID))
          {
             IWorksheetFileSection ws =
-               outputReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+               outputReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
 
             // Both fields read from the rational method worksheet section, so it is fetched once,
             // before the field switch.

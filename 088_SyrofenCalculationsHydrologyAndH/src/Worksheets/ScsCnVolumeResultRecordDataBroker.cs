@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                 var directInflowReader = fileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 // The cast yields null if the worksheet section is not an SCS CN volume reader,
                 // and every table builder then fails on its first use of the reader.
-                var reader = directInflowReader.GetWorksheetFileSection(WorksheetType.ScsCnVolume) as IWorksheetScsCnVolumeSectionReader;
+                var reader = directInflowReader.GetWorksheetFileSection(WorksheetType.SCSCNVolume) as IWorksheetScsCnVolumeSectionReader;
                 switch (fieldTypeName)
                 {
                     case "CumulativeRunoffCNAreaResultTable":

@@ -31,7 +31,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
                 var directInflowReader = fileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 // The "as" cast yields null for a different section type; only the two storage
                 // tables check for null, while the other cases call the reader directly.
-                var element = directInflowReader.GetWorksheetFileSection(WorksheetType.Tr55GraphicalPeakAndStorage) as TR55GraphicalPeakAndStorageFileSectionReader;
+                var element = directInflowReader.GetWorksheetFileSection(WorksheetType.TR55GraphicalPeakAndStorage) as TR55GraphicalPeakAndStorageFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "Tr55GraphicalPeakAndStorageResults_DrainageArea":

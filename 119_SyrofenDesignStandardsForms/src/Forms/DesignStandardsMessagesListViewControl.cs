@@ -527,11 +527,11 @@ namespace Syrofen.DesignStandards.Forms.Forms
 					// topic.
 					if (DesignStandardsMessagesControlModel.IsDocking)
 					{
-                        HtmlHelp.ShowHelp(this, HelpWindowType.Topic, 35122);
+                        HtmlHelp.ShowHelp(this, HelpWindowType.TopicOnly, 35122);
 					}
 					else
 					{
-					    HtmlHelp.ShowHelp(this, HelpWindowType.Topic, -1);
+					    HtmlHelp.ShowHelp(this, HelpWindowType.TopicOnly, -1);
 					}
 					break;
 				}
@@ -603,7 +603,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
 				}
 				case "Help":
 				{
-					HtmlHelp.ShowHelp(this, HelpWindowType.Topic, 35122);
+					HtmlHelp.ShowHelp(this, HelpWindowType.TopicOnly, 35122);
 					break;
 				}
 				case "Copy":
@@ -769,7 +769,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
 					// the invariant culture. Any failure, whether a missing field, a null value or
 					// a non-numeric value, is swallowed and no help is shown.
 					int intHelpId = Convert.ToInt32((string)((IPositioningFieldDefinition) DesignStandardsMessagesControlModel.DesignStandardsMessagesEditorModel.FieldDefinitionNamed("HelpId")).GetValueAt(listViewControlDesignStandardsMessages.ListViewModel.Position), CultureInfo.InvariantCulture);
-                    new HtmlHelp(this.DesignStandardsMessagesControlModel.ApplicationDescription.HelpFile).ShowHelp(this, HelpWindowType.Topic, intHelpId);
+                    new HtmlHelp(this.DesignStandardsMessagesControlModel.ApplicationDescription.HelpFile).ShowHelp(this, HelpWindowType.TopicOnly, intHelpId);
 				}
 				catch
 				{}
@@ -880,7 +880,7 @@ namespace Syrofen.DesignStandards.Forms.Forms
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "HandleCopyMessage", "Message failed to copy.\n" + ex.ToString());
             }
         }
 

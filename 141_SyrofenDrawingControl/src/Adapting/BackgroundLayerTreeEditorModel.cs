@@ -1149,7 +1149,7 @@ namespace Syrofen.Drawing.Control.Adapting
 				UpdateVisibleStateRecursively(anodeModel, aboolchecked);
 			}
 
-			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.CheckedChanged);
+			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.CheckChanged);
 			OnTreeNodeChanged(base.GetNodeModelPath(anodeModel), TreeNodeChangedType.ImageChanged);
 			ResumeDrawing();
 		}
@@ -1185,7 +1185,7 @@ namespace Syrofen.Drawing.Control.Adapting
 						UpdateVisibleStateRecursively(childs[i], aboolchecked);
 					}
 
-					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.CheckedChanged);
+					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.CheckChanged);
 					OnTreeNodeChanged(base.GetNodeModelPath(childs[i]), TreeNodeChangedType.ImageChanged);
 				}
 			}

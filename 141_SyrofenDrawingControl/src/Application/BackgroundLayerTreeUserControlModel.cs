@@ -345,7 +345,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenShapeFile", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenShapeFile", ex);
 				// Any failure while loading also removes the placeholder at index 0, and the
 				// exception is traced rather than rethrown.
 				DeleteBackgroundFile(0);
@@ -949,7 +949,7 @@ namespace Syrofen.Drawing.Control.Application
 				bitmap = Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.LoadBitmapFromFile(fileName, resolution.Width, resolution.Height);
 				if (bitmap == null)
 				{
-					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OutOfMemory)
+					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OUT_OF_MEMORY)
 						imageFileLoadErrorType = ImageFileLoadErrorType.OutOfMemory;
 					else imageFileLoadErrorType = ImageFileLoadErrorType.InvalidFileFormat;
 				}
@@ -1032,7 +1032,7 @@ namespace Syrofen.Drawing.Control.Application
 				if (bitmap == null)
 				{
 					backgroundLayer.IsFilePathValid = false;
-					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OutOfMemory)
+					if (Syrofen.GraphicsFileLibrary.RasterFileLibrary.Library.RasterFileLibrary.GetLastError() == RasterFileErrorType.OUT_OF_MEMORY)
 						imageFileLoadErrorType = ImageFileLoadErrorType.OutOfMemory;
                     else if (IsMrSID(filename))
                     {
@@ -1500,7 +1500,7 @@ namespace Syrofen.Drawing.Control.Application
 			}
 			catch (Exception exc)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CalculateDrawingCoordinatesFromWorldFile : " + worldFilePath, exc);
 				return null;
 			}
 			return drawingCoordinates;

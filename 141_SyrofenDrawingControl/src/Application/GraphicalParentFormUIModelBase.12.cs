@@ -217,7 +217,7 @@ namespace Syrofen.Drawing.Control.Application
             contourFieldIndex = 0;
             for (int i = 0; i < fields.Count; i++)
             {
-                ContourFieldChoiceList.Add(new DictionaryEntryEx(fields[i].Label, i, DictionaryEntryExStringType.Text));
+                ContourFieldChoiceList.Add(new DictionaryEntryEx(fields[i].Label, i, DictionaryEntryExStringType.Key));
                 if (contourField != null)
                     if (contourField.Name == fields[i].Name)
                         contourFieldIndex = i;
@@ -254,7 +254,7 @@ namespace Syrofen.Drawing.Control.Application
                         }
                     }
                     break;
-                case ElementChangeType.Deleted:
+                case ElementChangeType.ElementsRemoved:
                     PropertyGridControl.ElementEditorModel = null;
                     break;
             }
@@ -280,7 +280,7 @@ namespace Syrofen.Drawing.Control.Application
                         }
                     }
                     break;
-                case ElementChangeType.Deleted:
+                case ElementChangeType.ElementsRemoved:
                         // Deleting a pattern (prototype) element keeps the property grid; any
                         // other deletion clears it. With no open project, any deletion clears it.
                         bool containsPrototype = false;
@@ -325,7 +325,7 @@ namespace Syrofen.Drawing.Control.Application
                         }
                     }
                     break;
-                case ElementChangeType.Deleted:
+                case ElementChangeType.ElementsRemoved:
                     PropertyGridControl.ElementEditorModel = null;
                     break;
             }

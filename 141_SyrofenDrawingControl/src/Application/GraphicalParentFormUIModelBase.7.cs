@@ -74,8 +74,8 @@ namespace Syrofen.Drawing.Control.Application
                     // The conversion is tried only when the file is not already in the expected
                     // format, the application runs on SQLite, and the file has the Microsoft
                     // database extension. Any other unrecognised file goes to the warning branch.
-                    if (!isSqliteFile && Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite
-                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.MicrosoftAccess).ToLowerInvariant())
+                    if (!isSqliteFile && Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite
+                            && Path.GetExtension(fileName).ToLowerInvariant() == "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(ConnectionType.Jet4pt0).ToLowerInvariant())
                     {
                         var newFileName = GetSQLiteFileNameFromMDB(fileName);
                         // An old file at the target path is deleted first, so a leftover from an

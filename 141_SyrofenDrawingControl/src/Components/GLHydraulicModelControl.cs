@@ -675,7 +675,7 @@ namespace Syrofen.Drawing.Control.Components
 					ResumeLayout(true);
 				}
 			}
-			else if (aaea.ChangeType == ApplicationChangeType.RibbonSettingChanged)
+			else if (aaea.ChangeType == ApplicationChangeType.RibbonSettingsChange)
 			{
 				RibbonSettingsApplicationChangedData data = aaea.Data as RibbonSettingsApplicationChangedData;
 				if (data != null)

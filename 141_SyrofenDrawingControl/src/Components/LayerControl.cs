@@ -721,7 +721,7 @@ namespace Syrofen.Drawing.Control.Components
         /// </summary>
         private void ElementEventChannel_ElementsChanged(object sender, ElementsChangedEventArgs e)
         {
-            if (e.ElementChangeType == ElementChangeType.Modified && !m_shiftingPosition)
+            if (e.ElementChangeType == ElementChangeType.ElementsModified && !m_shiftingPosition)
             {
                 Syrofen.Drawing.Control.Adapting.LayerDefinitionEditorModel lemModel = this.FormModel.LayerDefinitionEditorModel;
                 FieldDefinition fd1 = lemModel.FieldDefinitionNamed("LayerDefinitionData.Label") as FieldDefinition;

@@ -241,7 +241,7 @@ namespace Syrofen.Drawing.Control.Components
 			// here.
 			if (
 				(e.ElementTypeID == (int)DomainElementType.ProfileAttribute) &&
-				(e.ElementChangeType == ElementChangeType.Update)
+				(e.ElementChangeType == ElementChangeType.ElementsModified)
 				)
 			{
 				this.ProfileUserControlModel.ProfileListViewEditorModel.UpdateProfile() ;

@@ -471,7 +471,7 @@ namespace Syrofen.Drawing.Control.Components
         }
 
         private void listViewControl_ItemsChanged(object aobject, Syrofen.Framework.Adapting.ItemsChangedEventArgs e) {
-            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.Removed)
+            if (e.ItemChangeType == Syrofen.Framework.Adapting.ItemChangeType.ItemsRemoved)
                 ((ProfileListViewEditorModel)(listViewControlProfileElementManager.ListViewModel)).DeleteProfile((int)e.ItemIndices[0]);
 
             toolStripButtonDelete.Enabled = ProfileUserControlModel.ProfileListViewEditorModel.Count > 0;

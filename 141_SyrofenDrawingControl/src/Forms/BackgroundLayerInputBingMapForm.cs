@@ -355,7 +355,7 @@ namespace Syrofen.Drawing.Control.Forms
 			this.fgcControlPoints.IsDockingWindow = false;
 			this.fgcControlPoints.ListViewMode = false;
 			((System.Windows.Forms.Control)this.fgcControlPoints).Name = "fgcControlPoints";
-			this.fgcControlPoints.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Element;
+			this.fgcControlPoints.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
 			this.fgcControlPoints.RefreshAfterGlobalEdit = false;
 			this.fgcControlPoints.SupportsColumnTooltips = false;
 			this.fgcControlPoints.TableModel = null;

@@ -339,7 +339,7 @@ namespace Syrofen.Drawing.Control.Forms
         }
         private void toolStripButtonHelp_Click(object sender, EventArgs e)
         {
-            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, FormModel.HelpId);
+            HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, FormModel.HelpId);
         }
         #endregion Events
 

@@ -275,9 +275,9 @@ namespace Syrofen.Drawing.Control.Forms
                         // every other product records the pressure junction mark.
                         switch (product)
                         {
-                            case (HmiProductBeta.StormCAD):
+                            case (HmiProductBeta.Melrevik):
                             case (HmiProductBeta.CulvertMaster):
-                            case (HmiProductBeta.PondPack):
+                            case (HmiProductBeta.Montana):
                                 {
                                     GraphicalParentFormUIModel.ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ToolsLayoutJunction);
                                     break;
@@ -317,7 +317,7 @@ namespace Syrofen.Drawing.Control.Forms
                         // from the junction case above.
                         switch (product)
                         {
-                            case (HmiProductBeta.StormCAD):
+                            case (HmiProductBeta.Melrevik):
                             case (HmiProductBeta.CulvertMaster):
                             case (HmiProductBeta.HammerPro):
                                 {

@@ -119,7 +119,7 @@ namespace Syrofen.Drawing.Control.Forms
             // Assumes the current project is an IDomainProject; any other project type throws an
             // InvalidCastException here.
             IDomainDataSet dataset = ((IDomainProject)ParentFormModel.CurrentProject).DomainDataSet;
-            ((IDomainApplicationModel)GraphicalParentFormUIModel.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.ActiveScenarioChanged,
+            ((IDomainApplicationModel)GraphicalParentFormUIModel.ApplicationModel).ScenarioEventChannel.NotifyScenarioChanged(this, ScenarioChangeType.SetCurrent,
                 dataset.ScenarioManager.ActiveScenarioID, dataset.ScenarioManager.ActiveScenarioID);
             if (IsCurrentProjectOpen && (DrawingControl != null)) DrawingControl.Redraw();
         }
@@ -157,7 +157,7 @@ namespace Syrofen.Drawing.Control.Forms
         {
             string helpKeyword = helpProviderSyrofenForm.GetHelpKeyword((System.Windows.Forms.Control)sender);
             int helpTopicId = int.Parse(helpKeyword, CultureInfo.InvariantCulture);
-            HtmlHelp.ShowHelp((System.Windows.Forms.Control)sender, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Topic, helpTopicId);
+            HtmlHelp.ShowHelp((System.Windows.Forms.Control)sender, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TopicOnly, helpTopicId);
             // Marks the event handled so the default help handling does not run as well.
             hlpevent.Handled = true;
         }
@@ -232,7 +232,7 @@ namespace Syrofen.Drawing.Control.Forms
             {
                 switch (e.ScenarioChangeType)
                 {
-                    case ScenarioChangeType.ActiveScenarioChanged:
+                    case ScenarioChangeType.SetCurrent:
                         {
                             // The active-scenario case uses DrawingControl and
                             // CurrentGraphicalProject without a null check, unlike the suspend and
@@ -244,7 +244,7 @@ namespace Syrofen.Drawing.Control.Forms
                             UpdateStatusBar(StatusbarUpdateType.ActiveScenarioChanged, "");
                             break;
                         }
-                    case ScenarioChangeType.Changed:
+                    case ScenarioChangeType.AlternativesChanged:
                     case ScenarioChangeType.ScenarioModifiedInMemory:
                         {
                             SetRefreshNeeded(true);

@@ -32,7 +32,7 @@ namespace Syrofen.Drawing.Control.Library
                 switch (domainProject.ProjectSize)
                 {
                     case ProjectSize.Large:
-                    case ProjectSize.ExtraLarge:
+                    case ProjectSize.Huge:
                     case ProjectSize.Massive:
                         showAnimationForm = true;
                         AnimationFormManager.Current.StartAnimation(Syrofen.Support.Support.TextManager.Current["ScenarioChangeFeedback"], ownerWindow);

@@ -11,10 +11,6 @@ namespace Syrofen.Framework.Application
 		FileOperations,
 		ComputeModel,
         Skeletonize,
-        // Other names the mapping part (173) uses.
-        ModelingInternalLock = ComputeModel, Saving = FileOperations,
-        // Another name the custom report editor (223) uses: a single element is picked in the drawing.
-        SelectSingle = DrawingSelection,
         // The profile-drawing window (115): the main window is locked while modeless windows stay usable.
         DeactivateMainWindow = 6,
 		CannotInteractWithUI = 11,

@@ -40,38 +40,38 @@ namespace Syrofen.Framework.Application
 
         public void SaveWorkspaces()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveWorkspaces", "Save shared customizations...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveWorkspaces", "Save shared customizations...");
             StorageManagerHelper.SaveStorageManager(SharedWorkspaceStorageManager, WorkspaceManagerSharedStorageFile, StorageWriteContext);
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveWorkspaces", "Save predefined customizations...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveWorkspaces", "Save predefined customizations...");
             StorageManagerHelper.SaveStorageManager(PredefinedWorkspaceStorageManager, WorkspaceManagerPredefinedStorageFile, StorageWriteContext);
         }
 
         public void SaveQueryManagers()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveQueryManagers", "Save shared queries...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveQueryManagers", "Save shared queries...");
             StorageManagerHelper.SaveStorageManager(SharedQueryStorageManager, SharedQueryStorageFile, StorageWriteContext);
 
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveQueryManagers", "Save predefined queries...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveQueryManagers", "Save predefined queries...");
             StorageManagerHelper.SaveStorageManager(PredefinedQueryStorageManager, PredefinedQueryStorageFile, StorageWriteContext);
         }
 
         public void SaveNamedViewManagers()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveNamedViewManagers", "Save named views...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveNamedViewManagers", "Save named views...");
             StorageManagerHelper.SaveStorageManager(NamedViewStorageManager, NamedViewStorageFile, StorageWriteContext);
         }
 
 
         public void SavePropertyGridSearchHistory()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SavePropertyGridSearchHistory", "Save property-grid search history...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SavePropertyGridSearchHistory", "Save property-grid search history...");
             StorageManagerHelper.SaveStorageManager(m_propertyGridSearchHistoryStorageManager, m_searchHistoryStorageFile, StorageWriteContext);
         }
 
         public void SaveShapefileFieldNameMapper()
         {
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "SaveShapefilefileNameMapper", "Save shape file mapper...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "SaveShapefilefileNameMapper", "Save shape file mapper...");
             StorageManagerHelper.SaveStorageManager(ShapefileFieldNameMapperStorageManager, ShapefileFieldNameMapperStorageFile, StorageWriteContext);
         }
 
@@ -87,7 +87,7 @@ namespace Syrofen.Framework.Application
             SavePropertyGridSearchHistory();
 
             // Save FlexTable Changes if any.
-            TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "Stop", "Save FlexTables...");
+            TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "Stop", "Save FlexTables...");
             // Pending FlexTable changes are committed here, after the settings files have been
             // saved.
             SharedFlexTableManager.Commit();
@@ -198,11 +198,11 @@ namespace Syrofen.Framework.Application
             // effect.
             switch (adecea.ElementChangeType)
             {
-                case ElementChangeType.Modified:
-                case ElementChangeType.Added:
-                case ElementChangeType.Deleted:
-                case ElementChangeType.Reset:
-                case ElementChangeType.Refreshed:
+                case ElementChangeType.ElementsModified:
+                case ElementChangeType.ElementsAdded:
+                case ElementChangeType.ElementsRemoved:
+                case ElementChangeType.ElementsReset:
+                case ElementChangeType.Refresh:
                     break;
                 default:
                     return;
@@ -224,10 +224,10 @@ namespace Syrofen.Framework.Application
             // elements also recheck whether elements of that type are available.
             switch (adecea.ElementChangeType)
             {
-                case ElementChangeType.Added:
-                case ElementChangeType.Deleted:
-                case ElementChangeType.Reset:
-                case ElementChangeType.Refreshed:
+                case ElementChangeType.ElementsAdded:
+                case ElementChangeType.ElementsRemoved:
+                case ElementChangeType.ElementsReset:
+                case ElementChangeType.Refresh:
                     CheckDomainElementAvailabilityStatus(adecea.ElementTypeID, adecea.Project);
                     break;
             }
@@ -1207,7 +1207,7 @@ namespace Syrofen.Framework.Application
             // With Enterprise there is one entry per ConnectionType value, in enum order. Two
             // types with the same default extension would give a duplicate entry. Any other
             // connection type yields only the File extension.
-            if (GetDataSourceConnectionType() == ConnectionType.Enterprise)
+            if (GetDataSourceConnectionType() == ConnectionType.SqlServerDirect)
             {
                 ConnectionType[] connectionTypes = (ConnectionType[])Enum.GetValues(typeof(ConnectionType));
                 string[] fileExtensions = new string[connectionTypes.Length];
@@ -1285,13 +1285,13 @@ namespace Syrofen.Framework.Application
                 }
                 catch (Exception exc)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Verbose, exc.Message);
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug2, exc.Message);
                     // Fall Through
                 }
             }
 
             // This default applies when the setting is absent, empty or cannot be parsed.
-            return (ConnectionType)ConnectionPropertyHelper.DefaultValue(ConnectionProperty.Type);
+            return (ConnectionType)ConnectionPropertyHelper.DefaultValue(ConnectionProperty.ConnectionType);
         }
 
         /// <summary>

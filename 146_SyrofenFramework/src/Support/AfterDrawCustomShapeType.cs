@@ -17,8 +17,6 @@ namespace Syrofen.Framework.Support
         FilledLightningBolt,
         // No custom shape (the drawing part, 140).
         NONE = -1,
-        // Other names the drawing domain (142) uses.
-        Simple = Circle,
         ChannelA = 10,
         ChannelTotalDepth = 11,
         DefaultConduit = 12,

@@ -123,7 +123,7 @@ namespace Syrofen.Framework.ChangeLog.Forms.UserControls
             {
                 field.Value = dateFilterType;
                 RefreshBoundControls();
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
             }
         }
 

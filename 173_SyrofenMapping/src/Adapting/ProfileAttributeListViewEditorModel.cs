@@ -101,11 +101,11 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         protected override void HandleElementsChanged(object asender, DomainElementsChangedEventArgs e)
         {
-            if (e.ElementTypeID == (int)ModelingElementType.ElementSet)
+            if (e.ElementTypeID == (int)ModelingElementType.Profile)
             {
                 switch (e.ElementChangeType)
                 {
-                    case ElementChangeType.Update:
+                    case ElementChangeType.ElementsModified:
                         // Skipped when the list is empty, so no attribute elements are created
                         // while no profiles are shown.
                         if (Count > 0)

@@ -179,7 +179,7 @@ namespace Syrofen.Mapping.Forms
          object         sender,
          ApplicationLockEventArgs e)
       {
-         if (e.ApplicationLockType == ApplicationLockType.ModelingInternalLock)
+         if (e.ApplicationLockType == ApplicationLockType.ComputeModel)
          {
             Hide();
          }
@@ -194,7 +194,7 @@ namespace Syrofen.Mapping.Forms
          object         sender,
          ApplicationLockEventArgs e)
       {
-         if (e.ApplicationLockType == ApplicationLockType.ModelingInternalLock)
+         if (e.ApplicationLockType == ApplicationLockType.ComputeModel)
          {
             Show();
          }
@@ -294,7 +294,7 @@ namespace Syrofen.Mapping.Forms
       {
          // Removing items can drop the active scenario, so a new one is picked and dependent time
          // steps and fields are reset; other change types just redraw.
-         if (e.ItemChangeType == ItemChangeType.RemoveItems)
+         if (e.ItemChangeType == ItemChangeType.ItemsRemoved)
          {
             PostCalculationProcessorFormModel.UpdateActiveScenarioID();
 

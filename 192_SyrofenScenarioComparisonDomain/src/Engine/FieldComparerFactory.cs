@@ -22,7 +22,7 @@ namespace Syrofen.ScenarioComparison.Domain.Engine
                     // ID and enumeration values are stored as Int32, so they share the integer
                     // comparer.
                     return new IntegerFieldComparer();
-                case Syrofen.Support.Support.FieldDataType.OBJECT:
+                case Syrofen.Support.Support.FieldDataType.ObjectReference:
                 case Syrofen.Support.Support.FieldDataType.Text:
                     // Object fields are compared as text; a value that is not a String compares
                     // equal to any other non-String.

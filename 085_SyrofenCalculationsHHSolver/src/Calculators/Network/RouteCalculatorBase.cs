@@ -102,7 +102,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				}
 				else
 				{
-					NodeLink.Suffix = SuffixType.Null;
+					NodeLink.Suffix = SuffixType.Empty;
 				}
 				HYGdata.FormHYGout = NodeLink.Clone();
 				HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
@@ -203,17 +203,17 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// suffix.
 			HYGdata.FormHYGout.Label = NodeLink.Label;
 			HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
-			HYGdata.FormHYGout.Suffix = SuffixType.StagePos;
+			HYGdata.FormHYGout.Suffix = SuffixType.POS;
 			bool HYGupdate = false;
 			bool HYGintegrationFlag = true;
 			bool HYGgraphFlag = false;
 			Engine.Current.HygTableData.AddtoHYGtable(HYGupdate, HYGintegrationFlag, HYGgraphFlag, HYGdata, St20OutPos);
 
-			HYGdata.FormHYGout.Suffix = SuffixType.StageNeg;
+			HYGdata.FormHYGout.Suffix = SuffixType.NEG;
 			HYGdata.FormHYGout.Sublabel = Engine.Current.ppk.StormTag;
 			Engine.Current.HygTableData.AddtoHYGtable(HYGupdate, HYGintegrationFlag, HYGgraphFlag, HYGdata, St20OutNeg);
 
-			HYGdata.FormHYGout.Suffix = SuffixType.Null;
+			HYGdata.FormHYGout.Suffix = SuffixType.Empty;
 
 		}
 
@@ -295,7 +295,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 		{
 
 			IDataHeader OwnerObj = null;
-			OutputSectionType PrintType = OutputSectionType.Null;
+			OutputSectionType PrintType = OutputSectionType.NullSection;
 			ILevelPoolRoutingOutput OutPrint = null;
 
 			if (Qp.FormReachData != null && Qp.FormReachData.FormType == DataType.FRMRCH)
@@ -315,14 +315,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 					((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
 				}
 
-				OutPrint = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as ILevelPoolRoutingOutput;
+				OutPrint = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as ILevelPoolRoutingOutput;
 				OwnerObj = Qp.FormReachData;
-				PrintType = OutputSectionType.ModifiedPuls;
+				PrintType = OutputSectionType.Reaches;
 
-				IModifiedPulsOutput mpOutput = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as IModifiedPulsOutput;
+				IModifiedPulsOutput mpOutput = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as IModifiedPulsOutput;
 				mpOutput.StoreModifiedPulsResults(Qp.ReachLength, Qp.MuskIncr, Qp.ReachLength / Qp.MuskIncr, Qp.MuskIncr * TravelTime, Qavg, Qp.mTopChn);
 
-				IHydrographOutput outPrintHyd = Engine.Current.GetOutput(OutputSectionType.ModifiedPuls, Qp.FormReachData) as IHydrographOutput;
+				IHydrographOutput outPrintHyd = Engine.Current.GetOutput(OutputSectionType.Reaches, Qp.FormReachData) as IHydrographOutput;
 				outPrintHyd.StoreHydrographProperties(PeakOut, Qp.TpH, Qp.Vh);
 			}
 			else if (Qp.FormPondNode != null)
@@ -330,15 +330,15 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				Engine.Current.PrintHead = Qp.FormPondNode.Clone();
 				((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.FRMLINKOTLSUM);
 				((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
-				Engine.Current.PrintHead.Suffix = SuffixType.Null;
-				OutPrint = Engine.Current.GetOutput(OutputSectionType.Routing, Qp.FormPondNode) as ILevelPoolRoutingOutput;
+				Engine.Current.PrintHead.Suffix = SuffixType.Empty;
+				OutPrint = Engine.Current.GetOutput(OutputSectionType.Ponds, Qp.FormPondNode) as ILevelPoolRoutingOutput;
 				OwnerObj = Qp.FormPondNode;
-				PrintType = OutputSectionType.Routing;
+				PrintType = OutputSectionType.Ponds;
 			}
 
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-			if (PrintType != OutputSectionType.Null)
+			if (PrintType != OutputSectionType.NullSection)
 			{
 				ILevelPoolRoutingOutput LPRoutOut = Engine.Current.GetOutput(PrintType, OwnerObj) as ILevelPoolRoutingOutput;
 				LPRoutOut.StoreLevelPoolRoutingIniitalConditions(Qp.PondStartWSelev, Qp.PondStartVol, Qp.PondStartFlow, Qp.PondStartInfilt, Qp.PondStartFlow + Qp.PondStartInfilt, Qp.tHYGstep);
@@ -421,10 +421,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			{
 				// Infiltration is stored only when an infiltration type is set. The read suffix is
 				// reset to none afterwards.
-				ReadData.Suffix = SuffixType.Infiltration;
-				HYGdata.FormHYGout.Suffix = SuffixType.Infiltration;
+				ReadData.Suffix = SuffixType.INF;
+				HYGdata.FormHYGout.Suffix = SuffixType.INF;
 				StoreInfiltration(HYGdata, InflowHYG, ReadData, Infilt, h, HYGque);
-				ReadData.Suffix = SuffixType.Null;
+				ReadData.Suffix = SuffixType.Empty;
 			}
 		}
 
@@ -556,7 +556,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				}
 				else if (HYGdata.InfiltType > 0)
 				{
-					Engine.Current.PrintHead.Suffix = SuffixType.Null;
+					Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 				}
 			}
 
@@ -564,7 +564,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 
 			if (NodeLink.FormType == DataType.FRMCHN)
 			{
-				Engine.Current.PrintHead.Suffix = SuffixType.Null;
+				Engine.Current.PrintHead.Suffix = SuffixType.Empty;
 			}
 
 			HYG_Table.GraphOutput = GraphOutputType.Curve;
@@ -603,8 +603,8 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 			// The current header's suffix is switched to Infiltration while the infiltration
 			// hydrograph is stored, then restored at the end.
 			SuffixType Temp2Suffix = Engine.Current.CurrentHeader.Suffix;
-			Engine.Current.CurrentHeader.Suffix = SuffixType.Infiltration;
-			ReadData.Suffix = SuffixType.Infiltration;
+			Engine.Current.CurrentHeader.Suffix = SuffixType.INF;
+			ReadData.Suffix = SuffixType.INF;
 
 			INFdata.FormHYGout.Label = ReadData.fID;
 			INFdata.FormHYGout.Sublabel = ReadData.fTag;
@@ -634,7 +634,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 				Engine.Current.PrintHead.Sublabel = Engine.Current.ppk.StormTag;
 			}
 
-			Engine.Current.PrintHead.Suffix = SuffixType.Infiltration;
+			Engine.Current.PrintHead.Suffix = SuffixType.INF;
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 			bool HYGupdate;
 			bool HYGintegrationFlag;

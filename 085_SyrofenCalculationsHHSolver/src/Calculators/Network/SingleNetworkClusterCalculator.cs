@@ -49,13 +49,13 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
                 IHHCalculator calc = null;
                 switch (LinkPointer[iLink].LinkType)
                 {
-                    case LinkType.Channel:
+                    case LinkType.ADD:
                         // A channel has no routing of its own: it takes over the downstream
                         // hydrograph of its upstream node and passes it through unchanged.
                         LinkPointer[iLink].HYGpointerNumUS = NodePointer[LinkPointer[iLink].NodeNumUS].HYGpointerNumDS;
                         LinkPointer[iLink].HYGpointerNumDS = LinkPointer[iLink].HYGpointerNumUS;
                         break;
-                    case LinkType.Reach:
+                    case LinkType.REACH:
                         currentHeader = NetworkLibrary.NumCodeToID(LinkPointer[iLink].LinkNum);
                         calc = calcFactory.NewCalculator(currentHeader);
                         // Reach routing is done by a separate calculator. It is handed the link
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
 
             // Only a basin outfall is routed further, using the stored cluster outflow and its
             // final time base.
-            if (NodePointer[outfallNode].NodeType == NodeType.Basin)
+            if (NodePointer[outfallNode].NodeType == NodeType.POND)
             {
                 IHHCalculator calc = calcFactory.NewCalculator(currentHeader);
                 calc.Calculate(currentHeader.GetKey(), currentHeader, null, new object[] { ComputeNet, nLinks, LinkPointer, nNodes, NodePointer, nDiversions, DiversionLinks, ClusterOutfallHYG, outfallNode, t2Start, currentStep, t2Pts });
@@ -114,9 +114,9 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
             tempNodeLink = NetworkLibrary.NumCodeToID(NdType);
             ThisNode = tempNodeLink.Label;
 
-            SuffixType suffix = SuffixType.None;
+            SuffixType suffix = SuffixType.Empty;
 
-            if (NodePointer[NdType].NodeType == NodeType.Basin)
+            if (NodePointer[NdType].NodeType == NodeType.POND)
             {
                 calculationType = DataType.FRMNODEPONDADD;
                 // A basin outfall is reported as flow results with a grid-expression suffix. Any
@@ -148,7 +148,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network
             int linkIndx = 0;
             int iLink = 0;
 
-            INodeAdditionSummaryOutput additionSummaryOutput = Engine.Current.GetOutput(OutputSectionType.NodeAdditionSummary, Engine.Current.PrintHead) as INodeAdditionSummaryOutput;
+            INodeAdditionSummaryOutput additionSummaryOutput = Engine.Current.GetOutput(OutputSectionType.Nodes, Engine.Current.PrintHead) as INodeAdditionSummaryOutput;
 
             IDataHeader ThisLinkHeader = null;
             IDataHeader ThisLinkClone = null;

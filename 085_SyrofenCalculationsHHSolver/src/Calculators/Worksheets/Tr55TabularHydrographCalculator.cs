@@ -58,7 +58,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
             bool IapInterp; bool HYGoutput;
             GetTR55outputOptions(tr55Form, out IapInterp, out HYGoutput);
 
-            Tr55TabularHydrographOutput output = Engine.Current.GetOutput(OutputSectionType.Tr55TabularHydrograph, header) as Tr55TabularHydrographOutput;
+            Tr55TabularHydrographOutput output = Engine.Current.GetOutput(OutputSectionType.Worksheets, header) as Tr55TabularHydrographOutput;
             CalcAndPrintTR55tabularHyd(header, output, TR55hyd, nSubareas, TR55nStorms, TR55freq, TR55depth, TR55distrFile, TR55distrName, IapInterp, HYGoutput); 
         }
 

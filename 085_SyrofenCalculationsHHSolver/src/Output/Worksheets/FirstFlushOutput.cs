@@ -16,7 +16,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
         {
             get 
             { 
-                return WorksheetType.FirstFlushVolume;
+                return WorksheetType.FirstFlush;
             }
         }
 
@@ -24,7 +24,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 

@@ -14,11 +14,11 @@ namespace Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures
 		private const int COLUMN2 = 2;
 
 		public RatingTableStructure( int ownerId, int id, int counter )
-			: base( DataType.FRMOTTBL, ownerId, id, counter, H.OutletStructureType.Table )
+			: base( DataType.FRMOTTBL, ownerId, id, counter, H.OutletStructureType.RatingTable )
 		{
 			// The table's X values are elevations and its Y values are flows. The table reference
 			// cannot be replaced.
-			this.RatingTable = new UnitizedXYSeries( UnitConversionManager.UnitIndex.Elevation, UnitConversionManager.UnitIndex.Flow );
+			this.RatingTable = new UnitizedXYSeries( UnitConversionManager.UnitIndex.Meters, UnitConversionManager.UnitIndex.CubicMetersPerSecond );
 
 		}
 

@@ -49,15 +49,15 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             DataType nodeType = DataType.FRMNONE;
             switch (this.DomainDataSet.DomainElementTypeID(nodeID))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                     nodeType = DataType.FRMNODEOUT;
                     break;
 
-                case (int)DomainElementType.Junction:
+                case (int)DomainElementType.IdahoJunctionElementManager:
                     nodeType = DataType.FRMNODEJCT;
                     break;
 
-                case (int)DomainElementType.Pond:
+                case (int)DomainElementType.PondElementManager:
                     nodeType = DataType.FRMNODEPOND;
                     break;
             }
@@ -70,7 +70,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             if (pondOutletDataType == PondOutletDataTypeEnum.Composite)
             {
                 int outletStructureID = this.GetOutletStructureID();
-                if (base.EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
+                if (base.EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureID))
                 {
                     IDataHeader structureHeader = new DataHeader(DataType.FRMOUTLETS, 4, 2, outletStructureID, outletStructureID, (string)this.LabelField.GetValue(outletStructureID), string.Empty);
                     headers.Add(structureHeader);
@@ -81,12 +81,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     headers.AddRange(dataLoader.ReadHeaders(new object[] { base.IsValidating }));
                 }
             }
-            else if ((pondOutletDataType == PondOutletDataTypeEnum.EQTW) && (pondEQTWTableType == 0))
+            else if ((pondOutletDataType == PondOutletDataTypeEnum.Tailwater) && (pondEQTWTableType == 0))
             {
                 IDataHeader tableHeader = null;
                 int eqtwTableID = this.GetDomainElementReferencedID("PondRoute", "Physical", "EQTWTableType_EQTWTableID", base.ID);
                 string tableLabel = string.Empty;
-                if ((eqtwTableID > 0) && base.EngineInput.IsValidElementID(ModelingElementType.Support, eqtwTableID))
+                if ((eqtwTableID > 0) && base.EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableID))
                 {
                     tableLabel = (string)this.LabelField.GetValue(eqtwTableID);
                 }
@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             // the structure's upstream pond reference.
             int upstreamNodeID = GetPondOutletStructureNodeID();
             int pondID = GetDomainElementReferencedID("PondOutletStructure", "Physical", "Physical_UpstreamPondID", upstreamNodeID);
-            outletLink.UpstreamNode = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.Node, (int)DomainElementType.Pond,
+            outletLink.UpstreamNode = new DataHeader(DataType.FRMNODEPOND, (int)ModelingElementType.DomainElement, (int)DomainElementType.PondElementManager,
                                                     pondID, pondID, (string)LabelField.GetValue(pondID), String.Empty);
 
             outletLink.DownstreamNode = GetDownstreamNodeHeader();
@@ -152,7 +152,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             {
                 //Get Outlet structure
                 int outletStructureID = GetOutletStructureID();
-                if (EngineInput.IsValidElementID(ModelingElementType.Support, outletStructureID))
+                if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, outletStructureID))
                 {
                     link.OutletStructure = new DataHeader(DataType.FRMOUTLETS, 4,
                                                     2,
@@ -162,7 +162,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     TailwaterTypeEnum type = (TailwaterTypeEnum)GetSupportElementValue("CompositeOutletStructure",
                                                                                         "TailwaterType",
                                                                                         outletStructureID);
-                    if (type == TailwaterTypeEnum.StormEQTW)
+                    if (type == TailwaterTypeEnum.Tabular)
                     {
                         link.ICPR = 1;
                         link.UseEQTW = 0;
@@ -196,14 +196,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                                   "PreCalculationSource", OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID);
                 }
             }
-            else if (pondOutletDataType == PondOutletDataTypeEnum.EQTW)
+            else if (pondOutletDataType == PondOutletDataTypeEnum.Tailwater)
             {
                 if (GetDomainElementReferencedID("PondRoute", "Physical", "PondEQTWTableType", ID) == 0)
                 {
                     link.ICPR = 1;
                     link.UseEQTW = 1;
                     int eqtwTableId = GetDomainElementReferencedID("PondRoute", "Physical", "EQTWTableType_EQTWTableID", ID);
-                    if (EngineInput.IsValidElementID(ModelingElementType.Support, eqtwTableId))
+                    if (EngineInput.IsValidElementID(ModelingElementType.SupportElement, eqtwTableId))
                     {
                         link.EQTW = new DataHeader(DataType.FRMOTLEQS, 4, 117,
                                                     eqtwTableId, eqtwTableId, (string)LabelField.GetValue(eqtwTableId), String.Empty);
@@ -277,18 +277,18 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
             DataType nType = DataType.FRMNONE;
             switch (DomainDataSet.DomainElementTypeID(stopNodeID))
             {
-                case (int)DomainElementType.Outfall:
+                case (int)DomainElementType.OutfallElementManager:
                     nType = DataType.FRMNODEOUT;
                     break;
-                case (int)DomainElementType.Junction:
+                case (int)DomainElementType.IdahoJunctionElementManager:
                     nType = DataType.FRMNODEJCT;
                     break;
-                case (int)DomainElementType.Pond:
+                case (int)DomainElementType.PondElementManager:
                     nType = DataType.FRMNODEPOND;
                     break;
 
             }
-            return new DataHeader(nType, (int)ModelingElementType.Node, DomainDataSet.DomainElementTypeID(stopNodeID), stopNodeID, stopNodeID,
+            return new DataHeader(nType, (int)ModelingElementType.DomainElement, DomainDataSet.DomainElementTypeID(stopNodeID), stopNodeID, stopNodeID,
                                  (string)LabelField.GetValue(stopNodeID), String.Empty);
         }
 
@@ -306,7 +306,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
         {
             //Boundary == Tailwater Element : TailwaterElementID points to stop node
             //Boundary == Normal depth : return outfall ID
-            if ((int)DomainElementType.Outfall == DomainDataSet.DomainElementTypeID(id))
+            if ((int)DomainElementType.OutfallElementManager == DomainDataSet.DomainElementTypeID(id))
             {
                 BoundaryConditionTypeEnum boundaryType = (BoundaryConditionTypeEnum)GetDomainElementValue("Outfall", "BoundaryCondition",
                                                                                                         "BoundaryConditionType", id);
@@ -318,7 +318,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                     //pressure conduit - upstream != downstream
                     int tailwaterElementID = GetDomainElementReferencedID("Outfall", "BoundaryCondition",
                                                                           "BoundaryElementType_ElementID", id);
-                    if ((int)DomainElementType.Pond == DomainDataSet.DomainElementTypeID(tailwaterElementID))
+                    if ((int)DomainElementType.PondElementManager == DomainDataSet.DomainElementTypeID(tailwaterElementID))
                         return tailwaterElementID;
 
                     // A target that is not an outfall passes through the outer check and is
@@ -355,14 +355,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Links
                                                                              "BoundaryElementType_ElementID", outfallID);
 
                         //Validate elementRefence pointer
-                        if (!EngineInput.IsValidElementID(ModelingElementType.Node, tailwaterObjectID))
+                        if (!EngineInput.IsValidElementID(ModelingElementType.DomainElement, tailwaterObjectID))
                         {
                             AddUserNotification(5, NotificationLevel.Error, "OutfallBoundaryElementNotDefined".ToString(), "PreCalculationSource", outfallID, DomainDataSet.ScenarioManager.ActiveScenarioID);
                             return;
                         }
 
                         DomainElementType etype = (DomainElementType)DomainDataSet.DomainElementTypeID(tailwaterObjectID);
-                        if (etype != DomainElementType.Outfall)
+                        if (etype != DomainElementType.OutfallElementManager)
                         {
                             return;
                         }

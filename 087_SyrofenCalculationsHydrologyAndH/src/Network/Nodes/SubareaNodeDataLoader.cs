@@ -60,7 +60,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           headers.AddRange(loader.ReadHeaders());
           break;
 
-        case RunoffMethodTypeEnum.Rational_Formula:
+        case RunoffMethodTypeEnum.Rational:
           var rationalType = 
             (RationalMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic", 
                                                           "RationalMethodType", OwnerID);
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
           header = new DataHeader(formType, ElementCategory.Node, NodeDataCategory.Hydrology, OwnerID, ID, Label, string.Empty);
           break;
 
-        case RunoffMethodTypeEnum.Rational_Formula:
+        case RunoffMethodTypeEnum.Rational:
 
           var rationalType =
             (RationalMethodTypeEnum)GetDomainElementValue("Catchment", "Hydrologic",

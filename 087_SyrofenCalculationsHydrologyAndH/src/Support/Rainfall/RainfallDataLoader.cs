@@ -130,7 +130,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormGuidField, ComparisonOperator.Equals, stormEventGuid);
+            filterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventList.Reload(new SortContextCollection(), filterCollection);
             #endregion
 
@@ -146,10 +146,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
                 switch (stormEventGroupType)
                 {
-                    case StormEventGroupTypeEnum.TimeIntensityType:
+                    case StormEventGroupTypeEnum.Intensity:
                         timeSeries = LoadTimeIntensityCurve(stormEventGroupManager, stormEventGroupID, stormEventGuid);
                         break;
-                    case StormEventGroupTypeEnum.TimeDepthType:
+                    case StormEventGroupTypeEnum.Rainfall:
                         timeSeries = LoadTimeDepthCurve(stormEventGroupManager, stormEventGroupID, stormEventGuid);
                         break;
                     case StormEventGroupTypeEnum.TableType: // It is being treated as IDF. This seems to be the original behavior.
@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
                     case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         timeSeries = LoadIDFLogPolynomial(stormEventGroupManager, stormEventGroupID, stormEventGuid, loadIDFequationAsTable);
                         break;
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         timeSeries = LoadIDFTableEquation(stormEventGroupManager, stormEventGroupID, stormEventGuid, loadIDFequationAsTable);
                         break;
                     case StormEventGroupTypeEnum.IdfCurveEquationType:
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             // This takes the first storm in the group with this GUID. The caller reaches this
             // point only after the same GUID matched a row.
@@ -258,7 +258,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
           
             // The times are converted from seconds to hours before they reach the curve. A
             // time-intensity storm is always marked Incremental.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeIntensityType, 
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.InchesPerHour, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.Intensity, 
                 StormEventDepthTypeEnum.Incremental, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
 
             double timeValue = startTime;
@@ -289,7 +289,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -317,7 +317,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             depthFieldField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Inches;
             
             // Unlike time-intensity storms, the depth type is taken from the storm row.
-            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.TimeDepthType,
+            timeSeries = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Inches, stormEventGroupID, eventName, new Guid(stormEventGuid), StormEventGroupTypeEnum.Rainfall,
                 stormEventDepthType, returnPeriod, Unit.Hours.ConvertFrom(startTime, Unit.Seconds), Unit.Hours.ConvertFrom(dt, Unit.Seconds), Unit.Hours.ConvertFrom(endTime, Unit.Seconds));
             double timeValue = startTime;
             // The number of points comes from the depth rows. The end time does not limit the
@@ -345,7 +345,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -391,7 +391,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -429,7 +429,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
             if (!loadIDFEquationAsTable)
             {
                 timeSeries = new IDFRainfallTimeSeries(durationUnitIndex, intensityUnitIndex);
-                timeSeries.StormEventGroupType = StormEventGroupTypeEnum.TableEquationType;
+                timeSeries.StormEventGroupType = StormEventGroupTypeEnum.TableEquation;
             }
             else
             {
@@ -508,7 +508,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -586,7 +586,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 
@@ -643,7 +643,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Rainfall
 
             //To get a particular ID element
             FilterContextCollection selectionFilterCollection = new FilterContextCollection();
-            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.Equals, (object)stormEventGuid);
+            selectionFilterCollection.Add(stormGuidField, ComparisonOperator.EqualTo, (object)stormEventGuid);
 
             int stormEventID = ((HmIDCollection)((ISelectableManager)stormEventGroupList).SelectElementIDs(new SortContextCollection(), selectionFilterCollection))[0];
 

@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational
                     // A null cast leaves section null, and both helpers then throw when they call
                     // the reader.
                     IRationalMethodCatchmentFileSectionReader section =
-                        dataReader.GetSectionOfType(OutputSectionType.Catchment) as IRationalMethodCatchmentFileSectionReader;
+                        dataReader.GetSectionOfType(OutputSectionType.Catchments) as IRationalMethodCatchmentFileSectionReader;
 
                     switch (fieldTypeName)
                     {

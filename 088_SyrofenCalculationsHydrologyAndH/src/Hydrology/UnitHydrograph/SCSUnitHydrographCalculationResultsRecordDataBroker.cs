@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.UnitHydro
                 {
                     // If the catchment section does not implement the unit hydrograph reader,
                     // section is null and any matched field call throws.
-                    IUnitHydrographCatchmentFileSectionReader section = dataReader.GetSectionOfType(OutputSectionType.Catchment) as IUnitHydrographCatchmentFileSectionReader;
+                    IUnitHydrographCatchmentFileSectionReader section = dataReader.GetSectionOfType(OutputSectionType.Catchments) as IUnitHydrographCatchmentFileSectionReader;
 
                     switch (fieldTypeName)
                     {

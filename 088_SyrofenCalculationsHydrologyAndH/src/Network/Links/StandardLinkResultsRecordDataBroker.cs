@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                     // type the inflow nodes use for total inflow.
                     returnValue = networkResultsSection.GetValueAt(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-                        timeStep, TimeVariantFieldType.TotalInflow);
+                        timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -65,7 +65,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                         resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesAt(
-                        domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                        domainElementTypeIDs, timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                         resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesOverTime(
-                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.TotalInflow);
+                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.Total);
                 }
             }
 
@@ -110,7 +110,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                     ITimeVariantFileSectionReader networkResultsSection =
                         resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
-                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -134,9 +134,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                     resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Total);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Total);
 
                 // A NaN statistic leaves that bound at 0.
                 if (!Double.IsNaN(minValue))

@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                     as IPondFileSectionReader;
 
                 ITimeVariantFileSectionReader tvFileSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as 
+                    resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as 
                     ITimeVariantFileSectionReader;
 
                 // Only the St2O cases read the time-variant section, and only they use timeStep.
@@ -157,7 +157,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 						timeVariantFieldType = TimeVariantFieldType.St2Neg;
 
 					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(
-						OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+						OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
 					elementResults = fileSection.GetValuesAt(domainElementTypeIDs, timeStep, timeVariantFieldType);
 				}
@@ -183,7 +183,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
                 ITimeVariantFileSectionReader fileSection = resultsFileReader.GetSectionOfType(
-                    OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                    OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
                 // The element type is passed as the pond type rather than looked up per element,
                 // unlike GetValue.
@@ -220,7 +220,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 						timeVariantFieldType = TimeVariantFieldType.St2Neg;
 
 					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(
-						OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+						OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
 					elementResults =
 						fileSection.GetValuesForElementIds(elementIDs, timeStep, timeVariantFieldType);

@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 
 				if (fieldTypeName == OutfallResultsRecord.Flow)
 				{
-					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 					toReturn = fileSection.GetValueAt(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), timeStep, TimeVariantFieldType.Flow);
 				}
 				else
@@ -93,7 +93,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 			{
 				if (fieldTypeName == OutfallResultsRecord.Flow)
 				{
-					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+					ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 					// Unlike the pond broker, a missing time-variant section gives the empty
 					// dictionary instead of a null reference.
 					if(fileSection != null)
@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
 
-                    ITimeVariantFileSectionReader fileSection = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     elementDoubles = fileSection.GetValuesOverTime(elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.Flow);
                 }
             }
@@ -144,7 +144,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             {
                 if (fieldTypeName == OutfallResultsRecord.Flow)
                 {
-                    ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                    ITimeVariantFileSectionReader fileSection = resultFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                     if (fileSection != null)
                         elementResults = fileSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Flow);
                 }

@@ -45,13 +45,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 ITimeVariantFileSectionReader networkResultsSection =
                     resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
                 IPondFileSectionReader pondResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.Pond) as IPondFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Ponds) as IPondFileSectionReader;
 
                 switch (fieldTypeName)
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
                         returnValue = networkResultsSection.GetValueAt(elementID, StandardInflowNodeElementType, timeStep,
-                                                                       TimeVariantFieldType.TotalInflow);
+                                                                       TimeVariantFieldType.Total);
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValueAt(elementID, StandardInflowNodeElementType, timeStep,
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
                         returnValue = networkResultsSection.GetValuesAt(
-                            domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                            domainElementTypeIDs, timeStep, TimeVariantFieldType.Total);
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValuesAt(
@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
                         returnValue = networkResultsSection.GetValuesOverTime(elementID, StandardInflowNodeElementType,
-                                                                              TimeVariantFieldType.TotalInflow);
+                                                                              TimeVariantFieldType.Total);
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValuesOverTime(elementID, StandardInflowNodeElementType,
@@ -170,7 +170,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
                 switch (fieldTypeName)
                 {
                     case "StandardInflowNodeResults_TotalInflowResult":
-                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                        returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Total);
                         break;
                     case "StandardInflowNodeResults_TotalOutflowResult":
                         returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Outflow);
@@ -203,7 +203,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
             switch (fieldTypeName)
             {
                 case "StandardInflowNodeResults_TotalInflowResult":
-                    fieldType = TimeVariantFieldType.TotalInflow;
+                    fieldType = TimeVariantFieldType.Total;
                     break;
                 case "StandardInflowNodeResults_TotalOutflowResult":
                     fieldType = TimeVariantFieldType.Outflow;

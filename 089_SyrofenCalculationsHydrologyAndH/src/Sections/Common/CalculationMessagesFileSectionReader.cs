@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
         private const long OFFSET_WARNINGMSGS = 20;
         private const long OFFSET_INFOMSGS = 28;
         public CalculationMessagesFileSectionReader(long sectionOffset, System.IO.BinaryReader reader)
-        :base(OutputSectionType.Messages, sectionOffset, reader)
+        :base(OutputSectionType.CalculationMessages, sectionOffset, reader)
         {
             
         }

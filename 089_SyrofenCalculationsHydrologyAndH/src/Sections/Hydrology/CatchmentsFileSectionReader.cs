@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructors
 
         public CatchmentsFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Catchment, sectionOffset, reader)
+            : base(OutputSectionType.Catchments, sectionOffset, reader)
         {
             FileSectionDefinitions = new List<IFileSectionDefinition>();
         }
@@ -73,7 +73,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 var ordinal = Reader.ReadInt32();
                 var offset = Reader.ReadInt32();
                 var flags = Reader.ReadInt32();
-                FileSectionDefinitions.Add(new FileSectionDefinition(formType, OutputSectionType.Catchment, id, ordinal, offset, flags));
+                FileSectionDefinitions.Add(new FileSectionDefinition(formType, OutputSectionType.Catchments, id, ordinal, offset, flags));
             }
 
             //read file locations
@@ -116,7 +116,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 return fsd.FormType;
             }
             
-            return DataType.None;
+            return DataType.FRMNONE;
         }
 
         /// <summary>
@@ -228,11 +228,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             ICAreaDataCollection cAreaDataCollection = null;
 
             var fsd = FileSectionDefinitions.Find(h => h.ID == id);
-            if (fsd != null && fsd.FormType == DataType.Catchment_Method_Modified_Rational) 
+            if (fsd != null && fsd.FormType == DataType.RATKIN) 
             {
                 cAreaDataCollection = ModifiedRationalReader.GetCAreaCollection(id);
             }
-            else if (fsd != null && fsd.FormType == DataType.Catchment_Method_Rational)
+            else if (fsd != null && fsd.FormType == DataType.fCatchmentArea)
             {
                 cAreaDataCollection = QqpRationalReader.GetCAreaCollection(id);
             }
@@ -255,11 +255,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
             ITimeOfConcentrationCollection timeOfConcentrationCollection = null;
 
             var fsd = FileSectionDefinitions.Find(h => h.ID == id);
-            if (fsd != null && fsd.FormType == DataType.Catchment_Method_Modified_Rational) 
+            if (fsd != null && fsd.FormType == DataType.RATKIN) 
             {
                 timeOfConcentrationCollection = ModifiedRationalReader.GetPreTimeOfConcentrationCollection(id);
             }
-            else if (fsd != null && fsd.FormType == DataType.Catchment_Method_Rational)
+            else if (fsd != null && fsd.FormType == DataType.fCatchmentArea)
             {
                 timeOfConcentrationCollection = QqpRationalReader.GetTimeOfConcentrationCollection(id);
             }

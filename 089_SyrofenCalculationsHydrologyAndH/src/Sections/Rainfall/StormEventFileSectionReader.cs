@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if(index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
                 
-                if(type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if(type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_STARTTIME;
                     Seek(pos);
@@ -88,7 +88,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if (index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
                 
-                if (type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if (type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_INCREMENT;
                     Seek(pos);
@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
             if (index > -1) {
                 StormEventGroupTypeEnum type = GetStormEventGroupType(id);
 
-                if (type == StormEventGroupTypeEnum.RainfallCurve || type == StormEventGroupTypeEnum.TextTable) {
+                if (type == StormEventGroupTypeEnum.Rainfall || type == StormEventGroupTypeEnum.TextTable) {
                     long pos = Offsets[index].Value + SectionOffset;
                     pos += OFFSET_ENDTIME;
                     Seek(pos);
@@ -157,8 +157,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 bool isIDF = false;
 
                 switch (type) {
-                    case StormEventGroupTypeEnum.IntensityRainfallCurve:
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.Intensity:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                     case StormEventGroupTypeEnum.IntensityDuration:
                     case StormEventGroupTypeEnum.CheyenneIntensity:
                     case StormEventGroupTypeEnum.FAAIntensityChart:
@@ -186,8 +186,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 bool isIDF = false;
 
                 switch (type) {
-                    case StormEventGroupTypeEnum.IntensityRainfallCurve:
-                    case StormEventGroupTypeEnum.IDFCurve:
+                    case StormEventGroupTypeEnum.Intensity:
+                    case StormEventGroupTypeEnum.IdfCurveEquationType:
                     case StormEventGroupTypeEnum.IntensityDuration:
                     case StormEventGroupTypeEnum.CheyenneIntensity:
                     case StormEventGroupTypeEnum.FAAIntensityChart:
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
 
                 switch(type) {
                     case StormEventGroupTypeEnum.TextTable:
-                    case StormEventGroupTypeEnum.RainfallCurve:
+                    case StormEventGroupTypeEnum.Rainfall:
                         long pos = Offsets[index].Value + SectionOffset;
                         pos += OFFSET_CURVECOUNT;
                         Seek(pos);
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Rain
                 
                 switch(type) {
                     case StormEventGroupTypeEnum.TextTable:
-                    case StormEventGroupTypeEnum.RainfallCurve:
+                    case StormEventGroupTypeEnum.Rainfall:
                         // Each helper call seeks elsewhere in the record, so they all have to
                         // finish before the seek to the curve count below. Moving the point loop
                         // above them would read from the wrong position.

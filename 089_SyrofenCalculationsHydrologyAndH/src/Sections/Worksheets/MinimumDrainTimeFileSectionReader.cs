@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
 		/// </summary>
 		/// <param name="reader">File stream which contains a MinimumDrainTimeFileSection.</param>
 		public MinimumDrainTimeFileSectionReader(long sectionOffset, BinaryReader reader)
-			: base(OutputSectionType.WorksheetsSection, sectionOffset, reader)
+			: base(OutputSectionType.Worksheets, sectionOffset, reader)
 		{
 		}
 		#endregion

@@ -108,7 +108,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Collection
 					ElementIDField.SetValue(newPosition, itemHmIDCollection[i]);
 				}
 			}
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reload, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		public void ReplaceRange(HmIDCollection ids) {
@@ -119,7 +119,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Collection
 				newPosition = AddNew();
 				ElementIDField.SetValue(newPosition, ids[i]);
 			}
-			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reload, new ArrayList()));
+			this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 		}
 
 		public void RemoveAll() {

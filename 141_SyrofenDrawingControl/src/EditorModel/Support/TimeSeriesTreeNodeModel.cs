@@ -60,7 +60,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support
         {
             get
             {
-                ISupportElementManager tsManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeries);
+                ISupportElementManager tsManager = Project.DomainDataSet.SupportElementManager((int)SupportElementType.TimeSeriesElementManager);
                 return tsManager.ModelingElementField("Label"); ;
             }
         }

@@ -553,10 +553,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     case -1:
                         switch (OutletX[i].FlowDir)
                         {
-                            case OutletDirectionType.Foward:
+                            case OutletDirectionType.Forward:
                                 OutletX[i].On_Renamed = 0;
                                 break;
-                            case OutletDirectionType.Reversed:
+                            case OutletDirectionType.ReverseFlow:
                                 OutletX[i].On_Renamed = 1;
                                 break;
                             default:
@@ -567,10 +567,10 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     default:
                         switch (OutletX[i].FlowDir)
                         {
-                            case OutletDirectionType.Foward:
+                            case OutletDirectionType.Forward:
                                 OutletX[i].On_Renamed = 1;
                                 break;
-                            case OutletDirectionType.Reversed:
+                            case OutletDirectionType.ReverseFlow:
                                 OutletX[i].On_Renamed = 0;
                                 break;
                             default:
@@ -623,7 +623,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                     TWqp.mSolve = 2;
                     var dataLoader = Engine.Current.DataReader.GetDataLoader(TWqp.OTL.FormChan);
                     IHHElement hhChannel = ((IDataInput)dataLoader).ReadData();
-                    var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.CalcChannels) as IChannelCalculatorFactory;
+                    var factory = CalculatorFactory.NewCalculatorFactory(CalculationType.Channel) as IChannelCalculatorFactory;
                     m_channelCalculator = factory.NewSectionCalculator(TWqp.OTL.FormChan.GetKey(), hhChannel as IChannel);
                     m_channelCalculator.Load(TWqp);
                 }

@@ -332,7 +332,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.OutletStructures
                         TWdata.OTL.mSpotElev[j] = outletTailwater.SpotElevations[j];
 
                     break;
-                case TailwaterTypeEnum.Constant:
+                case TailwaterTypeEnum.ConstantTailwater:
                     TWdata.OTL.TWoutfallType = 3;
                     TWdata.OTL.ConstantElevation = outletTailwater.ConstantTailwater;
                     break;

@@ -25,7 +25,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational
 	        ICAreaDataCollection cAreas = null;
 	        ITimeOfConcentrationCollection tcs = null;
 
-	        IRationalMethodCatchmentOutput output = Engine.Current.GetOutput(OutputSectionType.HydrologySimpleSummary, Engine.Current.CurrentHeader) 
+	        IRationalMethodCatchmentOutput output = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) 
 	            as IRationalMethodCatchmentOutput;
 
 	        cAreas = qqpCatch.CArea;

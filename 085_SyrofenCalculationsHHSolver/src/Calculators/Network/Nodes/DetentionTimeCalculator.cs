@@ -144,12 +144,12 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.Nodes
 
 			if (OutfallNode == -1)
 			{
-				formOutput = Engine.Current.GetOutput(OutputSectionType.PondRoute_DetentionTime, Engine.Current.CurrentHeader) as IDetentionTimeFormOutput;
+				formOutput = Engine.Current.GetOutput(OutputSectionType.Ponds, Engine.Current.CurrentHeader) as IDetentionTimeFormOutput;
 			}
 			else
 			{
 				IDataHeader outfallHeader = NetworkLibrary.NumCodeToID(OutfallNode);
-				formOutput = Engine.Current.GetOutput(OutputSectionType.PondRoute_DetentionTime, outfallHeader) as IDetentionTimeFormOutput;
+				formOutput = Engine.Current.GetOutput(OutputSectionType.Ponds, outfallHeader) as IDetentionTimeFormOutput;
 			}
 
 			if (PondDetentionTime == 2 | PondDetentionTime == 1)

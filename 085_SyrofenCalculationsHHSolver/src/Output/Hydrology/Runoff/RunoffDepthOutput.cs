@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
         /// first read, so it must be the number of time steps expected.
         /// </summary>
         public RunoffDepthOutput(double start, double increment, double duration, int length)
-            : base(DataType.fNoData, String.Empty, (int)ModelingElementType.RunoffCatchment, 
+            : base(DataType.fNoData, String.Empty, (int)ModelingElementType.DomainElement, 
                                                    (int)OutputElementType.RunoffDepth, 0, 0)
         {
             RainfallStartTime = start;
@@ -75,7 +75,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Runoff
         {
             get
             {
-                return OutputSectionType.Hydrology;
+                return OutputSectionType.Catchments;
             }
         }
 

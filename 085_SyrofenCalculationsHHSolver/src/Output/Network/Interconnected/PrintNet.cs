@@ -35,7 +35,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 			IDataHeader outfallHeader = null;
 			LnkLabel = new string[nPondLinks + 3];
 
-			IDiversionFormOutput output = Engine.Current.GetOutput(OutputSectionType.OtherPondingOutput, pondData) as IDiversionFormOutput;
+			IDiversionFormOutput output = Engine.Current.GetOutput(OutputSectionType.Ponds, pondData) as IDiversionFormOutput;
 
 			Engine.Current.PrintHead = pondData.Clone();
 
@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Interconnected
 
 			Engine.Current.AddReportSection(Engine.Current.PrintHead);
 
-			IICPMRoutingOutput output = Engine.Current.GetOutput(OutputSectionType.OtherPondingOutput, dataHeader) as IICPMRoutingOutput;
+			IICPMRoutingOutput output = Engine.Current.GetOutput(OutputSectionType.Ponds, dataHeader) as IICPMRoutingOutput;
 			output.StoreICPMInitialConditions(ICPRnodeDat.INF.StartWSelev, ICPRnodeDat.INF.PondStartVol, ICPRnodeDat.INF.PondStartFlow, ICPRnodeDat.INF.InfiltStartFlow);
 		}
 	}

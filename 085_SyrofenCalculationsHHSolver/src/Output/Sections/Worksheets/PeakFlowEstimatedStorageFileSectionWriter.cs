@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public PeakFlowEstimatedStorageFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         { }
         #endregion
 

@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public SCSCNVolumeFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         { }
 
         #endregion

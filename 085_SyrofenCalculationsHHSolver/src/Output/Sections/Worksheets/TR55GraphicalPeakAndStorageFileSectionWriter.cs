@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public TR55GraphicalPeakAndStorageFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         {}
 
         #endregion

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Worksheets
         #region Constructors
 
         public TR55TabularHydrographFileSectionWriter()
-            : base(OutputSectionType.FileOutputWorksheets)
+            : base(OutputSectionType.Worksheets)
         {}
         #endregion
 

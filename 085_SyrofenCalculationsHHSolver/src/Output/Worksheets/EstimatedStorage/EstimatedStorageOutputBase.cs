@@ -137,7 +137,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage
 
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.Support; }
+            get { return OutputSectionType.Worksheets; }
         }
 
         public IList<PeakFlowEstimatedStorageGraph> Graphs { get; private set; }
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage
     public class OverlayHydrographStorageEstimateOutput : EstimatedStorageOutputBase
     {
         public OverlayHydrographStorageEstimateOutput(object uid, int id)
-            : base(DataType.OverlayHydrographStorageEstimate, uid, id, SupportElementType.OverlayHydrographStorageEst)
+            : base(DataType.OverlayHydrographStorageEstimate, uid, id, SupportElementType.PeakFlowEstimatedStorage)
         {
         }
 
@@ -194,7 +194,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage
 
         public override WorksheetType WorksheetType
         {
-            get { return WorksheetType.EstimatedStorage; }
+            get { return WorksheetType.OverlayHydrographs; }
         }
     }
 
@@ -210,7 +210,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets.EstimatedStorage
 
         public override WorksheetType WorksheetType
         {
-            get { return WorksheetType.PeakFlowEstimatedStorage; }
+            get { return WorksheetType.PondEstimatedStorage; }
         }
     }
 }

@@ -212,14 +212,14 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 			ICrossElementFieldListManager crossElementFieldListManager = supportElementManager.CrossElementFieldListManager("StormEventsCollection", new SortContextCollection(), new FilterContextCollection());
 			IField field = crossElementFieldListManager.Field("StormEventsCollection_StormIdentifier");
 			FilterContextCollection fccStormIdentifier = new FilterContextCollection();
-			fccStormIdentifier.Add(field, ComparisonOperator.Equals, localStormEventGuid.ToString());
+			fccStormIdentifier.Add(field, ComparisonOperator.EqualTo, localStormEventGuid.ToString());
 			crossElementFieldListManager.Reload(new SortContextCollection(), fccStormIdentifier);
 			IField field2 = crossElementFieldListManager.Field("ElementID");
 			string result = string.Empty;
 			if (field2.GetValue(0) != DBNull.Value)
 			{
 				IUnitizedField unitizedField = crossElementFieldListManager.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-				unitizedField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Ratio;
+				unitizedField.WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.UnitlessUnit;
 				result = unitizedField.GetDoubleValue(0).ToString();
 			}
 			return result;
@@ -355,7 +355,7 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Common
 		{
 			// For an element of domain type 6 that is not rational, a local storm event overrides
 			// the given storm frequency.
-			if (printHeader.ID > 0 && (this.DomainDataSet.ModelingElementType(printHeader.ID) == ModelingElementType.Element && this.DomainDataSet.DomainElementTypeID(printHeader.ID) == 6 && !this.IsRationalMethod(printHeader.ID)))
+			if (printHeader.ID > 0 && (this.DomainDataSet.ModelingElementType(printHeader.ID) == ModelingElementType.DomainElement && this.DomainDataSet.DomainElementTypeID(printHeader.ID) == 6 && !this.IsRationalMethod(printHeader.ID)))
 			{
 				printHeader.StormEventGuid = this.LocalStormEventGuid(printHeader.ID);
 				if (printHeader.StormEventGuid != Guid.Empty)

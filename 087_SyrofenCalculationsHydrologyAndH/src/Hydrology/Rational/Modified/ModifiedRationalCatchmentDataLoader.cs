@@ -63,7 +63,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.Rational
             dataSetHeaders.Add(dataSetHeader);
 
             if ((TCInputTypeEnum)this.GetDomainElementValue(ModelTypes.Catchment, AlternativeTypes.Hydrologic,
-                              "TcComputeType", ID) == TCInputTypeEnum.Compute)
+                              "TcComputeType", ID) == TCInputTypeEnum.Advanced)
             {
                 dataSetHeader = new DataHeader(DataType.FRMTCCALC, DataTypeCategory.NetworkElement,
                     (int)ElementType.Catchment, OwnerID, ID, Label, "POST");

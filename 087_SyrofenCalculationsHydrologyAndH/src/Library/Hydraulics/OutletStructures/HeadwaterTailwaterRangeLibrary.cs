@@ -54,10 +54,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
             DomainElementType elementType = (DomainElementType)domainDataSet.DomainElementTypeID(elementID);
             switch (elementType)
             {
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     GetOutfallMinMax(domainDataSet, elementID, out minimum, out maximum);
                     break;
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     // For a pond, the tailwater range is taken to be the same as its headwater
                     // range.
                     GetHeadwaterRange(domainDataSet, elementID, out minimum, out maximum);
@@ -249,7 +249,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics
 
         private static void GetOutfallMinMax(IDomainDataSet domainDataSet, int elementID, out double minimum, out double maximum)
         {
-            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.Outfall);
+            IDomainElementManager outfallManager = domainDataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
 
             IField outfallBoundaryCondEnumField = outfallManager.DomainElementField("BoundaryConditionType", "BoundaryCondition");
 

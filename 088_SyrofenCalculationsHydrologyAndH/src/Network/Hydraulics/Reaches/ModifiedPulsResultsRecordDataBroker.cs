@@ -221,7 +221,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Hydraulics.
 					fieldType = TimeVariantFieldType.St2Neg;
 				}
 
-				var timeVariantHeaderSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantHeaderSection )
+				var timeVariantHeaderSectionReader = resultsFileReader.GetSectionOfType( OutputSectionType.TimeVariantHeader )
 					as ITimeVariantHeaderFileSectionReader;
 
 				// A NaN statistic leaves that bound at zero, so a field with no data reports a 0

@@ -43,7 +43,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructor
 
         public OutletStructureFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.HydraulicsOutletStructureFileSection, sectionOffset, reader)
+            : base(OutputSectionType.OutletStructures, sectionOffset, reader)
         {
         }
 

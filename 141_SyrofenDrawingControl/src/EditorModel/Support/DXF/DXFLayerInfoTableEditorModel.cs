@@ -166,7 +166,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support.DXF
                               DXFLayerInfoManager.UpdatePreview(Position);
                               // Reported as a Replace of that single row so the grid repaints the
                               // new preview.
-                              OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Replace, new ArrayList(new int[] { Position })));
+                              OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList(new int[] { Position })));
                         }
                         finally
                         {

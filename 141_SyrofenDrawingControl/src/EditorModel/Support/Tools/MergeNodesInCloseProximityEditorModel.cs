@@ -67,9 +67,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Support.Tools
       protected string GetElementIdentifierFormattedLabel(IField labelField, int elementID, ElementIdentifierFormat format)
       {
          string id = elementID.ToString(CultureInfo.InvariantCulture);
-         if (format == ElementIdentifierFormat.ElementID) return id;
+         if (format == ElementIdentifierFormat.IdOnly) return id;
          string label = labelField.GetValue(elementID).ToString();
-         if (format == ElementIdentifierFormat.ElementLabel) return label;
+         if (format == ElementIdentifierFormat.LabelOnly) return label;
          return TextManager.Current["idLabelIdentifier", id, label];
       }
 
@@ -189,7 +189,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Support.Tools
          HmIDCollection nearNodeIds = SpatialNodeLocator.NodesIn(
             point.X - ToleranceInFeet, point.Y - ToleranceInFeet, 
             point.X + ToleranceInFeet, point.Y + ToleranceInFeet);
-         IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0);
+         IField labelField = DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 
          DataTable nodesToMergeTable = m_nodesToMergeView.Table;
          // Detaching the table from the view while rows are cleared and reloaded avoids the view

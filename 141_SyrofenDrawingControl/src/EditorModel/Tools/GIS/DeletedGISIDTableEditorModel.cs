@@ -120,7 +120,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
             m_unfilteredCount = RetrieveAllElementIDs().Count;
 
             HandleElementsChanged(this, new DomainElementsChangedEventArgs(
-                   0, ElementChangeType.Removed, deletedIDs, new HmIDCollection(), Project));            
+                   0, ElementChangeType.ElementsRemoved, deletedIDs, new HmIDCollection(), Project));            
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
 
             m_unfilteredCount = RetrieveAllElementIDs().Count;
 
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Updated, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
             foreach (KeyValuePair<int, SelectionSetItem> pair in SelectionSetItems)
             {
                 HandleElementsChanged(this, new DomainElementsChangedEventArgs(
-                   pair.Key, ElementChangeType.Removed, pair.Value.Ids, new HmIDCollection(), Project));
+                   pair.Key, ElementChangeType.ElementsRemoved, pair.Value.Ids, new HmIDCollection(), Project));
 
                 IDomainElementManager de = Project.DomainDataSet.DomainElementManager(pair.Key);
                 UndoableDomainElementRemoveAction undoableNewElementAction = new UndoableDomainElementRemoveAction(pair.Key, (IModelingElementManager)de,
@@ -719,7 +719,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Tools.GIS
         private static bool IsLinkDomainType(IDomainDataSet dataSet, int domainType)
         {
             DomainElementShapeType shapeType = GetShapeType(dataSet, domainType);
-            return shapeType == DomainElementShapeType.Line || shapeType == DomainElementShapeType.Polyline;
+            return shapeType == DomainElementShapeType.Polyline || shapeType == DomainElementShapeType.Polyline;
         }
 
         private static DomainElementShapeType GetShapeType(IDomainDataSet dataSet, int domainType)

@@ -99,7 +99,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Drawing
                             featureManager.UpdatePolygonFeatureGeometry(this.Arguments.Project, this.Arguments.ElementTypeID, elementId, geometryPoints);
                         }
                         break;
-                    case DomainElementShapeType.Link:
+                    case DomainElementShapeType.Polyline:
                         // Links carry a single ordered point array, so the vertex order from the
                         // field is passed on unchanged.
                         geometryPolylineField = (IGeometryPolylineField)manager.DomainElementField("HMIGeometry", "HmiDataSetGeometry");

@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
             // The output section is looked up for the current header and is expected to be a
             // modified rational output. Tc and C-area inputs are stored before Compute runs on
             // them.
-            IModifiedRationalCatchmentOutput catchOut = Engine.Current.GetOutput(OutputSectionType.CatchmentRespondedOutput, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
+            IModifiedRationalCatchmentOutput catchOut = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IModifiedRationalCatchmentOutput;
 
 
             CA = catch_msrm.CArea;
@@ -180,7 +180,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.Rational.Modified
                 timeSeries1.Add(trapTimeSeries[i], trapFlowSeries[i]);
             }
 
-            ModifiedRationalCatchmentOutput catchOut = Engine.Current.GetOutput(OutputSectionType.CatchmentRespondedOutput, Engine.Current.CurrentHeader) as ModifiedRationalCatchmentOutput;
+            ModifiedRationalCatchmentOutput catchOut = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as ModifiedRationalCatchmentOutput;
             catchOut.StoreTrapezoidalHydrograph(timeSeries1);
 
 

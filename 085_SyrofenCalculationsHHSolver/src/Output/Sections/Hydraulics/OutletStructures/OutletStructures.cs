@@ -20,7 +20,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.OutletStructu
         /// Initializes a new instance of the OutletStructureFileSectionWriter class.
         /// </summary>
         public OutletStructureFileSectionWriter()
-            : base(OutputSectionType.Output_OutletStructures)
+            : base(OutputSectionType.OutletStructures)
         {
         }
 
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Hydraulics.OutletStructu
         /// Initializes a new instance of the CompositeOutletStructuresFileSectionWriter class.
         /// </summary>
         public CompositeOutletStructuresFileSectionWriter()
-            : base(OutputSectionType.Output_OutletStructures)
+            : base(OutputSectionType.OutletStructures)
         {
         }
 

@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         private const long OFFSET_EVQTABLE = OFFSET_KEXP + 8;
 
         public ModifiedPulsReachFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Reach, sectionOffset, reader)
+            : base(OutputSectionType.Reaches, sectionOffset, reader)
         {
             // Created in the constructor and refilled by InitializeSection; calling
             // InitializeSection twice appends a second copy of every entry.

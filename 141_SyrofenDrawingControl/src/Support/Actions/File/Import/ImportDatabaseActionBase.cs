@@ -432,7 +432,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 
 			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
 
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, FileName);
+			dataSource.SetConnectionProperty(ConnectionProperty.FileName, FileName);
 
 			// pre-step is required step for Connect Edition using OpenFileDialog.
 			dataSource.SetConnectionProperty(ConnectionProperty.RequireMetaDataPreCheck, false);
@@ -480,7 +480,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.File.Import
 			TDataSourceType dataSource = NewDataSource();
 
 			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, DomainApplicationModel.GetDataSourceConnectionType());
-			dataSource.SetConnectionProperty(ConnectionProperty.ConnectionString, FileName);
+			dataSource.SetConnectionProperty(ConnectionProperty.FileName, FileName);
 
 			return dataSource.IsDataSource(); // as a result, we'll check a file twice
 		}

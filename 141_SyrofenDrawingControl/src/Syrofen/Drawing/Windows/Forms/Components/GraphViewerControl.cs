@@ -1648,7 +1648,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 		private void ScenarioEventChannel_ScenarioChanged(object sender, ScenarioChangedEventArgs e){
 			if (!IsProjectActive) return;
 			switch(e.ScenarioChangeType){
-				case ScenarioChangeType.ActiveTimeStepChanged:
+				case ScenarioChangeType.TimeStepChanged:
 					if (chartControl.NeedsValuesPerTimestep) chartControl.Refresh();
 					HandleTimeStepChanged(e.TimeStepIdentifier.Index);
 					UpdateAnimationProgressLineValue(e.TimeStepIdentifier.Index);
@@ -1673,7 +1673,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 				case ScenarioChangeType.ComparedScenarioChanged:
 				// The active scenario can be deleted between the event and this handler, so its
 				// existence is checked before results are used.
-				case ScenarioChangeType.ActiveScenarioChanged:
+				case ScenarioChangeType.SetCurrent:
 					if (ScenarioManager.Exists (ScenarioManager.ActiveScenarioID)) {
 						UpdateWithNewTimeSteps (ScenarioManager.ActiveScenarioID);
 						((DomainGraphModel) chartControl.GraphModel).Update();
@@ -1705,8 +1705,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 			if (e.Project != Project) return;
 			if (e.ElementTypeID != (int) Syrofen.Domain.SupportElementType.ObservedData) return;
 			switch (e.ElementChangeType) {
-				case ElementChangeType.Added:
-				case ElementChangeType.Update:
+				case ElementChangeType.ElementsAdded:
+				case ElementChangeType.ElementsModified:
 					GraphModel.Update();
 					chartControl.Refresh();
 					UpdateSeries();
@@ -1908,7 +1908,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 									chartControl.Chart.Printer.Print(true);
 									chartControl.Chart.Text = graphTitle;
 								} catch (System.ComponentModel.Win32Exception swepp){
-									TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Error, swepp.Message);
+									TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Release, swepp.Message);
 								}
 							} else {
 								try {
@@ -2475,7 +2475,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components {
 						chartControl.Chart.Printer.Print(true);
 						chartControl.Chart.Text = graphTitle;
 					} catch (System.ComponentModel.Win32Exception swepp){
-						TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Error, swepp.Message);
+						TraceLibrary.WriteLine (Syrofen.Support.Library.HmTraceLevel.Release, swepp.Message);
 					}
 				} else {
 					try {

@@ -66,7 +66,7 @@ namespace Syrofen.LoadBuilder.Calculations.Data.MapObjectsLT
 					}
 				case FieldDataType.Text:
 					{
-						return DBFFieldType.String;
+						return DBFFieldType.Text;
 					}
 			}
 
