@@ -79,7 +79,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
         }
 
         [Fact]
-        public void PondScenarioComputesCompositeTcAboveTheMinimum()
+        public void PondScenarioComputesCompositeTcAndCn()
         {
             MontanaDomainDataSet dataSet = NewModel();
             INumericalEngine engine = dataSet.NumericalEngine("StormDerivedEngine");
@@ -96,6 +96,23 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
             Assert.Equal(expected, (double)broker.GetValue(mile, scenario.Id, "DerivedCatchmentResults_CompositeTc", 0), 3);
             // A short catchment is raised to the scenario's minimum Tc (5 min).
             Assert.Equal(300.0, (double)broker.GetValue(short100, scenario.Id, "DerivedCatchmentResults_CompositeTc", 0), 6);
+
+            // A rational catchment with SCS CN losses from its CN list: CN 80 on 2 acres and CN 60
+            // on 3 acres weigh to 68.
+            IDomainElementManager catchments = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
+            ((IEditField)catchments.DomainElementField("RunoffMethodType", "Hydrologic")).SetValue(mile, (int)Syrofen.Domain.StormSewer.RunoffMethodTypeEnum.Rational);
+            ((IEditField)catchments.DomainElementField("LossMethodType", "Hydrologic")).SetValue(mile, (int)Syrofen.Domain.StormSewer.LossMethodTypeEnum.ScsCurveNumber);
+            ((IEditField)catchments.DomainElementField("CNInputType", "Hydrologic")).SetValue(mile, (int)Syrofen.Domain.StormSewer.CNInputTypeEnum.Advanced);
+            IEditField cnField = (IEditField)catchments.DomainElementField("CnAreaList", "Hydrologic");
+            ICollectionFieldListManager cns = (ICollectionFieldListManager)cnField.GetValue(mile);
+            cns.Add();
+            cns.Add();
+            ((IEditField)cns.Field("CnAreaList_CN")).SetValue(0, 80.0);
+            ((IEditField)cns.Field("CnAreaList_Area")).SetValue(0, 2 * 43560.0);
+            ((IEditField)cns.Field("CnAreaList_CN")).SetValue(1, 60.0);
+            ((IEditField)cns.Field("CnAreaList_Area")).SetValue(1, 3 * 43560.0);
+            cnField.SetValue(mile, cns);
+            Assert.Equal(68.0, (double)broker.GetValue(mile, scenario.Id, "DerivedCatchmentResults_CompositeCn", 0), 6);
         }
 
         [Fact]
