@@ -18,12 +18,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
     /// </summary>
     internal sealed class PondModel : IDisposable
     {
-        private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "model087-" + Guid.NewGuid().ToString("N") + ".sqlite");
+        private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "087-" + Guid.NewGuid().ToString("N"), "model087-" + Guid.NewGuid().ToString("N") + ".sqlite");
         private readonly MontanaDataSource m_source = new MontanaDataSource();
 
         public PondModel()
         {
             m_source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
             m_source.SetConnectionProperty(ConnectionProperty.FileName, m_fileName);
             m_source.Create();
             m_source.Open();
@@ -107,9 +108,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
         {
             if (m_source.IsOpen())
                 m_source.Close();
-            // The model and the results files written beside it.
-            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(m_fileName), Path.GetFileName(m_fileName) + "*"))
-                File.Delete(file);
+            // The model and the results files written beside it, in a folder of their own.
+            Directory.Delete(Path.GetDirectoryName(m_fileName), true);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Tests
     /// </summary>
     public class CulvertCoefficientTests : IDisposable
     {
-        private readonly string fileName = Path.Combine(Path.GetTempPath(), "088-" + Guid.NewGuid().ToString("N"), "model088.sqlite");
+        private readonly string fileName = Path.Combine(Path.GetTempPath(), "088-" + Guid.NewGuid().ToString("N"), "model088-" + Guid.NewGuid().ToString("N") + ".sqlite");
         private StormSewerDataSource source;
 
         public void Dispose()

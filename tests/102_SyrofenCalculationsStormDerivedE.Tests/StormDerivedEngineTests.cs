@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Tests
     /// </summary>
     public class StormDerivedEngineTests : IDisposable
     {
-        private readonly string fileName = Path.Combine(Path.GetTempPath(), "102-" + Guid.NewGuid().ToString("N"), "model102.sqlite");
+        private readonly string fileName = Path.Combine(Path.GetTempPath(), "102-" + Guid.NewGuid().ToString("N"), "model102-" + Guid.NewGuid().ToString("N") + ".sqlite");
         private MontanaDataSource source;
 
         public void Dispose()
