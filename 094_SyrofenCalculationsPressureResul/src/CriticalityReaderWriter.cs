@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
     /// <summary>
     /// Summary for CriticalityReaderWriter
     /// </summary>
-    public class CriticalityReaderWriter : IStorageElement
+    public partial class CriticalityReaderWriter : IStorageElement
     {
         public CriticalityReaderWriter(CriticalityResults criticalityResults) {m_CResults = criticalityResults;}
         public CriticalityReaderWriter() {m_CResults = new CriticalityResults();}

@@ -94,7 +94,7 @@ namespace Syrofen.Calculations.Pressure.ResultsReader
         public void Dispose()
         {
             GC.SuppressFinalize(this);
-            Finalize();
+            Close();
         }
 
         /// <summary>
