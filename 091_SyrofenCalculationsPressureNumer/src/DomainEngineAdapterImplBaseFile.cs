@@ -10,7 +10,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
-using Syrofen.Support.Optimization;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

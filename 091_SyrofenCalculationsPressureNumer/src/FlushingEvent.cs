@@ -3,7 +3,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 
 using Syrofen.Domain;
-using Syrofen.Calculations.Pressure.Idaho;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine
 {

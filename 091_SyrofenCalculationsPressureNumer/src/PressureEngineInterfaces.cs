@@ -299,42 +299,32 @@ using Syrofen.Support.Support;
 
         
 	/// <summary>
-	/// Accessors are declared as explicit get_/set_ method pairs rather than C# properties.
+	/// The scope and flags of a criticality run, as properties.
 	/// </summary>
-	CriticalityScope get_criticalityScope();
-	void set_criticalityScope(CriticalityScope value);
+	CriticalityScope criticalityScope { get; set; }
 	 
 	 
 	/// <summary>
 	/// One-byte bool marshalling, as for the other flags on this interface.
 	/// </summary>
-	[return: MarshalAs(UnmanagedType.U1)]
-	bool get_isCloseAllPipes();
-	void set_isCloseAllPipes([MarshalAs(UnmanagedType.U1)] bool value);
+	bool isCloseAllPipes { get; set; }
 	 
 	
-	[return: MarshalAs(UnmanagedType.U1)]
-	bool get_isRunHydraulicEngine();
-	void set_isRunHydraulicEngine([MarshalAs(UnmanagedType.U1)] bool value);
+	bool isRunHydraulicEngine { get; set; }
 	 
 	
-	[return: MarshalAs(UnmanagedType.U1)]
-	bool get_isBasedOnValving();
-	void set_isBasedOnValving([MarshalAs(UnmanagedType.U1)] bool value);
+	bool isBasedOnValving { get; set; }
 	 
 
 	 
 	
-	double get_satisfiedDemandPercent();
-	void set_satisfiedDemandPercent(double value);
+	double satisfiedDemandPercent { get; set; }
 	 
 	
-	double get_minRequiredPressure();
-	void set_minRequiredPressure(double value);
+	double minRequiredPressure { get; set; }
 	 
 	
-	int get_selectionSetID();
-	void set_selectionSetID(int value);
+	int selectionSetID { get; set; }
 	 
 	
 	void SetFailureStartTime(int failureStartTime);
@@ -343,17 +333,15 @@ using Syrofen.Support.Support;
 	void SetFailureDuration(int failureDuration);
 			 
 	
-	IDomainDataSet get_domainDataSet();
-	void set_domainDataSet(IDomainDataSet value);
+	IDomainDataSet domainDataSet { get; set; }
 	
 	 
 	void CriticalitySetup(IDomainDataSet DomainDataSet,int StudyID);
 	 
 	
-	int get_CriticalitySegmentNumber();
+	int CriticalitySegmentNumber { get; }
 	 
 	
-	int get_ActiveScenarioID();
-	void set_ActiveScenarioID(int value);
+	int ActiveScenarioID { get; set; }
     }
 }

@@ -6,12 +6,10 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Pressure.Idaho;
 
 using Syrofen.Framework;
 using Syrofen.Domain.ModelingObjects;
 
-using OpenFlows.Calculations.Pressure.Idaho;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine
 {

@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Support.Support;
 using Syrofen.Network;
-using Syrofen.ModelingObjects;
 using Syrofen.Calculations.Pressure;
 using Syrofen.Domain;
 using Syrofen.NetworkBuilder;

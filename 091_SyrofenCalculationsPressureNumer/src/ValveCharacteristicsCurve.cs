@@ -7,7 +7,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 
 using Syrofen.Calculations.Support;
-using Syrofen.Calculations.Pressure.Idaho;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine
 {

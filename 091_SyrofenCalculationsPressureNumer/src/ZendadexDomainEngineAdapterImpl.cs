@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Optimization;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Support;
@@ -10,11 +9,6 @@ using Syrofen.Calculations.Pressure;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Collections;
-using Syrofen.Domain.MapElements;
-using Syrofen.Support.Calculations;
-using Syrofen.Domain.Globalization;
-using Syrofen.Domain.CommonElements;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine
 {
