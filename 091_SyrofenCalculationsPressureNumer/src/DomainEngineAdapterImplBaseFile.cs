@@ -1261,7 +1261,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		int AllocateModelingElementArrays()
 		{
-			int result = Syrofen.Calculations.Pressure.NumericalEngine.Module1.unmanagedAllocateModelingElementArrays();
+			int result = Module1.unmanagedAllocateModelingElementArrays();
 			return result;
 		}
 

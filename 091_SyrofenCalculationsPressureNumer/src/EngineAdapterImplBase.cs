@@ -15,11 +15,11 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 	public abstract class EngineAdapterImplBase
 	{
 		private readonly PressureEngineNative m_engine = new PressureEngineNative();
-		private License m_license;
-		private ILicenseProvider m_licenseProvider;
+		protected License m_license;
+		protected ILicenseProvider m_licenseProvider;
 		private Guid m_computeTrackingId;
 		private string m_licenseKey = string.Empty;
-		private EngineAdapter m_pressureEngine;
+		protected EngineAdapter m_pressureEngine;
 		private int m_parallelFireFlowCalculations;
 		private readonly Dictionary<string, string> m_featureData = new Dictionary<string, string>();
 
@@ -51,30 +51,40 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public void SetEngineGlobalUserOptions(int parallelFireFlowCalculations) { m_parallelFireFlowCalculations = parallelFireFlowCalculations; }
 
 		/// <summary>
-		/// A nonzero engine code is the engine's failure: it ends the run with the engine's message.
+		/// A nonzero engine code is the engine's failure: it ends the run with the engine's message
+		/// (the pressure engine's message keys are 41000 plus the engine's code).
 		/// </summary>
 		protected void TestEngineErrorCode(int errorCode)
 		{
 			if (errorCode != 0)
-				throw new EngineFatalErrorException(CreateErrorUserNotification(ValidationOwnerId, MessageKeys.GenericMessage, errorCode));
+				throw new EngineFatalErrorException(CreateErrorUserNotification(ValidationOwnerId, (MessageKeys)(41000 + errorCode), 41000 + errorCode));
 		}
 
-		protected virtual IUserNotification[] CreateErrorUserNotification(int elementId, MessageKeys messageKey, int messageKeyMapId)
+		/// <summary>
+		/// The licence must allow analysis, and a pipe count within its size.
+		/// </summary>
+		protected void TestLicensingInfo(int pipeCount, int calculationType)
 		{
-			return new IUserNotification[] { new UserNotification(elementId, messageKey, messageKeyMapId) };
+			License license = m_licenseProvider != null ? m_licenseProvider.GetActiveLicense() : m_license;
+			if (license == null || !license.IsAnalysisEnabled)
+				throw new EngineFatalErrorException(CreateErrorUserNotification(ValidationOwnerId, MessageKeys.PressureEngineNotValidLicenseInPlace, (int)MessageKeys.PressureEngineNotValidLicenseInPlace));
+			if (license.SizeEnabled > 0 && pipeCount > license.SizeEnabled)
+				throw new EngineFatalErrorException(CreateErrorUserNotification(ValidationOwnerId, MessageKeys.PressureEnginePipeCountLicensedExceeded, (int)MessageKeys.PressureEnginePipeCountLicensedExceeded));
 		}
 
-		protected virtual IUserNotification[] CreateWarningUserNotification(int elementId, MessageKeys messageKey, int messageKeyMapId)
-		{
-			return new IUserNotification[] { new UserNotification(elementId, messageKey, messageKeyMapId) };
-		}
+		protected abstract IUserNotification[] CreateErrorUserNotification(int elementId, MessageKeys messageKey, int messageKeyMapId);
 
-		protected virtual void ValidationError(int ownerElementID, MessageKeys errorMessageKey, int errorMessageKeyMapId)
-		{
-			throw new EngineFatalErrorException(CreateErrorUserNotification(ownerElementID, errorMessageKey, errorMessageKeyMapId));
-		}
+		protected abstract IUserNotification[] CreateWarningUserNotification(int elementId, MessageKeys messageKey, int messageKeyMapId);
 
-		protected virtual int ValidationOwnerId { get { return 0; } }
+		protected abstract void ValidationError(int ownerElementID, MessageKeys errorMessageKey, int errorMessageKeyMapId);
+
+		/// <summary>Opens an input file in the engine; the engine reads it.</summary>
+		protected unsafe int ENopen(char* inputFile, char* reportFile, char* outputFile) { return Engine.Refuse("ENopen"); }
+
+		/// <summary>Runs an input file straight through the engine.</summary>
+		protected unsafe int ENwtrcne(char* inputFile, char* reportFile, char* outputFile) { return Engine.Refuse("ENwtrcne"); }
+
+		protected abstract int ValidationOwnerId { get; }
 
 		public virtual IDictionary<string, string> CollectFeatureData() { return m_featureData; }
 
@@ -109,40 +119,40 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		public virtual PressureEngineTimeStatisticsFlag StatisticsFlag { get { return Engine.Get<PressureEngineTimeStatisticsFlag>("StatisticsFlag", 0); } set { Engine.Set("StatisticsFlag", 0, value); } }
 		public virtual bool IsReportTimeStep { get { return Engine.Get<bool>("IsReportTimeStep", 0); } }
 		public virtual void AddOperationalTimeStep(int timeFromStart) { Engine.Call("AddOperationalTimeStep"); }
-		public virtual int GetNextHydraulicTimeStep() { Engine.Refuse("GetNextHydraulicTimeStep"); return default(int); }
-		public virtual void OpenHydraulicEngine() { Engine.Refuse("OpenHydraulicEngine"); }
+		public virtual int GetNextHydraulicTimeStep() { TestEngineErrorCode(Engine.Refuse("GetNextHydraulicTimeStep")); return default(int); }
+		public virtual void OpenHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("OpenHydraulicEngine")); }
 		public virtual void CloseHydraulicEngine() { Engine.Call("CloseHydraulicEngine"); }
-		public virtual unsafe int RunSingleHydraulicTimeStep(bool* isBalanced) { Engine.Refuse("RunSingleHydraulicTimeStep"); return default(int); }
-		public virtual int RunSingleHydraulicTimeStep() { Engine.Refuse("RunSingleHydraulicTimeStep"); return default(int); }
-		public virtual int RunSingleHydraulicTimeStepEx() { Engine.Refuse("RunSingleHydraulicTimeStepEx"); return default(int); }
-		public virtual void InitializeHydraulicEngine([MarshalAs(UnmanagedType.U1)] bool saveFlag) { Engine.Refuse("InitializeHydraulicEngine"); }
-		public virtual void InitializeHydraulicsOnly() { Engine.Refuse("InitializeHydraulicsOnly"); }
-		public virtual void InitializeHydraulicEngineEx([MarshalAs(UnmanagedType.U1)] bool resetStatistics, [MarshalAs(UnmanagedType.U1)] bool initializeFlows, [MarshalAs(UnmanagedType.U1)] bool saveHydraulics) { Engine.Refuse("InitializeHydraulicEngineEx"); }
-		public virtual void SolveHydraulicEngine() { Engine.Refuse("SolveHydraulicEngine"); }
-		public virtual void SaveHydraulicEngine() { Engine.Refuse("SaveHydraulicEngine"); }
+		public virtual unsafe int RunSingleHydraulicTimeStep(bool* isBalanced) { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStep")); return default(int); }
+		public virtual int RunSingleHydraulicTimeStep() { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStep")); return default(int); }
+		public virtual int RunSingleHydraulicTimeStepEx() { TestEngineErrorCode(Engine.Refuse("RunSingleHydraulicTimeStepEx")); return default(int); }
+		public virtual void InitializeHydraulicEngine(short saveFlag) { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicEngine")); }
+		public virtual void InitializeHydraulicsOnly() { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicsOnly")); }
+		public virtual void InitializeHydraulicEngineEx(short resetStatistics, short initializeFlows, short saveHydraulics) { TestEngineErrorCode(Engine.Refuse("InitializeHydraulicEngineEx")); }
+		public virtual void SolveHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("SolveHydraulicEngine")); }
+		public virtual void SaveHydraulicEngine() { TestEngineErrorCode(Engine.Refuse("SaveHydraulicEngine")); }
 		public virtual void UseIntermediateOutputFile(string OutputFileName) { Engine.Call("UseIntermediateOutputFile"); }
 		public virtual void SaveIntermediateOutputFile(string OutputFileName) { Engine.Call("SaveIntermediateOutputFile"); }
 		public virtual void SetBaselineMaximumVelocities(System.Collections.IDictionary baselineMaximumVelocities) { Engine.Call("SetBaselineMaximumVelocities"); }
-		public virtual void OpenFlushingEngine() { Engine.Refuse("OpenFlushingEngine"); }
+		public virtual void OpenFlushingEngine() { TestEngineErrorCode(Engine.Refuse("OpenFlushingEngine")); }
 		public virtual void CloseFlushingEngine() { Engine.Call("CloseFlushingEngine"); }
-		public virtual void InitializeFlushingEngine() { Engine.Refuse("InitializeFlushingEngine"); }
-		public virtual int GetNextFlushingEvent() { Engine.Refuse("GetNextFlushingEvent"); return default(int); }
-		public virtual int RunSingleFlushingEvent() { Engine.Refuse("RunSingleFlushingEvent"); return default(int); }
-		public virtual void SolveFlushingEngine() { Engine.Refuse("SolveFlushingEngine"); }
+		public virtual void InitializeFlushingEngine() { TestEngineErrorCode(Engine.Refuse("InitializeFlushingEngine")); }
+		public virtual int GetNextFlushingEvent() { TestEngineErrorCode(Engine.Refuse("GetNextFlushingEvent")); return default(int); }
+		public virtual int RunSingleFlushingEvent() { TestEngineErrorCode(Engine.Refuse("RunSingleFlushingEvent")); return default(int); }
+		public virtual void SolveFlushingEngine() { TestEngineErrorCode(Engine.Refuse("SolveFlushingEngine")); }
 		public virtual int NumberOfFlushingEvents { get { return Engine.Get<int>("NumberOfFlushingEvents", 0); } }
-		public virtual int GetNextWaterQualityTimeStep() { Engine.Refuse("GetNextWaterQualityTimeStep"); return default(int); }
-		public virtual void OpenWaterQualityEngine() { Engine.Refuse("OpenWaterQualityEngine"); }
+		public virtual int GetNextWaterQualityTimeStep() { TestEngineErrorCode(Engine.Refuse("GetNextWaterQualityTimeStep")); return default(int); }
+		public virtual void OpenWaterQualityEngine() { TestEngineErrorCode(Engine.Refuse("OpenWaterQualityEngine")); }
 		public virtual void CloseWaterQualityEngine() { Engine.Call("CloseWaterQualityEngine"); }
-		public virtual int RunSingleWaterQualityTimeStep() { Engine.Refuse("RunSingleWaterQualityTimeStep"); return default(int); }
-		public virtual void InitializeWaterQualityEngine([MarshalAs(UnmanagedType.U1)] bool saveFlag) { Engine.Refuse("InitializeWaterQualityEngine"); }
-		public virtual void SolveWaterQualityEngine() { Engine.Refuse("SolveWaterQualityEngine"); }
-		public virtual int GetNextFireFlowNode() { Engine.Refuse("GetNextFireFlowNode"); return default(int); }
-		public virtual void OpenFireFlowEngine() { Engine.Refuse("OpenFireFlowEngine"); }
+		public virtual int RunSingleWaterQualityTimeStep() { TestEngineErrorCode(Engine.Refuse("RunSingleWaterQualityTimeStep")); return default(int); }
+		public virtual void InitializeWaterQualityEngine(short saveFlag) { TestEngineErrorCode(Engine.Refuse("InitializeWaterQualityEngine")); }
+		public virtual void SolveWaterQualityEngine() { TestEngineErrorCode(Engine.Refuse("SolveWaterQualityEngine")); }
+		public virtual int GetNextFireFlowNode() { TestEngineErrorCode(Engine.Refuse("GetNextFireFlowNode")); return default(int); }
+		public virtual void OpenFireFlowEngine() { TestEngineErrorCode(Engine.Refuse("OpenFireFlowEngine")); }
 		public virtual void CloseFireFlowEngine() { Engine.Call("CloseFireFlowEngine"); }
-		public virtual void InitializeFireFlowEngine() { Engine.Refuse("InitializeFireFlowEngine"); }
-		public virtual void RunSingleFireFlowNode(int nodeIndex) { Engine.Refuse("RunSingleFireFlowNode"); }
-		public virtual int RunSingleFireFlowNode() { Engine.Refuse("RunSingleFireFlowNode"); return default(int); }
-		public virtual void SolveFireFlowEngine() { Engine.Refuse("SolveFireFlowEngine"); }
+		public virtual void InitializeFireFlowEngine() { TestEngineErrorCode(Engine.Refuse("InitializeFireFlowEngine")); }
+		public virtual void RunSingleFireFlowNode(int nodeIndex) { TestEngineErrorCode(Engine.Refuse("RunSingleFireFlowNode")); }
+		public virtual int RunSingleFireFlowNode() { TestEngineErrorCode(Engine.Refuse("RunSingleFireFlowNode")); return default(int); }
+		public virtual void SolveFireFlowEngine() { TestEngineErrorCode(Engine.Refuse("SolveFireFlowEngine")); }
 		public virtual int[] GetFireFlowNodeIndices() { return Engine.Get<int[]>("GetFireFlowNodeIndices", 0); }
 		public virtual int NumberOfFireFlowNodes { get { return Engine.Get<int>("NumberOfFireFlowNodes", 0); } }
 		public virtual unsafe int GetNodeIndex(sbyte* Label) { Engine.Call("GetNodeIndex"); return default(int); }

@@ -3,7 +3,7 @@ using Syrofen.Support.Support;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine 
 {
-    public class HydrantInfo
+    public partial class HydrantInfo
     {
         private System.Collections.Hashtable m_hydrantsWithLateralLoss;
 

@@ -480,12 +480,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 			
 			HmIDCollection pumpIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Pump);
 			HmIDCollection vspbIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.VariableSpeedPumpBattery);
-			HmIDCollection tcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Tcv);
-			HmIDCollection fcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Fcv);
-			HmIDCollection prvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Prv);
-			HmIDCollection psvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Psv);
-			HmIDCollection pbvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Pbv);
-			HmIDCollection gpvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Gpv);
+			HmIDCollection tcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.TCV);
+			HmIDCollection fcvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.FCV);
+			HmIDCollection prvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PRV);
+			HmIDCollection psvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PSV);
+			HmIDCollection pbvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.PBV);
+			HmIDCollection gpvIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.GPV);
 			HmIDCollection orificeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.OrificeBetweenTwoPipes);
 			HmIDCollection turbineIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.Turbine);
 			HmIDCollection valveWithLinearAreaChangeIDs = m_engineInput.GetElementIDs(Domain.ModelingElementType.Element, (int)Domain.DomainElementType.ValveWithLinearAreaChange);
@@ -621,14 +621,14 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				return LoadPumpBatteryPhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentLabel);
 
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingValvePhysicalProperties"]);
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Prv, "PRV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Prv, "PRV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRV, "PRV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PRV, "PRV", ref indexOffset, ref currentValveLabel);
 
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Pbv, "PBV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Pbv, "PBV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBV, "PBV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PBV, "PBV", ref indexOffset, ref currentValveLabel);
 
-			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Psv, "PSV", ref indexOffset, ref currentValveLabel) != 0)
-				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.Psv, "PSV", ref indexOffset, ref currentValveLabel);
+			if (LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSV, "PSV", ref indexOffset, ref currentValveLabel) != 0)
+				return LoadPressureValvePhysical(nodeIDToElevationDictionary, Domain.DomainElementType.PSV, "PSV", ref indexOffset, ref currentValveLabel);
 
 			if (LoadFlowValvePhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentValveLabel) != 0)
 				return LoadFlowValvePhysical(nodeIDToElevationDictionary, ref indexOffset, ref currentValveLabel);
@@ -699,23 +699,23 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				return LoadFakeLagPumpTopology();
 			
 			UpdateEngineLoadFeedback(TextManager.Current["hcp.info.LoadingValveTopology"]);
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Prv) != 0)
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Prv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PRV) != 0)
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PRV);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Pbv) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Pbv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PBV) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PBV);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Psv) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Psv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.PSV) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.PSV);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Fcv) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Fcv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.FCV) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.FCV);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Tcv) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Tcv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.TCV) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.TCV);
 
-			if (LoadDirectedNodeTopology(Domain.DomainElementType.Gpv) != 0) 
-				return LoadDirectedNodeTopology(Domain.DomainElementType.Gpv);
+			if (LoadDirectedNodeTopology(Domain.DomainElementType.GPV) != 0) 
+				return LoadDirectedNodeTopology(Domain.DomainElementType.GPV);
 
 			if (LoadDirectedNodeTopology(Domain.DomainElementType.OrificeBetweenTwoPipes) != 0) 
 				return LoadDirectedNodeTopology(Domain.DomainElementType.OrificeBetweenTwoPipes);
@@ -1100,12 +1100,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pipe));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pump));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBattery));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Prv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Psv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pbv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Fcv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Tcv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Gpv));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPV));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLink));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Turbine));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.OrificeBetweenTwoPipes));
@@ -1147,12 +1147,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pipe));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pump));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.VariableSpeedPumpBattery));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Prv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Psv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Pbv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Fcv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Tcv));
-        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Gpv));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PRV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PSV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.PBV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.FCV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.TCV));
+        idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.GPV));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.LateralLink));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.Turbine));
         idCol.AddRange(m_engineInput.GetSelectionSetIDs(selSetID, (int)Domain.DomainElementType.OrificeBetweenTwoPipes));

@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
                 int elementType = m_engineInput.DomainDataSet.DomainElementTypeID(branchID);
                 // An isolation valve is closed by closing its pipe, so both the ID and the type
                 // switch to the pipe before the override is built.
-                if (elementType == (int)ModelingElementType.IsolationValve)
+                if (elementType == (int)DomainElementType.IsolationValve)
                 {
                     branchID = GetPipeIDFromIsolationValve(branchID);
                     elementType = (int)ModelingElementType.Pipe;
@@ -145,7 +145,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 				isolationValveIDs.Add(branchID);
 
                 int elementType = m_engineInput.DomainDataSet.DomainElementTypeID(branchID);
-                if (elementType == (int)ModelingElementType.IsolationValve)
+                if (elementType == (int)DomainElementType.IsolationValve)
                 {
                     branchID = GetPipeIDFromIsolationValve(branchID);
                     elementType = (int)ModelingElementType.Pipe;
@@ -172,10 +172,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         private bool IsValidDemandNode(int nodeType)
         {
             if (nodeType == (int)ModelingElementType.Tank ||
-                nodeType == (int)ModelingElementType.Hydrant ||
-                nodeType == (int)ModelingElementType.Junction ||
-                nodeType == (int)ModelingElementType.CustomerMeter ||
-                nodeType == (int)ModelingElementType.HydroTank)
+                nodeType == (int)DomainElementType.Hydrant ||
+                nodeType == (int)DomainElementType.Junction ||
+                nodeType == (int)DomainElementType.Customer ||
+                nodeType == (int)DomainElementType.HydroTank)
             {
                 return true;
             }
@@ -297,17 +297,17 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         {
             int status;
 
-            switch ((ModelingElementType)elementType)
+            switch ((DomainElementType)elementType)
             {
-                case ModelingElementType.Pump:
-                case ModelingElementType.VariableSpeedPump:
+                case DomainElementType.Pump:
+                case DomainElementType.VariableSpeedPump:
                     status = (int)HdxSimulationCode.StatusCode.PumpOff;
                     break;
-                case ModelingElementType.PRV:
-                case ModelingElementType.FCV:
-                case ModelingElementType.PSV:
-                case ModelingElementType.PBV:
-                case ModelingElementType.TCV:
+                case DomainElementType.PRV:
+                case DomainElementType.FCV:
+                case DomainElementType.PSV:
+                case DomainElementType.PBV:
+                case DomainElementType.TCV:
                     status = (int)HdxSimulationCode.StatusCode.ValveClose;
                     break;
                 // Types not listed here fall through to PipeClose as well.

@@ -321,12 +321,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			unsafe
             {
-                GlobalVariables* pGlobalVars = Method.tls_pGlobalVars;
+                GlobalVariables* pGlobalVars = Module1.tls_pGlobalVars;
                 // These three flags are passed to the engine's report setup as 1.
                 sbyte wSBit = 1;
                 sbyte hSBit = 1;
                 sbyte junctionIsFixedFireFlowModel = 1;
-                Method.initreport(pGlobalVars, wSBit, hSBit, junctionIsFixedFireFlowModel);
+                Module1.initreport(pGlobalVars, wSBit, hSBit, junctionIsFixedFireFlowModel);
             }
         }
 

@@ -330,10 +330,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Criticality
 			reader = new CriticalityReaderWriter();
 			reader.Open(outputFileName);
 
-			storageManager = reader.StorageManater;
+			storageManager = reader.get_StorageManater();
 			storageManager.Read(reader);
 
-			results = reader.Result;
+			results = reader.get_Result();
 
 			storageManager.Close();
 			reader.Close();
@@ -449,7 +449,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine.Criticality
 			writer = new CriticalityReaderWriter(m_CriticalityResults);
 			writer.Open(outputFileName);
 
-			storageManager = writer.StorageManater;
+			storageManager = writer.get_StorageManater();
 			storageManager.Register(writer);
 			storageManager.Write(storageWriteContext);
 
