@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Syrofen.Support.Optimization;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Support;
@@ -10,11 +9,6 @@ using Syrofen.Calculations.Pressure;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Collections;
-using Syrofen.Domain.MapElements;
-using Syrofen.Support.Calculations;
-using Syrofen.Domain.Globalization;
-using Syrofen.Domain.CommonElements;
 
 namespace Syrofen.Calculations.Pressure.NumericalEngine
 {
@@ -327,12 +321,12 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 		{
 			unsafe
             {
-                GlobalVariables* pGlobalVars = Method.tls_pGlobalVars;
+                GlobalVariables* pGlobalVars = Module1.tls_pGlobalVars;
                 // These three flags are passed to the engine's report setup as 1.
                 sbyte wSBit = 1;
                 sbyte hSBit = 1;
                 sbyte junctionIsFixedFireFlowModel = 1;
-                Method.initreport(pGlobalVars, wSBit, hSBit, junctionIsFixedFireFlowModel);
+                Module1.initreport(pGlobalVars, wSBit, hSBit, junctionIsFixedFireFlowModel);
             }
         }
 
