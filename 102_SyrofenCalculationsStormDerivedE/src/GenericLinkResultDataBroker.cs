@@ -31,14 +31,14 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // Fields are bound to the base link element type of the data set, with alternative 0.
             // Each query sets the active alternative before reading.
             DomainElementType linkElementType = Syrofen.Calculations.StormDerivedEngine.Support.DerivedEngineLibrary.Instance(ResultDataConnection.DomainDataSet).BaseLinkElementType;
-            m_fieldScaledLength = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledLength", (int)AlternativeType.Geometry, (int)linkElementType, 0) as IUnitizedField;
-            m_fieldIsUserDefined = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)AlternativeType.Physical, (int)linkElementType, 0);
-            m_fieldUserDefinedLength = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)AlternativeType.Physical, (int)linkElementType, 0) as IUnitizedField;
-            m_fieldStartNodeID = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.Topology, (int)linkElementType, 0);
-            m_fieldStopNodeID = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.Topology, (int)linkElementType, 0);
-            m_fieldGeometryField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.Geometry, (int)linkElementType, 0);
-            m_fieldUpstreamInvert = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", (int)AlternativeType.Physical, (int)linkElementType, 0) as IUnitizedField;
-            m_fieldDownstreamInvert = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", (int)AlternativeType.Physical, (int)linkElementType, 0) as IUnitizedField;
+            m_fieldScaledLength = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometryScaledLength", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)linkElementType, 0) as IUnitizedField;
+            m_fieldIsUserDefined = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_IsUserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)linkElementType, 0);
+            m_fieldUserDefinedLength = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative, (int)linkElementType, 0) as IUnitizedField;
+            m_fieldStartNodeID = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)linkElementType, 0);
+            m_fieldStopNodeID = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)linkElementType, 0);
+            m_fieldGeometryField = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)linkElementType, 0);
+            m_fieldUpstreamInvert = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_UpstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)linkElementType, 0) as IUnitizedField;
+            m_fieldDownstreamInvert = ResultDataConnection.DomainDataSet.FieldManager.AlternativeField("Physical_DownstreamInvert", (int)AlternativeType.PhysicalAlternative, (int)linkElementType, 0) as IUnitizedField;
         }
 
         /// <summary>
@@ -57,10 +57,10 @@ namespace Syrofen.Calculations.StormDerivedEngine
         protected void InitializeAlternativeIDs(int scenarioID)
         {
             IScenario scenario = (IScenario)ResultDataConnection.DomainDataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysicalAlternativeID = scenario.AlternativeID((int)AlternativeType.Physical);
-            m_intGeometryAlternativeID = scenario.AlternativeID((int)AlternativeType.Geometry);
+            m_intPhysicalAlternativeID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+            m_intGeometryAlternativeID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
             SetFieldManagerAlternativeIds(scenario.Manager.DomainDataSet, PhysicalAlternativeID, GeometryAlternativeID);
-            m_intTopologyAlternativeID = scenario.AlternativeID((int)AlternativeType.Topology);
+            m_intTopologyAlternativeID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // type always uses the scaled length.
             DomainElementType elementType = (DomainElementType)ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
             bool isUserDefined = false;
-            if (elementType == DomainElementType.LinkWithXSection)
+            if (elementType == DomainElementType.ConduitElementManager)
             {
                 ((IAlternativeField)IsUserDefinedField).ActiveAlternativeID = PhysicalAlternativeID;
                 isUserDefined = (bool)IsUserDefinedField.GetValue(elementID);
@@ -103,7 +103,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             double scaledLength = ScaledLengthField.GetDoubleValue(elementID);
 
             // The rounding step is read in length units so that it matches the scaled length.
-            RoundLengthToNearestField.WorkingUnitIndex = UC.UnitIndex.Length;
+            RoundLengthToNearestField.WorkingUnitIndex = UC.UnitIndex.Meters;
             double roundLengthToNearest = RoundLengthToNearestField.GetDoubleValue(ResultDataConnection.DomainDataSet.Id);
             
             // A zero step means no rounding; it also avoids dividing by zero.

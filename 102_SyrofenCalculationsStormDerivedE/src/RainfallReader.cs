@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency2Yr_2H:
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency10Yr_10H:
                 case RunoffMethodTypeEnum.SCSTrReturnFrequency100Yr_100H:
-                case RunoffMethodTypeEnum.RationalMethod:
+                case RunoffMethodTypeEnum.Rational:
                     rainfall = ReadLocalRainfall(elementID, scenarioID);
                     break;
             }
@@ -152,9 +152,9 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField stormEventLabel = stormEventCollection.Field("StormEventsCollection_Label");
             IUnitizedField returnEventField = stormEventCollection.Field("StormEventsCollection_ReturnEvent")
                                                   as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             // Only the first row of the filtered list is used. No matching row leaves it DBNull
             // and the result null. The row's ElementID is the storm event group that owns the
@@ -166,28 +166,28 @@ namespace Syrofen.Calculations.StormDerivedEngine
                 // coefficients. An unlisted group type returns null with no notification.
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.TimeIntensity:
+                    case StormEventGroupTypeEnum.Intensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TimeDepth:
+                    case StormEventGroupTypeEnum.Rainfall:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
-                    case StormEventGroupTypeEnum.IDFCurveDataSource:
+                    case StormEventGroupTypeEnum.IdfTable:
+                    case StormEventGroupTypeEnum.IdfTimeSeriesType:
                         {
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfLogPolynomial:
+                    case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         {
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFequationAsTable);
                             break;
@@ -291,7 +291,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             // for every other element.
             int typeForMessages = NetworkElementTypeID;
             ModelingElementType modelingType = DomainDataSet.ModelingElementType(elementID);
-            if (modelingType == ModelingElementType.Catchment)
+            if (modelingType == ModelingElementType.DomainElement)
             {
                 typeForMessages = CatchmentElementTypeID;
             }
@@ -310,7 +310,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             }
             // A type mismatch does not stop the checks below, so one curve can collect several
             // errors.
-            if (expectedRainfallType == RainfallCurveType.TimeSeries && rainfall is IIDFRainfallTimeSeries)
+            if (expectedRainfallType == RainfallCurveType.NonIDF && rainfall is IIDFRainfallTimeSeries)
             {
                 // error: user selected type of rainfall rain fall but selected storm event is IDF series.
                 notification = new CalculationUserNotification(typeForMessages, NotificationLevel.Error
@@ -444,40 +444,40 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField stormEventLabel = stormEventCollection.Field("StormEventsCollection_Label");
             IUnitizedField returnEventField = stormEventCollection.Field("StormEventsCollection_ReturnEvent")
                                                   as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             FilterContextCollection filterCollection = new FilterContextCollection();
-            filterCollection.Add(stormEventGuidField, ComparisonOperator.Equal, stormEventGuid);
+            filterCollection.Add(stormEventGuidField, ComparisonOperator.EqualTo, stormEventGuid);
             stormEventCollection.Reload(new SortContextCollection(), filterCollection);
             if (sEGID.GetValue(0) != DBNull.Value)
             {
                 int stormEventIndex = (int)sEGID.GetValue(0);
                 switch ((StormEventGroupTypeEnum)stormEventGroupType.GetValue(stormEventIndex))
                 {
-                    case StormEventGroupTypeEnum.TimeIntensity:
+                    case StormEventGroupTypeEnum.Intensity:
                         {
                             returnValue = LoadTimeIntensityCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TimeDepth:
+                    case StormEventGroupTypeEnum.Rainfall:
                         {
                             returnValue = LoadTimeDepthCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IDFCurve:
-                    case StormEventGroupTypeEnum.IDFCurveDataSource:
+                    case StormEventGroupTypeEnum.IdfTable:
+                    case StormEventGroupTypeEnum.IdfTimeSeriesType:
                     // Unlike ReadRainfall(string, ...), TableEquationUI groups are loaded here as
                     // a plain IDF table.
-                    case StormEventGroupTypeEnum.TableEquationUI:
+                    case StormEventGroupTypeEnum.ShowTableEquation:
                         {
                             returnValue = LoadIDFCurve(stormEventGroupManager, stormEventIndex, stormEventGuid);
                             break;
                         }
-                    case StormEventGroupTypeEnum.IdfLogPolynomial:
+                    case StormEventGroupTypeEnum.IdfPolynomialLogType:
                         {
                             returnValue = LoadIDFLogPolynomial(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
                         }
-                    case StormEventGroupTypeEnum.TableEquationType:
+                    case StormEventGroupTypeEnum.TableEquation:
                         {
                             returnValue = LoadIDFTableEquation(stormEventGroupManager, stormEventIndex, stormEventGuid, loadIDFEquationAsTable);
                             break;
@@ -548,7 +548,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             // The identifier was already matched in the group's list before this call, so the
             // first ID found is taken as the event. Duplicates resolve to the first.
@@ -563,7 +563,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField endTimeField = stormEvents.Field("StormEvent_EndTime") as IUnitizedField;
             endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField returnEventField = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             string label = (string)labelField.GetValue(stormEventID);
             double startTime = (double)startTimeField.GetDoubleValue(stormEventID);
@@ -578,7 +578,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.CentimetersPerHour
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.TimeIntensity
+                                                     , StormEventGroupTypeEnum.Intensity
                                                      , StormEventDepthTypeEnum.Cumulative
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
@@ -608,7 +608,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IField stormEventDepthsField = stormEvents.Field("StormEventDepths");
@@ -621,7 +621,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField endTimeField = stormEvents.Field("StormEvent_EndTime") as IUnitizedField;
             endTimeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
             IUnitizedField returnEventField = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnEventField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             string label = (string)labelField.GetValue(stormEventID);
             IField depthTypeField = stormEvents.Field("StormEventDepthType");
@@ -636,7 +636,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             rainfallCurve = new FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours
                                                      , UnitConversionManager.UnitIndex.Centimeters
                                                      , stormEventGroupID, label, new Guid(stormEventGuid)
-                                                     , StormEventGroupTypeEnum.TimeDepth, depthType
+                                                     , StormEventGroupTypeEnum.Rainfall, depthType
                                                      , returnPeriod
                                                      , Unit.Hours.ConvertFrom(startTime, Unit.Seconds)
                                                      , Unit.Hours.ConvertFrom(increment, Unit.Seconds)
@@ -664,7 +664,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField coeffA = stormEventGroupManager.SupportElementField("TableEquationType_CoeffA") as IUnitizedField;
@@ -672,7 +672,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField exp1 = stormEventGroupManager.SupportElementField("TableEquationType_ExponN") as IUnitizedField;
             IUnitizedField exp2 = stormEventGroupManager.SupportElementField("TableEquationType_ExponM") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
 
@@ -681,11 +681,11 @@ namespace Syrofen.Calculations.StormDerivedEngine
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
             // Unknown duration or intensity units default to minutes and centimetres per hour.
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -695,13 +695,13 @@ namespace Syrofen.Calculations.StormDerivedEngine
             if (!loadIDFEquationAsTable)
             {
                 rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.TableEquationType;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.TableEquation;
             }
             else
             {
                 rainfallCurve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours
                                                         , UnitConversionManager.UnitIndex.CentimetersPerHour);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
             rainfallCurve.Coefficients.a = (double)coeffA.GetDoubleValue(stormEventGroupID);
             rainfallCurve.Coefficients.b = (double)coeffB.GetDoubleValue(stormEventGroupID);
@@ -777,7 +777,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField logTypeCoeffA = stormEvents.Field("IdfPolynomialLogType_CoeffA") as IUnitizedField;
@@ -785,29 +785,29 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField logTypeCoeffC = stormEvents.Field("IdfPolynomialLogType_CoeffC") as IUnitizedField;
             IUnitizedField logTypeCoeffD = stormEvents.Field("IdfPolynomialLogType_CoeffD") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
             if (!loadIDFEquationAsTable)
             {
                 rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfLogPolynomial;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfPolynomialLogType;
             }
             else
             {
                 rainfallCurve = new IDFRainfallTimeSeries(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.CentimetersPerHour);
-                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+                rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             }
 
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
@@ -843,7 +843,7 @@ namespace Syrofen.Calculations.StormDerivedEngine
             ICollectionFieldListManager stormEvents = (ICollectionFieldListManager)stormEventsField.GetValue(stormEventGroupID);
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField idfCurveEqTypeCoeffA
@@ -853,17 +853,17 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IUnitizedField idfCurveEqTypeExponN
                                = stormEvents.Field("IdfCurveEquationType_ExponN") as IUnitizedField;
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             IField durationUnit = stormEventGroupManager.SupportElementField("TableEquationType_DurationUnit");
             IField intensityUnit = stormEventGroupManager.SupportElementField("TableEquationType_IntensityUnit");
             UnitConversionManager.UnitIndex xUnit = (UnitConversionManager.UnitIndex)durationUnit.GetValue(stormEventGroupID);
             UnitConversionManager.UnitIndex yUnit = (UnitConversionManager.UnitIndex)intensityUnit.GetValue(stormEventGroupID);
 
-            if (xUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (xUnit == UnitConversionManager.UnitIndex.None)
             {
                 xUnit = UnitConversionManager.UnitIndex.Minutes;
             }
-            if (yUnit == UnitConversionManager.UnitIndex.Unknown)
+            if (yUnit == UnitConversionManager.UnitIndex.None)
             {
                 yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             }
@@ -894,17 +894,17 @@ namespace Syrofen.Calculations.StormDerivedEngine
             IField guidField = stormEvents.Field("StormEventsCollection_StormIdentifier");
             IField labelField = stormEvents.Field("StormEventsCollection_Label");
             FilterContextCollection filter = new FilterContextCollection();
-            filter.Add(guidField, ComparisonOperator.Equal, stormEventGuid);
+            filter.Add(guidField, ComparisonOperator.EqualTo, stormEventGuid);
             HmIDCollection idCollection = (HmIDCollection)((ISelectableManager)stormEvents).SelectElementIDs(new SortContextCollection(), filter);
             int stormEventID = idCollection[0];
             IUnitizedField returnFrequency = stormEvents.Field("StormEventsCollection_ReturnEvent") as IUnitizedField;
-            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Number;
+            returnFrequency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             UnitConversionManager.UnitIndex xUnit = UnitConversionManager.UnitIndex.Hours;
             UnitConversionManager.UnitIndex yUnit = UnitConversionManager.UnitIndex.CentimetersPerHour;
             rainfallCurve = new IDFRainfallTimeSeries(xUnit, yUnit);
             ((IDFRainfallTimeSeries)rainfallCurve).SetOwnerID(stormEventGroupID);
             ((IDFRainfallTimeSeries)rainfallCurve).SetID(stormEventGroupID);
-            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IDFCurveDataSource;
+            rainfallCurve.StormEventGroupType = StormEventGroupTypeEnum.IdfTimeSeriesType;
             rainfallCurve.ReturnPeriod = (double)returnFrequency.GetDoubleValue(stormEventID);
             rainfallCurve.Label = (string)labelField.GetValue(stormEventID);
             IField idfTableField = stormEvents.Field("IDFCurve");

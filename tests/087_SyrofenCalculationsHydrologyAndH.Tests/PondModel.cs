@@ -12,42 +12,24 @@ using Syrofen.Support.Support;
 namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
 {
     /// <summary>
-    /// The storm-derived engine (102), which the pond schema names, is not in the build: this engine
-    /// takes its place, as in 133's tests.
-    /// </summary>
-    public sealed class StormDerivedEngineInTest : NullNumericalEngine, IStormDerivedNumericalEngine
-    {
-        public StormDerivedEngineInTest(IDomainDataSet domainDataSet, string numericalEngineTypeName)
-            : base(domainDataSet, numericalEngineTypeName)
-        {
-        }
-
-        public void SetCalculationOptionsRetriever(ICalculationOptionsRetriever retriever)
-        {
-        }
-    }
-
-    /// <summary>
     /// A pond model on SQLite made through 133's data source, in feet, cubic feet and seconds: a
     /// catchment whose runoff is a made hydrograph drains to a pond; a pond route may lead from the
     /// pond's outlet structure to an outfall.
     /// </summary>
     internal sealed class PondModel : IDisposable
     {
-        private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "model087-" + Guid.NewGuid().ToString("N") + ".sqlite");
+        private readonly string m_fileName = Path.Combine(Path.GetTempPath(), "087-" + Guid.NewGuid().ToString("N"), "model087-" + Guid.NewGuid().ToString("N") + ".sqlite");
         private readonly MontanaDataSource m_source = new MontanaDataSource();
 
         public PondModel()
         {
             m_source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
             m_source.SetConnectionProperty(ConnectionProperty.FileName, m_fileName);
             m_source.Create();
             m_source.Open();
             m_source.BeginSchemaEdit();
-            IDomainDataSetType type = m_source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
-            INumericalEngineType engine = type.NumericalEngineType("StormDerivedEngine");
-            engine.CalculationAssemblyName = typeof(StormDerivedEngineInTest).Assembly.GetName().Name;
-            engine.CalculationClassName = typeof(StormDerivedEngineInTest).FullName;
+            m_source.AddDomainDataSetType(MontanaDataSource.DataSetTypeName);
             m_source.EndSchemaEdit();
             DataSet = m_source.MontanaDomainDataSet;
 
@@ -126,9 +108,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Tests
         {
             if (m_source.IsOpen())
                 m_source.Close();
-            // The model and the results files written beside it.
-            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(m_fileName), Path.GetFileName(m_fileName) + "*"))
-                File.Delete(file);
+            // The model and the results files written beside it, in a folder of their own.
+            Directory.Delete(Path.GetDirectoryName(m_fileName), true);
         }
     }
 }

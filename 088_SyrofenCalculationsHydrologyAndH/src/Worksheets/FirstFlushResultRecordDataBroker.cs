@@ -42,10 +42,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
 
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 // The casts are not null-checked, so a results file without a worksheet section or
                 // a first flush section throws here.
-                IWorksheetFirstFlushFileSection firstFlushFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.FirstFlushVolume) as IWorksheetFirstFlushFileSection;
+                IWorksheetFirstFlushFileSection firstFlushFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.FirstFlush) as IWorksheetFirstFlushFileSection;
                 if (fieldTypeName == "FirstFlushResults_FirstFlushVolume")
                 {
                     returnValue = firstFlushFileSection.GetFirstFlushVolume();

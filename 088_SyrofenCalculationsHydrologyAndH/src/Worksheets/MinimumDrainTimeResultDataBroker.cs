@@ -47,32 +47,32 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor(scenarioID);
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTimeResults) as IWorksheetMinimumDrainTimeFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
+                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 // The values come from the pond recorded in the drain-time worksheet section, not
                 // from the requested element; elementID only controls whether anything is read at
                 // all.
                 int pondID = minDrainTimeFileSection.GetPondID();
                 // As with the worksheet section, a missing time-variant section leaves this
                 // reference null, and any field lookup below would then throw.
-                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Inflow); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Total); 
                         break;
                     case "MinDrainTimeResults_Outflow":
                         returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Outflow); 
                         break;
                     case "MinDrainTimeResults_Elevation":
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.WaterSurfaceElevation); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Elevation); 
                         break;
                     case "MinDrainTimeResults_Volume":
                         returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Volume); 
                         break;
                     case "MinDrainTimeResults_Infiltration":
                         // Infiltration is read from the engine's OtherFlow field.
-                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.OtherFlow); 
+                        returnValue = timeVariantSectionReader.GetValueAt(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), timeStep, TimeVariantFieldType.Infiltration); 
                         break;
                 }
             }
@@ -96,26 +96,26 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             IHHResultsFileReader resultsFileReader = GetOpenedResultsFileReaderFor(scenarioID);
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTimeResults) as IWorksheetMinimumDrainTimeFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
+                IWorksheetMinimumDrainTimeFileSection minDrainTimeFileSection = worksheetFileSection.GetWorksheetFileSection(WorksheetType.MinimumDrainTime) as IWorksheetMinimumDrainTimeFileSection;
                 int pondID = minDrainTimeFileSection.GetPondID();
-                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariant) as ITimeVariantFileSectionReader;
+                ITimeVariantFileSectionReader timeVariantSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
                 switch (fieldTypeName)
                 {
                     case "MinDrainTimeResults_Inflow":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Inflow); 
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Total); 
                         break;
                     case "MinDrainTimeResults_Outflow":
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Outflow);
                         break;
                     case "MinDrainTimeResults_Elevation":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.WaterSurfaceElevation);
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Elevation);
                         break;
                     case "MinDrainTimeResults_Volume":
                         returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Volume);
                         break;
                     case "MinDrainTimeResults_Infiltration":
-                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.OtherFlow);
+                        returnValue = timeVariantSectionReader.GetValuesOverTime(pondID, ResultDataConnection.DomainDataSet.DomainElementTypeID(pondID), TimeVariantFieldType.Infiltration);
                         break;
                 }
             }

@@ -42,11 +42,11 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
 
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
                 // The as-casts need the concrete reader classes; a different implementation behind
                 // the section interface gives null and a NullReferenceException below.
-                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
-                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.ConnectedHydrograph) as HydrographsFileSectionReader;
+                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrographs) as OverlayHydrographFileSectionReader;
+                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)
                 {
@@ -93,9 +93,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
 
             if ( resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID) )
             {
-                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheet) as IWorksheetFileSection;
-                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrograph) as OverlayHydrographFileSectionReader;
-                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.ConnectedHydrograph) as HydrographsFileSectionReader;
+                IWorksheetFileSection worksheetFileSection = resultsFileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
+                OverlayHydrographFileSectionReader overlayHydrographFileSectionReader = worksheetFileSection.GetWorksheetFileSection(WorksheetType.OverlayHydrographs) as OverlayHydrographFileSectionReader;
+                HydrographsFileSectionReader hydrographsFileSectionReader = resultsFileReader.GetSectionOfType(OutputSectionType.Hydrographs) as HydrographsFileSectionReader;
                 int hydrograghID;
                 switch (fieldTypeName)
                 {

@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Worksheets
             if (fileReader != null && fileReader.HeaderSection.ContainsElement(elementID))
             {
                 var directInflowReader = fileReader.GetSectionOfType(OutputSectionType.Worksheets) as IWorksheetFileSection;
-                var reader = directInflowReader.GetWorksheetFileSection(WorksheetType.Tr55TabularHydrograph) as IWorksheetTr55TabularHydrographReader;
+                var reader = directInflowReader.GetWorksheetFileSection(WorksheetType.TR55TabularHydrograph) as IWorksheetTr55TabularHydrographReader;
                 if ("TR55TabularHydrographResults_Flow" == fieldTypeName)
                 {
                     // Flows are looked up by scenario ID, not by element ID.

@@ -5,8 +5,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Calculations;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.Calculations.StormDerivedEngine.Support
 {
@@ -23,9 +21,9 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
         public virtual double GetSlope( int elementID, int scenarioID )
         {
             IScenario scenario = ( IScenario )DomainDataSet.ScenarioManager.Element( scenarioID );
-            int topologyAlternativeID = scenario.AlternativeID( ( int )AlternativeType.Topology );
-            int physicalAlternativeID = scenario.AlternativeID( ( int )AlternativeType.Physical );
-            int geometryAlternativeID = scenario.AlternativeID( ( int )AlternativeType.Geometry );
+            int topologyAlternativeID = scenario.AlternativeID( ( int )AlternativeType.HMIDataSetTopologyAlternative );
+            int physicalAlternativeID = scenario.AlternativeID( ( int )AlternativeType.PhysicalAlternative );
+            int geometryAlternativeID = scenario.AlternativeID( ( int )AlternativeType.HmiDataSetGeometryAlternative );
 
             double startInvert = 0;
             double stopInvert = 0;
@@ -59,7 +57,7 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
 
             // The rounding factor is read in feet, while the length is used in whatever unit
             // GetValue returns.
-            RoundToNearestField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Foot;
+            RoundToNearestField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
             double roundingFactor = RoundToNearestField.GetDoubleValue( DomainDataSet.Id );
 
             // A factor of zero means the length is not rounded.
@@ -90,10 +88,10 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
 
         protected override void InitializeFields()
         {
-            AddField( "HMITopologyStartNodeID" , AlternativeType.Topology , DomainElementType.ConduitElement );
-            AddField( "HMITopologyStopNodeID" , AlternativeType.Topology , DomainElementType.ConduitElement );
-            AddField( "HMIGeometryScaledLength" , AlternativeType.Geometry , DomainElementType.ConduitElement );
-            AddField( "HMIGeometry" , AlternativeType.Geometry , DomainElementType.ConduitElement );
+            AddField( "HMITopologyStartNodeID" , AlternativeType.HMIDataSetTopologyAlternative , DomainElementType.ConduitElementManager );
+            AddField( "HMITopologyStopNodeID" , AlternativeType.HMIDataSetTopologyAlternative , DomainElementType.ConduitElementManager );
+            AddField( "HMIGeometryScaledLength" , AlternativeType.HmiDataSetGeometryAlternative , DomainElementType.ConduitElementManager );
+            AddField( "HMIGeometry" , AlternativeType.HmiDataSetGeometryAlternative , DomainElementType.ConduitElementManager );
 
             // The topology and geometry fields above are added before UseStandardField is switched
             // off. The physical fields below use the library's base link type and are added after
@@ -102,10 +100,10 @@ namespace Syrofen.Calculations.StormDerivedEngine.Support
             DomainElementType baseLinkElementType = DerivedEngineLibrary.Instance( DomainDataSet ).BaseLinkElementType;
             ( ( Syrofen.Domain.ModelingObjects.Montana.MontanaFieldManager )DomainDataSet.FieldManager ).UseStandardField = false;
 
-            AddField( "Physical_UpstreamInvert" , AlternativeType.Physical , baseLinkElementType );
-            AddField( "Physical_DownstreamInvert" , AlternativeType.Physical , baseLinkElementType );
-            AddField( "Physical_IsUserDefinedLength" , AlternativeType.Physical , baseLinkElementType );
-            AddField( "Physical_UserDefinedLength" , AlternativeType.Physical , baseLinkElementType );
+            AddField( "Physical_UpstreamInvert" , AlternativeType.PhysicalAlternative , baseLinkElementType );
+            AddField( "Physical_DownstreamInvert" , AlternativeType.PhysicalAlternative , baseLinkElementType );
+            AddField( "Physical_IsUserDefinedLength" , AlternativeType.PhysicalAlternative , baseLinkElementType );
+            AddField( "Physical_UserDefinedLength" , AlternativeType.PhysicalAlternative , baseLinkElementType );
 
             // This is a data-set-wide value, not an alternative one, so GetUnifiedLength reads it
             // by data set ID.

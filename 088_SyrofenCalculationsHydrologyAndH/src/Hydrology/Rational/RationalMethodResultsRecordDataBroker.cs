@@ -34,7 +34,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational
                     // A null cast leaves section null, and both helpers then throw when they call
                     // the reader.
                     IRationalMethodCatchmentFileSectionReader section =
-                        dataReader.GetSectionOfType(OutputSectionType.Catchment) as IRationalMethodCatchmentFileSectionReader;
+                        dataReader.GetSectionOfType(OutputSectionType.Catchments) as IRationalMethodCatchmentFileSectionReader;
 
                     switch (fieldTypeName)
                     {
@@ -92,7 +92,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.Rational
 
                 // Add total
                 row = tbl.NewRow();
-                row[colDescription] = Support.TextManager.Current["WeightedCTotalArea"];
+                row[colDescription] = Syrofen.Support.Support.TextManager.Current["WeightedCTotalArea"];
                 row[colC] = cAreaCollection.CompositeC;
                 row[colArea] = cAreaCollection.TotalArea;
                 row[colAdjArea] = cAreaCollection.AdjustedArea;

@@ -39,7 +39,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Hydrology.UnitHydro
                     // Every field reads from the catchment section. If that section does not
                     // implement the unit hydrograph reader, section is null and any matched case
                     // throws.
-                    IUnitHydrographCatchmentFileSectionReader section = dataReader.GetSectionOfType(OutputSectionType.Catchment) as IUnitHydrographCatchmentFileSectionReader;
+                    IUnitHydrographCatchmentFileSectionReader section = dataReader.GetSectionOfType(OutputSectionType.Catchments) as IUnitHydrographCatchmentFileSectionReader;
 
                     switch (fieldTypeName)
                     {

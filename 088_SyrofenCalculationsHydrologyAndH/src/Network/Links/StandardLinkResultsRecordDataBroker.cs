@@ -35,13 +35,13 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     // Link discharge is stored under the total inflow field type, the same field
                     // type the inflow nodes use for total inflow.
                     returnValue = networkResultsSection.GetValueAt(
                         elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID),
-                        timeStep, TimeVariantFieldType.TotalInflow);
+                        timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -62,10 +62,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesAt(
-                        domainElementTypeIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                        domainElementTypeIDs, timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -87,10 +87,10 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null && resultsFileReader.HeaderSection.ContainsElement(elementID))
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
                     returnValue = networkResultsSection.GetValuesOverTime(
-                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.TotalInflow);
+                        elementID, ResultDataConnection.DomainDataSet.DomainElementTypeID(elementID), TimeVariantFieldType.Total);
                 }
             }
 
@@ -108,9 +108,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
                 if (resultsFileReader != null)
                 {
                     ITimeVariantFileSectionReader networkResultsSection =
-                        resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResults) as ITimeVariantFileSectionReader;
+                        resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantFileSectionReader;
 
-                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.TotalInflow);
+                    returnValue = networkResultsSection.GetValuesForElementIds(elementIDs, timeStep, TimeVariantFieldType.Total);
                 }
             }
 
@@ -131,12 +131,12 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Links
             if (resultsFileReader != null)
             {
                 ITimeVariantHeaderFileSectionReader networkResultsSection =
-                    resultsFileReader.GetSectionOfType(OutputSectionType.NetworkResultsHeader) as ITimeVariantHeaderFileSectionReader;
+                    resultsFileReader.GetSectionOfType(OutputSectionType.Network) as ITimeVariantHeaderFileSectionReader;
 
                 double minValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Min, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Minimum, TimeVariantFieldType.Total);
                 double maxValue = networkResultsSection.Header.StatisticFor(
-                    elementTypeID, StatisticType.Max, TimeVariantFieldType.TotalInflow);
+                    elementTypeID, StatisticType.Maximum, TimeVariantFieldType.Total);
 
                 // A NaN statistic leaves that bound at 0.
                 if (!Double.IsNaN(minValue))

@@ -27,7 +27,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Domain.Network.Nodes
 				var fileSection = fileReader.GetSectionOfType(OutputSectionType.Ponds) as IPondFileSectionReader;
 				// This time variant section is fetched but no case below reads it, so removing it
 				// would not change any result.
-				var timeVarFileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantElements) as ITimeVariantFileSectionReader;
+				var timeVarFileSection = fileReader.GetSectionOfType(OutputSectionType.TimeVariantResults) as ITimeVariantFileSectionReader;
 
 				switch (fieldTypeName)
 				{
