@@ -41,7 +41,7 @@ namespace Syrofen.Calculations.EnergyCost
 
         public string GetProjectFileName()
         {
-            return (string) m_domainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(ConnectionProperty.Location);
+            return (string) ((IDataSourceConnection)m_domainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.Location);
         }
 
         #endregion
@@ -51,7 +51,7 @@ namespace Syrofen.Calculations.EnergyCost
         public virtual double[] TimeStepsInSeconds
         {
             // Times are in seconds, while energy price curve times are read in hours.
-            get { return m_epsNumericalEngineResultManager.TimeSteps(TimeUnit.Second); }
+            get { return m_epsNumericalEngineResultManager.TimeSteps(TimeUnit.Seconds); }
         }
 
         public abstract double StartTime

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Water;
 using Syrofen.Calculations.EnergyCost;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
@@ -33,7 +32,7 @@ namespace Syrofen.Calculations.EnergyCost
                     return new EnergyCostPumpElementAdapter(manager, elementID, scenarioID);
                 };
 
-            return GetElementAdaptersForDomainElementType<IEnergyCostPumpElementAdapter>(DomainElementType.Pump, createPumpAdapter);
+            return GetElementAdaptersForDomainElementType<IEnergyCostPumpElementAdapter>(DomainElementType.StandardPumpElementManager, createPumpAdapter);
         }
 
         public override IEnergyCostTurbineElementAdapter[] CreateEnergyCostTurbineAdapters()

@@ -159,14 +159,14 @@ namespace Syrofen.Calculations.EnergyCost
             // intervals between steps. AddUserNotification throws on FatalError, so loading stops
             // here.
             if (!_EPSNumericalEngineAdapter.HasResults || _EPSNumericalEngineAdapter.TimeStepsInSeconds.Length < 2)
-                AddUserNotification(scenarioId, (int)ElementTypeEnum.HmStruct, 
-                    "H.C.EnergyCost.EnergyCostEngine.NeedToRunEPSFirst", NotificationLevel.FatalError);
+                AddUserNotification(scenarioId, (int)ModelingElementType.Scenario, 
+                    "H.C.EnergyCost.EnergyCostEngine.NeedToRunEPSFirst", NotificationLevel.Error);
 
             // A run with only tanks is rejected, because tank costs are derived from pump and
             // battery costs.
             if (m_PumpElementAdapters.Length + m_VSPBElementAdapters.Length+ m_TurbineElementAdapters.Length == 0)
-                AddUserNotification(scenarioId, (int)ElementTypeEnum.HmStruct,
-                        "H.C.EnergyCost.EnergyCostEngine.NeedAtLeastOnePump", NotificationLevel.FatalError);
+                AddUserNotification(scenarioId, (int)ModelingElementType.Scenario,
+                        "H.C.EnergyCost.EnergyCostEngine.NeedAtLeastOnePump", NotificationLevel.Error);
 
             // This must run before the system detail array is sized and before any Calculate
             // method, since all of them index by time step.
@@ -571,7 +571,7 @@ namespace Syrofen.Calculations.EnergyCost
                 if (pumpEfficiency < 0.01 && pumpEfficiency > 0)
                 {
                     pumpEfficiency = double.NaN;
-                    AddUserNotification(avspbAdapter.Id, (int)ElementTypeEnum.VSPump,
+                    AddUserNotification(avspbAdapter.Id, (int)DomainElementType.VariableSpeedPumpBatteryElementManager,
                                         "energycosts.pumpefficiencynearzero", NotificationLevel.Warning);
                 }
                 vspbTimeDetailRecord.PumpEfficiency = pumpEfficiency;
@@ -846,7 +846,7 @@ namespace Syrofen.Calculations.EnergyCost
                 if (pumpEfficiency < 0.01 && pumpEfficiency > 0)
                 {
                     pumpEfficiency = double.NaN;
-                    AddUserNotification(apumpAdapter.Id, (int)ElementTypeEnum.Pump,
+                    AddUserNotification(apumpAdapter.Id, (int)DomainElementType.StandardPumpElementManager,
                                         "energycosts.pumpefficiencynearzero", NotificationLevel.Warning);
                 }
                 pumpTimeDetailRecord.PumpEfficiency = pumpEfficiency;
@@ -1095,7 +1095,7 @@ namespace Syrofen.Calculations.EnergyCost
 				if (turbineEfficiency < 0.01 && turbineEfficiency > 0)
                 {
                     turbineEfficiency = double.NaN;
-                    AddUserNotification(turbineAdapter.Id, (int)ElementTypeEnum.Turbine,
+                    AddUserNotification(turbineAdapter.Id, (int)DomainElementType.TurbineElementManager,
                                         "energycosts.turbineefficiencynearzero", NotificationLevel.Warning);
                 }
                 turbineTimeDetailRecord.TurbineEfficiency = turbineEfficiency;
@@ -1807,7 +1807,7 @@ namespace Syrofen.Calculations.EnergyCost
         private List<int> GetPumpStationPumpIds(IDomainDataSet domainDataSet, int pumpStationId)
         {
             List<int> pumpStationPumpIds = new List<int>();
-            IDomainElementManager pumpManager = domainDataSet.DomainElementManager((int)ElementTypeEnum.Pump);
+            IDomainElementManager pumpManager = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
             HmIDCollection pumpIds = pumpManager.ElementIDs();
             IField pumpStationIDField = pumpManager.DomainElementField("Physical_PumpStation", "Physical");
             IField pumpActiveField = pumpManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
@@ -1907,7 +1907,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 AddUserNotification(pumpElementAdapter.Id, 61, 
                                     validationString, 
-                                    criticalError ? NotificationLevel.Info : NotificationLevel.FatalError);
+                                    criticalError ? NotificationLevel.Information : NotificationLevel.Error);
             }
 
             return criticalError;
@@ -1948,7 +1948,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 AddUserNotification(turbineElementAdapter.Id, 61,
                                     validationString,
-                                    criticalError ? NotificationLevel.Info : NotificationLevel.FatalError);
+                                    criticalError ? NotificationLevel.Information : NotificationLevel.Error);
             }
 
             return criticalError;
@@ -1993,7 +1993,7 @@ namespace Syrofen.Calculations.EnergyCost
                 UserNotifications.Add(new StandardUserNotification(aintElementType, notificationLevel, 
                     astrMessageKey, "H.C.EnergyCost.EnergyCostEngine", aintElementId));
 
-                if (notificationLevel == NotificationLevel.FatalError)
+                if (notificationLevel == NotificationLevel.Error)
                     throw new EngineFatalErrorException(UserNotifications.ToArray());
         }
 
@@ -2109,7 +2109,7 @@ namespace Syrofen.Calculations.EnergyCost
         {
             get
             {
-                return DomainDataSet.DomainElementManager((int)ElementTypeEnum.IdahoPumpStation);
+                return DomainDataSet.DomainElementManager((int)DomainElementType.IdahoPumpStation);
             }
         }
 

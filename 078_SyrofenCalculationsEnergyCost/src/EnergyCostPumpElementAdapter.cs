@@ -379,7 +379,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 if (double.IsNaN(m_BillingPeriod))
                 {
-                    BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.WaterApplicationRateMillionGallonsPerDay;
+                    BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Days;
                     m_BillingPeriod = (double)((IField)BillingPeriodField).GetValue(EnergyPriceId);
                 }
 
@@ -517,7 +517,7 @@ namespace Syrofen.Calculations.EnergyCost
                     TariffType tariffType = TariffType;
                     switch (tariffType)
                     {
-                        case TariffType.FlatRate:
+                        case TariffType.UseConstantMoneyCost:
                             {
                                 IUnitizedField energyPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_EnergyPrice");
                                 double price = energyPriceField.GetDoubleValue(EnergyPriceId);
@@ -527,7 +527,7 @@ namespace Syrofen.Calculations.EnergyCost
                                 m_EnergyPricePatternCurvePrices = new double[] { price };
                             }
                             break;
-                        case TariffType.BasicTime:
+                        case TariffType.UseTimeOfDayCurve:
                             {
                                 //get the start price
                                 IUnitizedField startPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_StartEnergyPrice");
@@ -537,13 +537,13 @@ namespace Syrofen.Calculations.EnergyCost
                                 CollectionFieldBase timeField = (CollectionFieldBase)((CollectionFieldListManagerBase)EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_TimeFromStart");
                                 // Times are read in seconds so they match the zero-based start
                                 // entry added below.
-                                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                                 Hashtable aDoubleTimeHashtable = (Hashtable)timeField.GetValues();
 
                                 //get the prices
                                 CollectionFieldBase priceField = (CollectionFieldBase)((CollectionFieldListManagerBase)EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_EnergyPrice");
                                 // Prices are read in dollars per kilowatt-hour.
-                                priceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarPerKiloWattHour;
+                                ((IUnitizedField)priceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarsPerKiloWattHour;
                                 Hashtable aDoublePriceHashtable = (Hashtable)priceField.GetValues();
 
                                 ConvertTimesAndPricesToDoubleArraysAndIncludeStartTime(startingEnergyPrice, aDoubleTimeHashtable, out m_EnergyPricePatternCurveTimes, aDoublePriceHashtable, out m_EnergyPricePatternCurvePrices);
@@ -570,7 +570,7 @@ namespace Syrofen.Calculations.EnergyCost
                     TariffType tariffType = TariffType;
                     switch (tariffType)
                     {
-                        case TariffType.FlatRate:
+                        case TariffType.UseConstantMoneyCost:
                             {
                                 IUnitizedField energyPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_EnergyPrice");
                                 double price = energyPriceField.GetDoubleValue(EnergyPriceId);
@@ -580,7 +580,7 @@ namespace Syrofen.Calculations.EnergyCost
                                 m_EnergyPricePatternCurvePrices = new double[] { price };
                             }
                             break;
-                        case TariffType.BasicTime:
+                        case TariffType.UseTimeOfDayCurve:
                             {
                                 //get the start price
                                 IUnitizedField startPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_StartEnergyPrice");
@@ -588,12 +588,12 @@ namespace Syrofen.Calculations.EnergyCost
 
                                 //get the times
                                 CollectionFieldBase timeField = (CollectionFieldBase)((CollectionFieldListManagerBase)EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_TimeFromStart");
-                                timeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
+                                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
                                 Hashtable aDoubleTimeHashtable = (Hashtable)timeField.GetValues();
 
                                 //get the prices
                                 CollectionFieldBase priceField = (CollectionFieldBase)((CollectionFieldListManagerBase)EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_EnergyPrice");
-                                priceField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarPerKiloWattHour;
+                                ((IUnitizedField)priceField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarsPerKiloWattHour;
                                 Hashtable aDoublePriceHashtable = (Hashtable)priceField.GetValues();
                                 
                                 ConvertTimesAndPricesToDoubleArraysAndIncludeStartTime(startingEnergyPrice, aDoubleTimeHashtable, out m_EnergyPricePatternCurveTimes, aDoublePriceHashtable, out m_EnergyPricePatternCurvePrices);
@@ -686,7 +686,7 @@ namespace Syrofen.Calculations.EnergyCost
 				{
 					// Standard pumps and variable-speed pump batteries keep their definition id in
 					// different fields.
-					if ((int)DomainElementType.PumpBase == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
+					if ((int)DomainElementType.StandardPumpElementManager == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
 					{
 						IField definitionIdField = ElementManager.DomainElementField("Physical_PumpDefinitionID", "Physical");
 
@@ -696,7 +696,7 @@ namespace Syrofen.Calculations.EnergyCost
 							m_DefinitionId = (int)definitionIdValue;
 						}
 					}
-					else if ((int)DomainElementType.PumpVsds == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
+					else if ((int)DomainElementType.VariableSpeedPumpBatteryElementManager == ((IModelingElementManager)ElementManager).DomainDataSet.DomainElementTypeID(Id))
 					{
 						IField definitionIdField = ElementManager.DomainElementField("Physical_VspbDefinition", "Physical");
 
@@ -784,25 +784,25 @@ namespace Syrofen.Calculations.EnergyCost
             // Types not listed here give null, so callers must handle a null calculator.
             switch (pumpDefinitionType)
             {
-                case PumpDefinitionTypeEnum.ConstantPower:
+                case PumpDefinitionTypeEnum.ConstantPowerType:
                     {
                         return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionConstantPowerCalculator(PumpDefinitionManager);
                     }
-                case PumpDefinitionTypeEnum.Standard:
+                case PumpDefinitionTypeEnum.DesignPointType:
                 // Standard and three-point definitions share one design-point calculator.
-                case PumpDefinitionTypeEnum.ThreePoint:
+                case PumpDefinitionTypeEnum.StandardType:
                     {
                         return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionDesignPointCalculator(PumpDefinitionManager);
                     }
-                case PumpDefinitionTypeEnum.Extended:
+                case PumpDefinitionTypeEnum.CustomExtendedType:
                     {
-                        return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Extended);
+                        return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Custom);
                     }
-                case PumpDefinitionTypeEnum.ExtendedStandard:
+                case PumpDefinitionTypeEnum.StandardExtendedType:
                     {
-                        return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.ExtendedStandard);
+                        return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionDesignPointExtendedCalculator(PumpDefinitionManager, ExtendedPumpDefinitionType.Standard);
                     }
-                case PumpDefinitionTypeEnum.MultiPoint:
+                case PumpDefinitionTypeEnum.MultiplePointType:
                     {
                         return new Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions.PumpDefinitionMultiplePointCalculator(PumpDefinitionManager);
                     }
@@ -822,7 +822,7 @@ namespace Syrofen.Calculations.EnergyCost
 		{
 			get
 			{
-				return ((IModelingElementManager)ElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricing);
+				return ((IModelingElementManager)ElementManager).DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager);
 			}
 		}
 

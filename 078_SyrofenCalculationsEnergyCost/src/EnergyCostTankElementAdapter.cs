@@ -49,7 +49,7 @@ namespace Syrofen.Calculations.EnergyCost
                 {
                     // The working unit is set before each read because the field object is shared
                     // with other reads. Values are returned in metres.
-                    RENDATIAField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_m;
+                    ((IUnitizedField)RENDATIAField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     m_BeginningRENDATIA = (double)RENDATIAField.GetValue(m_elementId, m_scenarioId, 0);
                 }
                 return m_BeginningRENDATIA;
@@ -62,7 +62,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 if (double.IsNaN(m_EndRENDATIA))
                 {
-                    RENDATIAField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Length_m;
+                    ((IUnitizedField)RENDATIAField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                     // The last result time step gives the end-of-simulation level. An empty time
                     // step array would pass index -1.
                     m_EndRENDATIA = (double)RENDATIAField.GetValue(m_elementId, m_scenarioId, TimeSteps.Length - 1);
@@ -78,7 +78,7 @@ namespace Syrofen.Calculations.EnergyCost
                 if (double.IsNaN(m_BeginningVolume))
                 {
                     // Volumes are read in cubic metres, whatever unit the field last had.
-                    StorageVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume_m3;
+                    ((IUnitizedField)StorageVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMeters;
                     m_BeginningVolume = (double)StorageVolumeField.GetValue(m_elementId, m_scenarioId, 0);
                 }
                 return m_BeginningVolume;
@@ -91,7 +91,7 @@ namespace Syrofen.Calculations.EnergyCost
             {
                 if (double.IsNaN(m_EndVolume))
                 {
-                    StorageVolumeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Volume_m3;
+                    ((IUnitizedField)StorageVolumeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMeters;
                     // Uses the same last-index rule as EndRENDATIA, so start and end values come from
                     // the same run of time steps.
                     m_EndVolume = (double)StorageVolumeField.GetValue(m_elementId, m_scenarioId, TimeSteps.Length - 1);
@@ -104,9 +104,9 @@ namespace Syrofen.Calculations.EnergyCost
         {
             get
             {
-                var field = m_domainElementManager.DomainElementField("EnergyCost_IncludeInCarbonEmissionsCalculation", "EnergyCost");
+                var @field = m_domainElementManager.DomainElementField("EnergyCost_IncludeInCarbonEmissionsCalculation", "EnergyCost");
                 // This is read fresh on each access, not cached like the result values.
-                return (bool)field.GetValue(Id);
+                return (bool)@field.GetValue(Id);
             }
         }
         #endregion
@@ -127,7 +127,7 @@ namespace Syrofen.Calculations.EnergyCost
                 {
                     // Time steps come from the EpaNetEngine results in decimal hours and are
                     // cached for the adapter's lifetime.
-                    m_TimeSteps = ((ScenarioBase)ScenarioManager.Element(m_scenarioId)).ResultManager("EpaNetEngine").TimeSteps(TimeUnit.HourWithDecimals);
+                    m_TimeSteps = ((ScenarioBase)ScenarioManager.Element(m_scenarioId)).ResultManager("EpaNetEngine").TimeSteps(TimeUnit.Hours);
                 }
                 return m_TimeSteps;
             }

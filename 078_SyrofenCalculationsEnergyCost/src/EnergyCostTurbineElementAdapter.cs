@@ -237,7 +237,7 @@ namespace Syrofen.Calculations.EnergyCost
               {
                   // The unit index is set before reading so the flows come back in MGD; the cache
                   // keeps whatever unit was in force on the first read.
-                  DischargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VFlowMGD;
+                  ((IUnitizedField)DischargeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.MGD;
                   m_flowsForAllTimeSteps = (double[])DischargeField.GetValuesOverTime(Id, ScenarioId);
               }
               return m_flowsForAllTimeSteps;
@@ -280,7 +280,7 @@ namespace Syrofen.Calculations.EnergyCost
            {
                 if (m_HeadlossForAllTimeSteps == null)
                  {
-                     HeadlossField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VHeadM;
+                     ((IUnitizedField)HeadlossField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                      m_HeadlossForAllTimeSteps = (double[]) HeadlossField.GetValuesOverTime(Id, ScenarioId);
                  }
                 return m_HeadlossForAllTimeSteps;
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.EnergyCost
                    // read first sets both; reading the other afterwards does not reload.
                    switch (TariffType)
                    {
-                       case TariffType.SingleStep:
+                       case TariffType.UseConstantMoneyCost:
 
                            IUnitizedField singleStepPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_EnergyPrice");
                            double singleStepPrice = singleStepPriceField.GetDoubleValue(EnergyPriceId);
@@ -368,7 +368,7 @@ namespace Syrofen.Calculations.EnergyCost
                            m_EnergyPricePatternCurvePrices = new double[] { singleStepPrice };
 
                            break;
-                       case TariffType.Curve:
+                       case TariffType.UseTimeOfDayCurve:
 
                            IUnitizedField startPriceField = (IUnitizedField)EnergyPricingManager.SupportElementField("EnergyPricing_StartEnergyPrice");
                            double startPriceDouble = startPriceField.GetDoubleValue(EnergyPriceId);
@@ -377,11 +377,11 @@ namespace Syrofen.Calculations.EnergyCost
                            CollectionFieldBase timeFromStartField = (CollectionFieldBase) ((CollectionFieldListManagerBase) EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_TimeFromStart");
                            // Curve times are read in hours and prices in dollars, so the times are
                            // not in the same units as StartTime, which is in seconds.
-                           timeFromStartField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VTime_Hours;
+                           ((IUnitizedField)timeFromStartField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                            Hashtable timesFromStartHashtable = (Hashtable)timeFromStartField.GetValues();
 
                             CollectionFieldBase costField = (CollectionFieldBase) ((CollectionFieldListManagerBase) EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_EnergyPrice");
-                           costField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VCurrency_Dollars;
+                           ((IUnitizedField)costField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Dollars;
                            Hashtable priceHashtable = (Hashtable) costField.GetValues();
 
                            // Puts a point at time 0 carrying the start price ahead of the curve
@@ -414,7 +414,7 @@ namespace Syrofen.Calculations.EnergyCost
                    {
                        switch (TariffType)
                        {
-                           case TariffType.SingleStep:
+                           case TariffType.UseConstantMoneyCost:
 
                                IUnitizedField singleStepPriceField =
                                    (IUnitizedField) EnergyPricingManager.SupportElementField("EnergyPricing_EnergyPrice");
@@ -423,7 +423,7 @@ namespace Syrofen.Calculations.EnergyCost
                                m_EnergyPricePatternCurvePrices = new double[] {singleStepPrice};
 
                                break;
-                           case TariffType.Curve:
+                           case TariffType.UseTimeOfDayCurve:
 
                                IUnitizedField startPriceField =
                                    (IUnitizedField) EnergyPricingManager.SupportElementField("EnergyPricing_StartEnergyPrice");
@@ -431,11 +431,11 @@ namespace Syrofen.Calculations.EnergyCost
 
 
                                CollectionFieldBase timeFromStartField = (CollectionFieldBase) ((CollectionFieldListManagerBase) EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_TimeFromStart");
-                               timeFromStartField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VTime_Hours;
+                               ((IUnitizedField)timeFromStartField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                                Hashtable timesFromStartHashtable = (Hashtable)timeFromStartField.GetValues();
 
                                CollectionFieldBase costField =(CollectionFieldBase) ((CollectionFieldListManagerBase) EnergyPriceCurveField.GetValue(EnergyPriceId)).Field("EnergyPriceCurve_EnergyPrice");
-                               costField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VCurrency_Dollars;
+                               ((IUnitizedField)costField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Dollars;
                                Hashtable priceHashtable = (Hashtable) costField.GetValues();
 
                                ConvertTimesAndPricesToDoubleArraysAndIncludeStartTime(startPriceDouble, timesFromStartHashtable, out m_EnergyPricePatternCurveTimes, priceHashtable, out m_EnergyPricePatternCurvePrices);
@@ -541,7 +541,7 @@ namespace Syrofen.Calculations.EnergyCost
            {
                if (double.IsNaN(m_PeakDemandCharge))
                {
-                   this.PeakDemandChargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VPricePerUnitPower_DollarsPerKw;
+                   this.PeakDemandChargeField.WorkingUnitIndex = UnitConversionManager.UnitIndex.DollarsPerKiloWatt;
 
                    // The unit index is set before reading so the charge comes back in dollars per
                    // kW.
@@ -562,8 +562,8 @@ namespace Syrofen.Calculations.EnergyCost
            {
                if (double.IsNaN(m_BillingPeriod))
                {
-                   // The billing period is read in months.
-                   this.BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.VDurationMonth;
+                   // The billing period is read in days.
+                   this.BillingPeriodField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Days;
 
                    m_BillingPeriod = (double)((IField) BillingPeriodField).GetValue(EnergyPriceId);
                }
@@ -774,7 +774,7 @@ namespace Syrofen.Calculations.EnergyCost
            get
            {
                // Looked up on every access rather than cached.
-               return ElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricing);
+               return ElementManager.DomainDataSet.SupportElementManager((int)SupportElementType.EnergyPricingElementManager);
            }
        }
 

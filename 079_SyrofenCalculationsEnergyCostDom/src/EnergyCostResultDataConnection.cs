@@ -192,8 +192,8 @@ namespace Syrofen.Calculations.EnergyCost.Domain
         /// </summary>
         string GetFileName(string databasePathAndFileName, int domainDataSetId, int scenarioId, string extension, bool withWildCard)
         {
-            ConnectionType connectionType = (ConnectionType)DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(ConnectionProperty.DatabaseType);
-            if (connectionType == ConnectionType.File)
+            ConnectionType connectionType = (ConnectionType)((IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.ConnectionType);
+            if (connectionType == ConnectionType.Sqlite)
             {
                 databasePathAndFileName = ConnectionPropertyHelper.GetFileNameWithNoDatabaseExtension(databasePathAndFileName, connectionType);
             }
@@ -208,7 +208,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 
         string GetProjectFileName()
         {
-            return (string)DomainDataSet.DomainDataSetManager.DataSource.GetConnectionProperty(ConnectionProperty.Filename);
+            return (string)((IDataSourceConnection)DomainDataSet.DomainDataSetManager.DataSource).GetConnectionProperty(ConnectionProperty.FileName);
         }
 
     }

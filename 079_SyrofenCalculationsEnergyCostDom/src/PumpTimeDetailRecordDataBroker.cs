@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// other broker, which casts the id to the enum.
 			var elementType = this.EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-			if (elementType == (int)DomainElementType.FixedSpeedPump)
+			if (elementType == (int)DomainElementType.StandardPumpElementManager)
 			{
 				switch (fieldTypeName)
 				{
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// Here the branches form a true if / else-if / else chain. So, unlike GetValue, an
 			// unmatched field on a fixed speed pump returns an empty array and never reaches the
 			// Vspb* readers.
-			if (elementType == (int)DomainElementType.FixedSpeedPump)
+			if (elementType == (int)DomainElementType.StandardPumpElementManager)
 			{
 				switch (fieldTypeName)
 				{

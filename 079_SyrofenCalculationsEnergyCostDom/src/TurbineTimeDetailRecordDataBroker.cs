@@ -32,7 +32,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
             {
                 // The element's stored type ID is cast to DomainElementType; any element that is
                 // not a turbine gets NaN without a lookup in the reader.
-                if (DomainElementType.EnergyCostTurbine == (DomainElementType)EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+                if (DomainElementType.TurbineElementManager == (DomainElementType)EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
                 {
                     // Unlike the other brokers this switch has no default, so an unknown field
                     // name returns NaN instead of throwing.
@@ -97,7 +97,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
             if (resultsReader != null)
             {
                 // Elements that are not turbines get an empty array instead of an exception.
-                if (DomainElementType.EnergyCostTurbine == (DomainElementType)EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
+                if (DomainElementType.TurbineElementManager == (DomainElementType)EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID))
                 {
                     switch (fieldTypeName)
                     {
