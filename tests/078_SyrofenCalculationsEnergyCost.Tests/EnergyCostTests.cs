@@ -78,15 +78,14 @@ namespace Syrofen.Calculations.EnergyCost.Tests
 
                 IResultDataConnection results = engine.ResultDataConnection;
                 results.Open(scenario);
-                // 1 cfs at 100 ft is 8.463 kW of water power; the energy drawn over the two hours
-                // after the first step is priced at 0.25 a kWh, and the station's only pump gives
-                // the station's cost.
+                // 1 cfs at 100 ft is 8.463 kW of water power; at 80 % and 90 % it draws 11.754 kW
+                // from the wire over the two hours after the first step, at 0.25 a kWh.
+                double wirePower = 100 * 0.0846279 / (0.8 * 0.9);
                 IResultRecordDataBroker pump = results.ResultRecordDataBroker("IdahoPumpEnergyCostSummaryResults");
                 Assert.Equal(100 * 0.0846279, (double)pump.GetValue(m_pump, scenario, "IdahoPumpEnergyCostSummaryResults_AverageWaterPower", 0), 3);
-                double energy = (double)pump.GetValue(m_pump, scenario, "IdahoPumpEnergyCostSummaryResults_TotalEnergyUsage", 0);
+                Assert.Equal(2 * wirePower, (double)pump.GetValue(m_pump, scenario, "IdahoPumpEnergyCostSummaryResults_TotalEnergyUsage", 0), 2);
                 double cost = (double)pump.GetValue(m_pump, scenario, "IdahoPumpEnergyCostSummaryResults_TotalEnergyUseCost", 0);
-                Assert.True(energy > 0);
-                Assert.Equal(0.25 * energy, cost, 6);
+                Assert.Equal(2 * wirePower * 0.25, cost, 2);
                 IResultRecordDataBroker station = results.ResultRecordDataBroker("IdahoPumpStationEnergyCostSummaryResults");
                 Assert.Equal(cost, (double)station.GetValue(m_station, scenario, "IdahoPumpStationEnergyCostSummaryResults_CostOfEnergyUseTotal", 0), 6);
                 results.Close(scenario);

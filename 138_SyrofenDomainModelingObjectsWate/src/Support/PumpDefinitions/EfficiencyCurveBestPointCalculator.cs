@@ -258,7 +258,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 				if(m_fieldE_Qbep == null)
 				{
 					m_fieldE_Qbep = PumpDefinitionManager.SupportElementField("BestEfficiencyPointType_BEPEfficiency") as IUnitizedField;
-					m_fieldE_Qbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+					m_fieldE_Qbep.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 				}
 				return m_fieldE_Qbep;
 			}

@@ -19,14 +19,14 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		protected override double ComputePumpCurveEfficiencyImp(int id, double minFlow, double maxFlow, double relativeSpeed, double flow)
 		{
 			IUnitizedField efficiencyField = PumpDefinitionManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency") as IUnitizedField;
-			efficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			efficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 			return efficiencyField.GetDoubleValue(id);
 		}
 
 		protected override bool ComputeImpl(int id, double minFlow, double maxFlow)
 		{
 			IUnitizedField efficiencyField = PumpDefinitionManager.SupportElementField("ConstantEfficiencyType_PumpEfficiency") as IUnitizedField;
-			efficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			efficiencyField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 			// Flow is unused by the constant case, so 0.0 is passed.
 			return ComputeImpl(id, minFlow , maxFlow, efficiencyField.GetDoubleValue(id),0.0);
 		}

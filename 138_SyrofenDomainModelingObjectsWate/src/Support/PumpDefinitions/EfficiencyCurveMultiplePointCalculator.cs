@@ -89,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 			DischargeEfficiencyCurveFlow.WorkingUnitIndex =UnitConversionManager.UnitIndex.Flow_GPM;
 
 			IUnitizedField DischargeEfficiencyCurveEfficiency = consolidatedDischargeEfficiencyCurveGroup.Field("DischargeEfficiencyCurve_Efficiency") as IUnitizedField;
-			DischargeEfficiencyCurveEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percent;
+			DischargeEfficiencyCurveEfficiency.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessPercent;
 			
 			// Room for two extra entries: the zero-flow point and the maxFlow point.
 			flowCollection = new DoubleCollection((consolidatedDischargeEfficiencyCurveGroup as IListManager).Count+2);

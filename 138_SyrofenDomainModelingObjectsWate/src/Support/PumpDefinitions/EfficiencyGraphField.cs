@@ -69,7 +69,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Percent;
+				return UnitConversionManager.UnitIndex.UnitlessPercent;
 			}
 			set
 			{
@@ -80,7 +80,7 @@ namespace Syrofen.Domain.ModelingObjects.Water.Support.PumpDefinitions
 		{
 			get
 			{
-				return UnitConversionManager.UnitIndex.Percent;
+				return UnitConversionManager.UnitIndex.UnitlessPercent;
 			}
 		}
 
