@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Syrofen.Calculations.EnergyCost;
 using Syrofen.Calculations.EnergyCost.Domain;
+using Syrofen.Calculations.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
@@ -71,7 +72,7 @@ namespace Syrofen.Calculations.EnergyCost.Tests
                 int scenario = m_dataSet.ScenarioManager.ActiveScenarioID;
                 Assert.IsType<EnergyCostNumericalEngine>(m_dataSet.NumericalEngine("EnergyCostEngine"));
 
-                PlayedEngine engine = new PlayedEngine(m_dataSet);
+                PlayedEngine engine = new PlayedEngine(m_dataSet, true);
                 ModelingElementCollection scenarios = new ModelingElementCollection();
                 scenarios.Add(m_dataSet.ScenarioManager.Element(scenario));
                 engine.Run(scenarios);
@@ -96,6 +97,23 @@ namespace Syrofen.Calculations.EnergyCost.Tests
             }
         }
 
+        [Fact]
+        public void WithoutExtendedPeriodResultsTheRunStops()
+        {
+            TestUnitPermission.Assert();
+            try
+            {
+                ModelingElementCollection scenarios = new ModelingElementCollection();
+                scenarios.Add(m_dataSet.ScenarioManager.Element(m_dataSet.ScenarioManager.ActiveScenarioID));
+                EngineFatalErrorException error = Assert.Throws<EngineFatalErrorException>(() => new PlayedEngine(m_dataSet, false).Run(scenarios));
+                Assert.Equal("H.C.EnergyCost.EnergyCostEngine.NeedToRunEPSFirst", error.UserNotifications[0].MessageKey);
+            }
+            finally
+            {
+                TestUnitPermission.RevertAssert();
+            }
+        }
+
         private static void Set(ISupportElementManager manager, string field, object value, int id)
         {
             ((IEditField)manager.SupportElementField(field)).SetValue(id, value);
@@ -110,21 +128,25 @@ namespace Syrofen.Calculations.EnergyCost.Tests
         /// <summary>The data set's energy-cost engine, handed the played water-engine results.</summary>
         private sealed class PlayedEngine : EnergyCostNumericalEngine
         {
-            public PlayedEngine(IDomainDataSet dataSet) : base(dataSet, "EnergyCostEngine") { }
+            private readonly bool m_hasResults;
+
+            public PlayedEngine(IDomainDataSet dataSet, bool hasResults) : base(dataSet, "EnergyCostEngine") { m_hasResults = hasResults; }
 
             protected override IEnergyCostAdapterFactory NewEnergyCostAdapterFactory(int scenarioID)
             {
-                return new PlayedFactory(DomainDataSet, scenarioID);
+                return new PlayedFactory(DomainDataSet, scenarioID, m_hasResults);
             }
         }
 
         private sealed class PlayedFactory : EnergyCostAdapterFactoryWater
         {
-            public PlayedFactory(IDomainDataSet dataSet, int scenarioID) : base(dataSet, scenarioID) { }
+            private readonly bool m_hasResults;
+
+            public PlayedFactory(IDomainDataSet dataSet, int scenarioID, bool hasResults) : base(dataSet, scenarioID) { m_hasResults = hasResults; }
 
             public override IEPSNumericalEngineAdapter CreateEPSNumericalEngineAdapter()
             {
-                return new PlayedEpsResults(SelectedScenarioID);
+                return new PlayedEpsResults(SelectedScenarioID, m_hasResults);
             }
 
             public override IEnergyCostPumpElementAdapter[] CreateEnergyCostPumpAdapters()
@@ -135,13 +157,13 @@ namespace Syrofen.Calculations.EnergyCost.Tests
 
         private sealed class PlayedEpsResults : IEPSNumericalEngineAdapter
         {
-            public PlayedEpsResults(int scenarioId) { ScenarioId = scenarioId; }
+            public PlayedEpsResults(int scenarioId, bool hasResults) { ScenarioId = scenarioId; HasResults = hasResults; }
             public string CalcEngineName { get { return "EpaNetEngine"; } }
             public int ScenarioId { get; private set; }
             public string GetProjectFileName() { return null; }
             public double[] TimeStepsInSeconds { get { return new[] { 0.0, 3600.0, 7200.0 }; } }
             public double StartTime { get { return 0; } }
-            public bool HasResults { get { return true; } }
+            public bool HasResults { get; private set; }
         }
 
         /// <summary>The water pump's adapter, with its computed flows, heads, status and speeds played.</summary>
