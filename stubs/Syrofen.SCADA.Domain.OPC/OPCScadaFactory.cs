@@ -12,7 +12,7 @@ namespace Syrofen.SCADA.Domain.OPC
     {
         public static IDataSource NewOPCDataSource(string computerName, string server, bool isRealtime)
         {
-            return new RefusedOPCDataSource(computerName, server);
+            return new RefusedOPCDataSource(isRealtime ? new OPCDataSourceConnection(computerName, server) : new HOPC.HOPCDataSourceConnection(computerName, server));
         }
     }
 
@@ -21,8 +21,8 @@ namespace Syrofen.SCADA.Domain.OPC
     /// </summary>
     internal class RefusedOPCDataSource : DataSourceBase
     {
-        public RefusedOPCDataSource(string computerName, string server)
-            : base(new RefusedOPCConnection())
+        public RefusedOPCDataSource(OPCDataSourceConnection connection)
+            : base(connection)
         {
         }
 
@@ -42,8 +42,29 @@ namespace Syrofen.SCADA.Domain.OPC
         }
     }
 
-    internal class RefusedOPCConnection : OPCDataSourceConnectionBase
+    /// <summary>
+    /// The connection to an OPC DA server, which refuses: no host or server is found, and the
+    /// server object holds no items.
+    /// </summary>
+    public class OPCDataSourceConnection : OPCDataSourceConnectionBase
     {
+        public OPCDataSourceConnection(string computerName, string server)
+        {
+            OPCServer = new OPCDA.NET.OpcServer();
+        }
+
+        public OPCDA.NET.OpcServer OPCServer { get; private set; }
+
+        public static IList<string> GetHostList(IMessageHandler messageHandler)
+        {
+            return new List<string>();
+        }
+
+        public static IList<string> GetOPCServerList(string hostName, IMessageHandler messageHandler)
+        {
+            return new List<string>();
+        }
+
         public override bool IsOpen
         {
             get { return false; }
@@ -74,5 +95,17 @@ namespace Syrofen.SCADA.Domain.HOPC
         {
             return OPC.OPCScadaFactory.NewOPCDataSource(computerName, server, false);
         }
+    }
+
+    /// <summary>The connection to an OPC HDA (historian) server, which refuses as the DA one does.</summary>
+    public class HOPCDataSourceConnection : OPC.OPCDataSourceConnection
+    {
+        public HOPCDataSourceConnection(string computerName, string server)
+            : base(computerName, server)
+        {
+            OPCServer = new OPCHDA.NET.OpcHDAServer();
+        }
+
+        public new OPCHDA.NET.OpcHDAServer OPCServer { get; private set; }
     }
 }

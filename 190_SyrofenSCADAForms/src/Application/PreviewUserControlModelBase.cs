@@ -6,7 +6,6 @@ using Syrofen.Support.Support;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.SCADA.Forms.EditorModel;
-using Syrofen.SCADA.Domain.Historical;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 

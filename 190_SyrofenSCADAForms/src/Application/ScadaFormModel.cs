@@ -3,7 +3,6 @@ using System.Data;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ProjectWiseFacade;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
 using Syrofen.Framework.Manager;
@@ -12,19 +11,14 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Domain.Historical;
 using Syrofen.SCADA.Domain.OPC;
-using Syrofen.SCADA.Domain.RealTimeDependent;
 using Syrofen.SCADA.Forms.Application.Datasources;
-using Syrofen.SCADA.Forms.Application.DBConnectionHelper;
 using Syrofen.SCADA.Forms.Application.Signals;
-using Syrofen.SCADA.Forms.Domain.ScadaElement;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Support;
-using Syrofen.Domain.Scada;
 
 namespace Syrofen.SCADA.Forms.Application
 {

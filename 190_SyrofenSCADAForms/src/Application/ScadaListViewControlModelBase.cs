@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Globalization;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms;

@@ -5,16 +5,12 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Forms.Application.DBConnectionHelper;
-using Syrofen.SCADA.Forms.Domain.ScadaElement;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
-using Syrofen.SCADA.Forms.Utilities;
 using Syrofen.SCADA.Forms.Application.Datasources;
 using Syrofen.SCADA.Forms.Support;
-using Syrofen.Domain.Scada;
 
 namespace Syrofen.SCADA.Forms.Application
 {

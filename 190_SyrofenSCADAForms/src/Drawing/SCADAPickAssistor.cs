@@ -12,7 +12,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Water;
 using Syrofen.SCADA.Domain.OPC;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Library;

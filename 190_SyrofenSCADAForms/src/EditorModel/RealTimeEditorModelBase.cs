@@ -5,6 +5,7 @@ using System.Collections;
 using System.Globalization;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

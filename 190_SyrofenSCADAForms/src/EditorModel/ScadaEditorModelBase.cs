@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

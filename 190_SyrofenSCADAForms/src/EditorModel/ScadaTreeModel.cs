@@ -12,8 +12,6 @@ using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Library;
-using Syrofen.IwfmDrawing;
-using Syrofen.Framework.Forms.Drawing;
 
 namespace Syrofen.SCADA.Forms.EditorModel
 {

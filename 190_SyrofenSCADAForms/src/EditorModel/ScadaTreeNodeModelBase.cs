@@ -2,19 +2,14 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Reporting;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.User;
 using System.Windows.Forms;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.SCADA.Forms.Domain.Datasources;
-using Syrofen.SCADA.Domain.Signals;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Library;
-using Syrofen.IwfmDrawing;
-using Syrofen.Framework.Forms.Drawing;
 
 namespace Syrofen.SCADA.Forms.EditorModel
 {

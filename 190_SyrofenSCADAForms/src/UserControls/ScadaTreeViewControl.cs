@@ -9,7 +9,6 @@ using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.EditorModel;
 using Syrofen.SCADA.Domain;
-using Syrofen.SCADA.Forms.Resources;
 using Syrofen.SCADA.Forms.Library;
 
 namespace Syrofen.SCADA.Forms.UserControls

@@ -7,7 +7,6 @@ using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Connections;
-using HSDal.Library;
 
 #endregion
 

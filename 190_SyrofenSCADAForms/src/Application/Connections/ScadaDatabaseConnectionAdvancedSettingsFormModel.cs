@@ -8,7 +8,6 @@ using Syrofen.Support.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Adapting.Connections;
 using Syrofen.SCADA.Forms.EditorModel.Connections;
-using HSDal.Library;
 
 #endregion
 

@@ -8,7 +8,6 @@ using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Connections;
 using Syrofen.Support.Support;
-using HSDal.Library;
 
 #endregion
 

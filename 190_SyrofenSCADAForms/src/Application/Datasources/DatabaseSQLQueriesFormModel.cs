@@ -1,5 +1,4 @@
 using Syrofen.Calculations.Scada.Domain;
-using Syrofen.Calculations.Scada.Domain.DatasourceImport;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

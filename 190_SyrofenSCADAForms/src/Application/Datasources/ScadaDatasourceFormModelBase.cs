@@ -18,7 +18,6 @@ using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using HSDal.Library;
 
 #endregion
 

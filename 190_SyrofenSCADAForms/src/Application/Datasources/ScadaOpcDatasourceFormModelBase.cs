@@ -12,7 +12,6 @@ using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Application.Signals;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.Support.Support;
-using HSDal.Library;
 
 #endregion
 

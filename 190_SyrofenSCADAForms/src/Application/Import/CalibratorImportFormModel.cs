@@ -4,8 +4,6 @@ namespace Syrofen.SCADA.Forms.Application.Import
     using SCADA.Forms.EditorModel.Import;
     using SCADA.Forms.Manager.Import;
     using SCADA.Domain.Application.Import;
-    using Syrofen.SCADA.Forms.Domain.ReportLabels;
-    using Syrofen.SCADA.Forms.Library.Events;
 
     /// <summary>
     /// Import form for calibration field data, tied to the study id given at construction.

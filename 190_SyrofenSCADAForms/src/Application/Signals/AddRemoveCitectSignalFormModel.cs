@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Globalization;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;

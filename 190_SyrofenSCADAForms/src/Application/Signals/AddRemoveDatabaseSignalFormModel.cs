@@ -4,7 +4,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Domain.Historical;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Support;

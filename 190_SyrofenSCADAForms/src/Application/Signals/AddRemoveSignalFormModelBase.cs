@@ -2,15 +2,12 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.DataRepository;
-using Syrofen.Framework.DataRepository.Attribute;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Library;
-using Syrofen.SCADA.Forms.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

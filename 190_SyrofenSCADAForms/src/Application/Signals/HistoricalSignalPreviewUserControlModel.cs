@@ -3,8 +3,6 @@ using System.Data;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.DataRepository;
-using Syrofen.Framework.DataRepository.Attribute;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;

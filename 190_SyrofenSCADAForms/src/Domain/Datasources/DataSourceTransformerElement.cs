@@ -1,4 +1,3 @@
-using Syrofen.Base.Asset.Interfaces;
 using Syrofen.Domain;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.Support.Support;

@@ -369,7 +369,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
         /// <summary>
         /// Retrieve the connection for the associated scada source.
         /// </summary>
-        public IDataSourceConnection Connection
+        public Syrofen.SCADA.Domain.IDataSourceConnection Connection
         {
             get
             {

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 
 using Syrofen.Calculations.Scada.Domain;
-using Syrofen.Calculations.Scada.Domain.DatabaseConnection;
 
 using Syrofen.SCADA.Forms.Library;
 

@@ -1,18 +1,14 @@
 using System;
 using System.Collections;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Supports;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.SCADA.Domain;
-using Syrofen.SCADA.Domain.ScadaElements;
 using Syrofen.SCADA.Domain.OPC;
-using Syrofen.Framework.Security;
 
 namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 {

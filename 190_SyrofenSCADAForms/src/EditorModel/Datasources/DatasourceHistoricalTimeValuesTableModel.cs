@@ -9,12 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.SCADA.Domain;
-using Syrofen.Calculations;
-using Syrofen.Calculations.Domain;
-using Syrofen.SCADA.Domain.ScadaElements;
-using Syrofen.SCADA.Calculations;
-using Syrofen.SCADA.Calculations.Scada;
-using Syrofen.Framework.Security;
 
 namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 {

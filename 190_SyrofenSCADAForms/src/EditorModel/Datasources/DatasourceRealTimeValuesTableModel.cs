@@ -6,7 +6,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Delegates;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.Domain.Signals;

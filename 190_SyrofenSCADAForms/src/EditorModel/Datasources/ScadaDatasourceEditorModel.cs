@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Domain.Application;
@@ -16,7 +15,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Presentation;
 
 using Unit = Syrofen.Support.Units;
 

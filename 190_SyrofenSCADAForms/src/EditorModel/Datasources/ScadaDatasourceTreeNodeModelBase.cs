@@ -10,7 +10,6 @@ using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Library;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.SCADA.Domain.Datasources;
 using Syrofen.SCADA.Domain;
 using Syrofen.Calculations.Scada.ScadaReader;
 using Syrofen.Calculations.Scada.Domain;

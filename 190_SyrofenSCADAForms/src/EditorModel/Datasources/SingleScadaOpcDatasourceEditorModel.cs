@@ -8,8 +8,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Delegates;
-using Syrofen.SCADA.Domain.Datasources;
 using Syrofen.SCADA.Domain.OPC;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.Domain.Datasources;

@@ -1,13 +1,10 @@
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Manager.PersistentData;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Manager.Import;
-using Syrofen.SCADA.Forms.Manager;
 
 namespace Syrofen.SCADA.Forms.EditorModel.Import
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using Syrofen.Framework.Adapting;
-using Syrofen.SCADA.Domain.Signals;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;

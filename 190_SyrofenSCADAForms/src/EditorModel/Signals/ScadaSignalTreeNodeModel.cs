@@ -3,7 +3,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
 
-using Syrofen.SCADA.Forms.ForwardingTags;
 
 namespace Syrofen.SCADA.Forms.EditorModel.Signals
 {

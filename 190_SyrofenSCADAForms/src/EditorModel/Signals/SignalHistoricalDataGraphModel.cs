@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.WaterModelingObjects.EditorModel;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

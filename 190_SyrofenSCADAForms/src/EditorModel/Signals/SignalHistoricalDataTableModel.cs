@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
-using Syrofen.SCADA.Domain.Signals;
 using System.Collections;
 using System.Globalization;
 using Syrofen.Support.Units;

@@ -5,15 +5,10 @@ using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Adapting.ElementForms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.Application.Connections;
-using Syrofen.SCADA.Forms.Application.Editors.SystemItems;
-using Syrofen.SCADA.Forms.Application.Properties;
-using Syrofen.SCADA.Forms.Properties;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 

@@ -6,7 +6,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.SCADA.Forms.Application.Datasources;
 using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Windows.Forms.Utility;
 
 namespace Syrofen.SCADA.Forms.Forms.Datasources
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Support.Transaction;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.SCADA.Forms.Application.Datasources;

@@ -13,9 +13,7 @@ using Syrofen.SCADA.Forms.Application.Import;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using System.ComponentModel;
-using Syrofen.Framework.Application.Elements;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Diagnostics;
 
 namespace Syrofen.SCADA.Forms.Forms.Import
 {

@@ -13,9 +13,7 @@ using Syrofen.Mapping.Support;
 using Syrofen.Mapping;
 using Syrofen.Calculations.Scada.Domain;
 using Syrofen.SCADA.Forms.Application.OPCPublishing;
-using Syrofen.SCADA.Domain.HOPC.Models.Opc;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Domain.OPC.Datasources;
 
 
 

@@ -9,9 +9,6 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.SCADA.Forms.Application.OPCPublishing;
 using Syrofen.Support.Support;
-using Syrofen.SCADA.Domain.HOPC.Helpers;
-using Syrofen.SCADA.Domain.HOPC.Models.Opc;
-using Syrofen.SCADA.Domain.UserSettings;
 using OPCDA.NET;
 using Syrofen.Domain;
 

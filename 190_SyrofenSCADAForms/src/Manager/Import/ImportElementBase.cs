@@ -1,6 +1,5 @@
  using System;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Communications;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.SCADA.Domain.Application;

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework.Communications;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.SCADA.Domain.Application;
