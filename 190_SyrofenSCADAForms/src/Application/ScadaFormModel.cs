@@ -215,11 +215,11 @@ namespace Syrofen.SCADA.Forms.Application
 					formModel = new ScadaCitectDatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 
-				case (ScadaDatasourceType.OpcHDA):
+				case (ScadaDatasourceType.OPCHistorical):
 					formModel = new ScadaOpcHDADatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 
-				case (ScadaDatasourceType.OpcDA):
+				case (ScadaDatasourceType.OPCRealTime):
 					formModel = new ScadaOpcDADatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 			}
@@ -324,7 +324,7 @@ namespace Syrofen.SCADA.Forms.Application
 			if (selection != null)
 			{
 				//check if it has a parent if if not it is the datasource selection
-				if (selection.Type == (int)ScadaTreeNodeType.SignalObject)
+				if (selection.Type == (int)ScadaTreeNodeType.Signal)
 				{
 					owner = ((IScadaTreeNodeModel)selection).Parent;
 				}

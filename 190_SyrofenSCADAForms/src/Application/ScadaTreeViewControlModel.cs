@@ -61,7 +61,7 @@ namespace Syrofen.SCADA.Forms.Application
       /// </summary>
       public void AddOpcHistoricalSource()
       {
-        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OpcHDA);
+        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OPCHistorical);
       }
 
       /// <summary>
@@ -69,7 +69,7 @@ namespace Syrofen.SCADA.Forms.Application
       /// </summary>
       public void AddOpcRealTimeSource()
       {
-        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OpcDA);
+        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OPCRealTime);
       }
 
       /// <summary>

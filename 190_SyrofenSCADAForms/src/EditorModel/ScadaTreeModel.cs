@@ -167,18 +167,18 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			CompositeCommandItem commandForNew = new CompositeCommandItem( TextManager.Current[ "tooltipNew" ] );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "databaseSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.DatabaseSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Database ) ) ) );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "oPCHistoricalSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCHistoricalSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCHistorical ) ) ) );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "oPCRealtimeSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCRealtimeSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCRealtime ) ) ) );
 
 			if ( GetIsWaterProduct() )
 			{
 				commandForNew.CommandItems.Add( new CommandItem( TextManager.Current["citectSourceToolStripMenuItem"],
-					new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Citech ) ) ) );
+					new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Citect ) ) ) );
 			}
 
 			return commandForNew;

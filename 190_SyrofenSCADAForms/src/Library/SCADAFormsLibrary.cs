@@ -327,11 +327,11 @@ namespace Syrofen.SCADA.Forms.Library
     {
       switch (dataSourceType)
       {
-        case DatabaseDataSourceType.AccessDB:
-        case DatabaseDataSourceType.AccessDB97:
-        case DatabaseDataSourceType.AccessDB2000:
-        case DatabaseDataSourceType.AccessDB2007:
-        case DatabaseDataSourceType.Excel2007:
+        case DatabaseDataSourceType.Access20:
+        case DatabaseDataSourceType.Access30:
+        case DatabaseDataSourceType.Access40:
+        case DatabaseDataSourceType.Access120:
+        case DatabaseDataSourceType.Excel120:
         case DatabaseDataSourceType.Excel40:
         case DatabaseDataSourceType.Excel30:
         case DatabaseDataSourceType.Excel50:
@@ -350,15 +350,15 @@ namespace Syrofen.SCADA.Forms.Library
 
       switch (dataSourceType)
       {
-        case DatabaseDataSourceType.AccessDB:
+        case DatabaseDataSourceType.Access20:
           return ShowOpenFileDialog("Access 2.0 (*.mdb) |*.mdb");
-        case DatabaseDataSourceType.AccessDB97:
+        case DatabaseDataSourceType.Access30:
           return ShowOpenFileDialog("Access 97/7.0 (3.0)|*.mdb");
-        case DatabaseDataSourceType.AccessDB2000:
+        case DatabaseDataSourceType.Access40:
           return ShowOpenFileDialog("Access 2003/2002/2000 (4.0) (*.mdb)|*.mdb");
-        case DatabaseDataSourceType.AccessDB2007:
+        case DatabaseDataSourceType.Access120:
           return ShowOpenFileDialog("Access 2007/2010 (12.0) (*.accdb)|*.accdb");
-        case DatabaseDataSourceType.Excel2007:  // XLSX – The newer format
+        case DatabaseDataSourceType.Excel120:  // XLSX – The newer format
           return ShowOpenFileDialog("Excel 2007/2010 (12.0)|*.xlsx");
         case DatabaseDataSourceType.Excel30:
           return ShowOpenFileDialog("Excel 3.0 |*.xls");
@@ -368,15 +368,15 @@ namespace Syrofen.SCADA.Forms.Library
           return ShowOpenFileDialog("Excel 95 (5.0)|*.xls");
         case DatabaseDataSourceType.Excel80:
           return ShowOpenFileDialog("Excel 2003/XP/2000/97 (8.0)|*.xls");
-        case DatabaseDataSourceType.Odbc:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.Odbc, out connectionString);
+        case DatabaseDataSourceType.OdbcConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.OdbcConnection, out connectionString);
         // Oracle shares the OleDB connection dialog. The chosen type is still tracked separately
         // under its own feature.
-        case DatabaseDataSourceType.OleDB:
-        case DatabaseDataSourceType.Oracle:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.OleDB, out connectionString);
-        case DatabaseDataSourceType.SqlServer:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.SqlServer, out connectionString);
+        case DatabaseDataSourceType.OleDbConnection:
+        case DatabaseDataSourceType.OracleConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.OleDbConnection, out connectionString);
+        case DatabaseDataSourceType.SqlConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.SqlConnection, out connectionString);
         default:
           // Types that are not listed get an empty local proxy and an empty connection string,
           // never null.
@@ -418,7 +418,7 @@ namespace Syrofen.SCADA.Forms.Library
           return new ScadaDatabaseDatasourceForm(formModel);
         case ScadaDatasourceType.Citect:
           return new ScadaCitectDatasourceForm(formModel);
-        case ScadaDatasourceType.OPCRealtime:
+        case ScadaDatasourceType.OPCRealTime:
         case ScadaDatasourceType.OPCHistorical:
           return new ScadaOpcDatasourceForm(formModel);
         default:
@@ -535,7 +535,7 @@ namespace Syrofen.SCADA.Forms.Library
         string[] connectionStringArray = dialog.ConnectionString.Split(new char[]{';'});
         foreach (string connectionStringToken in connectionStringArray)
         {          
-          if (datasourceType == DatabaseDataSourceType.Odbc)
+          if (datasourceType == DatabaseDataSourceType.OdbcConnection)
           {
             // For ODBC a Dsn or filedsn token is also accepted as the path. If several tokens
             // match, the last one in the string wins.
@@ -680,39 +680,39 @@ namespace Syrofen.SCADA.Forms.Library
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Excel80);
           break;
 
-        case DatabaseDataSourceType.Excel2007:
+        case DatabaseDataSourceType.Excel120:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Excel120);
           break;
 
-        case DatabaseDataSourceType.AccessDB:
+        case DatabaseDataSourceType.Access20:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access20);
           break;
 
-        case DatabaseDataSourceType.AccessDB97:
+        case DatabaseDataSourceType.Access30:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access30);
           break;
 
-        case DatabaseDataSourceType.AccessDB2000:
+        case DatabaseDataSourceType.Access40:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access40);
           break;
 
-        case DatabaseDataSourceType.AccessDB2007:
+        case DatabaseDataSourceType.Access120:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access120);
           break;
 
-        case DatabaseDataSourceType.Odbc:
+        case DatabaseDataSourceType.OdbcConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_ODBC);
           break;
 
-        case DatabaseDataSourceType.OleDB:
+        case DatabaseDataSourceType.OleDbConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_OleDB);
           break;
 
-        case DatabaseDataSourceType.SqlServer:
+        case DatabaseDataSourceType.SqlConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_SQLServer);
           break;
 
-        case DatabaseDataSourceType.Oracle:
+        case DatabaseDataSourceType.OracleConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Oracle);
           break;
       }
@@ -749,7 +749,7 @@ namespace Syrofen.SCADA.Forms.Library
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDataSource_OPCHistorical);
           break;
 
-        case ScadaDatasourceType.OPCRealtime:
+        case ScadaDatasourceType.OPCRealTime:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDataSource_OPCRealTime);
           break;
       }

@@ -168,14 +168,14 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             
             // Horizontal tables always use the fixed "Name" and "Value" columns; empty field names
             // fall back to the same names.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(nameField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
                 // stored explicitly in the data.
                 nameField = "Name";
             }
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(valueField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
@@ -248,14 +248,14 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             string rawValueField = this.SignalRawValueField;
             // These fallbacks must match NewEmptyDataTable exactly, or the row assignments below
             // name a column that does not exist.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(nameField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
                 // stored explicitly in the data.
                 nameField = "Name";
             }
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(valueField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
@@ -494,7 +494,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             this.SupportsRealTimeData = (bool) supportsRealTimeDataField.GetValue(DataSourceID);
 
             // Horizontal tables carry no questionable flag, so the column is dropped.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable)
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow)
             {
                 this.IsQuestionableAvailable = false;
             }

@@ -384,9 +384,9 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		private IList GetTransformType(IFieldDefinition fd, int id)
 		{
 			IList ol = new ArrayList();
-			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_NoTransformType"], (int)TransformType.NoTransformType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_ThresholdTransformType"], (int)TransformType.ThresholdTransformType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_SubstituteTransformType"], (int)TransformType.SubstituteTransformType, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_NoTransformType"], (int)TransformType.NoTransform, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_ThresholdTransformType"], (int)TransformType.ThresholdTransform, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["TransformType_SubstituteTransformType"], (int)TransformType.SubstituteTransform, DictionaryEntryExStringType.Key));
 
 			return ol;
 		}
@@ -399,17 +399,17 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		private IList GetOperators(IFieldDefinition fd, int id)
 		{
 			IList ol = new ArrayList();
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_EqualType"], (int)RelationalOperator.EqualType, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_EqualType"], (int)RelationalOperator.Equal, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_NotEqualType"], (int)RelationalOperator.NotEqualType, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessType"], (int)RelationalOperator.LessType, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessOrEqualType"], (int)RelationalOperator.LessOrEqualType, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterType"], (int)RelationalOperator.GreaterType, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterOrEqualType"], (int)RelationalOperator.GreaterOrEqualType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_DefaultType"], (int)RelationalOperator.DefaultType, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_DefaultType"], (int)RelationalOperator.Default, DictionaryEntryExStringType.Key));
 
 			IList ol2 = new ArrayList();
-			ol2.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_EqualType"], (int)RelationalOperator.EqualType, DictionaryEntryExStringType.Key));
-			ol2.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_DefaultType"], (int)RelationalOperator.DefaultType, DictionaryEntryExStringType.Key));
+			ol2.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_EqualType"], (int)RelationalOperator.Equal, DictionaryEntryExStringType.Key));
+			ol2.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_DefaultType"], (int)RelationalOperator.Default, DictionaryEntryExStringType.Key));
 
 			IList ol3 = null;
 
@@ -422,7 +422,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
 				// The transform type is read from the bound field, not the element, so the list
 				// follows an unsaved change to the transform type.
-				if ((int)ibfd.Value == (int)TransformType.ThresholdTransformType)
+				if ((int)ibfd.Value == (int)TransformType.ThresholdTransform)
 				{
 					ol3 = ol;
 				}
@@ -435,7 +435,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			{
 				IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PumpTransformType");
 
-				if ((int)ibfd.Value == (int)TransformType.ThresholdTransformType)
+				if ((int)ibfd.Value == (int)TransformType.ThresholdTransform)
 				{
 					ol3 = ol;
 				}
@@ -448,7 +448,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			{
 				IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveTransformType");
 
-				if ((int)ibfd.Value == (int)TransformType.ThresholdTransformType)
+				if ((int)ibfd.Value == (int)TransformType.ThresholdTransform)
 				{
 					ol3 = ol;
 				}
@@ -465,14 +465,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// When the reduced two-item list applies, a stored operator outside it, such as
 			// less-than left over from threshold mode, is forced to equal. Otherwise the field
 			// would hold a value the list cannot show.
-			if(ol3.Count == 2 && (int)((IBindingFieldDefinition)fd).Value != (int)RelationalOperator.EqualType && (int)((IBindingFieldDefinition)fd).Value != (int)RelationalOperator.DefaultType)
+			if(ol3.Count == 2 && (int)((IBindingFieldDefinition)fd).Value != (int)RelationalOperator.Equal && (int)((IBindingFieldDefinition)fd).Value != (int)RelationalOperator.Default)
 			{
 				// The guard is raised so this write does not trigger the one-default handlers. The
 				// finally block clears it even if the set throws.
 				IsCommitting = true;
 				try
 				{
-					((IBindingFieldDefinition)fd).Value = (int)RelationalOperator.EqualType;
+					((IBindingFieldDefinition)fd).Value = (int)RelationalOperator.Equal;
 				}
 				finally
 				{
@@ -501,13 +501,13 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PipeOpenOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("PipeClosedOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -536,13 +536,13 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PipeClosedOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("PipeOpenOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -562,14 +562,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PipeOpenOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 		private bool PipeClosed_ReadOnly(IFieldDefinition fd, int id)
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PipeClosedOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 
@@ -587,13 +587,13 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PumpStatusOnOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("PumpStatusOffOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -618,13 +618,13 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PumpStatusOffOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("PumpStatusOnOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -643,14 +643,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PumpStatusOnOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 		private bool PumpStatusOff_ReadOnly(IFieldDefinition fd, int id)
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("PumpStatusOffOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 
@@ -669,22 +669,22 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusActiveOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("ValveStatusClosedOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 
 						// The second sibling is checked on its own, not in an else branch, so both
 						// siblings are cleared in the same pass.
 						ibfd = BindingFieldDefinitionNamed("ValveStatusInactiveOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -709,20 +709,20 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusClosedOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("ValveStatusActiveOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 
 						ibfd = BindingFieldDefinitionNamed("ValveStatusInactiveOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -747,20 +747,20 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 					IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusInactiveOperator");
 
-					if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+					if ((int)ibfd.Value == (int)RelationalOperator.Default)
 					{
 						ibfd = BindingFieldDefinitionNamed("ValveStatusActiveOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 
 						ibfd = BindingFieldDefinitionNamed("ValveStatusClosedOperator");
 
-						if ((int)ibfd.Value == (int)RelationalOperator.DefaultType)
+						if ((int)ibfd.Value == (int)RelationalOperator.Default)
 						{
-							ibfd.Value = (int)RelationalOperator.EqualType;
+							ibfd.Value = (int)RelationalOperator.Equal;
 						}
 					}
 				}
@@ -779,21 +779,21 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusActiveOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 		private bool ValveStatusClosed_ReadOnly(IFieldDefinition fd, int id)
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusClosedOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 
 		private bool ValveStatusInactive_ReadOnly(IFieldDefinition fd, int id)
 		{
 			IBindingFieldDefinition ibfd = BindingFieldDefinitionNamed("ValveStatusInactiveOperator");
 
-			return (RelationalOperator)ibfd.Value == RelationalOperator.DefaultType;
+			return (RelationalOperator)ibfd.Value == RelationalOperator.Default;
 		}
 	}
 }

@@ -238,7 +238,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 realtimeField.SetValue(id, false);
                 historicalField.SetValue(id, true);
             }
-            else if (NewDatasourceType == ScadaDatasourceType.OPCDA)
+            else if (NewDatasourceType == ScadaDatasourceType.OPCRealTime)
             {
                 realtimeField.SetValue(id, true);
                 historicalField.SetValue(id, false);

@@ -52,17 +52,17 @@ namespace Syrofen.SCADA.Forms.Forms.Connections
       string dataProviderName = null;
       switch( datasourceType )
       {
-        case DatabaseDataSourceType.Odbc:
+        case DatabaseDataSourceType.OdbcConnection:
           dataSourceName = "OdbcDsn";
           dataProviderName = "System.Data.Odbc";
           break;
 
-        case DatabaseDataSourceType.OleDb:
+        case DatabaseDataSourceType.OleDbConnection:
           dataSourceName = "<other>";
           dataProviderName = "System.Data.OleDb";
           break;
 
-        case DatabaseDataSourceType.SqlClient:
+        case DatabaseDataSourceType.SqlConnection:
           dataSourceName = "MicrosoftSqlServer";
           dataProviderName = "System.Data.SqlClient";
           break;
