@@ -88,7 +88,7 @@ namespace Syrofen.SCADA.Forms.Application
 			this.SignalEditorModel.Commit();
 			this.DatasourceEditorModel.Commit();
 
-			this.DomainApplicationModel.SupportElementEventChannel.NotifyElementsRefresh((int)ProjectSupportElementType.ScadaSignal, this.CurrentProject);
+			this.DomainApplicationModel.SupportElementEventChannel.NotifyElementsRefresh((int)SupportElementType.ScadaSignal, this.CurrentProject);
 
 			base.Ok();
 		}
@@ -434,7 +434,7 @@ namespace Syrofen.SCADA.Forms.Application
 				// This value is never returned; the start time of the selected datasource is used
 				// instead.
 				DateTime baseDateTime = DateTime.Now;
-				ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaDataSource);
+				ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 				IField date = manager.SupportElementField("ScadaDataSource_HistoricalStartDate");
 				IField time = manager.SupportElementField("ScadaDataSource_HistoricalStartTime");
 				DateTime startDate = (DateTime)date.GetValue(selectedNode.DatasourceID);
@@ -463,7 +463,7 @@ namespace Syrofen.SCADA.Forms.Application
 		/// </summary>
 		private ScadaDatasourceEditorModel NewScadaDatasourceEditorModel()
 		{
-			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaDataSource);
+			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 			return new ScadaDatasourceEditorModel(
 				manager,
 				this.CurrentNumericPresentationManager,
@@ -480,7 +480,7 @@ namespace Syrofen.SCADA.Forms.Application
 		{
 			// Unlike the datasource editor model, the signal editor model does not receive the
 			// action count delegate.
-			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaSignal);
+			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 			ScadaSignalEditorModel signalEditorModel = new ScadaSignalEditorModel(
 				manager,
 				this.CurrentNumericPresentationManager,

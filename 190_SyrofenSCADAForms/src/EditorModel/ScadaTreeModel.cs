@@ -200,11 +200,11 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			// reuse that list. Add and remove keep the list in step afterwards.
 			if ( RootNodes == null )
 			{
-				HmIDCollection datasourceCollection	= Project.DomainDataSet.SupportElementManager( ( int )ApplicationSupportElementType.ScadaDatasourceType ).ElementIDs();
+				HmIDCollection datasourceCollection	= Project.DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaDataSource ).ElementIDs();
 
 				RootNodes = new List<ITreeNodeModel>( datasourceCollection.Count );
 
-				IField typeField = Project.DomainDataSet.SupportElementManager( (int)ApplicationSupportElementType.ScadaDatasourceType).SupportElementField( "ScadaDatasourceType" );
+				IField typeField = Project.DomainDataSet.SupportElementManager( (int)SupportElementType.ScadaDataSource).SupportElementField( "ScadaDatasourceType" );
 
 				for ( int i = 0; i < datasourceCollection.Count; i++ )
 				{
@@ -231,7 +231,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 
 			IEditField expandedField	= Project.DomainDataSet.FieldManager.SupportElementField( "ScadaDataSource_Expanded", "ScadaDataSource" ) as IEditField;
 
-			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction( ( int )ApplicationSupportElementType.ScadaDatasourceType, 
+			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction( ( int )SupportElementType.ScadaDataSource, 
 				( int )anodeModel.Identifier, expandedField, aboolexpanded, Project.DomainDataSet );
 
 			action.DoAction( UndoManager );

@@ -65,7 +65,7 @@ namespace Syrofen.SCADA.Forms.Library
           if (activeSignalsIds.Contains(0))
             activeSignalsIds.Remove(0);
 
-          ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.Signal);
+          ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
           // Walks backwards so that RemoveAt does not shift the items that are still to be
           // checked. Signal IDs that no longer exist in the signal manager are dropped before
           // their values are read.
@@ -221,7 +221,7 @@ namespace Syrofen.SCADA.Forms.Library
     /// </summary>
     public static void AddSelectedSignals(IDomainProject project, int dataSourceID, UndoManager undoManager, SignalElementManager sourceManager, SignalElementManager destinationManager, SupportElementEventChannel eventChannel)
     {
-      ISupportElementManager signalManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.Signal);
+      ISupportElementManager signalManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
       IEditField signalLabelField = signalManager.ModelingElementField("Label") as IEditField;
       IEditField dataSourceIDField = signalManager.SupportElementField("ScadaSignal_ScadaDatasourceID") as IEditField;
@@ -246,7 +246,7 @@ namespace Syrofen.SCADA.Forms.Library
       if (idsToRemove.Count > 0)
       {
         //You can actually have signals with id's greater than zero and unsaved
-        UndoableDomainElementRemoveAction action = new UndoableDomainElementRemoveAction((int)SupportElementType.Signal, signalManager, eventChannel, project, idsToRemove);
+        UndoableDomainElementRemoveAction action = new UndoableDomainElementRemoveAction((int)SupportElementType.ScadaSignal, signalManager, eventChannel, project, idsToRemove);
 
         action.DoAction(compositeAction);
       }
@@ -262,7 +262,7 @@ namespace Syrofen.SCADA.Forms.Library
           // The callback runs once the new element ID is known. It writes that ID back into the
           // dialog signal and sets both label fields and the owning data source, so one undo
           // reverts all of these changes together.
-          UndoableDomainElementAddAction addAction = new UndoableDomainElementAddAction((int)SupportElementType.Signal, signalManager, eventChannel, project, delegate(int id)
+          UndoableDomainElementAddAction addAction = new UndoableDomainElementAddAction((int)SupportElementType.ScadaSignal, signalManager, eventChannel, project, delegate(int id)
           {
             signal.UpdateId(id); 
             signalLabelField.SetValue(id, signal.SignalLabel);
@@ -451,16 +451,16 @@ namespace Syrofen.SCADA.Forms.Library
     {
       SignalElementManager manager = new SignalElementManager();
 
-      ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.Signal);
-      FilterContextCollection filterContext = new Support.Support.FilterContextCollection();
+      ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
+      FilterContextCollection filterContext = new Syrofen.Support.Support.FilterContextCollection();
       IField dataSourceIDField = signalManager.SupportElementField("ScadaSignal_ScadaDatasourceID");
       IField userLabelField = signalManager.SupportElementField("ScadaSignal_SignalLabel");
       IField signalLabelField = signalManager.ModelingElementField("Label");
       filterContext.Add(dataSourceIDField, ComparisonOperator.EqualTo, dataSourceID);
 
-      SortContextCollection sortContext = new Support.Support.SortContextCollection();
+      SortContextCollection sortContext = new Syrofen.Support.Support.SortContextCollection();
 
-      sortContext.Add(signalLabelField, Support.Support.SortOrder.Ascending);
+      sortContext.Add(signalLabelField, Syrofen.Support.Support.SortOrder.Ascending);
 
       HmIDCollection idCollection = null;
       IHmIDToObjectDictionary idToValueDictionary = null;

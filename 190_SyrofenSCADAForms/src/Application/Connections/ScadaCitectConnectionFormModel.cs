@@ -42,7 +42,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
         protected override ScadaConnectionEditorModelBase NewScadaConnectionEditorModel()
         {
             var domainSet = CurrentProject.DomainDataSet;
-            var supportElementManager = domainSet.SupportElementManager((int)ScadaElementTypes.Datasource);
+            var supportElementManager = domainSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             return new ScadaCitectConnectionEditorModel(DataSourceID, supportElementManager, ScadaDataSource, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
 

@@ -40,7 +40,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
             {
                 if( m_editorModel == null )
                 {
-                    m_editorModel = new ScadaConnectionAdvancedSettingsEditorModel(ElementID, ( int )ScadaElementTypes.Datasource, ScadaConnectionManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
+                    m_editorModel = new ScadaConnectionAdvancedSettingsEditorModel(ElementID, ( int )SupportElementType.ScadaDataSource, ScadaConnectionManager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
                 }
 
                 return m_editorModel;
@@ -57,7 +57,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
 
         private ISupportElementManager ScadaConnectionManager
         {
-            get { return (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager( ( int )ScadaElementTypes.Datasource ); }
+            get { return (DomainApplicationModel.ProjectManager.CurrentProject as IDomainProject).DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaDataSource ); }
         }
 
         #endregion Properties 

@@ -42,7 +42,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
 
         protected override ScadaConnectionEditorModelBase NewScadaConnectionEditorModel()
         {
-            var supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(( int )ScadaElementTypes.Datasource);
+            var supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(( int )SupportElementType.ScadaDataSource);
 
             return new ScadaDatabaseConnectionEditorModel(DataSourceID, supportElementManager, ScadaDataSource, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }

@@ -90,7 +90,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
       {
         Mementos = new Dictionary<string, IMemento>();
 
-        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
         IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
         IField tableNameField = supportElementManager.SupportElementField(DatabaseSourceConstants.ScadaDataSource_TableNameFieldName);
@@ -144,7 +144,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     /// </summary>
     public string ValidateTableNameField()
     {
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField tableNameField = supportElementManager.SupportElementField(DatabaseSourceConstants.ScadaDataSource_TableNameFieldName);
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
@@ -171,7 +171,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
 
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField supportsHistoricalDataField = supportElementManager.SupportElementField(ModelScadaDataSourceConstants.ScadaDataSource_SupportsHistoricalDataFieldName);
       IField timeStampField = supportElementManager.SupportElementField(DatabaseSourceConstants.ScadaDataSource_TimeStampFieldFieldName);
@@ -211,7 +211,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
 
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
       var sourceFormat = (ScadaSourceFormatType)sourceFormatField.GetValue(datasourceID);
@@ -248,7 +248,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
 
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
       var sourceFormat = (ScadaSourceFormatType)sourceFormatField.GetValue(datasourceID);
@@ -284,7 +284,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
 
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
       var sourceFormat = (ScadaSourceFormatType)sourceFormatField.GetValue(datasourceID);
@@ -327,7 +327,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
       bool valid = false;
       int datasourceID = ScadaDatasourceEditorModel.ElementId;
 
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       IField databaseTypeField = supportElementManager.SupportElementField(DatabaseSourceConstants.DatabaseType_DatasourceFieldName);
       IField datasourcePathField = supportElementManager.SupportElementField(DatabaseSourceConstants.DatabaseType_DatasourcePathFieldName);
@@ -704,7 +704,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
     {
       get
       {
-        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
         IField customizeSQLStatementsField = supportElementManager.SupportElementField("Database_CustomizeSQLStatements");
 
         return (bool)customizeSQLStatementsField.GetValue(DataSourceID);
@@ -713,7 +713,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
     protected override ScadaDatasourceEditorModel NewSingleDatasourceEditorModel()
     {
-      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+      ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
       return new SingleScadaDatabaseDatasourceEditorModel(DataSourceID,
                                                           ScadaSource,
@@ -746,7 +746,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
       if (checkForChanges && areSQLStatementsCustomized && Mementos != null && HaveValuesChanged(Mementos) && messageHandler != null)
       {
-        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(SupportElementTypeID.Datasource);
+        ISupportElementManager supportElementManager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
         IField customizeSQLStatementsField = supportElementManager.SupportElementField("Database_CustomizeSQLStatements");
 
         if (((IMessageQuestionHandler)messageHandler).ShowQuestion(TextManager.Current[TextConstants.CustomizeSQLStatementsResetToFalse], 
@@ -754,7 +754,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         {
           // Clearing the flag goes through an undoable action, so the user can reverse it with
           // undo.
-          var action = new UndoableDomainFieldModifiedAction(SupportElementTypeID.Datasource,
+          var action = new UndoableDomainFieldModifiedAction((int)SupportElementType.ScadaDataSource,
                                                              DataSourceID,
                                                              customizeSQLStatementsField as IEditField,
                                                              false,

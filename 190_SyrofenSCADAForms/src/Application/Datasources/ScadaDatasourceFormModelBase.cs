@@ -353,7 +353,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         /// </summary>
         private void FixDataSourceSettings( int dataSourceID )
         {
-            ISupportElementManager datasources = CurrentProject.DomainDataSet.SupportElementManager( (int)ScadaElementTypes.Datasource );
+            ISupportElementManager datasources = CurrentProject.DomainDataSet.SupportElementManager( (int)SupportElementType.ScadaDataSource );
 
             IField historicalField = datasources.SupportElementField( "ScadaDataSource_SupportsHistoricalData" );
             IEditField realTimeField = datasources.SupportElementField( "ScadaDataSource_SupportsRealtimeData" ) as IEditField;

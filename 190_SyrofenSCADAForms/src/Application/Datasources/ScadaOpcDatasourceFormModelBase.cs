@@ -76,7 +76,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         {
             bool isInvalid = false;
             Int32 id = ScadaDatasourceEditorModel.ElementId;
-            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)ScadaElementTypes.Datasource);
+            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 
             IField server = manager.SupportElementField("OPCDatasource_Server");
             string serverString = (string)server.GetValue(id);
@@ -113,7 +113,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         protected override ScadaDatasourceEditorModel NewSingleDatasourceEditorModel()
         {
-            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)ScadaElementTypes.Datasource);
+            ISupportElementManager manager = CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             return new SingleScadaOpcDatasourceEditorModel(DataSourceID, ScadaSource, manager, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, UndoActionCountDelegate, CurrentProject);
         }
 

@@ -68,9 +68,9 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             base.LoadUISettings();
 
             IField computerNameField = DomainDataSet.FieldManager.SupportElementField(
-                "OPCDatasource_ComputerName", SupportElementTypes.ScadaDataSource);
+                "OPCDatasource_ComputerName", (int)SupportElementType.ScadaDataSource);
             IField serverField = DomainDataSet.FieldManager.SupportElementField(
-                "OPCDatasource_Server", SupportElementTypes.ScadaDataSource);
+                "OPCDatasource_Server", (int)SupportElementType.ScadaDataSource);
 
             HostName = (string)computerNameField.GetValue(DataSourceID);
             OPCServerName = (string)serverField.GetValue(DataSourceID);

@@ -484,7 +484,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
         /// </summary>
         protected virtual void LoadUISettings()
         {
-            ISupportElementManager mgr = DomainDataSet.SupportElementManager(SupportElementTypes.ScadaDataSource);
+            ISupportElementManager mgr = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             IField supportsHistoricalDataField = mgr.SupportElementField(
                 "ScadaDataSource_SupportsHistoricalData");
             IField supportsRealTimeDataField = mgr.SupportElementField(

@@ -150,10 +150,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		/// </summary>
 		private void ResetValues()
 			{
-			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField);
-			DomainFieldDefinition realtimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField);
-			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField);
-			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField);
+			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField);
+			DomainFieldDefinition realtimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField);
+			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField);
+			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField);
 
 			((SignalRealTimeValueUnitizedField)realTimeValueFieldDef.GetAttribute()).Reset();
 			((SignalRealtimeRawValueField)realtimeRawValueFieldDef.GetAttribute()).Reset();
@@ -170,14 +170,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		private void InitializeColumnDefinitions()
 			{
 			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ModelingElementFields.Label), 30));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField), 25));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField), 15));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField), 15));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField), 25));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField), 15));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField), 15));
 
 			IScadaSourceAdapter source = ScadaSourceDelegate();
 			if (source != null && source.IsQuestionableAvailable)
 				{
-				ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField), 25));
+				ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField), 25));
 				}
 			}
 
@@ -190,16 +190,16 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				scadaSource.Open();
 				}
 
-			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField);
+			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField);
 			IEditField realTimeValueField = realTimeValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField);
+			DomainFieldDefinition realTimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField);
 			IEditField realTimeRawValueField = realTimeRawValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField);
+			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField);
 			IEditField realTimeDateTimeValueField = realTimeDateTimeValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField);
+			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField);
 			IEditField realTimeQualityField = realTimeQualityFieldDef.GetAttribute() as IEditField;
 
 			for (int i = 0; i < ElementIds.Count; i++)

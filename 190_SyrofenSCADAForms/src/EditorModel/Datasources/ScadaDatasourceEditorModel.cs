@@ -25,7 +25,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         private int m_originalId = -1;
 
         public ScadaDatasourceEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, UndoActionCountDelegate undoActionCountDelegate, IDomainProject project)
-            : base(DatasourceKeys.ScadaDataSource, DomainObjectType.ScadaDatasource, manager, npm, channel, undomanager, project)
+            : base(DatasourceKeys.ScadaDataSource, (int)SupportElementType.ScadaDataSource, manager, npm, channel, undomanager, project)
         {
             this.UndoActionCountDelegate = undoActionCountDelegate;
         }
@@ -58,10 +58,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
             // The datasource copy is done and recorded on the undo stack on its own, before the
             // signal copies are gathered into a separate composite action.
-            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction(DomainObjectType.ScadaDatasource, Manager, DomainElementEventChannel, this.Project, InitializeCopiedElement, aintOriginalId);
+            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction((int)SupportElementType.ScadaDataSource, Manager, DomainElementEventChannel, this.Project, InitializeCopiedElement, aintOriginalId);
             copyAction.DoAction(UndoManager);
 
-            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager(DomainObjectType.ScadaSignal);
+            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             IField datasourceIDField = signalManager.SupportElementField(SignalKeys.ScadaSignal_ScadaDatasourceID);
 
             IField labelField = signalManager.SupportElementField(SignalKeys.ScadaSignal_SignalLabel);
@@ -83,7 +83,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     // Each new signal is pointed at copyAction.ElementId, the new datasource, so
                     // the copies do not stay attached to the original.
                     UndoableDomainElementCopyAction copyChildAction = new UndoableDomainElementCopyAction
-                        (DomainObjectType.ScadaSignal, signalManager, DomainElementEventChannel, this.Project, delegate(int newSignalID)
+                        ((int)SupportElementType.ScadaSignal, signalManager, DomainElementEventChannel, this.Project, delegate(int newSignalID)
                         {
                             ((IEditField)datasourceIDField).SetValue(newSignalID, copyAction.ElementId);
                         }, ids[i]);
@@ -114,7 +114,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         /// </summary>
         public override void Delete(int id)
         {
-            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager(DomainObjectType.ScadaSignal);
+            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             IField datasourceIDField = signalManager.SupportElementField(SignalKeys.ScadaSignal_ScadaDatasourceID);
             FilterContextCollection filters = new FilterContextCollection();
             filters.Add(datasourceIDField, ComparisonOperator.EqualTo, id);
@@ -122,7 +122,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             // No sort is needed, since the order of removal does not matter; an empty result still
             // goes to the remove action.
             HmIDCollection changedIDs = (HmIDCollection)signalManager.SelectElementIDs(new SortContextCollection(), filters);
-            UndoableDomainElementRemoveAction removeSignalAction = new UndoableDomainElementRemoveAction(DomainObjectType.ScadaSignal, signalManager, this.DomainElementEventChannel, this.Project, changedIDs);
+            UndoableDomainElementRemoveAction removeSignalAction = new UndoableDomainElementRemoveAction((int)SupportElementType.ScadaSignal, signalManager, this.DomainElementEventChannel, this.Project, changedIDs);
             // The signal removal is recorded as its own undo action, separate from the one created
             // by base.Delete.
             removeSignalAction.DoAction(this.UndoManager);

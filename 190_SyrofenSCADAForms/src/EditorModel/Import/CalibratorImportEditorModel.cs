@@ -28,7 +28,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
          // label in FieldDefinitions.
          base.InitializeFieldDefinitions();
 
-         Support.Support.IField field = null;
+         Syrofen.Support.Support.IField field = null;
 
          field = new Framework.Manager.ObjectAttributeModel(NewFieldDataSetLabelAttributeDefinition(), Element, FIELD_DATA_SET_LABEL);
          FieldDefinitions.Add(Framework.Adapting.FieldDefinition.NewFieldDefinition(this, field, field.Name));

@@ -63,8 +63,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 		/// <param name="values"></param>
 		private void LoadData( DateTime start, out double[] times, out double[] values )
 		{
-			ISupportElementManager dataSource	= DomainDataSet.SupportElementManager( ( int )ApplicationSupportElementType.ScadaDatasourceType );
-			ISupportElementManager signal		= DomainDataSet.SupportElementManager( ( int )ApplicationSupportElementType.ScadaSignalType );
+			ISupportElementManager dataSource	= DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaDataSource );
+			ISupportElementManager signal		= DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaSignal );
 			IField				   labelField	= signal.ModelingElementField( "Label" );
 			IField				   timeField	= dataSource.SupportElementField( "ScadaDataSource_TimeStampField" );
 			IField				   valueField	= dataSource.SupportElementField( "ScadaDataSource_ValueField" );
@@ -171,7 +171,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
 		private DateTime GetStartDateTime()
 		{
 			DateTime start						= DateTime.Now;
-			ISupportElementManager dataSource	= DomainDataSet.SupportElementManager( ( int )ApplicationSupportElementType.ScadaDatasourceType );
+			ISupportElementManager dataSource	= DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaDataSource );
 			
 			IField				   dateField	= dataSource.SupportElementField( "ScadaDataSource_HistoricalStartDate" );
 			IField				   timeField    = dataSource.SupportElementField( "ScadaDataSource_HistoricalStartTime" );

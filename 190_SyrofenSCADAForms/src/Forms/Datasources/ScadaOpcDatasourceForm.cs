@@ -95,7 +95,7 @@ namespace Syrofen.SCADA.Forms.Forms.Datasources
       // A single-image list is built so that ImageIndex 0 picks the refresh icon. A new list is
       // created on every call.
       ImageList imageList = new ImageList();
-      imageList.Images.Add( (Icon)Support.Support.GraphicResourceManager.Current[ "refresh" ] );
+      imageList.Images.Add( (Icon)Syrofen.Support.Support.GraphicResourceManager.Current[ "refresh" ] );
       fieldDefinitionControlHost.ExtraEditButton.ImageList = imageList;
       fieldDefinitionControlHost.ExtraEditButton.ImageIndex = 0;
     }

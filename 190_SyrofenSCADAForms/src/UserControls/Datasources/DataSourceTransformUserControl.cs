@@ -107,26 +107,26 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
       {
          // Group headers are looked up in the text table by their control name. Renaming a header
          // control therefore changes which text it gets.
-         groupHeaderControlPipe.GroupLabel = Support.TextManager.Current[groupHeaderControlPipe.Name];
-         groupHeaderControlPump.GroupLabel = Support.TextManager.Current[groupHeaderControlPump.Name];
-         groupHeaderControlValve.GroupLabel = Support.TextManager.Current[groupHeaderControlValve.Name];
+         groupHeaderControlPipe.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlPipe.Name];
+         groupHeaderControlPump.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlPump.Name];
+         groupHeaderControlValve.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlValve.Name];
          // The three groups share the same column header keys, so one text entry labels all of
          // them.
-         labelPipeModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelPipeValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
-         labelPumpModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelPumpValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
-         labelValveModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelValveValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
+         labelPipeModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelPipeValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
+         labelPumpModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelPumpValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
+         labelValveModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelValveValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
          // The seven "any other value" labels share a single text key, whichever state they stand
          // in for.
-         labelAnyOtherValuePipeStatusClosed.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePipeStatusOpen.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePumpStatusOff.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePumpStatusOn.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusActive.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusClosed.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusInactive.Text = Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePipeStatusClosed.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePipeStatusOpen.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePumpStatusOff.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePumpStatusOn.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusActive.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusClosed.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusInactive.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
       }
 
       protected override void InitializeVisually()
