@@ -145,8 +145,8 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
 
          // An index of -1 means no row has that status, and the GetValue calls below then use -1
          // as the row id.
-         int openIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)PipeStatus.Open);
-         int closedIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)PipeStatus.Closed);
+         int openIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformPipeStatus.Open);
+         int closedIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformPipeStatus.Closed);
 
          PipeTransformType = (int)transformTypeField.GetValue(openIndex);
          PipeStatusOpen = TextManager.Current["TransformPipeStatus_OpenType".ToLowerInvariant()];
@@ -176,8 +176,8 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
 
          transformTypeField.SetValue(indices[0], PipeTransformType);
          transformTypeField.SetValue(indices[1], PipeTransformType);
-         transformStatusField.SetValue(indices[0], (int)PipeStatus.Open);
-         transformStatusField.SetValue(indices[1], (int)PipeStatus.Closed);
+         transformStatusField.SetValue(indices[0], (int)TransformPipeStatus.Open);
+         transformStatusField.SetValue(indices[1], (int)TransformPipeStatus.Closed);
          relOperatorField.SetValue(indices[0], PipeOpenOperator);
          relOperatorField.SetValue(indices[1], PipeClosedOperator);
          substituteField.SetValue(indices[0], PipeOpenValue);
@@ -198,8 +198,8 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          IField substituteField = cflm.Field("SubstituteTransformType_MatchingValue");
          IField thresholdField = cflm.Field("ThresholdTransformType_ThresholdValue");
 
-         int onIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)PumpStatus.PumpOn);
-         int offIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)PumpStatus.PumpOff);
+         int onIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformPumpStatus.PumpOn);
+         int offIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformPumpStatus.PumpOff);
 
          PumpTransformType = (int)transformTypeField.GetValue(onIndex);
          PumpStatusOn = TextManager.Current["TransformPumpStatus_OnType".ToLowerInvariant()];
@@ -230,8 +230,8 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          transformTypeField.SetValue(indices[0], PumpTransformType);
          transformTypeField.SetValue(indices[1], PumpTransformType);
 
-         transformStatusField.SetValue(indices[0], (int)PumpStatus.PumpOn);
-         transformStatusField.SetValue(indices[1], (int)PumpStatus.PumpOff);
+         transformStatusField.SetValue(indices[0], (int)TransformPumpStatus.PumpOn);
+         transformStatusField.SetValue(indices[1], (int)TransformPumpStatus.PumpOff);
 
          relOperatorField.SetValue(indices[0], PumpStatusOnOperator);
          relOperatorField.SetValue(indices[1], PumpStatusOffOperator);
@@ -258,9 +258,9 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          IField substituteField = cflm.Field("SubstituteTransformType_MatchingValue");
          IField thresholdField = cflm.Field("ThresholdTransformType_ThresholdValue");
 
-         int activeIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)ValveStatus.Active);
-         int closedIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)ValveStatus.Closed);
-         int inactiveIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)ValveStatus.Inactive);
+         int activeIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformValveStatus.Active);
+         int closedIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformValveStatus.Closed);
+         int inactiveIndex = GetIndexForTransformStatusMember(transformStatusField, indices, (int)TransformValveStatus.Inactive);
 
          ValveTransformType = (int)transformTypeField.GetValue(activeIndex);
          // The active status takes its label from the valve open text key.
@@ -298,9 +298,9 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          transformTypeField.SetValue(indices[1], ValveTransformType);
          transformTypeField.SetValue(indices[2], ValveTransformType);
 
-         transformStatusField.SetValue(indices[0], (int)ValveStatus.Active);
-         transformStatusField.SetValue(indices[1], (int)ValveStatus.Closed);
-         transformStatusField.SetValue(indices[2], (int)ValveStatus.Inactive);
+         transformStatusField.SetValue(indices[0], (int)TransformValveStatus.Active);
+         transformStatusField.SetValue(indices[1], (int)TransformValveStatus.Closed);
+         transformStatusField.SetValue(indices[2], (int)TransformValveStatus.Inactive);
 
          relOperatorField.SetValue(indices[0], ValveStatusActiveOperator);
          relOperatorField.SetValue(indices[1], ValveStatusClosedOperator);
