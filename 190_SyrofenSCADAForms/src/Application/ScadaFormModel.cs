@@ -404,7 +404,7 @@ namespace Syrofen.SCADA.Forms.Application
 		{
          // The integer formatter is copied from the project's own presentation manager.
          this.SCADANumericPresentationManager.AddFormatter(
-            CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Integer)]
+            CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number)]
             );
 			// The formatter takes its base time from GetStartDateTime, which is evaluated each
 			// time the delegate is called.
@@ -554,7 +554,7 @@ namespace Syrofen.SCADA.Forms.Application
 		private void UndoManager_UndoChanged(object aobject, UndoChangedEventArgs e)
 		{
    // Other undo event types leave the count unchanged.
-   if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.RedoDone)
+   if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.Redoing)
 			{
 				this.ActionCount = this.ActionCount + 1;
 			}

@@ -276,7 +276,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			IList choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(typeof(Syrofen.SCADA.Domain.SignalValueQuality));
 
 			// Add in not available choice.
-			choices.Add(new DictionaryEntryEx(TextManager.Current["notAvailable_short"], -1, DictionaryEntryExStringType.String));
+			choices.Add(new DictionaryEntryEx(TextManager.Current["notAvailable_short"], -1, DictionaryEntryExStringType.Key));
 
 			return choices;
 		}

@@ -102,7 +102,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 		{
 			if ( SelectedNodeModel != null )
 			{
-				OnTreeNodeChanged( GetNodeModelPath( SelectedNodeModel ), TreeNodeChangedType.Data );
+				OnTreeNodeChanged( GetNodeModelPath( SelectedNodeModel ), TreeNodeChangedType.Reset );
 			}
 		}
 
@@ -430,7 +430,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			// requests. Deletes started by RemoveElementBasic are skipped.
 			if ( e.ItemChangeType == ItemChangeType.Delete && !DoingAction )
 			{
-				OnTreeNodeChanged( new ITreeNodeModel[] { }, TreeNodeChangedType.Data );
+				OnTreeNodeChanged( new ITreeNodeModel[] { }, TreeNodeChangedType.Reset );
 			}
 		}
 

@@ -218,7 +218,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
       // Signal name and value columns are only needed when the format is TagPerTable. Every other
       // format passes these checks.
-      if (sourceFormat != ScadaSourceFormatType.TagPerTable)
+      if (sourceFormat != ScadaSourceFormatType.Single)
       {
         return null;
       }
@@ -253,7 +253,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
       IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
       var sourceFormat = (ScadaSourceFormatType)sourceFormatField.GetValue(datasourceID);
 
-      if (sourceFormat != ScadaSourceFormatType.TagPerTable)
+      if (sourceFormat != ScadaSourceFormatType.Single)
       {
         return null;
       }
@@ -289,7 +289,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
       IField sourceFormatField = supportElementManager.SupportElementField(DatabaseSourceConstants.SourceFormatFieldName);
       var sourceFormat = (ScadaSourceFormatType)sourceFormatField.GetValue(datasourceID);
 
-      if (sourceFormat != ScadaSourceFormatType.TagPerTable)
+      if (sourceFormat != ScadaSourceFormatType.Single)
       {
         return null;
       }
@@ -424,7 +424,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         string signalValue = (string)signalValueField.GetValue(datasourceID);
         string timeStampFieldName = (string)timeStampField.GetValue(datasourceID);
 
-        if (sourceFormat == ScadaSourceFormatType.TagPerTable)
+        if (sourceFormat == ScadaSourceFormatType.Single)
         {
           if (!valid)
           {
@@ -579,7 +579,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         // The existence check runs before the duplicate check, so an unknown name is reported as
         // not found rather than as in use.
-        if (sourceFormat == ScadaSourceFormatType.TagPerTable && !valid)
+        if (sourceFormat == ScadaSourceFormatType.Single && !valid)
         {
           /* Validate Questionable Column */
           string questionableColumn = (string)questionableField.GetValue(datasourceID);

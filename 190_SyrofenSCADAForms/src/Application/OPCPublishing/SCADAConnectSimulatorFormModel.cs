@@ -146,7 +146,7 @@ namespace Syrofen.SCADA.Forms.Application.OPCPublishing
         /// </summary>
         private void UndoManager_UndoChanged(object aobject, Syrofen.Framework.Support.UndoChangedEventArgs e)
         {
-            if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.Do)
+            if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.Doing)
             {
                 ActionCount++;
             }

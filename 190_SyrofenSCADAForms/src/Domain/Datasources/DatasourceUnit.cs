@@ -31,7 +31,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
          IList retVal = new ArrayList();
          foreach (Unit u in unit.Dimension.Units)
          {
-            retVal.Add(new DictionaryEntryEx(u.Label, (int)UnitConversionManager.Current.UnitIndexFor(u), DictionaryEntryExStringType.Definition));
+            retVal.Add(new DictionaryEntryEx(u.Label, (int)UnitConversionManager.Current.UnitIndexFor(u), DictionaryEntryExStringType.Key));
          }
          return retVal;
       }

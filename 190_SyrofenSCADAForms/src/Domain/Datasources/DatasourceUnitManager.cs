@@ -249,50 +249,50 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
                 // Names are matched exactly and case-sensitively; a field renamed elsewhere falls
                 // through to the default branch and gets no unit.
                 case "ScadaUnit_Concentration":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultConcentration);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration);
                     break;
                 case "ScadaUnit_Demand":
                 case "ScadaUnit_Flow":
                 case "ScadaUnit_FlowSetting":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultFlow);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 // Head-like quantities (grade, level) share the storage-area head formatter.
                 case "ScadaUnit_HydraulicGrade":
                 case "ScadaUnit_HydraulicGradeSetting":
                 case "ScadaUnit_Level":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultHeadInStorageAreaUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation);
                     break;
                 case "ScadaUnit_Pressure":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressureUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "ScadaUnit_RelativeClosure":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ValveCurveOpening);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
                     break;
                 case "ScadaUnit_Velocity":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VelocityUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
                     break;
                 case "ScadaUnit_Power":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Power);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PowerFormatter);
                     break;
                 case "OPCUnit_Flow":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultFlow);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 case "OPCUnit_Head":
                 case "OPCUnit_HydraulicGrade":
                 case "OPCUnit_Level":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultHeadInStorageAreaUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation);
                     break;
                 case "OPCUnit_Pressure":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressureUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "OPCUnit_Velocity":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.VelocityUnits);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
                     break;
                 case "OPCUnit_Age":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultAge);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time_Long);
                     break;
                 case "OPCUnit_Concentration":
-                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.DefaultConcentration);
+                    formatterName = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration);
                     break;
                 default:
                     // should never go here

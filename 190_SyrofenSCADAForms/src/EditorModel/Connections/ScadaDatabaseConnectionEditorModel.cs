@@ -122,7 +122,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Connections
 
 		private object NewFactoryChoiceListElement(object aoKey, object aoValue)
 		{
-			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DefaultString);
+			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
 		}
 
 		#endregion Class Property Implementation

@@ -93,7 +93,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			// Thresholds are unitless doubles shown with the default numeric formatter and
 			// starting at 0.
 			iad = new DisconnectedAttributeDefinition("PipeOpenThresholdValue", typeof(double), 
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "PipeOpenThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -131,7 +131,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(PipeClosed_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("PipeClosedThresholdValue", typeof(double), 
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "PipeClosedThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -183,7 +183,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(PumpStatusOn_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("PumpStatusOnThresholdValue", typeof(double), 
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "PumpStatusOnThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -219,7 +219,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(PumpStatusOff_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("PumpStatusOffThresholdValue", typeof(double), 
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "PumpStatusOffThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -274,7 +274,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(ValveStatusActive_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusActiveThresholdValue", typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusActiveThresholdValue",
 				string.Empty, string.Empty, (double)0);
@@ -310,7 +310,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(ValveStatusClosed_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusClosedThresholdValue", typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusClosedThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -347,7 +347,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate(ValveStatusInactive_ReadOnly);
 
 			iad = new DisconnectedAttributeDefinition("ValveStatusInactiveThresholdValue", typeof(double),
-				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Default),
+				NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number),
 				Unit.UnitlessUnit,
 				ChoiceValidaterFactory.Current.None(), "ValveStatusInactiveThresholdValueLabel",
 				string.Empty, string.Empty, (double)0);
@@ -516,7 +516,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 					// Raised in finally so the read-only delegates are evaluated again even when
 					// the adjustment fails. This locks or unlocks the value fields of both
 					// statuses.
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -548,7 +548,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -599,7 +599,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -630,7 +630,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -690,7 +690,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -728,7 +728,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}
@@ -766,7 +766,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				}
 				finally
 				{
-					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemFormatChanged, new ArrayList()));
+					OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 					IsCommitting = false;
 				}
 			}

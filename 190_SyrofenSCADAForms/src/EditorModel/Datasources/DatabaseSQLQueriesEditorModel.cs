@@ -39,7 +39,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         {
             IDomainFieldDefinition fd = FieldDefinitionNamed("Database_AvailableSignalsSQLStatement") as IDomainFieldDefinition;
             fd.SetValue(ElementId, DatabaseSource.DefaultAvailableSignalsSelectStatement);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -59,14 +59,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             {
                 fd.SetValue(ElementId, DatabaseSource.DefaultRealtimeSelectStatement);
             }
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         public void ResetHistoricalDateTimeSQL()
         {
             IDomainFieldDefinition fd = FieldDefinitionNamed("Database_DateTimeRangeSQLStatement") as IDomainFieldDefinition;
             fd.SetValue(ElementId, DatabaseSource.DefaultHistoricalDateTimeRangeSelectStatement);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
         }
 
         /// <summary>
@@ -128,11 +128,11 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             IField sf = EditableSupportElementField("SourceFormat");
             if ((bool)historicalSupport.GetValue(ElementId))
             {
-                return (DatabaseDataSourceFormat)sf.GetValue(ElementId) == DatabaseDataSourceFormat.OnePointPerRow ? "Database_HistoricalOVPR" : "Database_HistoricalMVPR";
+                return (DatabaseDataSourceFormat)sf.GetValue(ElementId) == DatabaseDataSourceFormat.OneValuePerRow ? "Database_HistoricalOVPR" : "Database_HistoricalMVPR";
             }
             else if ((bool)realtimeSupport.GetValue(ElementId))
             {
-                return (DatabaseDataSourceFormat)sf.GetValue(ElementId) == DatabaseDataSourceFormat.OnePointPerRow ? "Database_RealtimeOVPR" : "Database_RealtimeMVPR";
+                return (DatabaseDataSourceFormat)sf.GetValue(ElementId) == DatabaseDataSourceFormat.OneValuePerRow ? "Database_RealtimeOVPR" : "Database_RealtimeMVPR";
             }
             throw new System.InvalidOperationException("Invalid configuration.");
         }
@@ -223,7 +223,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         private bool GetFieldReadOnlyState(IFieldDefinition aifd, int id)
         {
             if (aifd.Name == "Database_AvailableSignalsSQLStatement" &&
-                DatabaseSource.SourceFormat == DatabaseDataSourceFormat.MultiplePointsPerRow)
+                DatabaseSource.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow)
             {
                 return true;
             }
@@ -237,7 +237,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         /// </summary>
         private object GetAvailableSignalSQLStatementValue(IFieldDefinition fd, int id)
         {
-            if (DatabaseSource.SourceFormat == DatabaseDataSourceFormat.MultiplePointsPerRow)
+            if (DatabaseSource.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow)
             {
                 return TextManager.Current["NotApplicable"];
             }
@@ -340,7 +340,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                         }
 
                     }
-                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.DataChanged, new ArrayList()));
+                    OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
                 }
                 finally
                 {

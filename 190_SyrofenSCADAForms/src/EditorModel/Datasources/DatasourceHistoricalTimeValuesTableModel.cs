@@ -52,7 +52,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 ElementIds = new HmIDCollection();
             }
             // SetChanged tells the grid that the whole row set was replaced, not just cell values.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.SetChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public string GetRowLabelAt(int aindex)

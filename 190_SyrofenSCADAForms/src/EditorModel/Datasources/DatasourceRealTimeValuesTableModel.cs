@@ -85,7 +85,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				base.ElementIds = new HmIDCollection();
 				}
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListRequeried, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 
 		public string GetRowLabelAt(int aindex)
@@ -160,7 +160,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 			((SignalRealTimeDateTimeField)realTimeDateTimeValueFieldDef.GetAttribute()).Reset();
 			((SignalRealtimeQualityField)realTimeQualityFieldDef.GetAttribute()).Reset();
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListRequeried, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 
 		/// <summary>
@@ -224,7 +224,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 						realTimeValueField.SetValue(signalID, double.NaN);
 						realTimeRawValueField.SetValue(signalID, String.Empty);
 						realTimeDateTimeValueField.SetValue(signalID, DateTime.Now);
-                        realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.Manual);
+                        realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.goodLocalOverride);
 						}
 					}
 				else if (scadaSource != null && !scadaSource.SupportsRealTimeData)
@@ -232,7 +232,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 					realTimeValueField.SetValue(signalID, double.NaN);
 					realTimeRawValueField.SetValue(signalID, String.Empty);
 					realTimeDateTimeValueField.SetValue(signalID, DateTime.Now);
-                    realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.Manual);
+                    realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.goodLocalOverride);
 					}
 				}
 			}

@@ -160,10 +160,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 case "ScadaUnit_HydraulicGrade":
                 case "ScadaUnit_HydraulicGradeSetting":
                 case "ScadaUnit_Level":
-                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevationHighPrecision);
+                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation);
                     break;
                 case "ScadaUnit_Pressure":
-                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressureHighPrecision);
+                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "ScadaUnit_RelativeClosure":
                     format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percentage);
@@ -175,10 +175,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 case "OPCUnit_Head":
                 case "OPCUnit_HydraulicGrade":
                 case "OPCUnit_Level":
-                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElevationHighPrecision);
+                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation);
                     break;
                 case "OPCUnit_Pressure":
-                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PressureHighPrecision);
+                    format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "OPCUnit_Velocity":
                     format = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);

@@ -329,7 +329,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 case "ScadaUnit_Demand":
                 case "ScadaUnit_Flow":
                 case "ScadaUnit_FlowSetting":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Discharge);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 case "ScadaUnit_Velocity":
                     npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
@@ -344,10 +344,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "ScadaUnit_RelativeClosure":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StemPosition);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
                     break;
                 case "OPCUnit_Flow":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Discharge);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 case "OPCUnit_Head":
                 case "OPCUnit_HydraulicGrade":

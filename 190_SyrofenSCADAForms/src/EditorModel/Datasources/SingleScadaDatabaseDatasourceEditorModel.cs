@@ -415,25 +415,25 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     {
                         if (Columns[i].ColumnDataType == ColumnDataType.DateTime)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
                     else if (isSignal)
                     {
                         if (Columns[i].ColumnDataType != ColumnDataType.Unknown)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
                     else if (isValue)
                     {
-                        choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                        choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                     }
                     else if (isQuestion)
                     {
                         if (Columns[i].ColumnDataType != ColumnDataType.DateTime)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
 
@@ -449,18 +449,18 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 // not lost from the list.
                 if (!string.IsNullOrEmpty(signalName) && !hasExisting)
                 {
-                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.NonWrapping));
+                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.Key));
                 }
             }
             else
             {
                 // With no columns the list offers a none entry with an empty value, plus the saved
                 // name for existing sources; new sources get only the none entry.
-                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping));
+                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
 
                 if (!string.IsNullOrEmpty(signalName) && !IsNew)
                 {
-                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.NonWrapping));
+                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.Key));
                 }
             }
 
@@ -474,7 +474,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
             // Optional fields get a not available entry at index 0 whose value is an empty string,
             // ahead of anything GetFieldNames returned.
-            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["notAvailableSelectionWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping));
+            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["notAvailableSelectionWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
 
             return choices;
         }
@@ -678,7 +678,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                         {
                             // DictionaryEntryEx2 takes true for tables read from the source and
                             // false for the none and saved entries added below.
-                            TableNames.Add(new DictionaryEntryEx2(availableTables[i].ToString(), availableTables[i].ToString(), DictionaryEntryExStringType.NonWrapping, true));
+                            TableNames.Add(new DictionaryEntryEx2(availableTables[i].ToString(), availableTables[i].ToString(), DictionaryEntryExStringType.Key, true));
 
                             //Make sure the currently selected table exists.
                             if (availableTables[i].ToString() == tableValue)
@@ -696,14 +696,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 if (!foundConnection && TableNames.Count == 0)
                 {
                     //No table names and no connection, 
-                    TableNames.Insert(0, new DictionaryEntryEx2(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping, false));
+                    TableNames.Insert(0, new DictionaryEntryEx2(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key, false));
                 }
 
                 //If we don't have the tablename in the list, then add it in as a property.
                 if (!foundSelected && !IsNew)
                 {
                     string tableValue = (string)((IDomainFieldDefinition)fd).GetValue(id);
-                    TableNames.Add(new DictionaryEntryEx2(tableValue, tableValue, DictionaryEntryExStringType.NonWrapping, false));
+                    TableNames.Add(new DictionaryEntryEx2(tableValue, tableValue, DictionaryEntryExStringType.Key, false));
                 }
             }
 

@@ -279,12 +279,12 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 				for (int i = 0; i < OpcServerNames.Count; i++)
 					{
-					list.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.Normal));
+					list.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.Key));
 					}
 				}
 			else
 				{
-				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], String.Empty, DictionaryEntryExStringType.Normal));
+				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], String.Empty, DictionaryEntryExStringType.Key));
 				}
 
 			return list;

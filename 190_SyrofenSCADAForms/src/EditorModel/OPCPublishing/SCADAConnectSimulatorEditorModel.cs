@@ -322,13 +322,13 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
             for (int i = 0; i < OpcServerNames.Count; i++)
             {
                // Server name is both display text and stored value.
-               result.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.NoBrackets));
+               result.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.Key));
             }
          }
          else
          {
             // no ranges are available.
-            result.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.NoBrackets));
+            result.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
          }
 
          return result;

@@ -24,7 +24,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Import
 			if (historicalOverrideDataGraphModel != null &&
 				historicalOverrideDataGraphModel.NeedsTimeAxisScaleAdjustment)
 			{
-				var timeAxis = AxisFor(AxisType.TimeAxis);
+				var timeAxis = AxisFor(AxisType.Time);
 
 				// All three flags must be cleared, or TeeChart recalculates the range and
 				// overrides the Minimum and Maximum set below.
@@ -40,7 +40,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Import
 			}
 
 			// Restores automatic scaling, since a previous refresh may have fixed the range.
-			AxisFor(AxisType.TimeAxis).Automatic = true;
+			AxisFor(AxisType.Time).Automatic = true;
 		}
 	}
 }
