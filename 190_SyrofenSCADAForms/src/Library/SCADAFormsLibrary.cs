@@ -37,7 +37,7 @@ namespace Syrofen.SCADA.Forms.Library
     /// </summary>
     public static void FeatureTrackSCADADatasource(ILicensedFeatureSet licensedFeatureSet, IDomainDataSet domainDataSet)
     {
-      IDomainElementManager dataSourceManager = domainDataSet.DomainElementManager((int)DomainElementType.ScadaDatasource);
+      IDomainElementManager dataSourceManager = domainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager);
       if(dataSourceManager.Count == 0)
         return;
 
@@ -79,7 +79,7 @@ namespace Syrofen.SCADA.Forms.Library
           IHmIDToObjectDictionary dictDataSources = (IHmIDToObjectDictionary)signalDatasourceIdField.GetValues(activeSignalsIds);
 
           IHmIDToObjectDictionaryEnumerator dictDataSourcesEnumerator = dictDataSources.GetEnumerator();
-          ISupportElementManager scadaManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDatasource);
+          ISupportElementManager scadaManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
           HmIDCollection scadaIds = new HmIDCollection(((ICollection)dictDataSources).Count);
           while (dictDataSourcesEnumerator.MoveNext())
           {

@@ -1,6 +1,7 @@
 #region Imports
 
 
+using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;

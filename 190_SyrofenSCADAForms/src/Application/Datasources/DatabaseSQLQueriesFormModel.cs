@@ -93,7 +93,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         public bool UsesAvailableSignalsStatement()
         {
             // True only for the variables-table format.
-            return (ScadaSource.SourceFormat == DatabaseDataSourceFormat.VariablesTable);
+            return (ScadaSource.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow);
         }
 
         public override string HelpId
@@ -138,7 +138,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         private DatabaseSQLQueriesEditorModel NewSQLQueriesEditorModel()
         {
-            return new DatabaseSQLQueriesEditorModel(DataSourceID, ScadaSource, CurrentProject.DomainDataSet.SupportElementManager(ElementType.ScadaDataSource), CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
+            return new DatabaseSQLQueriesEditorModel(DataSourceID, ScadaSource, CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource), CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
 
         private void UpdateDatasource()

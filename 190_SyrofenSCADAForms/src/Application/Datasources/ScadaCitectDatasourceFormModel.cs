@@ -77,7 +77,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
                 return true;
             }
 
-            return ScadaSource.Connection.TestConnection(null) == TestConnectionResult.ValidCredentials;
+            return ScadaSource.Connection.TestConnection(null) == TestConnectionResult.ConnectionOK;
         }
 
         public override string HelpId
@@ -92,7 +92,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         {
             IDomainDataSet dataSet = CurrentProject.DomainDataSet;
 
-            return new SingleScadaCitectDatasourceEditorModel(ScadaSource, DataSourceID, IsNew, dataSet.SupportElementManager(ElementType.ScadaDataSource), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject, UndoActionCountDelegate);
+            return new SingleScadaCitectDatasourceEditorModel(ScadaSource, DataSourceID, IsNew, dataSet.SupportElementManager((int)SupportElementType.ScadaDataSource), CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject, UndoActionCountDelegate);
         }
 
         private bool DataSourceNeedsReset { get; set; }

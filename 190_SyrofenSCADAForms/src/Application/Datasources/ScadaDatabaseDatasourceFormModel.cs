@@ -679,7 +679,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
       if (ScadaDatabaseSource.Connection == null)
         return false;
 
-      return ScadaDatabaseSource.Connection.ValidateConnection(null) == TestConnectionResult.Succeeded;
+      return ScadaDatabaseSource.Connection.ValidateConnection(null) == TestConnectionResult.ConnectionOK;
     }
 
     public DatabaseSQLQueriesFormModel NewDatabaseSQLQueriesFormModel()

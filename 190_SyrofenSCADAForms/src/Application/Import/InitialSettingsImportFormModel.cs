@@ -56,7 +56,7 @@ namespace Syrofen.SCADA.Forms.Application.Import
 			// created one.
 			if (importStatistics.SelectionSetCreated)
 			{
-				((DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel).NotifyElementsAdded(ElementType.SelectionSet, new HmIDCollection(new int[] {importStatistics.SelectionSetId}), ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
+				((DomainElementEventChannel)DomainApplicationModel.ModelingElementEventChannel).NotifyElementsAdded((int)ModelingElementType.SelectionSet, new HmIDCollection(new int[] {importStatistics.SelectionSetId}), ((IProjectApplicationModel)DomainApplicationModel).ProjectManager.CurrentProject as IDomainProject);
 			}
 		}
 

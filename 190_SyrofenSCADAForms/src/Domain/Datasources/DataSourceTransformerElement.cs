@@ -373,10 +373,10 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             int cflmIndex = cflm.Add();
 
             targetElementTypeField.SetValue(cflmIndex, (int)targetElementType);
-            transformTypeField.SetValue(cflmIndex, (int)TransformType.SubstituteValue);
+            transformTypeField.SetValue(cflmIndex, (int)TransformType.SubstituteTransform);
             // Every member but the last compares with LessThan, and the last uses Anyway so that
             // it acts as the catch-all.
-            relOperatorField.SetValue(cflmIndex, (i == memberCount - 1) ? (int)RelationalOperator.Anyway : (int)RelationalOperator.LessThan);
+            relOperatorField.SetValue(cflmIndex, (i == memberCount - 1) ? (int)RelationalOperator.Default : (int)RelationalOperator.Less);
             transformStatusField.SetValue(cflmIndex, members[i].EnumerationValue);
             thresholdField.SetValue(cflmIndex, members[i].EnumerationValue);
             substituteField.SetValue(cflmIndex, members[i].Label);

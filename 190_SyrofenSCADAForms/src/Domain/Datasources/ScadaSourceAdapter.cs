@@ -117,7 +117,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             else
             {
                 // Passing no handler makes the test silent; only the result is used.
-                return DataSource.DataSource.Connection.TestConnection(null) == TestConnectionResult.Success;
+                return DataSource.DataSource.Connection.TestConnection(null) == TestConnectionResult.ConnectionOK;
             }
         }
 
@@ -386,7 +386,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             {
                 // Base defaults: non-database sources are treated as vertical tables with fixed
                 // field names, and the setters do nothing.
-                return DatabaseDataSourceFormat.VerticalTable;
+                return DatabaseDataSourceFormat.OneValuePerRow;
             }
             set
             {

@@ -400,11 +400,11 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		{
 			IList ol = new ArrayList();
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_EqualType"], (int)RelationalOperator.Equal, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_NotEqualType"], (int)RelationalOperator.NotEqualType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessType"], (int)RelationalOperator.LessType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessOrEqualType"], (int)RelationalOperator.LessOrEqualType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterType"], (int)RelationalOperator.GreaterType, DictionaryEntryExStringType.Key));
-			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterOrEqualType"], (int)RelationalOperator.GreaterOrEqualType, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_NotEqualType"], (int)RelationalOperator.NotEqual, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessType"], (int)RelationalOperator.Less, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_LessOrEqualType"], (int)RelationalOperator.LessOrEqual, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterType"], (int)RelationalOperator.Greater, DictionaryEntryExStringType.Key));
+			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_GreaterOrEqualType"], (int)RelationalOperator.GreaterOrEqual, DictionaryEntryExStringType.Key));
 			ol.Add(new DictionaryEntryEx(TextManager.Current["RelationalOperator_DefaultType"], (int)RelationalOperator.Default, DictionaryEntryExStringType.Key));
 
 			IList ol2 = new ArrayList();

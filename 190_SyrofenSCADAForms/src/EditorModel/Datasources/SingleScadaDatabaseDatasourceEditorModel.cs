@@ -544,7 +544,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             IDomainFieldDefinition fieldSourceFormat = (IDomainFieldDefinition)(FieldDefinitionNamed("SourceFormat"));
             // With a connection open, only the source format decides; with it closed, a missing
             // connection string or table locks the field first.
-            return (DatabaseDataSourceFormat)(fieldSourceFormat.GetValue(id)) == DatabaseDataSourceFormat.MultipleAndTimeColumnsWithTimeStamps;
+            return (DatabaseDataSourceFormat)(fieldSourceFormat.GetValue(id)) == DatabaseDataSourceFormat.MultipleValuesPerRow;
         }
 
         protected IDatabaseDataSourceConnection GetConnection()

@@ -54,22 +54,22 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
 
             switch (targetAttribute)
             {
-                case TargetAttribute.Valve_Status:
+                case TargetAttribute.ValveStatus:
                     return TextManager.Current["ValveStatusLabel"];
 
-                case TargetAttribute.Pump_Status:
+                case TargetAttribute.PumpStatus:
                     return TextManager.Current["PumpStatusLabel"];
 
-                case TargetAttribute.Pipe_Status:
+                case TargetAttribute.PipeStatus:
                     return	TextManager.Current["PipeStatusLabel"];
 
                // Tank volume and water level break out of the switch and return an empty label, as
                // does any value not listed.
-               case TargetAttribute.Tank_Volume:
+               case TargetAttribute.TankVolume:
                   //Not supported in historical override import editor.
                   break;
 
-               case TargetAttribute.Tank_WaterLevel:
+               case TargetAttribute.TankLevel:
                   break;
 
                 // This case uses the PumpSettingLabel text key even though the target is a valve
@@ -77,15 +77,15 @@ namespace Syrofen.SCADA.Forms.EditorModel.Import
                 case TargetAttribute.Valve_FixedSetting:
                     return TextManager.Current["PumpSettingLabel"];
 
-                case TargetAttribute.Valve_PressureSetting:
+                case TargetAttribute.PressureValveSetting:
                     signalUnit = Syrofen.SCADA.Domain.Application.Import.UnitConverter
                        .GetScadaSignalUnit(domainDataSet, signalId, "ScadaUnit_HydraulicGradeSetting");
                     return TextManager.Current["PressureSettingLabel", signalUnit.Label];
 
-                case TargetAttribute.Valve_LossCoefficient:
+                case TargetAttribute.TCValveSetting:
                     return TextManager.Current["HeadlossSettingLabel"];
 
-                case TargetAttribute.Valve_FlowSetting:
+                case TargetAttribute.FCValveSetting:
                     signalUnit = Syrofen.SCADA.Domain.Application.Import.UnitConverter
                        .GetScadaSignalUnit(domainDataSet, signalId, "ScadaUnit_FlowSetting");
                     return TextManager.Current["FlowSettingLabel", signalUnit.Label];

@@ -14,7 +14,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
     public class ScadaSignalEditorModel : ScadaEditorModelBase
     {
         public ScadaSignalEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, IDomainProject project)
-            : base("ScadaSignal", SupportElementType.ScadaSignal, manager, npm, channel, undomanager, project)
+            : base("ScadaSignal", (int)SupportElementType.ScadaSignal, manager, npm, channel, undomanager, project)
         { }
 
       /// <summary>

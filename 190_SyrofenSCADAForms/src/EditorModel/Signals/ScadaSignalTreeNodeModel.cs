@@ -17,8 +17,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
       {
          // The displayed label and the signal name are separate fields, so renaming the node
          // leaves the name used for SCADA reads unchanged.
-         LabelField = TreeModel.Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SimpleNode, SupportElementType.ScadaSignal) as IEditField;
-         SignalNameField = treeModel.Project.DomainDataSet.FieldManager.SupportElementField("ScadaSignal_SignalLabel", SupportElementType.ScadaSignal);
+         LabelField = TreeModel.Project.DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SupportElement, (int)SupportElementType.ScadaSignal) as IEditField;
+         SignalNameField = treeModel.Project.DomainDataSet.FieldManager.SupportElementField("ScadaSignal_SignalLabel", (int)SupportElementType.ScadaSignal);
       }
       public override TreeNodeModelBaseEx[] GetChildren()
       {
@@ -69,7 +69,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
          {
             // Renaming goes through an undoable action so it can be undone and raises a support
             // element event for other views.
-            UndoableActionBase setValues = new UndoableDomainElementModifyLabelAction(SupportElementType.ScadaSignal, TreeModel.Project.DomainDataSet.SupportElementManager(SupportElementType.ScadaSignal), (int)Identifier, value, ((IDomainApplicationModel)TreeModel.Project.ProjectManager.ApplicationModel).SupportElementEventChannel, TreeModel.Project);
+            UndoableActionBase setValues = new UndoableDomainElementModifyLabelAction((int)SupportElementType.ScadaSignal, TreeModel.Project.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal), (int)Identifier, value, ((IDomainApplicationModel)TreeModel.Project.ProjectManager.ApplicationModel).SupportElementEventChannel, TreeModel.Project);
             setValues.DoAction(TreeModel.UndoManager);
          }
       }

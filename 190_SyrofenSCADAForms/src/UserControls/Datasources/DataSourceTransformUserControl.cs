@@ -192,7 +192,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
          switch ((TransformType)fieldDefinitionControlPipeTransformType.FieldDefinition.Value)
          {
             // Digital Discrete Threshold
-            case TransformType.DigitalDiscreteThresholdUI:
+            case TransformType.ThresholdTransform:
                // In both mapping modes the operator selectors are enabled without checking
                // ReadOnly, unlike the value and threshold fields.
                fieldDefinitionControlPipeStatusOpenOperator.Enabled = true;
@@ -222,7 +222,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                break;
 
             // Digital Discrete Value
-            case TransformType.DigitalDiscreteValueUI:
+            case TransformType.SubstituteTransform:
                fieldDefinitionControlPipeStatusOpenOperator.Enabled = true;
                fieldDefinitionControlPipeStatusClosedOperator.Enabled = true;
                fieldDefinitionControlPipeStatusOpenValue.Enabled = !fieldDefinitionControlPipeStatusOpenValue.FieldDefinition.ReadOnly;
@@ -263,7 +263,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
          switch ((TransformType)fieldDefinitionControlPumpTransformType.FieldDefinition.Value)
          {
             // Digital Discrete Threshold
-            case TransformType.DigitalDiscreteThresholdUI:
+            case TransformType.ThresholdTransform:
                // Pump mirrors the pipe logic, with On and Off in place of Open and Closed.
                fieldDefinitionControlPumpStatusOnOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOffOperator.Enabled = true;
@@ -285,7 +285,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                break;
 
             // Digital Discrete Value
-            case TransformType.DigitalDiscreteValueUI:
+            case TransformType.SubstituteTransform:
                fieldDefinitionControlPumpStatusOnOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOffOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOnValue.Enabled = !fieldDefinitionControlPumpStatusOnValue.FieldDefinition.ReadOnly;
@@ -351,7 +351,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
             switch ((TransformType)fieldDefinitionControlValveTransformType.FieldDefinition.Value)
             {
                // Digital Discrete Threshold
-               case TransformType.DigitalDiscreteThresholdUI:
+               case TransformType.ThresholdTransform:
                   fieldDefinitionControlValveStatusOpenOperator.Enabled = true;
                   fieldDefinitionControlValveStatusClosedOperator.Enabled = true;
                   fieldDefinitionControlValveStatusInactiveOperator.Enabled = true;
@@ -380,7 +380,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                   labelAnyOtherValueValveStatusInactive.BringToFront();
                   break;
                // Digital Discrete Value
-               case TransformType.DigitalDiscreteValueUI:
+               case TransformType.SubstituteTransform:
                   fieldDefinitionControlValveStatusOpenOperator.Enabled = true;
                   fieldDefinitionControlValveStatusClosedOperator.Enabled = true;
                   fieldDefinitionControlValveStatusInactiveOperator.Enabled = true;
