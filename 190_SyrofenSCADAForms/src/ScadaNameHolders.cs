@@ -87,3 +87,15 @@ namespace Syrofen.SCADA.Forms
 		public const string ScadaDatasource_SelectEditMessage = "ScadaDatasource_SelectEditMessage";
 	}
 }
+
+namespace Syrofen.SCADA.Forms
+{
+	/// <summary>
+	/// The id a signal element is added with when it names a signal not yet in the model (the
+	/// signal editor adds each signal whose id is 0).
+	/// </summary>
+	public struct ElementAddMode
+	{
+		public const int NewElement = 0;
+	}
+}

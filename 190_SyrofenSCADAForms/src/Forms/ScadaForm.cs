@@ -11,6 +11,7 @@ using Syrofen.SCADA.Domain.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.SCADA.Forms.UserControls;
 using Syrofen.SCADA.Forms.Application;
+using Syrofen.SCADA.Forms.Application.Datasources;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 

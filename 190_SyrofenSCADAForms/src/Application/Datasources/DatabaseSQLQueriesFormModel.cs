@@ -1,3 +1,4 @@
+using Syrofen.Domain;
 using Syrofen.Calculations.Scada.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;

@@ -6,6 +6,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;
+using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Library;

@@ -155,7 +155,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[(f as IDomainField).FieldType.NumericFormatterName]));
             // Time tolerance is read-only whenever SupportsRealtimeData is true, so it can be
             // edited only for sources that are not real-time.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
                 {
                     IDomainFieldDefinition field = FieldDefinitionNamed("ScadaDataSource_SupportsRealtimeData") as IDomainFieldDefinition;
                     return (bool)field.GetValue(id);
@@ -168,7 +168,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, f.DefaultValue));
             // Changing UseLocalMachine commits at once, so the host field's read-only state, which
             // depends on it, reflects the stored value.
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(UseLocalMachine_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UseLocalMachine_ValueSet);
 
             f = EditableSupportElementField("OPCDatasource_ComputerName");
             // Choices are shown by Key and stored by Value, and PickOnly limits input to the

@@ -87,8 +87,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new DomainFieldDefinition(this, fieldInfo, fieldInfo.Name, fieldInfo.DefaultValue));
             // The path field is read-only text; the only way to change the connection is the extra
             // "edit" command, which runs EditConnections.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(new CommandDelegate(EditConnections))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(new CommandDelegate(EditConnections))));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //DBDataSource_ConnectionString
             fieldInfo = EditableSupportElementField("DatabaseType_ConnectionString");
@@ -104,7 +104,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             (FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ValueSet += new EventHandler(TableName_ValueSet);
             // The table choice stays read-only until there is a source, it has a connection object
             // and the connection string field of the current element is not empty.
-            FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = (d, id) => (ScadaSource == null ||
+            ((FieldDefinitionBase)FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = (d, id) => (ScadaSource == null ||
                 ScadaSource.Connection == null || !HasConnection());
 
             //SourceFormat
@@ -154,7 +154,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             // The time stamp column uses its own rule rather than GetSingleValueReadOnlyState, so
             // it stays editable when the source format is MultipleAndTimeColumnsWithTimeStamps;
             // the other three column choices lock in that format.
-            FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = delegate(IFieldDefinition c, int d)
+            ((FieldDefinitionBase)FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = delegate(IFieldDefinition c, int d)
             {
                 return ScadaSource == null || ScadaSource.Connection == null || string.IsNullOrEmpty(ScadaDatabaseSource.TableName) || !HasConnection();
             };

@@ -83,7 +83,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
          FieldDefinitions.Add(new DomainFieldDefinition(this, editField, editField.Name, editField.DefaultValue));
          // Changing this flag clears dependent fields and commits at once, see
          // UseLocalMachine_ValueSet.
-         FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(UseLocalMachine_ValueSet);
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UseLocalMachine_ValueSet);
 
          editField = EditableSupportElementField("SCADAConnectSimulator_ComputerName");
          // Free-text choice (PickOnly false) so a host not in the list can be typed; the list is
@@ -92,7 +92,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.OPCPublishing
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceDisplayMember = string.Empty;
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoiceValueMember = string.Empty;
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).PickOnly = false;
-         FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(ComputerName_ValueSet);
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(ComputerName_ValueSet);
          (FieldDefinitions[FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ChoicesDelegate = new ChoicesDelegate(GetHostnames);
          (FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = new ReadOnlyDelegate (GetHostReadOnly);
 

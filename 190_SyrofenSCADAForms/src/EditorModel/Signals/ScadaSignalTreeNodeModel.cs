@@ -2,6 +2,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
+using Syrofen.Framework.Support;
 
 
 namespace Syrofen.SCADA.Forms.EditorModel.Signals

@@ -48,7 +48,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Signals
          // GetDateDateValue as formatted text.
          FieldDefinitions.Add(new DomainFieldDefinition(this, attribute, attribute.Name, (attribute as IEditField).DefaultValue));
          (FieldDefinitions[FieldDefinitions.Count - 1] as DomainFieldDefinition).SetSupportsSetValues(false);
-         FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+         ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
          (FieldDefinitions[FieldDefinitions.Count - 1] as DomainFieldDefinition).GetValueDelegate = new GetValueDelegate(GetDateDateValue);
       }
 
