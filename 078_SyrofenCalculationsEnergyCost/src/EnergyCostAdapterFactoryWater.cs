@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Water;
 using Syrofen.Calculations.EnergyCost;
 using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
@@ -33,7 +32,7 @@ namespace Syrofen.Calculations.EnergyCost
                     return new EnergyCostPumpElementAdapter(manager, elementID, scenarioID);
                 };
 
-            return GetElementAdaptersForDomainElementType<IEnergyCostPumpElementAdapter>(DomainElementType.Pump, createPumpAdapter);
+            return GetElementAdaptersForDomainElementType<IEnergyCostPumpElementAdapter>(DomainElementType.StandardPumpElementManager, createPumpAdapter);
         }
 
         public override IEnergyCostTurbineElementAdapter[] CreateEnergyCostTurbineAdapters()
@@ -45,7 +44,7 @@ namespace Syrofen.Calculations.EnergyCost
                     return new EnergyCostTurbineElementAdapter(manager, elementID, scenarioID);
                 };
 
-            return GetElementAdaptersForDomainElementType<IEnergyCostTurbineElementAdapter>(DomainElementType.Turbine, createTurbineAdapter);
+            return GetElementAdaptersForDomainElementType<IEnergyCostTurbineElementAdapter>(DomainElementType.TurbineElementManager, createTurbineAdapter);
         }
 
         public override IEnergyCostTankElementAdapter[] CreateEnergyCostTankAdapters()
@@ -55,7 +54,7 @@ namespace Syrofen.Calculations.EnergyCost
                     return new EnergyCostTankElementAdapter(manager, elementID, scenarioID);
             };
 
-            return GetElementAdaptersForDomainElementType<IEnergyCostTankElementAdapter>(DomainElementType.Tank, createTankAdapter);
+            return GetElementAdaptersForDomainElementType<IEnergyCostTankElementAdapter>(DomainElementType.IdahoTankElementManager, createTankAdapter);
         }
 
         public override IEnergyCostVSPBElementAdapter[] CreateEnergyCostVspbAdapters()
@@ -66,7 +65,7 @@ namespace Syrofen.Calculations.EnergyCost
             };
 
             return GetElementAdaptersForDomainElementType<IEnergyCostVSPBElementAdapter>(
-                DomainElementType.VariableSpeedPumpBattery, createVspbAdapter);
+                DomainElementType.VariableSpeedPumpBatteryElementManager, createVspbAdapter);
         }
 
         public override double GetLiquidSpecificGravityCalcOption()

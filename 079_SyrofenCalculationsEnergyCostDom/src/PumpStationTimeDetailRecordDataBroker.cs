@@ -26,7 +26,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// unknown to the domain data set is hit before the null check.
 			var elementType = (DomainElementType) this.EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-			if (outputReader != null && elementType == DomainElementType.PumpStation)
+			if (outputReader != null && elementType == DomainElementType.PumpStationElementManager)
 			{
 				switch (fieldTypeName)
 				{
@@ -82,7 +82,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			var outputReader = this.EnergyCostResultDataConnection.GetEnergyCostOutputReader(scenarioID);
 			var elementType = (DomainElementType) this.EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-			if (outputReader != null && elementType == DomainElementType.PumpStation)
+			if (outputReader != null && elementType == DomainElementType.PumpStationElementManager)
 			{
 				switch (fieldTypeName)
 				{

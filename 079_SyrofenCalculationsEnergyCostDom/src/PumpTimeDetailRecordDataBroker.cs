@@ -33,7 +33,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// other broker, which casts the id to the enum.
 			var elementType = this.EnergyCostResultDataConnection.DomainDataSet.DomainElementTypeID(elementID);
 
-			if (elementType == (int)DomainElementType.FixedSpeedPump)
+			if (elementType == (int)DomainElementType.StandardPumpElementManager)
 			{
 				switch (fieldTypeName)
 				{
@@ -81,7 +81,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// This is a separate if and not an else-if, so its else branch also catches fixed
 			// speed pumps whose field name did not match above. Such a field is then looked up
 			// through the Vspb* readers instead of returning NaN directly.
-			if (elementType == (int)DomainElementType.PumpStation)
+			if (elementType == (int)DomainElementType.PumpStationElementManager)
 			{
 				switch (fieldTypeName)
 				{
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 			// Here the branches form a true if / else-if / else chain. So, unlike GetValue, an
 			// unmatched field on a fixed speed pump returns an empty array and never reaches the
 			// Vspb* readers.
-			if (elementType == (int)DomainElementType.FixedSpeedPump)
+			if (elementType == (int)DomainElementType.StandardPumpElementManager)
 			{
 				switch (fieldTypeName)
 				{
@@ -238,7 +238,7 @@ namespace Syrofen.Calculations.EnergyCost.Domain
 				}
 			}
 
-			else if (elementType == (int)DomainElementType.PumpStation)
+			else if (elementType == (int)DomainElementType.PumpStationElementManager)
 			{
 				switch (fieldTypeName)
 				{

@@ -3,7 +3,6 @@ using System.Data;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ProjectWiseFacade;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
 using Syrofen.Framework.Manager;
@@ -12,19 +11,14 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Domain.Historical;
 using Syrofen.SCADA.Domain.OPC;
-using Syrofen.SCADA.Domain.RealTimeDependent;
 using Syrofen.SCADA.Forms.Application.Datasources;
-using Syrofen.SCADA.Forms.Application.DBConnectionHelper;
 using Syrofen.SCADA.Forms.Application.Signals;
-using Syrofen.SCADA.Forms.Domain.ScadaElement;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.SCADA.Forms.Support;
-using Syrofen.Domain.Scada;
 
 namespace Syrofen.SCADA.Forms.Application
 {
@@ -94,7 +88,7 @@ namespace Syrofen.SCADA.Forms.Application
 			this.SignalEditorModel.Commit();
 			this.DatasourceEditorModel.Commit();
 
-			this.DomainApplicationModel.SupportElementEventChannel.NotifyElementsRefresh((int)ProjectSupportElementType.ScadaSignal, this.CurrentProject);
+			this.DomainApplicationModel.SupportElementEventChannel.NotifyElementsRefresh((int)SupportElementType.ScadaSignal, this.CurrentProject);
 
 			base.Ok();
 		}
@@ -221,11 +215,11 @@ namespace Syrofen.SCADA.Forms.Application
 					formModel = new ScadaCitectDatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 
-				case (ScadaDatasourceType.OpcHDA):
+				case (ScadaDatasourceType.OPCHistorical):
 					formModel = new ScadaOpcHDADatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 
-				case (ScadaDatasourceType.OpcDA):
+				case (ScadaDatasourceType.OPCRealTime):
 					formModel = new ScadaOpcDADatasourceFormModel(this.ApplicationModel, this.MessageHandler, isNew, dataSourceID, node.ScadaSource, this.UndoManager, this.UndoActionCountDelegate);
 					break;
 			}
@@ -330,7 +324,7 @@ namespace Syrofen.SCADA.Forms.Application
 			if (selection != null)
 			{
 				//check if it has a parent if if not it is the datasource selection
-				if (selection.Type == (int)ScadaTreeNodeType.SignalObject)
+				if (selection.Type == (int)ScadaTreeNodeType.Signal)
 				{
 					owner = ((IScadaTreeNodeModel)selection).Parent;
 				}
@@ -410,7 +404,7 @@ namespace Syrofen.SCADA.Forms.Application
 		{
          // The integer formatter is copied from the project's own presentation manager.
          this.SCADANumericPresentationManager.AddFormatter(
-            CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Integer)]
+            CurrentNumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Number)]
             );
 			// The formatter takes its base time from GetStartDateTime, which is evaluated each
 			// time the delegate is called.
@@ -440,7 +434,7 @@ namespace Syrofen.SCADA.Forms.Application
 				// This value is never returned; the start time of the selected datasource is used
 				// instead.
 				DateTime baseDateTime = DateTime.Now;
-				ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaDataSource);
+				ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 				IField date = manager.SupportElementField("ScadaDataSource_HistoricalStartDate");
 				IField time = manager.SupportElementField("ScadaDataSource_HistoricalStartTime");
 				DateTime startDate = (DateTime)date.GetValue(selectedNode.DatasourceID);
@@ -469,7 +463,7 @@ namespace Syrofen.SCADA.Forms.Application
 		/// </summary>
 		private ScadaDatasourceEditorModel NewScadaDatasourceEditorModel()
 		{
-			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaDataSource);
+			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
 			return new ScadaDatasourceEditorModel(
 				manager,
 				this.CurrentNumericPresentationManager,
@@ -486,7 +480,7 @@ namespace Syrofen.SCADA.Forms.Application
 		{
 			// Unlike the datasource editor model, the signal editor model does not receive the
 			// action count delegate.
-			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)ProjectSupportElementType.ScadaSignal);
+			ISupportElementManager manager = this.CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 			ScadaSignalEditorModel signalEditorModel = new ScadaSignalEditorModel(
 				manager,
 				this.CurrentNumericPresentationManager,
@@ -560,7 +554,7 @@ namespace Syrofen.SCADA.Forms.Application
 		private void UndoManager_UndoChanged(object aobject, UndoChangedEventArgs e)
 		{
    // Other undo event types leave the count unchanged.
-   if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.RedoDone)
+   if (((ScadaUndoChangedEventArgs)e).UndoRedoType == UndoRedoType.Redoing)
 			{
 				this.ActionCount = this.ActionCount + 1;
 			}

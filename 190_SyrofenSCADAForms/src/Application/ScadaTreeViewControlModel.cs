@@ -5,16 +5,12 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.SCADA.Domain.Application;
-using Syrofen.SCADA.Forms.Application.DBConnectionHelper;
-using Syrofen.SCADA.Forms.Domain.ScadaElement;
 using Syrofen.SCADA.Forms.Domain.Signals;
 using Syrofen.SCADA.Forms.EditorModel;
 using Syrofen.SCADA.Forms.EditorModel.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Signals;
-using Syrofen.SCADA.Forms.Utilities;
 using Syrofen.SCADA.Forms.Application.Datasources;
 using Syrofen.SCADA.Forms.Support;
-using Syrofen.Domain.Scada;
 
 namespace Syrofen.SCADA.Forms.Application
 {
@@ -65,7 +61,7 @@ namespace Syrofen.SCADA.Forms.Application
       /// </summary>
       public void AddOpcHistoricalSource()
       {
-        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OpcHDA);
+        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OPCHistorical);
       }
 
       /// <summary>
@@ -73,7 +69,7 @@ namespace Syrofen.SCADA.Forms.Application
       /// </summary>
       public void AddOpcRealTimeSource()
       {
-        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OpcDA);
+        this.ScadaTreeModel.AddElement(null, (int)ScadaDatasourceType.OPCRealTime);
       }
 
       /// <summary>

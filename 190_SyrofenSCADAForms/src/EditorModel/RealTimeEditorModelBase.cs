@@ -5,6 +5,7 @@ using System.Collections;
 using System.Globalization;
 
 using Syrofen.Framework.Adapting;
+using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
@@ -275,7 +276,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			IList choices = ChoiceFieldDefinitionFactory.NewFactoryChoiceList(typeof(Syrofen.SCADA.Domain.SignalValueQuality));
 
 			// Add in not available choice.
-			choices.Add(new DictionaryEntryEx(TextManager.Current["notAvailable_short"], -1, DictionaryEntryExStringType.String));
+			choices.Add(new DictionaryEntryEx(TextManager.Current["notAvailable_short"], -1, DictionaryEntryExStringType.Key));
 
 			return choices;
 		}

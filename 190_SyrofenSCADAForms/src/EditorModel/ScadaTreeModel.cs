@@ -12,8 +12,6 @@ using Syrofen.SCADA.Forms.EditorModel.Signals;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Library;
-using Syrofen.IwfmDrawing;
-using Syrofen.Framework.Forms.Drawing;
 
 namespace Syrofen.SCADA.Forms.EditorModel
 {
@@ -104,7 +102,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 		{
 			if ( SelectedNodeModel != null )
 			{
-				OnTreeNodeChanged( GetNodeModelPath( SelectedNodeModel ), TreeNodeChangedType.Data );
+				OnTreeNodeChanged( GetNodeModelPath( SelectedNodeModel ), TreeNodeChangedType.Reset );
 			}
 		}
 
@@ -169,18 +167,18 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			CompositeCommandItem commandForNew = new CompositeCommandItem( TextManager.Current[ "tooltipNew" ] );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "databaseSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.DatabaseSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Database ) ) ) );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "oPCHistoricalSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCHistoricalSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCHistorical ) ) ) );
 
 			commandForNew.CommandItems.Add( new CommandItem( TextManager.Current[ "oPCRealtimeSourceToolStripMenuItem" ],
-				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCRealtimeSource ) ) ) );
+				new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.OPCRealtime ) ) ) );
 
 			if ( GetIsWaterProduct() )
 			{
 				commandForNew.CommandItems.Add( new CommandItem( TextManager.Current["citectSourceToolStripMenuItem"],
-					new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Citech ) ) ) );
+					new SimpleCommand( () => AddElement( null, ( int )ScadaTreeNodeType.Citect ) ) ) );
 			}
 
 			return commandForNew;
@@ -202,11 +200,11 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			// reuse that list. Add and remove keep the list in step afterwards.
 			if ( RootNodes == null )
 			{
-				HmIDCollection datasourceCollection	= Project.DomainDataSet.SupportElementManager( ( int )ApplicationSupportElementType.ScadaDatasourceType ).ElementIDs();
+				HmIDCollection datasourceCollection	= Project.DomainDataSet.SupportElementManager( ( int )SupportElementType.ScadaDataSource ).ElementIDs();
 
 				RootNodes = new List<ITreeNodeModel>( datasourceCollection.Count );
 
-				IField typeField = Project.DomainDataSet.SupportElementManager( (int)ApplicationSupportElementType.ScadaDatasourceType).SupportElementField( "ScadaDatasourceType" );
+				IField typeField = Project.DomainDataSet.SupportElementManager( (int)SupportElementType.ScadaDataSource).SupportElementField( "ScadaDatasourceType" );
 
 				for ( int i = 0; i < datasourceCollection.Count; i++ )
 				{
@@ -233,7 +231,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 
 			IEditField expandedField	= Project.DomainDataSet.FieldManager.SupportElementField( "ScadaDataSource_Expanded", "ScadaDataSource" ) as IEditField;
 
-			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction( ( int )ApplicationSupportElementType.ScadaDatasourceType, 
+			UndoableSupportFieldModifiedAction action = new UndoableSupportFieldModifiedAction( ( int )SupportElementType.ScadaDataSource, 
 				( int )anodeModel.Identifier, expandedField, aboolexpanded, Project.DomainDataSet );
 
 			action.DoAction( UndoManager );
@@ -432,7 +430,7 @@ namespace Syrofen.SCADA.Forms.EditorModel
 			// requests. Deletes started by RemoveElementBasic are skipped.
 			if ( e.ItemChangeType == ItemChangeType.Delete && !DoingAction )
 			{
-				OnTreeNodeChanged( new ITreeNodeModel[] { }, TreeNodeChangedType.Data );
+				OnTreeNodeChanged( new ITreeNodeModel[] { }, TreeNodeChangedType.Reset );
 			}
 		}
 

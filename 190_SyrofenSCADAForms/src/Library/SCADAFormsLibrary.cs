@@ -1,8 +1,5 @@
 using Syrofen.Domain;
-using Syrofen.Drawing.Adapters;
-using Syrofen.Framework.LogEvents;
 using Syrofen.Framework.Support;
-using Syrofen.Methods.Application.TreeViews;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,23 +7,15 @@ using System.Windows.Forms;
 using Syrofen.Support.Library;
 using System.Data;
 using System.Globalization;
-using Syrofen.Domain.TreeViewSupport;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.SignificantDigits;
-using Syrofen.Framework.Windows.Forms.Steema.Tee;
 using Syrofen.LicensingFacade;
-using Syrofen.SCADA.Forms.Application.SignificantDigits;
-using Syrofen.SCADA.Forms.DataAccess;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Domain.Application;
 using Syrofen.SCADA.Forms.Domain.Signals;
-using Syrofen.SCADA.Forms.Forms.Charting;
-using Syrofen.SCADA.Forms.Forms.CitectSCADA;
 using Syrofen.SCADA.Forms.Forms.Connections;
 using Syrofen.SCADA.Forms.Forms.Datasources;
 using Syrofen.SCADA.Forms.EditorModel;
-using Syrofen.SCADA.Forms.LogEvents;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Microsoft.Data.ConnectionUI;
@@ -48,7 +37,7 @@ namespace Syrofen.SCADA.Forms.Library
     /// </summary>
     public static void FeatureTrackSCADADatasource(ILicensedFeatureSet licensedFeatureSet, IDomainDataSet domainDataSet)
     {
-      IDomainElementManager dataSourceManager = domainDataSet.DomainElementManager((int)DomainElementType.ScadaDatasource);
+      IDomainElementManager dataSourceManager = domainDataSet.DomainElementManager((int)DomainElementType.ScadaElementManager);
       if(dataSourceManager.Count == 0)
         return;
 
@@ -76,7 +65,7 @@ namespace Syrofen.SCADA.Forms.Library
           if (activeSignalsIds.Contains(0))
             activeSignalsIds.Remove(0);
 
-          ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.Signal);
+          ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
           // Walks backwards so that RemoveAt does not shift the items that are still to be
           // checked. Signal IDs that no longer exist in the signal manager are dropped before
           // their values are read.
@@ -90,7 +79,7 @@ namespace Syrofen.SCADA.Forms.Library
           IHmIDToObjectDictionary dictDataSources = (IHmIDToObjectDictionary)signalDatasourceIdField.GetValues(activeSignalsIds);
 
           IHmIDToObjectDictionaryEnumerator dictDataSourcesEnumerator = dictDataSources.GetEnumerator();
-          ISupportElementManager scadaManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDatasource);
+          ISupportElementManager scadaManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
           HmIDCollection scadaIds = new HmIDCollection(((ICollection)dictDataSources).Count);
           while (dictDataSourcesEnumerator.MoveNext())
           {
@@ -232,7 +221,7 @@ namespace Syrofen.SCADA.Forms.Library
     /// </summary>
     public static void AddSelectedSignals(IDomainProject project, int dataSourceID, UndoManager undoManager, SignalElementManager sourceManager, SignalElementManager destinationManager, SupportElementEventChannel eventChannel)
     {
-      ISupportElementManager signalManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.Signal);
+      ISupportElementManager signalManager = project.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
 
       IEditField signalLabelField = signalManager.ModelingElementField("Label") as IEditField;
       IEditField dataSourceIDField = signalManager.SupportElementField("ScadaSignal_ScadaDatasourceID") as IEditField;
@@ -257,7 +246,7 @@ namespace Syrofen.SCADA.Forms.Library
       if (idsToRemove.Count > 0)
       {
         //You can actually have signals with id's greater than zero and unsaved
-        UndoableDomainElementRemoveAction action = new UndoableDomainElementRemoveAction((int)SupportElementType.Signal, signalManager, eventChannel, project, idsToRemove);
+        UndoableDomainElementRemoveAction action = new UndoableDomainElementRemoveAction((int)SupportElementType.ScadaSignal, signalManager, eventChannel, project, idsToRemove);
 
         action.DoAction(compositeAction);
       }
@@ -273,7 +262,7 @@ namespace Syrofen.SCADA.Forms.Library
           // The callback runs once the new element ID is known. It writes that ID back into the
           // dialog signal and sets both label fields and the owning data source, so one undo
           // reverts all of these changes together.
-          UndoableDomainElementAddAction addAction = new UndoableDomainElementAddAction((int)SupportElementType.Signal, signalManager, eventChannel, project, delegate(int id)
+          UndoableDomainElementAddAction addAction = new UndoableDomainElementAddAction((int)SupportElementType.ScadaSignal, signalManager, eventChannel, project, delegate(int id)
           {
             signal.UpdateId(id); 
             signalLabelField.SetValue(id, signal.SignalLabel);
@@ -338,11 +327,11 @@ namespace Syrofen.SCADA.Forms.Library
     {
       switch (dataSourceType)
       {
-        case DatabaseDataSourceType.AccessDB:
-        case DatabaseDataSourceType.AccessDB97:
-        case DatabaseDataSourceType.AccessDB2000:
-        case DatabaseDataSourceType.AccessDB2007:
-        case DatabaseDataSourceType.Excel2007:
+        case DatabaseDataSourceType.Access20:
+        case DatabaseDataSourceType.Access30:
+        case DatabaseDataSourceType.Access40:
+        case DatabaseDataSourceType.Access120:
+        case DatabaseDataSourceType.Excel120:
         case DatabaseDataSourceType.Excel40:
         case DatabaseDataSourceType.Excel30:
         case DatabaseDataSourceType.Excel50:
@@ -361,15 +350,15 @@ namespace Syrofen.SCADA.Forms.Library
 
       switch (dataSourceType)
       {
-        case DatabaseDataSourceType.AccessDB:
+        case DatabaseDataSourceType.Access20:
           return ShowOpenFileDialog("Access 2.0 (*.mdb) |*.mdb");
-        case DatabaseDataSourceType.AccessDB97:
+        case DatabaseDataSourceType.Access30:
           return ShowOpenFileDialog("Access 97/7.0 (3.0)|*.mdb");
-        case DatabaseDataSourceType.AccessDB2000:
+        case DatabaseDataSourceType.Access40:
           return ShowOpenFileDialog("Access 2003/2002/2000 (4.0) (*.mdb)|*.mdb");
-        case DatabaseDataSourceType.AccessDB2007:
+        case DatabaseDataSourceType.Access120:
           return ShowOpenFileDialog("Access 2007/2010 (12.0) (*.accdb)|*.accdb");
-        case DatabaseDataSourceType.Excel2007:  // XLSX – The newer format
+        case DatabaseDataSourceType.Excel120:  // XLSX – The newer format
           return ShowOpenFileDialog("Excel 2007/2010 (12.0)|*.xlsx");
         case DatabaseDataSourceType.Excel30:
           return ShowOpenFileDialog("Excel 3.0 |*.xls");
@@ -379,15 +368,15 @@ namespace Syrofen.SCADA.Forms.Library
           return ShowOpenFileDialog("Excel 95 (5.0)|*.xls");
         case DatabaseDataSourceType.Excel80:
           return ShowOpenFileDialog("Excel 2003/XP/2000/97 (8.0)|*.xls");
-        case DatabaseDataSourceType.Odbc:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.Odbc, out connectionString);
+        case DatabaseDataSourceType.OdbcConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.OdbcConnection, out connectionString);
         // Oracle shares the OleDB connection dialog. The chosen type is still tracked separately
         // under its own feature.
-        case DatabaseDataSourceType.OleDB:
-        case DatabaseDataSourceType.Oracle:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.OleDB, out connectionString);
-        case DatabaseDataSourceType.SqlServer:
-          return ShowDataConnectionDialog(DatabaseDataSourceType.SqlServer, out connectionString);
+        case DatabaseDataSourceType.OleDbConnection:
+        case DatabaseDataSourceType.OracleConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.OleDbConnection, out connectionString);
+        case DatabaseDataSourceType.SqlConnection:
+          return ShowDataConnectionDialog(DatabaseDataSourceType.SqlConnection, out connectionString);
         default:
           // Types that are not listed get an empty local proxy and an empty connection string,
           // never null.
@@ -429,7 +418,7 @@ namespace Syrofen.SCADA.Forms.Library
           return new ScadaDatabaseDatasourceForm(formModel);
         case ScadaDatasourceType.Citect:
           return new ScadaCitectDatasourceForm(formModel);
-        case ScadaDatasourceType.OPCRealtime:
+        case ScadaDatasourceType.OPCRealTime:
         case ScadaDatasourceType.OPCHistorical:
           return new ScadaOpcDatasourceForm(formModel);
         default:
@@ -462,16 +451,16 @@ namespace Syrofen.SCADA.Forms.Library
     {
       SignalElementManager manager = new SignalElementManager();
 
-      ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.Signal);
-      FilterContextCollection filterContext = new Support.Support.FilterContextCollection();
+      ISupportElementManager signalManager = domainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
+      FilterContextCollection filterContext = new Syrofen.Support.Support.FilterContextCollection();
       IField dataSourceIDField = signalManager.SupportElementField("ScadaSignal_ScadaDatasourceID");
       IField userLabelField = signalManager.SupportElementField("ScadaSignal_SignalLabel");
       IField signalLabelField = signalManager.ModelingElementField("Label");
       filterContext.Add(dataSourceIDField, ComparisonOperator.EqualTo, dataSourceID);
 
-      SortContextCollection sortContext = new Support.Support.SortContextCollection();
+      SortContextCollection sortContext = new Syrofen.Support.Support.SortContextCollection();
 
-      sortContext.Add(signalLabelField, Support.Support.SortOrder.Ascending);
+      sortContext.Add(signalLabelField, Syrofen.Support.Support.SortOrder.Ascending);
 
       HmIDCollection idCollection = null;
       IHmIDToObjectDictionary idToValueDictionary = null;
@@ -546,7 +535,7 @@ namespace Syrofen.SCADA.Forms.Library
         string[] connectionStringArray = dialog.ConnectionString.Split(new char[]{';'});
         foreach (string connectionStringToken in connectionStringArray)
         {          
-          if (datasourceType == DatabaseDataSourceType.Odbc)
+          if (datasourceType == DatabaseDataSourceType.OdbcConnection)
           {
             // For ODBC a Dsn or filedsn token is also accepted as the path. If several tokens
             // match, the last one in the string wins.
@@ -691,39 +680,39 @@ namespace Syrofen.SCADA.Forms.Library
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Excel80);
           break;
 
-        case DatabaseDataSourceType.Excel2007:
+        case DatabaseDataSourceType.Excel120:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Excel120);
           break;
 
-        case DatabaseDataSourceType.AccessDB:
+        case DatabaseDataSourceType.Access20:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access20);
           break;
 
-        case DatabaseDataSourceType.AccessDB97:
+        case DatabaseDataSourceType.Access30:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access30);
           break;
 
-        case DatabaseDataSourceType.AccessDB2000:
+        case DatabaseDataSourceType.Access40:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access40);
           break;
 
-        case DatabaseDataSourceType.AccessDB2007:
+        case DatabaseDataSourceType.Access120:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Access120);
           break;
 
-        case DatabaseDataSourceType.Odbc:
+        case DatabaseDataSourceType.OdbcConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_ODBC);
           break;
 
-        case DatabaseDataSourceType.OleDB:
+        case DatabaseDataSourceType.OleDbConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_OleDB);
           break;
 
-        case DatabaseDataSourceType.SqlServer:
+        case DatabaseDataSourceType.SqlConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_SQLServer);
           break;
 
-        case DatabaseDataSourceType.Oracle:
+        case DatabaseDataSourceType.OracleConnection:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDatabase_Oracle);
           break;
       }
@@ -760,7 +749,7 @@ namespace Syrofen.SCADA.Forms.Library
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDataSource_OPCHistorical);
           break;
 
-        case ScadaDatasourceType.OPCRealtime:
+        case ScadaDatasourceType.OPCRealTime:
           licensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.SCADASignalDataSource_OPCRealTime);
           break;
       }

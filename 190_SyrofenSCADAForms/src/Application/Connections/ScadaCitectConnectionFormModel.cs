@@ -1,13 +1,13 @@
 #region Imports
 
 
+using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Connections;
-using HSDal.Library;
 
 #endregion
 
@@ -43,7 +43,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
         protected override ScadaConnectionEditorModelBase NewScadaConnectionEditorModel()
         {
             var domainSet = CurrentProject.DomainDataSet;
-            var supportElementManager = domainSet.SupportElementManager((int)ScadaElementTypes.Datasource);
+            var supportElementManager = domainSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             return new ScadaCitectConnectionEditorModel(DataSourceID, supportElementManager, ScadaDataSource, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
 

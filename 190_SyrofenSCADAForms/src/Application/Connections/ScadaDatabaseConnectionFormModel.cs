@@ -1,6 +1,7 @@
 #region Imports
 
 
+using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
@@ -8,7 +9,6 @@ using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.EditorModel.Connections;
 using Syrofen.Support.Support;
-using HSDal.Library;
 
 #endregion
 
@@ -43,7 +43,7 @@ namespace Syrofen.SCADA.Forms.Application.Connections
 
         protected override ScadaConnectionEditorModelBase NewScadaConnectionEditorModel()
         {
-            var supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(( int )ScadaElementTypes.Datasource);
+            var supportElementManager = CurrentProject.DomainDataSet.SupportElementManager(( int )SupportElementType.ScadaDataSource);
 
             return new ScadaDatabaseConnectionEditorModel(DataSourceID, supportElementManager, ScadaDataSource, CurrentNumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }

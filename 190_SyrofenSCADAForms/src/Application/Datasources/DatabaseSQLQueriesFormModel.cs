@@ -1,5 +1,5 @@
+using Syrofen.Domain;
 using Syrofen.Calculations.Scada.Domain;
-using Syrofen.Calculations.Scada.Domain.DatasourceImport;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
@@ -94,7 +94,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
         public bool UsesAvailableSignalsStatement()
         {
             // True only for the variables-table format.
-            return (ScadaSource.SourceFormat == DatabaseDataSourceFormat.VariablesTable);
+            return (ScadaSource.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow);
         }
 
         public override string HelpId
@@ -139,7 +139,7 @@ namespace Syrofen.SCADA.Forms.Application.Datasources
 
         private DatabaseSQLQueriesEditorModel NewSQLQueriesEditorModel()
         {
-            return new DatabaseSQLQueriesEditorModel(DataSourceID, ScadaSource, CurrentProject.DomainDataSet.SupportElementManager(ElementType.ScadaDataSource), CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
+            return new DatabaseSQLQueriesEditorModel(DataSourceID, ScadaSource, CurrentProject.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource), CurrentProject.NumericPresentationManager, DomainApplicationModel.SupportElementEventChannel, UndoManager, CurrentProject);
         }
 
         private void UpdateDatasource()

@@ -117,7 +117,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             else
             {
                 // Passing no handler makes the test silent; only the result is used.
-                return DataSource.DataSource.Connection.TestConnection(null) == TestConnectionResult.Success;
+                return DataSource.DataSource.Connection.TestConnection(null) == TestConnectionResult.ConnectionOK;
             }
         }
 
@@ -168,14 +168,14 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             
             // Horizontal tables always use the fixed "Name" and "Value" columns; empty field names
             // fall back to the same names.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(nameField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
                 // stored explicitly in the data.
                 nameField = "Name";
             }
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(valueField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
@@ -248,14 +248,14 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             string rawValueField = this.SignalRawValueField;
             // These fallbacks must match NewEmptyDataTable exactly, or the row assignments below
             // name a column that does not exist.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(nameField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
                 // stored explicitly in the data.
                 nameField = "Name";
             }
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow
                 || string.IsNullOrEmpty(valueField))
             {
                 // For Horizontally-layed out data sources, the signal name is not
@@ -369,7 +369,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
         /// <summary>
         /// Retrieve the connection for the associated scada source.
         /// </summary>
-        public IDataSourceConnection Connection
+        public Syrofen.SCADA.Domain.IDataSourceConnection Connection
         {
             get
             {
@@ -386,7 +386,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             {
                 // Base defaults: non-database sources are treated as vertical tables with fixed
                 // field names, and the setters do nothing.
-                return DatabaseDataSourceFormat.VerticalTable;
+                return DatabaseDataSourceFormat.OneValuePerRow;
             }
             set
             {
@@ -484,7 +484,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
         /// </summary>
         protected virtual void LoadUISettings()
         {
-            ISupportElementManager mgr = DomainDataSet.SupportElementManager(SupportElementTypes.ScadaDataSource);
+            ISupportElementManager mgr = DomainDataSet.SupportElementManager((int)SupportElementType.ScadaDataSource);
             IField supportsHistoricalDataField = mgr.SupportElementField(
                 "ScadaDataSource_SupportsHistoricalData");
             IField supportsRealTimeDataField = mgr.SupportElementField(
@@ -494,7 +494,7 @@ namespace Syrofen.SCADA.Forms.Domain.Datasources
             this.SupportsRealTimeData = (bool) supportsRealTimeDataField.GetValue(DataSourceID);
 
             // Horizontal tables carry no questionable flag, so the column is dropped.
-            if (this.SourceFormat == DatabaseDataSourceFormat.HorizontalTable)
+            if (this.SourceFormat == DatabaseDataSourceFormat.MultipleValuesPerRow)
             {
                 this.IsQuestionableAvailable = false;
             }

@@ -11,7 +11,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 
 using Syrofen.Calculations.Scada.Domain;
-using Syrofen.Calculations.Scada.Domain.DatabaseConnection;
 
 using Syrofen.SCADA.Forms.Library;
 
@@ -123,7 +122,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Connections
 
 		private object NewFactoryChoiceListElement(object aoKey, object aoValue)
 		{
-			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.DefaultString);
+			return new DictionaryEntryEx(aoKey, aoValue, DictionaryEntryExStringType.Key);
 		}
 
 		#endregion Class Property Implementation

@@ -9,12 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.SCADA.Domain;
-using Syrofen.Calculations;
-using Syrofen.Calculations.Domain;
-using Syrofen.SCADA.Domain.ScadaElements;
-using Syrofen.SCADA.Calculations;
-using Syrofen.SCADA.Calculations.Scada;
-using Syrofen.Framework.Security;
 
 namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 {
@@ -58,7 +52,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 ElementIds = new HmIDCollection();
             }
             // SetChanged tells the grid that the whole row set was replaced, not just cell values.
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.SetChanged, new ArrayList()));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         public string GetRowLabelAt(int aindex)

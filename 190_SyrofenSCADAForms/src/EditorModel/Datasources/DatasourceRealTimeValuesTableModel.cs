@@ -6,7 +6,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Delegates;
 using Syrofen.Support.Support;
 using Syrofen.SCADA.Forms.Domain.Datasources;
 using Syrofen.SCADA.Forms.Domain.Signals;
@@ -86,7 +85,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				base.ElementIds = new HmIDCollection();
 				}
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListRequeried, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 
 		public string GetRowLabelAt(int aindex)
@@ -151,17 +150,17 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		/// </summary>
 		private void ResetValues()
 			{
-			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField);
-			DomainFieldDefinition realtimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField);
-			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField);
-			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField);
+			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField);
+			DomainFieldDefinition realtimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField);
+			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField);
+			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField);
 
 			((SignalRealTimeValueUnitizedField)realTimeValueFieldDef.GetAttribute()).Reset();
 			((SignalRealtimeRawValueField)realtimeRawValueFieldDef.GetAttribute()).Reset();
 			((SignalRealTimeDateTimeField)realTimeDateTimeValueFieldDef.GetAttribute()).Reset();
 			((SignalRealtimeQualityField)realTimeQualityFieldDef.GetAttribute()).Reset();
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ListRequeried, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
 			}
 
 		/// <summary>
@@ -171,14 +170,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 		private void InitializeColumnDefinitions()
 			{
 			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ModelingElementFields.Label), 30));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField), 25));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField), 15));
-			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField), 15));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField), 25));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField), 15));
+			ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField), 15));
 
 			IScadaSourceAdapter source = ScadaSourceDelegate();
 			if (source != null && source.IsQuestionableAvailable)
 				{
-				ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField), 25));
+				ColumnDefinitions.Add(new Syrofen.Framework.Adapting.ColumnDefinition(FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField), 25));
 				}
 			}
 
@@ -191,16 +190,16 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				scadaSource.Open();
 				}
 
-			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeValueField);
+			DomainFieldDefinition realTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeValueField);
 			IEditField realTimeValueField = realTimeValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeRawValueField);
+			DomainFieldDefinition realTimeRawValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeRawValueField);
 			IEditField realTimeRawValueField = realTimeRawValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeDateTimeField);
+			DomainFieldDefinition realTimeDateTimeValueFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeDateTimeField);
 			IEditField realTimeDateTimeValueField = realTimeDateTimeValueFieldDef.GetAttribute() as IEditField;
 
-			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(RealTimeFieldKeyNames.SignalRealTimeQualityField);
+			DomainFieldDefinition realTimeQualityFieldDef = (DomainFieldDefinition)FieldDefinitionNamed(ScadaFieldNames.SignalRealTimeQualityField);
 			IEditField realTimeQualityField = realTimeQualityFieldDef.GetAttribute() as IEditField;
 
 			for (int i = 0; i < ElementIds.Count; i++)
@@ -225,7 +224,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 						realTimeValueField.SetValue(signalID, double.NaN);
 						realTimeRawValueField.SetValue(signalID, String.Empty);
 						realTimeDateTimeValueField.SetValue(signalID, DateTime.Now);
-                        realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.Manual);
+                        realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.goodLocalOverride);
 						}
 					}
 				else if (scadaSource != null && !scadaSource.SupportsRealTimeData)
@@ -233,7 +232,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 					realTimeValueField.SetValue(signalID, double.NaN);
 					realTimeRawValueField.SetValue(signalID, String.Empty);
 					realTimeDateTimeValueField.SetValue(signalID, DateTime.Now);
-                    realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.Manual);
+                    realTimeQualityField.SetValue(signalID, (int)SignalValueQuality.goodLocalOverride);
 					}
 				}
 			}

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Domain.Application;
@@ -16,7 +15,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.Presentation;
 
 using Unit = Syrofen.Support.Units;
 
@@ -27,7 +25,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         private int m_originalId = -1;
 
         public ScadaDatasourceEditorModel(IModelingElementManager manager, NumericPresentationManager npm, DomainElementEventChannel channel, UndoManager undomanager, UndoActionCountDelegate undoActionCountDelegate, IDomainProject project)
-            : base(DatasourceKeys.ScadaDataSource, DomainObjectType.ScadaDatasource, manager, npm, channel, undomanager, project)
+            : base(DatasourceKeys.ScadaDataSource, (int)SupportElementType.ScadaDataSource, manager, npm, channel, undomanager, project)
         {
             this.UndoActionCountDelegate = undoActionCountDelegate;
         }
@@ -60,10 +58,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
             // The datasource copy is done and recorded on the undo stack on its own, before the
             // signal copies are gathered into a separate composite action.
-            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction(DomainObjectType.ScadaDatasource, Manager, DomainElementEventChannel, this.Project, InitializeCopiedElement, aintOriginalId);
+            UndoableDomainElementCopyAction copyAction = new UndoableDomainElementCopyAction((int)SupportElementType.ScadaDataSource, Manager, DomainElementEventChannel, this.Project, InitializeCopiedElement, aintOriginalId);
             copyAction.DoAction(UndoManager);
 
-            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager(DomainObjectType.ScadaSignal);
+            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             IField datasourceIDField = signalManager.SupportElementField(SignalKeys.ScadaSignal_ScadaDatasourceID);
 
             IField labelField = signalManager.SupportElementField(SignalKeys.ScadaSignal_SignalLabel);
@@ -85,7 +83,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     // Each new signal is pointed at copyAction.ElementId, the new datasource, so
                     // the copies do not stay attached to the original.
                     UndoableDomainElementCopyAction copyChildAction = new UndoableDomainElementCopyAction
-                        (DomainObjectType.ScadaSignal, signalManager, DomainElementEventChannel, this.Project, delegate(int newSignalID)
+                        ((int)SupportElementType.ScadaSignal, signalManager, DomainElementEventChannel, this.Project, delegate(int newSignalID)
                         {
                             ((IEditField)datasourceIDField).SetValue(newSignalID, copyAction.ElementId);
                         }, ids[i]);
@@ -116,7 +114,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
         /// </summary>
         public override void Delete(int id)
         {
-            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager(DomainObjectType.ScadaSignal);
+            ISupportElementManager signalManager = Manager.DomainDataSet.SupportElementManager((int)SupportElementType.ScadaSignal);
             IField datasourceIDField = signalManager.SupportElementField(SignalKeys.ScadaSignal_ScadaDatasourceID);
             FilterContextCollection filters = new FilterContextCollection();
             filters.Add(datasourceIDField, ComparisonOperator.EqualTo, id);
@@ -124,7 +122,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             // No sort is needed, since the order of removal does not matter; an empty result still
             // goes to the remove action.
             HmIDCollection changedIDs = (HmIDCollection)signalManager.SelectElementIDs(new SortContextCollection(), filters);
-            UndoableDomainElementRemoveAction removeSignalAction = new UndoableDomainElementRemoveAction(DomainObjectType.ScadaSignal, signalManager, this.DomainElementEventChannel, this.Project, changedIDs);
+            UndoableDomainElementRemoveAction removeSignalAction = new UndoableDomainElementRemoveAction((int)SupportElementType.ScadaSignal, signalManager, this.DomainElementEventChannel, this.Project, changedIDs);
             // The signal removal is recorded as its own undo action, separate from the one created
             // by base.Delete.
             removeSignalAction.DoAction(this.UndoManager);
@@ -157,7 +155,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new UnitizedDomainFieldDefinition(this, f, f.Name, f.DefaultValue, NumericPresentationManager[(f as IDomainField).FieldType.NumericFormatterName]));
             // Time tolerance is read-only whenever SupportsRealtimeData is true, so it can be
             // edited only for sources that are not real-time.
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnlyDelegate = delegate(IFieldDefinition fd, int id)
                 {
                     IDomainFieldDefinition field = FieldDefinitionNamed("ScadaDataSource_SupportsRealtimeData") as IDomainFieldDefinition;
                     return (bool)field.GetValue(id);
@@ -170,7 +168,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new DomainFieldDefinition(this, f, f.Name, f.DefaultValue));
             // Changing UseLocalMachine commits at once, so the host field's read-only state, which
             // depends on it, reflects the stored value.
-            FieldDefinitions[FieldDefinitions.Count - 1].ValueSet += new EventHandler(UseLocalMachine_ValueSet);
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ValueSet += new EventHandler(UseLocalMachine_ValueSet);
 
             f = EditableSupportElementField("OPCDatasource_ComputerName");
             // Choices are shown by Key and stored by Value, and PickOnly limits input to the
@@ -240,7 +238,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 realtimeField.SetValue(id, false);
                 historicalField.SetValue(id, true);
             }
-            else if (NewDatasourceType == ScadaDatasourceType.OPCDA)
+            else if (NewDatasourceType == ScadaDatasourceType.OPCRealTime)
             {
                 realtimeField.SetValue(id, true);
                 historicalField.SetValue(id, false);
@@ -331,7 +329,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 case "ScadaUnit_Demand":
                 case "ScadaUnit_Flow":
                 case "ScadaUnit_FlowSetting":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Discharge);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 case "ScadaUnit_Velocity":
                     npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Velocity);
@@ -346,10 +344,10 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Pressure);
                     break;
                 case "ScadaUnit_RelativeClosure":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.StemPosition);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Percent);
                     break;
                 case "OPCUnit_Flow":
-                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Discharge);
+                    npmFormatter = NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow);
                     break;
                 case "OPCUnit_Head":
                 case "OPCUnit_HydraulicGrade":

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using Syrofen.Calculations.Scada;
 using Syrofen.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
@@ -11,20 +10,13 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.LicensingFacade;
-using Syrofen.Methods.SCADA.ScadaWQ.Application.Scenarios;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.SCADA.Calculations;
 using Syrofen.SCADA.Domain;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.Application.Connections;
-using Syrofen.SCADA.Forms.Application.EditStates;
-using Syrofen.SCADA.Forms.Application.Values;
 using Syrofen.SCADA.Forms.Forms.Connections;
-using Syrofen.SCADA.Forms.Forms.ScadaSources;
 using Syrofen.SCADA.Forms.Library;
 using Syrofen.SCADA.Forms.Support;
-using Syrofen.SCADA.Forms.View.ScadaSources;
-using Syrofen.Support.Progress;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
@@ -95,8 +87,8 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             FieldDefinitions.Add(new DomainFieldDefinition(this, fieldInfo, fieldInfo.Name, fieldInfo.DefaultValue));
             // The path field is read-only text; the only way to change the connection is the extra
             // "edit" command, which runs EditConnections.
-            FieldDefinitions[FieldDefinitions.Count - 1].ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(new CommandDelegate(EditConnections))));
-            FieldDefinitions[FieldDefinitions.Count - 1].ReadOnly = true;
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ExtraEditCommands.Add(new CommandItem("edit", new SimpleCommand(new CommandDelegate(EditConnections))));
+            ((FieldDefinitionBase)FieldDefinitions[FieldDefinitions.Count - 1]).ReadOnly = true;
 
             //DBDataSource_ConnectionString
             fieldInfo = EditableSupportElementField("DatabaseType_ConnectionString");
@@ -112,7 +104,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             (FieldDefinitions[this.FieldDefinitions.Count - 1] as ChoiceDomainFieldDefinition).ValueSet += new EventHandler(TableName_ValueSet);
             // The table choice stays read-only until there is a source, it has a connection object
             // and the connection string field of the current element is not empty.
-            FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = (d, id) => (ScadaSource == null ||
+            ((FieldDefinitionBase)FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = (d, id) => (ScadaSource == null ||
                 ScadaSource.Connection == null || !HasConnection());
 
             //SourceFormat
@@ -162,7 +154,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             // The time stamp column uses its own rule rather than GetSingleValueReadOnlyState, so
             // it stays editable when the source format is MultipleAndTimeColumnsWithTimeStamps;
             // the other three column choices lock in that format.
-            FieldDefinitions[this.FieldDefinitions.Count - 1].ReadOnlyDelegate = delegate(IFieldDefinition c, int d)
+            ((FieldDefinitionBase)FieldDefinitions[this.FieldDefinitions.Count - 1]).ReadOnlyDelegate = delegate(IFieldDefinition c, int d)
             {
                 return ScadaSource == null || ScadaSource.Connection == null || string.IsNullOrEmpty(ScadaDatabaseSource.TableName) || !HasConnection();
             };
@@ -423,25 +415,25 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                     {
                         if (Columns[i].ColumnDataType == ColumnDataType.DateTime)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
                     else if (isSignal)
                     {
                         if (Columns[i].ColumnDataType != ColumnDataType.Unknown)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
                     else if (isValue)
                     {
-                        choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                        choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                     }
                     else if (isQuestion)
                     {
                         if (Columns[i].ColumnDataType != ColumnDataType.DateTime)
                         {
-                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.NonWrapping));
+                            choices.Add(new DictionaryEntryEx(Columns[i].ColumnName, Columns[i].ColumnName, DictionaryEntryExStringType.Key));
                         }
                     }
 
@@ -457,18 +449,18 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 // not lost from the list.
                 if (!string.IsNullOrEmpty(signalName) && !hasExisting)
                 {
-                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.NonWrapping));
+                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.Key));
                 }
             }
             else
             {
                 // With no columns the list offers a none entry with an empty value, plus the saved
                 // name for existing sources; new sources get only the none entry.
-                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping));
+                choices.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
 
                 if (!string.IsNullOrEmpty(signalName) && !IsNew)
                 {
-                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.NonWrapping));
+                    choices.Add(new DictionaryEntryEx(signalName, signalName, DictionaryEntryExStringType.Key));
                 }
             }
 
@@ -482,7 +474,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 
             // Optional fields get a not available entry at index 0 whose value is an empty string,
             // ahead of anything GetFieldNames returned.
-            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["notAvailableSelectionWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping));
+            choices.Insert(0, new DictionaryEntryEx(TextManager.Current["notAvailableSelectionWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
 
             return choices;
         }
@@ -552,7 +544,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
             IDomainFieldDefinition fieldSourceFormat = (IDomainFieldDefinition)(FieldDefinitionNamed("SourceFormat"));
             // With a connection open, only the source format decides; with it closed, a missing
             // connection string or table locks the field first.
-            return (DatabaseDataSourceFormat)(fieldSourceFormat.GetValue(id)) == DatabaseDataSourceFormat.MultipleAndTimeColumnsWithTimeStamps;
+            return (DatabaseDataSourceFormat)(fieldSourceFormat.GetValue(id)) == DatabaseDataSourceFormat.MultipleValuesPerRow;
         }
 
         protected IDatabaseDataSourceConnection GetConnection()
@@ -686,7 +678,7 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                         {
                             // DictionaryEntryEx2 takes true for tables read from the source and
                             // false for the none and saved entries added below.
-                            TableNames.Add(new DictionaryEntryEx2(availableTables[i].ToString(), availableTables[i].ToString(), DictionaryEntryExStringType.NonWrapping, true));
+                            TableNames.Add(new DictionaryEntryEx2(availableTables[i].ToString(), availableTables[i].ToString(), DictionaryEntryExStringType.Key, true));
 
                             //Make sure the currently selected table exists.
                             if (availableTables[i].ToString() == tableValue)
@@ -704,14 +696,14 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
                 if (!foundConnection && TableNames.Count == 0)
                 {
                     //No table names and no connection, 
-                    TableNames.Insert(0, new DictionaryEntryEx2(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.NonWrapping, false));
+                    TableNames.Insert(0, new DictionaryEntryEx2(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key, false));
                 }
 
                 //If we don't have the tablename in the list, then add it in as a property.
                 if (!foundSelected && !IsNew)
                 {
                     string tableValue = (string)((IDomainFieldDefinition)fd).GetValue(id);
-                    TableNames.Add(new DictionaryEntryEx2(tableValue, tableValue, DictionaryEntryExStringType.NonWrapping, false));
+                    TableNames.Add(new DictionaryEntryEx2(tableValue, tableValue, DictionaryEntryExStringType.Key, false));
                 }
             }
 

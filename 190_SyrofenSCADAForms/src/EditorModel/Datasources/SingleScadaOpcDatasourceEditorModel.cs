@@ -8,8 +8,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Delegates;
-using Syrofen.SCADA.Domain.Datasources;
 using Syrofen.SCADA.Domain.OPC;
 using Syrofen.SCADA.Forms.Application;
 using Syrofen.SCADA.Forms.Domain.Datasources;
@@ -281,12 +279,12 @@ namespace Syrofen.SCADA.Forms.EditorModel.Datasources
 				{
 				for (int i = 0; i < OpcServerNames.Count; i++)
 					{
-					list.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.Normal));
+					list.Add(new DictionaryEntryEx(OpcServerNames[i], OpcServerNames[i], DictionaryEntryExStringType.Key));
 					}
 				}
 			else
 				{
-				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], String.Empty, DictionaryEntryExStringType.Normal));
+				list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], String.Empty, DictionaryEntryExStringType.Key));
 				}
 
 			return list;

@@ -107,26 +107,26 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
       {
          // Group headers are looked up in the text table by their control name. Renaming a header
          // control therefore changes which text it gets.
-         groupHeaderControlPipe.GroupLabel = Support.TextManager.Current[groupHeaderControlPipe.Name];
-         groupHeaderControlPump.GroupLabel = Support.TextManager.Current[groupHeaderControlPump.Name];
-         groupHeaderControlValve.GroupLabel = Support.TextManager.Current[groupHeaderControlValve.Name];
+         groupHeaderControlPipe.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlPipe.Name];
+         groupHeaderControlPump.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlPump.Name];
+         groupHeaderControlValve.GroupLabel = Syrofen.Support.Support.TextManager.Current[groupHeaderControlValve.Name];
          // The three groups share the same column header keys, so one text entry labels all of
          // them.
-         labelPipeModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelPipeValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
-         labelPumpModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelPumpValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
-         labelValveModelValue.Text = Support.TextManager.Current["ModelValueLabel"];
-         labelValveValue.Text = Support.TextManager.Current["RawSignalValueLabel"];
+         labelPipeModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelPipeValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
+         labelPumpModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelPumpValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
+         labelValveModelValue.Text = Syrofen.Support.Support.TextManager.Current["ModelValueLabel"];
+         labelValveValue.Text = Syrofen.Support.Support.TextManager.Current["RawSignalValueLabel"];
          // The seven "any other value" labels share a single text key, whichever state they stand
          // in for.
-         labelAnyOtherValuePipeStatusClosed.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePipeStatusOpen.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePumpStatusOff.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValuePumpStatusOn.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusActive.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusClosed.Text = Support.TextManager.Current["AnyOtherValueLabel"];
-         labelAnyOtherValueValveStatusInactive.Text = Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePipeStatusClosed.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePipeStatusOpen.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePumpStatusOff.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValuePumpStatusOn.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusActive.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusClosed.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
+         labelAnyOtherValueValveStatusInactive.Text = Syrofen.Support.Support.TextManager.Current["AnyOtherValueLabel"];
       }
 
       protected override void InitializeVisually()
@@ -192,7 +192,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
          switch ((TransformType)fieldDefinitionControlPipeTransformType.FieldDefinition.Value)
          {
             // Digital Discrete Threshold
-            case TransformType.DigitalDiscreteThresholdUI:
+            case TransformType.ThresholdTransform:
                // In both mapping modes the operator selectors are enabled without checking
                // ReadOnly, unlike the value and threshold fields.
                fieldDefinitionControlPipeStatusOpenOperator.Enabled = true;
@@ -222,7 +222,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                break;
 
             // Digital Discrete Value
-            case TransformType.DigitalDiscreteValueUI:
+            case TransformType.SubstituteTransform:
                fieldDefinitionControlPipeStatusOpenOperator.Enabled = true;
                fieldDefinitionControlPipeStatusClosedOperator.Enabled = true;
                fieldDefinitionControlPipeStatusOpenValue.Enabled = !fieldDefinitionControlPipeStatusOpenValue.FieldDefinition.ReadOnly;
@@ -263,7 +263,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
          switch ((TransformType)fieldDefinitionControlPumpTransformType.FieldDefinition.Value)
          {
             // Digital Discrete Threshold
-            case TransformType.DigitalDiscreteThresholdUI:
+            case TransformType.ThresholdTransform:
                // Pump mirrors the pipe logic, with On and Off in place of Open and Closed.
                fieldDefinitionControlPumpStatusOnOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOffOperator.Enabled = true;
@@ -285,7 +285,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                break;
 
             // Digital Discrete Value
-            case TransformType.DigitalDiscreteValueUI:
+            case TransformType.SubstituteTransform:
                fieldDefinitionControlPumpStatusOnOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOffOperator.Enabled = true;
                fieldDefinitionControlPumpStatusOnValue.Enabled = !fieldDefinitionControlPumpStatusOnValue.FieldDefinition.ReadOnly;
@@ -351,7 +351,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
             switch ((TransformType)fieldDefinitionControlValveTransformType.FieldDefinition.Value)
             {
                // Digital Discrete Threshold
-               case TransformType.DigitalDiscreteThresholdUI:
+               case TransformType.ThresholdTransform:
                   fieldDefinitionControlValveStatusOpenOperator.Enabled = true;
                   fieldDefinitionControlValveStatusClosedOperator.Enabled = true;
                   fieldDefinitionControlValveStatusInactiveOperator.Enabled = true;
@@ -380,7 +380,7 @@ namespace Syrofen.SCADA.Forms.UserControls.Datasources
                   labelAnyOtherValueValveStatusInactive.BringToFront();
                   break;
                // Digital Discrete Value
-               case TransformType.DigitalDiscreteValueUI:
+               case TransformType.SubstituteTransform:
                   fieldDefinitionControlValveStatusOpenOperator.Enabled = true;
                   fieldDefinitionControlValveStatusClosedOperator.Enabled = true;
                   fieldDefinitionControlValveStatusInactiveOperator.Enabled = true;
