@@ -5,8 +5,6 @@ namespace Syrofen.LoadBuilder.Calculations.SewerCAD
 	#region SewerCAD Using Directives
 
     using Syrofen.Support.User;
-	using Syrofen.Calculations;
-	using Syrofen.LoadBuilder.Calculations.Sewer;
 	using Syrofen.Framework;
 
     #endregion
@@ -46,12 +44,12 @@ namespace Syrofen.LoadBuilder.Calculations.SewerCAD
 
         protected override ParsingResultTypeEnum ParseNetwork( out IHFLDNetworkParser parser )
         {
-            // The out parameter must be assigned before the call because CreateNetworkParser takes
-            // it by ref.
+            // The parser is passed on to CreateNetworkParser, which sets it through its own out
+            // parameter.
             parser = null;
             // The parser is built from the domain data set, and its result code is passed back to
             // the caller alongside the parser.
-            return new ZendadexDWNetworkParserBuilder( m_mpDomainDataSet ).CreateNetworkParser( ref parser );
+            return new ZendadexDWNetworkParserBuilder( m_mpDomainDataSet ).CreateNetworkParser( out parser );
         }
 
         #endregion
