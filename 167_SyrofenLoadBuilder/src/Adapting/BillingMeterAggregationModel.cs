@@ -1,3 +1,4 @@
+using System.Collections;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Units;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain;
-using Syrofen.Domain.LoadBuilder;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.LoadBuilder.Calculations;

@@ -6,8 +6,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Diurnal;
-using Syrofen.Domain.LoadBuilder;
 
 using Syrofen.LoadBuilder.Domain;
 using Syrofen.LoadBuilder.Support;

@@ -5,7 +5,6 @@ namespace Syrofen.LoadBuilder.Adapting
 
    using Syrofen.Domain;
    using Syrofen.Framework.Adapting;
-   using Syrofen.Domain.Modeling.Adapting;
    using Syrofen.Support.Support;
    using Syrofen.Framework.Manager;
    using Syrofen.LoadBuilder.Domain;

@@ -5,7 +5,6 @@ namespace Syrofen.LoadBuilder.Adapting
    using Syrofen.Support.Support;
    using Syrofen.Support.Units;
    using Syrofen.Framework.Support;
-   using Syrofen.Support.Adapting;
    using Syrofen.Framework.Adapting;
    using Syrofen.Framework.Manager;
    using Syrofen.LoadBuilder.Support;

@@ -5,6 +5,7 @@ namespace Syrofen.LoadBuilder.Application
 	using Syrofen.Framework.Application;
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Windows.Forms.Application;
+	using Syrofen.Framework.Windows.Forms.Support.Wizard;
 	using Syrofen.LoadBuilder.Adapting;
 	using Syrofen.LoadBuilder.Calculations;
 	using Syrofen.LoadBuilder.Domain;

@@ -5,7 +5,6 @@ using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.LoadBuilder.Calculations;
-using Syrofen.Framework.Unit;
 using Syrofen.ProjectWiseFacade;
 
 namespace Syrofen.LoadBuilder.Domain

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using System.Data;
 
 using Syrofen.Domain;
-using Syrofen.Framework.Logging;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
@@ -11,8 +10,6 @@ using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.LoadBuilder.Adapting;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Support.Extensions;
-using Syrofen.Support.Threading;
 
 namespace Syrofen.LoadBuilder.Domain
 {

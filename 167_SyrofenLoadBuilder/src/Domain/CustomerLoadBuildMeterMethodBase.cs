@@ -9,8 +9,6 @@ using Syrofen.LoadBuilder.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Units;
 using System.Globalization;
-using Syrofen.Framework.Unit;
-using Syrofen.LoadBuilder.Static;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using System.Data;
 
 using Syrofen.Domain;
-using Syrofen.Framework.Logging;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
@@ -10,7 +9,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.LoadBuilder.Adapting;
-using Syrofen.Support.Threading;
 
 namespace Syrofen.LoadBuilder.Domain
 {

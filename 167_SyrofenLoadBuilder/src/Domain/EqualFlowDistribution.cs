@@ -8,7 +8,6 @@ using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Application;
 
 namespace Syrofen.LoadBuilder.Domain
 {

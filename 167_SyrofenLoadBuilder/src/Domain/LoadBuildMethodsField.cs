@@ -1,6 +1,5 @@
 using Syrofen.LoadBuilder.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Manager;
 using Syrofen.Support.Support;
 using System.Collections;
 

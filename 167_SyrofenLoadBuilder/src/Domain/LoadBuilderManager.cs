@@ -1,13 +1,9 @@
 using System.Data;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements2D;
-using Syrofen.Domain.ModelingSegments2D;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Application;
-using Syrofen.Support.GIS;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;

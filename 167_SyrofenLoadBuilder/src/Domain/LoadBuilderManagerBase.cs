@@ -4,16 +4,13 @@ using System.Data;
 using System.Collections;
 
 using Syrofen.Domain;
-using Syrofen.Framework.Application.Hint;
 using Syrofen.LoadBuilder.Calculations;
-using Syrofen.Domain.ModelingObjects2D;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Support.Application;
 
 namespace Syrofen.LoadBuilder.Domain
 {

@@ -5,7 +5,6 @@ using Syrofen.LoadBuilder.Calculations;
 using Syrofen.LoadBuilder.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Library;
-using Syrofen.Support.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;

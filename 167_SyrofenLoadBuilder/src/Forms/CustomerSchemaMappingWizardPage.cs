@@ -3,7 +3,6 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.LoadBuilder.Forms.Components;
 using Syrofen.LoadBuilder.Library;
-using Syrofen.LoadBuilder.Transfer;
 using Syrofen.Support.Library;
 
 namespace Syrofen.LoadBuilder.Forms

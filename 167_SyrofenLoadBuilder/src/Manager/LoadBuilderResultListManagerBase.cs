@@ -1,7 +1,6 @@
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.Framework.Windows.Forms.Grid.Pcml;
 using Syrofen.LoadBuilder.Calculations;
 
 namespace Syrofen.LoadBuilder.Manager

@@ -3,7 +3,6 @@ using Syrofen.LoadBuilder.Calculations;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Grid.Pcml;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
 using Syrofen.Framework.Manager;

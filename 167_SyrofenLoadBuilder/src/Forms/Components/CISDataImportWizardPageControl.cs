@@ -13,20 +13,13 @@ using Syrofen.Support.User;
 
 using Syrofen.Framework.Application;
 
-using Syrofen.Framework.Windows.Forms.Unit;
 
-using Syrofen.Support.UnitConversion;
 using Syrofen.LoadBuilder.Application;
 
-using Syrofen.Support.Extensions;
-using Syrofen.Framework.Windows.Forms.Components.Builders;
 using Syrofen.LoadBuilder.Support;
-using Syrofen.Framework.ProjectWise;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Domain;
 
-using Syrofen.Framework.Windows.Forms.Threading;
-using Syrofen.Framework.Gis.Calculations;
 
 namespace Syrofen.LoadBuilder.Forms.Components
 {

@@ -3,28 +3,14 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Gis;
-using Syrofen.Framework.Exceptions;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Maps;
-using Syrofen.Framework.Maps.MapUtilities;
-using Syrofen.Framework.Maps.MapModeling;
-using Syrofen.Support.Extensions;
-using Syrofen.Framework.Maps.Forms.Builders;
-using Syrofen.Framework.Windows.Forms.Builders;
 
-using Syrofen.Support.Threading;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Support.Diagnostics;
-using Syrofen.Support.Security;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Support.UnitConversion;
-using Syrofen.Support.Optimization;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Components.Builders;
 using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Support;
 

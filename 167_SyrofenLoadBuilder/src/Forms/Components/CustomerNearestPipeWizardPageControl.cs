@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.LoadBuilder.Application;
-using Syrofen.Support.Demos;
 using Syrofen.Support.User;
 using Syrofen.LoadBuilder.Forms;
 using Syrofen.LoadBuilder.Support;
@@ -14,7 +13,6 @@ using Syrofen.LoadBuilder.Support;
 using Syrofen.Domain;
 
 using _SupportText = Syrofen.Support.Support.TextManager;
-using Syrofen.Framework.Support.Extensions;
 
 namespace Syrofen.LoadBuilder.Forms.Components
 {

@@ -6,9 +6,7 @@ using Syrofen.LoadBuilder.Support;
 using Syrofen.Framework.Windows.Forms.Components ;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Support;
-using Syrofen.Support.Adapters;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Adapters;
 using Syrofen.LoadBuilder.Application;
 
 namespace Syrofen.LoadBuilder.Forms.Components

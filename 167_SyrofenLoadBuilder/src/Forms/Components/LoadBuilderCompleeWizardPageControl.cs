@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.LoadBuilder.Application;
 using Syrofen.LoadBuilder.Forms;

@@ -1,6 +1,4 @@
 using Syrofen.LoadBuilder.Application;
-using Syrofen.LoadBuilder.Messaging;
-using Syrofen.LoadBuilder.Messaging.LoadAllocation;
 using Syrofen.LoadBuilder.Support;
 
 namespace Syrofen.LoadBuilder.Forms.Components
