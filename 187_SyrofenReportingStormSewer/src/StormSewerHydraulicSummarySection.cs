@@ -72,9 +72,9 @@ namespace Syrofen.Reporting.StormSewer
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
                 "HmiActiveSubNumericalEngine");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "BaseDate", DateTimeType.Date);
+              "BaseDate", DateTimeType.DateOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "AnalysisStartTime", DateTimeType.Time);
+              "AnalysisStartTime", DateTimeType.TimeOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
               "EpsType_Duration");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
@@ -114,9 +114,9 @@ namespace Syrofen.Reporting.StormSewer
 			
 			// GVF Dynamic only
 			AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "BaseDate", DateTimeType.Date);
+              "BaseDate", DateTimeType.DateOnly);
 			AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "AnalysisStartTime", DateTimeType.Time);
+              "AnalysisStartTime", DateTimeType.TimeOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
               "EpsType_Duration");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
@@ -153,9 +153,9 @@ namespace Syrofen.Reporting.StormSewer
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
                 "HmiActiveSubNumericalEngine");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "BaseDate", DateTimeType.Date);
+              "BaseDate", DateTimeType.DateOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "AnalysisStartTime", DateTimeType.Time);
+              "AnalysisStartTime", DateTimeType.TimeOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
               "DurationType");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
@@ -167,9 +167,9 @@ namespace Syrofen.Reporting.StormSewer
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
               "PondPackNumericalEngine_MiniumumTc");
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "SwmmCalcOptionsType_ReportStartTime", DateTimeType.Time);
+              "SwmmCalcOptionsType_ReportStartTime", DateTimeType.TimeOnly);
             AddHydraulicSummaryOption(scenario, "IxsalioProductEngine",
-              "SwmmCalcOptionsType_ReportStartDate", DateTimeType.Date);
+              "SwmmCalcOptionsType_ReportStartDate", DateTimeType.DateOnly);
 			
 		}
 

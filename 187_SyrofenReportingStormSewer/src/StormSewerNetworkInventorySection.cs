@@ -29,7 +29,7 @@ namespace Syrofen.Reporting.StormSewer
         {
             // Each type's total row is added just before its sub-rows, so every breakdown appears
             // directly under its own total.
-            foreach( IDomainElementType domainElementType in DomainElementTypeLibrary.GetOrderedDomainElementTypes( DomainProject.DomainDataSet ) )
+            foreach( IDomainElementType domainElementType in Syrofen.Domain.DomainElementTypeLibrary.GetOrderedDomainElementTypes( DomainProject.DomainDataSet ) )
             {
                 AddElementCount( domainElementType.Id );
                 AddSubElementCount( domainElementType );
@@ -51,19 +51,19 @@ namespace Syrofen.Reporting.StormSewer
 
             switch( domainElementType.Id )
             {
-                case (int)DomainElementType.Conduit:
+                case (int)DomainElementType.ConduitElementManager:
                     AddSubConduitTypeCounts();
                     break;
-                case (int)DomainElementType.Catchbasin :
+                case (int)DomainElementType.CatchBasinElementManager :
                     AddSubCatchbasinTypeCounts();
                     break;
-                case (int)DomainElementType.WetWell:
+                case (int)DomainElementType.WetWellElementManager:
                     AddSubWetWellTypeCounts();
                     break;
-                case (int)DomainElementType.Pump:
+                case (int)DomainElementType.PumpElementManager:
                 // Pumps and pump stations share one breakdown, which reads the same derived pump
                 // result field.
-                case (int)DomainElementType.PumpStation:
+                case (int)DomainElementType.PumpStationElementManager:
                     AddSubPumpFields( domainElementType.Id );
                     break;
             }
@@ -78,7 +78,7 @@ namespace Syrofen.Reporting.StormSewer
         /// </summary>
         private void AddSubConduitTypeCounts()
         {
-            int domainElementTypeID = (int)DomainElementType.Conduit;
+            int domainElementTypeID = (int)DomainElementType.ConduitElementManager;
 
             // Conduit
             if( DomainProject.DomainDataSet.DomainElementManager( domainElementTypeID ).Count == 0 )
@@ -94,7 +94,7 @@ namespace Syrofen.Reporting.StormSewer
 
             // Called before the subcounts, which appear to rely on the active element IDs it
             // gathers. Its return value is not used.
-            GetActiveElementIDs( (int)DomainElementType.Conduit ) ;
+            GetActiveElementIDs( (int)DomainElementType.ConduitElementManager ) ;
 
             int fieldValue = 11;
         
@@ -150,7 +150,7 @@ namespace Syrofen.Reporting.StormSewer
         /// </summary>
         private void AddSubCatchbasinTypeCounts()
         {
-            int domainElementTypeID = (int)DomainElementType.Catchbasin;
+            int domainElementTypeID = (int)DomainElementType.CatchBasinElementManager;
 
             if( DomainProject.DomainDataSet.DomainElementManager( domainElementTypeID ).Count == 0 )
             {
@@ -260,7 +260,7 @@ namespace Syrofen.Reporting.StormSewer
         /// </summary>
         private void AddSubWetWellTypeCounts()
         {
-            int domainElementTypeID = (int)DomainElementType.WetWell;
+            int domainElementTypeID = (int)DomainElementType.WetWellElementManager;
 
             if( DomainProject.DomainDataSet.DomainElementManager( domainElementTypeID ).Count == 0 )
             {
@@ -316,7 +316,7 @@ namespace Syrofen.Reporting.StormSewer
 
             // Active IDs are always gathered for the Pump type, even when the type passed in is
             // PumpStation.
-            GetActiveElementIDs( (int)DomainElementType.Pump) ;
+            GetActiveElementIDs( (int)DomainElementType.PumpElementManager) ;
 
             fieldValue = 2;
             int refElementSummaryCount = GetDomainSubcount( domainElementTypeID, pumpFieldName, pumpFieldType, engineName, fieldValue );

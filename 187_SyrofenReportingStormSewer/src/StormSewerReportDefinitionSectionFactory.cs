@@ -4,7 +4,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Domain.ModelingScenarios;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 

@@ -56,6 +56,9 @@ namespace Syrofen.Reporting
         TransientTimestep,
         RunEvent,
         ProfileList,
-        ContourList
+        ContourList,
+
+        // The storm-sewer network inventory (187).
+        StormSewerNetworkProperties
 	}
 }
