@@ -2,7 +2,7 @@ using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Domain.DataExchange.Submodels;
 using Syrofen.Domain;
-using Syrofen.Support.Diagnostics;
+using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Sewer.DataExchange.Submodels
 {
@@ -33,6 +33,14 @@ namespace Syrofen.Sewer.DataExchange.Submodels
                 // file name breaks the lookup.
                 return "Syrofen.SewerGems.DataExchange.Submodels.MapDriver.xml";
 			}
+		}
+
+		/// <summary>
+		/// Each exchange opens the submodel file as a storm-sewer model.
+		/// </summary>
+		protected override IDataSource NewDataSource()
+		{
+			return new StormSewerDataSource();
 		}
 
 		#endregion

@@ -1,7 +1,7 @@
 using System.Collections;
 using Syrofen.Domain.DataExchange.Submodels;
 using Syrofen.Domain;
-using Syrofen.Support.Diagnostics;
+using Syrofen.Domain.StormSewer;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Syrofen.Sewer.DataExchange.Submodels
@@ -36,6 +36,14 @@ namespace Syrofen.Sewer.DataExchange.Submodels
                 // every adapter in this folder.
                 return "Syrofen.SewerGems.DataExchange.Submodels.MapDriver.xml";
 			}
+		}
+
+		/// <summary>
+		/// Each exchange opens the submodel file as a storm-sewer model.
+		/// </summary>
+		protected override IDataSource NewDataSource()
+		{
+			return new StormSewerDataSource();
 		}
 
 		#endregion

@@ -1,6 +1,6 @@
 using Syrofen.Domain.DataExchange.Submodels;
 using Syrofen.Domain;
-using Syrofen.Support.Diagnostics;
+using Syrofen.Domain.StormSewer;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Syrofen.Sewer.DataExchange.Submodels
@@ -31,6 +31,14 @@ namespace Syrofen.Sewer.DataExchange.Submodels
 				// Must name the same map used for extraction, or merged elements may not line up.
 				return "Syrofen.SewerGems.DataExchange.Submodels.MapDriver.xml"; 
 			}
+		}
+
+		/// <summary>
+		/// Each exchange opens the submodel file as a storm-sewer model.
+		/// </summary>
+		protected override IDataSource NewDataSource()
+		{
+			return new StormSewerDataSource();
 		}
 
 		#endregion

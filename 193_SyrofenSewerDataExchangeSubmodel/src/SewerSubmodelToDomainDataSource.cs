@@ -1,6 +1,6 @@
 using Syrofen.Domain.DataExchange.Submodels;
 using Syrofen.Domain;
-using Syrofen.Support.Diagnostics;
+using Syrofen.Domain.StormSewer;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Syrofen.Sewer.DataExchange.Submodels
@@ -30,6 +30,14 @@ namespace Syrofen.Sewer.DataExchange.Submodels
 				// Kept equal to the other adapters so data round-trips through one shared mapping.
 				return "Syrofen.SewerGems.DataExchange.Submodels.MapDriver.xml"; 
 			}
+		}
+
+		/// <summary>
+		/// Each exchange opens the submodel file as a storm-sewer model.
+		/// </summary>
+		protected override IDataSource NewDataSource()
+		{
+			return new StormSewerDataSource();
 		}
 		#endregion
 	}
