@@ -91,5 +91,7 @@ namespace Syrofen.Framework.Application
         VirtualSelectionFinished = 157,
         VirtualSelectionStarted = 158,
         WorkspaceUpdated = 159,
+        // The drawing's views, symbology and labels were replaced (218's settings import).
+        DrawingViewManager = 160,
     }
 }

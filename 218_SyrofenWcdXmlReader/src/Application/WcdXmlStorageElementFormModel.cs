@@ -99,9 +99,9 @@ namespace Syrofen.WcdXmlReader.Application
 
 			// The map is built only when junctions carry the HMIGemsID field; the shown code
 			// checks junctions alone, then reads the field for every element type.
-			if ( domainDataSetType.ModelingElementType( ModelingElementType.Junction ).ModelingElementFieldTypeExists( "HMIGemsID", 0 ) )
+			if ( domainDataSetType.ModelingElementType( ModelingElementType.DomainElement ).ModelingElementFieldTypeExists( "HMIGemsID", 0 ) )
 			{
-				IField gemsIdField = domainDataSet.FieldManager.ModelingElementField( "HMIGemsID", ModelingElementType.Junction, 0 );
+				IField gemsIdField = domainDataSet.FieldManager.ModelingElementField( "HMIGemsID", ModelingElementType.DomainElement, 0 );
 				GemsToDotNetIdMap = new Hashtable();
 
 				foreach ( IDomainElementType domainElementType in domainElementTypes )

@@ -4,7 +4,6 @@ using Syrofen.Domain;
 
 using Syrofen.Support.Library;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Storage;
 using Syrofen.Drawing.Domain;
 
 

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Support;
 using Syrofen.Framework;
 using Syrofen.Domain;
 
@@ -11,7 +10,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Storage;
 
 
 namespace Syrofen.WcdXmlReader.Support.StorageElements

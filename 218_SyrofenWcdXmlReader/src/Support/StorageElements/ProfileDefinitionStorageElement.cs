@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Support;
 using Syrofen.Framework;
 using Syrofen.Domain;
 
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Storage;
 
 using System.Xml;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System;
 using Syrofen.Support.Storage;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Support;
 using Syrofen.Framework;
 using Syrofen.Domain;
 

@@ -54,6 +54,14 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 		}
 
 		/// <summary>
+		/// Only reading is supported here. Calling Write always throws.
+		/// </summary>
+		public void Write(IStorageWriteStream stream)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		/// <summary>
 		/// Returns null when the element type has no domain type or no field has this name.
 		/// Supported fields are searched before result fields, so a name found in both returns the
 		/// supported one. Name matching is case-sensitive.
@@ -130,14 +138,14 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 			IDomainDataSet ds = ((IDomainProject)project).DomainDataSet;
 			IDomainElementManager manager = ds.DomainElementManager(asymbologydef.ElementTypeID);
 
-			ElementSymbologyTreeNodeType parentElementType = ElementSymbologyTreeNodeType.Nodes;
+			ElementSymbologyTreeNodeType parentElementType = ElementSymbologyTreeNodeType.NodeElementType;
 			int parentIndex = 0;
 
 			switch (manager.DomainElementType().DomainElementShapeType())
 			{
 				case DomainElementShapeType.Point:
-				case DomainElementShapeType.Text:
-					parentElementType = ElementSymbologyTreeNodeType.Nodes;
+				case DomainElementShapeType.TextPoint:
+					parentElementType = ElementSymbologyTreeNodeType.NodeElementType;
 					// The parent index is the position of this element type in the node symbology
 					// list. For example, list types 5, 9, 12 and type 9 give index 1. If the type
 					// is not in the list, the index equals the list length.
@@ -149,8 +157,8 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 					}
 					break;
 
-				case DomainElementShapeType.Line:
-					parentElementType = ElementSymbologyTreeNodeType.Links;
+				case DomainElementShapeType.Polyline:
+					parentElementType = ElementSymbologyTreeNodeType.LinkElementType;
 					foreach (ElementSymbologyElementType elementTypeSymbology in
 						((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyLinkElementTypeManager.Elements())
 					{
@@ -160,7 +168,7 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 					break;
 
 				case DomainElementShapeType.Polygon:
-					parentElementType = ElementSymbologyTreeNodeType.Polygons;
+					parentElementType = ElementSymbologyTreeNodeType.PolygonElementType;
 					foreach (ElementSymbologyElementType elementTypeSymbology in
 						((IMappingProject)project).ElementSymbologyManagerCollection.ElementSymbologyPolygonElementTypeManager.Elements())
 					{

@@ -68,6 +68,22 @@ namespace Syrofen.WcdXmlReader.Support.StorageElements
 		{
 			get { return m_elementTypeMap; }
 		}
+
+		/// <summary>
+		/// Moves the stream from a section's start to its end, past all that it holds, so that the
+		/// file's next section is read next.
+		/// </summary>
+		protected static void SkipSection( IStorageXmlReadStream stream )
+		{
+			if ( stream.IsEmptyElement )
+			{
+				return;
+			}
+			string name = stream.Name;
+			while ( stream.NextContentNode() && !( stream.NodeType == System.Xml.XmlNodeType.EndElement && stream.Name == name ) )
+			{
+			}
+		}
 		#endregion
 	}
 }
