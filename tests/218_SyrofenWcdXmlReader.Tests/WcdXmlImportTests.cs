@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Moq;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
@@ -8,6 +11,7 @@ using Syrofen.Framework;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.WcdXmlReader.Application;
+using Syrofen.WcdXmlReader.Forms;
 using Xunit;
 
 namespace Syrofen.WcdXmlReader.Tests
@@ -80,6 +84,31 @@ namespace Syrofen.WcdXmlReader.Tests
             NamedViewElement view = Assert.IsType<NamedViewElement>(Assert.Single(views.Elements()));
             Assert.Equal("Downtown", view.Label);
             Assert.Equal(new[] { 10.0, 20.0, 110.0, 70.0 }, new[] { view.LowerLeftX, view.LowerLeftY, view.UpperRightX, view.UpperRightY });
+        }
+
+        [Fact]
+        public void WizardShowsTheSettingsFileBesideTheDatabaseOnceItIsThere()
+        {
+            string database = Path.Combine(m_directory, "network.mdb");
+            Mock<IApplicationModel> application = new Mock<IApplicationModel>();
+            application.Setup(a => a.ApplicationEventChannel).Returns(new ApplicationEventChannel());
+            application.Setup(a => a.Description).Returns(new Mock<IApplicationDescription>().Object);
+            using (Bitmap splash = new Bitmap(480, 60))
+            using (WcdXmlImportWizardForm wizard = new WcdXmlImportWizardForm(new WcdXmlImportWizardFormModel("WcdXmlImportWizard", application.Object, database, splash)))
+            {
+                wizard.Show();
+                System.Windows.Forms.Application.DoEvents();
+                Control[] controls = wizard.Controls.Cast<Control>().ToArray();
+                Func<string, Control> control = name => controls.Single(c => c.Name == name);
+                Assert.Equal(database, control("textBoxMdbFilename").Text);
+                Assert.True(control("buttonRefresh").Visible);
+
+                File.WriteAllText(Path.Combine(m_directory, "network.wcd.xml"), "<StorageFile />");
+                ((Button)control("buttonRefresh")).PerformClick();
+
+                Assert.Equal(Path.Combine(m_directory, "network.wcd.xml"), control("textBoxPresentationSettingsFilename").Text);
+                Assert.False(control("buttonRefresh").Visible);
+            }
         }
     }
 }
