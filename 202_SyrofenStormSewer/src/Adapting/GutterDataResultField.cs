@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Domain.PersistenceFramework;
 
 namespace Syrofen.StormSewer.Adapting
 {

@@ -7,7 +7,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 
 using Syrofen.Drawing.Domain;
-using Syrofen.Drawing.Control.Drawing;
 
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Application;
@@ -22,7 +21,6 @@ namespace Syrofen.StormSewer.Application
 {
   using Syrofen.Framework.Adapting;
 	using Syrofen.Support.Support;
-	using Syrofen.Support.User.EyeCandyProgress;
 	using Syrofen.Framework.Windows.Forms.Adapting;
 	using Syrofen.Framework.Windows.Forms.Forms;
 	using Syrofen.Framework.Windows.Forms.Library;

@@ -8,38 +8,27 @@ namespace Syrofen.StormSewer.Application
   using System.Windows.Forms;
 
   using Syrofen.Domain;
-  using Syrofen.Support.File;
   using Syrofen.Support.Library;
   using Syrofen.Support.Support;
   using Syrofen.Support.User;
 
   using Syrofen.Framework.Support;
-  using Syrofen.Framework.Windows.Forms.Controls;
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Windows.Forms.Application;
   using Syrofen.Framework.Windows.Forms.Adapting;
-  using Syrofen.Framework.Windows.Forms.Controls.Input;
   using Syrofen.Framework.Application;
   using Syrofen.Framework.Adapting;
   using Syrofen.StormSewer.EditorModel;
   using Syrofen.Framework.Windows.Forms.Support;
   using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
-  using Syrofen.Support.Environment;
-  using Syrofen.Support.Logging;
-  using Syrofen.Framework.Windows.Forms.Managers;
   using Syrofen.StormSewer.Application.Support;
   using Syrofen.Framework.Windows.Forms.Library;
   using Syrofen.StormSewer.Forms.EngineeringLibraries;
   using Syrofen.StormSewer.Application.EngineeringLibrary;
   using Syrofen.Domain.ModelingObjects.Water;
-  using Syrofen.StormSewer.Domain;
-  using Syrofen.Support.File.Applets;
   using Syrofen.Framework.Windows.Forms.Forms;
-  using Syrofen.Support.Streaming;
   using IGeneralModeledElement = Syrofen.Domain.ModelingObjects.IGeneralModeledElement;
-  using Syrofen.Framework.Streaming.Domain;
   using Syrofen.Domain.ModelingObjects;
-  using Syrofen.Support.User.EyeCandyProgress;
   using Syrofen.Drawing.Control.Application;
 
   /// <summary>

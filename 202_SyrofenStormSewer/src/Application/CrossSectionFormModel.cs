@@ -1,16 +1,11 @@
 using Syrofen.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Logging;
-using Syrofen.Framework.Message;
-using Syrofen.Framework.Orchestration;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Library;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.EditorModel.Collections;
-using Syrofen.Framework.Application.Client;
-using Syrofen.StormSewer.Calculations.Domain;
 using Syrofen.StormSewer.Calculations;
 
 namespace Syrofen.StormSewer.Application

@@ -19,14 +19,10 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewer.Forms.StormSewer;
-using Syrofen.Framework.Windows.Forms.Adapting.Support;
-using Syrofen.Drawing.Domain.ModelingObjects;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Domain;
-using Syrofen.Domain.ModelingObjects.Drawing;
 
 
 namespace Syrofen.StormSewer.Application

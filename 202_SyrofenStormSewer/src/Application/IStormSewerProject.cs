@@ -9,15 +9,12 @@
 
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Support.Data;
 using Syrofen.Support.User;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Components;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulics;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 using System.Windows.Forms.Layout;

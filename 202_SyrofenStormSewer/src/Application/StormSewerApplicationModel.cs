@@ -1,19 +1,11 @@
-using Syrofen.Framework.Logging;
-using Syrofen.Framework.Message;
-using Syrofen.Framework.Orchestration;
-using Syrofen.Framework.Orchestration.Client;
-using Syrofen.StormSewer.Network;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.EditorModel.Collections;
 using Syrofen.Framework.Support;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.StormSewer.Support.Utility;
 using System.Resources;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Core.Application;
 using Syrofen.StormSewer.Drawing;
-using Syrofen.StormSewer.Support.Properties;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 

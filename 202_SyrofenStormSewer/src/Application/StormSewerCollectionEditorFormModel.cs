@@ -14,8 +14,6 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Application;
-using Syrofen.StormSewer.Adapters;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.Collections;
 

@@ -1,7 +1,6 @@
 using Syrofen.Drawing;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Elements;
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewer.Drawing;
 using Syrofen.Drawing.Control.Application;

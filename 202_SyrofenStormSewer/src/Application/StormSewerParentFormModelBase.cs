@@ -14,7 +14,6 @@ using Syrofen.Calculations.StormSewer;
 using System.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Drawing.Control;
-using Syrofen.Support.EventManagement;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Calculations.StormSewer.Domain;
 using System.Globalization;

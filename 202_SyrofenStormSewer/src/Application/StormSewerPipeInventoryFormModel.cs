@@ -8,7 +8,6 @@ namespace Syrofen.StormSewer.Application
 
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Windows.Forms.Application;
-  using Syrofen.Framework.Windows.Forms.Controls;
 
 
   using Syrofen.StormSewer.EditorModel;
@@ -19,13 +18,10 @@ namespace Syrofen.StormSewer.Application
 
   using Syrofen.Support.Library;
   using Syrofen.Framework.Adapting;
-  using Syrofen.Framework.Glossary;
   using Syrofen.Framework.Support;
   using Syrofen.Support.Support;
   using Syrofen.Framework.Windows.Forms.Forms;
   using Syrofen.Framework.Windows.Forms.Support;
-  using Syrofen.Framework.DesignStandards.Results;
-  using Syrofen.Framework.Results;
   using Syrofen.StormSewer.EditorModel.Collections;
   using Syrofen.Drawing.Control.Application;
 

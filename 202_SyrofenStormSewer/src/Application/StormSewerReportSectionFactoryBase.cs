@@ -10,12 +10,8 @@ using Syrofen.Framework.Windows.Forms.Application;
 
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Drawing.Domain;
-using Syrofen.Support.Environment;
-using Syrofen.Support.File.Applets;
-using Syrofen.Drawing.Control.Drawing;
 
 using Syrofen.StormSewer.EditorModel;
-using Syrofen.Support.User.MessageHandling;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
 

@@ -8,7 +8,6 @@ namespace Syrofen.StormSewer.Application
   using Syrofen.Support.Support;
   using Syrofen.Support.Storage;
   using Syrofen.Support.User;
-  using Syrofen.Framework.Windows.Forms.Controls.Input;
   using Syrofen.Domain.ModelingObjects;
   using Syrofen.Drawing.Domain;
   using Syrofen.StormSewer.EditorModel;
@@ -20,13 +19,9 @@ namespace Syrofen.StormSewer.Application
   using Syrofen.Drawing.Control.Application;
   using Syrofen.CanvasLibrary.Framework;
   using Syrofen.CanvasLibrary.Framework.Windows.Forms.Domain;
-  using Syrofen.CanvasLibrary.Framework.Windows.Forms.Controls;
 
   using Syrofen.DesignStandards;
   using Syrofen.DesignStandards.Forms;
-  using Syrofen.DesignStandards.Forms.Support;
-  using Syrofen.DesignStandards.Support;
-using Syrofen.Support.Streaming;
 
   /// <summary>
   /// Project settings file that adds profile, storm event tree state and design standard settings

@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.CrossSections;
-using Syrofen.StormSewer.Domain;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Drawing;
-using Syrofen.Drawing.Commands;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Mapping.Support;

@@ -8,7 +8,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Application;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Support.Actions;
 using DomainElementType = Syrofen.Domain.DomainElementType;
 

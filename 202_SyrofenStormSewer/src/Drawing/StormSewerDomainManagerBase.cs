@@ -5,13 +5,11 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ExceptionHandling;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain;
-using Syrofen.Framework.ProgressFeedback;
 
 using DomainFieldNames = Syrofen.StormSewer.Support.Constants.DomainFieldNames;
 

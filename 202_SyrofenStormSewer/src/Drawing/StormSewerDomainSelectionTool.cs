@@ -6,8 +6,6 @@ using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Control.Tools;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Drawing.Actions;
-using Syrofen.Framework.ExceptionHandling;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Mapping.Support;

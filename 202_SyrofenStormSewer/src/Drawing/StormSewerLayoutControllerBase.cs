@@ -5,35 +5,20 @@ using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using Syrofen.Calculations;
-using Syrofen.Calculations.ProjectFile;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.SanitarySewer;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Authentication;
-using Syrofen.Framework.Calculations.Support.LoadBuilder;
-using Syrofen.Framework.Licensing;
-using Syrofen.Framework.Licensing.Support;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Hmxx;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.StormSewer.Application;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Support;
-using Syrofen.StormSewer.RunManagement;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.Drawing.Domain;
-using Syrofen.StormSewer.Drawing.ConduitLayer;
-using Syrofen.StormSewer.Water.Forms;
 using Syrofen.StormSewer.Drawing;
-using Syrofen.Drawing.Domain.Support;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewer.Water.Forms.StormSewer;
 
 namespace Syrofen.StormSewer.Drawing
 {

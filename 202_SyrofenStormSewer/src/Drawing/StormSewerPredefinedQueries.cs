@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Application;

@@ -3,19 +3,12 @@ using System.Collections.Generic;
 using System.Collections;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
-using Syrofen.Domain.StormSewer.ModelingElements;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.StormSewer.LibraryObjects;
 
-using Syrofen.Domain.Properties;
-using Syrofen.Support.Extensions;
-using Syrofen.Domain.Library;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain.StormSewer;
 

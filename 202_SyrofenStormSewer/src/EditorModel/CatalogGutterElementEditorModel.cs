@@ -7,7 +7,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 
 using Syrofen.Domain;
-using Syrofen.Framework.Windows.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Support.EditorModel.Support;
 using Syrofen.Domain.ModelingObjects;

@@ -11,7 +11,6 @@ using System;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
-using Syrofen.Support.Data;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
 
-using Syrofen.Drawing.Control.EditorModel.Base;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Drawing.Domain;
 using Syrofen.Support.Support;
@@ -20,21 +19,13 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Framework;
-using Syrofen.Framework.Merges;
-using Syrofen.Framework.Results;
 using Syrofen.StormSewer.Calculations;
 using Syrofen.Framework.Windows.Forms.Forms;
 
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 using Syrofen.Framework.Application;
-using Syrofen.Domain.Results;
-using Syrofen.Domain.Selection;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Results;
-using Syrofen.Framework.Reporting;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.StormSewer.Aaspire;
 
 namespace Syrofen.StormSewer.EditorModel
 {

@@ -13,7 +13,6 @@ using Syrofen.StormSewer;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.StormSewer.Validation;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Steema.Components;

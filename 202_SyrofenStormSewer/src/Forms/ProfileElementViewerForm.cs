@@ -13,7 +13,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Windows.Forms.Steema.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Communication;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewer.Support.Profiling;
@@ -32,10 +31,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
-using Syrofen.StormSewer.Domain.Networks;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.StormSewer.Domain.Networks.Hydrology;
-using Syrofen.StormSewer.Domain;
 using Steema.TeeChart;
 
 namespace Syrofen.StormSewer.Forms

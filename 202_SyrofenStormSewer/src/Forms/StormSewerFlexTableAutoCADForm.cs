@@ -21,7 +21,6 @@ namespace Syrofen.StormSewer.Forms
 
 	using Syrofen.StormSewer.Application;
     using Syrofen.StormSewer.EditorModel.Domain;
-    using Syrofen.StormSewer.Applications.StormSewer;
     using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
 
 	/// <summary>

@@ -9,7 +9,6 @@ using Syrofen.Support.NumericalMethods.Interpolation;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Conversion;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Adapting;

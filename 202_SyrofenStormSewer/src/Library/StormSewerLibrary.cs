@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Propagation;
 
 namespace Syrofen.StormSewer.Library
 {

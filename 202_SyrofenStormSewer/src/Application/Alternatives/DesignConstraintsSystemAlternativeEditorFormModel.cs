@@ -5,18 +5,14 @@ using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Plugins;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
-using Syrofen.Framework.Support.Results;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Reporting.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.StormSewer.EditorModel.Alternatives;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.ApplicationExtensions;
 
 namespace Syrofen.StormSewer.Application.Alternatives
 {

@@ -1,25 +1,18 @@
 using System;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
-using Syrofen.Framework.Windows.Forms.Reporting.EditorModel.Adapting;
 using Syrofen.Framework.Windows.Forms.Reporting.Forms;
 using Syrofen.StormSewer.Application.DockingManagers;
 using Syrofen.StormSewer.Application.Support;
-using Syrofen.StormSewer.Interfaces.Alternatives;
 using Syrofen.StormSewer.EditorModel.Alternatives;
-using Syrofen.StormSewer.Application.Project;
-using Syrofen.StormSewer.Domain.Alternatives;
 using Syrofen.StormSewer.Support.Alternatives;
 
-using Syrofen.Support.Application;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.EditorModel.Adapting;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;

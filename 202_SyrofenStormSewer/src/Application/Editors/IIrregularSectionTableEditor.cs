@@ -10,9 +10,8 @@
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Support.Units;
-using Syrofen.Domain.Support.SupportCommon;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Application;

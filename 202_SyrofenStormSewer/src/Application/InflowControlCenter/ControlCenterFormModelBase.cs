@@ -14,7 +14,6 @@ using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
 using Syrofen.StormSewer.Support.HydrographImporter;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;

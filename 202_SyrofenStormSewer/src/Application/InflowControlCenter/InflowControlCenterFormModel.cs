@@ -7,14 +7,10 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.StormSewer.EditorModel.InflowControlCenter;
 using Syrofen.Framework.Application;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Support.PersistentCollection;
-using Syrofen.Domain.Collection;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Support.HydrographImporter;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Domain.Collection.EditorModel;
-using Syrofen.Support.EditorModel;
 
 namespace Syrofen.StormSewer.Application.InflowControlCenter
 {

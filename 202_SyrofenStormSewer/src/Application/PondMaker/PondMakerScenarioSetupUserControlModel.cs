@@ -3,7 +3,6 @@
 using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.Support.PondMaker;
 using Syrofen.StormSewer.EditorModel.PondMaker;

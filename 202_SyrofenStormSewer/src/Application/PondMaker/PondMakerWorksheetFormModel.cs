@@ -15,15 +15,11 @@ using Syrofen.Mapping.Support;
 using Syrofen.StormSewer.EditorModel.PondMaker;
 using Syrofen.StormSewer.Support.PondMaker;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.ExtensionMethods;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.GridIteration;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.XtraReports;
-using Syrofen.Framework.Windows.Forms.Reporting.ExtensionMethods;
-using Syrofen.Framework.Windows.Forms.XtraReports.ExtensionMethods;
 using Syrofen.StormSewer.Application.Components.Hydraulics;
 using Syrofen.StormSewer.Components.Hydraulics;
 

@@ -5,7 +5,6 @@ using System.Collections;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.EditorModel.PondMaker;

@@ -1,7 +1,6 @@
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.EditorModel.Profiling;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.Tools.Profiling;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 
 

@@ -3,9 +3,7 @@ namespace Syrofen.StormSewer.Application.Scenarios
 	#region using
 
 	using Syrofen.Framework.Application;
-    using Syrofen.StormSewer.Application.StormSewer;
     using Syrofen.StormSewer.EditorModel.Scenarios;
-    using Syrofen.Framework.Collections;
 	using Syrofen.Support.Support;
 
 	#endregion

@@ -5,7 +5,6 @@ namespace Syrofen.StormSewer.Application.Scenarios
 	#region using
 
 	using Syrofen.Framework.Application;
-    using Syrofen.StormSewer.Application.StormSewer;
     using Syrofen.StormSewer.EditorModel.Scenarios;
     using Syrofen.Framework.Support;
     using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
@@ -14,7 +13,6 @@ namespace Syrofen.StormSewer.Application.Scenarios
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.Framework.Windows.Forms.Support;
     using Syrofen.Support.Support;
-    using Syrofen.Support.ProgressReporting;
 
 	#endregion
 

@@ -3,8 +3,6 @@ namespace Syrofen.StormSewer.Application.Scenarios
 	#region using
 
 	using Syrofen.Framework.Application;
-	using Syrofen.Framework.Collections;
-    using Syrofen.StormSewer.Application.StormSewer;
     using Syrofen.StormSewer.EditorModel.Scenarios;
 	using Syrofen.Support.Support;
 

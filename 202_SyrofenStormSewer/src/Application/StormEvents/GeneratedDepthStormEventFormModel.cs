@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Framework.Adapting;
-using Syrofen.Calculations.Interfaces;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Application;

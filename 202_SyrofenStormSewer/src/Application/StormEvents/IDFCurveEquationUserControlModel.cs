@@ -4,7 +4,6 @@ using Syrofen.StormSewer.EditorModel.StormEvents;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Calculations.GravityDerived.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Domain;

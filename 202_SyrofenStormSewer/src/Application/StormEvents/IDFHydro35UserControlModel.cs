@@ -10,7 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.EditorModel.Collections.StormEvents;
-using Syrofen.Support.Journaling;
 
 namespace Syrofen.StormSewer.Application.StormEvents
 {

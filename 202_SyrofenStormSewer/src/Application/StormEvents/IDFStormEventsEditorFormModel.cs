@@ -1,5 +1,4 @@
 using Syrofen.Calculations.Support;
-using Syrofen.Application.ScenarioManagement;
 using Syrofen.Calculations.StormDerivedEngine;
 using Syrofen.Calculations.StormSewer.Domain;
 using Syrofen.Domain;
@@ -11,9 +10,6 @@ using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Conversion;
-using Syrofen.StormSewer.Domain.ModelingObjects;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewer.EditorModel.StormEvents;

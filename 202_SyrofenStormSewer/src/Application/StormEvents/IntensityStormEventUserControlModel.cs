@@ -19,7 +19,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.StormSewer.Support.StormEvents;
 using System.Collections.Generic;
 using Syrofen.StormSewer.Library.StormEvents;
-using Syrofen.Support.UndoableActions;
 using Syrofen.Support.Library;
 using System.Windows.Forms;
 using Syrofen.Support;

@@ -5,7 +5,6 @@ using Syrofen.Support.Support;
 using SupportLib = Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Environment;
 using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;

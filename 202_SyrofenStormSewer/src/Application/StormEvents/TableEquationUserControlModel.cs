@@ -2,12 +2,12 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.EditorModel.StormEvents;
-using Syrofen.StormSewer.Support.ModelingStormSewerElement;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
+using Syrofen.Support.User;
 
 namespace Syrofen.StormSewer.Application.StormEvents
 {

@@ -4,7 +4,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Windows.Forms.Adapting.Engineering;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.Framework.Manager;

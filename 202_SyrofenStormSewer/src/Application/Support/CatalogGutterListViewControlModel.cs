@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Support.Description;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;

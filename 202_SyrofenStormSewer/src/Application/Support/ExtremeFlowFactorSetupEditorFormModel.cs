@@ -6,14 +6,11 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Forms.Drawing;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 
-using Syrofen.Domain.MWDc;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors;
 
 namespace Syrofen.StormSewer.Application.Support

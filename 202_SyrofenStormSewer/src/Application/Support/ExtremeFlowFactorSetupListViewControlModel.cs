@@ -12,7 +12,6 @@ using Syrofen.Support.Support;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 namespace Syrofen.StormSewer.Application.Support
 {

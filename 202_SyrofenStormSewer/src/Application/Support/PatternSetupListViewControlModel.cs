@@ -5,15 +5,12 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Performance;
 using Syrofen.Framework.Windows.Forms.Reporting.EditorModel;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Domain.MWDc;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 using Syrofen.StormSewer.EditorModel.Support;
 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Syrofen.Support.Extensibility;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Framework.Windows.Forms.Extensibility;
 using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Support.Support;
 

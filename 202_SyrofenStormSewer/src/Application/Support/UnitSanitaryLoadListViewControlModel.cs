@@ -16,17 +16,14 @@ using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.StormSewer.EditorModel.Support;
 
-using Syrofen.DomainModel;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Mapping;
 using Syrofen.Drawing.Domain;
 using Syrofen.Drawing.Control.Application;
 

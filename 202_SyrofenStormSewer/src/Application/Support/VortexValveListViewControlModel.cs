@@ -6,8 +6,6 @@ using Syrofen.Framework.Windows;
 using EditorModels = Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.Support.Support;
-using Syrofen.Support.Graph;
-using Syrofen.Support.Collections;
 using System.Collections.Generic;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -1,8 +1,6 @@
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Scenarios;
 using DraftingView=Syrofen.Drawing.Control.View;
 using EditorModel=Syrofen.StormSewer.EditorModel;
-using Syrofen.Support.Graph;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.StormSewer.Application.Support

@@ -10,15 +10,12 @@ using Syrofen.Framework.Library;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.EngineeringLibrary.EditorModel;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Library;
 using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.StormSewer.EditorModel.Support;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 namespace Syrofen.StormSewer.Application.Support
 {

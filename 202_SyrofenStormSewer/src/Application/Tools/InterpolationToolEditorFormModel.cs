@@ -9,6 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.EditorModel.Tools;
 using Syrofen.StormSewer.Support.Tools;
+using Syrofen.Framework.Windows.Forms.Support.Wizard;
 
 namespace Syrofen.StormSewer.Application.Tools
 {

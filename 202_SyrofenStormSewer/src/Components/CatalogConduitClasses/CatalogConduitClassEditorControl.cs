@@ -2,17 +2,13 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Data;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.Services;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.StormSewer.Application.Components.CatalogConduitClasses;
-using Syrofen.StormSewer.Application.Components.Editors;
-using Syrofen.Support.Extensions;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitClasses;
 

@@ -19,7 +19,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Grid;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Framework.Windows.Forms.XtraReports;
 using Syrofen.Framework.Windows.Forms.Reporting;
 using Syrofen.Framework.Adapting;
@@ -29,7 +29,6 @@ using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;
 using Syrofen.StormSewer.Application.Editors;
-using Syrofen.StormSewer.Application.Editors.Windows.Forms;
 using Syrofen.StormSewer.Support;
 
 namespace Syrofen.StormSewer.Components.Editors {

@@ -3,11 +3,9 @@ using System.Windows.Forms;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Units;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.StormSewer.Application.Editors;
 using Syrofen.StormSewer.Support.Domain;
-using Syrofen.Support.Device;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

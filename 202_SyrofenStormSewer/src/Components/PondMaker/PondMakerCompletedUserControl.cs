@@ -13,6 +13,8 @@ using Syrofen.Domain.ModelingObjects;
 using System.Drawing;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Application;
+using Syrofen.StormSewer.Application;
 
 namespace Syrofen.StormSewer.Components.PondMaker
 {

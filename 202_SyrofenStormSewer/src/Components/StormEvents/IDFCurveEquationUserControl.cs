@@ -9,7 +9,6 @@ namespace Syrofen.StormSewer.Components.StormEvents
   using Syrofen.Framework.Support;
   using Syrofen.Framework.Application;
   using Syrofen.Framework.Windows.Forms;
-  using Syrofen.Framework.Windows.Forms.Collections;
   using Syrofen.Framework.Windows.Forms.Components;
   using Syrofen.Framework.Windows.Forms.Forms;
   using Syrofen.Framework.Windows.Forms.Library;

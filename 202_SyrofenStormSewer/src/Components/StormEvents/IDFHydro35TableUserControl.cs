@@ -3,13 +3,10 @@ namespace Syrofen.StormSewer.Components.StormEvents
   using System.ComponentModel;
   using System.Windows.Forms;
   using Syrofen.Framework.Adapting;
-  using Syrofen.Framework.Persistence;
   using Syrofen.Framework.Windows.Forms;
   using Syrofen.Framework.Windows.Forms.Components;
   using Syrofen.Framework.Windows.Forms.Grid.Components;
   using Syrofen.StormSewer.Application.StormEvents;
-  using Syrofen.StormSewer.Domain.Storm;
-  using Syrofen.Support.Collections;
   using Syrofen.Support.Support;
   using Syrofen.Support.Units;
   using Syrofen.StormSewer.Support.StormEvents;

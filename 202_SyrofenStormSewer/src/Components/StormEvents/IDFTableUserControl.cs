@@ -16,7 +16,6 @@ namespace Syrofen.StormSewer.Components.StormEvents {
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.StormSewer.Forms.StormEvents;
     using Syrofen.Framework.Windows.Forms;
-    using Syrofen.Framework.Source;
     using Syrofen.Framework.Windows.Forms.Components;
     
     

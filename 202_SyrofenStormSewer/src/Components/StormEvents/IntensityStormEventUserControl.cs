@@ -3,11 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Extensions;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
@@ -20,7 +18,6 @@ using Syrofen.StormSewer.Calculations;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewer.Application.StormEvents;
 using Syrofen.StormSewer.Forms.StormEvents;
-using Syrofen.Drawing.Support.Display;
 
 namespace Syrofen.StormSewer.Components.StormEvents
 {

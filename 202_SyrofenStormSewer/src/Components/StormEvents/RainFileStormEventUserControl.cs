@@ -5,7 +5,6 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Hydraulics;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.StormSewer.Application.StormEvents;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

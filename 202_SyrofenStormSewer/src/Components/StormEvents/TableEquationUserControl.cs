@@ -3,14 +3,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Application.StormEvents;
-using Syrofen.StormSewer.Support.Expressions;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Library;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Resources;
-using Syrofen.Framework.Support.Instrumentation;
-using Syrofen.LoadBuilder.Support.StormEvents;
 
 namespace Syrofen.StormSewer.Components.StormEvents
 {

@@ -8,12 +8,8 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.Design.Support;
 using Syrofen.StormSewer.Support;
-using Syrofen.StormSewer.SupportAdapters.EditorModel;
-using Syrofen.Support.SupportAdapters.EditorModel;
 using Syrofen.StormSewer.Support.EditorModel;
-using Syrofen.StormSewer.Support.InletRule;
 using Syrofen.StormSewer.Support.EditorModel.Domain;
 using Syrofen.StormSewer.Support.Alternatives;
 

@@ -1,26 +1,19 @@
 using System;
 using System.Collections.Generic;
 
-using Syrofen.StormSewer.Support.Conduits;
 using Syrofen.StormSewer.Support.EditorModel;
 using Syrofen.StormSewer.Support.EditorModel.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Units;
-using Syrofen.Support.Support.FieldTypes;
 using SewerDomain = Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Framework.Support.FieldTypes;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Support.File;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Application.Locking;
 using System.ComponentModel;
-using Syrofen.Support.User.Support.FieldTypes;
 using Syrofen.StormSewer.Support.Alternatives;
 using Syrofen.Domain.ModelingObjects.Water;
 

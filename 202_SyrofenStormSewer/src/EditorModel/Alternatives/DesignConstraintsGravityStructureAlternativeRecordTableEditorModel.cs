@@ -5,7 +5,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Support.Alternatives;
 using Syrofen.Support.Support;

@@ -4,21 +4,17 @@ using DevExpress.XtraReports.UI;
 
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.ManholeMethod;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Operators;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
-using Syrofen.Framework.Windows.RichText;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.EditorModel.Collections.Alternatives;
 using Syrofen.StormSewer.Support;
-using Syrofen.StormSewer.Support.Operators;
 
 namespace Syrofen.StormSewer.EditorModel.Alternatives
 {

@@ -3,7 +3,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Extensions;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;

@@ -4,17 +4,14 @@ using Syrofen.Framework.Application;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using Syrofen.StormSewer.Domain.ModelingObjects;
 using Syrofen.Framework.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.Calculations.StormSewer.Settings;
 using Syrofen.Framework.Manager;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Framework.Windows.Library;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

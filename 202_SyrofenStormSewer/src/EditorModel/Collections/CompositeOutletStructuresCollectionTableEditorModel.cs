@@ -8,19 +8,12 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Sessions;
-using Syrofen.Framework.GuidableIds;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Dialogs;
-using Syrofen.Framework.Windows.Forms.Helpers;
-using Syrofen.Framework.Windows.Forms.Table;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.EditorModel.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.Collections
 {

@@ -7,7 +7,6 @@
 
 #region Using Directives
 
-using Syrofen.Domain.SupportCommon;
 using Syrofen.Support.Support;
 
 #endregion

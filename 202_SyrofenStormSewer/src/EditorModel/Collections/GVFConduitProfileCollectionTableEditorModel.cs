@@ -3,16 +3,11 @@ using System.Windows.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Sessions;
-using Syrofen.Framework.GuidableIds;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.Table;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.EditorModel.Dialogs;
 using Syrofen.StormSewer.EditorModel.Collections;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

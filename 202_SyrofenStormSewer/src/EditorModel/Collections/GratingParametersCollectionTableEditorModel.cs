@@ -1,14 +1,12 @@
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Diagnostics;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

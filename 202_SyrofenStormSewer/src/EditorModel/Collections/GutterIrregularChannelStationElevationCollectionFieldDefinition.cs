@@ -3,14 +3,12 @@ using System;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Diagnostics;
 
 namespace Syrofen.StormSewer.EditorModel.Collections
 {

@@ -9,8 +9,8 @@
 
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Hydrologic;
 using Syrofen.Framework.Manager;
+using Syrofen.Framework.Adapting;
 
 #endregion
 

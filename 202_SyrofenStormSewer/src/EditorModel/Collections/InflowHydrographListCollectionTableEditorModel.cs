@@ -2,7 +2,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Adapting.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 

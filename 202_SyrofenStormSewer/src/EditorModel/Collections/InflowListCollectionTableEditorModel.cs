@@ -9,7 +9,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Manager;
 using System.Globalization;
-using Syrofen.Framework.Adapting.Collections;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

@@ -1,8 +1,8 @@
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Collections;
 using Syrofen.Framework.Manager;
+using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.EditorModel.Collections
 {

@@ -5,7 +5,6 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 	using Syrofen.Domain;
 	using Syrofen.Domain.ModelingObjects;
-	using Syrofen.Domain.ModelingObjects.Interfaces;
 	using Syrofen.Domain.StormSewer;
 	using Syrofen.Framework;
 	using Syrofen.Framework.Adapting;

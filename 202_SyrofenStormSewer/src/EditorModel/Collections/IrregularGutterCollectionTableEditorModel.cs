@@ -9,7 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Support.DFC;
 
 #endregion
 

@@ -4,8 +4,6 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 	using System.Collections;
 
 	using Syrofen.Domain;
-	using Syrofen.Domain.LibraryObjects.Interfaces;
-	using Syrofen.Domain.Validation;
 	using Syrofen.Framework;
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Manager;

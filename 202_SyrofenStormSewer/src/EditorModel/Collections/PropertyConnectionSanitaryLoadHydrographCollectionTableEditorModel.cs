@@ -4,13 +4,11 @@ using System.Collections;
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Diagnostics;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

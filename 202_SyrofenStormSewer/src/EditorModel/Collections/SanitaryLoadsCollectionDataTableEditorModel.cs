@@ -5,7 +5,6 @@ using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.WaterBase;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;

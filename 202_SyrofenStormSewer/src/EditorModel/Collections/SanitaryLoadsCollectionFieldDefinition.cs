@@ -3,11 +3,9 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.StormSewer.Support;
 using Syrofen.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Controls;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.EditorModel.Collections

@@ -2,8 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Calculations.Hydrograph.Library;
-using Syrofen.Calculations.Hydrograph.Domain;
 using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Support;

@@ -8,18 +8,12 @@ using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
-using Syrofen.StormSewer.Forms.Support.Dialogs;
-using Syrofen.StormSewer.Support.Enums;
 using System.Collections;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Library;
-using Syrofen.Water.Forms.Support.FormModel.Properties;
 using Syrofen.Water.Forms.Support;
-using Syrofen.StormSewer.Support.Enums;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Forms.Support.Library;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewer.Domain;
 
 namespace Syrofen.StormSewer.EditorModel.Collections
 {

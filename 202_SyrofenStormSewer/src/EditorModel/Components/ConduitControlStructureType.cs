@@ -12,8 +12,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.StormSewer.EditorModel.Collections.SWMM;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Mapping.MapObjects;
-using Syrofen.Domain.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
@@ -21,7 +19,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Framework.Support.SupportCommon;
 
 #endregion
 

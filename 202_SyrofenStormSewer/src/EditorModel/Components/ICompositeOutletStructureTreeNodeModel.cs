@@ -13,8 +13,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.StormSewer.Forms.Components.CompositeOutlet;
-using Syrofen.Framework.Windows.Forms.Services.Commands;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;

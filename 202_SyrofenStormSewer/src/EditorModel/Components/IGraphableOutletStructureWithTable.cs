@@ -14,11 +14,9 @@ using Syrofen.Domain;
 using Syrofen.Support.User;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Services.Commands;
 using Syrofen.Support.Units;
-using Syrofen.Support.Data;
 
 #endregion
 

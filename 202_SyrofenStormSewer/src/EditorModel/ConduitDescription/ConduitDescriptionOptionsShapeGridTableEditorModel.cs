@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.CalculationEngine;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;

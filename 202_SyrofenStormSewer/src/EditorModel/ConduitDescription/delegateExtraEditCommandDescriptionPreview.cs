@@ -6,7 +6,6 @@
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewer.Manager.ConduitDescription;
 using Syrofen.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Services.Commands;
 using System.Windows.Forms;
 
 #endregion Using Directives

@@ -11,16 +11,13 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.SupportCommon;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.CanvasLibrary.Framework;
 using Syrofen.CanvasLibrary.Framework.Windows.Forms;
-using Syrofen.Framework.Windows.Forms.Services.Commands;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Framework.Support.Resources;
 
 #endregion
 

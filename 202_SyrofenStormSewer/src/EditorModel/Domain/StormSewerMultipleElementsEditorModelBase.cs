@@ -5,7 +5,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Units;
 using Syrofen.StormSewer.Support.EditorModel.Domain;
 using Syrofen.Support.Support;
 

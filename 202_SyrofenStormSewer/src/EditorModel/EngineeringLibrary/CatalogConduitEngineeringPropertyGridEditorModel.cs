@@ -9,16 +9,11 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Windows.Editor;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.Framework.Windows.Forms.PropertyGrids;
-using Syrofen.Framework.Windows.Forms.PropertyGrids.Editors;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.StormSewer.EditorModel.LinkEditor;
-using Syrofen.StormSewer.EditorModel.Properties;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 

@@ -15,7 +15,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Application.Editors;
 using Syrofen.StormSewer.Application.EngineeringLibrary;
-using Syrofen.StormSewer.Application.Properties;
 using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.StormSewer.Forms.EngineeringLibraries;
 using Syrofen.StormSewer.Forms.Editors;

@@ -6,18 +6,13 @@ using System.Collections.Generic;
 using System.Drawing.Design;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Collection;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Collection;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Mixed;
-using Syrofen.Framework.Application.Methods;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.StormSewer.EditorModel.EngineeringLibrary.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary

@@ -1,3 +1,4 @@
+using Syrofen.Framework.Application;
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {
 	using System;

@@ -5,17 +5,12 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Serialization;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Grid;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Library;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary

@@ -8,15 +8,9 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Serialization;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Collections;
-using Syrofen.StormSewer.Domain.Structures;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Grid;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Library;
 
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary

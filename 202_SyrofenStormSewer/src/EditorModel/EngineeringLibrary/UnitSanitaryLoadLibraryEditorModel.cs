@@ -9,7 +9,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Events;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Events;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -9,17 +9,12 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary;
-using Syrofen.Drawing.Control.Domain;
-using Syrofen.Drawing.Layout.Support;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Grid;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Units;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Library;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.EditorModel.Elements;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

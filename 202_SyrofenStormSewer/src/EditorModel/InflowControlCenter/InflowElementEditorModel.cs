@@ -3,7 +3,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.EditorModel.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -6,8 +6,6 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewer.EditorModel.Elements;
-using Syrofen.StormSewer.EditorModel.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Water.Forms.Application.Components.Patterns;

@@ -8,7 +8,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Controllers;
 using Syrofen.Framework.Windows.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.InflowControlCenter

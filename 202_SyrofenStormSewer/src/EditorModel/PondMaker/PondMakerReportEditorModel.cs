@@ -7,13 +7,10 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Manager;
-    using Syrofen.Framework.Presentation;
     using Syrofen.Framework.Support;
-    using Syrofen.Support.Properties;
     using Syrofen.Support.Support;
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects;
-    using Syrofen.StormSewer.Domain.ModelingObjects;
     using Syrofen.StormSewer.Support.PondMaker;
 
     #endregion

@@ -7,19 +7,14 @@
 
 #region Using Directives
 
-using Syrofen.StormSewer.Tools.PondMaker;
 using Syrofen.Framework.Adapting;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
-using Syrofen.Framework.Support.Resources;
 
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Adapting.Awareness;
 using System.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Adapting;
-using Syrofen.Framework.Windows.Forms.Services.Commands;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Library;

@@ -12,12 +12,8 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.StormSewer;
-using Syrofen.Domain.ModelingObjects.Water.StormSewer.Label;
-using Syrofen.Framework.Manager.PlugIn;
 using Syrofen.StormSewer.Support;
 using Syrofen.StormSewer.Support.PondMaker;
-using Syrofen.Support.Application;
 using Syrofen.StormSewer.EditorModel.Collections.PondMaker;
 
 namespace Syrofen.StormSewer.EditorModel.PondMaker

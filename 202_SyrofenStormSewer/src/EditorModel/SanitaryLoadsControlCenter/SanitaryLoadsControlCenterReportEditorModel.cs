@@ -8,7 +8,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.Support.Metadata;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter

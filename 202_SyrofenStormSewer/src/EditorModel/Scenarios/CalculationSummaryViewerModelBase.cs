@@ -9,14 +9,8 @@ using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Data.Units;
 using Syrofen.Support.Support;
-using Syrofen.XtraReports.Support;
-using Syrofen.Support.Reporting;
-using Syrofen.Domain.Calculations.OpenFlow;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects.Water.StormSewer;
-using Syrofen.Domain.ModelingObjects.Water.StormSewer.ScenarioSummary;
 using Syrofen.Support.NumericalMethods;
 
 

@@ -7,7 +7,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Scenarios;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Commands;
 using StandardNumericFormatters = Syrofen.Framework.Support.StandardNumericFormatters;
 
 namespace Syrofen.StormSewer.EditorModel.Scenarios

@@ -8,7 +8,6 @@ using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Commands;
 using StandardNumericFormatters=Syrofen.Framework.Support.StandardNumericFormatters;
 
 namespace Syrofen.StormSewer.EditorModel.Scenarios

@@ -6,20 +6,16 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Water;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
-using Syrofen.Support.ResultsBrowser;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Scenario;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.UserData;
 
 namespace Syrofen.StormSewer.EditorModel.Scenarios
 {

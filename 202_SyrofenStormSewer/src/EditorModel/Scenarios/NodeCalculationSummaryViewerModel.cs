@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Domain;
 using Syrofen.Framework.Support;
 using Syrofen.Domain;
 using Syrofen.Support.Support;

@@ -5,6 +5,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Support.Library;
+using Syrofen.Framework.Application;
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {
     /// <summary>

@@ -9,15 +9,10 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.UnitCalculations;
-using Syrofen.Framework.Support.UnitsProperty;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Support.StormEvents;
-using Syrofen.StormSewer.Domain.StormEvents;
-using Syrofen.Framework.Favorites;
 using Syrofen.Support.User;
-using Syrofen.Framework.Localization;
 
 
 namespace Syrofen.StormSewer.EditorModel.StormEvents

@@ -4,24 +4,19 @@ using System.Globalization;
 
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingAlternate;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.UnitsProperty;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 
-using Syrofen.StormSewer.Domain.StormEvents;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.StormSewer.Library.StormEvents;
-using Syrofen.Domain.ModelingObjects.LibraryObjects;
-using Syrofen.Domain.ModelingObjects.Enumerations;
+using static Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Support.User;
-using Syrofen.Framework.Localization;
 
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {

@@ -2,7 +2,6 @@ using System;
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graphics;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
 

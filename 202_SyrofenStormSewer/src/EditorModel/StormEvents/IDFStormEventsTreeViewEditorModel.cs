@@ -7,7 +7,6 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
     using Syrofen.Domain;
     using Syrofen.Domain.LibraryObjects;
-    using Syrofen.Domain.ModelingObjects.StormSewer;
     using Syrofen.Support.Library;
     using Syrofen.Framework.Adapting;
     using Syrofen.Framework.Support;

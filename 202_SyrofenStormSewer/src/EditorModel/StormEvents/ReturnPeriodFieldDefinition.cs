@@ -1,9 +1,7 @@
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Graphics;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Framework.Manager.UnitPresentation;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Domain; 
 

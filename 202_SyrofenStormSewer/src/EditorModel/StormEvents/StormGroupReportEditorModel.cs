@@ -6,12 +6,8 @@ using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.StormSewer.Support.StormEvents; 
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Globalization;
-using Syrofen.Framework.Graphics;
-using Syrofen.Framework.Support.Descriptions;
-using Syrofen.Support.UI;
-using Syrofen.Drawing.ModelingObjects;
 using Syrofen.Domain.StormSewer; 
+using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {

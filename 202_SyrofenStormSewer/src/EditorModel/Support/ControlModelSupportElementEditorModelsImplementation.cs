@@ -7,13 +7,10 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Domain;
 using DevExpress.XtraReports.UI;
 using SBM = Syrofen.StormSewer.Methods.StormSewerUndoManagerConstants.BatchMethod;
 using SSMC = Syrofen.StormSewer.Module.Constants.StormSewerManagerConstants;
 using TableValues = Syrofen.StormSewer.Module.Constants.StormSewerManagerConstants.TableValues;
-using Syrofen.Domain.FluidTransientInterface;
-using Syrofen.Framework.Domain.Model;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
@@ -21,7 +18,6 @@ using StormSewerCollectionElements = Syrofen.StormSewer.Module.Constants.StormSe
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Support;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
-using Syrofen.StormSewer.EditorModel.R2006.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Support

@@ -2,16 +2,14 @@ using System.Reflection;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Collection;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Report;
 
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.StormSewer.EditorModel.Reports;
+using Syrofen.Drawing.Control.EditorModel.Domain;
 
 
 namespace Syrofen.StormSewer.EditorModel.Support

@@ -2,11 +2,11 @@ using Syrofen.Support.Support;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.ModelingElementMixed;
 
 using Syrofen.Domain;
 
 using Syrofen.StormSewer.EditorModel.Collections;
+using Syrofen.Framework.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Support
 {

@@ -2,20 +2,16 @@ using System;
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 using Syrofen.Domain;
-using Syrofen.Domain.Collection;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.EditorView;
-using Syrofen.Framework.ModelingElement.Support;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.StormSewer.EditorModel.Reports;
 using Syrofen.StormSewer.Library;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
+using Syrofen.Drawing.Control.EditorModel.Domain;
 
 namespace Syrofen.StormSewer.EditorModel.Support
 {

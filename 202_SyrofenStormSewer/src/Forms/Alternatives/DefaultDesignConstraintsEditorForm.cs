@@ -9,10 +9,6 @@ using Syrofen.Framework.Application;
 using System.Drawing;
 using System.Collections.Generic;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.StormSewer.Application.LibraryObjects.DesignConstraints;
-using Syrofen.StormSewer.Application.ModelingObjects.SystemAlternatives;
-using Syrofen.Framework.GlobalUnits;
-using Syrofen.Framework.Windows.Forms.Reformatting;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Support;
 

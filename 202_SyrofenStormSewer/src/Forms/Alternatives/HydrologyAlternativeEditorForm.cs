@@ -11,7 +11,7 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.StormSewer.Application.Alternatives;
 using Syrofen.StormSewer.EditorModel.Alternatives;
 using Syrofen.Support.Support;
@@ -19,7 +19,6 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Adapting;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.StormSewer.Forms.Alternatives

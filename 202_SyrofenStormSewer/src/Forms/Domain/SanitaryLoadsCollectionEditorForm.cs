@@ -20,12 +20,9 @@ using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Drawing.Control.Forms;
 using Syrofen.Framework.Windows.Forms.XtraReports.Application;
-using Syrofen.Framework.Windows.Forms.XtraReports.Domain;
 using Syrofen.Framework.Windows.Forms.XtraReports.Forms;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.StormSewer.EditorModel.FieldDefinitions;
-using Syrofen.StormSewer.Reporting.DomainReports.BasicTable;
 
 
 namespace Syrofen.StormSewer.Forms.Domain

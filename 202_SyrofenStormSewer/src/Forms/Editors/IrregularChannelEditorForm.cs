@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Support.Support;
-using Syrofen.StormSewer.Components.CrossSectionEditors;
 
 namespace Syrofen.StormSewer.Forms.Editors
 {

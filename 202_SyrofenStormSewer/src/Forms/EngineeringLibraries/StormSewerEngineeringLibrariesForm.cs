@@ -1,4 +1,3 @@
-using Syrofen.Framework.DataTypes;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Adapting;

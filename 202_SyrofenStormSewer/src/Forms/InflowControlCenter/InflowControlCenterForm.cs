@@ -7,7 +7,6 @@ using System.ComponentModel;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Extensions;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects;
@@ -17,7 +16,7 @@ using Syrofen.Framework.Windows.Forms.Support;
 using SyrofenFrameworkApplication = Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Mapping.Forms;

@@ -9,7 +9,7 @@ namespace Syrofen.StormSewer.Forms.PondMaker
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Windows.Forms.Forms;
     using Syrofen.Framework.Windows.Forms.Library;
-    using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+    using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
     using Syrofen.Framework.Manager;
     using Syrofen.Support.Support;
     using Syrofen.Support.User;

@@ -9,10 +9,9 @@ using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.StormSewer.Application.Support.SWMM;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.StormSewer.Domain;
 
 namespace Syrofen.StormSewer.Forms.SWMM
 {

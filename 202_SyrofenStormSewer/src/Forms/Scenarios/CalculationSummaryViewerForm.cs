@@ -9,18 +9,13 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Support;
-using Syrofen.Framework.Windows.Forms.Controls;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Support;
-using Syrofen.Framework.Application.IEditor;
 using Syrofen.Framework.Windows;
-using Syrofen.Framework.Windows.Forms.PropertyEditor;
 
 using Syrofen.StormSewer.Application;
-using Syrofen.StormSewer.Application.Available;
 using Syrofen.StormSewer.Forms;
-using Syrofen.StormSewer.Forms.Available;
 
 using Syrofen.StormSewer.Calculations;
 using Syrofen.Domain;

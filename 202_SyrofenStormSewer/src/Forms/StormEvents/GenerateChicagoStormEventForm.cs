@@ -9,11 +9,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.BaseManager;
-using Syrofen.Framework.Application.Ancillary;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.ObjectModel;
-using Syrofen.Framework.Logging;
 using Syrofen.Framework.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.NumericalMethods;
@@ -22,11 +18,9 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Settings;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.Framework.Windows.Forms.Steema.Components;
 using Syrofen.ProjectWiseFacade;
-using Syrofen.Framework.Windows.Forms.Diagnostics;
 using Syrofen.StormSewer.Application.StormEvents;
 
 

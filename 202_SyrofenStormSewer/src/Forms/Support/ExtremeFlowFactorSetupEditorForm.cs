@@ -3,17 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
-using Syrofen.Support.Addon;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewer.Application;
 using Syrofen.StormSewer.Application.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.Reporting.Printing;
 using Syrofen.Calculations.StormSewer;
-using Syrofen.Domain.StormSewer.LibraryObjects;
 using Syrofen.Framework.Windows.Forms.Reporting;
-using Syrofen.Framework.Windows.Forms.Viewers;
-using Syrofen.Analytics.Application;
 using ConfigSettings = Syrofen.StormSewer.Application.Support.ConfigSettings;
 using Syrofen.Framework.Adapting;
 

@@ -8,7 +8,6 @@ using Syrofen.StormSewer.Application.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Validation;
 using Syrofen.Calculations.StormSewer;
 using Syrofen.Calculations.StormSewer.Support;
 using Syrofen.Support.Support;

@@ -8,7 +8,6 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Adapting;
 using Syrofen.StormSewer.Application.Support;
 using Syrofen.StormSewer.EditorModel.Collections;
-using Syrofen.StormSewer.Application.Support.LibraryManager;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Support.Support;
 using Syrofen.StormSewer.Application.Support;
 

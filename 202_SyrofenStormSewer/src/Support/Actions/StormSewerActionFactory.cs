@@ -17,7 +17,6 @@ using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.Support.Actions.Reports;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
 using Syrofen.StormSewer.Support.Actions.Analysis.Alternatives;
-using Syrofen.StormSewer.Support.Actions.Analysis.Scenarios;
 
 namespace Syrofen.StormSewer.Support.Actions
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Syrofen.Domain.ModelingObjects.Contours;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 

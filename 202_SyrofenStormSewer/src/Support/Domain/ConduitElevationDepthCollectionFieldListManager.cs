@@ -3,15 +3,12 @@ namespace Syrofen.StormSewer.Support.Domain {
   using System.Collections;
 
   using Syrofen.Domain;
-  using Syrofen.Domain.LibraryElementAttribute;
   using Syrofen.Domain.StormSewer.Library;
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Support;
   using Syrofen.StormSewer.Library;
   using Syrofen.Support.Support;
   using Syrofen.Support.Units;
-  using Syrofen.Support.Idioms;
-  using Syrofen.Support.Database;
   /// <summary>
   /// Summary description for ConduitElevationDepthCollectionFieldListManager.
   /// </summary>

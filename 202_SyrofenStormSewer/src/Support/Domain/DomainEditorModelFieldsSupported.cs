@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Syrofen.Framework.Plugins;
 using Syrofen.Drawing.Domain;
 using Syrofen.Domain;
 using Syrofen.Support.Support;

@@ -4,7 +4,6 @@ namespace Syrofen.StormSewer.Support.Domain {
   using System.Collections;
   using Syrofen.Domain;
   using Syrofen.Support.Support;
-  using Syrofen.Support.Idioms;
   using Syrofen.Support.Units;
 
   public class ElementResultsCollectionField : ICollectionField {

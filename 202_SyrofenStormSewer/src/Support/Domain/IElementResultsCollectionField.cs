@@ -11,8 +11,7 @@ using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Units.UnitConversionManager;
-using Syrofen.Support.Data;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Domain;
 
 #endregion

@@ -10,6 +10,7 @@
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.Framework.Support;
+using Syrofen.Support.Support;
 
 #endregion
 

@@ -8,17 +8,13 @@
 #region Using Directives
 
 using Syrofen.Domain;
-using Syrofen.Domain.Hydraulics;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.SWMM;
-using Syrofen.Domain.SupportCommon;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 
 
 
-using Syrofen.Support.Data;
 using Syrofen.Support.Units;
 
 #endregion Using Directives

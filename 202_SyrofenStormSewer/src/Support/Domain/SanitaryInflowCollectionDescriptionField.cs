@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations;
 using Syrofen.Support.Units;
-using Syrofen.Calculations.Interfaces;
 using Syrofen.Framework;
 using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;

@@ -1,6 +1,5 @@
 namespace Syrofen.StormSewer.Support.Domain {
   using System;
-  using Syrofen.Domain.ModelingObjects.StormSewer;
   using Syrofen.Domain.StormSewer;
   using Syrofen.Support.Support;
   using Syrofen.Support.Units;

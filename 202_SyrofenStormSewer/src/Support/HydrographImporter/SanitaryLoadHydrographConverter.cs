@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Support.Package;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects;

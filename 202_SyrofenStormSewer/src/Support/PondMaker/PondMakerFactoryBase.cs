@@ -1,11 +1,9 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Welcomer;
 using Syrofen.Support.Support;
 using EditorModel=Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.PondMaker;

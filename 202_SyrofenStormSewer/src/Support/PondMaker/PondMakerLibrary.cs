@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.Application.PondMaker;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.AlternativeTypes;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;

@@ -7,7 +7,6 @@ namespace Syrofen.StormSewer.Support.Profiling
     using Syrofen.Domain;
     using Syrofen.Domain.StormSewer;
     using Syrofen.Domain.StormSewer.Library;
-    using Syrofen.Domain.StormSewer.Profiling;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Windows.Forms.Grid;
     using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Support.Support;

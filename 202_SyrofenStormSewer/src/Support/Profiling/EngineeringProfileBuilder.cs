@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Constants;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Support.Support;

@@ -9,7 +9,6 @@
 
 using System.Collections.Generic;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.ProfileRenderer;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.Support.User;

@@ -8,7 +8,6 @@
 #region Using Directives
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.ProfileRenderer;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.StormSewer.Support.Domain;

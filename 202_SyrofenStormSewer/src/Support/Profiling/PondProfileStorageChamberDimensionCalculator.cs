@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.StorageChamberElementIds;
 using Syrofen.Domain.StormSewer.Library;
-using Syrofen.Domain.StormSewer.StorageChamberTypeElementIds;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.Support.Profiling

@@ -12,7 +12,6 @@ namespace Syrofen.StormSewer.Support.Profiling
   using Syrofen.Framework.Manager;
   using Syrofen.Framework.Windows.Forms;
   using Syrofen.Framework.Windows.Forms.Application;
-  using Syrofen.Framework.Windows.Forms.Commands;
   using Syrofen.Mapping.Support;
   using Syrofen.StormSewer.Application;
   using Syrofen.Support.Library;

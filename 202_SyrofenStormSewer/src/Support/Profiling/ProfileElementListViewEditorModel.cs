@@ -13,7 +13,6 @@ using Syrofen.Framework.EditorModel;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
-using Syrofen.Framework.Windows.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 

@@ -7,7 +7,6 @@ using Syrofen.Support.Support;
 using Syrofen.Framework;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Localization.Common;
 using Syrofen.Framework.Adapting;
 #endregion using statements
 

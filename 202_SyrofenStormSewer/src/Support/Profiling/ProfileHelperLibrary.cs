@@ -5,10 +5,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
-using Syrofen.Support.StatisticalAnalysis;
-using Syrofen.Framework.Localization;
 using Syrofen.Drawing.Domain;
-using Syrofen.StormSewer.Domain;
 
 namespace Syrofen.StormSewer.Support.Profiling
 {

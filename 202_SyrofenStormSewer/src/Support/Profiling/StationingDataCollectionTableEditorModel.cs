@@ -6,17 +6,13 @@ using System.Windows.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Support.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.StormSewer.Application;
 using Support = Syrofen.Support.Support;
-using Syrofen.Domain.StormSewer.Support.Profiling;
 
 
 namespace Syrofen.StormSewer.Support.Profiling

@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.StormDerivedEngine;
 using Syrofen.Framework.Application;
 using Syrofen.Support.User;
 

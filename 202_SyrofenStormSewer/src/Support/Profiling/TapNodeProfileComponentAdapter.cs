@@ -2,11 +2,9 @@
 
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.ModelingElements;
 using Syrofen.Domain.StormSewer.Library.DataLoaders;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
 using Steema.TeeChart.Styles;

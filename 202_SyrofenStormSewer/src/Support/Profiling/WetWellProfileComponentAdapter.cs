@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;

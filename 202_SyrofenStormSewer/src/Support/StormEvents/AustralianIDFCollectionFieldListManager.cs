@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using Syrofen.Domain;
-using Syrofen.Domain.Interfaces.StormEvents.Australia;
-using Syrofen.Domain.ModelingObjects.Interfaces.StormSewer;
-using Syrofen.StormSewer.Support.Interfaces.StormEvents.Australia;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Support.StormEvents.Australia;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Manager;
-using Syrofen.Domain.ModelingObjects.EnumsV3.StormSewerAustralia;
 using Syrofen.Framework.Support;
 
 namespace Syrofen.StormSewer.Support.StormEvents

@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.StormSewer.Support.StormEvents
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Globalization;
 
 using Syrofen.Domain;
-using Syrofen.Domain.StormSewer.StormEvents;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

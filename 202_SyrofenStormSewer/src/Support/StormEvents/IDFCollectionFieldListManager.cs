@@ -9,12 +9,10 @@ using Syrofen.Support.User;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Diagnostics;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Support.Components.Rainfall;
-using Syrofen.StormSewer.Library.Support;
 using Syrofen.StormSewer.Library.StormEvents;
 
 namespace Syrofen.StormSewer.Support.StormEvents

@@ -12,7 +12,6 @@ using Syrofen.Framework.Manager;
 
 using Syrofen.Domain;
 using Syrofen.Domain.StormSewer.Support.Components.Rainfall;
-using Syrofen.StormSewer.Shared;
 using Syrofen.StormSewer.Library.StormEvents;
 
 using DomainComponents = Syrofen.Domain.StormSewer.Support.Components.Rainfall;

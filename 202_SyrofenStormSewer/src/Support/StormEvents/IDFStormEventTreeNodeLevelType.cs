@@ -8,7 +8,6 @@
 #region Using Directives
 
 using Syrofen.Support.Support;
-using Syrofen.Domain.SupportCommon;
 using Syrofen.Framework.Support;
 
 #endregion

@@ -9,7 +9,6 @@
 
 using System;
 using Syrofen.Support.Support;
-using Syrofen.Domain.SupportCommon;
 using Syrofen.Framework.Manager;
 
 #endregion

@@ -12,9 +12,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Support.User;
-using Syrofen.Support.Data;
 using System.Windows.Forms;
 using Syrofen.Framework.Support;
 

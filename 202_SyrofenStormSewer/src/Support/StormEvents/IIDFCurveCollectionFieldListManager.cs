@@ -11,9 +11,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Data;
 using System.Windows.Forms;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Framework.Support;
 
 #endregion

@@ -9,11 +9,9 @@
 
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Support.Units;
-using Syrofen.Support.Data;
 using Syrofen.Support.User;
-using Syrofen.Domain.SupportCommon;
 
 #endregion
 

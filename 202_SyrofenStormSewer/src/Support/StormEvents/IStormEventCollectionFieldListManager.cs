@@ -11,9 +11,8 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Support.Units;
-using Syrofen.Support.Data;
 using Syrofen.Support.User;
 
 #endregion

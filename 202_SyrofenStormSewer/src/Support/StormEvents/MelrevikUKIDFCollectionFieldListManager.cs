@@ -1,8 +1,6 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Components;
-using Syrofen.Domain.Manager;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer.Support.Components.Rainfall;
 using Syrofen.Framework.Manager;

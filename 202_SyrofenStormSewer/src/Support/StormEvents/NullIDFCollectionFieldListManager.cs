@@ -3,17 +3,12 @@ using System;
 using Syrofen.Drawing;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.NetworkSolver;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support.Calibration;
-using Syrofen.Domain.Support.LookupTables;
-using Syrofen.Domain.Support.Standards;
 using Syrofen.Drawing.Domain;
 using Syrofen.Framework;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Math;
 
 
 namespace Syrofen.StormSewer.Support.StormEvents

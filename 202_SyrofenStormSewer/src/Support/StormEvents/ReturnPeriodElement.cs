@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Math;
 
 
 namespace Syrofen.StormSewer.Support.StormEvents

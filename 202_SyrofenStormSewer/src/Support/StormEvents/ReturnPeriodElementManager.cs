@@ -1,12 +1,10 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Manager;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Math;
 
 
 namespace Syrofen.StormSewer.Support.StormEvents

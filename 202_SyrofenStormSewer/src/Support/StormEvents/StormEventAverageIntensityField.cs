@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Support.Math;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -7,7 +7,7 @@ using System.Data;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 

@@ -6,7 +6,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.StormSewer.Support.StormEvents
 {

@@ -6,7 +6,7 @@ using Syrofen.Domain.StormSewer.Support.Components.Rainfall;
 using Syrofen.Domain.StormSewer.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.StormSewer.Support.StormEvents
 {

@@ -1,12 +1,6 @@
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Mapping.ModelingObjects;
-using Syrofen.StormSewer.MapView.Elements;
 using Syrofen.Framework.Application;
-using Syrofen.Drawing.Domain.PropertyDefinition;
-using Syrofen.StormSewer.Request.Elements;
-using Syrofen.Domain.StormSewer.SewerResults;
 using Syrofen.Mapping.Support;
-using Syrofen.StormSewer.MapView;
 
 namespace Syrofen.StormSewer.Support.Tools
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Domain.ModelingObjects.Standard;
 using Syrofen.Framework.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.Support.Support;

@@ -1,6 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.EnumsV3.Hydraulics;
-using Syrofen.Domain.ModelingObjects.Standard;
 using Syrofen.Hydraulics.UniformFlowSections;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

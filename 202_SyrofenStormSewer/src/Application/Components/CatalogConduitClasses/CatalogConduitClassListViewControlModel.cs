@@ -13,7 +13,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Application.EngineeringLibrary;
 using Syrofen.StormSewer.Application.Support;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Adapting;
 using Syrofen.Framework.Windows.Forms.Application;

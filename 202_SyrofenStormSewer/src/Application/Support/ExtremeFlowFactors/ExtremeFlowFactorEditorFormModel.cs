@@ -1,4 +1,3 @@
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Application.Support.ExtremeFlowFactors;
 using Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors;
 using Syrofen.Framework.Application;

@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.Support;
 using Syrofen.StormSewer.Calculations;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Adapting;

@@ -3,7 +3,6 @@ using Syrofen.Support.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Attribute;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Application;

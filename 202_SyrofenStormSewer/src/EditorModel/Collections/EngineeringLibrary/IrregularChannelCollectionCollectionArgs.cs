@@ -1,4 +1,3 @@
-using Syrofen.Framework.DataProvider;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;

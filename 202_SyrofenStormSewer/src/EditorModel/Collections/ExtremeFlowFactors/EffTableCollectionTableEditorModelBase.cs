@@ -3,7 +3,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.LibraryObjects.Collections;
 using Syrofen.Framework.Manager;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors

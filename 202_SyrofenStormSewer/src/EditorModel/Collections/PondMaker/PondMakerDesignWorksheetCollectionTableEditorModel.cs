@@ -4,7 +4,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Display;
 using Syrofen.Domain.StormSewer;
 
 using Syrofen.Framework.Manager;

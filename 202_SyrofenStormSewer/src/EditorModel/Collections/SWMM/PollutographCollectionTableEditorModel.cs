@@ -5,8 +5,6 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.StormSewer.Application;
-using Syrofen.StormSewer.Application.Library;
-using Syrofen.StormSewer.Domain;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Support;
 

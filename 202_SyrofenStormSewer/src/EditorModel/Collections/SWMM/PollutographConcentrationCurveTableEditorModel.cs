@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.SWMM

@@ -1,7 +1,6 @@
 using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.SWMM

@@ -3,19 +3,15 @@ using System.Collections;
 
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.SWMM;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Grid;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Library;
-using Syrofen.StormSewer.EditorModel.Library;
-using Syrofen.StormSewer.Forms.StormSewer.DrainageArea;
 
 
 namespace Syrofen.StormSewer.EditorModel.Collections.SWMM

@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.EditorModel.Library;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -7,7 +7,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;

@@ -4,19 +4,11 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Windows.Forms.Interfaces;
-using Syrofen.Framework.Services;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Services;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.Domain.Modeling;
 using Syrofen.StormSewer.Support.StormEvents;
-using Syrofen.StormSewer.EditorModel.Services;
-using Syrofen.StormSewer.EditorModel.FieldLists;
 using Syrofen.StormSewer.EditorModel.Collections.StormEvents;
 
 

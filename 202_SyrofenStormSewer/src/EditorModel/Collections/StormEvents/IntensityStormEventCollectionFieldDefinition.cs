@@ -6,13 +6,10 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Services;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Library.StormEvents;
-using Syrofen.StormSewer.Domain.Modeling;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 {

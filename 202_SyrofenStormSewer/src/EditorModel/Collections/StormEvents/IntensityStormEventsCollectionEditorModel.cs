@@ -13,11 +13,9 @@ using Syrofen.Support.User;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.StormSewer.Library.StormEvents;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Support.Optimization;
 using Syrofen.Framework.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.StormSewer.Support.StormEvents;
-using Syrofen.Support.Diagnostics;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 {

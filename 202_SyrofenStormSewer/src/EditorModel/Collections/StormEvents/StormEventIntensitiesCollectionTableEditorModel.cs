@@ -3,19 +3,14 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Exceptions;
 using Syrofen.Framework;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Support.Exceptions;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Services;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.StormSewer.Library.StormEvents;
-using Syrofen.StormSewer.Domain.Modeling;
-using Syrofen.StormSewer.EditorModel.Services;
 using Syrofen.StormSewer.Support.StormEvents;
 
 

@@ -10,7 +10,6 @@ using System.ComponentModel.Design;
 using System.Drawing;
 
 using Syrofen.Support.Support;
-using Syrofen.Support.Expression;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Adapting;
@@ -30,7 +29,6 @@ using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.StormSewer.Support.Support;
 using Syrofen.StormSewer.EditorModel.Components.CatalogConduitClasses;
 using Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitClasses;
-using Syrofen.Calculations.StormDerived;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;

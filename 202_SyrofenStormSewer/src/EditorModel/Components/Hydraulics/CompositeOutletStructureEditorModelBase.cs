@@ -8,8 +8,6 @@ using Steema.TeeChart.Drawing;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Collections;
-using Syrofen.Framework.Constants;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms;
@@ -29,15 +27,10 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control.Forms;
 
 using Syrofen.Mapping.Support;
-using Syrofen.Mapping.Tools;
 
 using Syrofen.StormSewer.Adapting;
 using Syrofen.StormSewer.EditorModel.Collections.Components.Channels;
 using Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics;
-using Syrofen.StormSewer.EditorModel.Components.Channels.ChannelCatalog;
-using Syrofen.StormSewer.EditorModel.Components.Hydraulics.Support;
-using Syrofen.StormSewer.EditorModel.Validators;
-using Syrofen.StormSewer.EditorModel.Validators.Components.Hydraulics;
 
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;

@@ -6,11 +6,8 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.DomainModel.StormSewer;
 using Syrofen.StormSewer.Library;
-using Syrofen.StormSewer.Library.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Mixed;
 using Syrofen.StormSewer.EditorModel.Components;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;

@@ -11,7 +11,6 @@ using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall;
 using Syrofen.StormSewer.Forms.EngineeringLibrary.Rainfall;
 using Syrofen.Support.Library;
 using Syrofen.Framework.Windows.Forms.Library;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using System.Collections;

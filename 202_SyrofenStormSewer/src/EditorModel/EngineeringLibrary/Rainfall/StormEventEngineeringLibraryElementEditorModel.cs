@@ -6,7 +6,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.Application.Components.EngineeringLibraries.Rainfall;
-using Syrofen.Framework.Application.CommandObjects;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall;

@@ -14,8 +14,6 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 	using Syrofen.Framework.Windows.Forms.Reporting;
 	using Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors;
-	using Syrofen.StormSewer.EditorModel.Support.Governors;
-	using Syrofen.Support.Numerical;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
 	using Syrofen.StormSewer.Library;

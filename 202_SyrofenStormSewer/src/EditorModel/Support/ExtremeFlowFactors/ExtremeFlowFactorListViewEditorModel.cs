@@ -8,11 +8,9 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Framework.Manager;
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
-	using Syrofen.StormSewer.EditorModel.Conduits;
 	using Syrofen.StormSewer.Library;
 	using Syrofen.Support.Support;
 	using Syrofen.Support.Units;
-	using Syrofen.Support.Numerical;
 
 	/// <summary>
 	/// List view model: sorts by the first column (label) descending and starts new elements with

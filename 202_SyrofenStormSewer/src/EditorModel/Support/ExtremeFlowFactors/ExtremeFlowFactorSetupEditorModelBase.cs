@@ -1,7 +1,6 @@
 namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 {
 	using Syrofen.Domain;
-	using Syrofen.Drawing.Control.EditorModel.Action;
 	using Syrofen.Drawing.Control.EditorModel.Domain;
 	using Syrofen.Framework.Adapting;
 	using Syrofen.Framework.Application;
@@ -11,7 +10,6 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Framework.Windows.Forms.Reporting;
 	using Syrofen.StormSewer.EditorModel.Collections.ExtremeFlowFactors;
 	using Syrofen.Support.Support;
-	using Syrofen.Library;
 	using Syrofen.Support.Units;
 
 	/// <summary>

@@ -9,7 +9,6 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 	using Syrofen.Support.Support;
-	using Syrofen.Support.Numerical;
 
 	/// <summary>
 	/// List view of setups, with a single Label column.

@@ -9,7 +9,6 @@ namespace Syrofen.StormSewer.EditorModel.Support.ExtremeFlowFactors
 	using Syrofen.Framework.Support;
 	using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 	using Syrofen.Support.Support;
-	using Syrofen.Support.Numerical;
 
 	/// <summary>
 	/// Report model limited to one element. It passes a null parent form model, so the

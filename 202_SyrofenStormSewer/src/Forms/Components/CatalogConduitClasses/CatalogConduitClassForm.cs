@@ -11,7 +11,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.EditorModel;
 using Syrofen.Support.Support;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Framework.Adapting;
 
 namespace Syrofen.StormSewer.Forms.Components.CatalogConduitClasses

@@ -8,7 +8,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
+using static Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Application.Components.Hydraulics;

@@ -4,9 +4,7 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
    using System.Windows.Forms;
    using Syrofen.Framework;
    using Syrofen.Framework.EditorModel;
-   using Syrofen.Framework.Support.Units;
    using Syrofen.Framework.Windows.Forms.Components;
-   using Syrofen.Framework.Windows.Forms.EditorModel;
    using HG = Syrofen.Framework.Windows.Forms.Components.SyrofenGroupBox;
    using Syrofen.Framework.Application;
    using Syrofen.Framework.Adapting;
@@ -15,11 +13,9 @@ namespace Syrofen.StormSewer.Forms.Support.Hydraulics
    using Syrofen.Framework.Windows.Forms.Support;
    using Syrofen.Support.Support;
    using Syrofen.Support.User;
-   using Syrofen.Domain.StormSewer.SupportElements;
    using Syrofen.Domain.StormSewer;
    using Syrofen.Mapping;
    using Syrofen.Domain;
-   using Syrofen.Support.Resources;
    using Syrofen.StormSewer.Application;
    using Syrofen.StormSewer.Components.Editors;
    using Syrofen.StormSewer.EditorModel;

@@ -10,7 +10,6 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
-using Syrofen.Framework.Application.Units;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.StormSewer.Application.Support;
 using Syrofen.StormSewer.Forms.Support;

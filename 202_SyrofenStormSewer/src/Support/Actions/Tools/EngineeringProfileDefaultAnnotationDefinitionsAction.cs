@@ -5,13 +5,11 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingElements;
 using Syrofen.CanvasLibrary.Framework;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
 using Syrofen.Mapping;
 using Syrofen.Support.User;
-using Syrofen.CanvasLibrary.Framework.SupportObjects;
 using StormSewer = Syrofen.StormSewer;
 
 namespace Syrofen.StormSewer.Support.Actions.Tools

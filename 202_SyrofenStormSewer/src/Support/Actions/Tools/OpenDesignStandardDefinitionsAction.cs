@@ -8,6 +8,7 @@ using Syrofen.Support.User;
 using Syrofen.DesignStandards.Forms.Application;
 using Syrofen.DesignStandards.Forms.Form;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Support.Actions;
 
 namespace Syrofen.StormSewer.Support.Actions.Tools
 {

@@ -11,6 +11,7 @@ using Syrofen.Drawing.Control;
 using Syrofen.Framework.Windows.Forms.Support;
 using Syrofen.StormSewer.Forms.InflowControlCenter;
 using Syrofen.StormSewer.Application.InflowControlCenter;
+using Syrofen.Framework.Support.Actions;
 
 namespace Syrofen.StormSewer.Support.Actions.Tools
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Syrofen.Drawing.Control.Support;
 using Syrofen.Drawing.Domain;
-using Syrofen.Framework.Actions.Actions;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Support.Actions;

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using Syrofen.Drawing.Control.Support;
-using Syrofen.Framework.Actions.Actions;
-using Syrofen.Framework.Support.Adapters;
 using Syrofen.Framework.Support.Actions;
 using Syrofen.TerrainExtractor.Application;
 

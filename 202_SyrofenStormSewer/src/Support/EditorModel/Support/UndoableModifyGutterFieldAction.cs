@@ -1,7 +1,5 @@
 using Syrofen.Domain;
-using Syrofen.Domain.HydraulicElementModeling.StormSewer;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Support.Actions;

@@ -2,15 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using Syrofen.Domain.ModelingObjects.FieldCalculators;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer.Support.Components.Rainfall;
-using Syrofen.Support.ComponentModel;
 using Syrofen.Support.FileParser;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
-using Syrofen.Support.Units.UnitConversionManager;
+using static Syrofen.Support.Units.UnitConversionManager;
 
 namespace Syrofen.StormSewer.Support.StormEvents.Australia
 {

@@ -3,17 +3,12 @@
 using System;
 using System.Collections.Generic;
 
-using Syrofen.Base.StormSewer;
-using Syrofen.Base.ModelBuilder;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain;
-using Syrofen.Drawing.Content;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Adapting.Shapes;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Watermarking;
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.Collections;
 using Syrofen.StormSewer.EditorModel.EngineeringLibrary.Rainfall;

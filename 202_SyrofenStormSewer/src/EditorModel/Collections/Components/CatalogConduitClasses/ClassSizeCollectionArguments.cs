@@ -1,8 +1,6 @@
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Environment;
 using Syrofen.Support.Units;
-using Syrofen.Support.Notification;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
@@ -12,11 +10,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects; 
 using Syrofen.Domain.ModelingObjects.Water; 
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.LibraryObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 
-using Syrofen.StormSewer.EditorModel.Collections.Components.Configurations;
-using Syrofen.StormSewer.EditorModel.ModelingObjects;
 using Syrofen.StormSewer.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitClasses

@@ -8,19 +8,15 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.AsynchronousDrivers;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Serialization;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Application;
 
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Forms.Grid.Editors;
 using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Support;

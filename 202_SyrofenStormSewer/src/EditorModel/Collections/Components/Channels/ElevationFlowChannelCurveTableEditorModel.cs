@@ -1,6 +1,5 @@
 using System.Data;
 
-using Syrofen.Support.Environment; 
 using Syrofen.Support.Support; 
 using Syrofen.Support.User;
 using Syrofen.Support.Units; 
@@ -13,8 +12,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects; 
 using Syrofen.Domain.ModelingObjects.Water; 
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.LibraryObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 {

@@ -3,7 +3,6 @@ using Syrofen.Framework;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.UnitsMgmt;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogConduitClasses
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Syrofen.Support.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;

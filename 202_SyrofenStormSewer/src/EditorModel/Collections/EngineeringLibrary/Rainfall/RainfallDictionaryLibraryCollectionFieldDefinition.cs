@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Syrofen.Support.Adapting;
 using Syrofen.Framework.Adapting;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Manager;

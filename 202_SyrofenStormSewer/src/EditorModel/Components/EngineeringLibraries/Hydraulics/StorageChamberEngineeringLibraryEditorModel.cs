@@ -7,13 +7,9 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Tools.DependencyAndConflict;
 using Syrofen.Framework.Windows.Forms.Components;
-using Syrofen.StormSewer.DomainModel.StormSewer;
 using Syrofen.StormSewer.EditorModel.EngineeringLibrary;
-using Syrofen.StormSewer.EditorModel.LoadBuilder;
 using Syrofen.Support.Support;
-using Syrofen.Support.Support.Mixed;
 
 using Syrofen.StormSewer.EditorModel;
 using Syrofen.StormSewer.EditorModel.Collections.Components.EngineeringLibraries.Hydraulics;
