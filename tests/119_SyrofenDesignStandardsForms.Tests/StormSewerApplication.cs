@@ -9,6 +9,10 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Adapting;
+using Syrofen.Mapping.Adapting;
+using Syrofen.Mapping.Application;
+using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -16,12 +20,11 @@ using Syrofen.Support.Units;
 namespace Syrofen.DesignStandards.Forms.Tests
 {
     /// <summary>
-    /// The storm-sewer product's part (202, not yet built): an application model whose projects
-    /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside a
-    /// settings file that keeps the project's design standard definitions and messages, as 202's
-    /// StormSewerSettingsFile does.
+    /// The storm-sewer product's part (204, not yet built): an application model whose projects
+    /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside
+    /// 202's StormSewerSettingsFile, which keeps the project's design standard definitions and messages.
     /// </summary>
-    internal sealed class StormSewerApplicationModel : LicensedApplicationModel
+    internal sealed class StormSewerApplicationModel : LicensedApplicationModel, IMappingApplicationModel
     {
         private readonly StormSewerApplicationDescription m_description;
 
@@ -47,6 +50,26 @@ namespace Syrofen.DesignStandards.Forms.Tests
         protected override void GlobalUserOptions_AllowEditChanged(object sender, EventArgs e) { }
         protected override void ProjectManager_ProjectAllowEditChanged(object aobject, ProjectEventArgs apea) { }
 
+        // The mapping model that 202's settings file reads its profile and annotation settings through; this model has no drawing.
+        public bool SupportsEPS { get { return false; } }
+        public bool SupportsPolygonElementTypes { get { return false; } }
+        public bool SupportsStatistics { get { return false; } }
+        public bool SupportsSymbologyDefinitions { get { return false; } }
+        public bool SupportsScenarioComparison { get { return false; } }
+        public bool SupportsComputeCenter { get { return false; } }
+        public bool SupportsBatchRun { get { return false; } }
+        public bool SupportsRssReader { get { return false; } }
+        public bool SupportsQuickGraph { get { return false; } }
+        public IViewAssociationsModeManager ViewAssociationsModeManager { get { return null; } }
+        public IFeatureManager FeatureManager { get; set; }
+        public IFactoryModel FactoryModel { get { return null; } }
+        public SymbologyDefinitionEventChannel SymbologyDefinitionEventChannel { get { return null; } }
+        public ViewAssociationsEventChannel ViewAssociationsEventChannel { get { return null; } }
+        public IGraphModel NewGraphModel(GraphElement graphElement) { return null; }
+        public IWorkspaceTooltipsManager TooltipsSharedWorkspaceManager { get { return null; } }
+        public IWorkspaceTooltipsManager TooltipsPredefinedWorkspaceManager { get { return null; } }
+        public void SaveTooltips() { }
+
         protected override GlobalUserOptionsSettingsFile NewGlobalUserOptionsSettingsFile(string astringDirectory)
         {
             return base.NewGlobalUserOptionsSettingsFile(m_description.AppFilesDirectory);
@@ -67,7 +90,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
         public override string LeadFileExtension { get { return "stsw"; } }
     }
 
-    internal sealed class StormSewerProject : MultiFileDomainProjectBase
+    internal sealed class StormSewerProject : Syrofen.Drawing.Domain.GraphicalDomainProjectBase
     {
         public StormSewerProject(ProjectManagerBase manager)
             : base(ProjectMode.File, UnitSystem.Si, manager)
@@ -84,11 +107,18 @@ namespace Syrofen.DesignStandards.Forms.Tests
             get { return new ArrayList { new NumericFormatter(1, "diameter", Unit.Meters, "f", 2) }; }
         }
 
+        // The drawing's label generators and symbology roots: this project draws nothing.
+        protected override IList DefaultElementLabelGenerators { get { return new ArrayList(); } }
+        protected override IList DefaultElementSymbologyRootElements { get { return new ArrayList(); } }
+
         protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
         {
             apfp.Extension = SettingsFileExtension;
             apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
-            return new StormSewerSettingsFile(apfp, DefaultFormatters, GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, UserNotificationManager);
+            // 202's settings file, which keeps the project's design standard definitions and messages.
+            IMappingApplicationModel mapping = (IMappingApplicationModel)ProjectManager.ApplicationModel;
+            return new Syrofen.StormSewer.Application.StormSewerSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping, this), DefaultElementSymbologyRootElements,
+                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping, this);
         }
 
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
@@ -96,26 +126,6 @@ namespace Syrofen.DesignStandards.Forms.Tests
             apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
             return new StormSewerDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory, () => NumericPresentationManager);
         }
-    }
-
-    /// <summary>
-    /// The project's settings, with its design standard definitions and their messages stored in it.
-    /// </summary>
-    internal sealed class StormSewerSettingsFile : DomainSettingsFile, IDesignStandardSettingsFile
-    {
-        private readonly DesignStandardQueryBasedDefinitionsManager m_definitions = new DesignStandardQueryBasedDefinitionsManager(DesignStandardDefinitionManagerType.Project);
-        private readonly DesignStandardQueryBasedMessagesManager m_messages = new DesignStandardQueryBasedMessagesManager();
-
-        public StormSewerSettingsFile(ProjectFileProperties apfp, IList formatters, GraphElementManager graphs, FlexTableManagerStorageElement flexTables,
-            ReportOptionsBase reportOptions, GetDomainDataSetDelegate getDomainDataSet, IUserNotificationManager notifications)
-            : base(apfp, formatters, graphs, flexTables, reportOptions, getDomainDataSet, notifications)
-        {
-            StorageManager.Register(m_definitions);
-            StorageManager.Register(m_messages);
-        }
-
-        public IDesignStandardManager ProjectDesignStandardDefinitionsManager { get { return m_definitions; } }
-        public IDesignStandardMessageManager DesignStandardMessagesManager { get { return m_messages; } }
     }
 
     /// <summary>

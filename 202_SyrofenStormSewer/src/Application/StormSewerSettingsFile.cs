@@ -64,7 +64,7 @@ namespace Syrofen.StormSewer.Application
 			// read some of them through properties.
 			m_profileSettingsElementManagerStorageElement = new ProfileSettingsElementManager();
 			m_canvasProfileSettingsManager = new CanvasProfileSettingsManager(mappingApplicationModel, mappingProject);
-			m_stormEventTreeExpandedManager = new Syrofen.Framework.Adapting.TreeExpandedStateManager((int)ModelingObjectTreeViewTypeEnum.StormEvent);
+			m_stormEventTreeExpandedManager = new Syrofen.Framework.Adapting.TreeExpandedStateManager((int)SettingsFileId.StormEventTreeExpandedStateManager);
 			// This definitions manager is scoped to the project, as opposed to other design
 			// standard scopes.
 			m_projectDesignStandardDefinitionsManager = new DesignStandardQueryBasedDefinitionsManager(Syrofen.DesignStandards.DesignStandardDefinitionManagerType.Project);
