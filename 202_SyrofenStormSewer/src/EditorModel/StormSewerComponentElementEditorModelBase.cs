@@ -180,7 +180,7 @@ namespace Syrofen.StormSewer.EditorModel
         /// <param name="editormodel">IDomainElementEditorModel as the owner for the
         /// field definition</param>
         /// <returns>the new field definition with the field and its default value</returns>
-        private IFieldDefinition NewFieldDefinitionFor(string afieldName, Syrofen.Framework.Adapting.DomainElementEditorModelBase editormodel)
+        private IFieldDefinition NewFieldDefinitionFor(string afieldName, Syrofen.Framework.Application.DomainElementEditorModelBase editormodel)
         {
             IField field = this.Manager.ModelingElementField(afieldName);
             IEditField editField = field as IEditField;

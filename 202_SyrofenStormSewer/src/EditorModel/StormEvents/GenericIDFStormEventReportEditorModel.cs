@@ -10,7 +10,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 	/// element details, the input collection and, when present, the results collection, and it
 	/// never allows new, edit or remove.
 	/// </summary>
-	public class GenericIDFStormEventReportEditorModel : Framework.Adapting.DomainElementEditorModelBase,
+	public class GenericIDFStormEventReportEditorModel : Syrofen.Framework.Application.DomainElementEditorModelBase,
 															IReportEditorModel, IReportEditorModelEx
 	{
 		/// <summary>
@@ -19,13 +19,13 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 		/// are usable in that case.
 		/// </summary>
 		public GenericIDFStormEventReportEditorModel(int stormEventGroupID, int elementTypeID,
-                                                Domain.IModelingElementManager manager,
+                                                Syrofen.Domain.IModelingElementManager manager,
                                                 Framework.Support.DomainElementEventChannel channel,
                                                 Framework.Manager.NumericPresentationManager npm,
                                                 Framework.Support.UndoManager undoManager,
 												Syrofen.Framework.Application.IDomainProject  project,
-                                                Domain.ICollectionFieldListManager cfmInput,
-                                                Domain.ICollectionFieldListManager cfmResults,
+                                                Syrofen.Domain.ICollectionFieldListManager cfmInput,
+                                                Syrofen.Domain.ICollectionFieldListManager cfmResults,
 												ITableEditorModel resultsTable, 
 												ITableEditorModel inputTable)
             : base("GenericIDFStormEventReportEditorModel", elementTypeID, manager, npm, channel, undoManager, project)
@@ -249,14 +249,14 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
         }
         #endregion
         #region Member Variables
-        private Domain.ICollectionFieldListManager m_cfmInput;
-        private Domain.ICollectionFieldListManager m_cfmResults;
+        private Syrofen.Domain.ICollectionFieldListManager m_cfmInput;
+        private Syrofen.Domain.ICollectionFieldListManager m_cfmResults;
 		private ITableEditorModel m_resultsTable;
 		private ITableEditorModel m_inputTable;
         #endregion
         #region Public Properties
 
-        private Domain.ICollectionFieldListManager InputCollection
+        private Syrofen.Domain.ICollectionFieldListManager InputCollection
         {
             get
             {
@@ -264,7 +264,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             }
         }
 
-        private Domain.ICollectionFieldListManager ResultsCollection
+        private Syrofen.Domain.ICollectionFieldListManager ResultsCollection
         {
             get
             {

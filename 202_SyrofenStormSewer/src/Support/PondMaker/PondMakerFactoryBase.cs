@@ -20,7 +20,7 @@ namespace Syrofen.StormSewer.Support.PondMaker
 
         public abstract Syrofen.Support.Support.HmIDCollection FindPondOutletsAttachedToPondOutletEntrance(int pondOutletEntranceId, IDomainDataSet domainDataSet, IScenario scenario);
         public abstract IEngineWrapperForPondMaker NewEngineWrapperForPondMaker(IDomainProject project);
-        public abstract EditorModel.PondMaker.PondMakerPondDimensionsEditorModel NewPondDimensionsEditorModel(int elementId, UndoManager undoManager);
+        public abstract Syrofen.StormSewer.EditorModel.PondMaker.PondMakerPondDimensionsEditorModel NewPondDimensionsEditorModel(int elementId, UndoManager undoManager);
         public abstract Syrofen.StormSewer.Application.Components.Hydraulics.CompositeOutletStructureUserControlModelBase NewCompositeOutletStructureUserControlModel(object ownerWindow, IPondMakerHandler pondmakerHandler);
         public abstract IGraphModel NewEstimatedStorageGraphModel(int id, int index);
         public abstract IPondMakerCalculator NewPondMakerCalculator(IDomainDataSet domainDataSet, int pondMakerWorksheetID, IEngineWrapperForPondMaker engineWrapper);

@@ -17,7 +17,7 @@ namespace Syrofen.StormSewer.Support.Profiling
     /// </summary>
     public class ProfileElementPropertyEditorModel : ProfileElementEditorModel, IPropertyGridEditorModel
     {
-        public ProfileElementPropertyEditorModel(string name, int elementTypeID, Domain.IModelingElementManager manager, IDomainProject domainProject, int id, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IDomainApplicationModel applicationModel, ProfileElementEditorFormModel formModel)
+        public ProfileElementPropertyEditorModel(string name, int elementTypeID, Syrofen.Domain.IModelingElementManager manager, IDomainProject domainProject, int id, NumericPresentationManager npm, SupportElementEventChannel channel, UndoManager undomanager, IDomainApplicationModel applicationModel, ProfileElementEditorFormModel formModel)
             : base(name, elementTypeID, manager, npm, channel, undomanager, applicationModel, domainProject, formModel)
         {
             // The override below leaves ElementIds empty in the base constructor, so the single

@@ -270,7 +270,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// <summary>
 		/// Collects one ID per row in row order; with Count of zero the collection is empty.
 		/// </summary>
-		private Support.HmIDCollection GetElementIds ()
+		private Syrofen.Support.Support.HmIDCollection GetElementIds ()
 		{
 			IPositioningFieldDefinition  fd = FieldDefinitionNamed ("StationingData_ElementID") as IPositioningFieldDefinition;
 			Syrofen.Support.Support.HmIDCollection idc = new Syrofen.Support.Support.HmIDCollection ( Count );
@@ -395,7 +395,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// The name argument is not used; the label field is always fetched for pipe modeling
 		/// elements, so the label column reads whatever that field returns for each element ID.
 		/// </summary>
-		private Support.IField GetField ( string name )
+		private Syrofen.Support.Support.IField GetField ( string name )
 		{
 			return DomainDataSet.FieldManager.ModelingElementField ( "Label", ModelingElementType.Pipe, 0 );
 		}

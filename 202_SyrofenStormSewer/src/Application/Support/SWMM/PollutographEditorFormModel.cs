@@ -37,7 +37,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
         /// Accessing PollutographListViewControlModel creates it if needed. The editor is backed by
         /// a new time and mass-rate collection.
         /// </summary>
-        public Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeMass(CollectionDomainFieldDefinition acfd)
+        public Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeMass(CollectionDomainFieldDefinition acfd)
         {
             return new Drawing.Control.Application.GenericCollectionEditorFormModel(
                 acfd.Name,
@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Application.Support.SWMM
                 PollutographListViewControlModel.PollutographElementEditorModel.NewTimeMassRateCollection());
         }
 
-        public Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeConcentration(CollectionDomainFieldDefinition acfd)
+        public Syrofen.Drawing.Control.Application.GenericCollectionEditorFormModel NewGenericCollectionEditorFormModelForTimeConcentration(CollectionDomainFieldDefinition acfd)
         {
             return new Drawing.Control.Application.GenericCollectionEditorFormModel(
                 acfd.Name,

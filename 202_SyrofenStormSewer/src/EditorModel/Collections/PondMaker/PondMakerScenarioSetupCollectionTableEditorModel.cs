@@ -44,7 +44,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.PondMaker
         /// nothing when Project is null. Field definitions must be built before column definitions,
         /// since columns look up their definitions by name.
         /// </summary>
-        public PondMakerScenarioSetupCollectionTableEditorModel(Domain.ICollectionFieldListManager aicflm,
+        public PondMakerScenarioSetupCollectionTableEditorModel(Syrofen.Domain.ICollectionFieldListManager aicflm,
                                                                 string stringName,
                                                                 NumericPresentationManager anpm,
                                                                 IDomainProject project,
