@@ -379,6 +379,10 @@ namespace Syrofen.Domain
         ProfileAttribute = 3119,
         ProjectOptions = 3120,
         PumpCurve = 3121,
+        // No element type: what the storm-sewer hydrograph import (202) gives a label that names no element or several.
+        None = -1443,
+        // Element types the storm-sewer hydrograph import (202) takes loads on that no data set here has.
+        StructureWeir = -1444, SanitaryOutletStructureWeir = -1445, StorageNode = -1446,
     }
 
 

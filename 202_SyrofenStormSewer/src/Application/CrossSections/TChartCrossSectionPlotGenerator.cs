@@ -240,11 +240,11 @@ namespace Syrofen.StormSewer.Application.CrossSections
             // station and elevation arrays of the current plot.
             GenericCollectionGraphModel genGraphModel = new GenericCollectionGraphModel(_Npm, true);
             
-            UnitizedGraphFieldDefinition stationGraphDef = new UnitizedGraphFieldDefinition(AxisType.X, 
+            UnitizedGraphFieldDefinition stationGraphDef = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, 
                 genGraphModel, _PlotData.GetStationField(), 
                 _Npm[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length)]);
 
-            UnitizedGraphFieldDefinition elevGraphDef = new UnitizedGraphFieldDefinition(AxisType.Y, 
+            UnitizedGraphFieldDefinition elevGraphDef = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, 
                 genGraphModel, _PlotData.GetElevationField(), 
                 _Npm[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
 

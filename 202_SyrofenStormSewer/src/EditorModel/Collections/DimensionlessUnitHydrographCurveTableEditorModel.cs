@@ -62,11 +62,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IGraphFieldDefinition[] definitions = new IGraphFieldDefinition[2];
 
 			unitizedfield = CollectionFieldListManager.Field("DimensionlessUnitHydrographCurve_TOverTp") as IUnitizedField;
-			definitions[0] = new UnitizedGraphFieldDefinition(AxisType.PrimaryXAxis, NewGenericCollectionGraphModel(), unitizedfield
+			definitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), unitizedfield
 				, NumericPresentationManager[(unitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			unitizedfield = CollectionFieldListManager.Field("DimensionlessUnitHydrographCurve_QOverQp") as IUnitizedField;
-			definitions[1] = new UnitizedGraphFieldDefinition(AxisType.PrimaryYAxis, NewGenericCollectionGraphModel(), unitizedfield
+			definitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), unitizedfield
 				, NumericPresentationManager[(unitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			return definitions;

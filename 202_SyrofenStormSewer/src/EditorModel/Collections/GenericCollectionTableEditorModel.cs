@@ -249,9 +249,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			((ArrayList)ar).Sort(new FieldFieldOrderComparer());
 			
 			IGraphFieldDefinition[] fdarray = new GraphFieldDefinition[ar.Count];
-			fdarray[0] = new UnitizedGraphFieldDefinition(AxisType.PrimaryXAxis, GenericCollectionGraphModel
+			fdarray[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, GenericCollectionGraphModel
 				, ar[0] as IUnitizedField, NumericPresentationManager[(ar[0] as IDomainField).FieldType.NumericFormatterName]);			
-			fdarray[1] = new UnitizedGraphFieldDefinition(AxisType.PrimaryYAxis, GenericCollectionGraphModel
+			fdarray[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, GenericCollectionGraphModel
 				, ar[1] as IUnitizedField, NumericPresentationManager[(ar[1] as IDomainField).FieldType.NumericFormatterName]);			
 			
 			return fdarray;

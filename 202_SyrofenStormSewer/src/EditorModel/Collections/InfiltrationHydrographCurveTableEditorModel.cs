@@ -56,7 +56,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.UpperLeft, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydFlow"), NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]);
             graphfielddefinitionsReturn[0] = graphfielddefinition;
 
-            graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydTime"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydTime"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
             graphfielddefinitionsReturn[1] = graphfielddefinition;
 
             return graphfielddefinitionsReturn;

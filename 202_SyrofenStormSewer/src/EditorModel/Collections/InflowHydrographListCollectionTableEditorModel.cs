@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
         {
             IGraphFieldDefinition[] graphfielddefinitionsReturn = new IGraphFieldDefinition[2];
 
-            IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
+            IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
             graphfielddefinitionsReturn[0] = graphfielddefinition;
 
             graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.UpperLeft, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographFlow"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);

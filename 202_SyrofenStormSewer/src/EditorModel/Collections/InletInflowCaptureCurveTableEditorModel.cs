@@ -141,7 +141,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IUnitizedField uField = null;
 
 			uField = (IUnitizedField)CollectionFieldListManager.Field("InletInflowCaptureCurve_FlowCaptured");
-			defs[0] = new UnitizedGraphFieldDefinition(AxisType.Vertical,
+			defs[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
 				NewGenericCollectionGraphModel(),
 				uField,
 				NumericPresentationManager[((IDomainField)uField).FieldType.NumericFormatterName]);
@@ -149,7 +149,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			uField = (IUnitizedField)CollectionFieldListManager.Field("InletInflowCaptureCurve_FlowToInlet");
 			defs[1] = new UnitizedGraphFieldDefinition(
-				AxisType.Horizontal,
+				AxisType.BottomAxis,
 				NewGenericCollectionGraphModel(),
 				uField,
 				NumericPresentationManager[((IDomainField)uField).FieldType.NumericFormatterName]);

@@ -187,12 +187,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
 
-			defs[0] = new UnitizedGraphFieldDefinition(AxisType.Vertical,
+			defs[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
 				NewGenericCollectionGraphModel(),
 				(IUnitizedField)CollectionFieldListManager.Field(ElevationFieldName),
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.GradeNumericFormatter)]);
 			((FieldDefinitionBase)defs[0]).Label = Syrofen.Support.Support.TextManager.Current["graphAxisLabelElevation"];
-			defs[1] = new UnitizedGraphFieldDefinition(AxisType.Horizontal,
+			defs[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis,
 				NewGenericCollectionGraphModel(),
 				(IUnitizedField)CollectionFieldListManager.Field(StationFieldName),
 				NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.PlatStationNumericFormatter)]);

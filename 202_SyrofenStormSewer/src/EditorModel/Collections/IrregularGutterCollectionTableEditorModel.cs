@@ -106,7 +106,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation");
 			// Bound to the lazily created graph model, so the axes and the series share one
 			// instance.
-			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Left, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
 			aIgraphfielddefinitions[0].Label = TextManager.Current["IrregularGutterCrossSection_RelativeElevation"];
 			//X Value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_Station");

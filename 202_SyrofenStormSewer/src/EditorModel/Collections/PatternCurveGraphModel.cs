@@ -40,12 +40,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			double[] multipliers = GetGraphMultipliers();
 
 			graphDefs[0] = new PatternCurveUnitizedGraphFieldDefinition(
-				AxisType.Horizontal, this,
+				AxisType.BottomAxis, this,
 				new PatternCurveCollectionGraphField(ArrayToHashtable(times), UnitConversionManager.UnitIndex.None, UnitConversionManager.UnitIndex.None, TextManager.Current["Time"], "Time"),
 				NumericPresentationManager[StandardNumericFormatters.TimeNumericFormatter.ToString().ToLowerInvariant()]);
 			((FieldDefinitionBase)graphDefs[0]).Label = TextManager.Current["time"];
 			graphDefs[1] = new PatternCurveUnitizedGraphFieldDefinition(
-				AxisType.Vertical, this,
+				AxisType.LeftAxis, this,
 				new PatternCurveCollectionGraphField(ArrayToHashtable(multipliers), UnitConversionManager.UnitIndex.Unitless, UnitConversionManager.UnitIndex.Unitless, TextManager.Current["Multiplier"], "PatternCurve_PatternMultiplier"),
 				NumericPresentationManager[StandardNumericFormatters.BaseNumericFormatter.ToString().ToLowerInvariant()]);
 			((FieldDefinitionBase)graphDefs[1]).Label = TextManager.Current["multiplier"];

@@ -62,12 +62,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IGraphFieldDefinition[] fdarray = new IGraphFieldDefinition[2];
             IGraphFieldDefinition fd = null;
 
-            fd = new UnitizedGraphFieldDefinition(AxisType.PrimaryYAxis, NewGenericCollectionGraphModel()
+            fd = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel()
                 , CollectionFieldListManager.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Time") as IUnitizedField
                 , NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeInSecondsAs3dp)]);
             fdarray[0] = fd;
 
-            fd = new UnitizedGraphFieldDefinition(AxisType.PrimaryXAxis, NewGenericCollectionGraphModel()
+            fd = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel()
                 , CollectionFieldListManager.Field("PropertyConnectionSanitaryHydrographType_Hydrograph_Flow") as IUnitizedField
                 , NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Volume3dp)]);
             fdarray[1] = fd;

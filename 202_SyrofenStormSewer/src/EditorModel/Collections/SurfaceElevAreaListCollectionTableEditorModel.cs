@@ -62,12 +62,12 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IGraphFieldDefinition[] fdarray = new IGraphFieldDefinition[2];
 			IGraphFieldDefinition fd = null;
 			
-			fd = new UnitizedGraphFieldDefinition(AxisType.PrimaryYAxis, NewGenericCollectionGraphModel()
+			fd = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel()
 			                                      , CollectionFieldListManager.Field("SurfaceDepthAreaList_Depth") as IUnitizedField
 			                                      , NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Length3dp)]);
 
 			fdarray[0] = fd;
-			fd = new UnitizedGraphFieldDefinition(AxisType.PrimaryXAxis, NewGenericCollectionGraphModel()
+			fd = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel()
 			                                      , CollectionFieldListManager.Field("SurfaceDepthAreaList_Area") as IUnitizedField
 			                                      , NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Area1dp)]);
 			                                      

@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IGraphFieldDefinition[] aIgraphfielddefinitions = new IGraphFieldDefinition[2];
 			IUnitizedField aIunitizedfield = (IUnitizedField)this.CollectionFieldListManager.Field("WeirCDepthTable_WeirCoefficient");
 			//y value
-			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Left, this.NewGenericCollectionGraphModel(), aIunitizedfield, this.NumericPresentationManager[(aIunitizedfield as IDomainField).FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, this.NewGenericCollectionGraphModel(), aIunitizedfield, this.NumericPresentationManager[(aIunitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			IUnitizedField cunitizedfield = (IUnitizedField)this.CollectionFieldListManager.Field("WeirCDepthTable_Depth");
 			//x value

@@ -54,13 +54,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IUnitizedField ufield;
 
             ufield = CollectionFieldListManager.Field("WeirDepthCoefficientTable_WeirDepth") as IUnitizedField;
-            definitions[0] = new StormSewerUnitizedGraphFieldDefinition(AxisType.X,
+            definitions[0] = new StormSewerUnitizedGraphFieldDefinition(AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 ufield,
                 NumericPresentationManager[(ufield as IDomainField).FieldType.NumericFormatterName]);
 
             ufield = CollectionFieldListManager.Field("WeirDepthCoefficientTable_WeirCoefficient") as IUnitizedField;
-            definitions[1] = new StormSewerUnitizedGraphFieldDefinition(AxisType.Y,
+            definitions[1] = new StormSewerUnitizedGraphFieldDefinition(AxisType.LeftAxis,
                                         NewGenericCollectionGraphModel(),
                                         ufield,
                                         NumericPresentationManager[(ufield as IDomainField).FieldType.NumericFormatterName]);

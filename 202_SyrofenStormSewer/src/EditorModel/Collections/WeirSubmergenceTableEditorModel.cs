@@ -51,13 +51,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             // The ratio column drives the X axis and the multiplier the Y axis, matching column
             // order.
             ufield = CollectionFieldListManager.Field("WeirSubmergenceTable_HwTwRatio") as IUnitizedField;
-            definitions[0] = new StormSewerUnitizedGraphFieldDefinition(AxisType.X,
+            definitions[0] = new StormSewerUnitizedGraphFieldDefinition(AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 ufield,
                 NumericPresentationManager[(ufield as IDomainField).FieldType.NumericFormatterName]);
 
             ufield = CollectionFieldListManager.Field("WeirSubmergenceTable_QMultiplier") as IUnitizedField;
-            definitions[1] = new StormSewerUnitizedGraphFieldDefinition(AxisType.Y,
+            definitions[1] = new StormSewerUnitizedGraphFieldDefinition(AxisType.LeftAxis,
                                         NewGenericCollectionGraphModel(),
                                         ufield,
                                         NumericPresentationManager[(ufield as IDomainField).FieldType.NumericFormatterName]);

@@ -78,7 +78,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
 			//y value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("TankDepthAreaCurve_Area");
-			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[(aIunitizedfield as IDomainField).FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), aIunitizedfield, NumericPresentationManager[(aIunitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			return aIgraphfielddefinitions;
 			

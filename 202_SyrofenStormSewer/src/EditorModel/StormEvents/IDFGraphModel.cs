@@ -61,7 +61,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 {
                     IUnitizedField column = (IUnitizedField)columns[i];
 
-                    IGraphFieldDefinition leftDef = new UnitizedGraphFieldDefinition(AxisType.Left,
+                    IGraphFieldDefinition leftDef = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
                                                                                     this, column, intensityFormatter);
                     ((UnitizedGraphFieldDefinition)leftDef).Label = TextManager.Current["IDFCurve_IDFIntensity"];
 

@@ -39,7 +39,7 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
 
         protected override AlternativeType LoadAlternativeType
         {
-            get { return AlternativeType.SanitaryLoading; }
+            get { return AlternativeType.SanitaryLoadingAlternative; }
         }
 
         protected override string LoadListFieldName
@@ -65,8 +65,7 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
         {
             switch (domType)
             {
-                case DomainElementType.StormwaterManhole:
-                case DomainElementType.SanitaryManhole:
+                case DomainElementType.Manhole:
                 case DomainElementType.StructureWeir:
                 case DomainElementType.SanitaryOutletStructureWeir:
                     return true;
@@ -111,7 +110,7 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
 
         protected override AlternativeType LoadAlternativeType
         {
-            get { return AlternativeType.WetWeatherInflow; }
+            get { return AlternativeType.InfiltrationAndInflowAlternative; }
         }
 
         protected override string LoadListFieldName
@@ -133,14 +132,13 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
         {
             switch (domType)
             {
-                case DomainElementType.StormwaterManhole:
-                case DomainElementType.SanitaryManhole:
+                case DomainElementType.Manhole:
                 case DomainElementType.Pipe:
                 case DomainElementType.CatchBasin:
                 case DomainElementType.Gutter:
                 case DomainElementType.StructureWeir:
                 case DomainElementType.StorageNode:
-                case DomainElementType.OutletStructure:
+                case DomainElementType.PondOutletStructure:
                 case DomainElementType.SanitaryOutletStructureWeir:
                     return true;
                 default:

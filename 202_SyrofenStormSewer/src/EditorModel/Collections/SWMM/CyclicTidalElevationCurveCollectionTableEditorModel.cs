@@ -65,9 +65,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
       IGraphFieldDefinition[] GFD = new IGraphFieldDefinition[2];
       IGraphFieldDefinition gfd = null;
 
-      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Vertical, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("CyclicTimeElevationCurve_CyclicElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
+      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("CyclicTimeElevationCurve_CyclicElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
       GFD[0] = gfd;
-      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Horizontal, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("CyclicTimeElevationCurve_CyclicTime"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Genericunit)]);
+      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("CyclicTimeElevationCurve_CyclicTime"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Genericunit)]);
       GFD[1] = gfd;
 
       return GFD;

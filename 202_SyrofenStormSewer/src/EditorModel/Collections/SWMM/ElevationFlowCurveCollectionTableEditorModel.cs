@@ -65,9 +65,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
       IGraphFieldDefinition[] GFD = new IGraphFieldDefinition[2];
       IGraphFieldDefinition gfd = null;
 
-      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Vertical , NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("ElevationFlowCurveList_OutletElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
+      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.LeftAxis , NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("ElevationFlowCurveList_OutletElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Elevation)]);
       GFD[0] = gfd;
-      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.Horizontal, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("ElevationFlowCurveList_OutletFlow"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
+      gfd = new UnitizedGraphFieldDefinition(Syrofen.Framework.Adapting.AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("ElevationFlowCurveList_OutletFlow"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);
       GFD[1] = gfd;
 
       return GFD;

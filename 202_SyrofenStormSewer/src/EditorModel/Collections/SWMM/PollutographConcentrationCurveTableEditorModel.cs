@@ -53,10 +53,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         protected override IGraphFieldDefinition[] GraphFieldDefinitions()
         {
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
-            defs[0] = new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(),
+            defs[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)this.CollectionFieldListManager.Field("TimeConcentrationCurve_Time"),
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
-            defs[1] = new UnitizedGraphFieldDefinition(AxisType.Vertical, NewGenericCollectionGraphModel(),
+            defs[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)this.CollectionFieldListManager.Field("TimeConcentrationCurve_Concentration"),
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
             return defs;

@@ -50,10 +50,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         {
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
             IUnitizedField uf = (IUnitizedField)this.CollectionFieldListManager.Field("TimeMassCurve_Time");
-            defs[0] = new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(),
+            defs[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                 uf, this.NumericPresentationManager[(uf as IDomainField).FieldType.NumericFormatterName]);
             uf = (IUnitizedField)this.CollectionFieldListManager.Field("TimeMassCurve_MassRate");
-            defs[1] = new UnitizedGraphFieldDefinition(AxisType.Vertical, NewGenericCollectionGraphModel(),
+            defs[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(),
             uf, this.NumericPresentationManager[(uf as IDomainField).FieldType.NumericFormatterName]);
             return defs;
         }

@@ -47,9 +47,9 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
             IGraphFieldDefinition def = null;
 
-            def = new UnitizedGraphFieldDefinition(AxisType.Vertical, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("TimeElevationCurve_TideElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SmallDistance)]);
+            def = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("TimeElevationCurve_TideElevation"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.SmallDistance)]);
             defs[0] = def;
-            def = new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("TimeElevationCurve_TideTime"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
+            def = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("TimeElevationCurve_TideTime"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
             defs[1] = def;
 
             return defs;

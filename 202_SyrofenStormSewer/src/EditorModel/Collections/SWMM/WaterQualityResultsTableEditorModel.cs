@@ -306,8 +306,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         {
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
             int count = Count;
-            defs[0] = new WQResultGraphFieldDefinition(count, AxisType.Vertical, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
-            defs[1] = new WQResultGraphFieldDefinition(count, AxisType.Horizontal, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
+            defs[0] = new WQResultGraphFieldDefinition(count, AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
+            defs[1] = new WQResultGraphFieldDefinition(count, AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
             return defs;
         }
     }

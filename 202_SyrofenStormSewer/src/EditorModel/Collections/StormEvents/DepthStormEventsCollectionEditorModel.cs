@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 }
 
                 gfd1 = new UnitizedGraphFieldDefinition(
-                   AxisType.Vertical,
+                   AxisType.LeftAxis,
                    NewGenericCollectionGraphModel(),
                    tmpStormEventDepth,
                    NumericPresentationManager[((IDomainField)stormEventDepth).FieldType.NumericFormatterName]);
@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 // Create GraphFieldDefinition for this storm event's time axis
                 IGraphFieldDefinition gfd2 = new UnitizedGraphFieldDefinition(
-                    AxisType.Horizontal,
+                    AxisType.BottomAxis,
                     NewGenericCollectionGraphModel(),
                     time,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1)]);
@@ -179,7 +179,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             // Create GraphFieldDefinition for the common time axis
             IGraphFieldDefinition gfd = new UnitizedGraphFieldDefinition(
-                AxisType.Horizontal,
+                AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 timeField,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1)]);

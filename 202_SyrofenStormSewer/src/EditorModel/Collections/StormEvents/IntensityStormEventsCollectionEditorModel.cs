@@ -145,7 +145,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 // the event's start time.
                 IUnitizedField uiStormEventIntensityIncremental = new StormEventIncrementalField(DomainDataSet, uifDepthValues, calcmanager.Count, dblStartTime);
 
-                IGraphFieldDefinition igfdDepth = new UnitizedGraphFieldDefinition(AxisType.Y, NewGenericCollectionGraphModel(), uiStormEventIntensityIncremental,
+                IGraphFieldDefinition igfdDepth = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), uiStormEventIntensityIncremental,
                     NumericPresentationManager[((IDomainField)uifDepthValues).FieldType.NumericFormatterName]);
 
                 StormEventTimeField timeField = new StormEventTimeField();
@@ -155,7 +155,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 timeField.Step = Math.Round(dblIncrement, 0);
                 int rowCount = MathLibrary.GetRowCount(Math.Round(dblStartTime, 0), Math.Round(dblIncrement, 0), Math.Round(dblEndTime, 0), 0);
                 timeField.SetValues(SetValuesOperation.AddRange, rowCount);
-                IGraphFieldDefinition igfdTime = new UnitizedGraphFieldDefinition(AxisType.X, NewGenericCollectionGraphModel(), timeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
+                IGraphFieldDefinition igfdTime = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), timeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 
                 listXAxisDefinitions.Add(igfdTime);
                 listYAxisDefinitions.Add(igfdDepth);
@@ -167,7 +167,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             overallTimeField.Step = Math.Round(dblOverallMinIncrement, 0);
             int overallTimeRowCount = MathLibrary.GetRowCount(Math.Round(dblOverallMinTime, 0), Math.Round(dblOverallMinIncrement, 0), Math.Round(dblOverallMaxEndTime, 0), 0);
             overallTimeField.SetValues(SetValuesOperation.AddRange, overallTimeRowCount);
-            IGraphFieldDefinition igfdOverallTime = new UnitizedGraphFieldDefinition(AxisType.X, NewGenericCollectionGraphModel(), overallTimeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
+            IGraphFieldDefinition igfdOverallTime = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), overallTimeField, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
 
             #endregion
 

@@ -213,7 +213,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IGraphFieldDefinition[] fd = new IGraphFieldDefinition[2];
 
             fd[0] = new UnitizedGraphFieldDefinition(
-                AxisType.Left,
+                AxisType.LeftAxis,
                 NewGenericCollectionGraphModel(),
                 this.CollectionFieldListManager.Field( "StormEventDepths_StormEventDepth" ) as IUnitizedField,
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.StormEventDepthFormatter )]);

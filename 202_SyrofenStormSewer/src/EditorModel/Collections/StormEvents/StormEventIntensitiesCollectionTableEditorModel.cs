@@ -176,7 +176,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
             IGraphFieldDefinition[] fd = new IGraphFieldDefinition[2];
 
             IGraphFieldDefinition graphFieldDefinitionIntensity             = new UnitizedGraphFieldDefinition(
-                                                                                AxisType.Left,
+                                                                                AxisType.LeftAxis,
                                                                                 NewGenericCollectionGraphModel(),
                                                                                 this.CollectionFieldListManager.Field( "StormEventIntensities_StormEventIntensity" ) as IUnitizedField,
                                                                                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName( StandardNumericFormatters.StormEventIntensityFormatter )] );

@@ -101,10 +101,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 			IUnitizedField areaField = CollectionFieldListManager.Field( "EQAChannelCurve_Area" ) as IUnitizedField;
 
 			// X Axis Field
-			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.X, NewGenericCollectionGraphModel(), elevationField, 
+			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, NewGenericCollectionGraphModel(), elevationField, 
 						   NumericPresentationManager[ ((IDomainField)elevationField).FieldType.NumericFormatterName ] );
 			// Y Axis Field
-			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.Y, NewGenericCollectionGraphModel(), flowField, 
+			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), flowField, 
 						   NumericPresentationManager[ ((IDomainField)flowField).FieldType.NumericFormatterName ] );
 			// Z Axis Field
 			graphFieldDefinitions[2] = new UnitizedGraphFieldDefinition( AxisType.Z, NewGenericCollectionGraphModel(), areaField, 

@@ -72,10 +72,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 			// The as-cast yields null when the field is not unitized, and the following
 			// IDomainField cast would then fail.
 			ifld = CollectionFieldListManager.Field( "BoundaryElevationFlowCurve_Elevation" ) as IUnitizedField;
-			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.X, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
+			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
 
 			ifld = CollectionFieldListManager.Field( "BoundaryElevationFlowCurve_Flow" ) as IUnitizedField;
-			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.Y, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
+			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
 			
 			return graphFieldDefinitions;
 		}

@@ -60,13 +60,13 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Hydraulics
 
 			// Each axis gets its own new graph model from NewGenericCollectionGraphModel.
 			igfd[0] = new UnitizedGraphFieldDefinition(
-				AxisType.X,
+				AxisType.BottomAxis,
 				NewGenericCollectionGraphModel(),
 				xField,
 				NumericPresentationManager[(xField as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]);
 
 			igfd[1] = new UnitizedGraphFieldDefinition(
-				AxisType.Y,
+				AxisType.LeftAxis,
 				NewGenericCollectionGraphModel(),
 				yField,
 				NumericPresentationManager[(yField as Syrofen.Domain.IDomainField).FieldType.NumericFormatterName]);

@@ -127,7 +127,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall
 
 			IUnitizedField ef = null;
 			ef = (IUnitizedField)CollectionFieldListManager.Field("IDFCurve_IDFTime");
-			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault)]);
+			agraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xShortDefault)]);
 			ef = (IUnitizedField)CollectionFieldListManager.Field("IDFCurve_IDFIntensity");
 			agraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.Bottom, NewGenericCollectionGraphModel(), ef, NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.xDiameterDefault)]);
 
