@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Moq;
 using Syrofen.DesignStandards.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
@@ -9,9 +10,6 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
-using Syrofen.Framework.Adapting;
-using Syrofen.Mapping.Adapting;
-using Syrofen.Mapping.Application;
 using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
@@ -24,7 +22,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
     /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside
     /// 202's StormSewerSettingsFile, which keeps the project's design standard definitions and messages.
     /// </summary>
-    internal sealed class StormSewerApplicationModel : LicensedApplicationModel, IMappingApplicationModel
+    internal sealed class StormSewerApplicationModel : LicensedApplicationModel
     {
         private readonly StormSewerApplicationDescription m_description;
 
@@ -49,26 +47,6 @@ namespace Syrofen.DesignStandards.Forms.Tests
         protected override ReportSectionFactoryBase NewReportSectionFactory() { return null; }
         protected override void GlobalUserOptions_AllowEditChanged(object sender, EventArgs e) { }
         protected override void ProjectManager_ProjectAllowEditChanged(object aobject, ProjectEventArgs apea) { }
-
-        // The mapping model that 202's settings file reads its profile and annotation settings through; this model has no drawing.
-        public bool SupportsEPS { get { return false; } }
-        public bool SupportsPolygonElementTypes { get { return false; } }
-        public bool SupportsStatistics { get { return false; } }
-        public bool SupportsSymbologyDefinitions { get { return false; } }
-        public bool SupportsScenarioComparison { get { return false; } }
-        public bool SupportsComputeCenter { get { return false; } }
-        public bool SupportsBatchRun { get { return false; } }
-        public bool SupportsRssReader { get { return false; } }
-        public bool SupportsQuickGraph { get { return false; } }
-        public IViewAssociationsModeManager ViewAssociationsModeManager { get { return null; } }
-        public IFeatureManager FeatureManager { get; set; }
-        public IFactoryModel FactoryModel { get { return null; } }
-        public SymbologyDefinitionEventChannel SymbologyDefinitionEventChannel { get { return null; } }
-        public ViewAssociationsEventChannel ViewAssociationsEventChannel { get { return null; } }
-        public IGraphModel NewGraphModel(GraphElement graphElement) { return null; }
-        public IWorkspaceTooltipsManager TooltipsSharedWorkspaceManager { get { return null; } }
-        public IWorkspaceTooltipsManager TooltipsPredefinedWorkspaceManager { get { return null; } }
-        public void SaveTooltips() { }
 
         protected override GlobalUserOptionsSettingsFile NewGlobalUserOptionsSettingsFile(string astringDirectory)
         {
@@ -116,9 +94,11 @@ namespace Syrofen.DesignStandards.Forms.Tests
             apfp.Extension = SettingsFileExtension;
             apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
             // 202's settings file, which keeps the project's design standard definitions and messages.
-            IMappingApplicationModel mapping = (IMappingApplicationModel)ProjectManager.ApplicationModel;
-            return new Syrofen.StormSewer.Application.StormSewerSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping, this), DefaultElementSymbologyRootElements,
-                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping, this);
+            // The mapping model that the settings file reads its annotation fields' product through; this model has no drawing.
+            Mock<IMappingApplicationModel> mapping = new Mock<IMappingApplicationModel>();
+            mapping.Setup(m => m.Description).Returns(ProjectManager.ApplicationModel.Description);
+            return new Syrofen.StormSewer.Application.StormSewerSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping.Object, this), DefaultElementSymbologyRootElements,
+                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping.Object, this);
         }
 
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
