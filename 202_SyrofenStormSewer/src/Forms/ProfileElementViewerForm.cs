@@ -607,7 +607,7 @@ namespace Syrofen.StormSewer.Forms
 
 			switch(e.ElementChangeType)
 			{
-				case ElementChangeType.Add:
+				case ElementChangeType.ElementsAdded:
 					for (int i=0; i<e.ElementIds.Count; i++)
 					{
 						int elementID = e.ElementIds[i];
@@ -650,7 +650,7 @@ namespace Syrofen.StormSewer.Forms
             switch (e.ElementChangeType)
             {
                 //Refresh profile if link / inlet is added to selection in profile editor
-                case ElementChangeType.Add:
+                case ElementChangeType.ElementsAdded:
                     // The loops stop on the first added id found in any profile's selection set,
                     // so the profile is rebuilt at most once per event.
                     bool bFound = false;

@@ -62,7 +62,7 @@ namespace Syrofen.StormSewer.Library
 
 				ar.Add(new DictionaryEntryEx(	modelingElementManagerWrapper.DisplayLabel(id, label),
 					id,
-					DictionaryEntryExStringType.DisplayValue));
+					DictionaryEntryExStringType.DisplayString));
 			}
 
 			((ArrayList)ar).Sort(new StringKeyDictionaryEntryExComparer());

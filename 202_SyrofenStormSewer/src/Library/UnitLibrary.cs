@@ -22,7 +22,7 @@ namespace Syrofen.StormSewer.Library
 			{
 				al.Add(new DictionaryEntryEx(	dimension.Label,
 												(int) UnitConversionManager.Current.UnitIndexFor(dimension),
-												DictionaryEntryExStringType.DisplayValue ));
+												DictionaryEntryExStringType.DisplayString ));
 			}
 
 			return al;

@@ -75,7 +75,7 @@ namespace Syrofen.StormSewer.Application.Profiling
                 {
                     // The editor model works directly on the caller's settings object, so edits
                     // land there.
-                    m_editorModelAxisOptions = new ProfileAxisOptionsEditorModel(ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ProfileSettingsElement);
+                    m_editorModelAxisOptions = new ProfileAxisOptionsEditorModel(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ProfileSettingsElement);
                 }
 
                 return m_editorModelAxisOptions;

@@ -116,11 +116,11 @@ namespace Syrofen.StormSewer.Application.SanitaryLoadsControlCenter
             // Report covers each distinct element id in the table once, even if the table holds
             // several loads for it.
             HmIDCollection ids = tableModel.GetUniqueIds();
-            SanitaryLoadsControlCenterReportEditorModel reportEditorModel = new SanitaryLoadsControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ApplicationModel.ProjectManager.CurrentProject.UndoManager, ApplicationModel.ProjectManager.CurrentProject as IDomainProject, DomainApplicationModel, false, 0);
+            SanitaryLoadsControlCenterReportEditorModel reportEditorModel = new SanitaryLoadsControlCenterReportEditorModel(ids, elementTypeID, DomainDataSet.DomainElementManager(elementTypeID), CurrentNumericPresentationManager, DomainApplicationModel.DomainElementEventChannel, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.UndoManager, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject as IDomainProject, DomainApplicationModel, false, 0);
 
 
             ReportGeneratorCollection reportGenerators = reportEditorModel.NewReport();
-            using (XtraGenericReportModel xtraGenericReportModel = new XtraGenericReportModel(ApplicationModel.ProjectManager.CurrentProject, reportGenerators))
+            using (XtraGenericReportModel xtraGenericReportModel = new XtraGenericReportModel(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject, reportGenerators))
             {
                 xtraGenericReportModel.MeasureStringDelegate = measureStringDelegate;
 
@@ -290,7 +290,7 @@ namespace Syrofen.StormSewer.Application.SanitaryLoadsControlCenter
 		{
 			// Identifier format and numeric presentation come from the current project at the time
 			// the editor model is built.
-			return new SanitaryLoadElementEditorModel(DomainApplicationModel, ((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat, ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, SupportsPatternLoad);
+			return new SanitaryLoadElementEditorModel(DomainApplicationModel, ((IDomainProject)ApplicationModel.ProjectManager.CurrentProject).DomainDataSet, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, SupportsPatternLoad);
 		}
 
         #endregion Constructors 

@@ -47,7 +47,7 @@ namespace Syrofen.StormSewer.Application.ScenarioSetup
 			{
                 if (m_editorModel == null)
                 {
-                    m_editorModel = new ScenarioSetupElementEditorModel(ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ScenarioSetup);
+                    m_editorModel = new ScenarioSetupElementEditorModel(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ScenarioSetup);
                 }
 
                 return m_editorModel;
@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.Application.ScenarioSetup
 			{
                 if (m_tableModel == null)
                 {
-                    m_tableModel = new ScenarioSetupReturnEventTableModel(ScenarioSetup.ReturnEventManager, ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager);
+                    m_tableModel = new ScenarioSetupReturnEventTableModel(ScenarioSetup.ReturnEventManager, ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager);
                 }
 
                 return m_tableModel;

@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 				HmIDCollection choiceids = (HmIDCollection)((ISelectableManager)sem).SelectElementIDs(new SortContextCollection(), fcc);
 				// The wrapper adds a leading "fixed" entry with value 0, so a row can hold no
 				// pattern at all.
-				ModelingElementManagerWrapper emm = new ModelingElementManagerWrapper(choiceids, (IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayText), ((IProject)domainProject).Options.ElementIdentifierFormat);
+				ModelingElementManagerWrapper emm = new ModelingElementManagerWrapper(choiceids, (IModelingElementManager)sem, true, new DictionaryEntryEx(TextManager.Current["fixed"], 0, DictionaryEntryExStringType.DisplayString), ((IProject)domainProject).Options.ElementIdentifierFormat);
 				// The ID collection is disposed right after the wrapper is built, so the wrapper
 				// must not depend on it later.
 				DisposeLibrary.SafeDispose<HmIDCollection>(ref choiceids);

@@ -144,10 +144,10 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                         case PondMakerEstimatedStorageMethodEnum.StraightTrapezoid:
                         case PondMakerEstimatedStorageMethodEnum.Circular:
                         case PondMakerEstimatedStorageMethodEnum.Pyramidal:
-                            options.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel", (string)labelField.GetValue(i), (string)tagField.GetValue(i)], (int)idField.GetValue(i), DictionaryEntryExStringType.DisplayText));
+                            options.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel", (string)labelField.GetValue(i), (string)tagField.GetValue(i)], (int)idField.GetValue(i), DictionaryEntryExStringType.DisplayString));
                             break;
                         case PondMakerEstimatedStorageMethodEnum.EmbankmentCompute:
-                            methodOptions.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel", (string)labelField.GetValue(i), (string)tagField.GetValue(i)], (int)idField.GetValue(i), DictionaryEntryExStringType.DisplayText));
+                            methodOptions.Add(new DictionaryEntryEx(TextManager.Current["PeakEstimateLabel", (string)labelField.GetValue(i), (string)tagField.GetValue(i)], (int)idField.GetValue(i), DictionaryEntryExStringType.DisplayString));
                             break;
                         default:
                             break;
@@ -162,14 +162,14 @@ namespace Syrofen.StormSewer.EditorModel.PondMaker
                 // Always returns at least one entry: a "none" item with ID -1 when nothing fits.
                 if (options.Count == 0)
                 {
-                    options.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.DisplayText));
+                    options.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.DisplayString));
                 }
 
                 #endregion
             }
             else
             {
-                options.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.DisplayText));
+                options.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], -1, DictionaryEntryExStringType.DisplayString));
             }
 
             return options;

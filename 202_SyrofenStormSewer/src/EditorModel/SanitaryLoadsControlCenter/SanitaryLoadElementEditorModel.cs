@@ -224,7 +224,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
                            new SortContextCollection(), filters);
 
             ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(ids, DomainDataSet.SupportElementManager(50),
-                    true, new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"], 0), ApplicationModel.ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
+                    true, new DictionaryEntryEx(TextManager.Current["FixedLoadPattern"], 0), ((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.Options.ElementIdentifierFormat);
             IList lstChoices = manager.AvailableChoices(fd, id);
             return lstChoices;
         }
@@ -236,7 +236,7 @@ namespace Syrofen.StormSewer.EditorModel.SanitaryLoadsControlCenter
         {
             IList lstChoices;
 
-            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(ApplicationModel.ProjectManager.CurrentProject.DomainDataSet.SupportElementManager(13), true,
+            ModelingElementManagerWrapper manager = new ModelingElementManagerWrapper(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.DomainDataSet.SupportElementManager(13), true,
                 null, IdentifierFormat);
             lstChoices = manager.GetChoices(fd, id, null);
             return lstChoices;

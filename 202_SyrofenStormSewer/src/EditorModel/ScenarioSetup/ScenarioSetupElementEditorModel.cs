@@ -77,9 +77,9 @@ namespace Syrofen.StormSewer.EditorModel.ScenarioSetup
         IList GetCreationType(IFieldDefinition fd, int id)
         {
             IList choices = new ArrayList();
-            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_preposttype"], (int)ScenarioCreationTypeEnum.PrePost, DictionaryEntryExStringType.DisplayText));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_preonlytype"], (int)ScenarioCreationTypeEnum.PreOnly, DictionaryEntryExStringType.DisplayText));
-            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_postonlytype"], (int)ScenarioCreationTypeEnum.PostOnly, DictionaryEntryExStringType.DisplayText));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_preposttype"], (int)ScenarioCreationTypeEnum.PrePost, DictionaryEntryExStringType.DisplayString));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_preonlytype"], (int)ScenarioCreationTypeEnum.PreOnly, DictionaryEntryExStringType.DisplayString));
+            choices.Add(new DictionaryEntryEx(TextManager.Current["scenariocreationtype_postonlytype"], (int)ScenarioCreationTypeEnum.PostOnly, DictionaryEntryExStringType.DisplayString));
             return choices;
         }
 

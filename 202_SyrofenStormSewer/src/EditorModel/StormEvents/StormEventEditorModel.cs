@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// A Total change with an empty list tells listeners to reload everything instead of
 			// specific rows.
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Total, new ArrayList( ) ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList( ) ) );
 		}	
 		protected override void InitializeElementIds()
 		{

@@ -36,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			this.InitializePosition();
 
 			// Reports a full reload after the single element has been selected.
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Total, new ArrayList( ) ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList( ) ) );
 		}	
 		protected override void InitializeElementIds()
 		{

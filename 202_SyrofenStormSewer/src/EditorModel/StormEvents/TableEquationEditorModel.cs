@@ -110,7 +110,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
             {
                 // The unit index is converted to Int32 so the stored choice value matches the
                 // integer field type.
-                options.Add(new DictionaryEntryEx(((Unit)unitList[i]).Label, Convert.ToInt32(UnitConversionManager.Current.UnitIndexFor((Unit)unitList[i])), DictionaryEntryExStringType.DisplayText));
+                options.Add(new DictionaryEntryEx(((Unit)unitList[i]).Label, Convert.ToInt32(UnitConversionManager.Current.UnitIndexFor((Unit)unitList[i])), DictionaryEntryExStringType.DisplayString));
             }
             return options;
         }

@@ -856,7 +856,7 @@ namespace Syrofen.StormSewer.Forms.Support
 		private void ExtremeFlowFactorEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 		{
 			//Item added.
-			if (e.ItemChangeType == ItemChangeType.ElementAdded)
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded)
 			{
 				// A new element needs its group box chosen. Other kinds of item change keep the
 				// current layout and only refresh.

@@ -42,7 +42,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Collections
     /// <summary>
     /// GetData the positions (as 1-based index/row ID) of the records that
     /// experienced changes. These can be the new positions in the case of an
-    /// <see cref="ElementChangeType.Add" /> change or <see cref="ElementChangeType.Restore" />
+    /// <see cref="ElementChangeType.ElementsAdded" /> change or <see cref="ElementChangeType.ElementsRestored" />
     /// change, or the former position in the case of a <see cref="ElementChangeType.Delete" />
     /// change.
     /// </summary>

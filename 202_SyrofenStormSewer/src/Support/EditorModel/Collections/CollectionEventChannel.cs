@@ -24,7 +24,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Collections
     public void NotifyRowsAdded(int elementTypeID, int elementID, HmIDCollection positions, IDomainProject project)
     {
       // Add, Delete and Restore pass null attributes; only a Modify notice carries column names.
-      OnElementsChanged(elementTypeID, elementID, ElementChangeType.Add,
+      OnElementsChanged(elementTypeID, elementID, ElementChangeType.ElementsAdded,
                         positions, null, project);
     }
 
@@ -52,7 +52,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Collections
     /// </summary>
     public void NotifyRowsRestored(int elementTypeID, int elementID, HmIDCollection positions, IDomainProject project)
     {
-      OnElementsChanged(elementTypeID, elementID, ElementChangeType.Restore,
+      OnElementsChanged(elementTypeID, elementID, ElementChangeType.ElementsRestored,
                         positions, null, project);
     }
 

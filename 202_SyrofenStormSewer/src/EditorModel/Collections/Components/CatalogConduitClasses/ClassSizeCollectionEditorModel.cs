@@ -664,7 +664,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // Any change to a type 106 element other than Add reloads the size list of this class.
             // That covers an edit or removal that swaps out the underlying collection. Adds are
             // skipped.
-            if (e.ElementChangeType != ElementChangeType.Add)
+            if (e.ElementChangeType != ElementChangeType.ElementsAdded)
             {
                 IField classSizeListField = Project.DomainDataSet.FieldManager.SupportElementField("ClassSizeCollection", 106);
                 ResetEditorModel(classSizeListField.GetValue(CatalogConduitClassID));
