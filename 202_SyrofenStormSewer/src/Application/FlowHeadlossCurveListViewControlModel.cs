@@ -23,6 +23,8 @@ using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Windows.Forms.Application;
+using Syrofen.Framework.Windows.Forms.XtraReports.EditorModel;
 
 
 namespace Syrofen.StormSewer.Application

@@ -13,6 +13,7 @@ using Syrofen.StormSewer.Support.Actions;
 using Syrofen.Support.Support;
 using Syrofen.Drawing;
 using Syrofen.Drawing.Control.Support;
+using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.Drawing
 {

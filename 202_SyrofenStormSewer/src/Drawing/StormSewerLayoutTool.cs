@@ -3,6 +3,7 @@ using Syrofen.Drawing.Domain;
 using Syrofen.Drawing;
 using Syrofen.Support.Support;
 using Syrofen.Mapping.Support;
+using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.Drawing
 {

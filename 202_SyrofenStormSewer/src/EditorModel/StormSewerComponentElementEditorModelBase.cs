@@ -26,6 +26,7 @@ using Syrofen.Support.User;
 using Syrofen.Framework.Application;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.StormSewer;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel
 {

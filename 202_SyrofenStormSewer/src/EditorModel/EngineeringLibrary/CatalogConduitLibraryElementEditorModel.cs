@@ -1,3 +1,5 @@
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Dialogs;
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {
     using System;

@@ -20,6 +20,7 @@ using Syrofen.Drawing;
 using Syrofen.Drawing.Control;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -19,6 +19,8 @@ using Syrofen.Drawing.Control.Application;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -16,6 +16,8 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -10,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Support;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary {
 

@@ -14,6 +14,7 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -22,6 +22,8 @@ using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary;
 using Syrofen.Drawing.Control.Application;
 
 using Syrofen.Support.Units;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Dialogs;
 
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary

@@ -16,6 +16,7 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -15,6 +15,8 @@ using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Support.Units;
+using Syrofen.Drawing.Control.Forms;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -12,6 +12,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Application;
 using Syrofen.Support.Support;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary 
 {

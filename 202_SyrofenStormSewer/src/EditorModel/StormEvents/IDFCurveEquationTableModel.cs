@@ -7,6 +7,7 @@ using Syrofen.Support.Support;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using System;
+using Syrofen.Framework.Support;
 
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {

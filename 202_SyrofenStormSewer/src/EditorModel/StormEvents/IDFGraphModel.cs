@@ -8,6 +8,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Library;
 using ILabeled=Syrofen.Support.Support.ILabeled;
 using INamable=Syrofen.Support.Support.INamable;
+using Syrofen.Framework.Support;
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {
     /// <summary>

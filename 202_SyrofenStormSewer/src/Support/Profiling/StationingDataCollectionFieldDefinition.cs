@@ -7,6 +7,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 
 using ElementIDList = Syrofen.Support.Support.HmIDCollection;
+using Syrofen.Domain;
 
 namespace Syrofen.StormSewer.Support.Profiling
 {

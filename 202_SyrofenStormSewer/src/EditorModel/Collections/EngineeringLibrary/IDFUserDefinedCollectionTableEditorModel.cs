@@ -10,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 
 namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary

@@ -3,6 +3,7 @@ using Syrofen.Domain;
 using Syrofen.Framework.Manager;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Framework.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary
 {

@@ -7,6 +7,7 @@ using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Support.Support;
 using Syrofen.Drawing.Control.EditorModel.Domain;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 {

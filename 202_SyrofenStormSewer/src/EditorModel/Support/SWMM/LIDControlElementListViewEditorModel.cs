@@ -4,6 +4,7 @@ using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.XtraReports.Support;
 using Syrofen.Support.Support;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.StormSewer.EditorModel.Support.SWMM
 {

@@ -21,6 +21,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Support;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitClasses
 {

@@ -16,6 +16,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using IField = Syrofen.Support.Support.IField;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.CatalogConduitClasses
 {
