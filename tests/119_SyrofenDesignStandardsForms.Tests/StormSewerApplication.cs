@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Moq;
 using Syrofen.DesignStandards.Forms;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
@@ -9,6 +10,7 @@ using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Mapping.Support;
 using Syrofen.ProjectWiseFacade;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -16,10 +18,9 @@ using Syrofen.Support.Units;
 namespace Syrofen.DesignStandards.Forms.Tests
 {
     /// <summary>
-    /// The storm-sewer product's part (202, not yet built): an application model whose projects
-    /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside a
-    /// settings file that keeps the project's design standard definitions and messages, as 202's
-    /// StormSewerSettingsFile does.
+    /// The storm-sewer product's part (204, not yet built): an application model whose projects
+    /// keep their model in a storm-sewer database (139's StormSewerDataSource on SQLite) beside
+    /// 202's StormSewerSettingsFile, which keeps the project's design standard definitions and messages.
     /// </summary>
     internal sealed class StormSewerApplicationModel : LicensedApplicationModel
     {
@@ -67,7 +68,7 @@ namespace Syrofen.DesignStandards.Forms.Tests
         public override string LeadFileExtension { get { return "stsw"; } }
     }
 
-    internal sealed class StormSewerProject : MultiFileDomainProjectBase
+    internal sealed class StormSewerProject : Syrofen.Drawing.Domain.GraphicalDomainProjectBase
     {
         public StormSewerProject(ProjectManagerBase manager)
             : base(ProjectMode.File, UnitSystem.Si, manager)
@@ -84,11 +85,20 @@ namespace Syrofen.DesignStandards.Forms.Tests
             get { return new ArrayList { new NumericFormatter(1, "diameter", Unit.Meters, "f", 2) }; }
         }
 
+        // The drawing's label generators and symbology roots: this project draws nothing.
+        protected override IList DefaultElementLabelGenerators { get { return new ArrayList(); } }
+        protected override IList DefaultElementSymbologyRootElements { get { return new ArrayList(); } }
+
         protected override IProjectFile NewSettingsProjectFile(ProjectFileProperties apfp)
         {
             apfp.Extension = SettingsFileExtension;
             apfp.StorageWriteContext = ProjectManager.ApplicationModel.StorageWriteContext;
-            return new StormSewerSettingsFile(apfp, DefaultFormatters, GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, UserNotificationManager);
+            // 202's settings file, which keeps the project's design standard definitions and messages.
+            // The mapping model that the settings file reads its annotation fields' product through; this model has no drawing.
+            Mock<IMappingApplicationModel> mapping = new Mock<IMappingApplicationModel>();
+            mapping.Setup(m => m.Description).Returns(ProjectManager.ApplicationModel.Description);
+            return new Syrofen.StormSewer.Application.StormSewerSettingsFile(apfp, DefaultFormatters, DefaultElementLabelGenerators, new ElementSymbologyManagerCollection(mapping.Object, this), DefaultElementSymbologyRootElements,
+                GraphElementManager, FlexTableStorageElement, ProjectReportOptions, GetDomainDataSet, new ContourDefinitionManager(() => DomainDataSet), DrawingStyleEnum.GIS, UserNotificationManager, mapping.Object, this);
         }
 
         protected override IDomainDatabaseProjectFile NewDatabaseProjectFile(ProjectFileProperties apfp)
@@ -96,26 +106,6 @@ namespace Syrofen.DesignStandards.Forms.Tests
             apfp.Extension = "." + DomainApplicationModel.GetCurrentDatabaseFileExtension();
             return new StormSewerDatabaseFile(apfp, ProjectManager.ApplicationModel.Description.AppFilesDirectory, () => NumericPresentationManager);
         }
-    }
-
-    /// <summary>
-    /// The project's settings, with its design standard definitions and their messages stored in it.
-    /// </summary>
-    internal sealed class StormSewerSettingsFile : DomainSettingsFile, IDesignStandardSettingsFile
-    {
-        private readonly DesignStandardQueryBasedDefinitionsManager m_definitions = new DesignStandardQueryBasedDefinitionsManager(DesignStandardDefinitionManagerType.Project);
-        private readonly DesignStandardQueryBasedMessagesManager m_messages = new DesignStandardQueryBasedMessagesManager();
-
-        public StormSewerSettingsFile(ProjectFileProperties apfp, IList formatters, GraphElementManager graphs, FlexTableManagerStorageElement flexTables,
-            ReportOptionsBase reportOptions, GetDomainDataSetDelegate getDomainDataSet, IUserNotificationManager notifications)
-            : base(apfp, formatters, graphs, flexTables, reportOptions, getDomainDataSet, notifications)
-        {
-            StorageManager.Register(m_definitions);
-            StorageManager.Register(m_messages);
-        }
-
-        public IDesignStandardManager ProjectDesignStandardDefinitionsManager { get { return m_definitions; } }
-        public IDesignStandardMessageManager DesignStandardMessagesManager { get { return m_messages; } }
     }
 
     /// <summary>

@@ -13,7 +13,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Windows.Forms.Steema.Support;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Communication;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 using Syrofen.Framework.Manager;
 using Syrofen.StormSewer.Support.Profiling;
@@ -32,10 +31,7 @@ using Syrofen.Framework.Windows.Forms.Application;
 using Syrofen.Framework.Windows.Forms.Components;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
-using Syrofen.StormSewer.Domain.Networks;
 using Syrofen.Support.NumericalMethods;
-using Syrofen.StormSewer.Domain.Networks.Hydrology;
-using Syrofen.StormSewer.Domain;
 using Steema.TeeChart;
 
 namespace Syrofen.StormSewer.Forms
@@ -611,7 +607,7 @@ namespace Syrofen.StormSewer.Forms
 
 			switch(e.ElementChangeType)
 			{
-				case ElementChangeType.Add:
+				case ElementChangeType.ElementsAdded:
 					for (int i=0; i<e.ElementIds.Count; i++)
 					{
 						int elementID = e.ElementIds[i];
@@ -654,7 +650,7 @@ namespace Syrofen.StormSewer.Forms
             switch (e.ElementChangeType)
             {
                 //Refresh profile if link / inlet is added to selection in profile editor
-                case ElementChangeType.Add:
+                case ElementChangeType.ElementsAdded:
                     // The loops stop on the first added id found in any profile's selection set,
                     // so the profile is rebuilt at most once per event.
                     bool bFound = false;

@@ -5,7 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Adapting;
-using Syrofen.Support.Propagation;
 
 namespace Syrofen.StormSewer.Library
 {
@@ -63,7 +62,7 @@ namespace Syrofen.StormSewer.Library
 
 				ar.Add(new DictionaryEntryEx(	modelingElementManagerWrapper.DisplayLabel(id, label),
 					id,
-					DictionaryEntryExStringType.DisplayValue));
+					DictionaryEntryExStringType.DisplayString));
 			}
 
 			((ArrayList)ar).Sort(new StringKeyDictionaryEntryExComparer());

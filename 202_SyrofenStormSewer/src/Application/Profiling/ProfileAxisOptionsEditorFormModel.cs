@@ -1,7 +1,6 @@
 using Syrofen.Framework.Application;
 using Syrofen.StormSewer.EditorModel.Profiling;
 using Syrofen.Support.User;
-using Syrofen.Framework.Windows.Forms.Tools.Profiling;
 using Syrofen.Framework.Windows.Forms.Steema.Tools.Profiling;
 
 
@@ -76,7 +75,7 @@ namespace Syrofen.StormSewer.Application.Profiling
                 {
                     // The editor model works directly on the caller's settings object, so edits
                     // land there.
-                    m_editorModelAxisOptions = new ProfileAxisOptionsEditorModel(ApplicationModel.ProjectManager.CurrentProject.NumericPresentationManager, ProfileSettingsElement);
+                    m_editorModelAxisOptions = new ProfileAxisOptionsEditorModel(((IProjectApplicationModel)ApplicationModel).ProjectManager.CurrentProject.NumericPresentationManager, ProfileSettingsElement);
                 }
 
                 return m_editorModelAxisOptions;

@@ -1,14 +1,12 @@
 using Syrofen.Support.Support;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.EditorModel;
 
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Diagnostics;
 using Syrofen.Framework.Application;
 
 namespace Syrofen.StormSewer.EditorModel.Collections
@@ -64,11 +62,11 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			IGraphFieldDefinition[] definitions = new IGraphFieldDefinition[2];
 
 			unitizedfield = CollectionFieldListManager.Field("DimensionlessUnitHydrographCurve_TOverTp") as IUnitizedField;
-			definitions[0] = new UnitizedGraphFieldDefinition(AxisType.PrimaryXAxis, NewGenericCollectionGraphModel(), unitizedfield
+			definitions[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(), unitizedfield
 				, NumericPresentationManager[(unitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			unitizedfield = CollectionFieldListManager.Field("DimensionlessUnitHydrographCurve_QOverQp") as IUnitizedField;
-			definitions[1] = new UnitizedGraphFieldDefinition(AxisType.PrimaryYAxis, NewGenericCollectionGraphModel(), unitizedfield
+			definitions[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), unitizedfield
 				, NumericPresentationManager[(unitizedfield as IDomainField).FieldType.NumericFormatterName]);
 
 			return definitions;

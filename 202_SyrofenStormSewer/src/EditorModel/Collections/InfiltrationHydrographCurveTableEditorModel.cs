@@ -3,7 +3,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Adapting.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 
@@ -57,7 +56,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.UpperLeft, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydFlow"), NumericPresentationManager[StandardNumericFormatters.Flow.ToString().ToLowerInvariant()]);
             graphfielddefinitionsReturn[0] = graphfielddefinition;
 
-            graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydTime"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
+            graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("infHydrographCurve_infHydTime"), NumericPresentationManager[StandardNumericFormatters.Time.ToString().ToLowerInvariant()]);
             graphfielddefinitionsReturn[1] = graphfielddefinition;
 
             return graphfielddefinitionsReturn;

@@ -2,7 +2,6 @@ using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Framework.Adapting.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Domain;
 
@@ -69,7 +68,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
         {
             IGraphFieldDefinition[] graphfielddefinitionsReturn = new IGraphFieldDefinition[2];
 
-            IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.Left, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
+            IGraphFieldDefinition graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographTime"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)]);
             graphfielddefinitionsReturn[0] = graphfielddefinition;
 
             graphfielddefinition = new UnitizedGraphFieldDefinition(AxisType.UpperLeft, NewGenericCollectionGraphModel(), (IUnitizedField)CollectionFieldListManager.Field("InflowHydrographList_HydrographFlow"), NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Flow)]);

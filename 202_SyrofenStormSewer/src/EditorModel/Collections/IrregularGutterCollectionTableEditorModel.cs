@@ -9,7 +9,6 @@ using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Framework.EditorModel;
-using Syrofen.Framework.Support.DFC;
 
 #endregion
 
@@ -107,7 +106,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_RelativeElevation");
 			// Bound to the lazily created graph model, so the axes and the series share one
 			// instance.
-			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.Left, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[0] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, GenericCollectionGraphModel, aIunitizedfield, NumericPresentationManager[aIunitizedfield.FieldType.NumericFormatterName]);
 			aIgraphfielddefinitions[0].Label = TextManager.Current["IrregularGutterCrossSection_RelativeElevation"];
 			//X Value
 			aIunitizedfield = (IUnitizedField)CollectionFieldListManager.Field("IrregularGutterCrossSection_Station");

@@ -5,18 +5,16 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Collection;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.Collection;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Support;
-using Syrofen.Framework.Application.Methods;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Windows.Forms.Library;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

@@ -9,7 +9,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Events;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Framework.Windows.Forms.Library;
@@ -17,6 +16,7 @@ using Syrofen.Support.Support;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Units;
 using Syrofen.Framework.Windows.Forms.Forms;
+using Syrofen.Framework.Dialogs;
 
 namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
 {

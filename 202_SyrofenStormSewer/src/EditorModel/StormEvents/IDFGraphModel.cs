@@ -8,6 +8,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Library;
 using ILabeled=Syrofen.Support.Support.ILabeled;
 using INamable=Syrofen.Support.Support.INamable;
+using Syrofen.Framework.Support;
 namespace Syrofen.StormSewer.EditorModel.StormEvents
 {
     /// <summary>
@@ -61,7 +62,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
                 {
                     IUnitizedField column = (IUnitizedField)columns[i];
 
-                    IGraphFieldDefinition leftDef = new UnitizedGraphFieldDefinition(AxisType.Left,
+                    IGraphFieldDefinition leftDef = new UnitizedGraphFieldDefinition(AxisType.LeftAxis,
                                                                                     this, column, intensityFormatter);
                     ((UnitizedGraphFieldDefinition)leftDef).Label = TextManager.Current["IDFCurve_IDFIntensity"];
 

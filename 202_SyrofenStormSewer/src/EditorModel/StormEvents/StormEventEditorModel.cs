@@ -3,9 +3,7 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graphics;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Manager.UnitPresentation;
 using Syrofen.Framework.Support;
 using Syrofen.StormSewer.Support.StormEvents;
 using Syrofen.Support.Support;
@@ -42,7 +40,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 
 			// A Total change with an empty list tells listeners to reload everything instead of
 			// specific rows.
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Total, new ArrayList( ) ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList( ) ) );
 		}	
 		protected override void InitializeElementIds()
 		{

@@ -3,9 +3,7 @@ using Syrofen.Domain;
 using Syrofen.Drawing.Control.EditorModel.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Graphics;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Manager.UnitPresentation;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -38,7 +36,7 @@ namespace Syrofen.StormSewer.EditorModel.StormEvents
 			this.InitializePosition();
 
 			// Reports a full reload after the single element has been selected.
-			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.Total, new ArrayList( ) ) );
+			OnItemsChanged( new ItemsChangedEventArgs( ItemChangeType.ItemsReset, new ArrayList( ) ) );
 		}	
 		protected override void InitializeElementIds()
 		{

@@ -4,19 +4,12 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Adapting;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Exceptions;
 using Syrofen.Support.NumericalMethods;
 using Syrofen.Support.User;
 
-using Syrofen.Application;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Application.Support;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Framework.Windows.Forms.Application.Support;
-using Syrofen.Framework.Windows.Forms.Application.DataManagement;
-using Syrofen.Framework.Windows.Forms.Application.Reporting;
 using Syrofen.Framework.Windows.Forms.Components;
 using Syrofen.Framework.Windows.Forms.Forms;
 using Syrofen.Framework.Windows.Forms.Grid.Components;
@@ -863,7 +856,7 @@ namespace Syrofen.StormSewer.Forms.Support
 		private void ExtremeFlowFactorEditorModel_ItemsChanged(object aobject, ItemsChangedEventArgs e)
 		{
 			//Item added.
-			if (e.ItemChangeType == ItemChangeType.ElementAdded)
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded)
 			{
 				// A new element needs its group box chosen. Other kinds of item change keep the
 				// current layout and only refresh.

@@ -6,17 +6,13 @@ using System.Windows.Forms;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.Collections;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Windows.Forms.Application;
-using Syrofen.Support.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.StormSewer.Application;
 using Support = Syrofen.Support.Support;
-using Syrofen.Domain.StormSewer.Support.Profiling;
 
 
 namespace Syrofen.StormSewer.Support.Profiling
@@ -274,7 +270,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// <summary>
 		/// Collects one ID per row in row order; with Count of zero the collection is empty.
 		/// </summary>
-		private Support.HmIDCollection GetElementIds ()
+		private Syrofen.Support.Support.HmIDCollection GetElementIds ()
 		{
 			IPositioningFieldDefinition  fd = FieldDefinitionNamed ("StationingData_ElementID") as IPositioningFieldDefinition;
 			Syrofen.Support.Support.HmIDCollection idc = new Syrofen.Support.Support.HmIDCollection ( Count );
@@ -399,7 +395,7 @@ namespace Syrofen.StormSewer.Support.Profiling
 		/// The name argument is not used; the label field is always fetched for pipe modeling
 		/// elements, so the label column reads whatever that field returns for each element ID.
 		/// </summary>
-		private Support.IField GetField ( string name )
+		private Syrofen.Support.Support.IField GetField ( string name )
 		{
 			return DomainDataSet.FieldManager.ModelingElementField ( "Label", ModelingElementType.Pipe, 0 );
 		}

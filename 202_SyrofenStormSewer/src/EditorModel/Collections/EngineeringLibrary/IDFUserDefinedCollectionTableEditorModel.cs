@@ -3,7 +3,6 @@ using Syrofen.Support.Library;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.Support.Attribute;
 using Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary.Rainfall;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Drawing.Control.Application;
@@ -11,6 +10,7 @@ using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.Domain;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 
 namespace Syrofen.StormSewer.EditorModel.Collections.EngineeringLibrary

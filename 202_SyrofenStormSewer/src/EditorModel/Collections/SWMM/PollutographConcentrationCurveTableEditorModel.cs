@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Domain;
 using Syrofen.Support.Support;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
@@ -54,10 +53,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         protected override IGraphFieldDefinition[] GraphFieldDefinitions()
         {
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
-            defs[0] = new UnitizedGraphFieldDefinition(AxisType.Horizontal, NewGenericCollectionGraphModel(),
+            defs[0] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)this.CollectionFieldListManager.Field("TimeConcentrationCurve_Time"),
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
-            defs[1] = new UnitizedGraphFieldDefinition(AxisType.Vertical, NewGenericCollectionGraphModel(),
+            defs[1] = new UnitizedGraphFieldDefinition(AxisType.LeftAxis, NewGenericCollectionGraphModel(),
                 (IUnitizedField)this.CollectionFieldListManager.Field("TimeConcentrationCurve_Concentration"),
                 this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
             return defs;

@@ -5,8 +5,6 @@ using Syrofen.Domain;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
-using Syrofen.StormSewer.Domain;
-using Syrofen.StormSewer.EditorModel.Library;
 using Syrofen.StormSewer.Library;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -308,8 +306,8 @@ namespace Syrofen.StormSewer.EditorModel.Collections.SWMM
         {
             IGraphFieldDefinition[] defs = new IGraphFieldDefinition[2];
             int count = Count;
-            defs[0] = new WQResultGraphFieldDefinition(count, AxisType.Vertical, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
-            defs[1] = new WQResultGraphFieldDefinition(count, AxisType.Horizontal, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
+            defs[0] = new WQResultGraphFieldDefinition(count, AxisType.LeftAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Concentration"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Concentration)]);
+            defs[1] = new WQResultGraphFieldDefinition(count, AxisType.BottomAxis, NewGenericCollectionGraphModel(), (IUnitizedField)this.CollectionFieldListManager.Field("ResultTimeConcentrationCurve_Time"), this.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.TimeLarge)]);
             return defs;
         }
     }

@@ -7,7 +7,6 @@ using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Manager;
-using Syrofen.Framework.Reporting;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
@@ -130,7 +129,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
                 }
 
                 gfd1 = new UnitizedGraphFieldDefinition(
-                   AxisType.Vertical,
+                   AxisType.LeftAxis,
                    NewGenericCollectionGraphModel(),
                    tmpStormEventDepth,
                    NumericPresentationManager[((IDomainField)stormEventDepth).FieldType.NumericFormatterName]);
@@ -158,7 +157,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
                 // Create GraphFieldDefinition for this storm event's time axis
                 IGraphFieldDefinition gfd2 = new UnitizedGraphFieldDefinition(
-                    AxisType.Horizontal,
+                    AxisType.BottomAxis,
                     NewGenericCollectionGraphModel(),
                     time,
                     NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1)]);
@@ -180,7 +179,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.StormEvents
 
             // Create GraphFieldDefinition for the common time axis
             IGraphFieldDefinition gfd = new UnitizedGraphFieldDefinition(
-                AxisType.Horizontal,
+                AxisType.BottomAxis,
                 NewGenericCollectionGraphModel(),
                 timeField,
                 NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.NumericDecimal1)]);

@@ -8,23 +8,20 @@ using Syrofen.Domain;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.AsynchronousDrivers;
-using Syrofen.Framework.Collections;
 using Syrofen.Framework.Manager;
 using Syrofen.Framework.Support;
 using Syrofen.Support.Support;
-using Syrofen.Support.Serialization;
 using Syrofen.Support.Units;
 using Syrofen.Support.User;
 using Syrofen.StormSewer.Application;
 
 using Syrofen.Framework.Windows.Forms.Grid.Forms;
 using Syrofen.Drawing.Control.Application;
-using Syrofen.Framework.Windows.Forms.Grid.Editors;
 using Syrofen.Framework.Windows.Forms.Library;
 
 using Syrofen.Support;
 using System.Windows.Forms;
+using Syrofen.Drawing.Control.Forms;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitClasses
 {
@@ -668,7 +665,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.CatalogConduitCl
             // Any change to a type 106 element other than Add reloads the size list of this class.
             // That covers an edit or removal that swaps out the underlying collection. Adds are
             // skipped.
-            if (e.ElementChangeType != ElementChangeType.Add)
+            if (e.ElementChangeType != ElementChangeType.ElementsAdded)
             {
                 IField classSizeListField = Project.DomainDataSet.FieldManager.SupportElementField("ClassSizeCollection", 106);
                 ResetEditorModel(classSizeListField.GetValue(CatalogConduitClassID));

@@ -1,6 +1,5 @@
 using System.Data;
 
-using Syrofen.Support.Environment;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
@@ -13,8 +12,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.LibraryObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 {
@@ -104,10 +101,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 			IUnitizedField areaField = CollectionFieldListManager.Field( "EQAChannelCurve_Area" ) as IUnitizedField;
 
 			// X Axis Field
-			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.X, NewGenericCollectionGraphModel(), elevationField, 
+			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, NewGenericCollectionGraphModel(), elevationField, 
 						   NumericPresentationManager[ ((IDomainField)elevationField).FieldType.NumericFormatterName ] );
 			// Y Axis Field
-			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.Y, NewGenericCollectionGraphModel(), flowField, 
+			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), flowField, 
 						   NumericPresentationManager[ ((IDomainField)flowField).FieldType.NumericFormatterName ] );
 			// Z Axis Field
 			graphFieldDefinitions[2] = new UnitizedGraphFieldDefinition( AxisType.Z, NewGenericCollectionGraphModel(), areaField, 

@@ -1,6 +1,5 @@
 using System.Data;
 
-using Syrofen.Support.Environment; 
 using Syrofen.Support.Support; 
 using Syrofen.Support.User;
 using Syrofen.Support.Units; 
@@ -13,8 +12,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.LibraryObjects; 
 using Syrofen.Domain.ModelingObjects.Water; 
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.StormSewer.LibraryObjects;
-using Syrofen.Domain.StormSewer.ModelingObjects;
 
 namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 {
@@ -75,10 +72,10 @@ namespace Syrofen.StormSewer.EditorModel.Collections.Components.Channels
 			// The as-cast yields null when the field is not unitized, and the following
 			// IDomainField cast would then fail.
 			ifld = CollectionFieldListManager.Field( "BoundaryElevationFlowCurve_Elevation" ) as IUnitizedField;
-			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.X, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
+			graphFieldDefinitions[0] = new UnitizedGraphFieldDefinition( AxisType.BottomAxis, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
 
 			ifld = CollectionFieldListManager.Field( "BoundaryElevationFlowCurve_Flow" ) as IUnitizedField;
-			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.Y, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
+			graphFieldDefinitions[1] = new UnitizedGraphFieldDefinition( AxisType.LeftAxis, NewGenericCollectionGraphModel(), ifld, NumericPresentationManager[ ((IDomainField)ifld).FieldType.NumericFormatterName ] );
 			
 			return graphFieldDefinitions;
 		}
