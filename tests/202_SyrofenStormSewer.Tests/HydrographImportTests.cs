@@ -84,9 +84,9 @@ namespace Syrofen.StormSewer.Tests
             m_source.AddDomainDataSetType(StormSewerDataSource.DataSetTypeName);
             m_source.EndSchemaEdit();
             IDomainDataSet dataSet = m_source.StormSewerDomainDataSet;
-            AddElement(dataSet, DomainElementType.Manhole, "MH-1");
-            AddElement(dataSet, DomainElementType.Manhole, "MH-1");
-            AddElement(dataSet, DomainElementType.Conduit, "CO-1");
+            AddElement(dataSet, DomainElementType.ManholeElementManager, "MH-1");
+            AddElement(dataSet, DomainElementType.ManholeElementManager, "MH-1");
+            AddElement(dataSet, DomainElementType.ConduitElementManager, "CO-1");
             string path = Path.Combine(m_directory, "loads.csv");
             File.WriteAllText(path, "MH-1,0,0\nCO-1,0,1\nX-9,0,2\n");
 

@@ -143,7 +143,7 @@ namespace Syrofen.StormSewer.Adapting
         {
             get 
             { 
-                return FieldDataType.Object;
+                return FieldDataType.Referenced;
             }
         }
 

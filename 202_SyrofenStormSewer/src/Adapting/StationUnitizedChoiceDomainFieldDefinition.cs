@@ -64,7 +64,7 @@ namespace Syrofen.StormSewer.Adapting
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "GetValue: <" + Name + "> ", ex.Message);
+                TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "GetValue: <" + Name + "> ", ex.Message);
                 return 0d;
             }
         }

@@ -134,7 +134,7 @@ namespace Syrofen.StormSewer.Library
 			{
 				j = ids[i];
 				k = ds.DomainElementTypeID(j);
-				if (ds.DomainDataSetType().DomainElementType(k).DomainElementShapeType() == DomainElementShapeType.Link)
+				if (ds.DomainDataSetType().DomainElementType(k).DomainElementShapeType() == DomainElementShapeType.Polyline)
 				{
 					middle = i;
 					break;

@@ -99,7 +99,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 		{
 			get
 			{
-				return FieldDataType.Double;
+				return FieldDataType.Real;
 			}
 		}
 

@@ -299,7 +299,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
             
             // Update the views in case any item changed while batchediting.
             OnItemsChanged(new ItemsChangedEventArgs(
-                     ItemChangeType.Changed, BatchAddedIndicies));
+                     ItemChangeType.ItemsModified, BatchAddedIndicies));
 
             InitializeElementIndices();
         }

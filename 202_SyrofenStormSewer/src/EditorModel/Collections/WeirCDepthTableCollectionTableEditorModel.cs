@@ -59,7 +59,7 @@ namespace Syrofen.StormSewer.EditorModel.Collections
 
 			IUnitizedField cunitizedfield = (IUnitizedField)this.CollectionFieldListManager.Field("WeirCDepthTable_Depth");
 			//x value
-			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.Bottom, this.NewGenericCollectionGraphModel(), cunitizedfield, this.NumericPresentationManager[(cunitizedfield as IDomainField).FieldType.NumericFormatterName]);
+			aIgraphfielddefinitions[1] = new UnitizedGraphFieldDefinition(AxisType.BottomAxis, this.NewGenericCollectionGraphModel(), cunitizedfield, this.NumericPresentationManager[(cunitizedfield as IDomainField).FieldType.NumericFormatterName]);
 			return aIgraphfielddefinitions;
 		}
 

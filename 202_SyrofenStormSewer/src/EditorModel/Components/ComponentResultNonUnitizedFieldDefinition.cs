@@ -55,7 +55,7 @@ namespace Syrofen.StormSewer.EditorModel.Components
 				}
 				catch (Exception x)
 				{
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", x.ToString());
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", x.ToString());
 					return DefaultNullValue();
 				}
 			}

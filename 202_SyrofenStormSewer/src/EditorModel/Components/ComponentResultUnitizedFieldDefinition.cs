@@ -73,7 +73,7 @@ namespace Syrofen.StormSewer.EditorModel.Components
 			catch(Exception ex) {
 				// A failed read is traced and then shown as not available instead of being passed
 				// to the grid.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this,"GetFieldValue",ex.ToString());
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this,"GetFieldValue",ex.ToString());
 				return DefaultNullValue();			}
 		}
 

@@ -51,7 +51,7 @@ namespace Syrofen.StormSewer.EditorModel.EngineeringLibrary
          }
 
          // Notify drawing to update the labels accordingly
-         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+         OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
 
          // An empty changed-items list with Modified tells listeners to refresh labels without
          // naming specific elements.

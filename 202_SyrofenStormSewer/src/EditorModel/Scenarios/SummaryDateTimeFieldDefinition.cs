@@ -74,7 +74,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 }
                 catch (Exception exception)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "GetFieldValue", exception.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "GetFieldValue", exception.ToString());
                     return DefaultNullValue();
                 }
             }

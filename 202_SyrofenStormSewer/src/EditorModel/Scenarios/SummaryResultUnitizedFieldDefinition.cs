@@ -82,7 +82,7 @@ namespace Syrofen.StormSewer.EditorModel.Scenarios
                 {
                     // The trace message is prefixed with the field name, so the failing column can
                     // be found.
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, Name + ":GetFieldValue", exception.ToString());
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, Name + ":GetFieldValue", exception.ToString());
                     return DefaultNullValue();
                 }
             }

@@ -151,7 +151,7 @@ namespace Syrofen.StormSewer.Support.Domain
 
     public FieldDataType FieldDataType
     {
-      get { return FieldDataType.Double; }
+      get { return FieldDataType.Real; }
     }
 
     public string Label

@@ -65,7 +65,7 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
         {
             switch (domType)
             {
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                 case DomainElementType.StructureWeir:
                 case DomainElementType.SanitaryOutletStructureWeir:
                     return true;
@@ -132,13 +132,13 @@ namespace Syrofen.StormSewer.Support.HydrographImporter
         {
             switch (domType)
             {
-                case DomainElementType.Manhole:
-                case DomainElementType.Pipe:
-                case DomainElementType.CatchBasin:
-                case DomainElementType.Gutter:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.IdahoPipeElementManager:
+                case DomainElementType.CatchBasinElementManager:
+                case DomainElementType.GutterLinkElementManager:
                 case DomainElementType.StructureWeir:
                 case DomainElementType.StorageNode:
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                 case DomainElementType.SanitaryOutletStructureWeir:
                     return true;
                 default:

@@ -191,7 +191,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       ICanvasLayer layerObj = GetCanvasLayer(layerId);
       if (layerObj != null)
       {
-        ICircleCanvasObject[] circleObjectArray = layerObj.GetAllCanvasObjectsOfType<ICircleCanvasObject>(CanvasObjectType.Circle);
+        ICircleCanvasObject[] circleObjectArray = layerObj.GetAllCanvasObjectsOfType<ICircleCanvasObject>(CanvasObjectType.CircleCanvasObject);
         if (circleObjectArray != null)
         {
           for (int i = 0; i < circleObjectArray.Length; i++)
@@ -250,7 +250,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       ICanvasLayer layerObj = GetCanvasLayer(layerId);
       if (layerObj != null)
       {
-        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.Polyline);
+        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject);
         if (polylineObjectArray != null)
         {
           for (int i = 0; i < polylineObjectArray.Length; i++)
@@ -306,7 +306,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       ICanvasLayer layerObj = GetCanvasLayer(layerId);
       if (layerObj != null)
       {
-        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.Polyline);
+        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject);
         if (polylineObjectArray != null)
         {
           for (int i = 0; i < polylineObjectArray.Length; i++)
@@ -367,7 +367,7 @@ namespace Syrofen.StormSewer.Support.Profiling
       ICanvasLayer layerObj = GetCanvasLayer(layerId);
       if (layerObj != null)
       {
-        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.Polyline);
+        IPolylineCanvasObject[] polylineObjectArray = layerObj.GetAllCanvasObjectsOfType<IPolylineCanvasObject>(CanvasObjectType.PolylineCanvasObject);
         if (polylineObjectArray != null)
         {
           for (int i = 0; i < polylineObjectArray.Length; i++)

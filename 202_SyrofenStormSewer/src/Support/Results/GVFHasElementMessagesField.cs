@@ -28,7 +28,7 @@ namespace Syrofen.StormSewer.Support.Results
 			FilterContextCollection filters = new FilterContextCollection();
 
 			// The filter matches notifications whose ElementId equals the requested id.
-			IFilterContext filterContext = new FilterContext(field, ComparisonOperator.Equal,
+			IFilterContext filterContext = new FilterContext(field, ComparisonOperator.EqualTo,
 				id);
 			filters.Add(filterContext);
 			((ISelectableManager)UserNotificationManager).SelectElementIDs((SortContextCollection)null, (FilterContextCollection)null);

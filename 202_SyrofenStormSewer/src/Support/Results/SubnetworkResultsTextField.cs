@@ -40,7 +40,7 @@ namespace Syrofen.StormSewer.Support.Results
         public int Id { get { return SubnetworkResultsField.Id; } }
         public string Notes { get { return SubnetworkResultsField.Notes; } set { SubnetworkResultsField.Notes = value; } }
         public string Name { get { return SubnetworkResultsField.Name; } }
-        public FieldDataType FieldDataType { get { return FieldDataType.LongString; } }
+        public FieldDataType FieldDataType { get { return FieldDataType.LongText; } }
         public string Label { get { return SubnetworkResultsField.Label; } set { SubnetworkResultsField.Label = value; } }
         public string Category { get { return SubnetworkResultsField.Category; } set { SubnetworkResultsField.Category = value; } }
 

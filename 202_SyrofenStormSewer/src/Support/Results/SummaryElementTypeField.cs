@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.Support.Results
         public int Id { get { return 0; } }
         public string Notes { get { return string.Empty; } set {} }
         public string Name { get { return "SummaryElementTypeField"; } }
-        public FieldDataType FieldDataType { get { return FieldDataType.String; } }
+        public FieldDataType FieldDataType { get { return FieldDataType.Text; } }
         /// <summary>
         /// The label is the localized text for the field name.
         /// </summary>

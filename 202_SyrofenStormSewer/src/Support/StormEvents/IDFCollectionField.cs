@@ -157,7 +157,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
             }
             catch (Exception ex)
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", ex);
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", ex);
             }
         }
 

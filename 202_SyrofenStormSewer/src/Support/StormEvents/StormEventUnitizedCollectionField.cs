@@ -97,7 +97,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetValue", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetValue", ex);
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace Syrofen.StormSewer.Support.StormEvents
 
 		public FieldDataType FieldDataType
 		{
-			get { return FieldDataType.Double; }
+			get { return FieldDataType.Real; }
 		}
 
 		public string Label

@@ -112,7 +112,7 @@ namespace Syrofen.StormSewer.EditorModel.Components.Hydraulics
 
             FilterContextCollection filterContext = new FilterContextCollection();
 
-            filterContext.Add(field, ComparisonOperator.Equal, type );
+            filterContext.Add(field, ComparisonOperator.EqualTo, type );
 
 
 

@@ -34,7 +34,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Collections
     public void NotifyRowsModified(int elementTypeID, int elementID, HmIDCollection positions,
                                                      IList<string> attributes, IDomainProject project)
     {
-      OnElementsChanged(elementTypeID, elementID, ElementChangeType.Modify,
+      OnElementsChanged(elementTypeID, elementID, ElementChangeType.ElementsModified,
                         positions, attributes, project);
     }
 
@@ -43,7 +43,7 @@ namespace Syrofen.StormSewer.Support.EditorModel.Collections
     /// </summary>
     public void NotifyRowsRemoved(int elementTypeID, int elementID, HmIDCollection positions, IDomainProject project)
     {
-      OnElementsChanged(elementTypeID, elementID, ElementChangeType.Delete,
+      OnElementsChanged(elementTypeID, elementID, ElementChangeType.ElementsRemoved,
                         positions, null, project);
     }
 
