@@ -2,6 +2,7 @@ namespace Syrofen.Drawing.Control.Application
 {
   using System.Collections.Specialized;
   using System.Windows.Forms;
+  using Syrofen.Framework.Adapting;
   using Syrofen.Framework.Application;
   using Syrofen.Framework.Support;
   using Syrofen.Framework.Windows.Forms.Library;
@@ -53,7 +54,7 @@ namespace Syrofen.Drawing.Control.Application
                                                           engineTypes,
                                                           new ZoomToElementHandler(SyrofenParentFormUIModel_UserNotificationDoubleClicked),
                                                           LayoutController.FeatureManager,
-                                                          LayoutController.DomainManager);
+                                                          LayoutController.DomainManager as ISelectionSetInteraction);
       }
       #endregion
   }

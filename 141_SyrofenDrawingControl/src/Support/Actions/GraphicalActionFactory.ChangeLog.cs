@@ -1,12 +1,14 @@
 using System;
 using Syrofen.Domain;
 using Syrofen.Drawing.Domain;
+using Syrofen.Framework.Adapting;
 using Syrofen.Framework.Application;
 using Syrofen.Framework.ChangeLog;
 using Syrofen.Framework.ChangeLog.Forms;
 using Syrofen.Framework.ChangeLog.Forms.Support.Actions;
 using Syrofen.Framework.Support;
 using Syrofen.Mapping;
+using Syrofen.Mapping.Support;
 using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Support.Actions
