@@ -27,7 +27,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			GeometryRectangle extents = GLDevice.Camera.Extents;
 
 			int x1, y1, x2, y2;
-			GLDevice.Viewport.GetViewport(out x1, out y1, out x2, out y2);
+			GetViewport(out x1, out y1, out x2, out y2);
 
 			// This is a linear map from the viewport to the camera extents. Device y is flipped
 			// because window rows grow downward while world y grows upward, and the -1 turns a
@@ -276,7 +276,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         {
             // Every pass draws in XOR with white, so drawing the same segments a second time
             // erases them. That only holds if the points have not changed in between.
-            if (TemporaryPolylinePoints == null) return;
+            if (TemporaryPolylinePoints == null || GLDevice.DrawStyleManager == null) return;
 
             AcquireResourceContext();
 
@@ -294,7 +294,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             GLDevice.DrawStyleManager.LogicOpEnabled = false;
             GLDevice.ColorStateManager.SetColor(this.WindowForeColor);
 
-            GLDevice.EndRender(swapBuffers);
+            ((GLDevice)GLDevice).EndRender(swapBuffers);
         }
 
         public bool BlockSelectionDrawing
@@ -318,7 +318,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             // A rectangle that is negative in size or larger than the control cannot be scissored,
             // so the whole view is redrawn instead.
             if (   width  < 0  ||  width  > this.Width 
-                || height < 0  ||  height > this.Height)
+                || height < 0  ||  height > this.Height || this.GLDevice.FragmentTests == null)
             {
                 this.Redraw(false);
             }
@@ -485,7 +485,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                 // The coordinates are still converted when drawing is bypassed, so the returned
                 // rectangle reflects the last rect either way.
-                if (BypassSelectionRectangle)
+                if (BypassSelectionRectangle || GLDevice.DrawStyleManager == null)
                 {
                     continue;
                 }
@@ -747,7 +747,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             // Clearing and swapping with an empty render fills the view with the background color
             // alone.
             GLDevice.BeginRender(true);
-            GLDevice.EndRender(true);
+            GLDevice.EndRender();
 		}
 
 
@@ -1001,7 +1001,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				// At this point, the back buffer contains the newly-drawn XOR stuff.
 				// copy it to the front buffer so that the restored back buffer will
 				// contain the XOR stuff.
-				GLDevice.CopyFrontBufferToBackBuffer();				
+				(GLDevice as GLDevice)?.CopyFrontBufferToBackBuffer();				
 			}
 		}
 
@@ -1072,7 +1072,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
             // The metafile is built from the current view, and the result of the clipboard helper
             // tells whether the copy succeeded.
-            return GLDevice.ImageDrawingHelper.CopyToClipboard(clipboardMetafile, Handle);               
+            return ((GLDevice)GLDevice).ImageDrawingHelper.CopyToClipboard(clipboardMetafile, Handle);               
         }
 
         public Bitmap Bitmap
@@ -1087,7 +1087,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
         {
             Bitmap clipboardBitmap = CreateBitmap();
 
-            return GLDevice.ImageDrawingHelper.CopyToClipboard(clipboardBitmap, Handle);        
+            return ((GLDevice)GLDevice).ImageDrawingHelper.CopyToClipboard(clipboardBitmap, Handle);        
         }
     }
 }

@@ -18,6 +18,7 @@ using Syrofen.Framework.Windows.Forms.Library;
 using Syrofen.GraphicsFileLibrary.RasterFileLibrary;
 using Syrofen.GraphicsFileLibrary.VectorFileLibrary;
 using Syrofen.GraphicsLibrary.Support;
+using Syrofen.GraphicsLibrary.OpenGL;
 using Syrofen.Maps;
 using Syrofen.Support.Support;
 using Syrofen.Support.Units;
@@ -78,7 +79,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			//
 			if (DesignMode)
 				return;
-			Redraw();
+			m_paintGraphics = e.Graphics;
+			try { Redraw(); }
+			finally { m_paintGraphics = null; }
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs pevent)
@@ -259,7 +262,9 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				return;
 
 
-			GLDevice.InitializeDevice(this.Handle);
+			// Where the OpenGL device can't be made on the window, the view draws through the GDI device.
+			if (!((GLDevice)GLDevice).InitializeDevice(this.Handle))
+				BindGDIDevice();
 
 			AcquireResourceContext();
 			GLDevice.ColorStateManager.SetClearColor(Color.White);
@@ -322,7 +327,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
 			// The viewport has to be set before the second sampling, because the new scale is read
 			// from the updated coordinate system.
-			GLDevice.Viewport.SetViewport(0, 0, ClientRectangle.Width, ClientRectangle.Height);
+			if (GLDevice.Viewport != null)
+				GLDevice.Viewport.SetViewport(0, 0, ClientRectangle.Width, ClientRectangle.Height);
+			else
+				BindGDIDevice();
 			// get current world scale at this new view size
 			GLDevice.CoordinateSystem.WindowToWorld(10, 10, out worldX1, out worldY1);
 			GLDevice.CoordinateSystem.WindowToWorld(20, 10, out worldX2, out worldY2);
@@ -1048,6 +1056,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             try
             {
                 RedrawCore(useScissorBox, GLDevice, FontInfo);
+                ShowBackBuffer();
             }
             catch (Exception ex)
             {

@@ -223,7 +223,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 if (GLDevice != null)
                 {
                     AcquireResourceContext();
-                    return GLDevice.GLDeviceStatistics.GLVersion;
+                    return ((GLDevice)GLDevice).GLDeviceStatistics.GLVersion;
                 }
                 else
                 {
@@ -239,7 +239,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 if (GLDevice != null)
                 {
                     AcquireResourceContext();
-                    return GLDevice.GLDeviceStatistics.GLUVersion;
+                    return ((GLDevice)GLDevice).GLDeviceStatistics.GLUVersion;
                 }
                 else
                 {
@@ -255,7 +255,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 if (GLDevice != null)
                 {
                     AcquireResourceContext();
-                    return GLDevice.GLDeviceStatistics.GLExtensions;
+                    return ((GLDevice)GLDevice).GLDeviceStatistics.GLExtensions;
                 }
                 else
                 {
@@ -272,7 +272,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                 if (GLDevice != null)
                 {
                     AcquireResourceContext();
-                    return GLDevice.GLDeviceStatistics.GLUExtensions;
+                    return ((GLDevice)GLDevice).GLDeviceStatistics.GLUExtensions;
                 }
                 else
                 {

@@ -140,7 +140,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 				saveFileDialog.Dispose();
 				return;
 			}
-			IFeedback feedback = GLDevice.Feedback;
+			IFeedback feedback = ((GLDevice)GLDevice).Feedback;
 			feedback.SetFeedbackBuffer(1024, FeedbackType.Tri);
 			feedback.BeginFeedback();
 			int nCount = feedback.EndFeedback();
@@ -179,7 +179,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			}
 
 			//Get feedback of the screen.
-			IFeedback feedback = GLDevice.Feedback;
+			IFeedback feedback = ((GLDevice)GLDevice).Feedback;
 			feedback.SetFeedbackBuffer(10000, FeedbackType.Tri);
 			feedback.BeginFeedback();
 
@@ -203,7 +203,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 					}
 				}
 
-				IImageDrawingHelper imageDrawingHelper = GLDevice.ImageDrawingHelper;
+				IImageDrawingHelper imageDrawingHelper = ((GLDevice)GLDevice).ImageDrawingHelper;
 				imageDrawingHelper.DrawTo(metafile, feedback, FeedbackType.Tri, GLDevice.Viewport);
 			}
 				//Resource Cleanup
@@ -714,7 +714,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			Bitmap bitmap = null;
 			//Get the bits and place them into a new bitmap.
 			//24 was reccommended by the Open GL Programming Guide on p143 for glReadPixel.
-			IntPtr pixels = GLDevice.FramebufferManager.ReadPixels(0, 0, width, height, ReadPixelsFormat.Rgb, ReadPixelsType.UnsignedByte);
+			IntPtr pixels = ((GLDevice)GLDevice).FramebufferManager.ReadPixels(0, 0, width, height, ReadPixelsFormat.Rgb, ReadPixelsType.UnsignedByte);
 
 			if (pixels != IntPtr.Zero)
 			{

@@ -120,7 +120,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
             return rectangle;
         }
 
-        private GLDevice GLDevice
+        private DeviceBase GLDevice
         {
             get { return m_device; }
             set { m_device = value; }
@@ -272,7 +272,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
                     this.Drawing.Hdc = GLDevice.GetHDC();
                     this.Drawing.TextOptionsQuery = DrawingControlModel;
-                    this.Drawing.FontInfo = CreateAndInitializeFontInfo(font);
+                    this.Drawing.FontInfo = GLDevice.OutlineFontManager != null ? CreateAndInitializeFontInfo(font) : CreateGDIFontInfo(font);
                 }
                 return this.Drawing.FontInfo;
             }

@@ -32,7 +32,7 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 
         private System.ComponentModel.Container components = null;
 
-        private GLDevice m_device = null;
+        private DeviceBase m_device = null;
         private IDrawingInteraction m_drawingInteraction = null;
         private System.Collections.ArrayList m_coordinateList = new ArrayList();
         private DrawingToolManager m_drawingToolManager = null;
