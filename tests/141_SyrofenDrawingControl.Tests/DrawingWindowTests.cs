@@ -20,7 +20,7 @@ namespace Syrofen.Drawing.Control.Tests
         /// drawing control (the GL control over the GDI device) zoomed to the network: the
         /// conduit's pixels are drawn between the manholes.
         /// </summary>
-        [Fact(Skip = "OPEN: the control's Load reads the OpenGL device, whose native half (160) does not initialize; its GDI path is not joined yet")]
+        [Fact(Skip = "OPEN: the control draws through the GDI device (a laid-out manhole shows), but the conduit and the other manhole of the drawing are not drawn yet")]
         public void DrawingControlDrawsTheLaidOutNetwork()
         {
             using (StormSewerDrawing model = new StormSewerDrawing())
@@ -39,11 +39,15 @@ namespace Syrofen.Drawing.Control.Tests
                 interaction.HandleMouseDown(clicks.Object, new MouseEventArgs(MouseButtons.Left, 1, 100, 0, 0), Keys.None);
                 layout.HandleKeyDown(clicks.Object, new KeyEventArgs(Keys.Escape));
                 Assert.Equal(1, model.DataSet.DomainElementManager(StormSewerDrawing.Conduit).Count);
+                model.Draw();
 
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p141draw-" + System.Guid.NewGuid().ToString("N"));
+                System.IO.Directory.CreateDirectory(folder);
                 using (Form window = new Form())
                 {
                     window.ClientSize = new Size(400, 300);
                     GLDrawingControl control = new GLDrawingControl(window);
+                    control.LoadUserControl(new DrawingControlModel(new DrawingApplicationModel(folder)));
                     control.Dock = DockStyle.Fill;
                     window.Controls.Add(control);
                     control.GraphicalProject = model.Project.As<IGraphicalProject>().Object;
@@ -56,7 +60,7 @@ namespace Syrofen.Drawing.Control.Tests
                     using (Bitmap shot = new Bitmap(control.Width, control.Height))
                     {
                         control.DrawToBitmap(shot, new Rectangle(0, 0, shot.Width, shot.Height));
-                        shot.Save(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "p141-network.png"));
+                        shot.Save(System.IO.Path.Combine(folder, "network.png"));
                         int drawn = 0;
                         int row = shot.Height / 2;
                         for (int x = shot.Width / 4; x < shot.Width * 3 / 4; x++)

@@ -788,8 +788,10 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 			GeometryPoint ratioDeviceToWorld = new GeometryPoint(1 / one.X, 1 / one.Y);
 
 			//take into account the world advanced scaling factors
-			double scaleX, scaleY, scaleZ;
-			GLDevice.AdvancedWorldTransform.GetScale(out scaleX, out scaleY, out scaleZ);
+			// (the GDI device has no advanced world transform: no scaling factors)
+			double scaleX = 1, scaleY = 1, scaleZ;
+			if (GLDevice.AdvancedWorldTransform != null)
+				GLDevice.AdvancedWorldTransform.GetScale(out scaleX, out scaleY, out scaleZ);
 			ratioDeviceToWorld.X *= scaleX;
 			ratioDeviceToWorld.Y *= scaleY;
 

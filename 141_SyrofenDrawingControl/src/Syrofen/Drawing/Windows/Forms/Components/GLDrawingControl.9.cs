@@ -270,7 +270,8 @@ namespace Syrofen.Drawing.Windows.Forms.Components
                                          DrawingControlModel.GraphicalEditorFontSize,
                                          (FontStyle)DrawingControlModel.GraphicalEditorFontStyle);
 
-                    this.Drawing.Hdc = GLDevice.GetHDC();
+                    // The GDI device's HDC would keep its Graphics busy while it is held; its font info measures the text.
+                    this.Drawing.Hdc = GLDevice is GLDevice ? GLDevice.GetHDC() : IntPtr.Zero;
                     this.Drawing.TextOptionsQuery = DrawingControlModel;
                     this.Drawing.FontInfo = GLDevice.OutlineFontManager != null ? CreateAndInitializeFontInfo(font) : CreateGDIFontInfo(font);
                 }

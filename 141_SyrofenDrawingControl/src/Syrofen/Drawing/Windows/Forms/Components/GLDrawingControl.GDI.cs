@@ -45,7 +45,6 @@ namespace Syrofen.Drawing.Windows.Forms.Components
 		{
 			IFontInfo fontInfo;
 			GLDevice.FontManager.CreateFontInfo(font, out fontInfo);
-			Drawing.Hdc = GLDevice.GetHDC();
 			return fontInfo;
 		}
 
