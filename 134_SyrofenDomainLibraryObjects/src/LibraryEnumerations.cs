@@ -47,7 +47,15 @@ namespace Syrofen.Domain.LibraryObjects
         RectRoundChannel = 28,
         RectTriangleChannel = 29,
         PowerChannel = 30,
-        IrregularClosedSectionPipe = 31
+        IrregularClosedSectionPipe = 31,
+        // Shapes of older catalogs that the dynamic products' catalog translator (137) reads.
+        Arch = 32,
+        Closed = 33,
+        Filled1Eighth = 34,
+        Filled3Quarters = 35,
+        Filled5Eights = 36,
+        Filled7Eights = 37,
+        SemiCircularChannel = 38
     }
 
     public enum CatalogConduit_DummyShapeType

@@ -19,4 +19,8 @@ public enum CsStructureWeirTypeEnum
 	/// Enumerated value "CsTrapezoidalWeirType".
 	/// </summary>
 	CsTrapezoidalWeirType = 3,
+	/// <summary>
+	/// A road surface weir, which the conduit control structure updater maps to.
+	/// </summary>
+	CsRoadWeirType = 4,
 }

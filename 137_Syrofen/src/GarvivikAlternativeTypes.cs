@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// Numbering starts at 1, so 0 is no member; the explicit 5 matches the implicit count and keeps
 /// the run 1 to 11 unbroken.

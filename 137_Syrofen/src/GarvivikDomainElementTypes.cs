@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// Values 1 to 10 are implicit, the pump is pinned at 68 and the wet well at 12, leaving 11 unused
 /// here.

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Members take implicit values from 0 in declared order, so a new member goes at the end to keep

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Values run 0 to 4 by position, so reordering members changes what stored numbers mean.

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Trapezoid is 0 and generic is 1, and a default-initialised field reads as trapezoid.

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// InfNoneType is 0, so a default-initialised field means no infiltration load.

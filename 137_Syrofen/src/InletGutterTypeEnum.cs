@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// UserDefined is 0, so an unset field reads as user defined rather than catalog.

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Values follow declared order from 0, so MaximumCapacityType is the default.

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// Twenty-three shapes numbered 0 to 22 by position; reordering shifts every later value.
 /// </summary>

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// NoResultsType is 0, so an unset field means no results.
 /// </summary>

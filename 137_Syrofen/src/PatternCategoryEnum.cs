@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Hydraulic is 0; values follow declared order up to 6.

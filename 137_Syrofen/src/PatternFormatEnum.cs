@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Stepwise is 0 here, while PatternTypeEnum puts continuous at 0, so the two cannot be cast into

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// ContinuousType is 0 and StepWiseType 1, the opposite order to PatternFormatEnum.

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// Milligrams per litre is 0 and is what a default-initialised field holds.

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// The composite outlet is 0, so an unset field has an outlet, not none.
 /// </summary>

@@ -23,4 +23,8 @@ public enum RunoffMethodTypeEnum
 	/// Enumerated value "RationalMethodType".
 	/// </summary>
 	RationalMethodType = 0x00000004,
+	/// <summary>
+	/// The modified rational method, which the catchment updater tells apart from the rational one.
+	/// </summary>
+	ModifiedRationalMethodType = 0x00000005,
 }

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 /// <summary>
 /// None is 0, so a default-initialised field neither uses nor saves the file.

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// The default curvilinear form is 0.
 /// </summary>

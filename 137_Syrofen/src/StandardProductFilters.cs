@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// The string constants are filter keys matched by name; the integer engine ids are separate fixed
 /// numbers, and the implicit solver's id is negative, so an id never reads as a positive count.

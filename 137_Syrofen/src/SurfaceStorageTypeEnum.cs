@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// The default storage equation is 0, and no storage is 2, not 0.
 /// </summary>

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 /// <summary>
 /// Froude and slope is 0, so a default-initialised field applies both tests.
 /// </summary>

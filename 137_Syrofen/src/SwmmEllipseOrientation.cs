@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 /// <summary>
 /// Horizontal is 0 and vertical 1.
 /// </summary>

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 /// <summary>
 /// None is 0, so by default no sidewall is removed.
 /// </summary>

@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 /// <summary>
 /// User defined is 0; thirteen methods numbered by position, so new ones go at the end.
 /// </summary>

@@ -99,4 +99,6 @@ public enum ConduitShapeEnum
 	// Other names the storm-sewer domain (139) uses: an undefined shape and the irregular channel
 	// are shapes of their own.
 	CircularPipe = CircularConduitType, IrregularClosedSection = IrregularClosedSectionType, Undefined = -1, IrregularChannel = 23,
+	// Culvert shapes of the SUDA models that the dynamic products' updater (137) converts.
+	Ellipse, ArchFrenchedCasing, LowProfileArch, HighProfileArch, Pipe_Arch_18, Pipe_Arch_25, Pipe_Arch_31, Pipe_Arch_38,
 }

@@ -184,7 +184,11 @@ namespace Syrofen.Domain.StormSewer
 		Irregular,
 		Depth,
 		KozenyKarmanWithBanks,
-		SchoklitschWithBanks
+		SchoklitschWithBanks,
+		// The roughness curves of flow and the bank and channel equation of the dynamic products'
+		// catalog conduits (137).
+		Flow,
+		BankChannel
 	}
 
 	public enum RatingTableTypeEnum
@@ -366,7 +370,8 @@ namespace Syrofen.Domain.StormSewer
 	{
 		Default,
 		Normal,
-		UserDefined
+		UserDefined,
+		CN // a curve-number cover of older models (137 turns it into Normal)
 	}
 
 	public enum StormEventGroupTypeEnum
@@ -469,6 +474,9 @@ namespace Syrofen.Domain.StormSewer
 		Kerby,
 		Mockus,
 		None,
+		// Methods of older models that the dynamic products' data source (137) renumbers stored codes into.
+		FAARunwayCoeffA, FAArrunwayCoeffB, SlopedAreaFAArunwayCoeffA, SlopedAreaFAArunwayCoeffB,
+		RedundantBransbyWilliams, FixedTimes, ShockleySOS, AcceptableHMSV3_1,
 		UserTc = UserDefined,
 		UserTcMethodType = UserDefined,
 		UserVelocity = LengthAndVelocity,

@@ -38,7 +38,18 @@ public enum CatalogConduitShapeEnum
 	RectTriangleChannel,
 	RectRoundChannel,
 	PowerChannel,
-	IrregularChannel
+	IrregularChannel,
+	// Shapes of the dynamic products' catalogs (137): their catalog conduits and the catalogs of
+	// older models that their schema updaters convert.
+	EllipticalCMP,
+	SquareCMP,
+	EllipticalPipe, BoxPipe, TriangularChannel, BoxChannel, BasketHandlePipe, HorseshoePipe, EggPipe,
+	SemiEllipticalPipe, ParabolicChannel, VerticalEllipse, HorizontalEllipse, Archbarrel, InvertedArch,
+	ClosedTriangularChannel, ClosedIrregularChannel, ClosedRectangularChannel, ClosedParabolicChannel,
+	ClosedTrapezoidalChannel, ClosedParabolicChannelHLock, ClosedParabolicChannelRobbins,
+	ClosedRoundhouseMoldedChannel, ClosedCircularChannel, ClosedSierraChannel, ClosedARapidTHorseshoeTunnel,
+	Rectangle12, Rectangle14, Rectangle23, Rectangle34, Circular23, Circular34, Circular58,
+	ArbitraryBottom, IrregularNatural, IrregularModified, IrregularStandard, Modified
 }
 
 /// <summary>

@@ -159,6 +159,14 @@ namespace Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps
             _Map.Add(oldString, element);
         }
 
+        /// <summary>
+        /// A renamed field that is no result field (the dynamic products' string maps, 137).
+        /// </summary>
+        protected void Add(string oldString, string newString, string newSource)
+        {
+            Add(oldString, newString, newSource, false);
+        }
+
 
         public virtual StringMapElement GetNewString(string oldString, bool isResultField)
         {

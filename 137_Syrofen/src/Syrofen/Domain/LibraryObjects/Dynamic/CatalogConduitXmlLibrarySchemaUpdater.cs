@@ -2,9 +2,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects.LibraryUpdaters;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.IO;
 using Syrofen.Support.User;
-using Syrofen.Domain.StormSewer.Dynamic;
 
 namespace Syrofen.Domain.LibraryObjects.Dynamic
 {

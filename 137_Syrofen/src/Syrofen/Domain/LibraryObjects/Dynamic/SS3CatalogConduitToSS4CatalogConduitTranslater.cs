@@ -348,7 +348,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                 // never reaches this switch.
                 switch (shape)
                 {
-                    case CatalogConduit_ConduitShapeType.Circular:
+                    case CatalogConduit_ConduitShapeType.CircularPipe:
                         {
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitDiameter"));
                             sizeFields.Add(sizesCollectionManager.Field("ClassSizeCollection_InsideDiameter"));
@@ -374,12 +374,12 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             break;
                         }
 
-                    case CatalogConduit_ConduitShapeType.Elliptical:
+                    case CatalogConduit_ConduitShapeType.EllipticalPipe:
                     case CatalogConduit_ConduitShapeType.Arch:
-                    case CatalogConduit_ConduitShapeType.Egg:
-                    case CatalogConduit_ConduitShapeType.Rectangular:
+                    case CatalogConduit_ConduitShapeType.EggPipe:
+                    case CatalogConduit_ConduitShapeType.BoxPipe:
                     case CatalogConduit_ConduitShapeType.Closed:
-                    case CatalogConduit_ConduitShapeType.RectangularChannel:
+                    case CatalogConduit_ConduitShapeType.BoxChannel:
                         {
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitRise"));
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitSpan"));
@@ -414,7 +414,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             break;
                         }
 
-                    case CatalogConduit_ConduitShapeType.RectangularRoundChannel:
+                    case CatalogConduit_ConduitShapeType.RectRoundChannel:
                         {
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitRise"));
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitSpan"));
@@ -425,7 +425,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             break;
                         }
 
-                    case CatalogConduit_ConduitShapeType.RectangularTriangularChannel:
+                    case CatalogConduit_ConduitShapeType.RectTriangleChannel:
                         {
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitRise"));
                             fields.Add(oldLibrary.EngineeringLibraryField("CatalogConduitSpan"));
@@ -447,7 +447,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             break;
                         }
 
-                    case CatalogConduit_ConduitShapeType.IrregularClosed:
+                    case CatalogConduit_ConduitShapeType.IrregularClosedSectionPipe:
                         {
                             // numFields marks where the two curve columns start in both lists,
                             // which is index 4 after the roughness fields.
@@ -465,7 +465,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                             // The size row's DummyShapeType is always set to Circular for
                             // irregular closed sizes.
                             IEditField shapeTypesField = sizesCollectionManager.Field("DummyShapeType") as IEditField;
-                            shapeTypesField.SetValue(size, (int)CatalogConduit_ConduitShapeType.Circular);
+                            shapeTypesField.SetValue(size, (int)CatalogConduit_ConduitShapeType.CircularPipe);
                             IEditField depthWidthCurveField = sizesCollectionManager.Field("IrregClosedDepthWidthCurve") as IEditField;
                             ICollectionFieldListManager depthWidthCollectionManager = (ICollectionFieldListManager)depthWidthCurveField.GetValue(size);
                             sizeFields.Add(depthWidthCollectionManager.Field("IrregClosedDepthWidthCurve_IrregClosedElevation"));

@@ -110,7 +110,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                     LoadDataRowFor(dataTable, dc, field, ids);
                 }
 
-                if (field.FieldDataType == FieldDataType.eEnum)
+                if (field.FieldDataType == FieldDataType.Enumerated)
                 {             
                     // A computed text column maps each enum value to its display text, so enums
                     // sort by label rather than by numeric value. AddSortText names this same
@@ -340,19 +340,19 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
                                 break;
                         }
                     }
-                    else if (filterContext.Field.FieldDataType == FieldDataType.eBool)
+                    else if (filterContext.Field.FieldDataType == FieldDataType.Boolean)
                     {
                         sb.Append(
                             string.Format(System.Globalization.CultureInfo.InvariantCulture
-                                , " IsNull({0}, 0) {1} {2}", filterContext.Field.Name, DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator), compareValue)
+                                , " IsNull({0}, 0) {1} {2}", filterContext.Field.Name, Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator), compareValue)
                                 );
                     }
                     else
                     {
                         sb.Append(filterContext.Field.Name);
-                        sb.Append(DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator));
+                        sb.Append(Syrofen.Domain.DataObjects.DataLibrary.ComparisonOperatorText(filterContext.ComparisonOperator));
 
-                        if (filterContext.Field.FieldDataType == FieldDataType.eText)
+                        if (filterContext.Field.FieldDataType == FieldDataType.Text)
                         {
                             sb.Append(
                                 string.Format(System.Globalization.CultureInfo.InvariantCulture
@@ -410,7 +410,7 @@ namespace Syrofen.Domain.LibraryObjects.Dynamic
 
                 IField field = sortContext.Field;
 
-                if (field.FieldDataType == FieldDataType.eEnum)
+                if (field.FieldDataType == FieldDataType.Enumerated)
                 {
                     sb.Append(field.Name + "_EnumMap");
                 }

@@ -17,7 +17,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		#endregion Private Members
 
         public BaseDirectedNodeInput()
-            : base(DomainElementType.BaseDirectedNode)
+            : base(DomainElementType.BaseDirectedNodeElementManager)
 		{
 		}
 

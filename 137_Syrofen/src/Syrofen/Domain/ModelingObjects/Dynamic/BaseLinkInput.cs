@@ -19,7 +19,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		IDictionary m_dictionaryHMIActiveTopologyIsActive;
 		#endregion
 
-		public BaseLinkInput() : base( DomainElementType.BaseLink ) { }
+		public BaseLinkInput() : base( DomainElementType.BaseLinkElementManager ) { }
 
 		/// <summary>
 		/// Returns 0.0 when the id is absent or its value is null. Callers cannot tell an unset
@@ -75,8 +75,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// </summary>
 		protected override HmIDCollection GetAlternativeTypeIDsToRead( IDomainDataSet domainDataSet, int elementTypeId ) {
 			HmIDCollection alternativeTypesToRead = new HmIDCollection();
-			alternativeTypesToRead.Add((int)DomainElementApplicationAlternativeType.Design);
-			alternativeTypesToRead.Add( (int)DomainElementApplicationAlternativeType.HmiDataSetGeometry );
+			alternativeTypesToRead.Add((int)AlternativeType.DesignAlternative);
+			alternativeTypesToRead.Add( (int)AlternativeType.HmiDataSetGeometryAlternative );
 			return alternativeTypesToRead;
 		}
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		/// to the base field list.
 		/// </summary>
 		protected override string[] GetFieldNamesToReadForAlternativeType( IDomainDataSet domainDataSet, int elementTypeId, int alternativeType ) {
-			if ( alternativeType == (int)DomainElementApplicationAlternativeType.Design ) {
+			if ( alternativeType == (int)AlternativeType.DesignAlternative ) {
 				return new string[]{"Physical_UserDefinedLength","Physical_IsUserDefinedLength"};
 			} else {
 				return base.GetFieldNamesToReadForAlternativeType( domainDataSet, elementTypeId, alternativeType );

@@ -15,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 		IHmIDToObjectDictionary m_dictionaryHMIActiveTopologyIsActive;
 		#endregion
 
-		public BaseNodeInput() : base( DomainElementType.BaseNode ) { }
+		public BaseNodeInput() : base( DomainElementType.BaseNodeElementManager ) { }
 
 		public double Physical_GroundElevation(int aintId) {
 			// There is no null check here, unlike the active flag. The double dictionary is
@@ -50,14 +50,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
 
 		protected override HmIDCollection GetAlternativeTypeIDsToRead( IDomainDataSet domainDataSet, int elementTypeId ) {
 			HmIDCollection alternativeTypesToRead = new HmIDCollection();
-			alternativeTypesToRead.Add((int)DomainElementApplicationAlternativeType.Design);
-			alternativeTypesToRead.Add( (int)DomainElementApplicationAlternativeType.HmiDataSetGeometry );
+			alternativeTypesToRead.Add((int)AlternativeType.DesignAlternative);
+			alternativeTypesToRead.Add( (int)AlternativeType.HmiDataSetGeometryAlternative );
 			return alternativeTypesToRead;
 		}
 		protected override string[] GetFieldNamesToReadForAlternativeType( IDomainDataSet domainDataSet, int elementTypeId, int alternativeType ) {
 			// For Design, only the ground elevation is requested. The active flag is loaded
 			// through the base field list for the other alternative.
-			if ( alternativeType == (int)DomainElementApplicationAlternativeType.Design ) {
+			if ( alternativeType == (int)AlternativeType.DesignAlternative ) {
 				return new string[]{"Physical_GroundElevation"};
 			} else {
 				return base.GetFieldNamesToReadForAlternativeType( domainDataSet, elementTypeId, alternativeType );

@@ -23,11 +23,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             get
             {
                 // The unboxing cast throws if the stored value is null or not a double.
-                return (double)userdefinedtwtype_userdefinedtailwaterfield.GetValue(((ModelingObjectTypeBase)this).Id);
+                return (double)userdefinedtwtype_userdefinedtailwaterfield.GetValue(this.Id);
             }
             set
             {
-                userdefinedtwtype_userdefinedtailwaterfield.SetValue(((ModelingObjectTypeBase)this).Id, (object)value);
+                userdefinedtwtype_userdefinedtailwaterfield.SetValue(this.Id, (object)value);
             }
         }
 
@@ -37,7 +37,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         /// </summary>
         protected override void AssignFields()
         {
-            userdefinedtwtype_userdefinedtailwaterfield = (IEditField)((IDomainElementManager)((ModelingObjectTypeBase)this).Manager).DomainElementField("UserDefinedTwType_UserDefinedTailwater", "BoundaryCondition");
+            userdefinedtwtype_userdefinedtailwaterfield = (IEditField)((IDomainElementManager)this.Manager).DomainElementField("UserDefinedTwType_UserDefinedTailwater", "BoundaryCondition");
         }
     }
 }

@@ -1,4 +1,3 @@
-using Syrofen.Framework;
 using Syrofen.Support.Support;
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

@@ -1,8 +1,6 @@
 using System;
 
 using Syrofen.Domain;
-using Syrofen.Domain.Calculations;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 
@@ -37,19 +35,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch( CatalogConduitRoughnessType )
 			{
 				// Constant Roughness
-				case CatalogConduitRoughnessTypeEnum.ConstantRoughnessType:
+				case CatalogConduitRoughnessTypeEnum.Constant:
 					// The cast to IEnumeratedField throws InvalidCastException if the roughness
 					// type field is not an enumerated field. Indexing throws if the member list is
 					// shorter than the position used.
 					return new CatalogConduitRoughnessTypeObject_ConstantRoughnessType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitRoughnessTypeField ).GetEnumeratedMembers()[0], Id );
 				// Roughness Depth Curve
-				case CatalogConduitRoughnessTypeEnum.RoughnessDepthCurveType:
+				case CatalogConduitRoughnessTypeEnum.Depth:
 					return new CatalogConduitRoughnessTypeObject_RoughnessDepthType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitRoughnessTypeField ).GetEnumeratedMembers()[5], Id );
 				// Roughness Flow Curve
-				case CatalogConduitRoughnessTypeEnum.RoughnessFlowCurveType:
+				case CatalogConduitRoughnessTypeEnum.Flow:
 					return new CatalogConduitRoughnessTypeObject_RoughnessFlowType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitRoughnessTypeField ).GetEnumeratedMembers()[2], Id );
 				// Bank Channel Equation
-				case CatalogConduitRoughnessTypeEnum.BankChannelEquationType:
+				case CatalogConduitRoughnessTypeEnum.BankChannel:
 					return new CatalogConduitRoughnessTypeObject_BankChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitRoughnessTypeField ).GetEnumeratedMembers()[4], Id );
 				// Any roughness type without a case here yields null rather than an exception.
 				default:
@@ -69,47 +67,47 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch( CatalogConduitShape )
 			{
 				// Circular Pipe
-				case CatalogConduitShapeEnum.CircularPipeType:
+				case CatalogConduitShapeEnum.CircularPipe:
 					return new CatalogConduitShapeObject_CircularPipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[0], Id );
 				// Pipe Arch
-				case CatalogConduitShapeEnum.PipeArchType:
+				case CatalogConduitShapeEnum.PipeArch:
 					return new CatalogConduitShapeObject_PipeArchType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[1], Id );
 				// Elliptical Pipe
-				case CatalogConduitShapeEnum.EllipticalPipeType:
+				case CatalogConduitShapeEnum.EllipticalPipe:
 					return new CatalogConduitShapeObject_EllipticalPipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[2], Id );
 				// Box Pipe
-				case CatalogConduitShapeEnum.BoxPipeType:
+				case CatalogConduitShapeEnum.BoxPipe:
 					return new CatalogConduitShapeObject_BoxPipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[3], Id );
 				// Trapezoidal Channel
-				case CatalogConduitShapeEnum.TrapezoidalChannelType:
+				case CatalogConduitShapeEnum.TrapezoidalChannel:
 					return new CatalogConduitShapeObject_TrapezoidalChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[4], Id );
 				// Triangular Channel
-				case CatalogConduitShapeEnum.TriangularChannelType:
+				case CatalogConduitShapeEnum.TriangularChannel:
 					// This position is 6, not 5, so position 5 is never handed to a shape helper
 					// here.
 					return new CatalogConduitShapeObject_TriangularChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[6], Id );
 				// Box Channel
-				case CatalogConduitShapeEnum.BoxChannelType:
+				case CatalogConduitShapeEnum.BoxChannel:
 					return new CatalogConduitShapeObject_BoxChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[7], Id );
 				// Basket Handle Pipe
-				case CatalogConduitShapeEnum.BasketHandlePipeType:
+				case CatalogConduitShapeEnum.BasketHandlePipe:
 					return new CatalogConduitShapeObject_BasketHandlePipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[8], Id );
 				// Horseshoe Pipe
-				case CatalogConduitShapeEnum.HorseshoePipeType:
+				case CatalogConduitShapeEnum.HorseshoePipe:
 					return new CatalogConduitShapeObject_HorseshoePipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[9], Id );
 				// Egg Pipe
-				case CatalogConduitShapeEnum.EggPipeType:
+				case CatalogConduitShapeEnum.EggPipe:
 					return new CatalogConduitShapeObject_EggPipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[10], Id );
 				// Semi-Elliptical Pipe
-				case CatalogConduitShapeEnum.SemiEllipticalPipeType:
+				case CatalogConduitShapeEnum.SemiEllipticalPipe:
 					return new CatalogConduitShapeObject_SemiEllipticalPipeType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[11], Id );
 				// Parabolic Channel
-				case CatalogConduitShapeEnum.ParabolicChannelType:
+				case CatalogConduitShapeEnum.ParabolicChannel:
 					// Positions 12 to 21 are not used by any case. The parabolic and irregular
 					// helpers depend on the list reaching positions 22 and 23.
 					return new CatalogConduitShapeObject_ParabolicChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[22], Id );
 				// Irregular Channel
-				case CatalogConduitShapeEnum.IrregularChannelType:
+				case CatalogConduitShapeEnum.IrregularChannel:
 					return new CatalogConduitShapeObject_IrregularChannelType( (ISupportElementManager)Manager, ( (IEnumeratedField)CatalogConduitElementManager.CatalogConduitShapeField ).GetEnumeratedMembers()[23], Id );
 				// Returning null here means a newly added shape value silently produces no helper
 				// until a case is added.

@@ -1,5 +1,4 @@
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.DataObjects;
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

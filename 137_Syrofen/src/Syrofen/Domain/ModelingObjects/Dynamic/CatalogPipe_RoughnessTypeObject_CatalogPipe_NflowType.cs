@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.Widgets.Dynamic;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

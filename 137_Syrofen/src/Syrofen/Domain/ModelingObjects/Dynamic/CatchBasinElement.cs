@@ -26,14 +26,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch (HeadlossMethodType)
             {
-                case HeadlossMethodType.Absolute:
-                    return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
-                case HeadlossMethodType.HEC22:
-                    return new HeadlossMethodTypeObject_HEC22HeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
-                case HeadlossMethodType.Generic:
-                    return new HeadlossMethodTypeObject_GenericHeadlossTypeType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
-                case HeadlossMethodType.Standard:
-                    return new HeadlossMethodTypeObject_StandardHeadlossType(((ModelingElementBase)this).Manager, CatchBasinElementManager.HeadlossMethodTypeField.GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+                case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
+                    return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case HeadlossMethodTypeEnum.HEC22HeadlossTypeType:
+                    return new HeadlossMethodTypeObject_HEC22HeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
+                    return new HeadlossMethodTypeObject_GenericHeadlossTypeType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                case HeadlossMethodTypeEnum.StandardHeadlossType:
+                    return new HeadlossMethodTypeObject_StandardHeadlossType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.HeadlossMethodTypeField).GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
             }
             return (HeadlossMethodTypeObject)null;
         }
@@ -48,15 +48,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (InletType)
             {
                 case InletTypeEnum.MaximumCapacityType:
-                    return new InletTypeObject_MaximumCapacityType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_MaximumCapacityType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
                 case InletTypeEnum.HydrologicRatingCurveType:
-                    return new InletTypeObject_HydrologicRatingCurveType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_HydrologicRatingCurveType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
                 case InletTypeEnum.FullCaptureType:
-                    return new InletTypeObject_FullCaptureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_FullCaptureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
                 // This case reads member index 4, not 3, so the indices in this switch do not
                 // simply follow the case order.
                 case InletTypeEnum.PercentCapture:
-                    return new InletTypeObject_PercentCaptureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.InletTypeField.GetEnumeratedMembers()[4], ((ModelingElementBase)this).Id);
+                    return new InletTypeObject_PercentCaptureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.InletTypeField).GetEnumeratedMembers()[4], ((ModelingElementBase)this).Id);
             }
             return (InletTypeObject)null;
         }
@@ -69,10 +69,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch (GravityStructureType)
             {
-                case GravityStructureType.CircularStructure:
-                    return new GravityStructureTypeObject_CircularStructureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.GravityStructureTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
-                case GravityStructureType.BoxStructure:
-                    return new GravityStructureTypeObject_BoxStructureType(((ModelingElementBase)this).Manager, CatchBasinElementManager.GravityStructureTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                case GravityStructureType.Circular:
+                    return new GravityStructureTypeObject_CircularStructureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                case GravityStructureType.Box:
+                    return new GravityStructureTypeObject_BoxStructureType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.GravityStructureTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
                 case GravityStructureType.UserDefinedType:
                     return (GravityStructureTypeObject)null;
             }
@@ -88,13 +88,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (SurfaceStorageType)
             {
                 case SurfaceStorageTypeEnum.DefaultStorageEquationType:
-                    return new SurfaceStorageTypeObject_DefaultStorageEquationType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_DefaultStorageEquationType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[0], ((ModelingElementBase)this).Id);
                 case SurfaceStorageTypeEnum.SurfaceDepthAreaType:
-                    return new SurfaceStorageTypeObject_SurfaceDepthAreaType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_SurfaceDepthAreaType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[1], ((ModelingElementBase)this).Id);
                 case SurfaceStorageTypeEnum.NoStorageType:
-                    return new SurfaceStorageTypeObject_NoStorageType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_NoStorageType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[2], ((ModelingElementBase)this).Id);
                 case SurfaceStorageTypeEnum.SurfaceConstantAreaType:
-                    return new SurfaceStorageTypeObject_SurfaceConstantAreaType(((ModelingElementBase)this).Manager, CatchBasinElementManager.SurfaceStorageTypeField.GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
+                    return new SurfaceStorageTypeObject_SurfaceConstantAreaType((IDomainElementManager)((ModelingElementBase)this).Manager, ((IEnumeratedField)CatchBasinElementManager.SurfaceStorageTypeField).GetEnumeratedMembers()[3], ((ModelingElementBase)this).Id);
             }
             return (SurfaceStorageTypeObject)null;
         }
@@ -104,11 +104,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         /// stored value is null or of another type, the cast throws InvalidCastException rather
         /// than returning a default.
         /// </summary>
-        public HeadlossMethodType HeadlossMethodType
+        public HeadlossMethodTypeEnum HeadlossMethodType
         {
             get
             {
-                return (HeadlossMethodType)CatchBasinElementManager.HeadlossMethodTypeField.GetValue(((ModelingElementBase)this).Id);
+                return (HeadlossMethodTypeEnum)CatchBasinElementManager.HeadlossMethodTypeField.GetValue(((ModelingElementBase)this).Id);
             }
             set
             {

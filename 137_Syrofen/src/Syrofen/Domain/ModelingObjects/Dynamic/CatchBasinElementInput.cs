@@ -151,7 +151,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     FieldToAlternativeType[fs[j].Name] = at.Name;
                     // Reference fields get 0 as their default instead of the field type default,
                     // so a missing reference reads as id 0.
-                    if (fs[j].FieldDataType() != FieldDataType.ModelingElementReference)
+                    if (fs[j].FieldDataType() != FieldDataType.Referenced)
                     {
                         NameToField[fs[j].Name] = fs[j].DefaultValue();
                     }

@@ -4,12 +4,10 @@ using Syrofen.Domain.ModelingObjects;
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.Library;
 using Syrofen.Domain.LibraryObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Calculations.HHSolver.Domain;
-using Syrofen.Calculations.HHSolver.Solver;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
@@ -725,7 +723,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     // The inflow manager is given the field type of the user "ElementID" field,
                     // looked up in the data set's field manager with index 0, alongside this
                     // manager's element type ID.
-                    return new InflowListCrossElementFieldListManager(this.DomainDataSet, fieldType, ((IDomainField)this.DomainDataSet.FieldManager.ModelingElementField(@"ElementID", Syrofen.Domain.ModelingElementType.User, 0)).FieldType, broker, ElementTypeID);
+                    return new InflowListCrossElementFieldListManager(this.DomainDataSet, fieldType, ((IDomainField)this.DomainDataSet.FieldManager.ModelingElementField(@"ElementID", Syrofen.Domain.ModelingElementType.All, 0)).FieldType, broker, ElementTypeID);
                 default:
                     return base.NewCrossElementFieldListManager(fieldType, broker);
             }

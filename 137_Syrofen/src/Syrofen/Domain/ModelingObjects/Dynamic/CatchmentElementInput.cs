@@ -3,7 +3,6 @@ using System.Collections;
 
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Units;
-using Syrofen.Domain.ModelingObjects.StormSewer ;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {
@@ -138,7 +137,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					// NameToField holds each field's default, which every accessor returns when a
 					// catchment has no value. Accessors unbox it to their own return type, so the
 					// boxed default must be of exactly that type.
-					if ( fieldTypes[ j ].FieldDataType() != ( Support.Support.FieldDataType )FieldDataTypeEnum.fctString )
+					if ( fieldTypes[ j ].FieldDataType() != Syrofen.Support.Support.FieldDataType.Text )
 					{
 						NameToField[ fieldTypes[ j ].Name ] = fieldTypes[ j ].DefaultValue() ;
 					}

@@ -2,7 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 
-using OutputOptionsTypeEnum = global::OutputOptionsTypeEnum;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

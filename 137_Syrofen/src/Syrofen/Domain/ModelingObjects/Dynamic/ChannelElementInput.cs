@@ -179,7 +179,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					// Boolean fields get the default 0, a boxed int, not a bool, so a boolean
 					// getter that falls back to NameToField would fail its (bool) cast; every
 					// other field type keeps the default its field type supplies.
-					if (fieldTypeCollection[j].FieldDataType() != (Syrofen.Support.Support.FieldDataType.ioBoolean)) 
+					if (fieldTypeCollection[j].FieldDataType() != (Syrofen.Support.Support.FieldDataType.Referenced)) 
 						NameToField[fieldTypeCollection[j].Name] = fieldTypeCollection[j].DefaultValue();
 					else
 						NameToField[fieldTypeCollection[j].Name] = 0;			}

@@ -40,56 +40,56 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // irregular-channel shape object, not the triangular one. This check runs before the
             // switch, so the TriangularChannel case below is reached only for conduits that are
             // not of catalog type.
-            if (ConduitType == ConduitTypeEnum.Catalog_ConduitType && ConduitShape == ConduitShapeEnum.TriangularChannel_ConduitShape)
+            if (ConduitType == ConduitTypeEnum.CatalogConduit && ConduitShape == ConduitShapeEnum.TriangularChannelType)
             {
-                return new ConduitShapeObject_IrregularChannelType(this.Manager, this.Id);
+                return new ConduitShapeObject_IrregularChannelType((IDomainElementManager)this.Manager, this.Id);
             }
             // Each shape maps to a shape object of the matching name. Adding a shape to
             // ConduitShapeEnum needs a case here, or that shape falls through to null.
             switch (this.ConduitShape)
             {
-                case ConduitShapeEnum.IrregularChannel_ConduitShape:
-                    return new ConduitShapeObject_IrregularChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.TrapezoidalChannel_ConduitShape:
-                    return new ConduitShapeObject_TrapezoidalChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.CircularPipe_ConduitShape:
-                    return new ConduitShapeObject_CircularPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.BoxPipe_ConduitShape:
-                    return new ConduitShapeObject_BoxPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.BasketHandlePipe_ConduitShape:
-                    return new ConduitShapeObject_BasketHandlePipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.EllipticalPipe_ConduitShape:
-                    return new ConduitShapeObject_EllipticalPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.HorseshoePipe_ConduitShape:
-                    return new ConduitShapeObject_HorseshoePipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.EggPipe_ConduitShape:
-                    return new ConduitShapeObject_EggPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.SemiEllipsePipe_ConduitShape:
-                    return new ConduitShapeObject_SemiEllipsePipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.PipeArch_ConduitShape:
-                    return new ConduitShapeObject_PipeArchType(this.Manager, this.Id);
-                case ConduitShapeEnum.SemiCircularPipe_ConduitShape:
-                    return new ConduitShapeObject_SemiCircularPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.CatenaryPipe_ConduitShape:
-                    return new ConduitShapeObject_CatenaryPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.GothicPipe_ConduitShape:
-                    return new ConduitShapeObject_GothicPipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.ModBasketHandlePipe_ConduitShape:
-                    return new ConduitShapeObject_ModBasketHandlePipeType(this.Manager, this.Id);
-                case ConduitShapeEnum.RectRoundChannel_ConduitShape:
-                    return new ConduitShapeObject_RectRoundChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.RectTriangleChannel_ConduitShape:
-                    return new ConduitShapeObject_RectTriangleChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.PowerChannel_ConduitShape:
-                    return new ConduitShapeObject_PowerChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.ParabolicChannel_ConduitShape:
-                    return new ConduitShapeObject_ParabolicChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.TriangularChannel_ConduitShape:
-                    return new ConduitShapeObject_TriangularChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.RectangularChannel_ConduitShape:
-                    return new ConduitShapeObject_RectangularChannelType(this.Manager, this.Id);
-                case ConduitShapeEnum.IrregularClosedSection_ConduitShape:
-                    return new ConduitShapeObject_IrregularClosedSectionType(this.Manager, this.Id);
+                case ConduitShapeEnum.IrregularChannel:
+                    return new ConduitShapeObject_IrregularChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.TrapezoidalConduitType:
+                    return new ConduitShapeObject_TrapezoidalChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.CircularConduitType:
+                    return new ConduitShapeObject_CircularPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.BoxConduitType:
+                    return new ConduitShapeObject_BoxPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.BasketHandleConduitType:
+                    return new ConduitShapeObject_BasketHandlePipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.EllipseConduitType:
+                    return new ConduitShapeObject_EllipticalPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.HorseshoeConduitType:
+                    return new ConduitShapeObject_HorseshoePipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.EggConduitType:
+                    return new ConduitShapeObject_EggPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.SemiEllipseConduitType:
+                    return new ConduitShapeObject_SemiEllipsePipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.PipeArchConduitType:
+                    return new ConduitShapeObject_PipeArchType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.SemiCircularConduitType:
+                    return new ConduitShapeObject_SemiCircularPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.CatenaryConduitType:
+                    return new ConduitShapeObject_CatenaryPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.GothicConduitType:
+                    return new ConduitShapeObject_GothicPipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.ModBasketHandleConduitType:
+                    return new ConduitShapeObject_ModBasketHandlePipeType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.RectRoundChannelType:
+                    return new ConduitShapeObject_RectRoundChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.RectTriangleChannelType:
+                    return new ConduitShapeObject_RectTriangleChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.PowerChannelType:
+                    return new ConduitShapeObject_PowerChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.ParabolicChannelType:
+                    return new ConduitShapeObject_ParabolicChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.TriangularChannelType:
+                    return new ConduitShapeObject_TriangularChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.RectangularChannelType:
+                    return new ConduitShapeObject_RectangularChannelType((IDomainElementManager)this.Manager, this.Id);
+                case ConduitShapeEnum.IrregularClosedSectionType:
+                    return new ConduitShapeObject_IrregularClosedSectionType((IDomainElementManager)this.Manager, this.Id);
             }
             // Reached for any shape without a case, so callers must handle a null result.
             return null;
@@ -101,16 +101,16 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch (this.ConduitType)
             {
-                case ConduitTypeEnum.UserDefined_ConduitType:
+                case ConduitTypeEnum.UserDefined:
                     // The second argument is picked by position in the conduit type field's
                     // enumerated members: index 0 is paired with the user-defined type. If that
                     // member list is reordered or shortened, the wrong member is passed or the
                     // indexer throws.
-                    return new ConduitTypeObject_UserDefinedConduitType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.ConduitTypeField).GetEnumeratedMembers()[0], this.Id);
-                case ConduitTypeEnum.Catalog_ConduitType:
+                    return new ConduitTypeObject_UserDefinedConduitType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.ConduitTypeField).GetEnumeratedMembers()[0], this.Id);
+                case ConduitTypeEnum.CatalogConduit:
                     // Index 1 of the same member list is paired with the catalog type. The field
                     // must therefore expose at least two members, in this order.
-                    return new ConduitTypeObject_CatalogConduitType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.ConduitTypeField).GetEnumeratedMembers()[1], this.Id);
+                    return new ConduitTypeObject_CatalogConduitType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.ConduitTypeField).GetEnumeratedMembers()[1], this.Id);
             }
             // Any conduit type other than user-defined or catalog yields null.
             return null;
@@ -127,15 +127,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     // single, 1 depth, 2 flow, 3 horizontal segment, 4 bank channel. The roughness
                     // type field must list its members in exactly this order, with at least five
                     // entries.
-                    return new RoughnessTypeObject_SingleRoughnessType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[0], this.Id);
+                    return new RoughnessTypeObject_SingleRoughnessType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[0], this.Id);
                 case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
-                    return new RoughnessTypeObject_RoughnessDepthType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[1], this.Id);
+                    return new RoughnessTypeObject_RoughnessDepthType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[1], this.Id);
                 case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
-                    return new RoughnessTypeObject_RoughnessFlowType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[2], this.Id);
+                    return new RoughnessTypeObject_RoughnessFlowType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[2], this.Id);
                 case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
-                    return new RoughnessTypeObject_HorizontalSegmentType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[3], this.Id);
+                    return new RoughnessTypeObject_HorizontalSegmentType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[3], this.Id);
                 case RoughnessTypeEnum.BankChannel_RoughnessType:
-                    return new RoughnessTypeObject_BankChannelType(this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[4], this.Id);
+                    return new RoughnessTypeObject_BankChannelType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.ConduitElementManager.RoughnessTypeField).GetEnumeratedMembers()[4], this.Id);
             }
             // A roughness type without a case yields null, and callers must check for it.
             return null;

@@ -28,6 +28,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			AssignFields();
 		}
 
+		/// <summary>
+		/// The shape objects of the enumerated conduit shape field pass their member too; the shape
+		/// object reads its values by Id only.
+		/// </summary>
+		public ConduitShapeObject(IModelingElementManager manager, IEnumeratedMember member, int id)
+			: this(manager, id)
+		{
+		}
+
 		#endregion
 
 		#region Properties

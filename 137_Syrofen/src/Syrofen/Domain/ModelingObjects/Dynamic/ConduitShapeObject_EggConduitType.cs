@@ -1,4 +1,3 @@
-using Syrofen.Domain.ModelingObjects.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

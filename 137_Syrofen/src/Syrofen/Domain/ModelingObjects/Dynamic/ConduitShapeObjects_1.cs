@@ -1,6 +1,5 @@
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Support.Utilities;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.LibraryObjects;

@@ -2,8 +2,6 @@ using System.Collections;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Mapping;
-using Syrofen.Support.Numerical;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

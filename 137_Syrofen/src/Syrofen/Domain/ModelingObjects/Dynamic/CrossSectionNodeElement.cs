@@ -40,9 +40,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch (CxDataType)
 			{
-				case CxDataTypeEnum.TrapezoidalCx:
+				case CxDataTypeEnum.TrapizoidalCxType:
 					return new CxDataTypeObject_TrapizoidalCxType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxDataTypeField).GetEnumeratedMembers()[0], Id);
-				case CxDataTypeEnum.GenericCx:
+				case CxDataTypeEnum.GenericCxType:
 					return new CxDataTypeObject_GenericCxType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxDataTypeField).GetEnumeratedMembers()[1], Id);
 			}
 			// Any data type not listed above gives null, so callers must check for it.
@@ -56,15 +56,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch (CxPhys_RoughnessType)
 			{
-				case RoughnessTypeEnum.CxPhys_SingleN:
+				case RoughnessTypeEnum.Single_RoughnessType:
 					return new CxPhys_RoughnessTypeObject_CxPhys_SingleNType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxPhys_RoughnessTypeField).GetEnumeratedMembers()[0], Id);
-				case RoughnessTypeEnum.CxPhys_Ndepth:
+				case RoughnessTypeEnum.RoughnessDepth_RoughnessType:
 					return new CxPhys_RoughnessTypeObject_CxPhys_NdepthType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxPhys_RoughnessTypeField).GetEnumeratedMembers()[1], Id);
-				case RoughnessTypeEnum.CxPhys_Nflow:
+				case RoughnessTypeEnum.RoughnessFlow_RoughnessType:
 					return new CxPhys_RoughnessTypeObject_CxPhys_NflowType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxPhys_RoughnessTypeField).GetEnumeratedMembers()[2], Id);
-				case RoughnessTypeEnum.CxPhys_HorizontalSegment:
+				case RoughnessTypeEnum.HorizontalSegment_RoughnessType:
 					return new CxPhys_RoughnessTypeObject_CxPhys_HorizontalSegmentType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxPhys_RoughnessTypeField).GetEnumeratedMembers()[3], Id);
-				case RoughnessTypeEnum.CxPhys_BankChannel:
+				case RoughnessTypeEnum.BankChannel_RoughnessType:
 					return new CxPhys_RoughnessTypeObject_CxPhys_BankChannelType((IDomainElementManager)Manager, ((IEnumeratedField)CrossSectionNodeElementManager.CxPhys_RoughnessTypeField).GetEnumeratedMembers()[4], Id);
 			}
 			// Returns null for roughness types that have no case above.
@@ -75,8 +75,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
 		#region Properties
 
-		public Syrofen.Domain.StormSewer.CxDataTypeEnum CxDataType { 
-			get  { return (Syrofen.Domain.StormSewer.CxDataTypeEnum)CrossSectionNodeElementManager.CxDataTypeField.GetValue(Id); }
+		public CxDataTypeEnum CxDataType { 
+			get  { return (CxDataTypeEnum)CrossSectionNodeElementManager.CxDataTypeField.GetValue(Id); }
 			set { CrossSectionNodeElementManager.CxDataTypeField.SetValue(Id, value); }
 		}
 		public Syrofen.Domain.ICollectionFieldListManager CxPhys_ManningsNDepthList { 

@@ -403,7 +403,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 						// Element-id fields get 0 as their default instead of the field type's own
 						// default value. That is why the count accessors can always cast the
 						// fallback to int.
-						if (fieldtypecollection[j].FieldDataType() != FieldDataType.ElementId)
+						if (fieldtypecollection[j].FieldDataType() != FieldDataType.Referenced)
 						{
 							this.NameToField[fieldtypecollection[j].Name] = fieldtypecollection[j].DefaultValue();
 						}

@@ -241,7 +241,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			switch( fieldName ) 
 			{
 				case "InflowList":
-					return new Syrofen.Domain.StormSewer.InflowListCrossElementFieldListManager( this.DomainDataSet, fieldType, ((IDomainField) this.DomainDataSet.FieldManager.ModelingElementField("ElementID")).FieldType, broker, this.ElementTypeID);
+					return new Syrofen.Domain.StormSewer.InflowListCrossElementFieldListManager( this.DomainDataSet, fieldType, ((IDomainField) this.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker, this.ElementTypeID);
 				default:
 					return base.NewCrossElementFieldListManager( fieldType, broker );
 			}

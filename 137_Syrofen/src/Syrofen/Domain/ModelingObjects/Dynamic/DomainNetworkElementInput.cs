@@ -158,7 +158,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// Same rebuild-on-dispose rule as the getters above, written in shorter form.
 			if(gravitynodeinput == null || gravitynodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityNode);
+				Initialize(DomainElementType.GravityNodeElementManager);
 			}
 			return gravitynodeinput;
 		}
@@ -167,7 +167,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(basenodeinput == null || basenodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseNode);
+				Initialize(DomainElementType.BaseNodeElementManager);
 			}
 			return basenodeinput;
 		}
@@ -176,7 +176,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitysurfacestructureinput == null || gravitysurfacestructureinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravitySurfaceStructure);
+				Initialize(DomainElementType.GravitySurfaceStructureElementManager);
 			}
 			return gravitysurfacestructureinput;
 		}
@@ -185,7 +185,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitystructureinput == null || gravitystructureinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityStructure);
+				Initialize(DomainElementType.GravityStructureElementManager);
 			}
 			return gravitystructureinput;
 		}
@@ -194,7 +194,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(baselinkinput == null || baselinkinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseLink);
+				Initialize(DomainElementType.BaseLinkElementManager);
 			}
 			return baselinkinput;
 		}
@@ -203,7 +203,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if(gravitylinkinput == null || gravitylinkinput.IsDisposed)
 			{
-				Initialize(DomainElementType.GravityLink);
+				Initialize(DomainElementType.GravityLinkElementManager);
 			}
 			return gravitylinkinput;
 		}
@@ -213,7 +213,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			if (basedirectednodeinput == null || basedirectednodeinput.IsDisposed)
 			{
-				Initialize(DomainElementType.BaseDirectedNode);
+				Initialize(DomainElementType.BaseDirectedNodeElementManager);
 			}
 			return basedirectednodeinput;
 		}
@@ -306,27 +306,27 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					physicallinkelementinput = new PhysicalLinkInput();
 					physicallinkelementinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityNode:
+				case DomainElementType.GravityNodeElementManager:
 					gravitynodeinput = new GravityNodeInput();
 					gravitynodeinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseNode:
+				case DomainElementType.BaseNodeElementManager:
 					basenodeinput = new BaseNodeInput();
 					basenodeinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravitySurfaceStructure:
+				case DomainElementType.GravitySurfaceStructureElementManager:
 					gravitysurfacestructureinput = new GravitySurfaceStructureInput();
 					gravitysurfacestructureinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityStructure:
+				case DomainElementType.GravityStructureElementManager:
 					gravitystructureinput = new GravityStructureInput();
 					gravitystructureinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseLink:
+				case DomainElementType.BaseLinkElementManager:
 					baselinkinput = new BaseLinkInput();
 					baselinkinput.Initialize(dataset);
 					break;
-				case DomainElementType.GravityLink:
+				case DomainElementType.GravityLinkElementManager:
 					gravitylinkinput = new GravityLinkInput();
 					gravitylinkinput.Initialize(dataset);
 					break;
@@ -334,7 +334,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					basepumpinput = new BasePumpInput();
 					basepumpinput.Initialize(dataset);
 					break;
-				case DomainElementType.BaseDirectedNode:
+				case DomainElementType.BaseDirectedNodeElementManager:
 					basedirectednodeinput = new BaseDirectedNodeInput();
 					basedirectednodeinput.Initialize(dataset);
 					break;
@@ -480,28 +480,28 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				case (int)DomainElementType.Pond:
 					iDisposable = pondelementinput;
 					break;
-				case (int)DomainElementType.BaseNode:
+				case (int)DomainElementType.BaseNodeElementManager:
 					iDisposable = basenodeinput;
 					break;
-				case (int)DomainElementType.BaseDirectedNode:
+				case (int)DomainElementType.BaseDirectedNodeElementManager:
 					iDisposable = basedirectednodeinput;
 					break;
-				case (int)DomainElementType.BaseLink:
+				case (int)DomainElementType.BaseLinkElementManager:
 					iDisposable = baselinkinput;
 					break;
 				case (int)DomainElementType.PhysicalLink:
 					iDisposable = physicallinkelementinput;
 					break;
-				case (int)DomainElementType.GravityStructure:
+				case (int)DomainElementType.GravityStructureElementManager:
 					iDisposable = gravitystructureinput;
 					break;
-				case (int)DomainElementType.GravitySurfaceStructure:
+				case (int)DomainElementType.GravitySurfaceStructureElementManager:
 					iDisposable = gravitysurfacestructureinput;
 					break;
-				case (int)DomainElementType.GravityNode:
+				case (int)DomainElementType.GravityNodeElementManager:
 					iDisposable = gravitynodeinput;
 					break;
-				case (int)DomainElementType.GravityLink:
+				case (int)DomainElementType.GravityLinkElementManager:
 					iDisposable = gravitylinkinput;
 					break;
 				case (int)DomainElementType.BasePump:

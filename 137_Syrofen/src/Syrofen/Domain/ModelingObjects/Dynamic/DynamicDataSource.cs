@@ -266,7 +266,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       domainElementTypeList.Add((int)DomainElementType.Catchment);
       domainElementTypeList.Add((int)DomainElementType.Node);
       domainElementTypeList.Add((int)DomainElementType.Outfall);
-      domainElementTypeList.Add((int)DomainElementType.DetentionBasin);
+      domainElementTypeList.Add((int)DomainElementType.PondElementManager);
       domainElementTypeList.Add((int)DomainElementType.Manhole);
       domainElementTypeList.Add((int)DomainElementType.PumpStation);
 
@@ -316,7 +316,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int alternativeIdCount = 0; alternativeIdCount < inflowAlternativeIds.Count; alternativeIdCount++)
           {
             IField isLocalField =
-              (IField)domainDataSet.FieldManager.AlternativeField(StandardFieldName.IsLocal, "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
+              (IField)domainDataSet.FieldManager.AlternativeField("IsLocal", "InfiltrationAndInflow", domainElementTypeName, inflowAlternativeIds[alternativeIdCount]);
 
             for (int elementIdCount = 0; elementIdCount < elementIdsForDomainElementType.Count; elementIdCount++)
             {
@@ -359,18 +359,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     // second. The values are then copied in one unit and keep their physical
                     // meaning.
                     IField oldHydrographTimeField = inflowHydrographList.Field("HydrographLoadList_HydrographTime");
-                    (oldHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_second;
+                    (oldHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                     IField oldHydrographFlowField = inflowHydrographList.Field("HydrographLoadList_HydrographFlow");
-                    (oldHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_meter_cubed_per_second;
+                    (oldHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
                     IEditField newHydrographTimeField =
                       (IEditField)inflowHydrographListValues.Field("InflowHydrographList_HydrographTime");
-                    (newHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.time_second;
+                    (newHydrographTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Seconds;
 
                     IEditField newHydrographFlowField =
                       (IEditField)inflowHydrographListValues.Field("InflowHydrographList_HydrographFlow");
-                    (newHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.flow_meter_cubed_per_second;
+                    (newHydrographFlowField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicMetersPerSecond;
 
                     // Add the ICollectionFieldListManager row to Inflow's hydrograph.
 
@@ -410,7 +410,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     protected void StoreOldInflowCollection(SchemaVersion currentSchemaVersion)
     {
       IDomainDataSet domainDataSet = this.DynamicDomainDataSet;
-      DomainFieldManager fieldManager = domainDataSet.FieldManager;
+      IFieldManager fieldManager = domainDataSet.FieldManager;
       try
       {
         ((GarvivikFieldManager)fieldManager).IsSchemaUpdating = true;
@@ -422,7 +422,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         domainElementTypeIdList.Add((int)DomainElementType.Outfall);
         domainElementTypeIdList.Add((int)DomainElementType.PumpStation);
         domainElementTypeIdList.Add((int)DomainElementType.Catchment);
-        domainElementTypeIdList.Add((int)DomainElementType.DetentionBasin);
+        domainElementTypeIdList.Add((int)DomainElementType.PondElementManager);
         domainElementTypeIdList.Add((int)DomainElementType.WetWell);
 
         // The same fixed name in the user's temp folder is used on every run, so a second run
@@ -448,7 +448,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           for (int dryLoadScenarioIdCount = 0; dryLoadScenarioIdCount < dryLoadScenariosID.Count; dryLoadScenarioIdCount++)
           {
             int dryLoadAlternativeId = dryLoadScenariosID[dryLoadScenarioIdCount];
-            IField isLocalField = fieldManager.AlternativeField(StandardFieldName.IsLocal, "DryLoad", domainElementTypeName, dryLoadAlternativeId);
+            IField isLocalField = fieldManager.AlternativeField("IsLocal", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             IField dryloadInflowListField = fieldManager.AlternativeField("InflowList", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             IField dryloadInflowListCountField = fieldManager.AlternativeField("InflowListCount", "DryLoad", domainElementTypeName, dryLoadAlternativeId);
             FilterContextCollection filterContext = new FilterContextCollection();
@@ -553,7 +553,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         // exist, and the reader returns early.
         if (storageManagerInflowList.Count > 0)
         {
-          storageManagerInflowList.Write(new StorageWriteContext((int)StorageManagerId.StorageManagerInflowList,
+          storageManagerInflowList.Write(new StorageWriteContext((int)HmiProductBeta.Ixsalio,
             new Version(currentSchemaVersion.Major, currentSchemaVersion.Minor, currentSchemaVersion.Revision, currentSchemaVersion.Build),
             String.Empty));
         }
@@ -629,12 +629,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void UpdateRenameIsUserDefinedField(IDomainDataSetType domainDataSetType, SchemaVersion currentSchema)
     {
-      int physicalAlternativeId = (int)StandardAlternativeName.Physical;
+      int physicalAlternativeId = (int)AlternativeType.PhysicalAlternative;
       if (currentSchema.Major == 1 && currentSchema.Minor == 0)
       {
         // was on this tag but not on branch
         if (currentSchema.Build < 138)
-          physicalAlternativeId = (int)StandardAlternativeName.Physical2;
+          physicalAlternativeId = domainDataSetType.AlternativeType("Physical2").Id;
       }
       if (domainDataSetType.AlternativeType(physicalAlternativeId).FieldTypeExists("Physical_IsUserDefined"))
       {
@@ -667,7 +667,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       }
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 103)
       {
-        NumericalEngineTypeCollection neTypeCollection = currentSchema.MetaDataCache.NumericalEngineType;
+        MetaDataCache.NumericalEngineTypeDataTable neTypeCollection = currentSchema.MetaDataCache.NumericalEngineType;
         // Only a cache holding exactly two engine types is changed, and both are deleted.
         if (neTypeCollection.Count == 2)
         {
@@ -959,11 +959,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     {
       IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet((int)Syrofen.Domain.DomainDataSetType.Standard);
       IScenario activeScenario = (IScenario)domainDataSet.ScenarioManager.Elements()[0];
-      int alternativeId = activeScenario.AlternativeID((int)StandardAlternativeName.Base);
+      int alternativeId = activeScenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
 
       IAlternativeField geometryField =
         (IAlternativeField)domainDataSet.FieldManager.AlternativeField("HMIGeometry",
-                                  (int)StandardAlternativeName.Base, (int)DomainElementType.BaseLink, alternativeId);
+                                  (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, alternativeId);
 
       HmIDCollection conduitIds = domainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
       for (int count = 0; count < conduitIds.Count; count++)
@@ -997,7 +997,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       for (int count = 0; count < allScenarios.Count; count++)
       {
         IScenario scenario = (IScenario)allScenarios[count];
-        if (scenario.AlternativeID((int)StandardAlternativeName.WaterQuality) == 0)
+        if (scenario.AlternativeID((int)AlternativeType.WaterQualityAlternative) == 0)
         {
           if (newWaterQualityAlternativeID == 0)
           {
@@ -1005,7 +1005,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             IEditField labelField = (IEditField)waterQualityAlternativeManager.ModelingElementField("Label");
             labelField.SetValue(newWaterQualityAlternativeID, TextManager.Current["basealternativename"]);
           }
-          scenario.AlternativeID((int)StandardAlternativeName.WaterQuality, newWaterQualityAlternativeID);
+          scenario.AlternativeID((int)AlternativeType.WaterQualityAlternative, newWaterQualityAlternativeID);
         }
       }
     }
@@ -1096,8 +1096,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       IDomainDataSet dataSet = dataSets[0];
       IAlternativeType physicalAlternativeType = dataSet.DomainDataSetType().AlternativeType("Physical");
       IDomainElementType outfallType = dataSet.DomainDataSetType().DomainElementType("Outfall");
-      IAlternativeField invertElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField(StandardFieldName.Physical_OutfallInvertElevation, physicalAlternativeType.Id, outfallType.Id, 0);
-      IAlternativeField groundElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField(StandardFieldName.Physical_GroundElevation, physicalAlternativeType.Id, outfallType.Id, 0);
+      IAlternativeField invertElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_OutfallInvertElevation", physicalAlternativeType.Id, outfallType.Id, 0);
+      IAlternativeField groundElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", physicalAlternativeType.Id, outfallType.Id, 0);
 
       HmIDCollection alternativeIds = dataSet.AlternativeManager(physicalAlternativeType.Id).ElementIDs();
       IDomainElementManager elementManager = dataSet.DomainElementManager((int)DomainElementType.Outfall);
@@ -1165,11 +1165,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         double depthSmallFactor = 1.0d;
         double depthLargeFactor = 1.0d;
 
-        UnitConversionManager.UnitIndex depthUnitIndex = UnitConversionManager.UnitIndex.length_inch;
+        UnitConversionManager.UnitIndex depthUnitIndex = UnitConversionManager.UnitIndex.Inches;
         IField curveTypeField = rainfallCurveMgr.SupportElementField("RainfallCurveType");
         int curveType = (int)curveTypeField.GetValue(rainfallCurveID);
 
-        StormEventDataType dataType = StormEventDataType.Depth;
+        StormEventDataType dataType = StormEventDataType.DepthStormEvent;
         // Only curve types 0 to 3 are mapped. Type 3 copies intensities into the intensity list
         // rather than depths.
         switch (curveType)
@@ -1194,7 +1194,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             listFieldIndex = "DimensionlessDepthCurveList";
             numberFieldIndex = "DimensionlessDepthCurveList_DepthFraction";
             depthLargeFactor = (double)factorDepthFld.GetValue(ownerId);
-            depthUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
+            depthUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             break;
           case 2:
             startTimeField = rainfallCurveMgr.SupportElementField("DimensionlessTimeDimensionlessDepthType_StartTimeFraction");
@@ -1204,8 +1204,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             numberFieldIndex = "DimensionlessTimeDimensionlessDepthList_DepthFraction";
             depthLargeFactor = (double)factorDepthFld.GetValue(ownerId);
             depthSmallFactor = (double)factorDurationFld.GetValue(ownerId);
-            depthUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
-            (startTimeField as IUnitizedField).WorkingUnitIndex = (incrementField as IUnitizedField).WorkingUnitIndex = (endTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.dimensionlessRatio;
+            depthUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+            (startTimeField as IUnitizedField).WorkingUnitIndex = (incrementField as IUnitizedField).WorkingUnitIndex = (endTimeField as IUnitizedField).WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
             break;
           case 3:
             startTimeField = rainfallCurveMgr.SupportElementField("TimeIntensityType_TimeIntensityStartTime");
@@ -1216,8 +1216,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             numberFieldIndex = "TimeIntensityCurve_Intensity";
             depthListFieldIndex = "StormEventIntensities";
             depthNumberFieldIndex = "StormEventIntensities_StormEventIntensity";
-            depthUnitIndex = UnitConversionManager.UnitIndex.rainfallIntensity_inch_per_hour;
-            dataType = StormEventDataType.Intensity;
+            depthUnitIndex = UnitConversionManager.UnitIndex.InchesPerHour;
+            dataType = StormEventDataType.IntensityStormEvent;
             break;
         }
 
@@ -1330,8 +1330,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IDictionary culvertDescriptionMap = new Hashtable(3);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_BoxInletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleInletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvertDescriptionMap.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvertDescriptionMap.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvertDescriptionMap.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvertDescriptionMap.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("InletDescription", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvertDescriptionMap);
@@ -1342,9 +1342,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_K_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_K_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_K_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_K_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertK", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_K_Map);
@@ -1354,9 +1354,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_C_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_C_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_C_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_C_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertC", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_C_Map);
@@ -1366,9 +1366,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_M_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_M_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_M_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_M_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertM", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_M_Map);
@@ -1378,9 +1378,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Y_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Y_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Y_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Y_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertY", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Y_Map);
@@ -1389,8 +1389,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IDictionary culvert_slopeCorrection_Map = new Hashtable(3);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_slopeCorrection_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_slopeCorrection_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_slopeCorrection_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_slopeCorrection_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertSlopeCorrection", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_slopeCorrection_Map);
@@ -1400,9 +1400,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Ke_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Ke_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Ke_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Ke_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertKe", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Ke_Map);
@@ -1412,9 +1412,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField pipeCatCulvertField = dataSet.FieldManager.AlternativeField("CatPipeApplyCulvertType_PipeCatKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("BoxApplyCulvertType_boxKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("CircleApplyCulvertType_circleKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
-          culvert_Kr_Map.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvertField);
-          culvert_Kr_Map.Add((int)CulvertEnum.Box, boxCulvertField);
-          culvert_Kr_Map.Add((int)CulvertEnum.Circular, circleCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvertField);
+          culvert_Kr_Map.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvertField);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertKr", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvert_Kr_Map);
@@ -1425,9 +1425,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField boxCulvert = dataSet.FieldManager.AlternativeField("BoxApplyCulvertData", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvert = dataSet.FieldManager.AlternativeField("CircleApplyCulvertData", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
 
-          isCulvertMap.Add((int)PipeCatalogCulvertType.Custom, pipeCatCulvert);
-          isCulvertMap.Add((int)CulvertEnum.Box, boxCulvert);
-          isCulvertMap.Add((int)CulvertEnum.Circular, circleCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.PipeCatalogConduitType, pipeCatCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.BoxConduitType, boxCulvert);
+          isCulvertMap.Add((int)ConduitShapeEnum.CircularConduitType, circleCulvert);
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("isCulvert", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             isCulvertMap, new DataTransformationHandler(UpdateSchema207ApplyCulvertDataToIsCulvertTransformation));
@@ -1437,9 +1437,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           IField boxCulvertField = dataSet.FieldManager.AlternativeField("circleEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IField circleCulvertField = dataSet.FieldManager.AlternativeField("boxEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId);
           IDictionary culvertEquationFormMap = new Hashtable(3);
-          culvertEquationFormMap[(int)PipeCatalogCulvertType.Custom] = pipeCatCulvertField;
-          culvertEquationFormMap[(int)CulvertEnum.Circular] = boxCulvertField;
-          culvertEquationFormMap[(int)CulvertEnum.Box] = circleCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.PipeCatalogConduitType] = pipeCatCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.CircularConduitType] = boxCulvertField;
+          culvertEquationFormMap[(int)ConduitShapeEnum.BoxConduitType] = circleCulvertField;
           DataSetTypeSchemaMigrationLibrary.UpdateDomainElementEnumFieldIntoSharedField(conduitShapeField,
             (IEditField)dataSet.FieldManager.AlternativeField("CulvertEquationForm", physicalAlternativeType.Id, conduitElementType.Id, alternativeId),
             culvertEquationFormMap);
@@ -1581,7 +1581,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     private void DeleteMetaDataFieldType(MetaDataCache metaDataCache, int fieldTypeId)
     {
       MetaDataCache.FieldTypeRow fieldTypeRow = metaDataCache.FieldType.FindByFieldTypeID(fieldTypeId);
-      if (fieldTypeRow.FieldDataType == (int)DataType.Enumerated)
+      if (fieldTypeRow.FieldDataType == (int)FieldDataType.Enumerated)
       {
         MetaDataCache.EnumeratedTypeMemberRow[] enumeratedTypeRows = fieldTypeRow.GetEnumeratedTypeMemberRows();
 
@@ -1605,11 +1605,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     private void UpdateWeirCoefficients()
     {
-      int csWeirStructureTypeId = (int)StandardDomainType.ControlStructure.WeirControlStructure;
+      int csWeirStructureTypeId = (int)CsControlStructureEnum.CsWeirStructureType;
 
-      HmIDCollection csIdCollection = DynamicDomainDataSet.SupportElementManager(StandardSupportElementName.ConduitIndex).ElementIDs();
-      IEditField controlStructureListField = (IEditField)DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListField", StandardSupportElementName.ConduitIndex);
-      IField controlStructureListCountField = DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListCountField", StandardSupportElementName.ConduitIndex);
+      HmIDCollection csIdCollection = DynamicDomainDataSet.SupportElementManager((int)SupportElementType.ControlStructureElementElementManager).ElementIDs();
+      IEditField controlStructureListField = (IEditField)DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListField", (int)SupportElementType.ControlStructureElementElementManager);
+      IField controlStructureListCountField = DynamicDomainDataSet.FieldManager.SupportElementField("ConduitControlStructureListCountField", (int)SupportElementType.ControlStructureElementElementManager);
       for (int csIdCounter = 0; csIdCounter < csIdCollection.Count; csIdCounter++)
       {
         int csId = csIdCollection[csIdCounter];
@@ -1726,7 +1726,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       IDomainElementManager domainElementCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
       if (domainElementCatchment.Count > 0)
       {
-        IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)StandardAlternativeName.Hydrologic);
+        IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.HydrologicAlternative);
         HmIDCollection alternativeIds = alternativeManager.ElementIDs();
         for (int alternativeCount = 0; alternativeCount < alternativeIds.Count; alternativeCount++)
         {
@@ -1823,11 +1823,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (ilsaxSoilValueField as IAlternativeField).ActiveAlternativeID = alternativeIds[alternativeCount];
           
           filterContext.Add(
-              runoffMethodTypeField, ComparisonOperator.Equals, (int)RunoffMethodTypeEnum.Mod_Rat_ILSAX
+              runoffMethodTypeField, ComparisonOperator.Equals, (int)RunoffMethodTypeEnum.ILSAX
               );
 
           filterContext.Add(
-          pervioudDefinitionField, ComparisonOperator.Equals, (int)PervCoverDefinition.CN
+          pervioudDefinitionField, ComparisonOperator.Equals, (int)ILSAXPerviousCoverDefinitionTypeEnum.CN
           );
 
           HmIDCollection elementIds = null;
@@ -1919,10 +1919,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void InitializePreNanjingDataSet()
     {
-      if ((ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.FlatFile)
+      if ((ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Sqlite)
         return;
 
-      string filename = (string)GetConnectionProperty(ConnectionProperty.Location);
+      string filename = (string)GetConnectionProperty(ConnectionProperty.FileName);
       string originalFileName = Path.GetFileName(filename);
 
       Version preUpdatedSchemaVersion = new Version();
@@ -1933,11 +1933,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       using (GenericDataSource genericDataSource = new GenericDataSource())
       {
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.FlatFile);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ShowSchemaUpdater, false);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.Location, filename);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.ReadOnly, false);
-        genericDataSource.SetConnectionProperty(ConnectionProperty.PerformGhostSchemaUpdateWithoutUI, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.FileName, filename);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
+        genericDataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, false);
         
         genericDataSource.Open();
 

@@ -141,13 +141,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch ((SupportElementType)supportElementTypeId)
             {
-                case SupportElementType.CompositeOutletStructure:
+                case SupportElementType.CompositeOutletStructureElementManager:
                     return CompositeOutletStructureElementManager;
 
-                case SupportElementType.Profile:
+                case SupportElementType.ProfileElementManager:
                     return ProfileElementManager;
 
-                case SupportElementType.CatalogConduit:
+                case SupportElementType.CatalogConduitElementManager:
                     return CatalogConduitElementManager;
 
                 case SupportElementType.CatalogGutter:
@@ -403,7 +403,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (catalogconduitelementmanager == null)
                 {
-                    catalogconduitelementmanager = NewSupportElementManager((int)SupportElementType.CatalogConduit);
+                    catalogconduitelementmanager = NewSupportElementManager((int)SupportElementType.CatalogConduitElementManager);
                 }
 
                 return (CatalogConduitElementManager)catalogconduitelementmanager;
@@ -435,7 +435,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (compositeoutletstructureelementmanager == null)
                 {
-                    compositeoutletstructureelementmanager = NewSupportElementManager((int)SupportElementType.CompositeOutletStructure);
+                    compositeoutletstructureelementmanager = NewSupportElementManager((int)SupportElementType.CompositeOutletStructureElementManager);
                 }
 
                 return (CompositeOutletStructureElementManager)compositeoutletstructureelementmanager;
@@ -451,7 +451,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (profileelementmanager == null)
                 {
-                    profileelementmanager = NewSupportElementManager((int)SupportElementType.Profile);
+                    profileelementmanager = NewSupportElementManager((int)SupportElementType.ProfileElementManager);
                 }
                 return (ProfileElementManager)profileelementmanager;
             }
@@ -465,7 +465,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             get
             {
                 if (pollutantelementmanager == null)
-                    pollutantelementmanager = NewSupportElementManager((int)SupportElementType.Pollutant);
+                    pollutantelementmanager = NewSupportElementManager((int)SupportElementType.PollutantElementManager);
 
                 return (PollutantElementManager)pollutantelementmanager;
             }
@@ -479,7 +479,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             get
             {
                 if (aquiferselementmanager == null)
-                    aquiferselementmanager = NewSupportElementManager((int)SupportElementType.Aquifer);
+                    aquiferselementmanager = NewSupportElementManager((int)SupportElementType.AquifersElementManager);
                 return (AquifersElementManager)aquiferselementmanager;
             }
         }
@@ -489,7 +489,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             get
             {
                 if (idahopumpdefinitionelementmanager == null)
-                    idahopumpdefinitionelementmanager = NewSupportElementManager((int)SupportElementType.IdahoPumpDefinition);
+                    idahopumpdefinitionelementmanager = NewSupportElementManager((int)SupportElementType.IdahoPumpDefinitionElementManager);
 
                 return (IdahoPumpDefinitionElementManager)idahopumpdefinitionelementmanager;
             }
@@ -504,7 +504,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (landuseelementmanager == null)
                 {
-                    landuseelementmanager = NewSupportElementManager((int)SupportElementType.LandUse);
+                    landuseelementmanager = NewSupportElementManager((int)SupportElementType.LandUseElementManager);
                 }
                 return (LandUseElementManager)landuseelementmanager;
             }
@@ -519,7 +519,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 // Delegates to the base lookup instead of a cached field, so no instance is held
                 // here.
-                return SupportElementManager((int)SupportElementType.StormEvent);
+                return SupportElementManager((int)SupportElementType.StormEventElementManager);
             }
         }
 
@@ -532,7 +532,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (m_managerRTKSet == null)
                 {
-                    m_managerRTKSet = NewSupportElementManager((int)SupportElementType.RTKSet);
+                    m_managerRTKSet = NewSupportElementManager((int)SupportElementType.RTKSetElementManager);
                 }
 
                 return (RTKSetElementManager)m_managerRTKSet;
@@ -549,7 +549,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (m_managerDimensionlessUnitHydrograph == null)
                 {
-                    m_managerDimensionlessUnitHydrograph = NewSupportElementManager((int)SupportElementType.DimensionlessUnitHydrograph);
+                    m_managerDimensionlessUnitHydrograph = NewSupportElementManager((int)SupportElementType.DimensionlessUnitHydrographElementManager);
                 }
 
                 return (DimensionlessUnitHydrographElementManager)m_managerDimensionlessUnitHydrograph;
@@ -562,7 +562,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (m_managerPollutograph == null)
                 {
-                    m_managerPollutograph = NewSupportElementManager((int)SupportElementType.Pollutograph);
+                    m_managerPollutograph = NewSupportElementManager((int)SupportElementType.PollutographElementManager);
                 }
 
                 return (PollutographElementManager)m_managerPollutograph;
@@ -617,25 +617,25 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch (supportElementTypeID)
             {
-                case (int)SupportElementType.CatalogConduit:
+                case (int)SupportElementType.CatalogConduitElementManager:
                     return new CatalogConduitElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.CompositeOutletStructure:
+                case (int)SupportElementType.CompositeOutletStructureElementManager:
                     return new CompositeOutletStructureElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.Profile:
+                case (int)SupportElementType.ProfileElementManager:
                     return new ProfileElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.IdahoPumpDefinition:
+                case (int)SupportElementType.IdahoPumpDefinitionElementManager:
                     return new IdahoPumpDefinitionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.Aquifer:
+                case (int)SupportElementType.AquifersElementManager:
                     return new AquifersElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.Pollutant:
+                case (int)SupportElementType.PollutantElementManager:
                     return new PollutantElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.ControlSet:
+                case (int)SupportElementType.ControlSetElementManager:
                     return new ControlSetElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.LandUse:
+                case (int)SupportElementType.LandUseElementManager:
                     return new LandUseElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.RTKSet:
+                case (int)SupportElementType.RTKSetElementManager:
                     return new RTKSetElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case (int)SupportElementType.Pollutograph:
+                case (int)SupportElementType.PollutographElementManager:
                     return new PollutographElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                 default:
                     return base.NewSupportElementManager(supportElementTypeID);

@@ -36,7 +36,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                CurrentDataSet = (DynamicDomainDataSet)GetDataSetByName(ExpectedDomainDataSetTypeName);
                if (CurrentDataSet == null)
-                  throw new InvalidDataSetException(Support.TextManager.Current["InvalidDataSet", ProductLabel]);
+                  throw new InvalidDataSetException(TextManager.Current["InvalidDataSet", ProductLabel]);
                m_datasetid = ((IDomainDataSet)CurrentDataSet).Id;
                // Verification runs only on the first lookup, after the id is cached, so a failure
                // here leaves the id set and is not retried on later reads.
@@ -68,13 +68,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       {
          ConnectionType connectionType = (ConnectionType)GetConnectionProperty(ConnectionProperty.Type);
 
-         if (connectionType == ConnectionType.Mdb)
+         if (connectionType == ConnectionType.Jet4pt0)
          {
             DaoGarvivikDataConnection newDataConnection = new DaoGarvivikDataConnection();
             newDataConnection.FileName = (string)GetConnectionProperty(ConnectionProperty.Name);
-            newDataConnection.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.Password);
-            newDataConnection.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspaceUsername);
-            newDataConnection.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspacePassword);
+            newDataConnection.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword);
+            newDataConnection.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName);
+            newDataConnection.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword);
 
             return newDataConnection;
          }
@@ -100,7 +100,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       protected override string ProductLabel
       {
-         get { return Support.TextManager.Current["garvivik"]; }
+         get { return TextManager.Current["garvivik"]; }
       }
 
       /// <summary>

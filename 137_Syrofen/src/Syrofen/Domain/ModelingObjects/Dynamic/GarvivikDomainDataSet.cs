@@ -27,9 +27,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       // Properties
       //
 
-      public override Support.ZalvebexProductBeta Product
+      public override HmiProductBeta Product
       {
-         get { return Support.ZalvebexProduct.Garvivik; }
+         get { return HmiProductBeta.Garvivik; }
       }
 
       //

@@ -4,9 +4,6 @@ using UnitIndex=Syrofen.Support.Units.UnitConversionManager.UnitIndex;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.Storm;
-using Syrofen.Domain.ModelingObjects.Storm.LibraryObjects;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {
@@ -75,7 +72,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             ////Set alternatives fields
             IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysAltID = scenario.AlternativeID((int)eAlternativeType.ePhysical);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
             m_UseAlternativeFields = true;
 
             //Now call the method we want to call
@@ -98,18 +95,17 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             IField field;
             switch (elTypeEnum)
             {
-                case DomainElementType.eManhole:
-                case DomainElementType.eGravityInlet:
-                case DomainElementType.eEndSection:
+                case DomainElementType.ManholeElementManager:
+                case DomainElementType.CatchBasinElementManager:
                     GetTopAndBottomOfGravityNode(el, lengthUnit, out bottom, out top, desiredElevations);
                     break;
-                case DomainElementType.ePond:
+                case DomainElementType.PondElementManager:
                     GetTopAndBottomOfPond(el, lengthUnit, out bottom, out top, desiredElevations);
                     break;
                 // A headwall that has a valid upstream pond reports the pond's elevations. Only
                 // without one does it use its own invert and ground elevations.
-                case DomainElementType.eHeadwall:
-                    field = GetReferenceField(dataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_UpstreamPondID");
+                case DomainElementType.Headwall:
+                    field = GetReferenceField(dataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_UpstreamPondID");
                     int pondID = 0;
                     object val = field.GetValue(nodeID);
                     // The reference value may be null or not an int; pondID then stays 0 and the
@@ -133,8 +129,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 // An outfall has no elevations of its own here. It borrows those of its upstream
                 // pond, or returns NaN for both, so callers must test for NaN before doing
                 // arithmetic.
-                case DomainElementType.eOutfall:
-                    field = GetReferenceField(dataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_UpstreamPondID");
+                case DomainElementType.OutfallElementManager:
+                    field = GetReferenceField(dataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_UpstreamPondID");
                     int pondID2 = 0;
                     object val2 = field.GetValue(nodeID);
                     if (val2 != null && val2 is int)
@@ -152,24 +148,24 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                         top = Double.NaN;
                     }
                     break;
-                case DomainElementType.eCrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     GetTopAndBottomOfCrossSection(el, lengthUnit, out bottom, out top, desiredElevations);
                     break;
-                case DomainElementType.eWetWell:
+                case DomainElementType.WetWellElementManager:
                     GetTopAndBottomOfWetWell(el, lengthUnit, out bottom, out top, desiredElevations);
                     break;
                 // A channel node is a single point, so its top and bottom are the same invert
                 // value.
-                case DomainElementType.energyChannelNode:
-                    field = GetStandardField(dataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                case DomainElementType.GenericNode:
+                    field = GetStandardField(dataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
                     ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
                     bottom = top = (double)field.GetValue(nodeID);
                     break;
                 // A pressure junction has only one elevation. The top is placed a fixed 1000 above
                 // it, in whatever unit the field returns; WorkingUnitIndex is not set on this
                 // field.
-                case DomainElementType.JunctionNode:
-                    field = GetStandardField(dataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_PressureJunctionElevation");
+                case DomainElementType.PressureJunctionElementManager:
+                    field = GetStandardField(dataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_PressureJunctionElevation");
                     bottom = (double)field.GetValue(nodeID);
                     top = bottom + 1000;
                     break;
@@ -198,7 +194,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             if (desiredElevations != NodeElevationDesired.Top)
             {
-                IUnitizedField field = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                IUnitizedField field = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
                 field.WorkingUnitIndex = attributeUnit;
 
                 bottom = (double)field.GetValue(el.Id);
@@ -206,7 +202,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             if (desiredElevations != NodeElevationDesired.Bottom)
             {
-                IUnitizedField field = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TopElevation");
+                IUnitizedField field = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TopElevation");
                 field.WorkingUnitIndex = attributeUnit;
 
                 top = (double)field.GetValue(el.Id);
@@ -225,7 +221,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             ////Set alternatives fields
             m_UseAlternativeFields = true;
             IScenario scenario = (IScenario)el.Manager.DomainDataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysAltID = scenario.AlternativeID((int)eAlternativeType.ePhysical);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
             GetTopAndBottomOfCurve(el, attributeUnit, listAttribute, alternative, attribute, out bottom, out top);
 
@@ -252,7 +248,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         private static void GetTopAndBottomOfCurve(IDomainElement el, UnitIndex attributeUnit, string listAttribute,
             string alternative, string attribute, out double bottom, out double top)
         {
-            IField collectField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, listAttribute);
+            IField collectField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, listAttribute);
             int elementID = el.Id;
 
             GetTopAndBottomOfCurve(attributeUnit, attribute, collectField, elementID, out bottom, out top);
@@ -308,7 +304,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             if (desiredElevations != NodeElevationDesired.Top)
             {
-                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
                 ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
 
                 bottom = (double)field.GetValue(el.Id);
@@ -317,18 +313,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             if (desiredElevations != NodeElevationDesired.Bottom)
             {
                 // Determine whether to use ground or rim elevation as top elevation
-                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_SetRimToGroundElevation");
+                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_SetRimToGroundElevation");
                 bool setRimToGround = (bool)field.GetValue(el.Id);
 
                 // When the rim is tied to the ground, the ground elevation is the top, and any
                 // stored rim value is ignored.
                 if (setRimToGround)
                 {
-                    field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_GroundElevation");
+                    field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_GroundElevation");
                 }
                 else
                 {
-                    field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_RimElevation");
+                    field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_RimElevation");
                 }
 
                 ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
@@ -345,7 +341,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             if (desiredElevations != NodeElevationDesired.Top)
             {
-                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
                 ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
 
                 bottom = (double)field.GetValue(el.Id);
@@ -353,7 +349,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
             if (desiredElevations != NodeElevationDesired.Bottom)
             {
-                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_GroundElevation");
+                IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_GroundElevation");
                 ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
 
                 top = (double)field.GetValue(el.Id);
@@ -370,25 +366,24 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         private static void GetTopAndBottomOfPond(IDomainElement el, UnitIndex lengthUnit, 
             out double bottom, out double top, NodeElevationDesired desiredElevations)
         {
-            IField field = GetStandardField(el.Manager.DomainDataSet, (int)DomainElementType.ePond, (int)eAlternativeType.ePhysical, "VolumeType");
+            IField field = GetStandardField(el.Manager.DomainDataSet, (int)DomainElementType.PondElementManager, (int)AlternativeType.PhysicalAlternative, "VolumeType");
             VolumeTypeEnum volumeType = (VolumeTypeEnum)field.GetValue(el.Id);
 
             switch (volumeType)
             {
-                case VolumeTypeEnum.eElevationAreaCurve:
+                case VolumeTypeEnum.ElevationAreaType:
                     GetTopAndBottomOfCurve(el, lengthUnit, "ElevationAreaListItem", "Physical",
                         "ElevationAreaListItem_PondElevation", out bottom, out top);
                     break;
-                case VolumeTypeEnum.eElevationVolumeCurve:
+                case VolumeTypeEnum.ElevationVolumeType:
                     GetTopAndBottomOfCurve(el, lengthUnit, "ElevationVolumeListItem", "Physical",
                         "ElevationVolumeListItem_PondElevation", out bottom, out top);
                     break;
-                case VolumeTypeEnum.eSimplePond:
-                case VolumeTypeEnum.eTabularPond:
+                case VolumeTypeEnum.VolumeFunctionType:
                     // eSimplePond and eTabularPond use the same fields for bottom elevation
                     // and pond depth.
 
-                    IUnitizedField bottomField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "VolumeFunctionType_PondInvertElevation");
+                    IUnitizedField bottomField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondInvertElevation");
                     bottomField.WorkingUnitIndex = lengthUnit;
                     // The bottom is always read here, even when only the top was requested,
                     // because the top is computed from it.
@@ -396,7 +391,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
 			        if (desiredElevations!=NodeElevationDesired.Bottom)
 			        {
-                        IUnitizedField topField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "VolumeFunctionType_PondMaxDepth");
+                        IUnitizedField topField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "VolumeFunctionType_PondMaxDepth");
                         topField.WorkingUnitIndex = lengthUnit;
                         // For example, invert 100.0 with a maximum depth of 2.5 gives a top of
                         // 102.5.
@@ -410,10 +405,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			        }
                     break;
                 // Added new for estmated depth/volume curve
-                case VolumeTypeEnum.eEstimatedVolumeCurve:
-                    IUnitizedField pipeInletField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "PipeVolumeType_DownstreamInvert");
-                    IUnitizedField pipeOutletField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "PipeVolumeType_UpstreamInvert");
-                    IUnitizedField pipeDiameterField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "PipeVolumeType_PipeDiameter");
+                case VolumeTypeEnum.PipeVolumeType:
+                    IUnitizedField pipeInletField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "PipeVolumeType_DownstreamInvert");
+                    IUnitizedField pipeOutletField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "PipeVolumeType_UpstreamInvert");
+                    IUnitizedField pipeDiameterField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "PipeVolumeType_PipeDiameter");
 
                     pipeInletField.WorkingUnitIndex = lengthUnit;
                     pipeOutletField.WorkingUnitIndex = lengthUnit;
@@ -453,7 +448,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         private static void GetTopAndBottomOfCrossSection(IDomainElement el, UnitIndex lengthUnit, 
             out double bottom, out double top, NodeElevationDesired desiredElevations)
         {
-            IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "CxDataType");
+            IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "CxDataType");
             CxDataTypeEnum cxDataType = (CxDataTypeEnum)field.GetValue(el.Id);
 
             // set defaults for bottom and top
@@ -461,26 +456,26 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             top = 0;
 
             IField cxField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, 
-                (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
             ((IUnitizedField)cxField).WorkingUnitIndex = lengthUnit;
 
             switch (cxDataType)
             {
-                case CxDataTypeEnum.eTrapezoidal:
+                case CxDataTypeEnum.TrapizoidalCxType:
                     bottom = (double)cxField.GetValue(el.Id);
 
                     // When only the bottom is requested, the depth is not read and the top stays
                     // 0.
                     if (desiredElevations != NodeElevationDesired.Bottom)
                     {
-                        IField field2 = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical,
+                        IField field2 = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative,
                             "TrapizoidalCxType_CxChannelDepth");
                         ((IUnitizedField)field2).WorkingUnitIndex = lengthUnit;
                         top = (double)field2.GetValue(el.Id);
                         top = top + bottom;
                     }
                     break;
-                case CxDataTypeEnum.eIrregular:
+                case CxDataTypeEnum.GenericCxType:
                     GetTopAndBottomOfCurve(el, lengthUnit, "IrregularChannelCollection",
                         "Physical", "IrregularChannelCollection_Elevation", out bottom, out top);
                     // The irregular curve's elevations are offset by the invert. For example,
@@ -502,7 +497,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             WetWellElement ww = (WetWellElement)el;
             // GET: Physical Tank Base Elevation
-            IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TankBaseElevation");
+            IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TankBaseElevation");
             ((IUnitizedField)field).WorkingUnitIndex = lengthUnit;
             double tankBaseElevation = (double)field.GetValue(el.Id);
 
@@ -513,17 +508,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // Geometry, the operating range controls the top of the tank
             switch (ww.TankSection)
             {
-                case TankSectionType.eCircular:
-                case TankSectionType.eRectangular:
-                case TankSectionType.eOtherStructured:
-                case TankSectionType.eEquivalentRectangular:
-                case TankSectionType.eEquivalentCircular:
+                case TankSectionType.CircularTankSectionType:
+                case TankSectionType.NonCircularTankSectionType:
                     // An operating range type not listed here leaves both elevations at 0.
                     switch (ww.OperatingRangeType)
                     {
-                        case OperatingRangeTypeEnum.eOptElevations:
-                            IUnitizedField bottomField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TankMinimumElevation");
-                            IUnitizedField topField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TankMaximumElevation");
+                        case OperatingRangeTypeEnum.OperatingRange_ElevationType:
+                            IUnitizedField bottomField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TankMinimumElevation");
+                            IUnitizedField topField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TankMaximumElevation");
                             bottomField.WorkingUnitIndex = lengthUnit;
                             topField.WorkingUnitIndex = lengthUnit;
                             bottom = bottomField.GetDoubleValue(el.Id);
@@ -531,9 +523,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                             break;
                         // For example, a base of 20.0 with minimum and maximum levels of 0.5 and
                         // 4.0 gives bottom 20.5 and top 24.0.
-                        case OperatingRangeTypeEnum.eOptDepths:
-                            IUnitizedField bottomDepthField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TankMinimumLevel");
-                            IUnitizedField topDepthField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_TankMaximumLevel");
+                        case OperatingRangeTypeEnum.OperatingRange_LevelType:
+                            IUnitizedField bottomDepthField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TankMinimumLevel");
+                            IUnitizedField topDepthField = (IUnitizedField)GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_TankMaximumLevel");
                             bottomDepthField.WorkingUnitIndex = lengthUnit;
                             topDepthField.WorkingUnitIndex = lengthUnit;
 
@@ -547,7 +539,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
                 // If the tank's Geometry type is Depth-Area, get the min and max
                 // of the depth-area curve and add that to the tank's base elevation
-                case TankSectionType.eDepthArea:
+                case TankSectionType.DepthAreaTankSectionType:
                     // The curve's minimum depth is discarded. The bottom is the tank base itself,
                     // and the top is the base plus the largest depth on the curve.
                     double tmp;
@@ -568,26 +560,26 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             int domainElementTypeID = domainDataSet.DomainElementTypeID(elementID);
 
             // For these types, 0 is returned without reading any field.
-            if (domainElementTypeID == (int)DomainElementType.eEndSection || domainElementTypeID == (int)DomainElementType.eOutfall)
+            if (domainElementTypeID == (int)DomainElementType.OutfallElementManager)
             {
                 return 0.0;
             }
-            else if (domainElementTypeID == (int)DomainElementType.eManhole || domainElementTypeID == (int)DomainElementType.eGravityInlet)
+            else if (domainElementTypeID == (int)DomainElementType.ManholeElementManager || domainElementTypeID == (int)DomainElementType.CatchBasinElementManager)
             {
                 // GetField never consults the scenario flag, so this always reads the base
                 // physical field.
-                IField field = GetField(domainDataSet, domainElementTypeID, (int)eAlternativeType.ePhysical, "Physical_InvertElevation");
+                IField field = GetField(domainDataSet, domainElementTypeID, (int)AlternativeType.PhysicalAlternative, "Physical_InvertElevation");
 
                 double height = (double)field.GetValue(elementID);
                 return height;
             }
-            else if (domainElementTypeID == (int)DomainElementType.eCrossSectionNode)
+            else if (domainElementTypeID == (int)DomainElementType.CrossSectionNodeElementManager)
             {
                 CrossSectionNodeElement el =
                     (CrossSectionNodeElement)domainDataSet.DomainElementManager(domainElementTypeID).Element(elementID);
-                if (el.CxDataType == CxDataTypeEnum.eTrapezoidal)
+                if (el.CxDataType == CxDataTypeEnum.TrapizoidalCxType)
                 {
-                    IField field = GetField(domainDataSet, domainElementTypeID, (int)eAlternativeType.ePhysical,
+                    IField field = GetField(domainDataSet, domainElementTypeID, (int)AlternativeType.PhysicalAlternative,
                         "Physical_InvertElevation");
                     double height = (double)field.GetValue(elementID);
                     return height;
@@ -612,7 +604,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             ////Set alternatives fields
             m_UseAlternativeFields = true;
             IScenario scenario = (IScenario)el.Manager.DomainDataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysAltID = scenario.AlternativeID((int)eAlternativeType.ePhysical);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
                         
             double span;
             GetRiseAndSpanForClosedConduit(el, out rise, out span);
@@ -638,25 +630,25 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             ////Set alternatives fields
             m_UseAlternativeFields = true;
             IScenario scenario = (IScenario)manager.DomainDataSet.ScenarioManager.Element(scenarioID);
-            m_intPhysAltID = scenario.AlternativeID((int)eAlternativeType.ePhysical);
+            m_intPhysAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
 
             for (int i = 0; i < nodeIDs.Length; i++)
             {
-                IField field = GetStandardField(manager.DomainDataSet, manager.DomainElementType().Id, (int)eAlternativeType.ePhysical, "CxDataType");
+                IField field = GetStandardField(manager.DomainDataSet, manager.DomainElementType().Id, (int)AlternativeType.PhysicalAlternative, "CxDataType");
                 CxDataTypeEnum cxDataType = (CxDataTypeEnum)field.GetValue(nodeIDs[i]);
-                if (cxDataType == CxDataTypeEnum.eTrapezoidal)
+                if (cxDataType == CxDataTypeEnum.TrapizoidalCxType)
                 {
-                    IField field2 = GetStandardField(manager.DomainDataSet, manager.DomainElementType().Id, (int)eAlternativeType.ePhysical,
+                    IField field2 = GetStandardField(manager.DomainDataSet, manager.DomainElementType().Id, (int)AlternativeType.PhysicalAlternative,
                             "TrapizoidalCxType_CxChannelDepth");
                     rise += (double)field2.GetValue(nodeIDs[i]);
                 }
-                else if (cxDataType == CxDataTypeEnum.eIrregular)
+                else if (cxDataType == CxDataTypeEnum.GenericCxType)
                 {
                     // Irregular sections contribute the height of their elevation curve, read in
                     // metres. The trapezoidal depth is read without setting a working unit.
                     double bottomEle, topEle;
                     GetTopAndBottomOfCurve(
-                        (IDomainElement)manager.Element(nodeIDs[i]), UnitIndex.Length_m,
+                        (IDomainElement)manager.Element(nodeIDs[i]), UnitIndex.Meters,
                         "IrregularChannelCollection",
                         "Physical", 
                         "IrregularChannelCollection_Elevation", out bottomEle, out topEle);
@@ -683,18 +675,18 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             ConduitTypeEnum conduitType = el.ConduitType;
             switch (conduitType)
             {
-                case ConduitTypeEnum.eUserDefined:
+                case ConduitTypeEnum.UserDefined:
                     GetRiseAndSpanForUserDefinedPipe(el, out rise, out span);
                     break;
-                case ConduitTypeEnum.eCatalog:
+                case ConduitTypeEnum.CatalogConduit:
                     int catalogPipeType_CatalogPipeID = ((ConduitTypeObject_CatalogConduitType)el.ConduitTypeObject()).CatalogPipeType_CatalogPipeID;
                     // The catalog ID must be positive and present in the data set; otherwise rise
                     // and span stay 0.
                     if (catalogPipeType_CatalogPipeID > 0 && el.Manager.DomainDataSet.Exists(catalogPipeType_CatalogPipeID))
                     {
-                        IField field = GetStandardField(el.Manager.DomainDataSet, (int)DomainElementType.eConduit, (int)eAlternativeType.ePhysical, "CatalogPipeType_CatalogPipeSize");
+                        IField field = GetStandardField(el.Manager.DomainDataSet, (int)DomainElementType.ConduitElementManager, (int)AlternativeType.PhysicalAlternative, "CatalogPipeType_CatalogPipeSize");
                         string pipeSize = (string)field.GetValue(el.Id);
-                        CatalogConduitElement cel = (CatalogConduitElement)el.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduit).Element(catalogPipeType_CatalogPipeID);
+                        CatalogConduitElement cel = (CatalogConduitElement)el.Manager.DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager).Element(catalogPipeType_CatalogPipeID);
                         GetRiseAndSpanForCatalogPipe(cel, pipeSize, out rise, out span);
                     }
                     break;
@@ -707,58 +699,48 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (conduitShape)
             {
                 // A circular pipe reports its diameter as both rise and span.
-                case ConduitShapeEnum.eCircular:
-                    IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "ConduitDiameter");
+                case ConduitShapeEnum.CircularConduitType:
+                    IField field = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "ConduitDiameter");
                     rise = (double)field.GetValue(el.Id);
                     span = rise;
                     break;
-                case ConduitShapeEnum.eClosedRectangular:
-                case ConduitShapeEnum.eREC2:
-                case ConduitShapeEnum.eREC3:
-                case ConduitShapeEnum.eREC4:
-                case ConduitShapeEnum.eREC5:
-                case ConduitShapeEnum.eREC6:
-                case ConduitShapeEnum.eREC8:
-                case ConduitShapeEnum.eREC10:
-                case ConduitShapeEnum.eREC12:
-                case ConduitShapeEnum.eArched:
-                case ConduitShapeEnum.eCustom1_EggShape:
-                case ConduitShapeEnum.eHorizontalEllipse:
-                case ConduitShapeEnum.eVerticalEllipse:
-                case ConduitShapeEnum.eCustom3_Catenary:
-                case ConduitShapeEnum.eCustom4_SemiElliptical:
-                case ConduitShapeEnum.eCustom5_Baskethandle:
-                case ConduitShapeEnum.eHorseShoe:
-                    IField riseField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "ConduitRise");
-                    IField spanField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "ConduitSpan");
+                case ConduitShapeEnum.BoxConduitType:
+                case ConduitShapeEnum.PipeArchConduitType:
+                case ConduitShapeEnum.EggConduitType:
+                case ConduitShapeEnum.EllipseConduitType:
+                case ConduitShapeEnum.CatenaryConduitType:
+                case ConduitShapeEnum.SemiEllipseConduitType:
+                case ConduitShapeEnum.BasketHandleConduitType:
+                case ConduitShapeEnum.HorseshoeConduitType:
+                    IField riseField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "ConduitRise");
+                    IField spanField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "ConduitSpan");
                     rise = (double)riseField.GetValue(el.Id);
                     span = (double)spanField.GetValue(el.Id);
                     break;
                 // For a trapezoidal channel, the base width is reported as the span.
-                case ConduitShapeEnum.eTrapezoidalChannel:
-                    riseField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "ConduitRise");
-                    spanField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)eAlternativeType.ePhysical, "TrapezoidalChannelType_BaseWidth");
+                case ConduitShapeEnum.TrapezoidalConduitType:
+                    riseField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "ConduitRise");
+                    spanField = GetStandardField(el.Manager.DomainDataSet, el.DomainElementTypeID, (int)AlternativeType.PhysicalAlternative, "TrapezoidalChannelType_BaseWidth");
                     rise = (double)riseField.GetValue(el.Id);
                     span = (double)spanField.GetValue(el.Id);
                     break;
                 // Curve-defined shapes report only a rise, equal to the height of the curve in
                 // metres, and a span of 0.
-                case ConduitShapeEnum.eElevationWidthCurve:
+                case ConduitShapeEnum.IrregularClosedSectionType:
                     double topIrrElev, botIrrElev;
-                    GetTopAndBottomOfCurve(el, UnitIndex.Length_m,
+                    GetTopAndBottomOfCurve(el, UnitIndex.Meters,
                         "ElevationWidthCurve", "Physical", "ElevationWidthCurve_IrregClosedElevation", out botIrrElev, out topIrrElev);
                     span = 0;
                     rise = topIrrElev - botIrrElev;
                     break;
-                case ConduitShapeEnum.eIrregularChannel:
+                case ConduitShapeEnum.IrregularChannel:
                     double topIrrElev2, botIrrElev2;
-                    GetTopAndBottomOfCurve(el, UnitIndex.Length_m,
+                    GetTopAndBottomOfCurve(el, UnitIndex.Meters,
                         "IrregularChannelCollection", "Physical", "IrregularChannelCollection_Elevation", out botIrrElev2, out topIrrElev2);
                     span = 0;
                     rise = topIrrElev2 - botIrrElev2;
                     break;
                 // Shapes without stored dimensions report 0 for both.
-                case ConduitShapeEnum.eBestHydraulicRectChannel:
                 default:
                     rise = 0;
                     span = 0;
@@ -777,14 +759,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             FilterContextCollection filterContext = new FilterContextCollection();
 
             IField idField = clDAO.Field("ClassSizeCollection_Guid");
-            filterContext.Add(idField, ComparisonOperator.eEquals, pipeSize);
+            filterContext.Add(idField, ComparisonOperator.EqualTo, pipeSize);
 
             HmIDCollection clSizeCollectionIDs = (HmIDCollection)((ISelectableManager)clDAO).SelectElementIDs(new SortContextCollection(), filterContext);
 
             int index = -1;
             // Irregular channel sections do not use a size entry; their curve is read from the
             // catalog element itself, so index stays -1 for them.
-            if (el.CatalogConduitShape != CatalogConduitShapeEnum.eIrregularChannelSection)
+            if (el.CatalogConduitShape != CatalogConduitShapeEnum.IrregularChannel)
             {
                 // Only the first matching size entry is used.
                 index = clSizeCollectionIDs[0];
@@ -800,54 +782,40 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             switch (el.CatalogConduitShape)
             {
                 // These shapes report only a rise; the span stays 0.
-                case CatalogConduitShapeEnum.eCircular:
-                case CatalogConduitShapeEnum.eRoundCMP:
-                case CatalogConduitShapeEnum.eShortRadiusPE:
-                case CatalogConduitShapeEnum.eCLASS_A_ARCH:
-                case CatalogConduitShapeEnum.eCLASS_B_ARCH:
+                case CatalogConduitShapeEnum.CircularPipe:
                     rise = riseField.GetDoubleValue(index);
                     break;
-                case CatalogConduitShapeEnum.eDropManhole:
-                case CatalogConduitShapeEnum.eHeadwall:
-                case CatalogConduitShapeEnum.eFES:
-                case CatalogConduitShapeEnum.eCastInSituBoxCulvert:
-                case CatalogConduitShapeEnum.eGenericClosedClass:
-                case CatalogConduitShapeEnum.eCLASS_ARCH_SECTION:
-                case CatalogConduitShapeEnum.eCLASS_V_SECTION:
-                case CatalogConduitShapeEnum.ePrecastClosedCircuit:
-                case CatalogConduitShapeEnum.ePrecastCastInSituAlternative:
-                case CatalogConduitShapeEnum.ePrecastOpenCircuit:
+                case CatalogConduitShapeEnum.PipeArch:
                     rise = riseField.GetDoubleValue(index);
                     span = spanField.GetDoubleValue(index);
                     break;
                 // For elliptical CMP, the inside diameter is reported as the rise.
-                case CatalogConduitShapeEnum.eEllipticalCMP:
+                case CatalogConduitShapeEnum.EllipticalCMP:
                     IUnitizedField insideWidthField = clDAO.Field("ClassSizeCollection_InsideDiameter") as IUnitizedField;
                     rise = insideWidthField.GetDoubleValue(index);
                     break;
                 // The rise is the height of the size entry's depth-width curve, in metres.
-                case CatalogConduitShapeEnum.eIrregClosedClass:
+                case CatalogConduitShapeEnum.IrregularClosedSectionPipe:
                     IField curveField = clDAO.Field("IrregClosedDepthWidthCurve");
                     GetTopAndBottomOfCurve(
-                        UnitIndex.Length_m,
+                        UnitIndex.Meters,
                         "IrregClosedDepthWidthCurve_IrregClosedElevation",
                         curveField, index, out bottom, out top);
                     rise = top - bottom;
                     break;
-                case CatalogConduitShapeEnum.eSquareCMP:
+                case CatalogConduitShapeEnum.SquareCMP:
                     IUnitizedField bottomWidthField = clDAO.Field("ClassSizeCollection_BottomWidth") as IUnitizedField;
                     span = bottomWidthField.GetDoubleValue(index);
                     rise = riseField.GetDoubleValue(index);
                     break;
-                case CatalogConduitShapeEnum.eIrregularChannelSection:
-                    curveField = GetStandardField(el.Manager.DomainDataSet, (int)SupportElementType.CatalogConduit, "IrregularChannelCollection");
+                case CatalogConduitShapeEnum.IrregularChannel:
+                    curveField = GetStandardField(el.Manager.DomainDataSet, (int)SupportElementType.CatalogConduitElementManager, "IrregularChannelCollection");
                     GetTopAndBottomOfCurve(
-                        UnitIndex.Length_m,
+                        UnitIndex.Meters,
                         "IrregularChannelCollection_Elevation",
                         curveField, el.Id, out bottom, out top);
                     rise = top - bottom;
                     break;
-                case CatalogConduitShapeEnum.eBestHydraulicRectChannel:
                 default:
                     rise = 0;
                     span = 0;

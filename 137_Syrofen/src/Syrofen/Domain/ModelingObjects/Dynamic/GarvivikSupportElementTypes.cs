@@ -1,5 +1,4 @@
 using Syrofen.Support.Support;
-using Syrofen.Framework;
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {
 	/// <summary>

@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		#endregion Private Members
 
         public GravityLinkInput()
-            : base(DomainElementType.GravityLink)
+            : base(DomainElementType.GravityLinkElementManager)
 		{
 		}
 

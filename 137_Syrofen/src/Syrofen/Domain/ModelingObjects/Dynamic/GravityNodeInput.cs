@@ -9,7 +9,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 	/// </summary>
 	public class GravityNodeInput : DomainElementInput
 	{
-		public GravityNodeInput() : base(DomainElementType.GravityNode)
+		public GravityNodeInput() : base(DomainElementType.GravityNodeElementManager)
 		{
 		}
 

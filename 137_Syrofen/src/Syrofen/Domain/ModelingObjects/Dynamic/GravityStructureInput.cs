@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewerRENDATIA;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 using System.Collections;
@@ -35,7 +34,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		#region Constructor
 
 		public GravityStructureInput()
-			: base((DomainElementType)Syrofen.Domain.ModelingObjects.StormSewerRENDATIA.DomainElementType.GravityStructure)
+			: base(DomainElementType.GravityStructureElementManager)
 		{ }
 
 		#endregion
@@ -180,11 +179,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			m_dictionaryGenericType_UpstreamHeadlossCoefficient = null;
 		}
 		
-		public HeadlossMethodType HeadlossMethod(int aintId)
+		public HeadlossMethodTypeEnum HeadlossMethod(int aintId)
 		{
 			if(HeadlossMethodDictionary.Contains(aintId) && HeadlossMethodDictionary[aintId] != null)
-				return (HeadlossMethodType)HeadlossMethodDictionary[aintId];
-			return (HeadlossMethodType)NameToField["HeadlossMethod"];
+				return (HeadlossMethodTypeEnum)HeadlossMethodDictionary[aintId];
+			return (HeadlossMethodTypeEnum)NameToField["HeadlossMethod"];
 		}
 		
 		public void HeadlossMethodDispose()
@@ -367,8 +366,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		protected override HmIDCollection GetAlternativeTypeIDsToRead(IDomainDataSet domainDataSet, int elementTypeId)
 		{
 			HmIDCollection hmIDCollection = new HmIDCollection();
-			hmIDCollection.Add((int)StructureType.Structure);
-			hmIDCollection.Add((int)Hydraulic_HeadLossType.Hydraulic_HeadLoss);
+			hmIDCollection.Add((int)AlternativeType.PhysicalAlternative);
+			hmIDCollection.Add((int)AlternativeType.HeadlossAlternative);
 			return hmIDCollection;
 		}
 
@@ -380,11 +379,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch (alternativeType)
 			{
-				case (int)StructureType.Structure:
+				case (int)AlternativeType.PhysicalAlternative:
 					return new string [] {
 					"GravityStructureType","CircularStructureType_Diameter","BoxStructureType_Length","BoxStructureType_Width","SurfaceConstantAreaType_SurfaceConstantArea","SurfaceDepthAreaListCount","SurfaceStorageType"
 											};
-				case (int)Hydraulic_HeadLossType.Hydraulic_HeadLoss:
+				case (int)AlternativeType.HeadlossAlternative:
 					return new string [] {
 					"AbsoluteType_AbsoluteHeadloss","GenericType_DownstreamHeadlossCoefficient","GenericType_UpstreamHeadlossCoefficient","HeadlossMethod","StandardType_StandardHeadlossCoefficient"
 											};

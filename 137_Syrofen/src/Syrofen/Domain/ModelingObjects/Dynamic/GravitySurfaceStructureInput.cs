@@ -3,7 +3,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.StormSewerRENDATIA;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 
@@ -21,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		#region Constructor
 
 		public GravitySurfaceStructureInput()
-			: base((DomainElementType)Syrofen.Domain.ModelingObjects.StormSewerRENDATIA.DomainElementType.GravityStructure)
+			: base(DomainElementType.GravityStructureElementManager)
 		{ }
 
 		#endregion
@@ -41,7 +40,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		protected override HmIDCollection GetAlternativeTypeIDsToRead(IDomainDataSet domainDataSet, int elementTypeId)
 		{
 			HmIDCollection hmIDCollection = new HmIDCollection();
-			hmIDCollection.Add((int)StructureType.Structure);
+			hmIDCollection.Add((int)AlternativeType.PhysicalAlternative);
 			return hmIDCollection;
 		}
 

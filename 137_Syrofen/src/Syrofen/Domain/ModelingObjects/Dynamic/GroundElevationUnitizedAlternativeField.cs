@@ -88,7 +88,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 if (m_fieldSetRimToGround == null)
                 {
                     m_fieldSetRimToGround = DomainDataSet.FieldManager.AlternativeField("Physical_SetRimToGroundElevation",
-                                                                                        (short)FieldFlagTypes.StorageField,
+                                                                                        (int)Syrofen.Domain.AlternativeType.PhysicalAlternative,
                                                                                         ElementTypeID,
                                                                                         ActiveAlternativeID);
                 }
@@ -108,7 +108,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 if (m_fieldRimElevation == null)
                 {
                     m_fieldRimElevation = DomainDataSet.FieldManager.AlternativeField("Physical_RimElevation",
-                                                                                      (short)FieldFlagTypes.StorageField,
+                                                                                      (int)Syrofen.Domain.AlternativeType.PhysicalAlternative,
                                                                                       ElementTypeID,
                                                                                       ActiveAlternativeID);
                 }

@@ -200,7 +200,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				if (m_fieldSetRimToGround == null)
 				{
-					m_fieldSetRimToGround = this.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", StandardAlternativeName.Physical, ElementTypeID);
+					m_fieldSetRimToGround = this.DomainDataSet.FieldManager.DomainElementField("Physical_SetRimToGroundElevation", (int)Syrofen.Domain.AlternativeType.PhysicalAlternative, ElementTypeID);
 				}
 				return m_fieldSetRimToGround;
 			}
@@ -216,7 +216,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				if (m_fieldRimElevation == null)
 				{
-					m_fieldRimElevation = this.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", StandardAlternativeName.Physical, ElementTypeID);
+					m_fieldRimElevation = this.DomainDataSet.FieldManager.DomainElementField("Physical_RimElevation", (int)Syrofen.Domain.AlternativeType.PhysicalAlternative, ElementTypeID);
 				}
 				return m_fieldRimElevation;
 			}

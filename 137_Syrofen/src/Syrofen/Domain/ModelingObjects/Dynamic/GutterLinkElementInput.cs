@@ -540,7 +540,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 					FieldToAlternativeType[setFieldTypes[intFieldTypes].Name] = typeAlternative.Name;
 					// Multi-choice list fields get 0 as their fallback instead of their declared
 					// default. Every other field type stores its DefaultValue as given.
-					if (setFieldTypes[intFieldTypes].FieldDataType() != FieldDataType.MultiChoiceList)
+					if (setFieldTypes[intFieldTypes].FieldDataType() != FieldDataType.Referenced)
 					{
 						 // The getters unbox these defaults with a direct cast, so each boxed
 						 // default must be exactly the getter's type. For example, a boxed int

@@ -1,7 +1,5 @@
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Support.Core;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using D = PumpDefinitionTypeEnum;
 
@@ -32,14 +30,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // The index passed with each case must match the enum member's position in the field's
             // enumerated members; reordering the enum or the member list without updating these
             // indices pairs a type object with the wrong member.
-            case D.ConstantPowerType: return new PumpDefinitionTypeObject_ConstantPowerType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[0], Id);
-            case D.DesignPointType: return new PumpDefinitionTypeObject_DesignPointType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[1], Id);
-            case D.StandardType: return new PumpDefinitionTypeObject_StandardType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[2], Id);
-            case D.StandardExtendedType: return new PumpDefinitionTypeObject_StandardExtendedType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[3], Id);
-            case D.CustomExtendedType: return new PumpDefinitionTypeObject_CustomExtendedType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[4], Id);
-            case D.MultiplePointType: return new PumpDefinitionTypeObject_MultiplePointType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[5], Id);
-            case D.VolumeFlowType: return new PumpDefinitionTypeObject_VolumeFlowType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[6], Id);
-            case D.DepthFlowType: return new PumpDefinitionTypeObject_DepthFlowType(Manager, IdahoPumpDefinitionElementManager.PumpDefinitionTypeField.GetEnumeratedMembers()[7], Id);
+            case D.ConstantPowerType: return new PumpDefinitionTypeObject_ConstantPowerType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[0], Id);
+            case D.DesignPointType: return new PumpDefinitionTypeObject_DesignPointType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[1], Id);
+            case D.StandardType: return new PumpDefinitionTypeObject_StandardType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[2], Id);
+            case D.StandardExtendedType: return new PumpDefinitionTypeObject_StandardExtendedType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[3], Id);
+            case D.CustomExtendedType: return new PumpDefinitionTypeObject_CustomExtendedType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[4], Id);
+            case D.MultiplePointType: return new PumpDefinitionTypeObject_MultiplePointType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[5], Id);
+            case D.VolumeFlow: return new PumpDefinitionTypeObject_VolumeFlowType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[6], Id);
+            case D.DepthFlow: return new PumpDefinitionTypeObject_DepthFlowType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpDefinitionTypeField).GetEnumeratedMembers()[7], Id);
          }
 
          // Reached when PumpDefinitionType holds a value with no case above; callers get null
@@ -59,9 +57,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
          //these should be in the same order as the enum.
          switch (PumpEfficiencyType)
          {
-            case E.ConstantEfficiencyType: return new PumpEfficiencyTypeObject_ConstantEfficiencyType(Manager, IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField.GetEnumeratedMembers()[0], Id);
-            case E.BestEfficiencyPointType: return new PumpEfficiencyTypeObject_BestEfficiencyPointType(Manager, IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField.GetEnumeratedMembers()[1], Id);
-            case E.MultipleEfficiencyPointsType: return new PumpEfficiencyTypeObject_MultipleEfficiencyPointsType(Manager, IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField.GetEnumeratedMembers()[2], Id);
+            case E.ConstantEfficiencyType: return new PumpEfficiencyTypeObject_ConstantEfficiencyType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField).GetEnumeratedMembers()[0], Id);
+            case E.BestEfficiencyPointType: return new PumpEfficiencyTypeObject_BestEfficiencyPointType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField).GetEnumeratedMembers()[1], Id);
+            case E.MultipleEfficiencyPointsType: return new PumpEfficiencyTypeObject_MultipleEfficiencyPointsType((ISupportElementManager)Manager, ((IEnumeratedField)IdahoPumpDefinitionElementManager.PumpEfficiencyTypeField).GetEnumeratedMembers()[2], Id);
          }
          // A PumpEfficiencyType value without a case yields null, so callers must handle it.
          return null;

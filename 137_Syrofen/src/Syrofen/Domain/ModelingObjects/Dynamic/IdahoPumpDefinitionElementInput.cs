@@ -188,7 +188,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			#region User Code (15)
 			if (PumpDefinitionTypes.Contains(id) && PumpDefinitionTypes[id] != null)
 				return (global::PumpDefinitionTypeEnum)PumpDefinitionTypes[id];
-			return global::PumpDefinitionTypeEnum.Standard;
+			return global::PumpDefinitionTypeEnum.StandardType;
 			#endregion // User Code (15)
 		}
 

@@ -72,7 +72,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			//Used fields
 			IField inflowTypeField = collectionListManager.Field("InflowType");
 			IField fixedLoadTypeField = collectionListManager.Field("FixedLoadType_FixedLoad");
-			((IUnitizedField)fixedLoadTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+			((IUnitizedField)fixedLoadTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			IField hydrographLoadTypeField = collectionListManager.Field("HydrographLoadList");
 			IField inflowPatternField = null;
 			IField inflowPatternBaseInflowField = null;
@@ -82,7 +82,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			{
 				inflowPatternField = collectionListManager.Field("InflowPatternType_InflowPattern");
 				inflowPatternBaseInflowField = collectionListManager.Field("InflowPatternType_BaseInflow");
-				((IUnitizedField)inflowPatternBaseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+				((IUnitizedField)inflowPatternBaseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			}
 
 			for (int i = 0; i < collectionListManager.Count; i++)
@@ -144,14 +144,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			#region Used fields
 			IField inflowTypeField = manager.Field("InflowType");
 			IField fixedLoadTypeField = manager.Field("FixedLoadType_FixedLoad");
-			((IUnitizedField)fixedLoadTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+			((IUnitizedField)fixedLoadTypeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			IField inflowPatternField = null;
 			IField inflowPatternBaseInflowField = null;
 			if (lookUpFieldDictionary.ContainsKey("InflowPatternType_InflowPattern"))
 			{
 				inflowPatternField = manager.Field("InflowPatternType_InflowPattern");
 				inflowPatternBaseInflowField = manager.Field("InflowPatternType_BaseInflow");
-				((IUnitizedField)inflowPatternBaseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+				((IUnitizedField)inflowPatternBaseInflowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 			}
 			IField hydrographItemIDField = manager.Field("HydrographLoadType_HydrographIndex"); 
 			#endregion
@@ -238,9 +238,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             if (hydrographManager.Count > 0)
             {
                 IField timeField = hydrographManager.Field("HydrographLoadList_HydrographTime");
-                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmElapsedTime_USCustomary;
+                ((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
                 IField flowField = hydrographManager.Field("HydrographLoadList_HydrographFlow");
-                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+                ((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
                 for (int hydroGraphIndex = 0; hydroGraphIndex < hydrographManager.Count; hydroGraphIndex++)
                 {
                     double time = (double)timeField.GetValue(hydroGraphIndex);
@@ -268,9 +268,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// The field names here differ from those used in WriteHydrograph, because the
 			// hydrograph is taken from another field.
 			IEditField timeField = (IEditField)newManager.Field("InflowHydrographList_HydrographTime");
-			((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmElapsedTime_USCustomary;
+			((IUnitizedField)timeField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Hours;
 			IEditField flowField = (IEditField)newManager.Field("InflowHydrographList_HydrographFlow");
-			((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.hmVolumePerTimeRateOfChange_USCustomary;
+			((IUnitizedField)flowField).WorkingUnitIndex = UnitConversionManager.UnitIndex.CubicFeetPerSecond;
 
 			// Time and flow are read in the same order WriteHydrograph wrote them.
 			int count = reader.ReadInt();

@@ -3,7 +3,6 @@ using System.Data;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 
-using Syrofen.Domain.ModelingObjects.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

@@ -4,7 +4,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 
-using Syrofen.Domain.ModelingObjects.DataObjects;
 
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

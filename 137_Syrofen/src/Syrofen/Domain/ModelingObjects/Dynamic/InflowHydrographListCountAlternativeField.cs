@@ -1,7 +1,6 @@
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

@@ -2,7 +2,6 @@ using System.Data.OleDb;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
-using Syrofen.Domain.ModelingObjects.Framework;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

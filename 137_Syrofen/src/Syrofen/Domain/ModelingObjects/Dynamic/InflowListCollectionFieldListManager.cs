@@ -1,7 +1,5 @@
-using Syrofen.Domain.Management;
 using Syrofen.Support.Support;
 using System.Data;
-using Syrofen.Domain.Collections.Dynamic;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

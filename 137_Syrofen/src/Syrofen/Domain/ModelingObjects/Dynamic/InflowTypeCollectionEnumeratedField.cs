@@ -1,5 +1,4 @@
 using System.Data;
-using Syrofen.Domain.Collections.Dynamic;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

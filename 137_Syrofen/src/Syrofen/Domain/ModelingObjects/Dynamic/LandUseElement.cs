@@ -1,7 +1,6 @@
 #region Imports
 
 
-using Syrofen.Support.Extensions;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.DataObjects;
 

@@ -2,9 +2,6 @@ using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.Base.StormSewer;
-using Syrofen.Domain.ModelingObjects.StormSewer;
-using Syrofen.Domain.Support;
 using Syrofen.Domain.DataObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
@@ -19,11 +16,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 		}
 		
-		public HeadlossMethodType HeadlossMethodType
+		public HeadlossMethodTypeEnum HeadlossMethodType
 		{
 			// The stored value is unboxed to the enum. A null value throws here, and an integer
 			// outside the enum is not rejected.
-			get { return (HeadlossMethodType)ManholeElementManager.HeadlossMethodTypeField.GetValue(Id); }
+			get { return (HeadlossMethodTypeEnum)ManholeElementManager.HeadlossMethodTypeField.GetValue(Id); }
 			set { ManholeElementManager.HeadlossMethodTypeField.SetValue(Id, value); }
 		}
 
@@ -127,13 +124,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch(HeadlossMethodType)
 			{
-			case HeadlossMethodType.AbsoluteHeadlossTypeType:
+			case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
 				return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType(Manager as IDomainElementManager, (ManholeElementManager.HeadlossMethodTypeField as IEnumeratedField).GetEnumeratedMembers()[0],Id);
-			case HeadlossMethodType.HEC22HeadlossTypeType:
+			case HeadlossMethodTypeEnum.HEC22HeadlossTypeType:
 				return new HeadlossMethodTypeObject_HEC22HeadlossTypeType(Manager as IDomainElementManager, (ManholeElementManager.HeadlossMethodTypeField as IEnumeratedField).GetEnumeratedMembers()[1],Id);
-			case HeadlossMethodType.GenericHeadlossTypeType:
+			case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
 				return new HeadlossMethodTypeObject_GenericHeadlossTypeType(Manager as IDomainElementManager, (ManholeElementManager.HeadlossMethodTypeField as IEnumeratedField).GetEnumeratedMembers()[2],Id);
-			case HeadlossMethodType.StandardHeadlossType:
+			case HeadlossMethodTypeEnum.StandardHeadlossType:
 				return new HeadlossMethodTypeObject_StandardHeadlossType(Manager as IDomainElementManager, (ManholeElementManager.HeadlossMethodTypeField as IEnumeratedField).GetEnumeratedMembers()[3],Id);
 			}
 			return null;
@@ -145,9 +142,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			// unknown value.
 			switch(GravityStructureType)
 			{
-			case GravityStructureType.CircularStructureType:
+			case GravityStructureType.Circular:
 				return new GravityStructureTypeObject_CircularStructureType(Manager as IDomainElementManager, (ManholeElementManager.GravityStructureTypeField as IEnumeratedField).GetEnumeratedMembers()[0],Id);
-			case GravityStructureType.BoxStructureType:
+			case GravityStructureType.Box:
 				return new GravityStructureTypeObject_BoxStructureType(Manager as IDomainElementManager, (ManholeElementManager.GravityStructureTypeField as IEnumeratedField).GetEnumeratedMembers()[1],Id);
 			case GravityStructureType.NoStructureType:
 				return null;

@@ -5,10 +5,7 @@ using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.ModelingObjects.Base.StormSewer;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.Support;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {

@@ -17,33 +17,33 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch (this.BoundaryConditionType)
 			{
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.FreeOutfallType:
+				case BoundaryConditionTypeEnum.FreeOutfallType:
 					// Member index 0 belongs to the free outfall option; indexes 1 to 6 follow in
 					// the same order as the cases below.
 					return new BoundaryConditionTypeObject_FreeOutfallType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[0],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.TimeElevationType:
+				case BoundaryConditionTypeEnum.TimeElevationType:
 					return new BoundaryConditionTypeObject_TimeElevationType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[1],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.UserDefinedTwType:
+				case BoundaryConditionTypeEnum.UserDefinedTwType:
 					return new BoundaryConditionTypeObject_UserDefinedTwType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[2],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.ElevationFlowCurveType:
+				case BoundaryConditionTypeEnum.ElevationFlowCurveType:
 					return new BoundaryConditionTypeObject_ElevationFlowCurveType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[3],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.BoundaryElementType:
+				case BoundaryConditionTypeEnum.BoundaryElementType:
 					return new BoundaryConditionTypeObject_BoundaryElementType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[4],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.BoundaryNormalType:
+				case BoundaryConditionTypeEnum.BoundaryNormalType:
 					return new BoundaryConditionTypeObject_BoundaryNormalType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[5],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum.BoundaryTidalType:
+				case BoundaryConditionTypeEnum.BoundaryTidalType:
 					return new BoundaryConditionTypeObject_BoundaryTidalType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.OutfallElementManager.BoundaryConditionTypeField).GetEnumeratedMembers()[6],
 						this.Id);
 
@@ -69,15 +69,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				this.OutfallElementManager.BoundaryCondition_HasTidalGateField.SetValue(this.Id, (bool)value);
 			}
 		}
-		public Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum BoundaryConditionType
+		public BoundaryConditionTypeEnum BoundaryConditionType
 		{
 			get
 			{
-				return (Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum)this.OutfallElementManager.BoundaryConditionTypeField.GetValue(this.Id);
+				return (BoundaryConditionTypeEnum)this.OutfallElementManager.BoundaryConditionTypeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.OutfallElementManager.BoundaryConditionTypeField.SetValue(this.Id, (Syrofen.Domain.StormSewer.BoundaryConditionTypeEnum)value);
+				this.OutfallElementManager.BoundaryConditionTypeField.SetValue(this.Id, (BoundaryConditionTypeEnum)value);
 			}
 		}
 		public Syrofen.Domain.ICollectionFieldListManager CyclicTimeElevationCurve

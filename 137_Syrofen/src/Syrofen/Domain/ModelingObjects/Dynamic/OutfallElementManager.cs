@@ -1,5 +1,4 @@
 using System.Collections;
-using Syrofen.Domain.DataObjects.FieldTypes;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
 {
@@ -313,7 +312,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			if (stringValue == "InflowList")
 			{
 				return new Syrofen.Domain.StormSewer.InflowListCrossElementFieldListManager(this.DomainDataSet, fieldType, ((Syrofen.Domain.IDomainField)this.DomainDataSet.FieldManager.ModelingElementField("ElementID",
-					Syrofen.Domain.ModelingElementType.Default, 0)).FieldType, broker, this.ElementTypeID);
+					Syrofen.Domain.ModelingElementType.All, 0)).FieldType, broker, this.ElementTypeID);
 			}
 			return base.NewCrossElementFieldListManager(fieldType, broker);
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Generated;
 using Syrofen.Domain.ModelingObjects;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic

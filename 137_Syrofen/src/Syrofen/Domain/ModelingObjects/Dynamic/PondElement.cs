@@ -37,20 +37,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch (this.VolumeType)
 			{
-				case Syrofen.Domain.StormSewer.VolumeTypeEnum.ElevationAreaType:
+				case VolumeTypeEnum.ElevationAreaType:
 					return new VolumeTypeObject_ElevationAreaType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.PondElementManager.VolumeTypeField).GetEnumeratedMembers()[0],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.VolumeTypeEnum.ElevationVolumeType:
+				case VolumeTypeEnum.ElevationVolumeType:
 					return new VolumeTypeObject_ElevationVolumeType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.PondElementManager.VolumeTypeField).GetEnumeratedMembers()[1],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.VolumeTypeEnum.PipeVolumeType:
+				case VolumeTypeEnum.PipeVolumeType:
 					return new VolumeTypeObject_PipeVolumeType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.PondElementManager.VolumeTypeField).GetEnumeratedMembers()[2],
 						this.Id);
 
-				case Syrofen.Domain.StormSewer.VolumeTypeEnum.VolumeFunctionUserType:
-				case Syrofen.Domain.StormSewer.VolumeTypeEnum.VolumeFunctionUserTypeVolumeOnly:
+				case VolumeTypeEnum.VolumeFunctionType:
 					return new VolumeTypeObject_VolumeFunctionType((Syrofen.Domain.IDomainElementManager)this.Manager, ((Syrofen.Domain.IEnumeratedField)this.PondElementManager.VolumeTypeField).GetEnumeratedMembers()[3],
 						this.Id);
 
@@ -155,15 +154,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				this.PondElementManager.StartingWSTypeField.SetValue(this.Id, (global::StartingWSTypeEnum)value);
 			}
 		}
-		public Syrofen.Domain.StormSewer.VolumeTypeEnum VolumeType
+		public VolumeTypeEnum VolumeType
 		{
 			get
 			{
-				return (Syrofen.Domain.StormSewer.VolumeTypeEnum)this.PondElementManager.VolumeTypeField.GetValue(this.Id);
+				return (VolumeTypeEnum)this.PondElementManager.VolumeTypeField.GetValue(this.Id);
 			}
 			set
 			{
-				this.PondElementManager.VolumeTypeField.SetValue(this.Id, (Syrofen.Domain.StormSewer.VolumeTypeEnum)value);
+				this.PondElementManager.VolumeTypeField.SetValue(this.Id, (VolumeTypeEnum)value);
 			}
 		}
 		public bool WaterQuality_ApplyTreatment

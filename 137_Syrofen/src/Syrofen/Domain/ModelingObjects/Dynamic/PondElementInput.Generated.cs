@@ -244,7 +244,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
             // Values come from the scenario that is active when Initialize runs. A later switch of
             // the active scenario is not seen until Initialize is called again.
             IScenario activeScenario = ((IScenario)((IModelingElementManager)adomainDataSet.ScenarioManager).Element(adomainDataSet.ScenarioManager.ActiveScenarioID));
-            Support.HmIDCollection supportedAlternativeIDs = adomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).SupportedAlternativeTypeIDs();
+            Syrofen.Support.Support.HmIDCollection supportedAlternativeIDs = adomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).SupportedAlternativeTypeIDs();
             // adomainDataSet must be a DynamicDomainDataSet, or this cast throws
             // InvalidCastException. The supported field count only sizes the table. Entries are
             // added at field level while looping over the alternative types.
@@ -276,7 +276,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
                     // types list the same field name, the one later in supportedAlternativeIDs
                     // overwrites the earlier entry, and reads go through its reader.
                     FieldToAlternativeType[fieldTypes[fieldTypeIndex].Name] = alternativeType.Name;
-                    if ( fieldTypes[fieldTypeIndex].FieldDataType() != FieldDataType.Point ) {
+                    if ( fieldTypes[fieldTypeIndex].FieldDataType() != FieldDataType.Referenced ) {
                         // Each field's default is taken once per Initialize call and shared by
                         // every id that has no stored value. Later changes to the field type's
                         // default are not seen until Initialize runs again.
@@ -594,7 +594,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic {
             if ( FieldUnits.Contains(astringFieldName) ) {
                 // A registered unit is turned into the index the reader expects, so values come
                 // back already expressed in that unit.
-                int unitIndex = UnitConversionManager.Current.UnitIndexFor((Unit)FieldUnits[astringFieldName]);
+                UnitConversionManager.UnitIndex unitIndex = UnitConversionManager.Current.UnitIndexFor((Unit)FieldUnits[astringFieldName]);
                 return ((IAlternativeRecordDataReader)DataReaders[(string)FieldToAlternativeType[astringFieldName]]).GetValues(astringFieldName, unitIndex);
             }
             // No unit is registered for this field, so the reader is called without a unit index.

@@ -11,7 +11,6 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 	using Syrofen.Domain.ModelingObjects;
 	using Syrofen.Domain.ModelingObjects.Dynamic;
 	using Syrofen.Domain.StormSewer;
-	using Syrofen.Domain.Water;
 	using Syrofen.Support.Support;
 
 	#endregion

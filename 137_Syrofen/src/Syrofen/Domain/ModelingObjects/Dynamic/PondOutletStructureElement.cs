@@ -30,9 +30,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		{
 			switch(PondOutletDataType)
 		    {
-		    case PondOutletDataTypeEnum.PondCompositeOutletType:
+		    case global::PondOutletDataTypeEnum.PondCompositeOutletType:
 				return new PondOutletDataTypeObject_PondCompositeOutletType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.PondOutletStructureElementManager.PondOutletDataTypeField).GetEnumeratedMembers()[0], this.Id);
-		    case PondOutletDataTypeEnum.NoPondOutletType:
+		    case global::PondOutletDataTypeEnum.NoPondOutletType:
 				return new PondOutletDataTypeObject_NoPondOutletType((IDomainElementManager)this.Manager, ((IEnumeratedField)this.PondOutletStructureElementManager.PondOutletDataTypeField).GetEnumeratedMembers()[1], this.Id);
 		    default:
 				return null;
@@ -65,9 +65,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			set { PondOutletStructureElementManager.Physical_UpstreamPondIDField.SetValue(Id, value); }
 		}
 		
-		public PondOutletDataTypeEnum PondOutletDataType
+		public global::PondOutletDataTypeEnum PondOutletDataType
 		{
-			get { return (PondOutletDataTypeEnum)PondOutletStructureElementManager.PondOutletDataTypeField.GetValue(Id); }
+			get { return (global::PondOutletDataTypeEnum)PondOutletStructureElementManager.PondOutletDataTypeField.GetValue(Id); }
 			set { PondOutletStructureElementManager.PondOutletDataTypeField.SetValue(Id, value); }
 		}
 		

@@ -1,4 +1,3 @@
-using Syrofen.Domain.ModelingObjects.DataObjects;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 

@@ -141,7 +141,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			Syrofen.Support.Support.HmIDCollection alternativeTypeCollection = adomainDataSet.DomainDataSetType().DomainElementType(elementTypeId).SupportedAlternativeTypeIDs();
 			// Sized by the count of supported pump fields because it maps each field name to its
 			// default.
-			m_dictionaryNameToIEditField = new Hashtable(((DynamicDomainDataSet)adomainDataSet).PumpElementManager.SupportedFields().Count);
+			m_dictionaryNameToIEditField = new Hashtable(adomainDataSet.DomainElementManager((int)DomainElementType.PumpElementManager).SupportedFields().Count);
 			m_dictionaryAlternativeType = new Hashtable(150);
 			m_dictionaryDataReaders = new Hashtable(alternativeTypeCollection.Count);
 			for (int index = 0; index < alternativeTypeCollection.Count; index+=1)

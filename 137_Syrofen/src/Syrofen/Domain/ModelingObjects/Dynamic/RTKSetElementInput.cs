@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 

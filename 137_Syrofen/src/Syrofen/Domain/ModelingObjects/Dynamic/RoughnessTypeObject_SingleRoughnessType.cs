@@ -8,7 +8,6 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 	using Syrofen.Domain.LibraryObjects;
 	using Syrofen.Domain.ModelingObjects;
 	using Syrofen.Domain.StormSewer;
-	using Syrofen.Domain.Water;
 	using Syrofen.Support.Support;
 
 	#endregion

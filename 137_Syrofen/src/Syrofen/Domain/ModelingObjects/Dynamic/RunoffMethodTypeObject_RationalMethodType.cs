@@ -2,8 +2,6 @@
 
 using Syrofen.Support.User;
 using Syrofen.Support.Support;
-using Syrofen.Support.Utilities;
-using Syrofen.Support.AddIn;
 using Syrofen.Support.Units;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 

@@ -1,7 +1,6 @@
 #region Imports
 
 
-using Syrofen.Support.Extensions;
 using Syrofen.Support.Support;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain;
@@ -59,7 +58,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 // There is no locking, so concurrent first calls can each build a set, and the
                 // last assignment wins.
-                Initialize(SupportElementType.AquifersElement);
+                Initialize(SupportElementType.AquifersElementManager);
             }
             return aquiferselementinput;
         }
@@ -68,7 +67,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (catalogconduitelementinput == null)
             {
-                Initialize(SupportElementType.CatalogConduitElement);
+                Initialize(SupportElementType.CatalogConduitElementManager);
             }
             return catalogconduitelementinput;
         }
@@ -77,7 +76,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (compositeoutletstructureelementinput == null)
             {
-                Initialize(SupportElementType.CompositeOutletStructureElement);
+                Initialize(SupportElementType.CompositeOutletStructureElementManager);
             }
             return compositeoutletstructureelementinput;
         }
@@ -86,7 +85,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (dimensionlessunithydrographelementinput == null)
             {
-                Initialize(SupportElementType.DimensionlessUnitHydrographElement);
+                Initialize(SupportElementType.DimensionlessUnitHydrographElementManager);
             }
             return dimensionlessunithydrographelementinput;
         }
@@ -95,7 +94,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (landuseelementinput == null)
             {
-                Initialize(SupportElementType.LandUseElement);
+                Initialize(SupportElementType.LandUseElementManager);
             }
             return landuseelementinput;
         }
@@ -104,7 +103,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (pollutantelementinput == null)
             {
-                Initialize(SupportElementType.PollutantElement);
+                Initialize(SupportElementType.PollutantElementManager);
             }
             return pollutantelementinput;
         }
@@ -113,7 +112,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (pollutographelementinput == null)
             {
-                Initialize(SupportElementType.PollutographElement);
+                Initialize(SupportElementType.PollutographElementManager);
             }
             return pollutographelementinput;
         }
@@ -122,7 +121,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (profileelementinput == null)
             {
-                Initialize(SupportElementType.ProfileElement);
+                Initialize(SupportElementType.ProfileElementManager);
             }
             return profileelementinput;
         }
@@ -131,7 +130,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (idahopumpdefinitioninput == null)
             {
-                Initialize(SupportElementType.IdahoPumpDefinitionElement);
+                Initialize(SupportElementType.IdahoPumpDefinitionElementManager);
             }
             return idahopumpdefinitioninput;
         }
@@ -140,7 +139,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             if (rtksetelementinput == null)
             {
-                Initialize(SupportElementType.RTKSetElement);
+                Initialize(SupportElementType.RTKSetElementManager);
             }
             return rtksetelementinput;
         }
@@ -161,47 +160,47 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             // not the order of its fields.
             switch (supportElementType)
             {
-                case SupportElementType.DimensionlessUnitHydrographElement:
+                case SupportElementType.DimensionlessUnitHydrographElementManager:
                     dimensionlessunithydrographelementinput = new DimensionlessUnitHydrographElementInput();
                     // Overrides must still assign the matching field, or the accessors return
                     // null.
                     dimensionlessunithydrographelementinput.Initialize(DomainDataSet.DimensionlessUnitHydrographElementManager.DimensionlessUnitHydrographCurveCounts());                    
                     break;
-                case SupportElementType.AquifersElement:
+                case SupportElementType.AquifersElementManager:
                     aquiferselementinput = new AquifersElementInput();
                     aquiferselementinput.Initialize(DomainDataSet.AquifersElementManager.Aquifers_Porositys(), DomainDataSet.AquifersElementManager.Aquifers_WiltingPoints(), DomainDataSet.AquifersElementManager.Aquifers_FieldCapacitys(), DomainDataSet.AquifersElementManager.Aquifers_AquiferConductivitys(), DomainDataSet.AquifersElementManager.Aquifers_ConductivitySlopes(), DomainDataSet.AquifersElementManager.Aquifers_TensionSlopes(), DomainDataSet.AquifersElementManager.Aquifers_UpperEvaporationFractions(), DomainDataSet.AquifersElementManager.Aquifers_LowerEvaporationDepths(), DomainDataSet.AquifersElementManager.Aquifers_LowerGroundwaterLossRates(), DomainDataSet.AquifersElementManager.Aquifers_BottomElevations(), DomainDataSet.AquifersElementManager.Aquifers_WaterTableElevations(), DomainDataSet.AquifersElementManager.Aquifers_UnsaturatedZoneMoistures());                    
                     break;
-                case SupportElementType.CompositeOutletStructureElement:
+                case SupportElementType.CompositeOutletStructureElementManager:
                     compositeoutletstructureelementinput = new CompositeOutletStructureElementInput();
                     compositeoutletstructureelementinput.Initialize(DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MinHeadwaterElevations(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxHeadwaterElevations(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_HeadwaterSteps(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MinTailwaterElevations(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxTailwaterElevations(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_TailwaterSteps(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxIterationss(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MinTwTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxTwTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MinHwTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxHwTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MinQTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_MaxQTols(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_OverrideHwRanges(), DomainDataSet.CompositeOutletStructureElementManager.CompositeOutletStructure_OverrideTwRanges(), DomainDataSet.CompositeOutletStructureElementManager.OutletStructureListCounts());
                     break;
-                case SupportElementType.ProfileElement:
+                case SupportElementType.ProfileElementManager:
                     profileelementinput = new ProfileElementInput();
                     profileelementinput.Initialize(DomainDataSet.ProfileElementManager.ProfileElementsCounts());
                     break;
-                case SupportElementType.PollutantElement:
+                case SupportElementType.PollutantElementManager:
                     pollutantelementinput = new PollutantElementInput();
                     pollutantelementinput.Initialize(DomainDataSet.PollutantElementManager.Pollutant_RainConcentrations(), DomainDataSet.PollutantElementManager.Pollutant_GroundWaterConcentrations(), DomainDataSet.PollutantElementManager.Pollutant_PollutantDecayCoefficients(), DomainDataSet.PollutantElementManager.Pollutant_CoPollutants(), DomainDataSet.PollutantElementManager.Pollutant_CoFractions());                    
                     break;
-                case SupportElementType.IdahoPumpDefinitionElement:
+                case SupportElementType.IdahoPumpDefinitionElementManager:
                     idahopumpdefinitioninput = new IdahoPumpDefinitionElementInput();
                     idahopumpdefinitioninput.Initialize(DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_MotorEfficiencys(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_IsVariableSpeedDrives(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_HasUserDefinedBestEfficiencyMaxFlows(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_UserDefinedBestEfficiencyMaxFlows(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_PumpAndMotorInertias(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_FullSpeeds(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_ReverseSpinAlloweds(), DomainDataSet.IdahoPumpDefinitionElementManager.IdahoPumpDefinition_SpecificSpeeds(), DomainDataSet.IdahoPumpDefinitionElementManager.PumpDefinitionTypes(), DomainDataSet.IdahoPumpDefinitionElementManager.DesignDischarges(), DomainDataSet.IdahoPumpDefinitionElementManager.DesignHeads(), DomainDataSet.IdahoPumpDefinitionElementManager.ShutoffHeads(), DomainDataSet.IdahoPumpDefinitionElementManager.MaxOperatingDischarges(), DomainDataSet.IdahoPumpDefinitionElementManager.MaxOperatingHeads(), DomainDataSet.IdahoPumpDefinitionElementManager.PumpEfficiencyTypes(), DomainDataSet.IdahoPumpDefinitionElementManager.SpeedEfficiencyCurveCounts(), DomainDataSet.IdahoPumpDefinitionElementManager.PumpFlowDepthCurveCounts(), DomainDataSet.IdahoPumpDefinitionElementManager.PumpFlowVolumeCurveCounts());
                     break;
-                case SupportElementType.LandUseElement:
+                case SupportElementType.LandUseElementManager:
                     landuseelementinput = new LandUseElementInput();
                     landuseelementinput.Initialize(DomainDataSet.LandUseElementManager.LandUse_StreetCleaningIntervals(), DomainDataSet.LandUseElementManager.LandUse_PollutantAvailabilitys(), DomainDataSet.LandUseElementManager.LandUse_LastCleaneds(), DomainDataSet.LandUseElementManager.BuildupCollectionCounts(), DomainDataSet.LandUseElementManager.WashoffCollectionCounts());                    
                     break;
-                case SupportElementType.CatalogConduitElement:
+                case SupportElementType.CatalogConduitElementManager:
                     catalogconduitelementinput = new CatalogConduitElementInput();
                     catalogconduitelementinput.Initialize(DomainDataSet.CatalogConduitElementManager.CatalogConduit_Materials(), DomainDataSet.CatalogConduitElementManager.CatalogConduit_AvailableForDesigns(), DomainDataSet.CatalogConduitElementManager.CatalogConduit_Manufacturers(), DomainDataSet.CatalogConduitElementManager.CatalogConduitShapes(), DomainDataSet.CatalogConduitElementManager.CatalogConduitRises(), DomainDataSet.CatalogConduitElementManager.CatalogConduitSpans(), DomainDataSet.CatalogConduitElementManager.CatalogConduitDiameters(), DomainDataSet.CatalogConduitElementManager.TrapezoidalChannelType_BottomWidths(), DomainDataSet.CatalogConduitElementManager.TrapezoidalChannelType_RightSideSlopes(), DomainDataSet.CatalogConduitElementManager.TrapezoidalChannelType_LeftSideSlopes(), DomainDataSet.CatalogConduitElementManager.RectRoundChannelType_RectBottomRadiuss(), DomainDataSet.CatalogConduitElementManager.RectTriangleChannelType_RectTriangleTriangleHeights(), DomainDataSet.CatalogConduitElementManager.PowerChannelType_PowerExponenets(), DomainDataSet.CatalogConduitElementManager.PipeArchType_FullAreas(), DomainDataSet.CatalogConduitElementManager.PipeArchType_BottomRadiuss(), DomainDataSet.CatalogConduitElementManager.PipeArchType_CornerRadiuss(), DomainDataSet.CatalogConduitElementManager.PipeArchType_TopRadiuss(), DomainDataSet.CatalogConduitElementManager.PipeArchType_BottomDistances(), DomainDataSet.CatalogConduitElementManager.CatalogConduitRoughnessTypes(), DomainDataSet.CatalogConduitElementManager.RoughnessDepthCurveCounts(), DomainDataSet.CatalogConduitElementManager.RoughnessFlowCurveCounts());
                     break;
-                case SupportElementType.RTKSetElement:
+                case SupportElementType.RTKSetElementManager:
                     rtksetelementinput = new RTKSetElementInput();
                     // Passes nine dictionaries positionally; all are of the same type, so a
                     // misordered argument compiles silently.
                     rtksetelementinput.Initialize(DomainDataSet.RTKSetElementManager.RTKSet_RapidInflowRs(), DomainDataSet.RTKSetElementManager.RTKSet_ModInfiltrationRs(), DomainDataSet.RTKSetElementManager.RTKSet_SlowInfiltrationRs(), DomainDataSet.RTKSetElementManager.RTKSet_RapidInflowTs(), DomainDataSet.RTKSetElementManager.RTKSet_ModInfiltrationTs(), DomainDataSet.RTKSetElementManager.RTKSet_SlowInfiltrationTs(), DomainDataSet.RTKSetElementManager.RTKSet_RapidInflowKs(), DomainDataSet.RTKSetElementManager.RTKSet_ModInfiltrationKs(), DomainDataSet.RTKSetElementManager.RTKSet_SlowInfiltrationKs());                    
                     break;
-                case SupportElementType.PollutographElement:
+                case SupportElementType.PollutographElementManager:
                     pollutographelementinput = new PollutographElementInput();
                     pollutographelementinput.Initialize(DomainDataSet.PollutographElementManager.Pollutograph_PollutantIDs(), DomainDataSet.PollutographElementManager.ConstituentInflowTypes());
                     break;

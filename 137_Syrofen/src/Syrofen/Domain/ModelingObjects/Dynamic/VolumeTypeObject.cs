@@ -1,12 +1,8 @@
-using Syrofen.Domain.ModelingObjects.Support.Fields;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.LibraryObjects.Properties;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
-using Syrofen.Domain.ModelingObjects.Support;
-using Syrofen.Domain.ModelingObjects.Conveyance;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 
 

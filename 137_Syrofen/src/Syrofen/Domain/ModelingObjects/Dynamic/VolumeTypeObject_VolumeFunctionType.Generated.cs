@@ -104,11 +104,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected override void AssignFields()
     {
-      volumefunctiontype_pondinvertelevationfield = (IEditField)Manager.DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
-      volumefunctiontype_pondmaxdepthfield = (IEditField)Manager.DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
-      volumefunctiontype_pondcoefffield = (IEditField)Manager.DomainElementField("VolumeFunctionType_PondCoeff", "Physical");
-      volumefunctiontype_pondexponentfield = (IEditField)Manager.DomainElementField("VolumeFunctionType_PondExponent", "Physical");
-      volumefunctiontype_pondconstantfield = (IEditField)Manager.DomainElementField("VolumeFunctionType_PondConstant", "Physical");
+      volumefunctiontype_pondinvertelevationfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("VolumeFunctionType_PondInvertElevation", "Physical");
+      volumefunctiontype_pondmaxdepthfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("VolumeFunctionType_PondMaxDepth", "Physical");
+      volumefunctiontype_pondcoefffield = (IEditField)((IDomainElementManager)Manager).DomainElementField("VolumeFunctionType_PondCoeff", "Physical");
+      volumefunctiontype_pondexponentfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("VolumeFunctionType_PondExponent", "Physical");
+      volumefunctiontype_pondconstantfield = (IEditField)((IDomainElementManager)Manager).DomainElementField("VolumeFunctionType_PondConstant", "Physical");
     }
 
   }

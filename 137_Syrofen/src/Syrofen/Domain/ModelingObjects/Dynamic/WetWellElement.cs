@@ -32,19 +32,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
               // The index passed to GetEnumeratedMembers must line up with the case. Each shape is
               // tied to its position in the member list (0 circular through 4 volume function), so
               // reordering the enumerated members would pair a shape with the wrong member.
-              returnValue = new TankSectionObject_CircularTankSectionType(this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[0], Id);
+              returnValue = new TankSectionObject_CircularTankSectionType((IDomainElementManager)this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[0], Id);
               break;
           case TankSectionType.NonCircularTankSectionType:
-              returnValue = new TankSectionObject_NonCircularTankSectionType(this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[1], Id);
+              returnValue = new TankSectionObject_NonCircularTankSectionType((IDomainElementManager)this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[1], Id);
               break;
           case TankSectionType.VariableAreaTankSectionType:
-              returnValue = new TankSectionObject_VariableAreaTankSectionType(this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[2], Id);
+              returnValue = new TankSectionObject_VariableAreaTankSectionType((IDomainElementManager)this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[2], Id);
               break;
           case TankSectionType.DepthAreaTankSectionType:
-              returnValue = new TankSectionObject_DepthAreaTankSectionType(this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[3], Id);
+              returnValue = new TankSectionObject_DepthAreaTankSectionType((IDomainElementManager)this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[3], Id);
               break;
           case TankSectionType.VolumeFunctionTankSectionType:
-              returnValue = new TankSectionObject_VolumeFunctionTankSectionType(this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[4], Id);
+              returnValue = new TankSectionObject_VolumeFunctionTankSectionType((IDomainElementManager)this.Manager, ((IEnumeratedField)WetWellElementManager.TankSectionField).GetEnumeratedMembers()[4], Id);
               break;
           // An unrecognised TankSection value yields null, so callers must check before use.
           default:

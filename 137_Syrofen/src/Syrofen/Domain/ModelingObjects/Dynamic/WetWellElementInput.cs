@@ -361,7 +361,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			else
 			{
-				return global::OperatingRangeTypeEnum.ELEVATIONS;
+				return global::OperatingRangeTypeEnum.OperatingRange_ElevationType;
 			}
 		}
 
@@ -562,7 +562,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 			}
 			else
 			{
-				return TankSectionType.CIRCULAR;
+				return TankSectionType.CircularTankSectionType;
 			}
 		}
 

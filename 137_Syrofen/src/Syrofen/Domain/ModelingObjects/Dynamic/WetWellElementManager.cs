@@ -6,7 +6,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Units;
 using Syrofen.Domain.LibraryObjects;
-using Syrofen.Domain.ElementManager;
 using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic
@@ -204,11 +203,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				case "InflowList":
 					// The list manager is keyed by the "ElementID" field type, looked up with both
 					// integer arguments set to 0, and is tied to this manager's element type ID.
-					return new InflowListCrossElementFieldListManager(DomainDataSet, fieldType, DomainDataSet.FieldManager.ModelingElementField("ElementID", 0, 0).FieldType, broker, ElementTypeID);
+					return new InflowListCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker, ElementTypeID);
 				case "SanitaryLoads":
 					// Built the same way as the inflow list manager, with the same "ElementID" key
 					// field type and element type ID. Only the manager class differs.
-					return new SanitaryLoadsCrossElementFieldListManager(DomainDataSet, fieldType, DomainDataSet.FieldManager.ModelingElementField("ElementID", 0, 0).FieldType, broker, ElementTypeID);
+					return new SanitaryLoadsCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker, ElementTypeID);
 				default:
 					return base.NewCrossElementFieldListManager(fieldType, broker);
 			}

@@ -1,6 +1,7 @@
 using System;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 {

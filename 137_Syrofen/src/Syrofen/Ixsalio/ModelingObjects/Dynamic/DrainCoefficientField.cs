@@ -27,8 +27,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         public DrainCoefficientField(IDomainDataSet domainDataSet, IFieldType fieldType, ISupportElementManagerDataBroker supportElementDataBroker)
             : base(domainDataSet, fieldType, supportElementDataBroker)
         {
-            _metricUnit = UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)DimensionlessUnit.Metric) as DrainageCoefficientUnit;
-            _usUnit = UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)DimensionlessUnit.US) as DrainageCoefficientUnit;
+            _metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.DrainCoeffMMPerHour) as DrainageCoefficientUnit;
+            _usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.DrainCoeffInchesPerHour) as DrainageCoefficientUnit;
         }
         #endregion     
 
@@ -61,7 +61,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 	    private void InitializeField(int id)
 	    {
 		    // The field is looked up again on every call rather than cached.
-		    _ExpField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("LIDControl_UnderdrainExponent", DomainElementType.StormNetwork);
+		    _ExpField = (IUnitizedField)DomainDataSet.FieldManager.SupportElementField("LIDControl_UnderdrainExponent", (int)Syrofen.Domain.SupportElementType.LIDControl);
 	    }
         #endregion
     }
@@ -86,8 +86,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
             : base(domainDataSet, fieldType, supportElementDataBroker)
         {
             _DrainCoefficientFormatter = drainCoeffFormatter;
-            _metricUnit = UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)DimensionlessUnit.Metric) as DrainageCoefficientUnit;
-            _usUnit = UnitConversionManager.Current.UnitAt((UnitConversionManager.UnitIndex)DimensionlessUnit.US) as DrainageCoefficientUnit;
+            _metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.DrainCoeffMMPerHour) as DrainageCoefficientUnit;
+            _usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.DrainCoeffInchesPerHour) as DrainageCoefficientUnit;
         }
         #endregion
 
@@ -116,8 +116,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
         private void InitializeField(int elementID)
         {
-            _DrainCoefficientField = (IEditField)DomainDataSet.FieldManager.SupportElementField("LIDControl_UnderdrainCoefficient", DomainElementType.StormNetwork);
-            ((IUnitizedField)_DrainCoefficientField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)DimensionlessUnit.Metric;
+            _DrainCoefficientField = (IEditField)DomainDataSet.FieldManager.SupportElementField("LIDControl_UnderdrainCoefficient", (int)Syrofen.Domain.SupportElementType.LIDControl);
+            ((IUnitizedField)_DrainCoefficientField).WorkingUnitIndex = UnitConversionManager.UnitIndex.DrainCoeffMMPerHour;
         }
 
         public bool IsConversionNecessary()

@@ -42,7 +42,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				// on every read.
 				if (m_ExtremeFlowFactor_FlowUnitIDField == null)
 				{
-					m_ExtremeFlowFactor_FlowUnitIDField = SupportElementField("ExtremeFlowFactor_FlowUnitID");
+					m_ExtremeFlowFactor_FlowUnitIDField = (IEditField)SupportElementField("ExtremeFlowFactor_FlowUnitID");
 				}
 				return m_ExtremeFlowFactor_FlowUnitIDField;
 			}
@@ -55,7 +55,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_ExtremeFlowFactor_CutOffValueField == null)
 				{
-					m_ExtremeFlowFactor_CutOffValueField = SupportElementField("ExtremeFlowFactor_CutOffValue");
+					m_ExtremeFlowFactor_CutOffValueField = (IEditField)SupportElementField("ExtremeFlowFactor_CutOffValue");
 				}
 				return m_ExtremeFlowFactor_CutOffValueField;
 			}
@@ -72,7 +72,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffTableCurveField == null)
 				{
-					m_EffTableCurveField = SupportElementField("EffTableCurve");
+					m_EffTableCurveField = (IEditField)SupportElementField("EffTableCurve");
 				}
 				return m_EffTableCurveField;
 			}
@@ -85,7 +85,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffTableCurveCountField == null)
 				{
-					m_EffTableCurveCountField = SupportElementField("EffTableCurveCount");
+					m_EffTableCurveCountField = (IEditField)SupportElementField("EffTableCurveCount");
 				}
 				return m_EffTableCurveCountField;
 			}
@@ -102,7 +102,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffC1Field == null)
 				{
-					m_EffEquationType_EffC1Field = SupportElementField("EffEquationType_EffC1");
+					m_EffEquationType_EffC1Field = (IEditField)SupportElementField("EffEquationType_EffC1");
 				}
 				return m_EffEquationType_EffC1Field;
 			}
@@ -115,7 +115,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffC2Field == null)
 				{
-					m_EffEquationType_EffC2Field = SupportElementField("EffEquationType_EffC2");
+					m_EffEquationType_EffC2Field = (IEditField)SupportElementField("EffEquationType_EffC2");
 				}
 				return m_EffEquationType_EffC2Field;
 			}
@@ -128,7 +128,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffC3Field == null)
 				{
-					m_EffEquationType_EffC3Field = SupportElementField("EffEquationType_EffC3");
+					m_EffEquationType_EffC3Field = (IEditField)SupportElementField("EffEquationType_EffC3");
 				}
 				return m_EffEquationType_EffC3Field;
 			}
@@ -141,7 +141,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffE1Field == null)
 				{
-					m_EffEquationType_EffE1Field = SupportElementField("EffEquationType_EffE1");
+					m_EffEquationType_EffE1Field = (IEditField)SupportElementField("EffEquationType_EffE1");
 				}
 				return m_EffEquationType_EffE1Field;
 			}
@@ -154,7 +154,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffE2Field == null)
 				{
-					m_EffEquationType_EffE2Field = SupportElementField("EffEquationType_EffE2");
+					m_EffEquationType_EffE2Field = (IEditField)SupportElementField("EffEquationType_EffE2");
 				}
 				return m_EffEquationType_EffE2Field;
 			}
@@ -167,7 +167,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffM1Field == null)
 				{
-					m_EffEquationType_EffM1Field = SupportElementField("EffEquationType_EffM1");
+					m_EffEquationType_EffM1Field = (IEditField)SupportElementField("EffEquationType_EffM1");
 				}
 				return m_EffEquationType_EffM1Field;
 			}
@@ -180,7 +180,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffEquationType_EffM2Field == null)
 				{
-					m_EffEquationType_EffM2Field = SupportElementField("EffEquationType_EffM2");
+					m_EffEquationType_EffM2Field = (IEditField)SupportElementField("EffEquationType_EffM2");
 				}
 				return m_EffEquationType_EffM2Field;
 			}
@@ -196,7 +196,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_EffDataTypeField == null)
 				{
-					m_EffDataTypeField = SupportElementField("EffDataType");
+					m_EffDataTypeField = (IEditField)SupportElementField("EffDataType");
 				}
 				return m_EffDataTypeField;
 			}
@@ -212,7 +212,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (m_SourceDataTypeField == null)
 				{
-					m_SourceDataTypeField = SupportElementField("SourceDataType");
+					m_SourceDataTypeField = (IEditField)SupportElementField("SourceDataType");
 				}
 				return m_SourceDataTypeField;
 			}

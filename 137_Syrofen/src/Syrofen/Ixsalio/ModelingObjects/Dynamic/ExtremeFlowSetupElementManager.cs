@@ -28,7 +28,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				// assigned.
 				if (m_ExtremeFlowSetupCollection == null)
 				{
-					m_ExtremeFlowSetupCollection = SupportElementField("ExtremeFlowSetupCollection");
+					m_ExtremeFlowSetupCollection = (IEditField)SupportElementField("ExtremeFlowSetupCollection");
 
 				}
 				return m_ExtremeFlowSetupCollection;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 {

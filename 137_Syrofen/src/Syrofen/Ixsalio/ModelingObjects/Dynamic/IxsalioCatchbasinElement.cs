@@ -1,7 +1,6 @@
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.Units;
 using Syrofen.Support.Units;
 using Syrofen.Support.Library;
 using Syrofen.Domain;

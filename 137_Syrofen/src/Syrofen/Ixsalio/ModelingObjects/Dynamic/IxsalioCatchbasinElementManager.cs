@@ -1,7 +1,6 @@
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.Utilities;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Calculations.HHSolver.Domain;
@@ -57,7 +56,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
          if (fieldName == "SanitaryLoads")
          {
             return new SanitaryLoadsCrossElementFieldListManager(this.DomainDataSet,
-                fieldType, ((IDomainField)this.DomainDataSet.FieldManager.ModelingElementField("ElementID")).FieldType,
+                fieldType, ((IDomainField)this.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType,
                 broker, ElementTypeID);
          }
          return base.NewCrossElementFieldListManager(fieldType, broker);

@@ -3,7 +3,6 @@ using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
-using Syrofen.Domain.Utilities;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
 

@@ -3,32 +3,22 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 using System.IO;
-using Syrofen.Base;
-using Syrofen.Calculations.HHCalculationsManager;
-using Syrofen.Data.GIS;
 using Syrofen.DataObjects.Dynamic.Dao;
 using Syrofen.Ixsalio.DataObjects.Dynamic.Dao;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.DataObjects.Dao;
-using Syrofen.Domain.DataObjects.MetaDataCache;
 using Syrofen.Domain.DataObjects.Water;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.GarvivikToIxsalio;
-using Syrofen.Domain.ModelingObjects.Dynamic.HSPF;
-using Syrofen.Domain.ModelingObjects.Dynamic.HSPF.Wdm;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps;
 using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Domain.Support;
-using Syrofen.Domain.Support.Transactions;
-using Syrofen.Domain.SWMM.IDS;
-using Syrofen.Support.Optimization.CandidatePooling;
 using Syrofen.DataObjects.Dynamic.Dao;
 using Syrofen.Support;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters;
@@ -40,14 +30,10 @@ using Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsalio;
 using Syrofen.Support.Library;
 using Syrofen.Support.Storage;
 using Syrofen.Support.User;
-using Syrofen.Support.ProgressIndication;
 using Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.GarvivikToIxsalio;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Dynamic.ArticulatedElements.MergeValidation;
-using Syrofen.Domain.Dynamic.ArticulatedElements;
-using Syrofen.Domain.ModelingObjects.Water.Calibration.SchemaUpdaters;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 {
@@ -112,7 +98,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				//wants a piece of the DomainDataSet, and thus gets catacomb causing.
 				if(m_intDataSetId == -1 && DatasourceOpen)
 				{
-					bool boolPerformSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.PerformSchemaUpdate);
+					bool boolPerformSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.EnableSchemaUpdate);
 
 					//first get get the domain data set from the opening domain data set
 					CurrentDataSet = (IxsalioDomainDataSet)GetDataSetByName(ExpectedDomainDataSetTypeName);
@@ -242,7 +228,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// <value>The name of the current domain data set type.</value>
 		public override string ExpectedDomainDataSetTypeName
 		{
-			get { return StandardDomainDataSetTypeName.IxsalioDataSet; }
+			get { return "IxsalioDataSet"; }
 		}
 
 		/// <summary>
@@ -282,13 +268,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		protected override IDataConnection NewDataConnection()
 		{
 			ConnectionType dataConectionType = (ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType);
-			if (dataConectionType == ConnectionType.Dao)
+			if (dataConectionType == ConnectionType.Jet4pt0)
 			{
 				DaoIxsalioDataConnection daoDataConnection = new DaoIxsalioDataConnection();
-				daoDataConnection.FileName = (string)GetConnectionProperty(ConnectionProperty.DatabaseFilePath);
-				daoDataConnection.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DataBasePassword);
-				daoDataConnection.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspaceUserName);
-				daoDataConnection.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspacePassword);
+				daoDataConnection.FileName = (string)GetConnectionProperty(ConnectionProperty.FileName);
+				daoDataConnection.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword);
+				daoDataConnection.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName);
+				daoDataConnection.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword);
 				daoDataConnection.UpdateCachesCompleted += new CompactOperationEventHandler(UpdateCachesCompletedEventHandler);
 				return daoDataConnection;
 			}
@@ -496,7 +482,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				// and all post-updates must run after it.
 				base.UpdateDataSetTypeSchemaImpl(domainDataSetType, currentSchema, expectedSchema);
 
-				if ((ConnectionType) this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.Dao)
+				if ((ConnectionType) this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.Jet4pt0)
 				{
 					if (this.DataConnection is DaoGarvivikDataConnection)
 					{
@@ -667,13 +653,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				return false;
 
 			bool boolSuccessfull = true;
-			IAlternativeType altType = domainDataSet.DomainDataSetType().AlternativeType(StandardAlternativeTypeName.Hydrologic);
+			IAlternativeType altType = domainDataSet.DomainDataSetType().AlternativeType(StandardAlternativeName.Hydrologic);
 
-			if (false == altType.FieldTypeExists(StandardFieldTypeName.SubareaCollection))
+			if (false == altType.FieldTypeExists("SubareaCollection"))
 				return false;
 
 			m_altIDCatchmentSubareasMap = new Dictionary<int, IList<TcData>>();
-			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeTypeName.Hydrologic);
+			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			// 6 is the element type ID passed for catchments here and in the other Tc helpers.
 			IDomainElementManager catchMgr = domainDataSet.DomainElementManager(6);
 
@@ -687,11 +673,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					int altID = altIDs[i];
 
-					IField isLocalFld = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.IsLocal,
-						StandardAlternativeTypeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
+					IField isLocalFld = domainDataSet.FieldManager.AlternativeField("IsLocal",
+						StandardAlternativeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
 
-					IField collectionField = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.SubareaCollection,
-						StandardAlternativeTypeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
+					IField collectionField = domainDataSet.FieldManager.AlternativeField("SubareaCollection",
+						StandardAlternativeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
 
 					m_altIDCatchmentSubareasMap.Add(altID, new List<TcData>());
 
@@ -706,12 +692,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						if((bool)isLocalFld.GetValue(catchmentID))
 						{
 							ICollectionFieldListManager collManager = (ICollectionFieldListManager) collectionField.GetValue(catchmentID);
-							if (collManager.Count > 0 && false == tcData.FieldValues.ContainsKey(StandardFieldTypeName.ShallowConcFlowType))
+							if (collManager.Count > 0 && false == tcData.FieldValues.ContainsKey("ShallowConcFlowType"))
 							{
-								tcData.FieldValues.Add(StandardFieldTypeName.ShallowConcFlowType, new List<object>());
+								tcData.FieldValues.Add("ShallowConcFlowType", new List<object>());
 							}
 
-							IField isPavedFld = collManager.Field(StandardFieldTypeName.SrcsCnCalcParameters.Tr55ShallowConcentratedFlowType_isPaved);
+							IField isPavedFld = collManager.Field("Tr55ShallowConcentratedFlowType_isPaved");
 							for (int count = 0; count < collManager.Count; count++)
 							{
 								// Each collection row maps to the default paved or unpaved flow
@@ -721,11 +707,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 								if (isPaved)
 								{
-									tcData.FieldValues[StandardFieldTypeName.ShallowConcFlowType].Add(ShallowFlowTypes.DefaultPaved);
+									tcData.FieldValues["ShallowConcFlowType"].Add(ShallowConcFlowType.ShallowPaved);
 								}
 								else
 								{
-									tcData.FieldValues[StandardFieldTypeName.ShallowConcFlowType].Add(ShallowFlowTypes.DefaultUnpaved);
+									tcData.FieldValues["ShallowConcFlowType"].Add(ShallowConcFlowType.Unpaved);
 								}
 							}
 						}
@@ -771,8 +757,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				foreach (var mapEntry in m_altIDCatchmentSubareasMap)
 				{
 					int key = mapEntry.Key;
-					IEditField collectionField = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.SubareaCollection,
-																								StandardAlternativeTypeName.Hydrologic,
+					IEditField collectionField = domainDataSet.FieldManager.AlternativeField("SubareaCollection",
+																								StandardAlternativeName.Hydrologic,
 																								StandardDomainElementTypeName.Catchment,
 																								key) as IEditField;
 					CopyCatchmentCollectionData(mapEntry.Value, collectionField);
@@ -792,7 +778,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 			bool boolSuccessfull = true;
 			m_altIDCatchmentTcDataListMap = new Dictionary<int, IList<TcData>>();
-			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeTypeName.Hydrologic);
+			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			IDomainElementManager catchMgr = domainDataSet.DomainElementManager(6);
 
 
@@ -805,13 +791,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					int altID = altIDs[i];
 
-					IField isLocalFld = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.IsLocal,
-																					StandardAlternativeTypeName.Hydrologic,
+					IField isLocalFld = domainDataSet.FieldManager.AlternativeField("IsLocal",
+																					StandardAlternativeName.Hydrologic,
 																					StandardDomainElementTypeName.Catchment,
 																					altID);
 
-					IField collectionField = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.TcDataList,
-																							StandardAlternativeTypeName.Hydrologic,
+					IField collectionField = domainDataSet.FieldManager.AlternativeField("TcDataList",
+																							StandardAlternativeName.Hydrologic,
 																							StandardDomainElementTypeName.Catchment,
 																							altID);
 
@@ -825,10 +811,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						if ((bool)isLocalFld.GetValue(catchmentID))
 						{
 							ICollectionFieldListManager collManager = (ICollectionFieldListManager)collectionField.GetValue(catchmentID);
-							IField isPavedFld = collManager.Field(StandardFieldTypeName.SrcsCnCalcParameters.Tr55ShallowConcentratedFlowType_isPaved);
-							if (collManager.Count > 0 && false == tcData.FieldValues.ContainsKey(StandardFieldTypeName.ShallowConcFlowType))
+							IField isPavedFld = collManager.Field("Tr55ShallowConcentratedFlowType_isPaved");
+							if (collManager.Count > 0 && false == tcData.FieldValues.ContainsKey("ShallowConcFlowType"))
 							{
-								tcData.FieldValues.Add(StandardFieldTypeName.ShallowConcFlowType, new List<object>());
+								tcData.FieldValues.Add("ShallowConcFlowType", new List<object>());
 							}
 							for (int count = 0; count < collManager.Count; count++)
 							{
@@ -836,11 +822,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 								if (isPaved)
 								{
-									tcData.FieldValues[StandardFieldTypeName.ShallowConcFlowType].Add(ShallowFlowTypes.DefaultPaved);
+									tcData.FieldValues["ShallowConcFlowType"].Add(ShallowConcFlowType.ShallowPaved);
 								}
 								else
 								{
-									tcData.FieldValues[StandardFieldTypeName.ShallowConcFlowType].Add(ShallowFlowTypes.DefaultUnpaved);
+									tcData.FieldValues["ShallowConcFlowType"].Add(ShallowConcFlowType.Unpaved);
 								}
 							}
 						}
@@ -882,8 +868,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				foreach (var mapEntry in m_altIDCatchmentTcDataListMap)
 				{
 					int key = mapEntry.Key;
-					IEditField collectionField = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.TcDataList,
-																								StandardAlternativeTypeName.Hydrologic,
+					IEditField collectionField = domainDataSet.FieldManager.AlternativeField("TcDataList",
+																								StandardAlternativeName.Hydrologic,
 																								StandardDomainElementTypeName.Catchment,
 																								key) as IEditField;
 					CopyCatchmentCollectionData(mapEntry.Value, collectionField);
@@ -907,7 +893,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 				int catchID = tcData.CatchmentID;
 				ICollectionFieldListManager collMgr = (ICollectionFieldListManager)collectionField.GetValue(catchID);
-				IEditField shallowFlwField = collMgr.Field(StandardFieldTypeName.ShallowConcFlowType) as IEditField;
+				IEditField shallowFlwField = collMgr.Field("ShallowConcFlowType") as IEditField;
 				for (int j = 0; j < collMgr.Count; j++)
 				{
 					shallowFlwField.SetValue(j, tcData.FieldValues[shallowFlwField.Name][j]);
@@ -924,7 +910,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			if (null == m_altIDToCatchmentMapMap || m_altIDToCatchmentMapMap.Count == 0)
 				return;
 			
-			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeTypeName.Hydrologic);
+			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			HmIDCollection altIDs = altManager.ElementIDs();
 			HmIDCollection catchIDs = domainDataSet.DomainElementManager(6).ElementIDs();
 
@@ -941,12 +927,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 					if (catchmentDictionary != null)
 					{
-						IField isLocalFld = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.IsLocal,
-							StandardAlternativeTypeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
+						IField isLocalFld = domainDataSet.FieldManager.AlternativeField("IsLocal",
+							StandardAlternativeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
 
 						IEditField epaSWMMImperv =
-							(IEditField)domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.EpaSwmmRunoffMethodType_PercentImpervious,
-																					 StandardAlternativeTypeName.Hydrologic,
+							(IEditField)domainDataSet.FieldManager.AlternativeField("EpaSwmmRunoffMethodType_PercentImpervious",
+																					 StandardAlternativeName.Hydrologic,
 																					 StandardDomainElementTypeName.Catchment,
 																					 altID);
 						foreach (int catchId in catchIDs)
@@ -1077,21 +1063,21 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			}
 
 			bool boolDisplay = false;
-			if (dataSetTypeName == StandardDomainDataSetTypeName.IxsalioDataSet)
+			if (dataSetTypeName == "IxsalioDataSet")
 			{
 				// Files of this product show the message only before 2.5.0.92. Files of the sister
 				// products always show it.
 				boolDisplay = preUpdatedSchemaVersion < new System.Version(2, 5, 0, 92);
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.GarvivikDataSet)
+			else if (dataSetTypeName == "GarvivikDataSet")
 			{
 				boolDisplay = true;
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.ZendadexDataSet)
+			else if (dataSetTypeName == "ZendadexDataSet")
 			{
 				boolDisplay = true;
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.MelrevikDataSet)
+			else if (dataSetTypeName == "MelrevikDataSet")
 			{
 				boolDisplay = true;
 			}
@@ -1108,20 +1094,20 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// <returns></returns>
 		protected override bool WillPerformNanjingSchemaUpdate(string dataSetTypeName, System.Version preUpdatedSchemaVersion)
 		{
-			if (dataSetTypeName == StandardDomainDataSetTypeName.IxsalioDataSet)
+			if (dataSetTypeName == "IxsalioDataSet")
 			{
 				// The thresholds here differ by product.
 				return preUpdatedSchemaVersion < new System.Version(2, 5, 0, 87);
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.GarvivikDataSet)
+			else if (dataSetTypeName == "GarvivikDataSet")
 			{
 				return preUpdatedSchemaVersion < new System.Version(2, 4, 0, 83);
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.ZendadexDataSet)
+			else if (dataSetTypeName == "ZendadexDataSet")
 			{
 				return preUpdatedSchemaVersion < new System.Version(8, 10, 0, 0);
 			}
-			else if (dataSetTypeName == StandardDomainDataSetTypeName.MelrevikDataSet)
+			else if (dataSetTypeName == "MelrevikDataSet")
 			{
 				return preUpdatedSchemaVersion < new System.Version(8, 10, 0, 0);
 			}
@@ -1160,10 +1146,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 		private void DeleteBinarySanitaryLoadsCollectionFieldType(IDomainDataSetType domainDataSetType)
 		{
-			if(domainDataSetType.AlternativeTypeExists(StandardAlternativeTypeName.SanitaryLoading))
+			if(domainDataSetType.AlternativeTypeExists(StandardAlternativeName.SanitaryLoading))
 			{
 				IAlternativeType sanitaryLoadingAltType = 
-					domainDataSetType.AlternativeType(StandardAlternativeTypeName.SanitaryLoading);
+					domainDataSetType.AlternativeType(StandardAlternativeName.SanitaryLoading);
 
 				IDomainElementFieldType droppedFieldType =
 					sanitaryLoadingAltType.FieldType("SanitaryLoads");
@@ -1202,7 +1188,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				m_storageFileSanitaryLoads = new BinaryStorageFileBase("OldSanitaryLoads",strTempPath);
 				IStorageManager storageManager = new StorageManagerBase(SanitaryLoadsStorageFile);
 				HmIDCollection hmIDCollectionComputedIds = new HmIDCollection();
-				IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeTypeName.SanitaryLoading);
+				IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.SanitaryLoading);
 				HmIDCollection sanitaryLoadIDs = altManager.ElementIDs();
 
 				for (int i = 0; i < hmIDCollection.Count; i++)
@@ -1215,14 +1201,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						for(int j = 0; j < sanitaryLoadIDs.Count; j++)
 						{
 							int sanLoadID = sanitaryLoadIDs[j];
-							IField isLocalField = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.IsLocal,
-										StandardAlternativeTypeName.SanitaryLoading, typeName, sanLoadID);
+							IField isLocalField = domainDataSet.FieldManager.AlternativeField("IsLocal",
+										StandardAlternativeName.SanitaryLoading, typeName, sanLoadID);
 
 							IField collField = domainDataSet.FieldManager.AlternativeField("SanitaryLoads",
-										StandardAlternativeTypeName.SanitaryLoading, typeName, sanLoadID);
+										StandardAlternativeName.SanitaryLoading, typeName, sanLoadID);
 
 							IField collCountField = domainDataSet.FieldManager.AlternativeField("SanitaryLoadsCount",
-										StandardAlternativeTypeName.SanitaryLoading, typeName, sanLoadID);			
+										StandardAlternativeName.SanitaryLoading, typeName, sanLoadID);			
 
 							FilterContextCollection filter = new FilterContextCollection();
 							// Only elements with at least one stored load are selected. The filter
@@ -1461,12 +1447,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		private void CheckControlSetControlCollection(IDomainDataSetType domainDataSetType)
 		{
 			//We only want to update DAO MDB files.
-			if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Dao) { return; }
+			if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Jet4pt0) { return; }
 			// Only the DAO file format carries the stale control set collection.
 			if (!(this.DataConnection is DaoIxsalioDataConnection)) { return; }
 
 			//This element no long exists. When show up, need to trigger updater. 
-			if (!domainDataSetType.SupportElementTypeExists(StandardDomainElementTypeName.IdahoLogicalControlSet)) { return; }
+			if (!domainDataSetType.SupportElementTypeExists("IdahoLogicalControlSet")) { return; }
 			(this.DataConnection as DaoIxsalioDataConnection).CheckControlSetControlCollection();
 		}
 
@@ -1476,7 +1462,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// <param name="domainDataSetType">Type of the domain data set.</param>
 		private void CheckConduitInflowHydrographCurveSchema(IDomainDataSetType domainDataSetType)
 		{
-			if ((ConnectionType) this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Dao)
+			if ((ConnectionType) this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Jet4pt0)
 			{
 				return;
 			}
@@ -1509,12 +1495,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// <param name="domainDataSetType">Type of the domain data set.</param>
 		private void CheckHMIDataSetGeometrySpatialReferenceField(IDomainDataSetType domainDataSetType)
 		{
-			if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Dao)
+			if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Jet4pt0)
 			{
 				return;
 			}
 
-			if (domainDataSetType.FieldTypeExists(StandardFieldTypeName.HMIDataSet.HMIDataSetGeometrySpatialReference) == false)
+			if (domainDataSetType.FieldTypeExists("HMIDataSetGeometrySpatialReference") == false)
 			{
 				return;
 			}
@@ -1541,7 +1527,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			if (version != new Version(8, 11, 4, 16) && version != new Version(8, 11, 4, 17)) { return; }
 			if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) != ConnectionType.Sqlite) { return; }
 			// 7 is the alternative type ID under which the collection is looked up.
-			DomainElementFieldTypeRow domainElementFieldTypeRow = currentSchema.MetaDataCache.DomainElementFieldType.FindByAlternativeTypeIDName(7, StandardFieldTypeName.TimeAreaMethodCollection);
+			MetaDataCache.DomainElementFieldTypeRow domainElementFieldTypeRow = currentSchema.MetaDataCache.DomainElementFieldType.FindByAlternativeTypeIDName(7, "TimeAreaMethodCollection");
 			if (domainElementFieldTypeRow == null) { return; }
 			int fieldTypeId = domainElementFieldTypeRow.FieldTypeID;
 			// Child field types are deleted before their parent collection row.
@@ -1550,7 +1536,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				dataRow.Delete();
 			}
 			domainElementFieldTypeRow.FieldTypeRow.Delete();
-			domainElementFieldTypeRow = currentSchema.MetaDataCache.DomainElementFieldType.FindByAlternativeTypeIDName(7, StandardFieldTypeName.TimeAreaMethodCollectionCount);
+			domainElementFieldTypeRow = currentSchema.MetaDataCache.DomainElementFieldType.FindByAlternativeTypeIDName(7, "TimeAreaMethodCollectionCount");
 			// This assumes the count field exists whenever the collection does. It throws a null
 			// reference otherwise.
 			domainElementFieldTypeRow.FieldTypeRow.Delete();
@@ -1562,7 +1548,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			// even after a traced failure.
 			m_boolCatchmentImperviousPercent = true;
 
-			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeTypeName.Hydrologic);
+			IAlternativeManager altManager = domainDataSet.AlternativeManager(StandardAlternativeName.Hydrologic);
 			HmIDCollection altIDs = altManager.ElementIDs();
 
 			try
@@ -1574,11 +1560,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					int altID = altIDs[i];
 
-					IField isLocalFld = domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.IsLocal,
-						StandardAlternativeTypeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
+					IField isLocalFld = domainDataSet.FieldManager.AlternativeField("IsLocal",
+						StandardAlternativeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
 
-					IUnitizedField epaSWMMImperv = (IUnitizedField) domainDataSet.FieldManager.AlternativeField(StandardFieldTypeName.EpaSwmmRunoffMethodType_PercentImpervious,
-						StandardAlternativeTypeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
+					IUnitizedField epaSWMMImperv = (IUnitizedField) domainDataSet.FieldManager.AlternativeField("EpaSwmmRunoffMethodType_PercentImpervious",
+						StandardAlternativeName.Hydrologic, StandardDomainElementTypeName.Catchment, altID);
 
 					IHmIDToDoubleDictionary dictionary = (IHmIDToDoubleDictionary) epaSWMMImperv.GetValues();
 					if (dictionary.Count > 0)
@@ -1616,7 +1602,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		protected override void HandleBeforeSubDomainDataSetTypeMerge(object sender, Syrofen.Domain.DataObjects.SubDomainDataSetTypeMergeEventArgs e)
 		{
 			// The capital cost sub data set is hidden when merged into this product.
-			if (e.SubDomainDataSetTypeName == StandardDomainDataSetTypeName.CapitalCost)
+			if (e.SubDomainDataSetTypeName == "CapitalCost")
 			{
 				e.Hide = true;
 			}

@@ -90,7 +90,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // assumes NewSupportElementManager returns an IdahoPatternElementManager for this
                 // type id, which the switch below guarantees.
                 if (m_managerIdahoPattern == null)
-                    m_managerIdahoPattern = ((IdahoPatternElementManager)NewSupportElementManager((int)IxsalioSweElementType.IdahoPattern));
+                    m_managerIdahoPattern = ((IdahoPatternElementManager)NewSupportElementManager((int)SupportElementType.IdahoPatternElementManager));
                 return m_managerIdahoPattern;
             }
         }
@@ -106,7 +106,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation as above; the cast relies on the ExtremeFlowFactor case in
                 // NewSupportElementManager.
                 if (m_managerExtreamFlowFactor == null)
-                    m_managerExtreamFlowFactor = ((ExtremeFlowFactorElementManager)NewSupportElementManager((int)IxsalioSweElementType.ExtremeFlowFactor));
+                    m_managerExtreamFlowFactor = ((ExtremeFlowFactorElementManager)NewSupportElementManager((int)SupportElementType.ExtremeFlowFactorElementManager));
                 return m_managerExtreamFlowFactor;
             }
         }
@@ -122,7 +122,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the UnitSanitaryLoad case in
                 // NewSupportElementManager.
                 if (m_managerUnitSanitaryLoad == null)
-                    m_managerUnitSanitaryLoad = ((UnitSanitaryLoadElementManager)NewSupportElementManager((int)IxsalioSweElementType.UnitSanitaryLoad));
+                    m_managerUnitSanitaryLoad = ((UnitSanitaryLoadElementManager)NewSupportElementManager((int)SupportElementType.UnitSanitaryLoadElementManager));
                 return m_managerUnitSanitaryLoad;
             }
         }
@@ -138,7 +138,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the ExtremeFlowSetup case in
                 // NewSupportElementManager.
                 if (m_managerExtremeFlowSetup == null)
-                    m_managerExtremeFlowSetup = ((ExtremeFlowSetupElementManager)NewSupportElementManager((int)IxsalioSweElementType.ExtremeFlowSetup));
+                    m_managerExtremeFlowSetup = ((ExtremeFlowSetupElementManager)NewSupportElementManager((int)SupportElementType.ExtremeFlowSetupElementManager));
                 return m_managerExtremeFlowSetup;
             }
         }
@@ -154,7 +154,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                 // Lazy creation; the cast relies on the PatternSetup case in
                 // NewSupportElementManager.
                 if (m_managerPatternSetup == null)
-                    m_managerPatternSetup = ((PatternSetupElementManager)NewSupportElementManager((int)IxsalioSweElementType.PatternSetup));
+                    m_managerPatternSetup = ((PatternSetupElementManager)NewSupportElementManager((int)SupportElementType.PatternSetupElementManager));
                 return m_managerPatternSetup;
             }
         }
@@ -280,9 +280,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         /// <summary>
         /// Gets the Product.
         /// </summary>
-        public override ZalvebexProductBeta Product
+        public override HmiProductBeta Product
         {
-            get { return ZalvebexProductBeta.Ixsalio; }
+            get { return HmiProductBeta.Ixsalio; }
         }
 
         #endregion
@@ -315,7 +315,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     return new IxsalioWetWellElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                 case DomainElementType.PumpStation:
                     return new PumpStationElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case DomainElementType.Lid:
+                case DomainElementType.LIDElementManager:
                     return new LIDElementManager(this, domainElementTypeID, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                 default:
                     // Types without a Ixsalio-specific manager are built by the base data set.
@@ -331,30 +331,30 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
             // The incoming id is read as a Ixsalio support element type; ids not listed here are
             // passed on unchanged to the base factory.
-            switch ((IxsalioSweElementType)supportElementTypeID)
+            switch ((SupportElementType)supportElementTypeID)
             {
-                case IxsalioSweElementType.IdahoPattern:
+                case SupportElementType.IdahoPatternElementManager:
                     return new IdahoPatternElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.UnitSanitaryLoad:
+                case SupportElementType.UnitSanitaryLoadElementManager:
                     return new UnitSanitaryLoadElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.ExtremeFlowFactor:
+                case SupportElementType.ExtremeFlowFactorElementManager:
                     return new ExtremeFlowFactorElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.ExtremeFlowSetup:
+                case SupportElementType.ExtremeFlowSetupElementManager:
                     return new ExtremeFlowSetupElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.PatternSetup:
+                case SupportElementType.PatternSetupElementManager:
                     return new PatternSetupElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.CatalogGutter:
+                case SupportElementType.CatalogGutter:
                     return new CatalogGutterElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
 
 
                 //Idaho Control
-                case IxsalioSweElementType.IdahoControl:
+                case SupportElementType.IdahoControlElementManager:
                     // The explicit interface cast picks the constructor overload that takes an
                     // IDomainDataSet.
                     return new IdahoControlElementManager((IDomainDataSet)this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.IdahoControlCondition:
+                case SupportElementType.IdahoControlConditionElementManager:
                     return new IdahoControlConditionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
-                case IxsalioSweElementType.IdahoControlAction:
+                case SupportElementType.IdahoControlActionElementManager:
                     return new IdahoControlActionElementManager(this, DataConnection.SupportElementManagerDataBroker(supportElementTypeID));
                 default:
                     // Ids unknown to this product fall back to the base factory.

@@ -59,16 +59,16 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
       {
         switch (fieldType.Name)
         {
-          case DeFieldName.MinorLossCoefficientCollection:
+          case "MinorLossCoefficientCollection":
             return new MinorLossCollectionAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker, 0);
 
-          case DeFieldName.Physical_CalculatedMinorLossCoefficient:
+          case "Physical_CalculatedMinorLossCoefficient":
             return new GenericAlternativeUnitizedReadOnlyField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
 
-          case DeFieldName.PumpStationPumpIDsCount:
+          case "PumpStationPumpIDsCount":
             return new PumpStationPumpIDsCountAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
 
-          case DeFieldName.PumpStationPumpIDs:
+          case "PumpStationPumpIDs":
             return new PumpStationPumpIDsCollectionAlternativeField(DomainDataSet, fieldType, deType, alternativeRecordDataBroker);
 
         }
@@ -84,16 +84,16 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
       {
         switch (attributeType.Name)
         {
-          case DeFieldName.MinorLossCoefficientCollection:
+          case "MinorLossCoefficientCollection":
             return new MinorLossCollectionField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
-          case DeFieldName.Physical_CalculatedMinorLossCoefficient:
+          case "Physical_CalculatedMinorLossCoefficient":
             return new GenericDomainElementUnitizedReadOnlyField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
-          case DeFieldName.PumpStationPumpIDsCount:
+          case "PumpStationPumpIDsCount":
             return new PumpStationPumpIDsCountField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
 
-          case DeFieldName.PumpStationPumpIDs:
+          case "PumpStationPumpIDs":
             return new PumpStationPumpIDsCollectionField(DomainDataSet, attributeType, deType, alternativeRecordDataBroker);
         }
       }
@@ -107,90 +107,90 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
       // every state.
       switch (fieldType.Name)
       {
-        case ResultFieldName.DerivedLinkResults_UnifiedLength:
+        case "DerivedLinkResults_UnifiedLength":
           // The unified length field is passed the Pipe3DLength result name, and that result is
           // built as a IxsalioPipe3DLengthResultField by the next case.
           return new UnifiedLengthResultField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker, 21,
             "HmUse3DLength", "HmRoundToNearest",
-            ResultFieldName.DerivedLinkResults_Pipe3DLength, "DerivedLinkResults", "GravityDerivedEngine");
+            "DerivedLinkResults_Pipe3DLength", "DerivedLinkResults", "GravityDerivedEngine");
 
-        case ResultFieldName.DerivedLinkResults_Pipe3DLength:
+        case "DerivedLinkResults_Pipe3DLength":
           return new IxsalioPipe3DLengthResultField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager, numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoMinorLossData_UnifiedMinorLossCoefficient:
+        case "IdahoMinorLossData_UnifiedMinorLossCoefficient":
           return new IdahoUnifiedMinorLossesField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_DesignHead:
+        case "IdahoPumpDefinitionData_DesignHead":
           return new IdahoPumpDesignHeadField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_ShutoffHead:
+        case "IdahoPumpDefinitionData_ShutoffHead":
           return new IdahoPumpShutoffHeadField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_DesignFlow:
+        case "IdahoPumpDefinitionData_DesignFlow":
           return new IdahoPumpDesignFlowField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_MaxOperatingHead:
+        case "IdahoPumpDefinitionData_MaxOperatingHead":
           return new IdahoPumpMaxOperatingHeadField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_MaxOperatingFlow:
+        case "IdahoPumpDefinitionData_MaxOperatingFlow":
           return new IdahoPumpMaxOperatingFlowField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoPumpDefinitionData_MaxExtendedFlow:
+        case "IdahoPumpDefinitionData_MaxExtendedFlow":
           return new IdahoPumpMaxExtendedFlowField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoControlsResults_IsControlled:
+        case "IdahoControlsResults_IsControlled":
           return new SewerControlledField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.IdahoClosableElementResults_IsInitiallyClosed:
+        case "IdahoClosableElementResults_IsInitiallyClosed":
           return new InitiallyClosedField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaTargetElementType:
+        case "ScadaTargetElementType":
           return new ScadaElementTargetElementTypeField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaSignalQualityRealtimeType:
+        case "ScadaSignalQualityRealtimeType":
           return new ScadaElementSignalQualityRealtimeField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaSignalQualityHistoricalType:
+        case "ScadaSignalQualityHistoricalType":
           return new ScadaElementSignalQualityHistoricalField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_TargetElementValue:
+        case "ScadaElementData_TargetElementValue":
           return new ScadaElementTargetElementValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_TargetElementDisplayValue:
+        case "ScadaElementData_TargetElementDisplayValue":
           return new ScadaElementTargetElementDisplayValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_TargetElementDisplayUnit:
+        case "ScadaElementData_TargetElementDisplayUnit":
           return new ScadaElementTargetElementDisplayUnitField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
               numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_SignalValueHistorical:
+        case "ScadaElementData_SignalValueHistorical":
           return new ScadaElementHistoricalSignalValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_SignalValueHistoricalDisplay:
+        case "ScadaElementData_SignalValueHistoricalDisplay":
           return new ScadaElementHistoricalSignalDisplayValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_SignalValueRealtime:
+        case "ScadaElementData_SignalValueRealtime":
           return new ScadaElementRealTimeSignalValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
 
-        case ResultFieldName.ScadaElementData_SignalValueRealtimeDisplay:
+        case "ScadaElementData_SignalValueRealtimeDisplay":
           return new ScadaElementRealTimeSignalDisplayValueField(DomainDataSet, fieldType, DomainDataSet.ScenarioManager,
             numericalEngineType, resultRecordType, resultDataBroker);
       }
@@ -205,7 +205,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
       // the base factory.
       switch (fieldName)
      {
-       case WaterFieldName.ReportingTimeSteps:
+       case "ReportingTimeSteps":
          return new ReportingTimeStepsCollectionField(DomainDataSet, fieldType, modelingElementManagerDataBroker);
      }
 
@@ -224,8 +224,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         switch ((SupportElementType)attributeType.SupportElementType.Id)
         {
           case SupportElementType.Control:
-          case SupportElementType.ConditionalControl:
-          case SupportElementType.TimeBasedControl:
+          case SupportElementType.IdahoControlConditionElementManager:
+          case SupportElementType.IdahoControlActionElementManager:
             switch (attributeType.FieldDataType())
             {
               case FieldDataType.Double:
@@ -235,12 +235,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
               case FieldDataType.Boolean:
               case FieldDataType.Enumerated:
                 return new ControlsEnumeratedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
-              // List and ListOfReferences control fields use the base implementation, not a
-              // Controls* wrapper.
-              case FieldDataType.List:
+              // List (collection) control fields use the base implementation, not a Controls*
+              // wrapper.
+              case FieldDataType.Collection:
                   return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
-              case FieldDataType.ListOfReferences:
-                return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
               case FieldDataType.String:
                 // Count fields of the String type keep the base field. The suffix check is
                 // case-sensitive, so a name ending in "count" gets a ControlsBasicField instead.
@@ -263,12 +261,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
           // The database connection string and the Citect password share one encrypted string
           // field type.
-          case SeFieldName.DatabaseType_ConnectionString:
-          case SeFieldName.CitectType_IsAuthenticationRequired_Password:
+          case "DatabaseType_ConnectionString":
+          case "CitectType_IsAuthenticationRequired_Password":
             return new GenericEncryptedStringField(DomainDataSet, attributeType, supportElementManagerDataBroker);
-          case SeFieldName.LIDControl_UnderdrainCoefficient:
+          case "LIDControl_UnderdrainCoefficient":
             return new DrainCoefficientField(DomainDataSet,attributeType,supportElementManagerDataBroker);
-          case SeFieldName.LIDControl_UnderdrainExponent:
+          case "LIDControl_UnderdrainExponent":
             // The shared formatter is passed in here, and only this field type receives it.
             return new DrainExponentField(DomainDataSet,attributeType,supportElementManagerDataBroker,_DrainCoefficientFormatter);
 

@@ -73,9 +73,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
             {
                 return new SanitaryLoadsCrossElementFieldListManager(DomainDataSet,
                                                                         fieldType,
-                                                                        DomainDataSet.FieldManager.ModelingElementField(
+                                                                        ((IDomainField)DomainDataSet.FieldManager.ModelingElementField(
                                                                             "ElementID",
-                                                                            ModelingElementType.DoublyLinked).
+                                                                            ModelingElementType.All, 0)).
                                                                             FieldType,
                                                                         broker, ((IxsalioManholeElementManager)(this)).ElementTypeID);
             }

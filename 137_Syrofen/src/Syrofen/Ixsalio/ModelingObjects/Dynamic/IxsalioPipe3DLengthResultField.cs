@@ -54,7 +54,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 		public override System.Collections.IDictionary GetValues(HmIDCollection domainElementTypeIDs, int scenarioID)
 		{
-			return GetValuesBasic(ResultDataConnection.ElementIDs(domainElementTypeIDs), scenarioID);
+			return GetValuesBasic(((ResultDataConnectionBase)ResultDataConnection).ElementIDs(domainElementTypeIDs), scenarioID);
 		}
 
 		public override System.Collections.IDictionary GetValues(HmIDCollection ids)
@@ -142,9 +142,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
 
-			int physicalAltID = scenario.AlternativeID(AlternativeCategory.Physical);
-			int geometryAltID = scenario.AlternativeID(AlternativeCategory.Geometry);
-			int topologyAltID = scenario.AlternativeID(AlternativeCategory.Topology);
+			int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			int geometryAltID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
+			int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
 			return GetValueImplBasic(elementID, physicalAltID, geometryAltID, topologyAltID);
 		}
@@ -216,9 +216,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			IScenario scenario = (IScenario)DomainDataSet.ScenarioManager.Element(scenarioID);
 
-			int physicalAltID = scenario.AlternativeID(AlternativeCategory.Physical);
-			int geometryAltID = scenario.AlternativeID(AlternativeCategory.Geometry);
-			int topologyAltID = scenario.AlternativeID(AlternativeCategory.Topology);
+			int physicalAltID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+			int geometryAltID = scenario.AlternativeID((int)AlternativeType.HmiDataSetGeometryAlternative);
+			int topologyAltID = scenario.AlternativeID((int)AlternativeType.HMIDataSetTopologyAlternative);
 
 			IHmIDToDoubleDictionary ht = new HmIDToDoubleHashtable(ids.Count);
 
@@ -315,16 +315,16 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			switch ((DomainElementType)nodeType)
 			{
 				case DomainElementType.Node:
-				case DomainElementType.WaterConnection:
-				case DomainElementType.InletNode:
+				case DomainElementType.ManholeElementManager:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.Junction:
 					return nodeElevationValues[nodeID];
 				case DomainElementType.AirValve:
 					return airValveElevationValues[nodeID];
 				case DomainElementType.PressureJunction:
 					return pressureJunctionElevationValues[nodeID];
-				case DomainElementType.DirectedGravityWaterConnection:
-				case DomainElementType.DirectedWaterConnection:
+				case DomainElementType.PumpElementManager:
+				case DomainElementType.StandardPumpElementManager:
 					return directedNodeElevationValues[nodeID];
 				case DomainElementType.Tank:
 					// Operating range type 0 takes the tank minimum elevation directly; any other
@@ -333,13 +333,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 					return loadingOperatingRangeType
 						? tankMinimumElevationValues[nodeID]
 						: tankBaseElevationValues[nodeID] + tankMinimumLevelValues[nodeID];
-				case DomainElementType.GradeNode:
-					// Grade and world nodes count as elevation 0, so the pipe's rise equals the
-					// other end's elevation.
-					return 0.0;
-				case DomainElementType.WorldNode:
-					return 0.0;
-				case DomainElementType.IxsalioHeadwall:
+				case DomainElementType.Headwall:
 					return headwallInvertValues[nodeID];
 				default:
 					// Any node type not listed stops the whole calculation rather than producing a
@@ -356,21 +350,17 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			switch (nodeType)
 			{
 				case DomainElementType.Node:
-				case DomainElementType.WaterConnection:
-				case DomainElementType.InletNode:
+				case DomainElementType.ManholeElementManager:
+				case DomainElementType.CatchBasinElementManager:
 				case DomainElementType.Junction:
 					return (double)GravityNodeElevationField.GetValue(nodeID);
 				case DomainElementType.AirValve:
 					return (double)AirValveElevationField.GetValue(nodeID);
 				case DomainElementType.PressureJunction:
 					return (double)PressureJunctionElevationField.GetValue(nodeID);
-				case DomainElementType.DirectedGravityWaterConnection:
-				case DomainElementType.DirectedWaterConnection:
+				case DomainElementType.PumpElementManager:
+				case DomainElementType.StandardPumpElementManager:
 					return (double)DirectedNodeElevationField.GetValue(nodeID);
-				case DomainElementType.GradeNode:
-					return 0.0;
-				case DomainElementType.WorldNode:
-					return 0.0;
 				case DomainElementType.Tank:
 					bool loadingOperatingRangeType = (int)OperatingRangeTypeField.GetValue(nodeID) == 0;
 					if (loadingOperatingRangeType)
@@ -386,11 +376,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						double minimumEl = (double)TankMinimumLevelField.GetValue(nodeID);
 						return baseEl + minimumEl;
 					}
-				case DomainElementType.IxsalioHeadwall:
+				case DomainElementType.Headwall:
 					return (double)HeadwallInvertField.GetValue(nodeID);
 				case DomainElementType.TapNode:
 					return (double)TapElevationField.GetValue(nodeID);
-				case DomainElementType.PropertyConnectionPlaceholderElement:
+				case DomainElementType.PropertyConnectionElementManager:
 					return (double)PropertyConnectionElevationField.GetValue(nodeID);
 				default:
 					throw new IndexOutOfRangeException("Unexpected node element type.");
@@ -421,7 +411,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (gravityNodeNodeElevationField == null)
 				{
-					gravityNodeNodeElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.GravityNode);
+					gravityNodeNodeElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.GravityNodeElementManager);
 				}
 
 				return gravityNodeNodeElevationField;
@@ -435,7 +425,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (directedNodeElevationField == null)
 				{
 					directedNodeElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.DirectedNode);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.BaseDirectedNodeElementManager);
 				}
 
 				return directedNodeElevationField;
@@ -449,7 +439,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (airValveElevationField == null)
 				{
 					airValveElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.AirValve);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValve);
 				}
 
 				return airValveElevationField;
@@ -463,7 +453,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (pressureJunctionElevationField == null)
 				{
 					pressureJunctionElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.PressureJunction);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction);
 				}
 
 				return pressureJunctionElevationField;
@@ -478,7 +468,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					cxTrapezoidalInvertField =
 						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-						(int)AlternativeCategory.Physical, (int)DomainElementType.GeometricConveyanceTrapezoidal);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CrossSectionNodeElementManager);
 				}
 
 				return cxTrapezoidalInvertField;
@@ -493,7 +483,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					headwallInvertField =
 						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation",
-						(int)AlternativeCategory.Physical, (int)DomainElementType.IxsalioHeadwall);
+						(int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Headwall);
 				}
 
 				return headwallInvertField;
@@ -508,7 +498,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					pipeGeometryField =
 						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("HMIGeometry",
-						(int)AlternativeCategory.Geometry, (int)DomainElementType.IxsalioPipe);
+						(int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.ConduitElementManager);
 				}
 
 				return pipeGeometryField;
@@ -523,7 +513,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					startNodeIDField =
 						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField
-						("HMITopologyStartNodeID", (int)AlternativeCategory.Topology, (int)DomainElementType.IxsalioPipe);
+						("HMITopologyStartNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 				}
 
 				return startNodeIDField;
@@ -538,7 +528,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				{
 					stopNodeIDField =
 						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField
-						("HMITopologyStopNodeID", (int)AlternativeCategory.Topology, (int)DomainElementType.IxsalioPipe);
+						("HMITopologyStopNodeID", (int)AlternativeType.HMIDataSetTopologyAlternative, (int)DomainElementType.ConduitElementManager);
 				}
 
 				return stopNodeIDField;
@@ -551,7 +541,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankBaseElevationField == null)
 				{
-					tankBaseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.Tank);
+					tankBaseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
 				}
 				return tankBaseElevationField;
 			}
@@ -563,7 +553,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankMinimumElevationField == null)
 				{
-					tankMinimumElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.Tank);
+					tankMinimumElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
 				}
 				return tankMinimumElevationField;
 			}
@@ -575,7 +565,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankMinimumLevelField == null)
 				{
-					tankMinimumLevelField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumLevel", (int)AlternativeCategory.Physical, (int)DomainElementType.Tank);
+					tankMinimumLevelField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumLevel", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
 				}
 
 				return tankMinimumLevelField;
@@ -588,7 +578,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (operatingRangeTypeField == null)
 				{
-					operatingRangeTypeField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("OperatingRangeType", (int)AlternativeCategory.Physical, (int)DomainElementType.Tank);
+					operatingRangeTypeField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("OperatingRangeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
 				}
 
 				return operatingRangeTypeField;
@@ -602,7 +592,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (propertyConnectionInvertElevationField == null)
 				{
 					propertyConnectionInvertElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeCategory.Physical, (int)DomainElementType.PropertyConnectionPlaceholderElement);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PropertyConnectionElementManager);
 				}
 
 				return propertyConnectionInvertElevationField;

@@ -47,7 +47,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			// field type uses the base behaviour.
 			if (fieldTypeName == "SanitaryLoads")
 			{
-				return new SanitaryLoadsCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.Water, 0)).FieldType, broker, ElementTypeID);
+				return new SanitaryLoadsCrossElementFieldListManager(DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker, ElementTypeID);
 			}
 			else
 				return base.NewCrossElementFieldListManager(fieldType, broker);

@@ -33,13 +33,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			switch (this.HeadlossMethodType)
 			{
-				case HeadlossMethodType.AbsoluteHeadlossType:
+				case HeadlossMethodTypeEnum.AbsoluteHeadlossTypeType:
 					return new HeadlossMethodTypeObject_AbsoluteHeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetEnumeratedMembers()[0], base.Id);
-				case HeadlossMethodType.HEC22HeadlossType:
+				case HeadlossMethodTypeEnum.HEC22HeadlossTypeType:
 					return new HeadlossMethodTypeObject_HEC22HeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetEnumeratedMembers()[1], base.Id);
-				case HeadlossMethodType.GenericHeadlossType:
+				case HeadlossMethodTypeEnum.GenericHeadlossTypeType:
 					return new HeadlossMethodTypeObject_GenericHeadlossTypeType((IDomainElementManager)this.Manager, ((IEnumeratedField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetEnumeratedMembers()[2], base.Id);
-				case HeadlossMethodType.StandardHeadlossType:
+				case HeadlossMethodTypeEnum.StandardHeadlossType:
 					return new HeadlossMethodTypeObject_StandardHeadlossType((IDomainElementManager)this.Manager, ((IEnumeratedField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetEnumeratedMembers()[3], base.Id);
 			}
 			return null;
@@ -50,11 +50,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// Reading or setting goes straight to the manager's HeadlossMethod field, so a new
 		/// HeadlossMethodTypeObject call reflects the change.
 		/// </summary>
-		public HeadlossMethodType HeadlossMethodType
+		public HeadlossMethodTypeEnum HeadlossMethodType
 		{
 			get
 			{
-				return (HeadlossMethodType)((IField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetValue(base.Id);
+				return (HeadlossMethodTypeEnum)((IField)(this.JunctionChamberElementManager.HeadlossMethodTypeField)).GetValue(base.Id);
 			}
 			set
 			{

@@ -187,7 +187,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			if (fieldType.Name == "SanitaryLoads")
 			{
-				return new SanitaryLoadsCrossElementFieldListManager(base.DomainDataSet, fieldType, ((IDomainField)base.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.NotSet, 0)).FieldType, broker, this.ElementTypeID);
+				return new SanitaryLoadsCrossElementFieldListManager(base.DomainDataSet, fieldType, ((IDomainField)base.DomainDataSet.FieldManager.ModelingElementField("ElementID", ModelingElementType.All, 0)).FieldType, broker, this.ElementTypeID);
 			}
 			return base.NewCrossElementFieldListManager(fieldType, broker);
 		}

@@ -5,7 +5,6 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
     using Syrofen.Domain;
     using Syrofen.Domain.ModelingObjects.Dynamic;
     using Syrofen.Support.Support;
-    using Syrofen.Domain.ModelingObjects.Dynamic.Water;
     using Syrofen.Domain.ModelingObjects;
 
     #endregion

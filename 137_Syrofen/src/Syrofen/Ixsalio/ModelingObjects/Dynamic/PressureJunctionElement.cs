@@ -2,12 +2,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 {
     using System.Data;
     using Syrofen.Support.Support;
-    using Syrofen.Support.Addins;
     using Syrofen.Domain;
     using Syrofen.Domain.DataObjects;
     using Syrofen.Domain.ModelingObjects;
     using Syrofen.Domain.ModelingObjects.Dynamic;
-    using Syrofen.Domain.NumericalEngineTypes;
 
     /// <summary>
     /// Pressure junction node; every property reads or writes through the owning manager's fields,

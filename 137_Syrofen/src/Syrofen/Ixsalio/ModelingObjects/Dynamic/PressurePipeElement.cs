@@ -3,6 +3,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
     using System.Data;
     using Syrofen.Domain;
     using Syrofen.Domain.DataObjects;
+    using Syrofen.Domain.ModelingObjects;
     using Syrofen.Domain.ModelingObjects.Dynamic;
     using Syrofen.Support.Support;
 

@@ -7,7 +7,6 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
     using Syrofen.Domain.DataObjects;
     using Syrofen.Domain.ModelingObjects;
     using Syrofen.Domain.ModelingObjects.Dynamic;
-    using Syrofen.Domain.ModelingObjects.Dynamic.Water;
     using Syrofen.Domain.StormSewer;
 
 

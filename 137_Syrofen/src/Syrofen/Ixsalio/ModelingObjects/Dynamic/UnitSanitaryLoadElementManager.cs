@@ -19,7 +19,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
         // The lookup happens only while the cached field is null, so a renamed field label must be
         // changed in this string too.
         if(m_UnitSanitaryLoad_UnitLoad == null) {
-          m_UnitSanitaryLoad_UnitLoad = SupportElementField("UnitSanitaryLoad_UnitLoad");
+          m_UnitSanitaryLoad_UnitLoad = (IEditField)SupportElementField("UnitSanitaryLoad_UnitLoad");
         }
         return m_UnitSanitaryLoad_UnitLoad;
       }
@@ -30,7 +30,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField AreaBasedType_AreaUnit {
       get {
         if(m_AreaBasedType_AreaUnit == null) {
-          m_AreaBasedType_AreaUnit = SupportElementField("AreaBasedType_AreaUnit");
+          m_AreaBasedType_AreaUnit = (IEditField)SupportElementField("AreaBasedType_AreaUnit");
         }
         return m_AreaBasedType_AreaUnit;
       }
@@ -40,7 +40,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField AreaBasedType_AreaPopulationEquivalent {
       get {
         if(m_AreaBasedType_AreaPopulationEquivalent == null) {
-          m_AreaBasedType_AreaPopulationEquivalent = SupportElementField("AreaBasedType_AreaPopulationEquivalent");
+          m_AreaBasedType_AreaPopulationEquivalent = (IEditField)SupportElementField("AreaBasedType_AreaPopulationEquivalent");
         }
         return m_AreaBasedType_AreaPopulationEquivalent;
       }
@@ -50,7 +50,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField AreaBasedType_AreaReportPopEquivalent {
       get {
         if(m_AreaBasedType_AreaReportPopEquivalent == null) {
-          m_AreaBasedType_AreaReportPopEquivalent = SupportElementField("AreaBasedType_AreaReportPopEquivalent");
+          m_AreaBasedType_AreaReportPopEquivalent = (IEditField)SupportElementField("AreaBasedType_AreaReportPopEquivalent");
         }
         return m_AreaBasedType_AreaReportPopEquivalent;
       }
@@ -60,7 +60,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField CountBasedType_CountLoadUnit {
       get {
         if(m_CountBasedType_CountLoadUnit == null) {
-          m_CountBasedType_CountLoadUnit = SupportElementField("CountBasedType_CountLoadUnit");
+          m_CountBasedType_CountLoadUnit = (IEditField)SupportElementField("CountBasedType_CountLoadUnit");
         }
         return m_CountBasedType_CountLoadUnit;
       }
@@ -70,7 +70,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField CountBasedType_CountPopEquivalent {
       get {
         if(m_CountBasedType_CountPopEquivalent == null) {
-          m_CountBasedType_CountPopEquivalent = SupportElementField("CountBasedType_CountPopEquivalent");
+          m_CountBasedType_CountPopEquivalent = (IEditField)SupportElementField("CountBasedType_CountPopEquivalent");
         }
         return m_CountBasedType_CountPopEquivalent;
       }
@@ -80,7 +80,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField CountBasedType_CountReportAdjustedEquivalent {
       get {
         if(m_CountBasedType_CountReportAdjustedEquivalent == null) {
-          m_CountBasedType_CountReportAdjustedEquivalent = SupportElementField("CountBasedType_CountReportAdjustedEquivalent");
+          m_CountBasedType_CountReportAdjustedEquivalent = (IEditField)SupportElementField("CountBasedType_CountReportAdjustedEquivalent");
         }
         return m_CountBasedType_CountReportAdjustedEquivalent;
       }
@@ -90,7 +90,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField DischargeBasedType_DischargePopEquivalent {
       get {
         if(m_DischargeBasedType_DischargePopEquivalent == null) {
-          m_DischargeBasedType_DischargePopEquivalent = SupportElementField("DischargeBasedType_DischargePopEquivalent");
+          m_DischargeBasedType_DischargePopEquivalent = (IEditField)SupportElementField("DischargeBasedType_DischargePopEquivalent");
         }
         return m_DischargeBasedType_DischargePopEquivalent;
       }
@@ -100,7 +100,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField DischargeBasedType_DischargeReportAdjustedPopulation {
       get {
         if(m_DischargeBasedType_DischargeReportAdjustedPopulation == null) {
-          m_DischargeBasedType_DischargeReportAdjustedPopulation = SupportElementField("DischargeBasedType_DischargeReportAdjustedPopulation");
+          m_DischargeBasedType_DischargeReportAdjustedPopulation = (IEditField)SupportElementField("DischargeBasedType_DischargeReportAdjustedPopulation");
         }
         return m_DischargeBasedType_DischargeReportAdjustedPopulation;
       }
@@ -110,7 +110,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField PopulationBasedType_PopSanitaryUnitLoadUnit {
       get {
         if(m_PopulationBasedType_PopSanitaryUnitLoadUnit == null) {
-          m_PopulationBasedType_PopSanitaryUnitLoadUnit = SupportElementField("PopulationBasedType_PopSanitaryUnitLoadUnit");
+          m_PopulationBasedType_PopSanitaryUnitLoadUnit = (IEditField)SupportElementField("PopulationBasedType_PopSanitaryUnitLoadUnit");
         }
         return m_PopulationBasedType_PopSanitaryUnitLoadUnit;
       }
@@ -124,7 +124,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic {
     public IEditField UnitSanitaryLoadType {
       get {
         if(m_UnitSanitaryLoadType == null) {
-          m_UnitSanitaryLoadType = SupportElementField("UnitSanitaryLoadType");
+          m_UnitSanitaryLoadType = (IEditField)SupportElementField("UnitSanitaryLoadType");
         }
         return m_UnitSanitaryLoadType;
       }

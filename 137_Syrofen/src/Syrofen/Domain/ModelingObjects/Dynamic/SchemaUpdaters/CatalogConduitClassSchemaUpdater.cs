@@ -35,9 +35,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			// The old-to-new conversion is only possible when the catalog conduit type already
 			// defines the ClassSizeCollection field.
 			IDomainDataSetType domainDataSetType = DomainDataSet.DomainDataSetType();
-			if ( domainDataSetType.SupportElementTypeExists( (int)SupportElementTypeEnum.CatalogConduit ) )
+			if ( domainDataSetType.SupportElementTypeExists( (int)SupportElementType.CatalogConduitElementManager ) )
 			{
-				ISupportElementType type = domainDataSetType.SupportElementType( (int)SupportElementTypeEnum.CatalogConduit );
+				ISupportElementType type = domainDataSetType.SupportElementType( (int)SupportElementType.CatalogConduitElementManager );
 				if ( type.FieldTypeExists( "ClassSizeCollection" ) ) 
 					return true;
 			}
@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 		/// </summary>
 		public void Convert()
 		{		
-			ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager( (int)SupportElementTypeEnum.CatalogConduit );
+			ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager( (int)SupportElementType.CatalogConduitElementManager );
 
 			IField rise = catalogConduitManager.SupportElementField("CatalogConduitRise");
 			IField diameterOrWidth = catalogConduitManager.SupportElementField("CatalogConduitDiameter");
@@ -180,9 +180,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			// Walla.
 
 			// Get the alternative ids
-			IDomainElementManager pipeElementManager = DomainDataSet.DomainElementManager( (int)DomainElementTypeEnum.Conduit );
-			IDomainElementManager crossSectionNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementTypeEnum.CrossSectionNode );
-			IAlternativeManager altManager = DomainDataSet.AlternativeManager( (int)AlternativeTypeEnum.Physical );
+			IDomainElementManager pipeElementManager = DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
+			IDomainElementManager crossSectionNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementType.CrossSectionNodeElementManager );
+			IAlternativeManager altManager = DomainDataSet.AlternativeManager( (int)AlternativeType.PhysicalAlternative );
 			HmIDCollection alternativeIds = altManager.ElementIDs();
 
 			// It'll help uf update per alternative..
@@ -293,7 +293,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 		{
 			// This pass handles only closed irregular channels. Their depth-width curves have to
 			// be copied row by row into a nested list held by each size.
-			ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager( (int)SupportElementTypeEnum.CatalogConduit );
+			ISupportElementManager catalogConduitManager = DomainDataSet.SupportElementManager( (int)SupportElementType.CatalogConduitElementManager );
 
 			IField shapeFilterField = catalogConduitManager.SupportElementField("CatalogConduitShape");
 			FilterContextCollection filterContext = new FilterContextCollection();
@@ -450,9 +450,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 			// Walla.
 
 			 // Get the alternative ids
-			IDomainElementManager pipeElementManager = DomainDataSet.DomainElementManager( (int)DomainElementTypeEnum.Conduit );
-			IDomainElementManager crossSectionNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementTypeEnum.CrossSectionNode );
-			IAlternativeManager altManager = DomainDataSet.AlternativeManager( (int)AlternativeTypeEnum.Physical );
+			IDomainElementManager pipeElementManager = DomainDataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager );
+			IDomainElementManager crossSectionNodeManager = DomainDataSet.DomainElementManager( (int)DomainElementType.CrossSectionNodeElementManager );
+			IAlternativeManager altManager = DomainDataSet.AlternativeManager( (int)AlternativeType.PhysicalAlternative );
 			HmIDCollection alternativeIds = altManager.ElementIDs();
 
 			// It'll help uf update per alternative..
@@ -541,7 +541,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
 			switch ( shape )
 			{
-				case CatalogConduitShapeEnum.Circular:
+				case CatalogConduitShapeEnum.CircularPipe:
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitDiameter") );
 					newFields.Add( xcflm.Field("ClassSizeCollection_InsideDiameter") );
 					break;
@@ -561,10 +561,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 					newFields.Add( xcflm.Field("ClassSizeCollection_TopRadius") );
 					newFields.Add( xcflm.Field("ClassSizeCollection_BottomDistance") );
 					break;
-				case CatalogConduitShapeEnum.Box:
-				case CatalogConduitShapeEnum.Elliptical:
+				case CatalogConduitShapeEnum.BoxPipe:
+				case CatalogConduitShapeEnum.EllipticalPipe:
 				case CatalogConduitShapeEnum.VerticalEllipse:
-				case CatalogConduitShapeEnum.Eggshaped:
+				case CatalogConduitShapeEnum.EggPipe:
 				case CatalogConduitShapeEnum.ClosedRectangularChannel:
 				case CatalogConduitShapeEnum.ClosedParabolicChannel:
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitRise") );
@@ -572,7 +572,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 					newFields.Add( xcflm.Field("ClassSizeCollection_Rise") );
 					newFields.Add( xcflm.Field("ClassSizeCollection_Span") );
 					break;
-				case CatalogConduitShapeEnum.Trapezoidal:
+				case CatalogConduitShapeEnum.TrapezoidalChannel:
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitRise") );
 					oldFields.Add( catalogConduitManager.SupportElementField("TrapezoidalChannelType_BottomWidth") );
 					oldFields.Add( catalogConduitManager.SupportElementField("TrapezoidalChannelType_RightSideSlope") );
@@ -593,7 +593,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitRise") );
 					newFields.Add( xcflm.Field("ClassSizeCollection_Rise") );
 					break;
-				case CatalogConduitShapeEnum.RoundBottomTriangularChannel: // This is a rect round channel type
+				case CatalogConduitShapeEnum.RectRoundChannel: // This is a rect round channel type
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitRise") );
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitSpan") );
 					oldFields.Add( catalogConduitManager.SupportElementField("RectRoundChannelType_RectBottomRadius") );
@@ -601,7 +601,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 					newFields.Add( xcflm.Field("ClassSizeCollection_Span") );
 					newFields.Add( xcflm.Field("ClassSizeCollection_RectBottomRadius") );
 					break;
-				case CatalogConduitShapeEnum.RectangularTriangularChannel: // so is this
+				case CatalogConduitShapeEnum.RectTriangleChannel: // so is this
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitRise") );
 					oldFields.Add( catalogConduitManager.SupportElementField("CatalogConduitSpan") );
 					oldFields.Add( catalogConduitManager.SupportElementField("RectTriangleChannelType_RectTriangleTriangleHeight") );

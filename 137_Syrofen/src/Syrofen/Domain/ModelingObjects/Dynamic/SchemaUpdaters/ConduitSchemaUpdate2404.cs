@@ -49,11 +49,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         public override void RunPreUpdate(IDomainDataSet dataSet)
         {
             //Side Step the setting of the istance type
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
             // Field deletion waits until after the maps have run, so they can still read the old
             // physical fields.
             RunDomainMapsPreUpdates(dataSet);
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
             // The schema-updating flag is switched off before the deletes run, so only the map
             // updates run with it set.
             DeleteFields();
@@ -123,13 +123,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
             //Since setting the GarvivikFieldManager , it needs to be in post-update.
             //side step the setting of the istance type of the gutter link so we can set the control structures on each conduit.
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
             // This has to come before SetValidControlStructureIDs, because this call is what
             // builds the set of valid ids.
             PurgeInvalidControlStructures(dataSet);
             _ConduitMap.SetValidControlStructureIDs(_ValidConduitControls);
             RunDomainMapsPostUpdates(dataSet);
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
         }
         /// <summary>
         /// Deletes every control structure in support manager 9 whose list is empty and keeps the

@@ -79,7 +79,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             InitializeMaps(dataSet);
             
             //Side Step the setting of the istance type
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
             RunDomainMapsPreUpdates(dataSet);
             DeleteFields();
             // The types are looked up by their old ids 9 and 6 before being renamed to 13 and 21.
@@ -92,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             ((IElementTypeUpdatable)infiltrationAndInflow).SetName("InitialSettings");
             ((IElementTypeUpdatable)infiltrationAndInflow).SetId(21);
             
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
         }
 
         protected virtual void DeleteFields()
@@ -134,12 +134,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             // The headloss alternatives have to exist, and be given to the maps, before the map
             // post-updates run.
             EstablishHeadlossData(dataSet);
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = true;
             RunDomainMapsPostUpdates(dataSet);
             // Initial levels are set after the maps have run, so they use the wet well data the
             // maps have just moved.
             _WetWellMap.EstablishInitialLevels(dataSet);
-            ((Syrofen.Domain.ModelingObjects.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
+            ((Syrofen.Domain.ModelingObjects.Dynamic.GarvivikFieldManager)dataSet.FieldManager).IsSchemaUpdating = false;
 
         }
         protected void EstablishHeadlossData(IDomainDataSet dataSet)

@@ -173,9 +173,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             IList<int> newAlternativeIDs;
 
             Dictionary<int, int> physicalAlternativeIDToOperationalMap = SchemaUpdateHelper.BuildAlternativesFromSourceAlternatives(
-                _DataSet, AlternativeType.Physical, AlternativeType.Operational, "Operational", out newAlternativeIDs);
+                _DataSet, AlternativeType.Physical, AlternativeType.OperationalAlternative, "Operational", out newAlternativeIDs);
 
-            SchemaUpdateHelper.ApplyAlternativesForAlternatives(AlternativeType.Physical, AlternativeType.Operational,
+            SchemaUpdateHelper.ApplyAlternativesForAlternatives(AlternativeType.Physical, AlternativeType.OperationalAlternative,
                 physicalAlternativeIDToOperationalMap, _DataSet.ScenarioManager);
 
             return physicalAlternativeIDToOperationalMap;
@@ -183,7 +183,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void ConstructInitialSettingsAlternatives()
         {
-            _Splitter = new AlternativeSplitter(_DataSet, AlternativeType.Physical, AlternativeType.InitialSettings);
+            _Splitter = new AlternativeSplitter(_DataSet, AlternativeType.Physical, AlternativeType.InitialSettingsAlternative);
             _Splitter.SplitAlternatives();
         }
 
@@ -379,7 +379,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 DomainElementType type = (DomainElementType)DataSet.DomainElementTypeID((int)suctionElement);
                 // Manholes and storm sewer inlets always count as connected without checking
                 // links. Only other suction types, such as ponds, are matched against link ends.
-                if (type == DomainElementType.Manhole || type == DomainElementType.StormSewerSystemInlet)
+                if (type == DomainElementType.Manhole || type == DomainElementType.CatchBasinElementManager)
                 {
                     return true;
                 }
@@ -610,7 +610,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
         {
             // Node geometry is always read through the manhole field, whatever the element type of
             // the node.
-            IField geometryField = DataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementType.StormSewerSystemManhole);
+            IField geometryField = DataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.Geometry, (int)DomainElementType.ManholeElementManager);
             return (GeometryPoint)geometryField.GetValue(nodeID);
         }
 
@@ -654,7 +654,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 IScenario scenario = (IScenario)scenarioManager.Element(scenarioID);
                 int physAltID = scenario.AlternativeID((int)AlternativeType.Physical);
 
-                int hydAltID = scenario.AlternativeID((int)AlternativeType.Hydraulic);
+                int hydAltID = scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative);
                 int activeTopAltID = 0;
                 Dictionary<int, int> sourceTopIDActiveTopID = null;
                 // The cache is keyed by physical alternative, then by the scenario's original
@@ -671,7 +671,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                 {
                     // On a cache hit the child's pumps were already switched off when it was
                     // created, so the scenario is only pointed at it.
-                    scenario.AlternativeID((int)AlternativeType.Hydraulic, activeTopAltID);
+                    scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative, activeTopAltID);
                 }
                 else
                 {
@@ -693,7 +693,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                         // hit for this pair takes the other branch.
                         sourceTopIDActiveTopID.Add(sourceActiveTopologyAlternativeID, activeTopAltID);
 
-                        scenario.AlternativeID((int)AlternativeType.Hydraulic, activeTopAltID);
+                        scenario.AlternativeID((int)AlternativeType.HMIActiveTopologyAlternative, activeTopAltID);
                         foreach (PumpGroup group in groupsWithVariablePumpCounts)
                         {
                             TurnOffUnusedPumps(activeTopAltID, physAltID, group);                            
@@ -724,7 +724,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             IAlternativeManager physicalAltManager = _DataSet.AlternativeManager((int)AlternativeType.Physical);
             IAlternative physicalAlt = (IAlternative)physicalAltManager.Element(sourcePhysAltID);
 
-            IAlternativeManager activeTopologyAltManager = _DataSet.AlternativeManager((int)AlternativeType.Hydraulic);
+            IAlternativeManager activeTopologyAltManager = _DataSet.AlternativeManager((int)AlternativeType.HMIActiveTopologyAlternative);
             int childID = activeTopologyAltManager.Add(parentID);
             IAlternative childAlternative = (IAlternative)activeTopologyAltManager.Element(childID);
             // The label text comes from the text manager, with the physical alternative's label
@@ -742,10 +742,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             int count = group.PhysAltIDToCount[physAltID];
 
             IAlternativeField isActiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField(
-                "HMIActiveTopologyIsActive", (int)AlternativeType.Hydraulic, (int)DomainElementType.Conduit, activeTopologyAlternativeID);
+                "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.Conduit, activeTopologyAlternativeID);
 
             IAlternativeField isProductiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField(
-                "HMIActiveTopologyIsActive", (int)AlternativeType.Hydraulic, 68, activeTopologyAlternativeID);
+                "HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, 68, activeTopologyAlternativeID);
 
             // Pumps at indices below the count stay as inherited. With count 2 and four pumps,
             // only Pumps[2] and Pumps[3] are switched off in this alternative.
@@ -760,7 +760,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                     {
                         isActiveField.AlternativeRecord().MakeLocal(lead.InomingLinkID);
                     }
-                    isActiveField.SetValue(lead.InomingLinkID, false);
+                    ((IEditField)isActiveField).SetValue(lead.InomingLinkID, false);
 
                     foreach (int linkID in lead.AdditionalIncomingLinks)
                     {
@@ -768,7 +768,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                         {
                             isActiveField.AlternativeRecord().MakeLocal(linkID);
                         }
-                        isActiveField.SetValue(linkID, false);       
+                        ((IEditField)isActiveField).SetValue(linkID, false);       
                     }
                 }
 
@@ -777,14 +777,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
                     isProductiveField.AlternativeRecord().MakeLocal(lead.ID);
                 }
 
-                isProductiveField.SetValue(lead.ID, false);
+                ((IEditField)isProductiveField).SetValue(lead.ID, false);
                 if (lead.DownstreamID != null)
                 {
                     if (!isActiveField.AlternativeRecord().IsLocal((int)lead.DownstreamID))
                     {
                         isActiveField.AlternativeRecord().MakeLocal((int)lead.DownstreamID);
                     }
-                    isActiveField.SetValue((int)lead.DownstreamID, false);
+                    ((IEditField)isActiveField).SetValue((int)lead.DownstreamID, false);
                 }
             }
         }        

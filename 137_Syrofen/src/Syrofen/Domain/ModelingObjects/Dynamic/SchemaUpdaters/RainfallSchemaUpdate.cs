@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
             
             // Renaming the type and setting its ID to 105 repurposes the existing StormEvent
             // support type as StormEventGroup in place.
-            ISupportElementType eType = DataSetType.SupportElementType((int)SupportElementType.StormEvent);
+            ISupportElementType eType = DataSetType.SupportElementType((int)SupportElementType.StormEventElementManager);
             (eType as IElementTypeUpdatable).SetName("StormEventGroup");
             (eType as IElementTypeUpdatable).SetId(105);
             DeleteSupportElementFieldType("StormEventDepths");
@@ -63,7 +63,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void GetSystemRecordData(IDomainDataSet dataSet)
         {
-            var altMgr = dataSet.AlternativeManager((int)AlternativeType.RainfallRunoff);
+            var altMgr = dataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative);
             var sysRec = altMgr.SystemAlternativeRecord();
             var altIDs = (altMgr as IModelingElementManager).ElementIDs();
             IField sysField = altMgr.SystemRecordField("RainfallRunoff_SystemStormEventID");
@@ -84,7 +84,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void DeleteSupportElementFieldType(string fieldLabel)
         {
-            var ele = DataSetType.SupportElementType((int)SupportElementType.StormEvent);
+            var ele = DataSetType.SupportElementType((int)SupportElementType.StormEventElementManager);
             var field = ele.FieldType(fieldLabel);
             // A missing field is skipped, so running this against a data set that has already lost
             // the field does not throw.
@@ -107,7 +107,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void SetSystemStormData(IDomainDataSet dataSet)
         {
-            var sysField = dataSet.AlternativeManager((int)AlternativeType.RainfallRunoff).SystemRecordField("SystemStormEventID") as IEditField;
+            var sysField = dataSet.AlternativeManager((int)AlternativeType.RainfallRunoffAlternative).SystemRecordField("SystemStormEventID") as IEditField;
 
             foreach(int id in _LocalAltIds)
             {

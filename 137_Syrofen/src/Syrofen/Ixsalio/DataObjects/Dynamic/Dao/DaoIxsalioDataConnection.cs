@@ -116,8 +116,8 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
             string[] newFields = new string[4] { "ConventionalGutterType_GutterDepression", "ConventionalGutterType_GutterCrossSlope", "ConventionalGutterType_RoadCrossSlope", "ConventionalGutterType_GutterWidth" };
             string[] fieldTypes = new string[4] { "YESNO", "DOUBLE", "DOUBLE", "DOUBLE" };
 
-            if (!DaoDataBroker.TableExists(database, "CatalogGutter")
-                || !DaoDataBroker.TableExists(database, "ConventionalGutterType"))
+            if (!DaoDataBrokerBase.TableExists(database, "CatalogGutter")
+                || !DaoDataBrokerBase.TableExists(database, "ConventionalGutterType"))
             {
                 return;
             }
@@ -127,7 +127,7 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
                 string fieldName = newFields[i];
                 // A column is copied only when the source has it and the target does not, so
                 // running this again on an upgraded file changes nothing.
-                if (DaoDataBroker.FieldExists(database, "ConventionalGutterType", fieldName) && !DaoDataBroker.FieldExists(database, "CatalogGutter", fieldName))
+                if (DaoDataBrokerBase.FieldExists(database, "ConventionalGutterType", fieldName) && !DaoDataBrokerBase.FieldExists(database, "CatalogGutter", fieldName))
                 {
                     database.Execute(string.Format(System.Globalization.CultureInfo.InvariantCulture, "ALTER TABLE `CatalogGutter` ADD COLUMN `{0}` {1}", fieldName, fieldTypes[i]));
                     // The default of 0 fills rows that have no matching ConventionalGutterType
@@ -146,13 +146,13 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
         private void RemovedReportingTimeStepsTableIfExists()
         {
             // Check if the table exists
-            if (DaoDataBroker.TableExists(Database, "IxsalioProductEngine_ReportingTimeSteps"))
+            if (DaoDataBrokerBase.TableExists(Database, "IxsalioProductEngine_ReportingTimeSteps"))
             {
                 // Drop the table
-                DaoDataBroker.DropTable(Database, "IxsalioProductEngine_ReportingTimeSteps");
+                DaoDataBrokerBase.DropTable(Database, "IxsalioProductEngine_ReportingTimeSteps");
 
                 // Drop the column from "VariableType"
-                if (DaoDataBroker.FieldExists(Database, "VariableType", "ReportingTimeStepsCount"))
+                if (DaoDataBrokerBase.FieldExists(Database, "VariableType", "ReportingTimeStepsCount"))
                 {
                     // The column is dropped only when the table was found, so a file that has the
                     // column but not the table keeps the column.
@@ -163,12 +163,12 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
 
         private void CheckSurfaceDepthAreaListTable()
         {
-            if (!DaoDataBroker.TableExists(this.Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList"))
+            if (!DaoDataBrokerBase.TableExists(this.Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList"))
             {
                 return;
             }
 
-            if (!DaoDataBroker.FieldExists(Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Depth"))
+            if (!DaoDataBrokerBase.FieldExists(Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Depth"))
             {
                 // Each column is added on its own check, so a table missing only one of the two
                 // columns is also repaired.
@@ -176,7 +176,7 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
                 Database.ChangeFieldDefaultValue("GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Depth", 0.0d);
             }
 
-            if (!DaoDataBroker.FieldExists(Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Area"))
+            if (!DaoDataBrokerBase.FieldExists(Database, "GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Area"))
             {
                 Database.Execute("ALTER TABLE GravitySurfaceStructure_Physical_SurfaceDepthAreaList ADD COLUMN SurfaceDepthAreaList_Area IEEEDouble;");
                 Database.ChangeFieldDefaultValue("GravitySurfaceStructure_Physical_SurfaceDepthAreaList", "SurfaceDepthAreaList_Area", 0.0d);
@@ -195,7 +195,7 @@ namespace Syrofen.Ixsalio.DataObjects.Dynamic.Dao
                 return;
             }
 
-            if (!DaoDataBroker.TableExists(Database, "Design"))
+            if (!DaoDataBrokerBase.TableExists(Database, "Design"))
             {
                 return;
             }

@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support.DataProviders;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters

@@ -18,39 +18,39 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters {
     protected override void DeleteFields() {
       base.DeleteFields();
 
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryLoads",
-                        DomainElementType.StormJunction);
+                        DomainElementType.CatchBasinElementManager);
 
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryLoadsCount",
-                        DomainElementType.StormJunction);
+                        DomainElementType.CatchBasinElementManager);
 
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryInflowHydrographCurve",
-                        DomainElementType.StormJunction);
+                        DomainElementType.CatchBasinElementManager);
 
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryInflowHydrographCurveCount",
-                        DomainElementType.StormJunction);
+                        DomainElementType.CatchBasinElementManager);
 
 
 
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryLoads",
-                        DomainElementType.StormManhole);
+                        DomainElementType.ManholeElementManager);
       
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryLoadsCount",
-                        DomainElementType.StormManhole);
+                        DomainElementType.ManholeElementManager);
       
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryInflowHydrographCurve",
-                        DomainElementType.StormManhole);
+                        DomainElementType.ManholeElementManager);
       
-      DropFieldType(AlternativeType.Scratch,
+      DropFieldType(AlternativeType.SanitaryLoadingAlternative,
                         "SanitaryInflowHydrographCurveCount",
-                        DomainElementType.StormManhole);
+                        DomainElementType.ManholeElementManager);
     }
 
     /// <summary>

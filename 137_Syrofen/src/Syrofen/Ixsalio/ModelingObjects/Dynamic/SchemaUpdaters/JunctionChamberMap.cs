@@ -12,8 +12,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
     public class JunctionChamberMap : DomainElementMap
     {
         public JunctionChamberMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator)
-            : base((int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberElementType,
-            (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberElementType,
+            : base((int)DomainElementType.JunctionChamberElementManager,
+            (int)DomainElementType.JunctionChamberElementManager,
             dataSetType, progressIndicator){}
 
         private DynamicAlternator _HeadlossAlternator;
@@ -22,8 +22,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         protected override void InitializeAlternators()
         {
             DynamicAlternator physicalAlternator = new DynamicAlternator(DataSet, 
-                (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberPhysicalAlternativeType, 
-                (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberPhysicalAlternativeType, 
+                (int)AlternativeType.PhysicalAlternative, 
+                (int)AlternativeType.PhysicalAlternative, 
                 ProgressIndicator, "Transition Physical");
 
             physicalAlternator.AddFieldMap("Physical_GroundElevation");
@@ -37,8 +37,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
             // Reads from the physical alternative type but writes into the headloss alternative
             // type, so headloss data splits out of the physical alternative.
             _HeadlossAlternator = new DynamicAlternator(DataSet,
-                (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberPhysicalAlternativeType,
-                (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberHeadlossAlternativeType,
+                (int)AlternativeType.PhysicalAlternative,
+                (int)AlternativeType.HeadlossAlternative,
                 ProgressIndicator, "Transition Headloss");
 
             _HeadlossAlternator.AddFieldMap("HeadlossMethodType", "HeadlossMethod");
@@ -81,11 +81,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         /// </summary>
         private void SetTopToGroundToFalse(IDomainDataSet dataSet)
         {
-            HmIDCollection physAltIDs = dataSet.AlternativeManager((int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberPhysicalAlternativeType).ElementIDs();
-            HmIDCollection elementIDs = dataSet.DomainElementManager((int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberElementType).ElementIDs();
+            HmIDCollection physAltIDs = dataSet.AlternativeManager((int)AlternativeType.PhysicalAlternative).ElementIDs();
+            HmIDCollection elementIDs = dataSet.DomainElementManager((int)DomainElementType.JunctionChamberElementManager).ElementIDs();
 
             IAlternativeField topToGround = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_SetTopToGroundElevation",
-                (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberPhysicalAlternativeType, (int)ModelingObjectsDynamicElementTypeEnum.JunctionChamberElementType, 0);
+                (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.JunctionChamberElementManager, 0);
             foreach (int physAltID in physAltIDs)
             {
                 topToGround.ActiveAlternativeID = physAltID;

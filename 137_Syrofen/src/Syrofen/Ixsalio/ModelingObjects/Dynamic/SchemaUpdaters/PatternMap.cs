@@ -1,13 +1,14 @@
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
+using Syrofen.Domain.LibraryObjects;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 {
     public class PatternMap : SupportElementMap
     {
         public PatternMap()
-            : base((int)ModelingObjectsDynamicElementTypeEnum.PatternElementType, (int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern, MapMethod.OverrideElement){}
+            : base((int)SupportElementType.PatternElementManager, (int)SupportElementType.IdahoPatternElementManager, MapMethod.OverrideElement){}
 
         protected override void InitializeFieldMaps()
         {
@@ -19,11 +20,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
             // Converts the old PatternType choices into the new PatternFormat field. Only the two
             // choices added below are mapped.
             SupportElementEnumFieldMap fieldMap = new SupportElementEnumFieldMap("PatternType", "PatternFormat",
-                (int)ModelingObjectsDynamicElementTypeEnum.PatternElementType,
-                (int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern);
+                (int)SupportElementType.PatternElementManager,
+                (int)SupportElementType.IdahoPatternElementManager);
 
-            fieldMap.AddSourceChoiceToChoice((int)PatternTypeEnum.BuiltinFixedExtendedInterval, (int)ChoicePatternType.Hourly);
-            fieldMap.AddSourceChoiceToChoice((int)PatternTypeEnum.BuiltinVariableInterval, (int)ChoicePatternType.Variable);
+            fieldMap.AddSourceChoiceToChoice((int)PatternTypeEnum.StepWiseType, (int)PatternFormatEnum.Stepwise);
+            fieldMap.AddSourceChoiceToChoice((int)PatternTypeEnum.ContinuousType, (int)PatternFormatEnum.Continuous);
 
             return fieldMap;
         }

@@ -4,10 +4,7 @@ using Syrofen.Support.User;
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
-using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support.DataProviders;
 using Syrofen.Support.Support;
-using Syrofen.Domain.DataObjects.Schema;
-using Syrofen.Domain.ModelingObjects.Dynamic.Schema;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Domain.ModelingObjects;
 
@@ -30,10 +27,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
             _PatternMap = new PatternMap();
             _PatternMap.RunPreUpdate(dataSet);
 
-            ISupportElementType patternType = DataSetType.SupportElementType((int)ModelingObjectsDynamicElementTypeEnum.PatternElementType);
+            ISupportElementType patternType = DataSetType.SupportElementType((int)SupportElementType.PatternElementManager);
 
             ((IElementTypeUpdatable)patternType).SetName("IdahoPattern");
-            ((IElementTypeUpdatable)patternType).SetId((int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern);
+            ((IElementTypeUpdatable)patternType).SetId((int)SupportElementType.IdahoPatternElementManager);
 
             ISupportElementFieldType patternTypeStartingMult = patternType.FieldType("Pattern_StartingMultiplier");
             ((IElementTypeUpdatable)patternTypeStartingMult).SetName("IdahoPattern_PatternStartingMultiplier");
@@ -69,11 +66,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 
         private void FixPatternTimes(IDomainDataSet dataSet)
         {
-            HmIDCollection elementIDs = dataSet.SupportElementManager((int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern).ElementIDs();
+            HmIDCollection elementIDs = dataSet.SupportElementManager((int)SupportElementType.IdahoPatternElementManager).ElementIDs();
             IEditField pcField = (IEditField)dataSet.FieldManager.SupportElementField("PatternCurve",
-                (int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern);
+                (int)SupportElementType.IdahoPatternElementManager);
             IEditField patternStartTimeField = (IEditField)dataSet.FieldManager.SupportElementField("IdahoPattern_PatternStartTime",
-                (int)ModelingObjectsDynamicElementTypeEnum.IdahoPattern);
+                (int)SupportElementType.IdahoPatternElementManager);
 
             foreach (int elementID in elementIDs)
             {

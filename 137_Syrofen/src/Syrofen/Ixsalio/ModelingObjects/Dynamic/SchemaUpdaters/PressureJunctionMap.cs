@@ -24,7 +24,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		{
 			// Builds one simulation alternator that carries the junction elevation across the
 			// upgrade, with the same field label on both sides, so only that one field is moved.
-			var alternator = new DynamicAlternator(DataSet, (int)AlternativeType.SimulationAlternative, (int)AlternativeType.SimulationAlternative, ProgressIndicator, "Presssure Junction Physical");
+			var alternator = new DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Presssure Junction Physical");
 			alternator.AddFieldMap("Physical_PressureJunctionElevation");
 			Alternators.Add(alternator);
 		}

@@ -15,10 +15,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
             base.InitializeAlternativeFields();
             // Active topology state is copied from the active topology alternative, while the
             // setters below write a fixed true into the simulation alternative of the clone.
-            AddField("HMIActiveTopologyIsActive", AlternativeType.ActiveTopologyAlternative);
-            AddSetter("Physical_SetInvertToDownstream", AlternativeType.SimulationAlternative, true);
-            AddSetter("Physical_SetInvertToUpstream", AlternativeType.SimulationAlternative, true);
-            AddSetter("Physical_IsVirtual", AlternativeType.SimulationAlternative, true);
+            AddField("HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative);
+            AddSetter("Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter("Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter("Physical_IsVirtual", AlternativeType.PhysicalAlternative, true);
         }
     }
 }

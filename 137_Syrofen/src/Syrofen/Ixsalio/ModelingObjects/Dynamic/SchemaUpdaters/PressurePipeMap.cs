@@ -25,7 +25,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 
 		protected override void InitializeAlternators()
 		{
-            DynamicAlternator alternator = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.SimulationAlternative, (int)AlternativeType.SimulationAlternative, ProgressIndicator, "Pressure Pipe Physical", _PreNanjingDataSet );
+            DynamicAlternator alternator = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Pressure Pipe Physical", _PreNanjingDataSet );
 
 			// Single-name maps keep the label; two-name maps move the old pressure pipe label on
 			// the left to the shared link label on the right.

@@ -21,8 +21,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         /// </summary>
         protected override void InitializeAlternativeFields()
         {
-            AddSetter("Physical_IsVirtual", AlternativeType.SimulationAlternative, true);
-            AddSetter("Physical_IsUserDefinedLength", AlternativeType.SimulationAlternative, true);
+            AddSetter("Physical_IsVirtual", AlternativeType.PhysicalAlternative, true);
+            AddSetter("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, true);
         }
 
         #endregion // Overrides

@@ -47,7 +47,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		{
 			// FieldType is expected to find the label; a missing label is not checked before its
 			// Id is read.
-			var supportElementType = DataSetType.SupportElementType((int)SupportElementType.UnitSanitaryLoadingNode);
+			var supportElementType = DataSetType.SupportElementType((int)SupportElementType.UnitSanitaryLoadElementManager);
 			var supportElementField = supportElementType.FieldType(fieldLabel);
 			supportElementType.DeleteFieldType(supportElementField.Id);
 		}

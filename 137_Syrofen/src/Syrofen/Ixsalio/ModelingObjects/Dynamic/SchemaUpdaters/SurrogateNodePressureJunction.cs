@@ -26,7 +26,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		{
 			base.InitializeFields();
 			// The ground elevation field is taken from the simulation alternative.
-			_GroundElevationField = (IAlternativeField)DataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.SimulationAlternative, 1, 0);
+			_GroundElevationField = (IAlternativeField)DataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, 1, 0);
 		}
 
 		protected override void SetPhysicalData(int altID, Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents.PumpStationPhysicalAlternativeData data)

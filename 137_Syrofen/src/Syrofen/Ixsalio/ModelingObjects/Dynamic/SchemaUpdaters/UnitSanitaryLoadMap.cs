@@ -12,7 +12,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		#region Constructor
 
 		public UnitSanitaryLoadMap()
-			: base((int)SupportElementType.UnitSanitaryLoadingNode, (int)SupportElementType.UnitSanitaryLoadingNode, MapMethod.OverrideElement)
+			: base((int)SupportElementType.UnitSanitaryLoadElementManager, (int)SupportElementType.UnitSanitaryLoadElementManager, MapMethod.OverrideElement)
 		{ }
 
 		#endregion // Constructor

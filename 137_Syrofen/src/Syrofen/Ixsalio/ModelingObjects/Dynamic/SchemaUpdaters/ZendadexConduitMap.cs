@@ -10,12 +10,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 {
     public class ZendadexConduitMap : DomainElementMap
     {
-        public ZendadexConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet) : base((int)ModelingObjectsDynamicElementTypeEnum.StormConduitElementType, (int)ModelingObjectsDynamicElementTypeEnum.StormConduitElementType, dataSetType, progressIndicator, oldDataSet){}
+        public ZendadexConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet) : base((int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, dataSetType, progressIndicator, oldDataSet){}
         private CatalogConduitPipeIDFieldMap _CatalogConduitTypeIDFieldMap;
 
         protected override void InitializeAlternators()
         {
-            DynamicAlternatorNonCached stormConduitPhysicalAlternator = new DynamicAlternatorNonCached(DataSet, (int)ModelingObjectsDynamicElementTypeEnum.ConduitPhysicalAlternativeType, (int)ModelingObjectsDynamicElementTypeEnum.ConduitPhysicalAlternativeType, ProgressIndicator, "Conduit Physical", OldDataSet);
+            DynamicAlternatorNonCached stormConduitPhysicalAlternator = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Conduit Physical", OldDataSet);
 
             _CatalogConduitTypeIDFieldMap = new CatalogConduitPipeIDFieldMap();
             stormConduitPhysicalAlternator.AddFieldMap(_CatalogConduitTypeIDFieldMap);
@@ -23,7 +23,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 
             Alternators.Add(stormConduitPhysicalAlternator);
 
-            DynamicAlternatorNonCached conduitInfiltration = new DynamicAlternatorNonCached(DataSet, (int)ModelingObjectsDynamicElementTypeEnum.StormConduitInfiltrationOutflowAlternativeType, (int)ModelingObjectsDynamicElementTypeEnum.StormConduitInfiltrationOutflowAlternativeType, ProgressIndicator, "Conduit Infiltration", OldDataSet);
+            DynamicAlternatorNonCached conduitInfiltration = new DynamicAlternatorNonCached(DataSet, (int)AlternativeType.InfiltrationAndInflowAlternative, (int)AlternativeType.InfiltrationAndInflowAlternative, ProgressIndicator, "Conduit Infiltration", OldDataSet);
 
             conduitInfiltration.AddFieldMap("InfPatternLoadType_infBaseFlow");
             conduitInfiltration.AddFieldMap("InfPatternLoadType_infPattern");
@@ -36,7 +36,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         {
             // The conduit type field exists only in the new data set, so it is handed to the
             // catalog map here, before base.RunPostUpdate applies the field maps that use it.
-            IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("ConduitType", (int)ModelingObjectsDynamicElementTypeEnum.ConduitPhysicalAlternativeType, (int)ModelingObjectsDynamicElementTypeEnum.StormConduitElementType, 0);
+            IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, 0);
             _CatalogConduitTypeIDFieldMap.SetConduitTypeField(conduitTypeField);
 
             base.RunPostUpdate(dataSet);
@@ -74,7 +74,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
             // belongs to the alternative being mapped.
             _ConduitTypeField.ActiveAlternativeID = altID;
             ConduitTypeEnum originalConduitType = (ConduitTypeEnum)_ConduitTypeField.GetValue( toElementID );
-            ((IEditField)_ConduitTypeField).SetValue( toElementID, ConduitTypeEnum.CatalogPipeOfConduitType );
+            ((IEditField)_ConduitTypeField).SetValue( toElementID, ConduitTypeEnum.CatalogConduit );
             
             base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
 

@@ -42,7 +42,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int SupportElType
         {
-            get { return (int)SupportElementType.IdahoPumpDefinition; }
+            get { return (int)SupportElementType.IdahoPumpDefinitionElementManager; }
         }
 
         protected override void InitializeMap()

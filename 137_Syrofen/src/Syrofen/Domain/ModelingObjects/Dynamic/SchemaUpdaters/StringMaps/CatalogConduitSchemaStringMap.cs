@@ -12,7 +12,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int SupportElType
         {
-            get { return (int)SupportElementType.CatalogConduit; }
+            get { return (int)SupportElementType.CatalogConduitElementManager; }
         }
 
         protected override void InitializeMap()

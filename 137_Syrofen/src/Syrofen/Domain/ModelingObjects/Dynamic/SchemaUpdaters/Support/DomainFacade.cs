@@ -46,9 +46,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
       m_dataSource = GetNewDatasource();
 
       IDataSourceConnection connection = m_dataSource;
-      connection.SetConnectionProperty(ConnectionProperty.DataSourceFile, fileName);
-      connection.SetConnectionProperty(ConnectionProperty.SourceType, ConnectionType.FIBEROptimized);
-      connection.SetConnectionProperty(ConnectionProperty.ReadOnly, false);
+      connection.SetConnectionProperty(ConnectionProperty.FileName, fileName);
+      connection.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+      connection.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
       // A file that fails to load is created instead of raising an error.
       connection.SetConnectionProperty(ConnectionProperty.CreateOnFailedLoad, true);
       connection.SetConnectionProperty(ConnectionProperty.FixDataAsNeeded, false);

@@ -6,6 +6,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support
 	public enum MapMethod
 	{
 		OverrideElement = 0,
-		CreateAndCopy = 1
+		CreateAndCopy = 1,
+		/// <summary>
+		/// Keeps each element's ID (source and target share their element IDs).
+		/// </summary>
+		Match = 2
 	}
 }

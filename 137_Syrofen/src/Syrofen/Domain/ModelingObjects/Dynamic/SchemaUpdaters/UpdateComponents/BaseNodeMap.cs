@@ -24,8 +24,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // Ground elevation is copied from the data set given to the constructor through a
             // physical alternator that does not cache values.
             _PhysAlter = new DynamicAlternatorNonCached(DataSet,
-                (int)Syrofen.Domain.MF.Dynamic.AlternativeType.Physical, 
-                (int)Syrofen.Domain.MF.Dynamic.AlternativeSubType.Physical,
+                (int)AlternativeType.PhysicalAlternative, 
+                (int)AlternativeType.PhysicalAlternative,
                 ProgressIndicator, "Node Physical", _PreNanjingDataSet);
 
             // The alternator is registered before its field map is added. Both use the same

@@ -44,7 +44,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         private const int BANK_CHANNEL = 4;
 
         public CatalogPipeCatalogConduitMap()
-            : base((int)Syrofen.Domain.DomainElementType.CatalogPipe, (int)Syrofen.Domain.SupportElementType.CatalogConduit, MapMethod.OverrideElement)
+            : base((int)Syrofen.Domain.SupportElementType.CatalogPipeElementManager, (int)Syrofen.Domain.SupportElementType.CatalogConduitElementManager, MapMethod.OverrideElement)
         {
             
         }

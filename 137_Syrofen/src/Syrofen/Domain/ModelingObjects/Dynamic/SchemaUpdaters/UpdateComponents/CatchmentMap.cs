@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

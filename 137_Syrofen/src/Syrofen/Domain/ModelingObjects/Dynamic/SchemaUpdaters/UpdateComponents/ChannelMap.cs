@@ -1,10 +1,8 @@
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.User;
-using Syrofen.Support.Logging;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Units;

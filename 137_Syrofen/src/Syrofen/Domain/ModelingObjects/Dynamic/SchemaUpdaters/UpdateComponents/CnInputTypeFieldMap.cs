@@ -1,6 +1,5 @@
 using System;
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.HelperMaps;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
@@ -61,10 +60,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             IAlternativeManager sewerMgr = DomainDataSet.AlternativeManager("Hydrologic");
 
             IField altRunoffMethodTypeFld = sewerMgr.AlternativeField("RunoffMethodType", 6, hydrologyID);
-            if ((RunoffMethodTypeEnum)altRunoffMethodTypeFld.GetValue(elementID) == RunoffMethodTypeEnum.Rational || (RunoffMethodTypeEnum)altRunoffMethodTypeFld.GetValue(elementID) == RunoffMethodTypeEnum.ModifiedRational)
+            if ((RunoffMethodTypeEnum)altRunoffMethodTypeFld.GetValue(elementID) == RunoffMethodTypeEnum.RationalMethodType || (RunoffMethodTypeEnum)altRunoffMethodTypeFld.GetValue(elementID) == RunoffMethodTypeEnum.ModifiedRationalMethodType)
             {
                 IField lossMethodTypeFld = sewerMgr.AlternativeField("LossMethodType", 6, hydrologyID);
-                if ((LossMethodTypeEnum)lossMethodTypeFld.GetValue(elementID) == LossMethodTypeEnum.ScsCurveNumber)
+                if ((LossMethodTypeEnum)lossMethodTypeFld.GetValue(elementID) == LossMethodTypeEnum.ScsCnType)
                 {
                     IField cnInputTypeFld = sewerMgr.AlternativeField("CNInputType", 6, hydrologyID);
                     IField catchCnAreaListFld =
@@ -87,10 +86,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                         // The working units are fixed to acres, no units and percentages, so the
                         // CN calculation sees the same units whatever the model's display settings
                         // are.
-                        cnAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Acres;
-                        catchCnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.NoUnits;
-                        percentConnectedImperviousArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percentage;
-                        percentUnConnectedImperviousArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.Percentage;
+                        cnAreaField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Acres;
+                        catchCnField.WorkingUnitIndex = UnitConversionManager.UnitIndex.UnitlessUnit;
+                        percentConnectedImperviousArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
+                        percentUnConnectedImperviousArea.WorkingUnitIndex = UnitConversionManager.UnitIndex.PercentPercent;
 
                         IScsCnCollection scsOrig =  new Syrofen.Calculations.HHSolver.Domain.Common.Hydrology.ScsCnCollection(elementID);
                         // An empty list adds no rows to the collection before Compute is called.

@@ -258,7 +258,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
                 IDictionary<int, string> typeStringMap = new Dictionary<int, string>();
                 typeStringMap.Add((int)OutletStructureType.Orifice, @"outletstructuretype_orificetype");
-                typeStringMap.Add((int) OutletStructureType.RiserTankOverflow, @"outletstructuretype_risertype");
+                typeStringMap.Add((int) OutletStructureType.Riser, @"outletstructuretype_risertype");
                 typeStringMap.Add((int) OutletStructureType.Weir, @"outletstructuretype_weirtype");
                 typeStringMap.Add((int) OutletStructureType.RatingTable, @"outletstructuretype_ratingtabletype");
                 typeStringMap.Add((int) OutletStructureType.Culvert, @"outletstructuretype_culverttype");
@@ -269,7 +269,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                 // label> - 2". A type missing from these maps throws.
                 IDictionary<int, int> typeCountMap = new Dictionary<int, int>();
                 typeCountMap.Add((int)OutletStructureType.Orifice, 0);
-                typeCountMap.Add((int)OutletStructureType.RiserTankOverflow, 0);
+                typeCountMap.Add((int)OutletStructureType.Riser, 0);
                 typeCountMap.Add((int)OutletStructureType.Weir, 0);
                 typeCountMap.Add((int)OutletStructureType.RatingTable, 0);
                 typeCountMap.Add((int)OutletStructureType.Culvert, 0);

@@ -1,5 +1,4 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer;
 using Syrofen.Support.Support;
 

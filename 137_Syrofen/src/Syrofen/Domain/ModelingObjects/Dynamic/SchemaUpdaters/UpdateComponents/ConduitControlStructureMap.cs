@@ -1,9 +1,6 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.HelperMaps;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.StormSewer;
 using Syrofen.Domain.StormSewer;
-using Syrofen.Support.Logging;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 

@@ -6,7 +6,6 @@ using Syrofen.Domain.ModelingObjects.Water;
 using Syrofen.Domain.LibraryObjects;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
-using Syrofen.Support.Logging;
 using Syrofen.Support.User;
 using Syrofen.Domain.StormSewer;
 

@@ -33,7 +33,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// Source family is the conduit domain element type and target is the conduit element type
         /// of the conduit family.
         /// </summary>
-        public ConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet) : base((int) DomainDataSetFamilyElementTypes.Conduit, (int) ConduitFamilyElementTypes.Conduit, dataSetType, progressIndicator)
+        public ConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet) : base((int) DomainElementType.ConduitElementManager, (int) DomainElementType.ConduitElementManager, dataSetType, progressIndicator)
         {
             _PreNanjingDataSet = preNanjingDataSet;
         }
@@ -55,7 +55,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         {
             // Non-cached alternator bound to the pre-upgrade data set; every map added below
             // belongs to this one alternator.
-            DynamicAlternator physAlter = new DynamicAlternatorNonCached(DataSet, (int) DomainDataSetFamilyElementTypes.Alternative, (int) ConduitFamilyElementTypes.ConduitPhysical, ProgressIndicator, "Conduit Physical", _PreNanjingDataSet);
+            DynamicAlternator physAlter = new DynamicAlternatorNonCached(DataSet, (int) AlternativeType.PhysicalAlternative, (int) AlternativeType.PhysicalAlternative, ProgressIndicator, "Conduit Physical", _PreNanjingDataSet);
 
             // A single-argument AddFieldMap keeps the same field name on both sides; a
             // two-argument call renames source to target.
@@ -125,8 +125,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// </summary>
         private ChoiceToChoiceMap GetConduitTypeChoiceMap()
         {
-            ChoiceToChoiceMap typeMap = new ChoiceToChoiceMap((int)ConduitTypeFamilyChildElementTypes.CircularConduitType);
-            typeMap.AddChoiceForSourceChoice(9, (int)ConduitTypeFamilyChildElementTypes.GenericConduitType);
+            ChoiceToChoiceMap typeMap = new ChoiceToChoiceMap((int)ConduitShapeEnum.CircularConduitType);
+            typeMap.AddChoiceForSourceChoice(9, (int)ConduitShapeEnum.GenericConduitType);
             return typeMap;
         }
 
@@ -136,29 +136,22 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// </summary>
         private ChoiceToChoiceMap GetConduitShapeChoiceToChoiceMap()
         {
-            ChoiceToChoiceMap choiceMap = new ChoiceToChoiceMap((int)DynamicConduitShapeValues.Generic);
+            ChoiceToChoiceMap choiceMap = new ChoiceToChoiceMap((int)ConduitShapeEnum.GenericConduitType);
  
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Arch, (int)DynamicConduitShapeValues.Arch);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.BasketHandle, (int)DynamicConduitShapeValues.BasketHandle);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Box, (int)DynamicConduitShapeValues.Box);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Circular, (int)DynamicConduitShapeValues.Circular);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Egg, (int)DynamicConduitShapeValues.Egg);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.HorizontalEllipse, (int)DynamicConduitShapeValues.HorizontalEllipse);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Horseshoe, (int)DynamicConduitShapeValues.Horseshoe);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Modified, (int)DynamicConduitShapeValues.Modified);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Round15, (int)DynamicConduitShapeValues.Round15);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Semicircular, (int)DynamicConduitShapeValues.Semicircular);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Semielliptical, (int)DynamicConduitShapeValues.Semielliptical);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.SemiParabolic, (int)DynamicConduitShapeValues.SemiParabolic);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Trapezoidal, (int)DynamicConduitShapeValues.Trapezoidal);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.TriangularArch, (int)DynamicConduitShapeValues.TriangularArch);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.TriangularBottom, (int)DynamicConduitShapeValues.TriangularBottom);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.TriangularModified, (int)DynamicConduitShapeValues.TriangularModified);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.U, (int)DynamicConduitShapeValues.U);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.VerticalEllipse, (int)DynamicConduitShapeValues.VerticalEllipse);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Triangular, (int)DynamicConduitShapeValues.Triangular);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Parabolic, (int)DynamicConduitShapeValues.Parabolic);
-            choiceMap.AddChoiceForSourceChoice((int)StaticConduitShapeValues.Rectangular, (int)DynamicConduitShapeValues.Rectangular);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.PipeArchConduitType, (int)ConduitShapeEnum.PipeArchConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.BasketHandleConduitType, (int)ConduitShapeEnum.BasketHandleConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.BoxConduitType, (int)ConduitShapeEnum.BoxConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.CircularConduitType, (int)ConduitShapeEnum.CircularConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.EggConduitType, (int)ConduitShapeEnum.EggConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.HorseshoeConduitType, (int)ConduitShapeEnum.HorseshoeConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.ModBasketHandleConduitType, (int)ConduitShapeEnum.ModBasketHandleConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.SemiCircularConduitType, (int)ConduitShapeEnum.SemiCircularConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.SemiEllipseConduitType, (int)ConduitShapeEnum.SemiEllipseConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.TrapezoidalConduitType, (int)ConduitShapeEnum.TrapezoidalConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.EllipseConduitType, (int)ConduitShapeEnum.EllipseConduitType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.TriangularChannelType, (int)ConduitShapeEnum.TriangularChannelType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.ParabolicChannelType, (int)ConduitShapeEnum.ParabolicChannelType);
+            choiceMap.AddChoiceForSourceChoice((int)OldConduitShapeEnum.RectangularChannelType, (int)ConduitShapeEnum.RectangularChannelType);
  
             return choiceMap;
         }
@@ -240,7 +233,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                 "TrapezoidalConduitType_TrapDepth",
                 "ConduitRise",
                 "ConduitShape",
-                (int)DynamicConduitShapeValues.Trapezoidal, 
+                (int)ConduitShapeEnum.TrapezoidalConduitType, 
                 conduitShapeMap);
 
             return conditionalFieldMap;

@@ -23,8 +23,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         /// InitializeAlternators.
         /// </summary>
         public CrossSectionMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator) : 
-            base((int)DomainDataSetFamilyElementTypes.CrossSection, 
-                (int)CrossSectionFamilyElementTypes.CrossSection, 
+            base((int)DomainElementType.CrossSectionNodeElementManager, 
+                (int)DomainElementType.CrossSectionNodeElementManager, 
                 dataSetType, 
                 progressIndicator)
         {
@@ -44,8 +44,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // Targets the CrossSectionPhysical_4_0_0_0 type and starts with no field maps, so
             // subclasses add them through PhysAlter.
             _PhysAlter = new DynamicAlternator(DataSet,
-                (int)DomainDataSetFamilyElementTypes.Alternative,
-                (int)CrossSectionFamilyElementTypes.CrossSectionPhysical_4_0_0_0,
+                (int)AlternativeType.PhysicalAlternative,
+                (int)AlternativeType.PhysicalAlternative,
                 ProgressIndicator, "Cross Section Physical");
 
             Alternators.Add(_PhysAlter);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.User;
+using Syrofen.Domain.StormSewer;
  
  
 namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
@@ -41,8 +42,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // Headloss values go to their own GravityStructureHeadloss element type, so they are
             // read and written outside PhysAlter.
             _HeadlossAlternator = new DynamicAlternator(DataSet, 
-                (int)DomainDataSetFamilyElementTypes.Alternative, 
-                (int)GravityStructureFamilyElementTypes.GravityStructureHeadloss, 
+                (int)AlternativeType.PhysicalAlternative, 
+                (int)AlternativeType.HeadlossAlternative, 
                 ProgressIndicator, "Gravity Structure Physical");
  
             //Alternator used in Dynamic element 'GravityHeadloss':
@@ -83,10 +84,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         private DynamicAlternatorEnumeratedFieldMap GetStructureTypeMap()
         {
             // Rectangular source structures become Box; any other shape falls back to Circular.
-            ChoiceToChoiceMap choiceMap = new ChoiceToChoiceMap((int)GravityStructureTypeValues.Circular);
+            ChoiceToChoiceMap choiceMap = new ChoiceToChoiceMap((int)GravityStructureType.Circular);
 
-            choiceMap.AddChoiceForSourceChoice((int)StructureShapeValues.Circular, (int)GravityStructureTypeValues.Circular);
-            choiceMap.AddChoiceForSourceChoice((int)StructureShapeValues.Rectangular, (int)GravityStructureTypeValues.Box);
+            choiceMap.AddChoiceForSourceChoice((int)StructureShapeTypeEnum.CircularStructureType, (int)GravityStructureType.Circular);
+            choiceMap.AddChoiceForSourceChoice((int)StructureShapeTypeEnum.BoxStructureType, (int)GravityStructureType.Box);
  
             DynamicAlternatorEnumeratedFieldMap alternative = new DynamicAlternatorEnumeratedFieldMap(
                 "StructureShapeType",

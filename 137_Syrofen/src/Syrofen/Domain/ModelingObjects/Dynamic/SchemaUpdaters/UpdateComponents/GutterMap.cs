@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     {
         #region Constructor
  
-        public GutterMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int) DomainDataSetFamilyElementTypes.Gutter, (int) GutterFamilyElementTypes.Gutter, dataSetType, progressIndicator)
+        public GutterMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int) DomainElementType.GutterLinkElementManager, (int) DomainElementType.GutterLinkElementManager, dataSetType, progressIndicator)
         {
         }
         #endregion
@@ -30,8 +30,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         protected override void InitializeAlternators()
         {
             DynamicAlternator physAlter = new DynamicAlternator(DataSet,
-                (int)DomainDataSetFamilyElementTypes.Alternative,
-                (int)GutterFamilyElementTypes.GutterPhysical,
+                (int)AlternativeType.PhysicalAlternative,
+                (int)AlternativeType.PhysicalAlternative,
                 ProgressIndicator, "Gutter Physical");
 
             physAlter.AddFieldMap("Physical_IsUserDefinedLength", "Physical_IsUserDefinedLength");
@@ -74,12 +74,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
  
         private DynamicAlternatorEnumeratedFieldMap GetGutterChannelShapeChoiceList()
         {
-            // Only triangular and trapezoidal carry over; any other source shape becomes
-            // Irregular.
-            ChoiceToChoiceMap choicemap = new ChoiceToChoiceMap((int)GutterShapeValues.Irregular);
+            // Only the trapezoid carries over (the source's open cross sections are trapezoids and
+            // generic sections); any other source shape becomes Irregular.
+            ChoiceToChoiceMap choicemap = new ChoiceToChoiceMap((int)GutterShapeTypeEnum.IrregularGutter);
 
-            choicemap.AddChoiceForSourceChoice((int)GutterChannelShapeValues.Triangular, (int)GutterShapeValues.Triangular);
-            choicemap.AddChoiceForSourceChoice((int)GutterChannelShapeValues.Trapezoidal, (int)GutterShapeValues.Trapezoidal);
+            choicemap.AddChoiceForSourceChoice((int)GutterPhysical_OpenCrossSectionTypeEnum.GutterPhysical_TrapezoidType, (int)GutterShapeTypeEnum.TrapezoidalGutter);
 
             DynamicAlternatorEnumeratedFieldMap alternative = new DynamicAlternatorEnumeratedFieldMap(
                 "GutterPhysical_OpenCrossSectionType", "GutterShape", choicemap);

@@ -161,7 +161,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 			_StopIDField = (IEditField)_dataSet.FieldManager.DomainElementField("HMITopologyStopNodeID", 2, (int)_domType);
 			_StartIDField = (IEditField)_dataSet.FieldManager.DomainElementField("HMITopologyStartNodeID", 2, (int)_domType);
 			_GeomtryField = (IEditField)_dataSet.FieldManager.DomainElementField("HMIGeometry", 1, (int)_domType);
-			_LabelField = (IEditField)_dataSet.FieldManager.ModelingElementField("Label", ModelingElementType.LabelData, (int)_domType);
+			_LabelField = (IEditField)_dataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)_domType);
 		}
 
 		/// <summary>

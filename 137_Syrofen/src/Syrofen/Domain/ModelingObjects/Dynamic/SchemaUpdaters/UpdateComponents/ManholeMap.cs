@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 	public class ManholeMap : GravitySurfaceStructureMap
 	{
 		public ManholeMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet)
-			: base((int)ModelingObjectType.Manhole, (int)DomainElementType.Manhole, dataSetType, alternators, progressIndicator, preNanjingDataSet)
+			: base((int)DomainElementType.ManholeElementManager, (int)DomainElementType.Manhole, dataSetType, alternators, progressIndicator, preNanjingDataSet)
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		DynamicAlternatorFieldMap _SetInvertToGroundElevation;
 
 		public OutfallMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet)
-			: base((int)ModelingObjectType.OutfallPoint, (int)DomainElementType.Outfall, dataSetType, progressIndicator, preNanjingDataSet)
+			: base((int)DomainElementType.OutfallElementManager, (int)DomainElementType.Outfall, dataSetType, progressIndicator, preNanjingDataSet)
 		{
 			Alternators.AddRange(alternators);
 		}

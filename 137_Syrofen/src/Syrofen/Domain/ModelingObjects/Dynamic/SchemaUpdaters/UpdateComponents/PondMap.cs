@@ -10,7 +10,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 	public class PondMap : DomainElementMap
 	{
 		public PondMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator)
-			: base((int)ModelingObjectType.Pond, (int)DomainElementType.Pond, dataSetType, progressIndicator)
+			: base((int)DomainElementType.PondElementManager, (int)DomainElementType.Pond, dataSetType, progressIndicator)
 		{
 			Alternators.AddRange(alternators);
 		}

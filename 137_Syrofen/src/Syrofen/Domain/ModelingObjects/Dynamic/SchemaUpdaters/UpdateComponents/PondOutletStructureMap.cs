@@ -12,7 +12,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		DynamicAlternator _PhysAlter;
 
 		public PondOutletStructureMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator)
-			: base((int)ModelingObjectType.PondOutlet, (int)DomainElementType.PondOutlet, dataSetType, progressIndicator)
+			: base((int)DomainElementType.PondOutletStructureElementManager, (int)DomainElementType.PondOutlet, dataSetType, progressIndicator)
 		{
 		}
 

@@ -16,10 +16,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		/// </summary>
 		public void RunPreUpdate(IDomainDataSet dataSet)
 		{
-			IField labelField = dataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SelectionSet, (int)ModelingObjectType.Profile);
-			IField profileElementsField = dataSet.FieldManager.SupportElementField("ProfileElements", (int)SupportElementType.ProfileData);
+			IField labelField = dataSet.FieldManager.ModelingElementField("Label", ModelingElementType.SelectionSet, (int)SupportElementType.ProfileElementManager);
+			IField profileElementsField = dataSet.FieldManager.SupportElementField("ProfileElements", (int)SupportElementType.ProfileElementManager);
 
-			HmIDCollection profileElementIds = ((IModelingElementManager)dataSet.SupportElementManager((int)SupportElementType.ProfileData)).ElementIDs();
+			HmIDCollection profileElementIds = ((IModelingElementManager)dataSet.SupportElementManager((int)SupportElementType.ProfileElementManager)).ElementIDs();
 			foreach(int id in profileElementIds)
 			{
 				string label = (string)labelField.GetValue(id);

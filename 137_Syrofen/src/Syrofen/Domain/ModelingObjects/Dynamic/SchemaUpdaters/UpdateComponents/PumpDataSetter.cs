@@ -45,17 +45,17 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         private void InitalizeFields()
         {
             // Standard Fields
-            _LabelField = (IEditField)_DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.ModelingElement, Support.Components.ComponentType.Pump);
-            _GeometryField = (IEditField)_DataSet.FieldManager.DomainElementField("HMIGeometry", DomainElementFieldType.OpaqueData, Support.Components.ComponentType.Pump);
+            _LabelField = (IEditField)_DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, (int)DomainElementType.StandardPumpElementManager);
+            _GeometryField = (IEditField)_DataSet.FieldManager.DomainElementField("HMIGeometry", (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.StandardPumpElementManager);
 
             // Alternative Fields
-            _ElevationField = _DataSet.FieldManager.AlternativeField("Physical_InvertElevation", AlternativeCategory.Pump_Physical, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _PumpDefinitionIDField = _DataSet.FieldManager.AlternativeField("Physical_PumpDefinitionID", AlternativeCategory.Pump_Physical, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _GroundElevationField = _DataSet.FieldManager.AlternativeField("Physical_GroundElevation", AlternativeCategory.Pump_Physical, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _OnElevationField = _DataSet.FieldManager.AlternativeField("Operational_OnElevation", AlternativeCategory.Operational_Physical, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _OffElevationField = _DataSet.FieldManager.AlternativeField("Operational_OffElevation", AlternativeCategory.Operational_Physical, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _InitialSettingsField = _DataSet.FieldManager.AlternativeField("PumpStatus", AlternativeCategory.InitialSettings_IsOpen, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
-            _IsActiveField = _DataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", AlternativeCategory.ActiveTopology_IsActive, Support.Components.ComponentType.Pump, (int)PumpAlternativeIndex.Physical);
+            _ElevationField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _PumpDefinitionIDField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Physical_PumpDefinitionID", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _GroundElevationField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _OnElevationField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Operational_OnElevation", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _OffElevationField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Operational_OffElevation", (int)AlternativeType.OperationalAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _InitialSettingsField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("PumpStatus", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
+            _IsActiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", (int)AlternativeType.HMIActiveTopologyAlternative, (int)DomainElementType.StandardPumpElementManager, 0);
         }
 
         #endregion
@@ -81,7 +81,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
         private void CreatePumps()
         {
-            var mgr = _DataSet.DomainElementManager(Support.Components.ComponentType.Pump);
+            var mgr = _DataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager);
             foreach (var m in _Pumps)
             {
                 // Overwrites the memento's ID with the new element ID, so the same memento objects
@@ -114,11 +114,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                 if (!_ElevationField.AlternativeRecord().IsLocal(pump.ID)) { _ElevationField.AlternativeRecord().MakeLocal(pump.ID); }
                 if (!_OnElevationField.AlternativeRecord().IsLocal(pump.ID)) { _OnElevationField.AlternativeRecord().MakeLocal(pump.ID); }
 
-                _ElevationField.SetValue(pump.ID, data.Elevation);
-                _PumpDefinitionIDField.SetValue(pump.ID, data.PumpDefinitionID);
-                _GroundElevationField.SetValue(pump.ID, data.GroundElevation);
-                _OffElevationField.SetValue(pump.ID, data.OffElevation);
-                _OnElevationField.SetValue(pump.ID, data.OnElevation);
+                ((IEditField)_ElevationField).SetValue(pump.ID, data.Elevation);
+                ((IEditField)_PumpDefinitionIDField).SetValue(pump.ID, data.PumpDefinitionID);
+                ((IEditField)_GroundElevationField).SetValue(pump.ID, data.GroundElevation);
+                ((IEditField)_OffElevationField).SetValue(pump.ID, data.OffElevation);
+                ((IEditField)_OnElevationField).SetValue(pump.ID, data.OnElevation);
 
                 // Initial status is written only for physical alternatives the splitter knows,
                 // once to each new alternative it was split into, all with the same value.
@@ -129,7 +129,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                     {
                         _InitialSettingsField.ActiveAlternativeID = pair.NewAltID;
                         if (!_InitialSettingsField.AlternativeRecord().IsLocal(pump.ID)) { _InitialSettingsField.AlternativeRecord().MakeLocal(pump.ID); }
-                        _InitialSettingsField.SetValue(pump.ID, (int)data.InitialStatus);
+                        ((IEditField)_InitialSettingsField).SetValue(pump.ID, (int)data.InitialStatus);
                     }
                 }
             }
@@ -142,7 +142,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             {
                 _IsActiveField.ActiveAlternativeID = id;
                 if (!_IsActiveField.AlternativeRecord().IsLocal(pump.ID)) { _IsActiveField.AlternativeRecord().MakeLocal(pump.ID); }
-                _IsActiveField.SetValue(pump.ID, pump.GetIsActive(id));
+                ((IEditField)_IsActiveField).SetValue(pump.ID, pump.GetIsActive(id));
             }
         }
 

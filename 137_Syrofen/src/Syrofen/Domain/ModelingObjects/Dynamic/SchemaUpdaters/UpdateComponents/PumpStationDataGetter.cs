@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Syrofen.Support.Support;
 using Syrofen.Domain;
-using Syrofen.Support.Extensions;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 {
@@ -123,7 +122,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         {
             IDomainElementManager linkElementManager = _DataSet.DomainElementManager(21);
             
-            HmIDCollection incomingLinks = _DataSet.GetOutcomingLinkIDsFromNode(pumpStationID);
+            HmIDCollection incomingLinks = ((IDomainDataSetSearch)_DataSet).GetOutcomingLinkIDsFromNode(pumpStationID);
             for (int i = 0; i < incomingLinks.Count; i++)
             {
                 int id = incomingLinks[i];
@@ -139,7 +138,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
                 _CurrentPumpStationData.LinksWithStartPump.Add(id);
             }
 
-            incomingLinks = _DataSet.GetIncomingLinkIDsToNode(pumpStationID);
+            incomingLinks = ((IDomainDataSetSearch)_DataSet).GetIncomingLinkIDsToNode(pumpStationID);
             for (int i = 0; i < incomingLinks.Count; i++)
             {
                 int id = incomingLinks[i];

@@ -71,13 +71,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // Any data type not listed here leaves Vals unset.
             switch (data.StormDataType)
             {
-                case StormEventDataTypeEnum.Depth:
+                case StormEventDataTypeEnum.DepthStormEventType:
                     EstablishDepthStormData(data, id);
                     break;
-                case StormEventDataTypeEnum.IDF:
+                case StormEventDataTypeEnum.IDFStormEventType:
                     EstablishIDFStormData(data, id);
                     break;
-                case StormEventDataTypeEnum.Intensity:
+                case StormEventDataTypeEnum.IntensityStormEventType:
                     EstablishIntensityStormData(data, id);
                     break;
             }
@@ -146,13 +146,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         {
             // Note: passing 10 assumes that we always get the storm event field.
 
-            InitializeSourceField("StormEvent_ReturnEvent", UnitConversionManager.UnitIndex.Storm_Return_Event_Frequency);
-            InitializeSourceField("StormEvent_StartTime", UnitConversionManager.UnitIndex.Storm_Small_Time);
-            InitializeSourceField("StormEvent_EndTime", UnitConversionManager.UnitIndex.Storm_Small_Time);
-            InitializeSourceField("StormEvent_Increment", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            InitializeSourceField("StormEvent_ReturnEvent", UnitConversionManager.UnitIndex.Years);
+            InitializeSourceField("StormEvent_StartTime", UnitConversionManager.UnitIndex.Minutes);
+            InitializeSourceField("StormEvent_EndTime", UnitConversionManager.UnitIndex.Minutes);
+            InitializeSourceField("StormEvent_Increment", UnitConversionManager.UnitIndex.Minutes);
             InitializeSourceField("StormEvent_Source");
-            InitializeSourceField("StormEvent_StormEventDepth", UnitConversionManager.UnitIndex.Short_Length);
-            InitializeSourceField("StormEvent_StormEventDuration", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            InitializeSourceField("StormEvent_StormEventDepth", UnitConversionManager.UnitIndex.Inches);
+            InitializeSourceField("StormEvent_StormEventDuration", UnitConversionManager.UnitIndex.Minutes);
             InitializeSourceField("StormEvent_WasConstructed");
             InitializeSourceField("StormEventDataType");
             InitializeSourceField("StormEventDepths");
@@ -221,24 +221,24 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
             IEditField field = GetFieldFromCollection("StormEventsCollection_Label");
             field.SetValue(0, data.Label);
-            field = GetFieldFromCollection("StormEventsCollection_ReturnEvent", UnitConversionManager.UnitIndex.Storm_Return_Event_Frequency);
+            field = GetFieldFromCollection("StormEventsCollection_ReturnEvent", UnitConversionManager.UnitIndex.Years);
             field.SetValue(0, data.ReturnEvent);
             field = GetFieldFromCollection("StormEventsCollection_StormIdentifier");
             // The GUID is stored in its text form as the storm identifier.
             field.SetValue(0, GetStringFromGuid(newStormGuid));
-            field = GetFieldFromCollection("StormEvent_StartTime", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            field = GetFieldFromCollection("StormEvent_StartTime", UnitConversionManager.UnitIndex.Minutes);
             field.SetValue(0, data.StartTime);
-            field = GetFieldFromCollection("StormEvent_EndTime", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            field = GetFieldFromCollection("StormEvent_EndTime", UnitConversionManager.UnitIndex.Minutes);
             field.SetValue(0, data.EndTime);
-            field = GetFieldFromCollection("StormEvent_Increment", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            field = GetFieldFromCollection("StormEvent_Increment", UnitConversionManager.UnitIndex.Minutes);
             field.SetValue(0, data.Increment);
             field = GetFieldFromCollection("StormEvent_Source");
             field.SetValue(0, data.Source);
             field = GetFieldFromCollection("StormEvent_WasConstructed");
             field.SetValue(0, data.WasConstructed);
-            field = GetFieldFromCollection("StormEvent_StormEventDepth", UnitConversionManager.UnitIndex.Short_Length);
+            field = GetFieldFromCollection("StormEvent_StormEventDepth", UnitConversionManager.UnitIndex.Inches);
             field.SetValue(0, data.StormEventDepth);
-            field = GetFieldFromCollection("StormEvent_StormEventDuration", UnitConversionManager.UnitIndex.Storm_Small_Time);
+            field = GetFieldFromCollection("StormEvent_StormEventDuration", UnitConversionManager.UnitIndex.Minutes);
             field.SetValue(0, data.StormEventDuration);
 
             // set the storm event group type
@@ -248,15 +248,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             // row.
             switch (data.StormDataType)
             {
-                case StormEventDataTypeEnum.Depth:
-                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.SCSTypeIIDepth);
+                case StormEventDataTypeEnum.DepthStormEventType:
+                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.RainfallDepth);
                     BuildDepthCurves(data);
                     break;
-                case StormEventDataTypeEnum.IDF:
-                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.IDF);
+                case StormEventDataTypeEnum.IDFStormEventType:
+                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.IDFCurve);
                     BuildIDFTableData(data);
                     break;
-                case StormEventDataTypeEnum.Intensity:
+                case StormEventDataTypeEnum.IntensityStormEventType:
                     stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.Intensity);
                     BuildIntensityData(data);
                     break;
@@ -324,11 +324,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
             switch (data.StormDepthType)
             {
-                case StormEventDepthTypeEnum.Cumulative:
-                    GetFieldFromCollection("StormEventDepthType").SetValue(0, StormEventDepthTypeEnum.Cumulative);
+                case StormEventDepthTypeEnum.CumulativeDepthType:
+                    GetFieldFromCollection("StormEventDepthType").SetValue(0, StormEventDepthTypeEnum.CumulativeDepthType);
                     break;
-                case StormEventDepthTypeEnum.Incremental:
-                    GetFieldFromCollection("StormEventDepthType").SetValue(0, StormEventDepthTypeEnum.Incremental);
+                case StormEventDepthTypeEnum.IncrementalDepthType:
+                    GetFieldFromCollection("StormEventDepthType").SetValue(0, StormEventDepthTypeEnum.IncrementalDepthType);
                     break;
             }
 

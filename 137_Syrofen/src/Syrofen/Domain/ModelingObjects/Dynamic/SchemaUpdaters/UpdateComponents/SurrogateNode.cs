@@ -47,19 +47,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         {
             _LabelField = (IEditField)_DataSet.FieldManager.ModelingElementField( 
                                        "Label",
-                                       ModelingElementType.EtEngineering,
+                                       ModelingElementType.DomainElement,
                                        (int)_DomainElementType);
 
             _GeometryField = (IEditField)_DataSet.FieldManager.DomainElementField( "HMIGeometry" ,
-                                                                                   (int)DataObjects.FieldTypeEnumerator.TypeGeometryPoint,
+                                                                                   (int)AlternativeType.HmiDataSetGeometryAlternative,
                                                                                    (int)_DomainElementType );
 
             _ElevationField = (IAlternativeField)_DataSet.FieldManager.AlternativeField(ElevationFieldLabel,
-                                                                                        DataObjects.FieldTypeEnumerator.TypeDouble, (int)_DomainElementType,
+                                                                                        (int)AlternativeType.PhysicalAlternative, (int)_DomainElementType,
                                                                                         0);
 
             _IsActiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive",
-                                                                                        DataObjects.FieldTypeEnumerator.TypeInt, (int)_DomainElementType,
+                                                                                        (int)AlternativeType.HMIActiveTopologyAlternative, (int)_DomainElementType,
                                                                                         0);
         }
 
@@ -136,7 +136,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
         protected virtual void SetPhysicalData(int altID, PumpStationPhysicalAlternativeData data)
         {
-            _ElevationField.SetValue(_ID, data.Elevation);
+            ((IEditField)_ElevationField).SetValue(_ID, data.Elevation);
         }
 
         private void PopulateActiveTopologyData()
@@ -154,7 +154,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
                 // Active status is copied for each active-topology alternative the pump station
                 // supports, with the same make-local step as the physical data.
-                _IsActiveField.SetValue(_ID, _SourcePumpStation.GetIsActive(altID));
+                ((IEditField)_IsActiveField).SetValue(_ID, _SourcePumpStation.GetIsActive(altID));
             }
         }
 

@@ -8,7 +8,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     {
         // Constructor
         public SurrogateNodeManhole( PumpStationData data, IDomainDataSet dataSet )
-            : base( data, dataSet, DomainElementType.emtManhole )
+            : base( data, dataSet, DomainElementType.ManholeElementManager )
         {
         }
 
@@ -21,13 +21,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             base.InitializeFields();
 
             _IsBoltedField = (IAlternativeField)DataSet.FieldManager.AlternativeField("Physical_IsBolted",
-                                                                                            FieldTypeEnumerator.TypeDouble,
-                                                                                            (int)DomainElementType.emtManhole,
+                                                                                            (int)AlternativeType.PhysicalAlternative,
+                                                                                            (int)DomainElementType.ManholeElementManager,
                                                                                             0 );
 
             _GroundElevationField = (IAlternativeField)DataSet.FieldManager.AlternativeField( "Physical_GroundElevation",
-                                                                                              FieldTypeEnumerator.TypeDouble,
-                                                                                              (int)DomainElementType.emtManhole,
+                                                                                              (int)AlternativeType.PhysicalAlternative,
+                                                                                              (int)DomainElementType.ManholeElementManager,
                                                                                               0);
         }
 
@@ -51,13 +51,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             _GroundElevationField.ActiveAlternativeID = altID;
 
             // Every surrogate manhole is marked bolted in every supported physical alternative.
-            _IsBoltedField.SetValue(ID, true);
+            ((IEditField)_IsBoltedField).SetValue(ID, true);
             
             // Ground elevation is set 10.0 above the carried-over invert, so an invert of 95.0
             // gives a ground elevation of 105.0.
             double ElevDiff = data.Elevation + 10.0;
 
-            _GroundElevationField.SetValue(ID, ElevDiff);
+            ((IEditField)_GroundElevationField).SetValue(ID, ElevDiff);
         }
     }
 }

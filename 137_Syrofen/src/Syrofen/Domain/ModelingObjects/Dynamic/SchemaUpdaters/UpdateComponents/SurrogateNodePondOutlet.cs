@@ -10,7 +10,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         private int _PondID;
         // Contstructor
         public SurrogateNodePondOutlet(PumpStationData data, IDomainDataSet dataSet, int pondID)
-            : base( data, dataSet, DomainElementType.emtPondOutlet )
+            : base( data, dataSet, DomainElementType.PondOutletStructureElementManager )
         {
             _PondID = pondID;
             // The base constructor has already set GeometryPoint to the pump station location;
@@ -33,15 +33,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             base.InitializeFields();
 
             _PondIDField = (IAlternativeField)DataSet.FieldManager.AlternativeField("Physical_UpstreamPondID",
-                                                                                    FieldTypeEnumerator.TypeDouble,
-                                                                                    (int)DomainElementType.emtPondOutlet,
+                                                                                    (int)AlternativeType.PhysicalAlternative,
+                                                                                    (int)DomainElementType.PondOutletStructureElementManager,
                                                                                     0 );
 
             // This geometry field belongs to the pond element type, not the pond outlet, because
             // it is read with the pond's ID.
             _PondGeometryField = DataSet.FieldManager.DomainElementField("HMIGeometry",
-                                                                         (int)FieldTypeEnumerator.TypeGeometryPoint,
-                                                                         (int)DomainElementType.emtPond);
+                                                                         (int)AlternativeType.HmiDataSetGeometryAlternative,
+                                                                         (int)DomainElementType.PondElementManager);
         }
 
         protected override void SetPhysicalData(int altID, PumpStationPhysicalAlternativeData data)
@@ -50,7 +50,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 
             _PondIDField.ActiveAlternativeID = altID;
             // Every supported physical alternative links the outlet to the same pond.
-            _PondIDField.SetValue(ID, _PondID);
+            ((IEditField)_PondIDField).SetValue(ID, _PondID);
         }
 
         // Helper methods

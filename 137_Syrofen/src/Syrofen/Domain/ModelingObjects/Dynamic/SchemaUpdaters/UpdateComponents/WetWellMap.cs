@@ -4,7 +4,6 @@ using System.Linq;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Updaters;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 {
@@ -36,8 +35,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     {
       // geometry, volume alternator
       DynamicAlternator alternator = new DynamicAlternator(DataSet,
-        (int) AlternativeType.PhysicalCharacteristics,
-        (int) AlternativeType.PhysicalCharacteristics,
+        (int) AlternativeType.PhysicalAlternative,
+        (int) AlternativeType.PhysicalAlternative,
         ProgressIndicator,
         "Wet Well Physical");
 
@@ -67,7 +66,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
       // initial settings
       DynamicAlternator elevAlternator = new DynamicAlternator(DataSet,
         WET_WELL_INITIAL_SETTINGS_ALT_TYPE,
-        (int) AlternativeType.InitialSettings,
+        (int) AlternativeType.InitialSettingsAlternative,
         ProgressIndicator,
         "Wet Well Initial Settings");
 
@@ -90,7 +89,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
       _InitialConditionTypeMap = new DynamicAlternatorFieldMap("StartingWSType", "Nothing");
       _FakeInitialConditionAlternator = new DynamicAlternator(DataSet,
         WET_WELL_INITIAL_SETTINGS_ALT_TYPE,
-        (int)AlternativeType.InitialSettings,
+        (int)AlternativeType.InitialSettingsAlternative,
         ProgressIndicator,
         "More Wet Well Initial Settings");
       _FakeInitialConditionAlternator.AddFieldMap(_InitialConditionTypeMap);
@@ -145,11 +144,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
       HmIDCollection scenarioIDs = dataSet.ScenarioManager.ElementIDs();
 
       Syrofen.Domain.IAlternativeField initialElevationField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("InitialSettings_TankInitialElevation", (int)AlternativeType.InitialSettings, (int)DomainElementType.Tank, (int)DomainRecordType.Default);
+        AlternativeField("InitialSettings_TankInitialElevation", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.Tank, 0);
       Syrofen.Domain.IAlternativeField initialLevelField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("InitialSettings_TankInitialLevel", (int)AlternativeType.InitialSettings, (int)DomainElementType.Tank, (int)DomainRecordType.Default);
+        AlternativeField("InitialSettings_TankInitialLevel", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.Tank, 0);
       Syrofen.Domain.IAlternativeField invertElevField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalCharacteristics, (int)DomainElementType.Tank, (int)DomainRecordType.Default);
+        AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank, 0);
 
       HmIDCollection ids = dataSet.DomainElementManager((int)DomainElementType.Tank).ElementIDs();
 
@@ -158,8 +157,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
         IScenario scenario = (IScenario)dataSet.ScenarioManager.Element(scenarioID);
         // altID is the physical alternative and geomAltID the initial settings one, despite the
         // names.
-        int altID = scenario.AlternativeID((int)AlternativeType.PhysicalCharacteristics);
-        int geomAltID = scenario.AlternativeID((int)AlternativeType.InitialSettings);
+        int altID = scenario.AlternativeID((int)AlternativeType.PhysicalAlternative);
+        int geomAltID = scenario.AlternativeID((int)AlternativeType.InitialSettingsAlternative);
         initialElevationField.ActiveAlternativeID = geomAltID;
         initialLevelField.ActiveAlternativeID = geomAltID;
         invertElevField.ActiveAlternativeID = altID;

@@ -11,14 +11,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 	public class MelrevikCatchBasinMap :	DomainElementMap
 	{
 		public MelrevikCatchBasinMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_CatchBasin, (int)DomainElementType.Stormwater_CatchBasin, dataSetType, progressIndicator)
+			base((int)DomainElementType.CatchBasinElementManager, (int)DomainElementType.CatchBasinElementManager, dataSetType, progressIndicator)
 		{
 		}
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_CatchBasin_Physical,
-						(int)AlternativeType.Stormwater_CatchBasin_Physical, ProgressIndicator, "Catch Basin Physical" );
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+						(int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Catch Basin Physical" );
 			dynamicAlternator.AddFieldMap(GetInletTypeFieldMap());
 			dynamicAlternator.AddFieldMap("Physical_InvertElevation");
 			Alternators.Add(dynamicAlternator);

@@ -1,4 +1,5 @@
 using Syrofen.Domain;
+using Syrofen.Domain.StormSewer;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.User;
 
@@ -11,14 +12,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 	public class MelrevikCatchmentMap :	DomainElementMap
 	{
 		public MelrevikCatchmentMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Catchment, (int)DomainElementType.Stormwater_Catchment, dataSetType, progressIndicator)
+			base((int)DomainElementType.CatchmentElementManager, (int)DomainElementType.CatchmentElementManager, dataSetType, progressIndicator)
 		{
 		}
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Catchment_Hydrologic,
-						(int)AlternativeType.Stormwater_Catchment_Hydrologic, ProgressIndicator, "Catchment Hydrologic" );
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.HydrologicAlternative,
+						(int)AlternativeType.HydrologicAlternative, ProgressIndicator, "Catchment Hydrologic" );
 			dynamicAlternator.AddFieldMap("Hydrologic_RationalC", "RationalMethodType_RationalCCoefficient");
 			dynamicAlternator.AddFieldMap("Hydrologic_TimeOfConcentration");
 			dynamicAlternator.AddFieldMap(GetRationalMethodAreaMap());
@@ -36,10 +37,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 			// UKStormCAD sub type.
 			if (!dataSet.DomainDataSetManager.DataSource.SubDomainDataSetTypeExists(dataSet.DomainDataSetType().Id, "UKStormCAD"))
 			{
-				SchemaUpdateHelper.SetValueForField(dataSet, "RunoffMethodType", AlternativeType.Stormwater_Catchment_Hydrologic, DomainElementType.Stormwater_Catchment, (int)eRunoffMethodType.irmsUK);
+				SchemaUpdateHelper.SetValueForField(dataSet, "RunoffMethodType", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, (int)RunoffMethodTypeEnum.RationalMethodType);
 			}
 			// Every catchment gets its Tc compute type set to calculated, whatever it held before.
-			SchemaUpdateHelper.SetValueForField(dataSet, "TcComputeType", AlternativeType.Stormwater_Catchment_Hydrologic, DomainElementType.Stormwater_Catchment,(int)eTcComputeType.tcctCalculated);
+			SchemaUpdateHelper.SetValueForField(dataSet, "TcComputeType", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager,(int)TCInputTypeEnum.CalculateComposite);
 			base.RunPostUpdate(dataSet);
 		}
 

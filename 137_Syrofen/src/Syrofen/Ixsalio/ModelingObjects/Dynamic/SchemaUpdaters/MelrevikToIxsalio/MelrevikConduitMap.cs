@@ -13,14 +13,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 		private CatalogConduitPipeIDFieldMap _CatalogConduitTypeIDFieldMap;
 
 		public MelrevikConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Conduit, (int)DomainElementType.Stormwater_Conduit, dataSetType, progressIndicator)
+			base((int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, dataSetType, progressIndicator)
 		{
 		}
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Conduit_Physical,
-						(int)AlternativeType.Stormwater_Conduit_Physical, ProgressIndicator, "Conduit Physical" );
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+						(int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Conduit Physical" );
 
 			_CatalogConduitTypeIDFieldMap = new CatalogConduitPipeIDFieldMap();
 			dynamicAlternator.AddFieldMap(_CatalogConduitTypeIDFieldMap);
@@ -35,7 +35,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 		/// </summary>
 		public override void RunPostUpdate(IDomainDataSet dataSet)
 		{
-			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("ConduitType", (int) AlternativeType.Stormwater_Conduit_Physical, (int)DomainElementType.Stormwater_Conduit, 0);
+			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("ConduitType", (int) AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, 0);
 			_CatalogConduitTypeIDFieldMap.SetConduitTypeField(conduitTypeField);
 			base.RunPostUpdate(dataSet);
 		}

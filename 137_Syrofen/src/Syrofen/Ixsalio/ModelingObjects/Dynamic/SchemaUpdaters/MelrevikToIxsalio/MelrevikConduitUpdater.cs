@@ -29,8 +29,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 
 			// Both old fields are deleted only after the map's pre update has run, so their values
 			// are captured before they go.
-			DeleteFieldType(AlternativeType.Stormwater_Conduit_Physical, "CatalogPipeType_CatalogPipeID");
-			DeleteFieldType(AlternativeType.Stormwater_Conduit_Physical, "Physical_IsDivertedLink");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CatalogPipeType_CatalogPipeID");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "Physical_IsDivertedLink");
 		}
 	}
 }

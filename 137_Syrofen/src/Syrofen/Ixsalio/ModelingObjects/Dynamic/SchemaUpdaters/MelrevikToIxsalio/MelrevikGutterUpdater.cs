@@ -21,7 +21,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 
 		public override void RunPreUpdate(IDomainDataSet dataSet)
 		{
-			IDomainElementType gutterType = DataSetType.DomainElementType((int)DomainElementType.MiscNode);
+			IDomainElementType gutterType = DataSetType.DomainElementType((int)DomainElementType.GutterLinkElementManager);
 			((IElementTypeUpdatable)gutterType).SetName("GutterLink");
 		}
 

@@ -11,7 +11,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 	public class MelrevikJunctionChamberMap :	DomainElementMap
 	{
 		public MelrevikJunctionChamberMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Manhole, (int)DomainElementType.Stormwater_Manhole, dataSetType, progressIndicator)
+			base((int)DomainElementType.JunctionChamberElementManager, (int)DomainElementType.JunctionChamberElementManager, dataSetType, progressIndicator)
 		{
 		}
 
@@ -21,8 +21,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Manhole_Physical,
-						(int)AlternativeType.Stormwater_Manhole_Physical, ProgressIndicator, "Transition Physical" );
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+						(int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Transition Physical" );
 			dynamicAlternator.AddFieldMap("Physical_InvertElevation");
 			Alternators.Add(dynamicAlternator);
 		}

@@ -10,7 +10,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 	public class MelrevikManholeMap :	DomainElementMap
 	{
 		public MelrevikManholeMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Node, (int)DomainElementType.Stormwater_Node, dataSetType, progressIndicator)
+			base((int)DomainElementType.ManholeElementManager, (int)DomainElementType.ManholeElementManager, dataSetType, progressIndicator)
 		{
 		}
 
@@ -20,8 +20,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Node_Physical,
-						(int)AlternativeType.Stormwater_Node_Physical, ProgressIndicator, "Manhole Physical" );
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+						(int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Manhole Physical" );
 			dynamicAlternator.AddFieldMap("Physical_InvertElevation");
 			Alternators.Add(dynamicAlternator);
 		}

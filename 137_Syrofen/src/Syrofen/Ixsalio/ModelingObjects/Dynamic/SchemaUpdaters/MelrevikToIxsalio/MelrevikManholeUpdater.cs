@@ -46,7 +46,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 			_JunctionChamberMap.RunPreUpdate(dataSet);
 
 				// Now go ahead and update the Manhole Type name.
-			IDomainElementType manholeType = DataSetType.DomainElementType((int) DomainElementType.Stormwater_Node);
+			IDomainElementType manholeType = DataSetType.DomainElementType((int) DomainElementType.ManholeElementManager);
 			((IElementTypeUpdatable)(object)manholeType).SetName("Manhole");
 
 			_ManholeMap = new MelrevikManholeMap(DataSetType, ProgressIndicator);
@@ -54,9 +54,9 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 
 			// The old outfall boundary fields are deleted only after the outfall map's pre update
 			// has read them.
-			DeleteFieldType(AlternativeType.Stormwater_Outfall_Boundary, "UserDefinedTailwaterType_UserDefinedTailwaterElevation");
-			DeleteFieldType(AlternativeType.Stormwater_Outfall_Boundary, "BoundaryElevationFlowCurve");
-			DeleteFieldType(AlternativeType.Stormwater_Outfall_Boundary, "BoundaryConditionType");
+			DeleteFieldType(AlternativeType.BoundaryConditionAlternative, "UserDefinedTailwaterType_UserDefinedTailwaterElevation");
+			DeleteFieldType(AlternativeType.BoundaryConditionAlternative, "BoundaryElevationFlowCurve");
+			DeleteFieldType(AlternativeType.BoundaryConditionAlternative, "BoundaryConditionType");
 		}
 	}
 }

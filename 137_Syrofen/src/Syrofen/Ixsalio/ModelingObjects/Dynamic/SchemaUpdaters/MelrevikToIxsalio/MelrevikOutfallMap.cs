@@ -11,21 +11,21 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 	public class MelrevikOutfallMap :	DomainElementMap
 	{
 		public MelrevikOutfallMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Outfall, (int)DomainElementType.Stormwater_Outfall, dataSetType, progressIndicator)
+			base((int)DomainElementType.OutfallElementManager, (int)DomainElementType.OutfallElementManager, dataSetType, progressIndicator)
 		{
 		}
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Outfall_Boundary,
-			    (int)AlternativeType.Stormwater_Outfall_Boundary, ProgressIndicator, "Outfall Boundary");
+			DynamicAlternator dynamicAlternator = new DynamicAlternator(DataSet, (int)AlternativeType.BoundaryConditionAlternative,
+			    (int)AlternativeType.BoundaryConditionAlternative, ProgressIndicator, "Outfall Boundary");
 			dynamicAlternator.AddFieldMap( "UserDefinedTailwaterType_UserDefinedTailwaterElevation", "UserDefinedTwType_UserDefinedTailwater");
 		    dynamicAlternator.AddFieldMap(GetBoundaryChoiceMap());
 		    dynamicAlternator.AddFieldMap(GetElevationFlowCurveMap());
 			Alternators.Add(dynamicAlternator);
 
-		    DynamicAlternator dynamicAlternator2 = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Outfall_Physical,
-						(int)AlternativeType.Stormwater_Outfall_Physical, ProgressIndicator, "Outfall Physical" );
+		    DynamicAlternator dynamicAlternator2 = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+						(int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Outfall Physical" );
 			dynamicAlternator2.AddFieldMap("Physical_InvertElevation");
 			Alternators.Add(dynamicAlternator2);
 		}

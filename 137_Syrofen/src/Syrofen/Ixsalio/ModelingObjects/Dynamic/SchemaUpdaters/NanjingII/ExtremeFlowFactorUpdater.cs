@@ -23,7 +23,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		{
 			// The fields are deleted in pre-update, before the schema is loaded, so the old
 			// coefficient columns are dropped instead of migrated.
-			ISupportElementType effEquationType = DataSetType.SupportElementType( (int)SupportElementType.EffEquationType );
+			ISupportElementType effEquationType = DataSetType.SupportElementType( (int)SupportElementType.ExtremeFlowFactorElementManager );
 			DeleteAttributeType( effEquationType, "EffEquationType_EffC1" );
 			DeleteAttributeType( effEquationType, "EffEquationType_EffC2" );
 			DeleteAttributeType( effEquationType, "EffEquationType_EffC3" );

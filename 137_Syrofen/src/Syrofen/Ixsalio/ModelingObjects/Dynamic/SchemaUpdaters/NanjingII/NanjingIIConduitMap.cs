@@ -30,14 +30,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		{
 			// Fields are fetched once with alternative 0 and then re-pointed at each alternative
 			// through ActiveAlternativeID, so one field object serves every alternative.
-			IAlternativeField conduitShapeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitShape", (int)DomainElementType.AlternativesManagerConduit, (int)DomainElementType.Conduit, 0 );
-			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitType", (int)DomainElementType.AlternativesManagerConduit, (int)DomainElementType.Conduit, 0 );
+			IAlternativeField conduitShapeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, 0 );
+			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, 0 );
 
-			IAlternativeField catalogTypeField = ( IAlternativeField )dataSet.FieldManager.AlternativeField( "CatalogPipeType_CatalogPipeID", ( int )DomainElementType.AlternativesManagerConduit, ( int )DomainElementType.Conduit, 0 );
-			IField catalogConduitShapeField = dataSet.FieldManager.SupportElementField("CatalogConduitShape", (int)SupportElementType.CatalogConduit);
+			IAlternativeField catalogTypeField = ( IAlternativeField )dataSet.FieldManager.AlternativeField( "CatalogPipeType_CatalogPipeID", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Conduit, 0 );
+			IField catalogConduitShapeField = dataSet.FieldManager.SupportElementField("CatalogConduitShape", (int)SupportElementType.CatalogConduitElementManager);
 
 			HmIDCollection conduitIDs = ( ( IModelingElementManager )dataSet.DomainElementManager( (int)DomainElementType.Conduit ) ).ElementIDs();
-			HmIDCollection alternativeManagerIDs = ( ( IModelingElementManager )dataSet.AlternativeManager( (int) DomainElementType.AlternativesManagerConduit ) ).ElementIDs();
+			HmIDCollection alternativeManagerIDs = ( ( IModelingElementManager )dataSet.AlternativeManager( (int) AlternativeType.PhysicalAlternative ) ).ElementIDs();
 
 			// Outer loop is per alternative because shape, type and catalog ID can differ between
 			// alternatives for the same conduit.
@@ -83,25 +83,25 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 									case CatalogConduitShapeEnum.Rectangle23: // rectangle_2_3
 										newSizeType = 13;
 										break;
-									case CatalogConduitShapeEnum.Circular:
+									case CatalogConduitShapeEnum.CircularPipe:
 										newSizeType = 2;
 										break;
-									case CatalogConduitShapeEnum.Parabolic:
+									case CatalogConduitShapeEnum.ParabolicChannel:
 										newSizeType = 7;
 										break;
-									case CatalogConduitShapeEnum.Ellipse:
+									case CatalogConduitShapeEnum.EllipticalPipe:
 										newSizeType = 5;
 										break;
 									case CatalogConduitShapeEnum.Rectangle14:
 										newSizeType = 14;
 										break;
-									case CatalogConduitShapeEnum.BasketHandle:
+									case CatalogConduitShapeEnum.BasketHandlePipe:
 										newSizeType = 6;
 										break;
-									case CatalogConduitShapeEnum.Rectangle:
+									case CatalogConduitShapeEnum.BoxPipe:
 										newSizeType = 0;
 										break;
-									case CatalogConduitShapeEnum.RectangleTriangle:
+									case CatalogConduitShapeEnum.RectTriangleChannel:
 										newSizeType = 22;
 										break;
 									case CatalogConduitShapeEnum.Rectangle12:
@@ -163,11 +163,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		/// </summary>
 		private void CopyArchData(IDomainDataSet domainDataSet, int conduitID, int catalogConduitID, int alternativeID)
 		{
-			IAlternativeField conduitRiseField = domainDataSet.FieldManager.AlternativeField("ConduitRise", (int)DomainElementType.AlternativesManagerConduit, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
-			IAlternativeField conduitSpanField = domainDataSet.FieldManager.AlternativeField("ConduitSpan", (int)DomainElementType.AlternativesManagerConduit, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
+			IAlternativeField conduitRiseField = domainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
+			IAlternativeField conduitSpanField = domainDataSet.FieldManager.AlternativeField("ConduitSpan", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
 
-			IUnitizedField catalogConduitRiseField = domainDataSet.FieldManager.SupportElementField("CatalogConduitRise", (int)SupportElementType.CatalogConduit) as IUnitizedField;
-			IUnitizedField catalogConduitSpanField = domainDataSet.FieldManager.SupportElementField("CatalogConduitSpan", (int)SupportElementType.CatalogConduit) as IUnitizedField;
+			IUnitizedField catalogConduitRiseField = domainDataSet.FieldManager.SupportElementField("CatalogConduitRise", (int)SupportElementType.CatalogConduitElementManager) as IUnitizedField;
+			IUnitizedField catalogConduitSpanField = domainDataSet.FieldManager.SupportElementField("CatalogConduitSpan", (int)SupportElementType.CatalogConduitElementManager) as IUnitizedField;
 
 			( ( IUnitizedField )conduitRiseField ).WorkingUnitIndex = catalogConduitRiseField.WorkingUnitIndex;
 			( ( IUnitizedField )conduitSpanField ).WorkingUnitIndex = catalogConduitSpanField.WorkingUnitIndex;

@@ -14,19 +14,19 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
         /// <summary>
         /// Maps the efficiency equation support element onto itself with OverrideElement.
         /// </summary>
-        public NanjingIIExtremeFlowFactorMap() : base((int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType, MapMethod.OverrideElement ) { }
+        public NanjingIIExtremeFlowFactorMap() : base((int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager, MapMethod.OverrideElement ) { }
 
         protected override void InitializeFieldMaps()
         {
             // Source and target names match, so each map keeps its field under the same name; the
             // seven names match those deleted in ExtremeFlowFactorUpdater.
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC1", "EffEquationType_EffC1", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC2", "EffEquationType_EffC2", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC3", "EffEquationType_EffC3", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffE1", "EffEquationType_EffE1", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffE2", "EffEquationType_EffE2", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffM1", "EffEquationType_EffM1", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
-            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffM2", "EffEquationType_EffM2", (int)SupportElementType.EffEquationType, (int)SupportElementType.EffEquationType));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC1", "EffEquationType_EffC1", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC2", "EffEquationType_EffC2", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffC3", "EffEquationType_EffC3", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffE1", "EffEquationType_EffE1", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffE2", "EffEquationType_EffE2", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffM1", "EffEquationType_EffM1", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
+            FieldMaps.Add(new SupportElementFieldMap("EffEquationType_EffM2", "EffEquationType_EffM2", (int)SupportElementType.ExtremeFlowFactorElementManager, (int)SupportElementType.ExtremeFlowFactorElementManager));
         }
     }
 }

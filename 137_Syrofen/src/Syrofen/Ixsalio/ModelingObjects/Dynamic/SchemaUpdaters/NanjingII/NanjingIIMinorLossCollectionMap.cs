@@ -36,10 +36,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
         public void SetDomainDataSet(IDomainDataSet dataSet)
         {
             _DataSet = dataSet;
-            _MinorLossCoefficientManager = _DataSet.SupportElementManager((int)ElementTypeEnum.ResistanceType);
+            _MinorLossCoefficientManager = _DataSet.SupportElementManager((int)SupportElementType.MinorLossCoefficientElementManager);
             _SupportElementLabelField = (IEditField)_MinorLossCoefficientManager.ModelingElementField("Label");
             _SupportElementCoeffField = (IEditField)_MinorLossCoefficientManager.SupportElementField("HmiMinorLossCoefficient");
-            _SpecifyLocalMinorLossField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)ElementTypeEnum.AlternativeType, (int)ElementTypeEnum.PressurePipeType, 0);
+            _SpecifyLocalMinorLossField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressurePipeElementManager, 0);
         }
         /// <summary>
         /// Pipes with no minor losses are flagged to use a local minor loss; pipes with at least

@@ -12,7 +12,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
         /// Keeps the data source so schema editing can be paused around the post-update copy.
         /// </summary>
         public NanjingIIPressurePipeMap(IDomainDataSetType dataSetType, Syrofen.Support.User.IProgressIndicator progressIndicator, IxsalioDataSource dataSource)
-            : base((int)ElementTypeEnum.PressurePipeType, (int)ElementTypeEnum.PressurePipeType, dataSetType, progressIndicator)
+            : base((int)DomainElementType.PressurePipeElementManager, (int)DomainElementType.PressurePipeElementManager, dataSetType, progressIndicator)
         {
             _IxsalioDataSource = dataSource;
         }
@@ -25,8 +25,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
             // One alternator drives all three maps, so the minor-loss list, composite loss and
             // calculated coefficient are derived from the same source per alternative.
             DynamicAlternator pressurPipPhysicalAlternator =
-                new DynamicAlternator(DataSet, (int)ElementTypeEnum.AlternativeType,
-                    (int)ElementTypeEnum.AlternativeType, ProgressIndicator, "Minor Loss Physical");
+                new DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+                    (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Minor Loss Physical");
 
             pressurPipPhysicalAlternator.AddFieldMap(_MinorLossCollectionMap);
             pressurPipPhysicalAlternator.AddFieldMap("Physical_MinorLosses", "Physical_CompositeMinorLoss");

@@ -28,7 +28,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 			{
 				// Sets IgnoreOnOffElevations on every pump so existing pumps keep their on/off
 				// behaviour under the pressure engine.
-				SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.Pump, DomainElementType.Pump, true );	
+				SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.OperationalAlternative, DomainElementType.Pump, true );	
 			}
 		}
 

@@ -56,7 +56,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
             IEditField startDateField = (IEditField)engines.CalculationOptionsField("BaseDate");
             IEditField startTimeField = (IEditField)engines.CalculationOptionsField("AnalysisStartTime");
             IEditField durationField = (IEditField)engines.CalculationOptionsField("EpsType_Duration");
-            ((IUnitizedField)durationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+            ((IUnitizedField)durationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
             HmIDCollection elementIds = engines.ElementIDs();
             foreach (int elementId in elementIds)
@@ -77,14 +77,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
             IEditField hydStartDateField = (IEditField)engines.CalculationOptionsField("CivilStormDynamicEngine_BaseDate");
             IEditField hydStartTimeField = (IEditField)engines.CalculationOptionsField("CivilStormDynamicEngine_AnalysisStartTime");
             IEditField hydDurationField = (IEditField)engines.CalculationOptionsField("CivilStormDynamicEngine_TotalSimulationTime");
-            ((IUnitizedField)hydDurationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+            ((IUnitizedField)hydDurationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
             IEditField hydGvfStartDateField = (IEditField)engines.CalculationOptionsField("GVFPressureEngine_BaseDate");
             IEditField hydGvfStartTimeField = (IEditField)engines.CalculationOptionsField("GVFPressureEngine_AnalysisStartTime");
             // The GVF duration is read from the shared EpsType_Duration field, not an
             // engine-prefixed one.
             IEditField hydGvfDurationField = (IEditField)engines.CalculationOptionsField("EpsType_Duration");
-            ((IUnitizedField)hydGvfDurationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Time_Hours;
+            ((IUnitizedField)hydGvfDurationField).WorkingUnitIndex = Syrofen.Support.Units.UnitConversionManager.UnitIndex.Hours;
 
             IField engineTypeIdField = engines.CalculationOptionsField("HmiActiveSubNumericalEngine");
 

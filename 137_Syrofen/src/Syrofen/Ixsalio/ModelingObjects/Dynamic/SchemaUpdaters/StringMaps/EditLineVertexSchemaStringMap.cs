@@ -3,7 +3,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps;
-using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.DirectMaps;
 using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps

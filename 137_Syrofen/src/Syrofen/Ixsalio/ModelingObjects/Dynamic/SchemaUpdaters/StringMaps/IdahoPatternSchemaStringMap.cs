@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps;
-using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.DirectMaps;
 using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
@@ -11,7 +10,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
 	{
 		public override int SupportElType
 		{
-			get { return (int)SupportElementType.IdahoPattern; }
+			get { return (int)SupportElementType.IdahoPatternElementManager; }
 		}
 
 		protected override void InitializeMap()

@@ -2,7 +2,6 @@ using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps;
-using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.DirectMaps;
 using Syrofen.Domain.ModelingObjects.SchemaUpdateHelpers.StringMaps;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
@@ -15,7 +14,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         /// </summary>
         public override int SupportElType
         {
-            get { return (int)SupportElementType.UnitSanitaryLoadingNode; }
+            get { return (int)SupportElementType.UnitSanitaryLoadElementManager; }
         }
 
         protected override void InitializeMap()

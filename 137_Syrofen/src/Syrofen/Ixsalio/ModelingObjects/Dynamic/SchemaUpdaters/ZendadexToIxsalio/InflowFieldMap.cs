@@ -2,11 +2,9 @@ using System;
 using System.Data;
 
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.HHSolver.Domain;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
-using Syrofen.Domain.Enumerations;
 using Syrofen.Support.Support;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsalio
@@ -67,32 +66,32 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         private void InitializeControls()
         {
             _ControlFields = new Dictionary<string, IField>( );
-            InitializeField( SupportElementType.LogicalControl, "IdahoControl_ControlAction", _ControlFields );
-            InitializeField( SupportElementType.LogicalControl, "IdahoControl_ControlCondition", _ControlFields );
+            InitializeField( SupportElementType.IdahoControlElementManager, "IdahoControl_ControlAction", _ControlFields );
+            InitializeField( SupportElementType.IdahoControlElementManager, "IdahoControl_ControlCondition", _ControlFields );
         }
 
         private void InitializeActions()
         {
             _ActionFields = new Dictionary<string, IField>( );
-            InitializeField( SupportElementType.ControlIfAction, "ControlActionType", _ActionFields );
-            InitializeField( SupportElementType.ControlIfAction, "SimpleActionType_Element", _ActionFields );
-            InitializeField( SupportElementType.ControlIfAction, "ElementType", _ActionFields );
-            InitializeField( SupportElementType.ControlIfAction, "PumpAttribute", _ActionFields );
-            InitializeField( SupportElementType.ControlIfAction, "ActionPumpStatus", _ActionFields );                        
+            InitializeField( SupportElementType.IdahoControlActionElementManager, "ControlActionType", _ActionFields );
+            InitializeField( SupportElementType.IdahoControlActionElementManager, "SimpleActionType_Element", _ActionFields );
+            InitializeField( SupportElementType.IdahoControlActionElementManager, "ElementType", _ActionFields );
+            InitializeField( SupportElementType.IdahoControlActionElementManager, "PumpAttribute", _ActionFields );
+            InitializeField( SupportElementType.IdahoControlActionElementManager, "ActionPumpStatus", _ActionFields );                        
         }
 
         private void InitializeConditions()
         {
             _ConditionFields = new Dictionary<string, IField>( );
-            InitializeField( SupportElementType.ControlIfCondition, "ConditionType", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "SimpleConditionType", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "ControlConditionElementType", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "ElementType_Element", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "ElementType_TankLevel", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "ElementType_HydraulicGrade", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "NodeAttribute", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "TankAttribute", _ConditionFields );
-            InitializeField( SupportElementType.ControlIfCondition, "CompareOperator", _ConditionFields );            
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "ConditionType", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "SimpleConditionType", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "ControlConditionElementType", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "ElementType_Element", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "ElementType_TankLevel", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "ElementType_HydraulicGrade", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "NodeAttribute", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "TankAttribute", _ConditionFields );
+            InitializeField( SupportElementType.IdahoControlConditionElementManager, "CompareOperator", _ConditionFields );            
         }
 
         private void InitializeField( SupportElementType elType, string fieldName, Dictionary<string, IField> map)
@@ -123,7 +122,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             // A control is recorded only if its action, its condition and the pump consistency
             // check all pass. Each control gets a new PumpData that the checks fill in as they go.
-            HmIDCollection controlIDs = _DataSet.SupportElementManager( (int) SupportElementType.LogicalControl ).ElementIDs();
+            HmIDCollection controlIDs = _DataSet.SupportElementManager( (int) SupportElementType.IdahoControlElementManager ).ElementIDs();
             foreach (int controlID in controlIDs)
             {
                 _CurrentPumpData = new PumpData(controlID);
@@ -183,13 +182,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             // A null value here throws on unboxing, and IsValidControl catches that and reports
             // the control as invalid.
             var type = (ConditionTypeEnum) GetConditionValue( conditionID, "ConditionType" );
-            return type == ConditionTypeEnum.Simple;
+            return type == ConditionTypeEnum.SimpleConditionType;
         }
 
         private bool IsValidElementCondition(int conditionID)
         {
             var type = (SimpleConditionTypeEnum) GetConditionValue( conditionID, "SimpleConditionType" );
-            if(type == SimpleConditionTypeEnum.Element )
+            if(type == SimpleConditionTypeEnum.ElementType )
             {
                 // The condition must refer to the pump's own upstream node. Conditions on any
                 // other element are rejected.
@@ -245,13 +244,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
         private bool IsNodeCondition(int conditionID )
         {
-            return (int) GetConditionValue( conditionID, "ControlConditionElementType" ) == (int) DomainElementType.IdahoNode;
+            return (int) GetConditionValue( conditionID, "ControlConditionElementType" ) == (int) DomainElementType.BaseIdahoNodeElementManager;
         }
 
         private bool CheckNodeData( int conditionID )
         {
             var attribute = (NodeAttributeEnum) GetConditionValue( conditionID, "NodeAttribute" );
-            if( attribute == NodeAttributeEnum.GradeElevation  )
+            if( attribute == NodeAttributeEnum.NodeHydraulicGradeType  )
             {
                 // A node grade condition stores its value as the control elevation directly.
                 _CurrentPumpData.ControlElevation = (double) GetConditionValue( conditionID, "ElementType_HydraulicGrade" );
@@ -269,12 +268,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         private bool CheckTankCondition( int conditionID)
         {
             var attribute = (TankAttributeEnum) GetConditionValue( conditionID, "TankAttribute" );
-            if(attribute == TankAttributeEnum.GradeElevation)
+            if(attribute == TankAttributeEnum.TankHydraulicGradeType)
             {
                 _CurrentPumpData.ControlElevation = (double) GetConditionValue( conditionID, "ElementType_HydraulicGrade" );
                 return true;
             }
-            else if( attribute == TankAttributeEnum.TankLevel )
+            else if( attribute == TankAttributeEnum.TankLevelType )
             {
                 double waterLevel = (double) GetConditionValue( conditionID, "ElementType_TankLevel" );
                 var baseElevation = (double) _TankBaseElevationField.GetValue( _CurrentPumpData.ControlNodeID );
@@ -294,15 +293,15 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             // the control.
             switch( compare )
             {
-                case CompareOperatorEnum.GreaterThan:
-                case CompareOperatorEnum.GreaterThanOrEqualTo:
+                case CompareOperatorEnum.GreaterThanType:
+                case CompareOperatorEnum.GreaterThanEqualType:
                 {
                     _CurrentPumpData.IsGreaterThan = true;
                     return true;
                 }
 
-                case CompareOperatorEnum.LessThan:
-                case CompareOperatorEnum.LessThanOrEqualTo:
+                case CompareOperatorEnum.LessThanType:
+                case CompareOperatorEnum.LessThanEqualType:
                 {
                     _CurrentPumpData.IsGreaterThan = false;
                     return true;
@@ -320,7 +319,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         private bool IsSimpleAction(int actionID)
         {
             var action = (ControlActionTypeEnum) GetActionValue( actionID, "ControlActionType" );
-            return action == ControlActionTypeEnum.Simple;
+            return action == ControlActionTypeEnum.SimpleActionType;
         }
 
         private bool IsActionPump(int actionID)
@@ -339,7 +338,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         private bool IsActionPumpStatus(int actionID)
         {
             var attribute = (PumpAttributeEnum) GetActionValue( actionID, "PumpAttribute" );
-            if( attribute == PumpAttributeEnum.Status )
+            if( attribute == PumpAttributeEnum.ActionPumpStatusType )
             {
                 _CurrentPumpData.Status = (PumpStatusEnum) GetActionValue( actionID, "ActionPumpStatus" );
                 return true;
@@ -371,8 +370,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             /// </summary>
             internal bool IsValid()
             {
-                return (IsGreaterThan && Status == PumpStatusEnum.On) ||
-                        (!IsGreaterThan && Status == PumpStatusEnum.Off);
+                return (IsGreaterThan && Status == PumpStatusEnum.PumpOnType) ||
+                        (!IsGreaterThan && Status == PumpStatusEnum.PumpOffType);
             }
         }
     }

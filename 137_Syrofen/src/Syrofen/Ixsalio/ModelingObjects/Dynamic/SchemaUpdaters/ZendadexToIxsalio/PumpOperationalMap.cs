@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Syrofen.Domain;
 using Syrofen.Support.Support;
-using Syrofen.Domain.Enumerations;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Domain.ModelingObjects;
 
@@ -46,10 +45,10 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             IFieldManager fieldManager = _DataSet.FieldManager;
             _ControlSetIDField = fieldManager.SystemRecordField( "Operational_IdahoControlSetID", "Operational" );
-            _OnField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OnElevation", (int) AlternativeType.PumpOperational, (int) DomainElementType.Pump, 0 );
-            _OffField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OffElevation", (int) AlternativeType.PumpOperational, (int) DomainElementType.Pump, 0 );
-            _ControlSetCollectionCountField = fieldManager.SupportElementField( "LogicalControlCollectionCount", (int) SupportElementType.IdahoControlSet );
-            _ControlsCollectionField = fieldManager.SupportElementField( "LogicalControlCollection", (int) SupportElementType.IdahoControlSet );
+            _OnField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OnElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.Pump, 0 );
+            _OffField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OffElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.Pump, 0 );
+            _ControlSetCollectionCountField = fieldManager.SupportElementField( "LogicalControlCollectionCount", (int) SupportElementType.IdahoLogicalControlSetElementManager );
+            _ControlsCollectionField = fieldManager.SupportElementField( "LogicalControlCollection", (int) SupportElementType.IdahoLogicalControlSetElementManager );
         }
 
         // Internal Methods (3) 
@@ -72,7 +71,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
         private void CycleThroughOperationalAlts()
         {
-            HmIDCollection opAlts = _DataSet.AlternativeManager( (int) AlternativeType.PumpOperational ).ElementIDs();
+            HmIDCollection opAlts = _DataSet.AlternativeManager( (int) AlternativeType.OperationalAlternative ).ElementIDs();
             foreach(int opID in opAlts)
             {
                 FindPumpsForAlternative(opID);
@@ -89,7 +88,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             int? controlSetID = (int?)_ControlSetIDField.GetValue( opID );
             // If there is no control set, or the set no longer exists, every converted control
             // applies to this alternative.
-            if(controlSetID != null && _DataSet.SupportElementManager( (int) SupportElementType.IdahoControlSet ).Exists( controlSetID.Value ) )
+            if(controlSetID != null && _DataSet.SupportElementManager( (int) SupportElementType.IdahoLogicalControlSetElementManager ).Exists( controlSetID.Value ) )
             {
                 FindPumpsForControlSet( controlSetID.Value );
             }
@@ -135,7 +134,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
                 record.MakeLocal( pump.PumpID.Value );
                 // When several controls target the same pump, the last one processed sets its
                 // elevation.
-                if(pump.Status == PumpStatusEnum.On)
+                if(pump.Status == PumpStatusEnum.PumpOnType)
                 {
                     ( (IEditField) _OnField ).SetValue( pump.PumpID.Value, pump.ControlElevation );
                 }

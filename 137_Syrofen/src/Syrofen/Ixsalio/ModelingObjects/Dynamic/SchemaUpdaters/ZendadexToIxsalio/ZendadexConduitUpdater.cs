@@ -30,13 +30,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             _ConduitMap = new ZendadexConduitMap(DataSetType, ProgressIndicator, _OldDataSet);
             _ConduitMap.RunPreUpdate(dataSet);
 
-            DeleteFieldType(AlternativeType.Stormwater_Conduit_Physical, "CatalogPipeType_CatalogPipeID");
-            DeleteFieldType(AlternativeType.Stormwater_Conduit_Physical, "Physical_IsDivertedLink");
+            DeleteFieldType(AlternativeType.PhysicalAlternative, "CatalogPipeType_CatalogPipeID");
+            DeleteFieldType(AlternativeType.PhysicalAlternative, "Physical_IsDivertedLink");
 
             // Workaround that holds until the secondary alternatives can be moved
-            DeleteFieldType(AlternativeType.Stormwater_Conduit_Inflow, "InfPatternLoadType_infBaseFlow");
-            DeleteFieldType(AlternativeType.Stormwater_Conduit_Inflow, "InfPatternLoadType_infPattern");
-            DeleteFieldType(AlternativeType.Stormwater_Conduit_Inflow, "InfCountBasedType_InfiltrationUnitNumber");
+            DeleteFieldType(AlternativeType.InfiltrationAndInflowAlternative, "InfPatternLoadType_infBaseFlow");
+            DeleteFieldType(AlternativeType.InfiltrationAndInflowAlternative, "InfPatternLoadType_infPattern");
+            DeleteFieldType(AlternativeType.InfiltrationAndInflowAlternative, "InfCountBasedType_InfiltrationUnitNumber");
         }
     }
 }

@@ -5,6 +5,7 @@ using Syrofen.Support.Support;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Domain.StormSewer;
+using Syrofen.Domain.ModelingObjects.Dynamic;
 
 namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsalio
 {

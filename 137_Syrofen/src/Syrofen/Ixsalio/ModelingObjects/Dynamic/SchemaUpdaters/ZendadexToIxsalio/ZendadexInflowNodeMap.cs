@@ -1,7 +1,5 @@
 using Syrofen.Domain;
-using Syrofen.Domain.ModelingObjects.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.Enumerations;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 using Syrofen.Calculations.HHSolver.Domain;
@@ -39,7 +37,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             // This alternator is built on the non-cached alternator type and also receives the SS2
             // data set. It always uses the PressureJunction alternative type, even for wet wells.
-            DynamicAlternatorNonCached alternator = new DynamicAlternatorNonCached( DataSet, (int) AlternativeType.PressureJunction, (int) AlternativeType.PressureJunction,
+            DynamicAlternatorNonCached alternator = new DynamicAlternatorNonCached( DataSet, (int) AlternativeType.DryLoadAlternative, (int) AlternativeType.DryLoadAlternative,
                 ProgressIndicator, "Inflow Node", _SS2DataSet );
             alternator.AddFieldMap( new InflowFieldMap() );
             alternator.AddFieldMap( "InflowHydrographList" );

@@ -10,14 +10,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 	public class ZendadexJunctionChamberMap : DomainElementMap
 	{
 		public ZendadexJunctionChamberMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) :
-			base((int)DomainElementType.Stormwater_Manhole, (int)DomainElementType.Stormwater_Manhole, dataSetType, progressIndicator)
+			base((int)DomainElementType.JunctionChamberElementManager, (int)DomainElementType.JunctionChamberElementManager, dataSetType, progressIndicator)
 		{
 		}
 
 		protected override void InitializeAlternators()
 		{
-			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.Stormwater_Manhole_Physical,
-			    (int)AlternativeType.Stormwater_Manhole_Physical, ProgressIndicator, "Transition Physical");
+			DynamicAlternator dynamicAlternator = new  DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative,
+			    (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Transition Physical");
 		    dynamicAlternator.AddFieldMap("Physical_TopElevation");
             Alternators.Add(dynamicAlternator);
 		}

@@ -11,7 +11,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
     {
         public ZendadexManholeMap(IDomainDataSetType dataSetType, 
             IProgressIndicator progressIndicator, IDomainDataSet ss2DataSet) :
-            base(dataSetType, DomainElementType.Stormwater_Node, progressIndicator, ss2DataSet)
+            base(dataSetType, DomainElementType.ManholeElementManager, progressIndicator, ss2DataSet)
         {
         }
 
@@ -21,7 +21,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             // Non-cached and given the SS2 data set, so values are read from that data set during
             // the move.
             DynamicAlternatorNonCached dynamicAlternator = new DynamicAlternatorNonCached(DataSet,
-              (int)AlternativeType.Stormwater_Node_FlowParameters, (int)AlternativeType.Stormwater_Node_FlowParameters, ProgressIndicator,
+              (int)AlternativeType.SystemFlowsAlternative, (int)AlternativeType.SystemFlowsAlternative, ProgressIndicator,
               "Manhole Known Flows", SS2DataSet);
 
             dynamicAlternator.AddFieldMap("SystemFlows_KnownFlow");

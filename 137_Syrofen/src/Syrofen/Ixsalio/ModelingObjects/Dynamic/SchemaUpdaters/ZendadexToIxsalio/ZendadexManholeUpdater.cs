@@ -1,6 +1,5 @@
 using Syrofen.Domain;
 using Syrofen.Domain.DataObjects;
-using Syrofen.Domain.ModelingObjects.Components;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.Support;
@@ -74,12 +73,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
             // These fields are deleted only once every map above has copied their values into the
             // new fields.
-            DeleteFieldType( AlternativeType.PressureJunction, "InflowList" );
-            DeleteFieldType( AlternativeType.PressureJunction, "InflowListCount" );
-            DeleteFieldType( AlternativeType.Manhole, "Physical_TopElevation" );
-            DeleteFieldType( AlternativeType.Outfall, "UserDefinedTailwaterType_UserDefinedTailwaterElevation" );
-            DeleteFieldType( AlternativeType.Outfall, "BoundaryElevationFlowCurve" );
-            DeleteFieldType( AlternativeType.Outfall, "BoundaryConditionType" );
+            DeleteFieldType( AlternativeType.DryLoadAlternative, "InflowList" );
+            DeleteFieldType( AlternativeType.DryLoadAlternative, "InflowListCount" );
+            DeleteFieldType( AlternativeType.PhysicalAlternative, "Physical_TopElevation" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "UserDefinedTailwaterType_UserDefinedTailwaterElevation" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "BoundaryElevationFlowCurve" );
+            DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "BoundaryConditionType" );
 
             // Update necessary types
             IDomainElementType manType = DataSetType.DomainElementType( (int) DomainElementType.Manhole );

@@ -14,7 +14,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         #region Constructors (1) 
 
         public ZendadexOutfallMap( IDomainDataSetType dataSetType, IProgressIndicator progressIndicator )
-            : base( (int) AlternativeType.Outfall, (int) DomainElementType.Outfall, dataSetType, progressIndicator )
+            : base( (int) DomainElementType.OutfallElementManager, (int) DomainElementType.Outfall, dataSetType, progressIndicator )
         { }
 
         #endregion Constructors 
@@ -25,7 +25,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
         protected override void InitializeAlternators()
         {
-            DynamicAlternator alternator = new DynamicAlternator( DataSet, (int) DomainElementType.Outfall, (int) AlternativeType.Outfall, ProgressIndicator,
+            DynamicAlternator alternator = new DynamicAlternator( DataSet, (int) AlternativeType.BoundaryConditionAlternative, (int) AlternativeType.BoundaryConditionAlternative, ProgressIndicator,
                 "Outfall Boundary" );
 
             alternator.AddFieldMap( "UserDefinedTailwaterType_UserDefinedTailwaterElevation", "UserDefinedTwType_UserDefinedTailwater" );
@@ -39,11 +39,11 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             // FixedFreeSurface also serves as the default choice for the map, so it becomes
             // UserDefinedTailwater in the same way as the explicit entry below it.
-            ChoiceToChoiceMap boundaryChoiceMap = new ChoiceToChoiceMap( (int) BoundaryConditionTypeEnum.FixedFreeSurface );
-            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.FixedFreeSurface, (int) BoundaryTypeEnum.UserDefinedTailwater );
-            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.FreeOutfall, (int) BoundaryTypeEnum.FreeOutlet );
-            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.NormalOutfall, (int) BoundaryTypeEnum.NormalFlow );
-            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.ElevationFlowCurve, (int) BoundaryTypeEnum.ElevationFlowCurve );
+            ChoiceToChoiceMap boundaryChoiceMap = new ChoiceToChoiceMap( (int) BoundaryConditionTypeEnum.UserDefinedTwType );
+            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.UserDefinedTwType, (int) BoundaryConditionTypeEnum.UserDefinedTwType );
+            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.FreeOutfallType, (int) BoundaryConditionTypeEnum.FreeOutfallType );
+            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.BoundaryNormalType, (int) BoundaryConditionTypeEnum.BoundaryNormalType );
+            boundaryChoiceMap.AddChoiceForSourceChoice( (int) BoundaryConditionTypeEnum.ElevationFlowCurveType, (int) BoundaryConditionTypeEnum.ElevationFlowCurveType );
             
             DynamicAlternatorEnumeratedFieldMap fieldMap = new DynamicAlternatorEnumeratedFieldMap( "BoundaryConditionType", "BoundaryConditionType", boundaryChoiceMap );
 

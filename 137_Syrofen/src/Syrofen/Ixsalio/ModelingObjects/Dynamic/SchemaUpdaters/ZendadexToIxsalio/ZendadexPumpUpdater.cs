@@ -28,7 +28,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         public override void RunPostUpdate( IDomainDataSet dataSet )
         {
             //Because the new UI for Ixsalio will automatically create a control when any other field is created, we need to make sure the Operational On Off elevations are off
-            SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.PumpOperational, DomainElementType.Pump, true );
+            SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.OperationalAlternative, DomainElementType.Pump, true );
 
             // This runs after the ignore flag is set to true, so the elevations written below stay
             // inactive until the user turns them on.
@@ -38,7 +38,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             {
                 // The notification is added only when at least one alternative received
                 // elevations.
-                IUserNotification notification = new StandardUserNotification( -1, NotificationLevel.Remark, "NanjingToZendadexOnOffGenerated", "SchemaUpdate" );
+                IUserNotification notification = new StandardUserNotification( -1, NotificationLevel.Information, "NanjingToZendadexOnOffGenerated", "SchemaUpdate" );
                 Notifications.Add( notification );
             }
         }

@@ -44,7 +44,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             // The type has to exist with this id before any later updater or map looks up
             // ControlSet by its id.
             ISupportElementType sup = _DataSetType.AddSupportElementType("ControlSet");
-            ( (IElementTypeUpdatable) sup ).SetId( (int) SupportElementType.ControlSet );
+            ( (IElementTypeUpdatable) sup ).SetId( (int) SupportElementType.ControlSetElementManager );
         }
 
         #endregion Methods 

@@ -29,7 +29,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             // after it.
             base.InitializeAlternators();
 
-            DynamicAlternator alternator = new DynamicAlternator( DataSet, (int) AlternativeType.WetWellSystemFlows, (int) AlternativeType.WetWellSystemFlows, ProgressIndicator,
+            DynamicAlternator alternator = new DynamicAlternator( DataSet, (int) AlternativeType.SystemFlowsAlternative, (int) AlternativeType.SystemFlowsAlternative, ProgressIndicator,
                 "Wet Well System Flows" );
 
             alternator.AddFieldMap( "SystemFlows_KnownFlow" );

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Syrofen.Domain.Alternatives.Ixsalio.Calculation;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.DataObjects;
 using Syrofen.Support.Support;
@@ -26,8 +25,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectS
         /// </summary>
         public override void RunPostUpdate( IDomainDataSet dataSet )
         {
-            HmIDCollection IDs = dataSet.AlternativeManager( (int)AlternativeElementType.RainfallRunoffAlternativeElementManager ).ElementIDs();
-            IEditField adjustmentField = dataSet.FieldManager.SystemRecordField( "ClimateAdjustmentType", (int)AlternativeElementType.RainfallRunoffAlternativeElementManager ) as IEditField;
+            HmIDCollection IDs = dataSet.AlternativeManager( (int)AlternativeType.RainfallRunoffAlternative ).ElementIDs();
+            IEditField adjustmentField = dataSet.FieldManager.SystemRecordField( "ClimateAdjustmentType", (int)AlternativeType.RainfallRunoffAlternative ) as IEditField;
             foreach ( int id in IDs )
             {
                 if (_ApplyMonthData.ContainsKey(id) && _ApplyMonthData[ id ] )
@@ -41,8 +40,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectS
         /// </summary>
         public override void RunPreUpdate( IDomainDataSet dataSet )
         {
-            IField applyMonthlyAdjField = dataSet.FieldManager.SystemRecordField( "RainfallRunoff_ApplyClimateAdjustments", (int)AlternativeElementType.RainfallRunoffAlternativeElementManager );
-            HmIDCollection IDs = dataSet.AlternativeManager( (int)AlternativeElementType.RainfallRunoffAlternativeElementManager ).ElementIDs();
+            IField applyMonthlyAdjField = dataSet.FieldManager.SystemRecordField( "RainfallRunoff_ApplyClimateAdjustments", (int)AlternativeType.RainfallRunoffAlternative );
+            HmIDCollection IDs = dataSet.AlternativeManager( (int)AlternativeType.RainfallRunoffAlternative ).ElementIDs();
             foreach ( int id in IDs )
             {
                 _ApplyMonthData.Add( id, (bool)applyMonthlyAdjField.GetValue( id ) );

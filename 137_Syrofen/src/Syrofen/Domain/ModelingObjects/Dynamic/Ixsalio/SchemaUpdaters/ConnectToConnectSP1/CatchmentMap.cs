@@ -25,8 +25,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
             // The alternator reads from and writes to the same hydrology alternative type. It only
             // picks up the two drying-time field maps.
             DynamicAlternator catchAlt = new DynamicAlternator( DataSet,
-                            (int)AlternativeElementType.HydrologyAlternativeElementManager,
-                            (int)AlternativeElementType.HydrologyAlternativeElementManager,
+                            (int)AlternativeType.HydrologicAlternative,
+                            (int)AlternativeType.HydrologicAlternative,
                             ProgressIndicator, "Catchment Hydrologic" );
             // These properties are assigned in RunPreUpdate. If they are still null here, no
             // drying-time maps are added.
@@ -41,7 +41,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
             // alternative before reading it.
             IAlternativeField infilMethodField = (IAlternativeField)
                     dataSet.FieldManager.AlternativeField( "LossMethodType",
-                    (int)AlternativeElementType.HydrologyAlternativeElementManager,
+                    (int)AlternativeType.HydrologicAlternative,
                     (int)DomainElementType.CatchmentElementManager, 0 );
             // SCS values come from the drying-time field, and Horton values come from the recovery
             // constant. Both land in LossMethodType_DryingTime.

@@ -263,7 +263,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
                               "ControlStructureElement_CsHasFlapGate" );
                 switch ( ControlStructureType )
                 {
-                    case CsControlStructureEnum.OrificeType:
+                    case CsControlStructureEnum.CsOrificeStructureType:
                         AddFieldPair( "CsOrificeStructureType_CsOrificeCoefficient",
                                       "CsOrificeStructureType_CsOrificeCoefficient" );
                         AddFieldPair( "CsOrificeStructureType_OrificeOpenCloseTime",
@@ -277,7 +277,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
                         AddFieldPair( "CsRectangleOrificeType_CsOrificeHeight",
                                       "CsRectangleOrificeType_CsOrificeHeight" );
                         break;
-                    case CsControlStructureEnum.ConduitPerformanceCurveType:
+                    case CsControlStructureEnum.CsConduitControlFunctionType:
                         // The performance-curve and rating-curve cases both carry the depth or
                         // head type.
                         AddFieldPair( "ConduitControlStructureList_DepthOrHeadType",
@@ -287,12 +287,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
                         AddFieldPair( "CsConduitControlFunctionType_CsConduitControlExponent",
                                       "CsConduitControlFunctionType_CsConduitControlExponent" );
                         break;
-                    case CsControlStructureEnum.OutletRatingCurveType:
+                    case CsControlStructureEnum.CsOutletRatingCurveType:
                         AddFieldPair( "ConduitControlStructureList_DepthOrHeadType",
                               "DepthOrHeadType" );
                         AddFieldPair( new RatingCurveFieldPair() );
                         break;
-                    case CsControlStructureEnum.WeirType:
+                    case CsControlStructureEnum.CsWeirStructureType:
                         AddFieldPair( "CsStructureWeirType", "CsStructureWeirType");
                         AddFieldPair( "CsWeirStructureType_CsWeirCoefficient",
                                         "CsWeirStructureType_CsWeirCoefficient" );
@@ -306,13 +306,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
                         // pair matching the weir subtype writes anything.
                         AddFieldPair( "CsTransverseWeirType_CsTransNumberOfContractions",
                                         "CsNumberOfContractions", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.TransverseType, NumbContractionsValueConverter);
+                                        (int)CsStructureWeirTypeEnum.CsTransverseWeirType, NumbContractionsValueConverter);
                         AddFieldPair( "CsTransverseWeirType_CsTransLength",
                                         "CsWeirStructureType_CsWeirLength", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.TransverseType );
+                                        (int)CsStructureWeirTypeEnum.CsTransverseWeirType );
                         AddFieldPair( "CsSideFlowWeirType_SideFlowWeirLength",
                                         "CsWeirStructureType_CsWeirLength", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.SideFlowType );
+                                        (int)CsStructureWeirTypeEnum.CsSideFlowWeirType );
                         AddFieldPair( "CsVNotchWeirType_WeirAngle",
                                         "CsVNotchWeirType_WeirAngle");
                         // Rescales the weir coefficient for the V-notch field. For example, C =
@@ -325,21 +325,21 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
                                         "CsTrapezoidalWeirType_WeirEndCoefficient" );
                         AddFieldPair( "CsTrapezoidalWeirType_TrapNumberOfContractions",
                                         "CsNumberOfContractions", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.TrapezoidalType, NumbContractionsValueConverter );
+                                        (int)CsStructureWeirTypeEnum.CsTrapezoidalWeirType, NumbContractionsValueConverter );
                         AddFieldPair( "CsTrapezoidalWeirType_TrapWeirLength",
                                         "CsWeirStructureType_CsWeirLength", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.TrapezoidalType );
+                                        (int)CsStructureWeirTypeEnum.CsTrapezoidalWeirType );
                         AddFieldPair( "CsTrapezoidalWeirType_TrapSideSlope",
                                         "CsTrapezoidalWeirType_TrapSideSlope" );
                         AddFieldPair( "CsrRoadSurfaceType",
                                         "CsrRoadSurfaceType", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.RoadType );
+                                        (int)CsStructureWeirTypeEnum.CsRoadWeirType );
                         AddFieldPair( "CsRoadwayWeirType_CsWeirRoadWidth",
                                         "CsRoadwayWeirType_CsWeirRoadWidth", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.RoadType );
+                                        (int)CsStructureWeirTypeEnum.CsRoadWeirType );
                         AddFieldPair( "CsRoadwayWeirType_WeirLength",
                                         "CsWeirStructureType_CsWeirLength", "CsStructureWeirType",
-                                        (int)WeirSubTypeEnum.RoadType );
+                                        (int)CsStructureWeirTypeEnum.CsRoadWeirType );
                         break;
                 }
             }
@@ -419,7 +419,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
         public override void RunPreUpdate( IDomainDataSet dataSet )
         {
             IField labelField = dataSet.FieldManager.ModelingElementField( "Label",
-                                ModelingElementType.MeUserDefined,
+                                ModelingElementType.SupportElement,
                                 (int)IxsalioSupportElementType.ControlStructureElementElementManager );
             IField controlListField = dataSet.FieldManager.SupportElementField(
                                                                         "ConduitControlStructureList",

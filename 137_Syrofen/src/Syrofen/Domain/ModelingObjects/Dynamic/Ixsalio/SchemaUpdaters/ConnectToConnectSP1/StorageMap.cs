@@ -22,8 +22,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.ConnectT
         {
             // The alternator reads from and writes to the same volume-function alternative type.
             DynamicAlternator pondAlt = new DynamicAlternator( DataSet,
-                                            (int)AlternativeElementType.VolumeFunctionAlternativeElementType,
-                                            (int)AlternativeElementType.VolumeFunctionAlternativeElementType,
+                                            (int)AlternativeType.PhysicalAlternative,
+                                            (int)AlternativeType.PhysicalAlternative,
                                             ProgressIndicator, "Storage Physical" );
             ApplyFieldsToAlternator( pondAlt );
             Alternators.Add( pondAlt );

@@ -118,9 +118,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Garvivik
       {
          AddSchemaUpdater(new GarvivikMissingSupportElementUpdater(DataSetType, ProgressIndicator));
          AddSchemaUpdater(new GarvivikEngineUpdater(DataSetType, ProgressIndicator));
-         AddSchemaUpdater(new SharedCatchmentUpdater(new SchemaVersion(), new SchemaVersion(8, 10), DataSetType, ProgressIndicator));
-         AddSchemaUpdater(new SharedCrossSectionUpdater(new SchemaVersion(8, 10), DataSetType, ProgressIndicator));
-         AddSchemaUpdater(new SharedGutterLinkUpdater(new SchemaVersion(8, 10), DataSetType, ProgressIndicator));
+         AddSchemaUpdater(new SharedCatchmentUpdater(new SchemaVersion(0, 0, 0, 0), new SchemaVersion(8, 10, 0, 0), DataSetType, ProgressIndicator));
+         AddSchemaUpdater(new SharedCrossSectionUpdater(new SchemaVersion(8, 10, 0, 0), DataSetType, ProgressIndicator));
+         AddSchemaUpdater(new SharedGutterLinkUpdater(new SchemaVersion(8, 10, 0, 0), DataSetType, ProgressIndicator));
       }
 
 

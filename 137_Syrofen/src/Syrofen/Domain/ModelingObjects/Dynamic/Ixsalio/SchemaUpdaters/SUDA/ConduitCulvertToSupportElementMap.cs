@@ -317,17 +317,17 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
             int culvertShape = 0;
             switch (conduitShape)
             {
-                case ConduitShapeEnum.Circular:
+                case ConduitShapeEnum.CircularConduitType:
                     culvertShape = 0;
                     break;
-                case ConduitShapeEnum.Box:
+                case ConduitShapeEnum.BoxConduitType:
                     culvertShape = 3;
                     break;
-                case ConduitShapeEnum.Custom:
-                case ConduitShapeEnum.Rectangular:
+                case ConduitShapeEnum.GenericConduitType:
+                case ConduitShapeEnum.RectangularChannelType:
                     culvertShape = 1;
                     break;
-                case ConduitShapeEnum.HorizontalEllipse:
+                case ConduitShapeEnum.EllipseConduitType:
                     culvertShape = 2;
                     break;
                 case ConduitShapeEnum.Ellipse:

@@ -26,7 +26,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
         private IxsalioDataSource _IxsalioDataSource;
 
         public SUDACatchmentMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IxsalioDataSource dataSource)
-            : base((int)DomainTypes.Catchment, (int)DomainTypes.Catchment, dataSetType, progressIndicator)
+            : base((int)DomainElementType.CatchmentElementManager, (int)DomainElementType.CatchmentElementManager, dataSetType, progressIndicator)
 		{
             _IxsalioDataSource = dataSource;
 		}
@@ -59,14 +59,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
 
 		private void PopulateCnTypeMap(IDomainDataSet dataSet)
 		{
-			IAlternativeField cnInputType = dataSet.FieldManager.AlternativeField("CNInputType", HydrologicAlternativeType, (int)DomainTypes.Catchment) as IAlternativeField;
+			IAlternativeField cnInputType = dataSet.FieldManager.AlternativeField("CNInputType", HydrologicAlternativeType, (int)DomainElementType.CatchmentElementManager) as IAlternativeField;
 			_CnTypeMap = new CnTypeMap();
 
 			// Records one value for every pair of alternative and catchment, whether or not that
 			// catchment has an override.
 			HmIDCollection alternativeIds = dataSet.AlternativeManager(HydrologicAlternativeType).ElementIDs();
 
-			HmIDCollection elementIDs = dataSet.DomainElementManager((int)DomainTypes.Catchment).ElementIDs();
+			HmIDCollection elementIDs = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).ElementIDs();
 
 			foreach (int anAltId in alternativeIds)
 			{

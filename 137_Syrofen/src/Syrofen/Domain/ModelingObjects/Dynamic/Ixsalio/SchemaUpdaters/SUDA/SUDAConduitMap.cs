@@ -17,7 +17,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
 		#region Constructors
 
 		public SUDAConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator)
-            : base((int)DomainTypes.Conduit, (int)DomainTypes.Conduit, dataSetType, progressIndicator)
+            : base((int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, dataSetType, progressIndicator)
 		{
 		}
 

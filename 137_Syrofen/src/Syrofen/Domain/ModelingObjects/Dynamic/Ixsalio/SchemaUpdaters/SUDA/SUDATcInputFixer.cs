@@ -35,7 +35,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
         /// </summary>
         protected void UpdateTcComputeType(IDomainDataSet domainDataSet)
         {
-            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainTypes.Catchment);
+            IDomainElementManager catchmentManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
             IField runoffMethod = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic", "Catchment") as IField;
             IEditField computeTypeField = domainDataSet.FieldManager.AlternativeField("TcComputeType", "Hydrologic", "Catchment") as IEditField;

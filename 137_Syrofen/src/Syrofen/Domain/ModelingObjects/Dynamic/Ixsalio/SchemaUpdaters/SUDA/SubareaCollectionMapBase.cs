@@ -3,6 +3,7 @@ using Syrofen.Domain;
 using Syrofen.Support.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Units;
+using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
 {
@@ -56,8 +57,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
             // Scaled area comes from the catchment geometry and is read in the working area unit.
             // The unit must match the one used for user-defined area, or the percentages will be
             // off.
-            _ScaledAreaField = _PostSchemaUpdateDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", (int)ModelingElementType.Node, (int)DomainTypes.Catchment);
-            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = (UnitConversionManager.UnitIndex)(int)UnitConversionManager.Area;
+            _ScaledAreaField = _PostSchemaUpdateDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", (int)ModelingElementType.Node, (int)DomainElementType.CatchmentElementManager);
+            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
         }
 
         protected virtual void InitializePostDevelopedFields()
@@ -83,7 +84,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
 
         protected IAlternativeField GetAlternativeField(string fieldName)
         {
-            return _PostSchemaUpdateDataSet.FieldManager.AlternativeField(fieldName, HydrologicAlternativeType, (int)DomainTypes.Catchment) as IAlternativeField;
+            return _PostSchemaUpdateDataSet.FieldManager.AlternativeField(fieldName, HydrologicAlternativeType, (int)DomainElementType.CatchmentElementManager) as IAlternativeField;
         }
 
         /// <summary>
@@ -106,11 +107,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
                 // IsCurrentlyComplex can inspect the new collection.
                 if (IsCurrentlyComplex(toElementID))
                 {
-                    ((IEditField)_AreaDefTypeField).SetValue(toElementID, (int)AreaDefinitionType.Complex);
+                    ((IEditField)_AreaDefTypeField).SetValue(toElementID, (int)AreaDefinitionTypeEnum.Advanced);
                 }
                 else
                 {
-                    ((IEditField)_AreaDefTypeField).SetValue(toElementID, (int)AreaDefinitionType.SimpleArea);
+                    ((IEditField)_AreaDefTypeField).SetValue(toElementID, (int)AreaDefinitionTypeEnum.Basic);
                 }
             }
         }

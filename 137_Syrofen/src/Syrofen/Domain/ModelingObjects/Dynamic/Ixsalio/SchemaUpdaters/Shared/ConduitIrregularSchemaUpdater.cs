@@ -3,7 +3,6 @@ using Syrofen.Domain.DataObjects;
 using Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
-using Syrofen.Domain.ModelingObjects.Dynamic.StormSewer;
 using Syrofen.Support.Support;
 using Syrofen.Support.User;
 
@@ -16,7 +15,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
    public class StmcAndSwrIrregularConduitMap : DomainElementMap
    {
       public StmcAndSwrIrregularConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataset)
-         : base((int)DataTypeConstants.Conduit_Irregular, (int)ReflectivityConstants.Conduit_Irregular, dataSetType, progressIndicator, oldDataset)
+         : base((int)DomainElementType.ConduitElementManager, (int)DomainElementType.ConduitElementManager, dataSetType, progressIndicator, oldDataset)
       {
       }
 

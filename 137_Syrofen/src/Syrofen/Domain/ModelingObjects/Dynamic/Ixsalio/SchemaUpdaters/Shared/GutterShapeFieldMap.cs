@@ -29,8 +29,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
             int shapeType = 0;
             if (sourceVal != null)
             {
-                SupportInletTypeEnum inletType = (SupportInletTypeEnum)_InletTypeField.GetValue((int)sourceVal);
-                if (inletType == SupportInletTypeEnum.InletOnGrade)
+                InletLocation inletType = (InletLocation)_InletTypeField.GetValue((int)sourceVal);
+                if (inletType == InletLocation.OnGrade)
                 {
                     shapeType = 1;
                 }

@@ -14,7 +14,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
    public class SharedCrossSectionMap : DomainElementMap
    {
       public SharedCrossSectionMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator)
-         : base((int)DataTypeConstants.Cross_Section_Physical, (int)ReflectivityConstants.Cross_Section_Physical, dataSetType, progressIndicator)
+         : base((int)DomainElementType.CrossSectionNodeElementManager, (int)DomainElementType.CrossSectionNodeElementManager, dataSetType, progressIndicator)
       {
       }
 
@@ -24,10 +24,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       /// </summary>
       public override void RunPostUpdate(IDomainDataSet dataSet)
       {
-         IAlternativeField groundField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, (int)ReflectivityConstants.Cross_Section_Physical);
+         IAlternativeField groundField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
          _InvertFieldMap.SetFields(dataSet, groundField);
 
-         IAlternativeField invertField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, (int)ReflectivityConstants.Cross_Section_Physical);
+         IAlternativeField invertField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
          // Hands the collection map the invert and ground fields so station elevations can be tied
          // to them.
          _CxFieldMap.SetInvertFieldAndGroundFields(invertField, groundField);
@@ -95,12 +95,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       /// </summary>
       private DynamicAlternatorEnumeratedFieldMap RoughnessTypeEnumMap()
       {
-         ChoiceToChoiceMap cMap = new ChoiceToChoiceMap((int)RoughnessType.Single);
-         cMap.AddChoiceForSourceChoice(0, (int)RoughnessType.Single);
-         cMap.AddChoiceForSourceChoice(1, (int)RoughnessType.Depth);
-         cMap.AddChoiceForSourceChoice(2, (int)RoughnessType.Flow);
-         cMap.AddChoiceForSourceChoice(3, (int)RoughnessType.Bank);
-         cMap.AddChoiceForSourceChoice(4, (int)RoughnessType.Node);
+         ChoiceToChoiceMap cMap = new ChoiceToChoiceMap((int)RoughnessTypeEnum.Single_RoughnessType);
+         cMap.AddChoiceForSourceChoice(0, (int)RoughnessTypeEnum.Single_RoughnessType);
+         cMap.AddChoiceForSourceChoice(1, (int)RoughnessTypeEnum.RoughnessDepth_RoughnessType);
+         cMap.AddChoiceForSourceChoice(2, (int)RoughnessTypeEnum.RoughnessFlow_RoughnessType);
+         cMap.AddChoiceForSourceChoice(3, (int)RoughnessTypeEnum.BankChannel_RoughnessType);
+         cMap.AddChoiceForSourceChoice(4, (int)RoughnessTypeEnum.HorizontalSegment_RoughnessType);
 
          DynamicAlternatorEnumeratedFieldMap map = new DynamicAlternatorEnumeratedFieldMap("CxPhys_RoughnessType", "RoughnessType", cMap);
          return map;
@@ -122,8 +122,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 
          public void SetFields(IDomainDataSet dataSet, IAlternativeField groundField)
          {
-            _RiseField = (IAlternativeField)dataSet.FieldManager.AlternativeField("TrapizoidalCxType_CxChannelDepth", (int)AlternativeType.Physical, (int)ReflectivityConstants.Cross_Section_Physical);
-            _CxDataTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("CxDataType", (int)AlternativeType.Physical, (int)ReflectivityConstants.Cross_Section_Physical);
+            _RiseField = (IAlternativeField)dataSet.FieldManager.AlternativeField("TrapizoidalCxType_CxChannelDepth", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
+            _CxDataTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("CxDataType", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
             _GroundField = groundField;
          }
 
@@ -138,7 +138,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
             CxDataTypeEnum cxDataType = (CxDataTypeEnum)_CxDataTypeField.GetValue(toElementID);
             double invertElevation = (double)sourceVal;
             // Non-irregular sections get no invert value from this map.
-            if (cxDataType == CxDataTypeEnum.Irregular)
+            if (cxDataType == CxDataTypeEnum.GenericCxType)
             {
                base.SetValue(sourceVal, fromElementID, toElementID, toField, altID);
                double ground = (double)_GroundField.GetValue(toElementID);

@@ -41,12 +41,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 			cxMap.RunPreUpdate(dataSet);
 
 			// Delete old cross section fields
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_SingleNType_CxPhys_ManningsN");
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_ManningsNDepthList");
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_ManningsNFlowList");
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_BankChannelType_CxPhys_LeftMannN");
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_BankChannelType_CxPhys_ChanMannsN");
-			DeleteFieldType(AlternativeType.WaterDistribution, "CxPhys_BankChannelType_CxPhys_RightMannN");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_SingleNType_CxPhys_ManningsN");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_ManningsNDepthList");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_ManningsNFlowList");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_BankChannelType_CxPhys_LeftMannN");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_BankChannelType_CxPhys_ChanMannsN");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "CxPhys_BankChannelType_CxPhys_RightMannN");
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
    /// </summary>
    public class SharedGutterLinkMap : DomainElementMap
    {
-      public SharedGutterLinkMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int)DataTypeConstants.Gutter_Physical, (int)ReflectivityConstants.Gutter_Physical, dataSetType, progressIndicator)
+      public SharedGutterLinkMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int)DomainElementType.GutterLinkElementManager, (int)DomainElementType.GutterLinkElementManager, dataSetType, progressIndicator)
       {
       }
 
@@ -50,10 +50,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       private DynamicAlternatorEnumeratedFieldMap GetGutterChannelShapeChoiceList()
       {
          // map old string ids to the gutter shape enums.
-         ChoiceToChoiceMap choiceToChoiceMap = new ChoiceToChoiceMap((int)GutterShape.Triangular);
+         ChoiceToChoiceMap choiceToChoiceMap = new ChoiceToChoiceMap((int)GutterShapeTypeEnum.ConventionalGutter);
 
-         choiceToChoiceMap.AddChoiceForSourceChoice(0, (int)GutterShape.Trapezoidal);
-         choiceToChoiceMap.AddChoiceForSourceChoice(1, (int)GutterShape.Irregular);
+         choiceToChoiceMap.AddChoiceForSourceChoice(0, (int)GutterShapeTypeEnum.TrapezoidalGutter);
+         choiceToChoiceMap.AddChoiceForSourceChoice(1, (int)GutterShapeTypeEnum.IrregularGutter);
 
          DynamicAlternatorEnumeratedFieldMap eMap = new DynamicAlternatorEnumeratedFieldMap("GutterPhysical_OpenCrossSectionType", "GutterShape", choiceToChoiceMap);
          return eMap;

@@ -36,11 +36,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 			_GutterLinkMap.RunPreUpdate(dataSet);
 
 			//  Cleanup unwanted fields
-			DeleteFieldType(AlternativeType.WaterDistribution, "GutterPhysical_TrapezoidType_GutterPhysical_BottomWidth");
-			DeleteFieldType(AlternativeType.WaterDistribution, "GutterPhysical_TrapezoidType_GutterPhysical_Depth");
-			DeleteFieldType(AlternativeType.WaterDistribution, "GutterPhysical_TrapezoidType_GutterPhysical_LeftSideSlope");
-			DeleteFieldType(AlternativeType.WaterDistribution, "GutterPhysical_TrapezoidType_GutterPhysical_RightSideSlope");
-      DeleteFieldType(AlternativeType.WaterDistribution, "GutterPhysical_GenericChannelList"); 
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "GutterPhysical_TrapezoidType_GutterPhysical_BottomWidth");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "GutterPhysical_TrapezoidType_GutterPhysical_Depth");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "GutterPhysical_TrapezoidType_GutterPhysical_LeftSideSlope");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "GutterPhysical_TrapezoidType_GutterPhysical_RightSideSlope");
+      DeleteFieldType(AlternativeType.PhysicalAlternative, "GutterPhysical_GenericChannelList"); 
 		}
 
 
@@ -48,7 +48,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 		{
 			// Gutter links get type 0 before the map's post-update step, so that step runs with
 			// the default already set.
-			SchemaUpdateHelper.SetValueForField(dataSet, "GutterLinkGutterType", AlternativeType.WaterDistribution, DomainElementType.GutterLink, 0);
+			SchemaUpdateHelper.SetValueForField(dataSet, "GutterLinkGutterType", AlternativeType.PhysicalAlternative, DomainElementType.GutterLink, 0);
 			_GutterLinkMap.RunPostUpdate(dataSet);
 		}
 

@@ -50,12 +50,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 		protected virtual void DeleteFields()
 		{
 			// Remove old Irreg Xs
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelType_LeftBankStation");
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelType_RightBankStation");
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelType_StationsModifier");
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelType_ElevationsModifier");
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelCollection");
-			DeleteFieldType(AlternativeType.WaterDistribution, "IrregularChannelCollectionCount");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_LeftBankStation");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_RightBankStation");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_StationsModifier");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelType_ElevationsModifier");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelCollection");
+			DeleteFieldType(AlternativeType.PhysicalAlternative, "IrregularChannelCollectionCount");
 		}
 
 		/// <summary>

@@ -48,7 +48,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
                 SUBAREA_ELEMENT_TYPE);
 
             // Field needed for the retrieval of the scaled area.
-            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area_Small;
+            ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
         }
 
         protected void InitializePostDevelopedFields()

@@ -3,6 +3,7 @@ using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters;
 using Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.Support;
 using Syrofen.Support.User;
 using Syrofen.Domain.DataObjects;
+using Syrofen.Domain.StormSewer;
 
 namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
 {
@@ -17,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
         #endregion
 
         public UKCatchBasinMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet)
-            : base((int)DomainElementType.CatchBasin, (int)DomainElementNumber.CatchBasin, dataSetType, progressIndicator)
+            : base((int)DomainElementType.CatchBasin, (int)DomainElementType.CatchBasinElementManager, dataSetType, progressIndicator)
         {
             _UKDataSet = oldDataSet;
         }
@@ -91,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
         #endregion
 
         public UKCatchmentMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet, UKVersion ukVersion)
-            : base((int)DomainElementType.Catchment, (int)DomainElementNumber.Catchment, dataSetType, progressIndicator)
+            : base((int)DomainElementType.Catchment, (int)DomainElementType.CatchmentElementManager, dataSetType, progressIndicator)
         {
             _UKDataSet = oldDataSet;
             _SourceUKVersion = ukVersion;
@@ -217,7 +218,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
         {
             //check for sheet flow type which was removed in source and changed to UserDefined TC
             if ((field == "TcMethodType") && (val != null) && (val is int) && ((int)val == 13))
-                val = (int)TcMethodType.UserDefinedTcType;
+                val = (int)global::TcMethodTypeEnum.UserDefinedTcType;
         }
         #endregion
     }
@@ -383,7 +384,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
     public class UKStormEventGroupTypeUpdater : UKSupportElementUpdater
     {
         public UKStormEventGroupTypeUpdater(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, DomainFacade oldUKDataFacade)
-			: base(new SchemaVersion(8, 11, 4, 207), dataSetType, progressIndicator, oldUKDataFacade, SupportElementType.UKStormEventGroup)
+			: base(new SchemaVersion(8, 11, 4, 207), dataSetType, progressIndicator, oldUKDataFacade, SupportElementType.StormEventGroup)
         {
         }
 
@@ -393,15 +394,15 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
             int sourceValue = (int)GetSourceValue("StormEventGroupType", sourceID);
 
             // Both types share the standard values, so they are copied for either.
-            if ((sourceValue == UKStandardType) || (sourceValue == EventValues))
+            if ((sourceValue == (int)StormEventGroupTypeEnum.Standard) || (sourceValue == (int)StormEventGroupTypeEnum.NonStandard))
             {
                 MapValue("UKStandardType_R", sourceID);
                 MapValue("UKStandardType_M560", sourceID);
                 MapValue("UKStandardLocation", sourceID);
             }
 
-            if (sourceValue == EventValues)
-                SetValue("StormEventGroupType", sourceID, UKStandardType);
+            if (sourceValue == (int)StormEventGroupTypeEnum.NonStandard)
+                SetValue("StormEventGroupType", sourceID, (int)StormEventGroupTypeEnum.Standard);
         }
         #endregion
     }
@@ -412,7 +413,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
 	public class UKCatalogInletUpdater : UKSupportElementUpdater
 	{
 		public UKCatalogInletUpdater(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, DomainFacade oldUKDataFacade)
-			: base(new SchemaVersion(8, 11, 4, 205), dataSetType, progressIndicator, oldUKDataFacade, SupportElementType.UKCatalogInlet)
+			: base(new SchemaVersion(8, 11, 4, 205), dataSetType, progressIndicator, oldUKDataFacade, SupportElementType.InletElementManager)
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.StringMa
 	{
 		public override int DomElementType
 		{
-			get { return (int)DomainTypes.AirValve; }
+			get { return (int)DomainElementType.AirValveElementManager; }
 		}
 		protected override void InitializeMap()
 		{

@@ -12,7 +12,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.StringMa
 	{
 		public override int DomElementType
 		{
-			get { return (int)DomainTypes.CatchBasin; }
+			get { return (int)DomainElementType.CatchBasinElementManager; }
 		}
 		protected override void InitializeMap()
 		{

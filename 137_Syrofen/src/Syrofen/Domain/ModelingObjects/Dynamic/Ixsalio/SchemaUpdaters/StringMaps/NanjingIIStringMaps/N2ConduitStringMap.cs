@@ -13,7 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.StringMa
 	{
 		public override int DomElementType
 		{
-			get { return (int)DomainTypes.Conduit; }
+			get { return (int)DomainElementType.ConduitElementManager; }
 		}
 		#region DomainElementSchemaStringMap Overrides
 		protected override void InitializeMap()

@@ -11,7 +11,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.StringMa
 	{
 		public override int DomElementType
 		{
-			get { return (int)DomainTypes.CrossSection; }
+			get { return (int)DomainElementType.CrossSectionNodeElementManager; }
 		}
 		protected override void InitializeMap()
 		{

@@ -13,7 +13,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.StringMa
 	{
 		public override int DomElementType
 		{
-			get { return (int)DomainTypes.Manhole; }
+			get { return (int)DomainElementType.ManholeElementManager; }
 		}
 		protected override void InitializeMap()
 		{
