@@ -52,6 +52,54 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     }
 
     protected abstract bool WillPerformNanjingSchemaUpdate(string dataSetTypeName, Version preUpdatedSchemaVersion);
+
+    /// <summary>
+    /// The name under which this part's assembly embeds the product's schema table (its engine),
+    /// read before the dynamic types when a new data set type is made.
+    /// </summary>
+    protected abstract string ProductSchemaResourceName
+    {
+      get;
+    }
+
+    /// <summary>
+    /// The schema version of a new model of the product: the newest that this part's updaters and
+    /// checks know, so that a new model is taken as current rather than as an older model to update.
+    /// </summary>
+    protected abstract Version NewModelSchemaVersion
+    {
+      get;
+    }
+    #endregion
+
+    #region new data set types
+    /// <summary>
+    /// As 136's initialized data set: a base scenario just made is made active, so that the
+    /// alternative fields of a new model can be read and set.
+    /// </summary>
+    protected override void VerifyInitializedDataSet(IDomainDataSet domainDataSet, string defaultEngineTypeName)
+    {
+      base.VerifyInitializedDataSet(domainDataSet, defaultEngineTypeName);
+      if (domainDataSet.ScenarioManager.ActiveScenarioID == 0 && domainDataSet.ScenarioManager.Count > 0)
+      {
+        domainDataSet.ScenarioManager.ActiveScenarioID = domainDataSet.ScenarioManager.ElementIDs()[0];
+      }
+    }
+
+    /// <summary>
+    /// A new data set type gets the product's engine (its schema table) and then the dynamic
+    /// types (DynamicSchema.txt), both read by 136's DomainDataSetTypeSchema, and the product's
+    /// current schema version.
+    /// </summary>
+    protected override void AddStandardTypesImpl(IDomainDataSetType domainDataSetType)
+    {
+      base.AddStandardTypesImpl(domainDataSetType);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(DynamicDataSource).Assembly, ProductSchemaResourceName,
+        DataConnection.SupportElementFieldTypeDataBroker);
+      DomainDataSetTypeSchema.AddTypes(domainDataSetType, typeof(DynamicDataSource).Assembly, "Syrofen.Domain.ModelingObjects.Dynamic.DynamicSchema.txt",
+        DataConnection.SupportElementFieldTypeDataBroker);
+      domainDataSetType.SetSchemaVersion(NewModelSchemaVersion);
+    }
     #endregion
 
     #region constructors
@@ -73,6 +121,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     public override void Open()
     {
+      // As the base open does, an open source (as Create leaves it) is closed first; here before
+      // the file is read for its schema version, so that no second connection reads it meanwhile.
+      if (IsOpen())
+        Close();
       InitializePreNanjingDataSet();
       try
       {
@@ -219,9 +271,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     {
       // Result connections are closed only for a live, open source outside unit tests. Each engine
       // is tried on its own, so one failure is traced and the other engines are still closed.
-      if (disposing && !TestUnitPermission.IsTestUnitRunning() && IsOpen())
+      // The engines are those of the product's data set that this source handed out (the first
+      // data set of the store need not have the standard id 1); none was handed out, none is open.
+      if (disposing && !TestUnitPermission.IsTestUnitRunning() && IsOpen() && m_currentdataset != null)
       {
-        IDomainDataSet domainDataSet = DomainDataSetManager.DomainDataSet((int)Syrofen.Domain.DomainDataSetType.Standard);
+        IDomainDataSet domainDataSet = m_currentdataset;
         NumericalEngineTypeCollection numericalEngineTypes = domainDataSet.DomainDataSetType().NumericalEngineTypes();
         for (int count = 0; count < numericalEngineTypes.Count; count++)
         {
@@ -1940,6 +1994,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         genericDataSource.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, false);
         
         genericDataSource.Open();
+
+        // A new store holds no data set type yet (the product's is added after the open), so
+        // there is nothing to update.
+        if (genericDataSource.SupportedDataSetTypes().Count == 0)
+          return;
 
         dataSetTypeName = genericDataSource.ExpectedDomainDataSetTypeName;
         userFileVersionObtained = true;

@@ -98,6 +98,19 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
          return preUpdatedSchemaVersion < new Version(2, 4, 0, 90);
       }
 
+      protected override string ProductSchemaResourceName
+      {
+         get { return "Syrofen.Domain.ModelingObjects.Dynamic.GarvivikSchema.txt"; }
+      }
+
+      /// <summary>
+      /// The version from which a model of this product takes no Nanjing update.
+      /// </summary>
+      protected override Version NewModelSchemaVersion
+      {
+         get { return new Version(2, 4, 0, 90); }
+      }
+
       protected override string ProductLabel
       {
          get { return TextManager.Current["garvivik"]; }

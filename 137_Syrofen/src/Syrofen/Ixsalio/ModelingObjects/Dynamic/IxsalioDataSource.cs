@@ -982,7 +982,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				}
 			}
 
-			domainDataSetType.ActiveProductFilter = ActiveProduct;
+			// A data set type added in schema edit (a new model) is verified there too, where the
+			// connection takes no product filter; the filter is set when the model is opened.
+			if (DataConnection.ConnectionMode != ConnectionMode.SchemaEdit)
+			{
+				domainDataSetType.ActiveProductFilter = ActiveProduct;
+			}
 
 			if (this.m_boolUpdateCatalogConduitClasses)
 			{
@@ -1118,6 +1123,19 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		/// <summary>
 		/// Gets the product label.
 		/// </summary>
+		protected override string ProductSchemaResourceName
+		{
+			get { return "Syrofen.Domain.ModelingObjects.Dynamic.IxsalioSchema.txt"; }
+		}
+
+		/// <summary>
+		/// The newest version that this product's updates know (that of its ghost update).
+		/// </summary>
+		protected override System.Version NewModelSchemaVersion
+		{
+			get { return new System.Version(10, 2, 0, 22); }
+		}
+
 		protected override string ProductLabel
 		{
 			get { return TextManager.Current["stormSewerProduct"]; }

@@ -1,0 +1,126 @@
+using Syrofen.Domain.ModelingObjects.Dynamic;
+using Syrofen.Support.Support;
+using Xunit;
+using static Syrofen.Domain.ModelingObjects.Dynamic.Tests.DynamicModel;
+
+namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
+{
+    /// <summary>
+    /// A model of each dynamic product on SQLite with a conduit between two manholes, a catchment
+    /// with a low impact development and a wet well, saved and reopened; and the values that the
+    /// engine input builders hand on for the conduit and the catchment.
+    /// </summary>
+    public class DynamicModelTests
+    {
+        private struct Ids
+        {
+            public int Up, Down, Conduit, Catchment, Control, Lid, WetWell;
+        }
+
+        private static Ids Build(DynamicDomainDataSet dataSet)
+        {
+            Ids ids = new Ids();
+            ids.Up = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
+            ids.Down = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
+            ids.Conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
+            ids.Catchment = dataSet.DomainElementManager((int)DomainElementType.Catchment).Add();
+            ids.WetWell = dataSet.DomainElementManager((int)DomainElementType.WetWell).Add();
+            ids.Control = dataSet.SupportElementManager((int)SupportElementType.LIDControl).Add();
+            ids.Lid = dataSet.DomainElementManager((int)DomainElementType.LID).Add();
+
+            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Up, 101.5);
+            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Down, 100.0);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitShape", ids.Conduit, (int)ConduitShapeEnum.BoxConduitType);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitRise", ids.Conduit, 0.9);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitSpan", ids.Conduit, 1.2);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_NumberOfBarrels", ids.Conduit, 2);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_ManningsN", ids.Conduit, 0.015);
+            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_HasFlapGate", ids.Conduit, true);
+            Set(dataSet, DomainElementType.Conduit, "Headloss", "Headloss_EntranceLossCoefficient", ids.Conduit, 0.5);
+            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", ids.Catchment, 2500.0);
+            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_OutflowNode", ids.Catchment, ids.Up);
+            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "RunoffMethodType", ids.Catchment, (int)RunoffMethodTypeEnum.RationalMethodType);
+            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "LossMethodType", ids.Catchment, (int)LossMethodTypeEnum.GreenAndAmptType);
+            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_TimeOfConcentration", ids.Catchment, 0.25);
+            ((IEditField)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl)).SetValue(ids.Control, 2);
+            Set(dataSet, DomainElementType.LID, "Hydrologic", "LID_ParentCatchment", ids.Lid, ids.Catchment);
+            Set(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid, ids.Control);
+            Set(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid, 120.0);
+            Set(dataSet, DomainElementType.WetWell, "Physical", "Physical_TankBaseElevation", ids.WetWell, 95.0);
+            Set(dataSet, DomainElementType.WetWell, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell, 3.0);
+            return ids;
+        }
+
+        private static void AssertKept(DynamicDomainDataSet dataSet, Ids ids)
+        {
+            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Up), 6);
+            Assert.Equal(0.9, (double)Get(dataSet, DomainElementType.Conduit, "Physical", "ConduitRise", ids.Conduit), 6);
+            Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", ids.Catchment), 6);
+            Assert.Equal(ids.Catchment, (int)Get(dataSet, DomainElementType.LID, "Hydrologic", "LID_ParentCatchment", ids.Lid));
+            Assert.Equal(ids.Control, (int)Get(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid));
+            Assert.Equal(120.0, (double)Get(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid), 6);
+            Assert.Equal(2, (int)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl).GetValue(ids.Control));
+            Assert.Equal(95.0, (double)Get(dataSet, DomainElementType.WetWell, "Physical", "Physical_TankBaseElevation", ids.WetWell), 6);
+            Assert.Equal(3.0, (double)Get(dataSet, DomainElementType.WetWell, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell), 6);
+            Assert.Equal(2, dataSet.DomainElementManager((int)DomainElementType.Manhole).Count);
+        }
+
+        [Fact]
+        public void StormProductModelKeepsItsElementsWhenReopened()
+        {
+            using (DynamicModel model = DynamicModel.Garvivik())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                Assert.IsType<GarvivikDomainDataSet>(dataSet);
+                Ids ids = Build(dataSet);
+                dataSet = model.Reopen();
+                Assert.Equal("CivilStormDynamicEngine", dataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
+                AssertKept(dataSet, ids);
+            }
+        }
+
+        [Fact]
+        public void StormAndSewerProductModelKeepsItsElementsWhenReopened()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                Assert.IsType<Syrofen.Ixsalio.ModelingObjects.Dynamic.IxsalioDomainDataSet>(dataSet);
+                Ids ids = Build(dataSet);
+                dataSet = model.Reopen();
+                Assert.Equal("IxsalioProductEngine", dataSet.DomainDataSetType().GetMainNumericalEngineTypeName());
+                AssertKept(dataSet, ids);
+            }
+        }
+
+        [Fact]
+        public void EngineInputOfConduitAndCatchmentHandsOnTheModelsValues()
+        {
+            using (DynamicModel model = DynamicModel.Ixsalio())
+            {
+                DynamicDomainDataSet dataSet = model.Create();
+                Ids ids = Build(dataSet);
+                dataSet = model.Reopen();
+
+                using (DomainNetworkElementInput input = new DomainNetworkElementInput(dataSet))
+                {
+                    ConduitElementInput conduit = input.ConduitElementInput();
+                    Assert.Equal(ConduitShapeEnum.BoxConduitType, conduit.ConduitShape(ids.Conduit));
+                    Assert.Equal(0.9, conduit.ConduitRise(ids.Conduit), 6);
+                    Assert.Equal(1.2, conduit.ConduitSpan(ids.Conduit), 6);
+                    Assert.Equal(2, conduit.Physical_NumberOfBarrels(ids.Conduit));
+                    Assert.True(conduit.Physical_HasFlapGate(ids.Conduit));
+                    Assert.False(conduit.Physical_HasStartControlStructure(ids.Conduit));
+                    Assert.Equal(0.5, conduit.Headloss_EntranceLossCoefficient(ids.Conduit), 6);
+
+                    CatchmentElementInput catchment = input.CatchmentElementInput();
+                    Assert.Equal(2500.0, catchment.Hydrologic_Area(ids.Catchment), 6);
+                    Assert.Equal(ids.Up, catchment.Hydrologic_OutflowNode(ids.Catchment));
+                    Assert.Equal(RunoffMethodTypeEnum.RationalMethodType, catchment.RunoffMethodType(ids.Catchment));
+                    Assert.Equal(LossMethodTypeEnum.GreenAndAmptType, catchment.LossMethodType(ids.Catchment));
+                    Assert.Equal(0.25, catchment.Hydrologic_TimeOfConcentration(ids.Catchment), 6);
+                }
+            }
+        }
+    }
+}
