@@ -93,7 +93,10 @@ namespace Syrofen.Domain
         CreateOnFailedLoad = 18, FixDataAsNeeded = 19, // set by the dynamic products' schema updaters (137) when they open an older model
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
         ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate, // the hydraulic calculator (067)
-        DatabaseName = FileName // the storm-sewer output files (139)
+        DatabaseName = FileName, // the storm-sewer output files (139)
+		CacheConnection = 18,
+		Location = 19,
+		RequireMetaDataPreCheck = 20,
 	}
 
 	/// <summary>

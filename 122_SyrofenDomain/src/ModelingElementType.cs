@@ -49,6 +49,18 @@ namespace Syrofen.Domain
         // and the kinds of its network-wide results and report.
         Network = Scenario, Report = ReportFilter,
         // The design standard definitions (119), a kind of their own that no data set holds.
-        DesignStandard = 17
+        DesignStandard = 17,
+        AdditionalDataSetType = 310,
+        Collection = 311,
+        Data = 312,
+        FlexTableDefinition = 313,
+        IScenario = 314,
+        Notes = 315,
+        Pattern = 316,
+        PinPoint = 317,
+        Standard = 318,
+        StructuralNode = 319,
+        SystemAttribute = 320,
+        TableDefinition = 321,
     }
 }

@@ -408,6 +408,7 @@ namespace Syrofen.Domain.StormSewer
 		CumulativeTimeDepthTable,
 		BlockAlternatingIDFCurve,
 		UserDefinedRainfallTable,
+		MajorMinor,
 		Rainfall = RainfallDepth,
 		TimeDepthType = RainfallDepth,
 		RainfallCurve = RainfallDepth,

@@ -39,6 +39,8 @@ public enum CatalogConduitShapeEnum
 	RectRoundChannel,
 	PowerChannel,
 	IrregularChannel,
+	// Shapes a catalog channel below an outlet structure may have (087's tailwater loader).
+	Box, Ellipse,
 	// Shapes of the dynamic products' catalogs (137): their catalog conduits and the catalogs of
 	// older models that their schema updaters convert.
 	EllipticalCMP,
@@ -70,7 +72,10 @@ public enum CulvertInletCoefficientBarrelShapeEnum
 public enum ConduitTypeEnum
 {
 	UserDefined,
-	CatalogConduit
+	CatalogConduit,
+	// Kinds the H&H loader (087) reads: natural channels, modified Puls tables, pressure,
+	// lined, unlined and virtual conduits.
+	Natural, ModifiedPuls, Pressure, Lined, UnLined, Virtual
 }
 
 /// <summary>

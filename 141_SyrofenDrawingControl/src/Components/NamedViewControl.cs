@@ -14,7 +14,6 @@ using Syrofen.Mapping.Support;
 using Syrofen.Support.Library;
 using Syrofen.Support.Support;
 using Syrofen.Framework.Application;
-using Syrofen.Framework.Windows.Forms.Support.HtmlHelp;
 using Syrofen.Support.User;
 
 namespace Syrofen.Drawing.Control.Components
@@ -330,21 +329,21 @@ namespace Syrofen.Drawing.Control.Components
 		protected override void InitializeVisually()
 		{
 			ImageList toolbarImages = new ImageList();
-			toolbarImages.Images.Add(GraphicResourceManager.Current["folderclosed"]);
-			toolbarImages.Images.Add(GraphicResourceManager.Current["namedview"]);
+			toolbarImages.Images.Add((Icon)GraphicResourceManager.Current["folderclosed"]);
+			toolbarImages.Images.Add((Icon)GraphicResourceManager.Current["namedview"]);
 			treeViewControlNamedView.TreeViewImageList = toolbarImages;
 
 			ImageList toolbarImage = new ImageList();
-			toolbarImage.Images.Add(GraphicResourceManager.Current["new"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["delete"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["zoomcenter"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["rename"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["help"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["shiftup"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["shiftdown"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["expandall"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["collapseall"]);
-			toolbarImage.Images.Add(GraphicResourceManager.Current["namedview"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["new"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["delete"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["zoomcenter"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["rename"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["help"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["shiftup"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["shiftdown"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["expandall"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["collapseall"]);
+			toolbarImage.Images.Add((Icon)GraphicResourceManager.Current["namedview"]);
 			toolStripNamedViewManager.ImageList = toolbarImage;
 
 			// Each index is a position in the image list built above, so reordering those Add
@@ -512,13 +511,13 @@ namespace Syrofen.Drawing.Control.Components
 			{
 				NamedViewTreeNodeModelBase selectedTreeModel = (NamedViewTreeNodeModelBase)treeViewControlNamedView.TreeModel.SelectedNodeModel;
 
-				if (selectedTreeModel.Type == NamedViewTreeNodeType.NamedView)
+				if (selectedTreeModel.Type == (int)NamedViewNodeType.View)
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewTreeNodeType.NamedView);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewNodeType.View);
 				}
 				else
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewTreeNodeType.NamedView);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewNodeType.View);
 				}
 
 				if (treeViewControlNamedView.TreeModel.SelectedNodeModel != null)
@@ -555,13 +554,13 @@ namespace Syrofen.Drawing.Control.Components
 			{
 				NamedViewTreeNodeModelBase selectedTreeModel = (NamedViewTreeNodeModelBase)treeViewControlNamedView.TreeModel.SelectedNodeModel;
 
-				if (selectedTreeModel.Type == NamedViewTreeNodeType.NamedView)
+				if (selectedTreeModel.Type == (int)NamedViewNodeType.View)
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewTreeNodeType.NamedViewFolder);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel.Parent, (int)NamedViewNodeType.Folder);
 				}
 				else
 				{
-					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewTreeNodeType.NamedViewFolder);
+					treeViewControlNamedView.TreeModel.AddElement(selectedTreeModel, (int)NamedViewNodeType.Folder);
 				}
 
 				if (treeViewControlNamedView.TreeModel.SelectedNodeModel != null)
@@ -625,7 +624,7 @@ namespace Syrofen.Drawing.Control.Components
 
 			// A new named view starts as the drawing window that is currently shown, so creating
 			// it saves the current view at once. Folders carry no window.
-			if (newTreeNodeModel.Type == NamedViewTreeNodeType.NamedView)
+			if (newTreeNodeModel.Type == (int)NamedViewNodeType.View)
 			{
 				GeometryPoint loweLeft = GeometryPoint.Empty;
 				GeometryPoint upperRight = GeometryPoint.Empty;
@@ -639,7 +638,7 @@ namespace Syrofen.Drawing.Control.Components
 			}
 
 			// Set it to changed by default (Dirty)
-			((NamedViewTreeEditorModel)treeViewControlNamedView.TreeModel).TreeChanged(newTreeNodeModel, TreeNodeChangedType.Default);
+			((NamedViewTreeEditorModel)treeViewControlNamedView.TreeModel).TreeChanged(newTreeNodeModel, TreeNodeChangedType.Reset);
 		}
 
 		/// <summary>
@@ -697,7 +696,7 @@ namespace Syrofen.Drawing.Control.Components
                     HandleUpdate(this, EventArgs.Empty);
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, HelpWindowType.ContextSearch, 9000);
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Search, 9000);
 					break;
 				default:
 					TraceLibrary.WriteLine(HmTraceLevel.Verbose, this, "toolBarNamedViewManager_ButtonClick", "Default button");

@@ -16,6 +16,11 @@ namespace Syrofen.Framework.Application
         // Another name the custom report editor (223) uses: a single element is picked in the drawing.
         SelectSingle = DrawingSelection,
         // The profile-drawing window (115): the main window is locked while modeless windows stay usable.
-        DeactivateMainWindow = 6
+        DeactivateMainWindow = 6,
+		CannotInteractWithUI = 11,
+		LockDown = 7,
+		LockImport = 8,
+		Minor = 9,
+		Partial = 10,
 	}
 }

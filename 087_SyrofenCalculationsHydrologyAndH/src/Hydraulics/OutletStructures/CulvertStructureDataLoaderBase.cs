@@ -1,7 +1,6 @@
 using System.Linq;
 using Syrofen.Calculations.HHSolver.Domain;
 using Syrofen.Calculations.HHSolver.Domain.Hydraulics.OutletStructures;
-using Syrofen.Calculations.HHSolver.Domain.NumericalTypes;
 using Syrofen.Calculations.HydrologyAndHydraulics.Loading.Library.Hydraulics.OutletStructures;
 using Syrofen.Calculations.Support;
 using Syrofen.Domain;
@@ -45,37 +44,37 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// Elevations, length, tolerance and E1/E2 are read in domain units; coefficients use
 			// the undefined unit index so they pass through unconverted.
 			s.UpstreamInvert = GetFieldValue(supportElement, "CulvertType_UpstreamInvert", ID,
-			                                 UnitConversionManager.UnitIndex.DomainUnits);
+			                                 UnitConversionManager.UnitIndex.Feet);
 			s.DownstreamInvert = GetFieldValue(supportElement, "CulvertType_DownstreamInvert", ID,
-			                                 UnitConversionManager.UnitIndex.DomainUnits);
+			                                 UnitConversionManager.UnitIndex.Feet);
 			s.Length = GetFieldValue(supportElement, "CulvertType_Length", ID,
-			                         UnitConversionManager.UnitIndex.DomainUnits);
+			                         UnitConversionManager.UnitIndex.Feet);
 			s.ManningsN = GetFieldValue(supportElement, "CulvertType_ManningsN", ID,
-			                            UnitConversionManager.UnitIndex.Undefined);
-			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.Undefined);
-			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.Undefined);
+			                            UnitConversionManager.UnitIndex.None);
+			s.Ke = GetFieldValue(supportElement, "CulvertType_Ke", ID, UnitConversionManager.UnitIndex.None);
+			s.Kr = GetFieldValue(supportElement, "CulvertType_Kr", ID, UnitConversionManager.UnitIndex.None);
+			s.K = GetFieldValue(supportElement, "CulvertType_K", ID, UnitConversionManager.UnitIndex.None);
+			s.M = GetFieldValue(supportElement, "CulvertType_M", ID, UnitConversionManager.UnitIndex.None);
+			s.C = GetFieldValue(supportElement, "CulvertType_C", ID, UnitConversionManager.UnitIndex.None);
+			s.Y = GetFieldValue(supportElement, "CulvertType_Y", ID, UnitConversionManager.UnitIndex.None);
 			// T1 and T2 are headwater-to-diameter ratios bounding the unsubmerged and submerged
 			// inlet regimes, so they are unitless.
 			s.T1 = GetFieldValue(supportElement, "CulvertType_HWDEndUnsubmerged", ID,
-			                     UnitConversionManager.UnitIndex.Undefined);
+			                     UnitConversionManager.UnitIndex.None);
 			s.T2 = GetFieldValue(supportElement, "CulvertType_HWDBeginSubmerged", ID,
-								 UnitConversionManager.UnitIndex.Undefined);
+								 UnitConversionManager.UnitIndex.None);
 			s.SlopeCorrection = GetFieldValue(supportElement, "CulvertType_SlopeCorrectionFactor", ID,
-			                                  UnitConversionManager.UnitIndex.Undefined);
+			                                  UnitConversionManager.UnitIndex.None);
 			s.EquationForm = (int)GetFieldValue(supportElement, "EquationForm", ID);
 			// The user-facing equation form is zero-based while the solver's is one-based: 0
 			// becomes 1 and 1 becomes 2. Any other stored value is passed on unchanged.
 			if (s.EquationForm == 0) s.EquationForm = 1; else if (s.EquationForm == 1) s.EquationForm = 2; // switch from user to HHSolver equations
 			s.ConvergenceTolerance = GetFieldValue(supportElement, "CulvertType_ConvergenceTolerance", ID,
-			                                       UnitConversionManager.UnitIndex.DomainUnits);
+			                                       UnitConversionManager.UnitIndex.Feet);
 			s.E1 = GetFieldValue(supportElement, CompositeOutletStructureInput.OutletStructuresField_E1, ID, 
-								 UnitConversionManager.UnitIndex.DomainUnits);
+								 UnitConversionManager.UnitIndex.Feet);
 			s.E2 = GetFieldValue(supportElement, CompositeOutletStructureInput.OutletStructuresField_E2, ID,
-								 UnitConversionManager.UnitIndex.DomainUnits);
+								 UnitConversionManager.UnitIndex.Feet);
 			// IDs are assigned before validation because notifications and the ID check refer to
 			// the structure's outlet ID.
 			SetStructureIDs(supportElement, s);
@@ -99,9 +98,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// The downstream invert is compared with the channel invert only when the tailwater is
 			// a channel butting the culvert invert.
 			if (tailwaterType == TailwaterTypeEnum.ChannelButtInvert) {
-				double channelInvert = GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure, "ChannelCatalogType_ChannelInvertElevation", OwnerID, UnitConversionManager.UnitIndex.DomainUnits);
+				double channelInvert = GetSupportElementDoubleValue(SupportGroupType.CompositeOutletStructure, "ChannelCatalogType_ChannelInvertElevation", OwnerID, UnitConversionManager.UnitIndex.Feet);
 				if (culvertStructure.DownstreamInvert < channelInvert) {
-					AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertDownstreamInvertLessChannelInvert.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.DownstreamInvert, channelInvert},
+					AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertDownstreamInvertLessChannelInvert.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.DownstreamInvert, channelInvert},
 					                            new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Elevation,
 					                            EvaluateActionNames.Elevation}, -1);
 				}
@@ -109,40 +108,40 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.OutletS
 			// Cross-section count is checked only when the user chose to specify it; the minimum
 			// allowed is 1.
 			if (culvertStructure.SpecifyNumberBackwaterSections && culvertStructure.NumberOfCrossSections < 1) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberCrossSectionsInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfCrossSections, 1}, new[]{Unit.None, Unit.None}, new string[2], -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberCrossSectionsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfCrossSections, 1}, new[]{Unit.None, Unit.None}, new string[2], -1);
 			}
 			// Barrels, length, Manning's n and the K, M, C and Y coefficients must be strictly
 			// positive.
 			if (culvertStructure.NumberOfBarrels <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberBarrelsInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfBarrels, 0}, new[]{Unit.None, Unit.None}, new string[2], -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertNumberBarrelsInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.NumberOfBarrels, 0}, new[]{Unit.None, Unit.None}, new string[2], -1);
 			}
 			if (culvertStructure.Length <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertLengthInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Length, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertLengthInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Length, 0d}, new[]{Unit.Feet, Unit.Feet}, new[]{EvaluateActionNames.Length, EvaluateActionNames.Length}, -1);
 			}
 			if (culvertStructure.ManningsN <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertManningsNInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ManningsN, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertManningsNInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ManningsN, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.K <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.K, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.K, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.M <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertMCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.M, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertMCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.M, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.C <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertCCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.C, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertCCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.C, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.Y <= 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertYCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Y, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertYCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Y, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			// Ke, Kr and the convergence tolerance may be zero but not negative.
 			if (culvertStructure.Ke < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKeCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Ke, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKeCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Ke, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.Kr < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKrCoefficientInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Kr, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertKrCoefficientInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.Kr, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 			if (culvertStructure.ConvergenceTolerance < 0) {
-				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertToleranceInvalid.ToString(), CommandExecutionContext.PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ConvergenceTolerance, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
+				AddUserNotification((int)CalculationMessageType.Warning, NotificationLevel.Error, SignalName.OutletStructureCulvertToleranceInvalid.ToString(), PreCalculationSource, OwnerID, DomainDataSet.ScenarioManager.ActiveScenarioID, new object[]{culvertStructure.ConvergenceTolerance, 0d}, new[]{Unit.UnitlessUnit, Unit.UnitlessUnit}, new[]{EvaluateActionNames.Coefficient, EvaluateActionNames.Coefficient}, -1);
 			}
 
 			// An upstream invert below the lowest headwater is only a warning; the invert,
