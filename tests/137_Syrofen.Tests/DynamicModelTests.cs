@@ -30,6 +30,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
 
             Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Up, 101.5);
             Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Down, 100.0);
+            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStartNodeID", ids.Conduit, ids.Up);
+            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStopNodeID", ids.Conduit, ids.Down);
             Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitShape", ids.Conduit, (int)ConduitShapeEnum.BoxConduitType);
             Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitRise", ids.Conduit, 0.9);
             Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitSpan", ids.Conduit, 1.2);
@@ -105,6 +107,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
                 using (DomainNetworkElementInput input = new DomainNetworkElementInput(dataSet))
                 {
                     ConduitElementInput conduit = input.ConduitElementInput();
+                    Assert.Equal(ids.Up, conduit.HMITopologyStartNodeID(ids.Conduit));
+                    Assert.Equal(ids.Down, conduit.HMITopologyStopNodeID(ids.Conduit));
                     Assert.Equal(ConduitShapeEnum.BoxConduitType, conduit.ConduitShape(ids.Conduit));
                     Assert.Equal(0.9, conduit.ConduitRise(ids.Conduit), 6);
                     Assert.Equal(1.2, conduit.ConduitSpan(ids.Conduit), 6);
