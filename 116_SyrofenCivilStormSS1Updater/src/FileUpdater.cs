@@ -38,10 +38,10 @@ namespace Syrofen.CivilStormSS1Updater
             m_dataSource = new GarvivikDataSource();
 
             DataSource.SetConnectionProperty(Domain.ConnectionProperty.ConnectionType,
-                Domain.ConnectionType.CivilStormFile);
-            DataSource.SetConnectionProperty(Domain.ConnectionProperty.Filename,
+                Domain.ConnectionType.Jet4pt0);
+            DataSource.SetConnectionProperty(Domain.ConnectionProperty.FileName,
                 Filename);
-            DataSource.SetConnectionProperty(Domain.ConnectionProperty.OpenReadOnly,
+            DataSource.SetConnectionProperty(Domain.ConnectionProperty.ReadOnlyFlag,
                 false);
             // Specify the schema location.
             DataSource.ExpectedSchemaVersionFileName = Path.GetFullPath(@"Syrofen.Domain.SchemaVersion_SS1.bin");
@@ -66,7 +66,7 @@ namespace Syrofen.CivilStormSS1Updater
         {
             // Execute the schema update.
             Syrofen.Support.User.IProgressIndicator progressIndicator = 
-                new ProgressIndicatorForm();
+                new ProgressIndicatorForm(true);
             DataSource.Initialize(null, progressIndicator);
             DataSource.ExecuteSchemaUpdate(1);
         }

@@ -76,7 +76,7 @@ namespace Syrofen.StormSewer.SQLiteConverter
         {
             for (int i = 0; i < this.ConversionUserNotifications.Count; i++)
             {
-                UserNotificationBase item = this.ConversionUserNotifications[i];
+                UserNotificationBase item = (UserNotificationBase)this.ConversionUserNotifications[i];
                 if (item.MessageKey == "hsc_warning_SubSchemaNotConverted" && ((object[])item.Parameters).Length > 0)
                 {
                     if (((object[])item.Parameters)[0].ToString() == "UKStormCAD")
@@ -114,7 +114,7 @@ namespace Syrofen.StormSewer.SQLiteConverter
         protected override IDataSource NewDataSource(ConnectionType connectionType)
         {
             IxsalioDataSource jetDataSource = new IxsalioDataSource();
-            if (connectionType == ConnectionType.Jet)
+            if (connectionType == ConnectionType.Jet4pt0)
             {
                 // Jet sources always expect the versioned schema, whatever the UK flag says.
                 jetDataSource.ExpectedSchemaVersionFileName = "Syrofen.Domain.SchemaVersion_8.11.3.235.bin";
