@@ -359,7 +359,9 @@ namespace DAO
 			for (int i = 0; i < Buffer.Length; i++)
 			{
 				ColumnSchema column = TableColumn(i);
-				Buffer[i] = column != null && column.Default != null ? Types.ToClr(column.Default, column.Type) : DBNull.Value;
+				// A Yes/No field is No unless set, as the store declares it.
+				Buffer[i] = column != null && column.Default != null ? Types.ToClr(column.Default, column.Type)
+					: column != null && column.Type == 1 ? (object)false : DBNull.Value;
 				if (column != null && column.Counter)
 					Buffer[i] = Database.Content.NextCounter(table, column.Name);
 			}

@@ -280,7 +280,26 @@ namespace DAO
 					result.Append(Words(sql.Substring(start, i - start)));
 				}
 			}
-			return IsNull(result.ToString());
+			return JoinedUpdate(IsNull(result.ToString()));
+		}
+
+		/// <summary>
+		/// Jet's update of joined tables, "UPDATE (A INNER JOIN B ON ...) SET B.x = ... WHERE ...", as
+		/// SQLite's update of the table whose fields are set, for the rows that the join selects.
+		/// </summary>
+		private static string JoinedUpdate(string sql)
+		{
+			Match m = Regex.Match(sql, @"^\s*UPDATE\s+(.*?\bJOIN\b.*?)\s+SET\s+(.*?)(?:\s+WHERE\s+(.*?))?\s*;?\s*$",
+				RegexOptions.IgnoreCase | RegexOptions.Singleline);
+			if (!m.Success)
+				return sql;
+			Match target = Regex.Match(m.Groups[2].Value, @"^\s*(\[[^\]]+\]|\w+)\.");
+			if (!target.Success)
+				return sql;
+			string table = target.Groups[1].Value;
+			string assignments = Regex.Replace(m.Groups[2].Value, @"(^|,)\s*" + Regex.Escape(table) + @"\.", "$1 ");
+			return "UPDATE " + table + " SET" + assignments + " WHERE rowid IN (SELECT " + table + ".rowid FROM " + m.Groups[1].Value +
+				(m.Groups[3].Success ? " WHERE " + m.Groups[3].Value : "") + ")";
 		}
 
 		/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
-using Syrofen.Domain.DaoInterop.Tests;
+using Syrofen.Domain;
+using Syrofen.Support.Support;
+using Syrofen.Ixsalio.ModelingObjects.Dynamic;
 using Syrofen.SQLiteConverter.Core.Tests;
 using Xunit;
 
@@ -8,7 +10,7 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
 {
     /// <summary>
     /// The converter program (195) with a storm product, which loads this part's converter from
-    /// beside itself.
+    /// beside itself, on a legacy storm and sewer model.
     /// </summary>
     public class StormSewerConverterTests : IDisposable
     {
@@ -24,28 +26,56 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
             Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public void StormProductRunOpensTheLegacyModelThroughTheStormSewerConverter()
+        /// <summary>
+        /// A storm and sewer model of an older release: a Jet file made by the product's own data
+        /// source on the Jet connection (131), with a conduit.
+        /// </summary>
+        private string WriteJetModel(string name, out int conduit)
         {
-            string source = Path.Combine(folder, "Legacy.mdb");
-            JetTestFile.Write(source,
-                new JetTestFile.Table("HMISchemaVersionInfo").Column("SchemaVersionInfoID", JetTestFile.Long)
-                    .Column("MajorVersion", JetTestFile.Long).Column("MinorVersion", JetTestFile.Long).Row(1, 8, 11),
-                new JetTestFile.Table("HMIDomainDataSetType").Column("DomainDataSetTypeID", JetTestFile.Long)
-                    .Column("Name", JetTestFile.Text).Column("ParentDomainDataSetTypeID", JetTestFile.Long).Row(1, "Storm", 0));
-            string target = Path.Combine(folder, "Legacy.sqlite");
+            string file = Path.Combine(folder, name);
+            IxsalioDataSource source = new IxsalioDataSource();
+            source.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Jet4pt0);
+            source.SetConnectionProperty(ConnectionProperty.FileName, file);
+            source.Create();
+            source.Open();
+            source.BeginSchemaEdit();
+            source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
+            source.EndSchemaEdit();
+            IDomainElementManager conduits = source.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            conduit = conduits.Add();
+            ((IEditField)conduits.DomainElementField("ConduitRise", "Physical")).SetValue(conduit, 0.9);
+            source.Close();
+            return file;
+        }
+
+        [Fact]
+        public void SilentRunConvertsAStormSewerModelThatOpensOnSqlite()
+        {
+            int conduit;
+            string source = WriteJetModel("Storm.mdb", out conduit);
+            string target = Path.Combine(folder, "Storm.sqlite");
             string log = Path.Combine(folder, "convert.log");
 
+            // In the program's folder, as the framework starts it: the storm converter copies its
+            // prototype store from there.
             Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:StormCAD", "/s:true", "/t:" + target, "/l:" + log, source));
 
-            // The storm converter copied its prototype store and opened the legacy model through
-            // the storm-sewer data source on the Jet connection, whose engine finds no key on the
-            // model's smallest tables (the generic converter stops earlier, without a prototype).
             string line = Assert.Single(File.ReadAllLines(log));
-            Assert.StartsWith(source + ",", line);
-            Assert.Contains(",hsc_error_ConversionError,", line);
-            Assert.EndsWith(",'PrimaryKey' isn't an index in this table.", line);
-            Assert.True(File.Exists(source));
+            Assert.Contains(",Information,hsc_info_TimeElapsed,", line);
+            IxsalioDataSource converted = new IxsalioDataSource();
+            converted.SetConnectionProperty(ConnectionProperty.ConnectionType, ConnectionType.Sqlite);
+            converted.SetConnectionProperty(ConnectionProperty.FileName, target);
+            converted.Open();
+            try
+            {
+                IDomainElementManager conduits = converted.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                Assert.Equal(conduit, Assert.Single(conduits.ElementIDs()));
+                Assert.Equal(0.9, (double)conduits.DomainElementField("ConduitRise", "Physical").GetValue(conduit), 6);
+            }
+            finally
+            {
+                converted.Close();
+            }
         }
     }
 }
