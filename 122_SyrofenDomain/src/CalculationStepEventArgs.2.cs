@@ -90,7 +90,7 @@ namespace Syrofen.Domain
         DaoWorkspaceUserName = JetWorkspaceUserName, DaoWorkspacePassword = JetWorkspacePassword, // the water data source (138)
         IsGeospatialEnabled = 14, DBConversionEnabled = 15, EngineeringLibraryConnection = 16, // set by the converter (196)
         IsBinaryFormat = 17, // set by the user-data-extension editor (214)
-        CreateOnFailedLoad = 18, FixDataAsNeeded = 19, // set by the dynamic products' schema updaters (137) when they open an older model
+        CreateOnFailedLoad = 21, FixDataAsNeeded = 22, // set by the dynamic products' schema updaters (137) when they open an older model
         Name = FileName, DataSourcePath = FileName, HDX_FILENAME = FileName, Type = ConnectionType, ReadOnlyFlag = 10, OwnershipFlag = 11, TransactionFailure = 12, CloseNotClean = 13,
         ConnectionString = FileName, SchemaUpdate = EnableSchemaUpdate, // the hydraulic calculator (067)
         DatabaseName = FileName, // the storm-sewer output files (139)
