@@ -9,8 +9,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
         DownstreamLink,
         DownstreamNode,
         None,
-        Outflow,
-        // Other names the H&H solver (085) uses.
-        NA = None, Downstream = DownstreamNode, Upstream = UpstreamNode
+        Outflow
     }
 }

@@ -10,8 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Domain
         INF,
         NONE,
         Reverse,
-        // Other names the H&H solver (085) uses.
-        NA = NONE, Downstream = OUT, Upstream = IN, OriginalCalcIn = 5, US = IN, DS = OUT, Both = 6,
-        Default = NONE
+        // Directions the H&H solver (085) uses that no member above is.
+        OriginalCalcIn = 5, Both = 6
     }
 }

@@ -6,8 +6,6 @@ namespace Syrofen.Calculations.HHSolver.Domain
 	public enum Tr55OutflowCriteriaType
 	{
 		GraphicalPeakDischarge = 0,
-		UserDefinedOutflows,
-		// Other names the H&H solver (085) uses.
-		Hydrograph = GraphicalPeakDischarge, UserDefined = UserDefinedOutflows
+		UserDefinedOutflows
 	}
 }

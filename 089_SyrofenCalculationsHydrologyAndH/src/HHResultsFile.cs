@@ -95,24 +95,24 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
                 // the previous one ended, so this order must match the file.
                 long sectionOffset = 0;
                 sectionOffset += CreateAndInitializeSection(OutputSectionType.Header, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.CalculationMessagesSection, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.CalculationMessages, sectionOffset);
                 //Do not swap TimeVariant and ElementSummaryOutput create as the ElementSummaryOutput file section reader requires the TimeVariant header be created first.
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.TimeVariantHeaderSection, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.TimeVariantHeader, sectionOffset);
                 // This reader is built from the TimeVariant section's header and not from the
                 // domain data set.
-                sectionOffset += CreateAndInitializeTimeVariantSection(OutputSectionType.ElementSummaryOutput, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.Volume, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRFF, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRQP, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRVS, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRVR, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRVRApplied, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.ErrorLog, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.WarningLog, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.VolumeResults, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.PipeVolumeResults, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.RRComputationTables, sectionOffset);
-                sectionOffset += CreateAndInitializeSection(OutputSectionType.ConduitComputationResults, sectionOffset);
+                sectionOffset += CreateAndInitializeTimeVariantSection(OutputSectionType.TimeVariantResults, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.StormEvents, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Hydrographs, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Network, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Nodes, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Reaches, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Ponds, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.ReportBuilder, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Catchments, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Volumes, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Channels, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.OutletStructures, sectionOffset);
+                sectionOffset += CreateAndInitializeSection(OutputSectionType.Worksheets, sectionOffset);
                 sectionOffset += CreateAndInitializeSection(OutputSectionType.Footer, sectionOffset);
             }
             catch
@@ -139,7 +139,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader
         protected long CreateAndInitializeTimeVariantSection(OutputSectionType outputSectionType, long sectionOffset)
         {
             Reader.BaseStream.Seek(sectionOffset, SeekOrigin.Begin);
-            FileSections.Add(outputSectionType, Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.SectionReaderFactory.NewFileSection(outputSectionType, sectionOffset, Reader, new object[] { ((ITimeVariantHeaderFileSectionReader)FileSections[OutputSectionType.TimeVariantHeaderSection]).Header } ));
+            FileSections.Add(outputSectionType, Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.SectionReaderFactory.NewFileSection(outputSectionType, sectionOffset, Reader, new object[] { ((ITimeVariantHeaderFileSectionReader)FileSections[OutputSectionType.TimeVariantHeader]).Header } ));
             FileSections[outputSectionType].InitializeSection();
             Reader.BaseStream.Seek(sectionOffset + FileSections[outputSectionType].SectionSize, SeekOrigin.Begin);
             return FileSections[outputSectionType].SectionSize;

@@ -10,7 +10,6 @@ using Syrofen.Support.Library;
 using Syrofen.Support.User;
 using Syrofen.Support.Units;
 using Syrofen.Support.Support;
-using Syrofen.Support.Optimization;
 using Syrofen.Calculations.Pressure.ResultsReader;
 using Syrofen.Domain;
 using Syrofen.Domain.ModelingObjects;
@@ -1262,7 +1261,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
 		int AllocateModelingElementArrays()
 		{
-			int result = Syrofen.Calculations.Pressure.NumericalEngine.Module1.unmanagedAllocateModelingElementArrays();
+			int result = Module1.unmanagedAllocateModelingElementArrays();
 			return result;
 		}
 

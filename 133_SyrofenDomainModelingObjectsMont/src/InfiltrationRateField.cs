@@ -15,8 +15,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
         public InfiltrationRateField( Syrofen.Domain.IDomainDataSet domainDataSet, Syrofen.Domain.IFieldType fieldType, Syrofen.Domain.IDomainElementType domainElementType, Syrofen.Domain.DataObjects.IAlternativeRecordDataBroker alternativeRecordDataBroker) : base( domainDataSet, fieldType, domainElementType, alternativeRecordDataBroker)
 		{
-			_metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inf_MetricInflDepth) as InfiltrationPerUnitDepthUnit;
-			_usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Inf_USInflDepth) as InfiltrationPerUnitDepthUnit;
+			_metricUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.CentimeterPerHourPerMeterToKexp) as InfiltrationPerUnitDepthUnit;
+			_usUnit = UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.InchesPerHourPerFeetToKexp) as InfiltrationPerUnitDepthUnit;
 		}
 
 		public override object GetValue(int elementID)

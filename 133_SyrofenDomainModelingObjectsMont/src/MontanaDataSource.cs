@@ -465,13 +465,13 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             for (int i = 0; i < alternativeTcIDs.Count; i++)
             {
                 ((IAlternativeField)tcInputType).ActiveAlternativeID = alternativeTcIDs[i];
-                IFilterContext isRational = new FilterContext(runoffMethod, ComparisonOperator.Equals, 4, alternativeTcIDs[i]);
+                IFilterContext isRational = new FilterContext(runoffMethod, ComparisonOperator.EqualTo, 4, alternativeTcIDs[i]);
                 try
                 {
                     // The filter collection is reused, so it is cleared in the finally block. This
                     // way each pass filters only on its own alternative, even after an exception.
                     compareContext.Add(isRational);
-                    ((ISelectableField)tcInputType).SetValues(SetValuesOperation.SetSpecifiedFieldEqualToValue, 1, compareContext);
+                    ((ISelectableField)tcInputType).SetValues(SetValuesOperation.Set, 1, compareContext);
                 }
                 finally { compareContext.Clear(); }
             }
@@ -541,7 +541,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField weirTypeField = outletStructures.Field("WeirType");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(outletStructureTypeField, ComparisonOperator.Equals, (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
+            filterContexts.Add(outletStructureTypeField, ComparisonOperator.EqualTo, (int)Syrofen.Domain.StormSewer.OutletStructureType.Weir);
             outletStructures.Reload(new SortContextCollection(), filterContexts);
 
             IField elementIDField = outletStructures.Field("ElementID");
@@ -577,8 +577,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField runoffMethodI = catchmentManager.DomainElementField("RunoffMethodType", "Hydrologic");
             IField unitHydrographMethod = catchmentManager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethodI, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(unitHydrographMethod, ComparisonOperator.Equals, (int)UnitHydrographMethodType.GenericUnitHydrograph);
+            filterContexts.Add(runoffMethodI, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(unitHydrographMethod, ComparisonOperator.EqualTo, (int)UnitHydrographMethodType.GenericUnitHydrograph);
 
             HmIDCollection catchmentIDs = null;
             try
@@ -700,9 +700,9 @@ namespace Syrofen.Domain.ModelingObjects.Montana
 
                 if (designScenarioId > 0)
                 {
-                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.Geometry);
-                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.BasicInlet);
-                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.Hydrograph);
+                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.HmiDataSetGeometryAlternative);
+                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.PhysicalAlternative);
+                    CopyPondAlternativeDataToPondMaker(domainDataSet, pondMakerID, pondID, designScenarioId, AlternativeType.HydrologicAlternative);
                 }
             }
         }
@@ -758,7 +758,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
                 }
                 catch (Exception ex)
                 {
-                    TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CopyPondAlternativeDataToPondMaker", ex);
+                    TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CopyPondAlternativeDataToPondMaker", ex);
                 }
             }
         }
@@ -822,8 +822,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField lossMethod = manager.DomainElementField("LossMethodType", "Hydrologic");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethod, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(lossMethod, ComparisonOperator.Equals, (int)LossMethodType.ScsCurveNumber);
+            filterContexts.Add(runoffMethod, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(lossMethod, ComparisonOperator.EqualTo, (int)LossMethodType.ScsCurveNumber);
 
             HmIDCollection catchmentIDs = null;
             try
@@ -863,8 +863,8 @@ namespace Syrofen.Domain.ModelingObjects.Montana
             IField unitHydrographMethod = manager.DomainElementField("UnitHydrographMethodType", "Hydrologic");
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(runoffMethod, ComparisonOperator.Equals, (int)RunoffMethodType.UnitHydrograph);
-            filterContexts.Add(unitHydrographMethod, ComparisonOperator.Equals, (int)UnitHydrographMethodType.ScsUnitHydrograph);
+            filterContexts.Add(runoffMethod, ComparisonOperator.EqualTo, (int)RunoffMethodType.UnitHydrograph);
+            filterContexts.Add(unitHydrographMethod, ComparisonOperator.EqualTo, (int)UnitHydrographMethodType.ScsUnitHydrograph);
 
             HmIDCollection catchmentIDs = null;
             try

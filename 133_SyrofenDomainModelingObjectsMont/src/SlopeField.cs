@@ -37,7 +37,7 @@ namespace Syrofen.Domain.ModelingObjects.Montana
         {
             SlopeParametersEnum eSlopeParam = (SlopeParametersEnum)SlopeParametersField.GetValue(elementID);
 
-            if (eSlopeParam == SlopeParametersEnum.Compute)
+            if (eSlopeParam == SlopeParametersEnum.StartInvertStopInvert)
             {
                 return Compute(elementID);
             }

@@ -87,7 +87,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         }
         catch
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Dispose", "Attempted to retrieve the EpaNetEngine but failed.  Required to close any potential SCADA connections.");
+          TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Dispose", "Attempted to retrieve the EpaNetEngine but failed.  Required to close any potential SCADA connections.");
         }
       }
 
@@ -106,7 +106,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       switch (connectionType)
       {
-        case ConnectionType.MicrosoftAccess:
+        case ConnectionType.Jet4pt0:
           DaoIdahoDataConnection daoConnection = new DaoIdahoDataConnection()
           {
             FileName = (string)GetConnectionProperty(ConnectionProperty.FileName),
@@ -114,14 +114,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
             EnableSchemaUpdate = (bool)GetConnectionProperty(ConnectionProperty.EnableSchemaUpdate),
             ShouldUpdateCounters = (bool)GetConnectionProperty(ConnectionProperty.ShouldUpdateCounters),
             DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword),
-            DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspaceUserName),
-            DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.DaoWorkspacePassword)
+            DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName),
+            DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword)
           };
           // When a compaction finishes updating caches, the handler can refresh cached minor
           // losses.
           daoConnection.UpdateCachesCompleted += UpdateCachesCompletedEventHandler;
           return daoConnection;
-        case ConnectionType.SQLite:
+        case ConnectionType.Sqlite:
           SqliteIdahoDataConnection sqliteConnection = new SqliteIdahoDataConnection()
           {
             FileName = (string)GetConnectionProperty(ConnectionProperty.FileName),
@@ -207,7 +207,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 141)
       {
-        IAlternativeType alternativeType = domainDataSetType.AlternativeType((int)AlternativeType.Demand);
+        IAlternativeType alternativeType = domainDataSetType.AlternativeType((int)AlternativeType.DemandAlternative);
 
         if (alternativeType.FieldTypeExists("UnitDemandLoadCollection"))
         {
@@ -244,19 +244,19 @@ namespace Syrofen.Domain.ModelingObjects.Water
         IAlternativeType physicalAlternativeType = domainDataSet.DomainDataSetType().AlternativeType("Physical");
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankBaseElevation"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankBaseElevation", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankBaseElevation", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankMaximumElevation"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankMaximumElevation", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankMaximumElevation", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("Physical_TankMaximumLevel"))
-          RemoveAlternativeField(AlternativeType.Physical, "Physical_TankMaximumLevel", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "Physical_TankMaximumLevel", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("OperatingRangeType"))
-          RemoveAlternativeField(AlternativeType.Physical, "OperatingRangeType", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "OperatingRangeType", domainDataSetType);
 
         if (physicalAlternativeType.FieldTypeExists("TankSection"))
-          RemoveAlternativeField(AlternativeType.Physical, "TankSection", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "TankSection", domainDataSetType);
       }
 
       if (currentSchema.Major == 1 && currentSchema.Minor == 0 && currentSchema.Build < 163)
@@ -299,16 +299,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
           }
         }
 
-        if (domainDataSetType.AlternativeTypeExists((int)AlternativeType.BaseValve))
+        if (domainDataSetType.AlternativeTypeExists((int)AlternativeType.HammerAlternative))
         {
-          IAlternativeType baseValveAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.BaseValve);
+          IAlternativeType baseValveAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.HammerAlternative);
           if (baseValveAlternativeType.FieldTypeExists("Hammer_ValveCharacteristics") && baseValveAlternativeType.FieldTypeExists("ValveType"))
           {
             FieldTypeCollection fieldTypesToMove = new FieldTypeCollection();
             fieldTypesToMove.Add(baseValveAlternativeType.FieldType("Hammer_ValveCharacteristics"));
             fieldTypesToMove.Add(baseValveAlternativeType.FieldType("ValveType"));
 
-            IAlternativeType physicalAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.Physical);
+            IAlternativeType physicalAlternativeType = domainDataSetType.AlternativeType((int)AlternativeType.PhysicalAlternative);
 
             ((IDomainDataSetTypeRefactoring)domainDataSetType).MoveFieldTypesBetweenAlternativeTypes(fieldTypesToMove, physicalAlternativeType);
 
@@ -333,7 +333,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         IAlternativeType physicalAlternativeType = domainDataSet.DomainDataSetType().AlternativeType("Physical");
 
         if (physicalAlternativeType.FieldTypeExists("FixedHeadType_MaximumRelativeSpeedFactor"))
-          RemoveAlternativeField(AlternativeType.Physical, "FixedHeadType_MaximumRelativeSpeedFactor", domainDataSetType);
+          RemoveAlternativeField(AlternativeType.PhysicalAlternative, "FixedHeadType_MaximumRelativeSpeedFactor", domainDataSetType);
       }
 
       // This version is used twice: once here to capture the compatible-results flags, and once
@@ -653,9 +653,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
       if (currentSchema <= lowerCaseWaterSafeSchemaVersion && domainDataSetType.DataSource.SubDomainDataSetTypeExists(domainDataSetType.Id, "WaterSafeAnalysis"))
       {
         ConnectionType connectionType = (ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType);
-        if (connectionType == ConnectionType.MicrosoftAccess)
+        if (connectionType == ConnectionType.Jet4pt0)
           ((DaoIdahoDataConnection)this.DataConnection).RenameWaterSafeAnalysisSubSchema();
-        else if (connectionType == ConnectionType.SQLite)
+        else if (connectionType == ConnectionType.Sqlite)
           ((SqliteIdahoDataConnection)this.DataConnection).RenameWaterSafeAnalysisSubSchema();
         else
           throw new ArgumentException();
@@ -726,7 +726,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       // The flushing status is refreshed on every verification, not only after an update.
       UpdateFlushingStatus(domainDataSet);
 
-      if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.SQLite)
+      if ((ConnectionType)this.GetConnectionProperty(ConnectionProperty.ConnectionType) == ConnectionType.Sqlite)
       {
         VerifyUserDefinedLengthRefactorUpBugTFS616558();
 
@@ -740,9 +740,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void MakeFlushingAlternativesBaseAlternatives(IDomainDataSet domainDataSet)
     {
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection flushingAlternativeIDs = flushingAlternativeManager.ElementIDs();
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField flushingAlternativeIDField = flushingEventManager.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderIndexField = flushingEventManager.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
 
@@ -793,7 +793,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
       IEditField alternativeIDField = (IEditField)flushingAreaManager.SupportElementField("FlushingArea_AlternativeID");
       IEditField orderIndexField = (IEditField)flushingAreaManager.SupportElementField("FlushingArea_OrderIndex");
 
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       IField flushingAlternativeLabelField = flushingAlternativeManager.ModelingElementField("Label");
 
       HmIDCollection flushingAlternativeIDs = flushingAlternativeManager.ElementIDs();
@@ -827,7 +827,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
         this.ProgressIndicator.EndTask();
       }
 
-      ISupportElementManager flushingEventsManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventsManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       ICrossElementFieldListManager flushingEventsCollectionList = flushingEventsManager.CrossElementFieldListManager("FlushingEventsCollection", new SortContextCollection(), new FilterContextCollection());
       IField parentIDsField = flushingEventsCollectionList.Field("ElementID");
@@ -847,7 +847,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void ComputeFlushingReportViewBounds(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IEditField viewIDField = flushingEventManager.SupportElementField("FlushingEvent_ReportViewsID") as IEditField;
 
       HmIDCollection flushingEventIDs = flushingEventManager.ElementIDs();
@@ -859,14 +859,14 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void CleanupOrphanFlushingEvents(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       IDomainField flushingAlternativeIDField = flushingEventManager.SupportElementField("FlushingEvent_AlternativeID") as IDomainField;
 
       // Events whose alternative no longer exists are deleted.
       int[] uniqueAlternativeIDs = (int[])flushingAlternativeIDField.GetUniqueValues();
 
-      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAlternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection orphanAlternativeIDs = new HmIDCollection(uniqueAlternativeIDs.Length);
 
       for (int i = 0; i < uniqueAlternativeIDs.Length; i++)
@@ -910,7 +910,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void UpdateFlushingStatus(IDomainDataSet domainDataSet)
     {
-      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushingEventManager = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
 
       ICrossElementFieldListManager flushingEventsCollectionList = flushingEventManager.CrossElementFieldListManager("FlushingEventsCollection", new SortContextCollection(), new FilterContextCollection());
       IField parentIDsField = flushingEventsCollectionList.Field("ElementID");
@@ -965,7 +965,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       IField selectionSetElementIDsField = domainDataSet.SelectionSetManager.SelectionSetField("SelectionSetElementIDs");
       
-      IAlternativeManager flushingAltMgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager flushingAltMgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       IEditField areaOfInterestCollectionField = flushingAltMgr.SystemRecordField("FlushingAreaOfInterestCollection") as IEditField;
 
       foreach (KeyValuePair<int, int> altIDToPipeSetMapKey in alternativeToPipeSetMap)
@@ -1013,7 +1013,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
       IDictionary<int, int> result = new Dictionary<int, int>();
 
-      IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection ids = alternativeManager.ElementIDs();
 
       if (alternativeManager.AlternativeType().SystemRecordFieldTypeExists("PipeSet"))
@@ -1037,10 +1037,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
 
     private void UpdateFlushingOrderIndex(IDomainDataSet domainDataSet, int defaultOrderIndex)
     {
-      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection alternatives = mgr.ElementIDs();
 
-      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField elementIDField = flushEvtMgr.ModelingElementField("ElementID");
       IField altIDField = flushEvtMgr.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderField = flushEvtMgr.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
@@ -1136,10 +1136,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
      */
     private void UpdateFlushingOrderIndex(IDomainDataSet domainDataSet)
     {
-      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.Flushing);
+      IAlternativeManager mgr = domainDataSet.AlternativeManager((int)AlternativeType.FlushingAlternative);
       HmIDCollection alternatives = mgr.ElementIDs();
 
-      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)DomainElementType.FlushingEventCollectionPrototype);
+      ISupportElementManager flushEvtMgr = domainDataSet.SupportElementManager((int)SupportElementType.FlushingEventElementManager);
       IField elementIDField = flushEvtMgr.ModelingElementField("ElementID");
       IField altIDField = flushEvtMgr.SupportElementField("FlushingEvent_AlternativeID");
       IEditField orderField = flushEvtMgr.SupportElementField("FlushingEvent_OrderIndex") as IEditField;
@@ -1177,16 +1177,16 @@ namespace Syrofen.Domain.ModelingObjects.Water
       {
         BeginSchemaEdit();
 
-        int fieldTypeID = this.DataConnection.DomainElementFieldTypeDataBroker.GetId("Physical_UserDefinedLength", (int)AlternativeType.Physical);
+        int fieldTypeID = this.DataConnection.DomainElementFieldTypeDataBroker.GetId("Physical_UserDefinedLength", (int)AlternativeType.PhysicalAlternative);
 
-        this.DataConnection.DomainElementFieldTypeDataBroker.AddSupportedDomainElementType((int)DomainElementType.Pipe, fieldTypeID);
+        this.DataConnection.DomainElementFieldTypeDataBroker.AddSupportedDomainElementType((int)DomainElementType.IdahoPipeElementManager, fieldTypeID);
 
         // Support for the field is added and the metadata cache is accepted before support is
         // dropped again. The whole sequence has to stay inside the BeginSchemaEdit/EndSchemaEdit
         // pair.
         this.DataConnection.CurrentSchemaVersion.MetaDataCache.AcceptChanges();
 
-        this.DataConnection.DomainElementFieldTypeDataBroker.DropSupportedDomainElementType((int)DomainElementType.Pipe, fieldTypeID);
+        this.DataConnection.DomainElementFieldTypeDataBroker.DropSupportedDomainElementType((int)DomainElementType.IdahoPipeElementManager, fieldTypeID);
 
         EndSchemaEdit();
       }
@@ -1220,11 +1220,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
           if (!systemRecordFieldTypes[j].IsStandardType)
           {
-            if (systemRecordFieldTypes[j].FieldDataType() == FieldDataType.Double)
+            if (systemRecordFieldTypes[j].FieldDataType() == FieldDataType.Real)
             {
               if (systemRecordFieldTypes[j].NumericFormatterName == "scoreformatter")
               {
-                systemRecordFieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.CriticalityScore);
+                systemRecordFieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.UnitlessUnit);
               }
             }
           }
@@ -1241,11 +1241,11 @@ namespace Syrofen.Domain.ModelingObjects.Water
         {
           if (!fieldTypes[j].IsStandardType)
           {
-            if (fieldTypes[j].FieldDataType() == FieldDataType.Double)
+            if (fieldTypes[j].FieldDataType() == FieldDataType.Real)
             {
               if (fieldTypes[j].NumericFormatterName == "scoreformatter")
               {
-                fieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.CriticalityScore);
+                fieldTypes[j].StorageUnit(UnitConversionManager.UnitIndex.UnitlessUnit);
               }
             }
           }
@@ -1316,7 +1316,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     
     private void RenamePDDPowerFunctionTypePressureFlowCurveBuild27_3(IDomainDataSetType domainDataSetType)
     {
-      ISupportElementType pddSupportElement = domainDataSetType.SupportElementType((int)DomainElementType.PddPowerFunctionTypePressureFlowCurveCollectionPrototype);
+      ISupportElementType pddSupportElement = domainDataSetType.SupportElementType((int)SupportElementType.PressureDependentDemandFunctionElementManager);
 
       IFieldType oldFieldType = pddSupportElement.FieldType("PowerFunctionType");
 
@@ -1336,13 +1336,13 @@ namespace Syrofen.Domain.ModelingObjects.Water
       DomainDataSetCollection dataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
       IDomainDataSet domainDataSet = dataSets[0];
 
-      WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical);
+      WaterAlternator alternator5 = new WaterAlternator(domainDataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative);
       alternator5.AddFieldMap("PatternBasedType_Pattern", "Physical_VariableSpeedPatternID");
 
-      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPump).ElementIDs();
+      HmIDCollection ids = domainDataSet.DomainElementManager((int)DomainElementType.StandardPumpElementManager).ElementIDs();
 
-      alternator5.GetData((int)DomainElementType.StandardPump, ids);
-      alternator5.SetData(ids, (int)DomainElementType.StandardPump, ids);
+      alternator5.GetData((int)DomainElementType.StandardPumpElementManager, ids);
+      alternator5.SetData(ids, (int)DomainElementType.StandardPumpElementManager, ids);
     }
 
     private void UpdateCalcOptionsBuild27Refactoring(IDomainDataSetType domainDataSetType)
@@ -1361,9 +1361,9 @@ namespace Syrofen.Domain.ModelingObjects.Water
       IEnumeratedTypeMember[] members = calculationTypeField.SetEnumeratedTypeMembers(new string[] { "FireFlowType", "CriticalityType", "AgeAnalysisType", "ConstituentAnalysisType", "TraceAnalysisType", "HydraulicsOnlyType", }, new int[] { 0, 1, 2, 3, 4, 5 });
 
       // Add new second field for Analysis types.
-      IFieldType ageTolerance2 = members[2].AddFieldType("AgeAnalysisType_AgeTolerance2", FieldDataType.Double);
-      IFieldType constituentTolerance2 = members[3].AddFieldType("ConstituentAnalysisType_ConstituentTolerance2", FieldDataType.Double);
-      IFieldType traceTolerance2 = members[4].AddFieldType("TraceAnalysisType_TraceTolerance2", FieldDataType.Double);
+      IFieldType ageTolerance2 = members[2].AddFieldType("AgeAnalysisType_AgeTolerance2", FieldDataType.Real);
+      IFieldType constituentTolerance2 = members[3].AddFieldType("ConstituentAnalysisType_ConstituentTolerance2", FieldDataType.Real);
+      IFieldType traceTolerance2 = members[4].AddFieldType("TraceAnalysisType_TraceTolerance2", FieldDataType.Real);
 
       DomainDataSetCollection dataSets = this.DomainDataSetManager.DomainDataSets(domainDataSetType.Id);
 
@@ -1444,8 +1444,8 @@ namespace Syrofen.Domain.ModelingObjects.Water
     private void Schema115Upgrade(IDomainDataSet dataSet, int domainElementType)
     {
       HmIDCollection elementIDs = dataSet.DomainElementManager(domainElementType).ElementIDs();
-      HmIDCollection alternativeIDs = dataSet.AlternativeManager((int)AlternativeType.Physical).ElementIDs();
-      IAlternativeField localMinorLosses = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)AlternativeType.Physical, domainElementType, 0);
+      HmIDCollection alternativeIDs = dataSet.AlternativeManager((int)AlternativeType.PhysicalAlternative).ElementIDs();
+      IAlternativeField localMinorLosses = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_SpecifyLocalMinorLoss", (int)AlternativeType.PhysicalAlternative, domainElementType, 0);
 
       //loop thru elements
       for (int i = 0; i < elementIDs.Count; i++)
@@ -1502,24 +1502,24 @@ namespace Syrofen.Domain.ModelingObjects.Water
             {
               case TankSectionEnum.CircularTankSectionType:
                 //if the section is circular, take the diameter and calculate the area
-                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                 //get the diameter since the units might be different
                 double diameter = ((IUnitizedField)diameterField).GetDoubleValue(elementID);
                 //calculate the area using Pi
                 double circularArea = (System.Math.PI * diameter * diameter) / 4;
                 //set the areaField
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
                 (areaField as IEditField).SetValue(elementID, circularArea);
 
                 break;
               case TankSectionEnum.NonCircularTankSectionType:
                 //if the section is non circular, take the area and calculate the diameter
-                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Area;
+                ((IUnitizedField)areaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareMeters;
                 double area = ((IUnitizedField)areaField).GetDoubleValue(elementID);
                 // For a non-circular section, this is the inverse of the circular case: an area of
                 // π gives a diameter of 2.
                 double noncircularDiameter = System.Math.Sqrt(4 * area / System.Math.PI);
-                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Diameter;
+                ((IUnitizedField)diameterField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Meters;
                 (diameterField as IEditField).SetValue(elementID, noncircularDiameter);
 
                 break;
@@ -1536,7 +1536,7 @@ namespace Syrofen.Domain.ModelingObjects.Water
     private void UpdateCachesCompletedEventHandler(object sender, CompactOperationEventArgs e)
     {
       // Minor losses are refreshed only when the compaction included that task.
-      if (e.Context.Contains(CompactOperationTask.UpdateBaseValveCachedMinorLossesValues))
+      if (e.Context.Contains(CompactOperationTask.WaterRefreshCachedMinorlosses))
       {
         UpdateAllCachedMinorlosses();
       }

@@ -58,10 +58,10 @@ namespace Syrofen.Domain.ModelingObjects.Water
         private int GetPumpCount(int pumpStationID)
         {
             IField pumpStationIDField = GetPumpStationIDField();
-            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPump);
+            IDomainElementManager dem = DomainDataSet.DomainElementManager((int)Syrofen.Domain.DomainElementType.StandardPumpElementManager);
 
             FilterContextCollection filterContexts = new FilterContextCollection();
-            filterContexts.Add(pumpStationIDField, ComparisonOperator.Equals, pumpStationID);
+            filterContexts.Add(pumpStationIDField, ComparisonOperator.EqualTo, pumpStationID);
 
             using (HmIDCollection ids = (HmIDCollection)dem.SelectElementIDs(new SortContextCollection(), filterContexts))
                 return ids.Count;

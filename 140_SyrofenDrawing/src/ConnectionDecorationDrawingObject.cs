@@ -114,18 +114,18 @@ namespace Syrofen.Drawing
          var selectionType = DrawingSelectionType.None;
          var indexGroup = IndexGroup.None;
 
-         var connectionDrawingSelectionType = DrawingSelectionType.SetMember;
+         var connectionDrawingSelectionType = DrawingSelectionType.Implicit;
 
          if (StartDrawingObject.IsSelected)
          {
             selectionType = connectionDrawingSelectionType;
-            indexGroup |= IndexGroup.StartIndexGroup;
+            indexGroup |= IndexGroup.Start;
          }
 
          if (StopDrawingObject.IsSelected)
          {
             selectionType = connectionDrawingSelectionType;
-            indexGroup |= IndexGroup.StopIndexGroup;
+            indexGroup |= IndexGroup.Stop;
          }
 
          DrawingSelectionType = selectionType;

@@ -818,7 +818,7 @@ namespace Syrofen.Drawing.Domain
 
 		public override Syrofen.Framework.Support.PlatformType PlatformType
 		{
-			get{ return Syrofen.Framework.Support.PlatformType.MicroStation;}
+			get{ return Syrofen.Framework.Support.PlatformType.Microstation;}
 		}
 
 		#endregion

@@ -76,7 +76,7 @@ namespace Syrofen.ScenarioComparison.Domain
       // Field types are resolved against this alternative type with an undefined modeling element
       // type, as in the other field lookups.
       IAlternativeType alternativeType = DomainDataSet.DomainDataSetType().AlternativeType( AlternativeTypeID );
-      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.Undefined );
+      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.All );
       FieldTypeCollection collection = new FieldTypeCollection( list.Count );
       for( int i = 0; i < list.Count; i++ )
         collection.Add( FieldTypeDescriptorLibrary.GetModelingElementFieldType( list[i].Value, alternativeType, modelingElementType ) );
@@ -120,7 +120,7 @@ namespace Syrofen.ScenarioComparison.Domain
       IList<KeyValuePair<int, IList<FieldTypeDescriptor>>> list = ResultConnectionDataBroker.GetAlternativeTypeResultSubCollectionFields( ComparisonID, AlternativeTypeID, collectionFieldType, elementID );
 
       IAlternativeType alternativeType = DomainDataSet.DomainDataSetType().AlternativeType( AlternativeTypeID );
-      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.Undefined );
+      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.All );
       FieldTypeCollection collection = new FieldTypeCollection( list.Count );
       for( int i = 0; i < list.Count; i++ )
         collection.Add( FieldTypeDescriptorLibrary.GetModelingElementFieldType( list[i].Value, alternativeType, modelingElementType ) );
@@ -141,7 +141,7 @@ namespace Syrofen.ScenarioComparison.Domain
       IList<KeyValuePair<int, IList<FieldTypeDescriptor>>> list = ResultConnectionDataBroker.GetAlternativeTypeResultSubCollectionSystemFields( ComparisonID, AlternativeTypeID, collectionFieldType );
 
       IAlternativeType alternativeType = DomainDataSet.DomainDataSetType().AlternativeType( AlternativeTypeID );
-      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.Undefined );
+      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.All );
       FieldTypeCollection collection = new FieldTypeCollection( list.Count );
       for( int i = 0; i < list.Count; i++ )
         collection.Add( FieldTypeDescriptorLibrary.GetModelingElementFieldType( list[i].Value, alternativeType, modelingElementType ) );
@@ -231,7 +231,7 @@ namespace Syrofen.ScenarioComparison.Domain
       fieldTypeMap = new Dictionary<int, IFieldType>( fieldIdentifierList.Count );
       fieldNameToDbIdMap = new Dictionary<string, int>( fieldIdentifierList.Count );
 
-      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.Undefined );
+      IModelingElementType modelingElementType = DomainDataSet.DomainDataSetType().ModelingElementType( ModelingElementType.All );
       IAlternativeType alternativeType = DomainDataSet.DomainDataSetType().AlternativeType( AlternativeTypeID );
       foreach( KeyValuePair<int, IList<FieldTypeDescriptor>> fieldIdentifierPair in fieldIdentifierList )
       {

@@ -72,7 +72,7 @@ namespace Syrofen.Reporting
         {
             foreach (FlexTableColumnDefinition currentTableDefinition in FlexTableColumnDefinitions)
             {
-                if (currentTableDefinition.Field.FieldDataType == FieldDataType.DOUBLE && currentTableDefinition.Field is IUnitizedField)
+                if (currentTableDefinition.Field.FieldDataType == FieldDataType.Real && currentTableDefinition.Field is IUnitizedField)
                 {
                     ColumnLabels.Add(ReportingLibrary.GetDisplayLabelForUnitizedField(
                         currentTableDefinition.Label, DomainProject,
@@ -151,7 +151,7 @@ namespace Syrofen.Reporting
                                     // alternative was last set on the shared field.
                                     AssignActiveAlternativeID(activeAlternativeIds, scenario, field);
 
-                                    if (field.FieldDataType == FieldDataType.DOUBLE && field is IUnitizedField)
+                                    if (field.FieldDataType == FieldDataType.Real && field is IUnitizedField)
                                     {
                                         this.SectionTable[i][j] = ReportingLibrary.GetViewStringForUnitizedField(DomainProject, (field as IUnitizedField), rowID);
                                     }
@@ -228,7 +228,7 @@ namespace Syrofen.Reporting
                     // Formatting replaces the raw dictionary at currentColumnIndex, which stays
                     // aligned because exactly one entry is added per column above. Types not
                     // listed keep their raw values, which GetStringValue turns into text.
-                    if (field.FieldDataType == FieldDataType.DOUBLE && field is IUnitizedField)
+                    if (field.FieldDataType == FieldDataType.Real && field is IUnitizedField)
                     {
                         fieldResults[currentColumnIndex] = ReportingLibrary.GetViewStringsForUnitizedField(DomainProject, (IUnitizedField)field, SelectionSetIDs, fieldResults[currentColumnIndex]);
 
@@ -415,7 +415,7 @@ namespace Syrofen.Reporting
             {
                 if (m_sectionTitle == string.Empty)
                 {
-                    NumericFormatter timeFormatter = DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.ElapsedTime)];
+                    NumericFormatter timeFormatter = DomainProject.NumericPresentationManager[NumericFormatterLibrary.GetNumericFormatterName(StandardNumericFormatters.Time)];
                     NumericConversionHandler timeConversionHandler = new NumericConversionHandler(UnitConversionManager.Current.UnitAt(UnitConversionManager.UnitIndex.Seconds), timeFormatter);
                     string timeString = timeConversionHandler.ViewStringFromStorageDouble(Convert.ToDouble(TimeInSeconds)) + " " + timeFormatter.DisplayUnitLabel;
 

@@ -22,11 +22,15 @@ namespace Syrofen.FlowMaster.Forms.Tests
     public class ParentWindowTests : IDisposable
     {
         private readonly string fileName = Path.Combine(Path.GetTempPath(), "fm067-" + Guid.NewGuid().ToString("N") + ".fm8");
+        private readonly string userData = Path.Combine(Path.GetTempPath(), "fm067-userdata-" + Guid.NewGuid().ToString("N"));
         private FlowMasterParentForm form;
         private FlowMasterParentForm reopened;
 
         public ParentWindowTests()
         {
+            // The user options and window settings the program keeps under the local application
+            // data folder are this test's own, not those other runs on the machine wrote.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", userData);
             TestUnitPermission.Assert();
             // As the program's configuration (065's App.config) sets it.
             DomainApplicationModel.SetDataSourceConnectionType(ConnectionType.Sqlite);
@@ -45,6 +49,8 @@ namespace Syrofen.FlowMaster.Forms.Tests
             TestUnitPermission.RevertAssert();
             if (File.Exists(fileName))
                 File.Delete(fileName);
+            if (Directory.Exists(userData))
+                Directory.Delete(userData, true);
         }
 
         /// <summary>The window as FlowMasterStarter.Main builds and starts it.</summary>
@@ -54,7 +60,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             FlowMasterParentForm parent = new FlowMasterParentForm(new FlowMasterParentFormModel(application));
             if (startUpFile != null)
                 parent.StartUpFile = startUpFile;
-            parent.StartApplication(ApplicationMode.ModelessDialog);
+            parent.StartApplication(ApplicationMode.Show);
             Pump();
             return parent;
         }
@@ -108,7 +114,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             form.HandleFileNew(null, null);
             ProjectExplorerTreeEditorModel tree = form.FlowMasterParentFormModel.ProjectExplorerTreeEditorModel;
             ITreeNodeModel root = Projects(form)[0];
-            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalChannel);
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.TrapezoidalWorksheet);
             Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
             ITreeNodeModel folder = Array.Find(tree.GetChildTreeNodeModels(root), n => n.Type == (int)ProjectExplorerTreeNodeType.Folder);
             Assert.True(tree.AddElement(folder, (int)ProjectExplorerTreeNodeType.Folder));
@@ -139,7 +145,7 @@ namespace Syrofen.FlowMaster.Forms.Tests
             Assert.True(tree.AddElement(root, (int)ProjectExplorerTreeNodeType.Folder));
             ITreeNodeModel folder = tree.GetChildTreeNodeModels(root)[0];
             tree.SelectedNodeModel = folder;
-            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.CircularPipe);
+            ITreeNodeModel worksheet = tree.HandleAddWorksheet(ProjectExplorerTreeNodeType.CircularWorksheet);
             Assert.True(tree.SetLabel(worksheet, "Culvert"));
 
             // Save As (as the window's SaveAsFile does), then an edit saved by File Save.

@@ -36,8 +36,8 @@ namespace Syrofen.Calculations.HHSolver.Tests
 
                 int outletID = domain.NewElement();
                 var outlet = new CompositeOutletStructure(outletID, outletID) { Label = "Outlet" };
-                outlet.Add(new StandPipeRiserStructure(outletID, outletID, 1) { OutletID = "R1", DownstreamOutletID = "C1", Direction = OutletDirectionType.Approaching, InvertElevation = 104.0, Diameter = 2.0, WeirCoefficient = 3.0, OrificeCoefficient = 0.6 });
-                outlet.Add(new CircularCulvertStructure(outletID, outletID, 2) { OutletID = "C1", DownstreamOutletID = "TW", Direction = OutletDirectionType.Approaching, Diameter = 1.5, NumberOfBarrels = 1, UpstreamInvert = 100.0, DownstreamInvert = 99.5, Length = 50.0, ManningsN = 0.013, Ke = 0.5, Kr = 0.5, EquationForm = 1, K = 0.0098, M = 2.0, C = 0.0398, Y = 0.67, T1 = 1.0, T2 = 1.2, SlopeCorrection = -0.5, ConvergenceTolerance = 0.001 });
+                outlet.Add(new StandPipeRiserStructure(outletID, outletID, 1) { OutletID = "R1", DownstreamOutletID = "C1", Direction = OutletDirectionType.Forward, InvertElevation = 104.0, Diameter = 2.0, WeirCoefficient = 3.0, OrificeCoefficient = 0.6 });
+                outlet.Add(new CircularCulvertStructure(outletID, outletID, 2) { OutletID = "C1", DownstreamOutletID = "TW", Direction = OutletDirectionType.Forward, Diameter = 1.5, NumberOfBarrels = 1, UpstreamInvert = 100.0, DownstreamInvert = 99.5, Length = 50.0, ManningsN = 0.013, Ke = 0.5, Kr = 0.5, EquationForm = 1, K = 0.0098, M = 2.0, C = 0.0398, Y = 0.67, T1 = 1.0, T2 = 1.2, SlopeCorrection = -0.5, ConvergenceTolerance = 0.001 });
                 var headwater = (Headwater)outlet.Headwater;
                 headwater.Minimum = 100.0; headwater.Increment = 0.5; headwater.Maximum = 110.0;
                 ((Tailwater)outlet.Tailwater).TailwaterType = TailwaterTypeEnum.NoTailwater;

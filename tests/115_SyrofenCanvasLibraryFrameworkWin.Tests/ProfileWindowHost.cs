@@ -37,7 +37,7 @@ namespace Syrofen.CanvasLibrary.Framework.Windows.Forms.Tests
     /// </summary>
     internal sealed class ProfileWindowHost
     {
-        public const int ProfileID = 7, Conduit = (int)DomainElementType.Conduit;
+        public const int ProfileID = 7, Conduit = (int)DomainElementType.ConduitElementManager;
         public readonly Mock<IGraphicalApplication> Application = new Mock<IGraphicalApplication>();
         public readonly Mock<IDomainProject> Project = new Mock<IDomainProject>();
         public readonly NumericPresentationManager Formats = new NumericPresentationManager();

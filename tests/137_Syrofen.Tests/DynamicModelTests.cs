@@ -20,51 +20,51 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Tests
         private static Ids Build(DynamicDomainDataSet dataSet)
         {
             Ids ids = new Ids();
-            ids.Up = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            ids.Down = dataSet.DomainElementManager((int)DomainElementType.Manhole).Add();
-            ids.Conduit = dataSet.DomainElementManager((int)DomainElementType.Conduit).Add();
-            ids.Catchment = dataSet.DomainElementManager((int)DomainElementType.Catchment).Add();
-            ids.WetWell = dataSet.DomainElementManager((int)DomainElementType.WetWell).Add();
+            ids.Up = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            ids.Down = dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Add();
+            ids.Conduit = dataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).Add();
+            ids.Catchment = dataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager).Add();
+            ids.WetWell = dataSet.DomainElementManager((int)DomainElementType.WetWellElementManager).Add();
             ids.Control = dataSet.SupportElementManager((int)SupportElementType.LIDControl).Add();
-            ids.Lid = dataSet.DomainElementManager((int)DomainElementType.LID).Add();
+            ids.Lid = dataSet.DomainElementManager((int)DomainElementType.LIDElementManager).Add();
 
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Up, 101.5);
-            Set(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Down, 100.0);
-            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStartNodeID", ids.Conduit, ids.Up);
-            Set(dataSet, DomainElementType.Conduit, "HMIDataSetTopology", "HMITopologyStopNodeID", ids.Conduit, ids.Down);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitShape", ids.Conduit, (int)ConduitShapeEnum.BoxConduitType);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitRise", ids.Conduit, 0.9);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "ConduitSpan", ids.Conduit, 1.2);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_NumberOfBarrels", ids.Conduit, 2);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_ManningsN", ids.Conduit, 0.015);
-            Set(dataSet, DomainElementType.Conduit, "Physical", "Physical_HasFlapGate", ids.Conduit, true);
-            Set(dataSet, DomainElementType.Conduit, "Headloss", "Headloss_EntranceLossCoefficient", ids.Conduit, 0.5);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", ids.Catchment, 2500.0);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_OutflowNode", ids.Catchment, ids.Up);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "RunoffMethodType", ids.Catchment, (int)RunoffMethodTypeEnum.RationalMethodType);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "LossMethodType", ids.Catchment, (int)LossMethodTypeEnum.GreenAndAmptType);
-            Set(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_TimeOfConcentration", ids.Catchment, 0.25);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", ids.Up, 101.5);
+            Set(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", ids.Down, 100.0);
+            Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStartNodeID", ids.Conduit, ids.Up);
+            Set(dataSet, DomainElementType.ConduitElementManager, "HMIDataSetTopology", "HMITopologyStopNodeID", ids.Conduit, ids.Down);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitShape", ids.Conduit, (int)ConduitShapeEnum.BoxConduitType);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitRise", ids.Conduit, 0.9);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitSpan", ids.Conduit, 1.2);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_NumberOfBarrels", ids.Conduit, 2);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_ManningsN", ids.Conduit, 0.015);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Physical", "Physical_HasFlapGate", ids.Conduit, true);
+            Set(dataSet, DomainElementType.ConduitElementManager, "Headloss", "Headloss_EntranceLossCoefficient", ids.Conduit, 0.5);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", ids.Catchment, 2500.0);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_OutflowNode", ids.Catchment, ids.Up);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "RunoffMethodType", ids.Catchment, (int)RunoffMethodTypeEnum.RationalMethodType);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "LossMethodType", ids.Catchment, (int)LossMethodTypeEnum.GreenAndAmptType);
+            Set(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_TimeOfConcentration", ids.Catchment, 0.25);
             ((IEditField)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl)).SetValue(ids.Control, 2);
-            Set(dataSet, DomainElementType.LID, "Hydrologic", "LID_ParentCatchment", ids.Lid, ids.Catchment);
-            Set(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid, ids.Control);
-            Set(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid, 120.0);
-            Set(dataSet, DomainElementType.WetWell, "Physical", "Physical_TankBaseElevation", ids.WetWell, 95.0);
-            Set(dataSet, DomainElementType.WetWell, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell, 3.0);
+            Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "LID_ParentCatchment", ids.Lid, ids.Catchment);
+            Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid, ids.Control);
+            Set(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid, 120.0);
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", ids.WetWell, 95.0);
+            Set(dataSet, DomainElementType.WetWellElementManager, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell, 3.0);
             return ids;
         }
 
         private static void AssertKept(DynamicDomainDataSet dataSet, Ids ids)
         {
-            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.Manhole, "Physical", "Physical_InvertElevation", ids.Up), 6);
-            Assert.Equal(0.9, (double)Get(dataSet, DomainElementType.Conduit, "Physical", "ConduitRise", ids.Conduit), 6);
-            Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.Catchment, "Hydrologic", "Hydrologic_Area", ids.Catchment), 6);
-            Assert.Equal(ids.Catchment, (int)Get(dataSet, DomainElementType.LID, "Hydrologic", "LID_ParentCatchment", ids.Lid));
-            Assert.Equal(ids.Control, (int)Get(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid));
-            Assert.Equal(120.0, (double)Get(dataSet, DomainElementType.LID, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid), 6);
+            Assert.Equal(101.5, (double)Get(dataSet, DomainElementType.ManholeElementManager, "Physical", "Physical_InvertElevation", ids.Up), 6);
+            Assert.Equal(0.9, (double)Get(dataSet, DomainElementType.ConduitElementManager, "Physical", "ConduitRise", ids.Conduit), 6);
+            Assert.Equal(2500.0, (double)Get(dataSet, DomainElementType.CatchmentElementManager, "Hydrologic", "Hydrologic_Area", ids.Catchment), 6);
+            Assert.Equal(ids.Catchment, (int)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "LID_ParentCatchment", ids.Lid));
+            Assert.Equal(ids.Control, (int)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlID", ids.Lid));
+            Assert.Equal(120.0, (double)Get(dataSet, DomainElementType.LIDElementManager, "Hydrologic", "Hydrologic_LIDControlArea", ids.Lid), 6);
             Assert.Equal(2, (int)dataSet.FieldManager.SupportElementField("LIDControlType", (int)SupportElementType.LIDControl).GetValue(ids.Control));
-            Assert.Equal(95.0, (double)Get(dataSet, DomainElementType.WetWell, "Physical", "Physical_TankBaseElevation", ids.WetWell), 6);
-            Assert.Equal(3.0, (double)Get(dataSet, DomainElementType.WetWell, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell), 6);
-            Assert.Equal(2, dataSet.DomainElementManager((int)DomainElementType.Manhole).Count);
+            Assert.Equal(95.0, (double)Get(dataSet, DomainElementType.WetWellElementManager, "Physical", "Physical_TankBaseElevation", ids.WetWell), 6);
+            Assert.Equal(3.0, (double)Get(dataSet, DomainElementType.WetWellElementManager, "Physical", "CircularTankSectionType_TankDiameter", ids.WetWell), 6);
+            Assert.Equal(2, dataSet.DomainElementManager((int)DomainElementType.ManholeElementManager).Count);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace Syrofen.LoadBuilder.Calculations.Tests
         {
             string fileName = Path.Combine(Folder, name + ".shp");
             DBFFieldInfo info = new DBFFieldInfo(field, type);
-            if (type == DBFFieldType.String)
+            if (type == DBFFieldType.Text)
                 info.FieldLength = 20;
             ShapefileDataSourceWriter writer = new ShapefileDataSourceWriter();
             writer.CreateDataFile(fileName, new DBFFieldInfo[] { info }, true, ShapeType.Polygon);

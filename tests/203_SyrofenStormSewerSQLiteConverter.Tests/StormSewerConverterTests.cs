@@ -41,7 +41,7 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
             source.BeginSchemaEdit();
             source.AddDomainDataSetType(source.ExpectedDomainDataSetTypeName);
             source.EndSchemaEdit();
-            IDomainElementManager conduits = source.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+            IDomainElementManager conduits = source.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             conduit = conduits.Add();
             ((IEditField)conduits.DomainElementField("ConduitRise", "Physical")).SetValue(conduit, 0.9);
             source.Close();
@@ -58,7 +58,7 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
 
             // In the program's folder, as the framework starts it: the storm converter copies its
             // prototype store from there.
-            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:StormCAD", "/s:true", "/t:" + target, "/l:" + log, source));
+            Assert.Equal(0, ConverterProgram.Run(ConverterProgram.Folder, null, "/p:Melrevik", "/s:true", "/t:" + target, "/l:" + log, source));
 
             string line = Assert.Single(File.ReadAllLines(log));
             Assert.Contains(",Information,hsc_info_TimeElapsed,", line);
@@ -68,7 +68,7 @@ namespace Syrofen.StormSewer.SQLiteConverter.Tests
             converted.Open();
             try
             {
-                IDomainElementManager conduits = converted.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+                IDomainElementManager conduits = converted.DynamicDomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
                 Assert.Equal(conduit, Assert.Single(conduits.ElementIDs()));
                 Assert.Equal(0.9, (double)conduits.DomainElementField("ConduitRise", "Physical").GetValue(conduit), 6);
             }

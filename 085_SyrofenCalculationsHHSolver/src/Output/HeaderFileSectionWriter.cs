@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HHSolver.Output
 		{
 			// Null sections are never listed, so the count written covers only sections that have
 			// content.
-			if (definition.SectionType == OutputSectionType.Null)
+			if (definition.SectionType == OutputSectionType.NullSection)
 			{
 				return;
 			}

@@ -36,7 +36,7 @@ namespace Syrofen.Calculations.HHSolver.Output
                     lOutput = new TimeVariantHeaderOutput(header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.ID);
                     break;
 
-                case OutputSectionType.TimeVariant:
+                case OutputSectionType.TimeVariantResults:
                     // A time-variant element needs its header element to exist first, which the
                     // engine lookup supplies for the same header.
                     lOutput = new TimeVariantOutput(header.GetKey(), header.ID, ((TimeVariantHeaderOutput)Engine.Current.GetOutput(OutputSectionType.TimeVariantHeader, header)).TimeVariantHeader);
@@ -46,11 +46,11 @@ namespace Syrofen.Calculations.HHSolver.Output
                     lOutput = new ReportBuilderOutput(header.GetKey(), header.ID);
                     break;
 
-                case OutputSectionType.Null:
+                case OutputSectionType.NullSection:
                     lOutput = new NullOutput(header.FormType, header.GetKey(), header.ModelingElementType, header.ElementTypeID, header.ID);
 					break;
 
-				case OutputSectionType.StormEvent:
+				case OutputSectionType.StormEvents:
 					// The header must also implement IHHElement, or the as-cast yields null and
 					// the OwnerID access throws.
 					lOutput = new StormEventOutput(header.FormType, header.GetKey(), (header as IHHElement).OwnerID, header.ID);

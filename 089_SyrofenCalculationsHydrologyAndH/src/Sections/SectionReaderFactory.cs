@@ -29,57 +29,57 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections
         {
             switch (sectionType)
             {
-                case OutputSectionType.CalculationMessagesSection:
+                case OutputSectionType.CalculationMessages:
                     return new CalculationMessagesFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.CatchmentsSection:
+                case OutputSectionType.Catchments:
                     return new CatchmentsFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.ChannelsSection:
+                case OutputSectionType.Channels:
                     return new ChannelsFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.FooterSection:
+                case OutputSectionType.Footer:
                     return new FooterFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.HeaderSection:
+                case OutputSectionType.Header:
                     // The header reader is built without the offset, so sectionOffset is ignored
                     // for this type.
                     return new HeaderFileSectionReader(reader);
 
-                case OutputSectionType.NetworkSection:
+                case OutputSectionType.Network:
                     return new NetworkFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.NodesSection:
+                case OutputSectionType.Nodes:
                     return new NodesFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.OutletStructuresSection:
+                case OutputSectionType.OutletStructures:
                     return new OutletStructuresFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.ReportBuilderSection:
+                case OutputSectionType.ReportBuilder:
                     return new ReportBuilderFileSectionReader(sectionOffset, reader, (IDomainDataSet)args[0]);
 
-                case OutputSectionType.TimeVariantHeaderSection:
+                case OutputSectionType.TimeVariantHeader:
                     return new TimeVariantHeaderFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.TimeVariantSection:
+                case OutputSectionType.TimeVariantResults:
                     return new TimeVariantFileSectionReader(sectionOffset, reader, (ITimeVariantHeader)args[0]);
 
-                case OutputSectionType.HydrographsSection:
+                case OutputSectionType.Hydrographs:
                     return new HydrographsFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.VolumesSection:
+                case OutputSectionType.Volumes:
                     return new VolumesFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.WorksheetsSection:
+                case OutputSectionType.Worksheets:
                     return new WorksheetFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.ReachesSection:
+                case OutputSectionType.Reaches:
                     return new ReachFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.PondsSection:
+                case OutputSectionType.Ponds:
                     return new PondFileSectionReader(sectionOffset, reader);
 
-                case OutputSectionType.StormEventSection:
+                case OutputSectionType.StormEvents:
                     return new StormEventFileSectionReader(sectionOffset, reader);
 
                 // Unlisted section types give null rather than an exception, so callers must check

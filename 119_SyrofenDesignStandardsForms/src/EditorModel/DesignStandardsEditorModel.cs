@@ -325,9 +325,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             // The choice value pairs the field name with the name of its element type. Later
             // lookups through DesignStandardLibrary.GetField need both parts.
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Label);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
 
-            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Label);
+            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
         }
 
         private DictionaryEntryEx GetFieldEntry(IField field, string customLabel)
@@ -335,9 +335,9 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             string label = GetLabelForFieldEntry(field, customLabel);
 
             if (field is IDomainElementField)
-                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Label);
+                return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, (((IDomainElementField)field).AlternativeType as IElementType).Name), DictionaryEntryExStringType.Key);
 
-            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Label);
+            return new DictionaryEntryEx(label, new KeyValuePair<string, string>(field.Name, string.Empty), DictionaryEntryExStringType.Key);
         }
 
         private void SetQuery(DomainQueryElement query)
@@ -405,7 +405,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             {
                 // "Status" is skipped so it cannot be chosen as a rule's message level.
                 if (b[i].Equals("Status")) continue; //remove the status field from the list of selectable notification levels
-                list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], a.GetValue(i), DictionaryEntryExStringType.Label));
+                list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], a.GetValue(i), DictionaryEntryExStringType.Key));
             }
             return list;
         }
@@ -449,13 +449,13 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                     // the list.
                     if (!(b[i].Contains("Than") || b[i].Contains("Equal"))) 
                         continue;
-                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Label));
+                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Key));
                 }
                 // The range entry's value is the ComparisonOperator name count plus one, which
                 // equals RangeComparisonOperatorInt, so no enum member can collide with it. With
                 // five members, for example, Range is 6. IsRangeType and IsNotRangeType test
                 // against that same number, so both must change together.
-                list.Add(new DictionaryEntryEx("Range", b.Length + 1, DictionaryEntryExStringType.Label));
+                list.Add(new DictionaryEntryEx("Range", b.Length + 1, DictionaryEntryExStringType.Key));
             }
             else
             {
@@ -467,7 +467,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                     if (!b[i].Contains("Equal")) 
                         continue;
 
-                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Label));
+                    list.Add(new DictionaryEntryEx(TextManager.Current[b[i]], (int)a.GetValue(i), DictionaryEntryExStringType.Key));
                 }
             }
             return list;
@@ -494,7 +494,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                         continue;
                     }
 
-                    strings.Add(new DictionaryEntryEx(label, orderedDomainElementTypeIDs[i], DictionaryEntryExStringType.Label));
+                    strings.Add(new DictionaryEntryEx(label, orderedDomainElementTypeIDs[i], DictionaryEntryExStringType.Key));
                 }
             }
 
@@ -509,7 +509,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             // returned.
             if (id < 0)
             {
-                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Label));
+                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
                 return list;
             }
             
@@ -541,7 +541,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             else
             {
-                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Label));
+                list.Add(new DictionaryEntryEx(TextManager.Current["noneWithBrackets"], string.Empty, DictionaryEntryExStringType.Key));
             }
             
             return list;
@@ -648,7 +648,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
                 var newQuery = new DomainQueryElement();
                 newQuery.Version = 1;
                 newQuery.SQLStatement = qs;
-                newQuery.QueryNodeType = QueryNodeType.QueryElement;
+                newQuery.QueryNodeType = QueryNodeType.DomainQuery;
                 newQuery.QueryElementManagerType = QueryElementManagerType.Predefined;
                 newQuery.ParentId = -1;
                 newQuery.DomainElementTypeId = (int)elementFc.GetValueAt(index);

@@ -52,7 +52,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
             }
             // Materials are recognised by the field label "Material"; other object-reference
             // fields add no values.
-            if (DomainField.FieldDataType == FieldDataType.OBJECT && DomainField.Label.Equals("Material"))
+            if (DomainField.FieldDataType == FieldDataType.ObjectReference && DomainField.Label.Equals("Material"))
             {
                 EngineeringLibraryCollection materialLibraries = EngineeringLibraryService.EngineeringLibraries("MaterialLibrary", (HmiProductBeta)ApplicationModel.Description.HmiProduct);
                 for (int k = 0; k < materialLibraries.Count; k++)
@@ -154,7 +154,7 @@ namespace Syrofen.DesignStandards.Forms.EditorModel
         {
             var originalStorage = (domainField as IUnitizedField).StorageUnitIndex;
             // Falls back to the given unit only when the field's storage unit index is Unknown.
-            if (originalStorage != UnitConversionManager.UnitIndex.Unknown)
+            if (originalStorage != UnitConversionManager.UnitIndex.None)
             return UnitConversionManager.Current.UnitAt(originalStorage);
 
             return unit;

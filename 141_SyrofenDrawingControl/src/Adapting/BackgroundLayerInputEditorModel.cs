@@ -115,7 +115,7 @@ namespace Syrofen.Drawing.Control.Adapting
         {
             // A Reset change with an empty list tells bound views to reload all items rather than
             // apply individual changes.
-            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Reset, new ArrayList()));
+            this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, new ArrayList()));
         }
 
         #region properties

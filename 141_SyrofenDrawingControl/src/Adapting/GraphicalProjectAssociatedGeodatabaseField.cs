@@ -131,7 +131,7 @@ namespace Syrofen.Drawing.Control.Adapting
         /// </summary>
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         /// <summary>

@@ -150,8 +150,8 @@ namespace Syrofen.Drawing.Control.Application
 						// Type, path and schema-update flag are set before Compact, which depends
 						// on them to locate and open the file.
 						ddsConnection.SetConnectionProperty(ConnectionProperty.ConnectionType, Syrofen.Framework.Application.DomainApplicationModel.GetDataSourceConnectionType());
-						ddsConnection.SetConnectionProperty(ConnectionProperty.DataSourcePath, fileProxy.LocalFileName);
-						ddsConnection.SetConnectionProperty(ConnectionProperty.SchemaUpdate, ShouldSchemaUpdate());
+						ddsConnection.SetConnectionProperty(ConnectionProperty.FileName, fileProxy.LocalFileName);
+						ddsConnection.SetConnectionProperty(ConnectionProperty.EnableSchemaUpdate, ShouldSchemaUpdate());
 
 						// Starts from the complete task set. Orphan GIS id deletion is removed
 						// when records are kept and added otherwise, so the choice decides the
@@ -159,9 +159,9 @@ namespace Syrofen.Drawing.Control.Application
 						CompactOperationContext operationContext = CompactOperationContext.CompleteOperations;
 
 						if (retainDeletedGISIDRecords)
-							operationContext.RemoveTask(CompactOperationTask.DeleteGISIDOrphans);
+							operationContext.RemoveTask(CompactOperationTask.PurgeDeletedGISIDs);
 						else
-							operationContext.AddTask(CompactOperationTask.DeleteGISIDOrphans);
+							operationContext.AddTask(CompactOperationTask.PurgeDeletedGISIDs);
 
 						ddsConnection.Compact(operationContext);
 					}
@@ -211,7 +211,7 @@ namespace Syrofen.Drawing.Control.Application
 		private string GetSQLiteFileNameFromMDB(string mdbFileName)
 		{
 			string file = Path.Combine(Path.GetDirectoryName(mdbFileName), Path.GetFileNameWithoutExtension(mdbFileName));
-			file = file + "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(Syrofen.Domain.ConnectionType.SQLite);
+			file = file + "." + Syrofen.Framework.Application.DomainApplicationModel.GetDatabaseFileExtension(Syrofen.Domain.ConnectionType.Sqlite);
 			return file;
 		}
 
@@ -362,7 +362,7 @@ namespace Syrofen.Drawing.Control.Application
 				{
 					switch (dds.ModelingElementType(aintElementId))
 					{
-						case ModelingElementType.ModelElement :
+						case ModelingElementType.All :
 							int intDomainElementTypeID = dds.DomainElementTypeID(aintElementId);
 							IDomainElementManager manager = dds.DomainElementManager(intDomainElementTypeID);
 							// Checks the element again against its own type manager before

@@ -171,71 +171,71 @@ namespace Syrofen.Drawing.Control.Application
 						// table but goes untracked.
 						switch ( elementType )
 						{
-							case (int)DomainElementType.Manhole :
+							case (int)DomainElementType.ManholeElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesManhole);
 								break;
-							case (int)DomainElementType.CatchBasin :
+							case (int)DomainElementType.CatchBasinElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCatchBasin);
 								break;
-							case (int)DomainElementType.Conduit :
+							case (int)DomainElementType.ConduitElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesConduit);
 								break;
-							case (int)DomainElementType.Channel :
+							case (int)DomainElementType.ChannelElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesChannel);
 								break;
-							case (int)DomainElementType.Outfall :
+							case (int)DomainElementType.OutfallElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesOutfall);
 								break;
-							case (int)DomainElementType.Catchment :
+							case (int)DomainElementType.CatchmentElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCatchment);
 								break;
-							case (int)DomainElementType.Pond :
+							case (int)DomainElementType.PondElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPond);
 								break;
-							case (int)DomainElementType.PondOutletStructure :
+							case (int)DomainElementType.PondOutletStructureElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPondOutletStructure);
 								break;
-							case (int)DomainElementType.CrossSection :
+							case (int)DomainElementType.CrossSectionNodeElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCrossSection);
 								break;
-							case (int)DomainElementType.Gutter :
+							case (int)DomainElementType.GutterLinkElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesGutter);
 								break;
-							case (int)DomainElementType.WetWell :
+							case (int)DomainElementType.WetWellElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesWetWell);
 								break;
-							case (int)DomainElementType.PressureJunction :
+							case (int)DomainElementType.PressureJunctionElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPressureJunction);
 								break;
-							case (int)DomainElementType.PressurePipe :
+							case (int)DomainElementType.PressurePipeElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPressurePipe);
 								break;
 							case (int)DomainElementType.Transition :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTransition);
 								break;
 
-							case (int)DomainElementType.ScadaElement :
+							case (int)DomainElementType.ScadaElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesScadaElement);
 								break;
                             case (int)DomainElementType.LateralLinkElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesLateral);
 								break;
 
-                            case (int)DomainElementType.Tap:
+                            case (int)DomainElementType.TapNodeElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTap);
 								break;
 
-                            case (int)DomainElementType.Tank:
+                            case (int)DomainElementType.IdahoTankElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTank);
 								break;
 
-                            case (int)DomainElementType.Hydrant:ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHydrant);
+                            case (int)DomainElementType.IdahoHydrantElementManager:ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHydrant);
                                 break;
-							case (int)DomainElementType.Junction:
+							case (int)DomainElementType.IdahoJunctionElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesJunction);
 								break;
 
-                            case (int)DomainElementType.Reservoir:
+                            case (int)DomainElementType.IdahoReservoirElementManager:
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesReservoir);
 								break;
 
@@ -263,11 +263,11 @@ namespace Syrofen.Drawing.Control.Application
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPBV);
 								break;
 
-                            case (int)DomainElementType.Pump:
+                            case (int)DomainElementType.PumpElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPump);
 								break;
 
-                            case (int)DomainElementType.Pipe:
+                            case (int)DomainElementType.IdahoPipeElementManager:
                                 ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPipe);
 								break;
 
@@ -275,7 +275,7 @@ namespace Syrofen.Drawing.Control.Application
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSpotElev);
 								break;
 
-							case (int)DomainElementType.IsolationValve :
+							case (int)DomainElementType.PressureIsolationValveElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesIsoValve);
 								break;
 
@@ -286,16 +286,16 @@ namespace Syrofen.Drawing.Control.Application
 							case (int)DomainElementType.CustomerNodeElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesCustomer);
 								break;
-							case (int)DomainElementType.Turbine :
+							case (int)DomainElementType.TurbineElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesTurbine);
 								break;
-							case (int)DomainElementType.AirValve :
+							case (int)DomainElementType.AirValveElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesAirValve);
 								break;
-							case (int)DomainElementType.HydroTank :
+							case (int)DomainElementType.HydropneumaticTankElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesHydroTank);
 								break;
-							case (int)DomainElementType.SurgeValve :
+							case (int)DomainElementType.SavSrvElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesSurgeValve);
 								break;
 
@@ -305,7 +305,7 @@ namespace Syrofen.Drawing.Control.Application
 							case (int)DomainElementType.RuptureDisk :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesRuptureDisk);
 								break;
-							case (int)DomainElementType.OrificeBetweenPipes :
+							case (int)DomainElementType.OrificeBetweenTwoPipes :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesOrificeBetweenPipes);
 								break;
 							case (int)DomainElementType.SurgeTank :
@@ -320,7 +320,7 @@ namespace Syrofen.Drawing.Control.Application
 							case (int)DomainElementType.PeriodicHeadFlow :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPeriodicHeadFlow);
 								break;
-							case (int)DomainElementType.PumpStation :
+							case (int)DomainElementType.PumpStationElementManager :
 								ApplicationModel.LicensedFeatureSet.FeatureTrackingMark(FeatureTrackingGUIDs.ReportElTablesPumpStation);
 								break;
 							case (int)DomainElementType.LIDElementManager:

@@ -874,13 +874,13 @@ namespace Syrofen.Drawing.Control.Components
       int lintScenarioIndex = -1;
       switch (e.ScenarioChangeType)
       {
-        case ScenarioChangeType.ActiveScenarioChanged:
+        case ScenarioChangeType.SetCurrent:
           lintScenarioIndex = GetIndexOfScenario(e.ScenarioId);
           UpdateComputeCenterDisplay();
           break;
         case ScenarioChangeType.Added:
-        case ScenarioChangeType.Removed:
-        case ScenarioChangeType.Changed:
+        case ScenarioChangeType.Deleted:
+        case ScenarioChangeType.AlternativesChanged:
         case ScenarioChangeType.ActiveScenarioDataChanged:
           LoadScenarioList();
           lintScenarioIndex = GetIndexOfScenario(ComputeCenterControlModel.ActiveScenarioID);

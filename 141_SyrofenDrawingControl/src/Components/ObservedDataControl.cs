@@ -573,9 +573,9 @@ namespace Syrofen.Drawing.Control.Components
             RefreshListViewToolbarButtonStates();
             // Change and Reorder only repaint the list and the buttons. Add, removal and any other
             // kind also re-read the bound field controls.
-            if( e.ItemChangeType != ItemChangeType.Changed && e.ItemChangeType != ItemChangeType.Order )
+            if( e.ItemChangeType != ItemChangeType.ItemsModified && e.ItemChangeType != ItemChangeType.Sort )
             {
-                if( e.ItemChangeType == ItemChangeType.Add )
+                if( e.ItemChangeType == ItemChangeType.ItemsAdded )
                 {
                     // Force a default formatter and unit set for the new item
                     ObservedDataListViewEditorModel.RefreshFormatterAndUnitDefaults( ( int ) e.ItemIndices[e.ItemIndices.Count - 1] );

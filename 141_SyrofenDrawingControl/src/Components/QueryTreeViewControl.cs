@@ -556,7 +556,7 @@ namespace Syrofen.Drawing.Control.Components
       RefreshBoundControls();
       if (e.Selection != null)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeSelectionChanged", e.Selection.ToString());
+        TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "treeViewControlQuery_TreeNodeSelectionChanged", e.Selection.ToString());
         QueryTreeNodeModelBase selectedNodeModel = (QueryTreeNodeModelBase) e.Selection;
         if (selectedNodeModel != null &&
           selectedNodeModel.QueryElementManager != null &&
@@ -619,7 +619,7 @@ namespace Syrofen.Drawing.Control.Components
     /// </summary>
     private void treeViewControlQuery_TreeNodeAdded(object aobject, TreeNodeAddedEventArgs e)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeAdded", e.NewNodeModel.ToString());
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "treeViewControlQuery_TreeNodeAdded", e.NewNodeModel.ToString());
       // While this is true, the label change raised below for the new query does not call
       // NotifyActiveSelectionEdited. It must be cleared again at the end of this method.
       IsAddingNode = true;
@@ -687,7 +687,7 @@ namespace Syrofen.Drawing.Control.Components
 
     private void treeViewControlQuery_TreeNodeRemoved(object aobject, TreeNodeRemovedEventArgs e)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "treeViewControlQuery_TreeNodeRemoved");
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "treeViewControlQuery_TreeNodeRemoved");
       QueryManagerUserControlModel.SetActiveSelectionEditorModel(null);
     }
     #endregion
@@ -696,7 +696,7 @@ namespace Syrofen.Drawing.Control.Components
 
     private void toolStripQueryManager_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-      TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarQueryManager_ButtonClick");
+      TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "toolBarQueryManager_ButtonClick");
 
       switch ((string) e.ClickedItem.Tag)
       {
@@ -768,7 +768,7 @@ namespace Syrofen.Drawing.Control.Components
           break;
 
         default:
-          TraceLibrary.WriteLine(HmTraceLevel.Info, this, "toolBarQueryManager_ButtonClick", "Default button");
+          TraceLibrary.WriteLine(HmTraceLevel.Debug1, this, "toolBarQueryManager_ButtonClick", "Default button");
           break;
       }
     }

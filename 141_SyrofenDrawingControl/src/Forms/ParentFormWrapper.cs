@@ -39,69 +39,69 @@ namespace Syrofen.Drawing.Control.Forms
 			switch( elementTypeLabel )
 			{
 				case "Catchment":
-					return (int)DomainElementType.Catchment;
+					return (int)DomainElementType.CatchmentElementManager;
 				case "CatchBasin":
-					return (int)DomainElementType.CatchBasin;
+					return (int)DomainElementType.CatchBasinElementManager;
 				case "Channel":
-					return (int)DomainElementType.Channel;
+					return (int)DomainElementType.ChannelElementManager;
 				case "Conduit":
-					return (int)DomainElementType.Pipe;
+					return (int)DomainElementType.IdahoPipeElementManager;
 				case "CrossSectionNode":
-					return (int)DomainElementType.CrossSection;
+					return (int)DomainElementType.CrossSectionNodeElementManager;
 				case "FCV":
-					return (int)DomainElementType.FCV;
+					return (int)DomainElementType.FCVElementManager;
 				case "GPV":
-					return (int)DomainElementType.GPV;
+					return (int)DomainElementType.GPVElementManager;
 				case "GutterLink":
-					return (int)DomainElementType.Gutter;
+					return (int)DomainElementType.GutterLinkElementManager;
 				case "IdahoHydrant":
-					return (int)DomainElementType.IdahoHydrant;
+					return (int)DomainElementType.IdahoHydrantElementManager;
 				case "IdahoJunction":
-					return (int)DomainElementType.IdahoJunction;
+					return (int)DomainElementType.IdahoJunctionElementManager;
 				case "IdahoPipe":
-					return (int)DomainElementType.IdahoPipe;
+					return (int)DomainElementType.IdahoPipeElementManager;
 				case "IdahoReservoir":
-					return (int)DomainElementType.IdahoReservoir;
+					return (int)DomainElementType.IdahoReservoirElementManager;
 				case "IdahoSpotElevation":
-					return (int)DomainElementType.IdahoSpotElevation;
+					return (int)DomainElementType.IdahoSpotElevationElementManager;
 				case "IdahoTank":
-					return (int)DomainElementType.IdahoTank;
+					return (int)DomainElementType.IdahoTankElementManager;
 				case "JunctionChamber":
-					return (int)DomainElementType.JunctionChamber;
+					return (int)DomainElementType.JunctionChamberElementManager;
 				case "Manhole":
-					return (int)DomainElementType.Manhole;
+					return (int)DomainElementType.ManholeElementManager;
 				case "Outfall":
-					return (int)DomainElementType.Outfall;
+					return (int)DomainElementType.OutfallElementManager;
 				case "PBV":
-					return (int)DomainElementType.PBV;
+					return (int)DomainElementType.PBVElementManager;
 				case "Pond":
-					return (int)DomainElementType.Pond;
+					return (int)DomainElementType.PondElementManager;
 				case "PondOutletStructure":
-					return (int)DomainElementType.PondOutletStructure;
+					return (int)DomainElementType.PondOutletStructureElementManager;
 				case "PressureIsolationValve":
-					return (int)DomainElementType.PressureIsolationValve;
+					return (int)DomainElementType.PressureIsolationValveElementManager;
 				case "PressureJunction":
 					return (int)DomainElementType.PressureJunctionElementManager;
 				case "CustomerNode":
-					return (int)DomainElementType.CustomerNode;
+					return (int)DomainElementType.CustomerNodeElementManager;
 				case "ScadaElement":
-					return (int)DomainElementType.ScadaElement;
+					return (int)DomainElementType.ScadaElementManager;
 				case "PressurePipe":
-					return (int)DomainElementType.PressurePipe;
+					return (int)DomainElementType.PressurePipeElementManager;
 				case "PRV":
-					return (int)DomainElementType.PRV;
+					return (int)DomainElementType.PRVElementManager;
 				case "PSV":
-					return (int)DomainElementType.PSV;
+					return (int)DomainElementType.PSVElementManager;
 				case "PumpStation":
-					return (int)DomainElementType.PumpStation;
+					return (int)DomainElementType.PumpStationElementManager;
 				case "StandardPump":
-					return (int)DomainElementType.StandardPump;
+					return (int)DomainElementType.StandardPumpElementManager;
 				case "TCV":
-					return (int)DomainElementType.TCV;
+					return (int)DomainElementType.TCVElementManager;
 				case "VariableSpeedPumpBattery":
-					return (int)DomainElementType.VariableSpeedPumpBattery;
+					return (int)DomainElementType.VariableSpeedPumpBatteryElementManager;
 				case "WetWell":
-					return (int)DomainElementType.Wetwell;
+					return (int)DomainElementType.WetWellElementManager;
 				default:
 					return (int)DomainElementType.Null;
 			}
@@ -266,7 +266,7 @@ namespace Syrofen.Drawing.Control.Forms
 				{
 					case Syrofen.Support.Support.FieldDataType.Integer:
 						return (int)fieldDef.GetValue( elementID );
-					case Syrofen.Support.Support.FieldDataType.Choice:
+					case Syrofen.Support.Support.FieldDataType.Enumerated:
 						if( fieldDef is IChoiceFieldDefinition )
 						{
 							IChoiceFieldDefinition choiceFieldDef = (IChoiceFieldDefinition)fieldDef;

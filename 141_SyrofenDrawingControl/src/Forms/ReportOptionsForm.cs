@@ -130,7 +130,7 @@ namespace Syrofen.Drawing.Control.Forms
             this.flexGridControlCustomHeader.IsDockingWindow = false;
             resources.ApplyResources(this.flexGridControlCustomHeader, "flexGridControlCustomHeader");
             this.flexGridControlCustomHeader.Name = "flexGridControlCustomHeader";
-            this.flexGridControlCustomHeader.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+            this.flexGridControlCustomHeader.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlCustomHeader.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCustomHeader, ((bool)(resources.GetObject("flexGridControlCustomHeader.ShowHelp"))));
             this.flexGridControlCustomHeader.SupportsColumnTooltips = false;
@@ -147,7 +147,7 @@ namespace Syrofen.Drawing.Control.Forms
             this.flexGridControlCustomFooter.IsDockingWindow = false;
             resources.ApplyResources(this.flexGridControlCustomFooter, "flexGridControlCustomFooter");
             this.flexGridControlCustomFooter.Name = "flexGridControlCustomFooter";
-            this.flexGridControlCustomFooter.QueryModelingElementType = Syrofen.Domain.ModelingElementType.Pipe;
+            this.flexGridControlCustomFooter.QueryModelingElementType = Syrofen.Domain.ModelingElementType.DomainElement;
             this.flexGridControlCustomFooter.RefreshAfterGlobalEdit = false;
             this.helpProviderSyrofenForm.SetShowHelp(this.flexGridControlCustomFooter, ((bool)(resources.GetObject("flexGridControlCustomFooter.ShowHelp"))));
             this.flexGridControlCustomFooter.SupportsColumnTooltips = false;

@@ -823,7 +823,7 @@ namespace Syrofen.Drawing.Control.Forms
 			// not re-select.
 			IsModifying = false;
 
-			if (e.ItemChangeType == ItemChangeType.Add)
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded)
 			{
 				IsModifying = true;
 				RefreshBoundControls(this, EventArgs.Empty);
@@ -848,7 +848,7 @@ namespace Syrofen.Drawing.Control.Forms
 
 			IsModifying = false;
 
-			if (e.ItemChangeType == ItemChangeType.Add)
+			if (e.ItemChangeType == ItemChangeType.ItemsAdded)
 			{
 				IsModifying = true;
 				RefreshBoundControls(this, EventArgs.Empty);

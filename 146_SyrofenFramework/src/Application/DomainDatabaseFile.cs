@@ -124,7 +124,7 @@ namespace Syrofen.Framework.Application
 		{
 			if (IsOpen)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CloseProjectStore", NominalPath);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CloseProjectStore", NominalPath);
 				DataSource.Close();
 				ClosedDataSource();
 			}
@@ -150,7 +150,7 @@ namespace Syrofen.Framework.Application
 						if (loresult == MessageHandlerResult.No) { return; }
 					}
 					
-					TraceLibrary.WriteLine(HmTraceLevel.Error, this, "CompactIfNeeded", "NumberOfOpensSinceLastCompact=" + NumberOfOpensSinceLastCompact + " OpensBetweenCompactPrompt=" + m_idomainglobaluseroptions.OpensBetweenCompactPrompt);
+					TraceLibrary.WriteLine(HmTraceLevel.Release, this, "CompactIfNeeded", "NumberOfOpensSinceLastCompact=" + NumberOfOpensSinceLastCompact + " OpensBetweenCompactPrompt=" + m_idomainglobaluseroptions.OpensBetweenCompactPrompt);
 					// The store must be closed before it is re-initialised for compaction.
 					DataSource.Close();
 					IProgressIndicator lprogressindicatorCompact = NewCompactProgressIndicator();
@@ -216,8 +216,8 @@ namespace Syrofen.Framework.Application
 
 		protected virtual void OpenDataSource(string astringPathTransaction, IMessageQuestionHandler aimsgHandler, IProgressIndicator aiprogressIndicator)
 		{
-			TraceLibrary.WriteLine(HmTraceLevel.Error, this, "OpenDataSource", astringPathTransaction);
-			DataSource.SetConnectionProperty(ConnectionProperty.Name, astringPathTransaction);
+			TraceLibrary.WriteLine(HmTraceLevel.Release, this, "OpenDataSource", astringPathTransaction);
+			DataSource.SetConnectionProperty(ConnectionProperty.FileName, astringPathTransaction);
 			// A connection type already set by a derived class is kept. Only an unset one falls
 			// back to the application default.
 			if (!DataSource.IsConnectionPropertySet(ConnectionProperty.ConnectionType))
@@ -311,7 +311,7 @@ namespace Syrofen.Framework.Application
 			// open of the saved file.
 			if (!IsFileMode) { return; }
 			GenericDataSource lgds = new GenericDataSource();
-			lgds.SetConnectionProperty(ConnectionProperty.Name, NominalPath);
+			lgds.SetConnectionProperty(ConnectionProperty.FileName, NominalPath);
 			lgds.SetConnectionProperty(ConnectionProperty.ReadOnlyFlag, false);
 			lgds.SetConnectionProperty(ConnectionProperty.OwnershipFlag, false);
 			lgds.SetConnectionProperty(ConnectionProperty.TransactionFailure, false);
@@ -322,7 +322,7 @@ namespace Syrofen.Framework.Application
 			{
 				lgds.Open();
 			}
-			catch (Exception exc) { TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SetSuccessfulCloseFlag", exc); }
+			catch (Exception exc) { TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SetSuccessfulCloseFlag", exc); }
 			finally { if (lgds.IsOpen()) { lgds.Close(); } }
 		}
 	}

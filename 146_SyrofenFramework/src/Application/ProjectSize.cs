@@ -36,9 +36,7 @@ namespace Syrofen.Framework.Application
         Huge = 5,
 
         // Another name a caller uses for the member above.
-        ExtraLarge = Huge, V500 = Small, UserDataExtensions = 6,
-        // Other names the drawing domain (142) uses.
-        VerySmall = Tiny, UltraLarge = Huge,
+        UserDataExtensions = 6,
         Massive = 7,
         // A registry with no model behind it (the drawing window's modeless collection forms, 141).
         Empty = 8,

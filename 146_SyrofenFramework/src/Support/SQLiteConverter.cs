@@ -174,12 +174,12 @@ namespace Syrofen.Framework.Support
 
             // Only notifications at the default reporting level are returned to the caller; the
             // others are still traced below.
-            if ( (ReportingLevel)Enum.Parse(typeof(ReportingLevel), lineData[9]) == ReportingLevel.Default )
+            if ( (ReportingLevel)Enum.Parse(typeof(ReportingLevel), lineData[9]) == ReportingLevel.EndUser )
               userNotifications.Add(notifi);
 
             if ( notifi.Level == NotificationLevel.Error || notifi.Level == NotificationLevel.Warning )
             {
-              TraceLibrary.WriteLine(HmTraceLevel.Error, String.Format(CultureInfo.InvariantCulture,
+              TraceLibrary.WriteLine(HmTraceLevel.Release, String.Format(CultureInfo.InvariantCulture,
                 "SQLite-conversion {0}: {1}", notifi.Level, string.IsNullOrEmpty(notifi.Label) ? TextManager.Current[notifi.MessageKey, notifi.Parameters] : notifi.Label));
 
               // Under a test run an error aborts parsing by throwing, so later lines and the
@@ -212,7 +212,7 @@ namespace Syrofen.Framework.Support
                 }
                 catch ( Exception ex )
                 {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, this, "ConvertDatabaseToSQLiteIfNeeded", ex);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, this, "ConvertDatabaseToSQLiteIfNeeded", ex);
                 }
               }
             }

@@ -305,7 +305,7 @@ namespace Syrofen.Framework.Support
 					ICollectionFieldListManager cflm = (ICollectionFieldListManager)popField.GetValue((int)catalogId);
 					IField guidField = cflm.Field("ClassSizeCollection_Guid");
 					FilterContextCollection fcc = new FilterContextCollection();
-					fcc.Add(guidField, ComparisonOperator.NumberEqual, diameterFilter);
+					fcc.Add(guidField, ComparisonOperator.EqualTo, diameterFilter);
 					HmIDCollection tempIds = (HmIDCollection)(((ISelectableManager)cflm).SelectElementIDs(new SortContextCollection(), fcc));
 					// The catalog values are copied only when exactly one class size matches the
 					// selected size. Zero matches or duplicate matches leave the conduit
@@ -793,16 +793,16 @@ namespace Syrofen.Framework.Support
 		/// </summary>
 		private void GetAllDictionaries(int conduitShape)
 		{
-			m_pipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			m_pipeManager = m_domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
             IField pipeActiveField = m_pipeManager.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
             IField conduitShapeField = m_pipeManager.DomainElementField("ConduitShape", "Physical");
 
 			FilterContextCollection fcc = new FilterContextCollection();
-            fcc.Add(pipeActiveField, ComparisonOperator.NumberEqual, true);
+            fcc.Add(pipeActiveField, ComparisonOperator.EqualTo, true);
         
 			// A value of -1 or any other negative number means all shapes.
 			if (conduitShape > -1)
-				fcc.Add(conduitShapeField, ComparisonOperator.NumberEqual, conduitShape);
+				fcc.Add(conduitShapeField, ComparisonOperator.EqualTo, conduitShape);
 			
 			using(IHmIDDelayedCollection delayedIds = ((ISelectableManager)m_pipeManager).SelectElementIDs(new SortContextCollection(), fcc)) { HmIDCollection idc = (HmIDCollection)delayedIds;
             
@@ -817,7 +817,7 @@ namespace Syrofen.Framework.Support
 				IField barrelsField = m_pipeManager.DomainElementField("Physical_NumberOfBarrels", "Physical");
 				m_barrelsDic = (IHmIDToObjectDictionary)barrelsField.GetValues(idc);
             
-				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.Conduit, m_domainDataSet);
+				IUnitizedField lengthField = StandardFieldNameLibrary.GetUnifiedLengthField((int)DomainElementType.ConduitElementManager, m_domainDataSet);
 				lengthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 				m_lengthDic = (IHmIDToDoubleDictionary)((IField)lengthField).GetValues(idc);
 

@@ -105,7 +105,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
     private void ChangeLogTimeStamp_ValueSet(object sender, EventArgs e)
     {
-      this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList(new int[] { this.Position })));
+      this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position })));
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ namespace Syrofen.Framework.ChangeLog.EditorModel
 
     private void ChangeLogTimeStampFilterEditorModel_ValueSet(object sender, EventArgs e)
     {
-      this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Modified, new ArrayList()));
+      this.OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList()));
     }
 
     #endregion

@@ -499,7 +499,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Warning, this, "UpdateTreeView", ex.ToString() );
+				TraceLibrary.WriteLine(HmTraceLevel.Debug, this, "UpdateTreeView", ex.ToString() );
 				return;
 			}
 			finally
@@ -783,7 +783,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void HandleTreeNodeChanged(object sender, TreeNodeChangedEventArgs e)
 		{
-			if( e.TreeNodeChangedType == TreeNodeChangedType.ContentLabeling )
+			if( e.TreeNodeChangedType == TreeNodeChangedType.Reset )
 			{
 				// ContentLabeling with an empty path, or with a path that is not found, falls back
 				// to a full rebuild. Otherwise only the node's subtree is rebuilt.
@@ -807,7 +807,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 						}
 						catch( Exception ex )
 						{
-							TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "HandleTreeNodeChanged", ex.ToString() );
+							TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "HandleTreeNodeChanged", ex.ToString() );
 						}
 						finally
 						{
@@ -823,8 +823,8 @@ namespace Syrofen.Framework.Windows.Forms.Components
 				// images together.
 				TreeNode treenode			= FindNode(e.NodePath);
 				ITreeNodeModel treenodemodel= GetTreeNodeModel(treenode);
-                if (e.TreeNodeChangedType == TreeNodeChangedType.Labeling ||
-                    e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+                if (e.TreeNodeChangedType == TreeNodeChangedType.LabelChanged ||
+                    e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
                     if ( treenodemodel is ITreeEditorModelEx )
                     {
@@ -832,18 +832,18 @@ namespace Syrofen.Framework.Windows.Forms.Components
                     }
 					treenode.Text			= TreeModel.GetLabel(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Checkbox
-                    || e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+				if( e.TreeNodeChangedType == TreeNodeChangedType.CheckChanged
+                    || e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
 					treenode.Checked		= TreeModel.GetChecked(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Image ||
-                    e.TreeNodeChangedType == TreeNodeChangedType.TextFontForeground)
+				if( e.TreeNodeChangedType == TreeNodeChangedType.ImageChanged ||
+                    e.TreeNodeChangedType == TreeNodeChangedType.All)
 				{
 					treenode.ImageIndex			= TreeModel.GetIndexOfImage(treenodemodel);
 					treenode.SelectedImageIndex	= TreeModel.GetIndexOfSelectedImage(treenodemodel);
 				}
-				if( e.TreeNodeChangedType == TreeNodeChangedType.Expansion )
+				if( e.TreeNodeChangedType == TreeNodeChangedType.ExpandedChanged )
 				{
 					if( TreeModel.GetInitiallyExpanded(treenodemodel) )
 						treenode.Expand();
@@ -1199,7 +1199,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragDrop" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragDrop" );
 
 			m_dragOverNode = null;
 
@@ -1279,7 +1279,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragEnter" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragEnter" );
 
 			m_dragOverNode = null;
 			e.Effect = CustomDrageEffects;
@@ -1287,7 +1287,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_DragLeave(object sender, EventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_DragLeave" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_DragLeave" );
 			m_dragOverNode = null;
 		}
 
@@ -1360,11 +1360,11 @@ namespace Syrofen.Framework.Windows.Forms.Components
 			{
 				if( TreeModel.Label != null )
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_AfterSelect", TreeModel.Label.ToString(System.Globalization.CultureInfo.InvariantCulture) );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_AfterSelect", TreeModel.Label.ToString(System.Globalization.CultureInfo.InvariantCulture) );
 				}
 				else
 				{
-					TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_AfterSelect", TreeModel.ToString() );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_AfterSelect", TreeModel.ToString() );
 				}
 
 				// Within 100 ms after an activating click, the model selection is not updated
@@ -1463,7 +1463,7 @@ namespace Syrofen.Framework.Windows.Forms.Components
 
 		private void m_treeView_GiveFeedback(object sender, System.Windows.Forms.GiveFeedbackEventArgs e)
 		{
-			TraceLibrary.WriteLine( HmTraceLevel.Warning, this, "m_treeView_GiveFeedback" );
+			TraceLibrary.WriteLine( HmTraceLevel.Debug, this, "m_treeView_GiveFeedback" );
 		}
 		#endregion
 

@@ -136,7 +136,7 @@ namespace Syrofen.Mapping.Adapting
                 {
                     int scenario_id = DomainElementManager(element.ElementTypeID).DomainDataSet.ScenarioManager.ActiveScenarioID;
                     HmIDCollection ids = new HmIDCollection(new int[] { element.ElementTypeID });
-                    StatisticType[] stats = { StatisticType.Min, StatisticType.Max };
+                    StatisticType[] stats = { StatisticType.Minimum, StatisticType.Maximum };
                     // The estimate path uses GetStatisticsEstimate in place of the full
                     // GetStatistics computation. Both take the same scenario, ids, stats and
                     // filters.
@@ -151,12 +151,12 @@ namespace Syrofen.Mapping.Adapting
                 }
                 else if (field is ISelectableFieldStatistics)
                 {
-                    StatisticType[] stats = { StatisticType.Min, StatisticType.Max };
+                    StatisticType[] stats = { StatisticType.Minimum, StatisticType.Maximum };
                     values = ((field as ISelectableFieldStatistics).GetStatistics(stats, filters));
                 }
                 else
                 {
-                    values = (field as IFieldStatistics).GetStatistics(new StatisticType[] { StatisticType.Min, StatisticType.Max });
+                    values = (field as IFieldStatistics).GetStatistics(new StatisticType[] { StatisticType.Minimum, StatisticType.Maximum });
                 }
             }
             else
@@ -213,10 +213,10 @@ namespace Syrofen.Mapping.Adapting
                 case FieldDataType.Enumerated:
                     InitializeEnumeratedColorMap(element);
                     break;
-                case FieldDataType.String:
+                case FieldDataType.Text:
                         InitializeTextColorMap(element);
                     break;
-                case FieldDataType.Object:
+                case FieldDataType.Referenced:
                     InitializeReferenceColorMap(element);
                     break;
             }
@@ -380,7 +380,7 @@ namespace Syrofen.Mapping.Adapting
                 // A field with no unit and no date type falls back to the coefficient formatter,
                 // and the min and max are stored as unitless.
                 formatter = NumericPresentationManager["coefficient"];
-                ((ElementSymbologyColorCodingDefinitionManager)ListManager).SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.Unitless);
+                ((ElementSymbologyColorCodingDefinitionManager)ListManager).SetMinMaxStorageUnit(UnitConversionManager.UnitIndex.None);
             }
             return formatter;
         }
@@ -1022,9 +1022,9 @@ namespace Syrofen.Mapping.Adapting
 					case FieldDataType.Integer:
 					case FieldDataType.Real:
 					case FieldDataType.Boolean:
-					case FieldDataType.Character:
+					case FieldDataType.Text:
 					case FieldDataType.DateTime:
-					case FieldDataType.Object:
+					case FieldDataType.Referenced:
 					case FieldDataType.Enumerated:
 						fieldCollection.Add(aOriginalFieldCollection[i]);
 						break;

@@ -30,7 +30,7 @@ namespace Syrofen.Mapping.Adapting
 		/// Constructor
 		/// </summary>
 		public ProfileElementEditorModel(FieldDelegate fielddelegate, IModelingElementManager amanager, NumericPresentationManager anpm, DomainElementEventChannel achannel, UndoManager aundomanager, IProjectEventChannel projecteventchannel, IApplicationModel applicationModel) : 
-            base("ProfileUserControlProxyLabel", (int)ModelingElementType.ElementSet, amanager, anpm, achannel, aundomanager, (IDomainProject)((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject)
+            base("ProfileUserControlProxyLabel", (int)ModelingElementType.Profile, amanager, anpm, achannel, aundomanager, (IDomainProject)((IDomainApplicationModel)applicationModel).ProjectManager.CurrentProject)
 		{
             m_projecteventchannel = projecteventchannel;
             m_applicationModel = applicationModel;
@@ -50,7 +50,7 @@ namespace Syrofen.Mapping.Adapting
         /// </summary>
         public bool HasProfileReportPath() 
         {
-            return Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.ElementSet)
+            return Manager.DomainDataSet.DomainDataSetType().ModelingElementType(ModelingElementType.Profile)
                 .ModelingElementFieldTypeExists("ProfileReportPath", Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
         }
 
@@ -67,7 +67,7 @@ namespace Syrofen.Mapping.Adapting
             if (HasProfileReportPath())
             {
                 IField field =  Manager.DomainDataSet.FieldManager.ModelingElementField("ProfileReportPath",
-                    ModelingElementType.ElementSet, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
+                    ModelingElementType.Profile, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
 
                 return (bool)field.GetValue(id);
             }
@@ -84,13 +84,13 @@ namespace Syrofen.Mapping.Adapting
             if (HasProfileReportPath())
             {
                 IField field = Manager.DomainDataSet.FieldManager.ModelingElementField("ProfileReportPath",
-                    ModelingElementType.ElementSet, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
+                    ModelingElementType.Profile, Syrofen.Domain.DomainDataSets.DomainDataSetCalculationType.NA);
 
                 ((Syrofen.Support.Support.IEditField)field).SetValue(ElementId, profileReportPath);
                 MakeDirty();
             }
 
-            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Update, new ArrayList(new int[] { this.Position }), ListViewItemAttributeChangeType.RowImage));
+            OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, new ArrayList(new int[] { this.Position }), ListViewItemAttributeChangeType.ImageChanged));
         }
 
         public override void Dispose()
@@ -302,7 +302,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UpdateManager((IDomainProject)apea.Project);
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
 
         protected virtual void ProjectEventChannel_ProjectChanged(object aobject, ProjectEventArgs apea)
@@ -317,7 +317,7 @@ namespace Syrofen.Mapping.Adapting
                 // rebinding.
                 UnloadManager();
                 UpdateManager((IDomainProject)apea.Project);
-                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+                OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
             }
         }
 
@@ -328,7 +328,7 @@ namespace Syrofen.Mapping.Adapting
                 return;
 
             UnloadManager();
-            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Localize, null));
+            OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsReset, null));
         }
         #endregion Private Methods
 

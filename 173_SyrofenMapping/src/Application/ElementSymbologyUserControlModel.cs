@@ -685,16 +685,16 @@ namespace Syrofen.Mapping.Application
                 // opened above is always closed.
                 switch (e.ScenarioChangeType)
                 {
-                    case ScenarioChangeType.ActiveScenarioChanged:
-                    case ScenarioChangeType.ActiveScenarioAlternativeChanged:
-                    case ScenarioChangeType.ActiveScenarioLabelChanged:
-                    case ScenarioChangeType.ActiveScenarioPreviousChanged:
+                    case ScenarioChangeType.SetCurrent:
+                    case ScenarioChangeType.AlternativeUpdated:
+                    case ScenarioChangeType.Renamed:
+                    case ScenarioChangeType.CurrentReset:
                         break;
                     default:
                         return;
                 }
 
-                TraceLibrary.WriteLine(HmTraceLevel.MethodTrace, this, "OnScenarioChanged", "Begin refresh");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "OnScenarioChanged", "Begin refresh");
 
                 if (((GraphicalDomainGlobalUserOptions)this.DomainApplicationModel.UserOptions).AutoRefresh)
                 {
@@ -762,7 +762,7 @@ namespace Syrofen.Mapping.Application
                         }
                     }
                 }
-                TraceLibrary.WriteLine(HmTraceLevel.MethodTrace, this, "OnScenarioChanged", "End refresh");
+                TraceLibrary.WriteLine(HmTraceLevel.Debug2, this, "OnScenarioChanged", "End refresh");
             }
             finally
             {
@@ -1514,7 +1514,7 @@ namespace Syrofen.Mapping.Application
 						case DomainElementShapeType.CompressedStationInvert:
 							this.m_elementTypeIdToTreeNodeTypeMap[typeId] = ElementSymbologyTreeNodeType.NodeElementType;
 							break;
-						case DomainElementShapeType.Line:
+						case DomainElementShapeType.Polyline:
 							this.m_elementTypeIdToTreeNodeTypeMap[typeId] = ElementSymbologyTreeNodeType.LinkElementType;
 							break;
 						case DomainElementShapeType.Polygon:
@@ -1802,7 +1802,7 @@ namespace Syrofen.Mapping.Application
         public ViewAssociationsMode GetViewAssociationsSymbologyDefinitionMode()
         {
             // Without a view association manager, the default mode is always used.
-            return (this.ViewAssociationsModeManager == null) ? ViewAssociationsMode.AlwaysUseDefault : this.ViewAssociationsModeManager.GetSymbologyDefinitionMode();
+            return (this.ViewAssociationsModeManager == null) ? ViewAssociationsMode.Synchronized : this.ViewAssociationsModeManager.GetSymbologyDefinitionMode();
         }
 
 
@@ -2069,9 +2069,9 @@ namespace Syrofen.Mapping.Application
 				if (qse.QueryElementManagers == null)
 				{
 					IHmIDToObjectDictionary queryManagerDictionary = new HmIDToObjectHashtable(3);
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.ProjectQueryManager] = project.ProjectQueryManager;
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.SharedQueryManager] = DomainApplicationModel.SharedQueryManager;
-					((IDictionary)queryManagerDictionary)[QueryElementManagerType.PredefinedQueryManager] = DomainApplicationModel.PredefinedQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Project] = project.ProjectQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Shared] = DomainApplicationModel.SharedQueryManager;
+					((IDictionary)queryManagerDictionary)[QueryElementManagerType.Predefined] = DomainApplicationModel.PredefinedQueryManager;
 					qse.QueryElementManagers = queryManagerDictionary;
 				}
 
@@ -2153,7 +2153,7 @@ namespace Syrofen.Mapping.Application
         {
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     inrangeOperator = TextManager.Current["lessThanOrEqualToOperator"];
                     aboveRangeOperator = TextManager.Current["greaterThanOperator"];
                     break;
@@ -2168,7 +2168,7 @@ namespace Syrofen.Mapping.Application
         {
             switch (fieldDataType)
             {
-                case FieldDataType.Double:
+                case FieldDataType.Real:
                     return true;
             }
             return false;
@@ -2176,7 +2176,7 @@ namespace Syrofen.Mapping.Application
 
         private bool IsEnumeratedFieldType(FieldDataType fieldDataType)
         {
-            if (fieldDataType == FieldDataType.Enumeration)
+            if (fieldDataType == FieldDataType.Enumerated)
                 return true;
             return false;
         }
@@ -2199,7 +2199,7 @@ namespace Syrofen.Mapping.Application
                 case FieldDataType.Boolean:
                 case FieldDataType.Integer:
                 case FieldDataType.Referenced:
-				case FieldDataType.Enumeration:
+				case FieldDataType.Enumerated:
                     return false;
             }
             return true;
@@ -2243,7 +2243,7 @@ namespace Syrofen.Mapping.Application
                     }
                 }
             }
-            else if (annotationDefinition.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Generic)
+            else if (annotationDefinition.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Unassigned)
             {
                 FieldCollection resultFields = this.CurrentProject.DomainDataSet.DomainElementManager(annotationDefinition.ElementTypeID).SupportedResultFields();
                 if (resultFields != null)
@@ -2511,7 +2511,7 @@ namespace Syrofen.Mapping.Application
         {
             FieldType fieldType = element.FieldName.FieldType;
             bool changed = true;
-            if (element.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Generic)
+            if (element.FieldName.FieldType == global::Syrofen.Framework.Support.FieldType.Unassigned)
             {
                 FieldCollection fields = this.CurrentProject.DomainDataSet.DomainElementManager(element.ElementTypeID).SupportedFields();
                 for (int i = 0; i < fields.Count; i++)
@@ -2522,7 +2522,7 @@ namespace Syrofen.Mapping.Application
                     {
                         if (fields[i] is IModelingElementField)
                         {
-                            fieldType = global::Syrofen.Framework.Support.FieldType.Hydraulic;
+                            fieldType = global::Syrofen.Framework.Support.FieldType.Modeling;
                         }
                         else if (fields[i] is IDomainElementField)
                         {
@@ -2541,7 +2541,7 @@ namespace Syrofen.Mapping.Application
                 }
             }
 
-            if (fieldType == global::Syrofen.Framework.Support.FieldType.Hydraulic)
+            if (fieldType == global::Syrofen.Framework.Support.FieldType.Modeling)
             {
                 changed = false;
             }
@@ -2737,7 +2737,7 @@ namespace Syrofen.Mapping.Application
                 if (elementTypeIdToDisplayStyleMap.Count > 0)
                 {
                     // this will do all the refreshing in 3d.  If we call this once for each change (as was done before) it killed performance
-                    this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.FormatChanged, new GenericPair<int, IDictionary>(e.ToSymbologyDefinition.ID, elementTypeIdToDisplayStyleMap));
+                    this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.DisplayOptions, new GenericPair<int, IDictionary>(e.ToSymbologyDefinition.ID, elementTypeIdToDisplayStyleMap));
                 }
 
                 // =============

@@ -433,7 +433,7 @@ namespace Syrofen.Mapping.Application
 
 
 			//Add default custom view, it will fetch default cell styles ane backgrounds.
-			customizations.Add(new DictionaryEntryEx(TextManager.Current["defaultViewCustomizations"], -1, DictionaryEntryExStringType.Label));
+			customizations.Add(new DictionaryEntryEx(TextManager.Current["defaultViewCustomizations"], -1, DictionaryEntryExStringType.Key));
 
 			//get project cuctomizations:
 			int tmpactiveCustomizationIndex = customizations.Count;
@@ -441,10 +441,10 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement el = projectWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(el.WorkspaceType == WorkspaceType.View)
+				if(el.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Project", el.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Project", el.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					if(el.Id == projectWorkspaceManager.ActiveWorkspaceID)
 					{
@@ -459,10 +459,10 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement workspaceElement = sharedWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(workspaceElement.WorkspaceType == WorkspaceType.View)
+				if(workspaceElement.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Shared", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Shared", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					// A later match overrides an earlier one, so when an ID appears in more than
 					// one manager, the last list searched decides the active index and type.
@@ -479,15 +479,15 @@ namespace Syrofen.Mapping.Application
 			for(int i = 0; i < elementIds.Count; i++)
 			{
 				IWorkspaceElement workspaceElement = predefinedWorkspaceManager.Element(elementIds[i]) as IWorkspaceElement;
-				if(workspaceElement.WorkspaceType == WorkspaceType.View)
+				if(workspaceElement.WorkspaceType == WorkspaceType.Workspace)
 				{
 					tmpactiveCustomizationIndex++;
-					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Predefined", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Label));
+					customizations.Add(new DictionaryEntryEx(TextManager.Current["workspaceLabel_Predefined", workspaceElement.Label], elementIds[i], DictionaryEntryExStringType.Key));
 
 					if(workspaceElement.Id == projectWorkspaceManager.ActiveWorkspaceID)
 					{
 						activeCustomizationIndex = customizations.Count - 1;
-						activeManagerType = WorkspaceManagerType.Predefined;
+						activeManagerType = WorkspaceManagerType.FactoryDefined;
 						editable = false;
 					}
 				}
@@ -550,9 +550,9 @@ namespace Syrofen.Mapping.Application
 			}
 			else if (((string)activeWorkspaceEntry.Key).IndexOf(predefinedCustomizationEntryKey) > 0)
 			{
-				projectWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Predefined;
+				projectWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.FactoryDefined;
 				sharedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Shared;
-				predefinedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.Predefined;
+				predefinedWorkspaceManager.ActiveWorkspaceManagerType = WorkspaceManagerType.FactoryDefined;
 			}
 			else
 			{
@@ -571,7 +571,7 @@ namespace Syrofen.Mapping.Application
 		{
 			get 
 			{
-				return MappingApplicationModel.FeatureManager.PlatformType == Syrofen.Framework.Support.PlatformType.ESRI;
+				return MappingApplicationModel.FeatureManager.PlatformType == Syrofen.Framework.Support.PlatformType.ArcGIS;
 			}
 		}
 
@@ -629,7 +629,7 @@ namespace Syrofen.Mapping.Application
 				return false;
 			}
 
-			return DomainDataSet.ModelingElementType( id ) == ModelingElementType.Element;
+			return DomainDataSet.ModelingElementType( id ) == ModelingElementType.DomainElement;
 		}
 
 		private string GetLabelForID(int id)
@@ -739,7 +739,7 @@ namespace Syrofen.Mapping.Application
 		{
 			get
 			{
-				return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 0);
+				return DomainDataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 0);
 			}
 		}
 
@@ -795,7 +795,7 @@ namespace Syrofen.Mapping.Application
 			// Selection differs by platform. Off ESRI, adding selects the element and plain
 			// navigation centers on it. On ESRI, adding merges with the current selection and
 			// plain navigation centers and notifies.
-			if (MappingApplicationModel.FeatureManager.PlatformType != PlatformType.ESRI)
+			if (MappingApplicationModel.FeatureManager.PlatformType != PlatformType.ArcGIS)
 			{
 				if (eventArgs.Add == true)
 				{

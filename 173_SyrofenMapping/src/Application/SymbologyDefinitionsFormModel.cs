@@ -298,12 +298,12 @@ namespace Syrofen.Mapping.Application
 		{
 			// Metric drawing style selects the metric mapping style; any other drawing style falls
 			// back to imperial.
-			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.Metric)
+			if (((GraphicalDomainGlobalUserOptions)((IProjectApplicationModel)this.DomainApplicationModel).UserOptions).DrawingStyle == (int)DrawingStyleEnum.ACAD)
 			{
-				return SymbolStyle.MetricMapping;
+				return SymbolStyle.CAD;
 			}
 			
-			return SymbolStyle.ImperialMapping;
+			return SymbolStyle.GIS;
 		}
 		#endregion
 	}

@@ -204,7 +204,7 @@ namespace Syrofen.Mapping.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label
@@ -249,7 +249,7 @@ namespace Syrofen.Mapping.Support
                 {
                     m_fieldLabel = DomainDataSet.FieldManager.ModelingElementField(
                         "Label",
-                        ModelingElementType.Label, 0);
+                        ModelingElementType.DomainElement, 0);
                 }
 
                 return m_fieldLabel;
@@ -330,7 +330,7 @@ namespace Syrofen.Mapping.Support
 
         public FieldDataType FieldDataType
         {
-            get { return FieldDataType.String; }
+            get { return FieldDataType.Text; }
         }
 
         public string Label

@@ -246,14 +246,14 @@ namespace Syrofen.Mapping.Support
 
             switch (e.ElementChangeType)
             {
-                case ElementChangeType.Create:
+                case ElementChangeType.ElementsAdded:
                     // this part is easy
                     ElementSymbologyAnnotationDefinitionManager.AddAnnotation(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureAnnotationManager)afeaturemanager, manager);
 
                     ElementSymbologyColorCodingDefinitionManager.AddColorCoding(e.Project, e.ElementTypeID, e.ElementIds, (IFeatureAnnotationManager)afeaturemanager, manager, GetDefaultColor(e.ElementTypeID, SymbologyDefinitionsManager.ActiveSymbologyDefinitionID));
                     break;
 
-                case ElementChangeType.Modify:
+                case ElementChangeType.ElementsModified:
                     bool bAnnotationsAffected = false;
                     bool bColorCodingAffected = false;
 
@@ -525,7 +525,7 @@ namespace Syrofen.Mapping.Support
                 return def.Visible;
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
                 // A missing definition is logged but still reported as enabled, so the label stays
                 // shown rather than quietly vanishing.
                 return true;
@@ -542,7 +542,7 @@ namespace Syrofen.Mapping.Support
                 return annotationData.Visible;
             else
             {
-                TraceLibrary.WriteLine(HmTraceLevel.Error, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
+                TraceLibrary.WriteLine(HmTraceLevel.Release, this, "IsAnnotationEnabled", "AnnotationDefinition " + annotationId + " not found.");
                 return true;
             }
         }

@@ -318,16 +318,16 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			HmIDCollection graphableElementTypeIDs = this.GraphableElementTypeIDs;
 			IMappingApplicationModel mappingApplicationModel = DomainApplicationModel as IMappingApplicationModel;
-			SinglePick = new SelectionSinglePick(DomainDataSet, editorModel, "ElementID", (int) ModelingElementType.Any, graphableElementTypeIDs.ToArray());
+			SinglePick = new SelectionSinglePick(DomainDataSet, editorModel, "ElementID", (int) ModelingElementType.All, graphableElementTypeIDs.ToArray());
 			SinglePick.SelectionEnded += new SelectionEndedEventHandler(this.SinglePick_SelectionEnded);
 			this.SelectFromDrawingForm = new SelectFromDrawingAssistanceForm(SinglePick, mappingApplicationModel.FeatureManager);
 			this.SelectFromDrawingForm.UseFind(graphableElementTypeIDs);
 			FormLibrary.Show(this.SelectFromDrawingForm, ApplicationModel.UserInterface.OwnerWindow);
 			FormLibrary.BringToFrontAndFocus(this.SelectFromDrawingForm);
-			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartSelectionPick);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StartDrawingSelection);
 			// Standalone platforms use the standalone manager's own pick call. All other platforms
 			// go through the generic FeatureManager pick.
-			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.Standalone)
+			if(((IFeaturesSupportedByPlatform)mappingApplicationModel.FeatureManager).PlatformType != PlatformType.StandAlone)
 			{
 				mappingApplicationModel.FeatureManager.DoSinglePick(SinglePick, false, "Select Entity");
 			}
@@ -341,7 +341,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 		{
 			// Returns null for ids of 0 or less, for missing elements and for anything that is not
 			// a node, so callers must check for null.
-			if(elementID > 0 && DomainDataSet.Exists(elementID) && DomainDataSet.ModelingElementType(elementID) == ModelingElementType.Node)
+			if(elementID > 0 && DomainDataSet.Exists(elementID) && DomainDataSet.ModelingElementType(elementID) == ModelingElementType.DomainElement)
 			{
 				int elementTypeID = DomainDataSet.DomainElementTypeID(elementID);
 
@@ -493,7 +493,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 				{
 					m_treeModel = new ReportTreeEditorModel(
 						this, ReportDefinition, this.CurrentNumericPresentationManager,
-						SupportsSection(SectionType.Timestep), SupportsSection(SectionType.Transient), DomainProject);
+						SupportsSection(SectionType.Timestep), SupportsSection(SectionType.TRVProfile), DomainProject);
 				}
 				return m_treeModel; 
 			}
@@ -598,7 +598,7 @@ namespace Syrofen.Reporting.Presentation.Forms.Application
 			SelectionEndedEventArgs = e;
 			SinglePick.SelectionEnded -= new Syrofen.Mapping.Support.SelectionEndedEventHandler(this.SinglePick_SelectionEnded);
 			SinglePick = null;
-			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.StopSelectionPick);
+			this.DomainApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 		}
 
 		#endregion

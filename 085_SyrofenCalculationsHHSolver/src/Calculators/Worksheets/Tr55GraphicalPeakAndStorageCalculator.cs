@@ -38,7 +38,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
             string[] OutFreq = new string[8];
 
             int nOutStorms = 0;
-            if (worksheetShape.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.UserDefined)
+            if (worksheetShape.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.UserDefinedOutflows)
             {
                 nOutStorms = 0;
 
@@ -107,7 +107,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             #region Outflow Calculations
 
-            if (worksheetShape.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.Hydrograph)
+            if (worksheetShape.Tr55OutflowCriteriaType == Tr55OutflowCriteriaType.GraphicalPeakDischarge)
             {
 
                 //input
@@ -227,7 +227,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             // The result is cast with "as", so an output section of another type would give null
             // here.
-            Tr55GraphicalPeakAndStorageOutput output = Engine.Current.GetOutput(OutputSectionType.Tr55GraphicalPeakAndStorage, header) as Tr55GraphicalPeakAndStorageOutput;
+            Tr55GraphicalPeakAndStorageOutput output = Engine.Current.GetOutput(OutputSectionType.Worksheets, header) as Tr55GraphicalPeakAndStorageOutput;
 
             #region Output Loop
 
@@ -448,7 +448,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Worksheets
 
             if (Engine.Current.DataOK == 0)
             {
-                Tr55GraphicalPeakAndStorageOutput output = Engine.Current.GetOutput(OutputSectionType.Tr55GraphicalPeakAndStorage, header) as Tr55GraphicalPeakAndStorageOutput;
+                Tr55GraphicalPeakAndStorageOutput output = Engine.Current.GetOutput(OutputSectionType.Worksheets, header) as Tr55GraphicalPeakAndStorageOutput;
 
                 string strPondSwamp = string.Empty;
                 // A nonzero pas_err means the entered pond and swamp percentage was not an exact

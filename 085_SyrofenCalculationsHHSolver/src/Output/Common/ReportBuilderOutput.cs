@@ -18,7 +18,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
         /// engine must be current when this is constructed.
         /// </summary>
         public ReportBuilderOutput(object uid, int id) : 
-            base(DataType.REPORT_BUILDER_OUTPUT, uid, (int)ModelingElementType.Report, (int)NetworkObjectType.ReportBuilder, id)
+            base(DataType.REPORT_BUILDER_OUTPUT, uid, (int)ModelingElementType.ReportFilter, (int)NetworkObjectType.ReportBuilder, id)
         {
             ReportBuilder = Engine.Current.DataReader.NewReportBuilder();
         }
@@ -169,7 +169,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
             }
 
             //Reset any reaches that are reverse
-            Engine.Current.PrintHead.Suffix = SuffixType.Null;
+            Engine.Current.PrintHead.Suffix = SuffixType.Empty;
         }
 
         #endregion
@@ -177,7 +177,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
         #region Public Propierties
         public override OutputSectionType SectionType
         {
-            get { return OutputSectionType.REPORT_BUILDER; }
+            get { return OutputSectionType.ReportBuilder; }
         }
         public IReportBuilder ReportBuilder { get; private set; } 
         #endregion
@@ -192,20 +192,20 @@ namespace Syrofen.Calculations.HHSolver.Output.Common
         {
             switch (header.Suffix)
             {
-                case SuffixType.US:
-                    return NodeDirection.US;
+                case SuffixType.IN:
+                    return NodeDirection.IN;
 
-                case SuffixType.DS:
-                    return NodeDirection.DS;
+                case SuffixType.OUT:
+                    return NodeDirection.OUT;
 
                 case SuffixType.Both:
                     return NodeDirection.Both;
                 
                 case SuffixType.Virtual:
-                    return NodeDirection.DS;
+                    return NodeDirection.OUT;
 
                 default:
-                    return NodeDirection.Default;
+                    return NodeDirection.NONE;
             }
         }
 

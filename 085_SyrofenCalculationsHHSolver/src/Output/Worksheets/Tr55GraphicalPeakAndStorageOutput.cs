@@ -12,7 +12,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
     public class Tr55GraphicalPeakAndStorageOutput : WorksheetOutputBase
 	{
         public Tr55GraphicalPeakAndStorageOutput( object uid , int id )
-            : base( DataType.BasicGraphicalPeakAndStorage , uid , ( int )ModelingElementType.Pond , ( int )PondType.Tr55GraphicalPeakAndStorage , id )
+            : base( DataType.BasicGraphicalPeakAndStorage , uid , ( int )ModelingElementType.SupportElement , ( int )PondType.Tr55GraphicalPeakAndStorage , id )
 		{
             StormResults				= new List<TR55GraphicalPeakStormResult>();
             SummaryResults			    = new List<TR55GraphicalPeakSummaryResult>();
@@ -101,7 +101,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
         {
             get 
             { 
-                return WorksheetType.GraphicalPeakAndStorage;
+                return WorksheetType.TR55GraphicalPeakAndStorage;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Worksheets
 		{
 			get 
 			{ 
-				return OutputSectionType.TabularReport; 
+				return OutputSectionType.Worksheets; 
 			}
 		}
 	    #endregion

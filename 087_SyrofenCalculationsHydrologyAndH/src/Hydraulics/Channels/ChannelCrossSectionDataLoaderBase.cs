@@ -93,9 +93,9 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		/// Category C channels return without touching RatingTableRange.
 		/// </summary>
 		protected void ReadSpotElevations(IChannel channel) {
-			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
-			if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.Conduit) {
+			if (DomainDataSet.ModelingElementType(OwnerID) == ModelingElementType.DomainElement) {
 				IField ratingTableTypeField = conduitManager.DomainElementField("RatingTableType", FieldGroupDefinition.OutputFieldGroupName);
 				
 				IUnitizedField varyFlowTypeMinimumField = conduitManager.DomainElementField("VaryFlowType_Minimum", FieldGroupDefinition.OutputFieldGroupName) as IUnitizedField;
@@ -254,7 +254,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 			if (channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryFlow) {
 				if (channel.RatingTableRange.Tolerance <= 0) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableToleranceInvalid",
 							"PreCalculationSource",
@@ -265,7 +265,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				// Equal minimum and maximum also warn, because they leave an empty range.
 				if (channel.RatingTableRange.Maximum <= channel.RatingTableRange.Minimum) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableMinGreaterMax",
 							"PreCalculationSource",
@@ -277,7 +277,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				// cfs.
 				if (channel.RatingTableRange.Increment <= 0) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableStepInvalid",
 							"PreCalculationSource",
@@ -294,7 +294,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				// table.
 				if (channel.RatingTableRange.Increment > (channel.RatingTableRange.Maximum - channel.RatingTableRange.Minimum)) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableStepGreaterDifferenceMinMax",
 							"PreCalculationSource",
@@ -308,7 +308,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 			} else if (channel.RatingTableRange.RatingtableType == RatingTableTypeEnum.VaryElevation) {
 				if (channel.RatingTableRange.Maximum <= channel.RatingTableRange.Minimum) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableMinGreaterMax",
 							"PreCalculationSource",
@@ -320,7 +320,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				// feet.
 				if (channel.RatingTableRange.Increment <= 0) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableStepInvalid",
 							"PreCalculationSource",
@@ -334,7 +334,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
 				if (channel.RatingTableRange.Increment > (channel.RatingTableRange.Maximum - channel.RatingTableRange.Minimum)) {
 					AddUserNotification(
-							(int)DomainElementType.Conduit,
+							(int)DomainElementType.ConduitElementManager,
 							NotificationLevel.Warning,
 							"ChannelRatingTableStepGreaterDifferenceMinMax",
 							"PreCalculationSource",
@@ -358,7 +358,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 				out int activeID) {
 			IDictionary<int, IUnitizedField> fieldMapping = new Dictionary<int, IUnitizedField>();
 			ISupportElementManager constantRoughnessManager = DomainDataSet.SupportElementManager((int)SupportElementType.CatalogConduitElementManager);
-			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 
 			// Starts as Normal so that an owner of any other modeling type still maps roughness to
 			// the constant-roughness catalog. For such an owner, the slope and invert keys are
@@ -370,7 +370,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 			ReferenceField referenceField = null;
 
 			switch (DomainDataSet.ModelingElementType(OwnerID)) {
-				case ModelingElementType.Conduit: {
+				case ModelingElementType.DomainElement: {
 
 					// Each slope-parameter choice adds both the invert key and the slope key.
 					// Without this, the indexer in ReadCommonData would throw on a missing key.
@@ -405,7 +405,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 						activeID = (int)referenceField.GetValue(OwnerID);
 						elementTypeID = (int)SupportElementType.CatalogConduitElementManager;
 					} else {
-						elementTypeID = (int)DomainElementType.Conduit;
+						elementTypeID = (int)DomainElementType.ConduitElementManager;
 						activeID = OwnerID;
 					}
 
@@ -472,7 +472,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		/// owner is read through the composite outlet structure's channel catalog field.
 		/// </summary>
 		protected int GetCatalogConduitID(IDomainElementManager conduitManager, int parentID) {
-			if (DomainDataSet.ModelingElementType(parentID) == ModelingElementType.Conduit) {
+			if (DomainDataSet.ModelingElementType(parentID) == ModelingElementType.DomainElement) {
 				var conduitIDReference = new ReferenceField(
 						conduitManager.DomainElementField("CatalogPipeType_CatalogPipeID", FieldGroupDefinition.PhysicalFieldGroupName) as IEditField);
 

@@ -44,7 +44,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
 			return ((modelingElementType == ModelingElementType.SupportElement &&
 					SupportElementTypeID(OwnerID) == SupportElementType.CompositeOutletStructureElementManager)
-					|| ((modelingElementType == ModelingElementType.Conduit)
+					|| ((modelingElementType == ModelingElementType.DomainElement)
 					&& (ConduitTypeEnum)GetDomainElementValue(FieldGroupDefinition.ConduitFieldGroupName,
 					FieldGroupDefinition.PhysicalFieldGroupName,
 					"ConduitType", OwnerID)

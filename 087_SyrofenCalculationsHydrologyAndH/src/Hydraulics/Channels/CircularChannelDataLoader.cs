@@ -96,7 +96,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 			// The base mapping is extended with DIAMETER. The catalog test then overrides the IDs
 			// it returned.
 			IDictionary<int, IUnitizedField> fieldMapping = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
-			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.Conduit);
+			IDomainElementManager conduitManager = DomainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager);
 			conduitManager.DomainElementField("ConduitType", FieldGroupDefinition.PhysicalFieldGroupName);
 
 				// Catalog-backed channels read their diameter from the constant-roughness catalog
@@ -112,7 +112,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 		
 					} else {		//Conduit
 
-						elementTypeID = (int)DomainElementType.Conduit;
+						elementTypeID = (int)DomainElementType.ConduitElementManager;
 						// The conduit branch uses ID, not OwnerID, as the record to read the
 						// diameter from.
 						activeID = ID;

@@ -124,7 +124,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     {
       IDictionary<int, IUnitizedField> results = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
 
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
       dem.DomainElementField("ConduitType", "Physical");
 
       // Catalog conduits read every value from the catalog support element, keyed by the catalog
@@ -156,7 +156,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       }
       else
       {
-        elementTypeID = (int)ModelingElementType.Conduit;
+        elementTypeID = (int)ModelingElementType.DomainElement;
         activeID = ID;
 
         results.Add(LEFTX, dem.DomainElementField("IrregularChannelType_LeftBankStation","Physical") as IUnitizedField);
@@ -193,7 +193,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     /// </summary>
     private void ReadCrossSection(IChannelIrregular irregular, int activeID)
     {
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
 
       ICollectionFieldListManager crossSection;
       IUnitizedField xField;
@@ -201,7 +201,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
 
       dem.DomainElementField("ConduitType", "Physical");
 
-      int modelingElementTypeID = (int)ModelingElementType.Conduit;
+      int modelingElementTypeID = (int)ModelingElementType.DomainElement;
       if(IsCatalogConduit())
       {
         int catalogConduitID = GetCatalogConduitID(dem, OwnerID);
@@ -252,7 +252,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       }
       else
       {
-        elemetTypeID = (int)ModelingElementType.Conduit;
+        elemetTypeID = (int)ModelingElementType.DomainElement;
       }
 
       ICollectionFieldListManager table = (ICollectionFieldListManager) GetElevationRoughnessCurveField().GetValue(id);
@@ -273,7 +273,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       IUnitizedField ornField;
       IUnitizedField interpolateDepthField;
       // Depth and interpolation depth are read in feet; Manning's n has no unit to set.
-      if (elemetTypeID == (int)ModelingElementType.Conduit)
+      if (elemetTypeID == (int)ModelingElementType.DomainElement)
       {
         depthField = (IUnitizedField)table.Field("ElevationRoughnessCurve_Depth");
         depthField.WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
@@ -311,7 +311,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       {
         return DomainDataSet.FieldManager.SupportElementField("ElevationRoughnessCurve", "CatalogConduit");
       }
-      return DomainDataSet.FieldManager.DomainElementField("ElevationRoughnessCurve", "Physical", ModelingElementType.Conduit.ToString());
+      return DomainDataSet.FieldManager.DomainElementField("ElevationRoughnessCurve", "Physical", "Conduit");
     }
 
     /// <summary>

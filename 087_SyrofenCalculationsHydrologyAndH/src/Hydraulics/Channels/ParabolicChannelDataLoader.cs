@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
     {
       IDictionary<int, IUnitizedField> results = base.GetFieldMapping(out elementTypeID, out baseActiveID, out activeID);
 
-      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.Conduit);
+      IDomainElementManager dem = DomainDataSet.DomainElementManager((int)ModelingElementType.DomainElement);
       dem.DomainElementField("ConduitType", "Physical");
 
       if (IsCatalogConduit())
@@ -119,7 +119,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Channel
       }
       else
       {
-        elementTypeID = (int)ModelingElementType.Conduit;
+        elementTypeID = (int)ModelingElementType.DomainElement;
         activeID = ID;
 
         results.Add(TOPELEVATION, dem.DomainElementField("ConduitRise", "Physical") as IUnitizedField);

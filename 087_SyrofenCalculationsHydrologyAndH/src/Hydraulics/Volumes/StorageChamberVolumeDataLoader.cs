@@ -188,7 +188,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 
             // The header pairs the pond ID with the referenced system ID; the loader is built from
             // that pair.
-            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
+            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.DomainElement, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
 
 			if (StorageChamberSystemLoader == null)
 			{
@@ -211,7 +211,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydraulics.Volumes
 				string label = (string)LabelField.GetValue(ownerableID);
 			}
             
-            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.Node, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
+            IDataHeader chamberDataHeader = new DataHeader(HH.DataType.FRMSTORCHAMBER, (int)ModelingElementType.DomainElement, Tokens.Pond.DataType_StorageChamberSystem_ID, ID, ownerableID);
 
 			if (StorageChamberHeaderLoader == null)
 			{

@@ -244,7 +244,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       IDataHeader infiltrationHeader = null;
       // The CN-area header is needed only when SCS CN uses the advanced per-row list, matching the
       // branch in NewScsCnInfiltrationMethod.
-      if (CatchmentDataLoaderCache.LossMethodType(ID) == LossMethodTypeEnum.SCSCN &&
+      if (CatchmentDataLoaderCache.LossMethodType(ID) == LossMethodTypeEnum.ScsCurveNumber &&
         CatchmentDataLoaderCache.CNInputType(ID) == CNInputTypeEnum.Advanced)
       {
         infiltrationHeader = new DataHeader(DataType.FRMRNFCN, 3, 6, OwnerID, ID, Label, string.Empty);
@@ -283,7 +283,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
           infiltrationMethod = NewGreenAmptInfiltrationMethod();
           break;
 
-        case LossMethodTypeEnum.SCSCN:
+        case LossMethodTypeEnum.ScsCurveNumber:
           infiltrationMethod = NewScsCnInfiltrationMethod();
           break;
 
@@ -298,7 +298,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
 
     protected virtual void GetAreaDefinitionType(UnitHydrographCatchmentBase catchment)
     {
-      if (CatchmentDataLoaderCache.LossMethodType(ID) == LossMethodTypeEnum.SCSCN)
+      if (CatchmentDataLoaderCache.LossMethodType(ID) == LossMethodTypeEnum.ScsCurveNumber)
       {
         CNInputTypeEnum cnInputType = CatchmentDataLoaderCache.CNInputType(ID);
         // Only SCS CN can be Advanced. Every other loss method is forced to Basic.
@@ -490,7 +490,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
       else if ((int)tcType == 0)
       {
 
-        tcType = TCInputTypeEnum.Simple;
+        tcType = TCInputTypeEnum.UserDefined;
 
         // Load the Simple Tc
         double tc = CatchmentDataLoaderCache.TimeOfConcentration(ID, UnitConversionManager.UnitIndex.Hours);
@@ -612,7 +612,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Hydrology.UnitHydr
     {
       if (catchment.InfiltrationMethod != null)
       {
-        if (catchment.InfiltrationMethod.LossMethod != LossMethodTypeEnum.SCSCN)
+        if (catchment.InfiltrationMethod.LossMethod != LossMethodTypeEnum.ScsCurveNumber)
         {
           // Non-SCS loss methods need a positive area. Zero, negative and NaN are fatal, and
           // LoadArea turns a missing (NaN) area into 0 so it lands here.

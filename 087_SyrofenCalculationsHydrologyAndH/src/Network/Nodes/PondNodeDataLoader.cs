@@ -202,7 +202,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
 
         // For Elevation_Volume ponds only the unsupported notice is raised and the rate is not
         // checked.
-        case InfiltrationMethodEnum.AverageInfiltration:
+        case InfiltrationMethodEnum.Average:
           if (pond.VolumeType == VolumeType.Elevation_Volume)
           {
             AddUserNotification(NotSupportedErrorId,
@@ -224,7 +224,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Network.Nodes
 
         // Both the rate and the exponent must be strictly positive; each failure gets its own
         // notice.
-        case InfiltrationMethodEnum.UniformWithHeadDepth:
+        case InfiltrationMethodEnum.HeadDepth:
           if (pond.VolumeType == VolumeType.Elevation_Volume)
           {
             AddUserNotification(NotSupportedErrorId,

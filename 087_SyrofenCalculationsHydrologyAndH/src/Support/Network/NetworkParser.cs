@@ -222,7 +222,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
       FilterContextCollection filters = new FilterContextCollection();
       filters.Add(isActiveField, ComparisonOperator.EqualTo, true);
-      filters.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRationalMethod);
+      filters.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRational);
 
       int modRatCount = 0;
       using (HmIDCollection modifiedIds = (HmIDCollection)manager.SelectElementIDs(new SortContextCollection(), filters))
@@ -1067,7 +1067,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
 
         switch (pondOutletDataType)
         {
-          case PondOutletDataTypeEnum.ReferenceOutletComposite:
+          case PondOutletDataTypeEnum.Composite:
             {
               ReferenceField referenceField = new ReferenceField(manager.DomainElementField("PondCompositeOutletType_CompositeOutletStrucuteID",
                 "Physical") as IEditField);
@@ -1085,7 +1085,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
               }
             }
             break;
-          case PondOutletDataTypeEnum.TableOutlet:
+          case PondOutletDataTypeEnum.Tailwater:
             {
               // Only table type 0 contributes a header, which is the single one at index 2. This
               // needs at least three loader headers.
@@ -1135,7 +1135,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       ClearFilter(filters);
       filters.Add(isActive, ComparisonOperator.EqualTo, true);
       // Rational and user unit hydrograph catchments are added into the same counter.
-      filters.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.RationalMethod);
+      filters.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.Rational);
 
       int unitHydrographTypeSCS = 0;
       using (IHmIDDelayedCollection catchmentIDs = catchmentManager.SelectElementIDs(new SortContextCollection(), filters))
@@ -1214,7 +1214,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
         // below.
         if (runoffType == 2)
         {
-          if (rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfCurve && rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfTable)
+          if (rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfCurveEquationType && rainfallCurve.StormEventGroupType != StormEventGroupTypeEnum.IdfTable)
           {
             UserNotifications.Add(new CalculationUserNotification(
                     1, NotificationLevel.Error,
@@ -1223,7 +1223,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
                     new object[0], new Unit[0], new string[0], -1));
           }
         }
-        else if (runoffType == 1 && (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfCurve || rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfTable))
+        else if (runoffType == 1 && (rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfCurveEquationType || rainfallCurve.StormEventGroupType == StormEventGroupTypeEnum.IdfTable))
         {
           UserNotifications.Add(new CalculationUserNotification(
                   1, NotificationLevel.Error,
@@ -1242,7 +1242,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     {
       FilterContextCollection filterContextCollection = new FilterContextCollection();
       filterContextCollection.Add(isActiveField, ComparisonOperator.EqualTo, true);
-      filterContextCollection.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRationalMethod);
+      filterContextCollection.Add(runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ModifiedRational);
 
       return filterContextCollection;
     }
@@ -1293,14 +1293,14 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
       IHHDataLoader reader = null;
 
       IDataHeader nodeHeaderUp = linkHeaders[0];
-      if (nodeHeaderUp.FormType != DataType.None)
+      if (nodeHeaderUp.FormType != DataType.FRMNONE)
       {
         reader = DataReader.GetDataLoader(nodeHeaderUp);
         ((List<IDataHeader>)Headers[MISC]).AddRange(reader.ReadHeaders());
       }
 
       IDataHeader nodeHeaderDown = linkHeaders[1];
-      if (nodeHeaderDown.FormType != DataType.None)
+      if (nodeHeaderDown.FormType != DataType.FRMNONE)
       {
         reader = DataReader.GetDataLoader(nodeHeaderDown);
         ((List<IDataHeader>)Headers[MISC]).AddRange(reader.ReadHeaders());
@@ -1483,7 +1483,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Network
     /// </summary>
     protected virtual RunoffMethodTypeEnum RationalMethodType
     {
-      get { return RunoffMethodTypeEnum.RationalMethod; }
+      get { return RunoffMethodTypeEnum.Rational; }
     }
 
     protected IDictionary<int, int> OutletStructureMap

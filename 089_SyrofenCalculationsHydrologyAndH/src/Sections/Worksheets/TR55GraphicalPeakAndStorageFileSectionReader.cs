@@ -40,7 +40,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Work
       #region Constructors & Initializers
 
       public TR55GraphicalPeakAndStorageFileSectionReader(long sectionOffset, BinaryReader reader)
-                    : base(OutputSectionType.Worksheet, sectionOffset, reader)
+                    : base(OutputSectionType.Worksheets, sectionOffset, reader)
       {
       }
 

@@ -574,9 +574,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( afieldEdit.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				case FieldDataType.Integer:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					@field = new DomainFieldDefinition(
 						this, afieldEdit, afieldEdit.Name, afieldEdit.DefaultValue );
 					break;
@@ -590,7 +590,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 				case FieldDataType.Referenced:
 					//Use of the object composite is intentionally ignored for selection and property grid for now
-					TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", "Ignoring Referenced field type." );
+					TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", "Ignoring Referenced field type." );
 					break;
 
 				case FieldDataType.Enumerated:
@@ -629,7 +629,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -642,7 +642,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 					}
 					catch ( Exception exc )
 					{
-						TraceLibrary.WriteLine( HmTraceLevel.Info, this, "NewFieldDefinition", exc );
+						TraceLibrary.WriteLine( HmTraceLevel.Debug1, this, "NewFieldDefinition", exc );
 						result = null;
 					}
 					break;
@@ -677,9 +677,9 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			switch ( aresultField.FieldDataType )
 			{
 				case FieldDataType.Boolean:
-				case FieldDataType.Double:
+				case FieldDataType.Real:
 				case FieldDataType.Integer:
-				case FieldDataType.String:
+				case FieldDataType.Text:
 					return FieldDefinitionFactory.NewResultsFieldDefinition( aresultField, this, DomainElementManager );
 
 				case FieldDataType.Measurement:

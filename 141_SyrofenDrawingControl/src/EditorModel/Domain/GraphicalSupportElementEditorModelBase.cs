@@ -166,7 +166,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 		/// </summary>
 		public void Refresh()		
 		{
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Order, new ArrayList()));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, new ArrayList()));
 		}
 
 		#region GetIndexOfImageAt
@@ -570,7 +570,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// A library not known to the service is only traced, with no message shown to the
 				// user.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;
@@ -578,8 +578,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, items));
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, items));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -641,7 +641,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			{
 				// This trace names "SynchronizeFromLibrary" even though it is raised from the push
 				// direction.
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "SynchronizeFromLibrary", "Synchronization failed: " + supportelement.Label);
 			}
             
 			IsSynchronizing = false;
@@ -649,8 +649,8 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Changed, items));
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.ItemsModified, items));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -673,10 +673,10 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 
 			// Reordered is raised while IsSynchronizing is still true; the list-view Changed event
 			// follows only after it is cleared.
-			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Order, items));
+			OnItemsChanged(new ItemsChangedEventArgs(ItemChangeType.Sort, items));
 
 			IsSynchronizing = false;
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -706,7 +706,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			// event reflects the saved library.
 			aengineeringlibrary.Commit();
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 		/// <summary>
@@ -721,7 +721,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			ArrayList items = new ArrayList(1);
 			items.Add(Position);
 
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Add));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.Add));
 		}
 
 
@@ -847,7 +847,7 @@ namespace Syrofen.Drawing.Control.EditorModel.Domain
 			
 			ArrayList items = new ArrayList(1);
 			items.Add(aposition);
-			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.Changed, items, ListViewItemAttributeChangeType.Text));
+			OnItemsChanged(new ListViewItemsChangedEventArgs(ItemChangeType.ItemsModified, items, ListViewItemAttributeChangeType.LabelChanged));
 			return true;
 		}
 

@@ -425,7 +425,7 @@ namespace Syrofen.Mapping.Forms.Components
 			string lookupLabel = comboBoxFind.Text.Trim();
 			// With SQLite as the data source, a label holding '*' or '?' shows a stored-response
 			// warning first. The search still runs with the text unchanged.
-			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.SQLite &&
+			if (DomainApplicationModel.GetDataSourceConnectionType() == ConnectionType.Sqlite &&
 				lookupLabel.IndexOfAny(new char[] { '*', '?' }) != -1)
 			{
 				object windowOwner = null;
@@ -435,7 +435,7 @@ namespace Syrofen.Mapping.Forms.Components
 				{
 					windowOwner = PropertyGridUserControlModel.CurrentProject.ProjectManager.ApplicationModel.UserInterface.OwnerWindow;
 				}
-				MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.PromptWildcardsChangedWithSQLite, DialogResult.OK, windowOwner as IWin32Window,
+				MessageBoxLibrary.ShowStoredResponseMessageBox(PromptKey.WildcardsChangedWithSQLite, DialogResult.OK, windowOwner as IWin32Window,
 					TextManager.Current["hmfc_info_WildcardsChangedWithSQLite"], PropertyGridUserControlModel.ApplicationDescription.Label,
 					MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1,
 					PropertyGridUserControlModel.ApplicationDescription.HelpFile, "76022");
@@ -576,7 +576,7 @@ namespace Syrofen.Mapping.Forms.Components
 					ZoomToSelectedElement(false);
 					break;
 				case "Help":
-					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.Secondary, 35059); 
+					HtmlHelp.ShowHelp(this, Syrofen.Framework.Windows.Forms.Support.HtmlHelp.HelpWindowType.TriPane, 35059); 
 					break;
 			}
 		}
@@ -892,7 +892,7 @@ namespace Syrofen.Mapping.Forms.Components
 				return;
 			}
 
-		    if (e.ItemChangeType == ItemChangeType.SourceItemChanged)
+		    if (e.ItemChangeType == ItemChangeType.ItemsModified)
 			{
 				// Override lets PropertyGridControl_PropertyEditorModelChanged run past its
 				// lock-down and test-unit checks. The finally block resets it even if the refresh

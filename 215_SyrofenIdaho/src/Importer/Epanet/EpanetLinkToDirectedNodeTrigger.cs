@@ -64,7 +64,7 @@ public class EpanetLinkToDirectedNodeTrigger : OnAddTriggerBase
 		m_isActiveField = (IEditField)m_pipeMgr.DomainElementField("HMIActiveTopologyIsActive", "HMIActiveTopology");
 		
 		IEditField lgNgKField = (IEditField) m_domainDataSet.FieldManager.DomainElementField( "HMIGeometry", 
-			(int) AlternativeType.Geometry, (int) DomainElementType.IdahoPipeElementManager );
+			(int) AlternativeType.HmiDataSetGeometryAlternative, (int) DomainElementType.IdahoPipeElementManager );
 		m_linkGeometryField = lgNgKField;
 
 		// Geometry is converted from the source storage unit into the working unit of the link
@@ -78,25 +78,25 @@ public class EpanetLinkToDirectedNodeTrigger : OnAddTriggerBase
 		((IUnitizedField) m_lengthField).WorkingUnitIndex = UnitConversionManager.UnitIndex.Feet;
 
 		m_downStremLinkField = (IEditField)m_domainDataSet.FieldManager.DomainElementField(
-			"HMITopologyDownstreamLinkID", (int) AlternativeType.Topology, (int) DomainElementType.BaseDirectedNodeElementManager );
+			"HMITopologyDownstreamLinkID", (int) AlternativeType.HMIDataSetTopologyAlternative, (int) DomainElementType.BaseDirectedNodeElementManager );
 
 		m_directedNodeGeometryField = (IEditField)m_domainDataSet.FieldManager.DomainElementField("HMIGeometry",
-			(int) AlternativeType.Geometry, (int) DomainElementType.BaseDirectedNodeElementManager );
+			(int) AlternativeType.HmiDataSetGeometryAlternative, (int) DomainElementType.BaseDirectedNodeElementManager );
 
 		m_directedNodeElevationField = (IEditField)m_domainDataSet.FieldManager.DomainElementField(
-			"Physical_NodeElevation", (int) AlternativeType.Physical, (int) DomainElementType.BaseDirectedNodeElementManager );
+			"Physical_NodeElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.BaseDirectedNodeElementManager );
 
 		m_nodeGeometryField = (IEditField)m_domainDataSet.FieldManager.DomainElementField("HMIGeometry",
-			(int) AlternativeType.Geometry, (int) DomainElementType.BaseIdahoNodeElementManager );
+			(int) AlternativeType.HmiDataSetGeometryAlternative, (int) DomainElementType.BaseIdahoNodeElementManager );
 
 		m_nodeElevationField = (IEditField)m_domainDataSet.FieldManager.DomainElementField(
-			"Physical_NodeElevation", (int) AlternativeType.Physical, (int) DomainElementType.BaseIdahoNodeElementManager );
+			"Physical_NodeElevation", (int) AlternativeType.PhysicalAlternative, (int) DomainElementType.BaseIdahoNodeElementManager );
 
 		m_inpConversionField = (IEditField) m_domainDataSet.FieldManager.DomainElementField( "AddedForINPConversion",
 			(int) DomainElementType.IdahoPipeElementManager );
 
 		m_labelField = (IEditField) m_domainDataSet.FieldManager.ModelingElementField( "Label",
-			Syrofen.Domain.ModelingElementType.Undefined, 0 );
+			Syrofen.Domain.ModelingElementType.All, 0 );
 
 		// Additional attributes based on the current link/pipe this vertex is within
 		m_verticesAttributes = new Hashtable(3);

@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydraulics.Channels
         public override IHHOutputElement Calculate(object uid, IDataHeader dataHeader, IHHElement element, params object[] args)
         {
             IChannelCalculatorFactory factory =
-                CalculatorFactory.NewCalculatorFactory(CalculationType.VIEW_CHANNEL_TABLE) as IChannelCalculatorFactory;
+                CalculatorFactory.NewCalculatorFactory(CalculationType.Channel) as IChannelCalculatorFactory;
 
             IChannelSectionCalculator calculator = factory.NewSectionCalculator(uid, element as IChannel);
 

@@ -142,7 +142,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
             double startTime = (double)dataTable.ExtendedProperties["StormEvent_StartTime"];
             double increment = (double)dataTable.ExtendedProperties["StormEvent_Increment"];
             double endTime = (double)dataTable.ExtendedProperties["StormEvent_EndTime"];
-            IFixedStepRainfallCurve rainfallCurve = new Syrofen.Calculations.HHSolver.Domain.Rainfall.FixedStepRainfallCurve(UnitConversionManager.UnitIndex.TimeFixedStepHours, UnitConversionManager.UnitIndex.Incremental, elementID, "", new Guid(), StormEventGroupTypeEnum.User, StormEventDepthTypeEnum.FixedStepMeterPerHour, double.NaN, startTime, increment, endTime);
+            IFixedStepRainfallCurve rainfallCurve = new Syrofen.Calculations.HHSolver.Domain.Rainfall.FixedStepRainfallCurve(UnitConversionManager.UnitIndex.Hours, UnitConversionManager.UnitIndex.Meters, elementID, "", new Guid(), StormEventGroupTypeEnum.User, StormEventDepthTypeEnum.FixedStepMeterPerHour, double.NaN, startTime, increment, endTime);
 
             double[] xArray = new double[dataTable.Rows.Count];
             double[] yArray = new double[dataTable.Rows.Count];
@@ -184,7 +184,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.EPA
 
         private void StoreRainfall(IDataHeader header, IRainfallCurve rainfallCurve)
         {
-            IRainfallOutput op = Engine.Current.GetOutput(OutputSectionType.Rainfall, header) as IRainfallOutput;
+            IRainfallOutput op = Engine.Current.GetOutput(OutputSectionType.StormEvents, header) as IRainfallOutput;
 
             //used for EPA Runoff.  Note: rain for each timestep is given instead of cumulative at each timestep
             //so we change back to cumulative rain

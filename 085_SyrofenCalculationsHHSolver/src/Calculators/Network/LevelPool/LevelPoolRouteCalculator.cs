@@ -608,14 +608,14 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Network.LevelPool
             if (HYGdata.FormReachData != null && HYGdata.FormReachData.FormType == DataType.INP_TRANSLINK7_REC4)
             {
                 //              MessageOut "ROUTMPIN.INC"      Routing Data for Modified Puls Pond
-                LPind = Engine.Current.GetOutput(OutputSectionType.ModPulsReachRouting,HYGdata.FormReachData) as ILevelPoolRoutingOutput;
+                LPind = Engine.Current.GetOutput(OutputSectionType.Reaches,HYGdata.FormReachData) as ILevelPoolRoutingOutput;
                 Engine.Current.PrintHead = Engine.Current.CurrentHeader.Clone();                         //	Print A Report Header
                 ((DataHeader)Engine.Current.PrintHead).SetFormType(DataType.REACHEVQ);
                 ((DataHeader)Engine.Current.PrintHead).SetId(Engine.Current.PrintHead.OwnerID);
             }
             else if (HYGdata.FormPondNode != null)
             {
-                LPind = Engine.Current.GetOutput(OutputSectionType.LevelPoolPond, HYGdata.FormPondNode) as ILevelPoolRoutingOutput;
+                LPind = Engine.Current.GetOutput(OutputSectionType.Ponds, HYGdata.FormPondNode) as ILevelPoolRoutingOutput;
                 //*               MessageOut "ROUTLPLN.INC"     Routing Data Titile from List of Nodes
                 Engine.Current.PrintHead = HYGdata.FormPondNode.Clone();
                 Engine.Current.PrintHead.Sublabel = string.Empty;                          // Sublabel to Empty

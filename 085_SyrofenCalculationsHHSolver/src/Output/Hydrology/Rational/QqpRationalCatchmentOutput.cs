@@ -10,7 +10,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Rational
     public class QqpRationalCatchmentOutput : RationalMethodCatchmentOutputBase
     {
         public QqpRationalCatchmentOutput( object uid, int ownerId, int id) 
-            : base(DataType.fCatchmentArea, uid, (int)ModelingElementType.RunoffCatchment, 
+            : base(DataType.fCatchmentArea, uid, (int)ModelingElementType.DomainElement, 
                    (int)OutputElementType.RunoffDepth, ownerId, id) { }
    }
 }

@@ -50,8 +50,8 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Common
                 IList<TimeVariantFieldType> fields = header.GetFieldTypesFor(elementTypeId);
                 for (int j = 0; j < fields.Count; j++)
                 {
-                    writer.Write((float)header.StatisticFor(elementTypeId, StatisticType.Lower, fields[j]));
-                    writer.Write((float)header.StatisticFor(elementTypeId, StatisticType.Upper, fields[j]));
+                    writer.Write((float)header.StatisticFor(elementTypeId, StatisticType.Minimum, fields[j]));
+                    writer.Write((float)header.StatisticFor(elementTypeId, StatisticType.Maximum, fields[j]));
                 }
             }
         }

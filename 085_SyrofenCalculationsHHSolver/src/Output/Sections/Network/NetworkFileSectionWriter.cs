@@ -13,7 +13,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Sections.Network
     /// </summary>
     public class NetworkFileSectionWriter : FileSectionWriterBase
     {
-        public NetworkFileSectionWriter() : base(OutputSectionType.NetworkSummary) { }
+        public NetworkFileSectionWriter() : base(OutputSectionType.Network) { }
 
         /// <summary>
         /// The section is written in two passes: placeholders first, then a seek back to fill in

@@ -99,8 +99,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Hydrology
 		{
 			switch(TimeSeriesType)
 			{
-				case TimeSeriesType.Inflow:
-				case TimeSeriesType.Outflow:
+				case TimeSeriesType.InflowHydrograph:
+				case TimeSeriesType.OutflowHydrograph:
 				case TimeSeriesType.INVALID:
 					return 0;
 
@@ -114,8 +114,8 @@ namespace Syrofen.Calculations.HHSolver.Domain.Support.Output.Hydrology
             
             switch (TimeSeriesType)
             {
-                case TimeSeriesType.Inflow:
-                case TimeSeriesType.Outflow:
+                case TimeSeriesType.InflowHydrograph:
+                case TimeSeriesType.OutflowHydrograph:
                 case TimeSeriesType.INVALID:
                     return 0;
 

@@ -171,7 +171,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                                 isPaved = (bool)isPavedField.GetValue(i);
                                 if (isPaved)
                                 {
-                                    flowType = ShallowConcFlowType.Paved;
+                                    flowType = ShallowConcFlowType.ShallowPaved;
                                 }
                             }
                             else if (flowTypeField != null)
@@ -185,8 +185,8 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.Loading.Support.Common.Tim
                             TR55ShallowConcentrated(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55ShallowConc) as ITR55ShallowConcTcMethod, hydraulicLengthField.GetDoubleValue(i),
                                 slopeField.GetDoubleValue(i), isPaved, flowType, kCoeff);
                             break;
-                        case TcMethodTypeEnum.TR55Sheet:
-                            TR55SheetFlow(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55Sheet) as ITR55SheetFlowTcMethod, manningsNField.GetDoubleValue(i),
+                        case TcMethodTypeEnum.TR55SheetFlow:
+                            TR55SheetFlow(tcCollection.AddTcMethod(TcMethodTypeEnum.TR55SheetFlow) as ITR55SheetFlowTcMethod, manningsNField.GetDoubleValue(i),
                                 hydraulicLengthField.GetDoubleValue(i), precipField.GetDoubleValue(i), slopeField.GetDoubleValue(i));
                             break;
                         case TcMethodTypeEnum.UserDefined:

@@ -23,7 +23,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Comm
 		#region ctors
 
 		public ScsCnCollectionFileSectionReader(long sectionOffset, BinaryReader reader)
-			: base(OutputSectionType.ScsCnCollection, sectionOffset, reader)
+			: base(OutputSectionType.Worksheets, sectionOffset, reader)
 		{
 
 		}

@@ -29,7 +29,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         private IDictionary<int, IList<OutletStructureFileSectionReader>> OutletStructureSections { get; set; }
 
         public OutletStructuresFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.eOutletStructures, sectionOffset, reader)
+            : base(OutputSectionType.OutletStructures, sectionOffset, reader)
         {
             // Created here rather than in InitializeSection, so lookups made before initialization
             // find no id and fall back to their default return values.
@@ -45,7 +45,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         {
             if (formType == DataType.STRUCT_ORIFICE)
             {
-                return OutletOutputType.eRating;
+                return OutletOutputType.SingleStructure;
             }
 
             if (OutletStructureSections.ContainsKey(id))
@@ -56,7 +56,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 return reader.OutletOutputType;
             }
 
-            return OutletOutputType.eUndefined;
+            return OutletOutputType.Unknown;
         }
 
         public string GetStructureID(int id, int outletStructureRow)
@@ -209,7 +209,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
                 return reader.ReadRatingTableFor(tailwaterIndex);
             }
             // A table with tailwater -88888 marks that the id has no structures.
-            return new OutletStructureRatingTable(OutletOutputType.eRating, -88888);
+            return new OutletStructureRatingTable(OutletOutputType.SingleStructure, -88888);
         }
 
         public IList<IOutletStructureRatingTable> ReadStructureRatingTable(int id, int outletStructureRow)

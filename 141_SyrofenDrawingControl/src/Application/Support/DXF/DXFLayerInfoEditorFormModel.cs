@@ -25,8 +25,8 @@ namespace Syrofen.Drawing.Control.Application.Support.DXF
         {
             // The managers must exist before LoadSettings runs, because loading registers them
             // with the storage manager and reads stored values into them.
-            m_managerLinks = new DXFLayerInfoManager(DomainDataSet, Syrofen.Domain.DomainElementShapeType.Link);
-            m_managerNodes = new DXFLayerInfoManager(DomainDataSet, Syrofen.Domain.DomainElementShapeType.Node);
+            m_managerLinks = new DXFLayerInfoManager(DomainDataSet, Syrofen.Domain.DomainElementShapeType.Polyline);
+            m_managerNodes = new DXFLayerInfoManager(DomainDataSet, Syrofen.Domain.DomainElementShapeType.Point);
             m_managerPolygons = new DXFLayerInfoManager(DomainDataSet, Syrofen.Domain.DomainElementShapeType.Polygon);
 
             // Settings are loaded during construction, so the lazily built table and settings
@@ -191,7 +191,7 @@ namespace Syrofen.Drawing.Control.Application.Support.DXF
             {
                 case Syrofen.Support.Support.HmiProductBeta.Hammer:
                     return true;
-                case Syrofen.Support.Support.HmiProductBeta.SewerCAD:
+                case Syrofen.Support.Support.HmiProductBeta.Zendadex:
                     return true;
                 case Syrofen.Support.Support.HmiProductBeta.INTERGRAPH_WATER:
                     return true;

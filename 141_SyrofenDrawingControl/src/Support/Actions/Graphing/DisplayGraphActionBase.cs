@@ -256,7 +256,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Graphing
                DisplayExistingGraph(element, true);
             }
          }
-         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndSelection);
+         ApplicationModel.ApplicationEventChannel.NotifyApplicationChanged(this, ApplicationChangeType.EndDrawingSelection);
 
          // The form is shown again after the pick, whether the pick was cancelled or completed.
          if (form != null)

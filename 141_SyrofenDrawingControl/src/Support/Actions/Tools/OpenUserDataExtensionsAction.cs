@@ -62,7 +62,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             UDXParentForm udxParentForm = null; //in case the try fails
 
             //Check if UDX can be run (may have open flextables)
-            if (CheckForOpenFlexTables(parentFormUIModel.FlexTableProxy.WrappedControl as FlexTableManagerUserControl) == MessageHandlerResult.Accepted)
+            if (CheckForOpenFlexTables(parentFormUIModel.FlexTableProxy.WrappedControl as FlexTableManagerUserControl) == MessageHandlerResult.Yes)
             {
                 // UDX may change the shared default icon while it runs, so the old value is saved
                 // here and restored in the finally block.
@@ -83,7 +83,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
                     DataSourceBase dataSource = (DataSourceBase)(dataSet.DomainDataSetType().DataSource);
 
                     //Get Datasource
-                    string dataSourceStr = (string)dataSource.GetConnectionProperty(ConnectionProperty.DataSourcePath);
+                    string dataSourceStr = (string)dataSource.GetConnectionProperty(ConnectionProperty.FileName);
 
                     //Construct the UDX model from the Syrofen Band's application model
                     udxApplicationModel = new UDXApplicationModel(new object[]{
@@ -108,7 +108,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
 
                     // The log must already be closed at this point. StartApplication runs UDX in
                     // batch console mode, and the exit code is read only after it returns.
-                    udxParentForm.StartApplication(new ApplicationContextBase(ApplicationMode.BatchConsole, false));
+                    udxParentForm.StartApplication(new ApplicationContextBase(ApplicationMode.ShowDialog, false));
                     int exitCode = udxApplicationModel.ExitCode;
                     // The form is disposed and set to null once the run completes.
                     udxParentForm.Dispose();
@@ -178,13 +178,13 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             {
                 // you have open tables msg
                 if (ShowQuestion(TextManager.Current["CloseOpenFlexTablesUDX"], TextManager.Current["CloseOpenFlexTableCaptionUDX"], false) ==
-                    MessageHandlerResult.Accepted)
+                    MessageHandlerResult.Yes)
                 {
                     // close all open flex tables
                     aflexTableUserControl.CloseFlexTables();
                     // The tables are closed before Accepted is returned, so UDX never runs while a
                     // flex table still holds data open.
-                    return MessageHandlerResult.Accepted;
+                    return MessageHandlerResult.Yes;
                 }
                 else
                 {
@@ -196,7 +196,7 @@ namespace Syrofen.Drawing.Control.Support.Actions.Tools
             else
             {
                 // When no tables are open, the check passes without prompting the user.
-                return MessageHandlerResult.Accepted; // no open tables
+                return MessageHandlerResult.Yes; // no open tables
             }
         }
 

@@ -255,7 +255,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 			h.tHYGstart = h.tRainStart;
 			h.tHYGend = 0.0;
 
-			var output = Engine.Current.GetOutput(OutputSectionType.Runoff, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+			var output = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
 
 			// A simulation duration overrides the storm length only when it is a number and ends
 			// after the rain starts. StormEnd then runs one computation step past it.
@@ -546,7 +546,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 											int nUnitPts, double[] Unit_t, double[] unit_Qp, double[] qpORG,
 											double TpUH, double QpUH, double At)
 		{
-			var output = Engine.Current.GetOutput(OutputSectionType.Runoff, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+			var output = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
 			for (int i = 1; i <= nUnitPts; i++)
 			{
 				output.AddAdjustedUnitHydrographCoordinateRow(Unit_t[i] * TpUH, qpORG[i] * QpUH, unit_Qp[i] * QpUH);
@@ -559,7 +559,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.SCS
 
 		private void StoreSCSUnitHydrograph(CalcDataType h, double[] Unit_t, double[] unit_Qp, double[] unit_qa)
 		{
-			var output = Engine.Current.GetOutput(OutputSectionType.Runoff, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
+			var output = Engine.Current.GetOutput(OutputSectionType.Catchments, Engine.Current.CurrentHeader) as IUnitHydrographCatchmentOutput;
 			// Method 0 reports the dimensionless and scaled columns. Method 1 has no dimensionless
 			// form, so those columns are NaN.
 			switch (h.UHMethodType)

@@ -86,7 +86,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 			if (this.TimeAreaCatchment.LIDHeaders.Count > 0)
 			{
-				ICalculatorFactory factory = CalculatorFactory.NewCalculatorFactory(CalculationType.LIDControls);
+				ICalculatorFactory factory = CalculatorFactory.NewCalculatorFactory(CalculationType.LID);
 
 				for (int i = 0; i < this.TimeAreaCatchment.LIDHeaders.Count; i++)
 				{
@@ -127,7 +127,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 				// After every control has run, one external pass handles all controls owned by
 				// this catchment.
-				IHHCalculator externalCalculator = CalculatorFactory.NewExternalCalculator(CalculationType.LIDControls);
+				IHHCalculator externalCalculator = CalculatorFactory.NewExternalCalculator(CalculationType.LID);
 				externalCalculator.Calculate(
 					new object[] { TimeAreaCatchment.ID, TimeAreaCatchment.ID });
 			}
@@ -347,7 +347,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 			{
 				return CalculateMultipleSubareasUsingInitialLossMethods(rainfall, startTime, endTime, timeStep);
 			}
-			else if (this.TimeAreaCatchment.TimeAreaMethod != Syrofen.Domain.StormSewer.TimeAreaMethodEnum.TimeArea &&
+			else if (this.TimeAreaCatchment.TimeAreaMethod != Syrofen.Domain.StormSewer.TimeAreaMethodEnum.UserDefined &&
 				this.TimeAreaCatchment.TimeMode == Syrofen.Domain.StormSewer.TimeModeType.MaximumFlow)
 			{
 				var excessRainfalls = new ExcessRainfallCurve();
@@ -437,7 +437,7 @@ namespace Syrofen.Calculations.HHSolver.Calculators.Hydrology.UnitHydrograph.Tim
 
 		private ITimeSeries CalculateSingleArea(IFixedStepRainfallCurve intensityCurve, double timeStep)
 		{
-			if (this.TimeAreaCatchment.TimeAreaMethod == Syrofen.Domain.StormSewer.TimeAreaMethodEnum.TimeArea)
+			if (this.TimeAreaCatchment.TimeAreaMethod == Syrofen.Domain.StormSewer.TimeAreaMethodEnum.UserDefined)
 			{
 				// A zero-time row with zero coefficient is inserted only on this run's copy of the
 				// table when the first row starts after t=0.

@@ -19,7 +19,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Hydrology.Rational.Modified
         #region Construction
 
         public ModifiedRationalCatchmentOutput(DataType fType, object uid, int ownerId, int id)
-            : base(fType, uid, (int)ModelingElementType.Catchment, (int)CatchmentObjectType.Rational, ownerId, id)
+            : base(fType, uid, (int)ModelingElementType.DomainElement, (int)CatchmentObjectType.Rational, ownerId, id)
         {
             // Both lists start empty and are never replaced, so callers can add to them and read
             // them without null checks.

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.HHSolver.Output.Network.Hydraulics.Reaches
 
 		public override ReachTypeEnum ReachType
 		{
-			get { return ReachTypeEnum.MuskingumCunge; }
+			get { return ReachTypeEnum.Muskingum; }
 		}
 
 		public double KPerSubreach { get; set; }

@@ -57,7 +57,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Hydr
         #region Constructor
 
         public ModifiedRationalCatchmentFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.HydrologyRationalMethodCatchmentResultsFileSection, sectionOffset, reader)
+            : base(OutputSectionType.Catchments, sectionOffset, reader)
         {
         }
 

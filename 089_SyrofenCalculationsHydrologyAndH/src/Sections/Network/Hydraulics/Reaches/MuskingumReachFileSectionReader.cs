@@ -42,7 +42,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         private const long OFFSET_LOWERINCREMENT = OFFSET_UPPERINCREMENT + 4;
 
         public MuskingumReachFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Reach, sectionOffset, reader)
+            : base(OutputSectionType.Reaches, sectionOffset, reader)
         {
         }
 

@@ -52,7 +52,7 @@ namespace Syrofen.Calculations.HydrologyAndHydraulics.OutputReader.Sections.Netw
         #region Constructors
 
         public TranslationReachFileSectionReader(long sectionOffset, BinaryReader reader)
-            : base(OutputSectionType.Reach, sectionOffset, reader)
+            : base(OutputSectionType.Reaches, sectionOffset, reader)
         {
         }
 

@@ -257,7 +257,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
             }
             catch (Exception x)
             {
-               TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+               TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
             }
          }
       }
@@ -344,7 +344,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
         }
         catch (Exception x)
         {
-          TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+          TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
         }
       } 
       // pass through logic to fix missing records and records that
@@ -375,7 +375,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
                try
                {
@@ -384,13 +384,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
 
          //check catchment_landuse table for needed percent landuse area column
@@ -414,13 +414,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
          // check the conduit physical elevation width curve table
          try
@@ -443,7 +443,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
                //create missing irregular closed width column
                try
@@ -452,13 +452,13 @@ namespace Syrofen.DataObjects.Dynamic.Dao
                }
                catch (Exception x)
                {
-                  TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+                  TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
                }
             }
          }
          catch (Exception x)
          {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, x.Message);
+            TraceLibrary.WriteLine(HmTraceLevel.Release, x.Message);
          }
       }
       /// <summary>
@@ -528,7 +528,7 @@ namespace Syrofen.DataObjects.Dynamic.Dao
          int actualCount = 0;
          using (var countQuery = Database.CreateQueryDef("SELECT COUNT(*) FROM HMIAlternative INNER JOIN HMIModelingElement ON HMIAlternative.AlternativeID = HMIModelingElement.ElementID WHERE AlternativeTypeID = 12 AND HMIModelingElement.IsDeleted = False;"))
          {
-            using (var countRs = countQuery.OpenRecordset(RecordsetType.Snapshot))
+            using (var countRs = countQuery.OpenRecordset(RecordsetType.OpenSnapshot))
             {
                actualCount = countRs.GetInt32FieldValue(0);
             }

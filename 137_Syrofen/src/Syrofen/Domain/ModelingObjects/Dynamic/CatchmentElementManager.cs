@@ -593,7 +593,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 				case "InflowList":
 					// The element id field is fetched with an undefined element type and zero, so
 					// its type is shared across element kinds rather than tied to catchments.
-					return new InflowListCrossElementFieldListManager( DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField( "ElementID", ModelingElementType.Undefined, 0 )).FieldType, broker, this.ElementTypeID );
+					return new InflowListCrossElementFieldListManager( DomainDataSet, fieldType, ((IDomainField)DomainDataSet.FieldManager.ModelingElementField( "ElementID", ModelingElementType.All, 0 )).FieldType, broker, this.ElementTypeID );
 				// Falls through to the base implementation after the switch instead of returning
 				// here.
 				default:

@@ -159,7 +159,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     public int GetNewElementIdForOldElementId(int elementTypeId, int oldElementId)
     {
-      if (elementTypeId == (int)DomainElementType.Pump && NanjingOldPumpIDToNewPumpID != null &&
+      if (elementTypeId == (int)DomainElementType.PumpElementManager && NanjingOldPumpIDToNewPumpID != null &&
           NanjingOldPumpIDToNewPumpID.ContainsKey(oldElementId))
       {
         return NanjingOldPumpIDToNewPumpID[oldElementId];
@@ -248,7 +248,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       string pathToUpdater = Path.Combine(schemaUpdateDirectory, "Syrofen.CivilStormSS1Updater.exe");
       if (!File.Exists(pathToUpdater))
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, pathToUpdater + " not found");
+        TraceLibrary.WriteLine(HmTraceLevel.Release, pathToUpdater + " not found");
         return;
       }
 
@@ -263,7 +263,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       ProcessLibrary.WaitForExit(updateProcess);
       if (updateProcess.ExitCode != 0)
       {
-        TraceLibrary.WriteLine(HmTraceLevel.Error, "External Schema Update failed with error code "+updateProcess.ExitCode);
+        TraceLibrary.WriteLine(HmTraceLevel.Release, "External Schema Update failed with error code "+updateProcess.ExitCode);
       }
     }
 
@@ -291,7 +291,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           }
           catch
           {
-            TraceLibrary.WriteLine(HmTraceLevel.Error, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
+            TraceLibrary.WriteLine(HmTraceLevel.Release, this, "Dispose", "Attempted to close SCADA connections but failed to retrieve one or more engines.");
           }
         }
       }
@@ -316,13 +316,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       // Build into DomainElementType Collection List
       HmIDCollection domainElementTypeList = new HmIDCollection();
-      domainElementTypeList.Add((int)DomainElementType.CatchBasin);
-      domainElementTypeList.Add((int)DomainElementType.Catchment);
-      domainElementTypeList.Add((int)DomainElementType.Node);
-      domainElementTypeList.Add((int)DomainElementType.Outfall);
+      domainElementTypeList.Add((int)DomainElementType.CatchBasinElementManager);
+      domainElementTypeList.Add((int)DomainElementType.CatchmentElementManager);
+      domainElementTypeList.Add((int)DomainElementType.BaseNodeElementManager);
+      domainElementTypeList.Add((int)DomainElementType.OutfallElementManager);
       domainElementTypeList.Add((int)DomainElementType.PondElementManager);
-      domainElementTypeList.Add((int)DomainElementType.Manhole);
-      domainElementTypeList.Add((int)DomainElementType.PumpStation);
+      domainElementTypeList.Add((int)DomainElementType.ManholeElementManager);
+      domainElementTypeList.Add((int)DomainElementType.PumpStationElementManager);
 
       for (int domainCount = 0; domainCount < domainElementTypeList.Count; domainCount++)
       {
@@ -470,14 +470,14 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         ((GarvivikFieldManager)fieldManager).IsSchemaUpdating = true;
         // Build into DomainElementType Collection List
         HmIDCollection domainElementTypeIdList = new HmIDCollection();
-        domainElementTypeIdList.Add((int)DomainElementType.Node);
-        domainElementTypeIdList.Add((int)DomainElementType.CatchBasin);
-        domainElementTypeIdList.Add((int)DomainElementType.Manhole);
-        domainElementTypeIdList.Add((int)DomainElementType.Outfall);
-        domainElementTypeIdList.Add((int)DomainElementType.PumpStation);
-        domainElementTypeIdList.Add((int)DomainElementType.Catchment);
+        domainElementTypeIdList.Add((int)DomainElementType.BaseNodeElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.CatchBasinElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.ManholeElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.OutfallElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.PumpStationElementManager);
+        domainElementTypeIdList.Add((int)DomainElementType.CatchmentElementManager);
         domainElementTypeIdList.Add((int)DomainElementType.PondElementManager);
-        domainElementTypeIdList.Add((int)DomainElementType.WetWell);
+        domainElementTypeIdList.Add((int)DomainElementType.WetWellElementManager);
 
         // The same fixed name in the user's temp folder is used on every run, so a second run
         // replaces the first run's file.
@@ -1019,7 +1019,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         (IAlternativeField)domainDataSet.FieldManager.AlternativeField("HMIGeometry",
                                   (int)AlternativeType.HmiDataSetGeometryAlternative, (int)DomainElementType.BaseLinkElementManager, alternativeId);
 
-      HmIDCollection conduitIds = domainDataSet.DomainElementManager((int)DomainElementType.Conduit).ElementIDs();
+      HmIDCollection conduitIds = domainDataSet.DomainElementManager((int)DomainElementType.ConduitElementManager).ElementIDs();
       for (int count = 0; count < conduitIds.Count; count++)
       {
         int conduitId = conduitIds[count];
@@ -1104,9 +1104,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         HmIDCollection catchmentIDs = dataSet.DomainElementManager("Catchment").ElementIDs();
 
         IAlternativeField stormEventTypeField = (IAlternativeField)rainfallAlternativeManager.AlternativeField("RainfallRunoff_StormEventID",
-            (int)DomainElementType.Catchment, 0);
+            (int)DomainElementType.CatchmentElementManager, 0);
         IAlternativeField rainfallTypeField = (IAlternativeField)rainfallAlternativeManager.AlternativeField("RainfallRunoff_RainfallCurveID",
-            (int)DomainElementType.Catchment, 0);
+            (int)DomainElementType.CatchmentElementManager, 0);
 
         for (int i = 0; i < rainfallAlternativeIDs.Count; i++)
         {
@@ -1154,7 +1154,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       IAlternativeField groundElevationField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", physicalAlternativeType.Id, outfallType.Id, 0);
 
       HmIDCollection alternativeIds = dataSet.AlternativeManager(physicalAlternativeType.Id).ElementIDs();
-      IDomainElementManager elementManager = dataSet.DomainElementManager((int)DomainElementType.Outfall);
+      IDomainElementManager elementManager = dataSet.DomainElementManager((int)DomainElementType.OutfallElementManager);
       HmIDCollection ids = elementManager.ElementIDs();
       for (int i = 0; i < ids.Count; i++)
       {
@@ -1700,7 +1700,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 DomainElementField("Physical_SetRimToGroundElevation",
                 "Physical");
       FilterContextCollection filterContext = new FilterContextCollection();
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
 
       HmIDCollection elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(), filterContext);
 
@@ -1736,7 +1736,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 "Physical");
       filterContext = new FilterContextCollection();
 
-      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.Equals, true);
+      filterContext.Add(rimIsSetToGroundField, ComparisonOperator.EqualTo, true);
 
       elementIds = (HmIDCollection)elementManager.SelectElementIDs(new SortContextCollection(),
                                                      filterContext);
@@ -1777,7 +1777,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
     /// </summary>
     protected void UpdateTcMethodTypeValues(IDomainDataSet domainDataSet)
     {
-      IDomainElementManager domainElementCatchment = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+      IDomainElementManager domainElementCatchment = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
       if (domainElementCatchment.Count > 0)
       {
         IAlternativeManager alternativeManager = domainDataSet.AlternativeManager((int)AlternativeType.HydrologicAlternative);
@@ -1810,7 +1810,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 newValue = TcMethodTypeEnum.SlopedAreaFAArunwayCoeffB;
                 break;
               case 7:
-                newValue = TcMethodTypeEnum.BransbyWilliams;
+                newValue = TcMethodTypeEnum.Bransby;
                 break;
               case 8:
                 newValue = TcMethodTypeEnum.RedundantBransbyWilliams;
@@ -1854,7 +1854,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
       {
         IAlternativeManager alternativeManager = domainDataSet.AlternativeManager("Hydrologic");
         HmIDCollection alternativeIds = alternativeManager.ElementIDs();
-        IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.Catchment);
+        IDomainElementManager elementManager = domainDataSet.DomainElementManager((int)DomainElementType.CatchmentElementManager);
 
         IField runoffMethodTypeField = domainDataSet.FieldManager.AlternativeField("RunoffMethodType", "Hydrologic",
                 "Catchment", 0);
@@ -1868,7 +1868,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         for (int alternativeCount = 0; alternativeCount < alternativeIds.Count; alternativeCount++)
         {
           IAlternative alternative = alternativeManager.Element(alternativeIds[alternativeCount]) as IAlternative;
-          IAlternativeRecord elementRecord = alternative.AlternativeRecord((int)DomainElementType.Catchment);
+          IAlternativeRecord elementRecord = alternative.AlternativeRecord((int)DomainElementType.CatchmentElementManager);
 
           FilterContextCollection filterContext = new FilterContextCollection();
 
@@ -1877,11 +1877,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
           (ilsaxSoilValueField as IAlternativeField).ActiveAlternativeID = alternativeIds[alternativeCount];
           
           filterContext.Add(
-              runoffMethodTypeField, ComparisonOperator.Equals, (int)RunoffMethodTypeEnum.ILSAX
+              runoffMethodTypeField, ComparisonOperator.EqualTo, (int)RunoffMethodTypeEnum.ILSAX
               );
 
           filterContext.Add(
-          pervioudDefinitionField, ComparisonOperator.Equals, (int)ILSAXPerviousCoverDefinitionTypeEnum.CN
+          pervioudDefinitionField, ComparisonOperator.EqualTo, (int)ILSAXPerviousCoverDefinitionTypeEnum.CN
           );
 
           HmIDCollection elementIds = null;

@@ -168,37 +168,37 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch ((DomainElementType)domainElementTypeId)
             {
-                case DomainElementType.CatchBasin:
+                case DomainElementType.CatchBasinElementManager:
                     return CatchBasinElementManager;
 
-                case DomainElementType.Catchment:
+                case DomainElementType.CatchmentElementManager:
                     return CatchmentElementManager;
 
-                case DomainElementType.Channel:
+                case DomainElementType.ChannelElementManager:
                     return ChannelElementManager;
 
-                case DomainElementType.Conduit:
+                case DomainElementType.ConduitElementManager:
                     return ConduitElementManager;
 
-                case DomainElementType.CrossSectionNode:
+                case DomainElementType.CrossSectionNodeElementManager:
                     return CrossSectionNodeElementManager;
 
-                case DomainElementType.GutterLink:
+                case DomainElementType.GutterLinkElementManager:
                     return GutterLinkElementManager;
 
-                case DomainElementType.Manhole:
+                case DomainElementType.ManholeElementManager:
                     return ManholeElementManager;
 
-                case DomainElementType.Outfall:
+                case DomainElementType.OutfallElementManager:
                     return OutfallElementManager;
 
-                case DomainElementType.Pond:
+                case DomainElementType.PondElementManager:
                     return PondElementManager;
 
-                case DomainElementType.PondOutletStructure:
+                case DomainElementType.PondOutletStructureElementManager:
                     return PondOutletStructureElementManager;
 
-                case DomainElementType.WetWell:
+                case DomainElementType.WetWellElementManager:
                     return WetWellElementManager;
 
                 // StandardPump and type 800 land here, so each call creates a new manager rather
@@ -221,7 +221,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                 // Conduit.
                 if (conduitelementmanager == null)
                 {
-                    conduitelementmanager = NewDomainElementManager((int)DomainElementType.Conduit);
+                    conduitelementmanager = NewDomainElementManager((int)DomainElementType.ConduitElementManager);
                 }
                 return (ConduitElementManager)conduitelementmanager;
             }
@@ -236,7 +236,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (channelelementmanager == null)
                 {
-                    channelelementmanager = NewDomainElementManager((int)DomainElementType.Channel);
+                    channelelementmanager = NewDomainElementManager((int)DomainElementType.ChannelElementManager);
                 }
                 return (ChannelElementManager)channelelementmanager;
             }
@@ -251,7 +251,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (gutterlinkelementmanager == null)
                 {
-                    gutterlinkelementmanager = NewDomainElementManager((int)DomainElementType.GutterLink);
+                    gutterlinkelementmanager = NewDomainElementManager((int)DomainElementType.GutterLinkElementManager);
                 }
                 return (GutterLinkElementManager)(gutterlinkelementmanager);
             }
@@ -266,7 +266,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (manholeelementmanager == null)
                 {
-                    manholeelementmanager = NewDomainElementManager((int)DomainElementType.Manhole);
+                    manholeelementmanager = NewDomainElementManager((int)DomainElementType.ManholeElementManager);
                 }
                 return (ManholeElementManager)manholeelementmanager;
             }
@@ -281,7 +281,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (outfallelementmanager == null)
                 {
-                    outfallelementmanager = NewDomainElementManager((int)DomainElementType.Outfall);
+                    outfallelementmanager = NewDomainElementManager((int)DomainElementType.OutfallElementManager);
                 }
                 return (OutfallElementManager)outfallelementmanager;
             }
@@ -296,7 +296,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (catchbasinelementmanager == null)
                 {
-                    catchbasinelementmanager = NewDomainElementManager((int)DomainElementType.CatchBasin);
+                    catchbasinelementmanager = NewDomainElementManager((int)DomainElementType.CatchBasinElementManager);
                 }
                 return (CatchBasinElementManager)catchbasinelementmanager;
             }
@@ -311,7 +311,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (pondoutletstructureelementmanager == null)
                 {
-                    pondoutletstructureelementmanager = NewDomainElementManager((int)DomainElementType.PondOutletStructure);
+                    pondoutletstructureelementmanager = NewDomainElementManager((int)DomainElementType.PondOutletStructureElementManager);
                 }
 
                 return (PondOutletStructureElementManager)pondoutletstructureelementmanager;
@@ -327,7 +327,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (crosssectionnodeelementmanager == null)
                 {
-                    crosssectionnodeelementmanager = NewDomainElementManager((int)DomainElementType.CrossSectionNode);
+                    crosssectionnodeelementmanager = NewDomainElementManager((int)DomainElementType.CrossSectionNodeElementManager);
                 }
                 return (CrossSectionNodeElementManager)crosssectionnodeelementmanager;
             }
@@ -342,7 +342,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (catchmentelementmanager == null)
                 {
-                    catchmentelementmanager = NewDomainElementManager((int)DomainElementType.Catchment);
+                    catchmentelementmanager = NewDomainElementManager((int)DomainElementType.CatchmentElementManager);
                 }
                 return (CatchmentElementManager)catchmentelementmanager;
             }
@@ -357,7 +357,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (pondelementmanager == null)
                 {
-                    pondelementmanager = NewDomainElementManager((int)DomainElementType.Pond);
+                    pondelementmanager = NewDomainElementManager((int)DomainElementType.PondElementManager);
                 }
                 return (PondElementManager)pondelementmanager;
             }
@@ -372,7 +372,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (standardpumpelementmanager == null)
                 {
-                    standardpumpelementmanager = NewDomainElementManager((int)DomainElementType.StandardPump);
+                    standardpumpelementmanager = NewDomainElementManager((int)DomainElementType.StandardPumpElementManager);
                 }
                 return (StandardPumpElementManager)standardpumpelementmanager;
             }
@@ -388,7 +388,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
             {
                 if (wetwellelementmanager == null)
                 {
-                    wetwellelementmanager = NewDomainElementManager((int)DomainElementType.WetWell);
+                    wetwellelementmanager = NewDomainElementManager((int)DomainElementType.WetWellElementManager);
                 }
                 return (WetWellElementManager)wetwellelementmanager;
             }
@@ -576,30 +576,30 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
         {
             switch (domainElementTypeID)
             {
-                case (int)DomainElementType.Manhole:
-                    return new ManholeElementManager(this, (int)DomainElementType.Manhole, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.Conduit:
-                    return new ConduitElementManager(this, (int)DomainElementType.Conduit, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.Outfall:
-                    return new OutfallElementManager(this, (int)DomainElementType.Outfall, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.CatchBasin:
-                    return new CatchBasinElementManager(this, (int)DomainElementType.CatchBasin, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.Channel:
-                    return new ChannelElementManager(this, (int)DomainElementType.Channel, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.PondOutletStructure:
-                    return new PondOutletStructureElementManager(this, (int)DomainElementType.PondOutletStructure, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.CrossSectionNode:
-                    return new CrossSectionNodeElementManager(this, (int)DomainElementType.CrossSectionNode, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.Catchment:
-                    return new CatchmentElementManager(this, (int)DomainElementType.Catchment, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.Pond:
-                    return new PondElementManager(this, (int)DomainElementType.Pond, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.GutterLink:
-                    return new GutterLinkElementManager(this, (int)DomainElementType.GutterLink, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.StandardPump:
-                    return new StandardPumpElementManager(this, (int)DomainElementType.StandardPump, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
-                case (int)DomainElementType.WetWell:
-                    return new WetWellElementManager(this, (int)DomainElementType.WetWell, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.ManholeElementManager:
+                    return new ManholeElementManager(this, (int)DomainElementType.ManholeElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.ConduitElementManager:
+                    return new ConduitElementManager(this, (int)DomainElementType.ConduitElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.OutfallElementManager:
+                    return new OutfallElementManager(this, (int)DomainElementType.OutfallElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.CatchBasinElementManager:
+                    return new CatchBasinElementManager(this, (int)DomainElementType.CatchBasinElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.ChannelElementManager:
+                    return new ChannelElementManager(this, (int)DomainElementType.ChannelElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.PondOutletStructureElementManager:
+                    return new PondOutletStructureElementManager(this, (int)DomainElementType.PondOutletStructureElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.CrossSectionNodeElementManager:
+                    return new CrossSectionNodeElementManager(this, (int)DomainElementType.CrossSectionNodeElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.CatchmentElementManager:
+                    return new CatchmentElementManager(this, (int)DomainElementType.CatchmentElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.PondElementManager:
+                    return new PondElementManager(this, (int)DomainElementType.PondElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.GutterLinkElementManager:
+                    return new GutterLinkElementManager(this, (int)DomainElementType.GutterLinkElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.StandardPumpElementManager:
+                    return new StandardPumpElementManager(this, (int)DomainElementType.StandardPumpElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
+                case (int)DomainElementType.WetWellElementManager:
+                    return new WetWellElementManager(this, (int)DomainElementType.WetWellElementManager, DataConnection.DomainElementManagerDataBroker(domainElementTypeID));
                 // Type ID 800 has no DomainElementType member here and is matched by its raw
                 // number.
                 case 800:

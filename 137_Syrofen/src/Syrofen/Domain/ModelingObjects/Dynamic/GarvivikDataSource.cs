@@ -66,12 +66,12 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 
       protected override IDataConnection NewDataConnection()
       {
-         ConnectionType connectionType = (ConnectionType)GetConnectionProperty(ConnectionProperty.Type);
+         ConnectionType connectionType = (ConnectionType)GetConnectionProperty(ConnectionProperty.ConnectionType);
 
          if (connectionType == ConnectionType.Jet4pt0)
          {
             DaoGarvivikDataConnection newDataConnection = new DaoGarvivikDataConnection();
-            newDataConnection.FileName = (string)GetConnectionProperty(ConnectionProperty.Name);
+            newDataConnection.FileName = (string)GetConnectionProperty(ConnectionProperty.FileName);
             newDataConnection.DatabasePassword = (string)GetConnectionProperty(ConnectionProperty.DatabasePassword);
             newDataConnection.DaoWorkspaceUserName = (string)GetConnectionProperty(ConnectionProperty.JetWorkspaceUserName);
             newDataConnection.DaoWorkspacePassword = (string)GetConnectionProperty(ConnectionProperty.JetWorkspacePassword);

@@ -169,13 +169,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
                     bottom = (double)field.GetValue(nodeID);
                     top = bottom + 1000;
                     break;
-                case DomainElementType.JunctionChamber:
+                case DomainElementType.JunctionChamberElementManager:
                     GetTopAndBottomOfJunctionChamber(el, lengthUnit, out bottom, out top, desiredElevations);
                     break;
                 // Unknown types log a warning and report 0 for both, so callers cannot tell this
                 // case from a real zero elevation.
                 default:
-                    TraceLibrary.WriteLine(HmTraceLevel.Warning, "InvertElevation for an unknown element type requested.");
+                    TraceLibrary.WriteLine(HmTraceLevel.Debug, "InvertElevation for an unknown element type requested.");
                     bottom = 0;
                     top = 0;
                     break;

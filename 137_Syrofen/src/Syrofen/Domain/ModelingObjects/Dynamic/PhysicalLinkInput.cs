@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic
 		
 
 		public PhysicalLinkInput()
-			: base( DomainElementType.PhysicalLink ) // 240
+			: base( DomainElementType.PhysicalLinkElementManager ) // 240
 		{
 		}
 		

@@ -354,7 +354,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 						// The cast to the DAO connection assumes old files are always DAO. Any
 						// other connection throws here.
 						DaoIxsalioDataConnection connection = (DaoIxsalioDataConnection)this.DataConnection;
-						connection.RemoveUnnecessaryTables(Syrofen.Domain.ModelingElementType.Catchment, "Conduit");
+						connection.RemoveUnnecessaryTables(Syrofen.Domain.ModelingElementType.DomainElement, "Conduit");
 						
 						// Scenario ID 0 means no active scenario, so the first scenario is made
 						// active.
@@ -383,7 +383,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 					if(currentSchema < linkSchemaUpdater.MaxVersion)
 					{
 						DaoDataConnectionBase connection = (DaoDataConnectionBase)this.DataConnection;
-						connection.RemoveUnnecessaryTables(Syrofen.Domain.ModelingElementType.Catchment, "Conduit");
+						connection.RemoveUnnecessaryTables(Syrofen.Domain.ModelingElementType.DomainElement, "Conduit");
 
 						linkSchemaUpdater.RunPreUpdate(DynamicDomainDataSet);
 						catConduitUpdater.RunPreUpdate(DynamicDomainDataSet);
@@ -727,7 +727,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			}
 			catch(Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "StoreOldSubareaCollection", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "StoreOldSubareaCollection", ex);
 				boolSuccessfull = false;
 			}
 			finally
@@ -840,7 +840,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			}
 			catch (Exception ex)
 			{
-				TraceLibrary.WriteLine(HmTraceLevel.Error, this, "StoreOldTcDataList", ex);
+				TraceLibrary.WriteLine(HmTraceLevel.Release, this, "StoreOldTcDataList", ex);
 				boolSuccessfull = false;
 			}
 			finally
@@ -1451,7 +1451,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 		private void UpdateCachesCompletedEventHandler(object sender, CompactOperationEventArgs e)
 		{
-			if (e.Context.Contains(CompactOperationTask.UpdateMinorLosses))
+			if (e.Context.Contains(CompactOperationTask.WaterRefreshCachedMinorlosses))
 			{
 				this.UpdateAllCachedMinorlosses();
 			}

@@ -48,13 +48,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			System.IDisposable d = null;
 			switch (elementTypeId)
 			{
-				case (int)Syrofen.Domain.DomainElementType.PressurePipe:
+				case (int)Syrofen.Domain.DomainElementType.PressurePipeElementManager:
 					d = this.m_inputPressurePipe;
 					break;
-				case (int)Syrofen.Domain.DomainElementType.PressureJunction:
+				case (int)Syrofen.Domain.DomainElementType.PressureJunctionElementManager:
 					d = this.m_inputPressureJunction;
 					break;
-				case (int)Syrofen.Domain.DomainElementType.JunctionChamber:
+				case (int)Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
 					d = this.m_inputJunctionChamber;
 					break;	
 				default:
@@ -78,7 +78,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
             if (m_inputPressureJunction == null || (m_inputPressureJunction != null && m_inputPressureJunction.IsDisposed))
             {
-                this.Initialize(Syrofen.Domain.DomainElementType.PressureJunction);
+                this.Initialize(Syrofen.Domain.DomainElementType.PressureJunctionElementManager);
             }
 
 			return this.PressureJunctionInput;
@@ -88,7 +88,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
             if (m_inputPressurePipe == null || (m_inputPressurePipe != null && m_inputPressurePipe.IsDisposed))
             {
-                this.Initialize(Syrofen.Domain.DomainElementType.PressurePipe);
+                this.Initialize(Syrofen.Domain.DomainElementType.PressurePipeElementManager);
             }
 
 			return this.PressurePipeInput;
@@ -98,7 +98,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
             if (m_inputJunctionChamber == null || (m_inputJunctionChamber != null && m_inputJunctionChamber.IsDisposed))
             {
-                this.Initialize(Syrofen.Domain.DomainElementType.JunctionChamber);
+                this.Initialize(Syrofen.Domain.DomainElementType.JunctionChamberElementManager);
             }
 
 			return this.JunctionChamberInput;
@@ -112,15 +112,15 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 		{
 			switch (atypeDomain)
 			{
-				case Syrofen.Domain.DomainElementType.PressureJunction:
+				case Syrofen.Domain.DomainElementType.PressureJunctionElementManager:
 					m_inputPressureJunction = new PressureJunctionElementInput();
 					this.PressureJunctionInput.Initialize(this.DomainDataSet);
 					break;
-				case Syrofen.Domain.DomainElementType.PressurePipe:
+				case Syrofen.Domain.DomainElementType.PressurePipeElementManager:
 					m_inputPressurePipe = new PressurePipeElementInput();
 					this.PressurePipeInput.Initialize(this.DomainDataSet);
 					break;
-				case Syrofen.Domain.DomainElementType.JunctionChamber:
+				case Syrofen.Domain.DomainElementType.JunctionChamberElementManager:
 					m_inputJunctionChamber = new JunctionChamberElementInput();
 					this.JunctionChamberInput.Initialize(this.DomainDataSet);
 					break;

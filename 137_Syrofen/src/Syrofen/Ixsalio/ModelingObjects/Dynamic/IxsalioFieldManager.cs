@@ -223,12 +223,12 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         // and drop to the name checks below.
         switch ((SupportElementType)attributeType.SupportElementType.Id)
         {
-          case SupportElementType.Control:
+          case SupportElementType.IdahoControlElementManager:
           case SupportElementType.IdahoControlConditionElementManager:
           case SupportElementType.IdahoControlActionElementManager:
             switch (attributeType.FieldDataType())
             {
-              case FieldDataType.Double:
+              case FieldDataType.Real:
                 return new ControlsUnitizedField(DomainDataSet, attributeType, supportElementManagerDataBroker);
               case FieldDataType.Integer:
                 return new ControlsReferenceField(DomainDataSet, attributeType, supportElementManagerDataBroker);
@@ -239,7 +239,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
               // wrapper.
               case FieldDataType.Collection:
                   return base.NewSupportElementField(attributeType, supportElementManagerDataBroker);
-              case FieldDataType.String:
+              case FieldDataType.Text:
                 // Count fields of the String type keep the base field. The suffix check is
                 // case-sensitive, so a name ending in "count" gets a ControlsBasicField instead.
                 if (attributeType.Name.EndsWith("Count"))

@@ -314,19 +314,19 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			int nodeType = DomainDataSet.DomainElementTypeID(nodeID);
 			switch ((DomainElementType)nodeType)
 			{
-				case DomainElementType.Node:
+				case DomainElementType.BaseNodeElementManager:
 				case DomainElementType.ManholeElementManager:
 				case DomainElementType.CatchBasinElementManager:
-				case DomainElementType.Junction:
+				case DomainElementType.IdahoJunctionElementManager:
 					return nodeElevationValues[nodeID];
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					return airValveElevationValues[nodeID];
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return pressureJunctionElevationValues[nodeID];
 				case DomainElementType.PumpElementManager:
 				case DomainElementType.StandardPumpElementManager:
 					return directedNodeElevationValues[nodeID];
-				case DomainElementType.Tank:
+				case DomainElementType.IdahoTankElementManager:
 					// Operating range type 0 takes the tank minimum elevation directly; any other
 					// type uses base elevation plus minimum level, e.g. 100.0 + 2.5 = 102.5.
 					bool loadingOperatingRangeType = (int)operatingRangeTypeValues[nodeID] == 0;
@@ -349,19 +349,19 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 
 			switch (nodeType)
 			{
-				case DomainElementType.Node:
+				case DomainElementType.BaseNodeElementManager:
 				case DomainElementType.ManholeElementManager:
 				case DomainElementType.CatchBasinElementManager:
-				case DomainElementType.Junction:
+				case DomainElementType.IdahoJunctionElementManager:
 					return (double)GravityNodeElevationField.GetValue(nodeID);
-				case DomainElementType.AirValve:
+				case DomainElementType.AirValveElementManager:
 					return (double)AirValveElevationField.GetValue(nodeID);
-				case DomainElementType.PressureJunction:
+				case DomainElementType.PressureJunctionElementManager:
 					return (double)PressureJunctionElevationField.GetValue(nodeID);
 				case DomainElementType.PumpElementManager:
 				case DomainElementType.StandardPumpElementManager:
 					return (double)DirectedNodeElevationField.GetValue(nodeID);
-				case DomainElementType.Tank:
+				case DomainElementType.IdahoTankElementManager:
 					bool loadingOperatingRangeType = (int)OperatingRangeTypeField.GetValue(nodeID) == 0;
 					if (loadingOperatingRangeType)
 					{
@@ -378,7 +378,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 					}
 				case DomainElementType.Headwall:
 					return (double)HeadwallInvertField.GetValue(nodeID);
-				case DomainElementType.TapNode:
+				case DomainElementType.TapNodeElementManager:
 					return (double)TapElevationField.GetValue(nodeID);
 				case DomainElementType.PropertyConnectionElementManager:
 					return (double)PropertyConnectionElevationField.GetValue(nodeID);
@@ -439,7 +439,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (airValveElevationField == null)
 				{
 					airValveElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValve);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_AirValveElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.AirValveElementManager);
 				}
 
 				return airValveElevationField;
@@ -453,7 +453,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 				if (pressureJunctionElevationField == null)
 				{
 					pressureJunctionElevationField =
-						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunction);
+						(IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_PressureJunctionElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.PressureJunctionElementManager);
 				}
 
 				return pressureJunctionElevationField;
@@ -541,7 +541,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankBaseElevationField == null)
 				{
-					tankBaseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
+					tankBaseElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 				}
 				return tankBaseElevationField;
 			}
@@ -553,7 +553,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankMinimumElevationField == null)
 				{
-					tankMinimumElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
+					tankMinimumElevationField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 				}
 				return tankMinimumElevationField;
 			}
@@ -565,7 +565,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (tankMinimumLevelField == null)
 				{
-					tankMinimumLevelField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumLevel", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
+					tankMinimumLevelField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("Physical_TankMinimumLevel", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 				}
 
 				return tankMinimumLevelField;
@@ -578,7 +578,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
 			{
 				if (operatingRangeTypeField == null)
 				{
-					operatingRangeTypeField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("OperatingRangeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank);
+					operatingRangeTypeField = (IAlternativeField)DomainDataSet.FieldManager.AlternativeField("OperatingRangeType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager);
 				}
 
 				return operatingRangeTypeField;

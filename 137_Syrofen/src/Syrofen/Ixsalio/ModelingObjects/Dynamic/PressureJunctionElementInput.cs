@@ -72,7 +72,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
         {
             m_boolIsDisposed = false;
 
-            int elementTypeId = (int)DomainElementType.PressureJunction;
+            int elementTypeId = (int)DomainElementType.PressureJunctionElementManager;
             IScenario activeScenario = (IScenario)adomainDataSet.ScenarioManager.Element(adomainDataSet.ScenarioManager.ActiveScenarioID);
 
             // A subclass override decides which alternative types are read and in what order.
@@ -108,7 +108,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic
                     // When two alternative types list the same field, the one read later in the
                     // loop owns the lookup.
                     FieldToAlternativeType[alternativeFields[j].Name] = alternativeType.Name;
-                    if (alternativeFields[j].FieldDataType() != FieldDataType.StringType)
+                    if (alternativeFields[j].FieldDataType() != FieldDataType.Text)
                     {
                         NameToField[alternativeFields[j].Name] = alternativeFields[j].DefaultValue();
                     }

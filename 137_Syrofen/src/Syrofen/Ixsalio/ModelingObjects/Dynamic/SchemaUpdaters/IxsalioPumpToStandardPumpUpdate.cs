@@ -21,7 +21,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters {
 
       // _PressurePipeCloner is only set in InitializeLinkCloners, so that must run before any
       // pressure pipe is cloned.
-      if(linkType == DomainElementType.PressurePipe) {
+      if(linkType == DomainElementType.PressurePipeElementManager) {
         return _PressurePipeCloner.CloneLink(linkID, extender, startID, stopID, points);
       }
 
@@ -35,7 +35,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters {
     protected override void MakeVirtual(int linkID) {
       DomainElementType linkType = (DomainElementType)DataSet.DomainElementTypeID(linkID);
 
-      if(linkType == DomainElementType.PressurePipe) {
+      if(linkType == DomainElementType.PressurePipeElementManager) {
         PressurePipeVirtualEnforcer virtualEnforcer = new PressurePipeVirtualEnforcer(DataSet);
         virtualEnforcer.EnforceVirtuality(linkID);
         return;
@@ -51,7 +51,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters {
 
         // A pressure pipe gets a pressure junction surrogate, created and populated before it is
         // returned.
-        if(linkType == DomainElementType.PressurePipe) {
+        if(linkType == DomainElementType.PressurePipeElementManager) {
           SurrogateNode surrogateNode = new SurrogateNodePressureJunction(data, DataSet);
           surrogateNode.CreateNodeAndPopulate();
           return surrogateNode;

@@ -13,7 +13,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		#region Constructor
 
 		public PressureJunctionMap(IDomainDataSetType dataSetType, List<DynamicAlternator> alternators, IProgressIndicator progressIndicator)
-			: base((int)DomainElementType.PressureJunction, (int)DomainElementType.PressureJunction, dataSetType, alternators, progressIndicator)
+			: base((int)DomainElementType.PressureJunctionElementManager, (int)DomainElementType.PressureJunctionElementManager, dataSetType, alternators, progressIndicator)
 		{ }
 
 		#endregion // Constructor

@@ -7,7 +7,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
     public class PressurePipeCloner : LinkCloner
     {
         public PressurePipeCloner(IDomainDataSet dataSet)
-            : base(dataSet, DomainElementType.PressurePipe)
+            : base(dataSet, DomainElementType.PressurePipeElementManager)
         { }
 
         protected override void InitializeAlternativeFields()

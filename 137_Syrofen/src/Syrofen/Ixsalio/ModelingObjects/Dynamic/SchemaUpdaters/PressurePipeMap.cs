@@ -14,7 +14,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         /// it rather than from a cache.
         /// </summary>
         public PressurePipeMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet preNanjingDataSet)
-            : base((int)DomainElementType.PressurePipe, (int)DomainElementType.PressurePipe, dataSetType, progressIndicator)
+            : base((int)DomainElementType.PressurePipeElementManager, (int)DomainElementType.PressurePipeElementManager, dataSetType, progressIndicator)
 		{
             _PreNanjingDataSet = preNanjingDataSet;
 		}

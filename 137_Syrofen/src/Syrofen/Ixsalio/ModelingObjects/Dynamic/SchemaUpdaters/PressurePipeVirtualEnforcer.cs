@@ -8,7 +8,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
         #region Constructor
 
         public PressurePipeVirtualEnforcer(IDomainDataSet dataSet)
-            : base(dataSet, DomainElementType.PressurePipe)
+            : base(dataSet, DomainElementType.PressurePipeElementManager)
         { }
 
         #endregion // Constructor

@@ -15,7 +15,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters
 		#region Constructor
 
 		public SurrogateNodePressureJunction(PumpStationData data, IDomainDataSet dataSet)
-			: base(data, dataSet, DomainElementType.PressureJunction)
+			: base(data, dataSet, DomainElementType.PressureJunctionElementManager)
 		{ }
 
 		#endregion // Constructor

@@ -29,7 +29,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         /// </summary>
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Pond; }
+            get { return (int)DomainElementType.PondElementManager; }
         }
         #endregion
     }
@@ -97,7 +97,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         #region DomainElementSchemaStringMap Overrides
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Outfall; }
+            get { return (int)DomainElementType.OutfallElementManager; }
         }
         #endregion
     }
@@ -141,7 +141,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         #region DomainElementSchemaStringMap Overrides
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Pump; }
+            get { return (int)DomainElementType.PumpElementManager; }
         }
         #endregion
     }
@@ -175,7 +175,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         #region DomainElementSchemaStringMap Overrides
         public override int DomElementType
         {
-            get { return (int)DomainElementType.WetWell; }
+            get { return (int)DomainElementType.WetWellElementManager; }
         }
         #endregion
     }

@@ -21,7 +21,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         }
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Catchment; }
+            get { return (int)DomainElementType.CatchmentElementManager; }
         }
     }
 }

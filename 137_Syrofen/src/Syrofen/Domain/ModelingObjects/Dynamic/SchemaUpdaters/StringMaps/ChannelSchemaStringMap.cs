@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         }
         public override int DomElementType
         {
-            get { return (int)DomainElementType.Channel; }
+            get { return (int)DomainElementType.ChannelElementManager; }
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
         }
         public override int DomElementType
         {
-            get { return (int)DomainElementType.CrossSection; }
+            get { return (int)DomainElementType.CrossSectionNodeElementManager; }
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     {
         public ConduitCloner(IDomainDataSet dataSet)
             :
-            base(dataSet, DomainElementType.Conduit)
+            base(dataSet, DomainElementType.ConduitElementManager)
         {
         }
 
@@ -17,11 +17,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             base.InitializeAlternativeFields();
             // Adds the active-topology flag. Cloned conduits also get both invert-setting flags
             // set to true, and fixed conduit type and shape codes.
-            AddField(@"HMIActiveTopologyIsActive", AlternativeType.ActiveTopology);
-            AddSetter(@"Physical_SetInvertToDownstream", AlternativeType.Physical, true);
-            AddSetter(@"Physical_SetInvertToUpstream", AlternativeType.Physical, true);
-            AddSetter(@"ConduitType", AlternativeType.Physical, 0);            
-            AddSetter(@"ConduitShape", AlternativeType.Physical, 11);
+            AddField(@"HMIActiveTopologyIsActive", AlternativeType.HMIActiveTopologyAlternative);
+            AddSetter(@"Physical_SetInvertToDownstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter(@"Physical_SetInvertToUpstream", AlternativeType.PhysicalAlternative, true);
+            AddSetter(@"ConduitType", AlternativeType.PhysicalAlternative, 0);            
+            AddSetter(@"ConduitShape", AlternativeType.PhysicalAlternative, 11);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 	public class ConduitVirtualEnforcer : LinkVirtualEnforcer
 	{
 		public ConduitVirtualEnforcer(IDomainDataSet dataSet)
-			: base(dataSet, DomainElementType.Conduit)
+			: base(dataSet, DomainElementType.ConduitElementManager)
 		{ }
 		/// <summary>
 		/// This override replaces the base setters, so the default user-defined length is not
@@ -13,8 +13,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		/// </summary>
 		protected override void InitializeAlternativeFields()
 		{
-			AddSetter("ConduitType", AlternativeType.Physical, 0);
-			AddSetter("ConduitShape", AlternativeType.Physical, 11);
+			AddSetter("ConduitType", AlternativeType.PhysicalAlternative, 0);
+			AddSetter("ConduitShape", AlternativeType.PhysicalAlternative, 11);
 		}
 	}
 }

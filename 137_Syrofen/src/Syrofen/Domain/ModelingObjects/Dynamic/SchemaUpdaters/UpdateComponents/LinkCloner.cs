@@ -206,8 +206,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		/// </summary>
 		protected virtual void InitializeAlternativeFields()
 		{
-			AddSetter("Physical_IsUserDefinedLength", AlternativeType.Physical, true);
-			AddSetter("Physical_UserDefinedLength", AlternativeType.Physical, 10.0);
+			AddSetter("Physical_IsUserDefinedLength", AlternativeType.PhysicalAlternative, true);
+			AddSetter("Physical_UserDefinedLength", AlternativeType.PhysicalAlternative, 10.0);
 		}
 
 		protected void AddField(string field, AlternativeType altType)

@@ -12,7 +12,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		DynamicAlternator _PhysAlter;
 
 		public PondOutletStructureMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator)
-			: base((int)DomainElementType.PondOutletStructureElementManager, (int)DomainElementType.PondOutlet, dataSetType, progressIndicator)
+			: base((int)DomainElementType.PondOutletStructureElementManager, (int)DomainElementType.PondOutletStructureElementManager, dataSetType, progressIndicator)
 		{
 		}
 
@@ -21,8 +21,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
 		protected override void InitializeAlternators()
 		{
 			_PhysAlter = new DynamicAlternator(DataSet,
-				(int)AlternativeType.Physical,
-				(int)AlternativeType.Physical,
+				(int)AlternativeType.PhysicalAlternative,
+				(int)AlternativeType.PhysicalAlternative,
 				ProgressIndicator,
 				"Pond Outlet Physical");
 

@@ -63,7 +63,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             _PumpCollectionCountField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("PumpCollectionCount", 4, 11);
             _IsActiveField = (IAlternativeField)_DataSet.FieldManager.AlternativeField("HMIActiveTopologyIsActive", 3, 11);
             _DownstreamLinkIDField = _DataSet.FieldManager.DomainElementField("HMITopologyDownstreamLinkID", 2, 11);
-            _LabelField = _DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.Node, 11);
+            _LabelField = _DataSet.FieldManager.ModelingElementField("Label", ModelingElementType.DomainElement, 11);
             _GeometryField = _DataSet.FieldManager.DomainElementField("HMIGeometry", 1, 11);
 
             // Ground elevation is read only when the station element type supports this field;

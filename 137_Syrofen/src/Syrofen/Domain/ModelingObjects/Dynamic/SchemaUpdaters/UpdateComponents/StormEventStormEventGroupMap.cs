@@ -249,11 +249,11 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
             switch (data.StormDataType)
             {
                 case StormEventDataTypeEnum.DepthStormEventType:
-                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.RainfallDepth);
+                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.Rainfall);
                     BuildDepthCurves(data);
                     break;
                 case StormEventDataTypeEnum.IDFStormEventType:
-                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.IDFCurve);
+                    stormEventGroupTypeField.SetValue(_currentID, StormEventGroupTypeEnum.IdfCurveEquationType);
                     BuildIDFTableData(data);
                     break;
                 case StormEventDataTypeEnum.IntensityStormEventType:

@@ -28,7 +28,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
     public WetWellMap(IDomainDataSetType dataSetType,
       List<DynamicAlternator> alternators,
       Syrofen.Support.User.IProgressIndicator progressIndicator)
-      : base((int)DomainElementType.Tank, (int)DomainElementType.Tank, dataSetType, alternators, progressIndicator)
+      : base((int)DomainElementType.IdahoTankElementManager, (int)DomainElementType.IdahoTankElementManager, dataSetType, alternators, progressIndicator)
     {}
 
     protected override void InitializeAlternators()
@@ -144,13 +144,13 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.SchemaUpdaters.UpdateComponents
       HmIDCollection scenarioIDs = dataSet.ScenarioManager.ElementIDs();
 
       Syrofen.Domain.IAlternativeField initialElevationField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("InitialSettings_TankInitialElevation", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.Tank, 0);
+        AlternativeField("InitialSettings_TankInitialElevation", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.IdahoTankElementManager, 0);
       Syrofen.Domain.IAlternativeField initialLevelField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("InitialSettings_TankInitialLevel", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.Tank, 0);
+        AlternativeField("InitialSettings_TankInitialLevel", (int)AlternativeType.InitialSettingsAlternative, (int)DomainElementType.IdahoTankElementManager, 0);
       Syrofen.Domain.IAlternativeField invertElevField = (IAlternativeField)dataSet.FieldManager.
-        AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Tank, 0);
+        AlternativeField("Physical_TankBaseElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.IdahoTankElementManager, 0);
 
-      HmIDCollection ids = dataSet.DomainElementManager((int)DomainElementType.Tank).ElementIDs();
+      HmIDCollection ids = dataSet.DomainElementManager((int)DomainElementType.IdahoTankElementManager).ElementIDs();
 
       foreach (int scenarioID in scenarioIDs)
       {

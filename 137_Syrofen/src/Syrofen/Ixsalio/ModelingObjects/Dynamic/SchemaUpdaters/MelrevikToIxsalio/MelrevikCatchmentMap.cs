@@ -40,7 +40,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.MelrevikToIxsal
 				SchemaUpdateHelper.SetValueForField(dataSet, "RunoffMethodType", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager, (int)RunoffMethodTypeEnum.RationalMethodType);
 			}
 			// Every catchment gets its Tc compute type set to calculated, whatever it held before.
-			SchemaUpdateHelper.SetValueForField(dataSet, "TcComputeType", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager,(int)TCInputTypeEnum.CalculateComposite);
+			SchemaUpdateHelper.SetValueForField(dataSet, "TcComputeType", AlternativeType.HydrologicAlternative, DomainElementType.CatchmentElementManager,(int)TCInputTypeEnum.Advanced);
 			base.RunPostUpdate(dataSet);
 		}
 

@@ -12,7 +12,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 	/// </summary>
 	public class NanjingIIConduitMap : DomainElementMap
 	{
-		public NanjingIIConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int) DomainElementType.Conduit, (int) DomainElementType.Conduit, dataSetType, progressIndicator) { }
+		public NanjingIIConduitMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator) : base((int) DomainElementType.ConduitElementManager, (int) DomainElementType.ConduitElementManager, dataSetType, progressIndicator) { }
 
 		protected override void InitializeAlternators()
 		{
@@ -30,13 +30,13 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		{
 			// Fields are fetched once with alternative 0 and then re-pointed at each alternative
 			// through ActiveAlternativeID, so one field object serves every alternative.
-			IAlternativeField conduitShapeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, 0 );
-			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, 0 );
+			IAlternativeField conduitShapeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitShape", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, 0 );
+			IAlternativeField conduitTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField( "ConduitType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, 0 );
 
-			IAlternativeField catalogTypeField = ( IAlternativeField )dataSet.FieldManager.AlternativeField( "CatalogPipeType_CatalogPipeID", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.Conduit, 0 );
+			IAlternativeField catalogTypeField = ( IAlternativeField )dataSet.FieldManager.AlternativeField( "CatalogPipeType_CatalogPipeID", ( int )AlternativeType.PhysicalAlternative, ( int )DomainElementType.ConduitElementManager, 0 );
 			IField catalogConduitShapeField = dataSet.FieldManager.SupportElementField("CatalogConduitShape", (int)SupportElementType.CatalogConduitElementManager);
 
-			HmIDCollection conduitIDs = ( ( IModelingElementManager )dataSet.DomainElementManager( (int)DomainElementType.Conduit ) ).ElementIDs();
+			HmIDCollection conduitIDs = ( ( IModelingElementManager )dataSet.DomainElementManager( (int)DomainElementType.ConduitElementManager ) ).ElementIDs();
 			HmIDCollection alternativeManagerIDs = ( ( IModelingElementManager )dataSet.AlternativeManager( (int) AlternativeType.PhysicalAlternative ) ).ElementIDs();
 
 			// Outer loop is per alternative because shape, type and catalog ID can differ between
@@ -163,8 +163,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.NanjingII
 		/// </summary>
 		private void CopyArchData(IDomainDataSet domainDataSet, int conduitID, int catalogConduitID, int alternativeID)
 		{
-			IAlternativeField conduitRiseField = domainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
-			IAlternativeField conduitSpanField = domainDataSet.FieldManager.AlternativeField("ConduitSpan", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.Conduit, alternativeID) as IAlternativeField;
+			IAlternativeField conduitRiseField = domainDataSet.FieldManager.AlternativeField("ConduitRise", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, alternativeID) as IAlternativeField;
+			IAlternativeField conduitSpanField = domainDataSet.FieldManager.AlternativeField("ConduitSpan", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.ConduitElementManager, alternativeID) as IAlternativeField;
 
 			IUnitizedField catalogConduitRiseField = domainDataSet.FieldManager.SupportElementField("CatalogConduitRise", (int)SupportElementType.CatalogConduitElementManager) as IUnitizedField;
 			IUnitizedField catalogConduitSpanField = domainDataSet.FieldManager.SupportElementField("CatalogConduitSpan", (int)SupportElementType.CatalogConduitElementManager) as IUnitizedField;

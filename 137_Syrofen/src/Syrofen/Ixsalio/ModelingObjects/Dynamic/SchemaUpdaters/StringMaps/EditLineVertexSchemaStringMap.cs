@@ -30,7 +30,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.JunctionChamber; }
+            get { return (int)DomainElementType.JunctionChamberElementManager; }
         }
 
         protected override void InitializeMap()
@@ -89,7 +89,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
 
         public override int DomElementType
         {
-            get { return (int)DomainElementType.PressurePipe; }
+            get { return (int)DomainElementType.PressurePipeElementManager; }
         }
     }
 
@@ -97,7 +97,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.StringMaps
     {
         public override int DomElementType
         {
-            get { return (int)DomainElementType.PressureJunction; }
+            get { return (int)DomainElementType.PressureJunctionElementManager; }
         }
 
         protected override void InitializeMap()

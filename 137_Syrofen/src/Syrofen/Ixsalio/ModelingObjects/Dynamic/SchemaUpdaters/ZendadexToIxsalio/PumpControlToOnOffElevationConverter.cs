@@ -53,14 +53,14 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             // Tank base elevation is read here under the WetWell type, because a tank level
             // condition is turned into an elevation by adding the node's base.
-            _TankBaseElevationField = _DataSet.FieldManager.DomainElementField( "Physical_TankBaseElevation", (int) DomainElementType.Node, (int) DomainElementType.WetWell );
+            _TankBaseElevationField = _DataSet.FieldManager.DomainElementField( "Physical_TankBaseElevation", (int) DomainElementType.BaseNodeElementManager, (int) DomainElementType.WetWellElementManager );
         }
 
         private void InitializePumpFields()
         {
-            _DownstreamLinkField = _DataSet.FieldManager.DomainElementField( "HMITopologyDownstreamLinkID", (int) DomainElementType.Link, (int) DomainElementType.Pump );
-            _StartNodeField = _DataSet.FieldManager.DomainElementField( "HMITopologyStartNodeID", (int) DomainElementType.Link, (int) DomainElementType.Conduit );
-            _StopNodeField = _DataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int) DomainElementType.Link, (int) DomainElementType.Conduit );
+            _DownstreamLinkField = _DataSet.FieldManager.DomainElementField( "HMITopologyDownstreamLinkID", (int) DomainElementType.BaseLinkElementManager, (int) DomainElementType.PumpElementManager );
+            _StartNodeField = _DataSet.FieldManager.DomainElementField( "HMITopologyStartNodeID", (int) DomainElementType.BaseLinkElementManager, (int) DomainElementType.ConduitElementManager );
+            _StopNodeField = _DataSet.FieldManager.DomainElementField( "HMITopologyStopNodeID", (int) DomainElementType.BaseLinkElementManager, (int) DomainElementType.ConduitElementManager );
         }
 
         private void InitializeControls()
@@ -262,7 +262,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
 
         private bool IsTankCondition( int conditionID )
         {
-            return (int) GetConditionValue( conditionID, "ControlConditionElementType" ) == (int) DomainElementType.Tank;
+            return (int) GetConditionValue( conditionID, "ControlConditionElementType" ) == (int) DomainElementType.IdahoTankElementManager;
         }
 
         private bool CheckTankCondition( int conditionID)
@@ -325,7 +325,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         private bool IsActionPump(int actionID)
         {
             var element = (DomainElementType) GetActionValue( actionID, "ElementType" );
-            if( element == DomainElementType.Pump )
+            if( element == DomainElementType.PumpElementManager )
             {
                 // A pump action with no element id is rejected.
                 _CurrentPumpData.PumpID = (int?) GetActionValue( actionID, "SimpleActionType_Element" );

@@ -45,8 +45,8 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         {
             IFieldManager fieldManager = _DataSet.FieldManager;
             _ControlSetIDField = fieldManager.SystemRecordField( "Operational_IdahoControlSetID", "Operational" );
-            _OnField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OnElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.Pump, 0 );
-            _OffField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OffElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.Pump, 0 );
+            _OnField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OnElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.PumpElementManager, 0 );
+            _OffField = (IAlternativeField)fieldManager.AlternativeField( "Operational_OffElevation", (int) AlternativeType.OperationalAlternative, (int) DomainElementType.PumpElementManager, 0 );
             _ControlSetCollectionCountField = fieldManager.SupportElementField( "LogicalControlCollectionCount", (int) SupportElementType.IdahoLogicalControlSetElementManager );
             _ControlsCollectionField = fieldManager.SupportElementField( "LogicalControlCollection", (int) SupportElementType.IdahoLogicalControlSetElementManager );
         }

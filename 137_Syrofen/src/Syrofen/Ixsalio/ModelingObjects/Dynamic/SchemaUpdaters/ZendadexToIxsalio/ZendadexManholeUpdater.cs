@@ -65,7 +65,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             _WetWellMap = new ZendadexWetWellMap( DataSetType, ProgressIndicator, _SS2DomainDataSet );
             _WetWellMap.RunPreUpdate( dataSet );
 
-            _PressureJunctionMap = new ZendadexInflowNodeMap( DataSetType, DomainElementType.PressureJunction, ProgressIndicator, _SS2DomainDataSet );
+            _PressureJunctionMap = new ZendadexInflowNodeMap( DataSetType, DomainElementType.PressureJunctionElementManager, ProgressIndicator, _SS2DomainDataSet );
             _PressureJunctionMap.RunPreUpdate( dataSet );
 
             _OutfallMap = new ZendadexOutfallMap( DataSetType, ProgressIndicator );
@@ -81,7 +81,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
             DeleteFieldType( AlternativeType.BoundaryConditionAlternative, "BoundaryConditionType" );
 
             // Update necessary types
-            IDomainElementType manType = DataSetType.DomainElementType( (int) DomainElementType.Manhole );
+            IDomainElementType manType = DataSetType.DomainElementType( (int) DomainElementType.ManholeElementManager );
             ( (IElementTypeUpdatable) manType ).SetName( "Manhole" );
         }
 

@@ -14,7 +14,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         #region Constructors (1) 
 
         public ZendadexOutfallMap( IDomainDataSetType dataSetType, IProgressIndicator progressIndicator )
-            : base( (int) DomainElementType.OutfallElementManager, (int) DomainElementType.Outfall, dataSetType, progressIndicator )
+            : base( (int) DomainElementType.OutfallElementManager, (int) DomainElementType.OutfallElementManager, dataSetType, progressIndicator )
         { }
 
         #endregion Constructors 

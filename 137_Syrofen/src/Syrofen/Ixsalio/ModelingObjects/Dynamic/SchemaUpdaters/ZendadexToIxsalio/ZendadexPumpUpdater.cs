@@ -28,7 +28,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         public override void RunPostUpdate( IDomainDataSet dataSet )
         {
             //Because the new UI for Ixsalio will automatically create a control when any other field is created, we need to make sure the Operational On Off elevations are off
-            SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.OperationalAlternative, DomainElementType.Pump, true );
+            SchemaUpdateHelper.SetValueForField( dataSet, "Operational_IgnoreOnOffElevations", AlternativeType.OperationalAlternative, DomainElementType.PumpElementManager, true );
 
             // This runs after the ignore flag is set to true, so the elevations written below stay
             // inactive until the user turns them on.

@@ -14,7 +14,7 @@ namespace Syrofen.Ixsalio.ModelingObjects.Dynamic.SchemaUpdaters.ZendadexToIxsal
         #region Constructors (1) 
 
         public ZendadexWetWellMap( IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet ss2DataSet )
-            : base( dataSetType, DomainElementType.WetWell, progressIndicator, ss2DataSet )
+            : base( dataSetType, DomainElementType.WetWellElementManager, progressIndicator, ss2DataSet )
         { }
 
         #endregion Constructors 

@@ -57,7 +57,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.SUDA
             // Scaled area comes from the catchment geometry and is read in the working area unit.
             // The unit must match the one used for user-defined area, or the percentages will be
             // off.
-            _ScaledAreaField = _PostSchemaUpdateDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", (int)ModelingElementType.Node, (int)DomainElementType.CatchmentElementManager);
+            _ScaledAreaField = _PostSchemaUpdateDataSet.FieldManager.DomainElementField("HMIGeometryScaledArea", (int)ModelingElementType.DomainElement, (int)DomainElementType.CatchmentElementManager);
             ((IUnitizedField)_ScaledAreaField).WorkingUnitIndex = UnitConversionManager.UnitIndex.SquareFeet;
         }
 

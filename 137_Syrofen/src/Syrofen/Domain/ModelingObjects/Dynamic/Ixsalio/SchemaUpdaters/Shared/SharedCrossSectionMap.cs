@@ -24,10 +24,10 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       /// </summary>
       public override void RunPostUpdate(IDomainDataSet dataSet)
       {
-         IAlternativeField groundField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
+         IAlternativeField groundField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_GroundElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CrossSectionNodeElementManager);
          _InvertFieldMap.SetFields(dataSet, groundField);
 
-         IAlternativeField invertField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
+         IAlternativeField invertField = (IAlternativeField)dataSet.FieldManager.AlternativeField("Physical_InvertElevation", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CrossSectionNodeElementManager);
          // Hands the collection map the invert and ground fields so station elevations can be tied
          // to them.
          _CxFieldMap.SetInvertFieldAndGroundFields(invertField, groundField);
@@ -45,7 +45,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
       /// </summary>
       protected override void InitializeAlternators()
       {
-         DynamicAlternator alternator = new DynamicAlternator(DataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical, ProgressIndicator, "Cross Section Physical");
+         DynamicAlternator alternator = new DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Cross Section Physical");
          alternator.AddFieldMap(GetStationElevationMap());
          alternator.AddFieldMap(RoughnessDepthListMap());
          alternator.AddFieldMap(RoughnessFlowMap());
@@ -122,8 +122,8 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 
          public void SetFields(IDomainDataSet dataSet, IAlternativeField groundField)
          {
-            _RiseField = (IAlternativeField)dataSet.FieldManager.AlternativeField("TrapizoidalCxType_CxChannelDepth", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
-            _CxDataTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("CxDataType", (int)AlternativeType.Physical, (int)DomainElementType.CrossSectionNodeElementManager);
+            _RiseField = (IAlternativeField)dataSet.FieldManager.AlternativeField("TrapizoidalCxType_CxChannelDepth", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CrossSectionNodeElementManager);
+            _CxDataTypeField = (IAlternativeField)dataSet.FieldManager.AlternativeField("CxDataType", (int)AlternativeType.PhysicalAlternative, (int)DomainElementType.CrossSectionNodeElementManager);
             _GroundField = groundField;
          }
 

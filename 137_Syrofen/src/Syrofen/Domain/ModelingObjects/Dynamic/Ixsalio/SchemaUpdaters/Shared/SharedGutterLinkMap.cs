@@ -20,7 +20,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 
       protected override void InitializeAlternators()
       {
-         DynamicAlternator alternator = new DynamicAlternator(DataSet, (int)AlternativeType.Physical, (int)AlternativeType.Physical, ProgressIndicator, "Gutter Physical");
+         DynamicAlternator alternator = new DynamicAlternator(DataSet, (int)AlternativeType.PhysicalAlternative, (int)AlternativeType.PhysicalAlternative, ProgressIndicator, "Gutter Physical");
          alternator.AddFieldMap(GetGutterChannelShapeChoiceList());
          // The old right side slope goes to the new left slope, and the old left slope goes to the
          // new right slope.

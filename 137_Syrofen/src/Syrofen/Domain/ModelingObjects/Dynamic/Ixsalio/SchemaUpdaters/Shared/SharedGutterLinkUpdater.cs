@@ -48,7 +48,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
 		{
 			// Gutter links get type 0 before the map's post-update step, so that step runs with
 			// the default already set.
-			SchemaUpdateHelper.SetValueForField(dataSet, "GutterLinkGutterType", AlternativeType.PhysicalAlternative, DomainElementType.GutterLink, 0);
+			SchemaUpdateHelper.SetValueForField(dataSet, "GutterLinkGutterType", AlternativeType.PhysicalAlternative, DomainElementType.GutterLinkElementManager, 0);
 			_GutterLinkMap.RunPostUpdate(dataSet);
 		}
 

@@ -126,9 +126,9 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.Shared
             _CatchmentMap = new SharedCatchmentMap(this.DataSetType, this.ProgressIndicator);
             _CatchmentMap.RunPreUpdate(dataSet);
 
-            this.DeleteFieldType(AlternativeType.Scenario, "RationalMethodType_RationalCCoefficient");
-            this.DeleteFieldType(AlternativeType.Scenario, "CAreaCollectionCount");
-            this.DeleteFieldType(AlternativeType.Scenario, "CAreaCollection");
+            this.DeleteFieldType(AlternativeType.HmiDataSetGeometryAlternative, "RationalMethodType_RationalCCoefficient");
+            this.DeleteFieldType(AlternativeType.HmiDataSetGeometryAlternative, "CAreaCollectionCount");
+            this.DeleteFieldType(AlternativeType.HmiDataSetGeometryAlternative, "CAreaCollection");
         }
 
         public override void RunPostUpdate(IDomainDataSet dataSet)

@@ -18,7 +18,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
         #endregion
 
         public UKCatchBasinMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet)
-            : base((int)DomainElementType.CatchBasin, (int)DomainElementType.CatchBasinElementManager, dataSetType, progressIndicator)
+            : base((int)DomainElementType.CatchBasinElementManager, (int)DomainElementType.CatchBasinElementManager, dataSetType, progressIndicator)
         {
             _UKDataSet = oldDataSet;
         }
@@ -92,7 +92,7 @@ namespace Syrofen.Domain.ModelingObjects.Dynamic.Ixsalio.SchemaUpdaters.UKToSuda
         #endregion
 
         public UKCatchmentMap(IDomainDataSetType dataSetType, IProgressIndicator progressIndicator, IDomainDataSet oldDataSet, UKVersion ukVersion)
-            : base((int)DomainElementType.Catchment, (int)DomainElementType.CatchmentElementManager, dataSetType, progressIndicator)
+            : base((int)DomainElementType.CatchmentElementManager, (int)DomainElementType.CatchmentElementManager, dataSetType, progressIndicator)
         {
             _UKDataSet = oldDataSet;
             _SourceUKVersion = ukVersion;
